@@ -1,0 +1,21 @@
+using System;
+
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// Filter bits may be or-ed together to select several product families at once.
+    /// </summary>
+    [Flags]
+    public enum ConnectorProductFilterType
+    {
+        None = 0x00,
+        Hangers = 0x01,
+        Fasteners = 0x02,
+        TrussAndRafterTiedowns = 0x04,
+        Angles = 0x08,
+        Straps = 0x10,
+        HoldDowns = 0x20,
+        ConcreteAndMasonry = 0x40,
+        CapsAndBases = 0x80,
+    }
+}

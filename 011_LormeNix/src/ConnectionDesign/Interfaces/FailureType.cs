@@ -1,0 +1,12 @@
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// Plain ordinal values 0 to 2; reordering them changes stored or compared values.
+    /// </summary>
+    public enum FailureType
+    {
+        Category1,
+        Category2,
+        Category3,
+    }
+}

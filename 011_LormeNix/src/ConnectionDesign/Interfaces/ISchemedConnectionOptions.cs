@@ -1,0 +1,11 @@
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// Holds separate connection options for butt and cross connections.
+    /// </summary>
+    public interface ISchemedConnectionOptions
+    {
+        IConnectionOptions IButtConnectionOptions { get; }
+        IConnectionOptions ICrossConnectionOptions { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// Flags enum; ALL combines EA, NA and AP, and Unknown is zero.
+    /// </summary>
+    [FlagsAttribute]
+    public enum LormeNixRegion
+    {
+        Unknown=0,
+        EA=1,
+        NA=2,
+        AP=4,
+        ALL=EA|NA|AP
+    }
+}

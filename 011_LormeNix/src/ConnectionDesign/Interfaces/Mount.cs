@@ -1,0 +1,12 @@
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// None means no mount type is set.
+    /// </summary>
+    public enum Mount
+    {
+        None,
+        Face,
+        Top
+    }
+}

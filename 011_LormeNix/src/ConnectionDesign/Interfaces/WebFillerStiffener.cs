@@ -1,0 +1,17 @@
+using System;
+
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+	/// <summary>
+	/// Flags enum; BackerBlock2 is 8, the next free bit after BackerBlock1.
+	/// </summary>
+	[Flags]
+	public enum WebFillerStiffener
+	{
+		None			=	0x00,
+		Stiffeners	    =	0x01,
+		Filler			=	0x02,
+        BackerBlock1      =	0x04,
+        BackerBlock2      = (1 << 3)
+	}
+}

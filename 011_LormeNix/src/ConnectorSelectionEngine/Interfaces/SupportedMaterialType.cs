@@ -1,0 +1,18 @@
+namespace LormeNix.ConnectorSelectionEngine.Interfaces
+{
+    /// <summary>
+    /// Same numbering as SupportingMaterialType, so a value can be cast between the two.
+    /// </summary>
+    public enum SupportedMaterialType
+    {
+        Unknown = 0,
+        SPF = 1,
+        HF = 2,
+        DF = 3,
+        SYP = 4,
+        LVL = 5,
+        PSL = 6,
+        LSL = 7,
+        Glulam = 8
+    }
+}

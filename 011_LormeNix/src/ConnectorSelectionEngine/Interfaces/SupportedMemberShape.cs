@@ -1,0 +1,8 @@
+namespace LormeNix.ConnectorSelectionEngine.Interfaces
+{
+    public enum SupportedMemberShape
+    {
+        Rectangular = 0,
+        IShape = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace LormeNix.ConnectorSelectionEngine.Interfaces
+{
+    public enum SupportingMemberShape
+    {
+		Rectangular		=	0,
+        IShape			= 1
+    }
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.ConnectorSelectionEngine.Interfaces
+{
+    public enum SupportingMemberType
+    {
+		Beam				= 0,
+		Wall				= 1,
+		Nailer				= 2,
+		TrussBottomChord	= 3,
+		TrussTopChord		= 4,
+		Post				= 5
+    }
+}

@@ -1,0 +1,44 @@
+using System.Xml.Serialization;
+using Daldaren.Util;
+using Daldaren.Plugin;
+using Daldaren.Geometry;
+using LormeNix.PlugIn;
+using LormeNix.PlugIn.PanelUtils;
+
+namespace LormeNix.PlugIn.PanelObjects
+{
+	/// <summary>
+	/// Purpose of an opening or fitting cut into a panel.
+	/// </summary>
+	public enum ObstructionFunction
+	{
+		Hole,
+		AccessoryItem,
+		LiftingPoint
+	}
+
+	public enum ObstructionShape
+	{
+		Circular,
+		Rectangular,
+		Ellipse,
+		Obround
+	}
+
+	public enum ObstructionType
+	{
+		Horizontal,
+		Vertical
+	}
+
+	/// <summary>
+	/// Vertical alignment of an obstruction, ordered bottom to top.
+	/// </summary>
+	public enum ObstructionVerticalJustification
+	{
+		Bottom,
+		Center,
+		Top
+	}
+
+}

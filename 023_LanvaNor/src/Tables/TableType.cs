@@ -1,0 +1,15 @@
+using LanvaNor.Tables;
+using MigraDoc.DocumentObjectModel;
+
+namespace LanvaNor.Tables
+{
+    /// <summary>
+    /// Whether a table holds notes, cautions or both.
+    /// </summary>
+    public enum TableType
+    {
+        Notes,
+        Cautions,
+        NotesAndCautions
+    }
+}

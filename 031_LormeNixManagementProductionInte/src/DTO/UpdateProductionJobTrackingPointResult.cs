@@ -1,0 +1,11 @@
+namespace LormeNix.Management.ProductionIntegration.DTO {
+    using System.Runtime.Serialization;
+
+    using LormeNix.MessengerService.DataTransferObjects;
+
+    [DataContract]
+    public class UpdateProductionJobTrackingPointResult : Response {
+        [DataMember]
+        public bool Result { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using LormeNix.Foundation.Utilities.Comparers;
+using LormeNix.Management.Reporting.Entities;
+using LormeNix.Reporting.ReportEngine.DataCollation;
+using LormeNix.Reporting.ReportEngine.DataContext;
+
+namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
+{
+	/// <summary>
+	/// Sorts employees by suffix, fetched once for the whole set in Prepare.
+	/// </summary>
+	public class EmployeeSuffixSort : DataSort
+	{
+		private IList<Tuple<string, string>> _list;
+		private SortSettings _sortSettings = new SortSettings();
+
+		public EmployeeSuffixSort()
+			: base(new System.Guid("A2EDCE6D-5829-4C2B-8DCB-F22A78EE8D64"),
+				   ResourceHelper.GetResourceString("SortName_EmployeeSuffix"),
+				   DataContextType.Employee, false)
+		{
+		}
+		
+		public override void Prepare(ReadOnlyCollection<DataContextPart> itemsToBeSorted, string configurationData)
+		{
+			// Reset on every Prepare; an empty input keeps this empty list and skips the provider
+			// call.
+			this._list = new List<Tuple<string, string>>();
+			
+			if (itemsToBeSorted.Any())
+			{
+				var emps = DataProviderManagerBC.Instance.GetEmployeeInfo(itemsToBeSorted);
+
+				emps.ForEach((emp) =>
+				{
+					// The key is stored as a string so CompareStrings can match it against each
+					// part.
+					this._list.Add(new Tuple<string, string>(emp.Key.ToString(), emp.Value.Suffix));
+				});
+			}
+		}
+
+		/// <summary>
+		/// Relies on the list built in Prepare; Compare fetches no data itself.
+		/// </summary>
+		public override int Compare(DataContextPart part1, DataContextPart part2)
+		{
+			return this._sortSettings.CompareStrings(this._list, part1, part2);
+		}
+	}
+}

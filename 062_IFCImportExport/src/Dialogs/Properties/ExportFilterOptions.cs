@@ -1,0 +1,16 @@
+using LormeNix.AddIn.Resources.IFC;
+using LormeNix.DisplayProperties;
+
+namespace IFCImportExport.Dialogs.Properties
+{
+    /// <summary>
+    /// Picks whether the export is limited by a visibility scheme or not filtered at all.
+    /// </summary>
+    public enum ExportFilterOptions
+    {
+        [LocDisplayName(IFCStrings.None)]
+        None,
+        [LocDisplayName(IFCStrings.VisibilityScheme)]
+        VisibilityScheme
+    };
+}

@@ -1,0 +1,41 @@
+using LormeNix.Foundation.Utilities.Xml.Attributes;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.FloorSystems;
+using Daldaren.Shared;
+using Daldaren.Shared.Units;
+
+namespace FloorSystems.OAFFloorSystems
+{
+    /// <summary>
+    /// Combines a rectangle and a circle. Depth and width are read from RectangleData and the
+    /// radius from CircleData.
+    /// </summary>
+    [XmlRepresentable]
+    class OAFRoundedRectangularObstruction : OAFObstruction, IOAFRoundedRectangularObstruction
+    {
+        /// <summary>
+        /// These are private, so they are not exported as elements; only the three derived values
+        /// below are.
+        /// </summary>
+        private IOAFRectangularObstruction RectangleData { get; }
+        private IOAFCircularObstruction CircleData { get; }
+
+        internal OAFRoundedRectangularObstruction(string name, OAFObstructionType type, OAFObstructionOrientation orientation, FEMPoint startPoint, FEMPoint endPoint,
+            float relativeHeight, IOAFRectangularObstruction rectangleData, IOAFCircularObstruction circleData)
+            : base(name, type, orientation, startPoint, endPoint, relativeHeight)
+        {
+            // Both parts are read on every access to Depth, Width or Radius.
+            this.RectangleData = rectangleData;
+            this.CircleData = circleData;
+        }
+
+        [XmlElement]
+        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Depth, LengthUnits.Inch);
+
+        [XmlElement]
+        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Width, LengthUnits.Inch);
+
+        [XmlElement]
+        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(CircleData.Radius, LengthUnits.Inch);
+    }
+}

@@ -1,0 +1,607 @@
+using ProtoBuf;
+using System;
+using System.ComponentModel;
+
+namespace AlveRen
+{
+    /// <summary>
+    /// Message contract shared with other design tools. The number in each ProtoMember is the
+    /// field's identity on the wire, and each enum's Value is what is stored. Renumbering either
+    /// breaks reading data written by the other side; renaming a C# member does not. Members are
+    /// matched by number, so their order in this file has no effect on the wire.
+    /// </summary>
+    [global::System.Serializable, ProtoContract(Name=@"Support")]
+    public class Support : global::ProtoBuf.IExtensible
+    {
+        /// <summary>
+        /// protobuf-net builds an instance through this parameterless constructor and then applies
+        /// only the fields found in the stream. Any field that is absent keeps the value set by its
+        /// field initializer.
+        /// </summary>
+        public Support() {}
+        
+        /// <summary>
+        /// With a DefaultValue attribute, protobuf-net does not write a value equal to that
+        /// default. The reader then relies on this initializer to restore it. Here BEAM (1) is
+        /// omitted on write and comes back only because the initializer is also BEAM. If the
+        /// initializer and the attribute differ, a round trip silently changes the value.
+        /// </summary>
+        private Support.SupportTypeEnum _supportType = Support.SupportTypeEnum.BEAM;
+        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"supportType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.SupportTypeEnum.BEAM)]
+        public Support.SupportTypeEnum supportType
+        {
+            get { return _supportType; }
+            set { _supportType = value; }
+        }
+        /// <summary>
+        /// Declared as double but tagged TwosComplement. The value written is whatever the
+        /// serializer produces for a double with that format. Peers must read field 2 the same way.
+        /// </summary>
+        private double _supportLength = default(double);
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"supportLength", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(default(double))]
+        public double supportLength
+        {
+            get { return _supportLength; }
+            set { _supportLength = value; }
+        }
+        /// <summary>
+        /// The default is kSprucePineFir (4), not the enum's zero value kMaterialNone. A stored
+        /// kSprucePineFir is therefore never written, and a missing field 3 reads back as
+        /// kSprucePineFir, not as "none".
+        /// </summary>
+        private Support.BearingMaterialTypeEnum _material = Support.BearingMaterialTypeEnum.kSprucePineFir;
+        [global::ProtoBuf.ProtoMember(3, IsRequired = false, Name=@"material", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.BearingMaterialTypeEnum.kSprucePineFir)]
+        public Support.BearingMaterialTypeEnum material
+        {
+            get { return _material; }
+            set { _material = value; }
+        }
+        private int _dordatixSuiteProductID = default(int);
+        [global::ProtoBuf.ProtoMember(4, IsRequired = false, Name=@"dordatixSuiteProductID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(default(int))]
+        public int dordatixSuiteProductID
+        {
+            get { return _dordatixSuiteProductID; }
+            set { _dordatixSuiteProductID = value; }
+        }
+        /// <summary>
+        /// FixedSize floats always take 4 bytes on the wire. This holds for end, notchingHeight,
+        /// start, strength, notchLength, heelDepth, bevelSlope and width. A value of 0 matches the
+        /// default and is not written.
+        /// </summary>
+        private float _end = default(float);
+        [global::ProtoBuf.ProtoMember(5, IsRequired = false, Name=@"end", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float end
+        {
+            get { return _end; }
+            set { _end = value; }
+        }
+        private float _notchingHeight = default(float);
+        [global::ProtoBuf.ProtoMember(6, IsRequired = false, Name=@"notchingHeight", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float notchingHeight
+        {
+            get { return _notchingHeight; }
+            set { _notchingHeight = value; }
+        }
+        private float _start = default(float);
+        [global::ProtoBuf.ProtoMember(7, IsRequired = false, Name=@"start", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float start
+        {
+            get { return _start; }
+            set { _start = value; }
+        }
+
+        /// <summary>
+        /// Field 29 sits among the low numbers here, but its position in the file does not matter;
+        /// the number does. Its backing field is declared near the end of the class. False is the
+        /// default, so only true is written.
+        /// </summary>
+        [global::ProtoBuf.ProtoMember(29, IsRequired = false, Name = @"canApplySafetyFactor", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(bool))]
+        public bool canApplySafetyFactor
+        {
+            get { return _canApplySafetyFactor; }
+            set { _canApplySafetyFactor = value; }
+        }
+        private float _strength = default(float);
+        [global::ProtoBuf.ProtoMember(8, IsRequired = false, Name=@"strength", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float strength
+        {
+            get { return _strength; }
+            set { _strength = value; }
+        }
+        /// <summary>
+        /// The default is NONE (4), not the zero-valued NOTCH. A support with condition NOTCH
+        /// therefore does write field 9 as 0. A missing field means NONE. The initializer and the
+        /// attribute must stay equal, or NOTCH and NONE get mixed up after a round trip.
+        /// </summary>
+        private Support.ConditionEnum _condition = Support.ConditionEnum.NONE;
+        [global::ProtoBuf.ProtoMember(9, IsRequired = false, Name=@"condition", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.ConditionEnum.NONE)]
+        public Support.ConditionEnum condition
+        {
+            get { return _condition; }
+            set { _condition = value; }
+        }
+        /// <summary>
+        /// configuration and notchLocation share one enum type. Both default to BOTTOM, which is 0
+        /// and therefore omitted.
+        /// </summary>
+        private Support.SupportConfigurationTypeEnum _configuration = Support.SupportConfigurationTypeEnum.BOTTOM;
+        [global::ProtoBuf.ProtoMember(10, IsRequired = false, Name=@"configuration", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.SupportConfigurationTypeEnum.BOTTOM)]
+        public Support.SupportConfigurationTypeEnum configuration
+        {
+            get { return _configuration; }
+            set { _configuration = value; }
+        }
+        private Support.SupportConfigurationTypeEnum _notchLocation = Support.SupportConfigurationTypeEnum.BOTTOM;
+        [global::ProtoBuf.ProtoMember(11, IsRequired = false, Name=@"notchLocation", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.SupportConfigurationTypeEnum.BOTTOM)]
+        public Support.SupportConfigurationTypeEnum notchLocation
+        {
+            get { return _notchLocation; }
+            set { _notchLocation = value; }
+        }
+        private Support.NotchBevelEnum _notchBevel = Support.NotchBevelEnum.NB_NONE;
+        [global::ProtoBuf.ProtoMember(12, IsRequired = false, Name=@"notchBevel", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.NotchBevelEnum.NB_NONE)]
+        public Support.NotchBevelEnum notchBevel
+        {
+            get { return _notchBevel; }
+            set { _notchBevel = value; }
+        }
+        private float _notchLength = default(float);
+        [global::ProtoBuf.ProtoMember(13, IsRequired = false, Name=@"notchLength", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float notchLength
+        {
+            get { return _notchLength; }
+            set { _notchLength = value; }
+        }
+        private float _heelDepth = default(float);
+        [global::ProtoBuf.ProtoMember(14, IsRequired = false, Name=@"heelDepth", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float heelDepth
+        {
+            get { return _heelDepth; }
+            set { _heelDepth = value; }
+        }
+        private float _bevelSlope = default(float);
+        [global::ProtoBuf.ProtoMember(15, IsRequired = false, Name=@"bevelSlope", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float bevelSlope
+        {
+            get { return _bevelSlope; }
+            set { _bevelSlope = value; }
+        }
+        /// <summary>
+        /// This bool defaults to true, so only false goes on the wire. It depends on its
+        /// initializer, declared near the end of the class, also being true. Without that, a hidden
+        /// indicator would come back visible, or the reverse. The same pairing applies to
+        /// isNotchDimensionVisible and bVisible.
+        /// </summary>
+        [global::ProtoBuf.ProtoMember(30, IsRequired = false, Name = @"isBevelSlopeIndicatorVisible", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue((bool)true)]
+        public bool isBevelSlopeIndicatorVisible
+        {
+            get { return _isBevelSlopeIndicatorVisible; }
+            set { _isBevelSlopeIndicatorVisible = value; }
+        }
+        [global::ProtoBuf.ProtoMember(31, IsRequired = false, Name = @"isNotchDimensionVisible", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue((bool)true)]
+        public bool isNotchDimensionVisible
+        {
+            get { return _isNotchDimensionVisible; }
+            set { _isNotchDimensionVisible = value; }
+        }
+
+        private float _width = default(float);
+        [global::ProtoBuf.ProtoMember(16, IsRequired = false, Name=@"width", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float width
+        {
+            get { return _width; }
+            set { _width = value; }
+        }
+        /// <summary>
+        /// The default is null, so a null GUID is omitted, and a message without field 17 reads
+        /// back as null. Consumers must handle a missing identifier. linkGUID follows the same
+        /// rule.
+        /// </summary>
+        private byte[] _GUID = default(byte[]);
+        [global::ProtoBuf.ProtoMember(17, IsRequired = false, Name=@"GUID", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(byte[]))]
+        public byte[] GUID
+        {
+            get { return _GUID; }
+            set { _GUID = value; }
+        }
+        private bool _longBearingAnalysis = default(bool);
+        [global::ProtoBuf.ProtoMember(18, IsRequired = false, Name=@"longBearingAnalysis", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(bool))]
+        public bool longBearingAnalysis
+        {
+            get { return _longBearingAnalysis; }
+            set { _longBearingAnalysis = value; }
+        }
+        private bool _webStiffeners = default(bool);
+        [global::ProtoBuf.ProtoMember(19, IsRequired = false, Name=@"webStiffeners", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(bool))]
+        public bool webStiffeners
+        {
+            get { return _webStiffeners; }
+            set { _webStiffeners = value; }
+        }
+        /// <summary>
+        /// The nested message defaults to null. It is written only when set, and it stays null
+        /// after reading a message that lacks field 20. This also holds for hangerFilter,
+        /// columnCapFilter and columnCapModel.
+        /// </summary>
+        private ConnectorInformation _hangerInformation = default(ConnectorInformation);
+        [global::ProtoBuf.ProtoMember(20, IsRequired = false, Name=@"hangerInformation", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(ConnectorInformation))]
+        public ConnectorInformation hangerInformation
+        {
+            get { return _hangerInformation; }
+            set { _hangerInformation = value; }
+        }
+        /// <summary>
+        /// An empty string equals the default and is not written. A message without field 21 reads
+        /// back as "", not null. customDescription behaves the same.
+        /// </summary>
+        private string _name = "";
+        [global::ProtoBuf.ProtoMember(21, IsRequired = false, Name=@"name", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue("")]
+        public string name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        private HangerFilter _hangerFilter = default(HangerFilter);
+        [global::ProtoBuf.ProtoMember(24, IsRequired = false, Name=@"hangerFilter", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(HangerFilter))]
+        public HangerFilter hangerFilter
+        {
+            get { return _hangerFilter; }
+            set { _hangerFilter = value; }
+        }
+        /// <summary>
+        /// bVisible starts true to match its DefaultValue. Only a hidden support writes field 25.
+        /// </summary>
+        private bool _bVisible = true;
+        [global::ProtoBuf.ProtoMember(25, IsRequired = false, Name=@"bVisible", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue((bool)true)]
+        public bool bVisible
+        {
+            get { return _bVisible; }
+            set { _bVisible = value; }
+        }
+        private Support.PositionReferenceEnum _positionReference = Support.PositionReferenceEnum.Default;
+        [global::ProtoBuf.ProtoMember(26, IsRequired = false, Name=@"positionReference", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.PositionReferenceEnum.Default)]
+        public Support.PositionReferenceEnum positionReference
+        {
+            get { return _positionReference; }
+            set { _positionReference = value; }
+        }
+        private string _customDescription = "";
+        [global::ProtoBuf.ProtoMember(27, IsRequired = false, Name=@"customDescription", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue("")]
+        public string customDescription
+        {
+            get { return _customDescription; }
+            set { _customDescription = value; }
+        }
+        private Support.SquashBlockType _squashBlock = Support.SquashBlockType.SBT_NONE;
+        [global::ProtoBuf.ProtoMember(28, IsRequired = false, Name=@"squashBlock", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.SquashBlockType.SBT_NONE)]
+        public Support.SquashBlockType squashBlock
+        {
+            get { return _squashBlock; }
+            set { _squashBlock = value; }
+        }
+
+        /// <summary>
+        /// The backing field is declared further down with BLC_Expected (0), matching the
+        /// attribute. A missing field 40 therefore reads as the expected-length case.
+        /// </summary>
+        [global::ProtoBuf.ProtoMember(40, IsRequired = false, Name=@"bearingLengthCondition", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.BearingLengthCondition.BLC_Expected)]
+        public Support.BearingLengthCondition bearingLengthCondition
+        {
+            get { return _bearingLengthCondition; }
+            set { _bearingLengthCondition = value; }
+        }
+        private ColumnCapFilter _columnCapFilter = default(ColumnCapFilter);
+        [global::ProtoBuf.ProtoMember(41, IsRequired = false, Name=@"columnCapFilter", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(ColumnCapFilter))]
+        public ColumnCapFilter columnCapFilter
+        {
+            get { return _columnCapFilter; }
+            set { _columnCapFilter = value; }
+        }
+        private ColumnCapModel _columnCapModel = default(ColumnCapModel);
+        [global::ProtoBuf.ProtoMember(42, IsRequired = false, Name=@"columnCapModel", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(ColumnCapModel))]
+        public ColumnCapModel columnCapModel
+        {
+            get { return _columnCapModel; }
+            set { _columnCapModel = value; }
+        }
+
+        /// <summary>
+        /// Defaults to SS_GENERIC_SUPPORT (0), set by the initializer of _source further down.
+        /// SS_LINKED is written as 1. linkGUID, field 51, is carried beside it.
+        /// </summary>
+        [global::ProtoBuf.ProtoMember(50, IsRequired = false, Name=@"source", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.SupportSource.SS_GENERIC_SUPPORT)]
+        public Support.SupportSource source
+        {
+            get { return _source; }
+            set { _source = value; }
+        }
+
+        private byte[] _linkGUID = default(byte[]);
+        [global::ProtoBuf.ProtoMember(51, IsRequired = false, Name=@"linkGUID", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        [global::System.ComponentModel.DefaultValue(default(byte[]))]
+        public byte[] linkGUID
+        {
+            get { return _linkGUID; }
+            set { _linkGUID = value; }
+        }
+
+        /// <summary>
+        /// PlateSize uses field 100. DOUBLE is 0 and the default, so only TRIPLE or DOUBLE2X are
+        /// written.
+        /// </summary>
+        private Support.PlateSizeEnum _plateSize = Support.PlateSizeEnum.DOUBLE;
+        [global::ProtoBuf.ProtoMember(100, IsRequired = false, Name=@"plateSize", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(Support.PlateSizeEnum.DOUBLE)]
+        public Support.PlateSizeEnum plateSize
+        {
+            get { return _plateSize; }
+            set { _plateSize = value; }
+        }
+
+        /// <summary>
+        /// Holds fields that this contract does not know. protobuf-net keeps them here when reading
+        /// and writes them back out, so data from a tool with more fields survives a pass through
+        /// this class.
+        /// </summary>
+        private global::ProtoBuf.IExtension extensionObject;
+        /// <summary>
+        /// Enum contracts store the listed Value numbers. Changing a number changes the meaning of
+        /// data already saved or sent.
+        /// </summary>
+        [global::ProtoBuf.ProtoContract(Name=@"SupportSource")]
+        public enum SupportSource
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"SS_GENERIC_SUPPORT", Value=0)]
+            SS_GENERIC_SUPPORT = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"SS_LINKED", Value=1)]
+            SS_LINKED = 1
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"SquashBlockType")]
+        public enum SquashBlockType
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"SBT_NONE", Value=0)]
+            SBT_NONE = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"SBT_ONESIDE", Value=1)]
+            SBT_ONESIDE = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"SBT_TWOSIDES", Value=2)]
+            SBT_TWOSIDES = 2
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"BearingLengthCondition")]
+        public enum BearingLengthCondition
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"BLC_Expected", Value=0)]
+            BLC_Expected = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"BLC_UnexpectedLengthWithoutHangingPly", Value=1)]
+            BLC_UnexpectedLengthWithoutHangingPly = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"BLC_UnexpectedLengthWithHangingPly", Value=2)]
+            BLC_UnexpectedLengthWithHangingPly = 2
+        }
+        /// <summary>
+        /// The values skip 5, so COLUMN_CAP is 6. Use the listed values as they stand rather than
+        /// assuming they are consecutive.
+        /// </summary>
+        [global::ProtoBuf.ProtoContract(Name=@"SupportTypeEnum")]
+        public enum SupportTypeEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"WALL", Value=0)]
+            WALL = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEAM", Value=1)]
+            BEAM = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"HANGER", Value=2)]
+            HANGER = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"POST", Value=3)]
+            POST = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"MASONRY_WALL", Value=4)]
+            MASONRY_WALL = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"COLUMN_CAP", Value=6)]
+            COLUMN_CAP = 6
+        }
+
+        /// <summary>
+        /// The numbering has gaps at 17 to 20 and 29 to 30. Each entry's wire value is its explicit
+        /// number, not its position in the list.
+        /// </summary>
+        [global::ProtoBuf.ProtoContract(Name=@"BearingMaterialTypeEnum")]
+        public enum BearingMaterialTypeEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"kMaterialNone", Value=0)]
+            kMaterialNone = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"kSteel", Value=1)]
+            kSteel = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"kDougFir", Value=2)]
+            kDougFir = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"kSoPine", Value=3)]
+            kSoPine = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"kSprucePineFir", Value=4)]
+            kSprucePineFir = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"kRedwood", Value=5)]
+            kRedwood = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaLam", Value=6)]
+            kVersaLam = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"kGluLam24FV4", Value=7)]
+            kGluLam24FV4 = 7,
+            [global::ProtoBuf.ProtoEnum(Name=@"kGluLam24FV8", Value=8)]
+            kGluLam24FV8 = 8,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStud", Value=9)]
+            kVersaStud = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStrand", Value=10)]
+            kVersaStrand = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"kHemFir", Value=11)]
+            kHemFir = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"kClassC16", Value=12)]
+            kClassC16 = 12,
+            [global::ProtoBuf.ProtoEnum(Name=@"kClassC24", Value=13)]
+            kClassC24 = 13,
+            [global::ProtoBuf.ProtoEnum(Name=@"kMasonry29LTE150", Value=14)]
+            kMasonry29LTE150 = 14,
+            [global::ProtoBuf.ProtoEnum(Name=@"kMasonry36LTE150", Value=15)]
+            kMasonry36LTE150 = 15,
+            [global::ProtoBuf.ProtoEnum(Name=@"kMasonry73LTE150", Value=16)]
+            kMasonry73LTE150 = 16,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaLamSP", Value=21)]
+            kVersaLamSP = 21,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL14", Value=22)]
+            kVL14 = 22,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL16", Value=23)]
+            kVL16 = 23,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL17", Value=24)]
+            kVL17 = 24,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL18", Value=25)]
+            kVL18 = 25,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL19", Value=26)]
+            kVL19 = 26,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL20", Value=27)]
+            kVL20 = 27,
+            [global::ProtoBuf.ProtoEnum(Name=@"kNorthern", Value=28)]
+            kNorthern = 28,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStrandLSL13", Value=31)]
+            kVersaStrandLSL13 = 31,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStrandLSL13ZB", Value=32)]
+            kVersaStrandLSL13ZB = 32,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStrandLSL15", Value=33)]
+            kVersaStrandLSL15 = 33,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVersaStrandLSL17", Value=34)]
+            kVersaStrandLSL17 = 34,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL15E17E", Value=35)]
+            kVL15E17E = 35,
+            [global::ProtoBuf.ProtoEnum(Name=@"kVL18E23E", Value=36)]
+            kVL18E23E = 36
+        }
+
+        /// <summary>
+        /// The zero value here is NOTCH, while the property default is NONE (4).
+        /// </summary>
+        [global::ProtoBuf.ProtoContract(Name=@"ConditionEnum")]
+        public enum ConditionEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"NOTCH", Value=0)]
+            NOTCH = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"BIRDSMOUTH", Value=1)]
+            BIRDSMOUTH = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"CONNECTOR", Value=2)]
+            CONNECTOR = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEVELED", Value=3)]
+            BEVELED = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"NONE", Value=4)]
+            NONE = 4
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"SupportConfigurationTypeEnum")]
+        public enum SupportConfigurationTypeEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"BOTTOM", Value=0)]
+            BOTTOM = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"TOP", Value=1)]
+            TOP = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"FLUSH", Value=2)]
+            FLUSH = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"SIDE", Value=3)]
+            SIDE = 3
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"NotchBevelEnum")]
+        public enum NotchBevelEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"NB_NONE", Value=0)]
+            NB_NONE = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"NB_NOTCH", Value=1)]
+            NB_NOTCH = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"NB_BEVEL", Value=2)]
+            NB_BEVEL = 2
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"PositionReferenceEnum")]
+        public enum PositionReferenceEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"Default", Value=0)]
+            Default = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"Left", Value=1)]
+            Left = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"Center", Value=2)]
+            Center = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"LeftRight", Value=3)]
+            LeftRight = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"Right", Value=4)]
+            Right = 4
+        }
+
+        [global::ProtoBuf.ProtoContract(Name=@"PlateSizeEnum")]
+        public enum PlateSizeEnum
+        {
+
+            [global::ProtoBuf.ProtoEnum(Name=@"DOUBLE", Value=0)]
+            DOUBLE = 0,
+            [global::ProtoBuf.ProtoEnum(Name=@"TRIPLE", Value=1)]
+            TRIPLE = 1,
+            [global::ProtoBuf.ProtoEnum(Name=@"DOUBLE2X", Value=2)]
+            DOUBLE2X = 2
+        }
+
+        /// <summary>
+        /// These backing fields are declared apart from their properties. Their initializers still
+        /// act as each property's "absent" value and must match the DefaultValue attributes on
+        /// source, canApplySafetyFactor, the two visibility flags and bearingLengthCondition.
+        /// </summary>
+        private Support.SupportSource _source = Support.SupportSource.SS_GENERIC_SUPPORT;
+        
+        private bool _canApplySafetyFactor;
+        private bool _isBevelSlopeIndicatorVisible = true;
+        private bool _isNotchDimensionVisible = true;
+
+        private BearingLengthCondition _bearingLengthCondition = BearingLengthCondition.BLC_Expected;
+
+        /// <summary>
+        /// Explicit IExtensible implementation that protobuf-net calls to store and replay unknown
+        /// fields. createIfMissing is false on paths that only read, so no extension object is
+        /// created when nothing was kept.
+        /// </summary>
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+            => global::ProtoBuf.Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+    }
+
+}

@@ -1,0 +1,301 @@
+namespace LormeNix.Common.Resources {
+    public partial class Resource {
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sheer Panel.
+        /// </summary>
+        public static string WoodWallComponentType_SheerPanel {
+            get {
+                return ResourceManager.GetString("WoodWallComponentType_SheerPanel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sill Plates.
+        /// </summary>
+        public static string WoodWallComponentType_SillPlates {
+            get {
+                return ResourceManager.GetString("WoodWallComponentType_SillPlates", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Strip Bracing.
+        /// </summary>
+        public static string WoodWallComponentType_StripBracing {
+            get {
+                return ResourceManager.GetString("WoodWallComponentType_StripBracing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subassembly.
+        /// </summary>
+        public static string WoodWallComponentType_Subassembly {
+            get {
+                return ResourceManager.GetString("WoodWallComponentType_Subassembly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Top Plates.
+        /// </summary>
+        public static string WoodWallComponentType_TopPlates {
+            get {
+                return ResourceManager.GetString("WoodWallComponentType_TopPlates", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WorkAssignment.
+        /// </summary>
+        public static string WorkAssignment_bo {
+            get {
+                return ResourceManager.GetString("WorkAssignment_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Assignment Discussions.
+        /// </summary>
+        public static string WorkAssignment_DiscussionHeader {
+            get {
+                return ResourceManager.GetString("WorkAssignment_DiscussionHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The Work Assignment Discussion has been deleted.
+        /// </summary>
+        public static string WorkAssignment_DiscussionItemHasBeenDeleted {
+            get {
+                return ResourceManager.GetString("WorkAssignment_DiscussionItemHasBeenDeleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Assignment Discussion locked, a retry will be scheduled.
+        /// </summary>
+        public static string WorkAssignment_DiscussionItemLockMessage {
+            get {
+                return ResourceManager.GetString("WorkAssignment_DiscussionItemLockMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Assignment {0} Discussion.
+        /// </summary>
+        public static string WorkAssignment_DiscussionItemName {
+            get {
+                return ResourceManager.GetString("WorkAssignment_DiscussionItemName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Edit.
+        /// </summary>
+        public static string WorkAssignment_EditHeader {
+            get {
+                return ResourceManager.GetString("WorkAssignment_EditHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The Work Assignment has been deleted.
+        /// </summary>
+        public static string WorkAssignment_HasBeenDeleted {
+            get {
+                return ResourceManager.GetString("WorkAssignment_HasBeenDeleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Assignment.
+        /// </summary>
+        public static string WorkAssignment_Header {
+            get {
+                return ResourceManager.GetString("WorkAssignment_Header", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Include.
+        /// </summary>
+        public static string WorkAssignment_Include {
+            get {
+                return ResourceManager.GetString("WorkAssignment_Include", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Assignment locked, a retry will be scheduled.
+        /// </summary>
+        public static string WorkAssignment_LockMessage {
+            get {
+                return ResourceManager.GetString("WorkAssignment_LockMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New.
+        /// </summary>
+        public static string WorkAssignment_NewHeader {
+            get {
+                return ResourceManager.GetString("WorkAssignment_NewHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dates required in order to allow updates.
+        /// </summary>
+        public static string WorkAssignment_UpdateDateRequiredMessage {
+            get {
+                return ResourceManager.GetString("WorkAssignment_UpdateDateRequiredMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center.
+        /// </summary>
+        public static string WorkStationCapacity_CalendarUnit_bo {
+            get {
+                return ResourceManager.GetString("WorkStationCapacity_CalendarUnit_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Capacity.
+        /// </summary>
+        public static string WorkStationCapacity_CalendarUnit_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkStationCapacity_CalendarUnit_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Name.
+        /// </summary>
+        public static string WorkStationName_CalendarUnit_bo {
+            get {
+                return ResourceManager.GetString("WorkStationName_CalendarUnit_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center.
+        /// </summary>
+        public static string WorkStationName_ComponentItem_bo {
+            get {
+                return ResourceManager.GetString("WorkStationName_ComponentItem_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Production Process.
+        /// </summary>
+        public static string WorkStationName_ComponentItem_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkStationName_ComponentItem_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center.
+        /// </summary>
+        public static string WorkStationName_Item_bo {
+            get {
+                return ResourceManager.GetString("WorkStationName_Item_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Item.
+        /// </summary>
+        public static string WorkStationName_Item_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkStationName_Item_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center.
+        /// </summary>
+        public static string WorkStationName_ProductionGroup_bo {
+            get {
+                return ResourceManager.GetString("WorkStationName_ProductionGroup_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Production Process.
+        /// </summary>
+        public static string WorkStationName_ProductionGroup_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkStationName_ProductionGroup_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center.
+        /// </summary>
+        public static string WorkStationName_ServicingPeriod_bo {
+            get {
+                return ResourceManager.GetString("WorkStationName_ServicingPeriod_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ServicingPeriod WC Schedule.
+        /// </summary>
+        public static string WorkStationName_ServicingPeriod_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkStationName_ServicingPeriod_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Center Search.
+        /// </summary>
+        public static string WorkstationsDataTransferProvider_Name {
+            get {
+                return ResourceManager.GetString("WorkstationsDataTransferProvider_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Unit.
+        /// </summary>
+        public static string WorkUnit_Item_bo {
+            get {
+                return ResourceManager.GetString("WorkUnit_Item_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Unit Item.
+        /// </summary>
+        public static string WorkUnit_Item_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkUnit_Item_bo_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Estimates.
+        /// </summary>
+        public static string WorkUnits_ItemCostBreakdowns_bo {
+            get {
+                return ResourceManager.GetString("WorkUnits_ItemCostBreakdowns_bo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work Estimate.
+        /// </summary>
+        public static string WorkUnits_ItemCostBreakdowns_bo_Description {
+            get {
+                return ResourceManager.GetString("WorkUnits_ItemCostBreakdowns_bo_Description", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+using System.Reflection;
+
+[assembly: AssemblyTitle("BrisaNor")]
+[assembly: AssemblyVersion("4.6.9129.625")]

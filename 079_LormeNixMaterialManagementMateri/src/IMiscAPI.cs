@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.MaterialsAPI {
+        /// <summary>
+        /// Miscellaneous API entry points.
+        /// </summary>
+        public interface IMiscAPI {
+
+                void InitializingMMSSpecificContext();
+
+         }
+}

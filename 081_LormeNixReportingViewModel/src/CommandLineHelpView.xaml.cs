@@ -1,0 +1,9 @@
+namespace LormeNix.Reporting.ViewModel
+{
+    /// <summary>
+    /// This holds no state or behavior.
+    /// </summary>
+    public class CommandLineHelpViewModel
+    {
+    }
+}

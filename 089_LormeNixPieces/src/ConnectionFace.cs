@@ -1,0 +1,21 @@
+using System;
+
+namespace LormeNix.Pieces
+{
+	/// <summary>
+	/// Bit flags; the combined members are unions of the single faces, e.g. FrontAndBack = 0x4 |
+	/// 0x8 = 0xC.
+	/// </summary>
+	[Flags]
+	public enum ConnectionFace
+	{
+		Undefined = 0x0,
+		Top = 0x1,
+		Bottom = 0x2,
+		Front = 0x4,
+		Back = 0x8,
+		FrontAndBack = 0xC,
+		TopAndBottom = 0x3,
+		AllFaces = 0xF
+	}
+}

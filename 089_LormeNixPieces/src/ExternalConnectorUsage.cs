@@ -1,0 +1,13 @@
+namespace LormeNix.Pieces
+{
+	/// <summary>
+	/// Both equals Hanger | Holddown in value (1 | 2 = 3), though the enum is not marked as flags.
+	/// </summary>
+	public enum ExternalConnectorUsage
+	{
+		None = 0,
+		Hanger = 1,
+		Holddown = 2,
+		Both = 3
+	}
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.Pieces
+{
+	/// <summary>
+	/// How a fixing is mounted; None means no mount.
+	/// </summary>
+	public enum FixingMount
+	{
+		None = 0,
+		Face = 1,
+		Top = 2
+	}
+}

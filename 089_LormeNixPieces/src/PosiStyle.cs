@@ -1,0 +1,14 @@
+namespace LormeNix.Pieces
+{
+	/// <summary>
+	/// Style of metal web placement on a member.
+	/// </summary>
+	public enum PosiStyle
+	{
+		NO_POSI = 0,
+		FULL_POSI = 1,
+		NEAR_POSI = 2,
+		FAR_POSI = 3,
+		ISMETAL = 4
+	}
+}

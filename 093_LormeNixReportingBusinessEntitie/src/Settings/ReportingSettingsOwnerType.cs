@@ -1,0 +1,32 @@
+using System.ComponentModel;
+using LormeNix.Foundation.Core;
+
+namespace LormeNix.Reporting.BusinessEntities.Settings
+{
+    /// <summary>
+    /// Describes the level that a settings class pertains to.
+    /// </summary>
+    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
+    public enum ReportingSettingsOwnerType : int
+    {
+        /// <summary>
+        /// Settings is associated to a specific operating company.
+        /// </summary>
+        OperatingCompany = 3,
+
+        /// <summary>
+        /// Settings is associated to a facility.
+        /// </summary>
+        Facility = 1,
+
+        /// <summary>
+        /// Settings is associated to a user.
+        /// </summary>
+        User = 2,
+
+        /// <summary>
+        /// Settings is associated to the software vendor.
+        /// </summary>
+        LormeNix = 0
+    }
+}

@@ -1,0 +1,6 @@
+using LormeNix.Reporting.BusinessEntities.Output;
+
+namespace LormeNix.Reporting.Services.DeliveryService
+{
+    public delegate void DeliveryServiceEventHandler(DeliveryJob job);
+}

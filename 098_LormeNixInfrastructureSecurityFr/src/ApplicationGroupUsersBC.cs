@@ -1,0 +1,12 @@
+using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.DAC;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.SecurityFramework.Entity;
+
+namespace LormeNix.Infrastructure.SecurityFramework.BC
+{
+	public class ApplicationGroupUsersBC : RootEntityBC<ApplicationGroupUsers>
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using LormeNix.Reporting.Helper;
+
+namespace LormeNix.Reporting.View.Designer
+{
+    /// <summary>
+    /// Interaction logic for ReportDesignErrorWindow.xaml
+    /// </summary>
+    public partial class ReportDesignErrorWindow : BaseWindow
+    {
+        public ReportDesignErrorWindow()
+        {
+            InitializeComponent();
+            WindowHelper.MakeDialogWindow(this);
+            // Caps the height at the owner's height only when an owner is already set here;
+            // otherwise the height is left uncapped.
+            if (this.Owner != null)
+            {
+                this.MaxHeight = this.Owner.ActualHeight;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Common.BusinessLogic.BusinessOrganizationConfiguration
+{
+    public enum ChangeType
+    {
+        Added,
+        Updated, 
+        Deleted,
+        ValidateForDelete = 6,
+    }
+}

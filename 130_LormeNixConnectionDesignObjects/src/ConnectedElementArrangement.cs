@@ -1,0 +1,13 @@
+namespace LormeNix.ConnectionDesign.Objects
+{
+  public enum ConnectedElementArrangement
+  {
+    /// <summary>
+    /// None is zero, so an unset field reads as no arrangement.
+    /// </summary>
+    None = 0,
+    SingleTopChord,
+    SingleBottomChord,
+    NormalHeel,
+  }
+}

@@ -1,0 +1,40 @@
+using System.Threading.Tasks;
+
+namespace LormeNix.ConnectionDesign.Objects
+{
+    /// <summary>
+    /// Enumeration of connection angle types. Name given by WDCheck as defined in CheckConnIHandler.cs
+    /// MIN, MAX, PAR, PARC, CROSS, SIDE, BUTT
+    /// </summary>
+    public enum ConnectionType
+    {
+        /// <summary>
+        /// None describes that there is no connection.
+        /// </summary>
+        None = -1,
+        /// <summary>
+        /// Butt describes that there is a butt connection.
+        /// </summary>
+        Butt = 0,
+        /// <summary>
+        /// Cross describes that there is a cross connection.
+        /// </summary>
+        Cross,
+        /// <summary>
+        /// Parallel describes that there is a parallel connection.
+        /// </summary>
+        Parallel,
+        /// <summary>
+        /// ParallelCross describes that there is a parallel cross connection.
+        /// </summary>
+        ParallelCross,
+        /// <summary>
+        /// Side describes that there is a side connection.
+        /// </summary>
+        Side,
+        /// <summary>
+        /// Maximum pre-defined connect types. This is not an actual connection type to be used.
+        /// </summary>
+        Max
+    }
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Admin.UI.FacilityConfig.Values
+{
+    /// <summary>
+    /// Lets the view refocus and refresh after fields are reordered.
+    /// </summary>
+    public interface IUserDefinedFieldsView
+    {
+        void SetFocusOnNameField();
+
+        void RefreshDataAfterMoveUpDown();
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace LormeNix.Admin.UI.Security
+{
+    public interface IUserAccountList
+    {
+        UserAccountListViewModel ViewModel { get; set; }
+        IUserAccountDetailView UserAccountDetailControl { get; }
+    }
+}

@@ -1,0 +1,39 @@
+namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
+{
+    /// <summary>
+    /// The type of action taken.
+    /// </summary>
+    public enum ActionType
+        : byte
+    {
+        /// <summary>
+        /// No Action.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Recost.
+        /// </summary>
+        Recost,
+
+        /// <summary>
+        /// Report.
+        /// </summary>
+        Report,
+
+        /// <summary>
+        /// External.
+        /// </summary>
+        External,
+
+        /// <summary>
+        /// CommunicateWithProduction.
+        /// </summary>
+        CommunicateWithProduction,
+
+        /// <summary>
+        /// Notify users.
+        /// </summary>
+        NotifyUsers,
+    }
+}

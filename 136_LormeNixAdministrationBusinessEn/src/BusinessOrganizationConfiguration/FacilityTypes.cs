@@ -1,0 +1,19 @@
+using System;
+
+namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
+{
+	/// <summary>
+	/// Facility Types Enum
+	/// </summary>
+	[FlagsAttribute]
+	public enum FacilityTypes
+	{
+		/// <summary>
+		/// Combinable bits, e.g. Design | Manufacturing is 6; no member names 0.
+		/// </summary>
+		Owner = 0x01,
+		Design = 0x02,
+		Manufacturing = 0x04,
+		Shipping = 0x08
+	}
+}

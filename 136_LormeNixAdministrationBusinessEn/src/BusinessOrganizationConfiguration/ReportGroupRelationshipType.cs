@@ -1,0 +1,41 @@
+namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
+{
+	/// <summary>
+	/// ReportGroupRelationshipType
+	/// </summary>
+	public enum ReportGroupRelationshipType
+	{
+		/// <summary>
+		/// ApplicationCategory
+		/// </summary>
+		ApplicationCategory,
+		/// <summary>
+		/// EntityType
+		/// </summary>
+		EntityType,
+		/// <summary>
+		/// EntityTypeUsageCategory
+		/// </summary>
+		EntityTypeUsageCategory,
+		/// <summary>
+		/// ServicesParent
+		/// </summary>
+		ServicesParent,
+		/// <summary>
+		/// Services
+		/// </summary>
+		Service,
+		/// <summary>
+		/// MaterialCategory
+		/// </summary>
+		MaterialCategory,
+		/// <summary>
+		/// BeamLocation
+		/// </summary>
+		BeamLocation,
+		/// <summary>
+		/// ModelImportOnlyApplicationCategory
+		/// </summary>
+		ModelImportOnlyApplicationCategory,
+	}
+}

@@ -1,0 +1,32 @@
+using LormeNix.Foundation.Utilities.Serialization;
+using System;
+
+namespace LormeNix.Administration.BusinessEntities.Calculations
+{
+	/// <summary>
+	/// AxisSelectionType
+	/// </summary>
+	[PersistentlySerializable(Namespace = CalculationsSerializationHelper.Namespace)]
+	public enum AxisSelectionType
+	{
+		/// <summary>
+		/// Components Selection Type
+		/// </summary>
+		Components,
+
+		/// <summary>
+		/// Roof Types Selection Type
+		/// </summary>
+		RoofTypes,
+
+		/// <summary>
+		/// Floor Types Selection Type
+		/// </summary>
+		FloorTypes,
+
+		/// <summary>
+		/// Wall Types Selection Type
+		/// </summary>
+		WallTypes
+	}
+}

@@ -1,0 +1,21 @@
+namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
+{
+	/// <summary>
+	/// Purchase Order Number Types 
+	/// </summary>
+	public enum PurchaseOrderNumberType : byte
+	{
+		/// <summary>
+		/// Defines number as from OT
+		/// </summary>
+		OrderTransaction,
+		/// <summary>
+		/// Defines number as from Structure
+		/// </summary>
+		Structure,
+		/// <summary>
+		/// Defines number as a Manual Entry
+		/// </summary>
+		Manual
+	}
+}

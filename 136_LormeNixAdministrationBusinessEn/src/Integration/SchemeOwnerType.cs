@@ -1,0 +1,21 @@
+namespace LormeNix.Administration.BusinessEntities.Integration
+{
+	/// <summary>
+	/// Defines the type of scheme owner.
+	/// </summary>
+	public enum SchemeOwnerType
+	{
+		/// <summary>
+		/// A scheme created by admin, not owned by a particular OT or structure.
+		/// </summary>
+		SystemAdmin,
+		/// <summary>
+		/// Owned by an OT.
+		/// </summary>
+		OrderTransaction,
+		/// <summary>
+		/// Owned by a structure.
+		/// </summary>
+		Structure
+	}
+}

@@ -1,0 +1,23 @@
+namespace LormeNix.Administration.BusinessEntities
+{
+    /// <summary>
+    /// Represents an value which tells how an job number should be created.
+    /// </summary>
+    public enum JobNumberType
+    {
+        /// <summary>
+        /// Represents an job number type of Structure Reference.
+        /// </summary>
+        StructureReference = 1,
+
+        /// <summary>
+        /// Represents an job number type of OT Reference.
+        /// </summary>
+        OTReference = 2,
+
+        /// <summary>
+        /// Represents an job number type of OT &amp; Structure number.
+        /// </summary>
+        OTAndStructureReference = 3,
+    }
+}

@@ -1,0 +1,35 @@
+using LormeNix.Foundation.Utilities.Serialization;
+using System;
+using System.Resources;
+using LormeNix.Administration.Resources;
+
+namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration
+{
+	/// <summary>
+	/// CalculationType
+	/// </summary>
+    [Serializable]
+	[PersistentlySerializable(Namespace=MaterialsLaborCostingSerializationHelper.Namespace)]
+	public enum CalculationType
+	{
+		/// <summary>
+		/// Calculate work units.
+		/// </summary>
+		WorkUnit,
+
+		/// <summary>
+		/// Calculate cost.
+		/// </summary>
+		Cost,
+
+		/// <summary>
+		/// Calculate both cost and work units.
+		/// </summary>
+		CostAndWorkUnit,
+
+		/// <summary>
+		/// Pre-Calculation
+		/// </summary>
+		PreCalculation
+	}
+}

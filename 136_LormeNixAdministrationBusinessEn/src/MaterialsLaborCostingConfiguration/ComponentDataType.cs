@@ -1,0 +1,30 @@
+using LormeNix.Foundation.Utilities.Serialization;
+using System;
+using System.Resources;
+using LormeNix.Administration.Resources;
+
+namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration
+{
+	/// <summary>
+	/// ComponentDataType
+	/// </summary>
+	[Serializable]
+	[PersistentlySerializable(Namespace = MaterialsLaborCostingSerializationHelper.Namespace)]
+	public enum ComponentDataType
+	{
+		/// <summary>
+		/// Defines the Line as from Labor Cost Category
+		/// </summary>
+		LaborCostCategory = 1,
+
+		/// <summary>
+		/// Defines the Line as from Labor Cost Calculation
+		/// </summary>
+		LaborCostCalculation = 2,
+
+		/// <summary>
+		/// Defines the Line as from Component Detail
+		/// </summary>
+		ComponentDetail = 3
+	}
+}

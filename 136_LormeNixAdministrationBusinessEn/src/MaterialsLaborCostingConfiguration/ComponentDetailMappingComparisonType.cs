@@ -1,0 +1,17 @@
+namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration
+{
+	/// <summary>
+	/// Defines the types of comparisons that make the component detail mapping unique.
+	/// </summary>
+	public enum ComponentDetailMappingComparisonType
+	{
+		/// <summary>
+		/// None means we don't have to do any unique length comparison on top of mapping type.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Length indicates that the input and mapping's length must match to be considered a unique (one value assertion) match.
+		/// </summary>
+		Length
+	}
+}

@@ -1,0 +1,28 @@
+using System.Resources;
+using LormeNix.Administration.Resources;
+
+namespace LormeNix.Administration.BusinessEntities.ProductServices
+{
+	/// <summary>
+	/// Unit of measure for service product cost calculation
+	/// </summary>
+	public enum UnitOfMeasure
+	{
+		PerOccurrence,
+		PerHour
+	}
+
+	/// <summary>
+	/// The different rounding factors for service products.
+	/// </summary>
+	public enum RoundingFactor
+	{
+		/// <summary>
+		/// QuarterHour, HalfHour and OneHour are steps of 0.25, 0.5 and 1 hour.
+		/// </summary>
+		None,
+		QuarterHour,
+		HalfHour,
+		OneHour
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Xml.Serialization;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
+{
+	/// <summary>
+	/// Defines the delivery cost methods.
+	/// </summary>
+	[PersistentlySerializable(Namespace = SystemConfigurationSerializationHelper.Namespace)]
+    [FlagsAttribute]
+    public enum DeliveryCostMethod
+    {
+        /// <summary>
+        /// No cost.
+        /// </summary>
+        [XmlEnum("1")]
+        None = 1,
+        /// <summary>
+        /// Fixed cost.
+        /// </summary>
+        [XmlEnum("2")]
+        FixedCost = 2,
+        /// <summary>
+        /// Cost based on distance.
+        /// </summary>
+        [XmlEnum("4")]
+        CostPerDistance = 4,
+        /// <summary>
+        /// Cost based on the delivery area.
+        /// </summary>
+        [XmlEnum("8")]
+        CostByArea = 8,
+        /// <summary>
+        /// Cost based on a formula.
+        /// </summary>
+        [XmlEnum("16")]
+        FormulaBased = 16
+    }
+}

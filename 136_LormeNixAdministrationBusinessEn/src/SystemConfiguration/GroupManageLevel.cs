@@ -1,0 +1,19 @@
+using System.Xml.Serialization;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
+{
+	/// <summary>
+	/// Indicates the level a group can be managed at.
+	/// </summary>
+	public enum GroupManageLevel
+	{
+		/// <summary>
+		/// None is zero, the value of an unset level.
+		/// </summary>
+		None,
+		External,
+		OrderTransaction,
+		Structure
+	}
+}

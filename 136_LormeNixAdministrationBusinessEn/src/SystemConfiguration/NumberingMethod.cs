@@ -1,0 +1,31 @@
+using System;
+
+namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
+{
+	/// <summary>
+	/// NumberingMethod
+	/// </summary>
+	[Serializable]
+	public enum NumberingMethod
+	{
+		/// <summary>
+		/// Manual
+		/// </summary>
+		Manual,
+
+		/// <summary>
+		/// Auto
+		/// </summary>
+		Auto,
+
+		/// <summary>
+		/// Auto with Edit
+		/// </summary>
+		AutoWithEdit,
+
+		/// <summary>
+		/// Auto with Edit Prompt
+		/// </summary>
+		AutoWithEditPrompt
+	}
+}

@@ -1,0 +1,28 @@
+namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
+{
+	/// <summary>
+	/// NumberingScheme
+	/// </summary>
+	public enum NumberingScheme
+	{
+		/// <summary>
+		/// Create new Reference.
+		/// </summary>
+		CreateNewReference,
+
+		/// <summary>
+		/// Inherit the Scheme.
+		/// </summary>
+		InheritScheme,
+
+		/// <summary>
+		/// Keep Sequence Number only. 
+		/// </summary>
+		KeepSequenceNumberOnly,
+
+		/// <summary>
+		/// Change the ID character only. 
+		/// </summary>
+		ChangeIDCharOnly
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using LormeNix.Foundation.Utilities.Extension;
+using LormeNix.Foundation.Utilities.Globalization;
+using LormeNix.Administration.Resources;
+
+namespace LormeNix.Administration.BusinessEntities.TrackingPoints
+{
+	/// <summary>
+	/// Type of business object being tracked progress on.
+	/// </summary>
+	public enum BusinessObjectType
+	{		
+		/// <summary>
+		/// Explicit numbers 0-14 with no gaps, so reordering keeps values and a new member takes
+		/// 15. Each resource key is EnumDescription_BusinessObjectType_ plus the member name.
+		/// </summary>
+		[LocalizableDescription("EnumDescription_BusinessObjectType_OrderTransaction", typeof(Resource))]
+		OrderTransaction = 0,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Structure", typeof(Resource))]
+		Structure = 1,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProjectDeliveryGroup", typeof(Resource))]
+		ProjectDeliveryGroup = 2,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StructureDeliveryGroup", typeof(Resource))]
+		StructureDeliveryGroup = 3,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_BandingPack", typeof(Resource))]
+		BandingPack = 4,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProjectProductionGroup", typeof(Resource))]
+		ProjectProductionGroup = 5,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StructureProductionGroup", typeof(Resource))]
+		StructureProductionGroup = 6,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Item", typeof(Resource))]
+		Item = 7,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_InvoiceGroup", typeof(Resource))]
+		InvoiceGroup = 8,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_MultiQuote", typeof(Resource))]
+		MultiQuote = 9,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SealGroup", typeof(Resource))]
+		SealGroup = 10,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SupplierGroup", typeof(Resource))]
+		SupplierGroup = 11,
+		/// <summary>
+		/// Project is 12 here but 0 in TreeBusinessObjectType, so the numbers do not carry over.
+		/// </summary>
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Project", typeof(Resource))]
+		Project = 12,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Facility", typeof(Resource))]
+		Facility = 13,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionPack", typeof(Resource))]
+		ProductionPack = 14
+	}
+}

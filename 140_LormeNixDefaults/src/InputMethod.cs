@@ -1,0 +1,12 @@
+namespace LormeNix.Defaults
+{
+    /// <summary>
+    /// Zero means no input method; Shape and Detail are the only chosen modes.
+    /// </summary>
+    public enum InputMethod
+    {
+        None     = 0,
+        Shape    = 1,
+        Detail   = 2 
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using System.Windows.Controls;
+
+namespace LormeNix.Foundation.UI.Validation.Rules
+{
+    /// <summary>
+    /// Expression is matched against the value as a string. Regex.IsMatch throws when the input or
+    /// the pattern is null.
+    /// </summary>
+    [Serializable]
+    public class RegExRule : RuleBase
+    {
+        private string _expression;
+
+        [System.Xml.Serialization.XmlAttribute]
+        public string Expression
+        {
+            get
+            {
+                return _expression;
+            }
+            set
+            {
+                _expression = value;
+            }
+        }
+
+        public override ValidationResult DoValidate(object value, CultureInfo cultureInfo)
+        {
+            if (!Regex.IsMatch(value as string, Expression))
+            {
+                return new ValidationResult(false, Message);
+            }
+
+            return ValidationResult.ValidResult;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using LormeNix.Infrastructure.BC;
+
+
+namespace LormeNix.Infrastructure.BusConfiguration.DataAccess.BC                     
+{
+    public class BusConfigurationBCFactory : BaseBCFactory
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.IntegrationMessaging.Messages
+{
+	/// <summary>
+	/// Message for Requesting Assembly Stations
+	/// </summary>
+	public class AssemblyStationsRequest : IPayloadData
+	{
+		// Empty message.
+	}
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.IntegrationMessaging.Messages
+{
+	/// <summary>
+	/// Message for Requesting Cutting Schemes
+	/// </summary>
+	public class CuttingSchemesRequest : IPayloadData
+	{
+		// Empty message.
+	}
+}

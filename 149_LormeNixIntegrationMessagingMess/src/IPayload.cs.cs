@@ -1,0 +1,7 @@
+namespace LormeNix.IntegrationMessaging.Messages
+{
+    public interface IPayloadParser
+    {
+        IPayloadData Parse(IIntegrationMessage message);
+    }
+}

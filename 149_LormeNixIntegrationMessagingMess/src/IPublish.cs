@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace LormeNix.IntegrationMessaging.Messages
+{
+    public interface IPublish
+    {
+        Task PublishAsync<T>(T alert, string recipientName);
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Management.Common.UI.ApplicationMenu
+{
+	/// <summary>
+	/// Options categories; General is the only one.
+	/// </summary>
+	public enum OptionCategory
+	{
+		General,
+	}
+}

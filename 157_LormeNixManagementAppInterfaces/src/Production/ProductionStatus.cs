@@ -1,0 +1,16 @@
+namespace LormeNix.ManagementApp.Interfaces.Production
+{
+    /// <summary>
+    /// Stored as a byte. None = 0 is the default value.
+    /// </summary>
+    public enum ProductionStatus : byte
+    {
+        None,
+        Accepted,
+        Sent,
+        Failed,
+        RecallAccepted,
+        RecallRejected,
+        RecallRequested
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace LormeNix.ManagementApp.Interfaces
+{
+    /// <summary>
+    /// Flags enum: values combine, e.g. Search | Sortable = 2 + 256 = 258.
+    /// </summary>
+    [Flags]
+    [DataContract]
+    public enum SearchType
+    {
+        /// <summary>
+        /// None is zero, so it is the result when no flag is set.
+        /// </summary>
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        Gadget = (1 << 0),
+        [EnumMember]
+        Search = (1 << 1),
+        [EnumMember]
+        Reporting = (1 << 2),
+        [EnumMember]
+        Navigational = (1 << 3),
+        [EnumMember]
+        Mobile = (1 << 4),
+        [EnumMember]
+        Interactive = (1 << 5),
+        [EnumMember]
+        SingleInstance = (1 << 6),
+        [EnumMember]
+        MultiInstance = (1 << 7),
+        /// <summary>
+        /// New members must take the next unused bit to stay combinable.
+        /// </summary>
+        [EnumMember]
+        Sortable = (1 << 8),
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.MaterialManagement.BusinessEntities
+{
+    /// <summary>
+    /// The values are explicit and byte-backed. Changing one changes what a cast or stored number
+    /// means.
+    /// </summary>
+    public enum SortPropertyEnum : byte { None = 0, PlateItem = 1, LengthItem = 2, PieceItem = 3, WallBracingItem = 4, SheetItem = 5 }
+
+    [PersistentlySerializable]
+    public enum DataType { Numeric = 1, Text = 2, Date = 3, Enum = 4 }
+
+    /// <summary>
+    /// Values are implied by position, so Unknown is 2.
+    /// </summary>
+    public enum WasherShape { Square, Round, Unknown }
+
+    public enum ThickDepthOptionsEnum : byte { None = 0, Any = 1, Fix = 2, Max = 3 }
+    /// <summary>
+    /// None (12) and All (13) come after the real schemes, so the last real scheme is 11. Adding a
+    /// scheme means choosing a number that leaves these two unchanged.
+    /// </summary>
+    public enum SubstitutionScheme
+    {
+        ManualPromptForSubstitutionsAsNeeded = 0,
+        PermanentlyAddMaterialToSameConsiderList = 1,
+        SameGradeSizeAndConsiderList = 2,
+        SameGradeSizeAnyConsiderList = 3,
+        SameMaterialAnyConsiderList = 4,
+        SameSizeAndConsiderList = 5,
+        SameSizeAnyConsiderList = 6,
+        SameSpeciesSizeAndAnyConsiderList = 7,
+        SameSpeciesSizeAndConsiderList = 8,
+        TemporarilyAddMaterialToSameConsiderList = 9,
+        TopOfStackAnyConsiderList = 10,
+        TopOfStackSameConsiderList = 11,
+        None = 12,
+        All = 13
+    };
+    /// <summary>
+    /// No explicit values are given, so members are numbered 0-7 by position. Inserting one shifts
+    /// None and All.
+    /// </summary>
+    public enum SubstitutionSchemeCategory { BeamPost, TrussSystems, Sheathing, JoistSystems, WallSystems, UserdefinedApplicationCategory, None, All }
+
+    /// <summary>
+    /// NONE is -1, below MATTYPE_ALL at 0. MATTYPE_MAX is 99, leaving 33-98 unused.
+    /// </summary>
+    public enum MATERIAL_TYPE
+    {
+        NONE = -1,
+        MATTYPE_ALL = 0,				/* Any material type */
+        MATTYPE_TIMBER = 1,				/* Beams Header or Posts */
+        MATTYPE_METALWEB = 2,			/* Open web steel part */
+        MATTYPE_TRIFOLD = 3,
+        MATTYPE_SHEET = 4,				/* Plywood or other sheathing */
+        MATTYPE_STRIP = 5,				/* Linear strip-like materials */
+        MATTYPE_TIMBERSTEEL = 6,		/* Hybrid Timber Steel */
+        MATTYPE_TIMBER_ON_FLAT = 7,		/* System Parts - Timber on Flat */
+        MATTYPE_TIMBER_UNDERSIZED = 8,	/* System Parts - Under Sized */
+        MATTYPE_TIMBER_MULTI_PLY = 9,	/* System Parts - Multi-Ply */
+        MATTYPE_TIMBER_STACKED = 10,	/* System Parts - Stacked */
+        MATTYPE_TIMBER_ALTERNATE = 11,	/* System Parts - Alternative Width */
+        MATTYPE_SPACED_MATERIAL = 12,	/* System Parts - Spaced */
+        MATTYPE_SPECIAL = 13,			/* Special User Defined */
+        MATTYPE_IJOIST = 14,
+        MATTYPE_STABILIZER = 15,
+        MATTYPE_SPECIAL_SHEET = 16,		/* Sheet Like memebers - when generic selected */
+        MATTYPE_SPECIAL_STRIP = 17,		/* Strip Like memebers - when generic selected */
+        MATTYPE_HARDY_FRAME = 18,			/* Hardy Frames */
+        MATTYPE_HARDY_POST = 19,			/* Hardy Posts */
+        MATTYPE_HANGER = 20,
+        MATTYPE_PLATE = 21,
+        MATTYPE_FASTENER = 22,
+        MATTYPE_CONNECTOR = 23,
+        MATTYPE_STEEL_ISHAPE = 24,		/* AISC Shapes */
+        MATTYPE_USERDEFINED_ISHAPE = 25,	/* User defined Ishapes */
+        MATTYPE_ISHAPE_EWP = 26,		/* Ishape - EWP - Laminated */
+        MATTYPE_ANGLE_AND_STRAP = 27,
+        MATTYPE_COLUMN_CAP_AND_BASE = 28,
+        MATTYPE_CONCRETE_AND_MASONRY = 29,
+        MATTYPE_HOLDOWN = 30,
+        MATTYPE_TRUSS_AND_RAFTER_TIEDOWN = 31,
+        MATTYPE_ELIMINATOR = 32,
+        MATTYPE_MAX = 99
+
+    };
+
+    /// <summary>
+    /// Positional values: None is 0, Flat is 1 and Edge is 2.
+    /// </summary>
+    [PersistentlySerializable]
+    public enum OrientationOptionsEnum : byte { None, Flat, Edge }
+
+    /// <summary>
+    /// All = 15 = 1|2|4|8. A new flag needs 16 and an updated All.
+    /// </summary>
+    [Flags]
+    public enum HybridMixedOptions { None = 0, Mixed_Species = 1, Mixed_Grade = 2, Mixed_Condition = 4, Mixed_Treatment = 8, All = 15 }
+}

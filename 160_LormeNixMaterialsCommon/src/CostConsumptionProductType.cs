@@ -1,0 +1,14 @@
+namespace LormeNix.Materials.Common
+{
+	/// <summary>Enumeration of product types used by cost consumption.</summary>
+	public enum CostConsumptionProductType
+	{
+		/// <summary>
+		/// The numbers are explicit and must stay fixed for stored values to keep their meaning.
+		/// </summary>
+		Roof = 0,
+		Floor = 1,
+		Wall = 2,
+		Item = 3,
+	}
+}

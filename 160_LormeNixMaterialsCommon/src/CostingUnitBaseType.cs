@@ -1,0 +1,21 @@
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Materials.Common
+{
+	/// <summary>Enumeration of the base units a cost is expressed in.</summary>
+	[PersistentlySerializable]
+	public enum CostingUnitBaseType
+	{
+		/// <summary>
+		/// Marked for persistent serialization, so these numbers are stored and must not change.
+		/// </summary>
+		None = 0,
+		Nominal_Volume = 1,
+		Actual_Volume = 2,
+		Piece = 3,
+		Length = 4,
+		Box = 5,
+		Weight = 6,
+		Area = 7,
+	}
+}

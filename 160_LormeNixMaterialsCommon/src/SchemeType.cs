@@ -1,0 +1,16 @@
+namespace LormeNix.Materials.Common
+{
+	/// <summary>Enumeration of known pricing schemes.</summary>
+
+	public enum SchemeType
+	{
+		/// <summary>
+		/// Positional values 0 to 4 with no None member, so the default is LengthWastage.
+		/// </summary>
+		LengthWastage,
+		QuantityWastage,
+		CostWastage,
+		MaterialCost,
+		ProxyCostCategory
+	}
+}

@@ -1,0 +1,21 @@
+namespace LormeNix.Materials.Common
+{
+	/// <summary>Shape enumeration. Uses a byte because the database is TINYINT.</summary>
+	public enum ShapeType : byte
+	{
+		/// <summary>
+		/// The byte underlying type matches the TINYINT column; every value stays within 0 to 255.
+		/// </summary>
+		NotDefined = 0,
+		Flat = 1,
+		IShape = 2,
+		Rectangular = 3,
+		Strip = 4,
+		Composite = 5,	
+		CShape = 6,
+		Fastener = 7,
+		Insulation = 8,
+		TShape = 9,
+		Receptacle = 10
+	}
+}

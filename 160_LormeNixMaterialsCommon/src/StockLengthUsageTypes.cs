@@ -1,0 +1,34 @@
+using System;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Materials.Common
+{
+	/// <summary>
+	/// Enumeration of stock length usage types.
+	/// Elements are hardcoded in schema so just define enum values to match.
+	/// </summary>
+	/// <remarks>
+	/// Note: this type doesn't seem to be used anywhere. Not to be confused with "StockLengthUsage" objects that contain type.
+	/// This inconsistency is noted for future diligence.
+	/// </remarks>
+	[Flags]
+	[PersistentlySerializable]
+	public enum StockLengthUsageTypes : byte
+	{
+		/// <summary>
+		/// Marked for persistent serialization, so the bit values are stored and must not change.
+		/// </summary>
+		None = 0x0,
+		Precut = 0x1,
+		Regular = 0x2,
+		Turboweb = 0x4, 
+		/// <summary>
+		/// The combined names cover every mix of the three bits, so any value from 0 to 7 formats
+		/// as a single name.
+		/// </summary>
+		PrecutRegular = Precut | Regular, 
+		PrecutTurboweb = Precut | Turboweb, 
+		RegularTurboweb = Regular | Turboweb, 
+		PrecutRegularTurboweb = Precut | Regular | Turboweb
+	}
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Materials.ModelAccess.Interface
+{
+    /// <summary>
+    /// Material that has a depth.
+    /// </summary>
+    public interface IHasDepth
+    {
+        float Depth { get; }
+    }
+}

@@ -1,0 +1,46 @@
+namespace LormeNix.Materials.ModelProvider
+{
+  using System.Collections.Generic;
+  using Model;
+
+  internal sealed class UDMRectangularCategoryProvider : UserMaterialCategoryProvider, IUDMRectangularCategoryProvider
+  {
+    public UDMRectangularCategoryProvider( Connection connection, MaterialCategory materialCategory ) : base( connection, materialCategory )
+    {
+    }
+
+    /// <summary>
+    /// The handle is disposed before return, so SelectAll must fill the whole list while it is
+    /// open. A null transaction passes through the cast as null.
+    /// </summary>
+    private List<UDMRectangularProvider> ExecuteSql( ITransactionProvider transaction )
+    {
+      using (Connection.Handle handle = Connection.CreateHandle( (TransactionProvider)transaction))
+      {
+        ApplicationGroupMatCat appGroupMatCat = ApplicationGroupMatCat.Create(handle, MaterialCategory.Id);
+        return SqlUDMRectangular.SelectAll( handle, appGroupMatCat );
+      }
+    }
+
+    public override IEnumerable<IMaterialProvider> GetMaterials( ITransactionProvider transaction ) => ExecuteSql( transaction );
+
+    /// <summary>
+    /// Passes no transaction, so rows written by an open transaction may not be seen here.
+    /// </summary>
+    public IEnumerable<IUserDefinedMaterialProvider> GetPredefinedUserMaterials() => ExecuteSql( null );
+    public IEnumerable<IUserDefinedMaterialProvider> GetUserDefinedMaterials( ITransactionProvider transaction ) => ExecuteSql( transaction );
+    
+    public IEnumerable<IUDMRectangularProvider> GetRectangularMaterials() => ExecuteSql( null );
+
+    /// <summary>
+    /// The transaction must be a TransactionProvider or the cast throws. The row is inserted inside
+    /// it, and the returned provider wraps the same item.
+    /// </summary>
+    public IUDMRectangularProvider InsertRectangular( ITransactionProvider itransaction, UDMRectangular item )
+    {
+      TransactionProvider transaction = (TransactionProvider)itransaction;
+      SqlUDMRectangular.Insert(transaction, item );
+      return new UDMRectangularProvider( transaction.Connection, item );
+    }
+  }
+}

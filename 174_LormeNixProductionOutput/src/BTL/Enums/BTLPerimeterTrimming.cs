@@ -1,0 +1,11 @@
+namespace LormeNix.Production.Output.BTL.Enums
+{
+	public enum BTLPerimeterTrimming
+	{
+		/// <summary>
+		/// Trimming stays off unless set explicitly.
+		/// </summary>
+		None = 0,
+		On
+	}
+}

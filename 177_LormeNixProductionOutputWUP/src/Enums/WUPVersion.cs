@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace LormeNix.Production.Output.WUP.Enums
+{
+    /// <summary>
+    /// The Description gives the version text, which is read through GetDescriptionAttribute.
+    /// </summary>
+    public enum WUPVersion
+    {
+        [Description("3.3")]
+        [XmlEnum(Name = "3.3")]
+        V33,
+
+        [Description("3.4")]
+        [XmlEnum(Name = "3.4")]
+        V34
+    }
+}

@@ -1,0 +1,16 @@
+namespace LormeNix.ProductionShared.DataTransferObjects
+{
+    /// <summary>
+    /// Source names for data sent between applications.
+    /// </summary>
+    public enum SenderApplication
+    {
+        Management,
+        Structure,
+        MBA,
+        PCL,
+        DirectFileImport,
+        Pamir,
+        Ehx
+    }
+}

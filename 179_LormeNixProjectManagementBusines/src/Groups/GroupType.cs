@@ -1,0 +1,41 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.Groups
+{
+    /// <summary>
+    /// Undefined is -1, so ProjectDeliveryGroup is 0 and a default-initialized value is a real
+    /// group type, not Undefined.
+    /// </summary>
+    public enum GroupType
+    {
+        Undefined = -1,
+        ProjectDeliveryGroup,
+        StructureDeliveryGroup,
+        BandingPack,
+        ProjectProductionGroup,
+        StructureProductionGroup,
+        InvoiceGroup,
+        SealGroup,
+        SupplierGroup,
+        ProductionPack,
+    }
+
+    /// <summary>
+    /// Invoice group fields whose values can be edited per group.
+    /// </summary>
+    public enum InvoiceGroupPricingFieldType
+    {
+        DeliveryCost,
+        DepositAmount,
+        BackChargeAmount,
+        PaidAmount
+    }
+
+    /// <summary>
+    /// None is the default, meaning no seal artifact exists.
+    /// </summary>
+    public enum SealArtifactStatus
+    {
+        None,
+        Available,
+        Downloaded,
+    }
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// Zero marks a transaction with no parent.
+    /// </summary>
+    public enum ParentTransactionType
+    {
+        NoParent = 0,
+        HistoricTransaction = 1,
+        TractQuoteTransaction = 2
+    }
+}

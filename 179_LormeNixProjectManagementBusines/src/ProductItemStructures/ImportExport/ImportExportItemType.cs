@@ -1,0 +1,24 @@
+using System.Xml.Serialization;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport
+{
+    /// <summary>
+    /// Same order as ItemAndPieceType; keep them aligned.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [XmlType(Namespace = "http://tempuri.org/ImportExportProject.xsd")]
+    [PersistentlySerializable]
+    public enum ImportExportItemType
+    {
+        Component,
+        Individual,
+        Composite,
+        Aggregate,
+        Manual,
+        Ancillary,
+        ServiceItem,
+        Manufactured,
+        ManufacturedComposite,
+    }
+}

@@ -1,0 +1,18 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
+{
+    /// <summary>
+    /// Mirrors ImportExportItemType member for member; keep both orders aligned.
+    /// </summary>
+    public enum ItemAndPieceType
+    {
+        Component,
+        Individual,
+        Composite,
+        Aggregate,
+        Manual,
+        Ancillary,
+        ServiceItem,
+        Manufactured,
+        ManufacturedComposite,
+    }
+}

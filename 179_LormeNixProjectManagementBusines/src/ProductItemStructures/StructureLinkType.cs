@@ -1,0 +1,13 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
+{
+    /// <summary>
+    /// Short-sized; Linked is 0 and the default.
+    /// </summary>
+    public enum StructureLinkType : short
+    {
+        Linked,
+        Versioned,
+        Quote,
+        Common
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
+{
+    /// <summary>
+    /// Wood is 0 and the default.
+    /// </summary>
+    public enum WallType
+    {
+        Wood,
+        Solid
+    }
+}

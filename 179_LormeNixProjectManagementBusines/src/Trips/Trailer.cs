@@ -1,0 +1,24 @@
+using System;
+using System.Data.SqlTypes;
+
+namespace LormeNix.ProjectManagement.BusinessEntities.Trips
+{
+    /// <summary>
+    /// Trailer is a TripVehicle that only reports its own vehicle type. The year is a non-nullable
+    /// short here, so this constructor never passes a null year to the base.
+    /// </summary>
+    public class Trailer : TripVehicle
+    {
+        public Trailer(Guid id, long? dbId, short vehicleYear, string make, string model, string name, string licensePlateNumber, string licenseState, string notes, bool isActive, SqlBinary timeStamp)
+            : base(id, dbId, vehicleYear, make, model, name, licensePlateNumber, licenseState, notes, isActive, timeStamp)
+        { }
+
+        public Trailer()
+        { }
+
+        public override TripVehicleType GetVehicleType()
+        {
+            return TripVehicleType.Trailer;
+        }
+    }
+}

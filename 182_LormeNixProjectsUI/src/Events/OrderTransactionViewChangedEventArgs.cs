@@ -1,0 +1,15 @@
+using System;
+
+namespace LormeNix.Projects.UI.Events
+{
+    /// <summary>
+    /// Empty payload; the event carries no data.
+    /// </summary>
+    public class OrderTransactionViewChangedEventArgs : EventArgs
+    {
+        public OrderTransactionViewChangedEventArgs()
+        {
+
+        }
+    }
+}

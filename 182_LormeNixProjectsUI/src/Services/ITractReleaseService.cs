@@ -1,0 +1,9 @@
+using LormeNix.Common.UI.Events;
+
+namespace LormeNix.Projects.UI.Services
+{
+	public interface ITractReleaseService
+	{
+		void CreateNewTractRelease(TractReleaseBuilderEventArgs args);
+	}
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.Projects.UI.Shell.TreeView
+{
+    public enum OrderTransactionOutputView
+    {
+        /// <summary>
+        /// Output actions that can be run on an order transaction.
+        /// </summary>
+        Export,
+        Import,
+        ForceCheckIn
+    }
+}

@@ -1,0 +1,12 @@
+using LormeNix.Common.BusinessEntities;
+
+namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
+{
+    public interface IHasSuppressionType
+    {
+        /// <summary>
+        /// Suppression type of the feature this tree node shows.
+        /// </summary>
+        FeatureSuppression.FeatureSuppressionTypes SuppressionType { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.SingleMemberDesign.NorthAmerica
+{
+    internal enum SupportLengthClassification
+    {
+        Short,
+        Medium,
+        Long
+    }
+}

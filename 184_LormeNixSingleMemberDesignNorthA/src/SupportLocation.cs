@@ -1,0 +1,8 @@
+namespace LormeNix.SingleMemberDesign.NorthAmerica
+{
+    internal enum SupportLocation
+    {
+        End,
+        Intermediate
+    }
+}

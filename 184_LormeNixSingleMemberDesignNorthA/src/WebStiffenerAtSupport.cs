@@ -1,0 +1,8 @@
+namespace LormeNix.SingleMemberDesign.NorthAmerica
+{
+    internal enum WebStiffenerAtSupport
+    {
+        Without,
+        With
+    }
+}

@@ -1,0 +1,7 @@
+namespace LormeNix.TrussHelper
+{
+    /// <summary>
+    /// The reason for the brace.
+    /// </summary>
+    public enum TrussBracedMemberType { ChordBrace, WebBrace }
+}

@@ -1,0 +1,11 @@
+namespace DBXAdaptor
+{
+	/// <summary>
+	/// Holds one integer and one double value.
+	/// </summary>
+	public class CCADRecord
+	{
+		public int iValue;
+		public double dValue;
+	}
+}

@@ -1,0 +1,14 @@
+using Daldaren.ConstructionXML.WallData;
+using Daldaren.ServiceInterfaces;
+
+
+namespace Daldaren.Entity
+{ 
+    public interface IStudTieComponent : IWoodWallComponent,IDistributableOnWallBreak,IDistributableOnWallMerge
+    {
+        /// <summary>
+        /// Separates system-generated stud ties from the others.
+        /// </summary>
+        bool SystemGenerated { get; }
+    }
+}

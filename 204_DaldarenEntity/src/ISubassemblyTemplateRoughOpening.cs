@@ -1,0 +1,8 @@
+using Daldaren.Geometry;
+using Daldaren.ConstructionXML.WallData;
+
+
+namespace Daldaren.Entity
+{
+
+}

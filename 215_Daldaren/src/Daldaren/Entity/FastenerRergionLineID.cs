@@ -1,0 +1,24 @@
+using Daldaren.LocalizedStrings;
+using Daldaren.Persistence;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using LormeNix.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+  #region Fastener region
+  /// <summary>
+  /// Identity of drawing test lines
+  /// </summary>
+  public enum FastenerRergionLineID
+  {
+    /// <summary>
+    /// A line for the panel polygon fastening area
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.FastenerRegion)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Additional, Daldaren.Shared.SwitchSubCategory.SheetingShortCuts)]
+    FastenerRegion = 10,
+  }
+  #endregion
+}

@@ -1,0 +1,140 @@
+using System;
+using Daldaren.LocalizedStrings;
+using Daldaren.Persistence;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using LormeNix.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+  /// <summary>
+  /// Identity of drawing lines of Repair Truss drawing
+  /// </summary>
+  [System.Flags]
+  public enum RepairTrussLineID
+  {
+    /// <summary>
+    /// Gusset of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutGussetLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    Gusset = 0x1,
+
+    /// <summary>
+    /// Scab of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutScabLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    Scab = 0x4,
+
+    /// <summary>
+    /// The connector itself.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutConnectorLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOffByDefault]
+    Connection = 0x8,
+
+    /// <summary>
+    /// Failed Gusset of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutFailedGussetLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    FailedGusset = 0x10,
+
+    /// <summary>
+    /// Failed Scab of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutFailedScabLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    FailedScab = 0x20,
+
+    /// <summary>
+    /// The failed connector itself.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutFailedConnectorLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOffByDefault]
+    FailedConnection = 0x40,
+
+    /// <summary>
+    /// Spacing line between connectors.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutConnectorNailingLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOffByDefault]
+    ConnectionNailing = 0x80,
+
+    /// <summary>
+    /// Buffer from the center line of the connector.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutConnectorBufferLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOffByDefault]
+    ConnectionBuffer = 0x100,
+
+    /// <summary>
+    /// Inactive Gusset of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutInactiveGussetLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    InactiveGusset = 0x200,
+
+    /// <summary>
+    /// Inactive Scab of the repair.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutInactiveScabLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOnByDefault]
+    InactiveScab = 0x400,
+
+    /// <summary>
+    /// Inactive connector itself.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [LocDisplayName(Strings.ID.RepairLayoutInactiveConnectorLine)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchOffByDefault]
+    InactiveConnection = 0x800,
+
+    /// <summary>
+    /// Background of the elevation.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.RepairElevationView)]
+    [LocDisplayName(Strings.ID.ElevationRepairBackground)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    ElevationRepairBackGround = 0x1000,
+
+    /// <summary>
+    /// Repair Label
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Additional, Daldaren.Shared.SwitchSubCategory.None)]
+    [LocDisplayName(Strings.ID.RepairLayoutDrawingLabel)]
+    RepairLabel = 0x2000,
+
+    /// <summary>
+    /// Ghost Gusset Id.
+    /// </summary>
+    [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
+    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.None)]
+    [LocDisplayName(Strings.ID.GhostGusset)]
+    [NoSwitch]
+    GhostGusset = 0x4000,
+    }
+}

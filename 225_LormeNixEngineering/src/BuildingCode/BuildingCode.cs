@@ -1,0 +1,78 @@
+using LormeNix.DisplayProperties;
+using LormeNix.Engineering.BuildingCode.Display;
+
+namespace LormeNix.Engineering.BuildingCode
+{
+  #region Enums
+
+  #region Design Procedures
+  /// <summary>
+  /// Solar design procedure choices. The explicit values may be stored, so keep existing numbers
+  /// unchanged when adding members.
+  /// </summary>
+  public enum SolarDesignProcedures
+  {
+    [LocDisplayName(BuildingCodeStrings.SolarReady)]
+    Solar_Ready = 0,
+
+    [LocDisplayName(BuildingCodeStrings.CustomSolar)]
+    Custom_Solar = 1
+  }
+  #endregion Design Procedures
+
+  #region Roof Install Side
+  /// <summary>
+  /// Which roof edge the solar layout starts from.
+  /// </summary>
+  public enum SolarInstallSide
+  {
+    [LocDisplayName(BuildingCodeStrings.FromLeft)]
+    From_Left = 0,
+
+    [LocDisplayName(BuildingCodeStrings.FromRight)]
+    From_Right = 1
+  }
+  #endregion Roof Install Side
+
+  #region Panel Install Side
+  /// <summary>
+  /// User_Defined is the only choice here without a matching member in SolarInstallSide.
+  /// </summary>
+  public enum SolarPanelInstallationMethod
+  {
+    [LocDisplayName(BuildingCodeStrings.LeftSide)]
+    Left_Side = 0,
+
+    [LocDisplayName(BuildingCodeStrings.RightSide)]
+    Right_Side = 1,
+
+    [LocDisplayName(BuildingCodeStrings.UserDefined)]
+    User_Defined = 2
+  }
+  #endregion Panel Install Side
+
+  #region VibrationMethodType
+  /// <summary>
+  /// Options available for the vibration span
+  /// </summary>
+  public enum VibrationSpanOptions
+  {
+        [LocDisplayName(BuildingCodeStrings.ClearSpan)]
+        ClearSpan,
+        [LocDisplayName(BuildingCodeStrings.DesignSpan)]
+        DesignSpan
+  }
+
+  /// <summary>
+  /// Member kinds that deflection limits are looked up for. Explicit values keep existing numbering
+  /// stable if members are reordered.
+  /// </summary>
+  public enum SolidForDeflection
+  {
+    Beam = 0,
+    RoofBeam = 1,
+    Header = 2
+  }
+  #endregion VibrationMethodType
+  #endregion Enums
+}

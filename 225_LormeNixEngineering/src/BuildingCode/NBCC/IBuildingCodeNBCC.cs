@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+
+using LormeNix.Common.BuildingCode.Interfaces;
+using LormeNix.Common.Software;
+using LormeNix.Common.Interfaces;
+using LormeNix.Common;
+
+using LormeNix.DisplayProperties;
+using LormeNix.Infrastructure.Resources;
+using LormeNix.Engineering.BuildingCode.Display;
+
+namespace LormeNix.Engineering.BuildingCode.NBCC
+{
+  /// <summary>
+  /// None means no ceiling support; it is value 2, not the default zero.
+  /// </summary>
+  public enum CeilingType
+  {
+    [LocDisplayName(BuildingCodeStrings.PlasterOrGypsum)]
+    PlasterOrGypsum = 0,
+    [LocDisplayName(BuildingCodeStrings.Flexible)]
+    Flexible = 1,
+    [LocDisplayName(BuildingCodeStrings.None)]
+    None = 2
+  }
+
+  /// <summary>
+  /// None is the last value, 13, so a default-initialised field reads as Yukon, not None.
+  /// </summary>
+  public enum ProvinceType
+  {
+    [LocDisplayName(BuildingCodeStrings.Yukon)]
+    Yukon = 0,
+    [LocDisplayName(BuildingCodeStrings.NorthwestTerritories)]
+    NorthwestTerritories = 1,
+    [LocDisplayName(BuildingCodeStrings.BritishColumbia)]
+    BritishColumbia = 2,
+    [LocDisplayName(BuildingCodeStrings.Nunavut)]
+    Nunavut = 3,
+    [LocDisplayName(BuildingCodeStrings.Alberta)]
+    Alberta = 4,
+    [LocDisplayName(BuildingCodeStrings.Saskatchewan)]
+    Saskatchewan = 5,
+    [LocDisplayName(BuildingCodeStrings.Manitoba)]
+    Manitoba = 6,
+    [LocDisplayName(BuildingCodeStrings.Ontario)]
+    Ontario = 7,
+    [LocDisplayName(BuildingCodeStrings.Quebec)]
+    Quebec = 8,
+    [LocDisplayName(BuildingCodeStrings.Newfoundland)]
+    Newfoundland = 9,
+    [LocDisplayName(BuildingCodeStrings.NewBrunswick)]
+    NewBrunswick = 10,
+    [LocDisplayName(BuildingCodeStrings.NovaScotia)]
+    NovaScotia = 11,
+    [LocDisplayName(BuildingCodeStrings.PEI)]
+    PEI = 12,
+    [LocDisplayName(BuildingCodeStrings.ProvinceNone)]
+    None = 13
+  }
+
+  /// <summary>
+  /// NBCC code settings. Unlike IBuildingCodeIBC, this interface does not include
+  /// ILoadDurationFactorProvider.
+  /// </summary>
+  public interface IBuildingCodeNBCC : IBuildingCode, IBearingStressProvider
+  {
+    CeilingType RoofCeilingSupportType
+    { get; }
+
+    bool IsPart4
+    { get; }
+
+    /// <summary>
+    /// Ground heights keyed by direction. A direction may be absent, so look it up with
+    /// TryGetValue.
+    /// </summary>
+    System.Collections.Generic.Dictionary<LormeNix.DisplayProperties.Direction, float> GroundHeights
+    { get; }
+    string Province
+    { get; }
+
+    string Location
+    { get; }
+
+    /// <summary>
+    /// Replaces the bearing stress values with those for the given category. This is the only
+    /// member of the interface that changes state.
+    /// </summary>
+    void SetBearingStressValuesForCategory(BearingStressValueType newType);
+
+    string ReferenceVelocityPressure
+    { get; }
+
+    string OpeningCondition
+    { get; }
+
+    string TypeOfTerrain
+    { get; }
+
+    string HeightOfGround
+    { get; }
+
+    string ImportanceCategory
+    { get; }
+  }
+}

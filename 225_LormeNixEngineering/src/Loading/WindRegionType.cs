@@ -1,0 +1,19 @@
+using LormeNix.Infrastructure.Resources;
+
+using LormeNix.DisplayProperties;
+
+namespace LormeNix.Engineering.Loading
+{
+  #region WindRegionType
+  /// <summary>
+  /// Zero, NonCyclonic, is the default when nothing is set.
+  /// </summary>
+  public enum WindRegionType
+  {
+    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.NonCyclonic)]
+    NonCyclonic = 0,
+    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Cyclonic)]
+    Cyclonic = 1
+  }
+  #endregion WindRegionType
+}

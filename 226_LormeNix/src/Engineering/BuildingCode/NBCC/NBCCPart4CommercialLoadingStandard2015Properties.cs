@@ -1,0 +1,345 @@
+namespace LormeNix.Engineering.BuildingCode.NBCC
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    using LormeNix.BuildingCode.NorthAmerica.Display;
+    using LormeNix.BuildingCode.NorthAmerica.Loading;
+    using LormeNix.Defaults;
+    using LormeNix.Engineering.BuildingCode.Display;
+    using LormeNix.Foundation.Units;
+    using LormeNix.ValueReference;
+
+    /// <summary>
+    /// Defines the <see cref="NBCCPart4CommercialLoadingStandard2015Properties" />.
+    /// </summary>
+    [Serializable]
+    public class NBCCPart4CommercialLoadingStandard2015Properties : NBCCPart4CommercialLoadingStandardPropertiesBase
+    {
+        #region Properties
+
+        /// <summary>
+        /// Ties this standard to the 2015 edition for shared edition-dependent logic.
+        /// </summary>
+        protected override BuildingCode BuildingCode
+        {
+            get
+            {
+                return BuildingCode.NBCC2015;
+            }
+        }
+
+        /// <summary>
+        /// Only the 2015 class of the three reports true, so logic specific to newer editions
+        /// applies to it alone.
+        /// </summary>
+        public override bool IsBuildingCodeNewerThan2010
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override LoadingStandardType LoadingStandard
+        {
+            get
+            {
+                return LoadingStandardType.NBCC2015DL;
+            }
+        }
+
+        public override WindDesignMethodCA[] AllowedWindDesignMethods
+        {
+            get
+            {
+                // Only 2015 methods and UserDefined are offered. A new array is built on each
+                // call.
+                return new WindDesignMethodCA[] { WindDesignMethodCA.NBCC2015CC, WindDesignMethodCA.NBCC2015MWFRS, WindDesignMethodCA.UserDefined };
+            }
+        }
+
+        public override NBCCImportanceCategory ImportanceLevel
+        {
+            get
+            {
+                return base.ImportanceLevel;
+            }
+
+            // The base setter stores the category before the opening category side effect runs.
+            set
+            {
+                base.ImportanceLevel = value;
+
+                // Post-disaster forces opening Category3. Leaving post-disaster does not restore
+                // the previous opening category.
+                if (value == NBCCImportanceCategory.CommercialPostDisaster)
+                {
+                    this.OpeningCategory = OpeningConditions.Category3;
+                }
+            }
+        }
+        #endregion Properties
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NBCCPart4CommercialLoadingStandard2015Properties"/> class.
+        /// </summary>
+        public NBCCPart4CommercialLoadingStandard2015Properties()
+        {
+        }
+
+        /// <summary>
+        /// Private copy constructor, used only by Copy.
+        /// </summary>
+        private NBCCPart4CommercialLoadingStandard2015Properties(NBCCPart4CommercialLoadingStandard2015Properties source)
+           : base(source)
+        {
+        }
+
+        /// <summary>
+        /// Initialize a new instance based on a <see cref="LoadingStandardPropertiesNBCC" />
+        /// </summary>
+        /// <param name="source"> A <see cref="LoadingStandardPropertiesNBCC" /> to be used in creating this instance </param>
+        public NBCCPart4CommercialLoadingStandard2015Properties(LoadingStandardPropertiesNBCC source)
+            : base(source)
+        {
+        }
+
+        /// <summary>
+        /// Sets fields to their defaults.
+        /// </summary>
+        public override void InitializeDefaultValues()
+        {
+            // The base defaults run first, then the wind method is remapped to its 2015
+            // equivalent.
+            base.InitializeDefaultValues();
+
+            // If the method is neither MWFRS nor CC, such as UserDefined, it is left unchanged.
+            if (this.IsWindMethodMWFRS())
+            {
+                this.WindDesignMethod = WindDesignMethodCA.NBCC2015MWFRS;
+            }
+            else if (this.IsWindMethodCC())
+            {
+                this.WindDesignMethod = WindDesignMethodCA.NBCC2015CC;
+            }
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NBCCPart4CommercialLoadingStandard2015Properties"/> class.
+        /// </summary>
+        /// <param name="info">Serialization info.</param>
+        /// <param name="context">Serialization context.</param>
+        private NBCCPart4CommercialLoadingStandard2015Properties(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+        internal override LocationDataProvider LocationDataProvider
+        {
+            get
+            {
+                // Location climate data comes from the 2015 provider singleton.
+                return LocationDataProviderNBCC2015.Instance;
+            }
+        }
+        #endregion Constructors
+
+        #region Methods
+
+        /// <summary>
+        /// Returns an independent instance through the private copy constructor.
+        /// </summary>
+        public override LoadingStandardProperties Copy()
+        {
+            return new NBCCPart4CommercialLoadingStandard2015Properties(this);
+        }
+
+        /// <summary>
+        /// The code bottom chord live load is fixed at 10 psf in internal units.
+        /// </summary>
+        public override float RoofBottomChordLiveLoadByCode
+        {
+            get
+            {
+                return (float)UnitsAPI.ConvertToInternal(10D, PressureMeasurementUnit.PoundsPerSquareFoot);
+            }
+        }
+
+        /// <summary>
+        /// The wind deflection factor is 0.75 for every commercial category. Any other category
+        /// falls back to 1.0.
+        /// </summary>
+        public override double ImportanceWindDefl
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 0.75;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.75;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 0.75;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 0.75;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The snow deflection factor is 0.9 for every commercial category. Any other category
+        /// falls back to 1.0.
+        /// </summary>
+        public override double ImportanceSnowDefl
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 0.9;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.9;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 0.9;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 0.9;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The seismic deflection factor is 1.0 in every case.
+        /// </summary>
+        public override double ImportanceSeismicDefl
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 1.0;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only CommercialLow lowers the live deflection factor, to 0.8.
+        /// </summary>
+        public override double ImportanceLiveDefl
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.8;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 1.0;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The wind strength factor is 0.8, 1.0, 1.15 and 1.25 from low to post-disaster.
+        /// </summary>
+        public override double ImportanceWindStr
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 1.15;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.8;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 1.25;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The snow strength factors mirror the wind strength factors for each category.
+        /// </summary>
+        public override double ImportanceSnowStr
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 1.15;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.8;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 1.25;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The seismic strength factor ranges from 0.8 for low to 1.5 for post-disaster.
+        /// </summary>
+        public override double ImportanceSeismicStr
+        {
+            get
+            {
+                switch (ImportanceLevel)
+                {
+                    case NBCCImportanceCategory.CommercialEmergencyShelter:
+                        return 1.3;
+                    case NBCCImportanceCategory.CommercialLow:
+                        return 0.8;
+                    case NBCCImportanceCategory.CommercialNormal:
+                        return 1.0;
+                    case NBCCImportanceCategory.CommercialPostDisaster:
+                        return 1.5;
+                    default:
+                        return 1.0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The live load strength factor is 1.0 for every category.
+        /// </summary>
+        public override double ImportanceLiveStr
+        {
+            get
+            {
+                return 1.0;
+            }
+        }
+        #endregion Methods
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Common
+{
+    /// <summary>
+    /// Gives access to the root of the organization tree.
+    /// </summary>
+    public interface IOrganizationProvider
+    {
+        IOrganization RootOrganization { get; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace LormeNix.Common.BusinessEntities.ContactInformation
+{
+    public enum PostalAddressType
+    {
+        /// <summary>
+        /// Implicit values from 0; append new types at the end.
+        /// </summary>
+        Project,
+        JobSiteInfo,
+        Business,
+        Facility,
+        Contact,
+        Employee,
+        CompanyProfile
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities
+{
+    /// <summary>
+    /// Provides information about the type of data contained in formula arguments, 
+    /// formula result properties and comparison properties.
+    /// </summary>
+    [PersistentlySerializable]
+    public enum DataType
+    {
+        /// <summary>
+        /// Data contains boolean data.
+        /// </summary>
+        Boolean = 0,
+
+        /// <summary>
+        /// Data contains monetary data.
+        /// </summary>
+        Currency,
+
+        /// <summary>
+        /// Data contains date data.
+        /// </summary>
+        Date,
+
+        /// <summary>
+        /// Data contains numeric data.
+        /// </summary>
+        Numeric,
+
+        /// <summary>
+        /// Data contains linear measurement data.
+        /// </summary>
+        Length,
+
+        /// <summary>
+        /// Data contains ratio data.
+        /// </summary>
+        Percentage,
+
+        /// <summary>
+        /// Data contains selection-list data.
+        /// </summary>
+        SelectionList,
+
+        /// <summary>
+        /// Data contains text.
+        /// </summary>
+        Text,
+
+        /// <summary>
+        /// Data contains Employee Type
+        /// </summary>
+        Employee,
+
+        /// <summary>
+        /// Data contains formula expression
+        /// </summary>
+        Formula,
+
+        /// <summary>
+        /// Data contains volumetric data.
+        /// </summary>
+        Volume,
+
+        /// <summary>
+        /// Data is force
+        /// </summary>
+        Force
+    }
+}

@@ -1,0 +1,24 @@
+using System.ComponentModel.DataAnnotations;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities.FilterConfiguration
+{
+    [PersistentlySerializable]
+    [System.Flags]
+    public enum FilterType
+    {
+        /// <summary>
+        /// Hidden from generated UI fields; the values are bits, so a filter may combine several
+        /// types.
+        /// </summary>
+        [Display(AutoGenerateField = false)]
+        Query = 1,
+        Gadget = 2,
+        Navigational = 4,
+        Reporting = 8,
+        ConditionalFormatting = 16,
+        Tract = 32,
+        Mobile = 64,
+        Portal = 128
+    }
+}

@@ -1,0 +1,19 @@
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities.FilterConfiguration
+{
+    [PersistentlySerializable]
+	public enum GadgetType
+	{
+		/// <summary>
+		/// Persistently serialized, so members must keep their positions.
+		/// </summary>
+		Grid,
+		PieChart,
+		BarChart,
+		ColumnChart,
+		LineChart,
+		Map,
+		Production
+	}
+}

@@ -1,0 +1,16 @@
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities.Methods
+{
+   /// <summary>
+   /// Values are implicit, 0 to 3, so inserting a member renumbers those after it.
+   /// </summary>
+   [PersistentlySerializable]
+   public enum MethodContext
+   {
+      OrderTransaction,
+      Structure,
+      DeliveryGroup,
+      ProductionGroup
+   }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace LormeNix.Common.BusinessEntities
+{
+	[Serializable]
+	[Flags]
+	public enum ModelDataTypes
+	{
+		/// <summary>
+		/// Each part is one bit; All must be extended when a new part is added.
+		/// </summary>
+		Invalid = 0,
+		CreationData = 1,
+		Defaults = 1 << 1,
+		Model = 1 << 2,
+		Trusses = 1 << 3,
+		Images = 1 << 4,
+		Annotations = 1 << 5,
+		TalmeRa = 1 << 6,
+		UserEngineeringSettings = 1 << 7,
+		ViewerPrimitives= 1 << 8,
+		TrussDesignResults = 1 << 9,
+        All = CreationData | Defaults | Model | Trusses | Images | Annotations | TalmeRa | UserEngineeringSettings | ViewerPrimitives | TrussDesignResults,
+	}
+}

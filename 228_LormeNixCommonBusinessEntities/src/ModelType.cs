@@ -1,0 +1,26 @@
+using System;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities
+{
+    /// <summary>
+    /// Type of model
+    /// </summary>
+	[PersistentlySerializable]
+    public enum ModelType
+    {
+		/// <summary>
+		/// Indicates that the model type hasn't been defined yet
+		/// </summary>
+		NoModel = 0,
+
+    	/// <summary>
+    	/// Indicates a standalone engineering model
+    	/// </summary>
+    	StandaloneEngineering,
+		/// <summary>
+		/// Indicates an integrated Sapphire engineering model
+		/// </summary>
+        IntegratedSapphireEngineering
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
+{
+   /// <summary>
+   /// Percentage is 0 and the default. WorkUnits is 1.
+   /// </summary>
+   public enum MarkupCalculationMethod
+   {
+      Percentage,
+      WorkUnits //user-defined for labor coverage in manufacutring metrics
+   }
+}

@@ -1,0 +1,15 @@
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
+{
+   /// <summary>
+   /// Explicit numbers 0 to 2 must stay in step with any stored values.
+   /// </summary>
+   [PersistentlySerializable]
+   public enum ProductCategoryEnum
+   {
+      RoofTrusses = 0,
+      FloorTrusses = 1,
+      WallPanels = 2
+   }
+}

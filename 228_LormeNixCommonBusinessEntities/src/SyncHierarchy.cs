@@ -1,0 +1,2 @@
+namespace LormeNix.Common.BusinessEntities{
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace LormeNix.Common.BusinessEntities{
+	/// <summary>
+	/// Defines the Sync Status
+	/// </summary>
+	public enum SyncStatus{Remote,UpToDate,OutOfDate};
+	#region SyncEntityHandler
+	// This attribute applies to the SyncEntityHandlerTypes enum declared below, not to SyncStatus.
+	[Serializable()]
+	#endregion
+	#region Enums
+
+	/// <summary>
+	/// Defines the flags for the specified sync entity handler.
+	/// </summary>
+	public enum SyncEntityHandlerTypes {
+		/// <summary>
+		/// No Flag
+		/// </summary>
+		None				= 0x00,
+		/// <summary>
+		/// The server modified date
+		/// </summary>
+		ServerModifiedDate, 
+		/// <summary>
+		/// LocalTimeStamp
+		/// </summary>
+		SqlLocalTimeStamp, 
+		/// <summary>
+		/// IndexInParent
+		/// </summary>
+		IndexInParent
+	};
+	#endregion
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Common.BusinessEntities.WorkAssignments
+{
+    /// <summary>
+    /// None maps to an empty string in ConvertAssociatedObjectTypeToString.
+    /// </summary>
+    public enum WorkAssignmentAssociatedObjectType
+    {
+        None,
+        Project,
+        OrderTransaction,
+        Structure
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Common.SyncService
+{
+    public interface IAdminSyncManager : ISyncManager
+    {
+
+        /// <summary>
+        /// The inclusiveInd flag decides how entityTypes limits the refresh.
+        /// </summary>
+        void AdminRefreshEntityEx(BaseEntity entity, bool inclusiveInd, Type[] entityTypes, BatchLoadCache cache);
+        void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache);
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using LormeNix.Foundation.Units;
+using LormeNix.Foundation.Utilities;
+using LormeNix.Foundation.Units.UI;
+using LormeNix.Common.UI.Helpers;
+
+namespace LormeNix.Common.UI.Converters
+{
+    [ValueConversion(typeof(double), typeof(string))]
+    public class ProductPropertyVolumeConverter : VolumeConverter
+    {
+        const string decimalVolumeName = "decimal-volume";
+
+        /// <summary>
+        /// An explicit unit passed as the parameter wins; otherwise the product-property volume
+        /// unit and format are used.
+        /// </summary>
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (parameter is ExternalUnit<VolumeMeasurementUnit>) return base.Convert(value, targetType, parameter, culture);
+
+            return base.Convert(value, targetType, GetVolumeUnit(), culture);    
+        }
+
+        public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Empty input becomes zero before parsing, so clearing the field stores 0. A null
+            // value throws here.
+            var valueAsString = StringHelper.ZeroIfEmpty(value.ToString());
+            
+            if (parameter is ExternalUnit<VolumeMeasurementUnit>) return base.ConvertBack(valueAsString, targetType, parameter, culture);
+
+            return base.ConvertBack(valueAsString, targetType, GetVolumeUnit(), culture);  
+        }
+
+        private ExternalUnit<VolumeMeasurementUnit> GetVolumeUnit()
+        {
+            return new ExternalUnit<VolumeMeasurementUnit>(ProductPropertyVolumeConverter.decimalVolumeName,
+                ProductPropertyMeasurementUnitHelper.GetVolumeUnit(), ProductPropertyMeasurementUnitHelper.GetUnitFormat());
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using System;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+
+namespace LormeNix.Common.UI.FilterConfiguration.Converters
+{
+    /// <summary>
+    /// Splits a flags value into its individual flags for a multi-select list, and merges them back
+    /// into one value.
+    /// </summary>
+    public class AggregateDayOfWeekConverter : IValueConverter
+    {
+        public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
+        {
+            DaysOfWeekEnum daysOfWeek;
+            if (value != null && Enum.TryParse<DaysOfWeekEnum>(value.ToString(), out daysOfWeek))
+            {
+                if (daysOfWeek != DaysOfWeekEnum.Deleted_ForceShowAll)
+                {
+                    // Lists each flag set in the value except the sentinel. HasFlag is also true
+                    // for a zero-valued member, so such a member would always be listed.
+                    return Enum.GetValues(typeof(DaysOfWeekEnum)).Cast<DaysOfWeekEnum>().Where(x => x != DaysOfWeekEnum.Deleted_ForceShowAll && daysOfWeek.HasFlag(x)).Cast<Object>().ToList<Object>();
+                }
+                else
+                {
+                    // The sentinel is shown on its own rather than expanded into the days.
+                    return new System.Collections.Generic.List<DaysOfWeekEnum>() { DaysOfWeekEnum.Deleted_ForceShowAll };
+                }
+            }
+
+            return null;
+        }
+
+        public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
+        {
+            var userSelection = (value as System.Collections.Generic.List<Object>).OfType<DaysOfWeekEnum>();
+            // XOR merges distinct single flags the same way OR does. Aggregate throws on an empty
+            // selection, and a null value throws before that.
+            var comboBoxValue = userSelection.Aggregate((x, y) => x ^ y);
+            return comboBoxValue;
+        }
+    }
+}

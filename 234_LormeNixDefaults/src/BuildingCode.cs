@@ -1,0 +1,164 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+
+	/// <summary>
+	/// Specifies the building code in design standards.
+	/// </summary>
+	[Serializable]
+	public enum BuildingCode
+	{
+		/// <summary>Unidentified building code</summary>
+		UNIDENTIFIED = -1,
+
+		// IBC Building Codes
+		/// <summary>IBC 2000 building code.</summary>
+		IBC2000 = 0,
+		/// <summary>IBC 2003 building code.</summary>
+		IBC2003 = 1,
+		/// <summary>IBC 2006 building code.</summary>
+		IBC2006 = 2,
+		/// <summary>IBC 2009 building code.</summary>
+		IBC2009 = 3,
+		/// <summary>IBC 2012 building code.</summary>
+		IBC2012 = 4,
+		/// <summary>IBC 2015 building code.</summary>
+		IBC2015 = 5,
+		/// <summary>IBC 2018 building code.</summary>
+		IBC2018 = 6,
+
+		// IRC Building Codes
+		/// <summary>IRC 2000 building code.</summary>
+		IRC2000 = 10,
+		/// <summary>IRC 2003 building code.</summary>
+		IRC2003 = 11,
+		/// <summary>IRC 2006 building code.</summary>
+		IRC2006 = 12,
+		/// <summary>IRC 2009 building code.</summary>
+		IRC2009 = 13,
+		/// <summary>IRC 2012 building code.</summary>
+		IRC2012 = 14,
+		/// <summary>IRC 2015 building code.</summary>
+		IRC2015 = 15,
+		/// <summary>IRC 2018 building code.</summary>
+		IRC2018 = 16,
+
+		// FBC Building Codes
+		/// <summary>FBC 2001 Building code</summary>
+		FBC2001 = 20,
+		/// <summary>FBC 2004 Building code</summary>
+		FBC2004 = 21,
+		/// <summary>FBC 2007 Building code</summary>
+		FBC2007 = 22,
+		/// <summary>FBC 2010 Building code</summary>
+		FBC2010 = 23,
+		/// <summary>FBC 2013 Building code</summary>
+		FBC2013 = 24,
+		/// <summary>FBC 2017 Building code</summary>
+		FBC2017 = 25,
+
+		// FRC Building Codes
+		/// <summary>FRC 2004 Building code</summary>
+		FRC2004 = 30,
+		/// <summary>FRC 2007 Building code</summary>
+		FRC2007 = 31,
+		/// <summary>FRC 2010 Building code</summary>
+		FRC2010 = 32,
+		/// <summary>FRC 2013 Building code</summary>
+		FRC2013 = 33,
+		/// <summary>FRC 2017 Building code</summary>
+		FRC2017 = 34,
+
+		// UBC Building Codes
+		/// <summary>UBC Building code</summary>
+		UBC = 40,
+		/// <summary>UBC 94 Building code</summary>
+		UBC94 = 41,
+		/// <summary>UBC 97 Building code</summary>
+		UBC97 = 42,
+
+		// WISC Building Codes
+		/// <summary>WISC Building code</summary>
+		WISC = 50,
+		/// <summary>WISC IRC Building code</summary>
+		WISC_IRC = 51,
+		/// <summary>WISC IBC Building code</summary>
+		WISC_IBC = 52,
+		/// <summary>WISC IRC 2006 Building code</summary>
+		WISC_IRC2006 = 53,
+		/// <summary>WISC IBC 2006 Building code</summary>
+		WISC_IBC2006 = 54,
+		/// <summary>WISC IBC 2009 Building code</summary>
+		WISC_IBC2009 = 55,
+		/// <summary>WISC IBC 2015 Building code</summary>
+		WISC_IBC2015 = 56,
+
+		// OBC Building Codes
+		/// <summary>Ohio IBC 2003</summary>
+		OBC_IBC03 = 60,
+		/// <summary>Ohio IRC 2003</summary>
+		ORC_IRC03 = 61,
+
+		// Other
+		/// <summary>BOCA</summary>
+		BOCA = 70,
+		/// <summary>Southern Florida Building code</summary>
+		SFBC = 71,
+		/// <summary>Standard Building code</summary>
+		SBC = 72,
+		/// <summary>Fresno Building code</summary>
+		FRESNO = 73,
+		/// <summary>MNSRC Building code</summary>
+		MNSRC = 74,
+		/// <summary>HUD Building code</summary>
+		HUD = 75,
+		/// <summary>HUD 25 deflection</summary>
+		HUD25DEST = 76,
+		/// <summary>HUD 175 No Danger</summary>
+		HUD175ND = 77,
+		/// <summary>Ohio BC 2007</summary>
+		OHIOBC07 = 78,
+		/// <summary>Ohio RC 2007</summary>
+		OHIORC07 = 79,
+		/// <summary>Ohio BC 2011</summary>
+		OHIOBC11 = 80,
+		/// <summary>Ohio RC 2011</summary>
+		OHIORC11 = 81,
+		/// <summary>HUD 200 No Danger</summary>
+		HUD200ND = 82,
+		/// <summary>Ohio BC 2013</summary>
+		OHIOBC13 = 83,
+		/// <summary>Ohio RC 2013</summary>
+		OHIORC13 = 84,
+		/// <summary>MNSRC IRC 2012 Building code</summary>
+		MNSRC_IRC2012 = 85,
+		/// <summary>FBC 2020 building code</summary>
+		FBC2020 = 86,
+		/// <summary>FRC 2020 building code</summary>
+		FRC2020 = 87,
+		/// <summary>IBC 2021 building code</summary>
+		IBC2021 = 88,
+		/// <summary>IRC 2021 building code</summary>
+		IRC2021 = 89,
+
+		// NBCC Building Codes
+		/// <summary>NBCC 1995 building code</summary>
+		NBCC1995 = 100,
+		/// <summary>NBCC 2005 building code</summary>
+		NBCC2005 = 101,
+		/// <summary>NBCC 2010 building code</summary>
+		NBCC2010 = 102,
+		/// <summary>NBCC 2015 building code</summary>
+		NBCC2015 = 103,
+		/// <summary>NBCC 2020 building code</summary>
+		NBCC2020 = 104,
+
+		// International Building Codes
+		/// <summary>Australia Standards AS</summary>
+		AS = 200,
+		/// <summary>New Zealand codes</summary>
+		NZ = 201
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+
+	/// <summary>
+	/// Specifies the chord type.
+	/// </summary>
+	[Serializable]
+	public enum ChordType
+	{
+		/// <summary>
+		/// Values are explicit and zero is CT_NULL_CHORD, so an uninitialized ChordType field reads
+		/// as no chord.
+		/// </summary>
+		CT_NULL_CHORD = 0,
+		CT_TOP_CHORD = 1,
+		CT_BOT_CHORD = 2,
+		CT_WEB_CHORD = 3,
+		CT_INT_CHORD = 4,
+		CT_WALP_CHORD = 5,
+		CT_OTHER_CHORD = 6,
+		CT_MATRIX_CHORD = 7,
+		CT_USP_JOINTER = 8,
+		CT_FICTIVE = 9,
+		CT_STUD_CHORD = 10,
+		CT_LINTEL_CHORD = 11,
+		CT_SILL_CHORD = 12,
+		CT_WALLPLATE_CHORD = 13,
+		CT_CHORD_BRACE = 14
+	}
+}

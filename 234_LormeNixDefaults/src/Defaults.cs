@@ -1,0 +1,44 @@
+using LormeNix.DisplayProperties;
+using LocComponentResources = LormeNix.TrussInterfaces.Resources.Strings;
+
+namespace LormeNix.Defaults
+{
+	#region Enumerations
+
+	/// <summary>
+	/// The truss creation method - detail, shape, template or profile?
+	/// </summary>
+	[System.Serializable]	
+	public enum TrussCreationMethod
+	{
+		Detail,
+		Shape,
+		Template,
+		Profile
+	}
+
+	/// <summary>
+	/// AnalyticalDesignMethodEndChoice enum
+	/// </summary>
+	public enum AnalyticalDesignMethodEndChoice
+	{
+		/// <summary>
+		/// Display names come from localized resources, so new members need a matching resource
+		/// string.
+		/// </summary>
+		[LocDisplayName(LocComponentResources.StrAnalyticalDesignMethodEndChoiceNone)]
+		None = 0,
+		[LocDisplayName(LocComponentResources.StrAnalyticalDesignMethodEndChoiceLeftEnd)]
+		LeftEnd = 1,
+		[LocDisplayName(LocComponentResources.StrAnalyticalDesignMethodEndChoiceRightEnd)]
+		RightEnd = 2,
+		/// <summary>
+		/// Value 3 is LeftEnd and RightEnd together; keep these numbers for code that combines end
+		/// choices.
+		/// </summary>
+		[LocDisplayName(LocComponentResources.StrAnalyticalDesignMethodEndChoiceBothEnds)]
+		BothEnds = 3,
+	}
+	#endregion
+
+}

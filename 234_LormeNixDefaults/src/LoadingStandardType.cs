@@ -1,0 +1,25 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+	/// <summary>
+	/// Loading standard type.
+	/// </summary>
+	[Serializable]
+	public enum LoadingStandardType
+	{
+		///<summary> Old standards. </summary>
+		SNOW_OLD_STANDARDS = 0,
+		///<summary> ASCE 7 98 </summary>
+		SNOW_ASCE_98 = 1,
+		///<summary> ASCE 7 02 </summary>
+		SNOW_ASCE_02 = 2,
+		///<summary> ASCE 7 05 </summary>
+		SNOW_ASCE_05 = 3,
+		///<summary> ASCE 7 10 </summary>
+		SNOW_ASCE_10 = 4,
+		///<summary> ASCE 7 16 </summary>
+		SNOW_ASCE_16 = 5
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+	/// <summary>
+	/// Specifies the overhang types.
+	/// </summary>
+	[Serializable]
+	public enum OverhangTypes
+	{
+		/// <summary>bottom overhang soffit runs vertically</summary>
+		Plumb = 0,
+		/// <summary> bottom overhang soffit runs at the same angle as the top chord</summary>
+		Square = 1,
+		/// <summary>bottom overhang soffit runs horizontal</summary>
+		Level = 2,
+		/// <summary> the outer web piece runs down to the bottom chord but DOES NOT go underneath it</summary>
+		Return = 3
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+	/// <summary>
+	/// Truss application type.
+	/// </summary>
+	[Serializable]
+	public enum TrussApplicationType
+	{
+		/// <summary>This application type has not been specified by the user.</summary>
+		Undefined = -1,
+		/// <summary> Standard pitched roof truss</summary>
+		Roof = 0,
+		/// <summary>Pitched roof truss with a level ceiling</summary>
+		Attic,
+		/// <summary>Applica a standard floor truss</summary>
+		Floor,
+		/// <summary> To be used for wind bracing a gable end</summary>
+		WindBeam,
+		/// <summary> This truss is to be used as panels that are delivered separate from the rest of the truss</summary>
+		Panel,
+		/// <summary>The total </summary>
+		NumApps
+	}
+}

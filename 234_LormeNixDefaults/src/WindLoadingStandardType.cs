@@ -1,0 +1,60 @@
+using System;
+
+namespace LormeNix.Defaults
+{
+
+	/// <summary>
+	/// Types of wind loading standards
+	/// </summary>
+	[Serializable]
+	public enum WindLoadingStandardType
+	{
+		/// <summary>
+		/// Only the first two values are explicit. From WIND_ASCE_CC_93 = 1 on, each member is one
+		/// more than the previous, so WIND_NBCC_MWFRS_20 is 40, and inserting a member shifts every
+		/// later value.
+		/// </summary>
+		WIND_USER_DEF = -1,
+		WIND_NOT_DEFINED = 0,
+		WIND_ASCE_CC_93 = 1,
+		WIND_ASCE_MWFRS_93,
+		WIND_ASCE_CC_95,
+		WIND_ASCE_MWFRS_95,
+		WIND_ASCE_CC_98,
+		WIND_ASCE_MWFRS_98,
+		WIND_ASCE_HYBRID_93,
+		WIND_ASCE_HYBRID_95,
+		WIND_ASCE_HYBRID_98,
+		WIND_ASCE_CC_02,
+		WIND_ASCE_MWFRS_02,
+		WIND_ASCE_HYBRID_02,
+		WIND_ASCE_CC_05,
+		WIND_ASCE_MWFRS_05,
+		WIND_ASCE_HYBRID_05,
+		WIND_ASCE_MWFRS_ALL_HEIGHTS_02,
+		WIND_ASCE_MWFRS_ALL_HEIGHTS_05,
+		WIND_ASCE_HYBRID_ALL_HEIGHTS_02,
+		WIND_ASCE_HYBRID_ALL_HEIGHTS_05,
+		WIND_HUD_CC,
+		WIND_ASCE_CC_10,
+		WIND_ASCE_MWFRS_10,
+		WIND_ASCE_MWFRS_ALL_HEIGHTS_10,
+		WIND_ASCE_HYBRID_10,
+		WIND_ASCE_HYBRID_ALL_HEIGHTS_10,
+		WIND_NBCC_CC_95,
+		WIND_NBCC_MWFRS_95,
+		WIND_NBCC_CC_05,
+		WIND_NBCC_MWFRS_05,
+		WIND_NBCC_CC_10,
+		WIND_NBCC_MWFRS_10,
+		WIND_NBCC_CC_15,
+		WIND_NBCC_MWFRS_15,
+		WIND_ASCE_CC_16,
+		WIND_ASCE_MWFRS_16,
+		WIND_ASCE_MWFRS_ALL_HEIGHTS_16,
+		WIND_ASCE_HYBRID_16,
+		WIND_ASCE_HYBRID_ALL_HEIGHTS_16,
+		WIND_NBCC_CC_20,
+		WIND_NBCC_MWFRS_20
+	}
+}

@@ -1,0 +1,32 @@
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Docking2010;
+using DevExpress.XtraBars.Docking2010.Customization;
+using DevExpress.XtraBars.Docking2010.Views;
+using DevExpress.XtraBars.Docking2010.Views.Tabbed;
+using DevExpress.XtraBars.Docking2010.Views.Widget;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTab;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace LormeNix.DevEx.Structure
+{
+	/// <summary>
+	/// Holds a tab page but exposes none of its members.
+	/// </summary>
+	public class LormeNixDevExTabPage
+	{
+		private XtraTabPage _wrappedTabPage;
+		public LormeNixDevExTabPage(XtraTabPage page)
+		{
+			_wrappedTabPage = page;
+		}
+	}
+}

@@ -1,0 +1,55 @@
+using System;
+
+namespace LormeNix.DisplayProperties
+{
+	/// <summary>
+	/// Describes the visual appearance of the action.
+	/// </summary>
+	/// <remarks>
+	/// This enumeration is additive; multiple values may be OR'd to provide multiple
+	/// appearances for the same action.
+	/// </remarks>
+	[Flags]
+	public enum ActionType
+	{
+		/// <summary>
+		/// Indicates that the action should be displayed in the input form command
+		/// menu as a bar button.
+		/// </summary>
+		Button = 1 << 0,
+		/// <summary>
+		/// Indicates that the action should be displayed in the input form command
+		/// menu as a context menu entry for an object.
+		/// </summary>
+		ContextMenu = 1 << 1,
+		/// <summary>
+		/// Indicates that the action should be displayed in the input form command
+		/// menu as a menu entry.
+		/// </summary>
+		StandardMenu = 1 << 2,
+		/// <summary>
+		/// Indicates that the action should be accessible from a dialog accept button.
+		/// </summary>
+		DialogAccept = 1 << 6,
+		/// <summary>
+		/// Indicates that the action should be accessible from a dialog close button.
+		/// </summary>
+		DialogDecline = 1 << 7,
+		/// <summary>
+		/// Indicates that the action executes a special command.
+		/// </summary>
+		/// <remarks>
+		/// IDisplayProperties implementing classes must supply an implementation for the
+		/// OnActionTriggered function.
+		/// </remarks>
+		ExecuteCommand = 1 << 10,
+		/// <summary>
+		/// Indicates that the action will display a selection dialog when executed.
+		/// </summary>
+		/// <remarks>
+		/// IDisplayProperties implementing classes must supply an implementation for the
+		/// OnActionTriggered function.
+		/// </remarks>
+		SelectionList = 1 << 11,
+	}
+}

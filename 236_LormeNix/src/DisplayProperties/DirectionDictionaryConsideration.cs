@@ -1,0 +1,17 @@
+namespace LormeNix.DisplayProperties
+{
+	/// <summary>
+	/// Identifies which direction names are taken into account.
+	/// </summary>
+	public enum DirectionDictionaryConsideration
+	{
+		/// <summary>
+		/// Only the standard direction names.
+		/// </summary>
+		Standard,
+		/// <summary>
+		/// The standard and the alternative direction names.
+		/// </summary>
+		StandardAndAlternative
+	}
+}

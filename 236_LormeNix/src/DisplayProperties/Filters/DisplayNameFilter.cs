@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel;
+using LormeNix.DisplayProperties;
+
+namespace LormeNix.DisplayProperties.Filters
+{
+	public class DisplayNameFilter : IDisplayPropertyModifier
+	{
+		private String _filterText;
+		public String FilterText
+		{
+			get { return _filterText; }
+		}
+
+		public DisplayNameFilter(String matchText)
+		{
+			_filterText = matchText;
+		}
+
+		public bool IsBrowsable(PropertyDescriptor pd, DisplayPropertiesBase props)
+		{
+			// Unlike ComplexStringFilter, the text is not lowercased, so a filter with capitals
+			// never matches a non-empty name.
+			return _filterText == String.Empty || pd.DisplayName.ToLower().Contains(_filterText);
+		}
+
+		public bool IsExpanded(String categoryName)
+		{
+			return true;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace LormeNix.DisplayProperties
+{
+	/// <summary>
+	/// Identifies the data formats supported by the system.
+	/// </summary>
+	[Flags]
+	public enum ImportFormat
+	{
+		///<summary>
+		/// Ifc, Almedex and others;
+		///</summary>
+		All = 1 << 0,
+
+		///<summary>
+		/// Ifc
+		///</summary>
+		IFC = 1 << 1
+	}
+}

@@ -1,0 +1,7 @@
+namespace LormeNix.DisplayProperties
+{
+	/// <summary>
+	/// Defines the prototype for handling events driven by association events.
+	/// </summary>
+	public delegate void ObjectActionAssociatedObjectTriggeredEventHandler(IDisplayProperties context, IDisplayPropertiesTree container, object associatedObject);
+}

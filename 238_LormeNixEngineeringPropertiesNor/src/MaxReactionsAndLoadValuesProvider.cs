@@ -1,0 +1,13 @@
+using LormeNix.EngineeringInterfaces;
+using LormeNix.MaterialManagement.BusinessInterfaces;
+
+namespace LormeNix.EngineeringProperties.NorthAmerica
+{
+    /// <summary>
+    /// Maintains a collection of <see cref="IMaxReactionsAndLoadValues"/>.
+    /// </summary>
+    [SupportsDesignStandards(DesignStandard.NDS2015, DesignStandard.CSA086)]
+    public class MaxReactionsAndLoadValuesProvider : GenericPropertiesProvider<
+        IMaxReactionsAndLoadValues, MaxReactionsAndLoadValues, IMaterial>, IMaxReactionsAndLoadValuesProvider
+    {}
+}

@@ -1,0 +1,19 @@
+using LormeNix.Foundation.Utilities;
+
+namespace LormeNix.EntityTypes
+{
+    /// <summary>
+    /// Each NameTag is a string key carrying the ELR_ prefix.
+    /// </summary>
+    public enum EntityLocationRegion
+    {
+        [NameTag("ELR_Roof")]
+        Roof    = 0,
+        [NameTag("ELR_Ceiling")]
+        Ceiling = 1,
+        [NameTag("ELR_Roof")]
+        Floor   = 2,
+        [NameTag("ELR_Wall")]
+        Wall    = 3
+    }
+}

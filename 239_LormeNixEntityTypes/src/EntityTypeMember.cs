@@ -1,0 +1,261 @@
+using LormeNix.Foundation.Utilities;
+using LormeNix.Foundation.Utilities.Serialization;
+
+namespace LormeNix.EntityTypes
+{
+	/// <summary>
+	/// The type is marked for persistent serialization. Existing numbers should stay fixed, and new
+	/// members should take unused values rather than renumber others.
+	/// </summary>
+	[PersistentlySerializable()]
+	public enum EntityTypeMember
+	{
+		/// <summary>
+		/// None, with value 0, is the default for an unassigned member type.
+		/// </summary>
+		[NameTag("ETM_None")]
+		None						 = 0,
+		[NameTag("ETM_TopChord")]
+		TopChord					 = 1,
+		[NameTag("ETM_BottomChord")]
+		BottomChord					 = 2,
+		[NameTag("ETM_Web")]
+		Web							 = 3,
+		[NameTag("ETM_HorizontalTopChord")]
+		HorizontalTopChord			 = 4,
+		[NameTag("ETM_TailBearingTopChord")]
+		TailBearingTopChord			 = 5,
+		[NameTag("ETM_InteriorChord")]
+		InteriorChord				 = 6,
+		[NameTag("ETM_CantileverStrut")]
+		CantileverStrut				 = 7,
+		[NameTag("ETM_EndVertical")]
+		EndVertical					 = 8,
+		/// <summary>
+		/// Value 9 is not used between EndVertical and Block, and values 17 and 18 are skipped
+		/// later on.
+		/// </summary>
+		[NameTag("ETM_Block")]
+		Block						 = 10,
+		[NameTag("ETM_FillerChord")]
+		FillerChord					 = 11,
+		[NameTag("ETM_FillerWeb")]
+		FillerWeb					 = 12,
+		[NameTag("ETM_ReinforcingWeb")]
+		ReinforcingWeb				 = 13,
+		[NameTag("ETM_Scab")]
+		Scab						 = 14,
+		[NameTag("ETM_TrimmableEnd")]
+		TrimmableEnd				 = 15,
+		[NameTag("ETM_NibBlock")]
+		NibBlock					 = 16,
+		[NameTag("ETM_TurboWeb")]
+		TurboWeb					 = 19,
+		[NameTag("ETM_CollarTie")]
+		CollarTie					 = 20,
+		[NameTag("ETM_WallMember")]
+		WallMember					 = 21,
+		[NameTag("ETM_MetalWeb")]
+		MetalWeb					 = 22,
+		[NameTag("ETM_PosiBlock")]
+		PosiBlock					 = 25,
+		[NameTag("ETM_CeilingChord")]
+		CeilingChord				 = 26,
+		[NameTag("ETM_OtherMember")]
+		OtherMember					 = 27,
+		[NameTag("ETM_TrimmableWeb")]
+		TrimmableWeb				 = 28,
+		[NameTag("ETM_BearingBlock")]
+		BearingBlock				 = 29,
+		[NameTag("ETM_LeftReinforcingMember")]
+		LeftReinforcingMember		 = 30,
+		[NameTag("ETM_LeftWedge")]
+		LeftWedge					 = 31,
+		[NameTag("ETM_RightReinforcingMember")]
+		RightReinforcingMember		 = 32,
+		[NameTag("ETM_RightWedge")]
+		RightWedge					 = 33,
+		[NameTag("ETM_GableStud")]
+		GableStud					 = 34,
+		[NameTag("ETM_Ledger")]
+		Ledger						 = 35,
+		[NameTag("ETM_SpliceBlock")]
+		SpliceBlock					 = 36,
+		[NameTag("ETM_OutsideGableStud")]
+		OutsideGableStud			 = 37,
+		[NameTag("ETM_RibbonBlock")]
+		RibbonBlock					 = 47,
+		[NameTag("ETM_EndFireCutVertical")]
+		EndFireCutVertical			 = 55,
+		[NameTag("ETM_IntermediateVertical")]
+		IntermediateVertical		 = 56,
+		[NameTag("ETM_LeftChaseVertical")]
+		LeftChaseVertical			 = 57,
+		[NameTag("ETM_RightChaseVertical")]
+		RightChaseVertical			 = 58,
+		[NameTag("ETM_AdditionalTopChord")]
+		AdditionalTopChord			 = 59,
+		[NameTag("ETM_AdditionalBottomChord")]
+		AdditionalBottomChord		 = 60,
+		[NameTag("ETM_StrongbackVertical")]
+		StrongbackVertical			 = 62,
+		[NameTag("ETM_AdditionalTopChordVertical")]
+		AdditionalTopChordVertical	 = 63,
+		[NameTag("ETM_TailBearingBottomChord")]
+		TailBearingBottomChord		 = 64,
+		[NameTag("ETM_LowerChord")]
+		LowerChord					 = 65,
+		[NameTag("ETM_UpperChord")]
+		UpperChord					 = 66,
+		[NameTag("ETM_RippedBlock")]
+		RippedBlock					 = 67,
+		[NameTag("ETM_FillerBlock")]
+		FillerBlock					 = 68,
+		[NameTag("ETM_BackerBlock")]
+		BackerBlock					 = 69,
+		[NameTag("ETM_JoistWebStiffener")]
+		JoistWebStiffener			 = 70,
+		[NameTag("ETM_Ribbon")]
+		Ribbon						 = 71,
+		[NameTag("ETM_Post")]
+		Post						 = 72,
+		[NameTag("ETM_RakingTopChord")]
+		RakingTopChord				 = 73,
+		[NameTag("ETM_Parapet")]
+		Parapet					     = 74,
+		/// <summary>
+		/// Values from 300 are wall framing members. Values from 400 below are bracing, sheathing
+		/// and fixing items.
+		/// </summary>
+		[NameTag("ETM_Stud")]
+		Stud						 = 300,
+		[NameTag("ETM_CriticalStud")]
+		CriticalStud				 = 301,
+		[NameTag("ETM_TrimStud")]
+		TrimStud					 = 302,
+		[NameTag("ETM_UnderStud")]
+		UnderStud					 = 303,
+		[NameTag("ETM_JunctionStud")]
+		JunctionStud				 = 304,
+		[NameTag("ETM_TopPlate")]
+		TopPlate					 = 305,
+		[NameTag("ETM_BottomPlate")]
+		BottomPlate					 = 306,
+		[NameTag("ETM_VeryTopPlate")]
+		VeryTopPlate				 = 307,
+		[NameTag("ETM_VeryBottomPlate")]
+		VeryBottomPlate				 = 308,
+		// skip 309, 310
+		[NameTag("ETM_Header")]
+		Header						 = 311,
+		[NameTag("ETM_WindowSill")]
+		WindowSill					 = 312,
+		[NameTag("ETM_PanelBlock")]
+		PanelBlock					 = 313,
+		[NameTag("ETM_FlatBlock")]
+		FlatBlock					 = 314,
+		[NameTag("ETM_FlatStud")]
+		FlatStud					 = 315,
+		[NameTag("ETM_HeaderSill")]
+		HeaderSill					 = 316,
+		[NameTag("ETM_Nog")]
+		Nog							 = 317,
+		// new id 318 is missed out 
+		[NameTag("ETM_Packer")]
+		Packer						 = 319,
+		[NameTag("ETM_PackingStud")]
+		PackingStud					 = 320,
+		[NameTag("ETM_Pad")]
+		Pad							 = 321,
+		[NameTag("ETM_HeaderTopNailer")]
+		HeaderTopNailer				 = 322,
+		[NameTag("ETM_HeaderBottomNailer")]
+		HeaderBottomNailer			 = 323,
+		[NameTag("ETM_HeaderCripple")]
+		HeaderCripple				 = 324,
+		[NameTag("ETM_HeaderCap")]
+		HeaderCap					 = 325,
+		[NameTag("ETM_HeaderBacker")]
+		HeaderBacker				 = 326,
+		[NameTag("ETM_HeaderPlate")]
+		HeaderPlate					 = 327,
+		[NameTag("ETM_FillerTopNailer")]
+		FillerTopNailer				 = 328,
+		[NameTag("ETM_FillerBottomNailer")]
+		FillerBottomNailer			 = 329,
+		[NameTag("ETM_FillerCripple")]
+		FillerCripple				 = 330,
+		[NameTag("ETM_SillNailer")]
+		SillNailer					 = 331,
+		[NameTag("ETM_SillCripple")]
+		SillCripple					 = 332,
+		[NameTag("ETM_SillPlate")]
+		SillPlate					 = 333,
+		[NameTag("ETM_Cap")]
+		Cap							 = 334,
+		[NameTag("ETM_Rung")]
+		Rung						 = 335,
+		[NameTag("ETM_Angle45DegStud")]
+		Angle45DegStud				 = 336,
+		[NameTag("ETM_AngledStud")]
+		AngledStud					 = 337,
+		[NameTag("ETM_RippedStud")]
+		RippedStud					 = 338,
+		[NameTag("ETM_SafetyRail")]
+		SafetyRail					 = 339,
+		[NameTag("ETM_ShearPanel")]
+		ShearPanel					 = 340,
+		[NameTag("ETM_StudTie")]
+		StudTie						 = 341,
+		[NameTag("ETM_BottomPlatePacker")]
+		BottomPlatePacker			 = 342,
+		/// <summary>
+		/// This bracing and sheathing group continues up to EndPadding at 421. A new member of this
+		/// kind would take the next free value after that.
+		/// </summary>
+		[NameTag("ETM_StripBracing")]
+		StripBracing				 = 400,
+		[NameTag("ETM_RoofBracing")]
+		RoofBracing					 = 401,
+		[NameTag("ETM_ExternalSheathing")]
+		ExternalSheathing			 = 402,
+		[NameTag("ETM_InternalSheathing")]
+		InternalSheathing			 = 403,
+		[NameTag("ETM_StrongbackBracing")]
+		StrongbackBracing			 = 404,
+		[NameTag("ETM_ExteriorWallSheathing")]
+		ExteriorWallSheathing		 = 405,
+		[NameTag("ETM_InteriorWallSheathing")]
+		InteriorWallSheathing		 = 406,
+		[NameTag("ETM_FloorSheathing")]
+		FloorSheathing				 = 407,
+		[NameTag("ETM_SpecialFloorSheathing")]
+		SpecialFloorSheathing		 = 408,
+		[NameTag("ETM_Battens")]
+		Battens						 = 409,
+		[NameTag("ETM_CappingPlate")]
+		CappingPlate				 = 410,
+		[NameTag("ETM_Strapping")]
+		Strapping					 = 411,
+		[NameTag("ETM_TopStudFiller")]
+		TopStudFiller				 = 412,
+		[NameTag("ETM_BottomStudFiller")]
+		BottomStudFiller			 = 413,
+		[NameTag("ETM_RimBeam")]
+		RimBeam						 = 414,
+		[NameTag("ETM_BeamCappingPlate")]
+		BeamCappingPlate			 = 415,
+		[NameTag("ETM_TemporarySheetSeamNailer")]
+		TemporarySheetSeamNailer	 = 416,
+		[NameTag("ETM_SheetZoneFasteners")]
+		SheetZoneFasteners			 = 417,
+		[NameTag("ETM_MetalStrapping")]
+		MetalStrapping		 = 418,
+		[NameTag("ETM_HardyFrames")]
+		HardyFrames		 = 419,
+		[NameTag("ETM_TiePlates")]
+		TiePlates		 = 420,
+        [NameTag("ETM_EndPadding")]
+        EndPadding       = 421
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+namespace LormeNix.EntityTypes
+{
+	/// <summary>
+	/// An enumeration indicating what the usage of a truss type or object is with regards to a building.
+	/// </summary>
+	public enum EntityTypeUsageCategory
+	{
+		/// <summary>
+		/// A entity of this type is of unknown usage.
+		/// </summary>
+		[NameTag("UC_Unknown")]
+		Unknown = 0x0000,
+		/// <summary>
+		/// A entity of this type is used in the roof of a building.
+		/// </summary>
+		[NameTag("UC_Roof")]
+		Roof = 0x0001,
+		/// <summary>
+		/// A entity of this type is used in the floors of a building.
+		/// </summary>
+		[NameTag("UC_Floor")]
+		Floor = 0x0002,
+		/// <summary>
+		/// A entity of this type is used in the attic of a building.
+		/// </summary>
+		[NameTag("UC_Attic")]
+		[Obsolete("The 'Attic' Usage Category is obsolete and should not be used.  Use 'Roof' instead.", true)]
+		Attic = 0x0003,
+		/// <summary>
+		/// A entity of this type is used in the walls of a building.
+		/// </summary>
+		[NameTag("UC_Wall")]
+		Wall = 0x0004
+	}
+}

@@ -1,0 +1,38 @@
+namespace LormeNix.Foundation.Units
+{
+    /// <summary>
+    /// Each factor is how many of that unit make one internal unit, the metre (factor 1). Example:
+    /// 2 m internal shows as 2 × 1000 = 2000 mm.
+    /// </summary>
+    public enum LengthMeasurementUnit
+    {
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Millimeter,
+        [UnitSymbol("cm")]
+        [ConversionFactor(100)]
+        Centimeter,
+        [UnitSymbol("dm")]
+        [ConversionFactor(10)]
+        Decimeter,
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        Meter,
+        [UnitSymbol("km")]
+        [ConversionFactor(0.001)]
+        Kilometer,
+        /// <summary>
+        /// The second symbol is an extra accepted form, so both "in" and a double quote mark
+        /// inches. Foot accepts a single quote the same way.
+        /// </summary>
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        Inch,
+        [UnitSymbol("ft", "'")]//Foot: "'"
+        [ConversionFactor(3.2808398950131235)]
+        Foot,
+        [UnitSymbol("mi")]
+        [ConversionFactor(0.000621371192)]
+        Mile,
+    }
+}

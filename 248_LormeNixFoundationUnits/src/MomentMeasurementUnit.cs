@@ -1,0 +1,39 @@
+namespace LormeNix.Foundation.Units
+{
+    /// <summary>
+    /// Factors count units per newton-foot. Example: 1 N·ft = 0.3048 N·m = 304.8 N·mm.
+    /// </summary>
+    public enum MomentMeasurementUnit
+    {
+        [UnitSymbol("N mm")]
+        [ConversionFactor(304.8)]
+        NewtonMillimeter,
+
+        [UnitSymbol("N m")]
+        [ConversionFactor(0.3048)]
+        NewtonMeter,
+
+        /// <summary>
+        /// kg entries divide newtons by 9.80665, so 0.3048 / 9.80665 ≈ 0.031081 kg·m.
+        /// </summary>
+        [UnitSymbol("kg mm")]
+        [ConversionFactor(31.080950171567252)]
+        KilogramMillimeter,
+
+        [UnitSymbol("kg m")]
+        [ConversionFactor(0.031080950171567253)]
+        KilogramMeter,
+
+        [UnitSymbol("kN m")]
+        [ConversionFactor(0.0003048)]
+        KiloNewtonMeter,
+
+        [UnitSymbol("lb in")]
+        [ConversionFactor(2.6977073143221673)]
+        PoundsInch,
+
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        PoundsFeet
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.Foundation.Units.UI
+{
+    /// <summary>
+    /// Converts force values to strings.
+    /// </summary>
+    public class ForceConverter : UnitConverter<ForceMeasurementUnit>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace LormeNix.Foundation.Utilities
+{
+	/// <summary>
+	/// Callback with no arguments and no result, for work that is expected to throw.
+	/// </summary>
+	public delegate void FunctionThrowingException();
+}

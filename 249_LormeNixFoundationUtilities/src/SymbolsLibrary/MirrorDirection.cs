@@ -1,0 +1,11 @@
+namespace LormeNix.Foundation.Utilities.SymbolsLibrary
+{
+  /// <summary>
+  /// Axis along which a symbol is mirrored.
+  /// </summary>
+  public enum MirrorDirection
+  {
+    Horizontal,
+    Vertical
+  }
+}

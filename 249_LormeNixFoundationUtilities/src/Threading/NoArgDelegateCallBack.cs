@@ -1,0 +1,7 @@
+namespace LormeNix.Foundation.Utilities.Threading
+{
+  /// <summary>
+  /// Callback with no arguments, for threading code.
+  /// </summary>
+  public delegate void NoArgDelegateCallBack();
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.Integration.FramingModel
+{
+    /// <summary>
+    /// Kind of entry occupying a slot in a bundle row.
+    /// </summary>
+    public enum BundleRowMemberType
+    {
+        ForkGap,
+        StackedPanel,
+        DummyWall
+    }
+}

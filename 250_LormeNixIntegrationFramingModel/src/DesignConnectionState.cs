@@ -1,0 +1,13 @@
+namespace LormeNix.Integration.FramingModel
+{
+    /// <summary>
+    /// Values are explicit and should stay fixed because they may be stored or exchanged.
+    /// </summary>
+    public enum DesignConnectionState
+    {
+        NotApplicable = 0,
+        Connected = 1,
+        Broken = 2,
+        NoConnection = 3,
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using LormeNix.FabricatedItems;
+using LormeNix.MaterialManagement.BusinessInterfaces;
+
+namespace LormeNix.Integration.FramingModel
+{
+    /// <summary>
+    /// Piece of a model entity with settable length and consolidation label.
+    /// </summary>
+    public interface IEntityPiece : IMember, IMemberPiece, IPiece
+    {
+        float Length { get; set; }
+        string ConsolidatedMemberLabel { get; set; }
+        IEnumerable<IThinningCut> ThinningCutList { get; }
+        IConsiderList ConsiderList { get; set; }
+        bool IsManuallyAddedWoodWallMember { get; set; }
+    }
+}

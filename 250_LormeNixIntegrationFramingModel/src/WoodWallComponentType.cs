@@ -1,0 +1,32 @@
+namespace LormeNix.Integration.FramingModel
+{
+    public enum WoodWallComponentType
+    {
+        /// <summary>
+        /// Miscellaneous is the default value 0; new kinds must be appended after SillPlates so
+        /// stored numbers keep their meaning.
+        /// </summary>
+        Miscellaneous,
+        Subassembly,
+        BeamPocket,
+        AccessoryBlocking,
+        SeamBlocking,
+        CommonStuds,
+        CriticalStuds,
+        EndStuds,
+        Junction,
+        OpeningAssembly,
+        Header,
+        PitchBreaks,
+        TopPlates,
+        BottomPlates,
+        Portal,
+        SheerPanel,
+        Sheathing,
+        StripBracing,
+        CavityFiller,
+        Custom,
+        SillPlates
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace LormeNix.Infrastructure.BaseClasses.Security
+{
+  public enum AuthenticationType
+  {
+    WindowsAuthentication,
+    LormeNixAuthentication
+  }
+}

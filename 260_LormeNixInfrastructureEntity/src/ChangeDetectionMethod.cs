@@ -1,0 +1,17 @@
+namespace LormeNix.Infrastructure.Entity
+{
+  /// <summary>
+  /// This will only stop calling Entity.HasChanges when an entity is found to have changed state.
+  /// </summary>
+  public enum ChangeDetectionMethod
+  {
+    /// <summary>
+    /// This will call BaseEntity.HasChanges() once per child EntityCollection.
+    /// </summary>
+    Shallow,
+    /// <summary>
+    /// This will traverse the entire object graph looking for changes.
+    /// </summary>
+    Deep
+  }
+}

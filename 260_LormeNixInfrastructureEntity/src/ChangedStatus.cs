@@ -1,0 +1,21 @@
+namespace LormeNix.Infrastructure.Entity
+{
+  /// <summary>
+  /// Loaded and Unloaded record reasons for a change, not modifications.
+  /// </summary>
+  public enum ChangedStatus
+  {
+    /// <summary>
+    /// No change on property
+    /// </summary>
+    Ignore,
+    Modified,
+    Added,
+    Removed,
+    /// <summary>
+    /// For change reason (loading does not modify an object),
+    /// </summary>
+    Loaded,
+    Unloaded
+  }
+}

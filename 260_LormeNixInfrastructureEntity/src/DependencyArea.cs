@@ -1,0 +1,13 @@
+namespace LormeNix.Infrastructure.Entity
+{
+  /// <summary>
+  /// Which area a dependency belongs to; Unspecified is the default zero value.
+  /// </summary>
+  public enum DependencyArea
+  {
+    Unspecified,
+    Organization,
+    User,
+    System
+  }
+}

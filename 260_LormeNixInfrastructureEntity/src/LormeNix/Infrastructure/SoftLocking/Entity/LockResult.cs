@@ -1,0 +1,18 @@
+using System;
+
+namespace LormeNix.Infrastructure.SoftLocking.Entity
+{
+	/// <summary>
+	/// Flag values may be combined, for example EditLock | LockRescinded is 0x9.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum LockResult : byte
+	{
+		EditLock = 0x1,
+		CheckoutLock = 0x2,
+		FailToGetLock = 0x4,
+		LockRescinded = 0x8,
+		ExportLock = 0x10
+	}
+}

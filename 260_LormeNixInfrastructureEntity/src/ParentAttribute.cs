@@ -1,0 +1,9 @@
+using System;
+
+namespace LormeNix.Infrastructure.Entity
+{
+  [AttributeUsage(AttributeTargets.Property, AllowMultiple=false)]
+	public sealed class ParentAttribute : Attribute
+	{
+	}
+}

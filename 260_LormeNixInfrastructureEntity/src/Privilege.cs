@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace LormeNix.Infrastructure.Entity
+{
+	/// <summary>
+	/// Bits are not contiguous: CRUD is 0x1111, and All is 0x111B.
+	/// </summary>
+	[Flags]
+	[SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "By Design")]
+	public enum Privilege : int
+	{		
+		None = 0,
+
+		// The first block of bits are grouped for use as CRUD (the C and U bits are broken out to
+		// allow greater flexibility in accounting for certain operations that only use one of those bits)
+
+		Create	= 0x01,
+		/// <summary>
+		/// Read uses 0x10, not 0x02; 0x02 is Execute.
+		/// </summary>
+		Read	= 0x10,
+		Update	= 0x100,
+		Delete	= 0x1000,
+
+		// The next block of bits are special uses outside of C, R, U or D.
+
+		Active	= 0x08,
+		/// <summary>
+		/// Contains none of the Active or Execute bits.
+		/// </summary>
+		CRUD	= Create | Read | Update | Delete,
+		RU		= Read | Update,
+
+		// The next block of bits are special uses outside of any of the above.
+
+		Execute	= 0x02,
+		/// <summary>
+		/// Test single bits with HasFlag or a mask, not equality.
+		/// </summary>
+		All		= CRUD | Active | Execute
+	}
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Infrastructure.ManagerBC
+{
+    public interface IPostProcessSync
+    {
+        /// <summary>
+        /// Called after an entity has been loaded.
+        /// </summary>
+        void AfterGet(object entity);
+    }
+}

@@ -1,0 +1,29 @@
+using System.IO;
+using System.Text;
+using BelvoDex.Gateways.Designer.Client.Interfaces;
+
+namespace LormeNix.Integration.Nimbus.PamirModels
+{
+    /// <summary>
+    /// Plan-view SVG sent as the thumbnail.
+    /// </summary>
+    public class ThumbnailAdapter : IThumbnailAdapter
+    {
+        private readonly string _thumbnailSvg;
+
+        public ThumbnailAdapter(string thumbnailSvg)
+        {
+            _thumbnailSvg = thumbnailSvg;
+        }
+
+        public string Name => "Thumbnail";
+
+        /// <summary>
+        /// ASCII encoding turns any non-ASCII character into '?'. A new stream is made on every
+        /// read; a null SVG throws here.
+        /// </summary>
+        public MemoryStream ThumbnailStream => new MemoryStream(Encoding.ASCII.GetBytes(_thumbnailSvg));
+
+        public string ContentType => "image/svg+xml";
+    }
+}

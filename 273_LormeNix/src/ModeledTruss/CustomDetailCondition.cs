@@ -1,0 +1,23 @@
+using System;
+
+namespace LormeNix.ModeledTruss
+{
+	/// <summary>
+	/// The end condition that a custom detail applies to.
+	/// </summary>
+	public enum CustomDetailCondition
+	{
+		Overhang,
+		Heel,
+		EndVertical,
+		BottomChordEnd,
+		TopChordEnd,
+		VerticalStep,
+        /// <summary>
+        /// Obsolete. The compiler warns on any use of ShapeDetail, but the value still exists and
+        /// can still be stored.
+        /// </summary>
+        [Obsolete("Will not be supported with initial release")]
+        ShapeDetail
+	}
+}

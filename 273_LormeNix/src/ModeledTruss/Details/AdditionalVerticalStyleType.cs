@@ -1,0 +1,11 @@
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Full runs the extra vertical its whole length; Overlap joins it by an overlap distance.
+  /// </summary>
+  public enum AdditionalVerticalStyleType
+  {
+    Full,
+    Overlap
+  }
+}

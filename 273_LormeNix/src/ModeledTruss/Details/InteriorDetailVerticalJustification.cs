@@ -1,0 +1,13 @@
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Auto leaves the placement of interior verticals to be chosen.
+  /// </summary>
+  public enum InteriorDetailVerticalJustification
+  {
+    Auto,
+    Centre,
+    Right,
+    Left,
+  }
+}

@@ -1,0 +1,16 @@
+using LormeNix.DisplayProperties;
+using LormeNix.IntegrationInterfaces.Resources;
+
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Display names come from localized resource entries.
+  /// </summary>
+  public enum InteriorPeakStyle
+  {
+    [LocDisplayNameAttribute((IntegrationInterfacesString)96)]
+    Plumb,
+    [LocDisplayNameAttribute((IntegrationInterfacesString)97)]
+    PlumbAndLevel
+  } 
+}

@@ -1,0 +1,12 @@
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Top Chord End Detail Definitions
+  /// </summary>
+  public enum PosiStrutTopChordEndDetailType : byte
+  {
+    NoVertical = 0,
+    WithVertical = 1,
+    PelmetEnd = 2,
+  }
+}

@@ -1,0 +1,22 @@
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Auto and Custom sit among the concrete styles, and newer members were added after None.
+  /// </summary>
+  public enum RoofHeelEndDetailTypes
+  {
+    Auto,
+    OffsetEndVertical,
+    LegDown,
+    Wedge,
+    PartialTCSlider,
+    FullTCSlider,
+    PartialBCSlider,
+    FullBCSlider,
+    Custom,
+    None,
+    BoxGutterWithWeb,
+    FullTopWebSlider,
+    FullBottomWebSlider,
+  }
+}

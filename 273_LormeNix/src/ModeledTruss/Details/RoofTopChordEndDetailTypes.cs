@@ -1,0 +1,12 @@
+namespace LormeNix.ModeledTruss.Details
+{
+  /// <summary>
+  /// Top chord end treatments.
+  /// </summary>
+  public enum RoofTopChordEndDetailTypes
+  {
+    LedgerPocket,
+    CutOut,
+    None,
+  }
+}

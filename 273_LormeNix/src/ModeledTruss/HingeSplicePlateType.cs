@@ -1,0 +1,16 @@
+using LormeNix.DisplayProperties;
+using LormeNix.IntegrationInterfaces.Resources;
+
+namespace LormeNix.ModeledTruss
+{
+	/// <summary>
+	/// Each plate type has its own localized display name.
+	/// </summary>
+	public enum HingeSplicePlateType
+	{
+		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateTypeMTH18D)]
+		MTH18D,
+		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateTypeSMH18D)]
+		SMH18D
+	}
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+namespace LormeNix.ModeledTruss.RakingTopChordData
+{
+    /// <summary>
+    /// One segment of a raking top chord between its x start and x end. The outrigger list has a
+    /// setter, unlike the whole-chord data.
+    /// </summary>
+    public interface IRakingTopChordSegmentData
+    {
+        float RakingTopChordSegmentXStart { get; }
+        float RakingTopChordSegmentXEnd { get; }
+        RakingTopChordTypes RakingTopChordSegmentType { get; }
+        RakingTopChordNotchingApplicationTypes RakingTopChordSegmentNotchingApplicationType { get; }
+        float RakingTopChordSegmentNotchingTolerance { get; }
+        List<IOutriggerLocation> RakingTopChordSegmentOutriggersLocations { get; set; }
+    }
+    /// <summary>
+    /// Plan measures horizontally; TopChordSlope measures along the sloped chord.
+    /// </summary>
+    public enum MemberSpacingOrientation
+    {
+        Plan,
+        TopChordSlope
+    }
+
+    public enum RakingTopChordNotchingApplicationTypes
+    {
+        FactoryCut,
+        SiteCut,
+        Loose
+    }
+
+    public enum RakingTopChordTypes
+    {
+        None,
+        OverhangOnly,
+        PartialChord,
+        EntireChord
+    }
+
+    /// <summary>
+    /// Adds the name of the scheme the raking top chord data came from.
+    /// </summary>
+    public interface ISchemedRakingTopChordData : IRakingTopChordData
+    {
+        string SchemeUsed { get; }
+    }
+}

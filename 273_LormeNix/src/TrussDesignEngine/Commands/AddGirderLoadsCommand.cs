@@ -1,0 +1,52 @@
+namespace LormeNix.TrussDesignEngine.Commands
+{
+    using System.Collections.Generic;
+    using LormeNix.DisplayProperties;
+    using LormeNix.MaterialManagement.BusinessEntities;
+    using LormeNix.ModeledTruss;
+    
+    /// <summary>
+    /// Defines extensions to a <see cref="TrussDesignEngineCommand"/> that adds Girder loads to a truss.
+    /// </summary>
+    public abstract class AddGirderLoadsCommand : TrussDesignEngineCommand
+    {
+        /// <summary>
+        /// Gets a <see cref="TrussDesignEngineCommandIdentifier"/>.AddGirderLoads
+        /// </summary>
+        public sealed override TrussDesignEngineCommandIdentifier CommandID
+        {
+            get
+            {
+                // The identifier is sealed here, so a subclass cannot send this command under
+                // another ID.
+                return TrussDesignEngineCommandIdentifier.AddGirderLoads;
+            }
+        }
+
+        /// <summary>
+        /// Determines if the <paramref name="modeledTruss"/> can be executed
+        /// </summary>
+        /// <param name="modeledTruss">the truss to test</param>
+        /// <returns>true if the command can execute</returns>
+        public abstract bool CanExecute(LormeNix.ModeledTruss.IModeledTrussFrame modeledTruss);
+
+        /// <summary>
+        /// Determines if the <paramref name="modeledTrusses"/> can be executed
+        /// </summary>
+        /// <param name="modeledTrusses">the trusses to test</param>
+        /// <param name="displayProperties">out load properties for user prompt</param>
+        /// <returns>true if the command can execute</returns>
+        public abstract bool CanExecute(List<IModeledTrussFrame> modeledTrusses, out IDisplayProperties displayProperties);
+
+        /// <summary>
+        /// Executes this command with the given <paramref name="modeledTrusses"/>
+        /// </summary>
+        /// <param name="modeledTrusses">the trusses to test</param>
+        /// <param name="displayProperties">load properties for apply</param>
+        /// <param name="allEntityTypeMaterials">List of entity material default</param>
+        /// <returns>true if the command succeeds</returns>
+        public abstract bool Execute(List<IModeledTrussFrame> modeledTrusses, 
+            IDisplayProperties displayProperties,
+            List<TrussLumberDefaults> allEntityTypeMaterials);
+    }
+}

@@ -1,0 +1,44 @@
+using LormeNix.DisplayProperties;
+using LormeNix.Pieces;
+using LormeNix.ModeledTruss;
+using LormeNix.Foundation.Units;
+
+namespace LormeNix.TrussDesignEngine.Commands
+{
+	/// <summary>
+	/// This command distributes modeled loading throughout the truss.
+	/// </summary>
+	[AutoXsdGen.DisplayTreeRecurse(XsdGenAttributes.All)]
+	public abstract class DistributeModeledLoadingCommand : TrussDesignEngineCommand
+	{
+		#region Elements
+
+		/// <summary>
+		/// As represented by this command.
+		/// </summary>
+		public sealed override TrussDesignEngineCommandIdentifier CommandID{ get { return TrussDesignEngineCommandIdentifier.DistributeModeledLoading; } }
+
+		#endregion // Elements
+
+		#region Methods
+
+		/// <summary>
+		/// Determines whether the truss upon which this command is invoked is in a state that allows this command be executed.
+		/// </summary>
+		/// <returns>True if the current truss is in a valid state for executing this command. False, otherwise.</returns>
+		public abstract bool CanExecute();
+
+		/// <summary>
+		/// Executes the command
+		/// </summary>
+		/// <param name="modeledTrussFrame">The truss entity to perform the procedures upon.</param>
+		/// <returns>True if command completes normally. False, otherwise.</returns>
+		public abstract bool Execute(IModeledTrussFrame modeledTrussFrame);
+
+		/// <summary>
+		/// If the user cancels in the edit dialog, will this command apply changes to the model anyway?
+		/// </summary>
+		public virtual bool ForceDesign(IModeledTrussFrame modeledTrussFrame) { return false; }
+		#endregion // Methods
+	}
+}

@@ -1,0 +1,7 @@
+namespace LormeNix.TrussDesignEngine.Commands
+{
+    public enum PropertyType
+    {
+        PlatingGalvanization
+    }
+}

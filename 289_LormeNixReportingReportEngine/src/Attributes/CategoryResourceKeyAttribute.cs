@@ -1,0 +1,38 @@
+using System;
+
+namespace LormeNix.Reporting.ReportEngine.Attributes
+{
+	/// <summary>
+	/// Applied to a ReportCreator and specifies the Category in the Report Creator resx that is used to localize the report name.
+	/// 
+	/// </summary>
+    public sealed class CategoryResourceKeyAttribute : Attribute
+    {
+        /// <summary>
+        /// A key to a resource string that has the localized text for the category
+        /// </summary>
+        readonly string _resourceKey;
+
+        /// <summary>
+        /// Constructs a CategoryResourceKeyAttribute using the specified key as the resourceKey.
+        /// </summary>
+        /// <param name="resourceKey">
+        /// A key to a resource string that has the localized text for the category
+        /// </param>
+        public CategoryResourceKeyAttribute( string resourceKey )
+        {
+            // The key is stored as given; null or empty is neither checked nor replaced.
+            _resourceKey = resourceKey;
+        }
+        
+        /// <summary>
+        /// Gets the resource key specified in the class constructor.
+        /// </summary>
+        /// <value>The resource key specified in the class constructor.</value>
+        public string ResourceKey
+        {
+            // Read-only, so the key cannot change after the attribute has been applied.
+            get { return _resourceKey; }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    public enum ImageRepeat
+    {
+        /// <summary>
+        /// Repeat is the first member, so an unset field means Repeat.
+        /// </summary>
+        Repeat,
+        NoRepeat,
+        RepeatX,
+        RepeatY
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.Resources;
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// A static table column whose content is a fixed ReportItems collection. ReportItems is
+    /// required, but its absence is only logged at severity 8 and the column is still built. Other
+    /// child elements are ignored silently.
+    /// </summary>
+    [Serializable]
+    internal class StaticColumn : ReportLink
+    {
+        ReportItems _reportItems;
+
+        internal StaticColumn(ReportDefn reportDefinition, ReportLink reportLink, XmlNode node) : 
+            base(reportDefinition, reportLink)
+        {
+            foreach (XmlNode xNodeLoop in node.ChildNodes)
+            {
+                if (xNodeLoop.NodeType != XmlNodeType.Element)
+                    continue;
+                switch (xNodeLoop.Name)
+                {
+                    case "ReportItems":
+                        _reportItems = new ReportItems(reportDefinition, this, xNodeLoop);
+                        break;
+                }
+            }
+            if (_reportItems == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_StaticColumn_RequiredElement"));
+        }
+
+
+        internal ReportItems ReportItems
+        {
+            get { return _reportItems; }
+            set { _reportItems = value; }
+        }
+
+        /// <summary>
+        /// Null-conditional because a missing ReportItems is logged rather than thrown.
+        /// </summary>
+        internal override void FinalPass()
+        {
+            // Handle ReportItems
+            _reportItems?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _reportItems?.LayoutFinalPass();
+        }
+    }
+
+}

@@ -1,0 +1,15 @@
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    public enum StyleBackgroundImageSourceEnum
+    {
+        /// <summary>
+        /// The members mirror ImageSourceEnum in the same order, with Inherited added at the end.
+        /// </summary>
+        External,
+        Embedded,
+        Database,
+        Shared,
+        None,
+        Inherited
+    }
+}

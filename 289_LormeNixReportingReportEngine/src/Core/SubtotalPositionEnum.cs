@@ -1,0 +1,11 @@
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    public enum SubtotalPositionEnum
+    {
+        /// <summary>
+        /// Before is first, so an unset position reads as Before.
+        /// </summary>
+        Before,
+        After
+    }
+}

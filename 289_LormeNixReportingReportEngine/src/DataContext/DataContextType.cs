@@ -1,0 +1,107 @@
+namespace LormeNix.Reporting.ReportEngine.DataContext {
+    /// <summary>
+    /// Lists the supported data context types understood by LormeNix Reporting. A data context type represents the level of detail supported by elements in a list of objects.
+    /// </summary>
+    public enum DataContextType {
+        /// <summary>
+        /// Represents an erroneous data context.
+        /// </summary>
+        Error = 0,
+        /// <summary>
+        /// Represents a data context that doesn't provide any type of scope, as might occur with a data provider that doesn't support multi-select of user selected context.
+        /// </summary>
+        None = 1,
+        /// <summary>
+        /// Represents a Data provider context that includes Project information in the scope of it cataloguing configuration.
+        /// </summary>
+        Project = 2,
+        /// <summary>
+        /// Represents a Data provider context that includes Transaction information in the scope of it cataloguing configuration.
+        /// </summary>
+        Transaction = 3,
+        /// <summary>
+        /// Represents a Data provider context that includes Structure information in the scope of it cataloguing configuration.
+        /// </summary>
+        Structure = 4,
+        /// <summary>
+        /// Represents a Data provider context that includes item data (vs. it not) in the scope of it cataloguing configuration.
+        /// </summary>
+        Item = 5,
+        /// <summary>
+        /// Represents a Data provider context that includes a unique item within a structure versus the cataloguing collection of all instances of a item in the scope of it cataloguing configuration.
+        /// </summary>
+        FrameItem = 6,
+        /// <summary>
+        /// Represents a Data provider context that includes a transaction in the scope of it cataloguing configuration.
+        /// </summary>
+        CallOff = 7,
+        /// <summary>
+        /// Represents a Data provider context that includes an invoice cataloguing concept like batch in the scope of it cataloguing configuration.
+        /// </summary>
+        Invoice = 8,
+        /// <summary>
+        /// Represents a Data provider context that includes an invoice cataloguing concept like batch in the scope of it cataloguing configuration.
+        /// </summary>
+        Batch = 9,
+        /// <summary>
+        /// Represents a Data provider context that includes a customer cataloguing concept in the scope of it cataloguing configuration.
+        /// </summary>
+        Customer = 10,
+        /// <summary>
+        /// Represents a Data provider context that includes a supplier cataloguing concept in the scope of it cataloguing configuration.
+        /// </summary>
+        Supplier = 11,
+        /// <summary>
+        /// Represents a Data provider context that includes contact data (vs. it not) in the scope of it cataloguing configuration.
+        /// </summary>
+        Contact = 12,
+        /// <summary>
+        /// Represents a Data provider context that groups multiple items into one parent item, i.e., items in a bundle, and is a cataloguing concept paralleling items.
+        /// </summary>
+        Bundle = 13,
+        /// <summary>
+        /// Represents a Data provider context that catalogues the buildings in which business may be conducted.
+        /// </summary>
+        Facility = 14,
+        /// <summary>
+        /// Organization has no summary of its own. Its value 15 is persisted with the rest, so
+        /// members must keep their explicit numbers when entries are added or reordered.
+        /// </summary>
+        Organization = 15,
+        /// <summary>
+        /// Represents a Data provider context that includes material category information in the scope of it cataloguing configuration.
+        /// </summary>
+        MaterialCategory = 16,
+        /// <summary>
+        /// Represents a Data provider context that includes material cost category information in the scope of it cataloguing configuration.
+        /// </summary>
+        MaterialCostCategory = 17,
+        /// <summary>
+        /// Represents a Data provider context having multiple independent, but similar, organizations within it.
+        /// </summary>
+        MultiFamilyUnit = 18,
+        /// <summary>
+        /// Represents a Data provider context representing a level, which although designed concept is affiliated with multi-story, is also used to represents independent slabs.
+        /// </summary>
+        Level = 19,
+        /// <summary>
+        /// The members from here on carry explicit numbers with no documented meaning. Append new
+        /// types after ProductGroup = 33 rather than renumbering, so stored values keep mapping to
+        /// the same member.
+        /// </summary>
+        Set = 20,
+        Member = 21,
+        FloorPanel = 22,
+        Wall = 23,
+        WoodWall = 24,
+        Truss = 25,
+        PlanViewMaterialsList = 26,
+        FloorContainer = 27,
+        Plane = 28,
+        OperatingCompany = 29,
+        Employee = 30,
+        SupplierGroup = 31,
+        Trip = 32,
+        ProductGroup = 33
+    }
+}

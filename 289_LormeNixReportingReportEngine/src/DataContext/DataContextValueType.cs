@@ -1,0 +1,13 @@
+namespace LormeNix.Reporting.ReportEngine.DataContext {
+    /// <summary>
+    /// Represents the form of the ID of the context object. These are typically GUIDS, but the FLAG_ID_AS_REFERENCE flag can cause a reference to be used instead of the ID.
+    /// </summary>
+    public enum DataContextValueType {
+        /// <summary>
+        /// Id is the default (0) member, so an unassigned DataContextValueType field reads as Id,
+        /// not Reference.
+        /// </summary>
+        Id,
+        Reference
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace LormeNix.Reporting.ReportEngine.DataProvider
+{
+    /// <summary>
+    /// Boolean is 0 and is the default for an unset value type; add new kinds at the end so stored
+    /// ordinals stay stable.
+    /// </summary>
+    public enum ExternalListValueType {
+        Boolean,
+        Integer,
+        LongInteger,
+        Float,
+        Decimal,
+        String,
+        Color,
+        Length,
+        DateTime
+    }
+}

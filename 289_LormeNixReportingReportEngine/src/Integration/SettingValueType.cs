@@ -1,0 +1,27 @@
+namespace LormeNix.Reporting.ReportEngine.Integration
+{
+    /// <summary>
+    /// An enumeration of the value types available to a report command parameter.
+    /// </summary>
+    public enum SettingValueType
+    {
+        /// <summary>
+        /// String is 0 and is the default for an unset type.
+        /// </summary>
+        String,
+        Boolean,
+        Integer,
+        Real,
+        Color,
+        Length,
+        Font,
+        RSize,
+        DateTime,
+
+        /// <summary>
+        /// DataProvider marks settings whose editing and display are delegated to an
+        /// IDataProviderReportSetting.
+        /// </summary>
+        DataProvider,
+    }
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Serialization.Truss
+{
+    /// <summary>
+    /// None is 0 and is the default value of a field.
+    /// </summary>
+    public enum AnalyticalDesignMethodEndChoice
+    {
+        None,
+        LeftEnd,
+        RightEnd,
+        BothEnds
+    }
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Serialization.Truss
+{
+    /// <summary>
+    /// Auto is 0 and is the default.
+    /// </summary>
+    public enum DesignFlag
+    {
+        Auto,
+        ManualOK,
+        ManualGeom,
+        ManualFailed,
+    };
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum LoadTypeEnum
+    {
+        /// <summary>
+        /// Default value zero is a concentrated load.
+        /// </summary>
+        LT_CONC,
+        LT_UNIFORM
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum MechZoneDesignMethod
+    {
+        RoomWidth,
+        WallHeight,
+        WallOffset
+    }
+}

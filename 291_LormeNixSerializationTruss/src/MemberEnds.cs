@@ -1,0 +1,10 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum MemberEnds
+    {
+        None,
+        EndZero,
+        EndOne,
+        Both
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum NotchType
+    {
+        None,
+        Birdsmouth,
+        Tapercut,
+        Butterflycut,
+        Squarecut
+    }
+}

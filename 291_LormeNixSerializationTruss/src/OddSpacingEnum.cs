@@ -1,0 +1,10 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum OddSpacingEnum
+    {
+        Start,
+        Center,
+        End,
+        StartAndEnd
+    }
+}

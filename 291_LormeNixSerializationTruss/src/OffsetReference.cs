@@ -1,0 +1,8 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum OffsetReference
+    {
+        BevelStart = 0,
+        BevelEnd = 1
+    }
+}

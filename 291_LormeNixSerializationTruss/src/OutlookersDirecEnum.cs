@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum OutlookersDirecEnum
+    {
+        OutsideIn,
+        PeakOut,
+        CenterOut,
+        LeftToRight,
+        RightToLeft
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum OverframeType
+    {
+        None,
+
+        California,
+
+        Stepdown
+    }
+}

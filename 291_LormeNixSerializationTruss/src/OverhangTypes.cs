@@ -1,0 +1,10 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum OverhangTypes
+    {
+        Plumb,
+        Square,
+        Level,
+        Return
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum ParameterType
+    {
+        Distance,
+        FloatValue,
+        MemberDepth,
+        PositiveVariable,
+        NegativeVariable
+    }
+}

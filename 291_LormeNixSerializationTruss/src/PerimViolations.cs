@@ -1,0 +1,13 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum PerimViolations
+    {
+        NotAllowed,
+
+        UseJointTypeSettings,
+
+        DisregardJointTypeSettings,
+
+        TryEachOrientationSettingFirst
+    }
+}

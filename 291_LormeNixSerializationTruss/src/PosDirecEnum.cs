@@ -1,0 +1,9 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum PosDirecEnum
+    {
+        _XDIR,
+		_YDIR,
+		_ALONG
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum PosiStrutRoofBottomChordEndDetailTypes : byte
+    {
+        NoRibbon,
+        Ribbon,
+        FireCut,
+        BoxGutterParapet
+    }
+}

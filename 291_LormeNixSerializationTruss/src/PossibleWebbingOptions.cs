@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum PossibleWebbingOptions
+    {
+        IncludeWeb,
+
+        IncludeVertical,
+
+        None,
+    }
+}

@@ -1,0 +1,13 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum RakingTopChordTypes
+    {
+        None,
+
+        OverhangOnly,
+
+        PartialChord,
+
+        EntireChord
+    }
+}

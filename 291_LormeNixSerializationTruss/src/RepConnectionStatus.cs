@@ -1,0 +1,13 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum RepConnectionStatus
+    {
+        Inactive,
+
+        NonStructural,
+
+        Structural,
+
+        Unknown
+    }
+}

@@ -1,0 +1,8 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum RepairFastenerEndDistanceMeasurementOption
+    {
+        MainMember,
+        SideMember
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum RepairStatus
+    {
+        Inactive,
+
+        Designed,
+
+        Failed
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum SupportingGirderInfoType
+    {
+        /// <summary>
+        /// User takes 1 implicitly.
+        /// </summary>
+        Library,
+        User
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum VerticalStepSlopeMethod
+    {
+        /// <summary>
+        /// Run takes 1 implicitly.
+        /// </summary>
+        Pitch,
+        Run
+    }
+}

@@ -1,0 +1,11 @@
+namespace LormeNix.Serialization.Truss
+{
+    public enum VerticalStepStyle
+    {
+        /// <summary>
+        /// Filler takes 1 implicitly.
+        /// </summary>
+        Structural,
+        Filler
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace LormeNix.TransferCenter.SharedTypes
+{
+	/// <summary>
+	/// Saves one scheme; null becomes an empty Scheme.
+	/// </summary>
+	[Serializable]
+	[DataContract]
+	public sealed class SaveSchemeRequest : DataRequestBase
+	{
+		private Scheme _scheme;
+
+		[DataMember]
+		public Scheme Scheme
+		{
+			get { return _scheme; }
+			set { SetObject(ref _scheme, value ?? new Scheme()); }
+		}
+
+		protected override void Init()
+		{
+			base.Init();
+
+			Scheme = null;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using LormeNix.FabricatedItems;
+
+
+namespace LormeNix.TrussBase
+{
+    /// <summary>
+    /// Truss entity that also exposes its defaults with the Almedex-specific type.
+    /// </summary>
+    public interface IAlmedexTruss : ITruss, IEntityItem, ICloneable
+    {
+        IAlmedexTrussDefaults Defaults { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daldaren.ServiceInterfaces
+{
+   /// <summary>
+   /// Selects whether decking is fabricated; None disables fabrication output.
+   /// </summary>
+   public enum DeckingFabricationMode
+   {
+      None,
+      FullFabrication
+   }
+}

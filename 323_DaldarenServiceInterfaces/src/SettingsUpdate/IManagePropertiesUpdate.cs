@@ -1,0 +1,18 @@
+namespace Daldaren.ServiceInterfaces.SettingsUpdate
+{
+    using Interfaces;
+
+    /// <summary>
+    /// The base structure of an object that registers with the application 
+    /// relative parameters service to aid in notifying objects of when properties are updated.
+    /// 
+    /// </summary>
+    public interface IManagePropertiesUpdate
+    {
+        /// <summary>
+        /// Called when an update has been received and an action must be taken
+        /// </summary>
+        /// <param name="setting">The update to operate on</param>
+        void ApplicationSettingChanged(IDaldarenChangedApplicationSetting setting);
+    }
+}

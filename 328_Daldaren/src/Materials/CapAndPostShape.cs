@@ -1,0 +1,16 @@
+namespace Daldaren.Materials
+{
+	/// <summary>
+	/// Summary description for CapAndPostShape.
+	/// </summary>
+    public enum CapAndPostShape
+    {
+        /// <summary>
+        /// Each CapAndPost part shape takes one of these values.
+        /// </summary>
+        Square = 0,
+        Rectangle = 1,
+        Round = 2,
+        Ushape = 3,
+    }       
+}

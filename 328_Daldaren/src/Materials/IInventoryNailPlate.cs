@@ -1,0 +1,13 @@
+namespace Daldaren.Materials
+{
+	/// <summary>
+	/// Public read-only interface of the Inventory Nail Plate Material
+	/// </summary>
+	public interface IInventoryNailPlate : IInventoryMaterial
+	{
+		/// <summary>
+		/// The Name of the Nail Plate
+		/// </summary>
+		string PlateType {get;}
+	}
+}

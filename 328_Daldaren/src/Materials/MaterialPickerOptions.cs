@@ -1,0 +1,30 @@
+using System;
+
+namespace Daldaren.Materials
+{
+	/// <summary>
+	/// ShowBothFlatAndApply is the OR of ShowFlatBox and ShowApplyToAllBox (1 | 2 = 3), not a bit
+	/// of its own.
+	/// </summary>
+	[Flags]
+	public enum MaterialPickerOptions
+	{
+		None = 0,
+		// Don't check for LP or HFX
+		ShowFlatBox = 1,
+		// Show when setup for individual joints
+		ShowApplyToAllBox = 2,
+		// Show when setup for all joints
+		ShowBothFlatAndApply = 3,
+		// Use None or Auto
+		DisplayNoneAsConsiderListOption = 4,
+		SelectedMaterialIsNone = 8,
+		DisplayAutoAsConsiderListOption = 16,
+		SelectedMaterialIsAuto = 32,
+		// For material pickers that need the check box to
+		// direct the selected material to all compatible ply joints.
+		// Shows the same check box disabled, reserving its space in the UI
+		// so that it does not disappear and rescale the layout.
+		ShowFlatBoxDisabled = 64
+	}
+}

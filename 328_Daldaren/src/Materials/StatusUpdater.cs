@@ -1,0 +1,7 @@
+namespace Daldaren.Materials
+{
+	/// <summary>
+	/// Receives a progress message meant for display.
+	/// </summary>
+	public delegate void StatusUpdater(string message);
+}

@@ -1,0 +1,11 @@
+namespace Daldaren.Materials
+{
+	public enum UserDefinedMaterialTreatment
+	{
+		/// <summary>
+		/// Dry is 0, the default.
+		/// </summary>
+		Dry,
+		Green
+	}
+}
