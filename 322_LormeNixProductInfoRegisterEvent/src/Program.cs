@@ -34,9 +34,9 @@ namespace LormeNix.ProductInfo.RegisterEventSource
                 string messageBody;
                 if (!EventLog.SourceExists(sourceName))
                 {
-                    // A null log name lets the framework pick its default log, which is
-                    // Application.
-                    var eventSourceCreationData = new EventSourceCreationData(sourceName, null);
+                    // The source goes into the Application log, the log that .NET Framework
+                    // takes for a null name; Mono refuses the null name, so it is given outright.
+                    var eventSourceCreationData = new EventSourceCreationData(sourceName, "Application");
                     EventLog.CreateEventSource(eventSourceCreationData);
                     messageBody = Resources.RegistrationSuccess;
                 }
