@@ -300,7 +300,7 @@ namespace LanteNor.Units
         /// <summary>
         /// Un Kips sobre pie cúbico
         /// </summary>
-        public static readonly IUnitOfMeasurement KipsCubicFoot = new DefaultUnitOfMeasurement("PoundCubicFoot", 157087.4774);
+        public static readonly IUnitOfMeasurement KipsCubicFoot = new DefaultUnitOfMeasurement("KipsCubicFoot", 157087.4774);
         
         #endregion
 

@@ -72,7 +72,7 @@ namespace BCUnits
 
             if (!base.Parse(resA.First(), out feet)) return false;
 
-            resA = resA.Last().Trim(new char[] { '"', ' ' }).Split(new char[] { ' ', '-' });
+            resA = resA.Last().Trim(new char[] { '"', ' ', '-' }).Split(new char[] { ' ', '-' });
             // Whole inches are read only when a fraction follows them; a single piece is taken as
             // the fraction alone.
             if (resA.Count() > 1 && !base.Parse(resA.ElementAt(0), out inches)) return false;

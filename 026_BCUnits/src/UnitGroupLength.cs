@@ -79,7 +79,8 @@ namespace BCUnits
                 // is kept.
                 if (defaultunit.identifier == BCUnitTool.UnitsType.kArchiFmt ||
                     defaultunit.identifier == BCUnitTool.UnitsType.kInchesFractionFmt ||
-                    defaultunit.identifier == BCUnitTool.UnitsType.kFtFmt ||
+                    defaultunit.identifier == BCUnitTool.UnitsType.kBCCalcInchesFmt ||
+                    defaultunit.identifier == BCUnitTool.UnitsType.kImpFtFmt ||
                     defaultunit.identifier == BCUnitTool.UnitsType.kImpFtWInchesFmt)
                     return defaultunit;
 

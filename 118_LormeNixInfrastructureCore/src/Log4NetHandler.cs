@@ -28,8 +28,8 @@ namespace LormeNix.Infrastructure.Core {
 			// before log4net parses it.
 			xmlDoc.LoadXml(Properties.Resources.LoggingConfiguration.Replace("%LormeNixDocuments%", xmlRoot));
 			// Configures the repository of this assembly only, so other assemblies keep their own
-			// log4net setup.
-			XmlConfigurator.Configure(repo, xmlDoc.DocumentElement);
+			// log4net setup. log4net reads only its own <log4net> element, inside <configuration>.
+			XmlConfigurator.Configure(repo, xmlDoc.DocumentElement["log4net"]);
 			_logger = LogManager.GetLogger(typeof(SuiteLogger));
 		}
 

@@ -23,7 +23,8 @@ namespace LormeNix.Foundation.Core
             // Initialize all runtime properties in constructor for exception safety.
             const string FILE_URI_SCHEME = "file:///";
             var codeBase = Assembly.GetExecutingAssembly().CodeBase;
-            if (codeBase.StartsWith(FILE_URI_SCHEME)) { codeBase = codeBase.Substring(FILE_URI_SCHEME.Length); }
+            // The path after the scheme is absolute: on Windows it starts at the drive, elsewhere at "/".
+            if (codeBase.StartsWith(FILE_URI_SCHEME)) { codeBase = codeBase.Substring(FILE_URI_SCHEME.Length - (Path.DirectorySeparatorChar == '/' ? 1 : 0)); }
             _runtimeDirectory = Path.GetDirectoryName(codeBase);
             _neutralLocaleId = GetNeutralLocaleId();
             _isLormeNixUser = IsLormeNixEnvironment();

@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Foundation.Core;
+using LormeNix.Infrastructure.Core;
 
 namespace LormeNix.Infrastructure.ProductInfo
 {

@@ -239,7 +239,7 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
                     if (totalTimeToConnectPeriodically < stopwatch.ElapsedMilliseconds)
                     {
                         stopwatch.Stop();
-                        throw new Exception(
+                        throw new HostServiceNotRespondException(
                             string.Format("Cannot connect to service; timeout of {0} seconds expired",
                                           TotalTimeToConnectPeriodicallyBeforeError / 1000));
                     }
@@ -252,7 +252,7 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
                         {
                             // The message is whatever ErrorMessage held before this point, which
                             // may be null.
-                            throw new Exception(ErrorMessage);
+                            throw new HostServiceNotRespondException(ErrorMessage);
                         }
                     }
                     else

@@ -1,4 +1,3 @@
-using LormeNix.Serialization.TrussDetail;
 
 namespace LormeNix.Serialization.Truss
 {

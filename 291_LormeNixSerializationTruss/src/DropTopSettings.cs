@@ -1,5 +1,4 @@
 using System.Linq;
-using LormeNix.Serialization.TrussDetail;
 
 namespace LormeNix.Serialization.Truss
 {

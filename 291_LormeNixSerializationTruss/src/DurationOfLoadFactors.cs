@@ -1,4 +1,3 @@
-using LormeNix.Serialization.TrussDetail;
 using System.Collections.Generic;
 
 namespace LormeNix.Serialization.Truss

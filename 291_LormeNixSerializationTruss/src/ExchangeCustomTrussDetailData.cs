@@ -1,5 +1,4 @@
 using System;
-using LormeNix.Serialization.TrussDetail;
 
 namespace LormeNix.Serialization.Truss
 {

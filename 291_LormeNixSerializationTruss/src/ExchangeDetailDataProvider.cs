@@ -1,6 +1,5 @@
 namespace LormeNix.Serialization.Truss
 {
-    using LormeNix.Serialization.TrussDetail;
 
     /// <summary>
     /// Encapsulates the data needed to provide detail data to 

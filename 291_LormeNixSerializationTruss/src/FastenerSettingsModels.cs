@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 
-using LormeNix.VG;
 
 namespace LormeNix.Serialization.Truss
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LormeNix.Serialization.RepairCatalog;
 
 namespace LormeNix.Serialization.Truss
 {

@@ -8,7 +8,7 @@ namespace LormeNix.TransferCenter.SharedTypes
 	/// <summary>
 	/// Repair item backed by a PDF file at the given path.
 	/// </summary>
-	public interface IRepair
+	public interface IRepair : ICopyFrom<IRepair>
 	{
 		string PdfPath { get; }
 	}

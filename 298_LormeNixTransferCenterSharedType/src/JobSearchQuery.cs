@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using LormeNix.TransferCenter.SharedTypes.Search;
 
 namespace LormeNix.TransferCenter.SharedTypes
 {
@@ -85,13 +86,14 @@ namespace LormeNix.TransferCenter.SharedTypes
 
         #endregion Public Properties
 
-        public void SetFilter(IJobSearchFilter filter)
+        public JobSearchQuery SetFilter(IJobSearchFilter filter)
         {
             if (filter == null)
                 throw new ArgumentNullException(nameof(filter));
 
             // There is one filter per field; setting a filter again replaces the earlier one.
             _filters[filter.Field] = filter;
+            return this;
         }
 
         public bool RemoveFilter(string fieldName)

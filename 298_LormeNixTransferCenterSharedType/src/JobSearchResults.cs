@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using LormeNix.TransferCenter.SharedTypes.Search;
 
 namespace LormeNix.TransferCenter.SharedTypes
 {

@@ -6,9 +6,7 @@ using SharedTypes;
 
 namespace LormeNix.TransferCenter.SharedTypes
 {
-    [Serializable]
-    [DataContract]
-    public sealed class SchemeFactors : Observable, IEquatable<SchemeFactors>
+    public sealed partial class SchemeFactors : Observable, IEquatable<SchemeFactors>
     {
         #region Private Fields
 

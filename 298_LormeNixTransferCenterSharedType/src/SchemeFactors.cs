@@ -12,7 +12,7 @@ namespace LormeNix.TransferCenter.SharedTypes
     [Serializable]
     [ExcludeFromCodeCoverage]
     [DataContract]
-    public sealed class SchemeFactors : IExtensibleDataObject
+    public sealed partial class SchemeFactors : IExtensibleDataObject
     {
         [NonSerialized] private ExtensionDataObject _extensionData;
         private List<IdStringValuePair> _countries;

@@ -7,8 +7,6 @@ using SharedTypes;
 
 namespace LormeNix.TransferCenter.SharedTypes
 {
-    [DataContract]
-    [Serializable]
     public sealed partial class SealInfo : Observable, IEquatable<SealInfo>
     {
         #region Private Fields
@@ -77,18 +75,6 @@ namespace LormeNix.TransferCenter.SharedTypes
         }
         #endregion
 
-        #region Overrides of Observable
-
-        protected override void Init()
-        {
-            base.Init();
-            
-            TrueSeals = null;
-            NonSeals = null;
-        }
-
-        #endregion
-
         #region From ICloneable
 
         /// <summary>
@@ -105,13 +91,6 @@ namespace LormeNix.TransferCenter.SharedTypes
 
         #region Public Methods
 
-        public bool Equals(SealInfo other)
-            => other != null
-               && TrueSeals.SequenceEqual(other.TrueSeals)
-               && NonSeals.SequenceEqual(other.NonSeals)
-            ;
-
-        public override bool Equals(object obj) => Equals(obj as SealInfo);
         /// <summary>
         /// Static Equals handles null on either side before calling the typed Equals.
         /// </summary>
@@ -119,31 +98,6 @@ namespace LormeNix.TransferCenter.SharedTypes
 
         public static bool operator !=(SealInfo left, SealInfo right) => !Equals(left, right);
 
-        public override int GetHashCode()
-        {
-            // Starts at 1, so two empty seal lists hash to 1.
-            int hashCode = 1;
-            foreach (LotLocation trueSeal in TrueSeals)
-            {
-                SharedUtilities.BuildHashCodePart(ref hashCode, trueSeal);
-            }
-            foreach (LotLocation nonSeal in NonSeals)
-            {
-                SharedUtilities.BuildHashCodePart(ref hashCode, nonSeal);
-            }
-            return hashCode;
-        }
-
-        public void CopyFrom(SealInfo copy)
-        {
-            if (copy == null)
-            {
-                throw new ArgumentNullException("copy");
-            }
-
-            SetTrueSeals(copy.TrueSeals);
-            SetNonSeals(copy.NonSeals);
-        }
         #endregion
     }
 }

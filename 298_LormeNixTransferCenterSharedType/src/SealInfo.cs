@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace LormeNix.TransferCenter.SharedTypes
@@ -8,7 +9,7 @@ namespace LormeNix.TransferCenter.SharedTypes
     /// </summary>
     [Serializable]
     [DataContract]
-    public sealed class SealInfo : Observable, IEquatable<SealInfo>
+    public sealed partial class SealInfo : Observable, IEquatable<SealInfo>
     {
         private string _customer;
         private string _siteName;
@@ -106,6 +107,9 @@ namespace LormeNix.TransferCenter.SharedTypes
             }
             else
                 StructuralEngineerInfo = null;
+
+            SetTrueSeals(copy.TrueSeals);
+            SetNonSeals(copy.NonSeals);
         }
 
         /// <summary>
@@ -121,7 +125,9 @@ namespace LormeNix.TransferCenter.SharedTypes
                 && _permitNumber == other.PermitNumber
                 && _subdivision == other.Subdivision
                 && _siteAddress.Equals(other.SiteAddress)
-                && Equals(_structuralEngineerInfo, other.StructuralEngineerInfo);
+                && Equals(_structuralEngineerInfo, other.StructuralEngineerInfo)
+                && TrueSeals.SequenceEqual(other.TrueSeals)
+                && NonSeals.SequenceEqual(other.NonSeals);
         }
 
         public override bool Equals(object obj)
@@ -143,6 +149,8 @@ namespace LormeNix.TransferCenter.SharedTypes
             SharedUtilities.BuildHashCodePart(ref hash, _siteAddress);
             if (_structuralEngineerInfo != null)
                 SharedUtilities.BuildHashCodePart(ref hash, _structuralEngineerInfo);
+            foreach (var seal in TrueSeals.Concat(NonSeals))
+                SharedUtilities.BuildHashCodePart(ref hash, seal);
             return hash;
         }
 
@@ -161,6 +169,8 @@ namespace LormeNix.TransferCenter.SharedTypes
             PermitNumber = null;
             SiteAddress = null;
             StructuralEngineerInfo = null;
+            TrueSeals = null;
+            NonSeals = null;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace LormeNix.TransferCenter.SharedTypes
     /// </summary>
     [Serializable]
     [DataContract]
-    public sealed class StateOptions : Observable, IEquatable<StateOptions>
+    public sealed partial class StateOptions : Observable, IEquatable<StateOptions>
     {
         private string _stateId;
         private bool _isSelected;
@@ -25,6 +25,7 @@ namespace LormeNix.TransferCenter.SharedTypes
 
             StateId = null;
             CoverLetterId = null;
+            State = null;
         }
 
         /// <summary>
@@ -40,6 +41,9 @@ namespace LormeNix.TransferCenter.SharedTypes
             SealCopies = copy.SealCopies;
             CoverLetterCopies = copy.CoverLetterCopies;
             CoverLetterId = copy.CoverLetterId;
+            // The StateInfo reference is shared with the source and not copied.
+            State = copy.State;
+            Enabled = copy.Enabled;
         }
 
         public bool Equals(StateOptions other)
@@ -49,7 +53,9 @@ namespace LormeNix.TransferCenter.SharedTypes
                 && IsSelected == other.IsSelected
                 && SealCopies == other.SealCopies
                 && CoverLetterCopies == other.CoverLetterCopies
-                && CoverLetterId == other.CoverLetterId;
+                && CoverLetterId == other.CoverLetterId
+                && State == other.State
+                && Enabled == other.Enabled;
         }
 
         /// <summary>
@@ -62,6 +68,8 @@ namespace LormeNix.TransferCenter.SharedTypes
             SharedUtilities.BuildHashCodePart(ref hash, _sealCopies);
             SharedUtilities.BuildHashCodePart(ref hash, _coverLetterCopies);
             SharedUtilities.BuildHashCodePart(ref hash, _coverLetterId);
+            SharedUtilities.BuildHashCodePart(ref hash, _state);
+            SharedUtilities.BuildHashCodePart(ref hash, _enabled);
             return hash;
         }
 

@@ -45,13 +45,17 @@ namespace LormeNix.Foundation.Core.Logging
         public enum LormeNixEventId : ushort
         {
             General = 0,
+            // The name the management integration writes its entries under: the general id.
+            LormeNixGenericEventID = General,
             LicenseClient = 1,
             MessengerService = 2
         }
 
         public enum LormeNixEventCategory : short
         {
-            General = 0
+            General = 0,
+            // No category of its own: category 0, as General.
+            None = General
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Threading;
+using System.Xml;
 
 namespace LormeNix.Foundation.Utilities.Files
 {
@@ -478,6 +479,28 @@ namespace LormeNix.Foundation.Utilities.Files
             }
 
             return true;
+        }
+        #endregion
+
+        #region App Config
+        /// <summary>
+        /// The namespace of the assemblyBinding section of an application configuration file.
+        /// </summary>
+        public const String AssemblyBindingNamespace = "urn:schemas-microsoft-com:asm.v1";
+
+        /// <summary>
+        /// Loads an application configuration file, giving its document, its configuration element and a
+        /// namespace manager in which the prefix "a" stands for <see cref="AssemblyBindingNamespace"/>.
+        /// </summary>
+        public static void LoadAppConfig(String appConfigPath, out XmlDocument xmlDoc, out XmlNode configNode, out XmlNamespaceManager nodeManager)
+        {
+            xmlDoc = new XmlDocument();
+            xmlDoc.Load(appConfigPath);
+
+            nodeManager = new XmlNamespaceManager(xmlDoc.NameTable);
+            nodeManager.AddNamespace("a", AssemblyBindingNamespace);
+
+            configNode = xmlDoc.SelectSingleNode("configuration");
         }
         #endregion
     }

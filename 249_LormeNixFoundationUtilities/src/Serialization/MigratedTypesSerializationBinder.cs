@@ -66,7 +66,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
             }
             var assemblyName = assembly.FullName;
             //search for any types that have migrated types
-            foreach (var type in assembly.GetTypes())
+            foreach (var type in GetLoadableTypes(assembly))
             {
                 // Generic arguments after '[' are removed so that a mapping covers the open type
                 // name, for example "Ns.List`1[[X, A]]" becomes "Ns.List`1".
@@ -103,6 +103,22 @@ namespace LormeNix.Foundation.Utilities.Serialization
                         typesToMap.Add(attribute.OldFullName, new NewTypeDefinition(assemblyName, strippedTypeName));
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Gets the types of the assembly. Mono has no WPF, so there GetTypes fails on an assembly that
+        /// holds WPF types, which the framework loads; the types that do load are the ones scanned.
+        /// </summary>
+        private static IEnumerable<System.Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(type => type != null);
             }
         }
 

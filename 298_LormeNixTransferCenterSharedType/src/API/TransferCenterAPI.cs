@@ -80,7 +80,7 @@ namespace LormeNix.TransferCenter.SharedTypes.API
 
 						// If the response is compatible, we need to determine if the version of the API we're using is compatible.
 						if (response.IsCompatible)
-							_compatibilityStatus = IsAPICompatibleWithVersion(_apiInstance.Value.TransferCenterAPIVersion) ? CompatibilityStatus.Compatible : CompatibilityStatus.ThisApplicationUpgradeRequired;
+							_compatibilityStatus = IsAPICompatibleWithVersion(_apiInstance.Value.TransferCenterAPIVersion) ? CompatibilityStatus.Compatible : CompatibilityStatus.ApplicationComponentsUpgradeRequired;
 						else
 							_compatibilityStatus = CompatibilityStatus.TransferCenterUpgradeRequired;
 					}

@@ -1,0 +1,8 @@
+namespace LormeNix.IntegrationMessaging.Endpoints
+{
+    public enum BrokerType
+    {
+        RabbitMQ,
+        AzureServiceBus
+    }
+}
