@@ -71,8 +71,8 @@ namespace ColumnCapAPI
             AuthenticationTokenResponse token = SimpsonAPI.Instance.Token(clientId, clientSecret);
             // The response string may be an error text built by GenericAPICall instead of JSON, in
             // which case deserialization below throws.
-            var response = SimpsonAPI.GenericAPIResponse("https://api-staging.strongtie.com" + "/gws/pbs/data", new ColumnCapDatabaseRequest(), token.access_token, "Get", "application/json");
-            SimpsonAPIColumnCapDataDTO catalogDTO = JsonConvert.DeserializeObject<SimpsonAPIColumnCapDataDTO>(response);
+            var response = SimpsonAPI.GenericAPIResponse("gws/pbs/data", new ColumnCapDatabaseRequest(), token.access_token, "Get", "application/json");
+            GaltenixAPIColumnCapDataDTO catalogDTO = JsonConvert.DeserializeObject<GaltenixAPIColumnCapDataDTO>(response);
 
             //remove all unecessary non CC Items
             catalogDTO.Data.ForEach(y => y.Items.RemoveAll(x => !IsDesired(x)));
@@ -89,7 +89,7 @@ namespace ColumnCapAPI
         #region Mapper
 
         // Mapping each item to app database
-        private static ColumnCapModel CreateColumnCapModel(SimpsonAPIColumnCapDTO dto)
+        private static ColumnCapModel CreateColumnCapModel(GaltenixAPIColumnCapDTO dto)
         {
             // A cap style or handing code not listed in the switches below leaves that property at
             // its enum default.
@@ -231,7 +231,7 @@ namespace ColumnCapAPI
           /// Keeps only items whose Series contains "CC" and whose Sku has no "X"; a null Series or
           /// Sku throws.
           /// </summary>
-          private static bool IsDesired(SimpsonAPIColumnCapDTO cap) { return cap.Series.Contains("CC") && !cap.Sku.Contains("X"); }
+          private static bool IsDesired(GaltenixAPIColumnCapDTO cap) { return cap.Series.Contains("CC") && !cap.Sku.Contains("X"); }
         #endregion
 
         #region Filtering Columns

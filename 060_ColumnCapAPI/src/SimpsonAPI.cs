@@ -10,7 +10,10 @@ namespace ColumnCapAPI
 {
     public class SimpsonAPI
     {
-        private const string baseURL = "https://api-staging.strongtie.com/";
+        /// <summary>
+        /// Root of the maker's web API; a setting, so a run can point it at a stand-in on this machine.
+        /// </summary>
+        public static string baseURL = "https://api-staging.strongtie.com/";
         private const string tokenURL = "gws/authorization/oauth/token";
 
         /// <summary>

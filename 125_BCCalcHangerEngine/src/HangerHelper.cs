@@ -14,7 +14,7 @@ namespace BCCalcHangerEngine
             HangerEngine engine = null;
             switch (manufacturer)
             {
-                case ConnectorInformation.HangerManufacturerEnum.SIMPSON:
+                case ConnectorInformation.HangerManufacturerEnum.kHangerSimpson:
                     // The native wrapper must match process bitness; loading a 32-bit DLL into a
                     // 64-bit process fails, so the strategy picks the matching DLL.
                     if (Environment.Is64BitProcess)
@@ -22,7 +22,7 @@ namespace BCCalcHangerEngine
                     else
                         engine = new HangerEngine(new SimpsonUSStrategy());
                     break;
-                case ConnectorInformation.HangerManufacturerEnum.USP:
+                case ConnectorInformation.HangerManufacturerEnum.kHangerUSP:
                     if (Environment.Is64BitProcess)
                         engine = new HangerEngine(new USPStrategy64());
                     else

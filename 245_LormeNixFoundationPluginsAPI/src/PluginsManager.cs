@@ -29,6 +29,11 @@ namespace LormeNix.Foundation.PluginsAPI
 			Programs = 2,
 
 			/// <summary>
+			/// The running application's directory, as <see cref="Programs"/>.
+			/// </summary>
+			ApplicationFolder = Programs,
+
+			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
 			/// </summary>
 			AddInsAndPrograms = AddIns | Programs

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using ColumnCapAPI.HangerAPI.GaltenixDtos;
+using ColumnCapAPI.HangerAPI.SimpsonDtos;
 
 namespace ColumnCapAPI.HangerAPI
 {

@@ -184,8 +184,8 @@ namespace ColumnCapAPI.HangerAPI
             // all styles.
             switch (style)
             {
-                case QuadeVan.HangerParameters.Style.FACE: return SSTHGR_STYLE.SSTHGR_STYLE_FACE;
-                case QuadeVan.HangerParameters.Style.TF: return SSTHGR_STYLE.SSTHGR_STYLE_TF;
+                case QuadeVan.HangerParameters.Style.FaceMount: return SSTHGR_STYLE.SSTHGR_STYLE_FACE;
+                case QuadeVan.HangerParameters.Style.TopFlange: return SSTHGR_STYLE.SSTHGR_STYLE_TF;
                 default: return SSTHGR_STYLE.SSTHGR_STYLE_ANY;
             }
         }
@@ -197,7 +197,7 @@ namespace ColumnCapAPI.HangerAPI
                         QuadeVan.HangerParameters.Locale locale)
         {
             // NBCC = Canada. Every other locale uses IBC.
-            if (locale == QuadeVan.HangerParameters.Locale.NBCC)
+            if (locale == QuadeVan.HangerParameters.Locale.CA)
                 return DALTATO_BUILDING_CODE.DALTATO_NBCC_2020;
 
             return DALTATO_BUILDING_CODE.DALTATO_IBC_2018;
@@ -216,8 +216,8 @@ namespace ColumnCapAPI.HangerAPI
             // and sent.
             switch (skew)
             {
-                case QuadeVan.HangerParameters.Joist.SkewType.LEFT: return SSTHGR_SKEW.SSTHGR_SKEW_LEFT;
-                case QuadeVan.HangerParameters.Joist.SkewType.RIGHT: return SSTHGR_SKEW.SSTHGR_SKEW_RIGHT;
+                case QuadeVan.HangerParameters.Joist.SkewType.Left: return SSTHGR_SKEW.SSTHGR_SKEW_LEFT;
+                case QuadeVan.HangerParameters.Joist.SkewType.Right: return SSTHGR_SKEW.SSTHGR_SKEW_RIGHT;
                 default: return SSTHGR_SKEW.SSTHGR_SKEW_NONE;
             }
         }
@@ -229,8 +229,8 @@ namespace ColumnCapAPI.HangerAPI
             // converted and sent.
             switch (slope)
             {
-                case QuadeVan.HangerParameters.Joist.SlopeType.UP: return SSTHGR_SLOPE.SSTHGR_SLOPE_UP;
-                case QuadeVan.HangerParameters.Joist.SlopeType.DOWN: return SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN;
+                case QuadeVan.HangerParameters.Joist.SlopeType.Up: return SSTHGR_SLOPE.SSTHGR_SLOPE_UP;
+                case QuadeVan.HangerParameters.Joist.SlopeType.Down: return SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN;
                 default: return SSTHGR_SLOPE.SSTHGR_SLOPE_NONE;
             }
         }
@@ -243,7 +243,7 @@ namespace ColumnCapAPI.HangerAPI
             QuadeVan.HangerParameters.Header header)
         {
             // 1. Wall Plates applied using header location info
-            if (header.position == QuadeVan.HangerParameters.Header.HeaderPosition.WALL)
+            if (header.position == QuadeVan.HangerParameters.Header.HeaderPosition.Wall)
             {
                 // Wall Plates are fixed at 3-1/2" x 3"
                 header.member.height = 0.0254 * 3.0;
@@ -256,13 +256,13 @@ namespace ColumnCapAPI.HangerAPI
 
                 // Only Douglas fir selects the DF plate materials; every other species, including
                 // unset, uses SPF.
-                bool isDF = (header.member.species == QuadeVan.HangerParameters.Member.MemberSpecies.DOUGLAS_FIR);
+                bool isDF = (header.member.species == QuadeVan.HangerParameters.Member.MemberSpecies.DouglasFir);
 
-                // Any sheathing value other than CONTINUOUS is treated as rock sheathing.
-                if (header.wallsheathing == QuadeVan.HangerParameters.Header.WallSheathing.CONTINUOUS)
+                // Any sheathing value other than Sheathing (continuous) is treated as rock sheathing.
+                if (header.wallsheathing == QuadeVan.HangerParameters.Header.WallSheathing.Sheathing)
                 {
                     // Continuous Wall Sheathing
-                    if (header.wallsheathingposition == QuadeVan.HangerParameters.Header.WallSheathingPosition.OUTSIDE)
+                    if (header.wallsheathingposition == QuadeVan.HangerParameters.Header.WallSheathingPosition.Gap)
                     {
                         // Outside sheathing picks the plain plate material; any other position
                         // picks the FLUSH variant.
@@ -276,7 +276,7 @@ namespace ColumnCapAPI.HangerAPI
                 else
                 {
                     // Rock Wall Sheathing
-                    if (header.wallsheathingposition == QuadeVan.HangerParameters.Header.WallSheathingPosition.OUTSIDE)
+                    if (header.wallsheathingposition == QuadeVan.HangerParameters.Header.WallSheathingPosition.Gap)
                     {
                         return isDF ? SSTHGR_MATL.SSTHGR_MATL_WALL_DF_ROCK : SSTHGR_MATL.SSTHGR_MATL_WALL_SPF_ROCK;
                     }
@@ -304,14 +304,14 @@ namespace ColumnCapAPI.HangerAPI
             var species = m.species;
 
             // SAWN_LUMBER (0)
-            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.SAWN_LUMBER)
+            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.SawnLumber)
             {
                 switch (species)
                 {
-                    case QuadeVan.HangerParameters.Member.MemberSpecies.DOUGLAS_FIR: return SSTHGR_MATL.SSTHGR_MATL_SAWN_DF;
-                    case QuadeVan.HangerParameters.Member.MemberSpecies.HF: return SSTHGR_MATL.SSTHGR_MATL_SAWN_HF;
-                    case QuadeVan.HangerParameters.Member.MemberSpecies.SP: return SSTHGR_MATL.SSTHGR_MATL_SAWN_SP;
-                    case QuadeVan.HangerParameters.Member.MemberSpecies.SPF: return SSTHGR_MATL.SSTHGR_MATL_SAWN_SPF;
+                    case QuadeVan.HangerParameters.Member.MemberSpecies.DouglasFir: return SSTHGR_MATL.SSTHGR_MATL_SAWN_DF;
+                    case QuadeVan.HangerParameters.Member.MemberSpecies.HemlockFir: return SSTHGR_MATL.SSTHGR_MATL_SAWN_HF;
+                    case QuadeVan.HangerParameters.Member.MemberSpecies.SouthernPine: return SSTHGR_MATL.SSTHGR_MATL_SAWN_SP;
+                    case QuadeVan.HangerParameters.Member.MemberSpecies.SprucePineFir: return SSTHGR_MATL.SSTHGR_MATL_SAWN_SPF;
                     // Unlisted sawn species fall back to Douglas fir.
                     default: return SSTHGR_MATL.SSTHGR_MATL_SAWN_DF;
                 }
@@ -322,11 +322,11 @@ namespace ColumnCapAPI.HangerAPI
                 return SSTHGR_MATL.SSTHGR_MATL_LVL_DFSP;
 
             // PSL (2) — Parallel Strand Lumber
-            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.PSL)
+            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.LSL)
                 return SSTHGR_MATL.SSTHGR_MATL_LSL; // LSL in Simpson = PSL in ProtoBufs
 
             // I-Joist (3)
-            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.I_JOIST)
+            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.IShape)
             {
                 // DALTATO species is checked first so its fixed height wins over any flange depth
                 // supplied.
@@ -354,7 +354,7 @@ namespace ColumnCapAPI.HangerAPI
             }
 
             // GLULAM (4)
-            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.GLULAM)
+            if (assembly == QuadeVan.HangerParameters.Member.MemberAssembly.Glulam)
                 return SSTHGR_MATL.SSTHGR_MATL_GLULAM_DFSP;
 
             // Unlisted assemblies send NONE.

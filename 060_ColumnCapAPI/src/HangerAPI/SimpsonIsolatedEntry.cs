@@ -37,7 +37,7 @@ namespace ColumnCapAPI.HangerAPI
             PreloadSimpsonAssemblies();
 
             // Convert DTO -> Simpson FlushRequest via mapper
-            var simpsonRequest = SimpsonRequestReflectionMapper.ToSimpsonFlushRequest(flushDto);
+            var simpsonRequest = GaltenixRequestReflectionMapper.ToGaltenixFlushRequest(flushDto);
             // Nothing has been created yet at this point, so a mapping failure stops before any
             // API object is built.
             if (simpsonRequest == null) throw new InvalidOperationException("Failed to map FlushRequestDto to Simpson FlushRequest.");

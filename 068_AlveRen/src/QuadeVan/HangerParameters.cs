@@ -139,6 +139,9 @@ namespace QuadeVan
                 [ProtoEnum(Name = @"SprucePineFir", Value = 3)]
                 SprucePineFir = 3,
 
+                [ProtoEnum(Name = @"DALTATO", Value = 4)]
+                DALTATO = 4,
+
                 /// <summary>
                 /// Steel is a species value, so it combines with any MemberAssembly. Nothing here
                 /// prevents combinations such as steel with SawnLumber.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ColumnCapAPI.HangerAPI.GaltenixDtos
+namespace ColumnCapAPI.HangerAPI.SimpsonDtos
 {
     /// <summary>
     /// Base of all request DTOs. Enum member names must match the library's enum member names,
