@@ -2,7 +2,7 @@ namespace LormeNix.Infrastructure.Resources
 {
     using System.Linq.Expressions;
 
-    using LormeNix.Infrastructure.Resources.Strings.Strings;
+    using static LormeNix.Infrastructure.Resources.Strings.Strings;
 
     public static class BrokenRuleKeys
     {

@@ -110,28 +110,28 @@ namespace LormeNix.Utilities.Units
                 case UnitTypes.IDU_PRESSURE:
                 case UnitTypes.IDU_REGULARLOAD:
                     extUnits = "Default";
-                    return MeasurementType.ForcePerArea;
+                    return MeasurementType.Pressure;
                 case UnitTypes.IDU_STRESS:
                 case UnitTypes.IDU_PLATE_GRIP:
                     extUnits = "Medium";
-                    return MeasurementType.ForcePerArea;
+                    return MeasurementType.Pressure;
                 case UnitTypes.IDU_MODULUS:
                     extUnits = "ExtraLarge";
-                    return MeasurementType.ForcePerArea;
+                    return MeasurementType.Pressure;
                 case UnitTypes.IDU_SPECIALLOAD:
                 case UnitTypes.IDU_PLATE_SHEAR:
                     extUnits = "Large";
-                    return MeasurementType.ForcePerLength;
+                    return MeasurementType.LineLoad;
                 case UnitTypes.IDU_MOMENT:
                     extUnits = "Medium";
-                    return MeasurementType.Torque;
+                    return MeasurementType.Moment;
                 case UnitTypes.IDU_ANGLE:
                 case UnitTypes.IDU_SAWANGLE:
                     extUnits = "AngleRegular";
-                    return MeasurementType.Pitch;
+                    return MeasurementType.Angle;
                 case UnitTypes.IDU_PRICE:
                     extUnits = "Default";
-                    return MeasurementType.Price;
+                    return MeasurementType.Currency;
                 case UnitTypes.IDU_PRICEPERLENGTH:
                     extUnits = "ExtraLarge";
                     return MeasurementType.PricePerLength;
@@ -144,7 +144,7 @@ namespace LormeNix.Utilities.Units
                     return MeasurementType.PricePerVolume;
                 case UnitTypes.IDU_PRICEPERWEIGHT:
                     extUnits = "Large";
-                    return MeasurementType.PricePerMass;
+                    return MeasurementType.PricePerWeight;
                 case UnitTypes.IDU_DENSITY:
                     extUnits = "Tiny";
                     return MeasurementType.Density;
@@ -187,7 +187,7 @@ namespace LormeNix.Utilities.Units
 			if (wBaseFrom == UGetInternalUnitSet() && wBaseTo == UGetOutputUnitSet())
 			{
 				// Only the row for the output set decides the format here: "FIS" is shown as
-				// dashed feet-inch text built from inches, and "mm" as whole millimetres with zero
+				// dashed feet-inch text built from feet, and "mm" as whole millimetres with zero
 				// precision.
 				var baseUnit = baseSet[wBaseTo, (int)UnitTypes.IDU_DISTANCE];
 				const string f1 = "dashedFIS";
@@ -198,7 +198,7 @@ namespace LormeNix.Utilities.Units
 				IExternalUnit displayUnit;
 				if (baseUnit == "FIS")
 				{
-					displayUnit = new ExternalUnit<LengthMeasurementUnit>(f1, LengthMeasurementUnit.Inch,
+					displayUnit = new ExternalUnit<LengthMeasurementUnit>(f1, LengthMeasurementUnit.Foot,
 						UnitsAPI.Instance.GetUnitFormat(dahsedFIS));
 				}
 				else if (baseUnit == "mm")
@@ -234,7 +234,7 @@ namespace LormeNix.Utilities.Units
 			    IExternalUnit displayUnit;
 			    if (baseUnit == "FIS")
 			    {
-				    displayUnit = new ExternalUnit<LengthMeasurementUnit>(f1, LengthMeasurementUnit.Inch,
+				    displayUnit = new ExternalUnit<LengthMeasurementUnit>(f1, LengthMeasurementUnit.Foot,
 					    UnitsAPI.Instance.GetUnitFormat(dahsedFIS));
 			    }
 			    else if (baseUnit == "mm")

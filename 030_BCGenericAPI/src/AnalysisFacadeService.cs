@@ -35,7 +35,7 @@ namespace BCGenericAPI
             // The suffix is unique per instance. The client connects to _namePipe + suffix, and
             // the same suffix is passed to the engine process on its command line.
             _namePipeSuffix = Guid.NewGuid().ToString();
-            Logger.Log("**************** BCGenericAPI -  AnalysisFacadeService _namePipeSuffix " + _namePipeSuffix, LoggingLevel.Info);
+            Logger.Log("**************** BCGenericAPI -  AnalysisFacadeService _namePipeSuffix " + _namePipeSuffix, LoggingLevel.Information);
 
 
             // The dashes are removed after logging, e.g. "0f8fad5b-d9cb-469f-a165-70867728950e"
@@ -61,7 +61,7 @@ namespace BCGenericAPI
                 
 
             }
-            Logger.Log("**************** BCGenericAPI -  instance = new AnalysisFacadeService OK", LoggingLevel.Info);
+            Logger.Log("**************** BCGenericAPI -  instance = new AnalysisFacadeService OK", LoggingLevel.Information);
 
             return _instance;
         }
@@ -149,26 +149,26 @@ namespace BCGenericAPI
 
         private void StartProcess()
         {
-            Logger.Log("**************** BCGenericAPI -  StartProcess ", LoggingLevel.Info);
+            Logger.Log("**************** BCGenericAPI -  StartProcess ", LoggingLevel.Information);
 
             // Callers reach this only when the process is null or has exited, so the old Process
             // object is just released, not killed.
             if (_rallaViaServiceProcess != null)
             {
                 _rallaViaServiceProcess.Dispose();
-                Logger.Log("BCGenericAPI - The RallaVia Exist we will dispose it", LoggingLevel.Info);
+                Logger.Log("BCGenericAPI - The RallaVia Exist we will dispose it", LoggingLevel.Information);
             }
 
             var currentPath = Path.GetDirectoryName(GetType().Assembly.Location);
 
-            Logger.Log("**************** BCGenericAPI -  currentPath  = " + currentPath, LoggingLevel.Info);
+            Logger.Log("**************** BCGenericAPI -  currentPath  = " + currentPath, LoggingLevel.Information);
 
             // This value replaces the Location-based path. Location can point into a shadow-copy
             // cache, while CodeBase gives the file the assembly was loaded from, which is where
             // the engine exe is looked for.
             currentPath = AssemblyDirectory;
 
-            Logger.Log("**************** BCGenericAPI -  currentPath2  = " + currentPath, LoggingLevel.Info); 
+            Logger.Log("**************** BCGenericAPI -  currentPath2  = " + currentPath, LoggingLevel.Information); 
 
             var currentPid = Process.GetCurrentProcess().Id;
 
@@ -181,7 +181,7 @@ namespace BCGenericAPI
                 deName = @"Dordatix/" + deName;
 
 
-                Logger.Log("**************** BCGenericAPI -  servicePath  = " + deName, LoggingLevel.Info);
+                Logger.Log("**************** BCGenericAPI -  servicePath  = " + deName, LoggingLevel.Information);
                 if (!File.Exists(currentPath + "/" + deName))
                 {
                     var bdePath = currentPath + "/" + deName;
@@ -197,7 +197,7 @@ namespace BCGenericAPI
             // Blocks until the started process reaches an idle message loop. Process throws
             // InvalidOperationException if the process has no such loop.
             _rallaViaServiceProcess.WaitForInputIdle();
-            Logger.Log("**************** BCGenericAPI - Process.Start ", LoggingLevel.Info);
+            Logger.Log("**************** BCGenericAPI - Process.Start ", LoggingLevel.Information);
 
             Thread.Sleep(1);
         }
@@ -226,7 +226,7 @@ namespace BCGenericAPI
                 // An existing sender is disposed before a new one is built, so only one sender is
                 // live per instance.
                 _analysisFcdService.Dispose();
-                Logger.Log("BCGenericAPI - Analysis Facade Service exist we will dispose it", LoggingLevel.Info);
+                Logger.Log("BCGenericAPI - Analysis Facade Service exist we will dispose it", LoggingLevel.Information);
             }
             try
             {

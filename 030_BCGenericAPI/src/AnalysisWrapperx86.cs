@@ -28,58 +28,58 @@ namespace BCGenericAPI
 
         internal AnalysisWrapperx86()
         {
-            Logger.Log("BCGenericAPI - AnalysisWrapperx86", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - AnalysisWrapperx86", LoggingLevel.Information);
 
             // Loading by simple name probes the application's own directories. A missing file or
             // an image that cannot be loaded into this process throws here.
             Assembly dllCalc = Assembly
                 .Load("BCGAPICLI");
 
-            Logger.Log("BCGenericAPI - BCGAPICLI is loaded", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - BCGAPICLI is loaded", LoggingLevel.Information);
 
             // The name has no namespace, so only a type in the global namespace matches. If none
             // is found, t is null and the next call throws, which also triggers the fallback.
             Type t = dllCalc.GetType("AnalysisFacade");
 
-            Logger.Log("BCGenericAPI - AnalysisFacade ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - AnalysisFacade ok", LoggingLevel.Information);
 
             // Requires a public parameterless constructor on the engine type.
             _facade = t.GetConstructor(new Type[] { }).Invoke(new object[] { });
 
-            Logger.Log("BCGenericAPI - _facade ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _facade ok", LoggingLevel.Information);
             // Lookups match exact parameter types. GetMethod returns null when nothing matches,
             // and that only surfaces as an exception on the first call of that method, not here.
             _sendToCalc = t.GetMethod("SendToCalc", new[] { typeof(Stream) });
 
-            Logger.Log("BCGenericAPI - _sendToCalc ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _sendToCalc ok", LoggingLevel.Information);
             _runHorizontalAnalysisMethod = t.GetMethod("RunAnalysis", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _runHorizontalAnalysisMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _runHorizontalAnalysisMethod is ok", LoggingLevel.Information);
             _runAnalysisWithReportParamMethod = t.GetMethod("RunAnalysisWithReportParameters", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _runAnalysisWithReportParamMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _runAnalysisWithReportParamMethod is ok", LoggingLevel.Information);
 
             _runFloorAnalysisMethod = t.GetMethod("RunFloorAnalysis", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _runFloorAnalysisMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _runFloorAnalysisMethod is ok", LoggingLevel.Information);
             _runHorizontalAnalysisXMLMethod = t.GetMethod("RunAnalysisXML", new[] { typeof(string) });
 
-            Logger.Log("BCGenericAPI - _runHorizontalAnalysisXMLMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _runHorizontalAnalysisXMLMethod is ok", LoggingLevel.Information);
             
             _generateMemberReportMethod = t.GetMethod("GenerateMemberReport", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _generateMemberReportMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _generateMemberReportMethod is ok", LoggingLevel.Information);
             
             _generateOldMemberReportMethod = t.GetMethod("GenerateOldMemberReport", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _generateOldMemberReportMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _generateOldMemberReportMethod is ok", LoggingLevel.Information);
             
             _generateMemberReportWithEngineering = t.GetMethod("GenerateMemberReportWithEngineering", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _generateMemberReportWithEngineering is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _generateMemberReportWithEngineering is ok", LoggingLevel.Information);
 
             _generateMemberReportAndResultsMethod = t.GetMethod("GenerateMemberReportAndResults", new[] { typeof(Stream) });
-            Logger.Log("BCGenericAPI - _generateMemberReportAndResultsMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _generateMemberReportAndResultsMethod is ok", LoggingLevel.Information);
             
             _generateMemberReportXMLMethod = t.GetMethod("GenerateMemberReportXML", new[] { typeof(string) });
-            Logger.Log("BCGenericAPI - _generateMemberReportXMLMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _generateMemberReportXMLMethod is ok", LoggingLevel.Information);
 
             _getVersionMethod = t.GetMethod("GetVersion", new Type[] { });
-            Logger.Log("BCGenericAPI - _getVersionMethod is ok", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - _getVersionMethod is ok", LoggingLevel.Information);
         }
 
         public void SendToCalc(Stream reportStream)

@@ -52,13 +52,13 @@ namespace BCGenericAPI
 
         public ReportGeneratedHeader RunAnalysisWithReportParameters(ReportDescriptionHeader reportDescriptionHeader)
         {
-            Logger.Log("BCGenericAPI - RunAnalysisWithReportParameters Start", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - RunAnalysisWithReportParameters Start", LoggingLevel.Information);
             // RunAnalysis does not throw. A failure comes back as an error header with one invalid
             // solution, and that header is still passed to GenerateReport.
             var rgh = RunAnalysis(reportDescriptionHeader);
 
             rgh = GenerateReport(rgh);
-            Logger.Log("BCGenericAPI - RunAnalysisWithReportParameters End", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - RunAnalysisWithReportParameters End", LoggingLevel.Information);
 
             return rgh;
         }
@@ -70,7 +70,7 @@ namespace BCGenericAPI
         /// </summary>
         private void CompleteAnalysis(ReportGeneratedHeader rgh)
         {
-            Logger.Log("BCGenericAPI - CompleteAnalysis", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - CompleteAnalysis", LoggingLevel.Information);
 
             List<MemberModel> listMembers = new List<MemberModel>();
             PayloadUtils.ExtractMembers(rgh.analysisHeader.payloadHeader.analysisProblem.folderColl, listMembers);
@@ -79,7 +79,7 @@ namespace BCGenericAPI
 
             foreach (MemberModel member in listMembers)
             {
-                if (member.Payload.ignoredComponent == AlveRen.MemberPayload.ComponentAnalysisStatus.Valid)
+                if (member.Payload.ignoredComponent == AlveRen.MemberPayload.ComponentAnalysisStatus.CAS_NORMAL)
                 {
                     if (member.Payload.horizontalMemberPayload != null)
                     {
@@ -151,7 +151,7 @@ namespace BCGenericAPI
                 }
             }
 
-            Logger.Log("BCGenericAPI - CompleteAnalysis is done", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - CompleteAnalysis is done", LoggingLevel.Information);
         }
 
         public SolutionHeader RunFloorAnalysis(ReportDescriptionHeader reportHeader)
@@ -215,7 +215,7 @@ namespace BCGenericAPI
                 // The log tag keeps the first 8 hex digits, e.g. "guid: {0f8fad5b}".
                 idstr = "guid: {" + idstr.Substring(0, 8) + "}";
 
-                Logger.Log("BCGenericAPI - RunAnalysis - " + idstr, LoggingLevel.Info);
+                Logger.Log("BCGenericAPI - RunAnalysis - " + idstr, LoggingLevel.Information);
 
                 ReportGeneratedHeader rgh;
                 Stopwatch sw = new Stopwatch();
@@ -224,13 +224,13 @@ namespace BCGenericAPI
                 {
                     ProtoBuf.Serializer.Serialize(ms, rdh);
                     
-                    Logger.Log("BCGenericAPI - Serialize Done - " + idstr, LoggingLevel.Info);
+                    Logger.Log("BCGenericAPI - Serialize Done - " + idstr, LoggingLevel.Information);
 
 
                     ms.Position = 0;
                     using (var rStream = _facade.RunAnalysis(ms))
                     {
-                        Logger.Log("BCGenericAPI - _facade.RunAnalysis Done - " + idstr, LoggingLevel.Info);
+                        Logger.Log("BCGenericAPI - _facade.RunAnalysis Done - " + idstr, LoggingLevel.Information);
 
 
                         rgh = ProtoBuf.Serializer.Deserialize<ReportGeneratedHeader>(rStream);
@@ -254,9 +254,9 @@ namespace BCGenericAPI
                     , sw.Elapsed.Hours
                     , sw.Elapsed.Minutes
                     , sw.Elapsed.Seconds
-                    , sw.Elapsed.Milliseconds) + " - " + idstr, LoggingLevel.Info);
+                    , sw.Elapsed.Milliseconds) + " - " + idstr, LoggingLevel.Information);
                 sw.Reset();
-                Logger.Log("BCGenericAPI - Analysis is done - " + idstr, LoggingLevel.Info);
+                Logger.Log("BCGenericAPI - Analysis is done - " + idstr, LoggingLevel.Information);
                 return rgh;
             }
             catch (Exception ex) // if an exception is thrown, return an error output
@@ -311,7 +311,7 @@ namespace BCGenericAPI
                    , sw.Elapsed.Hours
                    , sw.Elapsed.Minutes
                    , sw.Elapsed.Seconds
-                   , sw.Elapsed.Milliseconds) + " - " + idstr, LoggingLevel.Info);
+                   , sw.Elapsed.Milliseconds) + " - " + idstr, LoggingLevel.Information);
                 sw.Reset();
                 return rgh;
             }
@@ -396,7 +396,7 @@ namespace BCGenericAPI
             // shared out-of-process service.
             try
             {
-                Logger.Log("BCGenericAPI - new AnalysisWrapperx86", LoggingLevel.Info);
+                Logger.Log("BCGenericAPI - new AnalysisWrapperx86", LoggingLevel.Information);
                 return new AnalysisWrapperx86();
 
             }
@@ -405,9 +405,9 @@ namespace BCGenericAPI
                 Logger.Log(ex86, "BCGenericAPI - Cannot create a AnalysisWrapperx86, please verify the Exception below", LoggingLevel.Error);
                 try
                 {
-                    Logger.Log("BCGenericAPI - AnalysisFacadeService.GetInstance", LoggingLevel.Info);
+                    Logger.Log("BCGenericAPI - AnalysisFacadeService.GetInstance", LoggingLevel.Information);
                     var service = AnalysisFacadeService.GetInstance();
-                    Logger.Log("BCGenericAPI - AnalysisFacadeService.GetInstance OK", LoggingLevel.Info);
+                    Logger.Log("BCGenericAPI - AnalysisFacadeService.GetInstance OK", LoggingLevel.Information);
                     return service;
 
                 }

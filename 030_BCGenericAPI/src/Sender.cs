@@ -58,7 +58,7 @@ namespace BCGenericAPI {
         }
 
         protected virtual void Dispose(bool disposing) {
-            Logger.Log("BCGenericAPI - free native resources if there are any", LoggingLevel.Info);
+            Logger.Log("BCGenericAPI - free native resources if there are any", LoggingLevel.Information);
             if (_factory != null) {
                 ((IDisposable)_factory).Dispose();
                 _factory = null;

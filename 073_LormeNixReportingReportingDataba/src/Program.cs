@@ -558,6 +558,11 @@ namespace LormeNix.Reporting.ReportingDatabaseTool
                             }
                         }
                     }
+                    else
+                    {
+                        // Connect has reported the error; nothing was imported into this database.
+                        success = false;
+                    }
                 }
 
             }

@@ -84,7 +84,8 @@ namespace SuiteUpdate {
 
         /// <summary>
         /// This returns true on the first Deny rule for Everyone, whatever right that rule denies.
-        /// A failure to read a file's ACL also counts as denied, but the scan goes on.
+        /// A failure to read a file's ACL also counts as denied, but the scan goes on; a platform
+        /// without ACLs (Mono on Unix) has none to deny.
         /// </summary>
         private bool CheckForDenyWriteFiles() {
             bool foundDeniedWrite = false;
@@ -106,6 +107,9 @@ namespace SuiteUpdate {
                                     }
                                 }
                             }
+                        }
+                        catch (PlatformNotSupportedException) {
+                            // Mono keeps no ACLs here, so no rule can deny the write.
                         }
                         catch {
                             foundDeniedWrite = true;

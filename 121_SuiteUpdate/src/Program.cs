@@ -85,8 +85,9 @@ namespace SuiteUpdate
                                 break;
                             }
 
-                            // The directory list reaches ParseCommandLineInfo uppercased, because
-                            // upperArg is the whole switch.
+                            // The directory list reaches ParseCommandLineInfo as typed: the folders are
+                            // compared ignoring case there, and a case-sensitive file system (Mono on
+                            // Unix) finds them only under their own case.
                             SplashScreenDisplayer.Show(typeof(SplashScreenForm));
 
                             //run the suite quietly
@@ -100,7 +101,7 @@ namespace SuiteUpdate
                             //create a form
                             SuiteUpdateForm silentUpdater = new SuiteUpdateForm();
                             //send the commandline information to the form to update the state of our folder information
-                            List<FolderInfo> infoToApply = silentUpdater.ParseCommandLineInfo(upperArg, installLocations);
+                            List<FolderInfo> infoToApply = silentUpdater.ParseCommandLineInfo(arg.Substring(1), installLocations);
 
                             //if any of the folders are marked for update
                             if (infoToApply.Any())

@@ -61,6 +61,8 @@ namespace SuiteUpdate
             SplashScreenDisplayer.Status = info;
 
             InitializeComponent();
+            // The framework shows the status Icons in the image column by itself; Mono's grid needs them as images.
+            instancesToUpdateGrid.CellFormatting += (sender, e) => { if (e.Value is Icon icon) { e.Value = icon.ToBitmap(); e.FormattingApplied = true; } };
 
             this.SuspendLayout();
 

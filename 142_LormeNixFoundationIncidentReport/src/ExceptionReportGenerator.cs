@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Core.Logging;
-using LormeNix.Foundation.Core.RuntimeEnvironment;
+using RuntimeEnvironment = LormeNix.Foundation.Core.RuntimeEnvironment;
 using LormeNix.Foundation.IncidentReportClient.Models;
 using LormeNix.Foundation.IncidentReportClient.Properties;
 using LormeNix.Foundation.Utilities;

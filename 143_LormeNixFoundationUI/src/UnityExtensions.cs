@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Unity;
 using Unity.Lifetime;
 using Unity.Registration;
+using Unity.Injection;
 
 namespace LormeNix.Foundation.UI
 {
@@ -29,7 +30,7 @@ namespace LormeNix.Foundation.UI
 				throw new ArgumentNullException("container");
 			}
 
-			return container.RegisterType<TFrom, TTo>(typeof(TTo).Name, lifetimeManager, injectionMembers);
+			return container.RegisterType<TFrom, TTo>(typeof(TTo).Name, (ITypeLifetimeManager)lifetimeManager, injectionMembers);
 		}
 
 		public static IUnityContainer RegisterEnumerable<T>(this IUnityContainer container)

@@ -13,6 +13,19 @@ namespace LormeNix.Foundation.Units
 		private readonly TMeasurementUnit _measurementUnit;
 		private static readonly MeasurementType _measurementType = UnitsAPI.GetMeasurementType<TMeasurementUnit>();
 
+		/// <summary>
+		/// Pairs a name with a unit and the format that shows it.
+		/// </summary>
+		public ExternalUnit(string name, TMeasurementUnit measurementUnit, UnitFormat unitFormat)
+		{
+			if (string.IsNullOrWhiteSpace(name))
+				throw new ArgumentNullException(nameof(name));
+
+			_name = name;
+			_measurementUnit = measurementUnit;
+			_unitFormat = unitFormat ?? throw new ArgumentNullException(nameof(unitFormat));
+		}
+
 		public MeasurementType MeasurementType => _measurementType;
 		public string Name => _name;
 		public UnitFormat UnitFormat => _unitFormat;

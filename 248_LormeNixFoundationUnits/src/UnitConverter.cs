@@ -86,6 +86,7 @@ namespace LormeNix.Foundation.Units
 			// A boxed enum value is always an Enum, so this never yields null once the unit is
 			// set.
 			get { return this.InternalMeasurementUnit as Enum; }
+			set { this.InternalMeasurementUnit = (TMeasurementUnit)(object)value; }
 		}
 
 

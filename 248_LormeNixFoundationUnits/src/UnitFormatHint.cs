@@ -142,7 +142,7 @@ namespace LormeNix.Foundation.Units
 				if (unitFormat != null)
 				{
 					// The requested format has to be valid for this measurement type.
-					if (externalUnit.MeasurementType != MeasurementType.TypeA && (unitFormat.FormatProvider is LormeNix.Foundation.Units.UnitFormatters.FISUnitFormatter))
+					if (externalUnit.MeasurementType != MeasurementType.Length && (unitFormat.FormatProvider is LormeNix.Foundation.Units.UnitFormatters.FISUnitFormatter))
 					{
 						unitFormat = externalUnit.UnitFormat;
 						return false;

@@ -498,16 +498,12 @@ namespace LormeNix.Foundation.Units
                 case MeasurementType.Length:
                 case MeasurementType.Area:
                 case MeasurementType.Volume:
-                case MeasurementType.BoardFoot:
-                case MeasurementType.TileLinearFt:
                     // A converter is cached per variable type, so calling GetConverter<double> for
                     // these types builds a second, separate converter.
                     return GetConverter<decimal>(measurementType);
 
                 case MeasurementType.Angle:
                 case MeasurementType.Mass:
-                case MeasurementType.Area2d:
-                case MeasurementType.TubeSteel:
                 default:
                     return GetConverter<double>(measurementType);
             }
@@ -625,7 +621,7 @@ namespace LormeNix.Foundation.Units
             if (_internalUnits != internalUnits)
             {
                 // Any value other than Imperial loads the metric resource.
-                string embeddedResourceUri = (internalUnits == InternalUnits.Imperial)
+                string embeddedResourceUri = (internalUnits == Units.InternalUnits.Imperial)
                     ? Resources.InternalUnitsImperial
                     : Resources.InternalUnitsMetric;
 

@@ -122,6 +122,20 @@ namespace LormeNix.Geometry
 			return retVal;
 		}
 
+		/// <summary>
+		/// Points are equal when both coordinates are equal. A point compared with null is never
+		/// equal to it, since a struct is never null.
+		/// </summary>
+		public static bool operator==(Point2D lhs, Point2D rhs)
+		{
+			return lhs._x == rhs._x && lhs._y == rhs._y;
+		}
+
+		public static bool operator!=(Point2D lhs, Point2D rhs)
+		{
+			return !(lhs == rhs);
+		}
+
 		public override int GetHashCode()
 		{
 			// x and y are summed, so (1, 2) and (2, 1) give the same hash code.

@@ -1,4 +1,3 @@
-using LormeNix.Geometry.Objects;
 using LormeNix.Geometry.Polygons;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using LormeNix.Geometry.Objects;
 
 namespace LormeNix.Geometry.Utilities
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LormeNix.Geometry.Objects;
 using LormeNix.Foundation.Units;
 
 #pragma warning disable

@@ -1,5 +1,4 @@
 using System;
-using LormeNix.Geometry.Objects;
 using LormeNix.Geometry.Utilities;
 
 namespace LormeNix.Geometry.Utilities

@@ -1,7 +1,6 @@
 using LormeNix.Foundation.Units;
 using System;
 
-using LormeNix.Geometry.Objects;
 
 namespace LormeNix.Geometry.Utilities
 {

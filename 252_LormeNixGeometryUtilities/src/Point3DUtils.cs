@@ -1,6 +1,5 @@
 using System;
 
-using LormeNix.Geometry.Objects;
 
 namespace LormeNix.Geometry.Utilities
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LormeNix.Geometry.Objects;
 
 namespace LormeNix.Geometry.Utilities
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using LormeNix.Foundation.Units;
-using LormeNix.Geometry.Objects;
 using LormeNix.Geometry.Polygons;
 
 namespace LormeNix.Geometry.Utilities
@@ -400,7 +399,7 @@ namespace LormeNix.Geometry.Utilities
 
         public static bool IsPointInsidePolygon(Point2D Point, Polygon2D currentPolygon)
         {
-            return IsPointInsidePolygon(Point, currentPolygon, LormeNix.Foundation.Units.Tolerance.Distance);
+            return IsPointInsidePolygon(Point, currentPolygon, Tolerance.Distance);
         }
 
         public static bool IsPointInsidePolygon(Point2D Point, Polygon2D currentPolygon, float tolerance)
@@ -1292,9 +1291,9 @@ namespace LormeNix.Geometry.Utilities
             float fTolerance = Tolerance.Point5mm;
             // A strict inequality within Point5mm, so a collapsed triangle whose sides add up
             // exactly fails.
-            bool b1 = Foundation.Units.Tolerance.Compare(fSide1 + fSide2, fSide3, fTolerance) > 0;
-            bool b2 = Foundation.Units.Tolerance.Compare(fSide1 + fSide3, fSide2, fTolerance) > 0;
-            bool b3 = Foundation.Units.Tolerance.Compare(fSide2 + fSide3, fSide1, fTolerance) > 0;
+            bool b1 = Tolerance.Compare(fSide1 + fSide2, fSide3, fTolerance) > 0;
+            bool b2 = Tolerance.Compare(fSide1 + fSide3, fSide2, fTolerance) > 0;
+            bool b3 = Tolerance.Compare(fSide2 + fSide3, fSide1, fTolerance) > 0;
 
             return (b1 && b2 && b3);
         }

@@ -1,5 +1,3 @@
-using LormeNix.Foundation.Geometry.Foundation;
-using LormeNix.Geometry.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;

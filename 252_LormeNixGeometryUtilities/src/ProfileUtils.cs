@@ -1,4 +1,3 @@
-using LormeNix.Geometry.Objects;
 using System;
 using System.Linq;
 

@@ -1,5 +1,3 @@
-using LormeNix.Geometry.Objects;
-using C2Math;
 
 namespace LormeNix.Geometry.Utilities
 {

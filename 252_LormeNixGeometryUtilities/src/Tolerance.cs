@@ -68,9 +68,9 @@ namespace LormeNix.Geometry.Utilities
 		/// Each conversion runs once, on first read, and then keeps its value. A later change to
 		/// the internal unit system does not update these values or the default distances.
 		/// </summary>
-		private static Lazy<float> _onemm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(1f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _point5mm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.5f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _point02mm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.02f, LengthMeasurementUnit.Millimetre));
+		private static Lazy<float> _onemm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(1f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _point5mm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.5f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _point02mm = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.02f, LengthMeasurementUnit.Millimeter));
 		private static Lazy<float> _hundredthInch = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.01f, LengthMeasurementUnit.Inch));
 		private static Lazy<float> _sixteenthInch = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.0625f, LengthMeasurementUnit.Inch));
 		private static Lazy<float> _inch = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(1f, LengthMeasurementUnit.Inch));
@@ -80,12 +80,12 @@ namespace LormeNix.Geometry.Utilities
 		/// This holds the number of internal units in one metre. For example, it is 1 under metric
 		/// internal units.
 		/// </summary>
-		private static Lazy<double> _convertFromMeterFactor = new Lazy<double>(() => _lengthConverterDouble.ConvertToInternal(1, LengthMeasurementUnit.Meters));
-		private static Lazy<float> _defaultExtraLargeDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(1f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _defaultLargeDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.1f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _defaultDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.01f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _defaultSmallDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.001f, LengthMeasurementUnit.Millimetre));
-		private static Lazy<float> _defaultExtraSmallDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.0001f, LengthMeasurementUnit.Millimetre));
+		private static Lazy<double> _convertFromMeterFactor = new Lazy<double>(() => _lengthConverterDouble.ConvertToInternal(1, LengthMeasurementUnit.Meter));
+		private static Lazy<float> _defaultExtraLargeDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(1f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _defaultLargeDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.1f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _defaultDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.01f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _defaultSmallDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.001f, LengthMeasurementUnit.Millimeter));
+		private static Lazy<float> _defaultExtraSmallDistance = new Lazy<float>(() => _lengthConverterFloat.ConvertToInternal(0.0001f, LengthMeasurementUnit.Millimeter));
 
 		public static float Onemm
 		{
@@ -324,7 +324,7 @@ namespace LormeNix.Geometry.Utilities
 		/// <param name="distance"></param>
 		public static double ConvertFromMetres(double distance)
 		{
-			return _lengthConverterDouble.ConvertToInternal(distance, LengthMeasurementUnit.Meters);
+			return _lengthConverterDouble.ConvertToInternal(distance, LengthMeasurementUnit.Meter);
 		}
 
 		/// <summary>
@@ -333,7 +333,7 @@ namespace LormeNix.Geometry.Utilities
 		/// <param name="distance"></param>
 		public static double ConvertToMetres(double distance)
 		{
-			return _lengthConverterDouble.ConvertToExternal(distance, LengthMeasurementUnit.Meters);
+			return _lengthConverterDouble.ConvertToExternal(distance, LengthMeasurementUnit.Meter);
 		}
 
 		/// <summary>
@@ -343,7 +343,7 @@ namespace LormeNix.Geometry.Utilities
 		/// <returns></returns>
 		public static double ConvertToMetresSquared(double area)
 		{
-			return _areaConverter.ConvertToExternal(area, AreaMeasurementUnit.SquareMetre);
+			return _areaConverter.ConvertToExternal(area, AreaMeasurementUnit.MeterSquare);
 		}
 
 		/// <summary>
@@ -361,7 +361,7 @@ namespace LormeNix.Geometry.Utilities
 		/// <param name="distance"></param>
 		public static double ConvertToMilliMetres(double distance)
 		{
-			return _lengthConverterDouble.ConvertToExternal(distance, LengthMeasurementUnit.Millimetre);
+			return _lengthConverterDouble.ConvertToExternal(distance, LengthMeasurementUnit.Millimeter);
 		}
 
 		/// <summary>
@@ -379,7 +379,7 @@ namespace LormeNix.Geometry.Utilities
 		/// <param name="distance"></param>
 		public static double ConvertFromMilliMetres(double distance)
 		{
-			return _lengthConverterDouble.ConvertToInternal(distance, LengthMeasurementUnit.Millimetre);
+			return _lengthConverterDouble.ConvertToInternal(distance, LengthMeasurementUnit.Millimeter);
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using LormeNix.Geometry.Objects;
 using System;
 
 namespace LormeNix.Geometry.Utilities

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using LormeNix.Foundation.Units;
 
 namespace LormeNix.Configuration
 {

@@ -10,7 +10,9 @@ using Xunit;
 namespace Suite.Tests
 {
     // Each client is a program of its own: an application domain with the client config, so it has
-    // its own ChangeNotifier. The hub is the host program, run in its own domain with its own config;
+    // its own ChangeNotifier. Its code is in an assembly of its own (ChangeNotificationClient): Mono's
+    // WCF looks for the endpoint's contract through the types of every assembly loaded in the domain,
+    // and this test assembly would load assemblies whose WPF types Mono cannot load. The hub is the host program, run in its own domain with its own config;
     // where a test runs it, the clients name no HostServer to start.
     public class ChangeNotificationTests
     {
@@ -19,41 +21,23 @@ namespace Suite.Tests
 
         private static string BinDir => AppDomain.CurrentDomain.BaseDirectory;
 
-        private static string ClientConfig(string hostServer) =>
+        // Each hub a test starts listens on a port of its own: a port the last hub closed stays taken
+        // for a while on Linux.
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string ClientConfig(string hostServer, int port) =>
             "<configuration><appSettings><add key=\"HostServer\" value=\"" + hostServer + "\" /></appSettings>" +
-            "<system.serviceModel><client><endpoint address=\"net.tcp://127.0.0.1:" + HubPort + "/InterProcessHubService\" " +
+            "<system.serviceModel><client><endpoint address=\"net.tcp://127.0.0.1:" + port + "/InterProcessHubService\" " +
             "binding=\"netTcpBinding\" bindingConfiguration=\"InterProcessHub\" contract=\"IInterProcessHubService\" /></client>" +
             "<bindings><netTcpBinding><binding name=\"InterProcessHub\"><security mode=\"None\" /></binding></netTcpBinding></bindings>" +
             "</system.serviceModel></configuration>";
-
-        public class Client : MarshalByRefObject
-        {
-            private Guid _received, _viewed;
-            private readonly ManualResetEvent _changed = new ManualResetEvent(false), _view = new ManualResetEvent(false);
-
-            public void Subscribe()
-            {
-                ChangeNotifier.ObjectChanged += id => { _received = id; _changed.Set(); };
-                ChangeNotifier.ObjectView += (id, processId) => { _viewed = id; _view.Set(); };
-                ChangeNotifier.Instance.PermissionPrincipal = Thread.CurrentPrincipal;
-            }
-
-            public bool Notify(Guid id) => ChangeNotifier.NotifyObjectChangedDelegate(id);
-
-            public bool NotifyView(Guid id, int processId) => ChangeNotifier.Instance.NotifyObjectView(id, processId);
-
-            public Guid WaitForChange(int milliseconds) => _changed.WaitOne(milliseconds) ? _received : Guid.Empty;
-
-            public Guid WaitForView(int milliseconds) => _view.WaitOne(milliseconds) ? _viewed : Guid.Empty;
-
-            public void Leave()
-            {
-                object connector = typeof(ChangeNotifier).Assembly
-                    .GetType("LormeNix.Infrastructure.ChangedNotificationComponent.ServiceConnector")
-                    .GetProperty("Instance").GetValue(null);
-                connector.GetType().GetMethod("UnregisterAsClient").Invoke(connector, null);
-            }
-        }
 
         private sealed class Program : IDisposable
         {
@@ -61,9 +45,9 @@ namespace Suite.Tests
             public readonly AppDomain Domain;
             public readonly Client Client;
 
-            public Program(string name, string hostServer)
+            public Program(string name, string hostServer, int port)
             {
-                File.WriteAllText(_config, ClientConfig(hostServer));
+                File.WriteAllText(_config, ClientConfig(hostServer, port));
                 Domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = BinDir, ConfigurationFile = _config });
                 Client = (Client)Domain.CreateInstanceAndUnwrap(typeof(Client).Assembly.FullName, typeof(Client).FullName);
             }
@@ -76,10 +60,12 @@ namespace Suite.Tests
         }
 
         // Starts the host program and waits until it holds the mutex that tells clients it answers.
-        private static Thread StartHub(out AppDomain hubDomain)
+        private static Thread StartHub(int port, out AppDomain hubDomain)
         {
             string hostExe = Path.Combine(BinDir, HostExe);
-            AppDomain domain = AppDomain.CreateDomain("hub", null, new AppDomainSetup { ApplicationBase = BinDir, ConfigurationFile = hostExe + ".config" });
+            string config = Path.GetTempFileName();
+            File.WriteAllText(config, File.ReadAllText(hostExe + ".config").Replace(":" + HubPort + "/", ":" + port + "/"));
+            AppDomain domain = AppDomain.CreateDomain("hub", null, new AppDomainSetup { ApplicationBase = BinDir, ConfigurationFile = config });
             // A hub that cannot start fails the test that waits for it, not the whole test run.
             var hub = new Thread(() => { try { domain.ExecuteAssembly(hostExe); } catch (Exception) { } }) { IsBackground = true };
             hub.Start();
@@ -91,6 +77,7 @@ namespace Suite.Tests
                     Thread.Sleep(50);
                 }
             }
+            File.Delete(config);
             hubDomain = domain;
             return hub;
         }
@@ -98,11 +85,12 @@ namespace Suite.Tests
         [Fact]
         public void ChangeNotifiedByOneProgramReachesTheOtherThroughTheHubWhichEndsWhenBothLeave()
         {
-            Thread hub = StartHub(out AppDomain hubDomain);
+            int port = FreePort();
+            Thread hub = StartHub(port, out AppDomain hubDomain);
             try
             {
-                using (var viewer = new Program("viewer", string.Empty))
-                using (var editor = new Program("editor", string.Empty))
+                using (var viewer = new Program("viewer", string.Empty, port))
+                using (var editor = new Program("editor", string.Empty, port))
                 {
                     viewer.Client.Subscribe();
                     editor.Client.Subscribe();
@@ -129,10 +117,11 @@ namespace Suite.Tests
         [Fact]
         public void ViewNoticeReachesOnlyTheProgramsOfItsProcessTheNotifierIncluded()
         {
-            Thread hub = StartHub(out AppDomain hubDomain);
+            int port = FreePort();
+            Thread hub = StartHub(port, out AppDomain hubDomain);
             try
             {
-                using (var viewer = new Program("viewer", string.Empty))
+                using (var viewer = new Program("viewer", string.Empty, port))
                 {
                     viewer.Client.Subscribe();
                     Guid viewed = Guid.NewGuid();
@@ -160,7 +149,7 @@ namespace Suite.Tests
             taken.Start();
             try
             {
-                using (var program = new Program("lonely", Path.Combine(BinDir, HostExe)))
+                using (var program = new Program("lonely", Path.Combine(BinDir, HostExe), HubPort))
                 {
                     Assert.Throws<HostServiceNotRespondException>(() => program.Client.Subscribe());
                 }

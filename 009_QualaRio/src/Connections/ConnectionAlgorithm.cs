@@ -4,7 +4,6 @@ using System.Linq;
 using QualaRio.Interfaces;
 using QualaRio.Utils;
 using QualaRio.Connections.Models;
-using static AlveRen.OpenAPIC;
 
 namespace QualaRio.Connections
 {
@@ -61,7 +60,7 @@ namespace QualaRio.Connections
         {
             foreach(ILoadComponent all in load.Components())
             {
-                CondensateLoadComponent(side, sum, load, all.loadComponentTypeEnum);
+                CondensateLoadComponent(side, sum, load, (AlveRen.LoadComponentTypeEnum)all.loadComponentTypeEnum);
                 
             }            
         }
@@ -71,9 +70,9 @@ namespace QualaRio.Connections
             double value = LoadUtils.GetComponentValue(load, type);
             // Area loads are per unit area. Multiplying by the tributary width of the chosen side
             // turns them into a load per unit length.
-            if (load.GetLoadType() == AlveRen.GenericLoadType.AREA)
+            if (load.GetLoadType() == AlveRen.GenericLoadType.LT_AreaLoad)
             {
-                if (side == AlveRen.SideLoadTypeEnum.FRONT)
+                if (side == AlveRen.SideLoadTypeEnum.FRONTSIDE)
                 {
                     value = value * load.GetAreaTributaryFront();
                 }
@@ -215,12 +214,12 @@ namespace QualaRio.Connections
                 }
                 else
                 {
-                    bool front = load.SideLoadSide() == AlveRen.SideLoadTypeEnum.FRONT;
+                    bool front = load.SideLoadSide() == AlveRen.SideLoadTypeEnum.FRONTSIDE;
                     bool positive = load.IsPositive();
                     double start = load.Start(length);
                     // Only linear loads have their own end. Other concentrated loads are taken at
                     // a single point.
-                    double end = load.GetLoadType() == AlveRen.GenericLoadType.LINEAR_LOAD ? load.End(length) : start;
+                    double end = load.GetLoadType() == AlveRen.GenericLoadType.LT_LinearLoad ? load.End(length) : start;
                     double center = (start + end) / 2;
                     // Adds the linear side load of the same side and sign within 0.3048 m (1 ft)
                     // on either side of the load's center. The concentrated load is spread over
@@ -246,9 +245,9 @@ namespace QualaRio.Connections
             // by fastener description and then by connector count.
             return ConnectionDataReader.Instance.getConcentratedPatterns().Where((ConcentratedConnectionPattern x) => IsBasicPliesConnnectionValidProduct(x)).ToList()
                 .OrderBy((ConcentratedConnectionPattern c) => c.FastenerDescription()).ThenBy((ConcentratedConnectionPattern c) => c.connectors).ToList()
-                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.SCREW)
-                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.BOLT)
-                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.SCREW || c.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.BOLT)
+                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.SCREWS)
+                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.THROUGHBOLT)
+                .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.SCREWS || c.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.THROUGHBOLT)
                 .OrderBy((ConcentratedConnectionPattern c) => c.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.TIMBER_RIVET).ToList();
 
         }
@@ -288,10 +287,10 @@ namespace QualaRio.Connections
             SetSideLoad();
             List<FactoredDOL> mlist = new List<FactoredDOL>
             {
-                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.FRONT, linearLoadsFrontPositive),
-                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.FRONT, linearLoadsFrontNegative),
-                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.BACK, linearLoadsBackPositive),
-                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.BACK, linearLoadsBackNegative),
+                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.FRONTSIDE, linearLoadsFrontPositive),
+                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.FRONTSIDE, linearLoadsFrontNegative),
+                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.BACKSIDE, linearLoadsBackPositive),
+                GetFactoredSideLoad(AlveRen.SideLoadTypeEnum.BACKSIDE, linearLoadsBackNegative),
             };
             // Returns the first of the four side/sign combinations whose ratio equals the largest
             // ratio, so on a tie the order here decides: front positive, front negative, back
@@ -307,10 +306,10 @@ namespace QualaRio.Connections
             {
                 return;
             }
-            linearLoadsFrontPositive = GetSideLoads(AlveRen.SideLoadTypeEnum.FRONT, true);
-            linearLoadsFrontNegative = GetSideLoads(AlveRen.SideLoadTypeEnum.FRONT, false);
-            linearLoadsBackPositive = GetSideLoads(AlveRen.SideLoadTypeEnum.BACK, true);
-            linearLoadsBackNegative = GetSideLoads(AlveRen.SideLoadTypeEnum.BACK, false);
+            linearLoadsFrontPositive = GetSideLoads(AlveRen.SideLoadTypeEnum.FRONTSIDE, true);
+            linearLoadsFrontNegative = GetSideLoads(AlveRen.SideLoadTypeEnum.FRONTSIDE, false);
+            linearLoadsBackPositive = GetSideLoads(AlveRen.SideLoadTypeEnum.BACKSIDE, true);
+            linearLoadsBackNegative = GetSideLoads(AlveRen.SideLoadTypeEnum.BACKSIDE, false);
         }
 
         #region FullLength
@@ -337,9 +336,9 @@ namespace QualaRio.Connections
                 SideLoad sideload = new SideLoad(load, length, helper.GetFactoredLoad((IConnectionLoad)load));
                 // The factored area value is scaled by the tributary width here. It matches the
                 // scaling that CondensateLoad applies in the multi-row case.
-                if (load.GetLoadType() == AlveRen.GenericLoadType.AREA)
+                if (load.GetLoadType() == AlveRen.GenericLoadType.LT_AreaLoad)
                 {
-                    if (side == AlveRen.SideLoadTypeEnum.BACK)
+                    if (side == AlveRen.SideLoadTypeEnum.BACKSIDE)
                     {
                         sideload.factoredLoad.value = sideload.factoredLoad.value * sideload.originalLoad.GetAreaTributaryBack();
                     }
@@ -387,7 +386,7 @@ namespace QualaRio.Connections
             {
                 sideLoads = linearLoadsBackNegative;
             }
-            return GetFactoredSideLoad((front ? AlveRen.SideLoadTypeEnum.FRONT : AlveRen.SideLoadTypeEnum.BACK), sideLoads, start, end);
+            return GetFactoredSideLoad((front ? AlveRen.SideLoadTypeEnum.FRONTSIDE : AlveRen.SideLoadTypeEnum.BACKSIDE), sideLoads, start, end);
         }
 
         private FactoredDOL GetFactoredSideLoad(AlveRen.SideLoadTypeEnum side, List<SideLoadRow> loads, double start = -1, double end = -1)
@@ -463,7 +462,7 @@ namespace QualaRio.Connections
             foreach (double point in points)
             {
                 ConnectionLoad sum = new ConnectionLoad();
-                sum.loadType = AlveRen.GenericLoadType.LINEAR_LOAD;
+                sum.loadType = AlveRen.GenericLoadType.LT_LinearLoad;
                 foreach (SideLoadRow loadrow in loads)
                 {
                     foreach (SideLoad sideload in loadrow)

@@ -29,7 +29,7 @@ namespace QualaRio.Connections
 
             // The enum values are tenths of an inch (192 means 19.2"), so dividing by 10 gives
             // inches before converting to base length units. None gives 0.
-            algo.detectedOCS = ConvertToBase((int)DetectOCS(loadBlocks) / 10.0, UnitsType.LENGTH);
+            algo.detectedOCS = ConvertToBase((int)DetectOCS(loadBlocks) / 10.0, UnitsType.kInchesFractionFmt);
 
             //filter the load blocks for only the large loads.
             {
@@ -58,7 +58,7 @@ namespace QualaRio.Connections
             //add all set ocs loads related to the hanger. eg set ocs uniform loads should be added here as linear.
             algo.linearLoads.InsertRange(0,
                 algo.originalLoadColl
-                    .Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.UNIFORM)
+                    .Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.LT_LinearLoad)
             );
 
             //split area loads and insert as linear loads at index 0
@@ -69,7 +69,7 @@ namespace QualaRio.Connections
         {
             double memberLength = helper.memberLength;
             var conloads = loadColl
-                .Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.POINT)
+                .Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.LT_PointLoad)
                 .OrderBy(x => x.Start(memberLength)).ToList();
 
             var loadBlocks = new List<List<IConnectionLoad>>();
@@ -239,7 +239,7 @@ namespace QualaRio.Connections
                     // The factored value is converted back to pounds and rounded, so the 1000 and
                     // 2000 lb thresholds compare whole pounds.
                     concVal = Math.Round(helper.GetFactoredLoad(concentratedLoad).value / 4.4482216152605, MidpointRounding.AwayFromZero);
-                    bool isUniform = concentratedLoad.GetLoadType() == GenericLoadType.UNIFORM;
+                    bool isUniform = concentratedLoad.GetLoadType() == GenericLoadType.LT_LinearLoad;
                     // Merged blocks come back as UNIFORM and are never treated as
                     // invalid-location. Only single point loads are checked for location.
                     bool isInvalidLocation = !isUniform && helper.IsLoadLocationInvalid(concentratedLoad);
@@ -322,22 +322,22 @@ namespace QualaRio.Connections
             {
                 description += load.Tag().ToString() + "+";
                 var bIsPos = load.IsPositive();
-                var bSideLeft = load.SideLoadSide() == SideLoadTypeEnum.LEFT;
+                var bSideLeft = load.SideLoadSide() == SideLoadTypeEnum.FRONTSIDE;
                 if (bIsPos && bSideLeft)
                 {
-                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.LEFT, left, load);
+                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.FRONTSIDE, left, load);
                 }
                 if (bIsPos && !bSideLeft)
                 {
-                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.RIGHT, right, load);
+                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.BACKSIDE, right, load);
                 }
                 if (!bIsPos && bSideLeft)
                 {
-                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.LEFT, leftBack, load);
+                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.FRONTSIDE, leftBack, load);
                 }
                 if (!bIsPos && !bSideLeft)
                 {
-                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.RIGHT, rightBack, load);
+                    ConnectionAlgorithm.CondensateLoad(SideLoadTypeEnum.BACKSIDE, rightBack, load);
                 }
             }
             // Max is evaluated again for every candidate. Ties resolve to the first bucket in
@@ -348,7 +348,7 @@ namespace QualaRio.Connections
             result.description = description.TrimEnd('+');
             result.start = minStart;
             result.end = maxStart;
-            result.loadType = GenericLoadType.UNIFORM; //mark as uniform so it switches with factored loads display
+            result.loadType = GenericLoadType.LT_LinearLoad; //mark as uniform so it switches with factored loads display
             result.OriginalLoads.AddRange(block);
             return result;
         }
@@ -358,7 +358,7 @@ namespace QualaRio.Connections
             ConnectionLoad returnLoad = new ConnectionLoad();
             //preserve the tag.
             returnLoad.tag = point.Tag();
-            returnLoad.loadType = GenericLoadType.UNIFORM;
+            returnLoad.loadType = GenericLoadType.LT_LinearLoad;
             returnLoad.rightTopReference = false;
             returnLoad.SideLoadLocation = point.SideLoadSide();
             // A point load is spread over a 24" width centred on it, so its force divided by
@@ -389,7 +389,7 @@ namespace QualaRio.Connections
         private List<IConnectionLoad> SplitAreaLoads()
         {
             var parapetLoads = new List<IConnectionLoad>();
-            foreach (var load in algo.originalLoadColl.Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.AREA))
+            foreach (var load in algo.originalLoadColl.Where(x => x.IsSetSideLoad() && x.GetLoadType() == GenericLoadType.LT_AreaLoad))
             {
                 ConnectionLoad parapetLoadFront = null;
                 //within the front block
@@ -400,7 +400,7 @@ namespace QualaRio.Connections
                     parapetLoadFront.OCS_Tributary_Front = load.GetAreaTributaryFront();
                     //we stash the tributary coefficients so it is preserved in the OCS box (will not hide when using factored load)
                     parapetLoadFront.OCS_Tributary = load.GetAreaTributaryFront();
-                    parapetLoadFront.SideLoadLocation = SideLoadTypeEnum.LEFT;
+                    parapetLoadFront.SideLoadLocation = SideLoadTypeEnum.FRONTSIDE;
 
                     //add the side load part
                     parapetLoads.Add(parapetLoadFront);
@@ -414,7 +414,7 @@ namespace QualaRio.Connections
                     parapetLoadBack.OCS_Tributary_Back = load.GetAreaTributaryBack();
                     //we stash the tributary
                     parapetLoadBack.OCS_Tributary = load.GetAreaTributaryBack();
-                    parapetLoadBack.SideLoadLocation = SideLoadTypeEnum.RIGHT;
+                    parapetLoadBack.SideLoadLocation = SideLoadTypeEnum.BACKSIDE;
                     //add the back part
                     parapetLoads.Add(parapetLoadBack);
                 }
@@ -492,8 +492,8 @@ namespace QualaRio.Connections
                     //we need at least 3 loads to contain a chord member
                     continue;
                 }
-                var leftLoads = block.Where(x => x.SideLoadSide() == SideLoadTypeEnum.LEFT).ToList();
-                var rightLoads = block.Where(x => x.SideLoadSide() == SideLoadTypeEnum.RIGHT).ToList();
+                var leftLoads = block.Where(x => x.SideLoadSide() == SideLoadTypeEnum.FRONTSIDE).ToList();
+                var rightLoads = block.Where(x => x.SideLoadSide() == SideLoadTypeEnum.BACKSIDE).ToList();
                 DetectOCS(mapOCS, leftLoads);
                 DetectOCS(mapOCS, rightLoads);
             }

@@ -1,7 +1,6 @@
 using QualaRio.Connections.Models;
 using QualaRio.Connections.Utils;
 using QualaRio.Properties;
-using CSUtil.Collections;
 using OfficeOpenXml;
 using System;
 using System.Collections.Generic;
@@ -46,7 +45,7 @@ namespace QualaRio.Connections
             lock (padlockfullLength)
             {
                 if (FullLengthPatterns.Any()) { return FullLengthPatterns; }
-                var file = Resources.Connections;
+                var file = Properties.Resources.Connections;
                 // Beam and column patterns go into one list, so IDs run on from one to the other.
                 ReadFullLengthConnections(FullLengthPatterns, file, ConnectionHelperBase.TypeOfMember.FloorBeam);
                 ReadFullLengthConnections(FullLengthPatterns, file, ConnectionHelperBase.TypeOfMember.Column);
@@ -58,8 +57,6 @@ namespace QualaRio.Connections
         private static void ReadFullLengthConnections(List<FullLengthConnectionPattern> list, byte[] file, ConnectionHelperBase.TypeOfMember typeMember)
         {
             var sheetName = (typeMember == ConnectionHelperBase.TypeOfMember.FloorBeam ? "Beam" : "Column") + "_FullLength";
-            // EPPlus needs a license context before a package is opened.
-            ExcelPackage.LicenseContext = LicenseContext.NonCommercial;
 
             using (ExcelPackage excelPackage = new ExcelPackage(new MemoryStream(file)))
             {
@@ -122,7 +119,7 @@ namespace QualaRio.Connections
             // NDS2024 compliance - 3.6.4 - 3.6.5
             if (geometries.First().rows == 0)
             {
-                if (fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Bolts)
+                if (fastener.ConnectionType == AlveRen.ConnectionTypeEnum.THROUGHBOLT)
                 {
                     SetNDSBoltGeometries(geometries, fastener);
                 } else
@@ -167,7 +164,7 @@ namespace QualaRio.Connections
             lock (padlockConcentrated)
             {
                 if (ConcentratedPatterns.Any()) { return ConcentratedPatterns; }
-                var file = Resources.Connections;
+                var file = Properties.Resources.Connections;
                 // The field is set only after the whole sheet is parsed, so threads that skip the
                 // lock never see a half-filled list.
                 return ConcentratedPatterns = GetConcentratedConnections(file);
@@ -176,7 +173,6 @@ namespace QualaRio.Connections
 
         private static List<ConcentratedConnectionPattern> GetConcentratedConnections(byte[] file)
         {
-            ExcelPackage.LicenseContext = LicenseContext.NonCommercial;
             List<ConcentratedConnectionPattern> list = new List<ConcentratedConnectionPattern>();
 
             using (ExcelPackage excelPackage = new ExcelPackage(new MemoryStream(file)))

@@ -21,7 +21,7 @@ namespace QualaRio.Connections
         public void SetConnectionColumn(ReportDescriptionHeader rdh, MemberModel member)
         {
             if (member.Payload.verticalMemberPayload == null) { return; }
-            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.Unknown) { return; }
+            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.NOCONNECTION) { return; }
             SetConnectionMember(rdh, member, null);
         }
 
@@ -31,13 +31,13 @@ namespace QualaRio.Connections
         public void SetConnectionBeam(ReportDescriptionHeader rdh, MemberModel member)
         {
             if (member.Payload.horizontalMemberPayload == null) { return; }
-            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.Unknown) { return; }
+            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.NOCONNECTION) { return; }
             SetConnectionMember(rdh, member, null);
         }
 
         private void SetConnectionMember(ReportDescriptionHeader rdh, MemberModel member, Solution solution)
         {
-            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.Unknown) { return; }
+            if (member.Payload.connectionsInput != null && member.Payload.connectionsInput.connectionType != ConnectionTypeEnum.NOCONNECTION) { return; }
             var helper = ConnectionHelper.GetHelper(rdh, member, solution);
             var calculator = new ConnectionAlgorithm(helper);
             var possibilities = calculator.Calculate();
@@ -56,7 +56,7 @@ namespace QualaRio.Connections
             // Replaces any earlier results with an Unknown connection type for the solution whose
             // GUID matches the member.
             solution.connectionResults = new AlveRen.ConnectionResults();
-            solution.connectionResults.connectionType = ConnectionTypeEnum.Unknown;
+            solution.connectionResults.connectionType = ConnectionTypeEnum.NOCONNECTION;
         }
         #endregion
 
@@ -81,7 +81,7 @@ namespace QualaRio.Connections
                 }
             } catch (Exception e)
             {
-                Logger.LogWithContext(e, "Ply-To-Ply Connection -> ", LoggingLevel.ERROR);
+                Logger.LogWithContext(e, "Ply-To-Ply Connection -> ", LoggingLevel.Error);
                 // The error is logged with context and then rethrown, so the caller still sees it.
                 throw;
             }

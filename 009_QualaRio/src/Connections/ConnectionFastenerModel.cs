@@ -35,9 +35,9 @@ namespace QualaRio.Connections
         internal double PennyWeight()
         {
             return ConnectionType is
-                AlveRen.ConnectionTypeEnum.BoxNail or
+                AlveRen.ConnectionTypeEnum.BOXNAILS or
                 AlveRen.ConnectionTypeEnum.UK_Stud_Flat_Head or
-                AlveRen.ConnectionTypeEnum.CommonNail or
+                AlveRen.ConnectionTypeEnum.COMMONNAILS or
                 AlveRen.ConnectionTypeEnum.UK_Stud_Oval_Head
                 ? 16 : 0;
         }
@@ -46,13 +46,13 @@ namespace QualaRio.Connections
         {
             return ConnectionType switch
             {
-                AlveRen.ConnectionTypeEnum.BoxNail or
-                AlveRen.ConnectionTypeEnum.CommonNail or
+                AlveRen.ConnectionTypeEnum.BOXNAILS or
+                AlveRen.ConnectionTypeEnum.COMMONNAILS or
                 AlveRen.ConnectionTypeEnum.UK_Stud_Oval_Head or
                 AlveRen.ConnectionTypeEnum.UK_Stud_Flat_Head => ConnectorClassEnum.NAILS,
-                AlveRen.ConnectionTypeEnum.Screws => ConnectorClassEnum.SCREWS,
+                AlveRen.ConnectionTypeEnum.SCREWS => ConnectorClassEnum.SCREWS,
                 AlveRen.ConnectionTypeEnum.ASTM_Bolts or
-                AlveRen.ConnectionTypeEnum.Bolts => ConnectorClassEnum.BOLTS,
+                AlveRen.ConnectionTypeEnum.THROUGHBOLT => ConnectorClassEnum.BOLTS,
                 _ => ConnectorClassEnum.NONE,
             };
         }

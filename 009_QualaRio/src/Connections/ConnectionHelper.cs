@@ -32,7 +32,7 @@ namespace QualaRio.Connections
             helper.roofDuration = (int)payload.loadDurationFactorsInput.RoofLiveLoadDuration;
             // Every member that is not a column is treated as a floor beam.
             helper.typeMember = TypeOfMember.FloorBeam;
-            if (payload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.BCDEColumnMember)
+            if (payload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_COLUMN)
             {
                 helper.typeMember = TypeOfMember.Column;
             }
@@ -43,8 +43,8 @@ namespace QualaRio.Connections
             helper.memberProduct = GetProduct(payload.product, payload.horizontalMemberPayload);
             // Notches depend on the product depth, so they are worked out only after the product
             // is set.
-            helper.leftnotch = GetNotchLength(payload, helper.memberProduct, Notch.EnumNotchPosition.Left);
-            helper.rightnotch = GetNotchLength(payload, helper.memberProduct, Notch.EnumNotchPosition.Right);
+            helper.leftnotch = GetNotchLength(payload, helper.memberProduct, Notch.EnumNotchPosition.LEFT);
+            helper.rightnotch = GetNotchLength(payload, helper.memberProduct, Notch.EnumNotchPosition.RIGHT);
 
             helper.loadcoll = membermodel.GetLoads();
 
@@ -66,8 +66,8 @@ namespace QualaRio.Connections
         internal static void ResetProduct(ConnectionHelperBase helper, MemberPayload member, int productID, int plies)
         {
             helper.memberProduct = GetProduct(productID,plies);
-            helper.leftnotch = GetNotchLength(member, helper.memberProduct, Notch.EnumNotchPosition.Left);
-            helper.rightnotch = GetNotchLength(member, helper.memberProduct, Notch.EnumNotchPosition.Right);
+            helper.leftnotch = GetNotchLength(member, helper.memberProduct, Notch.EnumNotchPosition.LEFT);
+            helper.rightnotch = GetNotchLength(member, helper.memberProduct, Notch.EnumNotchPosition.RIGHT);
         }
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace QualaRio.Connections
                 return 0;
             }
 
-            Support support = position == Notch.EnumNotchPosition.Left ? member.horizontalMemberPayload.supportColl.FirstOrDefault() : member.horizontalMemberPayload.supportColl.LastOrDefault();
-            if (support == null || support.notchBevel == Support.NotchBevelEnum.NONE) {
+            Support support = position == Notch.EnumNotchPosition.LEFT ? member.horizontalMemberPayload.supportColl.FirstOrDefault() : member.horizontalMemberPayload.supportColl.LastOrDefault();
+            if (support == null || support.notchBevel == Support.NotchBevelEnum.NB_NONE) {
                 return 0;
             }
 

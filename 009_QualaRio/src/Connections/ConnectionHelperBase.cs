@@ -46,7 +46,7 @@ namespace QualaRio.Connections
         /// <summary>
         /// Treats any status other than valid as invalid, including the notch cases.
         /// </summary>
-        internal bool IsLoadLocationInvalid(QualaRio.Interfaces.IConnectionLoad load, bool plf)
+        internal bool IsLoadLocationInvalid(QualaRio.Interfaces.IConnectionLoad load, bool plf = false)
         {
             return LoadLocationStatus(load, plf) != QualaRio.Connections.ConcentratedConnectionsPossibilities.ConnectionStatus.valid;
         }

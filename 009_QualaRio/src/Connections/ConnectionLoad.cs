@@ -87,7 +87,7 @@ namespace QualaRio.Connections
 
         bool IConnectionLoad.IsSetSideLoad()
         {
-            return (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.Back || this.SideLoadLocation == AlveRen.SideLoadTypeEnum.Front);
+            return (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.BACKSIDE || this.SideLoadLocation == AlveRen.SideLoadTypeEnum.FRONTSIDE);
         }
 
         AlveRen.SideLoadTypeEnum IConnectionLoad.SideLoadSide()
@@ -106,7 +106,7 @@ namespace QualaRio.Connections
                 return this.OCS_Tributary_Front;
             }
 
-            if (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.Front)
+            if (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.FRONTSIDE)
             {
                 return this.OCS_Tributary;
             }
@@ -121,7 +121,7 @@ namespace QualaRio.Connections
                 return this.OCS_Tributary_Back;
             }
 
-            if (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.Back)
+            if (this.SideLoadLocation == AlveRen.SideLoadTypeEnum.BACKSIDE)
             {
                 return this.OCS_Tributary;
             }

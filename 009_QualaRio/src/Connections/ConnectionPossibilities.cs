@@ -40,7 +40,7 @@ namespace QualaRio.Connections
             ConnectionResults.LoadingTypeEnum loadingType = ConnectionResults.LoadingTypeEnum.LoadsNotSpotLocated;
             if (this.fullLength.fullLengthDemand.value == 0 && this.concentratedConnections.Count() == 0)
             {
-                loadingType = ConnectionResults.LoadingTypeEnum.NoLoads;
+                loadingType = ConnectionResults.LoadingTypeEnum.NONE;
             }
             return loadingType;
         }

@@ -16,7 +16,7 @@ namespace QualaRio.Connections
                 return memberPayload; 
             }
 
-            if (connModel == null || connModel.fastener == null || connModel.fastener.ConnectionType == ConnectionTypeEnum.NONE)
+            if (connModel == null || connModel.fastener == null || connModel.fastener.ConnectionType == ConnectionTypeEnum.NOCONNECTION)
             {
                 return memberPayload; 
             }
@@ -27,7 +27,7 @@ namespace QualaRio.Connections
 
         internal static ConnectionInput ConvertConnectionsToAPI(FullLengthConnectionPattern connModel)
         {
-            if (connModel == null || connModel.fastener == null || connModel.fastener.ConnectionType == ConnectionTypeEnum.NONE)
+            if (connModel == null || connModel.fastener == null || connModel.fastener.ConnectionType == ConnectionTypeEnum.NOCONNECTION)
             {
                 return null; 
             }

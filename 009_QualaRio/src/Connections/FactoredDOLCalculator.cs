@@ -46,10 +46,10 @@ namespace QualaRio.Connections
         {
             // Components are taken as magnitudes, so opposite-signed loads add rather than cancel
             // in every combination.
-            var d = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.D));
-            var l = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.L));
-            var lr = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.Lr));
-            var s = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.S));
+            var d = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.DEADLOAD));
+            var l = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.LIVELOAD));
+            var lr = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.ROOFLIVELOAD));
+            var s = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.SNOWLOAD));
             var r = Math.Abs(LoadUtils.GetComponentValue(load, LoadComponentTypeEnum.R));
 
             var daysD = deadDuration;

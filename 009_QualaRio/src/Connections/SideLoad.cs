@@ -22,9 +22,9 @@ namespace QualaRio.Connections
             this.factoredLoad = factored;
 
             AlveRen.GenericLoadType loadType = load.GetLoadType();
-            if (loadType == AlveRen.GenericLoadType.DistributedLoad
-                || loadType == AlveRen.GenericLoadType.UniformLoad
-                || loadType == AlveRen.GenericLoadType.TrapezoidalLoad)
+            if (loadType == AlveRen.GenericLoadType.LT_LinearLoad
+                || loadType == AlveRen.GenericLoadType.LT_LinearLoad
+                || loadType == AlveRen.GenericLoadType.LT_TrapezoidalLinearLoad)
             {
                 this.start = load.Start(itemLength);
                 this.end = load.End(itemLength);

@@ -1,4 +1,3 @@
-using QualaRio.Timber2014;
 using AlveRen;
 using BCUnits;
 using CSUtil;
@@ -12,6 +11,7 @@ using static AlveRen.HorizontalMemberPayloadDTO.Hole;
 
 namespace QualaRio.FramerConverter
 {
+    using Product = AlveRen.Product;
     /// <summary>
     /// 
     ///<para>Pack for conversion from Framer products to DTOs for BC API and Acceptance tests</para>
@@ -111,36 +111,36 @@ namespace QualaRio.FramerConverter
                 case "IBC2009":
                 case "IRC2009":
                 case "Other":
-                    return AnalysisProblems.DesignMethodologyEnum.UnitedStatesASD;
+                    return AnalysisProblems.DesignMethodologyEnum.ASD_ASCE7;
                 case "IBC2012":
                 case "IRC2012":
-                    return AnalysisProblems.DesignMethodologyEnum.UnitedStatesLSD;
+                    return AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2012;
                 case "IRC2015":
-                    return AnalysisProblems.DesignMethodologyEnum.IRC2015;
+                    return AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2015;
                 case "IBC2015":
-                    return AnalysisProblems.DesignMethodologyEnum.IBC2015;
+                    return AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2015;
                 case "IRC2018":
-                    return AnalysisProblems.DesignMethodologyEnum.IRC2018;
+                    return AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2018;
                 case "IBC2018":
-                    return AnalysisProblems.DesignMethodologyEnum.IBC2018;
+                    return AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2018;
                 case "IRC2021":
-                    return AnalysisProblems.DesignMethodologyEnum.IRC2021;
+                    return AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2021;
                 case "IBC2021":
-                    return AnalysisProblems.DesignMethodologyEnum.IBC2021;
+                    return AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2021;
                 case "IRC2024":
-                    return AnalysisProblems.DesignMethodologyEnum.IRC2024;
+                    return AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2024;
                 case "IBC2024":
-                    return AnalysisProblems.DesignMethodologyEnum.IBC2024;
+                    return AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2024;
                 case "NBCC1995":
                 case "NBCC2005":
                 case "NBCC2010":
-                    return AnalysisProblems.DesignMethodologyEnum.CanadaASD;
+                    return AnalysisProblems.DesignMethodologyEnum.LSD_NBCC;
                 case "NBCC2015":
-                    return AnalysisProblems.DesignMethodologyEnum.CanadaLSD;
+                    return AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2015;
                 case "NBCC2020":
-                    return AnalysisProblems.DesignMethodologyEnum.NBCC2020;
+                    return AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2020;
                 case "NBCC2025":
-                    return AnalysisProblems.DesignMethodologyEnum.NBCC2025;
+                    return AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2025;
                 default:
                     throw new System.NotImplementedException("Design methodology: Only ASD and LSD are supported.");
             }
@@ -152,26 +152,26 @@ namespace QualaRio.FramerConverter
             // when the flag is set.
             if (isSimpleHip)
             {
-                return MemberPayload.DesignEngineMemberTypeEnum.Hip;
+                return MemberPayload.DesignEngineMemberTypeEnum.MT_SIMPLEHIP;
             }
 
             switch (memberType)
             {
                 case "FloorJoist":
-                    return MemberPayload.DesignEngineMemberTypeEnum.FloorJoist;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST;
                 case "RoofJoist":
-                    return MemberPayload.DesignEngineMemberTypeEnum.RoofJoist;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER;
                 case "FlushBeam":
-                    return MemberPayload.DesignEngineMemberTypeEnum.FlushBeam;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_FLUSHFLOORBEAM;
                 case "DroppedBeam":
-                    return MemberPayload.DesignEngineMemberTypeEnum.DroppedBeam;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_DROPPEDFLOORBEAM;
                 case "FlushRoofBeam":
                 case "DroppedRoofBeam":
-                    return MemberPayload.DesignEngineMemberTypeEnum.RoofBeam;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_ROOFBEAM;
                 case "WallHeader":
-                    return MemberPayload.DesignEngineMemberTypeEnum.WallHeader;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_WALLHEADER;
                 case "Column":
-                    return MemberPayload.DesignEngineMemberTypeEnum.Column;
+                    return MemberPayload.DesignEngineMemberTypeEnum.MT_COLUMN;
                 default:
                     throw new System.NotImplementedException("Member Type not supported.");
             }
@@ -182,14 +182,14 @@ namespace QualaRio.FramerConverter
             switch (preferredFastener)
             {
                 case "Bolts":
-                    return MemberPayload.MultiPlyFastenerTypeEnum.Bolt;
+                    return MemberPayload.MultiPlyFastenerTypeEnum.BOLTS;
                 case "Nails":
-                    return MemberPayload.MultiPlyFastenerTypeEnum.Nail;
+                    return MemberPayload.MultiPlyFastenerTypeEnum.NAILS;
                 case "Screws":
-                    return MemberPayload.MultiPlyFastenerTypeEnum.Screw;
+                    return MemberPayload.MultiPlyFastenerTypeEnum.SCREWS;
                 default:
                     // Unknown or missing fastener names default to bolts; they do not throw.
-                    return MemberPayload.MultiPlyFastenerTypeEnum.Bolt;
+                    return MemberPayload.MultiPlyFastenerTypeEnum.BOLTS;
             }
         }
 
@@ -197,19 +197,19 @@ namespace QualaRio.FramerConverter
         {
             // The TrussLok substring check runs before the exact-name switch. A null name throws
             // here instead of falling to none.
-            if (preferredFastenerManufacturer.Contains("TrussLok")) return ConnectorVendorEnum.Newman;
+            if (preferredFastenerManufacturer.Contains("TrussLok")) return ConnectorVendorEnum.kFastenerTrussLok;
             switch (preferredFastenerManufacturer)
             {
                 case "Simpson_Connectors":
                 case "Simpson_Strong_Tie":
-                    return ConnectorVendorEnum.Simpson;
+                    return ConnectorVendorEnum.kFastenerSimpson;
                 case "LormeNix_Connectors":
                 case "USP_Structural_Connectors":
-                    return ConnectorVendorEnum.USP;
+                    return ConnectorVendorEnum.kFastenerUSP;
                 case "FastenMaster":
-                    return ConnectorVendorEnum.Newman;
+                    return ConnectorVendorEnum.kFastenerTrussLok;
                 default:
-                    return ConnectorVendorEnum.none;
+                    return ConnectorVendorEnum.kFastenerNeutral;
             }
         }
 
@@ -218,13 +218,13 @@ namespace QualaRio.FramerConverter
             switch (serviceLevel)
             {
                 case "DryUse":
-                    return MemberPayload.ServiceLevelEnum.DryUse;
+                    return MemberPayload.ServiceLevelEnum.DRY_SC1;
                 case "MoistUse":
-                    return MemberPayload.ServiceLevelEnum.MoistUse;
+                    return MemberPayload.ServiceLevelEnum.MOIST_SC2;
                 case "WetUse":
-                    return MemberPayload.ServiceLevelEnum.WetUse;
+                    return MemberPayload.ServiceLevelEnum.WET_SC3;
                 default:
-                    return MemberPayload.ServiceLevelEnum.DryUse;
+                    return MemberPayload.ServiceLevelEnum.DRY_SC1;
             }
         }
 
@@ -233,34 +233,34 @@ namespace QualaRio.FramerConverter
             switch (usageCategory)
             {
                 case "Alpha":
-                    return MemberPayload.UsageCategoryEnum.Alpha;
+                    return MemberPayload.UsageCategoryEnum.USE_UNKNOWN;
                 case "A":
-                    return MemberPayload.UsageCategoryEnum.A;
+                    return MemberPayload.UsageCategoryEnum.USE_A;
                 case "B":
-                    return MemberPayload.UsageCategoryEnum.B;
+                    return MemberPayload.UsageCategoryEnum.USE_B;
                 case "C":
-                    return MemberPayload.UsageCategoryEnum.C;
+                    return MemberPayload.UsageCategoryEnum.USE_C;
                 case "D":
-                    return MemberPayload.UsageCategoryEnum.D;
+                    return MemberPayload.UsageCategoryEnum.USE_D;
                 case "E":
-                    return MemberPayload.UsageCategoryEnum.E;
+                    return MemberPayload.UsageCategoryEnum.USE_E;
                 case "F":
-                    return MemberPayload.UsageCategoryEnum.F;
+                    return MemberPayload.UsageCategoryEnum.USE_F;
                 case "G":
-                    return MemberPayload.UsageCategoryEnum.G;
+                    return MemberPayload.UsageCategoryEnum.USE_G;
                 case "H":
-                    return MemberPayload.UsageCategoryEnum.H;
+                    return MemberPayload.UsageCategoryEnum.USE_H;
                 case "SnowGreaterThan1000":
-                    return MemberPayload.UsageCategoryEnum.SnowGreaterThan1000;
+                    return MemberPayload.UsageCategoryEnum.USE_SNOW_GTR_THAN_1000;
                 case "SnowLessThan1000":
-                    return MemberPayload.UsageCategoryEnum.SnowLessThan1000;
+                    return MemberPayload.UsageCategoryEnum.USE_SNOW_LESS_THAN_1000;
                 case "Wind":
-                    return MemberPayload.UsageCategoryEnum.Wind;
+                    return MemberPayload.UsageCategoryEnum.USE_WIND;
                 case "Earthquake":
-                    return MemberPayload.UsageCategoryEnum.Earthquake;
+                    return MemberPayload.UsageCategoryEnum.USE_EARTHQUAKE;
                 default:
                     // Unknown categories fall back to Alpha.
-                    return MemberPayload.UsageCategoryEnum.Alpha;
+                    return MemberPayload.UsageCategoryEnum.USE_UNKNOWN;
             }
         }
 
@@ -269,13 +269,13 @@ namespace QualaRio.FramerConverter
             switch (blockingPly)
             {
                 case "OnePly":
-                    return FloorPerformance.BlockingPlyEnum.OnePly;
+                    return FloorPerformance.BlockingPlyEnum.ONEPLY;
                 case "TwoPly":
-                    return FloorPerformance.BlockingPlyEnum.TwoPly;
+                    return FloorPerformance.BlockingPlyEnum.TWOPLY;
                 case "Bridging":
                 // Bridging is sent as no blocking.
                 case "None":
-                    return FloorPerformance.BlockingPlyEnum.None;
+                    return FloorPerformance.BlockingPlyEnum.NONE;
                 default:
                     throw new System.NotImplementedException("type " + blockingPly + " is not implemented");
             }
@@ -293,33 +293,33 @@ namespace QualaRio.FramerConverter
                     // Example: 0.0127 m matches half inch.
                     if (CSUtil.MathFunctions.ApproxEquals(thickness, 0.5 * INCH_TO_METER, tolerance))
                     {
-                        return FloorPerformance.CeilingTypeEnum.GypsumHalfInch;
+                        return FloorPerformance.CeilingTypeEnum.CT_HALF_INCH_GYPSUM;
                     }
                     else if (CSUtil.MathFunctions.ApproxEquals(thickness, 0.625 * INCH_TO_METER, tolerance))
                     {
-                        return FloorPerformance.CeilingTypeEnum.GypsumFiveEighthsInch;
+                        return FloorPerformance.CeilingTypeEnum.CT_FIVE_EIGTHS_GYPSUM;
                     }
                     else
                     {
                         return FloorPerformance.CeilingTypeEnum.GypsumOther;
                     }
                 case "Suspended":
-                    return FloorPerformance.CeilingTypeEnum.Suspended;
+                    return FloorPerformance.CeilingTypeEnum.CT_SUSPENDED;
                 case "PlasterBoardTwelvePtFiveMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardTwelvePtFiveMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_TWELVE_PT_FIVE_MM;
                 case "PlasterBoardFifteenMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardFifteenMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_FIFTEEN_MM;
                 case "PlasterBoardNineteenMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardNineteenMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_NINETEE_MM;
                 case "PlasterBoardTwoXTwelvePtFiveMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardTwoXTwelvePtFiveMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_TWO_X_TWELVE_PT_FIVE_MM;
                 case "PlasterBoardTwoXFifteenMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardTwoXFifteenMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_TWO_X_FIFTEEN_MM;
                 case "PlasterBoardThirtyOnePtFiveMM":
-                    return FloorPerformance.CeilingTypeEnum.PlasterBoardThirtyOnePtFiveMM;
+                    return FloorPerformance.CeilingTypeEnum.CT_PLASTERBOARD_THIRTY_ONE_PT_FIVE_MM;
                 case "None":
                     // None is sent as Suspended.
-                    return FloorPerformance.CeilingTypeEnum.Suspended;
+                    return FloorPerformance.CeilingTypeEnum.CT_SUSPENDED;
                 default:
                     throw new System.NotImplementedException("type " + ceilingType + " is not implemented");
             }
@@ -330,25 +330,25 @@ namespace QualaRio.FramerConverter
             switch (DeckingType)
             {
                 case "Other":
-                    return FloorPerformance.DeckingTypeEnum.Other;
+                    return FloorPerformance.DeckingTypeEnum.DT_OTHER;
                 case "Plywood_DF":
-                    return FloorPerformance.DeckingTypeEnum.Plywood_DF;
+                    return FloorPerformance.DeckingTypeEnum.DT_PLYWOOD_DF;
                 case "Plywood_Softwood":
-                    return FloorPerformance.DeckingTypeEnum.Plywood_Softwood;
+                    return FloorPerformance.DeckingTypeEnum.DT_PLYWOOD_SOFTWOOD;
                 case "OSB":
-                    return FloorPerformance.DeckingTypeEnum.OSB1;
+                    return FloorPerformance.DeckingTypeEnum.DT_OSB;
                 case "OSB2":
-                    return FloorPerformance.DeckingTypeEnum.OSB2;
+                    return FloorPerformance.DeckingTypeEnum.DT_OSB2;
                 case "OSB3":
-                    return FloorPerformance.DeckingTypeEnum.OSB3;
+                    return FloorPerformance.DeckingTypeEnum.DT_OSB3;
                 case "OSB4":
-                    return FloorPerformance.DeckingTypeEnum.OSB4;
+                    return FloorPerformance.DeckingTypeEnum.DT_OSB4;
                 case "P4":
-                    return FloorPerformance.DeckingTypeEnum.P4;
+                    return FloorPerformance.DeckingTypeEnum.DT_P4;
                 case "P5":
-                    return FloorPerformance.DeckingTypeEnum.P5;
+                    return FloorPerformance.DeckingTypeEnum.DT_P5;
                 case "None":
-                    return FloorPerformance.DeckingTypeEnum.None;
+                    return FloorPerformance.DeckingTypeEnum.DT_NONE;
                 default:
                     throw new System.NotImplementedException("type " + DeckingType + " is not implemented");
             }
@@ -359,13 +359,13 @@ namespace QualaRio.FramerConverter
             switch (deckingAttachmentType)
             {
                 case "GluedAndNailed":
-                    return DeckingAttachmentTypeEnum.GluedAndNailed;
+                    return DeckingAttachmentTypeEnum.DAT_GLUEDANDNAILED;
                 case "Nailed":
-                    return DeckingAttachmentTypeEnum.Nailed;
+                    return DeckingAttachmentTypeEnum.DAT_NAILED;
                 case "Other":
-                    return DeckingAttachmentTypeEnum.Other;
+                    return DeckingAttachmentTypeEnum.DAT_OTHER;
                 case "None":
-                    return DeckingAttachmentTypeEnum.None;
+                    return DeckingAttachmentTypeEnum.DAT_NONE;
                 default:
                     throw new System.NotImplementedException("type " + deckingAttachmentType + " is not implemented");
             }
@@ -376,27 +376,27 @@ namespace QualaRio.FramerConverter
             switch (strappingType)
             {
                 case "Strap_1x2":
-                    return FloorPerformance.StrappingTypeEnum.Strap_1x2;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_1X2;
                 case "Strap_1x3":
-                    return FloorPerformance.StrappingTypeEnum.Strap_1x3;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_1X3;
                 case "Strap_1x4":
-                    return FloorPerformance.StrappingTypeEnum.Strap_1x4;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_1X4;
                 case "Strap_1x5":
-                    return FloorPerformance.StrappingTypeEnum.Strap_1x5;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_1X5;
                 case "Strap_1x6":
-                    return FloorPerformance.StrappingTypeEnum.Strap_1x6;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_1X6;
                 case "Strap_2x2":
-                    return FloorPerformance.StrappingTypeEnum.Strap_2x2;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_2X2;
                 case "Strap_2x3":
-                    return FloorPerformance.StrappingTypeEnum.Strap_2x3;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_2X3;
                 case "Strap_2x4":
-                    return FloorPerformance.StrappingTypeEnum.Strap_2x4;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_2X4;
                 case "Strap_2x5":
-                    return FloorPerformance.StrappingTypeEnum.Strap_2x5;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_2X5;
                 case "Strap_2x6":
-                    return FloorPerformance.StrappingTypeEnum.Strap_2x6;
+                    return FloorPerformance.StrappingTypeEnum.ST_STRAP_2X6;
                 case "None":
-                    return FloorPerformance.StrappingTypeEnum.None;
+                    return FloorPerformance.StrappingTypeEnum.ST_NONE;
                 default:
                     throw new System.NotImplementedException("type " + strappingType + " is not implemented");
             }
@@ -420,233 +420,233 @@ namespace QualaRio.FramerConverter
             switch (loadType)
             {
                 case "Dead":
-                    return LoadComponentTypeEnum.Dead;
+                    return LoadComponentTypeEnum.DEADLOAD;
                 case "FloorLive":
-                    return LoadComponentTypeEnum.FloorLive;
+                    return LoadComponentTypeEnum.LIVELOAD;
                 case "RoofLive":
-                    return LoadComponentTypeEnum.RoofLive;
+                    return LoadComponentTypeEnum.ROOFLIVELOAD;
                 case "Partition":
-                    return LoadComponentTypeEnum.Partition;
+                    return LoadComponentTypeEnum.PARTITIONLOAD;
                 case "Snow_Balanced":
-                    return LoadComponentTypeEnum.Snow_Balanced;
+                    return LoadComponentTypeEnum.SNOWLOAD;
                 case "Snow_Overhang":
-                    return LoadComponentTypeEnum.Snow_Overhang;
+                    return LoadComponentTypeEnum.SNOW_OVERHANG;
                 case "Snow_Unbalanced_PlanNorth":
-                    return LoadComponentTypeEnum.Snow_Unbalanced_PlanNorth;
+                    return LoadComponentTypeEnum.SNOW_UNBALANCED_PLANNORTH;
                 case "Snow_Unbalanced_PlanSouth":
-                    return LoadComponentTypeEnum.Snow_Unbalanced_PlanSouth;
+                    return LoadComponentTypeEnum.SNOW_UNBALANCED_PLANSOUTH;
                 case "Snow_Unbalanced_PlanEast":
-                    return LoadComponentTypeEnum.Snow_Unbalanced_PlanEast;
+                    return LoadComponentTypeEnum.SNOW_UNBALANCED_PLANEAST;
                 case "Snow_Unbalanced_PlanWest":
-                    return LoadComponentTypeEnum.Snow_Unbalanced_PlanWest;
+                    return LoadComponentTypeEnum.SNOW_UNBALANCED_PLANWEST;
                 case "Wind_Primary_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_POS;
                 case "Wind_Primary_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_NEG;
                 case "Wind_Primary_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTH_POS;
                 case "Wind_Primary_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTH_NEG;
                 case "Wind_Primary_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanEast_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANEAST_POS;
                 case "Wind_Primary_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanEast_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANEAST_NEG;
                 case "Wind_Primary_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanWest_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANWEST_POS;
                 case "Wind_Primary_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanWest_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANWEST_NEG;
                 case "Wind_Primary_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHEAST_POS;
                 case "Wind_Primary_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHEAST_NEG;
                 case "Wind_Primary_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHWEST_POS;
                 case "Wind_Primary_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHWEST_NEG;
                 case "Wind_Primary_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHEAST_POS;
                 case "Wind_Primary_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHEAST_NEG;
                 case "Wind_Primary_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHWEST_POS;
                 case "Wind_Primary_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Primary_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHWEST_NEG;
                 case "Wind_Internal_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTH_NEG;
                 case "Wind_Secondary_Envelope_Pos":
-                    return LoadComponentTypeEnum.Wind_Secondary_Envelope_Pos;
+                    return LoadComponentTypeEnum.WIND_SECONDARY_ENVELOPE_POS;
                 case "Wind_Secondary_Envelope_Neg":
-                    return LoadComponentTypeEnum.Wind_Secondary_Envelope_Neg;
+                    return LoadComponentTypeEnum.WIND_SECONDARY_ENVELOPE_NEG;
                 case "Wind_Secondary_LT_Envelope_Pos":
-                    return LoadComponentTypeEnum.Wind_Secondary_LT_Envelope_Pos;
+                    return LoadComponentTypeEnum.WIND_SECONDARY_LT_ENVELOPE_POS;
                 case "Wind_Secondary_LT_Envelope_Neg":
-                    return LoadComponentTypeEnum.Wind_Secondary_LT_Envelope_Neg;
+                    return LoadComponentTypeEnum.WIND_SECONDARY_LT_ENVELOPE_NEG;
                 case "Wind_Internal_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTH_POS;
                 case "Wind_Internal_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTH_POS;
                 case "Wind_Internal_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTH_NEG;
                 case "Wind_Internal_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanEast_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANEAST_POS;
                 case "Wind_Internal_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanEast_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANEAST_NEG;
                 case "Wind_Internal_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanWest_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANWEST_POS;
                 case "Wind_Internal_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanWest_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANWEST_NEG;
                 case "Wind_Internal_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHEAST_POS;
                 case "Wind_Internal_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHEAST_NEG;
                 case "Wind_Internal_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHWEST_POS;
                 case "Wind_Internal_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHWEST_NEG;
                 case "Wind_Internal_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHEAST_POS;
                 case "Wind_Internal_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHEAST_NEG;
                 case "Wind_Internal_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHWEST_POS;
                 case "Wind_Internal_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Internal_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHWEST_NEG;
                 case "Wind_Alternative_Primary_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTH_POS;
                 case "Wind_Alternative_Primary_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTH_NEG;
                 case "Wind_Alternative_Primary_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTH_POS;
                 case "Wind_Alternative_Primary_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTH_NEG;
                 case "Wind_Alternative_Primary_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanEast_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANEAST_POS;
                 case "Wind_Alternative_Primary_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanEast_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANEAST_NEG;
                 case "Wind_Alternative_Primary_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanWest_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANWEST_POS;
                 case "Wind_Alternative_Primary_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanWest_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANWEST_NEG;
                 case "Wind_Alternative_Primary_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHEAST_POS;
                 case "Wind_Alternative_Primary_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHEAST_NEG;
                 case "Wind_Alternative_Primary_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHWEST_POS;
                 case "Wind_Alternative_Primary_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHWEST_NEG;
                 case "Wind_Alternative_Primary_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_POS;
                 case "Wind_Alternative_Primary_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_NEG;
                 case "Wind_Alternative_Primary_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_POS;
                 case "Wind_Alternative_Primary_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Wind_Alternative_Primary_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG;
                 case "Tornado_Primary_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_POS;
                 case "Tornado_Primary_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_NEG;
                 case "Tornado_Primary_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTH_POS;
                 case "Tornado_Primary_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTH_NEG;
                 case "Tornado_Primary_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANEAST_POS;
                 case "Tornado_Primary_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANEAST_NEG;
                 case "Tornado_Primary_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANWEST_POS;
                 case "Tornado_Primary_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANWEST_NEG;
                 case "Tornado_Primary_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHEAST_POS;
                 case "Tornado_Primary_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHEAST_NEG;
                 case "Tornado_Primary_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHWEST_POS;
                 case "Tornado_Primary_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHWEST_NEG;
                 case "Tornado_Primary_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHEAST_POS;
                 case "Tornado_Primary_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHEAST_NEG;
                 case "Tornado_Primary_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHWEST_POS;
                 case "Tornado_Primary_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Primary_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHWEST_NEG;
                 case "Tornado_Internal_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTH_NEG;
                 case "Tornado_Secondary_Envelope_Pos":
-                    return LoadComponentTypeEnum.Tornado_Secondary_Envelope_Pos;
+                    return LoadComponentTypeEnum.TORNADO_SECONDARY_ENVELOPE_POS;
                 case "Tornado_Secondary_Envelope_Neg":
-                    return LoadComponentTypeEnum.Tornado_Secondary_Envelope_Neg;
+                    return LoadComponentTypeEnum.TORNADO_SECONDARY_ENVELOPE_NEG;
                 case "Tornado_Secondary_LT_Envelope_Pos":
-                    return LoadComponentTypeEnum.Tornado_Secondary_LT_Envelope_Pos;
+                    return LoadComponentTypeEnum.TORNADO_SECONDARY_LT_ENVELOPE_POS;
                 case "Tornado_Secondary_LT_Envelope_Neg":
-                    return LoadComponentTypeEnum.Tornado_Secondary_LT_Envelope_Neg;
+                    return LoadComponentTypeEnum.TORNADO_SECONDARY_LT_ENVELOPE_NEG;
                 case "Tornado_Internal_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTH_POS;
                 case "Tornado_Internal_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTH_POS;
                 case "Tornado_Internal_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTH_NEG;
                 case "Tornado_Internal_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANEAST_POS;
                 case "Tornado_Internal_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANEAST_NEG;
                 case "Tornado_Internal_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANWEST_POS;
                 case "Tornado_Internal_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANWEST_NEG;
                 case "Tornado_Internal_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHEAST_POS;
                 case "Tornado_Internal_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHEAST_NEG;
                 case "Tornado_Internal_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHWEST_POS;
                 case "Tornado_Internal_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHWEST_NEG;
                 case "Tornado_Internal_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHEAST_POS;
                 case "Tornado_Internal_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHEAST_NEG;
                 case "Tornado_Internal_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHWEST_POS;
                 case "Tornado_Internal_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Internal_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHWEST_NEG;
                 case "Tornado_Alternative_Primary_PlanNorth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTH_POS;
                 case "Tornado_Alternative_Primary_PlanNorth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTH_NEG;
                 case "Tornado_Alternative_Primary_PlanSouth_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouth_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTH_POS;
                 case "Tornado_Alternative_Primary_PlanSouth_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouth_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTH_NEG;
                 case "Tornado_Alternative_Primary_PlanEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANEAST_POS;
                 case "Tornado_Alternative_Primary_PlanEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANEAST_NEG;
                 case "Tornado_Alternative_Primary_PlanWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANWEST_POS;
                 case "Tornado_Alternative_Primary_PlanWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANWEST_NEG;
                 case "Tornado_Alternative_Primary_PlanNorthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHEAST_POS;
                 case "Tornado_Alternative_Primary_PlanNorthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHEAST_NEG;
                 case "Tornado_Alternative_Primary_PlanNorthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHWEST_POS;
                 case "Tornado_Alternative_Primary_PlanNorthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanNorthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHWEST_NEG;
                 case "Tornado_Alternative_Primary_PlanSouthEast_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouthEast_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_POS;
                 case "Tornado_Alternative_Primary_PlanSouthEast_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouthEast_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_NEG;
                 case "Tornado_Alternative_Primary_PlanSouthWest_Pos":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouthWest_Pos;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_POS;
                 case "Tornado_Alternative_Primary_PlanSouthWest_Neg":
-                    return LoadComponentTypeEnum.Tornado_Alternative_Primary_PlanSouthWest_Neg;
+                    return LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG;
                 default:
                     throw new System.NotImplementedException("type " + loadType + " is not implemented");
             }
@@ -659,16 +659,16 @@ namespace QualaRio.FramerConverter
             {
                 case "FrontSide":
                 case "Front":
-                    return SideLoadTypeEnum.Front;
+                    return SideLoadTypeEnum.FRONTSIDE;
                 case "BackSide":
                 case "Back":
-                    return SideLoadTypeEnum.Back;
+                    return SideLoadTypeEnum.BACKSIDE;
                 case "Bottom":
                 // Top and bottom loads have no side, so they share the default side type.
                 case "Top":  
-                    return SideLoadTypeEnum.Default;
+                    return SideLoadTypeEnum.NONE;
                 default:
-                    return SideLoadTypeEnum.Default;
+                    return SideLoadTypeEnum.NONE;
             }
         }
 
@@ -677,27 +677,27 @@ namespace QualaRio.FramerConverter
                 switch (supportCondition)
                 {
                     case "Beveled":
-                        return Support.ConditionEnum.Beveled;
+                        return Support.ConditionEnum.BEVELED;
                     case "Birdsmouth":
-                        return Support.ConditionEnum.Notched;
+                        return Support.ConditionEnum.BIRDSMOUTH;
                     case "Connector":
                         // A connector whose start and end positions differ by more than _lenghtTol
                         // is treated as having a pocket; otherwise it is treated as a point
                         // device.
                         if (Math.Abs(startPos - endPos) > _lenghtTol)
                         {
-                            return Support.ConditionEnum.DeviceWithPocket;
+                            return Support.ConditionEnum.CONNECTOR;
                         }
                         else
                         {
-                            return Support.ConditionEnum.DevicePlakState;
+                            return Support.ConditionEnum.CONNECTOR;
                         }
                     case "Notch":
-                        return Support.ConditionEnum.Notch;
+                        return Support.ConditionEnum.NOTCH;
                     case "Pocket":
                     // No condition is treated as a pocket.
                     case "None": // if it is none we set ac pocket not ideal but should work
-                        return Support.ConditionEnum.DeviceWithPocket;
+                        return Support.ConditionEnum.CONNECTOR;
                     default:
                         throw new System.NotImplementedException("type " + supportCondition + " is not implemented");
                 }
@@ -710,13 +710,13 @@ namespace QualaRio.FramerConverter
             {
 
                 case "Flush":
-                    return Support.SupportConfigurationTypeEnum.Flush;
+                    return Support.SupportConfigurationTypeEnum.FLUSH;
                 case "Side":
-                    return Support.SupportConfigurationTypeEnum.SideMount;
+                    return Support.SupportConfigurationTypeEnum.SIDE;
                 case "Top":
-                    return Support.SupportConfigurationTypeEnum.TopMount;
+                    return Support.SupportConfigurationTypeEnum.TOP;
                 case "Bottom":
-                    return Support.SupportConfigurationTypeEnum.Bottom;
+                    return Support.SupportConfigurationTypeEnum.BOTTOM;
                 default:
                     throw new System.NotImplementedException("type " + supportConfigurationType + " is not implemented");
             }
@@ -727,11 +727,11 @@ namespace QualaRio.FramerConverter
             switch (SupportType)
             {
                 case "WallAnalog":
-                    return Support.SupportTypeEnum.WallSupport;
+                    return Support.SupportTypeEnum.WALL;
                 case "BeamAnalog":
-                    return Support.SupportTypeEnum.BeamSupport;
+                    return Support.SupportTypeEnum.BEAM;
                 case "PostAnalog":
-                    return Support.SupportTypeEnum.PostSupport;
+                    return Support.SupportTypeEnum.POST;
                 default:
                     throw new System.NotImplementedException("type " + SupportType + " is not implemented");
             }
@@ -742,11 +742,11 @@ namespace QualaRio.FramerConverter
             switch (BearingCondition)
             {
                 case "Expected":
-                    return Support.BearingLengthCondition.ExpectedBearingLength;
+                    return Support.BearingLengthCondition.BLC_Expected;
                 case "UnexpectedLengthWithoutHangingPly":
-                    return Support.BearingLengthCondition.UnexpectedBearingLengthWithoutHangingMaterial;
+                    return Support.BearingLengthCondition.BLC_UnexpectedLengthWithoutHangingPly;
                 case "UnexpectedLengthWithHangingPly":
-                    return Support.BearingLengthCondition.UnexpectedBearingLengthWithHangingMaterial;
+                    return Support.BearingLengthCondition.BLC_UnexpectedLengthWithHangingPly;
                 default:
                     throw new System.NotImplementedException("type " + BearingCondition + " is not implemented");
             }
@@ -760,13 +760,13 @@ namespace QualaRio.FramerConverter
                 // Both null and empty mean there is no hanger. Any other unlisted name throws.
                 case null:
                 case "":
-                    return ConnectorInformation.HangerManufacturerEnum.None;
+                    return ConnectorInformation.HangerManufacturerEnum.kHangerNeutral;
                 case "Simpson":
                 case "DALTATO":
-                    return ConnectorInformation.HangerManufacturerEnum.Simpson;
+                    return ConnectorInformation.HangerManufacturerEnum.kHangerSimpson;
                 case "USP":
                 case "LormeNix":
-                    return ConnectorInformation.HangerManufacturerEnum.USP;
+                    return ConnectorInformation.HangerManufacturerEnum.kHangerUSP;
                 default:
                     throw new System.NotImplementedException("type " + productManufacturer + " is not implemented");
             }
@@ -779,13 +779,13 @@ namespace QualaRio.FramerConverter
             // not used.
             if (!bIsNotJoist || !(bracingTop > 0 || bracingBot > 0 || customMemberBracingUsed))
             {//Member is a Joist or a Beam with top and bottom fully braced
-                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeTop = MemberBracingType.FullyBraced;
-                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeBottom = MemberBracingType.FullyBraced;
+                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeTop = HorizontalBracingDetails.MemberBracingType.FULLY_BRACED;
+                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeBottom = HorizontalBracingDetails.MemberBracingType.FULLY_BRACED;
             }
             else
             {
-                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeTop = MemberBracingType.UnBraced;
-                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeBottom = MemberBracingType.UnBraced; //Custon withdifferent top or bottom bracing
+                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeTop = HorizontalBracingDetails.MemberBracingType.FULLY_UNBRACED;
+                horizontalMemberPayload.horizontalBracingDetails.memberBracingTypeBottom = HorizontalBracingDetails.MemberBracingType.FULLY_UNBRACED; //Custon withdifferent top or bottom bracing
                 // Unbraced lengths are capped at the member length, so
                 // horizontalMemberPayload.length must be set before this call. Example: 5.0 on a
                 // 4.0 member stores 4.0.
@@ -795,11 +795,11 @@ namespace QualaRio.FramerConverter
                 horizontalMemberPayload.horizontalBracingDetails.UnbracedLengthAtBottom = bracingBot;
                 if (customMemberBracingUsed)
                 {
-                    horizontalMemberPayload.horizontalBracingDetails.bracingSource = BracingSourceEnum.Custom;
+                    horizontalMemberPayload.horizontalBracingDetails.bracingSource = BracingSourceEnum.BRACING_SOURCE_USER;
                 }
                 else
                 {
-                    horizontalMemberPayload.horizontalBracingDetails.bracingSource = BracingSourceEnum.ManualInput;
+                    horizontalMemberPayload.horizontalBracingDetails.bracingSource = BracingSourceEnum.BRACING_SOURCE_USER;
                 }
             }
         }
@@ -814,13 +814,13 @@ namespace QualaRio.FramerConverter
                 // Perpendicular.
                 if (startEndCutCondition == "Square")
                 {
-                    horizontalMemberPayload.endCut.SquareCut = EndCut.SquareCutEnum.Plumb;
+                    horizontalMemberPayload.endCut.SquareCut = EndCut.SquareCutEnum.PLUMB_CUT;
                     return;
                 }
 
                 if (startEndCutCondition == "Plumb")
                 {
-                    horizontalMemberPayload.endCut.SquareCut = EndCut.SquareCutEnum.Perpendicular;
+                    horizontalMemberPayload.endCut.SquareCut = EndCut.SquareCutEnum.SQUARE_CUT;
                     return;
                 }
             }
@@ -831,11 +831,11 @@ namespace QualaRio.FramerConverter
             switch (NbccOccupancyCategory)
             {
                 case "Part4":
-                    return MemberPayload.PartNumberEnum.Part4;
+                    return MemberPayload.PartNumberEnum.PN_Part4;
                 case "Part9":
-                    return MemberPayload.PartNumberEnum.Part9;
+                    return MemberPayload.PartNumberEnum.PN_Part9;
                 default:
-                    return MemberPayload.PartNumberEnum.Generic;
+                    return MemberPayload.PartNumberEnum.PN_None;
             }
         }
 
@@ -853,7 +853,7 @@ namespace QualaRio.FramerConverter
             // given.
             if (NbccOccupancyCategory == "Part9")
             { //NBCC-SCI
-                return MemberPayload.ImportanceFactorEnum.One;
+                return MemberPayload.ImportanceFactorEnum.IF_Normal;
             }
 
             // buildingImportance is cast without a range check, so a value with no matching member
@@ -874,16 +874,16 @@ namespace QualaRio.FramerConverter
                     }
                     else
                     {
-                        return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circular;
+                        return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.CIRCULAR;
                     }
                 case "Ellipse":
                 // Rectangular holes are sent with the same shape as ellipses.
                 case "Rectangular":
                     return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.ExactHemiElps;
                 case "Obround":
-                    return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.TruncatedEllipse;
+                    return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.OBROUND;
                 case "RoundedRectangular":
-                    return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.RndRectangular;
+                    return HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.ROUNDED_RECTANGULAR;
                 default:
                     throw new System.NotImplementedException("type " + holeShape + " is not implemented");
             }
@@ -930,7 +930,7 @@ namespace QualaRio.FramerConverter
         {
             bool useMaterial = true;
             //Default Material
-            outSupport.material = Support.BearingMaterialTypeEnum.Unknown;
+            outSupport.material = Support.BearingMaterialTypeEnum.kMaterialNone;
 
             // Without design on the supporting member, the strength and custom description are
             // left unchanged.
@@ -947,30 +947,30 @@ namespace QualaRio.FramerConverter
                 {
                     if (materialDesc == "Glulam 24F-V4/DF")
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.GlulamSP24F_V4;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kGluLam24FV4;
                     }
                     else if (materialDesc == "Glulam 24F-V8/DF")
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.GlulamSP24F_V8;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kGluLam24FV8;
                     }
                 }
                 else if (materialDesc.IndexOf("VL") >= 0 || materialDesc.IndexOf("Versa-Strand") >= 0)
                 {
                     if (materialDesc.IndexOf("VL 1.4") >= 0)
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.LVL2900Fb_1_9E;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kVL19;
                     }
                     else if (materialDesc.IndexOf("VL 1.7") >= 0)
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.LVL2900Fb_1_9E;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kVL19;
                     }
                     else if (materialDesc.IndexOf("VL 1.8") >= 0 && isUS)
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.LVL3100Fb_2_0E;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kVL20;
                     }
                     else if (materialDesc.IndexOf("VL 2.") >= 0)
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.LVL3100Fb_2_0E;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kVL20;
                     }
                     else if (materialDesc.IndexOf("Versa-Strand") >= 0 && isUS)
                     {
@@ -978,7 +978,7 @@ namespace QualaRio.FramerConverter
                     }
                     else if (isUS)
                     {
-                        outSupport.material = Support.BearingMaterialTypeEnum.LVL2900Fb_1_9E;
+                        outSupport.material = Support.BearingMaterialTypeEnum.kVL19;
                     }
                     else
                     {
@@ -992,32 +992,32 @@ namespace QualaRio.FramerConverter
                 // otherwise catch it.
                 if (materialDesc == "HFSPF")
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.NC_HF;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kHemFir;
                 }
                 else if (materialDesc.IndexOf("SPF") >= 0)
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.SpruceDNo2;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kSprucePineFir;
                 }
                 else if (isUS &&
                         (materialDesc.IndexOf("SP") >= 0 || materialDesc.IndexOf("SYP") >= 0))
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.SouthernPineDNo2;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kSoPine;
                 }
                 else if (materialDesc.IndexOf("DF") >= 0)
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.DoublasFirDNo2;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kDougFir;
                 }
                 else if (materialDesc.IndexOf("HF") >= 0 || materialDesc == "FJ")
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.NC_HF;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kHemFir;
                 }
                 else if (materialDesc.IndexOf("NS") >= 0 && !isUS)
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.NC_NSDNo2;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kNorthern;
                 }
                 else if (materialDesc == "WRC")
                 {
-                    outSupport.material = Support.BearingMaterialTypeEnum.DouglasFir;
+                    outSupport.material = Support.BearingMaterialTypeEnum.kDougFir;
                 }
                 else
                 {
@@ -1047,7 +1047,7 @@ namespace QualaRio.FramerConverter
             {
                 if (float.IsInfinity(strength))
                 {
-                    outSupport.strength = (float)BCUnits.BCUnitTool.ConvertToBase(5e7, BCUnitTool.UnitsType.PRESSURE);
+                    outSupport.strength = (float)BCUnits.BCUnitTool.ConvertToBase(5e7, BCUnitTool.UnitsType.kPascalsFmt);
                 }
                 else
                 {
@@ -1061,13 +1061,13 @@ namespace QualaRio.FramerConverter
             switch (compressiveStrengthType)
             {
                 case "MasonryWall29":
-                    return AlveRen.Support.BearingMaterialTypeEnum.Cmpr_MasonryWall29MPa;
+                    return AlveRen.Support.BearingMaterialTypeEnum.kMasonry29LTE150;
                 case "MasonryWall36":
-                    return AlveRen.Support.BearingMaterialTypeEnum.Cmpr_MasonryWall36MPa;
+                    return AlveRen.Support.BearingMaterialTypeEnum.kMasonry36LTE150;
                 case "MasonryWall73":
-                    return AlveRen.Support.BearingMaterialTypeEnum.Cmpr_MasonryWall73MPa;
+                    return AlveRen.Support.BearingMaterialTypeEnum.kMasonry73LTE150;
                 default:
-                    return AlveRen.Support.BearingMaterialTypeEnum.Unknown;
+                    return AlveRen.Support.BearingMaterialTypeEnum.kMaterialNone;
             }
 
         }
@@ -1075,17 +1075,17 @@ namespace QualaRio.FramerConverter
         {
             if (nSquash == 0)
             {
-                support.squashBlock = Support.SquashBlockType.NoSquashBlock;
+                support.squashBlock = Support.SquashBlockType.SBT_NONE;
             }
             if (nSquash == 1)
             {
-                support.squashBlock = Support.SquashBlockType.FrontSideSquashBlock;
+                support.squashBlock = Support.SquashBlockType.SBT_ONESIDE;
             }
             // Any count of 2 or more is sent as a back-side block. A negative count leaves
             // squashBlock unchanged.
             if (nSquash >= 2) // In FL if there is two squash block we take back
             {
-                support.squashBlock = Support.SquashBlockType.BackSideSquashBlock;
+                support.squashBlock = Support.SquashBlockType.SBT_TWOSIDES;
             }
         }
 
@@ -1093,21 +1093,21 @@ namespace QualaRio.FramerConverter
         {
             if (endCutCondition == "Notch")
             {
-                newSupport.notchBevel = Support.NotchBevelEnum.Notch;
+                newSupport.notchBevel = Support.NotchBevelEnum.NB_NOTCH;
             }
             else if (endCutCondition == "Taper")
             {
-                newSupport.notchBevel = Support.NotchBevelEnum.Bevel;
+                newSupport.notchBevel = Support.NotchBevelEnum.NB_BEVEL;
                 // Taper sets the location up front. A notch gets its location only when end-cut
                 // detail exists.
-                newSupport.notchLocation = Support.SupportConfigurationTypeEnum.TopMount; // Beveled support is always top mounted.
+                newSupport.notchLocation = Support.SupportConfigurationTypeEnum.TOP; // Beveled support is always top mounted.
             }
             else
             {
-                newSupport.notchBevel = Support.NotchBevelEnum.None;
+                newSupport.notchBevel = Support.NotchBevelEnum.NB_NONE;
             }
 
-            if (!isEndCutDetailNull && newSupport.notchBevel != Support.NotchBevelEnum.None)
+            if (!isEndCutDetailNull && newSupport.notchBevel != Support.NotchBevelEnum.NB_NONE)
             {
                 newSupport.notchLength = NotchLength;
                 newSupport.heelDepth = HeelHeight;
@@ -1120,10 +1120,10 @@ namespace QualaRio.FramerConverter
                     newSupport.notchingHeight = newSupport.heelDepth;
                 }
 
-                if (newSupport.notchBevel == Support.NotchBevelEnum.Notch)
+                if (newSupport.notchBevel == Support.NotchBevelEnum.NB_NOTCH)
                 {
                     // With no heel depth, the notch is taken to be at the bottom.
-                    newSupport.notchLocation = newSupport.heelDepth == 0.0f ? Support.SupportConfigurationTypeEnum.Bottom : Support.SupportConfigurationTypeEnum.TopMount;
+                    newSupport.notchLocation = newSupport.heelDepth == 0.0f ? Support.SupportConfigurationTypeEnum.BOTTOM : Support.SupportConfigurationTypeEnum.TOP;
                 }
 
                 // Angle in radians from rise over run. Example: 1.5 over 3.0 gives atan(0.5),

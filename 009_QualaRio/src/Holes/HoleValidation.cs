@@ -10,7 +10,7 @@ using QualaRio.Resources;
 using QualaRio.Utils;
 using BCCalcProductBasicProto;
 using AlveRen;
-using AlveRen.AnalysisProblems;
+using static AlveRen.AnalysisProblems;
 using RenteVio;
 using CSUtil;
 using Hole = AlveRen.HorizontalMemberPayloadDTO.Hole;
@@ -50,12 +50,12 @@ namespace QualaRio.Holes {
 
             if (solution != null && solution.rawControlValuesColl != null) {
                 controlHoleValidation = solution.rawControlValuesColl.FirstOrDefault(x =>
-                    x.complianceType == ControlValueDO.ComplianceTypeEnum.HOLES_Validation);
+                    x.complianceType == ControlValueDO.ComplianceTypeEnum.HOLEVALIDATION);
             }
 
             BCProductData product = ProductDataUtils.GetProduct(member.product.materialID);
             if (product != null) {
-                productClass = product.universalData.classId;
+                productClass = (ProductDataUtils.ProductClassID)product.universalData.classId;
                 productDepth = product.engineeringUniversalData.depth;
                 productFlange = product.engineeringUniversalData.flangeDepth;
                 productAJS = ProductDataUtils.IsIJoistAJS(product);
@@ -74,7 +74,7 @@ namespace QualaRio.Holes {
             solution = null;
             this.controlHoleValidation = controlHoleValidation;
 
-            productClass = product.universalData.classId;
+            productClass = (ProductDataUtils.ProductClassID)product.universalData.classId;
             productDepth = product.engineeringUniversalData.depth;
             productFlange = product.engineeringUniversalData.flangeDepth;
             productAJS = ProductDataUtils.IsIJoistAJS(product);
@@ -208,7 +208,7 @@ namespace QualaRio.Holes {
         }
 
         private void ValidateShapeVLGL() {
-            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape != Hole.HoleShapeEnum.ROUND);
+            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape != Hole.HoleShapeEnum.CIRCULAR);
 
             if (holes.Any()) {
                 string note = Resources.Web.OnlyCircularHolesAreAllowedInThisProduct;
@@ -247,7 +247,7 @@ namespace QualaRio.Holes {
                 return s1.start.CompareTo(s2.start);
             });
 
-            if (supports.First().notchBevel == Support.NotchBevelEnum.NONE && supports.Last().notchBevel == Support.NotchBevelEnum.NONE) {
+            if (supports.First().notchBevel == Support.NotchBevelEnum.NB_NONE && supports.Last().notchBevel == Support.NotchBevelEnum.NB_NONE) {
                 return;
             }
 
@@ -260,9 +260,9 @@ namespace QualaRio.Holes {
             });
 
             // check start of member
-            if (supports.First().notchBevel != Support.NotchBevelEnum.NONE) {
-                Plumbline myPlumb = NotchBevelUtils.ConvertFromSupport(supports.First());
-                double notchLength = NotchBevelUtils.GetNotchLength(myPlumb, member, productDepth, Notch.EnumNotchPosition.START);
+            if (supports.First().notchBevel != Support.NotchBevelEnum.NB_NONE) {
+                Notch myPlumb = NotchBevelUtils.ConvertFromSupport(supports.First());
+                double notchLength = NotchBevelUtils.GetNotchLength(myPlumb, member, productDepth, Notch.EnumNotchPosition.LEFT);
                 Hole checkHole = holes.First();
                 double width = GetValidationWidth(checkHole);
                 // Clear distance from the notch to the near edge of the hole must be at least 12
@@ -275,9 +275,9 @@ namespace QualaRio.Holes {
             }
 
             // check end of member
-            if (supports.Last().notchBevel != Support.NotchBevelEnum.NONE) {
-                Plumbline myPlumb = NotchBevelUtils.ConvertFromSupport(supports.Last());
-                double notchLength = NotchBevelUtils.GetNotchLength(myPlumb, member, productDepth, Notch.EnumNotchPosition.END);
+            if (supports.Last().notchBevel != Support.NotchBevelEnum.NB_NONE) {
+                Notch myPlumb = NotchBevelUtils.ConvertFromSupport(supports.Last());
+                double notchLength = NotchBevelUtils.GetNotchLength(myPlumb, member, productDepth, Notch.EnumNotchPosition.RIGHT);
                 Hole checkHole = holes.Last();
                 double width = GetValidationWidth(checkHole);
                 if (GetCenter(checkHole) + (width / 2) > memberLength - notchLength - l) {
@@ -296,7 +296,7 @@ namespace QualaRio.Holes {
             // treated as one load located at the first load's start. A load over the limit within
             // the distance of a hole edge fails outright. Smaller loads within the closer distance
             // accumulate against limitLive. At most one failure is reported per hole.
-            IEnumerable<IConnectionLoad> loads = membermodel.GetLoads().Where(x => x.GetLoadType() == GenericLoadType.CONCENTRATED || x.GetLoadType() == GenericLoadType.MOMENT);
+            IEnumerable<IConnectionLoad> loads = membermodel.GetLoads().Where(x => x.GetLoadType() == GenericLoadType.LT_ConcentratedLoad || x.GetLoadType() == GenericLoadType.MOMENT);
             List<int> tags = loads.Select(x => x.Tag()).Distinct().ToList();
 
             if (tags.Count() == 0) {
@@ -326,7 +326,7 @@ namespace QualaRio.Holes {
                 // Skip if a small round hole
                 double width = GetValidationWidth(hole);
                 // Round I-joist holes up to 1 9/16 inch are exempt from load checks.
-                if (isIJoist && hole.shape == Hole.HoleShapeEnum.ROUND && width <= 1.53125 * TD_INCHES2METERS) {
+                if (isIJoist && hole.shape == Hole.HoleShapeEnum.CIRCULAR && width <= 1.53125 * TD_INCHES2METERS) {
                     continue;
                 }
                 double holeEnd = GetCenter(hole) + (width / 2);
@@ -347,8 +347,8 @@ namespace QualaRio.Holes {
                         } else {
                             string dim2 = DimensionString(totalForDistance);
                             note = string.Format(Resources.Web.LoadOfExceedsAllowableLoadOfWithinFromThefaceOfHole,
-                                BCUnits.BCUnitTool.GetString(totalTaggedLoads, metric ? BCUnits.BCUnitTool.UnitsType.kForce_Newton : BCUnits.BCUnitTool.UnitsType.kForce_Pound, 0, true, true),
-                                BCUnits.BCUnitTool.GetString(limitLoad, metric ? BCUnits.BCUnitTool.UnitsType.kForce_Newton : BCUnits.BCUnitTool.UnitsType.kForce_Pound, 0, true, true),
+                                BCUnits.BCUnitTool.GetString(totalTaggedLoads, metric ? BCUnits.BCUnitTool.UnitsType.kNFmt : BCUnits.BCUnitTool.UnitsType.kLBSWSuffixFmt, 0, true, true),
+                                BCUnits.BCUnitTool.GetString(limitLoad, metric ? BCUnits.BCUnitTool.UnitsType.kNFmt : BCUnits.BCUnitTool.UnitsType.kLBSWSuffixFmt, 0, true, true),
                                 dim2, hole.id);
                         }
                         FailHoleValidation(note, GetCenter(hole));
@@ -362,7 +362,7 @@ namespace QualaRio.Holes {
                         if (total > limitLive + (0.5 * TD_POUNDS)) {
                             string dim2 = DimensionString(limitForDistance);
                             string note = string.Format(Resources.Web.TheSumOfTheLoadsWithinOfTheFaceToEitherSideOfTheHoleExceeds,
-                                dim2, hole.id, BCUnits.BCUnitTool.GetString(limitLive, metric ? BCUnits.BCUnitTool.UnitsType.kForce_Newton : BCUnits.BCUnitTool.UnitsType.kForce_Pound, 0, true, true));
+                                dim2, hole.id, BCUnits.BCUnitTool.GetString(limitLive, metric ? BCUnits.BCUnitTool.UnitsType.kNFmt : BCUnits.BCUnitTool.UnitsType.kLBSWSuffixFmt, 0, true, true));
                             FailHoleValidation(note, GetCenter(hole));
 
                             didTest = true;
@@ -451,7 +451,7 @@ namespace QualaRio.Holes {
 
                         // if one of the holes is a 1 1/2" round, on an I-joist, then use a different dist., otherwise use dist * 2
                         if (productClass == ProductDataUtils.ProductClassID.kIJoist &&
-                            ((thisHole.shape == Hole.HoleShapeEnum.ROUND && thisHoleWidth <= limit4 + dimLimit2) || (hole.shape == Hole.HoleShapeEnum.ROUND && holeWidth <= limit4 + dimLimit2))) {
+                            ((thisHole.shape == Hole.HoleShapeEnum.CIRCULAR && thisHoleWidth <= limit4 + dimLimit2) || (hole.shape == Hole.HoleShapeEnum.CIRCULAR && holeWidth <= limit4 + dimLimit2))) {
                             dist += Math.Min(dimLimit3, 2.0 * maxValue);
                         } else {
                             dist += 2.0 * maxValue;
@@ -470,7 +470,7 @@ namespace QualaRio.Holes {
         }
 
         private void ValidateObroundAJS() {
-            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.OBLONG);
+            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.OBROUND);
 
             if (productAJS && holes.Any()) {
                 string note = Resources.Web.ObroundHolesAreNotAllowedInAJSSeriesJoists;
@@ -479,7 +479,7 @@ namespace QualaRio.Holes {
         }
 
         private void ValidateRoundedBCI() {
-            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.ROUND_RECTANGULAR);
+            IEnumerable<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.ROUNDED_RECTANGULAR);
 
             // This test uses the same productAJS condition as the obround test; the text comes
             // from the resource string.
@@ -494,7 +494,7 @@ namespace QualaRio.Holes {
             double widthMax = 22.0 * TD_INCHES2METERS;
             double heightMin = 4.0 * TD_INCHES2METERS;
 
-            List<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.ROUND_RECTANGULAR).ToList();
+            List<Hole> holes = member.horizontalMemberPayload.holeColl.Where(x => x.shape == Hole.HoleShapeEnum.ROUNDED_RECTANGULAR).ToList();
 
             foreach (Hole hole in holes) {
                 if (hole.width < widthMin) {
@@ -560,7 +560,7 @@ namespace QualaRio.Holes {
                     }
 
                     // Round holes use the width as their height.
-                    double holeHeight = hole.shape == Hole.HoleShapeEnum.ROUND ? holeWidth : hole.Height;
+                    double holeHeight = hole.shape == Hole.HoleShapeEnum.CIRCULAR ? holeWidth : hole.Height;
                     double topOfHole = GetVerticalCenter(hole) - (holeHeight / 2.0) - productFlange;
                     double joistClearance = 6.0 * TD_INCHES2METERS;
                     bool aboveJoist = topOfHole > joistClearance;
@@ -600,11 +600,11 @@ namespace QualaRio.Holes {
                 double width = GetValidationWidth(hole);
 
                 // check if the width is a small round hole
-                if (checkHole && width <= limit1_5 + dim && hole.shape == Hole.HoleShapeEnum.ROUND)
+                if (checkHole && width <= limit1_5 + dim && hole.shape == Hole.HoleShapeEnum.CIRCULAR)
                     continue;
 
                 bool isPassed = true;
-                double limit = hole.shape == Hole.HoleShapeEnum.ROUND && width <= limit1_5 + dim ? TD_INCHES2METERS : limit6;
+                double limit = hole.shape == Hole.HoleShapeEnum.CIRCULAR && width <= limit1_5 + dim ? TD_INCHES2METERS : limit6;
 
                 // Cantilever lengths are looked up again for every hole.
                 bool hasLeft = SupportUtils.HasCantileverLeft(member, out double left);
@@ -706,7 +706,7 @@ namespace QualaRio.Holes {
             solution.pass = false;
             solution.noteColl.Add(new Note() {
                 includeInMemberReportDesignNotes = true,
-                messageType = Note.DesignNoteMessageTypeEnum.ERROR,
+                messageType = Note.DesignNoteMessageTypeEnum.ERROR_LEVEL,
                 strText = StringUtil.GetByteArrayFromString(note)
             });
 
@@ -727,7 +727,7 @@ namespace QualaRio.Holes {
         /// checked as 6 inches (0.1524 m). Other shapes use the width unchanged.
         /// </summary>
         private double GetValidationWidth(Hole hole) {
-            return hole.shape == Hole.HoleShapeEnum.ROUND_RECTANGULAR ? hole.width - (4 * TD_INCHES2METERS) : hole.width;
+            return hole.shape == Hole.HoleShapeEnum.ROUNDED_RECTANGULAR ? hole.width - (4 * TD_INCHES2METERS) : hole.width;
         }
 
         /// <summary>
@@ -748,7 +748,7 @@ namespace QualaRio.Holes {
             switch (hole.vertReference) {
                 case Hole.HoleVerticalReference.TOP:
                     return hole.elevation;
-                case Hole.HoleVerticalReference.MIDDLE:
+                case Hole.HoleVerticalReference.CENTER:
                     return (productDepth / 2.0) + hole.elevation;
                 case Hole.HoleVerticalReference.BOTTOM:
                     return productDepth - hole.elevation;
@@ -763,7 +763,7 @@ namespace QualaRio.Holes {
         /// </summary>
         private string DimensionString(double value) {
             string s;
-            BCUnits.BCUnitTool.UnitsType u = metric ? BCUnits.BCUnitTool.UnitsType.kDisplacement : BCUnits.BCUnitTool.UnitsType.kDisplacement_inch;
+            BCUnits.BCUnitTool.UnitsType u = metric ? BCUnits.BCUnitTool.UnitsType.kMmFmt : BCUnits.BCUnitTool.UnitsType.kInchesFractionFmt;
             int decimals = metric ? 0 : 4;
             s = BCUnits.BCUnitTool.GetString(value, u, decimals, true, true);
 

@@ -5,10 +5,8 @@ using System.Text;
 using AlveRen;
 using QualaRio.Utils;
 using BCUnits;
-using QualaRio.Services;
 using QualaRio.Models;
 using QualaRio.Product;
-using static QualaRio.Models.VerticalDesignModel;
 
 namespace QualaRio.Notes
 {
@@ -167,7 +165,7 @@ namespace QualaRio.Notes
 
             // Every support of type Post is checked here, not only intermediate ones, despite the
             // variable name; supports of other types never raise this caution.
-            var postIntermediates = helper.member.horizontalMemberPayload.supportColl.Where(x => x.supportType == Support.SupportTypeEnum.Post);
+            var postIntermediates = helper.member.horizontalMemberPayload.supportColl.Where(x => x.supportType == Support.SupportTypeEnum.POST);
 
             foreach (Support s in postIntermediates)
             {
@@ -209,7 +207,7 @@ namespace QualaRio.Notes
             // intermediate support gets no caution. When there is a single support, First and Last
             // are the same object, and its cautions are added twice.
             Support startSupport = helper.member.horizontalMemberPayload.supportColl.First();
-            if (startSupport.supportType == Support.SupportTypeEnum.Hanger)
+            if (startSupport.supportType == Support.SupportTypeEnum.HANGER)
             {
                 // Both the hanger information and the filter must be present.
                 // GenerateHangerCautionFromInfo and the methods it calls dereference both without
@@ -221,7 +219,7 @@ namespace QualaRio.Notes
             }
 
             Support endSupport = helper.member.horizontalMemberPayload.supportColl.Last();
-            if (endSupport.supportType == Support.SupportTypeEnum.Hanger)
+            if (endSupport.supportType == Support.SupportTypeEnum.HANGER)
             {
                 if (endSupport.hangerInformation != null && endSupport.hangerFilter != null)
                 {
@@ -263,8 +261,8 @@ namespace QualaRio.Notes
             // Width and depth are formatted the same way. The case below then picks which of them
             // appears: both for beams, depth only for I-joists, width only for steel, and neither
             // for walls.
-            string width = BCUnitTool.GetString(info.supportingWidth, BCUnitTool.UnitsType.UT_Linear, 4, true, true, BCUnitTool.Tens.One);
-            string depth = BCUnitTool.GetString(info.supportingDepth, BCUnitTool.UnitsType.UT_Linear, 4, true, true, BCUnitTool.Tens.One);
+            string width = BCUnitTool.GetString(info.supportingWidth, BCUnitTool.UnitsType.kInchesFractionFmt, 4, true, true, BCUnitTool.Tens.Zero);
+            string depth = BCUnitTool.GetString(info.supportingDepth, BCUnitTool.UnitsType.kInchesFractionFmt, 4, true, true, BCUnitTool.Tens.Zero);
             string dimensions = width + " x " + depth;
             string tableString = "";
 
@@ -549,17 +547,17 @@ namespace QualaRio.Notes
             // Skew and slope codes are appended to the model name for Strong-Tie hangers only.
             // Lormenix hangers report skew and slope in a separate caution instead, in
             // AddLormenixSkewSlope.
-            if (info.manufacturer == AlveRen.ConnectorInformation.HangerManufacturerEnum.StrongTie)
+            if (info.manufacturer == AlveRen.ConnectorInformation.HangerManufacturerEnum.kHangerSimpson)
             {
                 double skew;
                 // A skew text that does not parse, or parses to 0, adds no suffix even when a skew
                 // type is set. Example: skew "45" with SkewLeft turns the model into "<model>
                 // SKL45", using the raw text and not the parsed value.
-                if (filter.skewType != AlveRen.HangerFilter.SkewTypeEnum.NoSkew &&
+                if (filter.skewType != AlveRen.HangerFilter.SkewTypeEnum.NONE_SK &&
                     Double.TryParse(filter.skew, out skew) && skew != 0)
                 {
                     hanger += " ";
-                    if (filter.skewType == AlveRen.HangerFilter.SkewTypeEnum.SkewLeft)
+                    if (filter.skewType == AlveRen.HangerFilter.SkewTypeEnum.LEFT)
                         hanger += "SKL";
                     else
                         hanger += "SKR";
@@ -569,11 +567,11 @@ namespace QualaRio.Notes
                 double slope;
                 // The slope follows the same rule as the skew: only a parsable, non-zero slope
                 // adds " SLD" or " SLU" plus the raw slope text.
-                if (filter.slopeType != AlveRen.HangerFilter.SlopeTypeEnum.NoSlope &&
+                if (filter.slopeType != AlveRen.HangerFilter.SlopeTypeEnum.NONE_S &&
                     Double.TryParse(filter.slope, out slope) && slope != 0)
                 {
                     hanger += " ";
-                    if (filter.slopeType == AlveRen.HangerFilter.SlopeTypeEnum.SlopeDown)
+                    if (filter.slopeType == AlveRen.HangerFilter.SlopeTypeEnum.DOWN)
                         hanger += "SLD";
                     else
                         hanger += "SLU";
@@ -619,11 +617,11 @@ namespace QualaRio.Notes
 
         private void AddLormenixSkewSlope(Support support)
         {
-            if (support.hangerInformation.manufacturer != ConnectorInformation.HangerManufacturerEnum.Lormenix)
+            if (support.hangerInformation.manufacturer != ConnectorInformation.HangerManufacturerEnum.kHangerUSP)
                 return;
 
-            bool hasSlope = support.hangerFilter.slopeType != AlveRen.HangerFilter.SlopeTypeEnum.NoSlope;
-            bool hasSkew = support.hangerFilter.skewType != AlveRen.HangerFilter.SkewTypeEnum.NoSkew;
+            bool hasSlope = support.hangerFilter.slopeType != AlveRen.HangerFilter.SlopeTypeEnum.NONE_S;
+            bool hasSkew = support.hangerFilter.skewType != AlveRen.HangerFilter.SkewTypeEnum.NONE_SK;
 
             if (!hasSlope && !hasSkew)
                 return;
@@ -635,11 +633,11 @@ namespace QualaRio.Notes
                 // non-numeric slope or skew text will throw. The value goes through ConvertToBase
                 // before formatting as a linear slope to one place.
                 string slope = BCUnitTool.GetString(
-                        BCUnitTool.ConvertToBase(double.Parse(support.hangerFilter.slope), BCUnitTool.UnitsType.UT_LinearSlope),
-                        BCUnitTool.UnitsType.UT_LinearSlope, 1, true, true, BCUnitTool.Tens.One);
+                        BCUnitTool.ConvertToBase(double.Parse(support.hangerFilter.slope), BCUnitTool.UnitsType.kRiseOver12),
+                        BCUnitTool.UnitsType.kRiseOver12, 1, true, true, BCUnitTool.Tens.Zero);
 
                 slopeAmt = String.Format(
-                    support.hangerFilter.slopeType == AlveRen.HangerFilter.SlopeTypeEnum.SlopeUp ? 
+                    support.hangerFilter.slopeType == AlveRen.HangerFilter.SlopeTypeEnum.UP ? 
                         Resources.Web.ASlopeUpOf : Resources.Web.ASlopeDownOf, slope );
 
             }
@@ -648,11 +646,11 @@ namespace QualaRio.Notes
             if (hasSkew)
             {
                 string skew = BCUnitTool.GetString(
-                        BCUnitTool.ConvertToBase(double.Parse(support.hangerFilter.skew), BCUnitTool.UnitsType.UT_LinearSlope),
-                        BCUnitTool.UnitsType.UT_LinearSlope, 1, true, true, BCUnitTool.Tens.One);
+                        BCUnitTool.ConvertToBase(double.Parse(support.hangerFilter.skew), BCUnitTool.UnitsType.kRiseOver12),
+                        BCUnitTool.UnitsType.kRiseOver12, 1, true, true, BCUnitTool.Tens.Zero);
 
                 skewAmt = String.Format(
-                    support.hangerFilter.skewType == AlveRen.HangerFilter.SkewTypeEnum.SkewLeft ?
+                    support.hangerFilter.skewType == AlveRen.HangerFilter.SkewTypeEnum.LEFT ?
                         Resources.Web.ALeftSkewOf : Resources.Web.ARightSkewOf, skew);
             }
 
@@ -717,7 +715,7 @@ namespace QualaRio.Notes
 
             // The manufacturer and fastener notes are produced only when at least one support is a
             // column cap.
-            int columnCapCount = helper.member.horizontalMemberPayload.supportColl.Count(x => x.supportType == Support.SupportTypeEnum.ColumnCap);
+            int columnCapCount = helper.member.horizontalMemberPayload.supportColl.Count(x => x.supportType == Support.SupportTypeEnum.COLUMN_CAP);
 
             if (columnCapCount == 0)
             {
@@ -746,7 +744,7 @@ namespace QualaRio.Notes
 
             // A column-cap support without a filter gets one generic not-found caution, no matter
             // how many such supports exist.
-            Support s = colCaps.FirstOrDefault(x =>  x.columnCapFilter == null && x.supportType == Support.SupportTypeEnum.ColumnCap);
+            Support s = colCaps.FirstOrDefault(x =>  x.columnCapFilter == null && x.supportType == Support.SupportTypeEnum.COLUMN_CAP);
             if (s !=null)
             {
                 GenerateColumnCapNotFoundNote();
@@ -756,7 +754,7 @@ namespace QualaRio.Notes
 
             // Only the Strong-Tie manufacturer is recognized. A cap of any other maker gives no
             // manufacturer note.
-            if (columncapfilters.Any(x => x != null && x.manufacturer == AlveRen.HangerFilter.FilterManufacturerEnum.StrongTie))
+            if (columncapfilters.Any(x => x != null && x.manufacturer == AlveRen.HangerFilter.FilterManufacturerEnum.SIMPSON))
             {
                 manufactureString += "Simpson Strong-Tie, Inc.";
             }
@@ -765,18 +763,18 @@ namespace QualaRio.Notes
             {
                 return;
             }
-            string note = Resources.Language.ColumnCapManufacturer;
+            string note = global::Resources.Language.ColumnCapManufacturer;
             helper.AddNote(string.Format(note, manufactureString));
         }
 
         private void GenerateColumnCapNotFoundNote()
         {
-            helper.AddCaution(string.Format(Resources.Web.ColumnCapModelWasNotFound, Resources.Language.COLUMNCAP));
+            helper.AddCaution(string.Format(Resources.Web.ColumnCapModelWasNotFound, global::Resources.Language.COLUMNCAP));
         }
 
         private void ColumnCapsMaterialFastener()
         {
-            IEnumerable<Support> caps = helper.member.horizontalMemberPayload.supportColl.Where(x => x.supportType == AlveRen.Support.SupportTypeEnum.ColumnCap);
+            IEnumerable<Support> caps = helper.member.horizontalMemberPayload.supportColl.Where(x => x.supportType == AlveRen.Support.SupportTypeEnum.COLUMN_CAP);
 
             foreach (Support s in caps)
             {
@@ -786,14 +784,14 @@ namespace QualaRio.Notes
                 {
                     // The bottom member, the column, is always listed first. The other cap types
                     // add the top and side members after it.
-                    string memberString = String.Format(Resources.Language.COLUMN + " - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Bottom));
+                    string memberString = String.Format(global::Resources.Language.COLUMN + " - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Column));
                     if (s.columnCapFilter.columnCapType == AlveRen.ColumnCapFilter.CapTypeEnum.StraddleCap)
                     {
-                        string side2 = String.Format("Main Member - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Top));
+                        string side2 = String.Format("Main Member - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Main_Beam));
                         memberString += ", " + side2;
-                        string side3 = String.Format("Side Member A - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.LeftSide));
+                        string side3 = String.Format("Side Member A - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Side_Beam_A));
                         memberString += ", " + side3;
-                        string side4 = String.Format("Side Member B - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.RightSide));
+                        string side4 = String.Format("Side Member B - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Side_Beam_B));
                         memberString += ", " + side4;
                         // The trailing comma separates the member list from the text "and
                         // requires" in the sentence format below. Standard and end caps list only
@@ -802,13 +800,13 @@ namespace QualaRio.Notes
                     }
                     else if (s.columnCapFilter.columnCapType == AlveRen.ColumnCapFilter.CapTypeEnum.TripleCap || s.columnCapFilter.columnCapType == AlveRen.ColumnCapFilter.CapTypeEnum.FourMemberCap)
                     {
-                        string side2 = String.Format("Main Member - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Top));
+                        string side2 = String.Format("Main Member - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Main_Beam));
                         memberString += ", " + side2;
-                        string side3 = String.Format("Side Member A - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.LeftSide));
+                        string side3 = String.Format("Side Member A - {0}", ColumnCapMember(s, AlveRen.ColumnCapFilter.ConnectingMember.MemberPosition.Side_Beam_A));
                         memberString += ", " + side3;
                         memberString += ",";
                     }
-                    else if (s.columnCapFilter.columnCapType != AlveRen.ColumnCapFilter.CapTypeEnum.StandardCap && s.columnCapFilter.columnCapType != AlveRen.ColumnCapFilter.CapTypeEnum.EndCap)
+                    else if (s.columnCapFilter.columnCapType != AlveRen.ColumnCapFilter.CapTypeEnum.StandardCap && s.columnCapFilter.columnCapType != AlveRen.ColumnCapFilter.CapTypeEnum.End_Cap)
                     {
                         continue;
                     }
@@ -832,9 +830,9 @@ namespace QualaRio.Notes
             }
 
             string count = "";
-            string pieceOfLumberSize = BCUnitTool.GetString(m.width, BCUnitTool.UnitsType.UT_Linear, 4, true, true, BCUnitTool.Tens.One)
+            string pieceOfLumberSize = BCUnitTool.GetString(m.width, BCUnitTool.UnitsType.kInchesFractionFmt, 4, true, true, BCUnitTool.Tens.Zero)
                 + " x "
-                + BCUnitTool.GetString(m.depth, BCUnitTool.UnitsType.UT_Linear, 4, true, true, BCUnitTool.Tens.One);
+                + BCUnitTool.GetString(m.depth, BCUnitTool.UnitsType.kInchesFractionFmt, 4, true, true, BCUnitTool.Tens.Zero);
 
             string material = "";
             // The rotated variants share the wording of their unrotated material. An unlisted
@@ -845,29 +843,29 @@ namespace QualaRio.Notes
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.LVL:
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.LVLRotated:
                     {
-                        material = Resources.Language.LVL;
+                        material = global::Resources.Language.LVL;
                         break;
                     }
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.Glulam:
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.GlulamRotated:
                     {
-                        material = Resources.Language.GLULAM;
+                        material = global::Resources.Language.GLULAM;
                         break;
                     }
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.DForSP:
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.DForSPRotated:
                     {
-                        material = Resources.Language.DF + "/" + Resources.Language.SP;
+                        material = global::Resources.Language.DF + "/" + global::Resources.Language.SP;
                         break;
                     }
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.Steel:
                     {
-                        material = Resources.Language.STEEL;
+                        material = global::Resources.Language.STEEL;
                         break;
                     }
                 case AlveRen.ColumnCapFilter.ConnectingMember.MemberMaterial.Masonry:
                     {
-                        material = Resources.Language.MASONRY;
+                        material = global::Resources.Language.MASONRY;
                         break;
                     }
             }
@@ -907,13 +905,13 @@ namespace QualaRio.Notes
             // A named model always names Strong-Tie as the manufacturer.
             if (capModel == null || capModel.name == "")
             {
-                string note = Resources.Language.GENERICCOLUMNCAP;
+                string note = global::Resources.Language.GENERICCOLUMNCAP;
                 helper.AddNote(note);
             }
             else
             {
-                string body = String.Format(Resources.Language.ColumnCapRequiresConnectors, capModel.name, capModel.fasteningMethod);
-                string footer = String.Format(Resources.Language.ColumnCapManufacturer, "Simpson Strong-Tie, Inc.");
+                string body = String.Format(global::Resources.Language.ColumnCapRequiresConnectors, capModel.name, capModel.fasteningMethod);
+                string footer = String.Format(global::Resources.Language.ColumnCapManufacturer, "Simpson Strong-Tie, Inc.");
                 helper.AddNote(body + " " + footer);
 
             }

@@ -26,8 +26,8 @@ namespace QualaRio.Notes
         return;
       var applicMember = helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Beam
                          || helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Major
-                         || helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Rafter
-                         || helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Joist;
+                         || helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER
+                         || helper.member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST;
       var applicProduct = helper.productClass == ProductDataUtils.ProductClassID.kVL
                           || helper.productClass == ProductDataUtils.ProductClassID.kGlulam
                           || helper.productClass == ProductDataUtils.ProductClassID.kSolidSawn
@@ -35,8 +35,8 @@ namespace QualaRio.Notes
 
       // Both edges default to fully braced. A member type or product class outside the lists, or
       // missing bracing details, is reported as fully braced even if the payload says otherwise.
-      var topBraceType = HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FullyBraced;
-      var bottomBraceType = HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FullyBraced;
+      var topBraceType = HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FULLY_BRACED;
+      var bottomBraceType = HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FULLY_BRACED;
       if (applicMember
           && applicProduct
           && helper.member.horizontalMemberPayload.horizontalBracingDetails != null)
@@ -49,16 +49,16 @@ namespace QualaRio.Notes
       var bottomString = "";
       switch (topBraceType)
       {
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FullyBraced:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FULLY_BRACED:
           topString = Resources.Web.FullyBraced.ToLower();
           break;
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtMemberEnds:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_MEMBER_ENDS:
           topString = Resources.Web.BracedAtMemberEnds.ToLower();
           break;
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtSupports:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_ALL_SUPPORTS:
           topString = Resources.Web.BracedAtSupports;
           break;
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.UnbracedLength:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.SPECIFY_UNBRACED_LENGTH:
           // Only reached when the details are null for an applicable member, which the guard above
           // already rules out. If it ever triggers, no bracing note is added at all.
           if (helper.member.horizontalMemberPayload.horizontalBracingDetails == null)
@@ -70,7 +70,7 @@ namespace QualaRio.Notes
           var topVal = BCUnitTool.GetString(helper.member.horizontalMemberPayload.horizontalBracingDetails.UnbracedLengthAtTop, topunits, topdec);
           // A user-entered length is shown bare, because the user-input template below supplies
           // its own wording. A computed length is prefixed with the "braced at" text.
-          if (helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.UserInput)
+          if (helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.BRACING_SOURCE_USER)
           {
             topString = topVal;
           }
@@ -83,23 +83,23 @@ namespace QualaRio.Notes
 
       switch (bottomBraceType)
       {
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FullyBraced:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.FULLY_BRACED:
           bottomString = Resources.Web.FullyBraced.ToLower();
           break;
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtMemberEnds:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_MEMBER_ENDS:
           bottomString = Resources.Web.BracedAtMemberEnds.ToLower();
           break;
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtSupports:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_ALL_SUPPORTS:
           bottomString = Resources.Web.BracedAtSupports;
           break;
         // Mirrors the top-edge case but reads the bottom unbraced length.
-        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.UnbracedLength:
+        case HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.SPECIFY_UNBRACED_LENGTH:
           if (helper.member.horizontalMemberPayload.horizontalBracingDetails == null)
             return;
           var bottomunits = helper.rgh.analysisHeader.printMetricReport ? (BCUnitTool.UnitsType)3 : (BCUnitTool.UnitsType)1;
           var bottomdec = helper.rgh.analysisHeader.printMetricReport ? 3 : 0;
           var bottomVal = BCUnitTool.GetString(helper.member.horizontalMemberPayload.horizontalBracingDetails.UnbracedLengthAtBottom, bottomunits, bottomdec);
-          if (helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.UserInput)
+          if (helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.BRACING_SOURCE_USER)
           {
             bottomString = bottomVal;
           }
@@ -115,15 +115,15 @@ namespace QualaRio.Notes
       // User input overrides the default template. The same check gates the bare values above, so
       // the values and the template always agree.
       if (helper.member.horizontalMemberPayload.horizontalBracingDetails != null
-          && helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.UserInput)
+          && helper.member.horizontalMemberPayload.horizontalBracingDetails.bracingSource == HorizontalMemberPayloadDTO.HorizontalBracingDetails.BracingSourceEnum.BRACING_SOURCE_USER)
       {
         noteText = string.Format(Resources.Web.CalculationBasedOnUserInputOfUnbracedLengthOfTop, topString, bottomString);
       }
             
       // When either edge is braced at supports, the actual unbraced length is left to the
       // engineering report, so the note points there.
-      if (topBraceType == HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtSupports
-          || bottomBraceType == HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BracedAtSupports)
+      if (topBraceType == HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_ALL_SUPPORTS
+          || bottomBraceType == HorizontalMemberPayloadDTO.HorizontalBracingDetails.MemberBracingType.BRACED_AT_ALL_SUPPORTS)
       {
         noteText = noteText + " " + Resources.Web.SeeEngineeringReportUnbracedLength;
       }

@@ -28,7 +28,7 @@ namespace QualaRio.Notes
         return;
       if (helper.member.product.plies > helper.productMaxPlies)
       {
-        var noteText = Resources.Language.ENSUREALLPLIESAREADEQUATELYCONNECTEDTOGETHER;
+        var noteText = global::Resources.Language.ENSUREALLPLIESAREADEQUATELYCONNECTEDTOGETHER;
         helper.AddNote(noteText);
       }
     }

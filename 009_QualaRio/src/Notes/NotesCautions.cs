@@ -36,7 +36,7 @@ namespace QualaRio.Notes
       var product = ProductDataUtils.GetProduct(member.product.materialID);
       if (product != null)
       {
-        productClass = product.universalData.classId;
+        productClass = (ProductDataUtils.ProductClassID)product.universalData.classId;
         productName = product.universalData.displayString;
         productDepth = product.engineeringUniversalData.depth;
         productWidth = product.engineeringUniversalData.width;
@@ -46,9 +46,9 @@ namespace QualaRio.Notes
 
         // Availability is judged only by the locale entry matching the report's region. A missing
         // entry counts as discontinued.
-        var metric = LocaleUtils.IsUS(rgh.analysisHeader) ? BCLocaleType.BCLOCALE_US : BCLocaleType.BCLOCALE_METRIC;
+        var metric = LocaleUtils.IsUS(rgh.analysisHeader) ? BCLocaleType.LT_UnitedStates : BCLocaleType.LT_Canada;
         var locale = product.engineeringLocaleDataList.FirstOrDefault(x => x.localeId == metric);
-        productAvailability = locale != null ? locale.status == BCProductStatus.BCSTATUS_COMM_AVAIL : false;
+        productAvailability = locale != null ? locale.status == BCProductStatus.PS_Available : false;
 
       }
       
@@ -84,56 +84,56 @@ namespace QualaRio.Notes
       // Every CSA methodology must also appear in the year switch below. Otherwise the year is
       // formatted as 0.
       var isCSA =
-        desMeth == AnalysisProblems.DesignMethodologyEnum.kCSA078086_01
-        || desMeth == AnalysisProblems.DesignMethodologyEnum.kCSA078086_05
-        || desMeth == AnalysisProblems.DesignMethodologyEnum.kCSA062_06_US_CAN
-        || desMeth == AnalysisProblems.DesignMethodologyEnum.kCSA086_24;
+        desMeth == AnalysisProblems.DesignMethodologyEnum.LSD_NBCC
+        || desMeth == AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2015
+        || desMeth == AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2020
+        || desMeth == AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2025;
 
       var csaYear = 0;
 
       var metName = "";
       switch (desMeth)
       {
-        case AnalysisProblems.DesignMethodologyEnum.kIBC09:
+        case AnalysisProblems.DesignMethodologyEnum.ASD_ASCE7:
           metName = "IBC 2009";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIBC12:
+        case AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2012:
           metName = "IBC 2012";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIBC15:
+        case AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2015:
           metName = "IBC 2015";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIBC18:
+        case AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2018:
           metName = "IBC 2018";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIBC21:
+        case AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2021:
           metName = "IBC 2021";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIBC24:
+        case AnalysisProblems.DesignMethodologyEnum.IBC_ASD_2024:
           metName = "IBC 2024";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIRC15:
+        case AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2015:
           metName = "IRC 2015";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIRC18:
+        case AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2018:
           metName = "IRC 2018";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIRC21:
+        case AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2021:
           metName = "IRC 2021";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kIRC24:
+        case AnalysisProblems.DesignMethodologyEnum.IRC_ASD_2024:
           metName = "IRC 2024";
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kCSA078086_01:
+        case AnalysisProblems.DesignMethodologyEnum.LSD_NBCC:
           csaYear = 2010;
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kCSA078086_05:
+        case AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2015:
           csaYear = 2015;
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kCSA062_06_US_CAN:
+        case AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2020:
           csaYear = 2020;
           break;
-        case AnalysisProblems.DesignMethodologyEnum.kCSA086_24:
+        case AnalysisProblems.DesignMethodologyEnum.LSD_NBCC_2025:
           csaYear = 2025;
           break;
       }
@@ -158,11 +158,11 @@ namespace QualaRio.Notes
 
     internal void AddNote(string note)
     {
-      AddText(note, Note.DesignNoteMessageTypeEnum.kNote);
+      AddText(note, Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL);
     }
     internal void AddCaution(string note)
     {
-      AddText(note, Note.DesignNoteMessageTypeEnum.kCaution);
+      AddText(note, Note.DesignNoteMessageTypeEnum.WARNING_LEVEL);
     }
 
     /// <summary>

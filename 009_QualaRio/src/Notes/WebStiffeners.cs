@@ -68,7 +68,7 @@ namespace QualaRio.Notes
       // per-support list. 0.4064 is the length value passed to the formatter.
       if (helper.productClass == Product.ProductDataUtils.ProductClassID.kIJoist && helper.productStiffenerRequired)
       {
-        var units = helper.rgh.analysisHeader.printMetricReport ? BCUnitTool.UnitsType.MM : BCUnitTool.UnitsType.INCHES;
+        var units = helper.rgh.analysisHeader.printMetricReport ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFractionFmt;
         var ls = BCUnitTool.GetString(0.4064, units, 0);
         var s = Resources.Web.WebStiffenersAreRequiredAtEachBearingLocationForAllAndIjoist;
         helper.AddCaution(string.Format(s, ls));
@@ -94,7 +94,7 @@ namespace QualaRio.Notes
             var s = sol.horizontalSpanningSolution.supportSolutionColl.FirstOrDefault(x => x.support != null && x.support.name == supp.name);
             if (s != null && s.support != null && s.support.hangerInformation != null)
             {
-              if (s.support.hangerInformation.webStiffener != Support.WebStiffenerType.kNone)
+              if ((Support.WebStiffenerType)s.support.hangerInformation.webStiffener != Support.WebStiffenerType.kNone)
               {
                 if (slist.Length > 0)
                   slist += ", ";
@@ -120,7 +120,7 @@ namespace QualaRio.Notes
       // rather than at a support.
       if (sol.horizontalSpanningSolution.accessories.webStiffenerColl.Exists(x => supps.Exists(y => WSoverlapBearing(y, x)) == false))
       {
-        var s = BCUnitTool.GetString(4448.2216152605, BCUnitTool.UnitsType.POUNDS);
+        var s = BCUnitTool.GetString(4448.2216152605, BCUnitTool.UnitsType.kLBSWSuffixFmt);
         var note = "Web stiffeners (WSl) are always required under concentrated loads that exceed {0}. Install the web stiffeners tight to the top flange. Follow the nailing schedule for intermediate bearings.";
         helper.AddCaution(string.Format(note, s));
       }
@@ -150,7 +150,7 @@ namespace QualaRio.Notes
         {
           // A block is reported whether the solver requires it or the user specified one. Supports
           // without a matching solution entry are skipped.
-          if (s.squashBlockRequired || supp.squashBlock != Support.SquashBlockType.kNone)
+          if (s.squashBlockRequired || supp.squashBlock != Support.SquashBlockType.SBT_NONE)
           {
             if (slist.Length > 0)
               slist += ", ";

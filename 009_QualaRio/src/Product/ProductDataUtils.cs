@@ -13,7 +13,9 @@ namespace QualaRio.Product
             kVL = 2,
             kGlulam = 3,
             kRim = 4,
-            kSolidSawn = 5
+            kSolidSawn = 5,
+            kUndefined = 6,
+            k_UNDEFINED = 7,
         }
 
         /// <summary>

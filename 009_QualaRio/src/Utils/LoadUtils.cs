@@ -24,7 +24,7 @@ namespace QualaRio.Utils
             {
                 // Relies on SNOW_UNB_N through SNOW_UNB_W being contiguous in the enum; reordering
                 // the enum silently changes which directions are scanned.
-                for (var snowType = LoadComponentTypeEnum.SNOW_UNB_N; snowType <= LoadComponentTypeEnum.SNOW_UNB_W; ++snowType)
+                for (var snowType = LoadComponentTypeEnum.SNOW_UNBALANCED_PLANNORTH; snowType <= LoadComponentTypeEnum.SNOW_UNBALANCED_PLANWEST; ++snowType)
                 {
                     var sVal = GetComponentValue(load, snowType);
                     // Strict greater-than keeps the earlier value on ties, so for -5 then 5 the
@@ -44,7 +44,7 @@ namespace QualaRio.Utils
             }
             else if (type is LoadComponentTypeEnum.WIND_AL)
             {
-                for (var windType = LoadComponentTypeEnum.WIND_N_EX_P; windType <= LoadComponentTypeEnum.WIND_SW_AEXT_N; ++windType)
+                for (var windType = LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_POS; windType <= LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG; ++windType)
                 {
                     var wVal = GetComponentValue(load, windType);
                     if (Math.Abs(wVal) > Math.Abs(local))
@@ -54,7 +54,7 @@ namespace QualaRio.Utils
                 }
                 // The second range covers the T_ wind family; both ranges must stay in step with
                 // IsDirectionalWind.
-                for (var windType = LoadComponentTypeEnum.WIND_T_N_EX_P; windType <= LoadComponentTypeEnum.WIND_T_SW_AEXT_N; ++windType)
+                for (var windType = LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_POS; windType <= LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG; ++windType)
                 {
                     var wVal = GetComponentValue(load, windType);
                     if (Math.Abs(wVal) > Math.Abs(local))
@@ -110,7 +110,7 @@ namespace QualaRio.Utils
         /// Load types listed here carry only a start value.
         /// </summary>
         internal static bool LoadHasNoEnd(GenericLoadType type) {
-            return type is GenericLoadType.DEAD or GenericLoadType.CON ||
+            return type is GenericLoadType.DEAD or GenericLoadType.LT_ConcentratedLoad ||
                 type is GenericLoadType.WIND or GenericLoadType.WIND_MOVE || type is GenericLoadType.SNOW;
         }
 
@@ -183,12 +183,12 @@ namespace QualaRio.Utils
         }
 
         public static bool IsSnowUnbalanced(LoadComponentTypeEnum compType) {
-            return compType is LoadComponentTypeEnum.SNOW_UNB_O || (compType >= LoadComponentTypeEnum.SNOW_UNB_N && compType <= LoadComponentTypeEnum.SNOW_UNB_W);
+            return compType is LoadComponentTypeEnum.SNOW_UNB_O || (compType >= LoadComponentTypeEnum.SNOW_UNBALANCED_PLANNORTH && compType <= LoadComponentTypeEnum.SNOW_UNBALANCED_PLANWEST);
         }
 
         public static bool IsDirectionalWind(LoadComponentTypeEnum compType) {
-            return (compType >= LoadComponentTypeEnum.WIND_N_EX_P && compType <= LoadComponentTypeEnum.WIND_SW_AEXT_N) ||
-                    (compType >= LoadComponentTypeEnum.WIND_T_N_EX_P && compType <= LoadComponentTypeEnum.WIND_T_SW_AEXT_N);
+            return (compType >= LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_POS && compType <= LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG) ||
+                    (compType >= LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_POS && compType <= LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG);
         }
 
         /// <summary>
@@ -199,122 +199,122 @@ namespace QualaRio.Utils
             string ret = "";
             switch (compType) {
                 case LoadComponentTypeEnum.SNOW_UNB_O: ret = "Unb_O"; break;
-                case LoadComponentTypeEnum.SNOW_UNB_N: ret = "Unb_N"; break;
-                case LoadComponentTypeEnum.SNOW_UNB_S: ret = "Unb_S"; break;
-                case LoadComponentTypeEnum.SNOW_UNB_E: ret = "Unb_E"; break;
-                case LoadComponentTypeEnum.SNOW_UNB_W: ret = "Unb_W"; break;
+                case LoadComponentTypeEnum.SNOW_UNBALANCED_PLANNORTH: ret = "Unb_N"; break;
+                case LoadComponentTypeEnum.SNOW_UNBALANCED_PLANSOUTH: ret = "Unb_S"; break;
+                case LoadComponentTypeEnum.SNOW_UNBALANCED_PLANEAST: ret = "Unb_E"; break;
+                case LoadComponentTypeEnum.SNOW_UNBALANCED_PLANWEST: ret = "Unb_W"; break;
 
-                case LoadComponentTypeEnum.WIND_N_EX_P: ret = "N_EX+"; break;
-                case LoadComponentTypeEnum.WIND_N_EX_N: ret = "N_EX-"; break;
-                case LoadComponentTypeEnum.WIND_S_EX_P: ret = "S_EX+"; break;
-                case LoadComponentTypeEnum.WIND_S_EX_N: ret = "S_EX-"; break;
-                case LoadComponentTypeEnum.WIND_E_EX_P: ret = "E_EX+"; break;
-                case LoadComponentTypeEnum.WIND_E_EX_N: ret = "E_EX-"; break;
-                case LoadComponentTypeEnum.WIND_W_EX_P: ret = "W_EX+"; break;
-                case LoadComponentTypeEnum.WIND_W_EX_N: ret = "W_EX-"; break;
-                case LoadComponentTypeEnum.WIND_NE_EX_P: ret = "NE_EX+"; break;
-                case LoadComponentTypeEnum.WIND_NE_EX_N: ret = "NE_EX-"; break;
-                case LoadComponentTypeEnum.WIND_NW_EX_P: ret = "NW_EX+"; break;
-                case LoadComponentTypeEnum.WIND_NW_EX_N: ret = "NW_EX-"; break;
-                case LoadComponentTypeEnum.WIND_SE_EX_P: ret = "SE_EX+"; break;
-                case LoadComponentTypeEnum.WIND_SE_EX_N: ret = "SE_EX-"; break;
-                case LoadComponentTypeEnum.WIND_SW_EX_P: ret = "SW_EX+"; break;
-                case LoadComponentTypeEnum.WIND_SW_EX_N: ret = "SW_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_POS: ret = "N_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_NEG: ret = "N_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTH_POS: ret = "S_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTH_NEG: ret = "S_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANEAST_POS: ret = "E_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANEAST_NEG: ret = "E_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANWEST_POS: ret = "W_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANWEST_NEG: ret = "W_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHEAST_POS: ret = "NE_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHEAST_NEG: ret = "NE_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHWEST_POS: ret = "NW_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTHWEST_NEG: ret = "NW_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHEAST_POS: ret = "SE_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHEAST_NEG: ret = "SE_EX-"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHWEST_POS: ret = "SW_EX+"; break;
+                case LoadComponentTypeEnum.WIND_PRIMARY_PLANSOUTHWEST_NEG: ret = "SW_EX-"; break;
 
-                case LoadComponentTypeEnum.WIND_CnC_P: ret = "C&C+"; break;
-                case LoadComponentTypeEnum.WIND_CnC_N: ret = "C&C-"; break;
-                case LoadComponentTypeEnum.WIND_CnC_LT_P: ret = "C&C_LT+"; break;
-                case LoadComponentTypeEnum.WIND_CnC_LT_N: ret = "C&C_LT-"; break;
+                case LoadComponentTypeEnum.WIND_SECONDARY_ENVELOPE_POS: ret = "C&C+"; break;
+                case LoadComponentTypeEnum.WIND_SECONDARY_ENVELOPE_NEG: ret = "C&C-"; break;
+                case LoadComponentTypeEnum.WIND_SECONDARY_LT_ENVELOPE_POS: ret = "C&C_LT+"; break;
+                case LoadComponentTypeEnum.WIND_SECONDARY_LT_ENVELOPE_NEG: ret = "C&C_LT-"; break;
 
-                case LoadComponentTypeEnum.WIND_N_INT_P: ret = "N_INT+"; break;
-                case LoadComponentTypeEnum.WIND_N_INT_N: ret = "N_INT-"; break;
-                case LoadComponentTypeEnum.WIND_S_INT_P: ret = "S_INT+"; break;
-                case LoadComponentTypeEnum.WIND_S_INT_N: ret = "S_INT-"; break;
-                case LoadComponentTypeEnum.WIND_E_INT_P: ret = "E_INT+"; break;
-                case LoadComponentTypeEnum.WIND_E_INT_N: ret = "E_INT-"; break;
-                case LoadComponentTypeEnum.WIND_W_INT_P: ret = "W_INT+"; break;
-                case LoadComponentTypeEnum.WIND_W_INT_N: ret = "W_INT-"; break;
-                case LoadComponentTypeEnum.WIND_NE_INT_P: ret = "NE_INT+"; break;
-                case LoadComponentTypeEnum.WIND_NE_INT_N: ret = "NE_INT-"; break;
-                case LoadComponentTypeEnum.WIND_NW_INT_P: ret = "NW_INT+"; break;
-                case LoadComponentTypeEnum.WIND_NW_INT_N: ret = "NW_INT-"; break;
-                case LoadComponentTypeEnum.WIND_SE_INT_P: ret = "SE_INT+"; break;
-                case LoadComponentTypeEnum.WIND_SE_INT_N: ret = "SE_INT-"; break;
-                case LoadComponentTypeEnum.WIND_SW_INT_P: ret = "SW_INT+"; break;
-                case LoadComponentTypeEnum.WIND_SW_INT_N: ret = "SW_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTH_POS: ret = "N_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTH_NEG: ret = "N_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTH_POS: ret = "S_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTH_NEG: ret = "S_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANEAST_POS: ret = "E_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANEAST_NEG: ret = "E_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANWEST_POS: ret = "W_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANWEST_NEG: ret = "W_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHEAST_POS: ret = "NE_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHEAST_NEG: ret = "NE_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHWEST_POS: ret = "NW_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANNORTHWEST_NEG: ret = "NW_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHEAST_POS: ret = "SE_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHEAST_NEG: ret = "SE_INT-"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHWEST_POS: ret = "SW_INT+"; break;
+                case LoadComponentTypeEnum.WIND_INTERNAL_PLANSOUTHWEST_NEG: ret = "SW_INT-"; break;
 
-                case LoadComponentTypeEnum.WIND_N_AEXT_P: ret = "N_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_N_AEXT_N: ret = "N_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_S_AEXT_P: ret = "S_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_S_AEXT_N: ret = "S_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_E_AEXT_P: ret = "E_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_E_AEXT_N: ret = "E_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_W_AEXT_P: ret = "W_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_W_AEXT_N: ret = "W_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_NE_AEXT_P: ret = "NE_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_NE_AEXT_N: ret = "NE_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_NW_AEXT_P: ret = "NW_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_NW_AEXT_N: ret = "NW_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_SE_AEXT_P: ret = "SE_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_SE_AEXT_N: ret = "SE_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_SW_AEXT_P: ret = "SW_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_SW_AEXT_N: ret = "SW_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTH_POS: ret = "N_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTH_NEG: ret = "N_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTH_POS: ret = "S_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTH_NEG: ret = "S_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANEAST_POS: ret = "E_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANEAST_NEG: ret = "E_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANWEST_POS: ret = "W_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANWEST_NEG: ret = "W_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHEAST_POS: ret = "NE_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHEAST_NEG: ret = "NE_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHWEST_POS: ret = "NW_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANNORTHWEST_NEG: ret = "NW_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_POS: ret = "SE_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_NEG: ret = "SE_AEX-"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_POS: ret = "SW_AEX+"; break;
+                case LoadComponentTypeEnum.WIND_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG: ret = "SW_AEX-"; break;
 
-                case LoadComponentTypeEnum.WIND_T_N_EX_P: ret = "T_N_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_N_EX_N: ret = "T_N_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_S_EX_P: ret = "T_S_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_S_EX_N: ret = "T_S_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_E_EX_P: ret = "T_E_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_E_EX_N: ret = "T_E_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_W_EX_P: ret = "T_W_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_W_EX_N: ret = "T_W_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_EX_P: ret = "T_NE_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_EX_N: ret = "T_NE_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_EX_P: ret = "T_NW_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_EX_N: ret = "T_NW_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_EX_P: ret = "T_SE_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_EX_N: ret = "T_SE_EX-"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_EX_P: ret = "T_SW_EX+"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_EX_N: ret = "T_SW_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_POS: ret = "T_N_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTH_NEG: ret = "T_N_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTH_POS: ret = "T_S_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTH_NEG: ret = "T_S_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANEAST_POS: ret = "T_E_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANEAST_NEG: ret = "T_E_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANWEST_POS: ret = "T_W_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANWEST_NEG: ret = "T_W_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHEAST_POS: ret = "T_NE_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHEAST_NEG: ret = "T_NE_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHWEST_POS: ret = "T_NW_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANNORTHWEST_NEG: ret = "T_NW_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHEAST_POS: ret = "T_SE_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHEAST_NEG: ret = "T_SE_EX-"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHWEST_POS: ret = "T_SW_EX+"; break;
+                case LoadComponentTypeEnum.TORNADO_PRIMARY_PLANSOUTHWEST_NEG: ret = "T_SW_EX-"; break;
 
-                case LoadComponentTypeEnum.WIND_T_CnC_P: ret = "T_C&C+"; break;
-                case LoadComponentTypeEnum.WIND_T_CnC_N: ret = "T_C&C-"; break;
-                case LoadComponentTypeEnum.WIND_T_CnC_LT_P: ret = "T_C&C_LT+"; break;
-                case LoadComponentTypeEnum.WIND_T_CnC_LT_N: ret = "T_C&C_LT-"; break;
+                case LoadComponentTypeEnum.TORNADO_SECONDARY_ENVELOPE_POS: ret = "T_C&C+"; break;
+                case LoadComponentTypeEnum.TORNADO_SECONDARY_ENVELOPE_NEG: ret = "T_C&C-"; break;
+                case LoadComponentTypeEnum.TORNADO_SECONDARY_LT_ENVELOPE_POS: ret = "T_C&C_LT+"; break;
+                case LoadComponentTypeEnum.TORNADO_SECONDARY_LT_ENVELOPE_NEG: ret = "T_C&C_LT-"; break;
 
-                case LoadComponentTypeEnum.WIND_T_N_INT_P: ret = "T_N_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_N_INT_N: ret = "T_N_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_S_INT_P: ret = "T_S_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_S_INT_N: ret = "T_S_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_E_INT_P: ret = "T_E_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_E_INT_N: ret = "T_E_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_W_INT_P: ret = "T_W_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_W_INT_N: ret = "T_W_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_INT_P: ret = "T_NE_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_INT_N: ret = "T_NE_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_INT_P: ret = "T_NW_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_INT_N: ret = "T_NW_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_INT_P: ret = "T_SE_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_INT_N: ret = "T_SE_INT-"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_INT_P: ret = "T_SW_INT+"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_INT_N: ret = "T_SW_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTH_POS: ret = "T_N_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTH_NEG: ret = "T_N_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTH_POS: ret = "T_S_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTH_NEG: ret = "T_S_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANEAST_POS: ret = "T_E_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANEAST_NEG: ret = "T_E_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANWEST_POS: ret = "T_W_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANWEST_NEG: ret = "T_W_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHEAST_POS: ret = "T_NE_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHEAST_NEG: ret = "T_NE_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHWEST_POS: ret = "T_NW_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANNORTHWEST_NEG: ret = "T_NW_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHEAST_POS: ret = "T_SE_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHEAST_NEG: ret = "T_SE_INT-"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHWEST_POS: ret = "T_SW_INT+"; break;
+                case LoadComponentTypeEnum.TORNADO_INTERNAL_PLANSOUTHWEST_NEG: ret = "T_SW_INT-"; break;
 
-                case LoadComponentTypeEnum.WIND_T_N_AEXT_P: ret = "T_N_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_N_AEXT_N: ret = "T_N_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_S_AEXT_P: ret = "T_S_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_S_AEXT_N: ret = "T_S_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_E_AEXT_P: ret = "T_E_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_E_AEXT_N: ret = "T_E_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_W_AEXT_P: ret = "T_W_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_W_AEXT_N: ret = "T_W_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_AEXT_P: ret = "T_NE_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_NE_AEXT_N: ret = "T_NE_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_AEXT_P: ret = "T_NW_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_NW_AEXT_N: ret = "T_NW_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_AEXT_P: ret = "T_SE_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_SE_AEXT_N: ret = "T_SE_AEX-"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_AEXT_P: ret = "T_SW_AEX+"; break;
-                case LoadComponentTypeEnum.WIND_T_SW_AEXT_N: ret = "T_SW_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTH_POS: ret = "T_N_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTH_NEG: ret = "T_N_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTH_POS: ret = "T_S_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTH_NEG: ret = "T_S_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANEAST_POS: ret = "T_E_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANEAST_NEG: ret = "T_E_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANWEST_POS: ret = "T_W_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANWEST_NEG: ret = "T_W_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHEAST_POS: ret = "T_NE_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHEAST_NEG: ret = "T_NE_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHWEST_POS: ret = "T_NW_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANNORTHWEST_NEG: ret = "T_NW_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_POS: ret = "T_SE_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHEAST_NEG: ret = "T_SE_AEX-"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_POS: ret = "T_SW_AEX+"; break;
+                case LoadComponentTypeEnum.TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG: ret = "T_SW_AEX-"; break;
             }
             return ret;
         }

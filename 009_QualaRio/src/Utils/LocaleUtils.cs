@@ -1,5 +1,5 @@
 using AlveRen;
-using AlveRen.AnalysisProblems;
+using static AlveRen.AnalysisProblems;
 
 namespace QualaRio.Utils
 {

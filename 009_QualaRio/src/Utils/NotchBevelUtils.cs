@@ -1,7 +1,6 @@
 using QualaRio.Connections;
 using QualaRio.Models;
 using QualaRio.Product;
-using QualaRio.Product.Interfaces;
 using BCCalcProductBasicProto;
 using AlveRen;
 using System;
@@ -22,9 +21,9 @@ namespace QualaRio.Utils
             var isStart = support.start == 0f;
             AlveRen.Notch n = new AlveRen.Notch()
             {
-                notchBevel = support.notchBevel,
-                position = (isStart) ? AlveRen.Notch.EnumNotchPosition.Start : AlveRen.Notch.EnumNotchPosition.End,
-                notchLocation = (support.notchLocation == Support.SupportConfigurationTypeEnum.Header) ? AlveRen.Notch.NotchConfigurationTypeEnum.LocatedAtHeader : AlveRen.Notch.NotchConfigurationTypeEnum.LocatedAtBearing,
+                notchBevel = (AlveRen.Notch.EnumNotchBevel)support.notchBevel,
+                position = (isStart) ? AlveRen.Notch.EnumNotchPosition.LEFT : AlveRen.Notch.EnumNotchPosition.RIGHT,
+                notchLocation = (support.notchLocation == Support.SupportConfigurationTypeEnum.TOP) ? AlveRen.Notch.NotchConfigurationTypeEnum.TOP : AlveRen.Notch.NotchConfigurationTypeEnum.BOTTOM,
                 notchingHeight = support.notchingHeight,
                 bevelSlope = support.bevelSlope,
                 heelDepth = support.notchingHeight,
@@ -39,11 +38,11 @@ namespace QualaRio.Utils
         /// </summary>
         public static double GetNotchLength(AlveRen.Notch notch, AlveRen.MemberPayload member, double productdepth, AlveRen.Notch.EnumNotchPosition position)
         {
-            if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.Notch)
+            if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.NB_NOTCH)
             {
-                AlveRen.Support hSupport = (position == Notch.EnumNotchPosition.Start) ? member.horizontalMemberPayload.supportColl.First() : member.horizontalMemberPayload.supportColl.Last();
+                AlveRen.Support hSupport = (position == Notch.EnumNotchPosition.LEFT) ? member.horizontalMemberPayload.supportColl.First() : member.horizontalMemberPayload.supportColl.Last();
 
-                if (notch.notchLocation == Notch.NotchConfigurationTypeEnum.LocatedAtHeader)
+                if (notch.notchLocation == Notch.NotchConfigurationTypeEnum.TOP)
                 {
                     // A notch located at the header runs past the bearing, so its length is the
                     // notch length plus the support length.
@@ -51,7 +50,7 @@ namespace QualaRio.Utils
                 }
                 return hSupport.supportLength;
             }
-            else if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.Bevel)
+            else if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.NB_BEVEL)
             {
                 // Slope stays zero for non-horizontal members, yet horizontalMemberPayload is
                 // still read below, so the call needs that payload present.
@@ -61,14 +60,14 @@ namespace QualaRio.Utils
                     memberslope = member.horizontalMemberPayload.slope;
                 }
                 
-                AlveRen.Support hSupport = (position == Notch.EnumNotchPosition.Start) ? member.horizontalMemberPayload.supportColl.First() : member.horizontalMemberPayload.supportColl.Last();
+                AlveRen.Support hSupport = (position == Notch.EnumNotchPosition.LEFT) ? member.horizontalMemberPayload.supportColl.First() : member.horizontalMemberPayload.supportColl.Last();
 
                 double bearingLength = hSupport.supportLength;
                 // With no end cut given, a birds mouth cut is assumed.
                 bool isBirdsMouth = true;
                 if (member.horizontalMemberPayload.endCut != null)
                 {
-                    isBirdsMouth = member.horizontalMemberPayload.endCut.BirdsMouthCut == AlveRen.HorizontalMemberPayloadDTO.EndCut.BirdsMouthCutEnum.On;
+                    isBirdsMouth = member.horizontalMemberPayload.endCut.BirdsMouthCut == AlveRen.HorizontalMemberPayloadDTO.EndCut.BirdsMouthCutEnum.BIRDS_MOUTH_CUT;
                 }
 
                 return GetBevelCutLength(memberslope, productdepth, bearingLength, notch.bevelSlope, isBirdsMouth, notch.heelDepth);
@@ -129,9 +128,9 @@ namespace QualaRio.Utils
             {
                 memberslope = member.horizontalMemberPayload.slope;
             }
-            if(notch.notchBevel==AlveRen.Notch.EnumNotchBevel.Notch)
+            if(notch.notchBevel==AlveRen.Notch.EnumNotchBevel.NB_NOTCH)
             {
-                if (notch.notchLocation == AlveRen.Notch.NotchConfigurationTypeEnum.LocatedAtHeader)
+                if (notch.notchLocation == AlveRen.Notch.NotchConfigurationTypeEnum.TOP)
                 {
                     return productdepth - notch.notchingHeight;
                 }
@@ -140,7 +139,7 @@ namespace QualaRio.Utils
                     return productdepth - notch.notchingHeight / Math.Cos(memberslope);
                 }
             }
-            else if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.Bevel)
+            else if (notch.notchBevel == AlveRen.Notch.EnumNotchBevel.NB_BEVEL)
             {
                 double dn = 0.0f;
                 double extend = 0.0f;
@@ -149,7 +148,7 @@ namespace QualaRio.Utils
                 bool isBirdsMouth = true;
                 if (member.horizontalMemberPayload.endCut != null)
                 {
-                    isBirdsMouth = member.horizontalMemberPayload.endCut.BirdsMouthCut == AlveRen.HorizontalMemberPayloadDTO.EndCut.BirdsMouthCutEnum.On;
+                    isBirdsMouth = member.horizontalMemberPayload.endCut.BirdsMouthCut == AlveRen.HorizontalMemberPayloadDTO.EndCut.BirdsMouthCutEnum.BIRDS_MOUTH_CUT;
                 }
 
                 // Only dn is used here; the extend value is discarded.

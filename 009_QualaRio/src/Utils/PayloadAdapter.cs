@@ -39,8 +39,8 @@ namespace QualaRio.Utils
 
             if (protoload.tributary != null)
             {
-                if (protoload.loadType == AlveRen.GenericLoadType.AXIAL_BEARING ||
-                    protoload.loadType == AlveRen.GenericLoadType.AREA ||
+                if (protoload.loadType == AlveRen.GenericLoadType.LT_AxialLoad ||
+                    protoload.loadType == AlveRen.GenericLoadType.LT_AreaLoad ||
                     protoload.loadType == AlveRen.GenericLoadType.BRACED_WALL_POINT ||
                     protoload.loadType == AlveRen.GenericLoadType.BRACED_WALLS_CORNER)
                 {

@@ -49,7 +49,7 @@ namespace QualaRio.Utils
                 .SelectMany(x =>
                     x.Payload.horizontalMemberPayload.supportColl.Where(y =>
                     StringUtil.GetStringFromByteArray(y.linkGUID) == guid &&
-                    y.supportType == AlveRen.Support.SupportTypeEnum.ColumnCap));
+                    y.supportType == AlveRen.Support.SupportTypeEnum.COLUMN_CAP));
 
             if (!supports.Any())
             {

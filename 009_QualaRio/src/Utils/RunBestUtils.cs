@@ -2,12 +2,9 @@ using QualaRio.Connections;
 using QualaRio.Holes;
 using QualaRio.Models;
 using QualaRio.Product;
-using QualaRio.Product.Interfaces;
 using BCCalcProductBasicProto;
 using AlveRen;
-using AlveRen.AnalysisManager;
-using AlveRen.AnalysisProblems;
-using AlveRen.MemberSubrtsLib;
+using static AlveRen.AnalysisProblems;
 using RenteVio;
 using PdfSharp.Pdf;
 using System;
@@ -131,7 +128,7 @@ namespace QualaRio.Utils
         {
             // Connections are only checked when there are vertical holes and more than one ply.
             if (member.horizontalMemberPayload == null || member.horizontalMemberPayload.holeColl.Count == 0 || 
-                !member.horizontalMemberPayload.holeColl.Any(x=>x.orientation== HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Vertical))
+                !member.horizontalMemberPayload.holeColl.Any(x=>x.orientation== HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.VERTICAL))
             {
                 return true;
             }
@@ -148,7 +145,7 @@ namespace QualaRio.Utils
 
 
             ConnectionAlgorithm connectionCalculations = new ConnectionAlgorithm(helper);
-            ConnectionLayoutBearing conCalc = connectionCalculations.Calculate();
+            ConnectionPossibilities conCalc = connectionCalculations.Calculate();
 
             foreach (var cal in conCalc.GetConcentratedConnections())
             {
@@ -163,7 +160,7 @@ namespace QualaRio.Utils
                 var start = ab.Item1 - added - 1.0 * 12.0 * 0.0254;
                 var end = ab.Item2 + added + 1.0 * 12.0 * 0.0254;
 
-                var v = member.horizontalMemberPayload.holeColl.Where(x => x.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Vertical);
+                var v = member.horizontalMemberPayload.holeColl.Where(x => x.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.VERTICAL);
 
                 foreach (var hole in v)
                 {
@@ -330,7 +327,7 @@ namespace QualaRio.Utils
 
                         break;
                     }
-                case RenteVio.BestSubroutineOutput.SortOrderEnum.Volume:
+                case RenteVio.BestSubroutineOutput.SortOrderEnum.SORT_BEST_VOLUME:
                     {
                         var c = a.volume.CompareTo(b.volume);
                         if (c != 0)
@@ -357,7 +354,7 @@ namespace QualaRio.Utils
                         }
                     }
                     break;
-                case RenteVio.BestSubroutineOutput.SortOrderEnum.Capacity:
+                case RenteVio.BestSubroutineOutput.SortOrderEnum.SORT_BEST_CAPACITY:
                     {
                         // Capacity and BCFV are sorted in descending order, with a and b swapped.
                         // The other keys are ascending.
@@ -386,7 +383,7 @@ namespace QualaRio.Utils
                         }
                     }
                     break;
-                case RenteVio.BestSubroutineOutput.SortOrderEnum.BCFV:
+                case RenteVio.BestSubroutineOutput.SortOrderEnum.SORT_BEST_BCFV:
                     {
                         var c = b.bcfv.CompareTo(a.bcfv);
                         if (c != 0)

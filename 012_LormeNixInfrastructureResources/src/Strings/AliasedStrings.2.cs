@@ -15,7 +15,7 @@ namespace LormeNix.Infrastructure.Resources.Strings
 	/// Texts are built on first request and cached per id until the next InitializeAliasedStrings
 	/// call clears the cache.
 	/// </summary>
-	public class AliasedStrings<TEnum>
+	public partial class AliasedStrings<TEnum>
 		: AliasedStrings
 		where TEnum : IComparable, IFormattable, IConvertible
 	{

@@ -8,7 +8,7 @@ using LormeNix.Foundation.ResourceManagement;
 
 namespace LormeNix.Infrastructure.Resources.Strings
 {
-	public abstract class AliasedStrings
+	public abstract partial class AliasedStrings
 	{
 		internal abstract Type EnumType { get; }
 

@@ -41,7 +41,7 @@ namespace LormeNix.Infrastructure.Resources.Strings
 
         public ResourceKeyType ResourceKeyType
         {
-            get { return ResourceKeyType.Enum; }
+            get { return ResourceKeyType.Enumeration; }
         }
 
         #endregion

@@ -40,7 +40,8 @@ namespace LormeNix.Infrastructure.Resources.Strings
             try
             {
                 DirectoryInfo currdir = new DirectoryInfo(".");
-                stringFactories.AddRange(TypeSearcher.GetInstances<StringFactory>(currdir.FullName, AssembliesToLookFor, TypeSearchOptions.AutomaticShallow));
+                // A shallow search: TypeSearchOptions has no AutomaticShallow member; no SearchRecursively flag keeps it to this folder.
+                stringFactories.AddRange(TypeSearcher.GetInstances<StringFactory>(currdir.FullName, AssembliesToLookFor, TypeSearchOptions.None));
             }
             finally
             {

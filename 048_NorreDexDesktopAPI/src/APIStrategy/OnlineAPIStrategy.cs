@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using NorreDex.DesktopAPI.Models;
-using NorreDex.DesktopAPI.Models.Enums;
+using static NorreDex.DesktopAPI.Models.Enums;
 using NorreDex.DesktopAPI.Models.Outputs;
 using NorreDex.DesktopAPI.Models.Request;
 using NorreDex.DesktopAPI.Utils;

@@ -177,7 +177,7 @@ namespace NorreDex.DesktopAPI.Utils
                     continue; //  it's invalid, so skip
        
                 var daltatoHgrIn6 = new DaltatoHgrIn6();
-                if (string.Equals(rqst.FlushOption, FlushOption.ON_BOTH_SIDES.ToString(), StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(rqst.FlushOption, FlushOption.TOP.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     var carriedMemberOne = rqst.CarriedMembers[0];
                     // MUST BE the same order as rqst.CarryingMember and rqst.CarriedMembers
@@ -221,7 +221,7 @@ namespace NorreDex.DesktopAPI.Utils
                     daltatoHgrIn6.filters.webStiffeners = rqst.Filters.WebStiffeners;
                     daltatoHgrIn6.filters.series = rqst.Filters.Series;
                     daltatoHgrIn6.filters.model = rqst.Filters.Model;
-                    daltatoHgrIn6.ansiTpi = SSTHGR_ANSITPI.DEFAULT;
+                    daltatoHgrIn6.ansiTpi = SSTHGR_ANSITPI.SSTHGR_ANSITPI_NO;
                 }
                 else
                 {
@@ -293,14 +293,14 @@ namespace NorreDex.DesktopAPI.Utils
 
             if (!string.IsNullOrEmpty(rqst.FlushOption))
             {
-                if (!rqst.FlushOption.Equals(FlushOption.ON_BOTH_SIDES.ToString(), StringComparison.OrdinalIgnoreCase) &&
-                    !rqst.FlushOption.Equals(FlushOption.ON_BOTTOM_CHORD.ToString(), StringComparison.OrdinalIgnoreCase))
+                if (!rqst.FlushOption.Equals(FlushOption.TOP.ToString(), StringComparison.OrdinalIgnoreCase) &&
+                    !rqst.FlushOption.Equals(FlushOption.BOTTOM.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     return false;
                 }
             }
 
-            if (string.Equals(rqst.FlushOption, FlushOption.ON_BOTH_SIDES.ToString(), StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(rqst.FlushOption, FlushOption.TOP.ToString(), StringComparison.OrdinalIgnoreCase))
             {
                 isValid &= rqst != null;
                 isValid &= rqst.CarryingMember != null;

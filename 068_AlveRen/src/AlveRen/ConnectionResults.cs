@@ -220,6 +220,8 @@ namespace AlveRen
                 TOP = 2,
                 [global::ProtoBuf.ProtoEnum(Name = @"ALL", Value = 3)]
                 ALL = 3,
+                [global::ProtoBuf.ProtoEnum(Name = @"LoadsNotSpotLocated", Value = 4)]
+                LoadsNotSpotLocated = 4,
       }
   
   }

@@ -395,7 +395,9 @@ namespace AlveRen {
 			NonDesignUser = 5,
 
 			[ProtoEnum(Name=@"System", Value=6)]
-			System = 6
+			System = 6,
+			[ProtoEnum(Name = @"Other", Value = 7)]
+			Other = 7,
 		}
 
 		/// <summary>
@@ -436,6 +438,17 @@ namespace AlveRen {
 
 			[ProtoEnum(Name=@"kHangerNeutral", Value=99)]
 			kHangerNeutral = 99
+		}
+
+		/// <summary>
+		/// The number of supporting plies that supportingPlies holds, as read by the bearing notes.
+		/// </summary>
+		public enum SupportingPliesEnum {
+			kOnePly = 1,
+			kTwoPly = 2,
+			kThreePly = 3,
+			kFourPly = 4,
+			kFivePly = 5
 		}
 	}
 }

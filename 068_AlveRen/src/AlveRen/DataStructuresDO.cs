@@ -102,6 +102,10 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"ALIGNED", Value=1)]
       ALIGNED = 1,
+      [ProtoBuf.ProtoEnumAttribute(Name = @"BOLT", Value = 2)]
+      BOLT = 2,
+      [ProtoBuf.ProtoEnumAttribute(Name = @"SCREW_CONTINUOUS", Value = 3)]
+      SCREW_CONTINUOUS = 3,
     }
   
     /// <summary>

@@ -654,7 +654,63 @@ namespace AlveRen
       [global::ProtoBuf.ProtoEnum(Name=@"IRC_ASD_2024", Value=12)]
       IRC_ASD_2024 = 12,
       [global::ProtoBuf.ProtoEnum(Name=@"LSD_NBCC_2025", Value=13)]
-      LSD_NBCC_2025 = 13
+      LSD_NBCC_2025 = 13,
+      [global::ProtoBuf.ProtoEnum(Name = @"ASCE16_LRFD_US", Value = 14)]
+      ASCE16_LRFD_US = 14,
+      [global::ProtoBuf.ProtoEnum(Name = @"ASCE16_WSD_US", Value = 15)]
+      ASCE16_WSD_US = 15,
+      [global::ProtoBuf.ProtoEnum(Name = @"ASD", Value = 16)]
+      ASD = 16,
+      [global::ProtoBuf.ProtoEnum(Name = @"FBC", Value = 17)]
+      FBC = 17,
+      [global::ProtoBuf.ProtoEnum(Name = @"FLOOR_PANELS", Value = 18)]
+      FLOOR_PANELS = 18,
+      [global::ProtoBuf.ProtoEnum(Name = @"GIRDER_TRUSS_AASHTO_8TH", Value = 19)]
+      GIRDER_TRUSS_AASHTO_8TH = 19,
+      [global::ProtoBuf.ProtoEnum(Name = @"GIRDER_TRUSS_AASHTO_9TH", Value = 20)]
+      GIRDER_TRUSS_AASHTO_9TH = 20,
+      [global::ProtoBuf.ProtoEnum(Name = @"IBC_LRFD_US", Value = 21)]
+      IBC_LRFD_US = 21,
+      [global::ProtoBuf.ProtoEnum(Name = @"IBC_WSD_US", Value = 22)]
+      IBC_WSD_US = 22,
+      [global::ProtoBuf.ProtoEnum(Name = @"LRFD", Value = 23)]
+      LRFD = 23,
+      [global::ProtoBuf.ProtoEnum(Name = @"MSE", Value = 24)]
+      MSE = 24,
+      [global::ProtoBuf.ProtoEnum(Name = @"NBC", Value = 25)]
+      NBC = 25,
+      [global::ProtoBuf.ProtoEnum(Name = @"NDS_ASD_US", Value = 26)]
+      NDS_ASD_US = 26,
+      [global::ProtoBuf.ProtoEnum(Name = @"NDS_CD_US", Value = 27)]
+      NDS_CD_US = 27,
+      [global::ProtoBuf.ProtoEnum(Name = @"NDS_LRFD_US", Value = 28)]
+      NDS_LRFD_US = 28,
+      [global::ProtoBuf.ProtoEnum(Name = @"NDS_SD_US", Value = 29)]
+      NDS_SD_US = 29,
+      [global::ProtoBuf.ProtoEnum(Name = @"NDS_WSD_US", Value = 30)]
+      NDS_WSD_US = 30,
+      [global::ProtoBuf.ProtoEnum(Name = @"PBC", Value = 31)]
+      PBC = 31,
+      [global::ProtoBuf.ProtoEnum(Name = @"ROOF_PANELS", Value = 32)]
+      ROOF_PANELS = 32,
+      [global::ProtoBuf.ProtoEnum(Name = @"S6", Value = 33)]
+      S6 = 33,
+      [global::ProtoBuf.ProtoEnum(Name = @"S6CSA12", Value = 34)]
+      S6CSA12 = 34,
+      [global::ProtoBuf.ProtoEnum(Name = @"S6CSA14", Value = 35)]
+      S6CSA14 = 35,
+      [global::ProtoBuf.ProtoEnum(Name = @"S6CSA19", Value = 36)]
+      S6CSA19 = 36,
+      [global::ProtoBuf.ProtoEnum(Name = @"SBC", Value = 37)]
+      SBC = 37,
+      [global::ProtoBuf.ProtoEnum(Name = @"STUDS_DESIGN", Value = 38)]
+      STUDS_DESIGN = 38,
+      [global::ProtoBuf.ProtoEnum(Name = @"TDJ", Value = 39)]
+      TDJ = 39,
+      [global::ProtoBuf.ProtoEnum(Name = @"UNIFIED_SERVICEBILITY", Value = 40)]
+      UNIFIED_SERVICEBILITY = 40,
+      [global::ProtoBuf.ProtoEnum(Name = @"WALL_FRAMING", Value = 41)]
+      WALL_FRAMING = 41,
     }
 
     private global::ProtoBuf.IExtension extensionObject;

@@ -58,7 +58,9 @@ namespace AlveRen
 			/// ceiling of none is never written.
 			/// </summary>
 			[ProtoEnum(Name="CT_NONE", Value=9)]
-			CT_NONE
+			CT_NONE,
+			[ProtoEnum(Name = @"GypsumOther", Value = 10)]
+			GypsumOther = 10,
 		}
 
 		[ProtoContract(Name="DeckingTypeEnum")]

@@ -297,7 +297,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"OBROUND", Value = 2)]
                 OBROUND = 2,
                 [global::ProtoBuf.ProtoEnum(Name = @"ROUNDED_RECTANGULAR", Value = 3)]
-                ROUNDED_RECTANGULAR = 3
+                ROUNDED_RECTANGULAR = 3,
+                [global::ProtoBuf.ProtoEnum(Name = @"ExactHemiElps", Value = 4)]
+                ExactHemiElps = 4,
             }
 
             [global::ProtoBuf.ProtoContract(Name = @"HoleVerticalReference")]

@@ -296,5 +296,13 @@ namespace AlveRen {
     TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_POS = 210,
     [global::ProtoBuf.ProtoEnum(Name = @"TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG", Value = 211)]
     TORNADO_ALTERNATIVE_PRIMARY_PLANSOUTHWEST_NEG = 211,
+    [global::ProtoBuf.ProtoEnum(Name = @"R", Value = 212)]
+    R = 212,
+    [global::ProtoBuf.ProtoEnum(Name = @"SNOW_UNB_O", Value = 213)]
+    SNOW_UNB_O = 213,
+    [global::ProtoBuf.ProtoEnum(Name = @"SNOW_AL", Value = 214)]
+    SNOW_AL = 214,
+    [global::ProtoBuf.ProtoEnum(Name = @"WIND_AL", Value = 215)]
+    WIND_AL = 215,
   }
 }

@@ -432,6 +432,14 @@ namespace AlveRen
             MT_BLOCKING = 10,
             [global::ProtoBuf.ProtoEnum(Name = @"MT_FLUSHFLOORBEAM", Value = 11)]
             MT_FLUSHFLOORBEAM = 11,
+            [global::ProtoBuf.ProtoEnum(Name = @"Horizontal", Value = 12)]
+            Horizontal = 12,
+            [global::ProtoBuf.ProtoEnum(Name = @"Beam", Value = 13)]
+            Beam = 13,
+            [global::ProtoBuf.ProtoEnum(Name = @"Major", Value = 14)]
+            Major = 14,
+            [global::ProtoBuf.ProtoEnum(Name = @"Backspan_of_a_cantilever_unfactored_loads", Value = 15)]
+            Backspan_of_a_cantilever_unfactored_loads = 15,
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"MultiPlyFastenerTypeEnum")]

@@ -67,6 +67,44 @@ namespace AlveRen
         SINKERNAILS = 6,
         [global::ProtoBuf.ProtoEnum(Name = @"PNEUMATIC", Value = 7)]
         PNEUMATIC = 7,
+        [global::ProtoBuf.ProtoEnum(Name = @"Bolt", Value = 8)]
+        Bolt = 8,
+        [global::ProtoBuf.ProtoEnum(Name = @"ASTM_Bolts", Value = 9)]
+        ASTM_Bolts = 9,
+        [global::ProtoBuf.ProtoEnum(Name = @"BoltANSI", Value = 10)]
+        BoltANSI = 10,
+        [global::ProtoBuf.ProtoEnum(Name = @"BoltMetric", Value = 11)]
+        BoltMetric = 11,
+        [global::ProtoBuf.ProtoEnum(Name = @"NAIL", Value = 12)]
+        NAIL = 12,
+        [global::ProtoBuf.ProtoEnum(Name = @"COILED_NAIL", Value = 13)]
+        COILED_NAIL = 13,
+        [global::ProtoBuf.ProtoEnum(Name = @"FRAMING_NAIL", Value = 14)]
+        FRAMING_NAIL = 14,
+        [global::ProtoBuf.ProtoEnum(Name = @"STAPLE", Value = 15)]
+        STAPLE = 15,
+        [global::ProtoBuf.ProtoEnum(Name = @"SmoothNail", Value = 16)]
+        SmoothNail = 16,
+        [global::ProtoBuf.ProtoEnum(Name = @"BarkScrewThreadedSpike", Value = 17)]
+        BarkScrewThreadedSpike = 17,
+        [global::ProtoBuf.ProtoEnum(Name = @"Spike", Value = 18)]
+        Spike = 18,
+        [global::ProtoBuf.ProtoEnum(Name = @"Dowel", Value = 19)]
+        Dowel = 19,
+        [global::ProtoBuf.ProtoEnum(Name = @"Nail_500Series", Value = 20)]
+        Nail_500Series = 20,
+        [global::ProtoBuf.ProtoEnum(Name = @"Nail_2200Series", Value = 21)]
+        Nail_2200Series = 21,
+        [global::ProtoBuf.ProtoEnum(Name = @"Nail_WireNail", Value = 22)]
+        Nail_WireNail = 22,
+        [global::ProtoBuf.ProtoEnum(Name = @"Nail_WSWH", Value = 23)]
+        Nail_WSWH = 23,
+        [global::ProtoBuf.ProtoEnum(Name = @"UK_Stud_Flat_Head", Value = 24)]
+        UK_Stud_Flat_Head = 24,
+        [global::ProtoBuf.ProtoEnum(Name = @"UK_Stud_Oval_Head", Value = 25)]
+        UK_Stud_Oval_Head = 25,
+        [global::ProtoBuf.ProtoEnum(Name = @"TIMBER_RIVET", Value = 26)]
+        TIMBER_RIVET = 26,
     }
 
     /// <summary>
@@ -203,7 +241,23 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"LT_AreaLoadFrontBack", Value = 13)]
         LT_AreaLoadFrontBack = 13,
         [global::ProtoBuf.ProtoEnum(Name = @"LT_TrapezoidalFrontBack", Value = 14)]
-        LT_TrapezoidalFrontBack = 14
+        LT_TrapezoidalFrontBack = 14,
+        [global::ProtoBuf.ProtoEnum(Name = @"DEAD", Value = 15)]
+        DEAD = 15,
+        [global::ProtoBuf.ProtoEnum(Name = @"WIND", Value = 16)]
+        WIND = 16,
+        [global::ProtoBuf.ProtoEnum(Name = @"WIND_MOVE", Value = 17)]
+        WIND_MOVE = 17,
+        [global::ProtoBuf.ProtoEnum(Name = @"SNOW", Value = 18)]
+        SNOW = 18,
+        [global::ProtoBuf.ProtoEnum(Name = @"MOMENT", Value = 19)]
+        MOMENT = 19,
+        [global::ProtoBuf.ProtoEnum(Name = @"MEMBER_OPERATING_LOAD", Value = 20)]
+        MEMBER_OPERATING_LOAD = 20,
+        [global::ProtoBuf.ProtoEnum(Name = @"BRACED_WALL_POINT", Value = 21)]
+        BRACED_WALL_POINT = 21,
+        [global::ProtoBuf.ProtoEnum(Name = @"BRACED_WALLS_CORNER", Value = 22)]
+        BRACED_WALLS_CORNER = 22,
 
     }
 
@@ -216,6 +270,8 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"LC_Analysis", Value = 0)]
         LC_Analysis = 0,
         [global::ProtoBuf.ProtoEnum(Name = @"LC_Report", Value = 1)]
-        LC_Report = 1
+        LC_Report = 1,
+        [global::ProtoBuf.ProtoEnum(Name = @"GeneralDistributed", Value = 2)]
+        GeneralDistributed = 2,
     }
 }

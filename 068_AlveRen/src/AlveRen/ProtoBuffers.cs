@@ -577,7 +577,23 @@ namespace AlveRen
         Beam_Glulam = 103,
         
         [ProtoEnum(Name=@"Beam_SolidSawn", Value=105)]
-        Beam_SolidSawn = 105
+        Beam_SolidSawn = 105,
+        [ProtoEnum(Name = @"LVL", Value = 106)]
+        LVL = 106,
+        [ProtoEnum(Name = @"LVLRotated", Value = 107)]
+        LVLRotated = 107,
+        [ProtoEnum(Name = @"Glulam", Value = 108)]
+        Glulam = 108,
+        [ProtoEnum(Name = @"GlulamRotated", Value = 109)]
+        GlulamRotated = 109,
+        [ProtoEnum(Name = @"DForSP", Value = 110)]
+        DForSP = 110,
+        [ProtoEnum(Name = @"DForSPRotated", Value = 111)]
+        DForSPRotated = 111,
+        [ProtoEnum(Name = @"Steel", Value = 112)]
+        Steel = 112,
+        [ProtoEnum(Name = @"Masonry", Value = 113)]
+        Masonry = 113,
       }
     
       /// <summary>
@@ -623,7 +639,15 @@ namespace AlveRen
       T_Cap = 3,
       
       [ProtoEnum(Name=@"Cross_Cap", Value=4)]
-      Cross_Cap = 4
+      Cross_Cap = 4,
+      [ProtoEnum(Name = @"StandardCap", Value = 5)]
+      StandardCap = 5,
+      [ProtoEnum(Name = @"StraddleCap", Value = 6)]
+      StraddleCap = 6,
+      [ProtoEnum(Name = @"TripleCap", Value = 7)]
+      TripleCap = 7,
+      [ProtoEnum(Name = @"FourMemberCap", Value = 8)]
+      FourMemberCap = 8,
     }
   
   }

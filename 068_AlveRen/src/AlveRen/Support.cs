@@ -392,6 +392,14 @@ namespace AlveRen
             SS_LINKED = 1
         }
 
+        /// <summary>
+        /// The web stiffener that hangerInformation.webStiffener holds; kNone (0) means none.
+        /// </summary>
+        public enum WebStiffenerType
+        {
+            kNone = 0,
+        }
+
         [global::ProtoBuf.ProtoContract(Name=@"SquashBlockType")]
         public enum SquashBlockType
         {
@@ -413,7 +421,11 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"BLC_UnexpectedLengthWithoutHangingPly", Value=1)]
             BLC_UnexpectedLengthWithoutHangingPly = 1,
             [global::ProtoBuf.ProtoEnum(Name=@"BLC_UnexpectedLengthWithHangingPly", Value=2)]
-            BLC_UnexpectedLengthWithHangingPly = 2
+            BLC_UnexpectedLengthWithHangingPly = 2,
+            [global::ProtoBuf.ProtoEnum(Name = @"PartialIntermediate", Value = 3)]
+            PartialIntermediate = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"InCompression", Value = 4)]
+            InCompression = 4,
         }
         /// <summary>
         /// The values skip 5, so COLUMN_CAP is 6. Use the listed values as they stand rather than
@@ -506,7 +518,9 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"kVL15E17E", Value=35)]
             kVL15E17E = 35,
             [global::ProtoBuf.ProtoEnum(Name=@"kVL18E23E", Value=36)]
-            kVL18E23E = 36
+            kVL18E23E = 36,
+            [global::ProtoBuf.ProtoEnum(Name = @"PSL2640Fb_1_7E", Value = 37)]
+            PSL2640Fb_1_7E = 37,
         }
 
         /// <summary>

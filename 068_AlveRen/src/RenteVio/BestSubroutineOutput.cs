@@ -33,7 +33,9 @@ namespace RenteVio
             [ProtoEnum]
             SORT_BEST_CAPACITY = 2,
             [ProtoEnum]
-            SORT_BEST_BCFV = 3
+            SORT_BEST_BCFV = 3,
+            [ProtoEnum(Name = @"Deflection", Value = 4)]
+            Deflection = 4,
         }
         private int _productID;
         [ProtoMember(1), DefaultValue(0)]

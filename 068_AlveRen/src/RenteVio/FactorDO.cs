@@ -52,7 +52,9 @@ namespace RenteVio
             [ProtoEnum]
             UNBRACED_LENGTH = 100,
             [ProtoEnum]
-            LTB_CONNECTION_STATUS = 101
+            LTB_CONNECTION_STATUS = 101,
+            [ProtoEnum(Name = @"RF_tr_sn_bb", Value = 102)]
+            RF_tr_sn_bb = 102,
         }
         private FactorNameEnum _factorName;
         /// <summary>

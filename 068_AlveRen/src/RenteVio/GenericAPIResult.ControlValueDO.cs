@@ -425,7 +425,9 @@ namespace RenteVio{
       NOTCHREPAIR = 52,
             
       [global::ProtoBuf.ProtoEnum(Name=@"HOLEREPAIR", Value=53)]
-      HOLEREPAIR = 53
+      HOLEREPAIR = 53,
+      [global::ProtoBuf.ProtoEnum(Name = @"HoleHT", Value = 54)]
+      HoleHT = 54,
     }
   
   }

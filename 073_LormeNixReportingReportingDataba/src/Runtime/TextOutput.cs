@@ -43,8 +43,19 @@ namespace LormeNix.Reporting.ReportingDatabaseTool.Runtime
 		/// </summary>
 		private TextOutput()
 		{
-			// Choose console or debugger destination automatically.
-			if (IsDebuggerPresent() != 0)
+			// Choose console or debugger destination automatically. Without kernel32 (Mono off
+			// Windows) the managed debugger flag answers instead.
+			bool debuggerPresent;
+			try
+			{
+				debuggerPresent = IsDebuggerPresent() != 0;
+			}
+			catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+			{
+				debuggerPresent = Debugger.IsAttached;
+			}
+
+			if (debuggerPresent)
 			{
 				_destination = OutputDestination.Debugger;
 			}

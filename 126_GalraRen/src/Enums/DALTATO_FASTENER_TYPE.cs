@@ -6,6 +6,7 @@ namespace GalraRen.Enums
         DALTATO_SCREW,
         DALTATO_BOLT,
         DALTATO_ANCHOR,
+        DALTATO_FASTENER_HYBRID,
         /// <summary>
         /// OTHER and ANY are pinned at 98 and 99. Types appended after ANCHOR (3) keep these two
         /// values unchanged, as long as they stay below 98.

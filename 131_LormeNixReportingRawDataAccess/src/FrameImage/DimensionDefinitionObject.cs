@@ -1,5 +1,3 @@
-using LormeNix.Reporting.RawDataAccess.Formatting;
-using LormeNix.Reporting.RawDataAccess.Math;
 using LormeNix.Reporting.RawDataAccess.Objects;
 using LormeNix.Reporting.RawDataAccess.Serialization;
 using System;

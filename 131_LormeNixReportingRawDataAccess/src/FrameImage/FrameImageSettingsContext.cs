@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using XmlEntity = LormeNix.Reporting.RawDataAccess.Objects.XmlEntity;
 using LormeNix.Reporting.RawDataAccess.Data;
 using LormeNix.Reporting.RawDataAccess.Serialization;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using LormeNix.Reporting.RawDataAccess.Formatting;
 using LormeNix.Reporting.RawDataAccess.Objects;
 using System;
 

@@ -1,4 +1,3 @@
-using LormeNix.Reporting.RawDataAccess.Math;
 using LormeNix.Reporting.RawDataAccess.Objects;
 using LormeNix.Reporting.RawDataAccess.Schema;
 using LormeNix.Reporting.RawDataAccess.Serialization;

@@ -1,4 +1,3 @@
-using LormeNix.Reporting.RawDataAccess.Math;
 using LormeNix.Reporting.RawDataAccess.Objects;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using XmlEntity = LormeNix.Reporting.RawDataAccess.Objects.XmlEntity;
 using LormeNix.Reporting.RawDataAccess.Data;
 using LormeNix.Reporting.RawDataAccess.Objects;
 using LormeNix.Reporting.RawDataAccess.Serialization;

@@ -34,6 +34,15 @@ namespace LormeNix.Reporting.RawDataAccess.Objects
 		// Settings for TargetType
 		public const int TargetTypeSystemConfiguration = 4;
 
+		/// <summary>
+		/// Target types by kind: a setting of a fixed, named target id is stored under the system
+		/// configuration target type, as the member image and translation settings are.
+		/// </summary>
+		public static class TargetType
+		{
+			public const int NamedType = TargetTypeSystemConfiguration;
+		}
+
 		// some helpers for PackageItem
 
 		public static PackageItem CreateRecord(TableSchema schema, int ownerType, Guid ownerId, int targetType, Guid targetId)

@@ -551,7 +551,7 @@ namespace LormeNix.Reporting.RawDataAccess.Serialization
                     int checkIndex;
                     if (schema.TryGetColumnIndexFromName( ownershipPair.Item1, out checkIndex ))
                     {
-                        ColumnDefinition column = schema.Columns[checkIndex];
+                        TableColumn column = schema.Columns[checkIndex];
                         if (column.SqlDataType == "BIT")
                         {
                             isUserFieldIndex = checkIndex;

@@ -160,6 +160,14 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
         }
         #endregion
 
+        /// <summary>
+        /// The ids for a single source id.
+        /// </summary>
+        public IList<object> GetIds(ParameterSource sourceType, SqlIdentifier sourceTableId, object sourceId)
+        {
+            return GetIds(sourceType, sourceTableId, new[] { sourceId });
+        }
+
         #region Abstract Methods
 
         public abstract IList<object> GetIds(ParameterSource sourceType, SqlIdentifier sourceTableId, IList<object> sourceIds);

@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
-using LormeNix.Foundation.Utilities.Helpers;
 
 namespace LormeNix.Foundation.UI.Controls
 {

@@ -19,7 +19,7 @@ namespace LormeNix.Foundation.UI.Dialogs
 		private bool _showOldPassword = false;
         private string _newPassword = string.Empty;
 
-		private SecureString _newPasswordSecure = StringHelper.MakeSecureString(string.Empty);
+		private SecureString _newPasswordSecure = Utilities.Security.SecureStringHelper.MakeSecureString(string.Empty);
 		private string _confirmNewPassword = string.Empty;
 
 		private Window _window;
@@ -65,7 +65,7 @@ namespace LormeNix.Foundation.UI.Dialogs
 		public SecureString NewPasswordSecure
 		{
 			get { return _newPasswordSecure; }
-			set { Set(ref _newPasswordSecure, value ?? StringHelper.MakeSecureString(string.Empty)); }
+			set { Set(ref _newPasswordSecure, value ?? Utilities.Security.SecureStringHelper.MakeSecureString(string.Empty)); }
 		}
 
 		public string ConfirmNewPassword

@@ -11,7 +11,7 @@ namespace LormeNix.Foundation.UI.Events
 		/// <summary>
 		/// Null leaves the close outcome unset, as with Window.DialogResult.
 		/// </summary>
-		public RequestCloseEventArgs(bool? dialogResult)
+		public RequestCloseEventArgs(bool? dialogResult = null)
 		{
 			_dialogResult = dialogResult;
 		}

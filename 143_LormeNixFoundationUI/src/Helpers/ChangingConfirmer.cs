@@ -28,7 +28,7 @@ namespace LormeNix.Foundation.UI.Helpers
         protected override ValidationResult InternalValidate(object value, CultureInfo cultureInfo)
         {
             // Shows a modal dialog every time validation runs; only Yes passes.
-            if (MessageBoxEx.ShowConfirmationMessage(_message, _title) == MessageBoxExResult.Yes)
+            if (MessageBoxEx.ShowConfirmationMessage(_message, _title) == MessageBoxEx.ResultValue.Yes)
             {
                 return new ValidationResult(true, null);
             }

@@ -7,6 +7,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using LormeNix.Configuration;
+using LormeNix.Foundation.Units;
+// Both System.Windows.Forms and LormeNix.Configuration hold a Keys; the ini keys are meant.
+using Keys = LormeNix.Configuration.Keys;
 
 namespace LormeNix
 {
@@ -18,6 +21,8 @@ namespace LormeNix
 
         internal static long IniWriteValue(string Section, string Key, string Value, string IniFilePath)
         {
+            // kernel32 is there on Windows only; elsewhere (Mono) PrivateProfile makes the same edit.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return PrivateProfile.Write(Section, Key, Value, IniFilePath);
             return WritePrivateProfileString(Section, Key, Value, IniFilePath);
         }
     }

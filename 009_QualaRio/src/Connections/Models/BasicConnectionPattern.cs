@@ -50,9 +50,9 @@ namespace QualaRio.Connections.Models
                 case "NAILS":
                     return fastener.ConnectionType == ConnectionTypeEnum.NAIL || fastener.ConnectionType == ConnectionTypeEnum.COILED_NAIL || fastener.ConnectionType == ConnectionTypeEnum.FRAMING_NAIL || fastener.ConnectionType == ConnectionTypeEnum.STAPLE;
                 case "BOLTS":
-                    return fastener.ConnectionType == ConnectionTypeEnum.BOLT;
+                    return fastener.ConnectionType == ConnectionTypeEnum.THROUGHBOLT;
                 case "SCREWS":
-                    return fastener.ConnectionType == ConnectionTypeEnum.SCREW;
+                    return fastener.ConnectionType == ConnectionTypeEnum.SCREWS;
                 default:
                     return false;
             }
@@ -65,7 +65,7 @@ namespace QualaRio.Connections.Models
                 return false;
             }
             // Any fastener that is not a screw passes for every vendor, including NONE.
-            if ( fastener.ConnectionType != ConnectionTypeEnum.SCREW ) // Not Screw, then is a valid fastener; we only verify screws
+            if ( fastener.ConnectionType != ConnectionTypeEnum.SCREWS ) // Not Screw, then is a valid fastener; we only verify screws
             {
                 return true;
             }

@@ -1,5 +1,4 @@
 using QualaRio.Connections.Interface;
-using QualaRio.Connections.Models.FastenerList;
 using System;
 
 namespace QualaRio.Connections.Models

@@ -31,14 +31,14 @@ namespace QualaRio.Connections.Utils
                 case AlveRen.ConnectionTypeEnum.Dowel:
                     selectedFastener = "Nails";
                     break;
-                case AlveRen.ConnectionTypeEnum.Screw:
+                case AlveRen.ConnectionTypeEnum.SCREWS:
                     selectedFastener = "Screws";
                     break;
             }
 
             selectedRows = $@"{fastener.Rows()}Rows";
             //Joist Screws do not currently have a nomenclature for the side load, but will overlap if multiple columns are marked without the location.
-            if (fastener.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.Screw || fastener.typeMember == ConnectionHelperBase.TypeOfMember.Column)
+            if (fastener.fastener.ConnectionType != AlveRen.ConnectionTypeEnum.SCREWS || fastener.typeMember == ConnectionHelperBase.TypeOfMember.Column)
             {
                 selectedMembers = $@"_{fastener.plies}Members";
             }
@@ -71,7 +71,7 @@ namespace QualaRio.Connections.Utils
                 case AlveRen.ConnectionTypeEnum.Dowel:
                     selectedFastener = "Nails";
                     break;
-                case AlveRen.ConnectionTypeEnum.Screw:
+                case AlveRen.ConnectionTypeEnum.SCREWS:
                     selectedFastener = "Screws";
                     break;
             }

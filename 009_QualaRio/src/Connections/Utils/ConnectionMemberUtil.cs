@@ -56,7 +56,7 @@ namespace QualaRio.Connections.Utils
             {
                 // Load points without a successful result get no connection and contribute no
                 // load.
-                if (concentrated.status == ResultStatusEnum.Success)
+                if (concentrated.status == ConcentratedConnectionsPossibilities.ConnectionStatus.valid)
                 {
                     var concentratedPossibilities = concentrated;
                     //we need to add loads to any existing concentrated connections
@@ -97,9 +97,9 @@ namespace QualaRio.Connections.Utils
             // fasteners are dropped unless they match a gid the member already uses.
             ConnectionPossibilities clone = results.Clone();
             //preserve the existing connections, even if they are obsolete.
-            clone.fullLength.fullLengthConnections.RemoveAll(conn => conn.fastener.Status != ConnectorStatusEnum.Available &&
+            clone.fullLength.fullLengthConnections.RemoveAll(conn => conn.fastener.Status != ConnectionFastenerModel.FastenerStatus.Available &&
             (existing == null || existing.fullLengthConnection == null || existing.fullLengthConnection.gid != conn.gid));
-            clone.concentratedConnections.ForEach(conc => conc.connections.RemoveAll(conn => conn.fastener.Status != ConnectorStatusEnum.Available &&
+            clone.concentratedConnections.ForEach(conc => conc.connections.RemoveAll(conn => conn.fastener.Status != ConnectionFastenerModel.FastenerStatus.Available &&
                     (existing == null || existing.concentratedConnections.All(z => z.connection.gid != conn.gid))
             )
             );
@@ -155,7 +155,7 @@ namespace QualaRio.Connections.Utils
 
             foreach (var concentrated in ConnectionResultConcentratedUtil.SelectConcentrated(filtered, isUS, fastenerPreference).GetConcentratedConnections())
             {
-                if (concentrated.status == ResultStatusEnum.Success && concentrated.connections.Count > 0)
+                if (concentrated.status == ConcentratedConnectionsPossibilities.ConnectionStatus.valid && concentrated.connections.Count > 0)
                 {
                     Models.ConcentratedConnectionPattern best = concentrated.connections.First();
                     MemberConcentratedConnection selected = FindOrAdd(member, best);

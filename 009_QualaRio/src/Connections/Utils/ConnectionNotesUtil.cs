@@ -2,9 +2,8 @@ using QualaRio.Connections.Interface;
 using QualaRio.Connections.Models;
 using AlveRen;
 using BCUnits;
-using CSUtil.ClientServer;
-using DataProtocolBuffers;
 using Resources;
+using QualaRio.Resources;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -35,8 +34,8 @@ namespace QualaRio.Connections.Utils
             // This cast yields null for any other IFullLengthConnection implementation, and the
             // dereferences below would then throw.
             FullLengthConnectionPattern full = connection as FullLengthConnectionPattern;
-            bool sideLoaded = loadingType != AlveRen.ConnectionResults.LoadingTypeEnum.WithMemberAxis;
-            BCUnitTool.UnitsType unit = isMetric ? BCUnitTool.UnitsType.Length_mm_Precision2 : BCUnitTool.UnitsType.Length_inches_PrecisionFractional;
+            bool sideLoaded = loadingType != AlveRen.ConnectionResults.LoadingTypeEnum.TOP;
+            BCUnitTool.UnitsType unit = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFractionFmt;
             int precision = 3;
 
             double a = TopEdgeDistance(full, memberDepth);
@@ -50,7 +49,7 @@ namespace QualaRio.Connections.Utils
 
             if (full.typeMember == ConnectionHelperBase.TypeOfMember.Column &&
                 (full.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Bolt ||
-                full.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Through_Bolts))
+                full.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.THROUGHBOLT))
             {
                 // Column bolts work out row spacing first, because the top edge distance is
                 // derived from it and replaces the general value computed above.
@@ -119,7 +118,7 @@ namespace QualaRio.Connections.Utils
             switch (full.fastener.ConnectionType)
             {
                 case AlveRen.ConnectionTypeEnum.Bolt:
-                case AlveRen.ConnectionTypeEnum.Through_Bolts:
+                case AlveRen.ConnectionTypeEnum.THROUGHBOLT:
                     list.Add(Web.BoltsAreAssumedToBeGradeA307OrGrade2OrHigher);
                     break;
                 case AlveRen.ConnectionTypeEnum.Nail_500Series:
@@ -131,8 +130,8 @@ namespace QualaRio.Connections.Utils
                         list.Add(string.Format(Web.NAILINGAPPLIESTOBOTHSIDESOFTHEMEMBER));
                     }
                     break;
-                case AlveRen.ConnectionTypeEnum.Screw:
-                    bool sideLoaded = loadingType != AlveRen.ConnectionResults.LoadingTypeEnum.WithMemberAxis;
+                case AlveRen.ConnectionTypeEnum.SCREWS:
+                    bool sideLoaded = loadingType != AlveRen.ConnectionResults.LoadingTypeEnum.TOP;
                     // SideLoad counts as two-sided only when the load is actually side-applied;
                     // otherwise screws on a side-loaded member go into the loaded ply.
                     if (full.fastenerSides == BasicConnectionPattern.Plies.BothSides ||
@@ -191,7 +190,7 @@ namespace QualaRio.Connections.Utils
         public static List<string> GetDimensionNotes(IConcentratedConnection connection, bool isMetric)
         {
             List<string> list = new List<string>();
-            BCUnitTool.UnitsType unit = isMetric ? BCUnitTool.UnitsType.Length_mm_Precision2 : BCUnitTool.UnitsType.Length_inches_PrecisionFractional;
+            BCUnitTool.UnitsType unit = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFractionFmt;
             int precision = 3;
 
             string template = "{0} = {1}";
@@ -218,7 +217,7 @@ namespace QualaRio.Connections.Utils
             switch (full.fastener.ConnectionType)
             {
                 case AlveRen.ConnectionTypeEnum.Bolt:
-                case AlveRen.ConnectionTypeEnum.Through_Bolts:
+                case AlveRen.ConnectionTypeEnum.THROUGHBOLT:
                     name = "Bolts";
                     break;
                 case AlveRen.ConnectionTypeEnum.Nail_500Series:
@@ -227,7 +226,7 @@ namespace QualaRio.Connections.Utils
                 case AlveRen.ConnectionTypeEnum.Nail_WSWH:
                     name = "Nails";
                     break;
-                case AlveRen.ConnectionTypeEnum.Screw:
+                case AlveRen.ConnectionTypeEnum.SCREWS:
                     name = "Screws";
                     break;
             }
@@ -258,12 +257,12 @@ namespace QualaRio.Connections.Utils
             switch (con.fastener.ConnectionType)
             {
                 case AlveRen.ConnectionTypeEnum.Bolt:
-                case AlveRen.ConnectionTypeEnum.Through_Bolts:
+                case AlveRen.ConnectionTypeEnum.THROUGHBOLT:
                     return 4 * con.fastener.Diameter;
-                case AlveRen.ConnectionTypeEnum.Screw:
+                case AlveRen.ConnectionTypeEnum.SCREWS:
                     // The screw values are 1.75 inches (0.04445 m) for TrussLock, WSWH and MIFLK
                     // screws and 1.5 inches for all other screws.
-                    if (con.fastener.Vendor == AlveRen.ConnectorVendorEnum.TrussLock)
+                    if (con.fastener.Vendor == AlveRen.ConnectorVendorEnum.kFastenerTrussLok)
                     {
                         return 0.04445d;
                     }
@@ -348,16 +347,16 @@ namespace QualaRio.Connections.Utils
             switch (con.fastener.ConnectionType)
             {
                 case AlveRen.ConnectionTypeEnum.Bolt:
-                case AlveRen.ConnectionTypeEnum.Through_Bolts:
+                case AlveRen.ConnectionTypeEnum.THROUGHBOLT:
                     return 5 * con.fastener.Diameter;
-                case AlveRen.ConnectionTypeEnum.Screw:
+                case AlveRen.ConnectionTypeEnum.SCREWS:
                     // For SDW screws, set the end distance to 6" (0.1524m).
                     if (con.FastenerDescription().ToUpper().Contains("SDW"))
                     {
                         return 0.1524; // 6 inches
                     }
 
-                    if (con.fastener.Vendor == AlveRen.ConnectorVendorEnum.TrussLock)
+                    if (con.fastener.Vendor == AlveRen.ConnectorVendorEnum.kFastenerTrussLok)
                     {
                         return 0.1524;
                     }
@@ -389,7 +388,7 @@ namespace QualaRio.Connections.Utils
 
             // modifications for bolts
             if (con.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Bolt ||
-                con.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Through_Bolts)
+                con.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.THROUGHBOLT)
             {
                 double comp = con.plyThickness / con.fastener.Diameter;
                 double spacing = 0;
@@ -446,7 +445,7 @@ namespace QualaRio.Connections.Utils
         private static double StaggerDistance(FullLengthConnectionPattern con)
         {
             // Screws are staggered by 1 inch; every other fastener type has no stagger.
-            if (con.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.Screw)
+            if (con.fastener.ConnectionType == AlveRen.ConnectionTypeEnum.SCREWS)
             {
                 return 0.0254;
             }
@@ -461,7 +460,7 @@ namespace QualaRio.Connections.Utils
 
         private static string GetLinearLoad(double load, bool isMetric, int precision, bool showUnits)
         {
-            BCUnitTool.UnitsType units = isMetric ? BCUnitTool.UnitsType.ForcePerLength_kNm : BCUnitTool.UnitsType.ForcePerLength_lbsft;
+            BCUnitTool.UnitsType units = isMetric ? BCUnitTool.UnitsType.kkNpermFmt : BCUnitTool.UnitsType.kPLFWSuffixFmt;
             return BCUnitTool.GetString(load, units, precision, showUnits);
         }
 
@@ -474,15 +473,15 @@ namespace QualaRio.Connections.Utils
 
             switch (pattern.fastener.Vendor)
             {
-                case ConnectorVendorEnum.SimpsonStrongTie:
+                case ConnectorVendorEnum.kFastenerSimpson:
                     vendor = Language.SIMPSONSTRONGTIEINC;
                     break;
 
-                case ConnectorVendorEnum.USP:
+                case ConnectorVendorEnum.kFastenerUSP:
                     vendor = Language.USPSTRUCTURALCONNECTORS;
                     break;
 
-                case ConnectorVendorEnum.TrussLock:
+                case ConnectorVendorEnum.kFastenerTrussLok:
                     vendor = Language.TRUSSLOCKTK;
                     break;
             }

@@ -5,12 +5,9 @@ using BCUnits;
 using AlveRen;
 using CSUtil;
 using ProtoBuf;
-using Section;
-using Section.Shapes;
 using QualaRio.Interfaces;
 using QualaRio.Connections.Models;
 using QualaRio.Connections.Interface;
-using QualaRio.BC_OM_BCSection;
 using static QualaRio.Connections.ConnectionHelperBase;
 
 namespace QualaRio.Connections.Utils
@@ -40,7 +37,7 @@ namespace QualaRio.Connections.Utils
         /// </summary>
         public static IFullLengthConnection FullLengthFromProto(MemberPayload payload, ConnectionInput connectionsInput) {
             if (connectionsInput == null) { return null; }
-            if (connectionsInput.connectionType == ConnectionTypeEnum.kNoConnection) { return null; }
+            if (connectionsInput.connectionType == ConnectionTypeEnum.NOCONNECTION) { return null; }
 
             ConnectionDataReader.Instance.getFullLengthPatterns();
             // Only the listed emfID values ask for a staggered pattern; any other ID matches
@@ -59,7 +56,7 @@ namespace QualaRio.Connections.Utils
 
             // Every member type other than COLUMN is matched against floor-beam patterns.
             TypeOfMember tm = TypeOfMember.FloorBeam;
-            if (payload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.COLUMN) {
+            if (payload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_COLUMN) {
                 tm = TypeOfMember.Column;
             }
 
@@ -262,18 +259,18 @@ namespace QualaRio.Connections.Utils
 
             // if no results, we're done
             if (results.fullLength.fullLengthConnections.Any() == false) {
-                memberPayload.connectionsInput = new ConnectionInput { connectionType = ConnectionTypeEnum.kNoConnection };
+                memberPayload.connectionsInput = new ConnectionInput { connectionType = ConnectionTypeEnum.NOCONNECTION };
                 connResult.strDescription = CSUtil.StringUtil.GetByteArrayFromString(results.fullLength.linearLoadTag);
                 connResult.sideLoading = results.fullLength.fullLengthDemand.value;
                 connResult.loadingType = ConnectionResults.LoadingTypeEnum.NONE; // unknown, may or may not appear in the report
-                connResult.connectionType = ConnectionTypeEnum.kNoConnection;
+                connResult.connectionType = ConnectionTypeEnum.NOCONNECTION;
                 return;
             }
 
             // the calc collated all the patterns into one; but is missing the loadduration
             LoadResults loadRes = new LoadResults() {
                 Dol = results.fullLength.fullLengthDemand,
-                LoadingType = ConnectionResults.LoadingTypeEnum.ANY,
+                LoadingType = ConnectionResults.LoadingTypeEnum.ALL,
                 PointLoadsTag = ""
             };
 
@@ -336,7 +333,7 @@ namespace QualaRio.Connections.Utils
                 string itemDescription = string.Format(Resources.Web.DistributedSideLoadAndOrLinearizedConcentratedSideLoadsExceeds, side);
                 itemDescription += " " + Resources.Web.PleaseConsultATechnicalRepresentative;
                 var note1 = new RenteVio.Note {
-                    messageType = RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE,
+                    messageType = RenteVio.Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL,
                     includeInMemberReportDesignNotes = true,
                     strText = CSUtil.StringUtil.GetByteArrayFromString(itemDescription)
                 };
@@ -355,7 +352,7 @@ namespace QualaRio.Connections.Utils
             if (collected.Length > 0) {
                 string itemDescription = bearing.Length == 0 ? string.Format(message, collected) : string.Format(message, collected, bearing);
                 var note2 = new RenteVio.Note {
-                    messageType = RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE,
+                    messageType = RenteVio.Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL,
                     includeInMemberReportDesignNotes = true,
                     strText = CSUtil.StringUtil.GetByteArrayFromString(itemDescription)
                 };
@@ -397,13 +394,13 @@ namespace QualaRio.Connections.Utils
         /// </summary>
         public static string ConnectionType(ConnectionTypeEnum connectionType) {
             switch (connectionType) {
-                case ConnectionTypeEnum.kThroughBolt: return "kThroughBolt";
-                case ConnectionTypeEnum.kThroughBoltStaggered: return "kThroughBoltStaggered";
-                case ConnectionTypeEnum.kCommonNails: return "kCommonNails";
-                case ConnectionTypeEnum.kBoxNails: return "kBoxNails";
-                case ConnectionTypeEnum.kScrews: return "kScrews";
-                case ConnectionTypeEnum.kSinkerNails: return "kSinkerNails";
-                case ConnectionTypeEnum.kPneumatic: return "kPneumatic";
+                case ConnectionTypeEnum.THROUGHBOLT: return "kThroughBolt";
+                case ConnectionTypeEnum.THROUGHBOLTSTAGGERED: return "kThroughBoltStaggered";
+                case ConnectionTypeEnum.COMMONNAILS: return "kCommonNails";
+                case ConnectionTypeEnum.BOXNAILS: return "kBoxNails";
+                case ConnectionTypeEnum.SCREWS: return "kScrews";
+                case ConnectionTypeEnum.SINKERNAILS: return "kSinkerNails";
+                case ConnectionTypeEnum.PNEUMATIC: return "kPneumatic";
                 default: return "kNoConnection";
             }
         }
@@ -413,14 +410,14 @@ namespace QualaRio.Connections.Utils
         /// </summary>
         public static ConnectionTypeEnum ConnectionType(string connectionType) {
             switch (connectionType) { 
-                case "kThroughBolt": return ConnectionTypeEnum.kThroughBolt;
-                case "kThroughBoltStaggered": return ConnectionTypeEnum.kThroughBoltStaggered;
-                case "kCommonNails": return ConnectionTypeEnum.kCommonNails;
-                case "kBoxNails": return ConnectionTypeEnum.kBoxNails;
-                case "kScrews": return ConnectionTypeEnum.kScrews;
-                case "kSinkerNails": return ConnectionTypeEnum.kSinkerNails;
-                case "kPneumatic": return ConnectionTypeEnum.kPneumatic;
-                default: return ConnectionTypeEnum.kNoConnection;
+                case "kThroughBolt": return ConnectionTypeEnum.THROUGHBOLT;
+                case "kThroughBoltStaggered": return ConnectionTypeEnum.THROUGHBOLTSTAGGERED;
+                case "kCommonNails": return ConnectionTypeEnum.COMMONNAILS;
+                case "kBoxNails": return ConnectionTypeEnum.BOXNAILS;
+                case "kScrews": return ConnectionTypeEnum.SCREWS;
+                case "kSinkerNails": return ConnectionTypeEnum.SINKERNAILS;
+                case "kPneumatic": return ConnectionTypeEnum.PNEUMATIC;
+                default: return ConnectionTypeEnum.NOCONNECTION;
             }
         }
 

@@ -49,7 +49,7 @@ namespace QualaRio.Connections.Utils
             {
                 originals = PreferExistingFastener( existing, originals );
             }
-            if ( fastenerVendor != ConnectorVendorEnum.NONE )
+            if ( fastenerVendor != ConnectorVendorEnum.kFastenerNeutral )
             {
                 originals = PreferManufacturer( originals, fastenerVendor );
             }

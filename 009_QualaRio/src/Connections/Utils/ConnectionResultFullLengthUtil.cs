@@ -28,7 +28,7 @@ namespace QualaRio.Connections.Utils
             {
                 return preferredNails as FullLengthConnectionPattern;
             }
-            IFullLengthConnection preferred = allOptions.FirstOrDefault( x => ( x as FullLengthConnectionPattern ).fastener.ConnectionType == ConnectionTypeEnum.SCREW );
+            IFullLengthConnection preferred = allOptions.FirstOrDefault( x => ( x as FullLengthConnectionPattern ).fastener.ConnectionType == ConnectionTypeEnum.SCREWS );
             if ( preferred != null )
             {
                 return preferred as FullLengthConnectionPattern;
@@ -49,7 +49,7 @@ namespace QualaRio.Connections.Utils
             {
                 originals = PreferExistingFastener( existing.fullLengthConnection, originals );
             }
-            if ( fastenerVendor != ConnectorVendorEnum.NONE )
+            if ( fastenerVendor != ConnectorVendorEnum.kFastenerNeutral )
             {
                 originals = PreferManufacturer( originals, fastenerVendor );
             }

@@ -40,9 +40,9 @@ namespace NorreDex.Core
                 ConnectorSelector connectorSelector = null;
                 // This range check must match ValidateBuildingCode; a code that passes validation
                 // but falls in neither range leaves the selector null.
-                if (first.buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_IBC05 && first.buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_IBC12)
+                if (first.buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_US_FIRST && first.buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_US_LAST)
                     connectorSelector = new ConnectorSelectorUS();
-                else if (first.buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_UBC97 && first.buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_UBC2006)
+                else if (first.buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_CA_FIRST && first.buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_CA_LAST)
                     connectorSelector = new ConnectorSelectorCA();
 
                 // Execute the number of query
@@ -120,9 +120,9 @@ namespace NorreDex.Core
 
             // select the algorithm to be used for hanger selector
             ConnectorSelector connectorSelector = null;
-            if (buildingCode >= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC05 && buildingCode <= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC12)
+            if (buildingCode >= DALTATO_BUILDING_CODE.DALTATO_US_FIRST && buildingCode <= DALTATO_BUILDING_CODE.DALTATO_US_LAST)
                 connectorSelector = new ConnectorSelectorUS();
-            else if (buildingCode >= DALTATO_BUILDING_CODE.SSTHGR_BC_UBC97 && buildingCode <= DALTATO_BUILDING_CODE.SSTHGR_BC_UBC2006)
+            else if (buildingCode >= DALTATO_BUILDING_CODE.DALTATO_CA_FIRST && buildingCode <= DALTATO_BUILDING_CODE.DALTATO_CA_LAST)
                 connectorSelector = new ConnectorSelectorCA();
 
             // Headers use only the 90 angle map, while joists use the map for all angles.
@@ -159,9 +159,9 @@ namespace NorreDex.Core
                 ConnectorSelector connectorSelector = null;
                 // Same selection ranges as Calculate and ValidateBuildingCode; keep all three in
                 // step.
-                if (input.buildingCode >= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC05 && input.buildingCode <= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC12)
+                if (input.buildingCode >= DALTATO_BUILDING_CODE.DALTATO_US_FIRST && input.buildingCode <= DALTATO_BUILDING_CODE.DALTATO_US_LAST)
                     connectorSelector = new ConnectorSelectorUS();
-                else if (input.buildingCode >= DALTATO_BUILDING_CODE.SSTHGR_BC_UBC97 && input.buildingCode <= DALTATO_BUILDING_CODE.SSTHGR_BC_UBC2006)
+                else if (input.buildingCode >= DALTATO_BUILDING_CODE.DALTATO_CA_FIRST && input.buildingCode <= DALTATO_BUILDING_CODE.DALTATO_CA_LAST)
                     connectorSelector = new ConnectorSelectorCA();
 
                 // Make sure the view did constraint the problems to only one hanger model
@@ -204,8 +204,8 @@ namespace NorreDex.Core
         {
             // Accepts two contiguous enum ranges, so reordering DALTATO_BUILDING_CODE values changes
             // which codes are accepted.
-            return (buildingCode >= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC05 && buildingCode <= DALTATO_BUILDING_CODE.SSTHGR_BC_IBC12) ||
-                   (buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_UBC97 && buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.SSTHGR_BC_UBC2006);
+            return (buildingCode >= DALTATO_BUILDING_CODE.DALTATO_US_FIRST && buildingCode <= DALTATO_BUILDING_CODE.DALTATO_US_LAST) ||
+                   (buildingCode >= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_CA_FIRST && buildingCode <= GalraRen.Enums.DALTATO_BUILDING_CODE.DALTATO_CA_LAST);
         }
     }
 

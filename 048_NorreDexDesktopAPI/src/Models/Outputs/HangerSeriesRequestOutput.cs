@@ -17,7 +17,7 @@ namespace NorreDex.DesktopAPI.Models.Outputs
         /// order decides the locale.
         /// </summary>
         [JsonProperty(PropertyName = "locale")]
-        public string Locale { get => BuildingCode <= DALTATO_BUILDING_CODE.DALTATO_BUILDING_ICC ? "US" : "CA"; }
+        public string Locale { get => BuildingCode <= DALTATO_BUILDING_CODE.DALTATO_US_LAST ? "US" : "CA"; }
 
         public HangerSeriesRequestOutput()
         {

@@ -34,7 +34,7 @@ namespace NorreDex.DesktopAPI.Models.Outputs
         /// Same rule as for series: codes up to DALTATO_BUILDING_ICC give "US", later ones "CA".
         /// </summary>
         [JsonProperty(PropertyName = "locale")]
-        public string Locale { get => BuildingCode <= DALTATO_BUILDING_CODE.DALTATO_BUILDING_ICC ? "US" : "CA"; }
+        public string Locale { get => BuildingCode <= DALTATO_BUILDING_CODE.DALTATO_US_LAST ? "US" : "CA"; }
 
         #endregion
         #region Constructeurs

@@ -29,9 +29,9 @@ namespace NorreDex.DesktopAPI.Models.Request
         /// </summary>
         public AngleOptionsModel()
         {
-            SkewType = SSTHGR_SKEW.SSTHGR_SKEW_NO_SKEW;
+            SkewType = SSTHGR_SKEW.SSTHGR_SKEW_NONE;
             SkewAngle = 0;
-            SlopeType = SSTHGR_SLOPE.SSTHGR_SLOPE_FLAT;
+            SlopeType = SSTHGR_SLOPE.SSTHGR_SLOPE_NONE;
             SlopeAngle = 0;
         }
     }

@@ -35,7 +35,7 @@ namespace NorreDex.DesktopAPI.Models.Request
         {
             Width = 0;
             Depth = 0;
-            WebStiffeners = SSTHGR_WEB_STIFFENER.SSTHGR_WS_WITHOUT;
+            WebStiffeners = SSTHGR_WEB_STIFFENER.SSTHGR_WS_FREE;
             Series = "";
             Model = "";
         }

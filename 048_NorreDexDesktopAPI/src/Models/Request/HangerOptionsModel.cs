@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using NorreDex.Core;
 using GalraRen.Enums;
 using System;
-using static NorreDex.Core.DaltatoHgrAngleIn;
+using static NorreDex.Core.DaltatoHgrAngledMemberIn;
 
 namespace NorreDex.DesktopAPI.Models.Request
 {

@@ -2417,14 +2417,14 @@ namespace NorreDex.Core.Algorithm
                     break;
             }
 
-            if (specificType != DALTATO_NAIL.None)
+            if (specificType != DALTATO_NAIL.DALTATO_NAIL_NONE)
             {
-                if (fNailType != DALTATO_NAIL.None && fNailType != specificType)
+                if (fNailType != DALTATO_NAIL.DALTATO_NAIL_NONE && fNailType != specificType)
                 {
                     return false;
                 }
 
-                if (tfNailType != DALTATO_NAIL.None && tfNailType != specificType)
+                if (tfNailType != DALTATO_NAIL.DALTATO_NAIL_NONE && tfNailType != specificType)
                 {
                     return false;
                 }
@@ -2435,12 +2435,12 @@ namespace NorreDex.Core.Algorithm
             SSTHGR_FASTENER_TYPE fType = fastenerType;
             SSTHGR_FASTENER_TYPE tfType = fastenerType;
 
-            if (fNailType != DALTATO_NAIL.None)
+            if (fNailType != DALTATO_NAIL.DALTATO_NAIL_NONE)
             {
                 fType = GetFastenerType(fNailType);
             }
 
-            if (tfNailType != DALTATO_NAIL.None)
+            if (tfNailType != DALTATO_NAIL.DALTATO_NAIL_NONE)
             {
                 tfType = GetFastenerType(tfNailType);
             }
@@ -2495,15 +2495,15 @@ namespace NorreDex.Core.Algorithm
             DALTATO_FASTENER_TYPE type = DataServer.GetNail(fastener).Type;
             switch (type)
             {
-                case DALTATO_FASTENER_TYPE.DALTATO_FASTENER_NAIL:
+                case DALTATO_FASTENER_TYPE.DALTATO_NAIL:
                     return SSTHGR_FASTENER_TYPE.DALTATO_FASTENER_NAIL;
-                case DALTATO_FASTENER_TYPE.DALTATO_FASTENER_BOLT:
+                case DALTATO_FASTENER_TYPE.DALTATO_BOLT:
                     return SSTHGR_FASTENER_TYPE.DALTATO_FASTENER_BOLT;
-                case DALTATO_FASTENER_TYPE.DALTATO_FASTENER_ANCHOR:
+                case DALTATO_FASTENER_TYPE.DALTATO_ANCHOR:
                     return SSTHGR_FASTENER_TYPE.DALTATO_FASTENER_ANCHOR;
                 case DALTATO_FASTENER_TYPE.DALTATO_FASTENER_HYBRID:
                     return SSTHGR_FASTENER_TYPE.DALTATO_FASTENER_OTHER;
-                case DALTATO_FASTENER_TYPE.DALTATO_FASTENER_SCREW:
+                case DALTATO_FASTENER_TYPE.DALTATO_SCREW:
                     string name = Enum.GetName(typeof(DALTATO_NAIL), fastener);
                     if (name.Contains("SDW"))
                     {
@@ -3711,7 +3711,7 @@ namespace NorreDex.Core.Algorithm
 
         private bool TestAlternativeHangerStyle(DaltatoHgrIn6 originalinput)
         {
-            if (originalinput.style == SSTHGR_STYLE.SSTHGR_STYLE_NONE)
+            if (originalinput.style == SSTHGR_STYLE.SSTHGR_STYLE_ANY)
             {
                 return false;
             }

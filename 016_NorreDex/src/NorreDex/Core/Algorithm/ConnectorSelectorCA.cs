@@ -278,7 +278,7 @@ namespace NorreDex.Core.Algorithm
         {
             // A size matches on material, on any shared flag bit, on width within 20, on height
             // within 1 (or a height of 0), and on ply count. The first match in list order wins.
-            foreach (Size size in DataServer.GetSizes(DALTATO_BUILDING_CODE.DALTATO_BUILDING_CODE_CANADA))
+            foreach (Size size in DataServer.GetSizes(DALTATO_BUILDING_CODE.DALTATO_NBCC_2010))
             {
                 if (size.type == type && (size.flag & flag) != 0)
                 {
@@ -424,11 +424,11 @@ namespace NorreDex.Core.Algorithm
                 case SSTHGR_STYLE.SSTHGR_STYLE_SSIC15_FACE:
                 case SSTHGR_STYLE.SSTHGR_STYLE_SSIC15_TOP:
                 case SSTHGR_STYLE.SSTHGR_STYLE_SSIC15_CUSTOM:
-                    return false;
+                    return true;
                 default:
                     break;
             }
-            return true;
+            return false;
         }
 
         protected override bool trussFlag(SSTHGR_MATL type)
@@ -634,7 +634,7 @@ namespace NorreDex.Core.Algorithm
             wd = jFix(wd);
             foreach (NailsCA.NailCA nail in NailsCA.nailsCA)
             {
-                if (nail.nail == _nail && nail.stirrup == Models.Stirrup.Stirrup_E.NONSTIRRUP)
+                if (nail.nail == _nail && nail.stirrup == Models.Stirrup.Stirrup_E.MODEL_STIRRUP_NONE)
                 {
                     if (df(wd)) return nail.df;
                     if (NailCalc.hf(wd)) return nail.hf;

@@ -29,7 +29,7 @@ namespace NorreDex.Core.Algorithm
 
         protected override DALTATOConnectorError ValidateTpi(DaltatoHgrIn6 input)
         {
-            if (input.ansiTpi != SSTHGR_ANSITPI.SSTHGR_ANSITPI_NONE &&
+            if (input.ansiTpi != SSTHGR_ANSITPI.SSTHGR_ANSITPI_NO &&
                 input.ansiTpi != SSTHGR_ANSITPI.SSTHGR_ANSITPI_ENDS &&
                 input.ansiTpi != SSTHGR_ANSITPI.SSTHGR_ANSITPI_INT &&
                 input.ansiTpi != SSTHGR_ANSITPI.SSTHGR_ANSITPI_ENDS14 &&
@@ -261,7 +261,7 @@ namespace NorreDex.Core.Algorithm
         /// </summary>
         protected override Size getSizeNds(SSTHGR_MATL type, int w, int h, int ply, int flag, int topchordply)
         {
-            foreach (Size size in DataServer.GetSizes(DALTATO_BUILDING_CODE.BC_IBC_2012))
+            foreach (Size size in DataServer.GetSizes(DALTATO_BUILDING_CODE.DALTATO_IBC_2012))
             {
                 if (size.type != type) continue;
                 if ((size.flag & flag) == 0) continue;
@@ -354,9 +354,9 @@ namespace NorreDex.Core.Algorithm
                 case SSTHGR_STYLE.SSTHGR_STYLE_VA:
                 case SSTHGR_STYLE.SSTHGR_STYLE_DA:
                 case SSTHGR_STYLE.SSTHGR_STYLE_IA:
-                    return false;
-                default:
                     return true;
+                default:
+                    return false;
             }
         }
 
@@ -382,7 +382,7 @@ namespace NorreDex.Core.Algorithm
         /// </summary>
         protected override double ansiTpi(DaltatoHgrIn6 input, Size size, double inLoad, double netLoad, double effH)
         {
-            if (input.ansiTpi == SSTHGR_ANSITPI.SSTHGR_ANSITPI_NONE) return 0.0;
+            if (input.ansiTpi == SSTHGR_ANSITPI.SSTHGR_ANSITPI_NO) return 0.0;
             double n;
             if (input.header.type == SSTHGR_MATL.SSTHGR_MATL_TRUSS_DF) n = 180.0;
             else if (input.header.type == SSTHGR_MATL.SSTHGR_MATL_TRUSS_HF) n = 150.0;

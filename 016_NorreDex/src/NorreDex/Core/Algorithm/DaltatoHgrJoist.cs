@@ -1,5 +1,4 @@
 using GalraRen;
-using GalraRen.BaseModels;
 using GalraRen.Enums;
 using NorreDex.Core.Models;
 using GalraRen.Models.Nail;

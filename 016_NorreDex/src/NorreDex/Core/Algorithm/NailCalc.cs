@@ -1,6 +1,5 @@
 using System;
 using GalraRen;
-using GalraRen.Check;
 
 namespace NorreDex.Core.Algorithm
 {
@@ -169,7 +168,7 @@ namespace NorreDex.Core.Algorithm
         /// </summary>
         public static double getNailSteel(
             GalraRen.Enums.DALTATO_NAIL nailType,
-            NorreDex.Core.Models.Stirrup steelType,
+            global::NorreDex.Core.Models.Stirrup steelType,
             SSTHGR_MATL woodType,
             ushort jpen,
             double loadType,
@@ -209,7 +208,7 @@ namespace NorreDex.Core.Algorithm
         /// </summary>
         public static double getNailWood(
             GalraRen.Enums.DALTATO_NAIL nailType,
-            NorreDex.Core.Models.Stirrup.Stirrup_E steelType,
+            global::NorreDex.Core.Models.Stirrup.Stirrup_E steelType,
             SSTHGR_MATL woodType,
             ushort jpen,
             ushort hdrx,

@@ -1,4 +1,4 @@
-using NorreDex.Core.Models.Stirrup;
+using static NorreDex.Core.Models.Stirrup;
 using GalraRen.Enums;
 using System.Collections.Generic;
 

@@ -6,6 +6,7 @@ using QuareNix;
 using GalraRen.Enums;
 using NorreDex.Core.Models;
 using NorreDex.Core.Helpers;
+using AdjustData = NorreDex.Core.Models.AdjustData;
 
 namespace NorreDex.Core.Data
 {
@@ -19,17 +20,17 @@ namespace NorreDex.Core.Data
         /// Keys must exist up front: the indexer throws KeyNotFoundException for any manufacturer
         /// not listed, and a null value means not yet loaded.
         /// </summary>
-        static Dictionary<DALTATO_MANUFACTURER, Manufacturer> connectorDataUS = new Dictionary<DALTATO_MANUFACTURER, Manufacturer> { { DALTATO_MANUFACTURER.DALTATO, null }, { DALTATO_MANUFACTURER.USP, null } };
-        static Dictionary<DALTATO_MANUFACTURER, Manufacturer> connectorDataCA = new Dictionary<DALTATO_MANUFACTURER, Manufacturer> { { DALTATO_MANUFACTURER.DALTATO, null }, { DALTATO_MANUFACTURER.USP, null } };
+        static Dictionary<DALTATO_MANUFACTURER, Manufacturer> connectorDataUS = new Dictionary<DALTATO_MANUFACTURER, Manufacturer> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, null }, { DALTATO_MANUFACTURER.DALTATO_USP, null } };
+        static Dictionary<DALTATO_MANUFACTURER, Manufacturer> connectorDataCA = new Dictionary<DALTATO_MANUFACTURER, Manufacturer> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, null }, { DALTATO_MANUFACTURER.DALTATO_USP, null } };
         /// <summary>
         /// {0} is filled with the data directory by Manufacturer; the separator is a backslash, so
         /// paths assume Windows.
         /// </summary>
-        static Dictionary<DALTATO_MANUFACTURER, string> filePathUS = new Dictionary<DALTATO_MANUFACTURER, string> { { DALTATO_MANUFACTURER.DALTATO, @"{0}\DALTATOData_USA_DALTATO.protobuf" }, { DALTATO_MANUFACTURER.USP, @"{0}\DALTATOData_USA_USP.protobuf" } };
+        static Dictionary<DALTATO_MANUFACTURER, string> filePathUS = new Dictionary<DALTATO_MANUFACTURER, string> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, @"{0}\DALTATOData_USA_DALTATO.protobuf" }, { DALTATO_MANUFACTURER.DALTATO_USP, @"{0}\DALTATOData_USA_USP.protobuf" } };
         /// <summary>
         /// USP has no Canadian file here; its entry is an empty string rather than a missing key.
         /// </summary>
-        static Dictionary<DALTATO_MANUFACTURER, string> filePathCA = new Dictionary<DALTATO_MANUFACTURER, string> { { DALTATO_MANUFACTURER.DALTATO, @"{0}\DALTATOData_CANADA_DALTATO.protobuf" }, { DALTATO_MANUFACTURER.USP, "" } };
+        static Dictionary<DALTATO_MANUFACTURER, string> filePathCA = new Dictionary<DALTATO_MANUFACTURER, string> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, @"{0}\DALTATOData_CANADA_DALTATO.protobuf" }, { DALTATO_MANUFACTURER.DALTATO_USP, "" } };
         static JoistData connectorData = null;
 
         public static HangerData GetConnectorDataUS(DALTATO_MANUFACTURER manufacturer)

@@ -1,25 +1,22 @@
 using NorreDex.Core.Models;
-using GalraRen.BaseModels;
 using GalraRen.Enums;
 using GalraRen.Models.Nail;
-using NorreDex.Core.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using System;
-using NorreDex.Core.Utility;
 
 namespace NorreDex.Core.Data
 {
     public static class DataServer
     {
         /// <summary>
-        /// Cache per manufacturer, one slot per key. Only WKS and CST are seeded, so any other
+        /// Cache per manufacturer, one slot per key. Only DALTATO_GALTENIX and DALTATO_USP are seeded, so any other
         /// manufacturer throws KeyNotFoundException on the indexer lookup in GetSeries.
         /// </summary>
-        static Dictionary<DALTATO_MANUFACTURER, List<Serie>> serieCollUS = new Dictionary<DALTATO_MANUFACTURER, List<Serie>> { { DALTATO_MANUFACTURER.WKS, null }, { DALTATO_MANUFACTURER.CST, null } };
-        static Dictionary<DALTATO_MANUFACTURER, List<Serie>> serieCollCA = new Dictionary<DALTATO_MANUFACTURER, List<Serie>> { { DALTATO_MANUFACTURER.WKS, null }, { DALTATO_MANUFACTURER.CST, null } };
+        static Dictionary<DALTATO_MANUFACTURER, List<Serie>> serieCollUS = new Dictionary<DALTATO_MANUFACTURER, List<Serie>> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, null }, { DALTATO_MANUFACTURER.DALTATO_USP, null } };
+        static Dictionary<DALTATO_MANUFACTURER, List<Serie>> serieCollCA = new Dictionary<DALTATO_MANUFACTURER, List<Serie>> { { DALTATO_MANUFACTURER.DALTATO_GALTENIX, null }, { DALTATO_MANUFACTURER.DALTATO_USP, null } };
 
         static List<Note> noteColl = null;
         static List<Size> sizeCollUS = null;
@@ -32,7 +29,7 @@ namespace NorreDex.Core.Data
         /// Builds the series list once per building-code region and manufacturer, then returns the
         /// same cached list instance on later calls. Callers that change the list change the cache.
         /// </summary>
-        public static List<Serie> GetSeries(DALTATO_BUILDING_CODE buildingCode, DALTATO_MANUFACTURER manufacturer)
+        public static List<Serie> GetSeries(DALTATO_BUILDING_CODE buildingCode, DALTATO_MANUFACTURER manufacturer = DALTATO_MANUFACTURER.DALTATO_GALTENIX)
         {
             bool isUS = IsUS(buildingCode);
             bool isCA = IsCA(buildingCode);
@@ -63,7 +60,7 @@ namespace NorreDex.Core.Data
             return null;
         }
         /// <summary>
-        /// Lumber sizes are always read from the WKS data file for the region, whatever
+        /// Lumber sizes are always read from the DALTATO_GALTENIX data file for the region, whatever
         /// manufacturer is in use.
         /// </summary>
         public static List<Size> GetSizes(DALTATO_BUILDING_CODE buildingCode)
@@ -80,7 +77,7 @@ namespace NorreDex.Core.Data
                     return sizeCollUS;
                 }
 
-                sizeCollUS = InitSizeColl(DataReader.GetConnectorDataUS(DALTATO_MANUFACTURER.WKS).sizeColl, true);
+                sizeCollUS = InitSizeColl(DataReader.GetConnectorDataUS(DALTATO_MANUFACTURER.DALTATO_GALTENIX).sizeColl, true);
 
                 return sizeCollUS;
             }
@@ -90,7 +87,7 @@ namespace NorreDex.Core.Data
                 {
                     return sizeCollCA;
                 }
-                sizeCollCA = InitSizeColl(DataReader.GetConnectorDataCA(DALTATO_MANUFACTURER.WKS).sizeColl, false);
+                sizeCollCA = InitSizeColl(DataReader.GetConnectorDataCA(DALTATO_MANUFACTURER.DALTATO_GALTENIX).sizeColl, false);
 
                 return sizeCollCA;
             }
@@ -98,7 +95,7 @@ namespace NorreDex.Core.Data
             return null;
         }
         /// <summary>
-        /// Notes are cached once for all regions and always come from the US WKS data, unlike the
+        /// Notes are cached once for all regions and always come from the US DALTATO_GALTENIX data, unlike the
         /// per-region notes attached to hangers and series.
         /// </summary>
         public static List<Note> GetNotes()
@@ -108,7 +105,7 @@ namespace NorreDex.Core.Data
 
             noteColl = new List<Note>();
 
-            List<QuareNix.Note> notes = DataReader.GetConnectorDataUS(DALTATO_MANUFACTURER.WKS).noteColl;
+            List<QuareNix.Note> notes = DataReader.GetConnectorDataUS(DALTATO_MANUFACTURER.DALTATO_GALTENIX).noteColl;
             foreach (QuareNix.Note n in notes)
             {
                 // The cast assumes Note.Note_Type uses the same numeric values as the data file's
@@ -121,8 +118,8 @@ namespace NorreDex.Core.Data
             return noteColl;
         }
         /// <summary>
-        /// An unknown nail falls back to N10D. The recursion stops after one step, because when
-        /// N10D itself is missing the method returns null.
+        /// An unknown nail falls back to 10D. The recursion stops after one step, because when
+        /// 10D itself is missing the method returns null.
         /// </summary>
         internal static NailModel GetNail(DALTATO_NAIL nail)
         {
@@ -131,9 +128,9 @@ namespace NorreDex.Core.Data
             {
                 return founded_nail;
             }
-            else if (DALTATO_NAIL.N10D != nail)
+            else if (DALTATO_NAIL.DALTATO_NAIL_10D != nail)
             {
-                return GetNail(DALTATO_NAIL.N10D);
+                return GetNail(DALTATO_NAIL.DALTATO_NAIL_10D);
             }
             else
             {
@@ -142,7 +139,7 @@ namespace NorreDex.Core.Data
         }
 
         /// <summary>
-        /// An unknown nail name also falls back to N10D, so it can still yield null if N10D is
+        /// An unknown nail name also falls back to 10D, so it can still yield null if 10D is
         /// absent.
         /// </summary>
         internal static NailModel GetNail(string name)
@@ -154,7 +151,7 @@ namespace NorreDex.Core.Data
             }
             else
             {
-                return GetNail(DALTATO_NAIL.N10D);
+                return GetNail(DALTATO_NAIL.DALTATO_NAIL_10D);
             }
         }
 
@@ -238,7 +235,7 @@ namespace NorreDex.Core.Data
         /// An unknown adjustId gives an Adjust with every field left at its default, not null, so a
         /// hanger always has an Adjust.
         /// </summary>
-        static NorreDex.Core.Models.Adjust getAdjustById(int adjustId, bool isUS, DALTATO_MANUFACTURER manufacturer)
+        static global::NorreDex.Core.Models.Adjust getAdjustById(int adjustId, bool isUS, DALTATO_MANUFACTURER manufacturer)
         {
             List<QuareNix.Adjust> adjustColl;
 
@@ -249,7 +246,7 @@ namespace NorreDex.Core.Data
 
             QuareNix.Adjust adjust_DO = adjustColl.Find(a => a.id == adjustId);
 
-            NorreDex.Core.Models.Adjust adjust = new NorreDex.Core.Models.Adjust();
+            global::NorreDex.Core.Models.Adjust adjust = new global::NorreDex.Core.Models.Adjust();
 
             if (adjust_DO != null)
             {
@@ -360,16 +357,16 @@ namespace NorreDex.Core.Data
 
         static bool IsUS(DALTATO_BUILDING_CODE buildingCode)
         {
-            // The US range is inclusive, Z20 through Z22 by enum value. It relies on the US codes
+            // The US range is inclusive, US_FIRST through US_LAST by enum value. It relies on the US codes
             // being declared next to each other in the enum.
-            return ((int)buildingCode >= (int)DALTATO_BUILDING_CODE.Z20 && (int)buildingCode <= (int)DALTATO_BUILDING_CODE.Z22);
+            return ((int)buildingCode >= (int)DALTATO_BUILDING_CODE.DALTATO_US_FIRST && (int)buildingCode <= (int)DALTATO_BUILDING_CODE.DALTATO_US_LAST);
         }
 
         static bool IsCA(DALTATO_BUILDING_CODE buildingCode)
         {
-            // The Canadian range is Z40 through Z42 inclusive, on the same contiguous-value
+            // The Canadian range is CA_FIRST through CA_LAST inclusive, on the same contiguous-value
             // assumption.
-            return ((int)buildingCode >= (int)DALTATO_BUILDING_CODE.Z40 && (int)buildingCode <= (int)DALTATO_BUILDING_CODE.Z42);
+            return ((int)buildingCode >= (int)DALTATO_BUILDING_CODE.DALTATO_CA_FIRST && (int)buildingCode <= (int)DALTATO_BUILDING_CODE.DALTATO_CA_LAST);
         }
 
         /// <summary>

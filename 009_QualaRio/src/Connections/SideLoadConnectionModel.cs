@@ -1,0 +1,6 @@
+namespace QualaRio.Connections
+{
+    public class SideLoadConnectionModel
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for ActiproSoftware.Windows.Controls.Grids.PropertyData (ActiproSoftware.Grids.Wpf): the
+// model of one property shown in the property grid.
+namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
+{
+    public interface IPropertyModel
+    {
+        string Name { get; }
+
+        string DisplayName { get; }
+
+        object Target { get; }
+
+        object Value { get; set; }
+    }
+}

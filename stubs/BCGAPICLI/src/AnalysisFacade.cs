@@ -1,0 +1,137 @@
+// Stand-in for the calculation engine that BCGenericAPI loads in process (BCGAPICLI.dll, global
+// type AnalysisFacade). It is not the engine: it takes the protobuf request, works out the
+// simple-span statics of each horizontal member from its own loads (reactions, end shear and the
+// largest positive moment) and answers with a ReportGeneratedHeader. The report is a plain text
+// summary of those results, not a rendered document.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using AlveRen;
+
+public class AnalysisFacade
+{
+    private const int Version = 1;
+
+    public Stream RunAnalysis(Stream payloadInputStream)
+    {
+        var rdh = ProtoBuf.Serializer.Deserialize<ReportDescriptionHeader>(payloadInputStream);
+        var rgh = new ReportGeneratedHeader { analysisHeader = rdh, GUID = rdh.GUID, version = Version, solutionHeader = new SolutionHeader() };
+        foreach (var member in Members(rdh.payloadHeader.analysisProblem.folderColl).Where(m => m.horizontalMemberPayload != null))
+        {
+            rgh.solutionHeader.solutionColl.Add(SolveSimpleSpan(member));
+        }
+        return ToStream(rgh);
+    }
+
+    public Stream GenerateMemberReport(Stream payloadInputStream)
+    {
+        var rgh = ProtoBuf.Serializer.Deserialize<ReportGeneratedHeader>(payloadInputStream);
+        var report = new StringBuilder();
+        foreach (var solution in rgh.solutionHeader.solutionColl)
+        {
+            var span = solution.horizontalSpanningSolution;
+            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Member {0}: {1}", new Guid(solution.payloadGUID), solution.isValid ? "valid" : "invalid"));
+            if (span != null)
+            {
+                report.AppendLine(string.Format(CultureInfo.InvariantCulture, "  Max positive moment {0:0.###} N.m at {1:0.###} m", span.positiveMoment.designMoment, span.positiveMoment.location));
+                report.AppendLine(string.Format(CultureInfo.InvariantCulture, "  End shear {0:0.###} N at {1:0.###} m", span.endShear.designShear, span.endShear.location));
+            }
+        }
+        rgh.reportPdfFile = Encoding.UTF8.GetBytes(report.ToString());
+        rgh.version = Version;
+        return ToStream(rgh);
+    }
+
+    private static Stream ToStream(ReportGeneratedHeader rgh)
+    {
+        var ms = new MemoryStream();
+        ProtoBuf.Serializer.Serialize(ms, rgh);
+        ms.Position = 0;
+        return ms;
+    }
+
+    private static IEnumerable<MemberPayload> Members(IEnumerable<AnalysisProblems.Folder> folders)
+    {
+        foreach (var folder in folders)
+        {
+            foreach (var member in folder.memberPayloadColl) { yield return member; }
+            foreach (var member in Members(folder.subFolderColl)) { yield return member; }
+        }
+    }
+
+    /// <summary>
+    /// Supports at both ends of the member. Each leaf load is a linearly varying line load from
+    /// start to end (the sum of its components), or a point load where start equals end.
+    /// </summary>
+    private static Solution SolveSimpleSpan(MemberPayload member)
+    {
+        double length = member.horizontalMemberPayload.length;
+        var loads = member.loadColl.SelectMany(l => l.loadColl.Count > 0 ? l.loadColl : new List<GenericLoad> { l })
+            .Where(l => l.load != null && l.load.loadComponentColl.Count > 0)
+            .Select(l => new { a = l.load.start, b = l.load.end, wa = (double)l.load.loadComponentColl.Sum(c => c.startValue), wb = (double)l.load.loadComponentColl.Sum(c => c.endValue) })
+            .ToList();
+
+        // Resultant and its position for each load; the reactions follow from moments about the
+        // left support.
+        double total = 0, momentAboutLeft = 0;
+        foreach (var l in loads)
+        {
+            double force, at;
+            Resultant(l.a, l.b, l.wa, l.wb, l.b, out force, out at);
+            total += force;
+            momentAboutLeft += force * at;
+        }
+        double right = length > 0 ? momentAboutLeft / length : 0;
+        double left = total - right;
+
+        // Bending moment sampled along the span: left reaction less the loads to the left of x.
+        double maxMoment = 0, maxAt = 0;
+        const int steps = 200;
+        for (int i = 0; i <= steps; i++)
+        {
+            double x = length * i / steps;
+            double m = left * x;
+            foreach (var l in loads)
+            {
+                double force, at;
+                Resultant(l.a, l.b, l.wa, l.wb, x, out force, out at);
+                m -= force * (x - at);
+            }
+            if (m > maxMoment) { maxMoment = m; maxAt = x; }
+        }
+
+        bool leftGoverns = Math.Abs(left) >= Math.Abs(right);
+        return new Solution
+        {
+            payloadGUID = member.GUID,
+            isValid = true,
+            pass = true,
+            horizontalSpanningSolution = new HorizontalSpanningSolution
+            {
+                positiveMoment = new RenteVio.Moment { designMoment = (float)maxMoment, location = (float)maxAt },
+                endShear = new RenteVio.Shear { designShear = (float)Math.Max(Math.Abs(left), Math.Abs(right)), location = (float)(leftGoverns ? 0 : length) },
+            },
+        };
+    }
+
+    /// <summary>
+    /// Force and centroid of the part of the load from a up to x (x past b takes the whole load).
+    /// </summary>
+    private static void Resultant(double a, double b, double wa, double wb, double x, out double force, out double at)
+    {
+        if (b <= a)
+        {
+            force = x >= a ? wa : 0;
+            at = a;
+            return;
+        }
+        double e = Math.Min(Math.Max(x, a), b);
+        double we = wa + (wb - wa) * (e - a) / (b - a);
+        double len = e - a;
+        force = (wa + we) / 2 * len;
+        at = force != 0 ? a + len * (wa + 2 * we) / (3 * (wa + we)) : a;
+    }
+}

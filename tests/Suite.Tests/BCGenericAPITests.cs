@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using System.Text;
+using AlveRen;
+using BCGenericAPI;
+using Xunit;
+
+namespace Suite.Tests
+{
+    public class BCGenericAPITests
+    {
+        // One single-ply 1 1/2" x 9 1/4" member (product 1003), 4 m long, with a uniform
+        // 1000 N/m dead load over its whole length, packed in a report description header.
+        private static ReportDescriptionHeader Request(byte[] memberGuid)
+        {
+            var member = new MemberPayload
+            {
+                GUID = memberGuid,
+                memberTypeEnum = MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST,
+                product = new Product { materialID = 1003, plies = 1 },
+                horizontalMemberPayload = new HorizontalMemberPayloadDTO { length = 4.0 },
+                loadDurationFactorsInput = new LoadDurationFactorsInput { DeadLoadDuration = 90, LiveLoadDuration = 100, SnowLoadDuration = 115, WindLoadDuration = 160, RoofLiveLoadDuration = 125 },
+            };
+            var load = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load { start = 0.0, end = 4.0, loadID = 1 } };
+            load.load.loadComponentColl.Add(new LoadComponent { loadComponentTypeEnum = LoadComponentTypeEnum.DEADLOAD, startValue = 1000f, endValue = 1000f });
+            var parent = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load() };
+            parent.loadColl.Add(load);
+            member.loadColl.Add(parent);
+
+            var folder = new AnalysisProblems.Folder();
+            folder.memberPayloadColl.Add(member);
+            var problem = new AnalysisProblems { designMethodEnum = AnalysisProblems.DesignMethodologyEnum.NDS_ASD_US };
+            problem.folderColl.Add(folder);
+            return new ReportDescriptionHeader { payloadHeader = new PayloadHeader { analysisProblem = problem } };
+        }
+
+        [Fact]
+        public void GenerateMemberReportPacksTheRequestAndReadsTheServiceAnswer()
+        {
+            var memberGuid = Guid.NewGuid().ToByteArray();
+
+            var rgh = new BCGenericAPIEngine().GenerateMemberReport(Request(memberGuid));
+
+            var solution = rgh.solutionHeader.solutionColl.Single();
+            Assert.True(solution.isValid);
+            Assert.Equal(memberGuid, solution.payloadGUID);
+            // wL^2/8 at midspan and wL/2 at the ends for 1000 N/m over 4 m.
+            Assert.Equal(2000.0, solution.horizontalSpanningSolution.positiveMoment.designMoment, 1);
+            Assert.Equal(2.0, solution.horizontalSpanningSolution.positiveMoment.location, 3);
+            Assert.Equal(2000.0, solution.horizontalSpanningSolution.endShear.designShear, 1);
+            // The engine wrote a GUID into the request it sent, and the report came back for it.
+            Assert.Equal(16, rgh.analysisHeader.GUID.Length);
+            Assert.Contains("2000 N.m at 2 m", Encoding.UTF8.GetString(rgh.reportPdfFile));
+        }
+    }
+}
