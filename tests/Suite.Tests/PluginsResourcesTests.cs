@@ -162,5 +162,12 @@ namespace Suite.Tests
             Assert.Equal("Hello", GlobalResources.Text(Texts.Greeting));
             Assert.Equal("Farewell", GlobalResources.Text(Texts.Farewell));
         }
+
+        [Fact]
+        public void FindsAKeyInTheSuitesOwnResourceLibraries()
+        {
+            // Held by LormeNix.ProjectManagement.Resources; the scan reads every LormeNix.*.Resources*.dll in bin/.
+            Assert.Equal("Lumber (RST:{0})", GlobalResources.GetString("ItemList_LumberTotalCostColumnTitleFormat", CultureInfo.InvariantCulture));
+        }
     }
 }
