@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
+using LormeNix.Configuration;
 using LormeNix.Reporting.RawDataAccess;
 using LormeNix.Reporting.RawDataAccess.Serialization;
 using Xunit;
@@ -115,12 +116,30 @@ namespace Suite.Tests
         [InlineData("The command line is malformed: A database was given without a server.", "/Install", "/Database", "Reports")]
         [InlineData("The command line is malformed: The switch /Server must be followed by a value.", "/Install", "/Server", "/Quiet")]
         [InlineData("The command line is malformed: /OverwriteLog needs /Log.", "/Query", "/OverwriteLog")]
-        [InlineData("The command line is not valid: No database to work on: give /Server and /Database, or configure a default database.", "/Merge")]
         public void CommandLineRulesRejectWithTheirMessage(string message, params string[] args)
         {
             var (code, output) = Run(args);
             Assert.Equal(1, code);
             Assert.Equal(message + Environment.NewLine, output);
+        }
+
+        [Fact]
+        public void MergeIsRefusedWhenTheSettingsNameNoDatabase()
+        {
+            // The settings last loaded stay loaded, as in the program: these name no database.
+            string ini = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ini");
+            File.WriteAllLines(ini, new[] { "[Configurations]", "Imperial=Imperial plant", "[Configuration]", "Current=Imperial", "[Imperial]", "Internal units=0" });
+            try
+            {
+                Assert.True(ConfigLibrary.SetLormeNixINILoc(ini));
+                var (code, output) = Run("/Merge");
+                Assert.Equal(1, code);
+                Assert.Equal("The command line is not valid: No database to work on: give /Server and /Database, or configure a default database." + Environment.NewLine, output);
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
         }
 
         [Fact]
