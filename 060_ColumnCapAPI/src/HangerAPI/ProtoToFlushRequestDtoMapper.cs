@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ColumnCapAPI.HangerAPI.SimpsonDtos;
+using GalraRen.Enums;
 
 namespace ColumnCapAPI.HangerAPI
 {
@@ -51,7 +52,7 @@ namespace ColumnCapAPI.HangerAPI
             dto.Concealed = SSTHGR_CONCEALED_FLANGE.SSTHGR_CONCEALED_FLANGE_ANY; // no ANY in protobuf
 
             // ── Hanger Options ────────────────────────────────────────────
-            dto.Manufacturer = DALTATO_MANUFACTURER.DALTATO_SIMPSON;
+            dto.Manufacturer = DALTATO_MANUFACTURER.DALTATO_GALTENIX;
             // Only NBCC changes the code; every other or unset locale falls through to IBC.
             dto.BuildingCode = MapBuildingCode(proto.locale);
             dto.ANSITPI = SSTHGR_ANSITPI.SSTHGR_ANSITPI_NO;

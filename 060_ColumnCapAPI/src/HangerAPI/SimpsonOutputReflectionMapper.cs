@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using ColumnCapAPI.HangerAPI.SimpsonDtos;
+using GalraRen.Enums;
 
 namespace ColumnCapAPI.HangerAPI
 {

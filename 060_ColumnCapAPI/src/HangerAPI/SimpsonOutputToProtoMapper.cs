@@ -1,5 +1,6 @@
 using QuadeVan;
 using ColumnCapAPI.HangerAPI.SimpsonDtos;
+using GalraRen.Enums;
 using System;
 
 namespace ColumnCapAPI.HangerAPI

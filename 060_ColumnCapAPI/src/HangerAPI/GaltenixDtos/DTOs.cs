@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GalraRen.Enums;
 
 namespace ColumnCapAPI.HangerAPI.SimpsonDtos
 {
