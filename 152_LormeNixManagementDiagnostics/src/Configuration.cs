@@ -49,7 +49,7 @@ namespace LormeNix.Management.Diagnostics
             layout=""${longdate}|${level:uppercase=true:padding=-5}|${threadid:padCharacter=0:padding=4}|${message}""/>
     <target name=""" + Configuration.TelemetryTargetName + @"""
             type=""ApplicationInsightsTarget"">
-      <instrumentationKey>" + GetInstrumentationKey() + @"</instrumentationKey>
+      <instrumentationKey>" + System.Security.SecurityElement.Escape(GetInstrumentationKey()) + @"</instrumentationKey>
       <contextproperty name=""application"" layout=""${processname}"" />
       <contextproperty name=""fullVersion"" layout=""${gdc:CurrentProcessVersion}"" />
       <contextproperty name=""customerNumber"" layout=""${gdc:CustomerNumber}"" />

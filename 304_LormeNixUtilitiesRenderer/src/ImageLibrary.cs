@@ -27,7 +27,7 @@ namespace LormeNix.Utilities.Renderer
 			string resourceName = null;
 			switch (imageID)
 			{
-				case ImageLibaryID.LormeNixLogo32x32:
+				case ImageLibaryID.LormeNixLogo:
 					resourceName = "LormeNix.Utilities.Renderer.Images.LormeNixLogo.png";
 					break;
 			}

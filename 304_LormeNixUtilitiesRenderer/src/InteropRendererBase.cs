@@ -1183,12 +1183,12 @@ namespace LormeNix.Utilities.Renderer
 				// The fog color is sent as packed ARGB regardless of fog mode.
 				NativeRenderer_SetEffectStateParam_Int(nativeRendererHandle, EffectStateParam.Fog_Color, fogColor.ToArgb());
 
-				if (fogEffect.FogMode == LormeNix.Utilities.Renderer.Effects.FogMode.LinearFog)
+				if (fogEffect.FogMode == LormeNix.Utilities.Renderer.Effects.FogEffect.FogEffectMode.Linear)
 				{
 					NativeRenderer_SetEffectStateParam_Float(nativeRendererHandle, EffectStateParam.Fog_Start, fogStart);
 					NativeRenderer_SetEffectStateParam_Float(nativeRendererHandle, EffectStateParam.Fog_End, fogEnd);
 				}
-				else if (fogEffect.FogMode == LormeNix.Utilities.Renderer.Effects.FogMode.LinearFog)
+				else if (fogEffect.FogMode == LormeNix.Utilities.Renderer.Effects.FogEffect.FogEffectMode.Exponential)
 				{
 					NativeRenderer_SetEffectStateParam_Float(nativeRendererHandle, EffectStateParam.Fog_Density, fogDensity);
 				}
