@@ -1,0 +1,103 @@
+// Stand-in for the theme manager of ActiproSoftware.Shared.Wpf: theme catalogs registered by name,
+// the resource dictionaries a catalog lists for its themes, tinted catalogs that recolour groups
+// of a base theme, and the theme set on an element. It applies no styles: the stand-in controls
+// draw with WPF's own.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Media;
+
+namespace ActiproSoftware.Windows.Themes
+{
+    public enum ThemeName
+    {
+        OfficeBlue,
+    }
+
+    /// <summary>A resource dictionary that applies while one of its themes is active.</summary>
+    public class ThemedResourceDictionaryReference
+    {
+        public Uri LocationUri { get; set; }
+
+        public IEnumerable<string> Themes { get; set; }
+    }
+
+    public abstract class ThemeCatalogBase
+    {
+        public abstract IEnumerable<ThemedResourceDictionaryReference> DictionaryReferences { get; }
+    }
+
+    public class TintGroup
+    {
+        public TintGroup(string name, Color tintColor)
+        {
+            Name = name;
+            TintColor = tintColor;
+        }
+
+        public string Name { get; }
+
+        public Color TintColor { get; }
+    }
+
+    public class TintGroupCollection : Collection<TintGroup>
+    {
+        /// <summary>Adds a group of each name, all tinted with one colour.</summary>
+        public void AddRange(IEnumerable<string> groupNames, Color tintColor)
+        {
+            foreach (string name in groupNames)
+                Add(new TintGroup(name, tintColor));
+        }
+    }
+
+    /// <summary>Named sets of tint groups, each the parts of a control that share a colour.</summary>
+    public static class TintGroupSets
+    {
+        public static readonly IEnumerable<string> ApplicationMenu = new[] { "ApplicationMenu" };
+    }
+
+    /// <summary>A theme named by the catalog, built from a base theme with some groups tinted.</summary>
+    public class TintedThemeCatalog : ThemeCatalogBase
+    {
+        public TintedThemeCatalog(string themeName, string baseThemeName)
+        {
+            ThemeName = themeName;
+            BaseThemeName = baseThemeName;
+        }
+
+        public string ThemeName { get; }
+
+        public string BaseThemeName { get; }
+
+        public TintGroupCollection TintGroups { get; } = new TintGroupCollection();
+
+        /// <summary>A tinted theme loads no dictionaries of its own: it recolours its base theme.</summary>
+        public override IEnumerable<ThemedResourceDictionaryReference> DictionaryReferences
+        {
+            get { return new ThemedResourceDictionaryReference[0]; }
+        }
+    }
+
+    public static class ThemeManager
+    {
+        public static readonly DependencyProperty ThemeProperty =
+            DependencyProperty.RegisterAttached("Theme", typeof(string), typeof(ThemeManager));
+
+        private static readonly Dictionary<string, ThemeCatalogBase> _catalogs = new Dictionary<string, ThemeCatalogBase>();
+
+        /// <summary>Registers the catalog under the name; a second registration replaces the first.</summary>
+        public static void RegisterThemeCatalog(string name, ThemeCatalogBase catalog)
+        {
+            if (catalog == null)
+                throw new ArgumentNullException(nameof(catalog));
+            lock (_catalogs)
+                _catalogs[name] = catalog;
+        }
+
+        public static void SetTheme(DependencyObject obj, string themeName)
+        {
+            obj.SetValue(ThemeProperty, themeName);
+        }
+    }
+}
