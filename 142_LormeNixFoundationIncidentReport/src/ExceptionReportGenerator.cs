@@ -267,6 +267,14 @@ namespace LormeNix.Foundation.IncidentReportClient
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="ExceptionReportGenerator"/> class that shows tech support in its UI or not.
+        /// </summary>
+        public ExceptionReportGenerator(string applicationName, bool showTechSupport) : this(applicationName)
+        {
+            _showTechSupport = showTechSupport;
+        }
+
+        /// <summary>
         /// Captures a screenshot and saves it to disk.
         /// </summary>
         /// <returns></returns>

@@ -442,7 +442,7 @@ namespace LormeNix.Infrastructure.Entity
 		{
 			// Only a shallow copy that ignores all copyable fields is written, so the entity's
 			// object graph is not serialized along with it.
-			_shallowClonedEntity = ChangedEntityHelper.Clone(this._entity, CopyMethod.Shallow, CopyIgnoreFields.All);
+			_shallowClonedEntity = ChangedEntityHelper.Clone(this._entity, CopyMethod.Shallow, CopyIgnoreFields.AllEntities);
 		}
 
 		[OnSerialized]

@@ -16,6 +16,11 @@ namespace LormeNix.Infrastructure.Entity
     /// For change reason (loading does not modify an object),
     /// </summary>
     Loaded,
-    Unloaded
+    Unloaded,
+    /// <summary>
+    /// The status is not known, as for an entity with no change of its own: its children are not
+    /// reported as added or removed with it.
+    /// </summary>
+    Unknown
   }
 }

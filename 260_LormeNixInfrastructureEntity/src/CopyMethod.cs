@@ -12,6 +12,10 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// This will traverse the entire object graph copying everything farther down.
     /// </summary>
-    Deep
+    Deep,
+    /// <summary>
+    /// Nothing is copied.
+    /// </summary>
+    Disabled
   }
 }

@@ -88,7 +88,8 @@ namespace LormeNix.Foundation.Utilities.Security
       {
         lock (_cryptoServiceProvider)
         {
-          if (_encryptor == null)
+          // A transform that cannot be reused (Mono's keeps its chaining state) is made anew for each use.
+          if (_encryptor == null || !_encryptor.CanReuseTransform)
           {
             _encryptor = _cryptoServiceProvider.CreateEncryptor();
           }
@@ -107,7 +108,8 @@ namespace LormeNix.Foundation.Utilities.Security
       {
         lock (_cryptoServiceProvider)
         {
-          if (_decryptor == null)
+          // A transform that cannot be reused (Mono's keeps its chaining state) is made anew for each use.
+          if (_decryptor == null || !_decryptor.CanReuseTransform)
           {
             _decryptor = _cryptoServiceProvider.CreateDecryptor();
           }
