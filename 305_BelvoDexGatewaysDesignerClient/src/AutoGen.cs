@@ -261,6 +261,10 @@ namespace BelvoDex.Gateways.Designer.Client.Common {
         LockedByAnotherUser = 3,
         /// <summary>Lock Available</summary>
         LockAvailable = 4,
+        /// <summary>Leased by the current user</summary>
+        ModifiedByCurrentUser = 5,
+        /// <summary>Locked while it is rendered</summary>
+        LockedForRenderer = 6,
     }
 
     /// <summary>The resulting status of a Pamir 3d export</summary>
@@ -305,6 +309,8 @@ namespace BelvoDex.Gateways.Designer.Client.Common {
         UnknownServerError = 18,
         /// <summary>Unknown error</summary>
         UnknownError = 19,
+        /// <summary>Error when adding a model file to a project that was created</summary>
+        AddModelFileAfterProjectError = 20,
     }
 
     /// <summary>The resulting status of a Pamir 3d import</summary>

@@ -5,7 +5,7 @@ namespace BelvoDex.Gateways.Designer.Client.Common
     /// </summary>
     public sealed class FileLock
     {
-        internal FileLock(FileLockStatus status, string lockOwnerName)
+        internal FileLock(FileLockStatus status, string lockOwnerName = null)
         {
             Status = status;
 
@@ -19,15 +19,15 @@ namespace BelvoDex.Gateways.Designer.Client.Common
     public static class FileLockStatusExtensions
     {
         /// <summary>
-        /// Error, NotFound, Locked and LockedForRenderer count as failure; every other status,
+        /// Failed, FileNotExist, Locked and LockedForRenderer count as failure; every other status,
         /// including any added later, counts as success.
         /// </summary>
         public static bool IsFailure(this FileLockStatus status)
         {
             switch (status)
             {
-                case FileLockStatus.Error:
-                case FileLockStatus.NotFound:
+                case FileLockStatus.Failed:
+                case FileLockStatus.FileNotExist:
                 case FileLockStatus.Locked:
                 case FileLockStatus.LockedForRenderer:
                     return true;

@@ -85,7 +85,7 @@ namespace BelvoDex.Gateways.Designer.Client.FileLeaseManager
                 var releaseResult = await _cloudApi.ModelFileApi.ReleaseLeaseAsync(parameters);
                 // false from the server is reported as UnexpectedFailure, not as success.
                 return releaseResult ?
-                      FileLockReleaseStatus.Success : FileLockReleaseStatus.UnexpectedFailure;
+                      FileLockReleaseStatus.ReleaseSuccess : FileLockReleaseStatus.UnexpectedFailure;
             }
             catch (BelvoDexApiException e)
             {
@@ -134,7 +134,7 @@ namespace BelvoDex.Gateways.Designer.Client.FileLeaseManager
                     // who holds the lock.
                     return new FileLock(leaseDetailsResponse.HasCurrentUserTheLease ? 
                         FileLockStatus.ModifiedByCurrentUser : 
-                        FileLockStatus.ModifiedByAnotherUser, leaseDetailsResponse.LeaseOwnerDisplayName);
+                        FileLockStatus.LockedByAnotherUser, leaseDetailsResponse.LeaseOwnerDisplayName);
                 }
                 return new FileLock(FileLockStatus.LockAvailable);
             }

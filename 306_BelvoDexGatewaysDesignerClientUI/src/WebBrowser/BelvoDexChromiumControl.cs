@@ -205,7 +205,7 @@ namespace BelvoDex.Gateways.Designer.Client.UI.WebBrowser
 
         private static string GetLanguageCode()
         {
-            return _browserConfiguration.LanguageCode();
+            return _browserConfiguration.LanguageCode;
         }
 
         private void SetLanguage(string languageCode)
