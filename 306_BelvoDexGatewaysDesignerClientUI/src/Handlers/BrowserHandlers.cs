@@ -25,23 +25,23 @@ namespace BelvoDex.Gateways.Designer.Client.UI.Handlers
     /// <summary>Answers the portal's requests of the designer: scheme for the designer program.</summary>
     public sealed class SchemeHandlerFactory : ISchemeHandlerFactory
     {
+        private readonly DesignerApp _designerApp;
+
         public SchemeHandlerFactory(DesignerApp designerApp)
         {
-            DesignerApp = designerApp;
+            _designerApp = designerApp;
         }
-
-        public DesignerApp DesignerApp { get; }
     }
 
     /// <summary>The keys pressed in the browser, for the designer program.</summary>
     public sealed class KeyboardHandler : IKeyboardHandler
     {
+        private readonly DesignerApp _designerApp;
+
         public KeyboardHandler(DesignerApp designerApp)
         {
-            DesignerApp = designerApp;
+            _designerApp = designerApp;
         }
-
-        public DesignerApp DesignerApp { get; }
     }
 
     /// <summary>The browser's requests.</summary>
@@ -52,11 +52,11 @@ namespace BelvoDex.Gateways.Designer.Client.UI.Handlers
     /// <summary>The messages of the page's render process, for the panel's host.</summary>
     public sealed class RenderProcessMessageHandler : IRenderProcessMessageHandler
     {
+        private readonly IBelvoDexWebEventHandler _browserEventHandler;
+
         public RenderProcessMessageHandler(IBelvoDexWebEventHandler browserEventHandler)
         {
-            BrowserEventHandler = browserEventHandler;
+            _browserEventHandler = browserEventHandler;
         }
-
-        public IBelvoDexWebEventHandler BrowserEventHandler { get; }
     }
 }
