@@ -1,5 +1,5 @@
 using LormeNix.Reporting.ReportEngine.Resources;
-using PdfSharp.Pdf.Filters;
+using PdfSharpCore.Pdf.Filters;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

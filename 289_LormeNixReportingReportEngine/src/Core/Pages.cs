@@ -3,8 +3,8 @@ using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
 using LormeNix.Reporting.ReportEngine.Resources;
 
 namespace LormeNix.Reporting.ReportEngine.Core

@@ -8,9 +8,9 @@ using System.Linq;
 using System.Runtime;
 using System.Windows;
 
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.Annotations;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.Annotations;
 
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Utilities.MathHelper;

@@ -210,7 +210,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// A hidden list opens no fragment, and false is returned.
         /// </summary>
-        public bool ListStart(LormeNix.Reporting.ReportEngine.List list, Row row)
+        public bool ListStart(LormeNix.Reporting.ReportEngine.Core.List list, Row row)
         {
             bool repeat = !list.IsHidden(_report, row);
             if (repeat)
@@ -225,7 +225,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// With no open fragment the list's output was written directly, so only the line is ended
         /// here.
         /// </summary>
-        public void ListEnd(LormeNix.Reporting.ReportEngine.List list, Row row)
+        public void ListEnd(LormeNix.Reporting.ReportEngine.Core.List list, Row row)
         {
             if (_dataRegionFragment == null)
             {
@@ -238,7 +238,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return;
         }
 
-        public void ListEntryBegin(LormeNix.Reporting.ReportEngine.List list, Row row)
+        public void ListEntryBegin(LormeNix.Reporting.ReportEngine.Core.List list, Row row)
         {
             AddRowEntry();
             return;
@@ -247,7 +247,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// With no open fragment the entry was written directly and just ends its line.
         /// </summary>
-        public void ListEntryEnd(LormeNix.Reporting.ReportEngine.List list, Row row)
+        public void ListEntryEnd(LormeNix.Reporting.ReportEngine.Core.List list, Row row)
         {
             if (_dataRegionFragment == null)
             {

@@ -16,9 +16,9 @@ using LormeNix.Reporting.ReportEngine.Internal;
 using LormeNix.Reporting.ReportEngine.Resources;
 using LormeNix.Reporting.Utilities.MathHelper;
 using Colors = System.Windows.Media.Colors;
-using Matrix = LormeNix.Reporting.ReportEngine.Matrix;
-using Rectangle = LormeNix.Reporting.ReportEngine.Rectangle;
-using Table = LormeNix.Reporting.ReportEngine.Table;
+using Matrix = LormeNix.Reporting.ReportEngine.Core.Matrix;
+using Rectangle = LormeNix.Reporting.ReportEngine.Core.Rectangle;
+using Table = LormeNix.Reporting.ReportEngine.Core.Table;
 
 #endregion -- using --
 

@@ -10,9 +10,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
 
 namespace LormeNix.Reporting.ReportEngine.Core
 {

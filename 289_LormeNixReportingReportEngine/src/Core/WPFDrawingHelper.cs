@@ -1,8 +1,8 @@
 using System;
 
-using PdfSharp.Drawing;
-using PdfSharp.Drawing.Layout;
-using PdfSharp.Pdf;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Drawing.Layout;
+using PdfSharpCore.Pdf;
 
 using System.Collections.Generic;
 using LormeNix.Reporting.SystemHelper;
@@ -87,20 +87,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             bitStyle |= 1;
                         }
 
-                        PdfSharp.Drawing.XFontStyle style;
+                        PdfSharpCore.Drawing.XFontStyle style;
                         switch (bitStyle)
                         {
                             case 1:
-                                style = PdfSharp.Drawing.XFontStyle.Bold;
+                                style = PdfSharpCore.Drawing.XFontStyle.Bold;
                                 break;
                             case 2:
-                                style = PdfSharp.Drawing.XFontStyle.Italic;
+                                style = PdfSharpCore.Drawing.XFontStyle.Italic;
                                 break;
                             case 3:
-                                style = PdfSharp.Drawing.XFontStyle.BoldItalic;
+                                style = PdfSharpCore.Drawing.XFontStyle.BoldItalic;
                                 break;
                             default:
-                                style = PdfSharp.Drawing.XFontStyle.Regular;
+                                style = PdfSharpCore.Drawing.XFontStyle.Regular;
                                 break;
                         }
 
@@ -115,23 +115,23 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         {
                             if (drawingFontFamily.IsStyleAvailable(System.Drawing.FontStyle.Regular))
                             {
-                                style = PdfSharp.Drawing.XFontStyle.Regular;
+                                style = PdfSharpCore.Drawing.XFontStyle.Regular;
                             }
                             else if (drawingFontFamily.IsStyleAvailable(System.Drawing.FontStyle.Italic))
                             {
-                                style = PdfSharp.Drawing.XFontStyle.Italic;
+                                style = PdfSharpCore.Drawing.XFontStyle.Italic;
                             }
                             else if (drawingFontFamily.IsStyleAvailable(System.Drawing.FontStyle.Bold))
                             {
-                                style = PdfSharp.Drawing.XFontStyle.Bold;
+                                style = PdfSharpCore.Drawing.XFontStyle.Bold;
                             }
                             else if (drawingFontFamily.IsStyleAvailable(System.Drawing.FontStyle.Underline))
                             {
-                                style = PdfSharp.Drawing.XFontStyle.Underline;
+                                style = PdfSharpCore.Drawing.XFontStyle.Underline;
                             }
                             else if (drawingFontFamily.IsStyleAvailable(System.Drawing.FontStyle.Strikeout))
                             {
-                                style = PdfSharp.Drawing.XFontStyle.Strikeout;
+                                style = PdfSharpCore.Drawing.XFontStyle.Strikeout;
                             }
                         }
 
@@ -187,7 +187,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             if (cvWidth > size.Width)
                             {
                                 XTextFormatter tf = new XTextFormatter(xGraphics);
-                                tf.Alignment = PdfSharp.Drawing.Layout.XParagraphAlignment.Justify;
+                                tf.Alignment = PdfSharpCore.Drawing.Layout.XParagraphAlignment.Justify;
                                 // The box has zero height. XTextFormatter lays the text out from
                                 // the box's top-left corner, here the glyph run's baseline origin.
                                 tf.DrawString(textToDraw, font, foregroundBrush, new XRect(glyphRun.BaselineOrigin.X, glyphRun.BaselineOrigin.Y, width, 0.0));

@@ -12,7 +12,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
     /// One report setting as read from a package. Id and Name are the same value and are fixed at
     /// construction.
     /// </summary>
-    public class PackagedSettingDefinition : IReportDefinitionSettingDefinition
+    public partial class PackagedSettingDefinition : IReportDefinitionSettingDefinition
     {
         private string _name;
         private Guid? _sharedDefinitionId;

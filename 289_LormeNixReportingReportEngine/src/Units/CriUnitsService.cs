@@ -1,5 +1,5 @@
 using LormeNix.Foundation.Units;
-using LormeNix.Foundation.Units.Constants;
+using static LormeNix.Foundation.Units.Constants;
 using LormeNix.Reporting.ReportEngine.Constants;
 
 namespace LormeNix.Reporting.ReportEngine.Units

@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using System.Xml;
+
+namespace LormeNix.Reporting.SystemHelper
+{
+    /// <summary>
+    /// Reading and writing of the engine's XML: elements named by the callers, values parsed by
+    /// the TryParse method handed in, and values written in the invariant culture.
+    /// </summary>
+    public static class XmlHelper
+    {
+        public delegate bool TryParse<T>(string text, out T value);
+
+        public static bool TryParseString(string text, out string value)
+        {
+            value = text;
+            return true;
+        }
+
+        #region Reading XmlNode
+
+        /// <summary>The node itself when it has the name, else its child of that name.</summary>
+        private static XmlNode FindElement(XmlNode node, string name)
+        {
+            if (node == null)
+                return null;
+            if (node.Name == name)
+                return node;
+            foreach (XmlNode child in node.ChildNodes)
+            {
+                if (child.Name == name)
+                    return child;
+            }
+            return null;
+        }
+
+        // The out form answers whether the element was found and parsed; 'required' only tells it
+        // apart from the ref form, which keeps the value as it was.
+        public static bool Deserialise<T>(XmlNode node, string name, TryParse<T> tryParse, out T value, bool required = true)
+        {
+            XmlNode element = FindElement(node, name);
+            value = default(T);
+            return element != null && tryParse(element.InnerText, out value);
+        }
+
+        /// <summary>Keeps the value as it was when the element is missing or does not parse.</summary>
+        public static void Deserialise<T>(XmlNode node, string name, TryParse<T> tryParse, ref T value)
+        {
+            if (Deserialise(node, name, tryParse, out T parsed))
+                value = parsed;
+        }
+
+        public static void Deserialise(XmlNode node, string name, ref string value)
+        {
+            Deserialise(node, name, TryParseString, ref value);
+        }
+
+        /// <summary>An empty element gives null; a value that does not parse answers false.</summary>
+        public static bool DeserialiseNullable<T>(XmlNode node, string name, TryParse<T> tryParse, out T? value, bool required = true) where T : struct
+        {
+            value = null;
+            XmlNode element = FindElement(node, name);
+            if (element == null || string.IsNullOrWhiteSpace(element.InnerText))
+                return element != null;
+            if (!tryParse(element.InnerText, out T parsed))
+                return false;
+            value = parsed;
+            return true;
+        }
+
+        public static void DeserialiseNullable<T>(XmlNode node, string name, TryParse<T> tryParse, ref T? value) where T : struct
+        {
+            if (DeserialiseNullable(node, name, tryParse, out T? parsed))
+                value = parsed;
+        }
+
+        public static void DeserialiseCollection<T>(XmlNode node, string collectionName, ICollection<T> collection, string itemName, TryParse<T> tryParse)
+        {
+            XmlNode element = FindElement(node, collectionName);
+            if (element == null)
+                return;
+            collection.Clear();
+            foreach (XmlNode child in element.ChildNodes)
+            {
+                if (child.Name == itemName && tryParse(child.InnerText, out T item))
+                    collection.Add(item);
+            }
+        }
+
+        public static void DeserialiseDictionary<TKey, TValue>(XmlNode node, string dictionaryName, IDictionary<TKey, TValue> dictionary,
+            string keyName, TryParse<TKey> tryParseKey, string valueName, TryParse<TValue> tryParseValue)
+        {
+            XmlNode element = FindElement(node, dictionaryName);
+            if (element == null)
+                return;
+            dictionary.Clear();
+            foreach (XmlNode entry in element.ChildNodes)
+            {
+                if (Deserialise(entry, keyName, tryParseKey, out TKey key) && Deserialise(entry, valueName, tryParseValue, out TValue value))
+                    dictionary[key] = value;
+            }
+        }
+
+        public static XmlNode CreateXmlFragment(string xml)
+        {
+            var document = new XmlDocument();
+            document.LoadXml(xml);
+            return document.DocumentElement;
+        }
+
+        #endregion
+
+        #region Writing
+
+        private static string ToText(object value)
+        {
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Writes the element unless the value equals its default.</summary>
+        public static void Serialise<T>(XmlWriter writer, string name, T value, T defaultValue)
+        {
+            if (!EqualityComparer<T>.Default.Equals(value, defaultValue) && value != null)
+                writer.WriteElementString(name, ToText(value));
+        }
+
+        public static void SerialiseCollection<T>(XmlWriter writer, string collectionName, string itemName, IEnumerable<T> collection)
+        {
+            if (collection == null)
+                return;
+            writer.WriteStartElement(collectionName);
+            foreach (T item in collection)
+                writer.WriteElementString(itemName, ToText(item));
+            writer.WriteEndElement();
+        }
+
+        public static void SerialiseDictionary<TKey, TValue>(XmlWriter writer, string dictionaryName, string keyName, string valueName, IDictionary<TKey, TValue> dictionary)
+        {
+            if (dictionary == null)
+                return;
+            writer.WriteStartElement(dictionaryName);
+            foreach (var pair in dictionary)
+            {
+                writer.WriteStartElement("Entry");
+                writer.WriteElementString(keyName, ToText(pair.Key));
+                writer.WriteElementString(valueName, ToText(pair.Value));
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+        }
+
+        public static void WriteGuidElement(XmlWriter writer, string name, Guid value)
+        {
+            writer.WriteElementString(name, value.ToString());
+        }
+
+        public static void WriteNullableGuidElement(XmlWriter writer, string name, Guid? value)
+        {
+            if (value.HasValue)
+                WriteGuidElement(writer, name, value.Value);
+        }
+
+        public static void WritePopulatedStringElement(XmlWriter writer, string name, string value)
+        {
+            if (!string.IsNullOrEmpty(value))
+                writer.WriteElementString(name, value);
+        }
+
+        #endregion
+
+        #region Reading XmlReader
+
+        public static XmlReader ReadXmlString(string xml)
+        {
+            return XmlReader.Create(new StringReader(xml ?? string.Empty));
+        }
+
+        /// <summary>Moves to the document's root element; false when there is none.</summary>
+        public static bool TryReadToRootElement(XmlReader reader)
+        {
+            try
+            {
+                return reader.MoveToContent() == XmlNodeType.Element;
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Reads on to the next element of the name, within the current element.</summary>
+        public static bool GetNextNamedElement(this XmlReader reader, string name)
+        {
+            while (reader.Read())
+            {
+                if (reader.NodeType == XmlNodeType.Element && reader.LocalName == name)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>The text of the current element; the reader moves past it.</summary>
+        public static string ReadElementAsText(this XmlReader reader)
+        {
+            reader.MoveToContent();
+            return reader.IsEmptyElement ? ReadEmpty(reader) : reader.ReadElementContentAsString();
+        }
+
+        private static string ReadEmpty(XmlReader reader)
+        {
+            reader.Read();
+            return string.Empty;
+        }
+
+        public static bool TryReadGuid(XmlReader reader, ref Guid value)
+        {
+            if (Guid.TryParse(ReadElementAsText(reader), out Guid parsed))
+            {
+                value = parsed;
+                return true;
+            }
+            return false;
+        }
+
+        public static void SkipXmlElement(XmlReader reader)
+        {
+            reader.Skip();
+        }
+
+        /// <summary>Writes the reader's current start element and its attributes.</summary>
+        public static void CopyStartElement(XmlReader reader, XmlWriter writer)
+        {
+            writer.WriteStartElement(reader.Prefix, reader.LocalName, reader.NamespaceURI);
+            writer.WriteAttributes(reader, true);
+            reader.MoveToElement();
+        }
+
+        #endregion
+
+        #region Compression
+
+        public static string CompressToBase64(string text)
+        {
+            using (var buffer = new MemoryStream())
+            {
+                using (var zip = new GZipStream(buffer, CompressionMode.Compress))
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
+                    zip.Write(bytes, 0, bytes.Length);
+                }
+                return Convert.ToBase64String(buffer.ToArray());
+            }
+        }
+
+        public static string DecompressFromBase64(string base64)
+        {
+            using (var zip = new GZipStream(new MemoryStream(Convert.FromBase64String(base64)), CompressionMode.Decompress))
+            using (var reader = new StreamReader(zip, Encoding.UTF8))
+                return reader.ReadToEnd();
+        }
+
+        #endregion
+    }
+}

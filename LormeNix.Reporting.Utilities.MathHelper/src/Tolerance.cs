@@ -1,0 +1,42 @@
+// The reporting math helpers (LormeNix.Reporting.Utilities.MathHelper), a missing assembly of the
+// suite, written from the report engine's callers.
+using System;
+
+namespace LormeNix.Reporting.Utilities.MathHelper
+{
+    /// <summary>
+    /// Comparisons of doubles within a tolerance.
+    /// </summary>
+    public static class Tolerance
+    {
+        public static bool IsNearEqual(double value1, double value2, double tolerance)
+        {
+            return Math.Abs(value1 - value2) <= tolerance;
+        }
+
+        public static bool IsNearZero(double value, double tolerance)
+        {
+            return Math.Abs(value) <= tolerance;
+        }
+
+        public static bool IsGreaterThanOrNearEqual(double value1, double value2, double tolerance)
+        {
+            return value1 > value2 || IsNearEqual(value1, value2, tolerance);
+        }
+
+        public static bool IsLessThanOrNearEqual(double value1, double value2, double tolerance)
+        {
+            return value1 < value2 || IsNearEqual(value1, value2, tolerance);
+        }
+    }
+}
+
+namespace LormeNix.Reporting.MathHelper
+{
+    /// <summary>
+    /// The namespace that the collation modifiers import; they call none of its types.
+    /// </summary>
+    public static class NamespaceMarker
+    {
+    }
+}
