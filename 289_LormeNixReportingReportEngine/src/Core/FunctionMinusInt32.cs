@@ -1,0 +1,31 @@
+using System;
+using System.Globalization;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// Subtraction of two integers.
+    /// </summary>
+    [Serializable]
+    internal class FunctionMinusInt32 : FunctionBinary
+    {
+        public FunctionMinusInt32(IExpr lhs, IExpr rhs) : base(lhs, rhs)
+        {
+        }
+
+        public override TypeCode GetTypeCode() { return TypeCode.Int32; }
+
+        protected override IExpr Fold() { return new ConstantInteger(EvaluateInt32(null, null).ToString(CultureInfo.InvariantCulture)); }
+
+        public override object Evaluate(Report report, Row row) { return EvaluateInt32(report, row); }
+
+        public override int EvaluateInt32(Report report, Row row)
+        {
+            int lhs = Lhs.EvaluateInt32(report, row);
+            int rhs = Rhs.EvaluateInt32(report, row);
+            return lhs - rhs;
+        }
+
+        public override double EvaluateDouble(Report report, Row row) { return EvaluateInt32(report, row); }
+    }
+}

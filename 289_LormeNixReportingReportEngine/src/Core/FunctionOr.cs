@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// Logical Or; the right side is evaluated only when the left is false.
+    /// </summary>
+    [Serializable]
+    internal class FunctionOr : FunctionBinary
+    {
+        public FunctionOr(IExpr lhs, IExpr rhs) : base(lhs, rhs)
+        {
+        }
+
+        public override TypeCode GetTypeCode() { return TypeCode.Boolean; }
+
+        protected override IExpr Fold() { return new ConstantBoolean(EvaluateBoolean(null, null)); }
+
+        public override object Evaluate(Report report, Row row) { return EvaluateBoolean(report, row); }
+
+        public override bool EvaluateBoolean(Report report, Row row)
+        {
+            return Lhs.EvaluateBoolean(report, row) || Rhs.EvaluateBoolean(report, row);
+        }
+    }
+}
