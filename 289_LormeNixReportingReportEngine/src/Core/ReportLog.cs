@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// The errors and warnings of one report: each is kept as a line that tells its severity
+    /// (1 to 4 warnings, higher errors), and the highest severity seen is kept.
+    /// </summary>
+    public class ReportLog
+    {
+        private readonly List<string> _errorItems = new List<string>();
+
+        public List<string> ErrorItems
+        {
+            get { return _errorItems; }
+        }
+
+        public int MaxSeverity { get; private set; }
+
+        public void LogError(int severity, string message)
+        {
+            string format = EngineResourceHelper.GetResourceString("RDLEngine_ReportLog_Severity");
+            _errorItems.Add(string.Format(CultureInfo.CurrentCulture, format, Convert.ToString(severity, CultureInfo.InvariantCulture), message));
+            MaxSeverity = Math.Max(MaxSeverity, severity);
+        }
+    }
+}
