@@ -29,11 +29,11 @@ namespace LormeNix.TransferCenter.Logic
     /// </summary>
     MessageBoxEx.ResultValue ShowWarningMessage(Window owner, string message, IntPtr? ownerHandle = null);
 
-    void ShowErrorMessages(Window owner, string message, System.Collections.Generic.IEnumerable<string> errors = null, IntPtr? ownerHandle = null);
+    void ShowErrorMessages(Window owner, string label, System.Collections.Generic.IEnumerable<string> errors = null, IntPtr? ownerHandle = null);
 
     void ShowError(Window owner, string message, Exception e = null, IntPtr? ownerHandle = null);
 
-    MessageBoxEx.ResultValue ShowConfirmDialog(Window owner, string message, string title, MessageBoxEx.MessageBoxExButton buttonOption, IntPtr? ownerHandle = null);
+    MessageBoxEx.ResultValue ShowConfirmDialog(Window owner, string message, string label, MessageBoxEx.MessageBoxExButton buttons = MessageBoxEx.MessageBoxExButton.OKCancel, IntPtr? ownerHandle = null);
 
     /// <summary>
     /// Returns false if the user cancels, and both passwords come back only through the out

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Reflection;
 using LormeNix.TransferCenter.SharedTypes;
+using MetaData = LormeNix.TransferCenter.SharedTypes.MetaData;
 
 
 namespace LormeNix.TransferCenter.Logic;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Exceptions;
-using LormeNix.Foundation.Utilities.Helpers;
 using LormeNix.Foundation.Utilities.Security;
 using LormeNix.TransferCenter.SharedTypes;
 using Microsoft.Win32;
@@ -21,7 +20,7 @@ namespace LormeNix.TransferCenter.Logic {
 		/// </summary>
 		public RegistryService() {
 			// force conversion of single line endpoint credentials
-			using (var key = GetRegistryKey(null, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
+			using (var key = GetRegistryKey(null, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
 				if (key != null) {
 					const string linkUserNameV0 = "LinkUserName.0";
 					const string linkPasswordV0 = "LinkPassword.0";
@@ -76,7 +75,7 @@ namespace LormeNix.TransferCenter.Logic {
 		/// return an empty string rather than null when unset.
 		/// </summary>
 		public string GetDefaultEndpointId() {
-			return GetRegistryValue<string>(_endpointsRootKey, ConfigurationLevel.AllUsers, _defaultKey) ?? String.Empty;
+			return GetRegistryValue<string>(_endpointsRootKey, ConfigurationLevel.System, _defaultKey) ?? String.Empty;
 		}
 
 		/// <summary>
@@ -85,7 +84,7 @@ namespace LormeNix.TransferCenter.Logic {
 		/// </summary>
 		public IEnumerable<Endpoint> GetEndpoints() {
 			var retval = new List<Endpoint>();
-			using (var endpointsKey = GetRegistryKey(_endpointsRootKey, ConfigurationLevel.AllUsers, RegistryKeyPermissionCheck.ReadSubTree, false)) {
+			using (var endpointsKey = GetRegistryKey(_endpointsRootKey, ConfigurationLevel.System, RegistryKeyPermissionCheck.ReadSubTree, false)) {
 				if (endpointsKey != null) {
 					foreach (var endpointSubKeyName in endpointsKey.GetSubKeyNames()) {
 						using (var endpointSubKey = endpointsKey.OpenSubKey(endpointSubKeyName)) {
@@ -116,7 +115,7 @@ namespace LormeNix.TransferCenter.Logic {
 
 			EndpointCredentials retval = null;
 			var fullPath = Path.Combine(_endpointsRootKey, endpointId);
-			using (var key = GetRegistryKey(fullPath, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadSubTree, false)) {
+			using (var key = GetRegistryKey(fullPath, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadSubTree, false)) {
 				if (null != key) {
 					retval = new EndpointCredentials();
 					retval.UserName = key.GetValue(_linkUserNameKey) as string;
@@ -144,14 +143,14 @@ namespace LormeNix.TransferCenter.Logic {
 		/// </summary>
 		private void SetEndpointCredentials(string endpointId, string userName, byte[] password) {
 			var endpointPath = Path.Combine(_endpointsRootKey, endpointId);
-			using (var key = GetRegistryKey(endpointPath, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadWriteSubTree, true)) {
+			using (var key = GetRegistryKey(endpointPath, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadWriteSubTree, true)) {
 				key.SetValue(_linkUserNameKey, userName, RegistryValueKind.String);
 				key.SetValue(_linkPasswordKey, password, RegistryValueKind.Binary);
 			}
 		}
 
 		public string GetCurrentEndpointId() {
-			return GetRegistryValue<string>(_endpointsRootKey, ConfigurationLevel.CurrentUser, _currentKey) ?? String.Empty;
+			return GetRegistryValue<string>(_endpointsRootKey, ConfigurationLevel.User, _currentKey) ?? String.Empty;
 		}
 
 		public void SetCurrentEndpointId(string endpointId) {
@@ -163,7 +162,7 @@ namespace LormeNix.TransferCenter.Logic {
 		}
 
 		public string GetUISettings() {
-			return GetRegistryValue<string>(_settingsRootKeyV1, ConfigurationLevel.CurrentUser, _uiSettingsKey) ?? String.Empty;
+			return GetRegistryValue<string>(_settingsRootKeyV1, ConfigurationLevel.User, _uiSettingsKey) ?? String.Empty;
 		}
 
 		public void SetUISettings(string settingsXml) {
@@ -226,7 +225,7 @@ namespace LormeNix.TransferCenter.Logic {
 			if (key == null) {
 				throw new ArgumentNullException("key");
 			}
-			using (var pathKey = GetRegistryKey(key.Path, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
+			using (var pathKey = GetRegistryKey(key.Path, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
 				if (pathKey != null) {
 					var baseName = key.Name + ".";
 					var valueNames = from s in pathKey.GetValueNames()
@@ -254,7 +253,7 @@ namespace LormeNix.TransferCenter.Logic {
 
 			// For "A\B" the parent is "A". A single-segment path gives an empty parent, which
 			// resolves to the TransferCenter root.
-			using (var parentPathKey = GetRegistryKey(Path.GetDirectoryName(key.Path), ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
+			using (var parentPathKey = GetRegistryKey(Path.GetDirectoryName(key.Path), ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadWriteSubTree, false)) {
 				if (null == parentPathKey) {
 					return;
 				}
@@ -277,7 +276,7 @@ namespace LormeNix.TransferCenter.Logic {
 		/// Always writes to the current user and creates the key path if needed.
 		/// </summary>
 		private void SetRegistryValue(string path, string valueKey, object value, RegistryValueKind kind) {
-			using (var key = GetRegistryKey(path, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadWriteSubTree, true)) {
+			using (var key = GetRegistryKey(path, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadWriteSubTree, true)) {
 				key.SetValue(valueKey, value, kind);
 			}
 		}
@@ -335,7 +334,7 @@ namespace LormeNix.TransferCenter.Logic {
 			}
 
 			if (!String.IsNullOrWhiteSpace(key.Name)) {
-				using (var pathKey = GetRegistryKey(key.Path, ConfigurationLevel.CurrentUser, RegistryKeyPermissionCheck.ReadSubTree, false)) {
+				using (var pathKey = GetRegistryKey(key.Path, ConfigurationLevel.User, RegistryKeyPermissionCheck.ReadSubTree, false)) {
 					if (pathKey != null) {
 						// Parse all of the values that match our name
 						var matchingValues = from s in pathKey.GetValueNames()
@@ -398,9 +397,9 @@ namespace LormeNix.TransferCenter.Logic {
 
 		private RegistryHive GetRegistryHive(ConfigurationLevel level) {
 			switch (level) {
-				case ConfigurationLevel.AllUsers:
+				case ConfigurationLevel.System:
 					return RegistryHive.LocalMachine;
-				case ConfigurationLevel.CurrentUser:
+				case ConfigurationLevel.User:
 					return RegistryHive.CurrentUser;
 
 				default:

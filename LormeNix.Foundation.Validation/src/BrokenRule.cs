@@ -9,7 +9,7 @@ namespace LormeNix.Foundation.Validation
     /// parameters the message is formatted with and the exception behind it, if any.
     /// </summary>
     [Serializable]
-    public class BrokenRule
+    public partial class BrokenRule
     {
         public BrokenRule(string messageOrMessageId, IEnumerable<string> parameters, Exception exception)
         {

@@ -38,7 +38,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.JobPackages
             // string, never null. Their getters are not called at all in that case. For example,
             // with only the wizard flag set, both code-number and description fields come back
             // empty.
-            jobSummary.Standard = new Standard()
+            jobSummary.Standard = new Schema.Standard()
             {
                 IsPreApprovedLabeledStandard = isPreApprovedLabeledStandard,
                 IsWizardStandard = isWizardStandard,

@@ -147,7 +147,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
                 return TopChordBracing.OneAndOneHalfInchHatChannel;
             }
 
-            return TopChordBracing.None;
+            return TopChordBracing.Invalid;
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
                 return BottomChordAndWebBracing.OneAndOneHalfInchHatChannel;
             }
 
-            return BottomChordAndWebBracing.None;
+            return BottomChordAndWebBracing.Invalid;
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
                 return ValleyTrussAttachment.NotApplicable;
             }
 
-            return ValleyTrussAttachment.None;
+            return ValleyTrussAttachment.Invalid;
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
                 return NumberOfTrusses.GreaterThanFifteen;
             }
 
-            return NumberOfTrusses.None;
+            return NumberOfTrusses.NoneSelected;
         }
 
         public override List<IProperty> CreateProperties(Scheme scheme, SchemeFactors schemeFactors)

@@ -60,7 +60,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 		/// </summary>
 		/// <param name="properties">The <see cref="PropertyCollection"/> to process.</param>
 		/// <returns>
-		/// If no request type can be ascertained, the value of <see cref="OtherRequestType.Unknown"/> is returned.
+		/// If no request type can be ascertained, the value of <see cref="OtherRequestType.Invalid"/> is returned.
 		/// </returns>
 		public static OtherRequestType GetRequestType(PropertyCollection properties)
 		{
@@ -79,7 +79,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 
 			// Reached when none of the five choices is true, including when the collection holds
 			// none of them.
-			return OtherRequestType.Unknown;
+			return OtherRequestType.Invalid;
 		}
 
 		/// <summary>

@@ -142,7 +142,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 					new BooleanProperty( (int)PropertyId.BearingInfo_OnLayout )
 					{
 						// Bearing details default to the layout. Unlike the other groups, the
-						// no-selection fallback here is BearingInfo.NotApplicable, because there
+						// no-selection fallback here is BearingInfo.Invalid, because there
 						// is no separate None value for this enum.
 						Name = Resources.Bearing_OnLayout,
 						Value = true
@@ -163,11 +163,11 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 			var mapping = new Dictionary<TheWorksPropertyManager.PropertyId, TopChordBracing>()
 			{
 				{ TheWorksPropertyManager.PropertyId.TopChord_Sheathed, TopChordBracing.Sheathed },
-				{ TheWorksPropertyManager.PropertyId.TopChord_SevenEighths, TopChordBracing.SevenEighthsHatChannel },
-				{ TheWorksPropertyManager.PropertyId.TopChord_OneAndOneHalf, TopChordBracing.OneAndOneHalfHatChannel }
+				{ TheWorksPropertyManager.PropertyId.TopChord_SevenEighths, TopChordBracing.SevenEighthsInchHatChannel },
+				{ TheWorksPropertyManager.PropertyId.TopChord_OneAndOneHalf, TopChordBracing.OneAndOneHalfInchHatChannel }
 			};
 
-			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, TopChordBracing.None );
+			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, TopChordBracing.Invalid );
 		}
 
 		public static BottomChordAndWebBracing GetBottomChordAndWebBracing( PropertyCollection properties )
@@ -176,11 +176,11 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 			{
 				{ TheWorksPropertyManager.PropertyId.BottomChord_Sheathed, BottomChordAndWebBracing.Sheathed },
 				{ TheWorksPropertyManager.PropertyId.BottomChord_USA, BottomChordAndWebBracing.USABrace },
-				{ TheWorksPropertyManager.PropertyId.BottomChord_SevenEighths, BottomChordAndWebBracing.SevenEighthsHatChannel },
-				{ TheWorksPropertyManager.PropertyId.BottomChord_OneAndOneHalf, BottomChordAndWebBracing.OneAndOneHalfHatChannel }
+				{ TheWorksPropertyManager.PropertyId.BottomChord_SevenEighths, BottomChordAndWebBracing.SevenEighthsInchHatChannel },
+				{ TheWorksPropertyManager.PropertyId.BottomChord_OneAndOneHalf, BottomChordAndWebBracing.OneAndOneHalfInchHatChannel }
 			};
 
-			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, BottomChordAndWebBracing.None );
+			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, BottomChordAndWebBracing.Invalid );
 		}
 
 		public static ValleyTrussAttachment GetValleyTrussAttachment( PropertyCollection properties )
@@ -192,7 +192,7 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 				{ TheWorksPropertyManager.PropertyId.ValleyTruss_NA, ValleyTrussAttachment.NotApplicable }
 			};
 
-			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, ValleyTrussAttachment.None );
+			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, ValleyTrussAttachment.Invalid );
 		}
 
 		public static BearingInfo GetBearingInfo( PropertyCollection properties )
@@ -200,12 +200,10 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 			var mapping = new Dictionary<TheWorksPropertyManager.PropertyId, BearingInfo>()
 			{
 				{ TheWorksPropertyManager.PropertyId.BearingInfo_OnLayout, BearingInfo.OnLayout },
-				{ TheWorksPropertyManager.PropertyId.BearingInfo_SeparateFile, BearingInfo.SplitFile }
+				{ TheWorksPropertyManager.PropertyId.BearingInfo_SeparateFile, BearingInfo.SeparateFile }
 			};
 
-			// SeparateFile maps to BearingInfo.SplitFile. The names differ between the property id
-			// and the enum.
-			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, BearingInfo.NotApplicable );
+			return TheWorksPropertyManager.GetRadioButtonSelection( properties, mapping, BearingInfo.Invalid );
 		}
 
 		/// <summary>

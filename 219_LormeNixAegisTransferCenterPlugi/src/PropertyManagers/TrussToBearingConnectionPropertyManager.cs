@@ -167,17 +167,17 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 				// Options must be set before SetValue so the default is one of the offered
 				// choices.
 				_bearingMaterial.SetOptions(Schema.Properties.Resources.ResourceManager, Enum.GetValues(typeof(Schema.BearingMaterial)).Cast<Schema.BearingMaterial>());
-				_bearingMaterial.SetValue(Schema.BearingMaterial.SawnTimber);
+				_bearingMaterial.SetValue(Schema.BearingMaterial.Wood);
 
 				// NotApplicable is left out here, so the main reaction direction always has a real
 				// direction; only the optional reaction may be NotApplicable.
-				_designReactionDirection.SetOptions(Schema.Properties.Resources.ResourceManager, Enum.GetValues(typeof(Direction)).Cast<Direction>().Where(v => v != Direction.NotApplicable));
-				_designReactionDirection.SetValue(Direction.Uplift);
+				_designReactionDirection.SetOptions(Schema.Properties.Resources.ResourceManager, Enum.GetValues(typeof(Direction)).Cast<Direction>().Where(v => v != Direction.None));
+				_designReactionDirection.SetValue(Direction.Up);
 
 				// The optional direction keeps NotApplicable as a choice and as its default,
 				// because it is allowed only while the optional reaction is blank.
 				_designReactionIfNeededDirection.SetOptions(Schema.Properties.Resources.ResourceManager, Enum.GetValues(typeof(Direction)).Cast<Direction>());
-				_designReactionIfNeededDirection.SetValue(Direction.NotApplicable);
+				_designReactionIfNeededDirection.SetValue(Direction.None);
 			}
 
 			private string _label = string.Empty;
@@ -269,9 +269,9 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
 				// reaction is entered, NotApplicable is flagged as required.
 				if (string.IsNullOrWhiteSpace(_designReactionIfNeededAccessor.Get(row)))
 				{
-					enumCell.TypedValue.SetValue(Direction.NotApplicable);
+					enumCell.TypedValue.SetValue(Direction.None);
 				}
-				else if (enumCell.TypedValue.GetValue<Direction>() == Direction.NotApplicable)
+				else if (enumCell.TypedValue.GetValue<Direction>() == Direction.None)
 				{
 					enumCell.ValidationError = Resources.ValidationError_Required;
 				}

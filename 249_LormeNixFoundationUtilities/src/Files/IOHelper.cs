@@ -23,7 +23,7 @@ namespace LormeNix.Foundation.Utilities.Files
         /// </summary>
         /// <param name="path">The path.</param>
         /// <returns></returns>
-        public static String GetNormalizedPath(String path)
+        public static String GetNormalizedPath(this String path)
         {
             return Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar);
         }

@@ -591,7 +591,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
     /// <returns>The XML file as an object.</returns>
     /// <exception cref="ArgumentNullException"><paramref name="serializer"/> is <c>null</c>.</exception>
     /// <exception cref="ArgumentNullException"><paramref name="filename"/> is <c>null</c>.</exception>
-    public static object DeXmlSerializeObject(XmlSerializer serializer, string filename)
+    public static object DeXmlSerializeObject(this XmlSerializer serializer, string filename)
     {
       if (serializer == null)
       {

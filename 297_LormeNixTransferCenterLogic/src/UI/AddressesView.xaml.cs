@@ -4,7 +4,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.TransferCenter.Logic.UISettings;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.TransferCenter.Logic.UI;
 

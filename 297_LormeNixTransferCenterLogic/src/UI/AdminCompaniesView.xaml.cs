@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.Utilities;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.TransferCenter.Logic.UI
 {

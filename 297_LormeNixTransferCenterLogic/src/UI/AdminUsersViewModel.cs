@@ -148,7 +148,7 @@ namespace LormeNix.TransferCenter.Logic.UI
         if (Set(ref _selectedProduct, value))
         {
           _suiteId = _selectedProduct.Value;
-          _schemeFactors = _suiteId != null ? _schemeFactorsCache.GetSchemeFactors(_suiteId) : null;
+          _schemeFactors = _suiteId != null ? _schemeFactorsCache.GetSchemeFactors(_suiteId, null, string.Empty) : null;
         }
       }
     }

@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.UI.Events;
 
 namespace LormeNix.TransferCenter.Logic.UI

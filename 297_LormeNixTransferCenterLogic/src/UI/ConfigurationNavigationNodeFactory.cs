@@ -72,7 +72,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 				_moduleName,
 				null,
 				true,
-				SharedTypes.SystemPermissions.AdminUsers
+				SharedTypes.SystemPermissions.ManageUsers
 			);
 
 			new NavigationNode(
@@ -90,7 +90,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 				_moduleName,
 				typeof(AdminCompaniesView),
 				true,
-				SharedTypes.SystemPermissions.AdminCompanies
+				SharedTypes.SystemPermissions.ManageCorps
 			);
 
 			return root;

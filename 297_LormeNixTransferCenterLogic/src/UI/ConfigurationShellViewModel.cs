@@ -3,14 +3,13 @@ using System.Linq;
 using System.Windows;
 using LormeNix.Foundation.UI.Transitions;
 using LormeNix.Foundation.UI.ViewModel;
-using LormeNix.TransferCenter.Logic.UI.Conf;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Regions;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
-using ConfigurationFile = LormeNix.TransferCenter.Logic.Conf.Configuration;
+using ConfigurationFile = LormeNix.TransferCenter.Logic.Configuration;
 
 namespace LormeNix.TransferCenter.Logic.UI
 {
@@ -152,7 +151,7 @@ namespace LormeNix.TransferCenter.Logic.UI
       if (PromptSaveCancelDialog())
       {
         // Uses the same shell id so that the jobs view replaces this one in the same shell.
-        var args = new SwitchViewEventArgs(typeof(JobsShell), ShellId, new FlipTransition { Direction = SlideDirection.Left });
+        var args = new SwitchViewEventArgs(typeof(JobsShell), ShellId, new FlipTransition { Direction = SlideDirection.RightToLeft });
         Controller.Publish<PubSubEvent<SwitchViewEventArgs>, SwitchViewEventArgs>(args);
       }
     }

@@ -11,7 +11,7 @@ using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.UI;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.ViewModel;
 using Unity;

@@ -11,7 +11,7 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.UI;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
 using Prism.Regions;
 namespace LormeNix.TransferCenter.Logic.UI
@@ -19,7 +19,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 	// This class is the "wrapper" the add-in will use as its ViewModelProxy.  It has methods to support
 	// that and properties to help it cast and generate a handle.  All of these members will basically be
 	// implementing the ITransferCenterConfigurationProxy interface.
-	internal sealed class ConfigurationViewModelProxy: ConfigurationViewModel, ITransferCenterConfigurationProxy, ISavableProxy
+	internal sealed class ConfigurationViewModelProxy: ConfigurationViewModel, ITransferCenterConfigurationProxy, ISavableProxy, IUIModuleProxy<ITransferCenterConfigurationProxy>
 	{
 		/// <summary>
 		/// The region comes from a region manager created just for this shell, so its

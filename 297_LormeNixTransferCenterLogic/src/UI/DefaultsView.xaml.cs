@@ -3,7 +3,7 @@ namespace LormeNix.TransferCenter.Logic.UI
   using System.Diagnostics.CodeAnalysis;
   using System.Windows.Controls;
 
-  using Unity.Attributes;
+  using Unity;
 
   /// <summary>
   /// <see cref="DefaultsView"/> class implements the code behind for the <see cref="DefaultsView"/>. 

@@ -1,4 +1,4 @@
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.TransferCenter.SharedTypes;
@@ -708,15 +708,15 @@ namespace LormeNix.TransferCenter.Logic.UI
                                 return false;
                             }
 
-                            goto case ResultValue.NO;
+                            goto case ResultValue.No;
                         }
 
                         break;
 
-                    case ResultValue.CANCEL:
+                    case ResultValue.Cancel:
                         return false;
 
-                    case ResultValue.NO:
+                    case ResultValue.No:
                         // Reverts the working copy to the stored values.
                         _selectedScheme.CancelChanges();
 

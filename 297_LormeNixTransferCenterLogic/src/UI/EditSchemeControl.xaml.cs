@@ -105,7 +105,7 @@ namespace LormeNix.TransferCenter.Logic.UI
         /// </summary>
         public static readonly ExternalUnit<LengthMeasurementUnit> FISExternalUnits =
             new ExternalUnit<LengthMeasurementUnit>(
-                "FIS", LengthMeasurementUnit.FeetInchesSixteenths, UnitsAPI.Instance.GetUnitFormat("FIS")
+                "FIS", LengthMeasurementUnit.Foot, UnitsAPI.Instance.GetUnitFormat("FIS")
             );
 
         /// <summary>

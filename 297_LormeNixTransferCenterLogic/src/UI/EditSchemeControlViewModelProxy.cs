@@ -13,7 +13,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 	/// <summary>
 	/// View model proxy for Edit Scheme Control.
 	/// </summary>
-	internal sealed class EditSchemeControlViewModelProxy : EditSchemeControlViewModel, IEditSchemeControlProxy
+	internal sealed class EditSchemeControlViewModelProxy : EditSchemeControlViewModel, IEditSchemeControlProxy, IUIModuleProxy<IEditSchemeControlProxy>
 	{
 		private readonly EditSchemeControl _view;
 		private readonly INativeHandleContract _viewHandle;

@@ -1,5 +1,5 @@
 using DevExpress.Mvvm;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.TransferCenter.SharedTypes;
@@ -24,7 +24,7 @@ namespace LormeNix.TransferCenter.Logic.UI
         /// Set by Unity property injection after construction. The setter moves the RequestClose
         /// subscription from the old DataContext to the new one.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         internal EditSchemeWindowViewModel ViewModel
         {
             get

@@ -1,7 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.TransferCenter.Logic.UI
 {

@@ -1,5 +1,5 @@
 using LormeNix.Foundation.UI.Events;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using System.Windows.Markup;
 

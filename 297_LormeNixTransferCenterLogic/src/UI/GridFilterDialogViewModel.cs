@@ -1,6 +1,5 @@
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Validation;
-using LormeNix.Foundation.Utilities.Diagnostics;
 using LormeNix.TransferCenter.SharedTypes;
 using LormeNix.TransferCenter.SharedTypes.MetaData;
 using Prism.Commands;

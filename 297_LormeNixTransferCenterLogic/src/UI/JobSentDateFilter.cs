@@ -71,7 +71,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 
             return new RangedJobFilter
             {
-                Field = SearchableRangedField.Sent,
+                Field = SearchableRangedField.SentDate,
                 UpperValue = now.ToString(format, dateFormat),
                 LowerValue = sent.ToString(format, dateFormat)
             };

@@ -1,4 +1,3 @@
-using LormeNix.Foundation.IO;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.UI.Transitions;
@@ -13,7 +12,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Linq;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
 using LormeNix.TransferCenter.Logic;
 
@@ -135,7 +134,7 @@ namespace LormeNix.TransferCenter.Logic.UI {
             // Settings are not opened here. A view switch to ConfigurationShell is published for
             // this shell id with a rightward flip, and whatever handles SwitchViewEventArgs
             // performs it.
-            _controller.Publish<PubSubEvent<SwitchViewEventArgs>, SwitchViewEventArgs>(new SwitchViewEventArgs(typeof(ConfigurationShell), _shellId, new FlipTransition() { Direction = SlideDirection.Right }));
+            _controller.Publish<PubSubEvent<SwitchViewEventArgs>, SwitchViewEventArgs>(new SwitchViewEventArgs(typeof(ConfigurationShell), _shellId, new FlipTransition() { Direction = SlideDirection.LeftToRight }));
         }
         #endregion
     }

@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Foundation.UI.Events;
+using LormeNix.TransferCenter.SharedTypes;
 using LormeNix.TransferCenter.SharedTypes.Search;
 
 namespace LormeNix.TransferCenter.Logic.UI

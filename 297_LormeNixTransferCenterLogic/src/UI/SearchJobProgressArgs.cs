@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.TransferCenter.SharedTypes;
 using LormeNix.TransferCenter.SharedTypes.Search;
 
 namespace LormeNix.TransferCenter.Logic.UI

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Bars;
 using System.IO.Compression;

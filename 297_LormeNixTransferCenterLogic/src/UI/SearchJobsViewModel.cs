@@ -530,7 +530,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 		{
 			return new StringJobFilter
 			{
-				Field = SearchableStringField.ReferenceNumber,
+				Field = SearchableStringField.TrackingNumber,
 				Value = trackingNumber,
 				Comparison = StringComparison.OrdinalIgnoreCase,
 				MatchOption = StringMatchOption.Exact,
@@ -541,7 +541,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 		{
 			return new SimpleJobFilter()
 			{
-				Field = SearchableField.LoginId,
+				Field = SearchableField.UserId,
 				Value = SelectedUserInfo,
 			};
 		}

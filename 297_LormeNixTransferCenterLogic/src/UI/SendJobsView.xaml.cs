@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using LormeNix.Foundation.Utilities;
 using LormeNix.TransferCenter.Logic.UISettings;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.TransferCenter.Logic.UI
 {

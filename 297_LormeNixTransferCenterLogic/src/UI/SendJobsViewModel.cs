@@ -12,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using LormeNix.Foundation.Core.Exceptions;
-using LormeNix.Foundation.Core.Globalization;
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Controls;
@@ -21,15 +20,12 @@ using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Validation;
-using LormeNix.TransferCenter.Core.Communication;
 using LormeNix.TransferCenter.SharedTypes;
 using LormeNix.TransferCenter.SharedTypes.MetaData;
 using LormeNix.TransferCenter.SharedTypes.Search;
-using LormeNix.TransferCenter.SharedTypes.Validation;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Regions;
-using XmlJobReader.EventArgs;
 
 namespace LormeNix.TransferCenter.Logic.UI
 {
@@ -675,7 +671,7 @@ namespace LormeNix.TransferCenter.Logic.UI
           Field = SearchableStringField.TrackingNumber,
           Value = n,
           Comparison = StringComparison.OrdinalIgnoreCase,
-          MatchOption = StringMatchOption.ExactMatch
+          MatchOption = StringMatchOption.Exact
         });
 
         // A single number gives a plain exact match. Several numbers give an OR query with one

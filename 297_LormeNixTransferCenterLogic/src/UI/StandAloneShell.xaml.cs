@@ -6,11 +6,10 @@ using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Core.Logging;
-using LormeNix.Foundation.UI.Input;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.ViewModel;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
 
 namespace LormeNix.TransferCenter.Logic.UI
@@ -20,7 +19,6 @@ namespace LormeNix.TransferCenter.Logic.UI
     using ActiproSoftware.Windows.Controls.Ribbon;
     using LormeNix.Foundation.Core.Exceptions;
     using LormeNix.Foundation.Core.Logging;
-    using LormeNix.Foundation.UI.Input;
     using LormeNix.Foundation.UI.Interfaces;
     using LormeNix.Foundation.UI.ViewModel;
     using LormeNix.TransferCenter.Logic;

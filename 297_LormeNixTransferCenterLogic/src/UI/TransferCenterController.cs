@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Unity;
 using LormeNix.Foundation.UI.Interfaces;
-using LormeNix.Foundation.Core.Threading;
 using Prism.Events;
 using Action = System.Action;
 

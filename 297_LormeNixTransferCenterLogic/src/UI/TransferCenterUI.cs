@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Threading;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Core.Logging;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.Themes;
 using LormeNix.Foundation.UI.Validation;
 using LormeNix.Foundation.Utilities.Email;
@@ -137,7 +137,7 @@ namespace LormeNix.TransferCenter.Logic.UI
         _compatibilityResponse = gateway.LinkService.IsTransferCenterSchemaCompatible(request);
         if (_compatibilityResponse.IsCompatible)
         {
-          var config = _container.Resolve<Conf.Configuration>();
+          var config = _container.Resolve<Configuration>();
           var products = config.GetProducts();
           // User options are only requested once a user name is stored.
           if (!string.IsNullOrEmpty(config.LinkCredentials.UserName))

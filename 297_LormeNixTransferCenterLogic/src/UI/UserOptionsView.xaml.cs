@@ -21,7 +21,7 @@ namespace LormeNix.TransferCenter.Logic.UI
         /// Unity injects the view model after construction through this property; the setter stores
         /// it as DataContext, so the XAML bindings only resolve once injection has run.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         internal UserOptionsViewModel ViewModel
         {
             // Yields null if DataContext is unset or holds another type.

@@ -44,6 +44,11 @@ namespace LormeNix.TransferCenter.SharedTypes.MetaData
 		public bool IsValid() => All(this).OfType<IValidatable>().All(p => p.IsValid);
 
 		/// <summary>
+		/// The messages of the properties, at any depth, that are not valid.
+		/// </summary>
+		public IEnumerable<string> GetValidationErrors() => All(this).OfType<IValidatable>().Where(p => !p.IsValid).Select(p => p.ValidationError);
+
+		/// <summary>
 		/// Marks every editable property, at any depth, as unmodified.
 		/// </summary>
 		public void ClearModifiedFlags()

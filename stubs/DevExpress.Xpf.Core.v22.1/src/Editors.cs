@@ -22,11 +22,11 @@ namespace DevExpress.Xpf.Editors
         object EditValue { get; set; }
     }
 
-    public class BaseEdit : Control, IBaseEdit
+    public partial class BaseEdit : Control, IBaseEdit
     {
         public static readonly DependencyProperty EditValueProperty =
             DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, CoerceEditValue));
 
         public static readonly DependencyProperty EditModeProperty =
             DependencyProperty.Register("EditMode", typeof(EditMode), typeof(BaseEdit), new PropertyMetadata(EditMode.Standalone));
@@ -199,7 +199,7 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
-    public class ComboBoxEdit : LookUpEditBase
+    public partial class ComboBoxEdit : LookUpEditBase
     {
     }
 

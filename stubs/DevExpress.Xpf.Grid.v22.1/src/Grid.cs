@@ -12,7 +12,7 @@ using DevExpress.Xpf.Editors;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class ColumnBase : DependencyObject
+    public partial class ColumnBase : DependencyObject
     {
         public string FieldName { get; set; }
 
@@ -94,7 +94,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The data context of an in-place cell editor: its view and column.</summary>
-    public class EditGridCellData
+    public partial class EditGridCellData
     {
         public DataViewBase View { get; set; }
 
@@ -207,7 +207,7 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class GridControl : GridDataControlBase
+    public partial class GridControl : GridDataControlBase
     {
         public event CustomColumnSortEventHandler CustomColumnSort;
 

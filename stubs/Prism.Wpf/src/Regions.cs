@@ -34,12 +34,16 @@ namespace Prism.Regions
 
     public interface IRegionCollection : IEnumerable<IRegion>
     {
+        IRegion this[string regionName] { get; }
+
         void Add(IRegion region);
     }
 
     public interface IRegionManager
     {
         IRegionCollection Regions { get; }
+
+        IRegionManager CreateRegionManager();
     }
 
     public interface IRegionBehavior
@@ -161,12 +165,17 @@ namespace Prism.Regions
         }
     }
 
-    public class RegionManager : IRegionManager
+    public partial class RegionManager : IRegionManager
     {
         public static readonly DependencyProperty RegionManagerProperty =
             DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager), new PropertyMetadata(null));
 
-        private readonly RegionCollection _regions = new RegionCollection();
+        private readonly RegionCollection _regions;
+
+        public RegionManager()
+        {
+            _regions = new RegionCollection(this);
+        }
 
         public IRegionCollection Regions => _regions;
 
@@ -185,6 +194,20 @@ namespace Prism.Regions
         private sealed class RegionCollection : IRegionCollection
         {
             private readonly List<IRegion> _regions = new List<IRegion>();
+            private readonly RegionManager _owner;
+
+            public RegionCollection(RegionManager owner) => _owner = owner;
+
+            /// <summary>Creates the regions named in the owner's tree first, then finds the one asked for.</summary>
+            public IRegion this[string regionName]
+            {
+                get
+                {
+                    _owner.CreatePendingRegions();
+                    return _regions.FirstOrDefault(r => r.Name == regionName)
+                        ?? throw new KeyNotFoundException($"The region manager does not contain the region '{regionName}'.");
+                }
+            }
 
             public void Add(IRegion region) => _regions.Add(region);
 
@@ -211,7 +234,7 @@ namespace Prism.Regions
     }
 
     /// <summary>Adapts a control to a region: makes the region, then lets the subclass wire the control to it.</summary>
-    public abstract class RegionAdapterBase<T> where T : class
+    public abstract class RegionAdapterBase<T> : IRegionAdapter where T : class
     {
         protected RegionAdapterBase(IRegionBehaviorFactory regionBehaviorFactory)
         {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Prism.Events
 {
-    public class PubSubEvent<TPayload>
+    public partial class PubSubEvent<TPayload> : EventBase
     {
         private readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
 

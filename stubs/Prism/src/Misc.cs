@@ -1,4 +1,5 @@
-// Stand-in for Prism.Core's IActiveAware, Prism.Modularity.IModule and Prism.Mvvm.BindableBase.
+// Stand-in for Prism.Core's IActiveAware, Prism.Modularity.IModule (its types registered, then told it is
+// initialized) and Prism.Mvvm.BindableBase.
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -17,6 +18,9 @@ namespace Prism.Modularity
 {
     public interface IModule
     {
+        void RegisterTypes(Prism.Ioc.IContainerRegistry containerRegistry);
+
+        void OnInitialized(Prism.Ioc.IContainerProvider containerProvider);
     }
 }
 
