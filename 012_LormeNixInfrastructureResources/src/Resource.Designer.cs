@@ -2438,5 +2438,50 @@ namespace LormeNix.Infrastructure.Resources {
                 return ResourceManager.GetString("WebBrowser_NotFound", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The database role check is not valid..
+        /// </summary>
+        public static string Database_RoleCheck_InvalidRoleCheck {
+            get {
+                return ResourceManager.GetString("Database_RoleCheck_InvalidRoleCheck", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No database role name was given for the role check..
+        /// </summary>
+        public static string Database_RoleCheck_UnspecifiedRoleName {
+            get {
+                return ResourceManager.GetString("Database_RoleCheck_UnspecifiedRoleName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The role check location &apos;{0}&apos; is not supported..
+        /// </summary>
+        public static string Database_RoleCheck_UnsupportedRoleCheckLocation {
+            get {
+                return ResourceManager.GetString("Database_RoleCheck_UnsupportedRoleCheckLocation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The database log file cannot be shrunk while it waits for {0}..
+        /// </summary>
+        public static string ShrinkDBLogFile_CannotShrinkLog_WaitingForActivity {
+            get {
+                return ResourceManager.GetString("ShrinkDBLogFile_CannotShrinkLog_WaitingForActivity", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The database log file cannot be shrunk under the {0} recovery model..
+        /// </summary>
+        public static string ShrinkDBLogFile_CannotShrinkLog_WrongRecoveryModel {
+            get {
+                return ResourceManager.GetString("ShrinkDBLogFile_CannotShrinkLog_WrongRecoveryModel", resourceCulture);
+            }
+        }
     }
 }

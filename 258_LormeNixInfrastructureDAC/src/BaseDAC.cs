@@ -66,7 +66,11 @@ namespace LormeNix.Infrastructure.DAC
 
         protected abstract string GetUpdateStatement();
         protected abstract string GetInsertStatement();
-        protected abstract string GetDeleteStatement();
+        /// <summary>
+        /// Deletes go through <see cref="DeleteStoredProcedureName"/>, which the DACs set; like it,
+        /// this statement is none unless a DAC gives one.
+        /// </summary>
+        protected virtual string GetDeleteStatement() => null;
 
         #endregion
 

@@ -12,6 +12,7 @@ using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
 using LormeNix.Infrastructure.Common;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.Resources;
+using ConfigurationSource = LormeNix.Infrastructure.Common.ConfigurationSource;
 
 namespace LormeNix.Infrastructure.DAC
 {

@@ -18,6 +18,7 @@ namespace LormeNix.Infrastructure.DAC
         Exclusive                   = 4
     }
 
+#if DBLOCKRESULT_SECOND_COPY // a second copy of DbLockResult; the one in DbLockResult.cs is built
     /// <summary>
     /// Database lock result values, describes the outcome of aquiring a DB lock
     /// </summary>
@@ -36,4 +37,5 @@ namespace LormeNix.Infrastructure.DAC
         /// </summary>
         ParameterViolation              =  -999
     }
+#endif
 }

@@ -40,7 +40,7 @@ namespace LormeNix.Infrastructure.DAC
             var secondaryApplications = new List<DualModeApplication>();
             var database = DatabaseFactoryWrapper.CreateDatabase(_dataContext);
 
-            using (var command = DACHelper.CreateCommand(database, _getSecondaryApplicationsSproc, useStoredProcedure: true))
+            using (var command = DACHelper.CreateCommand(database, _getSecondaryApplicationsSproc, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(command, "@FacilitiesId", DbType.Guid, facilityId);
 
@@ -83,7 +83,7 @@ namespace LormeNix.Infrastructure.DAC
                 // midway leaves earlier rows inserted.
                 foreach (var application in settings.ApplicationsRunningAgainstSecondary)
                 {
-                    using (var command = DACHelper.CreateCommand(database, _insertSecondaryApplicationsSproc, useStoredProcedure: true))
+                    using (var command = DACHelper.CreateCommand(database, _insertSecondaryApplicationsSproc, isStoredProc: true))
                     {
                         DACHelper.AddCommandParameter(command, "@FacilitiesId", DbType.Guid, settings.FacilityId);
                         DACHelper.AddCommandParameter(command, "@ApplicationType", DbType.Byte, application);
@@ -105,7 +105,7 @@ namespace LormeNix.Infrastructure.DAC
             }
 
             var database = DatabaseFactoryWrapper.CreateDatabase(_dataContext);
-            using (var command = DACHelper.CreateCommand(database, _deleteSecondaryApplicationsSproc, useStoredProcedure: true))
+            using (var command = DACHelper.CreateCommand(database, _deleteSecondaryApplicationsSproc, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(command, "@FacilitiesId", DbType.Guid, facilityId);
                 // Removes every secondary application row for the facility.
@@ -120,7 +120,7 @@ namespace LormeNix.Infrastructure.DAC
         {
             var database = DatabaseFactoryWrapper.CreateDatabase(_dataContext);
 
-            using (var command = DACHelper.CreateCommand(database, _checkIsDualModeConfiguredSproc, useStoredProcedure: true))
+            using (var command = DACHelper.CreateCommand(database, _checkIsDualModeConfiguredSproc, isStoredProc: true))
             {
                 var output = DACHelper.AddCommandParameter(command, "@Result", DbType.Boolean);
                 output.Direction = ParameterDirection.Output;

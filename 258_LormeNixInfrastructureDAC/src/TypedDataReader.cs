@@ -31,6 +31,14 @@ namespace LormeNix.Infrastructure.DAC
         {
             _dataReader = dataReader;
         }
+
+        /// <summary>
+        /// The form the data access classes call, telling whether the reader's command was a stored
+        /// procedure. The rows are read the same way for both, so the flag changes nothing here.
+        /// </summary>
+        public TypedDataReader(IDataReader dataReader, bool isStoredProc) : this(dataReader)
+        {
+        }
         #endregion
 
         #region Public Methods

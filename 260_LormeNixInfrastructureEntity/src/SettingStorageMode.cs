@@ -7,6 +7,8 @@ namespace LormeNix.Infrastructure.Entity
 	{
 		None = 0,
 		Xml = 1,
-		Binary = 2
+		Binary = 2,
+		// Settings saved as serialized XML (the global settings).
+		XmlSerialization = Xml
 	}
 }

@@ -39,6 +39,11 @@ namespace LormeNix.Infrastructure.Entity
 		/// <summary>
 		/// A setting for Operating Company
 		/// </summary>
-		OperatingCompany = 6
+		OperatingCompany = 6,
+
+		/// <summary>
+		/// The owner type of the global settings, which are kept under the system settings owner.
+		/// </summary>
+		GlobalSettings = System
 	}
 }

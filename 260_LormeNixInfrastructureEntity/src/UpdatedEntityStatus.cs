@@ -35,6 +35,18 @@ namespace LormeNix.Infrastructure.Entity
 		/// <summary>
 		/// Used when the entity is absent from the batch load cache.
 		/// </summary>
-		EntityNotFoundInBatchLoadCache = 0x06
+		EntityNotFoundInBatchLoadCache = 0x06,
+
+		// The names the data access layer (part 258) reads for the same states.
+		Unchanged = EntityHasNotBeenModified,
+		EntityUpToDate = EntityHasNotBeenModified,
+		Updated = EntityHasBeenUpdated,
+		EntityOutdated = EntityHasBeenUpdated,
+		Deleted = EntityHasBeenDeleted,
+		EntityDeleted = EntityHasBeenDeleted,
+		Added = NewEntityHasBeenAdded,
+		EntityAdded = NewEntityHasBeenAdded,
+		RelationAdded = EntityHasBeenAddedToRelation,
+		RelationDeleted = EntityHasBeenRemovedFromRelation
 	}
 }

@@ -11,6 +11,11 @@ namespace LormeNix.Foundation.Validation
     [Serializable]
     public class BrokenRule
     {
+        /// <summary>A rule with a message, or the resource id of one, and nothing more.</summary>
+        public BrokenRule(string messageOrMessageId) : this(messageOrMessageId, null, null)
+        {
+        }
+
         public BrokenRule(string messageOrMessageId, IEnumerable<string> parameters, Exception exception)
         {
             MessageOrMessageID = messageOrMessageId;

@@ -40,7 +40,19 @@ namespace LormeNix.Foundation.Core.Exceptions
         {
             // True while an exception is being dispatched on this thread, so a finally block or
             // Dispose can tell whether it runs because of a throw.
-            get { return Marshal.GetExceptionPointers() != IntPtr.Zero || Marshal.GetExceptionCode() != 0; }
+            get
+            {
+                try
+                {
+                    return Marshal.GetExceptionPointers() != IntPtr.Zero || Marshal.GetExceptionCode() != 0;
+                }
+                catch (Exception e) when (e is NotImplementedException || e is PlatformNotSupportedException)
+                {
+                    // Mono has neither call: no exception is seen in flight there, as on the
+                    // framework outside one.
+                    return false;
+                }
+            }
         }
 
         /// <summary>

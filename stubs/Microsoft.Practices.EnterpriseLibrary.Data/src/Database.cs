@@ -32,7 +32,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
     }
 
     /// <summary>A database reached through an ADO.NET provider.</summary>
-    public class Database
+    public partial class Database
     {
         private readonly DbProviderFactory _dbProviderFactory;
 

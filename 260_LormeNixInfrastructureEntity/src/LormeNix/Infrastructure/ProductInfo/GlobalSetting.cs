@@ -3,7 +3,7 @@ using System;
 using LormeNix.Foundation.Core;
 using LormeNix.Infrastructure.Entity;
 
-namespace LormeNix.Infrastructure.ProductInfo
+namespace LormeNix.Infrastructure.Entity
 {
     /// <summary>
     /// Named setting stored as XML. DataVersion tracks the schema version of that XML.
