@@ -25,5 +25,15 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN")]
         [ConversionFactor(0.001)]
         KiloNewton,
+        /// <summary>
+        /// The name the design and analysis callers use for the pound; its own member with the
+        /// same factor.
+        /// </summary>
+        [UnitSymbol("lb")]
+        [ConversionFactor(0.224808944)]
+        Pounds,
+        [UnitSymbol("kip")]
+        [ConversionFactor(0.000224808944)]
+        Kips,
     }
 }

@@ -34,5 +34,19 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("mi")]
         [ConversionFactor(0.000621371192)]
         Mile,
+        /// <summary>
+        /// Feet, Inches and USFeet are the names the design and analysis callers use for the foot
+        /// and the inch; each is its own member with the same factor, since the unit tables take
+        /// one member per value.
+        /// </summary>
+        [UnitSymbol("ft", "'")]
+        [ConversionFactor(3.2808398950131235)]
+        Feet,
+        [UnitSymbol("ft", "'")]
+        [ConversionFactor(3.2808398950131235)]
+        USFeet,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        Inches,
     }
 }

@@ -26,6 +26,12 @@ namespace LormeNix.Foundation.Utilities.Collections
             _allowDuplicateValues = allowDuplicateValues;
         }
 
+        /// <summary>Keys are told apart by the comparer instead of their own equality.</summary>
+        public MultiMap(IEqualityComparer<TKey> comparer)
+        {
+            _map = new Dictionary<TKey, List<TValue>>(comparer);
+        }
+
         public int KeyCount => _map.Count;
 
         /// <summary>The key's values; an empty list when the key is absent.</summary>

@@ -1,0 +1,15 @@
+namespace LormeNix.LoadingDefinitions
+{
+    /// <summary>
+    /// How a load acts on a sloped member: straight down (split into normal and axial parts) or
+    /// normal to the member. GLOBAL_Y and LOCAL_Y are the same two directions under their axis
+    /// names.
+    /// </summary>
+    public enum LoadApplicationDirection
+    {
+        Vertical,
+        Normal,
+        GLOBAL_Y = Vertical,
+        LOCAL_Y = Normal,
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.LoadingDefinitions
+{
+    /// <summary>
+    /// Where a load on a member comes from.
+    /// </summary>
+    public enum LoadOriginType
+    {
+        Floor,
+    }
+}

@@ -1,0 +1,24 @@
+namespace LormeNix.LoadingDefinitions
+{
+    /// <summary>
+    /// A support reaction as a point force at its location along the member.
+    /// </summary>
+    public class ReactionForce : IConcentratedAnalogForce
+    {
+        public ReactionForce(float forceX, float forceY, float forceNormal, float location)
+        {
+            ForceX = forceX;
+            ForceY = forceY;
+            MagnitudeNormal = forceNormal;
+            Location = location;
+        }
+
+        public float ForceX { get; private set; }
+
+        public float ForceY { get; private set; }
+
+        public float MagnitudeNormal { get; private set; }
+
+        public float Location { get; private set; }
+    }
+}

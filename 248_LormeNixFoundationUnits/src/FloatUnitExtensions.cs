@@ -1,0 +1,22 @@
+using System;
+
+namespace LormeNix.Foundation.Units
+{
+    /// <summary>
+    /// Converts a float between a unit and the internal unit of its measurement type, as
+    /// <see cref="UnitsAPI"/> does: 2 (feet).ConvertToInternal(Feet) is 24 when lengths are held in
+    /// inches.
+    /// </summary>
+    public static class FloatUnitExtensions
+    {
+        public static float ConvertToInternal(this float externalValue, Enum externalMeasurementUnit)
+        {
+            return UnitsAPI.ConvertToInternal(externalValue, externalMeasurementUnit);
+        }
+
+        public static float ConvertToExternal(this float internalValue, Enum externalMeasurementUnit)
+        {
+            return UnitsAPI.ConvertToExternal(internalValue, externalMeasurementUnit);
+        }
+    }
+}

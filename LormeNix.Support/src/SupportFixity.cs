@@ -1,0 +1,17 @@
+namespace LormeNix.Support
+{
+    /// <summary>
+    /// How a node of a member analog is held. A supporting node (Pinned, NoneFree, EndFixed) stops
+    /// vertical movement, and EndFixed also stops rotation; Free, Cantilever and NoneXFree nodes are
+    /// held by nothing.
+    /// </summary>
+    public enum SupportFixity
+    {
+        Free,
+        Cantilever,
+        Pinned,
+        NoneFree,
+        NoneXFree,
+        EndFixed,
+    }
+}
