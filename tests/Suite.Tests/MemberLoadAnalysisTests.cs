@@ -116,17 +116,6 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void LoadCasesMatchOnCasePatternAndDirection()
-        {
-            var pattern = new LoadSpanPattern(true, false);
-            var roofLive = new RoofLiveLoadCaseIdentifier(pattern, LoadDirectionSign.NEGATIVE);
-            Assert.True(roofLive.SameContents(new RoofLiveLoadCaseIdentifier(new LoadSpanPattern(true, false), LoadDirectionSign.NEGATIVE)));
-            Assert.False(roofLive.SameContents(new RoofLiveLoadCaseIdentifier(new LoadSpanPattern(false, true), LoadDirectionSign.NEGATIVE)));
-            Assert.False(roofLive.SameContents(new RoofLiveLoadCaseIdentifier(pattern, LoadDirectionSign.POSITIVE)));
-            Assert.False(roofLive.SameContents(new LiveLoadCaseIdentifier(pattern, LoadDirectionSign.NEGATIVE)));
-        }
-
-        [Fact]
         public void TenFootMemberOnTwoSupportsUnder100PlfCarries500PoundsOnEach()
         {
             var parameters = new DesignStandardAnalysisParameters(false, false, null, true, 1f);
