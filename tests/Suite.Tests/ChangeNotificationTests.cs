@@ -144,7 +144,8 @@ namespace Suite.Tests
         [Fact]
         public void ProgramWhoseStartedHubDoesNotAnswerGetsHostServiceNotRespondException()
         {
-            // The port is taken, so the hub that the client starts cannot listen and exits.
+            // The port is taken, so the hub that the client starts cannot listen and exits (its
+            // "Address already in use" on the run's output is this test's).
             var taken = new TcpListener(IPAddress.Loopback, HubPort);
             taken.Start();
             try

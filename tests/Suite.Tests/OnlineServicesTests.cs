@@ -200,18 +200,11 @@ namespace Suite.Tests
         }
     }
 
-    // The browser panel (part 306) as a Windows Forms control on an Xvfb screen of its own.
-    public class OnlineServicesBrowserPanelTests : IClassFixture<SuiteUpdateDisplay>, IDisposable
+    // The browser panel (part 306) as a Windows Forms control in the test process, on the X display
+    // that the run gives (.ci/run: xvfb-run). Mono's Windows Forms stays on its first display while
+    // the process lives, so that display must outlive the run.
+    public class OnlineServicesBrowserPanelTests
     {
-        private readonly string _display = Environment.GetEnvironmentVariable("DISPLAY");
-
-        public OnlineServicesBrowserPanelTests(SuiteUpdateDisplay display)
-        {
-            Environment.SetEnvironmentVariable("DISPLAY", display.Name);
-        }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("DISPLAY", _display);
-
         private sealed class Configuration : IBrowserConfiguration
         {
             public bool EnableDebugSupport => false;
