@@ -22,7 +22,7 @@ public static class OutputFormatter
         var result = Math.Round(value, numberOfDecimas, MidpointRounding);
 
         if (numberOfDecimas == 0)
-            if (NumericComparisonHelper.IsZero(result, (double)Foundation.Units.Tolerance.Distance))
+            if (NumericComparisonHelper.IsZero(result, (double)Tolerance.Distance))
                 result = 0.0;
 
         return result;

@@ -35,6 +35,11 @@ namespace LormeNix.Foundation.Units
 		[UnitSymbol("pitchriseover10", "/10")]
 		[OptionalUnitSymbolInput("/ 10")]
 		[ConversionFactor(90d / 6d)]
-		PitchRiseOver10
+		PitchRiseOver10,
+
+		// Another spelling that callers use, with the factor and symbol of Degrees.
+		[UnitSymbol("degrees", "°")]
+		[ConversionFactor(45d)]
+		Degree
 	}
 }

@@ -6,6 +6,9 @@ namespace LormeNix.Foundation.Units
     public enum InternalUnits
     {
         Imperial = 0x0,
-        Metric = 0x1
+        Metric = 0x1,
+
+        /// <summary>Another name that callers use for the imperial units.</summary>
+        English = Imperial
     }
 }

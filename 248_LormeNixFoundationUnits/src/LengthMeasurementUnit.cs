@@ -34,5 +34,18 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("mi")]
         [ConversionFactor(0.000621371192)]
         Mile,
+        // Other spellings that callers use; each repeats the factor and symbol of its unit.
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Millimeters,
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Metric,
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        Metres,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        Inches,
     }
 }

@@ -1,0 +1,10 @@
+namespace LormeNix.ProductionShared.Geometry
+{
+    public interface ITransform
+    {
+    }
+
+    public interface IMatrix
+    {
+    }
+}

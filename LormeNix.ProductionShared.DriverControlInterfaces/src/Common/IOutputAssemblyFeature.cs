@@ -1,0 +1,9 @@
+// Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
+// which no part of the suite holds; written from its callers with only the members they use.
+namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
+{
+    public interface IOutputAssemblyFeature
+    {
+        IOutputAssemblyFeature Clone();
+    }
+}
