@@ -15,7 +15,12 @@ namespace LormeNix.ProductionShared.Geometry
 		public enum Direction
 		{
 			LeftBelowToRightAbove,
-			RightAboveToLeftBelow
+			RightAboveToLeftBelow,
+
+			// Other names for the two directions, as other callers spell them: RightToLeft
+			// starts at the smaller X, LeftToRight at the larger.
+			RightToLeft = LeftBelowToRightAbove,
+			LeftToRight = RightAboveToLeftBelow
 		}
 
 		[NonSerialized]

@@ -10,54 +10,54 @@ namespace LormeNix.ProductionShared.Geometry
     {
         private const double DefaultTolerance = 1e-9;
 
-        public static bool IsEqual(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsEqual(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return Math.Abs(value1 - value2) <= tolerance;
         }
 
-        public static bool IsNotEqual(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsNotEqual(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return !IsEqual(value1, value2, tolerance);
         }
 
-        public static bool IsZero(double value, double tolerance = DefaultTolerance)
+        public static bool IsZero(this double value, double tolerance = DefaultTolerance)
         {
             return IsEqual(value, 0.0, tolerance);
         }
 
-        public static bool IsNotZero(double value, double tolerance = DefaultTolerance)
+        public static bool IsNotZero(this double value, double tolerance = DefaultTolerance)
         {
             return !IsZero(value, tolerance);
         }
 
-        public static bool IsGreaterThan(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsGreaterThan(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return value1 - value2 > tolerance;
         }
 
-        public static bool IsGreaterThanOrEqual(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsGreaterThanOrEqual(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return value1 - value2 >= -tolerance;
         }
 
-        public static bool IsLessThan(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsLessThan(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return value2 - value1 > tolerance;
         }
 
-        public static bool IsLessThanOrEqual(double value1, double value2, double tolerance = DefaultTolerance)
+        public static bool IsLessThanOrEqual(this double value1, double value2, double tolerance = DefaultTolerance)
         {
             return value2 - value1 >= -tolerance;
         }
 
         /// <summary>Whether the value lies strictly between the bounds, by more than the tolerance.</summary>
-        public static bool IsBetween(double value, double lowerBound, double upperBound, double tolerance = DefaultTolerance)
+        public static bool IsBetween(this double value, double lowerBound, double upperBound, double tolerance = DefaultTolerance)
         {
             return IsGreaterThan(value, lowerBound, tolerance) && IsLessThan(value, upperBound, tolerance);
         }
 
         /// <summary>Whether the value lies between the bounds or on one of them.</summary>
-        public static bool IsBetweenOrEqual(double value, double lowerBound, double upperBound, double tolerance = DefaultTolerance)
+        public static bool IsBetweenOrEqual(this double value, double lowerBound, double upperBound, double tolerance = DefaultTolerance)
         {
             return IsGreaterThanOrEqual(value, lowerBound, tolerance) && IsLessThanOrEqual(value, upperBound, tolerance);
         }

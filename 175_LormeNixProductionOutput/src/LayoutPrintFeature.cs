@@ -50,8 +50,8 @@ namespace LormeNix.Production.Output
             _modifier = DEFAULT_MODIFIER;
             _height = DEFAULT_HEIGHT;
 
-            // Any face other than Top or Edge leaves PositionY at 0 unless it is set afterwards.
-            if (faceDirection == FaceDirection.Top)
+            // Any face other than Front or Edge leaves PositionY at 0 unless it is set afterwards.
+            if (faceDirection == FaceDirection.Front)
             {
                 _positionY = FRONT_FACE_POSITION_Y;
             }

@@ -101,6 +101,14 @@ namespace LormeNix.Production.Output
         public bool IsRipBevel => Face != PieceFace.Top && Face != PieceFace.Bottom;
 
         /// <summary>
+        /// A copy of this cut, so that a member's piece features can be cloned with it.
+        /// </summary>
+        public IOutputPieceFeature Clone()
+        {
+            return new OutputCutFeature(this) { MatchingId = MatchingId, MemberEnd = MemberEnd, CutNumber = CutNumber };
+        }
+
+        /// <summary>
         /// Requires a Top or Bottom face. A rip-bevel cut therefore returns false from this and
         /// from IsMiterOnly and IsBevelOnly.
         /// </summary>

@@ -5,6 +5,7 @@ using LormeNix.ProductionShared.DriverControlImplementations;
 using LormeNix.ProductionShared.DriverControlInterfaces;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 using LormeNix.ProductionShared.Geometry;
 using System;
 using System.Collections.Generic;
@@ -152,7 +153,7 @@ namespace LormeNix.Production.Output.XML
                 uniqueId = membersWithUniqueId[member.MemberRecordId];
             }
 
-            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == member.MemberType);
+            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == member.MemberType.ToString());
             string memberDescription = string.Empty;
             // Wall parts are prefixed with the panel name, e.g. "W1-" followed by a label, so
             // parts from different panels stay distinct.
@@ -182,7 +183,7 @@ namespace LormeNix.Production.Output.XML
                 StockLength = $"{(int)member.StockLength}",
                 StockThickness = new LayoutMeasure(member.Thickness, "Actual"),
                 StockWidth = new LayoutMeasure(member.Width, "Actual"),
-                PartType = ConvertPartType(member.MemberType),
+                PartType = ConvertPartType(member.MemberType.ToString()),
                 Crown = member.Crown,
                 Side = member.GetRelativeSidePositionToAssembly(),
                 AssemblyOrderSide = member.GetRelativeSidePositionToAllOrderAssemblies(),
@@ -211,7 +212,7 @@ namespace LormeNix.Production.Output.XML
 
                 // A bottom plate with a bevelled end cut is flipped across its width instead of
                 // end for end.
-                if (member.MemberType.Equals(OutputMemberType.BottomPlate.ToString(), StringComparison.InvariantCultureIgnoreCase) && allCuts.Any(cut => (cut.Face == PieceFace.Face1 || cut.Face == PieceFace.Face2) && NumericComparisonHelper.IsNotZero(cut.Bevel, Tolerance.Angle)))
+                if (member.MemberType.ToString().Equals(OutputMemberType.BottomPlate.ToString(), StringComparison.InvariantCultureIgnoreCase) && allCuts.Any(cut => (cut.Face == PieceFace.Face1 || cut.Face == PieceFace.Face2) && NumericComparisonHelper.IsNotZero(cut.Bevel, Tolerance.Angle)))
                 {
                     allEndCuts = FlipCutFeaturesVertically(member, allEndCuts);
                 }
@@ -402,12 +403,12 @@ namespace LormeNix.Production.Output.XML
             // Without part assemblies only members whose ids are in memberCutIds are converted,
             // followed by the scheme's type filter. The result is lazy, so the conversion runs on
             // enumeration.
-            return (includePartAssemblies ? trussAssembly.MemberList.ToList() : trussAssembly.MemberList.Where(member => memberCutIds.Contains(member.MemberRecordId)).ToList()).Where(member => IsIncludedMember(member.MemberType, xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, trussAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
+            return (includePartAssemblies ? trussAssembly.MemberList.ToList() : trussAssembly.MemberList.Where(member => memberCutIds.Contains(member.MemberRecordId)).ToList()).Where(member => IsIncludedMember(member.MemberType.ToString(), xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, trussAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
         }
 
         public IEnumerable<LayoutPart> FillFloorMemberParts(IOutputFloorPanelRecord floorAssembly, bool includeMaterialIdTags, XmlPanelScheme xmlPanelScheme, List<long> memberCutIds, bool includePartAssemblies, Dictionary<long, long> membersWithUniqueId)
         {
-            return (includePartAssemblies ? floorAssembly.MemberList.ToList() : floorAssembly.MemberList.Where(member => memberCutIds.Contains(member.MemberRecordId)).ToList()).Where(member => IsIncludedMember(member.MemberType, xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, floorAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
+            return (includePartAssemblies ? floorAssembly.MemberList.ToList() : floorAssembly.MemberList.Where(member => memberCutIds.Contains(member.MemberRecordId)).ToList()).Where(member => IsIncludedMember(member.MemberType.ToString(), xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, floorAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
         }
 
         /// <summary>
@@ -457,7 +458,7 @@ namespace LormeNix.Production.Output.XML
 
             if (includePartAssemblies)
             {
-                return wallMemberRecords.Where(member => IsIncludedMember(member.MemberType, xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, wallAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
+                return wallMemberRecords.Where(member => IsIncludedMember(member.MemberType.ToString(), xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, wallAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
             }
 
             var memberToConvert = new List<IOutputMemberRecord>();
@@ -470,7 +471,7 @@ namespace LormeNix.Production.Output.XML
                 }
             }
 
-            return memberToConvert.Where(member => IsIncludedMember(member.MemberType, xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, wallAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
+            return memberToConvert.Where(member => IsIncludedMember(member.MemberType.ToString(), xmlPanelScheme.IncludedMembersList)).Select(member => ConvertIOutputCuttingMemberToLayoutPart(member, wallAssembly, includeMaterialIdTags, xmlPanelScheme, membersWithUniqueId));
         }
 
         public List<LayoutBuildAssembly> FillLayoutBuildAssemblies(IEnumerable<IOutputAssemblyRecord> assemblyList)
@@ -500,19 +501,19 @@ namespace LormeNix.Production.Output.XML
             List<string> veryTopPlateList = new List<string> { OutputMemberType.VeryTopPlate.ToString().ToUpper() };
             List<string> veryBottomPlateList = new List<string> { OutputMemberType.VeryBottomPlate.ToString().ToUpper() };
 
-            if (topPlateList.Contains(member.MemberType.ToUpper()))
+            if (topPlateList.Contains(member.MemberType.ToString().ToUpper()))
             {
                 memberDescription += "-TP";
             }
-            else if (bottomPlateList.Contains(member.MemberType.ToUpper()))
+            else if (bottomPlateList.Contains(member.MemberType.ToString().ToUpper()))
             {
                 memberDescription += "-BP";
             }
-            else if (veryTopPlateList.Contains(member.MemberType.ToUpper()))
+            else if (veryTopPlateList.Contains(member.MemberType.ToString().ToUpper()))
             {
                 memberDescription += "-VTP";
             }
-            else if (veryBottomPlateList.Contains(member.MemberType.ToUpper()))
+            else if (veryBottomPlateList.Contains(member.MemberType.ToString().ToUpper()))
             {
                 memberDescription += "-VBP";
             }
@@ -555,7 +556,7 @@ namespace LormeNix.Production.Output.XML
             mark.LocationX = memberReferenceSegment.StartPoint.Distance(intersectionSegment.StartPoint);
             mark.EndLocationX = memberReferenceSegment.StartPoint.Distance(intersectionSegment.EndPoint);
 
-            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == piece.MemberType);
+            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == piece.MemberType.ToString());
 
             if (mark.MarkCategory != OutputMarkCategory.Member)
             {
@@ -955,11 +956,11 @@ namespace LormeNix.Production.Output.XML
 
                     marks.AddRange(FixDuplicateBoundaryMarks(wallMarkings, minMarkLocation, maxMarkLocation));
 
-                    if (wallPlateMarkingTypes.Contains((member.MemberType)))
+                    if (wallPlateMarkingTypes.Contains((member.MemberType.ToString())))
                     {
                         // Any member type containing "SHEAT" counts as sheathing for holdback
                         // marking.
-                        bool hasSheating = AssemblyUtilities.GetAssemblyAllMemberList(wallRecord).Any(mbr => mbr.MemberType.ToUpper().Contains("SHEAT"));
+                        bool hasSheating = AssemblyUtilities.GetAssemblyAllMemberList(wallRecord).Any(mbr => mbr.MemberType.ToString().ToUpper().Contains("SHEAT"));
 
                         if (hasSheating && xmlPanelScheme.IncludeSheathingHoldbackAndOverhangMarking)
                         {
@@ -2714,7 +2715,7 @@ namespace LormeNix.Production.Output.XML
 
                     // A multi-ply member wider in X than its own width lies along the plate and
                     // gets no attachment mark.
-                    if (matchingMember.MemberType.Equals(OutputMemberType.MultiPly.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    if (matchingMember.MemberType.ToString().Equals(OutputMemberType.MultiPly.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         var matchingMemberMaxX = matchingPolygon.Right();
                         var matchingMemberMinX = matchingPolygon.Left();
@@ -2730,8 +2731,8 @@ namespace LormeNix.Production.Output.XML
                         }
                     }
                     if (!string.IsNullOrEmpty(symbolMark) ||
-                        (matchingMember.MemberType.Contains("Filler") && !matchingMember.MemberType.Contains("Cripple")) ||
-                        matchingMember.MemberType.Contains("Packer") ||
+                        (matchingMember.MemberType.ToString().Contains("Filler") && !matchingMember.MemberType.ToString().Contains("Cripple")) ||
+                        matchingMember.MemberType.ToString().Contains("Packer") ||
                         matchingMember.MaterialCategory == "SheetMaterial")
                     {
                         if (!(outputMark.Face == PieceFace.Face5 && ignorePlateMarkingFace) &&
@@ -2770,7 +2771,7 @@ namespace LormeNix.Production.Output.XML
             var marksForSide = new List<LayoutPrintMark>();
             var markingLocationStart = mark.LocationX;
             var markingLocationEnd = mark.EndLocationX;
-            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == piece.MemberType);
+            PartDefinitionMember partDefinitionMember = xmlPanelScheme.PartDefinitionList.FirstOrDefault(m => m.PartType == piece.MemberType.ToString());
 
             if (mark.MarkCategory != OutputMarkCategory.Member)
             {

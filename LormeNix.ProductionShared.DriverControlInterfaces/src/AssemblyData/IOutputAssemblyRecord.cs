@@ -11,5 +11,13 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
     public interface IOutputAssemblyRecord
     {
         IOutputAssemblyRecord Clone();
+        IEnumerable<IOutputMemberRecord> MemberList { get; set; }
+        IEnumerable<IOutputPlateCommon> PlateList { get; set; }
+        IOutputOrderRecord OrderRecord { get; set; }
+        long AssemblyId { get; set; }
+        string NameExternal { get; set; }
+        string Workstation { get; set; }
+        string Level { get; set; }
+        IEnumerable<IOutputAssemblyRecord> AssemblyList { get; set; }
     }
 }

@@ -1,8 +1,15 @@
 // Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
 // which no part of the suite holds; written from its callers with only the members they use.
+using System;
+using System.Collections.Generic;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
+
 namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
-    public interface IOutputWallPanelBundleDataRecord
+    public interface IOutputWallPanelBundleDataRecord : IOutputWallPanelRecord
     {
+        string BundleName { get; set; }
     }
 }

@@ -10,5 +10,14 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputCut : IOutputPieceFeature
     {
+        PieceFace Face { get; set; }
+        double Bevel { get; set; }
+        double BevelLength { get; set; }
+        double BevelOffset { get; set; }
+        double Miter { get; set; }
+        double MiterLength { get; set; }
+        double MiterOffset { get; set; }
+        double Offset { get; set; }
+        long Id { get; set; }
     }
 }

@@ -10,5 +10,20 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputMark : IOutputPieceFeature
     {
+        OutputMarkCategory MarkCategory { get; set; }
+        PieceFace Face { get; set; }
+        PieceFeatureAlignment AttachedMemberAlignment { get; set; }
+        bool AttachedMemberIsFlat { get; set; }
+        bool AttachedMemberIsPost { get; set; }
+        bool AttachedMemberIsRaked { get; set; }
+        bool AttachedMemberIsStaggered { get; set; }
+        bool MarkAttachedMemberExtents { get; set; }
+        double EdgeDistance { get; set; }
+        double Width { get; set; }
+        int MatchingId { get; set; }
+        string AttachedMemberType { get; set; }
+        string Text { get; set; }
+        bool Ignore { get; set; }
+        double LocationX { get; set; }
     }
 }

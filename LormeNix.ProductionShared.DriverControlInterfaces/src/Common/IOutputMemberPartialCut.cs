@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputMemberPartialCut : IOutputPieceFeature
+    public interface IOutputMemberPartialCut : IOutputPieceFeature, IOutputCompoundCut
     {
     }
 }

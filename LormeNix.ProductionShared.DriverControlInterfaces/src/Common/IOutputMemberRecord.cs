@@ -11,5 +11,26 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public interface IOutputMemberRecord
     {
         IOutputMemberRecord Clone();
+        Guid? MaterialId { get; set; }
+        IEnumerable<IOutputPieceFeature> PieceFeatures { get; set; }
+        IEnumerable<ISideView> SideViews { get; set; }
+        IEnumerable<Point2> Points { get; set; }
+        OutputMemberType MemberType { get; set; }
+        double AssemblyPositionAngle { get; set; }
+        double NominalThickness { get; set; }
+        double NominalWidth { get; set; }
+        double OverallLength { get; set; }
+        double StockLength { get; set; }
+        double Thickness { get; set; }
+        double Width { get; set; }
+        long MemberRecordId { get; set; }
+        string Crown { get; set; }
+        string Grade { get; set; }
+        string MaterialCategory { get; set; }
+        string MemberTypeDisplayName { get; set; }
+        string NameExternal { get; set; }
+        string Species { get; set; }
+        string Treatment { get; set; }
+        IEnumerable<IPieceCenterRelativePosition> RelativeSides { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public interface IOutputOrderRecord
     {
         IOutputOrderRecord Clone();
+        string DeliveryGroup { get; set; }
+        string OrderReference { get; set; }
+        string OrderTransactionReference { get; set; }
+        string ProjectName { get; set; }
+        string ProjectReference { get; set; }
     }
 }

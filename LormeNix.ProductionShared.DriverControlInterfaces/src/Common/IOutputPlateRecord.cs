@@ -10,5 +10,13 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputPlateRecord : IOutputPlateCommon
     {
+        Point2 ReferencePoint { get; set; }
+        double AssemblyPositionAngle { get; set; }
+        double Gauge { get; set; }
+        double Length { get; set; }
+        double Width { get; set; }
+        long Id { get; set; }
+        string JointLabel { get; set; }
+        string Label { get; set; }
     }
 }

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputReceptacleRecord : IOutputAssemblyFeature
+    public interface IOutputReceptacleRecord : IOutputAssemblyFeature, IOutputAssemblyObstructionRecord
     {
     }
 }

@@ -1,8 +1,19 @@
 // Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
 // which no part of the suite holds; written from its callers with only the members they use.
+using System;
+using System.Collections.Generic;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
+
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputTrussRecord
+    public interface IOutputTrussRecord : IOutputAssemblyRecord
     {
+        IEnumerable<IOutputMemberRecord> MemberList { get; set; }
+        double Camber { get; set; }
+        int AssemblyPosition { get; set; }
+        int AssemblyQuantity { get; set; }
+        long AssemblyId { get; set; }
     }
 }

@@ -11,5 +11,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public interface IPieceCenterRelativePosition
     {
         IPieceCenterRelativePosition Clone();
+        PieceCenterRelativePositionType RelativePositionType { get; set; }
+        CenterRelativePosition CenterSide { get; set; }
     }
 }

@@ -11,5 +11,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public interface ISideView
     {
         ISideView Clone();
+        byte Face { get; set; }
+        IEnumerable<Point2> PointList { get; set; }
     }
 }

@@ -4,5 +4,9 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum OutputMarkCategory
     {
+        Attachment,
+        Member,
+        PanelId,
+        VeryTopPlateJoint,
     }
 }

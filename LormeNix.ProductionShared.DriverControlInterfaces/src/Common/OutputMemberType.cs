@@ -4,5 +4,33 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum OutputMemberType
     {
+        BottomPlate,
+        BottomPlatePacker,
+        Ceiling,
+        CriticalStud,
+        FillerBottomNailer,
+        FillerCripple,
+        Floor,
+        Header,
+        HeaderBottomNailer,
+        HeaderCap,
+        HeaderCripple,
+        HeaderTopNailer,
+        Jack,
+        KingStud,
+        MultiPly,
+        NoncontinuousBlocking,
+        PackingStud,
+        SheetInfo,
+        Sill,
+        SillCripple,
+        SillNailer,
+        SillPlate,
+        Stud,
+        TopChord,
+        TopPlate,
+        VeryBottomPlate,
+        VeryTopPlate,
+        WindowSill,
     }
 }

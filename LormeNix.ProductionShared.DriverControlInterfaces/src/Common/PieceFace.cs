@@ -4,5 +4,13 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum PieceFace
     {
+        Bottom,
+        Face1,
+        Face2,
+        Face3,
+        Face4,
+        Face5,
+        Face6,
+        Top,
     }
 }

@@ -4,5 +4,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum PieceFeatureAlignment
     {
+        BottomLeft,
+        BottomRight,
+        Width,
     }
 }

@@ -27,5 +27,16 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         public double X { get; set; }
 
         public double Y { get; set; }
+
+        public double Distance(Point2 point)
+        {
+            return Math.Sqrt(((point.X - X) * (point.X - X)) + ((point.Y - Y) * (point.Y - Y)));
+        }
+
+        /// <summary>How far the other point lies along x from this one, whichever side it is on.</summary>
+        public double XDistanceTo(Point2 point)
+        {
+            return Math.Abs(point.X - X);
+        }
     }
 }
