@@ -10,5 +10,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public interface IOutputAssemblyLayerRecord : IOutputAssemblyRecord
     {
+        OutputCutSides PerimeterSidesToCut { get; set; }
+        int AssemblyLayerIndex { get; set; }
     }
 }

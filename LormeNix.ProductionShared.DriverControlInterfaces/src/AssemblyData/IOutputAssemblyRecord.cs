@@ -19,5 +19,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
         string Workstation { get; set; }
         string Level { get; set; }
         IEnumerable<IOutputAssemblyRecord> AssemblyList { get; set; }
+        OutputAssemblyType AssemblyType { get; set; }
     }
 }

@@ -10,7 +10,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public interface IOutputFloorPanelRecord : IOutputAssemblyRecord
     {
-        IEnumerable<IOutputMemberRecord> MemberList { get; set; }
         string FloorContainer { get; set; }
+        IEnumerable<IOutputAssemblyFeature> AssemblyFeatures { get; set; }
+        double Thickness { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
     public interface IOutputWallPanelBundleDataRecord : IOutputWallPanelRecord
     {
         string BundleName { get; set; }
+        double Span { get; set; }
+        double StudHeight { get; set; }
+        int BundlePosition { get; set; }
+        int BundleRow { get; set; }
+        bool IsRaked { get; set; }
     }
 }

@@ -12,5 +12,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
     {
         double LeftEdgeHoldBack { get; set; }
         double RightEdgeHoldBack { get; set; }
+        Guid? PanelId { get; set; }
+        IEnumerable<IOutputAssemblyFeature> AssemblyFeatures { get; set; }
+        double BottomEdgeHoldBack { get; set; }
     }
 }

@@ -10,5 +10,17 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public interface IOutputWallSheetZoneRecord : IOutputAssemblyRecord
     {
+        double Thickness { get; set; }
+        float BottomEdgeHoldBack { get; set; }
+        float CourtesyCutDiameter { get; set; }
+        float CourtesyCutLengthSize { get; set; }
+        float CourtesyCutOffset { get; set; }
+        float CourtesyCutWidthSize { get; set; }
+        float LeftEdgeHoldBack { get; set; }
+        float RightEdgeHoldBack { get; set; }
+        float SafetyCutBottomHeight { get; set; }
+        float TopEdgeHoldBack { get; set; }
+        int CourtesyCut { get; set; }
+        int SheetOpenings { get; set; }
     }
 }

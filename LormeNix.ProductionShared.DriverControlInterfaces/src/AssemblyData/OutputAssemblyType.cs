@@ -4,5 +4,29 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public enum OutputAssemblyType
     {
+        AdditionalRout,
+        BEARING_WALL_PANEL,
+        Beampocket,
+        BowTrussSingle,
+        DesignLayerGird,
+        Double,
+        Exist,
+        FleetTrussLockTie,
+        Floor,
+        FloorPanel,
+        FramingLayer,
+        GableCrippleAssembly,
+        NestedRoofGirder,
+        OutriggerAssembly,
+        Plan,
+        Profile,
+        ScissorTeardropUnit,
+        SheathingLayer,
+        Skeleton,
+        SolidHeader,
+        SpecialAssembly,
+        TRIMMEMBERASSEMBLY,
+        WALLCOLUMNCOMPONENT,
+        Weinmann,
     }
 }

@@ -2,10 +2,31 @@
 // which no part of the suite holds; written from its callers with only the members they use.
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
+    /// <summary>How an output writer's run ended; Success is the default.</summary>
     public enum ConvertResult
     {
-        Failure,
-        InvalidData,
         Success,
+        Okay,
+        Passed,
+        ProductionWarning,
+        Error,
+        Failure,
+        FatalError,
+        ConversionFailure,
+        CapabilityNotSupported,
+        DataError,
+        InputError,
+        InvalidData,
+        ValidationError,
+        NoOutputDirectory,
+        OutputFormatNotSupported,
+        InsufficientPermissions,
+        LicenseFailure,
+        OutputLicenseInvalid,
+        Failure_CreatingGeometricElement,
+        Failure_MachineIdNotFound,
+
+        /// <summary>Another spelling of Success that callers use.</summary>
+        SUCCESS = Success,
     }
 }

@@ -10,5 +10,16 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputAssemblyObstructionRecord : IOutputAssemblyFeature
     {
+        IEnumerable<Point2> Polygon { get; set; }
+        ObstructionFunction Function { get; set; }
+        ObstructionShape Shape { get; set; }
+        ObstructionType ObstructionType { get; set; }
+        Point3 CenterPoint { get; set; }
+        float Radius { get; set; }
+        float ShapeHeight { get; set; }
+        float ShapeThickness { get; set; }
+        float ShapeWidth { get; set; }
+        string Label { get; set; }
+        bool IsLiftingPoint { get; set; }
     }
 }

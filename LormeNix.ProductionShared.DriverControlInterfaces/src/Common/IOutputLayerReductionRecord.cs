@@ -10,5 +10,9 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputLayerReductionRecord : IOutputAssemblyFeature
     {
+        IEnumerable<Point2> Points { get; set; }
+        LayerReductionShape Shape { get; set; }
+        Point2 CenterPoint { get; set; }
+        double Radius { get; set; }
     }
 }

@@ -32,5 +32,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         string Species { get; set; }
         string Treatment { get; set; }
         IEnumerable<IPieceCenterRelativePosition> RelativeSides { get; set; }
+        bool InWall { get; set; }
+        bool IsFlat { get; set; }
+        double ThinnedDepth { get; set; }
+        double ThinnedWidth { get; set; }
+        string MaterialName { get; set; }
     }
 }

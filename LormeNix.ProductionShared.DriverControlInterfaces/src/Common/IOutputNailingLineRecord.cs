@@ -10,5 +10,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputNailingLineRecord : IOutputAssemblyFeature
     {
+        Line3 NailLine { get; set; }
+        double MaximumNailSpacing { get; set; }
+        string NailType { get; set; }
     }
 }

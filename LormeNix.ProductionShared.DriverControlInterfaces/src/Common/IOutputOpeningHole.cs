@@ -10,5 +10,11 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputOpeningHole : IOutputAssemblyFeature
     {
+        IEnumerable<Point2> CoordinateList { get; set; }
+        bool RoutOpening { get; set; }
+        bool SheetThroughOpening { get; set; }
+        float ArchDropDistance { get; set; }
+        int Shape { get; set; }
+        string Label { get; set; }
     }
 }

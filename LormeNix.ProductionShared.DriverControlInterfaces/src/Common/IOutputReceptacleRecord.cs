@@ -10,5 +10,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputReceptacleRecord : IOutputAssemblyFeature, IOutputAssemblyObstructionRecord
     {
+        bool IsPrimary { get; set; }
     }
 }

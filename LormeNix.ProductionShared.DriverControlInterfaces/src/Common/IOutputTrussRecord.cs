@@ -10,10 +10,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputTrussRecord : IOutputAssemblyRecord
     {
-        IEnumerable<IOutputMemberRecord> MemberList { get; set; }
         double Camber { get; set; }
         int AssemblyPosition { get; set; }
         int AssemblyQuantity { get; set; }
-        long AssemblyId { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputWallOpeningRecord : IOutputAssemblyRecord
     {
+        Guid OpeningId { get; set; }
+        List<Guid> DependentOpeningIds { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum LayerReductionShape
     {
+        Circular,
     }
 }

@@ -4,5 +4,12 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum ObstructionFunction
     {
+        General,
+        LiftingAid,
+        LiftingPoint,
+        Obstruction,
+        ObstructionSafeWorkingLoad,
+        RoundOff,
+        Routing,
     }
 }

@@ -4,5 +4,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum ObstructionShape
     {
+        Circle,
+        Obround,
+        Rectangle,
+        RoundObstruction,
+        Square,
     }
 }

@@ -4,5 +4,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum ObstructionType
     {
+        Irregular,
+        Rectangle,
+        Round,
+        Start,
+        Top,
     }
 }

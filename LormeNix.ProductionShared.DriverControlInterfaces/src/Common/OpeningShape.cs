@@ -4,5 +4,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum OpeningShape
     {
+        Arch,
+        Gable,
     }
 }

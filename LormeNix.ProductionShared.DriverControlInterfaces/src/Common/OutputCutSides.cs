@@ -5,5 +5,11 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum OutputCutSides
     {
         CutAssembly,
+        Bottom,
+        Left,
+        MeanRoof,
+        None,
+        Right,
+        Top,
     }
 }

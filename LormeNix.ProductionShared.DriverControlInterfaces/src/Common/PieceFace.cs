@@ -4,6 +4,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public enum PieceFace
     {
+        None,
         Bottom,
         Face1,
         Face2,
@@ -12,5 +13,16 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         Face5,
         Face6,
         Top,
+        END,
+        EdgeA,
+        EdgeB,
+        End,
+        EndFace,
+        FaceA,
+        FaceB,
+        START,
+        Start,
+        StartFace,
+        Unknown,
     }
 }

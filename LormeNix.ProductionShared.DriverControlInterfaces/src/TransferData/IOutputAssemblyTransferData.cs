@@ -13,5 +13,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.TransferData
         IEnumerable<IOutputAssemblyRecord> AssemblyList { get; set; }
         string DesignSoftware { get; set; }
         string FileDateTime { get; set; }
+        string DesignFile { get; set; }
+        string JobName { get; set; }
+        string OutputFile { get; set; }
     }
 }

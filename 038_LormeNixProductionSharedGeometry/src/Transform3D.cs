@@ -1,0 +1,6 @@
+namespace LormeNix.ProductionShared.Geometry
+{
+    public class Transform3D
+    {
+    }
+}
