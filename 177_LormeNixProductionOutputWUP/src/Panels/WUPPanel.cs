@@ -20,7 +20,9 @@ namespace LormeNix.Production.Output.WUP.Panels
         public string NameExternal => _nameExternal;
 
         /// <summary>The name of the panel's file, without folder or extension.</summary>
-        public string FileName => _fileName;
+        public string FileName { get => _fileName; set => _fileName = value; }
+
+        public WUPHeader Header { get => _header; set => _header = value; }
 
         public List<IWUPComponent> Components => _components;
 

@@ -404,8 +404,8 @@ namespace LormeNix.Production.Output.WUP.Utilities
         /// </summary>
         public static int GetMaximumCut(IOutputMemberRecord memberRecord)
         {
-            var startCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.Start && IsCutFeature(f, memberRecord.IsFlat));
-            var endCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.End && IsCutFeature(f, memberRecord.IsFlat));
+            var startCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.Start && IsCutFeature(f, memberRecord.IsFlat()));
+            var endCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.End && IsCutFeature(f, memberRecord.IsFlat()));
             return Math.Max(startCuts, endCuts);
         }
 

@@ -64,7 +64,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Templates
 
             // Flat members use thinned width. Space makers instead take their plan extent across
             // the member's run, using Y extent for LS and X extent otherwise.
-            if (memberRecord.IsFlat)
+            if (memberRecord.IsFlat())
             {
                 this._width = memberRecord.ThinnedWidth;
 
