@@ -76,6 +76,17 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void TransferDataCloneKeepsANullListNull()
+        {
+            var data = new OutputAssemblyTransferData { BundleList = null };
+
+            var copy = (OutputAssemblyTransferData)data.Clone();
+
+            Assert.Null(copy.BundleList);
+            Assert.Empty(copy.MaterialList);
+        }
+
+        [Fact]
         public void AllMembersOfAnAssemblyIncludeThoseOfItsLayers()
         {
             var layer = new OutputAssemblyLayerRecord { MemberList = new List<IOutputMemberRecord> { new OutputMemberRecord { NameExternal = "Plate", MemberType = OutputMemberType.TopPlate } } };
@@ -116,6 +127,36 @@ namespace Suite.Tests
 
             var withSubfolders = new LayoutHelper().GroupByFloorCassette(data, true);
             Assert.Equal(new[] { "F1", "F2-loose", "beams" }, withSubfolders.Keys.ToArray());
+        }
+
+        [Fact]
+        public void GroupByPanelRefusesTwoPanelsOfOneName()
+        {
+            var data = new OutputAssemblyTransferData
+            {
+                AssemblyList = new List<IOutputAssemblyRecord> { new OutputWallPanelRecord { NameExternal = "W1" }, new OutputWallPanelRecord { NameExternal = "W1" } },
+            };
+
+            Assert.Throws<ArgumentException>(() => new LayoutHelper().GroupByPanel(data));
+        }
+
+        [Fact]
+        public void XmlValidatorSetsTheInternalUnitsOfTheDesign()
+        {
+            var validator = new XMLValidator();
+            try
+            {
+                Assert.True(validator.TrySetInternalUnits(DesignUnits.Metric));
+                Assert.Equal(InternalUnits.Metric, UnitsAPI.Instance.InternalUnits);
+                Assert.True(LormeNix.ProductionShared.Geometry.Tolerance.IsMetric);
+            }
+            finally
+            {
+                validator.TrySetInternalUnits(DesignUnits.Imperial);
+            }
+
+            Assert.Equal(InternalUnits.Imperial, UnitsAPI.Instance.InternalUnits);
+            Assert.Empty(validator.ExceptionList);
         }
 
         [Fact]
