@@ -1,6 +1,0 @@
-namespace LormeNix.ProductionShared.Geometry
-{
-    public class Transform3D
-    {
-    }
-}
