@@ -45,6 +45,16 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("ft", "'")]
         [ConversionFactor(3.2808398950131235)]
         USFeet,
+        // Other spellings that callers use; each repeats the factor and symbol of its unit.
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Millimeters,
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Metric,
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        Metres,
         [UnitSymbol("in", "\"")]
         [ConversionFactor(39.37007874015748)]
         Inches,

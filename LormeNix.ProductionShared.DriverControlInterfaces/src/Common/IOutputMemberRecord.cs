@@ -1,0 +1,41 @@
+// Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
+// which no part of the suite holds; written from its callers with only the members they use.
+using System;
+using System.Collections.Generic;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
+
+namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
+{
+    public interface IOutputMemberRecord
+    {
+        IOutputMemberRecord Clone();
+        Guid? MaterialId { get; set; }
+        IEnumerable<IOutputPieceFeature> PieceFeatures { get; set; }
+        IEnumerable<ISideView> SideViews { get; set; }
+        IEnumerable<Point2> Points { get; set; }
+        OutputMemberType MemberType { get; set; }
+        double AssemblyPositionAngle { get; set; }
+        double NominalThickness { get; set; }
+        double NominalWidth { get; set; }
+        double OverallLength { get; set; }
+        double StockLength { get; set; }
+        double Thickness { get; set; }
+        double Width { get; set; }
+        long MemberRecordId { get; set; }
+        string Crown { get; set; }
+        string Grade { get; set; }
+        string MaterialCategory { get; set; }
+        string MemberTypeDisplayName { get; set; }
+        string NameExternal { get; set; }
+        string Species { get; set; }
+        string Treatment { get; set; }
+        IEnumerable<IPieceCenterRelativePosition> RelativeSides { get; set; }
+        bool InWall { get; set; }
+        bool IsFlat { get; set; }
+        double ThinnedDepth { get; set; }
+        double ThinnedWidth { get; set; }
+        string MaterialName { get; set; }
+    }
+}

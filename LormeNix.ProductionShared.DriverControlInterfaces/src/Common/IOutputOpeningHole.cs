@@ -1,0 +1,20 @@
+// Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
+// which no part of the suite holds; written from its callers with only the members they use.
+using System;
+using System.Collections.Generic;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
+
+namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
+{
+    public interface IOutputOpeningHole : IOutputAssemblyFeature
+    {
+        IEnumerable<Point2> CoordinateList { get; set; }
+        bool RoutOpening { get; set; }
+        bool SheetThroughOpening { get; set; }
+        float ArchDropDistance { get; set; }
+        int Shape { get; set; }
+        string Label { get; set; }
+    }
+}
