@@ -1,5 +1,5 @@
 using System;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using LanvaNor.Tables;
 
 namespace LanvaNor
@@ -19,7 +19,7 @@ namespace LanvaNor
         {
             widthsName = "Disclosure";
         }
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             if (AddRow)
             {
@@ -30,7 +30,7 @@ namespace LanvaNor
             }
             DisplayHeader(table);
 
-            MigraDoc.DocumentObjectModel.Tables.Row row = table.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row row = table.AddRow();
             row.Format.Font.Size = Unit.FromPoint(8);
             var paragraph = row[0].AddParagraph();
             paragraph.Format.Alignment = ParagraphAlignment.Justify;
@@ -38,9 +38,9 @@ namespace LanvaNor
             paragraph.AddText(Resources.Web.DISCLOSURE_PART1);
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
-            MigraDoc.DocumentObjectModel.Tables.Row headerRow = table.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row headerRow = table.AddRow();
 
             TableUtils.InitHeaderRow(headerRow, true, true);
 

@@ -4,19 +4,20 @@ using System.IO;
 using System.Linq;
 using LanvaNor.DrawUtils;
 using LanvaNor.Models;
+using DocumentInfo = LanvaNor.Models.DocumentInfo;
 using LanvaNor.Tables;
 using BCCalcResources;
 using AlveRen;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
-using MigraDoc.Rendering;
-using PdfSharp;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using Table = MigraDoc.DocumentObjectModel.Tables.Table;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.Rendering;
+using PdfSharpCore;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using Table = MigraDocCore.DocumentObjectModel.Tables.Table;
 using LanvaNor.Report.Tables;
 using System.Reflection;
 
@@ -228,12 +229,12 @@ namespace LanvaNor
 
                     // Logo, flag and stamp are drawn before RenderPage, so the document content is
                     // painted over them.
-                    XImage xImage = PdfSharp.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\logo.png");
+                    XImage xImage = PdfSharpCore.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\logo.png");
                     gfx.DrawImage(xImage, Unit.FromCentimeter(.70), Unit.FromCentimeter(.55), Unit.FromCentimeter(2.7), Unit.FromCentimeter(.75));
 
                     if (isUS)
                     {
-                        xImage = PdfSharp.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\US_Flag.bmp");
+                        xImage = PdfSharpCore.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\US_Flag.bmp");
                         // The 105 x-offset is in points, unlike the centimeter units beside it.
                         // The two flag heights differ to suit each image.
                         gfx.DrawImage(xImage, 105, Unit.FromCentimeter(.65), Unit.FromCentimeter(1.0), Unit.FromCentimeter(.525));
@@ -241,7 +242,7 @@ namespace LanvaNor
                     else
                     {
                         xImage =
-                            PdfSharp.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\Canada_Flag.bmp");
+                            PdfSharpCore.Drawing.XImage.FromFile(GetAssemblyDirectory() + @"\Images\Canada_Flag.bmp");
                         gfx.DrawImage(xImage, 105, Unit.FromCentimeter(.65), Unit.FromCentimeter(1.0), Unit.FromCentimeter(.5));
                     }
 
@@ -258,7 +259,7 @@ namespace LanvaNor
                         : Unit.FromCentimeter(21.04);
 
                     gfx.DrawString("Page " + currentGlobalPage.ToString() + Resources.Web.OF + globalPageCount.ToString(),
-                        titleFont, PdfSharp.Drawing.XBrushes.Black, Unit.FromCentimeter(.75), newattr);
+                        titleFont, PdfSharpCore.Drawing.XBrushes.Black, Unit.FromCentimeter(.75), newattr);
 
                     currentGlobalPage++;
 
@@ -296,7 +297,7 @@ namespace LanvaNor
             imgLocation += ".png";
 
             XImage xImage =
-                PdfSharp.Drawing.XImage.FromFile(imgLocation);
+                PdfSharpCore.Drawing.XImage.FromFile(imgLocation);
             gfx.DrawImage(xImage, (float)(orientation == PageOrientation.Landscape ? 708 : 528), Unit.FromCentimeter(.61), (float)55, (float)18);
         }
 

@@ -4,7 +4,7 @@ using LanvaNor.Report.Header;
 using LanvaNor.Report.Tables;
 using LanvaNor.Tables;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System.Linq;
 
 namespace LanvaNor
@@ -83,11 +83,11 @@ namespace LanvaNor
 
             if (isHorizontal)
             {
-                if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Joist)
+                if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST)
                     headerEngine = new HeaderEngine(new Report.Tables.EngineeringJoistReportHeaderStrategy(data, reportGeneralInformation));
-                else if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Rafter)
+                else if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER)
                     headerEngine = new HeaderEngine(new Report.Tables.EngineeringRafterReportHeaderStrategy(data, reportGeneralInformation));
-                else if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.RoofBeam)
+                else if (data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_ROOFBEAM)
                     headerEngine = new HeaderEngine(new Report.Tables.EngineeringRoofBeamReportHeaderStrategy(data, reportGeneralInformation));
                 else
                     headerEngine = new HeaderEngine(new Report.Tables.EngineeringHorizontalReportHeaderStrategy(data, reportGeneralInformation));

@@ -5,11 +5,11 @@ using LanvaNor.Resources;
 using AlveRen;
 using RenteVio;
 using BCUnits;
-using Font = MigraDoc.DocumentObjectModel.Font;
+using Font = MigraDocCore.DocumentObjectModel.Font;
 
 namespace LanvaNor
 {
-    public class LanguageUtils
+    public static class LanguageUtils
     {
         /// <summary>
         /// Any value other than MOIST or WET, including unexpected enum values, is reported as dry.
@@ -401,7 +401,7 @@ namespace LanvaNor
                         controlName = Language.FRONTBACKDEFL;
                     }
                     break;
-                case RenteVio.ControlValueDO.ComplianceTypeEnum.MaxDeflection:
+                case RenteVio.ControlValueDO.ComplianceTypeEnum.MAXDEFLECTION:
                     // Only an unrotated column reports this check as the second-plane deflection.
                     // Rotated columns and all beams use the general maximum-deflection label.
                     if (isColumn&&!isRotated)
@@ -431,7 +431,7 @@ namespace LanvaNor
                 case RenteVio.ControlValueDO.ComplianceTypeEnum.Hole_Induced_ActualShearStress:
                     controlName = Language.HOLE + " #" + holeTag + " " + Language.SHEAR;
                     break;
-                case RenteVio.ControlValueDO.ComplianceTypeEnum.EndReaction:
+                case RenteVio.ControlValueDO.ComplianceTypeEnum.ENDREACTION:
                     controlName = Language.ENDREACTION;
                     break;
                 case RenteVio.ControlValueDO.ComplianceTypeEnum.IntermediateReaction:
@@ -507,9 +507,9 @@ namespace LanvaNor
         /// Copies only the name and the point size. Bold and italic are not carried over, so widths
         /// are measured in the regular face.
         /// </summary>
-        public static PdfSharp.Drawing.XFont GetFont(Font font)
+        public static PdfSharpCore.Drawing.XFont GetFont(Font font)
         {
-            return new PdfSharp.Drawing.XFont(font.Name, font.Size.Point);
+            return new PdfSharpCore.Drawing.XFont(font.Name, font.Size.Point);
         }
         private static string _ellipsis = "...";
         /// <summary>
@@ -520,7 +520,7 @@ namespace LanvaNor
         /// characters and the ellipsis. Otherwise truncateLocation drops below zero and Remove
         /// throws.
         /// </summary>
-        public static string TruncateWithEllipsis(string toTruncate, double size, int nbRightHandChar, Font font)
+        public static string TruncateWithEllipsis(this string toTruncate, double size, int nbRightHandChar, Font font)
         {
             double toTruncateSize = GetTextSize(toTruncate, font);
             double ellipsisLength = GetTextSize(_ellipsis, font);
@@ -551,7 +551,7 @@ namespace LanvaNor
         /// remeasures, so both ends of the text survive. Example: "ABCDEFG" loses 'D', then 'D'
         /// again from "ABCEFG" (index 3 is 'E'), and so on.
         /// </summary>
-        public static string TruncateWithEllipsis(string toTruncate, double size, Font font)
+        public static string TruncateWithEllipsis(this string toTruncate, double size, Font font)
         {
             double toTruncateSize = GetTextSize(toTruncate, font);
             double ellipsisLength = GetTextSize(_ellipsis, font);
@@ -582,8 +582,8 @@ namespace LanvaNor
         /// </summary>
         public static double GetTextSize(string toMeasure, Font font)
         {
-            PdfSharp.Drawing.XFont convertedFont = GetFont(font);
-            PdfSharp.Drawing.XGraphics graphics = PdfSharp.Drawing.XGraphics.CreateMeasureContext(new PdfSharp.Drawing.XSize(MigraDoc.DocumentObjectModel.Unit.FromCentimeter(22), 1000), PdfSharp.Drawing.XGraphicsUnit.Centimeter, PdfSharp.Drawing.XPageDirection.Downwards);
+            PdfSharpCore.Drawing.XFont convertedFont = GetFont(font);
+            PdfSharpCore.Drawing.XGraphics graphics = PdfSharpCore.Drawing.XGraphics.CreateMeasureContext(new PdfSharpCore.Drawing.XSize(MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(22), 1000), PdfSharpCore.Drawing.XGraphicsUnit.Centimeter, PdfSharpCore.Drawing.XPageDirection.Downwards);
             return graphics.MeasureString(toMeasure, convertedFont).Width;
         }
         /// <summary>
@@ -601,16 +601,16 @@ namespace LanvaNor
                 case MemberPayload.DesignEngineMemberTypeEnum.FloorBeam:
                     memberName = Language.FLOORBEAM;
                     break;
-                case MemberPayload.DesignEngineMemberTypeEnum.Joist:
+                case MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST:
                     memberName = Language.JOIST;
                     break;
-                case MemberPayload.DesignEngineMemberTypeEnum.Rafter:
+                case MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER:
                     memberName = Language.RAFTER;
                     break;
-                case MemberPayload.DesignEngineMemberTypeEnum.RoofBeam:
+                case MemberPayload.DesignEngineMemberTypeEnum.MT_ROOFBEAM:
                     memberName = Language.ROOFBEAM;
                     break;
-                case MemberPayload.DesignEngineMemberTypeEnum.SimpleHip:
+                case MemberPayload.DesignEngineMemberTypeEnum.MT_SIMPLEHIP:
                     memberName = Language.SIMPLEHIP;
                     break;
                 case MemberPayload.DesignEngineMemberTypeEnum.Girder:
@@ -672,7 +672,7 @@ namespace LanvaNor
                 case FactorDO.FactorNameEnum.Temperature:
                     factorName = Resources.Language.TEMPERATURE;
                     break;
-                case FactorDO.FactorNameEnum.UnbracedLength:
+                case FactorDO.FactorNameEnum.UNBRACED_LENGTH:
                     factorName = "Unbraced Length";
                     break;
                 case FactorDO.FactorNameEnum.Volume:
@@ -694,25 +694,25 @@ namespace LanvaNor
             string loadComponentName = string.Empty;
             switch (loadComponentType)
             {
-                case LoadComponentTypeEnum.DeadLoad:
+                case LoadComponentTypeEnum.DEADLOAD:
                     loadComponentName = Language.DEADLOAD;
                     break;
-                case LoadComponentTypeEnum.LiveLoad:
+                case LoadComponentTypeEnum.LIVELOAD:
                     loadComponentName = Language.LIVELOAD;
                     break;
-                case LoadComponentTypeEnum.PartitionLoad:
+                case LoadComponentTypeEnum.PARTITIONLOAD:
                     loadComponentName = Language.PARTITIONLOAD;
                     break;               
-                case LoadComponentTypeEnum.RoofLiveLoad:
+                case LoadComponentTypeEnum.ROOFLIVELOAD:
                     loadComponentName = Language.ROOFLIVELOAD;
                     break;
-                case LoadComponentTypeEnum.SnowLoad:
+                case LoadComponentTypeEnum.SNOWLOAD:
                     loadComponentName = Language.SNOWLOAD;
                     break;
-                case LoadComponentTypeEnum.WindLoad:
+                case LoadComponentTypeEnum.WINDLOAD:
                     loadComponentName = Language.WINDLOAD;
                     break;
-                case LoadComponentTypeEnum.ConstructionLoad:
+                case LoadComponentTypeEnum.CONSTRUCTIONLOAD:
                     loadComponentName = Language.CONSTRUCTIONLOAD;
                     break;
                 // The name depends on the floor settings. With both the garage and safe options on

@@ -29,7 +29,7 @@ namespace LanvaNor
                
             catch (Exception ex)
             {
-                Logger.Log(ex, "GenerateDocument", LoggingLevel.kCritical);
+                Logger.Log(ex, "GenerateDocument", LoggingLevel.Fatal);
                 throw;
             }
         }

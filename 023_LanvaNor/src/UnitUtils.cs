@@ -125,23 +125,23 @@ namespace LanvaNor
                 BCUnitTool.UnitsType unitType;
                 switch (loadType)
                 {
-                    case AlveRen.GenericLoadType.POINT:
+                    case AlveRen.GenericLoadType.LT_PointLoad:
                     case AlveRen.GenericLoadType.POINT_DEAD:
                     case AlveRen.GenericLoadType.POINT_LIVE:
                     case AlveRen.GenericLoadType.POINT_WIND:
                         unitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
                         break;
                     case AlveRen.GenericLoadType.CANTILEVERED_LINEAR:
-                    case AlveRen.GenericLoadType.DISTRIBUTED:
+                    case AlveRen.GenericLoadType.LT_LinearLoad:
                     case AlveRen.GenericLoadType.DISTRIBUTED_DEAD:
                     case AlveRen.GenericLoadType.DISTRIBUTED_LIVE:
-                    case AlveRen.GenericLoadType.DISTRIBUTED_TRAPEZOIDAL:
+                    case AlveRen.GenericLoadType.LT_TrapezoidalLinearLoad:
                     case AlveRen.GenericLoadType.LINE_FLOORLIVE:
                     case AlveRen.GenericLoadType.DISTRIBUTED_WIND:
                     case AlveRen.GenericLoadType.HIP_HVL:
                         unitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN_PER_METER : BCUnitTool.UnitsType.FORCE_LBS_PER_FOOT;
                         break;
-                    case AlveRen.GenericLoadType.AREA:
+                    case AlveRen.GenericLoadType.LT_AreaLoad:
                     case AlveRen.GenericLoadType.AREA_TERMINAL:
                     case AlveRen.GenericLoadType.AREA_FLOOR:
                     case AlveRen.GenericLoadType.AREA_WIND:
@@ -191,14 +191,14 @@ namespace LanvaNor
             sLoadUnit = "";
             switch (type)
             {
-                case AlveRen.GenericLoadType.POINT:
+                case AlveRen.GenericLoadType.LT_PointLoad:
 				case AlveRen.GenericLoadType.POINT_DEAD:
                 case AlveRen.GenericLoadType.POINT_LIVE:
                 case AlveRen.GenericLoadType.POINT_WIND:
                     sLoadType = Language.CONCPT;
                     sLoadUnit = GetPointLoadUnit(isMetric);
                     break;
-                case AlveRen.GenericLoadType.DISTRIBUTED_TRAPEZOIDAL:
+                case AlveRen.GenericLoadType.LT_TrapezoidalLinearLoad:
                 case AlveRen.GenericLoadType.DISTRIBUTED_WIND:
                     sLoadType = Language.TRAPEZOIDAL;
                     sLoadUnit = GetLinearLoadUnit(isMetric);
@@ -207,7 +207,7 @@ namespace LanvaNor
                     sLoadType = Language.CONCLIN;
                     sLoadUnit = GetLinearLoadUnit(isMetric);
                     break;
-                case AlveRen.GenericLoadType.DISTRIBUTED:
+                case AlveRen.GenericLoadType.LT_LinearLoad:
                 case AlveRen.GenericLoadType.DISTRIBUTED_DEAD:
                 case AlveRen.GenericLoadType.DISTRIBUTED_LIVE:
                     sLoadType = Language.UNFLIN;
@@ -223,7 +223,7 @@ namespace LanvaNor
                     sLoadType = isWall ? Language.UNFAREA : Web.AREAFB;
                     sLoadUnit = GetAreaLoadUnit(isMetric);
                     break;
-                case AlveRen.GenericLoadType.AREA:
+                case AlveRen.GenericLoadType.LT_AreaLoad:
                 case AlveRen.GenericLoadType.AREA_WIND:
                     sLoadType = Language.UNFAREA;
                     sLoadUnit = GetAreaLoadUnit(isMetric);
@@ -292,7 +292,7 @@ namespace LanvaNor
         {
             if (showReactionsInLineal)
             {
-                if (memberType == AlveRen.MemberPayload.DesignEngineMemberTypeEnum.BEAM ||
+                if (memberType == AlveRen.MemberPayload.DesignEngineMemberTypeEnum.Beam ||
                     memberType == AlveRen.MemberPayload.DesignEngineMemberTypeEnum.CANTILIVER)
                 {
                     // For beams and cantilevers the reactions are divided by the product spacing,
@@ -679,13 +679,13 @@ namespace LanvaNor
             return BCUnitTool.GetString(value, type, precision, suffix);
         }
 
-        public static string ConvertFromNewtonsToPound(double value, bool isMetric, int precision = 0, bool suffix = false, BCUnitTool.Tens multiplier = BCUnitTool.Tens.NONE)
+        public static string ConvertFromNewtonsToPound(double value, bool isMetric, int precision = 0, bool suffix = false, BCUnitTool.Tens multiplier = BCUnitTool.Tens.Zero)
         {
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
             return BCUnitTool.GetString(value, type, precision, suffix, false, multiplier);
         }
 
-        public static string ConvertFromPascalToPSI(double value, bool isMetric, int precision = 2, bool suffix = true, BCUnitTool.Tens multiplier = BCUnitTool.Tens.NONE)
+        public static string ConvertFromPascalToPSI(double value, bool isMetric, int precision = 2, bool suffix = true, BCUnitTool.Tens multiplier = BCUnitTool.Tens.Zero)
         {
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.PRESSURE_METRIC_MM : BCUnitTool.UnitsType.PRESSURE_IMP_PSI;
             // A metric pressure scaled by 10^6 switches to the MPa unit and drops the multiplier,
@@ -693,7 +693,7 @@ namespace LanvaNor
             if ((type == BCUnitTool.UnitsType.PRESSURE_METRIC_MM) && (multiplier == BCUnitTool.Tens.SIX))
             {
                 type = BCUnitTool.UnitsType.PRESSURE_METRIC_MPA;
-                multiplier = BCUnitTool.Tens.NONE;
+                multiplier = BCUnitTool.Tens.Zero;
             }    
             return BCUnitTool.GetString(value, type, precision, suffix, false, multiplier);
         }
@@ -703,13 +703,13 @@ namespace LanvaNor
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.STIFFNESS_METRIC_SQ : BCUnitTool.UnitsType.STIFFNESS_US_SQ;
             // The Tens multiplier is applied to the imperial output for this stiffness and to the
             // metric output for the next one.
-            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.NONE : BCUnitTool.Tens.SIX);
+            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.SIX);
         }
 
         public static string ConvertFromNewtonMeterForthToPoundInchForth(double value, bool isMetric)
         {
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.STIFFNESS_METRIC_4 : BCUnitTool.UnitsType.STIFFNESS_IMP;
-            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.SIX : BCUnitTool.Tens.NONE);
+            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.SIX : BCUnitTool.Tens.Zero);
         }
 
         public static string ConvertSmallLength(double length, bool isMetric)

@@ -16,6 +16,13 @@ namespace QualaRio.Product
             kSolidSawn = 5,
             kUndefined = 6,
             k_UNDEFINED = 7,
+            BC_2000_Floor = 8,
+            BC_2000_New_Design = 9,
+            BC_2000_Soffit = 10,
+            EWS = 11,
+            Joist = 12,
+            Stud = 13,
+            Top_Plate = 14
         }
 
         /// <summary>

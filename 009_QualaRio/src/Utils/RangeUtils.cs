@@ -1,4 +1,4 @@
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using System;
 using System.Collections.Generic;
 

@@ -6,7 +6,7 @@ using BCCalcProductBasicProto;
 using AlveRen;
 using static AlveRen.AnalysisProblems;
 using RenteVio;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 using System;
 using System.Collections.Generic;
 using System.Linq;

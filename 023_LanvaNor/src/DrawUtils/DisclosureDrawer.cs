@@ -1,6 +1,6 @@
-using MigraDoc.DocumentObjectModel;
-using PdfSharp.Drawing;
-using PdfSharp.Drawing.Layout;
+using MigraDocCore.DocumentObjectModel;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Drawing.Layout;
 
 namespace LanvaNor.DrawUtils
 {

@@ -113,7 +113,7 @@ namespace LanvaNor.DrawUtils
 
             // Only point loads keep separate start and end heights. Other types draw flat, and
             // SALVAGE draws as a ramp from zero.
-            if (type != GenericLoadType.POINT)
+            if (type != GenericLoadType.LT_PointLoad)
             {
                 endAmplitude = startAmplitude;
                 if(type == GenericLoadType.SALVAGE)

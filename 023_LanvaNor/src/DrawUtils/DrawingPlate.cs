@@ -12,7 +12,8 @@ namespace LanvaNor.DrawUtils
             Normal,
             Gap,
             Gap_Left_End,
-            Gap_Right_End
+            Gap_Right_End,
+            NoBearingNoGap = 0
         }
 
         public double X1 { get; set; }

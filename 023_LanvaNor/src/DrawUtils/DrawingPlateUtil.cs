@@ -160,7 +160,7 @@ namespace LanvaNor.DrawUtils
                 return true;
 
             // test when slope exists
-            if (wallExt.wall.slopeType != WallSlopeTypeEnum.NoSlope)
+            if (wallExt.wall.slopeType != WallSlopeTypeEnum.NO_SLOPE)
             {
                 double pocket_X2 = pocket_X1 + pocket.pocketWidth;
                 double h2, h2_right;

@@ -5,7 +5,7 @@ using LanvaNor.Utils;
 using AlveRen;
 using RenteVio;
 using BCUnits;
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -110,26 +110,26 @@ namespace LanvaNor.DrawUtils
         /// resolves to RIGHT at the start and LEFT at the end, and stays DEFAULT for supports in
         /// between, which then keep their centre.
         /// </summary>
-        public static double GetRelativeReferenceLocation(HorizontalMemberPayloadDTO payload, Support support, bool bIsFirstBearing, Support.PositionReferenceEnum forcePosition = Support.PositionReferenceEnum.DEFAULT)
+        public static double GetRelativeReferenceLocation(HorizontalMemberPayloadDTO payload, Support support, bool bIsFirstBearing, Support.PositionReferenceEnum forcePosition = Support.PositionReferenceEnum.Default)
         {
             bool bIsVirtual = !support.bVisible;
             bool bIsStart = BearingUtils.IsStart(support);
             bool bIsEnd = BearingUtils.IsEnd(support, payload.length);
 
             Support.PositionReferenceEnum support_posRef = support.positionReference;
-            if (forcePosition != Support.PositionReferenceEnum.DEFAULT)
+            if (forcePosition != Support.PositionReferenceEnum.Default)
             {
                 support_posRef = forcePosition;
             }
-            if (support_posRef == Support.PositionReferenceEnum.DEFAULT)
+            if (support_posRef == Support.PositionReferenceEnum.Default)
             {
                 if (bIsStart)
                 {
-                    support_posRef = Support.PositionReferenceEnum.RIGHT;
+                    support_posRef = Support.PositionReferenceEnum.Right;
                 }
                 else if (bIsEnd)
                 {
-                    support_posRef = Support.PositionReferenceEnum.LEFT;
+                    support_posRef = Support.PositionReferenceEnum.Left;
                 }
             }
 
@@ -168,12 +168,12 @@ namespace LanvaNor.DrawUtils
             }
 
             // calc distance to left (if support_posRef is RIGHT then left-sided parameters)
-            if (support_posRef == Support.PositionReferenceEnum.RIGHT || support_posRef == Support.PositionReferenceEnum.MIDDLE && !bIsFirstBearing)
+            if (support_posRef == Support.PositionReferenceEnum.Right || support_posRef == Support.PositionReferenceEnum.Center && !bIsFirstBearing)
             {
                 len -= relativeSupportWidth / 2; // relative
             }
             // support posRef is left
-            else if (support_posRef == Support.PositionReferenceEnum.LEFT || support_posRef == Support.PositionReferenceEnum.MIDDLE && bIsFirstBearing)
+            else if (support_posRef == Support.PositionReferenceEnum.Left || support_posRef == Support.PositionReferenceEnum.Center && bIsFirstBearing)
             {
                 // support LL is center + half-width
                 len += relativeSupportWidth / 2; // relative
@@ -274,16 +274,16 @@ namespace LanvaNor.DrawUtils
             return Math.Round(GetSupportWidthPercent(supportAtEnd) * GetRelativeSystemLength(payload) * (spaceAdjustmentWidth / supportAtEnd.supportLength), 5);
         }
         #endregion
-        public static void DrawTag(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen pen, PdfSharp.Drawing.XFont font, double xLocation, double anchor, double topVerticalOffset, double tagRadius, string tag)
+        public static void DrawTag(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen pen, PdfSharpCore.Drawing.XFont font, double xLocation, double anchor, double topVerticalOffset, double tagRadius, string tag)
         {
             gfx.DrawLine( pen, xLocation, anchor, xLocation, topVerticalOffset);
-            gfx.DrawEllipse(pen, PdfSharp.Drawing.XBrushes.White, xLocation - tagRadius, topVerticalOffset - 2 * tagRadius, 2 * tagRadius, 2 * tagRadius);
+            gfx.DrawEllipse(pen, PdfSharpCore.Drawing.XBrushes.White, xLocation - tagRadius, topVerticalOffset - 2 * tagRadius, 2 * tagRadius, 2 * tagRadius);
             var textLocationSize = 4.0 / 3.0 * tagRadius;
-            var textLocation = new PdfSharp.Drawing.XRect(xLocation - 2 / 3.0 * tagRadius, topVerticalOffset - 5 / 3.0 * tagRadius, textLocationSize, textLocationSize); ;
-            gfx.DrawString(tag, font, PdfSharp.Drawing.XBrushes.Black, textLocation, PdfSharp.Drawing.XStringFormats.Center);
+            var textLocation = new PdfSharpCore.Drawing.XRect(xLocation - 2 / 3.0 * tagRadius, topVerticalOffset - 5 / 3.0 * tagRadius, textLocationSize, textLocationSize); ;
+            gfx.DrawString(tag, font, PdfSharpCore.Drawing.XBrushes.Black, textLocation, PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
-        public static void DrawPointLoad(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen pen, PdfSharp.Drawing.XFont font, double loadHeight, double start, double end, int tag, bool positive, double topVerticalOffset, double wallXOffset, bool isConcentratedLoad = false)
+        public static void DrawPointLoad(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen pen, PdfSharpCore.Drawing.XFont font, double loadHeight, double start, double end, int tag, bool positive, double topVerticalOffset, double wallXOffset, bool isConcentratedLoad = false)
         {
             var loadWidth = loadHeight;
             var loadCenter = wallXOffset + (start + end) / 2;
@@ -302,33 +302,33 @@ namespace LanvaNor.DrawUtils
 
             if (!isConcentratedLoad)
             {
-                var triPntTop = new PdfSharp.Drawing.XGraphicsPath();
+                var triPntTop = new PdfSharpCore.Drawing.XGraphicsPath();
                 triPntTop.AddLine(x1, line, loadCenter, point);
                 triPntTop.AddLine(loadCenter, point, x2, line);
                 triPntTop.AddLine(x2, line, x1, line);
                 triPntTop.CloseFigure();
-                gfx.DrawPath(pen, PdfSharp.Drawing.XBrushes.White, triPntTop);
+                gfx.DrawPath(pen, PdfSharpCore.Drawing.XBrushes.White, triPntTop);
             }
             else
             {
-                PdfSharp.Drawing.XGraphicsPath concentratedLoad = new PdfSharp.Drawing.XGraphicsPath();
+                PdfSharpCore.Drawing.XGraphicsPath concentratedLoad = new PdfSharpCore.Drawing.XGraphicsPath();
                 concentratedLoad.AddLine(x1, line, x1, point - concentratedLoadY);
                 concentratedLoad.AddLine(x1, point - concentratedLoadY, loadCenter, point);
                 concentratedLoad.AddLine(loadCenter, point, x2, point - concentratedLoadY);
                 concentratedLoad.AddLine(x2, point - concentratedLoadY, x2, line);                
                 concentratedLoad.AddLine(x2, line, x1, line);                   // top side                
                 concentratedLoad.CloseFigure();
-                gfx.DrawPath(pen, PdfSharp.Drawing.XBrushes.White, concentratedLoad);
+                gfx.DrawPath(pen, PdfSharpCore.Drawing.XBrushes.White, concentratedLoad);
             }
 
             var tagSize = loadHeight / 3.0;
             var tagLabelY = positive ? line+1
                                      : point + tagSize;
-            var textLocation = new PdfSharp.Drawing.XRect(x1, tagLabelY, x2 - x1, loadHeight - tagSize);
-            gfx.DrawString(tag.ToString(), font, PdfSharp.Drawing.XBrushes.Black, textLocation, PdfSharp.Drawing.XStringFormats.Center);
+            var textLocation = new PdfSharpCore.Drawing.XRect(x1, tagLabelY, x2 - x1, loadHeight - tagSize);
+            gfx.DrawString(tag.ToString(), font, PdfSharpCore.Drawing.XBrushes.Black, textLocation, PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
-        public static void DrawRectangularLoad(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen pen, PdfSharp.Drawing.XFont font, double loadHeight, double start, double end, int tag, bool positive, double topVerticalOffset, double wallXOffset, bool bIsUniformLinear, double? trapezoidalStartRatio = null, double? trapezoidalEndRatio = null)
+        public static void DrawRectangularLoad(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen pen, PdfSharpCore.Drawing.XFont font, double loadHeight, double start, double end, int tag, bool positive, double topVerticalOffset, double wallXOffset, bool bIsUniformLinear, double? trapezoidalStartRatio = null, double? trapezoidalEndRatio = null)
         {
             double arrowWidth = 17.0d;
             var wideOfLoad = Math.Round(end - start);
@@ -382,7 +382,7 @@ namespace LanvaNor.DrawUtils
 
             if(trapezoidalStartRatio == null || trapezoidalEndRatio == null)
             {
-                PdfSharp.Drawing.XGraphicsPath distributedLoad = new PdfSharp.Drawing.XGraphicsPath();
+                PdfSharpCore.Drawing.XGraphicsPath distributedLoad = new PdfSharpCore.Drawing.XGraphicsPath();
                 distributedLoad.AddLine(start + 0.5d, topVerticalOffset - 0.5d, start + 0.5d, distributedLoadArrowEnd - 0.5d);       // start side
                 distributedLoad.AddLine(start + 0.5d, distributedLoadArrowEnd - 0.5d, end + 0.5d, labelStartHeight - 0.5d);    // top side
                 distributedLoad.AddLine(end + 0.5d, labelStartHeight - 0.5d, end + 0.5d, topVerticalOffset - 0.5d);                // end side
@@ -392,7 +392,7 @@ namespace LanvaNor.DrawUtils
                 if (bIsUniformLinear)
                 {
                     XRect rect = new XRect(start + 0.5d, topVerticalOffset - 0.5d, end - start, 2);
-                    gfx.DrawRectangle(pen, PdfSharp.Drawing.XBrushes.LightGray, rect);
+                    gfx.DrawRectangle(pen, PdfSharpCore.Drawing.XBrushes.LightGray, rect);
                 }
             }
             else
@@ -421,16 +421,16 @@ namespace LanvaNor.DrawUtils
 
                 double bottomY = greaterY + loadHeight;
 
-                PdfSharp.Drawing.XGraphicsPath distributedLoad = new PdfSharp.Drawing.XGraphicsPath();
+                PdfSharpCore.Drawing.XGraphicsPath distributedLoad = new PdfSharpCore.Drawing.XGraphicsPath();
                 distributedLoad.AddLine(smallerBeginning, greaterY, smallerBeginning, smallerY);       // start side
                 distributedLoad.AddLine(smallerBeginning, smallerY, smallerEnding, greaterY);    // top side
                 distributedLoad.AddLine(smallerEnding, greaterY, smallerBeginning, greaterY);    // bottom side
                 distributedLoad.CloseFigure();
                 // The white fill covers the arrows above the sloped top. The outlined path below
                 // is drawn after it so the border stays visible.
-                gfx.DrawPath(PdfSharp.Drawing.XBrushes.White, distributedLoad);
+                gfx.DrawPath(PdfSharpCore.Drawing.XBrushes.White, distributedLoad);
 
-                var distributedLoad2 = new PdfSharp.Drawing.XGraphicsPath();
+                var distributedLoad2 = new PdfSharpCore.Drawing.XGraphicsPath();
                 distributedLoad2.AddLine(smallerBeginning, bottomY, smallerBeginning, smallerY);       // start side
                 distributedLoad2.AddLine(smallerBeginning, smallerY, smallerEnding, greaterY);    // top side
                 distributedLoad2.AddLine(smallerEnding, greaterY, smallerEnding, bottomY);    // end side
@@ -444,24 +444,24 @@ namespace LanvaNor.DrawUtils
             // text line.
             labelSize.Height -= 2d;
             var yBackBoxPlace = (loadHeight - labelSize.Height) / 2;
-            gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, x, topVerticalOffset + yBackBoxPlace, labelSize.Width, labelSize.Height);
-            var textLocation = new PdfSharp.Drawing.XRect(start, topVerticalOffset, end - start, loadHeight);
-            gfx.DrawString(label, font, PdfSharp.Drawing.XBrushes.Black, textLocation, PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawRectangle(PdfSharpCore.Drawing.XBrushes.White, x, topVerticalOffset + yBackBoxPlace, labelSize.Width, labelSize.Height);
+            var textLocation = new PdfSharpCore.Drawing.XRect(start, topVerticalOffset, end - start, loadHeight);
+            gfx.DrawString(label, font, PdfSharpCore.Drawing.XBrushes.Black, textLocation, PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
-        private static void createArrow(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen pen, double topVerticalOffset, double position, bool positive, double loadHeight)
+        private static void createArrow(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen pen, double topVerticalOffset, double position, bool positive, double loadHeight)
         {
             double arrowSize = 3;
             double arrowWidth = 1.5d;
             double arrowTailStart = 0.5d;
             if (positive)
             {
-                PdfSharp.Drawing.XGraphicsPath arrow = new PdfSharp.Drawing.XGraphicsPath();
+                PdfSharpCore.Drawing.XGraphicsPath arrow = new PdfSharpCore.Drawing.XGraphicsPath();
                 arrow.AddLine(position, topVerticalOffset + loadHeight - arrowTailStart, position - arrowWidth, topVerticalOffset + loadHeight - arrowSize);
                 arrow.AddLine(position - arrowWidth, topVerticalOffset + loadHeight - arrowSize, position + arrowWidth, topVerticalOffset + loadHeight - arrowSize);
                 arrow.AddLine(position + arrowWidth, topVerticalOffset + loadHeight - arrowSize, position, topVerticalOffset + loadHeight - arrowTailStart);
                 arrow.CloseFigure();
-                gfx.DrawPath(pen, PdfSharp.Drawing.XBrushes.Black, arrow);
+                gfx.DrawPath(pen, PdfSharpCore.Drawing.XBrushes.Black, arrow);
                 gfx.DrawLine(pen, position, topVerticalOffset + loadHeight - arrowTailStart, position, topVerticalOffset + 0.8d);
             }
             else
@@ -469,33 +469,33 @@ namespace LanvaNor.DrawUtils
                 // For negative loads the head points up and sits at the tail end, so the whole
                 // arrow is shifted down by half a unit.
                 topVerticalOffset += arrowTailStart;
-                PdfSharp.Drawing.XGraphicsPath arrow = new PdfSharp.Drawing.XGraphicsPath();
+                PdfSharpCore.Drawing.XGraphicsPath arrow = new PdfSharpCore.Drawing.XGraphicsPath();
                 arrow.AddLine(position, topVerticalOffset + arrowTailStart, position - arrowWidth, topVerticalOffset + arrowSize);
                 arrow.AddLine(position - arrowWidth, topVerticalOffset + arrowSize, position + arrowWidth, topVerticalOffset + arrowSize);
                 arrow.AddLine(position + arrowWidth, topVerticalOffset + arrowSize, position, topVerticalOffset + arrowTailStart);
                 arrow.CloseFigure();
-                gfx.DrawPath(pen, PdfSharp.Drawing.XBrushes.Black, arrow);
+                gfx.DrawPath(pen, PdfSharpCore.Drawing.XBrushes.Black, arrow);
                 gfx.DrawLine(pen, position, topVerticalOffset + loadHeight - arrowTailStart, position, topVerticalOffset + 0.8d);
             }
         }
 
-        public static void DrawHorizontalOutOfPlaneLoad(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen blackPen, int loadTag, PdfSharp.Drawing.XFont font, double stageX, double stageLength, double loadStartY, double memberHeight)
+        public static void DrawHorizontalOutOfPlaneLoad(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen blackPen, int loadTag, PdfSharpCore.Drawing.XFont font, double stageX, double stageLength, double loadStartY, double memberHeight)
         {
             gfx.DrawLine(blackPen, stageX, loadStartY + memberHeight / 2, stageX + stageLength, loadStartY + memberHeight / 2);
-            gfx.DrawString(loadTag.ToString(), font, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XPoint(stageX + 2, loadStartY + memberHeight / 2 - 2));
+            gfx.DrawString(loadTag.ToString(), font, PdfSharpCore.Drawing.XBrushes.Black, new PdfSharpCore.Drawing.XPoint(stageX + 2, loadStartY + memberHeight / 2 - 2));
         }
 
-        public static void DrawColumnAxialLoad(PdfSharp.Drawing.XGraphics gfx, double xOffset, double topVerticalOffset, int tag, int lateralOffset)
+        public static void DrawColumnAxialLoad(PdfSharpCore.Drawing.XGraphics gfx, double xOffset, double topVerticalOffset, int tag, int lateralOffset)
         {
             double arrowWidth = 8;
             double arrowSize = 6;
             double lineLength = 30;
-            PdfSharp.Drawing.XGraphicsPath arrow = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath arrow = new PdfSharpCore.Drawing.XGraphicsPath();
             arrow.AddLine(xOffset, topVerticalOffset, xOffset - arrowWidth / 2, topVerticalOffset - arrowSize);
             arrow.AddLine(xOffset - arrowWidth / 2, topVerticalOffset - arrowSize, xOffset + arrowWidth / 2, topVerticalOffset - arrowSize);
             arrow.AddLine(xOffset + arrowWidth / 2, topVerticalOffset - arrowSize, xOffset, topVerticalOffset);
             arrow.CloseFigure();
-            gfx.DrawPath(PdfSharp.Drawing.XPens.Black, PdfSharp.Drawing.XBrushes.Black, arrow);
+            gfx.DrawPath(PdfSharpCore.Drawing.XPens.Black, PdfSharpCore.Drawing.XBrushes.Black, arrow);
             gfx.DrawLine(blackPen, xOffset, topVerticalOffset, xOffset, topVerticalOffset - lineLength);
 
             double tagVerticalMove = 0; // this moves the tag down when out of space on x-axis
@@ -526,10 +526,10 @@ namespace LanvaNor.DrawUtils
                 lateralOffset = (int)(pageWidth - xOffset - 20);
             }
 
-            gfx.DrawString(tagText, drawingFont, PdfSharp.Drawing.XBrushes.Black, xOffset + lateralOffset + 5, topVerticalOffset - lineLength + arrowSize + tagVerticalMove);
+            gfx.DrawString(tagText, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, xOffset + lateralOffset + 5, topVerticalOffset - lineLength + arrowSize + tagVerticalMove);
         }
 
-        public static PdfSharp.Drawing.XRect DrawPointLoadLeftRight(PdfSharp.Drawing.XGraphics gfx, double studHeight, double anchorX, double studY, bool positive, double startLocationRatio, List<XRect> lrTags, int tag = -1)
+        public static PdfSharpCore.Drawing.XRect DrawPointLoadLeftRight(PdfSharpCore.Drawing.XGraphics gfx, double studHeight, double anchorX, double studY, bool positive, double startLocationRatio, List<XRect> lrTags, int tag = -1)
         {
             double pointY = studY + studHeight - startLocationRatio * studHeight;
             return DrawPointLoadLeftRight(gfx, pointY, anchorX, positive, lrTags, 35, 8, tag);
@@ -540,24 +540,24 @@ namespace LanvaNor.DrawUtils
         /// its tag clear of the rectangles in lrTags. It returns the rectangle of the label so
         /// callers can add it to lrTags. A tag of -1 takes up space but is not drawn.
         /// </summary>
-        public static PdfSharp.Drawing.XRect DrawPointLoadLeftRight(PdfSharp.Drawing.XGraphics gfx, double pointY, double anchorX, bool positive, List<XRect> lrTags, double arrowLength = 35, double arrowSize = 8, int tag = -1)
+        public static PdfSharpCore.Drawing.XRect DrawPointLoadLeftRight(PdfSharpCore.Drawing.XGraphics gfx, double pointY, double anchorX, bool positive, List<XRect> lrTags, double arrowLength = 35, double arrowSize = 8, int tag = -1)
         {
             gfx.DrawLine(blackPen, anchorX, pointY, anchorX - arrowLength, pointY);
 
-            PdfSharp.Drawing.XGraphicsState state = gfx.Save();
+            PdfSharpCore.Drawing.XGraphicsState state = gfx.Save();
             if (!positive)
             {
                 anchorX -= arrowLength;
                 // The rotation is wrapped in Save/Restore so it applies only to the arrow head,
                 // not to the label.
-                gfx.RotateAtTransform(-180, new PdfSharp.Drawing.XPoint(anchorX, pointY));
+                gfx.RotateAtTransform(-180, new PdfSharpCore.Drawing.XPoint(anchorX, pointY));
             }
-            var arrow = new PdfSharp.Drawing.XGraphicsPath();
+            var arrow = new PdfSharpCore.Drawing.XGraphicsPath();
             arrow.AddLine(anchorX - arrowSize, pointY - arrowSize / 2, anchorX - arrowSize, pointY + arrowSize / 2);
             arrow.AddLine(anchorX - arrowSize, pointY + arrowSize / 2, anchorX, pointY);
             arrow.AddLine(anchorX, pointY, anchorX - arrowSize, pointY - arrowSize / 2);
             arrow.CloseFigure();
-            gfx.DrawPath(PdfSharp.Drawing.XPens.Black, PdfSharp.Drawing.XBrushes.Black, arrow);
+            gfx.DrawPath(PdfSharpCore.Drawing.XPens.Black, PdfSharpCore.Drawing.XBrushes.Black, arrow);
             gfx.Restore(state);
 
             string pointLabel = tag.ToString();
@@ -568,7 +568,7 @@ namespace LanvaNor.DrawUtils
             double membeAndParmeterLabelStartX = 435;
             double pointLabelCorrectX = pointLabelBaseX - membeAndParmeterLabelStartX - 8;
             int possibleLabelMoveY = 0;
-            PdfSharp.Drawing.XSize pointLabelSizeBase = gfx.MeasureString(pointLabel, drawingFont);
+            PdfSharpCore.Drawing.XSize pointLabelSizeBase = gfx.MeasureString(pointLabel, drawingFont);
             var maxLabelOverlap = RangeUtils.XRectOverlap(new XRect(pointLabelBaseX - pointLabelSizeBase.Width / 2, pointLabelBaseY, pointLabelSizeBase.Width, pointLabelSizeBase.Height), lrTags.OrderByDescending(x => x.Right), -1);
             // The label moves down 1 unit per pass until the overlap fits the room left of 435. If
             // the overlap never falls to the limit, this loop never ends.
@@ -587,13 +587,13 @@ namespace LanvaNor.DrawUtils
 
             if (tag != -1)
             {
-                gfx.DrawString(pointLabel, drawingFont, PdfSharp.Drawing.XBrushes.Black, pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY);
+                gfx.DrawString(pointLabel, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY);
             }
 
-            return new PdfSharp.Drawing.XRect(pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY, pointLabelSizeBase.Width, pointLabelSizeBase.Height);
+            return new PdfSharpCore.Drawing.XRect(pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY, pointLabelSizeBase.Width, pointLabelSizeBase.Height);
         }
 
-        public static PdfSharp.Drawing.XRect DrawLRRectangularLoad(PdfSharp.Drawing.XGraphics gfx, double loadHeight, double startLocationRatio, double endLocationRatio, int tag, bool positive, double memberDrawingHeight, double topVerticalOffset, double anchorX, List<XRect> lrTags)
+        public static PdfSharpCore.Drawing.XRect DrawLRRectangularLoad(PdfSharpCore.Drawing.XGraphics gfx, double loadHeight, double startLocationRatio, double endLocationRatio, int tag, bool positive, double memberDrawingHeight, double topVerticalOffset, double anchorX, List<XRect> lrTags)
         {
             double currentY = topVerticalOffset + (1 - startLocationRatio) * memberDrawingHeight;
             double nextY = topVerticalOffset + (1 - endLocationRatio) * memberDrawingHeight;
@@ -601,7 +601,7 @@ namespace LanvaNor.DrawUtils
             double startingY = nextY;
 
             // draw righ side border
-            gfx.DrawLine(PdfSharp.Drawing.XPens.Black, startX, startingY, startX, startingY + (currentY - nextY));
+            gfx.DrawLine(PdfSharpCore.Drawing.XPens.Black, startX, startingY, startX, startingY + (currentY - nextY));
 
             // draw individual arrow with space
             double arrowWidth = 20;
@@ -630,7 +630,7 @@ namespace LanvaNor.DrawUtils
             double membeAndParmeterLabelStartX = 435;
             double pointLabelCorrectX = pointLabelBaseX - membeAndParmeterLabelStartX - 8;
             int possibleLabelMoveY = 0;
-            PdfSharp.Drawing.XSize pointLabelSizeBase = gfx.MeasureString(pointLabel, drawingFont);
+            PdfSharpCore.Drawing.XSize pointLabelSizeBase = gfx.MeasureString(pointLabel, drawingFont);
             // The first overlap check uses the unshifted x, while the retries below centre the box
             // at pointLabelBaseX.
             var maxLabelOverlap = RangeUtils.XRectOverlap(new XRect(pointLabelBaseX, pointLabelBaseY, pointLabelSizeBase.Width, pointLabelSizeBase.Height), lrTags.OrderByDescending(x => x.Right), -1);
@@ -647,11 +647,11 @@ namespace LanvaNor.DrawUtils
                 pointLabelSizeBase = gfx.MeasureString(pointLabel, drawingFont);
             }
 
-            gfx.DrawString(pointLabel, drawingFont, PdfSharp.Drawing.XBrushes.Black, pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY);
-            return new PdfSharp.Drawing.XRect(pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY, pointLabelSizeBase.Width, pointLabelSizeBase.Height);
+            gfx.DrawString(pointLabel, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY);
+            return new PdfSharpCore.Drawing.XRect(pointLabelBaseX - maxLabelOverlap - pointLabelSizeBase.Width / 2, pointLabelBaseY + possibleLabelMoveY, pointLabelSizeBase.Width, pointLabelSizeBase.Height);
         }
 
-        public static PdfSharp.Drawing.XRect DrawStudPointLoadFrontBack(PdfSharp.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double studHeight, double AnchorX, double studY, bool isLoadPositive, double start, double end, List<PdfSharp.Drawing.XRect> fbTags)
+        public static PdfSharpCore.Drawing.XRect DrawStudPointLoadFrontBack(PdfSharpCore.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double studHeight, double AnchorX, double studY, bool isLoadPositive, double start, double end, List<PdfSharpCore.Drawing.XRect> fbTags)
         {
             return DrawStudLinearLoadFrontBack(gfx: gfx, tag: tag, memberWidthScaled:memberWidthScaled, studHeight: studHeight, AnchorX:AnchorX, studY: studY, isLoadPositive: isLoadPositive, start: start, end: end, fbTags: fbTags);
         }
@@ -660,7 +660,7 @@ namespace LanvaNor.DrawUtils
         /// When start equals end the load is a point load, which is drawn with larger 24-unit
         /// offsets instead of 18.
         /// </summary>
-        public static PdfSharp.Drawing.XRect DrawStudLinearLoadFrontBack(PdfSharp.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double studHeight, double AnchorX, double studY, bool isLoadPositive, double start, double end, List<PdfSharp.Drawing.XRect> fbTags)
+        public static PdfSharpCore.Drawing.XRect DrawStudLinearLoadFrontBack(PdfSharpCore.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double studHeight, double AnchorX, double studY, bool isLoadPositive, double start, double end, List<PdfSharpCore.Drawing.XRect> fbTags)
         {
             bool isPointLoad = end == start;
             double vOffset = 18;
@@ -738,7 +738,7 @@ namespace LanvaNor.DrawUtils
             string label = tag.ToString();
             double tagMaxWidth = (pageWidth - labelX - 8);
             int moveFurtherY = 0;
-            PdfSharp.Drawing.XSize size = gfx.MeasureString(label, drawingFont);
+            PdfSharpCore.Drawing.XSize size = gfx.MeasureString(label, drawingFont);
             var maxLabelOverlap = RangeUtils.XRectOverlap(new XRect(labelX, labelY, size.Width, size.Height), fbTags.OrderBy(x => x.Left), 1);
             // The tag moves down until its overlap with fbTags fits in the width left on the page.
             // If the overlap never falls to that limit, this loop never ends.
@@ -758,11 +758,11 @@ namespace LanvaNor.DrawUtils
                 size.Width -= 4;
             }
 
-            gfx.DrawString(label, drawingFont, PdfSharp.Drawing.XBrushes.Black, labelX + maxLabelOverlap, labelY + moveFurtherY);
-            return new PdfSharp.Drawing.XRect(labelX + maxLabelOverlap, labelY + moveFurtherY, size.Width, size.Height);
+            gfx.DrawString(label, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, labelX + maxLabelOverlap, labelY + moveFurtherY);
+            return new PdfSharpCore.Drawing.XRect(labelX + maxLabelOverlap, labelY + moveFurtherY, size.Width, size.Height);
         }
 
-        private static void DrawArrowFBColumn(PdfSharp.Drawing.XGraphics gfx, double position, double xCoord, bool isLoadPositive, 
+        private static void DrawArrowFBColumn(PdfSharpCore.Drawing.XGraphics gfx, double position, double xCoord, bool isLoadPositive, 
                                               double arrowLength, double redLineVerticalOffset, bool isPointLoad)
         {
             double modifier = -1;
@@ -791,14 +791,14 @@ namespace LanvaNor.DrawUtils
             double firstXBend = xCoord + (modifier * 5);
             double firstYBend = position + (modifier * vMove) + (modifier * shortenArrow) - (modifier*(isPointLoad ? 7 :  1));
 
-            var arrow = new PdfSharp.Drawing.XGraphicsPath();
+            var arrow = new PdfSharpCore.Drawing.XGraphicsPath();
             if (isLoadPositive)
             {
                 arrow.AddLine(XstartHorizontalLine, YstartHorizontalLine, XendHorizontalLine, YendHorizontalLine);
                 arrow.AddLine(XendHorizontalLine, YendHorizontalLine, firstXBend, firstYBend);
                 arrow.AddLine(firstXBend, firstYBend, XstartHorizontalLine, YstartHorizontalLine);
                 arrow.CloseFigure();
-                gfx.DrawPath(standardPen, PdfSharp.Drawing.XBrushes.Black, arrow);
+                gfx.DrawPath(standardPen, PdfSharpCore.Drawing.XBrushes.Black, arrow);
             }
             else
             {
@@ -806,7 +806,7 @@ namespace LanvaNor.DrawUtils
                 arrow.AddLine(XendHorizontalLine, YendHorizontalLine, firstXBend, firstYBend);
                 arrow.AddLine(firstXBend, firstYBend, XstartHorizontalLine, YstartHorizontalLine);
                 arrow.CloseFigure();
-                gfx.DrawPath(standardPen, PdfSharp.Drawing.XBrushes.Black, arrow);
+                gfx.DrawPath(standardPen, PdfSharpCore.Drawing.XBrushes.Black, arrow);
             }
 
             // Draw diagonal lines
@@ -823,7 +823,7 @@ namespace LanvaNor.DrawUtils
             standardPen.Width = strokeWidth;
         }
 
-        public static void DrawStudAreaLoadFrontBack(PdfSharp.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double memberDepthScaled, double memberDrawingHeight, double AnchorX, double AnchorY, double distanceBetweenStuds)
+        public static void DrawStudAreaLoadFrontBack(PdfSharpCore.Drawing.XGraphics gfx, int tag, double memberWidthScaled, double memberDepthScaled, double memberDrawingHeight, double AnchorX, double AnchorY, double distanceBetweenStuds)
         {
             double studX1 = AnchorX - 0.5 * memberWidthScaled - 0.5 * distanceBetweenStuds;
             double studY1 = AnchorY;
@@ -835,7 +835,7 @@ namespace LanvaNor.DrawUtils
             double studY4 = studY3;
 
             var brush = graySemiTransparentFill;
-            PdfSharp.Drawing.XGraphicsPath path = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath path = new PdfSharpCore.Drawing.XGraphicsPath();
 
             path.AddLine(studX1, studY1, studX2, studY2);
             path.AddLine(studX2, studY2, studX3, studY3);
@@ -844,14 +844,14 @@ namespace LanvaNor.DrawUtils
             path.CloseFigure();
             gfx.DrawPath(standardPen, brush, path);
 
-            var labelLocation = new PdfSharp.Drawing.XRect(studX1 + 2, studY1, studX2 - studX1, studY3 - studY2);
-            gfx.DrawString(tag.ToString(), drawingFont, PdfSharp.Drawing.XBrushes.Black, labelLocation, PdfSharp.Drawing.XStringFormats.TopLeft);
+            var labelLocation = new PdfSharpCore.Drawing.XRect(studX1 + 2, studY1, studX2 - studX1, studY3 - studY2);
+            gfx.DrawString(tag.ToString(), drawingFont, PdfSharpCore.Drawing.XBrushes.Black, labelLocation, PdfSharpCore.Drawing.XStringFormats.TopLeft);
 
         }
 
-        public static void DrawAreaLoad(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XSolidBrush xSolidBrush, int x1, int y1, int x2, int y2)
+        public static void DrawAreaLoad(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XSolidBrush xSolidBrush, int x1, int y1, int x2, int y2)
         {
-            PdfSharp.Drawing.XGraphicsPath rectPath = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath rectPath = new PdfSharpCore.Drawing.XGraphicsPath();
             rectPath.AddLine(x1, y1, x1, y2);       // start side
             rectPath.AddLine(x1, y2, x2, y2);    // top side
             rectPath.AddLine(x2, y2, x2, y1);    // end side
@@ -860,11 +860,11 @@ namespace LanvaNor.DrawUtils
             gfx.DrawPath(xSolidBrush, rectPath);
         }
 
-        public static void DrawAreaLoadTag(PdfSharp.Drawing.XGraphics gfx, int areaLoadTag, double areaLoadTagLocationX, double areaLoadTagLocationY)
+        public static void DrawAreaLoadTag(PdfSharpCore.Drawing.XGraphics gfx, int areaLoadTag, double areaLoadTagLocationX, double areaLoadTagLocationY)
         {
-            gfx.DrawString(areaLoadTag.ToString(), smallDrawingFont, PdfSharp.Drawing.XBrushes.Black, areaLoadTagLocationX, areaLoadTagLocationY);
+            gfx.DrawString(areaLoadTag.ToString(), smallDrawingFont, PdfSharpCore.Drawing.XBrushes.Black, areaLoadTagLocationX, areaLoadTagLocationY);
         }
-        public static void DrawSlope(PdfSharp.Drawing.XGraphics gfx, double _X, double _Y, float slopeValue, bool isMetric, bool notch)
+        public static void DrawSlope(PdfSharpCore.Drawing.XGraphics gfx, double _X, double _Y, float slopeValue, bool isMetric, bool notch)
         {
             bool positive = slopeValue >= 0;
             string slopeText = UnitUtils.GetSlope(isMetric, false, notch ? Math.Abs(slopeValue) : slopeValue, false);
@@ -877,28 +877,28 @@ namespace LanvaNor.DrawUtils
             double x3 = x2 + xDelta;
             double y3 = y2 - 15;
             // draw triangle
-            var slope = new PdfSharp.Drawing.XGraphicsPath();
+            var slope = new PdfSharpCore.Drawing.XGraphicsPath();
             slope.AddLine(x1, y1, x2, y2);
             slope.AddLine(x2, y2, x3, y3);
             slope.AddLine(x3, y3, x1, y1);
             slope.CloseFigure();
-            gfx.DrawPath(notch ? thinBlackPen : blackPen, PdfSharp.Drawing.XBrushes.White, slope);
+            gfx.DrawPath(notch ? thinBlackPen : blackPen, PdfSharpCore.Drawing.XBrushes.White, slope);
 
             // append text to slope
             double xText = positive ? x2 + 3 : x1 - 5 - 3 * slopeText.Length;
-            gfx.DrawString(slopeText, notch ? smallDrawingFont : drawingFont, PdfSharp.Drawing.XBrushes.Black, xText, y2 - 5);
+            gfx.DrawString(slopeText, notch ? smallDrawingFont : drawingFont, PdfSharpCore.Drawing.XBrushes.Black, xText, y2 - 5);
             if(!isMetric)
             {
-                gfx.DrawString("12", notch ? smallDrawingFont : drawingFont, PdfSharp.Drawing.XBrushes.Black, x1 + 11, y2 + (notch ? 6 : 8));
+                gfx.DrawString("12", notch ? smallDrawingFont : drawingFont, PdfSharpCore.Drawing.XBrushes.Black, x1 + 11, y2 + (notch ? 6 : 8));
             }
         }
 
-        public static void DrawOpeningZone(PdfSharp.Drawing.XGraphics gfx, double openingX1, double openingX1Y1, double openingX1Y2, double openingX2, double openingX2Y1, double openingX2Y2,
+        public static void DrawOpeningZone(PdfSharpCore.Drawing.XGraphics gfx, double openingX1, double openingX1Y1, double openingX1Y2, double openingX2, double openingX2Y1, double openingX2Y2,
                                            bool hasAreaLoadTag, string tag, double startHeightDimension, double endHeightDimension, double widthDimension, bool isMetric,
                                            bool isOpeningsDimensionVisible)
         {
             // opening system
-            PdfSharp.Drawing.XGraphicsPath openingSystem = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath openingSystem = new PdfSharpCore.Drawing.XGraphicsPath();
             openingSystem.AddLine(openingX1, openingX1Y1, openingX1, openingX1Y2);
             openingSystem.AddLine(openingX1, openingX1Y2, openingX2, openingX2Y2);
             openingSystem.AddLine(openingX2, openingX2Y2, openingX2, openingX2Y1);
@@ -906,7 +906,7 @@ namespace LanvaNor.DrawUtils
             openingSystem.CloseFigure();
 
             // fill opening area
-            gfx.DrawPath(PdfSharp.Drawing.XBrushes.White, openingSystem);
+            gfx.DrawPath(PdfSharpCore.Drawing.XBrushes.White, openingSystem);
             if (hasAreaLoadTag)
             {
                 gfx.DrawPath(graySemiTransparentFill, openingSystem);      // area load semi-transparent grey for area load
@@ -918,10 +918,10 @@ namespace LanvaNor.DrawUtils
             }
         }
 
-        private static void DrawOpeningZoneTag(PdfSharp.Drawing.XGraphics gfx, double x1, double x1y1, double x1y2,
+        private static void DrawOpeningZoneTag(PdfSharpCore.Drawing.XGraphics gfx, double x1, double x1y1, double x1y2,
             double x2, double x2y1, double x2y2, string tag)
         {
-            PdfSharp.Drawing.XSize txtRect = gfx.MeasureString(tag, drawingFont);
+            PdfSharpCore.Drawing.XSize txtRect = gfx.MeasureString(tag, drawingFont);
             var txtRectWidthSmaller = txtRect.Width;
             var lengthOffset = 10;
             var heightOffset = 4;
@@ -930,11 +930,11 @@ namespace LanvaNor.DrawUtils
             // The text box is 10 high and 4 units wider than the text, centred between the lowest
             // top edge and the highest bottom edge of the opening.
             var borderTag = new Rectangle((int)Math.Ceiling(tagCenterX - (txtRectWidthSmaller + heightOffset) / 2), (int)(tagCenterY - lengthOffset / 2), (int)txtRectWidthSmaller + heightOffset, lengthOffset);
-            gfx.DrawRectangle(PdfSharp.Drawing.XPens.Black, PdfSharp.Drawing.XBrushes.White, borderTag);
-            gfx.DrawString(tag, drawingFont, PdfSharp.Drawing.XBrushes.Black, borderTag, PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawRectangle(PdfSharpCore.Drawing.XPens.Black, PdfSharpCore.Drawing.XBrushes.White, borderTag);
+            gfx.DrawString(tag, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, borderTag, PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
-        public static void DrawOpeningZoneDimension(PdfSharp.Drawing.XGraphics gfx, double openingX1, double openingX1Y1, double openingX1Y2, double openingX2, double openingX2Y1, double openingX2Y2, double startHeightDimension, double endHeightDimension, double widthDimension, bool isMetric, bool heightAtLeft = true)
+        public static void DrawOpeningZoneDimension(PdfSharpCore.Drawing.XGraphics gfx, double openingX1, double openingX1Y1, double openingX1Y2, double openingX2, double openingX2Y1, double openingX2Y2, double startHeightDimension, double endHeightDimension, double widthDimension, bool isMetric, bool heightAtLeft = true)
         {
             var height = UnitUtils.ConvertSmallLength(heightAtLeft ? startHeightDimension : endHeightDimension, isMetric);
             var width = UnitUtils.ConvertSmallLength(widthDimension, isMetric);
@@ -991,15 +991,15 @@ namespace LanvaNor.DrawUtils
                 // end of height dimension line
                 gfx.DrawLine(standardPen, widthDimensionLocationXleft - offsetFromLine, heightEnd, widthDimensionLocationXleft + offsetFromLine, heightEnd);
                 // background of width dimension text
-                gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, heightDimensionRectangle);
-                gfx.DrawString(width, drawingFont, PdfSharp.Drawing.XBrushes.Black, heightDimensionRectangle, PdfSharp.Drawing.XStringFormats.Center);
+                gfx.DrawRectangle(PdfSharpCore.Drawing.XBrushes.White, heightDimensionRectangle);
+                gfx.DrawString(width, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, heightDimensionRectangle, PdfSharpCore.Drawing.XStringFormats.Center);
 
                 var widthDimensionRect = RectangleAfterRotation(new Rectangle(widthDimensionLocationX - dimensionWidth / 2, baseHeightDimentionWidthPlace - dimensionHeight / 2, dimensionWidth, dimensionHeight));
-                gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, heightWidthRectangle);
+                gfx.DrawRectangle(PdfSharpCore.Drawing.XBrushes.White, heightWidthRectangle);
                 // The string rectangle is given in rotated coordinates, so RectangleAfterRotation
                 // maps the upright box into the frame that has been turned by -90°.
                 gfx.RotateTransform(-90);
-                gfx.DrawString(height, drawingFont, PdfSharp.Drawing.XBrushes.Black, widthDimensionRect, PdfSharp.Drawing.XStringFormats.Center);
+                gfx.DrawString(height, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, widthDimensionRect, PdfSharpCore.Drawing.XStringFormats.Center);
                 gfx.Restore(state);
             }
             else
@@ -1015,9 +1015,9 @@ namespace LanvaNor.DrawUtils
 
         }
 
-        public static void DrawPocketZone(PdfSharp.Drawing.XGraphics gfx, double pocketX1, double pocketY1, double pocketX2, double pocketY2, double beamX1, double beamX2, string tag)
+        public static void DrawPocketZone(PdfSharpCore.Drawing.XGraphics gfx, double pocketX1, double pocketY1, double pocketX2, double pocketY2, double beamX1, double beamX2, string tag)
         {
-            PdfSharp.Drawing.XGraphicsPath openingSystem = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath openingSystem = new PdfSharpCore.Drawing.XGraphicsPath();
             openingSystem.AddLine(pocketX1, pocketY1, pocketX1, pocketY2);
             openingSystem.AddLine(pocketX1, pocketY2, pocketX2, pocketY2);
             openingSystem.AddLine(pocketX2, pocketY2, pocketX2, pocketY1);
@@ -1026,7 +1026,7 @@ namespace LanvaNor.DrawUtils
 
             gfx.DrawPath(blackPen, accessoryFill, openingSystem);
 
-            PdfSharp.Drawing.XGraphicsPath beamPath = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath beamPath = new PdfSharpCore.Drawing.XGraphicsPath();
             beamPath.AddLine(beamX1, pocketY1, beamX1, pocketY2);
             beamPath.AddLine(beamX1, pocketY2, beamX2, pocketY2);
             beamPath.AddLine(beamX2, pocketY2, beamX2, pocketY1);
@@ -1041,9 +1041,9 @@ namespace LanvaNor.DrawUtils
             DrawOpeningZoneTag(gfx, beamX1, pocketY1, pocketY2, beamX2, pocketY1, pocketY2, tag);
         }
 
-        public static void DrawComponentOnStage(PdfSharp.Drawing.XGraphics gfx, PdfSharp.Drawing.XPen xPen, PdfSharp.Drawing.XSolidBrush xSolidBrush, double A_X, double A_Y, double B_X, double B_Y, double C_X, double C_Y, double D_X, double D_Y, int quantity, bool isVerticalMember, PositionMemberTypeEnum status)
+        public static void DrawComponentOnStage(PdfSharpCore.Drawing.XGraphics gfx, PdfSharpCore.Drawing.XPen xPen, PdfSharpCore.Drawing.XSolidBrush xSolidBrush, double A_X, double A_Y, double B_X, double B_Y, double C_X, double C_Y, double D_X, double D_Y, int quantity, bool isVerticalMember, PositionMemberTypeEnum status)
         {
-            PdfSharp.Drawing.XGraphicsPath quad = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath quad = new PdfSharpCore.Drawing.XGraphicsPath();
             quad.AddLine(A_X, A_Y, B_X, B_Y);
             quad.AddLine(B_X, B_Y, C_X, C_Y);
             quad.AddLine(C_X, C_Y, D_X, D_Y);
@@ -1074,13 +1074,13 @@ namespace LanvaNor.DrawUtils
                 }
             }
         }
-        private static void DrawComponentLineOnStage(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2)
+        private static void DrawComponentLineOnStage(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2)
         {
             gfx.DrawLine(quantityPen, x1, y1, x2, y2);
         }
-        public static void DrawHorizontalComponent(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, int quantity, PositionMemberTypeEnum status)
+        public static void DrawHorizontalComponent(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, int quantity, PositionMemberTypeEnum status)
         {
-            PdfSharp.Drawing.XSolidBrush COMPONENTfill = woodOrangeFill;
+            PdfSharpCore.Drawing.XSolidBrush COMPONENTfill = woodOrangeFill;
             if(!isAnalyzable)
             {
                 COMPONENTfill = inactiveGrayFill;
@@ -1098,9 +1098,9 @@ namespace LanvaNor.DrawUtils
             DrawComponentOnStage(gfx, standardPen, COMPONENTfill, A_X, A_Y, B_X, B_Y, C_X, C_Y, D_X, D_Y, quantity, false, status);
         }
 
-        public static void DrawVerticalComponent(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, int quantity, double yShiftTop, double yShiftBot, PositionMemberTypeEnum status)
+        public static void DrawVerticalComponent(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, int quantity, double yShiftTop, double yShiftBot, PositionMemberTypeEnum status)
         {
-            PdfSharp.Drawing.XSolidBrush COMPONENTfill = woodOrangeFill;
+            PdfSharpCore.Drawing.XSolidBrush COMPONENTfill = woodOrangeFill;
             if (!isAnalyzable)
             {
                 COMPONENTfill = inactiveGrayFill;
@@ -1119,10 +1119,10 @@ namespace LanvaNor.DrawUtils
             DrawComponentOnStage(gfx, standardPen, COMPONENTfill, A_X, A_Y, B_X, B_Y, C_X, C_Y, D_X, D_Y, quantity, true, status);
         }
 
-        public static void DrawClearOverTopPlateZone(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double maxY)
+        public static void DrawClearOverTopPlateZone(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double maxY)
         {
             var clearFill = whiteFill;
-            PdfSharp.Drawing.XGraphicsPath clearOverTopPlateZone = new PdfSharp.Drawing.XGraphicsPath();
+            PdfSharpCore.Drawing.XGraphicsPath clearOverTopPlateZone = new PdfSharpCore.Drawing.XGraphicsPath();
             clearOverTopPlateZone.AddLine(x1, y1, x1, maxY + 1);
             clearOverTopPlateZone.AddLine(x1, maxY + 1, x2, maxY + 1);
             clearOverTopPlateZone.AddLine(x2, maxY + 1, x2, y2);
@@ -1131,7 +1131,7 @@ namespace LanvaNor.DrawUtils
             gfx.DrawPath(clearFill, clearOverTopPlateZone);
         }
 
-        public static void DrawKineticWallStudTopBottomPlates(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, bool isDouble2x)
+        public static void DrawKineticWallStudTopBottomPlates(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, bool isDouble2x)
         {
             DrawHorizontalComponent( gfx,  x1,  y1,  x2,  y2,  componentWidth,  isAnalyzable, 1, PositionMemberTypeEnum.NONE);
             if (isDouble2x)
@@ -1142,11 +1142,11 @@ namespace LanvaNor.DrawUtils
             }
         }
 
-        public static void DrawKineticWallStudComponentTag(PdfSharp.Drawing.XGraphics gfx, double x1, double y1, string name, bool isRotated)
+        public static void DrawKineticWallStudComponentTag(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, string name, bool isRotated)
         {
-            PdfSharp.Drawing.XGraphicsState state = gfx.Save();
+            PdfSharpCore.Drawing.XGraphicsState state = gfx.Save();
 
-            PdfSharp.Drawing.XSize nameSize = gfx.MeasureString(name, drawingFont);
+            PdfSharpCore.Drawing.XSize nameSize = gfx.MeasureString(name, drawingFont);
             double nameWidth = nameSize.Width;
             double nameHeight = nameSize.Height-2;
 
@@ -1173,22 +1173,22 @@ namespace LanvaNor.DrawUtils
                 rect = new Rectangle((int)x2, (int)y2, (int)nameWidth, (int)nameHeight);
             }
 
-            gfx.DrawRectangle(PdfSharp.Drawing.XBrushes.White, rect);
-            gfx.DrawString(name, drawingFont, PdfSharp.Drawing.XBrushes.Black, rect, PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawRectangle(PdfSharpCore.Drawing.XBrushes.White, rect);
+            gfx.DrawString(name, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, rect, PdfSharpCore.Drawing.XStringFormats.Center);
 
             gfx.Restore(state);
         }
 
-        public static void DrawWallLeftRightDimensions(PdfSharp.Drawing.XGraphics gfx, double x1, double y, double x2, string dimensionText)
+        public static void DrawWallLeftRightDimensions(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y, double x2, string dimensionText)
         {
             gfx.DrawLine(standardPen, x1, y + 15, x2, y + 15);                                  // horizontal dimension line
             gfx.DrawLine(standardPen, x1, y + 5, x1, y + 25);                              // left-side dimension line
             gfx.DrawLine(standardPen, x2, y + 5, x2, y + 25);                              // right-side dimension line
             var dimensionTextX = (int)(x1 + x2) / 2;
-            gfx.DrawString(dimensionText, drawingFont, PdfSharp.Drawing.XBrushes.Black, new Rectangle(dimensionTextX - 20, (int)y + 20, 40, 12), PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawString(dimensionText, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, new Rectangle(dimensionTextX - 20, (int)y + 20, 40, 12), PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
-        public static void DrawWallTopBottomDimensions(PdfSharp.Drawing.XGraphics gfx, double x, double y1, double y2, string dimensionText, bool displayOnRigthSide)
+        public static void DrawWallTopBottomDimensions(PdfSharpCore.Drawing.XGraphics gfx, double x, double y1, double y2, string dimensionText, bool displayOnRigthSide)
         {
             var state = gfx.Save();
             gfx.DrawLine(standardPen, x, y1, x, y2);                                  // vertical dimension line
@@ -1208,7 +1208,7 @@ namespace LanvaNor.DrawUtils
             var dimensionTextY = (int)(y1 + y2) / 2;
 
             var rect = RectangleAfterRotation(new Rectangle(dimensionTextX, dimensionTextY, 40, 12));
-            gfx.DrawString(dimensionText, drawingFont, PdfSharp.Drawing.XBrushes.Black, rect, PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawString(dimensionText, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, rect, PdfSharpCore.Drawing.XStringFormats.Center);
 
             gfx.Restore(state);
         }
@@ -1280,14 +1280,14 @@ namespace LanvaNor.DrawUtils
             return checkLoads;
         }
 
-        public static void DrawWallNotToScale(PdfSharp.Drawing.XGraphics gfx, double AnchorY, int x1)
+        public static void DrawWallNotToScale(PdfSharpCore.Drawing.XGraphics gfx, double AnchorY, int x1)
         {
-            gfx.DrawString(Resources.Language.NOTTOSCALE, drawingFont, PdfSharp.Drawing.XBrushes.Black, x1, AnchorY);
+            gfx.DrawString(Resources.Language.NOTTOSCALE, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, x1, AnchorY);
         }
 
-        public static void DrawNotAllLoadsShown(PdfSharp.Drawing.XGraphics gfx, double AnchorY, int x1)
+        public static void DrawNotAllLoadsShown(PdfSharpCore.Drawing.XGraphics gfx, double AnchorY, int x1)
         {
-            gfx.DrawString(Resources.Web.NOTALLLOADSARESHOWN, drawingFont, PdfSharp.Drawing.XBrushes.Black, x1, AnchorY, PdfSharp.Drawing.XStringFormats.Center);
+            gfx.DrawString(Resources.Web.NOTALLLOADSARESHOWN, drawingFont, PdfSharpCore.Drawing.XBrushes.Black, x1, AnchorY, PdfSharpCore.Drawing.XStringFormats.Center);
         }
 
         /// <summary>
@@ -1318,35 +1318,35 @@ namespace LanvaNor.DrawUtils
         }
 
         #region standard colors
-        public static readonly PdfSharp.Drawing.XSolidBrush woodOrangeFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(255, 255, 223, 170));
-        public static readonly PdfSharp.Drawing.XSolidBrush accessoryFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(255, 152, 73, 7));
-        public static readonly PdfSharp.Drawing.XSolidBrush inactiveGrayFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(255, 169, 169, 169));
-        public static readonly PdfSharp.Drawing.XSolidBrush whiteFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(Color.White));
-        public static readonly PdfSharp.Drawing.XSolidBrush graySemiTransparentFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(127, 169, 169, 169));       // transparent semi-grey
-        public static readonly PdfSharp.Drawing.XSolidBrush whiteSemiTransparentFill = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(127, 255, 255, 255));       // transparent semi-white
-        public static readonly PdfSharp.Drawing.XColor blackTransparentFill = PdfSharp.Drawing.XColor.FromArgb(100, 0, 0, 0);       // transparent black
-        public static readonly PdfSharp.Drawing.XPen cyanPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromName("Cyan"), 1);
-        public static readonly PdfSharp.Drawing.XPen standardPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromCmyk(0, 0, 0, 100), 1);
-        public static readonly PdfSharp.Drawing.XPen blackPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromName("Black"), 1);
-        public static readonly PdfSharp.Drawing.XPen thinBlackPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromName("Black"), 0.1);
-        public static readonly PdfSharp.Drawing.XPen thinWhitePen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(Color.White), 0.1);
-        public static readonly PdfSharp.Drawing.XPen thinGrayPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromName("DimGray"), 0.1);
-        public static readonly PdfSharp.Drawing.XPen quantityPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(Color.Gray), 1);
+        public static readonly PdfSharpCore.Drawing.XSolidBrush woodOrangeFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 255, 223, 170));
+        public static readonly PdfSharpCore.Drawing.XSolidBrush accessoryFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 152, 73, 7));
+        public static readonly PdfSharpCore.Drawing.XSolidBrush inactiveGrayFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 169, 169, 169));
+        public static readonly PdfSharpCore.Drawing.XSolidBrush whiteFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(Color.White));
+        public static readonly PdfSharpCore.Drawing.XSolidBrush graySemiTransparentFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(127, 169, 169, 169));       // transparent semi-grey
+        public static readonly PdfSharpCore.Drawing.XSolidBrush whiteSemiTransparentFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(127, 255, 255, 255));       // transparent semi-white
+        public static readonly PdfSharpCore.Drawing.XColor blackTransparentFill = PdfSharpCore.Drawing.XColor.FromArgb(100, 0, 0, 0);       // transparent black
+        public static readonly PdfSharpCore.Drawing.XPen cyanPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("Cyan"), 1);
+        public static readonly PdfSharpCore.Drawing.XPen standardPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromCmyk(0, 0, 0, 100), 1);
+        public static readonly PdfSharpCore.Drawing.XPen blackPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("Black"), 1);
+        public static readonly PdfSharpCore.Drawing.XPen thinBlackPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("Black"), 0.1);
+        public static readonly PdfSharpCore.Drawing.XPen thinWhitePen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.White), 0.1);
+        public static readonly PdfSharpCore.Drawing.XPen thinGrayPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("DimGray"), 0.1);
+        public static readonly PdfSharpCore.Drawing.XPen quantityPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.Gray), 1);
         #endregion
 
         #region standard fonts
-        public static readonly PdfSharp.Drawing.XFont xSmallDrawingFont = new PdfSharp.Drawing.XFont("Arial", 5, PdfSharp.Drawing.XFontStyle.Regular, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharp.Drawing.XFont smallDrawingFont = new PdfSharp.Drawing.XFont("Arial", 6, PdfSharp.Drawing.XFontStyle.Regular, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharp.Drawing.XFont drawingFont = new PdfSharp.Drawing.XFont("Arial", 8, PdfSharp.Drawing.XFontStyle.Bold, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharp.Drawing.XFont headerFont = new PdfSharp.Drawing.XFont("Arial", 12, PdfSharp.Drawing.XFontStyle.Bold, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharp.Drawing.XFont textFont = new PdfSharp.Drawing.XFont("Arial", 9, PdfSharp.Drawing.XFontStyle.Regular, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharp.Drawing.XFont smallFont = new PdfSharp.Drawing.XFont("Arial", 8, PdfSharp.Drawing.XFontStyle.Regular, new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont xSmallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 5, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont smallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 6, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont drawingFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont headerFont = new PdfSharpCore.Drawing.XFont("Arial", 12, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont textFont = new PdfSharpCore.Drawing.XFont("Arial", 9, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont smallFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
         #endregion
 
         /// <summary>
         /// The page size is 21.6 × 27.9 cm, converted to points.
         /// </summary>
-        public static readonly double pageWidth = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(21.6).Point;
-        public static readonly double pageHeight = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(27.9).Point;
+        public static readonly double pageWidth = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(21.6).Point;
+        public static readonly double pageHeight = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(27.9).Point;
     }
 }

@@ -7,9 +7,9 @@ using LanvaNor.Models;
 using LanvaNor.Utils;
 using AlveRen;
 using RenteVio;
-using MigraDoc.DocumentObjectModel;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 
 namespace LanvaNor.DrawUtils
 {
@@ -86,8 +86,8 @@ namespace LanvaNor.DrawUtils
                 // and reference location helpers below depend on positionReference.
                 s.positionReference = BearingUtils.UpdateDefaultPositionReference(s, payload.length);
             });
-            bool notchedStart = (payload.supportColl.Count > 0) && (payload.supportColl.First().notchBevel != Support.NotchBevelEnum.NoNotch);
-            bool notchedEnd = (payload.supportColl.Count > 0) && (payload.supportColl.Last().notchBevel != Support.NotchBevelEnum.NoNotch);
+            bool notchedStart = (payload.supportColl.Count > 0) && (payload.supportColl.First().notchBevel != Support.NotchBevelEnum.NB_NONE);
+            bool notchedEnd = (payload.supportColl.Count > 0) && (payload.supportColl.Last().notchBevel != Support.NotchBevelEnum.NB_NONE);
             // Notched ends shift the drawing area: a notched start moves the stage origin 1.1 cm
             // in instead of 1 cm, and a notched end shortens the stage to 19.3 cm instead of 19.4
             // cm, so the notch indent stays inside the page margin.
@@ -136,7 +136,7 @@ namespace LanvaNor.DrawUtils
             int topRowsInRange = LocationAnalysesList.Count();
 
             if (Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SlopedMember ||
-                Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SimpleHip ||
+                Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_SIMPLEHIP ||
                 Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SimpleValley)
             {
                 double centerOfDiagramm = stageX + stageLength / 2;
@@ -151,7 +151,7 @@ namespace LanvaNor.DrawUtils
             // Only the first support is checked for a start notch here. Notches cut into the
             // member, rather than the support, draw inside the member row and need no row above
             // it.
-            if (notchedSupport != null && notchedSupport.notchBevel != Support.NotchBevelEnum.NoNotch && notchedSupport.notchLocation == Support.SupportConfigurationTypeEnum.Support)
+            if (notchedSupport != null && notchedSupport.notchBevel != Support.NotchBevelEnum.NB_NONE && notchedSupport.notchLocation == Support.SupportConfigurationTypeEnum.Support)
             {
                 int rowsForNotchBevel = 0;
                 if (notchedSupport.isNotchDimensionVisible)
@@ -169,7 +169,7 @@ namespace LanvaNor.DrawUtils
             }
 
             Support notchedSupportEnd = payload.supportColl.LastOrDefault();
-            if (notchedSupportEnd != null && notchedSupportEnd.notchBevel != Support.NotchBevelEnum.NoNotch && notchedSupportEnd.notchLocation == Support.SupportConfigurationTypeEnum.Support)
+            if (notchedSupportEnd != null && notchedSupportEnd.notchBevel != Support.NotchBevelEnum.NB_NONE && notchedSupportEnd.notchLocation == Support.SupportConfigurationTypeEnum.Support)
             {
                 int rowsForNotchBevel = 0;
                 if (notchedSupportEnd.isNotchDimensionVisible)
@@ -221,7 +221,7 @@ namespace LanvaNor.DrawUtils
             DrawAccessories();
 
             if (Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SlopedMember ||
-                Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SimpleHip ||
+                Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_SIMPLEHIP ||
                 Data.Member.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.SimpleValley)
             {
                 DrawSlope();
@@ -459,13 +459,13 @@ namespace LanvaNor.DrawUtils
             double width = hole.width / Data.Member.horizontalMemberPayload.length;
             double holeWidth = Math.Max(stageLength * width, isRepair ? 8 : 0);
             double holeHeight = memberRowHeight * height;
-            if (hole.shape == HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circle && hole.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Horizontal)
+            if (hole.shape == HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circle && hole.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.HORIZONTAL)
             {
                 // Repairs are drawn at least 8 points, larger than the 6 point floor used for
                 // plain holes.
                 DrawCircularHorizontalHole(xx, yy, isRepair ? Math.Max(holeHeight, 8) : holeHeight, brush);
             }
-            else if (hole.shape == HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circle && hole.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Vertical)
+            else if (hole.shape == HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circle && hole.orientation == HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.VERTICAL)
             {
                 DrawCircularVerticalHole(xx, defaultHoleDiameter / 2, brush);
             }
@@ -849,7 +849,7 @@ namespace LanvaNor.DrawUtils
         private double GetBearingHeightByType(Support support)
         {
             double heightPercent = postPercentHeight;
-            if (support.supportType == Support.SupportTypeEnum.Wall)
+            if (support.supportType == Support.SupportTypeEnum.WALL)
             {
                 heightPercent = wallPercentHeight;
             }
@@ -912,19 +912,19 @@ namespace LanvaNor.DrawUtils
                 }
                 switch (support.supportType)
                 {
-                    case Support.SupportTypeEnum.Wall:
+                    case Support.SupportTypeEnum.WALL:
                         DrawWallPlateBearing(xPosition, yRowSupportPosition, supportWidth, supportHieght, supportColor);
                         break;
-                    case Support.SupportTypeEnum.Hanger:
+                    case Support.SupportTypeEnum.HANGER:
                         DrawHangerBearing(supportWidth, BearingUtils.IsStart(support));
                         break;
                     case Support.SupportTypeEnum.BeamPlate:
                         DrawBeamBearing(xPosition, yRowSupportPosition, supportWidth, supportHieght, supportColor);
                         break;
-                    case Support.SupportTypeEnum.Post:
+                    case Support.SupportTypeEnum.POST:
                         DrawPostBearing(xPosition, yRowSupportPosition, supportWidth, supportHieght, supportColor);
                         break;
-                    case Support.SupportTypeEnum.ColumnCap:
+                    case Support.SupportTypeEnum.COLUMN_CAP:
                         DrawColumnCapBearing(wallPosition, capWidth);
                         DrawPostBearing(xPosition, yRowSupportPosition, supportWidth, supportHieght, supportColor);
                         break;
@@ -1304,14 +1304,14 @@ namespace LanvaNor.DrawUtils
                 return null;
             }
 
-            if (support.notchBevel == Support.NotchBevelEnum.NoNotch)
+            if (support.notchBevel == Support.NotchBevelEnum.NB_NONE)
             {
                 return null;
             }
 
             return new Notch()
             {
-                position = support.start == 0 ? Notch.EnumNotchPosition.Start : Notch.EnumNotchPosition.End,
+                position = support.start == 0 ? Notch.EnumNotchPosition.LEFT : Notch.EnumNotchPosition.RIGHT,
                 notchBevel = support.notchBevel,
                 notchLength = support.notchLength,
                 notchingHeight = support.notchingHeight,
@@ -1335,7 +1335,7 @@ namespace LanvaNor.DrawUtils
             double yOutRowTopLocation = dTopMember + (isOnMember ? memberRowHeight - offset : 0);
             double yInRowTopLocation = yOutRowTopLocation + offset;
 
-            bool isFront = notch.position == Notch.EnumNotchPosition.Start;
+            bool isFront = notch.position == Notch.EnumNotchPosition.LEFT;
             double notchLengthPixels = notchPercentLength * stageLength;
             if (isOnMember)
             {
@@ -1403,7 +1403,7 @@ namespace LanvaNor.DrawUtils
                 return;
             }
 
-            bool isFront = notch.position == Notch.EnumNotchPosition.Start;
+            bool isFront = notch.position == Notch.EnumNotchPosition.LEFT;
             bool isReversed = notch.notchBevel == Notch.EnumNotchBevel.HeelReversedBevel;
 
             XPoint start = indent.First();

@@ -1,7 +1,7 @@
 using LanvaNor.Models;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using PdfSharp.Drawing;
+using MigraDocCore.DocumentObjectModel;
+using PdfSharpCore.Drawing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -216,14 +216,14 @@ public class StudDrawer : VerticalDrawer
             if (bracing.bracingLocationEnum != BracingLocationEnum.Base) gfx.DrawEllipse(DrawingUtils.blackPen, XBrushes.White, centerOfCircle - lineSize / 2, drawingYOffset, lineSize, lineSize);
 
             //draw a line from the circle to the text if it is a top lateral bracing
-            if (bracing.bracingLocationEnum == BracingLocationEnum.Top)
+            if (bracing.bracingLocationEnum == BracingLocationEnum.BL_TOP)
             {
                 gfx.DrawLine(DrawingUtils.blackPen, centerOfCircle - lineSize / 2, drawingYOffset + lineSize / 2, centerOfCircle - MemberDepthScaled / 4 - 20, drawingYOffset + lineSize / 2);
             }
 
 
             //Draw text showing location
-            if (bracing.bracingLocationEnum == BracingLocationEnum.Top)
+            if (bracing.bracingLocationEnum == BracingLocationEnum.BL_TOP)
             {
                 XSize locationTextSize = new XSize(0, unit10);
                 // The label X is never placed left of 437, keeping text inside the drawing when
@@ -266,7 +266,7 @@ public class StudDrawer : VerticalDrawer
             }
 
             //only draws sheathing for base and/or top, never for mid
-            if (bracing.bracingLocationEnum == BracingLocationEnum.Top || bracing.bracingLocationEnum == BracingLocationEnum.Base)
+            if (bracing.bracingLocationEnum == BracingLocationEnum.BL_TOP || bracing.bracingLocationEnum == BracingLocationEnum.Base)
             {
                 double PositionX = StageX - MemberDepthScaled / 2 - DistanceBetweenStuds - (1.5 * MemberWidthScaled);//start the rectangle where the left stud plate start
                 double PositionY = StageY + actualElevation + unit7 * 2 - MemberDepthScaled / 4 + 0.5;//start the rectangle where the bottom stud plate end + 1

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using LanvaNor.Utils;
 using LanvaNor.Resources;
 using AlveRen;
 using static AlveRen.GenericLoad;
 using static AlveRen.VerticalMemberPayloadDTO;
-using static AlveRen.VerticalMemberPayloadDTO.LateralBracingGroup;
-using static AlveRen.BasePayloadDTO;
+//Xusing static AlveRen.VerticalMemberPayloadDTO.LateralBracingGroup;
+//Xusing static AlveRen.BasePayloadDTO;
 using LanvaNor.Models;
 using QualaRio.Utils;
 using static LanvaNor.DrawUtils.DrawingUtils;
@@ -255,7 +255,7 @@ namespace LanvaNor.DrawUtils
         {
             switch (Data.Member.verticalMemberPayload.columnUsage)
             {
-                case ColumnUsageEnum.Corner:
+                case ColumnUsageEnum.kColumnCorner:
                     DrawColumnCorner();
                     break;
             }
@@ -616,7 +616,7 @@ namespace LanvaNor.DrawUtils
             //then reference supportcoll to find the position using this column's guid.
             var columnguid = StringUtil.GetStringFromByteArray(Data.Member.GUID);
             var hsupport = beam.Payload.horizontalMemberPayload.supportColl.FirstOrDefault(x =>
-            StringUtil.GetStringFromByteArray(x.linkGUID) == columnguid && x.supportType == Support.SupportTypeEnum.ColumnCap);
+            StringUtil.GetStringFromByteArray(x.linkGUID) == columnguid && x.supportType == Support.SupportTypeEnum.COLUMN_CAP);
             if (hsupport == null || hsupport.columnCapFilter == null) return ColumnCapFilter.ConnectingMember.MemberPosition.None;
             else return hsupport.columnCapFilter.thisBeam; //either 1, 2 or 3 which corresponds to the position.
         }
@@ -677,7 +677,7 @@ namespace LanvaNor.DrawUtils
             gfx.DrawString(memberWidthStr, drawingFont, XBrushes.Black, width, XStringFormats.Center);
             XRect depth = new XRect(ecFLx + memberWidthEcc, ecFLy, isMetric ? 50 : 25, memberDepthEcc);
             gfx.DrawString(memberDepthStr, drawingFont, XBrushes.Black, depth, XStringFormats.Center);
-            if (doSheathing && Data.Member.verticalMemberPayload.columnUsage != ColumnUsageEnum.Corner)
+            if (doSheathing && Data.Member.verticalMemberPayload.columnUsage != ColumnUsageEnum.kColumnCorner)
             {
                 XPen dashed = XPens.Black.Clone();
                 dashed.DashStyle = XDashStyle.Dot;
@@ -689,7 +689,7 @@ namespace LanvaNor.DrawUtils
             DrawEccLines(standardPen, ecFLx, ecFLy, nPlies, memberWidthEcc, memberDepthEcc);
             // Only the first axial or moment load sets the eccentricity dot. With no such load, no
             // dot or text is drawn.
-            var eccentricity = Data.Member.loadColl.FirstOrDefault(x => x.loadType == GenericLoadType.VerticalMemberLoad || x.loadType == GenericLoadType.Moment);
+            var eccentricity = Data.Member.loadColl.FirstOrDefault(x => x.loadType == GenericLoadType.VerticalMemberLoad || x.loadType == GenericLoadType.MOMENT);
             if (eccentricity != null)
             {
                 double containerWidth = 5;
@@ -719,7 +719,7 @@ namespace LanvaNor.DrawUtils
                 gfx.DrawString(EccLoadLeftRightValue, font, XBrushes.Black, 440, ecFLy + memberDepthEcc + 7.5);
                 gfx.DrawString(EccLoadFrontBackValue, font, XBrushes.Black, 440, ecFLy + memberDepthEcc + 15);
             }
-            if (Data.Member.verticalMemberPayload.columnUsage == ColumnUsageEnum.Corner)
+            if (Data.Member.verticalMemberPayload.columnUsage == ColumnUsageEnum.kColumnCorner)
             {
                 var ext = 15d;
                 var left = ecFLx;
@@ -829,7 +829,7 @@ namespace LanvaNor.DrawUtils
                     {
                         styles.Add(DrawingUtils.DrawStudPointLoadFrontBack(gfx, load.tag, memberWidthScaled, studHeight, AnchorX, studY, load.positive, load.startLocationRatio, load.endLocationRatio, styles));
                     }
-                    else if (load.type == GenericLoadType.PointLoad)
+                    else if (load.type == GenericLoadType.LT_PointLoad)
                     {
                         //left point load
                         ptlStyled.Add(DrawingUtils.DrawPointLoadLeftRight(gfx, studHeight, StageX - MemberWidthScaled - (MemberDepthScaled / 4), studY - MemberDepthScaled / 4, load.positive, load.startLocationRatio, ptlStyled, load.tag));

@@ -1,8 +1,9 @@
 using LanvaNor.Models;
 using LanvaNor.Utils;
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using System.Collections.Generic;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using System.Linq;
 using System;
 
@@ -97,7 +98,7 @@ namespace LanvaNor.DrawUtils
                 double x2;
                 // A wall with a single area load has no load rows above it, so the indicator sits
                 // at the base offset. Otherwise it clears up to five drawn load rows.
-                int loadRowNumber = wallExt.wall.loadColl.Count() == 1 && wallExt.wall.loadColl[0].loadType == AlveRen.GenericLoadType.Area ? 0 : info.drawingLoads.Count();
+                int loadRowNumber = wallExt.wall.loadColl.Count() == 1 && wallExt.wall.loadColl[0].loadType == AlveRen.GenericLoadType.LT_AreaLoad ? 0 : info.drawingLoads.Count();
                 // Example: with a row height of 10 and 3 load rows, the indicator is 32 + 30 = 62
                 // points above the wall top.
                 double slopeY = 32 + info.loadRowheight * Math.Min(loadRowNumber, 5);
@@ -135,11 +136,11 @@ namespace LanvaNor.DrawUtils
                 var rowLoads = info.drawingLoads.ElementAt(i);
                 foreach (var load in rowLoads)
                 {
-                    if (lateralOnly && load.type != AlveRen.GenericLoadType.Area)
+                    if (lateralOnly && load.type != AlveRen.GenericLoadType.LT_AreaLoad)
                     {
                         continue;
                     }
-                    if (!lateralOnly && load.type == AlveRen.GenericLoadType.Area)
+                    if (!lateralOnly && load.type == AlveRen.GenericLoadType.LT_AreaLoad)
                     {
                         continue;
                     }
@@ -156,18 +157,18 @@ namespace LanvaNor.DrawUtils
                         DrawingUtils.DrawRectangularLoad(gfx, DrawingUtils.thinBlackPen, DrawingUtils.smallDrawingFont,
                                                          info.loadRowheight, loadStartX, loadEndX, load.tag, load.positive, startY, info.wallDrawingX1, false);
                     }
-                    else if (load.type == AlveRen.GenericLoadType.Trapezoidal)
+                    else if (load.type == AlveRen.GenericLoadType.LT_TrapezoidalLinearLoad)
                     {
                         DrawingUtils.DrawRectangularLoad(gfx, DrawingUtils.thinBlackPen, DrawingUtils.smallDrawingFont,
                                                          info.loadRowheight, loadStartX, loadEndX, load.tag, load.positive, startY, info.wallDrawingX1, false, load.startAmplitude, load.endAmplitude);
                     }
-                    else if (load.type == AlveRen.GenericLoadType.Area)
+                    else if (load.type == AlveRen.GenericLoadType.LT_AreaLoad)
                     {
                         DrawingUtils.DrawAreaLoad(gfx, DrawingUtils.graySemiTransparentFill, (int)info.wallDrawingX1 + 2, (int)info.wallDrawingY1 - 2, (int)info.wallDrawingX2 - 2, (int)info.wallDrawingY2 + 2);
                         hasAreaLoadTag = true;
                         areaLoadTag = load.tag;
                     }
-                    else if (load.type == AlveRen.GenericLoadType.Point)
+                    else if (load.type == AlveRen.GenericLoadType.LT_PointLoad)
                     {
                         DrawingUtils.DrawPointLoad(gfx, DrawingUtils.thinBlackPen, DrawingUtils.smallDrawingFont,
                                                    info.loadRowheight, loadStartX, loadEndX, load.tag, load.positive, startY, info.wallDrawingX1, false);
@@ -531,10 +532,10 @@ namespace LanvaNor.DrawUtils
 
             // Walls sloped more than a single slope get one extra dimension line per additional
             // top plate, 22 points apart. The overall length line then goes below all of them.
-            referenceY = wallExt.wall.slopeType > AlveRen.WallSlopeTypeEnum.singleSlope
+            referenceY = wallExt.wall.slopeType > AlveRen.WallSlopeTypeEnum.SINGLE_SLOPE
                                        ? info.wallDrawingY1 + (wallExt.topPlates.Count - 1) * 22
                                        : info.wallDrawingY1;
-            if (wallExt.wall.slopeType > AlveRen.WallSlopeTypeEnum.singleSlope)
+            if (wallExt.wall.slopeType > AlveRen.WallSlopeTypeEnum.SINGLE_SLOPE)
             {
                 for (int i = 1; i < wallExt.topPlates.Count; i++)
                 {

@@ -31,7 +31,7 @@ namespace LanvaNor.Models
         /// <summary>
         /// Sloped walls with several top plates get an extra 22 per added plate for dimension rows.
         /// </summary>
-        public int bottomBuffer { get { return 35 + (wallExt.wall.slopeType > WallSlopeTypeEnum.eWallSlopeTypeSimple ? (wallExt.wall.topPlateColl.Count - 1) * 22 : 0); } }
+        public int bottomBuffer { get { return 35 + (wallExt.wall.slopeType > WallSlopeTypeEnum.SINGLE_SLOPE ? (wallExt.wall.topPlateColl.Count - 1) * 22 : 0); } }
         /// <summary>
         /// 22 more per distinct top-plate start height beyond two, to leave room for height labels.
         /// </summary>
@@ -98,8 +98,8 @@ namespace LanvaNor.Models
         public double wallDrawingHeight { get { return wallDrawingY1 - wallDrawingY2; } }
         public double wallDrawingWidth { get { return wallDrawingX2 - wallDrawingX1; } }
 
-        public bool topPlateIsDouble2x { get { return wallExt.topBearing.plateSize == Support.PlateSizeEnum.Double2x; } }
-        public bool bottomPlateIsDouble2x { get { return wallExt.bottomBearing.plateSize == Support.PlateSizeEnum.Double2x; } }
+        public bool topPlateIsDouble2x { get { return wallExt.topBearing.plateSize == Support.PlateSizeEnum.DOUBLE2X; } }
+        public bool bottomPlateIsDouble2x { get { return wallExt.bottomBearing.plateSize == Support.PlateSizeEnum.DOUBLE2X; } }
 
 
         /// <summary>

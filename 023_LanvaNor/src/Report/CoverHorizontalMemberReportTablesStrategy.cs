@@ -48,7 +48,7 @@ namespace LanvaNor.Report
             {
                 var note = new Note()
                 {
-                    messageType = Note.DesignNoteMessageTypeEnum.Informative,
+                    messageType = Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL,
                     includeInMemberReportDesignNotes = true,
                     strText = LanguageUtils.GetByteArray(Resources.Web.SeeReportCoverPageForDetails + " " + constructionDetailsDetailIds)
                 };

@@ -2,12 +2,12 @@ using LanvaNor.DrawUtils;
 using LanvaNor.Models;
 using LanvaNor.Utils;
 using AlveRen;
-using AlveRen.AnalysisProblems;
+using static AlveRen.AnalysisProblems;
 using System.Collections.Generic;
 using System.Linq;
 using Resources;
 using core = AlveRen;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace LanvaNor.Report
 {
@@ -93,7 +93,7 @@ namespace LanvaNor.Report
             {
                 // Wall members are sorted first, and invalid members are dropped before the
                 // critical components are picked.
-                IEnumerable<WallComponentReportData> wallComponentsReportData = WallUtils.SortWallMemberPayload(wall).Where(x => x.memberPayload.status != MemberPayload.MemberStatus.InvalidMember)
+                IEnumerable<WallComponentReportData> wallComponentsReportData = WallUtils.SortWallMemberPayload(wall).Where(x => x.memberPayload.status != MemberPayload.MemberStatus.MS_ERROR)
                     .Select(x => new WallComponentReportData(x.memberPayload, SolutionUtils.GetMemberSolution(x.memberPayload, solutions), x.position, reportGeneralInfo.IsUS));
                 List<WallComponentReportData> criticalWallComponents = WallUtils.GetCriticalWallComponents(wall, wallComponentsReportData);
                 // Side effect: this changes the status on the shared member payloads, not only on
@@ -102,7 +102,7 @@ namespace LanvaNor.Report
 
                 // A summary wall report lists the critical components first, then the other
                 // members flagged for the report.
-                bool IncludeAbvLtrl = reportGeneralInfo.WallReportType == WallReportPrintTypeEnum.Summary;
+                bool IncludeAbvLtrl = reportGeneralInfo.WallReportType == WallReportPrintTypeEnum.wrp_Summary;
                 List<string> memberAdded = new List<string>();
 
                 if (IncludeAbvLtrl)
@@ -121,7 +121,7 @@ namespace LanvaNor.Report
                     // to show in the report are added.
                     foreach (var designComponent in wall.memberPayloadColl)
                     {
-                        if (designComponent.memberPayload.status != MemberPayload.MemberStatus.InvalidMember &&
+                        if (designComponent.memberPayload.status != MemberPayload.MemberStatus.MS_ERROR &&
                             !memberAdded.Contains(designComponent.memberPayload.memberName) && designComponent.bShowInReport)
                         {
                             memberReportDataList.Add(new MemberReportData(designComponent.memberPayload,
@@ -135,7 +135,7 @@ namespace LanvaNor.Report
                     // flag or critical status.
                     foreach (var designComponent in wall.memberPayloadColl)
                     {
-                        if (designComponent.memberPayload.status != MemberPayload.MemberStatus.InvalidMember)
+                        if (designComponent.memberPayload.status != MemberPayload.MemberStatus.MS_ERROR)
                         {
                             memberReportDataList.Add(new MemberReportData(designComponent.memberPayload,
                                 SolutionUtils.GetMemberSolution(designComponent.memberPayload, solutions), reportGeneralInfo.IsUS));

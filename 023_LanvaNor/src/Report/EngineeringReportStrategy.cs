@@ -1,6 +1,6 @@
 using LanvaNor.DrawUtils;
 using LanvaNor.Models;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using AlveRen;
 
 namespace LanvaNor.Report

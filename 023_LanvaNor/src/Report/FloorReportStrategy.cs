@@ -3,12 +3,12 @@ using LanvaNor.Models;
 using LanvaNor.Utils;
 using AlveRen;
 using CSUtil;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using FloorComponent_DO = AlveRen.FloorMember;
-using FloorComponentReportData_DO = LanvaNor.Report.FloorComponentReportData;
+using FloorComponentReportData_DO = LanvaNor.FloorComponentReportData;
 
 namespace LanvaNor.Report
 {
@@ -89,7 +89,7 @@ namespace LanvaNor.Report
         /// </summary>
         private IEnumerable<FloorComponentReportData_DO> GetFloorComponentsReportData(List<Solution> solutions, List<FloorComponent_DO> components, bool bIsUS)
         {
-            return components.Where(x => x.memberPayload.status != MemberPayload.MemberStatus.InvalidMember)
+            return components.Where(x => x.memberPayload.status != MemberPayload.MemberStatus.MS_ERROR)
                 .Select(x => new FloorComponentReportData_DO(x.memberPayload, SolutionUtils.GetMemberSolution(x.memberPayload, solutions), bIsUS));
         }
     }

@@ -268,7 +268,7 @@ namespace LanvaNor.Report
             // Hanger cautions are added only for these report sources.
             if (ReportGeneralInformation.IsSourceConnect() || ReportGeneralInformation.IsSourcePublic() || ReportGeneralInformation.IsSourceAPIOther())
             {
-                var mySupports = MemberReportData.Member.horizontalMemberPayload.supportColl.Where(x => x.supportType == Support.SupportTypeEnum.Hanger).ToList();
+                var mySupports = MemberReportData.Member.horizontalMemberPayload.supportColl.Where(x => x.supportType == Support.SupportTypeEnum.HANGER).ToList();
                 var connectorInformations = mySupports.Select(x => x.hangerInformation).ToList();
                 foreach (var connectorInformation in connectorInformations)
                 {
@@ -277,7 +277,7 @@ namespace LanvaNor.Report
                     var strCautionMessage = BearingUtils.HangerHeaderCaution(connectorInformation, ReportGeneralInformation.IsMetric);
                     var note = new Note()
                     {
-                        messageType = Note.DesignNoteMessageTypeEnum.Caution,
+                        messageType = Note.DesignNoteMessageTypeEnum.WARNING_LEVEL,
                         includeInMemberReportDesignNotes = true,
                         strText = LanguageUtils.GetByteArray(strCautionMessage)
                     };

@@ -4,7 +4,7 @@ using LanvaNor.Tables;
 using LanvaNor.Utils;
 using AlveRen;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System.Linq;
 using core = AlveRen;
 using Resources;
@@ -64,7 +64,7 @@ namespace LanvaNor.Report
         {
             ReportTablesEngine reportTablesEngine = ReportTablesHelper.GetReportTablesEngine(ReportGeneralInformation, MemberReportData, true);
 
-            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, MemberReportData, true, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Joist, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Rafter);
+            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, MemberReportData, true, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER);
 
             // The cast relies on GetDrawer returning a HeaderDrawer; the drawer's stage height
             // sets the vertical space reserved for the diagram.
@@ -114,7 +114,7 @@ namespace LanvaNor.Report
             {
                 // Throws if the member has no vertical payload; the exception is logged and
                 // rethrown. Studs get their own drawer.
-                return MemberReportData.Member.verticalMemberPayload.columnUsage == VerticalMemberPayloadDTO.ColumnUsageEnum.Stud ?
+                return MemberReportData.Member.verticalMemberPayload.columnUsage == VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall ?
                     new StudDrawer(MemberReportData, ReportGeneralInformation) :
                     new VerticalDrawer(MemberReportData, ReportGeneralInformation);
             }

@@ -26,18 +26,18 @@ namespace LanvaNor.Report
         /// </summary>
         public override TableStrategy AddLateralReactionsTable(AlveRen.MemberPayload.DesignEngineMemberTypeEnum memberType)
         {
-            Tables.TableStrategy tableStrategy = null;
+            LanvaNor.Tables.TableStrategy tableStrategy = null;
             if (memberType == AlveRen.MemberPayload.DesignEngineMemberTypeEnum.masonry_column)
                 return tableStrategy;
             if (MemberReportData.Solution.columnSolution != null)
             {
                 // Lateral reactions are listed for stud-wall usage only; other column usages fall
                 // through and return null.
-                if (MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.studWall)
-                    tableStrategy = new Tables.LateralReactionsStrategy
+                if (MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall)
+                    tableStrategy = new LanvaNor.Tables.LateralReactionsStrategy
                     {
                         ReportGeneralInformation = ReportGeneralInformation,
-                        ReactionsList = new Tables.ReactionsList(MemberReportData.Solution.columnSolution.lateralReactionByLoadColl),
+                        ReactionsList = new LanvaNor.Tables.ReactionsList(MemberReportData.Solution.columnSolution.lateralReactionByLoadColl),
                         Supports = MemberReportData.Member.verticalMemberPayload.supportColl,
                         LateralConnection = MemberReportData.Solution.lateralConnectionNote,
                         IsVerticalMember = true,
@@ -46,7 +46,7 @@ namespace LanvaNor.Report
             return tableStrategy;
         }
 
-        public override Tables.TableStrategy AddLoadsTable()
+        public override LanvaNor.Tables.TableStrategy AddLoadsTable()
         {
             // Loads come from LoadUtils so the table shows the member's loads through the report's
             // general information rather than the raw member input.
@@ -59,7 +59,7 @@ namespace LanvaNor.Report
             };
         }
 
-        public override Tables.TableStrategy AddBracingsTable()
+        public override LanvaNor.Tables.TableStrategy AddBracingsTable()
         {
             return new BracingsStrategy
             {
@@ -68,14 +68,14 @@ namespace LanvaNor.Report
             };
         }
 
-        public override Tables.TableStrategy AddControlsTable()
+        public override LanvaNor.Tables.TableStrategy AddControlsTable()
         {
             return new VerticalControlsStrategy
             {
                 ReportGeneralInformation = ReportGeneralInformation,
                 Controls = new OrderedControlsList(MemberReportData.Solution.rawControlValuesColl),
                 IsRotated = MemberReportData.Member.product.isRotated,
-                IsStud = MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.studWall
+                IsStud = MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall
             };
         }
 
@@ -83,12 +83,12 @@ namespace LanvaNor.Report
         /// Stud walls and columns use different bearing tables; only the column branch needs the
         /// column solution's support solutions and the product size.
         /// </summary>
-        public override Tables.TableStrategy AddBearingsTable()
+        public override LanvaNor.Tables.TableStrategy AddBearingsTable()
         {
-            Tables.TableStrategy tableStrategy;
+            LanvaNor.Tables.TableStrategy tableStrategy;
             // The column branch reads columnSolution.supportSolutionColl without a null check, so
             // a non-stud member reaching it needs a column solution.
-            if (MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.studWall)
+            if (MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall)
                 tableStrategy = new VerticalBearingsStrategy
                 {
                     ReportGeneralInformation = ReportGeneralInformation,
@@ -110,7 +110,7 @@ namespace LanvaNor.Report
             return tableStrategy;
         }
 
-        public override Tables.TableStrategy AddCautionsTable()
+        public override LanvaNor.Tables.TableStrategy AddCautionsTable()
         {
             return new NotesStrategy
             {
@@ -124,9 +124,9 @@ namespace LanvaNor.Report
         /// Stud walls get the solution notes plus one wind-pressure caution when wind is
         /// considered; every other member gets the solution notes unchanged.
         /// </summary>
-        public override Tables.TableStrategy AddNotesTable()
+        public override LanvaNor.Tables.TableStrategy AddNotesTable()
         {
-            if (MemberReportData.Member.verticalMemberPayload != null && MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.studWall)
+            if (MemberReportData.Member.verticalMemberPayload != null && MemberReportData.Member.verticalMemberPayload.columnUsage == AlveRen.VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall)
             {
                 // The notes are copied into a new list so adding the wind note never changes the
                 // solution's own noteColl.
@@ -142,7 +142,7 @@ namespace LanvaNor.Report
                         var windCalcNote = Utils.WindCalculationNotesUS.GetNote(WindCalculationUS, ReportGeneralInformation.AnalysisProblems.designMethodEnum);
                         var designNote = new RenteVio.Note
                         {
-                            messageType = RenteVio.Note.DesignNoteMessageTypeEnum.Caution,
+                            messageType = RenteVio.Note.DesignNoteMessageTypeEnum.WARNING_LEVEL,
                             includeInMemberReportDesignNotes = true,
                             strText = LanguageUtils.GetByteArray(windCalcNote)
                         };
@@ -156,7 +156,7 @@ namespace LanvaNor.Report
                     {
                         var designNote = new RenteVio.Note
                         {
-                            messageType = RenteVio.Note.DesignNoteMessageTypeEnum.Caution,
+                            messageType = RenteVio.Note.DesignNoteMessageTypeEnum.WARNING_LEVEL,
                             includeInMemberReportDesignNotes = true,
                             strText = LanguageUtils.GetByteArray(string.Format(Resources.Web.WindCalculationBasedOn
                                 , WindCalculation.provinceName
@@ -188,7 +188,7 @@ namespace LanvaNor.Report
             };
         }
 
-        public override Tables.TableStrategy AddUserNotesTable()
+        public override LanvaNor.Tables.TableStrategy AddUserNotesTable()
         {
             return new UserNotesStrategy
             {
@@ -201,11 +201,11 @@ namespace LanvaNor.Report
         /// Connection results are shown for every product class except studs, and only when results
         /// exist; otherwise null.
         /// </summary>
-        public override Tables.TableStrategy AddConnectionsTable()
+        public override LanvaNor.Tables.TableStrategy AddConnectionsTable()
         {
-            Tables.TableStrategy tableStrategy = null;
+            LanvaNor.Tables.TableStrategy tableStrategy = null;
             if (MemberReportData.Solution.connectionResults != null && MemberReportData.ProductClassID() != ProductDataUtils.ProductClassID.Stud)
-                tableStrategy = new Tables.ConnectionsStrategy
+                tableStrategy = new LanvaNor.Tables.ConnectionsStrategy
                 {
                     Member = MemberReportData.Member,
                     Connection = MemberReportData.Member.connectionsInput,
@@ -215,7 +215,7 @@ namespace LanvaNor.Report
             return tableStrategy;
         }
 
-        public override Tables.TableStrategy AddDisclosureTable()
+        public override LanvaNor.Tables.TableStrategy AddDisclosureTable()
         {
             return new DisclosureStrategy
             {

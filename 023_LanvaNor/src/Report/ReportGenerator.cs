@@ -68,7 +68,7 @@ namespace LanvaNor.Report
         private static byte[] DoGenerateReport(ReportDescriptionHeader rdh, SolutionHeader sh)
         {
             var docInfos = new List<DocumentInfo>();
-            var doc = new PdfSharp.Pdf.PdfDocument();
+            var doc = new PdfSharpCore.Pdf.PdfDocument();
 
             var reportGeneralInfo = GetReportGeneralInformation(rdh);
             // The resource culture must be set before any document is built so that localized
@@ -133,7 +133,7 @@ namespace LanvaNor.Report
             var analysis = rdh.payloadHeader.analysisProblem;
 
             // Only the fr culture gives a French report; any other value gives English.
-            var isFrench = rdh.culture == CultureEnum.fr;
+            var isFrench = rdh.culture == CultureEnum.French;
             return new ReportGeneralInformation(
                             rdh.printMetricReport
                             , QualaRio.Utils.LocaleUtils.IsUS(rdh)
@@ -213,7 +213,7 @@ namespace LanvaNor.Report
                 }
 
                 var memberWallPayloads = WallUtils.SortWallMemberPayload(wallPayload);
-                var analysablesComp = memberWallPayloads.Where(x => x.memberPayload.status != MemberPayload.MemberStatus.Ignore);
+                var analysablesComp = memberWallPayloads.Where(x => x.memberPayload.status != MemberPayload.MemberStatus.MS_IGNORE);
 
                 // Only components that also appear in the folder's member list are reported, using
                 // that folder entry as the member.
@@ -228,7 +228,7 @@ namespace LanvaNor.Report
                 var criticalSolutionsList = WallUtils.GetCriticalWallComponents(wallPayload, solutionsList);
                 // Marking critical components Analyzable changes the shared payloads, so later
                 // reports of the same member see that status.
-                criticalSolutionsList.ForEach(x => x.Member.status = MemberPayload.MemberStatus.Analyzable);
+                criticalSolutionsList.ForEach(x => x.Member.status = MemberPayload.MemberStatus.MS_ANALYSIS);
 
                 var reportOnlyCriticalMembers = reportGeneralInfo.WallReportType == WallReportPrintTypeEnum.CriticalAndGoverning;
                 var reportGoverningMembersOnly = reportGeneralInfo.WallReportType == WallReportPrintTypeEnum.GoverningMemberOnly;
@@ -265,7 +265,7 @@ namespace LanvaNor.Report
                         if(!memberNamesAlreadyPrinted.Contains(dc.memberPayload.memberName))
                         {
                             memberNamesAlreadyPrinted.Add(dc.memberPayload.memberName);
-                            dc.memberPayload.status = MemberPayload.MemberStatus.Analyzable;
+                            dc.memberPayload.status = MemberPayload.MemberStatus.MS_ANALYSIS;
 
                             var meReportEngine = ReportHelper.GetReportEngine(reportGeneralInfo, dc.memberPayload, SolutionUtils.GetMemberSolution(dc.memberPayload, solutions), true);
                             if (meReportEngine != null)
@@ -310,7 +310,7 @@ namespace LanvaNor.Report
             {
                 foreach (var comp in wallPayload.memberPayloadColl)
                 {
-                    if (comp.memberPayload.status != MemberPayload.MemberStatus.Ignore)
+                    if (comp.memberPayload.status != MemberPayload.MemberStatus.MS_IGNORE)
                         data.Add(new MemberReportData(comp.memberPayload, SolutionUtils.GetMemberSolution(comp.memberPayload, solutions), reportGeneralInfo.IsUS));
                 }
             }

@@ -24,7 +24,7 @@ namespace LanvaNor.Report
             return null;
         }
 
-        public MigraDoc.DocumentObjectModel.Document GetDocument()
+        public MigraDocCore.DocumentObjectModel.Document GetDocument()
         {
             var tablesEngine = ReportTablesHelper.GetSummaryTablesEngine(ReportGeneralInformation, Solution);
             var headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, Solution);
@@ -60,7 +60,7 @@ namespace LanvaNor.Report
             Solution = sh;
         }
 
-        public override Tables.TableStrategy AddHorizontalSummaryTable()
+        public override LanvaNor.Tables.TableStrategy AddHorizontalSummaryTable()
         {
             TableStrategy t = null;
             // A null table strategy leaves the horizontal summary out.
@@ -75,7 +75,7 @@ namespace LanvaNor.Report
             return t;
         }
 
-        public override Tables.TableStrategy AddVerticalSummaryTable()
+        public override LanvaNor.Tables.TableStrategy AddVerticalSummaryTable()
         {
             TableStrategy t = null;
             if (DesignActive(false, ReportGeneralInformation.AnalysisProblems.folderColl))

@@ -4,7 +4,7 @@ using LanvaNor.Tables;
 using LanvaNor.Tables.Bearings;
 using LanvaNor.Tables.WallTables;
 using LanvaNor.Utils;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System.Collections.Generic;
 using System.Drawing;
 using LanvaNor.DrawUtils;

@@ -3,9 +3,9 @@ using QualaRio.Connections.Interface;
 using QualaRio.Connections.Utils;
 using AlveRen;
 using Resources;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Linq;
 
 namespace LanvaNor.Tables
@@ -22,7 +22,7 @@ namespace LanvaNor.Tables
 
         private IFullLengthConnection Pattern { get; set; }
 
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             if (Results.connectionType == ConnectionTypeEnum.ConnectionTypeNone)
                 return;

@@ -5,10 +5,10 @@ using System.IO;
 using System.Linq;
 using Resources;
 using CSUtil.Logging;
-using PdfSharp.Drawing;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using PdfSharpCore.Drawing;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables
 {
@@ -32,7 +32,7 @@ namespace LanvaNor.Tables
             };
         }
 
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             // With no details, neither the header nor any rows are added.
             if (Details.Count == 0)
@@ -174,7 +174,7 @@ namespace LanvaNor.Tables
             }
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             TableUtils.AddColumn(table, _widths.Get("ConstructionDetails", 0), ParagraphAlignment.Left);
             // Both columns use the same width index, so the cells are the same size.
@@ -202,7 +202,7 @@ namespace LanvaNor.Tables
             };
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             TableUtils.AddColumn(table, _widths.Get("ConstructionDetails", 2), ParagraphAlignment.Left);
             TableUtils.AddColumn(table, _widths.Get("ConstructionDetails", 2), ParagraphAlignment.Left);

@@ -1,11 +1,12 @@
 using LanvaNor.Utils;
+using AlveRen;
 using RenteVio;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables
 {
@@ -26,7 +27,7 @@ namespace LanvaNor.Tables
 
         public bool IsRotated { get; set; }
 
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             if (Controls.HasControls())
             {
@@ -102,7 +103,7 @@ namespace LanvaNor.Tables
                 control.complianceType == ControlValueDO.ComplianceTypeEnum.ComplianceTypeCantileverDownsweep && control.percentAllowable < 100;
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             TableUtils.AddColumn(table, this._widths.Get("HorizontalControlsSummary", 0), ParagraphAlignment.Left);
             TableUtils.AddColumn(table, this._widths.Get("HorizontalControlsSummary", 1), ParagraphAlignment.Left);

@@ -1,7 +1,7 @@
 using LanvaNor.Resources;
 using LanvaNor.Utils;
-using AlveRen.AnalysisProblems;
-using MigraDoc.DocumentObjectModel;
+using static AlveRen.AnalysisProblems;
+using MigraDocCore.DocumentObjectModel;
 using System.Linq;
 using System.Collections.Generic;
 using LanvaNor.Models;
@@ -15,7 +15,7 @@ namespace LanvaNor.Tables
     /// </summary>
     public class CoverPageHeaderStrategy : IReportHeaderStrategy
     {
-        public MigraDoc.DocumentObjectModel.HeaderFooter Header { get; set; }
+        public MigraDocCore.DocumentObjectModel.HeaderFooter Header { get; set; }
         public ReportGeneralInformation ReportGeneralInformation { get; set; }
         public List<MemberReportData> DataList { get; set; }
 
@@ -33,15 +33,15 @@ namespace LanvaNor.Tables
 
         public void DisplayHeaderLine1()
         {
-            MigraDoc.DocumentObjectModel.Tables.Table table = Header.AddTable();
+            MigraDocCore.DocumentObjectModel.Tables.Table table = Header.AddTable();
             // Padding is set per table, so the title row is spaced apart from the tables that
             // follow it.
-            table.BottomPadding = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.12);
-            table.TopPadding = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.15);
+            table.BottomPadding = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.12);
+            table.TopPadding = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.15);
             table.Style = "Heading1";
             TableUtils.AddColumn(table, _widths.Get("HeaderLine1", 0), ParagraphAlignment.Center);
-            MigraDoc.DocumentObjectModel.Tables.Row row = table.AddRow();
-            row.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            MigraDocCore.DocumentObjectModel.Tables.Row row = table.AddRow();
+            row.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             // The resource string holds the placeholder "%1!s!", which is swapped for the
             // registered-trademark sign.
             row[0].AddParagraph(Resources.Language.BCCALC1SDESIGNREPORT.Replace("%1!s!", "®"));
@@ -52,25 +52,25 @@ namespace LanvaNor.Tables
             //only display error table when there are errors
             if (CoverTables.CoverErrorStrategy.Errors(ReportGeneralInformation.AnalysisProblems.folderColl))
             {
-                MigraDoc.DocumentObjectModel.Tables.Table table = Header.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table table = Header.AddTable();
                 table.Style = "Heading2";
                 double memberWidth = _widths.Get("HeaderLine2", 0);
                 TableUtils.AddColumn(table, memberWidth, ParagraphAlignment.Center);
-                MigraDoc.DocumentObjectModel.Tables.Row row = table.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row row = table.AddRow();
                 row[0].AddParagraph().AddText("Member Error Log");
             }
         }
 
         public void DisplayHeaderLine3()
         {
-            MigraDoc.DocumentObjectModel.Tables.Table table = Header.AddTable();
+            MigraDocCore.DocumentObjectModel.Tables.Table table = Header.AddTable();
             TableUtils.AddColumn(table, _widths.Get("HeaderLine3", 0), ParagraphAlignment.Left);
             TableUtils.AddColumn(table, _widths.Get("HeaderLine3", 1), ParagraphAlignment.Center);
             TableUtils.AddColumn(table, _widths.Get("HeaderLine3", 2), ParagraphAlignment.Right);
-            table.Format.SpaceAfter = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.05);
+            table.Format.SpaceAfter = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.05);
 
-            MigraDoc.DocumentObjectModel.Tables.Row row = table.AddRow();
-            row.TopPadding = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.15);
+            MigraDocCore.DocumentObjectModel.Tables.Row row = table.AddRow();
+            row.TopPadding = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.15);
             // Reads the build number from the first member, so DataList must not be empty or
             // First() throws.
             row[0].AddParagraph(Resources.Language.BUILD + " " + DataList.First().Solution.buildNumber);
@@ -84,14 +84,14 @@ namespace LanvaNor.Tables
             Project project = ReportGeneralInformation.AnalysisProblems.project;
             // Fits text to the "Normal" body font, so the truncation width matches how the text is
             // rendered.
-            MigraDoc.DocumentObjectModel.Font bodyFont = ((DocumentObject)Header).Document.Styles["Normal"].Font;
+            MigraDocCore.DocumentObjectModel.Font bodyFont = ((DocumentObject)Header).Document.Styles["Normal"].Font;
 
             // A missing project is replaced by an empty one, so the labels still print and every
             // value cell stays blank.
             if (project == null)
                 project = new Project();
 
-            MigraDoc.DocumentObjectModel.Tables.Table table = Header.AddTable();
+            MigraDocCore.DocumentObjectModel.Tables.Table table = Header.AddTable();
             // Each value is truncated to its column width minus 10 to leave room for cell padding.
             double tableColWidth1 = _widths.Get("HeaderProjectInfo", 1);
             double tableColWidth3 = _widths.Get("HeaderProjectInfo", 3);
@@ -100,9 +100,9 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, _widths.Get("HeaderProjectInfo", 1), ParagraphAlignment.Left);
             TableUtils.AddColumn(table, _widths.Get("HeaderProjectInfo", 2), ParagraphAlignment.Left);
             TableUtils.AddColumn(table, tableColWidth3, ParagraphAlignment.Left);
-            table.Format.SpaceAfter = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.05);
+            table.Format.SpaceAfter = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.05);
 
-            MigraDoc.DocumentObjectModel.Tables.Row row = table.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row row = table.AddRow();
 
             row[0].AddParagraph(Resources.Language.JOBNAME_REPORT_HEADER);
             if (!string.IsNullOrWhiteSpace(project.name))
@@ -186,7 +186,7 @@ namespace LanvaNor.Tables
         public void InitSection(Section section)
         {
             PageSetup ps = section.PageSetup;
-            ps.PageFormat = MigraDoc.DocumentObjectModel.PageFormat.Letter;
+            ps.PageFormat = MigraDocCore.DocumentObjectModel.PageFormat.Letter;
             ps.TopMargin = Unit.FromCentimeter(3.8);
             ps.HeaderDistance = Unit.FromCentimeter(0.5);
             ps.Orientation = Orientation.Portrait;

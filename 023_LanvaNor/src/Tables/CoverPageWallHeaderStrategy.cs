@@ -1,7 +1,7 @@
 using AlveRen;
-using AlveRen.AnalysisProblems;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using static AlveRen.AnalysisProblems;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Resources;
 using LanvaNor.Models;
 

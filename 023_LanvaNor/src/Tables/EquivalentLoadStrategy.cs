@@ -1,7 +1,7 @@
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Resources;
 
 namespace LanvaNor.Tables
@@ -19,24 +19,24 @@ namespace LanvaNor.Tables
         /// <param name="table">The table object to display the data on</param>
         protected override void DisplayHeader(Table table)
         {
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryTag"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryTag"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             // Column widths are shared with the non-wall horizontal table, so changing those width
             // entries changes both tables.
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescription"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLoadType"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLocation"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescription"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLoadType"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLocation"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             if (ReportGeneralInformation.IsUS)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDoc.DocumentObjectModel.ParagraphAlignment.Right);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right);
             Row headerRow = table.AddRow();
             TableUtils.InitHeaderRow(headerRow, true, false, false, VerticalAlignment.Top, false);
             headerRow[0].AddParagraph(Resources.Web.EQUIVALENTLOADSUMMARY);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 using AlveRen;
 using LanvaNor.DAO;
@@ -79,7 +79,7 @@ namespace LanvaNor.Tables
                 // Only plain holes are tested: horizontal, circular and narrower than 0.0508 (2 in
                 // in metres) get the prescriptive tag, for example "H03 - " plus the prescriptive
                 // text.
-                if(hole.width<0.0508 && hole.orientation==AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Horizontal && hole.shape == AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circular)
+                if(hole.width<0.0508 && hole.orientation==AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.HORIZONTAL && hole.shape == AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.CIRCULAR)
                 {
                     key = key + " - " + Resources.Web.PRESCRIPTIVE;
                 }
@@ -95,17 +95,17 @@ namespace LanvaNor.Tables
             row[3].AddParagraph(hole.rightReference ? Resources.Language.R : Resources.Language.L);
             // A vertical circular hole shows the member depth in the elevation column instead of
             // its own elevation.
-            if(hole.orientation== AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Vertical && hole.shape== AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circular) row[4].AddParagraph(UnitUtils.GetLengthDecimal(MemberDepth, ReportGeneralInformation.IsMetric, 3,true));
+            if(hole.orientation== AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.VERTICAL && hole.shape== AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.CIRCULAR) row[4].AddParagraph(UnitUtils.GetLengthDecimal(MemberDepth, ReportGeneralInformation.IsMetric, 3,true));
             else  row[4].AddParagraph(UnitUtils.GetLengthDecimal(hole.elevation, ReportGeneralInformation.IsMetric, 3, true));
             switch (hole.vertReference)
             {
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.Center:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.CENTER:
                     row[5].AddParagraph(Resources.Language.CENTER);
                     break;
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.Top:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.TOP:
                     row[5].AddParagraph(Resources.Language.TOP);
                     break;
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.Bottom:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleVerticalReference.BOTTOM:
                 // Any reference that is not Center or Top is printed as Bottom.
                 default:
                     row[5].AddParagraph(Resources.Language.BOTTOM);
@@ -114,17 +114,17 @@ namespace LanvaNor.Tables
             row[6].AddParagraph(UnitUtils.GetLength(hole.Height, ReportGeneralInformation.IsMetric, 4));
 
             // Circular holes leave the width cell empty; their size is shown only by the height.
-            if(hole.shape!=AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circular) row[7].AddParagraph(UnitUtils.GetLength(hole.width, ReportGeneralInformation.IsMetric, 4));
+            if(hole.shape!=AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.CIRCULAR) row[7].AddParagraph(UnitUtils.GetLength(hole.width, ReportGeneralInformation.IsMetric, 4));
             
             switch (hole.shape)
             {
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Rectangular:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.RECTANGULAR:
                     row[8].AddParagraph(Resources.Language.RECTANGULAR);
                     break;
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.Circular:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.CIRCULAR:
                     row[8].AddParagraph(Resources.Language.CIRCULAR);
                     break;
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.OBround:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.OBROUND:
                     row[8].AddParagraph(Resources.Web.OBROUND);
                     break;
                 case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleShapeEnum.RoundedRectangle:
@@ -137,10 +137,10 @@ namespace LanvaNor.Tables
 
             switch (hole.orientation)
             {
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Vertical:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.VERTICAL:
                     row[9].AddParagraph(Resources.Language.VERTICAL);
                     break;
-                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.Horizontal:
+                case AlveRen.HorizontalMemberPayloadDTO.Hole.HoleOrientationEnum.HORIZONTAL:
                     row[9].AddParagraph(Resources.Language.HORIZONTAL);
                     break;
                 default:

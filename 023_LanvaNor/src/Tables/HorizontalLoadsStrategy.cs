@@ -1,7 +1,7 @@
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Resources;
 
 namespace LanvaNor.Tables
@@ -31,62 +31,62 @@ namespace LanvaNor.Tables
             // and AddLoadRow. Non-wall columns are tag, description, type, ref, start, end,
             // location, live, dead, snow, wind, [roof live, US only], tributary. The wall layout
             // is the same minus location.
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryTag"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryTag"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             if (_isWall)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescriptionSimpleHip"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescriptionSimpleHip"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             else
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescription"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryDescription"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLoadType"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLoadType"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             if (_isWall)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             else
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 5), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
-            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryPosition", 1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
             if (!_isWall)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLocation"), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummaryLocation"), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             if (_isWall)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             else
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 2), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 3), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             if (ReportGeneralInformation.IsUS)
             {
                 if (_isWall)
                 {
-                    TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                    TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
                 }
                 else
                 {
-                    TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                    TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 4), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
                 }
             }
             if (_isWall)
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDoc.DocumentObjectModel.ParagraphAlignment.Right);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right);
             }
             else
             {
-                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDoc.DocumentObjectModel.ParagraphAlignment.Right);
+                TableUtils.AddColumn(table, _widths.Get("HorizontalLoadsSummary", 7), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right);
             }
             Row headerRow = table.AddRow();
             TableUtils.InitHeaderRow(headerRow, true, false, false, VerticalAlignment.Top, false);
@@ -168,7 +168,7 @@ namespace LanvaNor.Tables
             Unit columnWidth = body.Columns[1].Width;
             // These load types show both start and end component values, stacked on two lines.
             bool isUnifRoof = loadType.loadType == GenericLoadType.DistributedRoof ||
-                loadType.loadType == GenericLoadType.Snow ||
+                loadType.loadType == GenericLoadType.SNOW ||
                 loadType.loadType == GenericLoadType.IceSolar;
             Load load = loadType.load;
             string units;

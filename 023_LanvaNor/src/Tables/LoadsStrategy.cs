@@ -2,8 +2,8 @@ using QualaRio.Utils;
 using LanvaNor.Converters;
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Resources;
 using System;
 using System.Collections.Generic;
@@ -119,10 +119,10 @@ namespace LanvaNor.Tables
         {
             switch (sideLoadLocation)
             {
-                case SideLoadTypeEnum.BACK:
+                case SideLoadTypeEnum.BACKSIDE:
                     return Resources.Web.BACK;
 
-                case SideLoadTypeEnum.FRONT:
+                case SideLoadTypeEnum.FRONTSIDE:
                     return Resources.Web.FRONT;
 
                 case SideLoadTypeEnum.TOP:

@@ -1,10 +1,10 @@
 using LanvaNor.Resources;
 using LanvaNor.Utils;
 using AlveRen;
-using AlveRen.HorizontalSpanningSolution;
+using static AlveRen.HorizontalSpanningSolution;
 using BCUnits;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -19,7 +19,7 @@ namespace LanvaNor.Tables
         public List<LocationAnalysisInput> LocationAnalysesInput { get; set; }
         public List<LocationAnalysisOutput> LocationAnalysesOutput { get; set; }
         public bool IsLocationAnalysesTagVisible { get; set; }
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             // Nothing is drawn, not even the header, when the tag is hidden or there are no
             // inputs.
@@ -37,7 +37,7 @@ namespace LanvaNor.Tables
             }
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
 
             //first column

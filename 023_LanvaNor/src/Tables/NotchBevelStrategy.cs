@@ -6,9 +6,9 @@ namespace LanvaNor.Tables
 
     using AlveRen;
 
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Shapes;
-    using MigraDoc.DocumentObjectModel.Tables;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Shapes;
+    using MigraDocCore.DocumentObjectModel.Tables;
 
     using System.Collections.Generic;
     using System.Linq;
@@ -38,7 +38,7 @@ namespace LanvaNor.Tables
         /// </summary>
         public override void DisplayTable(Table table)
         {
-            List<Support> notchesBevels = Supports.Where(s => s.notchBevel != Support.NotchBevelEnum.NONE).ToList();
+            List<Support> notchesBevels = Supports.Where(s => s.notchBevel != Support.NotchBevelEnum.NB_NONE).ToList();
 
             if (notchesBevels.Any())
             {
@@ -73,18 +73,18 @@ namespace LanvaNor.Tables
                 string rightBeamEWAmple = "";
                 switch (notch.notchBevel)
                 {
-                    case Support.NotchBevelEnum.NOTCH:
+                    case Support.NotchBevelEnum.NB_NOTCH:
                         type = "notch";
                         locationStr = notch.notchLocation == Support.SupportConfigurationTypeEnum.BOTTOM_IN ?
                                           "bottom_" :
                                           "";
                         break;
-                    case Support.NotchBevelEnum.BEVEL:
+                    case Support.NotchBevelEnum.NB_BEVEL:
                         type = "bevel";
                         break;
                     // A support with no notch or bevel adds no picture and does not advance the
                     // column counter.
-                    case Support.NotchBevelEnum.NONE:
+                    case Support.NotchBevelEnum.NB_NONE:
                         continue;
                 }
 
@@ -92,9 +92,9 @@ namespace LanvaNor.Tables
                 // a bottom notch at either end.
                 if (this.IsSlopedRoofBeamOrRafter)
                 {
-                    if ((bLeft && notch.notchBevel == Support.NotchBevelEnum.BEVEL)
-                        || (bLeft && notch.notchBevel == Support.NotchBevelEnum.NOTCH && notch.notchLocation == Support.SupportConfigurationTypeEnum.BOTTOM_IN)
-                        || (!bLeft && notch.notchBevel == Support.NotchBevelEnum.NOTCH && notch.notchLocation == Support.SupportConfigurationTypeEnum.BOTTOM_IN))
+                    if ((bLeft && notch.notchBevel == Support.NotchBevelEnum.NB_BEVEL)
+                        || (bLeft && notch.notchBevel == Support.NotchBevelEnum.NB_NOTCH && notch.notchLocation == Support.SupportConfigurationTypeEnum.BOTTOM_IN)
+                        || (!bLeft && notch.notchBevel == Support.NotchBevelEnum.NB_NOTCH && notch.notchLocation == Support.SupportConfigurationTypeEnum.BOTTOM_IN))
                     {
                         rightBeamEWAmple = "_RBeamAndRafter";
                     }
@@ -128,12 +128,12 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, this._widths.Get("NotchBevelSummary", 3), ParagraphAlignment.Left);
 
             Row row = table.AddRow();
-            TableUtils.InitHeaderRow(row, true, false, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row, true, false, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
             row[0].AddParagraph(Language.NOTCHBEVELCUTDETAILS);
             row[0].MergeRight = 3;
 
             Row row1 = table.AddRow();
-            TableUtils.InitHeaderRow(row1, false, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row1, false, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
             row1[0].AddParagraph(Web.LOCATION);
             row1[1].AddParagraph(Language.TYPE);
             row1[2].AddParagraph(Language.DIMENSIONS);
@@ -161,11 +161,11 @@ namespace LanvaNor.Tables
          
             switch (support.notchBevel)
             {
-                case Support.NotchBevelEnum.NOTCH:
+                case Support.NotchBevelEnum.NB_NOTCH:
                     notchStr = $"{Language.DEPTH}: {UnitUtils.GetLength(support.notchingHeight, ReportGeneralInformation.IsMetric, decimalToShow)}";
                     str = Language.NOTCH;
                     break;
-                case Support.NotchBevelEnum.BEVEL:
+                case Support.NotchBevelEnum.NB_BEVEL:
                     notchStr = $"{Language.HEELDEPTH}: {UnitUtils.GetLength(support.heelDepth, ReportGeneralInformation.IsMetric, decimalToShow)}";
                     heelBevelStr = $"{Language.BEVELSLOPE}: {LanguageUtils.Slope(support.bevelSlope, ReportGeneralInformation.IsMetric, ReportGeneralInformation.IsUS, false)}";
                     str = Language.BEVEL;
@@ -187,7 +187,7 @@ namespace LanvaNor.Tables
             double position = left ? 0 + length : MemberLength - length;
             // For a notch the second dimension is the total length, which replaces the bevel slope
             // text.
-            if (support.notchBevel == Support.NotchBevelEnum.NOTCH)
+            if (support.notchBevel == Support.NotchBevelEnum.NB_NOTCH)
             {
                 heelBevelStr = $"{Web.TOTALLENGTH}: {UnitUtils.GetLength(length, ReportGeneralInformation.IsMetric, decimalToShow)}";
             }
@@ -196,7 +196,7 @@ namespace LanvaNor.Tables
             row[1].AddParagraph($"{str} - {pattern}");
 
             // Only a top notch adds its own notch length between the depth and the total length.
-            if (support.notchBevel == Support.NotchBevelEnum.NOTCH && support.notchLocation == Support.SupportConfigurationTypeEnum.TOP_IN)
+            if (support.notchBevel == Support.NotchBevelEnum.NB_NOTCH && support.notchLocation == Support.SupportConfigurationTypeEnum.TOP_IN)
             {
                 string length2Str = $"{Web.LENGTH}: {UnitUtils.GetLength(support.notchLength, ReportGeneralInformation.IsMetric, decimalToShow)}";
                 row[2].AddParagraph($"{notchStr}, {length2Str}, {heelBevelStr}");

@@ -1,7 +1,7 @@
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 using AlveRen;
 using LanvaNor.Utils;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using LanvaNor.Resources;
 using System.Collections.Generic;
 
@@ -15,7 +15,7 @@ namespace LanvaNor.Tables
     {
         public List<HorizontalMemberPayloadDTO.NotchRepair> NotchRepairs { get; set; }
 
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             // When there are no repairs, no columns or header are added, so the table stays empty.
             // A null list throws here.
@@ -30,7 +30,7 @@ namespace LanvaNor.Tables
             }
         }
 
-        protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+        protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
             //first column
             TableUtils.AddColumn(table, _widths.Get("NotchSummary", 0), ParagraphAlignment.Left);

@@ -4,8 +4,8 @@ namespace LanvaNor.Tables
 
     using RenteVio;
 
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Tables;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Tables;
 
     using System.Collections.Generic;
     using System.Linq;
@@ -23,12 +23,12 @@ namespace LanvaNor.Tables
         public override void DisplayTable(Table table)
         {
             // Notes
-            if (this.Notes.Any(x => x.messageType == Note.DesignNoteMessageTypeEnum.INFO && x.includeInMemberReportDesignNotes) && this.Type == TableType.Notes)
+            if (this.Notes.Any(x => x.messageType == Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL && x.includeInMemberReportDesignNotes) && this.Type == TableType.Notes)
             {
                 this.DisplayHeader(table);
                 this.AddNotes(table.AddRow());
             }
-            else if (this.Notes.Any(x => x.messageType == Note.DesignNoteMessageTypeEnum.CAUTION && x.includeInMemberReportDesignNotes) && this.Type == TableType.Cautions)
+            else if (this.Notes.Any(x => x.messageType == Note.DesignNoteMessageTypeEnum.WARNING_LEVEL && x.includeInMemberReportDesignNotes) && this.Type == TableType.Cautions)
             {
                 this.DisplayHeader(table);
                 this.AddNotes(table.AddRow());
@@ -44,7 +44,7 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, Unit.FromCentimeter(14.75), ParagraphAlignment.Left);
 
             Row row = table.AddRow();
-            TableUtils.InitHeaderRow(row, true, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Bottom, false);
+            TableUtils.InitHeaderRow(row, true, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Bottom, false);
             string str = "";
             switch (this.Type)
             {
@@ -72,8 +72,8 @@ namespace LanvaNor.Tables
             {
                 // The combined type lists every note whatever its message type.
                 if (this.Type == TableType.NotesAndCautions
-                    || (this.Type == TableType.Notes && note.messageType == Note.DesignNoteMessageTypeEnum.INFO)
-                    || (this.Type == TableType.Cautions && note.messageType == Note.DesignNoteMessageTypeEnum.CAUTION))
+                    || (this.Type == TableType.Notes && note.messageType == Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL)
+                    || (this.Type == TableType.Cautions && note.messageType == Note.DesignNoteMessageTypeEnum.WARNING_LEVEL))
                 {
                     row[0].AddParagraph(LanguageUtils.GetAPIEncodedString(note.strText));
                 }

@@ -7,8 +7,8 @@ namespace LanvaNor.Tables
 
     using AlveRen;
 
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Tables;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Tables;
 
     /// <summary>
     /// Wraps the reactions so a single one can be found by bearing, load component and direction.
@@ -124,12 +124,12 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, this._widths.Get("HorizontalReactionSummary", 6), ParagraphAlignment.Left);
 
             Row row = table.AddRow();
-            TableUtils.InitHeaderRow(row, true, false, true, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row, true, false, true, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
 
 
             // Beams and joists can show reactions per unit length; every other case uses point
             // load units.
-            if (this.showReactionsInLineal == true && (memberType == MemberPayload.DesignEngineMemberTypeEnum.BEAM || memberType == MemberPayload.DesignEngineMemberTypeEnum.JOIST))
+            if (this.showReactionsInLineal == true && (memberType == MemberPayload.DesignEngineMemberTypeEnum.Beam || memberType == MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST))
             {
                 row[0].AddParagraph(string.Format("{0} ({1})", Language.REACTIONSUMMARYDOWNUPLIFT, UnitUtils.GetLinearLoadUnit(ReportGeneralInformation.IsMetric)));
             }
@@ -141,7 +141,7 @@ namespace LanvaNor.Tables
             row[0].MergeRight = ReportGeneralInformation.IsUS ? 6 : 5;
 
             row = table.AddRow();
-            TableUtils.InitHeaderRow(row, false, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row, false, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
             row[0].AddParagraph(Language.BEARING2);
             row[1].AddParagraph(Language.LIVE_COLUMNLOADTITLES);
             row[2].AddParagraph(Language.DEAD_COLUMNLOADTITLES);
@@ -234,12 +234,12 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, this._widths.Get(imageName, 6), ParagraphAlignment.Left);
 
             Row row = table.AddRow();
-            TableUtils.InitHeaderRow(row, true, false, true, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row, true, false, true, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
             row[0].AddParagraph(string.Format("{0} ({1})", Web.REACTIONSUMMARYLATERAL, UnitUtils.GetPointLoadUnit(ReportGeneralInformation.IsMetric)));
             row[0].MergeRight = 2;
 
             row = table.AddRow();
-            TableUtils.InitHeaderRow(row, false, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+            TableUtils.InitHeaderRow(row, false, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
             row[0].AddParagraph(Language.BEARING2);
             row[1].AddParagraph(Language.WIND_CALCLOADTYPES);
             row[2].AddParagraph(Language.CONNECTION);

@@ -4,29 +4,10 @@ namespace LanvaNor.Tables
     using LanvaNor.Report;
     using LanvaNor.Utils;
 
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Tables;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Tables;
 
     using System;
-
-    public interface IReportHeaderStrategy
-    {
-        HeaderFooter Header { get; set; }
-
-        MemberReportData Data { get; set; }
-
-        ReportGeneralInformation ReportGeneralInformation { get; set; }
-
-        void DisplayHeaderLine1();
-
-        void DisplayHeaderLine2();
-
-        void DisplayHeaderLine3();
-
-        void AddHeaderProjectInfo();
-
-        void InitSection(Section section);
-    }
 
     /// <summary>
     /// Shared header logic for member reports; subclasses add only the member-specific text in the

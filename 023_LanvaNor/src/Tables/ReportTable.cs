@@ -1,5 +1,5 @@
 using LanvaNor.Models;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables
 {

@@ -1,6 +1,6 @@
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Resources;
 using LanvaNor.Models;
 using LanvaNor.Utils;
@@ -34,14 +34,14 @@ namespace LanvaNor.Tables
         private void AddSlopeRow(Row row)
         {
             // Any cut type other than SquareCut is labelled as a plumb cut here.
-            Boolean bPlumbCut = (EndCut.SquareCut == EndCut.SquareCutEnum.SquareCut);
+            Boolean bPlumbCut = (EndCut.SquareCut == EndCut.SquareCutEnum.SQUARE_CUT);
             Paragraph paragraph1 = row[0].AddParagraph();
             if (bPlumbCut)
                 paragraph1.AddText(Language.SQUARECUT);
             else
                 paragraph1.AddText(Language.PLUMBCUT);
             paragraph1.AddText(Language.WITH);
-            if (EndCut.BirdsMouthCut == EndCut.BirdsMouthCutEnum.BirdsMouthCut)
+            if (EndCut.BirdsMouthCut == EndCut.BirdsMouthCutEnum.BIRDS_MOUTH_CUT)
                 paragraph1.AddText(Language.BIRDSMOUTHSEATCUT);
             else
                 paragraph1.AddText(Language.HANGERTODBLTOPPLATE);

@@ -2,7 +2,7 @@ using LanvaNor.Models;
 using LanvaNor.Utils;
 using static AlveRen.AnalysisProblems;
 using Resources;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace LanvaNor.Tables
 {

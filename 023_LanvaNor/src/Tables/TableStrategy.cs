@@ -1,10 +1,10 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Utils;
 using AlveRen;
 using LanvaNor.Resources;
 using LanvaNor.Models;
-using AlveRen.AnalysisProblems;
+using static AlveRen.AnalysisProblems;
 using static AlveRen.HorizontalMemberPayloadDTO.EndCut;
 using static AlveRen.HorizontalMemberPayloadDTO.EndCut.SquareCutEnum;
 

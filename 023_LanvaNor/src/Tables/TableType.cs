@@ -1,5 +1,5 @@
 using LanvaNor.Tables;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace LanvaNor.Tables
 {

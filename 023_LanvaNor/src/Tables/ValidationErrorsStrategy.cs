@@ -1,6 +1,6 @@
 using LanvaNor.Resources;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Utils;
 using RenteVio;
 using BCUnits;
@@ -29,7 +29,7 @@ namespace LanvaNor.Tables
                 control.complianceType == ControlValueDO.ComplianceTypeEnum.y_out_negative ||
                 //hide reaction
                 control.complianceType == ControlValueDO.ComplianceTypeEnum.Reaction ||
-                control.complianceType == ControlValueDO.ComplianceTypeEnum.NegativeMoment ||
+                control.complianceType == ControlValueDO.ComplianceTypeEnum.NEGATIVEMOMENT ||
                 //weight
                 control.complianceType == ControlValueDO.ComplianceTypeEnum.Weight ||
                 //flow
@@ -37,7 +37,7 @@ namespace LanvaNor.Tables
                 //NLRS
                 control.complianceType == ControlValueDO.ComplianceTypeEnum.NLRS ||
                 //moment
-                (control.complianceType == ControlValueDO.ComplianceTypeEnum.Moment && !IsStud);
+                (control.complianceType == ControlValueDO.ComplianceTypeEnum.MOMENT && !IsStud);
         }
 
         protected override void DisplayHeader(Table table)

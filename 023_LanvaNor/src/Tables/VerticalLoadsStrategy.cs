@@ -1,7 +1,7 @@
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Resources;
 
 namespace LanvaNor.Tables
@@ -19,20 +19,20 @@ namespace LanvaNor.Tables
         /// <param name="table">The table object to display the data on</param>
         protected override void DisplayHeader(Table table)
         {
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 0), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 0), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             // Column 1 takes width entry 11, not 1, and AddLoadRow wraps descriptions against this
             // width.
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 11), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 2), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 3), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 4), MigraDoc.DocumentObjectModel.ParagraphAlignment.Center);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 5), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 6), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 7), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
-            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 8), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 11), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 2), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 3), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 4), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 5), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 6), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 7), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 8), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             if (ReportGeneralInformation.IsUS)
             {
-                TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 9), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+                TableUtils.AddColumn(table, _widths.Get("VerticalLoadsSummary", 9), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             }
             Row headerRow = table.AddRow();
             TableUtils.InitHeaderRow(headerRow, true, false, false, VerticalAlignment.Top, false);

@@ -1,13 +1,13 @@
 using AlveRen;
-using AlveRen.AnalysisProblems;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using static AlveRen.AnalysisProblems;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
 using LanvaNor.Utils;
 using LanvaNor.Resources;
 using LanvaNor.Models;
-using WallType = AlveRen.WallPayload.wallTypeEnum;
-using Direction = AlveRen.WallPayload.directionEnum;
+//Xusing WallType = AlveRen.WallPayload.wallTypeEnum;
+//Xusing Direction = AlveRen.WallPayload.directionEnum;
 
 namespace LanvaNor.Tables
 {

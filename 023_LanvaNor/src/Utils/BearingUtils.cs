@@ -108,7 +108,7 @@ namespace LanvaNor.Utils
         /// </summary>
         public static Support.PositionReferenceEnum UpdateDefaultPositionReference(Support support, double dLength)
         {
-            if (support.positionReference != Support.PositionReferenceEnum.DEFAULT)
+            if (support.positionReference != Support.PositionReferenceEnum.Default)
                 return (support.positionReference);
 
             if (BearingUtils.IsStart(support))

@@ -2,8 +2,8 @@ using BCUnits;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Models;
 using AlveRen;
 
@@ -110,7 +110,7 @@ namespace LanvaNor.Utils
             Table headerSecondLine = pHeader.AddTable();
             headerSecondLine.Style = "Heading2";
             headerSecondLine.BottomPadding = Unit.FromCentimeter(0.04);
-            MigraDoc.DocumentObjectModel.Font font1 = pHeader.Document.Styles[headerSecondLine.Style].Font;
+            MigraDocCore.DocumentObjectModel.Font font1 = pHeader.Document.Styles[headerSecondLine.Style].Font;
             double columnWidth = pWidths.Get("HeaderLine2", 0);
             TableUtils.AddColumn(headerSecondLine, columnWidth, ParagraphAlignment.Center);
             Row rowSecondLine = headerSecondLine.AddRow();
@@ -307,7 +307,7 @@ namespace LanvaNor.Utils
 
         public void GetHorizontalJoistSpecificInfo(ref Paragraph pPar, MemberReportData pData, ReportGeneralInformation pReportGeneralInformation, LanvaNor.Report.ReportUtils.ReportType pReportType)
         {
-            if (pData.Member.horizontalMemberPayload.floorPerformance != null && pData.Member.horizontalMemberPayload.floorPerformance.deckingAttachment == DeckingAttachmentTypeEnum.GLUED_AND_NAILED)
+            if (pData.Member.horizontalMemberPayload.floorPerformance != null && pData.Member.horizontalMemberPayload.floorPerformance.deckingAttachment == DeckingAttachmentTypeEnum.DAT_GLUEDANDNAILED)
             {
                 pPar.AddText(String.Format(" | {0} | {1} | {2}", GetOCS(pData, pReportGeneralInformation), GetRepetitive(pData, pReportGeneralInformation), Resources.Web.GLUEDANDNAILED));
             }
@@ -325,7 +325,7 @@ namespace LanvaNor.Utils
         {
             // With glued-and-nailed decking, the third field is the glued label, not the slope, so
             // the slope is not shown in that case.
-            if (pData.Member.horizontalMemberPayload.floorPerformance != null && pData.Member.horizontalMemberPayload.floorPerformance.deckingAttachment == DeckingAttachmentTypeEnum.GLUED_AND_NAILED)
+            if (pData.Member.horizontalMemberPayload.floorPerformance != null && pData.Member.horizontalMemberPayload.floorPerformance.deckingAttachment == DeckingAttachmentTypeEnum.DAT_GLUEDANDNAILED)
             {
                 pPar.AddText(String.Format(" | {0} | {1} | {2}", GetOCS(pData, pReportGeneralInformation), GetRepetitive(pData, pReportGeneralInformation), Resources.Web.GLUEDANDNAILED));
             }

@@ -45,7 +45,7 @@ namespace LanvaNor.Utils
             List<string> noteColl = new List<string>();
             foreach (var note in solution.noteColl)
             {
-                if (note.messageType == RenteVio.Note.DesignNoteMessageTypeEnum.Error)
+                if (note.messageType == RenteVio.Note.DesignNoteMessageTypeEnum.ERROR_LEVEL)
                 {
                     noteColl.Add(GetString(note.strText));
                 }

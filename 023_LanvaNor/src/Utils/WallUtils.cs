@@ -132,7 +132,7 @@ namespace LanvaNor.Utils
         {
             List<LanvaNor.Models.WallPlateExtension> topPlates = wallExt.topPlates;
             Double wallWidth = wallExt.wall.width;
-            if (x <= topPlates[0].plate.distance || x > wallWidth || wallExt.wall.slopeType == WallSlopeTypeEnum.eWallSlopeTypeNone || wallExt.wall.slopeType == WallSlopeTypeEnum.eWallSlopeTypeSimple)
+            if (x <= topPlates[0].plate.distance || x > wallWidth || wallExt.wall.slopeType == WallSlopeTypeEnum.NO_SLOPE || wallExt.wall.slopeType == WallSlopeTypeEnum.SINGLE_SLOPE)
             {
                 return topPlates[0];
             }

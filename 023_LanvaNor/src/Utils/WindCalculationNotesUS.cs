@@ -18,7 +18,7 @@ namespace LanvaNor.Utils
             string speedType = "";
             switch (design)
             {
-                case AlveRen.AnalysisProblems.DesignMethodologyEnum.eDM_ASD:
+                case AlveRen.AnalysisProblems.DesignMethodologyEnum.ASD:
                     designMethod = "ASCE 7-05";
                     designMethod_ref = "6.5.12.4.1";
                     break;
@@ -47,7 +47,7 @@ namespace LanvaNor.Utils
             // different labels depending on methodology; for example, the two 7-22 cases differ.
             switch (design)
             {
-                case AlveRen.AnalysisProblems.DesignMethodologyEnum.eDM_ASD:
+                case AlveRen.AnalysisProblems.DesignMethodologyEnum.ASD:
                     speedType = "Basic Wind Speed";
                     break;
                 case AlveRen.AnalysisProblems.DesignMethodologyEnum.eDM_LSD_ASCE710:

@@ -711,6 +711,52 @@ namespace AlveRen
       UNIFIED_SERVICEBILITY = 40,
       [global::ProtoBuf.ProtoEnum(Name = @"WALL_FRAMING", Value = 41)]
       WALL_FRAMING = 41,
+      [global::ProtoBuf.ProtoEnum(Name=@"CAN2010", Value=42)]
+      CAN2010 = 42,
+      [global::ProtoBuf.ProtoEnum(Name=@"CAN2015", Value=43)]
+      CAN2015 = 43,
+      [global::ProtoBuf.ProtoEnum(Name=@"CAN2020", Value=44)]
+      CAN2020 = 44,
+      [global::ProtoBuf.ProtoEnum(Name=@"CAN2025", Value=45)]
+      CAN2025 = 45,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2009", Value=46)]
+      IBC2009 = 46,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2012", Value=47)]
+      IBC2012 = 47,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2015", Value=48)]
+      IBC2015 = 48,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2018", Value=49)]
+      IBC2018 = 49,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2021", Value=50)]
+      IBC2021 = 50,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC2024", Value=51)]
+      IBC2024 = 51,
+      [global::ProtoBuf.ProtoEnum(Name=@"USNDS2015", Value=52)]
+      USNDS2015 = 52,
+      [global::ProtoBuf.ProtoEnum(Name=@"USNDS2018", Value=53)]
+      USNDS2018 = 53,
+      [global::ProtoBuf.ProtoEnum(Name=@"USNDS2021", Value=54)]
+      USNDS2021 = 54,
+      [global::ProtoBuf.ProtoEnum(Name=@"USNDS2024", Value=55)]
+      USNDS2024 = 55,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASCE710_30_4_METHOD_1_FLEXIBLE", Value=56)]
+      eDM_ASCE710_30_4_METHOD_1_FLEXIBLE = 56,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASCE710_30_4_METHOD_1_RIGID", Value=57)]
+      eDM_ASCE710_30_4_METHOD_1_RIGID = 57,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASCE710_30_5_METHOD_1", Value=58)]
+      eDM_ASCE710_30_5_METHOD_1 = 58,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASCE710_CHAPPTER_30_PART2_METHOD_2_RIGID", Value=59)]
+      eDM_ASCE710_CHAPPTER_30_PART2_METHOD_2_RIGID = 59,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASD_ASCE710", Value=60)]
+      eDM_ASD_ASCE710 = 60,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_ASD_ASCE710_FLEXIBLE", Value=61)]
+      eDM_ASD_ASCE710_FLEXIBLE = 61,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710", Value=62)]
+      eDM_LSD_ASCE710 = 62,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710_FLEXIBLE", Value=63)]
+      eDM_LSD_ASCE710_FLEXIBLE = 63,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710_RIGID", Value=64)]
+      eDM_LSD_ASCE710_RIGID = 64
     }
 
     private global::ProtoBuf.IExtension extensionObject;

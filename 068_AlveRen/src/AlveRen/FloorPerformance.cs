@@ -25,7 +25,15 @@ namespace AlveRen
 			[ProtoEnum(Name="ONEPLY", Value=1)]
 			ONEPLY,
 			[ProtoEnum(Name="TWOPLY", Value=2)]
-			TWOPLY
+			TWOPLY,
+			[global::ProtoBuf.ProtoEnum(Name = @"DOUBLE", Value = 0)]
+			DOUBLE = 0,
+			[global::ProtoBuf.ProtoEnum(Name = @"NoBlocking", Value = 1)]
+			NoBlocking = 1,
+			[global::ProtoBuf.ProtoEnum(Name = @"SPACED", Value = 2)]
+			SPACED = 2,
+			[global::ProtoBuf.ProtoEnum(Name = @"TwoPlies", Value = 3)]
+			TwoPlies = 3
 		}
 
 		/// <summary>
@@ -61,6 +69,10 @@ namespace AlveRen
 			CT_NONE,
 			[ProtoEnum(Name = @"GypsumOther", Value = 10)]
 			GypsumOther = 10,
+			[global::ProtoBuf.ProtoEnum(Name = @"GIPS_1_2", Value = 11)]
+			GIPS_1_2 = 11,
+			[global::ProtoBuf.ProtoEnum(Name = @"GIPS_5_8", Value = 12)]
+			GIPS_5_8 = 12
 		}
 
 		[ProtoContract(Name="DeckingTypeEnum")]
@@ -89,7 +101,19 @@ namespace AlveRen
 			/// it.
 			/// </summary>
 			[ProtoEnum(Name="DT_NONE", Value=9)]
-			DT_NONE
+			DT_NONE,
+			[global::ProtoBuf.ProtoEnum(Name = @"OSB_15_32", Value = 0)]
+			OSB_15_32 = 0,
+			[global::ProtoBuf.ProtoEnum(Name = @"OSB_19_32", Value = 1)]
+			OSB_19_32 = 1,
+			[global::ProtoBuf.ProtoEnum(Name = @"OSB_23_32", Value = 2)]
+			OSB_23_32 = 2,
+			[global::ProtoBuf.ProtoEnum(Name = @"OSB_7_16", Value = 3)]
+			OSB_7_16 = 3,
+			[global::ProtoBuf.ProtoEnum(Name = @"PLY_DOUG_FIR", Value = 4)]
+			PLY_DOUG_FIR = 4,
+			[global::ProtoBuf.ProtoEnum(Name = @"PLY_SOFTWOOD", Value = 5)]
+			PLY_SOFTWOOD = 5
 		}
 
 		[ProtoContract(Name="StrappingTypeEnum")]
@@ -116,7 +140,29 @@ namespace AlveRen
 			[ProtoEnum(Name="ST_STRAP_2X5", Value=9)]
 			ST_STRAP_2X5,
 			[ProtoEnum(Name="ST_STRAP_2X6", Value=10)]
-			ST_STRAP_2X6
+			ST_STRAP_2X6,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_1X2", Value = 0)]
+			NOM_1X2 = 0,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_1X3", Value = 1)]
+			NOM_1X3 = 1,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_1X4", Value = 2)]
+			NOM_1X4 = 2,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_1X5", Value = 3)]
+			NOM_1X5 = 3,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_1X6", Value = 4)]
+			NOM_1X6 = 4,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_2X2", Value = 5)]
+			NOM_2X2 = 5,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_2X3", Value = 6)]
+			NOM_2X3 = 6,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_2X4", Value = 7)]
+			NOM_2X4 = 7,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_2X5", Value = 8)]
+			NOM_2X5 = 8,
+			[global::ProtoBuf.ProtoEnum(Name = @"NOM_2X6", Value = 9)]
+			NOM_2X6 = 9,
+			[global::ProtoBuf.ProtoEnum(Name = @"NoStrapping", Value = 10)]
+			NoStrapping = 10
 		}
 
 		private bool _applyGarageFloorLoad;

@@ -300,6 +300,16 @@ namespace AlveRen
                 ROUNDED_RECTANGULAR = 3,
                 [global::ProtoBuf.ProtoEnum(Name = @"ExactHemiElps", Value = 4)]
                 ExactHemiElps = 4,
+                [global::ProtoBuf.ProtoEnum(Name = @"Circle", Value = 5)]
+                Circle = 5,
+                [global::ProtoBuf.ProtoEnum(Name = @"Rectangle", Value = 6)]
+                Rectangle = 6,
+                [global::ProtoBuf.ProtoEnum(Name = @"RoundedLine", Value = 7)]
+                RoundedLine = 7,
+                [global::ProtoBuf.ProtoEnum(Name = @"RoundedRectangle", Value = 8)]
+                RoundedRectangle = 8,
+                [global::ProtoBuf.ProtoEnum(Name = @"Stadium", Value = 9)]
+                Stadium = 9
             }
 
             [global::ProtoBuf.ProtoContract(Name = @"HoleVerticalReference")]
@@ -443,7 +453,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"TOP_FLANGE", Value = 0)]
                 TOP_FLANGE = 0,
                 [global::ProtoBuf.ProtoEnum(Name = @"BOTTOM_FLANGE", Value = 1)]
-                BOTTOM_FLANGE = 1
+                BOTTOM_FLANGE = 1,
+                [global::ProtoBuf.ProtoEnum(Name = @"Bottom", Value = 2)]
+                Bottom = 2
             }
 
             [global::ProtoBuf.ProtoContract(Name = @"NotchType")]
@@ -453,7 +465,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"TOP_CUT", Value = 0)]
                 TOP_CUT = 0,
                 [global::ProtoBuf.ProtoEnum(Name = @"SIDE_CUT", Value = 1)]
-                SIDE_CUT = 1
+                SIDE_CUT = 1,
+                [global::ProtoBuf.ProtoEnum(Name = @"Side", Value = 2)]
+                Side = 2
             }
 
             public NotchRepair() { }

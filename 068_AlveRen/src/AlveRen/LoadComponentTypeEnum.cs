@@ -304,5 +304,37 @@ namespace AlveRen {
     SNOW_AL = 214,
     [global::ProtoBuf.ProtoEnum(Name = @"WIND_AL", Value = 215)]
     WIND_AL = 215,
+    [global::ProtoBuf.ProtoEnum(Name = @"AXIAL", Value = 216)]
+    AXIAL = 216,
+    [global::ProtoBuf.ProtoEnum(Name = @"BURST", Value = 217)]
+    BURST = 217,
+    [global::ProtoBuf.ProtoEnum(Name = @"DEAD", Value = 218)]
+    DEAD = 218,
+    [global::ProtoBuf.ProtoEnum(Name = @"HorizontalLoad", Value = 219)]
+    HorizontalLoad = 219,
+    [global::ProtoBuf.ProtoEnum(Name = @"LIVE", Value = 220)]
+    LIVE = 220,
+    [global::ProtoBuf.ProtoEnum(Name = @"LIVEROOF", Value = 221)]
+    LIVEROOF = 221,
+    [global::ProtoBuf.ProtoEnum(Name = @"MOMENT", Value = 222)]
+    MOMENT = 222,
+    [global::ProtoBuf.ProtoEnum(Name = @"POINT", Value = 223)]
+    POINT = 223,
+    [global::ProtoBuf.ProtoEnum(Name = @"SNOW", Value = 224)]
+    SNOW = 224,
+    [global::ProtoBuf.ProtoEnum(Name = @"TORSIONAL", Value = 225)]
+    TORSIONAL = 225,
+    [global::ProtoBuf.ProtoEnum(Name = @"TRANSVERSE", Value = 226)]
+    TRANSVERSE = 226,
+    [global::ProtoBuf.ProtoEnum(Name = @"UNIF", Value = 227)]
+    UNIF = 227,
+    [global::ProtoBuf.ProtoEnum(Name = @"VPM_SUP", Value = 228)]
+    VPM_SUP = 228,
+    [global::ProtoBuf.ProtoEnum(Name = @"WINDWARD", Value = 229)]
+    WINDWARD = 229,
+    [global::ProtoBuf.ProtoEnum(Name = @"WINDWARD_DIRECTIONAL", Value = 230)]
+    WINDWARD_DIRECTIONAL = 230,
+    [global::ProtoBuf.ProtoEnum(Name = @"WIND_NONWALL", Value = 231)]
+    WIND_NONWALL = 231
   }
 }

@@ -440,6 +440,44 @@ namespace AlveRen
             Major = 14,
             [global::ProtoBuf.ProtoEnum(Name = @"Backspan_of_a_cantilever_unfactored_loads", Value = 15)]
             Backspan_of_a_cantilever_unfactored_loads = 15,
+            [global::ProtoBuf.ProtoEnum(Name = @"CANTILIVER", Value = 16)]
+            CANTILIVER = 16,
+            [global::ProtoBuf.ProtoEnum(Name = @"CompoundHip", Value = 17)]
+            CompoundHip = 17,
+            [global::ProtoBuf.ProtoEnum(Name = @"FloorBeam", Value = 18)]
+            FloorBeam = 18,
+            [global::ProtoBuf.ProtoEnum(Name = @"FloorJoistServiceNormal", Value = 19)]
+            FloorJoistServiceNormal = 19,
+            [global::ProtoBuf.ProtoEnum(Name = @"Girder", Value = 20)]
+            Girder = 20,
+            [global::ProtoBuf.ProtoEnum(Name = @"Hip_Valley", Value = 21)]
+            Hip_Valley = 21,
+            [global::ProtoBuf.ProtoEnum(Name = @"INTERIORJOIST", Value = 22)]
+            INTERIORJOIST = 22,
+            [global::ProtoBuf.ProtoEnum(Name = @"JOISTGIRDER", Value = 23)]
+            JOISTGIRDER = 23,
+            [global::ProtoBuf.ProtoEnum(Name = @"JackTruss", Value = 24)]
+            JackTruss = 24,
+            [global::ProtoBuf.ProtoEnum(Name = @"KingTruss", Value = 25)]
+            KingTruss = 25,
+            [global::ProtoBuf.ProtoEnum(Name = @"ShearWall", Value = 26)]
+            ShearWall = 26,
+            [global::ProtoBuf.ProtoEnum(Name = @"SimpleValley", Value = 27)]
+            SimpleValley = 27,
+            [global::ProtoBuf.ProtoEnum(Name = @"SlopedMember", Value = 28)]
+            SlopedMember = 28,
+            [global::ProtoBuf.ProtoEnum(Name = @"TruTrus", Value = 29)]
+            TruTrus = 29,
+            [global::ProtoBuf.ProtoEnum(Name = @"VaultedHip", Value = 30)]
+            VaultedHip = 30,
+            [global::ProtoBuf.ProtoEnum(Name = @"_BC_lateral", Value = 31)]
+            _BC_lateral = 31,
+            [global::ProtoBuf.ProtoEnum(Name = @"kSolidColumn", Value = 32)]
+            kSolidColumn = 32,
+            [global::ProtoBuf.ProtoEnum(Name = @"kUnknown", Value = 33)]
+            kUnknown = 33,
+            [global::ProtoBuf.ProtoEnum(Name = @"masonry_column", Value = 34)]
+            masonry_column = 34
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"MultiPlyFastenerTypeEnum")]
@@ -462,6 +500,10 @@ namespace AlveRen
             MOIST_SC2 = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"WET_SC3", Value = 2)]
             WET_SC3 = 2,
+            [global::ProtoBuf.ProtoEnum(Name = @"MOIST", Value = 3)]
+            MOIST = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"WET", Value = 4)]
+            WET = 4
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"UsageCategoryEnum")]
@@ -552,6 +594,8 @@ namespace AlveRen
             CAS_IGNORED_COPY = 2,
             [global::ProtoBuf.ProtoEnum(Name = @"CAS_IGNORED_SHORT_COPY", Value = 3)]
             CAS_IGNORED_SHORT_COPY = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"NOT_IGNORED", Value = 4)]
+            NOT_IGNORED = 4
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"MemberStatus")]
@@ -571,6 +615,16 @@ namespace AlveRen
             MS_ANALYSIS_AND_REPORT = 5,
             [global::ProtoBuf.ProtoEnum(Name = @"MS_ERROR", Value = 6)]
             MS_ERROR = 6,
+            [global::ProtoBuf.ProtoEnum(Name = @"BCStatus_ModelingError", Value = 7)]
+            BCStatus_ModelingError = 7,
+            [global::ProtoBuf.ProtoEnum(Name = @"CriticalCalculatedMember", Value = 8)]
+            CriticalCalculatedMember = 8,
+            [global::ProtoBuf.ProtoEnum(Name = @"NOT_OPTIMIZED", Value = 9)]
+            NOT_OPTIMIZED = 9,
+            [global::ProtoBuf.ProtoEnum(Name = @"OPTIMISED", Value = 10)]
+            OPTIMISED = 10,
+            [global::ProtoBuf.ProtoEnum(Name = @"VALID", Value = 11)]
+            VALID = 11
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"LoadsTabViewEnum")]
@@ -582,6 +636,10 @@ namespace AlveRen
             ConsolidatedLoads = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"DisplayAllLoads", Value = 2)]
             DisplayAllLoads = 2,
+            [global::ProtoBuf.ProtoEnum(Name = @"DifferedLoadsCombinationsTable", Value = 3)]
+            DifferedLoadsCombinationsTable = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"FinalLoadsTable", Value = 4)]
+            FinalLoadsTable = 4
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"SimpleHipInputTypeEnum")]
@@ -591,6 +649,8 @@ namespace AlveRen
             Hip = 0,
             [global::ProtoBuf.ProtoEnum(Name = @"Valley", Value = 1)]
             Valley = 1,
+            [global::ProtoBuf.ProtoEnum(Name = @"Inner_Raft", Value = 2)]
+            Inner_Raft = 2
         }
 
     }

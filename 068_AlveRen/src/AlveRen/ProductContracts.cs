@@ -26,7 +26,35 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"BOTTOM_MIDDLE", Value = 8)]
         BOTTOM_MIDDLE = 8,
         [global::ProtoBuf.ProtoEnum(Name = @"BOTTOM_RIGHT", Value = 9)]
-        BOTTOM_RIGHT = 9
+        BOTTOM_RIGHT = 9,
+        [global::ProtoBuf.ProtoEnum(Name = @"BottomCenter", Value = 10)]
+        BottomCenter = 10,
+        [global::ProtoBuf.ProtoEnum(Name = @"Center", Value = 11)]
+        Center = 11,
+        [global::ProtoBuf.ProtoEnum(Name = @"CenterLeft", Value = 12)]
+        CenterLeft = 12,
+        [global::ProtoBuf.ProtoEnum(Name = @"CenterRight", Value = 13)]
+        CenterRight = 13,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeBottomCenter", Value = 14)]
+        JustificationTypeBottomCenter = 14,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeBottomLeft", Value = 15)]
+        JustificationTypeBottomLeft = 15,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeBottomRight", Value = 16)]
+        JustificationTypeBottomRight = 16,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeMiddleCenter", Value = 17)]
+        JustificationTypeMiddleCenter = 17,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeMiddleLeft", Value = 18)]
+        JustificationTypeMiddleLeft = 18,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeMiddleRight", Value = 19)]
+        JustificationTypeMiddleRight = 19,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeTopCenter", Value = 20)]
+        JustificationTypeTopCenter = 20,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeTopLeft", Value = 21)]
+        JustificationTypeTopLeft = 21,
+        [global::ProtoBuf.ProtoEnum(Name = @"JustificationTypeTopRight", Value = 22)]
+        JustificationTypeTopRight = 22,
+        [global::ProtoBuf.ProtoEnum(Name = @"TopCenter", Value = 23)]
+        TopCenter = 23
     }
 
     /// <summary>
@@ -43,6 +71,20 @@ namespace AlveRen
         BL_ON_STRONG_AXIS = 3,
         [global::ProtoBuf.ProtoEnum(Name = @"BL_BOTH_AXIS", Value = 4)]
         BL_BOTH_AXIS = 4,
+        [global::ProtoBuf.ProtoEnum(Name = @"Base", Value = 5)]
+        Base = 5,
+        [global::ProtoBuf.ProtoEnum(Name = @"FrontBack", Value = 6)]
+        FrontBack = 6,
+        [global::ProtoBuf.ProtoEnum(Name = @"FrontLeftLocation", Value = 7)]
+        FrontLeftLocation = 7,
+        [global::ProtoBuf.ProtoEnum(Name = @"LeftRight", Value = 8)]
+        LeftRight = 8,
+        [global::ProtoBuf.ProtoEnum(Name = @"LeftStructuralOutside", Value = 9)]
+        LeftStructuralOutside = 9,
+        [global::ProtoBuf.ProtoEnum(Name = @"SideStructuralOutside", Value = 10)]
+        SideStructuralOutside = 10,
+        [global::ProtoBuf.ProtoEnum(Name = @"TopLocation", Value = 11)]
+        TopLocation = 11
     }
 
     /// <summary>
@@ -105,6 +147,8 @@ namespace AlveRen
         UK_Stud_Oval_Head = 25,
         [global::ProtoBuf.ProtoEnum(Name = @"TIMBER_RIVET", Value = 26)]
         TIMBER_RIVET = 26,
+        [global::ProtoBuf.ProtoEnum(Name = @"ConnectionTypeNone", Value = 27)]
+        ConnectionTypeNone = 27
     }
 
     /// <summary>
@@ -123,7 +167,15 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"kFastenerMaster", Value = 3)]
         kFastenerMaster = 3,
         [global::ProtoBuf.ProtoEnum(Name = @"kFastenerNeutral", Value = 99)]
-        kFastenerNeutral = 99
+        kFastenerNeutral = 99,
+        [global::ProtoBuf.ProtoEnum(Name = @"ConnectorVendorSTP", Value = 100)]
+        ConnectorVendorSTP = 100,
+        [global::ProtoBuf.ProtoEnum(Name = @"ConnectorVendorUSP", Value = 101)]
+        ConnectorVendorUSP = 101,
+        [global::ProtoBuf.ProtoEnum(Name = @"kSimpsonStrongTie", Value = 102)]
+        kSimpsonStrongTie = 102,
+        [global::ProtoBuf.ProtoEnum(Name = @"kUSPStructuralConnectors", Value = 103)]
+        kUSPStructuralConnectors = 103
     }
 
     /// <summary>
@@ -153,6 +205,10 @@ namespace AlveRen
         DAT_OTHER = 2,
         [global::ProtoBuf.ProtoEnum(Name = @"DAT_NONE", Value = 3)]
         DAT_NONE = 3,
+        [global::ProtoBuf.ProtoEnum(Name = @"GLUE_NAIL", Value = 4)]
+        GLUE_NAIL = 4,
+        [global::ProtoBuf.ProtoEnum(Name = @"NAIL", Value = 5)]
+        NAIL = 5
     }
 
     [global::ProtoBuf.ProtoContract(Name = @"EccentricityEnum")]
@@ -164,6 +220,10 @@ namespace AlveRen
         KACCIDENTALECC = 1,
         [global::ProtoBuf.ProtoEnum(Name = @"KUSERECC", Value = 2)]
         KUSERECC = 2,
+        [global::ProtoBuf.ProtoEnum(Name = @"BiDirectional", Value = 3)]
+        BiDirectional = 3,
+        [global::ProtoBuf.ProtoEnum(Name = @"UniDirectional", Value = 4)]
+        UniDirectional = 4
     }
     /// <summary>
     /// The member name RT_Sheating is also its wire name. Renaming it changes the name used in
@@ -258,6 +318,96 @@ namespace AlveRen
         BRACED_WALL_POINT = 21,
         [global::ProtoBuf.ProtoEnum(Name = @"BRACED_WALLS_CORNER", Value = 22)]
         BRACED_WALLS_CORNER = 22,
+        [global::ProtoBuf.ProtoEnum(Name = @"AREA_FLOOR", Value = 23)]
+        AREA_FLOOR = 23,
+        [global::ProtoBuf.ProtoEnum(Name = @"AREA_TERMINAL", Value = 24)]
+        AREA_TERMINAL = 24,
+        [global::ProtoBuf.ProtoEnum(Name = @"AREA_WIND", Value = 25)]
+        AREA_WIND = 25,
+        [global::ProtoBuf.ProtoEnum(Name = @"Beam", Value = 26)]
+        Beam = 26,
+        [global::ProtoBuf.ProtoEnum(Name = @"CANTILEVERED_LINEAR", Value = 27)]
+        CANTILEVERED_LINEAR = 27,
+        [global::ProtoBuf.ProtoEnum(Name = @"CONCRETE", Value = 28)]
+        CONCRETE = 28,
+        [global::ProtoBuf.ProtoEnum(Name = @"CONCRETE_DOWN", Value = 29)]
+        CONCRETE_DOWN = 29,
+        [global::ProtoBuf.ProtoEnum(Name = @"DISTRIBUTED_DEAD", Value = 30)]
+        DISTRIBUTED_DEAD = 30,
+        [global::ProtoBuf.ProtoEnum(Name = @"DISTRIBUTED_LIVE", Value = 31)]
+        DISTRIBUTED_LIVE = 31,
+        [global::ProtoBuf.ProtoEnum(Name = @"DISTRIBUTED_WIND", Value = 32)]
+        DISTRIBUTED_WIND = 32,
+        [global::ProtoBuf.ProtoEnum(Name = @"DROPPED_MALE_HEADER", Value = 33)]
+        DROPPED_MALE_HEADER = 33,
+        [global::ProtoBuf.ProtoEnum(Name = @"DistributedRoof", Value = 34)]
+        DistributedRoof = 34,
+        [global::ProtoBuf.ProtoEnum(Name = @"GROUP_END_LOAD", Value = 35)]
+        GROUP_END_LOAD = 35,
+        [global::ProtoBuf.ProtoEnum(Name = @"GROUP_LOAD", Value = 36)]
+        GROUP_LOAD = 36,
+        [global::ProtoBuf.ProtoEnum(Name = @"HEADER", Value = 37)]
+        HEADER = 37,
+        [global::ProtoBuf.ProtoEnum(Name = @"HIP_HVL", Value = 38)]
+        HIP_HVL = 38,
+        [global::ProtoBuf.ProtoEnum(Name = @"Horizontal", Value = 39)]
+        Horizontal = 39,
+        [global::ProtoBuf.ProtoEnum(Name = @"HorzPoint", Value = 40)]
+        HorzPoint = 40,
+        [global::ProtoBuf.ProtoEnum(Name = @"IceSolar", Value = 41)]
+        IceSolar = 41,
+        [global::ProtoBuf.ProtoEnum(Name = @"JOIST_PORCH", Value = 42)]
+        JOIST_PORCH = 42,
+        [global::ProtoBuf.ProtoEnum(Name = @"LINE_FLOORLIVE", Value = 43)]
+        LINE_FLOORLIVE = 43,
+        [global::ProtoBuf.ProtoEnum(Name = @"LineDownward", Value = 44)]
+        LineDownward = 44,
+        [global::ProtoBuf.ProtoEnum(Name = @"LineUpward", Value = 45)]
+        LineUpward = 45,
+        [global::ProtoBuf.ProtoEnum(Name = @"MUDSILL", Value = 46)]
+        MUDSILL = 46,
+        [global::ProtoBuf.ProtoEnum(Name = @"OutOfPlaneDownward", Value = 47)]
+        OutOfPlaneDownward = 47,
+        [global::ProtoBuf.ProtoEnum(Name = @"OutOfPlaneForward", Value = 48)]
+        OutOfPlaneForward = 48,
+        [global::ProtoBuf.ProtoEnum(Name = @"OutOfPlaneRearward", Value = 49)]
+        OutOfPlaneRearward = 49,
+        [global::ProtoBuf.ProtoEnum(Name = @"POINT_DEAD", Value = 50)]
+        POINT_DEAD = 50,
+        [global::ProtoBuf.ProtoEnum(Name = @"POINT_LIVE", Value = 51)]
+        POINT_LIVE = 51,
+        [global::ProtoBuf.ProtoEnum(Name = @"POINT_WIND", Value = 52)]
+        POINT_WIND = 52,
+        [global::ProtoBuf.ProtoEnum(Name = @"Partial", Value = 53)]
+        Partial = 53,
+        [global::ProtoBuf.ProtoEnum(Name = @"PointDownward", Value = 54)]
+        PointDownward = 54,
+        [global::ProtoBuf.ProtoEnum(Name = @"PointUpward", Value = 55)]
+        PointUpward = 55,
+        [global::ProtoBuf.ProtoEnum(Name = @"RectangularLoad", Value = 56)]
+        RectangularLoad = 56,
+        [global::ProtoBuf.ProtoEnum(Name = @"SALVAGE", Value = 57)]
+        SALVAGE = 57,
+        [global::ProtoBuf.ProtoEnum(Name = @"Segment", Value = 58)]
+        Segment = 58,
+        [global::ProtoBuf.ProtoEnum(Name = @"SelfWeight", Value = 59)]
+        SelfWeight = 59,
+        [global::ProtoBuf.ProtoEnum(Name = @"StudAreaLoad", Value = 60)]
+        StudAreaLoad = 60,
+        [global::ProtoBuf.ProtoEnum(Name = @"StudLinearLoad", Value = 61)]
+        StudLinearLoad = 61,
+        [global::ProtoBuf.ProtoEnum(Name = @"StudPointLoad", Value = 62)]
+        StudPointLoad = 62,
+        [global::ProtoBuf.ProtoEnum(Name = @"TrapeziodalDownward", Value = 63)]
+        TrapeziodalDownward = 63,
+        [global::ProtoBuf.ProtoEnum(Name = @"TrapeziodalUpward", Value = 64)]
+        TrapeziodalUpward = 64,
+        [global::ProtoBuf.ProtoEnum(Name = @"Uniform", Value = 65)]
+        Uniform = 65,
+        [global::ProtoBuf.ProtoEnum(Name = @"VerticalAreaLoad", Value = 66)]
+        VerticalAreaLoad = 66,
+        [global::ProtoBuf.ProtoEnum(Name = @"VerticalMemberLoad", Value = 67)]
+        VerticalMemberLoad = 67
 
     }
 
@@ -273,5 +423,15 @@ namespace AlveRen
         LC_Report = 1,
         [global::ProtoBuf.ProtoEnum(Name = @"GeneralDistributed", Value = 2)]
         GeneralDistributed = 2,
+        [global::ProtoBuf.ProtoEnum(Name = @"Applied", Value = 3)]
+        Applied = 3,
+        [global::ProtoBuf.ProtoEnum(Name = @"Design", Value = 4)]
+        Design = 4,
+        [global::ProtoBuf.ProtoEnum(Name = @"Load", Value = 5)]
+        Load = 5,
+        [global::ProtoBuf.ProtoEnum(Name = @"Static", Value = 6)]
+        Static = 6,
+        [global::ProtoBuf.ProtoEnum(Name = @"Tags", Value = 7)]
+        Tags = 7
     }
 }

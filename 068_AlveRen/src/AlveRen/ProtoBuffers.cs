@@ -375,7 +375,9 @@ namespace AlveRen
       NB_NOTCH = 1,
       
       [ProtoEnum(Name=@"NB_BEVEL", Value=2)]
-      NB_BEVEL = 2
+      NB_BEVEL = 2,
+      [global::ProtoBuf.ProtoEnum(Name=@"HeelReversedBevel", Value=3)]
+      HeelReversedBevel = 3
     }
   
     [ProtoContract(Name=@"EnumNotchPosition")]
@@ -386,7 +388,11 @@ namespace AlveRen
       LEFT = 0,
       
       [ProtoEnum(Name=@"RIGHT", Value=1)]
-      RIGHT = 1
+      RIGHT = 1,
+      [global::ProtoBuf.ProtoEnum(Name=@"LBEARING", Value=2)]
+      LBEARING = 2,
+      [global::ProtoBuf.ProtoEnum(Name=@"RBEARING", Value=3)]
+      RBEARING = 3
     }
   
     [ProtoContract(Name=@"NotchConfigurationTypeEnum")]
@@ -397,7 +403,11 @@ namespace AlveRen
       BOTTOM = 0,
       
       [ProtoEnum(Name=@"TOP", Value=1)]
-      TOP = 1
+      TOP = 1,
+      [global::ProtoBuf.ProtoEnum(Name=@"Member", Value=2)]
+      Member = 2,
+      [global::ProtoBuf.ProtoEnum(Name=@"Support", Value=3)]
+      Support = 3
     }
   
   }
@@ -614,7 +624,15 @@ namespace AlveRen
         Side_Beam_A = 2,
         
         [ProtoEnum(Name=@"Side_Beam_B", Value=3)]
-        Side_Beam_B = 3
+        Side_Beam_B = 3,
+        [global::ProtoBuf.ProtoEnum(Name=@"AtToggle", Value=4)]
+        AtToggle = 4,
+        [global::ProtoBuf.ProtoEnum(Name=@"LeftOfToggle", Value=5)]
+        LeftOfToggle = 5,
+        [global::ProtoBuf.ProtoEnum(Name=@"None", Value=6)]
+        None = 6,
+        [global::ProtoBuf.ProtoEnum(Name=@"RightOfToggle", Value=7)]
+        RightOfToggle = 7
       }
     
     }
@@ -648,6 +666,16 @@ namespace AlveRen
       TripleCap = 7,
       [ProtoEnum(Name = @"FourMemberCap", Value = 8)]
       FourMemberCap = 8,
+      [global::ProtoBuf.ProtoEnum(Name=@"Both", Value=9)]
+      Both = 9,
+      [global::ProtoBuf.ProtoEnum(Name=@"Left", Value=10)]
+      Left = 10,
+      [global::ProtoBuf.ProtoEnum(Name=@"Right", Value=11)]
+      Right = 11,
+      [global::ProtoBuf.ProtoEnum(Name=@"Single", Value=12)]
+      Single = 12,
+      [global::ProtoBuf.ProtoEnum(Name=@"Triple", Value=13)]
+      Triple = 13
     }
   
   }

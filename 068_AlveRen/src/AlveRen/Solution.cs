@@ -372,7 +372,23 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name = @"LIVE_DEFLECTION", Value = 4)]
             LIVE_DEFLECTION = 4,
             [global::ProtoBuf.ProtoEnum(Name = @"STRENGTH_OR_TOTAL", Value = 3)]
-            STRENGTH_OR_TOTAL = 3
+            STRENGTH_OR_TOTAL = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"DEFL_TEST", Value = 5)]
+            DEFL_TEST = 5,
+            [global::ProtoBuf.ProtoEnum(Name = @"Fundamental", Value = 6)]
+            Fundamental = 6,
+            [global::ProtoBuf.ProtoEnum(Name = @"LiveLoadDeflection", Value = 7)]
+            LiveLoadDeflection = 7,
+            [global::ProtoBuf.ProtoEnum(Name = @"NegativeTotalLoadDeflection", Value = 8)]
+            NegativeTotalLoadDeflection = 8,
+            [global::ProtoBuf.ProtoEnum(Name = @"Service", Value = 9)]
+            Service = 9,
+            [global::ProtoBuf.ProtoEnum(Name = @"ServiceCUF", Value = 10)]
+            ServiceCUF = 10,
+            [global::ProtoBuf.ProtoEnum(Name = @"TotalLoadDeflection", Value = 11)]
+            TotalLoadDeflection = 11,
+            [global::ProtoBuf.ProtoEnum(Name = @"itDDLNotChecked", Value = 12)]
+            itDDLNotChecked = 12
         }
 
         private int _index = default(int);

@@ -446,7 +446,13 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"MASONRY_WALL", Value=4)]
             MASONRY_WALL = 4,
             [global::ProtoBuf.ProtoEnum(Name=@"COLUMN_CAP", Value=6)]
-            COLUMN_CAP = 6
+            COLUMN_CAP = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING", Value=7)]
+            BEARING = 7,
+            [global::ProtoBuf.ProtoEnum(Name=@"BeamPlate", Value=8)]
+            BeamPlate = 8,
+            [global::ProtoBuf.ProtoEnum(Name=@"KINETIC", Value=9)]
+            KINETIC = 9
         }
 
         /// <summary>
@@ -521,6 +527,52 @@ namespace AlveRen
             kVL18E23E = 36,
             [global::ProtoBuf.ProtoEnum(Name = @"PSL2640Fb_1_7E", Value = 37)]
             PSL2640Fb_1_7E = 37,
+            [global::ProtoBuf.ProtoEnum(Name=@"DF_Sel_Struct", Value=38)]
+            DF_Sel_Struct = 38,
+            [global::ProtoBuf.ProtoEnum(Name=@"Glulam_24F_V4", Value=39)]
+            Glulam_24F_V4 = 39,
+            [global::ProtoBuf.ProtoEnum(Name=@"Glulam_24F_V8", Value=40)]
+            Glulam_24F_V8 = 40,
+            [global::ProtoBuf.ProtoEnum(Name=@"Hem_Fir_No1", Value=41)]
+            Hem_Fir_No1 = 41,
+            [global::ProtoBuf.ProtoEnum(Name=@"Northern_No1", Value=42)]
+            Northern_No1 = 42,
+            [global::ProtoBuf.ProtoEnum(Name=@"RW_Sel_SG_Clr", Value=43)]
+            RW_Sel_SG_Clr = 43,
+            [global::ProtoBuf.ProtoEnum(Name=@"SPF_Stud", Value=44)]
+            SPF_Stud = 44,
+            [global::ProtoBuf.ProtoEnum(Name=@"SP_No1", Value=45)]
+            SP_No1 = 45,
+            [global::ProtoBuf.ProtoEnum(Name=@"Structural_Steel", Value=46)]
+            Structural_Steel = 46,
+            [global::ProtoBuf.ProtoEnum(Name=@"VL_1_5E_to_1_7E", Value=47)]
+            VL_1_5E_to_1_7E = 47,
+            [global::ProtoBuf.ProtoEnum(Name=@"VL_1_8E_to_2_3E", Value=48)]
+            VL_1_8E_to_2_3E = 48,
+            [global::ProtoBuf.ProtoEnum(Name=@"VS_LSL_1_35E", Value=49)]
+            VS_LSL_1_35E = 49,
+            [global::ProtoBuf.ProtoEnum(Name=@"VS_LSL_1_35E_ZB", Value=50)]
+            VS_LSL_1_35E_ZB = 50,
+            [global::ProtoBuf.ProtoEnum(Name=@"VS_LSL_1_55E", Value=51)]
+            VS_LSL_1_55E = 51,
+            [global::ProtoBuf.ProtoEnum(Name=@"VS_LSL_1_75E", Value=52)]
+            VS_LSL_1_75E = 52,
+            [global::ProtoBuf.ProtoEnum(Name=@"VersaStrand", Value=53)]
+            VersaStrand = 53,
+            [global::ProtoBuf.ProtoEnum(Name=@"VersaStud", Value=54)]
+            VersaStud = 54,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_4", Value=55)]
+            Versa_Lam_1_4 = 55,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_6", Value=56)]
+            Versa_Lam_1_6 = 56,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_7", Value=57)]
+            Versa_Lam_1_7 = 57,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_8", Value=58)]
+            Versa_Lam_1_8 = 58,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_9", Value=59)]
+            Versa_Lam_1_9 = 59,
+            [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_2_0", Value=60)]
+            Versa_Lam_2_0 = 60
         }
 
         /// <summary>
@@ -553,7 +605,23 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"FLUSH", Value=2)]
             FLUSH = 2,
             [global::ProtoBuf.ProtoEnum(Name=@"SIDE", Value=3)]
-            SIDE = 3
+            SIDE = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"BOTTOM_IN", Value=4)]
+            BOTTOM_IN = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"Headercap", Value=5)]
+            Headercap = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"Member", Value=6)]
+            Member = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"Studplate_corner", Value=7)]
+            Studplate_corner = 7,
+            [global::ProtoBuf.ProtoEnum(Name=@"Support", Value=8)]
+            Support = 8,
+            [global::ProtoBuf.ProtoEnum(Name=@"TOP_IN", Value=9)]
+            TOP_IN = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"eAssemblyBottom", Value=10)]
+            eAssemblyBottom = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"eAssemblyTop", Value=11)]
+            eAssemblyTop = 11
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"NotchBevelEnum")]
@@ -565,7 +633,11 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"NB_NOTCH", Value=1)]
             NB_NOTCH = 1,
             [global::ProtoBuf.ProtoEnum(Name=@"NB_BEVEL", Value=2)]
-            NB_BEVEL = 2
+            NB_BEVEL = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"HeelBevel", Value=3)]
+            HeelBevel = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"TailBevel", Value=4)]
+            TailBevel = 4
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"PositionReferenceEnum")]
@@ -581,7 +653,23 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"LeftRight", Value=3)]
             LeftRight = 3,
             [global::ProtoBuf.ProtoEnum(Name=@"Right", Value=4)]
-            Right = 4
+            Right = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"CENTER_OF_LEFT_EDGE", Value=5)]
+            CENTER_OF_LEFT_EDGE = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"CENTER_OF_RIGHT_EDGE", Value=6)]
+            CENTER_OF_RIGHT_EDGE = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"EndSupportCenterLine", Value=7)]
+            EndSupportCenterLine = 7,
+            [global::ProtoBuf.ProtoEnum(Name=@"FROM_LEFT_EDGE", Value=8)]
+            FROM_LEFT_EDGE = 8,
+            [global::ProtoBuf.ProtoEnum(Name=@"FROM_RIGHT_EDGE", Value=9)]
+            FROM_RIGHT_EDGE = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"LeftSupportCenterLine", Value=10)]
+            LeftSupportCenterLine = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"RightSupportCenterLine", Value=11)]
+            RightSupportCenterLine = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"Start", Value=12)]
+            Start = 12
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"PlateSizeEnum")]
@@ -593,7 +681,25 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"TRIPLE", Value=1)]
             TRIPLE = 1,
             [global::ProtoBuf.ProtoEnum(Name=@"DOUBLE2X", Value=2)]
-            DOUBLE2X = 2
+            DOUBLE2X = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_2_5", Value=3)]
+            PLATE_2_5 = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_3_0", Value=4)]
+            PLATE_3_0 = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_DOUBLE_TWO_BY_EACH", Value=5)]
+            PLATE_DOUBLE_TWO_BY_EACH = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_MINUS_1_5", Value=6)]
+            PLATE_MINUS_1_5 = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_THREE_BY_EACH", Value=7)]
+            PLATE_THREE_BY_EACH = 7,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_TWO_BY_EACH", Value=8)]
+            PLATE_TWO_BY_EACH = 8,
+            [global::ProtoBuf.ProtoEnum(Name=@"_2X", Value=9)]
+            _2X = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"_DETAIL", Value=10)]
+            _DETAIL = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"_STRAP", Value=11)]
+            _STRAP = 11
         }
 
         /// <summary>

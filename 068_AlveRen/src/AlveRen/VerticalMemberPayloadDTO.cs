@@ -28,7 +28,11 @@ namespace AlveRen
 			[ProtoEnum(Name="kColumnCorner", Value=3)]
 			kColumnCorner = 3,
 			[ProtoEnum(Name="kStudWall", Value=4)]
-			kStudWall = 4
+			kStudWall = 4,
+			[global::ProtoBuf.ProtoEnum(Name=@"TRUSS_CHORD_3D", Value=5)]
+			TRUSS_CHORD_3D = 5,
+			[global::ProtoBuf.ProtoEnum(Name=@"_BC_column_king_", Value=6)]
+			_BC_column_king_ = 6
 		}
 		private VerticalBracingDetails _bracingDetail;
 

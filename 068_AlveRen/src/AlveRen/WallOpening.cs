@@ -43,7 +43,9 @@ namespace AlveRen
 			CUSTOM,
 			// Token: 0x04000072 RID: 114
 			[ProtoEnum(Name = "CONTINUE_SLOPE", Value = 3)]
-			CONTINUE_SLOPE
+			CONTINUE_SLOPE,
+			[global::ProtoBuf.ProtoEnum(Name=@"OpeningSlopeTypeNone", Value=0)]
+			OpeningSlopeTypeNone = 0
 		}
 
 		// Token: 0x04000080 RID: 128

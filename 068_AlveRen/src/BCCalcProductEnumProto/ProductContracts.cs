@@ -13,7 +13,11 @@ namespace BCCalcProductEnumProto
         [global::ProtoBuf.ProtoEnum(Name = @"LT_UnitedStates", Value = 1)]
         LT_UnitedStates = 1,
         [global::ProtoBuf.ProtoEnum(Name = @"LT_Canada", Value = 2)]
-        LT_Canada = 2
+        LT_Canada = 2,
+        [global::ProtoBuf.ProtoEnum(Name = @"kEuroCodeName", Value = 3)]
+        kEuroCodeName = 3,
+        [global::ProtoBuf.ProtoEnum(Name = @"kUscodeName", Value = 4)]
+        kUscodeName = 4
     }
 
     /// <summary>

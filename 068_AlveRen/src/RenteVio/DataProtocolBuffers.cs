@@ -198,6 +198,12 @@ namespace RenteVio
             ONESIDE = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"TWOSIDES", Value = 2)]
             TWOSIDES = 2,
+            [global::ProtoBuf.ProtoEnum(Name = @"Normal", Value = 3)]
+            Normal = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"Type1", Value = 4)]
+            Type1 = 4,
+            [global::ProtoBuf.ProtoEnum(Name = @"Type2", Value = 5)]
+            Type2 = 5
         }
 
     }
@@ -267,6 +273,20 @@ namespace RenteVio
             /// </summary>
             [global::ProtoBuf.ProtoEnum(Name = @"SB_BEARING", Value = 3)]
             SB_BEARING = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"FullVerticalWSFullHeight", Value = 4)]
+            FullVerticalWSFullHeight = 4,
+            [global::ProtoBuf.ProtoEnum(Name = @"FullVerticalWSHalfHeight", Value = 5)]
+            FullVerticalWSHalfHeight = 5,
+            [global::ProtoBuf.ProtoEnum(Name = @"HalfVerticalWSFullHeight", Value = 6)]
+            HalfVerticalWSFullHeight = 6,
+            [global::ProtoBuf.ProtoEnum(Name = @"HorizontalWS", Value = 7)]
+            HorizontalWS = 7,
+            [global::ProtoBuf.ProtoEnum(Name = @"LX", Value = 8)]
+            LX = 8,
+            [global::ProtoBuf.ProtoEnum(Name = @"SquashBlocking", Value = 9)]
+            SquashBlocking = 9,
+            [global::ProtoBuf.ProtoEnum(Name = @"StandardWSStiffener", Value = 10)]
+            StandardWSStiffener = 10
         }
 
     }
@@ -619,6 +639,10 @@ namespace RenteVio
             INFORMATIONAL_LEVEL = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"WARNING_LEVEL", Value = 2)]
             WARNING_LEVEL = 2,
+            [global::ProtoBuf.ProtoEnum(Name = @"Page_Level_3", Value = 3)]
+            Page_Level_3 = 3,
+            [global::ProtoBuf.ProtoEnum(Name = @"USER", Value = 4)]
+            USER = 4
         }
 
     }

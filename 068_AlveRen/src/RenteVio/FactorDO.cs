@@ -55,6 +55,76 @@ namespace RenteVio
             LTB_CONNECTION_STATUS = 101,
             [ProtoEnum(Name = @"RF_tr_sn_bb", Value = 102)]
             RF_tr_sn_bb = 102,
+            [global::ProtoBuf.ProtoEnum(Name = @"ADJUSTINGFACTOR", Value = 103)]
+            ADJUSTINGFACTOR = 103,
+            [global::ProtoBuf.ProtoEnum(Name = @"BEARINGFACTOR", Value = 104)]
+            BEARINGFACTOR = 104,
+            [global::ProtoBuf.ProtoEnum(Name = @"BearingArea", Value = 105)]
+            BearingArea = 105,
+            [global::ProtoBuf.ProtoEnum(Name = @"CD", Value = 106)]
+            CD = 106,
+            [global::ProtoBuf.ProtoEnum(Name = @"CF", Value = 107)]
+            CF = 107,
+            [global::ProtoBuf.ProtoEnum(Name = @"CI", Value = 108)]
+            CI = 108,
+            [global::ProtoBuf.ProtoEnum(Name = @"CM", Value = 109)]
+            CM = 109,
+            [global::ProtoBuf.ProtoEnum(Name = @"CP", Value = 110)]
+            CP = 110,
+            [global::ProtoBuf.ProtoEnum(Name = @"CR", Value = 111)]
+            CR = 111,
+            [global::ProtoBuf.ProtoEnum(Name = @"CT", Value = 112)]
+            CT = 112,
+            [global::ProtoBuf.ProtoEnum(Name = @"CV", Value = 113)]
+            CV = 113,
+            [global::ProtoBuf.ProtoEnum(Name = @"ColumnStability", Value = 114)]
+            ColumnStability = 114,
+            [global::ProtoBuf.ProtoEnum(Name = @"ConversionType", Value = 115)]
+            ConversionType = 115,
+            [global::ProtoBuf.ProtoEnum(Name = @"Curvature", Value = 116)]
+            Curvature = 116,
+            [global::ProtoBuf.ProtoEnum(Name = @"DOWNGAGEFACTOR", Value = 117)]
+            DOWNGAGEFACTOR = 117,
+            [global::ProtoBuf.ProtoEnum(Name = @"FlatUse", Value = 118)]
+            FlatUse = 118,
+            [global::ProtoBuf.ProtoEnum(Name = @"FormTypeados", Value = 119)]
+            FormTypeados = 119,
+            [global::ProtoBuf.ProtoEnum(Name = @"INSTALLFACTOR", Value = 120)]
+            INSTALLFACTOR = 120,
+            [global::ProtoBuf.ProtoEnum(Name = @"Incising", Value = 121)]
+            Incising = 121,
+            [global::ProtoBuf.ProtoEnum(Name = @"LIVEDEFLECTFACTOR", Value = 122)]
+            LIVEDEFLECTFACTOR = 122,
+            [global::ProtoBuf.ProtoEnum(Name = @"LIve", Value = 123)]
+            LIve = 123,
+            [global::ProtoBuf.ProtoEnum(Name = @"MAXDEFLECT", Value = 124)]
+            MAXDEFLECT = 124,
+            [global::ProtoBuf.ProtoEnum(Name = @"MOMENTFACTOR", Value = 125)]
+            MOMENTFACTOR = 125,
+            [global::ProtoBuf.ProtoEnum(Name = @"NotchBevel", Value = 126)]
+            NotchBevel = 126,
+            [global::ProtoBuf.ProtoEnum(Name = @"Repetitive", Value = 127)]
+            Repetitive = 127,
+            [global::ProtoBuf.ProtoEnum(Name = @"SHEARFACTOR", Value = 128)]
+            SHEARFACTOR = 128,
+            [global::ProtoBuf.ProtoEnum(Name = @"SHEARREACTIONFACTOR", Value = 129)]
+            SHEARREACTIONFACTOR = 129,
+            [global::ProtoBuf.ProtoEnum(Name = @"Size", Value = 130)]
+            Size = 130,
+            [global::ProtoBuf.ProtoEnum(Name = @"Stabilizingy", Value = 131)]
+            Stabilizingy = 131,
+            [global::ProtoBuf.ProtoEnum(Name = @"TEMP_INCREASE_FACTOR", Value = 132)]
+            TEMP_INCREASE_FACTOR = 132,
+            [global::ProtoBuf.ProtoEnum(Name = @"TOTALDEFLECTFACTOR", Value = 133)]
+            TOTALDEFLECTFACTOR = 133,
+            [global::ProtoBuf.ProtoEnum(Name = @"Temperature", Value = 134)]
+            Temperature = 134,
+            [global::ProtoBuf.ProtoEnum(Name = @"VERTICALDIM", Value = 135)]
+            VERTICALDIM = 135,
+            [global::ProtoBuf.ProtoEnum(Name = @"Volume", Value = 136)]
+            Volume = 136,
+            [global::ProtoBuf.ProtoEnum(Name = @"Wet", Value = 137)]
+            Wet = 137
         }
         private FactorNameEnum _factorName;
         /// <summary>

@@ -35,6 +35,14 @@ namespace RenteVio
             THICKNESS_BETTER = 2,
             [ProtoEnum(Name=@"THICKNESS_BEST", Value=3)]
             THICKNESS_BEST = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"CODE_MINIMUM", Value=4)]
+            CODE_MINIMUM = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"ENHANCED", Value=5)]
+            ENHANCED = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"PREMIUM", Value=6)]
+            PREMIUM = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"STANDARD", Value=7)]
+            STANDARD = 7
         }
 
         /// <summary>

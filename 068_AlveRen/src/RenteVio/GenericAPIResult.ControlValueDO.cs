@@ -428,6 +428,424 @@ namespace RenteVio{
       HOLEREPAIR = 53,
       [global::ProtoBuf.ProtoEnum(Name = @"HoleHT", Value = 54)]
       HoleHT = 54,
+      [global::ProtoBuf.ProtoEnum(Name=@"ASD_LL_LOAD_RATIO", Value=55)]
+      ASD_LL_LOAD_RATIO = 55,
+      [global::ProtoBuf.ProtoEnum(Name=@"ASD_TEMP_LOAD_RATIO", Value=56)]
+      ASD_TEMP_LOAD_RATIO = 56,
+      [global::ProtoBuf.ProtoEnum(Name=@"AXIALCOMPRESSION", Value=57)]
+      AXIALCOMPRESSION = 57,
+      [global::ProtoBuf.ProtoEnum(Name=@"AXIALCOMPRESSION_BENDING", Value=58)]
+      AXIALCOMPRESSION_BENDING = 58,
+      [global::ProtoBuf.ProtoEnum(Name=@"AXIALCOMPRESSION_BENDING_X", Value=59)]
+      AXIALCOMPRESSION_BENDING_X = 59,
+      [global::ProtoBuf.ProtoEnum(Name=@"AXIALCOMPRESSION_BENDING_Y", Value=60)]
+      AXIALCOMPRESSION_BENDING_Y = 60,
+      [global::ProtoBuf.ProtoEnum(Name=@"AbsDeflection", Value=61)]
+      AbsDeflection = 61,
+      [global::ProtoBuf.ProtoEnum(Name=@"ActualAxialCompressiveStress", Value=62)]
+      ActualAxialCompressiveStress = 62,
+      [global::ProtoBuf.ProtoEnum(Name=@"ActualShearStress", Value=63)]
+      ActualShearStress = 63,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialCompressiveBending", Value=64)]
+      AxialCompressiveBending = 64,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialCompressiveBendingFrontBack", Value=65)]
+      AxialCompressiveBendingFrontBack = 65,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialCompressiveBendingLeftRight", Value=66)]
+      AxialCompressiveBendingLeftRight = 66,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialTension", Value=67)]
+      AxialTension = 67,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialTensionBendingFrontBack", Value=68)]
+      AxialTensionBendingFrontBack = 68,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialTensionBendingLeftRight", Value=69)]
+      AxialTensionBendingLeftRight = 69,
+      [global::ProtoBuf.ProtoEnum(Name=@"AxialTensionTotal", Value=70)]
+      AxialTensionTotal = 70,
+      [global::ProtoBuf.ProtoEnum(Name=@"BEARING_LOAD", Value=71)]
+      BEARING_LOAD = 71,
+      [global::ProtoBuf.ProtoEnum(Name=@"BEARING_RATIO", Value=72)]
+      BEARING_RATIO = 72,
+      [global::ProtoBuf.ProtoEnum(Name=@"BEND", Value=73)]
+      BEND = 73,
+      [global::ProtoBuf.ProtoEnum(Name=@"BENDING", Value=74)]
+      BENDING = 74,
+      [global::ProtoBuf.ProtoEnum(Name=@"BEND_NEG", Value=75)]
+      BEND_NEG = 75,
+      [global::ProtoBuf.ProtoEnum(Name=@"BEND_POS", Value=76)]
+      BEND_POS = 76,
+      [global::ProtoBuf.ProtoEnum(Name=@"BUCKLING", Value=77)]
+      BUCKLING = 77,
+      [global::ProtoBuf.ProtoEnum(Name=@"BearingFbperp", Value=78)]
+      BearingFbperp = 78,
+      [global::ProtoBuf.ProtoEnum(Name=@"BiAxialBendingAndTension", Value=79)]
+      BiAxialBendingAndTension = 79,
+      [global::ProtoBuf.ProtoEnum(Name=@"BiAxialBendingStress", Value=80)]
+      BiAxialBendingStress = 80,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_BENDING", Value=81)]
+      CMB_BENDING = 81,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_COMPRESSION", Value=82)]
+      CMB_COMPRESSION = 82,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_COMP_BEND_BEARING", Value=83)]
+      CMB_COMP_BEND_BEARING = 83,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_COMP_BEND_LATBUCKLING", Value=84)]
+      CMB_COMP_BEND_LATBUCKLING = 84,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_COMP_BEND_STIFFNESS", Value=85)]
+      CMB_COMP_BEND_STIFFNESS = 85,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_DEFLECTION", Value=86)]
+      CMB_DEFLECTION = 86,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_LOAD_RATIO", Value=87)]
+      CMB_LOAD_RATIO = 87,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_REACTION", Value=88)]
+      CMB_REACTION = 88,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_TENSION", Value=89)]
+      CMB_TENSION = 89,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_TENS_BEND", Value=90)]
+      CMB_TENS_BEND = 90,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_ULTIMATE_BENDING", Value=91)]
+      CMB_ULTIMATE_BENDING = 91,
+      [global::ProtoBuf.ProtoEnum(Name=@"CMB_ULTIMATE_DEFLECTION", Value=92)]
+      CMB_ULTIMATE_DEFLECTION = 92,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMBINED", Value=93)]
+      COMBINED = 93,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMBINED_BENDING_COMPRESSION", Value=94)]
+      COMBINED_BENDING_COMPRESSION = 94,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMBINED_VERT_DIFFERENTIAL", Value=95)]
+      COMBINED_VERT_DIFFERENTIAL = 95,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMPLIANCETYPE_MemberBearing_Prod", Value=96)]
+      COMPLIANCETYPE_MemberBearing_Prod = 96,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMPLIANCETYPE_SupportBearing_Prod", Value=97)]
+      COMPLIANCETYPE_SupportBearing_Prod = 97,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMPLIANCETYPE_UPLIFT", Value=98)]
+      COMPLIANCETYPE_UPLIFT = 98,
+      [global::ProtoBuf.ProtoEnum(Name=@"COMPRESSION", Value=99)]
+      COMPRESSION = 99,
+      [global::ProtoBuf.ProtoEnum(Name=@"CTO_MIN_BEARING", Value=100)]
+      CTO_MIN_BEARING = 100,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_AILE_INTERPOSEE", Value=101)]
+      C_AILE_INTERPOSEE = 101,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_CONNEXION_AME_PATIN", Value=102)]
+      C_CONNEXION_AME_PATIN = 102,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_DIST_MIN_PERCEMENT_CONNEXION", Value=103)]
+      C_DIST_MIN_PERCEMENT_CONNEXION = 103,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_DIST_MIN_PERCEMENT_DOUBLE_100mm", Value=104)]
+      C_DIST_MIN_PERCEMENT_DOUBLE_100mm = 104,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_ENTRAXE_MIN_ENT_OUV", Value=105)]
+      C_ENTRAXE_MIN_ENT_OUV = 105,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_INTERSECTION_X_EN_U", Value=106)]
+      C_INTERSECTION_X_EN_U = 106,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_PERCEMENT_AME", Value=107)]
+      C_PERCEMENT_AME = 107,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_RAIDEUR", Value=108)]
+      C_RAIDEUR = 108,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_AILE_INF", Value=109)]
+      C_X_AILE_INF = 109,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_AILE_SUP", Value=110)]
+      C_X_AILE_SUP = 110,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_AME_INF", Value=111)]
+      C_X_AME_INF = 111,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_AME_SUP", Value=112)]
+      C_X_AME_SUP = 112,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_BASE", Value=113)]
+      C_X_BASE = 113,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_CONNECTION_EXCENTREE", Value=114)]
+      C_X_CONNECTION_EXCENTREE = 114,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT", Value=115)]
+      C_X_DIST_MIN_PERCEMENT = 115,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT_APPUI", Value=116)]
+      C_X_DIST_MIN_PERCEMENT_APPUI = 116,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT_DOUBLE", Value=117)]
+      C_X_DIST_MIN_PERCEMENT_DOUBLE = 117,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT_LAT", Value=118)]
+      C_X_DIST_MIN_PERCEMENT_LAT = 118,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT_UPN", Value=119)]
+      C_X_DIST_MIN_PERCEMENT_UPN = 119,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_MIN_PERCEMENT_X", Value=120)]
+      C_X_DIST_MIN_PERCEMENT_X = 120,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_PERCEMENT_APPUI_GUIDAGE", Value=121)]
+      C_X_DIST_PERCEMENT_APPUI_GUIDAGE = 121,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_PERCEMENT_EXTREMITE_INF", Value=122)]
+      C_X_DIST_PERCEMENT_EXTREMITE_INF = 122,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_DIST_PERCEMENT_EXTREMITE_SUP", Value=123)]
+      C_X_DIST_PERCEMENT_EXTREMITE_SUP = 123,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_EXTREMITE_COMPRIMEE", Value=124)]
+      C_X_EXTREMITE_COMPRIMEE = 124,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_EXTREMITE_CONN_CENTREE", Value=125)]
+      C_X_EXTREMITE_CONN_CENTREE = 125,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_EXTREMITE_CONN_EXCENTREE", Value=126)]
+      C_X_EXTREMITE_CONN_EXCENTREE = 126,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_EXTREMITE_NO_CONN", Value=127)]
+      C_X_EXTREMITE_NO_CONN = 127,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_INTERRUPTION_PATIN", Value=128)]
+      C_X_INTERRUPTION_PATIN = 128,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_INTERRUPTION_TOP", Value=129)]
+      C_X_INTERRUPTION_TOP = 129,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_PERCEMENT_DIAMETRE_MAX", Value=130)]
+      C_X_PERCEMENT_DIAMETRE_MAX = 130,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_PERCEMENT_HAUTEUR_MAX", Value=131)]
+      C_X_PERCEMENT_HAUTEUR_MAX = 131,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_PERCEMENT_LONGUEUR_MAX", Value=132)]
+      C_X_PERCEMENT_LONGUEUR_MAX = 132,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_PERCEMENT_ZONE_INTERDITE", Value=133)]
+      C_X_PERCEMENT_ZONE_INTERDITE = 133,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_AME_EXT", Value=134)]
+      C_X_RACCOURCI_AME_EXT = 134,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_AME_INC", Value=135)]
+      C_X_RACCOURCI_AME_INC = 135,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_AME_INT", Value=136)]
+      C_X_RACCOURCI_AME_INT = 136,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_CONN_EXT", Value=137)]
+      C_X_RACCOURCI_CONN_EXT = 137,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_CONN_INC", Value=138)]
+      C_X_RACCOURCI_CONN_INC = 138,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_X_RACCOURCI_CONN_INT", Value=139)]
+      C_X_RACCOURCI_CONN_INT = 139,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_Z_RENFORT_CUMUL", Value=140)]
+      C_Z_RENFORT_CUMUL = 140,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_Z_RENFORT_PLAQUE_SEULE", Value=141)]
+      C_Z_RENFORT_PLAQUE_SEULE = 141,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_Z_RENFORT_PROF_FAIBLE", Value=142)]
+      C_Z_RENFORT_PROF_FAIBLE = 142,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_Z_RENFORT_PROF_PLEIN", Value=143)]
+      C_Z_RENFORT_PROF_PLEIN = 143,
+      [global::ProtoBuf.ProtoEnum(Name=@"C_Z_REPARTITION", Value=144)]
+      C_Z_REPARTITION = 144,
+      [global::ProtoBuf.ProtoEnum(Name=@"CantileverNetDeflection", Value=145)]
+      CantileverNetDeflection = 145,
+      [global::ProtoBuf.ProtoEnum(Name=@"Cantilever_Max_Delfection", Value=146)]
+      Cantilever_Max_Delfection = 146,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeBearingLWCinty", Value=147)]
+      ComplianceTypeBearingLWCinty = 147,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCShearLedgerMultRatio", Value=148)]
+      ComplianceTypeCShearLedgerMultRatio = 148,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCantileverDownsweep", Value=149)]
+      ComplianceTypeCantileverDownsweep = 149,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCantileverUpsweep", Value=150)]
+      ComplianceTypeCantileverUpsweep = 150,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCbeam_a", Value=151)]
+      ComplianceTypeCbeam_a = 151,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCbeam_h", Value=152)]
+      ComplianceTypeCbeam_h = 152,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeCbeam_w", Value=153)]
+      ComplianceTypeCbeam_w = 153,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeDefault", Value=154)]
+      ComplianceTypeDefault = 154,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeDeflAbsolute", Value=155)]
+      ComplianceTypeDeflAbsolute = 155,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeEndBearingLWC", Value=156)]
+      ComplianceTypeEndBearingLWC = 156,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeEndBearingNLWC", Value=157)]
+      ComplianceTypeEndBearingNLWC = 157,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeHoleSupport", Value=158)]
+      ComplianceTypeHoleSupport = 158,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeNailBoltLag", Value=159)]
+      ComplianceTypeNailBoltLag = 159,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearAllInty", Value=160)]
+      ComplianceTypeShearAllInty = 160,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearAllRatio", Value=161)]
+      ComplianceTypeShearAllRatio = 161,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearConnectedInty", Value=162)]
+      ComplianceTypeShearConnectedInty = 162,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearConnectedRatio", Value=163)]
+      ComplianceTypeShearConnectedRatio = 163,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearFireInty", Value=164)]
+      ComplianceTypeShearFireInty = 164,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeShearFireRatio", Value=165)]
+      ComplianceTypeShearFireRatio = 165,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeSingleNotchRepair", Value=166)]
+      ComplianceTypeSingleNotchRepair = 166,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeTorsion", Value=167)]
+      ComplianceTypeTorsion = 167,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeVimp", Value=168)]
+      ComplianceTypeVimp = 168,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeVper", Value=169)]
+      ComplianceTypeVper = 169,
+      [global::ProtoBuf.ProtoEnum(Name=@"ComplianceTypeVpsl", Value=170)]
+      ComplianceTypeVpsl = 170,
+      [global::ProtoBuf.ProtoEnum(Name=@"ConcentratedLoad", Value=171)]
+      ConcentratedLoad = 171,
+      [global::ProtoBuf.ProtoEnum(Name=@"ContinuousSpanActualShearStress", Value=172)]
+      ContinuousSpanActualShearStress = 172,
+      [global::ProtoBuf.ProtoEnum(Name=@"DEFLECTION", Value=173)]
+      DEFLECTION = 173,
+      [global::ProtoBuf.ProtoEnum(Name=@"DEFL_ABSOLUTE", Value=174)]
+      DEFL_ABSOLUTE = 174,
+      [global::ProtoBuf.ProtoEnum(Name=@"DEFL_DIFFERENTIAL", Value=175)]
+      DEFL_DIFFERENTIAL = 175,
+      [global::ProtoBuf.ProtoEnum(Name=@"DEFL_LIVE", Value=176)]
+      DEFL_LIVE = 176,
+      [global::ProtoBuf.ProtoEnum(Name=@"DEFL_TOTAL", Value=177)]
+      DEFL_TOTAL = 177,
+      [global::ProtoBuf.ProtoEnum(Name=@"DLDeflection", Value=178)]
+      DLDeflection = 178,
+      [global::ProtoBuf.ProtoEnum(Name=@"DLLimitExceeded", Value=179)]
+      DLLimitExceeded = 179,
+      [global::ProtoBuf.ProtoEnum(Name=@"DistributedLoad", Value=180)]
+      DistributedLoad = 180,
+      [global::ProtoBuf.ProtoEnum(Name=@"ExcessiveCantileverLength", Value=181)]
+      ExcessiveCantileverLength = 181,
+      [global::ProtoBuf.ProtoEnum(Name=@"FACTOR", Value=182)]
+      FACTOR = 182,
+      [global::ProtoBuf.ProtoEnum(Name=@"FLEXURE_SERVICE", Value=183)]
+      FLEXURE_SERVICE = 183,
+      [global::ProtoBuf.ProtoEnum(Name=@"FLOORJOIST", Value=184)]
+      FLOORJOIST = 184,
+      [global::ProtoBuf.ProtoEnum(Name=@"FLOORTRUSS", Value=185)]
+      FLOORTRUSS = 185,
+      [global::ProtoBuf.ProtoEnum(Name=@"FWALL_SDS_SHEAR_FACTOR_ADJACENT_TO_WALL_SECTION", Value=186)]
+      FWALL_SDS_SHEAR_FACTOR_ADJACENT_TO_WALL_SECTION = 186,
+      [global::ProtoBuf.ProtoEnum(Name=@"FWALL_SDS_SHEAR_FACTOR_AT_END_OF_WALL_SECTION", Value=187)]
+      FWALL_SDS_SHEAR_FACTOR_AT_END_OF_WALL_SECTION = 187,
+      [global::ProtoBuf.ProtoEnum(Name=@"FactoredDemand", Value=188)]
+      FactoredDemand = 188,
+      [global::ProtoBuf.ProtoEnum(Name=@"FlowMark", Value=189)]
+      FlowMark = 189,
+      [global::ProtoBuf.ProtoEnum(Name=@"HOLE", Value=190)]
+      HOLE = 190,
+      [global::ProtoBuf.ProtoEnum(Name=@"HoleLocation", Value=191)]
+      HoleLocation = 191,
+      [global::ProtoBuf.ProtoEnum(Name=@"HoleRepairBearing", Value=192)]
+      HoleRepairBearing = 192,
+      [global::ProtoBuf.ProtoEnum(Name=@"Hole_Induced_ActualBendingStress", Value=193)]
+      Hole_Induced_ActualBendingStress = 193,
+      [global::ProtoBuf.ProtoEnum(Name=@"Hole_Induced_ActualShearStress", Value=194)]
+      Hole_Induced_ActualShearStress = 194,
+      [global::ProtoBuf.ProtoEnum(Name=@"IRO_Capacity", Value=195)]
+      IRO_Capacity = 195,
+      [global::ProtoBuf.ProtoEnum(Name=@"IntermediateReaction", Value=196)]
+      IntermediateReaction = 196,
+      [global::ProtoBuf.ProtoEnum(Name=@"KmyM", Value=197)]
+      KmyM = 197,
+      [global::ProtoBuf.ProtoEnum(Name=@"KmyMneg", Value=198)]
+      KmyMneg = 198,
+      [global::ProtoBuf.ProtoEnum(Name=@"KmyMpos", Value=199)]
+      KmyMpos = 199,
+      [global::ProtoBuf.ProtoEnum(Name=@"KmyMposLimitExceeded", Value=200)]
+      KmyMposLimitExceeded = 200,
+      [global::ProtoBuf.ProtoEnum(Name=@"LATERALDEFLECTION", Value=201)]
+      LATERALDEFLECTION = 201,
+      [global::ProtoBuf.ProtoEnum(Name=@"LATERAL_TENSION", Value=202)]
+      LATERAL_TENSION = 202,
+      [global::ProtoBuf.ProtoEnum(Name=@"LLDeflection", Value=203)]
+      LLDeflection = 203,
+      [global::ProtoBuf.ProtoEnum(Name=@"LiveLoaddeflection", Value=204)]
+      LiveLoaddeflection = 204,
+      [global::ProtoBuf.ProtoEnum(Name=@"Loaddeflection", Value=205)]
+      Loaddeflection = 205,
+      [global::ProtoBuf.ProtoEnum(Name=@"LoaddeflectionLeftRight", Value=206)]
+      LoaddeflectionLeftRight = 206,
+      [global::ProtoBuf.ProtoEnum(Name=@"MAXIMUMALLOWABLESPANBASEDONVIBRATION", Value=207)]
+      MAXIMUMALLOWABLESPANBASEDONVIBRATION = 207,
+      [global::ProtoBuf.ProtoEnum(Name=@"MaxDeflectionFrontBack", Value=208)]
+      MaxDeflectionFrontBack = 208,
+      [global::ProtoBuf.ProtoEnum(Name=@"MemberBearingLength_OnSUpport", Value=209)]
+      MemberBearingLength_OnSUpport = 209,
+      [global::ProtoBuf.ProtoEnum(Name=@"MemberBearingLength_Total", Value=210)]
+      MemberBearingLength_Total = 210,
+      [global::ProtoBuf.ProtoEnum(Name=@"NBCCVibration", Value=211)]
+      NBCCVibration = 211,
+      [global::ProtoBuf.ProtoEnum(Name=@"NLRS", Value=212)]
+      NLRS = 212,
+      [global::ProtoBuf.ProtoEnum(Name=@"NOTCH", Value=213)]
+      NOTCH = 213,
+      [global::ProtoBuf.ProtoEnum(Name=@"NegativeActualBendingStress", Value=214)]
+      NegativeActualBendingStress = 214,
+      [global::ProtoBuf.ProtoEnum(Name=@"None", Value=215)]
+      None = 215,
+      [global::ProtoBuf.ProtoEnum(Name=@"NotchRepairBearingStress", Value=216)]
+      NotchRepairBearingStress = 216,
+      [global::ProtoBuf.ProtoEnum(Name=@"OVERHANG_MOMENT", Value=217)]
+      OVERHANG_MOMENT = 217,
+      [global::ProtoBuf.ProtoEnum(Name=@"OVERHANG_SHEAR_LOAD", Value=218)]
+      OVERHANG_SHEAR_LOAD = 218,
+      [global::ProtoBuf.ProtoEnum(Name=@"PositiveActualBendingStress", Value=219)]
+      PositiveActualBendingStress = 219,
+      [global::ProtoBuf.ProtoEnum(Name=@"REACTION", Value=220)]
+      REACTION = 220,
+      [global::ProtoBuf.ProtoEnum(Name=@"RED_SHEAR", Value=221)]
+      RED_SHEAR = 221,
+      [global::ProtoBuf.ProtoEnum(Name=@"ROOF_CEILING_BREAK_PERCENT", Value=222)]
+      ROOF_CEILING_BREAK_PERCENT = 222,
+      [global::ProtoBuf.ProtoEnum(Name=@"Reaction", Value=223)]
+      Reaction = 223,
+      [global::ProtoBuf.ProtoEnum(Name=@"Rearl", Value=224)]
+      Rearl = 224,
+      [global::ProtoBuf.ProtoEnum(Name=@"Rerli", Value=225)]
+      Rerli = 225,
+      [global::ProtoBuf.ProtoEnum(Name=@"SHEAR", Value=226)]
+      SHEAR = 226,
+      [global::ProtoBuf.ProtoEnum(Name=@"SHEARRED", Value=227)]
+      SHEARRED = 227,
+      [global::ProtoBuf.ProtoEnum(Name=@"SHEAR_LOAD", Value=228)]
+      SHEAR_LOAD = 228,
+      [global::ProtoBuf.ProtoEnum(Name=@"SLENDERNESS", Value=229)]
+      SLENDERNESS = 229,
+      [global::ProtoBuf.ProtoEnum(Name=@"SPAN", Value=230)]
+      SPAN = 230,
+      [global::ProtoBuf.ProtoEnum(Name=@"STANDARD_MOMENT", Value=231)]
+      STANDARD_MOMENT = 231,
+      [global::ProtoBuf.ProtoEnum(Name=@"STANDARD_SHEAR_LOAD", Value=232)]
+      STANDARD_SHEAR_LOAD = 232,
+      [global::ProtoBuf.ProtoEnum(Name=@"ShearWall", Value=233)]
+      ShearWall = 233,
+      [global::ProtoBuf.ProtoEnum(Name=@"ShearWallPlaneShear", Value=234)]
+      ShearWallPlaneShear = 234,
+      [global::ProtoBuf.ProtoEnum(Name=@"SheartestlWithoutCz", Value=235)]
+      SheartestlWithoutCz = 235,
+      [global::ProtoBuf.ProtoEnum(Name=@"SheartestrWithoutCz", Value=236)]
+      SheartestrWithoutCz = 236,
+      [global::ProtoBuf.ProtoEnum(Name=@"SlendernessRatio", Value=237)]
+      SlendernessRatio = 237,
+      [global::ProtoBuf.ProtoEnum(Name=@"SpanDepthRatio", Value=238)]
+      SpanDepthRatio = 238,
+      [global::ProtoBuf.ProtoEnum(Name=@"SquashBlockSpacing", Value=239)]
+      SquashBlockSpacing = 239,
+      [global::ProtoBuf.ProtoEnum(Name=@"SupportBearingLength", Value=240)]
+      SupportBearingLength = 240,
+      [global::ProtoBuf.ProtoEnum(Name=@"TENSION", Value=241)]
+      TENSION = 241,
+      [global::ProtoBuf.ProtoEnum(Name=@"TNDeflection", Value=242)]
+      TNDeflection = 242,
+      [global::ProtoBuf.ProtoEnum(Name=@"TOTALENDREACTION", Value=243)]
+      TOTALENDREACTION = 243,
+      [global::ProtoBuf.ProtoEnum(Name=@"TOTALINTERMEDIATEREACTION", Value=244)]
+      TOTALINTERMEDIATEREACTION = 244,
+      [global::ProtoBuf.ProtoEnum(Name=@"ULTIMATE_BEARING_PERP", Value=245)]
+      ULTIMATE_BEARING_PERP = 245,
+      [global::ProtoBuf.ProtoEnum(Name=@"ULTIMATE_BEARING_REINFORCED", Value=246)]
+      ULTIMATE_BEARING_REINFORCED = 246,
+      [global::ProtoBuf.ProtoEnum(Name=@"ULTIMATE_BENDING", Value=247)]
+      ULTIMATE_BENDING = 247,
+      [global::ProtoBuf.ProtoEnum(Name=@"ULTIMATE_DEFLECTION", Value=248)]
+      ULTIMATE_DEFLECTION = 248,
+      [global::ProtoBuf.ProtoEnum(Name=@"UpliftBearingLength", Value=249)]
+      UpliftBearingLength = 249,
+      [global::ProtoBuf.ProtoEnum(Name=@"UpliftPanel", Value=250)]
+      UpliftPanel = 250,
+      [global::ProtoBuf.ProtoEnum(Name=@"VvHD", Value=251)]
+      VvHD = 251,
+      [global::ProtoBuf.ProtoEnum(Name=@"VvHDLimitExceeded", Value=252)]
+      VvHDLimitExceeded = 252,
+      [global::ProtoBuf.ProtoEnum(Name=@"Weight", Value=253)]
+      Weight = 253,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_ASD_pl_Yielding_Limit_", Value=254)]
+      _BC_ct_ASD_pl_Yielding_Limit_ = 254,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_GBR_compression", Value=255)]
+      _BC_ct_GBR_compression = 255,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_SP_", Value=256)]
+      _BC_ct_SP_ = 256,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_plate_bottom_bearing", Value=257)]
+      _BC_ct_plate_bottom_bearing = 257,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_plate_top_bearing", Value=258)]
+      _BC_ct_plate_top_bearing = 258,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_plate_washer", Value=259)]
+      _BC_ct_plate_washer = 259,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_stud_spacing_", Value=260)]
+      _BC_ct_stud_spacing_ = 260,
+      [global::ProtoBuf.ProtoEnum(Name=@"_BC_ct_val_stud_depth_comp", Value=261)]
+      _BC_ct_val_stud_depth_comp = 261,
+      [global::ProtoBuf.ProtoEnum(Name=@"eComplianceStrength", Value=262)]
+      eComplianceStrength = 262,
+      [global::ProtoBuf.ProtoEnum(Name=@"y_out_negative", Value=263)]
+      y_out_negative = 263
     }
   
   }

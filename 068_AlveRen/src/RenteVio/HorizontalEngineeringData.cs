@@ -151,6 +151,12 @@ namespace RenteVio
             INTERPOLATEDLENGTH = 1,
             [ProtoEnum(Name = @"MAXIMUMLENGTH", Value = 2)]
             MAXIMUMLENGTH = 2,
+            [global::ProtoBuf.ProtoEnum(Name=@"Maximum", Value=3)]
+            Maximum = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"Minimum", Value=4)]
+            Minimum = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"NotSet", Value=5)]
+            NotSet = 5
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using AlveRen;
 using BCUnits;
 using Resources;
 using QualaRio.Resources;
+using Web = QualaRio.Resources.Web;
 using System;
 using System.Collections.Generic;
 using System.Text;

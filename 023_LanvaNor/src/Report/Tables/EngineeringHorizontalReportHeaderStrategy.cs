@@ -1,7 +1,7 @@
 using LanvaNor.Models;
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace LanvaNor.Report.Tables
 {

@@ -1,8 +1,8 @@
 using LanvaNor.Models;
 using LanvaNor.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Report.Tables
 {

@@ -1,5 +1,5 @@
 using RenteVio;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Mappers.Enums;
 using AlveRen;
 using System.Collections.Generic;
@@ -57,7 +57,7 @@ namespace LanvaNor.Tables.Bearings
 			bool showTable = 
 				Supports.Count > 0 &&
 				((AllowBearingAnalysis || 
-				  Supports.Any(x => x.supportType == Support.SupportTypeEnum.SUPPORTTYPE_Hanger)) &&
+				  Supports.Any(x => x.supportType == Support.SupportTypeEnum.HANGER)) &&
 				 (!AllowBearingAnalysis || VerifyControlsSize));
 
 			if (showTable)
@@ -93,7 +93,7 @@ namespace LanvaNor.Tables.Bearings
 			int decimals = (metric ? 0 : 4);
 
 			var memberWidth = MemberWidth;
-			if (support.supportType == Support.SupportTypeEnum.SUPPORTTYPE_Column &&
+			if (support.supportType == Support.SupportTypeEnum.POST &&
 			    support.width > 0.0*1.0 && 
 			    support.width < MemberWidth )
 			{

@@ -1,6 +1,6 @@
 using RenteVio;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Mappers.Enums;
 using AlveRen;
 using System;
@@ -66,13 +66,13 @@ namespace LanvaNor.Tables.Bearings
 			string supportName = "";
 			switch (Supports[index].supportType)
 			{
-				case Support.SupportTypeEnum.SUPPORTTYPE_Wall:
+				case Support.SupportTypeEnum.WALL:
 					supportName = Resources.Web.WALL;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_Beam:
+				case Support.SupportTypeEnum.BEAM:
 					supportName = Resources.Language.BEAM;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_Column:
+				case Support.SupportTypeEnum.POST:
 					supportName = Resources.Language.COLUMN;
 					break;
 			}

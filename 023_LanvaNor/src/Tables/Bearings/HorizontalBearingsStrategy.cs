@@ -1,6 +1,6 @@
 using RenteVio;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Mappers.Enums;
 using AlveRen;
 using System.Collections.Generic;
@@ -71,19 +71,19 @@ namespace LanvaNor.Tables.Bearings
 			string supportName;
 			switch (support.supportType)
 			{
-				case Support.SupportTypeEnum.SUPPORTTYPE_Beam:
+				case Support.SupportTypeEnum.BEAM:
 					supportName = Resources.Language.BEAM;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_Hanger:
+				case Support.SupportTypeEnum.HANGER:
 					supportName = Resources.Language.HANGER;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_Column:
+				case Support.SupportTypeEnum.POST:
 					supportName = Resources.Language.COLUMN;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_ColumnCap:
+				case Support.SupportTypeEnum.COLUMN_CAP:
 					supportName = Resources.Language.COLUMNCAP;
 					break;
-				case Support.SupportTypeEnum.SUPPORTTYPE_Wall:
+				case Support.SupportTypeEnum.WALL:
 					supportName = Resources.Language.WALLPLATE;
 					break;
 				default:
@@ -124,7 +124,7 @@ namespace LanvaNor.Tables.Bearings
 				// when bearing analysis is on.
 				AddHangerUpliftRow(table, index);
 			} 
-			else if (support.supportType == Support.SupportTypeEnum.SUPPORTTYPE_Hanger)
+			else if (support.supportType == Support.SupportTypeEnum.HANGER)
 			{
 				Row row = table.AddRow();
 				row[0].AddParagraph(support.name);
@@ -173,7 +173,7 @@ namespace LanvaNor.Tables.Bearings
 			// Hangers and column caps use the model name when one is set and fall back to the
 			// generic type label. Other supports prefer the custom description and otherwise fall
 			// back to the material name.
-			if (Supports[index].supportType == Support.SupportTypeEnum.SUPPORTTYPE_Hanger)
+			if (Supports[index].supportType == Support.SupportTypeEnum.HANGER)
 			{
 				materialText = Resources.Language.HANGER;
 				var hangerInformation = Supports[index].hangerInformation;
@@ -182,7 +182,7 @@ namespace LanvaNor.Tables.Bearings
 					materialText = hangerInformation.model;
 				}
 			}
-			else if (Supports[index].supportType == Support.SupportTypeEnum.SUPPORTTYPE_ColumnCap)
+			else if (Supports[index].supportType == Support.SupportTypeEnum.COLUMN_CAP)
 			{
 				materialText = Resources.Language.COLUMNCAP;
 				var columnCapModel = Supports[index].columnCapModel;

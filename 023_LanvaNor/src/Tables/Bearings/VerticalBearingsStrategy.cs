@@ -1,7 +1,7 @@
 using AlveRen;
 using RenteVio;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using LanvaNor.Mappers.Enums;
 using System;
 using System.Collections.Generic;

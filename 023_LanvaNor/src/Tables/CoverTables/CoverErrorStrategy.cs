@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using AlveRen;
-using AlveRen.AnalysisProblems;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using static AlveRen.AnalysisProblems;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.CoverTables
 {
@@ -27,16 +27,16 @@ namespace LanvaNor.Tables.CoverTables
 			}	
 		}
 
-		protected override void DisplayHeader(MigraDoc.DocumentObjectModel.Tables.Table table)
+		protected override void DisplayHeader(MigraDocCore.DocumentObjectModel.Tables.Table table)
 		{
-			TableUtils.AddColumn(table, MigraDoc.DocumentObjectModel.Unit.FromCentimeter(20.1), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+			TableUtils.AddColumn(table, MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(20.1), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
 
 			Row firstRow = table.AddRow();
-			TableUtils.InitHeaderRow(firstRow, true, false, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
-			firstRow.Format.SpaceBefore = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(1);
+			TableUtils.InitHeaderRow(firstRow, true, false, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+			firstRow.Format.SpaceBefore = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(1);
 			firstRow[0].AddParagraph(Resources.Web.ERRORMESSAGES);
 			Row secondRow = table.AddRow();
-			TableUtils.InitHeaderRow(secondRow, false, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
+			TableUtils.InitHeaderRow(secondRow, false, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top, false);
 			secondRow[0].AddParagraph("Design");
 		}
 

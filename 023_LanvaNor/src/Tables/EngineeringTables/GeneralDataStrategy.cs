@@ -1,11 +1,11 @@
 using QualaRio.Product;
-using AlveRen.MemberPayload;
+using static AlveRen.MemberPayload;
 using RenteVio;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
-using VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment;
+using VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment;
 
 namespace LanvaNor.Tables.EngineeringTables
 {
@@ -86,7 +86,7 @@ namespace LanvaNor.Tables.EngineeringTables
       }
       catch (Exception e)
       {
-        CSUtil.Logging.Logger.Log(e, "Error GeneralDataStrategy", LoggingLevel.Critical);
+        CSUtil.Logging.Logger.Log(e, "Error GeneralDataStrategy", LoggingLevel.Fatal);
       }
     }
   }

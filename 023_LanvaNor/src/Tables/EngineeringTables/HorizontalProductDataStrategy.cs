@@ -1,17 +1,17 @@
 using QualaRio.Product;
-using AlveRen.MemberPayload;
+using static AlveRen.MemberPayload;
 using RenteVio;
 using BCUnits;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using System.Linq;
 using static QualaRio.Product.ProductDataUtils;
 using static RenteVio.AdditionalBearing;
 using static RenteVio.ControlValueDO;
-using ParagraphAlignment = MigraDoc.DocumentObjectModel.ParagraphAlignment;
-using VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment;
+using ParagraphAlignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment;
+using VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment;
 
 namespace LanvaNor.Tables.EngineeringTables
 {
@@ -82,7 +82,7 @@ namespace LanvaNor.Tables.EngineeringTables
       }
       catch (System.Exception e)
       {
-        CSUtil.Logging.Logger.Log(e, "Error HorizontalProductDataStrategy", LoggingLevel.Critical);
+        CSUtil.Logging.Logger.Log(e, "Error HorizontalProductDataStrategy", LoggingLevel.Fatal);
       }
     }
 

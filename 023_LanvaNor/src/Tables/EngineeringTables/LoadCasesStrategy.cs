@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 using LanvaNor.Tables;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using PdfSharp.Drawing.Layout;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using PdfSharpCore.Drawing.Layout;
 
 
 namespace LanvaNor.Tables.EngineeringTables
@@ -72,7 +72,7 @@ namespace LanvaNor.Tables.EngineeringTables
         {
             InitTable();
 
-            TableUtils.AddColumn(table, MigraDoc.DocumentObjectModel.Unit.FromCentimeter(20.1), ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(20.1), ParagraphAlignment.Left);
             Row titleRow = table.AddRow();
             TableUtils.InitHeaderRow(titleRow, true, true, true, VerticalAlignment.Top, false);
             titleRow[0].AddParagraph(title);

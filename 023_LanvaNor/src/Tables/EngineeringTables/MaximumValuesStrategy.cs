@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 using LanvaNor.Tables;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using PdfSharp.Drawing.Layout;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using PdfSharpCore.Drawing.Layout;
 using BCUtilities;
 using BCUnits;
 using LanvaNor.Tables.EngineeringTables.Utils;

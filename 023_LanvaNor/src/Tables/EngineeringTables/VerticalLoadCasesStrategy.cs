@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using LanvaNor.Tables.EngineeringTables.Models;
 using LanvaNor.Tables.EngineeringTables.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.EngineeringTables
 {

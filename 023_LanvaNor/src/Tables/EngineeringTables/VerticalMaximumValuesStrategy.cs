@@ -3,8 +3,8 @@ using System.Linq;
 using LanvaNor.Tables.EngineeringTables.Models;
 using LanvaNor.Tables.EngineeringTables.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.EngineeringTables
 {

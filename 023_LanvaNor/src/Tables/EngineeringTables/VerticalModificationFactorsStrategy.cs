@@ -1,7 +1,7 @@
 using LanvaNor.Tables.EngineeringTables.Utils;
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.EngineeringTables
 {

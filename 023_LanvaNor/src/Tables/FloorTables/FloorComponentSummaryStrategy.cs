@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using BCUtilities;
 using LanvaNor.Tables;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.FloorTables
 {

@@ -2,8 +2,8 @@ using LanvaNor.Tables;
 using AlveRen;
 using BCUnits;
 using BCUtilities;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.FloorTables
 {
@@ -27,7 +27,7 @@ namespace LanvaNor.Tables.FloorTables
         private void AddProductRow(Row row, WallProductListRow product)
         {
             double productDescriptionWidth = _widths.Get("WallProductList", 0);
-            MigraDoc.DocumentObjectModel.Font font = row.Document.Styles["Normal"].Font;
+            MigraDocCore.DocumentObjectModel.Font font = row.Document.Styles["Normal"].Font;
 
             // The description is cut with an ellipsis to fit column 0, keeping 10 units of its
             // width spare, measured in the Normal style's font.

@@ -1,8 +1,8 @@
 namespace LanvaNor.Tables.Horizontal {
 	using System;
 
-	using MigraDoc.DocumentObjectModel;
-	using MigraDoc.DocumentObjectModel.Tables;
+	using MigraDocCore.DocumentObjectModel;
+	using MigraDocCore.DocumentObjectModel.Tables;
 
 	using Resources;
 

@@ -7,9 +7,9 @@ namespace LanvaNor.Tables.HorizontalTables {
 
 	using AlveRen;
 	using RenteVio;
-	using MigraDoc.DocumentObjectModel;
-	using MigraDoc.DocumentObjectModel.Shapes;
-	using MigraDoc.DocumentObjectModel.Tables;
+	using MigraDocCore.DocumentObjectModel;
+	using MigraDocCore.DocumentObjectModel.Shapes;
+	using MigraDocCore.DocumentObjectModel.Tables;
 	using Resources;
 
 	/// <summary>

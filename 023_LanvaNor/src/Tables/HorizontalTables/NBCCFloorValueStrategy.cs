@@ -1,11 +1,11 @@
 using System.CodeDom;
 
 using LanvaNor.Tables;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using PdfSharp.Drawing;
-using Unit = MigraDoc.DocumentObjectModel.Unit;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using PdfSharpCore.Drawing;
+using Unit = MigraDocCore.DocumentObjectModel.Unit;
 
 namespace LanvaNor.Tables.HorizontalTables
 {

@@ -2,8 +2,8 @@ namespace LanvaNor.Tables.HorizontalTables {
 	using System;
 
 	using AlveRen;
-	using MigraDoc.DocumentObjectModel;
-	using MigraDoc.DocumentObjectModel.Tables;
+	using MigraDocCore.DocumentObjectModel;
+	using MigraDocCore.DocumentObjectModel.Tables;
 
 	using Resources;
 
@@ -73,11 +73,11 @@ namespace LanvaNor.Tables.HorizontalTables {
 				case DeckingAttachmentTypeEnum.NAIL:
 					attachment = Language.NAILING;
 					break;
-				case DeckingAttachmentTypeEnum.OTHER:
+				case DeckingAttachmentTypeEnum.DAT_OTHER:
 					attachment = Language.OTHER;
 					break;
 				// NONE and any unknown attachment value both print the same text.
-				case DeckingAttachmentTypeEnum.NONE:
+				case DeckingAttachmentTypeEnum.DAT_NONE:
 				default:
 					attachment = Language.NONE;
 					break;
@@ -110,7 +110,7 @@ namespace LanvaNor.Tables.HorizontalTables {
 
 		protected String GetStrapping() {
 			// With no strapping, the row count and size are not printed at all.
-			if(FloorPerformance.strapping == FloorPerformance.StrappingTypeEnum.NONE) {
+			if(FloorPerformance.strapping == FloorPerformance.StrappingTypeEnum.ST_NONE) {
 				return Language.STRAPPINGNONE;
 			}
 

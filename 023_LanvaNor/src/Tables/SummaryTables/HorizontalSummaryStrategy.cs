@@ -6,12 +6,12 @@ using LanvaNor.Utils;
 
 using AlveRen;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 using RenteVio;
 
-using AlveRen.HorizontalMemberPayloadDTO;
+using static AlveRen.HorizontalMemberPayloadDTO;
 using AlveRen.Lumber;
 
 using Resources;
@@ -73,7 +73,7 @@ namespace LanvaNor.Tables.SummaryTables
             Row header = table.AddRow();
 
             TableUtils.InitHeaderRow(
-                header, false, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Bottom);
+                header, false, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Bottom);
             // InitHeaderRow is called first, so these lines override the bold and size settings it
             // may apply.
             header.Format.Font.Bold = false;

@@ -8,7 +8,7 @@ using LanvaNor.Utils;
 using AlveRen;
 using RenteVio;
 
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 using Resources;
 
@@ -28,10 +28,10 @@ namespace LanvaNor.Tables.SummaryTables
 
         protected void SetName(Row row, string value, int indent)
         {
-            row.Format.Font.Size = MigraDoc.DocumentObjectModel.Unit.FromPoint(6);
+            row.Format.Font.Size = MigraDocCore.DocumentObjectModel.Unit.FromPoint(6);
             // The indent is in millimetres, so each nesting level shifts the name 1 mm to the
             // right.
-            row[0].AddParagraph(value).Format.LeftIndent = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(indent);
+            row[0].AddParagraph(value).Format.LeftIndent = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(indent);
         }
 
         protected void SetFolder(Row row, string value, int indent)

@@ -3,11 +3,11 @@ namespace LanvaNor.Tables.SummaryTables {
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using MigraDoc.DocumentObjectModel;
-	using MigraDoc.DocumentObjectModel.Tables;
+	using MigraDocCore.DocumentObjectModel;
+	using MigraDocCore.DocumentObjectModel.Tables;
 
-	using AlveRen.AnalysisProblems;
-	using RenteVio.ControlValueDO;
+	using static AlveRen.AnalysisProblems;
+	using static RenteVio.ControlValueDO;
 
 	using Resources;
 	using System.Drawing;

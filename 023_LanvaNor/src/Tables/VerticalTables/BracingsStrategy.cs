@@ -7,12 +7,12 @@ using LanvaNor.Utils;
 
 using AlveRen;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 using Resources;
 
-using AlveRen.VerticalMemberPayloadDTO;
+using static AlveRen.VerticalMemberPayloadDTO;
 
 #endregion
 
@@ -61,7 +61,7 @@ namespace LanvaNor.Tables.VerticalTables
             {
                 switch (bracing.bracingLocationEnum)
                 {
-                    case BracingLocationEnum.Top:
+                    case BracingLocationEnum.BL_TOP:
                         bracingName = Language.TOP_COLUMNBRACING;
                         break;
                     case BracingLocationEnum.LeftRight:
@@ -70,7 +70,7 @@ namespace LanvaNor.Tables.VerticalTables
                     case BracingLocationEnum.FrontBack:
                         bracingName = Language.FRONTBACK_COLUMNBRACING;
                         break;
-                    case BracingLocationEnum.Both:
+                    case BracingLocationEnum.BL_BOTH_AXIS:
                         bracingName = Language.BOTH_COLUMNBRACING;
                         break;
                 }

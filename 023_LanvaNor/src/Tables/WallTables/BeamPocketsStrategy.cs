@@ -1,6 +1,6 @@
 using AlveRen;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,7 @@ namespace LanvaNor.Tables.WallTables
             string sHorizontal = "";
             switch (beamPocket.justification)
             {
-                case JustificationTypeEnum.TopLeft:
+                case JustificationTypeEnum.TOP_LEFT:
                     sVertical = Language.TOP;
                     sHorizontal = Language.LEFT;
                     break;
@@ -63,7 +63,7 @@ namespace LanvaNor.Tables.WallTables
                     sVertical = Language.TOP;
                     sHorizontal = Web.MIDDLE;
                     break;
-                case JustificationTypeEnum.TopRight:
+                case JustificationTypeEnum.TOP_RIGHT:
                     sVertical = Language.TOP;
                     sHorizontal = Language.RIGHT;
                     break;
@@ -75,7 +75,7 @@ namespace LanvaNor.Tables.WallTables
                     sVertical = Web.MIDDLE;
                     sHorizontal = Language.RIGHT;
                     break;
-                case JustificationTypeEnum.BottomLeft:
+                case JustificationTypeEnum.BOTTOM_LEFT:
                     sVertical = Language.BOTTOM;
                     sHorizontal = Language.LEFT;
                     break;
@@ -83,7 +83,7 @@ namespace LanvaNor.Tables.WallTables
                     sVertical = Language.BOTTOM;
                     sHorizontal = Web.MIDDLE;
                     break;
-                case JustificationTypeEnum.BottomRight:
+                case JustificationTypeEnum.BOTTOM_RIGHT:
                     sVertical = Language.BOTTOM;
                     sHorizontal = Language.RIGHT;
                     break;

@@ -2,7 +2,7 @@ using LanvaNor.DrawUtils;
 using LanvaNor.Models;
 using BCGenericAPI_CS.CalcInterface.Wall.ResultProcessor;
 using AlveRen;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -48,9 +48,9 @@ namespace LanvaNor.Tables.WallTables
 
         protected override void DisplayHeader(Table table)
         {
-            TableUtils.AddColumn(table, MigraDoc.DocumentObjectModel.Unit.FromCentimeter(14.75), MigraDoc.DocumentObjectModel.ParagraphAlignment.Left);
+            TableUtils.AddColumn(table, MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(14.75), MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left);
             Row row = table.AddRow();
-            TableUtils.InitHeaderRow(row, true, true, false, MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Bottom, false);
+            TableUtils.InitHeaderRow(row, true, true, false, MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Bottom, false);
             row[0].AddParagraph(Resources.Language.CAUTIONS);
         }
 

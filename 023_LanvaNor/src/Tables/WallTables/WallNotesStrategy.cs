@@ -7,8 +7,8 @@ using LanvaNor.Utils;
 using AlveRen;
 using RenteVio;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Resources;
 
 using LanvaNor.Themes;
@@ -87,7 +87,7 @@ namespace LanvaNor.Tables.WallTables
                     Resources.Web.LATERALDEFLECTIONCRITERIA,
                     Resources.Web.LATERALDEFLECTION,
                     Resources.Web.ARBITRARY,
-                    UnitUtils.GetLength(StudDeflection.dMaxDeflection, LanvaNor.Themes.ReportGeneralInformation.IsMetric, 3),
+                    UnitUtils.GetLength(StudDeflection.dMaxDeflection, ReportGeneralInformation.IsMetric, 3),
                     Resources.Web.TOTALLOAD));
 
                 para.AddLineBreak();
@@ -146,7 +146,7 @@ namespace LanvaNor.Tables.WallTables
                     Resources.Web.DEFLECTIONCRITERIA,
                     Resources.Web.VERTICALDEFLECTION,
                     Resources.Web.ARBITRARY,
-                    UnitUtils.GetLength(HeaderTotalDeflection.dMaxDeflection, LanvaNor.Themes.ReportGeneralInformation.IsMetric, 3),
+                    UnitUtils.GetLength(HeaderTotalDeflection.dMaxDeflection, ReportGeneralInformation.IsMetric, 3),
                     Resources.Web.TOTALLOAD));
             }
 
@@ -243,19 +243,19 @@ namespace LanvaNor.Tables.WallTables
 
             switch (ImportanceFactor)
             {
-                case MemberPayload.ImportanceFactorEnum.Low:
+                case MemberPayload.ImportanceFactorEnum.IF_Low:
                     importance = Resources.Language.LOW;
                     break;
 
-                case MemberPayload.ImportanceFactorEnum.Normal:
+                case MemberPayload.ImportanceFactorEnum.IF_Normal:
                     importance = Resources.Language.NORMAL;
                     break;
 
-                case MemberPayload.ImportanceFactorEnum.High:
+                case MemberPayload.ImportanceFactorEnum.IF_High:
                     importance = Resources.Language.HIGH;
                     break;
 
-                case MemberPayload.ImportanceFactorEnum.PostDisaster:
+                case MemberPayload.ImportanceFactorEnum.IF_Post_disaster:
                     importance = Resources.Language.POSTDISASTER;
                     break;
             }
@@ -268,15 +268,15 @@ namespace LanvaNor.Tables.WallTables
 
             switch (PartNumber)
             {
-                case MemberPayload.PartNumberEnum.None:
+                case MemberPayload.PartNumberEnum.PN_None:
                     part = Resources.Language.NONE;
                     break;
 
-                case MemberPayload.PartNumberEnum.Part9:
+                case MemberPayload.PartNumberEnum.PN_Part9:
                     part = Resources.Language.PART9;
                     break;
 
-                case MemberPayload.PartNumberEnum.Part4:
+                case MemberPayload.PartNumberEnum.PN_Part4:
                     part = Resources.Language.PART4;
                     break;
             }
@@ -311,7 +311,7 @@ namespace LanvaNor.Tables.WallTables
         protected override void DisplayHeader(Table table)
         {
             TableUtils.AddColumn(
-                table, MigraDoc.DocumentObjectModel.Unit.FromCentimeter(14.75), ParagraphAlignment.Left);
+                table, MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(14.75), ParagraphAlignment.Left);
 
             Row header = table.AddRow();
 

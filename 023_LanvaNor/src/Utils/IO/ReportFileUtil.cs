@@ -14,7 +14,7 @@ namespace LanvaNor.Utils.IO {
 			// Only a null object gives an empty string here; JsonConvert turns an empty object or
 			// list into "{}" or "[]", so those are still written.
 			if (string.IsNullOrEmpty(contentStr)) {
-				Logger.Log("File content is empty. Nothing to write", LoggingLevel.MODERATE);
+				Logger.Log("File content is empty. Nothing to write", LoggingLevel.Warning);
 				return;
 			}
 

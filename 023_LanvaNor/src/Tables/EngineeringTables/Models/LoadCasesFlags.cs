@@ -24,7 +24,7 @@ namespace LanvaNor.Tables.EngineeringTables.Models
         public int ColumnIndexBeginSpan { get; set; }
         public int ColumnIndexEndSpan { get; set; }
         public int SpanIndex { get; set; }
-        public MigraDoc.DocumentObjectModel.ParagraphAlignment BearingTextAlignment { get; set; }
+        public MigraDocCore.DocumentObjectModel.ParagraphAlignment BearingTextAlignment { get; set; }
 
         /// <summary>
         /// Cantilever flags are independent, so a member may have both, one or neither.

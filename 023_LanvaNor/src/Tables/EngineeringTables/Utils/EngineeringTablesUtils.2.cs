@@ -41,7 +41,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                             // TotalLoadDeflection combinations. The same filter also reaches
                             // NEGDEFL, so negative deflection is searched among these combinations
                             // too.
-                            lstFilteredResult = lstCombinationResult.Where(x => x.limitState == EngineeringCombinationResult.LimitStatesEnum.Strength
+                            lstFilteredResult = lstCombinationResult.Where(x => x.limitState == EngineeringCombinationResult.LimitStatesEnum.STRENGTH
                             || x.limitState == EngineeringCombinationResult.LimitStatesEnum.TotalLoadDeflection).ToList();
                         }
 

@@ -5,8 +5,8 @@ using QualaRio;
 using LanvaNor.Tables.EngineeringTables.Models;
 using RenteVio;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace LanvaNor.Tables.EngineeringTables.Utils
 {
@@ -237,7 +237,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
         /// Display and merge cell per columnIndex
         /// </summary>
         private void DisplayAndMergeCell(ref Row currentRow, ComplianceTypeRowIndices complianceIndex,
-    int columnIndex, string textValue, MigraDoc.DocumentObjectModel.ParagraphAlignment cellAlignment, int mergedCells = 1)
+    int columnIndex, string textValue, MigraDocCore.DocumentObjectModel.ParagraphAlignment cellAlignment, int mergedCells = 1)
         {
             currentRow[columnIndex].AddParagraph(textValue);
             // Cells to the right that get merged should not also be written for the same row.

@@ -36,10 +36,10 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             //MinMaxShear
             dynamic maxShearFB = lstCombinationResult.OrderByDescending(x => Math.Abs(x.columnResult.frontback.shear)).FirstOrDefault();
             if (maxShearFB != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxShearFB.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Shear, maxShearFB.columnResult.frontback.shear ?? 0, "FrontBack"));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxShearFB.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.SHEAR, maxShearFB.columnResult.frontback.shear ?? 0, "FrontBack"));
             dynamic maxShearLR = lstCombinationResult.OrderByDescending(x => Math.Abs(x.columnResult.leftright.shear)).FirstOrDefault();
             if (maxShearLR != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxShearLR.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Shear, maxShearLR.columnResult.leftright.shear ?? 0, "LeftRight"));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxShearLR.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.SHEAR, maxShearLR.columnResult.leftright.shear ?? 0, "LeftRight"));
 
             //MinMaxDeflection
             dynamic maxDeflectionFB = lstCombinationResult.Where(x => x.limitState == AlveRen.EngineeringCombinationResult.LimitStatesEnum.Service || x.limitState == AlveRen.EngineeringCombinationResult.LimitStatesEnum.ServiceCUF).OrderByDescending(x => Math.Abs(x.columnResult.frontback.deflection)).FirstOrDefault();
@@ -57,20 +57,20 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             //MinMaxCompression -- compression
             dynamic maxCompression = lstCombinationResult.OrderByDescending(x => x.columnResult.compression).FirstOrDefault();
             if(maxCompression != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCompression.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Compression, maxCompression.columnResult.compression ?? 0));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCompression.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.COMPRESSION, maxCompression.columnResult.compression ?? 0));
 
             //MinMaxCombined -- Combined
             dynamic maxCombinedFB = lstCombinationResult.OrderByDescending(x => Math.Abs(x.columnResult.combined)).FirstOrDefault();
             if(maxCombinedFB != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedFB.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Combined, maxCombinedFB.columnResult.combined ?? 0, "Axial"));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedFB.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.COMBINED, maxCombinedFB.columnResult.combined ?? 0, "Axial"));
 
             dynamic maxCombinedLR = lstCombinationResult.OrderByDescending(x => Math.Abs(x.columnResult.frontback.combined)).FirstOrDefault();
             if(maxCombinedLR != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedLR.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Combined, maxCombinedLR.columnResult.frontback.combined ?? 0, "FrontBack"));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedLR.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.COMBINED, maxCombinedLR.columnResult.frontback.combined ?? 0, "FrontBack"));
 
             dynamic maxCombinedRL = lstCombinationResult.OrderByDescending(x => Math.Abs(x.columnResult.leftright.combined)).FirstOrDefault();
             if (maxCombinedRL != null)
-                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedRL.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.Combined, maxCombinedRL.columnResult.leftright.combined ?? 0, "LeftRight"));
+                lstCVMV.Add(new LoadCasesVerticalMaximumValue(maxCombinedRL.index, EngineeringTablesUtils.VerticalComplianceTypeRowIndices.COMBINED, maxCombinedRL.columnResult.leftright.combined ?? 0, "LeftRight"));
 
             return lstCVMV;
         }

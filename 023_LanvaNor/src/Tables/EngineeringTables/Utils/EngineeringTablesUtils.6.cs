@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using AlveRen;
 using BCUnits;
 using LanvaNor.Tables.EngineeringTables.Models;
@@ -242,7 +242,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             {
                 // On failure, the rows added so far stay in the table. The return also skips
                 // setting KeepWith on the spacer row.
-                Logger.Log(ex, "Error DisplayColumnDataValues", LoggingLevel.ERROR);
+                Logger.Log(ex, "Error DisplayColumnDataValues", LoggingLevel.Error);
                 return;
             }
 
@@ -354,9 +354,9 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                     loadComponentRow[2].AddParagraph(UnitUtils.GetLocation(load.start, isMetric));
                     // A point load has no end position, and point and axial loads have no end
                     // value, so these cells show dashes.
-                    loadComponentRow[3].AddParagraph(load.loadTypeEnum == LoadTypeEnum.PointLoad ? dash : UnitUtils.GetLocation(load.end, isMetric));
+                    loadComponentRow[3].AddParagraph(load.loadTypeEnum == LoadTypeEnum.POINTLOAD ? dash : UnitUtils.GetLocation(load.end, isMetric));
                     loadComponentRow[4].AddParagraph(BCUnits.BCUnitTool.GetString(component.startValue, unitsType, decPlC1));
-                    loadComponentRow[5].AddParagraph(load.loadTypeEnum == LoadTypeEnum.PointLoad || load.loadTypeEnum == LoadTypeEnum.Axial ? dash : BCUnits.BCUnitTool.GetString(component.endValue, unitsType, decPlC1));
+                    loadComponentRow[5].AddParagraph(load.loadTypeEnum == LoadTypeEnum.POINTLOAD || load.loadTypeEnum == LoadTypeEnum.Axial ? dash : BCUnits.BCUnitTool.GetString(component.endValue, unitsType, decPlC1));
 
                 }
             }
@@ -377,7 +377,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
         private List<Load> MergeLoads(List<Load> originals)
         {
             // Point loads are never merged
-            List<Load> loadColl = originals.Where(x => x.loadTypeEnum != LoadTypeEnum.PointLoad).ToList();
+            List<Load> loadColl = originals.Where(x => x.loadTypeEnum != LoadTypeEnum.POINTLOAD).ToList();
 
             // With fewer than two mergeable loads, nothing can be joined. The original list is
             // returned as is, including its point loads.
@@ -412,7 +412,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             }
 
             // Put back the point loads
-            loadColl.AddRange(originals.Where(x => x.loadTypeEnum == LoadTypeEnum.PointLoad));
+            loadColl.AddRange(originals.Where(x => x.loadTypeEnum == LoadTypeEnum.POINTLOAD));
 
             return loadColl;
         }

@@ -23,7 +23,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
         /// one shared by the two lists.
         /// </summary>
         List<ControlValueDO.ComplianceTypeEnum> verticalControlHeaders = new List<ControlValueDO.ComplianceTypeEnum>() {ControlValueDO.ComplianceTypeEnum.BENDING,
-                                                                                                                                ControlValueDO.ComplianceTypeEnum.TOTAL_DEFLECTION,
+                                                                                                                                ControlValueDO.ComplianceTypeEnum.TOTALDEFLECTION,
                                                                                                                                 ControlValueDO.ComplianceTypeEnum.SPAN,
                                                                                                                                 ControlValueDO.ComplianceTypeEnum.RED_SHEAR,
                                                                                                                                 ControlValueDO.ComplianceTypeEnum.COMPRESSION,
@@ -57,7 +57,9 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             TOTALDEFL,
             LIVEDEFL,
             NEGDEFL,
-            LIVENEGDEFL
+            LIVENEGDEFL,
+            COMBO = 0,
+            SPANLENGTH = 1
         }
 
         /// <summary>
@@ -70,7 +72,10 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
             TOTALDEFL,
             REACTION,
             COMPRESSION,
-            COMBINED
+            COMBINED,
+            BendingMoment = 0,
+            TopDeflectionAllowable = 1,
+            TopReaction = 2
         }
 
         /// <summary>

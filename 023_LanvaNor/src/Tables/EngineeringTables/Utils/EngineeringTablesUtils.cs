@@ -1,7 +1,7 @@
 using AlveRen;
 using RenteVio;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using System.Linq;
 using System;
@@ -160,7 +160,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                                             case FactorDO.FactorNameEnum.SHEARREACTIONFACTOR:
                                             case FactorDO.FactorNameEnum.INSTALLFACTOR:
                                             case FactorDO.FactorNameEnum.LIVEDEFLECTFACTOR:
-                                            case FactorDO.FactorNameEnum.TEMPERATUREFACTOR:
+                                            case FactorDO.FactorNameEnum.TEMPERATURE_FACTOR:
                                             case FactorDO.FactorNameEnum.TOTALDEFLECTFACTOR:
                                             case FactorDO.FactorNameEnum.ADJUSTINGFACTOR:
                                             case FactorDO.FactorNameEnum.TEMP_INCREASE_FACTOR:
