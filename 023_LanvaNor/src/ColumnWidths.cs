@@ -36,7 +36,7 @@ namespace LanvaNor
         }
 
         //get width of a column
-        public Unit Get(string name, int colIndex)
+        public Unit Get(string name, int colIndex = 0)
         {
             Unit width = 0;
             // Builds the outer key from the two flags. For example, IsFrench = true and IsUS =

@@ -31,6 +31,9 @@ namespace LanvaNor
     {
         private static ColumnWidths _widths = ColumnWidths.getInstance();
 
+        // The logo, flags and pass/fail images are read through ImageSharp (PdfSharpCore).
+        static DocumentUtils() => MigraDocImageOverloads.Init();
+
         /// <summary>
         /// Styles must be defined before the section is added so headers and tables pick them up.
         /// Cover pages, wall summaries and multi-page documents get no per-document footer, because
@@ -130,7 +133,7 @@ namespace LanvaNor
             var sLastElement = memberPath[memberPath.Count - 1];
 
             PdfOutline pdfOutline = null;
-            PdfOutline.PdfOutlineCollection colOutlines = pdfDoc.Outlines;
+            PdfOutlineCollection colOutlines = pdfDoc.Outlines;
             foreach (var s in memberPath)
             {
                 var bFound = false;
@@ -312,7 +315,7 @@ namespace LanvaNor
             page.Orientation = pageInfo.Orientation;
             var gfx = XGraphics.FromPdfPage(page);
             gfx.MUH = PdfFontEncoding.Unicode;
-            gfx.MFEH = PdfFontEmbedding.Always;
+            // PdfSharpCore always embeds the fonts it draws with, which MFEH asked for here.
             return gfx;
         }
 

@@ -15,7 +15,7 @@ namespace LanvaNor
             return col;
         }
 
-        public static void InitHeaderRow(Row row, bool bFirstRow, bool bBottomBorder, bool bForceAlignLeft = true, VerticalAlignment vAlign = VerticalAlignment.Top, bool bForceHeaderSize = false)
+        public static void InitHeaderRow(Row row, bool bFirstRow = true, bool bBottomBorder = true, bool bForceAlignLeft = true, VerticalAlignment vAlign = VerticalAlignment.Top, bool bForceHeaderSize = false)
         {
             // HeadingFormat makes MigraDoc repeat this row at the top of each page the table
             // spans.

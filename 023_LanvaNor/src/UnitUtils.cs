@@ -243,7 +243,7 @@ namespace LanvaNor
             return BCUnitTool.GetString(length, unitType, precision, true, true);
         }
 
-        public static string GetLengthDecimal(double length, bool isMetric, int precision, bool withSuffix = true)
+        public static string GetLengthDecimal(double length, bool isMetric, int precision = 2, bool withSuffix = true)
         {
             BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_MM : BCUnitTool.UnitsType.DECIMAL_INCH_OAL;
             return BCUnitTool.GetString(length, unitType, precision, withSuffix, true);

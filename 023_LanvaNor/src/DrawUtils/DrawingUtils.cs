@@ -1321,7 +1321,7 @@ namespace LanvaNor.DrawUtils
         public static readonly PdfSharpCore.Drawing.XSolidBrush woodOrangeFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 255, 223, 170));
         public static readonly PdfSharpCore.Drawing.XSolidBrush accessoryFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 152, 73, 7));
         public static readonly PdfSharpCore.Drawing.XSolidBrush inactiveGrayFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(255, 169, 169, 169));
-        public static readonly PdfSharpCore.Drawing.XSolidBrush whiteFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(Color.White));
+        public static readonly PdfSharpCore.Drawing.XSolidBrush whiteFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(Color.White.ToArgb()));
         public static readonly PdfSharpCore.Drawing.XSolidBrush graySemiTransparentFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(127, 169, 169, 169));       // transparent semi-grey
         public static readonly PdfSharpCore.Drawing.XSolidBrush whiteSemiTransparentFill = new PdfSharpCore.Drawing.XSolidBrush(PdfSharpCore.Drawing.XColor.FromArgb(127, 255, 255, 255));       // transparent semi-white
         public static readonly PdfSharpCore.Drawing.XColor blackTransparentFill = PdfSharpCore.Drawing.XColor.FromArgb(100, 0, 0, 0);       // transparent black
@@ -1329,18 +1329,18 @@ namespace LanvaNor.DrawUtils
         public static readonly PdfSharpCore.Drawing.XPen standardPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromCmyk(0, 0, 0, 100), 1);
         public static readonly PdfSharpCore.Drawing.XPen blackPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("Black"), 1);
         public static readonly PdfSharpCore.Drawing.XPen thinBlackPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("Black"), 0.1);
-        public static readonly PdfSharpCore.Drawing.XPen thinWhitePen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.White), 0.1);
+        public static readonly PdfSharpCore.Drawing.XPen thinWhitePen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.White.ToArgb()), 0.1);
         public static readonly PdfSharpCore.Drawing.XPen thinGrayPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromName("DimGray"), 0.1);
-        public static readonly PdfSharpCore.Drawing.XPen quantityPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.Gray), 1);
+        public static readonly PdfSharpCore.Drawing.XPen quantityPen = new PdfSharpCore.Drawing.XPen(PdfSharpCore.Drawing.XColor.FromArgb(Color.Gray.ToArgb()), 1);
         #endregion
 
         #region standard fonts
-        public static readonly PdfSharpCore.Drawing.XFont xSmallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 5, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharpCore.Drawing.XFont smallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 6, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharpCore.Drawing.XFont drawingFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharpCore.Drawing.XFont headerFont = new PdfSharpCore.Drawing.XFont("Arial", 12, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharpCore.Drawing.XFont textFont = new PdfSharpCore.Drawing.XFont("Arial", 9, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
-        public static readonly PdfSharpCore.Drawing.XFont smallFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode, PdfSharpCore.Pdf.PdfFontEmbedding.Always));
+        public static readonly PdfSharpCore.Drawing.XFont xSmallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 5, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        public static readonly PdfSharpCore.Drawing.XFont smallDrawingFont = new PdfSharpCore.Drawing.XFont("Arial", 6, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        public static readonly PdfSharpCore.Drawing.XFont drawingFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        public static readonly PdfSharpCore.Drawing.XFont headerFont = new PdfSharpCore.Drawing.XFont("Arial", 12, PdfSharpCore.Drawing.XFontStyle.Bold, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        public static readonly PdfSharpCore.Drawing.XFont textFont = new PdfSharpCore.Drawing.XFont("Arial", 9, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        public static readonly PdfSharpCore.Drawing.XFont smallFont = new PdfSharpCore.Drawing.XFont("Arial", 8, PdfSharpCore.Drawing.XFontStyle.Regular, new PdfSharpCore.Drawing.XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
         #endregion
 
         /// <summary>

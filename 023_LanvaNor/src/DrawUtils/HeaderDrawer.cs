@@ -1312,10 +1312,10 @@ namespace LanvaNor.DrawUtils
             return new Notch()
             {
                 position = support.start == 0 ? Notch.EnumNotchPosition.LEFT : Notch.EnumNotchPosition.RIGHT,
-                notchBevel = support.notchBevel,
+                notchBevel = (Notch.EnumNotchBevel)support.notchBevel,
                 notchLength = support.notchLength,
                 notchingHeight = support.notchingHeight,
-                notchLocation = support.notchLocation,
+                notchLocation = (Notch.NotchConfigurationTypeEnum)support.notchLocation,
                 heelDepth = support.heelDepth,
                 bevelSlope = support.bevelSlope
             };
@@ -1500,7 +1500,7 @@ namespace LanvaNor.DrawUtils
 
         private void DrawMember()
         {
-            options = new XPdfFontOptions(PdfFontEncoding.WinAnsi, PdfFontEmbedding.Always);
+            options = new XPdfFontOptions(PdfFontEncoding.WinAnsi);
             // The contour is rebuilt from four corners each time this runs. Drawing twice would
             // add them again.
             memberContour.Add(new XPoint(stageX + startMemberLocation, dTopMember));

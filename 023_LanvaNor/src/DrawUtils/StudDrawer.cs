@@ -140,7 +140,7 @@ public class StudDrawer : VerticalDrawer
     {
         double actualStartPos = load.startLocation * horizontalDrawingLimit;
         double actualEndPos = load.endLocation * horizontalDrawingLimit;
-        DrawingUtils.DrawPointLoad(gfx, DrawingUtils.thinBlackPen, DrawingUtils.smallDrawingFont, loadHeight, actualStartPos, actualEndPos, load.tag, load.positive, topVerticalOffset, xOffset, flip: false);
+        DrawingUtils.DrawPointLoad(gfx, DrawingUtils.thinBlackPen, DrawingUtils.smallDrawingFont, loadHeight, actualStartPos, actualEndPos, load.tag, load.positive, topVerticalOffset, xOffset);
     }
 
 

@@ -63,7 +63,7 @@ namespace LanvaNor.DrawUtils
             //check if we need to print all loads, or just applied loads (relevant load combos).
             if (details != null && !details.DisplayAllLoads && appliedCount > 0)
                 loads = data.Member.loadColl.Where(l => l.category == GenericLoadCategory.Design).ToList();
-            LoadsList = new DrawingLoadsList(LoadUtils.getDrawingLoad(loads, data.Member.verticalMemberPayload.length, info.IsUS));
+            LoadsList = new DrawingLoadsList(Utils.LoadUtils.getDrawingLoad(loads, data.Member.verticalMemberPayload.length, info.IsUS));
         }
 
         public virtual void Draw()
@@ -815,7 +815,7 @@ namespace LanvaNor.DrawUtils
                     {
                         var newXOffset_Stud2_AL = AnchorX - 1.5 * memberWidthScaled - 0.25 * memberDepthScaled - distanceBetweenStuds + 1;
                         var width = AnchorX - 0.25 * memberDepthScaled + distanceBetweenStuds + 0.5 * memberWidthScaled - newXOffset_Stud2_AL;
-                        DrawingUtils.DrawRectangularLoad(gfx, thinBlackPen, smallDrawingFont, loadHeight, 0, width, load.tag, load.positive, topVerticalOffset, newXOffset_Stud2_AL);
+                        DrawingUtils.DrawRectangularLoad(gfx, thinBlackPen, smallDrawingFont, loadHeight, 0, width, load.tag, load.positive, topVerticalOffset, newXOffset_Stud2_AL, false);
                     }
                     else if (load.type == GenericLoadType.StudAreaLoad)
                     {

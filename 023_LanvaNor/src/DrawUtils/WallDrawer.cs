@@ -113,7 +113,7 @@ namespace LanvaNor.DrawUtils
                         x2 = topPlate.length * info.scalingFactor + x1;
 
                         var topPlateExt = new WallPlateExtension(topPlate);
-                        DrawingUtils.DrawSlope(gfx, (x2 + x1) / 2, info.wallDrawingY2 - slopeY, (float)topPlateExt.slope, isMetric);
+                        DrawingUtils.DrawSlope(gfx, (x2 + x1) / 2, info.wallDrawingY2 - slopeY, (float)topPlateExt.slope, isMetric, false);
 
                         x1 = x2;
                     }
@@ -394,7 +394,7 @@ namespace LanvaNor.DrawUtils
                 var member = wallExt.wall.memberPayloadColl[i];
                 var position = member.position;
                 var attribute = member.attribute;
-                bool isComponentAreaTooLittleToBeShown = (member.memberPayload.ignoredComponent & 1) == 1;
+                bool isComponentAreaTooLittleToBeShown = ((int)member.memberPayload.ignoredComponent & 1) == 1;
 
                 // When a material list is present, its short threshold replaces the
                 // ignoredComponent bit to decide whether a component is too short to tag.

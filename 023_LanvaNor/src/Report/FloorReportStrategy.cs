@@ -59,7 +59,7 @@ namespace LanvaNor.Report
             // without one.
             if (Components.Count() > 0)
                 productCode = Components.ElementAt(0).ProductCodeName();
-            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, FloorPayload, buildNumber, productCode);
+            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, FloorPayload, buildNumber, productCode, Orientation.Portrait);
             document = DocumentUtils.CreateDocument(ReportTablesHelper.GetReportTablesEngine(ReportGeneralInformation, FloorPayload, Components.ToList()), headerEngine,
                 ReportGeneralInformation,
                 false,

@@ -72,7 +72,7 @@ namespace LanvaNor.Report
             Unit stageHeight = Unit.FromPoint(headerDrawer.stageHeight);
             // The first flag is true when the member has no vertical payload.
             return DocumentUtils.CreateDocument(reportTablesEngine, headerEngine, ReportGeneralInformation,
-                MemberReportData.Member.verticalMemberPayload == null, stageHeight.Centimeter, IsWallSummary: IsWallSummary);
+                MemberReportData.Member.verticalMemberPayload == null, stageHeight.Centimeter, isWallSummary: IsWallSummary);
         }
 
         public override IDrawer GetDrawer()
@@ -105,7 +105,7 @@ namespace LanvaNor.Report
             var numberOfPointLoadsInForceDiagram = ((IMemberDrawer)GetDrawer()).LoadsList.Count();
             var numberOfLinesDesired = System.Math.Max(numberOfPointLoadsInForceDiagram - 4, 0) * 0.6 + 4.5;
             return DocumentUtils.CreateDocument(reportTablesEngine, headerEngine, ReportGeneralInformation,
-                MemberReportData.Member.verticalMemberPayload == null, (int)numberOfLinesDesired, IsWallSummary: IsWallSummary);
+                MemberReportData.Member.verticalMemberPayload == null, (int)numberOfLinesDesired, isWallSummary: IsWallSummary);
         }
 
         public override IDrawer GetDrawer()

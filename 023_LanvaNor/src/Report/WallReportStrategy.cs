@@ -7,6 +7,7 @@ using LanvaNor.Utils;
 using MigraDocCore.DocumentObjectModel;
 using System.Collections.Generic;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using LanvaNor.DrawUtils;
 
 namespace LanvaNor.Report

@@ -34,14 +34,14 @@ namespace LanvaNor.Tables
         private void AddSlopeRow(Row row)
         {
             // Any cut type other than SquareCut is labelled as a plumb cut here.
-            Boolean bPlumbCut = (EndCut.SquareCut == EndCut.SquareCutEnum.SQUARE_CUT);
+            Boolean bPlumbCut = (EndCut.SquareCut == SquareCutEnum.SQUARE_CUT);
             Paragraph paragraph1 = row[0].AddParagraph();
             if (bPlumbCut)
                 paragraph1.AddText(Language.SQUARECUT);
             else
                 paragraph1.AddText(Language.PLUMBCUT);
             paragraph1.AddText(Language.WITH);
-            if (EndCut.BirdsMouthCut == EndCut.BirdsMouthCutEnum.BIRDS_MOUTH_CUT)
+            if (EndCut.BirdsMouthCut == BirdsMouthCutEnum.BIRDS_MOUTH_CUT)
                 paragraph1.AddText(Language.BIRDSMOUTHSEATCUT);
             else
                 paragraph1.AddText(Language.HANGERTODBLTOPPLATE);
@@ -72,7 +72,7 @@ namespace LanvaNor.Tables
             {
                 // Sloped body plus the tip beyond the plumb line, less the part trimmed by a
                 // fascia shallower than the full plumb depth.
-                case PlumbCut:     // plumb cut
+                case PLUMB_CUT:     // plumb cut
 
                     double dTipLength = dMemberDepth * Math.Tan(dAngle);
                     double dBodyLength = dLength / Math.Cos(dAngle);
@@ -82,7 +82,7 @@ namespace LanvaNor.Tables
                     // 104.67 + tip 3.09 - 0 = 107.76.
                     return dBodyLength + dTipLength - depthChange;
 
-                case SquareCut:
+                case SQUARE_CUT:
                     return dLength / Math.Cos(dAngle);
             }
             // Any other cut type is reported as the horizontal length unchanged.
@@ -101,7 +101,7 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, _widths.Get("SlopeCutSummary", 4), ParagraphAlignment.Left);
 
             Row headerRow = table.AddRow();
-            TableUtils.InitHeaderRow(headerRow, fullBorder: true, bold: true, fillBlue: false, VerticalAlignment.Bottom, small: false);
+            TableUtils.InitHeaderRow(headerRow, true, true, false, VerticalAlignment.Bottom, false);
 
             headerRow[0].AddParagraph(Language.SLOPEANDCUTLENGTH);
             headerRow[1].AddParagraph(Language.SLOPE);

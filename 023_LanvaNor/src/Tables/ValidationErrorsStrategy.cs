@@ -35,7 +35,7 @@ namespace LanvaNor.Tables
             TableUtils.AddColumn(table, Unit.FromCentimeter(14.75),ParagraphAlignment.Left);
             
            Row headerRow = table.AddRow();
-            TableUtils.InitHeaderRow(headerRow, fullBorder: true, bold: true, fillBlue: false, VerticalAlignment.Bottom, small: false);
+            TableUtils.InitHeaderRow(headerRow, true, true, false, VerticalAlignment.Bottom, false);
 
             Cell cell = headerRow[0];
             cell.AddParagraph(Web.ERRORMESSAGES);

@@ -113,13 +113,13 @@ namespace LanvaNor.Tables.WallTables
             TableUtils.AddColumn(table, _widths.Get("BeamPockets", 8), ParagraphAlignment.Left);
 
             Row headerRow1 = table.AddRow();
-            TableUtils.InitHeaderRow(headerRow1, fullBorder: true, bold: false, fillBlue: false, VerticalAlignment.Top, small: false);
+            TableUtils.InitHeaderRow(headerRow1, true, false, false, VerticalAlignment.Top, false);
             // The title spans the first two columns.
             headerRow1[0].MergeRight = 1;
             headerRow1[0].AddParagraph(Web.BEAMPOCKETS);
 
             Row headerRow2 = table.AddRow();
-            TableUtils.InitHeaderRow(headerRow2, fullBorder: false, bold: true, fillBlue: false, VerticalAlignment.Top, small: false);
+            TableUtils.InitHeaderRow(headerRow2, false, true, false, VerticalAlignment.Top, false);
             headerRow2[0].AddParagraph(Language.TAG_CALCREPORT);
             headerRow2[1].AddParagraph(Language.DESCRIPTION);
             headerRow2[2].AddParagraph(Web.DISTANCE);

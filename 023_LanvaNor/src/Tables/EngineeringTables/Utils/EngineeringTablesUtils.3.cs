@@ -41,7 +41,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                             // Null only when no combination is checked; that support then gets no
                             // row for this type.
                             if (minMomentDetails != null)
-                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(typeof(LoadCasesHorizontalMaximumValue), 
+                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(
                                                                                                                     minMomentDetails.Index, spanIndex, compIndex, 
                                                                                                                     minMomentDetails.BearingResults.moment));
                             break;
@@ -51,7 +51,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                             // Highest reaction governs; ties keep the earliest combination.
                             dynamic maxReactionDetails = bearingResultByCombinationIndex.OrderByDescending(x => x.BearingResults.reaction).FirstOrDefault();
                             if (maxReactionDetails != null)                        
-                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(typeof(LoadCasesHorizontalMaximumValue),
+                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(
                                                                                                                     maxReactionDetails.Index, spanIndex, compIndex, 
                                                                                                                     maxReactionDetails.BearingResults.reaction));
 
@@ -63,7 +63,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                             // earliest combination on a tie.
                             dynamic maxUpliftDetails = bearingResultByCombinationIndex.OrderBy(x => x.BearingResults.uplift).FirstOrDefault();
                             if (maxUpliftDetails != null)                        
-                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(typeof(LoadCasesHorizontalMaximumValue),
+                                lstBearingWithCombinationIndexByCompliance.Add(new LoadCasesHorizontalMaximumValue(
                                                                                                                     maxUpliftDetails.Index, spanIndex, compIndex, 
                                                                                                                     maxUpliftDetails.BearingResults.uplift));
 

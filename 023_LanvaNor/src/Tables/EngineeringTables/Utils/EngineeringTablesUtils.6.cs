@@ -343,7 +343,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                     LoadComponent component = load.loadComponentColl[j];
 
                     string loadTypeName;
-                    UnitsType unitsType;
+                    BCUnitTool.UnitsType unitsType;
                     int decPlC1 = 2;
 
                     LanguageUtils.GetLoadTypeNameAndUnit(load.loadTypeEnum, out loadTypeName, out unitsType, isMetric);
