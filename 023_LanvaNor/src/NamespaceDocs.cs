@@ -64,3 +64,14 @@ namespace LanvaNor.ReportCreators.BCWeb
     }
 }
 
+
+namespace LanvaNor.BPIReport
+{
+    /// <summary>
+    /// The result mining (part 056) imports this namespace and calls none of its types.
+    /// This holder only makes the namespace exist so those using directives compile.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

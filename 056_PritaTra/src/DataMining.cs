@@ -670,10 +670,10 @@ namespace PritaTra
         case DesignMethodologyEnum.NBCC2010:
           buildingCode = Resources.Web.NBCC2010;
           break;
-        case DesignMethodologyEnum.NBCC2015:
+        case DesignMethodologyEnum.LSD_NBCC_2015:
           buildingCode = Resources.Web.NBCC2015;
           break;
-        case DesignMethodologyEnum.NBCC2020:
+        case DesignMethodologyEnum.LSD_NBCC_2020:
           buildingCode = Resources.Web.NBCC2020;
           break;
         case DesignMethodologyEnum.IBC2012:

@@ -376,7 +376,11 @@ namespace AlveRen
       [global::ProtoBuf.ProtoEnum(Name=@"eSourceLegacy", Value=104)]
       eSourceLegacy = 104,
       [global::ProtoBuf.ProtoEnum(Name=@"eSourcePublic", Value=105)]
-      eSourcePublic = 105
+      eSourcePublic = 105,
+      [global::ProtoBuf.ProtoEnum(Name=@"Calculator", Value=106)]
+      Calculator = 106,
+      [global::ProtoBuf.ProtoEnum(Name=@"SPE", Value=107)]
+      SPE = 107
     }
   
     /// <summary>

@@ -756,7 +756,9 @@ namespace AlveRen
       [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710_FLEXIBLE", Value=63)]
       eDM_LSD_ASCE710_FLEXIBLE = 63,
       [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710_RIGID", Value=64)]
-      eDM_LSD_ASCE710_RIGID = 64
+      eDM_LSD_ASCE710_RIGID = 64,
+      [global::ProtoBuf.ProtoEnum(Name=@"NBCC2010", Value=65)]
+      NBCC2010 = 65
     }
 
     private global::ProtoBuf.IExtension extensionObject;

@@ -1,13 +1,26 @@
 namespace AlveRen
 {
     /// <summary>
-    /// Protocol buffer message for report settings. Numbers 2, 4, 5 and 6 are in use and 1 and 3
-    /// are absent; a new field must not take a number already used for other data.
+    /// Protocol buffer message for report settings. Numbers 1, 2, 4, 5 and 6 are in use and 3 is
+    /// absent; a new field must not take a number already used for other data.
     /// </summary>
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"ReportDetails")]
   public class ReportDetails : global::ProtoBuf.IExtensible
   {
     public ReportDetails() {}
+
+    /// <summary>
+    /// The solutions that this report detail was made from; the result mining (part 056) reads
+    /// the first one when it is given no solution header of its own.
+    /// </summary>
+    private AlveRen.SolutionHeader _solutionHeader = default(AlveRen.SolutionHeader);
+    [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"solutionHeader", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    [global::System.ComponentModel.DefaultValue(null)]
+    public AlveRen.SolutionHeader solutionHeader
+    {
+      get { return _solutionHeader; }
+      set { _solutionHeader = value; }
+    }
 
         /// <summary>
         /// default of a class is null, which matches DefaultValue(null), so an absent report

@@ -845,7 +845,67 @@ namespace RenteVio{
       [global::ProtoBuf.ProtoEnum(Name=@"eComplianceStrength", Value=262)]
       eComplianceStrength = 262,
       [global::ProtoBuf.ProtoEnum(Name=@"y_out_negative", Value=263)]
-      y_out_negative = 263
+      y_out_negative = 263,
+      [global::ProtoBuf.ProtoEnum(Name=@"eAverageUFOverSolution", Value=264)]
+      eAverageUFOverSolution = 264,
+      [global::ProtoBuf.ProtoEnum(Name=@"eBearingWidthAtSupportCapacity", Value=265)]
+      eBearingWidthAtSupportCapacity = 265,
+      [global::ProtoBuf.ProtoEnum(Name=@"eBearingWidthAtSupportCapacityNoCoefficients", Value=266)]
+      eBearingWidthAtSupportCapacityNoCoefficients = 266,
+      [global::ProtoBuf.ProtoEnum(Name=@"eBiaxialBending", Value=267)]
+      eBiaxialBending = 267,
+      [global::ProtoBuf.ProtoEnum(Name=@"eBuildUpBearingStrengthPassFail", Value=268)]
+      eBuildUpBearingStrengthPassFail = 268,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCombinedBending", Value=269)]
+      eCombinedBending = 269,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCombinedLateralAxialStrengthChanged", Value=270)]
+      eCombinedLateralAxialStrengthChanged = 270,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCombinedLocalDiaphBttmBendStiffeners", Value=271)]
+      eCombinedLocalDiaphBttmBendStiffeners = 271,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCombinedLocalDiaphBttmBendStiffenersBttm", Value=272)]
+      eCombinedLocalDiaphBttmBendStiffenersBttm = 272,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCombinedLocalDiaphBttmBendStiffenersTop", Value=273)]
+      eCombinedLocalDiaphBttmBendStiffenersTop = 273,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCripplingYieldBending", Value=274)]
+      eCripplingYieldBending = 274,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCripplingYieldCompression", Value=275)]
+      eCripplingYieldCompression = 275,
+      [global::ProtoBuf.ProtoEnum(Name=@"eCripplingYieldTension", Value=276)]
+      eCripplingYieldTension = 276,
+      [global::ProtoBuf.ProtoEnum(Name=@"eDeflection", Value=277)]
+      eDeflection = 277,
+      [global::ProtoBuf.ProtoEnum(Name=@"eLocalBucklingStress", Value=278)]
+      eLocalBucklingStress = 278,
+      [global::ProtoBuf.ProtoEnum(Name=@"eM2KmL", Value=279)]
+      eM2KmL = 279,
+      [global::ProtoBuf.ProtoEnum(Name=@"eMinWebDepth", Value=280)]
+      eMinWebDepth = 280,
+      [global::ProtoBuf.ProtoEnum(Name=@"ePointLoadCoefficientVerticalMbrPass", Value=281)]
+      ePointLoadCoefficientVerticalMbrPass = 281,
+      [global::ProtoBuf.ProtoEnum(Name=@"ePointLoadRatio", Value=282)]
+      ePointLoadRatio = 282,
+      [global::ProtoBuf.ProtoEnum(Name=@"eRelativeDiaphDeflection", Value=283)]
+      eRelativeDiaphDeflection = 283,
+      [global::ProtoBuf.ProtoEnum(Name=@"eRoofedPitchAllowable", Value=284)]
+      eRoofedPitchAllowable = 284,
+      [global::ProtoBuf.ProtoEnum(Name=@"eShear", Value=285)]
+      eShear = 285,
+      [global::ProtoBuf.ProtoEnum(Name=@"eStaticDiaphragmBendingStrength", Value=286)]
+      eStaticDiaphragmBendingStrength = 286,
+      [global::ProtoBuf.ProtoEnum(Name=@"eStaticDiaphragmDeflection", Value=287)]
+      eStaticDiaphragmDeflection = 287,
+      [global::ProtoBuf.ProtoEnum(Name=@"eStrengthGivenDeflection", Value=288)]
+      eStrengthGivenDeflection = 288,
+      [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingBuildUpCapacityWASimple", Value=289)]
+      eWebBearingBuildUpCapacityWASimple = 289,
+      [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLength", Value=290)]
+      eWebBearingLength = 290,
+      [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLengthForExterior", Value=291)]
+      eWebBearingLengthForExterior = 291,
+      [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLengthForInterior", Value=292)]
+      eWebBearingLengthForInterior = 292,
+      [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLengthUniform", Value=293)]
+      eWebBearingLengthUniform = 293
     }
   
   }
