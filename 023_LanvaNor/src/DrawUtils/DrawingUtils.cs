@@ -1133,12 +1133,12 @@ namespace LanvaNor.DrawUtils
 
         public static void DrawKineticWallStudTopBottomPlates(PdfSharpCore.Drawing.XGraphics gfx, double x1, double y1, double x2, double y2, double componentWidth, bool isAnalyzable, bool isDouble2x)
         {
-            DrawHorizontalComponent( gfx,  x1,  y1,  x2,  y2,  componentWidth,  isAnalyzable, 1, PositionMemberTypeEnum.NONE);
+            DrawHorizontalComponent( gfx,  x1,  y1,  x2,  y2,  componentWidth,  isAnalyzable, 1, PositionMemberTypeEnum.NO_TYPE);
             if (isDouble2x)
             {
                 // The second plate is half as thick and shifted down a quarter width, so its lower
                 // edge lines up with the first plate.
-                DrawHorizontalComponent(gfx, x1, y1 + componentWidth / 4, x2, y2 + componentWidth / 4, componentWidth / 2, isAnalyzable, 1, PositionMemberTypeEnum.NONE);
+                DrawHorizontalComponent(gfx, x1, y1 + componentWidth / 4, x2, y2 + componentWidth / 4, componentWidth / 2, isAnalyzable, 1, PositionMemberTypeEnum.NO_TYPE);
             }
         }
 

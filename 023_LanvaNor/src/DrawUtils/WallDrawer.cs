@@ -195,7 +195,7 @@ namespace LanvaNor.DrawUtils
             while (h < info.wallMaxHeight.y - maxTopPlateSize - (componentWidth / info.scalingFactor / 2))
             {
                 y = info.wallDrawingY1 - h * info.scalingFactor;
-                DrawingUtils.DrawHorizontalComponent(gfx, info.wallDrawingX1 + 2, y, info.wallDrawingX2 - 2, y, componentWidth, true, 1, AlveRen.PositionMemberTypeEnum.none);
+                DrawingUtils.DrawHorizontalComponent(gfx, info.wallDrawingX1 + 2, y, info.wallDrawingX2 - 2, y, componentWidth, true, 1, AlveRen.PositionMemberTypeEnum.NO_TYPE);
                 h += height;
             }
         }

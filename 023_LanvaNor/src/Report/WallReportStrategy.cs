@@ -94,7 +94,7 @@ namespace LanvaNor.Report
         private IEnumerable<WallComponentReportData> GetWallComponentsReportData(List<AlveRen.Solution> solutions, List<AlveRen.DesignComponent> components, bool bIsUS)
         {
             return components
-                    .Where(x => x.memberPayload.ignoredComponent == AlveRen.MemberPayload.ComponentAnalysisStatus.NOT_IGNORED)
+                    .Where(x => x.memberPayload.ignoredComponent == AlveRen.MemberPayload.ComponentAnalysisStatus.CAS_NORMAL)
                     .Select(x => new WallComponentReportData(x.memberPayload, SolutionUtils.GetMemberSolution(x.memberPayload, solutions), x.position, bIsUS));
         }
     }

@@ -24,7 +24,7 @@ namespace LanvaNor.Tables
 
         public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
-            if (Results.connectionType == ConnectionTypeEnum.ConnectionTypeNone)
+            if (Results.connectionType == ConnectionTypeEnum.NOCONNECTION)
                 return;
             
             // Pattern must be built before the header and diagram, since the image file and both

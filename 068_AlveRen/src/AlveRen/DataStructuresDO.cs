@@ -88,23 +88,23 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"PARTITION_U_AREA", Value=8388608)]
       PARTITION_U_AREA = 8388608,
-      [global::ProtoBuf.ProtoEnum(Name=@"Axial", Value=8388609)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"Axial", Value=8388609)]
       Axial = 8388609,
-      [global::ProtoBuf.ProtoEnum(Name=@"BEAM", Value=8388610)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"BEAM", Value=8388610)]
       BEAM = 8388610,
-      [global::ProtoBuf.ProtoEnum(Name=@"Concentrated", Value=8388611)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"Concentrated", Value=8388611)]
       Concentrated = 8388611,
-      [global::ProtoBuf.ProtoEnum(Name=@"HORIZONTAL", Value=8388612)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"HORIZONTAL", Value=8388612)]
       HORIZONTAL = 8388612,
-      [global::ProtoBuf.ProtoEnum(Name=@"SEGMENT", Value=8388613)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SEGMENT", Value=8388613)]
       SEGMENT = 8388613,
-      [global::ProtoBuf.ProtoEnum(Name=@"TaperedLoad", Value=8388614)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"TaperedLoad", Value=8388614)]
       TaperedLoad = 8388614,
-      [global::ProtoBuf.ProtoEnum(Name=@"TrapezoidalLinear", Value=8388615)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"TrapezoidalLinear", Value=8388615)]
       TrapezoidalLinear = 8388615,
-      [global::ProtoBuf.ProtoEnum(Name=@"UniformLinear", Value=8388616)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"UniformLinear", Value=8388616)]
       UniformLinear = 8388616,
-      [global::ProtoBuf.ProtoEnum(Name=@"UniformPsf", Value=8388617)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"UniformPsf", Value=8388617)]
       UniformPsf = 8388617
     }
   
@@ -212,107 +212,103 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"HEADER_BOTTOM_PLATE", Value=64)]
       HEADER_BOTTOM_PLATE = 64,
-      [global::ProtoBuf.ProtoEnum(Name=@"NONE", Value=65)]
-      NONE = 65,
-      [global::ProtoBuf.ProtoEnum(Name=@"STUD_POS_TYPE_CRIPPLE_STUD", Value=66)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"STUD_POS_TYPE_CRIPPLE_STUD", Value=66)]
       STUD_POS_TYPE_CRIPPLE_STUD = 66,
-      [global::ProtoBuf.ProtoEnum(Name=@"STUD_POS_TYPE_JACK_STUD", Value=67)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"STUD_POS_TYPE_JACK_STUD", Value=67)]
       STUD_POS_TYPE_JACK_STUD = 67,
-      [global::ProtoBuf.ProtoEnum(Name=@"STUD_POS_TYPE_KING_STUD", Value=68)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"STUD_POS_TYPE_KING_STUD", Value=68)]
       STUD_POS_TYPE_KING_STUD = 68,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bot_", Value=69)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bot_", Value=69)]
       _BC_member_bot_ = 69,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bot_plt_8ft_", Value=70)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bot_plt_8ft_", Value=70)]
       _BC_member_bot_plt_8ft_ = 70,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bxb_dbl_strap_", Value=71)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bxb_dbl_strap_", Value=71)]
       _BC_member_bxb_dbl_strap_ = 71,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bxb_link_out_", Value=72)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bxb_link_out_", Value=72)]
       _BC_member_bxb_link_out_ = 72,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bxb_sill_", Value=73)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bxb_sill_", Value=73)]
       _BC_member_bxb_sill_ = 73,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_bxb_strap_", Value=74)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_bxb_strap_", Value=74)]
       _BC_member_bxb_strap_ = 74,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_hcs_bottom_", Value=75)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_hcs_bottom_", Value=75)]
       _BC_member_hcs_bottom_ = 75,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_hdr_bcript_", Value=76)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_hdr_bcript_", Value=76)]
       _BC_member_hdr_bcript_ = 76,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_nog_", Value=77)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_nog_", Value=77)]
       _BC_member_nog_ = 77,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_rim_", Value=78)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_rim_", Value=78)]
       _BC_member_rim_ = 78,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_top_", Value=79)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_top_", Value=79)]
       _BC_member_top_ = 79,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_member_tox_jack_", Value=80)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_member_tox_jack_", Value=80)]
       _BC_member_tox_jack_ = 80,
-      [global::ProtoBuf.ProtoEnum(Name=@"alignLeft", Value=81)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"alignLeft", Value=81)]
       alignLeft = 81,
-      [global::ProtoBuf.ProtoEnum(Name=@"alignRight", Value=82)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"alignRight", Value=82)]
       alignRight = 82,
-      [global::ProtoBuf.ProtoEnum(Name=@"crossStudImage", Value=83)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"crossStudImage", Value=83)]
       crossStudImage = 83,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusBasementIPSheathing", Value=84)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusBasementIPSheathing", Value=84)]
       eMemberStatusBasementIPSheathing = 84,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusBeamPocketLeft", Value=85)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusBeamPocketLeft", Value=85)]
       eMemberStatusBeamPocketLeft = 85,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusBeamPocketRight", Value=86)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusBeamPocketRight", Value=86)]
       eMemberStatusBeamPocketRight = 86,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusCrippleBeamPocket", Value=87)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusCrippleBeamPocket", Value=87)]
       eMemberStatusCrippleBeamPocket = 87,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusCrippleOpening", Value=88)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusCrippleOpening", Value=88)]
       eMemberStatusCrippleOpening = 88,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusFramingIPSheathing", Value=89)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusFramingIPSheathing", Value=89)]
       eMemberStatusFramingIPSheathing = 89,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusFullStudBeamPocket", Value=90)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusFullStudBeamPocket", Value=90)]
       eMemberStatusFullStudBeamPocket = 90,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusFullStudOpening", Value=91)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusFullStudOpening", Value=91)]
       eMemberStatusFullStudOpening = 91,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusFullStudSill", Value=92)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusFullStudSill", Value=92)]
       eMemberStatusFullStudSill = 92,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusHeader", Value=93)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusHeader", Value=93)]
       eMemberStatusHeader = 93,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusInterpanelSheathing", Value=94)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusInterpanelSheathing", Value=94)]
       eMemberStatusInterpanelSheathing = 94,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusKingStud", Value=95)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusKingStud", Value=95)]
       eMemberStatusKingStud = 95,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusKingStudOpening", Value=96)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusKingStudOpening", Value=96)]
       eMemberStatusKingStudOpening = 96,
-      [global::ProtoBuf.ProtoEnum(Name=@"eMemberStatusSheathing", Value=97)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eMemberStatusSheathing", Value=97)]
       eMemberStatusSheathing = 97,
-      [global::ProtoBuf.ProtoEnum(Name=@"endStudImage", Value=98)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"endStudImage", Value=98)]
       endStudImage = 98,
-      [global::ProtoBuf.ProtoEnum(Name=@"frontCap", Value=99)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"frontCap", Value=99)]
       frontCap = 99,
-      [global::ProtoBuf.ProtoEnum(Name=@"insulatedWallPanelR", Value=100)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"insulatedWallPanelR", Value=100)]
       insulatedWallPanelR = 100,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWall", Value=101)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWall", Value=101)]
       kineticWall = 101,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallBehind", Value=102)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallBehind", Value=102)]
       kineticWallBehind = 102,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallBlue", Value=103)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallBlue", Value=103)]
       kineticWallBlue = 103,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallBlueBehind", Value=104)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallBlueBehind", Value=104)]
       kineticWallBlueBehind = 104,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallBlueEdge", Value=105)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallBlueEdge", Value=105)]
       kineticWallBlueEdge = 105,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallFront", Value=106)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallFront", Value=106)]
       kineticWallFront = 106,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallRed", Value=107)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallRed", Value=107)]
       kineticWallRed = 107,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallRedBehind", Value=108)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallRedBehind", Value=108)]
       kineticWallRedBehind = 108,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallRedEdge", Value=109)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallRedEdge", Value=109)]
       kineticWallRedEdge = 109,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallRedFront", Value=110)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallRedFront", Value=110)]
       kineticWallRedFront = 110,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallStudImage", Value=111)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallStudImage", Value=111)]
       kineticWallStudImage = 111,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallStudImageForText", Value=112)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallStudImageForText", Value=112)]
       kineticWallStudImageForText = 112,
-      [global::ProtoBuf.ProtoEnum(Name=@"kineticWallVertical", Value=113)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"kineticWallVertical", Value=113)]
       kineticWallVertical = 113,
-      [global::ProtoBuf.ProtoEnum(Name=@"none", Value=114)]
-      none = 114,
-      [global::ProtoBuf.ProtoEnum(Name=@"stackedStudPanelR", Value=115)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"stackedStudPanelR", Value=115)]
       stackedStudPanelR = 115
     }
   
@@ -334,7 +330,7 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"AREA", Value=3)]
       AREA = 3,
-      [global::ProtoBuf.ProtoEnum(Name=@"TOP", Value=4)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"TOP", Value=4)]
       TOP = 4
     }
   
@@ -365,21 +361,21 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"ClickOnce_BCCalc", Value=99)]
       ClickOnce_BCCalc = 99,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourceAPIOther", Value=100)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourceAPIOther", Value=100)]
       eSourceAPIOther = 100,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourceConnect", Value=101)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourceConnect", Value=101)]
       eSourceConnect = 101,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourceDesktop", Value=102)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourceDesktop", Value=102)]
       eSourceDesktop = 102,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourceFramer", Value=103)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourceFramer", Value=103)]
       eSourceFramer = 103,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourceLegacy", Value=104)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourceLegacy", Value=104)]
       eSourceLegacy = 104,
-      [global::ProtoBuf.ProtoEnum(Name=@"eSourcePublic", Value=105)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"eSourcePublic", Value=105)]
       eSourcePublic = 105,
-      [global::ProtoBuf.ProtoEnum(Name=@"Calculator", Value=106)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"Calculator", Value=106)]
       Calculator = 106,
-      [global::ProtoBuf.ProtoEnum(Name=@"SPE", Value=107)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SPE", Value=107)]
       SPE = 107
     }
   
@@ -513,13 +509,13 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"wrp_Critical", Value=3)]
       wrp_Critical = 3,
-      [global::ProtoBuf.ProtoEnum(Name=@"CriticalAndGoverning", Value=4)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"CriticalAndGoverning", Value=4)]
       CriticalAndGoverning = 4,
-      [global::ProtoBuf.ProtoEnum(Name=@"GoverningMemberOnly", Value=5)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"GoverningMemberOnly", Value=5)]
       GoverningMemberOnly = 5,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_All_Framing_Plans", Value=6)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_All_Framing_Plans", Value=6)]
       _BC_All_Framing_Plans = 6,
-      [global::ProtoBuf.ProtoEnum(Name=@"_BC_Wall_Design_Composite", Value=7)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"_BC_Wall_Design_Composite", Value=7)]
       _BC_Wall_Design_Composite = 7
     }
   
@@ -544,7 +540,7 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"USER_DEFINED", Value=4)]
       USER_DEFINED = 4,
-      [global::ProtoBuf.ProtoEnum(Name=@"verticalWall", Value=5)]
+      [ProtoBuf.ProtoEnumAttribute(Name=@"verticalWall", Value=5)]
       verticalWall = 5
     }
   

@@ -594,8 +594,6 @@ namespace AlveRen
             CAS_IGNORED_COPY = 2,
             [global::ProtoBuf.ProtoEnum(Name = @"CAS_IGNORED_SHORT_COPY", Value = 3)]
             CAS_IGNORED_SHORT_COPY = 3,
-            [global::ProtoBuf.ProtoEnum(Name = @"NOT_IGNORED", Value = 4)]
-            NOT_IGNORED = 4
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"MemberStatus")]

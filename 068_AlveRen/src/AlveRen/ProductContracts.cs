@@ -147,8 +147,6 @@ namespace AlveRen
         UK_Stud_Oval_Head = 25,
         [global::ProtoBuf.ProtoEnum(Name = @"TIMBER_RIVET", Value = 26)]
         TIMBER_RIVET = 26,
-        [global::ProtoBuf.ProtoEnum(Name = @"ConnectionTypeNone", Value = 27)]
-        ConnectionTypeNone = 27
     }
 
     /// <summary>

@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Text;
+using AlveRen;
+using BCGenericAPI;
+using LanvaNor.Report;
+using PdfSharpCore.Pdf.IO;
+using Xunit;
+
+namespace Suite.Tests
+{
+    public class DesignReportTests
+    {
+        // One 12 ft (3.6576 m) beam of product 1003 on two 3.5" wall supports at its ends, with a
+        // uniform dead load, designed and ready for its report.
+        internal static ReportDescriptionHeader Beam(byte[] memberGuid, MemberPayload.MemberStatus status = MemberPayload.MemberStatus.VALID)
+        {
+            var beam = new HorizontalMemberPayloadDTO { length = 3.6576 };
+            beam.supportColl.Add(new Support { start = 0f, end = 0.0889f, supportType = Support.SupportTypeEnum.WALL });
+            beam.supportColl.Add(new Support { start = 3.5687f, end = 3.6576f, supportType = Support.SupportTypeEnum.WALL });
+            var member = new MemberPayload
+            {
+                GUID = memberGuid,
+                memberName = "B1",
+                status = status,
+                memberTypeEnum = MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST,
+                product = new Product { materialID = 1003, plies = 1 },
+                horizontalMemberPayload = beam,
+                loadDurationFactorsInput = new LoadDurationFactorsInput { DeadLoadDuration = 90, LiveLoadDuration = 100, SnowLoadDuration = 115, WindLoadDuration = 160, RoofLiveLoadDuration = 125 },
+            };
+            var load = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load { start = 0.0, end = 3.6576, loadID = 1 } };
+            load.load.loadComponentColl.Add(new LoadComponent { loadComponentTypeEnum = LoadComponentTypeEnum.DEADLOAD, startValue = 1000f, endValue = 1000f });
+            var parent = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load() };
+            parent.loadColl.Add(load);
+            member.loadColl.Add(parent);
+
+            var folder = new AnalysisProblems.Folder();
+            folder.memberPayloadColl.Add(member);
+            var problem = new AnalysisProblems { designMethodEnum = AnalysisProblems.DesignMethodologyEnum.NDS_ASD_US, project = new AnalysisProblems.Project { name = "Garage" } };
+            problem.folderColl.Add(folder);
+            return new ReportDescriptionHeader { payloadHeader = new PayloadHeader { analysisProblem = problem }, printDesignReport = true };
+        }
+
+        // The solutions come from the generic API (part 030) over the calculation engine stand-in.
+        internal static SolutionHeader Solve(ReportDescriptionHeader rdh)
+        {
+            return new BCGenericAPIEngine().GenerateMemberReport(rdh).solutionHeader;
+        }
+
+        private static int PageCount(byte[] pdf)
+        {
+            using (var document = PdfReader.Open(new MemoryStream(pdf), PdfDocumentOpenMode.Import))
+                return document.PageCount;
+        }
+
+        [Fact]
+        public void GenerateReportDrawsTheMemberOnAPdfPage()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+
+            var pdf = ReportGenerator.GenerateReport(rdh, Solve(rdh));
+
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            Assert.Equal(1, PageCount(pdf));
+        }
+
+        [Fact]
+        public void GenerateReportHeaderFillsThePdfIntoTheSerializedHeader()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            var request = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(request, new ReportGeneratedHeader { analysisHeader = rdh, solutionHeader = Solve(rdh) });
+            request.Position = 0;
+
+            var answer = ProtoBuf.Serializer.Deserialize<ReportGeneratedHeader>(ReportGenerator.GenerateReportHeader(request));
+
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(answer.reportPdfFile, 0, 4));
+            Assert.Equal("B1", answer.analysisHeader.payloadHeader.analysisProblem.folderColl[0].memberPayloadColl[0].memberName);
+        }
+
+        [Fact]
+        public void GenerateReportHeaderOnAStreamThatIsNoHeaderGivesAnEmptyStream()
+        {
+            var answer = ReportGenerator.GenerateReportHeader(new MemoryStream(Encoding.ASCII.GetBytes("not a report header")));
+
+            Assert.Equal(0, answer.Length);
+        }
+
+        [Fact]
+        public void AMemberLeftOutOfTheReportGivesNoPdf()
+        {
+            // Only valid or optimised members are reported; with none the document has no page
+            // and the generator answers with no bytes.
+            var rdh = Beam(Guid.NewGuid().ToByteArray(), MemberPayload.MemberStatus.MS_OTHER);
+
+            Assert.Empty(ReportGenerator.GenerateReport(rdh, Solve(rdh)));
+        }
+    }
+}
