@@ -161,7 +161,7 @@ namespace BCUnits
 			kBoolean = 52,					// 52
             kString,                        // 53
             kInt,                           // 54
-            kNoType = 999,					// 999,
+            kNoType = 999,					// 999
             CA_Force_Lin_kN_m = kkNpermFmt,
             CA_Force_Pres_kN_m2 = kkNpM2Fmt,
             CA_Force_kN = kkNFmt,
