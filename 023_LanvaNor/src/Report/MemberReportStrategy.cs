@@ -4,7 +4,7 @@ using LanvaNor.Tables;
 using LanvaNor.Utils;
 using AlveRen;
 using CSUtil.Logging;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System.Linq;
 using core = AlveRen;
 using Resources;
@@ -64,7 +64,7 @@ namespace LanvaNor.Report
         {
             ReportTablesEngine reportTablesEngine = ReportTablesHelper.GetReportTablesEngine(ReportGeneralInformation, MemberReportData, true);
 
-            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, MemberReportData, true, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Joist, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.Rafter);
+            HeaderEngine headerEngine = HeaderHelper.GetHeaderEngine(ReportGeneralInformation, MemberReportData, true, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST, MemberPayload.memberTypeEnum == MemberPayload.DesignEngineMemberTypeEnum.MT_RAFTER);
 
             // The cast relies on GetDrawer returning a HeaderDrawer; the drawer's stage height
             // sets the vertical space reserved for the diagram.
@@ -72,7 +72,7 @@ namespace LanvaNor.Report
             Unit stageHeight = Unit.FromPoint(headerDrawer.stageHeight);
             // The first flag is true when the member has no vertical payload.
             return DocumentUtils.CreateDocument(reportTablesEngine, headerEngine, ReportGeneralInformation,
-                MemberReportData.Member.verticalMemberPayload == null, stageHeight.Centimeter, IsWallSummary: IsWallSummary);
+                MemberReportData.Member.verticalMemberPayload == null, stageHeight.Centimeter, isWallSummary: IsWallSummary);
         }
 
         public override IDrawer GetDrawer()
@@ -105,7 +105,7 @@ namespace LanvaNor.Report
             var numberOfPointLoadsInForceDiagram = ((IMemberDrawer)GetDrawer()).LoadsList.Count();
             var numberOfLinesDesired = System.Math.Max(numberOfPointLoadsInForceDiagram - 4, 0) * 0.6 + 4.5;
             return DocumentUtils.CreateDocument(reportTablesEngine, headerEngine, ReportGeneralInformation,
-                MemberReportData.Member.verticalMemberPayload == null, (int)numberOfLinesDesired, IsWallSummary: IsWallSummary);
+                MemberReportData.Member.verticalMemberPayload == null, (int)numberOfLinesDesired, isWallSummary: IsWallSummary);
         }
 
         public override IDrawer GetDrawer()
@@ -114,7 +114,7 @@ namespace LanvaNor.Report
             {
                 // Throws if the member has no vertical payload; the exception is logged and
                 // rethrown. Studs get their own drawer.
-                return MemberReportData.Member.verticalMemberPayload.columnUsage == VerticalMemberPayloadDTO.ColumnUsageEnum.Stud ?
+                return MemberReportData.Member.verticalMemberPayload.columnUsage == VerticalMemberPayloadDTO.ColumnUsageEnum.kStudWall ?
                     new StudDrawer(MemberReportData, ReportGeneralInformation) :
                     new VerticalDrawer(MemberReportData, ReportGeneralInformation);
             }

@@ -3,9 +3,9 @@ using QualaRio.Connections.Interface;
 using QualaRio.Connections.Utils;
 using AlveRen;
 using Resources;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Linq;
 
 namespace LanvaNor.Tables
@@ -22,9 +22,9 @@ namespace LanvaNor.Tables
 
         private IFullLengthConnection Pattern { get; set; }
 
-        public override void DisplayTable(MigraDoc.DocumentObjectModel.Tables.Table table)
+        public override void DisplayTable(MigraDocCore.DocumentObjectModel.Tables.Table table)
         {
-            if (Results.connectionType == ConnectionTypeEnum.ConnectionTypeNone)
+            if (Results.connectionType == ConnectionTypeEnum.NOCONNECTION)
                 return;
             
             // Pattern must be built before the header and diagram, since the image file and both
