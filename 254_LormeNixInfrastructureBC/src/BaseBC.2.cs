@@ -189,6 +189,85 @@ namespace LormeNix.Infrastructure.BC
         }
 
         /// <summary>
+        /// Single-entity saves run as the bulk ones do: validate, before-hook, the DAC, then the
+        /// after-hook; a conflict or an exception comes back as a broken rule.
+        /// </summary>
+        public virtual List<BrokenRule> Insert(BaseEntity entity, Type parentType, Guid parentId, long? parentDatabaseId = null)
+        {
+            var rules = new List<BrokenRule>();
+            try
+            {
+                rules.AddRange(ValidateForDatabaseInsert(entity));
+                rules.AddRange(ValidateForDatabaseInsert(entity, parentType, parentId, parentDatabaseId));
+                if (rules.Count == 0)
+                {
+                    BeforeDatabaseInsert(entity);
+                    this.DAC.Insert((TEntity)entity, parentType, parentId, parentDatabaseId);
+                    rules.AddRange(AfterDatabaseInsert(entity));
+                }
+            }
+            catch (Exception exception)
+            {
+                rules.Add(HandleException(exception));
+            }
+            return rules;
+        }
+
+        public virtual List<BrokenRule> Update(BaseEntity entity)
+        {
+            var rules = new List<BrokenRule>();
+            try
+            {
+                rules.AddRange(ValidateForDatabaseUpdate(entity));
+                if (rules.Count == 0)
+                {
+                    BeforeDatabaseUpdate(entity);
+                    if (!this.DAC.Update((TEntity)entity))
+                    {
+                        rules.AddRange(GetUpdatedEntity((TEntity)entity, false));
+                    }
+                    if (rules.Count == 0)
+                    {
+                        rules.AddRange(AfterDatabaseUpdate(entity));
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                rules.Add(HandleException(exception));
+            }
+            return rules;
+        }
+
+        public virtual List<BrokenRule> Delete(BaseEntity entity)
+        {
+            var rules = new List<BrokenRule>();
+            try
+            {
+                rules.AddRange(ValidateForDatabaseDelete(entity));
+                if (rules.Count == 0)
+                {
+                    BeforeDatabaseDelete(entity);
+                    IList<BrokenRule> failed = this.DAC.Delete(entity);
+                    if (failed.Count > 0)
+                    {
+                        var conflicts = GetUpdatedEntity((TEntity)entity, true).ToList();
+                        rules.AddRange(conflicts.Count > 0 ? conflicts : failed);
+                    }
+                    if (rules.Count == 0)
+                    {
+                        rules.AddRange(AfterDatabaseDelete(entity));
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                rules.Add(HandleException(exception));
+            }
+            return rules;
+        }
+
+        /// <summary>
         /// This does a quick check to see if the entity is unique.  This will get overridden
         /// in most of the BCs.
         /// </summary>

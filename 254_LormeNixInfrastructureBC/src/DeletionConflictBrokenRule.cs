@@ -19,5 +19,8 @@ namespace LormeNix.Infrastructure.BC
             : base(entity, Resources.Entity_Already_Deleted)
         {
         }
+
+        /// <summary>Id of the entity that was deleted.</summary>
+        public Guid EntityId => ((BaseEntity)ValidatedObject).Id;
     }
 }

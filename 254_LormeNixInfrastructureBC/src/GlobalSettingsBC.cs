@@ -64,6 +64,11 @@ namespace LormeNix.Infrastructure.BC
             return result;
         }
 
+        private GlobalSetting GetMostRecentSetting(Guid id)
+        {
+            return this.DAC.Get(id);
+        }
+
         private string GetStringSetting(Guid id)
         {
             GlobalSetting setting = GetMostRecentSetting(id);
@@ -228,6 +233,45 @@ namespace LormeNix.Infrastructure.BC
             return response;
         }
         #endregion Not supported IEntityBC methods
+
+        #region Saved as GlobalSetting rows
+        public List<BrokenRule> Insert(BaseEntity entity)
+        {
+            return Insert(entity, null, Guid.Empty);
+        }
+
+        public List<BrokenRule> Insert(BaseEntity entity, Type parentType, Guid parentId, long? parentDatabaseId = null)
+        {
+            return SaveAsGlobalSetting(entity, (bc, setting) => bc.Insert(setting, parentType, parentId, parentDatabaseId));
+        }
+
+        public List<BrokenRule> Update(BaseEntity entity)
+        {
+            return SaveAsGlobalSetting(entity, (bc, setting) => bc.Update(setting));
+        }
+
+        public List<BrokenRule> Delete(BaseEntity entity)
+        {
+            return SaveAsGlobalSetting(entity, (bc, setting) => bc.Delete(setting));
+        }
+
+        public IEnumerable<BaseEntity> CreateEntities(TypedDataReader dataReader)
+        {
+            return BCHelper.GetBC<GlobalSettingsBC, GlobalSetting>(this.DataContext).CreateEntities(dataReader)
+                .Select(setting => (BaseEntity)ConvertFromGlobalSetting((GlobalSetting)setting)).ToList();
+        }
+
+        /// <summary>
+        /// The setting is saved as its GlobalSetting row, whose new TimeStamp it takes back.
+        /// </summary>
+        private List<BrokenRule> SaveAsGlobalSetting(BaseEntity entity, Func<GlobalSettingsBC, GlobalSetting, List<BrokenRule>> save)
+        {
+            GlobalSetting globalSetting = ConvertToGlobalSetting((TSetting)entity);
+            List<BrokenRule> brokenRules = save(BCHelper.GetBC<GlobalSettingsBC, GlobalSetting>(this.DataContext), globalSetting);
+            entity.TimeStamp = globalSetting.TimeStamp;
+            return brokenRules;
+        }
+        #endregion Saved as GlobalSetting rows
 
 		/// <summary>
 		/// This method converts the given setting to object to the generic global setting that way it can be saved

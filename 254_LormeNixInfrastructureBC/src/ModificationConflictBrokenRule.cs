@@ -29,6 +29,9 @@ namespace LormeNix.Infrastructure.BC
             _timeStamp = timeStamp;
         }
 
+        /// <summary>Id of the entity that was modified.</summary>
+        public Guid EntityId => ((BaseEntity)ValidatedObject).Id;
+
         /// <summary>
         /// Expected time stamp when entity was updated.
         /// </summary>

@@ -104,10 +104,10 @@ namespace LormeNix.Infrastructure.BC
 		private void Update(Guid settingsId, SettingsOwnerType ownerType, Guid? ownerId, string dataType, SettingStorageMode mode, string xml, MemoryBlob blob, string dataVersion)
 		{
 			// Callers can't write vendor-owned rows through UpdateSettings. LormeNix ownership is
-			// downgraded to SysAdmin, and only UpdateLormeNix writes LormeNix rows.
+			// downgraded to System, and only UpdateLormeNix writes LormeNix rows.
 			if (ownerType == SettingsOwnerType.LormeNix)
 			{
-				ownerType = SettingsOwnerType.SysAdmin;
+				ownerType = SettingsOwnerType.System;
 			}
 			_dac.Update(settingsId, ownerType, ownerId, dataType, mode, xml, blob, dataVersion);
 		}
@@ -119,14 +119,14 @@ namespace LormeNix.Infrastructure.BC
 		internal void UpdateLormeNix<T>(Guid settingsId, T data)
 		{
 			MemoryBlob blob = SerializationHelper.ToBlob(data);
-			_dac.Update(settingsId, SettingsOwnerType.LormeNix, default(Guid?), typeof(T).FullName, SettingStorageMode.MemoryBlob, null, blob,  null);
+			_dac.Update(settingsId, SettingsOwnerType.LormeNix, default(Guid?), typeof(T).FullName, SettingStorageMode.Binary, null, blob,  null);
 		}
 
 		private void Delete(Guid? settingsId, Guid? ownerId)
 		{
-			// Deletes only SysAdmin-owned rows. A null settingsId or ownerId is passed through to
+			// Deletes only System-owned rows. A null settingsId or ownerId is passed through to
 			// the DAC unchanged.
-			_dac.Delete(settingsId, SettingsOwnerType.SysAdmin, ownerId);
+			_dac.Delete(settingsId, SettingsOwnerType.System, ownerId);
 		}
 
 		/// <summary>

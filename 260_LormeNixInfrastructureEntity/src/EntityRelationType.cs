@@ -8,6 +8,11 @@ namespace LormeNix.Infrastructure.Entity
     None = 0,
     Child,
     ManyToManyRelation,
-    OrderedManyToManyRelation
+    OrderedManyToManyRelation,
+    // A field referring to its parent entity (the manager BCs, part 263), and the changes of a
+    // many-to-many relation whose update information the controllers (part 254) look up.
+    Parent,
+    ManyToManyNodeAdded,
+    ManyToManyNodeDeleted
   }
 }

@@ -70,7 +70,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
             // Filled by the data-access call with the database's current time, so hang checks
             // compare against the server clock rather than this machine's.
             var timeStamp = new DateTime();      // local version of time stamp on global entity lock
-            EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, ref timeStamp);
+            EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, out timeStamp);
             if (existingEntityLock == null)
             {
                 // No entity lock records for this entity
@@ -117,7 +117,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
             else
             {
                 // If there were entity lock records belonging to someone else then indicate the entity is locked.
-                entityLock.LockResult = LockResult.AlreadyLocked;   // 4;
+                entityLock.LockResult = LockResult.FailToGetLock;   // 4;
                 // The owner's login name is returned so the caller can say who holds the lock.
                 entityLock.LockInfo = existingEntityLock.LockOwnerLoginName;
             }
@@ -134,7 +134,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
         {
             // LockResult is a flag set: a request that never held the lock, was refused, or was
             // rescinded is removed outright; any other state is saved back, not deleted.
-            if (entityLock.LockResult == LockResult.NotLocked || (entityLock.LockResult & LockResult.AlreadyLocked) == LockResult.AlreadyLocked || (entityLock.LockResult & LockResult.UnlockedRescinded) == LockResult.UnlockedRescinded)
+            if (entityLock.LockResult == LockResult.NotLocked || (entityLock.LockResult & LockResult.FailToGetLock) == LockResult.FailToGetLock || (entityLock.LockResult & LockResult.LockRescinded) == LockResult.LockRescinded)
             {
                 _dac.DeleteEntityLock(entityLock);
                 // Since lock is unlocked there's no point in refreshing it.
@@ -182,7 +182,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
             // instead of adding a second record.
             if (rescindLock != null)
             {
-                rescindLock.LockResult = LockResult.UnlockedNoError;  // 1
+                rescindLock.LockResult = LockResult.EditLock;  // 1
                 rescindLock.LockInfo = string.Empty;
                 _dac.RefreshLock(rescindLock);
                 newLock = rescindLock;
@@ -190,7 +190,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
             else //not rescindlock so just save
             {
                 // Save entity lock with an unlocked status.
-                entityLock.LockResult = LockResult.UnlockedNoError; //1;
+                entityLock.LockResult = LockResult.EditLock; //1;
                 entityLock.LockInfo = string.Empty;
                 newLock = _dac.SaveEntityLock(entityLock);
             }
@@ -235,13 +235,13 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
             if (rescindLock != null)
             {
                 // Unlocked lock is for entity
-                EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, ref timeStamp);
+                EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, out timeStamp);
                 // No one else holds the entity now, so the rescinded lock is turned back into a
                 // normal unlocked-no-error lock.
                 if (existingEntityLock == null)
                 {
                     rescindLock.LockInfo = string.Empty;
-                    rescindLock.LockResult = LockResult.UnlockedNoError;    // 1;
+                    rescindLock.LockResult = LockResult.EditLock;    // 1;
                     rescindLock = _dac.RefreshLock(rescindLock);
                 }
                 else 
@@ -260,7 +260,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
 
             // Actual entity lock is what should be refreshed
             {
-                EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, ref timeStamp);
+                EntityLock existingEntityLock = _dac.GetEntityLock(entityLock.LockedEntityIdList, out timeStamp);
                 // The stored lock must match login, machine, process and shell to be refreshed;
                 // any difference means another holder.
                 if (existingEntityLock != null)
@@ -285,7 +285,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
                         else
                         {
                             // If there were entity lock records belonging to someone else then indicate the entity is locked.
-                            entityLock.LockResult = LockResult.AlreadyLocked;
+                            entityLock.LockResult = LockResult.FailToGetLock;
                             entityLock.LockInfo = existingEntityLock.LockOwnerLoginName;
                         }
                     }
@@ -303,7 +303,7 @@ namespace LormeNix.Infrastructure.SoftLocking.BC
                     // It means that the user is working on an entity but the entity was never locked.
                     // Lock the entity now.
                     // Assuming working on an existing item
-                    entityLock.LockResult = LockResult.UnlockedNoError; //1;
+                    entityLock.LockResult = LockResult.EditLock; //1;
                     entityLock.LockInfo = string.Empty;
                     // Refreshing an entity with no lock record creates one, so a caller can still
                     // hold a lock after cleanup removed it.

@@ -22,6 +22,7 @@ namespace LormeNix.Infrastructure.SoftLocking.DAC
     {
         #region Member Variables
         private static readonly string GetEntityLockSql = "[LormeNix].[Get_EntityLock]";
+        private static readonly string GetAllEntityLocksSql = "[LormeNix].[Get_AllEntityLocks]";
         private static readonly string GetRescindedEntityLockSql = "[LormeNix].[Get_EntityLockRescinded]";
         private static readonly string UpdateEntityLockRefreshSql = "[LormeNix].[Update_EntityLockRefresh]";
         private static readonly string InsertEntityLockSql = "[LormeNix].[Insert_EntityLock]";
@@ -80,6 +81,32 @@ namespace LormeNix.Infrastructure.SoftLocking.DAC
                     }
 
                     return _returnValue;
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.Instance.ProcessException(ex);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Every lock row held now, for the administrator's view of the locks.
+        /// </summary>
+        public IEnumerable<EntityLock> GetAllEntityLocks()
+        {
+            try
+            {
+                Database _database = DatabaseFactoryWrapper.CreateDatabase(_context);
+                using (DbCommand _command = DACHelper.CreateCommand(_database, GetAllEntityLocksSql, true))
+                using (TypedDataReader _dataReader = new TypedDataReader(DACHelper.ExecuteReader(_context, _database, _command)))
+                {
+                    var _locks = new List<EntityLock>();
+                    while (_dataReader.Read())
+                    {
+                        _locks.Add(CreateEntityLock(_dataReader));
+                    }
+                    return _locks;
                 }
             }
             catch (Exception ex)

@@ -9,6 +9,8 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
 	[Flags]
 	public enum LockResult : byte
 	{
+		// No flag: a lock request that holds nothing (the soft-lock controller, part 254).
+		NotLocked = 0,
 		EditLock = 0x1,
 		CheckoutLock = 0x2,
 		FailToGetLock = 0x4,
