@@ -1,3 +1,5 @@
+using LormeNix.Foundation.Utilities.Collections;
+
 namespace LormeNix.Infrastructure.Entity
 {
   /// <summary>
@@ -11,6 +13,27 @@ namespace LormeNix.Infrastructure.Entity
     {
       _cache = cache;
       _isModified = isModified;
+    }
+
+    /// <summary>
+    /// A context whose own side is the modified one, compared against the cache.
+    /// </summary>
+    public ChangedEntityContext(IReadOnlyEntityCache cache)
+      : this(cache, true)
+    {
+    }
+
+    /// <summary>
+    /// The changes that bring original up to modified; either may be null (an insert, a delete).
+    /// </summary>
+    public LinkedCollection<ChangedEntity> GetChanges(BaseEntity original, BaseEntity modified)
+    {
+      return ChangedEntityHelper.GetChanges(this, modified, original);
+    }
+
+    public LinkedCollection<ChangedEntity> GetChanges(IEntityCollection original, IEntityCollection modified)
+    {
+      return ChangedEntityHelper.GetChanges(this, modified, original);
     }
 
     public bool IsModified

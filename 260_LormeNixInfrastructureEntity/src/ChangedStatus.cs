@@ -21,6 +21,12 @@ namespace LormeNix.Infrastructure.Entity
     /// The status is not known, as for an entity with no change of its own: its children are not
     /// reported as added or removed with it.
     /// </summary>
-    Unknown
+    Unknown,
+    /// <summary>
+    /// The id mapper (part 263): an entity replaced under its id by another instance, and an
+    /// entity added to a many-to-many relation rather than created.
+    /// </summary>
+    Replaced,
+    RelationAdded
   }
 }

@@ -388,7 +388,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             // database.
             if (entities == null)
             {
-                rtn.UpdatedEntityStatus = UpdatedEntityStatus.CacheRequired;
+                rtn.UpdatedEntityStatus = UpdatedEntityStatus.EntityNotFoundInBatchLoadCache;
                 return rtn;
             }
 

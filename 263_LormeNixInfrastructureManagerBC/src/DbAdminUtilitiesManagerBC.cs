@@ -19,7 +19,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             // operations share no transaction state between calls.
             DbRoleCheckSettings tmpSettings =
                 tManager.ExecuteMethodInNonEntityBC<DbRoleCheckSettings, DbAdminUtilitiesBC>(
-                    DbAdminUtilitiesBC.CustomFunction.CheckDatabaseRoleMembership,
+                    DbAdminUtilitiesBC.CustomFunction.CheckRoleMembership,
                     new object[] { roleCheckSettings });
 
             // Only these three fields are copied back into the caller's settings, so any other

@@ -25,17 +25,17 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             TransactionManager transactionManager = new TransactionManager(context);
 
-            return transactionManager.ExecuteCustomFunction<string, DbVersionSettings>(DbVersionSettingsBC.CustomFunction.GetDbVersion);
+            return transactionManager.ExecuteCustomFunction<string, DbVersionSettings>(DbVersionSettingsBC.CustomFunction.GetDatabaseManagementSystemVersion);
         }
 
         public static string GetResourceString(DataContextMode mode)
         {
-            if (mode == DataContextMode.None)
+            if (mode == DataContextMode.UseDefault)
             {
                 // A None mode is resolved from the current database state, so the caller gets the
                 // failover text whenever the factory is failed over or in dual mode.
                 mode = (DatabaseFactoryWrapper.IsFailedOver || DatabaseFactoryWrapper.InDualMode) ? 
-                    DataContextMode.Failover : DataContextMode.Regular;
+                    DataContextMode.UseSecondary : DataContextMode.UsePrimary;
             }
 
             // Resource keys take the form "<enum type name>_<member name>", so renaming either the

@@ -59,7 +59,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             // The provider id goes into Id and the data id is stored as its string form.
             CustomDependencyData customData = new CustomDependencyData
             {
-                DepType = DependencyType.ProviderType,
+                DepType = DependencyType.CustomData,
                 DepArea = depArea,
                 Id = providerId,
                 DataId = dataId.ToString()

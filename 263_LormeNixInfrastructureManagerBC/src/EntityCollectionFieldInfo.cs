@@ -7,6 +7,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+// Both namespaces above hold a NotNull attribute; the suite's own is meant here.
+using NotNullAttribute = LormeNix.Infrastructure.Common.NotNullAttribute;
 
 namespace LormeNix.Infrastructure.ManagerBC
 {
@@ -71,15 +73,15 @@ namespace LormeNix.Infrastructure.ManagerBC
             if (attr != null && ChildIsRootEntity)
             {
                 _associateChildrenAttribute = attr;
-                // A blank OrderFieldName means an unordered Many relation; otherwise the relation
+                // A blank OrderFieldName means an unordered many-to-many relation; otherwise the relation
                 // is ordered.
-                _entityRelationType = string.IsNullOrWhiteSpace(attr.OrderFieldName) ? EntityRelationType.Many : EntityRelationType.Order;
+                _entityRelationType = string.IsNullOrWhiteSpace(attr.OrderFieldName) ? EntityRelationType.ManyToManyRelation : EntityRelationType.OrderedManyToManyRelation;
             }
             else
             {
-                // A missing attribute or a non-root child always gives One, and the attribute is
+                // A missing attribute or a non-root child always gives Child, and the attribute is
                 // then not kept.
-                _entityRelationType = EntityRelationType.One;
+                _entityRelationType = EntityRelationType.Child;
             }
         }
 

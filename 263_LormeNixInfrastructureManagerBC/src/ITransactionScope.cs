@@ -9,7 +9,7 @@ namespace LormeNix.Infrastructure.ManagerBC
     /// <summary>
     /// Interface for the transaction scope
     /// </summary>
-    internal interface ITransactionScope : IDisposableEvent
+    internal interface ITransactionScope : IDisposableEvent, System.IDisposable
     {
         /// <summary>
         /// Commits the transaction

@@ -150,7 +150,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             {
                 removed = _mapper.Remove(id);
 
-                OnIdMapperChanged(entity, ChangedStatus.Deleted);
+                OnIdMapperChanged(entity, ChangedStatus.Removed);
             }
 
             return removed;
@@ -158,12 +158,12 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         public void Add(BaseEntity entity)
         {
-            Add(entity, ChangedStatus.Unchanged);
+            Add(entity, ChangedStatus.Ignore);
         }
 
         public void AddCreateEntity(BaseEntity entity)
         {
-            Add(entity, ChangedStatus.Created);
+            Add(entity, ChangedStatus.Added);
         }
         #endregion
 
@@ -224,7 +224,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             _mapper.Clear();
             foreach (var value in values)
             {
-                OnIdMapperChanged(value, ChangedStatus.Deleted);
+                OnIdMapperChanged(value, ChangedStatus.Removed);
             }
         }
 
@@ -279,7 +279,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 throw new ArgumentException(string.Format("The submitted key [{0}] does not match the id on the submitted entity [{1}].", key, value.Id));
             }
 
-            // Always goes through the Unchanged path, so SetValue never raises Created.
+            // Always goes through the Ignore path, so SetValue never raises Added.
             Add(value);
 
             return true;

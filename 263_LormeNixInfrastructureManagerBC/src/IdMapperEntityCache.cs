@@ -13,10 +13,13 @@ namespace LormeNix.Infrastructure.ManagerBC
     /// </summary>
     public class IdMapperEntityCache<TEntity> : EntityCache<TEntity> where TEntity : BaseEntity
     {
-        /// <summary>
-        /// This field is never assigned in this class, so it must be set before any member is used.
-        /// </summary>
-        private ICache<Guid, BaseEntity> _idMapper;
+        private readonly ICache<Guid, BaseEntity> _idMapper;
+
+        public IdMapperEntityCache(IEntityCacheFactory factory)
+            : base(factory)
+        {
+            _idMapper = IdMapper.Instance;
+        }
 
         public override int Count
         {

@@ -174,12 +174,12 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         public static EntityLock GetCheckoutLockOnEntity(Guid entityId, string shellId, Type entityType, string checkoutFilePath)
         {
-            return GetLockOnEntity(LockResult.Checkout, (el) => el.IsCheckoutLock, entityId, shellId, entityType, checkoutFilePath);
+            return GetLockOnEntity(LockResult.CheckoutLock, (el) => el.IsCheckoutLock, entityId, shellId, entityType, checkoutFilePath);
         }
 
         public static EntityLock GetExportLockOnEntity(Guid entityId, string shellId, Type entityType)
         {
-            return GetLockOnEntity(LockResult.Export, (el) => el.IsExportLock, entityId, shellId, entityType, string.Empty);
+            return GetLockOnEntity(LockResult.ExportLock, (el) => el.IsExportLock, entityId, shellId, entityType, string.Empty);
         }
 
         /// <summary>
@@ -188,9 +188,9 @@ namespace LormeNix.Infrastructure.ManagerBC
         /// </summary>
         public static void UnlockEntity(EntityLock entityLock)
         {
-            entityLock.LockResult &= ~LockResult.Edit;
+            entityLock.LockResult &= ~LockResult.EditLock;
             EntityLock entityAfterUnlock = TransactionManager.DefaultInstance.UnlockEntity(entityLock);
-            if (entityAfterUnlock == null || entityAfterUnlock.LockResult == LockResult.Checkout || entityAfterUnlock.LockResult == LockResult.Export)
+            if (entityAfterUnlock == null || entityAfterUnlock.LockResult == LockResult.CheckoutLock || entityAfterUnlock.LockResult == LockResult.ExportLock)
             {
                 _entityLocks.Remove(entityLock);
             }
@@ -200,7 +200,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             if (entityLock.IsCheckoutLock)
             {
-                return RemoveLock(entityLock, LockResult.Checkout);
+                return RemoveLock(entityLock, LockResult.CheckoutLock);
             }
             return entityLock;
         }
@@ -209,7 +209,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             if (entityLock.IsExportLock)
             {
-                return RemoveLock(entityLock, LockResult.Export);
+                return RemoveLock(entityLock, LockResult.ExportLock);
             }
             return entityLock;
         }
@@ -331,7 +331,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                                 System.Threading.Thread.CurrentPrincipal.Identity.Name,
                                 Environment.MachineName,
                                 processId,
-                                LockResult.Edit,
+                                LockResult.EditLock,
                                 lockOwnerShellId,
                                 checkoutFilePath);
         }
@@ -371,7 +371,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                                             System.Threading.Thread.CurrentPrincipal.Identity.Name,
                                             Environment.MachineName,
                                             processId,
-                                            LockResult.None,
+                                            LockResult.NotLocked,
                                             shellId,
                                             localLock.LockCheckoutPath);
                     }

@@ -9,7 +9,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace LormeNix.Infrastructure.ManagerBC
 {
-   internal class LormeNixTransactionScope : DisposableObject, ITransactionScopedDataContext
+   internal class LormeNixTransactionScope : DisposableObject, ITransactionScopedDataContext, ITransactionScope
    {
       /// <summary>
       /// The context is passed by ref because the outermost scope replaces the caller's context

@@ -72,7 +72,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             if (type == null || type.BaseType.IsGenericType == false)
                 throw new ArgumentException("Type passed has to be derive from a generic type.");
 
-            Type entityType = type.BaseType.GetGenericArgumentType();
+            Type entityType = ReflectionHelper.GetGenericArgumentType(type.BaseType);
 
             return entityType.Name;
         }

@@ -86,7 +86,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
             // Only newly created entities are registered with the IdMapper. Entities added through
             // AddToMap are cached without that registration.
-            if (status == ChangedStatus.Created)
+            if (status == ChangedStatus.Added)
             {
                 IdMapper.Instance.AddCreateEntity(entity);
             }
@@ -115,7 +115,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 throw new ArgumentNullException("cache");
             }
 
-            return AddToMap(entity, ChangedStatus.Created, cache);
+            return AddToMap(entity, ChangedStatus.Added, cache);
         }
 
         #endregion
@@ -470,10 +470,10 @@ namespace LormeNix.Infrastructure.ManagerBC
                     changesByStatus[change.Status].Add(change);
                 }
             }
-            if (changesByStatus.ContainsKey(ChangedStatus.UpdatedStatus))
-                sortedList.AddRange(changesByStatus[ChangedStatus.UpdatedStatus]);
-            if (changesByStatus.ContainsKey(ChangedStatus.Created))
-                sortedList.AddRange(changesByStatus[ChangedStatus.Created]);
+            if (changesByStatus.ContainsKey(ChangedStatus.Modified))
+                sortedList.AddRange(changesByStatus[ChangedStatus.Modified]);
+            if (changesByStatus.ContainsKey(ChangedStatus.Added))
+                sortedList.AddRange(changesByStatus[ChangedStatus.Added]);
             if (changesByStatus.ContainsKey(ChangedStatus.Removed))
                 sortedList.AddRange(changesByStatus[ChangedStatus.Removed]);
             if (manyToManyList != null)
@@ -901,7 +901,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             foreach (ChangedEntity change in changes)
             {
                 // Only status updates are announced. Created and removed entities are not sent.
-                if (change.Entity != null && change.Status == ChangedStatus.UpdatedStatus)
+                if (change.Entity != null && change.Status == ChangedStatus.Modified)
                 {
                     Guid id = change.Entity.Id;
                     try
@@ -1033,13 +1033,13 @@ namespace LormeNix.Infrastructure.ManagerBC
             {
                 switch (_change.Status)
                 {
-                    case ChangedStatus.Created:
+                    case ChangedStatus.Added:
                         Add();
                         break;
                     case ChangedStatus.Removed:
                         Remove();
                         break;
-                    case ChangedStatus.UpdatedStatus:
+                    case ChangedStatus.Modified:
                         Modify();
                         break;
                 }
@@ -1683,7 +1683,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 else if (currentChange.Entity != null && numStatuses > 1)
                 {
                     // create by type index
-                    if (currentChange.Status == ChangedStatus.UpdatedStatus || IsAddedChange(currentChange))
+                    if (currentChange.Status == ChangedStatus.Modified || IsAddedChange(currentChange))
                     {
                         bool currentChangeIsAdded = IsAddedChange(currentChange);
                         string currentType = currentChange.ChildTypeName;
@@ -1699,7 +1699,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                                 .Where(ce => ce.Entity != null && ce.ChildTypeName == currentType)
                                 .SelectMany(c => GetIndicesOf(indexMap, c.Entity.Id))
                                 .GroupBy(c => changes[c].Status)
-                                .Select(c => Tuple.Create(c.Key, c.Where(x => c.Key == ChangedStatus.UpdatedStatus || indicesOfRemovals.Contains(x)).ToArray())).ToArray()
+                                .Select(c => Tuple.Create(c.Key, c.Where(x => c.Key == ChangedStatus.Modified || indicesOfRemovals.Contains(x)).ToArray())).ToArray()
                                 ;
 
                             typeToChangeIndices.Add(currentType, relevantChanges);
@@ -1708,7 +1708,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                         // for each type+status combined list
                         foreach (Tuple<ChangedStatus, int[]> indexList in relevantChanges)
                         {
-                            bool statusIsUpdateAndCurrentIsAdd = (indexList.Item1 == ChangedStatus.UpdatedStatus) && currentChangeIsAdded;
+                            bool statusIsUpdateAndCurrentIsAdd = (indexList.Item1 == ChangedStatus.Modified) && currentChangeIsAdded;
 
                             // if there is a deletion or a status isn't going to be able to create many to many relations later
                             if (indicesOfRemovals.Any() || statusIsUpdateAndCurrentIsAdd)
@@ -1759,7 +1759,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         private static bool IsAddedChange(ChangedEntity entity)
         {
-            return entity.Status == ChangedStatus.Created || entity.Status == ChangedStatus.RelationAdded;
+            return entity.Status == ChangedStatus.Added || entity.Status == ChangedStatus.RelationAdded;
         }
 
         private static IList<int> GetIndicesOf(MultiMap<Guid, int> changes, Guid id)

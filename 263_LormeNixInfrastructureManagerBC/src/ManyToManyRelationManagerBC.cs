@@ -220,7 +220,7 @@ namespace LormeNix.Infrastructure.ManagerBC
       // cast straight to Guid[].
       Guid[] childrenIds =
           (Guid[])TransactionManager.DefaultInstance.ExecuteCustomFunction(
-              ManyToManyRelationBC.CustomFunction.GetIdsByParent,
+              ManyToManyRelationBC.CustomFunction.GetManyToManyEntityByContainerId,
               typeof(ManyToManyRelation),
               parentId,
               attr);

@@ -254,6 +254,73 @@ namespace LormeNix.Infrastructure.ManagerBC
     }
 
     /// <summary>
+    /// Gets the entity: the cached instance, else the batch-loaded one, else the database's. A new
+    /// instance is cached before it is realized, so recursive loads find it; one that fails to
+    /// realize is taken out again and null is returned.
+    /// </summary>
+    public TEntity Get(Guid id, long? databaseId = null)
+    {
+      TEntity entity = Lookup(id);
+      if (entity != null)
+      {
+        return entity;
+      }
+
+      bool loadFromDB;
+      entity = GetBatchLoadedEntity(id, false, out loadFromDB);
+      if (loadFromDB)
+      {
+        entity = (TEntity)new TransactionManager(DAC.DataContext).Get(_entityType, id, databaseId);
+      }
+      if (entity == null)
+      {
+        return null;
+      }
+
+      AddToMap(entity);
+      DisableNotification();
+      try
+      {
+        if (Realize(entity))
+        {
+          return entity;
+        }
+      }
+      finally
+      {
+        EnableNotification();
+      }
+      RemoveFromMap(entity);
+      return null;
+    }
+
+    /// <summary>
+    /// The cached instance, else a shallow one (batch-loaded or read), which is not cached.
+    /// </summary>
+    public TEntity GetShallowIfNotInCache(Guid id, out bool loadedFromDB)
+    {
+      loadedFromDB = false;
+      TEntity entity = Lookup(id);
+      if (entity == null)
+      {
+        entity = GetBatchLoadedEntity(id, true, out loadedFromDB);
+        if (loadedFromDB)
+        {
+          entity = (TEntity)new TransactionManager(DAC.DataContext).Get(_entityType, id);
+        }
+      }
+      return entity;
+    }
+
+    /// <summary>
+    /// The root entities tied to this one that are not its associates; none by default.
+    /// </summary>
+    public virtual IList<BaseEntity> GetNonAssociateRootEntities(BaseEntity entity)
+    {
+      return null;
+    }
+
+    /// <summary>
     /// Lookups the specified entity id.
     /// </summary>
     /// <param name="id">The id.</param>
@@ -328,10 +395,10 @@ namespace LormeNix.Infrastructure.ManagerBC
     /// <returns>An array of <see cref="ChangedEntity"/>.</returns>
     protected ChangedEntity[] GetHistoryRecordChanges(IEnumerable<HistoryRecord> historyRecords)
     {
-      // Every history record becomes a Created change; an empty sequence yields no extra changes.
+      // Every history record becomes an Added change; an empty sequence yields no extra changes.
       return
         historyRecords.Select(
-          (HistoryRecord record) => new ChangedEntity(record, ChangedStatus.Created)).ToArray();
+          (HistoryRecord record) => new ChangedEntity(record, ChangedStatus.Added)).ToArray();
     }
 
     /// <summary>
@@ -379,8 +446,8 @@ namespace LormeNix.Infrastructure.ManagerBC
       ChangedEntity[] changes = ManagerBCHelper.MergeChangedEntities(
         entityChanges,
         recordChanges);
-      // Validation is skipped here; Insert and Update check no business rules before saving.
-      return UpdateChangesInternal(changes, skipValidation: true);
+      // The changes are sorted for saving (the entity before its history records).
+      return UpdateChangesInternal(changes, autoSort: true);
     }
 
     /// <summary>
@@ -423,7 +490,7 @@ namespace LormeNix.Infrastructure.ManagerBC
       }
 
       var changes = GetChanges(entity, historyRecords);
-      return UpdateChangesInternal(changes, skipValidation: true);
+      return UpdateChangesInternal(changes, autoSort: true);
     }
 
     /// <summary>
@@ -476,7 +543,7 @@ namespace LormeNix.Infrastructure.ManagerBC
       ChangedEntity[] changes = ManagerBCHelper.MergeChangedEntities(
         entityChanges,
         recordChanges);
-      return UpdateChangesInternal(changes, skipValidation: true);
+      return UpdateChangesInternal(changes, autoSort: true);
     }
 
     /// <summary>
@@ -606,6 +673,21 @@ namespace LormeNix.Infrastructure.ManagerBC
     List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity)
     {
       return Delete((TEntity)entity);
+    }
+
+    List<BrokenRule> IRootEntityManagerBC.Insert(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+    {
+      return Insert((TEntity)entity, historyRecords);
+    }
+
+    List<BrokenRule> IRootEntityManagerBC.Update(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+    {
+      return Update((TEntity)entity, historyRecords);
+    }
+
+    List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+    {
+      return Delete((TEntity)entity, historyRecords);
     }
 
     Guid[] IRootEntityManagerBC.GetIdsByParent(Type parentType, Guid parentId)

@@ -33,7 +33,7 @@ namespace LormeNix.Infrastructure.ManagerBC
       {
          // This uses the shared default transaction manager rather than one built from a
          // caller-supplied context, so it always reads through the default data context.
-         MemoryBlob memoryBlob = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<MemoryBlob, SettingsBC>(SettingsBC.CustomFunction.GetLormeNixSettingsBlob, settingsId);
+         MemoryBlob memoryBlob = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<MemoryBlob, SettingsBC>(SettingsBC.CustomFunction.GetLormeNixSettings, settingsId);
          // The blob is turned back into T by the serialization helper, so T must match the type
          // that was serialized into the blob.
          return SerializationHelper.ToObject<T>(memoryBlob);
@@ -52,7 +52,7 @@ namespace LormeNix.Infrastructure.ManagerBC
          // A new manager is created per call, bound to the given context; if that context is an
          // open transaction scope, the read takes part in it.
          TransactionManager tsm = new TransactionManager(context);
-         MemoryBlob MemoryBlob = tsm.ExecuteMethodInNonEntityBC<MemoryBlob, SettingsBC>(SettingsBC.CustomFunction.GetBlobSettings, settingsId, ownerId, useHierarchy);
+         MemoryBlob MemoryBlob = tsm.ExecuteMethodInNonEntityBC<MemoryBlob, SettingsBC>(SettingsBC.CustomFunction.GetSettings, settingsId, ownerId, useHierarchy);
          return SerializationHelper.ToObject<T>(MemoryBlob);
       }
 
@@ -155,7 +155,7 @@ namespace LormeNix.Infrastructure.ManagerBC
          TransactionManager tsm = new TransactionManager( context );
 
          // The result is whatever sequence the business component returns.
-         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>( SettingsBC.CustomFunction.GetSettingsData, settingsIds , ownerIds );
+         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>( SettingsBC.CustomFunction.GetMultipleSettings, settingsIds , ownerIds );
       }
 
       public static SqlBinary GetTimestamp( IDataContext context, Guid settingsId, SettingsOwnerType ownerType, Guid? ownerId )
@@ -196,14 +196,14 @@ namespace LormeNix.Infrastructure.ManagerBC
       public static IEnumerable<SettingsData> GetSettingsByOwnerType(IDataContext context, Guid settingsId, SettingsOwnerType ownerType)
       {
          TransactionManager tsm = new TransactionManager(context);
-         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsByType, settingsId, ownerType);
+         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsByIDAndOwnerType, settingsId, ownerType);
       }
 
 
       public static IEnumerable<SettingsData> GetSettingsByOwnerIds(IEnumerable<Guid> settingsIds, IEnumerable<Guid> ownerIds)
       {
          TransactionManager tsm = new TransactionManager(DataContextBuilder.DefaultContext);
-         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsByOwnerTypes, settingsIds, ownerIds);
+         return tsm.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsByOwnerIds, settingsIds, ownerIds);
       }
 
       /// <summary>
@@ -298,7 +298,7 @@ namespace LormeNix.Infrastructure.ManagerBC
          // storage mode.
          string xml = string.Empty;
          var dataType = string.Empty;
-         var mode = SettingStorageMode.Unset;
+         var mode = SettingStorageMode.None;
 
          if (data != null)
          {

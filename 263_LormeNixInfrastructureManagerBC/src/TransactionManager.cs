@@ -522,7 +522,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                         {
                             // Marks the change as unchanged so the entity is not treated as
                             // pending again.
-                            changes[i].Status = ChangedStatus.Unchanged; 
+                            changes[i].Status = ChangedStatus.Ignore; 
                         }
                     }
                 }

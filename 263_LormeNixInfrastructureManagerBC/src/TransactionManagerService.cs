@@ -414,7 +414,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                     }
                 }
             }
-            result.IgnoreChanges = changes.Select(c => c.Status == ChangedStatus.None).ToArray();
+            result.IgnoreChanges = changes.Select(c => c.Status == ChangedStatus.Ignore).ToArray();
 
             return result;
         }
@@ -435,11 +435,11 @@ namespace LormeNix.Infrastructure.ManagerBC
                         brokenRules = ((IChildEntityBC)bc).Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId, (long?)changedEntity.Parent?.DatabaseId);
                     }
                     break;
-                case ChangedStatus.Changed:
+                case ChangedStatus.Modified:
                     brokenRules = bc.Update(changedEntity.Entity);
 
                     break;
-                case ChangedStatus.Deleted:
+                case ChangedStatus.Removed:
                     brokenRules = bc.Delete(changedEntity.Entity);
 
                     if (brokenRules == null || brokenRules.Count == 0)
@@ -451,7 +451,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                     }
                     else if (brokenRules.Count == 1 && brokenRules[0].MessageOrMessageID == BrokenRuleKeys.DatabaseIgnoredDelete)
                     {
-                        changedEntity.Status = ChangedStatus.None;
+                        changedEntity.Status = ChangedStatus.Ignore;
                         brokenRules.Clear();
                     }
 
@@ -474,7 +474,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             var savedChanges =
                 leftChanges.Where(c => c.Entity.GetType() == changedEntity.Entity.GetType() && c.Status == changedEntity.Status).ToList();
 
-            if (changedEntity.Status != ChangedStatus.Deleted)
+            if (changedEntity.Status != ChangedStatus.Removed)
             {
                 IEnumerable<Type> parentTypes = savedChanges.Select(c => c.ParentType).Distinct();
 
@@ -507,10 +507,10 @@ namespace LormeNix.Infrastructure.ManagerBC
 
                     brokenRules.AddRange(saveBulkChangesBC.Insert(entities, eprs.ToArray()));
                     break;
-                case ChangedStatus.Changed:
+                case ChangedStatus.Modified:
                     brokenRules.AddRange(saveBulkChangesBC.Update(entities));
                     break;
-                case ChangedStatus.Deleted:
+                case ChangedStatus.Removed:
                     brokenRules.AddRange(saveBulkChangesBC.Delete(entities));
                     break;
             }

@@ -33,6 +33,16 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         /// <summary>
+        /// Reads the entity through this manager's own context and realizes it; nothing is cached,
+        /// and an entity that fails to realize gives null.
+        /// </summary>
+        public virtual TEntity Get(Guid id, long? databaseId = null)
+        {
+            var entity = (TEntity)new TransactionManager(DAC.DataContext).Get(typeof(TEntity), id, databaseId);
+            return entity != null && Realize(entity) ? entity : null;
+        }
+
+        /// <summary>
         /// Loads each child one at a time by id, so n children cost one id query plus n Get calls.
         /// A non-null parent with no children yields an empty collection.
         /// </summary>
@@ -163,6 +173,37 @@ namespace LormeNix.Infrastructure.ManagerBC
         List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity)
         {
             return Delete((TEntity)entity);
+        }
+
+        List<BrokenRule> IRootEntityManagerBC.Insert(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+        {
+            return SaveWithHistory(null, (TEntity)entity, historyRecords);
+        }
+
+        List<BrokenRule> IRootEntityManagerBC.Update(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+        {
+            return SaveWithHistory(null, (TEntity)entity, historyRecords);
+        }
+
+        List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
+        {
+            return SaveWithHistory((TEntity)entity, null, historyRecords);
+        }
+
+        IList<BaseEntity> IRootEntityManagerBC.GetNonAssociateRootEntities(BaseEntity entity)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The entity's changes, as the single-entity writes compute them, saved with its history
+        /// records, each one Added.
+        /// </summary>
+        private List<BrokenRule> SaveWithHistory(TEntity original, TEntity entity, IEnumerable<HistoryRecord> historyRecords)
+        {
+            var changes = ManagerBCHelper.MergeChangedEntities(ManagerBCHelper.GetChanges(original, entity, Cache),
+                historyRecords.Select(record => new ChangedEntity(record, ChangedStatus.Added)));
+            return UpdateChangesInternal(changes, true);
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             var transactionManager = new TransactionManager(context);
             // The setting is read through the GlobalSetting custom function in a transaction and
             // cast to string.
-            string unitSchemeName = transactionManager.ExecuteCustomFunction<string, GlobalSetting>(BC.GlobalSettingsBC.CustomFunction.GetGlobalSettingValue, _systemUnitSchemeId);
+            string unitSchemeName = transactionManager.ExecuteCustomFunction<string, GlobalSetting>(BC.GlobalSettingsBC.CustomFunction.GetStringSetting, _systemUnitSchemeId);
 
             // The name match here is case-sensitive. An unknown or missing name falls back to the
             // first scheme, and First throws if UnitsAPI has no schemes.
@@ -52,7 +52,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
 
             var transactionManager = new TransactionManager(context);
-            transactionManager.ExecuteCustomFunction<string, GlobalSetting>(BC.GlobalSettingsBC.CustomFunction.SaveGlobalSettingValue, _systemUnitSchemeId, "DefaultUnitScheme", defaultUnitScheme.Name);
+            transactionManager.ExecuteCustomFunction<string, GlobalSetting>(BC.GlobalSettingsBC.CustomFunction.SetStringSetting, _systemUnitSchemeId, "DefaultUnitScheme", defaultUnitScheme.Name);
         }
     }
 }
