@@ -106,6 +106,14 @@ namespace LormeNix.Infrastructure.ManagerBC
             return TransactionManager.DefaultInstance.GetEntityLock(entityIds);
         }
 
+        /// <summary>
+        /// Every lock held now, for the administrator's lock monitor (part 135).
+        /// </summary>
+        public static IEnumerable<EntityLock> GetEntityLocks()
+        {
+            return TransactionManager.DefaultInstance.GetAllEntityLocks();
+        }
+
         public static EntityLock LockEntity(Guid entityId, string shellId = "", Type entityType = null, int numberOfTries = 1)
         {
             return LockEntity(new List<Guid>() { entityId }, shellId, entityType, numberOfTries);

@@ -410,6 +410,19 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
         }
 
+        public IEnumerable<EntityLock> GetAllEntityLocks()
+        {
+            try
+            {
+                return _lockBC.GetAllEntityLocks();
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
         public EntityLock GetEntityLock(IEnumerable<Guid> entityIds)
         {
             try
