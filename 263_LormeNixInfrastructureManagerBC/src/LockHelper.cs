@@ -106,6 +106,14 @@ namespace LormeNix.Infrastructure.ManagerBC
             return TransactionManager.DefaultInstance.GetEntityLock(entityIds);
         }
 
+        /// <summary>
+        /// Every lock held now, for the administrator's lock monitor (part 135).
+        /// </summary>
+        public static IEnumerable<EntityLock> GetEntityLocks()
+        {
+            return TransactionManager.DefaultInstance.GetAllEntityLocks();
+        }
+
         public static EntityLock LockEntity(Guid entityId, string shellId = "", Type entityType = null, int numberOfTries = 1)
         {
             return LockEntity(new List<Guid>() { entityId }, shellId, entityType, numberOfTries);
@@ -174,12 +182,12 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         public static EntityLock GetCheckoutLockOnEntity(Guid entityId, string shellId, Type entityType, string checkoutFilePath)
         {
-            return GetLockOnEntity(LockResult.Checkout, (el) => el.IsCheckoutLock, entityId, shellId, entityType, checkoutFilePath);
+            return GetLockOnEntity(LockResult.CheckoutLock, (el) => el.IsCheckoutLock, entityId, shellId, entityType, checkoutFilePath);
         }
 
         public static EntityLock GetExportLockOnEntity(Guid entityId, string shellId, Type entityType)
         {
-            return GetLockOnEntity(LockResult.Export, (el) => el.IsExportLock, entityId, shellId, entityType, string.Empty);
+            return GetLockOnEntity(LockResult.ExportLock, (el) => el.IsExportLock, entityId, shellId, entityType, string.Empty);
         }
 
         /// <summary>
@@ -188,9 +196,9 @@ namespace LormeNix.Infrastructure.ManagerBC
         /// </summary>
         public static void UnlockEntity(EntityLock entityLock)
         {
-            entityLock.LockResult &= ~LockResult.Edit;
+            entityLock.LockResult &= ~LockResult.EditLock;
             EntityLock entityAfterUnlock = TransactionManager.DefaultInstance.UnlockEntity(entityLock);
-            if (entityAfterUnlock == null || entityAfterUnlock.LockResult == LockResult.Checkout || entityAfterUnlock.LockResult == LockResult.Export)
+            if (entityAfterUnlock == null || entityAfterUnlock.LockResult == LockResult.CheckoutLock || entityAfterUnlock.LockResult == LockResult.ExportLock)
             {
                 _entityLocks.Remove(entityLock);
             }
@@ -200,7 +208,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             if (entityLock.IsCheckoutLock)
             {
-                return RemoveLock(entityLock, LockResult.Checkout);
+                return RemoveLock(entityLock, LockResult.CheckoutLock);
             }
             return entityLock;
         }
@@ -209,7 +217,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         {
             if (entityLock.IsExportLock)
             {
-                return RemoveLock(entityLock, LockResult.Export);
+                return RemoveLock(entityLock, LockResult.ExportLock);
             }
             return entityLock;
         }
@@ -331,7 +339,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                                 System.Threading.Thread.CurrentPrincipal.Identity.Name,
                                 Environment.MachineName,
                                 processId,
-                                LockResult.Edit,
+                                LockResult.EditLock,
                                 lockOwnerShellId,
                                 checkoutFilePath);
         }
@@ -371,7 +379,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                                             System.Threading.Thread.CurrentPrincipal.Identity.Name,
                                             Environment.MachineName,
                                             processId,
-                                            LockResult.None,
+                                            LockResult.NotLocked,
                                             shellId,
                                             localLock.LockCheckoutPath);
                     }

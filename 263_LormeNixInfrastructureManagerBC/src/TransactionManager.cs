@@ -410,6 +410,19 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
         }
 
+        public IEnumerable<EntityLock> GetAllEntityLocks()
+        {
+            try
+            {
+                return _lockBC.GetAllEntityLocks();
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
         public EntityLock GetEntityLock(IEnumerable<Guid> entityIds)
         {
             try
@@ -522,7 +535,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                         {
                             // Marks the change as unchanged so the entity is not treated as
                             // pending again.
-                            changes[i].Status = ChangedStatus.Unchanged; 
+                            changes[i].Status = ChangedStatus.Ignore; 
                         }
                     }
                 }
