@@ -115,7 +115,7 @@ namespace LormeNix.Infrastructure.DAC
          {
             // The result is computed once and cached for the life of the process; later outages or
             // recoveries do not change it.
-            return GetAvailability(ref _isPrimaryAvailable, DataContextMode.Primary);
+            return GetAvailability(ref _isPrimaryAvailable, DataContextMode.UsePrimary);
          }
       }
  
@@ -126,7 +126,7 @@ namespace LormeNix.Infrastructure.DAC
       {
          get
          {
-            return GetAvailability(ref _isSecondaryAvailable, DataContextMode.Secondary);
+            return GetAvailability(ref _isSecondaryAvailable, DataContextMode.UseSecondary);
          }
       }
 
@@ -208,7 +208,7 @@ namespace LormeNix.Infrastructure.DAC
          Exception exception;
 
          //If a "custom connection string is to be used", it's probably not coming from a config library instance.
-         if (context.Mode == DataContextMode.Custom)
+         if (context.Mode == DataContextMode.UseCustom)
          {
             // Each distinct connection string gets its own cached instance; the strings are
             // compared exactly, so equivalent strings with different text are cached separately.
@@ -255,11 +255,11 @@ namespace LormeNix.Infrastructure.DAC
          DataContextMode effectiveMode = GetEffectiveDataContextMode(mode);
 
          string configName = null;
-         if (effectiveMode == DataContextMode.Primary)
+         if (effectiveMode == DataContextMode.UsePrimary)
          {
             configName = ConfigurationSource.ConfigLibraryConfigurationSource.PrimaryDBConfigName;
          }
-         else if (effectiveMode == DataContextMode.Secondary)
+         else if (effectiveMode == DataContextMode.UseSecondary)
          {
             configName = ConfigurationSource.ConfigLibraryConfigurationSource.SecondaryDBConfigName;
          }
@@ -316,16 +316,16 @@ namespace LormeNix.Infrastructure.DAC
       /// and the assumptions of the settings in app.config file.
       /// </summary>
       /// <param name="mode">The <see cref="DataContextMode"/> that is going to be determined.</param>
-      /// <returns>The effective <see cref="DataContextMode"/>.  <see cref="DataContextMode.Primary"/> by default.</returns>
+      /// <returns>The effective <see cref="DataContextMode"/>.  <see cref="DataContextMode.UsePrimary"/> by default.</returns>
       private static DataContextMode GetEffectiveDataContextMode(DataContextMode mode)
       {
          DataContextMode effectiveMode = mode;
-         if (effectiveMode == DataContextMode.Default)
+         if (effectiveMode == DataContextMode.UseDefault)
          {
             // Default resolves per call, so a failover or dual-mode change redirects later Default
             // contexts.
             effectiveMode = DefaultToSecondary ? //From these two scenarios, the app effectively defaults to secondary
-                            DataContextMode.Secondary : DataContextMode.Primary;
+                            DataContextMode.UseSecondary : DataContextMode.UsePrimary;
          }
          return effectiveMode;
       }
@@ -348,7 +348,7 @@ namespace LormeNix.Infrastructure.DAC
          ex = null;
 
          //Get primary database instance
-         if (effectiveMode == DataContextMode.Primary)
+         if (effectiveMode == DataContextMode.UsePrimary)
          {
             isInstanceFound = true;
             // Creating and caching under the lock means only one thread opens the primary on first
@@ -367,13 +367,13 @@ namespace LormeNix.Infrastructure.DAC
                {
                   // After a failover, execution falls into the secondary block below, which
                   // replaces both the database and ex.
-                  effectiveMode = DataContextMode.Secondary;
+                  effectiveMode = DataContextMode.UseSecondary;
                }
             }
          }
 
          //Get secondary database instance
-         if (effectiveMode == DataContextMode.Secondary)
+         if (effectiveMode == DataContextMode.UseSecondary)
          {
             isInstanceFound = true;
             lock (_syncObject)

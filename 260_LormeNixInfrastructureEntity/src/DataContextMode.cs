@@ -23,12 +23,6 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// Custom usage.
     /// </summary>
-    UseCustom,
-
-    // The names the data access layer (part 258) reads for the same modes.
-    Default = UseDefault,
-    Primary = UsePrimary,
-    Secondary = UseSecondary,
-    Custom = UseCustom
+    UseCustom
   }
 }

@@ -78,7 +78,7 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
                 // in secondary mode because someone backed out the new software but left the new schema in place.
                 if ((result == DBVersionCheckResult.DBVersionCheckSuccessful) &&
                     DatabaseFactoryWrapper.InDualMode &&
-                    (context.Mode == DataContextMode.Secondary))
+                    (context.Mode == DataContextMode.UseSecondary))
                 {
                     // In dual mode, a passing secondary must be followed by a passing primary; the
                     // primary's result replaces the secondary's.

@@ -84,14 +84,14 @@ namespace Suite.Tests
             Assert.IsAssignableFrom<SqlException>(failure.Exception);
             Assert.True(DatabaseFactoryWrapper.IsFailedOver);
             // Failed over, the default database is the secondary: its configured string is given.
-            Assert.False(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.Default, out var connectionString));
+            Assert.False(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.UseDefault, out var connectionString));
             Assert.Equal(UnreachableSecondary, connectionString);
         }
 
         [Fact]
         public void ACustomModeHasNoConfiguredConnectionString()
         {
-            Assert.False(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.Custom, out var connectionString));
+            Assert.False(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.UseCustom, out var connectionString));
             Assert.Equal(string.Empty, connectionString);
         }
 
