@@ -6,7 +6,7 @@ namespace LormeNix.ProductionShared.Geometry
     /// The infinite line A x + B y + C = 0. A line made from two points runs from the first to the
     /// second; its normal (A, B) points to the left of that direction.
     /// </summary>
-    public class LineEq
+    public partial class LineEq
     {
         public LineEq(float a, float b, float c)
         {

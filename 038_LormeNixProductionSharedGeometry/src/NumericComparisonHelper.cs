@@ -6,7 +6,7 @@ namespace LormeNix.ProductionShared.Geometry
     /// Comparisons of values within a tolerance: two values closer than the tolerance are equal.
     /// Without a tolerance the comparison is exact up to rounding.
     /// </summary>
-    public static class NumericComparisonHelper
+    public static partial class NumericComparisonHelper
     {
         private const double DefaultTolerance = 1e-9;
 

@@ -3,7 +3,7 @@ using System;
 namespace LormeNix.ProductionShared.Geometry
 {
     /// <summary>An angle in radians.</summary>
-    public struct RadianAngle
+    public partial struct RadianAngle
     {
         private RadianAngle(double value)
         {

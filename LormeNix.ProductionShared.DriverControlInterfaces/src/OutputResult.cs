@@ -17,6 +17,11 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces
 
         public ConvertResult Result { get; set; }
 
+        /// <summary>The file a writer that makes one file generated, and its content.</summary>
+        public string FileName { get; set; }
+
+        public byte[] GeneratedOutput { get; set; }
+
         public List<Exception> Exceptions { get; set; }
     }
 
@@ -37,6 +42,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces
     {
         public string FileName { get; set; }
 
-        public string GeneratedOutput { get; set; }
+        public ResultSerializationType SerializationType { get; set; }
+
+        public byte[] GeneratedOutput { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using System;
 namespace LormeNix.ProductionShared.DriverControlInterfaces
 {
     /// <summary>Comparisons of record values within a tolerance.</summary>
-    public static class Utilities
+    public static partial class Utilities
     {
         public static bool IsZero(double value, double tolerance)
         {

@@ -4,6 +4,7 @@ namespace LormeNix.Production.Output.BTL
    using System.Collections.Generic;
    using System.Linq;
    using System.Text.RegularExpressions;
+   using LormeNix.Foundation.Units;
    using LormeNix.ProductionShared.CommonUtilities;
    using LormeNix.ProductionShared.CommonUtilities.Extensions;
    using LormeNix.ProductionShared.DriverControlInterfaces;
@@ -124,7 +125,7 @@ namespace LormeNix.Production.Output.BTL
       public string ScaleNumber(double value, int scaleUnit)
       {
          // Convert Inches to Millimeter if output unit is millimeter
-         if (this._designUnits == DesignUnits.Inches)
+         if (this._designUnits == DesignUnits.Imperial)
          {
             // Inch input is converted to millimetres, so with scaleUnit 1 a value of 2 inches
             // becomes 50.8 * 10 = 508, written as "00000508".
@@ -605,8 +606,8 @@ namespace LormeNix.Production.Output.BTL
       {
          var leftSeg = memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide());
          // Both segments are set to point down so that equality does not depend on point order.
-         leftSeg.SetDirection(LineSeg.Direction.Down);
-         memberSide.SetDirection(LineSeg.Direction.Down);
+         leftSeg.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
+         memberSide.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
 
          // Any side other than the longest side, including a parallel opposite side, maps to RS2.
          if (memberSide == leftSeg)
@@ -816,7 +817,7 @@ namespace LormeNix.Production.Output.BTL
          if (assemblyType == OutputAssemblyType.Truss)
          {
             // Truss eave is in lower left area, treat right direction as up to check the side
-            rotatedSide.SetDirection(LineSeg.Direction.Down, Tolerance.Distance);
+            rotatedSide.SetDirection(LineSeg.Direction.RightAboveToLeftBelow, Tolerance.Distance);
          }
 
          FPoint point;
@@ -1061,7 +1062,7 @@ namespace LormeNix.Production.Output.BTL
             case PieceFace.Top:
                return PieceFace.Bottom;
             default:
-               return PieceFace.NoFace;
+               return PieceFace.None;
          }
       }
 

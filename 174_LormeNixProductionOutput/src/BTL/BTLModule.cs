@@ -169,9 +169,9 @@ namespace LormeNix.Production.Output.BTL
             Length = memberRecord.OverallLength;
 
             BTLReferenceSide refSide;
-            // Omal puts the nailing lines on RS4 and swaps which of member width and thickness is
+            // Hundegger puts the nailing lines on RS4 and swaps which of member width and thickness is
             // Height and which is Width, compared with the RS1 branch.
-            if (helper.Scheme.SawOrientation == BTLSawOrientation.Omal)
+            if (helper.Scheme.SawOrientation == BTLSawOrientation.Hundegger)
             {
                 refSide = BTLReferenceSide.RS4;
                 Height = memberRecord.Width;

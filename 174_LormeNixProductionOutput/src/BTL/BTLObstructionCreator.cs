@@ -125,7 +125,7 @@ namespace LormeNix.Production.Output.BTL
                 {
                     // Wall sides are all turned descending, so the distance is always measured
                     // from the same end. This changes the sides of the polygon that was passed in.
-                    side.SetDirection(LineSeg.Direction.Descending);
+                    side.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
                 }
 
                 // The crossing line is lengthened by the distance tolerance at both ends, so that
@@ -163,7 +163,7 @@ namespace LormeNix.Production.Output.BTL
             // empty list.
             if (assemblyType == OutputAssemblyType.Wall)
             {
-                memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide()).SetDirection(LineSeg.Direction.Descending);
+                memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide()).SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
 
                 var memberAngleToHorizontal = _helper.GetMemberAngleToHorizontal(memberPolygon);
                 var liftingPointSide = liftingPoint.GetLiftingPointCenterLineSeg(assemblyType, memberRecord);
@@ -213,7 +213,7 @@ namespace LormeNix.Production.Output.BTL
         {
             // The longest side is set descending before the member angle is read, so the angle and
             // the later edge distances share one orientation.
-            memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide()).SetDirection(LineSeg.Direction.Descending);
+            memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide()).SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
 
             var memberAngleToHorizontal = _helper.GetMemberAngleToHorizontal(memberPolygon);
             var obstructionSide = obstructionRecord.GetObstructionCenterLineSeg(assemblyType);
@@ -311,7 +311,7 @@ namespace LormeNix.Production.Output.BTL
 
                 // Non-panel saws derive the reference side from the side that was crossed.
                 // Otherwise the scheme's fixed hole reference side is used.
-                if (_scheme.SawOrientation == SawOrientation.NonPanel)
+                if (_scheme.SawOrientation == Enums.BTLSawOrientation.Hundegger)
                 {
                     referenceSide = BTLHelpers.GetReferenceSide(memberPolygon, memberSide);
                 }

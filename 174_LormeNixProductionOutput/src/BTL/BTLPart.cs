@@ -80,7 +80,7 @@ namespace LormeNix.Production.Output.BTL
             Length = member.MemberRecord.OverallLength - reliefValue;
             // A horizontal saw swaps the section, with member width as height and thickness as
             // width; any other orientation keeps thickness as height.
-            if (scheme.SawOrientation == BtlSawOrientation.Horizontal)
+            if (scheme.SawOrientation == Enums.BTLSawOrientation.Hundegger)
             {
                 Height = member.MemberRecord.Width;
                 Width = member.MemberRecord.Thickness;

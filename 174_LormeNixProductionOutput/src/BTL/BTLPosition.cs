@@ -4,6 +4,7 @@ using System.Linq;
 using LormeNix.ProductionShared.CommonUtilities;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.Production.Output.XML;
 using LormeNix.ProductionShared.Geometry;
 
 namespace LormeNix.Production.Output.BTL
@@ -118,8 +119,8 @@ namespace LormeNix.Production.Output.BTL
                 var rips = memberRecord.PieceFeatures.OfType<IOutputRipCut>().ToList();
                 // The top rip uses the largest offset on the top face and the bottom rip uses the
                 // smallest offset on the bottom face. A face with no rips counts as 0.
-                var topRip = rips.Any(c => c.Face == PieceFace.TopFace) ? rips.Where(c => c.Face == PieceFace.TopFace).Max(c => c.CutOffset) : 0;
-                var bottomRip = rips.Any(c => c.Face == PieceFace.BottomFace) ? rips.Where(c => c.Face == PieceFace.BottomFace).Min(c => c.CutOffset) : 0;
+                var topRip = rips.Any(c => c.Face == PieceFace.Top) ? rips.Where(c => c.Face == PieceFace.Top).Max(c => c.CutOffset) : 0;
+                var bottomRip = rips.Any(c => c.Face == PieceFace.Bottom) ? rips.Where(c => c.Face == PieceFace.Bottom).Min(c => c.CutOffset) : 0;
                 // For example, a width of 140 with a bottom rip at 20 gives a plate width of 120.
                 var plateWidth = memberRecord.Width - bottomRip;
 
@@ -134,7 +135,7 @@ namespace LormeNix.Production.Output.BTL
             {
                 // Flat pieces shift the X reference by the top-face rip or bevel offset, so the
                 // origin follows the cut face.
-                var offset = helper.GetRipBevelOffset(memberRecord, PieceFace.TopFace);
+                var offset = helper.GetRipBevelOffset(memberRecord, PieceFace.Top);
                 return GetTransformMatrix(memberRecord, assemblyType, 0, 0, -memberRecord.AssemblyPositionAngle, helper, btlJob, minX + offset, minY, minZ);
             }
 
@@ -294,7 +295,7 @@ namespace LormeNix.Production.Output.BTL
         {
             // The line is oriented leftward first so that its start point, which becomes the
             // origin, is the same whichever way it was drawn.
-            lineSeg.SetDirection(LineSeg.Direction.Left, Tolerance.Distance);
+            lineSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove, Tolerance.Distance);
 
             var originX = lineSeg.StartPoint.X;
             var originY = lineSeg.StartPoint.Y;
@@ -312,7 +313,7 @@ namespace LormeNix.Production.Output.BTL
             var transformedOrigin = TransformedPoint(0, 0, originZ, transformMatrix);
             var transformedEnd = TransformedPoint(lineSeg.Length(), 0, originZ, transformMatrix);
             var transformedLineSeg = new LineSeg(new FPoint((float)transformedOrigin.X, (float)transformedOrigin.Y), new FPoint((float)transformedEnd.X, (float)transformedEnd.Y));
-            transformedLineSeg.SetDirection(LineSeg.Direction.Left, Tolerance.Distance);
+            transformedLineSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove, Tolerance.Distance);
 
             // The origin is moved back by the rotated start point so the line still begins at the
             // original start point.
@@ -529,7 +530,7 @@ namespace LormeNix.Production.Output.BTL
         public static PolygonN GetMemberDisplayElevPolygon(PolygonN elevPoly, double angle, BTLHelpers helper)
         {
             var longestSide = helper.GetPolygonLongestSide(elevPoly, angle);
-            longestSide.SetDirection(LineSeg.Direction.Left);
+            longestSide.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
 
             var perpPoints = new List<FPoint>();
             foreach (var p in elevPoly.Points)
@@ -552,7 +553,7 @@ namespace LormeNix.Production.Output.BTL
             var maxPoint = elevPoly.Points.First(p => NumericComparisonHelper.IsEqual(longestSide.Distance(p), maxDistance, Tolerance.Distance)); // the farthest point away from our bottom line
 
             var parallelLine = longestSide.ParallelPoint(maxPoint); // parallel line to our bottom line through our max point (above)
-            parallelLine.SetDirection(LineSeg.Direction.Left);
+            parallelLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
 
             var displayPolygon = new PolygonN();
             displayPolygon.AddPoint(longestSide.StartPoint);
@@ -605,7 +606,7 @@ namespace LormeNix.Production.Output.BTL
                 var parallelLine = longestSide.ParallelPoint(p);
 
                 // A point exactly midway counts as nearer the end.
-                if (NumericComparisonHelper.IsLessThan(Math.Abs(perpPoint.Distance(longestSide.StartPoint)), Math.Abs(perpPoint.Distance(longestSide.EndPoint)), Units.ToleranceDistance))
+                if (NumericComparisonHelper.IsLessThan(Math.Abs(perpPoint.Distance(longestSide.StartPoint)), Math.Abs(perpPoint.Distance(longestSide.EndPoint)), Tolerance.Distance))
                 {
                     var line = new LineSeg(perpPoint, origin);
                     line = line.ExtendStartByLength((float)start);

@@ -89,19 +89,19 @@ namespace LormeNix.Production.Output.BTL
         public Enums.BTLSawOrientation SawOrientation { get; set; }
 
         /// <summary>
-        /// Reference sides follow the saw orientation. Standard uses RS4 for holes and RS1 for
+        /// Reference sides follow the saw orientation. BeamTEQ uses RS4 for holes and RS1 for
         /// cuts; any other orientation uses RS1 and RS2.
         /// </summary>
         [XmlIgnore]
         public BTLReferenceSide HolesRefSide
         {
-            get { return SawOrientation != Enums.BTLSawOrientation.Standard ? BTLReferenceSide.RS1 : BTLReferenceSide.RS4; }
+            get { return SawOrientation != Enums.BTLSawOrientation.BeamTEQ ? BTLReferenceSide.RS1 : BTLReferenceSide.RS4; }
         }
 
         [XmlIgnore]
         public BTLReferenceSide CutsRefSide
         {
-            get { return SawOrientation != Enums.BTLSawOrientation.Standard ? BTLReferenceSide.RS2 : BTLReferenceSide.RS1; }
+            get { return SawOrientation != Enums.BTLSawOrientation.BeamTEQ ? BTLReferenceSide.RS2 : BTLReferenceSide.RS1; }
         }
 
         [XmlIgnore]

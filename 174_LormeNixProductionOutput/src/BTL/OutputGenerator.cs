@@ -1286,8 +1286,7 @@ namespace LormeNix.Production.Output.BTL
                 {
                     var memberLabelMarkings = FloorUtils.CreateIOutputMarkList(
                         member.MemberRecord,
-                        assembly as IOutputFloorPanelRecord,
-                        false);
+                        assembly as IOutputFloorPanelRecord);
 
                     intersectingObjects.AddRange(_helper.GetFloorMemberIntersectingToMark(
                         member.MemberRecord,
@@ -1656,11 +1655,11 @@ namespace LormeNix.Production.Output.BTL
             var refSide = BTLReferenceSide.RS1;
             if (_helper.IsFlat(member.MemberRecord) || member.MemberRecord.MemberType == OutputMemberType.Packer)
             {
-                refSide = _btlScheme.SawOrientation == BtlAxisDirection.Positive ? BTLReferenceSide.RS2 : BTLReferenceSide.RS3;
+                refSide = _btlScheme.SawOrientation == BTLSawOrientation.Hundegger ? BTLReferenceSide.RS2 : BTLReferenceSide.RS3;
             }
             else
             {
-                refSide = _btlScheme.SawOrientation == BtlAxisDirection.Positive ? BTLReferenceSide.RS4 : BTLReferenceSide.RS1;
+                refSide = _btlScheme.SawOrientation == BTLSawOrientation.Hundegger ? BTLReferenceSide.RS4 : BTLReferenceSide.RS1;
             }
 
             var processingRippedCut = new BTLProcessing(
@@ -2317,7 +2316,7 @@ namespace LormeNix.Production.Output.BTL
                 // Get side
                 var memberCenter = memberPolygon.Centre();
                 var lineSeg = memberPolygon.Side(memberPolygon.iIndexStartOfLongestSide()).ParallelPoint(memberCenter);
-                lineSeg.SetDirection(LineSeg.Direction.ClockWise);
+                lineSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
                 var receptacleCenter = receptacleBound.Centre();
 
                 // The side test uses a copy of the longest side moved through the member centre,
@@ -2365,7 +2364,7 @@ namespace LormeNix.Production.Output.BTL
             {
                 if (polygonToMark.IsLineSegmentOverlappingPolygonEdge(ls, Tolerance.Distance))
                 {
-                    ls.SetDirection(LineSeg.Direction.ClockWise);
+                    ls.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
                     return ls;
                 }
             }
@@ -2376,7 +2375,7 @@ namespace LormeNix.Production.Output.BTL
         public static double GetRelativeDistance(PolygonN memberElevPoly, LineSeg intersectLine)
         {
             var desiriedSeg = memberElevPoly.Side(memberElevPoly.iIndexStartOfLongestSide());
-            desiriedSeg.SetDirection(LineSeg.Direction.ClockWise);
+            desiriedSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
 
             FPoint intersectionPoint;
             if (desiriedSeg.Intersect(intersectLine, out intersectionPoint, false))

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
-    public interface IOutputAssemblyRecord : IHasAssemblyFeatures
+    public partial interface IOutputAssemblyRecord : IHasAssemblyFeatures
     {
         IOutputAssemblyRecord Clone();
         IEnumerable<IOutputMemberRecord> MemberList { get; set; }

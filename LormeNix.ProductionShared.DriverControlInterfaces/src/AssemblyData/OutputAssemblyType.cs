@@ -5,6 +5,22 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
     public enum OutputAssemblyType
     {
         AdditionalRout,
+        // The BTL writer (part 174) reads these.
+        WallPanel,
+        Wall,
+        PortalFrame,
+        Gable,
+        Corner,
+        MonoTruss,
+        Truss,
+        RaftonrIp,
+        MutiPlyStud,
+        LadderLayout,
+        LaminatedBeamAssembly,
+        Common,
+        Elevation,
+        Bottom2DView,
+        Bottom3DView,
         BEARING_WALL_PANEL,
         Beampocket,
         BowTrussSingle,

@@ -7,7 +7,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     /// <summary>Queries over the records that every writer makes.</summary>
-    public static class OutputRecordExtensions
+    public static partial class OutputRecordExtensions
     {
         /// <summary>The assembly's members followed by those of its sub-assemblies (layers), depth first.</summary>
         public static IEnumerable<IOutputMemberRecord> GetAssemblyAllMemberList(this IOutputAssemblyRecord assembly)

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputAssemblyObstructionRecord : IOutputAssemblyFeature
+    public partial interface IOutputAssemblyObstructionRecord : IOutputAssemblyFeature
     {
         IEnumerable<Point2> Polygon { get; set; }
         ObstructionFunction Function { get; set; }

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputCutDetails
+    public partial interface IOutputCutDetails
     {
         IOutputCutDetails Clone();
         double Angle { get; set; }

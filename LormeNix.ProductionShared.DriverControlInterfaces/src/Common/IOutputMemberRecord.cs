@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputMemberRecord
+    public partial interface IOutputMemberRecord
     {
         IOutputMemberRecord Clone();
         Guid? MaterialId { get; set; }

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputOrderRecord
+    public partial interface IOutputOrderRecord
     {
         IOutputOrderRecord Clone();
         string DeliveryGroup { get; set; }

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputRipCut : IOutputPieceFeature, IOutputCutDetails
+    public partial interface IOutputRipCut : IOutputPieceFeature, IOutputCutDetails
     {
     }
 }

@@ -5,6 +5,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum ObstructionFunction
     {
         General,
+        // The BTL writer (part 174) reads these.
+        PowerOutlet,
         LiftingAid,
         LiftingPoint,
         Obstruction,

@@ -5,6 +5,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum ObstructionShape
     {
         Circle,
+        // The BTL writer (part 174) reads these.
+        Round,
+        Ellipse,
+        RoundedRectangle,
         Obround,
         Rectangle,
         RoundObstruction,

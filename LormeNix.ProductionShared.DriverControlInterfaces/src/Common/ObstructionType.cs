@@ -5,6 +5,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum ObstructionType
     {
         Irregular,
+        // The BTL writer (part 174) reads these.
+        Slot,
+        Drill,
+        JAndDHead,
         Rectangle,
         Round,
         Start,

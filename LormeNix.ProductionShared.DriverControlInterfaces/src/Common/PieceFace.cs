@@ -5,6 +5,15 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum PieceFace
     {
         None,
+        // The BTL writer (part 174) reads these.
+        Side1,
+        Side2,
+        End1,
+        End2,
+        Front,
+        Back,
+        Left,
+        Right,
         Bottom,
         Face1,
         Face2,

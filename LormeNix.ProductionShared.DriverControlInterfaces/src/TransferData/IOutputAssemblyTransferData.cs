@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.TransferData
 {
-    public interface IOutputAssemblyTransferData
+    public partial interface IOutputAssemblyTransferData
     {
         IEnumerable<IOutputAssemblyRecord> AssemblyList { get; set; }
         string DesignSoftware { get; set; }

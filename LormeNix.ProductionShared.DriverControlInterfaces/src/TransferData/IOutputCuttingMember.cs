@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.TransferData
 {
-    public interface IOutputCuttingMember
+    public partial interface IOutputCuttingMember
     {
         IOutputCuttingMember Clone();
     }

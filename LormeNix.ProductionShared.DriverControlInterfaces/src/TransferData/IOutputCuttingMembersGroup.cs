@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.TransferData
 {
-    public interface IOutputCuttingMembersGroup
+    public partial interface IOutputCuttingMembersGroup
     {
         IOutputCuttingMembersGroup Clone();
     }

@@ -1,6 +1,7 @@
 using LormeNix.ProductionShared.Driver.Convert.ConversionData;
 using LormeNix.ProductionShared.Driver.FileControlInterface;
 using LormeNix.ProductionShared.Driver.Utilities.GeneralUtilities;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.PluginCommon;
 using System;
 using System.Collections.Generic;
