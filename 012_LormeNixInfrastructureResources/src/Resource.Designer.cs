@@ -538,6 +538,33 @@ namespace LormeNix.Infrastructure.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Transfer data between databases with the data mover..
+        /// </summary>
+        public static string InfrastructurePermission_DataTransfer_Description {
+            get {
+                return ResourceManager.GetString("InfrastructurePermission_DataTransfer_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Maintain the system: maintenance mode and update checks..
+        /// </summary>
+        public static string InfrastructurePermission_SystemPermission_Description {
+            get {
+                return ResourceManager.GetString("InfrastructurePermission_SystemPermission_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Be notified when a software update is available..
+        /// </summary>
+        public static string InfrastructurePermission_UpdateNotification_Description {
+            get {
+                return ResourceManager.GetString("InfrastructurePermission_UpdateNotification_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Item cannot be deleted, it is being used.
         /// </summary>
         public static string Item_CannotBeDeleted {
@@ -1498,11 +1525,29 @@ namespace LormeNix.Infrastructure.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Open and change the fabrication settings..
+        /// </summary>
+        public static string StructurePermission_FabricationSettings_Description {
+            get {
+                return ResourceManager.GetString("StructurePermission_FabricationSettings_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Launch Libraries.
         /// </summary>
         public static string StructurePermission_Libraries {
             get {
                 return ResourceManager.GetString("StructurePermission_Libraries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Open and change the libraries..
+        /// </summary>
+        public static string StructurePermission_Libraries_Description {
+            get {
+                return ResourceManager.GetString("StructurePermission_Libraries_Description", resourceCulture);
             }
         }
         
@@ -1516,11 +1561,29 @@ namespace LormeNix.Infrastructure.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Change the defaults of new jobs..
+        /// </summary>
+        public static string StructurePermission_ManageJobDefaults_Description {
+            get {
+                return ResourceManager.GetString("StructurePermission_ManageJobDefaults_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Launch Program Settings.
         /// </summary>
         public static string StructurePermission_ProgramSettings {
             get {
                 return ResourceManager.GetString("StructurePermission_ProgramSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Open and change the program settings..
+        /// </summary>
+        public static string StructurePermission_ProgramSettings_Description {
+            get {
+                return ResourceManager.GetString("StructurePermission_ProgramSettings_Description", resourceCulture);
             }
         }
         

@@ -10,6 +10,7 @@ using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.Resources;
+using LormeNix.Infrastructure.SecurityFramework.Entity;
 using Xunit;
 
 namespace Suite.Tests
@@ -40,14 +41,6 @@ namespace Suite.Tests
 
         // Custom guids ------------------------------------------------------------------------------
 
-        [CustomGuid("0A9D814B-7C26-4bcf-BC59-1FF2A8C9F18F")]
-        private enum Permission
-        {
-            SystemPermission,
-            DataTransfer,
-            UpdateNotification
-        }
-
         private enum Plain
         {
             One
@@ -56,9 +49,9 @@ namespace Suite.Tests
         [Fact]
         public void ACustomGuidKeepsTheEnumValueInItsLastDigits()
         {
-            Assert.Equal(new Guid("0a9d814b-7c26-4bcf-bc59-000000000001"), CustomGuidGenerator.Instance.GenerateCustomGuid(Permission.DataTransfer));
-            var all = CustomGuidGenerator.Instance.GenerateCustomGuid<Permission>();
-            Assert.Equal(new Guid("0a9d814b-7c26-4bcf-bc59-000000000002"), all[Permission.UpdateNotification]);
+            Assert.Equal(new Guid("0a9d814b-7c26-4bcf-bc59-000000000001"), CustomGuidGenerator.Instance.GenerateCustomGuid(InfrastructurePermission.DataTransfer));
+            var all = CustomGuidGenerator.Instance.GenerateCustomGuid<InfrastructurePermission>();
+            Assert.Equal(new Guid("0a9d814b-7c26-4bcf-bc59-000000000002"), all[InfrastructurePermission.UpdateNotification]);
         }
 
         [Fact]
