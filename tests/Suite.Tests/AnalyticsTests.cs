@@ -15,7 +15,7 @@ namespace Suite.Tests
     {
         // The client reads the service address it last used from Analytics.cfg in its telemetry
         // folder; pointing it there at the loopback stand-in is this test's setting.
-        static T WithServiceAt<T>(string address, Func<T> run)
+        internal static T WithServiceAt<T>(string address, Func<T> run)
         {
             string appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             Directory.CreateDirectory(appData);
@@ -35,7 +35,7 @@ namespace Suite.Tests
             }
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -343,8 +343,8 @@ namespace LormeNix.Infrastructure.Helpers.Telemetry
             try
             {
                 // Non-interactive processes skip the license check, so telemetry stays off for
-                // them.
-                if (Environment.UserInteractive == true)
+                // them. Mono answers false for every process; the framework, true outside a service.
+                if (Environment.UserInteractive == true || Type.GetType("Mono.Runtime") != null)
                 {
                     // Try to boost performance - just check on user logged in stations.
                     // Although user telemetry aggregation will be skewed, it is acceptable 

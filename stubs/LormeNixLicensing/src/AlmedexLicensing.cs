@@ -42,5 +42,8 @@ namespace LormeNixLicensing
         }
 
         public int ModuleId { get; }
+
+        /// <summary>The version of the suite that asks.</summary>
+        public string AppVersion { get; set; }
     }
 }
