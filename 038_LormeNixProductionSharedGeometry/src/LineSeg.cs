@@ -20,7 +20,12 @@ namespace LormeNix.ProductionShared.Geometry
 			// Other names for the two directions, as other callers spell them: RightToLeft
 			// starts at the smaller X, LeftToRight at the larger.
 			RightToLeft = LeftBelowToRightAbove,
-			LeftToRight = RightAboveToLeftBelow
+			LeftToRight = RightAboveToLeftBelow,
+
+			// The CDT writer's names: Left (and StartThenEnd) starts at the smaller X, Right at the larger.
+			Left = LeftBelowToRightAbove,
+			StartThenEnd = LeftBelowToRightAbove,
+			Right = RightAboveToLeftBelow
 		}
 
 		[NonSerialized]

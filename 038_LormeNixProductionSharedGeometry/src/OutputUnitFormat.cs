@@ -12,6 +12,12 @@ namespace LormeNix.ProductionShared.Geometry
             FormatUnit = formatUnit;
         }
 
+        /// <summary>An override of the format text alone; the unit stays the built-in one's.</summary>
+        public OutputUnitFormat(string formatKey, string format)
+            : this(formatKey, format, default(LengthMeasurementUnit))
+        {
+        }
+
         public string FormatKey { get; set; }
 
         public string Format { get; set; }

@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 namespace LormeNix.ProductionShared.CommonUtilities
 {
     /// <summary>Helpers for the members of wall panels.</summary>
-    public static class WallUtils
+    public static partial class WallUtils
     {
         /// <summary>The marks to print on a wall member: its marks that are not ignored, along its length.</summary>
         public static IEnumerable<IOutputMark> CreateIOutputMarkList(this IOutputMemberRecord member, IOutputWallPanelRecord wallPanel)

@@ -37,6 +37,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces
     {
         public string FileName { get; set; }
 
-        public string GeneratedOutput { get; set; }
+        public byte[] GeneratedOutput { get; set; }
+
+        public ResultSerializationType SerializationType { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using LormeNix.Production.Output.CDT.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Production.Output.Sections.Members;
@@ -95,7 +96,7 @@ namespace LormeNix.Production.Output.Sections
             XEnd = writer.ConvertValue(XEnd);
             YEnd = writer.ConvertValue(YEnd);
 
-            if (writer.Version == CDTVersion.v3)
+            if (writer.Version == CDTVersion.V3)
             {
                 writer.Write($"{MARKER_V3}:");
             }
@@ -110,7 +111,7 @@ namespace LormeNix.Production.Output.Sections
             writer.WriteWithoutConvert(ZBegin.ConvertedValue, "{0,8}:");
 
             // Version 3 records carry only the start point; other versions add the end point.
-            if (writer.Version != CDTVersion.v3)
+            if (writer.Version != CDTVersion.V3)
             {
                 writer.Write($"{XEnd,8}:");
                 writer.Write($"{YEnd,8}:");

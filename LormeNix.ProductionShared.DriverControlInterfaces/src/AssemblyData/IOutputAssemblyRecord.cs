@@ -20,5 +20,9 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
         string Level { get; set; }
         IEnumerable<IOutputAssemblyRecord> AssemblyList { get; set; }
         OutputAssemblyType AssemblyType { get; set; }
+        double Span { get; set; }
+        double Height { get; set; }
+        int LevelNumber { get; set; }
+        Point3 CenterOfGravity { get; set; }
     }
 }

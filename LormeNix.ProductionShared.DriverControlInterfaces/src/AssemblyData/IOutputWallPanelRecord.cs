@@ -15,5 +15,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
         Guid? PanelId { get; set; }
         IEnumerable<IOutputAssemblyFeature> AssemblyFeatures { get; set; }
         double BottomEdgeHoldBack { get; set; }
+        double TopEdgeHoldBack { get; set; }
+        double StudSpacing { get; set; }
+        bool IsExterior { get; set; }
     }
 }

@@ -28,5 +28,28 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
         TRIMMEMBERASSEMBLY,
         WALLCOLUMNCOMPONENT,
         Weinmann,
+
+        // Named by the CDT writer (part 176).
+        BracingLayer,
+        CoreLayer,
+        DRLayer,
+        FascialLayerBack,
+        FascialLayerFront,
+        FloorTrussPacker,
+        GenericPanel,
+        HeadBand,
+        HeaderBlocks,
+        IJoistChord,
+        OtherLayer,
+        Panel,
+        RoofTrussPacker,
+        SubassemblyDesign,
+        Subfloor,
+        TrussChord,
+        WallBaseSection,
+        WallMultiStudAssembly,
+        WallTopSection,
+        /// <summary>Another spelling of Beampocket that the CDT writer uses.</summary>
+        BeamPocket = Beampocket,
     }
 }

@@ -6,7 +6,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
     public enum ConvertResult
     {
         Success,
-        Okay,
         Passed,
         ProductionWarning,
         Error,
@@ -28,5 +27,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 
         /// <summary>Another spelling of Success that callers use.</summary>
         SUCCESS = Success,
+
+        /// <summary>Another spelling of Success that the CDT writer uses.</summary>
+        Okay = Success,
     }
 }

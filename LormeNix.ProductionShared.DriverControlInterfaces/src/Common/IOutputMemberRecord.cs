@@ -8,7 +8,7 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public interface IOutputMemberRecord
+    public interface IOutputMemberRecord : IHasPieceMaterial
     {
         IOutputMemberRecord Clone();
         Guid? MaterialId { get; set; }
@@ -37,5 +37,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         double ThinnedDepth { get; set; }
         double ThinnedWidth { get; set; }
         string MaterialName { get; set; }
+        bool IsLoose { get; set; }
+        bool IsFullSheet { get; set; }
     }
 }

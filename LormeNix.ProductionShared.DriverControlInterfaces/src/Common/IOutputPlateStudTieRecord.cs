@@ -10,5 +10,9 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
     public interface IOutputPlateStudTieRecord : IOutputAssemblyFeature
     {
+        bool IsOnTop { get; set; }
+        List<Point2> ElevationPolygon { get; set; }
+        Point3 StartPoint { get; set; }
+        string Material { get; set; }
     }
 }

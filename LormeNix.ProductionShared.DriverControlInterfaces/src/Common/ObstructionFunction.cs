@@ -11,5 +11,9 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         ObstructionSafeWorkingLoad,
         RoundOff,
         Routing,
+
+        // Named by the CDT writer (part 176).
+        Electrical,
+        Masking,
     }
 }

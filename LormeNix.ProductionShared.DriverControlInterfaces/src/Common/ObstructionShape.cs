@@ -9,5 +9,8 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         Rectangle,
         RoundObstruction,
         Square,
+
+        // Named by the CDT writer (part 176).
+        Slot,
     }
 }

@@ -9,5 +9,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         Round,
         Start,
         Top,
+
+        // Named by the CDT writer (part 176).
+        Holddown,
+        Hole,
+        ReducedWidth,
     }
 }

@@ -24,5 +24,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         Start,
         StartFace,
         Unknown,
+
+        // Named by the CDT writer (part 176).
+        Front,
+        Left,
+        Right,
     }
 }

@@ -16,5 +16,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.TransferData
         string DesignFile { get; set; }
         string JobName { get; set; }
         string OutputFile { get; set; }
+        string JobId { get; set; }
     }
 }

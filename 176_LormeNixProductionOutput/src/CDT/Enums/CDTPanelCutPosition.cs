@@ -9,6 +9,12 @@ namespace LormeNix.Production.Output.CDT.Enums
         TopLeft = 1,
         TopRight = 2,
         BottomLeft = 3,
-        BottomRight = 4
+        BottomRight = 4,
+
+        // Other spellings: forward is the left (start) end, backward the right (end) end.
+        TopForward = TopLeft,
+        TopBackward = TopRight,
+        BottomForward = BottomLeft,
+        BottomBackward = BottomRight
     }
 }

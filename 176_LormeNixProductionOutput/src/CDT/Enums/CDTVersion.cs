@@ -7,6 +7,11 @@ namespace LormeNix.Production.Output.CDT.Enums
     {
         V3,
         V4,
-        V5
+        V5,
+        // Named by the writer: V8 writes metric files (millimetres), V9 inches; Random is named
+        // by the nailing check.
+        V8,
+        V9,
+        Random
     }
 }

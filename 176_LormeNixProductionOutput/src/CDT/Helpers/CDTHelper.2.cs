@@ -1,8 +1,6 @@
 using LormeNix.Foundation.Units;
-using LormeNix.Production.Output.CDT.Controllers;
 using LormeNix.Production.Output.CDT.Enums;
 using LormeNix.Production.Output.Sections.Members;
-using LormeNix.Production.Output.Sections.Packets;
 using LormeNix.ProductionShared.CommonUtilities;
 using LormeNix.ProductionShared.CommonUtilities.Extensions;
 using LormeNix.ProductionShared.DriverControlInterfaces;

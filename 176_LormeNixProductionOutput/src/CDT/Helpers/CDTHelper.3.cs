@@ -90,7 +90,7 @@ namespace LormeNix.Production.Output.CDT.Helpers
         /// and decking are filtered out; if the filters leave nothing, the whole list is used so a
         /// panel made only of skipped members still has extents. An empty input list throws.
         /// </summary>
-        public static double GetMinX(IEnumerable<IOutputMemberRecord> memberRecordList, bool isIgnoreSheathing, bool isIgnoreVeryPlate = true)
+        public static double GetMinX(IEnumerable<IOutputMemberRecord> memberRecordList, bool isIgnoreSheathing = true, bool isIgnoreVeryPlate = true)
         {
             IEnumerable<IOutputMemberRecord> list = memberRecordList;
             if (isIgnoreVeryPlate)
@@ -112,7 +112,7 @@ namespace LormeNix.Production.Output.CDT.Helpers
             return memberRecordList.Min(m => m.SideViews.ElementAt(0).PointList.Min(p => p.X));
         }
 
-        public static double GetMaxX(IEnumerable<IOutputMemberRecord> memberRecordList, bool isIgnoreSheathing, bool isIgnoreVeryPlate = true)
+        public static double GetMaxX(IEnumerable<IOutputMemberRecord> memberRecordList, bool isIgnoreSheathing = true, bool isIgnoreVeryPlate = true)
         {
             IEnumerable<IOutputMemberRecord> list = memberRecordList;
             if (isIgnoreVeryPlate)

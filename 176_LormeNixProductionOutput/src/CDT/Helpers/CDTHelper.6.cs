@@ -1,4 +1,3 @@
-using LormeNix.Foundation.Geometry.Enums;
 using LormeNix.Production.Output.CDT.Utilities;
 using LormeNix.Production.Output.Helpers;
 using LormeNix.Production.Output.Sections.Components;
@@ -6,10 +5,7 @@ using LormeNix.Production.Output.Sections.Members;
 using LormeNix.ProductionShared.DriverControlInterfaces;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
-using LormeNix.ProductionShared.DriverControlInterfaces.WoodMemberData;
 using LormeNix.ProductionShared.Geometry;
-using LormeNix.ProductionShared.OutputSecurity.Structure;
-using LormeNixUnitConversionLibrary;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -100,7 +96,7 @@ namespace LormeNix.Production.Output.CDT.Helpers
         /// </summary>
         public static CDTLayerComponent CreateSheathing(IOutputMemberRecord sheathingRecord, IOutputWallPanelRecord panelRecord, double minY, CDTValue spacingValue, CDTScheme scheme, bool isLastWall, int layerIndex, bool isOutside)
         {
-            if (scheme.SheathingDesign == CDT.Enums.CDTSheathingDesign.SheathingNotUsed)
+            if (scheme.SheathingDesign == CDT.Enums.CDTSheathingDesign.None)
             {
                 return null; // SheathingNotUsed
             }
@@ -403,7 +399,7 @@ namespace LormeNix.Production.Output.CDT.Helpers
             }
 
             // beampocheck is up-side-down
-            double maxGapDistanceVentilationComp = OutputUnits.GetInternalValue(38.1, LormeNix.Foundation.Units.LengthMeasurementUnit.millimeter);
+            double maxGapDistanceVentilationComp = OutputUnits.GetInternalValue(38.1, LormeNix.Foundation.Units.LengthMeasurementUnit.Millimeter);
             if (NumericComparisonHelper.IsGreaterThanOrEqual(beampocketRoutPolygon.Top() - topPlateMaxY, maxGapDistanceVentilationComp, Tolerance.Distance))
             {
                 return true;

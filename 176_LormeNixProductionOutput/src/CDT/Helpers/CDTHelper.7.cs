@@ -3,7 +3,6 @@ using LormeNix.ProductionShared.DriverControlInterfaces;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.Geometry;
-using LormeNix.ProductionShared.PluginCommon.OutputModels;
 using LormeNix.Production.Output.Helpers;
 using LormeNix.Production.Output.Sections.Members;
 using System;

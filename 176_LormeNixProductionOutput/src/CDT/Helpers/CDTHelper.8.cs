@@ -1,3 +1,4 @@
+using LormeNix.Production.Output.CDT.Enums;
 using LormeNix.Foundation.Units;
 using LormeNix.ProductionShared.DriverControlInterfaces;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
@@ -392,14 +393,14 @@ namespace LormeNix.Production.Output.CDT.Helpers
 
         public static double ConvertValue(double value, CDTScheme scheme)
         {
-            var lengthMeasurementUnit = scheme.Version == CDTVersion.V1400Version
+            var lengthMeasurementUnit = scheme.Version == CDTVersion.V8
                 ? LengthMeasurementUnit.Metres
                 : LengthMeasurementUnit.Inches;
             var converted = OutputUnits.GetExternalValue(value, lengthMeasurementUnit);
-            // Version V1400 works in metric: the external value is metres scaled to millimetres,
+            // Version V8 works in metric: the external value is metres scaled to millimetres,
             // e.g. an internal length that reads as 2.4 m becomes 2400. Other versions stay in
             // inches.
-            var v = scheme.Version == CDTVersion.V1400Version ? converted * 1000 : converted; //Metres -> Millimetres
+            var v = scheme.Version == CDTVersion.V8 ? converted * 1000 : converted; //Metres -> Millimetres
             // With decimals on, the value keeps two places, e.g. 1234.567 becomes 1234.57.
             if (scheme.IsIncludeDecimals)
             {
@@ -427,8 +428,8 @@ namespace LormeNix.Production.Output.CDT.Helpers
             // This undoes the millimetre scaling in ConvertValue before the unit conversion.
             // Rounding done in ConvertValue is not undone, so a convert and revert round trip can
             // differ from the starting value by up to half a unit.
-            var total = scheme.Version == CDTVersion.V1400Version ? convertedValue / 1000: convertedValue;//Millimetres -> Metres
-            var lengthMeasurementUnit = scheme.Version == CDTVersion.V1400Version
+            var total = scheme.Version == CDTVersion.V8 ? convertedValue / 1000: convertedValue;//Millimetres -> Metres
+            var lengthMeasurementUnit = scheme.Version == CDTVersion.V8
                 ? LengthMeasurementUnit.Metres
                 : LengthMeasurementUnit.Inches;
             return OutputUnits.GetInternalValue(total, lengthMeasurementUnit);

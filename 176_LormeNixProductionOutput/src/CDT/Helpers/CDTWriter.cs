@@ -1,6 +1,5 @@
 using LormeNix.Foundation.Units;
 using LormeNix.ProductionShared.Geometry;
-using LormeNix.ProductionShared.Output.Helpers;
 using LormeNix.Production.Output.CDT.Enums;
 using System;
 using System.Linq;

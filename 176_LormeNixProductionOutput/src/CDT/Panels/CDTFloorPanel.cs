@@ -82,10 +82,10 @@ namespace LormeNix.Production.Output.CDT.Panels
                 panelRecord = CDTHelper.ConvertFloorToCDTDirection(((object) panelRecord) as OutputFloorPanelRecord, validator);
             if (validator.ConvertResult != ConvertResult.Okay)
                 return;
-            this.Header = new CDTFileHeader((IOutputAssemblyRecord) panelRecord, designSoftware, this.Scheme);
-            // Version V1_0_1 gets generated top and bottom plates. They are in WoodMembers, so
+            this.Header = new CDTFileHeader(panelRecord, designSoftware, this.Scheme);
+            // Version V3 gets generated top and bottom plates. They are in WoodMembers, so
             // they count towards the panel's overall length.
-            if (this.Scheme.Version == CDTVersion.V1_0_1)
+            if (this.Scheme.Version == CDTVersion.V3)
             {
                 CDTPlate floorTopPlate = CDTPlate.GenerateDummyTopPlate(panelRecord, scheme);
                 this.TopPlates.Add(floorTopPlate);
@@ -98,9 +98,9 @@ namespace LormeNix.Production.Output.CDT.Panels
             foreach (IOutputMemberRecord bm in allMembers.Where<IOutputMemberRecord>((Func<IOutputMemberRecord, bool>) (m => !CDTHelper.IsFloorDecking(m))))
             {
                 CDTWoodMember cdtWoodMember;
-                // V1_0_1 uses plain wood members. Every later version uses the angular stud form
+                // V3 uses plain wood members. Every later version uses the angular stud form
                 // for the same records.
-                if (this.Scheme.Version == CDTVersion.V1_0_1)
+                if (this.Scheme.Version == CDTVersion.V3)
                 {
                     IOutputMemberRecord baseMember = bm;
                     CDTScheme scheme1 = scheme;
@@ -155,7 +155,7 @@ namespace LormeNix.Production.Output.CDT.Panels
                 {
                     this.MinX = this.Members.Select<CDTWoodMember, CDTValue>((Func<CDTWoodMember, CDTValue>) (m => m.MinXValue)).OrderBy<CDTValue, double>((Func<CDTValue, double>) (v => v.ConvertedValue)).FirstOrDefault<CDTValue>();
                     // The maximum X includes the plates, while MinX comes from the members alone.
-                    // With V1_0_1 dummy plates the length can therefore run past the framing.
+                    // With V3 dummy plates the length can therefore run past the framing.
                     CDTValue cdtValue1 = this.WoodMembers.Select<ICDTMember, CDTValue>((Func<ICDTMember, CDTValue>) (m => m.MaxXValue)).OrderByDescending<CDTValue, double>((Func<CDTValue, double>) (v => v.ConvertedValue)).FirstOrDefault<CDTValue>();
                     this.OverallLength = cdtValue1 - this.MinX;
                     CDTValue cdtValue2 = this.Members.Select<CDTWoodMember, CDTValue>((Func<CDTWoodMember, CDTValue>) (m => m.MaxYValue)).OrderByDescending<CDTValue, double>((Func<CDTValue, double>) (v => v.ConvertedValue)).FirstOrDefault<CDTValue>();
@@ -177,7 +177,7 @@ namespace LormeNix.Production.Output.CDT.Panels
                     CDTValue cdtValue5 = this._members.Select<ICDTMember, CDTValue>((Func<ICDTMember, CDTValue>) (m => m.MinZValue)).OrderBy<CDTValue, double>((Func<CDTValue, double>) (v => v.ConvertedValue)).FirstOrDefault<CDTValue>();
                     this.Thickness = cdtValue4 - cdtValue5;
                 }
-                this.ElementMeasurements = new CDTElementMeasurements((CDTPanel) this, scheme);
+                this.ElementMeasurements = new CDTElementMeasurements(this, scheme);
                 if (!CDTHelper.IsNullOrEmpty<CDTDecking>(this.Deckings))
                     this._floorLabel = new CDTFloorLabel(this.Deckings, this.NameExternal);
                 IEnumerable<IOutputNailingLineRecord> assemblyFeatures = CDTHelper.FilterNailingLinesOverSheathing(((IHasAssemblyFeatures) panelRecord).AssemblyFeatures.OfType<IOutputNailingLineRecord>(), (IEnumerable<IOutputMemberRecord>) this.Deckings.Select<CDTDecking, IOutputMemberRecord>((Func<CDTDecking, IOutputMemberRecord>) (m => m.BaseMemberRecord)), true);
@@ -203,23 +203,23 @@ namespace LormeNix.Production.Output.CDT.Panels
                 IEnumerable<IOutputNailingLineRecord> glueLineRecords = CDTHelper.CombineGlueLines(assemblyFeatures.Where<IOutputNailingLineRecord>((Func<IOutputNailingLineRecord, bool>) (l => l.NailType == "Glue Line")));
                 if (scheme.GlueLineIndex > 0)
                 {
-                    // V4 places glue at the decking top. V2_0 and the versions after it, apart
-                    // from V4, use the framing top. Versions before V2_0 get no glue lines.
+                    // V4 places glue at the decking top and the versions after it the framing
+                    // top. Versions before V4 get no glue lines.
                     if (scheme.Version == CDTVersion.V4)
                     {
                         foreach (IOutputNailingLineRecord glueLineR in glueLineRecords)
                             this._glueLines.Add(new CDTGlueLine(glueLineR, testPlateTopZPosition, (long)this.Scheme.GlueLineIndex, scheme));
                     }
-                    else if (scheme.Version >= CDTVersion.V2_0)
+                    else if (scheme.Version >= CDTVersion.V4)
                     {
                         foreach (IOutputNailingLineRecord glueLineR in glueLineRecords)
                             this._glueLines.Add(new CDTGlueLine(glueLineR, testPlateBottomZPosition, (long)this.Scheme.GlueLineIndex, scheme));
                     }
                 }
                 // Perimeter, opening, lifting point, obstruction and centre of gravity output
-                // needs decking and a version newer than V1_0_1. Overlapping boards are merged
+                // needs decking and a version newer than V3. Overlapping boards are merged
                 // first, so each cut follows an outer boundary rather than single boards.
-                if (this.Scheme.Version > CDTVersion.V1_0_1 && this.Deckings.Any<CDTDecking>())
+                if (this.Scheme.Version > CDTVersion.V3 && this.Deckings.Any<CDTDecking>())
                 {
                     List<PolygonN> polygonNList = CDTHelper.MergePolygons(this.Deckings.Select<CDTDecking, PolygonN>((Func<CDTDecking, PolygonN>) (decking => CommonUtils.GetMemberPolygon(decking.BaseMemberRecord, true))));
                     if (this.Scheme.FloorPerimeter == "UseRoutLines")
@@ -357,7 +357,7 @@ namespace LormeNix.Production.Output.CDT.Panels
             }
             // The glue heading depends on the scheme alone. The glue lines are written afterwards
             // whether or not the heading was.
-            if (this.Scheme.GlueLineIndex > 0 && this.Scheme.Version >= CDTVersion.V2_0)
+            if (this.Scheme.GlueLineIndex > 0 && this.Scheme.Version >= CDTVersion.V4)
             {
                 writer.WriteLine("");
                 writer.WriteLine(GLUE_LINES);
@@ -374,7 +374,7 @@ namespace LormeNix.Production.Output.CDT.Panels
                 enumerator5.Dispose();
             }
             writer.WriteLine("");
-            if (this.Scheme.Version != CDTVersion.V1_0_1)
+            if (this.Scheme.Version != CDTVersion.V3)
             {
                 // The routing list, which holds the opening, lifting point and obstruction cuts,
                 // is written only in UseRoutLines mode. In SawLines mode only the saw list follows
@@ -418,8 +418,8 @@ namespace LormeNix.Production.Output.CDT.Panels
                 enumerator7.Dispose();
             }
             writer.WriteLine("");
-            // The end-of-file marker is written from V2_0 onwards.
-            if (this.Scheme.Version < CDTVersion.V2_0)
+            // The end-of-file marker is written from V4 onwards.
+            if (this.Scheme.Version < CDTVersion.V4)
                 return;
             this.WriteEOF(writer);
         }

@@ -1,3 +1,4 @@
+using LormeNix.Production.Output.CDT.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,7 +114,7 @@ namespace LormeNix.Production.Output.CDT.Panels
 			// Cut Lines - only if perimeter trimming
 			if (AllSheathings.Any())
 			{
-				if (scheme.PerimeterTrimming != PerimeterTrimming.NONE)
+				if (scheme.PerimeterTrimming != CDTRoutType.NoLines)
 				{
 					// These are read from the merged framing layer, so the Z bounds cover every
 					// wall. There must be at least one top plate.
@@ -257,7 +258,7 @@ namespace LormeNix.Production.Output.CDT.Panels
 			var wallPanelRightEdgeHoldback = 0d;
 			// Holdbacks only count when sheathing is designed and ineffectiveDrywallHeight members
 			// are part of the output. Otherwise both stay 0.
-			if (scheme.SheathingDesign != SheathingDesign.NONE && scheme.IncludedMemberList.Contains(OutputMemberType.ineffectiveDrywallHeight))
+			if (scheme.SheathingDesign != CDTSheathingDesign.None && scheme.IncludedMemberList.Contains(OutputMemberType.ineffectiveDrywallHeight))
 			{
 				nextWallPanelLeftEdgeHoldback = CDTHelper.GetLeftEdgeHoldback(nextWallPanel, scheme);
 				wallPanelRightEdgeHoldback = CDTHelper.GetRightEdgeHoldback(wallPanel, scheme);

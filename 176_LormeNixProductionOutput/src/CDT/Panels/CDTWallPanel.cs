@@ -54,9 +54,9 @@ namespace LormeNix.Production.Output.CDT.Panels
       this.Header = new CDTFileHeader(wallPanel, designSoftware, this.Scheme);
       // Only layer children that are not subassembly designs become framing input; subassembly
       // designs are left out before the framing layer is built.
-      IEnumerable<IOutputAssemblyRecord> assemblyRecords = ((IEnumerable<IOutputAssemblyLayerRecord>) wallPanel.GetWallLayerComponents(CDTTypeSpecification.FramingLayer.ToArray<string>())).SelectMany<IOutputAssemblyLayerRecord, IOutputAssemblyRecord>((Func<IOutputAssemblyLayerRecord, IEnumerable<IOutputAssemblyRecord>>) (l => OutputWallPanelExtension.GetLayerChildComponent(l))).Where<IOutputAssemblyRecord>((Func<IOutputAssemblyRecord, bool>) (a => a.AssemblyType != OutputAssemblyType.SubassemblyDesign));
+      IEnumerable<IOutputAssemblyRecord> assemblyRecords = ((IEnumerable<IOutputAssemblyLayerRecord>) wallPanel.GetWallLayerComponents(CDTTypeSpecification.FramingLayer.ToArray())).SelectMany<IOutputAssemblyLayerRecord, IOutputAssemblyRecord>((Func<IOutputAssemblyLayerRecord, IEnumerable<IOutputAssemblyRecord>>) (l => OutputWallPanelExtension.GetLayerChildComponent(l))).Where<IOutputAssemblyRecord>((Func<IOutputAssemblyRecord, bool>) (a => a.AssemblyType != OutputAssemblyType.SubassemblyDesign));
       this._framingLayer = new CDTFramingLayer(assemblyRecords, wallPanel, scheme, isMultiWall, spacingValue, validator);
-      IEnumerable<IOutputAssemblyLayerRecord> source = wallPanel.GetWallLayerComponents(CDTTypeSpecification.OtherLayer.ToArray<string>());
+      IEnumerable<IOutputAssemblyLayerRecord> source = wallPanel.GetWallLayerComponents(CDTTypeSpecification.OtherLayer.ToArray());
       // One sheet layer is built per assembly layer index, so records that share an index end up
       // in the same CDTOtherLayer.
       foreach (IEnumerable<IOutputAssemblyLayerRecord> group in source.GroupBy<IOutputAssemblyLayerRecord, int>((Func<IOutputAssemblyLayerRecord, int>) (a => a.AssemblyLayerIndex)))

@@ -1,3 +1,4 @@
+using LormeNix.Production.Output.CDT.Enums;
 using System.Diagnostics.CodeAnalysis;
 using LormeNix.Production.Output.CDT.Helpers;
 using LormeNix.Production.Output.CDT.Sections.Abstracts;

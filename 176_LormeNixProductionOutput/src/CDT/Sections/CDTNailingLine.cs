@@ -151,7 +151,7 @@ namespace LormeNix.Production.Output.CDT.Sections
 
 			// If a sheathing design is set but no sheathing is given, no nailing lines are
 			// produced at all.
-			if (scheme.SheathingDesign != SheathingDesignOption.Unknown && !listSheathing.Any())
+			if (scheme.SheathingDesign != CDTSheathingDesign.None && !listSheathing.Any())
 			{
 				return listNail;
 			}

@@ -124,7 +124,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 							double wallMembersMinX = CDTHelper.GetMinX(memberList);
 							double wallMembersMaxX = CDTHelper.GetMaxX(memberList);
 
-							bool isVerticalMemberExistInBeampocketHole = CDTHelper.IsVerticalMemberExistInBeampocketHole(WallMembers, topBeampocketHolePolygon, TopPlate);
+							bool isVerticalMemberExistInBeampocketHole = CDTHelper.IsVerticalMemberExistInBeampocketHole(WallMembers, topBeampocketHolePolygon, TopPlate, true);
 							// Any vertical member inside the hole keeps the top plate whole.
 							if (!isVerticalMemberExistInBeampocketHole)
 							{

@@ -68,7 +68,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 				select m;
 			// Materialised so that Except below compares against one fixed set instead of
 			// re-running the filter over the source.
-			IEnumerable<IOutputMemberRecord> sheathingMembers = source.Where((IOutputMemberRecord m) => m.IsSheathing()).ToList();
+			IEnumerable<IOutputMemberRecord> sheathingMembers = source.Where((IOutputMemberRecord m) => CDTHelper.IsSheathing(m)).ToList();
 			if (sheathingMembers.Any())
 			{
 				// The whole filtered source is passed, not just the sheathing members, so
@@ -94,9 +94,9 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 		public void CreateNailingLines(CDTScheme scheme, IOutputWallPanelRecord wallPanel, CDTValue spacingValue, IEnumerable<IOutputNailingLineRecord> filteredNailLines)
 		{
 			_lines.AddRange(CDTNailingLine.GenerateWallNailingLines(filteredNailLines, wallPanel, spacingValue, scheme, _allSheathings, _layerIndex));
-			// Glue lines are added only from Version30 onward and only when the scheme asks for
+			// Glue lines are added only from V5 onward and only when the scheme asks for
 			// all glue lines.
-			if (scheme.Version >= CDTVersion.Version30 && scheme.IsIncludeAllGlueLines)
+			if (scheme.Version >= CDTVersion.V5 && scheme.IsIncludeAllGlueLines)
 			{
 				_lines.AddRange(CDTGlueLine.GenerateWallGlueLines(filteredNailLines, wallPanel, _components, spacingValue, _layerIndex, scheme));
 			}
@@ -136,7 +136,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 			double bottomPlateMaxY = framingLayer.BottomPlates.Max((CDTPlate b) => b.MaxY);
 			// Beam pocket holes are looked for between the underside of the top plates and the top
 			// of the bottom plates.
-			List<PolygonN> beampocketHoles = panelRecord.GetBeampocketHoles(topPlateMinY, bottomPlateMaxY);
+			List<PolygonN> beampocketHoles = CDTHelper.GetBeampocketHoles(panelRecord, topPlateMinY, bottomPlateMaxY);
 			_cutLines.AddRange(CreatePerimeterRoutingLines(beampocketHoles, topPlateMaxY, scheme, validator, spacingValue));
 			_cutLines.AddRange(CreateOpeningRoutingLines(panelRecord, scheme, spacingValue));
 			// Receptacle routing is skipped when either the scheme version or the sheathing design

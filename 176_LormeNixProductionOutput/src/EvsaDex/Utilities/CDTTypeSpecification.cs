@@ -4,7 +4,6 @@ using LormeNix.Foundation.Units;
 using LormeNix.ProductionShared.Geometry;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
-using LormeNix.ProductionShared.DriverControlImplementations.PluginAccess;
 using LormeNix.Production.Output.CDT.Utilities;
 
 namespace LormeNix.Production.Output.EvsaDex.Utilities

@@ -89,7 +89,7 @@ namespace LormeNix.Production.Output.Sections.Members
             writer.WriteWithoutConvert(MinZValue.ConvertedValue, "{0,8}:");
 
             // Only version V5 carries the tool index column.
-            if (writer.Version == Enums.CDTVersion.V5)
+            if (writer.Version == CDT.Enums.CDTVersion.V5)
             {
                 writer.Write($"{ToolIndex,8}:");
             }
@@ -100,8 +100,8 @@ namespace LormeNix.Production.Output.Sections.Members
             writer.Write($"{formattedName,8};");
 
             writer.WriteLine("");
-            // Versions before V2 close each record with a separate end line.
-            if (writer.Version < Enums.CDTVersion.V2)
+            // Versions before V4 close each record with a separate end line.
+            if (writer.Version < CDT.Enums.CDTVersion.V4)
             {
                 writer.WriteLine(END_MARKER + ";");
             }

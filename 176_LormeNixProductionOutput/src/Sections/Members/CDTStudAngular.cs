@@ -6,7 +6,6 @@ using LormeNix.Production.Output.CDT.Helpers;
 using LormeNix.Production.Output.Helpers;
 using LormeNix.Production.Output.CDT.Utilities;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
-using LormeNix.ProductionShared.DriverControlImplementations.PluginAccess;
 using System;
 
 namespace LormeNix.Production.Output.Sections.Members

@@ -1,3 +1,4 @@
+using LormeNix.Production.Output.CDT.Enums;
 using LormeNix.Production.Output.CDT.Helpers;
 using LormeNix.Production.Output.CDT.Utilities;
 using System.Collections.Generic;
@@ -65,7 +66,7 @@ namespace LormeNix.Production.Output.CDT.Sections.Abstracts
         public static IEnumerable<CDTFramingStation> SortFramingStation(IEnumerable<CDTFramingStation> framingStations, CDTWriter writer)
         {
             // Output is ordered by raw Y descending, then X, then Z.
-            if (writer.Version != CDTVersion.Version3)
+            if (writer.Version != CDTVersion.V3)
             {
                 return framingStations.GroupBy(f => new { X = f.XBegin.ConvertedValue, Y = f.YBegin.ConvertedValue, Z = f.ZBegin.ConvertedValue })
                     .Select(r => r.First())

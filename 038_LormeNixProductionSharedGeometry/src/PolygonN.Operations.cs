@@ -1,0 +1,295 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Clipper2Lib;
+
+namespace LormeNix.ProductionShared.Geometry
+{
+    /// <summary>
+    /// The polygon tests, clipping and offsetting that the CDT writer (part 176) calls; the
+    /// sibling polygon of part 133 holds them under the same names. Clipping and offsetting hand
+    /// on to the Clipper2 package.
+    /// </summary>
+    public partial class PolygonN
+    {
+        private const int ClipDecimalPlaces = 4;
+
+        public PolygonN(PolygonN other)
+            : this(other.Points)
+        {
+        }
+
+        public PolygonN(params FPoint[] points)
+            : this((IEnumerable<FPoint>)points)
+        {
+        }
+
+        /// <summary>The rectangle's corners, clockwise from its bottom left.</summary>
+        public PolygonN(FRect rect)
+            : this(new FPoint(rect.Left, rect.Bottom), new FPoint(rect.Left, rect.Top), new FPoint(rect.Right, rect.Top), new FPoint(rect.Right, rect.Bottom))
+        {
+        }
+
+        /// <summary>The extents of the points; all 0 for an empty polygon.</summary>
+        public void CalcBounds(out float minX, out float maxX, out float minY, out float maxY)
+        {
+            minX = Left();
+            maxX = Right();
+            minY = Bottom();
+            maxY = Top();
+        }
+
+        /// <summary>The axis-aligned rectangle round the points.</summary>
+        public PolygonN BoundingBox()
+        {
+            CalcBounds(out float left, out float right, out float bottom, out float top);
+            return new PolygonN(new FPoint(left, bottom), new FPoint(left, top), new FPoint(right, top), new FPoint(right, bottom));
+        }
+
+        /// <summary>A copy moved by the given distances.</summary>
+        public PolygonN Translation(float xShift, float yShift)
+        {
+            return new PolygonN(_points.Select(p => p.Translation(xShift, yShift)));
+        }
+
+        /// <summary>The start index of the longest side; -1 with no points.</summary>
+        public int iIndexStartOfLongestSide()
+        {
+            int longestIndex = -1;
+            float longestLengthSq = float.MinValue;
+            for (int i = 0; i < NumPoints; i++)
+            {
+                float lengthSq = _points[i].DistanceSq(_points[(i + 1) % NumPoints]);
+                if (lengthSq > longestLengthSq)
+                {
+                    longestLengthSq = lengthSq;
+                    longestIndex = i;
+                }
+            }
+
+            return longestIndex;
+        }
+
+        /// <summary>The start index of the side opposite the longest side.</summary>
+        public int iIndexStartOfSideOppLongest()
+        {
+            return IndexStartOfOppositeSide(iIndexStartOfLongestSide());
+        }
+
+        /// <summary>Reverses the points where they do not already run counter-clockwise; returns this polygon.</summary>
+        public PolygonN MakeCounterClockwise(double tolerance = 0.0)
+        {
+            MakeClockwiseOrAntiClockwise(false);
+            return this;
+        }
+
+        /// <summary>Whether the point lies inside the polygon or on its outline.</summary>
+        public bool IsPointInside(FPoint point)
+        {
+            return IsPointInside(point, Points);
+        }
+
+        /// <summary>Whether the point lies inside the closed outline of the points or on it.</summary>
+        public static bool IsPointInside(FPoint point, FPoint[] points)
+        {
+            float tolerance = (float)Tolerance.Distance;
+            for (int i = 0; i < points.Length; i++)
+            {
+                if (LineSeg.DistanceSq(points[i], points[(i + 1) % points.Length], point) <= tolerance * tolerance)
+                {
+                    return true;
+                }
+            }
+
+            bool inside = false;
+            for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
+            {
+                if ((points[i].Y > point.Y) != (points[j].Y > point.Y)
+                    && point.X < ((points[j].X - points[i].X) * (point.Y - points[i].Y) / (points[j].Y - points[i].Y)) + points[i].X)
+                {
+                    inside = !inside;
+                }
+            }
+
+            return inside;
+        }
+
+        /// <summary>Whether the segment touches or crosses a side.</summary>
+        public bool IsLineIntersecting(LineSeg seg)
+        {
+            return Sides.Any(side => side.Intersect(seg, out FPoint _));
+        }
+
+        /// <summary>Whether the endless line touches or crosses a side.</summary>
+        public bool IsLineIntersecting(LineEq line)
+        {
+            return Sides.Any(side => side.Intersect(line));
+        }
+
+        /// <summary>Whether the segment touches or crosses a side, or lies inside.</summary>
+        public bool IsLineIntersectingOrInside(LineSeg seg)
+        {
+            return IsLineIntersecting(seg) || IsPointInside(seg.StartPoint) || IsPointInside(seg.EndPoint);
+        }
+
+        /// <summary>Whether the segment lies along one side.</summary>
+        public bool IsLineSegmentContainedOnPolygonEdge(LineSeg seg)
+        {
+            float tolerance = (float)Tolerance.Distance;
+            return Sides.Any(side => side.DistanceSq(seg.StartPoint) <= tolerance * tolerance && side.DistanceSq(seg.EndPoint) <= tolerance * tolerance);
+        }
+
+        /// <summary>Whether any point of the other polygon lies inside this one or on its outline.</summary>
+        public bool IsAnyPointInsideOrTouching(PolygonN other)
+        {
+            return other.Points.Any(IsPointInside);
+        }
+
+        /// <summary>Whether the other polygon lies wholly inside this one (its outline may touch).</summary>
+        public bool CompletelyContains(PolygonN other)
+        {
+            return other.NumPoints > 0 && other.Points.All(IsPointInside) && Math.Abs(Area(Clip(ClipType.Difference, other, this))) <= Tolerance.Distance * Tolerance.Distance;
+        }
+
+        /// <summary>Whether the two polygons share some area.</summary>
+        public bool Overlaps(PolygonN other)
+        {
+            return Area(Clip(ClipType.Intersection, this, other)) > Tolerance.Distance * Tolerance.Distance;
+        }
+
+        /// <summary>Whether the two polygons share some area or touch.</summary>
+        public bool Intersect(PolygonN other)
+        {
+            return Overlaps(other) || IsAnyPointInsideOrTouching(other) || other.IsAnyPointInsideOrTouching(this) || Sides.Any(other.IsLineIntersecting);
+        }
+
+        /// <summary>The common area of two convex polygons (the first piece where clipping gives several).</summary>
+        public PolygonN ClipConvexToConvex(PolygonN polygon)
+        {
+            return ToPolygons(Clip(ClipType.Intersection, this, polygon)).FirstOrDefault() ?? new PolygonN();
+        }
+
+        /// <summary>The outline grown (or, for a negative distance, shrunk) by the distance, with mitred corners.</summary>
+        public bool Inflate(float dist, out PolygonN alteredPoly)
+        {
+            PathsD paths = Clipper.InflatePaths(new PathsD { ToPath(this) }, dist, JoinType.Miter, EndType.Polygon, 2.0, ClipDecimalPlaces);
+            alteredPoly = ToPolygons(paths).FirstOrDefault();
+            if (alteredPoly == null)
+            {
+                alteredPoly = new PolygonN(this);
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>The parts of the segment that lie inside the polygon, in order along it.</summary>
+        public List<LineSeg> GetIntersectLineSegments(LineSeg seg, float proximityTolerance = 0.0001f)
+        {
+            var parameters = new List<float> { 0.0f, 1.0f };
+            float length = seg.Length();
+            foreach (LineSeg side in Sides)
+            {
+                if (side.Intersect(seg, out FPoint pt) && length > 0.0f)
+                {
+                    parameters.Add(seg.StartPoint.Distance(pt) / length);
+                }
+            }
+
+            var result = new List<LineSeg>();
+            FPoint direction = seg.EndPoint - seg.StartPoint;
+            parameters = parameters.Distinct().OrderBy(t => t).ToList();
+            for (int i = 0; i < parameters.Count - 1; i++)
+            {
+                FPoint start = seg.StartPoint + (direction * parameters[i]);
+                FPoint end = seg.StartPoint + (direction * parameters[i + 1]);
+                if (start.Distance(end) > proximityTolerance && IsPointInside((start + end) / 2.0f))
+                {
+                    result.Add(new LineSeg(start, end));
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>A copy without points that repeat the point before them.</summary>
+        public PolygonN RemovedDuplicatePoints(float fTol)
+        {
+            var points = new List<FPoint>();
+            foreach (FPoint point in _points)
+            {
+                if (points.Count == 0 || !points[points.Count - 1].Equal(point, fTol))
+                {
+                    points.Add(point);
+                }
+            }
+
+            if (points.Count > 1 && points[0].Equal(points[points.Count - 1], fTol))
+            {
+                points.RemoveAt(points.Count - 1);
+            }
+
+            return new PolygonN(points);
+        }
+
+        /// <summary>A copy without points that lie on the line between their neighbours.</summary>
+        public PolygonN RemoveCollinearPoints(float fTol, bool inSequenceOnly = false)
+        {
+            var points = new List<FPoint>(RemovedDuplicatePoints(fTol).Points);
+            for (int i = 0; points.Count > 3 && i < points.Count;)
+            {
+                FPoint previous = points[(i + points.Count - 1) % points.Count];
+                FPoint next = points[(i + 1) % points.Count];
+                if (LineSeg.DistanceSq(previous, next, points[i]) <= fTol * fTol)
+                {
+                    points.RemoveAt(i);
+                }
+                else
+                {
+                    i++;
+                }
+            }
+
+            return new PolygonN(points);
+        }
+
+        /// <summary>Whether both polygons have the same points in the same order, within the tolerance.</summary>
+        public bool Equals(PolygonN other, float tolerance)
+        {
+            return other != null && other.NumPoints == NumPoints && _points.Zip(other._points, (a, b) => a.Equal(b, tolerance)).All(equal => equal);
+        }
+
+        /// <summary>The union of the two polygons: a list of PolygonN.</summary>
+        public static ArrayList operator +(PolygonN p1, PolygonN p2)
+        {
+            return new ArrayList(ToPolygons(Clip(ClipType.Union, p1, p2)));
+        }
+
+        /// <summary>What is left of p1 with p2 taken away: a list of PolygonN, possibly several.</summary>
+        public static ArrayList operator -(PolygonN p1, PolygonN p2)
+        {
+            return new ArrayList(ToPolygons(Clip(ClipType.Difference, p1, p2)));
+        }
+
+        private static PathsD Clip(ClipType clipType, PolygonN subject, PolygonN clip)
+        {
+            return Clipper.BooleanOp(clipType, new PathsD { ToPath(subject) }, new PathsD { ToPath(clip) }, FillRule.NonZero, ClipDecimalPlaces);
+        }
+
+        private static double Area(PathsD paths)
+        {
+            return Math.Abs(Clipper.Area(paths));
+        }
+
+        private static PathD ToPath(PolygonN polygon)
+        {
+            return new PathD(polygon._points.Select(p => new PointD(p.X, p.Y)));
+        }
+
+        private static List<PolygonN> ToPolygons(PathsD paths)
+        {
+            return paths.Select(path => new PolygonN(path.Select(p => new FPoint((float)p.x, (float)p.y)))).ToList();
+        }
+    }
+}

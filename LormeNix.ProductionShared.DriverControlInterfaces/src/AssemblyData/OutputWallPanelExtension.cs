@@ -1,0 +1,91 @@
+// Part of LormeNix.ProductionShared.DriverControlInterfaces, the production drivers' contracts,
+// which no part of the suite holds; written from its callers with only the members they use.
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.ProductionShared.DriverControlInterfaces.Common;
+using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
+
+namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
+{
+    /// <summary>Queries over the records of a transfer, a wall panel and its layers.</summary>
+    public static partial class OutputWallPanelExtension
+    {
+        public static IEnumerable<IOutputWallPanelRecord> GetWallPanelRecords(this IOutputAssemblyTransferData transferData)
+        {
+            return (transferData.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()).OfType<IOutputWallPanelRecord>();
+        }
+
+        public static IEnumerable<IOutputFloorPanelRecord> GetFloorPanelRecords(this IOutputAssemblyTransferData transferData)
+        {
+            return (transferData.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()).OfType<IOutputFloorPanelRecord>();
+        }
+
+        /// <summary>The panel's own sub-assemblies (its first tier).</summary>
+        public static IEnumerable<IOutputAssemblyRecord> GetWallTierOneComponentList(this IOutputWallPanelRecord wallPanel)
+        {
+            return wallPanel.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>();
+        }
+
+        /// <summary>Every sub-assembly of the panel, of every tier, each before its own.</summary>
+        public static IEnumerable<IOutputAssemblyRecord> GetWallAllTiersComponentList(this IOutputWallPanelRecord wallPanel)
+        {
+            return GetAllTiers(wallPanel.GetWallTierOneComponentList());
+        }
+
+        private static IEnumerable<IOutputAssemblyRecord> GetAllTiers(IEnumerable<IOutputAssemblyRecord> assemblies)
+        {
+            foreach (var assembly in assemblies)
+            {
+                yield return assembly;
+                foreach (var child in GetAllTiers(assembly.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        /// <summary>The panel's layers of the given types.</summary>
+        public static IEnumerable<IOutputAssemblyLayerRecord> GetWallLayerComponents(this IOutputWallPanelRecord wallPanel, params OutputAssemblyType[] layerTypes)
+        {
+            return wallPanel.GetWallTierOneComponentList().OfType<IOutputAssemblyLayerRecord>().Where(l => layerTypes.Contains(l.AssemblyType));
+        }
+
+        /// <summary>The assemblies that a layer holds.</summary>
+        public static IEnumerable<IOutputAssemblyRecord> GetLayerChildComponent(this IOutputAssemblyLayerRecord layer)
+        {
+            return layer.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>();
+        }
+
+        /// <summary>The opening holes among a layer's features.</summary>
+        public static IEnumerable<IOutputOpeningHole> GetOpeningHoleList(this IOutputAssemblyLayerRecord layer)
+        {
+            return (layer.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputOpeningHole>();
+        }
+
+        /// <summary>The receptacles among the panel's features.</summary>
+        public static IEnumerable<IOutputReceptacleRecord> GetReceptacleList(this IOutputWallPanelRecord wallPanel)
+        {
+            return (wallPanel.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputReceptacleRecord>();
+        }
+
+        /// <summary>The beam-pocket holes given on the panel: its obstruction features of the hole type.</summary>
+        public static IEnumerable<IOutputAssemblyObstructionRecord> GetBeampocketHoleList(this IOutputWallPanelRecord wallPanel)
+        {
+            return (wallPanel.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputAssemblyObstructionRecord>()
+                .Where(o => !(o is IOutputReceptacleRecord) && o.ObstructionType == ObstructionType.Hole);
+        }
+
+        /// <summary>The corners of a rectangular receptacle's rout: its polygon.</summary>
+        public static IEnumerable<Point2> GetRectangleReceptacleRoutHole(this IOutputReceptacleRecord receptacle)
+        {
+            return receptacle.Polygon ?? Enumerable.Empty<Point2>();
+        }
+
+        /// <summary>The centre (in plan) and radius of a round receptacle's rout.</summary>
+        public static void GetCircleReceptacleRoutHole(this IOutputReceptacleRecord receptacle, out Point2 center, out float radius)
+        {
+            center = new Point2(receptacle.CenterPoint.X, receptacle.CenterPoint.Y);
+            radius = receptacle.Radius;
+        }
+    }
+}
