@@ -7,9 +7,9 @@ namespace LormeNix.ProductionShared.Geometry
 {
     public partial class PolygonN
     {
-        /// <summary>A copy of the polygon, with copies of its points.</summary>
+        /// <summary>A copy of the polygon (its points are immutable, so they are shared).</summary>
         public PolygonN(PolygonN polygon)
-            : this(polygon.Points.Select(point => new FPoint(point)))
+            : this(polygon.Points)
         {
         }
 
@@ -51,6 +51,12 @@ namespace LormeNix.ProductionShared.Geometry
         /// </summary>
         public List<LineSeg> GetIntersectLineSegments(LineSeg lineSegment)
         {
+            return GetIntersectLineSegments(lineSegment, Tolerance.Distance);
+        }
+
+        /// <summary>The same, with pieces and crossings closer than the tolerance taken as one point.</summary>
+        public List<LineSeg> GetIntersectLineSegments(LineSeg lineSegment, float proximityTolerance)
+        {
             var pieces = new List<LineSeg>();
             if (lineSegment == null || NumPoints < 3)
             {
@@ -76,13 +82,13 @@ namespace LormeNix.ProductionShared.Geometry
             {
                 FPoint from = PointAlong(start, end, cuts[index]);
                 FPoint to = PointAlong(start, end, cuts[index + 1]);
-                bool inside = from.Distance(to) > Tolerance.Distance && IsStrictlyInside(PointAlong(start, end, (cuts[index] + cuts[index + 1]) / 2.0), Tolerance.Distance);
+                bool inside = from.Distance(to) > proximityTolerance && IsStrictlyInside(PointAlong(start, end, (cuts[index] + cuts[index + 1]) / 2.0), proximityTolerance);
                 if (inside)
                 {
                     pieceStart = pieceStart ?? from;
                     pieceEnd = to;
                 }
-                else if (pieceStart != null && from.Distance(to) > Tolerance.Distance)
+                else if (pieceStart != null && from.Distance(to) > proximityTolerance)
                 {
                     pieces.Add(new LineSeg(pieceStart, pieceEnd));
                     pieceStart = null;

@@ -1,5 +1,6 @@
 // Part of LormeNix.ProductionShared.CommonUtilities, the production writers' shared helpers, which no
-// part of the suite holds; written from the BTL writer's callers (part 174) with only the members they use.
+// part of the suite holds; written from the callers in the BTL and CDT writers (parts 174, 176) with
+// only the members they use.
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;

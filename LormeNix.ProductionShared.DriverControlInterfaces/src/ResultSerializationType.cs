@@ -2,9 +2,12 @@
 // which no part of the suite holds; written from its callers with only the members they use.
 namespace LormeNix.ProductionShared.DriverControlInterfaces
 {
-    /// <summary>How a generated file's content is written: Flat is plain text written as it is.</summary>
+    /// <summary>How the host is to store a generated output's bytes.</summary>
     public enum ResultSerializationType
     {
+        String,
+        Binary,
         Flat,
+        Xml,
     }
 }

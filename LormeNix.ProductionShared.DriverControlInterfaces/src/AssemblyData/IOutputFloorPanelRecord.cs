@@ -12,6 +12,5 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
     {
         string FloorContainer { get; set; }
         IEnumerable<IOutputAssemblyFeature> AssemblyFeatures { get; set; }
-        double Thickness { get; set; }
     }
 }

@@ -10,7 +10,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public interface IOutputWallSheetZoneRecord : IOutputAssemblyRecord
     {
-        double Thickness { get; set; }
         float BottomEdgeHoldBack { get; set; }
         float CourtesyCutDiameter { get; set; }
         float CourtesyCutLengthSize { get; set; }

@@ -8,25 +8,18 @@ using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
 {
-    public partial interface IOutputMemberRecord
+    public partial interface IOutputMemberRecord : IHasPieceMaterial
     {
         IOutputMemberRecord Clone();
-        Guid? MaterialId { get; set; }
         IEnumerable<IOutputPieceFeature> PieceFeatures { get; set; }
         IEnumerable<ISideView> SideViews { get; set; }
         IEnumerable<Point2> Points { get; set; }
         OutputMemberType MemberType { get; set; }
         double AssemblyPositionAngle { get; set; }
-        double NominalThickness { get; set; }
-        double NominalWidth { get; set; }
         double OverallLength { get; set; }
-        double StockLength { get; set; }
-        double Thickness { get; set; }
-        double Width { get; set; }
         long MemberRecordId { get; set; }
         string Crown { get; set; }
         string Grade { get; set; }
-        string MaterialCategory { get; set; }
         string MemberTypeDisplayName { get; set; }
         string NameExternal { get; set; }
         string Species { get; set; }
@@ -36,6 +29,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         bool IsFlat { get; set; }
         double ThinnedDepth { get; set; }
         double ThinnedWidth { get; set; }
-        string MaterialName { get; set; }
+        bool IsLoose { get; set; }
+        bool IsFullSheet { get; set; }
     }
 }
