@@ -49,7 +49,7 @@ namespace LormeNix.Materials.Model
 
         #endregion
 
-        public override MaterialType MaterialType => MaterialType.AssemblyWallStripBracing;
+        public override MaterialType MaterialType => MaterialType.WallBracingAssembly;
 
         public Guid ManufacturerId => _manufacturerId;
 

@@ -26,7 +26,7 @@ namespace LormeNix.Materials.Model
         /// Compile-time constant, so it can be used in switch cases and attributes without an
         /// instance.
         /// </summary>
-        public const FastenerType KindId = FastenerType.SteelBolt;
+        public const FastenerType KindId = FastenerType.Bolt;
 
         /// <summary>
         /// Instances always report the constant KindId.

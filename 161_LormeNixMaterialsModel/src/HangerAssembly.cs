@@ -25,7 +25,7 @@ namespace LormeNix.Materials.Model
 		}
 		#endregion
 
-		public override MaterialType MaterialType { get { return MaterialType.HangerAssembly; } }
+		public override MaterialType MaterialType { get { return MaterialType.Hanger; } }
 
 		public Guid ManufacturerId { get { return _manufacturerId; } }
 

@@ -19,7 +19,7 @@ namespace LormeNix.Materials.Model
 			_materialKeys = materialKeys;
 		}
 
-		public override MaterialType MaterialType { get { return MaterialType.Hybrid; } }
+		public override MaterialType MaterialType { get { return MaterialType.HybridLumber; } }
 		public IEnumerable<MaterialKey> MaterialKeys { get { return _materialKeys; } }
 		/// <summary>
 		/// Order matters, so [A,B] is not the same as [B,A]. The cast assumes item is a Hybrid, and

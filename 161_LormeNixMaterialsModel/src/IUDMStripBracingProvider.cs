@@ -17,12 +17,12 @@ namespace LormeNix.Materials.Model
 		///<summary>
 		///Returns the Strip Bracing instance inside the provider.
 		///</summary>
-		LormeNix.Materials.Common.UDMStripBracing UDMStripBracing { get; }
+		UDMStripBracing UDMStripBracing { get; }
 
 		/// <summary>
 		/// Update
 		/// </summary>
 		/// <returns></returns>
-		IUDMStripBracingProvider Update(ITransactionProvider transaction, LormeNix.Materials.Common.UDMStripBracing item);
+		IUDMStripBracingProvider Update(ITransactionProvider transaction, UDMStripBracing item);
 	}
 }

@@ -25,6 +25,6 @@ namespace LormeNix.Materials.Model
 		/// Adds the T-shape inside the given transaction and returns a provider wrapping it, typed
 		/// as T-shape rather than a plain material.
 		/// </summary>
-		LormeNix.Materials.Model.IUDMTShapeProvider InsertTShape(ITransactionProvider transaction, LormeNix.Materials.Common.UDMTShape item);
+		LormeNix.Materials.Model.IUDMTShapeProvider InsertTShape(ITransactionProvider transaction, UDMTShape item);
 	}
 }

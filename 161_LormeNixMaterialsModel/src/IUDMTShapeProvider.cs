@@ -17,12 +17,12 @@ namespace LormeNix.Materials.Model
 		///<summary>
 		///Returns the TShape instance inside the provider.
 		///</summary>
-		LormeNix.Materials.Common.UDMTShape UDMTShape { get; }
+		UDMTShape UDMTShape { get; }
 
 		/// <summary>
 		/// Update
 		/// </summary>
 		/// <returns></returns>
-		IUDMTShapeProvider Update(ITransactionProvider transaction, LormeNix.Materials.Common.UDMTShape item);
+		IUDMTShapeProvider Update(ITransactionProvider transaction, UDMTShape item);
 	}
 }

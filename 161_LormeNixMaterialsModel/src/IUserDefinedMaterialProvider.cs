@@ -18,7 +18,7 @@ namespace LormeNix.Materials.Model
 		/// <summary>
 		/// The user-defined material wrapped by this provider.
 		/// </summary>
-		LormeNix.Materials.Common.UserDefinedMaterial UserDefinedMaterial { get; }
+		UserDefinedMaterial UserDefinedMaterial { get; }
 
 		/// <summary>
 		/// Property values of this material, one provider per value.

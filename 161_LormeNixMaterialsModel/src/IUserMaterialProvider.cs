@@ -18,6 +18,6 @@ namespace LormeNix.Materials.Model
 		/// The user material wrapped by this provider, the base record that the user-defined
 		/// material extends.
 		/// </summary>
-		LormeNix.Materials.Common.UserMaterial UserMaterial { get; }
+		UserMaterial UserMaterial { get; }
 	}
 }

@@ -13,7 +13,7 @@ namespace LormeNix.Materials.Model
    {
       public override MaterialType MaterialType 
       {
-         get { return MaterialType.OddSize; }
+         get { return MaterialType.OddSizeLumber; }
       }
 
       public float DepthUndersize

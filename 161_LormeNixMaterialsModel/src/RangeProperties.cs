@@ -46,7 +46,7 @@ namespace LormeNix.Materials.Model
       _to = 0.0;
       _formulaId = Guid.Empty;
       _resultingLength = 0.0;
-      _wastageType = WastageTypeEnum.NoWastage;
+      _wastageType = WastageTypeEnum.None;
       _wastageValue = 0.0;
     }
 
@@ -79,7 +79,7 @@ namespace LormeNix.Materials.Model
         _to = 0.0;
         _formulaId = Guid.Empty;
         _resultingLength = 0.0;
-        _wastageType = WastageTypeEnum.NoWastage;
+        _wastageType = WastageTypeEnum.None;
         _wastageValue = 0.0;
       }
       else

@@ -33,7 +33,7 @@ namespace LormeNix.Materials.Model
       /// <see cref="SystemMaterial.MaterialType"/>
       public override MaterialType MaterialType
       {
-         get { return MaterialType.Sheet; }
+         get { return MaterialType.SheetMaterial; }
       }
 
       /// <see cref="Sheet.ManufacturerId"/>

@@ -15,7 +15,7 @@ namespace LormeNix.Materials.Model
       /// <summary>
       /// Fixed kind, so every side step plate reports the same PlateKinds value.
       /// </summary>
-      public const PlateKinds KindId = PlateKinds.SideStepPlate;
+      public const PlateKinds KindId = PlateKinds.SideStepHingePlate;
 
       /// The nails connecting the plate to the members.
       public NailPosition[] NailPositions

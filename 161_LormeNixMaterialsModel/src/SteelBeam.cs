@@ -42,7 +42,7 @@ namespace LormeNix.Materials.Model
       /// <see cref="SteelBeam.MaterialType"/>
       public override MaterialType MaterialType
       {
-         get { return MaterialType.SteelBeam; }
+         get { return MaterialType.Steel; }
       }
 
       /// <see cref="SteelBeam.ManufacturerId"/>

@@ -12,12 +12,12 @@ namespace LormeNix.Materials.Model
    public abstract class StripBracing : SystemMaterial
    {
       /// <summary>
-      /// Reports Unknown, so a subclass that does not override this never gets a real material
+      /// Reports NullMaterial, so a subclass that does not override this never gets a real material
       /// type.
       /// </summary>
       public override MaterialType MaterialType
       {
-         get { return MaterialType.Unknown; }
+         get { return MaterialType.NullMaterial; }
       }
 
       public Guid ManufacturerId

@@ -9,8 +9,8 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class TPlate : Plate
     {
-        public new const PlateKinds KindId = PlateKinds.T;
-        public override PlateKinds Kind => PlateKinds.T;
+        public new const PlateKinds KindId = PlateKinds.TPlate;
+        public override PlateKinds Kind => PlateKinds.TPlate;
 
         private readonly float _length2;
         private readonly float _width1;

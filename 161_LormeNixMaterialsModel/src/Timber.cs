@@ -9,7 +9,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class Timber : SystemMaterial
     {
-        public override MaterialType MaterialType => MaterialType.Timber;
+        public override MaterialType MaterialType => MaterialType.DimensionalLumber;
 
         private readonly Guid _manufacturerId;
         private readonly float _actualDepth;

@@ -11,7 +11,7 @@ namespace LormeNix.Materials.Model
     {
         private PreconfiguredRuleProperties _properties;
 
-        public override AccumulationRuleType RuleType => AccumulationRuleType.TotalAccumulatedLinearFootage;
+        public override AccumulationRuleType RuleType => AccumulationRuleType.TotalLinearFootage;
 
         public PreconfiguredRuleProperties Properties => _properties;
         protected override LormeNix.MaterialManagement.BusinessInterfaces.Accumulation.IAccumulationRuleProperties InterfaceProperties => Properties;

@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMCShape : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMCShape;
+        public override MaterialType MaterialType => MaterialType.CShapeUDM;
 
         private readonly float _flangeDepth;
         private readonly string _grade;

@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMFastener : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMFastener;
+        public override MaterialType MaterialType => MaterialType.FastenerUDM;
 
         private readonly float _diameter;
         private readonly float _length;

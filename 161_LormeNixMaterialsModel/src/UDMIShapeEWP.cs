@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMIShapeEWP : UDMIShape
     {
-        public override MaterialType MaterialType => MaterialType.UDMIShapeEWP;
+        public override MaterialType MaterialType => MaterialType.IShapeEWPUDM;
 
         private readonly string _series;
         public string Series => _series;

@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMIShapeND : UDMIShape
     {
-        public override MaterialType MaterialType => MaterialType.UDMIShapeND;
+        public override MaterialType MaterialType => MaterialType.IShapeUDM;
 
         public UDMIShapeND(
               MaterialKey key

@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMInsulation : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMInsulation;
+        public override MaterialType MaterialType => MaterialType.InsulationUDM;
 
         private readonly float _coverage;
         private readonly float _length;

@@ -9,7 +9,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public sealed class UDMReceptacle : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMReceptacle;
+        public override MaterialType MaterialType => MaterialType.ReceptacleUDM;
 
         private readonly ReceptacleShapeEnum _shape;
         private readonly float _length;

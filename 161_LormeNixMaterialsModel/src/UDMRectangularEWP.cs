@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public sealed class UDMRectangularEWP : UDMRectangular
     {
-        public override MaterialType MaterialType => MaterialType.UDMRectangularEWP;
+        public override MaterialType MaterialType => MaterialType.RectangularEWPUDM;
 
         private readonly DesignUsageTypes _designUsage;
         private readonly string _series;

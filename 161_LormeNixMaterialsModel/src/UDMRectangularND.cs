@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public sealed class UDMRectangularND : UDMRectangular
     {
-        public override MaterialType MaterialType => MaterialType.UDMRectangularND;
+        public override MaterialType MaterialType => MaterialType.RectangularUDM;
 
         private readonly float _nominalDepth;
         private readonly float _nominalWidth;

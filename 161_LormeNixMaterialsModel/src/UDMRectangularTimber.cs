@@ -8,7 +8,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public sealed class UDMRectangularTimber : UDMRectangular
     {
-        public override MaterialType MaterialType => MaterialType.UDMRectangularTimber;
+        public override MaterialType MaterialType => MaterialType.DimensionalLumberUDM;
 
         private readonly float _designDepth;
         private readonly DesignUsageTypes _designUsage;

@@ -7,7 +7,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMSheet : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMSheet;
+        public override MaterialType MaterialType => MaterialType.SheetUDM;
 
         private readonly string _grade;
         private readonly float _length;

@@ -8,7 +8,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMStripBracing : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMStripBracing;
+        public override MaterialType MaterialType => MaterialType.StripUDM;
 
         private readonly string _grade;
         private readonly float _thickness;

@@ -8,7 +8,7 @@ namespace LormeNix.Materials.Model
     /// </summary>
     public class UDMTShape : UserDefinedMaterial
     {
-        public override MaterialType MaterialType => MaterialType.UDMTShape;
+        public override MaterialType MaterialType => MaterialType.TShapeUDM;
 
         private readonly float _flangeDepth;
         private readonly string _grade;

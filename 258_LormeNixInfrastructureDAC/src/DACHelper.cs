@@ -48,6 +48,16 @@ namespace LormeNix.Infrastructure.DAC
       }
 
       /// <summary>
+      /// Create a <see cref="DbCommand"/> instance whose timeout is the configured one times the timeout group (1 is the default group).
+      /// </summary>
+      public static DbCommand CreateCommand(Database db, string sql, bool isStoredProc, byte timeoutGroup)
+      {
+         DbCommand dbCommand = CreateCommand(db, sql, isStoredProc);
+         dbCommand.CommandTimeout *= timeoutGroup;
+         return dbCommand;
+      }
+
+      /// <summary>
       /// Executes the scalar method with a filler for parameters.
       /// </summary>
       /// <param name="context">The desired data context.</param>

@@ -1,0 +1,9 @@
+namespace LormeNix.Materials.Model
+{
+    /// <summary>
+    /// A length consumption scheme of a block, as its provider reads and stores it.
+    /// </summary>
+    public class LengthConsumptionScheme
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace LormeNix.Materials.Model
+{
+    /// <summary>
+    /// Maps the stored ids of the substitution categories to their scheme category.
+    /// </summary>
+    public static class SubstitutionSchemeCategoryLookup
+    {
+        private static readonly Dictionary<Guid, SubstitutionSchemeCategory> _categories = new Dictionary<Guid, SubstitutionSchemeCategory>
+        {
+            { new Guid("45849f0c-1ad4-4c3b-9fa4-00765d9e2421"), SubstitutionSchemeCategory.Sheathing },
+            { new Guid("068a004a-277b-4b6f-b084-53a256c4d21f"), SubstitutionSchemeCategory.JoistSystems },
+            { new Guid("87744f49-2905-48c4-bbd6-5cb60c51f997"), SubstitutionSchemeCategory.BeamPost },
+            { new Guid("5663b9e7-21fb-417c-80e8-bf5a21bcac8a"), SubstitutionSchemeCategory.TrussSystems },
+            { new Guid("1aafd3e2-ca39-4ca5-854b-db87336ba208"), SubstitutionSchemeCategory.WallSystems }
+        };
+
+        /// <summary>
+        /// The scheme category of the id, or None for an id that is not one of them.
+        /// </summary>
+        public static SubstitutionSchemeCategory ToEnum(Guid id)
+        {
+            return _categories.TryGetValue(id, out SubstitutionSchemeCategory category) ? category : SubstitutionSchemeCategory.None;
+        }
+    }
+}

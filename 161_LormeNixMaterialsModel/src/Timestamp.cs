@@ -1,0 +1,17 @@
+namespace LormeNix.Materials.Model
+{
+    /// <summary>
+    /// The row version of a stored record, for optimistic concurrency; Empty marks a record not
+    /// yet read from the database.
+    /// </summary>
+    public sealed class Timestamp
+    {
+        private static readonly Timestamp _empty = new Timestamp();
+
+        public static Timestamp Empty => _empty;
+
+        private Timestamp()
+        {
+        }
+    }
+}

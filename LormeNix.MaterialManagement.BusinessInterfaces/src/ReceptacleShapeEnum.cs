@@ -1,0 +1,11 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// The outline of a user-defined receptacle.
+    /// </summary>
+    public enum ReceptacleShapeEnum
+    {
+        Rectangular,
+        Circular
+    }
+}
