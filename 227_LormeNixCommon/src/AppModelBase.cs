@@ -26,24 +26,17 @@ namespace LormeNix.Common
         {
             switch (e.ChangedStatus)
             {
-                case ChangedStatus.New:
-                    Add(e.Entity);
-                    break;
-                case ChangedStatus.Deleted:
-                {
-                    Remove(e.Entity);
-                    break;
-                }
-                // For a new child, the link to its parent is made before the child joins its type
-                // list.
-                case ChangedStatus.ChildCreated: //child changes start here
+                // The IdMapper raises Added and Removed for roots and children alike; the link is
+                // made only for a child, whose manager names its parent. For a new child, the link
+                // to its parent is made before the child joins its type list.
+                case ChangedStatus.Added: //child changes start here
                     //we need to give the child entity the parent reference
                     CreateRelationship(e.Entity);
                     Add(e.Entity);
                     break;
                 // For a deleted child, the link is removed before the child leaves its list,
                 // mirroring the creation order.
-                case ChangedStatus.ChildDeleted:
+                case ChangedStatus.Removed:
                     DeleteRelationship(e.Entity);
                     Remove(e.Entity);
                     break;
