@@ -83,7 +83,7 @@ namespace LormeNix.Common.BusinessEntities
                     ImageData image = this.Image;
                     if (image != null)
                     {
-                        TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.DetachImageFromModel, image);
+                        TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.DeleteImage, image);
                     }
 
                     _imageId = Guid.Empty;
@@ -116,7 +116,7 @@ namespace LormeNix.Common.BusinessEntities
                 {
                     // The image is attached first and its id taken afterward; a null value goes
                     // through ImageId, which detaches the current image.
-                    TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.AttachImageToModel, value);
+                    TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.SetImage, value);
                     _imageId = value.ImageId;
                 }
                 else
@@ -130,7 +130,7 @@ namespace LormeNix.Common.BusinessEntities
 
         private ImageData GetImage(Guid id)
         {
-            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.GetById, id);
+            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.GetImage, id);
         }
     }
 }

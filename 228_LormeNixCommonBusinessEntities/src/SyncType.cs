@@ -4,7 +4,9 @@ namespace LormeNix.Common.BusinessEntities{
 	/// <summary>
 	/// Defines the Sync Status
 	/// </summary>
+#if SYNCSTATUS_SECOND_COPY // a second SyncStatus; the one in SyncStatus.cs (Add, Update, Delete: a row's ChangeType) is built
 	public enum SyncStatus{Remote,UpToDate,OutOfDate};
+#endif
 	#region SyncEntityHandler
 	// This attribute applies to the SyncEntityHandlerTypes enum declared below, not to SyncStatus.
 	[Serializable()]

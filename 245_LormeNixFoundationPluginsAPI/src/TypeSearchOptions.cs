@@ -31,5 +31,17 @@ namespace LormeNix.Foundation.PluginsAPI {
     /// Specifies that list of assemblies to search for plugins have already been provided, so don't bother locating any.
     /// </summary>
     UseExplicitAssemblyList = 1 << 3,
+
+    /// <summary>
+    /// Specifies that types deriving from or implementing the requested types are found; the
+    /// search by inheritance always takes them.
+    /// </summary>
+    IncludeDerivedTypes = 1 << 4,
+
+    /// <summary>
+    /// Specifies that an assembly that cannot be searched ends the search with its exception,
+    /// instead of being traced and passed over.
+    /// </summary>
+    ThrowExceptions = 1 << 5,
   }
 }

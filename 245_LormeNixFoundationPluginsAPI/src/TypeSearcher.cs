@@ -678,13 +678,17 @@ namespace LormeNix.Foundation.PluginsAPI
                 }
                 catch (BadImageFormatException ex)
                 {
-                    // Trace the exception and continue checking the rest of the assemblies.
+                    // Trace the exception and, unless told to throw, continue checking the rest of the assemblies.
                     Trace.WriteLine(ex.ToString());
+                    if (searchOptions.HasFlag(TypeSearchOptions.ThrowExceptions))
+                        throw;
                 }
                 catch (Exception ex)
                 {
-                    // Trace the exception and continue checking the rest of the assemblies.
+                    // Trace the exception and, unless told to throw, continue checking the rest of the assemblies.
                     Trace.WriteLine(ex.ToString());
+                    if (searchOptions.HasFlag(TypeSearchOptions.ThrowExceptions))
+                        throw;
                 }
 
                 return new SearchResult(namespaceQualifiedTypeNames, containsPlugins);

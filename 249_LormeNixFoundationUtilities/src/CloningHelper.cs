@@ -92,6 +92,26 @@ namespace LormeNix.Foundation.Utilities
 			}
 		}
 
+		/// <summary>
+		/// A new list of the source's own type holding a <see cref="Clone"/> of each item, in
+		/// order, so that source and copy share no item; null for a null source.
+		/// </summary>
+		public static TList DeepCloneList<TList>(this TList source)
+			where TList : class, IList
+		{
+			if (source == null)
+			{
+				return null;
+			}
+
+			var copy = (TList)Activator.CreateInstance(source.GetType());
+			foreach (var item in source)
+			{
+				copy.Add(Clone(item));
+			}
+			return copy;
+		}
+
 		private static bool IsExcluded(FieldInfo field, Type[] excludedAttributes)
 		{
 			if (excludedAttributes != null)

@@ -9,6 +9,7 @@ namespace LormeNix.Common.BusinessEntities.ConditionalFormatting
         FontWeight,
         FontStyle,
         BackgroundColor,
-        TextDecoration
+        TextDecoration,
+        None
     }
 }

@@ -14,6 +14,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 		ColumnChart,
 		LineChart,
 		Map,
-		Production
+		Production,
+		ProjectDashboard
 	}
 }

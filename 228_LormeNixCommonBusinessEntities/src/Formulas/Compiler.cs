@@ -114,7 +114,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
                 ValidateArguments(propertyDescriptor, arguments);
 
                 // Match with correct compiled Instruction
-                Type resultType = LormeNix.Foundation.Utilities.DataTypeUtilities.ToResultType(propertyDescriptor.ResultType);
+                Type resultType = DataTypeUtilities.ToResultType(propertyDescriptor.ResultType);
 
                 var g = typeof(DynamicValueInstruction<>);
                 var constructed = g.MakeGenericType(resultType);

@@ -14,6 +14,7 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       Full = 1,
       Delete = 2,
       Value = 4,
-      IsActive = 8
+      IsActive = 8,
+      HidePick = 16
    }
 }

@@ -126,9 +126,9 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
         protected UserDefinedField(UserDefinedField toCopy)
             : base(toCopy._id, toCopy._databaseId)
         {
-            // The ClientChangeNotifications flag makes CopyContentsTo silence notifications on the
+            // The ChangeNotifications flag makes CopyContentsTo silence notifications on the
             // new instance while the property setters copy the values across.
-            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.Clone, CopyIgnoreFields.ClientChangeNotifications);
+            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
             toCopy.CopyContentsTo(context, this);
         }
         #endregion Constructors
@@ -183,9 +183,9 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
         public string ReportingField
         {
             get { return _reportingField; }
-            // allowNullAndEmpty lets the reporting name be cleared. Clearing it means the next
-            // FieldName change generates it again.
-            set { SetString(ref _reportingField, value, () => this.ReportingField, allowNullAndEmpty: true); }
+            // SetString takes null and empty too, so the reporting name can be cleared. Clearing
+            // it means the next FieldName change generates it again.
+            set { SetString(ref _reportingField, value, () => this.ReportingField); }
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
             var t = (UserDefinedField)target;
             // Notifications stay suppressed only while the properties are assigned, and line 361
             // turns them back on. If an assignment throws, the target stays silent.
-            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ClientChangeNotifications);
+            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             t.Id = _id;
             t.DatabaseId = _databaseId;
@@ -457,9 +457,9 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
                     && _reportingField == t._reportingField
                     )
                 {
-                    // Child selection list items are compared only under Full detection. Other
+                    // Child selection list items are compared only under Deep detection. Other
                     // methods look at the scalar fields alone.
-                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Full
+                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep
                         && ChangedEntityHelper.HasChanges(context, this._selectionLists, t._selectionLists))
                     {
                         return true;

@@ -94,7 +94,7 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
         protected UserDefinedValue(UserDefinedValue toCopy)
             : base(toCopy._id, toCopy._databaseId)
         {
-            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.Clone, CopyIgnoreFields.ClientChangeNotifications);
+            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
             toCopy.CopyContentsTo(context, this);
         }
         #endregion Constructors
@@ -361,7 +361,7 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
         protected override bool? CopyContentsTo(CopyToEntityContext context, BaseEntity target)
         {
             var t = (UserDefinedValue)target;
-            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ClientChangeNotifications);
+            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             t.Id = _id;
             t.DatabaseId = _databaseId;

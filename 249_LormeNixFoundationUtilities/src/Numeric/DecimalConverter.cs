@@ -12,7 +12,7 @@ namespace LormeNix.Foundation.Utilities.Numeric
     /// </summary>
     /// <param name="number">The decimal to convert to an integer.</param>
     /// <returns>The converted integer.</returns>
-    public static int ToInt(decimal number)
+    public static int ToInt(this decimal number)
     {
       try
       {

@@ -302,7 +302,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
     /// <param name="info">The data store that contains the object.</param>
     /// <param name="name">The name to check for.</param>
     /// <returns><c>true</c> if the specified object contains the name; otherwise, <c>false</c>.</returns>
-    public static bool ContainsName(SerializationInfo info, string name)
+    public static bool ContainsName(this SerializationInfo info, string name)
     {
       if (info == null)
       {

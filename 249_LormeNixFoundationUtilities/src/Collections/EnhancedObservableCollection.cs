@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+
+namespace LormeNix.Foundation.Utilities.Collections
+{
+	/// <summary>
+	/// Observable collection whose whole content can be replaced at once, reported as one reset.
+	/// </summary>
+	/// <typeparam name="T">The type of the items.</typeparam>
+	public class EnhancedObservableCollection<T> : ObservableCollection<T>
+	{
+		public EnhancedObservableCollection()
+		{
+		}
+
+		public EnhancedObservableCollection(IEnumerable<T> items)
+			: base(items)
+		{
+		}
+
+		/// <summary>Makes the given items the whole content, in their order.</summary>
+		public void Reset(IEnumerable<T> items)
+		{
+			CheckReentrancy();
+			var newItems = items.ToList();
+			Items.Clear();
+			foreach (var item in newItems)
+			{
+				Items.Add(item);
+			}
+
+			OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+			OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+		}
+	}
+}
