@@ -14,7 +14,7 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
         #region Public Functions
 
         /// <summary>
-        /// Only entries with Deleted status are acted on; each must carry a
+        /// Only entries with Removed status are acted on; each must carry a
         /// UserPermissionPrivilege, or the cast throws InvalidCastException. Returns null when no
         /// entry is deleted.
         /// </summary>
@@ -23,7 +23,7 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
             IEnumerable<BrokenRule> brokenRules = null;
             foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
             {
-                if (changedEntity.Status == ChangedStatus.Deleted)
+                if (changedEntity.Status == ChangedStatus.Removed)
                 {
 					// DAC is cast to RolePermissionDAC, so this component must be built with that
 					// data access type.

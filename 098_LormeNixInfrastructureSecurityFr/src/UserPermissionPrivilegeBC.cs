@@ -45,11 +45,11 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
             // returns null when no entry is new or deleted.
             foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
             {
-                if (changedEntity.Status == ChangedStatus.New)
+                if (changedEntity.Status == ChangedStatus.Added)
                 {
                     brokenRules = Insert(changedEntity.Entity, changedEntity.ParentType, changedEntity.ParentId);
                 }
-                else if (changedEntity.Status == ChangedStatus.Deleted)
+                else if (changedEntity.Status == ChangedStatus.Removed)
                 {
                     var drpDAC = (UserPermissionPrivilegeDAC)DAC;
                     // A deleted entry must carry a UserPermissionPrivilege, or the cast throws.

@@ -92,6 +92,25 @@ namespace LormeNix.Foundation.Utilities
 			}
 		}
 
+		/// <summary>
+		/// A new list of the same type holding a copy of each item, each through
+		/// <see cref="Clone"/>; null stays null.
+		/// </summary>
+		public static TList DeepCloneList<TList>(this TList list) where TList : class, IList, new()
+		{
+			if (list == null)
+			{
+				return null;
+			}
+
+			var copy = new TList();
+			foreach (var item in list)
+			{
+				copy.Add(Clone(item));
+			}
+			return copy;
+		}
+
 		private static bool IsExcluded(FieldInfo field, Type[] excludedAttributes)
 		{
 			if (excludedAttributes != null)

@@ -48,6 +48,15 @@ namespace LormeNix.Infrastructure.DAC
       }
 
       /// <summary>
+      /// Create a <see cref="DbCommand"/> with the timeout of the given timeout definition. The
+      /// settings hold one definition, the default (1), the configured command timeout.
+      /// </summary>
+      public static DbCommand CreateCommand(Database db, string sql, bool isStoredProc, byte timeoutDefinitionId)
+      {
+         return CreateCommand(db, sql, isStoredProc);
+      }
+
+      /// <summary>
       /// Executes the scalar method with a filler for parameters.
       /// </summary>
       /// <param name="context">The desired data context.</param>

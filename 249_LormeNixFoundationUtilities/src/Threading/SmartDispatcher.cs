@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -21,14 +22,34 @@ namespace LormeNix.Foundation.Utilities.Threading
                 if (!_isDesignTimeEnvironment.HasValue)
                 {
                     // Reads the default of IsInDesignMode, which is true when running inside a
-                    // designer; the result is kept after the first read.
-                    _isDesignTimeEnvironment
-                        = (Boolean)DependencyPropertyDescriptor.FromProperty(DesignerProperties.IsInDesignModeProperty,
-                            typeof(FrameworkElement)).Metadata.DefaultValue;
+                    // designer; the result is kept after the first read. Mono has no WPF (no
+                    // FrameworkElement, no property descriptors), so no designer either.
+                    try
+                    {
+                        _isDesignTimeEnvironment = IsInDesignModeByDefault();
+                    }
+                    catch (Exception e) when (e is TypeLoadException || e is NotImplementedException)
+                    {
+                        _isDesignTimeEnvironment = false;
+                    }
                 }
 
                 return _isDesignTimeEnvironment.Value;
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Boolean IsInDesignModeByDefault()
+        {
+            return (Boolean)DependencyPropertyDescriptor.FromProperty(DesignerProperties.IsInDesignModeProperty,
+                typeof(FrameworkElement)).Metadata.DefaultValue;
+        }
+
+        // Apart, so that where WPF's Application is missing (Mono) the lookup fails inside the try.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dispatcher ApplicationDispatcher()
+        {
+            return Application.Current?.Dispatcher;
         }
 
         private static Dispatcher Dispatcher
@@ -41,7 +62,7 @@ namespace LormeNix.Foundation.Utilities.Threading
                 {
                     try
                     {
-                        _dispatcher = Application.Current?.Dispatcher;
+                        _dispatcher = ApplicationDispatcher();
                     }
                     catch
                     {
