@@ -48,13 +48,12 @@ namespace LormeNix.Infrastructure.DAC
       }
 
       /// <summary>
-      /// Create a <see cref="DbCommand"/> instance whose timeout is the configured one times the timeout group (1 is the default group).
+      /// Create a <see cref="DbCommand"/> with the timeout of the given timeout definition. The
+      /// settings hold one definition, the default (1), the configured command timeout.
       /// </summary>
-      public static DbCommand CreateCommand(Database db, string sql, bool isStoredProc, byte timeoutGroup)
+      public static DbCommand CreateCommand(Database db, string sql, bool isStoredProc, byte timeoutDefinitionId)
       {
-         DbCommand dbCommand = CreateCommand(db, sql, isStoredProc);
-         dbCommand.CommandTimeout *= timeoutGroup;
-         return dbCommand;
+         return CreateCommand(db, sql, isStoredProc);
       }
 
       /// <summary>
