@@ -20,7 +20,11 @@ namespace LormeNix.ProductionShared.Geometry
 			// Other names for the two directions, as other callers spell them: RightToLeft
 			// starts at the smaller X, LeftToRight at the larger.
 			RightToLeft = LeftBelowToRightAbove,
-			LeftToRight = RightAboveToLeftBelow
+			LeftToRight = RightAboveToLeftBelow,
+
+			// The winding asked of an outline's points, as the wall transform takes it.
+			Clockwise,
+			CounterClockwise
 		}
 
 		[NonSerialized]

@@ -5,7 +5,7 @@ using System.Linq;
 namespace LormeNix.ProductionShared.Geometry
 {
     /// <summary>A closed plan polygon of any number of points; the last point joins the first.</summary>
-    public class PolygonN
+    public partial class PolygonN
     {
         private readonly List<FPoint> _points = new List<FPoint>();
 

@@ -400,6 +400,21 @@ namespace LormeNix.Production.Output.WUP
         }
 
         /// <summary>
+        /// Moves the wall so that its origin becomes (0, 0): the framing origin where the scheme
+        /// asks for it, else the origin of its bottom plates.
+        /// </summary>
+        private IOutputWallPanelRecord TranslateWallPanelRecord(IOutputWallPanelRecord panelRecord, WUPScheme scheme)
+        {
+            var memberRecords = panelRecord.GetAssemblyAllMemberList().ToList();
+            FPoint origin = scheme.UseFramingOrigin
+                ? GetBottomPlateLeftAndFramingBoundOrigin(memberRecords, scheme)
+                : GetOriginPoint(memberRecords.Where(m => m.MemberIsOfType(WUPTypeSpecification.BottomPlate)), scheme);
+            WallTransform wallTransform = new WallTransform(panelRecord);
+            wallTransform.Translate(-origin.X, -origin.Y, 0);
+            return wallTransform.Transform();
+        }
+
+        /// <summary>
         /// Returns (0, 0) when there are no plates. For 90° or 270° the plate with the smallest X
         /// is used and the origin is pushed half the plate relief along X; otherwise smallest Y and
         /// a push along Y.
@@ -421,7 +436,7 @@ namespace LormeNix.Production.Output.WUP
                     YOriginPush = scheme.WallPlateRelief / 2f;
                 }
 
-                PolygonN polygon = CommonUtils.GetMemberPolygon(plates.FirstOrDefault(), true);
+                PolygonN polygon = MemberUtils.GetMemberPolygon(plates.FirstOrDefault(), true);
                 polygon.MakeClockwiseOrAntiClockwise(true);
                 return WUPGeometryHelper.MakeClockwise(polygon).Points.FirstOrDefault().Translation(XOriginPush, YOriginPush);
             }

@@ -32,11 +32,13 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces
         public List<OutputResultStream> GeneratedOutputs { get; set; }
     }
 
-    /// <summary>One generated file: its name and its content.</summary>
+    /// <summary>One generated file: its name, its content and how that content is written.</summary>
     public class OutputResultStream
     {
         public string FileName { get; set; }
 
-        public string GeneratedOutput { get; set; }
+        public ResultSerializationType SerializationType { get; set; }
+
+        public byte[] GeneratedOutput { get; set; }
     }
 }

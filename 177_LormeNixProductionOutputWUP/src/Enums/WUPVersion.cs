@@ -14,6 +14,14 @@ namespace LormeNix.Production.Output.WUP.Enums
 
         [Description("3.4")]
         [XmlEnum(Name = "3.4")]
-        V34
+        V34,
+
+        [Description("1.61")]
+        [XmlEnum(Name = "1.61")]
+        v161,
+
+        [Description("2027")]
+        [XmlEnum(Name = "2027")]
+        WUP2027
     }
 }

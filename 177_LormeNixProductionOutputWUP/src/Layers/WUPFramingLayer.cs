@@ -98,7 +98,7 @@ namespace LormeNix.Production.Output.WUP.Layers
 				{
 					// Tie-ins are added after the components are sorted, so they are always
 					// written after all other components, in their own X then Y order.
-					tieIns.Add(new WUPLayerComponent(tieInMember, 0, isFlat: false, scheme));
+					tieIns.Add(new WUPLayerComponent(tieInMember, 0, isOutsideLayer: false, scheme));
 				}
 				tieIns = tieIns.OrderBy(c => c.MinX).ThenBy(c => c.MinY).ToList();
 				_components.AddRange(tieIns);
@@ -456,7 +456,7 @@ namespace LormeNix.Production.Output.WUP.Layers
 				return true;
 			foreach (var member in membersGroup)
 			{
-				if (CommonUtils.CheckPolygonTouch(CommonUtils.GetMemberPolygon(member, true), CommonUtils.GetMemberPolygon(memberRecord, true)))
+				if (CommonUtils.CheckPolygonTouch(MemberUtils.GetMemberPolygon(member, true), MemberUtils.GetMemberPolygon(memberRecord, true)))
 					return true;
 			}
 			return false;

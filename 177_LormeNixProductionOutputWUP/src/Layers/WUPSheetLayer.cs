@@ -255,7 +255,7 @@ namespace LormeNix.Production.Output.WUP.Layers
       var openingHoleList = WUPCommonHelper.GetOpeningHoles(_layerRecords, panelRecord);
       double sheathingDepth = _baseSheetZoneRecord.Thickness;
 
-      if (scheme.PerimeterTrimming != WUPTrimType.DoNotTrim)
+      if (scheme.PerimeterTrimming != WUPTrimType.None)
       {
         List<PolygonN> beampocketRoutingHoles = new List<PolygonN>();
 

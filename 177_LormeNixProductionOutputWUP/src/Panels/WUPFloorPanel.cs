@@ -67,17 +67,17 @@ namespace LormeNix.Production.Output.WUP.Panels
                 // The thickness of the first decking member is used for every routing, even though
                 // the name suggests a maximum.
                 var maxThickness = deckingMembers.FirstOrDefault().Thickness;
-                if (scheme.FloorPerimeterTrimming != WUPRoutingMode.None)
+                if (scheme.FloorPerimeterTrimming != Enums.WUPTrimType.None)
                 {
                     _perimeterRoutings.AddRange(WUPPerimeterRouting.CreateFloorRoutings(floorPanelRecord, deckingMembers, scheme, maxThickness, zDiff));
                 }
 
-                if (scheme.FloorOpeningAndStepTrimming != WUPRoutingMode.None)
+                if (scheme.FloorOpeningAndStepTrimming != Enums.WUPTrimType.None)
                 {
                     var floorOpeningHoles = floorPanelRecord.GetOpeningHoleList();
                     // Decking outlines are merged once so each opening is cut against the combined
                     // decking area, not against single boards.
-                    var deckingPolygons = WUPGeometryHelper.MergePolygons(deckingMembers.Select(decking => CommonUtils.GetMemberPolygon(decking, true)));
+                    var deckingPolygons = WUPGeometryHelper.MergePolygons(deckingMembers.Select(decking => MemberUtils.GetMemberPolygon(decking, true)));
                     foreach (var openingHole in floorOpeningHoles)
                     {
                         _openingRoutings.AddRange(WUPOpeningRouting.CreateOpeningRouting(openingHole, false, deckingPolygons, maxThickness, scheme.FloorOpeningAndStepTrimming, zDiff, scheme.ToolIndex));

@@ -43,7 +43,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
         /// Uses |sin| of the angle, so 90° and 270° both count as vertical, and 0° and 180° both
         /// count as horizontal.
         /// </summary>
-        public static bool IsMemberVertical(IOutputMemberRecord memberRecord)
+        public static bool IsMemberVertical(this IOutputMemberRecord memberRecord)
         {
             return NumericComparisonHelper.IsEqual(Math.Abs(Math.Sin(memberRecord.AssemblyPositionAngle)), 1, Tolerance.Angle);
         }
@@ -353,7 +353,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return actualLength;
         }
 
-        public static double GetLeftOverhang(IOutputWallPanelRecord panelRecord)
+        public static double GetLeftOverhang(this IOutputWallPanelRecord panelRecord)
         {
             var allPanelsMemberRecords = panelRecord.GetAssemblyAllMemberList();
             var bottomPlates = WUPGeometryHelper.GetTouchStudPlates(allPanelsMemberRecords.Where(m => m.MemberIsOfType(WUPTypeSpecification.BottomPlate)), allPanelsMemberRecords);
@@ -376,7 +376,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return 0;
         }
 
-        public static double GetRightOverhang(IOutputWallPanelRecord panelRecord)
+        public static double GetRightOverhang(this IOutputWallPanelRecord panelRecord)
         {
             var allPanelsMemberRecords = panelRecord.GetAssemblyAllMemberList();
             var bottomPlates = WUPGeometryHelper.GetTouchStudPlates(allPanelsMemberRecords.Where(m => m.MemberIsOfType(WUPTypeSpecification.BottomPlate)), allPanelsMemberRecords);
@@ -404,8 +404,8 @@ namespace LormeNix.Production.Output.WUP.Utilities
         /// </summary>
         public static int GetMaximumCut(IOutputMemberRecord memberRecord)
         {
-            var startCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.Start && IsCutFeature(f, memberRecord.IsFlat()));
-            var endCuts = memberRecord.PieceFeatures.Count(f => f.Face == PieceFace.End && IsCutFeature(f, memberRecord.IsFlat()));
+            var startCuts = memberRecord.PieceFeatures.OfType<IOutputCut>().Count(f => f.Face == PieceFace.Start && IsCutFeature(f, memberRecord.IsFlat));
+            var endCuts = memberRecord.PieceFeatures.OfType<IOutputCut>().Count(f => f.Face == PieceFace.End && IsCutFeature(f, memberRecord.IsFlat));
             return Math.Max(startCuts, endCuts);
         }
 
@@ -423,7 +423,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             {
                 side = platePolygon.Side(platePolygon.iIndexStartOfSideOppLongest());
             }
-            side.SetDirection(LineSeg.Direction.LEFT_TO_RIGHT);
+            side.SetDirection(LineSeg.Direction.LeftToRight);
             return side;
         }
 
@@ -440,7 +440,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             {
                 side = platePolygon.Side(platePolygon.iIndexStartOfSideOppLongest());
             }
-            side.SetDirection(LineSeg.Direction.LEFT_TO_RIGHT);
+            side.SetDirection(LineSeg.Direction.LeftToRight);
             return side;
         }
 
@@ -452,7 +452,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return maxX - minX;
         }
 
-        public static IEnumerable<IOutputOpeningHole> GetDoorOpeningHoles(IOutputWallPanelRecord panelRecord)
+        public static IEnumerable<IOutputOpeningHole> GetDoorOpeningHoles(this IOutputWallPanelRecord panelRecord)
         {
             var doorOpeningHoles = new List<IOutputOpeningHole>();
             var openingHoles = panelRecord.AssemblyFeatures.OfType<IOutputOpeningHole>();
@@ -482,13 +482,13 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return materialInfo.Index;
         }
 
-        public static IOutputMemberRecord GetWallSamplePlate(IOutputWallPanelRecord wallPanelRecord, bool isTopPlate)
+        public static IOutputMemberRecord GetWallSamplePlate(this IOutputWallPanelRecord wallPanelRecord, bool isTopPlate)
         {
             var plates = GetTouchStudPlates(wallPanelRecord, isTopPlate);
             return plates.FirstOrDefault();
         }
 
-        public static bool IsExcludedMember(IOutputMemberRecord memberRecord)
+        public static bool IsExcludedMember(this IOutputMemberRecord memberRecord)
         {
             var excludedMembers = new List<OutputMemberType>
             {
@@ -513,12 +513,12 @@ namespace LormeNix.Production.Output.WUP.Utilities
             {
                 if (isTopPlate)
                 {
-                    var compareValue = WUPGeometryHelper.GetMinY(plates);
+                    var compareValue = WUPGeometryHelper.GetMinY(plates, false);
                     return plates.Where(plate => NumericComparisonHelper.IsEqual(plate.Points.MinY(), compareValue, Tolerance.Distance)).ToList();
                 }
                 else
                 {
-                    var compareValue = WUPGeometryHelper.GetMaxY(plates);
+                    var compareValue = WUPGeometryHelper.GetMaxY(plates, false);
                     return plates.Where(plate => NumericComparisonHelper.IsEqual(plate.Points.MaxY(), compareValue, Tolerance.Distance)).ToList();
                 }
             }
@@ -658,7 +658,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
         /// Changes the face of each cut in place and returns the same objects. It throws if an item
         /// is not an OutputCutFeature.
         /// </summary>
-        public static List<IOutputCut> SwapCutsEnd(List<IOutputCut> cuts)
+        public static List<IOutputCut> SwapCutsEnd(this List<IOutputCut> cuts)
         {
             var swappedEndCuts = new List<IOutputCut>();
             foreach (var cut in cuts.Cast<OutputCutFeature>())

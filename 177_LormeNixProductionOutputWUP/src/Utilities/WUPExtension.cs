@@ -1,5 +1,6 @@
 using LormeNix.ProductionShared;
 using LormeNix.ProductionShared.DriverControlInterfaces;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.Geometry;
 

@@ -275,7 +275,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
                     var clonedFeature = new OutputCutFeature
                     {
                         Id = cutFeature.Id,
-                        Face = GetOppositeFace(onePieceFeature.Face),
+                        Face = GetOppositeFace(cutFeature.Face),
                         MiterOffset = GetOffsetForYMirror(transform, cutFeature.MiterOffset),
                         BevelOffset = GetOffsetForYMirror(transform, cutFeature.BevelOffset),
                         Bevel = -cutFeature.Bevel,
@@ -613,7 +613,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return MakeClockwise(polygon).RemoveCollinearPoints(Tolerance.Distance);
         }
 
-        public static PolygonN OrderPolygonCounterClockwise(PolygonN polygon)
+        public static PolygonN OrderPolygonCounterClockwise(this PolygonN polygon)
         {
             polygon = MakeClockwise(polygon);
             var newPolygon = new PolygonN();
@@ -1152,7 +1152,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return false;
         }
 
-        public static List<FPoint> DistinctPoints(List<FPoint> points)
+        public static List<FPoint> DistinctPoints(this List<FPoint> points)
         {
             var list = new List<FPoint>();
             foreach (var point in points)
@@ -1198,7 +1198,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             }
         }
 
-        public static List<FPoint> GetIntersectPoints(PolygonN poly, PolygonN otherPoly)
+        public static List<FPoint> GetIntersectPoints(this PolygonN poly, PolygonN otherPoly)
         {
             var resultList = new List<FPoint>();
             foreach (var side in poly.Sides)
@@ -1210,7 +1210,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return resultList;
         }
 
-        public static List<LineSeg> GetIntersectLineSegments(PolygonN poly, PolygonN otherPoly)
+        public static List<LineSeg> GetIntersectLineSegments(this PolygonN poly, PolygonN otherPoly)
         {
             var resultList = new List<LineSeg>();
             foreach (var side in poly.Sides)
@@ -1264,7 +1264,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return convertedRefSeg;
         }
 
-        public static LineSeg GetComponentPerpRefSegment(IOutputMemberRecord memberRecord)
+        public static LineSeg GetComponentPerpRefSegment(this IOutputMemberRecord memberRecord)
         {
             var poly = memberRecord.GetMemberPolygon();
             var angleToAssembly = memberRecord.AssemblyPositionAngle;
@@ -1300,7 +1300,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             allMembers = orderedMemberList;
         }
 
-        public static PolygonN CalculateBeampocketCoverPoly(IOutputAssemblyRecord beampocketAssembly, WUPPlateComponent plate)
+        public static PolygonN CalculateBeampocketCoverPoly(this IOutputAssemblyRecord beampocketAssembly, WUPPlateComponent plate)
         {
             CalculateBeampocketMembers(beampocketAssembly, plate, out var intersectedPlateMembers, out var allMembers);
 
@@ -1426,13 +1426,13 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return plateList;
         }
 
-        public static PolygonN GetInflatedPolygon(PolygonN beampocketPolygon, float inflateValue)
+        public static PolygonN GetInflatedPolygon(this PolygonN beampocketPolygon, float inflateValue)
         {
             beampocketPolygon.Inflate(inflateValue, out var loweredBeampocket);
             return loweredBeampocket;
         }
 
-        public static PolygonN GetObstructionElevationPolygon(IOutputAssemblyObstructionRecord obstructionRecord)
+        public static PolygonN GetObstructionElevationPolygon(this IOutputAssemblyObstructionRecord obstructionRecord)
         {
             var polygon = new PolygonN();
             var obstructionCenterX = (float)obstructionRecord.CenterPoint.X;
@@ -1459,7 +1459,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             return polygon;
         }
 
-        public static PolygonN GetLiftingPointElevationPolygon(IOutputAssemblyObstructionRecord liftingPointRecord)
+        public static PolygonN GetLiftingPointElevationPolygon(this IOutputAssemblyObstructionRecord liftingPointRecord)
         {
             var polygon = new PolygonN();
             var liftingPointCenterX = (float)liftingPointRecord.CenterPoint.X;
@@ -1561,6 +1561,25 @@ namespace LormeNix.Production.Output.WUP.Utilities
         }
 
         public static readonly Point3D MinPoint = new Point3D(0.0f, 0.0f, 0.0f);
+
+        /// <summary>
+        /// The point a wall is turned about: the centre of its members' extent, members of the
+        /// scheme's framing-origin excluded types left out; and the least corners of those left out.
+        /// </summary>
+        public static (Point3D, List<Point3D>) GetOrigin(IOutputWallPanelRecord panelRecord, WUPScheme scheme)
+        {
+            var members = panelRecord.GetAssemblyAllMemberList().Where(m => m.SideViews != null && m.SideViews.Any()).ToList();
+            var excluded = members.Where(m => m.MemberIsOfType(scheme.FramingOriginExcludedMemberTypes)).ToList();
+            var kept = members.Except(excluded).ToList();
+            var excludedPoints = excluded.Select(m => new Point3D((float)m.GetMemberMinX(), (float)m.GetMemberMinY(), (float)m.GetMemberMinZ())).ToList();
+            if (!kept.Any())
+            {
+                return (new Point3D(), excludedPoints);
+            }
+
+            var centre = new Point3D((float)(kept.GetMembersMinX() + kept.GetMembersMaxX()) / 2, (float)(kept.GetMembersMinY() + kept.Max(m => m.GetMemberMaxY())) / 2, (float)(kept.GetMembersMinZ() + kept.GetMembersMaxZ()) / 2);
+            return (centre, excludedPoints);
+        }
         #endregion
     }
 }

@@ -1,10 +1,6 @@
 using LormeNix.Production.Output.WUP.Enums;
-using LormeNix.Production.Output.WUP.Plugins.UI;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
-using LormeNix.ProductionShared.DriverControlInterfaces.WUP;
-using LormeNix.ProductionShared.DriverControlInterfaces.WUP.WUP_Project;
-using LormeNix.ProductionShared.PluginCommon.Framework;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,6 +7,7 @@ using LormeNix.Production.Output.WUP.Layers.Components.Templates;
 using LormeNix.Production.Output.WUP.Utilities;
 using LormeNix.ProductionShared.CommonUtilities;
 using LormeNix.ProductionShared.DriverControlInterfaces;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.Geometry;
 
@@ -335,8 +336,8 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
         /// </summary>
         public int GetMaximumCut(IOutputMemberRecord memberRecord)
         {
-            int num = memberRecord.PieceFeatures.Where((IOutputPieceFeature f) => f.Face == PieceFace.StartFace && IsCutFeature(f, CommonUtils.IsFlat(memberRecord))).Count();
-            int num2 = memberRecord.PieceFeatures.Where((IOutputPieceFeature f) => f.Face == PieceFace.EndFace && IsCutFeature(f, CommonUtils.IsFlat(memberRecord))).Count();
+            int num = memberRecord.PieceFeatures.OfType<IOutputCut>().Where((IOutputCut f) => f.Face == PieceFace.Start && IsCutFeature(f, memberRecord.IsFlat)).Count();
+            int num2 = memberRecord.PieceFeatures.OfType<IOutputCut>().Where((IOutputCut f) => f.Face == PieceFace.End && IsCutFeature(f, memberRecord.IsFlat)).Count();
             return Math.Max(num, num2);
         }
 
@@ -390,7 +391,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
                                 FPoint p = default(FPoint);
                                 // Each crossing segment is projected onto the reference segment,
                                 // giving a distance from its start point for an inclined member.
-                                item.Intersect(RefSegment, ref p);
+                                item.Intersect(RefSegment, out p);
                                 list.Add(p);
                             }
 
@@ -462,7 +463,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
                 FPoint fPoint = new FPoint((float)item.CenterPoint.X, (float)item.CenterPoint.Y);
                 // A lifting point must lie strictly inside the member polygon, within tolerance,
                 // to get a hole; points on the boundary are skipped.
-                if (!memberPolygon.IsPointInside(fPoint, buondaryInclusive: false, Tolerance.Distance))
+                if (!memberPolygon.IsPointInside(fPoint, false, Tolerance.Distance))
                 {
                     continue;
                 }

@@ -1,6 +1,7 @@
 using LormeNix.Production.Output.WUP.Utilities;
 using LormeNix.ProductionShared.CommonUtilities;
 using LormeNix.ProductionShared.DriverControlInterfaces;
+using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.Geometry;
 using System;

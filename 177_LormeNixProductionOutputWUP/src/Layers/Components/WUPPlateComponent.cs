@@ -8,7 +8,6 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
 	using LormeNix.ProductionShared.DriverControlInterfaces;
 	using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
 	using LormeNix.ProductionShared.DriverControlInterfaces.Common;
-	using LormeNix.ProductionShared.DriverControlInterfaces.Config;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -271,7 +270,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
 						double x = parallelPlate.RefSegment.StartPoint.Distance(projectionPoint);
 						double z = liftingPointDrillHole.Z;
 						double diameter = liftingPointDrillHole.Diameter;
-						var projectedLiftingPointDrillHole = new WUPMemberLiftingPointDrillHole(projectionPoint, WUPDrillDirection.Y, diameter, width, x, plateOrientationRotation: 0, z);
+						var projectedLiftingPointDrillHole = new WUPMemberLiftingPointDrillHole(projectionPoint, WUPDrillDirection.Y, diameter, width, x, y: 0, z);
 						parallelPlate.DrillHoles.Add(projectedLiftingPointDrillHole);
 					}
 				}
@@ -425,7 +424,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
 		private static List<WUPPlateMarking> CreateMiterCutMarkings(WUPPlateComponent plate, WUPScheme scheme)
 		{
 			var outputMemberRecord = plate.BaseRecord;
-			var miterCuts = plate.BaseRecord.PieceFeatures.OfType<IOutputCut>().Where((c) => c.Face == PieceFace.START || c.Face == PieceFace.END).ToList();
+			var miterCuts = plate.BaseRecord.PieceFeatures.OfType<IOutputCut>().Where((c) => c.Face == PieceFace.Start || c.Face == PieceFace.End).ToList();
 			// Rotating the panel by 180 or 270 degrees swaps which physical end is start and end,
 			// so the cut faces are swapped to match.
 			if (scheme.SelectedPanelOrientation == "180.00°" || scheme.SelectedPanelOrientation == "270.00°")
@@ -441,13 +440,13 @@ namespace LormeNix.Production.Output.WUP.Layers.Components
 					var x = 0.0;
 					var offset = Math.Tan(Math.Abs(miterCut.Miter)) * (plate.MaxZ - plate.MinZ);
 					var endX = offset;
-					if (miterCut.Face == PieceFace.END)
+					if (miterCut.Face == PieceFace.End)
 					{
 						x = outputMemberRecord.OverallLength;
 						endX = outputMemberRecord.OverallLength - offset;
 					}
 
-					var shouldMarkCutFromZero = ((miterCut.Face == PieceFace.START && miterCut.Miter.IsGreaterThan(0, Tolerance.Angle)) || (miterCut.Face == PieceFace.END && miterCut.Miter.IsLessThan(0, Tolerance.Angle)));
+					var shouldMarkCutFromZero = ((miterCut.Face == PieceFace.Start && miterCut.Miter.IsGreaterThan(0, Tolerance.Angle)) || (miterCut.Face == PieceFace.End && miterCut.Miter.IsLessThan(0, Tolerance.Angle)));
 					// Valley members and flipped schemes each reverse the marking direction. When
 					// both apply, they cancel out.
 					bool flag = outputMemberRecord.MemberType == OutputMemberType.ANGLEVALLEYMEMBER ^ scheme.IsFlip;

@@ -13,8 +13,8 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
         /// <summary>
         /// Values are converted from millimetres to internal units once at type load.
         /// </summary>
-        public static readonly float EXPANDED_VALUE = OutputUnits.GetInternalValue(15, LengthMeasurementUnit.Millimetres);
-        public static readonly float HOLDOWN_EXPAND_VALUE = OutputUnits.GetInternalValue(38.1f, LengthMeasurementUnit.Millimetres);
+        public static readonly float EXPANDED_VALUE = OutputUnits.GetInternalValue(15, LengthMeasurementUnit.Millimeter);
+        public static readonly float HOLDOWN_EXPAND_VALUE = OutputUnits.GetInternalValue(38.1f, LengthMeasurementUnit.Millimeter);
 
         private const string BLOCKING_AREA_TYPE = "PSF";
 
@@ -24,7 +24,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
             : base(BLOCKING_AREA_TYPE, sheathingDepth, zPosition)
         {
             // The expanded copy is stored; the base polygon passed in is not kept.
-            basePolygon.Expand(expandedGap, ref this._blockingAreaPolygon);
+            basePolygon.Expand(expandedGap, out this._blockingAreaPolygon);
         }
 
         public PolygonN BlockingAreaPolygon

@@ -69,7 +69,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
                 // Format v161 writes every round or obround lifting point as a single BOZ drilling
                 // with the record width as diameter, so obround slots become plain holes in that
                 // version.
-                if (writer.Scheme.WUPVersion == WUPScheme.Version.v161)
+                if (writer.Scheme.WUPVersion == WUPVersion.v161)
                 {
                     writer.Write("BOZ " + writer.GetOutputRoundedValue(_centerPoint.X, 15) + ",");
                     writer.Write(writer.GetOutputRoundedValue(_centerPoint.Y, 9) + ",");

@@ -52,7 +52,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
             // put in counter-clockwise order before it is written.
             if (assemblyType == OutputAssemblyType.BEARING_WALL_PANEL && FloorCounterClockwiseToolIds.Contains(this.ToolIndex))
             {
-                _obstructionPolygon = OrderPolygon.MakeCounterClockwise(_obstructionPolygon);
+                _obstructionPolygon = WUPGeometryHelper.OrderPolygonCounterClockwise(_obstructionPolygon);
             }
         }
 
@@ -69,7 +69,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
                 FPoint centerpoint = _obstructionPolygon.Centre();
                 // Format v161 writes a circular opening as a BOZ drilling at the polygon centre,
                 // using the sheathing depth.
-                if (writer.Scheme.WUPVersion == WUPScheme.Version.v161)
+                if (writer.Scheme.WUPVersion == WUPVersion.v161)
                 {
                     writer.Write("BOZ " + writer.GetOutputRoundedValue(centerpoint.X, 15) + ",");
                     writer.Write(writer.GetOutputRoundedValue(centerpoint.Y, 9) + ",");

@@ -29,7 +29,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
       _routingSides = routingSides;
       // A clockwise order is required because DirectedPolygon classifies the sides by their
       // direction.
-      _perimeterRoutingPolygon = OrderPolygon.MakeClockwise(perimeterPolygon,0);
+      _perimeterRoutingPolygon = WUPGeometryHelper.OrderPolygonClockwise(perimeterPolygon);
       _basePerimeterRoutingPolygon = _perimeterRoutingPolygon;
       // This is computed once from the original outline. Later changes to the polygon by
       // RoutOpenings or RoutBeampockets do not update it.
@@ -358,7 +358,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Processings
     {
       foreach (var holdownPolygon in polygonList)
       {
-        var blockingPolygon = CommonUtils.MakeCounterClockwise(holdownPolygon);
+        var blockingPolygon = WUPGeometryHelper.OrderPolygonCounterClockwise(holdownPolygon);
         if (blockingPolygon != null)
           _blockingAreaRoutings.Add(new WUPBlockingAreaRouting(blockingPolygon, sheathingDepth, zPosition, WUPBlockingAreaRouting.HOLDOWN_EXPAND_VALUE));
       }

@@ -1,5 +1,6 @@
 namespace LormeNix.Production.Output.WUP.Layers.Components.Templates
 {
+    using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
     using LormeNix.ProductionShared.DriverControlInterfaces.Common;
     using LormeNix.ProductionShared.Geometry;
     using ProductionShared.CommonUtilities;
@@ -64,7 +65,7 @@ namespace LormeNix.Production.Output.WUP.Layers.Components.Templates
 
             // Flat members use thinned width. Space makers instead take their plan extent across
             // the member's run, using Y extent for LS and X extent otherwise.
-            if (memberRecord.IsFlat())
+            if (memberRecord.IsFlat)
             {
                 this._width = memberRecord.ThinnedWidth;
 
