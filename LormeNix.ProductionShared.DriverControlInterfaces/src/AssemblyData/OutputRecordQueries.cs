@@ -22,10 +22,10 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
             return AllTiers(panel);
         }
 
-        /// <summary>The panel's layer components of the given types.</summary>
+        /// <summary>The panel's layers of the given types, at any tier (a sheathing layer holds the layers of its sheets).</summary>
         public static IEnumerable<IOutputAssemblyLayerRecord> GetWallLayerComponents(this IOutputWallPanelRecord panel, params OutputAssemblyType[] layerTypes)
         {
-            return panel.GetWallTierOneComponentList().OfType<IOutputAssemblyLayerRecord>().Where(layer => layerTypes.Contains(layer.AssemblyType));
+            return AllTiers(panel).OfType<IOutputAssemblyLayerRecord>().Where(layer => layerTypes.Contains(layer.AssemblyType));
         }
 
         /// <summary>The components that a layer holds.</summary>

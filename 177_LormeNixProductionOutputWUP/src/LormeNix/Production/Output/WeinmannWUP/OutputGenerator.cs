@@ -21,7 +21,8 @@ namespace LormeNix.Production.Output.WeinmannWUP
         public const string OutputFormatWUPFloorPanel = "WUP_FloorPanel";
 
         /// <summary>
-        /// This is set through the write-only DesignUnits property before CreateOutput is called.
+        /// This is set through the write-only DesignUnits property before CreateOutput is called;
+        /// the shared output units take it too, as the writer converts its values through them.
         /// </summary>
         DesignUnits _designUnits;
 
@@ -73,7 +74,7 @@ namespace LormeNix.Production.Output.WeinmannWUP
 
         public DesignUnits DesignUnits
         {
-            set { _designUnits = value; }
+            set { _designUnits = value; OutputUnits.Instance.SetUnits(value); }
         }
 
         public bool IsLicensed
