@@ -1,6 +1,7 @@
 // Part of LormeNix.ProductionShared.CommonUtilities, the production writers' shared helpers, which no
-// part of the suite holds; written from the callers in the BTL and CDT writers (parts 174, 176) with
-// only the members they use.
+// part of the suite holds; written from the callers in the BTL, CDT and WUP writers (parts 174, 176,
+// 177) with only the members they use.
+using LormeNix.ProductionShared.CommonUtilities.Extensions;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 using LormeNix.ProductionShared.Geometry;
 
@@ -37,10 +38,21 @@ namespace LormeNix.ProductionShared.CommonUtilities
             return new PolygonN(polygon).MakeCounterClockwise();
         }
 
-        /// <summary>The polygon's side that starts at the point with the given index.</summary>
-        public static LineSeg GetRefSegment(PolygonN polygon, int index)
+        /// <summary>
+        /// The member's reference line: through the centre of its outline, along its direction at
+        /// the angle (radians from x), across its full length, from its smaller to its larger x.
+        /// </summary>
+        public static LineSeg GetRefSegment(this PolygonN memberPolygon, double angle)
         {
-            return polygon.Side(index);
+            var forward = new Transform();
+            forward.Rotate(memberPolygon.Centre(), (float)-angle);
+            PolygonN aligned = forward.TransformPolygon(memberPolygon);
+            float centreY = aligned.Centre().Y;
+            var backward = new Transform();
+            backward.Rotate(memberPolygon.Centre(), (float)angle);
+            LineSeg refSegment = backward.TransformLineSeg(new LineSeg(new FPoint(aligned.Left(), centreY), new FPoint(aligned.Right(), centreY)));
+            refSegment.SetDirection(LineSeg.Direction.RightToLeft);
+            return refSegment;
         }
 
         /// <summary>
@@ -58,6 +70,11 @@ namespace LormeNix.ProductionShared.CommonUtilities
         {
             return new LineSeg(new FPoint((float)nailingLine.NailLine.StartPoint.X, (float)nailingLine.NailLine.StartPoint.Y),
                 new FPoint((float)nailingLine.NailLine.EndPoint.X, (float)nailingLine.NailLine.EndPoint.Y));
+        }
+
+        public static PolygonN GetOpeningHolePolygon(this IOutputOpeningHole openingHole)
+        {
+            return openingHole.CoordinateList.ToPolygon();
         }
 
         /// <summary>Whether the polygons overlap or touch.</summary>

@@ -1,5 +1,5 @@
 // Part of LormeNix.ProductionShared.CommonUtilities, the production writers' shared helpers,
-// which no part holds; written from the callers in the CDT writer (part 176).
+// which no part holds; written from the callers in the CDT and WUP writers (parts 176, 177).
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData;
@@ -10,7 +10,7 @@ namespace LormeNix.ProductionShared.CommonUtilities
     public static partial class WallUtils
     {
         /// <summary>The nailing lines that lie on one of the members.</summary>
-        public static IEnumerable<IOutputNailingLineRecord> FilterNailingLines(IEnumerable<IOutputNailingLineRecord> nailingLines, IEnumerable<IOutputMemberRecord> members)
+        public static IEnumerable<IOutputNailingLineRecord> FilterNailingLines(this IEnumerable<IOutputNailingLineRecord> nailingLines, IEnumerable<IOutputMemberRecord> members)
         {
             var memberList = members.ToList();
             return nailingLines.Where(line => memberList.Any(m => IsMemberContainsNailingLine(m, line))).ToList();

@@ -1,5 +1,5 @@
 // Part of LormeNix.ProductionShared.CommonUtilities, the production writers' shared helpers,
-// which no part holds; written from the callers in the CDT writer (part 176).
+// which no part holds; written from the callers in the CDT and WUP writers (parts 176, 177).
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
@@ -13,6 +13,11 @@ namespace LormeNix.ProductionShared.CommonUtilities.Extensions
         public static bool IsEqual(this float value1, double value2, double tolerance = 1e-9)
         {
             return NumericComparisonHelper.IsEqual(value1, value2, tolerance);
+        }
+
+        public static bool IsNotEqual(this float value1, double value2, double tolerance)
+        {
+            return NumericComparisonHelper.IsNotEqual(value1, value2, tolerance);
         }
 
         public static bool IsNotZero(this float value, double tolerance = 1e-9)

@@ -6,51 +6,59 @@ using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
-    /// <summary>Queries over a wall panel's layers and features (the panel's sub-assemblies are in OutputRecordExtensions).</summary>
+    /// <summary>Queries over a panel's layers and features (the panel's sub-assemblies are in OutputRecordExtensions).</summary>
     public static partial class OutputWallPanelExtension
     {
-        /// <summary>The panel's layers of the given types.</summary>
+        /// <summary>The panel's layers of the given types, at any tier (a sheathing layer holds the layers of its sheets).</summary>
         public static IEnumerable<IOutputAssemblyLayerRecord> GetWallLayerComponents(this IOutputWallPanelRecord wallPanel, params OutputAssemblyType[] layerTypes)
         {
-            return wallPanel.GetWallTierOneComponentList().OfType<IOutputAssemblyLayerRecord>().Where(l => layerTypes.Contains(l.AssemblyType));
+            return wallPanel.GetWallAllTiersComponentList().OfType<IOutputAssemblyLayerRecord>().Where(l => layerTypes.Contains(l.AssemblyType));
         }
 
         /// <summary>The assemblies that a layer holds.</summary>
-        public static IEnumerable<IOutputAssemblyRecord> GetLayerChildComponent(this IOutputAssemblyLayerRecord layer)
+        public static IEnumerable<IOutputAssemblyRecord> GetLayerChildComponent(this IOutputAssemblyRecord layer)
         {
             return layer.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>();
         }
 
-        /// <summary>The opening holes among a layer's features.</summary>
-        public static IEnumerable<IOutputOpeningHole> GetOpeningHoleList(this IOutputAssemblyLayerRecord layer)
+        /// <summary>The opening holes among the features.</summary>
+        public static IEnumerable<IOutputOpeningHole> GetOpeningHoleList(this IHasAssemblyFeatures record)
         {
-            return (layer.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputOpeningHole>();
+            return Features(record).OfType<IOutputOpeningHole>();
         }
 
         /// <summary>The receptacles among the panel's features.</summary>
         public static IEnumerable<IOutputReceptacleRecord> GetReceptacleList(this IOutputWallPanelRecord wallPanel)
         {
-            return (wallPanel.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputReceptacleRecord>();
+            return Features(wallPanel).OfType<IOutputReceptacleRecord>();
         }
 
-        /// <summary>The beam-pocket holes given on the panel: its obstruction features of the hole type.</summary>
-        public static IEnumerable<IOutputAssemblyObstructionRecord> GetBeampocketHoleList(this IOutputWallPanelRecord wallPanel)
+        /// <summary>The beam-pocket holes given on the record: its obstruction features of the hole type.</summary>
+        public static IEnumerable<IOutputAssemblyObstructionRecord> GetBeampocketHoleList(this IHasAssemblyFeatures record)
         {
-            return (wallPanel.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>()).OfType<IOutputAssemblyObstructionRecord>()
-                .Where(o => !(o is IOutputReceptacleRecord) && o.ObstructionType == ObstructionType.Hole);
+            return Obstructions(record, ObstructionType.Hole);
         }
 
-        /// <summary>The corners of a rectangular receptacle's rout: its polygon.</summary>
-        public static IEnumerable<Point2> GetRectangleReceptacleRoutHole(this IOutputReceptacleRecord receptacle)
+        /// <summary>The holdown holes given on the record: its obstruction features of the holddown type.</summary>
+        public static IEnumerable<IOutputAssemblyObstructionRecord> GetHoldownHoleList(this IHasAssemblyFeatures record)
         {
-            return receptacle.Polygon ?? Enumerable.Empty<Point2>();
+            return Obstructions(record, ObstructionType.Holddown);
         }
 
-        /// <summary>The centre (in plan) and radius of a round receptacle's rout.</summary>
-        public static void GetCircleReceptacleRoutHole(this IOutputReceptacleRecord receptacle, out Point2 center, out float radius)
+        /// <summary>The outlines to rout around: the obstructions whose function is routing.</summary>
+        public static IEnumerable<IOutputAssemblyObstructionRecord> GetPerimeterRoutList(this IHasAssemblyFeatures record)
         {
-            center = new Point2(receptacle.CenterPoint.X, receptacle.CenterPoint.Y);
-            radius = receptacle.Radius;
+            return Features(record).OfType<IOutputAssemblyObstructionRecord>().Where(o => o.Function == ObstructionFunction.Routing);
+        }
+
+        private static IEnumerable<IOutputAssemblyObstructionRecord> Obstructions(IHasAssemblyFeatures record, ObstructionType type)
+        {
+            return Features(record).OfType<IOutputAssemblyObstructionRecord>().Where(o => !(o is IOutputReceptacleRecord) && o.ObstructionType == type);
+        }
+
+        private static IEnumerable<IOutputAssemblyFeature> Features(IHasAssemblyFeatures record)
+        {
+            return record.AssemblyFeatures ?? Enumerable.Empty<IOutputAssemblyFeature>();
         }
     }
 }
