@@ -1,4 +1,4 @@
-// Added to the production geometry (part 038) for the BTL writer (part 174), which calls these.
+// Added to the production geometry (part 038) for the BTL and WUP writers (parts 174, 177), which call these.
 namespace LormeNix.ProductionShared.Geometry
 {
     public partial class LineEq
@@ -6,7 +6,12 @@ namespace LormeNix.ProductionShared.Geometry
         /// <summary>Whether the point lies on the line, within the distance tolerance.</summary>
         public bool IsPointOn(FPoint point)
         {
-            return Distance(point) <= Tolerance.Distance;
+            return IsPointOn(point, Tolerance.Distance);
+        }
+
+        public bool IsPointOn(FPoint point, float tolerance)
+        {
+            return Distance(point) <= tolerance;
         }
     }
 }

@@ -25,7 +25,11 @@ namespace LormeNix.ProductionShared.Geometry
 			// The CDT writer's names: Left (and StartThenEnd) starts at the smaller X, Right at the larger.
 			Left = LeftBelowToRightAbove,
 			StartThenEnd = LeftBelowToRightAbove,
-			Right = RightAboveToLeftBelow
+			Right = RightAboveToLeftBelow,
+
+			// The winding asked of an outline's points, as the wall transform takes it.
+			Clockwise,
+			CounterClockwise
 		}
 
 		[NonSerialized]

@@ -7,9 +7,9 @@ using Clipper2Lib;
 namespace LormeNix.ProductionShared.Geometry
 {
     /// <summary>
-    /// The polygon tests, clipping and offsetting that the CDT writer (part 176) calls; the
-    /// sibling polygon of part 133 holds them under the same names. Clipping and offsetting hand
-    /// on to the Clipper2 package.
+    /// The polygon tests, clipping and offsetting that the CDT and WUP writers (parts 176, 177)
+    /// call; the sibling polygon of part 133 holds them under the same names. Clipping and
+    /// offsetting hand on to the Clipper2 package.
     /// </summary>
     public partial class PolygonN
     {
@@ -205,6 +205,117 @@ namespace LormeNix.ProductionShared.Geometry
         public static ArrayList operator -(PolygonN p1, PolygonN p2)
         {
             return new ArrayList(ToPolygons(Clip(ClipType.Difference, p1, p2)));
+        }
+
+        /// <summary>Whether the point lies inside; one on the outline (within the tolerance) counts only with testBoundary.</summary>
+        public bool IsPointInside(FPoint pt, bool testBoundary)
+        {
+            return IsPointInside(pt, testBoundary, Tolerance.Distance);
+        }
+
+        public bool IsPointInside(FPoint pt, bool testBoundary, float tol)
+        {
+            return IsStrictlyInside(pt, tol) || (testBoundary && Sides.Any(side => side.DistanceSq(pt) <= tol * tol));
+        }
+
+        /// <summary>The intersection of the two polygons: a list of PolygonN, one for each separate piece.</summary>
+        public static ArrayList GenericClip(PolygonN p1, PolygonN p2)
+        {
+            return new ArrayList(ToPolygons(Clip(ClipType.Intersection, p1, p2)));
+        }
+
+        /// <summary>As Inflate, for a positive distance only: a zero or negative one expands nothing.</summary>
+        public bool Expand(float dist, out PolygonN expandedPoly)
+        {
+            expandedPoly = null;
+            return dist > 0 && Inflate(dist, out expandedPoly);
+        }
+
+        /// <summary>Moves the side that matches the segment toward the inside by the distance (outward where it is negative).</summary>
+        public void ShiftEdge(LineSeg side, float dist)
+        {
+            for (int i = 0; i < NumPoints; i++)
+            {
+                LineSeg own = Side(i);
+                if (own.EquivalentSegment(side, Tolerance.Distance))
+                {
+                    FPoint direction = own[1] - own[0];
+                    float length = own.Length();
+                    FPoint inward = new FPoint(-direction.Y / length, direction.X / length) * (IsClockwise() ? -dist : dist);
+                    _points[i] = _points[i] + inward;
+                    _points[(i + 1) % NumPoints] = _points[(i + 1) % NumPoints] + inward;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>Turns the order of the points around.</summary>
+        public void Reverse()
+        {
+            _points.Reverse();
+        }
+
+        public PolygonN CleanUp(float fTol)
+        {
+            return RemovedDuplicatePoints(fTol).RemoveCollinearPoints(fTol);
+        }
+
+        /// <summary>Where the line crosses the sides, each point once.</summary>
+        public List<FPoint> GetIntersectPoints(LineEq line, float tol)
+        {
+            var result = new List<FPoint>();
+            foreach (LineSeg side in Sides)
+            {
+                if (side.Intersect(line, tol, out FPoint point) && !result.Any(p => p.Equal(point, tol)))
+                {
+                    result.Add(point);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>The pieces of the segment that run along a side of the polygon.</summary>
+        public List<LineSeg> GetBoundaryOverlapSegments(LineSeg seg, float tol)
+        {
+            var result = new List<LineSeg>();
+            foreach (LineSeg side in Sides)
+            {
+                if (side.Overlap(seg, tol, out LineSeg overlap) && overlap.Length() > tol)
+                {
+                    result.Add(overlap);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>Joins segments that meet end to end into the polygon of their points; unjoined ones are left out.</summary>
+        public static PolygonN LineSegArrayToPolygonN(LineSegArray segs)
+        {
+            var polygon = new PolygonN();
+            if (segs.Count == 0)
+            {
+                return polygon;
+            }
+
+            var left = new List<LineSeg>(segs.Skip(1));
+            polygon.AddPoint(segs[0][0]);
+            FPoint end = segs[0][1];
+            while (!end.Equal(polygon[0], Tolerance.Distance))
+            {
+                polygon.AddPoint(end);
+                LineSeg next = left.FirstOrDefault(s => s[0].Equal(end, Tolerance.Distance) || s[1].Equal(end, Tolerance.Distance));
+                if (next == null)
+                {
+                    break;
+                }
+
+                left.Remove(next);
+                end = next[0].Equal(end, Tolerance.Distance) ? next[1] : next[0];
+            }
+
+            return polygon;
         }
 
         private static PathsD Clip(ClipType clipType, PolygonN subject, PolygonN clip)

@@ -1,6 +1,6 @@
 // Part of LormeNix.ProductionShared.CommonUtilities, the production writers' shared helpers, which no
-// part of the suite holds; written from the callers in the BTL and CDT writers (parts 174, 176) with
-// only the members they use.
+// part of the suite holds; written from the callers in the BTL, CDT and WUP writers (parts 174, 176,
+// 177) with only the members they use.
 using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
@@ -14,19 +14,27 @@ namespace LormeNix.ProductionShared.CommonUtilities
         private const int DecimalPlaces = 4;
 
         /// <summary>
-        /// The outlines of the union of the polygons, grown outwards by the offset (a router bit's
-        /// radius; rounded at the corners when asked, else mitred); an offset of 0 leaves the union
-        /// as it is.
+        /// The outer outlines that the polygons make together once each is grown by the offset, so
+        /// that pieces closer than that join (holes in the union are left out); shrunk back by the
+        /// offset when asked. The corners stay sharp. An offset of 0 gives the plain union.
         /// </summary>
-        public static List<PolygonN> CombinePolygons(List<PolygonN> polygons, double offset, bool roundCorners)
+        public static List<PolygonN> CombinePolygons(List<PolygonN> polygons, double offset, bool shrinkBack)
         {
+            // The union first gives every outline the same winding, which the offsetting needs; an
+            // offset's result comes back united.
             PathsD union = Clipper.BooleanOp(ClipType.Union, ToPaths(polygons), new PathsD(), FillRule.NonZero, DecimalPlaces);
             if (offset != 0.0)
             {
-                union = Clipper.InflatePaths(union, offset, roundCorners ? JoinType.Round : JoinType.Miter, EndType.Polygon, 2.0, DecimalPlaces);
+                union = Clipper.InflatePaths(union, offset, JoinType.Miter, EndType.Polygon, 1000.0, DecimalPlaces);
             }
 
-            return ToPolygons(union);
+            PathsD outlines = new PathsD(union.Where(Clipper.IsPositive));
+            if (shrinkBack && offset != 0.0)
+            {
+                outlines = Clipper.InflatePaths(outlines, -offset, JoinType.Miter, EndType.Polygon, 1000.0, DecimalPlaces);
+            }
+
+            return ToPolygons(outlines);
         }
 
         /// <summary>The pieces that the two polygons share.</summary>

@@ -37,7 +37,7 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces
         public List<OutputResultStream> GeneratedOutputs { get; set; }
     }
 
-    /// <summary>One generated file: its name and its content.</summary>
+    /// <summary>One generated file: its name, its content and how that content is written.</summary>
     public class OutputResultStream
     {
         public string FileName { get; set; }

@@ -3,27 +3,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
-using LormeNix.ProductionShared.DriverControlInterfaces.TransferData;
 
 namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
 {
     public static partial class OutputRecordExtensions
     {
-        public static IEnumerable<IOutputWallPanelRecord> GetWallPanelRecords(this IOutputAssemblyTransferData transferData)
-        {
-            return (transferData.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()).OfType<IOutputWallPanelRecord>();
-        }
-
-        public static IEnumerable<IOutputFloorPanelRecord> GetFloorPanelRecords(this IOutputAssemblyTransferData transferData)
-        {
-            return (transferData.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()).OfType<IOutputFloorPanelRecord>();
-        }
-
-        public static IEnumerable<IOutputTrussRecord> GetTrussRecords(this IOutputAssemblyTransferData transferData)
-        {
-            return (transferData.AssemblyList ?? Enumerable.Empty<IOutputAssemblyRecord>()).OfType<IOutputTrussRecord>();
-        }
-
         /// <summary>The wall's components: its own sub-assemblies (openings, ladders, corners and the like).</summary>
         public static IEnumerable<IOutputAssemblyRecord> GetWallTierOneComponentList(this IOutputWallPanelRecord wallPanel)
         {
