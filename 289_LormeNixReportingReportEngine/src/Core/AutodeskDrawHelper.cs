@@ -161,7 +161,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			double num1 = 0.0;
 			double num2 = 0.0;
 			needsClipping = needsClipping && line > 0;
-			if (styleInfo.WritingMode == WriteModeEnum.LeftToRight_TopToBottom)
+			if (styleInfo.WritingMode == WritingModeEnum.lr_tb)
 			{
 				switch (styleInfo.TextAlign)
 				{
@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			double y1;
 			double x2;
 			double y2;
-			if (styleInfo.WritingMode == WriteModeEnum.LeftToRight_TopToBottom)
+			if (styleInfo.WritingMode == WritingModeEnum.lr_tb)
 			{
 				switch (styleInfo.TextAlign)
 				{

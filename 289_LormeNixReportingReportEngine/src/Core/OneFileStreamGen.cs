@@ -22,6 +22,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private TextWriter _textWriter;
         private BinaryWriter _binaryWriter;
 
+        public string FileName
+        {
+            get { return _fileName; }
+        }
+
         public OneFileStreamGen(string fileName, bool overwrite, IPageItemRasterizer pageItemRasterizer)
         {
             _fileName = fileName;

@@ -26,5 +26,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _errorItems.Add(string.Format(CultureInfo.CurrentCulture, format, Convert.ToString(severity, CultureInfo.InvariantCulture), message));
             MaxSeverity = Math.Max(MaxSeverity, severity);
         }
+
+        /// <summary>
+        /// Takes over the entries of another log, such as the parse errors of a definition.
+        /// </summary>
+        internal void Add(ReportLog other)
+        {
+            if (other == null)
+                return;
+            _errorItems.AddRange(other.ErrorItems);
+            MaxSeverity = Math.Max(MaxSeverity, other.MaxSeverity);
+        }
     }
 }

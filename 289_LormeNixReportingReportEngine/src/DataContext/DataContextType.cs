@@ -102,6 +102,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Employee = 30,
         SupplierGroup = 31,
         Trip = 32,
-        ProductGroup = 33
+        ProductGroup = 33,
+        Unknown = 34
     }
 }

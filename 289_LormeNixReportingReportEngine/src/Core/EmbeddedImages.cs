@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// The EmbeddedImages of a definition: images carried in the document, by name.
+    /// </summary>
+    [Serializable]
+    internal class EmbeddedImages : ReportLink
+    {
+        private readonly Dictionary<string, EmbeddedImage> _items = new Dictionary<string, EmbeddedImage>(StringComparer.Ordinal);
+
+        internal EmbeddedImages(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                if (xNode.Name != "EmbeddedImage")
+                {
+                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImages_UnknownElement"), xNode.Name));
+                    continue;
+                }
+                EmbeddedImage image = new EmbeddedImage(reportDefinition, this, xNode);
+                if (image.Name == null)
+                    continue;
+                if (_items.ContainsKey(image.Name))
+                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_Duplicate"), image.Name));
+                else
+                    _items.Add(image.Name, image);
+            }
+        }
+
+        internal EmbeddedImage this[string name]
+        {
+            get { return name != null && _items.TryGetValue(name, out EmbeddedImage image) ? image : null; }
+        }
+    }
+
+    /// <summary>
+    /// One embedded image: its MIME type and its bytes, written in base 64.
+    /// </summary>
+    [Serializable]
+    internal class EmbeddedImage : ReportLink
+    {
+        internal EmbeddedImage(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            Name = node.Attributes?["Name"]?.Value;
+            if (Name == null)
+                OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_UnspecifiedName"));
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                switch (xNode.Name)
+                {
+                    case "MIMEType":
+                        MIMEType = xNode.InnerText;
+                        break;
+                    case "ImageData":
+                        try
+                        {
+                            ImageData = Convert.FromBase64String(xNode.InnerText);
+                        }
+                        catch (FormatException)
+                        {
+                            OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_RequiredImageData"), Name));
+                        }
+                        break;
+                    default:
+                        OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_UnknownElement"), xNode.Name));
+                        break;
+                }
+            }
+            if (MIMEType == null)
+                OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_RequiredMIMEType"), Name));
+        }
+
+        internal string Name { get; }
+
+        internal string MIMEType { get; }
+
+        internal byte[] ImageData { get; }
+    }
+}

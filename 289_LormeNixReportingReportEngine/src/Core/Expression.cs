@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.DataContext;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// An expression of the definition: its source text, read in the definition's final pass
+    /// into an IExpr against the names in scope where it stands.
+    /// </summary>
+    [Serializable]
+    public class Expression : ReportLink, IExpr
+    {
+        private string _source;
+        private readonly ExpressionType _type;
+        private IExpr _expr;
+        private bool _containsPageNumberExpression;
+        private bool _containsAggregateFunction;
+        private bool _setsValues;
+        private string _parseError;
+
+        internal Expression(ReportDefn reportDefinition, ReportLink parent, XmlNode node, ExpressionType type)
+            : this(reportDefinition, parent, node == null ? string.Empty : node.InnerText, type)
+        {
+        }
+
+        internal Expression(ReportDefn reportDefinition, ReportLink parent, string source, ExpressionType type)
+            : base(reportDefinition, parent)
+        {
+            _source = source ?? string.Empty;
+            _type = type;
+        }
+
+        /// <summary>
+        /// The text as written in the definition.
+        /// </summary>
+        internal string Source
+        {
+            get { return _source; }
+            set
+            {
+                _source = value ?? string.Empty;
+                _expr = null;
+            }
+        }
+
+        internal ExpressionType Type { get { return _type; } }
+
+        /// <summary>
+        /// The parsed expression; an expression not yet parsed is parsed on first use.
+        /// </summary>
+        internal IExpr Expr
+        {
+            get
+            {
+                if (_expr == null)
+                    FinalPass();
+                return _expr;
+            }
+        }
+
+        internal bool ContainsPageNumberExpression { get { return _containsPageNumberExpression; } }
+
+        internal bool ContainsAggregateFunction { get { return _containsAggregateFunction; } }
+
+        internal bool SetsValues { get { return _setsValues; } }
+
+        /// <summary>
+        /// The message of the parse error, or null when the expression parsed.
+        /// </summary>
+        internal string ParseError { get { return _parseError; } }
+
+        internal override void FinalPass()
+        {
+            Parser parser = new Parser(this, OwnerReport == null ? new List<ICacheData>() : OwnerReport.DataCache);
+            parser.IsParentGrouping = Parent is GroupExpression || Parent is Grouping;
+            parser.IsParentFilter = Parent is Filter || Parent is FilterValue;
+            parser.IsParentSortBy = Parent is SortBy;
+            ReportPage page = Parent as ReportPage;
+            parser.IsPageMarginExpression = page != null && page.IsPageMarginExpression(this);
+            parser.LocalizableTextDictionary = OwnerReport == null ? null : OwnerReport.LocalizableTextDictionary;
+            ReportItem item = ReportItem;
+            parser.Context = item == null ? null : item.SourcePath();
+
+            _parseError = null;
+            if (_source.Length == 0)
+            {
+                _expr = new Constant(string.Empty);
+                return;
+            }
+            try
+            {
+                _expr = parser.Parse(NameLookup.Create(this), _source);
+                if (_expr.IsConstant())
+                    _expr = _expr.ConstantOptimization();
+                _containsPageNumberExpression = parser.ContainsPageNumberExpression;
+                _containsAggregateFunction = parser.ContainsAggregateFunction;
+                _setsValues = parser.SetsValues;
+                if (OwnerReport != null)
+                {
+                    OwnerReport.ApplyUnitsUsed |= parser.ApplyUnitsUsed;
+                    OwnerReport.ContainsPageNumberExpression |= parser.ContainsPageNumberExpression;
+                    foreach (RuntimeSymbol symbol in parser.RuntimeSymbols)
+                        OwnerReport.RuntimeSymbols[symbol.Name] = symbol;
+                }
+            }
+            catch (ParserException ex)
+            {
+                _parseError = ex.Message;
+                string name = item == null || item.Name == null ? null : item.Name.Nm;
+                string message = name == null
+                    ? string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Expression_ParseErrorFormat"), _source, ex.Message)
+                    : string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Expression_ParseErrorWithParentNameFormat"), name, _source, ex.Message);
+                OwnerReport?.Log.LogError(4, message);
+                _expr = new ConstantString(message);
+            }
+        }
+
+        /// <summary>
+        /// The report item this expression belongs to, or null.
+        /// </summary>
+        internal ReportItem ReportItem
+        {
+            get
+            {
+                for (ReportLink link = Parent; link != null; link = link.Parent)
+                {
+                    if (link is ReportItem item)
+                        return item;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The dimension a relative size in this expression is measured in, as its parent says.
+        /// </summary>
+        internal RelativeTo GetRelativeDimension(out bool isCustomProperty)
+        {
+            if (Parent == null)
+            {
+                isCustomProperty = false;
+                return RelativeTo.Width;
+            }
+            return Parent.GetRelativeDimension(this, out isCustomProperty);
+        }
+
+        public override string ToString()
+        {
+            return _source;
+        }
+
+        #region IExpr
+        public TypeCode GetTypeCode()
+        {
+            return Expr.GetTypeCode();
+        }
+
+        public bool IsConstant()
+        {
+            return Expr.IsConstant();
+        }
+
+        public IExpr ConstantOptimization()
+        {
+            return this;
+        }
+
+        public object Evaluate(Report report, Row row)
+        {
+            try
+            {
+                return Expr.Evaluate(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return null;
+            }
+        }
+
+        public string EvaluateString(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateString(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return null;
+            }
+        }
+
+        public double EvaluateDouble(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateDouble(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return double.NaN;
+            }
+        }
+
+        public decimal EvaluateDecimal(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateDecimal(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return decimal.MinValue;
+            }
+        }
+
+        public int EvaluateInt32(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateInt32(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return int.MinValue;
+            }
+        }
+
+        public DateTime EvaluateDateTime(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateDateTime(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return DateTime.MinValue;
+            }
+        }
+
+        public bool EvaluateBoolean(Report report, Row row)
+        {
+            try
+            {
+                return Expr.EvaluateBoolean(report, row);
+            }
+            catch (Exception ex) when (!(ex is Exceptions.ProcessingAbortException) && !(ex is Exceptions.MaxPagesReachedException))
+            {
+                LogEvaluationError(report, ex);
+                return false;
+            }
+        }
+        #endregion
+
+        private void LogEvaluationError(Report report, Exception ex)
+        {
+            if (report == null)
+                return;
+            Exception inner = ex.InnerException;
+            string message = inner == null
+                ? string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Expression_EvaluatingError"), _source, ex.Message)
+                : string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Expression_EvaluatingErrorWithInnerFormat"), _source, ex.Message, inner.Message);
+            report.Log.LogError(4, message);
+        }
+    }
+}

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.DataProvider;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// The Fields of a data set, in order; a field's place is its column in every row.
+    /// </summary>
+    [Serializable]
+    internal class Fields : ReportLink
+    {
+        private readonly List<Field> _items = new List<Field>();
+        private readonly Dictionary<string, Field> _byName = new Dictionary<string, Field>(StringComparer.Ordinal);
+
+        internal Fields(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                if (xNode.Name != "Field")
+                {
+                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Fields_UnknownElement"), xNode.Name));
+                    continue;
+                }
+                Field field = new Field(reportDefinition, this, xNode, _items.Count);
+                if (field.Name == null)
+                    continue;
+                if (_byName.ContainsKey(field.Name.Nm))
+                {
+                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Fields_Duplicates"), field.Name.Nm));
+                    continue;
+                }
+                _items.Add(field);
+                _byName.Add(field.Name.Nm, field);
+            }
+        }
+
+        internal List<Field> Items { get { return _items; } }
+
+        internal Field this[string name]
+        {
+            get { return name != null && _byName.TryGetValue(name, out Field field) ? field : null; }
+        }
+
+        internal override void FinalPass()
+        {
+            foreach (Field field in _items)
+                field.FinalPass();
+        }
+
+        /// <summary>
+        /// Takes the display names and descriptions the provider gave for its columns.
+        /// </summary>
+        internal void UpdateColumns(LormeNixOutputDataReader reader, int[] ordinals)
+        {
+            for (int i = 0; i < _items.Count && i < ordinals.Length; i++)
+            {
+                if (ordinals[i] < 0 || _items[i].qColumn == null)
+                    continue;
+                _items[i].qColumn.DisplayName = reader.GetDisplayName(ordinals[i]);
+                _items[i].qColumn.Description = reader.GetDescription(ordinals[i]);
+            }
+        }
+
+        /// <summary>
+        /// Works out the fields given by a Value expression for a row just read.
+        /// </summary>
+        internal void EvaluateCalculatedFields(Report report, Row row)
+        {
+            foreach (Field field in _items)
+            {
+                if (field.Value != null)
+                    row.Data[field.ColumnNumber] = field.Value.Evaluate(report, row);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A field of a data set: the column it reads (DataField), or the expression it is worked
+    /// out from (Value), and its type.
+    /// </summary>
+    [Serializable]
+    internal class Field : ReportLink
+    {
+        private readonly Name _name;
+        private readonly int _columnNumber;
+        private string _dataField;
+        private Expression _value;
+        private string _typeName;
+        private TypeCode _type = TypeCode.Object;
+        private QueryColumn _queryColumn;
+
+        internal Field(ReportDefn reportDefinition, ReportLink parent, XmlNode node, int columnNumber)
+            : base(reportDefinition, parent)
+        {
+            _columnNumber = columnNumber;
+            XmlAttribute nameAttribute = node.Attributes == null ? null : node.Attributes["Name"];
+            if (nameAttribute != null)
+                _name = new Name(nameAttribute.Value);
+            else
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Field_RequiredElement"));
+
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                switch (xNode.LocalName)
+                {
+                    case "DataField":
+                        _dataField = xNode.InnerText;
+                        break;
+                    case "Value":
+                        _value = new Expression(reportDefinition, this, xNode, ExpressionType.Variant);
+                        break;
+                    case "TypeName":
+                        _typeName = xNode.InnerText;
+                        _type = TypeCodeFromName(_typeName);
+                        break;
+                    default:
+                        OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Field_UnknownElement"), xNode.Name));
+                        break;
+                }
+            }
+            if (_dataField != null && _value != null)
+                OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Field_TooManyElements"), _name == null ? null : _name.Nm));
+            if (_dataField == null && _value == null)
+                _dataField = _name == null ? null : _name.Nm;
+            if (_value == null)
+                _queryColumn = new QueryColumn(_dataField, columnNumber);
+        }
+
+        private static TypeCode TypeCodeFromName(string typeName)
+        {
+            if (string.IsNullOrWhiteSpace(typeName))
+                return TypeCode.Object;
+            string name = typeName.Trim();
+            if (!name.StartsWith("System.", StringComparison.Ordinal))
+                name = "System." + name;
+            System.Type type = System.Type.GetType(name, false, true);
+            return type == null ? TypeCode.Object : System.Type.GetTypeCode(type);
+        }
+
+        internal Name Name { get { return _name; } }
+
+        internal int ColumnNumber { get { return _columnNumber; } }
+
+        internal string DataField { get { return _dataField; } }
+
+        internal Expression Value { get { return _value; } }
+
+        /// <summary>
+        /// The type as written; a short name such as String is given as its System type.
+        /// </summary>
+        internal string TypeName
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(_typeName) || _typeName.Contains("."))
+                    return _typeName;
+                return "System." + _typeName;
+            }
+        }
+
+        internal TypeCode Type { get { return _type; } }
+
+        /// <summary>
+        /// The query column the field reads, with the name and description its provider gives;
+        /// null for a field worked out from an expression.
+        /// </summary>
+        internal QueryColumn qColumn { get { return _queryColumn; } }
+
+        internal override void FinalPass()
+        {
+            if (_value != null)
+                _value.FinalPass();
+        }
+
+        /// <summary>
+        /// A value read for the field, in the field's type where one is given and it converts.
+        /// </summary>
+        internal object ConvertValue(object value)
+        {
+            if (value == null || _type == TypeCode.Object || _type == TypeCode.Empty || System.Type.GetTypeCode(value.GetType()) == _type)
+                return value;
+            try
+            {
+                return Convert.ChangeType(value, _type, CultureInfo.InvariantCulture);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+            {
+                return value;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A column of a query's result, as the field reading it sees it.
+    /// </summary>
+    [Serializable]
+    internal class QueryColumn
+    {
+        internal QueryColumn(string name, int columnNumber)
+        {
+            Name = name;
+            ColumnNumber = columnNumber;
+            DisplayName = string.Empty;
+            Description = string.Empty;
+        }
+
+        internal string Name { get; }
+
+        internal int ColumnNumber { get; }
+
+        internal string DisplayName { get; set; }
+
+        internal string Description { get; set; }
+    }
+}
