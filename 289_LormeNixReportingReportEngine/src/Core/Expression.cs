@@ -21,6 +21,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private bool _containsAggregateFunction;
         private bool _setsValues;
         private string _parseError;
+        private Field _editableField;
 
         internal Expression(ReportDefn reportDefinition, ReportLink parent, XmlNode node, ExpressionType type)
             : this(reportDefinition, parent, node == null ? string.Empty : node.InnerText, type)
@@ -69,6 +70,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal bool SetsValues { get { return _setsValues; } }
 
         /// <summary>
+        /// The field the expression shows, when it is a plain field value that can be edited.
+        /// </summary>
+        internal Field EditableField { get { return _editableField; } }
+
+        /// <summary>
         /// The message of the parse error, or null when the expression parsed.
         /// </summary>
         internal string ParseError { get { return _parseError; } }
@@ -99,6 +105,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 _containsPageNumberExpression = parser.ContainsPageNumberExpression;
                 _containsAggregateFunction = parser.ContainsAggregateFunction;
                 _setsValues = parser.SetsValues;
+                _editableField = parser.EditableField;
                 if (OwnerReport != null)
                 {
                     OwnerReport.ApplyUnitsUsed |= parser.ApplyUnitsUsed;

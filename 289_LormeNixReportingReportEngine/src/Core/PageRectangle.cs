@@ -107,7 +107,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 WriteTestDataCommonAttributes(resultWriter);
                 // Sharp corners write no CornerStyle element, so their offset never appears in the
                 // summary.
-                if (this.CornerStyle != CornerStyle.Sharp)
+                if (this.CornerStyle != CornerStyle.Regular)
                 {
                     using (resultWriter.CreateContainerElement("CornerStyle"))
                     {

@@ -30,9 +30,29 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// the cache with other reports of the same template; without it the report gets a
         /// definition of its own that no later parse replaces.
         /// </summary>
-        public Report Parse(bool includeOwnerReportInLinks = true)
+        /// <summary>
+        /// When false, Parse reads the document afresh and leaves the cache as it is.
+        /// </summary>
+        public bool UseCachedReports { get; set; } = true;
+
+        /// <summary>
+        /// Reads the document afresh, numbering its elements from objectCount on, as the
+        /// definition of a subreport is numbered after its host's.
+        /// </summary>
+        public Report Parse(int objectCount)
+        {
+            return new Report(ParseDefinition(_rdl, _reportDefinitionId, null, objectCount));
+        }
+
+        public Report Parse()
+        {
+            return Parse(true);
+        }
+
+        public Report Parse(bool includeOwnerReportInLinks)
         {
             ReportDefn definition = null;
+            includeOwnerReportInLinks &= UseCachedReports;
             if (includeOwnerReportInLinks && _reportDefinitionId != Guid.Empty)
             {
                 lock (_cacheLock)
@@ -59,6 +79,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal static ReportDefn ParseDefinition(string rdl, Guid reportDefinitionId, Subreport subreport)
         {
+            return ParseDefinition(rdl, reportDefinitionId, subreport, 0);
+        }
+
+        internal static ReportDefn ParseDefinition(string rdl, Guid reportDefinitionId, Subreport subreport, int objectCount)
+        {
             XmlDocument document = new XmlDocument();
             try
             {
@@ -73,7 +98,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if (reportNode == null || reportNode.Name != "Report")
                 throw new ParserException(EngineResourceHelper.GetResourceString("RDLEngine_RDLParser_RequiredElement"));
 
-            ReportDefn definition = new ReportDefn(reportNode, new ReportLog(), reportDefinitionId, subreport);
+            ReportDefn definition = new ReportDefn(reportNode, new ReportLog(), reportDefinitionId, subreport, objectCount);
             definition.FinalPass();
             return definition;
         }

@@ -2098,7 +2098,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             public HtmlPanel(PageRectangle pagePanel, HtmlItemCollection panelItems, RenderHtml renderParent)
                 : this((PageItem)pagePanel, panelItems, renderParent)
             {
-                if (pagePanel.CornerStyle != CornerStyle.None)
+                if (pagePanel.CornerStyle != CornerStyle.Regular)
                 {
                     var error = string.Format(EngineResourceHelper.GetResourceString("RenderHtml_Error_UnsupportedCornerStyleFormat"), pagePanel.CornerStyle.ToString());
                     renderParent.Report().Log.LogError(4, error);

@@ -329,6 +329,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// Marks the time that a header or footer is measured outside the item being laid out;
         /// the report's page number and current page are put back when it ends.
         /// </summary>
+        /// <summary>
+        /// Marks the time a subreport of the host definition gets its data: the report then
+        /// counts as processing a subreport.
+        /// </summary>
+        internal IDisposable EnterSubreport(ReportDefn hostReportDefinition)
+        {
+            return new SubreportScope(this, hostReportDefinition);
+        }
+
         internal IDisposable HostState()
         {
             return new HostStateScope(this);
@@ -378,6 +387,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             _cache = new RCache();
             return true;
+        }
+
+        private sealed class SubreportScope : IDisposable
+        {
+            private readonly Report _report;
+            private readonly SubreportState _previous;
+
+            public SubreportScope(Report report, ReportDefn host)
+            {
+                _report = report;
+                _previous = report._originalSubreportState;
+                report._originalSubreportState = new SubreportState(host);
+            }
+
+            public void Dispose()
+            {
+                _report._originalSubreportState = _previous;
+            }
         }
 
         private sealed class HostStateScope : IDisposable

@@ -60,8 +60,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// holds it, so that page sizes and margins come from the main report.
         /// </summary>
         internal ReportDefn(XmlNode reportNode, ReportLog log, Guid reportDefinitionId, Subreport subreport)
+            : this(reportNode, log, reportDefinitionId, subreport, 0)
+        {
+        }
+
+        /// <summary>
+        /// Reads the definition, numbering its elements from objectCount on.
+        /// </summary>
+        internal ReportDefn(XmlNode reportNode, ReportLog log, Guid reportDefinitionId, Subreport subreport, int objectCount)
             : base(null, null)
         {
+            _objectCount = objectCount;
             OwnerReport = this;
             _log = log ?? new ReportLog();
             _reportDefinitionId = reportDefinitionId;
@@ -287,6 +296,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
         #endregion
+
+        /// <summary>
+        /// The number given to the last element read.
+        /// </summary>
+        internal int ObjectCount
+        {
+            get { return _objectCount; }
+            set { _objectCount = value; }
+        }
 
         internal int GetObjectNumber()
         {

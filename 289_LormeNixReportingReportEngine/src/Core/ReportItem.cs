@@ -473,6 +473,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
             WorkClass wc = GetWorkClass(pages.Report);
             wc.BeginPage = pages.CurrentPage;
             wc.BeginYOffset = pages.CurrentPage == null ? 0 : pages.CurrentPage.YOffset;
+            wc.EndPage = null;
+        }
+
+        /// <summary>
+        /// Where the item ended in its last placing, or the fallback when it placed nothing.
+        /// </summary>
+        internal float GetLayoutBottom(Report report, float fallback)
+        {
+            WorkClass wc = GetWorkClass(report);
+            return wc.EndPage == null ? fallback : wc.Bottom;
         }
 
         /// <summary>

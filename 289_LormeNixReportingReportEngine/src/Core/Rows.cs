@@ -26,5 +26,27 @@ namespace LormeNix.Reporting.ReportEngine.Core
         public Guid NativeUnitsSet { get; set; }
 
         public string DataSetCheckValue { get; set; }
+
+        /// <summary>
+        /// The groupings of the owner region, outermost first, once its rows are grouped.
+        /// </summary>
+        [NonSerialized]
+        private List<Grouping> _groupings = new List<Grouping>();
+
+        internal List<Grouping> Groupings { get { return _groupings; } }
+
+        /// <summary>
+        /// The group instance of the innermost grouping that holds the row, or null.
+        /// </summary>
+        internal GroupEntry GetInnermostGroupEntry(Row row)
+        {
+            for (int i = _groupings.Count - 1; i >= 0; i--)
+            {
+                GroupEntry entry = row.GetGroupEntry(_groupings[i]);
+                if (entry != null)
+                    return entry;
+            }
+            return null;
+        }
     }
 }
