@@ -200,16 +200,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     report.Cache.Remove(dataSet, "datasetrows");
                 dataSet.GetData(report);
                 List<Row> source = SourceRows(report, row, dataSet);
-                foreach (Row sourceRow in source)
+                using (report.PushCurrentScopeRow(row))
                 {
-                    Row copy = sourceRow.CopyTo(rows);
-                    if (_filters == null || _filters.Apply(report, copy))
-                        rows.Data.Add(copy);
+                    foreach (Row sourceRow in source)
+                    {
+                        Row copy = sourceRow.CopyTo(rows);
+                        if (_filters == null || _filters.Apply(report, copy))
+                            rows.Data.Add(copy);
+                    }
+                    _filters?.ApplySetFilters(report, rows.Data);
                 }
-                _filters?.ApplySetFilters(report, rows.Data);
                 Rows dataSetRows = dataSet.GetRows(report);
+                rows.ParentRow = row;
                 if (dataSetRows != null)
                 {
+                    rows.MissingColumns = new HashSet<int>(dataSetRows.MissingColumns);
                     rows.NativeUnitsSet = dataSetRows.NativeUnitsSet;
                     rows.DataSetCheckValue = dataSetRows.DataSetCheckValue;
                 }

@@ -9,6 +9,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     internal class FunctionUnaryMinus : IExpr
     {
+        IExpr _expression;
+
         /// <inheritdoc />
         public FunctionUnaryMinus() : this(null) { }
 

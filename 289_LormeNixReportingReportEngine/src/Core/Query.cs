@@ -196,6 +196,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 }
                 if (ordinals[i] < 0)
                 {
+                    rows.MissingColumns.Add(i);
                     string message = string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Field_QueryError"), field.DataField, dataSet == null ? null : dataSet.Name.Nm);
                     report.Log.LogError(dataSet != null && dataSet.TreatMissingFieldsAsWarnings ? 1 : 4, message);
                 }

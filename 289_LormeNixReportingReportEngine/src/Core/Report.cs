@@ -51,6 +51,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private bool _runtimeParameterValuesAvailable;
         private SubreportState _originalSubreportState;
         private int _hostStateDepth;
+        private readonly Stack<Row> _currentScopeRows = new Stack<Row>();
 
         public Report(ReportDefn reportDefinition)
         {
@@ -338,6 +339,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return new SubreportScope(this, hostReportDefinition);
         }
 
+        /// <summary>
+        /// Makes a row the current one of the scope that filters and lookups compare their
+        /// candidate rows with (the alias current), until the result is disposed.
+        /// </summary>
+        internal IDisposable PushCurrentScopeRow(Row row)
+        {
+            _currentScopeRows.Push(row);
+            return new ActionScope(() => _currentScopeRows.Pop());
+        }
+
+        /// <summary>
+        /// The current row of the scope, or null outside filters and lookups.
+        /// </summary>
+        internal Row CurrentScopeRow
+        {
+            get { return _currentScopeRows.Count == 0 ? null : _currentScopeRows.Peek(); }
+        }
+
         internal IDisposable HostState()
         {
             return new HostStateScope(this);
@@ -387,6 +406,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             _cache = new RCache();
             return true;
+        }
+
+        private sealed class ActionScope : IDisposable
+        {
+            private System.Action _action;
+
+            public ActionScope(System.Action action)
+            {
+                _action = action;
+            }
+
+            public void Dispose()
+            {
+                _action?.Invoke();
+                _action = null;
+            }
         }
 
         private sealed class SubreportScope : IDisposable

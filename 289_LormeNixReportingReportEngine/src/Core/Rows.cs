@@ -36,6 +36,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal List<Grouping> Groupings { get { return _groupings; } }
 
         /// <summary>
+        /// The row of the data region around the owner, which ParentFields read.
+        /// </summary>
+        [NonSerialized]
+        private Row _parentRow;
+
+        internal Row ParentRow
+        {
+            get { return _parentRow; }
+            set { _parentRow = value; }
+        }
+
+        /// <summary>
+        /// The columns (field numbers) the query did not return.
+        /// </summary>
+        [NonSerialized]
+        private HashSet<int> _missingColumns = new HashSet<int>();
+
+        internal HashSet<int> MissingColumns
+        {
+            get { return _missingColumns; }
+            set { _missingColumns = value ?? new HashSet<int>(); }
+        }
+
+        /// <summary>
         /// The group instance of the innermost grouping that holds the row, or null.
         /// </summary>
         internal GroupEntry GetInnermostGroupEntry(Row row)

@@ -267,7 +267,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
          rowData[(int)Fields.PrimaryType] = primaryContext.ContextType;
          // An object id goes in the formatted and raw id columns with Ref left empty; any other
          // value type goes only into Ref, and both id columns are empty.
-         if (primaryContext.ValueType == DataContextPartValueType.ObjectId)
+         if (primaryContext.ValueType == DataContextValueType.Id)
          {
             rowData[(int)Fields.PrimaryId] = primaryFormattedId;
             rowData[(int)Fields.PrimaryRawId] = primaryContext.ContextValue;
@@ -299,7 +299,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
          else
          {
             rowData[(int)Fields.SecondaryType] = secondaryContext.ContextType;
-            if (secondaryContext.ValueType == DataContextPartValueType.ObjectId)
+            if (secondaryContext.ValueType == DataContextValueType.Id)
             {
                rowData[(int)Fields.SecondaryId] = secondaryFormattedId;
                rowData[(int)Fields.SecondaryRawId] = secondaryContext.ContextValue;
@@ -397,7 +397,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
       {
          string partFormattedValue;
          // Only object ids get a formatted value; every other value type yields an empty string.
-         if ((part != null) && (part.ValueType == DataContextPartValueType.ObjectId))
+         if ((part != null) && (part.ValueType == DataContextValueType.Id))
          {
             if (supportsFormatting != null)
             {
