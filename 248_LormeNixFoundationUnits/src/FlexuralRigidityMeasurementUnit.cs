@@ -11,6 +11,12 @@ namespace LormeNix.Foundation.Units
         NewtonMillimeterSquare,
         [UnitSymbol("lb in\u00B2")]
         [ConversionFactor(0.000348455)]
-        PoundInchSquare
+        PoundInchSquare,
+        [UnitSymbol("kip in\u00B2")]
+        [ConversionFactor(0.000000348455)]
+        KipInchSquare,
+        [UnitSymbol("N m\u00B2")]
+        [ConversionFactor(0.000001)]
+        NewtonMeterSquare
     }
 }

@@ -25,5 +25,8 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN")]
         [ConversionFactor(0.001)]
         KiloNewton,
+        [UnitSymbol("kip")]
+        [ConversionFactor(0.000224808944)]
+        Kip,
     }
 }

@@ -34,5 +34,11 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("mi")]
         [ConversionFactor(0.000621371192)]
         Mile,
+        /// <summary>
+        /// Sixteenths of an inch, for small lengths shown as a plain count.
+        /// </summary>
+        [UnitSymbol("sixteenth")]
+        [ConversionFactor(629.9212598425197)]
+        Sixteenths,
     }
 }

@@ -51,5 +51,8 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kip/in")]
         [ConversionFactor(0.055996840057116776)]
         KipsPerInch,
+        [UnitSymbol("kip/ft")]
+        [ConversionFactor(0.6719620806854014)]
+        KipsPerFoot,
     }
 }

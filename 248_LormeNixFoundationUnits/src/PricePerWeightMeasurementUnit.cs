@@ -24,6 +24,12 @@ namespace LormeNix.Foundation.Units
 
         [UnitSymbol("$/g")]
         [ConversionFactor(0.001)]
-        CurrencyPerGram
+        CurrencyPerGram,
+        [UnitSymbol("$/kip")]
+        [ConversionFactor(453.59237038037833936)]
+        CurrencyPerKip,
+        [UnitSymbol("$/t")]
+        [ConversionFactor(1000)]
+        CurrencyPerTonne
     }
 }

@@ -752,7 +752,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 		{
 			// Only the top border settings are written. They are skipped entirely when its style
 			// is None.
-			if(SI.BStyleTop != BorderStyle.None)
+			if(SI.BStyleTop != BorderStyleEnum.None)
 			{
 				resultWriter.WriteAttributeOrElement("BorderWidth", resultWriter.PointsToString(SI.BWidthTop));
 				resultWriter.WriteAttributeOrElement("BorderStyle", SI.BStyleTop.ToString());

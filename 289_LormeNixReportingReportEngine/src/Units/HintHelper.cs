@@ -473,13 +473,13 @@ namespace LormeNix.Reporting.ReportEngine.Units
                             switch (symbolDisplayFormat)
                             {
                                 case "NONE":
-                                    this.SymbolDisplayFormat = DisplayFormat.None;
+                                    this.SymbolDisplayFormat = DisplayFormat.Value;
                                     break;
                                 case "ABBREVIATION":
-                                    this.SymbolDisplayFormat = DisplayFormat.Abbreviation;
+                                    this.SymbolDisplayFormat = DisplayFormat.ValueWithMeasurementAbbreviation;
                                     break;
                                 case "SYMBOL":
-                                    this.SymbolDisplayFormat = DisplayFormat.Symbol;
+                                    this.SymbolDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol;
                                     break;
                                 default:
                                     throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_UnitSymbolDisplayFormatHintInvalid"), value));
@@ -559,25 +559,25 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case "DECIMALFEET":
                     this.SetOutputMeasurementUnit(LengthMeasurementUnit.Foot);
                     this.UnitFormat = UnitsAPI.Instance.GetUnitFormat("StandardValue");
-                    this.SymbolDisplayFormat = DisplayFormat.None;
+                    this.SymbolDisplayFormat = DisplayFormat.Value;
                     outputFormatted = true;
                     break;
                 case "TICKDECIMALFEET":
                     this.SetOutputMeasurementUnit(LengthMeasurementUnit.Foot);
                     this.UnitFormat = UnitsAPI.Instance.GetUnitFormat("StandardSymbolNoSpace");
-                    this.SymbolDisplayFormat = DisplayFormat.Symbol;
+                    this.SymbolDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol;
                     outputFormatted = true;
                     break;
                 case "DECIMALINCHES":
                     this.SetOutputMeasurementUnit(LengthMeasurementUnit.Inch);
                     this.UnitFormat = UnitsAPI.Instance.GetUnitFormat("StandardValue");
-                    this.SymbolDisplayFormat = DisplayFormat.None;
+                    this.SymbolDisplayFormat = DisplayFormat.Value;
                     outputFormatted = true;
                     break;
                 case "TICKDECIMALINCHES":
                     this.SetOutputMeasurementUnit(LengthMeasurementUnit.Inch);
                     this.UnitFormat = UnitsAPI.Instance.GetUnitFormat("StandardSymbolNoSpace");
-                    this.SymbolDisplayFormat = DisplayFormat.Symbol;
+                    this.SymbolDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol;
                     outputFormatted = true;
                     break;
                 default:

@@ -84,7 +84,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
                         // Price per length is output per board foot, not per foot.
-                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.USPerBoardFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.CurrencyPerFoot);
                     }
                     if (!hintHelper.Precision.HasValue)
                     {
@@ -97,7 +97,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                     // types.
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.USPerBoardFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.CurrencyPerSquareFeet);
                     }
                     if (!hintHelper.Precision.HasValue)
                     {
@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                     {
                         // Volume prices use USPerFootBoard, a different member from the board-foot
                         // units used for length and area.
-                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.USPerFootBoard);
+                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.CurrencyPerBoardFeet);
                     }
                     if (!hintHelper.Precision.HasValue)
                     {

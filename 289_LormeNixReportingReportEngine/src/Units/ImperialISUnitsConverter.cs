@@ -83,7 +83,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerLength:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.USPerBoardFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.CurrencyPerFoot);
                     }
                     // No unit format is set for prices, so a null format stays null for these
                     // types.
@@ -96,7 +96,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerArea:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.USPerBoardFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.CurrencyPerSquareFeet);
                     }
                     if (!hintHelper.Precision.HasValue)
                     {
@@ -107,7 +107,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerVolume:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.USPerFootBoard);
+                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.CurrencyPerBoardFeet);
                     }
                     if (!hintHelper.Precision.HasValue)
                     {

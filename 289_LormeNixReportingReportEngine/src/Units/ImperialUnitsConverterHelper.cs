@@ -34,14 +34,14 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Slope:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Degree);
+                        hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Degrees);
                     }
                     break;
 
                 case ValueUnitType.Angle:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Radian);
+                        hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Radians);
                     }
                     break;
 
@@ -55,14 +55,14 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Volume:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(VolumeMeasurementUnit.CubicFoot);
+                        hintHelper.SetOutputMeasurementUnit(VolumeMeasurementUnit.CubicFeet);
                     }
                     break;
 
                 case ValueUnitType.Density:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.PoundPerCubicFoot);
+                        hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.PoundsPerFeetCube);
                     }
                     break;
 
@@ -77,7 +77,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.LineStress:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.KipPerFoot);
+                        hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.KipsPerFoot);
                     }
                     break;
 
@@ -92,7 +92,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Moment:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(MomentMeasurementUnit.FootPound);
+                        hintHelper.SetOutputMeasurementUnit(MomentMeasurementUnit.PoundsFeet);
                     }
                     break;
 
@@ -100,7 +100,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
                         // Moment of inertia is output in inches to the fourth power.
-                        hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.InchQuarted);
+                        hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.InchPowerFour);
                     }
                     break;
 
@@ -108,7 +108,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Stress:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PressureMeasurementUnit.PoundPerSquareInch);
+                        hintHelper.SetOutputMeasurementUnit(PressureMeasurementUnit.PoundsPerSquareInch);
                     }
                     break;
 
@@ -116,35 +116,35 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Velocity:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(SpeedMeasurementUnit.MilePerHour);
+                        hintHelper.SetOutputMeasurementUnit(SpeedMeasurementUnit.MilesPerHour);
                     }
                     break;
 
                 case ValueUnitType.PricePerLength:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.USPerFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.CurrencyPerFoot);
                     }
                     break;
 
                 case ValueUnitType.PricePerArea:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.USPerSquareFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.CurrencyPerSquareFeet);
                     }
                     break;
 
                 case ValueUnitType.PricePerVolume:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.USPerCubicFoot);
+                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.CurrencyPerCubicFeet);
                     }
                     break;
 
                 case ValueUnitType.PricePerWeight:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerWeightMeasurementUnit.USPerKip);
+                        hintHelper.SetOutputMeasurementUnit(PricePerWeightMeasurementUnit.CurrencyPerKip);
                     }
                     break;
 

@@ -28,7 +28,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Length:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Metre);
+						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Meter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -42,7 +42,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.SmallLength:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Millimetre);
+						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Millimeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -54,7 +54,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Distance:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Kilometre);
+						hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Kilometer);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -69,7 +69,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Slope:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Degree);
+						hintHelper.SetOutputMeasurementUnit(AngleMeasurementUnit.Degrees);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Area:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(AreaMeasurementUnit.SquareMetre);
+						hintHelper.SetOutputMeasurementUnit(AreaMeasurementUnit.MeterSquare);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -93,7 +93,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Volume:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(VolumeMeasurementUnit.CubicMetre);
+						hintHelper.SetOutputMeasurementUnit(VolumeMeasurementUnit.MeterCube);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -107,7 +107,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Density:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.KilogramPerCubicMetre);
+						hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.KilogramPerMeterCube);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -132,7 +132,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.LineStress:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.KiloNewtonPerMetre);
+						hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.KiloNewtonsPerMeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -158,7 +158,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Moment:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(MomentMeasurementUnit.KiloNewtonMetre);
+						hintHelper.SetOutputMeasurementUnit(MomentMeasurementUnit.KiloNewtonMeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -170,7 +170,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.MomentOfInertia:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.MillionthsCubicMetre);
+						hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.MeterPowerFour);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -196,7 +196,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.Velocity:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(SpeedMeasurementUnit.MetrePerSecond);
+						hintHelper.SetOutputMeasurementUnit(SpeedMeasurementUnit.MeterPerSecond);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -208,7 +208,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.PricePerLength:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.UsDollarsPerMetre);
+						hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.CurrencyPerMeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -220,7 +220,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.PricePerArea:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.UsDollarsPerMetre);
+						hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.CurrencyPerSquareMeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -232,7 +232,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.PricePerVolume:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.UsDollarsPerMetre);
+						hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.CurrencyPerCubicMeter);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -244,7 +244,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.PricePerWeight:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(PricePerWeightMeasurementUnit.UsDollarsPerLb);
+						hintHelper.SetOutputMeasurementUnit(PricePerWeightMeasurementUnit.CurrencyPerPounds);
 					}
 
 					if (!hintHelper.Precision.HasValue)
@@ -258,7 +258,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 				case ValueUnitType.FlexuralRigidity:
 					if (!hintHelper.HasOutputMeasurementUnit)
 					{
-						hintHelper.SetOutputMeasurementUnit(FlexuralRigidityMeasurementUnit.Newton_Square_Metre);
+						hintHelper.SetOutputMeasurementUnit(FlexuralRigidityMeasurementUnit.NewtonMeterSquare);
 					}
 
 					// The format is checked separately from the unit, so a caller may set either

@@ -61,7 +61,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
         /// </summary>
         public override LengthMeasurementUnit DefaultLengthMeasurementUnit
         {
-            get { return LengthMeasurementUnit.Millimetre; }
+            get { return LengthMeasurementUnit.Millimeter; }
         }
 
         #endregion Public Properties
@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Length:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Millimetre);
+                        hintHelper.SetOutputMeasurementUnit(LengthMeasurementUnit.Millimeter);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -93,7 +93,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Density:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.KilogramPerCubicMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(DensityMeasurementUnit.KilogramPerMillimeterCube);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -119,7 +119,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.LineLoad:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.NewtonPerMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(LineLoadMeasurementUnit.NewtonsPerMillimeter);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -131,7 +131,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.MomentOfInertia:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.MillionthsCubicMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(MomentOfInertiaMeasurementUnit.MillimeterPowerFour);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -145,7 +145,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.Pressure:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PressureMeasurementUnit.Megapascal);
+                        hintHelper.SetOutputMeasurementUnit(PressureMeasurementUnit.MegaPascal);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -157,7 +157,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerLength:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.UsDollarsPerMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(PricePerLengthMeasurementUnit.CurrencyPerMillimeter);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -169,7 +169,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerArea:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.UsDollarsPerMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(PricePerAreaMeasurementUnit.CurrencyPerSquareMillimeter);
                     }
 
                     if (!hintHelper.Precision.HasValue)
@@ -181,7 +181,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
                 case ValueUnitType.PricePerVolume:
                     if (!hintHelper.HasOutputMeasurementUnit)
                     {
-                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.UsDollarsPerMillimetre);
+                        hintHelper.SetOutputMeasurementUnit(PricePerVolumeMeasurementUnit.CurrencyPerCubicMillimeter);
                     }
 
                     if (!hintHelper.Precision.HasValue)

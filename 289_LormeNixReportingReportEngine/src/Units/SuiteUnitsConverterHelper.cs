@@ -291,20 +291,19 @@ namespace LormeNix.Reporting.ReportEngine.Units
             // The unit's own display format takes priority. If it has none, the hint's symbol
             // format is used, and if that is also absent, Symbol is the fallback. A hint therefore
             // cannot override a format the unit already carries.
-            DisplayFormat displayFormat = externalUnit.UnitDisplayFormat.HasValue ? externalUnit.UnitDisplayFormat.Value : hintHelper != null && hintHelper.SymbolDisplayFormat.HasValue ? hintHelper.SymbolDisplayFormat.Value : DisplayFormat.Symbol;
+            DisplayFormat displayFormat = externalUnit.UnitDisplayFormat.HasValue ? externalUnit.UnitDisplayFormat.Value : hintHelper != null && hintHelper.SymbolDisplayFormat.HasValue ? hintHelper.SymbolDisplayFormat.Value : DisplayFormat.ValueWithMeasurementUnitSymbol;
 
             UnitSymbolFormat format;
-            // Only CurrencySymbol selects the Minimal symbol format. Symbol, ValueOnly and any
-            // other value all fall through to Plain, so adding a new DisplayFormat needs a case
-            // here if it should not be Plain.
+            // Only the abbreviation display selects the abbreviation; every other display format
+            // uses the symbol, which falls back to the abbreviation when the unit has none.
             switch (displayFormat)
             {
-                case DisplayFormat.CurrencySymbol:
-                    format = UnitSymbolFormat.Minimal;
+                case DisplayFormat.ValueWithMeasurementAbbreviation:
+                    format = UnitSymbolFormat.Abbreviation;
                     break;
 
                 default:
-                    format = UnitSymbolFormat.Plain;
+                    format = UnitSymbolFormat.Symbol;
                     break;
             }
 
@@ -353,7 +352,7 @@ namespace LormeNix.Reporting.ReportEngine.Units
 
             if (externalUnit.UnitDisplayFormat.HasValue)
             {
-                return externalUnit.UnitDisplayFormat.Value != DisplayFormat.ValueOnly;
+                return externalUnit.UnitDisplayFormat.Value != DisplayFormat.Value;
             }
 
             return false;
@@ -464,16 +463,10 @@ namespace LormeNix.Reporting.ReportEngine.Units
             {
                 unitFormatHint.UnitFormatId = hintHelper.UnitFormat.Id;
             }
-            // The hint's symbol display format always wins when present. The currency adjustment
-            // below applies only when the hint gives no display format.
+            // The hint's symbol display format always wins when present.
             if (hintHelper.SymbolDisplayFormat.HasValue)
             {
                 unitFormatHint.UnitDisplayFormat = hintHelper.SymbolDisplayFormat.Value;
-            }
-            else if (externalUnit.MeasurementType == MeasurementType.Currency &&
-                     externalUnit.UnitDisplayFormat == DisplayFormat.CurrencySymbol)
-            {
-                unitFormatHint.UnitDisplayFormat = DisplayFormat.Symbol;
             }
             // The result is the unit produced from the hint. Callers must use this returned unit
             // rather than the one they passed in.

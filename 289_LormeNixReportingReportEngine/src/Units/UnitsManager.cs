@@ -260,14 +260,14 @@ public static class UnitsManager
         // is retried as millimetres, and only when both fail is the input rejected.
         if (!UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(input, inputExternalUnit, out measuredValue))
         {
-            if (!UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(input, LengthMeasurementUnit.Millimetre, out measuredValue))
+            if (!UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(input, LengthMeasurementUnit.Millimeter, out measuredValue))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_InvalidLengthInput"), input));
             }
         }
         // When the default format uses FISUnitFormatter, the result is returned in fractional
         // inches rather than the set's default length unit.
-        var converterMeasurementUnit = (converter.DefaultLengthUnitFormat.FormatProvider as FISUnitFormatter != null) ? LengthMeasurementUnit.FractionalInch : converter.DefaultLengthMeasurementUnit;
+        var converterMeasurementUnit = (converter.DefaultLengthUnitFormat.FormatProvider as FISUnitFormatter != null) ? LengthMeasurementUnit.Inch : converter.DefaultLengthMeasurementUnit;
         measuredValue = UnitsAPI.ConvertToExternal<LengthMeasurementUnit, double>(measuredValue, converterMeasurementUnit);
 
         return measuredValue;
@@ -558,11 +558,11 @@ public static class UnitsManager
             case LormeNix.Foundation.Units.MeasurementType.Length:
                 if (isMetric)
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(value, isMillimetres ? LengthMeasurementUnit.Millimetre : LengthMeasurementUnit.Metre);
+                    convertedValue = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(value, isMillimetres ? LengthMeasurementUnit.Millimeter : LengthMeasurementUnit.Meter);
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(value, LengthMeasurementUnit.FractionalInch);
+                    convertedValue = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(value, LengthMeasurementUnit.Inch);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Angle:
@@ -577,7 +577,7 @@ public static class UnitsManager
                 }
                 else if (isSlope)
                 {
-                    inputAngleUnit = LormeNix.Foundation.Units.AngleMeasurementUnit.PitchTwelve;
+                    inputAngleUnit = LormeNix.Foundation.Units.AngleMeasurementUnit.Pitch;
                 }
                 else
                 {
@@ -591,11 +591,11 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<AreaMeasurementUnit, double>(value, AreaMeasurementUnit.SquareMillimetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<AreaMeasurementUnit, double>(value, AreaMeasurementUnit.MillimeterSquare);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<AreaMeasurementUnit, double>(value, AreaMeasurementUnit.SquareMetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<AreaMeasurementUnit, double>(value, AreaMeasurementUnit.MeterSquare);
                     }
                 }
                 else
@@ -608,16 +608,16 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.CubicMillimetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.MillimeterCube);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.CubicMetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.MeterCube);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.CubicFoot);
+                    convertedValue = UnitsAPI.ConvertToInternal<VolumeMeasurementUnit, double>(value, VolumeMeasurementUnit.CubicFeet);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Density:
@@ -625,26 +625,26 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.KilogramPerCubicMetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.KilogramPerMeterCube);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.PoundPerCubicFoot);
+                        convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.PoundsPerFeetCube);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.PoundPerSquareFoot);
+                    convertedValue = UnitsAPI.ConvertToInternal<DensityMeasurementUnit, double>(value, DensityMeasurementUnit.PoundsPerFeetCube);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.FlexuralRigidity:
                 if (isMetric)
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, double>(value, FlexuralRigidityMeasurementUnit.NewtonSquareMillimetre);
+                    convertedValue = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, double>(value, FlexuralRigidityMeasurementUnit.NewtonMillimeterSquare);
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, double>(value, FlexuralRigidityMeasurementUnit.PoundSquareInch);
+                    convertedValue = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, double>(value, FlexuralRigidityMeasurementUnit.PoundInchSquare);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Force:
@@ -661,7 +661,7 @@ public static class UnitsManager
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, double>(value, ForceMeasurementUnit.PoundForce);
+                    convertedValue = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, double>(value, ForceMeasurementUnit.Pound);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.LineLoad:
@@ -669,16 +669,16 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.NewtonMillimetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.NewtonsPerMillimeter);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.NewtonMetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.NewtonsPerMeter);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.PoundForceInch);
+                    convertedValue = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(value, LineLoadMeasurementUnit.PoundsPerInch);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Mass:
@@ -706,16 +706,16 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.KilogramMetrePerSquareMillimetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.KilogramMeter);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.NewtonMillimetre);
+                        convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.NewtonMillimeter);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.PoundSquareInch);
+                    convertedValue = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, double>(value, MomentMeasurementUnit.PoundsInch);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.MomentOfInertia:
@@ -723,16 +723,16 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.MillimetreToTheFourth);
+                        convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.MillimeterPowerFour);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.MetreToTheFourth);
+                        convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.MeterPowerFour);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.InchToTheFourth);
+                    convertedValue = UnitsAPI.ConvertToInternal<MomentOfInertiaMeasurementUnit, double>(value, MomentOfInertiaMeasurementUnit.InchPowerFour);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Pressure:
@@ -749,7 +749,7 @@ public static class UnitsManager
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(value, PressureMeasurementUnit.PoundPerSquareInch);
+                    convertedValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(value, PressureMeasurementUnit.PoundsPerSquareInch);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.Speed:
@@ -757,16 +757,16 @@ public static class UnitsManager
                 {
                     if (isMillimetres)
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.MillimetrePerSecond);
+                        convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.MillimeterPerSecond);
                     }
                     else
                     {
-                        convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.MetrePerSecond);
+                        convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.MeterPerSecond);
                     }
                 }
                 else
                 {
-                    convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.InchPerSecond);
+                    convertedValue = UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(value, SpeedMeasurementUnit.InchesPerSecond);
                 }
                 break;
             case LormeNix.Foundation.Units.MeasurementType.PricePerLength:
@@ -777,11 +777,11 @@ public static class UnitsManager
                 }
                 else if (isMetric)
                 {
-                    pricePerLengthMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.PriceParMillimetre : LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.PricePerMetre;
+                    pricePerLengthMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.CurrencyPerMillimeter : LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.CurrencyPerMeter;
                 }
                 else
                 {
-                    pricePerLengthMeasurementUnit = LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.PricePerFoot;
+                    pricePerLengthMeasurementUnit = LormeNix.Foundation.Units.PricePerLengthMeasurementUnit.CurrencyPerFoot;
                 }
 
                 convertedValue = UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.PricePerLengthMeasurementUnit, double>(value, pricePerLengthMeasurementUnit);
@@ -794,11 +794,11 @@ public static class UnitsManager
                 }
                 else if (isMetric)
                 {
-                    pricePerAreaMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.PricePerSquareMillimetre : LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.PricePerSquareMetre;
+                    pricePerAreaMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.CurrencyPerSquareMillimeter : LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.CurrencyPerSquareMeter;
                 }
                 else
                 {
-                    pricePerAreaMeasurementUnit = LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.PricePerSquareFoot;
+                    pricePerAreaMeasurementUnit = LormeNix.Foundation.Units.PricePerAreaMeasurementUnit.CurrencyPerSquareFeet;
                 }
 
                 convertedValue = UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.PricePerAreaMeasurementUnit, double>(value, pricePerAreaMeasurementUnit);
@@ -811,11 +811,11 @@ public static class UnitsManager
                 }
                 else if (isMetric)
                 {
-                    pricePerVolumeMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.PricePerCubicMillimetre : LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.PricePerCubicMetre;
+                    pricePerVolumeMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.CurrencyPerCubicMillimeter : LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.CurrencyPerCubicMeter;
                 }
                 else
                 {
-                    pricePerVolumeMeasurementUnit = LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.PricePerCubicFoot;
+                    pricePerVolumeMeasurementUnit = LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit.CurrencyPerCubicFeet;
                 }
 
                 convertedValue = UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.PricePerVolumeMeasurementUnit, double>(value, pricePerVolumeMeasurementUnit);
@@ -828,11 +828,11 @@ public static class UnitsManager
                 }
                 else if (isMetric)
                 {
-                    pricePerWeightMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.PricePerTonne : LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.PricePerKilogram;
+                    pricePerWeightMeasurementUnit = isMillimetres ? LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.CurrencyPerTonne : LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.CurrencyPerKilogram;
                 }
                 else
                 {
-                    pricePerWeightMeasurementUnit = LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.PricePerPound;
+                    pricePerWeightMeasurementUnit = LormeNix.Foundation.Units.PricePerWeightMeasurementUnit.CurrencyPerPounds;
                 }
 
                 convertedValue = UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.PricePerWeightMeasurementUnit, double>(value, pricePerWeightMeasurementUnit);
@@ -878,11 +878,11 @@ public static class UnitsManager
         {
             if (addUnitText)
             {
-                hintHelper.SymbolDisplayFormat = LormeNix.Foundation.Units.DisplayFormat.ValueAndUnits;
+                hintHelper.SymbolDisplayFormat = LormeNix.Foundation.Units.DisplayFormat.ValueWithMeasurementUnitSymbol;
             }
             else
             {
-                hintHelper.SymbolDisplayFormat = LormeNix.Foundation.Units.DisplayFormat.ValueOnly;
+                hintHelper.SymbolDisplayFormat = LormeNix.Foundation.Units.DisplayFormat.Value;
             }
         }
 
@@ -1096,8 +1096,8 @@ public static class UnitsManager
                     // Inch, millimetre and centimetre outputs use the small-length tolerance.
                     // Other length units use the tolerance matching the current internal units.
                     if (lengthUnit == LengthMeasurementUnit.Inch ||
-                        lengthUnit == LengthMeasurementUnit.Millimetre ||
-                        lengthUnit == LengthMeasurementUnit.Centimetre)
+                        lengthUnit == LengthMeasurementUnit.Millimeter ||
+                        lengthUnit == LengthMeasurementUnit.Centimeter)
                     {
                         return DEFAULT_SMALL_LENGTH_TOLERANCE;
                     }
@@ -1199,8 +1199,8 @@ public static class UnitsManager
         // unset.
         switch (displayMode)
         {
-            case DisplayMode.ValueOnly: return LormeNix.Foundation.Units.DisplayFormat.ValueOnly;
-            case DisplayMode.ValueAndUnits: return LormeNix.Foundation.Units.DisplayFormat.ValueAndUnits;
+            case DisplayMode.ValueOnly: return LormeNix.Foundation.Units.DisplayFormat.Value;
+            case DisplayMode.ValueAndUnits: return LormeNix.Foundation.Units.DisplayFormat.ValueWithMeasurementUnitSymbol;
             default: return null;
         }
     }

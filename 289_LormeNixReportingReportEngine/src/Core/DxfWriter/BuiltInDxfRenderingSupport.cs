@@ -443,11 +443,11 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
             // When clipped, the polygon is drawn fully if it is inside or partly cut. The clipped
             // outline is not used for the fill, so the full fill is still written. A polygon
             // wholly outside draws nothing.
-            if (clippingStatus == ClippingHelper.Status.Internal)
+            if (clippingStatus == ClippingHelper.Status.Inside)
             {
                containsFill = true;
             }
-            else if (clippingStatus != ClippingHelper.Status.External)
+            else if (clippingStatus != ClippingHelper.Status.Outside)
             {
                clipped = true;
             }
@@ -618,7 +618,7 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
       private void DrawLine(WpfWindows.Point start, WpfWindows.Point end, WpfPainting.Pen pen)
       {
          WpfWindows.Rect clip;
-         if (!this.IsClipped(out clip) || ClippingHelper.ClipLineSegment(clip, ref start, ref end) != ClippingHelper.Status.External)
+         if (!this.IsClipped(out clip) || ClippingHelper.ClipLineSegment(clip, ref start, ref end) != ClippingHelper.Status.Outside)
          {
             double width;
             System.Drawing.Color colour;
@@ -639,7 +639,7 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
                ClippingHelper.Status clippingStatus = ClippingHelper.ClipPolyline(clip, points, isClosed, out clippedFigures);
                // Only the figures that lie inside are drawn, each as an open polyline. A polyline
                // wholly outside is dropped.
-               if (clippingStatus == ClippingHelper.Status.Mixed)
+               if (clippingStatus == ClippingHelper.Status.Overlapping)
                {
                   if (clippedFigures != null && clippedFigures.Any())
                   {
@@ -649,7 +649,7 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
                      }
                   }
                }
-               else if (clippingStatus == ClippingHelper.Status.Internal)
+               else if (clippingStatus == ClippingHelper.Status.Inside)
                {
                   this.DrawPolyline(points, isClosed, pen);
                }

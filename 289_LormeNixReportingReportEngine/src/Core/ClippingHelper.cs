@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
-namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
+namespace LormeNix.Reporting.ReportEngine.Core
 {
     /// <summary>
     /// Clips lines, polylines and polygons to a rectangle, and says whether a shape lies inside
@@ -13,9 +13,9 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
     {
         internal enum Status
         {
-            Internal,
-            External,
-            Mixed
+            Inside,
+            Outside,
+            Overlapping
         }
 
         [Flags]
@@ -39,8 +39,8 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
         }
 
         /// <summary>
-        /// Cuts the segment to the rectangle (Cohen-Sutherland); External when none of it is
-        /// inside, Mixed when it was cut.
+        /// Cuts the segment to the rectangle (Cohen-Sutherland); Outside when none of it is
+        /// inside, Overlapping when it was cut.
         /// </summary>
         internal static Status ClipLineSegment(Rect clip, ref Point start, ref Point end)
         {
@@ -50,9 +50,9 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
             while (true)
             {
                 if ((codeStart | codeEnd) == Outcode.Inside)
-                    return cut ? Status.Mixed : Status.Internal;
+                    return cut ? Status.Overlapping : Status.Inside;
                 if ((codeStart & codeEnd) != Outcode.Inside)
-                    return Status.External;
+                    return Status.Outside;
                 cut = true;
                 Outcode outside = codeStart != Outcode.Inside ? codeStart : codeEnd;
                 double x;
@@ -107,14 +107,14 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
                 Point start = path[i];
                 Point end = path[i + 1];
                 Status status = ClipLineSegment(clip, ref start, ref end);
-                if (status == Status.External)
+                if (status == Status.Outside)
                 {
                     anyCut = true;
                     Close(ref current, figures);
                     continue;
                 }
                 anyInside = true;
-                if (status == Status.Mixed)
+                if (status == Status.Overlapping)
                     anyCut = true;
                 if (current == null || current[current.Count - 1] != start)
                 {
@@ -125,8 +125,8 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
             }
             Close(ref current, figures);
             if (!anyInside)
-                return Status.External;
-            return anyCut ? Status.Mixed : Status.Internal;
+                return Status.Outside;
+            return anyCut ? Status.Overlapping : Status.Inside;
         }
 
         private static void Close(ref List<Point> current, List<Point[]> figures)
@@ -143,12 +143,12 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
         {
             clipped = new List<Point>(points);
             if (points.All(p => Code(clip, p) == Outcode.Inside))
-                return Status.Internal;
+                return Status.Inside;
             clipped = ClipEdge(clipped, p => p.X >= clip.Left, (a, b) => Intersect(a, b, clip.Left, true));
             clipped = ClipEdge(clipped, p => p.X <= clip.Right, (a, b) => Intersect(a, b, clip.Right, true));
             clipped = ClipEdge(clipped, p => p.Y >= clip.Top, (a, b) => Intersect(a, b, clip.Top, false));
             clipped = ClipEdge(clipped, p => p.Y <= clip.Bottom, (a, b) => Intersect(a, b, clip.Bottom, false));
-            return clipped.Count < 3 ? Status.External : Status.Mixed;
+            return clipped.Count < 3 ? Status.Outside : Status.Overlapping;
         }
 
         private static List<Point> ClipEdge(List<Point> input, Func<Point, bool> inside, Func<Point, Point, Point> intersect)
