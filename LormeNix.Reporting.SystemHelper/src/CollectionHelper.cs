@@ -19,9 +19,13 @@ namespace LormeNix.Reporting.SystemHelper
             return collection == null || !collection.Any();
         }
 
-        public static T[,] CreateSquareArray<T>(int size)
+        /// <summary>A size by size array of rows, each row its own array.</summary>
+        public static T[][] CreateSquareArray<T>(int size)
         {
-            return new T[size, size];
+            T[][] rows = new T[size][];
+            for (int i = 0; i < size; i++)
+                rows[i] = new T[size];
+            return rows;
         }
 
         /// <summary>The items in the comparer's order (a stable sort); a list already in order is returned as it is.</summary>
@@ -37,19 +41,21 @@ namespace LormeNix.Reporting.SystemHelper
         }
 
         /// <summary>Sorts the items and groups those the comparer finds equal, in order.</summary>
-        public static IList<IList<T>> GroupBy<T>(IEnumerable<T> items, IComparer<T> comparer)
+        public static IList<T[]> GroupBy<T>(this IEnumerable<T> items, IComparer<T> comparer)
         {
-            var result = new List<IList<T>>();
+            var result = new List<T[]>();
             List<T> group = null;
             foreach (var item in EnsureSorted(items, comparer))
             {
-                if (group == null || comparer.Compare(group[0], item) != 0)
+                if (group != null && comparer.Compare(group[0], item) != 0)
                 {
-                    group = new List<T>();
-                    result.Add(group);
+                    result.Add(group.ToArray());
+                    group = null;
                 }
-                group.Add(item);
+                (group ?? (group = new List<T>())).Add(item);
             }
+            if (group != null)
+                result.Add(group.ToArray());
             return result;
         }
 

@@ -45,7 +45,7 @@ namespace LormeNix.Reporting.SystemHelper
         /// <summary>
         /// Replaces each character not allowed in a file name by '_'; true when any was replaced.
         /// </summary>
-        public static bool ReplaceInvalidFileNameCharacters(string fileName, out string safeFileName)
+        public static bool ReplaceInvalidFileNameCharacters(this string fileName, out string safeFileName)
         {
             safeFileName = fileName;
             if (string.IsNullOrEmpty(fileName) || fileName.IndexOfAny(_invalidFileNameChars) < 0)

@@ -154,18 +154,38 @@ namespace LormeNix.Reporting.SystemHelper
             writer.WriteEndElement();
         }
 
-        public static void WriteGuidElement(XmlWriter writer, string name, Guid value)
+        public static void WriteGuidElement(this XmlWriter writer, string name, Guid value)
         {
             writer.WriteElementString(name, value.ToString());
         }
 
-        public static void WriteNullableGuidElement(XmlWriter writer, string name, Guid? value)
+        public static void WriteNullableGuidElement(this XmlWriter writer, string name, Guid? value)
         {
             if (value.HasValue)
                 WriteGuidElement(writer, name, value.Value);
         }
 
-        public static void WritePopulatedStringElement(XmlWriter writer, string name, string value)
+        /// <summary>Written only when there is a value, as int.TryParse reads it back.</summary>
+        public static void WriteNullableIntElement(this XmlWriter writer, string name, int? value)
+        {
+            if (value.HasValue)
+                writer.WriteElementString(name, ToText(value.Value));
+        }
+
+        /// <summary>Written only when there is a value, as bool.TryParse reads it back.</summary>
+        public static void WriteNullableBoolElement(this XmlWriter writer, string name, bool? value)
+        {
+            if (value.HasValue)
+                writer.WriteElementString(name, value.Value.ToString());
+        }
+
+        /// <summary>The dictionary as DeserialiseDictionary reads it.</summary>
+        public static void WriteValueDictionary<TKey, TValue>(this XmlWriter writer, string dictionaryName, string keyName, string valueName, IDictionary<TKey, TValue> dictionary)
+        {
+            SerialiseDictionary(writer, dictionaryName, keyName, valueName, dictionary);
+        }
+
+        public static void WritePopulatedStringElement(this XmlWriter writer, string name, string value)
         {
             if (!string.IsNullOrEmpty(value))
                 writer.WriteElementString(name, value);
@@ -227,7 +247,7 @@ namespace LormeNix.Reporting.SystemHelper
             return false;
         }
 
-        public static void SkipXmlElement(XmlReader reader)
+        public static void SkipXmlElement(this XmlReader reader)
         {
             reader.Skip();
         }

@@ -40,6 +40,8 @@ namespace LormeNix.Foundation.Utilities.Collections
             return found;
         }
 
+        public bool TryGetValues(TKey key, out IEnumerable<TValue> values) { values = TryGetValues(key, out IList<TValue> list) ? list : null; return values != null; }
+
         /// <summary>Copies the values under the key, so the caller may reuse its collection.</summary>
         public void AddRange(TKey key, IEnumerable<TValue> values)
         {

@@ -95,9 +95,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				OwnerReport.Log.LogError(Tracing.VerbosityLevel.Warnings,
 					EngineResourceHelper.GetResourceString("RDLEngine_ActivePreviewValues_RequiredElement"));
 
-			// If the source type is still Unknown, it is inferred from whichever source was read,
+			// If the source type is still None, it is inferred from whichever source was read,
 			// in this priority: standard list, dataset, internal values, embedded list.
-			if(_valuesSourceType == ValueSourceType.Unknown)
+			if(_valuesSourceType == ValueSourceType.None)
 			{
 				if(_standardValueListReference != null)
 					_valuesSourceType = ValueSourceType.StandardValueList;

@@ -90,22 +90,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             // Any set left border style turns on mitring for the corner it shares with this edge,
             // whatever its width.
-            return styleInfo.BStyleLeft != BorderStyleEnum.NotSet;
+            return styleInfo.BStyleLeft != BorderStyleEnum.None;
         }
 
         public static bool MitreOnRight(StyleInfo styleInfo)
         {
-            return styleInfo.BStyleRight != BorderStyleEnum.NotSet;
+            return styleInfo.BStyleRight != BorderStyleEnum.None;
         }
         
         public static bool MitreOnTop(StyleInfo styleInfo)
         {
-            return styleInfo.BStyleTop != BorderStyleEnum.NotSet;
+            return styleInfo.BStyleTop != BorderStyleEnum.None;
         }
         
         public static bool MitreOnBottom(StyleInfo styleInfo)
         {
-            return styleInfo.BStyleBottom != BorderStyleEnum.NotSet;
+            return styleInfo.BStyleBottom != BorderStyleEnum.None;
         }
 
         /// <summary>

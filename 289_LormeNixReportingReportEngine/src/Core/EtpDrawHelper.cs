@@ -172,7 +172,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // one line even when it is too small for that line.
             needsClipping = ( needsClipping && line > 0 );
 
-            if (styleInfo.WritingMode == WritingModeEnum.LeftToRight) // The regular case
+            if (styleInfo.WritingMode == WritingModeEnum.lr_tb) // The regular case
             {
                 switch (styleInfo.TextAlign)
                 {
@@ -325,7 +325,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             float y1;
             float y2;
             
-            if (styleInfo.WritingMode == WritingModeEnum.LeftToRight) // The regular case
+            if (styleInfo.WritingMode == WritingModeEnum.lr_tb) // The regular case
             {
                 switch (styleInfo.TextAlign)
                 {
@@ -470,19 +470,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// Convert the PageImage ImageData (a memory stream containing a bitmap file) to
         /// an Image object.
         /// </summary>
-        internal static Image ConvertImageDataToImage(PageImage pageImage)
+        internal static System.Drawing.Image ConvertImageDataToImage(PageImage pageImage)
         {
-            Image sourceImage;
+            System.Drawing.Image sourceImage;
             // The stream is disposed once FromStream returns. GDI+ bitmaps read from a stream may
             // need that stream for later decoding.
             using (MemoryStream stream = new MemoryStream(pageImage.ImageData))
             {
-                sourceImage = Image.FromStream(stream);
+                sourceImage = System.Drawing.Image.FromStream(stream);
             }
             return sourceImage;
         }
 
-        internal static Image ConvertImageObjectToImage(PageImage pageImage)
+        internal static System.Drawing.Image ConvertImageObjectToImage(PageImage pageImage)
         {
             Drawing drawing = pageImage.ImageObject as Drawing;
             if (drawing == null)
@@ -506,10 +506,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
 
             byte[] bitmapData = WpfHelper.DrawingToBitmapData(imageVisual.Drawing, (int)imageWidthInWpfUnits, (int)imageHeightInWpfUnits);
-            Image sourceImage;
+            System.Drawing.Image sourceImage;
             using (MemoryStream stream = new MemoryStream(bitmapData))
             {
-                sourceImage = Image.FromStream(stream);
+                sourceImage = System.Drawing.Image.FromStream(stream);
             }
             return sourceImage;
         }
@@ -521,7 +521,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// If sourceRect is specified, a region of the source image is drawn into the bitmap, otherwise
         /// the entire source image is drawn into the bitmap.
         /// </summary>
-        internal static Bitmap CreateOutputBitmap(Image image, Color backgroundColour, int bitmapWidth, int bitmapHeight, RectangleF? sourceRectangle)
+        internal static Bitmap CreateOutputBitmap(System.Drawing.Image image, Color backgroundColour, int bitmapWidth, int bitmapHeight, RectangleF? sourceRectangle)
         {
             Bitmap destinationImage = new Bitmap(bitmapWidth, bitmapHeight);
             using (Graphics g = Graphics.FromImage(destinationImage))
@@ -560,7 +560,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// Calculate the various shift values.
         /// </summary>
-        internal static void CalculateClipShifts(Image sourceImage, ImageAlignment alignment, 
+        internal static void CalculateClipShifts(System.Drawing.Image sourceImage, ImageAlignment alignment, 
                                           float maxSourceWidth, float maxSourceHeight, 
                                           float xShiftInPoints, float yShiftInPoints,
                                           out int sourceShiftX, out int sourceShiftY,
@@ -601,7 +601,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        private static int CalculateSourceShiftX(Image sourceImage, ImageAlignment alignment, float maxSourceWidth, float xShiftInPoints)
+        private static int CalculateSourceShiftX(System.Drawing.Image sourceImage, ImageAlignment alignment, float maxSourceWidth, float xShiftInPoints)
         {
             int sourceShiftX;
             switch (alignment)
@@ -634,7 +634,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return sourceShiftX;
         }
 
-        private static int CalculateSourceShiftY(Image sourceImage, ImageAlignment alignment, float maxSourceHeight, float yShiftInPoints)
+        private static int CalculateSourceShiftY(System.Drawing.Image sourceImage, ImageAlignment alignment, float maxSourceHeight, float yShiftInPoints)
         {
             int sourceShiftY;
             switch (alignment)

@@ -500,7 +500,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return null;
             }
 
-            XPen pen = new XPen(XColor.FromArgb(colour), width);
+            XPen pen = new XPen(XColor.FromArgb(colour.ToArgb()), width);
 
             switch (lineStyle)
             {
@@ -711,7 +711,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <param name="colour">The colour.</param>
         internal void AddFillRect(float x, float y, float width, float height, CornerStyle cornerStyle, float cornerOffset, Color colour)
         {
-            XBrush brush = new XSolidBrush(XColor.FromArgb(colour));
+            XBrush brush = new XSolidBrush(XColor.FromArgb(colour.ToArgb()));
             RectangleF pr = new RectangleF(x, y, width, height);
 
             XGraphicsState saveState = _xGraphics.Save();
@@ -867,8 +867,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
             XBrush brush = null;
             
             RectangleF pr = new RectangleF(x, y, width, height);
-            XColor startXColour = XColor.FromArgb(startColour);
-            XColor endXColour = XColor.FromArgb(endColour);
+            XColor startXColour = XColor.FromArgb(startColour.ToArgb());
+            XColor endXColour = XColor.FromArgb(endColour.ToArgb());
 
             bool needsClipping = ShouldPerformClipping(pr, cornerStyle, cornerOffset);
             // The state is saved before any clip, so both the shaped clip and the two-half fills
@@ -884,12 +884,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                 case BackgroundGradientTypeEnum.LeftRight:
                     {
-                        brush = new XLinearGradientBrush(pr, startXColour, endXColour, XLinearGradientMode.Horizontal);
+                        brush = new XLinearGradientBrush(pr.ToXRect(), startXColour, endXColour, XLinearGradientMode.Horizontal);
                     }
                     break;
                 case BackgroundGradientTypeEnum.TopBottom:
                     {
-                        brush = new XLinearGradientBrush(pr, startXColour, endXColour, XLinearGradientMode.Vertical);
+                        brush = new XLinearGradientBrush(pr.ToXRect(), startXColour, endXColour, XLinearGradientMode.Vertical);
                     }
                     break;
                 case BackgroundGradientTypeEnum.Center:
@@ -899,8 +899,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         // For example, a 200x100 rectangle gives an inner radius of 10 and an
                         // outer radius of about 111.8.
                         brush = new XRadialGradientBrush(
-                            new PointF(x + width/2, y + height/2), 
-                            new PointF(x + width/2, y + height/2), 
+                            new XPoint(x + width/2, y + height/2), 
+                            new XPoint(x + width/2, y + height/2), 
                             width/20, 
                             Math.Sqrt(Math.Pow(width, 2) + Math.Pow(height, 2))/2, 
                             startXColour, 
@@ -909,12 +909,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     break;
                 case BackgroundGradientTypeEnum.DiagonalLeft:
                     {
-                        brush = new XLinearGradientBrush(pr, startXColour, endXColour, XLinearGradientMode.ForwardDiagonal);
+                        brush = new XLinearGradientBrush(pr.ToXRect(), startXColour, endXColour, XLinearGradientMode.ForwardDiagonal);
                     }
                     break;
                 case BackgroundGradientTypeEnum.DiagonalRight:
                     {
-                        brush = new XLinearGradientBrush(pr, startXColour, endXColour, XLinearGradientMode.BackwardDiagonal);
+                        brush = new XLinearGradientBrush(pr.ToXRect(), startXColour, endXColour, XLinearGradientMode.BackwardDiagonal);
                     }
                     break;
             }
@@ -927,9 +927,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 
                 if (gradientType == BackgroundGradientTypeEnum.HorizontalCenter)
                 {
-                    brush = new XLinearGradientBrush(new PointF(x, y + height/2), new PointF(x, y), 
+                    brush = new XLinearGradientBrush(new XPoint(x, y + height/2), new XPoint(x, y), 
                         startXColour, endXColour);
-                    brush2 = new XLinearGradientBrush(new PointF(x, y + height/2), new PointF(x, y + height), 
+                    brush2 = new XLinearGradientBrush(new XPoint(x, y + height/2), new XPoint(x, y + height), 
                         startXColour, endXColour);
                 
                     _xGraphics.DrawRectangle(brush, x, y, width, height/2);
@@ -937,9 +937,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 }
                 else if (gradientType == BackgroundGradientTypeEnum.VerticalCenter)
                 {
-                    brush = new XLinearGradientBrush(new PointF(x + width/2, y), new PointF(x, y), 
+                    brush = new XLinearGradientBrush(new XPoint(x + width/2, y), new XPoint(x, y), 
                         startXColour, endXColour);
-                    brush2 = new XLinearGradientBrush(new PointF(x + width/2, y), new PointF(x + width, y), 
+                    brush2 = new XLinearGradientBrush(new XPoint(x + width/2, y), new XPoint(x + width, y), 
                         startXColour, endXColour);
                     
                     _xGraphics.DrawRectangle(brush, x, y, width/2, height);
@@ -1068,7 +1068,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 {
                     // The cached XImage stays alive after this page is finished. Only
                     // FlushImageCache disposes it.
-                    image = (XImage)System.Drawing.Image.FromStream(new MemoryStream(bytes));
+                    byte[] imageBytes = bytes;
+                    image = XImage.FromStream(() => new MemoryStream(imageBytes));
                     _cachedImages[imageKey] = image;
                 }
                 _xGraphics.DrawImage(image, imageRect);
@@ -1248,7 +1249,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             XBrush backbrush = null;
             if (!styleInfo.BackgroundColor.IsEmpty)
             {
-                backbrush = new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor));
+                backbrush = new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor.ToArgb()));
             }
 
             XPen pen = GetStrokePen(styleInfo);
@@ -1265,7 +1266,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 XBrush backbrush = null;
                 if (!styleInfo.BackgroundColor.IsEmpty)
                 {
-                    backbrush = new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor));
+                    backbrush = new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor.ToArgb()));
                 }
 
                 XPen pen = GetStrokePen(styleInfo);
@@ -1278,7 +1279,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if (!styleInfo.BackgroundColor.IsEmpty)
             {
                 // Alternate fill leaves self-overlapping areas of the polygon unfilled.
-                _xGraphics.DrawPolygon(new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor)), points, XFillMode.Alternate);
+                _xGraphics.DrawPolygon(new XSolidBrush(XColor.FromArgb(styleInfo.BackgroundColor.ToArgb())), points, XFillMode.Alternate);
             }
         }
 
@@ -1305,7 +1306,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if (styleInfo.BStyleTop != BorderStyleEnum.None)
             {
                 //use only top border info to draw curve
-                pen = new XPen(XColor.FromArgb(styleInfo.BColorTop), styleInfo.BWidthTop);
+                pen = new XPen(XColor.FromArgb(styleInfo.BColorTop.ToArgb()), styleInfo.BWidthTop);
                 switch (styleInfo.BStyleTop)
                 {
                     case BorderStyleEnum.Dashed:
@@ -1354,7 +1355,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // One character above 127 on any line switches the whole block to a Unicode font
             // encoding. Otherwise WinAnsi is used.
             XFont font = GetFont(styleInfo, IsUnicodeText(textLines));
-            XBrush brush = new XSolidBrush(XColor.FromArgb(styleInfo.Color));
+            XBrush brush = new XSolidBrush(XColor.FromArgb(styleInfo.Color.ToArgb()));
             
             XGraphicsState saveState = null;
             if (needsClipping)
@@ -1364,7 +1365,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
                 // In vertical writing mode the rectangle is rotated, so top and bottom padding
                 // deflate the width and left and right padding deflate the height.
-                if (styleInfo.WritingMode == WritingModeEnum.lr)
+                if (styleInfo.WritingMode == WritingModeEnum.lr_tb)
                 {
                     pr = new RectangleF(
                         x + styleInfo.PaddingLeft,
@@ -1422,7 +1423,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 float ypos = 0;
                 XGraphicsState rotationState = null;
                 //rotated text origin
-                if (styleInfo.WritingMode == WritingModeEnum.lr)
+                if (styleInfo.WritingMode == WritingModeEnum.lr_tb)
                 {
                     switch (styleInfo.TextAlign)
                     {
@@ -1608,7 +1609,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             WpfHelper.LineSpacingFromStyleInfo(styleInfo, out lineSpacing, out baselineOffset);
 
             //horizontal writing mode
-            if (styleInfo.WritingMode == WritingModeEnum.lr)
+            if (styleInfo.WritingMode == WritingModeEnum.lr_tb)
             {
                 //position of text depending on alignment
                 switch (styleInfo.TextAlign)
@@ -2023,7 +2024,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // left, so the link rectangle is flipped. For example, a page height of 842, y = 100
             // and height = 50 give a lower edge at 842 - 150 = 692.
             float newY = (float) _pdfPage.Height.Point - (y + height);
-            return new PdfRectangle(new PointF(x, newY), new SizeF(width, height));
+            return new PdfRectangle(new XPoint(x, newY), new XSize(width, height));
         }
 
         /// <summary>

@@ -819,7 +819,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             XMatrix translate;
             if (xOffsetLeft != 0 || yOffsetBottom != 0)
             {
-                translate = XMatrix.CreateTranslation(xOffsetLeft, yOffsetBottom);
+                translate = new XMatrix(1, 0, 0, 1, xOffsetLeft, yOffsetBottom);
             }
             else
             {
@@ -828,7 +828,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             XMatrix scale;
             if (smallestOfBoth != 1f)
             {
-                scale = XMatrix.CreateScaling(smallestOfBoth, smallestOfBoth, xOffset, yOffset);
+                scale = new XMatrix(smallestOfBoth, 0, 0, smallestOfBoth, xOffset * (1 - smallestOfBoth), yOffset * (1 - smallestOfBoth));
             }
             else
             {

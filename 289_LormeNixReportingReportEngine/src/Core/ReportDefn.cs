@@ -190,7 +190,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal ReportPages ReportPages { get { return _reportPages; } }
 
-        internal ExReportDefn Extensions { get { return _extensions; } }
+        internal ExReportDefn ExSections { get { return _extensions; } }
 
         internal Code Code { get { return _code; } }
 

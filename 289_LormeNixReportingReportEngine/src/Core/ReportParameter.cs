@@ -501,7 +501,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
          // Simple mode converts the raw default directly. Extended mode goes through the persisted
          // string form so a standard value list key can be remapped before the string is turned
          // back into the data type. If a step fails, the value from the previous step is kept.
-         if (this.SettingAndParameterMode == SettingAndParameterMode.Simple)
+         if (this.SettingAndParameterMode == SettingAndParameterMode.Legacy)
          {
             value = this.ConvertToRuntimeType(report, rawValue);
          }
@@ -576,7 +576,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
          }
 
          ArrayList vals;
-         if (this.SettingAndParameterMode == SettingAndParameterMode.Simple)
+         if (this.SettingAndParameterMode == SettingAndParameterMode.Legacy)
          {
             // Each default value is converted on its own with invariant culture. Numeric strings
             // first lose the current culture's group separators and currency symbols.
@@ -636,7 +636,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
       {
          if (this.TryGetExternalListReferences(out StandardValueListReference validValuesList, out StandardValueListReference defaultValueList, out string defaultValueKey))
          {
-            if (this.SettingAndParameterMode == SettingAndParameterMode.Simple)
+            if (this.SettingAndParameterMode == SettingAndParameterMode.Legacy)
             {
                // Simple mode splits on ';' and rejoins with ';'. Example: if the valid list maps
                // "A" to 10, the input "A;B" becomes "10;B". A result that is empty is reported as
@@ -1479,7 +1479,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                // keeps only its first default. In extended mode the first default holds the
                // encoded list. A keyed provider receives the split raw strings; any other provider
                // gets them converted to the data type.
-               if (this._ownerReport.SettingAndParameterMode == SettingAndParameterMode.Simple)
+               if (this._ownerReport.SettingAndParameterMode == SettingAndParameterMode.Legacy)
                {
                   if (!this._parameter._isMultivalue && this._defaultValues != null && this._defaultValues.Length > 1)
                   {

@@ -285,7 +285,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             MatrixTransform matrixTransform = transform as MatrixTransform;
             if (matrixTransform != null)
             {
-                Matrix matrix = matrixTransform.Matrix;
+                System.Windows.Media.Matrix matrix = matrixTransform.Matrix;
                 xGraphics.MultiplyTransform(new XMatrix(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.OffsetX, matrix.OffsetY), XMatrixOrder.Prepend);
                 return;
             }

@@ -942,5 +942,141 @@ namespace LormeNix.Reporting.ReportEngine.Core
             widths = new float[] { pageText.W };
             return !pageText.NoClip;
         }
+
+        /// <summary>
+        /// The shared frozen brush of the colour.
+        /// </summary>
+        public static SolidColorBrush GetCachedBrush(byte r, byte g, byte b, byte a)
+        {
+            return WpfHelperBase.GetCachedBrush(r, g, b, a);
+        }
+
+        /// <summary>
+        /// Draws the drawing on a 96 dpi bitmap of the size in WPF units and returns it as PNG
+        /// data; the drawing's own origin is kept.
+        /// </summary>
+        public static byte[] DrawingToBitmapData(Drawing drawing, int width, int height)
+        {
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext dc = visual.RenderOpen())
+            {
+                dc.DrawDrawing(drawing);
+            }
+            RenderTargetBitmap bitmap = new RenderTargetBitmap(Math.Max(width, 1), Math.Max(height, 1), 96.0, 96.0, PixelFormats.Pbgra32);
+            bitmap.Render(visual);
+            PngBitmapEncoder encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(bitmap));
+            using (MemoryStream stream = new MemoryStream())
+            {
+                encoder.Save(stream);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// An arc segment as the ellipse it lies on: centre, radii, rotation, and the start and
+        /// sweep angles, measured clockwise from the x axis as y grows downwards.
+        /// </summary>
+        public sealed class ArcParameters
+        {
+            public Point Center { get; internal set; }
+            public Size Radii { get; internal set; }
+            public double RotationDegrees { get; internal set; }
+            public double StartAngleDegrees { get; internal set; }
+            public double SweepAngleDegrees { get; internal set; }
+
+            /// <summary>The bounds of the unrotated ellipse.</summary>
+            public Rect EllipseBounds
+            {
+                get { return new Rect(Center.X - Radii.Width, Center.Y - Radii.Height, 2 * Radii.Width, 2 * Radii.Height); }
+            }
+
+            /// <summary>
+            /// Points along the arc from its start to its end, at most the step (radians) apart.
+            /// </summary>
+            public Point[] Approximate(double radianStep)
+            {
+                double start = StartAngleDegrees * Math.PI / 180.0;
+                double sweep = SweepAngleDegrees * Math.PI / 180.0;
+                int steps = radianStep > 0 ? Math.Max(1, (int)Math.Ceiling(Math.Abs(sweep) / radianStep)) : 1;
+                double phi = RotationDegrees * Math.PI / 180.0;
+                double cosPhi = Math.Cos(phi);
+                double sinPhi = Math.Sin(phi);
+                Point[] points = new Point[steps + 1];
+                for (int i = 0; i <= steps; i++)
+                {
+                    double angle = start + sweep * i / steps;
+                    double x = Radii.Width * Math.Cos(angle);
+                    double y = Radii.Height * Math.Sin(angle);
+                    points[i] = new Point(Center.X + cosPhi * x - sinPhi * y, Center.Y + sinPhi * x + cosPhi * y);
+                }
+                return points;
+            }
+        }
+
+        /// <summary>
+        /// Turns an arc segment, drawn from the start point, into its ellipse and angles (the
+        /// end-point to centre conversion of SVG arcs); radii too small to reach the end point are
+        /// scaled up, and a zero radius gives a straight line as a zero-sized arc.
+        /// </summary>
+        public static ArcParameters ArcSegmentToArc(Point start, ArcSegment arc)
+        {
+            Point end = arc.Point;
+            double rx = Math.Abs(arc.Size.Width);
+            double ry = Math.Abs(arc.Size.Height);
+            double phi = arc.RotationAngle * Math.PI / 180.0;
+            double cosPhi = Math.Cos(phi);
+            double sinPhi = Math.Sin(phi);
+            if (rx == 0 || ry == 0 || start == end)
+            {
+                double lineAngle = Math.Atan2(end.Y - start.Y, end.X - start.X) * 180.0 / Math.PI;
+                return new ArcParameters
+                {
+                    Center = new Point((start.X + end.X) / 2, (start.Y + end.Y) / 2),
+                    Radii = new Size((start - end).Length / 2, 0),
+                    RotationDegrees = lineAngle,
+                    StartAngleDegrees = 180,
+                    SweepAngleDegrees = -180
+                };
+            }
+
+            double dx = (start.X - end.X) / 2;
+            double dy = (start.Y - end.Y) / 2;
+            double x1 = cosPhi * dx + sinPhi * dy;
+            double y1 = -sinPhi * dx + cosPhi * dy;
+            double lambda = (x1 * x1) / (rx * rx) + (y1 * y1) / (ry * ry);
+            if (lambda > 1)
+            {
+                double scale = Math.Sqrt(lambda);
+                rx *= scale;
+                ry *= scale;
+            }
+            double numerator = rx * rx * ry * ry - rx * rx * y1 * y1 - ry * ry * x1 * x1;
+            double denominator = rx * rx * y1 * y1 + ry * ry * x1 * x1;
+            double factor = Math.Sqrt(Math.Max(0, numerator / denominator));
+            bool clockwise = arc.SweepDirection == SweepDirection.Clockwise;
+            if (arc.IsLargeArc == clockwise)
+                factor = -factor;
+            double cx1 = factor * rx * y1 / ry;
+            double cy1 = -factor * ry * x1 / rx;
+            Point center = new Point(cosPhi * cx1 - sinPhi * cy1 + (start.X + end.X) / 2, sinPhi * cx1 + cosPhi * cy1 + (start.Y + end.Y) / 2);
+
+            double startAngle = Math.Atan2((y1 - cy1) / ry, (x1 - cx1) / rx);
+            double endAngle = Math.Atan2((-y1 - cy1) / ry, (-x1 - cx1) / rx);
+            double sweep = endAngle - startAngle;
+            if (clockwise && sweep < 0)
+                sweep += 2 * Math.PI;
+            else if (!clockwise && sweep > 0)
+                sweep -= 2 * Math.PI;
+
+            return new ArcParameters
+            {
+                Center = center,
+                Radii = new Size(rx, ry),
+                RotationDegrees = arc.RotationAngle,
+                StartAngleDegrees = startAngle * 180.0 / Math.PI,
+                SweepAngleDegrees = sweep * 180.0 / Math.PI
+            };
+        }
     }
 }

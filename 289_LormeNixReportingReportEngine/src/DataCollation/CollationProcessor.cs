@@ -890,9 +890,9 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
             if (_scheme.TryGetOutputReportById(runNode.OutputReportId, out outputReport) && outputReport.TryGetDeliveryDefinition(out deliveryDef))
             {
                 TDeliveryDefinition schemeDefault;
-                // A report whose delivery target type is None uses the scheme's default delivery
+                // A report whose delivery target type is Inherit uses the scheme's default delivery
                 // definition.
-                if (deliveryDef.TargetType == TargetType.None && _scheme.TryGetDeliveryDefinition(out schemeDefault))
+                if (deliveryDef.TargetType == TargetType.Inherit && _scheme.TryGetDeliveryDefinition(out schemeDefault))
                 {
                     deliveryDef = schemeDefault;
                 }
@@ -1774,7 +1774,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
             else
             {
                 ((ReportInstruction)_instructions[firstReportIndex]).PageNumberingActions.Add(
-                    isFirstRepeat ? PageNumberingAction.GroupStart : PageNumberingAction.GroupNextRepeat);
+                    isFirstRepeat ? PageNumberingAction.GroupRepeat : PageNumberingAction.NextGroupRepeat);
 
                 for (int index = firstReportIndex + 1; index < lastReportIndex; index++)
                 {
@@ -1786,7 +1786,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
                 }
 
                 ((ReportInstruction)_instructions[lastReportIndex]).PageNumberingActions.Add(
-                    isLastRepeat ? PageNumberingAction.GroupEndRepeat : PageNumberingAction.GroupEnd);
+                    isLastRepeat ? PageNumberingAction.EndGroupRepeat : PageNumberingAction.ContinueGroup);
             }
         }
 

@@ -52,7 +52,7 @@ namespace LormeNix.Reporting.ReportEngine.Localization
 				// or nothing is found. This check-then-set is not locked.
 				if (_defaultLanguage == null)
 				{
-					Connector current = Connector.Current;
+					IDataConnector current = Connector.Current;
 					_defaultLanguage = current?.LoadLanguage(LanguageConstants.DefaultLanguageId);
 					if (_defaultLanguage == null)
 					{

@@ -712,9 +712,9 @@ namespace LormeNix.Reporting.ReportEngine.Packaging {
       /// </summary>
       /// <param name="deliveryTarget">The delivery target.</param>
       private void WriteDeliveryTarget(TDeliveryDefinition deliveryTarget) {
-        // Null nullable values fall back to None or Guid.Empty, so these elements are always
+        // Null nullable values fall back to Pdf or Guid.Empty, so these elements are always
         // present and readers never see a missing FileType, LanguageId or UnitId.
-        FileType fileType = deliveryTarget.FileType ?? FileType.None;
+        FileType fileType = deliveryTarget.FileType ?? FileType.Pdf;
         Guid languageId = deliveryTarget.LanguageId ?? Guid.Empty;
         Guid unitId = deliveryTarget.UnitId ?? Guid.Empty;
 

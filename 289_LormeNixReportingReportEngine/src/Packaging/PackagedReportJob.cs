@@ -644,7 +644,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
 					else
 					{
 						RuntimeReportSetting setting = null;
-						if (settingGroup.GroupType == PackagedSettingGroupType.Report)
+						if (settingGroup.GroupType == PackagedSettingGroupType.MainReport)
 						{
 							foreach (PackagedSettingDefinition reportSettings in settingGroup.Settings)
 							{

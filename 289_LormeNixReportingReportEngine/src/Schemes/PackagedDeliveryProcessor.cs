@@ -104,7 +104,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
             _runtimeSymbolValues = new Dictionary<String, RuntimeSymbol>();
             _schemeNamedValues = new Dictionary<String, Object?>();
             _fileHandler = fileHandler;
-            _getRuntimeDeliveryTarget = DeliveryDefinitionHelper.GetRuntimeDeliveryDefinition;
+            _getRuntimeDeliveryTarget = DeliveryDefinitionHelper.GetRuntimeDeliveryDefinition<PackagedScheme, PackagedOutputReport, PackagedDeliveryTarget>;
 
             _deliveryId = System.Guid.NewGuid();
 
@@ -300,7 +300,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     {
                         if (resettingSymbolMapper2 == null)
                         {
-                            resettingSymbolMapper2 = new DeliverySymbolMapping<PackagedOutputReport, PackagedDeliveryTarget>(runtimeSymbolValues: null);
+                            resettingSymbolMapper2 = new DeliverySymbolMapping<PackagedOutputReport, PackagedDeliveryTarget>(runtimeSymbols: null);
                         }
 
                         deliverySymbolMapper = resettingSymbolMapper2;
@@ -854,7 +854,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     var preFields = DeliveryDefinitionHelper.CalculateFieldsToResolve(runtimeDelivery);
                     // Values are reset only for targets that are not inherited. Inherited targets
                     // keep values already resolved by earlier reports.
-                    resolvedFields = DeliveryDefinitionHelper.ResolveSymbols(deliveryTarget, preFields, reportInstruction, outputReport, report, resetValuesFirst: false, resetValuesIfNeeded: !wasInherited, _runtimeSymbolValues);
+                    resolvedFields = DeliveryDefinitionHelper.ResolveSymbols(deliveryTarget, preFields, reportInstruction, outputReport, report, monitorProgress: false, resolveRuntimeSymbols: !wasInherited, _runtimeSymbolValues);
 
                     if (pages != null)
                     {

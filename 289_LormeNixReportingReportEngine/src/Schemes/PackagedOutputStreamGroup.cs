@@ -398,7 +398,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                         var action = instruction.PageNumberingActions[actionLevel];
                         bool repeat;
 
-                        if (action == PageNumberingAction.StartRepeat ||
+                        if (action == PageNumberingAction.Repeat ||
                             action == PageNumberingAction.GroupRepeat)
                         {
                             // A repeat with no matching end in this or a later stream is treated

@@ -362,7 +362,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                             // Group types not matched below add nothing, so their values are
                             // dropped from the job without an error.
                             RuntimeReportSetting reportSetting = null;
-                            if (group.GroupType == PackagedSettingGroupType.Report)
+                            if (group.GroupType == PackagedSettingGroupType.MainReport)
                             {
                                 foreach (PackagedSettingDefinition setDef in group.Settings)
                                 {

@@ -328,7 +328,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
         {
             public CompareOutputStreamsByDeliveryType(bool mergePrintSettings)
             {
-                _compareDeliveryDefs = new DeliveryDefinitionComparer<TDeliveryDefinition>(equalityCheck: true, mergePrintSettings: mergePrintSettings);
+                _compareDeliveryDefs = new DeliveryDefinitionComparer<TDeliveryDefinition>(compareTopLevel: true, mergePrintSettings: mergePrintSettings);
             }
 
             /// <summary>
