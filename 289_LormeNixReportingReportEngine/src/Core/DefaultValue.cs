@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// The default of a report parameter: values written in the definition, values read from a
+    /// data set, the selected entry of a standard value list, or a named value of an embedded
+    /// list. ValueSourceType says which; when not given it follows from the element present.
+    /// </summary>
+    [Serializable]
+    public class DefaultValue : ReportLink
+    {
+        private const string ValueCacheName = "defaultvalue";
+
+        private ValueSourceType _valueSourceType;
+        private List<Expression> _values;
+        private DataSetReference _dataSetReference;
+        private StandardValueListReference _standardValueListReference;
+        private string _selectedStandardValueKey;
+        private string _embeddedListName;
+        private string _embeddedListValueName;
+
+        /// <summary>
+        /// The values written in the definition are read as expressions of the parameter's
+        /// value type.
+        /// </summary>
+        internal DefaultValue(ReportDefn reportDefinition, ReportLink parent, XmlNode node, ExpressionType valueType)
+            : base(reportDefinition, parent)
+        {
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                switch (xNode.Name)
+                {
+                    case "ValueSourceType":
+                        if (Enum.TryParse(xNode.InnerText, out ValueSourceType sourceType))
+                            _valueSourceType = sourceType;
+                        break;
+                    case "Values":
+                        _values = new List<Expression>();
+                        foreach (XmlNode valueNode in xNode.ChildNodes)
+                        {
+                            if (valueNode.NodeType == XmlNodeType.Element && valueNode.Name == "Value")
+                                _values.Add(new Expression(reportDefinition, this, valueNode, valueType));
+                        }
+                        break;
+                    case "DataSetReference":
+                        _dataSetReference = new DataSetReference(reportDefinition, this, xNode);
+                        break;
+                    case "StandardValueListReference":
+                        _standardValueListReference = new StandardValueListReference(reportDefinition, this, xNode);
+                        break;
+                    case "SelectedStandardValueKey":
+                        _selectedStandardValueKey = xNode.InnerText;
+                        break;
+                    case "EmbeddedListName":
+                        _embeddedListName = xNode.InnerText;
+                        break;
+                    case "EmbeddedListValueName":
+                        _embeddedListValueName = xNode.InnerText;
+                        break;
+                    default:
+                        OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_DefaultValue_UnknownElement"), xNode.Name));
+                        break;
+                }
+            }
+
+            if (_valueSourceType == ValueSourceType.None || !HasSource(_valueSourceType))
+            {
+                if (_standardValueListReference != null)
+                    _valueSourceType = ValueSourceType.StandardValueList;
+                else if (_dataSetReference != null)
+                    _valueSourceType = ValueSourceType.DataSet;
+                else if (_values != null)
+                    _valueSourceType = ValueSourceType.Internal;
+                else if (!string.IsNullOrWhiteSpace(_embeddedListName))
+                    _valueSourceType = ValueSourceType.EmbeddedValueList;
+                else
+                    _valueSourceType = ValueSourceType.None;
+            }
+            if (_valueSourceType == ValueSourceType.None && node.HasChildNodes)
+                OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_DefaultValue_RequiredElement"));
+        }
+
+        private bool HasSource(ValueSourceType sourceType)
+        {
+            switch (sourceType)
+            {
+                case ValueSourceType.Internal: return _values != null;
+                case ValueSourceType.DataSet: return _dataSetReference != null;
+                case ValueSourceType.StandardValueList: return _standardValueListReference != null;
+                case ValueSourceType.EmbeddedValueList: return !string.IsNullOrWhiteSpace(_embeddedListName);
+                default: return false;
+            }
+        }
+
+        #region Properties
+        internal ValueSourceType ValueSourceType { get { return _valueSourceType; } }
+
+        /// <summary>
+        /// The values written in the definition, or null when there are none.
+        /// </summary>
+        internal List<Expression> Values { get { return _values; } }
+
+        internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } }
+
+        internal string SelectedStandardValueKey { get { return _selectedStandardValueKey; } }
+        #endregion
+
+        internal override void FinalPass()
+        {
+            if (_values != null)
+            {
+                foreach (Expression value in _values)
+                    value.FinalPass();
+            }
+            _dataSetReference?.FinalPass();
+            _standardValueListReference?.FinalPass();
+        }
+
+        /// <summary>
+        /// The default values from the source in use, kept for the run; null when the source
+        /// gives none.
+        /// </summary>
+        internal object[] GetValue(Report report)
+        {
+            object[] result = report == null ? null : report.Cache.Get(this, ValueCacheName) as object[];
+            if (result != null)
+                return result;
+
+            switch (_valueSourceType)
+            {
+                case ValueSourceType.Internal:
+                    result = new object[_values.Count];
+                    for (int i = 0; i < _values.Count; i++)
+                        result[i] = _values[i].Evaluate(report, null);
+                    break;
+                case ValueSourceType.DataSet:
+                    if (report != null)
+                        _dataSetReference.SupplyValues(report, out string[] _, out result);
+                    break;
+                case ValueSourceType.StandardValueList:
+                    if (!_standardValueListReference.TryGetStandardValue(report, _selectedStandardValueKey, out result))
+                        result = null;
+                    break;
+                case ValueSourceType.EmbeddedValueList:
+                    EmbeddedValueList list = OwnerReport.LUEmbeddedValueLists[_embeddedListName] as EmbeddedValueList;
+                    if (list == null || !list.TryGetEmbeddedValue(report, _embeddedListValueName, out result))
+                        result = null;
+                    break;
+            }
+            if (result != null && report != null)
+                report.Cache.AddReplace(this, ValueCacheName, result);
+            return result;
+        }
+
+        /// <summary>
+        /// Forgets the values kept for the run, so the next request reads the source again.
+        /// </summary>
+        internal void FlushCachedValues(Report report)
+        {
+            report.Cache.Remove(this, ValueCacheName);
+            _dataSetReference?.ClearCache(report);
+            _standardValueListReference?.FlushCachedValues(report);
+        }
+
+        /// <summary>
+        /// Writes the source type and the part of the definition that source uses.
+        /// </summary>
+        internal void CreatePackageXml(XmlWriter writer, string containerElementName)
+        {
+            writer.WriteStartElement(containerElementName);
+            writer.WriteElementString("ValueSourceType", _valueSourceType.ToString());
+            switch (_valueSourceType)
+            {
+                case ValueSourceType.Internal:
+                    writer.WriteStartElement("Values");
+                    foreach (Expression value in _values)
+                        writer.WriteElementString("Value", value.Source);
+                    writer.WriteEndElement();
+                    break;
+                case ValueSourceType.DataSet:
+                    _dataSetReference.CreatePackageXml(writer);
+                    break;
+                case ValueSourceType.StandardValueList:
+                    _standardValueListReference.CreatePackageXml(writer, "StandardValueListReference");
+                    if (_selectedStandardValueKey != null)
+                        writer.WriteElementString("SelectedStandardValueKey", _selectedStandardValueKey);
+                    break;
+                case ValueSourceType.EmbeddedValueList:
+                    writer.WriteElementString("EmbeddedListName", _embeddedListName);
+                    if (_embeddedListValueName != null)
+                        writer.WriteElementString("EmbeddedListValueName", _embeddedListValueName);
+                    break;
+            }
+            writer.WriteEndElement();
+        }
+    }
+}
