@@ -137,7 +137,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			Point[] pointArray = new Point[num1 + 1];
 			// Scale comes before translate, so the unit circle is stretched by the radii and then
 			// moved. The other order would also scale the centre.
-			Matrix matrix = new Matrix();
+			System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
 			matrix.Scale(radiusX, radiusY);
 			matrix.Translate(center.X, center.Y);
 			for (int index = 0; index < num1; ++index)

@@ -240,6 +240,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// Makes the rows those of the region's current run.
+        /// </summary>
+        internal void SetCurrentRows(Report report, Rows rows)
+        {
+            report.Cache.AddReplace(this, RowsCacheName, rows);
+        }
+
+        /// <summary>
         /// The rows of the region's current run, or null before it ran.
         /// </summary>
         internal Rows GetCurrentRows(Report report)

@@ -163,6 +163,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The height in points; an item without one inside a matrix cell takes the cell's
+        /// height less its own top, and otherwise the height of what holds it.
+        /// </summary>
+        internal float HeightCalcPoints(Report report)
+        {
+            if (_height != null)
+                return _height.Points;
+            for (ReportLink link = Parent; link != null; link = link.Parent)
+            {
+                if (link is Matrix matrix && matrix.TryGetCellSize(report, out float _, out float cellHeight))
+                    return Math.Max(0, cellHeight - (_top == null ? 0 : _top.Points));
+                if (link is ReportItem)
+                    break;
+            }
+            return HeightOrOwnerHeight;
+        }
+
+        /// <summary>
         /// The named style given through the LormeNixStyle custom property, if any.
         /// </summary>
         internal string NamedStyle
@@ -443,6 +461,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return _width.Points;
             for (ReportLink link = Parent; link != null; link = link.Parent)
             {
+                if (link is Matrix matrix && matrix.TryGetCellSize(report, out float cellWidth, out float _))
+                    return Math.Max(0, cellWidth - LeftCalc(report));
                 if (link is ReportItem item && item.Width != null)
                     return Math.Max(0, item.Width.Points - LeftCalc(report));
                 if (link is TableCell cell)
@@ -513,7 +533,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             pageItem.X = page.XOffset + GetOffsetCalc(report) + LeftCalc(report);
             pageItem.Y = CalculateTop(pages);
             pageItem.W = WidthCalcPoints(report);
-            pageItem.H = _height == null ? HeightOrOwnerHeight : _height.Points;
+            pageItem.H = _height == null ? HeightCalcPoints(report) : _height.Points;
             pageItem.ZIndex = _zIndex;
             pageItem.BodyColumn = pages.CurrentBodyColumn();
             pageItem.FlowColumn = pages.CurrentFlowColumn();

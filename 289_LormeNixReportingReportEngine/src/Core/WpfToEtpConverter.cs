@@ -1073,7 +1073,7 @@ namespace LormeNix.Reporting.ReportEngine.Core {
         }
 
         private static Point[] SimplifyEllipseGeometry(EllipseGeometry geometry, double stepSize, bool close) {
-            Matrix ellipseToLocalTransform = new Matrix();
+            System.Windows.Media.Matrix ellipseToLocalTransform = new System.Windows.Media.Matrix();
             ellipseToLocalTransform.Scale(geometry.RadiusX, geometry.RadiusY);
             ellipseToLocalTransform.Translate(geometry.Center.X, geometry.Center.Y);
 

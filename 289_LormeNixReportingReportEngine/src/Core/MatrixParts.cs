@@ -1,0 +1,503 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using LormeNix.Reporting.ReportEngine.Resources;
+
+namespace LormeNix.Reporting.ReportEngine.Core
+{
+    /// <summary>
+    /// Reads the child elements of a matrix part: each element is offered to the reader, and one
+    /// it does not take is logged under the part's unknown-element message.
+    /// </summary>
+    internal static class MatrixPartReader
+    {
+        internal static void Read(ReportLink part, XmlNode node, string unknownElementKey, Func<XmlNode, bool> reader)
+        {
+            foreach (XmlNode xNode in node.ChildNodes)
+            {
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                if (!reader(xNode))
+                    part.OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString(unknownElementKey), xNode.Name));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The top left cell of a matrix, over the row headers and beside the column headers.
+    /// </summary>
+    [Serializable]
+    internal class Corner : ReportLink
+    {
+        private ReportItems _reportItems;
+
+        internal Corner(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_Corner_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "ReportItems")
+                    return false;
+                _reportItems = new ReportItems(reportDefinition, this, xNode);
+                return true;
+            });
+        }
+
+        internal ReportItems ReportItems { get { return _reportItems; } }
+
+        internal override void FinalPass()
+        {
+            _reportItems?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _reportItems?.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// A group level of a matrix's columns or rows whose instances come from the data: its
+    /// grouping, sorting, header items, optional subtotal and visibility.
+    /// </summary>
+    [Serializable]
+    internal abstract class DynamicMembers : ReportLink
+    {
+        private Grouping _grouping;
+        private Sorting _sorting;
+        private Subtotal _subtotal;
+        private ReportItems _reportItems;
+        private Visibility _visibility;
+
+        protected DynamicMembers(ReportDefn reportDefinition, ReportLink parent, XmlNode node, string prefix)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_" + prefix + "_UnknownElement", xNode =>
+            {
+                switch (xNode.Name)
+                {
+                    case "Grouping":
+                        _grouping = new Grouping(reportDefinition, this, xNode);
+                        return true;
+                    case "Sorting":
+                        _sorting = new Sorting(reportDefinition, this, xNode);
+                        return true;
+                    case "Subtotal":
+                        _subtotal = new Subtotal(reportDefinition, this, xNode);
+                        return true;
+                    case "ReportItems":
+                        _reportItems = new ReportItems(reportDefinition, this, xNode);
+                        return true;
+                    case "Visibility":
+                        _visibility = new Visibility(reportDefinition, this, xNode);
+                        return true;
+                    default:
+                        return false;
+                }
+            });
+            if (_grouping == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_" + prefix + "_RequiredGrouping"));
+            if (_reportItems == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_" + prefix + "_RequiredElement"));
+        }
+
+        internal Grouping Grouping { get { return _grouping; } }
+
+        internal Sorting Sorting { get { return _sorting; } }
+
+        internal Subtotal Subtotal { get { return _subtotal; } }
+
+        internal ReportItems ReportItems { get { return _reportItems; } }
+
+        internal Visibility Visibility { get { return _visibility; } }
+
+        internal override void FinalPass()
+        {
+            _grouping?.FinalPass();
+            _sorting?.FinalPass();
+            _subtotal?.FinalPass();
+            _reportItems?.FinalPass();
+            _visibility?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _subtotal?.LayoutFinalPass();
+            _reportItems?.LayoutFinalPass();
+        }
+    }
+
+    [Serializable]
+    internal class DynamicColumns : DynamicMembers
+    {
+        internal DynamicColumns(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent, node, "DynamicColumns")
+        {
+        }
+    }
+
+    [Serializable]
+    internal class DynamicRows : DynamicMembers
+    {
+        internal DynamicRows(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent, node, "DynamicRows")
+        {
+        }
+    }
+
+    /// <summary>
+    /// The total of a dynamic level, shown before or after its instances.
+    /// </summary>
+    [Serializable]
+    internal class Subtotal : ReportLink
+    {
+        private ReportItems _reportItems;
+        private SubtotalPositionEnum _position = SubtotalPositionEnum.After;
+
+        internal Subtotal(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_SubtotalPosition_UnknownElement", xNode =>
+            {
+                switch (xNode.Name)
+                {
+                    case "ReportItems":
+                        _reportItems = new ReportItems(reportDefinition, this, xNode);
+                        return true;
+                    case "Position":
+                        if (!Enum.TryParse(xNode.InnerText, true, out _position))
+                            OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_SubtotalPosition_UnknownElement"), xNode.InnerText));
+                        return true;
+                    case "Style":
+                    case "DataElementName":
+                    case "DataElementOutput":
+                        return true;
+                    default:
+                        return false;
+                }
+            });
+            if (_reportItems == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Subtotal_RequiredElement"));
+        }
+
+        internal ReportItems ReportItems { get { return _reportItems; } }
+
+        internal SubtotalPositionEnum Position { get { return _position; } }
+
+        internal override void FinalPass()
+        {
+            _reportItems?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _reportItems?.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// The fixed columns of a column level, each with its header items.
+    /// </summary>
+    [Serializable]
+    internal class StaticColumns : ReportLink
+    {
+        private readonly List<StaticColumn> _items = new List<StaticColumn>();
+
+        internal StaticColumns(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_StaticColumns_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "StaticColumn")
+                    return false;
+                _items.Add(new StaticColumn(reportDefinition, this, xNode));
+                return true;
+            });
+            if (_items.Count == 0)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_StaticColumns_RequiredElement"));
+        }
+
+        internal List<StaticColumn> Items { get { return _items; } }
+
+        internal override void FinalPass()
+        {
+            foreach (StaticColumn item in _items)
+                item.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            foreach (StaticColumn item in _items)
+                item.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// The fixed rows of a row level, each with its header items.
+    /// </summary>
+    [Serializable]
+    internal class StaticRows : ReportLink
+    {
+        private readonly List<StaticRow> _items = new List<StaticRow>();
+
+        internal StaticRows(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_StaticRows_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "StaticRow")
+                    return false;
+                _items.Add(new StaticRow(reportDefinition, this, xNode));
+                return true;
+            });
+            if (_items.Count == 0)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_StaticRows_RequiredElement"));
+        }
+
+        internal List<StaticRow> Items { get { return _items; } }
+
+        internal override void FinalPass()
+        {
+            foreach (StaticRow item in _items)
+                item.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            foreach (StaticRow item in _items)
+                item.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// A column level of a matrix: its header height and its dynamic or static columns.
+    /// </summary>
+    [Serializable]
+    internal class ColumnGrouping : ReportLink
+    {
+        private RSize _height;
+        private DynamicColumns _dynamicColumns;
+        private StaticColumns _staticColumns;
+
+        internal ColumnGrouping(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_ColumnGroups_UnknownElement", xNode =>
+            {
+                switch (xNode.Name)
+                {
+                    case "Height":
+                        _height = new RSize(reportDefinition, this, xNode, RelativeTo.Height);
+                        return true;
+                    case "DynamicColumns":
+                        _dynamicColumns = new DynamicColumns(reportDefinition, this, xNode);
+                        return true;
+                    case "StaticColumns":
+                        _staticColumns = new StaticColumns(reportDefinition, this, xNode);
+                        return true;
+                    default:
+                        return false;
+                }
+            });
+            if (_height == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_ColumnGrouping_HeightRequired"));
+            if (_dynamicColumns == null && _staticColumns == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_ColumnGrouping_RequiredElement"));
+        }
+
+        internal RSize Height { get { return _height; } }
+
+        internal DynamicColumns DynamicColumns { get { return _dynamicColumns; } }
+
+        internal StaticColumns StaticColumns { get { return _staticColumns; } }
+
+        internal override void FinalPass()
+        {
+            _dynamicColumns?.FinalPass();
+            _staticColumns?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _height?.LayoutFinalPass();
+            _dynamicColumns?.LayoutFinalPass();
+            _staticColumns?.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// A width given to a column of the matrix's cells.
+    /// </summary>
+    [Serializable]
+    internal class MatrixColumn : ReportLink
+    {
+        private RSize _width;
+
+        internal MatrixColumn(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_MatrixColumn_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "Width")
+                    return false;
+                _width = new RSize(reportDefinition, this, xNode, RelativeTo.Width);
+                return true;
+            });
+        }
+
+        internal RSize Width { get { return _width; } }
+
+        internal override void LayoutFinalPass()
+        {
+            _width?.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// The columns of the matrix's cells: one for each static column of the innermost static
+    /// column level, or one when there is none.
+    /// </summary>
+    [Serializable]
+    public class MatrixColumns : ReportLink
+    {
+        private readonly List<MatrixColumn> _items = new List<MatrixColumn>();
+
+        internal MatrixColumns(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_MatrixColumns_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "MatrixColumn")
+                    return false;
+                _items.Add(new MatrixColumn(reportDefinition, this, xNode));
+                return true;
+            });
+            if (_items.Count == 0)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixColumns_RequiredElement"));
+        }
+
+        internal List<MatrixColumn> Items { get { return _items; } }
+
+        internal override void LayoutFinalPass()
+        {
+            foreach (MatrixColumn item in _items)
+                item.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// A cell of the matrix: the items shown for each intersection of a row and a column.
+    /// </summary>
+    [Serializable]
+    internal class MatrixCell : ReportLink
+    {
+        private ReportItems _reportItems;
+
+        internal MatrixCell(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_MatrixCells_UnknownElement", xNode =>
+            {
+                if (xNode.Name != "ReportItems")
+                    return false;
+                _reportItems = new ReportItems(reportDefinition, this, xNode);
+                return true;
+            });
+            if (_reportItems == null)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixCell_RequiredElement"));
+        }
+
+        internal ReportItems ReportItems { get { return _reportItems; } }
+
+        internal override void FinalPass()
+        {
+            _reportItems?.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _reportItems?.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// A row of the matrix's cells: its height and its cells, one for each matrix column.
+    /// </summary>
+    [Serializable]
+    internal class MatrixRow : ReportLink
+    {
+        private RSize _height;
+        private readonly List<MatrixCell> _cells = new List<MatrixCell>();
+
+        internal MatrixRow(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : base(reportDefinition, parent)
+        {
+            MatrixPartReader.Read(this, node, "RDLEngine_MatrixRows_UnknownElement", xNode =>
+            {
+                switch (xNode.Name)
+                {
+                    case "Height":
+                        _height = new RSize(reportDefinition, this, xNode, RelativeTo.Height);
+                        return true;
+                    case "MatrixCells":
+                        MatrixPartReader.Read(this, xNode, "RDLEngine_MatrixCells_UnknownElement", cellNode =>
+                        {
+                            if (cellNode.Name != "MatrixCell")
+                                return false;
+                            _cells.Add(new MatrixCell(reportDefinition, this, cellNode));
+                            return true;
+                        });
+                        return true;
+                    default:
+                        return false;
+                }
+            });
+            if (_cells.Count == 0)
+                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixCells_RequiredElement"));
+        }
+
+        internal RSize Height { get { return _height; } }
+
+        internal List<MatrixCell> Cells { get { return _cells; } }
+
+        internal override void FinalPass()
+        {
+            foreach (MatrixCell cell in _cells)
+                cell.FinalPass();
+        }
+
+        internal override void LayoutFinalPass()
+        {
+            _height?.LayoutFinalPass();
+            foreach (MatrixCell cell in _cells)
+                cell.LayoutFinalPass();
+        }
+    }
+
+    /// <summary>
+    /// One cell of a built matrix: the rows it stands for, the item it shows, and the value a
+    /// chart worked out for it (double.MinValue until worked out).
+    /// </summary>
+    public class MatrixCellEntry
+    {
+        internal MatrixCellEntry(Rows data, ReportItem displayItem)
+        {
+            Data = data;
+            DisplayItem = displayItem;
+            Value = double.MinValue;
+            ColumnSpan = 1;
+            RowSpan = 1;
+        }
+
+        public Rows Data { get; }
+
+        public ReportItem DisplayItem { get; }
+
+        public double Value { get; set; }
+
+        public int ColumnSpan { get; internal set; }
+
+        public int RowSpan { get; internal set; }
+    }
+}
