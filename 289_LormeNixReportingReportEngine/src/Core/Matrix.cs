@@ -130,6 +130,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
             SetCurrentRows(report, rows);
         }
 
+        /// <summary>
+        /// The rows of the matrix's current run.
+        /// </summary>
+        internal Rows GetMyData(Report report)
+        {
+            return GetCurrentRows(report);
+        }
+
+        internal List<ColumnGrouping> ColumnGroupings { get { return _columnGroupings; } }
+
         #region Building
         /// <summary>
         /// A level of headers: the instances (or static members) laid out along one side.

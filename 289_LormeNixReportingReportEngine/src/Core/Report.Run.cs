@@ -148,6 +148,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     return etp;
                 case OutputPresentationType.Autodesk:
                     return new RenderAutodesk(this, parameters, GetTargetFileName(streamGenerator), false);
+                case OutputPresentationType.XML:
+                    return new RenderXml(this, streamGenerator);
                 case OutputPresentationType.PDF:
                     RenderPdf pdf = new RenderPdf(this);
                     pdf.WaterMark = parameters.Watermark;

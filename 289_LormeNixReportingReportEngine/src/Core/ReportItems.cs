@@ -43,6 +43,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 case "List": return new List(reportDefinition, this, xNode);
                 case "FlowList": return new FlowList(reportDefinition, this, xNode);
                 case "Chart": return new Chart(reportDefinition, this, xNode);
+                case "ChartExpression": return new ChartExpression(reportDefinition, this, xNode);
                 case "Image": return new Image(reportDefinition, this, xNode);
                 case "Line": return new Line(reportDefinition, this, xNode);
                 case "Rectangle": return new Rectangle(reportDefinition, this, xNode);
