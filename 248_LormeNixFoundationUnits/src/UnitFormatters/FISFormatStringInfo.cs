@@ -253,7 +253,7 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 					}
 					argumentNumber++;
 				}
-				else if (!prevInvisible)
+				else if (!prevInvisible || !component.IsOptional)
 				{
 					bool isOptional = component.IsOptional;
 					// A literal becomes required when any later argument is visible, so separators
