@@ -195,9 +195,12 @@ namespace LormeNix.Reporting.SystemHelper
 
         #region Reading XmlReader
 
+        /// <summary>A reader over the XML, standing on its root element.</summary>
         public static XmlReader ReadXmlString(string xml)
         {
-            return XmlReader.Create(new StringReader(xml ?? string.Empty));
+            XmlReader reader = XmlReader.Create(new StringReader(xml ?? string.Empty));
+            reader.MoveToContent();
+            return reader;
         }
 
         /// <summary>Moves to the document's root element; false when there is none.</summary>
@@ -224,17 +227,22 @@ namespace LormeNix.Reporting.SystemHelper
             return false;
         }
 
-        /// <summary>The text of the current element; the reader moves past it.</summary>
+        /// <summary>
+        /// The text of the current element. The reader is left on the element's end tag (on the
+        /// element itself when it is empty), so that a following Read moves to its next sibling.
+        /// </summary>
         public static string ReadElementAsText(this XmlReader reader)
         {
             reader.MoveToContent();
-            return reader.IsEmptyElement ? ReadEmpty(reader) : reader.ReadElementContentAsString();
-        }
-
-        private static string ReadEmpty(XmlReader reader)
-        {
-            reader.Read();
-            return string.Empty;
+            if (reader.IsEmptyElement)
+                return string.Empty;
+            StringBuilder text = new StringBuilder();
+            while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
+            {
+                if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA || reader.NodeType == XmlNodeType.Whitespace || reader.NodeType == XmlNodeType.SignificantWhitespace)
+                    text.Append(reader.Value);
+            }
+            return text.ToString();
         }
 
         public static bool TryReadGuid(XmlReader reader, ref Guid value)

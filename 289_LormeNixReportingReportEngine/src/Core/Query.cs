@@ -122,6 +122,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 using (IDbCommand command = connection.CreateCommand())
                 {
                     command.CommandText = commandText;
+                    if (command is LormeNixOutputCommand jobCommand)
+                        jobCommand.OutputJobId = report.OutputJobId;
                     if (_queryCommandType != QueryCommandTypeEnum.Text)
                         command.CommandType = _queryCommandType == QueryCommandTypeEnum.StoredProcedure ? CommandType.StoredProcedure : CommandType.TableDirect;
                     if (_timeout > 0)

@@ -26,6 +26,48 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// Gets the data for the run of a job (whose id the data providers are given), with the
+        /// values the user typed over the rows of a data set in active preview put in place of
+        /// the values read, matched by field and row.
+        /// </summary>
+        public void RunGetData(IDictionary parameters, Guid outputJobId, ActivePreviewDataStore previewData)
+        {
+            OutputJobId = outputJobId;
+            RunGetData(parameters);
+            if (previewData == null || _reportDefinition.DataSetsDefn == null)
+                return;
+            foreach (DataSetDefn dataSet in _reportDefinition.DataSetsDefn.Items.Values)
+            {
+                Rows rows = dataSet.GetRows(this);
+                ActivePreviewDataMap map = rows == null || dataSet.Name == null ? null : previewData.ExtractDataSetData(dataSet.Name.Nm, rows.DataSetCheckValue, this);
+                if (map == null || dataSet.Fields == null)
+                    continue;
+                foreach (string fieldName in map.Names)
+                {
+                    Field field = dataSet.Fields[fieldName];
+                    if (field == null)
+                        continue;
+                    foreach (KeyValuePair<string, object> value in map[fieldName])
+                    {
+                        if (int.TryParse(value.Key, NumberStyles.Integer, CultureInfo.InvariantCulture, out int index) && index >= 0 && index < rows.Data.Count && field.ColumnNumber < rows.Data[index].Data.Length)
+                            rows.Data[index].Data[field.ColumnNumber] = value.Value;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The job the run's data is read for, which the data providers are told; empty outside
+        /// a job.
+        /// </summary>
+        public Guid OutputJobId { get; private set; }
+
+        /// <summary>
+        /// The errors and warnings logged in the run.
+        /// </summary>
+        public List<string> ErrorItems { get { return _log.ErrorItems; } }
+
+        /// <summary>
         /// Gives each named parameter its value; a name the definition lacks is logged.
         /// </summary>
         private void SetParameters(IDictionary parameters)
@@ -204,6 +246,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// Writes the page sets of several reports into one new ETP file.
         /// </summary>
+        /// <summary>
+        /// Writes the page sets of this report into one PDF document. The PDF renderer embeds
+        /// each font it uses whole and keeps images at their own resolution, and it writes no
+        /// printer (PCL) pages, so the font-embedding limit, the default image resolution and the
+        /// empty-PCL-page switch of print output have nothing to act on here.
+        /// </summary>
+        public void RunRenderPdfPages(IStreamGen streamGenerator, IList<Pages> pageSets, int imageQualityLevel, int embeddedRasterImageDefaultDpi,
+            int maxFontEmbedding, string author, string creator, string watermark, bool suppressEmptyPcl)
+        {
+            RenderPdf pdf = CreatePdfRenderer(this, Name, Description, 0, 0, imageQualityLevel, author, creator, watermark);
+            pdf.SetStream(streamGenerator);
+            pdf.ProcessPageSets(pageSets, null);
+        }
+
         public void RunRenderEtpPages(IStreamGen streamGenerator, IList<Pages> pageSets, OutputPresentationParameters presentationParameters)
         {
             RenderEtp etp = new RenderEtp(this, streamGenerator);

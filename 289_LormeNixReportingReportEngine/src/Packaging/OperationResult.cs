@@ -143,7 +143,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
 		/// current one, and any failure makes the combined result fail; a success never resets a
 		/// failure.
 		/// </summary>
-		internal void CombineResults( OperationResult newResults, string heading )
+		internal void CombineResults( OperationResult newResults, string heading = null )
 		{
 			if ( !String.IsNullOrEmpty(heading) )
 				MessageList.Add( heading );

@@ -598,7 +598,7 @@ namespace LormeNix.Reporting.ReportEngine.AzureConnector {
 
                 // Only Etp is told apart here. Every other presentation type on the paged path is
                 // rendered as PDF.
-                if (reportJob.DeliveryOptions.PresentationType == OutputPresentationType.Etp) {
+                if (reportJob.DeliveryOptions.PresentationType == OutputPresentationType.ETP) {
                     GenerateOutputEtp(reportJob, report, blobName, pageSets);
                 } else {
                     GenerateOutputPdf(reportJob, report, blobName, pageSets);
