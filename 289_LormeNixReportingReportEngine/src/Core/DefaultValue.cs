@@ -70,33 +70,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 }
             }
 
-            if (_valueSourceType == ValueSourceType.None || !HasSource(_valueSourceType))
-            {
-                if (_standardValueListReference != null)
-                    _valueSourceType = ValueSourceType.StandardValueList;
-                else if (_dataSetReference != null)
-                    _valueSourceType = ValueSourceType.DataSet;
-                else if (_values != null)
-                    _valueSourceType = ValueSourceType.Internal;
-                else if (!string.IsNullOrWhiteSpace(_embeddedListName))
-                    _valueSourceType = ValueSourceType.EmbeddedValueList;
-                else
-                    _valueSourceType = ValueSourceType.None;
-            }
+            _valueSourceType = ValueSources.Resolve(_valueSourceType, _values, _dataSetReference, _standardValueListReference, _embeddedListName);
             if (_valueSourceType == ValueSourceType.None && node.HasChildNodes)
                 OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_DefaultValue_RequiredElement"));
-        }
-
-        private bool HasSource(ValueSourceType sourceType)
-        {
-            switch (sourceType)
-            {
-                case ValueSourceType.Internal: return _values != null;
-                case ValueSourceType.DataSet: return _dataSetReference != null;
-                case ValueSourceType.StandardValueList: return _standardValueListReference != null;
-                case ValueSourceType.EmbeddedValueList: return !string.IsNullOrWhiteSpace(_embeddedListName);
-                default: return false;
-            }
         }
 
         #region Properties

@@ -200,36 +200,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The fixed columns of a column level, each with its header items.
     /// </summary>
     [Serializable]
-    internal class StaticColumns : ReportLink
+    internal class StaticColumns : ReportLinkList<StaticColumn>
     {
-        private readonly List<StaticColumn> _items = new List<StaticColumn>();
-
         internal StaticColumns(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent)
+            : base(reportDefinition, parent, node, "StaticColumn", "RDLEngine_StaticColumns", (r, p, n) => new StaticColumn(r, p, n))
         {
-            MatrixPartReader.Read(this, node, "RDLEngine_StaticColumns_UnknownElement", xNode =>
-            {
-                if (xNode.Name != "StaticColumn")
-                    return false;
-                _items.Add(new StaticColumn(reportDefinition, this, xNode));
-                return true;
-            });
-            if (_items.Count == 0)
-                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_StaticColumns_RequiredElement"));
-        }
-
-        internal List<StaticColumn> Items { get { return _items; } }
-
-        internal override void FinalPass()
-        {
-            foreach (StaticColumn item in _items)
-                item.FinalPass();
-        }
-
-        internal override void LayoutFinalPass()
-        {
-            foreach (StaticColumn item in _items)
-                item.LayoutFinalPass();
         }
     }
 
@@ -237,36 +212,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The fixed rows of a row level, each with its header items.
     /// </summary>
     [Serializable]
-    internal class StaticRows : ReportLink
+    internal class StaticRows : ReportLinkList<StaticRow>
     {
-        private readonly List<StaticRow> _items = new List<StaticRow>();
-
         internal StaticRows(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent)
+            : base(reportDefinition, parent, node, "StaticRow", "RDLEngine_StaticRows", (r, p, n) => new StaticRow(r, p, n))
         {
-            MatrixPartReader.Read(this, node, "RDLEngine_StaticRows_UnknownElement", xNode =>
-            {
-                if (xNode.Name != "StaticRow")
-                    return false;
-                _items.Add(new StaticRow(reportDefinition, this, xNode));
-                return true;
-            });
-            if (_items.Count == 0)
-                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_StaticRows_RequiredElement"));
-        }
-
-        internal List<StaticRow> Items { get { return _items; } }
-
-        internal override void FinalPass()
-        {
-            foreach (StaticRow item in _items)
-                item.FinalPass();
-        }
-
-        internal override void LayoutFinalPass()
-        {
-            foreach (StaticRow item in _items)
-                item.LayoutFinalPass();
         }
     }
 

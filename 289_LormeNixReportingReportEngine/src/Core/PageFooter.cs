@@ -58,7 +58,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     default:
                         // Unknown elements are logged at level 4 and skipped, and parsing
                         // continues with the next child.
-                        OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, Resources.EngineResourceHelper.GetResourceString("RDLEngine_PageFooter_UnknownElement"), xNode.Name));
+                        OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, Resources.EngineResourceHelper.GetResourceString(ResourcePrefix + "_UnknownElement"), xNode.Name));
                         break;
                 }
             }
@@ -66,7 +66,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // returns before DynamicHeight gets its default.
             if (_fixedHeight == null)
             {
-                OwnerReport.Log.LogError(8, Resources.EngineResourceHelper.GetResourceString("RDLEngine_PageFooter_RequiredElement"));
+                OwnerReport.Log.LogError(8, Resources.EngineResourceHelper.GetResourceString(ResourcePrefix + "_RequiredElement"));
                 return;
             }
             // Without a DynamicHeight element, the expression is built from the fixed height's
@@ -143,6 +143,34 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			return base.GetRelativeDimension(expression, out isCustomProperty);
 		}
 
+		#region Section hooks
+		/// <summary>
+		/// What a page header (PageHeader) does otherwise: its messages, its calls to the
+		/// renderer, the context its pages give it and where on the page it starts.
+		/// </summary>
+		protected virtual string ResourcePrefix { get { return "RDLEngine_PageFooter"; } }
+
+		protected virtual void RunStart(IPresent ip)
+		{
+			ip.PageFooterStart(this);
+		}
+
+		protected virtual void RunEnd(IPresent ip)
+		{
+			ip.PageFooterEnd(this);
+		}
+
+		protected virtual ReadOnlyCollection<DataContextPart> PageContext(Page page)
+		{
+			return page.FooterContext;
+		}
+
+		protected virtual float SectionTop(Page page, ReportPage reportPage)
+		{
+			return page.BottomOfPage;
+		}
+		#endregion
+
 		#region Run
 		/// <summary>
 		/// Emits the footer once, outside paging. Nothing is produced inside a subreport.
@@ -156,10 +184,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			Report r = ip.Report();
 			// Indicate this function sets total pages and page number
 			r.TotalPages = r.PageNumber = 1;
-            ip.PageFooterStart(this);
+            RunStart(ip);
 			if (_reportItems != null)
 				_reportItems.Run(ip, row);
-            ip.PageFooterEnd(this);
+            RunEnd(ip);
 		}
 
         // Run the page footer for a specified report page
@@ -208,7 +236,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         p.ProcessingHeaderOrFooter = true;      // generating header/footer at this point in time; things like lastrecord 
                         //     in pagebreak and various formatting cares about this.
 
-                        if (p.FooterContext == null)             // if no special FooterContext found use the default
+                        if (PageContext(p) == null)             // if no special FooterContext found use the default
                         {
                             if (lastPageFooterContext == null)
                                 report.DataContexts = savedDataContexts;
@@ -217,13 +245,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         }
                         else
                         {
-                            lastPageFooterContext = p.FooterContext;
+                            lastPageFooterContext = PageContext(p);
                             report.DataContexts = lastPageFooterContext;
                         }
 
                         report.CurrentPage = p;                 // Set the correct page
                         // Need to indicate the location of the body on the Page object
-                        p.YOffset = p.BottomOfPage;             // BottomOfPage includes the bottom margin 
+                        p.YOffset = SectionTop(p, rp);          // the footer: BottomOfPage, which includes the bottom margin
                         p.XOffset = 0;                          // no x offset
                         pages.CurrentPage = p;                  // Make sure the pages datastructure has it as well
                         report.PageNumber = p.PageNumber;       // Update the page number in our environment as well
@@ -276,7 +304,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 ph = Resources.EngineResourceHelper.GetResourceString("DesignerModel_DesignReportPage_DesignName");
 
             return (float)RSize.Evaluate(report, row, _dynamicHeight, RSizeUnit.Points,
-                "RDLEngine_PageFooter_DynamicHeightParseErrorFormat", ph);
+                ResourcePrefix + "_DynamicHeightParseErrorFormat", ph);
         }
 		#endregion
 

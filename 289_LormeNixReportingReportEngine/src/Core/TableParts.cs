@@ -10,38 +10,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The TableColumns of a table: one width per column.
     /// </summary>
     [Serializable]
-    internal class TableColumns : ReportLink
+    internal class TableColumns : ReportLinkList<TableColumn>
     {
-        private readonly List<TableColumn> _items = new List<TableColumn>();
-
         internal TableColumns(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent)
+            : base(reportDefinition, parent, node, "TableColumn", "RDLEngine_TableColumns", (r, p, n) => new TableColumn(r, p, n))
         {
-            foreach (XmlNode xNode in node.ChildNodes)
-            {
-                if (xNode.NodeType != XmlNodeType.Element)
-                    continue;
-                if (xNode.Name == "TableColumn")
-                    _items.Add(new TableColumn(reportDefinition, this, xNode));
-                else
-                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableColumns_UnknownElement"), xNode.Name));
-            }
-            if (_items.Count == 0)
-                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableColumns_RequiredElement"));
-        }
-
-        internal List<TableColumn> Items { get { return _items; } }
-
-        internal override void FinalPass()
-        {
-            foreach (TableColumn column in _items)
-                column.FinalPass();
-        }
-
-        internal override void LayoutFinalPass()
-        {
-            foreach (TableColumn column in _items)
-                column.LayoutFinalPass();
         }
     }
 
@@ -122,49 +95,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The TableRows of a header, footer, group or details part of a table.
     /// </summary>
     [Serializable]
-    internal class TableRows : ReportLink
+    internal class TableRows : ReportLinkList<TableRow>
     {
-        private readonly List<TableRow> _items = new List<TableRow>();
-
         internal TableRows(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent)
+            : base(reportDefinition, parent, node, "TableRow", "RDLEngine_TableRows", (r, p, n) => new TableRow(r, p, n))
         {
-            foreach (XmlNode xNode in node.ChildNodes)
-            {
-                if (xNode.NodeType != XmlNodeType.Element)
-                    continue;
-                if (xNode.Name == "TableRow")
-                    _items.Add(new TableRow(reportDefinition, this, xNode));
-                else
-                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableRows_UnknownElement"), xNode.Name));
-            }
-            if (_items.Count == 0)
-                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRows_RequiredElement"));
-        }
-
-        internal List<TableRow> Items { get { return _items; } }
-
-        internal override void FinalPass()
-        {
-            foreach (TableRow row in _items)
-                row.FinalPass();
-        }
-
-        internal override void LayoutFinalPass()
-        {
-            foreach (TableRow row in _items)
-                row.LayoutFinalPass();
         }
 
         internal void Run(IPresent ip, Row row)
         {
-            foreach (TableRow tableRow in _items)
+            foreach (TableRow tableRow in Items)
                 tableRow.Run(ip, row);
         }
 
         internal void RunPage(Pages pages, Row row)
         {
-            foreach (TableRow tableRow in _items)
+            foreach (TableRow tableRow in Items)
                 tableRow.RunPage(pages, row);
         }
     }
@@ -522,38 +468,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The TableGroups of a table, outermost first.
     /// </summary>
     [Serializable]
-    internal class TableGroups : ReportLink
+    internal class TableGroups : ReportLinkList<TableGroup>
     {
-        private readonly List<TableGroup> _items = new List<TableGroup>();
-
         internal TableGroups(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent)
+            : base(reportDefinition, parent, node, "TableGroup", "RDLEngine_TableGroups", (r, p, n) => new TableGroup(r, p, n))
         {
-            foreach (XmlNode xNode in node.ChildNodes)
-            {
-                if (xNode.NodeType != XmlNodeType.Element)
-                    continue;
-                if (xNode.Name == "TableGroup")
-                    _items.Add(new TableGroup(reportDefinition, this, xNode));
-                else
-                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableGroups_UnknownElement"), xNode.Name));
-            }
-            if (_items.Count == 0)
-                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableGroups_RequiredElement"));
-        }
-
-        internal List<TableGroup> Items { get { return _items; } }
-
-        internal override void FinalPass()
-        {
-            foreach (TableGroup group in _items)
-                group.FinalPass();
-        }
-
-        internal override void LayoutFinalPass()
-        {
-            foreach (TableGroup group in _items)
-                group.LayoutFinalPass();
         }
     }
 

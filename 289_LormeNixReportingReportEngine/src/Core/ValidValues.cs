@@ -50,33 +50,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 }
             }
 
-            if (!HasSource(_valuesSourceType))
-            {
-                if (_standardValueListReference != null)
-                    _valuesSourceType = ValueSourceType.StandardValueList;
-                else if (_dataSetReference != null)
-                    _valuesSourceType = ValueSourceType.DataSet;
-                else if (_parameterValues != null)
-                    _valuesSourceType = ValueSourceType.Internal;
-                else if (!string.IsNullOrWhiteSpace(_embeddedListName))
-                    _valuesSourceType = ValueSourceType.EmbeddedValueList;
-                else
-                    _valuesSourceType = ValueSourceType.None;
-            }
+            _valuesSourceType = ValueSources.Resolve(_valuesSourceType, _parameterValues, _dataSetReference, _standardValueListReference, _embeddedListName);
             if (_valuesSourceType == ValueSourceType.None && node.HasChildNodes)
                 OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_ValidValues_RequiredElement"));
-        }
-
-        private bool HasSource(ValueSourceType sourceType)
-        {
-            switch (sourceType)
-            {
-                case ValueSourceType.Internal: return _parameterValues != null;
-                case ValueSourceType.DataSet: return _dataSetReference != null;
-                case ValueSourceType.StandardValueList: return _standardValueListReference != null;
-                case ValueSourceType.EmbeddedValueList: return !string.IsNullOrWhiteSpace(_embeddedListName);
-                default: return false;
-            }
         }
 
         #region Properties
@@ -176,6 +152,29 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     break;
             }
             writer.WriteEndElement();
+        }
+    }
+
+    /// <summary>
+    /// Where the values of a parameter's default or valid values come from: the source type
+    /// written, when its source is there; else the source present, in the order standard list,
+    /// data set, values written, embedded list; else None.
+    /// </summary>
+    internal static class ValueSources
+    {
+        internal static ValueSourceType Resolve(ValueSourceType given, object internalValues, object dataSetReference, object standardValueListReference, string embeddedListName)
+        {
+            bool embedded = !string.IsNullOrWhiteSpace(embeddedListName);
+            if ((given == ValueSourceType.Internal && internalValues != null) || (given == ValueSourceType.DataSet && dataSetReference != null)
+                || (given == ValueSourceType.StandardValueList && standardValueListReference != null) || (given == ValueSourceType.EmbeddedValueList && embedded))
+                return given;
+            if (standardValueListReference != null)
+                return ValueSourceType.StandardValueList;
+            if (dataSetReference != null)
+                return ValueSourceType.DataSet;
+            if (internalValues != null)
+                return ValueSourceType.Internal;
+            return embedded ? ValueSourceType.EmbeddedValueList : ValueSourceType.None;
         }
     }
 }
