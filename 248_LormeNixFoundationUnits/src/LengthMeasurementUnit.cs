@@ -58,5 +58,11 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("in", "\"")]
         [ConversionFactor(39.37007874015748)]
         Inches,
+        /// <summary>
+        /// Sixteenths of an inch, for small lengths shown as a plain count.
+        /// </summary>
+        [UnitSymbol("sixteenth")]
+        [ConversionFactor(629.9212598425197)]
+        Sixteenths,
     }
 }

@@ -154,18 +154,38 @@ namespace LormeNix.Reporting.SystemHelper
             writer.WriteEndElement();
         }
 
-        public static void WriteGuidElement(XmlWriter writer, string name, Guid value)
+        public static void WriteGuidElement(this XmlWriter writer, string name, Guid value)
         {
             writer.WriteElementString(name, value.ToString());
         }
 
-        public static void WriteNullableGuidElement(XmlWriter writer, string name, Guid? value)
+        public static void WriteNullableGuidElement(this XmlWriter writer, string name, Guid? value)
         {
             if (value.HasValue)
                 WriteGuidElement(writer, name, value.Value);
         }
 
-        public static void WritePopulatedStringElement(XmlWriter writer, string name, string value)
+        /// <summary>Written only when there is a value, as int.TryParse reads it back.</summary>
+        public static void WriteNullableIntElement(this XmlWriter writer, string name, int? value)
+        {
+            if (value.HasValue)
+                writer.WriteElementString(name, ToText(value.Value));
+        }
+
+        /// <summary>Written only when there is a value, as bool.TryParse reads it back.</summary>
+        public static void WriteNullableBoolElement(this XmlWriter writer, string name, bool? value)
+        {
+            if (value.HasValue)
+                writer.WriteElementString(name, value.Value.ToString());
+        }
+
+        /// <summary>The dictionary as DeserialiseDictionary reads it.</summary>
+        public static void WriteValueDictionary<TKey, TValue>(this XmlWriter writer, string dictionaryName, string keyName, string valueName, IDictionary<TKey, TValue> dictionary)
+        {
+            SerialiseDictionary(writer, dictionaryName, keyName, valueName, dictionary);
+        }
+
+        public static void WritePopulatedStringElement(this XmlWriter writer, string name, string value)
         {
             if (!string.IsNullOrEmpty(value))
                 writer.WriteElementString(name, value);
@@ -175,9 +195,12 @@ namespace LormeNix.Reporting.SystemHelper
 
         #region Reading XmlReader
 
+        /// <summary>A reader over the XML, standing on its root element.</summary>
         public static XmlReader ReadXmlString(string xml)
         {
-            return XmlReader.Create(new StringReader(xml ?? string.Empty));
+            XmlReader reader = XmlReader.Create(new StringReader(xml ?? string.Empty));
+            reader.MoveToContent();
+            return reader;
         }
 
         /// <summary>Moves to the document's root element; false when there is none.</summary>
@@ -204,17 +227,22 @@ namespace LormeNix.Reporting.SystemHelper
             return false;
         }
 
-        /// <summary>The text of the current element; the reader moves past it.</summary>
+        /// <summary>
+        /// The text of the current element. The reader is left on the element's end tag (on the
+        /// element itself when it is empty), so that a following Read moves to its next sibling.
+        /// </summary>
         public static string ReadElementAsText(this XmlReader reader)
         {
             reader.MoveToContent();
-            return reader.IsEmptyElement ? ReadEmpty(reader) : reader.ReadElementContentAsString();
-        }
-
-        private static string ReadEmpty(XmlReader reader)
-        {
-            reader.Read();
-            return string.Empty;
+            if (reader.IsEmptyElement)
+                return string.Empty;
+            StringBuilder text = new StringBuilder();
+            while (reader.Read() && reader.NodeType != XmlNodeType.EndElement)
+            {
+                if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA || reader.NodeType == XmlNodeType.Whitespace || reader.NodeType == XmlNodeType.SignificantWhitespace)
+                    text.Append(reader.Value);
+            }
+            return text.ToString();
         }
 
         public static bool TryReadGuid(XmlReader reader, ref Guid value)
@@ -227,7 +255,7 @@ namespace LormeNix.Reporting.SystemHelper
             return false;
         }
 
-        public static void SkipXmlElement(XmlReader reader)
+        public static void SkipXmlElement(this XmlReader reader)
         {
             reader.Skip();
         }
