@@ -67,7 +67,8 @@ namespace BCUnits
             Ones = Zero,
             SIX = Mega,
             Six = Mega,
-            tens = 1
+            tens = 1,
+            Inch = Zero
         };
         [Serializable]
         public enum UnitsType
@@ -213,7 +214,8 @@ namespace BCUnits
             US_Force_lbf = kLBSFmt,
             US_Slope = kRiseOver12,
             pressure = kPSFFmt,
-            psi = kPSIFmt
+            psi = kPSIFmt,
+            US = kImpFtWInchesFmt
 
         };
 

@@ -5,7 +5,7 @@ using QualaRio.Plies;
 using BCGenericAPI;
 using AlveRen;
 using BCSendToBCCalcWeb;
-using DordatixDesignEngine.Interfaces;
+using BoiseDesignEngine.Interfaces;
 using CSUtil;
 using Lormenix.Datatypes;
 using Lormenix.Design;
@@ -19,6 +19,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using ReportDetails = Lormenix.Design.ReportDetails;
 
 namespace RallaVia
 {

@@ -66,7 +66,7 @@ namespace RallaVia
 
             internal BDEPatternInfo(IConcentratedConnection conn)
             {
-                List<Tuple<double, string>> dimList = ConnectionNotesUtil.GetDimensions(conn);
+                List<Tuple<double, string>> dimList = ConnectionNotesUtil.GetDimensions(conn, false);
                 // Select is lazy, so each enumeration of Dimensions builds new BDEDimension
                 // objects from dimList; the list itself is read only once here.
                 Dimensions = dimList.Select(x => new BDEDimension(x.Item2, x.Item1));

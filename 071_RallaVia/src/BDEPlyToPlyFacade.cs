@@ -210,7 +210,7 @@ namespace RallaVia
         {
             internal BDESpanningPatternInfo(IFullLengthConnection conn, BDEPlyToPlyParameters param)
             {
-                LoadingTypeEnum loadingType = param.possibilities.GetLoadingType();
+                AlveRen.ConnectionResults.LoadingTypeEnum loadingType = param.possibilities.GetLoadingType();
                 // The dimensions depend on the loading type of the full-length load and on the
                 // member's total depth.
                 List<ConnectionNotesUtil.ConnectionDimension> dimensions = ConnectionNotesUtil.GetDimensions(conn, loadingType, param.helper.memberProduct.TotalDepth(false), false);

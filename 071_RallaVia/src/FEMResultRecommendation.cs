@@ -24,7 +24,7 @@ namespace RallaVia
             this.Bucket = apiRecommendation.nBucket;
             this.ExpectedFrequency = apiRecommendation.dExpectedFrequency;
             this.MaximumNodalDisplacement = apiRecommendation.dMaxNodalDisplacement;
-            this.Type = apiRecommendation.type;
+            this.Type = (BoiseDesignEngine.Interfaces.RecommendationType)apiRecommendation.type;
         }
     }
 

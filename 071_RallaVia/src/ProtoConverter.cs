@@ -1,5 +1,5 @@
 using AlveRen;
-using AlveRen.AnalysisProblems;
+using static AlveRen.AnalysisProblems;
 using AlveRen.BCCalcAPIErrors;
 using AlveRen.BoiseDesignEngine;
 using QualaRio;
@@ -66,7 +66,7 @@ namespace RallaVia
         /// The payload passed in becomes the single member of the single folder. Later writes
         /// modify that same object.
         /// </summary>
-        internal ProtoConverter(ref MemberPayload memberPayload, bool bHorizontal, AnalysisProblems.DesignMethodologyEnum designMethodology)
+        internal ProtoConverter(ref MemberPayload memberPayload, bool bHorizontal, AnalysisProblems.DesignMethodologyEnum designMethodology = AnalysisProblems.DesignMethodologyEnum.IBC)
         {
             // Windows-1252 encoding, set statically and shared by all instances.
             _encoding = System.Text.Encoding.GetEncoding(1252);
@@ -97,7 +97,7 @@ namespace RallaVia
             if (product == null)
                 throw new System.ArgumentNullException(nameof(product));
 
-            _memberPayload.usageCategoryEnum = horizontalMemberPayload.UsageCategory;
+            _memberPayload.usageCategoryEnum = (AlveRen.MemberPayload.UsageCategoryEnum)horizontalMemberPayload.UsageCategory;
             _payloadHeader.analysisProblem.designMethodEnum = _designMethodology;
             _payloadHeader.analysisProblem.folderColl[0].name = "a level";
 

@@ -14,12 +14,13 @@ using LormeNix.Support;
 using DesignNoteMessageType = Lormenix.Design.DesignNoteMessageType;
 using Product = AlveRen.Product;
 using Support = AlveRen.Support;
+using ConnectorInformation = AlveRen.ConnectorInformation;
 using LoadType = LormeNix.LoadingDefinitions.LoadType;
 using BCSendToBCCalcWeb;
 
 namespace RallaVia
 {
-    using DordatixDesignEngine = global::DordatixDesignEngine.Interfaces;
+    using DordatixDesignEngine = global::BoiseDesignEngine.Interfaces;
 
     /// <summary>
     /// Converts framing-application member, wall and floor inputs into calculation-engine payloads,
@@ -1447,7 +1448,7 @@ namespace RallaVia
             }
             else
             {
-                bcFloorMember.structuralType = linElement.StructuralType; 
+                bcFloorMember.structuralType = (AlveRen.StructuralType)linElement.StructuralType; 
             }
             bcFloorMember.GUID = CSUtil.StringUtil.GetByteArrayFromString(linElement.Reference);
             bcFloorMember.memberPayload = bcMemberPayload;

@@ -35,5 +35,21 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kip")]
         [ConversionFactor(0.000224808944)]
         Kips,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("lb")]
+        [ConversionFactor(0.224808944)]
+        PoundForce,
+        [UnitSymbol("kip")]
+        [ConversionFactor(0.000224808944)]
+        KiloPoundForce,
+        [UnitSymbol("N")]
+        [ConversionFactor(1)]
+        Newtons,
+        [UnitSymbol("kN")]
+        [ConversionFactor(0.001)]
+        Kilonewton,
+        [UnitSymbol("lb")]
+        [ConversionFactor(0.224808944)]
+        PoundsForce,
     }
 }

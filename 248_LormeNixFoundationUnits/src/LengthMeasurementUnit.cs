@@ -58,5 +58,15 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("in", "\"")]
         [ConversionFactor(39.37007874015748)]
         Inches,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        Meters,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        InchDecimal,
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        MillimeterDecimal,
     }
 }

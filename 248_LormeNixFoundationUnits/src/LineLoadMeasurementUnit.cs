@@ -51,5 +51,12 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kip/in")]
         [ConversionFactor(0.055996840057116776)]
         KipsPerInch,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("lb/ft")]
+        [ConversionFactor(671.9620806854014)]
+        PoundForcePerFoot,
+        [UnitSymbol("lb/in")]
+        [ConversionFactor(55.99684005711678)]
+        PoundForcePerInch,
     }
 }

@@ -34,6 +34,16 @@ namespace LormeNix.Foundation.Units
 
         [UnitSymbol("lb ft")]
         [ConversionFactor(0.2248089428601806)]
-        PoundsFeet
+        PoundsFeet,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        FootPounds,
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        FootPound,
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        PoundForceFoot,
     }
 }

@@ -60,6 +60,19 @@ namespace LormeNix.Foundation.Units
 
         [UnitSymbol("N/mm²")]
         [ConversionFactor(0.000001)]
-        NewtonPerMillimeterSquare
+        NewtonPerMillimeterSquare,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("lb/in²")]
+        [ConversionFactor(0.000145037737871551199511422)]
+        PoundForcePerSquareInch,
+        [UnitSymbol("lb/in²")]
+        [ConversionFactor(0.000145037737871551199511422)]
+        PoundsForcePerSquareInch,
+        [UnitSymbol("lb/in²")]
+        [ConversionFactor(0.000145037737871551199511422)]
+        PoundPerSquareInch,
+        [UnitSymbol("kPa")]
+        [ConversionFactor(0.001)]
+        KilopascalsAbsolute,
     }
 }

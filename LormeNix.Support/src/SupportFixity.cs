@@ -13,5 +13,7 @@ namespace LormeNix.Support
         NoneFree,
         NoneXFree,
         EndFixed,
+        // A support fixed against rotation, which the member design engine (part 071) does not design.
+        Fixed,
     }
 }

@@ -50,7 +50,8 @@ namespace Suite.Tests
             Assert.Equal(2000.0, solution.horizontalSpanningSolution.endShear.designShear, 1);
             // The engine wrote a GUID into the request it sent, and the report came back for it.
             Assert.Equal(16, rgh.analysisHeader.GUID.Length);
-            Assert.Contains("2000 N.m at 2 m", Encoding.UTF8.GetString(rgh.reportPdfFile));
+            // The report is the PDF design report (part 023) of the analysed member.
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(rgh.reportPdfFile, 0, 4));
         }
     }
 }

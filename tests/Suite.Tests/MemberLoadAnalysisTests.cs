@@ -38,6 +38,25 @@ namespace Suite.Tests
             public IEnumerable<INode> DefaultNodes { get; private set; }
             public float Start(LengthMeasurementUnit unit) { return UnitsAPI.Convert(start, LengthMeasurementUnit.Feet, unit); }
             public float End(LengthMeasurementUnit unit) { return UnitsAPI.Convert(end, LengthMeasurementUnit.Feet, unit); }
+            // What a design engine also reads of a bearing; the analysis reads none of it.
+            public SupportType Type { get { return SupportType.WallAnalog; } }
+            public SupportCondition Condition { get { return SupportCondition.None; } }
+            public SupportConfigurationType Configuration { get { return SupportConfigurationType.Flush; } }
+            public SupportFixity Fixity { get { return SupportFixity.Pinned; } }
+            public BearingLengthCondition BearingCondition { get { return BearingLengthCondition.Expected; } }
+            public CompressiveStrengthType CompressiveStrength { get { return CompressiveStrengthType.User; } }
+            public SupportMaterialType MaterialType { get { return SupportMaterialType.Unknown; } }
+            public string MaterialTypeDescription { get { return null; } }
+            public bool MaterialStrengthParallel { get { return false; } }
+            public bool SupportStrengthFromMaterial { get { return false; } }
+            public bool DesignOnSupporting { get { return false; } }
+            public bool SeatLengthIsUserDefined { get { return false; } }
+            public string ConnectorManuf { get { return null; } }
+            public string ConnectorName { get { return null; } }
+            public ConnectorInformation Connector { get { return null; } }
+            public float NotchingHeight(LengthMeasurementUnit unit) { return 0f; }
+            public float WallWidth(LengthMeasurementUnit unit) { return 0f; }
+            public float Strength(PressureMeasurementUnit unit) { return 0f; }
         }
 
         private static INode At(float location, SupportFixity fixity = SupportFixity.Pinned, bool tiedDown = false)
@@ -64,6 +83,10 @@ namespace Suite.Tests
             public float End(LengthMeasurementUnit unit) { return end; }
             public float StartMagnitude(ForceMeasurementUnit force, LengthMeasurementUnit length) { return startMagnitude; }
             public float EndMagnitude(ForceMeasurementUnit force, LengthMeasurementUnit length) { return endMagnitude; }
+            public LoadApplication LoadApplication { get { return null; } }
+            public string Source { get { return null; } }
+            public string SourceID { get { return null; } }
+            public string UserLoadNote { get { return null; } }
         }
 
         private sealed class PointLoad : IConcentratedLoad
@@ -75,6 +98,10 @@ namespace Suite.Tests
             public LoadApplicationDirection Direction { get { return LoadApplicationDirection.Vertical; } }
             public float Location(LengthMeasurementUnit unit) { return location; }
             public float Magnitude(ForceMeasurementUnit unit) { return magnitude; }
+            public LoadApplication LoadApplication { get { return null; } }
+            public string Source { get { return null; } }
+            public string SourceID { get { return null; } }
+            public string UserLoadNote { get { return null; } }
         }
 
         private sealed class Loads : ILoadingContainer
@@ -83,6 +110,10 @@ namespace Suite.Tests
             public Loads(params object[] loads) { this.loads = loads; }
             public IEnumerable<IConcentratedLoad> GetConcentratedLoads() { return loads.OfType<IConcentratedLoad>(); }
             public IEnumerable<IDistributedLoad> GetDistributedLoads() { return loads.OfType<IDistributedLoad>(); }
+            public IEnumerable<IConcentratedLoad> GetAlternateAxisConcentratedLoads() { return Enumerable.Empty<IConcentratedLoad>(); }
+            public IEnumerable<IDistributedLoad> GetAlternateAxisDistributedLoads() { return Enumerable.Empty<IDistributedLoad>(); }
+            public IEnumerable<IAxialLoad> GetAxialLoads() { return Enumerable.Empty<IAxialLoad>(); }
+            public float DefaultSpacing(LengthMeasurementUnit unit) { return 0f; }
         }
 
         private static List<LoadingResult<LoadFragmentIdentifier, AnalysisSolution>> Analyse(float length, IEnumerable<ISupport> supports, ILoadingContainer loads,

@@ -17,5 +17,27 @@ namespace LormeNix.LoadingDefinitions
         MovingRoofLoad,
         Snow,
         Wind,
+        // Further types that the member design engine (part 071) checks or maps to the
+        // calculation's load components.
+        SelfWeight,
+        RoofSpaceLive,
+        DecktopInfillWall,
+        SnowMaterial,
+        SnowSlide,
+        SnowDrift,
+        BleedingLevel,
+        BouncingLevel,
+        NotApplicable,
+        Uniformly_Distributed,
+        Base,
+        Point,
+        ForceEstimated,
+        ForceAdjusted,
+        Reaction,
+        PM_Dead,
+        PM_Live,
+        PM_RoofLive,
+        PM_Snow,
+        PM_Wind,
     }
 }

@@ -398,6 +398,9 @@ namespace AlveRen {
 			System = 6,
 			[ProtoEnum(Name = @"Other", Value = 7)]
 			Other = 7,
+			CT_BOLT = 8,
+			CT_NAIL = 9,
+			CT_SCREW = 10,
 		}
 
 		/// <summary>
@@ -437,7 +440,11 @@ namespace AlveRen {
 			kHangerCullen = 2,
 
 			[ProtoEnum(Name=@"kHangerNeutral", Value=99)]
-			kHangerNeutral = 99
+			kHangerNeutral = 99,
+			None = 100,
+			Other = 101,
+			Simpson = 102,
+			USP = 103,
 		}
 
 		/// <summary>

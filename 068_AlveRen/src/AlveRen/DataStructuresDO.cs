@@ -105,7 +105,11 @@ namespace AlveRen
       [ProtoBuf.ProtoEnumAttribute(Name=@"UniformLinear", Value=8388616)]
       UniformLinear = 8388616,
       [ProtoBuf.ProtoEnumAttribute(Name=@"UniformPsf", Value=8388617)]
-      UniformPsf = 8388617
+      UniformPsf = 8388617,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"POINT_LOAD", Value=8388618)]
+      POINT_LOAD = 8388618,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"STANDARD_MEMBER_LOAD", Value=8388619)]
+      STANDARD_MEMBER_LOAD = 8388619,
     }
   
     /// <summary>
@@ -331,7 +335,11 @@ namespace AlveRen
       [ProtoBuf.ProtoEnumAttribute(Name=@"AREA", Value=3)]
       AREA = 3,
       [ProtoBuf.ProtoEnumAttribute(Name=@"TOP", Value=4)]
-      TOP = 4
+      TOP = 4,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"BOTTOM_SIDE", Value=5)]
+      BOTTOM_SIDE = 5,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"TOP_SIDE", Value=6)]
+      TOP_SIDE = 6,
     }
   
     /// <summary>
@@ -376,7 +384,11 @@ namespace AlveRen
       [ProtoBuf.ProtoEnumAttribute(Name=@"Calculator", Value=106)]
       Calculator = 106,
       [ProtoBuf.ProtoEnumAttribute(Name=@"SPE", Value=107)]
-      SPE = 107
+      SPE = 107,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SourceLormenixFramer", Value=108)]
+      SourceLormenixFramer = 108,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"BCCalcStandAlone", Value=109)]
+      BCCalcStandAlone = 109,
     }
   
     /// <summary>
@@ -479,6 +491,8 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"ST_OpeningHeader", Value=52)]
       ST_OpeningHeader = 52,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"FLOOR_LINEAR_GIRDER", Value=53)]
+      FLOOR_LINEAR_GIRDER = 53,
     }
   
     /// <summary>
@@ -492,6 +506,8 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"SLOPE", Value=1)]
       SLOPE = 1,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"UNITS_NATTER", Value=2)]
+      UNITS_NATTER = 2,
     }
   
     /// <summary>
@@ -541,7 +557,13 @@ namespace AlveRen
       [ProtoBuf.ProtoEnumAttribute(Name=@"USER_DEFINED", Value=4)]
       USER_DEFINED = 4,
       [ProtoBuf.ProtoEnumAttribute(Name=@"verticalWall", Value=5)]
-      verticalWall = 5
+      verticalWall = 5,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"GATHERED", Value=6)]
+      GATHERED = 6,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SLOPED", Value=7)]
+      SLOPED = 7,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SLOPED_TO_POINT", Value=8)]
+      SLOPED_TO_POINT = 8,
     }
   
     /// <summary>
@@ -583,5 +605,25 @@ namespace AlveRen
             
       [ProtoBuf.ProtoEnumAttribute(Name=@"WVC_ROTATEDSTUDS", Value=10)]
       WVC_ROTATEDSTUDS = 10,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"BeamPocket", Value=11)]
+      BeamPocket = 11,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"BrickLedge", Value=12)]
+      BrickLedge = 12,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"Corner", Value=13)]
+      Corner = 13,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"LvlPlatesDontMatch", Value=14)]
+      LvlPlatesDontMatch = 14,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"MultiLevelWall", Value=15)]
+      MultiLevelWall = 15,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"MultiSlopedWall", Value=16)]
+      MultiSlopedWall = 16,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"OutOfPlaneHeader", Value=17)]
+      OutOfPlaneHeader = 17,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"RotatedStudOrJack", Value=18)]
+      RotatedStudOrJack = 18,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"SlopesDontMatch", Value=19)]
+      SlopesDontMatch = 19,
+      [ProtoBuf.ProtoEnumAttribute(Name=@"WallJunction", Value=20)]
+      WallJunction = 20,
     }
 }

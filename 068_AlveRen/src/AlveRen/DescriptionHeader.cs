@@ -188,7 +188,11 @@ namespace AlveRen
       [global::ProtoBuf.ProtoEnum(Name=@"specialCombinations", Value=2)]
       specialCombinations = 2,
       [global::ProtoBuf.ProtoEnum(Name=@"allCombinations", Value=3)]
-      allCombinations = 3
+      allCombinations = 3,
+      [global::ProtoBuf.ProtoEnum(Name=@"Disable", Value=4)]
+      Disable = 4,
+      [global::ProtoBuf.ProtoEnum(Name=@"Enable", Value=5)]
+      Enable = 5,
     }
 
     /// <summary>
@@ -758,7 +762,33 @@ namespace AlveRen
       [global::ProtoBuf.ProtoEnum(Name=@"eDM_LSD_ASCE710_RIGID", Value=64)]
       eDM_LSD_ASCE710_RIGID = 64,
       [global::ProtoBuf.ProtoEnum(Name=@"NBCC2010", Value=65)]
-      NBCC2010 = 65
+      NBCC2010 = 65,
+      [global::ProtoBuf.ProtoEnum(Name=@"ASCE7_16_ASD_WOOD", Value=66)]
+      ASCE7_16_ASD_WOOD = 66,
+      [global::ProtoBuf.ProtoEnum(Name=@"BCBC19_NBCC20", Value=67)]
+      BCBC19_NBCC20 = 67,
+      [global::ProtoBuf.ProtoEnum(Name=@"IBC", Value=68)]
+      IBC = 68,
+      [global::ProtoBuf.ProtoEnum(Name=@"LSD_NBCC_1995", Value=69)]
+      LSD_NBCC_1995 = 69,
+      [global::ProtoBuf.ProtoEnum(Name=@"LSD_NBCC_2005", Value=70)]
+      LSD_NBCC_2005 = 70,
+      [global::ProtoBuf.ProtoEnum(Name=@"LSD_NBCC_2010", Value=71)]
+      LSD_NBCC_2010 = 71,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22", Value=72)]
+      NDS22 = 72,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22_NBCC15", Value=73)]
+      NDS22_NBCC15 = 73,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22_NBCC20", Value=74)]
+      NDS22_NBCC20 = 74,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22_NFOPA_TJ11", Value=75)]
+      NDS22_NFOPA_TJ11 = 75,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22_NFOPA_TJ11_NBCC20", Value=76)]
+      NDS22_NFOPA_TJ11_NBCC20 = 76,
+      [global::ProtoBuf.ProtoEnum(Name=@"NDS22_NFOPA_TJ11_NBCC22", Value=77)]
+      NDS22_NFOPA_TJ11_NBCC22 = 77,
+      [global::ProtoBuf.ProtoEnum(Name=@"SBCBC15_NBCC15", Value=78)]
+      SBCBC15_NBCC15 = 78,
     }
 
     private global::ProtoBuf.IExtension extensionObject;

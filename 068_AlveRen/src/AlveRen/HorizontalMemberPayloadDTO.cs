@@ -562,7 +562,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"CONNECTOR_ATTACHMENT", Value = 0)]
                 CONNECTOR_ATTACHMENT = 0,
                 [global::ProtoBuf.ProtoEnum(Name = @"BIRDS_MOUTH_CUT", Value = 1)]
-                BIRDS_MOUTH_CUT = 1
+                BIRDS_MOUTH_CUT = 1,
+                [global::ProtoBuf.ProtoEnum(Name=@"None", Value=2)]
+                None = 2,
             }
 
             [global::ProtoBuf.ProtoContract(Name = @"SquareCutEnum")]
@@ -572,7 +574,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"PLUMB_CUT", Value = 0)]
                 PLUMB_CUT = 0,
                 [global::ProtoBuf.ProtoEnum(Name = @"SQUARE_CUT", Value = 1)]
-                SQUARE_CUT = 1
+                SQUARE_CUT = 1,
+                [global::ProtoBuf.ProtoEnum(Name=@"None", Value=2)]
+                None = 2,
             }
 
             public EndCut() { }
@@ -769,7 +773,9 @@ namespace AlveRen
                 [global::ProtoBuf.ProtoEnum(Name = @"FULLY_UNBRACED", Value = 4)]
                 FULLY_UNBRACED = 4,
                 [global::ProtoBuf.ProtoEnum(Name = @"BRACED_AT_BEARING_POINT", Value = 5)]
-                BRACED_AT_BEARING_POINT = 5
+                BRACED_AT_BEARING_POINT = 5,
+                [global::ProtoBuf.ProtoEnum(Name=@"MEMBER_BRACING_TYPE_EFFECTIVE_TS150", Value=6)]
+                MEMBER_BRACING_TYPE_EFFECTIVE_TS150 = 6,
             }
 
             public HorizontalBracingDetails() { }

@@ -335,6 +335,28 @@ namespace AlveRen {
     [global::ProtoBuf.ProtoEnum(Name = @"WINDWARD_DIRECTIONAL", Value = 230)]
     WINDWARD_DIRECTIONAL = 230,
     [global::ProtoBuf.ProtoEnum(Name = @"WIND_NONWALL", Value = 231)]
-    WIND_NONWALL = 231
+    WIND_NONWALL = 231,
+    [global::ProtoBuf.ProtoEnum(Name=@"BASE", Value=232)]
+    BASE = 232,
+    [global::ProtoBuf.ProtoEnum(Name=@"OTHER", Value=233)]
+    OTHER = 233,
+    [global::ProtoBuf.ProtoEnum(Name=@"PM_DEAD", Value=234)]
+    PM_DEAD = 234,
+    [global::ProtoBuf.ProtoEnum(Name=@"PM_LIVE", Value=235)]
+    PM_LIVE = 235,
+    [global::ProtoBuf.ProtoEnum(Name=@"PM_ROOFLIVE", Value=236)]
+    PM_ROOFLIVE = 236,
+    [global::ProtoBuf.ProtoEnum(Name=@"PM_SNOW", Value=237)]
+    PM_SNOW = 237,
+    [global::ProtoBuf.ProtoEnum(Name=@"PM_WIND", Value=238)]
+    PM_WIND = 238,
+    [global::ProtoBuf.ProtoEnum(Name=@"POINT_AXIAL", Value=239)]
+    POINT_AXIAL = 239,
+    [global::ProtoBuf.ProtoEnum(Name=@"REACTION", Value=240)]
+    REACTION = 240,
+    [global::ProtoBuf.ProtoEnum(Name=@"SPECIES", Value=241)]
+    SPECIES = 241,
+    [global::ProtoBuf.ProtoEnum(Name=@"UNIFORM", Value=242)]
+    UNIFORM = 242,
   }
 }

@@ -23,5 +23,11 @@ namespace AlveRen {
     COMPUTED_AS_REACTION = 4,
     [global::ProtoBuf.ProtoEnum(Name = @"AUTOMATIC_HOLE_LOAD", Value = 5)]
     AUTOMATIC_HOLE_LOAD = 5,
+    [global::ProtoBuf.ProtoEnum(Name=@"ASTM", Value=6)]
+    ASTM = 6,
+    [global::ProtoBuf.ProtoEnum(Name=@"TRANSFER", Value=7)]
+    TRANSFER = 7,
+    [global::ProtoBuf.ProtoEnum(Name=@"USER_DEFINED", Value=8)]
+    USER_DEFINED = 8,
   }
 }

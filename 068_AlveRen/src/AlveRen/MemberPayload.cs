@@ -477,7 +477,33 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name = @"kUnknown", Value = 33)]
             kUnknown = 33,
             [global::ProtoBuf.ProtoEnum(Name = @"masonry_column", Value = 34)]
-            masonry_column = 34
+            masonry_column = 34,
+            [global::ProtoBuf.ProtoEnum(Name=@"Blocking", Value=35)]
+            Blocking = 35,
+            [global::ProtoBuf.ProtoEnum(Name=@"Columns", Value=36)]
+            Columns = 36,
+            [global::ProtoBuf.ProtoEnum(Name=@"DroppedBeam", Value=37)]
+            DroppedBeam = 37,
+            [global::ProtoBuf.ProtoEnum(Name=@"FloorBeams", Value=38)]
+            FloorBeams = 38,
+            [global::ProtoBuf.ProtoEnum(Name=@"Headers", Value=39)]
+            Headers = 39,
+            [global::ProtoBuf.ProtoEnum(Name=@"Joist", Value=40)]
+            Joist = 40,
+            [global::ProtoBuf.ProtoEnum(Name=@"RIM", Value=41)]
+            RIM = 41,
+            [global::ProtoBuf.ProtoEnum(Name=@"Rafters", Value=42)]
+            Rafters = 42,
+            [global::ProtoBuf.ProtoEnum(Name=@"Rims", Value=43)]
+            Rims = 43,
+            [global::ProtoBuf.ProtoEnum(Name=@"RoofBeam", Value=44)]
+            RoofBeam = 44,
+            [global::ProtoBuf.ProtoEnum(Name=@"SimpleHips", Value=45)]
+            SimpleHips = 45,
+            [global::ProtoBuf.ProtoEnum(Name=@"Trimmers", Value=46)]
+            Trimmers = 46,
+            [global::ProtoBuf.ProtoEnum(Name=@"WallHeaders", Value=47)]
+            WallHeaders = 47,
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"MultiPlyFastenerTypeEnum")]
@@ -548,6 +574,8 @@ namespace AlveRen
             IF_High = 2,
             [global::ProtoBuf.ProtoEnum(Name = @"IF_Post_disaster", Value = 3)]
             IF_Post_disaster = 3,
+            [global::ProtoBuf.ProtoEnum(Name=@"OS__STANDARD_OCCUPANCY", Value=4)]
+            OS__STANDARD_OCCUPANCY = 4,
         }
 
         /// <summary>
@@ -563,6 +591,10 @@ namespace AlveRen
             PN_Part4 = 4,
             [global::ProtoBuf.ProtoEnum(Name = @"PN_Part9", Value = 9)]
             PN_Part9 = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"HD210", Value=10)]
+            HD210 = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"HD28", Value=11)]
+            HD28 = 11,
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"TerrainEnum")]
@@ -622,7 +654,9 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name = @"OPTIMISED", Value = 10)]
             OPTIMISED = 10,
             [global::ProtoBuf.ProtoEnum(Name = @"VALID", Value = 11)]
-            VALID = 11
+            VALID = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"Failed", Value=12)]
+            Failed = 12,
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"LoadsTabViewEnum")]

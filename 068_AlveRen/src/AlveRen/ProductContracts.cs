@@ -84,7 +84,9 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"SideStructuralOutside", Value = 10)]
         SideStructuralOutside = 10,
         [global::ProtoBuf.ProtoEnum(Name = @"TopLocation", Value = 11)]
-        TopLocation = 11
+        TopLocation = 11,
+        [global::ProtoBuf.ProtoEnum(Name=@"PRIMARYDIRECT", Value=12)]
+        PRIMARYDIRECT = 12,
     }
 
     /// <summary>
@@ -147,6 +149,8 @@ namespace AlveRen
         UK_Stud_Oval_Head = 25,
         [global::ProtoBuf.ProtoEnum(Name = @"TIMBER_RIVET", Value = 26)]
         TIMBER_RIVET = 26,
+        [global::ProtoBuf.ProtoEnum(Name=@"NoConnection", Value=27)]
+        NoConnection = 27,
     }
 
     /// <summary>
@@ -221,7 +225,9 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"BiDirectional", Value = 3)]
         BiDirectional = 3,
         [global::ProtoBuf.ProtoEnum(Name = @"UniDirectional", Value = 4)]
-        UniDirectional = 4
+        UniDirectional = 4,
+        [global::ProtoBuf.ProtoEnum(Name=@"ECCENTRICY_CALC", Value=5)]
+        ECCENTRICY_CALC = 5,
     }
     /// <summary>
     /// The member name RT_Sheating is also its wire name. Renaming it changes the name used in
@@ -405,8 +411,29 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"VerticalAreaLoad", Value = 66)]
         VerticalAreaLoad = 66,
         [global::ProtoBuf.ProtoEnum(Name = @"VerticalMemberLoad", Value = 67)]
-        VerticalMemberLoad = 67
-
+        VerticalMemberLoad = 67,
+        [global::ProtoBuf.ProtoEnum(Name=@"ALT_POINT", Value=68)]
+        ALT_POINT = 68,
+        [global::ProtoBuf.ProtoEnum(Name=@"ALT_UNIFORM", Value=69)]
+        ALT_UNIFORM = 69,
+        [global::ProtoBuf.ProtoEnum(Name=@"Distributed", Value=70)]
+        Distributed = 70,
+        [global::ProtoBuf.ProtoEnum(Name=@"EDGE_POINT", Value=71)]
+        EDGE_POINT = 71,
+        [global::ProtoBuf.ProtoEnum(Name=@"EDGE_UNIFORM", Value=72)]
+        EDGE_UNIFORM = 72,
+        [global::ProtoBuf.ProtoEnum(Name=@"PL", Value=73)]
+        PL = 73,
+        [global::ProtoBuf.ProtoEnum(Name=@"POINT", Value=74)]
+        POINT = 74,
+        [global::ProtoBuf.ProtoEnum(Name=@"POINT_AXIAL", Value=75)]
+        POINT_AXIAL = 75,
+        [global::ProtoBuf.ProtoEnum(Name=@"TAPERED", Value=76)]
+        TAPERED = 76,
+        [global::ProtoBuf.ProtoEnum(Name=@"TrapazoidalDown", Value=77)]
+        TrapazoidalDown = 77,
+        [global::ProtoBuf.ProtoEnum(Name=@"UNIFORM", Value=78)]
+        UNIFORM = 78,
     }
 
     /// <summary>
@@ -430,6 +457,8 @@ namespace AlveRen
         [global::ProtoBuf.ProtoEnum(Name = @"Static", Value = 6)]
         Static = 6,
         [global::ProtoBuf.ProtoEnum(Name = @"Tags", Value = 7)]
-        Tags = 7
+        Tags = 7,
+        [global::ProtoBuf.ProtoEnum(Name=@"IN_PLACE", Value=8)]
+        IN_PLACE = 8,
     }
 }

@@ -165,7 +165,9 @@ namespace AlveRen
       USP = 1,
       
       [ProtoEnum(Name=@"TRUSSLOCK", Value=2)]
-      TRUSSLOCK = 2
+      TRUSSLOCK = 2,
+      All = 3,
+      Simpson = 4,
     }
   
     [ProtoContract(Name=@"HeaderTypeEnum")]
@@ -279,7 +281,8 @@ namespace AlveRen
       Face_Mount = 1,
       
       [ProtoEnum(Name=@"Top_Flange", Value=2)]
-      Top_Flange = 2
+      Top_Flange = 2,
+      All = 3,
     }
   
   }

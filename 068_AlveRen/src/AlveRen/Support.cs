@@ -373,6 +373,19 @@ namespace AlveRen
         }
 
         /// <summary>
+        /// The suite's product number of the support's own member, set for a hanger at a member's
+        /// end (part 071). Field 101, a number this contract gives it.
+        /// </summary>
+        private int _boiseSuiteProductID = default(int);
+        [global::ProtoBuf.ProtoMember(101, IsRequired = false, Name=@"boiseSuiteProductID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        [global::System.ComponentModel.DefaultValue(default(int))]
+        public int boiseSuiteProductID
+        {
+            get { return _boiseSuiteProductID; }
+            set { _boiseSuiteProductID = value; }
+        }
+
+        /// <summary>
         /// Holds fields that this contract does not know. protobuf-net keeps them here when reading
         /// and writes them back out, so data from a tool with more fields survives a pass through
         /// this class.
@@ -452,7 +465,23 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"BeamPlate", Value=8)]
             BeamPlate = 8,
             [global::ProtoBuf.ProtoEnum(Name=@"KINETIC", Value=9)]
-            KINETIC = 9
+            KINETIC = 9,
+            [global::ProtoBuf.ProtoEnum(Name=@"Beam", Value=10)]
+            Beam = 10,
+            [global::ProtoBuf.ProtoEnum(Name=@"Flassbrace", Value=11)]
+            Flassbrace = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"Post", Value=12)]
+            Post = 12,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_TYPE_BOTH_PLIES", Value=13)]
+            SUPPORT_TYPE_BOTH_PLIES = 13,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_TYPE_FIRST_PLY", Value=14)]
+            SUPPORT_TYPE_FIRST_PLY = 14,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_TYPE_SECOND_PLY", Value=15)]
+            SUPPORT_TYPE_SECOND_PLY = 15,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_TYPE_STRUT", Value=16)]
+            SUPPORT_TYPE_STRUT = 16,
+            [global::ProtoBuf.ProtoEnum(Name=@"Wall", Value=17)]
+            Wall = 17,
         }
 
         /// <summary>
@@ -572,7 +601,49 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_1_9", Value=59)]
             Versa_Lam_1_9 = 59,
             [global::ProtoBuf.ProtoEnum(Name=@"Versa_Lam_2_0", Value=60)]
-            Versa_Lam_2_0 = 60
+            Versa_Lam_2_0 = 60,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_DF_PERP", Value=61)]
+            BEARING_MATERIAL_DF_PERP = 61,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_DF_SW_SP_PERP", Value=62)]
+            BEARING_MATERIAL_DF_SW_SP_PERP = 62,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_HF_SPF", Value=63)]
+            BEARING_MATERIAL_HF_SPF = 63,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_HF_SPF_PERP", Value=64)]
+            BEARING_MATERIAL_HF_SPF_PERP = 64,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_NS_PERP", Value=65)]
+            BEARING_MATERIAL_NS_PERP = 65,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_SPF", Value=66)]
+            BEARING_MATERIAL_SPF = 66,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_SPF_PERP", Value=67)]
+            BEARING_MATERIAL_SPF_PERP = 67,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_SW_SP_PERP", Value=68)]
+            BEARING_MATERIAL_SW_SP_PERP = 68,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_UNKNOWN", Value=69)]
+            BEARING_MATERIAL_UNKNOWN = 69,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_V4_DF", Value=70)]
+            BEARING_MATERIAL_V4_DF = 70,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_V8_DF", Value=71)]
+            BEARING_MATERIAL_V8_DF = 71,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_1_4", Value=72)]
+            BEARING_MATERIAL_VERSA_LAM_1_4 = 72,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_1_6", Value=73)]
+            BEARING_MATERIAL_VERSA_LAM_1_6 = 73,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_1_7", Value=74)]
+            BEARING_MATERIAL_VERSA_LAM_1_7 = 74,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_1_8", Value=75)]
+            BEARING_MATERIAL_VERSA_LAM_1_8 = 75,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_1_9", Value=76)]
+            BEARING_MATERIAL_VERSA_LAM_1_9 = 76,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VERSA_LAM_2_0", Value=77)]
+            BEARING_MATERIAL_VERSA_LAM_2_0 = 77,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VSTUD_PERP", Value=78)]
+            BEARING_MATERIAL_VSTUD_PERP = 78,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_VS_PERP", Value=79)]
+            BEARING_MATERIAL_VS_PERP = 79,
+            [global::ProtoBuf.ProtoEnum(Name=@"BEARING_MATERIAL_WRC_PERP", Value=80)]
+            BEARING_MATERIAL_WRC_PERP = 80,
+            [global::ProtoBuf.ProtoEnum(Name=@"ProprietaryStrength", Value=81)]
+            ProprietaryStrength = 81,
         }
 
         /// <summary>
@@ -591,7 +662,11 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"BEVELED", Value=3)]
             BEVELED = 3,
             [global::ProtoBuf.ProtoEnum(Name=@"NONE", Value=4)]
-            NONE = 4
+            NONE = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"CONDITION_CLEAR_SPAN", Value=5)]
+            CONDITION_CLEAR_SPAN = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"CONDITION_EFFECTIVE_AREA", Value=6)]
+            CONDITION_EFFECTIVE_AREA = 6,
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"SupportConfigurationTypeEnum")]
@@ -621,7 +696,11 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"eAssemblyBottom", Value=10)]
             eAssemblyBottom = 10,
             [global::ProtoBuf.ProtoEnum(Name=@"eAssemblyTop", Value=11)]
-            eAssemblyTop = 11
+            eAssemblyTop = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_CONFIGURATION_HANGER", Value=12)]
+            SUPPORT_CONFIGURATION_HANGER = 12,
+            [global::ProtoBuf.ProtoEnum(Name=@"SUPPORT_CONFIGURATION_SIDE_BEARING", Value=13)]
+            SUPPORT_CONFIGURATION_SIDE_BEARING = 13,
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"NotchBevelEnum")]
@@ -637,7 +716,9 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"HeelBevel", Value=3)]
             HeelBevel = 3,
             [global::ProtoBuf.ProtoEnum(Name=@"TailBevel", Value=4)]
-            TailBevel = 4
+            TailBevel = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"NOTCH_BEVEL_NONE", Value=5)]
+            NOTCH_BEVEL_NONE = 5,
         }
 
         [global::ProtoBuf.ProtoContract(Name=@"PositionReferenceEnum")]
@@ -699,7 +780,13 @@ namespace AlveRen
             [global::ProtoBuf.ProtoEnum(Name=@"_DETAIL", Value=10)]
             _DETAIL = 10,
             [global::ProtoBuf.ProtoEnum(Name=@"_STRAP", Value=11)]
-            _STRAP = 11
+            _STRAP = 11,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_SIZE_NOMINAL_4X2", Value=12)]
+            PLATE_SIZE_NOMINAL_4X2 = 12,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_SIZE_NOMINAL_6X2", Value=13)]
+            PLATE_SIZE_NOMINAL_6X2 = 13,
+            [global::ProtoBuf.ProtoEnum(Name=@"PLATE_SIZE_NOMINAL_8X2", Value=14)]
+            PLATE_SIZE_NOMINAL_8X2 = 14,
         }
 
         /// <summary>

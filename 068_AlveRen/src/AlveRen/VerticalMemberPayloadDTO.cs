@@ -32,7 +32,9 @@ namespace AlveRen
 			[global::ProtoBuf.ProtoEnum(Name=@"TRUSS_CHORD_3D", Value=5)]
 			TRUSS_CHORD_3D = 5,
 			[global::ProtoBuf.ProtoEnum(Name=@"_BC_column_king_", Value=6)]
-			_BC_column_king_ = 6
+			_BC_column_king_ = 6,
+			[global::ProtoBuf.ProtoEnum(Name=@"COLUMN_USAGE_BUILDING_COLUMN", Value=7)]
+			COLUMN_USAGE_BUILDING_COLUMN = 7,
 		}
 		private VerticalBracingDetails _bracingDetail;
 

@@ -45,7 +45,11 @@ namespace AlveRen
 			[ProtoEnum(Name = "CONTINUE_SLOPE", Value = 3)]
 			CONTINUE_SLOPE,
 			[global::ProtoBuf.ProtoEnum(Name=@"OpeningSlopeTypeNone", Value=0)]
-			OpeningSlopeTypeNone = 0
+			OpeningSlopeTypeNone = 0,
+			[global::ProtoBuf.ProtoEnum(Name=@"SLOPE_GATHERED", Value=1)]
+			SLOPE_GATHERED = 1,
+			[global::ProtoBuf.ProtoEnum(Name=@"SLOPE_TO_POINT", Value=2)]
+			SLOPE_TO_POINT = 2,
 		}
 
 		// Token: 0x04000080 RID: 128

@@ -203,7 +203,11 @@ namespace RenteVio
             [global::ProtoBuf.ProtoEnum(Name = @"Type1", Value = 4)]
             Type1 = 4,
             [global::ProtoBuf.ProtoEnum(Name = @"Type2", Value = 5)]
-            Type2 = 5
+            Type2 = 5,
+            [global::ProtoBuf.ProtoEnum(Name=@"Overhang", Value=6)]
+            Overhang = 6,
+            [global::ProtoBuf.ProtoEnum(Name=@"Tailspan", Value=7)]
+            Tailspan = 7,
         }
 
     }
@@ -642,7 +646,15 @@ namespace RenteVio
             [global::ProtoBuf.ProtoEnum(Name = @"Page_Level_3", Value = 3)]
             Page_Level_3 = 3,
             [global::ProtoBuf.ProtoEnum(Name = @"USER", Value = 4)]
-            USER = 4
+            USER = 4,
+            [global::ProtoBuf.ProtoEnum(Name=@"DESIGN_NOTE_MESSAGE_TYPE_NONE", Value=5)]
+            DESIGN_NOTE_MESSAGE_TYPE_NONE = 5,
+            // The member design engine (part 071) reads the error and informational levels under
+            // these names.
+            [global::ProtoBuf.ProtoEnum(Name=@"ERROR_LEVEL", Value=0)]
+            DESIGN_NOTE_MESSAGE_TYPE_ERROR = ERROR_LEVEL,
+            [global::ProtoBuf.ProtoEnum(Name=@"INFORMATIONAL_LEVEL", Value=1)]
+            DESIGN_NOTE_MESSAGE_TYPE_INFORMATION = INFORMATIONAL_LEVEL,
         }
 
     }

@@ -15,6 +15,10 @@ namespace RenteVio
         [global::ProtoBuf.ProtoEnum(Name = @"DC_WARNING", Value = 1)]
         DC_WARNING = 1,
         [global::ProtoBuf.ProtoEnum(Name = @"DC_ERROR", Value = 2)]
-        DC_ERROR = 2
+        DC_ERROR = 2,
+        [global::ProtoBuf.ProtoEnum(Name=@"FloorSystem_RotationLimitExceeded", Value=3)]
+        FloorSystem_RotationLimitExceeded = 3,
+        [global::ProtoBuf.ProtoEnum(Name=@"FloorSystem_UnknownError", Value=4)]
+        FloorSystem_UnknownError = 4,
     }
 }

@@ -905,7 +905,11 @@ namespace RenteVio{
       [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLengthForInterior", Value=292)]
       eWebBearingLengthForInterior = 292,
       [global::ProtoBuf.ProtoEnum(Name=@"eWebBearingLengthUniform", Value=293)]
-      eWebBearingLengthUniform = 293
+      eWebBearingLengthUniform = 293,
+      [global::ProtoBuf.ProtoEnum(Name=@"TYPE_TOTAL_BEARING_LENGTH", Value=294)]
+      TYPE_TOTAL_BEARING_LENGTH = 294,
+      [global::ProtoBuf.ProtoEnum(Name=@"TYPE_VIBRATION_SPAN", Value=295)]
+      TYPE_VIBRATION_SPAN = 295,
     }
   
   }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using LormeNix.Calc.Woodruntime.ProxyObjects;
 using Lormenix.Design.Manufacturing.Results;
 using Lormenix.Design;
+using LormeNix.Foundation.Units;
 using System.Collections.Generic;
 using LormeNix.Calc.Woodruntime.DataObjects;
 using LormeNix.Calc.Woodruntime;
@@ -12,7 +13,6 @@ using Lormenix.Design.Manufacturing.Results;
 using Lormenix.Design;
 using Lormenix.Design.Manufacturing;
 using RallaVia.Report_Engine;
-using AlveRen = LormeNix.Calc.Woodruntime.DataObjects.BCGenericAPI;
 using FrameworkReports = Lormenix.Boise.Report.Report_Designer.Report_Configurations;
 using ProtoBuf;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using LormeNix.Calc.Woodruntime.ProxyObjects;
-using AlveRen = LormeNix.Calc.Woodruntime.DataObjects.BCGenericAPI;
 
 namespace RallaVia.ReportEngine
 {

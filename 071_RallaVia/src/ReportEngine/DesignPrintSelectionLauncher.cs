@@ -19,8 +19,6 @@ using System.Linq;
 using Lormenix.Boise.Report.Report_Designer.Common;
 using LormeNix.Foundation.Units;
 using ProtoBuf;
-using BCGenericAPI = LormeNix.Calc.Woodruntime.ProxyObjects.BCGenericAPI;
-using AlveRen = LormeNix.Calc.Woodruntime.DataObjects.BCGenericAPI;
 using Lormenix.Design.Manufacturing.Results;
 using FrameworkReports = Lormenix.Boise.Report.Report_Designer.Report_Configurations;
 using BCReportEngine.Framework;

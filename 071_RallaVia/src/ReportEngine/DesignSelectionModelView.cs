@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Lormenix.Design.Manufacturing.Results;
 using System.Collections.ObjectModel;
-using AlveRen = LormeNix.Calc.Woodruntime.DataObjects.BCGenericAPI;
-using BCGenericAPI = LormeNix.Calc.Woodruntime.ProxyObjects.BCGenericAPI;
 
 namespace RallaVia.ReportEngine
 {

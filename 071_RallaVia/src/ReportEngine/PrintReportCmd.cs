@@ -11,6 +11,9 @@ using AlveRen;
 using BCCalcResources;
 using BCCalcResources.Dialog;
 using Lormenix.Design;
+using HorizontalSpanningSolution = Lormenix.Design.HorizontalSpanningSolution;
+using HorizontalCapacitySolution = Lormenix.Design.HorizontalCapacitySolution;
+using ColumnSolution = Lormenix.Design.ColumnSolution;
 
 using QualaRio.Connections.Utils;
 using System.Windows;

@@ -1,14 +1,12 @@
 // Stand-in for the calculation engine that BCGenericAPI loads in process (BCGAPICLI.dll, global
 // type AnalysisFacade). It is not the engine: it takes the protobuf request, works out the
 // simple-span statics of each horizontal member from its own loads (reactions, end shear and the
-// largest positive moment) and answers with a ReportGeneratedHeader. The report is a plain text
-// summary of those results, not a rendered document.
+// largest moment) and answers with a ReportGeneratedHeader, each member it solved marked valid.
+// The report is the suite's own PDF design report (part 023) of that header.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using AlveRen;
 
 public class AnalysisFacade
@@ -22,27 +20,14 @@ public class AnalysisFacade
         foreach (var member in Members(rdh.payloadHeader.analysisProblem.folderColl).Where(m => m.horizontalMemberPayload != null))
         {
             rgh.solutionHeader.solutionColl.Add(SolveSimpleSpan(member));
+            member.status = MemberPayload.MemberStatus.VALID;
         }
         return ToStream(rgh);
     }
 
     public Stream GenerateMemberReport(Stream payloadInputStream)
     {
-        var rgh = ProtoBuf.Serializer.Deserialize<ReportGeneratedHeader>(payloadInputStream);
-        var report = new StringBuilder();
-        foreach (var solution in rgh.solutionHeader.solutionColl)
-        {
-            var span = solution.horizontalSpanningSolution;
-            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Member {0}: {1}", new Guid(solution.payloadGUID), solution.isValid ? "valid" : "invalid"));
-            if (span != null)
-            {
-                report.AppendLine(string.Format(CultureInfo.InvariantCulture, "  Max positive moment {0:0.###} N.m at {1:0.###} m", span.positiveMoment.designMoment, span.positiveMoment.location));
-                report.AppendLine(string.Format(CultureInfo.InvariantCulture, "  End shear {0:0.###} N at {1:0.###} m", span.endShear.designShear, span.endShear.location));
-            }
-        }
-        rgh.reportPdfFile = Encoding.UTF8.GetBytes(report.ToString());
-        rgh.version = Version;
-        return ToStream(rgh);
+        return LanvaNor.Report.ReportGenerator.GenerateReportHeader(payloadInputStream);
     }
 
     private static Stream ToStream(ReportGeneratedHeader rgh)
@@ -100,7 +85,8 @@ public class AnalysisFacade
                 Resultant(l.a, l.b, l.wa, l.wb, x, out force, out at);
                 m -= force * (x - at);
             }
-            if (m > maxMoment) { maxMoment = m; maxAt = x; }
+            // Gravity loads come as negative values, so the largest moment is taken by size.
+            if (Math.Abs(m) > Math.Abs(maxMoment)) { maxMoment = m; maxAt = x; }
         }
 
         bool leftGoverns = Math.Abs(left) >= Math.Abs(right);
@@ -111,7 +97,7 @@ public class AnalysisFacade
             pass = true,
             horizontalSpanningSolution = new HorizontalSpanningSolution
             {
-                positiveMoment = new RenteVio.Moment { designMoment = (float)maxMoment, location = (float)maxAt },
+                positiveMoment = new RenteVio.Moment { designMoment = (float)Math.Abs(maxMoment), location = (float)maxAt },
                 endShear = new RenteVio.Shear { designShear = (float)Math.Max(Math.Abs(left), Math.Abs(right)), location = (float)(leftGoverns ? 0 : length) },
             },
         };

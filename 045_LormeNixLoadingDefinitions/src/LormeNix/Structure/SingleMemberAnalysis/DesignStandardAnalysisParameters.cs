@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LormeNix.Support;
+using Lormenix.Design;
 
 namespace LormeNix.Structure.SingleMemberAnalysis
 {

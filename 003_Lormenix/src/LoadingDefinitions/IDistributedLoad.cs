@@ -6,7 +6,7 @@ namespace LormeNix.LoadingDefinitions
     /// A line load applied to a member from Start to End, varying linearly between its start and
     /// end magnitudes (force per length).
     /// </summary>
-    public interface IDistributedLoad
+    public interface IDistributedLoad : ILoad
     {
         LoadType LoadType { get; }
 

@@ -41,6 +41,22 @@ namespace LormeNix.LoadingDefinitions
         {
             get { return Definition.Name; }
         }
+
+        /// <summary>
+        /// An identifier known only by its name, as a calculation's results give it.
+        /// </summary>
+        public static LoadCombinationIdentifier NewInstance(string name)
+        {
+            return new LoadCombinationIdentifier(new LoadCombinationDefinition(name, new float[0]));
+        }
+
+        /// <summary>
+        /// The identifier of no combination: its name is empty.
+        /// </summary>
+        public static LoadCombinationIdentifier NullInstance()
+        {
+            return NewInstance(string.Empty);
+        }
     }
 
     /// <summary>

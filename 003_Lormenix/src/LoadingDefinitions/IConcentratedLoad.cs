@@ -5,7 +5,7 @@ namespace LormeNix.LoadingDefinitions
     /// <summary>
     /// A point load applied to a member, at a horizontal location along it.
     /// </summary>
-    public interface IConcentratedLoad
+    public interface IConcentratedLoad : ILoad
     {
         LoadType LoadType { get; }
 

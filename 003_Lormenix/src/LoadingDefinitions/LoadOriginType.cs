@@ -6,5 +6,8 @@ namespace LormeNix.LoadingDefinitions
     public enum LoadOriginType
     {
         Floor,
+        // Estimated from the forces of the structure; the member design engine (part 071) does not
+        // send these axial loads to the calculation.
+        ForceEstimated,
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LormeNix.Foundation.Units;
 
 namespace LormeNix.LoadingDefinitions
 {
@@ -10,6 +11,16 @@ namespace LormeNix.LoadingDefinitions
         IEnumerable<IConcentratedLoad> GetConcentratedLoads();
 
         IEnumerable<IDistributedLoad> GetDistributedLoads();
+
+        // Loads on the member's other (weak) axis, axial loads, and the spacing the loads were
+        // given for, which a design engine reads (part 071).
+        IEnumerable<IConcentratedLoad> GetAlternateAxisConcentratedLoads();
+
+        IEnumerable<IDistributedLoad> GetAlternateAxisDistributedLoads();
+
+        IEnumerable<IAxialLoad> GetAxialLoads();
+
+        float DefaultSpacing(LengthMeasurementUnit lengthUnit);
     }
 
     /// <summary>

@@ -1,0 +1,15 @@
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The structural role of a model entity, as the member design engine (part 071) reads it from
+    /// a floor's linear elements.
+    /// </summary>
+    public enum StructuralType
+    {
+        Girder,
+        Column,
+        Wall,
+        Striping,
+        PointLoad,
+    }
+}
