@@ -184,8 +184,8 @@ namespace Suite.Tests
             var solution = Assert.IsType<HorizontalSpanningSolution>(SolutionOf(design, beam));
             Assert.Same(beam.DefaultProduct, solution.Product);
             Assert.Equal(MaterialDesignStatus.Pass, solution.DesignStatus);
-            // The payload goes out in metres and newtons; the engine's moment (wL^2/8 = 1672.2) and
-            // end shear (wL/2 = 1828.8) come back as the values the factory reads them in.
+            // The payload goes out in metres and newtons; the factory reads the engine's moment
+            // (wL^2/8 = 1672.2) in foot-pounds and its end shear (wL/2 = 1828.8) in pounds.
             double span = SpanFeet * 0.3048;
             Assert.Equal(LoadNewtonsPerMeter * span * span / 8, solution.MomentSolutions.Single().DesignMoment(MomentMeasurementUnit.FootPounds), 0);
             Assert.Equal(LoadNewtonsPerMeter * span / 2, solution.ShearSolutions.Single().DesignShear(ForceMeasurementUnit.PoundForce), 0);
@@ -199,7 +199,7 @@ namespace Suite.Tests
         [Fact]
         public void AMemberOnMoreThanFortyNineSpansIsRefusedBeforeAnyAnalysis()
         {
-            // The limit is on spans: 50 supports (49 spans) pass, 51 do not.
+            // The limit counts spans, one fewer than the supports: 51 supports make 50 spans.
             var beam = new Beam { Supports = Enumerable.Range(0, 51).Select(i => Wall(i * 2.8f)).ToList() };
             var engine = new BCMemberDesignEngine();
 

@@ -175,19 +175,26 @@ namespace Lormenix.Design
     }
 
     /// <summary>
+    /// A design value against its control (allowed) value; it passes while the design value does
+    /// not exceed the control value.
+    /// </summary>
+    public abstract class DesignValueCheck
+    {
+        public float Design { get; internal set; }
+
+        public float Control { get; internal set; }
+
+        public virtual bool Pass { get { return Design <= Control; } }
+    }
+
+    /// <summary>
     /// The interaction of shear and moment at a hole.
     /// </summary>
-    public sealed class CombinedInteraction
+    public sealed class CombinedInteraction : DesignValueCheck
     {
         private CombinedInteraction()
         {
         }
-
-        public float Design { get; private set; }
-
-        public float Control { get; private set; }
-
-        public bool Pass { get { return Design <= Control; } }
 
         public static CombinedInteraction NewInstance(float design, float control)
         {
@@ -363,17 +370,11 @@ namespace Lormenix.Design
     /// <summary>
     /// A column's slenderness against its limit.
     /// </summary>
-    public sealed class SlendernessRatio
+    public sealed class SlendernessRatio : DesignValueCheck
     {
         private SlendernessRatio()
         {
         }
-
-        public float Design { get; private set; }
-
-        public float Control { get; private set; }
-
-        public bool Pass { get { return Design <= Control; } }
 
         public static SlendernessRatio NewInstance(float design, float control)
         {
@@ -383,22 +384,15 @@ namespace Lormenix.Design
 
     /// <summary>
     /// An interaction formula of a column (compression, bending, tension and their combinations).
+    /// It passes while its value does not exceed 1, or its control value where one is given.
     /// </summary>
-    public sealed class InteractionResults
+    public sealed class InteractionResults : DesignValueCheck
     {
         private InteractionResults()
         {
         }
 
-        public float Design { get; private set; }
-
-        public float Control { get; private set; }
-
-        /// <summary>
-        /// An interaction formula passes while its value does not exceed 1, or its control value
-        /// where one is given.
-        /// </summary>
-        public bool Pass { get { return Design <= (Control > 0 ? Control : 1f); } }
+        public override bool Pass { get { return Design <= (Control > 0 ? Control : 1f); } }
 
         public static InteractionResults NewInstance(float design, float control, string description, LoadCombinationIdentifier controllingCombination)
         {
@@ -409,21 +403,17 @@ namespace Lormenix.Design
     /// <summary>
     /// The crushing of a column's bearing: its reaction against the control reaction.
     /// </summary>
-    public sealed class CrushingResults
+    public sealed class CrushingResults : DesignValueCheck
     {
         private CrushingResults()
         {
         }
 
-        public float DesignReaction { get; private set; }
-
-        public float ControlReaction { get; private set; }
-
-        public bool Pass { get { return Math.Abs(DesignReaction) <= Math.Abs(ControlReaction); } }
+        public override bool Pass { get { return Math.Abs(Design) <= Math.Abs(Control); } }
 
         public static CrushingResults NewInstance(float designReaction, float controlReaction, float area, AreaMeasurementUnit areaUnit, PressureMeasurementUnit pressureUnit, LoadCombinationIdentifier controllingCombination)
         {
-            return new CrushingResults { DesignReaction = designReaction, ControlReaction = controlReaction };
+            return new CrushingResults { Design = designReaction, Control = controlReaction };
         }
     }
 }

@@ -214,63 +214,62 @@ namespace Lormenix.Design
             return result;
         }
 
-        internal T Finish<T>(T solution) where T : ProductDesignSolution
+        internal void Finish()
         {
-            solution.DesignStatus = (_passOverride ?? _resultsPass) ? MaterialDesignStatus.Pass : MaterialDesignStatus.Fail;
+            Solution.DesignStatus = (_passOverride ?? _resultsPass) ? MaterialDesignStatus.Pass : MaterialDesignStatus.Fail;
+        }
+    }
+
+    public abstract class ProductDesignSolutionBuilder<TSolution> : ProductDesignSolutionBuilder where TSolution : ProductDesignSolution, new()
+    {
+        internal readonly TSolution solution = new TSolution();
+
+        internal override ProductDesignSolution Solution { get { return solution; } }
+
+        public TSolution CreateSolution()
+        {
+            Finish();
             return solution;
         }
     }
 
-    public sealed class HorizontalSpanningSolutionBuilder : ProductDesignSolutionBuilder
+    public sealed class HorizontalSpanningSolutionBuilder : ProductDesignSolutionBuilder<HorizontalSpanningSolution>
     {
-        private readonly HorizontalSpanningSolution _solution = new HorizontalSpanningSolution();
+        public void AddMoment(Moment moment) { solution.moments.Add(Result(moment, moment.Pass)); }
 
-        internal override ProductDesignSolution Solution { get { return _solution; } }
+        public void AddShear(Shear shear) { solution.shears.Add(Result(shear, shear.Pass)); }
 
-        public void AddMoment(Moment moment) { _solution.moments.Add(Result(moment, moment.Pass)); }
+        public void AddLiveLoadDeflection(DeflectionResults deflection) { solution.LiveLoadDeflection = Result(deflection, deflection.Pass); }
 
-        public void AddShear(Shear shear) { _solution.shears.Add(Result(shear, shear.Pass)); }
+        public void AddTotalLoadDeflection(DeflectionResults deflection) { solution.TotalLoadDeflection = Result(deflection, deflection.Pass); }
 
-        public void AddLiveLoadDeflection(DeflectionResults deflection) { _solution.LiveLoadDeflection = Result(deflection, deflection.Pass); }
+        public void SetCvcSolution(CvcSolution cvcSolution) { solution.CvcSolution = cvcSolution; }
 
-        public void AddTotalLoadDeflection(DeflectionResults deflection) { _solution.TotalLoadDeflection = Result(deflection, deflection.Pass); }
+        public void AddSupportSolution(SupportSolution support) { solution.supports.Add(Result(support, support.Pass)); }
 
-        public void SetCvcSolution(CvcSolution cvcSolution) { _solution.CvcSolution = cvcSolution; }
-
-        public void AddSupportSolution(SupportSolution support) { _solution.supports.Add(Result(support, support.Pass)); }
-
-        public void AddHoleSolution(HoleSolution hole) { _solution.holes.Add(Result(hole, hole.Pass)); }
+        public void AddHoleSolution(HoleSolution hole) { solution.holes.Add(Result(hole, hole.Pass)); }
 
         public void AddCriticalConcentratedLoad(CriticalConcentratedLoad load) { Result(load, load.Pass); }
 
         public void AddCriticalDistributedLoad(CriticalDistributedLoad load) { Result(load, load.Pass); }
 
-        public void SetAccessories(AccessoryDetails accessories) { _solution.Accessories = accessories; }
+        public void SetAccessories(AccessoryDetails accessories) { solution.Accessories = accessories; }
 
-        public void SetPlyToPlySolution(IPlyToPlySolution plyToPlySolution) { _solution.PlyToPlySolution = plyToPlySolution; }
-
-        public HorizontalSpanningSolution CreateSolution() { return Finish(_solution); }
+        public void SetPlyToPlySolution(IPlyToPlySolution plyToPlySolution) { solution.PlyToPlySolution = plyToPlySolution; }
     }
 
-    public sealed class HorizontalCapacitySolutionBuilder : ProductDesignSolutionBuilder
+    public sealed class HorizontalCapacitySolutionBuilder : ProductDesignSolutionBuilder<HorizontalCapacitySolution>
     {
-        private readonly HorizontalCapacitySolution _solution = new HorizontalCapacitySolution();
-
-        internal override ProductDesignSolution Solution { get { return _solution; } }
-
         public void AddCriticalConcentratedLoad(CriticalConcentratedLoad load) { Result(load, load.Pass); }
 
         public void AddCriticalDistributedLoad(CriticalDistributedLoad load) { Result(load, load.Pass); }
-
-        public HorizontalCapacitySolution CreateSolution() { return Finish(_solution); }
     }
 
-    public sealed class ColumnSolutionBuilder : ProductDesignSolutionBuilder
+    /// <summary>
+    /// A column's results only decide its pass.
+    /// </summary>
+    public sealed class ColumnSolutionBuilder : ProductDesignSolutionBuilder<ColumnSolution>
     {
-        private readonly ColumnSolution _solution = new ColumnSolution();
-
-        internal override ProductDesignSolution Solution { get { return _solution; } }
-
         public void SetBeamSlendernessRatio(SlendernessRatio ratio) { Result(ratio, ratio.Pass); }
 
         public void SetColumnSlendernessRatio(SlendernessRatio ratio) { Result(ratio, ratio.Pass); }
@@ -282,8 +281,6 @@ namespace Lormenix.Design
         public void AddInteractionFormula(InteractionResults interaction) { Result(interaction, interaction.Pass); }
 
         public void SetCrushingResults(CrushingResults crushing) { Result(crushing, crushing.Pass); }
-
-        public ColumnSolution CreateSolution() { return Finish(_solution); }
     }
 
     public interface IDesignSolution
