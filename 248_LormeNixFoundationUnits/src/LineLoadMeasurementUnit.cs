@@ -54,5 +54,12 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kip/ft")]
         [ConversionFactor(0.6719620806854014)]
         KipsPerFoot,
+        // Spellings the member design engine (part 071) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("lb/ft")]
+        [ConversionFactor(671.9620806854014)]
+        PoundForcePerFoot,
+        [UnitSymbol("lb/in")]
+        [ConversionFactor(55.99684005711678)]
+        PoundForcePerInch,
     }
 }
