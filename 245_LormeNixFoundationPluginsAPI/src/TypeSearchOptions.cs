@@ -31,5 +31,10 @@ namespace LormeNix.Foundation.PluginsAPI {
     /// Specifies that list of assemblies to search for plugins have already been provided, so don't bother locating any.
     /// </summary>
     UseExplicitAssemblyList = 1 << 3,
+
+    /// <summary>
+    /// Specifies that the types to have are matched by their namespace-qualified name, whatever assembly declares them.
+    /// </summary>
+    IgnoreAssembly = 1 << 4,
   }
 }

@@ -220,7 +220,7 @@ namespace LormeNix.Foundation.PluginsAPI
             if (typesToHave == null)
                 throw new ArgumentNullException(nameof(typesToHave));
 
-            TypeSearchQuery query = TypeSearchQuery.SearchByInheritance(typesToHave.Select(t => t.AssemblyQualifiedName),
+            TypeSearchQuery query = TypeSearchQuery.SearchByInheritance(typesToHave.Select(t => SearchOptions.HasFlag(TypeSearchOptions.IgnoreAssembly) ? t.FullName : t.AssemblyQualifiedName),
                                                                         GetAssembliesToCheck(typesToHave),
                                                                         SearchOptions);
 
@@ -599,15 +599,16 @@ namespace LormeNix.Foundation.PluginsAPI
 
             // Interfaces are compared case-insensitively on the assembly-qualified name. The class
             // chain is walked from the type itself up to object and compared exactly, so a class
-            // also counts as "of" its own type.
-            if (type.GetInterfaces().Any(t => string.Compare(t.AssemblyQualifiedName, assemblyQualifiedTypeName, true) == 0))
+            // also counts as "of" its own type. A name without its assembly (IgnoreAssembly)
+            // matches the namespace-qualified name.
+            if (type.GetInterfaces().Any(t => string.Compare(t.AssemblyQualifiedName, assemblyQualifiedTypeName, true) == 0 || t.FullName == assemblyQualifiedTypeName))
                 return true;
 
             if (type.IsClass)
             {
                 do
                 {
-                    if (type.AssemblyQualifiedName == assemblyQualifiedTypeName)
+                    if (type.AssemblyQualifiedName == assemblyQualifiedTypeName || type.FullName == assemblyQualifiedTypeName)
                         return true;
 
                     type = type.BaseType;

@@ -258,11 +258,11 @@ namespace LormeNix.Infrastructure.UI.Behaviors
 			// The boxed enum is unboxed as Mode. An enum of any other type set here throws
 			// InvalidCastException.
 			var viewModelMode = (Mode)(object)mode;
-			if (viewModelMode == Mode.EditMode)
+			if (viewModelMode == Mode.Edit)
 			{
 				requiredPrivilege = GetEditModePrivilege(element);
 			}
-			else if (viewModelMode == Mode.AddNewMode)
+			else if (viewModelMode == Mode.AddNew)
 			{
 				requiredPrivilege = GetAddNewModePrivilege(element);
 			}

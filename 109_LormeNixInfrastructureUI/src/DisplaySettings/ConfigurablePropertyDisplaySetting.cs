@@ -185,18 +185,18 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 					if (((IComparable)min).CompareTo(args.Value) > 0)
 					{
 						// The message names the property when a descriptor context is present.
-						// Otherwise it falls back to the wording that names only the value.
+						// Otherwise the wording names the value in its place.
 						throw new ArgumentOutOfRangeException(args.Context != null && args.Context.PropertyDescriptor != null
 							? string.Format(Resource.Validation_Format_PropertyCannotBeLessThan,
 								args.Context.PropertyDescriptor.DisplayName, min.ToString())
-							: string.Format(Resource.Validation_Format_ValueCannotBeLessThan, min.ToString()));
+							: string.Format(Resource.Validation_Format_ValueCannotBeLessThan, args.Value, min.ToString()));
 					}
 					else if (((IComparable)max).CompareTo(args.Value) < 0)
 					{
 						throw new ArgumentOutOfRangeException(args.Context != null && args.Context.PropertyDescriptor != null
 							? string.Format(Resource.Validation_Format_PropertyCannotBeGreaterThan,
 								args.Context.PropertyDescriptor.DisplayName, max.ToString())
-							: string.Format(Resource.Validation_Format_ValueCannotBeGreaterThan, max.ToString()));
+							: string.Format(Resource.Validation_Format_ValueCannotBeGreaterThan, args.Value, max.ToString()));
 					}
 				});
 
@@ -235,7 +235,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 						throw new ArgumentOutOfRangeException(args.Context != null && args.Context.PropertyDescriptor != null
 							? string.Format(Resource.Validation_Format_PropertyCannotBeLessThan,
 								args.Context.PropertyDescriptor.DisplayName, formattedMin)
-							: string.Format(Resource.Validation_Format_ValueCannotBeLessThan, formattedMin));
+							: string.Format(Resource.Validation_Format_ValueCannotBeLessThan, converter.ConvertToExternal(args.Value, externalUnit), formattedMin));
 					}
 					else if (((IComparable)max).CompareTo(args.Value) < 0)
 					{
@@ -244,7 +244,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 						throw new ArgumentOutOfRangeException(args.Context != null && args.Context.PropertyDescriptor != null
 							? string.Format(Resource.Validation_Format_PropertyCannotBeGreaterThan,
 								args.Context.PropertyDescriptor.DisplayName, formattedMax)
-							: string.Format(Resource.Validation_Format_ValueCannotBeGreaterThan, formattedMax));
+							: string.Format(Resource.Validation_Format_ValueCannotBeGreaterThan, converter.ConvertToExternal(args.Value, externalUnit), formattedMax));
 					}
 				});
 

@@ -81,11 +81,12 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 			// throws here.
 			Type settingType = typeof(DefaultDisplaySettings<>).MakeGenericType(new[] { componentType });
 
-			// This picks the public constructor that takes a bool, so registerAllProperties
-			// reaches AddAllProperties.
+			// The argument array picks the public constructor that takes a bool, so
+			// registerAllProperties reaches AddAllProperties (a bare bool would pick
+			// CreateInstance(Type, bool nonPublic) and the parameterless constructor).
 			return settingType != null ?
 				(IConfigurableDisplaySettings)Activator.CreateInstance(settingType,
-				registerAllProperties)
+				new object[] { registerAllProperties })
 				: null;
 		}
 		#endregion

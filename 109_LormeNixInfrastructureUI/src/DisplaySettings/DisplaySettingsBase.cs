@@ -168,9 +168,9 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 		private static bool PassesSecurityCheck(Enum permission)
 		{
 			var privileges = SecurityLogicAPI.GetCurrentUserPrivilege(permission);
-			// HasFlag passes whenever Privilege.Yes is among the returned flags, even if other
-			// flags are also set.
-			return privileges.HasFlag(Privilege.Yes);
+			// HasFlag passes whenever Privilege.Execute (the grant of a yes/no permission) is among
+			// the returned flags, even if other flags are also set.
+			return privileges.HasFlag(Privilege.Execute);
 		}
 
 		private static bool PassesProductCheck(int productId)

@@ -403,7 +403,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
                 if (component is IDisplaySettingsProvider)
                 {
                     var displaySettingsProvider = (IDisplaySettingsProvider)component;
-                    if (displaySettingsProvider.DisplaySettingsPrecedence == DisplaySettingsPrecedence.IDisplaySettingsProvider)
+                    if (displaySettingsProvider.DisplaySettingsPrecedence == DisplaySettingsPrecedence.AlwaysUse)
                     {
                         displaySettings = displaySettingsProvider.GetDisplaySettings();
                         return true;

@@ -286,7 +286,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
                         }
                         foreach (Enum val in Enum.GetValues(type))
                         {
-                            var str = (string)EnumToDisplayConverter.ToDisplayString(type, val);
+                            var str = (string)EnumToDisplayConverter.ToDisplayString(val);
                             // If two values share a display text, the later value wins in the
                             // text-to-value table.
                             _stringToEnumTable[str] = val;

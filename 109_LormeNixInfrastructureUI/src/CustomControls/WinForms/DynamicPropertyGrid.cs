@@ -10,7 +10,7 @@ namespace LormeNix.Infrastructure.UI.CustomControls.WinForms
     /// <summary>
     /// Provides a PropertyGrid that dynamically displays properties based on the values of other properties.
     /// </summary>
-    public class DynamicPropertyGrid : PropertyGrid
+    public class DynamicPropertyGrid : System.Windows.Forms.PropertyGrid
     {
         /// <summary>
         /// Guards OnPropertySortChanged against the re-entrant events raised by its own

@@ -1,0 +1,189 @@
+// Stand-in for the data model of ActiproSoftware.Grids.Wpf's property grid
+// (ActiproSoftware.Windows.Controls.Grids.PropertyData): the rows it shows (properties and
+// categories), the factory that makes them from the selected objects, and a property row read
+// through a PropertyDescriptor, whose traits a derived model can replace by overriding their Core
+// members.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
+{
+    /// <summary>Which traits order the rows of the grid, most important first.</summary>
+    [Flags]
+    public enum DataModelSortImportance
+    {
+        Category = 1,
+        Name = 2,
+        SubcategoryText = 4,
+    }
+
+    /// <summary>Why a model is asked to refresh.</summary>
+    public enum PropertyRefreshReason
+    {
+        /// <summary>The value of the property changed outside the grid.</summary>
+        Value,
+    }
+
+    /// <summary>One row of the grid.</summary>
+    public interface IDataModel
+    {
+        string DisplayName { get; }
+    }
+
+    /// <summary>What the grid asks its factory for: the objects selected in it.</summary>
+    public interface IDataFactoryRequest
+    {
+        IEnumerable DataObjects { get; }
+    }
+
+    /// <summary>Makes the rows of the grid for the selected objects.</summary>
+    public interface IDataFactory
+    {
+        IList<IDataModel> GetDataModels(IDataFactoryRequest request);
+    }
+
+    /// <summary>A row, with its place among its siblings and change notification.</summary>
+    public abstract class DataModelBase : IDataModel, INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public abstract string DisplayName { get; }
+
+        /// <summary>Orders the row among its siblings before their names do.</summary>
+        public int SortOrder { get; set; }
+
+        protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            PropertyChanged?.Invoke(this, e);
+        }
+    }
+
+    /// <summary>A category row, under which the grid groups the properties of that category.</summary>
+    public class CategoryModel : DataModelBase
+    {
+        private readonly string _displayName;
+
+        public CategoryModel(string displayName)
+        {
+            _displayName = displayName;
+        }
+
+        public override string DisplayName => _displayName;
+    }
+
+    /// <summary>A property row of a target object, read and written through a PropertyDescriptor.</summary>
+    public class PropertyDescriptorPropertyModel : DataModelBase, IPropertyModel
+    {
+        public PropertyDescriptorPropertyModel(object target, PropertyDescriptor propertyDescriptor)
+        {
+            Target = target;
+            PropertyDescriptor = propertyDescriptor;
+        }
+
+        public object Target { get; }
+
+        public PropertyDescriptor PropertyDescriptor { get; }
+
+        public string Name => NameCore;
+
+        public override string DisplayName => DisplayNameCore;
+
+        public string Category => CategoryCore;
+
+        public string Description => DescriptionCore;
+
+        public TypeConverter Converter => ConverterCore;
+
+        public Type ValueType => ValueTypeCore;
+
+        public bool IsReadOnly => IsValueReadOnlyCore;
+
+        public bool IsModified => IsModifiedCore;
+
+        public bool CanResetValue => CanResetValueCore;
+
+        public bool IsLimitedToStandardValues => IsLimitedToStandardValuesCore;
+
+        public IEnumerable StandardValues => StandardValuesCore;
+
+        public DataModelSortImportance SortImportance => SortImportanceCore;
+
+        public DataTemplate NameTemplate => NameTemplateCore;
+
+        public DataTemplateSelector NameTemplateSelector => NameTemplateSelectorCore;
+
+        public DataTemplate ValueTemplate => ValueTemplateCore;
+
+        public DataTemplateSelector ValueTemplateSelector => ValueTemplateSelectorCore;
+
+        /// <summary>The property's value on the target; the grid writes an edit here.</summary>
+        public object Value
+        {
+            get { return ValueCore; }
+            set
+            {
+                ValueCore = value;
+                OnPropertyChanged(new PropertyChangedEventArgs(nameof(Value)));
+            }
+        }
+
+        /// <summary>Puts the property back to its default value, where the descriptor has one.</summary>
+        public virtual void ResetValue()
+        {
+            if (PropertyDescriptor != null && PropertyDescriptor.CanResetValue(Target))
+            {
+                PropertyDescriptor.ResetValue(Target);
+                Refresh(PropertyRefreshReason.Value);
+            }
+        }
+
+        /// <summary>Tells the grid to read the model again.</summary>
+        public void Refresh(PropertyRefreshReason reason)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(reason.ToString()));
+        }
+
+        protected virtual string NameCore => PropertyDescriptor?.Name;
+
+        protected virtual string DisplayNameCore => PropertyDescriptor?.DisplayName;
+
+        protected virtual string CategoryCore => PropertyDescriptor?.Category;
+
+        protected virtual string DescriptionCore => PropertyDescriptor?.Description;
+
+        protected virtual TypeConverter ConverterCore => PropertyDescriptor?.Converter;
+
+        protected virtual Type ValueTypeCore => PropertyDescriptor?.PropertyType;
+
+        protected virtual bool IsValueReadOnlyCore => PropertyDescriptor == null || PropertyDescriptor.IsReadOnly;
+
+        protected virtual bool IsModifiedCore => PropertyDescriptor != null && PropertyDescriptor.ShouldSerializeValue(Target);
+
+        protected virtual bool CanResetValueCore => PropertyDescriptor != null && PropertyDescriptor.CanResetValue(Target);
+
+        protected virtual bool IsLimitedToStandardValuesCore => ConverterCore != null && ConverterCore.GetStandardValuesExclusive();
+
+        protected virtual IEnumerable StandardValuesCore =>
+            ConverterCore != null && ConverterCore.GetStandardValuesSupported() ? ConverterCore.GetStandardValues() : null;
+
+        protected virtual DataModelSortImportance SortImportanceCore => DataModelSortImportance.Category | DataModelSortImportance.Name;
+
+        protected virtual DataTemplate NameTemplateCore => null;
+
+        protected virtual DataTemplateSelector NameTemplateSelectorCore => null;
+
+        protected virtual DataTemplate ValueTemplateCore => null;
+
+        protected virtual DataTemplateSelector ValueTemplateSelectorCore => null;
+
+        protected virtual object ValueCore
+        {
+            get { return PropertyDescriptor?.GetValue(Target); }
+            set { PropertyDescriptor?.SetValue(Target, value); }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for WPF's System.Windows.Application (Mono has no WPF): the process's application object,
+// which the suite's resource lookup (part 246) asks for its dispatcher when a key is missing. Its
+// constructor sets Current, as WPF's does; no WPF application runs under Mono, so Current stays null.
+using System.Windows.Threading;
+
+namespace System.Windows
+{
+	public class Application : DispatcherObject
+	{
+		public Application()
+		{
+			if (Current == null)
+				Current = this;
+		}
+
+		public static Application Current { get; private set; }
+	}
+}
