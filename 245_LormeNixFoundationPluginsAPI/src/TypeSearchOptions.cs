@@ -43,5 +43,10 @@ namespace LormeNix.Foundation.PluginsAPI {
     /// instead of being traced and passed over.
     /// </summary>
     ThrowExceptions = 1 << 5,
+
+    /// <summary>
+    /// Specifies that the types to have are matched by their namespace-qualified name, whatever assembly declares them.
+    /// </summary>
+    IgnoreAssembly = 1 << 6,
   }
 }
