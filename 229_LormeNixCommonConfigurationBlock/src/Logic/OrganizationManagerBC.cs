@@ -172,10 +172,10 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic {
             IEnumerable<ConfigurationBlock> blocks = ConfigurationBlockManagerBC.Instance.GetByOrganization(entity);
             AddBlocks(entity, blocks);
             if (!entity.IsFacility) {
-                foreach (Guid id in GetIdsByParent(entity.GetType(), entity.Id, false, null, false)) {
+                foreach (Guid id in GetIdsByParent(entity.GetType(), entity.Id, false, null)) {
                     // Children come through Get, which loads their own blocks and children in
                     // turn.
-                    Organization child = Get(id, null, false);
+                    Organization child = Get(id, null);
                     if (child != null) {
                         child.Parent = (IOrganization)entity;
                         entity.ChildOrganizations.Add((IOrganization)child);

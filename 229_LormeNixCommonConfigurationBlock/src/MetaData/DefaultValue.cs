@@ -17,6 +17,11 @@ namespace LormeNix.Common.ConfigurationBlockComponent.MetaData
         /// Will allow the UI to copy a row of data from a different element type and
         /// have it automatically displayed.
         /// </summary>
-        Copy
+        Copy,
+        /// <summary>
+        /// The element keeps no rows of its own in a new block: its values come from the block
+        /// above, so the insert of a block skips its business component.
+        /// </summary>
+        Inherit
     }
 }
