@@ -24,7 +24,7 @@ namespace LormeNix.MessengerService.Client
           try
           {
             reader.MoveToContent();
-            // For "<Echo><a/></Echo>" this yields "<a/>".
+            // For "<Echo><a/></Echo>" this yields "<a />".
             data = reader.ReadInnerXml();
           }
           catch (Exception ex)

@@ -292,7 +292,8 @@ namespace LormeNix.MessengerService.Client
       LogEvent(reason, entryType, id);
 
       var codeReason = new FaultReason(reason);
-      var fault = FaultException.CreateFault(System.ServiceModel.Channels.MessageFault.CreateFault(subCodeData, codeReason));
+      // A fault without detail, as FaultException.CreateFault makes it (which Mono leaves unimplemented).
+      var fault = new FaultException(System.ServiceModel.Channels.MessageFault.CreateFault(subCodeData, codeReason));
       return fault;
     }
 
