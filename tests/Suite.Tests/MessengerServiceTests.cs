@@ -249,6 +249,7 @@ namespace Suite.Tests
         {
             string ini = Path.Combine(Path.GetTempPath(), "lnxbus-" + Guid.NewGuid().ToString("N") + ".ini");
             File.WriteAllLines(ini, new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", "DBDefault=Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3" });
+            // Not unloaded: after an unload Mono aborts on the generic factory code the domains shared.
             AppDomain domain = AppDomain.CreateDomain("bus", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
             try
             {
@@ -258,7 +259,6 @@ namespace Suite.Tests
             }
             finally
             {
-                AppDomain.Unload(domain);
                 File.Delete(ini);
             }
         }
