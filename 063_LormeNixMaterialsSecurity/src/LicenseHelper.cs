@@ -103,6 +103,24 @@ namespace LormeNix.Materials.Security
         }
 
         #endregion
+
+        #region Constructors
+
+        public LicenseHelper()
+        {
+        }
+
+        /// <summary>
+        /// Uses the given service for the licence checks; null keeps the default service.
+        /// </summary>
+        public LicenseHelper(ILicenseService licenseService)
+        {
+            if (licenseService != null)
+                _licenseService = licenseService;
+        }
+
+        #endregion
+
         #region Public Methods
 
         /// <summary>
@@ -137,8 +155,8 @@ namespace LormeNix.Materials.Security
 		public bool IsLicensedForUserDefinedEngineeringValues()
 		{
 			SysInfo sysinfo = SysInfoManagerBC.GetSysInfo(DataContextBuilder.DefaultContext);
-			// US sites check 3604 and all other regions check 3602.
-			int moduleId = (sysinfo.Region == RegionType.US) ? 3604 : 3602;
+			// North American (US) sites check 3604 and all other regions check 3602.
+			int moduleId = (sysinfo.Region == RegionType.NorthAmerica) ? 3604 : 3602;
 			LicenseArgs licenseArgs = CreateLicenseArgs(moduleId, true);
 			return LicenseService.IsFeatureEnabled(licenseArgs, "Materials", false);
 		}
@@ -196,6 +214,15 @@ namespace LormeNix.Materials.Security
 			}
 
 			return features;
+		}
+
+		/// <summary>
+		/// Whether a manufacturer's materials may be included: its licensed features hold
+		/// Inclusion.
+		/// </summary>
+		public bool IsManufacturerLicensed(Guid manufacturerId)
+		{
+			return GetManufacturerFeatures(manufacturerId).HasFlag(LicensedFeatures.Inclusion);
 		}
 
 		/// <summary>

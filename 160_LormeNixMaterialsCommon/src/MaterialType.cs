@@ -210,6 +210,9 @@ namespace LormeNix.Materials.Common
 		///<summary>Definition for Diaphragm, Assembly.</summary>
 		DiaphragmAssembly,
 
+		/// <summary>Definition for a fire-retardant user-defined material, kept without its shape values.</summary>
+		FireRetardant,
+
         /// <summary>Definition for a formed steel.</summary>
         SteelFormed = 99
     }

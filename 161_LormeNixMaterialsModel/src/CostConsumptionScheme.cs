@@ -1,9 +1,17 @@
+using System;
+
 namespace LormeNix.Materials.Model
 {
     /// <summary>
-    /// A cost consumption scheme of a block, as its provider reads and stores it.
+    /// A cost wastage scheme of a block, which holds cost consumption rules.
     /// </summary>
-    public class CostConsumptionScheme
+    public class CostConsumptionScheme : ConsumptionScheme
     {
+        public CostConsumptionScheme(Guid id, string name, string description, bool isObsolete)
+            : base(id, name, description, isObsolete)
+        {
+        }
+
+        public bool Same(CostConsumptionScheme item) => SameScheme(item);
     }
 }

@@ -1,9 +1,17 @@
+using System;
+
 namespace LormeNix.Materials.Model
 {
     /// <summary>
-    /// A length consumption scheme of a block, as its provider reads and stores it.
+    /// A length wastage scheme of a block, which holds length consumption rules.
     /// </summary>
-    public class LengthConsumptionScheme
+    public class LengthConsumptionScheme : ConsumptionScheme
     {
+        public LengthConsumptionScheme(Guid id, string name, string description, bool isObsolete)
+            : base(id, name, description, isObsolete)
+        {
+        }
+
+        public bool Same(LengthConsumptionScheme item) => SameScheme(item);
     }
 }

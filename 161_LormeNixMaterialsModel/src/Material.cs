@@ -1,3 +1,4 @@
+using System;
 using LormeNix.Materials.Common;
 
 namespace LormeNix.Materials.Model
@@ -15,6 +16,8 @@ namespace LormeNix.Materials.Model
         private readonly bool _isObsolete;
 
         public MaterialKey Key => _key;
+        public Guid Id => _key.EntityID;
+        public Guid MaterialCategoryId => _key.MaterialCategoryKey;
         public string Name => _name;
         public string Description => _description;
         public ApplicationGroup ApplicationGroup => _applicationGroup;

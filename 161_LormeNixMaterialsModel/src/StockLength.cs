@@ -1,9 +1,63 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Materials.Common;
+
 namespace LormeNix.Materials.Model
 {
     /// <summary>
-    /// A stock length of a material, as its provider reads and stores it.
+    /// A stock length of a material and the usage it is stocked for.
     /// </summary>
     public class StockLength
     {
+        /// <summary>
+        /// Counts two stock lengths of one usage as the same when their lengths differ by no more
+        /// than the tolerance. Equal items must share a hash, and lengths within tolerance may hash
+        /// apart, so only the usage is hashed.
+        /// </summary>
+        public sealed class EqualityComparer : IEqualityComparer<StockLength>
+        {
+            private readonly float _tolerance;
+
+            public EqualityComparer(float tolerance)
+            {
+                _tolerance = tolerance;
+            }
+
+            public bool Equals(StockLength x, StockLength y)
+            {
+                if (ReferenceEquals(x, y))
+                    return true;
+                if (x == null || y == null)
+                    return false;
+                return x._usage == y._usage && Math.Abs(x._length - y._length) <= _tolerance;
+            }
+
+            public int GetHashCode(StockLength obj) => obj._usage.GetHashCode();
+        }
+
+        private readonly float _length;
+        private readonly StockLengthUsageTypes _usage;
+
+        public float Length => _length;
+        public StockLengthUsageTypes Usage => _usage;
+
+        public StockLength(float length, StockLengthUsageTypes usage)
+        {
+            _length = length;
+            _usage = usage;
+        }
+
+        /// <summary>
+        /// Whether item has the same length and usage.
+        /// </summary>
+        public bool Same(StockLength item)
+        {
+            if (ReferenceEquals(this, item))
+                return true;
+            if (item == null)
+                return false;
+            return _length == item._length
+                && _usage == item._usage;
+        }
     }
 }

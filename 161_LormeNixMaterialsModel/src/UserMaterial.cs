@@ -13,6 +13,25 @@ namespace LormeNix.Materials.Model
         {
         }
 
+        /// <summary>
+        /// Whether item holds the same key, names, applications and obsolete flag, and the same
+        /// values of its own kind; a provider writes nothing for an unchanged material. item must
+        /// be of this material's type.
+        /// </summary>
+        public bool Same(UserMaterial item)
+        {
+            if (ReferenceEquals(this, item))
+                return true;
+            if (item == null)
+                return false;
+            return Key == item.Key
+                && Name == item.Name
+                && Description == item.Description
+                && IsObsolete == item.IsObsolete
+                && ApplicationGroup.Same(item.ApplicationGroup)
+                && SameUserMaterial(item);
+        }
+
         protected abstract bool SameUserMaterial(UserMaterial item);
     }
 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Handle = global::LormeNix.Infrastructure.DAC.Connection.Handle;
+using Handle = LormeNix.Materials.ModelProvider.Connection.Handle;
 using LormeNix.Materials.Model;
 
 namespace LormeNix.Materials.ModelProvider

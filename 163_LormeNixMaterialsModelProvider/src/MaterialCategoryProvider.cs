@@ -292,11 +292,11 @@ namespace LormeNix.Materials.ModelProvider
                         provider = new UDMIShapeCategoryProvider(connection, matCat);
                     else if (matCat.ShapeType == ShapeType.Rectangular)
                         provider = new UDMRectangularCategoryProvider(connection, matCat);
-                    else if (matCat.ShapeType == ShapeType.Sheet)
+                    else if (matCat.ShapeType == ShapeType.Flat)
                         provider = new UDMSheetCategoryProvider(connection, matCat);
-                    else if (matCat.ShapeType == ShapeType.StripBracing)
+                    else if (matCat.ShapeType == ShapeType.Strip)
                         provider = new UDMStripBracingCategoryProvider(connection, matCat);
-                    else if (matCat.ShapeType == ShapeType.Generic)
+                    else if (matCat.ShapeType == ShapeType.NotDefined)
                         provider = new GenericMaterialCategoryProvider(connection, matCat);
                     else
                         throw new ArgumentOutOfRangeException(

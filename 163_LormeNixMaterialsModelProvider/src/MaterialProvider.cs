@@ -28,7 +28,7 @@ namespace LormeNix.Materials.ModelProvider
 		/// <summary>
 		/// Implemented explicitly, so derived classes reach it by casting to IMaterialProvider.
 		/// </summary>
-		Material IMaterialProvider.Material
+		public Material Material
 		{
 			get { return _material; }
 		}

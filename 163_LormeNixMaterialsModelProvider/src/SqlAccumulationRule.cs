@@ -58,7 +58,7 @@ namespace LormeNix.Materials.ModelProvider
 									accumulationRule = new RandomLengthRule( accumulationRuleId, ruleName, sortOrder, new RandomLengthProperties( xmlProperties ) );
 									break;
 
-								case AccumulationRuleType.CommonRange:
+								case AccumulationRuleType.Range:
 									accumulationRule = new RangeRule( accumulationRuleId, ruleName, sortOrder, new RangeProperties( xmlProperties, formulaId ) );
 									break;
 

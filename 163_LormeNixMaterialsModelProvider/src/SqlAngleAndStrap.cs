@@ -33,7 +33,7 @@ namespace LormeNix.Materials.ModelProvider
                         // column type must match that reader call.
                         float weight = reader.GetFloat("Weight");
 
-                        Material con = new AngleAndStrap(
+                        AngleAndStrap con = new AngleAndStrap(
                             new MaterialKey(appGroupMatCat.MatCatId, id),
                             mat,
                             reader.GetString("Description"),

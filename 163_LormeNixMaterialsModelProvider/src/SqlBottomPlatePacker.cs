@@ -24,7 +24,7 @@ namespace LormeNix.Materials.ModelProvider
                     while ( reader.Read() )
                     {
                         var id = reader.GetGuid("MaterialsId");
-                        Material con = new BottomPlatePacker(
+                        BottomPlatePacker con = new BottomPlatePacker(
                             new MaterialKey(appGroupMatCat.MatCatId, id),
                             reader.GetString("MaterialName"),
                             reader.GetString("Description"),

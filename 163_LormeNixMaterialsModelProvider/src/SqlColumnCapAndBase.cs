@@ -34,7 +34,7 @@ namespace LormeNix.Materials.ModelProvider
 						float width = (float)reader.GetDouble("OverallWidth");
                         float dateWeight = reader.GetFloat("Weight");
 
-                        Material con = new ColumnCapAndBase(
+                        ColumnCapAndBase con = new ColumnCapAndBase(
                             new MaterialKey(appGroupMatCat.MatCatId, id),
                             mat,
                             reader.GetString("Description"),

@@ -31,7 +31,7 @@ namespace LormeNix.Materials.ModelProvider
                         float overallHeight = (float)reader.GetDouble("OverallHeight");
                         float weight = reader.GetFloat("Weight");
 
-                        Material con = new ConcreteAndMasonry(
+                        ConcreteAndMasonry con = new ConcreteAndMasonry(
                             new MaterialKey(appGroupMatCat.MatCatId, id),
                             mat,
                             reader.GetString("Description"),

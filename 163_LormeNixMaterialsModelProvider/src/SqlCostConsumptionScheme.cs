@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 
 using LormeNix.Infrastructure.DAC;
+using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 
 namespace LormeNix.Materials.ModelProvider
@@ -111,7 +112,7 @@ namespace LormeNix.Materials.ModelProvider
 			{
 				cmd.Parameters.Add(@"@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
 				// Only cost-type schemes of the block are returned.
-				cmd.Parameters.Add(@"@SchemeType", SqlDbType.TinyInt).Value = SchemeTypes.CostConsumption;
+				cmd.Parameters.Add(@"@SchemeType", SqlDbType.TinyInt).Value = SchemeType.CostWastage;
 				using (var reader = new TypedDataReader(cmd.ExecuteReader(), true))
 				{
 					while (reader.Read())
@@ -152,7 +153,7 @@ namespace LormeNix.Materials.ModelProvider
 				cmd.Parameters.Add(@"@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
 				cmd.Parameters.Add(@"@IsHidden", SqlDbType.Bit).Value = scheme.IsObsolete;
 				// Scheme type is set on insert and not changed by update.
-				cmd.Parameters.Add(@"@SchemeType", SqlDbType.TinyInt).Value = SchemeTypes.CostConsumption;
+				cmd.Parameters.Add(@"@SchemeType", SqlDbType.TinyInt).Value = SchemeType.CostWastage;
 				cmd.Parameters.Add(@"@MaterialCostCategoriesId", SqlDbType.UniqueIdentifier).Value = System.DBNull.Value;
 				cmd.ExecuteNonQuery();
 			}

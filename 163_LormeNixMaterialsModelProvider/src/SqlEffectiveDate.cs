@@ -117,9 +117,9 @@ namespace LormeNix.Materials.ModelProvider
 
                     ProductLengthCosts productLengthCosts = null;
 
-                    // Simple is only a starting value; it is replaced on the first row of each
+                    // Normal is only a starting value; it is replaced on the first row of each
                     // material.
-                    CostingMethod lastCostingMethod = CostingMethod.Simple;
+                    CostingMethod lastCostingMethod = CostingMethod.Normal;
 
                     using (var reader = new LormeNix.Infrastructure.DAC.TypedDataReader(command.ExecuteReader(), true))
                     {
@@ -164,9 +164,9 @@ namespace LormeNix.Materials.ModelProvider
                             }
 
                             // Only variable-length materials get length costs, and each of their
-                            // rows, including the first, becomes one length entry. Simple
+                            // rows, including the first, becomes one length entry. Normal
                             // materials are expected to give one row each.
-                            if(lastCostingMethod == CostingMethod.VariableLength)
+                            if(lastCostingMethod == CostingMethod.StockLength)
                             {
                                 productLengthCosts.Add(new LengthCostProvider(connection, new LengthCost(reader.GetGuid("MaterialCostsId"),
                                                                     reader.GetFloat("StockLength"),

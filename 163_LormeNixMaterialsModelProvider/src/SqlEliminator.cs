@@ -30,7 +30,7 @@ namespace LormeNix.Materials.ModelProvider
 
                         // Depth is passed first and width last, around the length values, so that
                         // order must match the Eliminator constructor.
-                        Material con = new Eliminator(
+                        Eliminator con = new Eliminator(
                                                new MaterialKey(appGroupMatCat.MatCatId, id),
                                                mat,
                                                reader.GetString("Description"),

@@ -33,7 +33,7 @@ namespace LormeNix.Materials.ModelProvider
 						float overallHeight = (float)reader.GetDouble("OverallHeight");
 						float width = (float)reader.GetDouble("OverallWidth");
 
-                        Material con = new EndCap(
+                        EndCap con = new EndCap(
                                            new MaterialKey(appGroupMatCat.MatCatId, id),
                                            mat,
                                            reader.GetString("Description"),

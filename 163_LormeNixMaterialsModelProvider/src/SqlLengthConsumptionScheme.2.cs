@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using LormeNix.Infrastructure.DAC;
+using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 
 namespace LormeNix.Materials.ModelProvider
@@ -33,7 +34,7 @@ namespace LormeNix.Materials.ModelProvider
       cmd.Parameters.Add("@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
       // Without this filter the procedure would also return quantity-consumption schemes for the
       // same block.
-      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.LengthConsumption;
+      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.LengthWastage;
       using var r = new TypedDataReader(cmd.ExecuteReader());
       while (r.Read())
       {
@@ -76,7 +77,7 @@ namespace LormeNix.Materials.ModelProvider
       cmd.Parameters.AddParam("@Description", scheme.Description);
       cmd.Parameters.Add("@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
       cmd.Parameters.Add("@IsHidden", SqlDbType.Bit).Value = scheme.IsObsolete;
-      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.LengthConsumption;
+      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.LengthWastage;
       cmd.Parameters.Add("@MaterialCostCategoriesId", SqlDbType.UniqueIdentifier).Value = DBNull.Value;
       cmd.ExecuteNonQuery();
     }

@@ -63,9 +63,9 @@ namespace LormeNix.Materials.ModelProvider
                 {
                     command.Parameters.Add("@MaterialCostsId", SqlDbType.UniqueIdentifier).Value = materialCostsId;
                     command.Parameters.Add("@Cost", SqlDbType.Decimal).Value = materialCost.Cost;
-                    // The costing method is always written as VariableLength, so any row updated
+                    // The costing method is always written as StockLength, so any row updated
                     // here becomes a length cost whatever it held before.
-                    command.Parameters.Add("@CostingMethod", SqlDbType.TinyInt).Value = (byte)CostingMethod.VariableLength;
+                    command.Parameters.Add("@CostingMethod", SqlDbType.TinyInt).Value = (byte)CostingMethod.StockLength;
                     command.Parameters.Add("@MaterialPrice", SqlDbType.Decimal).Value = materialCost.Price;
                     // Enums are passed as values to TinyInt parameters, so each must fit in 0 to
                     // 255.
@@ -90,9 +90,9 @@ namespace LormeNix.Materials.ModelProvider
                     command.Parameters.Add("@MaterialCostsId", SqlDbType.UniqueIdentifier).Value = materialCost.Id;
                     command.Parameters.Add("@CostEffectiveDatesId", SqlDbType.UniqueIdentifier).Value = costEffectiveDatesId;
                     command.Parameters.Add("@MaterialsId", SqlDbType.UniqueIdentifier).Value = materialId;
-                    // Fixed to VariableLength so LoadAllCosts and SelectAll read the row back as a
+                    // Fixed to StockLength so LoadAllCosts and SelectAll read the row back as a
                     // length cost.
-                    command.Parameters.Add("@CostingMethod", SqlDbType.TinyInt).Value = (byte)CostingMethod.VariableLength;
+                    command.Parameters.Add("@CostingMethod", SqlDbType.TinyInt).Value = (byte)CostingMethod.StockLength;
                     command.Parameters.Add("@Cost", SqlDbType.Decimal).Value = materialCost.Cost;
                     command.Parameters.Add("@BasedUnitsType", SqlDbType.TinyInt).Value = materialCost.UnitBaseType;
                     command.Parameters.Add("@IsUsedForCosting", SqlDbType.Bit).Value = materialCost.IsUsedForCosting;

@@ -46,11 +46,11 @@ namespace LormeNix.Materials.ModelProvider
         {
           case ShapeType.CShape: defaultGroupId = MaterialCategoryKey.UDMCShapeTypeId; break;
           case ShapeType.Fastener: defaultGroupId = MaterialCategoryKey.UDMFastenerTypeId; break;
-          case ShapeType.Sheet: defaultGroupId = MaterialCategoryKey.UDMSheetTypeId; break;
+          case ShapeType.Flat: defaultGroupId = MaterialCategoryKey.UDMSheetTypeId; break;
           case ShapeType.Insulation: defaultGroupId = MaterialCategoryKey.UDMInsulationTypeId; break;
           case ShapeType.IShape: defaultGroupId = MaterialCategoryKey.UDMIShapeTypeId; break;
           case ShapeType.Rectangular: defaultGroupId = MaterialCategoryKey.UDMRectangularTypeId; break;
-          case ShapeType.StripBracing: defaultGroupId = MaterialCategoryKey.UDMStripBracingTypeId; break;
+          case ShapeType.Strip: defaultGroupId = MaterialCategoryKey.UDMStripBracingTypeId; break;
           case ShapeType.TShape: defaultGroupId = MaterialCategoryKey.UDMTShapeTypeId; break;
           case ShapeType.Receptacle: defaultGroupId = MaterialCategoryKey.UDMReceptacleTypeId; break;
         }
@@ -248,7 +248,7 @@ namespace LormeNix.Materials.ModelProvider
 
                 // LormeNix maps to US and Regional to Canada; a material with rows for both ends
                 // up with US | Canada.
-                DesignRegion region = designStandard == DesignStandard.LormeNix ? DesignRegion.US : DesignRegion.Canada;
+                DesignRegion region = designStandard == DesignStandard.LormeNix ? DesignRegion.UnitedStates : DesignRegion.Canada;
                 designRegion |= region;
                 lookup[materialId] = designRegion;
               }

@@ -48,7 +48,7 @@ namespace LormeNix.Materials.ModelProvider
                 name: reader.GetString("MaterialName"),
                 description: reader.GetString("Description"),
                 alias: reader.GetString("Alias"),
-                group: appGroupMatCat.GetGroup(id),
+                applicationGroup: appGroupMatCat.GetGroup(id),
                 isObsolete: reader.GetBoolean("IsObsolete"),
                 manufacturerId: reader.GetGuid("ManufacturersId"),
                 joistType: reader.GetEnum<JoistType>("JoistType"),

@@ -46,15 +46,15 @@ namespace LormeNix.Materials.ModelProvider
                 name: reader.GetString("MaterialName"),
                 description: reader.GetString("Description"),
                 alias: reader.GetString("Alias"),
-                group: appGroupMatCat.GetGroup(id),
+                applicationGroup: appGroupMatCat.GetGroup(id),
                 isObsolete: reader.GetBoolean("IsObsolete"),
                 manufacturerId: reader.GetGuid("ManufacturersId"),
-                metalWebDepth: reader.GetFloat("MetalWebDepth"),
-                metalWebLength: reader.GetFloat("MetalWebLength"),
+                depth: reader.GetFloat("MetalWebDepth"),
+                length: reader.GetFloat("MetalWebLength"),
                 shape: modelShape,
                 stdChordDepth: reader.GetFloat("StdChordDepth"),
                 teethClusterLength: reader.GetFloat("TeethClusterLength"),
-                teethOffset: 0,
+                thickness: 0,
                 weight: reader.GetFloat("Weight"));
         }
 

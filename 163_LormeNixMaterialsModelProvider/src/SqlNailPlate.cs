@@ -36,13 +36,13 @@ namespace LormeNix.Materials.ModelProvider
                             name: reader.GetString("MaterialName"),
                             description: reader.GetString("Description"),
                             alias: reader.GetString("Alias"),
-                            group: appGroupMatCat.GetGroup(id),
+                            applicationGroup: appGroupMatCat.GetGroup(id),
                             isObsolete: reader.GetBoolean("IsObsolete"),
                             manufacturerId: reader.GetGuid("ManufacturersId"),
                             gauge: reader.GetFloat("Gauge"),
                             width: reader.GetFloat("Width"),
                             length: reader.GetFloat("Length"),
-                            numberOfHoles: reader.GetByte("NumberOfHoles"));
+                            numberofHoles: reader.GetByte("NumberOfHoles"));
 
                         materials.Add(new TypedMaterialProvider<Model.NailPlate>(handle.Connection, material));
                     }

@@ -51,9 +51,9 @@ namespace LormeNix.Materials.ModelProvider
           var pc = new PartCodeValue(reader.GetString("PartCode"),
             reader.GetGuid("UnitOfMeasurementId"),
             reader.GetBoolean("IsSpecialOrder"));
-          // Usage Unknown marks a base part code, which has no stock length, so StockLength is
+          // Usage None marks a base part code, which has no stock length, so StockLength is
           // null.
-          StockLength stockLength = usage == StockLengthUsageTypes.Unknown
+          StockLength stockLength = usage == StockLengthUsageTypes.None
             ? null
             : new StockLength(reader.GetFloat("StockLength"), usage);
           allPartCodes.Add(new Model.PartCodeAll(reader.GetGuid("PartCodesId"),

@@ -20,13 +20,13 @@ namespace LormeNix.Materials.ModelProvider
     const string _sprocDelPartCodes = "[LormeNix].[Del_PartCodes]";
 
     /// <summary>
-    /// Rows with Unknown usage are base part codes and are skipped, so only stock-length items get
+    /// Rows with None usage are base part codes and are skipped, so only stock-length items get
     /// into the list.
     /// </summary>
     static void Read(Connection connection, TypedDataReader reader, List<IPartCodeItemProvider> list)
     {
       StockLengthUsageTypes usage = (StockLengthUsageTypes)reader.GetByte("Usage");
-      if (usage != StockLengthUsageTypes.Unknown)
+      if (usage != StockLengthUsageTypes.None)
       {
         PartCodeItem pci = new PartCodeItem(reader.GetGuid("PartCodesId"), new PartCodeValue(reader.GetString("PartCode"), reader.GetGuid("UnitOfMeasurementId"), reader.GetBoolean("IsSpecialOrder")),
         new StockLength(reader.GetFloat("StockLength"), usage), true);

@@ -55,7 +55,7 @@ namespace LormeNix.Materials.ModelProvider
                         MaterialKey materialKey = new MaterialKey(appGroupMatCat.MatCatId, matId);
                         switch (kind)
                         {
-                            case PlateKinds.DoubleHinge:
+                            case PlateKinds.DoubleHingePlate:
                                 // the extension is xml with sub-nodes
                                 List<Materials.Model.PlatePiece> platePieces = new List<Materials.Model.PlatePiece>();
                                 float perpOffset = .0f;
@@ -110,7 +110,7 @@ namespace LormeNix.Materials.ModelProvider
                                         area, length, weight, perpOffset, platePieces.ToArray(), plateType,
                                         plateName, plateWeight, width, coating)));
                                 break;
-                            case PlateKinds.FieldHinge:
+                            case PlateKinds.FieldHingePlate:
                                 // Without an extension, a field hinge plate keeps no nails, an
                                 // empty outline and zero area, radii and offset.
                                 Materials.Model.NailPosition[] fieldHingeNails = new Materials.Model.NailPosition[0];
@@ -138,7 +138,7 @@ namespace LormeNix.Materials.ModelProvider
                                         fieldHingeArea, fieldHingeInner, length, weight, fieldHingeNails, fieldHingeOuter, 
                                         fieldHingePerpOffset, plateType, fieldHingeBox, plateName, plateWeight, width, coating)));
                                 break;
-                            case PlateKinds.Hinge:
+                            case PlateKinds.HingePlate:
                                 Materials.Model.Shape hingeBox = new Materials.Model.Shape(new Materials.Model.Shape.Point[0]);
                                 float hingeArea = .0f;
                                 float hingeInner = .0f;
@@ -160,7 +160,7 @@ namespace LormeNix.Materials.ModelProvider
                                         hingeArea, hingeInner, length, weight, hingeOuter, hingePerpOffset, plateType,
                                         hingeBox, plateName, plateWeight, width, coating)));
                                 break;
-                            case PlateKinds.Sidestep:
+                            case PlateKinds.SideStepHingePlate:
                                 Materials.Model.NailPosition[] ssNails = new Materials.Model.NailPosition[0];
                                 Materials.Model.Shape ssShape = new Materials.Model.Shape(new Materials.Model.Shape.Point[0]);
                                 float ssArea = .0f;
@@ -191,7 +191,7 @@ namespace LormeNix.Materials.ModelProvider
                                         ssArea, length, weight, ssNails, ssPerpOffset,
                                         plateType, ssShape, plateName, plateWeight, width, coating)));
                                 break;
-                            case PlateKinds.T:
+                            case PlateKinds.TPlate:
                                 float secondWidth = 0;
                                 float legWidth = 0;
                                 float legLength = 0;

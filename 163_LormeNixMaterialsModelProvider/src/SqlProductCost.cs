@@ -103,7 +103,7 @@ namespace LormeNix.Materials.ModelProvider
         {
             // Linked materials take their cost from the parent's row, so nothing is written for
             // them; the call returns without error.
-            if (materialCost.CostingMethod == CostingMethod.FromParentLength)
+            if (materialCost.CostingMethod == CostingMethod.Aggregate)
             {
                 return; //  A linked material always uses its parents existing record.
             }
@@ -136,7 +136,7 @@ namespace LormeNix.Materials.ModelProvider
         /// </summary>
         public static void Insert(TransactionProvider transaction, Guid costEffectiveDatesId, ProductCost materialCost)
         {
-            if (materialCost.CostingMethod == CostingMethod.FromParentLength)
+            if (materialCost.CostingMethod == CostingMethod.Aggregate)
             {
                 return; //  A linked material always uses its parents existing record.
             }

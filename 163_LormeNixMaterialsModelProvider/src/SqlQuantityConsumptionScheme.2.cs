@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using LormeNix.Infrastructure.DAC;
+using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 
 namespace LormeNix.Materials.ModelProvider
@@ -31,7 +32,7 @@ namespace LormeNix.Materials.ModelProvider
       var results = new Dictionary<Guid, List<Guid>>();
       using var cmd = handle.CreateCommand(_sprocGetDisabledApplications);
       cmd.Parameters.Add("@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
-      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte)SchemeType.QuantityConsumption;
+      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte)SchemeType.QuantityWastage;
       using var r = new TypedDataReader(cmd.ExecuteReader());
       // The first row is handled outside the loop to seed lastId; when there are no rows at all,
       // an empty map is returned.
@@ -70,7 +71,7 @@ namespace LormeNix.Materials.ModelProvider
       var disabledApplications = SelectDisabledApplications(handle, blocksId);
       using var cmd = handle.CreateCommand(_sprocGetRoundingWastageSchemes);
       cmd.Parameters.Add("@BlocksId", SqlDbType.UniqueIdentifier).Value = blocksId;
-      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.QuantityConsumption;
+      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.QuantityWastage;
       using var r = new TypedDataReader(cmd.ExecuteReader());
       while (r.Read())
       {
@@ -117,7 +118,7 @@ namespace LormeNix.Materials.ModelProvider
       cmd.Parameters.Add("@IsHidden", SqlDbType.Bit).Value = scheme.IsObsolete;
       // Quantity schemes are written with their own SchemeType, so the length-scheme reader
       // ignores them.
-      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.QuantityConsumption;
+      cmd.Parameters.Add("@SchemeType", SqlDbType.TinyInt).Value = (byte) SchemeType.QuantityWastage;
       cmd.Parameters.Add("@MaterialCostCategoriesId", SqlDbType.UniqueIdentifier).Value = DBNull.Value;
       cmd.ExecuteNonQuery();
     }

@@ -66,7 +66,7 @@ namespace LormeNix.Materials.ModelProvider
             // changes in that transaction are visible to this read.
             using (var handle = connection.CreateHandle(transaction))
             using (var command = handle.CreateCommand(_sprocGetSymbol))
-            using (var reader = new TypedDataReader(command.ExecuteReader(), disposeReader: false))
+            using (var reader = new TypedDataReader(command.ExecuteReader(), false))
             {
                 while (reader.Read())
                 {

@@ -41,7 +41,7 @@ namespace LormeNix.Materials.ModelProvider
 						MaterialType materialType = (MaterialType)reader.GetByte("MaterialType");
 						switch (materialType)
 						{
-							case (MaterialType.MaterialsCShapeUDM):
+							case (MaterialType.CShapeUDM):
 								// Unlike the other readers, no ManufacturersId, Alias or Series
 								// column is read here.
 								UDMCShape cShapeMaterial = new UDMCShape(key,

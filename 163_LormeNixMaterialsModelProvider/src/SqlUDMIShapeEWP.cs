@@ -42,7 +42,7 @@ namespace LormeNix.Materials.ModelProvider
 			// joists.
 			switch (matType)
 			{
-				case MaterialType.IShapeND:
+				case MaterialType.IShapeUDM:
 					{
 						return new UDMIShapeND(
 								key,
@@ -77,10 +77,10 @@ namespace LormeNix.Materials.ModelProvider
 								weight,
 								maxLength);
 					}
-				// An Unknown row becomes an ND joist keeping only weight and max length; the
+				// A NullMaterial row becomes an ND joist keeping only weight and max length; the
 				// dimensions, grade and treatment read above are replaced by zeros and empty
 				// strings.
-				case MaterialType.Unknown:
+				case MaterialType.NullMaterial:
 					{
 						return new UDMIShapeND(
 								key,

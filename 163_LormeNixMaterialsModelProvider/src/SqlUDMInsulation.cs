@@ -16,7 +16,7 @@ namespace LormeNix.Materials.ModelProvider
 	internal static class SqlUDMInsulation
 	{
 		/// <summary>
-		/// Builds one insulation from the current row. For MaterialType.Unknown the coverage,
+		/// Builds one insulation from the current row. For MaterialType.NullMaterial the coverage,
 		/// length, thickness and width columns are not read and stay 0, so those rows may carry
 		/// them as null; weight is always read.
 		/// </summary>
@@ -27,7 +27,7 @@ namespace LormeNix.Materials.ModelProvider
 			float thickness = 0.0f;
 			float width = 0.0f;
 
-			if (matType != MaterialType.Unknown)
+			if (matType != MaterialType.NullMaterial)
 			{
 				coverage = reader.GetFloat("Coverage");
 				length = reader.GetFloat("Length");

@@ -52,19 +52,19 @@ namespace LormeNix.Materials.ModelProvider
             var canBeRotated = reader.GetBoolean("CanBeRotated");
             var series = reader.GetString("Series");
 
-            // The type byte picks the concrete class; Timber, Nd and ComposedProduct each pass a
-            // different subset of the columns read above.
+            // The type byte picks the concrete class; DimensionalLumberUDM, RectangularUDM and
+            // RectangularEWPUDM each pass a different subset of the columns read above.
             switch (materialType)
             {
-                case MaterialType.Timber:
+                case MaterialType.DimensionalLumberUDM:
                     {                     
                         return new UDMRectangularTimber(key, name, description, group, obsolete, depth, width, condition, designDepth, designUsage, designWidth, grade, nominalDepth, nominalWidth, size, species, treatment, weight, maxLength, canBeRotated);
                     }
-                case MaterialType.Nd:
+                case MaterialType.RectangularUDM:
                     {
                         return new UDMRectangularND(key, name, description, group, obsolete, condition, grade, depth, width, nominalDepth, nominalWidth, size, treatment, weight, maxLength, canBeRotated);
                     }
-                case MaterialType.ComposedProduct:
+                case MaterialType.RectangularEWPUDM:
                     {
                         return new UDMRectangularEWP(key, name, description, group, obsolete, condition, designUsage, grade, depth, width, series, size, treatment, weight, maxLength, canBeRotated);
                     }

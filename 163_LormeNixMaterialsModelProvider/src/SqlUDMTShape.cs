@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Handle = global::LormeNix.Infrastructure.DAC.Connection.Handle;
+using Handle = LormeNix.Materials.ModelProvider.Connection.Handle;
 using DataReader = global::LormeNix.Infrastructure.DAC.TypedDataReader;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Materials.Common;
@@ -37,7 +37,7 @@ namespace LormeNix.Materials.ModelProvider
 			// aborts the whole load.
 			switch (type)
 			{
-			case MaterialType.UDMT:
+			case MaterialType.TShapeUDM:
 				// The column order here must match the UDMTShape constructor parameters, and every
 				// float column is read as a single-precision value.
 				return new UDMTShape(

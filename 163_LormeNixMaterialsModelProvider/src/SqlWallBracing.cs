@@ -4,7 +4,7 @@ using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using System.Data;
 using System.Data.SqlClient;
-using Handle = global::LormeNix.Infrastructure.DAC.Connection.Handle;
+using Handle = LormeNix.Materials.ModelProvider.Connection.Handle;
 
 namespace LormeNix.Materials.ModelProvider
 {

@@ -1,6 +1,6 @@
 using System.Xml;
 using System.Collections.Generic;
-using LormeNix.Materials.Model.Shape;
+using static LormeNix.Materials.Model.Shape;
 using System.Globalization;
 
 namespace LormeNix.Materials.ModelProvider

@@ -41,7 +41,10 @@ namespace LormeNixLicensing
             ModuleId = moduleId;
         }
 
-        public int ModuleId { get; }
+        public int ModuleId { get; set; }
+
+        /// <summary>Whether the check is recorded in the licence's usage log.</summary>
+        public bool TrackCheck { get; set; }
 
         /// <summary>The version of the suite that asks.</summary>
         public string AppVersion { get; set; }

@@ -1,0 +1,13 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
+{
+    /// <summary>
+    /// How a length rule sets the stock length: the actual length, rounded up by an increment, or
+    /// rounded up to the next stock length; stored as a byte with each rule.
+    /// </summary>
+    public enum StockTypeEnum : byte
+    {
+        Actual,
+        RoundUpIncrement,
+        RoundUpStock
+    }
+}
