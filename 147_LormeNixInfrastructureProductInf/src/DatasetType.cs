@@ -87,6 +87,15 @@ namespace LormeNix.Infrastructure.ProductInfo
 		///<summary>The Special LormeNix repository</summary>
 		EOR = 10,
 
+		// The United States and Canadian datasets the engineering properties (part 042) map to
+		// their default design standard.
+		US = 11,
+		USDemo = 12,
+		USEdu = 13,
+		USTrn = 14,
+		USDevEnv = 15,
+		CNDDevEnv = 16,
+
 		#endregion North America
 
 		#region Australia
@@ -96,6 +105,9 @@ namespace LormeNix.Infrastructure.ProductInfo
 
 		///<summary>The Initial repository</summary>
 		AUInitial = 31,
+
+		AU = 32,
+		AUDevEnv = 33,
 
 		#endregion Australia
 
@@ -116,6 +128,9 @@ namespace LormeNix.Infrastructure.ProductInfo
 			
 		///<summary>The Initial repository</summary>
 		NZInitial = 61,
+
+		NZ = 62,
+		NZDevEnv = 63,
 
 		#endregion New Zealand
 

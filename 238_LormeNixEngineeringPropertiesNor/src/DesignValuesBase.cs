@@ -115,7 +115,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
     /// Called when property is changed.
     /// </summary>
     /// <param name="propertyName">Name of the property.</param>
-    protected virtual void OnPropertyChanged(string propertyName)
+    protected override void OnPropertyChanged(string propertyName)
     {
       _propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }

@@ -59,7 +59,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _concentratedLoadCapacityOverLongSupports;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_ConcentratedLoadCapacityOverLongSupports")]
@@ -72,7 +72,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithOUTWebStiffenersIntermediateValue;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithOUTWebStiffenersIntermediateValue")]
@@ -85,7 +85,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithOUTWebStiffenersMaximum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithOUTWebStiffenersMaximum")]
@@ -98,7 +98,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithOUTWebStiffenersMinimum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithOUTWebStiffenersMinimum")]
@@ -111,7 +111,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithWebStiffenersIntermediateValue;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithWebStiffenersIntermediateValue")]
@@ -124,7 +124,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithWebStiffenersMaximum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithWebStiffenersMaximum")]
@@ -137,7 +137,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _endReactionWithWebStiffenersMinimum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_EndReactionWithWebStiffenersMinimum")]
@@ -189,7 +189,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _intermediateReactionWithOUTWebStiffenersMaximum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_IntermediateReactionWithOUTWebStiffenersMaximum")]
@@ -202,7 +202,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _intermediateReactionWithOUTWebStiffenersMinimum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_IntermediateReactionWithOUTWebStiffenersMinimum")]
@@ -215,7 +215,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _intermediateReactionWithWebStiffenersMaximum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_IntermediateReactionWithWebStiffenersMaximum")]
@@ -228,7 +228,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _intermediateReactionWithWebStiffenersMinimum;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_IntermediateReactionWithWebStiffenersMinimum")]
@@ -321,7 +321,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _shearCapacityResistanceV;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		public float ShearCapacityResistanceV
@@ -411,7 +411,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 		private float _maxSideLoad;
 
-		[ExternalUnit(MassMeasurementUnit.PoundForce, DisplayNameHint.StandardSymbol)]
+		[ExternalUnit(MassMeasurementUnit.Pound, DisplayNameHint.StandardSymbol)]
 
 		[System.ComponentModel.TypeConverter(typeof(UnitToDisplayTypeConverter))]
 		[LocalizedDisplayName("IShapeEWPProperties_MaxSideLoad")]
@@ -537,7 +537,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 			// down, through SetAttribute. Every other property takes its unit from the fixed
 			// ExternalUnit attribute on its declaration, so the standard does not change those
 			// units.
-			MassMeasurementUnit massMeasurementUnit = MassMeasurementUnit.PoundForce;
+			MassMeasurementUnit massMeasurementUnit = MassMeasurementUnit.Pound;
 			string capacityResistanceDisplayNameKey = "IShapeEWPProperties_MomentCapacityResistanceM_US";
 			string shearCapacityResistancePlyDisplayNameKey = "IShapeEWPProperties_ShearCapacityResistanceV_US";
 			// Only DesignStandard.Canada switches the moment and shear labels to their _CA keys

@@ -11,7 +11,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
     /// <summary>
     /// Provides wood lumber material properties 
     /// </summary>
-    public sealed class LumberPropertiesProvider : NABasicProvider<ILumberProperties, IMemberMaterial>, ILumberPropertiesProvider
+    public sealed class LumberPropertiesProvider : NABasicProvider<ILumberProperties, IMemberMaterial>, ILumberPropertiesProvider, IBasicModifiableProvider
     {
         #region member variables
 

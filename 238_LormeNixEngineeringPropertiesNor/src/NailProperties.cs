@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using LormeNix.EngineeringInterfaces;
-using LormeNix.EngineeringInterfaces.XmlSerializationHelper;
+using static LormeNix.EngineeringInterfaces.XmlSerializationHelper;
 using LormeNix.Foundation.Utilities.Serialization;
 
 namespace LormeNix.EngineeringProperties.NorthAmerica

@@ -20,7 +20,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 {
     [PersistentlySerializable]
     [Serializable]
-    public sealed class RectangularShapeProperties : DesignValuesBase<RectangularShapeProperties>, IRectangularShapeEWPPropertiesNA
+    public sealed class RectangularShapeProperties : DesignValuesBase<RectangularShapeProperties>, IRectangularShapeEWPPropertiesNA, ILumberPropertiesNA
     {
         private string _version;
         private bool _allowHoles;
@@ -114,11 +114,11 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
 
         /// <summary>
-        /// Edit mode is on from the start, and Emin is derived automatically until a positive E05x
-        /// value is assigned.
+        /// The record starts null (no values), and Emin is derived automatically until a positive
+        /// E05x value is assigned.
         /// </summary>
         public RectangularShapeProperties()
-            : base(isEditMode: true)
+            : base(isNull: true)
         {
             _autoCalculateEminX = true;
         }
@@ -207,7 +207,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
         }
 
         [LocalizedDisplayName(nameof(Resources.RectangularShapeProperties_LinearLoadCapacityOverLongSupports))]
-        [TypeConverter(typeof(UnitToDisplayTypeConverter)), ExternalUnit(LineLoadMeasurementUnit.PoundPerLinearInch, "StandardSymbol")]
+        [TypeConverter(typeof(UnitToDisplayTypeConverter)), ExternalUnit(LineLoadMeasurementUnit.PoundsPerInch, "StandardSymbol")]
         public float LinearLoadCapacityOverLongSupports
         {
             get { return _linearLoadCapacityOverLongSupports; }

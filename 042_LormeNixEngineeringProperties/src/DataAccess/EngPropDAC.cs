@@ -161,7 +161,7 @@ namespace LormeNix.EngineeringProperties.DataAccess
             try
             {
                 var database = DatabaseFactoryWrapper.CreateDatabase(_context);
-                using (var command = DACHelper.CreateCommand(database, _getMaterialsIdFromExternalMappingIdSql, inSPFormat: false))
+                using (var command = DACHelper.CreateCommand(database, _getMaterialsIdFromExternalMappingIdSql, isStoredProc: false))
                 {
                     DACHelper.AddCommandParameter(command, _manufacturerIdParam, DbType.Guid, manufacturerId);
                     DACHelper.AddCommandParameter(command, _externalMappingIdParam, DbType.String, externalMappingId);
@@ -181,7 +181,7 @@ namespace LormeNix.EngineeringProperties.DataAccess
             try
             {
                 var database = DatabaseFactoryWrapper.CreateDatabase(_context);
-                using (var command = DACHelper.CreateCommand(database, _checkIfMaterialExistsSql, inSPFormat: false))
+                using (var command = DACHelper.CreateCommand(database, _checkIfMaterialExistsSql, isStoredProc: false))
                 {
                     DACHelper.AddCommandParameter(command, _materialsIdParam, DbType.Guid, materialsId);
                     // COUNT returns an int, so the cast succeeds; the material exists only when

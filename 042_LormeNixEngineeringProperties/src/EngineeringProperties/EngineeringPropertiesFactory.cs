@@ -1,7 +1,7 @@
 using LormeNix;
 using LormeNix.EngineeringInterfaces;
 using LormeNix.EngineeringProperties;
-using LormeNix.EngineeringProperties.StubProvider;
+using static LormeNix.EngineeringProperties.StubProvider;
 using LormeNix.Foundation.PluginsAPI;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using System;

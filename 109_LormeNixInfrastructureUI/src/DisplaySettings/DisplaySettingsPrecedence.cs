@@ -15,6 +15,11 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 		/// <summary>
 		/// Apply the provider's display settings only for those properties for which a setting is not defined from another source.
 		/// </summary>
-		Ignore
+		Ignore,
+
+		/// <summary>
+		/// The display settings are the material library's own (engineering properties records, part 238).
+		/// </summary>
+		Library
 	}
 }

@@ -1,0 +1,32 @@
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// The strength adjustment multipliers of one lumber treatment.
+    /// </summary>
+    public interface ILumberTreatmentFactors
+    {
+        LumberTreatmentTypeEnum TreatementType { get; }
+
+        float Fb { get; }
+
+        float Fv { get; }
+
+        float Ft { get; }
+
+        float Fc { get; }
+
+        float Fcp { get; }
+
+        float E50 { get; }
+
+        float E05 { get; }
+
+        float Emin { get; }
+
+        float Ftp { get; }
+
+        float G { get; }
+
+        float Nail { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// Design values of a nail: limits per member thickness and capacities per wood group.
+    /// </summary>
+    public interface INailProperties : IFastenerProperties
+    {
+        INailPropertyValues[] Properties { get; }
+
+        Dictionary<int, float> ShearCapacities { get; }
+
+        Dictionary<int, float> TensionCapacities { get; }
+    }
+}

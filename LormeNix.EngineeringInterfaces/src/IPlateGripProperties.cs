@@ -1,0 +1,24 @@
+using System;
+
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// Grip values of a connector plate for one load/grain and load/plate angle stepping.
+    /// </summary>
+    public interface IPlateGripProperties : ICloneable
+    {
+        short LoadGrainStep { get; }
+
+        short LoadGrainInteroplation { get; }
+
+        short LoadPlateStep { get; }
+
+        short LoadPlateInterpolation { get; }
+
+        float[][] Grip { get; }
+
+        short Group { get; }
+
+        short Application { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using LormeNix.MaterialManagement.BusinessInterfaces;
+
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// Provides the modelling values of sheets.
+    /// </summary>
+    public interface ISheetModelingPropertiesProvider : IEngineeringPropertiesProvider<ISheetModelingProperties, ISheet>
+    {
+    }
+}

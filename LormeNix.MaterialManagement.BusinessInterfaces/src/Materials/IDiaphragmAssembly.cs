@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A diaphragm (sheathing) assembly.
+    /// </summary>
+    public interface IDiaphragmAssembly : IMaterial
+    {
+    }
+}

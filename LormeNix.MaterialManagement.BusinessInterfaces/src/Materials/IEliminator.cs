@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// An eliminator connector.
+    /// </summary>
+    public interface IEliminator : IMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A fastener (nail, screw).
+    /// </summary>
+    public interface IFastener : IMaterial
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material of the catalogue, as the engineering properties see it: its id and class.
+    /// </summary>
+    public interface IMaterial
+    {
+        Guid Id { get; }
+
+        MaterialClassType MaterialClassType { get; }
+
+        /// <summary>
+        /// The material whose engineering properties this one shares (itself for a plain one).
+        /// </summary>
+        IMaterial BaseMaterial();
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A metal web.
+    /// </summary>
+    public interface IMetalWeb : IMaterial
+    {
+    }
+}

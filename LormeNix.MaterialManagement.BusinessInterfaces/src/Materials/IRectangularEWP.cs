@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A rectangular engineered wood product.
+    /// </summary>
+    public interface IRectangularEWP : IMemberMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A sheet material (sheathing, panels).
+    /// </summary>
+    public interface ISheet : IMaterial
+    {
+    }
+}

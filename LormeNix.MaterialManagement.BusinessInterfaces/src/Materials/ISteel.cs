@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A steel member material.
+    /// </summary>
+    public interface ISteel : IMemberMaterial
+    {
+    }
+}

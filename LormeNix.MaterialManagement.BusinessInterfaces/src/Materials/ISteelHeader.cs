@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A steel header.
+    /// </summary>
+    public interface ISteelHeader : IMemberMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A wall bracing assembly.
+    /// </summary>
+    public interface IWallBracingAssembly : IMaterial
+    {
+    }
+}
