@@ -5,12 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IDiaphragmAssemblyProperties : IDesignValues
     {
-        float Case1Vn { get; }
-
-        float Case1Ga { get; }
-
-        float Case2_6Vn { get; }
-
-        float Case2_6Ga { get; }
     }
 }

@@ -5,8 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IEliminatorProperties : IDesignValues
     {
-        float Ke66 { get; }
-
-        float Descode { get; }
     }
 }

@@ -10,8 +10,6 @@ namespace LormeNix.EngineeringInterfaces
     {
         bool UsingSnapShotMode { get; set; }
 
-        bool ApplyLumberTreatmentFactors { get; set; }
-
         int DesignCode { get; }
 
         void RefreshSnapShot();
@@ -21,8 +19,6 @@ namespace LormeNix.EngineeringInterfaces
         IDesignValues GetDesignValues(IMaterial mat);
 
         ILumberProperties GetLumberProperties(IMemberMaterial mat);
-
-        IPlateProperties GetPlateProperties(IPlate mat);
 
         ISheetModelingProperties GetSheetModelingProperties(ISheet mat);
 
@@ -35,17 +31,5 @@ namespace LormeNix.EngineeringInterfaces
         IIShapeEWPProperties GetIShapeEWPProperties(IIShapeEWP mat);
 
         IRectangularShapeEWPProperties GetRectangularShapeEWPProperties(IRectangularEWP mat);
-
-        ISteelProperties GetSteelProperties(ISteel mat);
-
-        IWallStripBracingAssemblyProperties GetWallStripBracingAssemblyProperties(IWallBracingAssembly mat);
-
-        IFastenerProperties GetFastenerProperties(IFastener mat);
-
-        IPosiProperties GetPosiProperties(IMetalWeb mat);
-
-        IEliminatorProperties GetEliminatorProperties(IEliminator mat);
-
-        ISteelHeaderProperties GetSteelHeaderProperties(ISteelHeader mat);
     }
 }

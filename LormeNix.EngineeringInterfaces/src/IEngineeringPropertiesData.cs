@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-
 namespace LormeNix.EngineeringInterfaces
 {
     /// <summary>
@@ -9,18 +6,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IEngineeringPropertiesData
     {
-        Guid EngineeringPropertyId { get; }
-
-        Guid MaterialId { get; }
-
-        List<Guid> MaterialIds { get; }
-
-        DesignStandard DesignCode { get; }
-
-        string DesignValuesXml { get; }
-
-        string DesignValuesTypeName { get; }
-
-        DesignableTypes DesignableTypes { get; }
     }
 }

@@ -5,16 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IFastenerPropertyValues
     {
-        float Thickness { get; }
-
-        float Depth { get; }
-
-        int Edge { get; }
-
-        int End { get; }
-
-        int Across { get; }
-
-        int Along { get; }
     }
 }

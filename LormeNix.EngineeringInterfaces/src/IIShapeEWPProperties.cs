@@ -58,7 +58,5 @@ namespace LormeNix.EngineeringInterfaces
         float AxialStiffnessOfJoist { get; }
 
         int MaxPlies { get; }
-
-        string EvaluationNumber { get; }
     }
 }

@@ -5,8 +5,6 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface ILumberTreatmentFactors
     {
-        LumberTreatmentTypeEnum TreatementType { get; }
-
         float Fb { get; }
 
         float Fv { get; }
@@ -21,12 +19,6 @@ namespace LormeNix.EngineeringInterfaces
 
         float E05 { get; }
 
-        float Emin { get; }
-
-        float Ftp { get; }
-
         float G { get; }
-
-        float Nail { get; }
     }
 }

@@ -5,12 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IMomentFrameProperties : IDesignValues
     {
-        MomentFrameLoads WoodLateral { get; }
-
-        MomentFrameGravityLoads WoodGravity { get; }
-
-        MomentFrameLoads SteelLateral { get; }
-
-        MomentFrameGravityLoads SteelGravity { get; }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace LormeNix.EngineeringInterfaces
 {
     /// <summary>
@@ -7,10 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface INailProperties : IFastenerProperties
     {
-        INailPropertyValues[] Properties { get; }
-
-        Dictionary<int, float> ShearCapacities { get; }
-
-        Dictionary<int, float> TensionCapacities { get; }
     }
 }

@@ -5,12 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface INailPropertyValues : IFastenerPropertyValues
     {
-        int MinRows { get; }
-
-        int MaxRows { get; }
-
-        int MinSpacing { get; }
-
-        int MaxSpacing { get; }
     }
 }

@@ -7,18 +7,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IPlateGripProperties : ICloneable
     {
-        short LoadGrainStep { get; }
-
-        short LoadGrainInteroplation { get; }
-
-        short LoadPlateStep { get; }
-
-        short LoadPlateInterpolation { get; }
-
-        float[][] Grip { get; }
-
-        short Group { get; }
-
-        short Application { get; }
     }
 }

@@ -7,20 +7,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IPlateSteelProperties : ICloneable
     {
-        float Fu { get; }
-
-        float Fy { get; }
-
-        float[] Rt { get; }
-
-        float[] Shear { get; }
-
-        float[] TensionSlotted { get; }
-
-        float[] TensionSolid { get; }
-
-        float[] Compression { get; }
-
-        short Application { get; }
     }
 }

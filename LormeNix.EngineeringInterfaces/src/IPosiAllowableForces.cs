@@ -5,24 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IPosiAllowableForces
     {
-        float CX { get; }
-
-        float CXN { get; }
-
-        float CD { get; }
-
-        float CDN { get; }
-
-        float TX { get; }
-
-        float TXN { get; }
-
-        float TD { get; }
-
-        float TDN { get; }
-
-        int WoodGroup { get; }
-
-        int DesignDataVersion { get; }
     }
 }

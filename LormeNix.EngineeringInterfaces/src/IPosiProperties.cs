@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace LormeNix.EngineeringInterfaces
 {
     /// <summary>
@@ -7,10 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IPosiProperties : IDesignValues
     {
-        float Flange { get; }
-
-        float Grip { get; }
-
-        Dictionary<int, IPosiAllowableForces> AllowableForces { get; }
     }
 }

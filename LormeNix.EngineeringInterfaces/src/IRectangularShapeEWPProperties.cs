@@ -31,12 +31,6 @@ namespace LormeNix.EngineeringInterfaces
 
         float ModulusOfElasticityEy { get; }
 
-        float ModulusOfElasticityAt5PercentLevelE05x { get; }
-
-        float ModulusOfElasticityAt5PercentLevelE05xUncalculated { get; }
-
-        float ModulusOfElasticityAt5PercentLevelE05y { get; }
-
         float ShearModulusG { get; }
 
         float ShearParallelToGrainFv { get; }
@@ -48,8 +42,6 @@ namespace LormeNix.EngineeringInterfaces
         float LinearLoadCapacityOverLongSupports { get; }
 
         int MaxPlies { get; }
-
-        string EvaluationNumber { get; }
 
         OrientationTypeEnum Orientation { get; }
     }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace LormeNix.EngineeringInterfaces
 {
     /// <summary>
@@ -8,8 +6,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IScrewProperties : IFastenerProperties
     {
-        IScrewPropertyValues[] Properties { get; }
-
-        Dictionary<float, Dictionary<int, float>> ShearCapacities { get; }
     }
 }

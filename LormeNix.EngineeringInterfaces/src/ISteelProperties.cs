@@ -5,16 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface ISteelProperties : IDesignValues
     {
-        float CrossSectionalArea { get; }
-
-        float MomentOfInertiaX { get; }
-
-        float RadiusOfGyrationX { get; }
-
-        float RadiusOfGyrationY { get; }
-
-        float ElasticSectionModulusX { get; }
-
-        float PlasticSectionModulusX { get; }
     }
 }

@@ -5,18 +5,5 @@ namespace LormeNix.EngineeringInterfaces
     /// </summary>
     public interface IWallStripBracingAssemblyProperties : IDesignValues
     {
-        float MinBraceAngle { get; }
-
-        float MaxBraceAngle { get; }
-
-        int MinWidthBay { get; }
-
-        int MaxWidthBay { get; }
-
-        float Capactiy { get; }
-
-        int MaxHeightbeforeReduction { get; }
-
-        ReductionMethod ReductionMethod { get; }
     }
 }

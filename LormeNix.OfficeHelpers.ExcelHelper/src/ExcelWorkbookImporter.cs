@@ -94,7 +94,11 @@ namespace LormeNix.OfficeHelpers.ExcelHelper
             while (reader.Read())
             {
                 var row = new object[reader.FieldCount];
-                reader.GetValues(row);
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = reader.GetValue(i);
+                }
+
                 rows.Add(row);
             }
 

@@ -140,7 +140,7 @@ namespace Suite.Tests
             string first = Guid.NewGuid().ToString(), second = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
             var sheets = HingePlateSheets(new[,] { { "K1", first }, { "K1", second } }, new object[] { "K1", 1, id, 1200.0, 900.0, 1500.0, 1650.0 });
 
-            var record = Assert.Single(new HingePlatePropertiesBuilder().CreateItems(sheets));
+            var record = Assert.IsType<EngineeringPropertiesData>(Assert.Single(new HingePlatePropertiesBuilder().CreateItems(sheets)));
 
             Assert.Equal(new Guid(id), record.EngineeringPropertyId);
             Assert.Equal(DesignStandard.Canada, record.DesignCode);
@@ -165,7 +165,7 @@ namespace Suite.Tests
                                           new object[] { "K1", 1, Guid.NewGuid().ToString(), 2, 2, 2, 2 },
                                           new object[] { "K3", 0, Guid.NewGuid().ToString(), 3, 3, 3, 3 });
 
-            var records = new HingePlatePropertiesBuilder().CreateItems(sheets).ToList();
+            var records = new HingePlatePropertiesBuilder().CreateItems(sheets).Cast<EngineeringPropertiesData>().ToList();
 
             // K2 has no property row and K3 no material.
             Assert.Equal(new[] { DesignStandard.UnitedStates, DesignStandard.Canada }, records.Select(r => r.DesignCode).ToArray());

@@ -5,18 +5,5 @@ namespace LormeNix.EngineeringInterfaces.SteelProperties
     /// </summary>
     public interface ICircularHollowSection : ISteelProperties
     {
-        float TorsionalConstant { get; }
-
-        float SlendernessRatio { get; }
-
-        float MomentOfInertiaY { get; }
-
-        float TorsionalMomentOfInertia { get; }
-
-        float ElasticSectionModulusY { get; }
-
-        float DesignThicknessOfWall { get; }
-
-        float PlasticSectionModulusY { get; }
     }
 }

@@ -5,12 +5,5 @@ namespace LormeNix.EngineeringInterfaces.SteelProperties
     /// </summary>
     public interface IDoubleLShapeFlange : ISteelProperties
     {
-        float FlexuralConstant { get; }
-
-        float ReductionFactor { get; }
-
-        float PolarRadiusOfGyrationAboutShearCenter { get; }
-
-        float VerticalDistanceFromEdgeToCentroidalAxis { get; }
     }
 }

@@ -5,36 +5,5 @@ namespace LormeNix.EngineeringInterfaces.SteelProperties
     /// </summary>
     public interface ISingleLShapeFlange : ISteelProperties
     {
-        float WarpingConstant { get; }
-
-        float FlexuralConstant { get; }
-
-        float MomentOfInertiaY { get; }
-
-        float TorsionalMomentOfInertia { get; }
-
-        float DesignDistanceFromOuterFlangeToWebToe { get; }
-
-        float DetailDistanceFromOuterFlangeToWebToe { get; }
-
-        float ReductionFactor { get; }
-
-        float PolarRadiusOfGyrationAboutShearCenter { get; }
-
-        float RadiusOfGyrationZ { get; }
-
-        float ElasticSectionModulusY { get; }
-
-        float TangentOfAngleYZ { get; }
-
-        float HorizontalDistanceFromEdgeToCentroidalAxis { get; }
-
-        float HorizontalDistanceFromEdgeToPlasticNeutralAxis { get; }
-
-        float VerticalDistanceFromEdgeToCentroidalAxis { get; }
-
-        float VerticalDistanceFromEdgeToPlasticNeutralAxis { get; }
-
-        float PlasticSectionModulusY { get; }
     }
 }

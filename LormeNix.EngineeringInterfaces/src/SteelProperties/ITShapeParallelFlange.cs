@@ -5,30 +5,5 @@ namespace LormeNix.EngineeringInterfaces.SteelProperties
     /// </summary>
     public interface ITShapeParallelFlange : ISteelProperties
     {
-        float WarpingConstant { get; }
-
-        float FlexuralConstant { get; }
-
-        float SlendernessRatio { get; }
-
-        float MomentOfInertiaY { get; }
-
-        float TorsionalMomentOfInertia { get; }
-
-        float DesignDistanceFromOuterFlangeToWebToe { get; }
-
-        float DetailDistanceFromOuterFlangeToWebToe { get; }
-
-        float ReductionFactor { get; }
-
-        float PolarRadiusOfGyrationAboutShearCenter { get; }
-
-        float ElasticSectionModulusY { get; }
-
-        float VerticalDistanceFromEdgeToCentroidalAxis { get; }
-
-        float VerticalDistanceFromEdgeToPlasticNeutralAxis { get; }
-
-        float PlasticSectionModulusY { get; }
     }
 }
