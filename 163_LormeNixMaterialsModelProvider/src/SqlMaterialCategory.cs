@@ -239,16 +239,16 @@ namespace LormeNix.Materials.ModelProvider
             // designable types never appear in the lookup.
             if (designableTypes.HasFlag(DesignableTypes.Brace)) // Filter anything other then Brace(e-Recip)
             {
-              if (designStandard == DesignStandard.LormeNix || designStandard == DesignStandard.Regional)
+              if (designStandard == DesignStandard.UnitedStates || designStandard == DesignStandard.Canada)
               {
                 DesignRegion designRegion;
                 // A missing key leaves designRegion at its default, so the first row for a
                 // material starts from no flags.
                 lookup.TryGetValue(materialId, out designRegion);
 
-                // LormeNix maps to US and Regional to Canada; a material with rows for both ends
+                // The United States standard maps to US and the Canadian one to Canada; a material with rows for both ends
                 // up with US | Canada.
-                DesignRegion region = designStandard == DesignStandard.LormeNix ? DesignRegion.UnitedStates : DesignRegion.Canada;
+                DesignRegion region = designStandard == DesignStandard.UnitedStates ? DesignRegion.UnitedStates : DesignRegion.Canada;
                 designRegion |= region;
                 lookup[materialId] = designRegion;
               }

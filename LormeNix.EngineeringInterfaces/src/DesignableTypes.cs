@@ -3,12 +3,14 @@ using System;
 namespace LormeNix.EngineeringInterfaces
 {
     /// <summary>
-    /// The kinds of member a material's engineering properties can be designed as; a set of
-    /// flags, stored as a small integer with the properties.
+    /// What a set of design values is complete enough to design, stored beside its XML.
     /// </summary>
     [Flags]
     public enum DesignableTypes : short
     {
-        Brace = 1
+        None = 0,
+        I_Joist = 1 << 0,
+        DesignableArray = 1 << 1,
+        Brace = 1 << 2,
     }
 }

@@ -1,0 +1,9 @@
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// Design values of an eliminator connector.
+    /// </summary>
+    public interface IEliminatorProperties : IDesignValues
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace LormeNix.EngineeringInterfaces
+{
+    /// <summary>
+    /// Steel capacities of a connector plate.
+    /// </summary>
+    public interface IPlateSteelProperties : ICloneable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.EngineeringInterfaces.SteelProperties
+{
+    /// <summary>
+    /// Section values of a round hollow section.
+    /// </summary>
+    public interface ICircularHollowSection : ISteelProperties
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.EngineeringInterfaces.SteelProperties
+{
+    /// <summary>
+    /// Section values of an I-shape with tapered flanges (S shapes).
+    /// </summary>
+    public interface IIShapeTaperedFlange : ISteelProperties
+    {
+    }
+}

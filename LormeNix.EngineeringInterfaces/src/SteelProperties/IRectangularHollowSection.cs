@@ -1,0 +1,9 @@
+namespace LormeNix.EngineeringInterfaces.SteelProperties
+{
+    /// <summary>
+    /// Section values of a rectangular hollow section.
+    /// </summary>
+    public interface IRectangularHollowSection : ISteelProperties
+    {
+    }
+}
