@@ -41,7 +41,9 @@ namespace LormeNix.Infrastructure.Integration
          bool useMSMQ;
          bool.TryParse(ConfigLibrary.GetCurrentConfigurationData(Keys.UseMSMQ), out useMSMQ);
 
-         var service = ServiceController.GetServices().FirstOrDefault(s => s.ServiceName == "MSMQ");
+         // Unix has no Windows services (Mono's list throws there): as on a machine without them, none is MSMQ.
+         var services = Environment.OSVersion.Platform == PlatformID.Unix ? new ServiceController[0] : ServiceController.GetServices();
+         var service = services.FirstOrDefault(s => s.ServiceName == "MSMQ");
          if (useMSMQ)
          {
             string errorMessage = null;

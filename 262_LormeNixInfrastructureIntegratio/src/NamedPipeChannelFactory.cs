@@ -29,7 +29,8 @@ namespace LormeNix.Infrastructure.Integration
             throw new ArgumentNullException("target");
          }
 
-         return new NamedPipeChannelFactory.ClientChannel(target.MachineName, GetPipeName(target));
+         // Mono leaves the machine name of a local process found by name or id null, where the framework gives ".".
+         return new NamedPipeChannelFactory.ClientChannel(target.MachineName ?? ".", GetPipeName(target));
       }
 
       #endregion
@@ -93,7 +94,11 @@ namespace LormeNix.Infrastructure.Integration
                var binaryFormatter = BinaryFormatterFactory.Instance.CreateFormatter();
                binaryFormatter.Serialize(pipeClientStream, messagePackage);
 
-               pipeClientStream.WaitForPipeDrain();
+               // A Unix socket can't wait for its reader (Mono throws); the reply read next comes only after the whole message was read.
+               if (Environment.OSVersion.Platform != PlatformID.Unix)
+               {
+                  pipeClientStream.WaitForPipeDrain();
+               }
 
                return binaryFormatter.Deserialize(pipeClientStream);
             }
@@ -209,7 +214,8 @@ namespace LormeNix.Infrastructure.Integration
 
          private void WaitForConnection()
          {
-            _stream = new System.IO.Pipes.NamedPipeServerStream(_pipeName, PipeDirection.InOut, _maxNumberOfServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, CreatePipeSecurity());
+            // On Unix a pipe is a socket file, which only this machine reaches and which takes no access rules (Mono refuses them).
+            _stream = new System.IO.Pipes.NamedPipeServerStream(_pipeName, PipeDirection.InOut, _maxNumberOfServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, Environment.OSVersion.Platform == PlatformID.Unix ? null : CreatePipeSecurity());
             _stream.BeginWaitForConnection(HandleConnectionEstablished, null);
          }
 
