@@ -61,7 +61,7 @@ namespace LormeNix.Common.DataAccess
     {
       // Requests every component type, so a full entity load returns all rows of the model.
       ModelDataTypes allModelDataTypes = ModelDataTypes.All;
-      string componentTypes = StringHelper.ListToString(EnumHelper.GetValues(allModelDataTypes, false).Select(e => (int)e));
+      string componentTypes = DACHelper.ListToString(EnumHelper.GetValues(allModelDataTypes, false).Select(e => (int)e));
       DACHelper.AddCommandParameter(dbCommand, "@ModelsId", DbType.Guid, id);
       DACHelper.AddCommandParameter(dbCommand, "@ComponentTypeList", DbType.String, componentTypes);
     }
@@ -112,7 +112,7 @@ namespace LormeNix.Common.DataAccess
       ModelDataTypes allModelDataTypes = ModelDataTypes.All;
       // Delete covers every component type of the model, matching the full load in
       // FillEntityQueryCommandParams.
-      string componentTypes = StringHelper.ListToString(EnumHelper.GetValues(allModelDataTypes, false).Select(e => (int)e));
+      string componentTypes = DACHelper.ListToString(EnumHelper.GetValues(allModelDataTypes, false).Select(e => (int)e));
       DACHelper.AddCommandParameter(dbCommand, "@ModelsId", DbType.Guid, entity.Id);
       DACHelper.AddCommandParameter(dbCommand, "@PrimaryKeyTimeStamp", DbType.Binary, entity.TimeStamp);
       DACHelper.AddCommandParameter(dbCommand, "@ComponentTypeList", DbType.String, componentTypes);

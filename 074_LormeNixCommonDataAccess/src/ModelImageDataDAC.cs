@@ -132,7 +132,7 @@ namespace LormeNix.Common.DataAccess
         Database db = CreateDatabase();
         // The usage value is expanded with EnumHelper.GetValues and sent as a delimited list of
         // integers, so a combined usage can match several image types.
-        string usages = StringHelper.ListToString(EnumHelper.GetValues(usage).Select(e => (int)e));
+        string usages = DACHelper.ListToString(EnumHelper.GetValues(usage).Select(e => (int)e));
 
         using (DbCommand dbCommand = DACHelper.CreateCommand(db, _getModelImageDataByModelIdSproc, true))
         {

@@ -78,7 +78,7 @@ namespace LormeNix.Common.BusinessLogic
             string invalidFormatMsg, string outOfRangeFormat, string minMaxError)
         {
             List<BrokenRule> rules = new List<BrokenRule>();
-            if (entity == null || entity.DataType == null || entity.DataType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.String)
+            if (entity == null || entity.DataType == null || entity.DataType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.BOFTextType)
             {
                 return rules;
             }
@@ -89,8 +89,8 @@ namespace LormeNix.Common.BusinessLogic
             switch (entity.DataType.ApplicationSelectionListItemType)
             {
                 // Integer type
-                case ApplicationSelectionListItemType.Int:
-                case ApplicationSelectionListItemType.Integer:
+                case ApplicationSelectionListItemType.BOFIntegerType:
+                case ApplicationSelectionListItemType.AttributeInteger:
                     minValue = Int32.MinValue;
                     maxValue = Int32.MaxValue;
 
@@ -98,7 +98,7 @@ namespace LormeNix.Common.BusinessLogic
                     break;
 
                 // Depth
-                case ApplicationSelectionListItemType.Depth:
+                case ApplicationSelectionListItemType.BOFDecimalType:
                     // Decimal limits with 17 integer digits and 2 fractional digits.
                     minValue = -99999999999999999.99M;
                     maxValue = 99999999999999999.99M;
@@ -107,7 +107,7 @@ namespace LormeNix.Common.BusinessLogic
                     break;
 
                 // Distance
-                case ApplicationSelectionListItemType.Distance:
+                case ApplicationSelectionListItemType.BOFLengthType:
                     // Distance allows four fractional digits and at most four integer digits.
                     minValue = -9999.9999M;
                     maxValue = 9999.9999M;
@@ -116,7 +116,7 @@ namespace LormeNix.Common.BusinessLogic
                     break;
 
                 // Timber
-                case ApplicationSelectionListItemType.Timber:
+                case ApplicationSelectionListItemType.BOFCurrencyType:
                     // Same bounds as the SQL money type.
                     minValue = -922337203685477.5808M;
                     maxValue = 922337203685477.5807M;
@@ -134,8 +134,8 @@ namespace LormeNix.Common.BusinessLogic
                     break;
 
                 // DateTime
-                case ApplicationSelectionListItemType.DateTime:
-                case ApplicationSelectionListItemType.Date:
+                case ApplicationSelectionListItemType.BOFDateTimeType:
+                case ApplicationSelectionListItemType.BOFDateType:
                     DateTime minValueDateTime = Constants.MinDateTime;
                     DateTime maxValueDateTime = Constants.MaxDateTime;
                     // Dates have no out-of-range message; only parse failures and min after max

@@ -104,7 +104,7 @@ namespace LormeNix.Common.BusinessLogic
             {
                 //Save everything except the creation data
                 SetModelData((ModelData)entity, ModelDataTypes.Annotations | ModelDataTypes.Defaults
-                    | ModelDataTypes.Model | ModelDataTypes.ImageData | ModelDataTypes.TrussData);
+                    | ModelDataTypes.Model | ModelDataTypes.Images | ModelDataTypes.Trusses);
             }
 
             return warnings;
@@ -119,7 +119,7 @@ namespace LormeNix.Common.BusinessLogic
             {
                 //Save everything except the creation data
                 SetModelData((ModelData)entity, ModelDataTypes.Annotations | ModelDataTypes.Defaults
-                    | ModelDataTypes.Model | ModelDataTypes.ImageData | ModelDataTypes.TrussData);
+                    | ModelDataTypes.Model | ModelDataTypes.Images | ModelDataTypes.Trusses);
             }
 
             return warnings;
@@ -133,9 +133,9 @@ namespace LormeNix.Common.BusinessLogic
             if (data != null)
             {
                 data.Trusses = GetModelTrussData(id);
-                // Only DesignTool images are loaded. Clearing the Old collections afterwards marks
+                // Images of every usage are loaded. Clearing the Old collections afterwards marks
                 // the freshly loaded children as the persisted state.
-                data.Images = GetModelImageData(id, ImageUsages.DesignTool);
+                data.Images = GetModelImageData(id, ImageUsages.All);
                 data.ClearOldTrusses();
                 data.ClearOldImages();
             }
@@ -240,8 +240,8 @@ namespace LormeNix.Common.BusinessLogic
             bool saveImages = false;
             bool saveTrusses = false;
 
-            // None has no section bits set, so it would write nothing and is rejected.
-            if (modelDataType == ModelDataTypes.None)
+            // Invalid has no section bits set, so it would write nothing and is rejected.
+            if (modelDataType == ModelDataTypes.Invalid)
             {
                 throw new ArgumentException("Invalid model data type", "modelDataType");
             }
@@ -279,7 +279,7 @@ namespace LormeNix.Common.BusinessLogic
             // The stamp is stored before the child entities are written.
             data.TimeStamp = timeStamp;
 
-            if (modelDataType.HasFlag(ModelDataTypes.ImageData))
+            if (modelDataType.HasFlag(ModelDataTypes.Images))
             {
                 // Previously persisted images are deleted and the current ones reinserted; nothing
                 // is updated in place. data.Images must not be null when this flag is set.
@@ -299,7 +299,7 @@ namespace LormeNix.Common.BusinessLogic
                 }
             }
 
-            if (modelDataType.HasFlag(ModelDataTypes.TrussData))
+            if (modelDataType.HasFlag(ModelDataTypes.Trusses))
             {
                 DeleteTrusses(data.OldTrusses);
                 saveTrusses = true;

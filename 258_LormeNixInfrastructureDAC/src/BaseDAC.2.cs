@@ -51,7 +51,10 @@ namespace LormeNix.Infrastructure.DAC
         /// <param name="entity">Entity TEntity that has the information used to fill dbCommand</param>
         /// <param name="parentType">Parent type of the TEntity</param>
         /// <param name="parentId">ParentId of the TEntity</param>
-        protected abstract void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity, Type parentType, Guid parentId);
+        protected virtual void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity, Type parentType, Guid parentId)
+        {
+            throw new NotImplementedException();
+        }
 
         /// <summary>
         /// Gets the specific TEntity based on the provided id

@@ -40,7 +40,9 @@ namespace LormeNix.Infrastructure.DAC
             throw new NotImplementedException("Override Method not found");
         }
 
-        protected abstract void FillQueryCommandParams(ref Database db, ref DbCommand dbCommand, Type parentType, Guid parentId);
+        protected virtual void FillQueryCommandParams(ref Database db, ref DbCommand dbCommand, Type parentType, Guid parentId)
+        {
+        }
 
         protected virtual void FillQueryCommandParams(ref Database db, ref DbCommand dbCommand, Type parentType, long parentDbId)
         {

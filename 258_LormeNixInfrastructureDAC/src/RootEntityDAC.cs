@@ -46,9 +46,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// for retrieving all the child id's by parent for this specific instance
 		/// from the database.
 		/// The select statement must select the parentId from the table that
-		/// has the association with the parentType.
+		/// has the association with the parentType. Null by default: a DAC that gives none finds no
+		/// ids by parent.
 		/// </returns>
-		protected abstract string GetIdsQueryStatement(Type parentType);
+		protected virtual string GetIdsQueryStatement(Type parentType) => null;
 
 		/// <summary>
 		/// This method returns a string that contains the column name of the ID
@@ -93,8 +94,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="parentId">
 		/// A <see cref="Guid" /> that contains the id of the parent.
 		/// </param>
-		protected abstract void FillIdsQueryCommandParams(ref Database db, ref DbCommand dbCommand,
-														  Type parentType, Guid parentId);
+		protected virtual void FillIdsQueryCommandParams(ref Database db, ref DbCommand dbCommand,
+														  Type parentType, Guid parentId)
+		{
+		}
 
 		/// <summary>
 		/// A function that initializes and adds the parameters

@@ -92,7 +92,7 @@ namespace Suite.Tests
             var created = ConfigurationBlockManagerBC.Create(tree.Plant, blocks.Single(b => b.Name == "Costing"));
             Assert.Equal(ConfigurationBlockTypeIds.Costing, created.BlockTypeId);
             Assert.Same(tree.Plant, created.Organization);
-            Assert.Equal(new[] { typeof(MaterialCategoryConfigurationBlockElement), typeof(MaterialCostCategoryConfigurationBlockElement), typeof(ApplicationCategoryConfigurationBlockElement) },
+            Assert.Equal(new[] { typeof(MaterialCategoryConfigurationBlockElement), typeof(MaterialCostCategoryConfigurationBlockElement), typeof(ApplicationCategoryConfigurationBlockElement), typeof(LormeNix.Common.ConfigurationBlocks.Elements.RateTypeConfigurationBlockElement) },
                 created.Elements.Select(e => e.GetType()));
         }
 

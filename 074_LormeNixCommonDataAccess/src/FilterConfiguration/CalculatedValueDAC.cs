@@ -43,7 +43,7 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
 			return new CalculatedValue(dataReader.GetGuid("CalculatedValuesId"), dataReader.GetInt64("CalculatedValues_Id")
 				, dataReader.GetGuid("QueriesId"), dataReader.GetString("Expression"), dataReader.GetEnum<DataType>("DataType"),
 				dataReader.GetString("Alias"), dataReader.GetBoolean("IsSelected"), dataReader.GetTimeStamp("RecordVersion"),
-				dataReader.GetByte("DecimalPlaces"));
+				dataReader.GetByte("DecimalPlaces"), dataReader.GetInt16("ItemOrderInQuery"));
 		}
 
 		protected override void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, CalculatedValue entity,

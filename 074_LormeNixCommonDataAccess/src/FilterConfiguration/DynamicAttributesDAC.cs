@@ -84,9 +84,7 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
                                         isTimeShown, isUserAliasShown, isTextEntryShown, isSelectionListShown, groupName, subGroupName,
                                         isCompletedShown, isReadOnly, isWeekCommencingShown);
                                 }
-                                else if (dynamicObjectType is CommonBusinessObjectType.UserDefinedField or
-                                         CommonBusinessObjectType.UserDefinedProjectField or
-                                         CommonBusinessObjectType.UserDefinedStructureField)
+                                else if (dynamicObjectType is CommonBusinessObjectType.UserDefinedField)
                                 {
                                     // For plain user-defined fields the BusinessObjectType column
                                     // holds a UserDefinedFieldLevel, so it is re-read and mapped;
@@ -95,14 +93,14 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
                                     {
                                         businessObjectType = dataReader.GetEnum<UserDefinedFieldLevel>("BusinessObjectType") switch
                                         {
-                                            UserDefinedFieldLevel.Company => CommonBusinessObjectType.Company,
-                                            UserDefinedFieldLevel.Site => CommonBusinessObjectType.Site,
-                                            UserDefinedFieldLevel.Division => CommonBusinessObjectType.Division,
-                                            UserDefinedFieldLevel.Project => CommonBusinessObjectType.Project,
+                                            UserDefinedFieldLevel.OrderTransaction => CommonBusinessObjectType.OrderTransaction,
                                             UserDefinedFieldLevel.Structure => CommonBusinessObjectType.Structure,
-                                            UserDefinedFieldLevel.Truss => CommonBusinessObjectType.Truss,
-                                            UserDefinedFieldLevel.GroupedTruss => CommonBusinessObjectType.GroupedTruss,
-                                            UserDefinedFieldLevel.Batch => CommonBusinessObjectType.Batch,
+                                            UserDefinedFieldLevel.Project => CommonBusinessObjectType.Project,
+                                            UserDefinedFieldLevel.InvoiceGroup => CommonBusinessObjectType.InvoiceGroup,
+                                            UserDefinedFieldLevel.DeliveryGroup => CommonBusinessObjectType.DeliveryGroup,
+                                            UserDefinedFieldLevel.ProductionGroup => CommonBusinessObjectType.ProductionGroup,
+                                            UserDefinedFieldLevel.Item => CommonBusinessObjectType.Item,
+                                            UserDefinedFieldLevel.SupplierGroup => CommonBusinessObjectType.SupplierGroup,
                                             _ => businessObjectType
                                         };
                                     }

@@ -52,12 +52,12 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
             DACHelper.AddCommandParameter(dbCommand, "@QueryName", DbType.String, entity.Name);
             DACHelper.AddCommandParameter(dbCommand, "@QueryContent", DbType.String, entity.Content);
             DACHelper.AddCommandParameter(dbCommand, "@UsersID", DbType.Guid, entity.UserId);
-            DACHelper.AddCommandParameter(dbCommand, "@RefreshRate", DbType.Byte, RefreshRate.Never);
+            DACHelper.AddCommandParameter(dbCommand, "@RefreshRate", DbType.Byte, RefreshRate.NoRefresh);
             DACHelper.AddCommandParameter(dbCommand, "@Description", DbType.String, string.Empty);
             DACHelper.AddCommandParameter(dbCommand, "@BusinessObjectMetadataId", DbType.Guid, entity.BusinessObjectMetadataId);
             DACHelper.AddCommandParameter(dbCommand, "@FilterType", DbType.Byte, entity.FilterType);
             DACHelper.AddCommandParameter(dbCommand, "@IsPublic", DbType.Boolean, entity.IsPublic);
-            DACHelper.AddCommandParameter(dbCommand, "@PortalType", DbType.Byte, PortalType.Browser);
+            DACHelper.AddCommandParameter(dbCommand, "@PortalType", DbType.Byte, PortalType.None);
             DACHelper.AddCommandParameter(dbCommand, "@NumberOfResultsSelectionListId", DbType.Guid, DBNull.Value);
         }
 

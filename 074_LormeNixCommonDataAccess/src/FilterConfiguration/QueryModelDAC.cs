@@ -156,19 +156,21 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
                            dataReader.GetBoolean("IncludeHistory"),
                            dataReader.GetTimeStamp("RecordVersion"),
                            dataReader.GetEnum<PortalType>("PortalType"),
-                           dataReader.GetNullableGuid("NumberOfResultsSelectionListId"));
+                           dataReader.GetNullableGuid("NumberOfResultsSelectionListId"),
+                           dataReader.GetBoolean("RefreshOnFocus"),
+                           dataReader.GetBoolean("AllowPerUserRefreshRates"));
 
-            // Gadget settings exist only for filters flagged as open-to-business-object or
-            // navigation gadget, and FilterType is a flags value, so either flag is enough. For
+            // Gadget settings exist only for filters flagged as gadget or navigational, and FilterType is a flags value, so either flag is enough. For
             // other filters GadgetModel stays unset by this method.
-            if (queryModel.FilterType.HasFlag(FilterType.OpenToBusinessObject) ||
-                queryModel.FilterType.HasFlag(FilterType.NavigationGadget))
+            if (queryModel.FilterType.HasFlag(FilterType.Gadget) ||
+                queryModel.FilterType.HasFlag(FilterType.Navigational))
             {
                 queryModel.GadgetModel = new
                     GadgetModel(dataReader.GetEnum<GadgetType>("GadgetType"),
                                dataReader.GetBoolean("IsInteractive"),
                                dataReader.GetBoolean("IsEditable"),
                                dataReader.GetBoolean("IsRowCountShown"),
+                               dataReader.GetBoolean("IsSortable"),
                                dataReader.GetEnum<OpenToBusinessObjectType>("BusinessObjectType"));
             }
 

@@ -168,10 +168,10 @@ namespace LormeNix.Common.DataAccess.Formulas
                 case DataType.Boolean:
                     return new BooleanResult( bool.Parse( stringValue ) );
 
-                case DataType.Number:
+                case DataType.Numeric:
                     return new NumberResult( decimal.Parse( stringValue, NumberStyles.Number | NumberStyles.AllowExponent ) );
 
-                case DataType.String:
+                case DataType.Text:
                     return new StringResult( stringValue );
 
                 default:

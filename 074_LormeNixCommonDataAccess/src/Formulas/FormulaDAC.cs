@@ -224,7 +224,7 @@ namespace LormeNix.Common.DataAccess.Formulas
                             string listName = dataReader.GetString( "ListName" );
                             string itemName = dataReader.GetString( "MaterialName" );
                             usageList.Add( new CalculationUsageInformation(
-                                CalculationUsageType.ItemList,
+                                CalculationUsageType.StandardItemList,
                                 string.Format(Resource.CalculationUsageType_StandardItemListFormat,
                                     listName, itemName) ) );
                         }
@@ -234,7 +234,7 @@ namespace LormeNix.Common.DataAccess.Formulas
                         {
                             string constantName = dataReader.GetString( "ConstantName" );
                             usageList.Add( new CalculationUsageInformation(
-                                CalculationUsageType.Constant,
+                                CalculationUsageType.Variable,
                                 string.Format(Resource.CalculationUsageType_VariableFormat,
                                     constantName) ) );
                         }
@@ -257,7 +257,7 @@ namespace LormeNix.Common.DataAccess.Formulas
                             string materialName = dataReader.GetString( "MaterialName" );
                             string materialCategoryName = dataReader.GetString( "MaterialCategoryName" );
                             usageList.Add( new CalculationUsageInformation(
-                                CalculationUsageType.MaterialUserDefinedProperty,
+                                CalculationUsageType.UserDefinedMaterialProperty,
                                 string.Format( Resource.CalculationUsageType_UserDefinedMaterialPropertyFormat,
                                     materialCategoryName, materialName ) ) );
                         }
@@ -279,7 +279,7 @@ namespace LormeNix.Common.DataAccess.Formulas
                             string materialName = dataReader.GetString( "MaterialName" );
                             string parentMaterialName = dataReader.GetString( "ParentMaterialName" );
                             string parentMaterialCategoryName = dataReader.GetString( "ParentMaterialCategoryName" );
-                            usageList.Add( new CalculationUsageInformation(CalculationUsageType.CompositeMemberUserDefinedProperty,
+                            usageList.Add( new CalculationUsageInformation(CalculationUsageType.CompositeMember,
                                                                            string.Format(Resource.CalculationUsageType_CompositeMemberFormat,
                                                                                          parentMaterialCategoryName,
                                                                                          parentMaterialName,

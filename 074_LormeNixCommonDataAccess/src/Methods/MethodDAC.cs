@@ -6,6 +6,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.Formulas;
 using LormeNix.Common.BusinessEntities.Methods;
+using LormeNix.Common.BusinessEntities.UserDefinedFields;
 using LormeNix.Common.DataAccess.Formulas;
 using LormeNix.Common.Resources;
 using LormeNix.Foundation.Core.Exceptions;
@@ -307,26 +308,26 @@ namespace LormeNix.Common.DataAccess.Methods
 								var queryName = methodUsageInformation.GetString("QueryName");
 								var filterType = methodUsageInformation.GetEnum<FilterType>("FilterType");
 								// Flags are tested in this order, so a filter with several flags
-								// gets the first match; with none it stays QueryAdvanced.
-								var calculationUsageType = CalculationUsageType.QueryAdvanced;
+								// gets the first match; with none it stays Search.
+								var calculationUsageType = CalculationUsageType.Search;
 
-								if (filterType.HasFlag(FilterType.StandardConditions)) {
-									calculationUsageType = CalculationUsageType.QueryAdvanced;
+								if (filterType.HasFlag(FilterType.Query)) {
+									calculationUsageType = CalculationUsageType.Search;
 								}
-								else if (filterType.HasFlag(FilterType.CompareToConditions)) {
-									calculationUsageType = CalculationUsageType.QueryCompareTo;
+								else if (filterType.HasFlag(FilterType.Gadget)) {
+									calculationUsageType = CalculationUsageType.Gadget;
 								}
-								else if (filterType.HasFlag(FilterType.TrackedItemConditions)) {
-									calculationUsageType = CalculationUsageType.QueryTrackedItemConditions;
+								else if (filterType.HasFlag(FilterType.Navigational)) {
+									calculationUsageType = CalculationUsageType.NavigationalFilter;
 								}
-								else if (filterType.HasFlag(FilterType.TrackingCloseConditions)) {
-									calculationUsageType = CalculationUsageType.QueryTrackingCompleteConditions;
+								else if (filterType.HasFlag(FilterType.Reporting)) {
+									calculationUsageType = CalculationUsageType.ReportingGadget;
 								}
-								else if (filterType.HasFlag(FilterType.TrackingFlagCloseConditions)) {
-									calculationUsageType = CalculationUsageType.QueryTrackingFlagCloseConditions;
+								else if (filterType.HasFlag(FilterType.Mobile)) {
+									calculationUsageType = CalculationUsageType.MobileGadget;
 								}
-								else if (filterType.HasFlag(FilterType.ExpressionSearchConditions)) {
-									calculationUsageType = CalculationUsageType.QueryExpressionSearchConditions;
+								else if (filterType.HasFlag(FilterType.Portal)) {
+									calculationUsageType = CalculationUsageType.PortalGadget;
 								}
 
 								result.Add(new CalculationUsageInformation(calculationUsageType,
@@ -337,7 +338,7 @@ namespace LormeNix.Common.DataAccess.Methods
 							methodUsageInformation.NextResult();
 							while (methodUsageInformation.Read()) {
 								var scheduledEventName = methodUsageInformation.GetString("ScheduledEventName");
-								result.Add(new CalculationUsageInformation(CalculationUsageType.ScheduledEventAdvanced,
+								result.Add(new CalculationUsageInformation(CalculationUsageType.ScheduledEvent,
 									string.Format(Resource.CalculationUsageType_ScheduledEventFormat,
 										scheduledEventName)));
 							}
@@ -357,7 +358,7 @@ namespace LormeNix.Common.DataAccess.Methods
 
 								if (!string.IsNullOrWhiteSpace(method.Name) &&
 									instructionFormulaString.Contains(method.Name)) {
-									result.Add(new CalculationUsageInformation(CalculationUsageType.MethodsOrFigures,
+									result.Add(new CalculationUsageInformation(CalculationUsageType.Formula,
 										string.Format(Resource.CalculationUsageType_FormulaFormat, formulaName)));
 								}
 							}
@@ -370,12 +371,12 @@ namespace LormeNix.Common.DataAccess.Methods
 								var userName = methodUsageInformation.GetString("UserName");
 
 								if (isPrivate) {
-									result.Add(new CalculationUsageInformation(CalculationUsageType.ShortcutPrivate,
+									result.Add(new CalculationUsageInformation(CalculationUsageType.Shortcut,
 										string.Format(Resource.CalculationUsageType_PrivateShortcutFormat, shortcutName,
 											userName)));
 								}
 								else {
-									result.Add(new CalculationUsageInformation(CalculationUsageType.ShortcutPrivate,
+									result.Add(new CalculationUsageInformation(CalculationUsageType.Shortcut,
 										string.Format(Resource.CalculationUsageType_PublicShortcutFormat,
 											shortcutName)));
 								}
@@ -386,7 +387,7 @@ namespace LormeNix.Common.DataAccess.Methods
 							while (methodUsageInformation.Read()) {
 								var calendarName = methodUsageInformation.GetString("CalendarName");
 								result.Add(new CalculationUsageInformation(
-									CalculationUsageType.ManufacturingCalendarWorkOrderAndSchedulingLevel,
+									CalculationUsageType.Calendar,
 									string.Format(
 										Resource.CalculationUsageType_CalendarWorkOrderOrSchedulingLevelFormat,
 										calendarName)));
@@ -398,7 +399,7 @@ namespace LormeNix.Common.DataAccess.Methods
 								var calendarName = methodUsageInformation.GetString("CalendarName");
 								var workStationName = methodUsageInformation.GetString("WorkStationName");
 								result.Add(new CalculationUsageInformation(
-									CalculationUsageType.ManufacturingCalendarWorkOrderAndSchedulingLevel,
+									CalculationUsageType.Calendar,
 									string.Format(
 										Resource
 											.CalculationUsageType_CalendarWorkstationAutoAssignRulesFormat,
@@ -410,7 +411,7 @@ namespace LormeNix.Common.DataAccess.Methods
 							while (methodUsageInformation.Read()) {
 								var calendarName = methodUsageInformation.GetString("CalendarName");
 								result.Add(new CalculationUsageInformation(
-									CalculationUsageType.ManufacturingCalendarWorkOrderAndSchedulingLevel,
+									CalculationUsageType.Calendar,
 									string.Format(
 										Resource
 											.CalculationUsageType_CalendarAutoScheduleConditionsFormat,
@@ -427,24 +428,24 @@ namespace LormeNix.Common.DataAccess.Methods
 								var businessObjectLevelIntValue = methodUsageInformation.GetByte("BusinessObjectLevel");
 
 								var businessObjectLevel = string.Empty;
-								if (businessObjectLevelIntValue == (int)BusinessObjectLevel.OrderTransaction) {
+								if (businessObjectLevelIntValue == (int)UserDefinedFieldLevel.OrderTransaction) {
 									businessObjectLevel = Resource.CommonBusinessObjectType_OrderTransaction;
 								}
-								else if (businessObjectLevelIntValue == (int)BusinessObjectLevel.Structure) {
+								else if (businessObjectLevelIntValue == (int)UserDefinedFieldLevel.Structure) {
 									businessObjectLevel = Resource.CommonBusinessObjectType_Structure;
 								}
-								else if (businessObjectLevelIntValue == (int)BusinessObjectLevel.DeliveryGroup) {
+								else if (businessObjectLevelIntValue == (int)UserDefinedFieldLevel.DeliveryGroup) {
 									businessObjectLevel = Resource.CommonBusinessObjectType_DeliveryGroup;
 								}
-								else if (businessObjectLevelIntValue == (int)BusinessObjectLevel.ProductionGroup) {
+								else if (businessObjectLevelIntValue == (int)UserDefinedFieldLevel.ProductionGroup) {
 									businessObjectLevel = Resource.CommonBusinessObjectType_ProductionGroup;
 								}
-								else if (businessObjectLevelIntValue == (int)BusinessObjectLevel.Item) {
+								else if (businessObjectLevelIntValue == (int)UserDefinedFieldLevel.Item) {
 									businessObjectLevel = Resource.CommonBusinessObjectType_Item;
 								}
 
 								result.Add(new CalculationUsageInformation(
-									CalculationUsageType.SalesDeliveryAreasRestrictionDate,
+									CalculationUsageType.SalesDeliveryArea,
 									string.Format(
 										Resource
 												.CalculationUsageType_SalesDeliveryAreaExceptionDateRuleFormat,
@@ -458,7 +459,7 @@ namespace LormeNix.Common.DataAccess.Methods
 							while (methodUsageInformation.Read()) {
 								var triggerName = methodUsageInformation.GetString("TriggerName");
 								result.Add(new CalculationUsageInformation(
-									CalculationUsageType.EventActionTriggerNotifyUserConditions,
+									CalculationUsageType.Trigger,
 									string.Format(
 										Resource
 											.CalculationUsageType_TriggerNotifyUsersConditionsFormat,

@@ -230,7 +230,7 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
       DACHelper.AddCommandParameter(dbCommand, "@FieldDataType", DbType.Byte, (byte)entity.DataType);
       DACHelper.AddCommandParameter(dbCommand, "@IsActive", DbType.Boolean, entity.IsActiveForSystem);
       DACHelper.AddCommandParameter(dbCommand, "@IsHidden", DbType.Boolean, entity.IsHiddenForSystem);
-      if (entity.DataType == BusinessEntities.DataType.DateTime)
+      if (entity.DataType == BusinessEntities.DataType.Date)
       {
         // For date-time fields, the range and default values pass through the shared date
         // conversion before being stored as strings. CreateEntity reverses it on read, so the two
@@ -318,7 +318,7 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
       // turned back here with the flag set to true. This mirrors the false-flag conversion in
       // FillInsertCommandParams. Change one direction only together with the other, or the values
       // will drift on every save.
-      if (userDefinedField.DataType == BusinessEntities.DataType.DateTime)
+      if (userDefinedField.DataType == BusinessEntities.DataType.Date)
       {
         userDefinedField.MaxRange = UserDefinedValueDAC.ConvertDateTimeZoneAndFormat(userDefinedField.MaxRange, true);
         userDefinedField.MinRange = UserDefinedValueDAC.ConvertDateTimeZoneAndFormat(userDefinedField.MinRange, true);
@@ -429,32 +429,32 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
                 string queryName = dataReader.GetString("QueryName");
                 FilterType filterType = dataReader.GetEnum<FilterType>("FilterType");
                 // The flags are tested in a fixed order, so a row carrying several flags is
-                // reported under the first match, with Criteria first. A row with none of the
-                // listed flags keeps the QueryCriteria default.
-                var calculationUsageType = CalculationUsageType.QueryCriteria;
-                if (filterType.HasFlag(FilterType.Criteria))
+                // reported under the first match, with Query first. A row with none of the
+                // listed flags keeps the Search default.
+                var calculationUsageType = CalculationUsageType.Search;
+                if (filterType.HasFlag(FilterType.Query))
                 {
-                  calculationUsageType = CalculationUsageType.QueryCriteria;
+                  calculationUsageType = CalculationUsageType.Search;
                 }
-                else if (filterType.HasFlag(FilterType.Parameter))
+                else if (filterType.HasFlag(FilterType.Gadget))
                 {
-                  calculationUsageType = CalculationUsageType.QueryParameter;
+                  calculationUsageType = CalculationUsageType.Gadget;
                 }
-                else if (filterType.HasFlag(FilterType.Column))
+                else if (filterType.HasFlag(FilterType.Navigational))
                 {
-                  calculationUsageType = CalculationUsageType.QueryColumn;
+                  calculationUsageType = CalculationUsageType.NavigationalFilter;
                 }
-                else if (filterType.HasFlag(FilterType.SortColumn))
+                else if (filterType.HasFlag(FilterType.Reporting))
                 {
-                  calculationUsageType = CalculationUsageType.QuerySortColumn;
+                  calculationUsageType = CalculationUsageType.ReportingGadget;
                 }
-                else if (filterType.HasFlag(FilterType.CreateFilterCommand))
+                else if (filterType.HasFlag(FilterType.Mobile))
                 {
-                  calculationUsageType = CalculationUsageType.QueryCreateFilter;
+                  calculationUsageType = CalculationUsageType.MobileGadget;
                 }
-                else if (filterType.HasFlag(FilterType.DeleteFilterCommand))
+                else if (filterType.HasFlag(FilterType.Portal))
                 {
-                  calculationUsageType = CalculationUsageType.QueryDeleteFilter;
+                  calculationUsageType = CalculationUsageType.PortalGadget;
                 }
                 calculationUsageInformation.Add(new CalculationUsageInformation(calculationUsageType, string.Format(Resource.CalculationUsageType_QueryGeneralFormat, queryName)));
               }
@@ -558,28 +558,28 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
                 var businessObjectLevelInteger = dataReader.GetByte("BusinessObjectLevel");
                 var businessObjectLevel = string.Empty;
                 // Unknown level values leave the level text empty, but the rule is still listed.
-                if (businessObjectLevelInteger == (byte)WorkOrderLevel.OrderTransaction)
+                if (businessObjectLevelInteger == (byte)UserDefinedFieldLevel.OrderTransaction)
                 {
                   businessObjectLevel = Resource.CommonBusinessObjectType_OrderTransaction;
                 }
-                else if (businessObjectLevelInteger == (byte)WorkOrderLevel.Structure)
+                else if (businessObjectLevelInteger == (byte)UserDefinedFieldLevel.Structure)
                 {
                   businessObjectLevel = Resource.CommonBusinessObjectType_Structure;
                 }
-                else if (businessObjectLevelInteger == (byte)WorkOrderLevel.DeliveryGroup)
+                else if (businessObjectLevelInteger == (byte)UserDefinedFieldLevel.DeliveryGroup)
                 {
                   businessObjectLevel = Resource.CommonBusinessObjectType_DeliveryGroup;
                 }
-                else if (businessObjectLevelInteger == (byte)WorkOrderLevel.ProductionGroup)
+                else if (businessObjectLevelInteger == (byte)UserDefinedFieldLevel.ProductionGroup)
                 {
                   businessObjectLevel = Resource.CommonBusinessObjectType_ProductionGroup;
                 }
-                else if (businessObjectLevelInteger == (byte)WorkOrderLevel.Item)
+                else if (businessObjectLevelInteger == (byte)UserDefinedFieldLevel.Item)
                 {
                   businessObjectLevel = Resource.CommonBusinessObjectType_Item;
                 }
                 // The restriction date is formatted with the current culture's short date pattern.
-                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.SalesDeliveryAreaExceptionDateRule, string.Format(Resource.CalculationUsageType_SalesDeliveryAreaExceptionDateRuleFormat, saleDeliveryAreaName, restrictionDate.ToShortDateString(), businessObjectLevel)));
+                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.SalesDeliveryArea, string.Format(Resource.CalculationUsageType_SalesDeliveryAreaExceptionDateRuleFormat, saleDeliveryAreaName, restrictionDate.ToShortDateString(), businessObjectLevel)));
               }
 
               // Trigger rules  - Notify Users
@@ -587,7 +587,7 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
               while (dataReader.Read())
               {
                 var triggerName = dataReader.GetString("TriggerName");
-                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.TriggerNotifyUsersConditions, string.Format(Resource.CalculationUsageType_TriggerNotifyUsersConditionsFormat, triggerName)));
+                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.Trigger, string.Format(Resource.CalculationUsageType_TriggerNotifyUsersConditionsFormat, triggerName)));
               }
 
               // Reports
@@ -603,7 +603,7 @@ namespace LormeNix.Common.DataAccess.UserDefinedFields
               while (dataReader.Read())
               {
                 var reportBlockName = dataReader.GetString("ReportBlockName");
-                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.ReportBlockParameterVisibility, string.Format(Resource.CalculationUsageType_ReportBlockFormat, reportBlockName)));
+                calculationUsageInformation.Add(new CalculationUsageInformation(CalculationUsageType.ReportBlock, string.Format(Resource.CalculationUsageType_ReportBlockFormat, reportBlockName)));
               }
             }
           }

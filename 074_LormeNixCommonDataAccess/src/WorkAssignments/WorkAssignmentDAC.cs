@@ -301,7 +301,7 @@ namespace LormeNix.Common.DataAccess.WorkAssignments
 
         public WorkAssignment GetWorkAssignmentById(long workAssignmentDbId)
         {
-            IList<WorkAssignment> workAssignments = GetWorkAssignmentsByType(WorkAssignmentsGetByType.Id, null, workAssignmentDbId, WorkAssignmentAssociatedObjectType.Unknown, null, null);
+            IList<WorkAssignment> workAssignments = GetWorkAssignmentsByType(WorkAssignmentsGetByType.Id, null, workAssignmentDbId, WorkAssignmentAssociatedObjectType.None, null, null);
 
             // Returns the first task loaded, or null when no row matches the id.
             if (workAssignments.Count > 0)
@@ -321,7 +321,7 @@ namespace LormeNix.Common.DataAccess.WorkAssignments
 
         public IList<WorkAssignment> GetWorkAssignmentsByUserId(Guid userId, bool createdOrFrom, DateTime completedByDateTime)
         {
-            return GetWorkAssignmentsByType(WorkAssignmentsGetByType.User, userId, null, WorkAssignmentAssociatedObjectType.Unknown, createdOrFrom, completedByDateTime);
+            return GetWorkAssignmentsByType(WorkAssignmentsGetByType.User, userId, null, WorkAssignmentAssociatedObjectType.None, createdOrFrom, completedByDateTime);
         }
         internal Tuple<Guid, string, byte, string, string, bool> GetAssociatedObjectIdAndReferenceInfo(long associatedObjectDatabaseId, WorkAssignmentAssociatedObjectType associatedObjectType)
         {
@@ -334,7 +334,7 @@ namespace LormeNix.Common.DataAccess.WorkAssignments
                 var db = base.CreateDatabase();
                 // The command is named delCommand, but it runs the owner lookup procedure and
                 // makes no deletion here.
-                using (DbCommand delCommand = DACHelper.CreateCommand(db, GetOwnerIdByOwnerDatabaseIdSql, commandIsStoredProcedure: true))
+                using (DbCommand delCommand = DACHelper.CreateCommand(db, GetOwnerIdByOwnerDatabaseIdSql, isStoredProc: true))
                 {
                     DACHelper.AddCommandParameter(delCommand, "@Owner_Id", DbType.Int64, associatedObjectDatabaseId);
                     DACHelper.AddCommandParameter(delCommand, "@OwnerType", DbType.Byte, associatedObjectType);

@@ -55,13 +55,13 @@ namespace LormeNix.Common.BusinessLogic.BusinessOrganizationConfiguration
                     break;
 
                 // Parameters are a user id and an Int32 type code, in that order.
-                case OrganizationCustomFunction.GetFacilityNameByUserIdAndType:
+                case OrganizationCustomFunction.GetBusinessNameByUserIdAndType:
                     ParameterVerifier.VerifyParametersEnum<OrganizationCustomFunction, Guid, Int32>(customFunction, parameters);
 
                     result = (this.DAC as OrganizationDAC).GetBusinessNameByUserIdAndType((Guid)parameters[0],
                         (Int32)parameters[1]);
                     break;
-                case OrganizationCustomFunction.GetFacilityNamesByFacilityIdAndType:
+                case OrganizationCustomFunction.GetFacilityNamesByUserIdAndType:
                     ParameterVerifier.VerifyParametersEnum<OrganizationCustomFunction, Guid, Int32>(customFunction, parameters);
 
                     result = (this.DAC as OrganizationDAC).GetFacilityNamesByFacilityIdAndType((Guid)parameters[0],

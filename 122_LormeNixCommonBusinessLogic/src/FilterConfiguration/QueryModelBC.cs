@@ -67,8 +67,7 @@ namespace LormeNix.Common.BusinessLogic.FilterConfiguration
 
             // Uniqueness is checked only once the type is defined; a missing type reports just the
             // required-field rule.
-            if ((queryModel.FilterType == LormeNix.Common.BusinessEntities.FilterConfiguration.EnumQueryType.Undefine)
-                || (queryModel.FilterType == LormeNix.Common.BusinessEntities.FilterConfiguration.EnumQueryType.Unknown))
+            if (queryModel.FilterType == default(LormeNix.Common.BusinessEntities.FilterConfiguration.FilterType))
 
                 brokenRules.Add(new LormeNix.Foundation.Validation.BrokenRule(queryModel,
                        "Query Type",

@@ -190,11 +190,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
             // The query is lazy. Enum.GetValues runs again each time the result is enumerated, so
             // callers that loop over it more than once pay for it again.
             return from dt in Enum.GetValues(typeof(DataType)).Cast<DataType>()
-                   where (dt != DataType.DateTime &&
-                          dt != DataType.DateTimeOffset &&
-                          dt != DataType.TimeOnly &&
-                          dt != DataType.TimeSpan &&
-                          dt != DataType.Binary)
+                   where dt != DataType.Date
                    select dt;
          }
       }

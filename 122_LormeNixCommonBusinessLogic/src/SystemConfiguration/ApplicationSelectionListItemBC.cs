@@ -194,9 +194,9 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
             if (selectionListItem != null)
             {
                 // messageList is indexed by position. Index 0 is the out-of-range message, taking
-                // min and max arguments. Index 1 is the parse-failure message used for Int and
-                // DateTime. Index 5 and index 6 are used by the Decimal and Float branches.
-                if (category.DataType.Equals(DataType.Int))
+                // min and max arguments. Index 1 is the parse-failure message used for Numeric and
+                // Date. Index 5 and index 6 are used by the Currency and Length branches.
+                if (category.DataType.Equals(DataType.Numeric))
                 {
                     int minVal = Int32.MinValue;
                     int maxVal = Int32.MaxValue;
@@ -219,7 +219,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
                         }
                     }
                 }
-                else if (category.DataType.Equals(DataType.DateTime))
+                else if (category.DataType.Equals(DataType.Date))
                 {
                     // The bounds run from 1 January 1753 to 31 December 9999, the range of SQL
                     // Server datetime.
@@ -247,7 +247,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
                         }
                     }
                 }
-                else if (category.DataType.Equals(DataType.String))
+                else if (category.DataType.Equals(DataType.Text))
                 {
                     // The length limit is only enforced when isSaving is true, so a text longer
                     // than 255 characters passes non-saving checks.
@@ -263,7 +263,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
                         }
                     }
                 }
-                else if (category.DataType.Equals(DataType.Bool))
+                else if (category.DataType.Equals(DataType.Boolean))
                 {
                     double minVal = -9.2233720368547758E+14;
                     double maxVal = 9.2233720368547758E+14;
@@ -281,7 +281,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
                         }
                     }
                 }
-                else if (category.DataType.Equals(DataType.Int) || category.DataType.Equals(DataType.Decimal))
+                else if (category.DataType.Equals(DataType.Numeric) || category.DataType.Equals(DataType.Currency))
                 {
                     decimal minVal = decimal.MinValue;
                     decimal maxVal = decimal.MaxValue;
@@ -302,7 +302,7 @@ namespace LormeNix.Common.BusinessLogic.SystemConfiguration
                         }
                     }
                 }
-                else if (category.DataType.Equals(DataType.Float))
+                else if (category.DataType.Equals(DataType.Length))
                 {
                     // Float values must lie within plus or minus 9999.9999. For example, 10000
                     // fails and -9999.9999 passes.

@@ -44,7 +44,7 @@ namespace LormeNix.Common.BusinessLogic.UserDefinedFields
             {
                 // Time and DateTime are filtered out here only; the enum keeps them, so stored
                 // fields may still carry those types even though the UI cannot offer them.
-                return Enum.GetValues(typeof(DataType)).Cast<DataType>().Where(d => !d.Equals(DataType.Time) && !d.Equals(DataType.DateTime));
+                return Enum.GetValues(typeof(DataType)).Cast<DataType>().Where(d => !d.Equals(DataType.Date));
             }
         }
 
@@ -164,7 +164,7 @@ namespace LormeNix.Common.BusinessLogic.UserDefinedFields
             {
                 BusinessObjectType = level,
                 FieldName = string.Empty,
-                DataType = DataType.String,
+                DataType = DataType.Text,
                 IsActiveForSystem = true,
                 IsHiddenForSystem = false,
                 MinRange = null,

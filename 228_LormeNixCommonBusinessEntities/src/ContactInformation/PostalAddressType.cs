@@ -11,6 +11,8 @@ namespace LormeNix.Common.BusinessEntities.ContactInformation
         Facility,
         Contact,
         Employee,
-        CompanyProfile
+        CompanyProfile,
+        PurchaseOrder,
+        SalesOrder
     }
 }

@@ -385,6 +385,9 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
 
       // StructureNoteType
       StructureNoteTypeSummary,
-      StructureNoteTypeDelivery
+      StructureNoteTypeDelivery,
+
+      // Data type of a whole number from 0 to 255 (the data-type range checks, part 122)
+      Byte
    }
 }

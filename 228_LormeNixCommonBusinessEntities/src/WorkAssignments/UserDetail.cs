@@ -21,6 +21,14 @@ namespace LormeNix.Common.BusinessEntities.WorkAssignments
         {
         }
 
+        /// <summary>
+        /// A user as the work assignments' data access reads it, without an alias.
+        /// </summary>
+        public UserDetail(Guid userId, string firstName, string lastName, string facility, string jobTitle, bool isActive)
+            : this(userId, firstName, lastName, null, facility, jobTitle, isActive)
+        {
+        }
+
         public UserDetail(Guid userId, string firstName, string lastName, string alias, string facility, string jobTitle,
                           bool isActive)
         {

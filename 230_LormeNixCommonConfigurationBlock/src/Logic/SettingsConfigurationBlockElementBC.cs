@@ -35,7 +35,7 @@ namespace LormeNix.Common.ConfigurationBlocks.Logic
             // The cast yields null if the mapper returns another type, which would throw on the
             // next line.
             var settingsBc = NonEntityBCMapper.Instance.GetNonEntityBC(DataContext, typeof(SettingsBC).Name) as SettingsBC;
-            settingsBc.ExecuteNonEntityBCMethod(SettingsBC.CustomFunction.DeleteSetting, null, block.Id);
+            settingsBc.ExecuteNonEntityBCMethod(SettingsBC.CustomFunction.DeleteSettings, null, block.Id);
             // Returns null rather than an empty list, so callers must handle null.
             return null;
         }
