@@ -204,7 +204,7 @@ namespace LormeNix.EntityTypes
                 // With no ImageType element, Wall usage gets the Wall image and every other
                 // category gets Undefined.
                 newUsageSetting.ImageType = usageCat == EntityTypeUsageCategory.Wall ?
-                    MemberTypeImageType.Wall : MemberTypeImageType.Undefined;
+                    MemberTypeImageType.Stud : MemberTypeImageType.Parapet;
             }
             else
             {

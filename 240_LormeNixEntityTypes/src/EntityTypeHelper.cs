@@ -116,7 +116,7 @@ namespace LormeNix.EntityTypes
         /// <summary>
         /// Plug-ins come from any assembly matching this pattern, searched in subfolders as well.
         /// </summary>
-        private static readonly List<string> _entityTypeAssembliesToSearch = new List<string>() { "LormeNix.EntityType.*.dll" };
+        private static readonly List<string> _entityTypeAssembliesToSearch = new List<string>() { "LormeNix.EntityType*.dll" };
         private static List<IEntityTypePropertyComparer> _entityTypePropertyComparers = null;
         private static Dictionary<EntityTypeProperty, IEntityTypePropertyComparer> _entityTypePropertyComparersLookup = null;
         private static List<IEntityTypeSupportPropertyComparer> _entityTypeSupportPropertyComparers = null;
@@ -176,11 +176,11 @@ namespace LormeNix.EntityTypes
                         case PropertySetting.Ignore:
                             temptypes.Add(type);
                             break;
-                        case PropertySetting.Equal:
+                        case PropertySetting.Include:
                             if (status == ComparerResult.Equal)
                                 temptypes.Add(type);
                             break;
-                        case PropertySetting.NotEqual:
+                        case PropertySetting.Exclude:
                             if (status == ComparerResult.NotEqual)
                                 temptypes.Add(type);
                             break;
@@ -231,11 +231,11 @@ namespace LormeNix.EntityTypes
 
                 switch (member)
                 {
-                    case PropertySetting.Equal:
+                    case PropertySetting.Include:
                         if (result != ComparerResult.Equal)
                             return false;
                         break;
-                    case PropertySetting.NotEqual:
+                    case PropertySetting.Exclude:
                         if (result != ComparerResult.NotEqual)
                             return false;
                         break;
@@ -308,14 +308,14 @@ namespace LormeNix.EntityTypes
         private static void DiscoverAllEntityTypeComparers()
         {
             _entityTypePropertyComparers = new List<IEntityTypePropertyComparer>();
-            _entityTypePropertyComparers.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypePropertyComparer>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypePropertyComparers.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypePropertyComparer>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively | TypeSearchOptions.IncludeNonPublic));
             _entityTypePropertyComparers.Sort(new EntityTypeComparerSortingHelper());
         }
 
         private static void DiscoverAllEntityTypeSupportComparers()
         {
             _entityTypeSupportPropertyComparers = new List<IEntityTypeSupportPropertyComparer>();
-            _entityTypeSupportPropertyComparers.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeSupportPropertyComparer>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypeSupportPropertyComparers.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeSupportPropertyComparer>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively | TypeSearchOptions.IncludeNonPublic));
             _entityTypeSupportPropertyComparers.Sort(new EntityTypeComparerSortingHelper());
         }
 
@@ -330,16 +330,16 @@ namespace LormeNix.EntityTypes
         private static void DiscoverAllEntityTypeEditors()
         {
             _entityTypeTypeEditors = new List<IEntityTypeTypesSetupView>();
-            _entityTypeTypeEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeTypesSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypeTypeEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeTypesSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively));
 
             _entityTypeMemberEditors = new List<IEntityTypeMembersSetupView>();
-            _entityTypeMemberEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeMembersSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypeMemberEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeMembersSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively));
 
             _entityTypeGroupEditors = new List<IEntityTypeGroupsSetupView>();
-            _entityTypeGroupEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeGroupsSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypeGroupEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeGroupsSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively));
 
             _entityTypeEditorSettingsEditors = new List<IEntityTypeEditorSettingsSetupView>();
-            _entityTypeEditorSettingsEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeEditorSettingsSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.IncludeSubFolders));
+            _entityTypeEditorSettingsEditors.AddRange(TypeSearcher.GetInstancesFromRootFolder<IEntityTypeEditorSettingsSetupView>(_entityTypeAssembliesToSearch, null, TypeSearchOptions.SearchRecursively));
         }
         #endregion Editor Helpers
 

@@ -57,54 +57,54 @@ namespace LormeNix.EntityTypes
 				// category. The same resource key is looked up under the same category in both
 				// groups, so both resolve to the same type. Whatever Find returns, including a
 				// missing match, is passed straight to AddEntityType without any check here.
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Common"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Common"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				// The materials Common subgroup also takes the roof special type. In the labeling
 				// group the roof special type gets a subgroup of its own, so the two groups do not
 				// split types the same way.
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_RoofSpecial"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_RoofSpecial"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{E72C2665-A51B-4a00-B6CE-B4701C276667}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Attic"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Attic"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Attic"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{F8044011-EC2D-4a69-B166-792B74E46432}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Rafter"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Rafter"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Rafter"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{F4D7E8E8-BC9F-4a46-999B-BF01C1CD8D77}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_CornerRafter"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CornerRafter"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CornerRafter"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{2992166D-9C92-4d65-8412-B5991054523F}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_DiagonalHipGirder"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{A3F50D74-D88C-4a6f-BDAB-B4F24C7DE4DC}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_CeilingJoist"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CeilingJoist"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CeilingJoist"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{C9B44E0B-2581-44fd-B981-6326962FDCDF}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Jack"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Jack"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Jack"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{CAF2D767-84FF-40af-BC4D-2562AE84F607}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Valley"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Valley"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Valley"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
@@ -122,37 +122,37 @@ namespace LormeNix.EntityTypes
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{39BC76BD-05A0-4b05-992B-E7A02462F064}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_LayinGable"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_LayinGable"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_LayinGable"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{3DF0702B-F94E-4579-9358-D105162429CB}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Blocking"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Blocking"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Blocking"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{FCA3EB1F-688C-4a99-9FB0-8CE26A38DD9F}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Piggyback"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Piggyback"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Piggyback"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{D4BF4524-806E-4569-966B-F3BCB699E003}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Girder"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Girder"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Girder"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{FA8D6897-7EE1-4814-BC2F-67316809A226}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_California"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_California"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_California"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{0A386439-959D-4bd1-A5FF-B6526284CA80}", ResourceHelper.GetString("DefinedTrussTypeGroupMatSubGroup_Gable"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Gable"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Gable"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
@@ -178,55 +178,55 @@ namespace LormeNix.EntityTypes
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{C6C656DF-5F42-481d-BFD0-14373B3605EA}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Common"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Common"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Common"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{90ACD610-35A8-4305-AA5C-487EBAD52FC9}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Girder"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Girder"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Girder"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{4635613D-5364-4642-8703-CF45B41D8BB3}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_DiagonalHipGirder"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{6D5367C8-03F5-4eaa-B4F8-95FE319E4A85}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_CornerRafter"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CornerRafter"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CornerRafter"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{8157860A-1FE3-4b4b-88E5-CD0689E817B1}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_CeilingJoist"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CeilingJoist"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_CeilingJoist"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{1392D35B-A493-45e5-B5BC-DD5AF4EA4E6E}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Valley"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Valley"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Valley"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{70E97FA7-D208-4f18-837F-422D1E9529C9}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Jack"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Jack"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Jack"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{F3950BB5-9CC0-4635-A8B0-16E8D538F4D2}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Piggyback"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Piggyback"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Piggyback"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{30FBA276-8EE2-4a77-A038-530EFCAF38C9}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Rafter"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Rafter"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Rafter"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
@@ -238,37 +238,37 @@ namespace LormeNix.EntityTypes
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{D4446743-B0D3-485c-B7CD-B8CC3AD1D24A}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_LayinGable"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_LayinGable"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_LayinGable"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{E4E88C3E-777A-474d-A53B-A109100E1EDF}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_California"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_California"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_California"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{ECF397FE-2CC4-444f-AA42-C1169449FF9E}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Attic"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Attic"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Attic"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{C89134CD-5F3F-46f5-8D7A-E0414CA68170}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Blocking"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Blocking"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Blocking"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{939E35A3-33B2-4034-A511-7EF908F037E2}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_Gable"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Gable"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_Gable"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 
 				entityTypes2 = new EntityTypeCollection();
 				subGroup = new EntityTypeSubGroup("{284B12B1-47E2-43d9-8FB8-97AAAE885FF3}", ResourceHelper.GetString("DefinedTrussTypeGroupLabelSubGroup_RoofSpecial"), entityTypes2);
-				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_RoofSpecial"), EntityTypeUsageCategory.Truss);
+				item = entityTypes.Find(ResourceHelper.GetString("DefinedTrussType_RoofSpecial"), EntityTypeUsageCategory.Roof);
 				subGroup.AddEntityType(item);
 				entityTypeGroup.AddSubGroup(subGroup);
 

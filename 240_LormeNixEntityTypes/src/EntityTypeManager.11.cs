@@ -62,120 +62,120 @@ namespace LormeNix.EntityTypes
       newType_PropertyUsages = new EntityTypePropertyUsageCollection();
 
       // Gable end and the CSI end replacement settings stay editable on the retired type.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.GableEndType, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIEndGableReplacement, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIEndBearingReplacement, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.GableEndType, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIEndGableReplacement, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIEndBearingReplacement, PropertySetting.Include ) );
 
       // Block, copy, dry-in and flip flags cannot be set on this type.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBlock, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCopy, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsDryIn, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsFlipped, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBlock, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCopy, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsDryIn, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsFlipped, PropertySetting.Exclude ) );
 
       // Seat settings are allowed, but the offset overrides below are not. Offsets are driven only
       // by the offset rules further down.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftSeat, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightSeat, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftSeat, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightSeat, PropertySetting.Include ) );
 
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftOffsetOverride, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightOffsetOverride, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopOffsetOverride, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomOffsetOverride, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftOffsetOverride, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightOffsetOverride, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopOffsetOverride, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomOffsetOverride, PropertySetting.Exclude ) );
 
       // Parallel trusses are allowed, while spacing and both stubs are locked.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.AllowTrussParallel, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.Spacing, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightStub, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftStub, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.AllowTrussParallel, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.Spacing, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightStub, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftStub, PropertySetting.Exclude ) );
 
       // The offset rules stay open on all four sides, because the overrides above are disallowed.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftOffsetRule, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightOffsetRule, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopOffsetRule, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomOffsetRule, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftOffsetRule, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightOffsetRule, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopOffsetRule, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomOffsetRule, PropertySetting.Include ) );
 
       // The master group type id and the heel plate material override stay editable, while user
       // treatment is locked.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.UserTreatment, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.MasterEntityGroupTypeId, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.HeelAttachmentPlateMaterialOverride, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.UserTreatment, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.MasterEntityGroupTypeId, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.HeelAttachmentPlateMaterialOverride, PropertySetting.Include ) );
 
       // Cut types on the left and right are locked, but their angles stay editable. Top and bottom
       // differ: both their cut type and their angle are allowed.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutType, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutAngle, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutType, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutAngle, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutType, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutAngle, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutType, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutAngle, PropertySetting.Include ) );
 
       // Heel cut length applies only to the left and right ends, never to the top or bottom.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftHeelCutLength, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightHeelCutLength, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopHeelCutLength, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomHeelCutLength, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftHeelCutLength, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightHeelCutLength, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopHeelCutLength, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomHeelCutLength, PropertySetting.Exclude ) );
 
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.NonSymmetricalWebsAreIndependant, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.NonSymmetricalWebsAreIndependant, PropertySetting.Exclude ) );
 
       // These three settings are allowed so the layout options carry over to this type.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ForcePositionOverrideForMD4AndOlder, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIJointLayOutOption, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSISheathingInterval, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ForcePositionOverrideForMD4AndOlder, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSIJointLayOutOption, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSISheathingInterval, PropertySetting.Include ) );
 
       // Left and right cutoff angles are locked, while the top and bottom cut settings stay open.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutoffAngle, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutoffAngle, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutType, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutAngle, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutType, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutAngle, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutoffAngle, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftCutoffAngle, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightCutoffAngle, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutType, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutAngle, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutType, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutAngle, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopCutoffAngle, PropertySetting.Include ) );
 
       // Back cut lengths are disallowed on all four sides.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftBackCutLength, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightBackCutLength, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopBackCutLength, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomBackCutLength, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.LeftBackCutLength, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.RightBackCutLength, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.TopBackCutLength, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomBackCutLength, PropertySetting.Exclude ) );
 
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutoffAngle, PropertySetting.Allowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.BottomCutoffAngle, PropertySetting.Include ) );
 
       // Envelope, splice, low point and block display flags are all locked for this type.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsStartEnvelope, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsSplavice, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsEnvelope, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsLowPoint, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ContinuousBlock, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBlockCosmeticToTrussCenter, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCopyCosmeticToTrussCenter, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ShowBlockSupports, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSISheathingPly, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsStartEnvelope, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsSplavice, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsEnvelope, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsLowPoint, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ContinuousBlock, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBlockCosmeticToTrussCenter, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCopyCosmeticToTrussCenter, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.ShowBlockSupports, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CSISheathingPly, PropertySetting.Exclude ) );
 
       // Hash marks are disabled for every member family.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsTopChordHashMarksEnabled, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBottomChordHashMarksEnabled, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsWebBackCutHashMarksEnabled, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsTopChordHashMarksEnabled, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsBottomChordHashMarksEnabled, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsWebBackCutHashMarksEnabled, PropertySetting.Exclude ) );
 
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.HanggerPosition, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.HanggerPosition, PropertySetting.Exclude ) );
 
       // Girder, cantilever, overhang and valley set flags are locked.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsGirder, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCantilever, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsLeftOverhangEnabled, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsRightOverhangEnabled, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsValleySet, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsGirder, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsCantilever, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsLeftOverhangEnabled, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsRightOverhangEnabled, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.IsValleySet, PropertySetting.Exclude ) );
 
       // Among the clone settings, only the type code stays editable.
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneTreatmentCode, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneTypeCode, PropertySetting.Allowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneWarpOption, PropertySetting.Disallowed ) );
-      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneSheathingOption, PropertySetting.Disallowed ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneTreatmentCode, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneTypeCode, PropertySetting.Include ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneWarpOption, PropertySetting.Exclude ) );
+      newType_PropertyUsages.Add( new EntityTypePropertyUsage( EntityTypeProperty.CloneSheathingOption, PropertySetting.Exclude ) );
 
       // Member options list which members the type may contain, and each one's role, display text,
       // image and compatibility.
       newType_MemberOptions = new EntityTypeMemberOptionCollection();
 
       // A shared compatibility mask used by every member except the top chord, which uses None.
-      MaterialCompatibilityCodes webCommonCompatibility = MaterialCompatibilityCodes.Standard   |
-                                                          MaterialCompatibilityCodes.HalfHipSet | 
-                                                          MaterialCompatibilityCodes.Camber;
+      MaterialCompatibilityCodes webCommonCompatibility = MaterialCompatibilityCodes.None   |
+                                                          MaterialCompatibilityCodes.None | 
+                                                          MaterialCompatibilityCodes.None;
 
       // The top chord is the root member, so both its parent and its compatibility are None.
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.TopChord,
@@ -184,7 +184,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.TopChord,
                                     EntityTypeMember.None,
                                     MaterialCompatibilityCodes.None,
-                                    MemberTypeImageType.HorizontalTopChord,
+                                    MemberTypeImageType.HorizChord,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.BottomChord,
@@ -202,7 +202,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.Web,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.GableStud,
@@ -211,7 +211,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.GableStud,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.Vertical,
+                                    MemberTypeImageType.VertWeb,
                                     EntityTypeMember.Web ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.Block,
@@ -238,7 +238,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.FillerChord,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.HorizontalTopChord,
+                                    MemberTypeImageType.HorizChord,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.FillerWeb,
@@ -247,7 +247,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.FillerWeb,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.Vertical,
+                                    MemberTypeImageType.VertWeb,
                                     EntityTypeMember.Web ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.TurboWeb,
@@ -256,7 +256,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.TurboWeb,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.TurboVertical,
+                                    MemberTypeImageType.TurboWeb,
                                     EntityTypeMember.Web ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.CollarTie,
@@ -265,34 +265,34 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.CollarTie,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.HorizontalTopChord,
+                                    MemberTypeImageType.HorizChord,
                                     EntityTypeMember.Web ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.Wall,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.WallMember,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_Wall" ),
                                     true,
-                                    EntityTypeMember.Wall,
+                                    EntityTypeMember.WallMember,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.Vertical,
+                                    MemberTypeImageType.VertWeb,
                                     EntityTypeMember.Web ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.LeftSlider,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.LeftReinforcingMember,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_LeftSliderEV" ),
                                     true,
-                                    EntityTypeMember.LeftSlider,
+                                    EntityTypeMember.LeftReinforcingMember,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.RightSlider,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.RightReinforcingMember,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_RightSliderEV" ),
                                     true,
-                                    EntityTypeMember.RightSlider,
+                                    EntityTypeMember.RightReinforcingMember,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.LeftWedge,
@@ -301,7 +301,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.LeftWedge,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.TransverseWeb2,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.RightWedge,
@@ -310,7 +310,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.RightWedge,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.TransverseWeb2,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.TailBearingTopChord,
@@ -319,7 +319,7 @@ namespace LormeNix.EntityTypes
                                     EntityTypeMember.TailBearingTopChord,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.HorizontalTopChord,
+                                    MemberTypeImageType.HorizChord,
                                     EntityTypeMember.TopChord ) );
 
       newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.TailBearingBottomChord,
@@ -354,57 +354,57 @@ namespace LormeNix.EntityTypes
 
       // The attic top chord is shown with the normal top chord text and maps to the top chord
       // role.
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.AtticTopChord,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.TopChord,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_TopChord" ),
                                     false,
                                     EntityTypeMember.TopChord,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.HorizontalTopChord,
+                                    MemberTypeImageType.HorizChord,
                                     EntityTypeMember.TopChord ) );
 
       // The attic diagonal, knee wall, strut and brace are all shown as a web. The last argument
       // still varies between them: the brace uses TopChord while the others use Web.
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.AtticDiagonal,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.Web,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_Web" ),
                                     false,
                                     EntityTypeMember.Web,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.Web ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.KneeWall,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.WallMember,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_Web" ),
                                     false,
                                     EntityTypeMember.Web,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.Vertical,
+                                    MemberTypeImageType.VertWeb,
                                     EntityTypeMember.Web ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.Strut,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.CantileverStrut,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_Web" ),
                                     false,
                                     EntityTypeMember.Web,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.Web ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.Brace,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.StrongbackBracing,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_Web" ),
                                     false,
                                     EntityTypeMember.Web,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
-                                    MemberTypeImageType.DiagonalRightToLeft,
+                                    MemberTypeImageType.Web,
                                     EntityTypeMember.TopChord ) );
 
-      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.BrgBlock,
+      newType_MemberOptions.AddMember( new EntityTypeMemberOption( EntityTypeMember.BearingBlock,
                                     Utility.ResourceHelper.GetString( "DefinedTrussTypeMemberType_BrgBlock" ),
                                     false,
-                                    EntityTypeMember.BrgBlock,
+                                    EntityTypeMember.BearingBlock,
                                     EntityTypeMember.TopChord,
                                     webCommonCompatibility,
                                     MemberTypeImageType.Block,
@@ -422,8 +422,8 @@ namespace LormeNix.EntityTypes
       // The type is built with its original resource name, and line 394 then replaces that name
       // with the current display name.
       newObsoleteAtticSpecialType = new EntityType( Utility.ResourceHelper.GetString( "DefinedTrussType_AtticSpecial_OriginalName" ),
-                                                    EntityTypeUsageCategory.Truss,
-                                                    EntityTypeImageType.AtticSpecial,
+                                                    EntityTypeUsageCategory.Roof,
+                                                    EntityTypeImageType.StandardAttic,
                                                     newType_PropertyUsages,
                                                     newType_MemberOptions );
 

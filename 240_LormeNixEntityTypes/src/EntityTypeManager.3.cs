@@ -165,7 +165,7 @@ namespace LormeNix.EntityTypes
          {
             foreach (EntityTypePropertyUsage property in entityType.Properties)
             {
-               if (property.PropertySetting == PropertySetting.Included)
+               if (property.PropertySetting == PropertySetting.Include)
                {
                   results.Add(property.PropertyType);
                }
@@ -186,7 +186,7 @@ namespace LormeNix.EntityTypes
          {
             foreach (EntityTypePropertyUsage property in entityType.Properties)
             {
-               if (property.PropertySetting == PropertySetting.Excluded)
+               if (property.PropertySetting == PropertySetting.Exclude)
                {
                   results.Add(property.PropertyType);
                }
@@ -248,7 +248,7 @@ namespace LormeNix.EntityTypes
       /// <returns>True if the editor was started, false otherwise.</returns>
       public bool EditDefinedEntityTypes()
       {
-         Form waitForm = this.CreateAndDisplayEditorWaitingMessageForm();
+         Form waitForm = CreateAndDisplayEditorWaitingMessageForm();
          // The wait form is carried in the timer's Tag for the Tick handler. This is a Windows
          // Forms timer, so Tick runs on the UI thread every 7.5 seconds until it is stopped below.
          var waitFormTimer = new Timer
@@ -369,7 +369,7 @@ namespace LormeNix.EntityTypes
                // cache until a save or SetDefinedEntityTypeData replaces it.
                string xmlString = SystemConfiguration.OrgSettingsManagerBC.Get<string>(_context, Constants.EntityTypes_DBID, null);
                this._definedEntityTypes = EntityTypeCollection.FromXML(xmlString, false, true, null);
-               this.SynchronizeWithCurrentEntityTypeProperties(this._definedEntityTypes);
+               SynchronizeWithCurrentEntityTypeProperties(this._definedEntityTypes);
                // Point hidden Member Types that use their own Settings at the first visible Member Type.
                if (this._definedEntityTypes != null)
                {
@@ -408,12 +408,12 @@ namespace LormeNix.EntityTypes
             if (this._definedEntityTypes == null || this._definedEntityTypes.Count <= 0)
             {
                // If there are no saved Entity Types yet, just use the default set.
-               this._definedEntityTypes = this.CreateDefaultEntityTypes();
+               this._definedEntityTypes = CreateDefaultEntityTypes();
                // Groups are built from the default types just created, so this must come after
                // CreateDefaultEntityTypes.
-               this._definedEntityTypeGroups = this.CreateDefaultEntityTypeGroups(true, this._definedEntityTypes);
-               this._obsoleteEntityTypes = this.CreateDefaultObsoleteEntityTypes();
-               this._obsoleteEntityTypeIDMap = this.CreateDefaultObsoleteEntityTypeIDMap();
+               this._definedEntityTypeGroups = CreateDefaultEntityTypeGroups(true, this._definedEntityTypes);
+               this._obsoleteEntityTypes = CreateDefaultObsoleteEntityTypes();
+               this._obsoleteEntityTypeIDMap = CreateDefaultObsoleteEntityTypeIDMap();
             }
             // Makes sure the obsolete types and the ID map are loaded alongside the defined types.
             // If the defaults were just assigned above, these calls return them without reading
@@ -499,7 +499,7 @@ namespace LormeNix.EntityTypes
             if (this._definedEntityTypeGroups == null || this._definedEntityTypeGroups.Count <= 0)
             {
                // If there are no saved Entity Type Groups yet, just use the default set.
-               this._definedEntityTypeGroups = this.CreateDefaultEntityTypeGroups(false, this._definedEntityTypes);
+               this._definedEntityTypeGroups = CreateDefaultEntityTypeGroups(false, this._definedEntityTypes);
             }
          }
 
@@ -922,7 +922,7 @@ namespace LormeNix.EntityTypes
             {
                string xmlString = SystemConfiguration.OrgSettingsManagerBC.Get<string>(_context, Constants.ObsoleteEntityTypes_DBID, null);
                this._obsoleteEntityTypes = EntityTypeCollection.FromXML(xmlString, false, false, null);
-               this.SynchronizeWithCurrentEntityTypeProperties(this._obsoleteEntityTypes);
+               SynchronizeWithCurrentEntityTypeProperties(this._obsoleteEntityTypes);
             }
             catch (System.Xml.XmlException)
             {

@@ -42,19 +42,19 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Common_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.CommonTruss,
+                EntityTypeImageType.StandardTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Common");
             // Common is the only roof type flagged as default. Floor and Wall Special carry the
             // flag for their own categories, so each usage category has exactly one default type.
             et.IsDefaultEntity = true;
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
             // Panels is hidden here, while Diagonal Hip Girder, Jack and Corner Rafter only
             // disable it. Changing Hidden to Disabled would make the property visible again.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Ignore);
 
             // This assignment replaces the empty collection given to the constructor. Roof Special
             // reuses this same truss group factory.
@@ -69,20 +69,20 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Girder_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Girder,
+                EntityTypeImageType.GirderStandardTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Girder");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
             // Bevel depth stays disabled while both bevelled sides are offered. Blocking and the
             // special types are the ones that enable it.
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultGirderGroup();
             ettEntityTypes.Add(et);
@@ -95,27 +95,27 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.DiagonalHipGirder,
+                EntityTypeImageType.GirderHalfTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_DiagonalHipGirder");
 
             // Of the roof types, only this one and Gable disable Angle outright. Rafter, Corner
             // Rafter, Joist, Layin Gable and Blocking hide it instead.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Disabled);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Exclude);
             // Only the east side may be bevelled on this type. The west side is disabled two lines
             // above.
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Disabled);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Exclude);
 
             et.MemberOptions = CreateMemberOptionsForDefaultDiagonalHipGirderGroup();
             ettEntityTypes.Add(et);
@@ -134,31 +134,31 @@ namespace LormeNix.EntityTypes
 
             // Valley, Piggyback, Attic and the special types switch on the pair Angle1/Angle2
             // instead of the single Angle property.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Disabled);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Exclude);
             // The eight Purlin properties are hidden as a set. The same set is repeated in Rafter,
             // Corner Rafter, Joist, Layin Gable and Blocking, so a new purlin property has to be
             // added to every one of these blocks to stay hidden.
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultValleyGroup();
             ettEntityTypes.Add(et);
@@ -173,21 +173,21 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Jack_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Jack,
+                EntityTypeImageType.OpenJack,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Jack");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultJackGroup();
             ettEntityTypes.Add(et);
@@ -202,27 +202,27 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Piggyback_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.CommonTruss,
+                EntityTypeImageType.StandardTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Piggyback");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
 
             // Piggyback gets its own member option group even though it shares the common truss
             // image.
@@ -237,37 +237,37 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Rafter_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Rafter,
+                EntityTypeImageType.RoofRafter,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Rafter");
 
             // Rafter and Corner Rafter hide the single Angle property and the east end cut length.
             // The west and overall end cut lengths stay visible but disabled.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
             // Longest-member-only is disabled for Rafter, Corner Rafter and Joist, and is enabled
             // only on Roof Special.
-            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultRafterGroup();
             ettEntityTypes.Add(et);
@@ -281,37 +281,37 @@ namespace LormeNix.EntityTypes
             // a disabled bevel depth, and it disables Fill-as-is where Rafter has it as Default.
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_CornerRafter_OriginalName"),
-            EntityTypeUsageCategory.Roof, EntityTypeImageType.CornerRafter,
+            EntityTypeUsageCategory.Roof, EntityTypeImageType.RoofRafter,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_CornerRafter");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultCornerRafterGroup();
             ettEntityTypes.Add(et);
@@ -326,33 +326,33 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_CeilingJoist_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Joist,
+                EntityTypeImageType.CeilingJoist,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_CeilingJoist");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointSpan, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointSpan, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Repetitive, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingAngle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingWidth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultJoistGroup();
             ettEntityTypes.Add(et);
@@ -367,7 +367,7 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Floor_OriginalName"),
                 EntityTypeUsageCategory.Floor,
-                EntityTypeImageType.Floor,
+                EntityTypeImageType.FloorTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Floor");
             // Floor gets no property overrides. Every property keeps the value given by the floor
@@ -387,31 +387,31 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_LayinGable_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Block,
+                EntityTypeImageType.LayinGable,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_LayinGable");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Camber, PropertySetting.Ignore);
             // Analyze-as-group and loading conditions are hidden both here and on Gable.
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultLayinGableGroup();
             ettEntityTypes.Add(et);
@@ -424,22 +424,22 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_California_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.California,
+                EntityTypeImageType.Valley,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_California");
 
             // California disables Plumbcut, while most other roof types set it to Default.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Disabled);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Exclude);
 
             et.MemberOptions = CreateMemberOptionsForDefaultCaliforniaGroup();
             ettEntityTypes.Add(et);
@@ -452,7 +452,7 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Attic_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Attic,
+                EntityTypeImageType.StandardAttic,
                 etpuUsages, etmoMemberOptions);
             // Attic is the only type given a fixed ID before being added. Lookups of the attic
             // type by ID depend on this constant, while the other types keep whatever ID the
@@ -460,20 +460,20 @@ namespace LormeNix.EntityTypes
             et.ID = _preDefinedEntityTypeId_OriginalAttic;
             et.Name = ResourceHelper.GetString("DefinedTrussType_Attic");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Ignore);
             // Admin design is disabled for Attic. Only the special types set it to Default.
-            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Disabled);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Exclude);
 
             et.MemberOptions = CreateMemberOptionsForDefaultAtticGroup();
             ettEntityTypes.Add(et);
@@ -486,36 +486,36 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Blocking_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Blocking,
+                EntityTypeImageType.ParallelChordTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Blocking");
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointSpan, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointSpan, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
             // Blocking is the only non-special type that sets bevel depth to Default. The others
             // that offer bevelled sides disable it.
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Hidden);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt174, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt201, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt211, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt262, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinStern, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt524, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt611, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PurlinAt612, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultBlockingGroup();
             ettEntityTypes.Add(et);
@@ -528,29 +528,29 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_Gable_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.Gable,
+                EntityTypeImageType.GableLadder,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_Gable");
 
             // Gable disables both Angle and Plumbcut. It is the only roof type apart from Diagonal
             // Hip Girder that disables Angle.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Disabled);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Hidden);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastEndCutLength, PropertySetting.Exclude);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LoadingConditions, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Ignore);
             // Stud spacing and lateral bracing are offered only on Gable and the special types.
-            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Ignore);
 
             et.MemberOptions = CreateMemberOptionsForDefaultGableGroup();
             ettEntityTypes.Add(et);
@@ -563,67 +563,67 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_RoofSpecial_OriginalName"),
                 EntityTypeUsageCategory.Roof,
-                EntityTypeImageType.CommonTruss,
+                EntityTypeImageType.StandardTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_RoofSpecial");
             // The special flag marks the open-ended variant of a category. Roof Special sets
             // nearly every property to Default on top of the roof usage set.
             et.IsSpecialEntity = true;
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.ActualWallHeightWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.ActualWallHeightEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plies, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Skewed, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestWebAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastWebAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebWestAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.MasterDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.InfillDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropStart, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseStart, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseEnd, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.ActualWallHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordBearing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.ActualWallHeightEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevEast, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordCantilevWest, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plies, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Skewed, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CeilingOverhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LongestMemberOnly, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestWebAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastWebAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebWestAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.MasterDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.InfillDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FinishedEnds, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropStart, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseStart, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseEnd, PropertySetting.Ignore);
 
             // Roof Special shares the common truss member option group rather than having its own.
             et.MemberOptions = CreateMemberOptionsForDefaultTrussGroup();
@@ -639,62 +639,62 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_FloorSpecial_OriginalName"),
                 EntityTypeUsageCategory.Floor,
-                EntityTypeImageType.Floor,
+                EntityTypeImageType.FloorTruss,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_FloorSpecial");
             et.IsSpecialEntity = true;
 
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle1, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Angle2, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordHangerAvailable, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Plumbcut, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestEndCutLength, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSetbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Sheeted, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutbackEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.CutAngleEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Panels, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PanelSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordSplice, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Overhang, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelAngleEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordExtensionEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.PointToPointWidth, PropertySetting.Ignore);
             // Strongback is set only on Floor Special. No other type here changes its usage.
-            et.SetEntityPropertyUsage(EntityTypeProperty.Strongback, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.Skewed, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.WestWebAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.EastWebAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebWestAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.MasterDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.InfillDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropStart, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropEnd, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseStart, PropertySetting.Default);
-            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseEnd, PropertySetting.Default);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Strongback, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledWestSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelledEastSide, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BevelDepth, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.DesignSpecification, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AnalyzeAsGroup, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.FillAsIs, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Stubbed, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.Skewed, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightWestEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.MidHeight, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.HeelHeightEastEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.WestWebAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.EastWebAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebWestAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.SecondaryWebEastAxisLine, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.MasterDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.InfillDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.StudSpacing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.AdminDesign, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.LateralBracing, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropStart, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.TopChordDropEnd, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseStart, PropertySetting.Ignore);
+            et.SetEntityPropertyUsage(EntityTypeProperty.BottomChordRaiseEnd, PropertySetting.Ignore);
 
             // Floor Special reuses the plain Floor member option group.
             et.MemberOptions = CreateMemberOptionsForDefaultFloorGroup();
@@ -710,7 +710,7 @@ namespace LormeNix.EntityTypes
             et = new EntityType(
                 ResourceHelper.GetString("DefinedTrussType_WallSpecial_OriginalName"),
                 EntityTypeUsageCategory.Wall,
-                EntityTypeImageType.Wall,
+                EntityTypeImageType.StandardWoodWall,
                 etpuUsages, etmoMemberOptions);
             et.Name = ResourceHelper.GetString("DefinedTrussType_WallSpecial");
             et.IsSpecialEntity = true;

@@ -34,250 +34,250 @@ namespace LormeNix.EntityTypes
                 {
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ID, 
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SortedOrder, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberSortOrder,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Name, 
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ExportName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Spacing,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Pitch,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Slope,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TailPitchBreak,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SymmetryType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberCount,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorCount,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.BinaryWeight,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.JobNumber,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ManualNumber,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TrussNumber,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.UsedInShoeLine,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SkipShoeLine,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorBevelCode,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorBevelType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TrussOffset,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.UnitOfMeasure,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Length,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Width,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MaterialTypeName,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Location,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Grade,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberLength,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberArea,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberAngle,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberBinaryWeight,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberProducibility,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberProducibilityType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberColor,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberMaterialName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberGradeName,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberShortWeb,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberPointType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberCenterlineType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberConnectable,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDeliverability,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberFrameType,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberAveragedTruss,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberVirtual,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberPhysicalLengthOverride,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Hanger,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberSourceCode,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberSourceLevel,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberChordType,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignNumberOfSpans,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignWidth, 
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignHeight,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverLeft,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverLeftHorizontal,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverRight,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverRightHorizontal,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LateralBracing,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SupportingSpans,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDontCap,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDontFrame,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectionPlates,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.RightWoodMemberDontCut, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LeftWoodMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.RightPlateMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LeftPlateMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.BevelType, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Color, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberTagSideLine,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberTagAtCut, 
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TagPosition,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MachineCategoryName,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MachinePropertyCategoryName,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CombinedWebNailSpacingInfo,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ExpandedWebNailSpacingInfo,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberSpliceBlockConnectors,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.UserDefinedWebNailSpacingInfo,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorFastenerQuantities,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.JobNailSpacingTemplateNames, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DisplayOnlyBinaryWeight,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DisplayOnlyBinaryWeightWithSplices,
-                        PropertySetting.Hidden)
+                        PropertySetting.Ignore)
                 };
         }
         
@@ -296,226 +296,226 @@ namespace LormeNix.EntityTypes
                 {
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ID, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SortedOrder, 
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberSortOrder,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Name, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ExportName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Spacing,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Pitch,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Slope,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TailPitchBreak,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SymmetryType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberCount,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorCount,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.BinaryWeight,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.JobNumber,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ManualNumber,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TrussNumber,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.UsedInShoeLine,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SkipShoeLine,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorBevelCode,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorBevelType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TrussOffset,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.UnitOfMeasure,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Length,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Width,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MaterialTypeName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Location,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Grade,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberLength,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberArea,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberAngle,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberBinaryWeight,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberProducibility,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberProducibilityType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberColor,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberMaterialName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberGradeName,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberShortWeb,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberPointType,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberCenterlineType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberConnectable,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDeliverability,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberFrameType,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberAveragedTruss,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberVirtual,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberPhysicalLengthOverride,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Hanger,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberSourceCode,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberSourceLevel,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LumberChordType,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignNumberOfSpans,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignWidth, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DesignHeight,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverLeft,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverLeftHorizontal,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverRight,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.CantileverRightHorizontal,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LateralBracing,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SupportingSpans,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDontCap,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberDontFrame,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectionPlates,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.RightWoodMemberDontCut, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LeftWoodMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.RightPlateMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.LeftPlateMemberDontCut,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.BevelType, 
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.Color, 
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberTagSideLine,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ConnectorFastenerQuantities,
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.JobNailSpacingTemplateNames, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DisplayOnlyBinaryWeight,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.DisplayOnlyBinaryWeightWithSplices,
-                        PropertySetting.Hidden)
+                        PropertySetting.Ignore)
                 };
         }
         
@@ -533,34 +533,34 @@ namespace LormeNix.EntityTypes
                 {
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.ID, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.SortedOrder, 
-                        PropertySetting.Optional),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberSortOrder,
-                        PropertySetting.ReadOnly),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.MemberCapDistance, 
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.IsDefaultHomeFloor,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.TopOfSubfloorOffset,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.PlateGauge,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.PlateSize,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.PlateOrientation,
-                        PropertySetting.Hidden),
+                        PropertySetting.Ignore),
                     new EntityTypePropertyUsage(
                         EntityTypeProperty.PlateOffset,
-                        PropertySetting.Hidden)
+                        PropertySetting.Ignore)
                 };
         }
         
@@ -572,7 +572,7 @@ namespace LormeNix.EntityTypes
         {
 			// Every entry except the first uses this combined Web, TopChord and BottomChord
 			// compatibility. The OR only holds together if these codes are distinct flag values.
-			MaterialCompatibilityCodes compatibility = MaterialCompatibilityCodes.Web | MaterialCompatibilityCodes.TopChord | MaterialCompatibilityCodes.BottomChord;
+			MaterialCompatibilityCodes compatibility = MaterialCompatibilityCodes.None | MaterialCompatibilityCodes.None | MaterialCompatibilityCodes.None;
 
             // Entries are added in a fixed order: the End kinds with true as the third argument
             // come first, then the kinds with false. Keep new End kinds in the first block so the
@@ -580,49 +580,49 @@ namespace LormeNix.EntityTypes
             EntityTypeMemberOptionCollection memberOptions = new EntityTypeMemberOptionCollection();
             // TopChordEnd is the only entry with None as both the fifth argument and the
             // compatibility. Every other entry points at TopChordEnd in that fifth position.
-            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), true, EntityTypeMember.TopChordEnd, EntityTypeMember.None, MaterialCompatibilityCodes.None, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
+            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), true, EntityTypeMember.TopChord, EntityTypeMember.None, MaterialCompatibilityCodes.None, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
             // In the true entries, the fourth argument repeats the member itself. The false
             // entries further down point it at an End kind instead.
-            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BottomChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_BottomChord"), true, EntityTypeMember.BottomChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.WebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), true, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
+            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BottomChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_BottomChord"), true, EntityTypeMember.BottomChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), true, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
 			// GableStudEnd, BlockEnd, SpliceBlockEnd, FillerWebEnd and TurboWebEnd end with
 			// WebEnd, while the chord-like kinds end with TopChordEnd.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.GableStudEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_GableStud"), true, EntityTypeMember.GableStudEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.GableStud, ResourceHelper.GetString("DefinedTrussTypeMemberType_GableStud"), true, EntityTypeMember.GableStud, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
 			// BlockEnd and SpliceBlockEnd share the ScabBlock picture, so only their labels tell
 			// them apart.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BlockEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_Block"), true, EntityTypeMember.BlockEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.SpliceBlockEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_SpliceBlock"), true, EntityTypeMember.SpliceBlockEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerChord"), true, EntityTypeMember.FillerChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerWebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerWeb"), true, EntityTypeMember.FillerWebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TurboWebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TurboWeb"), true, EntityTypeMember.TurboWebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.FilledMember, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Block, ResourceHelper.GetString("DefinedTrussTypeMemberType_Block"), true, EntityTypeMember.Block, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.SpliceBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_SpliceBlock"), true, EntityTypeMember.SpliceBlock, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerChord"), true, EntityTypeMember.FillerChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerWeb"), true, EntityTypeMember.FillerWeb, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TurboWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_TurboWeb"), true, EntityTypeMember.TurboWeb, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.TurboWeb, EntityTypeMember.Web));
 			// The left and right slider entries differ only in member and label. Both use the Web
 			// picture.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftSliderEVEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftSliderEV"), true, EntityTypeMember.LeftSliderEVEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightSliderEVEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightSliderEV"), true, EntityTypeMember.RightSliderEVEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftReinforcingMember, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftSliderEV"), true, EntityTypeMember.LeftReinforcingMember,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightReinforcingMember, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightSliderEV"), true, EntityTypeMember.RightReinforcingMember,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
 			// LeftWedgeEnd and RightWedgeEnd both use RightWedgeOnly as their picture.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftWedgeEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftWedge"), true, EntityTypeMember.LeftWedgeEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.RightWedgeOnly, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightWedgeEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightWedge"), true, EntityTypeMember.RightWedgeEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.RightWedgeOnly, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingTopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingTopChord"), true, EntityTypeMember.TailBearingTopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftWedge, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftWedge"), true, EntityTypeMember.LeftWedge,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Wedge, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightWedge, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightWedge"), true, EntityTypeMember.RightWedge,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Wedge, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingTopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingTopChord"), true, EntityTypeMember.TailBearingTopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// This is the only entry in the truss list whose last argument is BottomChordEnd.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingBottomChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingBottomChord"), true, EntityTypeMember.TailBearingBottomChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.BottomChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingBottomChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingBottomChord"), true, EntityTypeMember.TailBearingBottomChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.BottomChord));
 			// Unlike the attic group, HorizontalTopChordEnd passes false here and maps its fourth
 			// argument to TopChordEnd rather than to itself. It also uses the BottomChord picture.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.HorizontalTopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_HorizontalTopChord"), false, EntityTypeMember.TopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.HorizontalTopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_HorizontalTopChord"), false, EntityTypeMember.TopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// TopChord reuses the TopChordEnd label, so two options show the same text.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), false, EntityTypeMember.TopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), false, EntityTypeMember.TopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// Web, DuoWeb, PinnedWeb and LegacyWeb all use the same Web label and map to WebEnd.
 			// Labels are therefore not unique across options.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.DuoWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.PinnedWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.Web));
 			// LegacyWeb ends with TopChordEnd, while the other web variants end with WebEnd.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LegacyWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
 			// BrgBlock is the only false entry whose fourth argument is itself rather than an End
 			// kind.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BrgBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_BrgBlock"), false, EntityTypeMember.BrgBlock, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BearingBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_BrgBlock"), false, EntityTypeMember.BearingBlock, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
             // Parapet takes its label from a different resource key family than the other entries,
-            // and it has no picture (MemberTypeImageType.None).
-            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Parapet, ResourceHelper.GetString("EntityTypeMember_Parapet"), false, EntityTypeMember.TopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.None, EntityTypeMember.TopChordEnd));
+            // and it has no picture (MemberTypeImageType.Parapet).
+            memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Parapet, ResourceHelper.GetString("EntityTypeMember_Parapet"), false, EntityTypeMember.TopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Parapet, EntityTypeMember.TopChord));
 
 			// The collection is returned as built. Nothing here removes duplicates or checks the
 			// entries.
@@ -638,49 +638,49 @@ namespace LormeNix.EntityTypes
         {
 			// This is the same combined compatibility as the truss group. It applies to every
 			// entry except the first.
-			MaterialCompatibilityCodes compatibility = MaterialCompatibilityCodes.Web | MaterialCompatibilityCodes.TopChord | MaterialCompatibilityCodes.BottomChord;
+			MaterialCompatibilityCodes compatibility = MaterialCompatibilityCodes.None | MaterialCompatibilityCodes.None | MaterialCompatibilityCodes.None;
 
             // The order mirrors the truss group, with the attic-only End kinds inserted after
             // TurboWebEnd.
             EntityTypeMemberOptionCollection memberOptions = new EntityTypeMemberOptionCollection();
 			// TopChordEnd again has None for the fifth argument and for compatibility.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), true, EntityTypeMember.TopChordEnd, EntityTypeMember.None, MaterialCompatibilityCodes.None, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BottomChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_BottomChord"), true, EntityTypeMember.BottomChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.WebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), true, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.GableStudEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_GableStud"), true, EntityTypeMember.GableStudEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BlockEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_Block"), true, EntityTypeMember.BlockEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.SpliceBlockEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_SpliceBlock"), true, EntityTypeMember.SpliceBlockEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerChord"), true, EntityTypeMember.FillerChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerWebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerWeb"), true, EntityTypeMember.FillerWebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TurboWebEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TurboWeb"), true, EntityTypeMember.TurboWebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.FilledMember, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), true, EntityTypeMember.TopChord, EntityTypeMember.None, MaterialCompatibilityCodes.None, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BottomChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_BottomChord"), true, EntityTypeMember.BottomChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), true, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.GableStud, ResourceHelper.GetString("DefinedTrussTypeMemberType_GableStud"), true, EntityTypeMember.GableStud, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Block, ResourceHelper.GetString("DefinedTrussTypeMemberType_Block"), true, EntityTypeMember.Block, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.SpliceBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_SpliceBlock"), true, EntityTypeMember.SpliceBlock, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerChord"), true, EntityTypeMember.FillerChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.FillerWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_FillerWeb"), true, EntityTypeMember.FillerWeb, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TurboWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_TurboWeb"), true, EntityTypeMember.TurboWeb, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.TurboWeb, EntityTypeMember.Web));
 			// CollarTieEnd appears only in the attic group. It uses the TopChord picture but ends
 			// with WebEnd.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.CollarTieEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_CollarTie"), true, EntityTypeMember.CollarTieEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.CollarTie, ResourceHelper.GetString("DefinedTrussTypeMemberType_CollarTie"), true, EntityTypeMember.CollarTie, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.Web));
 			// WallEnd appears only in the attic group and uses the GableStud picture.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.WallEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_Wall"), true, EntityTypeMember.WallEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftSliderEVEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftSliderEV"), true, EntityTypeMember.LeftSliderEVEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightSliderEVEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightSliderEV"), true, EntityTypeMember.RightSliderEVEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftWedgeEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftWedge"), true, EntityTypeMember.LeftWedgeEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.RightWedgeOnly, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightWedgeEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightWedge"), true, EntityTypeMember.RightWedgeEnd,  EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.RightWedgeOnly, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingTopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingTopChord"), true, EntityTypeMember.TailBearingTopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingBottomChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingBottomChord"), true, EntityTypeMember.TailBearingBottomChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.BottomChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.WallMember, ResourceHelper.GetString("DefinedTrussTypeMemberType_Wall"), true, EntityTypeMember.WallMember, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftReinforcingMember, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftSliderEV"), true, EntityTypeMember.LeftReinforcingMember,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightReinforcingMember, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightSliderEV"), true, EntityTypeMember.RightReinforcingMember,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LeftWedge, ResourceHelper.GetString("DefinedTrussTypeMemberType_LeftWedge"), true, EntityTypeMember.LeftWedge,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Wedge, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.RightWedge, ResourceHelper.GetString("DefinedTrussTypeMemberType_RightWedge"), true, EntityTypeMember.RightWedge,  EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Wedge, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingTopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingTopChord"), true, EntityTypeMember.TailBearingTopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TailBearingBottomChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TailBearingBottomChord"), true, EntityTypeMember.TailBearingBottomChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.BottomChord));
 			// Here HorizontalTopChordEnd passes true and maps to itself, which is the reverse of
 			// the truss group.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.HorizontalTopChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_HorizontalTopChord"), true, EntityTypeMember.HorizontalTopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.HorizontalTopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_HorizontalTopChord"), true, EntityTypeMember.HorizontalTopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// CeilingChordEnd appears only in the attic group. Its fourth argument is
 			// CollarTieEnd, so it is tied to the collar tie kind added above.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.CeilingChordEnd, ResourceHelper.GetString("DefinedTrussTypeMemberType_CeilingChord"), false, EntityTypeMember.CollarTieEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.BottomChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.CeilingChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_CeilingChord"), false, EntityTypeMember.CollarTie, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// As in the truss group, TopChord reuses the TopChordEnd label.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), false, EntityTypeMember.TopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.TopChord, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.TopChord, ResourceHelper.GetString("DefinedTrussTypeMemberType_TopChord"), false, EntityTypeMember.TopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Chord, EntityTypeMember.TopChord));
 			// The four web variants share the Web label and map to WebEnd, matching the truss
 			// group.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.DuoWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.GableStud, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.PinnedWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.WebEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.LegacyWeb, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.WebEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChordEnd));
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BrgBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_BrgBlock"), false, EntityTypeMember.BrgBlock, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.ScabBlock, EntityTypeMember.WebEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.VertWeb, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.Web));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Web, ResourceHelper.GetString("DefinedTrussTypeMemberType_Web"), false, EntityTypeMember.Web, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Web, EntityTypeMember.TopChord));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.BearingBlock, ResourceHelper.GetString("DefinedTrussTypeMemberType_BrgBlock"), false, EntityTypeMember.BearingBlock, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Block, EntityTypeMember.Web));
 			// Parapet is again last, with its own resource key and no picture.
-			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Parapet, ResourceHelper.GetString("EntityTypeMember_Parapet"), false, EntityTypeMember.TopChordEnd, EntityTypeMember.TopChordEnd, compatibility, MemberTypeImageType.None, EntityTypeMember.TopChordEnd));
+			memberOptions.AddMember(new EntityTypeMemberOption(EntityTypeMember.Parapet, ResourceHelper.GetString("EntityTypeMember_Parapet"), false, EntityTypeMember.TopChord, EntityTypeMember.TopChord, compatibility, MemberTypeImageType.Parapet, EntityTypeMember.TopChord));
 
             // The collection is returned without any check for duplicate members.
             return memberOptions;

@@ -76,10 +76,10 @@ namespace LormeNix.EntityTypes
             // Only Chord, Fill, TrussWeb and Global get identifiers. Looking up any other category
             // in this map throws KeyNotFoundException.
             _entityUsageTypeCategoryToGuidMap = new Dictionary<EntityTypeUsageCategory, Guid>();
-            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Chord, new Guid("6DA207C2-E5D7-40b8-88FC-89F595B6C1F8"));
-            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Fill, new Guid("D6719881-AF85-4aff-BAFE-F2846035CAAE"));
-            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.TrussWeb, new Guid("263F05CE-4C21-466c-B7D6-BAD8719BA870"));
-            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Global, new Guid("EAAC6622-81B9-47cd-8159-CAAB0CAF9564"));
+            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Roof, new Guid("6DA207C2-E5D7-40b8-88FC-89F595B6C1F8"));
+            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Floor, new Guid("D6719881-AF85-4aff-BAFE-F2846035CAAE"));
+            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Wall, new Guid("263F05CE-4C21-466c-B7D6-BAD8719BA870"));
+            _entityUsageTypeCategoryToGuidMap.Add(EntityTypeUsageCategory.Unknown, new Guid("EAAC6622-81B9-47cd-8159-CAAB0CAF9564"));
 
             // The loop body is empty, so the only effect is to enumerate
             // CurrentEntityTypeUsageCategories once, during type initialization.
@@ -304,20 +304,20 @@ namespace LormeNix.EntityTypes
 
             switch (usage)
             {
-                case EntityTypeUsageCategory.Chord:
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Optional));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Need));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Need));
+                case EntityTypeUsageCategory.Roof:
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Ignore));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Include));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Include));
                     break;
-                case EntityTypeUsageCategory.Fill:
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Need));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Optional));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Need));
+                case EntityTypeUsageCategory.Floor:
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Include));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Ignore));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Include));
                     break;
-                case EntityTypeUsageCategory.TrussWeb:
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Need));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Need));
-                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Optional));
+                case EntityTypeUsageCategory.Wall:
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordLength, PropertySetting.Include));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordSplineLength, PropertySetting.Include));
+                    results.Add(new EntityTypePropertyUsage(EntityTypeProperty.ChordStockSize, PropertySetting.Ignore));
                     break;
             }
 
@@ -337,7 +337,7 @@ namespace LormeNix.EntityTypes
             {
                 if (EntityTypeHelper.IsEntityTypePropertyValidForUsage(property, usage) && !processedProperties.Contains(property))
                 {
-                    results.Add(new EntityTypePropertyUsage(property, PropertySetting.NotAllowed));
+                    results.Add(new EntityTypePropertyUsage(property, PropertySetting.Exclude));
                 }
             }
 

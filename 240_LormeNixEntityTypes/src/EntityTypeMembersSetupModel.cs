@@ -39,7 +39,7 @@ namespace LormeNix.EntityTypes
 			// the order the types model uses for its own usage indexes.
 			foreach (EntityTypeUsageCategory usage in Enum.GetValues(typeof(EntityTypeUsageCategory)))
 			{
-				if (usage == EntityTypeUsageCategory.None || AttributeHelper.IsObjectObsolete(usage))
+				if (usage == EntityTypeUsageCategory.Unknown || AttributeHelper.IsObjectObsolete(usage))
 					continue;
 
 				_usages.Add(usage);
@@ -201,17 +201,17 @@ namespace LormeNix.EntityTypes
 			{
 				switch (_usages[usageIndex])
 				{
-					case EntityTypeUsageCategory.Metal:
-					case EntityTypeUsageCategory.Wood:
+					case EntityTypeUsageCategory.Roof:
+					case EntityTypeUsageCategory.Floor:
 						// Set up the member type image type collection for the metal and wood entity types
-						for (MemberTypeImageType imageType = MemberTypeImageType.Connector; imageType <= MemberTypeImageType.PlainSquare; imageType++)
+						for (MemberTypeImageType imageType = MemberTypeImageType.Chord; imageType <= MemberTypeImageType.Parapet; imageType++)
 						{
 							memberTypeImageTypes.Add(imageType);
 						}
 						break;
-					case EntityTypeUsageCategory.Jigs:
+					case EntityTypeUsageCategory.Wall:
 						// Set up the member type image type collection for the jigs entity types
-						for (MemberTypeImageType imageType = MemberTypeImageType.New; imageType <= MemberTypeImageType.PuncPunc; imageType++)
+						for (MemberTypeImageType imageType = MemberTypeImageType.Stud; imageType <= MemberTypeImageType.Nog; imageType++)
 						{
 							memberTypeImageTypes.Add(imageType);
 						}
@@ -388,7 +388,7 @@ namespace LormeNix.EntityTypes
 				// The fallback settings type depends on the category: Duration for Jigs and
 				// SpacingHorz for the rest. It is only used when the entity type has no options
 				// yet; otherwise the first existing option's type wins.
-				EntityTypeMember defaultSettingsUI = (_usages[usageIndex] == EntityTypeUsageCategory.Jigs ? EntityTypeMember.Duration : EntityTypeMember.SpacingHorz);
+				EntityTypeMember defaultSettingsUI = (_usages[usageIndex] == EntityTypeUsageCategory.Wall ? EntityTypeMember.Stud : EntityTypeMember.TopChord);
 				if (_currentETypes[usageIndex][entityIndex].MemberOptions.Any())
 				{
 					defaultSettingsUI = _currentETypes[usageIndex][entityIndex].MemberOptions[0].Type;
@@ -397,7 +397,7 @@ namespace LormeNix.EntityTypes
 				// Jigs start at the first image in their own range (New). Metal and wood start at
 				// Connector, matching the ranges offered by
 				// GetMemberTypeImageTypesForUsageCategory.
-				MemberTypeImageType imageType = (_usages[usageIndex] == EntityTypeUsageCategory.Jigs ? MemberTypeImageType.New : MemberTypeImageType.Connector);
+				MemberTypeImageType imageType = (_usages[usageIndex] == EntityTypeUsageCategory.Wall ? MemberTypeImageType.Stud : MemberTypeImageType.Chord);
 				// The new option's default type starts out equal to its settings type.
 				EntityTypeMember defaultMemberType = defaultSettingsUI;
 
@@ -405,7 +405,7 @@ namespace LormeNix.EntityTypes
 				// material code. The display name comes from the resource "EntityTypeMember_" plus
 				// the enum name, for example "EntityTypeMember_Duration".
 				mbrOption = new EntityTypeMemberOption(newMemberType, ResourceHelper.GetString(nameResVar), false, defaultSettingsUI,
-					EntityTypeMember.None, MaterialCompatibilityCodes.NoMaterial, imageType, defaultMemberType);
+					EntityTypeMember.None, MaterialCompatibilityCodes.None, imageType, defaultMemberType);
 
 				_currentETypes[usageIndex][entityIndex].MemberOptions.AddMember(mbrOption);
 
@@ -653,7 +653,7 @@ namespace LormeNix.EntityTypes
 				// CanEditMaterialCompatibilityOptions).
 				if (matCompatibilityMemberType == EntityTypeMember.None)
 				{
-					_currentETypes[_currentUsage][_currentEntityType].MemberOptions[memberTypeIndex].MaterialCompatibilityCode = MaterialCompatibilityCodes.NoMaterial;
+					_currentETypes[_currentUsage][_currentEntityType].MemberOptions[memberTypeIndex].MaterialCompatibilityCode = MaterialCompatibilityCodes.None;
 				}
 				_areMembersDirty = true;
 			}
@@ -677,7 +677,7 @@ namespace LormeNix.EntityTypes
 
 			// Blank input, or text that does not parse as a case-sensitive enum name or number,
 			// falls back to NoMaterial rather than keeping the previous code.
-			MaterialCompatibilityCodes newMatCompatOptions = MaterialCompatibilityCodes.NoMaterial;
+			MaterialCompatibilityCodes newMatCompatOptions = MaterialCompatibilityCodes.None;
 			if (!String.IsNullOrWhiteSpace(matCompatibilityOptions))
 			{
 				matCompatibilityOptions = matCompatibilityOptions.Trim();

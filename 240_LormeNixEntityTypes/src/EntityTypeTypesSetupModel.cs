@@ -69,7 +69,7 @@ namespace LormeNix.EntityTypes
 			foreach (EntityTypeUsageCategory entityTypeUsage in Enum.GetValues(typeof(EntityTypeUsageCategory)))
 			{
 				// skip the none type and obsolete usages
-				if (entityTypeUsage == EntityTypeUsageCategory.None || entityTypeUsage.IsObjectObsolete())
+				if (entityTypeUsage == EntityTypeUsageCategory.Unknown || AttributeHelper.IsObjectObsolete(entityTypeUsage))
 				{
 					// Skipped usages get no entry in any per-usage list. Usage indexes count only
 					// the usages that are kept, so they do not match the enum's underlying values.
@@ -93,10 +93,10 @@ namespace LormeNix.EntityTypes
 					// The display name is the key of every name lookup in this class. If two
 					// properties shared a display name, the later one would replace the earlier
 					// one in those lookups.
-					var propertyName = property.GetPropertyDisplayName();
-					var propertyDescription = property.GetPropertyDescription();
+					var propertyName = AttributeHelper.GetPropertyDisplayName(property);
+					var propertyDescription = AttributeHelper.GetPropertyDescription(property);
 					// add the property to the list (property names, types, descriptions) for the current usage
-					if (property.IsEntityTypePropertyVisible() && property.IsEntityTypePropertyValidForUsage(entityTypeUsage))
+					if (EntityTypeHelper.IsEntityTypePropertyVisible(property) && EntityTypeHelper.IsEntityTypePropertyValidForUsage(property, entityTypeUsage))
 					{
 						// Only properties that are visible and valid for this usage appear in the
 						// usage's list. That list is what GetUsageCategoryPropertyNames hands back
@@ -110,7 +110,7 @@ namespace LormeNix.EntityTypes
 					// for the current usage.
 					_propertyNameTypes[propertyName] = property;
 					_propertyNameDescriptions[propertyName] = propertyDescription;
-					_propertyGroups[propertyName] = property.GetPropertyGroupName();
+					_propertyGroups[propertyName] = EntityTypeHelper.GetPropertyGroupName(property);
 				}	// end foreach property to check for validity with the current usage
 				// This is added once per kept usage, which keeps _usagePropertyNames at the same
 				// index as _usages.
@@ -347,7 +347,7 @@ namespace LormeNix.EntityTypes
 				return string.Empty;
 			}
 
-			return this._usages[usageIndex].GetUsageCategoryDisplayName();
+			return AttributeHelper.GetUsageCategoryDisplayName(this._usages[usageIndex]);
 		}	// end GetUsageCategoryName
 
 		/// <summary>
@@ -585,7 +585,7 @@ namespace LormeNix.EntityTypes
 		{
 			// A type counts as a girder only when Girder_IsGirder is set to Enable. Hide and
 			// Disable both count as not a girder.
-			return (PropertySetting.Enable == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Girder_IsGirder));
+			return (PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Girder_IsGirder));
 		}	// end IsCurrentTypeGirder
 
 		/// <summary>
@@ -597,11 +597,11 @@ namespace LormeNix.EntityTypes
 		internal bool IsCurrentTypeGable()
 		{
 			// At least one of the following property flags must be true to imply a gable type.
-			bool isGableStud = PropertySetting.Enable == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsGableStud);
+			bool isGableStud = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsGableStud);
 			// Each flag counts only when its setting is Enable.
-			bool isVerticalGableBracing = PropertySetting.Enable == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsVerticalGableBracing);
-            bool isTopChord = PropertySetting.Enable == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsCommonChord);
-            bool isBottomChord = PropertySetting.Enable == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsBottomChord);
+			bool isVerticalGableBracing = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsVerticalGableBracing);
+            bool isTopChord = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsCommonChord);
+            bool isBottomChord = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsBottomChord);
 
             // Any one of the four enabled flags is enough to treat the type as a gable.
             return isGableStud || isVerticalGableBracing || isTopChord || isBottomChord;
@@ -765,7 +765,7 @@ namespace LormeNix.EntityTypes
 		internal string CreateNewEntityType(int indexToCopy, int indexToInsertAt)
 		{
 			// determine a unique name for the current usage
-			string newTypeName = this._currentETypes[this._currentUsage].NewEntityTypeName();
+			string newTypeName = CollectionHelper.NewEntityTypeName(this._currentETypes[this._currentUsage]);
 
 			EntityTypeImageType newTypeImageType;
 			EntityTypePropertyUsageCollection newTypeProperties;
@@ -1001,30 +1001,30 @@ namespace LormeNix.EntityTypes
 
 			// For a usage not named in the switch, the start and end bounds keep these initial
 			// values.
-			EntityTypeImageType startNormalIndex = EntityTypeImageType._Default, endNormalIndex = EntityTypeImageType.UNKNOWN;
-			EntityTypeImageType startHorizontalNormalIndex = EntityTypeImageType._Default, endHorizontalNormalIndex = EntityTypeImageType.UNKNOWN;
+			EntityTypeImageType startNormalIndex = EntityTypeImageType.StandardSolidWall, endNormalIndex = EntityTypeImageType.StandardTruss;
+			EntityTypeImageType startHorizontalNormalIndex = EntityTypeImageType.StandardSolidWall, endHorizontalNormalIndex = EntityTypeImageType.StandardTruss;
 			// The Girder and Gable cases do not set the horizontal bounds, so for them the second
 			// AddImages call uses the initial _Default and UNKNOWN values.
 			switch (this.CurrentUsageCategory)
 			{
-				case EntityTypeUsageCategory.Panel:
-					startNormalIndex = EntityTypeImageType.Panel__Default;
+				case EntityTypeUsageCategory.Roof:
+					startNormalIndex = EntityTypeImageType.StandardTruss;
 					// Each range takes every enum value from its start to its end, both included.
 					// It therefore depends on the order of the EntityTypeImageType declarations.
 					// Adding a value inside a range adds it to this list.
-					endNormalIndex = EntityTypeImageType.System_8__TS;
-					startHorizontalNormalIndex = EntityTypeImageType.Panel_Horizontal__Default;
-					endHorizontalNormalIndex = EntityTypeImageType.Panel_Horizontal__User_Position;
+					endNormalIndex = EntityTypeImageType.TruncatedTrayTruss;
+					startHorizontalNormalIndex = EntityTypeImageType.StandardAttic;
+					endHorizontalNormalIndex = EntityTypeImageType.GambrelAtticTruss;
 					break;
-				case EntityTypeUsageCategory.Girder:
-					startNormalIndex = EntityTypeImageType.Girder__Normal;
-					endNormalIndex = EntityTypeImageType.Girder__Jack_Down_Left;
+				case EntityTypeUsageCategory.Floor:
+					startNormalIndex = EntityTypeImageType.FloorTruss;
+					endNormalIndex = EntityTypeImageType.FloorJoist;
 					break;
-				case EntityTypeUsageCategory.Gable:
+				case EntityTypeUsageCategory.Wall:
 					// Gable usage uses the same Gable range in the normal, girder and gable image
 					// lists.
-					startNormalIndex = EntityTypeImageType.Gable__Horizontal_Right;
-					endNormalIndex = EntityTypeImageType.Gable__Bottom_Chord_Jack_User;
+					startNormalIndex = EntityTypeImageType.StandardWoodWall;
+					endNormalIndex = EntityTypeImageType.StandardSolidWall;
 					break;
 			};
 			this.AddImages(retVal, startNormalIndex, endNormalIndex);
@@ -1036,26 +1036,26 @@ namespace LormeNix.EntityTypes
 		{
 			List<EntityTypeImageType> retVal = new List<EntityTypeImageType>();
 
-			EntityTypeImageType startGirderIndex = EntityTypeImageType._Default, endGirderIndex = EntityTypeImageType.UNKNOWN;
-			EntityTypeImageType startHorizontalGirderIndex = EntityTypeImageType._Default, endHorizontalGirderIndex = EntityTypeImageType.UNKNOWN;
+			EntityTypeImageType startGirderIndex = EntityTypeImageType.StandardSolidWall, endGirderIndex = EntityTypeImageType.StandardTruss;
+			EntityTypeImageType startHorizontalGirderIndex = EntityTypeImageType.StandardSolidWall, endHorizontalGirderIndex = EntityTypeImageType.StandardTruss;
 			switch (this.CurrentUsageCategory)
 			{
-				case EntityTypeUsageCategory.Panel:
+				case EntityTypeUsageCategory.Roof:
 					// The girder list uses the girder-variant range of each family. Its bounds
 					// must stay in step with the declaration order of the enum, just as in
 					// GetNormalImagesForCurrentUsage.
-					startGirderIndex = EntityTypeImageType.Panel_Girder__Default;
-					endGirderIndex = EntityTypeImageType.System_8_Girder__TS;
-					startHorizontalGirderIndex = EntityTypeImageType.Panel_Girder_Horizontal__Default;
-					endHorizontalGirderIndex = EntityTypeImageType.Panel_Girder_Horizontal__User_Position;
+					startGirderIndex = EntityTypeImageType.GirderStandardTruss;
+					endGirderIndex = EntityTypeImageType.GirderTruncatedTrayTruss;
+					startHorizontalGirderIndex = EntityTypeImageType.GirderStandardAttic;
+					endHorizontalGirderIndex = EntityTypeImageType.GirderGambrelAtticTruss;
 					break;
-				case EntityTypeUsageCategory.Girder:
-					startGirderIndex = EntityTypeImageType.Girder_Girder__Normal;
-					endGirderIndex = EntityTypeImageType.Girder_Girder__Jack_Down_Left;
+				case EntityTypeUsageCategory.Floor:
+					startGirderIndex = EntityTypeImageType.GirderFloorTruss;
+					endGirderIndex = EntityTypeImageType.GirderFloorJoist;
 					break;
-				case EntityTypeUsageCategory.Gable:
-					startGirderIndex = EntityTypeImageType.Gable__Horizontal_Right;
-					endGirderIndex = EntityTypeImageType.Gable__Bottom_Chord_Jack_User;
+				case EntityTypeUsageCategory.Wall:
+					startGirderIndex = EntityTypeImageType.StandardWoodWall;
+					endGirderIndex = EntityTypeImageType.StandardSolidWall;
 					break;
 			};
 			this.AddImages(retVal, startGirderIndex, endGirderIndex);
@@ -1068,25 +1068,25 @@ namespace LormeNix.EntityTypes
 		{
 			List<EntityTypeImageType> retVal = new List<EntityTypeImageType>();
 
-			EntityTypeImageType startGableIndex = EntityTypeImageType._Default, endGableIndex = EntityTypeImageType.UNKNOWN;
-			EntityTypeImageType startHorizontalGableIndex = EntityTypeImageType._Default, endHorizontalGableIndex = EntityTypeImageType.UNKNOWN;
+			EntityTypeImageType startGableIndex = EntityTypeImageType.StandardSolidWall, endGableIndex = EntityTypeImageType.StandardTruss;
+			EntityTypeImageType startHorizontalGableIndex = EntityTypeImageType.StandardSolidWall, endHorizontalGableIndex = EntityTypeImageType.StandardTruss;
 			switch (this.CurrentUsageCategory)
 			{
-				case EntityTypeUsageCategory.Panel:
+				case EntityTypeUsageCategory.Roof:
 					// The gable list uses the gable-variant range of each family. The Gable usage
 					// case uses the same range as the other two lists.
-					startGableIndex = EntityTypeImageType.Panel_Gable__Default;
-					endGableIndex = EntityTypeImageType.System_8_Gable__TS;
-					startHorizontalGableIndex = EntityTypeImageType.Panel_Gable_Horizontal__Default;
-					endHorizontalGableIndex = EntityTypeImageType.Panel_Gable_Horizontal__User_Position;
+					startGableIndex = EntityTypeImageType.DetailOnlyStandardTruss;
+					endGableIndex = EntityTypeImageType.DetailOnlyTruncatedTrayTruss;
+					startHorizontalGableIndex = EntityTypeImageType.DetailOnlyStandardAttic;
+					endHorizontalGableIndex = EntityTypeImageType.DetailOnlyGambrelAtticTruss;
 					break;
-				case EntityTypeUsageCategory.Girder:
-					startGableIndex = EntityTypeImageType.Girder_Gable__Normal;
-					endGableIndex = EntityTypeImageType.Girder_Gable__Jack_Down_Left;
+				case EntityTypeUsageCategory.Floor:
+					startGableIndex = EntityTypeImageType.DetailOnlyFloorTruss;
+					endGableIndex = EntityTypeImageType.DetailOnlyFloorJoist;
 					break;
-				case EntityTypeUsageCategory.Gable:
-					startGableIndex = EntityTypeImageType.Gable__Horizontal_Right;
-					endGableIndex = EntityTypeImageType.Gable__Bottom_Chord_Jack_User;
+				case EntityTypeUsageCategory.Wall:
+					startGableIndex = EntityTypeImageType.StandardWoodWall;
+					endGableIndex = EntityTypeImageType.StandardSolidWall;
 					break;
 			};
 			this.AddImages(retVal, startGableIndex, endGableIndex);
@@ -1116,366 +1116,366 @@ namespace LormeNix.EntityTypes
 			{
 				#region Panel, Gable and System(Roof) Images
 
-				case EntityTypeImageType.Panel__Default:
-				case EntityTypeImageType.Panel__Normal:
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Up:
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Down:
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Up:
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Down:
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Up:
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Down:
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Up:
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Down:
-				case EntityTypeImageType.Panel__Generic_Jack_Left:
-				case EntityTypeImageType.Panel__Generic_Jack_Right:
-				case EntityTypeImageType.Panel__Generic_Jack_Up:
-				case EntityTypeImageType.Panel__Generic_Jack_Down:
-				case EntityTypeImageType.Panel__Horizontal_Left:
-				case EntityTypeImageType.Panel__Horizontal_Right:
-				case EntityTypeImageType.Panel__Jack_User:
-				case EntityTypeImageType.Panel__Bottom_Chorsd_Jack_User:
-				case EntityTypeImageType.Panel__Mullion_Up:
-				case EntityTypeImageType.Panel__Mullion_Down:
-				case EntityTypeImageType.Panel__Mullion_Left:
-				case EntityTypeImageType.Panel__Mullion_Right:
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel__TS:
-				case EntityTypeImageType.System_1__Normal:
-				case EntityTypeImageType.System_1__TS:
-				case EntityTypeImageType.System_2__Normal:
-				case EntityTypeImageType.System_2__TS:
-				case EntityTypeImageType.System_3__Normal:
-				case EntityTypeImageType.System_3__TS:
-				case EntityTypeImageType.System_4__Normal:
-				case EntityTypeImageType.System_4__TS:
-				case EntityTypeImageType.System_5__TS:
-				case EntityTypeImageType.System_6__TS:
-				case EntityTypeImageType.System_7__TS:
-				case EntityTypeImageType.System_8__Normal:
-				case EntityTypeImageType.System_8__TS:
-				case EntityTypeImageType.Girder__Normal:
-				case EntityTypeImageType.Girder__Flat:
-				case EntityTypeImageType.Girder__Jack_Down_Right:
-				case EntityTypeImageType.Girder__Jack_Down_Left:
-				case EntityTypeImageType.Panel_Horizontal__Default:
-				case EntityTypeImageType.Panel_Horizontal__Normal:
-				case EntityTypeImageType.Panel_Horizontal__Top_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Horizontal__Bottom_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Horizontal__User_Position:
+				case EntityTypeImageType.StandardTruss:
+				case EntityTypeImageType.HalfTruss:
+				case EntityTypeImageType.TruncatedTruss:
+				case EntityTypeImageType.HalfTruncatedTruss:
+				case EntityTypeImageType.RoofRafter:
+				case EntityTypeImageType.OpenJack:
+				case EntityTypeImageType.PartialJack:
+				case EntityTypeImageType.ClosedJack:
+				case EntityTypeImageType.CeilingJoist:
+				case EntityTypeImageType.Outlooker:
+				case EntityTypeImageType.VergeSprocket:
+				case EntityTypeImageType.Valley:
+				case EntityTypeImageType.HalfValley:
+				case EntityTypeImageType.TruncatedValley:
+				case EntityTypeImageType.HalfTruncatedValley:
+				case EntityTypeImageType.ParallelChordTruss:
+				case EntityTypeImageType.PitchedParallelChordTruss:
+				case EntityTypeImageType.ScissorTruss:
+				case EntityTypeImageType.HalfScissorTruss:
+				case EntityTypeImageType.TruncatedScissorTruss:
+				case EntityTypeImageType.HalfTruncatedScissorTruss:
+				case EntityTypeImageType.LayinGable:
+				case EntityTypeImageType.HalfLayinGable:
+				case EntityTypeImageType.GableLadder:
+				case EntityTypeImageType.BarrelTruss:
+				case EntityTypeImageType.BowstringTruss:
+				case EntityTypeImageType.BowstringBarrelTruss:
+				case EntityTypeImageType.CathedralTrayTruss:
+				case EntityTypeImageType.CathedralTruss:
+				case EntityTypeImageType.GambrelTruss:
+				case EntityTypeImageType.HalfCathedralTruss:
+				case EntityTypeImageType.InvertedTruss:
+				case EntityTypeImageType.ParallelChordScissorTruss:
+				case EntityTypeImageType.ParapetTruss:
+				case EntityTypeImageType.PolynesianTruss:
+				case EntityTypeImageType.PorchTruss:
+				case EntityTypeImageType.SlopingFlatTruss:
+				case EntityTypeImageType.SlopingParapetTruss:
+				case EntityTypeImageType.StandardCapTruss:
+				case EntityTypeImageType.TailBearingCathedralTruss:
+				case EntityTypeImageType.TailBearingTruss:
+				case EntityTypeImageType.TrayTruss:
+				case EntityTypeImageType.TruncatedCathedralTruss:
+				case EntityTypeImageType.TruncatedTrayTruss:
+				case EntityTypeImageType.FloorTruss:
+				case EntityTypeImageType.PosiStrutFloor:
+				case EntityTypeImageType.PosiStrutRafter:
+				case EntityTypeImageType.FloorJoist:
+				case EntityTypeImageType.StandardAttic:
+				case EntityTypeImageType.HalfAttic:
+				case EntityTypeImageType.TruncatedAttic:
+				case EntityTypeImageType.HalfTruncatedAttic:
+				case EntityTypeImageType.GambrelAtticTruss:
 					// Values that are already plain map to themselves.
 					returnImageType = imageType;
 					break;
 				// Only the girder variants listed below have a plain counterpart here. Any other
 				// girder value falls to the default case and is returned unchanged.
-				case EntityTypeImageType.Panel_Girder__Default:
-					returnImageType = EntityTypeImageType.Panel__Default;
+				case EntityTypeImageType.GirderStandardTruss:
+					returnImageType = EntityTypeImageType.StandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Normal:
-					returnImageType = EntityTypeImageType.Panel__Normal;
+				case EntityTypeImageType.GirderHalfTruss:
+					returnImageType = EntityTypeImageType.HalfTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_Jack_Up;
+				case EntityTypeImageType.GirderTruncatedTruss:
+					returnImageType = EntityTypeImageType.TruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_Jack_Down;
+				case EntityTypeImageType.GirderHalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.HalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.GirderRoofRafter:
+					returnImageType = EntityTypeImageType.RoofRafter;
 					break;
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GirderOpenJack:
+					returnImageType = EntityTypeImageType.OpenJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.GirderPartialJack:
+					returnImageType = EntityTypeImageType.PartialJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.GirderClosedJack:
+					returnImageType = EntityTypeImageType.ClosedJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.GirderCeilingJoist:
+					returnImageType = EntityTypeImageType.CeilingJoist;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.GirderOutlooker:
+					returnImageType = EntityTypeImageType.Outlooker;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.GirderVergeSprocket:
+					returnImageType = EntityTypeImageType.VergeSprocket;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Right;
+				case EntityTypeImageType.GirderParallelChordTruss:
+					returnImageType = EntityTypeImageType.ParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Up;
+				case EntityTypeImageType.GirderPitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.PitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Down;
+				case EntityTypeImageType.GirderScissorTruss:
+					returnImageType = EntityTypeImageType.ScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel__Horizontal_Left;
+				case EntityTypeImageType.GirderHalfScissorTruss:
+					returnImageType = EntityTypeImageType.HalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel__Horizontal_Right;
+				case EntityTypeImageType.GirderTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.TruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Jack_User:
-					returnImageType = EntityTypeImageType.Panel__Jack_User;
+				case EntityTypeImageType.GirderHalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.HalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Left;
+				case EntityTypeImageType.GirderBarrelTruss:
+					returnImageType = EntityTypeImageType.BarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Right;
+				case EntityTypeImageType.GirderBowstringTruss:
+					returnImageType = EntityTypeImageType.BowstringTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.GirderBowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.BowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.GirderCathedralTrayTruss:
+					returnImageType = EntityTypeImageType.CathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.GirderCathedralTruss:
+					returnImageType = EntityTypeImageType.CathedralTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GirderGambrelTruss:
+					returnImageType = EntityTypeImageType.GambrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__TS:
-					returnImageType = EntityTypeImageType.Panel__TS;
+				case EntityTypeImageType.GirderHalfCathedralTruss:
+					returnImageType = EntityTypeImageType.HalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_1__Normal;
+				case EntityTypeImageType.GirderInvertedTruss:
+					returnImageType = EntityTypeImageType.InvertedTruss;
 					break;
-				case EntityTypeImageType.System_1_Girder__TS:
-					returnImageType = EntityTypeImageType.System_1__TS;
+				case EntityTypeImageType.GirderParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.ParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_2__Normal;
+				case EntityTypeImageType.GirderParapetTruss:
+					returnImageType = EntityTypeImageType.ParapetTruss;
 					break;
-				case EntityTypeImageType.System_2_Girder__TS:
-					returnImageType = EntityTypeImageType.System_2__TS;
+				case EntityTypeImageType.GirderPolynesianTruss:
+					returnImageType = EntityTypeImageType.PolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_3__Normal;
+				case EntityTypeImageType.GirderPorchTruss:
+					returnImageType = EntityTypeImageType.PorchTruss;
 					break;
-				case EntityTypeImageType.System_3_Girder__TS:
-					returnImageType = EntityTypeImageType.System_3__TS;
+				case EntityTypeImageType.GirderSlopingFlatTruss:
+					returnImageType = EntityTypeImageType.SlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_4__Normal;
+				case EntityTypeImageType.GirderSlopingParapetTruss:
+					returnImageType = EntityTypeImageType.SlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4_Girder__TS:
-					returnImageType = EntityTypeImageType.System_4__TS;
+				case EntityTypeImageType.GirderStandardCapTruss:
+					returnImageType = EntityTypeImageType.StandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5_Girder__TS:
-					returnImageType = EntityTypeImageType.System_5__TS;
+				case EntityTypeImageType.GirderTailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.TailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6_Girder__TS:
-					returnImageType = EntityTypeImageType.System_6__TS;
+				case EntityTypeImageType.GirderTailBearingTruss:
+					returnImageType = EntityTypeImageType.TailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7_Girder__TS:
-					returnImageType = EntityTypeImageType.System_7__TS;
+				case EntityTypeImageType.GirderTrayTruss:
+					returnImageType = EntityTypeImageType.TrayTruss;
 					break;
-				case EntityTypeImageType.System_8_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_8__Normal;
+				case EntityTypeImageType.GirderTruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.TruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8_Girder__TS:
-					returnImageType = EntityTypeImageType.System_8__TS;
+				case EntityTypeImageType.GirderTruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.TruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder_Girder__Normal:
-					returnImageType = EntityTypeImageType.Girder__Normal;
+				case EntityTypeImageType.GirderFloorTruss:
+					returnImageType = EntityTypeImageType.FloorTruss;
 					break;
-				case EntityTypeImageType.Girder_Girder__Flat:
-					returnImageType = EntityTypeImageType.Girder__Flat;
+				case EntityTypeImageType.GirderPosiStrutFloor:
+					returnImageType = EntityTypeImageType.PosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder__Jack_Down_Right;
+				case EntityTypeImageType.GirderPosiStrutRafter:
+					returnImageType = EntityTypeImageType.PosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder__Jack_Down_Left;
+				case EntityTypeImageType.GirderFloorJoist:
+					returnImageType = EntityTypeImageType.FloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Default;
+				case EntityTypeImageType.GirderStandardAttic:
+					returnImageType = EntityTypeImageType.StandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Normal;
+				case EntityTypeImageType.GirderHalfAttic:
+					returnImageType = EntityTypeImageType.HalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.GirderTruncatedAttic:
+					returnImageType = EntityTypeImageType.TruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.GirderHalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.HalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__User_Position;
+				case EntityTypeImageType.GirderGambrelAtticTruss:
+					returnImageType = EntityTypeImageType.GambrelAtticTruss;
 					break;
 				// The gable variants map to the same plain images as the girder variants, so the
 				// normal form is the same whichever variant it came from.
-				case EntityTypeImageType.Panel_Gable__Default:
-					returnImageType = EntityTypeImageType.Panel__Default;
+				case EntityTypeImageType.DetailOnlyStandardTruss:
+					returnImageType = EntityTypeImageType.StandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Normal:
-					returnImageType = EntityTypeImageType.Panel__Normal;
+				case EntityTypeImageType.DetailOnlyHalfTruss:
+					returnImageType = EntityTypeImageType.HalfTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyTruncatedTruss:
+					returnImageType = EntityTypeImageType.TruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.HalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyRoofRafter:
+					returnImageType = EntityTypeImageType.RoofRafter;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyOpenJack:
+					returnImageType = EntityTypeImageType.OpenJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.DetailOnlyPartialJack:
+					returnImageType = EntityTypeImageType.PartialJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.DetailOnlyClosedJack:
+					returnImageType = EntityTypeImageType.ClosedJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.DetailOnlyCeilingJoist:
+					returnImageType = EntityTypeImageType.CeilingJoist;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.DetailOnlyOutlooker:
+					returnImageType = EntityTypeImageType.Outlooker;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.DetailOnlyVergeSprocket:
+					returnImageType = EntityTypeImageType.VergeSprocket;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_UL_Jack_Down;
+				case EntityTypeImageType.DetailOnlyValley:
+					returnImageType = EntityTypeImageType.Valley;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DL_Jack_Up;
+				case EntityTypeImageType.DetailOnlyHalfValley:
+					returnImageType = EntityTypeImageType.HalfValley;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Top_Chord_DL_Jack_Down;
+				case EntityTypeImageType.DetailOnlyTruncatedValley:
+					returnImageType = EntityTypeImageType.TruncatedValley;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Left:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Left;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedValley:
+					returnImageType = EntityTypeImageType.HalfTruncatedValley;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Right;
+				case EntityTypeImageType.DetailOnlyParallelChordTruss:
+					returnImageType = EntityTypeImageType.ParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Up;
+				case EntityTypeImageType.DetailOnlyPitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.PitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Generic_Jack_Down;
+				case EntityTypeImageType.DetailOnlyScissorTruss:
+					returnImageType = EntityTypeImageType.ScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel__Horizontal_Left;
+				case EntityTypeImageType.DetailOnlyHalfScissorTruss:
+					returnImageType = EntityTypeImageType.HalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel__Horizontal_Right;
+				case EntityTypeImageType.DetailOnlyTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.TruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Jack_User:
-					returnImageType = EntityTypeImageType.Panel__Jack_User;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.HalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chorsd_Jack_User:
-					returnImageType = EntityTypeImageType.Panel__Bottom_Chorsd_Jack_User;
+				case EntityTypeImageType.DetailOnlyLayinGable:
+					returnImageType = EntityTypeImageType.LayinGable;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Up:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Up;
+				case EntityTypeImageType.DetailOnlyHalfLayinGable:
+					returnImageType = EntityTypeImageType.HalfLayinGable;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Down:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Down;
+				case EntityTypeImageType.DetailOnlyGableLadder:
+					returnImageType = EntityTypeImageType.GableLadder;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Left;
+				case EntityTypeImageType.DetailOnlyBarrelTruss:
+					returnImageType = EntityTypeImageType.BarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Right;
+				case EntityTypeImageType.DetailOnlyBowstringTruss:
+					returnImageType = EntityTypeImageType.BowstringTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyBowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.BowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyCathedralTrayTruss:
+					returnImageType = EntityTypeImageType.CathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyCathedralTruss:
+					returnImageType = EntityTypeImageType.CathedralTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyGambrelTruss:
+					returnImageType = EntityTypeImageType.GambrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__TS:
-					returnImageType = EntityTypeImageType.Panel__TS;
+				case EntityTypeImageType.DetailOnlyHalfCathedralTruss:
+					returnImageType = EntityTypeImageType.HalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_1__Normal;
+				case EntityTypeImageType.DetailOnlyInvertedTruss:
+					returnImageType = EntityTypeImageType.InvertedTruss;
 					break;
-				case EntityTypeImageType.System_1_Gable__TS:
-					returnImageType = EntityTypeImageType.System_1__TS;
+				case EntityTypeImageType.DetailOnlyParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.ParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_2__Normal;
+				case EntityTypeImageType.DetailOnlyParapetTruss:
+					returnImageType = EntityTypeImageType.ParapetTruss;
 					break;
-				case EntityTypeImageType.System_2_Gable__TS:
-					returnImageType = EntityTypeImageType.System_2__TS;
+				case EntityTypeImageType.DetailOnlyPolynesianTruss:
+					returnImageType = EntityTypeImageType.PolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_3__Normal;
+				case EntityTypeImageType.DetailOnlyPorchTruss:
+					returnImageType = EntityTypeImageType.PorchTruss;
 					break;
-				case EntityTypeImageType.System_3_Gable__TS:
-					returnImageType = EntityTypeImageType.System_3__TS;
+				case EntityTypeImageType.DetailOnlySlopingFlatTruss:
+					returnImageType = EntityTypeImageType.SlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_4__Normal;
+				case EntityTypeImageType.DetailOnlySlopingParapetTruss:
+					returnImageType = EntityTypeImageType.SlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4_Gable__TS:
-					returnImageType = EntityTypeImageType.System_4__TS;
+				case EntityTypeImageType.DetailOnlyStandardCapTruss:
+					returnImageType = EntityTypeImageType.StandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5_Gable__TS:
-					returnImageType = EntityTypeImageType.System_5__TS;
+				case EntityTypeImageType.DetailOnlyTailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.TailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6_Gable__TS:
-					returnImageType = EntityTypeImageType.System_6__TS;
+				case EntityTypeImageType.DetailOnlyTailBearingTruss:
+					returnImageType = EntityTypeImageType.TailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7_Gable__TS:
-					returnImageType = EntityTypeImageType.System_7__TS;
+				case EntityTypeImageType.DetailOnlyTrayTruss:
+					returnImageType = EntityTypeImageType.TrayTruss;
 					break;
-				case EntityTypeImageType.System_8_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_8__Normal;
+				case EntityTypeImageType.DetailOnlyTruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.TruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8_Gable__TS:
-					returnImageType = EntityTypeImageType.System_8__TS;
+				case EntityTypeImageType.DetailOnlyTruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.TruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder_Gable__Normal:
-					returnImageType = EntityTypeImageType.Girder__Normal;
+				case EntityTypeImageType.DetailOnlyFloorTruss:
+					returnImageType = EntityTypeImageType.FloorTruss;
 					break;
-				case EntityTypeImageType.Girder_Gable__Flat:
-					returnImageType = EntityTypeImageType.Girder__Flat;
+				case EntityTypeImageType.DetailOnlyPosiStrutFloor:
+					returnImageType = EntityTypeImageType.PosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder__Jack_Down_Right;
+				case EntityTypeImageType.DetailOnlyPosiStrutRafter:
+					returnImageType = EntityTypeImageType.PosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder__Jack_Down_Left;
+				case EntityTypeImageType.DetailOnlyFloorJoist:
+					returnImageType = EntityTypeImageType.FloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Default;
+				case EntityTypeImageType.DetailOnlyStandardAttic:
+					returnImageType = EntityTypeImageType.StandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Normal;
+				case EntityTypeImageType.DetailOnlyHalfAttic:
+					returnImageType = EntityTypeImageType.HalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.DetailOnlyTruncatedAttic:
+					returnImageType = EntityTypeImageType.TruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.HalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Horizontal__User_Position;
+				case EntityTypeImageType.DetailOnlyGambrelAtticTruss:
+					returnImageType = EntityTypeImageType.GambrelAtticTruss;
 					break;
 				// The Gable images have no plain variant and are kept unchanged.
-				case EntityTypeImageType.Gable__Horizontal_Right:
-				case EntityTypeImageType.Gable__Bottom_Chord_Jack_User:
+				case EntityTypeImageType.StandardWoodWall:
+				case EntityTypeImageType.StandardSolidWall:
 					returnImageType = imageType;
 					break;
 
@@ -1500,383 +1500,383 @@ namespace LormeNix.EntityTypes
 			{
 				#region Panel, Gable and System(Roof) Images
 
-				case EntityTypeImageType.Panel__Default:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.StandardTruss:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Normal:
-					returnImageType = EntityTypeImageType.Panel_Girder__Normal;
+				case EntityTypeImageType.HalfTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Up;
+				case EntityTypeImageType.TruncatedTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Down;
+				case EntityTypeImageType.HalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.RoofRafter:
+					returnImageType = EntityTypeImageType.GirderRoofRafter;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.OpenJack:
+					returnImageType = EntityTypeImageType.GirderOpenJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.PartialJack:
+					returnImageType = EntityTypeImageType.GirderPartialJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.ClosedJack:
+					returnImageType = EntityTypeImageType.GirderClosedJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.CeilingJoist:
+					returnImageType = EntityTypeImageType.GirderCeilingJoist;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.Outlooker:
+					returnImageType = EntityTypeImageType.GirderOutlooker;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.VergeSprocket:
+					returnImageType = EntityTypeImageType.GirderVergeSprocket;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Down:
+				case EntityTypeImageType.Valley:
 					// This plain image has no girder variant in this mapping, so it falls back to
 					// the girder default image. The same applies to the other cases that map to
 					// Panel_Girder__Default.
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.HalfValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.TruncatedValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.HalfTruncatedValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Right;
+				case EntityTypeImageType.ParallelChordTruss:
+					returnImageType = EntityTypeImageType.GirderParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Up;
+				case EntityTypeImageType.PitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.GirderPitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Down;
+				case EntityTypeImageType.ScissorTruss:
+					returnImageType = EntityTypeImageType.GirderScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Horizontal_Left;
+				case EntityTypeImageType.HalfScissorTruss:
+					returnImageType = EntityTypeImageType.GirderHalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Horizontal_Right;
+				case EntityTypeImageType.TruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder__Jack_User;
+				case EntityTypeImageType.HalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chorsd_Jack_User:
+				case EntityTypeImageType.LayinGable:
 					// This plain image has no girder variant in this mapping either, so it falls
 					// back to the girder default.
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.HalfLayinGable:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.GableLadder:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Left;
+				case EntityTypeImageType.BarrelTruss:
+					returnImageType = EntityTypeImageType.GirderBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Right;
+				case EntityTypeImageType.BowstringTruss:
+					returnImageType = EntityTypeImageType.GirderBowstringTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.BowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.GirderBowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.CathedralTrayTruss:
+					returnImageType = EntityTypeImageType.GirderCathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.CathedralTruss:
+					returnImageType = EntityTypeImageType.GirderCathedralTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GambrelTruss:
+					returnImageType = EntityTypeImageType.GirderGambrelTruss;
 					break;
-				case EntityTypeImageType.Panel__TS:
-					returnImageType = EntityTypeImageType.Panel_Girder__TS;
+				case EntityTypeImageType.HalfCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderHalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1__Normal:
-					returnImageType = EntityTypeImageType.System_1_Girder__Normal;
+				case EntityTypeImageType.InvertedTruss:
+					returnImageType = EntityTypeImageType.GirderInvertedTruss;
 					break;
-				case EntityTypeImageType.System_1__TS:
-					returnImageType = EntityTypeImageType.System_1_Girder__TS;
+				case EntityTypeImageType.ParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.GirderParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2__Normal:
-					returnImageType = EntityTypeImageType.System_2_Girder__Normal;
+				case EntityTypeImageType.ParapetTruss:
+					returnImageType = EntityTypeImageType.GirderParapetTruss;
 					break;
-				case EntityTypeImageType.System_2__TS:
-					returnImageType = EntityTypeImageType.System_2_Girder__TS;
+				case EntityTypeImageType.PolynesianTruss:
+					returnImageType = EntityTypeImageType.GirderPolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3__Normal:
-					returnImageType = EntityTypeImageType.System_3_Girder__Normal;
+				case EntityTypeImageType.PorchTruss:
+					returnImageType = EntityTypeImageType.GirderPorchTruss;
 					break;
-				case EntityTypeImageType.System_3__TS:
-					returnImageType = EntityTypeImageType.System_3_Girder__TS;
+				case EntityTypeImageType.SlopingFlatTruss:
+					returnImageType = EntityTypeImageType.GirderSlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4__Normal:
-					returnImageType = EntityTypeImageType.System_4_Girder__Normal;
+				case EntityTypeImageType.SlopingParapetTruss:
+					returnImageType = EntityTypeImageType.GirderSlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4__TS:
-					returnImageType = EntityTypeImageType.System_4_Girder__TS;
+				case EntityTypeImageType.StandardCapTruss:
+					returnImageType = EntityTypeImageType.GirderStandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5__TS:
-					returnImageType = EntityTypeImageType.System_5_Girder__TS;
+				case EntityTypeImageType.TailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderTailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6__TS:
-					returnImageType = EntityTypeImageType.System_6_Girder__TS;
+				case EntityTypeImageType.TailBearingTruss:
+					returnImageType = EntityTypeImageType.GirderTailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7__TS:
-					returnImageType = EntityTypeImageType.System_7_Girder__TS;
+				case EntityTypeImageType.TrayTruss:
+					returnImageType = EntityTypeImageType.GirderTrayTruss;
 					break;
-				case EntityTypeImageType.System_8__Normal:
-					returnImageType = EntityTypeImageType.System_8_Girder__Normal;
+				case EntityTypeImageType.TruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8__TS:
-					returnImageType = EntityTypeImageType.System_8_Girder__TS;
+				case EntityTypeImageType.TruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder__Normal:
-					returnImageType = EntityTypeImageType.Girder_Girder__Normal;
+				case EntityTypeImageType.FloorTruss:
+					returnImageType = EntityTypeImageType.GirderFloorTruss;
 					break;
-				case EntityTypeImageType.Girder__Flat:
-					returnImageType = EntityTypeImageType.Girder_Girder__Flat;
+				case EntityTypeImageType.PosiStrutFloor:
+					returnImageType = EntityTypeImageType.GirderPosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder_Girder__Jack_Down_Right;
+				case EntityTypeImageType.PosiStrutRafter:
+					returnImageType = EntityTypeImageType.GirderPosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder_Girder__Jack_Down_Left;
+				case EntityTypeImageType.FloorJoist:
+					returnImageType = EntityTypeImageType.GirderFloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Default;
+				case EntityTypeImageType.StandardAttic:
+					returnImageType = EntityTypeImageType.GirderStandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Normal;
+				case EntityTypeImageType.HalfAttic:
+					returnImageType = EntityTypeImageType.GirderHalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.TruncatedAttic:
+					returnImageType = EntityTypeImageType.GirderTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.HalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__User_Position;
+				case EntityTypeImageType.GambrelAtticTruss:
+					returnImageType = EntityTypeImageType.GirderGambrelAtticTruss;
 					break;
 				// Girder images are already in the target form and map to themselves.
-				case EntityTypeImageType.Panel_Girder__Default:
-				case EntityTypeImageType.Panel_Girder__Normal:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UL_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Right:
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Horizontal_Left:
-				case EntityTypeImageType.Panel_Girder__Horizontal_Right:
-				case EntityTypeImageType.Panel_Girder__Jack_User:
-				case EntityTypeImageType.Panel_Girder__Mullion_Left:
-				case EntityTypeImageType.Panel_Girder__Mullion_Right:
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Girder__TS:
-				case EntityTypeImageType.System_1_Girder__Normal:
-				case EntityTypeImageType.System_1_Girder__TS:
-				case EntityTypeImageType.System_2_Girder__Normal:
-				case EntityTypeImageType.System_2_Girder__TS:
-				case EntityTypeImageType.System_3_Girder__Normal:
-				case EntityTypeImageType.System_3_Girder__TS:
-				case EntityTypeImageType.System_4_Girder__Normal:
-				case EntityTypeImageType.System_4_Girder__TS:
-				case EntityTypeImageType.System_5_Girder__TS:
-				case EntityTypeImageType.System_6_Girder__TS:
-				case EntityTypeImageType.System_7_Girder__TS:
-				case EntityTypeImageType.System_8_Girder__Normal:
-				case EntityTypeImageType.System_8_Girder__TS:
-				case EntityTypeImageType.Girder_Girder__Normal:
-				case EntityTypeImageType.Girder_Girder__Flat:
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Right:
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Left:
-				case EntityTypeImageType.Panel_Girder_Horizontal__Default:
-				case EntityTypeImageType.Panel_Girder_Horizontal__Normal:
-				case EntityTypeImageType.Panel_Girder_Horizontal__Top_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Girder_Horizontal__Bottom_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Girder_Horizontal__User_Position:
+				case EntityTypeImageType.GirderStandardTruss:
+				case EntityTypeImageType.GirderHalfTruss:
+				case EntityTypeImageType.GirderTruncatedTruss:
+				case EntityTypeImageType.GirderHalfTruncatedTruss:
+				case EntityTypeImageType.GirderRoofRafter:
+				case EntityTypeImageType.GirderOpenJack:
+				case EntityTypeImageType.GirderPartialJack:
+				case EntityTypeImageType.GirderClosedJack:
+				case EntityTypeImageType.GirderCeilingJoist:
+				case EntityTypeImageType.GirderOutlooker:
+				case EntityTypeImageType.GirderVergeSprocket:
+				case EntityTypeImageType.GirderParallelChordTruss:
+				case EntityTypeImageType.GirderPitchedParallelChordTruss:
+				case EntityTypeImageType.GirderScissorTruss:
+				case EntityTypeImageType.GirderHalfScissorTruss:
+				case EntityTypeImageType.GirderTruncatedScissorTruss:
+				case EntityTypeImageType.GirderHalfTruncatedScissorTruss:
+				case EntityTypeImageType.GirderBarrelTruss:
+				case EntityTypeImageType.GirderBowstringTruss:
+				case EntityTypeImageType.GirderBowstringBarrelTruss:
+				case EntityTypeImageType.GirderCathedralTrayTruss:
+				case EntityTypeImageType.GirderCathedralTruss:
+				case EntityTypeImageType.GirderGambrelTruss:
+				case EntityTypeImageType.GirderHalfCathedralTruss:
+				case EntityTypeImageType.GirderInvertedTruss:
+				case EntityTypeImageType.GirderParallelChordScissorTruss:
+				case EntityTypeImageType.GirderParapetTruss:
+				case EntityTypeImageType.GirderPolynesianTruss:
+				case EntityTypeImageType.GirderPorchTruss:
+				case EntityTypeImageType.GirderSlopingFlatTruss:
+				case EntityTypeImageType.GirderSlopingParapetTruss:
+				case EntityTypeImageType.GirderStandardCapTruss:
+				case EntityTypeImageType.GirderTailBearingCathedralTruss:
+				case EntityTypeImageType.GirderTailBearingTruss:
+				case EntityTypeImageType.GirderTrayTruss:
+				case EntityTypeImageType.GirderTruncatedCathedralTruss:
+				case EntityTypeImageType.GirderTruncatedTrayTruss:
+				case EntityTypeImageType.GirderFloorTruss:
+				case EntityTypeImageType.GirderPosiStrutFloor:
+				case EntityTypeImageType.GirderPosiStrutRafter:
+				case EntityTypeImageType.GirderFloorJoist:
+				case EntityTypeImageType.GirderStandardAttic:
+				case EntityTypeImageType.GirderHalfAttic:
+				case EntityTypeImageType.GirderTruncatedAttic:
+				case EntityTypeImageType.GirderHalfTruncatedAttic:
+				case EntityTypeImageType.GirderGambrelAtticTruss:
 					returnImageType = imageType;
 					break;
 				// Gable variants are mapped to the girder variant of the same plain image, with
 				// the same fallbacks to Panel_Girder__Default as the plain images.
-				case EntityTypeImageType.Panel_Gable__Default:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyStandardTruss:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Normal:
-					returnImageType = EntityTypeImageType.Panel_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyHalfTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyTruncatedTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyRoofRafter:
+					returnImageType = EntityTypeImageType.GirderRoofRafter;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyOpenJack:
+					returnImageType = EntityTypeImageType.GirderOpenJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.DetailOnlyPartialJack:
+					returnImageType = EntityTypeImageType.GirderPartialJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.DetailOnlyClosedJack:
+					returnImageType = EntityTypeImageType.GirderClosedJack;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.DetailOnlyCeilingJoist:
+					returnImageType = EntityTypeImageType.GirderCeilingJoist;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.DetailOnlyOutlooker:
+					returnImageType = EntityTypeImageType.GirderOutlooker;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.DetailOnlyVergeSprocket:
+					returnImageType = EntityTypeImageType.GirderVergeSprocket;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyHalfValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyTruncatedValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedValley:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Right;
+				case EntityTypeImageType.DetailOnlyParallelChordTruss:
+					returnImageType = EntityTypeImageType.GirderParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Up;
+				case EntityTypeImageType.DetailOnlyPitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.GirderPitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Generic_Jack_Down;
+				case EntityTypeImageType.DetailOnlyScissorTruss:
+					returnImageType = EntityTypeImageType.GirderScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Horizontal_Left;
+				case EntityTypeImageType.DetailOnlyHalfScissorTruss:
+					returnImageType = EntityTypeImageType.GirderHalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Horizontal_Right;
+				case EntityTypeImageType.DetailOnlyTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder__Jack_User;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Bottom_Chorsd_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyLayinGable:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyHalfLayinGable:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Default;
+				case EntityTypeImageType.DetailOnlyGableLadder:
+					returnImageType = EntityTypeImageType.GirderStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Left;
+				case EntityTypeImageType.DetailOnlyBarrelTruss:
+					returnImageType = EntityTypeImageType.GirderBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Right;
+				case EntityTypeImageType.DetailOnlyBowstringTruss:
+					returnImageType = EntityTypeImageType.GirderBowstringTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyBowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.GirderBowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyCathedralTrayTruss:
+					returnImageType = EntityTypeImageType.GirderCathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.DetailOnlyCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderCathedralTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.DetailOnlyGambrelTruss:
+					returnImageType = EntityTypeImageType.GirderGambrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Gable__TS:
-					returnImageType = EntityTypeImageType.Panel_Girder__TS;
+				case EntityTypeImageType.DetailOnlyHalfCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderHalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_1_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyInvertedTruss:
+					returnImageType = EntityTypeImageType.GirderInvertedTruss;
 					break;
-				case EntityTypeImageType.System_1_Gable__TS:
-					returnImageType = EntityTypeImageType.System_1_Girder__TS;
+				case EntityTypeImageType.DetailOnlyParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.GirderParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_2_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyParapetTruss:
+					returnImageType = EntityTypeImageType.GirderParapetTruss;
 					break;
-				case EntityTypeImageType.System_2_Gable__TS:
-					returnImageType = EntityTypeImageType.System_2_Girder__TS;
+				case EntityTypeImageType.DetailOnlyPolynesianTruss:
+					returnImageType = EntityTypeImageType.GirderPolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_3_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyPorchTruss:
+					returnImageType = EntityTypeImageType.GirderPorchTruss;
 					break;
-				case EntityTypeImageType.System_3_Gable__TS:
-					returnImageType = EntityTypeImageType.System_3_Girder__TS;
+				case EntityTypeImageType.DetailOnlySlopingFlatTruss:
+					returnImageType = EntityTypeImageType.GirderSlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_4_Girder__Normal;
+				case EntityTypeImageType.DetailOnlySlopingParapetTruss:
+					returnImageType = EntityTypeImageType.GirderSlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4_Gable__TS:
-					returnImageType = EntityTypeImageType.System_4_Girder__TS;
+				case EntityTypeImageType.DetailOnlyStandardCapTruss:
+					returnImageType = EntityTypeImageType.GirderStandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5_Gable__TS:
-					returnImageType = EntityTypeImageType.System_5_Girder__TS;
+				case EntityTypeImageType.DetailOnlyTailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderTailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6_Gable__TS:
-					returnImageType = EntityTypeImageType.System_6_Girder__TS;
+				case EntityTypeImageType.DetailOnlyTailBearingTruss:
+					returnImageType = EntityTypeImageType.GirderTailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7_Gable__TS:
-					returnImageType = EntityTypeImageType.System_7_Girder__TS;
+				case EntityTypeImageType.DetailOnlyTrayTruss:
+					returnImageType = EntityTypeImageType.GirderTrayTruss;
 					break;
-				case EntityTypeImageType.System_8_Gable__Normal:
-					returnImageType = EntityTypeImageType.System_8_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyTruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8_Gable__TS:
-					returnImageType = EntityTypeImageType.System_8_Girder__TS;
+				case EntityTypeImageType.DetailOnlyTruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.GirderTruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder_Gable__Normal:
-					returnImageType = EntityTypeImageType.Girder_Girder__Normal;
+				case EntityTypeImageType.DetailOnlyFloorTruss:
+					returnImageType = EntityTypeImageType.GirderFloorTruss;
 					break;
-				case EntityTypeImageType.Girder_Gable__Flat:
-					returnImageType = EntityTypeImageType.Girder_Girder__Flat;
+				case EntityTypeImageType.DetailOnlyPosiStrutFloor:
+					returnImageType = EntityTypeImageType.GirderPosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder_Girder__Jack_Down_Right;
+				case EntityTypeImageType.DetailOnlyPosiStrutRafter:
+					returnImageType = EntityTypeImageType.GirderPosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder_Girder__Jack_Down_Left;
+				case EntityTypeImageType.DetailOnlyFloorJoist:
+					returnImageType = EntityTypeImageType.GirderFloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Default;
+				case EntityTypeImageType.DetailOnlyStandardAttic:
+					returnImageType = EntityTypeImageType.GirderStandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Normal;
+				case EntityTypeImageType.DetailOnlyHalfAttic:
+					returnImageType = EntityTypeImageType.GirderHalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.DetailOnlyTruncatedAttic:
+					returnImageType = EntityTypeImageType.GirderTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.DetailOnlyHalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.GirderHalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Gable_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Girder_Horizontal__User_Position;
+				case EntityTypeImageType.DetailOnlyGambrelAtticTruss:
+					returnImageType = EntityTypeImageType.GirderGambrelAtticTruss;
 					break;
 				// The Gable images have no girder variant and are kept unchanged.
-				case EntityTypeImageType.Gable__Horizontal_Right:
-				case EntityTypeImageType.Gable__Bottom_Chord_Jack_User:
+				case EntityTypeImageType.StandardWoodWall:
+				case EntityTypeImageType.StandardSolidWall:
 					returnImageType = imageType;
 					break;
 
@@ -1900,362 +1900,362 @@ namespace LormeNix.EntityTypes
 			{
 				#region Panel, Gable and System(Roof) Images
 
-				case EntityTypeImageType.Panel__Default:
-					returnImageType = EntityTypeImageType.Panel_Gable__Default;
+				case EntityTypeImageType.StandardTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardTruss;
 					break;
-				case EntityTypeImageType.Panel__Normal:
-					returnImageType = EntityTypeImageType.Panel_Gable__Normal;
+				case EntityTypeImageType.HalfTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Up;
+				case EntityTypeImageType.TruncatedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Down;
+				case EntityTypeImageType.HalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.RoofRafter:
+					returnImageType = EntityTypeImageType.DetailOnlyRoofRafter;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.OpenJack:
+					returnImageType = EntityTypeImageType.DetailOnlyOpenJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.PartialJack:
+					returnImageType = EntityTypeImageType.DetailOnlyPartialJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.ClosedJack:
+					returnImageType = EntityTypeImageType.DetailOnlyClosedJack;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.CeilingJoist:
+					returnImageType = EntityTypeImageType.DetailOnlyCeilingJoist;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.Outlooker:
+					returnImageType = EntityTypeImageType.DetailOnlyOutlooker;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.VergeSprocket:
+					returnImageType = EntityTypeImageType.DetailOnlyVergeSprocket;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_UL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Down;
+				case EntityTypeImageType.Valley:
+					returnImageType = EntityTypeImageType.DetailOnlyValley;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Up;
+				case EntityTypeImageType.HalfValley:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfValley;
 					break;
-				case EntityTypeImageType.Panel__Top_Chord_DL_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Down;
+				case EntityTypeImageType.TruncatedValley:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedValley;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Left:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Left;
+				case EntityTypeImageType.HalfTruncatedValley:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedValley;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Right;
+				case EntityTypeImageType.ParallelChordTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Up;
+				case EntityTypeImageType.PitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Down;
+				case EntityTypeImageType.ScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel_Gable__Horizontal_Left;
+				case EntityTypeImageType.HalfScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Horizontal_Right;
+				case EntityTypeImageType.TruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable__Jack_User;
+				case EntityTypeImageType.HalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel__Bottom_Chorsd_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable__Bottom_Chorsd_Jack_User;
+				case EntityTypeImageType.LayinGable:
+					returnImageType = EntityTypeImageType.DetailOnlyLayinGable;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Up;
+				case EntityTypeImageType.HalfLayinGable:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfLayinGable;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Down;
+				case EntityTypeImageType.GableLadder:
+					returnImageType = EntityTypeImageType.DetailOnlyGableLadder;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Left;
+				case EntityTypeImageType.BarrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Right;
+				case EntityTypeImageType.BowstringTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBowstringTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.BowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.CathedralTrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyCathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.CathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyCathedralTruss;
 					break;
-				case EntityTypeImageType.Panel__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GambrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyGambrelTruss;
 					break;
-				case EntityTypeImageType.Panel__TS:
-					returnImageType = EntityTypeImageType.Panel_Gable__TS;
+				case EntityTypeImageType.HalfCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1__Normal:
-					returnImageType = EntityTypeImageType.System_1_Gable__Normal;
+				case EntityTypeImageType.InvertedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyInvertedTruss;
 					break;
-				case EntityTypeImageType.System_1__TS:
-					returnImageType = EntityTypeImageType.System_1_Gable__TS;
+				case EntityTypeImageType.ParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2__Normal:
-					returnImageType = EntityTypeImageType.System_2_Gable__Normal;
+				case EntityTypeImageType.ParapetTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParapetTruss;
 					break;
-				case EntityTypeImageType.System_2__TS:
-					returnImageType = EntityTypeImageType.System_2_Gable__TS;
+				case EntityTypeImageType.PolynesianTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3__Normal:
-					returnImageType = EntityTypeImageType.System_3_Gable__Normal;
+				case EntityTypeImageType.PorchTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPorchTruss;
 					break;
-				case EntityTypeImageType.System_3__TS:
-					returnImageType = EntityTypeImageType.System_3_Gable__TS;
+				case EntityTypeImageType.SlopingFlatTruss:
+					returnImageType = EntityTypeImageType.DetailOnlySlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4__Normal:
-					returnImageType = EntityTypeImageType.System_4_Gable__Normal;
+				case EntityTypeImageType.SlopingParapetTruss:
+					returnImageType = EntityTypeImageType.DetailOnlySlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4__TS:
-					returnImageType = EntityTypeImageType.System_4_Gable__TS;
+				case EntityTypeImageType.StandardCapTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5__TS:
-					returnImageType = EntityTypeImageType.System_5_Gable__TS;
+				case EntityTypeImageType.TailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6__TS:
-					returnImageType = EntityTypeImageType.System_6_Gable__TS;
+				case EntityTypeImageType.TailBearingTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7__TS:
-					returnImageType = EntityTypeImageType.System_7_Gable__TS;
+				case EntityTypeImageType.TrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTrayTruss;
 					break;
-				case EntityTypeImageType.System_8__Normal:
-					returnImageType = EntityTypeImageType.System_8_Gable__Normal;
+				case EntityTypeImageType.TruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8__TS:
-					returnImageType = EntityTypeImageType.System_8_Gable__TS;
+				case EntityTypeImageType.TruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder__Normal:
-					returnImageType = EntityTypeImageType.Girder_Gable__Normal;
+				case EntityTypeImageType.FloorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyFloorTruss;
 					break;
-				case EntityTypeImageType.Girder__Flat:
-					returnImageType = EntityTypeImageType.Girder_Gable__Flat;
+				case EntityTypeImageType.PosiStrutFloor:
+					returnImageType = EntityTypeImageType.DetailOnlyPosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder_Gable__Jack_Down_Right;
+				case EntityTypeImageType.PosiStrutRafter:
+					returnImageType = EntityTypeImageType.DetailOnlyPosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder_Gable__Jack_Down_Left;
+				case EntityTypeImageType.FloorJoist:
+					returnImageType = EntityTypeImageType.DetailOnlyFloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Default;
+				case EntityTypeImageType.StandardAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Normal;
+				case EntityTypeImageType.HalfAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.TruncatedAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.HalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__User_Position;
+				case EntityTypeImageType.GambrelAtticTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyGambrelAtticTruss;
 					break;
 				// Girder variants are mapped to the gable variant of the same plain image.
-				case EntityTypeImageType.Panel_Girder__Default:
-					returnImageType = EntityTypeImageType.Panel_Gable__Default;
+				case EntityTypeImageType.GirderStandardTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Normal:
-					returnImageType = EntityTypeImageType.Panel_Gable__Normal;
+				case EntityTypeImageType.GirderHalfTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Up;
+				case EntityTypeImageType.GirderTruncatedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Down;
+				case EntityTypeImageType.GirderHalfTruncatedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.GirderRoofRafter:
+					returnImageType = EntityTypeImageType.DetailOnlyRoofRafter;
 					break;
-				case EntityTypeImageType.Panel_Girder__Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GirderOpenJack:
+					returnImageType = EntityTypeImageType.DetailOnlyOpenJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Up;
+				case EntityTypeImageType.GirderPartialJack:
+					returnImageType = EntityTypeImageType.DetailOnlyPartialJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Down;
+				case EntityTypeImageType.GirderClosedJack:
+					returnImageType = EntityTypeImageType.DetailOnlyClosedJack;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Up;
+				case EntityTypeImageType.GirderCeilingJoist:
+					returnImageType = EntityTypeImageType.DetailOnlyCeilingJoist;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_DR_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Down;
+				case EntityTypeImageType.GirderOutlooker:
+					returnImageType = EntityTypeImageType.DetailOnlyOutlooker;
 					break;
-				case EntityTypeImageType.Panel_Girder__Top_Chord_UL_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Up;
+				case EntityTypeImageType.GirderVergeSprocket:
+					returnImageType = EntityTypeImageType.DetailOnlyVergeSprocket;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Right;
+				case EntityTypeImageType.GirderParallelChordTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Up;
+				case EntityTypeImageType.GirderPitchedParallelChordTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPitchedParallelChordTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Generic_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Generic_Jack_Down;
+				case EntityTypeImageType.GirderScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Horizontal_Left:
-					returnImageType = EntityTypeImageType.Panel_Gable__Horizontal_Left;
+				case EntityTypeImageType.GirderHalfScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Horizontal_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Horizontal_Right;
+				case EntityTypeImageType.GirderTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable__Jack_User;
+				case EntityTypeImageType.GirderHalfTruncatedScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedScissorTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Left:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Left;
+				case EntityTypeImageType.GirderBarrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Right:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Right;
+				case EntityTypeImageType.GirderBowstringTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBowstringTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Up;
+				case EntityTypeImageType.GirderBowstringBarrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyBowstringBarrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Top_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Down;
+				case EntityTypeImageType.GirderCathedralTrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyCathedralTrayTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Up:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Up;
+				case EntityTypeImageType.GirderCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyCathedralTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__Mullion_Bottom_Chord_Jack_Down:
-					returnImageType = EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Down;
+				case EntityTypeImageType.GirderGambrelTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyGambrelTruss;
 					break;
-				case EntityTypeImageType.Panel_Girder__TS:
-					returnImageType = EntityTypeImageType.Panel_Gable__TS;
+				case EntityTypeImageType.GirderHalfCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfCathedralTruss;
 					break;
-				case EntityTypeImageType.System_1_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_1_Gable__Normal;
+				case EntityTypeImageType.GirderInvertedTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyInvertedTruss;
 					break;
-				case EntityTypeImageType.System_1_Girder__TS:
-					returnImageType = EntityTypeImageType.System_1_Gable__TS;
+				case EntityTypeImageType.GirderParallelChordScissorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParallelChordScissorTruss;
 					break;
-				case EntityTypeImageType.System_2_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_2_Gable__Normal;
+				case EntityTypeImageType.GirderParapetTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyParapetTruss;
 					break;
-				case EntityTypeImageType.System_2_Girder__TS:
-					returnImageType = EntityTypeImageType.System_2_Gable__TS;
+				case EntityTypeImageType.GirderPolynesianTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPolynesianTruss;
 					break;
-				case EntityTypeImageType.System_3_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_3_Gable__Normal;
+				case EntityTypeImageType.GirderPorchTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyPorchTruss;
 					break;
-				case EntityTypeImageType.System_3_Girder__TS:
-					returnImageType = EntityTypeImageType.System_3_Gable__TS;
+				case EntityTypeImageType.GirderSlopingFlatTruss:
+					returnImageType = EntityTypeImageType.DetailOnlySlopingFlatTruss;
 					break;
-				case EntityTypeImageType.System_4_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_4_Gable__Normal;
+				case EntityTypeImageType.GirderSlopingParapetTruss:
+					returnImageType = EntityTypeImageType.DetailOnlySlopingParapetTruss;
 					break;
-				case EntityTypeImageType.System_4_Girder__TS:
-					returnImageType = EntityTypeImageType.System_4_Gable__TS;
+				case EntityTypeImageType.GirderStandardCapTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardCapTruss;
 					break;
-				case EntityTypeImageType.System_5_Girder__TS:
-					returnImageType = EntityTypeImageType.System_5_Gable__TS;
+				case EntityTypeImageType.GirderTailBearingCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTailBearingCathedralTruss;
 					break;
-				case EntityTypeImageType.System_6_Girder__TS:
-					returnImageType = EntityTypeImageType.System_6_Gable__TS;
+				case EntityTypeImageType.GirderTailBearingTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTailBearingTruss;
 					break;
-				case EntityTypeImageType.System_7_Girder__TS:
-					returnImageType = EntityTypeImageType.System_7_Gable__TS;
+				case EntityTypeImageType.GirderTrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTrayTruss;
 					break;
-				case EntityTypeImageType.System_8_Girder__Normal:
-					returnImageType = EntityTypeImageType.System_8_Gable__Normal;
+				case EntityTypeImageType.GirderTruncatedCathedralTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedCathedralTruss;
 					break;
-				case EntityTypeImageType.System_8_Girder__TS:
-					returnImageType = EntityTypeImageType.System_8_Gable__TS;
+				case EntityTypeImageType.GirderTruncatedTrayTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedTrayTruss;
 					break;
-				case EntityTypeImageType.Girder_Girder__Normal:
-					returnImageType = EntityTypeImageType.Girder_Gable__Normal;
+				case EntityTypeImageType.GirderFloorTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyFloorTruss;
 					break;
-				case EntityTypeImageType.Girder_Girder__Flat:
-					returnImageType = EntityTypeImageType.Girder_Gable__Flat;
+				case EntityTypeImageType.GirderPosiStrutFloor:
+					returnImageType = EntityTypeImageType.DetailOnlyPosiStrutFloor;
 					break;
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Right:
-					returnImageType = EntityTypeImageType.Girder_Gable__Jack_Down_Right;
+				case EntityTypeImageType.GirderPosiStrutRafter:
+					returnImageType = EntityTypeImageType.DetailOnlyPosiStrutRafter;
 					break;
-				case EntityTypeImageType.Girder_Girder__Jack_Down_Left:
-					returnImageType = EntityTypeImageType.Girder_Gable__Jack_Down_Left;
+				case EntityTypeImageType.GirderFloorJoist:
+					returnImageType = EntityTypeImageType.DetailOnlyFloorJoist;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Default:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Default;
+				case EntityTypeImageType.GirderStandardAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyStandardAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Normal:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Normal;
+				case EntityTypeImageType.GirderHalfAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Top_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Top_Chord_Jack_User;
+				case EntityTypeImageType.GirderTruncatedAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__Bottom_Chord_Jack_User:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__Bottom_Chord_Jack_User;
+				case EntityTypeImageType.GirderHalfTruncatedAttic:
+					returnImageType = EntityTypeImageType.DetailOnlyHalfTruncatedAttic;
 					break;
-				case EntityTypeImageType.Panel_Girder_Horizontal__User_Position:
-					returnImageType = EntityTypeImageType.Panel_Gable_Horizontal__User_Position;
+				case EntityTypeImageType.GirderGambrelAtticTruss:
+					returnImageType = EntityTypeImageType.DetailOnlyGambrelAtticTruss;
 					break;
 				// Gable images are already in the target form and map to themselves.
-				case EntityTypeImageType.Panel_Gable__Default:
-				case EntityTypeImageType.Panel_Gable__Normal:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UR_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DR_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_UL_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Top_Chord_DL_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Left:
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Right:
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Generic_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Horizontal_Left:
-				case EntityTypeImageType.Panel_Gable__Horizontal_Right:
-				case EntityTypeImageType.Panel_Gable__Jack_User:
-				case EntityTypeImageType.Panel_Gable__Bottom_Chorsd_Jack_User:
-				case EntityTypeImageType.Panel_Gable__Mullion_Up:
-				case EntityTypeImageType.Panel_Gable__Mullion_Down:
-				case EntityTypeImageType.Panel_Gable__Mullion_Left:
-				case EntityTypeImageType.Panel_Gable__Mullion_Right:
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Mullion_Top_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Up:
-				case EntityTypeImageType.Panel_Gable__Mullion_Bottom_Chord_Jack_Down:
-				case EntityTypeImageType.Panel_Gable__TS:
-				case EntityTypeImageType.System_1_Gable__Normal:
-				case EntityTypeImageType.System_1_Gable__TS:
-				case EntityTypeImageType.System_2_Gable__Normal:
-				case EntityTypeImageType.System_2_Gable__TS:
-				case EntityTypeImageType.System_3_Gable__Normal:
-				case EntityTypeImageType.System_3_Gable__TS:
-				case EntityTypeImageType.System_4_Gable__Normal:
-				case EntityTypeImageType.System_4_Gable__TS:
-				case EntityTypeImageType.System_5_Gable__TS:
-				case EntityTypeImageType.System_6_Gable__TS:
-				case EntityTypeImageType.System_7_Gable__TS:
-				case EntityTypeImageType.System_8_Gable__Normal:
-				case EntityTypeImageType.System_8_Gable__TS:
-				case EntityTypeImageType.Girder_Gable__Normal:
-				case EntityTypeImageType.Girder_Gable__Flat:
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Right:
-				case EntityTypeImageType.Girder_Gable__Jack_Down_Left:
-				case EntityTypeImageType.Panel_Gable_Horizontal__Default:
-				case EntityTypeImageType.Panel_Gable_Horizontal__Normal:
-				case EntityTypeImageType.Panel_Gable_Horizontal__Top_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Gable_Horizontal__Bottom_Chord_Jack_User:
-				case EntityTypeImageType.Panel_Gable_Horizontal__User_Position:
+				case EntityTypeImageType.DetailOnlyStandardTruss:
+				case EntityTypeImageType.DetailOnlyHalfTruss:
+				case EntityTypeImageType.DetailOnlyTruncatedTruss:
+				case EntityTypeImageType.DetailOnlyHalfTruncatedTruss:
+				case EntityTypeImageType.DetailOnlyRoofRafter:
+				case EntityTypeImageType.DetailOnlyOpenJack:
+				case EntityTypeImageType.DetailOnlyPartialJack:
+				case EntityTypeImageType.DetailOnlyClosedJack:
+				case EntityTypeImageType.DetailOnlyCeilingJoist:
+				case EntityTypeImageType.DetailOnlyOutlooker:
+				case EntityTypeImageType.DetailOnlyVergeSprocket:
+				case EntityTypeImageType.DetailOnlyValley:
+				case EntityTypeImageType.DetailOnlyHalfValley:
+				case EntityTypeImageType.DetailOnlyTruncatedValley:
+				case EntityTypeImageType.DetailOnlyHalfTruncatedValley:
+				case EntityTypeImageType.DetailOnlyParallelChordTruss:
+				case EntityTypeImageType.DetailOnlyPitchedParallelChordTruss:
+				case EntityTypeImageType.DetailOnlyScissorTruss:
+				case EntityTypeImageType.DetailOnlyHalfScissorTruss:
+				case EntityTypeImageType.DetailOnlyTruncatedScissorTruss:
+				case EntityTypeImageType.DetailOnlyHalfTruncatedScissorTruss:
+				case EntityTypeImageType.DetailOnlyLayinGable:
+				case EntityTypeImageType.DetailOnlyHalfLayinGable:
+				case EntityTypeImageType.DetailOnlyGableLadder:
+				case EntityTypeImageType.DetailOnlyBarrelTruss:
+				case EntityTypeImageType.DetailOnlyBowstringTruss:
+				case EntityTypeImageType.DetailOnlyBowstringBarrelTruss:
+				case EntityTypeImageType.DetailOnlyCathedralTrayTruss:
+				case EntityTypeImageType.DetailOnlyCathedralTruss:
+				case EntityTypeImageType.DetailOnlyGambrelTruss:
+				case EntityTypeImageType.DetailOnlyHalfCathedralTruss:
+				case EntityTypeImageType.DetailOnlyInvertedTruss:
+				case EntityTypeImageType.DetailOnlyParallelChordScissorTruss:
+				case EntityTypeImageType.DetailOnlyParapetTruss:
+				case EntityTypeImageType.DetailOnlyPolynesianTruss:
+				case EntityTypeImageType.DetailOnlyPorchTruss:
+				case EntityTypeImageType.DetailOnlySlopingFlatTruss:
+				case EntityTypeImageType.DetailOnlySlopingParapetTruss:
+				case EntityTypeImageType.DetailOnlyStandardCapTruss:
+				case EntityTypeImageType.DetailOnlyTailBearingCathedralTruss:
+				case EntityTypeImageType.DetailOnlyTailBearingTruss:
+				case EntityTypeImageType.DetailOnlyTrayTruss:
+				case EntityTypeImageType.DetailOnlyTruncatedCathedralTruss:
+				case EntityTypeImageType.DetailOnlyTruncatedTrayTruss:
+				case EntityTypeImageType.DetailOnlyFloorTruss:
+				case EntityTypeImageType.DetailOnlyPosiStrutFloor:
+				case EntityTypeImageType.DetailOnlyPosiStrutRafter:
+				case EntityTypeImageType.DetailOnlyFloorJoist:
+				case EntityTypeImageType.DetailOnlyStandardAttic:
+				case EntityTypeImageType.DetailOnlyHalfAttic:
+				case EntityTypeImageType.DetailOnlyTruncatedAttic:
+				case EntityTypeImageType.DetailOnlyHalfTruncatedAttic:
+				case EntityTypeImageType.DetailOnlyGambrelAtticTruss:
 					returnImageType = imageType;
 					break;
-				case EntityTypeImageType.Gable__Horizontal_Right:
-				case EntityTypeImageType.Gable__Bottom_Chord_Jack_User:
+				case EntityTypeImageType.StandardWoodWall:
+				case EntityTypeImageType.StandardSolidWall:
 					returnImageType = imageType;
 					break;
 

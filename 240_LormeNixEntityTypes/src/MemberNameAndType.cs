@@ -11,7 +11,7 @@ namespace LormeNix.EntityTypes
         private readonly string _name = null;
         public string Name { get { return _name; } }
 
-        private readonly EntityTypeMember _type = EntityTypeMember.Unknown;
+        private readonly EntityTypeMember _type = EntityTypeMember.None;
         public EntityTypeMember Type { get { return _type; } }
 
         public MemberNameAndType(string name, EntityTypeMember type)

@@ -40,7 +40,7 @@ namespace LormeNix.EntityTypes.Comparer
 			{
 				foreach (IPlaneData bottomChordPlaneDatum in trussTypeData.BottomChordPlaneData)
 				{
-					if (bottomChordPlaneDatum.Type == PlaneType.InTruss)
+					if (bottomChordPlaneDatum.Type == PlaneType.PiggybackPlane)
 					{
 						result = ComparerResult.Equal;
 						break;

@@ -334,7 +334,7 @@ namespace LormeNix.EntityTypes.Comparer
             }
             // A set number of zero or less means the truss is in no set, so even a hip set type
             // gives NotEqual.
-            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.Hip)
+            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.HipSet)
             {
                 return ComparerResult.Equal;
             }
@@ -383,7 +383,7 @@ namespace LormeNix.EntityTypes.Comparer
                 return ComparerResult.Unknown;
             }
             // A set number of zero or less gives NotEqual whatever the set type.
-            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.Valley)
+            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.ValleySet)
             {
                 return ComparerResult.Equal;
             }
@@ -432,7 +432,7 @@ namespace LormeNix.EntityTypes.Comparer
                 return ComparerResult.Unknown;
             }
             // A set number of zero or less gives NotEqual whatever the set type.
-            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.Gable)
+            if (obj.ExtraTrussTypeData.EntitySetNumber.Value > 0 && obj.ExtraTrussTypeData.EntitySetType.Value == EntitySetType.GableSet)
             {
                 return ComparerResult.Equal;
             }
@@ -486,14 +486,14 @@ namespace LormeNix.EntityTypes.Comparer
             // give NotEqual.
             foreach (var topChordPlaneDatum in obj.TopChordPlaneData)
             {
-                if (topChordPlaneDatum.Type == PlaneType.Piggyback)
+                if (topChordPlaneDatum.Type == PlaneType.PiggybackPlane)
                 {
                     return ComparerResult.Equal;
                 }
             }
             foreach (var bottomChordDatum in obj.BottomChordPlaneData)
             {
-                if (bottomChordDatum.Type == PlaneType.Piggyback)
+                if (bottomChordDatum.Type == PlaneType.PiggybackPlane)
                 {
                     return ComparerResult.Equal;
                 }
@@ -544,7 +544,7 @@ namespace LormeNix.EntityTypes.Comparer
             }
             // The member list is searched for the ledger plate member; an empty list gives
             // NotEqual.
-            if (!obj.MemberTypes.Contains(EntityTypeMember.LedgerPlate))
+            if (!obj.MemberTypes.Contains(EntityTypeMember.Ledger))
             {
                 return ComparerResult.NotEqual;
             }
@@ -593,7 +593,7 @@ namespace LormeNix.EntityTypes.Comparer
                 return ComparerResult.Unknown;
             }
             // An empty member list gives NotEqual.
-            if (!obj.MemberTypes.Contains(EntityTypeMember.POSIstrut))
+            if (!obj.MemberTypes.Contains(EntityTypeMember.MetalWeb))
             {
                 return ComparerResult.NotEqual;
             }

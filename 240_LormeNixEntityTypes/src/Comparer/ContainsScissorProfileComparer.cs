@@ -42,7 +42,7 @@ namespace LormeNix.EntityTypes.Comparer
 				return ComparerResult.NotEqual;
 			}
 			bool containsScissor = false;
-			List<float> chordAngles = GeometryHelper.GetChordAngles(trussTypeData.BottomChordData, flipAngles: false);
+			List<float> chordAngles = GeometryHelper.GetChordAngles(trussTypeData.BottomChordData, reverse: false);
 			// Starting at zero means the first segment alone cannot count as a peak.
 			float previousAngle = 0f;
 			foreach (float item in chordAngles)

@@ -42,7 +42,7 @@ namespace LormeNix.EntityTypes.Comparer
             }
 
             // Any GableType other than Louver, GableNone included, gives NotEqual.
-            if (model.ExtraTrussTypeData.GableType.Value != GableType.Louver)
+            if (model.ExtraTrussTypeData.GableType.Value != GableType.Louvered)
             {
                 return ComparerResult.NotEqual;
             }

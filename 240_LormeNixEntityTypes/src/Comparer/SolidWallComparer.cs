@@ -41,7 +41,7 @@ namespace LormeNix.EntityTypes.Comparer
             }
 
             // Any construction other than Solid, Wood included, gives NotEqual.
-            if (model.BasicWallTypeData.Construction.Value != WallConstructionType.Solid)
+            if (model.BasicWallTypeData.Construction.Value != WallConstructionType.SolidWall)
             {
                 return ComparerResult.NotEqual;
             }

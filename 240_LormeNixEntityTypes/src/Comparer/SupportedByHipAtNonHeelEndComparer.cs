@@ -113,7 +113,7 @@ namespace LormeNix.EntityTypes.Comparer
 						outermostSupport = supportingEntityDatum;
 					}
 				}
-				if (outermostSupport != null && outermostSupport.ConnectedEntity is ITrussTypeBasicData && outermostSupport.Type == BearingType.Hip)
+				if (outermostSupport != null && outermostSupport.ConnectedEntity is ITrussTypeBasicData && outermostSupport.Type == BearingType.Butt)
 				{
 					ITrussTypeBasicData trussTypeBasicData = outermostSupport.ConnectedEntity as ITrussTypeBasicData;
 					if (trussTypeBasicData.TrussClass != null && SuitableNonHeelEndSupporter(trussTypeBasicData.TrussClass))

@@ -39,7 +39,7 @@ namespace LormeNix.EntityTypes.Comparer
 
             // A type that is not a gable, or whose GableType is GableNone, can never be a
             // supported gable.
-            if (!model.BasicTrussTypeData.TrussClass.IsGable.Value || model.ExtraTrussTypeData.GableType.Value == GableType.GableNone)
+            if (!model.BasicTrussTypeData.TrussClass.IsGable.Value || model.ExtraTrussTypeData.GableType.Value == GableType.None)
             {
                 return ComparerResult.NotEqual;
             }

@@ -40,7 +40,7 @@ namespace LormeNix.EntityTypes.Comparer
 			{
 				foreach (IPlaneData topChordPlaneDatum in trussTypeData.TopChordPlaneData)
 				{
-					if (topChordPlaneDatum.Type == PlaneType.InTruss)
+					if (topChordPlaneDatum.Type == PlaneType.PiggybackPlane)
 					{
 						result = ComparerResult.Equal;
 						break;

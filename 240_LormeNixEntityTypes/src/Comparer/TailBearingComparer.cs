@@ -72,7 +72,7 @@ namespace LormeNix.EntityTypes.Comparer
     class TailBearingOnLeftEndComparer : TailBearingBaseComparer, IEntityTypePropertyComparer
     {
         public TailBearingOnLeftEndComparer()
-            : base(EntityTypeProperty.TailBearingOnLeftEnd, TailBearingLocations.LeftTail, TailBearingLocations.ApplyToBothLeftTC_BC)
+            : base(EntityTypeProperty.TailBearingOnLeftEnd, TailBearingLocations.LeftTopChord, TailBearingLocations.LeftBottomChord)
         {
         }
 
@@ -101,7 +101,7 @@ namespace LormeNix.EntityTypes.Comparer
     class TailBearingOnRightEndComparer : TailBearingBaseComparer, IEntityTypePropertyComparer
     {
         public TailBearingOnRightEndComparer()
-            : base(EntityTypeProperty.TailBearingOnRightEnd, TailBearingLocations.RightTail, TailBearingLocations.ApplyToBothRightTC_BC)
+            : base(EntityTypeProperty.TailBearingOnRightEnd, TailBearingLocations.RightTopChord, TailBearingLocations.RightBottomChord)
         {
         }
 
@@ -133,7 +133,7 @@ namespace LormeNix.EntityTypes.Comparer
     class TailBearingOnTCComparer : TailBearingBaseComparer, IEntityTypePropertyComparer
     {
         public TailBearingOnTCComparer()
-            : base(EntityTypeProperty.TailBearingOnTC, TailBearingLocations.LeftTail, TailBearingLocations.RightTail)
+            : base(EntityTypeProperty.TailBearingOnTC, TailBearingLocations.LeftTopChord, TailBearingLocations.RightTopChord)
         {
         }
 
@@ -165,7 +165,7 @@ namespace LormeNix.EntityTypes.Comparer
     class TailBearingOnBCComparer : TailBearingBaseComparer, IEntityTypePropertyComparer
     {
         public TailBearingOnBCComparer()
-            : base(EntityTypeProperty.TailBearingOnBC, TailBearingLocations.ApplyToBothLeftTC_BC, TailBearingLocations.ApplyToBothRightTC_BC)
+            : base(EntityTypeProperty.TailBearingOnBC, TailBearingLocations.LeftBottomChord, TailBearingLocations.RightBottomChord)
         {
         }
 

@@ -7,7 +7,7 @@ namespace LormeNix.EntityTypes.Comparer
         /// to the base is None.
         /// </summary>
         public TailBearingOnLeftBCComparer()
-            : base(EntityTypeProperty.TailBearingOnLeftBC, TailBearingLocations.TailBearingOnBottomChordLeft, TailBearingLocations.None) { }
+            : base(EntityTypeProperty.TailBearingOnLeftBC, TailBearingLocations.LeftBottomChord, TailBearingLocations.None) { }
 
         public EntityTypeProperty PropertyType
         {

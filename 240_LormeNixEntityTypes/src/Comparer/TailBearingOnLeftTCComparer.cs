@@ -7,7 +7,7 @@ namespace LormeNix.EntityTypes.Comparer
         /// as the second location.
         /// </summary>
         public TailBearingOnLeftTCComparer()
-            : base(EntityTypeProperty.TailBearingOnLeftTC, TailBearingLocations.TailBearingOnTopChordLeft, TailBearingLocations.None) { }
+            : base(EntityTypeProperty.TailBearingOnLeftTC, TailBearingLocations.LeftTopChord, TailBearingLocations.None) { }
 
         public EntityTypeProperty PropertyType
         {

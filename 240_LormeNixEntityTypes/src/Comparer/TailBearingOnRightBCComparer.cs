@@ -7,7 +7,7 @@ namespace LormeNix.EntityTypes.Comparer
         /// passed to the base is None.
         /// </summary>
         public TailBearingOnRightBCComparer()
-            : base(EntityTypeProperty.TailBearingOnRightBC, TailBearingLocations.TailBearingOnBottomChordRight, TailBearingLocations.None) { }
+            : base(EntityTypeProperty.TailBearingOnRightBC, TailBearingLocations.RightBottomChord, TailBearingLocations.None) { }
 
         public EntityTypeProperty PropertyType
         {

@@ -7,7 +7,7 @@ namespace LormeNix.EntityTypes.Comparer
         /// to the base is None.
         /// </summary>
         public TailBearingOnRightTCComparer()
-            : base(EntityTypeProperty.TailBearingOnRightTC, TailBearingLocations.TailBearingOnTopChordRight, TailBearingLocations.None) { }
+            : base(EntityTypeProperty.TailBearingOnRightTC, TailBearingLocations.RightTopChord, TailBearingLocations.None) { }
 
         public EntityTypeProperty PropertyType
         {

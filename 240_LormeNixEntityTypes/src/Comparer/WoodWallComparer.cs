@@ -41,7 +41,7 @@ namespace LormeNix.EntityTypes.Comparer
                 return ComparerResult.NotEqual;
             }
 
-            if (model.BasicWallTypeData.Construction.Value != WallConstructionType.Wood)
+            if (model.BasicWallTypeData.Construction.Value != WallConstructionType.WoodWall)
             {
                 return ComparerResult.NotEqual;
             }

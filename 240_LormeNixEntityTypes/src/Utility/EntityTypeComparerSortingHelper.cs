@@ -11,12 +11,12 @@ namespace LormeNix.EntityTypes.Utility
 	{
 		/// <summary>
 		/// Sorts in descending order of precedence value. A null counts as
-		/// ComparePrecedenceHint.Last.
+		/// ComparePrecedenceHint.Low.
 		/// </summary>
 		public int Compare( IEntityTypePropertyComparer x, IEntityTypePropertyComparer y )
 		{
-			int propertyXPrecendence = x != null ? (int) x.ComparePrecedence : (int) ComparePrecedenceHint.Last;
-			int propertyYPrecendence = y != null ? (int) y.ComparePrecedence : (int) ComparePrecedenceHint.Last;
+			int propertyXPrecendence = x != null ? (int) x.ComparePrecedence : (int) ComparePrecedenceHint.Low;
+			int propertyYPrecendence = y != null ? (int) y.ComparePrecedence : (int) ComparePrecedenceHint.Low;
 
 			if( propertyXPrecendence < propertyYPrecendence )
 				return 1;

@@ -21,7 +21,7 @@ namespace LormeNix.EntityTypes.Utility
         public static bool IsHorizontalPitch(float pitch)
         {
             // Pitches are in degrees, and the Angles checks take radians.
-            double radians = Tolerance.DegreesToRadians(pitch);
+            float radians = Tolerance.DegreesToRadians(pitch);
             return Angles.IsAngleHorizontal(radians);
         }
 
@@ -33,7 +33,7 @@ namespace LormeNix.EntityTypes.Utility
         /// <returns>Returns true if the pitch is vertical at all; else returns false.</returns>
         public static bool IsVerticalPitch(float pitch)
         {
-            double radians = Tolerance.DegreesToRadians(pitch);
+            float radians = Tolerance.DegreesToRadians(pitch);
             return Angles.IsAngleVertical(radians);
         }
 
@@ -45,7 +45,7 @@ namespace LormeNix.EntityTypes.Utility
         /// <returns>Returns true if the pitch is angled upwards only.</returns>
         public static bool IsUpwardAnglePitch(float pitch)
         {
-            double radians = Tolerance.DegreesToRadians(pitch);
+            float radians = Tolerance.DegreesToRadians(pitch);
 
             // A pitch must clear the angle tolerance above zero and be neither horizontal nor
             // vertical to count as upward.
@@ -60,7 +60,7 @@ namespace LormeNix.EntityTypes.Utility
         /// <returns>Returns true if the pitch is angled downwards only.</returns>
         public static bool IsDownwardAnglePitch(float pitch)
         {
-            double radians = Tolerance.DegreesToRadians(pitch);
+            float radians = Tolerance.DegreesToRadians(pitch);
 
             // This mirrors IsUpwardAnglePitch: the pitch must be below the negative angle
             // tolerance and be neither horizontal nor vertical.
@@ -87,8 +87,8 @@ namespace LormeNix.EntityTypes.Utility
         /// <returns>Returns true when the pitches are the same; else returns false.</returns>
         public static bool IsSamePitch(float firstPitch, float secondPitch)
         {
-            double radians1 = Tolerance.DegreesToRadians(firstPitch);
-            double radians2 = Tolerance.DegreesToRadians(secondPitch);
+            float radians1 = Tolerance.DegreesToRadians(firstPitch);
+            float radians2 = Tolerance.DegreesToRadians(secondPitch);
 
             return (Angles.AreAnglesTheSame(radians1, radians2));
         }
