@@ -381,7 +381,7 @@ namespace LormeNix.EntityTypes.Editors
 		{
 			// The cancel flag lets the base class treat Cancel differently from OK when deciding
 			// whether to block the command.
-			if (ShouldNextCommandBePrevented(cancel: true))
+			if (ShouldNextCommandBePrevented(forceCancelEditing: true))
 			{
 				return;
 			}

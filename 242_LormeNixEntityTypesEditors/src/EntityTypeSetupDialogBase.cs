@@ -86,7 +86,7 @@ namespace LormeNix.EntityTypes.Editors
             return true;
         }
 
-        protected bool ShouldNextCommandBePrevented(GridView gridView, Aga.Controls.Tree.NodeControls.NodeTextBox textNode, bool forceCancelEditing)
+        protected bool ShouldNextCommandBePrevented(GridView gridView = null, Aga.Controls.Tree.NodeControls.NodeTextBox textNode = null, bool forceCancelEditing = false)
         {
             // During initialization every command is blocked and open editors are left untouched.
             return (_initializing || InEditModeAndValidationFailed(gridView, textNode, forceCancelEditing));
