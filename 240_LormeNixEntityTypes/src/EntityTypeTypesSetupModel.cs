@@ -497,7 +497,7 @@ namespace LormeNix.EntityTypes
 		/// The name of the property to change the setting on.
 		/// </param>
 		/// <param name="setting">
-		/// The setting (Hide, Disable, Enable) to use for the specified property.
+		/// The setting (Include, Exclude, Ignore) to use for the specified property.
 		/// </param>
 		internal void SetPropertySetting(string propertyName, PropertySetting setting)
 		{
@@ -583,8 +583,8 @@ namespace LormeNix.EntityTypes
 		/// </returns>
 		internal bool IsCurrentTypeGirder()
 		{
-			// A type counts as a girder only when Girder_IsGirder is set to Enable. Hide and
-			// Disable both count as not a girder.
+			// A type counts as a girder only when Girder_IsGirder is set to Include. Exclude and
+			// Ignore both count as not a girder.
 			return (PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Girder_IsGirder));
 		}	// end IsCurrentTypeGirder
 
@@ -598,7 +598,7 @@ namespace LormeNix.EntityTypes
 		{
 			// At least one of the following property flags must be true to imply a gable type.
 			bool isGableStud = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsGableStud);
-			// Each flag counts only when its setting is Enable.
+			// Each flag counts only when its setting is Include.
 			bool isVerticalGableBracing = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.Gable_IsVerticalGableBracing);
             bool isTopChord = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsCommonChord);
             bool isBottomChord = PropertySetting.Include == this._currentETypes[this._currentUsage][this._currentEntityType].GetEntityPropertySetting(EntityTypeProperty.TruncatedGable_IsBottomChord);
