@@ -158,18 +158,23 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void ACategoryIsKeptOnlyWhereTheComparerResultMatchesItsSetting()
+        public void WithTheStoredEditorSettingsEachDataIsClassifiedAmongTheTypesOfItsUsage()
         {
-            // What IdentifyEntityType does with each comparer's result: a type that ignores the
-            // property stays, one that includes it needs Equal, one that excludes it NotEqual; an
-            // Unknown result takes a stored default of Equal or NotEqual.
-            EntityType wood = NewType("Wood", EntityTypeUsageCategory.Wall, (EntityTypeProperty.WallIsWood, PropertySetting.Include));
-            EntityType solid = NewType("Solid", EntityTypeUsageCategory.Wall, (EntityTypeProperty.WallIsWood, PropertySetting.Exclude));
-            Assert.Equal(PropertySetting.Include, wood.GetEntityPropertySetting(EntityTypeProperty.WallIsWood));
-            Assert.Equal(PropertySetting.Exclude, solid.GetEntityPropertySetting(EntityTypeProperty.WallIsWood));
-            Assert.True(EntityTypeHelper.IsEntityTypePropertyValidForUsage(EntityTypeProperty.WallIsWood, EntityTypeUsageCategory.Wall));
-            Assert.False(EntityTypeHelper.IsEntityTypePropertyValidForUsage(EntityTypeProperty.WallIsWood, EntityTypeUsageCategory.Roof));
-            Assert.True(EntityTypeHelper.IsEntityTypePropertyValidForUsage(EntityTypeProperty.ScissorProfile, EntityTypeUsageCategory.Roof));
+            EntityType timber = NewType("Timber Walls", EntityTypeUsageCategory.Wall, (EntityTypeProperty.WallIsWood, PropertySetting.Include));
+            EntityType solid = NewType("Solid Walls", EntityTypeUsageCategory.Wall, (EntityTypeProperty.WallIsWood, PropertySetting.Exclude));
+            EntityType common = NewType("Common", EntityTypeUsageCategory.Roof, (EntityTypeProperty.ScissorProfile, PropertySetting.Exclude));
+            EntityType scissors = NewType("Scissors", EntityTypeUsageCategory.Roof, (EntityTypeProperty.ScissorProfile, PropertySetting.Include));
+            EntityTypeManager manager = ManagerWith(NewContext(), timber, solid, common, scissors);
+            HandStoredEditorSettings(manager);
+
+            Assert.Equal(timber.ID, manager.GetEntityTypeID(Wall(true, WallConstructionType.WoodWall)));
+            Assert.Equal(solid.ID, manager.GetEntityTypeID(Wall(true, WallConstructionType.SolidWall)));
+            // A wall comparer does not judge roof data: only the roof types are candidates.
+            ITrussChordData[] top = { Chord(0, 0, 10, 5), Chord(10, 5, 20, 0) };
+            Assert.Equal(scissors.ID, manager.GetEntityTypeID(Truss(top, new[] { Chord(0, 0, 10, 2), Chord(10, 2, 20, 0) })));
+            Assert.Equal(common.ID, manager.GetEntityTypeID(Truss(top, new[] { Chord(0, 0, 20, 0) })));
+            // Data the comparer cannot judge leaves no type that includes or excludes the property.
+            Assert.Equal(Guid.Empty, manager.GetEntityTypeID(Truss(top, null)));
         }
 
         // Stored types -------------------------------------------------------------------------------

@@ -44,8 +44,6 @@ namespace DevExpress.Skins
     {
         private readonly Dictionary<string, SkinElement> _elements = new Dictionary<string, SkinElement>();
 
-        public string Name { get; internal set; }
-
         public SkinElement this[string elementName]
         {
             get
@@ -69,7 +67,7 @@ namespace DevExpress.Skins
             lock (_skins)
             {
                 if (!_skins.TryGetValue(name, out Skin skin))
-                    _skins[name] = skin = new Skin { Name = name };
+                    _skins[name] = skin = new Skin();
                 return skin;
             }
         }

@@ -142,8 +142,6 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Raised when the value of an editor made from these settings changes.</summary>
         public void RaiseEditValueChanged(object editor) => EditValueChanged?.Invoke(editor, EventArgs.Empty);
 
-        public bool IsUpdating => _updating > 0;
-
         public void BeginUpdate() => _updating++;
 
         public void EndUpdate()

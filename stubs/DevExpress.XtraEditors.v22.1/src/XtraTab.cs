@@ -44,7 +44,7 @@ namespace DevExpress.XtraTab
             set => SelectedIndex = value;
         }
 
-        public XtraTabPage SelectedTabPage => SelectedTab as XtraTabPage;
+        private XtraTabPage SelectedTabPage => SelectedTab as XtraTabPage;
 
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
