@@ -48,5 +48,11 @@ namespace LormeNix.Foundation.PluginsAPI {
     /// Specifies that the types to have are matched by their namespace-qualified name, whatever assembly declares them.
     /// </summary>
     IgnoreAssembly = 1 << 6,
+
+    /// <summary>
+    /// Specifies that every assembly of the folder and of its sub-folders (the plug-in folder) is
+    /// searched, not only those marked as plug-in assemblies.
+    /// </summary>
+    AllPlugins = SearchRecursively,
   }
 }

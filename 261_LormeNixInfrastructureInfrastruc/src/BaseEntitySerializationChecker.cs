@@ -125,7 +125,7 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
                     var serializableBaseEntitiesFile = Path.Combine(runtimeDirectory, _serializableBaseEntitiesFileName);
                     // The file in the runtime folder, when present, replaces the embedded list
                     // completely.
-                    var lines = File.Exists(serializableBaseEntitiesFile) ? File.ReadAllLines(serializableBaseEntitiesFile) : Resources.SerializableBaseEntities.Split(new []{'\n'});
+                    var lines = File.Exists(serializableBaseEntitiesFile) ? File.ReadAllLines(serializableBaseEntitiesFile) : Properties.Resources.SerializableBaseEntities.Split(new []{'\n'});
 
                     _serializableBaseEntities = new HashSet<string>();
                     foreach (var line in lines.Select(l => l.Trim()))

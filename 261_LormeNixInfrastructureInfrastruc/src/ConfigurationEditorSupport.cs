@@ -5,9 +5,11 @@ using LormeNix.Configuration;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.Units;
+using LormeNix.Foundation.Units.Configuration;
 using LormeNix.Infrastructure.Common;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
+using ConfigurationSource = LormeNix.Infrastructure.Common.ConfigurationSource;
 
 namespace LormeNix.Infrastructure.InfrastructureAPI
 {

@@ -14,6 +14,7 @@ using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.ProductInfo;
 using LormeNix.Infrastructure.Resources;
 using Resource = LormeNix.Infrastructure.Resources.Resource;
+using DatabaseExceptions = LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
 
 namespace LormeNix.Infrastructure.InfrastructureAPI
 {

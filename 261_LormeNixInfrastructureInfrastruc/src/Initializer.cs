@@ -35,17 +35,25 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
 
             EnvironmentHelper.SetupAssemblyLoadPath();
 
-            string companyKey;
-            string productKey;
-            using (var crypto = new Crypto("<crypto-key>"))
+            try
             {
-                companyKey =
-                    crypto.DecodeString("<encrypted-company-license-key>");
-                productKey =
-                    crypto.DecodeString("<encrypted-product-license-key>");
-            }
+                string companyKey;
+                string productKey;
+                using (var crypto = new Crypto("<crypto-key>"))
+                {
+                    companyKey =
+                        crypto.DecodeString("<encrypted-company-license-key>");
+                    productKey =
+                        crypto.DecodeString("<encrypted-product-license-key>");
+                }
 
-            ActiproLicenseManager.RegisterLicense(companyKey, productKey);
+                ActiproLicenseManager.RegisterLicense(companyKey, productKey);
+            }
+            catch (FormatException)
+            {
+                // The encrypted keys are put in when the suite is built; without them no component
+                // licence is registered, and the components stay unlicensed.
+            }
         }
 
         #endregion //static members
@@ -83,8 +91,8 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
 
             DBVersionChecker.TestDbConnection(DataContextBuilder.DefaultContext);
             SysInfo sysinfo = SysInfoManagerBC.GetSysInfo(DataContextBuilder.DefaultContext);
-            // DBMode is a flag set; Pro may be combined with other bits.
-            if ((sysinfo.DBMode & DBMode.Pro) == DBMode.Pro)
+            // DBMode is a flag set; ProMode may be combined with other bits.
+            if ((sysinfo.DBMode & DBMode.ProMode) == DBMode.ProMode)
             {
                 if (!RuntimeEnvironment.Instance.IsLormeNixUser)
                 {

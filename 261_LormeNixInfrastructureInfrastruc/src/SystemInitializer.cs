@@ -205,12 +205,12 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
 
             using (DbLockableConnection dbLockableConnection = DbLockableConnection.Create(context, "UpgradeLormeNixSuiteData", -1))
             {
-                DbLockResult lockResult = DbLockResult.Timeout;
+                DbLockResult lockResult = DbLockResult.TimedOut;
                 // A timeout just retries, so this can wait indefinitely while another process
                 // holds the lock. Any other lock result aborts startup with an exception.
                 while (!dbLockableConnection.TryLock(out lockResult))
                 {
-                    if (lockResult == DbLockResult.Timeout)
+                    if (lockResult == DbLockResult.TimedOut)
                     {
                         continue;
                     }

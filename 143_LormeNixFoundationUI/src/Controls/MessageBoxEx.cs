@@ -89,9 +89,11 @@ namespace LormeNix.Foundation.UI.Controls
 			Cancel = 2,
 			Yes = 4,
 			No = 8,
+			Retry = 16,
 			OKCancel = 3,
 			YesNoCancel = 14,
-			YesNo = 12
+			YesNo = 12,
+			RetryCancel = 18
 		}
 
 		/// <summary>
@@ -110,7 +112,8 @@ namespace LormeNix.Foundation.UI.Controls
 			XButton = 2,
 			No = 3,
 			DoNotSave = 3,
-			DoNotDelete = 3
+			DoNotDelete = 3,
+			Retry = 4
 		}
 
 		#endregion Enums
@@ -354,11 +357,12 @@ namespace LormeNix.Foundation.UI.Controls
 		/// </summary>
 		private void BuildButtons()
 		{
-			// Order here sets the display order: OK, Yes, No, Cancel.
+			// Order here sets the display order: OK, Yes, No, Retry, Cancel.
 			AddButtonIfWanted(MessageBoxExButton.OK, ResultValue.OK, LormeNix.Foundation.UI.Properties.Resources.System_ButtonOK);
 			// Yes reports ResultValue.OK, which has the same value as ResultValue.Yes (0).
 			AddButtonIfWanted(MessageBoxExButton.Yes, ResultValue.OK, LormeNix.Foundation.UI.Properties.Resources.System_ButtonYes);
 			AddButtonIfWanted(MessageBoxExButton.No, ResultValue.No, LormeNix.Foundation.UI.Properties.Resources.System_ButtonNo);
+			AddButtonIfWanted(MessageBoxExButton.Retry, ResultValue.Retry, LormeNix.Foundation.UI.Properties.Resources.System_ButtonRetry);
 			AddButtonIfWanted(MessageBoxExButton.Cancel, ResultValue.Cancel, LormeNix.Foundation.UI.Properties.Resources.System_ButtonCancel);
 		}
 

@@ -9,7 +9,7 @@ namespace LormeNix.Foundation.UI.Converters
 	/// </summary>
 	public static class EnumToDisplayConverter
 	{
-		public static string ToDisplayString(Enum value)
+		public static string ToDisplayString(this Enum value)
 		{
 			if (value == null)
 			{

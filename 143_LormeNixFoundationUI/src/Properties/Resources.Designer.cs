@@ -228,6 +228,12 @@ namespace LormeNix.Foundation.UI.Properties {
             }
         }
         
+        public static string System_ButtonRetry {
+            get {
+                return ResourceManager.GetString("System_ButtonRetry", resourceCulture);
+            }
+        }
+        
         public static string System_ButtonYes {
             get {
                 return ResourceManager.GetString("System_ButtonYes", resourceCulture);

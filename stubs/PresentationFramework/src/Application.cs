@@ -14,5 +14,8 @@ namespace System.Windows
 		}
 
 		public static Application Current { get; private set; }
+
+		/// <summary>When the application ends; the start-up's database check keeps it open while it shows a message (part 261).</summary>
+		public ShutdownMode ShutdownMode { get; set; }
 	}
 }
