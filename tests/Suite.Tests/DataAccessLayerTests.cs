@@ -60,32 +60,48 @@ namespace Suite.Tests
             AssertStopsAtCreateDatabase(() => DatabaseFactoryWrapper.CreateDatabase(UnreachableContext));
         }
 
+        // A program of its own: the failover is offered once in a process, on its first failure of the
+        // primary, and other tests' jobs reach the default database too.
+        public sealed class FailOverProgram : MarshalByRefObject
+        {
+            public string[] Run(string ini)
+            {
+                var result = new List<string> { ConfigLibrary.SetLormeNixINILoc(ini).ToString(), DatabaseFactoryWrapper.IsFailedOver.ToString() };
+                var failures = new List<FailOverDatabaseEventArgs>();
+                EventHandler<FailOverDatabaseEventArgs> handler = (sender, e) => { failures.Add(e); e.ShouldFailOver = true; };
+                DatabaseFactoryWrapper.DatabaseFailingOver += handler;
+                try
+                {
+                    // The default database is the primary until it fails; then the secondary is
+                    // tried, and it is unreachable as well.
+                    DatabaseFactoryWrapper.CreateDatabase(DataContextBuilder.DefaultContext);
+                }
+                catch (DatabaseNotFoundException error)
+                {
+                    result.Add(error.Message + " < " + error.InnerException.GetType().Name);
+                }
+                finally
+                {
+                    DatabaseFactoryWrapper.DatabaseFailingOver -= handler;
+                }
+                result.Add(string.Join(",", failures.Select(failure => failure.Exception.GetType().Name)));
+                result.Add(DatabaseFactoryWrapper.IsFailedOver.ToString());
+                // Failed over, the default database is the secondary: its configured string is given.
+                result.Add(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.UseDefault, out var connectionString).ToString());
+                result.Add(connectionString);
+                return result.ToArray();
+            }
+        }
+
         [Fact]
         public void AnUnreachablePrimaryFailsOverToTheSecondaryWhenAHandlerAsks()
         {
             var ini = Path.Combine(_root, "LormeNix.ini");
             File.WriteAllLines(ini, new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", "DBDefault=" + Unreachable, "DBSecondary=" + UnreachableSecondary });
-            Assert.True(ConfigLibrary.SetLormeNixINILoc(ini));
-            var failures = new List<FailOverDatabaseEventArgs>();
-            EventHandler<FailOverDatabaseEventArgs> handler = (sender, e) => { failures.Add(e); e.ShouldFailOver = true; };
-            DatabaseFactoryWrapper.DatabaseFailingOver += handler;
-            try
-            {
-                Assert.False(DatabaseFactoryWrapper.IsFailedOver);
-                // The default database is the primary until it fails; then the secondary is tried,
-                // and it is unreachable as well.
-                AssertStopsAtCreateDatabase(() => DatabaseFactoryWrapper.CreateDatabase(DataContextBuilder.DefaultContext));
-            }
-            finally
-            {
-                DatabaseFactoryWrapper.DatabaseFailingOver -= handler;
-            }
-            var failure = Assert.Single(failures);
-            Assert.IsAssignableFrom<SqlException>(failure.Exception);
-            Assert.True(DatabaseFactoryWrapper.IsFailedOver);
-            // Failed over, the default database is the secondary: its configured string is given.
-            Assert.False(DatabaseFactoryWrapper.GetConnectionString(DataContextMode.UseDefault, out var connectionString));
-            Assert.Equal(UnreachableSecondary, connectionString);
+            // Not unloaded: after an unload Mono aborts on the generic factory code the domains shared.
+            AppDomain domain = AppDomain.CreateDomain("failover", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            var program = (FailOverProgram)domain.CreateInstanceAndUnwrap(typeof(FailOverProgram).Assembly.FullName, typeof(FailOverProgram).FullName);
+            Assert.Equal(new[] { "True", "False", Resource.LormeNixDB_NotFound + " < SqlException", "SqlException", "True", "False", UnreachableSecondary }, program.Run(ini));
         }
 
         [Fact]
