@@ -33,5 +33,21 @@ namespace LormeNix.Materials.Common
         PlateTie,
         StudStrap,
         WallStrap,
+        // Groups the angle and strap handles (part 162) sort into straps and angles.
+        Strap1,
+        Strap2,
+        SLRip,
+        StrapFoolProof,
+        StrapLine16,
+        StrapLine18,
+        StrapLine20,
+        StrapLine26,
+        StrapLine30,
+        Angle,
+        Angle4,
+        ThreeSidedAngle,
+        AngleLine16,
+        AngleLine20,
+        AngleLine30,
     }
 }

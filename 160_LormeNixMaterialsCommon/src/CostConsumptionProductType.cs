@@ -10,5 +10,8 @@ namespace LormeNix.Materials.Common
 		Floor = 1,
 		Wall = 2,
 		Item = 3,
+		// The product type of a new cost rule, and that of a product of none of the kinds above.
+		Other = 4,
+		None = -1,
 	}
 }

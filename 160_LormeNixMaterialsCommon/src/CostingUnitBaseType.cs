@@ -17,5 +17,8 @@ namespace LormeNix.Materials.Common
 		Box = 5,
 		Weight = 6,
 		Area = 7,
+		// Board-measure units of imperial lumber costs; the modified one prices random and over lengths as plain imperial.
+		Imperial = 8,
+		ImperialModified = 9,
 	}
 }

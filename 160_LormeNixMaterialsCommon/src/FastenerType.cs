@@ -30,6 +30,10 @@ namespace LormeNix.Materials.Common
         Tensioner = 256,
 		/// <summary>Epoxy</summary>
 		Epoxy = 512,
-        Misc = 1024
+        Misc = 1024,
+        // Fastener kinds the fastener handles (part 162) build as other fasteners.
+        Welding = 2048,
+        Screw2 = 4096,
+        Collar = 8192
 	}
 }

@@ -213,6 +213,9 @@ namespace LormeNix.Materials.Common
 		/// <summary>Definition for a fire-retardant user-defined material, kept without its shape values.</summary>
 		FireRetardant,
 
+		/// <summary>Definition for a hanger assembly: a hanger with its connector pieces.</summary>
+		HangerAssembly,
+
         /// <summary>Definition for a formed steel.</summary>
         SteelFormed = 99
     }

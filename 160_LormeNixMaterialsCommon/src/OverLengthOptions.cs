@@ -32,5 +32,10 @@ namespace LormeNix.Materials.Common
 		/// Custom behavior. Default for compatibility with truss legacy.
 		/// </summary>
 		Custom = 0x10,
+		/// <summary>
+		/// The length entry of a cost list that stands for over lengths, and one of a standard stock length.
+		/// </summary>
+		OverLength = 0x20,
+		StandardLength = 0x40,
 	}
 }

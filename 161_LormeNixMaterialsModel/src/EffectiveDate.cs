@@ -18,6 +18,16 @@ namespace LormeNix.Materials.Model
         public DateTime DateTime => _dateTime;
         public long? Identity => _identity;
 
+        public EffectiveDateKey Key => new EffectiveDateKey(_costCategoryKey, _id);
+
+        /// <summary>
+        /// A date not stored yet, so without an identity.
+        /// </summary>
+        public EffectiveDate(Guid id, CostCategoryKey costCategoryKey, DateTime dateTime)
+            : this(id, costCategoryKey, dateTime, null)
+        {
+        }
+
         public EffectiveDate(Guid id, CostCategoryKey costCategoryKey, DateTime dateTime, long? identity)
         {
             _id = id;

@@ -21,6 +21,14 @@ namespace LormeNix.Materials.Model
         public Guid MaterialCostCategoryId => _materialCostCategoryId;
 
         /// <summary>
+        /// A scheme tied to a cost category stands in for that category (a proxy scheme); any
+        /// other is a material cost scheme.
+        /// </summary>
+        public LormeNix.Materials.Common.SchemeType Type => _materialCostCategoryId != Guid.Empty
+            ? LormeNix.Materials.Common.SchemeType.ProxyCostCategory
+            : LormeNix.Materials.Common.SchemeType.MaterialCost;
+
+        /// <summary>
         /// The kinds of material cost scheme; the value is stored as a byte with each scheme.
         /// </summary>
         public enum SchemeType : byte

@@ -16,6 +16,13 @@ namespace LormeNix.Materials.Model
         public Guid InventoryUnitId => _inventoryUnitId;
         public bool IsSpecialOrder => _isSpecialOrder;
 
+        /// <summary>
+        /// A part code with no text (blank counts as none), no inventory unit and no special order
+        /// holds nothing and is not stored.
+        /// </summary>
+        public static bool IsEmptyPartCode(string text, Guid inventoryUnitId, bool? isSpecialOrder) =>
+            string.IsNullOrWhiteSpace(text) && inventoryUnitId == Guid.Empty && isSpecialOrder != true;
+
         public PartCodeValue(string text, Guid inventoryUnitId, bool isSpecialOrder)
         {
             _text = text;

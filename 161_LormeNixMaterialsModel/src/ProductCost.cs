@@ -28,6 +28,11 @@ namespace LormeNix.Materials.Model
         public bool IsUsedForCosting => _isUsedForCosting;
         public bool IsStocked => _isStocked;
 
+        /// <summary>
+        /// The row version for optimistic concurrency; the providers read none, so it is empty.
+        /// </summary>
+        public Timestamp Timestamp => Timestamp.Empty;
+
         public ProductCost(Guid id, Guid materialCategoryId, Guid materialId, CostingMethod costingMethod, float cost, float price, CostingUnitBaseType unitBaseType, bool isUsedForCosting, bool isStocked)
         {
             _id = id;

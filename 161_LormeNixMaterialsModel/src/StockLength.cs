@@ -41,6 +41,11 @@ namespace LormeNix.Materials.Model
         public float Length => _length;
         public StockLengthUsageTypes Usage => _usage;
 
+        /// <summary>
+        /// The same usage and a length within the tolerance.
+        /// </summary>
+        public bool IsMatch(StockLength other, float tolerance) => new EqualityComparer(tolerance).Equals(this, other);
+
         public StockLength(float length, StockLengthUsageTypes usage)
         {
             _length = length;

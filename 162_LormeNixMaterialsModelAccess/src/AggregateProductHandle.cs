@@ -236,7 +236,7 @@ namespace LormeNix.Materials.ModelAccess
 
     MaterialType IMaterialProduct.MaterialType
     {
-      get { return MaterialType.AggregateProduct; }
+      get { return MaterialType.Aggregate; }
     }
 
     #endregion
@@ -250,7 +250,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       // A handle built this way takes its identity from the base class, and the key is fixed for
       // its lifetime.
-      _key = new MaterialKey(typeId: AggregateProduct.TypeId, id: base.Id);
+      _key = new MaterialKey(matCatKey: AggregateProduct.TypeId, entityId: base.Id);
       _materialName = string.Empty;
       _parentAlias = string.Empty;
       _isObsolete = false;
@@ -269,7 +269,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       Id = Provider.AggregateProduct.Id;
 
-      _key = new MaterialKey(typeId: AggregateProduct.TypeId, id: Id);
+      _key = new MaterialKey(matCatKey: AggregateProduct.TypeId, entityId: Id);
 
       AggregateProduct aggregate = Provider.AggregateProduct;
 
@@ -294,7 +294,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       Id = id;
 
-      _key = new MaterialKey(typeId: AggregateProduct.TypeId, id: Id);
+      _key = new MaterialKey(matCatKey: AggregateProduct.TypeId, entityId: Id);
 
       _materialName = parentMaterialName;
       _parentAlias = parentAlias;

@@ -41,7 +41,7 @@ namespace LormeNix.Materials.ModelAccess
 		
 		public override MaterialType MaterialType
 		{
-			get { return MaterialType.AngleStrap; }
+			get { return MaterialType.AngleAndStrap; }
 		}
 
 		public Guid ManufacturerId

@@ -37,9 +37,9 @@ public sealed class AreaPropertyType : RealPropertyType
     /// The small form uses unit code 49 and the large form uses 50; each call returns a new
     /// instance.
     /// </summary>
-    public static AreaPropertyType Create(bool small)
+    public static AreaPropertyType Create(bool useSmallUnits)
     {
-        int units = small ?
+        int units = useSmallUnits ?
             49 :
             50;
 

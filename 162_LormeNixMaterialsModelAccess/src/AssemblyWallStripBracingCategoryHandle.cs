@@ -34,7 +34,7 @@ namespace LormeNix.Materials.ModelAccess
 
 		public override IEnumerable<MaterialType> MaterialTypes // yield
 		{
-			get { yield return MaterialType.AssemblyWallStripBracing; }
+			get { yield return MaterialType.WallBracingAssembly; }
 		}
 
 		/// <summary>

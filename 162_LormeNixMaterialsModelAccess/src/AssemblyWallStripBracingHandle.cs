@@ -18,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
 
 		public override MaterialType MaterialType
 		{
-			get { return MaterialType.AssemblyWallStripBracing; }
+			get { return MaterialType.WallBracingAssembly; }
 		}
 
 		#region Composite Members

@@ -35,7 +35,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                yield return MaterialKey.MaterialTypeBottomPlatePacker;
+                yield return MaterialType.BottomPlatePacker;
             }
         }
 

@@ -18,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
 		internal BusinessCollection(DataHandle dataHandle)
 		{
 			_dataHandle = dataHandle;
-			this.InitializeProviders(dataHandle.Provider.GetBusinesses(), null);
+			this.InitializeProviders(dataHandle.Provider.GetBusinesses(null), null);
 		}
 		#endregion Construction
 

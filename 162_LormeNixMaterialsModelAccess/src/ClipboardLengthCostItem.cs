@@ -23,7 +23,7 @@ namespace LormeNix.Materials.ModelAccess
 		/// Always records the Length costing method, whatever the source handle holds.
 		/// </summary>
 		public ClipboardLengthCostItem(LengthCostHandle lengthCost)
-			: base(lengthCost.Cost, lengthCost.Price, lengthCost.UnitBaseType, lengthCost.IsStocked, lengthCost.IsUsedForCosting, CostingMethod.Length)
+			: base(lengthCost.Cost, lengthCost.Price, lengthCost.UnitBaseType, lengthCost.IsStocked, lengthCost.IsUsedForCosting, CostingMethod.StockLength)
 		{
 			_stockLength = lengthCost.StockLength;
 			_usage = lengthCost.Usage;

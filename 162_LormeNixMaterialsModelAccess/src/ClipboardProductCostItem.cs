@@ -39,7 +39,7 @@ namespace LormeNix.Materials.ModelAccess
 		{
 			_id = productCost.MaterialID;
 
-			if (productCost.CostingMethod == CostingMethod.Length)
+			if (productCost.CostingMethod == CostingMethod.StockLength)
 			{
 				foreach (LengthCostHandle lengthCost in productCost.LengthCostCollection)
 				{

@@ -15,7 +15,7 @@ namespace LormeNix.Materials.ModelAccess
 			if (parentProvider == null)
 				throw new ArgumentNullException(nameof(parentProvider));
 
-			this.InitializeProviders(parentProvider.GetColorLists(), () =>
+			this.InitializeProviders(parentProvider.GetColorLists(null), () =>
 			{
 				Selected = this.ActiveList.FirstOrDefault();
 			});

@@ -11,7 +11,7 @@ using LormeNix.Foundation.Units;
 namespace LormeNix.Materials.ModelAccess
 {
     /// <summary>
-    /// Represent a handle for the <see cref="MaterialCategory"/> of material type <see cref="MaterialType.Composite"/>.
+    /// Represent a handle for the <see cref="MaterialCategory"/> of material type <see cref="MaterialType.CompositeUDM"/>.
     /// </summary>
     public sealed class CompositeMaterialCategoryHandle : UserDefinedMaterialCategoryHandle
     {
@@ -25,14 +25,14 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         /// <summary>
-        /// Returns <see cref="MaterialType.Composite"/>
+        /// Returns <see cref="MaterialType.CompositeUDM"/>
         /// </summary>
         public override Collections.IEnumerable<MaterialType> MaterialTypes
         {
             get
             {
                 // The only material type this category yields.
-                yield return MaterialType.Composite;
+                yield return MaterialType.CompositeUDM;
             }
         }
 

@@ -15,7 +15,8 @@ namespace LormeNix.Materials.ModelAccess
     /// </summary>
     public sealed class CompositeMaterialHandle : UserDefinedMaterialHandle<ICompositeMaterialProvider>,
         IComposite,
-        ICompositePackage
+        ICompositePackage,
+        IUserDefinedComposite
     {
         private bool _isConsumerModifiable;
         private CompositePropertyValueCollection _compositePropertyValueCollection;
@@ -23,7 +24,7 @@ namespace LormeNix.Materials.ModelAccess
         private CompositeMemberCollection _compositeMemberCollection;
 
         //*********************************************************************
-        public override MaterialType MaterialType => MaterialType.CompositeMaterial;
+        public override MaterialType MaterialType => MaterialType.CompositeUDM;
 
         public bool IsConsumerModifiable
         {
@@ -111,7 +112,7 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public CompositeMaterialHandle( MaterialKey key )
-            : base( key, MaterialType.CompositeMaterial )
+            : base( key, MaterialType.CompositeUDM )
         {
             _isConsumerModifiable = false;
         }

@@ -26,7 +26,7 @@ namespace LormeNix.Materials.ModelAccess
         public override IEnumerable<MaterialType> MaterialTypes
         {
             // This category covers exactly one material type.
-            get { yield return MaterialType.Concrete_Masonry_and_Miscellaneous; }
+            get { yield return MaterialType.ConcreteAndMasonry; }
         }
 
         public override bool ShowSymbolColumn

@@ -351,7 +351,7 @@ namespace LormeNix.Materials.ModelAccess
             productCost.Price = 0;
             productCost.IsStocked = false;
             productCost.IsUsedForCosting = false;
-            if (productCost.CostingMethod == CostingMethod.Length)
+            if (productCost.CostingMethod == CostingMethod.StockLength)
             {
                 foreach (LengthCostHandle lenCost in productCost.LengthCostCollection)
                 {
@@ -376,7 +376,7 @@ namespace LormeNix.Materials.ModelAccess
             productCost.IsStocked = clipboardCostItem.IsStocked;
             productCost.IsUsedForCosting = clipboardCostItem.IsUsedForCosting;
 
-            if (productCost.CostingMethod == CostingMethod.Length)
+            if (productCost.CostingMethod == CostingMethod.StockLength)
             {
                 foreach (ClipboardLengthCostItem newLengthItem in clipboardCostItem.LengthCosts)
                 {
@@ -457,7 +457,7 @@ namespace LormeNix.Materials.ModelAccess
         private static bool IsValidProductCost(ProductCostHandle cost)
         {
             bool isValid = cost.Cost != 0 || cost.Price != 0 || cost.IsUsedForCosting || cost.IsStocked;
-            if (cost.CostingMethod == CostingMethod.Length)
+            if (cost.CostingMethod == CostingMethod.StockLength)
             {
                 isValid = isValid || cost.LengthCostCollection.Any(lc => lc.Cost != 0 || lc.Price != 0 || lc.IsStocked || lc.IsUsedForCosting);
             }

@@ -18,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
 			if (parentProvider != null)
 			{
 				// Selects the first scheme after loading; an empty block leaves nothing selected.
-				InitializeProviders(parentProvider.GetCostConsumptionSchemes(), () =>
+				InitializeProviders(parentProvider.GetCostConsumptionSchemes(null), () =>
 				{
 					Selected = ActiveList.FirstOrDefault();
 				});

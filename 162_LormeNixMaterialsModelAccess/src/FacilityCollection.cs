@@ -19,7 +19,7 @@ namespace LormeNix.Materials.ModelAccess
 			// With no parent provider the collection stays empty.
 			if (parentProvider != null)
 			{
-				this.InitializeProviders(parentProvider.GetFacilities(), () =>
+				this.InitializeProviders(parentProvider.GetFacilities(null), () =>
 				{
 					Selected = this.ActiveList.FirstOrDefault(f => f.Block != null);
 				});

@@ -10,7 +10,7 @@ namespace LormeNix.Materials.ModelAccess {
          ILormeNixCompositeMemberCategory
     {
         public override IEnumerable<MaterialType> MaterialTypes
-        { get { yield return MaterialType.Bolt; } }
+        { get { yield return MaterialType.Fastener; } }
         /// <summary>
         /// Depends on the current region type, so the result can change when the region changes.
         /// </summary>

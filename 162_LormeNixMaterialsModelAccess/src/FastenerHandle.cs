@@ -117,7 +117,7 @@ namespace LormeNix.Materials.ModelAccess
                     return new TensionerHandle(materialProvider);
                 case FastenerType.Epoxy:
                     return new EpoxyHandle(materialProvider);
-				case FastenerType.Miscellaneous:
+				case FastenerType.Misc:
                     return new MiscHandle(materialProvider);
             }
             // Any type with no case of its own falls back to OtherFastenerHandle rather than

@@ -114,7 +114,7 @@ namespace LormeNix.Materials.ModelAccess
 
     public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
     {
-      return new[]
+      return new MaterialPropertyType[]
                {
                  PredefinedPropertyType.Description,
                  PredefinedPropertyType.GeneralHardwareType,

@@ -22,7 +22,7 @@ namespace LormeNix.Materials.ModelAccess
 			}
 		}
 
-		public override IEnumerable<MaterialType> MaterialTypes { get { yield return MaterialType.Generic; } }
+		public override IEnumerable<MaterialType> MaterialTypes { get { yield return MaterialType.UserDefinedMaterial; } }
 
 		public override ShapeItem ShapeItem
 		{

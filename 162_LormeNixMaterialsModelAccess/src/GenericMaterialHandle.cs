@@ -15,7 +15,7 @@ namespace LormeNix.Materials.ModelAccess
 		{
 			get
 			{
-				return MaterialType.Generic;
+				return MaterialType.UserDefinedMaterial;
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace LormeNix.Materials.ModelAccess
 		}
 
 		public GenericMaterialHandle(MaterialKey key)
-			: base(key, MaterialType.Generic)
+			: base(key, MaterialType.UserDefinedMaterial)
 		{ }
 
 		public GenericMaterialHandle(GenericMaterialHandle material)

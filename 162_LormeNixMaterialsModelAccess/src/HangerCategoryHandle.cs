@@ -299,7 +299,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
         {
-            return new[]
+            return new MaterialPropertyType[]
             {
                 PredefinedPropertyType.HangerGroup,
                 PredefinedPropertyType.Manufacturer,

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Materials.Model.Cost;
 using LormeNix.Foundation.Units;
 
@@ -410,7 +411,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
         {
-            return new[]
+            return new MaterialPropertyType[]
             {
                 PredefinedPropertyType.HoldownGroup,
                 PredefinedPropertyType.Manufacturer,

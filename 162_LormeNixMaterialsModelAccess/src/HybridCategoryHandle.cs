@@ -32,7 +32,7 @@ namespace LormeNix.Materials.ModelAccess
 
        public override IEnumerable<MaterialType> MaterialTypes
        {
-           get { yield return MaterialType.Hybrid; }
+           get { yield return MaterialType.HybridLumber; }
        }
 
        public override ShapeItem ShapeItem => ShapeItem.Rectangular;

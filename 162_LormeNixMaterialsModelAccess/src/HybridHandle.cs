@@ -45,7 +45,7 @@ namespace LormeNix.Materials.ModelAccess
 		/// </summary>
 		public static new MaterialType Type
 		{
-			get { return MaterialType.Hybrid; }
+			get { return MaterialType.HybridLumber; }
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace LormeNix.Materials.ModelAccess
 		}
 
 		public HybridHandle( MaterialKey key )
-			: base( key, MaterialType.Hybrid )
+			: base( key, MaterialType.HybridLumber )
 		{
 			_materialKeys = new MaterialKey[0];
 		}

@@ -311,7 +311,7 @@ namespace LormeNix.Materials.ModelAccess
 			ApplicationID = Guid.Empty;
 			// Defaults: wastage and stock both Percentage with value 0, max length 0, cost type
 			// MaterialLength, empty identifiers.
-			WastageType = WastageTypeEnum.Percentage;
+			WastageType = WastageTypeEnum.Percent;
 			WastageValue = 0;
 			IsObsolete = false;
 			EntityTypeSubGroupID = Guid.Empty;

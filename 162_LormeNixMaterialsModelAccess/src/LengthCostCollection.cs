@@ -256,7 +256,7 @@ namespace LormeNix.Materials.ModelAccess
                 var count = ActiveList.Count;  // Initial size.
                 if (random)
                 {
-                    ActiveList.Add(new LengthCostHandle(LengthCostHandle.RandomLengthFlag, StockLengthUsageTypes.Stock,
+                    ActiveList.Add(new LengthCostHandle(LengthCostHandle.RandomLengthFlag, StockLengthUsageTypes.Regular,
                         what, false));
                 }
                 else
@@ -266,7 +266,7 @@ namespace LormeNix.Materials.ModelAccess
 
                 if (over)
                 {
-                    ActiveList.Add(new LengthCostHandle(LengthCostHandle.OverLengthFlag, StockLengthUsageTypes.Stock, what,
+                    ActiveList.Add(new LengthCostHandle(LengthCostHandle.OverLengthFlag, StockLengthUsageTypes.Regular, what,
                         false));
                 }
                 else

@@ -185,7 +185,7 @@ namespace LormeNix.Materials.ModelAccess
 			_unitBaseType = _defaultUnitBaseType;
 			_isUsedForCosting = false;
 			_isStocked = false;
-			_usage = StockLengthUsageTypes.Both;
+			_usage = StockLengthUsageTypes.PrecutRegular;
 
 			Altered = false;
 		}
@@ -208,7 +208,7 @@ namespace LormeNix.Materials.ModelAccess
 			// The length kind must be derived after _stockLength is assigned, because the Is...
 			// properties read it.
 			if (IsRandomLength)
-				_lengthInfo = OverLengthOptions.RandomLength;
+				_lengthInfo = OverLengthOptions.Random;
 			else if (IsOverLength)
 				_lengthInfo = OverLengthOptions.OverLength;
 			else
@@ -234,7 +234,7 @@ namespace LormeNix.Materials.ModelAccess
 			_stockLength = length;
 			_isCycleToNextMaterial = false;
 			if (IsRandomLength)
-				_lengthInfo = OverLengthOptions.RandomLength;
+				_lengthInfo = OverLengthOptions.Random;
 			else if (IsOverLength)
 				_lengthInfo = OverLengthOptions.OverLength;
 			else
@@ -298,7 +298,7 @@ namespace LormeNix.Materials.ModelAccess
 			UnitBaseType = _defaultUnitBaseType;
 			IsUsedForCosting = false;
 			IsStocked = false;
-			Usage = StockLengthUsageTypes.Both;
+			Usage = StockLengthUsageTypes.PrecutRegular;
 			IsCycleToNextMaterial = false;
 		}
 

@@ -28,7 +28,7 @@ namespace LormeNix.Materials.ModelAccess
 			}
 			else
 			{
-				var providers = parentProvider.GetMaterialAliases();
+				var providers = parentProvider.GetMaterialAliases(null);
 				_active = providers.Select(provider => new MaterialAliasHandle(provider)).ToDictionary(m => m.Alias, m => m, System.StringComparer.CurrentCultureIgnoreCase);
 				_originalProviders = providers.ToArray();
 			}

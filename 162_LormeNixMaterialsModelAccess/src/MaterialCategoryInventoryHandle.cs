@@ -195,7 +195,7 @@ namespace LormeNix.Materials.ModelAccess
     /// </summary>
     /// <returns>A tuple of Guid collections where entry 0 is the added materials and entry 1 is
     /// the removed materials.</returns>
-    internal (IEnumerable<Guid>, IEnumerable<Guid>) GetChanges()
+    internal (IEnumerable<Guid> addedMaterialIds, IEnumerable<Guid> removedMaterialIds) GetChanges()
     {
       IEnumerable<Guid> added = null;
       IEnumerable<Guid> removed = null;

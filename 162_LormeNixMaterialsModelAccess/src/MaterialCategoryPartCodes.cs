@@ -98,11 +98,11 @@ namespace LormeNix.Materials.ModelAccess
 				// A handle with no facility is a category-level code and is reported to sync under
 				// the selected organisation rather than a facility.
 				Guid empty = item.FacilityId;
-				PartCodeLevel partCodeLevel = PartCodeLevel.Material;
+				PartCodeLevel partCodeLevel = PartCodeLevel.Facility;
 				if (empty == Guid.Empty)
 				{
 					empty = syncInfo.SelectedOrgId;
-					partCodeLevel = PartCodeLevel.Category;
+					partCodeLevel = PartCodeLevel.System;
 				}
 				syncInfo.BeginChanges(DataTransfer.PartCodesProviderId, empty, ((int)partCodeLevel).ToString(CultureInfo.InvariantCulture));
 				// EndChanges runs in finally so a failing commit never leaves a sync change set
@@ -132,11 +132,11 @@ namespace LormeNix.Materials.ModelAccess
 			foreach (IPartCodeMaterialProvider value in dictionary.Values)
 			{
 				Guid empty2 = value.PartCodeMaterial.FacilityId;
-				PartCodeLevel partCodeLevel2 = PartCodeLevel.Material;
+				PartCodeLevel partCodeLevel2 = PartCodeLevel.Facility;
 				if (empty2 == Guid.Empty)
 				{
 					empty2 = syncInfo.SelectedOrgId;
-					partCodeLevel2 = PartCodeLevel.Category;
+					partCodeLevel2 = PartCodeLevel.System;
 				}
 				// Stored codes with no matching handle are recorded for sync before deletion,
 				// since they never pass through BeginChanges above.

@@ -48,7 +48,7 @@ namespace LormeNix.Materials.ModelAccess
       {
         // Every non-proxy original starts as a delete candidate; any still active is removed from
         // the set below.
-        foreach (IMaterialCostSchemeProvider provider in OriginalProviders.Where(p => p.MaterialCostScheme.Type != SchemeType.ProxyScheme))
+        foreach (IMaterialCostSchemeProvider provider in OriginalProviders.Where(p => p.MaterialCostScheme.Type != SchemeType.ProxyCostCategory))
         {
           deleteSchemes.Add(provider.MaterialCostScheme.Id, provider);
         }

@@ -142,7 +142,7 @@ namespace LormeNix.Materials.ModelAccess
       _description = _mcs.Description;
       _isObsolete = _mcs.IsObsolete;
       _materialCostCategoryId = _mcs.MaterialCostCategoryId;
-      _isProxy = _mcs.Type == SchemeType.ProxyScheme;
+      _isProxy = _mcs.Type == SchemeType.ProxyCostCategory;
     }
 
     /// <summary>

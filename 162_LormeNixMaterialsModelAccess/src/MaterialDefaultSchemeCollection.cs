@@ -44,7 +44,7 @@ namespace LormeNix.Materials.ModelAccess
 				return;
 			}
 
-			var providers = parentProvider.GetMaterialDefaultSchemes();
+			var providers = parentProvider.GetMaterialDefaultSchemes(null);
 			_active = providers.Select(provider => new MaterialDefaultSchemeHandle(provider)).ToList();
 			_originalProviders = providers.ToArray();
 		}
@@ -210,7 +210,7 @@ namespace LormeNix.Materials.ModelAccess
 						var fixity = Fixity.Empty;
 						foreach (var entityTypeMember in hs)
 						{
-							tld.MemberLumberSettingCollection.Add(new MemberLumberSettingHandle(fixity, considerListId, materialId, Fixity.OrientationOptionsEnum.Vertical, entityTypeMember));
+							tld.MemberLumberSettingCollection.Add(new MemberLumberSettingHandle(fixity, considerListId, materialId, Fixity.OrientationOptionsEnum.Edge, entityTypeMember));
 						}
 
 						b = true;
@@ -240,7 +240,7 @@ namespace LormeNix.Materials.ModelAccess
 				{
 					var fixity = Fixity.Empty;
 					var tld = new TrussLumberDefaultHandle(ei,
-						hs.Select(entityTypeMember => new MemberLumberSettingHandle(fixity, considerListId, materialId, Fixity.OrientationOptionsEnum.Vertical, entityTypeMember)));
+						hs.Select(entityTypeMember => new MemberLumberSettingHandle(fixity, considerListId, materialId, Fixity.OrientationOptionsEnum.Edge, entityTypeMember)));
 					scheme.TrussLumberDefaultCollection.Add(tld);
 					b = true;
 				}

@@ -38,7 +38,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             LicensedFeatures features = _licenseHelper.GetManufacturerFeatures(manufacturersId);
             // Only the View flag grants access; other flags alone do not.
-            return features.HasFlag(LicensedFeatures.View);
+            return features.HasFlag(LicensedFeatures.Inclusion);
         }
 
         internal IEnumerable<MaterialHandle> Check(IEnumerable<MaterialHandle> materials)

@@ -199,7 +199,7 @@ namespace LormeNix.Materials.ModelAccess
             IMaterialSymbolProvider returnProvider;
             if (Altered || _provider == null)
             {
-                var materialSymbol = new MaterialSymbol(_key, _symbolId, _strokeColor, _fillColor, _scale, _angle, _lineWeight);
+                var materialSymbol = new MaterialSymbol(_key, _symbolId, _strokeColor, _fillColor, _scale, _angle, (short)_lineWeight);
                 returnProvider = _provider != null ? _provider.Update(transaction.Provider, materialSymbol) : parentProvider.Insert(transaction.Provider, materialSymbol);
                 syncInfo.SetHasChanges();
                 // The new provider is adopted and Altered cleared only once the transaction
@@ -217,7 +217,7 @@ namespace LormeNix.Materials.ModelAccess
         internal MaterialSymbol GetChanges()
         {
             // Returns null when nothing would be written, which matches the condition in Commit.
-            return (Altered || _provider == null) ? new MaterialSymbol(_key, _symbolId, _strokeColor, _fillColor, _scale, _angle, _lineWeight) : null;
+            return (Altered || _provider == null) ? new MaterialSymbol(_key, _symbolId, _strokeColor, _fillColor, _scale, _angle, (short)_lineWeight) : null;
         }
 
         private void OnCommitComplete(IMaterialSymbolProvider arg)

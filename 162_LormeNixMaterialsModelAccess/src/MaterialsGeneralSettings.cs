@@ -263,7 +263,7 @@ namespace LormeNix.Materials.ModelAccess
                 {
                     _instance = new MaterialsGeneralSettingsXML();
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(MaterialsGeneralSettingsXML));
-                    LormeNix.Infrastructure.ManagerBC.SettingsManagerBC.Update(SettingsId, LormeNix.Infrastructure.Entity.SettingsOwnerType.Instance, null, _instance, xmlSerializer);
+                    LormeNix.Infrastructure.ManagerBC.SettingsManagerBC.Update(SettingsId, LormeNix.Infrastructure.Entity.SettingsOwnerType.System, null, _instance, xmlSerializer);
                 }
 
                 return _instance;
@@ -362,7 +362,7 @@ namespace LormeNix.Materials.ModelAccess
             MaterialsGeneralSettingsXML.Instance.AutoSelectStockLengthsInMaterialCostingScreen = MaterialsGeneralSettings.Instance.AutoSelectStockLengthsInMaterialCostingScreen;
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(MaterialsGeneralSettingsXML));
-            LormeNix.Infrastructure.ManagerBC.SettingsManagerBC.Update(MaterialsGeneralSettingsXML.SettingsId, LormeNix.Infrastructure.Entity.SettingsOwnerType.Instance, null, MaterialsGeneralSettingsXML.Instance, xmlSerializer);
+            LormeNix.Infrastructure.ManagerBC.SettingsManagerBC.Update(MaterialsGeneralSettingsXML.SettingsId, LormeNix.Infrastructure.Entity.SettingsOwnerType.System, null, MaterialsGeneralSettingsXML.Instance, xmlSerializer);
         }
     }
 

@@ -95,7 +95,7 @@ namespace LormeNix.Materials.ModelAccess
 			{
 				if ((Orientation == Fixity.OrientationOptionsEnum.Flat) != value)
 				{
-					Orientation = value ? Fixity.OrientationOptionsEnum.Flat : Fixity.OrientationOptionsEnum.Vertical;
+					Orientation = value ? Fixity.OrientationOptionsEnum.Flat : Fixity.OrientationOptionsEnum.Edge;
 					// Both Orientation and IsFlatOrientation raise change notifications, so
 					// bindings to either one refresh.
 					OnPropertyChanged(nameof(IsFlatOrientation));
@@ -186,7 +186,7 @@ namespace LormeNix.Materials.ModelAccess
 			IMemberLumberSettingProvider p;
 			if (this.Altered || _provider == null)
 			{
-				var mls = new MemberLumberSetting(this._id, _fixity, _considerListId, _defaultMaterialId, _orientation, _entityTypeMember);
+				var mls = new MemberLumberSetting(this._id, _fixity, _considerListId, _defaultMaterialId, _orientation, (short)_entityTypeMember);
 				p = _provider != null
 				    	? _provider.Update(transaction.Provider, mls)
 				    	: parentProvider.Insert(transaction.Provider, mls);

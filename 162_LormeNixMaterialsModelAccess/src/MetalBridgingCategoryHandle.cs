@@ -21,7 +21,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                yield return MaterialType.Bridging;
+                yield return MaterialType.MetalBridging;
             }
         }
 

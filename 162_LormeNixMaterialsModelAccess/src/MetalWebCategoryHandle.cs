@@ -18,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
 
         public override IEnumerable<MaterialType> MaterialTypes
         {
-            get { yield return MaterialType.Metal; }
+            get { yield return MaterialType.MetalWeb; }
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                yield return MaterialType.OddSize;
+                yield return MaterialType.OddSizeLumber;
             }
         }
         /// <summary>

@@ -16,7 +16,7 @@ public sealed class OddSizeHandle : PredefinedUserMaterialHandle<OddSize>, IOddS
     /// <summary>
     /// Identifies the type of material that an instance is capable of maintaining.
     /// </summary>
-    public static MaterialType Type => MaterialType.OddSize;
+    public static MaterialType Type => MaterialType.OddSizeLumber;
 
 
     #region IOddSize

@@ -116,7 +116,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       get
       {
-        if (_costingMethod != CostingMethod.VariableLengthStock)
+        if (_costingMethod != CostingMethod.StockLength)
           return new LengthCostCollection(); //empty
 
         if (_lengthCostCollection == null)
@@ -215,7 +215,7 @@ namespace LormeNix.Materials.ModelAccess
       _isUsedForCosting = _pc.IsUsedForCosting;
       _isStocked = _pc.IsStocked;
 
-      if (_costingMethod == CostingMethod.VariableLengthStock)
+      if (_costingMethod == CostingMethod.StockLength)
       {
         _lengthCostCollection = new LengthCostCollection(productLengthCosts);
       }
@@ -366,7 +366,7 @@ namespace LormeNix.Materials.ModelAccess
     public LengthCostHandle FindPrecutStockLength(float stockLength)
     {
       // Matches only stocked lengths whose usage includes the PreCut flag.
-      return LengthCostCollection.FirstOrDefault(c => c.Usage.HasFlag(StockLengthUsageTypes.PreCut) && c.IsStocked && SameLength(c.StockLength, stockLength));
+      return LengthCostCollection.FirstOrDefault(c => c.Usage.HasFlag(StockLengthUsageTypes.Precut) && c.IsStocked && SameLength(c.StockLength, stockLength));
     }
 
     public LengthCostHandle FindOverLengthCost()
@@ -382,7 +382,7 @@ namespace LormeNix.Materials.ModelAccess
     public void InitializeLengths(int startLength, int endLength, int incrementLength, CostingUnitBaseType defaultBasedUnitType)
     {
       // Lengths apply only to variable-length stock; other costing methods are left untouched.
-      if (CostingMethod != CostingMethod.VariableLengthStock)
+      if (CostingMethod != CostingMethod.StockLength)
         return;
 
       LengthCostCollection.InitializeLengths(startLength, endLength, incrementLength, defaultBasedUnitType);

@@ -164,7 +164,7 @@ namespace LormeNix.Materials.ModelAccess
 		{
 			ApplicationID = Guid.Empty;
 			// A blank rule defaults to percentage wastage with a value of 0.
-			WastageType = WastageTypeEnum.Percentage;
+			WastageType = WastageTypeEnum.Percent;
 			WastageValue = 0;
 			IsObsolete = false;
 			MaterialCategoryID = Guid.Empty;

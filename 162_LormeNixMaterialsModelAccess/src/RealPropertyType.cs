@@ -48,6 +48,11 @@ namespace LormeNix.Materials.ModelAccess
     {
     }
 
+    protected RealPropertyType(int externalUnits)
+    {
+      _externalUnits = externalUnits;
+    }
+
 
     private int _externalUnits;
 

@@ -171,7 +171,7 @@ namespace LormeNix.Materials.ModelAccess
         public override IEnumerable<MaterialType> MaterialTypes
         {
             // This category covers exactly one material type.
-            get { yield return MaterialType.RolledStripBracing_1_0; }
+            get { yield return MaterialType.RolledStripBracing; }
         }
 
         public override bool ShowAliasColumn

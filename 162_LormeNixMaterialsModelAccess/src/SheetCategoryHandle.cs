@@ -219,7 +219,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                yield return MaterialType.Sheet;
+                yield return MaterialType.SheetMaterial;
             }
         }
 

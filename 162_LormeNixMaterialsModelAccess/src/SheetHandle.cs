@@ -34,7 +34,7 @@ namespace LormeNix.Materials.ModelAccess
             _series = sheet.Series;
         }
 
-        public override MaterialType MaterialType => MaterialType.Sheet;
+        public override MaterialType MaterialType => MaterialType.SheetMaterial;
 
         public Guid ManufacturerId => _manufacturerId;
 

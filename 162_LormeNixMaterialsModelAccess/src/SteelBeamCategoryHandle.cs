@@ -34,7 +34,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                yield return MaterialType.SteelBeam;
+                yield return MaterialType.Steel;
             }
         }
 
@@ -67,7 +67,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
         {
-            return new[]
+            return new MaterialPropertyType[]
                 {
                     PredefinedPropertyType.ActualWidthSmall,
                     PredefinedPropertyType.ActualDepthSmall,

@@ -45,7 +45,7 @@ namespace LormeNix.Materials.ModelAccess
 
         public override MaterialType MaterialType
         {
-            get => MaterialType.SteelBeam;
+            get => MaterialType.Steel;
         }
 
         public Guid ManufacturerId => _manufacturerId;
@@ -77,8 +77,8 @@ namespace LormeNix.Materials.ModelAccess
         /// Round and square hollow sections always count. A rectangular hollow section counts only
         /// when it has a positive outside diameter.
         /// </summary>
-        public bool IsCircularSteel => SteelShape == SteelShapeType.Circle_CS || SteelShape == SteelShapeType.Square_HSS ||
-                                       (SteelShape == SteelShapeType.Rectangle_HSS && OutsideDiameter > 0);
+        public bool IsCircularSteel => SteelShape == SteelShapeType.CHSShape || SteelShape == SteelShapeType.SHSShape ||
+                                       (SteelShape == SteelShapeType.RHSShape && OutsideDiameter > 0);
 
         public float MassPerLength => _massPerLength;
 

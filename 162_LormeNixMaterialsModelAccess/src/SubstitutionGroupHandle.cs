@@ -84,7 +84,7 @@ namespace LormeNix.Materials.ModelAccess
             _provider = provider;
             var substitutionGroup = _provider.SubstitutionGroup;
             _id = substitutionGroup.Id;
-            _category = substitutionGroup.Category;
+            _category = substitutionGroup.SubstitutionCategory;
             _isCheckStock = substitutionGroup.IsCheckStock;
         }
 

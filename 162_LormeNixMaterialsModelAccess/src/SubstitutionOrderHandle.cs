@@ -68,7 +68,7 @@ namespace LormeNix.Materials.ModelAccess
 			SubstitutionOrder substitutionOrder = _provider.SubstitutionOrder;
 
 			_id = substitutionOrder.Id;
-			_rule = substitutionOrder.Rule;
+			_rule = substitutionOrder.SubstitutionRule;
 			_order = substitutionOrder.Order;
 			_isActive = substitutionOrder.IsActive;
 		}

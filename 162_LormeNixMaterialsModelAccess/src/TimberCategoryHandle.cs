@@ -335,7 +335,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       get
       {
-        yield return MaterialType.Timber;
+        yield return MaterialType.DimensionalLumber;
       }
     }
 
@@ -371,7 +371,7 @@ namespace LormeNix.Materials.ModelAccess
     /// </summary>
     public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
     {
-      return new[]
+      return new MaterialPropertyType[]
       {
         PredefinedPropertyType.ActualWidthSmall,
         PredefinedPropertyType.ActualDepthSmall,

@@ -163,7 +163,7 @@ public sealed class TimberHandle : TypedMaterialHandle<Timber>, ILumber, ICloneM
     /// Exposed as Lumber rather than a timber type; lists and filters keyed on MaterialType group
     /// this handle with other lumber.
     /// </summary>
-    public override MaterialType MaterialType => Common.MaterialType.Lumber;
+    public override MaterialType MaterialType => Common.MaterialType.DimensionalLumber;
 
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
+using MaterialRegionType = LormeNix.Infrastructure.Entity.RegionType;
 
 namespace LormeNix.Materials.ModelAccess
 {
@@ -51,7 +52,7 @@ namespace LormeNix.Materials.ModelAccess
         public override IEnumerable<MaterialPropertyType> GetDisplayPropertyTypes(PropertyTypeCollection propertyTypes)
         {
             // These three columns match the three property filters offered below.
-            return new[]
+            return new MaterialPropertyType[]
             {
                 PredefinedPropertyType.TrussAndRafterTiedownGroup,
                 PredefinedPropertyType.Manufacturer,

@@ -63,7 +63,7 @@ public sealed class TrussAndRafterTiedownHandle : TypedMaterialHandle<TrussAndRa
     /// <summary>
     /// Reported under the TDD material type, which lists and filters use to group tiedowns.
     /// </summary>
-    public override MaterialType MaterialType => Common.MaterialType.TDD;
+    public override MaterialType MaterialType => Common.MaterialType.TrussAndRafterTiedown;
 
     public Guid ManufacturerId
     {

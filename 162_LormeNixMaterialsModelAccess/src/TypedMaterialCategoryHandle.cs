@@ -28,6 +28,11 @@ namespace LormeNix.Materials.ModelAccess
 
 		#endregion Private Properties
 
+		protected TypedMaterialCategoryHandle(ITypedMaterialCategoryProvider<T> materialCategoryProvider)
+			: base(materialCategoryProvider)
+		{
+		}
+
 		#region Public Properties
 
 		public override Boolean IsPredefined

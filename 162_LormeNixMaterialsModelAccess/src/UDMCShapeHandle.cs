@@ -35,7 +35,7 @@ namespace LormeNix.Materials.ModelAccess
 
         public static MaterialType Type
         {
-            get { return MaterialType.UDMCShape; }
+            get { return MaterialType.CShapeUDM; }
         }
 
         public override MaterialType MaterialType
@@ -233,7 +233,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         /// <param name="key">The unique key for this material.</param>
         public UDMCShapeHandle(MaterialKey key)
-            : base(key, MaterialType.UDMCShape)
+            : base(key, MaterialType.CShapeUDM)
         {
             // Only the property table is built here; every shape field keeps its declared default
             // (zeros and empty strings, null for Condition and Size).

@@ -34,7 +34,7 @@ namespace LormeNix.Materials.ModelAccess
 		{
 			get
 			{
-				yield return MaterialType.UDMFastener;
+				yield return MaterialType.FastenerUDM;
 			}
 		}
 		public override ShapeItem ShapeItem

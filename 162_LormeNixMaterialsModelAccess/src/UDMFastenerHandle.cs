@@ -35,7 +35,7 @@ namespace LormeNix.Materials.ModelAccess
 
         public static MaterialType Type
         {
-            get { return MaterialType.UDMFastener; }
+            get { return MaterialType.FastenerUDM; }
         }
 
         public override MaterialType MaterialType
@@ -108,7 +108,7 @@ namespace LormeNix.Materials.ModelAccess
             {
                 // The type is always Unknown for user-defined fasteners, which makes
                 // FastenerTypeName the same for every instance.
-                return FastenerType.Unknown;
+                return FastenerType.Undefined;
             }
         }
 
@@ -145,7 +145,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         /// <param name="key">The unique key for this material.</param>
         public UDMFastenerHandle(MaterialKey key)
-            : base(key, MaterialType.UDMFastener)
+            : base(key, MaterialType.FastenerUDM)
         {
             // Explicit zeros match the field initializers; a new unstored fastener starts with all
             // measures at zero.

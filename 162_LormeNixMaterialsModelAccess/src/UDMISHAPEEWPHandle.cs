@@ -3,7 +3,6 @@ using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess.Interface;
 using System;
 using System.Collections.Generic;
-using PredefinedPropertyType = LormeNix.EntityType.BusinessManagers.MaterialPropertyBusinessManager.PropertyTypeIds;
 
 namespace LormeNix.Materials.ModelAccess
 {
@@ -21,7 +20,7 @@ namespace LormeNix.Materials.ModelAccess
         #endregion Private Data
 
         #region Static
-        public static MaterialType Type => MaterialType.UDMIShapeEWP;
+        public static MaterialType Type => MaterialType.IShapeEWPUDM;
         #endregion Static
 
         #region IMaterialHandle Implementation
@@ -80,7 +79,7 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public UDMIShapeEWPHandle(MaterialKey key, IEnumerable<DesignDataHandle> designData = null)
-            : base(key, MaterialType.UDMIShapeEWP)
+            : base(key, MaterialType.IShapeEWPUDM)
         {
             // Passing null leaves the collection to be built lazily from the provider, and on a
             // new record that provider is null.

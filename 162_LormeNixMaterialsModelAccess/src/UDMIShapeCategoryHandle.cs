@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
+using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Materials.ModelAccess
 {

@@ -14,7 +14,7 @@ namespace LormeNix.Materials.ModelAccess
     {
         public static MaterialType Type
         {
-            get { return MaterialType.UDMIShapeND; }
+            get { return MaterialType.IShapeUDM; }
         }
         public override MaterialType MaterialType
         {

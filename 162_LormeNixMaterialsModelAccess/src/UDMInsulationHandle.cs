@@ -3,7 +3,6 @@ using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess.Interface;
 using System;
 using System.Collections.Generic;
-using PredefinedPropertyType = LormeNix.EntityType.BusinessManagers.MaterialPropertyBusinessManager.PropertyTypeIds;
 
 namespace LormeNix.Materials.ModelAccess
 {
@@ -27,7 +26,7 @@ namespace LormeNix.Materials.ModelAccess
         #endregion Private Data
 
         #region Static
-        public static MaterialType Type => MaterialType.UDMInsulation;
+        public static MaterialType Type => MaterialType.InsulationUDM;
         #endregion Static
 
         #region IMaterialHandle Implementation
@@ -106,7 +105,7 @@ namespace LormeNix.Materials.ModelAccess
         /// A new record with no provider starts with every dimension at zero.
         /// </summary>
         public UDMInsulationHandle(MaterialKey key)
-            : base(key, MaterialType.UDMInsulation)
+            : base(key, MaterialType.InsulationUDM)
         {
             _coverage = 0;
             _length = 0;

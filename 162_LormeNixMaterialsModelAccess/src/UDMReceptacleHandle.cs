@@ -89,7 +89,7 @@ namespace LormeNix.Materials.ModelAccess
         #endregion
 
         #region Properties
-        public static MaterialType Type => MaterialType.UserDefinedReceptacle;
+        public static MaterialType Type => MaterialType.ReceptacleUDM;
         public override MaterialType MaterialType => Type;
         public ReceptacleShapeEnum Shape
         {

@@ -57,6 +57,16 @@ namespace LormeNix.Materials.ModelAccess
             get { return true; }
         }
 
+        public override System.Collections.Generic.IEnumerable<MaterialType> MaterialTypes
+        {
+            get
+            {
+                yield return UDMRectangularNDHandle.Type;
+                yield return UDMRectangularEWPHandle.Type;
+                yield return UDMRectangularTimberHandle.Type;
+            }
+        }
+
         /// <summary>
         /// Assumes every member of the collection is a rectangular handle; any other item throws on
         /// enumeration.

@@ -17,9 +17,9 @@ namespace LormeNix.Materials.ModelAccess
     /// </summary>
     public sealed class UDMRectangularEWPHandle : UDMRectangularHandle, IUserDefinedRectangularEWP, IDesignMaterialHandle, IDesignUsageMaterialHandle
     {
-        public static MaterialType Type => MaterialType.UserDefinedRectangularEWP;
+        public static MaterialType Type => MaterialType.RectangularEWPUDM;
 
-        private DesignUsageTypes _designUsage = DesignUsageTypes.One;
+        private DesignUsageTypes _designUsage = DesignUsageTypes.SingleMember;
         private string _series = string.Empty;
         private DesignDataCollection _designDataCollection = null;
 
@@ -107,7 +107,7 @@ namespace LormeNix.Materials.ModelAccess
             // Runs first so the base fields are reset before the EWP fields, matching the order
             // used by Set.
             InitializeRectangular();
-            DesignUsage = DesignUsageTypes.One;
+            DesignUsage = DesignUsageTypes.SingleMember;
             Series = string.Empty;
         }
 

@@ -18,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
         /// <value>The type.</value>
         public static MaterialType Type
         {
-            get { return MaterialType.UserDefinedRectangularND; }
+            get { return MaterialType.RectangularUDM; }
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public UDMRectangularNDHandle(MaterialKey key)
-            : base(key, MaterialType.UserDefinedRectangularND)
+            : base(key, MaterialType.RectangularUDM)
         {
             // A new material starts at zero here, and the setters' fallback to the actual size
             // does not apply. The zeros stay until a setter or Set runs.

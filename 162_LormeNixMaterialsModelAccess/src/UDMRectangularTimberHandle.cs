@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Sync;
 using LormeNix.Materials.Model;
-using LormeNix.Materials.ModelAccess.Collections;
 using LormeNix.Materials.ModelAccess.Interface;
 
 namespace LormeNix.Materials.ModelAccess
@@ -19,7 +18,7 @@ namespace LormeNix.Materials.ModelAccess
         /// <value>The type.</value>
         public static MaterialType Type
         {
-            get { return MaterialType.UserDefinedRectangularTimber; }
+            get { return MaterialType.DimensionalLumberUDM; }
         }
 
         /// <summary>
@@ -62,7 +61,7 @@ namespace LormeNix.Materials.ModelAccess
             }
         }
 
-        private DesignUsageTypes _designUsage = DesignUsageTypes.Local;
+        private DesignUsageTypes _designUsage = DesignUsageTypes.Truss;
 
         public DesignUsageTypes DesignUsage
         {
@@ -235,7 +234,7 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public UDMRectangularTimberHandle(MaterialKey key, IEnumerable<DesignDataHandle> designData = null)
-            : base(key, MaterialType.UserDefinedRectangularTimber)
+            : base(key, MaterialType.DimensionalLumberUDM)
         {
             // When no design data is passed, the collection stays null until DesignDataCollection
             // is first read.
@@ -321,7 +320,7 @@ namespace LormeNix.Materials.ModelAccess
             InitializeRectangular();
 
             DesignDepth = 0;
-            DesignUsage = DesignUsageTypes.Local;
+            DesignUsage = DesignUsageTypes.Truss;
             DesignWidth = 0;
             NominalDepth = 0;
             NominalWidth = 0;

@@ -33,7 +33,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       get
       {
-        yield return MaterialType.Sheet;
+        yield return MaterialType.SheetUDM;
       }
     }
 

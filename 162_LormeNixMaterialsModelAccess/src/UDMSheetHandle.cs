@@ -29,7 +29,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                return MaterialType.StructuralUserDefinedSheet;
+                return MaterialType.SheetUDM;
             }
         }
 
@@ -280,14 +280,14 @@ namespace LormeNix.Materials.ModelAccess
         /// Create a new user-defined sheet material
         /// </summary>
         public UDMSheetHandle(MaterialKey key)
-            : base(key, MaterialType.StructuralUserDefinedSheet)
+            : base(key, MaterialType.SheetUDM)
         {
             // These defaults match what Initialize sets. A new handle starts with an empty grade,
             // an Unknown product type and zero sizes, so Area is 0 until both Length and Width are
             // set.
             _grade = string.Empty;
             _length = 0.0f;
-            _productType = SheetProductType.Unknown;
+            _productType = SheetProductType.None;
             _thickness = 0.0f;
             _massPerArea = 0.0f;
             _width = 0.0f;
@@ -371,7 +371,7 @@ namespace LormeNix.Materials.ModelAccess
             // rolled-back new material would differ from a freshly created one.
             Grade = string.Empty;
             Length = 0.0f;
-            ProductType = SheetProductType.Unknown;
+            ProductType = SheetProductType.None;
             Thickness = 0.0f;
             MassPerArea = 0.0f;
             Width = 0.0f;

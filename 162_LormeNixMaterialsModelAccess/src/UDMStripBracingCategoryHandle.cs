@@ -27,7 +27,7 @@ namespace LormeNix.Materials.ModelAccess
         /// </summary>
         public override IEnumerable<MaterialType> MaterialTypes
         {
-            get { yield return MaterialType.UserDefinedStripBracing; }
+            get { yield return MaterialType.StripUDM; }
         }
 
         public override ShapeItem ShapeItem

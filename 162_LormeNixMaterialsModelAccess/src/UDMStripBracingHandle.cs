@@ -30,7 +30,7 @@ namespace LormeNix.Materials.ModelAccess
         {
             get
             {
-                return MaterialType.StructuralUserDefinedStrip;
+                return MaterialType.StripUDM;
             }
         }
 
@@ -216,7 +216,7 @@ namespace LormeNix.Materials.ModelAccess
         /// Create a new strip bracing material
         /// </summary>
         public UDMStripBracingHandle(MaterialKey key)
-            : base(key, MaterialType.StructuralUserDefinedStrip)
+            : base(key, MaterialType.StripUDM)
         {
             // Same defaults as Initialize, so rolling back an unsaved strip matches a new one.
             _grade = string.Empty;

@@ -23,7 +23,7 @@ namespace LormeNix.Materials.ModelAccess
     {
       get
       {
-        return MaterialType.UdmtUvd;
+        return MaterialType.TShapeUDM;
       }
     }
 

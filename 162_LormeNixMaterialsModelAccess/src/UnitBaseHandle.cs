@@ -23,16 +23,16 @@ namespace LormeNix.Materials.ModelAccess
 		static UnitBaseHandle()
 		{
 			None = new UnitBaseHandle(CostingUnitBaseType.None, "CostingBasedUnitsEnum_None", MeasurementType.Unknown, string.Empty);
-			Nominal_Volume = new UnitBaseHandle(CostingUnitBaseType.Nominal_Volume, "CostingBasedUnitsEnum_Nominal_Volume", MeasurementType.Millimeter, "Large");
-			Actual_Volume = new UnitBaseHandle(CostingUnitBaseType.Actual_Volume, "CostingBasedUnitsEnum_Actual_Volume", MeasurementType.Millimeter, "Large");
+			Nominal_Volume = new UnitBaseHandle(CostingUnitBaseType.Nominal_Volume, "CostingBasedUnitsEnum_Nominal_Volume", MeasurementType.Volume, "Large");
+			Actual_Volume = new UnitBaseHandle(CostingUnitBaseType.Actual_Volume, "CostingBasedUnitsEnum_Actual_Volume", MeasurementType.Volume, "Large");
 			Piece = new UnitBaseHandle(CostingUnitBaseType.Piece, "CostingBasedUnitsEnum_Piece", MeasurementType.Unknown, string.Empty);
-			Length = new UnitBaseHandle(CostingUnitBaseType.Length, "CostingBasedUnitsEnum_Length", MeasurementType.Liner, "Large");
+			Length = new UnitBaseHandle(CostingUnitBaseType.Length, "CostingBasedUnitsEnum_Length", MeasurementType.Length, "Large");
 			Box = new UnitBaseHandle(CostingUnitBaseType.Box, "CostingBasedUnitsEnum_Box", MeasurementType.Unknown, string.Empty);
-			Weight = new UnitBaseHandle(CostingUnitBaseType.Weight, "CostingBasedUnitsEnum_Weight", MeasurementType.Weight, "Large");
+			Weight = new UnitBaseHandle(CostingUnitBaseType.Weight, "CostingBasedUnitsEnum_Weight", MeasurementType.Mass, "Large");
 			// AreaSmall and AreaLarge share the Area type and resource name, so only their
 			// external unit size tells them apart.
-			AreaSmall = new UnitBaseHandle(CostingUnitBaseType.Area, "CostingBasedUnitsEnum_Area", MeasurementType.Square, "Large");
-			AreaLarge = new UnitBaseHandle(CostingUnitBaseType.Area, "CostingBasedUnitsEnum_Area", MeasurementType.Square, "Medium");
+			AreaSmall = new UnitBaseHandle(CostingUnitBaseType.Area, "CostingBasedUnitsEnum_Area", MeasurementType.Area, "Large");
+			AreaLarge = new UnitBaseHandle(CostingUnitBaseType.Area, "CostingBasedUnitsEnum_Area", MeasurementType.Area, "Medium");
 		}
 
 		private readonly CostingUnitBaseType _type;

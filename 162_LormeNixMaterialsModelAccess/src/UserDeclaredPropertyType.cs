@@ -70,9 +70,9 @@ namespace LormeNix.Materials.ModelAccess
             {
                 switch (_propertyType.DataType)
                 {
-                    case DataTypeEnum.Float:
+                    case DataTypeEnum.Numeric:
                         return TypeEnum.Real;
-                    case DataTypeEnum.String:
+                    case DataTypeEnum.Text:
                         return TypeEnum.String;
                     case DataTypeEnum.Enum:
                         return TypeEnum.Enum;

@@ -17,7 +17,7 @@ namespace LormeNix.Materials.ModelAccess
 
 		public override IEnumerable<MaterialType> MaterialTypes
 		{
-			get { yield return MaterialType.WallBracingLumber; }
+			get { yield return MaterialType.WallBracing; }
 		}
 
 		public override bool ShowAliasColumn

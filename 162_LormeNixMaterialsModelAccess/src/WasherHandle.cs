@@ -49,7 +49,7 @@ namespace LormeNix.Materials.ModelAccess
       // The cast throws unless the provider's fastener is a Washer, so this handle must only be
       // built for washer providers.
       Washer washer = (Washer)materialProvider.TypedMaterial;
-      _insideDiameter = washer.InsideDiameter;
+      _insideDiameter = washer.Diameter;
       _washerShape = washer.WasherShape;
     }
 

@@ -74,5 +74,22 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("mm")]
         [ConversionFactor(1000)]
         MillimeterDecimal,
+        // Thickness units of rolls (part 162): thousandths and ten-thousandths of an inch, a
+        // percentage of the metre, and the gauge forms shown in inches.
+        [UnitSymbol("mil")]
+        [ConversionFactor(39370.07874015748)]
+        Mil,
+        [UnitSymbol("tenth-mil")]
+        [ConversionFactor(393700.7874015748)]
+        TenThousandthsInch,
+        [UnitSymbol("%")]
+        [ConversionFactor(100)]
+        Percent,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        Special,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        Numband,
     }
 }

@@ -85,6 +85,12 @@ namespace LormeNix.Foundation.Units
         Frequency,
 
         [MeasurementUnit(typeof(TimeMeasurementUnit))]
-        Time
+        Time,
+
+        /// <summary>
+        /// A quantity with no unit (pieces, boxes): its values are shown as they are.
+        /// </summary>
+        [MeasurementUnit(typeof(UnitlessMeasurementUnit))]
+        Unknown = -1
     }
 }

@@ -9,6 +9,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         None,
         UseForCosting,
         UseOverLength,
-        UseRandomLength
+        UseRandomLength,
+        MaterialLength
     }
 }

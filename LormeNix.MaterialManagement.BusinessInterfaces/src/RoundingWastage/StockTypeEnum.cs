@@ -8,6 +8,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
     {
         Actual,
         RoundUpIncrement,
-        RoundUpStock
+        RoundUpStock,
+        Percentage
     }
 }

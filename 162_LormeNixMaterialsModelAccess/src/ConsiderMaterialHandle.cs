@@ -1,0 +1,68 @@
+using System;
+using LormeNix.Materials.Common;
+
+namespace LormeNix.Materials.ModelAccess
+{
+    /// <summary>
+    /// One material of a consider list (the materials a design may pick from), with the sizes the
+    /// list is ordered and stepped by. Kinds without a size leave them null.
+    /// </summary>
+    public abstract class ConsiderMaterialHandle
+    {
+        private readonly Guid _considerListId;
+        private readonly MaterialHandle _material;
+
+        public Guid ConsiderListId => _considerListId;
+
+        public MaterialHandle Material => _material;
+
+        public MaterialKey Key => _material.Key;
+
+        public Guid Id => _material.Id;
+
+        public string Name => _material.Name;
+
+        public virtual float? ActualWidth => null;
+        public virtual float? ActualDepth => null;
+        public virtual float? NominalWidth => null;
+        public virtual float? NominalDepth => null;
+
+        /// <summary>
+        /// The sizes the list compares materials by when stepping to a larger or smaller one.
+        /// </summary>
+        public virtual float? ComparisonWidth => null;
+        public virtual float? ComparisonDepth => null;
+        public virtual float? MaxLength => null;
+        public virtual string Species => string.Empty;
+        public virtual string Grade => string.Empty;
+        public virtual string Condition => string.Empty;
+        public virtual string Treatment => string.Empty;
+        public virtual string DesignUsage => string.Empty;
+
+        protected ConsiderMaterialHandle(Guid considerListId, MaterialHandle material)
+        {
+            _considerListId = considerListId;
+            _material = material ?? throw new ArgumentNullException(nameof(material));
+        }
+
+        public override bool Equals(object obj) =>
+            obj is ConsiderMaterialHandle other && other._considerListId == _considerListId && other._material.Key == _material.Key;
+
+        public override int GetHashCode() => _considerListId.GetHashCode() ^ _material.Id.GetHashCode();
+
+        public override string ToString() => Name;
+    }
+
+    /// <summary>
+    /// A consider-list entry over a material handle of type T.
+    /// </summary>
+    public class ConsiderMaterialHandle<T> : ConsiderMaterialHandle where T : MaterialHandle
+    {
+        public new T Material => (T)base.Material;
+
+        public ConsiderMaterialHandle(Guid considerListId, T material)
+            : base(considerListId, material)
+        {
+        }
+    }
+}
