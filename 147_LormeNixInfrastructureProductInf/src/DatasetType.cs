@@ -108,6 +108,8 @@ namespace LormeNix.Infrastructure.ProductInfo
 
 		AU = 32,
 		AUDevEnv = 33,
+		///<summary>The Challenger repository</summary>
+		Challenger = 34,
 
 		#endregion Australia
 

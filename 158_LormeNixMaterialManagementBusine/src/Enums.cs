@@ -46,7 +46,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     public enum SubstitutionSchemeCategory { BeamPost, TrussSystems, Sheathing, JoistSystems, WallSystems, UserdefinedApplicationCategory, None, All }
 
     /// <summary>
-    /// NONE is -1, below MATTYPE_ALL at 0. MATTYPE_MAX is 99, leaving 33-98 unused.
+    /// NONE is -1, below MATTYPE_ALL at 0. MATTYPE_MAX is 99, leaving 54-98 unused.
     /// </summary>
     public enum MATERIAL_TYPE
     {
@@ -84,6 +84,28 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         MATTYPE_HOLDOWN = 30,
         MATTYPE_TRUSS_AND_RAFTER_TIEDOWN = 31,
         MATTYPE_ELIMINATOR = 32,
+        // The engineering material types of the costing and type tables (ConstantTable).
+        COLUMNS = 33,
+        EWP_BEAM = 34,
+        EWP_BOARDS = 35,
+        EWP_CHANNELS = 36,
+        LOAD_BEARING_WALL_FLOOR = 37,
+        JOISTS = 38,
+        PSL_BEAM = 39,
+        PLATES_PARTS = 40,
+        SHEAR_WALL_MEMBER = 41,
+        SND_TRUSS = 42,
+        STANDARD_MEMBER = 43,
+        STUD_MEMBER = 44,
+        TRAIN_TRUSS = 45,
+        TRUSS_MEMBER = 46,
+        VOLUME_BASED_MATERIAL = 47,
+        WALL_SHEATHING = 48,
+        USER_DEFINED = 49,
+        FASTENER = 50,
+        II_JOIST = 51,
+        METAL_PLAIN_STEEL_JOISTS = 52,
+        AFM = 53,
         MATTYPE_MAX = 99
 
     };

@@ -97,7 +97,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public FacilityPartCode(Guid id, Guid materialsId, FacilityPartCodeValue partCode,
                                 float stockLength, StockLengthUsageTypes lengthUsage, Guid? facilityId,
                                 System.Data.SqlTypes.SqlBinary timeStamp )
-            : this( id, materialsId, partCode, stockLength, lengthUsage, facilityId, timeStamp )
+            : this( id, materialsId, partCode, stockLength, (Usage)lengthUsage, facilityId, timeStamp )
         {
             
         }

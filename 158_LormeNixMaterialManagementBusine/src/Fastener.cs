@@ -1,17 +1,30 @@
 using System;
 using System.Data.SqlTypes;
-
+using LormeNix.Common;
 using LormeNix.Foundation.Utilities;
+using LormeNix.Foundation.UI.Converters;
+using LormeNix.MaterialManagement.BusinessInterfaces;
+using LormeNix.MaterialManagement.BusinessEntities.Materials;
 
 namespace LormeNix.MaterialManagement.BusinessEntities
 {
     /// <summary>
-    /// Base for all fastener kinds. Each subclass fixes FastenerType through its constructor, so
-    /// the enum always matches the concrete type.
+    /// Base for all fastener kinds, and the fastener of a kind that has no class of its own. Each
+    /// subclass fixes FastenerType through its constructor, so the enum always matches the
+    /// concrete type.
     /// </summary>
     [Serializable]
-    public abstract class Fastener : LormeNix.MaterialManagement.BusinessEntities.Materials.ProprietaryMaterial, LormeNix.MaterialManagement.BusinessInterfaces.IFastener
+	[IncludeInOutputGroup("material")]
+    public class Fastener : LormeNix.MaterialManagement.BusinessEntities.Materials.ProprietaryMaterial, LormeNix.MaterialManagement.BusinessInterfaces.IFastener
 	{
+        /// <summary>
+        /// Default, no parameter constructor used by the custom materials tool.
+        /// </summary>
+        public Fastener()
+            : base(Guid.Empty)
+        {
+        }
+
 		/// <summary>
 		/// Parameterless path used by subclass default constructors. Dimensions stay zero and only
 		/// the type is set.
@@ -20,7 +33,25 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 			_fastenerType = fastenerType;
         }
 
-		protected Fastener(Guid materialsId, 
+        /// <summary>
+        /// This constructor supports all possible properties defined on this entity.
+        /// </summary>
+        /// <param name="materialsId">Unique identifier of a material.</param>
+        /// <param name="materialCategoriesId">Unique identifier of the Material's category.</param>
+        /// <param name="name">Name of the material.</param>
+        /// <param name="description">Description of the material</param>
+        /// <param name="alias">Alias of this material</param>
+        /// <param name="imagesID">Unique identifier of the image for this material</param>
+        /// <param name="image">Image for this material</param>
+        /// <param name="fastenerType">The type of this fastener (Bolt, Nail... ect)</param>
+        /// <param name="diameter">The diameter of this fastener.</param>
+        /// <param name="length">The length of this fastener.</param>
+        /// <param name="extension">The extension of this fastener.</param>
+        /// <param name="manufacturersid">Material's manufacturer's ID.</param>
+        /// <param name="weight">The weight of this fastener.</param>
+        /// <param name="isObsolete">A Boolean flag that indicates whether this fastener is still in use or not.</param>
+        /// <param name="timestamp">Used to determine if an existing backup is still valid or not</param>
+		internal Fastener(Guid materialsId, 
 			Guid materialCategoriesId, 
 			string name, 
 			string description,
@@ -58,19 +89,38 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 			_weight = weight;
 		}
 
+        #region IMaterial Members
+
+        /// <summary>
+        /// Indicates the MaterialClassType of the shape
+        /// </summary>
+        [ExcludeFromOutput]
+        public override MaterialClassType MaterialClassType
+        {
+            // Every fastener reports the same class type, whatever its FastenerType is.
+            get { return MaterialClassType.Fastener; }
+        }
+
+        #endregion
+
 		#region IFastener Members
 
-		public LormeNix.MaterialManagement.BusinessInterfaces.FastenerTypesEnum FastenerType
+        /// <summary>
+        /// The type of this fastener.  For example, Nail, Bolt...
+        /// </summary>
+		public virtual LormeNix.MaterialManagement.BusinessInterfaces.FastenerTypesEnum FastenerType
         {
+            // FastenerTypeName reads the field directly, not this property, so an override here
+            // does not change the display name.
             get { return _fastenerType; }
         }
 
-		public float Diameter
+		public virtual float Diameter
         {
             get { return _diameter; }
         }
 
-		public float Length
+		public virtual float Length
         {
             get { return _length; }
         }
@@ -79,7 +129,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 		/// Left out of output because the manufacturer is already carried by the base material
 		/// data.
 		/// </summary>
-		[IncludeInOutput( false )]
+		[ExcludeFromOutput]
         public Guid ManufacturerId
         {
             get { return _manufacturerId; }
@@ -87,10 +137,18 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
 		public float Weight
 		{
+            // Unlike Diameter, Length and FastenerType, this is not virtual, so derived types
+            // cannot override it.
 			get { return _weight; }
 		}
 
 		#endregion
+
+        /// <summary>
+        /// The string representing the <see cref="FastenerType"/> of this fastener.
+        /// </summary>
+        [ExcludeFromOutput]
+        public string FastenerTypeName => EnumToDisplayConverter.ToDisplayString(_fastenerType);
 
 		#region Private members
 

@@ -3,6 +3,7 @@ using System.Data.SqlTypes;
 using LormeNix.MaterialManagement.BusinessEntities.Materials;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.Resources;
+using LormeNix.Materials.Common;
 
 namespace LormeNix.MaterialManagement.BusinessEntities
 {

@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlTypes;
 using System.Text.RegularExpressions;
 using LormeNix.Foundation.Units;
+using UnitFormatters = LormeNix.Foundation.Units.UnitFormatters;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ProductInfo;
 using LormeNix.MaterialManagement.BusinessInterfaces;

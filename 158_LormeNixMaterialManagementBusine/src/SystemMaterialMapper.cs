@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.MaterialManagement.BusinessEntities.Materials;
 
 namespace LormeNix.MaterialManagement.BusinessEntities
 {

@@ -10,7 +10,7 @@ using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Foundation.Utilities.Serialization;
 using LormeNix.Materials.Common;
-using MaterialDataSets;
+using static LormeNix.MaterialManagement.BusinessEntities.MaterialDataSets;
 using LormeNix.MaterialManagement.Resources;
 
 namespace LormeNix.MaterialManagement.BusinessEntities

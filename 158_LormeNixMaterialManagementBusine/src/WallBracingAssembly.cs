@@ -5,6 +5,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 
 using LormeNix.Infrastructure.Entity;
+using LormeNix.MaterialManagement.BusinessEntities.Materials;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 
 namespace LormeNix.MaterialManagement.BusinessEntities{

@@ -256,6 +256,8 @@ namespace LormeNix.EntityTypes
 		[NameTag("ETM_TiePlates")]
 		TiePlates		 = 420,
         [NameTag("ETM_EndPadding")]
-        EndPadding       = 421
+        EndPadding       = 421,
+        [NameTag("ETM_MainTruss")]
+        MainTruss        = 422
     }
 }

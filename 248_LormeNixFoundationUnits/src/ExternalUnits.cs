@@ -380,5 +380,17 @@ namespace LormeNix.Foundation.Units
         /// </summary>
         [ExternalUnit(MeasurementType.WeightPerVolume, "WeightPerVolumeExtra003")]
         WeightPerVolumeExtra003, // 159
+        /// <summary>
+        /// The trade units that material costs are given in: per thousand lineal feet, per
+        /// thousand board feet and per hundred square feet (of a sheet, or of any other area).
+        /// </summary>
+        [ExternalUnit(MeasurementType.PricePerLength, "PerThousandLinealFeet")]
+        PerThousandLinealFeet,
+        [ExternalUnit(MeasurementType.PricePerVolume, "PerThousandFeetBoardMeasure")]
+        PerThousandFeetBoardMeasure,
+        [ExternalUnit(MeasurementType.PricePerArea, "PerHundredSquareFeetImperial")]
+        PerHundredSquareFeetImperial,
+        [ExternalUnit(MeasurementType.PricePerArea, "PerHundredSquareFeetSheetApplied")]
+        PerHundredSquareFeetSheetApplied,
     }
 }

@@ -44,6 +44,12 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("$/ft²")]
         [ConversionFactor(92903.04)]
         CurrencyPerSquareFeet,
+        /// <summary>
+        /// The trade unit of sheets and panels: a hundred square feet, 100 * 92903.04 mm².
+        /// </summary>
+        [UnitSymbol("$/CSF")]
+        [ConversionFactor(9290304)]
+        CurrencyPerHundredSquareFeet,
 
         [UnitSymbol("$/mm²")]
         [ConversionFactor(1)]

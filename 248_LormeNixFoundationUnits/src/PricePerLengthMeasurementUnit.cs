@@ -56,5 +56,11 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("$/m")]
         [ConversionFactor(1000)]
         CurrencyPerMeter,
+        /// <summary>
+        /// The trade unit of lineal lumber: a thousand lineal feet, 304.8 * 1000 mm.
+        /// </summary>
+        [UnitSymbol("$/MLF")]
+        [ConversionFactor(304800)]
+        CurrencyPerThousandFeet,
     }
 }

@@ -112,6 +112,17 @@ namespace LormeNix.Foundation.Utilities
 			return copy;
 		}
 
+		/// <summary>
+		/// Adds a copy (<see cref="Clone"/>) of each item of the source to the target, in order.
+		/// </summary>
+		public static void CopyListElements<T>(System.Collections.Generic.IEnumerable<T> source, System.Collections.Generic.ICollection<T> target)
+		{
+			foreach (var item in source)
+			{
+				target.Add((T)Clone(item));
+			}
+		}
+
 		private static bool IsExcluded(FieldInfo field, Type[] excludedAttributes)
 		{
 			if (excludedAttributes != null)

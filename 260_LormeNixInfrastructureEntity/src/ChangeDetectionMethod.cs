@@ -12,6 +12,10 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// This will traverse the entire object graph looking for changes.
     /// </summary>
-    Deep
+    Deep,
+    /// <summary>
+    /// This will compare an entity's own values and those of the collections it holds directly.
+    /// </summary>
+    FlatData
   }
 }

@@ -9,6 +9,8 @@ namespace LormeNix.Infrastructure.Entity
 		Australia = 1,
 		NewZealand = 2,
 		BRAVERIA = 3,
-		EuroAfrica = 5
+		Europe = 4,
+		EuroAfrica = 5,
+		PacificRim = 6
 	}
 }

@@ -3,6 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// The outline of a user-defined receptacle.
     /// </summary>
+    [ApplicableToEnumTypeProperty]
     public enum ReceptacleShapeEnum
     {
         Rectangular,

@@ -6,7 +6,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// A member material that stands for a set of alternative lumbers; its design values are the
     /// weakest of theirs.
     /// </summary>
-    public interface IAlternateLumber : IMemberMaterial
+    public interface IAlternateLumber : IMemberMaterial, IHasSeries
     {
         IEnumerable<IMaterial> MaterialCollection();
     }

@@ -3,7 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// An I-shaped engineered wood product (I-joist).
     /// </summary>
-    public interface IIShapeEWP : IMemberMaterial
+    public interface IIShapeEWP : IMemberMaterial, IHasDesignDimensions
     {
     }
 }

@@ -10,10 +10,5 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Guid Id { get; }
 
         MaterialClassType MaterialClassType { get; }
-
-        /// <summary>
-        /// The material whose engineering properties this one shares (itself for a plain one).
-        /// </summary>
-        IMaterial BaseMaterial();
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace LormeNix.MaterialManagement.BusinessInterfaces
 {
     /// <summary>
@@ -5,5 +7,22 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IMemberMaterial : IMaterial
     {
+        float Width { get; }
+
+        float Depth { get; }
+
+        float NominalWidth { get; }
+
+        float NominalDepth { get; }
+
+        /// <summary>
+        /// The materials this one is derived from (an odd size from its lumber), or null.
+        /// </summary>
+        IList<IMaterial> ParentMaterials { get; }
+
+        /// <summary>
+        /// The material whose engineering properties this one shares (itself for a plain one).
+        /// </summary>
+        IMaterial BaseMaterial();
     }
 }

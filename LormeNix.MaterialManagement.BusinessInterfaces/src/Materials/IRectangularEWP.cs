@@ -3,7 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// A rectangular engineered wood product.
     /// </summary>
-    public interface IRectangularEWP : IMemberMaterial
+    public interface IRectangularEWP : IWoodMaterial
     {
     }
 }

@@ -3,7 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// A steel member material.
     /// </summary>
-    public interface ISteel : IMemberMaterial
+    public interface ISteel : IMaterial
     {
     }
 }

@@ -3,7 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// A steel header.
     /// </summary>
-    public interface ISteelHeader : IMemberMaterial
+    public interface ISteelHeader : IMaterial
     {
     }
 }

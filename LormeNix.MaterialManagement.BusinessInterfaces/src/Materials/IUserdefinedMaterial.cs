@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 
 namespace LormeNix.MaterialManagement.BusinessInterfaces
 {
@@ -7,6 +7,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IUserdefinedMaterial : IMaterial
     {
-        IEnumerable MaterialPropertyValues { get; }
+        IEnumerable<IMaterialPropertyValue> MaterialPropertyValues { get; }
     }
 }

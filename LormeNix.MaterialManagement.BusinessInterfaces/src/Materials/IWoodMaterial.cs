@@ -4,7 +4,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// A wood material: the codes that pick its lumber treatment factors, its size and what it is
     /// designed for.
     /// </summary>
-    public interface IWoodMaterial : IMaterial
+    public interface IWoodMaterial : IMemberMaterial, IMaterialProduct, IHasSeries, IHasDesignDimensions, IHasManufactureDimensions
     {
         string Treatment { get; }
 
@@ -12,9 +12,15 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
 
         string Species { get; }
 
-        float Width { get; }
+        string Size { get; }
 
-        float Depth { get; }
+        string Grade { get; }
+
+        float Density { get; }
+
+        float MaxLength { get; }
+
+        bool CanBeRotated { get; }
 
         DesignUsage DesignUsage { get; }
     }

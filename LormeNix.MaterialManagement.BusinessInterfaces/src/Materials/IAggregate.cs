@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// An aggregate of materials of a category.
+    /// </summary>
+    public interface IAggregate
+    {
+    }
+}

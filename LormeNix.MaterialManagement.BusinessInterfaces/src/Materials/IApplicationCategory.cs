@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A category of the applications materials are used for.
+    /// </summary>
+    public interface IApplicationCategory : ICategory
+    {
+        IApplicationCategory ParentApplicationCategory { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A shape cut out of, or making up, a section.
+    /// </summary>
+    public interface IBaseShape
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A bearing plate washer.
+    /// </summary>
+    public interface IBearingPlateWasher : IProprietaryMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A bottom plate packer.
+    /// </summary>
+    public interface IBottomPlatePacker : IProprietaryMaterial
+    {
+    }
+}

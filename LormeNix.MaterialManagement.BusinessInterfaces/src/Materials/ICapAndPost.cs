@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A cap or post connector.
+    /// </summary>
+    public interface ICapAndPost : IProprietaryMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A cinch nut.
+    /// </summary>
+    public interface ICinchNut : IProprietaryMaterial
+    {
+    }
+}

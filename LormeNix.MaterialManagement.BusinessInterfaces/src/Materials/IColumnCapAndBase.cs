@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A column cap or base.
+    /// </summary>
+    public interface IColumnCapAndBase : IProprietaryMaterial
+    {
+    }
+}

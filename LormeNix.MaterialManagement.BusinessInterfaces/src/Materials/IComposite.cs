@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material made of other materials.
+    /// </summary>
+    public interface IComposite : IMaterial
+    {
+    }
+}

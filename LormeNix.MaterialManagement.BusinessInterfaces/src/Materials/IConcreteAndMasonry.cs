@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A concrete or masonry connector.
+    /// </summary>
+    public interface IConcreteAndMasonry : IProprietaryMaterial
+    {
+    }
+}

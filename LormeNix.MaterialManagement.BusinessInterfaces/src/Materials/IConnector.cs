@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A connector assembly: a connector material with its fixings.
+    /// </summary>
+    public interface IConnector : IComposite
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A connector material placed in a connector assembly.
+    /// </summary>
+    public interface IConnectorPiece
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// An elliptical shape.
+    /// </summary>
+    public interface IEllipticalShape : IBaseShape
+    {
+    }
+}

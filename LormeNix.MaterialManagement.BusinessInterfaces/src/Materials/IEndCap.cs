@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// An end cap.
+    /// </summary>
+    public interface IEndCap : IProprietaryMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A general hardware item.
+    /// </summary>
+    public interface IGeneralHardware : IProprietaryMaterial
+    {
+    }
+}

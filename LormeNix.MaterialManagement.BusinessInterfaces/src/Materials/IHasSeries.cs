@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material that belongs to a series.
+    /// </summary>
+    public interface IHasSeries
+    {
+        string Series { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A holdown.
+    /// </summary>
+    public interface IHoldown : IProprietaryMaterial
+    {
+    }
+}

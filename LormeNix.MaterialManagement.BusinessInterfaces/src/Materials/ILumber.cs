@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A dimensional lumber.
+    /// </summary>
+    public interface ILumber : IWoodMaterial
+    {
+        string SpeciesLongName { get; }
+    }
+}

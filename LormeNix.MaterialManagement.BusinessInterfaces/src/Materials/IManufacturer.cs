@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A manufacturer of catalogue materials.
+    /// </summary>
+    public interface IManufacturer
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// The species of a member material.
+    /// </summary>
+    public interface IMaterialSpecies
+    {
+    }
+}

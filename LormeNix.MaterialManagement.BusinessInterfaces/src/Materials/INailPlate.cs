@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A nail plate.
+    /// </summary>
+    public interface INailPlate : IProprietaryMaterial
+    {
+    }
+}

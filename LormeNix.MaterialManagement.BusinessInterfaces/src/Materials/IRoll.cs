@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material sold by the roll.
+    /// </summary>
+    public interface IRoll : IProprietaryMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A shear panel.
+    /// </summary>
+    public interface IShearPanel : IProprietaryMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A truss stabilizer.
+    /// </summary>
+    public interface IStabilizer : IMaterial
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A strip or strap bracing.
+    /// </summary>
+    public interface IStrip : IProprietaryMaterial
+    {
+    }
+}

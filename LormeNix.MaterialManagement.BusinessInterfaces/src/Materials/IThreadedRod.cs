@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A threaded rod.
+    /// </summary>
+    public interface IThreadedRod : IProprietaryMaterial
+    {
+    }
+}

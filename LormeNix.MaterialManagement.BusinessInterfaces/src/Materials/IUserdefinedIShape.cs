@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A user-defined material of I section.
+    /// </summary>
+    public interface IUserdefinedIShape : IUserdefinedMaterial
+    {
+    }
+}

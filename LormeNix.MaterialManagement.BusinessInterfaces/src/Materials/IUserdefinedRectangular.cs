@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A user-defined material of rectangular section.
+    /// </summary>
+    public interface IUserdefinedRectangular : IUserdefinedMaterial
+    {
+    }
+}

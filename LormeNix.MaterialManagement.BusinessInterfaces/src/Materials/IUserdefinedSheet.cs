@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A user-defined sheet.
+    /// </summary>
+    public interface IUserdefinedSheet : IUserdefinedMaterial
+    {
+    }
+}

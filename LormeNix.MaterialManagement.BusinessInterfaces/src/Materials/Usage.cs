@@ -1,0 +1,14 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// How a stock length is used; the bits are those of the catalogue's StockLengthUsageTypes, which
+    /// a part code's stock length converts from.
+    /// </summary>
+    [System.Flags]
+    public enum Usage
+    {
+        None = 0x0,
+        Regular = 0x2,
+        TurboWeb = 0x4,
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
+{
+    /// <summary>
+    /// A cost wastage rule.
+    /// </summary>
+    public interface ICostWastageRule : IRoundingWastageRule
+    {
+    }
+}

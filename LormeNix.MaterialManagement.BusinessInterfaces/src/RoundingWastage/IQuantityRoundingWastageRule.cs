@@ -1,0 +1,9 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
+{
+    /// <summary>
+    /// A rounding and wastage rule for quantities.
+    /// </summary>
+    public interface IQuantityRoundingWastageRule : IRoundingWastageRule
+    {
+    }
+}
