@@ -9,12 +9,12 @@ namespace LormeNix.Reporting.SystemHelper
     {
         public delegate bool TryDeriveKey<TItem, TKey>(TItem item, out TKey key);
 
-        public static bool IsNullOrEmpty<T>(ICollection<T> collection)
+        public static bool IsNullOrEmpty<T>(this ICollection<T> collection)
         {
             return collection == null || collection.Count == 0;
         }
 
-        public static bool IsNullOrEmpty<T>(IEnumerable<T> collection)
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> collection)
         {
             return collection == null || !collection.Any();
         }
@@ -74,9 +74,15 @@ namespace LormeNix.Reporting.SystemHelper
             return result;
         }
 
-        public static ReadOnlyObservableCollection<T> LazyCreateReadOnlyObservableCollection<T>(ObservableCollection<T> source, ref ReadOnlyObservableCollection<T> readOnly)
+        public static ReadOnlyObservableCollection<T> LazyCreateReadOnlyObservableCollection<T>(this ObservableCollection<T> source, ref ReadOnlyObservableCollection<T> readOnly)
         {
             return readOnly ?? (readOnly = new ReadOnlyObservableCollection<T>(source));
+        }
+
+        /// <summary>The read-only view over the list, made on first use and kept in readOnly.</summary>
+        public static ReadOnlyCollection<T> LazyCreateReadOnlyCollection<T>(this IList<T> source, ref ReadOnlyCollection<T> readOnly)
+        {
+            return readOnly ?? (readOnly = new ReadOnlyCollection<T>(source));
         }
     }
 }

@@ -8,7 +8,7 @@ namespace LormeNix.Reporting.SystemHelper
     /// <summary>
     /// Paths of the program folder (where the suite's assemblies stand) and file-name rules.
     /// </summary>
-    public static class PathHelper
+    public static partial class PathHelper
     {
         private static readonly char[] _invalidFileNameChars = Path.GetInvalidFileNameChars().Union(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }).ToArray();
 

@@ -12,7 +12,7 @@ namespace LormeNix.Reporting.SystemHelper
     /// Reading and writing of the engine's XML: elements named by the callers, values parsed by
     /// the TryParse method handed in, and values written in the invariant culture.
     /// </summary>
-    public static class XmlHelper
+    public static partial class XmlHelper
     {
         public delegate bool TryParse<T>(string text, out T value);
 
@@ -48,16 +48,18 @@ namespace LormeNix.Reporting.SystemHelper
             return element != null && tryParse(element.InnerText, out value);
         }
 
-        /// <summary>Keeps the value as it was when the element is missing or does not parse.</summary>
-        public static void Deserialise<T>(XmlNode node, string name, TryParse<T> tryParse, ref T value)
+        /// <summary>Keeps the value as it was when the element is missing or does not parse; true when it was read.</summary>
+        public static bool Deserialise<T>(XmlNode node, string name, TryParse<T> tryParse, ref T value)
         {
-            if (Deserialise(node, name, tryParse, out T parsed))
-                value = parsed;
+            if (!Deserialise(node, name, tryParse, out T parsed))
+                return false;
+            value = parsed;
+            return true;
         }
 
-        public static void Deserialise(XmlNode node, string name, ref string value)
+        public static bool Deserialise(XmlNode node, string name, ref string value)
         {
-            Deserialise(node, name, TryParseString, ref value);
+            return Deserialise(node, name, TryParseString, ref value);
         }
 
         /// <summary>An empty element gives null; a value that does not parse answers false.</summary>

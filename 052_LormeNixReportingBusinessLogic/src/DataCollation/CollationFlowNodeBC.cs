@@ -205,7 +205,7 @@ namespace LormeNix.Reporting.BusinessLogic.DataCollation
 
 				// AnyAllowed means no ancestor decided the type, so the node keeps the type it
 				// already had.
-				if( foundContextType != DataContextType.AnyAllowed )
+				if( foundContextType != DataContextType.Error )
 					contextSensitiveNode.RequiredContextType = foundContextType;
 			}
 		}
@@ -221,17 +221,17 @@ namespace LormeNix.Reporting.BusinessLogic.DataCollation
 			if( childNode != null && childNode.AllowedContextTypes.Count > 1 )
 			{
 				// Find the current required context type
-				DataContextType parentContextType = DataContextType.AnyAllowed;
+				DataContextType parentContextType = DataContextType.Error;
 				for( ; parentNode != null; parentNode = parentNode.Parent )
 				{
 					parentContextType = GetRequiredContextType( parentNode );
-					if( parentContextType != DataContextType.AnyAllowed )
+					if( parentContextType != DataContextType.Error )
 						break;
 				}
 
 				// Make sure it is supported by the child node, if it's not supported by the child then use the first supported
 				// context type from the child
-				if( parentContextType != DataContextType.AnyAllowed )
+				if( parentContextType != DataContextType.Error )
 				{
 					List<DataContextType> allowedContextTypes = childNode.AllowedContextTypes;
 
@@ -242,7 +242,7 @@ namespace LormeNix.Reporting.BusinessLogic.DataCollation
 				}
 			}
 
-			return DataContextType.AnyAllowed;
+			return DataContextType.Error;
 		}
 
 		private static DataContextType GetRequiredContextType( CollationFlowNode node )
@@ -250,7 +250,7 @@ namespace LormeNix.Reporting.BusinessLogic.DataCollation
 			var contextSensitiveNode = node as ContextBasedNode;
 			if( contextSensitiveNode != null )
 				return contextSensitiveNode.RequiredContextType;
-			return DataContextType.AnyAllowed;
+			return DataContextType.Error;
 		}
 	}
 }

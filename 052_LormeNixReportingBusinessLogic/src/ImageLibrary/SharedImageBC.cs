@@ -228,7 +228,7 @@ namespace LormeNix.Reporting.BusinessLogic.ImageLibrary
 			{
 				// External files are stored as a path relative to the executing assembly's
 				// location and unescaped, so %20 is turned back into a space.
-				if (storedDataLocation == DataLocation.WindowsFileExternalToReports)
+				if (storedDataLocation == DataLocation.RelativePath)
 				{
 					imageFile = Uri.UnescapeDataString(
 						(new Uri(Assembly.GetExecutingAssembly().Location))
@@ -254,11 +254,11 @@ namespace LormeNix.Reporting.BusinessLogic.ImageLibrary
 			// ImagePath from disk each time.
 			switch (sharedImage.DataLocation)
 			{
-				case DataLocation.Database:
+				case DataLocation.EmbeddedImage:
 					MyDAC.GetImageBytes(sharedImage);
 					break;
-				case DataLocation.WindowsFileFromReportsRoot:
-				case DataLocation.WindowsFileExternalToReports:
+				case DataLocation.AbsolutePath:
+				case DataLocation.RelativePath:
 					sharedImage.ImageBytes = SharedImageHelper.LoadImageFromFile(sharedImage.ImagePath);
 					break;
 				default:

@@ -11,6 +11,12 @@ using System.Text;
 using LormeNix.Foundation.Validation;
 using LormeNix.Foundation.Validation.Rule;
 using LormeNix.Reporting.SystemHelper;
+using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
 using System.Globalization;
 using System.IO;
 
@@ -91,10 +97,10 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                     case TargetType.File:
                         return GetFileDisplayText(deliveryDefinition);
 
-                    case TargetType.Email:
+                    case TargetType.EmailBody:
                         return GetEmailDisplayText(deliveryDefinition, false);
 
-                    case TargetType.EmailAsAttachment:
+                    case TargetType.EmailAttach:
                         return GetEmailDisplayText(deliveryDefinition, true);
 
                     default:
@@ -157,12 +163,12 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
             string ext;
             // CSV and XML use the extension the user chose. Other types use the lower-case enum
-            // name, for example FileType.PDF gives "pdf".
-            if (deliveryDefinition.FileType == FileType.CSV)
+            // name, for example FileType.Pdf gives "pdf".
+            if (deliveryDefinition.FileType == FileType.Csv)
             {
                 ext = deliveryDefinition.FileExtension;
             }
-            else if (deliveryDefinition.FileType == FileType.XML)
+            else if (deliveryDefinition.FileType == FileType.Xml)
             {
                 ext = deliveryDefinition.XmlFileExtension;
             }
@@ -176,19 +182,19 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             {
                 switch (deliveryDefinition.FileNameType.Value)
                 {
-                    case FileNameType.None:
+                    case FileNameType.UseFileNameAsEntered:
                         formatString = "{0}.{1}";
                         break;
 
-                    case FileNameType.Counter:
+                    case FileNameType.AppendSequenceNumber:
                         formatString = "{0}[nnnn].{1}";
                         break;
 
-                    case FileNameType.Date:
+                    case FileNameType.AppendDate:
                         formatString = "{0}[yyyyMMdd].{1}";
                         break;
 
-                    case FileNameType.DateTime:
+                    case FileNameType.AppendDateAndTime:
                         formatString = "{0}[yyyyMMdd-HHmmss.ff].{1}";
                         break;
 
@@ -235,13 +241,13 @@ namespace LormeNix.Reporting.BusinessLogic.Output
         public static bool PromptsForPrinter(DeliveryDefinition deliveryDefinition)
         {
             return deliveryDefinition.TargetType == TargetType.Printer &&
-                deliveryDefinition.PrinterSelectionType == PrinterSelectionType.NamedLogicalPrinterSelectedAtRuntime;
+                deliveryDefinition.PrinterSelectionType == PrinterSelectionType.PromptUserForPrinter;
         }
 
         public static bool UsesLogicalPrinter(DeliveryDefinition deliveryDefinition)
         {
             return deliveryDefinition.TargetType == TargetType.Printer &&
-                deliveryDefinition.PrinterSelectionType == PrinterSelectionType.NamedLogicalPrinter;
+                deliveryDefinition.PrinterSelectionType == PrinterSelectionType.UseASpecificLogicalPrinter;
         }
 
         #region DeliveryDefn Comparisons, Inheritance and Copy operations
@@ -280,9 +286,9 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                     // first one stands for both. A null selection type throws here.
                     switch (definition1.PrinterSelectionType.Value)
                     {
-                        case PrinterSelectionType.Default:
+                        case PrinterSelectionType.UseTheWindowsDefaultPrinter:
                             break;
-                        case PrinterSelectionType.Named:
+                        case PrinterSelectionType.UseASpecificPrinter:
                             if (definition1.PrinterName != definition2.PrinterName ||
                                 definition1.PrinterSettings != definition2.PrinterSettings ||
                                 definition1.PrintPageFrom != definition2.PrintPageFrom ||
@@ -291,13 +297,13 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                                 return false;
                             }
                             break;
-                        case PrinterSelectionType.NamedLogicalPrinter:
+                        case PrinterSelectionType.UseASpecificLogicalPrinter:
                             if (definition1.OutputLogicalPrinterId != definition2.OutputLogicalPrinterId)
                             {
                                 return false;
                             }
                             break;
-                        case PrinterSelectionType.Matching:
+                        case PrinterSelectionType.AnyPrinterThatSupports:
                             if (definition1.PrinterRequireColour != definition2.PrinterRequireColour ||
                                 definition1.PrinterRequireDoubleSided != definition2.PrinterRequireDoubleSided ||
                                 definition1.PrinterRequirePageSizeId != definition2.PrinterRequirePageSizeId)
@@ -305,7 +311,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                                 return false;
                             }
                             break;
-                        case PrinterSelectionType.MatchingWildcard:
+                        case PrinterSelectionType.AnyPrinterThatMatches:
                             if (definition1.PrinterName != definition2.PrinterName)
                             {
                                 return false;
@@ -313,7 +319,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                             break;
                         // The printer is chosen at run time, so there is nothing stored to
                         // compare.
-                        case PrinterSelectionType.NamedLogicalPrinterSelectedAtRuntime:
+                        case PrinterSelectionType.PromptUserForPrinter:
                             break;
                     }
                     break;
@@ -321,7 +327,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                     return CompareFileTargets(definition1, definition2);
                 // An attachment target must match on its file settings, its body options and its
                 // addressing.
-                case TargetType.EmailAsAttachment:
+                case TargetType.EmailAttach:
                         if (!CompareFileTargets(definition1, definition2))
                         {
                             return false;
@@ -340,7 +346,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                         }
                     // Reaching here means every check passed, and the method returns true below.
                     break;
-                case TargetType.Email:
+                case TargetType.EmailBody:
                     return CompareEmailAddressing(definition1, definition2);
                 default:
                     // ETP and any other types match on target type alone.
@@ -362,7 +368,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                 throw new ArgumentNullException();
             }
 
-            if (reportDeliveryDefinition.TargetType == TargetType.TargetNotSet)
+            if (reportDeliveryDefinition.TargetType == TargetType.Inherit)
             {
                 reportDeliveryDefinition.FileExistsAction = schemeDeliveryDefinition.FileExistsAction;
                 reportDeliveryDefinition.FileName = schemeDeliveryDefinition.FileName;
@@ -495,7 +501,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
         {
             DeliveryFieldSet fieldsToResolve = DeliveryFieldSet.None;
 
-            if (deliveryDef.TargetType == TargetType.File || deliveryDef.TargetType == TargetType.EmailAsAttachment)
+            if (deliveryDef.TargetType == TargetType.File || deliveryDef.TargetType == TargetType.EmailAttach)
             {
                 if (HasSymbols(deliveryDef.FileName))
                 {
@@ -516,7 +522,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                 }
             }
 
-            if (deliveryDef.TargetType == TargetType.Email || deliveryDef.TargetType == TargetType.EmailAsAttachment)
+            if (deliveryDef.TargetType == TargetType.EmailBody || deliveryDef.TargetType == TargetType.EmailAttach)
             {
                 if (HasSymbols(deliveryDef.EmailTo))
                 {
@@ -525,7 +531,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
                 if (HasSymbols(deliveryDef.EmailSender))
                 {
-                    fieldsToResolve |= DeliveryFieldSet.EmailFrom;
+                    fieldsToResolve |= DeliveryFieldSet.EmailSender;
                 }
 
                 if (HasSymbols(deliveryDef.EmailCC))
@@ -535,7 +541,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
                 if (HasSymbols(deliveryDef.EmailReplyTo))
                 {
-                    fieldsToResolve |= DeliveryFieldSet.EmailReply;
+                    fieldsToResolve |= DeliveryFieldSet.EmailReplyTo;
                 }
 
                 if (HasSymbols(deliveryDef.EmailSubject))
@@ -548,9 +554,9 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                     fieldsToResolve |= DeliveryFieldSet.AdditionalAttachments;
                 }
 
-                if (deliveryDef.TargetType == TargetType.EmailAsAttachment && HasSymbols(deliveryDef.EmailMessageBody))
+                if (deliveryDef.TargetType == TargetType.EmailAttach && HasSymbols(deliveryDef.EmailMessageBody))
                 {
-                    fieldsToResolve |= DeliveryFieldSet.EmailBody;
+                    fieldsToResolve |= DeliveryFieldSet.EmailMessageBody;
                 }
             }
 
@@ -615,7 +621,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             {
                 brokenRules.AddRange(ValidateFileTarget(targetEntity, deliveryDefinition, errorTargetProperty));
             }
-            else if (deliveryDefinition.TargetType == TargetType.Email || deliveryDefinition.TargetType == TargetType.EmailAsAttachment)
+            else if (deliveryDefinition.TargetType == TargetType.EmailBody || deliveryDefinition.TargetType == TargetType.EmailAttach)
             {
                 brokenRules.AddRange(ValidateEmailTarget(targetEntity, deliveryDefinition, errorTargetProperty));
                 // Attachment targets do not run ValidateFileTarget. ValidateEmailTarget checks
@@ -643,25 +649,25 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             }
 
             // An attachment is not written to a folder, so no path is required for it.
-            if (deliveryDefinition.TargetType != TargetType.EmailAsAttachment && String.IsNullOrEmpty(deliveryDefinition.FilePath))
+            if (deliveryDefinition.TargetType != TargetType.EmailAttach && String.IsNullOrEmpty(deliveryDefinition.FilePath))
             {
                 string filePathTarget = useProvidedTarget ? errorTargetProperty : "FilePath";
                 brokenRules.Add(new BrokenRule(targetEntity, filePathTarget, "DeliveryDefinition_FilePath_RequiredField"));
             }
 
-            if (deliveryDefinition.FileType == FileType.CSV)
+            if (deliveryDefinition.FileType == FileType.Csv)
             {
                 brokenRules.AddRange(ValidateCsvTarget(targetEntity, deliveryDefinition, errorTargetProperty));
             }
-            else if (deliveryDefinition.FileType == FileType.XML)
+            else if (deliveryDefinition.FileType == FileType.Xml)
             {
                 brokenRules.AddRange(ValidateXmlTarget(targetEntity, deliveryDefinition, errorTargetProperty));
             }
-            else if (deliveryDefinition.FileType == FileType.HTML)
+            else if (deliveryDefinition.FileType == FileType.Html)
             {
                 // if the first instance options is set then check if the html lang instance option is set to 
                 // display multi-language instances as separate HTML pages or append to one HTML page
-                if (deliveryDefinition.FileExistsAction != null && deliveryDefinition.FileExistsAction == FileExistsAction.Append)
+                if (deliveryDefinition.FileExistsAction != null && deliveryDefinition.FileExistsAction == FileExistsAction.AppendTheNewData)
                 {
                     string targetProperty = useProvidedTarget ? errorTargetProperty : "FileExistsAction";
                     brokenRules.Add(new BrokenRule(targetEntity, targetProperty, "FileTargetConfiguration_TheHTMLCannotAppendTheNewData"));
@@ -669,13 +675,13 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             }
 
             //All others
-            if (deliveryDefinition.TargetType != TargetType.EmailAsAttachment)
+            if (deliveryDefinition.TargetType != TargetType.EmailAttach)
             {
-                if (deliveryDefinition.FileOpenWithType == FileOpenWithType.Physical && String.IsNullOrEmpty(deliveryDefinition.FilePhysicalProgram))
+                if (deliveryDefinition.FileOpenWithType == FileOpenWithType.PhysicalProgram && String.IsNullOrEmpty(deliveryDefinition.FilePhysicalProgram))
                 {
                     brokenRules.Add(new BrokenRule(targetEntity, "FilePhysicalProgram", "FileTargetConfiguration_PhysicalProgramMustBeSpecified"));
                 }
-                else if (deliveryDefinition.FileOpenWithType == FileOpenWithType.Logical &&
+                else if (deliveryDefinition.FileOpenWithType == FileOpenWithType.LogicalProgram &&
                         (deliveryDefinition.OutputLogicalProgramId == null || deliveryDefinition.OutputLogicalProgramId == Guid.Empty))
                 {
                     brokenRules.Add(new BrokenRule(targetEntity, "OutputLogicalProgram", "FileTargetConfiguration_LogicalProgramMustBeSpecified"));
@@ -734,7 +740,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             List<BrokenRule> brokenRules = new List<BrokenRule>();
             bool useProvidedTarget = !String.IsNullOrWhiteSpace(errorTargetProperty);
 
-            if (deliveryDefinition.TargetType == TargetType.Email || !deliveryDefinition.AttachToPreviousEmail)
+            if (deliveryDefinition.TargetType == TargetType.EmailBody || !deliveryDefinition.AttachToPreviousEmail)
             {
                 if (String.IsNullOrEmpty(deliveryDefinition.EmailTo))
                 {
@@ -840,7 +846,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                 }
             }
 
-            if (deliveryDefinition.TargetType == TargetType.EmailAsAttachment && String.IsNullOrEmpty(deliveryDefinition.FileName))
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach && String.IsNullOrEmpty(deliveryDefinition.FileName))
             {
                 string fileNameTarget = useProvidedTarget ? errorTargetProperty : "FileName";
                 brokenRules.Add(new BrokenRule(targetEntity, fileNameTarget, "DeliveryDefinition_FileName_RequiredField"));
@@ -919,9 +925,9 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
         public static bool IsEmailDeliveryTarget(DeliveryDefinition deliveryDef, DeliveryDefinition inheritDeliveryDef)
         {
-            return (deliveryDef.TargetType == TargetType.TargetNotSet) 
-                    ? (inheritDeliveryDef.TargetType == TargetType.EmailAsAttachment || inheritDeliveryDef.TargetType == TargetType.Email)
-                    : (deliveryDef.TargetType == TargetType.EmailAsAttachment || deliveryDef.TargetType == TargetType.Email);
+            return (deliveryDef.TargetType == TargetType.Inherit) 
+                    ? (inheritDeliveryDef.TargetType == TargetType.EmailAttach || inheritDeliveryDef.TargetType == TargetType.EmailBody)
+                    : (deliveryDef.TargetType == TargetType.EmailAttach || deliveryDef.TargetType == TargetType.EmailBody);
         }
 
         /// <summary>
@@ -936,16 +942,16 @@ namespace LormeNix.Reporting.BusinessLogic.Output
             {
                 switch (deliveryDefinition.PrinterSelectionType)
                 {
-                    case PrinterSelectionType.Default:
+                    case PrinterSelectionType.UseTheWindowsDefaultPrinter:
                         break;
 
-                    case PrinterSelectionType.Named:
+                    case PrinterSelectionType.UseASpecificPrinter:
                         return deliveryDefinition.PrinterName;
 
-                    case PrinterSelectionType.NamedLogicalPrinter:
+                    case PrinterSelectionType.UseASpecificLogicalPrinter:
                         return deliveryDefinition.OutputLogicalPrinter != null ? deliveryDefinition.OutputLogicalPrinter.Name : String.Empty;
 
-                    case PrinterSelectionType.Matching:
+                    case PrinterSelectionType.AnyPrinterThatSupports:
                         rescKey = GetResourceString(PrinterMatchedConditionsId);
                         if (deliveryDefinition.PrinterRequireColour != null)
                         {
@@ -968,10 +974,10 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
                         return rescKey;
 
-                    case PrinterSelectionType.MatchingWildcard:
+                    case PrinterSelectionType.AnyPrinterThatMatches:
                         return String.Format(GetResourceString(PrinterMatchedPatternId), deliveryDefinition.PrinterName);
 
-                    case PrinterSelectionType.NamedLogicalPrinterSelectedAtRuntime:
+                    case PrinterSelectionType.PromptUserForPrinter:
                         return GetResourceString(PromptForPrinterId);
                 }
             }
@@ -1050,7 +1056,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
 
             switch (definition1.FileType)
             {
-                case FileType.PDF:
+                case FileType.Pdf:
                     if (definition1.PdfDocumentAuthor != definition2.PdfDocumentAuthor ||
                         definition1.PdfDocumentCreator != definition2.PdfDocumentCreator ||
                         definition1.ImageCompression != definition2.ImageCompression)
@@ -1058,13 +1064,13 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                         return false;
                     }
                     break;
-                case FileType.XML:
+                case FileType.Xml:
                     if (definition1.XmlFileExtension != definition2.XmlFileExtension)
                     {
                         return false;
                     }
                     break;
-                case FileType.CSV:
+                case FileType.Csv:
                     if (definition1.CsvDelimiter != definition2.CsvDelimiter ||
                         definition1.CsvQuoteMode != definition2.CsvQuoteMode ||
                         definition1.FileExtension != definition2.FileExtension ||
@@ -1074,15 +1080,15 @@ namespace LormeNix.Reporting.BusinessLogic.Output
                     }
                     break;
                 // Only the horizontal margin is compared for images.
-                case FileType.Image:
+                case FileType.Etp:
                     if (definition1.PdfHorizontalMargin != definition2.PdfHorizontalMargin)
                     {
                         return false;
                     }
                     break;
-                case FileType.HTML:
+                case FileType.Html:
                     break;
-                case FileType.Unsupported:
+                case FileType.Xlsx:
                     break;
                 default:
                     return false;

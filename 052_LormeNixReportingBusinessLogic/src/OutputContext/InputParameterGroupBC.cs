@@ -122,7 +122,7 @@ namespace LormeNix.Reporting.BusinessLogic.OutputContext
         {
             IEnumerable<object> values = GetInputValues(inputParameter);
 
-            if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.SimpleDataValue)
+            if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.Legacy)
             {
                 //step 1 - (SIMPLE) STRICT MODE - if type mismatch, it is not possible to run the process
                 try
@@ -233,7 +233,7 @@ namespace LormeNix.Reporting.BusinessLogic.OutputContext
             List<object> inputValues = new List<object>();
 
             // just ignore the settings
-            if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.SimpleDataValue)
+            if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.Legacy)
             {
                 if (inputParameter != null && inputParameter.Value != null)
                 {

@@ -329,7 +329,7 @@ namespace LormeNix.Reporting.BusinessLogic.Settings
 		{
 			return
 				settings.IsUserDefined == false &&
-				settings.TargetType == SettingsTargetType.ReportingDefinition &&
+				settings.TargetType == SettingsTargetType.SystemConfiguration &&
 				settings.TargetId == LormeNix.Reporting.RawDataAccess.ReportingConstants.CriConfigurationSettingsId;
 		}
 
@@ -403,7 +403,7 @@ namespace LormeNix.Reporting.BusinessLogic.Settings
 		{
 			return
 				settings.OwnerType == ReportingSettingsOwnerType.LormeNix &&
-				settings.TargetType == SettingsTargetType.ReportingDefinition &&
+				settings.TargetType == SettingsTargetType.SystemConfiguration &&
 				settings.TargetId == Reporting.RawDataAccess.ReportingConstants.FrameImageSettingsId;
 		}
 
@@ -441,7 +441,7 @@ namespace LormeNix.Reporting.BusinessLogic.Settings
 		{
 			return
 				settings.OwnerType == ReportingSettingsOwnerType.LormeNix &&
-				settings.TargetType == SettingsTargetType.ReportingDefinition &&
+				settings.TargetType == SettingsTargetType.SystemConfiguration &&
 				settings.TargetId == Reporting.RawDataAccess.ReportingConstants.MemberImageSettingsId;
 		}
 

@@ -195,7 +195,7 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
     {
       // Unknown and TopLevel are never added. Example: with [A, B, C], passing C gives [C, A, B],
       // and passing D gives [D, A, B, C].
-      if (defaultContextType == DataContextType.Unknown || defaultContextType == DataContextType.TopLevel)
+      if (defaultContextType == DataContextType.Unknown || defaultContextType == DataContextType.None)
       {
         return;
       }

@@ -108,6 +108,33 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
         }
 
         /// <summary>
+        /// Two null maps count as equal, one null and one set do not; set maps must hold the same
+        /// keys with equal values.
+        /// </summary>
+        protected static bool CompareGuidMappings<T>(Dictionary<Guid, T> lhs, Dictionary<Guid, T> rhs)
+        {
+            int countUnset = (null == lhs ? 1 : 0) + (null == rhs ? 1 : 0);
+            if (countUnset == 2)
+            {
+                return true;
+            }
+            else if (countUnset == 0 && lhs.Count == rhs.Count)
+            {
+                foreach (KeyValuePair<Guid, T> lhsPair in lhs)
+                {
+                    if (!rhs.TryGetValue(lhsPair.Key, out T rhsValue) || !Equals(rhsValue, lhsPair.Value))
+                    {
+                        return false;
+                    }
+                }
+
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
         /// Equal only when both are null, or both hold the same ids in the same order; a null list
         /// never equals an empty one.
         /// </summary>

@@ -105,7 +105,7 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
             _deliveryTarget = deliveryTarget;
             // Invalid marks that no secondary context is needed, and it is also the default that
             // WriteContent uses.
-            _requiredSecondaryContextType = DataContextType.Invalid;
+            _requiredSecondaryContextType = DataContextType.Error;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
                     writer,
                     _requiredSecondaryContextElementName,
                     _requiredSecondaryContextType,
-                    DataContextType.Invalid
+                    DataContextType.Error
                 );
 
             // The delivery target is not written, so it does not survive an XML save and reload.

@@ -336,7 +336,7 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
         /// <summary>
         /// Gets the localized ME name of the entity.
         /// </summary>
-        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); } }
+        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); } set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); } }
         #endregion
         #region UiDescription
         /// <summary>

@@ -1412,8 +1412,8 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             _fileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType.Nothing;
             _filePhysicalProgram = string.Empty;
             _csvDelimiter = ",";
-            _csvLineEnding = CsvLineEnding.CrLf;
-            _csvQuoteMode = CsvQuoteMode.QuoteWhereNecessary;
+            _csvLineEnding = CsvLineEnding.CRLF;
+            _csvQuoteMode = CsvQuoteMode.Default;
             _fileExtension = DelimitedTextFileDefaultExtension;
             _xmlFileExtension = XmlFileDefaultExtension;
             _fileName = string.Empty;
@@ -1468,7 +1468,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             _allowInheritTargetType = false;
             // _id, _parentId, _isValid, _errorDescription and _initialPageNumber are left alone,
             // so LoadXml keeps the Id it had whenever the XML has no usable Id.
-            _targetType = TargetType.Normal;
+            _targetType = TargetType.Printer;
         }
 
         #endregion Private Methods
@@ -1893,7 +1893,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
 
                                         // this element is only present for backwards compatibility with previous data - don't remove this unless you can verify that everyone has been upgraded
                                         if (bool.TryParse(element.InnerText, out csvAlwaysQuote))
-                                           _csvQuoteMode = csvAlwaysQuote ? CsvQuoteMode.QuoteAll : CsvQuoteMode.QuoteWhereNecessary;
+                                           _csvQuoteMode = csvAlwaysQuote ? CsvQuoteMode.AlwaysQuote : CsvQuoteMode.Default;
 
                                         break;
                                     }

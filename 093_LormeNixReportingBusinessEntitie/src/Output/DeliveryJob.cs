@@ -737,7 +737,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
                                         _outputType |= OutputDeliveryType.File;
                                         break;
 
-                                    case Constants.TargetType.Email:
+                                    case Constants.TargetType.EmailBody:
                                         _outputType |= OutputDeliveryType.EmailBody;
                                         break;
 
@@ -771,7 +771,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             // desire...
             DeliveryDefinition result = report.OverriddenDeliveryDefinition ?? report.DeliveryDefinition;
 
-            if (result == null || result.TargetType == LormeNix.Reporting.ReportEngine.Constants.TargetType.None)
+            if (result == null || result.TargetType == LormeNix.Reporting.ReportEngine.Constants.TargetType.Inherit)
             {
                 result = scheme.OverriddenDeliveryDefinition ?? scheme.DeliveryDefinition;
             }

@@ -63,11 +63,13 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         public string UiName
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         public OutputLogicalProgram()

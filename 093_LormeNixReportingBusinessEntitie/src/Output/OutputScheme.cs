@@ -443,6 +443,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         public string UiName
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         /// <summary>
@@ -451,6 +452,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         /// <summary>

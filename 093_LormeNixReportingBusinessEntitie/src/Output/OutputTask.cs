@@ -350,12 +350,12 @@ namespace LormeNix.Reporting.BusinessEntities.Output
 		/// <summary>
 		/// Gets the name for UI. Can be either a Task Name or Scheme Name.
 		/// </summary>
-		public string UiName => LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name);
+		public string UiName { get => LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); set => LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
 
 		/// <summary>
 		/// Gets the description for UI.
 		/// </summary>
-		public string UiDescription => LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description);
+		public string UiDescription { get => LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); set => LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
 
 		#endregion
 

@@ -6,7 +6,6 @@ namespace LormeNix.Reporting.BusinessEntities.Output
     /// <summary>
     /// indicates how the printer for output is selected.
     /// </summary>
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum PrinterSelectionType
     {
         /// <summary>
@@ -16,8 +15,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         [ResourceDescription("PrinterSelectionType_UseTheWindowsDefaultPrinter", typeof(Resources))] UseTheWindowsDefaultPrinter,
         [ResourceDescription("PrinterSelectionType_UseASpecificPrinter", typeof(Resources))] UseASpecificPrinter,
         /// <summary>
-        /// Display text for each member comes from the named resource key through the type
-        /// description provider.
+        /// Display text for each member comes from the named resource key, as its description.
         /// </summary>
         [ResourceDescription("PrinterSelectionType_AnyPrinterThatSupports", typeof(Resources))] AnyPrinterThatSupports,
         [ResourceDescription("PrinterSelectionType_UseASpecificLogicalPrinter", typeof(Resources))] UseASpecificLogicalPrinter,

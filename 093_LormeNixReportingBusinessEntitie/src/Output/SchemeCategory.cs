@@ -176,12 +176,12 @@ namespace LormeNix.Reporting.BusinessEntities.Output
 		/// <summary>
 		/// Gets the <see cref="Name"/>.
 		/// </summary>
-		public string UiName => LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name);
+		public string UiName { get => LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); set => LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
 
 		/// <summary>
 		/// Gets the <see cref="Description"/>.
 		/// </summary>
-		public string UiDescription => LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description);
+		public string UiDescription { get => LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); set => LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
 
 		#endregion
 

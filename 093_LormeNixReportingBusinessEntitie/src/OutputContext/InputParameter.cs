@@ -8,7 +8,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.ReportEngine.Helpers;
 using LormeNix.Reporting.ReportEngine.Integration;
-using LormeNix.Reporting.SystemHelper.PathHelper;
+using static LormeNix.Reporting.SystemHelper.PathHelper;
 
 namespace LormeNix.Reporting.BusinessEntities.OutputContext
 {
@@ -84,7 +84,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 				if (_values != null && _values.Count > 0)
 				{
 					// sharesetting //outputReport //scheme
-					if(_settingAndParameterMode == SettingAndParameterMode.Shared)
+					if(_settingAndParameterMode == SettingAndParameterMode.Legacy)
 					{
 					List<object> result = new List<object>(_values.Count);
 					foreach (object nextValue in _values)
@@ -146,7 +146,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 					else
 						dataValues = new object[] { value };
 
-					if(_settingAndParameterMode == SettingAndParameterMode.Shared)
+					if(_settingAndParameterMode == SettingAndParameterMode.Legacy)
 					{
 						_values = new List<object>();
 					List<object> keys = new List<object>();
@@ -428,7 +428,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 							object defaultValueValue;
 
                             // setting //scheme //outputReport
-                            if (_settingAndParameterMode == SettingAndParameterMode.Shared)
+                            if (_settingAndParameterMode == SettingAndParameterMode.Legacy)
 							{
 								defaultValueValue = _currentDefaults[i];
 							}
@@ -742,7 +742,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 			object[] defaultValues;
 			if (_valueProvider != null && _valueProvider.TryGetDefaultValues(out defaultValues))
 			{
-				if (_settingAndParameterMode == SettingAndParameterMode.Private)
+				if (_settingAndParameterMode == SettingAndParameterMode.Extended)
 				{
 					if (defaultValues.Length > 0)
 					{
@@ -800,7 +800,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 			if (_values == null || _values.Count == 0)
 				return string.Empty;
 
-            if (_settingAndParameterMode == SettingAndParameterMode.Shared)
+            if (_settingAndParameterMode == SettingAndParameterMode.Legacy)
 			{
 				StringBuilder sb = new StringBuilder();
 				bool first = true;
@@ -972,7 +972,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 		private ValidParameterValue LookupValidValue(object value)
 		{
             // setting //outputReport //scheme
-			if (_settingAndParameterMode == SettingAndParameterMode.Shared)
+			if (_settingAndParameterMode == SettingAndParameterMode.Legacy)
 			{
 				string stringValue = ParameterValue.ConvertValueToString(value, _dataType, CultureInfo.CurrentCulture);
 				foreach (ValidParameterValue validValue in _validValues)
@@ -1033,7 +1033,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 			if (_validValues != null)
 			{
 				List<object> stillUsedValues = new List<object>();
-				if(_settingAndParameterMode == SettingAndParameterMode.Shared)
+				if(_settingAndParameterMode == SettingAndParameterMode.Legacy)
 				{
 					foreach (ValidParameterValue validValue in _validValues)
 					{
@@ -1153,7 +1153,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 
 							// In private mode, choices are compared by their provider key, because
 							// the defaults are stored as keys.
-							if (_settingAndParameterMode == SettingAndParameterMode.Shared)
+							if (_settingAndParameterMode == SettingAndParameterMode.Legacy)
 							{
 								dataValue = validValue.DataValue;
 							}

@@ -119,7 +119,7 @@ namespace LormeNix.Reporting.BusinessEntities.Printers
         /// <summary>
         /// Gets the localized ME name of the entity.
         /// </summary>
-        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); } }
+        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); } set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); } }
         #endregion
 
         #region UiDescription
@@ -132,7 +132,7 @@ namespace LormeNix.Reporting.BusinessEntities.Printers
         /// <summary>
         /// Gets the localized ME message of the entity.
         /// </summary>
-        public string UiDescription { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); } }
+        public string UiDescription { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); } set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); } }
         #endregion
 
         #region Constructors

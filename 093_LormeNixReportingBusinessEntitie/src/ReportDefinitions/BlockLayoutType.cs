@@ -8,7 +8,6 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
     /// order upon each other; Spanning blocks are placed next to each other like columns
     /// in a newspaper.
     /// </summary>
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum BlockLayoutType
     {
         /// <summary>

@@ -61,7 +61,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         /// </summary>
         public ReportBlock()
         {
-            _requiredDataContext = DataContextType.ReportSet;
+            _requiredDataContext = DataContextType.None;
         }
         /// <summary>
         /// Construct a new entity with a given layout
@@ -90,9 +90,9 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
             _blockType = blockType;
             _requiredDataContext = requiredDataContext;
 
-            if (_requiredDataContext == DataContextType.Undetermined)
+            if (_requiredDataContext == DataContextType.Unknown)
             {
-                _requiredDataContext = DataContextType.ReportSet;
+                _requiredDataContext = DataContextType.None;
             }
 
             this.TimeStamp = timestamp;
@@ -254,11 +254,13 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         public string UiName
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         #endregion //ILocalizableEntity Implementation
@@ -406,7 +408,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
             _name = string.Empty;
             _description = string.Empty;
             _template = string.Empty; 
-            _requiredDataContext = DataContextType.ReportSet;
+            _requiredDataContext = DataContextType.None;
             
             _sharedImageId = null;
             _sharedImage = null;

@@ -192,11 +192,13 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         public string UiName
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
         #endregion //ILocalizableEntity Implementation
 
@@ -359,7 +361,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
 			var result = base.GetChangesFromChildren(context, other);
 
 			// If nothing is returned and the parent is deleted then must consider this as deleted.
-			if (context.ParentStatus == ChangedStatus.Delete && result == null)
+			if (context.ParentStatus == ChangedStatus.Removed && result == null)
 			{
 				return new Foundation.Utilities.Collections.LinkedCollection<ChangedEntity>();
 			}

@@ -353,6 +353,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         {
             // Returns the localized name when there is one, otherwise the stored _name.
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         [NonSerialized]
@@ -360,6 +361,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         /// <summary>

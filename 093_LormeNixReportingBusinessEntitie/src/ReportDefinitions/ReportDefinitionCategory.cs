@@ -175,11 +175,13 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
             // The localized text wins; the stored name is the fallback when no localization is
             // loaded.
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, _name); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, _description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         #endregion

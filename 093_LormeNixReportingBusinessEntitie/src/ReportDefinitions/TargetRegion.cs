@@ -3,7 +3,6 @@ using LormeNix.Foundation.Core;
 
 namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
 {
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum TargetRegion : int
     {
         /// <summary>

@@ -6,7 +6,6 @@ namespace LormeNix.Reporting.BusinessEntities.SecurityLogic
     /// <summary>
     /// Reporting permission.
     /// </summary>
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum ReportingPermission
     {
         /// <summary>

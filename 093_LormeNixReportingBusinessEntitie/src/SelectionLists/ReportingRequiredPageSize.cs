@@ -126,6 +126,7 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
         public string UiName
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, DisplayName); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiName), ref _uiName, value); }
         }
 
         /// <summary>
@@ -134,6 +135,7 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
         public string UiDescription
         {
             get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiDescription, Description); }
+            set { LocalizableEntityHelper.UpdateLocalization(OnPropertyChanged, nameof(UiDescription), ref _uiDescription, value); }
         }
 
         #endregion

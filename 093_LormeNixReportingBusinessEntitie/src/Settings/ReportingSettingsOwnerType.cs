@@ -6,7 +6,6 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
     /// <summary>
     /// Describes the level that a settings class pertains to.
     /// </summary>
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum ReportingSettingsOwnerType : int
     {
         /// <summary>

@@ -6,7 +6,6 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
     /// <summary>
     /// The reference key for this setting
     /// </summary>
-    [TypeDescriptionProvider(typeof(EnumDescriptionTypeProvider))]
     public enum SettingsTargetType : int
     {
         /// <summary>

@@ -98,7 +98,7 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         {
             // Derived from OwnerType: anything other than FactoryDefault counts as user defined.
             // The setter has no effect.
-            get { return _settings.OwnerType != ReportingSettingsType.FactoryDefault; }
+            get { return _settings.OwnerType != ReportingSettingsOwnerType.LormeNix; }
             set { }
         }
 

@@ -1,0 +1,24 @@
+using System;
+
+namespace LormeNix.Reporting.BusinessEntities.Settings
+{
+    /// <summary>
+    /// Which settings record an owner keeps for a target, as the settings of several owners are
+    /// listed before they are merged.
+    /// </summary>
+    public class OwnedSetting
+    {
+        public OwnedSetting(Guid reportingSettingsId, ReportingSettingsOwnerType ownerType, Guid ownerId)
+        {
+            ReportingSettingsId = reportingSettingsId;
+            OwnerType = ownerType;
+            OwnerId = ownerId;
+        }
+
+        public Guid ReportingSettingsId { get; }
+
+        public ReportingSettingsOwnerType OwnerType { get; }
+
+        public Guid OwnerId { get; }
+    }
+}
