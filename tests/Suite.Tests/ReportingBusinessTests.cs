@@ -30,25 +30,29 @@ namespace Suite.Tests
     // vendor-owned records, shared image thumbnails, delivery attachments and settings, and the
     // business controllers over the reporting DACs. No SQL Server here: a database job runs up to
     // DatabaseFactoryWrapper.CreateDatabase, which fails on a closed loopback port.
-    public sealed class ReportingBusinessLayerTests : IDisposable
+    public sealed class ReportingBusinessTests : IDisposable
     {
         private const string Unreachable = "Data Source=127.0.0.1,1;Initial Catalog=Reporting;Connect Timeout=3";
 
         // As the reporting initializer (part 129) joins the DACs and the controllers.
-        static ReportingBusinessLayerTests()
+        static ReportingBusinessTests()
         {
             DACFactory.Instance.AddFactories(new IFactory<IDataAccessController>[] { new ReportingDACFactory() });
             BCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingBCFactory() });
         }
 
-        public ReportingBusinessLayerTests()
+        // SecurityContext is one for the process: each test starts as a customer's user and
+        // leaves the user flag it found.
+        private readonly bool _wasLormeNixUser = SecurityContext.Instance.IsLormeNixUser;
+
+        public ReportingBusinessTests()
         {
             SecurityContext.InitialiseLormeNixOwnership(false);
         }
 
         public void Dispose()
         {
-            SecurityContext.InitialiseLormeNixOwnership(false);
+            SecurityContext.InitialiseLormeNixOwnership(_wasLormeNixUser);
         }
 
         private static ReportDefinition Report(string name, bool isUserDefined)
