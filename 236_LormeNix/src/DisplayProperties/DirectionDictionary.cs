@@ -237,7 +237,7 @@ namespace LormeNix.DisplayProperties {
             foreach ( Direction dir in Directions ) {
                 // Obsolete directions are skipped, so enumeration can yield fewer than all of the
                 // directions.
-                if ( dir.IsObsolete() == false ) {
+                if ( EnumDataExtractor.IsObsolete( dir ) == false ) {
                     yield return new KeyValuePair<Direction, TValue>( dir, this[dir] );
                 }
             }

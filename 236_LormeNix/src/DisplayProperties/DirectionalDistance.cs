@@ -869,7 +869,7 @@ namespace LormeNix.DisplayProperties
         {
             var hnt = new UnitFormatHint<LengthMeasurementUnit>()
             {
-                UnitDisplayFormat = DisplayFormat.CompoundDecimal
+                UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol
             };
 
             return UnitsAPI.ConvertToExternal(valueInSuiteUnits, DisplayStyle, hnt);

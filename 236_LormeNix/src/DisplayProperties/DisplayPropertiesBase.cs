@@ -611,7 +611,7 @@ namespace LormeNix.DisplayProperties
                             // The cast to ushort keeps only the low 16 bits. For example, a
                             // dependency value of 70000 becomes a sort hint of 4464.
                             int depSortHint = GetDependsOnInt(unfilteredProperties, properties, dynSortHintAttribute.DependencyName);
-                            Attribute[] attrs = AddUniqueAttribute(properties[index], new LormeNix.Infrastructure.UI.SortHintAttribute((ushort)depSortHint));
+                            Attribute[] attrs = AddUniqueAttribute(properties[index], new SortHintAttribute((ushort)depSortHint));
                             properties[index] = CreateNewPropertyDescriptor(properties[index], attrs);
                         }
                         else if (catt.GetType() == typeof(BrowsableByProgramSettingAttribute))
@@ -1229,8 +1229,8 @@ namespace LormeNix.DisplayProperties
 
             if (rs is bool)
                 val = (bool)rs;
-            else if (rs is LormeNix.Utilities.YesNo)
-                val = ((LormeNix.Utilities.YesNo)rs).Value;
+            else if (rs is YesNo)
+                val = ((YesNo)rs).Value;
             
             if (reverseBooleanValue)
                 val = !val;
@@ -1441,8 +1441,8 @@ namespace LormeNix.DisplayProperties
 
             if (rs is bool)
                 val = ((bool)rs);
-            else if (rs is LormeNix.Utilities.YesNo)
-                val = ((LormeNix.Utilities.YesNo)rs).Value;
+            else if (rs is YesNo)
+                val = ((YesNo)rs).Value;
 
             if (reverseBooleanValue)
                 val = !val;
@@ -1468,8 +1468,8 @@ namespace LormeNix.DisplayProperties
 
             if (rs is bool)
                 val = (bool)rs;
-            else if (rs is LormeNix.Utilities.YesNo)
-                val = ((LormeNix.Utilities.YesNo)rs).Value;
+            else if (rs is YesNo)
+                val = ((YesNo)rs).Value;
 
             if (reverseBooleanValue)
                 val = !val;

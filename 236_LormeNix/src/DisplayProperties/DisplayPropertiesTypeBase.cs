@@ -245,7 +245,7 @@ namespace LormeNix.DisplayProperties
             get
             {
                 // Depends only on the type argument, never on the stored value.
-                return UnitsAPI.GetMeasurementType<TMeasurementUnit>() == MeasurementType.Distance;
+                return UnitsAPI.GetMeasurementType<TMeasurementUnit>() == MeasurementType.Length;
             }
         }
 
@@ -279,7 +279,7 @@ namespace LormeNix.DisplayProperties
         {
             // _precision stays null until OverrideDisplayPrecision is called. The bracketed format
             // is always requested.
-            UnitFormatHint<TMeasurementUnit> formatHint = new UnitFormatHint<TMeasurementUnit> { UnitDisplayFormat = DisplayFormat.Bracketed, Precision = _precision };
+            UnitFormatHint<TMeasurementUnit> formatHint = new UnitFormatHint<TMeasurementUnit> { UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol, Precision = _precision };
             return UnitsAPI.ConvertToExternal<TMeasurementUnit, float>(valueInInternalUnits, DisplayStyle, formatHint);
 
         }

@@ -384,7 +384,7 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public DisplaySettingsPrecedence DisplaySettingsPrecedence
         {
-            get { return DisplaySettingsPrecedence.SearchChildrenOnly; }
+            get { return DisplaySettingsPrecedence.Ignore; }
         }
         #endregion
 

@@ -10,7 +10,7 @@ namespace LormeNix.DisplayProperties
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
     public class DynamicBrowsableConfigAttribute : Attribute
     {
-        private readonly Configuration configurationAllowed;
+        private readonly Settings.Configuration configurationAllowed;
         private readonly bool systemTraceOnly;       // only display if system trace option is set?
 
         public bool IsBrowsable
@@ -27,7 +27,7 @@ namespace LormeNix.DisplayProperties
         /// Initializes a new instance of the DynamicBrowsableConfigAttribute class.
         /// </summary>
         /// <param name="configurationAllowed">The configuration in which this property will be shown (Beam or Jim)</param>
-        public DynamicBrowsableConfigAttribute(Configuration configurationAllowed)
+        public DynamicBrowsableConfigAttribute(Settings.Configuration configurationAllowed)
             :this (configurationAllowed, false)
         {
         }
@@ -40,7 +40,7 @@ namespace LormeNix.DisplayProperties
         /// When true, allows an option to be shown only when executing in system trace mode.
         /// This allows options to be shown only for debugging purposes, or internal engineering support.
         /// </param>
-        public DynamicBrowsableConfigAttribute(Configuration configurationAllowed, bool traceModeOnly)
+        public DynamicBrowsableConfigAttribute(Settings.Configuration configurationAllowed, bool traceModeOnly)
         {
             this.configurationAllowed = configurationAllowed;            
             systemTraceOnly = traceModeOnly;

@@ -44,7 +44,7 @@ namespace LormeNix.DisplayProperties
                          {
                            // Only concrete types are wanted, because Activator.CreateInstance
                            // needs a type it can instantiate with a parameterless constructor.
-                           SearchOptions = TypeSearchOptions.AllowMultipleTypesPerFile | TypeSearchOptions.ConcreteAndSealed,
+                           SearchOptions = TypeSearchOptions.IncludeDerivedTypes,
                          };
 
       return searcher.GetTypes(new[] { baseType }).ToArray();

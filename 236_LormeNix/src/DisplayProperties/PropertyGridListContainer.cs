@@ -6,7 +6,7 @@ using System.Linq;
 using LormeNix.Infrastructure.Resources.Strings;
 using LormeNix.DisplayProperties;
 using System.Drawing;
-using LormeNix.SettingsManagerBC;
+using LormeNix.Infrastructure.ManagerBC;
 
 using LormeNix.Settings;
 

@@ -13,7 +13,7 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     [Serializable]
     [TypeConverter(typeof(StringInputExpandablePickerConverter))]
-    [Infrastructure.Resources.UIAutoTypeEditor(true)]
+    [UIAutoTypeEditor(true)]
     public class StringInputExpandablePicker<T> : CompositeDisplayProperties, IStringInputExpandablePickerConvertible
         where T : ICloneable
     {
@@ -106,7 +106,7 @@ namespace LormeNix.DisplayProperties
                     }
                     else if (retVal.Equals(prop.ToString()) == false)
                     {
-                        return Strings.Text(Infrastructure.Resources.Strings.PropertyStrings.Varies);
+                        return Strings.Text(PropertyStrings.Varies);
                     }
                 }
             }

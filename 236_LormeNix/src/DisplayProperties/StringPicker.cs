@@ -13,7 +13,7 @@ namespace LormeNix.DisplayProperties
     /// </summary>
     [Serializable]
     [TypeConverter(typeof(StringPickerConverter))]
-    [Infrastructure.Resources.UIAutoTypeEditor(true)]
+    [UIAutoTypeEditor(true)]
     public class StringPicker : ICloneable, IHaveStandardValuesAsStrings, IEquatable<StringPicker>
     {
         ///

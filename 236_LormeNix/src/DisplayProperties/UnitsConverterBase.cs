@@ -155,7 +155,7 @@ namespace LormeNix.DisplayProperties
             // alike.
             ExternalUnit<TMeasurementUnit> ret = new UnitFormatHint<TMeasurementUnit>
             {
-                UnitDisplayFormat = DisplayFormat.Bracketed
+                UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol
             }.ApplyHints(displayStyle);
 
             string valueInIn = UnitsAPI.ConvertToExternal<TMeasurementUnit, float>(inches, ret);

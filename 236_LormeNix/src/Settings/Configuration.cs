@@ -7,6 +7,10 @@ namespace LormeNix.Settings
   public enum Configuration
   {
     /// <summary>
+    /// No region: the empty mask, which matches no configuration.
+    /// </summary>
+    None = 0,
+    /// <summary>
     /// Each region has its own bit so regions can be combined into a mask; 1 &lt;&lt; 10 gives
     /// 1024.
     /// </summary>

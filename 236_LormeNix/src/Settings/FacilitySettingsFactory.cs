@@ -172,7 +172,7 @@ namespace LormeNix.Settings
 		{
 			bool isSaved = false;
 
-			SettingsOwnerType ownerType = SettingsOwnerType.Organization;
+			SettingsOwnerType ownerType = SettingsOwnerType.Facility;
 
 			try
 			{
@@ -208,7 +208,7 @@ namespace LormeNix.Settings
 		{
 			bool isSaved = false;
 
-			SettingsOwnerType ownerType = SettingsOwnerType.Organization;
+			SettingsOwnerType ownerType = SettingsOwnerType.Facility;
 
 			try
 			{
@@ -238,7 +238,7 @@ namespace LormeNix.Settings
 		{
 			bool isSaved = false;
 
-			SettingsOwnerType ownerType = SettingsOwnerType.Organization;
+			SettingsOwnerType ownerType = SettingsOwnerType.Facility;
 
 			try
 			{

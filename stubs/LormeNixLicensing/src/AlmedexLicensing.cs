@@ -45,5 +45,8 @@ namespace LormeNixLicensing
 
         /// <summary>The version of the suite that asks.</summary>
         public string AppVersion { get; set; }
+
+        /// <summary>Whether the licence server records the check; it refuses either way.</summary>
+        public bool TrackCheck { get; set; }
     }
 }

@@ -248,7 +248,7 @@ namespace LormeNix.DisplayProperties.Controls {
     }
 
     protected class DoubleBufferListView : ListView {
-      private ListViewSubItem _selectedSubItem = null;
+      private ListViewItem.ListViewSubItem _selectedSubItem = null;
 
       public DoubleBufferListView() {
         SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
@@ -260,7 +260,7 @@ namespace LormeNix.DisplayProperties.Controls {
         Scrollable = true;
       }
 
-      public ListViewSubItem SelectedSubItem { get => _selectedSubItem; }
+      public ListViewItem.ListViewSubItem SelectedSubItem { get => _selectedSubItem; }
 
       /// <summary>
       /// Highlights the row under the cursor as a hover effect; toggling Selected forces a redraw

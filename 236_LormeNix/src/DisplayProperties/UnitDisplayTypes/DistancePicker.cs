@@ -71,7 +71,7 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                     float convertedDistance = ConvertToInternal(internalDistance);
 
                     string displayValue = UnitsAPI.ConvertToExternal<LengthMeasurementUnit, float>(convertedDistance, DisplayStyle,
-                        new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Normal });
+                        new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol });
                     yield return new DistancePickerNode(displayValue, convertedDistance);
                 }
             }

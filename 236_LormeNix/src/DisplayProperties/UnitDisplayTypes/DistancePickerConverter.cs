@@ -142,7 +142,7 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                 }
 
                 return UnitsAPI.ConvertToExternal<LengthMeasurementUnit, float>(distancePicker.InternalValue, displayStyle,
-                    new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Normal });
+                    new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol });
             }
 
             return base.ConvertTo(context, culture, value, destType);

@@ -42,12 +42,12 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             // We don't want user to enter something incorrectly such as 6:12 in Radians mode
             if(newValue.IndexOf("/") > -1)
             {
-                if(displayStyle.MeasurementUnit == AngleMeasurementUnit.SpecialDecimal &&
+                if(displayStyle.MeasurementUnit == AngleMeasurementUnit.PitchRiseOver10 &&
                     newValue.IndexOf("/10") > -1)
                 {
                     newValue = newValue.Remove(newValue.IndexOf("/10"), newValue.Length - newValue.IndexOf("/10"));
                 }
-                else if (displayStyle.MeasurementUnit == AngleMeasurementUnit.Special &&
+                else if (displayStyle.MeasurementUnit == AngleMeasurementUnit.Pitch &&
                     newValue.IndexOf("/12") > -1)
                 {
                     newValue = newValue.Remove(newValue.IndexOf("/12"), newValue.Length - newValue.IndexOf("/12"));
@@ -67,7 +67,7 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             // Basically, outValue is in Radians, but values entered by the user in this case
             // are in Special Angles.  Hence the need for the snap.
             //
-            if (displayStyle.MeasurementUnit == AngleMeasurementUnit.Special || displayStyle.MeasurementUnit == AngleMeasurementUnit.SpecialDecimal)
+            if (displayStyle.MeasurementUnit == AngleMeasurementUnit.Pitch || displayStyle.MeasurementUnit == AngleMeasurementUnit.PitchRiseOver10)
             {
                 float tmp;
                 // A typed plus or minus 90 means a vertical slope and is forced to exactly plus or
@@ -118,8 +118,8 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             {
                 Slope slope = (Slope) value;
                 displayStyle = slope.DisplayStyle;
-                if (displayStyle.MeasurementUnit == AngleMeasurementUnit.SpecialDecimal ||
-                    displayStyle.MeasurementUnit == AngleMeasurementUnit.Special)
+                if (displayStyle.MeasurementUnit == AngleMeasurementUnit.PitchRiseOver10 ||
+                    displayStyle.MeasurementUnit == AngleMeasurementUnit.Pitch)
                 {
                     measurementUnit = slope.DataMeasurementUnit;
                     convertFromMeasurementUnit = slope.ConvertFromMeasurementUnit;

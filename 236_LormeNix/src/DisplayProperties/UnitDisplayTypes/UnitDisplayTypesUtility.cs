@@ -15,9 +15,9 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             {
                 var measurementUnit = displayStyle.MeasurementUnit;
                 if (measurementUnit == LengthMeasurementUnit.Metric ||
-                    measurementUnit == LengthMeasurementUnit.Decimal ||
-                    measurementUnit == LengthMeasurementUnit.Drafting ||
-                    measurementUnit == LengthMeasurementUnit.DecimalFeet)
+                    measurementUnit == LengthMeasurementUnit.InchDecimal ||
+                    measurementUnit == LengthMeasurementUnit.Millimeter ||
+                    measurementUnit == LengthMeasurementUnit.Feet)
                 {
                     int precision = displayStyle.Precision.HasValue ? displayStyle.Precision.Value + 1 : 1;
                     return (float) (1.0 / Math.Pow(10, precision));

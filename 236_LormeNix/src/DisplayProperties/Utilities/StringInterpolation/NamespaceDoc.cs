@@ -1,0 +1,10 @@
+namespace LormeNix.DisplayProperties.Utilities.StringInterpolation
+{
+    /// <summary>
+    /// Part 236's storage-size utilities import this namespace and call none of its types. This holder only makes
+    /// the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.Settings
+{
+  /// <summary>
+  /// Settings kept with a job.
+  /// </summary>
+  public interface ICommonJobSettings
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.Settings
+{
+  /// <summary>
+  /// Data kept in a library.
+  /// </summary>
+  public interface ILibraryData
+  {
+  }
+}

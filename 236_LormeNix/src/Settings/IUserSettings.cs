@@ -1,0 +1,9 @@
+namespace LormeNix.Settings
+{
+  /// <summary>
+  /// Settings kept per user.
+  /// </summary>
+  public interface IUserSettings
+  {
+  }
+}
