@@ -1,0 +1,149 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Linq;
+using LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.DisplayProperties;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
+using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
+using LormeNix.Foundation.Units;
+using LormeNix.Foundation.Utilities.Factory;
+using LormeNix.Infrastructure.BaseClasses;
+using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Infrastructure.Resources.Strings;
+using LormeNix.Settings;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // Part 236 (LormeNix.DisplayProperties.dll): typed values of the property grid, the licence
+    // flags of the application settings and the facility settings (SQL Server: a read runs up to
+    // SettingsManagerBC.Get, part 263, whose transaction scope fails on a closed loopback port).
+    public sealed class DisplayPropertiesTests
+    {
+        private const string Unreachable = "Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3";
+
+        // As the infrastructure initializer (part 261) joins the controllers.
+        static DisplayPropertiesTests()
+        {
+            BCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new InfrastructureBCFactory() });
+            ManagerBCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new InfrastructureManagerBCFactory() });
+            NonEntityBCCompositeFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new InfrastructureNonEntityBCFactory() });
+        }
+
+        // A Distance property as the property grid hands it to its converter.
+        private sealed class Member
+        {
+            public Distance Length { get; set; }
+        }
+
+        private sealed class GridContext : ITypeDescriptorContext
+        {
+            public GridContext(object instance, string property)
+            {
+                Instance = instance;
+                PropertyDescriptor = TypeDescriptor.GetProperties(instance)[property];
+            }
+
+            public IContainer Container => null;
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type serviceType) => null;
+        }
+
+        // Metric internal units and the Metric scheme, whose "Small" length is shown in whole
+        // millimetres.
+        private static Distance Typed(string text, float min, float max)
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Metric);
+            ApplicationSettings.SetDisplayUnits(UnitsAPI.Instance.UnitSchemes.Single(s => s.Metric));
+            var member = new Member { Length = new Distance(min, min, max) };
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(Distance));
+            Assert.IsType<DistanceConverter>(converter);
+            // The grid shows the value before it takes the typed text; one converter serves every
+            // Distance and keeps the limits of the value it showed last.
+            var context = new GridContext(member, nameof(Member.Length));
+            Assert.Equal(min + " mm", converter.ConvertToString(context, member.Length));
+            return (Distance)converter.ConvertFrom(context, null, text);
+        }
+
+        [Fact]
+        public void ATypedExpressionGivesItsSumInDisplayUnits()
+        {
+            Distance length = Typed("=10 - 2 + 1", 0, 100);
+
+            Assert.Equal(9f, length.InternalValue, 3);
+            Assert.Equal(100f, length.InternalMaxValue, 3);
+            Assert.Equal("9 mm", TypeDescriptor.GetConverter(length).ConvertToString(length));
+        }
+
+        [Fact]
+        public void AValueBeyondTheMaximumIsRefusedWithTheRangeText()
+        {
+            var error = Assert.Throws<NotSupportedException>(() => Typed("=10 + 5", 0, 12));
+
+            Assert.Equal("The value 15 mm is out of range. Enter a value from 0 mm to 12 mm.", error.Message);
+        }
+
+        // Terms are summed left to right; an expression that ends in an operator counts as 0.
+        [Fact]
+        public void AnExpressionEndingInAnOperatorCountsAsZeroAndIsRefusedBelowTheMinimum()
+        {
+            Assert.Equal(4f, Typed("=10 - 4 - 2", 1, 12).InternalValue, 3);
+            var error = Assert.Throws<NotSupportedException>(() => Typed("=10 +", 1, 12));
+            Assert.StartsWith("The value 0 mm is out of range", error.Message);
+        }
+
+        // The texts come from the string factory that part 012 finds in LormeNix.DisplayProperties.dll.
+        [Fact]
+        public void TheDisplayPropertyTextsAreFoundByTheStringTable()
+        {
+            Assert.Equal("Yes", new YesNo(true).ToString());
+            Assert.Equal("<Varies>", Strings.Text(PropertyStrings.Varies));
+        }
+
+        [Fact]
+        public void TheRefusingLicenceLeavesManagementAndTraceOff()
+        {
+            Assert.False(ApplicationSettings.IsManagementLicensed);
+            Assert.False(ApplicationSettings.IsSystemTrace);
+            Assert.False(ApplicationSettings.ApplicationSupportsTrussIntegration);
+        }
+
+        // A setting shown only in trace mode stays hidden; one of another region is hidden in the
+        // USA configuration, one of North America shown.
+        [Fact]
+        public void ASettingIsShownOnlyInItsConfigurationAndTraceOnlyWithTheLicence()
+        {
+            Assert.False(new DynamicBrowsableConfigAttribute(Configuration.All, true).IsBrowsable);
+            Assert.False(new DynamicBrowsableConfigAttribute(Configuration.AsiaPacific).IsBrowsable);
+            Assert.True(new DynamicBrowsableConfigAttribute(Configuration.NorthAmerica).IsBrowsable);
+        }
+
+        [Fact]
+        public void AFacilitySettingIsReadUpToTheServer()
+        {
+            IDataContext context = DataContextBuilder.Create(Unreachable);
+            var factory = new FacilitySettingsFactory(new Organization(Guid.NewGuid(), "Facility"), context);
+            Guid settingId = Guid.NewGuid();
+
+            // The factory reports a setting it cannot read as none; the call it stops at is the
+            // server read of SettingsManagerBC.Get.
+            Assert.Null(factory.GetFacilitySetting(settingId));
+            Assert.Empty(factory.GetFacilitySettings(new System.Collections.Generic.List<Guid> { settingId }));
+            var error = Assert.Throws<ServiceException>(() => SettingsManagerBC.Get<IPersistedProperties>(context, settingId, factory.Facility.Id, true));
+            Assert.IsAssignableFrom<SqlException>(Assert.IsType<DatabaseNotFoundException>(error.InnerException).InnerException);
+        }
+
+        [Fact]
+        public void AFacilitySettingsFactoryNeedsAFacility()
+        {
+            var error = Assert.Throws<ArgumentNullException>(() => new FacilitySettingsFactory(null));
+            Assert.Equal("sourceFacility", error.ParamName);
+        }
+    }
+}
