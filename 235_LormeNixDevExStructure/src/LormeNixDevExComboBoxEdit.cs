@@ -43,7 +43,7 @@ namespace LormeNix.DevEx.Structure
         /// <summary>
         /// Raised with this wrapper as sender.
         /// </summary>
-        private void InternalSelectedIndexChanged(object sender, EventArgs e)
+        private void InternalSelectedIndexChanged(object sender, System.EventArgs e)
         {
             if (SelectedIndexChanged != null)
             {

@@ -50,7 +50,7 @@ namespace LormeNix.DevEx.Structure
             remove { _click -= value; }
         }
 
-        private void InternalCustomClick(object sender, EventArgs e)
+        private void InternalCustomClick(object sender, System.EventArgs e)
         {
             if (_click != null)
             {

@@ -90,7 +90,7 @@ namespace LormeNix.DevEx.Structure
         /// handler instead of adding to them.
         /// </summary>
         public EventHandler SplitViewCreated { get; set; }
-        void InternalSplitViewCreated(object sender, EventArgs e)
+        void InternalSplitViewCreated(object sender, System.EventArgs e)
         {
             if (SplitViewCreated != null)
             {

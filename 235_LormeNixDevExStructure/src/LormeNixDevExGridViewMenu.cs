@@ -37,7 +37,7 @@ namespace LormeNix.DevEx.Structure
 			set => _customBeforePopUp = value;
 		}
 
-		private void InternalCustomBeforePopUp(object sender, EventArgs e)
+		private void InternalCustomBeforePopUp(object sender, System.EventArgs e)
 		{
 			if (CustomBeforePopUp != null)
 				CustomBeforePopUp.Invoke(this, e);

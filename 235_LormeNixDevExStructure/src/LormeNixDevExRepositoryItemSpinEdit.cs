@@ -47,7 +47,7 @@ namespace LormeNix.DevEx.Structure
 		/// The getter returns the stored handler, so nothing is invoked until one has been
 		/// assigned.
 		/// </summary>
-		private void InternalLormeNixEditValueChanged(object sender, EventArgs e)
+		private void InternalLormeNixEditValueChanged(object sender, System.EventArgs e)
 		{
 			EditValueChanged?.Invoke(sender, e);
 		}

@@ -146,7 +146,7 @@ namespace LormeNix.DevEx.Structure
 				}
 			}
 		}
-		private void InternalLormeNixEditValueChanged(object sender, EventArgs e)
+		private void InternalLormeNixEditValueChanged(object sender, System.EventArgs e)
 		{
 			EditValueChanged?.Invoke(sender, e);
 		}

@@ -1,4 +1,5 @@
 using System;
+using LormeNix.DevEx.Structure.Enums;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraBars;

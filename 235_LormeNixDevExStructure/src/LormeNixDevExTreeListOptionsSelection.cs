@@ -37,11 +37,11 @@ namespace LormeNix.DevEx.Structure
             get
             {
                 // Virtual so a subclass can intercept mode changes.
-                return this._wrappedTreeListOptionsSelection.MultiSelectMode;
+                return (LormeNixDevExTreeListMultiSelectMode)this._wrappedTreeListOptionsSelection.MultiSelectMode;
             }
             set
             {
-                this._wrappedTreeListOptionsSelection.MultiSelectMode = value;
+                this._wrappedTreeListOptionsSelection.MultiSelectMode = (TreeListMultiSelectMode)value;
             }
         }
 

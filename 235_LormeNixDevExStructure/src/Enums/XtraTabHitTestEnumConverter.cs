@@ -1,5 +1,5 @@
 using DevExpress.XtraTab.ViewInfo;
-using LormeNix.DevEx.GridView.Structure.Enums;
+using LormeNix.DevEx.Structure.Enums;
 
 namespace LormeNix.DevEx.Structure.Enums
 {

@@ -96,6 +96,11 @@ namespace LormeNix.DisplayProperties
         FeatureDescriptionNameFirst,
         FeatureDescriptionNameSecond,
         FeatureDescriptionNameRestart,
-        Properties_AsNeeded
+        Properties_AsNeeded,
+        /// <summary>
+        /// The texts a boolean cell shows and reads (the DevExpress grid wrappers, part 235).
+        /// </summary>
+        True,
+        False
     }
 }

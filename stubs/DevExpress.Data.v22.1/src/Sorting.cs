@@ -12,7 +12,7 @@ namespace DevExpress.Data
 
 namespace DevExpress.Data.Filtering
 {
-    public class CriteriaOperator
+    public partial class CriteriaOperator
     {
         private readonly string _text;
 

@@ -1,0 +1,19 @@
+using DevExpress.Utils;
+
+namespace LormeNix.DevEx.Structure
+{
+    /// <summary>
+    /// Offers access to the DevExpress class AppearanceOptions, which parts of an appearance are used.
+    /// </summary>
+    public class LormeNixDevExAppearanceOptions
+    {
+        private readonly AppearanceOptions _wrappedAppearanceOptions;
+
+        public LormeNixDevExAppearanceOptions(AppearanceOptions wrapped)
+        {
+            _wrappedAppearanceOptions = wrapped;
+        }
+
+        internal AppearanceOptions WrappedAppearanceOptions => _wrappedAppearanceOptions;
+    }
+}

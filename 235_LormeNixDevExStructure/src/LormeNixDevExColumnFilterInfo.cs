@@ -1,0 +1,19 @@
+using DevExpress.XtraGrid.Columns;
+
+namespace LormeNix.DevEx.Structure
+{
+    /// <summary>
+    /// Offers access to the DevExpress class ColumnFilterInfo, a column's filter.
+    /// </summary>
+    public class LormeNixDevExColumnFilterInfo
+    {
+        private readonly ColumnFilterInfo _wrappedColumnFilterInfo;
+
+        public LormeNixDevExColumnFilterInfo(ColumnFilterInfo wrapped)
+        {
+            _wrappedColumnFilterInfo = wrapped;
+        }
+
+        internal ColumnFilterInfo WrappedColumnFilterInfo => _wrappedColumnFilterInfo;
+    }
+}

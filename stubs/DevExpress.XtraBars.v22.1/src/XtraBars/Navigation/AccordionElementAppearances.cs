@@ -1,0 +1,19 @@
+// Stand-in for DevExpress.XtraBars.Navigation.AccordionElementAppearances (DevExpress.XtraBars.v22.1): the appearances of an accordion element in its states.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraBars.ViewInfo;
+
+namespace DevExpress.XtraBars.Navigation
+{
+    public class AccordionElementAppearances : StateAppearances
+    {
+    }
+}

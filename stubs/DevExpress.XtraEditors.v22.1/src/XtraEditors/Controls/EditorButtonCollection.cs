@@ -1,0 +1,21 @@
+// Stand-in for DevExpress.XtraEditors.Controls.EditorButtonCollection (DevExpress.XtraEditors.v22.1): the buttons of a button editor.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Registrator;
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public class EditorButtonCollection : List<EditorButton>
+    {
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for DevExpress.XtraEditors.Controls.ProcessNewValueEventHandler (DevExpress.XtraEditors.v22.1): the handler of a new lookup value.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Registrator;
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public delegate void ProcessNewValueEventHandler(object sender, ProcessNewValueEventArgs e);
+}

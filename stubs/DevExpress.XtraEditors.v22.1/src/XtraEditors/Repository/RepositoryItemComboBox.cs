@@ -1,0 +1,32 @@
+// Stand-in for DevExpress.XtraEditors.Repository.RepositoryItemComboBox (DevExpress.XtraEditors.v22.1): the settings of a combo box editor: its items and context buttons.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Registrator;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemComboBox : RepositoryItemPopupBase
+    {
+        public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
+
+        public ContextItemCollection ContextButtons { get; } = new ContextItemCollection();
+
+        public new ComboBoxEdit OwnerEdit => (ComboBoxEdit)base.OwnerEdit;
+
+        public event EventHandler SelectedIndexChanged;
+
+        internal void RaiseSelectedIndexChanged(BaseEdit editor) => SelectedIndexChanged?.Invoke(editor, EventArgs.Empty);
+
+        protected override EditorClassInfo EditorClassInfo => new EditorClassInfo(nameof(ComboBoxEdit), typeof(ComboBoxEdit), GetType(), null, new ObjectPainter(), true, null, null);
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for DevExpress.XtraEditors.SplitGroupPanel (DevExpress.XtraEditors.v22.1): a panel of a split container.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Registrator;
+
+namespace DevExpress.XtraEditors
+{
+    public class SplitGroupPanel : Panel, ISupportInitialize
+    {
+        public void BeginInit()
+        {
+            SuspendLayout();
+        }
+
+        public void EndInit()
+        {
+            ResumeLayout();
+        }
+    }
+}

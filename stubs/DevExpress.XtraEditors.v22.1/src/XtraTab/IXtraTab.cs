@@ -1,0 +1,22 @@
+// Stand-in for DevExpress.XtraTab.IXtraTab (DevExpress.XtraEditors.v22.1): what a tab control shows: its header view info.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraTab.Buttons;
+using DevExpress.XtraTab.ViewInfo;
+
+namespace DevExpress.XtraTab
+{
+    public interface IXtraTab
+    {
+        BaseTabControlViewInfo ViewInfo { get; }
+    }
+}

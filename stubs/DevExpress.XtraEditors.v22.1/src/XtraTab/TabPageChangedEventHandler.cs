@@ -1,0 +1,19 @@
+// Stand-in for DevExpress.XtraTab.TabPageChangedEventHandler (DevExpress.XtraEditors.v22.1): the handler of a selected page change.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraTab.Buttons;
+using DevExpress.XtraTab.ViewInfo;
+
+namespace DevExpress.XtraTab
+{
+    public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
+}

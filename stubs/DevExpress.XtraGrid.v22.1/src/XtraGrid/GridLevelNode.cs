@@ -1,0 +1,37 @@
+// Stand-in for DevExpress.XtraGrid.GridLevelNode (DevExpress.XtraGrid.v22.1): a level of a grid's detail tree: the relation it shows.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid
+{
+    public class GridLevelNode
+    {
+        public string RelationName { get; set; } = string.Empty;
+
+        public BaseView LevelTemplate { get; set; }
+
+        public GridLevelNodeCollection Nodes => _nodes ?? (_nodes = new GridLevelNodeCollection());
+
+        private GridLevelNodeCollection _nodes;
+    }
+}

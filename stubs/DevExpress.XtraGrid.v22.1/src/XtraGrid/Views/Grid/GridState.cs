@@ -1,0 +1,49 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.GridState (DevExpress.XtraGrid.v22.1): what a grid view is doing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public enum GridState
+    {
+        Normal,
+        Editing,
+        Scrolling,
+        Selection,
+        CellSelection,
+        ColumnDown,
+        ColumnButtonDown,
+        ColumnDragging,
+        ColumnFilterDown,
+        ColumnSizing,
+        RowSizing,
+        RowDetailSizing,
+        IncrementalSearch,
+        FilterPanelActiveButtonPressed,
+        FilterPanelCloseButtonPressed,
+        FilterPanelCustomizeButtonPressed,
+        FilterPanelMRUButtonPressed,
+        FilterPanelTextPressed,
+        Unknown,
+    }
+}

@@ -1,0 +1,138 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.GridView (DevExpress.XtraGrid.v22.1): a grid view: rows in columns, with grouping, summaries, selection and find options.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class GridView : ColumnView
+    {
+        private readonly HashSet<int> _selected = new HashSet<int>();
+
+        public new GridOptionsView OptionsView => (GridOptionsView)base.OptionsView;
+
+        protected override ColumnViewOptionsView CreateOptionsView() => new GridOptionsView();
+
+        public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
+
+        public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
+
+        public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
+
+        public GridOptionsNavigation OptionsNavigation { get; } = new GridOptionsNavigation();
+
+        public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
+
+        public GridViewOptionsFind OptionsFind { get; } = new GridViewOptionsFind();
+
+        public GridViewAppearances Appearance { get; } = new GridViewAppearances();
+
+        public GridGroupSummaryItemCollection GroupSummary { get; } = new GridGroupSummaryItemCollection();
+
+        public GroupSummarySortInfoCollection GroupSummarySortInfo { get; } = new GroupSummarySortInfoCollection();
+
+        public GridState State { get; protected set; }
+
+        /// <summary>The columns the rows are grouped by, in group order.</summary>
+        public GridColumnReadOnlyCollection GroupedColumns => new GridColumnReadOnlyCollection(Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList());
+
+        /// <summary>The columns the rows are sorted by, in sort order.</summary>
+        public GridColumnSortInfoCollection SortInfo
+        {
+            get
+            {
+                var info = new GridColumnSortInfoCollection();
+                info.AddRange(Columns.Where(c => c.SortOrder != ColumnSortOrder.None).OrderBy(c => c.SortIndex).Select(c => new GridColumnSortInfo(c, c.SortOrder)));
+                return info;
+            }
+        }
+
+        public int TopRowIndex
+        {
+            get => GridControl?.FirstDisplayedScrollingRowIndex ?? 0;
+            set
+            {
+                if (GridControl != null && value >= 0 && value < GridControl.Rows.Count)
+                    GridControl.FirstDisplayedScrollingRowIndex = value;
+            }
+        }
+
+        public void SelectRow(int rowHandle)
+        {
+            if (!IsValidRowHandle(rowHandle) || !_selected.Add(rowHandle))
+                return;
+            if (GridControl != null && rowHandle < GridControl.Rows.Count)
+                GridControl.Rows[rowHandle].Selected = true;
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
+        }
+
+        public void UnselectRow(int rowHandle)
+        {
+            if (!_selected.Remove(rowHandle))
+                return;
+            if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Rows.Count)
+                GridControl.Rows[rowHandle].Selected = false;
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
+        }
+
+        public bool IsRowSelected(int rowHandle) => _selected.Contains(rowHandle);
+
+        public int[] GetSelectedRows() => _selected.OrderBy(r => r).ToArray();
+
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        /// <summary>What is at a point of the grid control: a column header or a row's cell.</summary>
+        public GridHitInfo CalcHitInfo(Point point)
+        {
+            var info = new GridHitInfo { HitPoint = point };
+            if (GridControl == null)
+                return info;
+            DataGridView.HitTestInfo hit = GridControl.HitTest(point.X, point.Y);
+            GridColumn column = hit.ColumnIndex >= 0 ? Columns.ColumnByFieldName(GridControl.Columns[hit.ColumnIndex].DataPropertyName) : null;
+            info.Column = column;
+            switch (hit.Type)
+            {
+                case DataGridViewHitTestType.ColumnHeader:
+                    info.HitTest = GridHitTest.Column;
+                    break;
+                case DataGridViewHitTestType.Cell:
+                    info.HitTest = GridHitTest.RowCell;
+                    info.RowHandle = hit.RowIndex;
+                    break;
+                case DataGridViewHitTestType.RowHeader:
+                    info.HitTest = GridHitTest.RowIndicator;
+                    info.RowHandle = hit.RowIndex;
+                    break;
+                case DataGridViewHitTestType.HorizontalScrollBar:
+                    info.HitTest = GridHitTest.HScrollBar;
+                    break;
+                case DataGridViewHitTestType.VerticalScrollBar:
+                    info.HitTest = GridHitTest.VScrollBar;
+                    break;
+                default:
+                    info.HitTest = GridHitTest.EmptyRow;
+                    break;
+            }
+            return info;
+        }
+    }
+}

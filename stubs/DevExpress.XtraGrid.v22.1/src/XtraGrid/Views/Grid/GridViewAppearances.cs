@@ -1,0 +1,41 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.GridViewAppearances (DevExpress.XtraGrid.v22.1): the appearances of a grid view.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class GridViewAppearances : ColumnViewAppearances
+    {
+        public AppearanceObject VertLine { get; } = new AppearanceObject();
+
+        public AppearanceObject HorzLine { get; } = new AppearanceObject();
+
+        public AppearanceObject FixedLine { get; } = new AppearanceObject();
+
+        public AppearanceObject EvenRow { get; } = new AppearanceObject();
+
+        public AppearanceObject OddRow { get; } = new AppearanceObject();
+
+        public AppearanceObject GroupRow { get; } = new AppearanceObject();
+    }
+}

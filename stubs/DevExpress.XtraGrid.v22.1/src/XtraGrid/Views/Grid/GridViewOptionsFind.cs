@@ -1,0 +1,39 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.GridViewOptionsFind (DevExpress.XtraGrid.v22.1): a grid view's find panel.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class GridViewOptionsFind
+    {
+        public string FindFilterColumns { get; set; } = "*";
+
+        public FindMode FindMode { get; set; }
+
+        public bool ShowCloseButton { get; set; } = true;
+
+        public bool ShowFindButton { get; set; } = true;
+
+        public int FindDelay { get; set; } = 1000;
+    }
+}

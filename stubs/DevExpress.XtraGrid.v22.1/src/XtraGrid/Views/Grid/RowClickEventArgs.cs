@@ -1,0 +1,40 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.RowClickEventArgs (DevExpress.XtraGrid.v22.1): a click on a row.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class RowClickEventArgs : DXMouseEventArgs
+    {
+        public RowClickEventArgs(DXMouseEventArgs mouseArgs, int rowHandle, GridHitInfo hitInfo)
+            : base(mouseArgs.Button, mouseArgs.Clicks, mouseArgs.X, mouseArgs.Y, mouseArgs.Delta)
+        {
+            RowHandle = rowHandle;
+            HitInfo = hitInfo;
+        }
+
+        public int RowHandle { get; }
+
+        public GridHitInfo HitInfo { get; }
+    }
+}

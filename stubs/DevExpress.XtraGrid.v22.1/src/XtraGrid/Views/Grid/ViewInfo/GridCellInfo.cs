@@ -1,0 +1,45 @@
+// Stand-in for DevExpress.XtraGrid.Views.Grid.ViewInfo.GridCellInfo (DevExpress.XtraGrid.v22.1): a cell of a grid view: its row, column, value and bounds.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.Utils.Menu;
+using DevExpress.Utils.Paint;
+using DevExpress.LookAndFeel;
+using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid.Drawing;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    public class GridCellInfo
+    {
+        public GridCellInfo(int rowHandle, GridColumn column, object cellValue, Rectangle bounds)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            CellValue = cellValue;
+            Bounds = bounds;
+        }
+
+        public int RowHandle { get; }
+
+        public GridColumn Column { get; }
+
+        public object CellValue { get; }
+
+        public Rectangle Bounds { get; }
+    }
+}

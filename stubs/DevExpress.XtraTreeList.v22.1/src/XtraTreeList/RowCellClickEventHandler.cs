@@ -1,0 +1,17 @@
+// Stand-in for DevExpress.XtraTreeList.RowCellClickEventHandler (DevExpress.XtraTreeList.v22.1): the handler of a cell click.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraTreeList
+{
+    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
+}

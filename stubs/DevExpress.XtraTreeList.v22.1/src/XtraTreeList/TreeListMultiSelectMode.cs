@@ -1,0 +1,21 @@
+// Stand-in for DevExpress.XtraTreeList.TreeListMultiSelectMode (DevExpress.XtraTreeList.v22.1): what a multiple selection selects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraTreeList
+{
+    public enum TreeListMultiSelectMode
+    {
+        RowSelect,
+        CellSelect,
+    }
+}
