@@ -306,7 +306,7 @@ namespace LormeNix.Infrastructure.LogonComponent
          // Internal background message which isn't sent to the event handler.
          if (backgroundMessage != null)
          {
-            if (backgroundMessage == LogonNotification.StatusChange)
+            if (backgroundMessage == LogonNotification.CheckMaintenanceMode)
             {
                CheckMaintenanceMode();
             }

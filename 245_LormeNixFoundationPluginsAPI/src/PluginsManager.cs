@@ -34,6 +34,11 @@ namespace LormeNix.Foundation.PluginsAPI
 			ApplicationFolder = Programs,
 
 			/// <summary>
+			/// The folder of the running executable, as <see cref="Programs"/>.
+			/// </summary>
+			Executable = Programs,
+
+			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
 			/// </summary>
 			AddInsAndPrograms = AddIns | Programs

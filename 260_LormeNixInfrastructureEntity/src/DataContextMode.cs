@@ -23,6 +23,16 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// Custom usage.
     /// </summary>
-    UseCustom
+    UseCustom,
+
+    /// <summary>
+    /// The connected database, shared with the managers of the mapper.
+    /// </summary>
+    Online,
+
+    /// <summary>
+    /// Usage within a running transaction.
+    /// </summary>
+    Transactional
   }
 }

@@ -102,7 +102,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         /// <param name="context">Data Context</param>
         /// <returns></returns>
         protected virtual List<BrokenRule> UpdateChangesInternal(IEnumerable<ChangedEntity> changes, 
-            bool autoSort, IDataContext context = null)
+            bool autoSort = true, IDataContext context = null)
         {
             //If there is no outer data context, get the timestamps of the current state
             IDictionary<Guid, SqlBinary> oldTimestamps = null;
@@ -184,7 +184,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         /// <param name="customFunction">The custom save function being executed</param>
         /// <param name="param">Array of parameters</param>
         /// <returns>Collection of errors encountered</returns>
-        protected List<BrokenRule> UpdateChangesInternal(ChangedEntity[] changes, string nonEntityBCName, Enum customFunction, object[] param)
+        protected List<BrokenRule> UpdateChangesInternal(ChangedEntity[] changes, string nonEntityBCName, Enum customFunction, params object[] param)
         {
             IDictionary<Guid, SqlBinary> oldTimestamps = GetOldTimeStamps(changes);
 

@@ -65,6 +65,23 @@ namespace LormeNix.Infrastructure.ManagerBC
             return entities == null ? new TEntity[0] : entities.Cast<TEntity>().ToArray();
         }
 
+        /// <summary>
+        /// <see cref="GetByParent(Type, Guid, long?)"/>; a safe read is made under the entity
+        /// cache's lock, so safe reads of this entity type run one at a time.
+        /// </summary>
+        public TEntity[] GetByParent(Type parentType, Guid parentId, long? parentDatabaseId, bool safe)
+        {
+            if (!safe)
+            {
+                return GetByParent(parentType, parentId, parentDatabaseId);
+            }
+
+            lock (Cache)
+            {
+                return GetByParent(parentType, parentId, parentDatabaseId);
+            }
+        }
+
 
     }
 }

@@ -313,7 +313,7 @@ namespace LormeNix.Configuration
         /// <param name="configArea">ConfigAreaEnum item indicating what path to get</param>
         /// <param name="fileString">Filename to attach to the path (optional)</param>
         /// <returns>Full path</returns>
-        public static string BuildConfigurationPath(ConfigAreaEnum configArea, string fileString)
+        public static string BuildConfigurationPath(ConfigAreaEnum configArea, string fileString = null)
         {
             return _instance.GetConfigurationPath(configArea, fileString);
         }

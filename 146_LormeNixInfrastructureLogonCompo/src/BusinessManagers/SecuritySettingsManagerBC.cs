@@ -89,7 +89,7 @@ namespace LormeNix.Infrastructure.LogonComponent.BusinessManagers
          {
             IEnumerable<Guid> modifiedUsersId = modifiedUsers.Select(user => user.UserId).ToArray();
             return UpdateChangesInternal(allChanges, nameof(AuthenticationSwitcherBC),
-               AuthenticationSwitcherBC.CustomFunction.PasswordUserNameChange, modifiedUsersId);
+               AuthenticationSwitcherBC.CustomFunction.CreatePasswordAsUserNameForMultipleUsers, modifiedUsersId);
          }
 
          return UpdateChangesInternal(allChanges);
@@ -123,7 +123,7 @@ namespace LormeNix.Infrastructure.LogonComponent.BusinessManagers
          IEnumerable<Guid> modifiedUsersId = modifiedUsers.Select(user => user.UserId).ToArray();
 
          return UpdateChangesInternal(allChanges, nameof(AuthenticationSwitcherBC),
-            AuthenticationSwitcherBC.CustomFunction.WithNewPassword, modifiedUsersId, password);
+            AuthenticationSwitcherBC.CustomFunction.CreatePasswordForMultipleUsers, modifiedUsersId, password);
       }
 
       private ChangedEntity[] GetChanges(BaseEntity entity, IEnumerable<User> modifiedUsers)

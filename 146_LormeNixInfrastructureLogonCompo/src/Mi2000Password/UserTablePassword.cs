@@ -69,7 +69,7 @@ namespace LormeNix.Infrastructure.LogonComponent.Mi2000Password
          {
             try
             {
-               using (var connection = new OdtalmeRaion())
+               using (var connection = new OdbcConnection())
                {
                   connection.ConnectionString = _connectionString;
                   connection.Open();
@@ -121,7 +121,7 @@ namespace LormeNix.Infrastructure.LogonComponent.Mi2000Password
          var authenticated = false;
          if (_connectionString != null)
          {
-            using (var connection = new OdtalmeRaion())
+            using (var connection = new OdbcConnection())
             {
                connection.ConnectionString = _connectionString;
                connection.Open();

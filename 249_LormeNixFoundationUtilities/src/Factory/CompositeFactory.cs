@@ -26,6 +26,14 @@ namespace LormeNix.Foundation.Utilities.Factory
         }
 
         /// <summary>
+        /// Adds the factories given one by one, as <see cref="AddFactories(IEnumerable{IFactory{T}})"/> does.
+        /// </summary>
+        public void AddFactories(params IFactory<T>[] factories)
+        {
+            AddFactories((IEnumerable<IFactory<T>>)factories);
+        }
+
+        /// <summary>
         /// Adds more factories to this composite factory.  The added factories will be queried in the
         /// order in which they are added when Create is called.
         /// </summary>

@@ -43,6 +43,18 @@ namespace LormeNix.Foundation.Utilities.Win32
 		[DllImport("user32.dll")]
 		[return: MarshalAs(UnmanagedType.Bool)]
 		public static extern bool SetForegroundWindow(IntPtr windowHandle);
+
+		/// <summary>The tick count of the last keyboard or mouse input of this session.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct LASTINPUTINFO
+		{
+			public uint cbSize;
+			public uint dwTime;
+		}
+
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetLastInputInfo(ref LASTINPUTINFO lastInputInfo);
 	}
 
 	/// <summary>System metrics that can be asked of GetSystemMetrics.</summary>
