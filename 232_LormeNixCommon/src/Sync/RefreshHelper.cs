@@ -68,7 +68,7 @@ namespace LormeNix.Common.Sync
 
             // Limits the refresh to children of this parent, which is why an empty parent id is
             // rejected above.
-            IEntityFieldInfo fieldInfo = ManagerBCHelper.CreateEntityCollectionFillInfo(cachedCollection, parentType, parentId);
+            IEntityFieldInfo fieldInfo = ManagerBCHelper.CreateEntityCollectionFillInfo(cachedCollection, parentType, parentId, null);
             syncManager.RefreshCollection(fieldInfo);
 
             UpdateCollection(cachedCollection, collection, isCollectionOfCachedEntities);

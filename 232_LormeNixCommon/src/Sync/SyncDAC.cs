@@ -254,7 +254,7 @@ namespace LormeNix.Common.Sync
             {
                 // A deletion with no parent is reported under Guid.Empty; each deleted id becomes
                 // its own single-id change.
-                var changedEntity = new SyncChangedEntity(dataReader.GetNullableGuid("ParentId") ?? Guid.Empty, new[] { dataReader.GetGuid("DeletedEntitiesId") }, String.Empty, ChangedStatus.Delete)
+                var changedEntity = new SyncChangedEntity(dataReader.GetNullableGuid("ParentId") ?? Guid.Empty, new[] { dataReader.GetGuid("DeletedEntitiesId") }, String.Empty, ChangedStatus.Removed)
                 {
                     DeletedEntityType = dataReader.GetEnum<DeletedEntityType>("EntityType")
                 };

@@ -395,11 +395,11 @@ namespace LormeNix.Common.Sync
                         // This runs in finally, so a thrown Get is still rethrown; the status is
                         // returned only when Get completed.
                         ManagerBCHelper.DeepCopy(serverEntity, entity, entityCache);
-                        status = SyncRefreshStatus.Success;
+                        status = SyncRefreshStatus.EntitySuccessfullyRefreshed;
                     }
                     else
                     {
-                        status = SyncRefreshStatus.ServerError;
+                        status = SyncRefreshStatus.EntityHasBeenDeleted;
                     }
                 }
 
@@ -602,7 +602,7 @@ namespace LormeNix.Common.Sync
         /// </summary>
         private void Sync(ChangedEntity changedEntity, Guid? entityId, IDictionary<Guid, BaseEntity> deletedEntitiesFoundBySyncThatIsInCache, DeletedEntityType deletedEntityInfo)
         {
-            if (changedEntity.Status == ChangedStatus.Remove)
+            if (changedEntity.Status == ChangedStatus.Removed)
             {
                 // A removal always carries the deleted id as the first entry of ChildsId.
                 RemoveDeletedEntityFromCache(changedEntity.ChildsId[0], changedEntity.ChildType,
@@ -798,7 +798,7 @@ namespace LormeNix.Common.Sync
                 {
                     // The copy is skipped when the timestamps match, which avoids change
                     // notifications for an unchanged entity.
-                    if (!aChanged.Entity.TimeStamp.HasSame(local.TimeStamp))
+                    if (!DACHelper.HasSame(aChanged.Entity.TimeStamp, local.TimeStamp))
                     {
                         Copy(aChanged.Entity, local, cache);
                     }
@@ -1052,7 +1052,7 @@ namespace LormeNix.Common.Sync
 
         private DeletedEntityType GetDeletedInfo(ChangedEntity changedEntity)
         {
-            return changedEntity.Status == ChangedStatus.Remove && changedEntity is SyncChangedEntity ? ((SyncChangedEntity)changedEntity).DeletedEntityType : DeletedEntityType.NoValue;
+            return changedEntity.Status == ChangedStatus.Removed && changedEntity is SyncChangedEntity ? ((SyncChangedEntity)changedEntity).DeletedEntityType : DeletedEntityType.NoValue;
         }
 
 
@@ -1120,7 +1120,7 @@ namespace LormeNix.Common.Sync
 
             //If the request is not for a rootEntity, then use the requestUpDate to better handle a case where entity was created after
             //the last batchCacheLoad
-            if (response == null || (response.UpdatedEntityInfo.Length != 0 && response.UpdatedEntityInfo[0].UpdatedEntityStatus == UpdatedEntityStatus.NotRootEntity))
+            if (response == null || (response.UpdatedEntityInfo.Length != 0 && response.UpdatedEntityInfo[0].UpdatedEntityStatus == UpdatedEntityStatus.EntityNotFoundInBatchLoadCache))
             {
                 response = TransactionManager.DefaultInstance.GetUpdateInformation(request);
 
@@ -1141,7 +1141,7 @@ namespace LormeNix.Common.Sync
                 var cache2 = this._cacheFactory.GetCache(updatedEntityInfo.EntityType);
                 switch (updatedEntityInfo.UpdatedEntityStatus)
                 {
-                    case UpdatedEntityStatus.LoadWholeEntity:
+                    case UpdatedEntityStatus.EntityHasBeenAddedToRelation:
                         var cachedEntity = cache2.GetValue(updatedEntityInfo.EntityId);
                         // A batch-cache entity that is the same instance as the cached one counts
                         // as new, so it is realized and mapped again instead of being copied onto
@@ -1158,16 +1158,16 @@ namespace LormeNix.Common.Sync
                         }
 
                         // This is to say that the information is from the database, so continue processing
-                        updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityUpdated;
+                        updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenUpdated;
                         break;
-                    case UpdatedEntityStatus.DeletedEntity:
+                    case UpdatedEntityStatus.EntityHasBeenDeleted:
                         this.HandleDeletedEntity(updatedEntityInfo, request);
                         if (entityFieldInfo != null)
                         {
                             entityFieldInfo.RemoveValueWithId(updatedEntityInfo.EntityId);
                         }
                         continue;
-                    case UpdatedEntityStatus.EmptyEntityUpdated:
+                    case UpdatedEntityStatus.EntityHasBeenRemovedFromRelation:
 
                         //removes child from parent's collection since it doesn't belong to the parent anymore 
                         this.RemoveEntityFromParentContainer(request.EntityParentId, request.EntityParentType, updatedEntityInfo.EntityId);
@@ -1181,11 +1181,11 @@ namespace LormeNix.Common.Sync
                 {
                     switch (updatedEntityInfo.UpdatedEntityStatus)
                     {
-                        case UpdatedEntityStatus.EntityUpdated:
+                        case UpdatedEntityStatus.EntityHasBeenUpdated:
                             //Only copy the updated entity, the childs need to be processed
                             this.Copy(updatedEntityInfo.UpdatedEntity, entity, cache2);
                             break;
-                        case UpdatedEntityStatus.NewEntity:
+                        case UpdatedEntityStatus.NewEntityHasBeenAdded:
                             var existingEntity = cache2.GetValue(updatedEntityInfo.EntityId);
                             if (existingEntity == null)
                             {
@@ -1200,7 +1200,7 @@ namespace LormeNix.Common.Sync
                             }
 
                             //now that it is already part of the map, change the state
-                            updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityUpdated;
+                            updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenUpdated;
                             break;
                     }
                     // history holds each entity id whose children have been walked, which stops
@@ -1239,7 +1239,7 @@ namespace LormeNix.Common.Sync
         private void ProcessCollectionForManyToManyRelation(
             IList containerCollection, UpdatedEntityInfo[] updatedEntityInfo, GetUpdateInformationRequest request)
         {
-            if (request.EntityRelationType != EntityRelationType.ManyToMany)
+            if (request.EntityRelationType != EntityRelationType.ManyToManyRelation)
             {
                 return;
             }
@@ -1255,7 +1255,7 @@ namespace LormeNix.Common.Sync
             }
 
             var nonDeletedUpdatedEntity =
-                updatedEntityInfo.Where(upd => upd.UpdatedEntityStatus != UpdatedEntityStatus.EmptyEntityUpdated)
+                updatedEntityInfo.Where(upd => upd.UpdatedEntityStatus != UpdatedEntityStatus.EntityHasBeenRemovedFromRelation)
                     .ToArray();
             for (var i = nonDeletedUpdatedEntity.Count() - 1; i >= 0; i--)
             {
@@ -1475,7 +1475,7 @@ namespace LormeNix.Common.Sync
             // Every exception that is not already a ServiceException is logged once here and
             // rethrown wrapped, so callers' "throw;" after this call is reached only for
             // ServiceException, which passes through unchanged and is not logged again.
-            SuiteLogger.Instance.WriteError(exception.GetExceptionDescription());
+            SuiteLogger.Instance.WriteError(ExceptionHelper.GetExceptionDescription(exception));
             throw new ServiceException(exception);
         }
         #endregion

@@ -48,7 +48,7 @@ namespace LormeNix.Common.SyncService
             // Null when the root itself did not change; UpdateCache then skips the root copy and
             // only walks its descendants.
             _syncHierarchyRoot = modifiedEntities.FirstOrDefault(m => (m.EntityId == syncHierarchyRootId));
-            var deletedEntities = modifiedEntities.Where(m => m.SyncStatus == SyncStatus.Removed).ToList();
+            var deletedEntities = modifiedEntities.Where(m => m.SyncStatus == SyncStatus.Delete).ToList();
             // Throws KeyNotFoundException if a removed entry's SyncLevel has no mapped type, so
             // the map must cover every level the server returns.
             _deletedEntityDict = deletedEntities.GroupBy(x => _syncHierarchyLevelToEntityTypeMap[x.SyncLevel]).
@@ -102,7 +102,7 @@ namespace LormeNix.Common.SyncService
             // Update Root entity cache.
             if (_syncHierarchyRoot != null)
             {
-                _syncHierarchyRoot.ModifiedEntity.CopyTo(cachedEntity);
+                ManagerBCHelper.CopyTo(_syncHierarchyRoot.ModifiedEntity, cachedEntity, CopyMethod.Shallow, CopyIgnoreFields.ChildEntities | CopyIgnoreFields.EntityCollections, _rootEntityCache);
             }
             // Update entities in cache in sync hierarchy level.
             bool updatedAllEntities;
@@ -225,7 +225,7 @@ namespace LormeNix.Common.SyncService
         {
             switch (syncDetail.SyncStatus)
             {
-                case SyncStatus.Added:
+                case SyncStatus.Add:
                     // If the id is already present, an update call added it, and that newer copy
                     // is kept as is.
                     if (!entityFieldInfo.Contains(syncDetail.ModifiedEntity.Id))
@@ -238,7 +238,7 @@ namespace LormeNix.Common.SyncService
                     }
                     // else case is added by some update call and we should not update that.
                     break;
-                case SyncStatus.Edited:
+                case SyncStatus.Update:
                     // An edit to an entity not yet in the field is treated as an add. Either way
                     // the post-process hook runs on the instance that now sits in the field.
                     if (!entityFieldInfo.Contains(syncDetail.ModifiedEntity.Id))
@@ -249,12 +249,12 @@ namespace LormeNix.Common.SyncService
                     }
                     else
                     {
-                        syncDetail.ModifiedEntity.CopyTo(entityFieldInfo.GetValueWithId(syncDetail.ModifiedEntity.Id));
+                        ManagerBCHelper.CopyTo(syncDetail.ModifiedEntity, entityFieldInfo.GetValueWithId(syncDetail.ModifiedEntity.Id), CopyMethod.Shallow, CopyIgnoreFields.ChildEntities | CopyIgnoreFields.EntityCollections, _rootEntityCache);
                     }
                     var entity = entityFieldInfo.GetValueWithId(syncDetail.ModifiedEntity.Id);
                     ProcessEntityAfterRefresh(entity, entityFieldInfo.ChildType);
                     break;
-                case SyncStatus.Removed:
+                case SyncStatus.Delete:
                     // The entity is detached from its parent field and also flushed from the root
                     // cache when it is cached there on its own.
                     entityFieldInfo.RemoveValueWithId(syncDetail.EntityId);

@@ -44,7 +44,7 @@ namespace LormeNix.Common.SyncService
         {
             var syncHierarchyBC = SyncHierarchyBC.GetSyncHierarchyRootBC(typeof(TEntity));
             var serverSideSyncInfo = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Tuple<IEnumerable<SyncHierarchyDetail>, IEnumerable<SyncHierarchyLevel>>, SyncHierarchyBC>(false,
-                SyncHierarchyBC.CustomFunction.GetModifiedEntitiesWithSyncStatusInInternal, cachedSyncHierarchyLevels, typeof(TEntity));
+                SyncHierarchyBC.CustomFunction.GetModifiedEntitiesInHierarchy, cachedSyncHierarchyLevels, typeof(TEntity));
             // With no changes the cache is left untouched and the caller's timestamps are not
             // advanced.
             if (serverSideSyncInfo.Item1 == null || !serverSideSyncInfo.Item1.Any())
