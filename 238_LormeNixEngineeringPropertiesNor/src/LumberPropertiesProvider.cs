@@ -59,7 +59,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
                 int ldrGrp = 0;
                 int hangerGrp = 0;
 
-                foreach (var tmat in alternateLumber.MaterialCollection())
+                foreach (IMemberMaterial tmat in alternateLumber.MaterialCollection())
                 {
                     RectangularShapeProperties lp;
                     _lumberPropertiesMap.TryGetValue(tmat.BaseMaterial().Id, out lp);
