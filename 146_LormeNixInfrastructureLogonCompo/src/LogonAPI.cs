@@ -173,9 +173,7 @@ namespace LormeNix.Infrastructure.LogonComponent
 
 		public bool ValidateCredentials(string userName, string password, out Guid userId, out string validationMessage, out bool passwordExpired, bool isRemoteLogon = false)
 		{
-			var context = new LogonContext { UserName = userName, Password = (password ?? string.Empty).MakeSecureString(), ForceCredentials = true };
-			context.RefreshSecuritySettings(_dataContext);
-			var result = Authenticate(context, isRemoteLogon);
+			var result = AuthenticateLocalUser(userName, (password ?? string.Empty).MakeSecureString(), isRemoteLogon);
 			userId = result.UserId;
 			validationMessage = result.LogonDeniedReason;
 			passwordExpired = result.LogonSuccessful && result.HasToChangePassword;
@@ -221,7 +219,8 @@ namespace LormeNix.Infrastructure.LogonComponent
 
 		/// <summary>
 		/// The Mi2000 user-table password stands for the credentials: once it is given, the user
-		/// logs on as the Windows account running the process.
+		/// logs on as the Windows account running the process, with the logon window (its years
+		/// in the copyright) as splash screen meanwhile.
 		/// </summary>
 		public bool LogonToSystemWithBackdoorPassword(int? YearOfFirstPublication = null, int? YearOfLastRevision = null)
 		{
@@ -230,10 +229,18 @@ namespace LormeNix.Infrastructure.LogonComponent
 				return false;
 			}
 
-			var context = new LogonContext { LogonUI = LogonWindowViewModel.Create<LogonWindow>(true, YearOfFirstPublication, YearOfLastRevision) };
+			var ui = LogonWindowViewModel.Create<LogonWindow>(true, YearOfFirstPublication, YearOfLastRevision);
+			var context = new LogonContext { LogonUI = ui };
 			context.RefreshSecuritySettings(_dataContext);
+			ui.ShowView();
 			var result = AuthenticateWindowsAccount(context, false);
-			return result.LogonSuccessful && CompleteLogon(result, context, context.LogonUI);
+			if (result.LogonSuccessful)
+			{
+				return CompleteLogon(result, context, ui);
+			}
+
+			ui.CloseView();
+			return false;
 		}
 
 		public bool ScheduleMaintenanceMode(DateTime timeToKick, string notificationMessage)
@@ -336,7 +343,9 @@ namespace LormeNix.Infrastructure.LogonComponent
 			var brokenRules = PasswordAPI.Instance.ChangePassword(userId, oldPassword, newPassword).ToList();
 			if (brokenRules.Any())
 			{
-				MessageBoxEx.ShowErrorMessage(string.Join(Environment.NewLine, brokenRules.Select(rule => rule.ErrorMessage)));
+				// A rule with details (the password format's) carries its message, made of the broken
+				// format rules, as its detail.
+				MessageBoxEx.ShowErrorMessage(string.Join(Environment.NewLine, brokenRules.Select(rule => rule.MessageDetails.Any() ? string.Join(" ", rule.MessageDetails) : rule.ErrorMessage)));
 				return false;
 			}
 
@@ -353,12 +362,12 @@ namespace LormeNix.Infrastructure.LogonComponent
 		/// </summary>
 		private LogonResult Authenticate(LogonContext context, bool isLightWeight)
 		{
-			if (IsWindowsAccountUsed(context))
-			{
-				return AuthenticateWindowsAccount(context, isLightWeight);
-			}
+			return IsWindowsAccountUsed(context) ? AuthenticateWindowsAccount(context, isLightWeight) : AuthenticateLocalUser(context.UserName, context.Password, isLightWeight);
+		}
 
-			var result = AuthenticateNonDomainUser(context.UserName ?? string.Empty, context.Password, isLightWeight, out var user);
+		private LogonResult AuthenticateLocalUser(string userName, SecureString password, bool isLightWeight)
+		{
+			var result = AuthenticateNonDomainUser(userName ?? string.Empty, password, isLightWeight, out var user);
 			return result.LogonSuccessful ? CanUserLogon(user, isLightWeight) : result;
 		}
 

@@ -1,7 +1,13 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using LormeNix.Configuration;
+using LormeNix.Infrastructure.BaseClasses;
+using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.SecurityFramework.BC;
+using LormeNix.Infrastructure.SecurityFramework.DAC;
 using LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
@@ -40,16 +46,51 @@ namespace Suite.Tests
             Assert.Equal(LicensedFeatures.None, helper.GetManufacturerFeatures(new Guid("A39FDE95-6E5C-48C2-9C72-7C92BAF226AA")));
         }
 
+        // A program of its own: the permission's id is read from the default database, whose
+        // location (LormeNix.ini) and one-shot fail-over are process-wide.
+        public sealed class PrivilegeProgram : MarshalByRefObject
+        {
+            public string[] Run(string ini)
+            {
+                ConfigLibrary.SetLormeNixINILoc(ini);
+                // As the logon component's initializer (part 146) joins the security controllers.
+                DACFactory.Instance.AddFactories(new SecurityDACFactory());
+                BCFactory.Instance.AddFactories(new SecurityBCFactory());
+                var result = new System.Collections.Generic.List<string>();
+                foreach (var facilities in new[] { null, new[] { Guid.NewGuid(), Guid.NewGuid() } })
+                {
+                    try
+                    {
+                        SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialCosting, facilities);
+                    }
+                    catch (ServiceException error)
+                    {
+                        result.Add(error.InnerException.GetType().Name + " < " + error.InnerException.InnerException.GetType().Name
+                                   + " " + error.StackTrace.Contains("PermissionManagerBC.GetAllPermissionEntities"));
+                    }
+                }
+                return result.ToArray();
+            }
+        }
+
         [Fact]
         public void PrivilegesAreAskedOfTheSecurityManagerThroughTheSecurityLogic()
         {
-            // The security logic (part 231) loads the security manager by assembly name, which no
-            // part in the build holds yet, so the check stops there, before the server.
-            foreach (var facilities in new[] { null, new[] { Guid.NewGuid(), Guid.NewGuid() } })
+            // The security logic (part 231) loads the security manager by assembly name. No
+            // registrar defines the materials permissions, so their ids are read from the server:
+            // the check stops there, before any privilege is looked at.
+            string ini = Path.Combine(Path.GetTempPath(), "lnxmat-" + Guid.NewGuid().ToString("N") + ".ini");
+            File.WriteAllLines(ini, new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", "DBDefault=" + Unreachable });
+            // Not unloaded: after an unload Mono aborts on the generic factory code the domains shared.
+            AppDomain domain = AppDomain.CreateDomain("privileges", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
             {
-                var error = Assert.Throws<FileNotFoundException>(() =>
-                    SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialCosting, facilities));
-                Assert.Contains("LormeNix.Infrastructure.SecurityFramework.ManagerBC", error.Message);
+                var program = (PrivilegeProgram)domain.CreateInstanceAndUnwrap(typeof(PrivilegeProgram).Assembly.FullName, typeof(PrivilegeProgram).FullName);
+                Assert.Equal(new[] { "DatabaseNotFoundException < SqlException True", "DatabaseNotFoundException < SqlException True" }, program.Run(ini));
+            }
+            finally
+            {
+                File.Delete(ini);
             }
         }
 

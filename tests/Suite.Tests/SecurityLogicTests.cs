@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Infrastructure.Entity;
@@ -11,8 +10,8 @@ using Xunit;
 namespace Suite.Tests
 {
     // Part 231 (LormeNix): permission enums, registrars and the security logic API. The API loads
-    // its security checks from LormeNix.Infrastructure.SecurityFramework.ManagerBC, which is not
-    // built, so a check that needs them fails at that load.
+    // its security checks from LormeNix.Infrastructure.SecurityFramework.ManagerBC, which answers
+    // for the user logged on through the logon component (part 146).
     public sealed class SecurityLogicTests
     {
         [Fact]
@@ -52,9 +51,10 @@ namespace Suite.Tests
             Assert.False(SecurityLogicAPI.CanCheckForUpdates());
             try
             {
+                // The registrar knows both permissions; no user is logged on, so neither grants
+                // Execute.
                 product.UpdateURL = "http://127.0.0.1:1/";
-                var error = Assert.Throws<FileNotFoundException>(() => SecurityLogicAPI.CanCheckForUpdates());
-                Assert.Contains("LormeNix.Infrastructure.SecurityFramework.ManagerBC", error.Message);
+                Assert.False(SecurityLogicAPI.CanCheckForUpdates());
             }
             finally
             {

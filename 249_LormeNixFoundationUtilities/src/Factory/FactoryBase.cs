@@ -93,8 +93,18 @@ namespace LormeNix.Foundation.Utilities.Factory
             }
 
             // Interfaces and abstract types are excluded because Activator cannot construct them.
-            // GetTypes throws if some types in the assembly cannot be loaded.
-            var typesInAssembly = assembly.GetTypes().Where(t => t.IsInterface == false && t.IsAbstract == false);
+            // Types that cannot load (under Mono, which has no WPF, a XAML window's) are left out;
+            // the framework loads them all.
+            Type[] loadableTypes;
+            try
+            {
+                loadableTypes = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                loadableTypes = e.Types.Where(t => t != null).ToArray();
+            }
+            var typesInAssembly = loadableTypes.Where(t => t.IsInterface == false && t.IsAbstract == false);
             // Where never returns null, so this check is always true.
             if (typesInAssembly != null)
             {
