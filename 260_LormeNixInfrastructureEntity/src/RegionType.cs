@@ -9,7 +9,9 @@ namespace LormeNix.Infrastructure.Entity
 		Australia = 1,
 		NewZealand = 2,
 		BRAVERIA = 3,
+		Europe = 4,
 		EuroAfrica = 5,
+		PacificRim = 6,
 		// Regions and data sets the material categories (part 162) decide their columns by.
 		None,
 		Unknown,
