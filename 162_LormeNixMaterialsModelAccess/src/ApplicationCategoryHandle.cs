@@ -1,4 +1,5 @@
 using System;
+using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Sync;
 using LormeNix.Materials.Model;
 
@@ -137,24 +138,32 @@ namespace LormeNix.Materials.ModelAccess
 
         /// <summary>
         /// Writes the category when it is new or altered, then the applicable materials that were
-        /// loaded, under the written category.
+        /// loaded, under the written category; both are recorded for the data sync under its id.
         /// </summary>
         internal IApplicationCategoryProvider Commit(Transaction transaction, IDataProvider parentProvider, DataSyncInfo syncInfo)
         {
-            IApplicationCategoryProvider provider = Provider;
-            if (Altered || provider == null)
+            syncInfo.BeginChanges(DataTransfer.ApplicationCategoriesProviderId, Id.ToString());
+            try
             {
-                var item = new ApplicationCategory(Id, _name, _description, _note, _isUserDefined, _parent,
-                    _substitutionCategoryId, _sortType, _validConsiderListRequired);
-                provider = provider != null
-                    ? provider.Update(transaction.Provider, item)
-                    : parentProvider.InsertApplicationCategory(transaction.Provider, item);
-                syncInfo.SetHasChanges();
-                transaction.AddCallback(OnCommitComplete, provider);
-            }
+                IApplicationCategoryProvider provider = Provider;
+                if (Altered || provider == null)
+                {
+                    var item = new ApplicationCategory(Id, _name, _description, _note, _isUserDefined, _parent,
+                        _substitutionCategoryId, _sortType, _validConsiderListRequired);
+                    provider = provider != null
+                        ? provider.Update(transaction.Provider, item)
+                        : parentProvider.InsertApplicationCategory(transaction.Provider, item);
+                    syncInfo.SetHasChanges();
+                    transaction.AddCallback(OnCommitComplete, provider);
+                }
 
-            _applicationMaterials?.Commit(transaction, provider, syncInfo);
-            return provider;
+                _applicationMaterials?.Commit(transaction, provider, syncInfo);
+                return provider;
+            }
+            finally
+            {
+                syncInfo.EndChanges();
+            }
         }
 
         public override string ToString() => _name;

@@ -12,8 +12,6 @@ namespace LormeNix.Materials.ModelAccess
 
         public bool IsObsolete => Material.IsObsolete;
 
-        public string Alias => Material.Alias;
-
         protected MaterialDisplayHandle(MaterialHandle materialHandle, bool useOriginalName)
             : base(materialHandle)
         {
