@@ -48,7 +48,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 		/// <summary>
 		/// Immutable Constructor
 		/// </summary>
-		protected MaterialSetting(Fixity fixity, IConsiderList considerList, IMaterial material)
+		protected MaterialSetting(LormeNix.Materials.Common.Truss.Fixity fixity, IConsiderList considerList, IMaterial material)
 		{
 			ImmutableFixity = fixity;
 			ConsiderList = considerList;
@@ -195,7 +195,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 		/// Gets or sets the fixity.
 		/// </summary>
 		/// <value>The fixity.</value>
-		public Fixity ImmutableFixity
+		public LormeNix.Materials.Common.Truss.Fixity ImmutableFixity
 		{
 			get
 			{

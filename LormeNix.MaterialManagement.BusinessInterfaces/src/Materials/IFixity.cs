@@ -7,6 +7,16 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IFixity
     {
+        MAT_FIXITY FixityEnumValue { get; }
+
+        float MaxDepth { get; }
+
+        float MaxThickness { get; }
+
+        float MinDepth { get; }
+
+        float MinThickness { get; }
+
         /// <summary>
         /// The fixity as the catalogue's immutable value.
         /// </summary>
