@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Reporting.ReportEngine.Integration;
@@ -22,8 +23,26 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
 
         public string Name => _setting.Name;
 
+        public string Value => _setting.Value;
+
         /// <summary>The sub-report the setting belongs to; null for the main report.</summary>
         public string AssociatedSubreport => _setting.AssociatedSubreport;
+
+        /// <summary>The shared setting's id; null for a local setting.</summary>
+        public Guid? SharedSettingId => _setting.SharedSettingId;
+
+        public bool IsMergeable => _setting.IsMergeable;
+
+        public List<string> MergeableValues => _setting.MergeableValues;
+
+        /// <summary>
+        /// The less specific setting's merged values and its own value become this setting's
+        /// merged values.
+        /// </summary>
+        public void SetMergeableValues(List<string> mergeableValues, string value)
+        {
+            _setting.SetMergeableValues(MergeableValueList.Combine(mergeableValues, value));
+        }
 
         public void ToXml(XmlWriter writer, bool includeMergeableValues)
         {

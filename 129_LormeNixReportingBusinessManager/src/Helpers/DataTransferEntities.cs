@@ -21,6 +21,7 @@ using LormeNix.Reporting.RawDataAccess.FrameImage;
 using LormeNix.Reporting.RawDataAccess.MemberImage;
 using LormeNix.Reporting.ReportEngine.Integration;
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Helpers
 {

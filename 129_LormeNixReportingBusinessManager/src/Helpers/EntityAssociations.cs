@@ -2,6 +2,7 @@ using LormeNix.Reporting.BusinessEntities;
 using LormeNix.Reporting.SystemHelper;
 using System;
 using System.Collections.Generic;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Helpers
 {

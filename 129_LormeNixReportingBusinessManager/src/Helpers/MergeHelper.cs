@@ -18,7 +18,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 		/// <param name="rhsMissing">The collection of missing items found while matching, if specified.</param>
 		/// <returns>The collection of key/value pairs where the keys have a matching value in the value object.</returns>
 		/// <remarks>This method will do its best to match identical elements in each collection.  It gives up when it finds elements that are greater than the current element.</remarks>
-		public static ICollection<KeyValuePair<T, T>> Match<T>(IEnumerable<T> lhs, IEnumerable<T> rhs, IComparer<T> comparer, ICollection<T> rhsMissing)
+		public static KeyValuePair<T, T>[] Match<T>(this IEnumerable<T> lhs, IEnumerable<T> rhs, IComparer<T> comparer, ICollection<T> rhsMissing)
 		{
 			List<KeyValuePair<T, T>> matchedData = new List<KeyValuePair<T, T>>();
 
@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 				}
 			}
 
-			return matchedData;
+			return matchedData.ToArray();
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 		/// <param name="source">The collection of items we are looking to find in the target collection.</param>
 		/// <param name="comparer">The comparer used to order and sort the two collections.</param>
 		/// <returns>The collection of elements present in the source collection that are not present in the target collection.</returns>
-		public static ICollection<T> FindMissing<T>(IEnumerable<T> target, IEnumerable<T> source, IComparer<T> comparer)
+		public static ICollection<T> FindMissing<T>(this IEnumerable<T> target, IEnumerable<T> source, IComparer<T> comparer)
 		{
 			List<T> missingItems = null;
 

@@ -14,6 +14,7 @@ using LormeNix.Reporting.SystemHelper;
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Helpers
 {

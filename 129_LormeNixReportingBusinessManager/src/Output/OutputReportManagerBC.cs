@@ -22,6 +22,7 @@ using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.BusinessLogic.Output;
 using Resources = LormeNix.Reporting.Resources;
 using BusinessEntities = LormeNix.Reporting.BusinessEntities;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Output
 {

@@ -34,6 +34,7 @@ using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Output
 {

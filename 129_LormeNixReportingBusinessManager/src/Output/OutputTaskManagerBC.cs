@@ -15,6 +15,7 @@ using LormeNix.Reporting.BusinessManagers.ImageLibrary;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.BusinessManagers.SelectionLists;
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Output {
 	/// <summary>

@@ -11,6 +11,7 @@ using LormeNix.Reporting.BusinessLogic.Output;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 //UDO: ManagerBCUsingStatement
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 //END: ManagerBCUsingStatement
 
 namespace LormeNix.Reporting.BusinessManagers.Output

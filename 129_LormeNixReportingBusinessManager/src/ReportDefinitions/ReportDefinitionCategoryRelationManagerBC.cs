@@ -6,6 +6,7 @@ using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.DataAccess;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
 {

@@ -19,6 +19,14 @@ namespace LormeNix.Reporting.RawDataAccess.MemberImage
         private MemberSettingsHierarchy _settings;
         private Dictionary<Type, XmlObjectDac> _dacsByRuntimeType;
 
+        /// <summary>
+        /// The structure version of the settings read; a context read from nothing has the newest.
+        /// </summary>
+        public int StructureVersion
+        {
+            get { return _settings.StructureVersion; }
+        }
+
         public bool IsLormeNixUser
         {
             get { return _settings.IsLormeNixUser; }

@@ -228,6 +228,17 @@ namespace LormeNix.Reporting.ReportEngine.Integration
 		}
 
 		/// <summary>
+		/// Fills the MergeableValues property, as the custom report item setting values do.
+		/// </summary>
+		public void SetMergeableValues(List<string> mergeableValues)
+		{
+			if (mergeableValues != null)
+			{
+				_mergeableValues = new List<string>(mergeableValues);
+			}
+		}
+
+		/// <summary>
 		/// Writes this setting value as settings file XML to the provided XmlWriter
 		/// </summary>
 		/// <param name="writer"></param>
