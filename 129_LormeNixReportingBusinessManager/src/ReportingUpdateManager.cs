@@ -176,7 +176,7 @@ namespace LormeNix.Reporting.BusinessManagers
                     {
                         // A child being added or removed counts as an update of the parent, so the
                         // parent's type and Id are reported.
-                        if (change.Status == ChangedStatus.Added || change.Status == ChangedStatus.Deleted)
+                        if (change.Status == ChangedStatus.Added || change.Status == ChangedStatus.Removed)
                         {
                             changeType = ReportingEntityUpdateType.Updated;
                             dataType = change.ParentType;
@@ -213,7 +213,7 @@ namespace LormeNix.Reporting.BusinessManagers
                             case ChangedStatus.Modified:
                                 changeType = ReportingEntityUpdateType.Updated;
                                 break;
-                            case ChangedStatus.Deleted:
+                            case ChangedStatus.Removed:
                                 changeType = ReportingEntityUpdateType.Deleted;
                                 break;
                             default:

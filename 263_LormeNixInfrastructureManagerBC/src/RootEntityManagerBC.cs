@@ -129,7 +129,7 @@ namespace LormeNix.Infrastructure.ManagerBC
     /// <param name="shallowLoad">if set to <c>true</c> [shallow load].</param>
     /// <param name="parentDatabaseId"></param>
     /// <returns></returns>
-    public Guid[] GetIdsByParent(Type parentType, Guid parentId, bool shallowLoad = false, long? parentDatabaseId = null)
+    public Guid[] GetIdsByParent(Type parentType = null, Guid parentId = default(Guid), bool shallowLoad = false, long? parentDatabaseId = null)
     {
       bool loadFromDB;
       Guid[] entities = GetBatchLoadedEntityIds(parentId, parentType, shallowLoad, out loadFromDB);

@@ -243,7 +243,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
         }
 
-        public BaseEntity[] GetByParent(Type entityType, Type parentType, Guid parentId, long? parentDatabaseId = null)
+        public BaseEntity[] GetByParent(Type entityType, Type parentType, Guid parentId = default(Guid), long? parentDatabaseId = null)
         {
             try
             {
@@ -272,7 +272,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
         }
 
-        public IList GetAllItems(Type entityType, Type parentType, Guid parentId, long? parentDatabaseId = null)
+        public IList GetAllItems(Type entityType, Type parentType = null, Guid parentId = default(Guid), long? parentDatabaseId = null)
         {
             try
             {

@@ -14,7 +14,7 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 	/// resource key: first from the registrar of its enum (an <see cref="ISecurityRegistrar"/> of
 	/// the enum's assembly that handles it), else from the permissions stored in the database.
 	/// </summary>
-	public sealed class SecurityAPI : ISecurityAPI
+	public sealed partial class SecurityAPI : ISecurityAPI
 	{
 		private static readonly Lazy<SecurityAPI> _instance = new Lazy<SecurityAPI>(() => new SecurityAPI());
 

@@ -6,7 +6,7 @@ namespace LormeNix.Reporting.DataAccess
     /// The factory of the reporting DACs, which the reporting initializer adds to the DAC factory:
     /// every public DAC of this assembly, keyed by the name of its entity type.
     /// </summary>
-    public class ReportingDACFactory : BaseDACFactory
+    public partial class ReportingDACFactory : BaseDACFactory
     {
     }
 }

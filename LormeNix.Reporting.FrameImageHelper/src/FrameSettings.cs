@@ -23,6 +23,11 @@ namespace LormeNix.Reporting.FrameImageHelper
         /// <summary>The structure version the settings were read in, until they are saved in the current one.</summary>
         public int StructureVersion { get; private set; }
 
+        public IEnumerable<DiagramStyleObject> DiagramStyles
+        {
+            get { return _context.GetByType(typeof(DiagramStyleObject)).Cast<DiagramStyleObject>(); }
+        }
+
         public IEnumerable<ViewportDefinitionObject> Viewports
         {
             get { return _context.GetByType(typeof(ViewportDefinitionObject)).Cast<ViewportDefinitionObject>(); }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.RawDataAccess.MemberImage;
 
@@ -28,6 +30,11 @@ namespace LormeNix.Reporting.FrameImageHelper
 
         /// <summary>The structure version the settings were read in, until they are saved in the current one.</summary>
         public int StructureVersion { get; private set; }
+
+        public IEnumerable<MemberDiagramStyleObject> DiagramStyles
+        {
+            get { return _context.GetByType(typeof(MemberDiagramStyleObject)).Cast<MemberDiagramStyleObject>(); }
+        }
 
         /// <summary>Marks the settings as held in the newest structure, once they have been saved in it.</summary>
         public void UpdateToCurrentVersion()

@@ -60,7 +60,7 @@ namespace LormeNix.Reporting.SystemHelper
         }
 
         /// <summary>Indexes the items by the key derived from each; items without a key are left out.</summary>
-        public static MultiMap<TKey, TItem> MapBy<TKey, TItem>(IEnumerable<TItem> items, TryDeriveKey<TItem, TKey> tryDeriveKey, bool allowDuplicateValues)
+        public static MultiMap<TKey, TItem> MapBy<TKey, TItem>(IEnumerable<TItem> items, TryDeriveKey<TItem, TKey> tryDeriveKey, bool allowDuplicateValues = true)
         {
             var result = new MultiMap<TKey, TItem>(allowDuplicateValues);
             if (items != null)

@@ -86,7 +86,7 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
         /// <summary>
         /// Uses the localised name if there is one, otherwise Name.
         /// </summary>
-        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, Name); } }
+        public string UiName { get { return LocalizableEntityHelper.GetLocalizationOrDefault(_uiName, Name); } set { _uiName = value; } }
 
         public DataTraversalPath PathToSecondary { get { return _pathToSecondary; } set { _pathToSecondary = value; } }
 

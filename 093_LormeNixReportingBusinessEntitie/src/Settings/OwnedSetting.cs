@@ -20,5 +20,8 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         public ReportingSettingsOwnerType OwnerType { get; }
 
         public Guid OwnerId { get; }
+
+        /// <summary>True for an owner that stands for all of its type (the vendor, any operating company or facility).</summary>
+        public bool IsGeneric { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlTypes;
+using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Reporting.BusinessEntities.Settings
 {
@@ -18,6 +19,8 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         private Guid _targetId;
         private string _settingsXml;
         private Guid? _blockId;
+        [ClientOnly]
+        private string _uniqueTargetName;
 
         public ReportingSettings()
         {
@@ -80,6 +83,22 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         {
             get { return _blockId; }
             set { Set(ref _blockId, value); }
+        }
+
+        /// <summary>The name that tells the target apart while settings are transferred; not stored.</summary>
+        public string UniqueTargetName
+        {
+            get { return _uniqueTargetName; }
+            set { _uniqueTargetName = value; }
+        }
+
+        /// <summary>
+        /// Infers the ownership from the owner: the vendor's settings are the vendor's own, any
+        /// other owner's are user defined.
+        /// </summary>
+        public void CalculateInferredOwnership()
+        {
+            _isUserDefined = _ownerType != ReportingSettingsOwnerType.LormeNix;
         }
     }
 }

@@ -29,6 +29,13 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Reporting.ReportEngine.Constants;
 using LormeNix.Reporting.Resources;
+using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
 
 namespace LormeNix.Reporting.BusinessManagers.Helpers
 {
@@ -1279,10 +1286,10 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                     var languageId = (Guid?)Guid.Empty;
                     var unitId = (Guid?)Guid.Empty;
                     Guid? blockId = null;
-                    var targetType = TargetType.Single;
+                    var targetType = TargetType.Printer;
                     var allowInherritGenType = false;
                     var displayText = string.Empty; // not used
-                    FileType? fileType = FileType.Default;
+                    FileType? fileType = FileType.Pdf;
                     var filePath = string.Empty;
                     var fileName = string.Empty;
                     FileNameType? fileNameType = null;
@@ -1298,8 +1305,8 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                     ImageCompression? pdfImageCompression = null;
                     var csvDelimiter = string.Empty;
                     var csvFileExtension = string.Empty;
-                    var csvQuoteMode = CsvQuoteMode.Never;
-                    var csvLineEnding = CsvLineEnding.WindowsLineFeeds;
+                    var csvQuoteMode = CsvQuoteMode.NeverQuote;
+                    var csvLineEnding = CsvLineEnding.CRLF;
                     PrinterSelectionType? printerSelectionType = null;
                     var printerName = string.Empty;
                     var printerSettings = string.Empty;
@@ -1471,7 +1478,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                         bool temp;
                         if (bool.TryParse(s, out temp))
                         {
-                            csvQuoteMode = temp ? CsvQuoteMode.Always : CsvQuoteMode.Never;
+                            csvQuoteMode = temp ? CsvQuoteMode.AlwaysQuote : CsvQuoteMode.NeverQuote;
                         }
                     }
                     if (childData.TryGetValue("CsvLineEnding", out s))
@@ -1622,7 +1629,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                         printerSelectionType, printerName, printerSettings, printerCopyFrom, printerCopyTo, printerRequireColour, printerRequireDobleSided,
                         printerRequirePageSizeId, printerErrorAction, outputLogicalPrinterId, emailTo, emailCC, emailSender, emailReplyTo, emailSubject, emailMessageBody,
                         emailAllowSubjectEdit, emailAllowBodyEdit, CreateEmptyTimeStamp(),
-                        csvFileExtension, fileCommandLine, csvQuoteMode, csvLineEnding, string.Empty, CommandRunType.Standard, attachToPreviousEmail, additionalAttachments, emailSizeLimit);
+                        csvFileExtension, fileCommandLine, csvQuoteMode, csvLineEnding, string.Empty, CommandRunType.RunAndReturn, attachToPreviousEmail, additionalAttachments, emailSizeLimit);
                     }
                     else
                     {
@@ -1643,7 +1650,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                         deliveryDef.FilePhysicalProgram = filePhysicalProgram;
                         deliveryDef.OutputLogicalProgramId = outputLogicalProgramId;
                         deliveryDef.FileCommandLine = fileCommandLine;
-                        deliveryDef.FileCommandRunMode = CommandRunType.Standard;
+                        deliveryDef.FileCommandRunMode = CommandRunType.RunAndReturn;
                         deliveryDef.PdfHorizontalMargin = pdfHorizontalMargin;
                         deliveryDef.PdfVerticalMargin = pdfVerticalMargin;
                         deliveryDef.PdfDocumentAuthor = pdfDocumentAuthor;
@@ -1934,7 +1941,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                         {
                             var imageId = tempId;
                             var name = string.Empty;
-                            DataLocation dataLocation = DataLocation.Local;
+                            DataLocation dataLocation = DataLocation.EmbeddedImage;
                             var imagePath = string.Empty;
                             var imageCategoryId = Guid.Empty;
                             Guid? blockId = null;
@@ -2325,8 +2332,8 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                             var description = string.Empty;
                             Guid? sharedImageId = null;
                             TargetRegion targetRegion = TargetRegion.Body;
-                            BlockLayoutType blockType = BlockLayoutType.Free;
-                            DataContextType requiredDataContext = DataContextType.All;
+                            BlockLayoutType blockType = BlockLayoutType.Floating;
+                            DataContextType requiredDataContext = DataContextType.Error;
                             var isUserDefined = true;
                             var isActive = true;
                             var template = string.Empty;
@@ -2944,7 +2951,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                             var isUserDefined = true;
                             var ownerType = ReportingSettingsOwnerType.User;
                             var ownerId = Guid.Empty;
-                            var targetType = SettingsTargetType.System;
+                            var targetType = SettingsTargetType.SystemConfiguration;
                             var targetId = Guid.Empty;
                             var settingsXml = string.Empty;
                             Guid? blockId = null;

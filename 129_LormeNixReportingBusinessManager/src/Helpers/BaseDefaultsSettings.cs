@@ -195,7 +195,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 true,
                 ReportingSettingsOwnerType.OperatingCompany,
                 operatingSystemId,
-                SettingsTargetType.ComposerDefaults,
+                SettingsTargetType.SystemConfiguration,
                 _defaultsTargetId,
                 ToXml(),
                 null,

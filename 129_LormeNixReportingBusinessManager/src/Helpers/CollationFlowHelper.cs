@@ -33,9 +33,9 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         public static void SetProcessingCommandExecutionMode(ProcessingCommand processingCommand, bool isForPreview)
         {
             if (isForPreview)
-                processingCommand.ExecutionMode = ProcessingCommandExecutionMode.PreviewRun;
+                processingCommand.ExecutionMode = ProcessingCommandExecutionMode.Previewing;
             else
-                processingCommand.ExecutionMode = ProcessingCommandExecutionMode.FullRun;
+                processingCommand.ExecutionMode = ProcessingCommandExecutionMode.Processing;
         }
 
         public static void ClearProcessingCommandExecutionMode(ProcessingCommand processingCommand)

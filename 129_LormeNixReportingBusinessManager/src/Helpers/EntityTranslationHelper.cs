@@ -174,12 +174,12 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 			// entries, client values take precedence.
 			if (string.IsNullOrEmpty(systemXml) == false)
 			{
-				translationMap.LoadXmlString(systemXml, TranslationOwnerType.System);
+				translationMap.LoadXmlString(systemXml, TranslationOwnerType.LormeNix);
 			}
 
 			if (string.IsNullOrEmpty(clientXml) == false)
 			{
-				translationMap.LoadXmlString(clientXml, TranslationOwnerType.Client);
+				translationMap.LoadXmlString(clientXml, TranslationOwnerType.OperatingCompany);
 			}
 
 			return translationMap;

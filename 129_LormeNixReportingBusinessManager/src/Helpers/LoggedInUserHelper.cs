@@ -398,7 +398,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 			{
 				try
 				{
-					UserDetail myUserDetail = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<UserDetail, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailByUserId, userId);
+					UserDetail myUserDetail = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<UserDetail, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailForUser, userId);
 					myFacilityName = myUserDetail?.FacilityName;
 				}
 				catch (Exception ex)

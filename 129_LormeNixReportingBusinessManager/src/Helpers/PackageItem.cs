@@ -3,14 +3,14 @@ using System.Windows.Media.Imaging;
 using LormeNix.Reporting.BusinessEntities;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.SystemHelper;
-using Output = LormeNix.Reporting.BusinessEntities.Output;
-using Printers = LormeNix.Reporting.BusinessEntities.Printers;
-using SelectionLists = LormeNix.Reporting.BusinessEntities.SelectionLists;
-using ImageLibrary = LormeNix.Reporting.BusinessEntities.ImageLibrary;
 using LormeNix.Reporting.Resources;
 
 namespace LormeNix.Reporting.BusinessManagers.Helpers
 {
+	using Output = LormeNix.Reporting.BusinessEntities.Output;
+	using Printers = LormeNix.Reporting.BusinessEntities.Printers;
+	using SelectionLists = LormeNix.Reporting.BusinessEntities.SelectionLists;
+	using ImageLibrary = LormeNix.Reporting.BusinessEntities.ImageLibrary;
 	/// <summary>
 	/// Shallow wrapper to <see cref="IDataMoverIntegration"/>, providing presentation information for packages.
 	/// </summary>

@@ -19,7 +19,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         public const string EntityTagName = "Entity";
         public const string TypeNameAttributeName = "TypeName";
 
-        public static IDataMoverIntegration FindAvailableEntity(Guid id, Type type, DataTransferEntities availableEntities, IDataMoverIntegration defaultValue)
+        public static IDataMoverIntegration FindAvailableEntity(Guid id, Type type, DataTransferEntities availableEntities, IDataMoverIntegration defaultValue = null)
         {
             // Handle case in which we were not searching on network entities
             if (availableEntities == null)
@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         }
 
 
-        public static IDataMoverIntegration FindMatchingEntity(IDataMoverIntegration entity, ICompositeIdDataTransferManager transferManager, DataTransferEntities availableEntities)
+        public static IDataMoverIntegration FindMatchingEntity(this IDataMoverIntegration entity, ICompositeIdDataTransferManager transferManager, DataTransferEntities availableEntities)
         {
             // Get the entity which matches the entity from the source list.
             List<IDataMoverIntegration> matchingEntities;
@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         /// first entity, and that single type drives the time-stamp query and every reload. On an
         /// empty input the database is never queried and an empty list is returned.
         /// </summary>
-        public static IList<BaseEntity> ResynchEntities(BaseEntity parent, IEnumerable<BaseEntity> entities, ICollection<BaseEntity> deleted)
+        public static IList<BaseEntity> ResynchEntities(BaseEntity parent, IEnumerable<BaseEntity> entities, ICollection<BaseEntity> deleted = null)
         {
             TransactionManager transactionManager = TransactionManager.DefaultInstance;
             Type type = null;
@@ -131,7 +131,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             if (entityList.Count > 0)
             {
                 List<ChangedEntity> changeList = null;
-                IDictionary<Guid, System.Data.SqlTypes.SqlBinary> results = transactionManager.ExecuteCustomFunction<IDictionary<Guid, System.Data.SqlTypes.SqlBinary>, LormeNix.Reporting.BusinessEntities.Output.OutputScheme>(OutputSchemeBC.CustomFunction.GetTimeStampByIds, type, entityList.Keys);
+                IDictionary<Guid, System.Data.SqlTypes.SqlBinary> results = transactionManager.ExecuteCustomFunction<IDictionary<Guid, System.Data.SqlTypes.SqlBinary>, LormeNix.Reporting.BusinessEntities.Output.OutputScheme>(OutputSchemeBC.CustomFunction.GetTimeStamps, type, entityList.Keys);
                 Dictionary<Guid, BaseEntity> entityParentEntities = null;
                 foreach (BaseEntity entity in entityList.Values)
                 {
@@ -222,7 +222,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             return updatatedEntities;
         }
 
-        public static bool TryGetMaxRecordVersion(IEnumerable<BaseEntity> entities, out SqlBinary maxRecordVersion)
+        public static bool TryGetMaxRecordVersion(this IEnumerable<BaseEntity> entities, out SqlBinary maxRecordVersion)
         {
             maxRecordVersion = (SqlBinary)null;
             foreach (BaseEntity entity in entities)

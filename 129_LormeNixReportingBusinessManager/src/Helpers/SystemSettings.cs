@@ -96,7 +96,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             // Deal with the settings - if the settings don't exist, create new ones.
             if (reportingSettings == null
                 || reportingSettings.OwnerType != ReportingSettingsOwnerType.OperatingCompany
-                || reportingSettings.TargetType != SettingsTargetType.System)
+                || reportingSettings.TargetType != SettingsTargetType.SystemConfiguration)
             {
                 // A record whose owner or target type does not match is treated as absent, so the
                 // next save inserts a new record instead of updating that one.
@@ -637,7 +637,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 true,
                 ReportingSettingsOwnerType.OperatingCompany,
                 ReportingSettingsManagerBC.GenericOperatingCompanyId,
-                SettingsTargetType.System,
+                SettingsTargetType.SystemConfiguration,
                 ReportingSettingsManagerBC.SystemSettingsTargetId,
                 ToXml(),
                 null,

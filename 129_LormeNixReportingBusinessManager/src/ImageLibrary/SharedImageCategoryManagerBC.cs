@@ -76,7 +76,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
 
         public static SharedImageCategory CreateCategory( SharedImageCategory parentCategory )
         {
-            var result = TransactionManager.DefaultInstance.ExecuteCustomFunction( SharedImageCategoryBC.CustomFunction.Add, typeof( SharedImageCategory ), parentCategory ) as SharedImageCategory;
+            var result = TransactionManager.DefaultInstance.ExecuteCustomFunction( SharedImageCategoryBC.CustomFunction.CreateEntityByParent, typeof( SharedImageCategory ), parentCategory ) as SharedImageCategory;
             return result;
         }
 
@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
         public static bool CanDelete( SharedImageCategory category )
         {
             var result = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                SharedImageCategoryBC.CustomFunction.IsCategoryItemDeleteable, typeof( SharedImageCategory ), category );
+                SharedImageCategoryBC.CustomFunction.CanDelete, typeof( SharedImageCategory ), category );
 
             return ( bool )result;
         }
@@ -118,7 +118,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
         public static bool IsNameUnique( TransactionManager transactionManager, SharedImageCategory category )
         {
             var result = transactionManager.ExecuteCustomFunction(
-                SharedImageCategoryBC.CustomFunction.IsSiblingCategoryNameUnique, typeof( SharedImageCategory ), category );
+                SharedImageCategoryBC.CustomFunction.IsNameUnique, typeof( SharedImageCategory ), category );
 
             return ( bool )result;
         }

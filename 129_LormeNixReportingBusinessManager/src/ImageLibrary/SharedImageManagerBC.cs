@@ -168,7 +168,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
         /// <returns></returns>
         public static SharedImage CreateImageInCategory(SharedImageCategory category)
         {
-            return TransactionManager.DefaultInstance.ExecuteCustomFunction(SharedImageBC.CustomFunction.CreateImageInCategory, typeof(SharedImage), category) as SharedImage;
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction(SharedImageBC.CustomFunction.CreateEntityByParent, typeof(SharedImage), category) as SharedImage;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                     SharedImage copiedEntity = foundEntity.Clone() as SharedImage;
                     // Only local-cache images need their bytes fetched separately; other locations
                     // are returned as stored.
-                    if (copiedEntity.DataLocation == DataLocation.DBLocalCache)
+                    if (copiedEntity.DataLocation == DataLocation.EmbeddedImage)
                     {
                         LoadImageBytes(copiedEntity, transactionManager);
                     }
@@ -279,7 +279,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                 retImage = new SharedImage(sharedImageId,
                                            imageResourceKey.ToString(),
                                            ImageHelper.ConvertImageToByteArray(Application.Current.TryFindResource(imageResourceKey) as BitmapImage),
-                                           DataLocation.DBLocalCache);
+                                           DataLocation.EmbeddedImage, null, Guid.Empty, null, System.Data.SqlTypes.SqlBinary.Null, false, true);
 
                 entityCache.Update(retImage);
             }
@@ -431,7 +431,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                 {
                     // Imported images are always stored as local-cache data, whatever location the
                     // incoming record carried.
-                    imgToImport.DataLocation = DataLocation.DBLocalCache;
+                    imgToImport.DataLocation = DataLocation.EmbeddedImage;
 
                     // A category id that resolves to nothing, including Guid.Empty, sends the
                     // image to the shared imported-images category.
@@ -452,7 +452,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                                 dataCategory = new SharedImageCategory(ImportedImageCategoryId,
                                                                        ReportingResourceHelper.GetResourceString("ImportedImageCategory_Name"),
                                                                        ReportingResourceHelper.GetResourceString("ImportedImageCategory_Description"),
-                                                                       SharedImageCategoryManagerBC.GetRootCategory().Id);
+                                                                       SharedImageCategoryManagerBC.GetRootCategory().Id, null, System.Data.SqlTypes.SqlBinary.Null, true, true);
                             }
                             else
                             {
@@ -527,7 +527,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
             // when the TransactionManager is not available we have
             // to let the save proceed within its context, because it may not be a database query (like when
             // saving to XML).
-            return transactionManager == null || sharedImage == null || (bool)transactionManager.ExecuteCustomFunction(SharedImageBC.CustomFunction.IsImageNameUnique, typeof(SharedImage), sharedImage);
+            return transactionManager == null || sharedImage == null || (bool)transactionManager.ExecuteCustomFunction(SharedImageBC.CustomFunction.IsNameUnique, typeof(SharedImage), sharedImage);
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                         SharedImage sharedImage = entity as SharedImage;
                         if (sharedImage != null)
                         {
-                            if (sharedImage.DataLocation == DataLocation.DBLocalCache)
+                            if (sharedImage.DataLocation == DataLocation.EmbeddedImage)
                             {
                                 LoadImageBytes(sharedImage, transactionManager);
                             }

@@ -30,6 +30,9 @@ using System.Printing;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
 
 namespace LormeNix.Reporting.BusinessManagers.Output
 {
@@ -62,7 +65,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				}
 
 				def.TargetType = TargetType.Printer;
-				def.PrinterSelectionType = PrinterSelectionType.PrintDialog;
+				def.PrinterSelectionType = PrinterSelectionType.PromptUserForPrinter;
 				def.AllowInheritTargetType = false;
 				def.Unit = unitSetManagerBC.Get(ReportingUnitSetBC.DefaultId);
 				def.Language = languageManagerBC.Get(ReportingLanguageBC.DefaultId);
@@ -76,7 +79,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 					def.FileName = "NewReport";
 				}
 
-				def.TargetType = TargetType.FallbackInherit;
+				def.TargetType = TargetType.Inherit;
 				def.AllowInheritTargetType = true;
 				def.Unit = unitSetManagerBC.Get(ReportingUnitSetBC.InheritId);
 				def.Language = languageManagerBC.Get(ReportingLanguageBC.InheritId);
@@ -128,13 +131,13 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 
 			switch (deliveryDefinition.PrinterSelectionType)
 			{
-				case PrinterSelectionType.PrintDialog:      // Fall thru
-				case PrinterSelectionType.SchemeDefault:
+				case PrinterSelectionType.PromptUserForPrinter:      // Fall thru
+				case PrinterSelectionType.UseTheWindowsDefaultPrinter:
 					// Use the generic OS default.
 					physicalPrinter = printDocument.PrinterSettings.PrinterName;
 					break;
 
-				case PrinterSelectionType.LogicalPrinter:
+				case PrinterSelectionType.UseASpecificLogicalPrinter:
 					// Try and resolve the logical printer passed, if any, to the best printer mapping 
 					// We could use the output file personality user's profile but will will use the DEFAULT as the profile
 					Guid defautlProfileId = LoggedInUserHelper.FacilityIdFromUserId(userId);
@@ -156,7 +159,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 					}
 					break;
 
-				case PrinterSelectionType.DirectoryPath:
+				case PrinterSelectionType.AnyPrinterThatSupports:
 
 					// Take the first installed printer that meets every required feature and has
 					// an online print queue. If none qualifies, physicalPrinter stays empty and
@@ -199,7 +202,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 
 					break;
 
-				case PrinterSelectionType.RegularExpression:
+				case PrinterSelectionType.AnyPrinterThatMatches:
 
 					// Escape the name so only the ? and * wildcards keep a special meaning, then
 					// map them to regex form. For example "Office*" escapes to "Office\*" and
@@ -958,9 +961,9 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				{
 					def.OutputLogicalPrinterId = null;
 					if (def.TargetType == TargetType.Printer
-						&& def.PrinterSelectionType == PrinterSelectionType.LogicalPrinter)
+						&& def.PrinterSelectionType == PrinterSelectionType.UseASpecificLogicalPrinter)
 					{
-						def.PrinterSelectionType = PrinterSelectionType.PrintDialog;
+						def.PrinterSelectionType = PrinterSelectionType.PromptUserForPrinter;
 					}
 				}
 				if (def.OutputLogicalProgramId != null
@@ -968,9 +971,9 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				{
 					def.OutputLogicalProgramId = null;
 					if (def.TargetType == TargetType.File
-						&& def.FileOpenWithType == FileOpenWithType.OutputLogicalProgram)
+						&& def.FileOpenWithType == FileOpenWithType.LogicalProgram)
 					{
-						def.FileOpenWithType = FileOpenWithType.None;
+						def.FileOpenWithType = FileOpenWithType.Nothing;
 					}
 				}
 			}
@@ -1010,7 +1013,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				// The generated preview default prints to a physical printer with PrintPageTo set
 				// to 0.
 				def = GenerateDefaultDeliveryDefinition(true, string.Empty);
-				def.PrinterSelectionType = PrinterSelectionType.PhysicalPrinter;
+				def.PrinterSelectionType = PrinterSelectionType.UseASpecificPrinter;
 				def.PrintPageTo = 0;
 			}
 
@@ -1109,7 +1112,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			//See if we can find an existing delivery definition.
 			//We can only do so if the xml contains an id along with the name of the definition and that it is a child of the provided parent entity
 			Guid id = Guid.Empty;
-			if (XmlDomHelper.GetElementId(node as XmlElement, ref id))
+			if (XmlDomHelper.GetElementId(node as XmlElement, out id))
 			{
 				Type parentType = (parent == null) ? null : parent.GetType();
 				Guid parentId = (parent == null) ? Guid.Empty : parent.Id;

@@ -66,9 +66,9 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				listCollectionView.MoveCurrentToNext();
 			}
 			list.AddRange(new List<ChangedEntity>(ManagerBCHelper.GetChanges(outputLogicalProgram, null, Cache)));
-			// All collected changes go through one UpdateChangesInternal call with versions
-			// updated, and any broken rules from it are returned to the caller.
-			return UpdateChangesInternal(list, updateVersions: true);
+			// All collected changes go through one UpdateChangesInternal call, and any broken
+			// rules from it are returned to the caller.
+			return UpdateChangesInternal(list);
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// Without a transaction manager the name is reported as not unique.
 			if (transactionManager != null)
 			{
-				return (bool)transactionManager.ExecuteCustomFunction((Enum)OutputLogicalProgramBC.CustomFunction.IsEntityNameUniqueForDataMover, typeof(OutputLogicalProgram), entity);
+				return (bool)transactionManager.ExecuteCustomFunction((Enum)OutputLogicalProgramBC.CustomFunction.IsNameUnique, typeof(OutputLogicalProgram), entity);
 			}
 			return false;
 		}

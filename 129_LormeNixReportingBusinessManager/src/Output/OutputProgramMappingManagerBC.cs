@@ -56,7 +56,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 
 		public IList<OutputProgramMapping> GetMappingsByOwner(Guid? userId, Guid? facilityId)
 		{
-			Guid[] array = TransactionManager.DefaultInstance.ExecuteCustomFunction((Enum)OutputProgramMappingBC.CustomFunction.GetMappingIdsByUserAndFacility, typeof(OutputProgramMapping), userId, facilityId) as Guid[];
+			Guid[] array = TransactionManager.DefaultInstance.ExecuteCustomFunction((Enum)OutputProgramMappingBC.CustomFunction.GetByOwnerId, typeof(OutputProgramMapping), userId, facilityId) as Guid[];
 			// A null or empty id result gives an empty array rather than null.
 			if (array == null || array.Length < 1)
 			{

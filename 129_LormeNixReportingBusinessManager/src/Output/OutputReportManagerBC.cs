@@ -95,8 +95,8 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 		{
 			// reportDefinition must already be set on the report, since its Name becomes the
 			// delivery file name.
-			report.DeliveryDefinition = DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(isActive: false,
-				fileName: report.ReportDefinition.Name);
+			report.DeliveryDefinition = DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(forScheme: false,
+				defaultFileName: report.ReportDefinition.Name);
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// were and the method returns false.
 			foreach (OutputReport OutputReportToRealize in scheme.GetEditableOutputReports())
 			{
-				Result = base.Realize(OutputReportToRealize);
+				Result = Realize(OutputReportToRealize);
 				if (Result == false)
 					break;
 			}

@@ -357,14 +357,14 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				runRptNode = new RunReportNode(outputRpt.ReportDefinition.Name, outputRpt.Id, outputRpt.DeliveryDefinition);
 			// When the definition has no primary required context, Default is used. The same
 			// applies to the secondary context below.
-			runRptNode.RequiredContextType = outputRpt.ReportDefinition.PrimaryRequiredDataContextType ?? DataContextType.Default;
+			runRptNode.RequiredContextType = outputRpt.ReportDefinition.PrimaryRequiredDataContextType ?? DataContextType.None;
 
 			runRptNode.AllowedContextTypes = ReportDefinitionBC.DefineAllowedContextTypes(outputRpt.ReportDefinition).ToList();
 			// This must run after both RequiredContextType and AllowedContextTypes are set,
 			// because it reorders the allowed list around the required type.
 			runRptNode.MakeRequiredContextTypeFirstInList(); // i.e. Order the allowed types for this node.
 
-			runRptNode.RequiredSecondaryContextType = outputRpt.ReportDefinition.SecondaryRequiredDataContextType ?? DataContextType.Default;
+			runRptNode.RequiredSecondaryContextType = outputRpt.ReportDefinition.SecondaryRequiredDataContextType ?? DataContextType.None;
 			return runRptNode;
 		}
 
@@ -383,7 +383,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 
 				// The command node always requires the Default context, whatever the report's own
 				// required context is. Its allowed types still come from the report definition.
-				cmdNode.RequiredContextType = DataContextType.Default;
+				cmdNode.RequiredContextType = DataContextType.None;
 				cmdNode.AllowedContextTypes = ReportDefinitionBC.DefineAllowedContextTypes(outputRpt.ReportDefinition).ToList();
 				cmdNode.MakeRequiredContextTypeFirstInList(); // i.e. Order the allowed types for this node.
 			}
@@ -538,7 +538,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 		{
 			// The id list comes from a custom function on the data layer. The code assumes it
 			// always returns a Guid array, because a null result would fail in the loop.
-			Guid[] schemeIds = TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.GetOutputSchemeIdsUsingDefinitionId, typeof(OutputScheme), repDef.Id) as Guid[];
+			Guid[] schemeIds = TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.GetSchemeIdsUseReportDefinition, typeof(OutputScheme), repDef.Id) as Guid[];
 			EntityCollection<OutputScheme> schemes = new EntityCollection<OutputScheme>();
 			OutputSchemeManagerBC mgr = ManagerBCMapper.Instance.GetManagerBC<OutputSchemeManagerBC, OutputScheme>();
 			foreach (Guid id in schemeIds)
@@ -558,7 +558,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
         public static bool IsSchemeNameUnique(OutputScheme entity)
 		{
 			// The custom function is expected to return a boxed bool.
-			return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.IsSchemeNameUnique, typeof(OutputScheme), entity);
+			return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.IsNameUnique, typeof(OutputScheme), entity);
 		}
 		#endregion
 
@@ -1005,7 +1005,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				{
 					// The zero 8-byte timestamp and the true flags mark these as new, unsaved
 					// rows, the same as the scheme constructor above.
-					OutputReport outputRp = new OutputReport(Guid.NewGuid(), originalOutputReport.OutputSchemeId, originalOutputReport.ReportDefinitionId, originalOutputReport.Sequence, originalOutputReport.BlockId, new SqlBinary(new byte[8]));
+					OutputReport outputRp = new OutputReport(Guid.NewGuid(), originalOutputReport.OutputSchemeId, originalOutputReport.ReportDefinitionId, originalOutputReport.Sequence, originalOutputReport.BlockId, new SqlBinary(new byte[8]), null, null);
 					outputRp.OutputSchemeId = schemeToCopy.Id;
 					outputRp.ReportDefinition = originalOutputReport.ReportDefinition;
 					// Copy deliver setting too.
@@ -1387,7 +1387,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			var scheme = entity as OutputScheme;
 			return (transactionManager != null
 				&& scheme != null
-				&& (bool)transactionManager.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.IsSchemeNameUnique, typeof(OutputScheme), scheme));
+				&& (bool)transactionManager.ExecuteCustomFunction(OutputSchemeBC.CustomFunction.IsNameUnique, typeof(OutputScheme), scheme));
 		}
 
 		public override IList<IDataMoverIntegration> ContainedEntities(IDataMoverIntegration entity, DataTransferEntities availableEntities)
@@ -1594,10 +1594,10 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				runReportNode.AllowedContextTypes = ReportDefinitionBC.DefineAllowedContextTypes(newReportDef) as List<DataContextType>;
 				if (!runReportNode.AllowedContextTypes.Contains(runReportNode.RequiredContextType))
 				{
-					runReportNode.RequiredContextType = newReportDef.PrimaryRequiredDataContextType ?? DataContextType.Default;
+					runReportNode.RequiredContextType = newReportDef.PrimaryRequiredDataContextType ?? DataContextType.None;
 				}
 				runReportNode.MakeRequiredContextTypeFirstInList(); // i.e. Order the allowed types for this node.
-				runReportNode.RequiredSecondaryContextType = newReportDef.SecondaryRequiredDataContextType ?? DataContextType.Default;
+				runReportNode.RequiredSecondaryContextType = newReportDef.SecondaryRequiredDataContextType ?? DataContextType.None;
 				runReportNode.DeliveryTarget = outputReport.DeliveryDefinition;
 			}
 		}
@@ -1685,9 +1685,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 							foreach (XmlNode reportNode in reportsNode.ChildNodes)
 							{
 								OutputReport existingReport = null;
-								// reportId is reused across iterations, so a report without an id
-								// element could pick up the previous report's id.
-								if (loadFromDatabase && XmlDomHelper.GetElementId(reportNode as XmlElement, ref reportId))
+								if (loadFromDatabase && XmlDomHelper.GetElementId(reportNode as XmlElement, out reportId))
 								{
 									existingReport = outputReportMgr.Get(reportId);
 								}

@@ -247,7 +247,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output {
 
 					// Create a dictionary containing the ids of the galleries that this user has policy based access to.
 					IDictionary<Guid, SqlBinary> copyableGalleryIds = transactionManager.ExecuteCustomFunction(
-						ReportingOutputTaskGalleryBC.CustomFunction.GetIdsWithPolicyBasedUserRead, typeof(ReportingOutputTaskGallery), new object[] { userId }) as IDictionary<Guid, SqlBinary>;
+						ReportingOutputTaskGalleryBC.CustomFunction.GetIdByUser, typeof(ReportingOutputTaskGallery), new object[] { userId }) as IDictionary<Guid, SqlBinary>;
 					// If we have any copyable galleries, filter the task entities
 					if(copyableGalleryIds.Count > 0) {
 						foreach(IDataMoverIntegration unfilteredItem in unfilteredItems) {

@@ -112,7 +112,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 
 			// load all of the child version info
 			IDictionary<Guid, ChildEntityVersion> categoryRelationVersionInfo = transactionManager.ExecuteCustomFunction
-				<IDictionary<Guid, ChildEntityVersion>, SchemeCategoryRelation>(SchemeCategoryRelationBC.CustomFunction.GetVersionInfo);
+				<IDictionary<Guid, ChildEntityVersion>, SchemeCategoryRelation>(SchemeCategoryRelationBC.CustomFunction.GetRelationSummary);
 
 			// realize each of the scheme category objects
 			List<SchemeCategory> categories = new List<SchemeCategory>(categoriesList.Count);
@@ -478,7 +478,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// False when either the transaction manager or the category is missing, without
 			// calling the name check.
 			return (transactionManager != null && category != null
-				&& (bool)transactionManager.ExecuteCustomFunction(SchemeCategoryBC.CustomFunction.NameIsUnique,
+				&& (bool)transactionManager.ExecuteCustomFunction(SchemeCategoryBC.CustomFunction.IsNameUnique,
 				typeof(SchemeCategory), new object[] { category }));
 		}
 

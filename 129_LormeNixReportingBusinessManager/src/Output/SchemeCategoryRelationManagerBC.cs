@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
         if (null != transactionManager)
         {
             //> Get all the related entities
-            Guid[] relatedEntityIds = (Guid[])transactionManager.ExecuteCustomFunction(SchemeCategoryRelationBC.CustomFunction.GetSchemeCategoriesForScheme, typeof(SchemeCategoryRelation), scheme.Id);
+            Guid[] relatedEntityIds = (Guid[])transactionManager.ExecuteCustomFunction(SchemeCategoryRelationBC.CustomFunction.GetCategoryIdsForSchemeId, typeof(SchemeCategoryRelation), scheme.Id);
 
             //> Create the List of categories
             List<SchemeCategory> schemeCategories = new List<SchemeCategory>();
@@ -144,7 +144,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
         }
 
         _parentIdToEntityCache = new MultiMap<Guid, SchemeCategoryRelation>();
-        SchemeCategoryRelation[] entities = GetByParent(null);
+        SchemeCategoryRelation[] entities = GetByParent(null, Guid.Empty);
 
         if (entities != null)
         {

@@ -75,7 +75,7 @@ namespace LormeNix.Reporting.BusinessManagers.OutputContext
 			{
 				Guid? contextId = TransactionManager
 					.DefaultInstance
-					.ExecuteCustomFunction<Guid?, Context>(ContextBC.CustomFunction.GetContextIdFromContextString, contextString);
+					.ExecuteCustomFunction<Guid?, Context>(ContextBC.CustomFunction.GetByContextString, contextString);
 
 				if (contextId.HasValue)
 				{
@@ -180,27 +180,27 @@ namespace LormeNix.Reporting.BusinessManagers.OutputContext
 		{
 			if (schemeId.HasValue)
 			{
-				TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.RemoveValuesForOutputScheme, typeof(ParameterValue), schemeId.Value);
+				TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.DeleteParameterValuesByOutputSchemeId, typeof(ParameterValue), schemeId.Value);
 			}
 			if (outputReportIds != null)
 			{
 				foreach (Guid id in outputReportIds)
 				{
-					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.RemoveValuesForOutputReport, typeof(ParameterValue), id);
+					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.DeleteParameterValuesByOutputReportId, typeof(ParameterValue), id);
 				}
 			}
 			if (reportDefinitionIds != null)
 			{
 				foreach (Guid id in reportDefinitionIds)
 				{
-					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.RemoveValuesForReportDefinition, typeof(ParameterValue), id);
+					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.DeleteParameterValuesByReportDefinitionId, typeof(ParameterValue), id);
 				}
 			}
 			if (reportParamDefinitionIds != null)
 			{
 				foreach (Guid id in reportParamDefinitionIds)
 				{
-					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.RemoveValuesForReportParameterDefinition, typeof(ParameterValue), id);
+					TransactionManager.DefaultInstance.ExecuteCustomFunction(ParameterValueBC.CustomFunction.DeleteParameterValuesByReportParameterDefinitionId, typeof(ParameterValue), id);
 				}
 			}
 			ParameterValueManagerBC.ClearCache();

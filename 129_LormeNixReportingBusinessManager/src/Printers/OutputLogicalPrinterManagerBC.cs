@@ -173,7 +173,7 @@ namespace LormeNix.Reporting.BusinessManagers.Printers
         {
             // Without a transaction manager the name is reported as not unique; otherwise the
             // custom function's result is cast to bool, so it must return a boolean.
-            return transactionManager != null && (bool)transactionManager.ExecuteCustomFunction(OutputLogicalPrinterBC.CustomFunction.GetAllByOwner, typeof(OutputLogicalPrinter), entity);
+            return transactionManager != null && (bool)transactionManager.ExecuteCustomFunction(OutputLogicalPrinterBC.CustomFunction.IsNameUnique, typeof(OutputLogicalPrinter), entity);
         }
 
         /// <summary>

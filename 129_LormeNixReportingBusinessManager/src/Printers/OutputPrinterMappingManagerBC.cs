@@ -47,7 +47,7 @@ namespace LormeNix.Reporting.BusinessManagers.Printers
             var transactionManager = TransactionManager.DefaultInstance;
             // The choice is made by the custom function; a result that is not a string becomes
             // null through the "as" cast.
-            bestPrinter = transactionManager.ExecuteCustomFunction(OutputPrinterMappingBC.CustomFunction.GetBestPrinter, typeof(OutputPrinterMapping), outputLogicalPrinterId, userId, facilityId) as string;
+            bestPrinter = transactionManager.ExecuteCustomFunction(OutputPrinterMappingBC.CustomFunction.GetBestPrinterName, typeof(OutputPrinterMapping), outputLogicalPrinterId, userId, facilityId) as string;
 
             // A null, empty or whitespace-only name counts as no printer found, although
             // bestPrinter still carries that value.
@@ -154,7 +154,7 @@ namespace LormeNix.Reporting.BusinessManagers.Printers
         /// <returns>the output printer mappings</returns>
         public IList<OutputPrinterMapping> GetMappingsByOwner(Guid? userId, Guid? facilityId)
         {
-            Guid[] mappingIds = TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputPrinterMappingBC.CustomFunction.GetMappingsByOwner, typeof(OutputPrinterMapping), userId, facilityId) as Guid[];
+            Guid[] mappingIds = TransactionManager.DefaultInstance.ExecuteCustomFunction(OutputPrinterMappingBC.CustomFunction.GetByOwnerId, typeof(OutputPrinterMapping), userId, facilityId) as Guid[];
 
             // An empty array is returned rather than null, so callers can enumerate the result
             // without a null check.

@@ -520,7 +520,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             if (existingSettings == null)
             {
                 newSettings = new ReportingSettings();
-                newSettings.TargetType = SettingsTargetType.Reporting;
+                newSettings.TargetType = SettingsTargetType.CriConfiguration;
                 newSettings.TargetId = ReportingSettingsManagerBC.CriConfigurationSettingsId;
                 newSettings.SettingsXml = xmlCriEntries;
                 newSettings.IsUserDefined = isUserDefined;

@@ -91,7 +91,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             TransactionManager transactionManager = TransactionManager.DefaultInstance;
             var results = transactionManager.GetAllItems(typeof(ReportBlockCategory), null, default, null);
             IDictionary<Guid, ChildEntityVersion> childVersions = transactionManager
-                .ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, ReportBlockCategory>(ReportBlockCategoryBC.CustomFunction.RetrieveChildList);
+                .ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, ReportBlockCategory>(ReportBlockCategoryBC.CustomFunction.GetRelationSummary);
             var categories = new List<ReportBlockCategory>(results.Count);
             var blocks = new Dictionary<Guid, ReportBlock>();
             for (int i = 0; i < results.Count; i++)
@@ -334,7 +334,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             if (transactionManager != null && categoryId != Guid.Empty)
             {
                 IEnumerable<Guid> blocksId = transactionManager
-                    .ExecuteCustomFunction<IEnumerable<Guid>, ManyToManyRelation>(ManyToManyRelationBC.CustomFunction.MapFindRelationsByParent,
+                    .ExecuteCustomFunction<IEnumerable<Guid>, ManyToManyRelation>(ManyToManyRelationBC.CustomFunction.GetManyToManyEntityByContainerId,
                         new object[] { categoryId, ReflectionHelper.GetCustomAttribute<AssociateChildrenAttribute>(typeof(ReportBlockCategory), "_reportBlocks") });
                 // The cast assumes the custom function returns an array; any other sequence type
                 // would throw here.
@@ -386,7 +386,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
         public override bool IsEntityNameUnique(TransactionManager transactionManager, IDataMoverIntegration entity, IDataMoverIntegration parentEntity, TransferTargetInfo transferTarget)
         {
             // Returns false when either argument is null, without calling the custom function.
-            return transactionManager != null && entity != null && (bool)transactionManager.ExecuteCustomFunction(ReportBlockCategoryBC.CustomFunction.IsEntityNameUnique, typeof(ReportBlockCategory), new object[] { entity });
+            return transactionManager != null && entity != null && (bool)transactionManager.ExecuteCustomFunction(ReportBlockCategoryBC.CustomFunction.IsNameUnique, typeof(ReportBlockCategory), new object[] { entity });
         }
 
         /// <inheritdoc />

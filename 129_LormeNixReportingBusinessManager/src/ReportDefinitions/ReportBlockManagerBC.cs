@@ -111,7 +111,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
 
         public bool IsNameUnique(mTable.ReportBlock block)
         {
-            return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(mBLogic.ReportDefinitions.ReportBlockBC.CustomFunction.IsUnique, typeof(mTable.ReportBlock), block);
+            return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(mBLogic.ReportDefinitions.ReportBlockBC.CustomFunction.IsNameUnique, typeof(mTable.ReportBlock), block);
         }
 
         public IList<mBEntity.ReportDefinitions.ReportDefinition> GetReportsWhichReferenceBlock(IList<mTable.ReportBlock> blocks)
@@ -126,7 +126,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                     blockIds.Add(item.Id);
                 }
 
-                var reportIds = TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<Guid>, mBEntity.ReportDefinitions.ReportDefinition>(mBLogic.ReportDefinitions.ReportDefinitionBC.CustomFunction.RetrieveReportReferencing, blockIds);
+                var reportIds = TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<Guid>, mBEntity.ReportDefinitions.ReportDefinition>(mBLogic.ReportDefinitions.ReportDefinitionBC.CustomFunction.GetReportsWhichUseBlocks, blockIds);
 
                 List<mBEntity.ReportDefinitions.ReportDefinition> reports = new List<mBEntity.ReportDefinitions.ReportDefinition>(reportIds.Count);
                 var reportMgr = ManagerBCMapper.Instance.GetManagerBC<ReportDefinitionManagerBC, mBEntity.ReportDefinitions.ReportDefinition>();
@@ -495,7 +495,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
         public override bool IsEntityNameUnique(TransactionManager transactionManager, mBEntity.IDataMoverIntegration entity, mBEntity.IDataMoverIntegration parentEntity, mManagerHelper.TransferTargetInfo transferTarget)
         {
             // Either argument being null returns false, so the name is treated as not unique.
-            return transactionManager != null && entity != null && (bool)transactionManager.ExecuteCustomFunction(mBLogic.ReportDefinitions.ReportBlockBC.CustomFunction.IsUnique, typeof(mTable.ReportBlock), entity);
+            return transactionManager != null && entity != null && (bool)transactionManager.ExecuteCustomFunction(mBLogic.ReportDefinitions.ReportBlockBC.CustomFunction.IsNameUnique, typeof(mTable.ReportBlock), entity);
         }
 
         public override List<mBEntity.IDataMoverIntegration> RetrieveAllItems(TransactionManager transactionManager, mManagerHelper.DataTransferEntities availableEntities)

@@ -192,7 +192,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             TransactionManager transactionManager = TransactionManager.DefaultInstance;
         
             IList entities = transactionManager.GetAllItems(typeof (ReportDefinitionCategory), null, Guid.Empty, null);
-            var childmapResult = transactionManager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, ReportDefinitionCategoryRelation>(ReportDefinitionCategoryRelationBC.CustomFunction.GetChildEntityVersionMap);
+            var childmapResult = transactionManager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, ReportDefinitionCategoryRelation>(ReportDefinitionCategoryRelationBC.CustomFunction.GetRelationSummary);
            
            
              List<ReportDefinitionCategory> categoryList = new List<ReportDefinitionCategory>(entities.Count);
@@ -489,7 +489,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             // Null inputs report the name as not unique, which blocks the transfer.
             if (transactionManager == null || entity == null) return false;
 
-            return (bool)transactionManager.ExecuteCustomFunction(ReportDefinitionCategoryBC.CustomFunction.CheckNameUnique, typeof(ReportDefinitionCategory), new object[] { entity });
+            return (bool)transactionManager.ExecuteCustomFunction(ReportDefinitionCategoryBC.CustomFunction.IsNameUnique, typeof(ReportDefinitionCategory), new object[] { entity });
         }
         public override IList<IDataMoverIntegration> ContainedEntities(IDataMoverIntegration entity, DataTransferEntities availableEntities)
         {
@@ -538,7 +538,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                     // definitions, and null entries, stay in the clone.
                     if (relation != null && !entitiesToIgnore.TryFindTransferEntity(relation.ReportDefinitionId, typeof(ReportDefinition), out reportDefinitionToIgnore))
                     {
-                        Guid[] remainingCategories = transactionManager.ExecuteCustomFunction(ReportDefinitionCategoryRelationBC.CustomFunction.GetCategoryIdsForReportDefinition, typeof(ReportDefinitionCategoryRelation), new object[] { relation.ReportDefinitionId }) as Guid[];
+                        Guid[] remainingCategories = transactionManager.ExecuteCustomFunction(ReportDefinitionCategoryRelationBC.CustomFunction.GetCategoryIdsForReportId, typeof(ReportDefinitionCategoryRelation), new object[] { relation.ReportDefinitionId }) as Guid[];
                         // The report definition is queued for deletion only when this category is
                         // the only one holding it. If it is still linked elsewhere, only the link
                         // is dropped.

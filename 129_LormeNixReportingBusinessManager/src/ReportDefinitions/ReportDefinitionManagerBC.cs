@@ -128,7 +128,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             {
                 transactionManager = TransactionManager.DefaultInstance;
             }
-            var templates = transactionManager.ExecuteCustomFunction(ReportDefinitionBC.CustomFunction.RetrieveAllTemplates, typeof(ReportDefinition)) as Dictionary<Guid, string>;
+            var templates = transactionManager.ExecuteCustomFunction(ReportDefinitionBC.CustomFunction.LoadAllReportTemplates, typeof(ReportDefinition)) as Dictionary<Guid, string>;
             if (templates != null)
             {
                 var reportDefinitionManager = ManagerBCMapper.Instance.GetManagerBC<ReportDefinitionManagerBC, ReportDefinition>();
@@ -259,7 +259,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             {
                 // Ids the store returns are assumed to be a subset of those requested, because
                 // each one is looked up in reportsToLoad below.
-                var loadedTemplates = transactionManager.ExecuteCustomFunction(ReportDefinitionBC.CustomFunction.RetrieveTemplates, typeof(ReportDefinition), idsToLoad) as Dictionary<Guid, string>;
+                var loadedTemplates = transactionManager.ExecuteCustomFunction(ReportDefinitionBC.CustomFunction.LoadReportTemplates, typeof(ReportDefinition), idsToLoad) as Dictionary<Guid, string>;
                 if (loadedTemplates != null)
                 {
                     loadedReportIds.UnionWith(loadedTemplates.Keys);
@@ -1148,7 +1148,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                     if (archiveContext.MemberDiagramStyleIds.Any())
                     {
                         commonCriWriter.AddMemberImageSettings(memberImageSettings);
-                        foreach (MemberDiagramStyle diagramStyle in FrameImageSettingsManager.MemberImageSettings.DiagramStyles)
+                        foreach (RawDataAccess.MemberImage.MemberDiagramStyleObject diagramStyle in FrameImageSettingsManager.MemberImageSettings.DiagramStyles)
                         {
                             commonCriWriter.AddAvailableMemberDiagramStyle(diagramStyle.Id, diagramStyle.DisplayName, diagramStyle.Description);
                         }
@@ -1690,7 +1690,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             var changesToSaveList = changesToSave.ToList();
 
             var brokenRules = UpdateChangesInternal(changes, typeof(UserPermissionPrivilege).Name,
-                                                    UserPermissionPrivilegeBC.CustomFunction.None, changesToSaveList);
+                                                    UserPermissionPrivilegeBC.CustomFunction.SaveUserPermissionPrivileges, changesToSaveList);
             if (brokenRules != null && brokenRules.Count <= 0)
             {
                 ManagerBCHelper.UpdateCache(changesToSaveList.ToArray(), CacheFactory.GetCache<BaseEntity>());
@@ -1882,7 +1882,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             }
 
             var customCheckResult =
-                TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<Guid>, ReportDefinition>(ReportDefinitionBC.CustomFunction.HasNestedReports, reportIds);
+                TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<Guid>, ReportDefinition>(ReportDefinitionBC.CustomFunction.GetReportsWhichUseReports, reportIds);
             if (customCheckResult == null || customCheckResult.Count == 0)
             {
                 return new ReportDefinition[0];
@@ -2271,7 +2271,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
         /// <returns>The broken rules from validation and the database verification, if any. Null otherwise.</returns>
         public List<BrokenRule> Insert(ReportDefinition entity)
         {
-            return base.Insert(entity, null);
+            return base.Insert(entity, (Dictionary<object, object>)null);
         }
 
         /// <summary>
@@ -2281,7 +2281,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
         /// <returns>The broken rules from validation and the database verification, if any. Null otherwise.</returns>
         public List<BrokenRule> Update(ReportDefinition entity)
         {
-            return base.Update(entity, null);
+            return base.Update(entity, (Dictionary<object, object>)null);
         }
 
         #endregion
@@ -2415,7 +2415,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
         {
             var foundItems = new List<IDataMoverIntegration>();
             var items = transactionManager.GetAllItems(typeof(ReportDefinition), null, Guid.Empty) as IList;
-            var function = ReportDefinitionBC.CustomFunction.RetrieveAllTemplates;
+            var function = ReportDefinitionBC.CustomFunction.LoadAllReportTemplates;
             var templates = transactionManager.ExecuteCustomFunction<Dictionary<Guid, string>, ReportDefinition>(function);
             if (items != null)
             {

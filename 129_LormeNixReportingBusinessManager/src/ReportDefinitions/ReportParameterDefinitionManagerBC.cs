@@ -213,7 +213,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                 // The uniqueness check is delegated to a custom function on the transaction. A
                 // missing transaction or entity reports the name as not unique.
                 return (bool)transactionManager.ExecuteCustomFunction(
-                    ReportParameterDefinitionBC.CustomFunction.IsEntityNameUnique,
+                    ReportParameterDefinitionBC.CustomFunction.IsNameUnique,
                     typeof(ReportParameterDefinition),
                     new object[] { entity, });
             }

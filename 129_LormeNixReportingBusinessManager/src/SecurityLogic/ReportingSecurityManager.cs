@@ -194,27 +194,27 @@ namespace LormeNix.Reporting.BusinessManagers.SecurityLogic
     {
         public IEnumerable<IPermission> CreatePermissions()
         {
-            var reportingFunctionalArea = SecurityLogicAPI.GetResourceKey(ReportingFunctionalArea.Reporting);
+            var reportingFunctionalArea = SecurityLogicAPI.GetResourceKey(ReportingFunctionalArea.ReportsManagement);
 
             return new IPermission[]
             {
                 new PermissionEntity{
                     PermissionID = Guid.Parse("E34D7A8B-1C95-4795-8B10-F951624C5191"),
-                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.EditReports),
+                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.ReportsTemplates),
                     FunctionalAreaResourceKey = reportingFunctionalArea,
                     ValidPrivileges = Privilege.Execute
                 },
                 new PermissionEntity{
                     PermissionID = Guid.Parse("D6949208-E3B5-4FF1-8A7C-94839EB06186"),
-                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.RunReports),
+                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.ReportsSchemes),
                     FunctionalAreaResourceKey = reportingFunctionalArea,
                     ValidPrivileges = Privilege.Execute
                 },
                 new PermissionEntity
                 {
                     PermissionID = Guid.Parse("07D27A5A-010D-423C-82BF-12DEAF004C5D"),
-                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.ViewSecureReports),
-                    FunctionalAreaResourceKey = SecurityLogicAPI.GetResourceKey(ReportingFunctionalArea.ReportDefinitions),
+                    PermissionResourceKey = SecurityLogicAPI.GetResourceKey(ReportingPermission.ReportSpecificPermssions),
+                    FunctionalAreaResourceKey = SecurityLogicAPI.GetResourceKey(ReportingFunctionalArea.ReportTemplatePermissions),
                     ValidPrivileges = Privilege.Execute,
                     EntityTypeName = "ReportDefinition"
                 },

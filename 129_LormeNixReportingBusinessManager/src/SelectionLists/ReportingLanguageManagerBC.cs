@@ -161,7 +161,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
         {
             // Without a transaction manager the name is treated as not unique; otherwise the store
             // checks that the display name and description pair is not already used.
-            return transactionManager != null && (bool)transactionManager.ExecuteCustomFunction(ReportingLanguageBC.CustomFunction.IsEntityDisplayNameAndDescriptionUnique, typeof(ReportingLanguage), entity);
+            return transactionManager != null && (bool)transactionManager.ExecuteCustomFunction(ReportingLanguageBC.CustomFunction.IsDisplayNameKeyUnique, typeof(ReportingLanguage), entity);
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 			var manager = TransactionManager.DefaultInstance;
 			var entities = manager.GetAllItems(typeof(ReportingOutputTaskGallery), null, Guid.Empty, null);
 
-			var existingTasks = manager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, OutputTask>(OutputTaskBC.CustomFunction.GetAllChildVersions);
+			var existingTasks = manager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, OutputTask>(OutputTaskBC.CustomFunction.GetTaskSummary);
 
 			List<ReportingOutputTaskGallery> items = new List<ReportingOutputTaskGallery>(entities.Count);
 			Dictionary<Guid, ReportDefinition> reportsToSynch = new Dictionary<Guid, ReportDefinition>();
@@ -189,7 +189,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 			// The result maps each gallery id to its stored row version and is compared against
 			// the cached TimeStamp below. ids.Count is read before the null check, so a null
 			// result throws here.
-			var ids = manager.ExecuteCustomFunction(ReportingOutputTaskGalleryBC.CustomFunction.GetByOwner, typeof(ReportingOutputTaskGallery), userId) as
+			var ids = manager.ExecuteCustomFunction(ReportingOutputTaskGalleryBC.CustomFunction.GetIdByUser, typeof(ReportingOutputTaskGallery), userId) as
 					IDictionary<Guid, SqlBinary>;
 			var galleries = new List<ReportingOutputTaskGallery>(ids.Count);
 
@@ -243,7 +243,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 
 				if (changedGalleries.Count > 0)
 				{
-					var childGalleryVersions = manager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, OutputTask>(OutputTaskBC.CustomFunction.GetChildVersions, changedGalleries.Keys);
+					var childGalleryVersions = manager.ExecuteCustomFunction<IDictionary<Guid, ChildEntityVersion>, OutputTask>(OutputTaskBC.CustomFunction.GetTaskSummaryByParent, changedGalleries.Keys);
 
 					foreach (var gallery in changedGalleries.Values)
 					{
@@ -296,7 +296,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 		public ReportingOutputTaskGallery[] GetGalleriesByScheme(OutputScheme scheme)
 		{
 			var manager = TransactionManager.DefaultInstance;
-			Guid[] ids = manager.ExecuteCustomFunction<Guid[], ReportingOutputTaskGallery>(ReportingOutputTaskGalleryBC.CustomFunction.GetGalleriesForScheme, scheme.Id);
+			Guid[] ids = manager.ExecuteCustomFunction<Guid[], ReportingOutputTaskGallery>(ReportingOutputTaskGalleryBC.CustomFunction.GetGalleryIdBySchemeId, scheme.Id);
 			if (ids.Length <= 0)
 			{
 				return new ReportingOutputTaskGallery[0];
@@ -340,7 +340,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
 		public ReportingOutputTaskGallery[] GetGalleriesByReport(ReportDefinition report)
 		{
 			var manager = TransactionManager.DefaultInstance;
-			Guid[] ids = manager.ExecuteCustomFunction<Guid[], ReportingOutputTaskGallery>(ReportingOutputTaskGalleryBC.CustomFunction.GetGalleriesForReport, report.Id);
+			Guid[] ids = manager.ExecuteCustomFunction<Guid[], ReportingOutputTaskGallery>(ReportingOutputTaskGalleryBC.CustomFunction.GetGalleryIdByReportId, report.Id);
 			if (ids.Length <= 0)
 			{
 				return new ReportingOutputTaskGallery[0];

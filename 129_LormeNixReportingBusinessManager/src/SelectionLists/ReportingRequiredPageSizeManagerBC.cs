@@ -168,7 +168,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
         public static bool IsDisplayNameKeyUnique(ReportingRequiredPageSize entity)
         {
             return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(
-              ReportingRequiredPageSizeBC.CustomFunction.IsDisplayNameUnique, typeof(ReportingRequiredPageSize), entity);
+              ReportingRequiredPageSizeBC.CustomFunction.IsDisplayNameKeyUnique, typeof(ReportingRequiredPageSize), entity);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
             {
                 // Uniqueness is decided by the store behind the given transaction manager rather
                 // than by this cache, and with no manager the name counts as not unique.
-                return (bool)transactionManager.ExecuteCustomFunction(ReportingRequiredPageSizeBC.CustomFunction.IsDisplayNameUnique, typeof(ReportingRequiredPageSize), entity);
+                return (bool)transactionManager.ExecuteCustomFunction(ReportingRequiredPageSizeBC.CustomFunction.IsDisplayNameKeyUnique, typeof(ReportingRequiredPageSize), entity);
             }
 
             return false;

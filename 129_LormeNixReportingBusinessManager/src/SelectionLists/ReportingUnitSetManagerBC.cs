@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.BusinessManagers.SelectionLists
         {
             if (transactionManager != null)
             {
-                return (bool)transactionManager.ExecuteCustomFunction(ReportingUnitSetBC.CustomFunction.IsDisplayNameUnique, typeof(ReportingUnitSet), entity);
+                return (bool)transactionManager.ExecuteCustomFunction(ReportingUnitSetBC.CustomFunction.IsDisplayNameKeyUnique, typeof(ReportingUnitSet), entity);
             }
             return false;
         }

@@ -82,10 +82,10 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                 // The order of these calls defines the inheritance order, from general (priority
                 // 0) to specific. Both the static owner list and the merge in ResolveSettingValues
                 // depend on it.
-                _ownerTypePriorities.Add(ReportingSettingsOwnerType.LormeNixUser, priority++);
+                _ownerTypePriorities.Add(ReportingSettingsOwnerType.LormeNix, priority++);
                 _ownerTypePriorities.Add(ReportingSettingsOwnerType.OperatingCompany, priority++);
                 _ownerTypePriorities.Add(ReportingSettingsOwnerType.Facility, priority++);
-                _ownerTypePriorities.Add(ReportingSettingsOwnerType.LoggedInUser, priority++);
+                _ownerTypePriorities.Add(ReportingSettingsOwnerType.User, priority++);
             }
             #endregion
             #region Methods
@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                         {
                             // Without includeUserSettings, only LormeNixUser-level settings count
                             // as dependants of the report.
-                            if (includeUserSettings || reportingSettings.OwnerType == ReportingSettingsOwnerType.LormeNixUser)
+                            if (includeUserSettings || reportingSettings.OwnerType == ReportingSettingsOwnerType.LormeNix)
                                 dependantSettings.Add(reportingSettings);
                         }
                     }
@@ -324,7 +324,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                 {
                     foreach (ReportingSettings reportingSettings in targetSetting)
                     {
-                        if (includeUserSettings || reportingSettings.OwnerType == ReportingSettingsOwnerType.LormeNixUser)
+                        if (includeUserSettings || reportingSettings.OwnerType == ReportingSettingsOwnerType.LormeNix)
                             dependantSettings.Add(reportingSettings);
                     }
                 }
@@ -350,7 +350,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
         public ReportingSettings GetByTargetAndOwnerIds(Guid targetId, Guid ownerId)
         {
             ReportingSettings record = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                ReportingSettingsBC.CustomFunction.ReportingSettingsByOwnerAndTarget,
+                ReportingSettingsBC.CustomFunction.GetByTargetAndOwnerIds,
                 typeof(ReportingSettings),
                 new object[] { targetId, ownerId }) as ReportingSettings;
 
@@ -390,7 +390,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             if (transactionManager != null)
             {
                 return transactionManager.ExecuteCustomFunction(
-                    ReportingSettingsBC.CustomFunction.ReportingSettingsByOwnerAndTarget,
+                    ReportingSettingsBC.CustomFunction.GetByTargetAndOwnerIds,
                     typeof(ReportingSettings),
                     new object[] { targetId, ownerId }) as ReportingSettings;
             }
@@ -405,7 +405,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             {
                 // verify the latest timestamp every time(very fast query)
                 object queriedStamp = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                    ReportingSettingsBC.CustomFunction.ReportingSettingsTimestampById, typeof(ReportingSettings), new object[] { id });
+                    ReportingSettingsBC.CustomFunction.GetTimeStampById, typeof(ReportingSettings), new object[] { id });
                 if (queriedStamp != null)
                 {
                     SqlBinary sqlTimestamp = (SqlBinary)queriedStamp;
@@ -534,7 +534,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     inputPackager.ExportTopLevelItems(topLevelKeys);
 
                     // Create an image settings context and serialize it as an xml ...
-                    DbPackageManager resultDb = inputPackager.BuildPackage();
+                    DatabasePackage resultDb = inputPackager.BuildPackage(false);
                     FrameImageSettingsContext context = new FrameImageSettingsContext(resultDb);
                     if (context.SerializeAll(writer))
                         return true;
@@ -551,7 +551,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                 // The import merges into the currently stored context rather than replacing it,
                 // and it returns the changes without saving them.
                 var settingsContext = LoadFrameImageSettingsContext();
-                settingsContext.ImportSettings(settingsXml);
+                settingsContext.ImportSettings(settingsXml, null);
                 return GetFrameImageSettingsChanges(settingsContext);
             }
 
@@ -662,7 +662,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     inputPackager.ExportTopLevelItems(topLevelKeys);
 
                     // Create an image settings context and serialize it as an xml ...
-                    DbPackageManager resultDb = inputPackager.BuildPackage();
+                    DatabasePackage resultDb = inputPackager.BuildPackage(false);
                     MemberImageSettingsContext context = new MemberImageSettingsContext(resultDb);
                     if (context.SerializeAll(writer))
                         return true;
@@ -678,7 +678,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             {
                 bool hasSavedSettings;
                 MemberImageSettingsContext settingsContext = LoadMemberImageSettingsContext(out hasSavedSettings);
-                settingsContext.ImportSettings(settingsXml);
+                settingsContext.ImportSettings(settingsXml, null);
                 return GetMemberImageSettingsChanges(settingsContext);
             }
 
@@ -743,9 +743,9 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     new ReportingSettings(
                         Guid.NewGuid(),
                         true,
-                        ReportingSettingsOwnerType.LoggedInUser,
+                        ReportingSettingsOwnerType.User,
                         userId,
-                        SettingsTargetType.User,
+                        SettingsTargetType.UserConfiguration,
                         targetId: DesignerDefaultDeliveryDefinitionTargetId,
                         settingsXml: deliveryDefinitonXml);
                 sortedEntities.AddRange(ManagerBCHelper.GetChanges(null, updatedSettings, Cache));
@@ -788,9 +788,9 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     new ReportingSettings(
                         Guid.NewGuid(),
                         true,
-                        ReportingSettingsOwnerType.LoggedInUser,
+                        ReportingSettingsOwnerType.User,
                         userId,
-                        SettingsTargetType.User,
+                        SettingsTargetType.UserConfiguration,
                         targetId: DesignerLivePreviewDeliveryDefinitionTargetId,
                         settingsXml: deliveryDefinitonXml);
                 sortedEntities.AddRange(ManagerBCHelper.GetChanges(null, updatedSettings, Cache));
@@ -834,7 +834,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             {
                 case TranslationOwnerType.LormeNix:
                     guidId = ReportingConstants.DatabaseTranslationsId;
-                    reportOwnerType = ReportingSettingsOwnerType.LormeNixUser;
+                    reportOwnerType = ReportingSettingsOwnerType.LormeNix;
                     ownerId = GenericLormeNixId;
                     break;
                 case TranslationOwnerType.OperatingCompany:
@@ -882,7 +882,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             }
             else
             {
-                ownerType = ReportingSettingsOwnerType.LormeNixUser;
+                ownerType = ReportingSettingsOwnerType.LormeNix;
                 ownerId = GenericLormeNixId;
             }
 
@@ -1033,7 +1033,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             }
             else
             {
-                ownerType = ReportingSettingsOwnerType.LormeNixUser;
+                ownerType = ReportingSettingsOwnerType.LormeNix;
                 ownerId = GenericLormeNixId;
             }
 
@@ -1055,12 +1055,12 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             }
             else if (ownerId == GenericLormeNixId)
             {
-                ownerType = ReportingSettingsOwnerType.LormeNixUser;
+                ownerType = ReportingSettingsOwnerType.LormeNix;
                 return true;
             }
             else
             {
-                ownerType = ReportingSettingsOwnerType.LoggedInUser;
+                ownerType = ReportingSettingsOwnerType.User;
             }
 
             return false;
@@ -1072,7 +1072,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             Guid[] ownerIds = LoggedInUserHelper.GetIdsForOwnerTypes(userId, ownerTypes);
 
             IEnumerable<OwnedSetting> ownedSettingsRecords = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                ReportingSettingsBC.CustomFunction.OwnedSettingsByTarget,
+                ReportingSettingsBC.CustomFunction.GetByTargetAndMultipleOwnerIds,
                 typeof(ReportingSettings),
                 new object[] { targetId, ownerIds }) as IEnumerable<OwnedSetting>;
 
@@ -1108,7 +1108,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             ref CriSettings prerequisiteSettings)
         {
             ReportingSettingsOwnerType[] ownerTypes =
-                GetOwnerTypesRange(ReportingSettingsOwnerType.LoggedInUser,
+                GetOwnerTypesRange(ReportingSettingsOwnerType.User,
                     false, // Facilities matter
                     true // LormeNix users can have design and print settings, so yes, include LormeNix users
                     );
@@ -1123,7 +1123,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             ref CriSettings criSettings,
             ref CriSettings prerequisiteSettings)
         {
-            ResolveSettingValues(GetOwnerTypesRange(ReportingSettingsOwnerType.LoggedInUser, false, true),
+            ResolveSettingValues(GetOwnerTypesRange(ReportingSettingsOwnerType.User, false, true),
                 ownedSettings, null, null,
                 ref reportSettings, ref criSettings, ref prerequisiteSettings);
         }
@@ -1169,7 +1169,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     // Handle the case in which support for the settings entities was introduced at 7.5 SP4.  Attempt to get
                     // default settings from the legacy LanguageHandlerManager.  Similarly, the settings will need to be
                     // saved when the user saves their LormeNix level settings.
-                    if (ownerType == ReportingSettingsOwnerType.LormeNixUser)
+                    if (ownerType == ReportingSettingsOwnerType.LormeNix)
                     {
                         currentCriSettings = legacyLormeNixDefaultCriSettings;
                         currentReportSettings = legacyLormeNixDefaultSettings;
@@ -1220,7 +1220,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     operatingCompanySettings = update.Clone() as ReportingSettings;
                     operatingCompanySettings.Id = Guid.NewGuid();
                     operatingCompanySettings.OwnerId = GenericLormeNixId;
-                    operatingCompanySettings.OwnerType = ReportingSettingsOwnerType.LormeNixUser;
+                    operatingCompanySettings.OwnerType = ReportingSettingsOwnerType.LormeNix;
                 }
                 else if (update.OwnerId == GenericLormeNixId)
                 {
@@ -1259,7 +1259,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
         {
             // Generic owners and LormeNix-level settings keep their owner. A system transfer or a
             // target without an id leaves the owner unchanged.
-            if (settings.OwnerType != ReportingSettingsOwnerType.LormeNixUser
+            if (settings.OwnerType != ReportingSettingsOwnerType.LormeNix
              && !IsKnownUser(settings.OwnerId)
              && transferTarget.ProviderType != TransferProviderType.System
              && transferTarget.HasId)
@@ -1537,7 +1537,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     resourceSuffix = "SystemConfiguration";
                     entityType = null;
                     break;
-                case SettingsTargetType.User:
+                case SettingsTargetType.UserConfiguration:
                     resourceSuffix = "UserConfiguration";
                     entityType = null;
                     break;
@@ -1558,7 +1558,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             {
                 case TransferProviderType.System:
                     {
-                        requiredOwnerTypes.Add(ReportingSettingsOwnerType.LormeNixUser);
+                        requiredOwnerTypes.Add(ReportingSettingsOwnerType.LormeNix);
                         requiredOwnerTypes.Add(ReportingSettingsOwnerType.OperatingCompany);
                         return true;
                     }
@@ -1566,7 +1566,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                 // OperatingCompany and Facility rows.
                 case TransferProviderType.User:
                     {
-                        requiredOwnerTypes.Add(ReportingSettingsOwnerType.LoggedInUser);
+                        requiredOwnerTypes.Add(ReportingSettingsOwnerType.User);
                         return true;
                     }
                 case TransferProviderType.Organization:
@@ -1589,7 +1589,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                     case TransferProviderType.User:
                         {
                             return ((targetInfo.HasId)
-                                 && (settings.OwnerType == ReportingSettingsOwnerType.LoggedInUser));
+                                 && (settings.OwnerType == ReportingSettingsOwnerType.User));
                         }
                     case TransferProviderType.Organization:
                         {
@@ -1778,7 +1778,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
 
                 // Target dependencies are gathered only when the source is System. The owner
                 // dependency is gathered for any source.
-                if (availableEntities.EntitySource == TransferSource.System)
+                if (availableEntities.EntitySource == DataTransferEntitySource.Database)
                 {
                     switch (settings.TargetType)
                     {
@@ -1934,7 +1934,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
             {
                 switch (settings.OwnerType)
                 {
-                    case ReportingSettingsOwnerType.LormeNixUser:
+                    case ReportingSettingsOwnerType.LormeNix:
                         {
                             return TransferProviderType.System;
                         }
@@ -1953,7 +1953,7 @@ namespace LormeNix.Reporting.BusinessManagers.Settings
                         {
                             return TransferProviderType.Organization;
                         }
-                    case ReportingSettingsOwnerType.LoggedInUser:
+                    case ReportingSettingsOwnerType.User:
                         {
                             return TransferProviderType.User;
                         }

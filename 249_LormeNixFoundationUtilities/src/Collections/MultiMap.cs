@@ -81,5 +81,11 @@ namespace LormeNix.Foundation.Utilities.Collections
 
         /// <summary>Removes the key with all its values.</summary>
         public bool Remove(TKey key) => _map.Remove(key);
+
+        /// <summary>The number of values under the key; 0 when the key is absent.</summary>
+        public int GetCount(TKey key) => _map.TryGetValue(key, out var values) ? values.Count : 0;
+
+        /// <summary>Removes every key with its values.</summary>
+        public void Clear() => _map.Clear();
     }
 }

@@ -8,6 +8,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// not Reference.
         /// </summary>
         Id,
-        Reference
+        Reference,
+        /// <summary>A plain text value, such as a file path.</summary>
+        String
     }
 }

@@ -23,5 +23,15 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         /// IDataProviderReportSetting.
         /// </summary>
         DataProvider,
+
+        /// <summary>
+        /// A setting defined without a value type, or with one that cannot be read.
+        /// </summary>
+        Undefined,
+
+        /// <summary>
+        /// A setting whose value is another setting of the report.
+        /// </summary>
+        Setting,
     }
 }

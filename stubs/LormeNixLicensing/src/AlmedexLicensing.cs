@@ -11,6 +11,12 @@ namespace LormeNixLicensing
             return null;
         }
 
+        /// <summary>The seat (cloud) id of the installed licence; none is installed, so null.</summary>
+        public static string GetMe()
+        {
+            return null;
+        }
+
         /// <summary>Checks a feature's licence, warning the user on failure. Refuses: 0.</summary>
         public static long CheckLormeNixSecurity(LicenseArgs args, string name, ref int hash)
         {
