@@ -133,7 +133,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 if (_minimumSupportedContextTypes == null)
                 {
                     _minimumSupportedContextTypes = new List<DataContextType>(1);
-                    _minimumSupportedContextTypes.Add(DataContextType.clsOutputScheme);
+                    _minimumSupportedContextTypes.Add(DataContextType.None);
                 }
 
                 // Returns a read-only wrapper, so callers cannot change the shared default.
@@ -185,7 +185,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 // A list holding only clsOutputScheme counts as the default, not an explicit
                 // definition; for example, [clsOutputScheme] gives false and [clsOutputScheme, X]
                 // gives true.
-                if(_supportedContextTypes.Count == 1 && _supportedContextTypes[0] == DataContextType.clsOutputScheme)
+                if(_supportedContextTypes.Count == 1 && _supportedContextTypes[0] == DataContextType.None)
                 {
                     return false;
                 }
@@ -278,11 +278,11 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             else
             {
                 // Append the default OutputScheme context only if not defined in configuration.
-                if (!_supportedContextTypes.Contains(DataContextType.clsOutputScheme))
+                if (!_supportedContextTypes.Contains(DataContextType.None))
                 {
                     // clsOutputScheme is always placed first, so the supported list always
                     // contains it after this runs.
-                    _supportedContextTypes.Insert(0, DataContextType.clsOutputScheme);
+                    _supportedContextTypes.Insert(0, DataContextType.None);
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 			{
 				// Every symbol is evaluated against the same single Output part that holds the
 				// full path.
-				DataContextPart fullPathPart = new DataContextPart(DataContextType.Output, fullPath, DataContextValueType.String);
+				DataContextPart fullPathPart = new DataContextPart(DataContextType.None, fullPath, DataContextValueType.String);
 				List<DataContextPart> parts = new List<DataContextPart>(1);
 				parts.Add(fullPathPart);
 

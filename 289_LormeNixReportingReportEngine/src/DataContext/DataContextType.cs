@@ -103,14 +103,6 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         SupplierGroup = 31,
         Trip = 32,
         ProductGroup = 33,
-        Unknown = 34,
-        /// <summary>
-        /// The output being delivered, such as the full path of a written file.
-        /// </summary>
-        Output = 35,
-        /// <summary>
-        /// The output scheme being run: the context every scheme supports.
-        /// </summary>
-        clsOutputScheme = 36
+        Unknown = 34
     }
 }
