@@ -7,6 +7,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public enum ReceptacleShapeEnum
     {
         Rectangular,
-        Circular
+        Circular,
+        // The shape of a receptacle with no values yet.
+        Void
     }
 }
