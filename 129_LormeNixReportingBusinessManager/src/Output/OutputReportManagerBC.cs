@@ -22,6 +22,7 @@ using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.BusinessLogic.Output;
 using Resources = LormeNix.Reporting.Resources;
 using BusinessEntities = LormeNix.Reporting.BusinessEntities;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.BusinessManagers.Output
 {
@@ -94,8 +95,8 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 		{
 			// reportDefinition must already be set on the report, since its Name becomes the
 			// delivery file name.
-			report.DeliveryDefinition = DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(isActive: false,
-				fileName: report.ReportDefinition.Name);
+			report.DeliveryDefinition = DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(forScheme: false,
+				defaultFileName: report.ReportDefinition.Name);
 		}
 
 		/// <summary>
@@ -114,7 +115,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 			// were and the method returns false.
 			foreach (OutputReport OutputReportToRealize in scheme.GetEditableOutputReports())
 			{
-				Result = base.Realize(OutputReportToRealize);
+				Result = Realize(OutputReportToRealize);
 				if (Result == false)
 					break;
 			}
