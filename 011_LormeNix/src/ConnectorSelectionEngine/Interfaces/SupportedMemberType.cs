@@ -4,6 +4,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     {
         Beam = 0,
         TrussBottomChord = 1,
-        TrussTopChord = 2
+        TrussTopChord = 2,
+        RafterOrJoist = 3,
+        StackingTruss = 4,
+        StackingTrussWithUplift = 5
     }
 }

@@ -7,6 +7,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
 		Nailer				= 2,
 		TrussBottomChord	= 3,
 		TrussTopChord		= 4,
-		Post				= 5
+		Post				= 5,
+		GirderOrBeam		= 6,
+		CantileverTruss		= 7,
+		StackingTrussWithUplift	= 8
     }
 }

@@ -1,0 +1,9 @@
+namespace LormeNix.ConnectionDesign.Interfaces
+{
+    /// <summary>
+    /// A stored connection construct of the standard connections (ConnectionConstruct, part 130).
+    /// </summary>
+    public interface IConnectionConstruct
+    {
+    }
+}
