@@ -70,7 +70,7 @@ namespace LormeNix.Common.DataTransferLib
 			_allDatabases.Add( newDb );
 
 			// Only production-mode contexts are listed in Others. AllDatabases holds every mode.
-			if( dataContext.Mode == DataContextMode.Production )
+			if( dataContext.Mode == DataContextMode.UseCustom )
 				_others.Add( newDb );
 
 			return newDb;

@@ -207,7 +207,7 @@ namespace LormeNix.Common.DataTransferLib
             newTargetUser.IsAssociatedWithDomain = useWindowsAuthentication.Value;
 
             // save the new user to the target database
-            ChangedEntity[] changeUsers = { new ChangedEntity(newTargetUser, ChangedStatus.New) };
+            ChangedEntity[] changeUsers = { new ChangedEntity(newTargetUser, ChangedStatus.Added) };
             BrokenRule br = new TransactionManager(targetDB).Save(changeUsers).FirstOrDefault();
             if (br != null)
             {
@@ -919,13 +919,13 @@ namespace LormeNix.Common.DataTransferLib
             {
                 switch (dependency.DepType)
                 {
-                    case DependencyType.EstimateList:
+                    case DependencyType.MaterialList:
                         AddItemToFilter<Guid>(filter.MaterialLists, dependency.Id);
                         break;
                     case DependencyType.CostCategory:
                         AddItemToFilter<Guid>(filter.MaterialCostCategories, dependency.Id);
                         break;
-                    case DependencyType.MaterialsCategory:
+                    case DependencyType.MaterialCategory:
                         AddItemToFilter<Guid>(filter.MaterialCategories, dependency.Id);
                         break;
                     case DependencyType.ApplicationCategory:
@@ -984,7 +984,7 @@ namespace LormeNix.Common.DataTransferLib
                             AddItemToFilter<Guid>(settingsFilter, dependency.Id);
                             break;
                         }
-                    case DependencyType.Provider:
+                    case DependencyType.CustomData:
                         {
                             var customDependency = dependency as CustomDependencyData;
                             if (customDependency != null)
@@ -1837,7 +1837,7 @@ namespace LormeNix.Common.DataTransferLib
 
             /// <summary>
             /// Build up dependency data for the providers from the DependencyData nodes that refer
-            /// to other providers' usage (type: DependencyType.Provider).
+            /// to other providers' usage (type: DependencyType.CustomData).
             /// Then order the data into a list in an approximate order for dependencies to be resolved.
             /// </summary>
             public override IEnumerable<ProviderData> OrderProviderData(IEnumerable<ProviderData> providerDataCollection)
@@ -1862,13 +1862,13 @@ namespace LormeNix.Common.DataTransferLib
                             {
                                 foreach (DependencyData dependency in providerItem.Dependencies.GetItems())
                                 {
-                                    if (dependency.DepType == DependencyType.Provider)
+                                    if (dependency.DepType == DependencyType.CustomData)
                                     {
                                         // DependencyArea here is this processor's own property. It
                                         // is set from the importer's area before ordering, so
                                         // cross-area provider dependencies do not affect the
                                         // order.
-                                        if (dependency.DepArea == DependencyArea.None || dependency.DepArea == DependencyArea)
+                                        if (dependency.DepArea == DependencyArea.Unspecified || dependency.DepArea == DependencyArea)
                                         {
                                             if (dependency.Id != providerData.Id)
                                             {

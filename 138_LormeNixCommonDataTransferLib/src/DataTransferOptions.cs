@@ -107,7 +107,7 @@ namespace LormeNix.Common.DataTransferLib
             get
             {
                 var valid = true;
-                if (DoAction == Action.None || ImportMode == ImportMode.None) { valid = false; }
+                if (DoAction == Action.None || ImportMode == ImportMode.Unknown) { valid = false; }
                 if (DoAction == Action.ExportToFile || DoAction == Action.ImportFromFile)
                 { if (string.IsNullOrEmpty(_fileName)) valid = false; }
                 return valid;

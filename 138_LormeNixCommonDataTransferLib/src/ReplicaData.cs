@@ -197,7 +197,7 @@ namespace LormeNix.Common.DataTransferLib
 			foreach (var block in _org.Blocks)
 			{
 				block.Schemesets.ForEach(item => FixSchemeset(item, block.Id));
-				block.Settings.ForEach(item => FixSetting(item, block.Id, SettingsOwnerType.Block));
+				block.Settings.ForEach(item => FixSetting(item, block.Id, SettingsOwnerType.ConfigurationBlock));
 			}
 
 			foreach (var user in _users)
@@ -209,11 +209,11 @@ namespace LormeNix.Common.DataTransferLib
 						var ownerType = SettingsOwnerType.System;
 						// A user with an empty id is treated as system-level: its settings get a
 						// null owner and the System owner type. Otherwise the owner is the user
-						// id, with the Group owner type.
+						// id, with the User owner type.
 						if (user.Id != Guid.Empty)
 						{
 							ownerId = user.Id;
-							ownerType = SettingsOwnerType.Group;
+							ownerType = SettingsOwnerType.User;
 						}
 						FixSetting(item, ownerId, ownerType);
 					});

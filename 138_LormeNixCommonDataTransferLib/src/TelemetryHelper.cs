@@ -47,7 +47,7 @@ namespace LormeNix.Common.DataTransferLib
 
 			// Log the event.
 			LormeNixTelemetry.Instance.TrackEvent(
-				LormeNixTelemetry.Category.TrackEvent,
+				LormeNixTelemetry.Category.General,
 				options.DoAction.ToString(),
 				properties);
 		}

@@ -18,6 +18,7 @@ using LormeNix.MaterialManagement.BusinessEntities.Enums;
 using LormeNix.MaterialManagement.Resources;
 using Access = LormeNix.Foundation.Utilities.Serialization.InformationAccessAttribute.Access;
 using DataTransfer = LormeNix.Materials.Common.DataTransfer;
+using SystemConfiguration = LormeNix.Common.BusinessManagers.SystemConfiguration;
 
 namespace LormeNix.Common.DataTransferLib
 {
@@ -170,7 +171,7 @@ namespace LormeNix.Common.DataTransferLib
             // be changed at run time.
 
             // Check if an action is already specified
-            if ( ( options.DoAction != DataTransferOptions.Action.NotSet ) &&
+            if ( ( options.DoAction != DataTransferOptions.Action.None ) &&
                 // if so, see if incoming action is the same as the current one
                  ( options.DoAction != template.Action ) &&
                 // if not, check if we are trying to export data to a file
@@ -242,14 +243,14 @@ namespace LormeNix.Common.DataTransferLib
 
             // ImportMode, DoAction and FileName take the template's value only when the caller has
             // not already set them, so explicit caller settings always win.
-            if ( options.ImportMode == SystemConfiguration.ImportMode.NotSet )
+            if ( options.ImportMode == SystemConfiguration.ImportMode.Unknown )
             {
                 options.ImportMode = template.ImportMode;
             }
             options.SourceContextInfo.Organization = fromOrg;
             options.TargetContextInfo.Organization = toOrg;
 
-            if ( options.DoAction == DataTransferOptions.Action.NotSet )
+            if ( options.DoAction == DataTransferOptions.Action.None )
             {
                 options.DoAction = template.Action;
             }
@@ -286,7 +287,7 @@ namespace LormeNix.Common.DataTransferLib
                     // An explicit UserTarget on the options takes precedence over the user ids
                     // stored in the template. Its flags combine: the specific user, the default
                     // user and all users can each be added.
-                    if ( userTarget.Type != DataTransferOptions.UserTargetType.NoneSpecified )
+                    if ( userTarget.Type != DataTransferOptions.UserTargetType.NotSpecified )
                     {
                         if ( userTarget.Type.HasFlag( DataTransferOptions.UserTargetType.OneSpecific ) &&
                              !String.IsNullOrEmpty( userTarget.SpecificUser ) )
@@ -572,7 +573,7 @@ namespace LormeNix.Common.DataTransferLib
                                                                    Type = (int) selectionRuleItem.Value.RuleType
                                                                };
                     // The Data element is optional, so we only create it when it's needed
-                    if ( selectionRuleItem.Value.RuleType != SelectionRuleType.Any )
+                    if ( selectionRuleItem.Value.RuleType != SelectionRuleType.SelectAll )
                     {
                         sr.Data = new DataMoverTemplate.SelectionRuleData
                                   {

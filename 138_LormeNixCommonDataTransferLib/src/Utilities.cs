@@ -107,7 +107,7 @@ namespace LormeNix.Common.DataTransferLib
                 _testedDataContexts.Add(context, status);
                 // Data is upgraded only when the version check fully succeeds; any other result
                 // leaves the database untouched and is only logged.
-                if (status.VersionCheckResult == DBVersionCheckResult.Success)
+                if (status.VersionCheckResult == DBVersionCheckResult.DBVersionCheckSuccessful)
                 {
                     SystemInitializer.UpgradeData(context);
                 }
@@ -119,7 +119,7 @@ namespace LormeNix.Common.DataTransferLib
                     // A provided context is identified by its connection string, which is masked
                     // so that no password reaches the log. Other modes are described by their
                     // resource name only.
-                    if (context.Mode == DataContextMode.Provided)
+                    if (context.Mode == DataContextMode.UseCustom)
                     {
                         message.Append("database connection string [" + MaskConnectionString(context.ConnectionString) + "]");
                     }
@@ -177,7 +177,7 @@ namespace LormeNix.Common.DataTransferLib
             // The first call for a context also switches the utility dataset and may upgrade data;
             // this method is not a pure query.
             DBStatus status = GetDBStatus(context);
-            return status.VersionCheckResult == DBVersionCheckResult.Success;
+            return status.VersionCheckResult == DBVersionCheckResult.DBVersionCheckSuccessful;
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace LormeNix.Common.DataTransferLib
             DBStatus status = GetDBStatus(context);
             // Authorization is never attempted on a database that failed the version check; the
             // caller sees IsAuthorized false and IsLoginSuccessful false.
-            if (status.VersionCheckResult != DBVersionCheckResult.Success)
+            if (status.VersionCheckResult != DBVersionCheckResult.DBVersionCheckSuccessful)
             {
                 return status;
             }
@@ -216,7 +216,7 @@ namespace LormeNix.Common.DataTransferLib
             // all.
             if ((!status.WasAuthorizationAttempted) || ((!status.IsAuthorized) && (!hasUserName)))
             {
-                SecureString securePassword = hasPassword ? StringHelper.MakeSecureString(password) : null;
+                SecureString securePassword = hasPassword ? password.MakeSecureString() : null;
                 ISimpleLogonAPI simpleLogonAPI = LogonAPI.CreateInstance(context);
                 LogonContext logonContext = new LogonContext
                 {
@@ -231,9 +231,9 @@ namespace LormeNix.Common.DataTransferLib
                 if (status.IsLoginSuccessful)
                 {
                     Privilege privilege = simpleLogonAPI.CurrentUserPrivileges.GetPrivilege(InfrastructureSecurityRegistrar.DataTransferPermissionId);
-                    // Both bits of ReadWrite must be present; read-only access to the
+                    // Both bits of RU (read and update) must be present; read-only access to the
                     // data-transfer permission does not authorize.
-                    status.IsAuthorized = (privilege & Privilege.ReadWrite) == Privilege.ReadWrite;
+                    status.IsAuthorized = (privilege & Privilege.RU) == Privilege.RU;
                 }
             }
 
@@ -787,7 +787,7 @@ namespace LormeNix.Common.DataTransferLib
             // The dialog's help button points at this log file in the logger's folder; the name is
             // fixed here, not read from the logger.
             string helpLinkFileName = SuiteLogger.Instance.LogFolder + "\\" + _logFileName;
-            MessageBoxEx.ShowErrorMessage(message, MessageBoxEx.MessageBoxExButton.HelpButton, Properties.Resources.ViewLogDetails, helpLinkFileName);
+            MessageBoxEx.ShowErrorMessage(message, MessageBoxEx.MessageBoxExButton.OK, Properties.Resources.ViewLogDetails, helpLinkFileName);
         }
 
         /// <summary>
@@ -823,7 +823,7 @@ namespace LormeNix.Common.DataTransferLib
             // And the user is shown only the sentence, with a link to the log
             sentence = string.Format(Properties.Resources.UnhandledExceptionMsg, sentence);
             string helpLinkFileName = SuiteLogger.Instance.LogFolder + "\\" + _logFileName;
-            MessageBoxEx.ShowErrorMessage(sentence, MessageBoxEx.MessageBoxExButton.HelpButton, Properties.Resources.ViewLogDetails, helpLinkFileName);
+            MessageBoxEx.ShowErrorMessage(sentence, MessageBoxEx.MessageBoxExButton.OK, Properties.Resources.ViewLogDetails, helpLinkFileName);
         }
 
         /// <summary>

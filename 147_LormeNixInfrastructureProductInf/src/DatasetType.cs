@@ -62,6 +62,12 @@ namespace LormeNix.Infrastructure.ProductInfo
 		///<summary>Used by RD unit test (please contact RD team for approval)</summary>
 		UnitTest = 4,
 
+		// The datasets the data mover (part 138) names: a customer's own data (a replica's default),
+		// a utility (PMUtil.*) database, and data that fits whatever the target database holds.
+		Customer = 20,
+		Utility = 21,
+		CurrentVersion = 22,
+
 		#endregion General/Initial/Unit test
 
 		#region North America

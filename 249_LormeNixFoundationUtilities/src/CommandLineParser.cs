@@ -25,7 +25,7 @@ namespace LormeNix.Foundation.Utilities
     /// Reads options such as "/name=value" from command-line arguments; an argument that does not
     /// start with an option prefix is not an option.
     /// </summary>
-    public sealed class CommandLineParser
+    public sealed partial class CommandLineParser
     {
         private readonly Dictionary<string, string> _options;
 

@@ -250,7 +250,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
             EvaluateSelectionRules(data.MaterialCostSchemes, filter.MaterialCostSchemes);
 
             // Part code levels can only be taken whole. Any rule other than "All" is rejected.
-            if (filter.PartCodeLevels.SelectionRules.Any(rule => rule.Value.RuleType != RuleType.All))
+            if (filter.PartCodeLevels.SelectionRules.Any(rule => rule.Value.RuleType != SelectionRuleType.SelectAll))
                 // Selection rules are irrelevant for part codes, but I've put an indication-of-bug
                 // check in anyway, just in case some unsupported features eventually appear.
                 throw new ArgumentException("Selection rules were given for data that doesn't support them", nameof(filter));
@@ -492,7 +492,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
 
             foreach (var rule in filter.SelectionRules.Values)
             {
-                if (rule.RuleType == RuleType.All)
+                if (rule.RuleType == SelectionRuleType.SelectAll)
                 {
                     filter.AddItems(ids.Select(item => item.ID), true);
                     break;
@@ -673,7 +673,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
                         // The default cost category dependency is added only when the node is
                         // first created. A list merged into an existing node by name contributes
                         // its material dependencies but not its own default cost category.
-                        AddOrgDependency(matListItemNode, LormeNix.Infrastructure.Entity.DependencyType.MaterialCostCat, aMatList.DefaultCostCategoriesID);
+                        AddOrgDependency(matListItemNode, LormeNix.Infrastructure.Entity.DependencyType.CostCategory, aMatList.DefaultCostCategoriesID);
                     }
                     else
                     {
@@ -797,7 +797,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
 
         private void AddExternalDependency(DataTransferItemNode itemNode, Guid externalProviderId, Guid externalDataId)
         {
-            itemNode.Dependencies.AddCustomDependency(LormeNix.Infrastructure.Entity.DependencyArea.External, externalProviderId, externalDataId);
+            itemNode.Dependencies.AddCustomDependency(LormeNix.Infrastructure.Entity.DependencyArea.Unspecified, externalProviderId, externalDataId);
         }
 
         private void CreateCostCategoriesGroup(DataTransferGroupNode rootNode, LormeNix.MaterialManagement.BusinessEntities.MaterialDataSets data)
@@ -899,7 +899,7 @@ namespace LormeNix.Common.DataTransferLib.BuiltInProviders
                 foreach (var aMatCostScheme in data.MaterialCostSchemes)
                 {
                     DataTransferItemNode matCostSchemeNode = CreateItemNode(matCostScemesRootNode, MaterialSection.MatCostScheme, aMatCostScheme.ID, aMatCostScheme.Name);
-                    AddOrgDependencies(matCostSchemeNode, LormeNix.Infrastructure.Entity.DependencyType.MaterialCostCat, aMatCostScheme.GetReferencedMaterialCostCategoryIds());
+                    AddOrgDependencies(matCostSchemeNode, LormeNix.Infrastructure.Entity.DependencyType.CostCategory, aMatCostScheme.GetReferencedMaterialCostCategoryIds());
                 }
             }
         }

@@ -9,7 +9,7 @@ namespace LormeNix.Foundation.Utilities
   /// derived from the password (PBKDF2), the text is encrypted with StringEncryptor and carried
   /// as Base64.
   /// </summary>
-  public sealed class Crypto : IDisposable
+  public sealed partial class Crypto : IDisposable
   {
     private static readonly byte[] _salt = { 0x4C, 0x4E, 0x2D, 0x43, 0x72, 0x79, 0x70, 0x74 };
     private readonly StringEncryptor _encryptor;

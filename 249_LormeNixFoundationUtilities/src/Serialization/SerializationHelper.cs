@@ -205,7 +205,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
     /// </summary>
     /// <param name="value">The object to serialize.</param>
     /// <returns>The value as a Binary Large OBject (BLOB) converted from a serialized byte array.</returns>
-    public static MemoryBlob ToBlob(object value)
+    public static MemoryBlob ToBlob(this object value)
     {
       return ToBlob(BinaryFormatterFactory.Instance.CreateFormatter(), value);
     }
@@ -276,7 +276,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
     /// <typeparam name="T">The type to convert the BLOB to.</typeparam>
     /// <param name="blob">The Binary Large OBject (BLOB) to convert.</param>
     /// <returns>An object converted from the Binary Large OBject (BLOB).</returns>
-    public static T ToObject<T>(MemoryBlob blob)
+    public static T ToObject<T>(this MemoryBlob blob)
     {
       return ToObject<T>(BinaryFormatterFactory.Instance.CreateFormatter(), blob);
     }

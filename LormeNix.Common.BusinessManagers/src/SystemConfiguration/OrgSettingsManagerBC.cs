@@ -9,7 +9,7 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     /// (or by the system where no organization is given), read and written through
     /// <see cref="SettingsManagerBC"/>.
     /// </summary>
-    public static class OrgSettingsManagerBC
+    public static partial class OrgSettingsManagerBC
     {
         /// <summary>
         /// Reads a setting of the organization, or the system's setting where org is null.
