@@ -117,7 +117,12 @@ namespace LormeNix.Common.DataTransferLib
             // The stream is read twice, once for the version check and once for deserialization,
             // so it must be seekable. A non-seekable stream such as a network stream fails at the
             // Seek call.
-            XmlSerializer serializer = new XmlSerializer( typeof( DataMoverTemplate ) );
+            // XmlSerializer leaves [Obsolete] members out, so the connections of the older files
+            // are read through overrides that take those two members in again.
+            var overrides = new XmlAttributeOverrides();
+            overrides.Add( typeof( DataMoverTemplate ), "DBConnFrom", new XmlAttributes() );
+            overrides.Add( typeof( DataMoverTemplate ), "DBConnTo", new XmlAttributes() );
+            XmlSerializer serializer = new XmlSerializer( typeof( DataMoverTemplate ), overrides );
             DataMoverTemplate template;
             using ( XmlReader reader = XmlReader.Create( stream ) )
             {
