@@ -6,6 +6,7 @@ using LormeNix.MessengerService.DataTransferObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SystemConfiguration = LormeNix.Common.BusinessManagers.SystemConfiguration;
 
 namespace LormeNix.DataTransfer.Plugin.MessengerService
 {
@@ -66,7 +67,7 @@ namespace LormeNix.DataTransfer.Plugin.MessengerService
                 // loop.
                 DataTransferOptions userOptions = new DataTransferOptions()
                 {
-                    DoAction = DataTransferOptions.Action.Export,
+                    DoAction = DataTransferOptions.Action.ExportToFile,
                     ImportMode = SystemConfiguration.ImportMode.PopulateEmpty
                 };
 

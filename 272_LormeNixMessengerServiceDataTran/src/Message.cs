@@ -7,7 +7,7 @@ namespace LormeNix.MessengerService.DataTransferObjects
     /// deserialization.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/LormeNix.DataTransferObjects")]
-    public abstract class Message : IExtensibleDataObject
+    public abstract partial class Message : IExtensibleDataObject
     {
         /// <summary>
         /// Keeps unknown members received from a newer peer so they survive a round trip.
