@@ -248,7 +248,7 @@ namespace LormeNix.Common.DataTransferLib
 
             // ImportMode, DoAction and FileName take the template's value only when the caller has
             // not already set them, so explicit caller settings always win.
-            if ( options.ImportMode == SystemConfiguration.ImportMode.Unknown )
+            if ( options.ImportMode == SystemConfiguration.ImportMode.NotSet )
             {
                 options.ImportMode = template.ImportMode;
             }

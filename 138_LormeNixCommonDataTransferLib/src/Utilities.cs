@@ -531,7 +531,7 @@ namespace LormeNix.Common.DataTransferLib
             if ((displayMessage == null) && (importArg != null))
             {
                 // Import mode values must be exactly append, overwrite or replace after lowering;
-                // anything else gives help text. When it is absent, the mode stays Unknown here
+                // anything else gives help text. When it is absent, the mode stays NotSet here
                 // and ProcessCommandLineArgs turns it into Overwrite.
                 if (importArg == "append")
                 {
@@ -596,11 +596,11 @@ namespace LormeNix.Common.DataTransferLib
                 try
                 {
                     // Plugins run Initialize before the import-mode default is applied, so they
-                    // see Unknown when no mode was given and may set their own.
+                    // see NotSet when no mode was given and may set their own.
                     targetPlugin.Initialize(options, parser);
-                    if (options.ImportMode == ImportMode.Unknown)
+                    if (options.ImportMode == ImportMode.NotSet)
                     {
-                        // Unknown is replaced only after Initialize, so a mode chosen by the
+                        // NotSet is replaced only after Initialize, so a mode chosen by the
                         // plugin is kept.
                         options.ImportMode = ImportMode.Overwrite; // the presentation layer will default to Overwrite in this case
                     }

@@ -124,7 +124,7 @@ namespace LormeNix.Materials.DataTransfer
             {
                 if (importMode == ImportMode.PopulateEmpty && !existing.IsEmpty())
                     return;
-                if (importMode == ImportMode.Append || importMode == ImportMode.Overwrite || importMode == ImportMode.Unknown)
+                if (importMode == ImportMode.Append || importMode == ImportMode.Overwrite || importMode == ImportMode.NotSet)
                 {
                     var keepExistingIds = new HashSet<Guid>(parameters.DependencyConsiderListIds.Concat(parameters.DependencyCostCategoryIds));
                     result = Merge(existing, data, importMode == ImportMode.Append, keepExistingIds);

@@ -335,7 +335,7 @@ namespace Suite.Tests
             {
                 Assert.Equal(new[] { null, "Append", "ExportToFile", "AllUsers" }, mover.Options("/action:EXPORT", "/importMode:Append", "/fromUsers:all", "/fromDefDb"));
                 // The configuration names the current database's profile sqlProfile1.
-                Assert.Equal(new[] { null, "Unknown", "None", "OneSpecific" }, mover.Options("/fromUser:jdoe", "/sourceProfile:sqlProfile1"));
+                Assert.Equal(new[] { null, "NotSet", "None", "OneSpecific" }, mover.Options("/fromUser:jdoe", "/sourceProfile:sqlProfile1"));
                 string help = mover.Options("/action:copy")[0];
                 Assert.StartsWith("DataMover moves", help);
                 Assert.Equal(help, mover.Options("/fromDefDb", "/sourceDb:primary")[0]);

@@ -1,12 +1,13 @@
 namespace LormeNix.Common.BusinessManagers.SystemConfiguration
 {
     /// <summary>
-    /// How imported data meets the data already in the target database. Unknown is the value of a
-    /// transfer whose mode was not chosen yet.
+    /// How imported data meets the data already in the system. NotSet is the value of an import
+    /// whose mode was not chosen; the reporting data transfer managers (part 129) let an
+    /// Overwrite import replace a matching parent.
     /// </summary>
     public enum ImportMode
     {
-        Unknown,
+        NotSet,
         Append,
         Overwrite,
         Replace,
