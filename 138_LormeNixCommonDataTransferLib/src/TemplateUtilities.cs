@@ -18,6 +18,7 @@ using LormeNix.MaterialManagement.BusinessEntities.Enums;
 using LormeNix.MaterialManagement.Resources;
 using Access = LormeNix.Foundation.Utilities.Serialization.InformationAccessAttribute.Access;
 using DataTransfer = LormeNix.Materials.Common.DataTransfer;
+using SystemConfiguration = LormeNix.Common.BusinessManagers.SystemConfiguration;
 
 namespace LormeNix.Common.DataTransferLib
 {
@@ -116,7 +117,12 @@ namespace LormeNix.Common.DataTransferLib
             // The stream is read twice, once for the version check and once for deserialization,
             // so it must be seekable. A non-seekable stream such as a network stream fails at the
             // Seek call.
-            XmlSerializer serializer = new XmlSerializer( typeof( DataMoverTemplate ) );
+            // XmlSerializer leaves [Obsolete] members out, so the connections of the older files
+            // are read through overrides that take those two members in again.
+            var overrides = new XmlAttributeOverrides();
+            overrides.Add( typeof( DataMoverTemplate ), "DBConnFrom", new XmlAttributes() );
+            overrides.Add( typeof( DataMoverTemplate ), "DBConnTo", new XmlAttributes() );
+            XmlSerializer serializer = new XmlSerializer( typeof( DataMoverTemplate ), overrides );
             DataMoverTemplate template;
             using ( XmlReader reader = XmlReader.Create( stream ) )
             {
@@ -170,7 +176,7 @@ namespace LormeNix.Common.DataTransferLib
             // be changed at run time.
 
             // Check if an action is already specified
-            if ( ( options.DoAction != DataTransferOptions.Action.NotSet ) &&
+            if ( ( options.DoAction != DataTransferOptions.Action.None ) &&
                 // if so, see if incoming action is the same as the current one
                  ( options.DoAction != template.Action ) &&
                 // if not, check if we are trying to export data to a file
@@ -249,7 +255,7 @@ namespace LormeNix.Common.DataTransferLib
             options.SourceContextInfo.Organization = fromOrg;
             options.TargetContextInfo.Organization = toOrg;
 
-            if ( options.DoAction == DataTransferOptions.Action.NotSet )
+            if ( options.DoAction == DataTransferOptions.Action.None )
             {
                 options.DoAction = template.Action;
             }
@@ -286,7 +292,7 @@ namespace LormeNix.Common.DataTransferLib
                     // An explicit UserTarget on the options takes precedence over the user ids
                     // stored in the template. Its flags combine: the specific user, the default
                     // user and all users can each be added.
-                    if ( userTarget.Type != DataTransferOptions.UserTargetType.NoneSpecified )
+                    if ( userTarget.Type != DataTransferOptions.UserTargetType.NotSpecified )
                     {
                         if ( userTarget.Type.HasFlag( DataTransferOptions.UserTargetType.OneSpecific ) &&
                              !String.IsNullOrEmpty( userTarget.SpecificUser ) )
@@ -572,7 +578,7 @@ namespace LormeNix.Common.DataTransferLib
                                                                    Type = (int) selectionRuleItem.Value.RuleType
                                                                };
                     // The Data element is optional, so we only create it when it's needed
-                    if ( selectionRuleItem.Value.RuleType != SelectionRuleType.Any )
+                    if ( selectionRuleItem.Value.RuleType != SelectionRuleType.SelectAll )
                     {
                         sr.Data = new DataMoverTemplate.SelectionRuleData
                                   {
