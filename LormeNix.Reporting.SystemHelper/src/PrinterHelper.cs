@@ -6,7 +6,7 @@ namespace LormeNix.Reporting.SystemHelper
     /// <summary>
     /// Finds the print queues of printers by name.
     /// </summary>
-    public static class PrinterHelper
+    public static partial class PrinterHelper
     {
         /// <summary>
         /// The queue of the printer: a local one by its name, a shared one by its full

@@ -3,6 +3,8 @@ using System.Windows;
 
 namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 {
+    using Drawing = System.Windows.Media.Drawing;
+
     /// <summary>
     /// Draws a Drawing at a given origin, optionally clipped and rotated.
     /// </summary>

@@ -354,8 +354,8 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 
                         // Each extent grows by the largest half-width among the visible sides,
                         // rather than by the width of the one side on that edge.
-                        x += Math.Max(borderYTo, Math.Max(borderXFrom, borderYFrom));
-                        y += Math.Max(borderXFrom, Math.Max(borderYFrom, borderXTo));
+                        x += (float)Math.Max(borderYTo, Math.Max(borderXFrom, borderYFrom));
+                        y += (float)Math.Max(borderXFrom, Math.Max(borderYFrom, borderXTo));
                     }
 
                     if (xExtent < x)
@@ -569,18 +569,18 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 if (PageDrawingHelper.IsStrictlyPageRectangle(pi))
                 {
                     // A corner style with zero offset falls back to a plain rectangle.
-                    if (rectangle.CornerStyle != CornerStyle.None && rectangle.CornerOffset != 0.0)
+                    if (rectangle.CornerStyle != CornerStyle.Regular && rectangle.CornerOffset != 0.0)
                     {
                         // A corner style not listed here adds no fill command at all.
                         switch (rectangle.CornerStyle)
                         {
-                            case CornerStyle.Fillet:
+                            case CornerStyle.Filleted:
                                 drawCommands.Add(CreateFilletedRectangleDrawCommand(rect, rectangle.CornerOffset, pi.SI, parentX, parentY, scaleX, scaleY));
                                 break;
-                            case CornerStyle.Chamfer:
+                            case CornerStyle.Chamfered:
                                 drawCommands.Add(CreateChamferedRectangleDrawCommand(rect, rectangle.CornerOffset, pi.SI, parentX, parentY, scaleX, scaleY));
                                 break;
-                            case CornerStyle.Scallop:
+                            case CornerStyle.Scalloped:
                                 drawCommands.Add(CreateScallopedRectangleDrawCommand(rect, rectangle.CornerOffset, pi.SI, parentX, parentY, scaleX, scaleY));
                                 break;
                         }
@@ -617,7 +617,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             if (pi.SI.BackgroundImage != null)
             {
                 bool isPageRectangleWithCornerOffset = PageDrawingHelper.IsStrictlyPageRectangle(pi);
-                CornerStyle cornerStyle = isPageRectangleWithCornerOffset ? ((PageRectangle)pi).CornerStyle : CornerStyle.None;
+                CornerStyle cornerStyle = isPageRectangleWithCornerOffset ? ((PageRectangle)pi).CornerStyle : CornerStyle.Regular;
                 double offset = isPageRectangleWithCornerOffset ? ((PageRectangle)pi).CornerOffset : 0.0;
                 var image = pi.SI.BackgroundImage;
                 // Sizing is forced to Tile on the StyleInfo's image object itself, so the change
@@ -679,13 +679,13 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                     var pageRect = pi as PageRectangle;
                     switch (pageRect.CornerStyle)
                     {
-                        case CornerStyle.Fillet:
+                        case CornerStyle.Filleted:
                             borderCommands = CreateFilletedBorderDrawCommands(pi.SI, drawingRect, pageRect.CornerOffset, parentX, parentY, scaleX, scaleY);
                             break;
-                        case CornerStyle.Chamfer:
+                        case CornerStyle.Chamfered:
                             borderCommands = CreateChamferedBorderDrawCommands(pi.SI, drawingRect, pageRect.CornerOffset, parentX, parentY, scaleX, scaleY);
                             break;
-                        case CornerStyle.Scallop:
+                        case CornerStyle.Scalloped:
                             borderCommands = CreateScallopedBorderDrawCommands(pi.SI, drawingRect, pageRect.CornerOffset, parentX, parentY, scaleX, scaleY);
                             break;
                         default:
@@ -713,7 +713,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
         /// </summary>
         public static DrawCommand CreateBackgroundImageDrawCommand(double x, double y, PageImage image, Rect clipBound)
         {
-            return CreateBackgroundImageDrawCommand(x, y, image, clipBound, CornerStyle.None, 0.0, 0.0, 0.0, 1.0, 1.0, 0.0);
+            return CreateBackgroundImageDrawCommand(x, y, image, clipBound, CornerStyle.Regular, 0.0, 0.0, 0.0, 1.0, 1.0, 0.0);
         }
 
         public static DrawCommand CreateBackgroundImageDrawCommand(double x, double y, PageImage image, Rect clipBound, CornerStyle cornerStyle, double offset)
@@ -732,9 +732,9 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             {
                 clipArea = cornerStyle switch
                 {
-                    CornerStyle.Fillet => PageDrawingHelper.GetFilletedRectanglePath(clipBound, offset),
-                    CornerStyle.Chamfer => PageDrawingHelper.GetChamferedRectanglePath(clipBound, offset),
-                    CornerStyle.Scallop => PageDrawingHelper.GetScallopedRectanglePath(clipBound, offset),
+                    CornerStyle.Filleted => PageDrawingHelper.GetFilletedRectanglePath(clipBound, offset),
+                    CornerStyle.Chamfered => PageDrawingHelper.GetChamferedRectanglePath(clipBound, offset),
+                    CornerStyle.Scalloped => PageDrawingHelper.GetScallopedRectanglePath(clipBound, offset),
                     _ => PageDrawingHelper.GetRectanglePath(clipBound)
                 };
             }
@@ -1061,7 +1061,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             {
                 switch (image.Alignment)
                 {
-                    case ImageAlignment.TopCenter:
+                    case ImageAlignment.TopCentre:
                         x = imageRect.Left + (paddedDrawBounds.Width / 2.0 - imageRect.Width / 2.0);
                         break;
                     case ImageAlignment.TopRight:
@@ -1070,7 +1070,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                     case ImageAlignment.MiddleLeft:
                         y = imageRect.Top + (paddedDrawBounds.Height / 2.0 - imageRect.Height / 2.0);
                         break;
-                    case ImageAlignment.MiddleCenter:
+                    case ImageAlignment.Centre:
                         x = imageRect.Left + (paddedDrawBounds.Width / 2.0 - imageRect.Width / 2.0);
                         y = imageRect.Top + (paddedDrawBounds.Height / 2.0 - imageRect.Height / 2.0);
                         break;
@@ -1081,7 +1081,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                     case ImageAlignment.BottomLeft:
                         y = imageRect.Top + (paddedDrawBounds.Height - imageRect.Height);
                         break;
-                    case ImageAlignment.BottomCenter:
+                    case ImageAlignment.BottomCentre:
                         y = imageRect.Top + (paddedDrawBounds.Height - imageRect.Height);
                         x = imageRect.Left + (paddedDrawBounds.Width / 2.0 - imageRect.Width / 2.0);
                         break;
@@ -1109,7 +1109,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
         /// </summary>
         private static LineDrawCommand CreateLineDrawCommand(System.Windows.Media.Color c, BorderStyleEnum bs, double w, double x, double y, double x2, double y2, double parentX, double parentY, double scaleX, double scaleY, out LineDrawCommand secondaryLineDrawCommand)
         {
-            return CreateLineDrawCommand(c, bs, w, x, y, x2, y2, DrawLineHelper.LineIntent.OnCentre, false, false, parentX, parentY, scaleX, scaleY, out secondaryLineDrawCommand);
+            return CreateLineDrawCommand(c, bs, w, x, y, x2, y2, DrawLineHelper.LineIntent.Line, false, false, parentX, parentY, scaleX, scaleY, out secondaryLineDrawCommand);
         }
 
         public static LineDrawCommand CreateLineDrawCommand(System.Windows.Media.Color c, BorderStyleEnum bs, double w, double x, double y, double x2, double y2, DrawLineHelper.LineIntent intent, bool mitre, bool mitre2, double parentX, double parentY, double scaleX, double scaleY, out LineDrawCommand secondaryLineDrawCommand)
@@ -1183,7 +1183,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 DrawLineHelper.CalculateOuterPointsWpf(x, y, x2, y2, w3, intent, mitre, mitre2, out x1, out y1, out x2b, out y2b);
                 drawCommand = new LineDrawCommand(pen2, new Point(x1, y1), new Point(x2b, y2b), new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
 
-                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, mitre, mitre2, ref x1, ref y1, ref x2b, ref y2b);
+                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, mitre, mitre2, out x1, out y1, out x2b, out y2b);
                 secondaryLineDrawCommand = new LineDrawCommand(pen2, new Point(x1, y1), new Point(x2b, y2b), new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
             }
             else
@@ -1191,7 +1191,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 System.Windows.Media.Pen pen = PageDrawingHelper.FindPen(c, w, bs);
                 System.Windows.Media.Pen pen2 = flattenCaps ? new System.Windows.Media.Pen(pen.Brush, pen.Thickness)
                 { StartLineCap = System.Windows.Media.PenLineCap.Flat, EndLineCap = System.Windows.Media.PenLineCap.Flat, DashStyle = pen.DashStyle } : pen;
-                if (intent == DrawLineHelper.LineIntent.OnCentre)
+                if (intent == DrawLineHelper.LineIntent.Line)
                 {
                     // For centred lines, half the pen width is passed to the helper to adjust the
                     // end points along the line.
@@ -1249,12 +1249,12 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 // it, so the two arcs stay concentric. The inner radius stops at 0 so it never
                 // turns negative.
                 double outerOffset = offset + w3;
-                drawCommand = new FilletedLineDrawCommand(pen2, x1, y1, x2b, y2b, outerOffset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new FilletedLineDrawCommand(pen2, x1, y1, x2b, y2b, outerOffset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
 
-                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, ref x1, ref y1, ref x2b, ref y2b);
+                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, out x1, out y1, out x2b, out y2b);
 
                 double innerOffset = Math.Max((offset - w3), 0);
-                secondaryDrawCommand = new FilletedLineDrawCommand(pen2, x1, y1, x2b, y2b, innerOffset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                secondaryDrawCommand = new FilletedLineDrawCommand(pen2, x1, y1, x2b, y2b, innerOffset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
             }
             else
             {
@@ -1262,7 +1262,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 System.Windows.Media.Pen tempPen = new System.Windows.Media.Pen(pen.Brush, pen.Thickness)
                 { StartLineCap = System.Windows.Media.PenLineCap.Flat, EndLineCap = System.Windows.Media.PenLineCap.Flat, DashStyle = pen.DashStyle };
 
-                drawCommand = new FilletedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new FilletedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
                 secondaryDrawCommand = null;
             }
 
@@ -1310,12 +1310,12 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 // Chamfer cuts move out or in by half a stroke width, so the two diagonal strokes
                 // stay parallel. The inner offset is not clamped here.
                 double outerOffset = offset + w3 / 2.0;
-                drawCommand = new ChamferedLineDrawCommand(tempPen, x1, y1, x2b, y2b, outerOffset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new ChamferedLineDrawCommand(tempPen, x1, y1, x2b, y2b, outerOffset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
 
-                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, ref x1, ref y1, ref x2b, ref y2b);
+                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, out x1, out y1, out x2b, out y2b);
 
                 double innerOffset = offset - w3 / 2.0;
-                secondaryDrawCommand = new ChamferedLineDrawCommand(tempPen, x1, y1, x2b, y2b, innerOffset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                secondaryDrawCommand = new ChamferedLineDrawCommand(tempPen, x1, y1, x2b, y2b, innerOffset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
             }
             else
             {
@@ -1323,7 +1323,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 System.Windows.Media.Pen tempPen = new System.Windows.Media.Pen(pen.Brush, pen.Thickness)
                 { StartLineCap = System.Windows.Media.PenLineCap.Flat, EndLineCap = System.Windows.Media.PenLineCap.Flat, DashStyle = pen.DashStyle };
 
-                drawCommand = new ChamferedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.OutsideOfBox, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new ChamferedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.TopEdge, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
                 secondaryDrawCommand = null;
             }
 
@@ -1369,11 +1369,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 
                 // Both scallop strokes keep the same offset. The boolean tells the command which
                 // is the outer stroke.
-                drawCommand = new ScallopedLineDrawCommand(tempPen, x1, y1, x2b, y2b, offset, intent == DrawLineHelper.LineIntent.OutsideOfBox, true, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new ScallopedLineDrawCommand(tempPen, x1, y1, x2b, y2b, offset, intent == DrawLineHelper.LineIntent.TopEdge, true, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
 
-                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, ref x1, ref y1, ref x2b, ref y2b);
+                DrawLineHelper.CalculateInnerPointsWpf(x, y, x2, y2, w3, intent, true, true, out x1, out y1, out x2b, out y2b);
 
-                secondaryDrawCommand = new ScallopedLineDrawCommand(tempPen, x1, y1, x2b, y2b, offset, intent == DrawLineHelper.LineIntent.OutsideOfBox, false, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                secondaryDrawCommand = new ScallopedLineDrawCommand(tempPen, x1, y1, x2b, y2b, offset, intent == DrawLineHelper.LineIntent.TopEdge, false, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
             }
             else
             {
@@ -1381,7 +1381,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 System.Windows.Media.Pen tempPen = new System.Windows.Media.Pen(pen.Brush, pen.Thickness)
                 { StartLineCap = System.Windows.Media.PenLineCap.Flat, EndLineCap = System.Windows.Media.PenLineCap.Flat, DashStyle = pen.DashStyle };
 
-                drawCommand = new ScallopedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.OutsideOfBox, false, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
+                drawCommand = new ScallopedLineDrawCommand(tempPen, x, y, x2, y2, offset, intent == DrawLineHelper.LineIntent.TopEdge, false, new Point(parentX, parentY), scaleX, scaleY, angle, rotationOrigin);
                 secondaryDrawCommand = null;
             }
 
@@ -1514,8 +1514,8 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                     bounds.Height - WPFPixelsY(styleInfo.PaddingTop + styleInfo.PaddingBottom));
 
                 var result = LormeNix.Reporting.ReportEngine.Core.WpfHelper.RenderFlowDocument(styleInfo, flowDocument,
-                    RSize.Convert(bounds.Width, RSizeUnit.Pixel, RSizeUnit.Point),
-                    RSize.Convert(bounds.Height, RSizeUnit.Pixel, RSizeUnit.Point));
+                    RSize.Convert(bounds.Width, RSizeUnit.Pixels, RSizeUnit.Points),
+                    RSize.Convert(bounds.Height, RSizeUnit.Pixels, RSizeUnit.Points));
                 var boundsR = result.Bounds;
                 var drawingHeight = boundsR.Bottom;
                 var drawingVerticalOffset = 0.0;
@@ -1542,10 +1542,10 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             // The pixel rect is turned back into points because the string builder converts its
             // bounds with WPFPixelsX/WPFPixelsY.
             var pointsRect = new Rect(
-                RSize.ConvertDouble(bounds.X, RSizeUnit.Pixel, RSizeUnit.Point),
-                RSize.ConvertDouble(bounds.Y, RSizeUnit.Pixel, RSizeUnit.Point),
-                RSize.ConvertDouble(bounds.Width, RSizeUnit.Pixel, RSizeUnit.Point),
-                RSize.ConvertDouble(bounds.Height, RSizeUnit.Pixel, RSizeUnit.Point));
+                RSize.ConvertDouble(bounds.X, RSizeUnit.Pixels, RSizeUnit.Points),
+                RSize.ConvertDouble(bounds.Y, RSizeUnit.Pixels, RSizeUnit.Points),
+                RSize.ConvertDouble(bounds.Width, RSizeUnit.Pixels, RSizeUnit.Points),
+                RSize.ConvertDouble(bounds.Height, RSizeUnit.Pixels, RSizeUnit.Points));
 
             return CreateStringDrawCommand(styleInfo, pointsRect, text, true, true, 0, 0, 1, 1, angle, textTrimming);
         }
@@ -1713,19 +1713,19 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             var lines = new LineDrawCommand[8];
 
             lines[0] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorTop), styleInfo.BStyleTop, WPFPixelsX(styleInfo.BWidthTop),
-                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.OutsideOfBox, DrawLineHelper.MitreOnLeft(styleInfo),
+                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.TopEdge, DrawLineHelper.MitreOnLeft(styleInfo),
                 DrawLineHelper.MitreOnRight(styleInfo), 0.0, 0.0, 1.0, 1.0, out lines[1]);
 
             lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight),
-                bounds.Right, bounds.Y, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.InsideOfBox, DrawLineHelper.MitreOnTop(styleInfo),
+                bounds.Right, bounds.Y, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.RightEdge, DrawLineHelper.MitreOnTop(styleInfo),
                 DrawLineHelper.MitreOnBottom(styleInfo), 0.0, 0.0, 1.0, 1.0, out lines[3]);
 
             lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft),
-                bounds.X, bounds.Y, bounds.X, bounds.Bottom, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, DrawLineHelper.MitreOnTop(styleInfo),
+                bounds.X, bounds.Y, bounds.X, bounds.Bottom, DrawLineHelper.LineIntent.LeftEdge, DrawLineHelper.MitreOnTop(styleInfo),
                 DrawLineHelper.MitreOnBottom(styleInfo), 0.0, 0.0, 1.0, 1.0, out lines[5]);
 
             lines[6] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorBottom), styleInfo.BStyleBottom, WPFPixelsX(styleInfo.BWidthBottom),
-                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.OnOutsideAvoidChangingExtents, DrawLineHelper.MitreOnLeft(styleInfo),
+                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.BottomEdge, DrawLineHelper.MitreOnLeft(styleInfo),
                 DrawLineHelper.MitreOnRight(styleInfo), 0.0, 0.0, 1.0, 1.0, out lines[7]);
 
             return lines;
@@ -1746,23 +1746,23 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             var lines = new DrawCommand[8];
 
             lines[0] = CreateFilletedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorTop), styleInfo.BStyleTop, WPFPixelsX(styleInfo.BWidthTop),
-                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.OutsideOfBox, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
+                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.TopEdge, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
 
             LineDrawCommand secondaryLineDrawCommand;
             lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight),
                 bounds.Right, bounds.Y + offset, bounds.Right, bounds.Bottom - offset,
-                styleInfo.BStyleRight == BorderStyleEnum.Double ? DrawLineHelper.LineIntent.OnCentre : DrawLineHelper.LineIntent.InsideOfBox,
+                styleInfo.BStyleRight == BorderStyleEnum.Double ? DrawLineHelper.LineIntent.Line : DrawLineHelper.LineIntent.RightEdge,
                     false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             lines[3] = secondaryLineDrawCommand;
 
             lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft),
                 bounds.X, bounds.Y + offset, bounds.X, bounds.Bottom - offset,
-                styleInfo.BStyleLeft == BorderStyleEnum.Double ? DrawLineHelper.LineIntent.OnCentre : DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents,
+                styleInfo.BStyleLeft == BorderStyleEnum.Double ? DrawLineHelper.LineIntent.Line : DrawLineHelper.LineIntent.LeftEdge,
                 false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             lines[5] = secondaryLineDrawCommand;
 
             lines[6] = CreateFilletedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorBottom), styleInfo.BStyleBottom, WPFPixelsX(styleInfo.BWidthBottom),
-                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.OnOutsideAvoidChangingExtents, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
+                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.BottomEdge, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
 
             return lines;
         }
@@ -1781,49 +1781,49 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             var sinTopLeftMax = WPFPixelsX(styleInfo.BWidthTop) / 2.0 * DrawLineHelper.Sin45;
             var sinBottomLeftMax = WPFPixelsX(styleInfo.BWidthBottom) / 2.0 * DrawLineHelper.Sin45;
             lines[0] = CreateChamferedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorTop), styleInfo.BStyleTop, WPFPixelsX(styleInfo.BWidthTop),
-                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.OutsideOfBox, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
+                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.TopEdge, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
             Point p1 = default(Point), p2 = default(Point), p3 = default(Point), p4 = default(Point);
             // When the helper returns true, the side is drawn as two solid strokes of a third of
             // its width using the points it returned. Otherwise one stroke is drawn in the side's
             // own style and slot 3 stays null.
-            if (DrawLineHelper.GetChamferedLineBorderExtents(styleInfo, bounds.Right, bounds.Top, bounds.Bottom, offset, sinTopLeftMax, sinBottomLeftMax, styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), true, ref p1, ref p2, ref p3, ref p4))
+            if (DrawLineHelper.GetChamferedLineBorderExtents(styleInfo, bounds.Right, bounds.Top, bounds.Bottom, offset, sinTopLeftMax, sinBottomLeftMax, styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), true, out p1, out p2, out p3, out p4))
             {
                 var wr3 = WPFPixelsX(styleInfo.BWidthRight) / 3.0;
 
                 lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), BorderStyleEnum.Solid, wr3,
-                    p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                    p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[3] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), BorderStyleEnum.Solid, wr3,
-                    p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                    p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             }
             else
             {
                 lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight),
-                    p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                    p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[3] = null;
             }
 
-            if (DrawLineHelper.GetChamferedLineBorderExtents(styleInfo, bounds.Left, bounds.Top, bounds.Bottom, offset, sinTopLeftMax, sinBottomLeftMax, styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), false, ref p1, ref p2, ref p3, ref p4))
+            if (DrawLineHelper.GetChamferedLineBorderExtents(styleInfo, bounds.Left, bounds.Top, bounds.Bottom, offset, sinTopLeftMax, sinBottomLeftMax, styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), false, out p1, out p2, out p3, out p4))
             {
                 var wl3 = WPFPixelsX(styleInfo.BWidthLeft) / 3.0;
 
                 lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), BorderStyleEnum.Solid, wl3,
-                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[5] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), BorderStyleEnum.Solid, wl3,
-                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             }
             else
             {
                 lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft),
-                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[5] = null;
             }
 
             lines[6] = CreateChamferedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorBottom), styleInfo.BStyleBottom, WPFPixelsX(styleInfo.BWidthBottom),
-                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.OnOutsideAvoidChangingExtents, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
+                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.BottomEdge, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
 
             return lines;
         }
@@ -1841,48 +1841,48 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             var lines = new DrawCommand[8];
 
             lines[0] = CreateScallopedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorTop), styleInfo.BStyleTop, WPFPixelsX(styleInfo.BWidthTop),
-                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.OutsideOfBox, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
+                bounds.X, bounds.Y, bounds.Right, bounds.Y, DrawLineHelper.LineIntent.TopEdge, offset, parentX, parentY, scaleX, scaleY, out lines[1]);
 
             LineDrawCommand secondaryLineDrawCommand;
             Point p1 = default(Point), p2 = default(Point), p3 = default(Point), p4 = default(Point);
-            if (DrawLineHelper.GetScallopedLineBorderExtents(styleInfo, bounds.Right, bounds.Top, bounds.Bottom, offset, styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), true, ref p1, ref p2, ref p3, ref p4))
+            if (DrawLineHelper.GetScallopedLineBorderExtents(styleInfo, bounds.Right, bounds.Top, bounds.Bottom, offset, styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), true, out p1, out p2, out p3, out p4))
             {
                 var wr3 = WPFPixelsX(styleInfo.BWidthRight) / 3.0;
 
                 lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), BorderStyleEnum.Solid, wr3,
-                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[3] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), BorderStyleEnum.Solid, wr3,
-                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             }
             else
             {
                 lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorRight), styleInfo.BStyleRight, WPFPixelsX(styleInfo.BWidthRight),
-                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.InsideOfBox, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.RightEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[3] = null;
             }
 
-            if (DrawLineHelper.GetScallopedLineBorderExtents(styleInfo, bounds.Left, bounds.Top, bounds.Bottom, offset, styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), false, ref p1, ref p2, ref p3, ref p4))
+            if (DrawLineHelper.GetScallopedLineBorderExtents(styleInfo, bounds.Left, bounds.Top, bounds.Bottom, offset, styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft), WPFPixelsX(styleInfo.BWidthTop), WPFPixelsX(styleInfo.BWidthBottom), false, out p1, out p2, out p3, out p4))
             {
                 var wl3 = WPFPixelsX(styleInfo.BWidthLeft) / 3.0;
 
                 lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), BorderStyleEnum.Solid, wl3,
-                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[5] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), BorderStyleEnum.Solid, wl3,
-                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                                p3.X, p3.Y, p4.X, p4.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
             }
             else
             {
                 lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorLeft), styleInfo.BStyleLeft, WPFPixelsX(styleInfo.BWidthLeft),
-                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
+                                           p1.X, p1.Y, p2.X, p2.Y, DrawLineHelper.LineIntent.LeftEdge, false, false, true, parentX, parentY, scaleX, scaleY, 0.0, _zeroPoint, out secondaryLineDrawCommand);
 
                 lines[5] = null;
             }
 
             lines[6] = CreateScallopedLineDrawCommand(GdiToWpfAlphaColour(styleInfo.BColorBottom), styleInfo.BStyleBottom, WPFPixelsX(styleInfo.BWidthBottom),
-                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.OnOutsideAvoidChangingExtents, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
+                bounds.X, bounds.Bottom, bounds.Right, bounds.Bottom, DrawLineHelper.LineIntent.BottomEdge, offset, parentX, parentY, scaleX, scaleY, out lines[7]);
 
             return lines;
         }
@@ -1901,19 +1901,19 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             LineDrawCommand[] lines = new LineDrawCommand[8];
             var rotationOrigin = new Point(r.X, r.Y);
             lines[0] = CreateLineDrawCommand(GdiToWpfAlphaColour(si.BColorTop), si.BStyleTop, WPFPixelsX(si.BWidthTop), r.X, r.Y, r.Right, r.Y,
-                DrawLineHelper.LineIntent.OutsideOfBox, DrawLineHelper.MitreOnLeft(si), DrawLineHelper.MitreOnRight(si),
+                DrawLineHelper.LineIntent.TopEdge, DrawLineHelper.MitreOnLeft(si), DrawLineHelper.MitreOnRight(si),
                 parentX, parentY, scaleX, scaleY, angle, rotationOrigin, out lines[1]);
 
             lines[2] = CreateLineDrawCommand(GdiToWpfAlphaColour(si.BColorRight), si.BStyleRight, WPFPixelsX(si.BWidthRight), r.Right, r.Y, r.Right, r.Bottom,
-                DrawLineHelper.LineIntent.InsideOfBox, DrawLineHelper.MitreOnTop(si), DrawLineHelper.MitreOnBottom(si),
+                DrawLineHelper.LineIntent.RightEdge, DrawLineHelper.MitreOnTop(si), DrawLineHelper.MitreOnBottom(si),
                 parentX, parentY, scaleX, scaleY, angle, rotationOrigin, out lines[3]);
 
             lines[4] = CreateLineDrawCommand(GdiToWpfAlphaColour(si.BColorLeft), si.BStyleLeft, WPFPixelsX(si.BWidthLeft), r.X, r.Y, r.X, r.Bottom,
-                DrawLineHelper.LineIntent.OnInsideAvoidChangingExtents, DrawLineHelper.MitreOnTop(si), DrawLineHelper.MitreOnBottom(si),
+                DrawLineHelper.LineIntent.LeftEdge, DrawLineHelper.MitreOnTop(si), DrawLineHelper.MitreOnBottom(si),
                 parentX, parentY, scaleX, scaleY, angle, rotationOrigin, out lines[5]);
 
             lines[6] = CreateLineDrawCommand(GdiToWpfAlphaColour(si.BColorBottom), si.BStyleBottom, WPFPixelsX(si.BWidthBottom), r.X, r.Bottom, r.Right, r.Bottom,
-                DrawLineHelper.LineIntent.OnOutsideAvoidChangingExtents, DrawLineHelper.MitreOnLeft(si), DrawLineHelper.MitreOnRight(si),
+                DrawLineHelper.LineIntent.BottomEdge, DrawLineHelper.MitreOnLeft(si), DrawLineHelper.MitreOnRight(si),
                 parentX, parentY, scaleX, scaleY, angle, rotationOrigin, out lines[7]);
 
             return lines;

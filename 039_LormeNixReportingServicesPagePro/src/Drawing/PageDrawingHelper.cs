@@ -283,7 +283,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             }
             switch (image.Repeat)
             {
-                case M.ImageRepeat.RepeatAll:
+                case M.ImageRepeat.Repeat:
                     repeatX = (int)Math.Floor(bounds.Width / image.SamplesW) + iDestFraction;
                     repeatY = (int)Math.Floor(bounds.Height / image.SamplesH) + iDestFraction;
                     break;
@@ -325,27 +325,27 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             // passed in through ref, and TopLeft falls to the default.
             switch (image.Alignment)
             {
-                case M.ImageAlignment.Top:
+                case M.ImageAlignment.TopCentre:
                     left = centreX - (image.SamplesW / 2);
                     break;
                 case M.ImageAlignment.TopRight:
                     left = left + width - image.SamplesW;
                     break;
-                case M.ImageAlignment.Left:
+                case M.ImageAlignment.MiddleLeft:
                     top = centreY - (image.SamplesH / 2);
                     break;
                 case M.ImageAlignment.Centre:
                     top = centreY - (image.SamplesH / 2);
                     left = centreX - (image.SamplesW / 2);
                     break;
-                case M.ImageAlignment.Right:
+                case M.ImageAlignment.MiddleRight:
                     left = left + width - image.SamplesW;
                     top = centreY - (image.SamplesH / 2);
                     break;
                 case M.ImageAlignment.BottomLeft:
                     top = top + height - image.SamplesH;
                     break;
-                case M.ImageAlignment.Bottom:
+                case M.ImageAlignment.BottomCentre:
                     left = centreX - (image.SamplesW / 2);
                     top = top + height - image.SamplesH;
                     break;

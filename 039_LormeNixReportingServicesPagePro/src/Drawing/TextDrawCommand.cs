@@ -48,7 +48,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 case TextDecorationEnum.Underline:
                     _textDecorationCollection = TextDecorations.Underline;
                     break;
-                case TextDecorationEnum.Strikethrough:
+                case TextDecorationEnum.LineThrough:
                     _textDecorationCollection = TextDecorations.Strikethrough;
                     break;
                 case TextDecorationEnum.Overline:
@@ -129,7 +129,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 }
 
                 // Support writing modes (currently Horizontal and Vertical only)
-                if ( _writingMode == WritingModeEnum.Vertical )
+                if ( _writingMode == WritingModeEnum.tb_rl )
                 {
                     // Vertical text rotates by 90 degrees about a point right of the origin. The
                     // pivot distance depends on the vertical alignment: the text height for
@@ -173,7 +173,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 
                 // A vertically drawn object must be translated and rotated,
                 // so we need to restore these.
-                if ( _writingMode == WritingModeEnum.Vertical )
+                if ( _writingMode == WritingModeEnum.tb_rl )
                 {
                     // Pops the rotation and the translation pushed for vertical text.
                     context.Pop();
@@ -225,7 +225,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 }
 
                 // Support writing modes (currently Horizontal and Vertical only)
-                if ( _writingMode == WritingModeEnum.Vertical )
+                if ( _writingMode == WritingModeEnum.tb_rl )
                 {
                     // This must stay identical to the vertical-text setup in ProcessDrawing, or
                     // highlights will not line up with the text.
@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 
                 // A vertically drawn object must be translated and rotated,
                 // so we need to restore these.
-                if ( _writingMode == WritingModeEnum.Vertical )
+                if ( _writingMode == WritingModeEnum.tb_rl )
                 {
                     context.Pop();
                     context.Pop();

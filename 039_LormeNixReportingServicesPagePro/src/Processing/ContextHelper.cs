@@ -7,6 +7,8 @@ using LormeNix.Reporting.BusinessLogic.OutputContext;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.ReportEngine.Core;
 
+using ParameterValue = LormeNix.Reporting.BusinessEntities.OutputContext.ParameterValue;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 {
 	/// <summary>

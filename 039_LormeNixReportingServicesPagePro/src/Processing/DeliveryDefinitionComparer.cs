@@ -4,6 +4,10 @@ using LormeNix.Reporting.BusinessEntities.Output;
 using LormeNix.Reporting.ReportEngine.Constants;
 using LormeNix.Reporting.Services.PageProcessingService.Processing;
 
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 {
 	/// <summary>
@@ -72,7 +76,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 					case TargetType.File:
 						result = CompareFileConfiguration(lhs, rhs, compareTopLevel);
 						break;
-					case TargetType.Email:
+					case TargetType.EmailAttach:
 						if (compareTopLevel)
 						{
 							result = CompareEmailConfiguration(lhs, rhs);
@@ -84,7 +88,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 							result = CompareFileConfiguration(lhs, rhs, false);
 						}
 						break;
-					case TargetType.Memo:
+					case TargetType.EmailBody:
 						result = CompareEmailConfiguration(lhs, rhs);
 						break;
 				}
@@ -140,18 +144,18 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 				{
 					switch (lhs.PrinterSelectionType.Value)
 					{
-						case PrinterSelectionType.SpecificLogicalPrinter:
+						case PrinterSelectionType.UseTheWindowsDefaultPrinter:
 						// For these two selection types, any two definitions compare equal,
 						// whatever their printer names are.
-						case PrinterSelectionType.OutputClient:
+						case PrinterSelectionType.PromptUserForPrinter:
 							// Require nothing - can print to anything
 							result = 0;
 							break;
-						case PrinterSelectionType.SpecificPhysicalPrinter:
-						case PrinterSelectionType.OutputClientPhysical:
+						case PrinterSelectionType.UseASpecificPrinter:
+						case PrinterSelectionType.AnyPrinterThatMatches:
 							result = CompareStringProperties(lhs.PrinterName, rhs.PrinterName);
 							break;
-						case PrinterSelectionType.Manual:
+						case PrinterSelectionType.AnyPrinterThatSupports:
 						{
 							bool reqsCompatible =
 								CompareNullable(lhs.PrinterRequireColour, rhs.PrinterRequireColour, out result) ||
@@ -161,7 +165,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 								result = 0;
 							break;
 						}
-						case PrinterSelectionType.NetworkPrinting:
+						case PrinterSelectionType.UseASpecificLogicalPrinter:
 							if (CompareNullable(lhs.OutputLogicalPrinterId, rhs.OutputLogicalPrinterId, out result))
 								result = 0;
 							break;
@@ -210,17 +214,17 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 						{
 							switch (lhs.FileOpenWithType)
 							{
-								case FileOpenWithType.PhysicalApplication:
+								case FileOpenWithType.PhysicalProgram:
 									result = CompareStringProperties(lhs.FilePhysicalProgram, rhs.FilePhysicalProgram);
 									break;
-								case FileOpenWithType.RegisteredApplication:
+								case FileOpenWithType.LogicalProgram:
 									// The boolean result is not needed here because the difference
 									// is written to result.
 									CompareNullable(lhs.OutputLogicalProgramId, rhs.OutputLogicalProgramId, out result);
 									break;
-								case FileOpenWithType.NoCommandLine:
+								case FileOpenWithType.Nothing:
 									break;
-								case FileOpenWithType.RegisteredFileType:
+								case FileOpenWithType.AssociatedProgram:
 									break;
 								default:
 									result = 0;
@@ -231,7 +235,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 							{
 								// The command line and run mode are compared for every open-with
 								// kind except NoCommandLine.
-								if (lhs.FileOpenWithType != FileOpenWithType.NoCommandLine)
+								if (lhs.FileOpenWithType != FileOpenWithType.Nothing)
 								{
 									result = CompareStringProperties(lhs.FileCommandLine, rhs.FileCommandLine);
 									if (result == 0)
@@ -249,7 +253,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 					// no further key.
 					switch (lhs.FileType)
 					{
-						case FileType.WPF:
+						case FileType.Etp:
 							result = CompareStringProperties(lhs.FileExtension, rhs.FileExtension);
 							break;
 						case FileType.Xml:
@@ -296,7 +300,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 				return result;
 			// The message body counts only for Email, so two Memo definitions that differ only in
 			// body compare equal.
-			if (lhs.TargetType == TargetType.Email)
+			if (lhs.TargetType == TargetType.EmailAttach)
 			{
 				result = CompareStringProperties(lhs.EmailMessageBody, rhs.EmailMessageBody);
 				return result;

@@ -9,6 +9,9 @@ using LormeNix.Reporting.SystemHelper;
 
 using Prod = LormeNix.Reporting.BusinessEntities.Profile;
 
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 {
     /// <summary>
@@ -120,7 +123,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                 // attachment configurations are rewritten below.
                 _keyDeliveryDefinition = (DeliveryDefinition)streams[0].OutputConfiguration.Clone();
 
-                if (_keyDeliveryDefinition.TargetType == TargetType.EmailWithAttachment || _keyDeliveryDefinition.TargetType == TargetType.EmailWithInline)
+                if (_keyDeliveryDefinition.TargetType == TargetType.EmailAttach || _keyDeliveryDefinition.TargetType == TargetType.EmailBody)
                 {
                     // Email targets require special processing.
                     // Use the EmailAttachment as the delivery instructions.
@@ -129,7 +132,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                     // For each email output group, further break it apart into groups for each destination file 
                     // (ie. consecutive instructions with the same destination.)
 
-                    if (_keyDeliveryDefinition.TargetType == TargetType.EmailWithInline)
+                    if (_keyDeliveryDefinition.TargetType == TargetType.EmailBody)
                     {
                         // For inline email, the original streams are kept as the delivery
                         // instructions. Only the first stream's attached streams become the
@@ -167,11 +170,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                         var def = ea.OutputConfiguration;
                         // This changes each stream's live OutputConfiguration, not a copy, so
                         // later readers see a file target with no path or command.
-                        def.TargetType = TargetType.FileOutput;
+                        def.TargetType = TargetType.File;
                         def.FilePath = string.Empty;
-                        def.FileOpenWithType = FileOpenWithType.Default;
+                        def.FileOpenWithType = FileOpenWithType.Nothing;
                         def.FileCommandLine = string.Empty;
-                        def.FileCommandRunMode = CommandRunType.RunCurrent;
+                        def.FileCommandRunMode = CommandRunType.RunAndReturn;
                     }
                     // The outer group keeps _deliveryInstructions null for attachment email, so
                     // ResolvePageNumbering only numbers these sub-groups.
@@ -380,7 +383,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                             PageNumberingAction action = instruction.PageNumberingActions[actionLevel];
                             bool repeatBroken = false;
 
-                            if (action == PageNumberingAction.AddLevelAndProcess || action == PageNumberingAction.AddLevelAndRestart)
+                            if (action == PageNumberingAction.GroupRepeat || action == PageNumberingAction.Repeat)
                             {
                                 repeatBroken = IsRepeatBroken(streamIndex, actionLevel);
                                 if (repeatBroken == false)
@@ -419,7 +422,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                     // actionLevel+1 actions, or the indexing throws.
                     PageNumberingAction nextAction = _deliveryInstructions[streamIndex++].Instruction.PageNumberingActions[actionLevel];
 
-                    if (nextAction == PageNumberingAction.ProcessAndRestart || nextAction == PageNumberingAction.ProcessAndRemove)
+                    if (nextAction == PageNumberingAction.EndRepeat || nextAction == PageNumberingAction.EndGroupRepeat)
                     {
                         return false;
                     }
@@ -442,7 +445,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                     {
                         PageNumberingAction action = instruction.PageNumberingActions[actionLevel];
                         instruction.PageNumberingActions.RemoveAt(actionLevel);
-                        if (action == PageNumberingAction.ProcessAndRestart || action == PageNumberingAction.ProcessAndRemove)
+                        if (action == PageNumberingAction.EndRepeat || action == PageNumberingAction.EndGroupRepeat)
                         {
                             break;
                         }
@@ -455,7 +458,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                 _loopLengths.Add(1);
                 // A level added by AddLevelAndRestart already knows its loop length of 1.
                 // AddLevelAndProcess keeps counting until ProcessAndLock.
-                _foundLoopLengths.Add(action != PageNumberingAction.AddLevelAndProcess);
+                _foundLoopLengths.Add(action != PageNumberingAction.GroupRepeat);
             }
 
             private void ProcessAction(PageNumberingAction action, ref int actionLevel, int streamIndex)
@@ -463,7 +466,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                 if (_foundLoopLengths[actionLevel] == false)
                 {
                     _loopLengths[actionLevel]++;
-                    if (action == PageNumberingAction.ProcessAndLock)
+                    if (action == PageNumberingAction.NextGroupRepeat)
                     {
                         _foundLoopLengths[actionLevel] = true;
                     }
@@ -475,7 +478,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                     AddMapping(streamIndex, streamIndex - _loopLengths[actionLevel]);
                 }
 
-                if (action == PageNumberingAction.ProcessAndRemove || action == PageNumberingAction.ProcessAndRestart)
+                if (action == PageNumberingAction.EndGroupRepeat || action == PageNumberingAction.EndRepeat)
                 {
                     _loopLengths.RemoveAt(actionLevel);
                     _foundLoopLengths.RemoveAt(actionLevel);

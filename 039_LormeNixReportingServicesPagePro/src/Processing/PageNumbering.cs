@@ -9,6 +9,9 @@ using LormeNix.Reporting.ReportEngine.Exceptions;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 {
   /// <summary>
@@ -44,15 +47,15 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 
       foreach (OutputStream currentStream in outputStreams)
       {
-        if (currentStream.OutputConfiguration.TargetType == TargetType.File_Output)
+        if (currentStream.OutputConfiguration.TargetType == TargetType.File)
         {
           deliverableStreams.Add(currentStream);
         }
-        else if (currentStream.OutputConfiguration.TargetType == TargetType.Print)
+        else if (currentStream.OutputConfiguration.TargetType == TargetType.Printer)
         {
           deliverableStreams.Add(currentStream);
         }
-        else if (currentStream.OutputConfiguration.TargetType == TargetType.Email
+        else if (currentStream.OutputConfiguration.TargetType == TargetType.EmailAttach
             && currentStream.OutputConfiguration.AttachToPreviousEmail)
         {
           // With no earlier email, the attachment is held back so that the next email or
@@ -68,8 +71,9 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
             noSpecifiedAttachment.Add(currentStream);
           }
         }
-        else if (currentStream.OutputConfiguration.TargetType == TargetType.No_Delivery
-            || currentStream.OutputConfiguration.TargetType == TargetType.Email)
+        else if (currentStream.OutputConfiguration.TargetType == TargetType.Inherit
+            || currentStream.OutputConfiguration.TargetType == TargetType.EmailAttach
+            || currentStream.OutputConfiguration.TargetType == TargetType.EmailBody)
         {
           // A no-delivery stream also becomes the attachment target, so a later attach-to-previous
           // email can hang off it.
@@ -113,27 +117,29 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
         // stream's target type stands for the whole bucket.
         switch (firstOutputStream.OutputConfiguration.TargetType)
         {
-          case TargetType.File_Output:
+          case TargetType.File:
             // For files, need to split output streams further into different output groups depending
             // on the process instruction's StartNewOutputStream property.
             // For files, file output mode might break the stream into 2 or more. Reconstitue into a list
             outputStreamGroups.AddRange(GroupByFileOutput(orderedOutputStreams));
             break;
 
-          case TargetType.Email:
+          case TargetType.EmailAttach:
+
+          case TargetType.EmailBody:
             //For email, need to create a single email structure
             OutputStreamGroup outputStreamGroup = CreateOutputStreamGroup(orderedOutputStreams, false);
             outputStreamGroups.Add(outputStreamGroup);
             break;
 
-          case TargetType.Print:
+          case TargetType.Printer:
             // Print buckets are split into cycles on StartNewOutputStream and immediate output,
             // like files but without the append rule.
             outputStreamGroups.AddRange(BreakUpOutputStreams(orderedOutputStreams));
             break;
 
           // No-delivery streams are never collated; each one becomes its own group.
-          case TargetType.No_Delivery:
+          case TargetType.Inherit:
             // Each stream gets its own output group.
             var sUsingStreams = new List<OutputStream>(1);
             foreach (OutputStream output in orderedOutputStreams)
@@ -203,14 +209,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
             }
             else
             {
-              fileExists = FileExistsAction.Append;
+              fileExists = FileExistsAction.AppendTheNewData;
             }
           }
 
           // Check that it doesn't start a new group (either defined in the instruction, or a new file) and if we are appending.
           // If all must be true. Otherwise, we create a group
           if (!(outputStream.Instruction != null && !outputStream.Instruction.StartNewOutputStream
-              && fileExists == FileExistsAction.Append))
+              && fileExists == FileExistsAction.AppendTheNewData))
           {
             // save then create new
             if (streamsInGroup.Count > 0)
@@ -261,22 +267,23 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
       {
         switch (deliveryDefinition.TargetType)
         {
-          case TargetType.No_Output:
-          case TargetType.No_Delivery:
+          case TargetType.Inherit:
             pagedOutput = false;
             break;
 
-          case TargetType.Print:
+          case TargetType.Printer:
             pagedOutput = true;
             break;
 
-          case TargetType.File_Output:
-          case TargetType.Email:
+          case TargetType.File:
+
+          case TargetType.EmailAttach:
+
+          case TargetType.EmailBody:
             // A missing file type falls back to CSV, which counts as unpaged.
-            switch ((deliveryDefinition.FileType.HasValue) ? deliveryDefinition.FileType.Value : FileType.CSV)
+            switch ((deliveryDefinition.FileType.HasValue) ? deliveryDefinition.FileType.Value : FileType.Csv)
             {
-              case FileType.PDF:
-              case FileType.TIFF:
+              case FileType.Pdf:
                 pagedOutput = true;
                 break;
 
@@ -372,12 +379,12 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
         return false;
       }
 
-      if (deliveryDefinition.TargetType == TargetType.File_Output)
+      if (deliveryDefinition.TargetType == TargetType.File)
       {
         return true;
       }
 
-      if (deliveryDefinition.TargetType == TargetType.Email)
+      if (deliveryDefinition.TargetType == TargetType.EmailAttach)
       {
         return true;
       }

@@ -199,7 +199,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
         // If ErrorItems is not a List<string> the cast yields null and this report's errors are
         // skipped.
         var errorReportResult = runtimeReport.ErrorItems as List<string>;
-        UpdateErrorLog(runtimeReport.Name, errorReportResult, runtimeReport.ErrorMaxSeverity);
+        UpdateErrorLog(runtimeReport.Name, errorReportResult, runtimeReport.Log.MaxSeverity);
       }
 
       if (!CancellationPending)
@@ -270,7 +270,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 
         if (runtimeReport != null)
         {
-          runtimeReport.RequestCancellation();
+          runtimeReport.IsCancellationPending = true;
         }
 
         //Report the cancellation to the subscribers

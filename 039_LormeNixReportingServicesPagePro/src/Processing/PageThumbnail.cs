@@ -622,7 +622,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
         {
             if (_orgPage != null)
             {
-                _orgPage.PageChanged -= this.OnReportPageChanged;
+                _orgPage.PageUpdated -= this.OnReportPageChanged;
                 _orgPage.PageRefresh -= this.OnReportPageRefresh;
             }
 
@@ -692,7 +692,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
             this._orgPage = page;
             if (_orgPage != null)
             {
-                _orgPage.PageChanged += this.OnReportPageChanged;
+                _orgPage.PageUpdated += this.OnReportPageChanged;
                 _orgPage.PageRefresh += this.OnReportPageRefresh;
             }
 

@@ -23,6 +23,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Threading;
 
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
 {
     public class PageRendering : INotifyPropertyChanged
@@ -357,7 +360,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                     // Note: Do _not_ apply printer page size logic when printer selection type
                     // is "select at run time". Rust and cpd didn't do this in the past and doing
                     // it now will only confuse users.
-                    if (deliveryDef.PrinterSelectionType == PrinterSelectionType.SpecificPrinter &&
+                    if (deliveryDef.PrinterSelectionType == PrinterSelectionType.UseASpecificPrinter &&
                         deliveryDef.PrinterRequirePageSize != null &&
                         !ReportingRequiredPageSizeBC.IsAnyPageSize(deliveryDef.PrinterRequirePageSize) &&
                         TryGetPrintCapabilities(printQueue, out _printCapabilities))
@@ -369,7 +372,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                         _printCapabilitiesKey = parentId.ToString();
                         _requiredPageSize = deliveryDef.PrinterRequirePageSize;
                     }
-                    else if (PrinterHelper.TryLoadPrintTicket(xmlPrinterSettings, ref _printTicket))
+                    else if (PrinterHelper.TryLoadPrintTicket(xmlPrinterSettings, out _printTicket))
                     {
                         _pageSizingMode = PageSizingMode.PrintTicket;
                         _printCapabilitiesKey = parentId.ToString();
@@ -703,14 +706,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                 bool shrinkToFit = false;
                 bool isInheritedDeliveryDefinition = false;
                 // The report's override takes precedence over its own definition. If neither gives
-                // a usable target (null, or TargetType.NA), the scheme's definition is used.
+                // a usable target (null, or TargetType.Inherit), the scheme's definition is used.
                 deliveryDefn = outputReport.OverriddenDeliveryDefinition ?? outputReport.DeliveryDefinition;
                 if (deliveryDefn != null)
                 {
                     shrinkToFit = deliveryDefn.ShrinkToFit;
                 }
 
-                if (deliveryDefn == null || deliveryDefn.TargetType == TargetType.NA)
+                if (deliveryDefn == null || deliveryDefn.TargetType == TargetType.Inherit)
                 {
                     deliveryDefn = _outputScheme.OverriddenDeliveryDefinition ?? _outputScheme.DeliveryDefinition;
                     isInheritedDeliveryDefinition = true;
@@ -744,7 +747,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
         private void ApplyPrinterOverrides(DeliveryDefinition deliveryDefn, bool isInherited, OutputReport outputReport)
         {
             // Note: (Obsolete) This is for legacy reasons, it wouldn't make sense anywhere else.
-            if (deliveryDefn.PrinterSelectionType == PrinterSelectionType.UserSelectAtRunTime)
+            if (deliveryDefn.PrinterSelectionType == PrinterSelectionType.PromptUserForPrinter)
             {
                 PrintSettings userSelectedSettings;
                 if ((isInherited && _submitOptions.TryGetSchemeOverridePrinter(out userSelectedSettings)) ||
@@ -770,8 +773,8 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
 
             // The thumbnail's original size is in points and is converted to WPF units. Every
             // comparison against printer media sizes below works in WPF units.
-            double defaultPaperWpfWidth = RSize.ConvertDouble(pageThumbnail.OrgWidth, RSizeUnit.Point, RSizeUnit.WPFDeviceIndependentPoint);
-            double defaultPaperWpfHeight = RSize.ConvertDouble(pageThumbnail.OrgHeight, RSizeUnit.Point, RSizeUnit.WPFDeviceIndependentPoint);
+            double defaultPaperWpfWidth = RSize.ConvertDouble(pageThumbnail.OrgWidth, RSizeUnit.Points, RSizeUnit.WpfUnits);
+            double defaultPaperWpfHeight = RSize.ConvertDouble(pageThumbnail.OrgHeight, RSizeUnit.Points, RSizeUnit.WpfUnits);
 
             if (deliveryDefn.TargetType == TargetType.Printer)
             {
@@ -856,9 +859,9 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                     pageThumbnail.PageHeight = defaultPaperWpfHeight;
                 }
             }
-            else if (deliveryDefn.TargetType == TargetType.File || deliveryDefn.TargetType == TargetType.Url)
+            else if (deliveryDefn.TargetType == TargetType.File || deliveryDefn.TargetType == TargetType.EmailAttach)
             {
-                if (deliveryDefn.FileType.GetValueOrDefault() == FileType.HtmlText)
+                if (deliveryDefn.FileType.GetValueOrDefault() == FileType.Html)
                 {
                     pageThumbnail.PageImageableArea = new CustomPageImageableArea(0, 0, defaultPaperWpfWidth, defaultPaperWpfHeight);
                     pageThumbnail.PageWidth = defaultPaperWpfWidth;

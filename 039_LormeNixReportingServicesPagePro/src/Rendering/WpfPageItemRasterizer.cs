@@ -6,6 +6,8 @@ using System.Windows.Media.Imaging;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 
+using Matrix = System.Windows.Media.Matrix;
+
 namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
 {
     /// <summary>

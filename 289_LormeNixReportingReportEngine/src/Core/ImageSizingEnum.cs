@@ -10,6 +10,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         FitProportional,
         ShrinkOnly,
         ShrinkProportional,
-        Clip
+        Clip,
+        Tile
     }
 }

@@ -44,6 +44,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
             PatternType = PatternTypeEnum.None;
         }
 
+        /// <summary>
+        /// A style with the default of each inherited value, as a page text outside any report
+        /// item takes it.
+        /// </summary>
+        public static StyleInfo CreateDefault(bool resetWritingMode)
+        {
+            StyleInfo styleInfo = new StyleInfo();
+            styleInfo.InitDefaultValueForInheritedValue(resetWritingMode);
+            return styleInfo;
+        }
+
         #region Borders
         public Color BColorLeft { get; set; }
         public Color BColorRight { get; set; }

@@ -28,7 +28,8 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
       External,
       UI,
       Designer,
-      LowLevel
+      LowLevel,
+      Delivery
     }
 
     private const string _instrumentationLogTag = "InstrumentationLog";

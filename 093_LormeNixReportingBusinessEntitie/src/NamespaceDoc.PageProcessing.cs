@@ -1,0 +1,11 @@
+// Namespaces that the page processing service's files (part 039) import and of which they use no type; one
+// empty holder each makes the namespace exist in this assembly.
+namespace LormeNix.Reporting.BusinessEntities.Profile
+{
+    public static class NamespaceDoc { }
+}
+
+namespace LormeNix.Reporting.BusinessEntities.ResultProcessors
+{
+    public static class NamespaceDoc { }
+}
