@@ -7,6 +7,10 @@ using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
 using System.Data.SqlTypes;
+using AccumulationScheme = LormeNix.MaterialManagement.BusinessEntities.Accumulation.AccumulationScheme;
+using AccumulationRule = LormeNix.MaterialManagement.BusinessEntities.Accumulation.AccumulationRule;
+using RangeProperties = LormeNix.MaterialManagement.BusinessEntities.Accumulation.RangeProperties;
+using RandomLengthProperties = LormeNix.MaterialManagement.BusinessEntities.Accumulation.RandomLengthProperties;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {

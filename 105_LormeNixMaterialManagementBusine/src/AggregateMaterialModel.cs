@@ -7,6 +7,8 @@ using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.Resources;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+using IMaterialProduct = LormeNix.Materials.ModelAccess.Interface.IMaterialProduct;
 
 
 namespace LormeNix.MaterialManagement.BusinessModel

@@ -9,6 +9,7 @@ using LormeNix.Materials;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Common;
+using ApplicationCategory = LormeNix.MaterialManagement.BusinessEntities.ApplicationCategory;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {

@@ -7,6 +7,7 @@ using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
+using ApplicationCategory = LormeNix.MaterialManagement.BusinessEntities.ApplicationCategory;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {
@@ -149,7 +150,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
         public MaterialListType Type
         {
-            get { return MaterialListType.ApplicationCategory; }
+            get { return MaterialListType.Application; }
         }
         
         public LormeNix.MaterialManagement.BusinessInterfaces.ICategory Category
@@ -350,7 +351,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             }
             return new LormeNix.MaterialManagement.BusinessEntities.ApplicationCategory(v5AppCat.Id, v5AppCat.Name,
                 v5AppCat.Description, v5AppCat.Note, v5AppCat.IsUserDefined, null, null,
-                v5AppCat.SubstitutionCategoryID, (LormeNix.MaterialManagement.BusinessEntities.SortPropertyEnum)v5AppCat.SortType);
+                v5AppCat.SubstitutionCategoryId, (LormeNix.MaterialManagement.BusinessEntities.SortPropertyEnum)v5AppCat.SortType);
         }
 
         /// <summary>
@@ -364,7 +365,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             }
             return new LormeNix.MaterialManagement.BusinessEntities.ApplicationCategory(v5AppCat.Id, v5AppCat.Name,
                 v5AppCat.Description, v5AppCat.Note, v5AppCat.IsUserDefined, v4Parent.Id,
-                Timestamp.Empty, v5AppCat.SubstitutionCategoryID,
+                Timestamp.Empty, v5AppCat.SubstitutionCategoryId,
                 (LormeNix.MaterialManagement.BusinessEntities.SortPropertyEnum)v5AppCat.SortType)
             {ParentApplicationCategory = v4Parent};
         }

@@ -4,6 +4,7 @@ using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.Materials.Model;
+using CompositeConfiguration = LormeNix.MaterialManagement.BusinessEntities.CompositeConfiguration;
 
 
 namespace LormeNix.MaterialManagement.BusinessModel

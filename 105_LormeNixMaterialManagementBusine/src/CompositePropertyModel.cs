@@ -141,7 +141,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 v5.Id,
                 v5.Name,
                 v5.Description,
-                DataType.String,
+                DataType.Text,
                 null,
                 string.Empty,
                 true,

@@ -214,7 +214,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             CostConsumptionRuleHandle ruleHandle = new CostConsumptionRuleHandle(
                 entity.Id,
                 entity.MaterialCategoriesID,
-                entity.ProductType,
+                (LormeNix.Materials.Common.CostConsumptionProductType)entity.ProductType,
                 entity.CostValue,
                 entity.IsObsolete);
             // The handle is added to the scheme's collection before the model is cached, so a

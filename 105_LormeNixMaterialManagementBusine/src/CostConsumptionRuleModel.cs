@@ -211,9 +211,10 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 v5.Id,
                 schemeId,
                 v5.MaterialCategoryId,
-                v5.ProductType,
+                (LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage.CostConsumptionProductTypeEnum)v5.ProductType,
                 v5.CostValue,
-                v5.IsObsolete);
+                v5.IsObsolete,
+                LormeNix.Materials.Model.Timestamp.Empty);
 
             return rule;
         }

@@ -155,7 +155,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// <param name="handle">The handle.</param>
         /// <param name="parent">The parent model.</param>
         internal CostConsumptionSchemeModel(CostWastageScheme entity, CostConsumptionSchemeHandle handle, BlockModel parent)
-            : this(new MaterialSchemeKey(parent.Id, SchemeType.CostConsumption, handle.Id), parent)
+            : this(new MaterialSchemeKey(parent.Id, SchemeType.CostWastage, handle.Id), parent)
         {
             _entity = entity;
             _handle = handle;
@@ -168,7 +168,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// <param name="handle">The handle.</param>
         /// <param name="parent">The parent model.</param>
         internal CostConsumptionSchemeModel(CostConsumptionSchemeHandle handle, BlockModel parent)
-            : this(new MaterialSchemeKey(parent.Id, SchemeType.CostConsumption, handle.Id), parent)
+            : this(new MaterialSchemeKey(parent.Id, SchemeType.CostWastage, handle.Id), parent)
         {
             _handle = handle;
             _refreshHandle = false;

@@ -274,11 +274,11 @@ namespace LormeNix.MaterialManagement.BusinessModel
 			var block = this.BlockCache[schemeKey.BlockKey];
 			switch (schemeKey.SchemeType)
 			{
-				case SchemeType.Length:
+				case SchemeType.LengthWastage:
 					return this.LengthConsumptionSchemeCache[schemeKey].Entity;
-				case SchemeType.Quantity:
+				case SchemeType.QuantityWastage:
 					return this.QuantityConsumptionSchemeCache[schemeKey].Entity;
-				case SchemeType.Cost:
+				case SchemeType.CostWastage:
 					return this.CostConsumptionSchemeCache[schemeKey].Entity;
 				default:
 					// Accumulation and any other scheme types are not rounding/wastage schemes and

@@ -68,7 +68,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // A nonzero stock length makes an item-level code. A zero length makes a
             // material-level one.
             if (entity.MaterialBlock != null && entity.MaterialBlock.StockLength != 0.0f) {
-                var stockLength = new StockLength(entity.MaterialBlock.StockLength, entity.MaterialBlock.StockLengthUsage);
+                var stockLength = new StockLength(entity.MaterialBlock.StockLength, (LormeNix.Materials.Common.StockLengthUsageTypes)entity.MaterialBlock.StockLengthUsage);
                 var item = new PartCodeItemHandle(entity.Id, stockLength, new PartCodeValueHandle(entity.PartCode.Text, entity.PartCode.InventoryUnitId, entity.PartCode.IsSpecialOrder));
                 model = new PartCodeItemModel(matCatKey, entity, item, parent);
             } else {

@@ -3,6 +3,8 @@ using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.ModelAccess.Interface;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using System;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+using IMaterialProduct = LormeNix.Materials.ModelAccess.Interface.IMaterialProduct;
 
 namespace LormeNix.MaterialManagement.BusinessModel {
     /// <summary>

@@ -244,7 +244,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         }
         internal LengthConsumptionSchemeModel(BE.LengthRoundingWastageScheme entity, MA.LengthConsumptionSchemeHandle handle, BlockModel parent)
         {
-            _key = new MaterialSchemeKey(parent.Id, SchemeType.Length, handle.Id);
+            _key = new MaterialSchemeKey(parent.Id, SchemeType.LengthWastage, handle.Id);
             _parent = parent;
 
             _entity = entity;
@@ -253,7 +253,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         }
         internal LengthConsumptionSchemeModel(MA.LengthConsumptionSchemeHandle handle, BlockModel parent)
         {
-            _key = new MaterialSchemeKey(parent.Id, SchemeType.Length, handle.Id);
+            _key = new MaterialSchemeKey(parent.Id, SchemeType.LengthWastage, handle.Id);
             _parent = parent;
 
             _entity = null;
@@ -275,7 +275,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         {
             var handle = _handle;
 
-            _entity = new BE.LengthRoundingWastageScheme(handle.Id, handle.Name, handle.Description, _parent.Id, handle.IsObsolete, Timestamp.Empty);
+            _entity = new BE.LengthRoundingWastageScheme(handle.Id, handle.Name, handle.Description, _parent.Id, handle.IsObsolete, LormeNix.Materials.Model.Timestamp.Empty);
             _entity.ConfigurationBlock = _parent.Entity;
 
             DataModel.Instance.LengthConsumptionRuleCache.Realize(this);

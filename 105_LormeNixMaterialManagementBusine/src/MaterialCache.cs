@@ -10,6 +10,8 @@ using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using Material = LormeNix.MaterialManagement.BusinessEntities.Material;
+using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
 
 #endregion References
 
@@ -350,7 +352,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         private static PropertyValueHandle PropertyValue(MaterialPropertyValue v4)
         {
-            var enumTypeName = (v4.MaterialProperty != null && v4.MaterialProperty.DataType == DataType.Enumeration &&
+            var enumTypeName = (v4.MaterialProperty != null && v4.MaterialProperty.DataType == DataType.Enum &&
                                   !v4.MaterialProperty.IsDefinedAtCompositeMaterialOnly)
                 ? v4.MaterialProperty.EnumTypeName
                 : string.Empty;
@@ -467,7 +469,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // data list.
             var handle = new UDMRectangularEWPHandle(v4.Key, v4.OriginalName, v4.Description, ApplicationGroup.Empty,
                 v4.IsObsolete, propertyValues, v4.Depth, v4.Width, v4.Condition, v4.Grade, v4.Size, v4.Treatment,
-                v4.DesignUsage, v4.Series, v4.Weight, Enumerable.Empty<DesignDataHandle>(), v4.MaxLength,
+                (LormeNix.Materials.Common.DesignUsageTypes)v4.DesignUsage, v4.Series, v4.Weight, Enumerable.Empty<DesignDataHandle>(), v4.MaxLength,
                 v4.CanBeRotated);
 
             return handle;
@@ -492,7 +494,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // as the handle's mass value.
             var handle = new UDMRectangularTimberHandle(v4.Key, v4.OriginalName, v4.Description, ApplicationGroup.Empty,
                 v4.IsObsolete, propertyValues, v4.Depth, v4.Width, v4.Condition, v4.Grade, v4.Size, v4.Treatment,
-                v4.DesignDepth, v4.DesignUsage, v4.DesignWidth, v4.NominalDepth, v4.NominalWidth, v4.Species,
+                v4.DesignDepth, (LormeNix.Materials.Common.DesignUsageTypes)v4.DesignUsage, v4.DesignWidth, v4.NominalDepth, v4.NominalWidth, v4.Species,
                 v4.Weight, Enumerable.Empty<DesignDataHandle>(), v4.MaxLength, v4.CanBeRotated);
 
             return handle;
@@ -523,7 +525,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             var propertyValues = PropertyValues(v4.MaterialPropertyValues.Cast<MaterialPropertyValue>());
 
             var handle = new UDMSheetHandle(v4.Key, v4.OriginalName, v4.Description, ApplicationGroup.Empty,
-                v4.IsObsolete, propertyValues, v4.Grade, v4.Length, v4.ProductType, v4.Thickness, v4.MassPerUnitArea,
+                v4.IsObsolete, propertyValues, v4.Grade, v4.Length, (LormeNix.Materials.Common.SheetProductType)v4.ProductType, v4.Thickness, v4.MassPerUnitArea,
                 v4.Width);
 
             return handle;
@@ -760,7 +762,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             v5.Grade = v4.Grade;
             v5.Size = v4.Size;
             v5.Treatment = v4.Treatment;
-            v5.DesignUsage = v4.DesignUsage;
+            v5.DesignUsage = (LormeNix.Materials.Common.DesignUsageTypes)v4.DesignUsage;
             v5.Series = v4.Series;
             // The entity's Weight is stored as mass per length on the handle.
             v5.MassPerLength = v4.Weight;
@@ -804,7 +806,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             v5.Size = v4.Size;
             v5.Treatment = v4.Treatment;
             v5.DesignDepth = v4.DesignDepth;
-            v5.DesignUsage = v4.DesignUsage;
+            v5.DesignUsage = (LormeNix.Materials.Common.DesignUsageTypes)v4.DesignUsage;
             v5.DesignWidth = v4.DesignWidth;
             v5.NominalDepth = v4.NominalDepth;
             v5.NominalWidth = v4.NominalWidth;
@@ -856,7 +858,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // Update model
             v5.Grade = v4.Grade;
             v5.Length = v4.Length;
-            v5.ProductType = v4.ProductType;
+            v5.ProductType = (LormeNix.Materials.Common.SheetProductType)v4.ProductType;
             v5.Thickness = v4.Thickness;
             v5.MassPerArea = v4.MassPerUnitArea;
             v5.Width = v4.Width;

@@ -5,6 +5,7 @@ using LormeNix.Materials;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.Materials.ModelAccess;
+using MaterialCategory = LormeNix.MaterialManagement.BusinessEntities.MaterialCategory;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {

@@ -124,7 +124,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         public string FullName => _name;
 
-        public MaterialListType Type => MaterialListType.Category;
+        public MaterialListType Type => MaterialListType.MaterialCategory;
         public ICategory Category => Entity;
         public bool IsComposite => (_shape == ShapeType.Composite);
 
@@ -192,7 +192,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             _canMaterialBeCreated = handle.CanMaterialBeCreated;
             _isStockLength = entity.IsStockLength;
             _isObsolete = entity.IsObsolete;
-            _shape = entity.Shape;
+            _shape = (LormeNix.Materials.Common.ShapeType)entity.Shape;
             _description = handle.Description;
             _note = handle.Note;
         }
@@ -328,7 +328,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                                              handle.CanMaterialBeCreated,
                                              handle.IsStockLength,
                                              handle.IsObsolete,
-                                             handle.ShapeItem.Shape,
+                                             (LormeNix.MaterialManagement.BusinessInterfaces.ShapeEnum)handle.ShapeItem.Shape,
                                              handle.IsPredefined,
                                              handle.Timestamp
                                             );
@@ -368,10 +368,10 @@ namespace LormeNix.MaterialManagement.BusinessModel
                                                                      entity.Note,
                                                                      entity.IsStockLength,
                                                                      true,    // UserDefined
-                                                                     CostingUnitBaseType.Undefined,
+                                                                     LormeNix.Materials.Common.CostingUnitBaseType.None,
                                                                      Guid.Empty,
                                                                      entity.IsPredefined,
-                                                                     ShapeType.Generic,
+                                                                     ShapeType.NotDefined,
                                                                      applicationGroup,
                                                                      entity.IsObsolete,
                                                                      entity.StartLength,
@@ -397,13 +397,13 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 materialCategoryHandle = new UDMReceptacleCategoryHandle(materialCategory);
             else if (entity.Shape == ShapeEnum.Rectangular)
                 materialCategoryHandle = new UDMRectangularCategoryHandle(materialCategory);
-            else if (entity.Shape == ShapeEnum.Sheet)
+            else if (entity.Shape == ShapeEnum.Flat)
                 materialCategoryHandle = new UDMSheetCategoryHandle(materialCategory);
-            else if (entity.Shape == ShapeEnum.StripBracing)
+            else if (entity.Shape == ShapeEnum.Strip)
                 materialCategoryHandle = new UDMStripBracingCategoryHandle(materialCategory);
             else if (entity.Shape == ShapeEnum.Composite)
                 materialCategoryHandle = new CompositeMaterialCategoryHandle(materialCategory);
-            else if (entity.Shape == ShapeEnum.Generic)
+            else if (entity.Shape == ShapeEnum.Unknown)
                 materialCategoryHandle = new GenericMaterialCategoryHandle(materialCategory);
             else
                 throw new ArgumentOutOfRangeException(string.Format("Unknown shape {0}", entity.Shape));

@@ -113,7 +113,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                     {
                         if (!materialCostLookup.ContainsKey(productCost.Id))
                         {
-                            if (productCost.CostingMethod == CostingMethod.LengthAndNonLength)
+                            if (productCost.CostingMethod == CostingMethod.StockLength)
                             {
                                 foreach (var lengthCost in productCost.LengthCostCollection)
                                 {
@@ -207,8 +207,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         productCostHandle = new ProductCostHandle(entityStockLength.Id
                             , materialCategoryId
                             , entityStockLength.MaterialId
-                            , CostingMethod.LengthAndNonLength
-                            , entityStockLength.BasedUnitsType);
+                            , CostingMethod.StockLength
+                            , (LormeNix.Materials.Common.CostingUnitBaseType)entityStockLength.BasedUnitsType);
 
                         cedModel.Handle.ProductCostCollection[materialCategoryId].Add(productCostHandle);
                     }
@@ -216,7 +216,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                     lengthCostHandle = new LengthCostHandle(entityStockLength.Id
                         , entityStockLength.StockLength
                         , entityStockLength.StockLengthUsage
-                        , entityStockLength.BasedUnitsType
+                        , (LormeNix.Materials.Common.CostingUnitBaseType)entityStockLength.BasedUnitsType
                         , true);
 
                     productCostHandle.LengthCostCollection.AddCost(lengthCostHandle);
@@ -226,13 +226,13 @@ namespace LormeNix.MaterialManagement.BusinessModel
                     productCostHandle = new ProductCostHandle(entityStockLength.Id
                         , materialCategoryId
                         , entityStockLength.MaterialId
-                        , CostingMethod.LengthAndNonLength
-                        , entityStockLength.BasedUnitsType);
+                        , CostingMethod.StockLength
+                        , (LormeNix.Materials.Common.CostingUnitBaseType)entityStockLength.BasedUnitsType);
 
                     lengthCostHandle = new LengthCostHandle(entityStockLength.Id
                         , entityStockLength.StockLength
                         , entityStockLength.StockLengthUsage
-                        , entityStockLength.BasedUnitsType
+                        , (LormeNix.Materials.Common.CostingUnitBaseType)entityStockLength.BasedUnitsType
                         , true);
                 }
 
@@ -260,14 +260,14 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
                 // Aggregate materials use the aggregate costing method, all others non-length.
                 var costingMethod = entity.IsAggregate
-                                                   ? CostingMethod.UseAggregate
-                                                   : CostingMethod.NonLength;
+                                                   ? CostingMethod.Aggregate
+                                                   : CostingMethod.Normal;
 
                 var productCostHandle = new ProductCostHandle(entityNonStockLength.Id
                      , materialCategoryId
                      , entityNonStockLength.MaterialId
                      , costingMethod
-                     , entityNonStockLength.BasedUnitsType);
+                     , (LormeNix.Materials.Common.CostingUnitBaseType)entityNonStockLength.BasedUnitsType);
 
                 productCostHandle.Cost = entityNonStockLength.Cost;
                 productCostHandle.IsStocked = entityNonStockLength.IsStocked;

@@ -8,6 +8,7 @@ using LormeNix.Materials.Common;
 using LormeNix.EntityTypes;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessEntities;
+using MemberLumberSetting = LormeNix.MaterialManagement.BusinessEntities.MemberLumberSetting;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {
@@ -278,7 +279,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 				applicationCategoryID = GetApplicationCategoryID((EntityTypeMember)handle.EntityTypeMember);
 			}
 			var appCategory = DataModel.Instance.ApplicationCategoryCache[applicationCategoryID].Entity;
-			MemberLumberSetting result = new MemberLumberSetting(handle.Id, handle.Fixity.ToMutable(), dbCataloggroup, dbMaterial, handle.Orientation, (EntityTypeMember)handle.EntityTypeMember, appCategory);
+			MemberLumberSetting result = new MemberLumberSetting(handle.Id, handle.Fixity.ToMutable(), dbCataloggroup, dbMaterial, (LormeNix.MaterialManagement.BusinessEntities.OrientationOptionsEnum)handle.Orientation, (EntityTypeMember)handle.EntityTypeMember, appCategory);
 			return result;
 		}
 
@@ -292,7 +293,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 			case EntityTypeMember.SHEATHING:
 			case EntityTypeMember.FILLER:
 				return ApplicationCategoryIds.Sheathing;
-			case EntityTypeMember.METALWEBS:
+			case EntityTypeMember.MetalWeb:
 				return ApplicationCategoryIds.MetalWeb;
 			case EntityTypeMember.BRACINGLAT:
 				return ApplicationCategoryIds.TrussBracing;

@@ -29,7 +29,53 @@ using UserDefinedLumber = LormeNix.MaterialManagement.BusinessEntities.UserDefin
 using UserDefinedSheet = LormeNix.MaterialManagement.BusinessEntities.UserDefinedSheet;
 using UserDefinedStrip = LormeNix.MaterialManagement.BusinessEntities.UserDefinedStrip;
 using WallBracing = LormeNix.MaterialManagement.BusinessEntities.WallBracing;
+using LormeNixComposite = LormeNix.MaterialManagement.BusinessEntities.Materials.LormeNixComposite;
 using LormeNix.Materials.Model;
+using BearingPlateWasher = LormeNix.MaterialManagement.BusinessEntities.BearingPlateWasher;
+using CinchNut = LormeNix.MaterialManagement.BusinessEntities.CinchNut;
+using ConcreteAndMasonry = LormeNix.MaterialManagement.BusinessEntities.ConcreteAndMasonry;
+using Eliminator = LormeNix.MaterialManagement.BusinessEntities.Eliminator;
+using EndCap = LormeNix.MaterialManagement.BusinessEntities.EndCap;
+using GeneralHardware = LormeNix.MaterialManagement.BusinessEntities.GeneralHardware;
+using Hanger = LormeNix.MaterialManagement.BusinessEntities.Hanger;
+using Holdown = LormeNix.MaterialManagement.BusinessEntities.Holdown;
+using IShapeEWP = LormeNix.MaterialManagement.BusinessEntities.IShapeEWP;
+using Insulation = LormeNix.MaterialManagement.BusinessEntities.Insulation;
+using JoistBox = LormeNix.MaterialManagement.BusinessEntities.JoistBox;
+using Material = LormeNix.MaterialManagement.BusinessEntities.Material;
+using MetalBridging = LormeNix.MaterialManagement.BusinessEntities.MetalBridging;
+using MetalWeb = LormeNix.MaterialManagement.BusinessEntities.MetalWeb;
+using MomentFrame = LormeNix.MaterialManagement.BusinessEntities.MomentFrame;
+using NailPlate = LormeNix.MaterialManagement.BusinessEntities.NailPlate;
+using Plate = LormeNix.MaterialManagement.BusinessEntities.Plate;
+using RectangularEWP = LormeNix.MaterialManagement.BusinessEntities.RectangularEWP;
+using RodCoupler = LormeNix.MaterialManagement.BusinessEntities.RodCoupler;
+using Roll = LormeNix.MaterialManagement.BusinessEntities.Roll;
+using RolledStripBracing = LormeNix.MaterialManagement.BusinessEntities.RolledStripBracing;
+using ShearPanel = LormeNix.MaterialManagement.BusinessEntities.ShearPanel;
+using Sheet = LormeNix.MaterialManagement.BusinessEntities.Sheet;
+using Stabilizer = LormeNix.MaterialManagement.BusinessEntities.Stabilizer;
+using SteelHeader = LormeNix.MaterialManagement.BusinessEntities.SteelHeader;
+using ThreadedRod = LormeNix.MaterialManagement.BusinessEntities.ThreadedRod;
+using TrussAndRafterTiedown = LormeNix.MaterialManagement.BusinessEntities.TrussAndRafterTiedown;
+using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
+using Bolt = LormeNix.MaterialManagement.BusinessEntities.Bolt;
+using Nut = LormeNix.MaterialManagement.BusinessEntities.Nut;
+using Screw = LormeNix.MaterialManagement.BusinessEntities.Screw;
+using Washer = LormeNix.MaterialManagement.BusinessEntities.Washer;
+using Tensioner = LormeNix.MaterialManagement.BusinessEntities.Tensioner;
+using Epoxy = LormeNix.MaterialManagement.BusinessEntities.Epoxy;
+using Misc = LormeNix.MaterialManagement.BusinessEntities.Misc;
+using DoubleHingePlate = LormeNix.MaterialManagement.BusinessEntities.DoubleHingePlate;
+using FieldHingePlate = LormeNix.MaterialManagement.BusinessEntities.FieldHingePlate;
+using HingePlate = LormeNix.MaterialManagement.BusinessEntities.HingePlate;
+using SideStepPlate = LormeNix.MaterialManagement.BusinessEntities.SideStepPlate;
+using Manufacturer = LormeNix.MaterialManagement.BusinessEntities.Manufacturer;
+using CompositeConfiguration = LormeNix.MaterialManagement.BusinessEntities.CompositeConfiguration;
+using AngleAndStrap = LormeNix.MaterialManagement.BusinessEntities.Materials.AngleAndStrap;
+using BottomPlatePacker = LormeNix.MaterialManagement.BusinessEntities.Materials.BottomPlatePacker;
+using CapAndPost = LormeNix.MaterialManagement.BusinessEntities.Materials.CapAndPost;
+using ColumnCapAndBase = LormeNix.MaterialManagement.BusinessEntities.Materials.ColumnCapAndBase;
 
 namespace LormeNix.MaterialManagement.BusinessModel
 {
@@ -172,8 +218,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - wall bracing attach this material as needed
-                value.Application,
-                value.ConnectorGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.ApplicationEnum)value.Application,
+                (LormeNix.MaterialManagement.BusinessInterfaces.AngleAndStrapGroupEnum)value.ConnectorGroup,
                 value.Width,
                 value.Width2,
                 value.Height,
@@ -227,7 +273,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - column cap & base configuration attach this material as needed
-                value.ConnectorGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.ColumnCapAndBaseGroupEnum)value.ConnectorGroup,
                 value.Width,
                 value.Width2,
                 value.Height,
@@ -338,7 +384,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - anchor configuration attach this material as needed
-                value.ConnectorGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.ConcreteAndMasonryGroupEnum)value.ConnectorGroup,
                 value.Width,
                 value.Height,
                 value.Length,
@@ -406,7 +452,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         {
             switch (value.FastenerType)
             {
-                case FastenerType.Bolted:
+                case FastenerType.Bolt:
                     return new Bolt(
                         value.Id,
                         value.MaterialCategoryID,
@@ -486,7 +532,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.Diameter,
                         value.Length,
                         washerHandle.InsideDiameter,
-                        washerHandle.WasherShape,
+                        (LormeNix.MaterialManagement.BusinessEntities.WasherShape)washerHandle.WasherShape,
                         value.ManufacturerId,
                         value.Weight,
                         value.IsObsolete,
@@ -505,7 +551,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.Alias,
                         null,
                         null,                           // many-to-many relationship - anchor configuration attach this material as needed
-                        value.FastenerType,
+                        (LormeNix.MaterialManagement.BusinessInterfaces.FastenerTypesEnum)value.FastenerType,
                         value.Diameter,
                         value.Length,
                         string.Empty,
@@ -513,7 +559,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.Weight,
                         value.IsObsolete,
                         Timestamp.Empty);
-                case FastenerType.Shakeproof:
+                case FastenerType.Tensioner:
                     return new Tensioner(
                         value.Id,
                         value.MaterialCategoryID,
@@ -570,7 +616,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.Alias,
                         null,
                         null,                           // many-to-many relationship - eliminator configuration attach this material as needed
-                        value.FastenerType,
+                        (LormeNix.MaterialManagement.BusinessInterfaces.FastenerTypesEnum)value.FastenerType,
                         value.Diameter,
                         value.Length,
                         string.Empty,
@@ -593,7 +639,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             Plate entity = null;
             switch (value.Kind)
             {
-                case PlateKinds.Plate:
+                case PlateKinds.Regular:
                 case PlateKinds.PerpdHinged:
                     entity = new Plate(
                         value.Id,
@@ -609,14 +655,14 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.Width,
                         value.Length,
                         value.Weight,
-                        value.Kind,
+                        (LormeNix.MaterialManagement.BusinessInterfaces.PlateKindsEnum)value.Kind,
                         string.Empty,
                         value.Coating,
                         value.NameWithoutCoating,
                         value.IsObsolete,
                         Timestamp.Empty);
                     break;
-                case PlateKinds.DoubleHinge:
+                case PlateKinds.DoubleHingePlate:
                     // Each hinge, side-step and T-plate kind casts to its own handle class to
                     // reach its geometry. Kind and the handle's runtime type must agree, or the
                     // cast throws.
@@ -643,7 +689,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.IsObsolete,
                         Timestamp.Empty);
                     break;
-                case PlateKinds.FieldHinge:
+                case PlateKinds.FieldHingePlate:
                     var fieldHingeHandle = (FieldHingePlateHandle)value;
                     entity = new FieldHingePlate(
                         value.Id,
@@ -670,7 +716,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.IsObsolete,
                         Timestamp.Empty);
                     break;
-                case PlateKinds.Hinge:
+                case PlateKinds.HingePlate:
                     var hingeHandle = (HingePlateHandle)value;
                     entity = new HingePlate(
                         value.Id,
@@ -696,7 +742,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         value.IsObsolete,
                         Timestamp.Empty);
                     break;
-                case PlateKinds.SideStep:
+                case PlateKinds.SideStepHingePlate:
                     var ssHandle = (SideStepPlateHandle)value;
                     entity = new SideStepPlate(
                         value.Id,
@@ -853,7 +899,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // The fixing's fastener is looked up in the fastener category by FastenerId. If there
             // is no match, or the entity is not IFastener, Fastener is null and AddCompositeMember
             // skips it later.
-            var fastener = new ConnectionFixingInfo(value.Id, idParent, value.ConnectionPartsId, value.PositionOrder, value.FastenerId, value.Side, value.PositionX, value.PositionY, value.IsRemovable, value.Count, Timestamp.Empty)
+            var fastener = new ConnectionFixingInfo(value.Id, idParent, value.ConnectionPartsId, value.PositionOrder, value.FastenerId, (LormeNix.MaterialManagement.BusinessInterfaces.SideEnum)value.Side, value.PositionX, value.PositionY, value.IsRemovable, value.Count, Timestamp.Empty)
             {
                 Fastener = DataModel.Instance.MaterialCache[new MaterialKey(MaterialCategoryKey.FastenerTypeId, value.FastenerId)].Entity as IFastener
             };
@@ -985,8 +1031,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - connector attach this material as needed
-                value.Application,
-                value.HangerGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.ApplicationEnum)value.Application,
+                (LormeNix.MaterialManagement.BusinessInterfaces.HangerGroupEnum)value.HangerGroup,
                 value.Width,
                 value.Height,
                 value.Depth,
@@ -1012,7 +1058,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - anchor configuration attach this material as needed
-                value.ConnectorGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.HoldownGroupEnum)value.ConnectorGroup,
                 value.Width,
                 value.Height,
                 value.Height2,
@@ -1250,7 +1296,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.ManufacturerId,
                 value.IsObsolete,
                 value.Series,
-                value.DesignUsage,
+                (LormeNix.MaterialManagement.BusinessInterfaces.DesignUsage)value.DesignUsage,
                 Timestamp.Empty,
                 value.MaxLength,
                 value.CanBeRotated);
@@ -1268,15 +1314,17 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 null,                       // many-to-many relationship - beam schedule configuration attach this material as needed
                 value.ActualWidth,
                 value.NominalWallHeight,
-                value.NetPanelHeight,
-                value.NetThickness,
+                value.PanelHeight,
+                value.PanelThickness,
                 value.Series,
-                value.SupplementalMaterials,
-                value.UseType,
-                value.BearingCondition,
+                (UseTypeEnum)value.UseType,
                 value.ManufacturerId,
                 value.Weight,
                 value.IncludeStrappingByDefault,
+                value.MinimumScrewQtyTop,
+                value.MinimumScrewQtyBottom,
+                value.ScrewHolesAvailableAtEdges,
+                value.HoldownDistanceToEdge,
                 value.IsObsolete,
                 Timestamp.Empty);
         }
@@ -1292,7 +1340,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - base assignment attach this material as needed
-                value.ProductType,
+                (LormeNix.MaterialManagement.BusinessInterfaces.SheetProductTypeEnum)value.ProductType,
                 value.Thickness,
                 value.Width,
                 value.Length,
@@ -1332,7 +1380,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - truss/base assignment attach this material as needed
-                value.SteelShape,
+                (LormeNix.MaterialManagement.BusinessInterfaces.SteelShapeEnum)value.SteelShape,
                 value.MassPerLength,
                 value.Grade,
                 value.Width,
@@ -1371,7 +1419,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.ActualDepth,
                 value.Density,
                 value.IsObsolete,
-                value.DesignUsage,
+                (LormeNix.MaterialManagement.BusinessInterfaces.DesignUsage)value.DesignUsage,
                 value.CanBeRotated,
                 value.MaxLength,
                 Timestamp.Empty);
@@ -1387,7 +1435,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                       // many-to-many relationship - truss anchor configuration attach this material as needed
-                value.ConnectorGroup,
+                (LormeNix.MaterialManagement.BusinessInterfaces.TrussAndRafterTiedownGroupEnum)value.ConnectorGroup,
                 value.Width,
                 value.Width2,
                 value.Height,
@@ -1572,7 +1620,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.ActualDepth,
                 value.MassPerLength,
                 value.IsObsolete,
-                value.DesignUsage,
+                (LormeNix.MaterialManagement.BusinessInterfaces.DesignUsage)value.DesignUsage,
                 Timestamp.Empty,
                 value.MaxLength,
                 value.CanBeRotated
@@ -1633,7 +1681,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.DesignDepth,
                 value.MassPerLength,
                 value.IsObsolete,
-                value.DesignUsage,
+                (LormeNix.MaterialManagement.BusinessInterfaces.DesignUsage)value.DesignUsage,
                 Timestamp.Empty,
                 value.MaxLength,
                 value.CanBeRotated
@@ -1699,7 +1747,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Thickness,
                 value.MassPerArea,
                 value.Grade,
-                value.ProductType
+                (LormeNix.MaterialManagement.BusinessInterfaces.SheetProductTypeEnum)value.ProductType
                 );
 
             RealizeMaterial(entity);
@@ -1825,7 +1873,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Thickness,
                 value.Length,
                 value.Gauge,
-                value.StrapShape,
+                (LormeNix.MaterialManagement.BusinessInterfaces.StrapShapes)value.StrapShape,
                 value.ManufacturerId,
                 value.MassPerLength,
                 value.Series,
@@ -1845,7 +1893,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             {
                 // The fixing is given the stored ConnectorPiecesId as its parent and a null
                 // timestamp, while connector fixings get Timestamp.Empty.
-                var fi = new ConnectionFixingInfo(cfi.Id, cfi.ConnectorPiecesId, cfi.ConnectionPartsId, cfi.PositionOrder, cfi.FastenerId, cfi.Side, cfi.PositionX, cfi.PositionY, cfi.IsRemovable, cfi.Count, null);
+                var fi = new ConnectionFixingInfo(cfi.Id, cfi.ConnectorPiecesId, cfi.ConnectionPartsId, cfi.PositionOrder, cfi.FastenerId, (LormeNix.MaterialManagement.BusinessInterfaces.SideEnum)cfi.Side, cfi.PositionX, cfi.PositionY, cfi.IsRemovable, cfi.Count, null);
                 var fastenerModel = new MaterialKey(MaterialCategoryKey.FastenerTypeId, cfi.FastenerId);
                 fi.Fastener = DataModel.Instance.MaterialCache[fastenerModel].Entity as IFastener;
                 fixings.Add(fi);
@@ -1899,7 +1947,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.MassPerLength,
                 value.Length,
                 value.Gauge,
-                value.StrapShape,
+                (LormeNix.MaterialManagement.BusinessInterfaces.StrapShapes)value.StrapShape,
                 value.Series,
                 value.IsObsolete,
                 Timestamp.Empty);
@@ -1920,7 +1968,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 Timestamp.Empty,
                 value.Weight,
                 value.Series,
-                value.GeneralHardwareType);
+                (LormeNix.MaterialManagement.BusinessInterfaces.GeneralHardwareTypeEnum)value.GeneralHardwareType);
         }
 
         public static CapAndPost CreateCapAndPost(CapAndPostHandle value)
@@ -1979,7 +2027,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                           // many-to-many relationship - anchor configuration attach this material as needed
-                value.ProductType,
+                (LormeNix.MaterialManagement.BusinessInterfaces.RollProductTypeEnum)value.ProductType,
                 value.Length,
                 value.Width,
                 value.Thickness,
@@ -2093,12 +2141,14 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 value.Alias,
                 null,
                 null,                           // many-to-many relationship - jobsite beam column configuration attach this material as needed
-                value.NominalColumnCenterToCenterSpan,
+                value.NominalFrameSpan,
                 value.NominalFrameHeight,
                 value.ColumnWidth,
                 value.BeamDepth,
                 value.MomentFrameType,
                 value.Series,
+                value.HoldownDistance,
+                value.Weight,
                 value.IsObsolete,
                 Timestamp.Empty);
         }

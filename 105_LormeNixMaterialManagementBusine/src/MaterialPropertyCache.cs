@@ -101,7 +101,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
                                                     , entity.Name
                                                     , entity.Description
                                                     , entity.IsUserDefined
-                                                    , entity.DataType
+                                                    , (LormeNix.Materials.Model.DataTypeEnum)entity.DataType
                                                     , measurementType
                                                     , entity.EnumTypeName);
 

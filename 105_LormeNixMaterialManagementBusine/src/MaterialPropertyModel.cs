@@ -161,7 +161,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             // Always yields a value; a stored 0 becomes a non-null MeasurementType cast from 0.
             var measurementType = new MeasurementType?((MeasurementType)v5.MeasurementType);
             // Built with an empty timestamp.
-            var propertytype = new BusinessEntities.MaterialProperty(v5.Id, v5.Name, v5.Description, v5.DataType, measurementType, v5.EnumType, v5.IsUserDefined, Materials.Model.Timestamp.Empty);
+            var propertytype = new BusinessEntities.MaterialProperty(v5.Id, v5.Name, v5.Description, (LormeNix.MaterialManagement.BusinessEntities.DataType)v5.DataType, measurementType, v5.EnumType, v5.IsUserDefined, Materials.Model.Timestamp.Empty);
             return propertytype;
         }
         #endregion

@@ -109,7 +109,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         internal PartCodeItemModel(Guid matCatKey, FacilityPartCode entity, PartCodeItemHandle handle, DataModel parent)
             : base(matCatKey, entity, parent)
         {
-            _stockLength = new StockLength(entity.MaterialBlock.StockLength, entity.MaterialBlock.StockLengthUsage);
+            _stockLength = new StockLength(entity.MaterialBlock.StockLength, (LormeNix.Materials.Common.StockLengthUsageTypes)entity.MaterialBlock.StockLengthUsage);
             _handle = handle;
             _refreshHandle = false;
             PartCode = new FacilityPartCodeValue(_handle.PartCodeValue.Text, _handle.PartCodeValue.InventoryUnitId, _handle.PartCodeValue.IsSpecialOrder);

@@ -73,7 +73,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         }
         internal QuantityConsumptionSchemeModel(QuantityRoundingWastageScheme entity, QuantityConsumptionSchemeHandle handle, BlockModel parent)
         {
-            _key = new MaterialSchemeKey(parent.Id, SchemeType.Quantity, handle.Id);
+            _key = new MaterialSchemeKey(parent.Id, SchemeType.QuantityWastage, handle.Id);
             _parent = parent;
 
             _entity = entity;
@@ -82,7 +82,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         }
         internal QuantityConsumptionSchemeModel(QuantityConsumptionSchemeHandle handle, BlockModel parent)
         {
-            _key = new MaterialSchemeKey(parent.Id, SchemeType.Quantity, handle.Id);
+            _key = new MaterialSchemeKey(parent.Id, SchemeType.QuantityWastage, handle.Id);
             _parent = parent;
 
             _entity = null;

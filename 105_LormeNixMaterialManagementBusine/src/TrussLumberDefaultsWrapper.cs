@@ -196,7 +196,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
               }
 
               settingDst.ImmutableFixity = settingSrc.Fixity;
-              settingDst.Orientation = settingSrc.Orientation;
+              settingDst.Orientation = (LormeNix.MaterialManagement.BusinessEntities.OrientationOptionsEnum)settingSrc.Orientation;
             }
           }
         }
@@ -569,7 +569,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
       {
         return null;
       }
-      return new MemberLumberSettingHandle(v4.ImmutableFixity, v4.ConsiderListsId, v4.DefaultMaterialsId, v4.Orientation, (int)v4.EntityTypeMember);
+      return new MemberLumberSettingHandle(v4.ImmutableFixity, v4.ConsiderListsId, v4.DefaultMaterialsId, (LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum)v4.Orientation, (int)v4.EntityTypeMember);
     }
     #endregion Static
   }

@@ -20,7 +20,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             _stockLength = stockLength;
         }
 
-        public Guid MaterialsId => _materialsId;
+        public Guid MaterialId => _materialsId;
 
         public Usage StockLengthUsage => _stockLengthUsage;
 

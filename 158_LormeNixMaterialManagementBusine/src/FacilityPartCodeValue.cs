@@ -11,14 +11,14 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     {
         private readonly string _text;
         private readonly Guid _inventoryUnitId;
-        private readonly bool _isSpecialOrder;
+        private readonly bool? _isSpecialOrder;
 
         public FacilityPartCodeValue()
             : this(string.Empty, Guid.Empty, false)
         {
         }
 
-        public FacilityPartCodeValue(string text, Guid inventoryUnitId, bool isSpecialOrder)
+        public FacilityPartCodeValue(string text, Guid inventoryUnitId, bool? isSpecialOrder)
         {
             _text = text;
             _inventoryUnitId = inventoryUnitId;
@@ -29,6 +29,9 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
         public Guid InventoryUnitId => _inventoryUnitId;
 
-        public bool IsSpecialOrder => _isSpecialOrder;
+        /// <summary>
+        /// Null where the part code leaves it unset.
+        /// </summary>
+        public bool? IsSpecialOrder => _isSpecialOrder;
     }
 }

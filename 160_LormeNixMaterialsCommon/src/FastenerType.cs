@@ -34,6 +34,10 @@ namespace LormeNix.Materials.Common
         // Fastener kinds the fastener handles (part 162) build as other fasteners.
         Welding = 2048,
         Screw2 = 4096,
-        Collar = 8192
+        Collar = 8192,
+        // Fastener kinds the material exchange (part 105) builds as plain fasteners.
+        SDS = 16384,
+        ScrewAnchor = 32768,
+        PunchPoint = 65536
 	}
 }

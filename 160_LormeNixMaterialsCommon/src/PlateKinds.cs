@@ -28,5 +28,7 @@ namespace LormeNix.Materials.Common
         BeveledPlate = 0x100,
         /// <summary>Moisture barrier plates</summary>
         MoistureBarrierPlate = 0x200,
+        /// <summary>Perpendicular hinged plates, built as regular plates (part 105)</summary>
+        PerpdHinged = 0x400,
     }
 }

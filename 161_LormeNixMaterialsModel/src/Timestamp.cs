@@ -13,5 +13,10 @@ namespace LormeNix.Materials.Model
         private Timestamp()
         {
         }
+
+        /// <summary>
+        /// The entities (part 158) keep the row version as SqlBinary; a record not yet read has none.
+        /// </summary>
+        public static implicit operator System.Data.SqlTypes.SqlBinary(Timestamp timestamp) => System.Data.SqlTypes.SqlBinary.Null;
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Sync;
 using LormeNix.Materials.Model;
@@ -126,6 +128,14 @@ namespace LormeNix.Materials.ModelAccess
             _substitutionCategoryId = item.SubstitutionCategoryId;
             _sortType = item.SortType;
             _validConsiderListRequired = item.ValidConsiderListRequired;
+        }
+
+        /// <summary>
+        /// The applicable materials of each of the material categories.
+        /// </summary>
+        public IEnumerable<MaterialCategoryApplicationHandle> GetApplicationMaterials(IEnumerable<Guid> materialCategoryIds)
+        {
+            return materialCategoryIds.Select(id => ApplicationMaterials[id]).ToList();
         }
 
         /// <summary>

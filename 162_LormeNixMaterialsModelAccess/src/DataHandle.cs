@@ -15,7 +15,7 @@ namespace LormeNix.Materials.ModelAccess
     /// aliases and part codes. Each part loads from the provider on first use; <see cref="Commit"/>
     /// writes what was loaded in one transaction, and <see cref="Rollback"/> drops the edits.
     /// </summary>
-    public sealed class DataHandle
+    public sealed partial class DataHandle
     {
         public delegate string RealConverterDelegate(float value, MaterialPropertyType propertyType);
         public delegate string IntegerConverterDelegate(int value, MaterialPropertyType propertyType);
@@ -230,6 +230,8 @@ namespace LormeNix.Materials.ModelAccess
         public void Commit()
         {
             var syncInfo = new DataSyncInfo(SelectedOrganizationID);
+            // Out of date until the commit has gone through (a failed one leaves edits the store lacks).
+            DataOutOfDate = true;
             using (Transaction transaction = new Transaction(_provider.BeginTransaction()))
             {
                 _manufacturerCollection?.Commit(transaction, _provider);
@@ -244,6 +246,8 @@ namespace LormeNix.Materials.ModelAccess
                 _businessCollection?.Commit(transaction, syncInfo);
                 transaction.Commit();
             }
+            DataOutOfDate = false;
+            _materialsVersion++;
             DataSyncEventManager.SaveEvents(_provider.DataContext, syncInfo);
         }
 
@@ -266,6 +270,7 @@ namespace LormeNix.Materials.ModelAccess
                 foreach (BusinessHandle business in _businessCollection)
                     business.Rollback();
             }
+            _materialsVersion++;
         }
     }
 }

@@ -157,6 +157,11 @@ namespace LormeNix.Materials.ModelAccess
         /// <summary>
         /// The aggregate products (containers) of the category's materials, loaded on first use.
         /// </summary>
+        /// <summary>
+        /// The row version of the category; the category records (part 161) carry none.
+        /// </summary>
+        public Timestamp Timestamp => Timestamp.Empty;
+
         public AggregateProductCollection AggregateProductCollection
         {
             get

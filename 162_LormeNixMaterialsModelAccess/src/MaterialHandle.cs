@@ -10,7 +10,7 @@ namespace LormeNix.Materials.ModelAccess
     /// are (only their alias is edited, and stored through the alias list); user materials are
     /// edited and committed with their category.
     /// </summary>
-    public abstract class MaterialHandle : HandleBase<IMaterialProvider>
+    public abstract class MaterialHandle : HandleBase<IMaterialProvider>, Interface.IMaterialProduct
     {
         private readonly MaterialKey _key;
         private string _originalName;

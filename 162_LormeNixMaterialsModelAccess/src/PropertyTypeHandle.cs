@@ -59,12 +59,20 @@ namespace LormeNix.Materials.ModelAccess
         /// A new user-defined property type.
         /// </summary>
         public PropertyTypeHandle(Guid id, string name, string description, DataTypeEnum dataType, short measurementType, string enumType)
+            : this(id, name, description, true, dataType, measurementType, enumType)
+        {
+        }
+
+        /// <summary>
+        /// A new property type, user-defined or not.
+        /// </summary>
+        public PropertyTypeHandle(Guid id, string name, string description, bool isUserDefined, DataTypeEnum dataType, short measurementType, string enumType)
         {
             Id = id;
             _fieldName = id.ToString();
             _name = name;
             _description = description;
-            _isUserDefined = true;
+            _isUserDefined = isUserDefined;
             _dataType = dataType;
             _measurementType = measurementType;
             _enumType = enumType;

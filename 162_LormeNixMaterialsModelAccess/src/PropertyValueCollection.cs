@@ -36,6 +36,19 @@ namespace LormeNix.Materials.ModelAccess
             }
         }
 
+        /// <summary>
+        /// Puts the given values in place of all the values; the ones dropped are deleted on commit.
+        /// </summary>
+        public void Replace(IEnumerable<PropertyValueHandle> values)
+        {
+            lock (Lock)
+            {
+                DoClear();
+                foreach (PropertyValueHandle value in values)
+                    DoAdd(value);
+            }
+        }
+
         protected override void DoAdd(PropertyValueHandle item)
         {
             if (ActiveList.Any(h => h.PropertyTypeID == item.PropertyTypeID))

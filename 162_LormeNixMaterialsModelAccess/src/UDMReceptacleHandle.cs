@@ -70,7 +70,7 @@ namespace LormeNix.Materials.ModelAccess
             DefinePropertyInfo();
         }
 
-        internal UDMReceptacleHandle(MaterialKey key, string name, string description, ApplicationGroup appCatGroup,
+        public UDMReceptacleHandle(MaterialKey key, string name, string description, ApplicationGroup appCatGroup,
             bool isObsolete, IEnumerable<PropertyValueHandle> properties, ReceptacleShapeEnum shape, float length,
             float width, float depth, float diameter, float weight)
             : base(key, name, description, appCatGroup, isObsolete, properties)

@@ -258,6 +258,13 @@ namespace LormeNix.EntityTypes
         [NameTag("ETM_EndPadding")]
         EndPadding       = 421,
         [NameTag("ETM_MainTruss")]
-        MainTruss        = 422
+        MainTruss        = 422,
+        // Members whose materials come from their own application category (part 105).
+        [NameTag("ETM_SHEATHING")]
+        SHEATHING        = 423,
+        [NameTag("ETM_FILLER")]
+        FILLER           = 424,
+        [NameTag("ETM_BRACINGLAT")]
+        BRACINGLAT       = 425
     }
 }

@@ -32,6 +32,11 @@ namespace LormeNix.EntityTypes
 		/// A entity of this type is used in the walls of a building.
 		/// </summary>
 		[NameTag("UC_Wall")]
-		Wall = 0x0004
+		Wall = 0x0004,
+		// Usages of the material sub groups whose defaults the material schemes check (part 105).
+		[NameTag("UC_Dependent")]
+		Dependent = 0x0005,
+		[NameTag("UC_Required")]
+		Required = 0x0006
 	}
 }

@@ -62,6 +62,11 @@ namespace Suite.Tests
         private sealed class HingePlate : IHingePlate
         {
             public Guid Id { get; } = Guid.NewGuid();
+            public Guid MaterialCategoriesId => Guid.Empty;
+            public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(Id);
+            public string OriginalName => string.Empty;
+            public string Description => string.Empty;
+            public bool IsObsolete => false;
             public MaterialClassType MaterialClassType => MaterialClassType.HingePlate;
             public IMaterial BaseMaterial() => this;
         }

@@ -7,6 +7,7 @@ using LormeNix.Materials.ModelAccess;
 
 using MaterialCostEntity = LormeNix.MaterialManagement.BusinessEntities.MaterialCost;
 using NonStockLengthCostEntity = LormeNix.MaterialManagement.BusinessEntities.NonStockLengthMaterialCost;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.BusinessModel.Ex
 {
@@ -51,9 +52,9 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 					var materialKey = Key.MaterialKey;
 					var effectiveId = Key.EffectiveDateKey.EntityID;
 
-					_entity = new NonStockLengthCostEntity(_handle.Id, CostingMethods.AggregateCost, _handle.Cost,
+					_entity = new NonStockLengthCostEntity(_handle.Id, CostingMethods.Aggregate | CostingMethods.Quantity, _handle.Cost,
 						_handle.Price, _handle.IsUsedForCosting, _handle.IsStocked,
-						materialKey.EntityID, effectiveId, _handle.UnitBaseType, _handle.Timestamp);
+						materialKey.EntityID, effectiveId, (LormeNix.MaterialManagement.BusinessEntities.CostingUnitBaseType)_handle.UnitBaseType, _handle.Timestamp);
 					_entity.CostEffectiveDate = Parent.Entity;
 
                     // The aggregate entity comes from the aggregate material cache, keyed by
@@ -168,7 +169,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 
 		internal AggregateMaterialCost(NonStockLengthCostEntity entity, ProductCostHandle handle, CostEffectiveDateModel parent)
 			: base(ToKey(entity.Id, entity.MaterialId, entity.Material.MaterialCategoriesId,
-						entity.BasedUnitsType, CostingMethod.AggregateCost, parent.Key), parent)
+						(LormeNix.Materials.Common.CostingUnitBaseType)entity.BasedUnitsType, CostingMethod.Aggregate, parent.Key), parent)
 		{
 			_entity = entity;
 			_handle = handle;
@@ -193,7 +194,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// Creates a new instance of the AggregateMaterialCost class.
 		/// </summary>
 		public AggregateMaterialCost(AggregateMaterialModel material, UnitBaseHandle basedUnit)
-			: base(material, basedUnit, CostingMethod.AggregateCost)
+			: base(material, basedUnit, CostingMethod.Aggregate)
 		{
 			_material = material;
 			_entity = null;
@@ -216,7 +217,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			if (_handle == null)
 			{
 				_handle = new ProductCostHandle(materialKey.MaterialCategoryKey, materialKey.EntityID,
-					CostingMethod.AggregateCost, materialCost.CostingBasedUnit);
+					CostingMethod.Aggregate, materialCost.CostingBasedUnit);
 				effectiveDate.Handle.ProductCostCollection[materialKey.MaterialCategoryKey].Add(_handle);
 			}
 
@@ -264,7 +265,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			{
 				_handle.Cost = costEntity.Cost;
 				_handle.Price = costEntity.Price;
-				_handle.UnitBaseType = costEntity.BasedUnitsType;
+				_handle.UnitBaseType = (LormeNix.Materials.Common.CostingUnitBaseType)costEntity.BasedUnitsType;
 				_handle.IsStocked = costEntity.IsStocked;
 				_handle.IsUsedForCosting = costEntity.IsUsedForCosting;
 			}

@@ -4,6 +4,7 @@ using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
 using erp = LormeNix.MaterialManagement.BusinessEntities;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.BusinessModel.Ex
 {
@@ -28,7 +29,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
             // category must already be in the cache reached through the parent chain or this
             // lookup fails.
             var matCat = Parent.Parent.Parent.Parent.MaterialCategoryCache[_key.MaterialKey.MaterialCategoryKey];
-            _unitBase = UnitBaseHandle.Get(_key.UnitBaseType, matCat.Shape == ShapeType.Board);
+            _unitBase = UnitBaseHandle.Get(_key.UnitBaseType, matCat.Shape == ShapeType.Flat);
         }
 
         /// <summary>
@@ -52,7 +53,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
             // Same board-shape rule as the key constructor, so a copy resolves its unit handle
             // against the new parent's category cache.
             var matCat = Parent.Parent.Parent.Parent.MaterialCategoryCache[_key.MaterialKey.MaterialCategoryKey];
-            _unitBase = UnitBaseHandle.Get(_key.UnitBaseType, matCat.Shape == ShapeType.Board);
+            _unitBase = UnitBaseHandle.Get(_key.UnitBaseType, matCat.Shape == ShapeType.Flat);
         }
 
         public MaterialCostKey Key
@@ -124,7 +125,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
             // Only the three known costing methods are accepted; any other value throws rather
             // than producing a default cost.
             switch (key.CostingMethod) {
-                case CostingMethod.NonStockLength:
+                case CostingMethod.Normal:
                 return new NonStockLengthMaterialCost(key, parentModel);
                 case CostingMethod.StockLength:
                 return new StockLengthMaterialCost(key, parentModel);
@@ -141,7 +142,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
         public static MaterialCost Create(ProductCostHandle productCost, CostEffectiveDateModel parentModel)
         {
             switch (productCost.CostingMethod) {
-                case CostingMethod.NonStockLength:
+                case CostingMethod.Normal:
                     return new NonStockLengthMaterialCost(productCost, parentModel);
                 case CostingMethod.StockLength:
                     // A stock-length cost needs a length cost as well, so it is rejected here and
@@ -168,7 +169,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
         public static MaterialCost Create(erp.NonStockLengthMaterialCost mc, ProductCostHandle productCost, CostEffectiveDateModel parentModel)
         {
             switch (productCost.CostingMethod) {
-                case CostingMethod.NonStockLength:
+                case CostingMethod.Normal:
                     return new NonStockLengthMaterialCost(mc, productCost, parentModel);
                 case CostingMethod.StockLength:
                     throw new InvalidOperationException("CostingMethod.StockLength not supported - use Create(StockLengthMaterialCost mc, LengthCostHandle...) version instead");
@@ -247,7 +248,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
         /// </summary>
         public static UnitBaseHandle BasedUnits(CostingUnitBaseType basedUnit) {
             switch (basedUnit) {
-				case CostingUnitBaseType.ActualVolume: {
+				case CostingUnitBaseType.Actual_Volume: {
 						return UnitBaseHandle.Actual_Volume;
 					}
 				case CostingUnitBaseType.Area: {
@@ -259,7 +260,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 				case CostingUnitBaseType.Length: {
 						return UnitBaseHandle.Length;
 					}
-				case CostingUnitBaseType.NominalVolume: {
+				case CostingUnitBaseType.Nominal_Volume: {
 						return UnitBaseHandle.Nominal_Volume;
 					}
 				case CostingUnitBaseType.None: {

@@ -7,6 +7,7 @@ using LormeNix.Materials.ModelAccess;
 
 using MaterialCostEntity = LormeNix.MaterialManagement.BusinessEntities.MaterialCost;
 using NonStockLengthCostEntity = LormeNix.MaterialManagement.BusinessEntities.NonStockLengthMaterialCost;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.BusinessModel.Ex
 {
@@ -47,9 +48,9 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 					var materialKey = Key.MaterialKey;
 					var effectiveId = Key.EffectiveDateKey.EntityID;
 
-					_entity = new NonStockLengthCostEntity(_handle.Id, CostingMethods.NonStockLengthlCost, _handle.Cost,
+					_entity = new NonStockLengthCostEntity(_handle.Id, CostingMethods.Quantity, _handle.Cost,
 						_handle.Price, _handle.IsUsedForCosting, _handle.IsStocked,
-						materialKey.EntityID, effectiveId, _handle.UnitBaseType, _handle.Timestamp);
+						materialKey.EntityID, effectiveId, (LormeNix.MaterialManagement.BusinessEntities.CostingUnitBaseType)_handle.UnitBaseType, _handle.Timestamp);
 					_entity.CostEffectiveDate = Parent.Entity;
 
                     // Normal costs take their material entity from the material cache, keyed by
@@ -156,7 +157,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 
 		internal NonStockLengthMaterialCost(NonStockLengthCostEntity entity, ProductCostHandle handle, CostEffectiveDateModel parent)
 			: base(ToKey(entity.Id, entity.MaterialId, entity.Material.MaterialCategoriesId,
-						entity.BasedUnitsType, CostingMethod.NonStockLengthlCost, parent.Key), parent)
+						(LormeNix.Materials.Common.CostingUnitBaseType)entity.BasedUnitsType, CostingMethod.Normal, parent.Key), parent)
 		{
 			_entity = entity;
 			_handle = handle;
@@ -181,7 +182,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// Creates a new instance of the NonStockLengthMaterialCost class.
 		/// </summary>
 		public NonStockLengthMaterialCost(IMaterialModel material, UnitBaseHandle basedUnit)
-			: base(material, basedUnit, CostingMethod.NonStockLengthlCost)
+			: base(material, basedUnit, CostingMethod.Normal)
 		{
 			_material = material;
 			_entity = null;
@@ -204,7 +205,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			if (_handle == null)
 			{
 				_handle = new ProductCostHandle(materialKey.MaterialCategoryKey, materialKey.EntityID,
-					CostingMethod.NonStockLengthlCost, materialCost.CostingBasedUnit);
+					CostingMethod.Normal, materialCost.CostingBasedUnit);
 				effectiveDate.Handle.ProductCostCollection[materialKey.MaterialCategoryKey].Add(_handle);
 			}
 
@@ -250,7 +251,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			{
 				_handle.Cost = costEntity.Cost;
 				_handle.Price = costEntity.Price;
-				_handle.UnitBaseType = costEntity.BasedUnitsType;
+				_handle.UnitBaseType = (LormeNix.Materials.Common.CostingUnitBaseType)costEntity.BasedUnitsType;
 				_handle.IsStocked = costEntity.IsStocked;
 				_handle.IsUsedForCosting = costEntity.IsUsedForCosting;
 			}

@@ -7,6 +7,7 @@ using LormeNix.Materials.ModelAccess;
 
 using MaterialCostEntity = LormeNix.MaterialManagement.BusinessEntities.MaterialCost;
 using StockLengthCostEntity = LormeNix.MaterialManagement.BusinessEntities.StockLengthMaterialCost;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.BusinessModel.Ex
 {
@@ -83,7 +84,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 
 					_entity = new StockLengthCostEntity(_handle.Id, _handle.StockLength, _handle.IsUsedForCosting,
 						_handle.IsStocked, _handle.Usage, _handle.LengthInfo, _handle.Cost, _handle.Price,
-						materialId, effectiveId, _handle.UnitBaseType, _handle.Timestamp);
+						materialId, effectiveId, (LormeNix.MaterialManagement.BusinessEntities.CostingUnitBaseType)_handle.UnitBaseType, _handle.Timestamp);
 					_entity.CostEffectiveDate = Parent.Entity;
                     _entity.Material = Parent.Parent.Parent.Parent.MaterialCache[Key.MaterialKey].Entity;
                 }
@@ -218,7 +219,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			: base(key, parent)
 		{
 			_stockLength = 0.0f;
-			_lengthUsage = StockLengthUsageTypes.Auto;
+			_lengthUsage = StockLengthUsageTypes.None;
 
 			_entity = null;
 			_handle = null;
@@ -227,10 +228,10 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 
 		internal StockLengthMaterialCost(StockLengthCostEntity entity, LengthCostHandle handle, CostEffectiveDateModel parent)
 			: base(ToKey(entity.Id, entity.MaterialId, entity.Material.MaterialCategoriesId,
-						entity.BasedUnitsType, CostingMethod.StockLengthlCost, parent.Key), parent)
+						(LormeNix.Materials.Common.CostingUnitBaseType)entity.BasedUnitsType, CostingMethod.StockLength, parent.Key), parent)
 		{
 			_stockLength = entity.StockLength;
-			_lengthUsage = entity.LengthUsage;
+			_lengthUsage = entity.StockLengthUsage;
 
 			_entity = entity;
 			_handle = handle;
@@ -245,7 +246,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// </summary>
 		internal StockLengthMaterialCost(LengthCostHandle handle, ProductCostHandle productCostHandle, CostEffectiveDateModel parent)
 			: base(ToKey(handle.Id, productCostHandle.MaterialID, productCostHandle.MaterialCategoryID, handle.UnitBaseType,
-						CostingMethod.StockLengthlCost, parent.Key), parent)
+						CostingMethod.StockLength, parent.Key), parent)
 		{
 			_stockLength = handle.StockLength;
 			_lengthUsage = handle.Usage;
@@ -262,11 +263,11 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// Creates a new instance of the StockLengthMaterialCost class.
 		/// </summary>
 		public StockLengthMaterialCost(IMaterialModel material, UnitBaseHandle basedUnit)
-			: base(material, basedUnit, CostingMethod.StockLengthlCost)
+			: base(material, basedUnit, CostingMethod.StockLength)
 		{
 			_material = material;
 			_stockLength = 0.0f;
-			_lengthUsage = StockLengthUsageTypes.Auto;
+			_lengthUsage = StockLengthUsageTypes.None;
 
 			_entity = null;
 			_handle = null;
@@ -294,7 +295,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			if (_productCostHandle == null)
 			{
 				_productCostHandle = new ProductCostHandle(materialKey.MaterialCategoryKey, materialKey.EntityID,
-					CostingMethod.StockLengthlCost, materialCost.CostingBasedUnit);
+					CostingMethod.StockLength, materialCost.CostingBasedUnit);
 				effectiveDate.Handle.ProductCostCollection[materialKey.MaterialCategoryKey].Add(_productCostHandle);
 			}
 			_productCostHandle.LengthCostCollection.AddCost(_handle);
@@ -337,7 +338,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 			{
 				_handle.Cost = costEntity.Cost;
 				_handle.Price = costEntity.Price;
-				_handle.UnitBaseType = costEntity.BasedUnitsType;
+				_handle.UnitBaseType = (LormeNix.Materials.Common.CostingUnitBaseType)costEntity.BasedUnitsType;
 				_handle.IsStocked = costEntity.IsStocked;
 				_handle.IsUsedForCosting = costEntity.IsUsedForCosting;
 				// Only entity updates carry the cycle flag and the usage; the unit-change overload

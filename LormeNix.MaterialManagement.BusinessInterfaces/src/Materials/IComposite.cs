@@ -5,5 +5,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IComposite : IMaterial
     {
+        System.Collections.Generic.IEnumerable<ICompositeMemberItem> CompositeMembers { get; }
     }
 }

@@ -5,5 +5,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IConnectorPiece
     {
+        IConnectorMaterial MemberMaterial { get; }
     }
 }

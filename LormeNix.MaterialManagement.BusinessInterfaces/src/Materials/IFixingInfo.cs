@@ -6,5 +6,12 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IFixingInfo
     {
         string ConnectionPartsID { get; }
+
+        IFastener Fastener { get; }
+
+        /// <summary>
+        /// How many of the fastener the fixing takes.
+        /// </summary>
+        int Count { get; }
     }
 }

@@ -3,11 +3,14 @@ using System;
 namespace LormeNix.MaterialManagement.BusinessInterfaces
 {
     /// <summary>
-    /// A material of the catalogue, as the engineering properties see it: its id and class.
+    /// A material of the catalogue, as the engineering properties see it: its id and class, and
+    /// as a product in its material category.
     /// </summary>
-    public interface IMaterial
+    public interface IMaterial : IMaterialProduct
     {
         Guid Id { get; }
+
+        Guid MaterialCategoriesId { get; }
 
         MaterialClassType MaterialClassType { get; }
     }

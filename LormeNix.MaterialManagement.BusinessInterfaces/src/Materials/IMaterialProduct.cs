@@ -5,6 +5,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IMaterialProduct
     {
+        LormeNix.Materials.Common.MaterialKey Key { get; }
+
         string OriginalName { get; }
 
         string Description { get; }
