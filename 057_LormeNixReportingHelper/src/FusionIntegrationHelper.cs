@@ -46,6 +46,8 @@ using Environment = System.Environment;
 
 namespace LormeNix.Reporting.Helper
 {
+    using Action = System.Action;
+
     /// <summary>
     /// Start-up steps for the reporting application. Each step runs at most once per process,
     /// guarded by its own static flag. The flags are plain booleans with no locking, so the steps
@@ -80,7 +82,7 @@ namespace LormeNix.Reporting.Helper
             if (!_initializeValidationDone)
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                RuleManager.Instance.Initialize(assembly, "LormeNix.Reporting.Helper.ValidationRules.xml");
+                RuleManager.Instance.Load(assembly, "LormeNix.Reporting.Helper.ValidationRules.xml");
                 _initializeValidationDone = true;
             }
         }
@@ -277,7 +279,7 @@ namespace LormeNix.Reporting.Helper
 
         public static void LogAndReportException(string applicationName, Exception exception)
         {
-            SuiteLogger.Instance.WriteFatal(exception.GetExceptionDescription());
+            SuiteLogger.Instance.WriteFatal(ExceptionHelper.GetExceptionDescription(exception));
 
             // The cursor is reset to the arrow, so a busy cursor does not stay over the report
             // prompt.

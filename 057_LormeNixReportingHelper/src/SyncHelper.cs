@@ -1,3 +1,4 @@
+using LormeNix.Foundation.Utilities.Collections;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Reporting.BusinessEntities.DataCollation;
@@ -29,6 +30,11 @@ using System.Windows;
 
 namespace LormeNix.Reporting.Helper.DataCollation
 {
+    using ReportEngine = LormeNix.Reporting.ReportEngine;
+    using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
+    using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
+    using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
+
     public class CollationProcessor
     {
         #region Fields

@@ -1,4 +1,5 @@
 namespace LormeNix.Reporting.Helper.DataCollation {
+  using LormeNix.Foundation.Utilities.Collections;
   using LormeNix.Reporting.BusinessEntities.DataCollation;
   using LormeNix.Reporting.ReportEngine.DataContext;
   using LormeNix.Reporting.ReportEngine.DataProvider;

@@ -32,6 +32,9 @@ using ServiceControllerStatus = System.ServiceProcess.ServiceControllerStatus;
 
 namespace LormeNix.Reporting.Helper.Output
 {
+    using DeliveryStatus = LormeNix.Reporting.BusinessEntities.Output.DeliveryStatus;
+    using Action = System.Action;
+
 	public static class OutputSchemeDeliveryHelper
     {
         public delegate void DeliveryStatusChangedHandler(DeliveryJob job, DeliveryStatus status);

@@ -1,3 +1,4 @@
+using LormeNix.Foundation.Utilities.Collections;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,6 +34,8 @@ using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 
 namespace LormeNix.Reporting.Helper.OutputContext
 {
+    using ParameterValue = LormeNix.Reporting.BusinessEntities.OutputContext.ParameterValue;
+
 	public static class OutputContextHelper
 	{
 		/// <summary>
@@ -1829,14 +1832,14 @@ namespace LormeNix.Reporting.Helper.OutputContext
 
 		/// <summary>
 		/// Determines whether <see cref="ReportParameter"/> is a filename parameter by looking at it's <see cref="ReportParameter.ValidValues"/> for
-		/// <see cref="ValueSourceType.FileNameSelectMode"/>.
+		/// <see cref="ValueSourceType.FileName"/>.
 		/// </summary>
 		/// <param name="parameter">The <see cref="ReportParameter"/> to find out whether it is a file-name/path parameter.</param>
 		/// <returns>A boolean value detailing whether the <see cref="ReportParameter">ReportParameter's</see> <see cref="ReportParameter.ValidValues"/>
-		/// has a <see cref="ValueSourceType"/> of <see cref="ValueSourceType.FileNameSelectMode"/>.</returns>
+		/// has a <see cref="ValueSourceType"/> of <see cref="ValueSourceType.FileName"/>.</returns>
 		private static bool IsFileNameParameter(ReportParameter parameter)
 		{
-			return (parameter != null && parameter.ValidValues != null && parameter.ValidValues.ValuesSourceType == ValueSourceType.FileNameSelectMode);
+			return (parameter != null && parameter.ValidValues != null && parameter.ValidValues.ValuesSourceType == ValueSourceType.FileName);
 		}
 
 		private static bool HasEmailDeliveryTarget(DeliveryDefinition deliveryDef)
