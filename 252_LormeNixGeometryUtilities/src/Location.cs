@@ -83,6 +83,13 @@ namespace LormeNix.Geometry.Utilities
 		/// either flag is set, but HasFlag(TopOrLeft) needs both. None is 0, so HasFlag(None) is
 		/// always true.
 		/// </summary>
-		FrontOrBack = Front | Back
+		FrontOrBack = Front | Back,
+
+		/// <summary>
+		/// The truss engine's upper-case names for the top and bottom side.
+		/// </summary>
+		TOP = Top,
+
+		BOTTOM = Bottom
 	}
 }

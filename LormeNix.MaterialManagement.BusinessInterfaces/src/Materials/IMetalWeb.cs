@@ -1,9 +1,12 @@
+using System.Drawing;
+
 namespace LormeNix.MaterialManagement.BusinessInterfaces
 {
     /// <summary>
-    /// A metal web.
+    /// A metal web, with its outline.
     /// </summary>
     public interface IMetalWeb : IMaterial
     {
+        PointF[] Polygon { get; }
     }
 }

@@ -1,0 +1,18 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// How a member end is bevelled; None is the default.
+	/// </summary>
+	public enum BevelType
+	{
+		None = 0,
+		Single,
+		Double,
+		Triple,
+		Complement,
+		Miter,
+		Square,
+		StraightIn,
+		StraightOut
+	}
+}
