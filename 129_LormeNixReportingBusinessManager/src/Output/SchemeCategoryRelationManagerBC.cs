@@ -11,6 +11,7 @@ using LormeNix.Reporting.BusinessLogic.Output;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 //UDO: ManagerBCUsingStatement
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 //END: ManagerBCUsingStatement
 
 namespace LormeNix.Reporting.BusinessManagers.Output
@@ -69,7 +70,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
         if (null != transactionManager)
         {
             //> Get all the related entities
-            Guid[] relatedEntityIds = (Guid[])transactionManager.ExecuteCustomFunction(SchemeCategoryRelationBC.CustomFunction.GetSchemeCategoriesForScheme, typeof(SchemeCategoryRelation), scheme.Id);
+            Guid[] relatedEntityIds = (Guid[])transactionManager.ExecuteCustomFunction(SchemeCategoryRelationBC.CustomFunction.GetCategoryIdsForSchemeId, typeof(SchemeCategoryRelation), scheme.Id);
 
             //> Create the List of categories
             List<SchemeCategory> schemeCategories = new List<SchemeCategory>();
@@ -143,7 +144,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
         }
 
         _parentIdToEntityCache = new MultiMap<Guid, SchemeCategoryRelation>();
-        SchemeCategoryRelation[] entities = GetByParent(null);
+        SchemeCategoryRelation[] entities = GetByParent(null, Guid.Empty);
 
         if (entities != null)
         {
