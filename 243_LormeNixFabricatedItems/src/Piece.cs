@@ -6,6 +6,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess.Interface;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
 
 namespace LormeNix.FabricatedItems
 {

@@ -8,6 +8,7 @@ using LormeNix.Foundation.Units;
 using LormeNix.Geometry;
 using LormeNix.Geometry.Utilities;
 using LormeNix.Integration.Production;
+using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.Pieces;
 using Xunit;
@@ -30,7 +31,12 @@ namespace Suite.Tests
         private sealed class Web : IMetalWeb
         {
             public Guid Id { get; } = Guid.NewGuid();
+            public Guid MaterialCategoriesId => Guid.Empty;
             public MaterialClassType MaterialClassType => MaterialClassType.MetalWeb;
+            public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);
+            public string OriginalName => "W1";
+            public string Description => "";
+            public bool IsObsolete => false;
             public PointF[] Polygon { get; set; }
         }
 
@@ -108,6 +114,33 @@ namespace Suite.Tests
             list.Remove(7);
             list.Remove(1);
             Assert.Throws<ArgumentOutOfRangeException>(() => list[0]);
+        }
+
+        private sealed class Plank : Piece
+        {
+            public override string Label => "P1";
+            public override IMaterial Material { get; set; }
+        }
+
+        [Fact]
+        public void PieceWithoutMaterialHasNoKey()
+        {
+            var piece = new Plank();
+            Assert.Null(piece.MaterialKey);
+            // No material, no model: the data model is not asked.
+            Assert.Null(piece.MaterialModel);
+            Assert.Null(piece.MaterialProduct);
+        }
+
+        [Fact]
+        public void PieceKeyIsTheMaterialsAndItsModelComesFromTheDataModel()
+        {
+            var web = new MetalWeb();
+            var piece = new Plank { Material = web };
+            Assert.Equal(web.Key, piece.MaterialKey);
+            // The model is read from the data model's cache, which the program registers over its
+            // database; unregistered, the first call refuses.
+            Assert.Throws<ApplicationException>(() => piece.MaterialModel);
         }
 
         [Fact]
