@@ -10,7 +10,7 @@ namespace LormeNix.Common.BusinessEntities
     /// Encapsulates the details of business object property in terms of their metadata and equivalent database column
     /// </summary>
     [Serializable]
-    public class BusinessPropertyMetadata : BaseMetadata, FilterConfiguration.IPropertyMetadata
+    public partial class BusinessPropertyMetadata : BaseMetadata, FilterConfiguration.IPropertyMetadata
     {
         /// <summary>
         /// Property Metadata key for Scale

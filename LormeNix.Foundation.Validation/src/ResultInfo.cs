@@ -1,11 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace LormeNix.Foundation.Validation
 {
     /// <summary>
     /// The outcome of a save or delete, which the suite's common service (part 109's
-    /// <c>ICommonService</c>) returns. The parts in the build name the type only; its members
-    /// come with the parts that read them.
+    /// <c>ICommonService</c>) returns: the rules the change broke, none where it succeeded.
     /// </summary>
     public class ResultInfo
     {
+        /// <summary>
+        /// The outcome of a change that broke no rule.
+        /// </summary>
+        public static readonly ResultInfo ValidResult = new ResultInfo(Enumerable.Empty<BrokenRule>());
+
+        public ResultInfo(IEnumerable<BrokenRule> errors)
+        {
+            Errors = (errors ?? Enumerable.Empty<BrokenRule>()).ToList().AsReadOnly();
+        }
+
+        public IList<BrokenRule> Errors { get; }
+
+        public bool HasError => Errors.Count > 0;
     }
 }

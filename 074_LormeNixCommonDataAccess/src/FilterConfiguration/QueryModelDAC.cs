@@ -15,7 +15,7 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
     /// <summary>
     /// QueryModelDAC - Data access component for QueryModel entities
     /// </summary>
-    public sealed class QueryModelDAC : RootEntitySPDAC<QueryModel>
+    public sealed partial class QueryModelDAC : RootEntitySPDAC<QueryModel>
     {
         #region Fields
 

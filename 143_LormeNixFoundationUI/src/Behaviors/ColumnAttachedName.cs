@@ -11,7 +11,7 @@ namespace LormeNix.Foundation.UI.Behaviors
       public static readonly DependencyProperty NameProperty = DependencyProperty.RegisterAttached(
          "Name", typeof(String), typeof(ColumnAttachedName));
 
-      public static String GetName(DependencyObject obj)
+      public static String GetName(this DependencyObject obj)
       {
          return (String)obj.GetValue(NameProperty);
       }

@@ -2,6 +2,7 @@ using ActiproSoftware.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using System.Windows;
+using PopupButton = ActiproSoftware.Windows.Controls.PopupButton;
 
 namespace LormeNix.Foundation.UI.Controls
 {

@@ -20,7 +20,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 using DataTemplate = System.Windows.DataTemplate;
 using Thickness = System.Windows.Thickness;
 

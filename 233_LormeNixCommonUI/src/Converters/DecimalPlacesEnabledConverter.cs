@@ -19,7 +19,7 @@ namespace LormeNix.Common.UI.Converters
             {
                 DataType valueCast = (DataType)value;
 
-                return (valueCast == DataType.Decimal ? true : false);
+                return (valueCast == DataType.Numeric ? true : false);
             }
 
             return false;

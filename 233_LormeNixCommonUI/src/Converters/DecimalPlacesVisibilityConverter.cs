@@ -18,7 +18,7 @@ namespace LormeNix.Common.UI.Converters
                 DataType valueCast = (DataType)value;
 
                 //this control appiles to the following DataTypes
-                if(valueCast == DataType.Decimal || valueCast == DataType.Search || valueCast == DataType.Number)
+                if(valueCast == DataType.Numeric || valueCast == DataType.Currency || valueCast == DataType.Percentage)
                 {
                     return Visibility.Visible;
                 }

@@ -23,7 +23,7 @@ namespace LormeNix.Common.UI.Dialogs
       /// Unity injects the view model through this property; the view model then becomes the
       /// DataContext that every binding in the XAML reads.
       /// </summary>
-      [Unity.Attributes.Dependency]
+      [Unity.Dependency]
       public CalculationUsageViewModel ViewModel
       {
          get { return DataContext as CalculationUsageViewModel; }

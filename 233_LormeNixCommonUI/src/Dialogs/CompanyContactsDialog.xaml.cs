@@ -28,7 +28,7 @@ namespace LormeNix.Common.UI.Dialogs
       /// Unity injects the view model here. It is internal because the view model type is public
       /// but only this dialog uses it.
       /// </summary>
-      [Unity.Attributes.Dependency]
+      [Unity.Dependency]
       internal CompanyContactsViewModel ViewModel
       {
          get { return DataContext as CompanyContactsViewModel; }

@@ -17,7 +17,7 @@ namespace LormeNix.Common.UI.Dialogs
         /// Unity injects the view model here and it becomes the DataContext for the bindings. The
         /// getter casts directly, so it throws if any other object is set as DataContext.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public NewStandardNoteViewModel ViewModel
         {
             get => (NewStandardNoteViewModel)DataContext;

@@ -119,7 +119,7 @@ namespace LormeNix.Common.UI.Dialogs
             // record. If Save returns false the dialog stays open so the user can correct the
             // note.
             HasChanges = true;
-            Mode = LormeNix.Foundation.UI.ViewModel.Mode.CreateMode;
+            Mode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
             if (Save()){
                 OnRequestClose(true);
             }

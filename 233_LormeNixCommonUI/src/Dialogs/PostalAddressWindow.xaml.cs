@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Infrastructure.BC;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Common.UI.Dialogs
 {

@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Infrastructure.Resources;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Common.UI.Dialogs
 {

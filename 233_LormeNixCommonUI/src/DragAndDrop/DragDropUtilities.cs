@@ -24,7 +24,7 @@ namespace LormeNix.Common.UI.DragAndDrop
         /// <param name="itemsControl"></param>
         /// <param name="bottomMostVisual"></param>
         /// <returns></returns>
-        public static FrameworkElement GetItemContainer(ItemsControl itemsControl, Visual bottomMostVisual)
+        public static FrameworkElement GetItemContainer(this ItemsControl itemsControl, Visual bottomMostVisual)
         {
             FrameworkElement itemContainer = null;
 
@@ -65,7 +65,7 @@ namespace LormeNix.Common.UI.DragAndDrop
         /// </summary>
         /// <param name="itemContainer"></param>
         /// <returns></returns>
-        public static bool HasVerticalOrientation(FrameworkElement itemContainer)
+        public static bool HasVerticalOrientation(this FrameworkElement itemContainer)
         {
             // Stays vertical when there is no container, or when its parent panel has no
             // Orientation property (for example a Grid).
@@ -96,7 +96,7 @@ namespace LormeNix.Common.UI.DragAndDrop
         /// <param name="clickedPoint"></param>
         /// <param name="hasVerticalOrientation"></param>
         /// <returns></returns>
-        public static bool IsInFirstHalf(FrameworkElement container, Point clickedPoint, bool hasVerticalOrientation)
+        public static bool IsInFirstHalf(this FrameworkElement container, Point clickedPoint, bool hasVerticalOrientation)
         {
             // The point must be relative to the container. For a height of 30, Y = 14 is in the
             // first half and Y = 15 is not, so the exact middle counts as the second half.

@@ -24,7 +24,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
         /// Returns true when any level up to checkUpToSuppressionLevel carries the type's flag; a
         /// null limit checks every level.
         /// </summary>
-        public bool GetIsSuppressed(Guid? facilityId, LormeNix.Common.BusinessEntities.FeatureSuppression.FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel? checkUpToSuppressionLevel)
+        public bool GetIsSuppressed(Guid? facilityId, LormeNix.Common.BusinessEntities.FeatureSuppression.FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel? checkUpToSuppressionLevel = null)
         {
             bool isControlSuppressed = false;
             List<KeyValuePair<FeatureSuppressionLevel, LormeNix.Common.BusinessEntities.SystemConfiguration.FeatureSuppressionSettings>> featSettings = new List<KeyValuePair<FeatureSuppressionLevel, LormeNix.Common.BusinessEntities.SystemConfiguration.FeatureSuppressionSettings>>();
@@ -138,7 +138,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
         static FeatureSuppressionSettingsHelper()
         {
             _suppressionLevelToSettingsOwnerType = new Dictionary<FeatureSuppressionLevel, SettingsOwnerType> 
-                { { FeatureSuppressionLevel.OperatingCompany, SettingsOwnerType.Customer }, { FeatureSuppressionLevel.Facility, SettingsOwnerType.Facility }, { FeatureSuppressionLevel.User, SettingsOwnerType.User } };
+                { { FeatureSuppressionLevel.OperatingCompany, SettingsOwnerType.OperatingCompany }, { FeatureSuppressionLevel.Facility, SettingsOwnerType.Facility }, { FeatureSuppressionLevel.User, SettingsOwnerType.User } };
         }
 
         public void SaveSuppressionValue(FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel suppressionLevel, System.Guid ownerId, bool isSuppressed)
@@ -204,7 +204,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
             // which uses None and so is never suppressed.
             Dictionary<string, FeatureSuppressionTypes> suppressionTypes = new Dictionary<string, FeatureSuppressionTypes>();
 
-            suppressionTypes.Add(ShellNames.DashboardShell, FeatureSuppressionTypes.DashboardWindow);
+            suppressionTypes.Add(ShellNames.DashboardShell, FeatureSuppressionTypes.Dashboard);
             suppressionTypes.Add(ShellNames.ProjectShell, FeatureSuppressionTypes.None);
 
             foreach (KeyValuePair<string, FeatureSuppressionTypes> pair in suppressionTypes)

@@ -787,7 +787,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
                 // TryParse leaves in methodId.
                 Guid.TryParse(Property.DynamicId, out var methodId);
                 var method = ManagerBCMapper.Instance.GetManagerBC<MethodManagerBC, Method>().Get(methodId);
-                if (method is { BusinessPropertyId: not null } && method.MethodFunction != MethodFunction.AddLengthCompensation)
+                if (method is { BusinessPropertyId: not null } && method.MethodFunction != MethodFunction.Count)
                 {
                     var businessPropertyMetadata = MetadataHelper.GetBusinessPropertyMetadata(method.BusinessPropertyId.Value);
                     if (businessPropertyMetadata is { IsLength: true })
@@ -959,7 +959,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         {
             switch (dynamicDataType)
             {
-                case DataType.Integer:
+                case DataType.Numeric:
                     editor.Add(XamlAttributes.HorizontalContentAlignment(HorizontalAlignment.Right));
                     // Scale sets the number of decimals, for example a scale of 2 gives mask "n2",
                     // so 3.14159 is shown as "3.14". Without a scale, only right alignment is

@@ -399,7 +399,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         {
             switch (dynamicDataType)
             {
-                case DataType.Decimal:
+                case DataType.Numeric:
                     if (property.TryGetDynamicMetadata("Scale", out int scale))
                     {
                         XElement decimalValueBinding = _isGroupRowValue ? CreateDefaultGroupRowValueBinding() : CreateDefaultSimpleRowValueBinding();
@@ -473,10 +473,10 @@ namespace LormeNix.Common.UI.FilterConfiguration
                     : string.Format("{{x:Static {0}:{1}.BooleanToStringConverter}}", _common, TemplateHelper);
                     valueBinding.SetAttributeValue(XName.Get("Converter"), valueConverter);
                     break;
-                case DataType.DateTime:
+                case DataType.Date:
                     valueBinding.Add(new XAttribute(XName.Get("StringFormat"), "d"));
                     break;
-                case DataType.Decimal:
+                case DataType.Numeric:
                     // The number of decimal places comes from the calculated value, so 2 gives n2.
                     valueBinding.Add(new XAttribute(XName.Get("StringFormat"), $"n{calculatedValue.DecimalPlaces}"));
                     break;

@@ -252,7 +252,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
             switch (CalculatedValue.DataType)
             {
-                case DataType.Int:
+                case DataType.Numeric:
                     // The mask precision follows DecimalPlaces, so a value with 2 decimal places
                     // gets mask "n2" and one with 0 gets "n0".
                     editor.Add(
@@ -263,13 +263,13 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
                 // Percent and money always use two decimals ("p2", "c2"), whatever DecimalPlaces
                 // holds.
-                case DataType.Percent:
+                case DataType.Percentage:
                     editor.Add(
                         XamlAttributes.Mask("p2"),
                         XamlAttributes.MaskType(MaskType.Numeric), XamlAttributes.HorizontalContentAlignment(HorizontalAlignment.Right));
                     break;
 
-                case DataType.Money:
+                case DataType.Currency:
                     editor.Add(
                         XamlAttributes.Mask("c2"),
                         XamlAttributes.MaskType(MaskType.Numeric),
@@ -280,12 +280,12 @@ namespace LormeNix.Common.UI.FilterConfiguration
                     CreateLengthTemplate(editor);
                     break;
 
-                // String, stream and date fall through with the plain 256-character text editor
+                // Text, selection list and date fall through with the plain 256-character text editor
                 // and no mask.
-                case DataType.String:
+                case DataType.Text:
                     break;
 
-                case DataType.Stream:
+                case DataType.SelectionList:
                     break;
                     
                 case DataType.Date:

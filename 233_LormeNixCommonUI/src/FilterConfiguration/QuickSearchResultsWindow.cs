@@ -15,7 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 
-using Unity.Attributes;
+using Unity;
 
 
 namespace LormeNix.Common.UI.FilterConfiguration

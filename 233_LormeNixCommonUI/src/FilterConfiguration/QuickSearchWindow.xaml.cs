@@ -17,7 +17,7 @@ using LormeNix.Common.UI.Interfaces;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.Utilities.Collections;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Common.UI.FilterConfiguration
 {

@@ -98,7 +98,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
     {
       // Without the modify privilege the user can neither set the Private option nor save or
       // delete public searches.
-      _canModify = LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(LormeNix.Common.BusinessEntities.SecurityLogic.CommonPermission.QuickSearch).HasFlag(Privilege.CanModify);
+      _canModify = LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(LormeNix.Common.BusinessEntities.SecurityLogic.CommonPermission.CustomQueryPublicSearch).HasFlag(Privilege.Update);
       _isPrivateEnabled = _canModify;
       _commonDialogService = commonDialogService;
       _syncManager = syncManager;
@@ -636,7 +636,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
           if (_quickSearchViewModelInitializeArguments.SelectedQueryId.HasValue)
           {
-            primaryQuery = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().Get(_quickSearchViewModelInitializeArguments.SelectedQueryId.Value, safe: false);
+            primaryQuery = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().Get(_quickSearchViewModelInitializeArguments.SelectedQueryId.Value, null, safe: false);
           }
 
           if (primaryQuery != null)
@@ -753,7 +753,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
     {
       // A successfully added search gets its edit lock here. Existing searches are locked when
       // they are selected.
-      if (!resultInfo.HasError && Mode == Mode.Add)
+      if (!resultInfo.HasError && Mode == Mode.AddNew)
       {
         Lock(this.SelectedSavedQuickSearch);
       }
@@ -780,7 +780,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
     private void Lock(Query model)
     {
-      EntityLock = LockHelper.LockEntity(model.Id, ShellId.ToString(), lockMode: LockMode.Edit);
+      EntityLock = LockHelper.LockEntity(model.Id, ShellId.ToString());
       Refresh();
     }
 
@@ -795,7 +795,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         QueryManagerBC searchManagerBC = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>();
         searchManagerBC.RefreshQuery(this._selectedSavedQuickSearch, _syncManager);
 
-        if (searchManagerBC.Get(_selectedSavedQuickSearch.Id, safe: false) == null)
+        if (searchManagerBC.Get(_selectedSavedQuickSearch.Id, null, safe: false) == null)
         {
           // if it doesn't exist after refresh, deleted project search from another client
           RefreshAfterDelete();
@@ -924,7 +924,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
       // but to not to save the changes to SavedProjectSearchIdsAndNames in MessageWindowViewModel
       if (_clonedSelectedSavedQuickSearch != null)
       {
-        Query clonedForLatest = searchManagerBC.Get(_clonedSelectedSavedQuickSearch.Id, safe: false);
+        Query clonedForLatest = searchManagerBC.Get(_clonedSelectedSavedQuickSearch.Id, null, safe: false);
         var refreshedEntry = this._savedQuickSearchIdsAndNames.FirstOrDefault(qo => qo.Id == this._clonedSelectedSavedQuickSearch.Id);
 
         if (refreshedEntry != null)
@@ -953,7 +953,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
       if (_selectedSavedQuickSearchIdAndName != null)
       {
-        var quickSearch = searchManagerBC.Get(_selectedSavedQuickSearchIdAndName.Id, safe: false);
+        var quickSearch = searchManagerBC.Get(_selectedSavedQuickSearchIdAndName.Id, null, safe: false);
 
         // An id that is not in the store means an entry created by New, so the view model switches
         // to Add mode and builds a fresh query with default properties.
@@ -996,7 +996,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         }
         else
         {
-          Mode = Mode.Add;
+          Mode = Mode.AddNew;
           _selectedSavedQuickSearch = this.CreateNewQuickSearchWithDefaults();
           ClonedSelectedSavedQuickSearch = this._selectedSavedQuickSearch;
           QueryPacket = new QueryPacket();
@@ -1034,7 +1034,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
       quickSearch.Id = this._selectedSavedQuickSearchIdAndName.Id;
       quickSearch.BusinessObjectMetadata = this._selectedPrimaryDataSource;
       quickSearch.BusinessObjectMetadataId = this._selectedPrimaryDataSource.Id;
-      quickSearch.FilterType = FilterType.Primary;
+      quickSearch.FilterType = FilterType.Query;
       quickSearch.UserId = LogonAPI.Instance.CurrentlyLoggedInUserId;
 
       // Searches created by users with the modify privilege start as public.

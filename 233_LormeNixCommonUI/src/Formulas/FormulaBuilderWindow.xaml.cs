@@ -6,7 +6,7 @@ namespace LormeNix.Common.UI.Formulas
 	using System.Windows.Controls;
 	using LormeNix.Common.UI.Utility;
 	using LormeNix.Foundation.UI.ViewModel;
-	using Unity.Attributes;
+	using Unity;
 
 	/// <summary>
 	/// Interaction logic for FormulaBuilderWindow.xaml

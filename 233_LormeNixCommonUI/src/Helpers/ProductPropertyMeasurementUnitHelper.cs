@@ -12,15 +12,15 @@ namespace LormeNix.Common.UI.Helpers
         public static AreaMeasurementUnit GetAreaUnit()
         {
             return UnitsAPI.Instance.CurrentUnitScheme.Metric
-                       ? AreaMeasurementUnit.SquareMeter
-                       : AreaMeasurementUnit.ThousandthOfASquareInch;
+                       ? AreaMeasurementUnit.MeterSquare
+                       : AreaMeasurementUnit.SquareInch;
         }
 
         public static VolumeMeasurementUnit GetVolumeUnit()
         {
             return UnitsAPI.Instance.CurrentUnitScheme.Metric
-                       ? VolumeMeasurementUnit.CubicMeter
-                       : VolumeMeasurementUnit.CubicFoot;
+                       ? VolumeMeasurementUnit.MeterCube
+                       : VolumeMeasurementUnit.CubicFeet;
         }
 
         public static LengthMeasurementUnit GetLengthUnit()

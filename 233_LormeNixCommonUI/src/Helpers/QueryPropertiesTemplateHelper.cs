@@ -346,23 +346,23 @@ namespace LormeNix.Common.UI.Helpers
                         column.UnboundExpression = expression;
                     }
 
-                    // All numeric kinds map to decimal, so long and double values are shown as
-                    // decimals.
+                    // All numeric kinds map to decimal, so currency, percentage and length values
+                    // are shown as decimals.
                     switch (calculatedProperty.DataType)
                     {
-                        case DataType.Long:
-                        case DataType.Double:
-                        case DataType.Integer:
-                        case DataType.Decimal:
+                        case DataType.Numeric:
+                        case DataType.Currency:
+                        case DataType.Percentage:
+                        case DataType.Length:
                             column.UnboundType = UnboundColumnType.Decimal;
                             break;
                         case DataType.Boolean:
                             column.UnboundType = UnboundColumnType.Boolean;
                             break;
-                        case DataType.DateTime:
+                        case DataType.Date:
                             column.UnboundType = UnboundColumnType.DateTime;
                             break;
-                        case DataType.String:
+                        case DataType.Text:
                             column.UnboundType = UnboundColumnType.String;
                             break;
                         default:

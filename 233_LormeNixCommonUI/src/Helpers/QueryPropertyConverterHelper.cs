@@ -224,7 +224,7 @@ namespace LormeNix.Common.UI.Helpers
                             object dataTypeObject;
                             if (property.DynamicMetadata.TryGetValue("DataType", out dataTypeObject))
                             {
-                                if (dataTypeObject is DataType && ((DataType)dataTypeObject == DataType.HierarchyReference || (DataType)dataTypeObject == DataType.BusinessObjectReference))
+                                if (dataTypeObject is DataType && ((DataType)dataTypeObject == DataType.SelectionList || (DataType)dataTypeObject == DataType.Employee))
                                 {
                                     lookup = true;
                                 }

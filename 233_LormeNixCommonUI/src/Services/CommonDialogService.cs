@@ -31,6 +31,7 @@ using LormeNix.Common.BusinessManagers.UserDefinedFields;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.ContextSelection;
 using LormeNix.Common.UI.Dialogs;
+using LormeNix.Common.UI.UserControls.Formulas;
 using LormeNix.Common.UI.Formulas;
 using LormeNix.Common.UI.UserControls.FilterConfiguration;
 using LormeNix.Foundation.UI;
@@ -38,6 +39,7 @@ using LormeNix.Foundation.UI.Controls;
 using LormeNix.Foundation.UI.Dialogs;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.Utilities.Collections;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using Unity;
 using Unity.Injection;
@@ -511,7 +513,7 @@ namespace LormeNix.Common.UI.Services
             List<UserDetail> users = null;
             // All user details are loaded up front and handed to the window, so the search runs
             // over an in-memory list.
-            users = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetails);
+            users = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForAllUsersInAllFacilities);
             var searchUsersWorkAssignmentWindow = _container.Resolve<SearchUsersWorkAssignmentWindow>(new ParameterOverride("users", users));
             searchUsersWorkAssignmentWindow.Owner = FindActiveWindow();
             searchUsersWorkAssignmentWindow.ShowDialog();
@@ -600,7 +602,7 @@ namespace LormeNix.Common.UI.Services
         {
             // Only the work assignment id is set, and the object type is NotSpecified, so the view
             // model loads an existing assignment.
-            ShowWorkAssignmentDialog(new WorkAssignmentViewModelInitializeArguments(workAssignmentId, null, null, null, WorkAssignmentAssociatedObjectType.NotSpecified, false, facilityId, shellId));
+            ShowWorkAssignmentDialog(new WorkAssignmentViewModelInitializeArguments(workAssignmentId, null, null, null, WorkAssignmentAssociatedObjectType.None, false, facilityId, shellId));
         }
 
         /// <summary>
@@ -611,7 +613,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="shellId">The id of the shell where the window is created.</param>
         public void ShowWorkAssignmentsWindowByUserId(Guid userId, Guid facilityId, Guid shellId)
         {
-            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, userId, null, null, WorkAssignmentAssociatedObjectType.NotSpecified, false, facilityId, shellId));
+            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, userId, null, null, WorkAssignmentAssociatedObjectType.None, false, facilityId, shellId));
         }
 
         /// <summary>
@@ -789,7 +791,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="text">the text to display</param>
         public void ShowWarningMessage(string text)
         {
-            MessageBoxEx.ShowWarningMessage(text, MessageBoxEx.MessageBoxExButton.Ok, FindActiveWindow());
+            MessageBoxEx.ShowWarningMessage(text, MessageBoxEx.MessageBoxExButton.OK, FindActiveWindow());
         }
 
         public bool ShowWarningMessageWithYesNo(string text, string question)
@@ -816,7 +818,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="text">the text to display</param>
         public void ShowErrorMessage(string text)
         {
-            MessageBoxEx.ShowErrorMessage(text, MessageBoxEx.MessageBoxExButton.Ok, FindActiveWindow());
+            MessageBoxEx.ShowErrorMessage(text, MessageBoxEx.MessageBoxExButton.OK, FindActiveWindow());
         }
 
         /// <summary>
@@ -826,7 +828,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="errors">List of error messages.</param>
         public void ShowErrorMessages(string mainMessage, IEnumerable<string> errors)
         {
-            MessageBoxEx.ShowErrorMessages(mainMessage, errors, MessageBoxEx.MessageBoxExButton.Ok, FindActiveWindow());
+            MessageBoxEx.ShowErrorMessages(mainMessage, errors, MessageBoxEx.MessageBoxExButton.OK, FindActiveWindow());
         }
 
         /// <summary>

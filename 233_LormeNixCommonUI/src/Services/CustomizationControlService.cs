@@ -420,14 +420,14 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.IsEnabled:
+                        case CustomizationAttributeValue.AttributeType.Enabled:
                             control.SetCurrentValue(FrameworkElement.IsEnabledProperty, bool.Parse(attributeValue.Value.Trim()));
                             break;
                         case CustomizationAttributeValue.AttributeType.WindowState:
                             var windowStateValue = (WindowState)Enum.Parse(typeof(WindowState), attributeValue.Value.Trim());
                             controlAsWindow.SetCurrentValue(Window.WindowStateProperty, windowStateValue);
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridColumnSorting:
+                        case CustomizationAttributeValue.AttributeType.SortDescription:
                             // Sorting is applied only where the control opts in, matching the same
                             // flag checked when saving.
                             if (control.GetPersistGridColumnSorting())
@@ -445,7 +445,7 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridColumnWidth:
+                        case CustomizationAttributeValue.AttributeType.Columns:
                             var widthValues = attributeValue.Value.Split('|');
                             var currentDataGrid = control as System.Windows.Controls.DataGrid;
                             if (currentDataGrid != null)
@@ -489,7 +489,7 @@ namespace LormeNix.Common.UI.Services
                             var removeElementToTest = attributeValue.Value.Split('|');
                             ProcessTreeViewCollapsedIndex(control as System.Windows.Controls.TreeView, removeElementToTest);
                             break;
-                        case CustomizationAttributeValue.AttributeType.RibbonIsMinimized:
+                        case CustomizationAttributeValue.AttributeType.IsMinimized:
                             var ribbonControl = control as Ribbon;
 
                             if (ribbonControl != null)
@@ -507,7 +507,7 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridColumnGroupingIndex:
+                        case CustomizationAttributeValue.AttributeType.GroupingIndex:
                             var groupingIndexStrings = attributeValue.Value.Split('|');
                             // grid is the same instance here. GroupIndex is set directly, inside
                             // the batch update.
@@ -516,7 +516,7 @@ namespace LormeNix.Common.UI.Services
                                 ProcessGridControlGroupingIndex(grid, groupingIndexStrings);
                             }
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridColumnGroupExpansion:
+                        case CustomizationAttributeValue.AttributeType.GroupExpansion:
                             if (grid != null)
                             {
                                 // Group row handles exist only once data is processed. The batch
@@ -532,7 +532,7 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridColumnSummaryTotal:
+                        case CustomizationAttributeValue.AttributeType.TotalSummary:
                             // Summary visibility is applied only when the view shows a total
                             // summary row at all.
                             if (grid != null && grid.View.ShowTotalSummary && !string.IsNullOrWhiteSpace(attributeValue.Value))
@@ -540,7 +540,7 @@ namespace LormeNix.Common.UI.Services
                                 ProcessGridControlSummaries(grid, attributeValue.Value);
                             }
                             break;
-                        case CustomizationAttributeValue.AttributeType.GridControlLayout:
+                        case CustomizationAttributeValue.AttributeType.DXSerializer:
                             if (grid != null || pivotGridControl != null)
                             {
                                 ApplyGridControlAttributes(control, attributeValue.Value, avFormatConditions);
@@ -556,7 +556,7 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.MenuSelectedIndex:
+                        case CustomizationAttributeValue.AttributeType.SelectedMenuItemIndex:
                             var menu = control as Menu;
 
                             if (menu != null)
@@ -565,7 +565,7 @@ namespace LormeNix.Common.UI.Services
                             }
 
                             break;
-                        case CustomizationAttributeValue.AttributeType.RibbonCheckBoxIsChecked:
+                        case CustomizationAttributeValue.AttributeType.IsChecked:
                             var checkBox = control as CheckBox;
 
                             if (checkBox != null)
@@ -615,7 +615,7 @@ namespace LormeNix.Common.UI.Services
                 pivotGridControl.SaveLayoutToStream(stream);
                 layoutXml = Encoding.UTF8.GetString(stream.ToArray());
                 if (customizationControl != null)
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridControlLayout, layoutXml));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.DXSerializer, layoutXml));
             }
 
             return layoutXml;
@@ -1324,7 +1324,7 @@ namespace LormeNix.Common.UI.Services
             {
                 // Removes the trailing '|'. The same pattern ends every list built below.
                 columnAttributes.Remove(columnAttributes.Length - 1, 1);
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnWidth, columnAttributes.ToString()));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Columns, columnAttributes.ToString()));
             }
         }
 
@@ -1337,7 +1337,7 @@ namespace LormeNix.Common.UI.Services
             customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Height, window.RestoreBounds.Height.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Width, window.RestoreBounds.Width.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Visibility, window.Visibility.ToString()));
-            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.IsEnabled, window.IsEnabled.ToString()));
+            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Enabled, window.IsEnabled.ToString()));
             // A minimized state is stored as Normal so the window never reopens minimized.
             customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.WindowState, window.WindowState == WindowState.Minimized ? WindowState.Normal.ToString() : window.WindowState.ToString()));
         }
@@ -1382,18 +1382,18 @@ namespace LormeNix.Common.UI.Services
             if (sortAttributes.Length > 0)
             {
                 sortAttributes.Remove(sortAttributes.Length - 1, 1);
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnSorting, sortAttributes.ToString()));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.SortDescription, sortAttributes.ToString()));
             }
             else
             {
                 // An empty sort entry is still stored. Loading it applies no sort.
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnSorting, string.Empty));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.SortDescription, string.Empty));
             }
 
             if (columnAttributes.Length > 0)
             {
                 columnAttributes.Remove(columnAttributes.Length - 1, 1);
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnWidth, columnAttributes.ToString()));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Columns, columnAttributes.ToString()));
             }
         }
 
@@ -1421,7 +1421,7 @@ namespace LormeNix.Common.UI.Services
                     // The decoded layout text is stored without its first character, and the same
                     // trimming is used in CreateDefaultDXSerializerAttribute.
                     customizationXml = Encoding.UTF8.GetString(stream.ToArray()).Remove(0, 1);
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridControlLayout, customizationXml));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.DXSerializer, customizationXml));
                 }
 
                 // The filter is removed so later saves through other paths are not affected.
@@ -1511,23 +1511,23 @@ namespace LormeNix.Common.UI.Services
                 if (sortAttributes.Length > 0)
                 {
                     sortAttributes.Remove(sortAttributes.Length - 1, 1);
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnSorting, sortAttributes.ToString()));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.SortDescription, sortAttributes.ToString()));
                 }
                 else
                 {
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnSorting, string.Empty));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.SortDescription, string.Empty));
                 }
 
                 if (columnAttributes.Length > 0)
                 {
                     columnAttributes.Remove(columnAttributes.Length - 1, 1);
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnWidth, columnAttributes.ToString()));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Columns, columnAttributes.ToString()));
                 }
 
                 // The grouping entry is always stored, even when empty, so a grid that was
                 // ungrouped since the last save stays ungrouped on load.
                 var groupingIndexes = gridGroupingIndexAttributes.Length > 0 ? gridGroupingIndexAttributes.Remove(gridGroupingIndexAttributes.Length - 1, 1).ToString() : string.Empty;
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnGroupingIndex, groupingIndexes));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GroupingIndex, groupingIndexes));
             }
 
             // Save Group Expansion
@@ -1561,12 +1561,12 @@ namespace LormeNix.Common.UI.Services
 
             var groupExpansions = groupExpansionAttributes.Length > 0 ? groupExpansionAttributes.Remove(groupExpansionAttributes.Length - 1, 1).ToString() : string.Empty;
             // Stored even when empty, so loading collapses every group when none was expanded.
-            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnGroupExpansion, groupExpansions));
+            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GroupExpansion, groupExpansions));
 
             if (gridSummaryTotalAttributes.Length > 0)
             {
                 gridSummaryTotalAttributes.Remove(gridSummaryTotalAttributes.Length - 1, 1);
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnSummaryTotal, gridSummaryTotalAttributes.ToString()));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.TotalSummary, gridSummaryTotalAttributes.ToString()));
             }
                
             return layoutXml;
@@ -1662,14 +1662,14 @@ namespace LormeNix.Common.UI.Services
                 if (columns.Length > 0)
                 {
                     columns.Remove(columns.Length - 1, 1);
-                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridColumnWidth, columns.ToString()));
+                    customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.Columns, columns.ToString()));
                 }
             }
         }
 
         private static void CreateRibbonControlAttributes(Ribbon ribbon, CustomizationControl customizationControl)
         {
-            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.RibbonIsMinimized, ribbon.IsMinimized.ToString()));
+            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.IsMinimized, ribbon.IsMinimized.ToString()));
         }
 
         private static void CreateExpanderControlAttributes(Expander expander, CustomizationControl customizationControl)
@@ -1823,7 +1823,7 @@ namespace LormeNix.Common.UI.Services
                         var defaultUserId = GetDefaultUserId();
 
                         var formatConditionsControl = new CustomizationControl(Guid.NewGuid(), _compositeContainerName, fullParentName, parentName, defaultUserId, secondaryDependentEntityId);
-                        formatConditionsControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.DefaultGridControlLayout, layoutXml));
+                        formatConditionsControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.DXFormatConditions, layoutXml));
 
                         if (formatConditionsControl.AttributeValueCollection.Any())
                         {
@@ -1887,7 +1887,7 @@ namespace LormeNix.Common.UI.Services
                         if (_compositeContainerName == _gridGadgetName && defaultUserId != currentUserId)
                         {
                             var formatConditionsCustomizationControl = ManagerBCMapper.Instance.GetManagerBC<CustomizationControlManagerBC, CustomizationControl>().GetControlsByContainerAndUserWithDependentEntities(_compositeContainerName, defaultUserId)
-                                .SingleOrDefault(cc => cc.DependentEntityID == secondaryDependentEntityId && cc.AttributeValueCollection.Any(av => av.Attribute == CustomizationAttributeValue.AttributeType.DefaultGridControlLayout));
+                                .SingleOrDefault(cc => cc.DependentEntityID == secondaryDependentEntityId && cc.AttributeValueCollection.Any(av => av.Attribute == CustomizationAttributeValue.AttributeType.DXFormatConditions));
                             if (formatConditionsCustomizationControl != null)
                             {
                                 IDictionary<string, CustomizationControl> setCustomizationControls;
@@ -2122,7 +2122,7 @@ namespace LormeNix.Common.UI.Services
                 CustomizationAttributeValue formatConditionsValue = null;
                 if (fcCustomizations != null && fcCustomizations.TryGetValue(currentContainerName, out var formatConditionsCustomizationControl))
                 {
-                    formatConditionsValue = formatConditionsCustomizationControl.AttributeValueCollection.SingleOrDefault(av => av.Attribute == CustomizationAttributeValue.AttributeType.DefaultGridControlLayout);
+                    formatConditionsValue = formatConditionsCustomizationControl.AttributeValueCollection.SingleOrDefault(av => av.Attribute == CustomizationAttributeValue.AttributeType.DXFormatConditions);
                 }
 
                 ApplyCustomizationsToControl(currentCustomizationControl.AttributeValueCollection, control as Control, formatConditionsValue?.Value);
@@ -2236,7 +2236,7 @@ namespace LormeNix.Common.UI.Services
             {
                 gridControl.SaveLayoutToStream(stream);
                 controlSettings = Encoding.UTF8.GetString(stream.ToArray()).Remove(0, 1);
-                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.GridControlLayout, controlSettings));
+                customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.DXSerializer, controlSettings));
             }
 
             gridControl.RemoveHandler(DXSerializer.AllowPropertyEvent, eventHandler);
@@ -2268,13 +2268,13 @@ namespace LormeNix.Common.UI.Services
                 }
             }
 
-            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.MenuSelectedIndex, selectedIndex.ToString()));
+            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.SelectedMenuItemIndex, selectedIndex.ToString()));
         }
 
         private static void CreateCheckBoxControlAttributes(CheckBox checkBox, CustomizationControl customizationControl)
         {
             // A null IsChecked is stored as an empty string.
-            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.RibbonCheckBoxIsChecked, checkBox.IsChecked.ToString()));
+            customizationControl.AttributeValueCollection.Add(new CustomizationAttributeValue(Guid.NewGuid(), CustomizationAttributeValue.AttributeType.IsChecked, checkBox.IsChecked.ToString()));
         }
         #endregion helper methods for loading/saving customization control settings
         #endregion private

@@ -143,7 +143,7 @@ namespace LormeNix.Common.UI.Services
 
             // The dialog result is nullable, so a closed dialog without a result counts as a
             // cancel, the same as false.
-            if (!DisplayQueryBuilder(model, Mode.Add) ?? true)
+            if (!DisplayQueryBuilder(model, Mode.AddNew) ?? true)
             {
                 return null;
             }
@@ -175,14 +175,14 @@ namespace LormeNix.Common.UI.Services
 
         public bool HasSystemPermission()
         {
-            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.FilterConfigurationSystem);
-            return permission.HasFlag(Privilege.Write);
+            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryPublic);
+            return permission.HasFlag(Privilege.Update);
         }
 
         public bool HasUserPermission()
         {
-            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.FilterConfigurationUser);
-            return permission.HasFlag(Privilege.Write);
+            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryPrivate);
+            return permission.HasFlag(Privilege.Update);
         }
 
         public bool HasPermission(QueryModel model)
@@ -194,8 +194,8 @@ namespace LormeNix.Common.UI.Services
 
         public bool HasRefreshRatePermission()
         {
-            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.FilterConfigurationRefreshRate);
-            return permission.HasFlag(Privilege.Write);
+            var permission = SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryRefreshRate);
+            return permission.HasFlag(Privilege.Update);
         }
 
         private bool? DisplayQueryBuilder(QueryModel model, Mode mode)

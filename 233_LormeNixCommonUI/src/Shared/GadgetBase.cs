@@ -46,7 +46,7 @@ namespace LormeNix.Common.UI.Shared
             _refreshCommand = new DelegateCommand(Refresh, CanRefresh);
             _maxNumberOfResultsToReturn =
                     ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>()
-                        .Get(ApplicationSelectionListCategoryType.MaxNumberOfResultsToReturn);
+                        .Get(ApplicationSelectionListCategoryType.MaximumNumberOfResultsToReturn);
         }
 
         #endregion Constructors
@@ -78,7 +78,7 @@ namespace LormeNix.Common.UI.Shared
                     _dataSource = value;
 
                     // TFS 51215 (#10) - replace DBNull values of first row with 0's to make sure it doesn't start with Null category name
-                    if (GadgetType == GadgetType.AdvancedBarChart && _dataSource != null && _dataSource.Rows.Count > 0)
+                    if (GadgetType == GadgetType.BarChart && _dataSource != null && _dataSource.Rows.Count > 0)
                     {
                         var row = _dataSource.Rows[0];
                         for (var j = 0; j < row.ItemArray.Length; j++)
@@ -109,7 +109,7 @@ namespace LormeNix.Common.UI.Shared
         {
             // A per-gadget rate overrides the query's rate; without settings the gadget never
             // refreshes on a timer.
-            get => _settings == null ? RefreshRate.Never : _settings.RefreshRate ?? _settings.QueryModel.RefreshRate;
+            get => _settings == null ? RefreshRate.NoRefresh : _settings.RefreshRate ?? _settings.QueryModel.RefreshRate;
 
             set
             {
@@ -374,16 +374,14 @@ namespace LormeNix.Common.UI.Shared
             {
                 if (_settings.QueryModel.Content != null)
                 {
-                    // Chart and Map request the container query format; only Chart applies the
-                    // result limit.
-                    bool isContainerFormat = GadgetType == GadgetType.Chart ||
+                    // Column charts and maps request the container query format; only column
+                    // charts apply the result limit.
+                    bool isContainerFormat = GadgetType == GadgetType.ColumnChart ||
                                              GadgetType == GadgetType.Map;
 
-                    var maxNumberOfResultsToReturn = GadgetType == GadgetType.Chart ? MaxNumberOfResults : null;
-                    bool isAdvancedGadget = this.GadgetType == GadgetType.AdvancedPieChart ||
-                                            this.GadgetType == GadgetType.BarChart ||
-                                            this.GadgetType == GadgetType.PieChart ||
-                                            this.GadgetType == GadgetType.AdvancedBarChart;
+                    var maxNumberOfResultsToReturn = GadgetType == GadgetType.ColumnChart ? MaxNumberOfResults : null;
+                    bool isAdvancedGadget = this.GadgetType == GadgetType.BarChart ||
+                                            this.GadgetType == GadgetType.PieChart;
 
                     // AlternateContent, when not blank, is parsed in place of Content.
                     var queryString = MetadataParser.ParseXML(

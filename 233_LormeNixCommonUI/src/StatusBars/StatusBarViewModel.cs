@@ -145,7 +145,7 @@ namespace LormeNix.Common.UI.StatusBars
                 return false;
             }
             //app version can still appear but not project versions.
-            if (launcher.ModuleIdentifier == ShellNames.ProjectShell && _settings.ProjectShellVersion != ProjectShellVersion.Normal)
+            if (launcher.ModuleIdentifier == ShellNames.ProjectShell && _settings.ProjectShellVersion != ProjectShellVersion.Full)
             {
                 return false;
             }

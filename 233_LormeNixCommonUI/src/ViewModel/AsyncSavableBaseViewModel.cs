@@ -79,11 +79,10 @@ namespace LormeNix.Common.UI.ViewModel
             bool cancelClose = false;
             if (HasChanges)
             {
-                var result = MessageBoxEx.ShowQuestionMessage(Resource.System_Question_Cancel_Msg, MessageBoxEx.MessageBoxExButton.AllButHelp);
+                var result = MessageBoxEx.ShowQuestionMessage(Resource.System_Question_Cancel_Msg, MessageBoxEx.MessageBoxExButton.YesNoCancel);
                 switch (result)
                 {
-                    case MessageBoxEx.ResultValue.Yes:
-                    // Yes and Cancel both keep the changes and stop the caller.
+                    // Cancel keeps the changes and stops the caller; Yes shares OK's value and saves.
                     case MessageBoxEx.ResultValue.Cancel:
                         cancelClose = true;
                         break;
@@ -95,7 +94,7 @@ namespace LormeNix.Common.UI.ViewModel
                         DiscardChanges();
                         HasChanges = false;
                         // After discarding, a view in CreateNew mode goes back to ReadWrite.
-                        Mode = Mode.ReadWrite;
+                        Mode = Mode.Edit;
                         break;
                     case MessageBoxEx.ResultValue.OK: // save changes
                         cancelClose = !(await SaveAsync()).Item1;
@@ -182,7 +181,7 @@ namespace LormeNix.Common.UI.ViewModel
                 // work.
                 await Task.Run(() =>
                 {
-                    if (Mode == Mode.CreateNew)
+                    if (Mode == Mode.AddNew)
                     {
                         resultInfo = service.Insert(entity, historyRecords);
                     }

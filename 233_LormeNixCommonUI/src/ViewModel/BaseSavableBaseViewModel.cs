@@ -95,11 +95,11 @@ namespace LormeNix.Common.UI.ViewModel
             else if(model is BaseEntity bizEntity)
             {
                 // In any mode other than ReadWrite or CreateNew, the result stays true.
-                if(Mode == Mode.ReadWrite)
+                if(Mode == Mode.Edit)
                 {
                     hasSavePrivilege = SecurityLogicAPI.CanUpdate(bizEntity);
                 }
-                else if (Mode == Mode.CreateNew)
+                else if (Mode == Mode.AddNew)
                 {
                     hasSavePrivilege = SecurityLogicAPI.CanCreate(bizEntity);
                 }
@@ -107,15 +107,15 @@ namespace LormeNix.Common.UI.ViewModel
             else if (model is System.Enum enumModel)
             {
                 Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(enumModel);
-                if (Mode == Mode.ReadWrite)
+                if (Mode == Mode.Edit)
                 {
                     // The privilege is a flag set, so single bits are tested.
                     hasSavePrivilege = (privilege & Privilege.Update) != 0;
                 }
-                else if (Mode == Mode.CreateNew)
+                else if (Mode == Mode.AddNew)
                 {
                     // Creating is allowed either with the Create bit or with the Enabled bit.
-                    hasSavePrivilege = (privilege & Privilege.Create) != 0 || (privilege & Privilege.Enabled) != 0;
+                    hasSavePrivilege = (privilege & Privilege.Create) != 0 || (privilege & Privilege.Active) != 0;
                 }
             }
             return hasSavePrivilege;
@@ -131,11 +131,11 @@ namespace LormeNix.Common.UI.ViewModel
                 // History is cleared first so that the next save does not send the same records
                 // again.
                 ClearHistoryRecords();
-                if (Mode == Mode.CreateNew)
+                if (Mode == Mode.AddNew)
                 {
                     // After the first insert, later saves must update the record instead of
                     // inserting it again.
-                    Mode = Mode.ReadWrite;
+                    Mode = Mode.Edit;
                 }
                 HasChanges = false;
             }

@@ -120,7 +120,7 @@ namespace LormeNix.Common.UI.ViewModel
                 {
                     // For an enum model, only the Delete bit of the current user's privilege flags
                     // decides.
-                    flag = (SecurityLogicAPI.GetCurrentUserPrivilege((Enum)securityModel, null) & UserPrivilege.Delete) != 0;
+                    flag = (SecurityLogicAPI.GetCurrentUserPrivilege((Enum)securityModel, null) & Privilege.Delete) != 0;
                 }
             }
             return flag;

@@ -89,7 +89,7 @@ namespace LormeNix.Common.UI.ViewModel
                 switch (MessageBoxEx.ShowQuestionMessage(Resource.System_Question_Cancel_Msg, MessageBoxEx.MessageBoxExButton.YesNoCancel))
                 {
                     case MessageBoxEx.ResultValue.Cancel:
-                    case MessageBoxEx.ResultValue.None:
+                    case MessageBoxEx.ResultValue.XButton:
                         cancelled = true;
                         break;
                     case MessageBoxEx.ResultValue.No:
@@ -178,7 +178,7 @@ namespace LormeNix.Common.UI.ViewModel
             // inserts, and every other mode updates.
             if (entity != null)
             {
-                if (Mode == Mode.Add)
+                if (Mode == Mode.AddNew)
                 {
                     resultInfo = service.Insert(entity, historyRecords);
                 }

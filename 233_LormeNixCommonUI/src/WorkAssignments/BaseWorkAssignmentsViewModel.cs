@@ -74,7 +74,7 @@ namespace LormeNix.Common.UI.WorkAssignments
 
             // Inserts default "Blank Space" element into collection of users if parameter is set
             _availableUsers = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<UserDetail>, UserDetailBC>(
-                UserDetailBC.CustomFunction.GetCollectionOfUsersOrderedByLastName, initializeArguments.FacilityId).ToList();
+                UserDetailBC.CustomFunction.GetUserDetailListForUsersInFacility, initializeArguments.FacilityId).ToList();
 
             // The blank user has Guid.Empty as its id. Save and notify code treats Guid.Empty the
             // same as no assignee.
@@ -92,16 +92,16 @@ namespace LormeNix.Common.UI.WorkAssignments
 
             // Get the ASLIs for the available types (filters out the discussion types since they are reserved for use with discussions)
             _availableTypes = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignmentType, true).Where(
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentType, true).Where(
                 asli => asli.Id != WorkAssignment.TypeDiscussion));
 
             // Get the ASLIs for the available priorities
             _availablePriorities = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignmentPriority, true));
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentPriority, true));
 
             // Get the ASLIs for the available statuses
             _availableStatuses = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignmentStatus, true));
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentStatus, true));
 
             _openLinkCommand = new DelegateCommand(OpenLink);
             _closingCommand = new DelegateCommand<CancelEventArgs>(Closing);
@@ -155,7 +155,7 @@ namespace LormeNix.Common.UI.WorkAssignments
                             WorkAssignment.AssignedToId != Guid.Empty)
                         {
                             var user = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<UserDetail, UserDetailBC>(
-                                UserDetailBC.CustomFunction.GetUserbyId, WorkAssignment.AssignedToId);
+                                UserDetailBC.CustomFunction.GetUserDetailForUser, WorkAssignment.AssignedToId);
                             AddUserToAvailableList(user);
                             AddUserToActiveUserList(user);
                         }
@@ -163,7 +163,7 @@ namespace LormeNix.Common.UI.WorkAssignments
                             WorkAssignment.AssignedFromId != Guid.Empty)
                         {
                             var user = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<UserDetail, UserDetailBC>(
-                                UserDetailBC.CustomFunction.GetUserbyId, WorkAssignment.AssignedFromId);
+                                UserDetailBC.CustomFunction.GetUserDetailForUser, WorkAssignment.AssignedFromId);
                             AddUserToAvailableList(user);
                             AddUserToActiveUserList(user);
                         }
@@ -387,7 +387,7 @@ namespace LormeNix.Common.UI.WorkAssignments
             // Requires an associated object id. Item1 of the result is used as the module key of
             // the entity to open.
             var objectInfo = TransactionManager.DefaultInstance.ExecuteCustomFunction
-                <Tuple<Guid, string , byte, string, string, bool>, WorkAssignment>(WorkAssignmentBC.CustomFunction.GetModuleInfoUsingAssociatedObject,
+                <Tuple<Guid, string , byte, string, string, bool>, WorkAssignment>(WorkAssignmentBC.CustomFunction.GetAssociatedObjectIdAndReferenceInfoByDatabaseId,
                 new object[] {_workAssignment.AssociatedObjectDbId, _workAssignment.AssociatedObjectType });
             _eventAggregator.GetEvent<OpenEntityEvent>().Publish(new OpenEntityEventArgs(
                 new KeyValuePair<Guid, long>(objectInfo.Item1, _workAssignment.AssociatedObjectDbId.Value),

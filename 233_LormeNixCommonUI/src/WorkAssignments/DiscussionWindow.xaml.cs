@@ -30,7 +30,7 @@ namespace LormeNix.Common.UI.WorkAssignments
 
         #region properties
 
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public DiscussionViewModel ViewModel
         {
             get

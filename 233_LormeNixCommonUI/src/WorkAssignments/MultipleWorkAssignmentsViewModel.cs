@@ -46,7 +46,7 @@ namespace LormeNix.Common.UI.WorkAssignments
             _userSettings = userSettings;
             // The list always opens for editing existing items, so save permission is checked as
             // an update, never as a create.
-            Mode = LormeNix.Foundation.UI.ViewModel.Mode.ReadWrite;
+            Mode = LormeNix.Foundation.UI.ViewModel.Mode.Edit;
             _refreshAvailableWorkAssignmentsCommand = new DelegateCommand(() =>
             {
                 RefreshInternal();

@@ -1,6 +1,6 @@
 #region using
 
-using LormeNix.Common.UI.Resources;
+using LormeNix.Common.Resources;
 using LormeNix.Common.UI.Utility;
 using LormeNix.Foundation.UI.Interfaces;
 
@@ -28,7 +28,7 @@ namespace LormeNix.Common.UI.WorkAssignments
         /// Set by Unity after construction; ShellId reads through it, so ShellId fails if accessed
         /// before injection.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public MultipleWorkAssignmentsViewModel ViewModel
         {
             get

@@ -22,7 +22,7 @@ namespace LormeNix.Common.UI.WorkAssignments
         /// <summary>
         /// Injected view model becomes the DataContext that the grid and OK button bind to.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public SearchUsersWorkAssignmentWindowViewModel ViewModel
         {
             get

@@ -49,7 +49,7 @@ namespace LormeNix.Common.UI.WorkAssignments
             }
             else // for new
             {
-                Mode = Foundation.UI.ViewModel.Mode.New;
+                Mode = Foundation.UI.ViewModel.Mode.AddNew;
 
                 // A new assignment starts out owned by the logged-in user and tied to the given
                 // associated object.
@@ -65,7 +65,7 @@ namespace LormeNix.Common.UI.WorkAssignments
         {
             get
             {
-                string value = Mode == Foundation.UI.ViewModel.Mode.New ? Resource.WorkAssignment_NewHeader : Resource.WorkAssignment_EditHeader;
+                string value = Mode == Foundation.UI.ViewModel.Mode.AddNew ? Resource.WorkAssignment_NewHeader : Resource.WorkAssignment_EditHeader;
 
                 // A lock held but not for editing means someone else has the entity; the lock
                 // holder is appended to the title.
@@ -97,7 +97,7 @@ namespace LormeNix.Common.UI.WorkAssignments
         public override void DiscardChanges()
         {
             // A new assignment has no stored state to revert to, so discarding is skipped for it.
-            if (Mode != Foundation.UI.ViewModel.Mode.New)
+            if (Mode != Foundation.UI.ViewModel.Mode.AddNew)
             {
                 base.DiscardChanges();
             }

@@ -26,7 +26,7 @@ namespace LormeNix.Common.UI.WorkAssignments
 
         #region properties
 
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public SingleWorkAssignmentViewModel ViewModel
         {
             get

@@ -284,7 +284,7 @@ namespace LormeNix.Common.UI.WorkAssignments
             WorkAssignmentUC userControl = (WorkAssignmentUC)d;
             // Queued on the dispatcher so the focus call runs after the current property change
             // and pending layout work, when the text box can take focus.
-            if ((Mode)e.NewValue == Mode.Add)
+            if ((Mode)e.NewValue == Mode.AddNew)
             {
                 // Set the focus on the summary text box
                 d.Dispatcher.BeginInvoke(new Action(() => { userControl._summaryTextBox.Focus(); } ) );

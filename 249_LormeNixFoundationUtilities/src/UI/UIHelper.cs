@@ -94,7 +94,7 @@ namespace LormeNix.Foundation.Utilities.UI
 		/// <returns>Reference to the first child that is of type we're searching for</returns>
 		/// <remarks>This method only works for controls within 1 XAML Page since it will not look outside the highest
 		/// ancestor in the Visualisual Tree.</remarks>
-		public static T GetVisualChildOfType<T>(DependencyObject depObj, DependencyProperty depProp = null, object depPropValue = null) where T : DependencyObject
+		public static T GetVisualChildOfType<T>(this DependencyObject depObj, DependencyProperty depProp = null, object depPropValue = null) where T : DependencyObject
 		{
 			// When a property filter is given, T must have a CLR property with the same name, or
 			// the search returns null.

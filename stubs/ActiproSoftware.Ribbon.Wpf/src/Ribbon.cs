@@ -20,7 +20,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
 
     public delegate void TabPropertyChangedRoutedEventHandler(object sender, TabPropertyChangedRoutedEventArgs e);
 
-    public class Ribbon : Control
+    public partial class Ribbon : Control
     {
         public static readonly DependencyProperty SelectedTabProperty =
             DependencyProperty.Register("SelectedTab", typeof(Tab), typeof(Ribbon), new PropertyMetadata(null, OnSelectedTabChanged));
@@ -53,7 +53,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
 
 namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 {
-    public class Group : ItemsControl
+    public partial class Group : ItemsControl
     {
     }
 

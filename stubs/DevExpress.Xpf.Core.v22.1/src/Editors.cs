@@ -97,7 +97,7 @@ namespace DevExpress.Xpf.Editors
 
     public delegate void ClosePopupEventHandler(object sender, ClosePopupEventArgs e);
 
-    public class PopupBaseEdit : BaseEdit
+    public partial class PopupBaseEdit : BaseEdit
     {
         private EditorPopupBase _popup;
 
@@ -144,6 +144,7 @@ namespace DevExpress.Xpf.Editors
 
         protected virtual void OnPopupOpened()
         {
+            PopupOpened?.Invoke(this, new RoutedEventArgs());
         }
     }
 
@@ -166,7 +167,7 @@ namespace DevExpress.Xpf.Editors
     {
     }
 
-    public class LookUpEditBase : PopupBaseEdit
+    public partial class LookUpEditBase : PopupBaseEdit
     {
         public static readonly DependencyProperty ValueMemberProperty =
             DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditBase), new PropertyMetadata(string.Empty));

@@ -12,14 +12,14 @@ using DevExpress.Xpf.Editors;
 
 namespace DevExpress.Xpf.Grid
 {
-    public partial class ColumnBase : DependencyObject
+    public partial class ColumnBase : BaseColumn
     {
         public string FieldName { get; set; }
 
         public object Header { get; set; }
     }
 
-    public class GridColumn : ColumnBase
+    public partial class GridColumn : ColumnBase
     {
     }
 
@@ -82,9 +82,9 @@ namespace DevExpress.Xpf.Grid
     public delegate void TreeListUnboundColumnDataEventHandler(object sender, TreeListUnboundColumnDataEventArgs e);
 
     /// <summary>Data of the row that a row element shows.</summary>
-    public class RowData
+    public partial class RowData
     {
-        public int RowHandle { get; set; }
+        public RowHandle RowHandle { get; set; }
 
         public object Row { get; set; }
     }
@@ -113,7 +113,7 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public abstract class DataControlBase : Control
+    public abstract partial class DataControlBase : Control
     {
         private readonly List<int> _selectedRowHandles = new List<int>();
 
@@ -245,11 +245,11 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class TreeListControl : GridDataControlBase
+    public partial class TreeListControl : GridDataControlBase
     {
     }
 
-    public abstract class DataViewBase : Control
+    public abstract partial class DataViewBase : Control
     {
         private int _focusedRowHandle;
 
@@ -309,11 +309,11 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public abstract class GridViewBase : DataViewBase
+    public abstract partial class GridViewBase : DataViewBase
     {
     }
 
-    public class TableView : GridViewBase
+    public partial class TableView : GridViewBase
     {
         public void BestFitColumns()
         {
@@ -321,7 +321,7 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class TreeListView : DataViewBase
+    public partial class TreeListView : DataViewBase
     {
         public event TreeListCustomColumnSortEventHandler CustomColumnSort;
 

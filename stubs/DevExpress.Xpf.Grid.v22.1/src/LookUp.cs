@@ -5,7 +5,7 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid.LookUp
 {
-    public class LookUpEdit : LookUpEditBase
+    public partial class LookUpEdit : LookUpEditBase
     {
         private GridControl _grid;
 

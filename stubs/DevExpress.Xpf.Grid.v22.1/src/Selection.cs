@@ -25,9 +25,23 @@ namespace DevExpress.Xpf.Grid
 
     public partial class ColumnBase
     {
-        public int SortIndex { get; set; } = -1;
+        public static readonly DependencyProperty SortIndexProperty =
+            DependencyProperty.Register("SortIndex", typeof(int), typeof(ColumnBase), new PropertyMetadata(-1));
 
-        public ColumnSortOrder SortOrder { get; set; }
+        public static readonly DependencyProperty SortOrderProperty =
+            DependencyProperty.Register("SortOrder", typeof(ColumnSortOrder), typeof(ColumnBase), new PropertyMetadata(ColumnSortOrder.None));
+
+        public int SortIndex
+        {
+            get { return (int)GetValue(SortIndexProperty); }
+            set { SetValue(SortIndexProperty, value); }
+        }
+
+        public ColumnSortOrder SortOrder
+        {
+            get { return (ColumnSortOrder)GetValue(SortOrderProperty); }
+            set { SetValue(SortOrderProperty, value); }
+        }
     }
 
     public class GridColumnCollection : ObservableCollection<GridColumn>

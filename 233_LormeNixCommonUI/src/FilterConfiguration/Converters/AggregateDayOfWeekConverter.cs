@@ -18,16 +18,16 @@ namespace LormeNix.Common.UI.FilterConfiguration.Converters
             DaysOfWeekEnum daysOfWeek;
             if (value != null && Enum.TryParse<DaysOfWeekEnum>(value.ToString(), out daysOfWeek))
             {
-                if (daysOfWeek != DaysOfWeekEnum.Deleted_ForceShowAll)
+                if (daysOfWeek != DaysOfWeekEnum.None)
                 {
                     // Lists each flag set in the value except the sentinel. HasFlag is also true
                     // for a zero-valued member, so such a member would always be listed.
-                    return Enum.GetValues(typeof(DaysOfWeekEnum)).Cast<DaysOfWeekEnum>().Where(x => x != DaysOfWeekEnum.Deleted_ForceShowAll && daysOfWeek.HasFlag(x)).Cast<Object>().ToList<Object>();
+                    return Enum.GetValues(typeof(DaysOfWeekEnum)).Cast<DaysOfWeekEnum>().Where(x => x != DaysOfWeekEnum.None && daysOfWeek.HasFlag(x)).Cast<Object>().ToList<Object>();
                 }
                 else
                 {
                     // The sentinel is shown on its own rather than expanded into the days.
-                    return new System.Collections.Generic.List<DaysOfWeekEnum>() { DaysOfWeekEnum.Deleted_ForceShowAll };
+                    return new System.Collections.Generic.List<DaysOfWeekEnum>() { DaysOfWeekEnum.None };
                 }
             }
 

@@ -37,7 +37,7 @@ namespace LormeNix.Common.UI.FilterConfiguration.Converters
                 {
                     case QuickSearchInteractionOptions.New:
                         //Save new button should be disabled if in create mode
-                        if (mode == Mode.Create)
+                        if (mode == Mode.AddNew)
                         {
                             return false;
                         }
@@ -53,7 +53,7 @@ namespace LormeNix.Common.UI.FilterConfiguration.Converters
                         break;
                     case QuickSearchInteractionOptions.SaveAs:
                         //Save as button should be disabled if the query helper is null or in create mode
-                        if (queryHelper == null || mode == Mode.Create)
+                        if (queryHelper == null || mode == Mode.AddNew)
                         {
                             return false;
                         }
@@ -61,7 +61,7 @@ namespace LormeNix.Common.UI.FilterConfiguration.Converters
                         break;
                     case QuickSearchInteractionOptions.Delete:
                         //Delete button is disabled if query is null or if the mode is create or if the mode is edit and the entity does not have a edit lock
-                        if (queryHelper == null || mode == Mode.Create || (mode == Mode.Edit && entityLock != null && !entityLock.IsEditLock))
+                        if (queryHelper == null || mode == Mode.AddNew || (mode == Mode.Edit && entityLock != null && !entityLock.IsEditLock))
                         {
                             return false;
                         }

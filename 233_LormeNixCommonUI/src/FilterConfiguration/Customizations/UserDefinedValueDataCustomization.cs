@@ -21,7 +21,7 @@ namespace LormeNix.Common.UI.FilterConfiguration.Customizations
                 dataTypeObject is DataType)
             {
                 DataType dataType = (DataType)dataTypeObject;
-                if (dataType == DataType.Date || dataType == DataType.Bool)
+                if (dataType == DataType.Date || dataType == DataType.Boolean)
                 {
                     columnData.AllowNullInput = true;
                 }

@@ -25,10 +25,10 @@ namespace LormeNix.Common.UI.FilterConfiguration.Rules
 
                 // The cast to Query is unchecked, so a QueryModel of another type throws here
                 // instead of failing validation.
-                if (((BusinessEntities.FilterConfiguration.Query)queryBuilderViewModel.QueryModel).FilterType == BusinessEntities.FilterConfiguration.FilterType.GadgetFilter &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.ListOnly &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.GraphOnly &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.PivotGridOnly &&
+                if (((BusinessEntities.FilterConfiguration.Query)queryBuilderViewModel.QueryModel).FilterType == BusinessEntities.FilterConfiguration.FilterType.Gadget &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Grid &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Map &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Production &&
                     queryBuilderViewModel.WorkingQueryPacket.QueryProperties.Count < 2)
                 {
                     result = new ValidationResult(false, Message);

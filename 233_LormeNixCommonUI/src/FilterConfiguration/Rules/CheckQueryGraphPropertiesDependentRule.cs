@@ -21,10 +21,10 @@ namespace LormeNix.Common.UI.FilterConfiguration.Rules
             {
                 QueryBuilderViewModel queryBuilderViewModel = (QueryBuilderViewModel)Context.DataSource;
 
-                if (((BusinessEntities.FilterConfiguration.Query)queryBuilderViewModel.QueryModel).FilterType == BusinessEntities.FilterConfiguration.FilterType.GadgetFilter &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.ListOnly &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.GraphOnly &&
-                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.PivotGridOnly)
+                if (((BusinessEntities.FilterConfiguration.Query)queryBuilderViewModel.QueryModel).FilterType == BusinessEntities.FilterConfiguration.FilterType.Gadget &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Grid &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Map &&
+                    queryBuilderViewModel.QueryModel.GadgetModel.GadgetDisplayType != BusinessEntities.FilterConfiguration.GadgetType.Production)
                 {
                     // Only the first property is checked. An empty property list passes here and
                     // is left to the count rule.

@@ -3,7 +3,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls.GalleryPane;
 using ActiproSoftware.Windows.Controls.Ribbon.UI;
 using System.Windows;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Common.UI.Ribbons.Search
 {

@@ -102,7 +102,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
             // Only queries not already chosen are offered, so one query can never sit in both
             // lists.
-            _availableFilters = new ObservableCollection<QueryModel>(ManagerBCMapper.Instance.GetManagerBC<QueryModelManagerBC, QueryModel>().GetModelsByUser(_userId, FilterType.NavigationalFilter).Where(x =>
+            _availableFilters = new ObservableCollection<QueryModel>(ManagerBCMapper.Instance.GetManagerBC<QueryModelManagerBC, QueryModel>().GetModelsByUser(_userId, FilterType.Navigational).Where(x =>
                 !_chosenFilters.Any(f => f.QueryModelId == x.Id) && x.Id != UserSelectedNavigationalFilter.MultiFamilyDefaultQueryId));
         }
 
@@ -191,7 +191,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
             // Filters loaded at start but no longer chosen are sent as deletions. New filters that
             // were added and then removed again were never stored, so they are simply dropped.
-            changes.AddRange(_initialNavFilters.Where(x => !_chosenFilters.Contains(x)).Select(x => new ChangedEntity(x, ChangedStatus.Deleted)));
+            changes.AddRange(_initialNavFilters.Where(x => !_chosenFilters.Contains(x)).Select(x => new ChangedEntity(x, ChangedStatus.Removed)));
 
             ManagerBCMapper.Instance.GetManagerBC<UserSelectedNavigationalFilterManagerBC, UserSelectedNavigationalFilter>().UpdateChanges(changes);
             return Foundation.Validation.ResultInfo.ValidResult;
@@ -275,7 +275,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         private bool CanAddFilter() => _queryBuilderService.HasSystemPermission() || _queryBuilderService.HasUserPermission();
         private void NewFilter()
         {
-            QueryModel newFilter = _queryBuilderService.AddNewQuery(FilterType.NavigationalFilter);
+            QueryModel newFilter = _queryBuilderService.AddNewQuery(FilterType.Navigational);
 
             if (newFilter != null)
             {
@@ -327,7 +327,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
                 for (int i = filters.Count - 1; i >= 0; i--)
                 {
                     var filter = (QueryModel)filters[i];
-                    var brokenRules = queryModelManagerBc.DeleteQueryModelUse(filter, FilterType.NavigationalFilter);
+                    var brokenRules = queryModelManagerBc.DeleteQueryModelUse(filter, FilterType.Navigational);
                     // A filter stays listed when the delete returns broken rules; only a null or
                     // empty result counts as success.
                     if (brokenRules == null || !brokenRules.Any())

@@ -78,7 +78,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             _resetUserRefreshRatesCommand = new DelegateCommand(OnResetUserRefreshRates);
             _queryModel = filterBase;
             // New queries default to public only for users holding system-level edit rights.
-            if(this.Mode == Mode.Add && HasSystemPermission)
+            if(this.Mode == Mode.AddNew && HasSystemPermission)
             {
                 _queryModel.IsPublic = true;
             }
@@ -95,7 +95,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             // matter what the suppression filter allows.
             _businessObjectsView = RemoveMetadataItem(_businessObjectsView, _multiQuoteID);
             _businessObjectsView.Filter = _featureSuppressionSettingsHelper.FilterBusinessObjectTypes;
-            _maximumNumberOfResultsToReturnList = new List<ApplicationSelectionListItem>(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.QueryMaxSearchLimit, false));
+            _maximumNumberOfResultsToReturnList = new List<ApplicationSelectionListItem>(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.MaximumNumberOfResultsToReturn, false));
 
             // New queries with no business object default to order transactions.
             if (_queryModel.BusinessObjectMetadataId == Guid.Empty)
@@ -110,7 +110,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             // A gadget saved without an open-to target gets one derived from its business object.
             if (QueryModel != null && GadgetModel != null)
             {
-                if (GadgetModel.OpenToBusinessObjectType == OpenToBusinessObjectType.EmptyType)
+                if (GadgetModel.OpenToBusinessObjectType == OpenToBusinessObjectType.None)
                         ChangeOpenToBusinessObjectType();
             }
 
@@ -152,18 +152,18 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
                     // Each selected entry is a distinct single flag, so XOR gives the same result
                     // as OR here. For example, Navigational and Reporting combine into
                     // Navigational | Reporting. A null list gives EmptyType.
-                    _queryModel.FilterType = _filterList?.OfType<FilterType>().Aggregate((x, y) => x ^ y) ?? FilterType.EmptyType;
+                    _queryModel.FilterType = _filterList?.OfType<FilterType>().Aggregate((x, y) => x ^ y) ?? default(FilterType);
                     // This is an exact comparison, so only a query that is Interactive and nothing
                     // else keeps its gadget display type. Interactive combined with any other type
                     // is reset to Table.
-                    if(QueryModel.FilterType != FilterType.Interactive)
+                    if(QueryModel.FilterType != FilterType.Gadget)
                     {//need to set the display type to table if it is not the gadget type
-                        QueryModel.GadgetModel.GadgetDisplayType = GadgetType.Table;
+                        QueryModel.GadgetModel.GadgetDisplayType = GadgetType.Grid;
                     }
 
                     // Open-to options apply only to interactive queries whose business object name
                     // parses as an OpenToBusinessObjectType.
-                    IsOpenToVisible = _queryModel.FilterType.HasFlag(FilterType.Interactive) &&
+                    IsOpenToVisible = _queryModel.FilterType.HasFlag(FilterType.Gadget) &&
                         Enum.TryParse(QueryModel.BusinessObjectMetadata.ToString(), out OpenToBusinessObjectType result);
                     HasChanges = true;
 
@@ -183,15 +183,15 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         {
             get
             {
-                if (_featureSuppressionSettingsHelper.GetIsSuppressed(CommonApplicationModel.HomeFacilityId, FeatureSuppressionTypes.QueryBuilderCreateGadget) == false)
+                if (_featureSuppressionSettingsHelper.GetIsSuppressed(CommonApplicationModel.HomeFacilityId, FeatureSuppressionTypes.Dashboard) == false)
                 {
-                    yield return FilterType.Interactive;
+                    yield return FilterType.Gadget;
                 };
 
                 yield return FilterType.Navigational;
                 yield return FilterType.Reporting;
-                yield return FilterType.Editable;
-                yield return FilterType.MultiSiteManagement;
+                yield return FilterType.Mobile;
+                yield return FilterType.Portal;
             }
         }
 
@@ -251,7 +251,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         /// <summary>
         /// Gets when the IsMultiInstance is visible.
         /// </summary>
-        public bool IsMultiInstanceVisible => QueryModel.FilterType.HasFlag(FilterType.MultiSiteManagement) && _isLicensedForMultiInstance;
+        public bool IsMultiInstanceVisible => QueryModel.FilterType.HasFlag(FilterType.Portal) && _isLicensedForMultiInstance;
 
         public ICommand CancelCommand => _cancelCommand;
         public ICommand PromptForSaveCommand => _promptForSaveCommand;
@@ -269,11 +269,11 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
         public bool IsMultiInstance
         {
-            get => QueryModel.PortalType == PortalType.MultiSiteManagement;
+            get => QueryModel.PortalType == PortalType.MultiInstance;
             set
             {
                 // Clearing the box sets MultiSite, not NoMultiSite, so the query stays multi-site.
-                QueryModel.PortalType = value ? PortalType.MultiSiteManagement : PortalType.MultiSite;
+                QueryModel.PortalType = value ? PortalType.MultiInstance : PortalType.SingleInstance;
                 OnPropertyChanged(nameof(IsMultiInstance));
             }
         }
@@ -311,13 +311,13 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             }
         }
 
-        public bool HasSystemPermission => LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.QuerySystem).HasFlag(LormeNix.Infrastructure.Entity.Privilege.CanEditAll);
+        public bool HasSystemPermission => LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryPublic).HasFlag(LormeNix.Infrastructure.Entity.Privilege.Update);
 
-        public bool HasRefreshRatePermission => LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.QueryRefreshRate).HasFlag(LormeNix.Infrastructure.Entity.Privilege.CanEditAll);
+        public bool HasRefreshRatePermission => LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryRefreshRate).HasFlag(LormeNix.Infrastructure.Entity.Privilege.Update);
 
         private bool HasInteractiveEditableFilterType()
         {
-            return _queryModel.FilterType.HasFlag(FilterType.Interactive) || _queryModel.FilterType.HasFlag(FilterType.Editable) || _queryModel.FilterType.HasFlag(FilterType.MultiSiteManagement);
+            return _queryModel.FilterType.HasFlag(FilterType.Gadget) || _queryModel.FilterType.HasFlag(FilterType.Mobile) || _queryModel.FilterType.HasFlag(FilterType.Portal);
         }
 
         private void PromptForSave(bool? closeWindow)
@@ -328,7 +328,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             List<string> gadgetTypeRemovedList = new List<string>();
             if (dbQueryModel is not null && dbQueryModel.FilterType != _queryModel.FilterType)
             {
-                if (!_queryModel.FilterType.HasFlag(FilterType.Interactive) && dbQueryModel.FilterType.HasFlag(FilterType.Interactive))
+                if (!_queryModel.FilterType.HasFlag(FilterType.Gadget) && dbQueryModel.FilterType.HasFlag(FilterType.Gadget))
                 {
                     gadgetTypeRemovedList.Add(Resource.FilterType_Gadget);
                 }
@@ -345,7 +345,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             // The save runs when no use was removed, or when the user confirms the warning that
             // lists the removed uses.
             if (!gadgetTypeRemovedList.Any() ||
-                MessageBoxEx.ShowWarningMessages(Resource.QueryModel_DeleteUse, gadgetTypeRemovedList, MessageBoxEx.MessageBoxExButton.OkCancel) ==
+                MessageBoxEx.ShowWarningMessages(Resource.QueryModel_DeleteUse, gadgetTypeRemovedList, MessageBoxEx.MessageBoxExButton.OKCancel) ==
                 MessageBoxEx.ResultValue.OK)
             {
                 // A null closeWindow saves without closing.
@@ -384,11 +384,11 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
             // Any non-table gadget forces the query to be exactly Interactive and locks the type
             // selector. A null or Table selection only unlocks it and keeps the current types.
-            if (selectedValue.HasValue && selectedValue != GadgetType.Table)
+            if (selectedValue.HasValue && selectedValue != GadgetType.Grid)
             {
                 // This goes through the Filters setter, so FilterType, PortalType, visibility and
                 // HasChanges are all updated as for a user edit.
-                Filters = new List<object>() { FilterType.Interactive };
+                Filters = new List<object>() { FilterType.Gadget };
                 IsQueryTypeEnabled = false;
                 OnPropertyChanged(nameof(Filters));
                 OnPropertyChanged(nameof(IsQueryTypeEnabled));
@@ -459,13 +459,13 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             // Adding allows everything. Updating allows the control when the query is private or
             // the given gadget feature is not yet set. For example, a public query that is already
             // interactive locks IsInteractive.
-            return _queryModel != null && (Mode == Mode.Add ||
-                Mode == Mode.Update && (!_queryModel.IsPublic || !property(_queryModel)));
+            return _queryModel != null && (Mode == Mode.AddNew ||
+                Mode == Mode.Edit && (!_queryModel.IsPublic || !property(_queryModel)));
         }
 
         private bool HasUserPermission()
         {
-            return SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.QueryUser).HasFlag(LormeNix.Infrastructure.Entity.Privilege.CanEditAll);
+            return SecurityLogicAPI.GetCurrentUserPrivilege(CommonPermission.CustomQueryPrivate).HasFlag(LormeNix.Infrastructure.Entity.Privilege.Update);
         }
 
         private void OnPreview()
@@ -485,7 +485,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
         private void OnShowAlertMessage()
         {
-            MessageBoxEx.ShowMessage(Resource.MaximumNumberOfResultsToReturn_AlertMessage, Resource.MaximumNumberOfResultsToReturn_AlertTitle, null, null, MessageBoxEx.MessageBoxExButton.Ok, SystemIcons.Information);
+            MessageBoxEx.ShowMessage(Resource.MaximumNumberOfResultsToReturn_AlertMessage, Resource.MaximumNumberOfResultsToReturn_AlertTitle, null, null, MessageBoxEx.MessageBoxExButton.OK, SystemIcons.Information);
         }
 
         private bool ValidateAndBuildQueryModel()
@@ -517,7 +517,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             _queryModel.Content = string.Empty;
 
             // Open-to and history settings are refreshed only for interactive queries.
-            if (_queryModel.FilterType.HasFlag(FilterType.Interactive))
+            if (_queryModel.FilterType.HasFlag(FilterType.Gadget))
             {
                 PopulateOpenToBusinessObjectType();
                 ChangeOpenToBusinessObjectType();
@@ -534,31 +534,29 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         private void PopulateOpenToBusinessObjectType()
         {
             _openToList.Clear();
-            // Only objects whose name maps to a non-empty open-to type get options. User
-            // preference and order transaction are always offered. The current record is offered
-            // except for order transaction, purchase requisition and work order. Structure types,
-            // purchase requisition and work order can also open to themselves.
-            if (Enum.TryParse(QueryModel.BusinessObjectMetadata.ToString(), out OpenToBusinessObjectType result) && result != OpenToBusinessObjectType.EmptyType)
+            // Only objects whose name maps to a non-empty open-to type get options. Project
+            // and order transaction are always offered. The item is offered except for order
+            // transaction, supplier group and production group. Structures, supplier groups and
+            // production groups can also open to themselves.
+            if (Enum.TryParse(QueryModel.BusinessObjectMetadata.ToString(), out OpenToBusinessObjectType result) && result != OpenToBusinessObjectType.None)
             {
-                _openToList.Add(OpenToBusinessObjectType.UserPreference);
+                _openToList.Add(OpenToBusinessObjectType.Project);
                 _openToList.Add(OpenToBusinessObjectType.OrderTransaction);
                 switch (result)
                 {
                     case OpenToBusinessObjectType.OrderTransaction:
-                    case OpenToBusinessObjectType.PurchaseRequisition:
-                    case OpenToBusinessObjectType.WorkOrder:
+                    case OpenToBusinessObjectType.SupplierGroup:
+                    case OpenToBusinessObjectType.ProductionGroup:
                         break;
                     default:
-                        _openToList.Add(OpenToBusinessObjectType.CurrentlyOpenedRecord);
+                        _openToList.Add(OpenToBusinessObjectType.Item);
                         break;
                 }
                 switch (result)
                 {
                     case OpenToBusinessObjectType.Structure:
-                    case OpenToBusinessObjectType.StructureEnvelope:
-                    case OpenToBusinessObjectType.StructureModel:
-                    case OpenToBusinessObjectType.PurchaseRequisition:
-                    case OpenToBusinessObjectType.WorkOrder:
+                    case OpenToBusinessObjectType.SupplierGroup:
+                    case OpenToBusinessObjectType.ProductionGroup:
                         _openToList.Add(result);
                         break;
                     default:
@@ -567,7 +565,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
 
                 // The list may be filled while the editor stays hidden for non-interactive
                 // queries.
-                IsOpenToVisible = QueryModel.FilterType.HasFlag(FilterType.Interactive);
+                IsOpenToVisible = QueryModel.FilterType.HasFlag(FilterType.Gadget);
             }
             else
             {
@@ -578,7 +576,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         private void ChangeOpenToBusinessObjectType()
         {
             // Depends on IsOpenToVisible, so PopulateOpenToBusinessObjectType must run first.
-            _queryModel.GadgetModel.OpenToBusinessObjectType = !IsOpenToVisible || !Enum.TryParse(QueryModel.BusinessObjectMetadata.ToString(), out OpenToBusinessObjectType result) ? OpenToBusinessObjectType.EmptyType : result;
+            _queryModel.GadgetModel.OpenToBusinessObjectType = !IsOpenToVisible || !Enum.TryParse(QueryModel.BusinessObjectMetadata.ToString(), out OpenToBusinessObjectType result) ? OpenToBusinessObjectType.None : result;
         }
 
         private ListCollectionView RemoveMetadataItem(ListCollectionView businessObjectsListCollection, Guid id)
@@ -610,13 +608,13 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
         {
             // Adding MultiSiteManagement starts at MultiSite. Removing it, or passing null, resets
             // to NoMultiSite. Any other change leaves PortalType as it is.
-            if (filterTypesToSet != null && !queryModel.FilterType.HasFlag(FilterType.MultiSiteManagement) && filterTypesToSet.Contains(FilterType.MultiSiteManagement))
+            if (filterTypesToSet != null && !queryModel.FilterType.HasFlag(FilterType.Portal) && filterTypesToSet.Contains(FilterType.Portal))
             {
-                queryModel.PortalType = PortalType.MultiSite;
+                queryModel.PortalType = PortalType.SingleInstance;
             }
-            else if (filterTypesToSet == null || queryModel.FilterType.HasFlag(FilterType.MultiSiteManagement) && !filterTypesToSet.Contains(FilterType.MultiSiteManagement))
+            else if (filterTypesToSet == null || queryModel.FilterType.HasFlag(FilterType.Portal) && !filterTypesToSet.Contains(FilterType.Portal))
             {
-                queryModel.PortalType = PortalType.NoMultiSite;
+                queryModel.PortalType = PortalType.None;
             }
 
             // This is raised on every call because IsMultiInstance is computed from PortalType.

@@ -1,6 +1,5 @@
 using LormeNix.Foundation.UI.Controls;
 using System.Windows;
-using Unity.Attributes;
 using Unity;
 using System.Windows.Controls;
 

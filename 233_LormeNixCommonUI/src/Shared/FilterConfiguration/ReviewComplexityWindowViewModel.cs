@@ -171,7 +171,7 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             // Any query whose flags include System counts as non-personal, even when other flags
             // are also set.
             bool isPersonalFilter = true;
-            if (_queryModel.FilterType.HasFlag(FilterType.System))
+            if (_queryModel.FilterType.HasFlag(FilterType.Reporting))
             {
                 isPersonalFilter = false;
             }

@@ -67,7 +67,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
         /// Only SoftwareManager may be changed by the user. Any other application row would be
         /// shown read-only.
         /// </summary>
-        private readonly List<DualModeApplication> editableApplications = new List<DualModeApplication> { DualModeApplication.SoftwareManager };
+        private readonly List<DualModeApplication> editableApplications = new List<DualModeApplication> { DualModeApplication.Management };
         /// <summary>
         /// Event that fires when the data changes
         /// </summary>
@@ -100,7 +100,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
             _dualModeConfigurations = new List<DualModeApplicationDisplayPair>();
             _hasChanges = false;
             var dualModeSettings = _dualModeSettingsAPI.GetDualModeSettings(_facilityId);
-            var appType = DualModeApplication.SoftwareManager;
+            var appType = DualModeApplication.Management;
             // An application absent from the secondary list is treated as running against the
             // primary.
             var isUsingSecondary = dualModeSettings.ApplicationsRunningAgainstSecondary.Contains(appType);
@@ -115,7 +115,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
             };
             // The setup is shown only when the user holds CanSetPrivilege on the DualMode
             // permission.
-            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.DualMode).HasFlag(Privilege.CanSetPrivilege);
+            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.DualMode).HasFlag(Privilege.Execute);
         }
         /// <summary>
         /// Saves the dual mode settings to the system.

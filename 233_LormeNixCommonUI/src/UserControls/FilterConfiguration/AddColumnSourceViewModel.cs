@@ -79,12 +79,12 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
             _calculatedValueDataTypes = new List<DataType>
             {
                 DataType.Boolean,
-                DataType.Integer,
-                DataType.DateTime,
-                DataType.Decimal,
-                DataType.TimeSpan,
-                DataType.MultiValue,
-                DataType.String
+                DataType.Numeric,
+                DataType.Date,
+                DataType.Currency,
+                DataType.Percentage,
+                DataType.Length,
+                DataType.Text
             };
         }
 
@@ -359,23 +359,23 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
             var calculatedValue = property as CalculatedValue;
             if (calculatedValue != null)
             {
-                // Integer, TimeSpan and MultiValue are all exposed to the expression editor as
-                // Decimal, so expressions treat them as plain numbers.
+                // Numeric, currency, percentage and length values are all exposed to the
+                // expression editor as Decimal, so expressions treat them as plain numbers.
                 switch (calculatedValue.DataType)
                 {
-                    case DataType.Integer:
-                    case DataType.Decimal:
-                    case DataType.TimeSpan:
-                    case DataType.MultiValue:
+                    case DataType.Numeric:
+                    case DataType.Currency:
+                    case DataType.Percentage:
+                    case DataType.Length:
                         unboundColumnType = UnboundColumnType.Decimal;
                         break;
                     case DataType.Boolean:
                         unboundColumnType = UnboundColumnType.Boolean;
                         break;
-                    case DataType.String:
+                    case DataType.Text:
                         unboundColumnType = UnboundColumnType.String;
                         break;
-                    case DataType.DateTime:
+                    case DataType.Date:
                         unboundColumnType = UnboundColumnType.DateTime;
                         break;
                     default:
@@ -508,8 +508,8 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
             var tempList = metadata;
 
             // Production integration fields are hidden for structure and production group objects,
-            // except on key metric gadgets, which keep them.
-            if (_gadgetModel.GadgetDisplayType != GadgetType.KeyMetric)
+            // except on production gadgets, which keep them.
+            if (_gadgetModel.GadgetDisplayType != GadgetType.Production)
             {
                 if (CurrentBusinessObject.Id == Metadata.BusinessObjectStructure ||
                     CurrentBusinessObject.Id == Metadata.BusinessObjectProductionGroup)

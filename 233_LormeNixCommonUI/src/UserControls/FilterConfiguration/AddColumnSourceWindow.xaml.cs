@@ -7,7 +7,7 @@ using DevExpress.Data;
 using DevExpress.Data.Controls.ExpressionEditor;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors.ExpressionEditor;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Common.Resources;
 using System.Windows;
 using System.Windows.Controls;

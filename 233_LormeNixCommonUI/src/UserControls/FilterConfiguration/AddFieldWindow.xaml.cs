@@ -20,7 +20,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
               };
         }
 
-        [global::Unity.Attributes.Dependency]
+        [global::Unity.Dependency]
         public AddFieldWindowViewModel ViewModel
         {
             get

@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
-using LormeNix.Common.BusinessEntities.Metadata;
+using static LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.UI.Interfaces;
 using LormeNix.Common.UI.Services;
@@ -75,7 +75,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 			_cancelQueryChangesCommand = new DelegateCommand(OnCancelQueryChanges, CanCancelQueryChanges);
 
 			// Query the models for the current user
-			foreach (QueryModel queryModel in _queryModelManagerBC.GetModelsByUser(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Archive_Purge))
+			foreach (QueryModel queryModel in _queryModelManagerBC.GetModelsByUser(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Tract))
 			{
 				_cachedQueries.Add(queryModel);
 			}
@@ -140,12 +140,12 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 						// Every selection change re-clones, so edits on the previous clone are
 						// lost unless saved or handled by CancelChanges first.
 						ClonedSelectedQuery = (QueryModel)_selectedQuery.Clone();
-						Mode = Mode.IsEditing;
+						Mode = Mode.Edit;
 					}
 					else
 					{
 						ClonedSelectedQuery = null;
-						Mode = Mode.IsCreating;
+						Mode = Mode.AddNew;
 					}
 					// Keeps the list's current item in step when selection is set from code rather
 					// than by clicking.
@@ -312,7 +312,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 				}
 
 				// Force the mode back since it is using the cached copies
-				Mode = Mode.IsEditing;
+				Mode = Mode.Edit;
 			}
 		}
 
@@ -324,7 +324,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 				RemoveSelectedQueryFromList();
 
 				// Force the mode back since it is using the cached copies
-				Mode = Mode.IsEditing;
+				Mode = Mode.Edit;
 			}
 
 			base.PostDelete(resultInfo);
@@ -409,15 +409,15 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 			// Proceeds only when pending edits were discarded or there were none.
 			if (!CancelChanges())
 			{
-				QueryModel newQuery = new QueryModel(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Archive_Purge, BusinessObjectStructure.Project)
+				QueryModel newQuery = new QueryModel(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Tract, BusinessObjectStructure.Project)
 				{
 
 					BusinessObjectMetadata = BusinessObjectStructure.Project.GetBusinessObjectMetadata(),
-					PortalType = PortalType.Default,
+					PortalType = PortalType.None,
 					IsPublic = true,
 					IsSecure = false,
 					IncludeHistory = false,
-					RefreshRate = RefreshRate.Manual,
+					RefreshRate = RefreshRate.NoRefresh,
 					RefreshOnFocus = false,
 					AllowPerUserRefreshRates = false,			
 					NumberOfResultsSelectionListId = null

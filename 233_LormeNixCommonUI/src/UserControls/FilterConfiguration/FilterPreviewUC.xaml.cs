@@ -46,7 +46,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
         }
 
         public static readonly DependencyProperty GadgetTypeProperty =
-            DependencyProperty.Register("GadgetType", typeof(GadgetType), typeof(FilterPreviewUC), new PropertyMetadata(GadgetType.Table));
+            DependencyProperty.Register("GadgetType", typeof(GadgetType), typeof(FilterPreviewUC), new PropertyMetadata(GadgetType.Grid));
 
         #endregion
 
@@ -126,7 +126,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
         {
             // Only Table and CustomPanel get data. For chart types, DataTable keeps its previous
             // value.
-            if (QueryModel != null && (GadgetType == GadgetType.Table || GadgetType == GadgetType.CustomPanel))
+            if (QueryModel != null && (GadgetType == GadgetType.Grid || GadgetType == GadgetType.ProjectDashboard))
             {
                 try
                 {

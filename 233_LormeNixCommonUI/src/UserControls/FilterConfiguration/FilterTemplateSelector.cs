@@ -21,18 +21,18 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 
                 switch ((GadgetType)item)
                 {
-                    case GadgetType.Table:
-                    case GadgetType.CustomPanel:
+                    case GadgetType.Grid:
+                    case GadgetType.ProjectDashboard:
                         // FindResource searches up from the container and throws if the key is not
                         // found.
                         return element.FindResource("DataGridTemplate") as DataTemplate;
-                    case GadgetType.ImageBarGraph:
+                    case GadgetType.BarChart:
                         return element.FindResource("ImageBarGraphTemplate") as DataTemplate;
-                    case GadgetType.ImageColumnChart:
+                    case GadgetType.ColumnChart:
                         return element.FindResource("ImageColumnChartTemplate") as DataTemplate;
-                    case GadgetType.ImageLineGraph:
+                    case GadgetType.LineChart:
                         return element.FindResource("ImageLineGraphTemplate") as DataTemplate;
-                    case GadgetType.ImagePieChart:
+                    case GadgetType.PieChart:
                         return element.FindResource("ImagePieChartTemplate") as DataTemplate;
                 }
             }

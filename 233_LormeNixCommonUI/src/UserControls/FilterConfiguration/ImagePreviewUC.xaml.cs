@@ -34,7 +34,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
     public ImagePreviewUC()
     {
       InitializeComponent();
-      IEnumerable<IImageReader> imagesReaders = TypeSearcher.GetInstancesFromRootFolder<IImageReader>(new string[] { "LormeNix.Integration.Utilities.dll" }, TypeSearchOptions.Default);
+      IEnumerable<IImageReader> imagesReaders = TypeSearcher.GetInstancesFromRootFolder<IImageReader>(new string[] { "LormeNix.Integration.Utilities.dll" }, TypeSearchOptions.None);
       _modelPersistanceAPI = imagesReaders.FirstOrDefault<IImageReader>();
     }
 
@@ -114,7 +114,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
         if (!string.IsNullOrWhiteSpace(path))
         {
           // Only the first image of the requested usage is used.
-          modelImage = this._modelPersistanceAPI.ReadImages(path, ImageUsages.K6).FirstOrDefault<IModelImage>();
+          modelImage = this._modelPersistanceAPI.ReadImages(path, ImageUsages.Thumbnail).FirstOrDefault<IModelImage>();
         }
 
         if (modelImage != null)
@@ -123,7 +123,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
           {
             // Images of Unknown usage are decoded through System.Drawing and converted to a WPF
             // source.
-            if (modelImage.Usage == ImageUsages.Unknown)
+            if (modelImage.Usage == ImageUsages.Invalid)
             {
               Bitmap bitmap = new Bitmap(memoryStream);
               imageSource = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());

@@ -68,12 +68,12 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
                 // reach the lookup combo box below.
                 if (property.BusinessObjectMetadataId != Metadata.BusinessObjectVariableValue || BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property) == null)
                 {
-                    if (dynamicDataType == DataType.Percent) return PercentValueTextBoxCellTemplate;
+                    if (dynamicDataType == DataType.Percentage) return PercentValueTextBoxCellTemplate;
                     if (dynamicDataType == DataType.Currency) return CurrencyValueTextBoxCellTemplate;
                     if (dynamicDataType == DataType.Length) return LengthValueTextBoxCellTemplate;
-                    if (dynamicDataType == DataType.Time || dynamicDataType == DataType.Duration) return GenericValueTextBoxCellTemplate;
-                    if (dynamicDataType == DataType.Integer) return NumericValueTextBoxCellTemplate;
-                    if (dynamicDataType == DataType.DateTime)
+                    if (dynamicDataType == DataType.Text || dynamicDataType == DataType.Formula) return GenericValueTextBoxCellTemplate;
+                    if (dynamicDataType == DataType.Numeric) return NumericValueTextBoxCellTemplate;
+                    if (dynamicDataType == DataType.Date)
                     {
                         return property.IsDayOfWeek ? DayOfWeekValueCellTemplate : (property.IsTime ? TimeValueCellTemplate : DateValueTextBoxCellTemplate);
                     }

@@ -19,7 +19,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
     /// Unity injects the view model after construction and it becomes the DataContext; the getter
     /// casts, so any other DataContext type throws.
     /// </summary>
-    [global::Unity.Attributes.Dependency]
+    [global::Unity.Dependency]
     public QueryPropertySetupViewModel ViewModel
     {
       get

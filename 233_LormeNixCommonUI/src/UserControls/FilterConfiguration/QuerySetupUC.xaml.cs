@@ -105,17 +105,15 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 
         private void UpdateColumnData()
         {
-            // For counter gadgets, sum/count and grouping are cleared on every property.
-            // CounterGroup also clears sorting. Other gadget types, or no QueryModel, leave the
-            // properties as they are.
+            // For project dashboard gadgets, sum/count, grouping and sorting are cleared on
+            // every property. Other gadget types, or no QueryModel, leave the properties as they
+            // are.
             if (QueryModel != null &&
-                (QueryModel.GadgetModel.GadgetDisplayType == GadgetType.Counter ||
-                 QueryModel.GadgetModel.GadgetDisplayType == GadgetType.CounterGroup ||
-                 QueryModel.GadgetModel.GadgetDisplayType == GadgetType.CounterList))
+                QueryModel.GadgetModel.GadgetDisplayType == GadgetType.ProjectDashboard)
             {
                 foreach (var queryProperty in QueryPacket.QueryProperties)
                 {
-                    if (QueryModel.GadgetModel != null && QueryModel.GadgetModel.GadgetDisplayType == GadgetType.CounterGroup)
+                    if (QueryModel.GadgetModel != null && QueryModel.GadgetModel.GadgetDisplayType == GadgetType.ProjectDashboard)
                     {
                         queryProperty.SortCondition = SortCondition.None;
                     }

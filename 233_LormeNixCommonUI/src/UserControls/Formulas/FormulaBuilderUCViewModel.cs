@@ -319,7 +319,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
 
         public bool IsNumericDataTypeSelected
         {
-            get => CurrentFormula?.DeclaredDataType == DataType.Number;
+            get => CurrentFormula?.DeclaredDataType == DataType.Numeric;
 
         }
         public bool CanAddNewFormula => !_formulas.IsAddingNew;
@@ -1040,7 +1040,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
             if (formula != null)
             {
                 // An edit-level lock is requested on the formula's Id.
-                EntityLock = LockHelper.LockEntity(formula.Id, string.Empty, null, LockLevel.Edit);
+                EntityLock = LockHelper.LockEntity(formula.Id, string.Empty, null);
             }
         }
 

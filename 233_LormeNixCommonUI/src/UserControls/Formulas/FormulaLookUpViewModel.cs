@@ -129,7 +129,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
 		{
 			// The parameterless overload restricts the list to formulas whose declared type is
 			// Number.
-			Initialize(formula => formula.DeclaredDataType == DataType.Number);
+			Initialize(formula => formula.DeclaredDataType == DataType.Numeric);
 		}
 
 		public void Initialize(Predicate<Formula> formulaFilter)
@@ -230,7 +230,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
 			var sender = parameter.Item1;
 			// Clearing asks for confirmation only when a formula is set; with none selected
 			// nothing happens.
-			if (parameter.Item2 != null && MessageBoxEx.ShowWarningMessage(Resource.ClearFormula_Confirm_Msg, String.Empty) == MessageBoxEx.ResultValue.Ok)
+			if (parameter.Item2 != null && MessageBoxEx.ShowWarningMessage(Resource.ClearFormula_Confirm_Msg, String.Empty) == MessageBoxEx.ResultValue.OK)
 			{
 				sender.SelectedFormula = null;
 			}

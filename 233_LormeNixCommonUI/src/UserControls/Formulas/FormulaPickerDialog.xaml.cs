@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Foundation.UI.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Common.UI.UserControls.Formulas
 {

@@ -25,7 +25,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
                 LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategory slc = model.SelectedSLC;
                 if (value != null)
                 {
-                    if (slc.DataType == DataType.DATE)
+                    if (slc.DataType == DataType.Date)
                     {
                         DateTime sD = (DateTime)value;
                         // Dates are compared by their default string form, so the stored item

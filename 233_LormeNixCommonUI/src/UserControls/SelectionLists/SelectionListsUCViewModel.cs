@@ -532,7 +532,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             ResultInfo resultInfo;
             // The line-item category is identified by its fixed Guid from
             // ApplicationSelectionListCategoryBC, not by its name.
-            if (SelectedSLC.Id == ApplicationSelectionListCategoryBC.GetGuid(ApplicationSelectionListCategoryType.LineItemType))
+            if (SelectedSLC.Id == ApplicationSelectionListCategoryBC.GetGuid(ApplicationSelectionListCategoryType.ProductCategory))
             {
                 if (SelectionListValues.Any(x => x.IsActive))
                 {
@@ -615,7 +615,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
                     // The category is assigned again after the discard, because discarding can
                     // change SelectedSLC.
                     SelectedSLC = selectedCategory; //Re-set SelectedSLC cause after discard it changed too
-                    Mode = Mode.Lookup;
+                    Mode = Mode.View;
                 }
             }
         }
@@ -730,7 +730,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             {
                 ApplicationSelectionListCategory newSelectionListCategory = new ApplicationSelectionListCategory();
 
-                newSelectionListCategory.DataType = DataType.String;
+                newSelectionListCategory.DataType = DataType.Text;
                 newSelectionListCategory.IsPredefined = false;
                 newSelectionListCategory.IsUserExtensible = true;
 
@@ -738,7 +738,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
                 SelectedSLC = newSelectionListCategory;
                 SelectionListCategoryListView.MoveCurrentTo(SelectedSLC);
                 OnPropertyChanged(() => EnableMode);
-                Mode = Mode.New;
+                Mode = Mode.AddNew;
                 HasChanges = true;
                 IsNameFocused = true;
             }
@@ -959,14 +959,14 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
         {
             switch (itemDataType)
             {
-                case DataType.Bool:
+                case DataType.Boolean:
                     item.Value = BoolValues[0].ToString();
                     break;
-                case DataType.DateTime:
+                case DataType.Date:
                     item.Value = DateTime.Now.ToShortDateString();
                     break;
-                case DataType.String:
-                case DataType.Integer:
+                case DataType.Text:
+                case DataType.Numeric:
                     item.Value = string.Empty;
                     break;
                 default:
@@ -996,7 +996,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             bool result = true;
 
             if (SelectionListValues.Count == 0 || SelectedSelectionListValue == null ||
-                SelectedSelectionListValue.Restrictions.IsRestricted(ApplicationSelectionListItemRestrictions.NotDeletable))
+                SelectedSelectionListValue.Restrictions.IsRestricted(ApplicationSelectionListItemRestrictions.Delete))
             {
                 result = false;
             }

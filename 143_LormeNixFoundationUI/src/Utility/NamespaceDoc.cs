@@ -1,0 +1,10 @@
+namespace LormeNix.Foundation.UI.Utility
+{
+    /// <summary>
+    /// The common UI's import settings (part 233) import this namespace and call none of its types. This holder only makes the
+    /// namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

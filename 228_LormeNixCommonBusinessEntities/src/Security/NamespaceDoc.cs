@@ -1,0 +1,10 @@
+namespace LormeNix.Common.BusinessEntities.Security
+{
+    /// <summary>
+    /// The common UI's postal address view model (part 233) import this namespace and call none of its types. This holder only makes the
+    /// namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Common.BusinessEntities.FeatureSuppression;
+
+namespace LormeNix.Common.UI.FeatureSuppression
+{
+    /// <summary>
+    /// The levels at which a feature can be suppressed, widest first.
+    /// </summary>
+    public enum FeatureSuppressionLevel
+    {
+        SystemDefault,
+        OperatingCompany,
+        Facility,
+        User,
+    }
+
+    /// <summary>
+    /// Decides which features, views, modules and tree nodes are suppressed, and saves the
+    /// suppression of a feature for an owner (see <see cref="FeatureSuppressionSettingsHelper"/>).
+    /// </summary>
+    public interface IFeatureSuppressionSettingsHelper
+    {
+        void SaveSuppressionValue(FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel suppressionLevel, Guid ownerId, bool isSuppressed);
+
+        string GetStartupShell();
+
+        bool GetIsControlSuppressedAboveLevel(Guid? facilityId, FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel suppressionLevel);
+
+        bool IsViewSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string viewTypeName, FeatureSuppressionLevel? suppressionLevel);
+
+        bool IsControlSuppressed(Guid? facilityId, FeatureSuppressionTypes suppressionType);
+
+        bool IsModuleSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string moduleName);
+
+        bool IsTreeNodeSuppressed(Guid? facilityId, FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel? checkUpToSuppressionLevel);
+
+        bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel);
+
+        bool FilterBusinessObjectTypes(object filterObject);
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.Common.UI.Navigation
+{
+    /// <summary>
+    /// The level of a navigation item in the navigation tree; the top level is Tier1.
+    /// </summary>
+    public enum TierLevel
+    {
+        Tier1,
+    }
+}

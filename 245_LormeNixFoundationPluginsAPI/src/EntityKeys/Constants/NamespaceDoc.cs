@@ -1,0 +1,10 @@
+namespace LormeNix.Foundation.PluginsAPI.EntityKeys.Constants
+{
+    /// <summary>
+    /// The common UI's query model rule (part 233) import this namespace and call none of its types. This holder only makes the
+    /// namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using LormeNix.Common.BusinessEntities;
+
+namespace LormeNix.Common.BusinessManagers.FilterConfiguration
+{
+    /// <summary>
+    /// How far a user may edit a business object shown in a result row: not, partly or fully.
+    /// </summary>
+    public enum BusinessObjectPermission
+    {
+        None,
+        Partial,
+        Full,
+    }
+
+    /// <summary>
+    /// The result table whose rows are being edited.
+    /// </summary>
+    public sealed class EditDataTableContext
+    {
+        public EditDataTableContext(DataTable table)
+        {
+            Table = table ?? throw new ArgumentNullException(nameof(table));
+        }
+
+        public DataTable Table { get; }
+    }
+
+    /// <summary>
+    /// A request to edit one cell of a result row: the business object the column's property
+    /// belongs to, in that row.
+    /// </summary>
+    public sealed class EditBusinessObjectRequest
+    {
+        public EditBusinessObjectRequest(EditDataTableContext context, DataRow row, DataColumn column)
+        {
+            Context = context ?? throw new ArgumentNullException(nameof(context));
+            Row = row ?? throw new ArgumentNullException(nameof(row));
+            Column = column ?? throw new ArgumentNullException(nameof(column));
+        }
+
+        public EditDataTableContext Context { get; }
+
+        public DataRow Row { get; }
+
+        public DataColumn Column { get; }
+
+        public BusinessPropertyMetadata Property => DataTableUtilities.GetPropertyMetadata(Column);
+
+        public EntityKey EntityKey => DataTableUtilities.GetEntityKey(Row, Column);
+    }
+
+    /// <summary>
+    /// Decides how far a cell of an editable result may be edited.
+    /// </summary>
+    public interface IEditBusinessObjectPermission
+    {
+        BusinessObjectPermission CanEdit(EditBusinessObjectRequest request);
+    }
+
+    /// <summary>
+    /// A cell may be edited where its property is editable and its row holds the key of the
+    /// property's business object.
+    /// </summary>
+    public sealed class DefaultBusinessObjectPermission : IEditBusinessObjectPermission
+    {
+        public BusinessObjectPermission CanEdit(EditBusinessObjectRequest request)
+        {
+            if (request == null)
+            {
+                throw new ArgumentNullException(nameof(request));
+            }
+
+            var key = request.EntityKey;
+            return request.Property != null && request.Property.IsEditable && key != null && key != EntityKey.NullValue
+                ? BusinessObjectPermission.Full
+                : BusinessObjectPermission.None;
+        }
+    }
+
+    /// <summary>
+    /// The permission all the registered permissions allow: the least of theirs.
+    /// </summary>
+    public sealed class ComposingBusinessObjectPermission : IEditBusinessObjectPermission
+    {
+        private readonly IEnumerable<IEditBusinessObjectPermission> _permissions;
+
+        public ComposingBusinessObjectPermission(IEnumerable<IEditBusinessObjectPermission> permissions)
+        {
+            _permissions = permissions ?? throw new ArgumentNullException(nameof(permissions));
+        }
+
+        public BusinessObjectPermission CanEdit(EditBusinessObjectRequest request)
+        {
+            var permissions = _permissions.Where(p => !(p is ComposingBusinessObjectPermission)).Select(p => p.CanEdit(request)).ToList();
+            return permissions.Any() ? permissions.Min() : BusinessObjectPermission.None;
+        }
+    }
+
+    /// <summary>
+    /// The editing of a result grid's rows, which the editable gadgets resolve.
+    /// </summary>
+    public interface IEditableQueryResultsManager
+    {
+    }
+
+    public sealed class EditableQueryResultsManager : IEditableQueryResultsManager
+    {
+    }
+
+    /// <summary>
+    /// A saver of edited result rows, registered for the editable gadgets.
+    /// </summary>
+    public interface IQueryResultsSaveHandler
+    {
+    }
+
+    /// <summary>
+    /// A handler of a changed result column, registered for the editable gadgets.
+    /// </summary>
+    public interface IColumnChangeHandler
+    {
+    }
+
+    /// <summary>
+    /// What an edit of a result row is recorded against in the audit trail.
+    /// </summary>
+    public interface IAuditTargetProvider
+    {
+    }
+
+    public sealed class BusinessObjectMetadataAuditTargetProvider : IAuditTargetProvider
+    {
+    }
+
+    /// <summary>
+    /// The audit names of the business objects, one shared map.
+    /// </summary>
+    public sealed class BusinessObjectMetadataAuditMapper
+    {
+        public static BusinessObjectMetadataAuditMapper Default { get; } = new BusinessObjectMetadataAuditMapper();
+    }
+
+    /// <summary>
+    /// The values an editable result cell offers.
+    /// </summary>
+    public interface IEditableBusinessPropertyLookupValuesProvider
+    {
+        object GetLookupValues(BusinessPropertyMetadata property);
+    }
+
+    /// <summary>
+    /// The lookup values of the metadata (see <see cref="BusinessPropertyLookupValuesProvider"/>);
+    /// <see cref="Factory"/> makes the provider the program registered.
+    /// </summary>
+    public class DefaultEditableLookupValuesProvider : IEditableBusinessPropertyLookupValuesProvider
+    {
+        public static Func<DefaultEditableLookupValuesProvider> Factory { get; set; } = () => new DefaultEditableLookupValuesProvider();
+
+        public virtual object GetLookupValues(BusinessPropertyMetadata property)
+        {
+            return BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property);
+        }
+    }
+
+    /// <summary>
+    /// The lookup values of user-defined field values: those of the field's own lookup.
+    /// </summary>
+    public sealed class UserDefinedFieldLookupValuesProvider : DefaultEditableLookupValuesProvider
+    {
+        public override object GetLookupValues(BusinessPropertyMetadata property)
+        {
+            return property != null && property.Id == BusinessEntities.Metadata.UserDefinedFieldBusinessPropertyValue ? base.GetLookupValues(property) : null;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using System.Windows.Data;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.BusinessLogic.SystemConfiguration;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Common.BusinessManagers.SystemConfiguration
+{
+    /// <summary>
+    /// The manager controller of selection list categories.
+    /// </summary>
+    public class ApplicationSelectionListCategoryManagerBC : RootEntityManagerBC<ApplicationSelectionListCategory, ApplicationSelectionListCategoryManagerBC>
+    {
+        protected override bool Realize(ApplicationSelectionListCategory entity)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The category of a system selection list.
+        /// </summary>
+        public ApplicationSelectionListCategory Get(ApplicationSelectionListCategoryType categoryType)
+        {
+            return Get(ApplicationSelectionListCategoryBC.GetGuid(categoryType));
+        }
+
+        /// <summary>
+        /// The categories the system defines (predefined ones), by name.
+        /// </summary>
+        public static ListCollectionView GetSystemSelectionListCategories()
+        {
+            return new ListCollectionView(ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>()
+                .GetAllItems().Cast<ApplicationSelectionListCategory>().Where(c => c.IsPredefined).OrderBy(c => c.CategoryName).ToList());
+        }
+    }
+}

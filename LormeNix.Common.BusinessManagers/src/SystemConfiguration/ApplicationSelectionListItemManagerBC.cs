@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.BusinessLogic.SystemConfiguration;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Common.BusinessManagers.SystemConfiguration
+{
+    /// <summary>
+    /// The manager controller of selection list items.
+    /// </summary>
+    public class ApplicationSelectionListItemManagerBC : RootEntityManagerBC<ApplicationSelectionListItem, ApplicationSelectionListItemManagerBC>
+    {
+        protected override bool Realize(ApplicationSelectionListItem entity)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The items of a system selection list in their order, the active ones only where asked.
+        /// </summary>
+        public static IEnumerable<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType categoryType, bool activeOnly)
+        {
+            var manager = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
+            return manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), ApplicationSelectionListCategoryBC.GetGuid(categoryType))
+                .Select(id => manager.Get(id))
+                .Where(item => item != null && (!activeOnly || item.IsActive))
+                .OrderBy(item => item.ItemOrder)
+                .ToList();
+        }
+
+        /// <summary>
+        /// Deletes items of a category in one save.
+        /// </summary>
+        public List<BrokenRule> DeleteValue(IEnumerable<ApplicationSelectionListItem> items, ApplicationSelectionListCategory category)
+        {
+            if (items == null)
+            {
+                throw new ArgumentNullException(nameof(items));
+            }
+
+            if (category == null)
+            {
+                throw new ArgumentNullException(nameof(category));
+            }
+
+            return UpdateChanges(items.Where(item => item.CategoryId == category.Id).Select(item => new ChangedEntity(item, ChangedStatus.Removed)).ToList());
+        }
+    }
+}

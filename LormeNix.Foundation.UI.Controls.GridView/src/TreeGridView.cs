@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace LormeNix.Foundation.UI.Controls.GridView
+{
+    /// <summary>
+    /// A tree view whose items show in columns: the grid view's columns, which set the width and
+    /// order of each item's cells.
+    /// </summary>
+    public class TreeGridView : TreeView
+    {
+        public static readonly DependencyProperty ViewProperty =
+            DependencyProperty.Register("View", typeof(System.Windows.Controls.GridView), typeof(TreeGridView), new PropertyMetadata(null));
+
+        public System.Windows.Controls.GridView View
+        {
+            get { return (System.Windows.Controls.GridView)GetValue(ViewProperty); }
+            set { SetValue(ViewProperty, value); }
+        }
+    }
+}

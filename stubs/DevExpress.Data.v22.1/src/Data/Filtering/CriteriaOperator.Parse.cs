@@ -1,0 +1,22 @@
+// Stand-in for DevExpress.Data.Filtering.CriteriaOperator.TryParse (DevExpress.Data.v22.1).
+using System;
+using DevExpress.Data.Filtering.Helpers;
+
+namespace DevExpress.Data.Filtering
+{
+    public partial class CriteriaOperator
+    {
+        /// <summary>The criteria the text holds, or null where it is not valid criteria text.</summary>
+        public static CriteriaOperator TryParse(string text)
+        {
+            try
+            {
+                return CriteriaParser.Parse(text, out _);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+    }
+}
