@@ -297,5 +297,194 @@ namespace LormeNix.Common.Resources {
                 return ResourceManager.GetString("WorkUnits_ItemCostBreakdowns_bo_Description", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        public static string Command_Delete_Label {
+            get {
+                return ResourceManager.GetString("Command_Delete_Label", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New.
+        /// </summary>
+        public static string Command_NewLabel {
+            get {
+                return ResourceManager.GetString("Command_NewLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Category.
+        /// </summary>
+        public static string FormulaCategory_Name {
+            get {
+                return ResourceManager.GetString("FormulaCategory_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Active.
+        /// </summary>
+        public static string FormulaEditor_Active {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Active", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Category.
+        /// </summary>
+        public static string FormulaEditor_Category {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Category", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Filter.
+        /// </summary>
+        public static string FormulaEditor_DataProviderFilterPopupCaption {
+            get {
+                return ResourceManager.GetString("FormulaEditor_DataProviderFilterPopupCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Description.
+        /// </summary>
+        public static string FormulaEditor_Description {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Formula.
+        /// </summary>
+        public static string FormulaEditor_Formula {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Formula", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name.
+        /// </summary>
+        public static string FormulaEditor_Name {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Precision.
+        /// </summary>
+        public static string FormulaEditor_Precision {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Precision", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The number of decimal places of the result..
+        /// </summary>
+        public static string FormulaEditor_PrecisionHintMessage {
+            get {
+                return ResourceManager.GetString("FormulaEditor_PrecisionHintMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The precision is beyond the largest allowed number of decimal places..
+        /// </summary>
+        public static string FormulaEditor_PrecisionRangeErrorMessage {
+            get {
+                return ResourceManager.GetString("FormulaEditor_PrecisionRangeErrorMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Result.
+        /// </summary>
+        public static string FormulaEditor_Result {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Result", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subcategory.
+        /// </summary>
+        public static string FormulaEditor_Subcategory {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Subcategory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type.
+        /// </summary>
+        public static string FormulaEditor_Type {
+            get {
+                return ResourceManager.GetString("FormulaEditor_Type", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Units in use.
+        /// </summary>
+        public static string FormulaEditor_UnitsInUse {
+            get {
+                return ResourceManager.GetString("FormulaEditor_UnitsInUse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View usage.
+        /// </summary>
+        public static string FormulaEditor_ViewUsage {
+            get {
+                return ResourceManager.GetString("FormulaEditor_ViewUsage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Functions.
+        /// </summary>
+        public static string FormulaPropertiesTab_Functions {
+            get {
+                return ResourceManager.GetString("FormulaPropertiesTab_Functions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Properties.
+        /// </summary>
+        public static string FormulaPropertiesTab_Properties {
+            get {
+                return ResourceManager.GetString("FormulaPropertiesTab_Properties", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subcategory.
+        /// </summary>
+        public static string FormulaSubCategory_Name {
+            get {
+                return ResourceManager.GetString("FormulaSubCategory_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select formula.
+        /// </summary>
+        public static string LaborControls_LableControls_SelectFormula {
+            get {
+                return ResourceManager.GetString("LaborControls_LableControls_SelectFormula", resourceCulture);
+            }
+        }
     }
 }

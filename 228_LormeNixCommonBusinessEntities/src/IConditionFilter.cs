@@ -18,6 +18,11 @@ namespace LormeNix.Common.BusinessEntities
         string Value { get; set; }
 
         /// <summary>
+        /// Gets or sets whether the value is a variable the search asks for when it runs
+        /// </summary>
+        bool IsValueVariable { get; set; }
+
+        /// <summary>
         /// Gets the error state of the query - order, criterion, when read from xml
         /// </summary>
         string Error { get; }

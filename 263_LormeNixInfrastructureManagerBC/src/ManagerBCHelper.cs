@@ -600,7 +600,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             return null;
         }
 
-        public static bool HasSameIdentity(object source, object target)
+        public static bool HasSameIdentity(this object source, object target)
         {
             return ChangedEntityHelper.HasSameIdentity(source, target);
         }
@@ -1348,7 +1348,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             get { return TransactionManager.DefaultInstance.GetDateTimeInServer(); }
         }
 
-        public static string GetStringIdFromBaseEntity(BaseEntity baseEntity)
+        public static string GetStringIdFromBaseEntity(this BaseEntity baseEntity)
         {
             return baseEntity.Id.ToString();
         }

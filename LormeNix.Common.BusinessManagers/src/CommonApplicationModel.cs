@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Common.BusinessManagers.ContactInformation;
 using LormeNix.Infrastructure.LogonComponent;
@@ -27,6 +28,6 @@ namespace LormeNix.Common.BusinessManagers
             }
         }
 
-        public static IEnumerable<Country> Countries => CountryManagerBC.GetAllCountries();
+        public static IEnumerable<Country> Countries => CountryManagerBC.GetAllCountries().Cast<Country>();
     }
 }

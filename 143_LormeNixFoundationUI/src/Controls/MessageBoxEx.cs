@@ -452,8 +452,8 @@ namespace LormeNix.Foundation.UI.Controls
 												IEnumerable subMessages,
 												MessageBoxExButton buttons,
 												Icon icon,
-												string hyperlinkDisplayText,
-												string hyperlinkNavigatePath,
+												string hyperlinkDisplayText = null,
+												string hyperlinkNavigatePath = null,
 												Window owner = null,
 												CheckItem checkItem = null)
 		{

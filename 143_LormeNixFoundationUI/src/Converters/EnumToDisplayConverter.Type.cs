@@ -2,7 +2,7 @@ using System;
 
 namespace LormeNix.Foundation.UI.Converters
 {
-	public static partial class EnumToDisplayConverter
+	public partial class EnumToDisplayConverter
 	{
 		/// <summary>
 		/// The display text of a value of an enum type, as a member of that type (a number or name is
@@ -21,7 +21,7 @@ namespace LormeNix.Foundation.UI.Converters
 				member = (Enum)(value is string name ? Enum.Parse(enumType, name) : Enum.ToObject(enumType, value));
 			}
 
-			return member.ToDisplayString();
+			return ToDisplayString(member);
 		}
 	}
 }

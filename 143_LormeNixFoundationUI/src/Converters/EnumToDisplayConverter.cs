@@ -10,7 +10,7 @@ namespace LormeNix.Foundation.UI.Converters
 	/// or the key itself when no resource holds it. As a value converter it turns an enum value into
 	/// that text and passes any other value through.
 	/// </summary>
-	public class EnumToDisplayConverter : IValueConverter
+	public partial class EnumToDisplayConverter : IValueConverter
 	{
 		public static string ToDisplayString(Enum value)
 		{

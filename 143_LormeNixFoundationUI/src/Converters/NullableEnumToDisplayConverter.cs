@@ -21,7 +21,7 @@ namespace LormeNix.Foundation.UI.Converters
 
 			if (value is Enum member)
 			{
-				return member.ToDisplayString();
+				return EnumToDisplayConverter.ToDisplayString(member);
 			}
 
 			var enumType = parameter as Type;
@@ -37,7 +37,7 @@ namespace LormeNix.Foundation.UI.Converters
 				return null;
 			}
 
-			return Enum.GetValues(enumType).Cast<Enum>().FirstOrDefault(m => m.ToDisplayString() == text);
+			return Enum.GetValues(enumType).Cast<Enum>().FirstOrDefault(m => EnumToDisplayConverter.ToDisplayString(m) == text);
 		}
 	}
 }

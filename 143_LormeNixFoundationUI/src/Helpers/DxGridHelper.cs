@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
+using LormeNix.Foundation.Utilities.Comparers;
 
 namespace LormeNix.Foundation.UI.Helpers
 {
@@ -8,6 +10,16 @@ namespace LormeNix.Foundation.UI.Helpers
     /// </summary>
     public static class DxGridHelper
     {
+        private static readonly StringAsDateTimeComparer _dateTimeComparer = new StringAsDateTimeComparer();
+
+        /// <summary>
+        /// The sort comparer of a column that shows dates as text: it orders them by date.
+        /// </summary>
+        public static IComparer SortComparerForDateTimeType
+        {
+            get { return _dateTimeComparer; }
+        }
+
         /// <summary>
         /// Opens the editor of the grid's current cell and gives it keyboard focus.
         /// </summary>

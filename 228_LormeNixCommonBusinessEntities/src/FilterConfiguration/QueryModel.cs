@@ -253,6 +253,18 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 
             return model;
         }
+
+        /// <summary>
+        /// A new query with this one's content and display options, saved as a record of its own.
+        /// </summary>
+        public QueryModel CreateCopy()
+        {
+            QueryModel copy = (QueryModel)GetCopy();
+
+            copy._gadgetModel = (GadgetModel)_gadgetModel.Clone();
+
+            return copy;
+        }
         #endregion Methods
     }
 }

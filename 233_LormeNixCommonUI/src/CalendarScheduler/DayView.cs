@@ -6,7 +6,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
   /// <summary>
   /// Panel to paint the CalendarItems in Day View layout.
   /// </summary>
-  public class DayView : CalendarView
+  public partial class DayView : CalendarView
   {
     #region Constructors
 

@@ -8,7 +8,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
   /// <summary>
   /// Panel to paint the CalendarItems in Month View layout.
   /// </summary>
-  public class MonthView : CalendarView
+  public partial class MonthView : CalendarView
   {
     #region Dependency Properties
 

@@ -7,7 +7,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
   /// <summary>
   /// Panel to paint the CalendarItems in Two-Week View layout.
   /// </summary>
-  public class TwoWeekView : CalendarView
+  public partial class TwoWeekView : CalendarView
   {
     #region Dependency Properties
 

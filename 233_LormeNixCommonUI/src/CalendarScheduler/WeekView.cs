@@ -8,7 +8,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
   /// <summary>
   /// Panel to paint the CalendarItems in Week View layout.
   /// </summary>
-  public class WeekView : CalendarView
+  public partial class WeekView : CalendarView
   {
     #region Dependency Properties
 

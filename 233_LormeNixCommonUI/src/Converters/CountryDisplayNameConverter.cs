@@ -12,7 +12,7 @@ namespace LormeNix.Common.UI.Converters
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return CountryCodeToDisplayNameHelper.ConvertCountryCodeToDisplayName(value, culture);
+            return CountryCodeToDisplayNameHelper.ConvertCountryCodeToDisplayName(value as string, culture);
             
         }
     }

@@ -21,7 +21,7 @@ namespace LormeNix.Common.UI.Dialogs
         /// The hosted view's DataContext must be a SavableBaseViewModel. Save, Cancel and closing
         /// all call into it.
         /// </summary>
-        public SavableContentWindow(FrameworkElement saveableView, bool showApplyButton, bool hideCategorySelection = false)
+        public SavableContentWindow(FrameworkElement saveableView, bool showApplyButton = false, bool hideCategorySelection = false)
         {
             _saveableViewModel = saveableView.DataContext as SavableBaseViewModel;
             _showApplyButton = showApplyButton;

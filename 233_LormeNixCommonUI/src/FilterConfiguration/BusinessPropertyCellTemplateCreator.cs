@@ -476,8 +476,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
                 var n2 = XamlNamespaces.ClrNamespace(_columnData.LookUpItemsSourceConverter);
                 _builder.AddNamespace("n2", n2);
 
-                var converterElement = new XElement(n2 + Name(_columnData.LookUpItemsSourceConverter), XamlAttributes.Key("_lookUpItemsSourceConverter"));
-                _builder.Resources.Add(converterElement);
+                var itemsSourceConverterElement = new XElement(n2 + Name(_columnData.LookUpItemsSourceConverter), XamlAttributes.Key("_lookUpItemsSourceConverter"));
+                _builder.Resources.Add(itemsSourceConverterElement);
 
                 multiBinding.Add(new XAttribute("Converter", "{StaticResource _lookUpItemsSourceConverter}"));
             }
@@ -517,8 +517,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
                     var n3 = XamlNamespaces.ClrNamespace(_columnData.CellEnabledConverter);
                     _builder.AddNamespace("n3", n3);
 
-                    var converterElement = new XElement(n3 + Name(_columnData.CellEnabledConverter), XamlAttributes.Key("_cellEnabledConverter"));
-                    _builder.Resources.Add(converterElement);
+                    var cellEnabledConverterElement = new XElement(n3 + Name(_columnData.CellEnabledConverter), XamlAttributes.Key("_cellEnabledConverter"));
+                    _builder.Resources.Add(cellEnabledConverterElement);
 
                     var multiBinding2 = new XElement(XamlNamespaces.Presentation + "MultiBinding",
                                                     new XAttribute("Converter", "{StaticResource _cellEnabledConverter}"),
@@ -551,8 +551,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
             if (_isUnboundColumn)
             {
-                var binding = BindingElement(_columnData.CellValueBindingPath);
-                cedit.Add(new XElement(Foundation + Name<CustomLookUpEdit>() + ".EditValue", binding));
+                var editValueBinding = BindingElement(_columnData.CellValueBindingPath);
+                cedit.Add(new XElement(Foundation + Name<CustomLookUpEdit>() + ".EditValue", editValueBinding));
             }
 
             AddPreviewMouseButtonElement(cedit);

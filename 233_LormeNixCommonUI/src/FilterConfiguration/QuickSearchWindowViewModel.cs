@@ -690,7 +690,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
     {
       // The clone gets a fresh id and the current user as owner, so Save As never overwrites the
       // source.
-      var query = (Query)GetModel().Clone();
+      var query = (Query)((Query)GetModel()).Clone();
       query.Id = Guid.NewGuid();
       query.UserId = LogonAPI.Instance.CurrentlyLoggedInUserId;
       return query;

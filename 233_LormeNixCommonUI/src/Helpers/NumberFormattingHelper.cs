@@ -45,7 +45,8 @@ namespace LormeNix.Common.UI.Helpers
 
         /// <summary>
         /// Always rounds first; with no usable country or culture the result is the rounded value
-        /// in the current culture's default format.
+        /// with the rounding place's digits in the current culture's number format, for example
+        /// "1234.50".
         /// </summary>
         public static string GetFormattedCurrency(ICountry country, decimal currencyValue, int roundingPlace = 2)
         {
@@ -53,7 +54,7 @@ namespace LormeNix.Common.UI.Helpers
             // gives 2.36.
             currencyValue = decimal.Round(currencyValue, roundingPlace);
 
-            string formattedCurrencyValue = currencyValue.ToString();
+            string formattedCurrencyValue = currencyValue.ToString("F" + roundingPlace);
 
             if (country == null || country.Name == null || country.CurrencyCode == null || string.IsNullOrEmpty(formattedCurrencyValue))
             {

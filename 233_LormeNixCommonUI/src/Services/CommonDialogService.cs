@@ -21,6 +21,7 @@ using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessEntities.UserDefinedFields;
 using LormeNix.Common.BusinessEntities.WorkAssignments;
 using LormeNix.Common.BusinessLogic;
+using LormeNix.Common.BusinessLogic.ContactInformation;
 using LormeNix.Common.BusinessLogic.WorkAssignments;
 using LormeNix.Common.BusinessManagers.Fabrication;
 using LormeNix.Common.BusinessManagers.Formulas;

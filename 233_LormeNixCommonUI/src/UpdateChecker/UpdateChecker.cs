@@ -197,7 +197,7 @@ namespace LormeNix.Common.UI.UpdateChecker
       }
       else if (webEx != null)
       {
-        message = Resources.UpdateChecker_CannotConnect;
+        message = Properties.Resources.UpdateChecker_CannotConnect;
       }
     }
   }

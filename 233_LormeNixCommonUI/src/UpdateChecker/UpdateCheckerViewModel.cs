@@ -44,7 +44,7 @@ namespace LormeNix.Common.UI.UpdateChecker
     /// TimeSpan.Zero sets the next check to the current time, so the reminder returns on the next
     /// launch.
     /// </summary>
-    private readonly TimeSpanDisplay[] _reminderIntervalOptions = { new TimeSpanDisplay(TimeSpan.Zero, Resources.ReminderInterval_EachLaunch), new TimeSpanDisplay(TimeSpan.FromDays(1), Resources.ReminderInterval_1Day), new TimeSpanDisplay(TimeSpan.FromDays(2), Resources.ReminderInterval_2Days), new TimeSpanDisplay(TimeSpan.FromDays(4), Resources.ReminderInterval_4Days), new TimeSpanDisplay(TimeSpan.FromDays(7), Resources.ReminderInterval_1Week), };
+    private readonly TimeSpanDisplay[] _reminderIntervalOptions = { new TimeSpanDisplay(TimeSpan.Zero, Properties.Resources.ReminderInterval_EachLaunch), new TimeSpanDisplay(TimeSpan.FromDays(1), Properties.Resources.ReminderInterval_1Day), new TimeSpanDisplay(TimeSpan.FromDays(2), Properties.Resources.ReminderInterval_2Days), new TimeSpanDisplay(TimeSpan.FromDays(4), Properties.Resources.ReminderInterval_4Days), new TimeSpanDisplay(TimeSpan.FromDays(7), Properties.Resources.ReminderInterval_1Week), };
     private readonly DelegateCommand _notNowCommand;
     private readonly DelegateCommand<Window> _okCommand;
     private readonly DelegateCommand _browseDownloadPathCommand;
@@ -91,11 +91,11 @@ namespace LormeNix.Common.UI.UpdateChecker
       {
         Set(ref _needsUpdate, value);
         Title = _needsUpdate ?
-            Resources.UpdateChecker_UpdateAvailable_Title :
-            Resources.UpdateChecker_UpToDate_Title;
+            Properties.Resources.UpdateChecker_UpdateAvailable_Title :
+            Properties.Resources.UpdateChecker_UpToDate_Title;
         Description = _needsUpdate ?
-            Resources.UpdateChecker_UpdateAvailable_Description :
-            Resources.UpdateChecker_UpToDate_Description;
+            Properties.Resources.UpdateChecker_UpdateAvailable_Description :
+            Properties.Resources.UpdateChecker_UpToDate_Description;
       }
     }
 
@@ -327,7 +327,7 @@ namespace LormeNix.Common.UI.UpdateChecker
             view.Owner = parentWindow;
             view.Show();
 
-            tpvm.Initialize(task, Resources.UpdateChecker_DownloadingUpdate, string.Empty, 500);
+            tpvm.Initialize(task, Properties.Resources.UpdateChecker_DownloadingUpdate, string.Empty, 500);
 
             // The continuation above closes the window once the download ends.
             closeWindow = false;
@@ -392,7 +392,7 @@ namespace LormeNix.Common.UI.UpdateChecker
         catch (Exception ex)
         {
           // The error is shown here and not rethrown.
-          LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowErrorMessage(Resources.Error_ProblemDownloadingFile + Environment.NewLine + ex.Message);
+          LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowErrorMessage(Properties.Resources.Error_ProblemDownloadingFile + Environment.NewLine + ex.Message);
         }
       }
     }

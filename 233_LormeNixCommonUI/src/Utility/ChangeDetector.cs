@@ -9,6 +9,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
+using LormeNix.Common.UI.Behaviors;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Behaviors;
 using LormeNix.Foundation.UI.Controls;

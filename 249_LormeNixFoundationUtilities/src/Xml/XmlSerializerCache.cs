@@ -48,7 +48,7 @@ namespace LormeNix.Foundation.Utilities.Xml
     ///   .
     /// </param>
     /// <returns>A shared <see cref="T:System.Xml.Serialization.XmlSerializer" />.</returns>
-    public static XmlSerializer Get(Type type, Type[] extraTypes)
+    public static XmlSerializer Get(Type type, params Type[] extraTypes)
     {
       if (type == (Type) null)
         throw new ArgumentNullException(nameof (type));

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using System.Windows.Data;
 using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -17,11 +19,11 @@ namespace LormeNix.Common.BusinessManagers.ContactInformation
         }
 
         /// <summary>
-        /// Every country stored.
+        /// Every country stored, as a view a selector binds to.
         /// </summary>
-        public static IList<Country> GetAllCountries()
+        public static ICollectionView GetAllCountries()
         {
-            return ManagerBCMapper.Instance.GetManagerBC<CountryManagerBC, Country>().GetAllItems().Cast<Country>().ToList();
+            return new ListCollectionView(ManagerBCMapper.Instance.GetManagerBC<CountryManagerBC, Country>().GetAllItems().Cast<Country>().ToList());
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Common.BusinessEntities.ControlSettings;
 using LormeNix.Common.BusinessLogic.ControlSettings;
 using LormeNix.Infrastructure.ManagerBC;
@@ -17,9 +18,9 @@ namespace LormeNix.Common.BusinessManagers.ControlSettings
             return true;
         }
 
-        public IEnumerable<CustomizationControl> GetControlsByContainerAndUser(string container, Guid userId)
+        public CustomizationControl[] GetControlsByContainerAndUser(string container, Guid userId)
         {
-            return Execute<IEnumerable<CustomizationControl>>(CustomizationControlBC.CustomFunction.GetControlsByContainerAndUser, container, userId);
+            return Execute<CustomizationControl[]>(CustomizationControlBC.CustomFunction.GetControlsByContainerAndUser, container, userId);
         }
 
         public IEnumerable<CustomizationControl> GetControlsByContainerAndUserWithDependentEntities(string container, Guid userId)

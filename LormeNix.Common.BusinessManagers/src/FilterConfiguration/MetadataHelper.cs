@@ -192,7 +192,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// dynamic data (its DynamicFieldName set), those of the items that belong to the driver
         /// object, where one is given.
         /// </summary>
-        public static IList<BusinessPropertyMetadata> DisplayedProperties(this BusinessObjectMetadata businessObject, BusinessObjectMetadata driverBusinessObject = null)
+        public static List<BusinessPropertyMetadata> DisplayedProperties(this BusinessObjectMetadata businessObject, BusinessObjectMetadata driverBusinessObject = null)
         {
             if (businessObject == null)
             {
@@ -213,7 +213,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// <summary>
         /// <see cref="DisplayedProperties"/> that pass a predicate.
         /// </summary>
-        public static IList<BusinessPropertyMetadata> GetFilteredDisplayedProperties(BusinessObjectMetadata businessObject, BusinessObjectMetadata driverBusinessObject, Func<BusinessPropertyMetadata, bool> predicate)
+        public static List<BusinessPropertyMetadata> GetFilteredDisplayedProperties(BusinessObjectMetadata businessObject, BusinessObjectMetadata driverBusinessObject, Func<BusinessPropertyMetadata, bool> predicate)
         {
             return DisplayedProperties(businessObject, driverBusinessObject).Where(predicate).ToList();
         }

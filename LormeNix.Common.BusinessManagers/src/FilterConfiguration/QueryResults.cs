@@ -18,9 +18,9 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// <summary>
         /// The key of a row whose object has no stored key values.
         /// </summary>
-        public static readonly EntityKey NullValue = new EntityKey(Guid.Empty, null, string.Empty);
+        public static readonly EntityKey NullValue = new EntityKey(Guid.Empty, 0, string.Empty);
 
-        public EntityKey(Guid uniqueId, long? id, string typeName)
+        public EntityKey(Guid uniqueId, long id, string typeName)
         {
             UniqueId = uniqueId;
             Id = id;
@@ -29,7 +29,8 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
         public Guid UniqueId { get; }
 
-        public long? Id { get; }
+        /// <summary>The row's database id; 0 where the row has none.</summary>
+        public long Id { get; }
 
         public string TypeName { get; }
 
@@ -142,7 +143,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 return EntityKey.NullValue;
             }
 
-            return new EntityKey(uniqueId == DBNull.Value ? Guid.Empty : (Guid)uniqueId, id == DBNull.Value ? (long?)null : Convert.ToInt64(id), objectName);
+            return new EntityKey(uniqueId == DBNull.Value ? Guid.Empty : (Guid)uniqueId, id == DBNull.Value ? 0 : Convert.ToInt64(id), objectName);
         }
     }
 

@@ -1,7 +1,9 @@
+using System.Collections;
 using System.Linq;
 using System.Windows.Data;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessLogic.SystemConfiguration;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Common.BusinessManagers.SystemConfiguration
@@ -14,6 +16,16 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         protected override bool Realize(ApplicationSelectionListCategory entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// A category holds its selection list items, so <c>AddChild</c> puts a new value into
+        /// the category's item collection.
+        /// </summary>
+        public override IList GetContainer(string childType, BaseEntity parent)
+        {
+            var category = parent as ApplicationSelectionListCategory;
+            return category != null && childType == nameof(ApplicationSelectionListItem) ? category.ApplicationSelectionListItemCollection : base.GetContainer(childType, parent);
         }
 
         /// <summary>

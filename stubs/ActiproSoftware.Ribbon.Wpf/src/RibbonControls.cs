@@ -40,7 +40,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             DependencyProperty.Register("Label", typeof(string), typeof(Button), new PropertyMetadata(string.Empty));
 
         public static readonly DependencyProperty IsCheckedProperty =
-            DependencyProperty.Register("IsChecked", typeof(bool), typeof(Button), new PropertyMetadata(false));
+            DependencyProperty.Register("IsChecked", typeof(bool?), typeof(Button), new PropertyMetadata(false));
 
         public string Label
         {
@@ -48,9 +48,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             set { SetValue(LabelProperty, value); }
         }
 
-        public bool IsChecked
+        public bool? IsChecked
         {
-            get { return (bool)GetValue(IsCheckedProperty); }
+            get { return (bool?)GetValue(IsCheckedProperty); }
             set { SetValue(IsCheckedProperty, value); }
         }
     }

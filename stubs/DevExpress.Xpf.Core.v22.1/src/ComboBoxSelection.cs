@@ -84,6 +84,19 @@ namespace DevExpress.Xpf.Bars
         public void PerformClick() => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
     }
 
+    /// <summary>A clickable menu or toolbar item showing its content.</summary>
+    public class BarButtonItem : BarItem
+    {
+        public static readonly DependencyProperty ContentProperty =
+            DependencyProperty.Register("Content", typeof(object), typeof(BarButtonItem));
+
+        public object Content
+        {
+            get { return GetValue(ContentProperty); }
+            set { SetValue(ContentProperty, value); }
+        }
+    }
+
     public class ItemClickEventArgs : RoutedEventArgs
     {
         public ItemClickEventArgs(BarItem item)

@@ -21,13 +21,6 @@ namespace DevExpress.Xpf.Editors
         Simple,
     }
 
-    public enum ClickMode
-    {
-        Release,
-        Press,
-        Hover,
-    }
-
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
         public EditValueChangedEventArgs(object oldValue, object newValue)
@@ -222,11 +215,11 @@ namespace DevExpress.Xpf.Editors
     public class CheckEdit : BaseEdit
     {
         public static readonly DependencyProperty ClickModeProperty =
-            DependencyProperty.Register("ClickMode", typeof(ClickMode), typeof(CheckEdit), new PropertyMetadata(ClickMode.Release));
+            DependencyProperty.Register("ClickMode", typeof(System.Windows.Controls.ClickMode), typeof(CheckEdit), new PropertyMetadata(System.Windows.Controls.ClickMode.Release));
 
-        public ClickMode ClickMode
+        public System.Windows.Controls.ClickMode ClickMode
         {
-            get { return (ClickMode)GetValue(ClickModeProperty); }
+            get { return (System.Windows.Controls.ClickMode)GetValue(ClickModeProperty); }
             set { SetValue(ClickModeProperty, value); }
         }
 

@@ -101,7 +101,11 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>The position among the shown columns; -1 for a hidden column.</summary>
-        public int ActualVisibleIndex => Visible ? VisibleIndex : -1;
+        public int ActualVisibleIndex
+        {
+            get { return Visible ? VisibleIndex : -1; }
+            set { VisibleIndex = value; }
+        }
 
         public GridColumnWidth Width
         {

@@ -5,6 +5,7 @@
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Markup;
@@ -46,6 +47,8 @@ namespace DevExpress.Xpf.Grid
 
     public class GridColumnCollection : ObservableCollection<GridColumn>
     {
+        /// <summary>The column bound to the field; null where none is.</summary>
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
     }
 
     public class SelectedItemChangedEventArgs : RoutedEventArgs

@@ -35,6 +35,20 @@ namespace DevExpress.Xpf.Grid
 
     public abstract partial class DataViewBase
     {
+        public static readonly DependencyProperty VisibleColumnsProperty =
+            DependencyProperty.Register("VisibleColumns", typeof(IList<ColumnBase>), typeof(DataViewBase), new PropertyMetadata(null));
+
+        /// <summary>The grid's shown columns in their order.</summary>
+        public IList<ColumnBase> VisibleColumns
+        {
+            get { return (IList<ColumnBase>)GetValue(VisibleColumnsProperty) ?? new List<ColumnBase>(); }
+        }
+
+        internal void UpdateVisibleColumns(IEnumerable<ColumnBase> columns)
+        {
+            SetValue(VisibleColumnsProperty, columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList());
+        }
+
         public bool AllowColumnMoving { get; set; } = true;
 
         public bool AllowEditing { get; set; } = true;
@@ -99,8 +113,6 @@ namespace DevExpress.Xpf.Grid
 
     public abstract partial class GridViewBase
     {
-        public static readonly DependencyProperty VisibleColumnsProperty =
-            DependencyProperty.Register("VisibleColumns", typeof(IList<ColumnBase>), typeof(GridViewBase), new PropertyMetadata(null));
 
         public bool AllowGrouping { get; set; } = true;
 
@@ -108,16 +120,6 @@ namespace DevExpress.Xpf.Grid
 
         public bool AutoWidth { get; set; }
 
-        /// <summary>The grid's shown columns in their order.</summary>
-        public IList<ColumnBase> VisibleColumns
-        {
-            get { return (IList<ColumnBase>)GetValue(VisibleColumnsProperty) ?? new List<ColumnBase>(); }
-        }
-
-        internal void UpdateVisibleColumns(IEnumerable<ColumnBase> columns)
-        {
-            SetValue(VisibleColumnsProperty, columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList());
-        }
     }
 
     public partial class TableView
@@ -169,6 +171,9 @@ namespace DevExpress.Xpf.Grid
 
     public partial class GridControl
     {
+        /// <summary>The value of the view's focused cell.</summary>
+        public object CurrentCellValue => View?.CurrentCellValue;
+
         private readonly HashSet<int> _expandedGroups = new HashSet<int>();
         private int _dataUpdateCount;
         private int _selectionCount;
@@ -206,7 +211,7 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Reads the rows again: the view's visible columns are renewed.</summary>
         public void RefreshData()
         {
-            (View as GridViewBase)?.UpdateVisibleColumns(Columns);
+            View?.UpdateVisibleColumns(Columns);
         }
 
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;

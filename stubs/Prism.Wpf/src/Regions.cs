@@ -37,6 +37,8 @@ namespace Prism.Regions
         IRegion this[string regionName] { get; }
 
         void Add(IRegion region);
+
+        bool ContainsRegionWithName(string regionName);
     }
 
     public interface IRegionManager
@@ -210,6 +212,12 @@ namespace Prism.Regions
             }
 
             public void Add(IRegion region) => _regions.Add(region);
+
+            public bool ContainsRegionWithName(string regionName)
+            {
+                _owner.CreatePendingRegions();
+                return _regions.Any(r => r.Name == regionName);
+            }
 
             public IEnumerator<IRegion> GetEnumerator() => _regions.GetEnumerator();
 

@@ -86,6 +86,14 @@ namespace Prism.Events
             return token;
         }
 
+        /// <summary>As the three-argument form, delivering only the payloads the filter accepts.</summary>
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive, Predicate<TPayload> filter)
+        {
+            if (action == null) throw new ArgumentNullException(nameof(action));
+            if (filter == null) throw new ArgumentNullException(nameof(filter));
+            return Subscribe(payload => { if (filter(payload)) action(payload); }, threadOption, keepSubscriberReferenceAlive);
+        }
+
         public void Unsubscribe(SubscriptionToken token)
         {
             lock (_subscribers)

@@ -16,6 +16,7 @@ using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.Resources;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.FeatureSuppression;
+using LormeNix.Common.BusinessEntities.FeatureSuppression;
 using LormeNix.Common.UI.Services;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Foundation.UI.Controls;

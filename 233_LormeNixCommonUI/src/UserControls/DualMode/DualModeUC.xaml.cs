@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Common.BusinessEntities.SecurityLogic;
 using LormeNix.Common.SecurityLogic;
-using LormeNix.Common.UI.ViewStateManagement.Mediator;
-using LormeNix.Common.UI.ViewStateManagement.ViewStateTypes;
-using LormeNix.Common.UI.ViewStateManagement.ViewTypes;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Infrastructure.Common;
@@ -115,7 +112,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
             };
             // The setup is shown only when the user holds CanSetPrivilege on the DualMode
             // permission.
-            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.DualMode).HasFlag(Privilege.Execute);
+            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.AllowDualModeConfiguration).HasFlag(Privilege.Execute);
         }
         /// <summary>
         /// Saves the dual mode settings to the system.

@@ -409,10 +409,10 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
 			// Proceeds only when pending edits were discarded or there were none.
 			if (!CancelChanges())
 			{
-				QueryModel newQuery = new QueryModel(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Tract, BusinessObjectStructure.Project)
+				QueryModel newQuery = new QueryModel(LogonAPI.Instance.CurrentlyLoggedInUserId, FilterType.Tract, BusinessObjectProject)
 				{
 
-					BusinessObjectMetadata = BusinessObjectStructure.Project.GetBusinessObjectMetadata(),
+					BusinessObjectMetadata = GetBusinessObjectMetadata(BusinessObjectProject),
 					PortalType = PortalType.None,
 					IsPublic = true,
 					IsSecure = false,

@@ -482,7 +482,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
                     {
                         if (formulaEntry.SubCategoryId == formula.SubCategoryId && formulaEntry.Name == formula.Name)
                         {
-                            brokenRules.Add(new BrokenRule(formulaRuleText, "Formula_DuplicateFormulaName"));
+                            brokenRules.Add(new BrokenRule("Formula_DuplicateFormulaName") { PropertyName = formulaRuleText });
                         }
                     }
                 }
@@ -508,7 +508,7 @@ namespace LormeNix.Common.UI.UserControls.Formulas
                     formula.Instruction = new Compiler(_formulaManager.DynamicPropertyManager).Compile(plainTextInstruction);
                     if (formula.DeclaredDataType != formula.Instruction.ResultDataType)
                     {
-                        brokenRules.Add(new BrokenRule(formulaRuleText, "Formula_DeclaredDataTypeMismatch"));
+                        brokenRules.Add(new BrokenRule("Formula_DeclaredDataTypeMismatch") { PropertyName = formulaRuleText });
                     }
                     else
                     {

@@ -864,7 +864,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             int scale = SelectedSLC.Scale;
             if (decimal.TryParse(strValue, out value))
             {
-                if (StringToNumberHelper.StringToNumber(strValue, scale, ref value))
+                if (StringToNumberHelper.StringToNumber(strValue, scale, out value))
                 {
                     // The negative section repeats the pattern, so negatives show a leading minus
                     // with the same grouping.

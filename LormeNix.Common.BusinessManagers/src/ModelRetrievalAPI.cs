@@ -1,0 +1,23 @@
+using System;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessLogic;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Common.BusinessManagers
+{
+    /// <summary>
+    /// Where the stored model files are, read through the model controller's functions.
+    /// </summary>
+    public static class ModelRetrievalAPI
+    {
+        /// <summary>
+        /// The stored path of the model owned by the structure with this database id.
+        /// </summary>
+        public static DirectoryPath GetModelPathByOwnerId(long ownerId)
+        {
+            var pathAndModelId = TransactionManager.DefaultInstance.ExecuteCustomFunction<Tuple<DirectoryPath, Guid>, Model>(
+                ModelBC.CustomFunction.GetModelPathByOwnerId, ownerId);
+            return pathAndModelId?.Item1;
+        }
+    }
+}
