@@ -13,7 +13,7 @@ namespace LormeNix.Materials.ModelAccess
     /// Handle for a user-defined receptacle with shape, size and weight values. Edits are kept
     /// apart from the stored model until committed.
     /// </summary>
-    public sealed class UDMReceptacleHandle : UserDefinedMaterialHandle<IUDMReceptacleProvider>, IUserDefinedReceptacle
+    public sealed class UDMReceptacleHandle : UserDefinedMaterialHandle<IUDMReceptacleProvider>, Interface.IUserDefinedReceptacle
     {
         #region Private Variables
 
@@ -89,7 +89,7 @@ namespace LormeNix.Materials.ModelAccess
         #endregion
 
         #region Properties
-        public static MaterialType Type => MaterialType.UserDefinedReceptacle;
+        public static MaterialType Type => MaterialType.ReceptacleUDM;
         public override MaterialType MaterialType => Type;
         public ReceptacleShapeEnum Shape
         {

@@ -1,4 +1,5 @@
 using LormeNix.Common.BusinessLogic;
+using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Common.DataAccess;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.DAC;
@@ -8,13 +9,15 @@ using LormeNix.Infrastructure.ManagerBC;
 namespace LormeNix.Common.BusinessManagers
 {
     /// <summary>
-    /// Starts the common business layer once: after the logon component, it registers the common
-    /// data access, business and manager controllers' factories.
+    /// Initializes the common components on top of the infrastructure and the logon component: the
+    /// common data access, business logic and manager controllers' factories and the configuration
+    /// blocks' controllers.
     /// </summary>
     public sealed class Initializer : InitializerBase
     {
         public Initializer()
         {
+            AddInitializer<Infrastructure.InfrastructureAPI.Initializer>();
             AddInitializer<Infrastructure.LogonComponent.Initializer>();
         }
 
@@ -23,7 +26,7 @@ namespace LormeNix.Common.BusinessManagers
             DACFactory.Instance.AddFactories(new CommonDACFactory());
             BCFactory.Instance.AddFactories(new CommonBCFactory());
             ManagerBCFactory.Instance.AddFactories(new CommonManagerBCFactory());
-            NonEntityBCCompositeFactory.Instance.AddFactories(new CommonNonEntityBCFactory());
+            NonEntityBCCompositeFactory.Instance.AddFactories(new CommonNonEntityBCFactory(), new ConfigurationBlocksNonEntityBCFactory());
         }
     }
 
