@@ -183,7 +183,7 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>Runs a command with its parameter where the command can run.</summary>
-    public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
+    public class InvokeCommandAction : TriggerAction<DependencyObject>
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register("Command", typeof(ICommand), typeof(InvokeCommandAction));
@@ -205,10 +205,14 @@ namespace System.Windows.Interactivity
 
         protected override void Invoke(object parameter)
         {
-            if (Command != null && Command.CanExecute(CommandParameter))
+            object argument = GetCommandArgument(parameter);
+            if (Command != null && Command.CanExecute(argument))
             {
-                Command.Execute(CommandParameter);
+                Command.Execute(argument);
             }
         }
+
+        /// <summary>What the command runs with: the CommandParameter.</summary>
+        protected virtual object GetCommandArgument(object parameter) => CommandParameter;
     }
 }
