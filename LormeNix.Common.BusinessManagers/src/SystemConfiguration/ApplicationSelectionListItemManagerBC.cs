@@ -14,6 +14,15 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     /// </summary>
     public class ApplicationSelectionListItemManagerBC : RootEntityManagerBC<ApplicationSelectionListItem, ApplicationSelectionListItemManagerBC>
     {
+        /// <summary>
+        /// The value of a loaded item; null when the item is not loaded (its category's items come
+        /// in through GetByParent).
+        /// </summary>
+        public string GetApplicationSelectionListValue(Guid id)
+        {
+            return Lookup(id)?.Value;
+        }
+
         protected override bool Realize(ApplicationSelectionListItem entity)
         {
             return true;

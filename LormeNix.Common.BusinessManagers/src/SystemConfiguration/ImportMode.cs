@@ -8,6 +8,10 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     public enum ImportMode
     {
         NotSet,
-        Overwrite
+        Append,
+        Overwrite,
+        Replace,
+        PopulateEmpty,
+        Full
     }
 }
