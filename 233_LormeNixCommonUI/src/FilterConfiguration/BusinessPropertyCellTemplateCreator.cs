@@ -476,8 +476,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
                 var n2 = XamlNamespaces.ClrNamespace(_columnData.LookUpItemsSourceConverter);
                 _builder.AddNamespace("n2", n2);
 
-                var converterElement = new XElement(n2 + Name(_columnData.LookUpItemsSourceConverter), XamlAttributes.Key("_lookUpItemsSourceConverter"));
-                _builder.Resources.Add(converterElement);
+                var itemsSourceConverterElement = new XElement(n2 + Name(_columnData.LookUpItemsSourceConverter), XamlAttributes.Key("_lookUpItemsSourceConverter"));
+                _builder.Resources.Add(itemsSourceConverterElement);
 
                 multiBinding.Add(new XAttribute("Converter", "{StaticResource _lookUpItemsSourceConverter}"));
             }
@@ -517,8 +517,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
                     var n3 = XamlNamespaces.ClrNamespace(_columnData.CellEnabledConverter);
                     _builder.AddNamespace("n3", n3);
 
-                    var converterElement = new XElement(n3 + Name(_columnData.CellEnabledConverter), XamlAttributes.Key("_cellEnabledConverter"));
-                    _builder.Resources.Add(converterElement);
+                    var cellEnabledConverterElement = new XElement(n3 + Name(_columnData.CellEnabledConverter), XamlAttributes.Key("_cellEnabledConverter"));
+                    _builder.Resources.Add(cellEnabledConverterElement);
 
                     var multiBinding2 = new XElement(XamlNamespaces.Presentation + "MultiBinding",
                                                     new XAttribute("Converter", "{StaticResource _cellEnabledConverter}"),
@@ -551,8 +551,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
             if (_isUnboundColumn)
             {
-                var binding = BindingElement(_columnData.CellValueBindingPath);
-                cedit.Add(new XElement(Foundation + Name<CustomLookUpEdit>() + ".EditValue", binding));
+                var editValueBinding = BindingElement(_columnData.CellValueBindingPath);
+                cedit.Add(new XElement(Foundation + Name<CustomLookUpEdit>() + ".EditValue", editValueBinding));
             }
 
             AddPreviewMouseButtonElement(cedit);
@@ -787,7 +787,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
                 // TryParse leaves in methodId.
                 Guid.TryParse(Property.DynamicId, out var methodId);
                 var method = ManagerBCMapper.Instance.GetManagerBC<MethodManagerBC, Method>().Get(methodId);
-                if (method is { BusinessPropertyId: not null } && method.MethodFunction != MethodFunction.AddLengthCompensation)
+                if (method is { BusinessPropertyId: not null } && method.MethodFunction != MethodFunction.Count)
                 {
                     var businessPropertyMetadata = MetadataHelper.GetBusinessPropertyMetadata(method.BusinessPropertyId.Value);
                     if (businessPropertyMetadata is { IsLength: true })
@@ -959,7 +959,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         {
             switch (dynamicDataType)
             {
-                case DataType.Integer:
+                case DataType.Numeric:
                     editor.Add(XamlAttributes.HorizontalContentAlignment(HorizontalAlignment.Right));
                     // Scale sets the number of decimals, for example a scale of 2 gives mask "n2",
                     // so 3.14159 is shown as "3.14". Without a scale, only right alignment is

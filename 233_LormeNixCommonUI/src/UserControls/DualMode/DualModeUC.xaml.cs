@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Common.BusinessEntities.SecurityLogic;
 using LormeNix.Common.SecurityLogic;
-using LormeNix.Common.UI.ViewStateManagement.Mediator;
-using LormeNix.Common.UI.ViewStateManagement.ViewStateTypes;
-using LormeNix.Common.UI.ViewStateManagement.ViewTypes;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Infrastructure.Common;
@@ -67,7 +64,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
         /// Only SoftwareManager may be changed by the user. Any other application row would be
         /// shown read-only.
         /// </summary>
-        private readonly List<DualModeApplication> editableApplications = new List<DualModeApplication> { DualModeApplication.SoftwareManager };
+        private readonly List<DualModeApplication> editableApplications = new List<DualModeApplication> { DualModeApplication.Management };
         /// <summary>
         /// Event that fires when the data changes
         /// </summary>
@@ -100,7 +97,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
             _dualModeConfigurations = new List<DualModeApplicationDisplayPair>();
             _hasChanges = false;
             var dualModeSettings = _dualModeSettingsAPI.GetDualModeSettings(_facilityId);
-            var appType = DualModeApplication.SoftwareManager;
+            var appType = DualModeApplication.Management;
             // An application absent from the secondary list is treated as running against the
             // primary.
             var isUsingSecondary = dualModeSettings.ApplicationsRunningAgainstSecondary.Contains(appType);
@@ -115,7 +112,7 @@ namespace LormeNix.Common.UI.UserControls.DualMode
             };
             // The setup is shown only when the user holds CanSetPrivilege on the DualMode
             // permission.
-            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.DualMode).HasFlag(Privilege.CanSetPrivilege);
+            ShowDualModeConfig = SecurityLogicAPI.GetCurrentUserPrivilege(DualModePermission.AllowDualModeConfiguration).HasFlag(Privilege.Execute);
         }
         /// <summary>
         /// Saves the dual mode settings to the system.
