@@ -126,9 +126,6 @@ namespace Suite.Tests
         {
             string ini = Path.Combine(Path.GetTempPath(), "lnxstart-" + Guid.NewGuid().ToString("N") + ".ini");
             File.WriteAllLines(ini, new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", "DBDefault=Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3" });
-            // Start-up opens the suite's log file (log4net keeps it locked) in each domain; the test
-            // process opens it first, as its own log tests need.
-            RuntimeHelpers.RunClassConstructor(typeof(SystemInitializer).TypeHandle);
             // Not unloaded: after an unload Mono aborts on the generic factory code the domains shared.
             AppDomain domain = AppDomain.CreateDomain("startup", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
             try
