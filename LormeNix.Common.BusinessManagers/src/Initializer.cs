@@ -25,7 +25,7 @@ namespace LormeNix.Common.BusinessManagers
         {
             DACFactory.Instance.AddFactories(new CommonDACFactory());
             BCFactory.Instance.AddFactories(new CommonBCFactory());
-            ManagerBCFactory.Instance.AddFactories(new CommonManagerBCFactory());
+            ManagerBCFactory.Instance.AddFactories(new CommonManagerBCFactory(), new ConfigurationBlocksManagerBCFactory());
             NonEntityBCCompositeFactory.Instance.AddFactories(new CommonNonEntityBCFactory(), new ConfigurationBlocksNonEntityBCFactory());
         }
     }

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using LormeNix.Configuration;
 using LormeNix.DataTransfer.Plugin.MessengerService;
 using LormeNix.DataTransfer.Plugin.MessengerService.DTO;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.InfrastructureAPI;
 using LormeNix.MessengerService.DataTransferObjects;
 using Xunit;
 
@@ -12,25 +15,32 @@ namespace Suite.Tests
     // handler.
     public sealed class DataTransferPluginTests
     {
-        // Runs in a domain of its own: the ini location and the organizations read are kept for
-        // the life of the process.
+        // Runs in a domain of its own: the ini location, the components set up and the
+        // organizations read are kept for the life of the process.
         public sealed class SyncProgram : MarshalByRefObject
         {
             public string[] Sync(string ini)
             {
                 ConfigLibrary.SetLormeNixINILoc(ini);
+                // Started as a host starts: its database check (which sets up the infrastructure
+                // and stops at its connection test), then the common components the job uses.
+                var result = new List<string> { DBVersionChecker.CheckDBCompatibility(DataContextBuilder.DefaultContext, false).ToString() };
+                SystemInitializer.Initialize<LormeNix.Common.BusinessManagers.Initializer>();
                 try
                 {
                     new SecondaryDBSyncHandler().Process(new SecondaryDBSyncQuery { LastSyncTimeUtc = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) });
-                    return new[] { "synchronized" };
+                    result.Add("synchronized");
                 }
                 catch (Exception error)
                 {
                     string chain = error.GetType().Name;
                     for (Exception inner = error.InnerException; inner != null; inner = inner.InnerException)
                         chain += " < " + inner.GetType().Name;
-                    return new[] { chain, error.ToString().Contains("TemplateUtilities.CreateTemplatesFromSyncData").ToString(), error.ToString().Contains("Utilities.GetOrgs").ToString() };
+                    result.Add(chain);
+                    result.Add(error.ToString().Contains("Utilities.GetOrgs").ToString());
+                    result.Add(error.ToString().Contains("OrganizationDAC.GetRootOrganization").ToString());
                 }
+                return result.ToArray();
             }
         }
 
@@ -47,11 +57,10 @@ namespace Suite.Tests
                 // Not unloaded: after an unload Mono aborts on the generic factory code the domains shared.
                 AppDomain domain = AppDomain.CreateDomain("sync", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
                 var program = (SyncProgram)domain.CreateInstanceAndUnwrap(typeof(SyncProgram).Assembly.FullName, typeof(SyncProgram).FullName);
-                // The sync first reads the primary database's organizations; no part in the build
-                // registers their manager (part 229 has no manager factory, the organization
-                // controllers of parts 137 and 083 are not in the build), so the read stops there,
-                // before its server call and before DataReplicator.MoveData.
-                Assert.Equal(new[] { "NullReferenceException", "True", "True" }, program.Sync(ini));
+                // The sync first reads the primary database's organizations through their manager
+                // (part 229's, which the common components register): it stops at that read's
+                // server call, the root organization's, before DataReplicator.MoveData.
+                Assert.Equal(new[] { "DBVersionCheckIncompatible", "ServiceException < DatabaseNotFoundException < SqlException", "True", "True" }, program.Sync(ini));
             }
             finally
             {
