@@ -166,7 +166,7 @@ namespace LormeNix.Common.BusinessEntities
         public static readonly Guid StructureBusinessPropertyStructureCategory = new Guid("192B6005-1934-43D2-98D5-4C21F28488F6");
         public static readonly Guid StructureBusinessPropertyModelName = new Guid("AF32BD4C-DD16-492b-9834-3F1ADF4EF2F6");
         public static readonly Guid StructureBusinessPropertyModelNumber = new Guid("C15A4B46-EDF2-49e1-AC36-C0B5EEFFDB2C");
-        public static readonly Guid StructureBusinessPropertyStructurePrice = new Guid("5B816C30-93F8-4759-9C48-899132BRAVERIA577");
+        public static readonly Guid StructureBusinessPropertyStructurePrice = new Guid("5B816C30-93F8-4759-9C48-899132000577");
         public static readonly Guid StructureBusinessPropertyStructureDeliveryPrice = new Guid("8671A507-F41D-41ee-ABAB-66C24DA43965");
         public static readonly Guid StructureBusinessPropertyStructureGrossPrice = new Guid("CB704F66-F113-4eaa-BBE3-D38509200651");
         public static readonly Guid StructureBusinessPropertyStructureMaterialCost = new Guid("8F91576E-197C-4657-A238-691CC8EFBB0C");

@@ -213,7 +213,11 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
             return queries;
         }
 
-        public DataTable ExecuteSearch(string sqlStatement)
+        /// <summary>
+        /// Runs an SQL statement and returns its first result set; the statement's parameters
+        /// (name, type and value of each, as the query builder makes them) go on the command.
+        /// </summary>
+        public DataTable ExecuteSearch(string sqlStatement, IEnumerable<DbParameter> parameters = null)
         {
             try
             {
@@ -221,6 +225,11 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
                 using (var dbCommand = DACHelper.CreateCommand(db, sqlStatement, false))
                 {
                     dbCommand.CommandTimeout = 240;
+                    foreach (var parameter in parameters ?? new DbParameter[0])
+                    {
+                        DACHelper.AddCommandParameter(dbCommand, parameter.ParameterName, parameter.DbType, parameter.Value);
+                    }
+
                     using (var dataSet = DACHelper.ExecuteDataSet(DataContext, db, dbCommand))
                     {
                         if (dataSet.Tables.Count > 0)

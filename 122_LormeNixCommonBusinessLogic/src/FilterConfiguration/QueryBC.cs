@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.DataAccess.FilterConfiguration;
 using LormeNix.Foundation.Validation;
@@ -24,7 +25,8 @@ namespace LormeNix.Common.BusinessLogic.FilterConfiguration
             ExecuteSearch,
             GetAllSearchQueryIdsAndNames,
             GetSearchQueryIdsAndNamesByBusinessObjectMetadataId,
-            IsQueryNameUnique
+            IsQueryNameUnique,
+            ExecuteSearchWithParameters
 
         } 
 
@@ -74,6 +76,10 @@ namespace LormeNix.Common.BusinessLogic.FilterConfiguration
                 case CustomFunction.IsQueryNameUnique:
                     VerifyParameters<Query>(customFunction, parameters);
                     returnValue = IsQueryNameUnique((Query) parameters[0]); 
+                    break;
+                case CustomFunction.ExecuteSearchWithParameters:
+                    VerifyParameters<string, IEnumerable<DbParameter>>(customFunction, parameters);
+                    returnValue = MyDAC.ExecuteSearch((string)parameters[0], (IEnumerable<DbParameter>)parameters[1]);
                     break;
                 default:
                     VerifyNotImplementedFunction(customFunction);

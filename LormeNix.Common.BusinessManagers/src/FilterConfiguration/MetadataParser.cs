@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -29,6 +31,12 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// The business property shown by each result column, key columns included.
         /// </summary>
         public IDictionary<string, BusinessPropertyMetadata> ColumnProperties { get; } = new Dictionary<string, BusinessPropertyMetadata>();
+
+        /// <summary>
+        /// The parameters the statement names (@p0, @p1, …): its filter values, typed as their
+        /// properties, and the items of dynamic data it joins.
+        /// </summary>
+        public IList<DbParameter> SqlParameters { get; } = new List<DbParameter>();
     }
 
     /// <summary>
@@ -339,7 +347,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             IsValidPacket(packet);
             var selected = packet.QueryProperties.Where(qp => qp.IsSelected && qp.BusinessProperty is BusinessPropertyMetadata).ToList();
             outParameters = new ParseXmlOutParameters();
-            var builder = new StatementBuilder(rootBusinessObject);
+            var builder = new StatementBuilder(rootBusinessObject, outParameters.SqlParameters);
 
             var columns = new List<string>();
             var groupColumns = new List<string>();
@@ -557,10 +565,12 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             private readonly Dictionary<string, string> _aliases = new Dictionary<string, string>();
             private readonly List<string> _joins = new List<string>();
             private readonly List<BusinessObjectMetadata> _joined = new List<BusinessObjectMetadata>();
+            private readonly IList<DbParameter> _parameters;
 
-            public StatementBuilder(BusinessObjectMetadata root)
+            public StatementBuilder(BusinessObjectMetadata root, IList<DbParameter> parameters)
             {
                 _root = root;
+                _parameters = parameters;
                 _aliases[Key(root.Id, null)] = "T0";
                 _joined.Add(root);
             }
@@ -605,23 +615,23 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 switch (filter.Criterion)
                 {
                     case QueryFilterCriterion.Equals:
-                        return string.IsNullOrEmpty(value) ? column + " IS NULL" : column + " = " + Literal(value, type);
+                        return string.IsNullOrEmpty(value) ? column + " IS NULL" : column + " = " + Parameter(value, type);
                     case QueryFilterCriterion.DoesNotEqual:
-                        return string.IsNullOrEmpty(value) ? column + " IS NOT NULL" : "(" + column + " <> " + Literal(value, type) + " OR " + column + " IS NULL)";
+                        return string.IsNullOrEmpty(value) ? column + " IS NOT NULL" : "(" + column + " <> " + Parameter(value, type) + " OR " + column + " IS NULL)";
                     case QueryFilterCriterion.LessThan:
-                        return column + " < " + Literal(value, type);
+                        return column + " < " + Parameter(value, type);
                     case QueryFilterCriterion.GreaterThan:
-                        return column + " > " + Literal(value, type);
+                        return column + " > " + Parameter(value, type);
                     case QueryFilterCriterion.LessThanOrEqual:
-                        return column + " <= " + Literal(value, type);
+                        return column + " <= " + Parameter(value, type);
                     case QueryFilterCriterion.GreaterThanOrEqual:
-                        return column + " >= " + Literal(value, type);
+                        return column + " >= " + Parameter(value, type);
                     case QueryFilterCriterion.Like:
                         return column + " LIKE " + Text(value.Replace('*', '%'));
                     case QueryFilterCriterion.Contains:
                         return column + " LIKE " + Text("%" + value + "%");
                     case QueryFilterCriterion.In:
-                        return "(" + string.Join(" OR ", value.Split(',').Select(v => column + " = " + Literal(v.Trim(), type))) + ")";
+                        return "(" + string.Join(" OR ", value.Split(',').Select(v => column + " = " + Parameter(v.Trim(), type))) + ")";
                     default:
                         return DateCondition(filter.Criterion, column, value);
                 }
@@ -630,7 +640,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             /// <summary>
             /// Next and Last take a count and a unit ("3 Day"); Start, End and Current take a unit.
             /// </summary>
-            private static string DateCondition(QueryFilterCriterion criterion, string column, string value)
+            private string DateCondition(QueryFilterCriterion criterion, string column, string value)
             {
                 var parts = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 int count = 1;
@@ -642,13 +652,12 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
                 string unit = DateUnit(unitText);
                 string today = "CAST(GETDATE() AS date)";
-                string n = count.ToString(CultureInfo.InvariantCulture);
                 switch (criterion)
                 {
                     case QueryFilterCriterion.Next:
-                        return "(" + column + " >= " + today + " AND " + column + " < DATEADD(" + unit + ", " + n + ", " + today + "))";
+                        return "(" + column + " >= " + today + " AND " + column + " < DATEADD(" + unit + ", " + Parameter(DbType.Int32, count) + ", " + today + "))";
                     case QueryFilterCriterion.Last:
-                        return "(" + column + " > DATEADD(" + unit + ", -" + n + ", " + today + ") AND " + column + " <= " + today + ")";
+                        return "(" + column + " > DATEADD(" + unit + ", -" + Parameter(DbType.Int32, count) + ", " + today + ") AND " + column + " <= " + today + ")";
                     case QueryFilterCriterion.Start:
                         return column + " = DATEADD(" + unit + ", DATEDIFF(" + unit + ", 0, " + today + "), 0)";
                     case QueryFilterCriterion.End:
@@ -682,10 +691,10 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             }
 
             /// <summary>
-            /// A value as an SQL literal of the property's type; the current date token reads the
+            /// A value as a parameter of the property's type; the current date token reads the
             /// server's date.
             /// </summary>
-            private static string Literal(string value, Type type)
+            private string Parameter(string value, Type type)
             {
                 if (QueryResourceToTokenMap.TryGetValue(value, out var token) && token == QueryFilterToken.CurrentDate)
                 {
@@ -695,34 +704,44 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 type = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type ?? typeof(string);
                 if (type == typeof(bool))
                 {
-                    return bool.TryParse(value, out bool b) ? (b ? "1" : "0") : throw new InvalidSyntaxException(Resource.InvalidSyntax_CannotResolveCompareValueInWhere);
+                    return bool.TryParse(value, out bool b) ? Parameter(DbType.Boolean, b) : throw new InvalidSyntaxException(Resource.InvalidSyntax_CannotResolveCompareValueInWhere);
                 }
 
                 if (type.IsEnum)
                 {
-                    return Convert.ToInt64(Enum.Parse(type, value), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                    return Parameter(DbType.Int64, Convert.ToInt64(Enum.Parse(type, value), CultureInfo.InvariantCulture));
                 }
 
                 if (type == typeof(DateTime))
                 {
                     return DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime date)
-                        ? "'" + date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'"
+                        ? Parameter(DbType.DateTime, date)
                         : throw new InvalidSyntaxException(Resource.InvalidSyntax_CannotResolveCompareValueInWhere);
                 }
 
                 if (type.IsPrimitive || type == typeof(decimal))
                 {
                     return decimal.TryParse(value, NumberStyles.Number, CultureInfo.CurrentCulture, out decimal number)
-                        ? number.ToString(CultureInfo.InvariantCulture)
+                        ? Parameter(DbType.Decimal, number)
                         : throw new InvalidSyntaxException(Resource.InvalidSyntax_CannotResolveCompareValueInWhere);
                 }
 
                 return Text(value);
             }
 
-            private static string Text(string value)
+            private string Text(string value)
             {
-                return "N'" + value.Replace("'", "''") + "'";
+                return Parameter(DbType.String, value);
+            }
+
+            /// <summary>
+            /// Adds the next parameter (@p0, @p1, …) of the statement and gives its name.
+            /// </summary>
+            private string Parameter(DbType type, object value)
+            {
+                string name = "@p" + _parameters.Count.ToString(CultureInfo.InvariantCulture);
+                _parameters.Add(new SqlParameter { ParameterName = name, DbType = type, Value = value });
+                return name;
             }
 
             private static string Table(BusinessObjectMetadata businessObject)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
@@ -71,8 +72,24 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
-        /// Runs a statement that <see cref="MetadataParser.ParseXML"/> made and gives each result
-        /// column the business property it shows.
+        /// Runs an SQL statement of the query builder with the values of its parameters and
+        /// returns its first result set.
+        /// </summary>
+        public DataTable ExecuteSearch(string sqlStatement, IEnumerable<DbParameter> sqlParameters)
+        {
+            if (string.IsNullOrWhiteSpace(sqlStatement))
+            {
+                throw new ArgumentNullException(nameof(sqlStatement));
+            }
+
+            return (DataTable)TransactionManager.DefaultInstance.ExecuteCustomFunction(QueryBC.CustomFunction.ExecuteSearchWithParameters, typeof(Query),
+                sqlStatement, (sqlParameters ?? Enumerable.Empty<DbParameter>()).ToList());
+        }
+
+        /// <summary>
+        /// Runs a statement that <see cref="MetadataParser.ParseXML"/> made, with the values of
+        /// its filters as the parameters it names, and gives each result column the business
+        /// property it shows.
         /// </summary>
         public DataTable ExecuteSearchAndProcessResults(string sqlStatement, ParseXmlOutParameters parameters)
         {
@@ -81,7 +98,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 throw new ArgumentNullException(nameof(parameters));
             }
 
-            return MetadataParser.ProcessResults(ExecuteSearch(sqlStatement), parameters);
+            return MetadataParser.ProcessResults(ExecuteSearch(sqlStatement, parameters.SqlParameters), parameters);
         }
 
         /// <summary>
