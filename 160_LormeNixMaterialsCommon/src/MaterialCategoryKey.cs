@@ -57,7 +57,7 @@ namespace LormeNix.Materials.Common
         public static readonly Guid RolledStripBracingTypeId = new Guid("a6749fd9-27ed-4bd7-a398-d3cb330c408a");
         public static readonly Guid RollTypeId = new Guid("be5f7aef-c806-45fd-8432-18f28e129a4a");
         public static readonly Guid ShearPanelTypeId = new Guid("66142727-9342-45B5-9659-162D42E48F25");
-        public static readonly Guid ShearWallWoodTypeId = new Guid("ae624378-braveria9-4f6f-8f95-df885a345c57");
+        public static readonly Guid ShearWallWoodTypeId = new Guid("ae624378-0009-4f6f-8f95-df885a345c57");
         public static readonly Guid SheetTypeId = new Guid("1c68ed78-d74d-4b57-ac99-4b5d7d50c409");
         public static readonly Guid SpeedbraceTypeId = new Guid("313959d1-ebad-411e-8c07-3415ff14de07");
         public static readonly Guid StabilizerTypeId = new Guid("0accf15d-bd39-44ae-b9e5-a11235003f8d");
