@@ -411,21 +411,21 @@ namespace LormeNix.Reporting.ComposerModel
         /// </summary>
         private void WriteReportPart(XmlWriter writer, ComposedReportPart reportPart)
         {
-            TargetRegion partName = TargetRegion.None;
+            TargetRegion partName = TargetRegion.AnyRegion;
             if (reportPart == _inputReport.Header)
             {
                 writer.WriteStartElement("PageHeader");
-                partName = TargetRegion.TitleRegion;
+                partName = TargetRegion.PageHeader;
             }
             else if (reportPart == _inputReport.Body)
             {
                 writer.WriteStartElement("Body");
-                partName = TargetRegion.MainRegion;
+                partName = TargetRegion.Body;
             }
             else
             {
                 writer.WriteStartElement("PageFooter");
-                partName = TargetRegion.FooterRegion;
+                partName = TargetRegion.PageFooter;
             }
 
             // Calculate stacked panel height
@@ -442,7 +442,7 @@ namespace LormeNix.Reporting.ComposerModel
             // Body and footer page blocks are positioned from the top of the part, so they overlap
             // the stacked content instead of adding to it. The part takes the larger of the two
             // heights.
-            if (partName == TargetRegion.MainRegion || partName == TargetRegion.FooterRegion)
+            if (partName == TargetRegion.Body || partName == TargetRegion.PageFooter)
             {
                 // The page blocks of the main region and footer are also a factor.
                 double width;
@@ -454,7 +454,7 @@ namespace LormeNix.Reporting.ComposerModel
             writer.WriteElementString("Height", totalHeight.ToString());
             // Only the header and footer receive a DynamicHeight, and only when some block in them
             // can be hidden.
-            if (partName == TargetRegion.TitleRegion || partName == TargetRegion.FooterRegion)
+            if (partName == TargetRegion.PageHeader || partName == TargetRegion.PageFooter)
             {
                 if (NeedsDynamicHeightExpression(reportPart, partName))
                 {
@@ -495,7 +495,7 @@ namespace LormeNix.Reporting.ComposerModel
 
             // The stacked containers of the footer are aligned to the bottom of the footer, below
             // any extra height taken by its page blocks.
-            if (part == TargetRegion.FooterRegion)
+            if (part == TargetRegion.PageFooter)
             {
                 CompilerSize reportSize = new CompilerSize(0D);
                 foreach (ReportBlockContainer container in containers)
@@ -510,7 +510,7 @@ namespace LormeNix.Reporting.ComposerModel
 
             // Grouping is only allowed in the main body of a report.  Groups are created by marking
             // container objects with the GroupStart and GroupEnd flags.
-            if (part == TargetRegion.MainRegion)
+            if (part == TargetRegion.Body)
             {
                 var groupedBlocks = new List<ReportBlockContainer>();
                 ContextGroup currentGroup = null;
@@ -616,7 +616,7 @@ namespace LormeNix.Reporting.ComposerModel
                 {
                     // Containers inside the list are positioned relative to the list, starting at
                     // zero.
-                    listHeight = WriteSingleBlockContainer(writer, TargetRegion.MainRegion, listHeight, container);
+                    listHeight = WriteSingleBlockContainer(writer, TargetRegion.Body, listHeight, container);
                 }
 
                 writer.WriteEndElement(); // Close ReportItems
@@ -1228,7 +1228,7 @@ namespace LormeNix.Reporting.ComposerModel
                 }
             }
             // The page blocks are only considered for the footer.
-            if (region == TargetRegion.FooterRegion)
+            if (region == TargetRegion.PageFooter)
             {
                 if (HasInclusionFilters(reportPart.PageBlocks))
                 {
@@ -1302,7 +1302,7 @@ namespace LormeNix.Reporting.ComposerModel
             string dynamicHeight = string.Join(" + ", dynamicExpressions);
             // Footer page blocks can extend below the stacked blocks, so the footer height becomes
             // the larger of the two.
-            if (region == TargetRegion.FooterRegion)
+            if (region == TargetRegion.PageFooter)
             {
                 // The footer also takes the bottom of its floating page blocks into account.
                 dynamicHeight = BuildFooterHeightExpression(reportPart.PageBlocks, dynamicHeight);

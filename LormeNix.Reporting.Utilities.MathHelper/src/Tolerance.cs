@@ -19,6 +19,14 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             return Math.Abs(value) <= tolerance;
         }
 
+        /// <summary>
+        /// True when value1 exceeds value2 by more than the tolerance.
+        /// </summary>
+        public static bool IsGreaterThan(double value1, double value2, double tolerance)
+        {
+            return value1 > value2 && !IsNearEqual(value1, value2, tolerance);
+        }
+
         public static bool IsGreaterThanOrNearEqual(double value1, double value2, double tolerance)
         {
             return value1 > value2 || IsNearEqual(value1, value2, tolerance);

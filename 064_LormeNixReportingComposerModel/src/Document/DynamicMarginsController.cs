@@ -277,10 +277,10 @@ namespace LormeNix.Reporting.ComposerModel.Document
 			if(HasDynamicMargins)
 			{
 				writer.WriteStartElement(_tagDynamicMargins);
-				writer.Serialise(_tagHasDynamicLeftMargin, _hasDynamicLeftMargin, false);
-				writer.Serialise(_tagHasDynamicTopMargin, _hasDynamicTopMargin, false);
-				writer.Serialise(_tagHasDynamicRightMargin, _hasDynamicRightMargin, false);
-				writer.Serialise(_tagHasDynamicBottomMargin, _hasDynamicBottomMargin, false);
+				XmlHelper.Serialise(writer, _tagHasDynamicLeftMargin, _hasDynamicLeftMargin, false);
+				XmlHelper.Serialise(writer, _tagHasDynamicTopMargin, _hasDynamicTopMargin, false);
+				XmlHelper.Serialise(writer, _tagHasDynamicRightMargin, _hasDynamicRightMargin, false);
+				XmlHelper.Serialise(writer, _tagHasDynamicBottomMargin, _hasDynamicBottomMargin, false);
 				writer.WriteEndElement();
 			}
 		}

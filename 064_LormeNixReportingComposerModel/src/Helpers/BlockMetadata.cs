@@ -71,8 +71,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                                     ReportingResourceHelper.GetResourceString("BlockMetadata_MissingBlock_Description"),
                                     string.Empty,
                                     null,
-                                    TargetRegion.Unspecified,
-                                    BlockLayoutType.Tile,
+                                    TargetRegion.AnyRegion,
+                                    BlockLayoutType.Spanning,
                                     DataContextType.None,
                                     true,
                                     true,
@@ -262,9 +262,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     // Force our cached Expression to regenerate itself.  This will allow us to defer its cost if we never use it
                     if (!string.IsNullOrEmpty(_relativeHeightText))
                     {
-                        // The parsed expression is passed by ref, so the parser may reuse or
-                        // replace the cached instance.
-                        RSizeParser.Instance.Parse(_relativeHeightText, ref _relativeHeightExpression);
+                        // The parser replaces the cached instance with the parsed expression.
+                        RSizeParser.Instance.Parse(_relativeHeightText, out _relativeHeightExpression);
                     }
                     else
                     {
@@ -307,7 +306,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                 scope.PageWidth = RSize.ConvertDouble(pageWidth, RSizeUnit.DesignUnit, RSizeUnit.Point);
                 scope.PageHeight = RSize.ConvertDouble(pageHeight, RSizeUnit.DesignUnit, RSizeUnit.Point);
 
-                double calculatedRel = _relativeHeightExpression.EvaluateRelative(null, RelativeTo.Page, scope);
+                double calculatedRel = _relativeHeightExpression.EvaluateRelative(null, RelativeTo.Height, scope);
 
                 return RSize.ConvertDouble(calculatedRel, RSizeUnit.Point, RSizeUnit.DesignUnit);
             }
@@ -399,7 +398,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
         {
             // The four flags are written straight into the fields, so the notifications below have
             // to be raised by hand.
-            ReportEngineHelper.LoadReportDefinitionNeeds(_blockDefinition, ref _usesUnits, ref _usesLocalization, ref _hasCustomizableCris, ref _hasBlockSettings);
+            ReportEngineHelper.LoadReportDefinitionNeeds(_blockDefinition, out _usesUnits, out _usesLocalization, out _hasCustomizableCris, out _hasBlockSettings);
 
             OnPropertyChanged(nameof(UsesUnits));
             OnPropertyChanged(nameof(UsesLocalization));

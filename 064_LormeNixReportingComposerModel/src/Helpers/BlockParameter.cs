@@ -65,7 +65,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     if (rdlReportParameter.DefaultValue.Values.Count > 0)
                     {
                         // Only the first default value is kept when there are several.
-                        _default = rdlReportParameter.DefaultValue.Values.Items[0].Source;
+                        _default = rdlReportParameter.DefaultValue.Values[0].Source;
                     }
                 }
             }

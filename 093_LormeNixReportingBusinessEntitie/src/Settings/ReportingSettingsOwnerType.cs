@@ -26,6 +26,12 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         /// <summary>
         /// Settings is associated to the software vendor.
         /// </summary>
-        LormeNix = 0
+        LormeNix = 0,
+
+        /// <summary>
+        /// Settings is associated to a report block placed in a composed report: the most
+        /// specific level.
+        /// </summary>
+        Block = 4
     }
 }

@@ -28,6 +28,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
         PercentHeight,
         PercentPage,        // %PP as an alias for %PSW ;-)
         PercentPageWidth,
-        PercentPageHeight
+        PercentPageHeight,
+
+        // Other names the suite's callers give the units above (same values).
+        Inch = Inches,
+        Point = Points,
+        Pixel = Pixels,
+        wpfUnit = WpfUnits,
+        DesignUnit = WpfUnits
     }
 }

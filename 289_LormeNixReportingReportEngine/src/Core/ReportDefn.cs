@@ -156,6 +156,31 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #region Properties
         internal ReportLog Log { get { return _log; } }
 
+        /// <summary>
+        /// The greatest severity among the errors logged while reading this definition.
+        /// </summary>
+        public int ErrorMaxSeverity { get { return _log.MaxSeverity; } }
+
+        /// <summary>
+        /// The ids of the shared setting definitions that this report's setting definitions stand
+        /// for, or null when it has no setting definitions.
+        /// </summary>
+        public HashSet<Guid> SharedSettingIdsReferenced
+        {
+            get
+            {
+                if (ReportSettingDefinitions == null)
+                    return null;
+                var ids = new HashSet<Guid>();
+                foreach (ReportSettingDefinition d in ReportSettingDefinitions)
+                {
+                    if (d.SharedSettingDefinitionId.HasValue)
+                        ids.Add(d.SharedSettingDefinitionId.Value);
+                }
+                return ids;
+            }
+        }
+
         public Guid ReportDefinitionId
         {
             get { return _reportDefinitionId; }

@@ -103,6 +103,16 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         SupplierGroup = 31,
         Trip = 32,
         ProductGroup = 33,
-        Unknown = 34
+        Unknown = 34,
+
+        /// <summary>
+        /// No context type given; a report reads it as <see cref="Command"/>.
+        /// </summary>
+        Null = 35,
+
+        /// <summary>
+        /// The data the report's own command selects, with no entity context.
+        /// </summary>
+        Command = 36
     }
 }
