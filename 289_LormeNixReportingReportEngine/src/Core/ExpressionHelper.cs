@@ -13,7 +13,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     public static class ExpressionHelper
     {
         private static readonly Regex _collectionReference = new Regex(
-            @"\b(?<collection>ReportItems|Parameters|ReportSettings)!(?<name>\w+)(?<value>\.Value\b)?|\bCode\.(?<code>\w+)",
+            @"(?<![\w.!])(?<collection>ReportItems|Parameters|ReportSettings)!(?<name>\w+)(?<value>\.Value\b)?|(?<![\w.!])Code\.(?<code>\w+)",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         /// <summary>
