@@ -11,7 +11,7 @@ using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Materials.ModelAccess;
 
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Xpf.Grid;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

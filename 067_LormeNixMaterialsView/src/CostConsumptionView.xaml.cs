@@ -2,7 +2,7 @@ using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Controls;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

@@ -5,7 +5,7 @@ using LormeNix.Materials.ModelAccess;
 using Prism.Regions;
 using System.Windows.Controls;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using Key = System.Windows.Input.Key;
 using LormeNix.Materials.Common.Mvvm;
 using LormeNix.Common;

@@ -20,7 +20,7 @@ using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.Units;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.MaterialManagement.Resources;
-using Unity.Attributes;
+using Unity;
 
 
 namespace LormeNix.Materials.View

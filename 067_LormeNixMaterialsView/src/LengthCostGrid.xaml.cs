@@ -6,7 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using LormeNix.Common.UI.Services;
 using LormeNix.Materials.ModelAccess;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

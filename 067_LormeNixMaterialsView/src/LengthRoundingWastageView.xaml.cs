@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Unity;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

@@ -1,7 +1,7 @@
 using System.Windows.Input;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Materials.View;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 using DevExpress.Xpf.Grid;
 

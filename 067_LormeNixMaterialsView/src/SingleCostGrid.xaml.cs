@@ -10,7 +10,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 using LormeNix.Common.UI.Services;
 using LormeNix.Materials.ModelAccess;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

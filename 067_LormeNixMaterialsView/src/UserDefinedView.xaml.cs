@@ -4,7 +4,7 @@ using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.Utilities.Comparers;
 using LormeNix.Materials.View;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View
 {

@@ -5343,6 +5343,24 @@ namespace LormeNix.MaterialManagement.Resources {
             }
         }
         
+        public static string SymbolFilter_All {
+            get {
+                return ResourceManager.GetString("SymbolFilter_All", resourceCulture);
+            }
+        }
+        
+        public static string SymbolFilter_NoSymbol {
+            get {
+                return ResourceManager.GetString("SymbolFilter_NoSymbol", resourceCulture);
+            }
+        }
+        
+        public static string SymbolFilter_Symbol {
+            get {
+                return ResourceManager.GetString("SymbolFilter_Symbol", resourceCulture);
+            }
+        }
+        
         public static string Symbol_ExcededMaximumLength {
             get {
                 return ResourceManager.GetString("Symbol_ExcededMaximumLength", resourceCulture);

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using ActiproSoftware.Windows.Controls;
 
 namespace LormeNix.Materials.View.Navigation

@@ -1,5 +1,5 @@
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.View.PartCode
 {

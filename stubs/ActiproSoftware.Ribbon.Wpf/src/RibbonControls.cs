@@ -145,3 +145,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
         }
     }
 }
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
+{
+    /// <summary>Stand-in for the ribbon's ButtonGroup: its controls side by side, as one group.</summary>
+    public class ButtonGroup : ItemsControl
+    {
+        public ButtonGroup()
+        {
+            ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(StackPanel)) { });
+            ItemsPanel.VisualTree.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+        }
+    }
+}

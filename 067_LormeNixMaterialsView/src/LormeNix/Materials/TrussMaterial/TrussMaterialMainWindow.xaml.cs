@@ -1,7 +1,7 @@
 using System.Windows;
 
 using LormeNix.Foundation.UI.ViewModel;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Materials.TrussMaterial
 {
