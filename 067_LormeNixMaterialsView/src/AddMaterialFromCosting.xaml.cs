@@ -2,7 +2,7 @@ namespace LormeNix.Materials.View
 {
 	using System.Collections.Generic;
 	using DevExpress.Xpf.Grid;
-	using Unity.Attributes;
+	using Unity;
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Input;

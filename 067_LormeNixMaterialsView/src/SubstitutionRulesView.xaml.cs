@@ -12,7 +12,7 @@ namespace LormeNix.Materials.View
     using LormeNix.Materials.Common;
     using LormeNix.Materials.ModelAccess;
     using LormeNix.Materials.Substitution;
-    using Unity.Attributes;
+    using Unity;
     using MMSResource = LormeNix.MaterialManagement.Resources.Resource;
     using DataGrid = System.Windows.Controls.DataGrid;
     using Point = System.Windows.Point;

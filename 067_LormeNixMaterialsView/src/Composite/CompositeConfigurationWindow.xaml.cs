@@ -5,7 +5,7 @@ namespace LormeNix.Materials.View.Composite
 
   using LormeNix.Foundation.Validation;
 
-  using Unity.Attributes;
+  using Unity;
 
   /// <summary>Interaction logic for CompositeConfigurationWindow.xaml</summary>
   public partial class CompositeConfigurationWindow : Window

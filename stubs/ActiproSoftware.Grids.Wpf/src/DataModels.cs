@@ -100,7 +100,10 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 
         public Type ValueType => ValueTypeCore;
 
-        public bool IsReadOnly => IsValueReadOnlyCore;
+        public bool IsReadOnly => IsValueReadOnly;
+
+        /// <summary>Whether the value cannot be edited; a derived model may decide otherwise.</summary>
+        public virtual bool IsValueReadOnly => IsValueReadOnlyCore;
 
         public bool IsModified => IsModifiedCore;
 

@@ -158,3 +158,21 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 }
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
+{
+    /// <summary>Stand-in for the ribbon's ExecuteRoutedEventArgs: a ribbon control ran its command.</summary>
+    public class ExecuteRoutedEventArgs : RoutedEventArgs
+    {
+        public ExecuteRoutedEventArgs()
+        {
+        }
+
+        public ExecuteRoutedEventArgs(RoutedEvent routedEvent, object source)
+            : base(routedEvent, source)
+        {
+        }
+    }
+
+    public delegate void ExecuteRoutedEventHandler(object sender, ExecuteRoutedEventArgs e);
+}

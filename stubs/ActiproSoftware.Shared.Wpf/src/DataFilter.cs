@@ -13,7 +13,7 @@ namespace ActiproSoftware.Windows.Data.Filtering
     }
 
     /// <summary>A filter that the control calls for each item it would show.</summary>
-    public abstract class DataFilterBase
+    public abstract class DataFilterBase : IDataFilter
     {
         /// <summary>Decides whether the item is shown; context is the control's own state.</summary>
         public abstract DataFilterResult Filter(object item, object context);

@@ -52,7 +52,7 @@ namespace ActiproSoftware.Windows.Controls
     }
 
     /// <summary>A button that shows PopupContent in a popup while IsPopupOpen is true.</summary>
-    public class PopupButton : Button
+    public partial class PopupButton : Button
     {
         public static readonly DependencyProperty IsPopupOpenProperty =
             DependencyProperty.Register("IsPopupOpen", typeof(bool), typeof(PopupButton), new PropertyMetadata(false, OnIsPopupOpenChanged));
@@ -77,6 +77,7 @@ namespace ActiproSoftware.Windows.Controls
         protected override void OnClick()
         {
             base.OnClick();
+            if (!IsPopupOpen && !RaisePopupOpening()) return;
             IsPopupOpen = !IsPopupOpen;
         }
 

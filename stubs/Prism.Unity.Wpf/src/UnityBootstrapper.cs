@@ -71,13 +71,15 @@ namespace Prism.Unity
             }
         }
 
-        private sealed class ContainerAccess : IContainerProvider, IContainerRegistry
+        private sealed class ContainerAccess : IContainerProvider, IContainerRegistry, IContainerExtension<IUnityContainer>
         {
             private readonly IUnityContainer _container;
 
             public ContainerAccess(IUnityContainer container) => _container = container;
 
             public object Resolve(Type type) => _container.Resolve(type);
+
+            public IUnityContainer Instance => _container;
         }
     }
 }
