@@ -1,9 +1,15 @@
 // Stand-in for more of DevExpress.Xpf.Grid (DevExpress.Xpf.Grid.v22.1), as the materials screens
 // (part 067) use it: read-only columns, the column header menu's items, the table view's row double
 // click, focused-row change and filter popup, the cancellable ShowingEditor of table and tree list
-// views, the tree list view's selection change, and the lookup editor under the grid's XAML namespace.
+// views, the tree list view's selection change, and the lookup editor under the grid's XAML namespace;
+// a column's auto-filter value and the clearing of column filters, grouping and the most recently used
+// filters; setting the focused row's cell; moving to the first row or a given one and scrolling a row
+// into view (the view's top row).
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using DevExpress.Data.Filtering;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Markup;
@@ -17,6 +23,63 @@ namespace DevExpress.Xpf.Grid
     {
         /// <summary>A read-only column's cells open no editor.</summary>
         public bool ReadOnly { get; set; }
+
+        /// <summary>The value typed in the column's auto-filter row; null where none.</summary>
+        public object AutoFilterValue { get; set; }
+    }
+
+    public partial class GridControl
+    {
+        private readonly List<CriteriaOperator> _mruFilters = new List<CriteriaOperator>();
+
+        /// <summary>The filters most recently applied, newest first.</summary>
+        public IList<CriteriaOperator> MRUFilters => _mruFilters;
+
+        /// <summary>Clears the column's auto-filter value, and the grid's filter where it names the column.</summary>
+        public void ClearColumnFilter(ColumnBase column) => ClearColumnFilter(column?.FieldName);
+
+        public void ClearColumnFilter(string fieldName)
+        {
+            foreach (var column in Columns.Where(c => c.FieldName == fieldName))
+            {
+                column.AutoFilterValue = null;
+            }
+            if (!string.IsNullOrEmpty(fieldName) && !ReferenceEquals(FilterCriteria, null) && FilterCriteria.ToString().Contains("[" + fieldName + "]"))
+            {
+                FilterCriteria = null;
+            }
+        }
+
+        public void ClearMRUFilter() => _mruFilters.Clear();
+
+        /// <summary>Ungroups the rows: no column groups them any more.</summary>
+        public void ClearGrouping()
+        {
+            foreach (var column in Columns)
+            {
+                column.GroupIndex = -1;
+            }
+            RefreshData();
+        }
+
+        /// <summary>Writes the value into the focused row's cell of the column.</summary>
+        public void SetFocusedRowCellValue(ColumnBase column, object value)
+        {
+            if (View != null)
+            {
+                SetCellValue(View.FocusedRowHandle, column, value);
+            }
+        }
+
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == FilterCriteriaProperty && e.NewValue is CriteriaOperator filter)
+            {
+                _mruFilters.Remove(filter);
+                _mruFilters.Insert(0, filter);
+            }
+        }
     }
 
     public abstract partial class DataViewBase
@@ -37,6 +100,27 @@ namespace DevExpress.Xpf.Grid
             var args = CreateShowingEditorEventArgs(rowHandle, column);
             OnShowingEditor(args);
             return !args.Cancel;
+        }
+
+        /// <summary>The first row shown in the view.</summary>
+        public int TopRowIndex { get; set; }
+
+        public void MoveFirstRow()
+        {
+            if (DataControl != null && DataControl.VisibleRowCount > 0)
+            {
+                FocusedRowHandle = 0;
+            }
+        }
+
+        /// <summary>Scrolls the view so that the item's row is shown: it becomes the top row.</summary>
+        public void ScrollIntoView(object item)
+        {
+            var index = DataControl?.Rows.IndexOf(item) ?? -1;
+            if (index >= 0)
+            {
+                TopRowIndex = index;
+            }
         }
 
         internal virtual ShowingEditorEventArgs CreateShowingEditorEventArgs(int rowHandle, ColumnBase column) =>
@@ -94,6 +178,9 @@ namespace DevExpress.Xpf.Grid
         public event TreeListSelectionChangedEventHandler SelectionChanged;
 
         /// <summary>Tells the handlers that the rows selected in the tree list changed.</summary>
+        /// <summary>Focuses the row of the handle.</summary>
+        public void MoveFocusedRow(int rowHandle) => FocusedRowHandle = rowHandle;
+
         public void RaiseSelectionChanged() => SelectionChanged?.Invoke(this, new TreeListSelectionChangedEventArgs());
 
         internal override ShowingEditorEventArgs CreateShowingEditorEventArgs(int rowHandle, ColumnBase column) =>
