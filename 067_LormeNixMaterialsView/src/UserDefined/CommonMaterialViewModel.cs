@@ -50,6 +50,7 @@ namespace LormeNix.Materials.View.UserDefined
         private string _materialName;
         private string _description;
         private DesignStandard _selectedDesignStandard = DesignStandard.DefaultDesignStandard;
+        private UserDefinedMaterial _v4Material;
 
         /// <summary>
         /// Guid.Empty as <paramref name="materialId"/> makes a new material of <paramref name="materialType"/>;
@@ -155,7 +156,7 @@ namespace LormeNix.Materials.View.UserDefined
                     byte designCode = _selectedDesignStandard.DesignCode;
                     DesignDataHandle designDataHandle = designMaterial.DesignDataCollection.FindByDesignCode(designCode);
                     designValues = designDataHandle is null
-                        ? GetProvider(designCode)?.CreateDefaultProperties(MaterialExchange.CreateMaterial(_material))
+                        ? GetProvider(designCode)?.CreateDefaultProperties(V4Material)
                         : DesignValuesBase.FromXml(designDataHandle.DesignValuesXml, designDataHandle.DesignValuesTypeName);
                     _designValuesLookup.Add(_selectedDesignStandard, designValues);
                 }
@@ -223,12 +224,14 @@ namespace LormeNix.Materials.View.UserDefined
             {
                 return;
             }
+            // The defaults are worked out again from the values just applied.
+            _v4Material = null;
             string typeName = null;
             foreach (KeyValuePair<DesignStandard, IDesignValues> pair in _designValuesLookup)
             {
                 byte designCode = pair.Key.DesignCode;
                 IBasicModifiableProvider provider = GetProvider(designCode);
-                if (provider == null || pair.Value == null || provider.CreateDefaultProperties(MaterialExchange.CreateMaterial(_material)).Equals(pair.Value))
+                if (provider == null || pair.Value == null || provider.CreateDefaultProperties(V4Material).Equals(pair.Value))
                 {
                     continue;
                 }
@@ -241,6 +244,9 @@ namespace LormeNix.Materials.View.UserDefined
                 designDataHandle.SetDesignValues(pair.Value.ToXml(ref typeName), typeName, pair.Value.DesignableTypes);
             }
         }
+
+        /// <summary>The material's business object, as the engineering providers read it; made once.</summary>
+        private UserDefinedMaterial V4Material => _v4Material ?? (_v4Material = (UserDefinedMaterial)MaterialExchange.CreateMaterial(_material));
 
         private IBasicModifiableProvider GetProvider(byte designCode)
         {
