@@ -319,7 +319,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal Axis Axis { get { return _axis; } }
+        internal Axis Axis { get { return _axis; } set { _axis = value; } }
 
         internal override void FinalPass()
         {
@@ -376,12 +376,48 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             foreach (XmlNode xNode in node.ChildNodes)
             {
-                if (xNode.NodeType == XmlNodeType.Element && xNode.Name == "Style")
-                    _style = Style.GetOutputStyle(reportDefinition, this, xNode);
+                if (xNode.NodeType != XmlNodeType.Element)
+                    continue;
+                switch (xNode.Name)
+                {
+                    case "Style":
+                        _style = Style.GetOutputStyle(reportDefinition, this, xNode);
+                        break;
+                    case "DataValues":
+                        DataValues = new DataValues(reportDefinition, this, xNode);
+                        break;
+                    case "DataLabel":
+                        DataLabel = new DataLabel(reportDefinition, this, xNode);
+                        break;
+                    case "Action":
+                        Action = new Action(reportDefinition, this, xNode);
+                        break;
+                    case "Marker":
+                        Marker = new Marker(reportDefinition, this, xNode);
+                        break;
+                    case "DataElementName":
+                        DataElementName = xNode.InnerText;
+                        break;
+                    case "DataElementOutput":
+                        DataElementOutput = Enum.TryParse(xNode.InnerText, true, out DataElementOutputEnum output) ? output : DataElementOutputEnum.Auto;
+                        break;
+                }
             }
         }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
+
+        internal DataValues DataValues { get; set; }
+
+        internal DataLabel DataLabel { get; set; }
+
+        internal Action Action { get; set; }
+
+        internal Marker Marker { get; set; }
+
+        internal string DataElementName { get; set; }
+
+        internal DataElementOutputEnum DataElementOutput { get; set; } = DataElementOutputEnum.Auto;
 
         internal override void FinalPass()
         {

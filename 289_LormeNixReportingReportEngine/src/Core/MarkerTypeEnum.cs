@@ -10,6 +10,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     Diamond,
     Triangle,
     Cross,
-    Auto
+    Auto,
+    NotSet
   }
 }

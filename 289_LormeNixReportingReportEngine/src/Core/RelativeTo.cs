@@ -6,6 +6,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// Width is explicitly zero and so the default.
         /// </summary>
         Width = 0,
-        Height
+        Height,
+        NotSet,
+        Size
     }
 }
