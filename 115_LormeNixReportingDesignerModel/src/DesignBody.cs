@@ -4,6 +4,7 @@ using System.Xml;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
+using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Search;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;

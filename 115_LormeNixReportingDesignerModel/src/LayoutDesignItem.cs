@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using LormeNix.Reporting.Resources;
 using System.Reflection;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Exceptions;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Search;

@@ -7,14 +7,11 @@ using System.ComponentModel;
 using System.Xml;
 using System.Collections.Specialized;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Events;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
 using LormeNix.Reporting.DesignerModel.Facade;
-using LormeNix.Reporting.DesignerModel.IO;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.ReportEngine.Core;
-using LormeNix.Reporting.ReportEngine.Interactivity;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 

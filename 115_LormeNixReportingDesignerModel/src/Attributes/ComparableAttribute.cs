@@ -20,6 +20,11 @@ namespace LormeNix.Reporting.DesignerModel.Attributes
         /// Constructor that sets the expansion mode; the property is mergeable.
         /// </summary>
         /// <param name="expansionMode">The mode in which to render this property</param>
+        public ComparableAttribute()
+            : this(ExpansionMode.VisibleOnly)
+        {
+        }
+
         public ComparableAttribute(ExpansionMode expansionMode)
         {
             this._expansionMode = expansionMode;

@@ -12,7 +12,6 @@ using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.ReportEngine.DataContext;
-using LormeNix.Reporting.ReportEngine.DataProvider.Shared;
 using LormeNix.Reporting.Resources;
 using RSize = LormeNix.Reporting.DesignerModel.Facade.DesignRSize;
 

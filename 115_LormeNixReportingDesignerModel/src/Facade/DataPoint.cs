@@ -6,9 +6,7 @@ using System.Xml;
 
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Exceptions;
 using LormeNix.Reporting.DesignerModel.Layout;
-using LormeNix.Reporting.DesignerModel.Shared;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using System.ComponentModel;

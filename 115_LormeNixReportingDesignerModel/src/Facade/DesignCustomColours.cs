@@ -4,12 +4,10 @@ using System.Text;
 using rde=LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.DesignerModel.Facade;
 using rtc=LormeNix.Reporting.ReportEngine.Core;
-using msr=LormeNix.Reporting.DesignerModel.Reflection;
-using tb=LormeNix.Reporting.Tablix;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using DesignCustomColours = LormeNix.Reporting.DesignerModel.Facade.DesignCustomColours;
-using BaseDesignItem = LormeNix.Reporting.DesignerModel.Facade.BaseDesignItem;
+using BaseDesignItem = LormeNix.Reporting.DesignerModel.BaseDesignItem;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {

@@ -8,7 +8,6 @@ using System.Xml;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.Core;
-using LormeNix.Reporting.Enums;
 using LormeNix.Reporting.Resources;
 
 namespace LormeNix.Reporting.DesignerModel.Facade

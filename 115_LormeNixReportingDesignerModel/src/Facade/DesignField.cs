@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Xml;
-using LormeNix.Reporting.BusinessLogic.Datasets.ReportFieldProvider;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.Core;

@@ -3,11 +3,10 @@ using system = System;
 using rde=LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.DesignerModel.Facade;
 using rtc=LormeNix.Reporting.ReportEngine.Core;
-using msr=LormeNix.Reporting.DesignerModel.Reflection;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using DesignLocation = LormeNix.Reporting.DesignerModel.Facade.DesignLocation;
-using BaseDesignItem = LormeNix.Reporting.DesignerModel.Facade.BaseDesignItem;
+using BaseDesignItem = LormeNix.Reporting.DesignerModel.BaseDesignItem;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {

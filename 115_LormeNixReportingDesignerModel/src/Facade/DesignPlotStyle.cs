@@ -9,10 +9,10 @@ using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
-using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
+    using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 	/// <summary>
 	/// A design wrapper for a <see cref="ReportEngine.PlotStyle"/> object.
 	/// </summary>

@@ -1,9 +1,9 @@
 using System.Xml;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
+    using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 	/// <summary>
 	/// A design wrapper for a <see cref="ReportEngine.PrecalculatedValue"/> object.
 	/// </summary>

@@ -1,8 +1,8 @@
 using LormeNix.Reporting.Resources;
-using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
+    using ReportEngine = LormeNix.Reporting.ReportEngine.Core;
 	/// <summary>
 	/// A design wrapper for a <see cref="ReportEngine.PrecalculatedValues"/> collection. 
 	/// </summary>

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Xml;
 
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Exceptions;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
 using LormeNix.Reporting.ReportEngine.Core;

@@ -1,5 +1,4 @@
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Editors;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using System;

@@ -1,5 +1,4 @@
 using LormeNix.Reporting.DesignerModel.Layout;
-using LormeNix.Reporting.DesignerModel.Sections;
 using LormeNix.Reporting.ReportEngine.Core;
 using System;
 

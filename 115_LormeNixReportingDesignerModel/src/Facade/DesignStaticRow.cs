@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.PresentationServices;
 using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.DesignerModel.Layout;

@@ -1,6 +1,5 @@
 using System;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.PresentationServices;
 using LormeNix.Reporting.ReportEngine.Core;
 
 namespace LormeNix.Reporting.DesignerModel.Facade

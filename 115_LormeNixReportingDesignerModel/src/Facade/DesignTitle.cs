@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
-using LormeNix.Reporting.DesignerModel.DesignerEngine.Validation;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Helpers;

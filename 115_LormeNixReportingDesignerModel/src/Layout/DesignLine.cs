@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using LormeNix.Reporting.Resources;
-using LormeNix.Reporting.DesignerModel.ActionBehaviors;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Facade;

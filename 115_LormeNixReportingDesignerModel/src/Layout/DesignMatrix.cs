@@ -9,7 +9,6 @@ namespace LormeNix.Reporting.DesignerModel.Layout
    using System.Windows;
    using System.Xml;
    using LormeNix.Reporting.DesignerModel.Attributes;
-   using LormeNix.Reporting.DesignerModel.EditorPanes;
    using LormeNix.Reporting.DesignerModel.Facade;
    using LormeNix.Reporting.DesignerModel.Helpers;
    using LormeNix.Reporting.ReportEngine.Core;

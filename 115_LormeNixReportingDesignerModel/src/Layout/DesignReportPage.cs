@@ -11,8 +11,6 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
 using System.Globalization;
-using LormeNix.Reporting.DesignerModel.Controls.PageSetup;
-using LormeNix.Reporting.DesignerModel.Controls;
 using LormeNix.Reporting.BusinessEntities.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.SelectionLists;
 using LormeNix.Infrastructure.ManagerBC;

@@ -16,7 +16,6 @@ using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
-using LormeNix.Reporting.DesignerModel.Tokens;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;

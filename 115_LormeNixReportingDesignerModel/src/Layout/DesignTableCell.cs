@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Common.Annotation;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.Helper;

@@ -6,7 +6,6 @@ using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
-using LormeNix.Reporting.DesignerModel.Services;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;

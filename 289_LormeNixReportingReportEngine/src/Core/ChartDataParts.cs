@@ -402,7 +402,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// One colour of a chart's custom palette.
     /// </summary>
     [Serializable]
-    internal class CustomColour : ReportLink
+    public class CustomColour : ReportLink
     {
         internal CustomColour(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)

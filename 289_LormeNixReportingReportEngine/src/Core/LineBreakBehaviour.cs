@@ -7,6 +7,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         Keep,
         Remove,
-        Replace
+        Replace,
+        None
     }
 }

@@ -7,6 +7,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// </summary>
     ParentDataRegionRow,
     ParentDataRegionRows,
-    AllDataSetRows
+    AllDataSetRows,
+    Auto
   }
 }

@@ -8,6 +8,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     TwelveOClock,
     ThreeOClock,
     SixOClock,
-    NineOClock
+    NineOClock,
+    AtZero
   }
 }

@@ -180,7 +180,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
 		Regular = 0,
 		Filleted,
 		Chamfered,
-		Scalloped
+		Scalloped,
+		None
 	}
 
 	public enum DataElementOutputEnum

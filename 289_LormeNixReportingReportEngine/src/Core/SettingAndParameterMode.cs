@@ -6,6 +6,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// Legacy is first, so an unset mode reads as Legacy.
         /// </summary>
         Legacy,
-        Extended
+        Extended,
+        SettingFinal
     }
 }

@@ -10,6 +10,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         Database,
         Shared,
         None,
-        Inherited
+        Inherited,
+        Connection,
+        NoValue
     }
 }

@@ -11,6 +11,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// </summary>
     NoSplit = 0,
     AtEndOfFullPage,
-    AtEndOfCurrentPage
+    AtEndOfCurrentPage,
+    Default
   }
 }

@@ -103,6 +103,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         SupplierGroup = 31,
         Trip = 32,
         ProductGroup = 33,
-        Unknown = 34
+        Unknown = 34,
+        Table
     }
 }
