@@ -171,12 +171,12 @@ namespace LormeNix.Reporting.DesignerModel
             _designAction = new DesignAction(this, _rdlReportItem.Action);
             if (_rdlReportItem.Bookmark == null)
             {
-                _rdlReportItem.Bookmark = CreateRDLExpression(ExpressionType.TextExpression);
+                _rdlReportItem.Bookmark = CreateRDLExpression(ExpressionType.String);
             }
             _bookmark = new DesignExpression(this, _rdlReportItem.Bookmark);
             if (_rdlReportItem.ToolTip == null)
             {
-                _rdlReportItem.ToolTip = CreateRDLExpression(ExpressionType.TextExpression);
+                _rdlReportItem.ToolTip = CreateRDLExpression(ExpressionType.String);
             }
             _toolTip = new DesignExpression(this, _rdlReportItem.ToolTip);
             if (_rdlReportItem.Visibility == null)
@@ -186,7 +186,7 @@ namespace LormeNix.Reporting.DesignerModel
             _visibility = new DesignVisibility(this, _rdlReportItem.Visibility);
             if (_rdlReportItem.OriginalDataElementOutput == null)
             {
-                _rdlReportItem.OriginalDataElementOutput = CreateRDLExpression(ExpressionType.DataElementOutput);
+                _rdlReportItem.OriginalDataElementOutput = CreateRDLExpression(ExpressionType.Enum);
             }
             // The enum type is passed so that the expression is read as a DataElementOutputEnum
             // value. TryGetValidEnumValues limits the choices offered for it.
@@ -204,12 +204,12 @@ namespace LormeNix.Reporting.DesignerModel
             _top = new DesignRSize(this, _rdlReportItem.Top);
             if (_rdlReportItem.MinSpaceOnPage == null)
             {
-                _rdlReportItem.MinSpaceOnPage = CreateRDLExpression(ExpressionType.Size);
+                _rdlReportItem.MinSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
             }
             _minSpaceOnPage = new DesignExpression(this, _rdlReportItem.MinSpaceOnPage);
             if (_rdlReportItem.MinSpaceInColumn == null)
             {
-                _rdlReportItem.MinSpaceInColumn = CreateRDLExpression(ExpressionType.Size);
+                _rdlReportItem.MinSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
             }
             _minSpaceInColumn = new DesignExpression(this, _rdlReportItem.MinSpaceInColumn);
             if (_rdlReportItem.Height == null)

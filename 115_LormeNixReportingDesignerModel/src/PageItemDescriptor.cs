@@ -61,12 +61,12 @@ namespace LormeNix.Reporting.DesignerModel
 					// border gives 5.2 cm before scaling.
 					if (line != null && line.LineType == LineTypeEnum.Horizontal && _pageItem.SI.BWidthDefault > 1f)
 					{
-						width = Core.RSize.ConvertDouble(_pageItem.RealWidth + _pageItem.SI.BWidthDefault, RSizeUnit.Mm, RSizeUnit.Cm); ;
+						width = Core.RSize.ConvertDouble(_pageItem.RealWidth + _pageItem.SI.BWidthDefault, RSizeUnit.Millimetres, RSizeUnit.Centimetres); ;
 					}
 				}
 				if (width == 0d)
 				{
-					width = Core.RSize.ConvertDouble(_pageItem.RealWidth, RSizeUnit.Mm, RSizeUnit.Cm); 
+					width = Core.RSize.ConvertDouble(_pageItem.RealWidth, RSizeUnit.Millimetres, RSizeUnit.Centimetres); 
 				}
 				if (_pageItem.ScaleX != 0)
 				{
@@ -89,12 +89,12 @@ namespace LormeNix.Reporting.DesignerModel
 					// border width added to the height.
 					if (line != null && line.LineType == LineTypeEnum.Vertical && _pageItem.SI.BWidthDefault > 1f)
 					{
-						height = Core.RSize.ConvertDouble(_pageItem.RealHeight + _pageItem.SI.BWidthDefault, RSizeUnit.Mm, RSizeUnit.Cm);                        
+						height = Core.RSize.ConvertDouble(_pageItem.RealHeight + _pageItem.SI.BWidthDefault, RSizeUnit.Millimetres, RSizeUnit.Centimetres);                        
 					}
 				}
 				if (height == 0d)
 				{
-					height = Core.RSize.ConvertDouble(_pageItem.RealHeight, RSizeUnit.Mm, RSizeUnit.Cm);
+					height = Core.RSize.ConvertDouble(_pageItem.RealHeight, RSizeUnit.Millimetres, RSizeUnit.Centimetres);
 				}
                 if (_pageItem.ScaleY != 0)
                 {
@@ -108,7 +108,7 @@ namespace LormeNix.Reporting.DesignerModel
 		{
 			get
 			{
-				var parentTop = _pageItem.Container != null ? Core.RSize.ConvertDouble(_pageItem.Container.Top, RSizeUnit.Mm, RSizeUnit.Cm) : 0;
+				var parentTop = _pageItem.Container != null ? Core.RSize.ConvertDouble(_pageItem.Container.Top, RSizeUnit.Millimetres, RSizeUnit.Centimetres) : 0;
 				parentTop *= (float)(1 - _pageItem.ScaleY);
 				var top = 0d;
 				//Page Line requires some special processing for its height
@@ -122,12 +122,12 @@ namespace LormeNix.Reporting.DesignerModel
 						// CanvasTopOffset only holds this value after this getter has been read,
 						// and it is scaled here together with the top.
 						_canvasTopOffset = (double)_pageItem.SI.BWidthDefault / 2;
-						top = Core.RSize.ConvertDouble(_pageItem.Top - (float)_canvasTopOffset, RSizeUnit.Mm, RSizeUnit.Cm);
+						top = Core.RSize.ConvertDouble(_pageItem.Top - (float)_canvasTopOffset, RSizeUnit.Millimetres, RSizeUnit.Centimetres);
 					}
 				}
 				if (top == 0d)
 				{
-					top = Core.RSize.ConvertDouble(_pageItem.Top, RSizeUnit.Mm, RSizeUnit.Cm);
+					top = Core.RSize.ConvertDouble(_pageItem.Top, RSizeUnit.Millimetres, RSizeUnit.Centimetres);
 				}
                 if (_pageItem.ScaleY != 0)
                 {
@@ -153,7 +153,7 @@ namespace LormeNix.Reporting.DesignerModel
 		{
 			get
 			{
-				var parentLeft = _pageItem.Container != null ? Core.RSize.ConvertDouble(_pageItem.Container.Left, RSizeUnit.Mm, RSizeUnit.Cm) : 0;
+				var parentLeft = _pageItem.Container != null ? Core.RSize.ConvertDouble(_pageItem.Container.Left, RSizeUnit.Millimetres, RSizeUnit.Centimetres) : 0;
 				parentLeft *= (float)(1 - _pageItem.ScaleX);
 				var left = 0d;
 				//Page Line requires some special processing for its width
@@ -166,12 +166,12 @@ namespace LormeNix.Reporting.DesignerModel
 						// on its position. CanvasLeftOffset is only filled once this getter has
 						// run, so read CanvasLeft before CanvasLeftOffset.
 						_canvasLeftOffset = (double)_pageItem.SI.BWidthDefault / 2;
-						left = Core.RSize.ConvertDouble(_pageItem.Left - (float)_canvasLeftOffset, RSizeUnit.Mm, RSizeUnit.Cm);
+						left = Core.RSize.ConvertDouble(_pageItem.Left - (float)_canvasLeftOffset, RSizeUnit.Millimetres, RSizeUnit.Centimetres);
 					}
 				}
 				if (left == 0d)
 				{
-					left = Core.RSize.ConvertDouble(_pageItem.Left, RSizeUnit.Mm, RSizeUnit.Cm);
+					left = Core.RSize.ConvertDouble(_pageItem.Left, RSizeUnit.Millimetres, RSizeUnit.Centimetres);
 				}
                 if (_pageItem.ScaleX != 0)
                 {

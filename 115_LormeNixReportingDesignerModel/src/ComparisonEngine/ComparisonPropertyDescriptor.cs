@@ -242,7 +242,7 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
                 }
                 else
                 {
-                    sourceRSize.Original = LormeNix.Reporting.ReportEngine.Core.RSize.Format(0, RSizeUnit.Point);
+                    sourceRSize.Original = LormeNix.Reporting.ReportEngine.Core.RSize.Format(0, RSizeUnit.Points);
                 }
             }
             else

@@ -106,7 +106,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // without null checks.
             if (this._rdlAction.Hyperlink == null)
             {
-                this._rdlAction.Hyperlink = CreateRDLExpression(rde.Core.ExpressionType.HyperLink);
+                this._rdlAction.Hyperlink = CreateRDLExpression(rde.Core.ExpressionType.URL);
             }
 
             this._hyperlink = new DesignExpression(this, _rdlAction.Hyperlink);
@@ -124,7 +124,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             if (this._rdlAction.BookmarkLink == null)
             {
-                this._rdlAction.BookmarkLink = CreateRDLExpression(rde.Core.ExpressionType.Bookmark);
+                this._rdlAction.BookmarkLink = CreateRDLExpression(rde.Core.ExpressionType.String);
             }
 
             this._bookmarkLink = new DesignExpression(this, _rdlAction.BookmarkLink);

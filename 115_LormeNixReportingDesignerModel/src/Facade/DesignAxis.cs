@@ -757,22 +757,22 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			_minorGridLines = new DesignChartGridLines(this, _rdlAxis.MinorGridLines);
 			if (_rdlAxis.MajorInterval == null)
 			{
-				_rdlAxis.MajorInterval = CreateRDLExpression(ExpressionType.Float);
+				_rdlAxis.MajorInterval = CreateRDLExpression(ExpressionType.Double);
 			}
 			_majorInterval = new DesignExpression(this, _rdlAxis.MajorInterval);
 			if (_rdlAxis.MinorInterval == null)
 			{
-				_rdlAxis.MinorInterval = CreateRDLExpression(ExpressionType.Float);
+				_rdlAxis.MinorInterval = CreateRDLExpression(ExpressionType.Double);
 			}
 			_minorInterval = new DesignExpression(this, _rdlAxis.MinorInterval);
 			if (_rdlAxis.Min == null)
 			{
-				_rdlAxis.Min = CreateRDLExpression(ExpressionType.Float);
+				_rdlAxis.Min = CreateRDLExpression(ExpressionType.Double);
 			}
 			_min = new DesignExpression(this, _rdlAxis.Min);
 			if (_rdlAxis.Max == null)
 			{
-				_rdlAxis.Max = CreateRDLExpression(ExpressionType.Float);
+				_rdlAxis.Max = CreateRDLExpression(ExpressionType.Double);
 			}
 			_max = new DesignExpression(this, _rdlAxis.Max);
 			// This is set last, after every wrapper exists.

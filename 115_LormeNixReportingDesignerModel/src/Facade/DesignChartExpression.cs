@@ -64,42 +64,42 @@ namespace LormeNix.Reporting.DesignerModel.Facade
           //Create Chart Label expression, if it does not exist.
           if (_rdlChartExpression.ChartLabel == null)
           {
-            _rdlChartExpression.ChartLabel = CreateRDLExpression(ExpressionType.StringType);
+            _rdlChartExpression.ChartLabel = CreateRDLExpression(ExpressionType.String);
           }
           _chartLabel = new DesignExpression(this, _rdlChartExpression.ChartLabel);
 
           //Create Plot Type expression, if it does not exist.
           if (_rdlChartExpression.PlotType == null)
           {
-            _rdlChartExpression.PlotType = CreateRDLExpression(ExpressionType.StringType);
+            _rdlChartExpression.PlotType = CreateRDLExpression(ExpressionType.String);
           }
           _plotType = new DesignExpression(this, _rdlChartExpression.PlotType);
 
           //Create Y Axis expression, if it does not exist.
           if (_rdlChartExpression.YAxis == null)
           {
-            _rdlChartExpression.YAxis = CreateRDLExpression(ExpressionType.ScalarType);
+            _rdlChartExpression.YAxis = CreateRDLExpression(ExpressionType.Variant);
           }
           _YAxis = new DesignExpression(this, _rdlChartExpression.YAxis);
 
           //Create "No Marker" expression, if it does not exist.
           if (_rdlChartExpression.NoMarker == null)
           {
-            _rdlChartExpression.NoMarker = CreateRDLExpression(ExpressionType.ScalarType);
+            _rdlChartExpression.NoMarker = CreateRDLExpression(ExpressionType.Variant);
           }
           _noMarker = new DesignExpression(this, _rdlChartExpression.NoMarker);
 
           //Create Line  Size expression, if it does not exist.
           if (_rdlChartExpression.LineSize == null)
           {
-            _rdlChartExpression.LineSize = CreateRDLExpression(ExpressionType.ScalarType);
+            _rdlChartExpression.LineSize = CreateRDLExpression(ExpressionType.Variant);
           }
           _lineSize = new DesignExpression(this, _rdlChartExpression.LineSize);
 
           //Create Colour  expression, if it does not exist.
           if (_rdlChartExpression.Colour == null)
           {
-            _rdlChartExpression.Colour = CreateRDLExpression(ExpressionType.ScalarType);
+            _rdlChartExpression.Colour = CreateRDLExpression(ExpressionType.Variant);
           }
           _colour = new DesignExpression(this, _rdlChartExpression.Colour);
         }

@@ -23,7 +23,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // null and IsPopulated and ToXml can dereference it.
             _rdlConnectionProperties = rdlConnectionProperties;
             if (_rdlConnectionProperties.ConnectString == null)
-                _rdlConnectionProperties.ConnectString = CreateRDLExpression(ExpressionType.Text);
+                _rdlConnectionProperties.ConnectString = CreateRDLExpression(ExpressionType.String);
             _connectString = new DesignExpression(this, _rdlConnectionProperties.ConnectString);
         }
         #endregion

@@ -56,8 +56,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             // The name is a plain expression and the value an interpreted one. The new property is
             // appended to both lists at once.
-            MC.CustomProperty customProperty = new MC.CustomProperty(this.CreateRDLExpression(MC.ExpressionType.Plain, name),
-                                   this.CreateRDLExpression(MC.ExpressionType.Interpreted));
+            MC.CustomProperty customProperty = new MC.CustomProperty(this.CreateRDLExpression(MC.ExpressionType.String, name),
+                                   this.CreateRDLExpression(MC.ExpressionType.Variant));
             _rdlCustomProperties.Add(customProperty);
             DesignCustomProperty designCustomProperty = new DesignCustomProperty(this.DesignParent, customProperty, false);
             _designCustomProperties.Add(designCustomProperty);

@@ -30,11 +30,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // Missing expressions are created on the stored property before wrapping, so Name and
             // Value are never null.
             if (_rdlCustomProperty.Name == null)
-                _rdlCustomProperty.Name = CreateRDLExpression(MC.ExpressionType.Plain);
+                _rdlCustomProperty.Name = CreateRDLExpression(MC.ExpressionType.String);
             _name = new DesignExpression(this.DesignParent, _rdlCustomProperty.Name);
 
             if (_rdlCustomProperty.Value == null)
-                _rdlCustomProperty.Value = CreateRDLExpression(MC.ExpressionType.Interpreted);
+                _rdlCustomProperty.Value = CreateRDLExpression(MC.ExpressionType.Variant);
             _value = new DesignExpression(this.DesignParent, _rdlCustomProperty.Value);
         }
 

@@ -24,7 +24,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             if (_rdlDataValue.Value == null)
             {
                 _rdlDataValue.Value =
-                        CreateRDLExpression(ExpressionType.Constant);
+                        CreateRDLExpression(ExpressionType.Variant);
             }
 
             _value = new DesignExpression(this, _rdlDataValue.Value);

@@ -175,7 +175,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         public DesignValue AddDefaultValue()
         {
             // The new value starts untyped; use CreateDesignValue when a specific type is needed.
-            Expression link = CreateRDLExpression(ExpressionType.NotDefined);
+            Expression link = CreateRDLExpression(ExpressionType.Variant);
             DesignValue value = new DesignValue(this, link);
             _values.Add(value);
 
@@ -187,7 +187,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// </summary>
         public DesignValue CreateDesignValue(string expression, TypeCode desiredType)
         {
-            Expression link = CreateRDLExpression(ExpressionType.NotDefined);
+            Expression link = CreateRDLExpression(ExpressionType.Variant);
             DesignValue value = new DesignValue(this, link);
             // The type is set before the expression so the expression is stored under the desired
             // type.

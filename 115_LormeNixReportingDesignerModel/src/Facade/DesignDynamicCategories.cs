@@ -54,7 +54,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             if (_rdlDynamicCategories.Label == null)
             {
-                _rdlDynamicCategories.Label = CreateRDLExpression(ExpressionType.NotDefined);
+                _rdlDynamicCategories.Label = CreateRDLExpression(ExpressionType.Variant);
             }
             _label = new DesignExpression(this, _rdlDynamicCategories.Label);
 

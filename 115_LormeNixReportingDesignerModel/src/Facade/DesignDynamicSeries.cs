@@ -56,13 +56,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             if (_rdlDynamicSeries.Label == null)
             {
-                _rdlDynamicSeries.Label = CreateRDLExpression(ExpressionType.NotDefined);
+                _rdlDynamicSeries.Label = CreateRDLExpression(ExpressionType.Variant);
             }
             _label = new DesignExpression(this, _rdlDynamicSeries.Label);
 
             if (_rdlDynamicSeries.Colour == null)
             {
-                _rdlDynamicSeries.Colour = CreateRDLExpression(ExpressionType.NotDefined);
+                _rdlDynamicSeries.Colour = CreateRDLExpression(ExpressionType.Variant);
             }
             _colour = new DesignExpression(this, _rdlDynamicSeries.Colour);
         }

@@ -58,7 +58,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // A constant double stored in invariant form, such as "1.5", is rewritten in the
             // current culture so the designer shows "1,5" under a comma-decimal culture. ToXml and
             // GetRawExpressionText convert it back before it leaves the model.
-            if (this.IsConstantExpression() && this._expressionType == ExpressionType.DoubleType &&
+            if (this.IsConstantExpression() && this._expressionType == ExpressionType.Double &&
                 Double.TryParse(_rdlExpression.Source, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 // Going through the setter also runs validation and raises PropertyChanged while
@@ -111,25 +111,25 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// Determines if the Expression is based on an enumeration
         /// </summary>
         [Expandable(ExpansionMode.NotVisible)]
-        public bool IsEnumeration { get { return _expressionType == ExpressionType.EnumerationType; } }
+        public bool IsEnumeration { get { return _expressionType == ExpressionType.Enum; } }
 
         /// <summary>
         /// Determines if the Expression is based on a Colour
         /// </summary>
         [Expandable(ExpansionMode.NotVisible)]
-        public bool IsColour { get { return _expressionType == ExpressionType.ColourType; } }
+        public bool IsColour { get { return _expressionType == ExpressionType.Color; } }
 
         /// <summary>
         /// Determines if the Expression is based on a Boolean value
         /// </summary>
         [Expandable(ExpansionMode.NotVisible)]
-        public bool IsBoolean { get { return _expressionType == ExpressionType.BooleanType; } }
+        public bool IsBoolean { get { return _expressionType == ExpressionType.Boolean; } }
 
         /// <summary>
         /// Determines if the Expression is based on a ReportUnit value
         /// </summary>
         [Expandable(ExpansionMode.NotVisible)]
-        public bool IsReportUnit { get { return _expressionType == ExpressionType.ReportUnitType; } }
+        public bool IsReportUnit { get { return _expressionType == ExpressionType.ReportUnit; } }
 
         /// <summary>
         /// Used to retrieve the type of the value of an enumeration based expression.
@@ -333,7 +333,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// <summary>
         /// Used to determine if this expression is a constant as well as represents a valid ReportUnit string value
         /// </summary>
-        /// <returns>True if this new ExpressionType.ReportUnitType, else false</returns>
+        /// <returns>True if this new ExpressionType.ReportUnit, else false</returns>
         public bool IsRequiredReportUnitExpression()
         {
             return _rdlExpression.IsRequiredReportUnitExpression();
@@ -353,7 +353,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // The reverse of the constructor's conversion. A current-culture "1,5" is written as
             // "1.5", because fixed numbers are parsed with the invariant culture when the report
             // runs.
-            if (this.IsConstantExpression() && this._expressionType == ExpressionType.DoubleType
+            if (this.IsConstantExpression() && this._expressionType == ExpressionType.Double
                 && Double.TryParse(expression, NumberStyles.Float, CultureInfo.CurrentCulture, out doubleResult))
             {
                 expression = doubleResult.ToString(CultureInfo.InvariantCulture);
@@ -394,7 +394,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             switch (this._expressionType)
             {
-                case ExpressionType.ColourType:
+                case ExpressionType.Color:
                     try
                     {
                         // FromHtml throws on malformed colour text; any exception is turned into
@@ -406,7 +406,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_ColourErrorFormat");
                     }
                     break;
-                case ExpressionType.EnumerationType:
+                case ExpressionType.Enum:
                     // Enum.IsDefined matches names case-sensitively and throws if
                     // EnumerationTypeInfo is null, for example after UpdateExpressionType(newType)
                     // without a data type.
@@ -415,13 +415,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_EnumErrorFormat");
                     }
                     break;
-                case ExpressionType.ReportUnitType:
+                case ExpressionType.ReportUnit:
                     if (!DesignRSize.IsValidSize(expression))
                     {
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_SizeErrorFormat");
                     }
                     break;
-                case ExpressionType.BooleanType:
+                case ExpressionType.Boolean:
                     // Only "true" or "false" in any case is accepted; surrounding whitespace
                     // fails.
                     upperedExpression = expression.ToUpperInvariant();
@@ -430,7 +430,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_BoolErrorFormat");
                     }
                     break;
-                case ExpressionType.IntegerType:
+                case ExpressionType.Integer:
                     int test;
                     // Int32.TryParse uses the current culture; values outside the Int32 range
                     // fail.
@@ -439,7 +439,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_IntErrorFormat");
                     }
                     break;
-                case ExpressionType.DoubleType:
+                case ExpressionType.Double:
                     double testDouble;
                     // Parsed in the current culture, which matches the culture-converted display
                     // form the constructor produces.
@@ -448,7 +448,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         designTimeMessage = ReportingResourceHelper.GetResourceString("DesignExpression_ValidationMessage_DoubleErrorFormat");
                     }
                     break;
-                case ExpressionType.DateType:
+                case ExpressionType.Date:
                     DateTime dateTest;
                     if (!DateTime.TryParse(expression, out dateTest))
                     {
@@ -621,27 +621,27 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             // Types not listed, such as Byte, UInt32, Single or Object, map to IncompatibleType;
             // Single does not become DoubleType.
-            ExpressionType type = ExpressionType.IncompatibleType;
+            ExpressionType type = ExpressionType.Variant;
             switch (newType)
             {
                 case TypeCode.Boolean:
-                    type = ExpressionType.BooleanType;
+                    type = ExpressionType.Boolean;
                     break;
                 case TypeCode.Char:
                 case TypeCode.String:
-                    type = ExpressionType.StringType;
+                    type = ExpressionType.String;
                     break;
                 case TypeCode.DateTime:
-                    type = ExpressionType.DateType;
+                    type = ExpressionType.Date;
                     break;
                 case TypeCode.Decimal:
                 case TypeCode.Double:
-                    type = ExpressionType.DoubleType;
+                    type = ExpressionType.Double;
                     break;
                 case TypeCode.Int16:
                 case TypeCode.Int32:
                 case TypeCode.Int64:
-                    type = ExpressionType.IntegerType;
+                    type = ExpressionType.Integer;
                     break;
             }
             // Calls the overload that clears the enum data type.
@@ -663,7 +663,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             double doubleResult;
             // Same invariant conversion as ToXml, so raw text and persisted XML agree for constant
             // doubles.
-            if (this.IsConstantExpression() && this._expressionType == ExpressionType.DoubleType
+            if (this.IsConstantExpression() && this._expressionType == ExpressionType.Double
                 && Double.TryParse(expression, NumberStyles.Float, CultureInfo.CurrentCulture, out doubleResult))
             {
                 expression = doubleResult.ToString(CultureInfo.InvariantCulture);

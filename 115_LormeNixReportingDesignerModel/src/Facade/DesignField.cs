@@ -38,7 +38,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // A field with no value gets an empty untyped expression, so Value is never null
                 // afterwards.
-                _rdlField.Value = CreateRDLExpression(ExpressionType.IncompatibleType);
+                _rdlField.Value = CreateRDLExpression(ExpressionType.Variant);
             }
             _value = new DesignExpression(this, _rdlField.Value);
 

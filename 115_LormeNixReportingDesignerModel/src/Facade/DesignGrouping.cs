@@ -35,7 +35,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
 			// this must always be defined - because it is the handle to this scoping element
 			if (_rdlGrouping.Label == null)
-				_rdlGrouping.Label = CreateRDLExpression(ExpressionType.Constant);
+				_rdlGrouping.Label = CreateRDLExpression(ExpressionType.Variant);
 
 			_label = new DesignExpression(this, _rdlGrouping.Label);
 
@@ -69,12 +69,12 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			// Created with an unknown expression type, unlike the label's constant and the
 			// output's reference, so an empty parent group carries no assumed kind.
 			if (_rdlGrouping.ParentGroup == null)
-				_rdlGrouping.ParentGroup = CreateRDLExpression(ExpressionType.Unknown);
+				_rdlGrouping.ParentGroup = CreateRDLExpression(ExpressionType.Variant);
 
 			_parentGroup = new DesignExpression(this, _rdlGrouping.ParentGroup);
 
 			if (_rdlGrouping.DataElementOutput == null)
-				_rdlGrouping.DataElementOutput = CreateRDLExpression(ExpressionType.Reference);
+				_rdlGrouping.DataElementOutput = CreateRDLExpression(ExpressionType.Enum);
 
 			// Typed against the output enum so the grid offers the choices listed in
 			// TryGetValidEnumValues.

@@ -56,13 +56,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			if (_rdlPrecalcValue.ValueName == null)
 			{
 				// The name is a constant expression, while the value is a full expression.
-				_rdlPrecalcValue.ValueName = CreateRDLExpression(ReportEngine.ExpressionType.Constant);
+				_rdlPrecalcValue.ValueName = CreateRDLExpression(ReportEngine.ExpressionType.Variant);
 			}
 			_valueName = new DesignExpression(this, _rdlPrecalcValue.ValueName);
 
 			if (_rdlPrecalcValue.ValueExpression == null)
 			{
-				_rdlPrecalcValue.ValueExpression = CreateRDLExpression(ReportEngine.ExpressionType.Expression);
+				_rdlPrecalcValue.ValueExpression = CreateRDLExpression(ReportEngine.ExpressionType.Variant);
 			}
 			_valueExpression = new DesignExpression(this, _rdlPrecalcValue.ValueExpression);
 		}

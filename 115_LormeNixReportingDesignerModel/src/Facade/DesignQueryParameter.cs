@@ -24,7 +24,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			// A missing Value gets an empty expression of unspecified type, so _Value always wraps
 			// a live node.
 			if (_rdlQueryParameter.Value == null)
-				_rdlQueryParameter.Value = CreateRDLExpression(ExpressionType.Unspecified);
+				_rdlQueryParameter.Value = CreateRDLExpression(ExpressionType.Variant);
 			_Value = new DesignExpression(this, _rdlQueryParameter.Value);
 		}
 

@@ -106,7 +106,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // The comparison is made in points. A value that maps to the same points is
                 // ignored and raises no notifications.
-                var points = RSize.ConvertDouble(value, RSizeUnit.WPFUnits, RSizeUnit.Points);
+                var points = RSize.ConvertDouble(value, RSizeUnit.WpfUnits, RSizeUnit.Points);
                 if (points != _rdlRSize.PointsDouble)
                 {
                     // Going through Original keeps the display text and all notifications
@@ -346,11 +346,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
                 if (_rdlRSize.RelativeDimension == RelativeTo.Width)
                 {
-                    unitType = insertAsUnits ? RSizeUnit.RelativePercent : RSizeUnit.Points;
+                    unitType = insertAsUnits ? RSizeUnit.Percent : RSizeUnit.Points;
                 }
                 else
                 {
-                    unitType = isAddingRelativeItem ? RSizeUnit.RelativePercent : RSizeUnit.Points;
+                    unitType = isAddingRelativeItem ? RSizeUnit.Percent : RSizeUnit.Points;
                 }
             }
 
@@ -371,7 +371,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 // Unknown dimensions and units use 1, leaving the number unscaled.
                 switch (unitType)
                 {
-                    case RSizeUnit.RelativePercent:
+                    case RSizeUnit.Percent:
                         if (_rdlRSize.RelativeDimension == RelativeTo.Width)
                             relativeBoundary = newParentWidth / 100;
                         else if (_rdlRSize.RelativeDimension == RelativeTo.Height)
@@ -379,15 +379,15 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         else
                             relativeBoundary = 1;
                         break;
-                    case RSizeUnit.RelativeWidthPercent:
+                    case RSizeUnit.PercentWidth:
                         relativeBoundary = newParentWidth / 100;
                         break;
-                    case RSizeUnit.RelativeHeightPercent:
+                    case RSizeUnit.PercentHeight:
                         relativeBoundary = newParentHeight / 100;
                         break;
-                    case RSizeUnit.RelativeUnits:
-                    case RSizeUnit.RelativeWidth:
-                    case RSizeUnit.RelativeHeight:
+                    case RSizeUnit.Star:
+                    case RSizeUnit.PercentWidth:
+                    case RSizeUnit.PercentHeight:
                         relativeBoundary = RSize.GetUnitSize(unitType, _rdlRSize, RSizeUnit.Points, _rdlRSize.RelativeDimension);
                         break;
                     default:
@@ -428,7 +428,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 invariantSize = RSize.ConvertSizeToInvariantFormat(sizeText);
 
             // Returns false instead of throwing when the text cannot be evaluated.
-            return RSize.TryEvaluate(invariantSize, RSizeUnit.WPFUnits, out wpfUnits);
+            return RSize.TryEvaluate(invariantSize, RSizeUnit.WpfUnits, out wpfUnits);
         }
 
         /// <summary>

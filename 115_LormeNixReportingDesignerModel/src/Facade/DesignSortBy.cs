@@ -24,7 +24,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             _rdlSortBy = rdlSortBy;
             if (_rdlSortBy.SortExpression == null)
             {
-                _rdlSortBy.SortExpression = CreateRDLExpression(ExpressionType.PlainText);
+                _rdlSortBy.SortExpression = CreateRDLExpression(ExpressionType.String);
             }
             _SortExpression = new DesignExpression(this, _rdlSortBy.SortExpression);
         }

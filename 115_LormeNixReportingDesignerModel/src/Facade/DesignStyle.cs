@@ -75,7 +75,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			// value to that enum's members. Sizes, colours, locales and the integer numeral
 			// variant use their own expression types.
 			if (_rdlStyle.FontStyle == null) {
-				_rdlStyle.FontStyle = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.FontStyle = CreateRDLExpression(ExpressionType.String);
 			}
 			_FontStyle = new DesignExpression(this, _rdlStyle.FontStyle, typeof(FontStyleEnum));
 			if (_rdlStyle.FontFamily == null) {
@@ -83,11 +83,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			}
 			_FontFamily = new DesignExpression(this, _rdlStyle.FontFamily);
 			if (_rdlStyle.FontSize == null) {
-				_rdlStyle.FontSize = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.FontSize = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_FontSize = new DesignExpression(this, _rdlStyle.FontSize);
 			if (_rdlStyle.FontWeight == null) {
-				_rdlStyle.FontWeight = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.FontWeight = CreateRDLExpression(ExpressionType.String);
 			}
 			_FontWeight = new DesignExpression(this, _rdlStyle.FontWeight, typeof(FontWeightEnum));
 			if (_rdlStyle.Format == null) {
@@ -95,15 +95,15 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			}
 			_Format = new DesignExpression(this, _rdlStyle.Format);
 			if (_rdlStyle.TextDecoration == null) {
-				_rdlStyle.TextDecoration = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.TextDecoration = CreateRDLExpression(ExpressionType.String);
 			}
 			_TextDecoration = new DesignExpression(this, _rdlStyle.TextDecoration, typeof(TextDecorationEnum));
 			if (_rdlStyle.TextAlign == null) {
-				_rdlStyle.TextAlign = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.TextAlign = CreateRDLExpression(ExpressionType.String);
 			}
 			_TextAlign = new DesignExpression(this, _rdlStyle.TextAlign, typeof(TextAlignEnum));
 			if (_rdlStyle.VerticalAlign == null) {
-				_rdlStyle.VerticalAlign = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.VerticalAlign = CreateRDLExpression(ExpressionType.String);
 			}
 			_VerticalAlign = new DesignExpression(this, _rdlStyle.VerticalAlign, typeof(VerticalAlignEnum));
 			if (_rdlStyle.Color == null) {
@@ -111,11 +111,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			}
 			_Color = new DesignExpression(this, _rdlStyle.Color);
 			if (_rdlStyle.Direction == null) {
-				_rdlStyle.Direction = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.Direction = CreateRDLExpression(ExpressionType.String);
 			}
 			_Direction = new DesignExpression(this, _rdlStyle.Direction, typeof(DirectionEnum));
 			if (_rdlStyle.WritingMode == null) {
-				_rdlStyle.WritingMode = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.WritingMode = CreateRDLExpression(ExpressionType.String);
 			}
 			_WritingMode = new DesignExpression(this, _rdlStyle.WritingMode, typeof(WritingModeEnum));
 			if (_rdlStyle.BackgroundColor == null) {
@@ -123,7 +123,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			}
 			_BackgroundColor = new DesignExpression(this, _rdlStyle.BackgroundColor);
 			if (_rdlStyle.BackgroundGradientType == null) {
-				_rdlStyle.BackgroundGradientType = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.BackgroundGradientType = CreateRDLExpression(ExpressionType.String);
 			}
 			_BackgroundGradientType = new DesignExpression(this, _rdlStyle.BackgroundGradientType, typeof(BackgroundGradientTypeEnum));
 			if (_rdlStyle.BackgroundGradientEndColor == null) {
@@ -149,39 +149,39 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			}
 			_BorderStyle = new DesignStyleBorderStyle(this, _rdlStyle.BorderStyle);
 			if (_rdlStyle.PaddingLeft == null) {
-				_rdlStyle.PaddingLeft = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.PaddingLeft = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_PaddingLeft = new DesignExpression(this, _rdlStyle.PaddingLeft);
 			if (_rdlStyle.PaddingRight == null) {
-				_rdlStyle.PaddingRight = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.PaddingRight = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_PaddingRight = new DesignExpression(this, _rdlStyle.PaddingRight);
 			if (_rdlStyle.PaddingTop == null) {
-				_rdlStyle.PaddingTop = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.PaddingTop = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_PaddingTop = new DesignExpression(this, _rdlStyle.PaddingTop);
 			if (_rdlStyle.PaddingBottom == null) {
-				_rdlStyle.PaddingBottom = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.PaddingBottom = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_PaddingBottom = new DesignExpression(this, _rdlStyle.PaddingBottom);
 			if (_rdlStyle.LineHeight == null) {
-				_rdlStyle.LineHeight = CreateRDLExpression(ExpressionType.Size);
+				_rdlStyle.LineHeight = CreateRDLExpression(ExpressionType.ReportUnit);
 			}
 			_LineHeight = new DesignExpression(this, _rdlStyle.LineHeight);
 			if (_rdlStyle.Language == null) {
-				_rdlStyle.Language = CreateRDLExpression(ExpressionType.Locale);
+				_rdlStyle.Language = CreateRDLExpression(ExpressionType.Language);
 			}
 			_Language = new DesignExpression(this, _rdlStyle.Language);
 			if (_rdlStyle.UnicodeBiDirectional == null) {
-				_rdlStyle.UnicodeBiDirectional = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.UnicodeBiDirectional = CreateRDLExpression(ExpressionType.String);
 			}
 			_UnicodeBiDirectional = new DesignExpression(this, _rdlStyle.UnicodeBiDirectional, typeof(UnicodeBiDirectionalEnum));
 			if (_rdlStyle.Calendar == null) {
-				_rdlStyle.Calendar = CreateRDLExpression(ExpressionType.Text);
+				_rdlStyle.Calendar = CreateRDLExpression(ExpressionType.String);
 			}
 			_Calendar = new DesignExpression(this, _rdlStyle.Calendar, typeof(CalendarEnum));
 			if (_rdlStyle.NumeralLanguage == null) {
-				_rdlStyle.NumeralLanguage = CreateRDLExpression(ExpressionType.Locale);
+				_rdlStyle.NumeralLanguage = CreateRDLExpression(ExpressionType.Language);
 			}
 			_NumeralLanguage = new DesignExpression(this, _rdlStyle.NumeralLanguage);
 			if (_rdlStyle.NumeralVariant == null) {

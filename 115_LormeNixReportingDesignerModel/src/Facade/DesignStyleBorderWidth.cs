@@ -30,23 +30,23 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			// the five facades never hold a null and writing back always has an expression to
 			// read.
 			if(_rdlStyleBorderWidth.Default == null)
-				_rdlStyleBorderWidth.Default = CreateRDLExpression(ExpressionType.NonEditable);
+				_rdlStyleBorderWidth.Default = CreateRDLExpression(ExpressionType.ReportUnit);
 			_Default = new DesignExpression(this, _rdlStyleBorderWidth.Default);
 
 			if(_rdlStyleBorderWidth.Left == null)
-				_rdlStyleBorderWidth.Left = CreateRDLExpression(ExpressionType.NonEditable);
+				_rdlStyleBorderWidth.Left = CreateRDLExpression(ExpressionType.ReportUnit);
 			_Left = new DesignExpression(this, _rdlStyleBorderWidth.Left);
 
 			if(_rdlStyleBorderWidth.Right == null)
-				_rdlStyleBorderWidth.Right = CreateRDLExpression(ExpressionType.NonEditable);
+				_rdlStyleBorderWidth.Right = CreateRDLExpression(ExpressionType.ReportUnit);
 			_Right = new DesignExpression(this, _rdlStyleBorderWidth.Right);
 
 			if(_rdlStyleBorderWidth.Top == null)
-				_rdlStyleBorderWidth.Top = CreateRDLExpression(ExpressionType.NonEditable);
+				_rdlStyleBorderWidth.Top = CreateRDLExpression(ExpressionType.ReportUnit);
 			_Top = new DesignExpression(this, _rdlStyleBorderWidth.Top);
 
 			if(_rdlStyleBorderWidth.Bottom == null)
-				_rdlStyleBorderWidth.Bottom = CreateRDLExpression(ExpressionType.NonEditable);
+				_rdlStyleBorderWidth.Bottom = CreateRDLExpression(ExpressionType.ReportUnit);
 			_Bottom = new DesignExpression(this, _rdlStyleBorderWidth.Bottom);
 		}
 				

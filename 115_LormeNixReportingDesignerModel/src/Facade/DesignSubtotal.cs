@@ -39,7 +39,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 			_style = new DesignStyle(this, _rdlSubtotal.Style);
 
 			if(_rdlSubtotal.DataElementOutput == null)
-				_rdlSubtotal.DataElementOutput = CreateRDLExpression(ExpressionType.Const);
+				_rdlSubtotal.DataElementOutput = CreateRDLExpression(ExpressionType.Variant);
 			_dataElementOutput = new DesignExpression(this, _rdlSubtotal.DataElementOutput, typeof(DataElementOutputEnum));
 		}
 

@@ -54,7 +54,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 // DynamicWidth is seeded from Width only when it is absent, so a new column starts
                 // with a constant expression equal to its fixed width; this needs _width to exist
                 // first.
-                _rdlTableColumn.DynamicWidth = CreateRDLExpression(ExpressionType.RSize);
+                _rdlTableColumn.DynamicWidth = CreateRDLExpression(ExpressionType.ReportUnit);
 
                 // Make it match whatever the value of Width is.
                 _rdlTableColumn.DynamicWidth.Source = _width.Original;

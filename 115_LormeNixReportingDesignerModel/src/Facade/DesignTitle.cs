@@ -48,7 +48,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // We need to store a reference because we do not persist nested objects unless they itself have
             // something to persist; since we are being asked to persist a single feature they are not covered.
             if (_rdlTitle.Caption == null)
-                _rdlTitle.Caption = CreateRDLExpression(ExpressionType.Text);
+                _rdlTitle.Caption = CreateRDLExpression(ExpressionType.String);
             // Caption and Style are created on the RDL object before wrapping, so the design
             // wrappers never hold a null RDL node.
             _Caption = new DesignExpression(this, _rdlTitle.Caption);

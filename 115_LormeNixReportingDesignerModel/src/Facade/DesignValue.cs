@@ -31,7 +31,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
          // Everything is happy on load/save from InitialValue if we're in a constant expression 
          // and we already know what type we are, however we also want to make sure that numbers
          // in validvalues are always stored in invariant format.
-         if (IsConstantExpression() && ExpectedType == ReportEngine.Core.ExpressionType.Int)
+         if (IsConstantExpression() && ExpectedType == ReportEngine.Core.ExpressionType.Integer)
          {
             double value;
             // The text is parsed with the current culture and rewritten in invariant form, so

@@ -602,10 +602,10 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
           // The string command takes points, while the legend rectangles are treated as inches
           // here.
-          Rect adjustedRect = new Rect(RSize.ConvertDouble(textRect.X, RSizeUnit.Inch, RSizeUnit.Point),
-                                       RSize.ConvertDouble(textRect.Y, RSizeUnit.Inch, RSizeUnit.Point),
-                                       RSize.ConvertDouble(textRect.Width, RSizeUnit.Inch, RSizeUnit.Point),
-                                       RSize.ConvertDouble(textRect.Height, RSizeUnit.Inch, RSizeUnit.Point));
+          Rect adjustedRect = new Rect(RSize.ConvertDouble(textRect.X, RSizeUnit.Inches, RSizeUnit.Points),
+                                       RSize.ConvertDouble(textRect.Y, RSizeUnit.Inches, RSizeUnit.Points),
+                                       RSize.ConvertDouble(textRect.Width, RSizeUnit.Inches, RSizeUnit.Points),
+                                       RSize.ConvertDouble(textRect.Height, RSizeUnit.Inches, RSizeUnit.Points));
 
           commands.Add(PageDrawing.CreateStringDrawCommand(textStyle, adjustedRect, seriesName, true));
         }
@@ -1554,7 +1554,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       {
         double width;
         string widthValue = gridLines.ChartGridLinesWidth.GetConstantSymbol();
-        if (!string.IsNullOrEmpty(widthValue) && RSize.TryEvaluate(widthValue, RSizeUnit.Inch, out width))
+        if (!string.IsNullOrEmpty(widthValue) && RSize.TryEvaluate(widthValue, RSizeUnit.Inches, out width))
         {
           lineWidth = width;
         }
@@ -1618,7 +1618,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       {
         double width;
         string widthValue = plotStyle.ChartItemBorderWidth.GetConstantSymbol();
-        if (!string.IsNullOrEmpty(widthValue) && RSize.TryEvaluate(widthValue, RSizeUnit.Inch, out width))
+        if (!string.IsNullOrEmpty(widthValue) && RSize.TryEvaluate(widthValue, RSizeUnit.Inches, out width))
         {
           lineWidth = width;
         }
@@ -1637,7 +1637,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
     {
       if (plotStyle.ChartItemSpaceBefore != null)
       {
-        spaceBefore = RSize.ConvertDouble(plotStyle.ChartItemSpaceBefore.Points, RSizeUnit.Point, RSizeUnit.Inch);
+        spaceBefore = RSize.ConvertDouble(plotStyle.ChartItemSpaceBefore.Points, RSizeUnit.Points, RSizeUnit.Inches);
       }
       else
       {
@@ -1646,7 +1646,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
       if (plotStyle.ChartItemSpaceAfter != null)
       {
-        spaceAfter = RSize.ConvertDouble(plotStyle.ChartItemSpaceAfter.Points, RSizeUnit.Point, RSizeUnit.Inch);
+        spaceAfter = RSize.ConvertDouble(plotStyle.ChartItemSpaceAfter.Points, RSizeUnit.Points, RSizeUnit.Inches);
       }
       else
       {
@@ -1655,7 +1655,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
       if (plotStyle.ChartItemInterSeriesGap != null)
       {
-        interSeriesGap = RSize.ConvertDouble(plotStyle.ChartItemInterSeriesGap.Points, RSizeUnit.Point, RSizeUnit.Inch);
+        interSeriesGap = RSize.ConvertDouble(plotStyle.ChartItemInterSeriesGap.Points, RSizeUnit.Points, RSizeUnit.Inches);
       }
       else
       {
@@ -1664,7 +1664,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
       if (plotStyle.ChartItemInterCategoryGap != null)
       {
-        interCategoryGap = RSize.ConvertDouble(plotStyle.ChartItemInterCategoryGap.Points, RSizeUnit.Point, RSizeUnit.Inch);
+        interCategoryGap = RSize.ConvertDouble(plotStyle.ChartItemInterCategoryGap.Points, RSizeUnit.Points, RSizeUnit.Inches);
       }
       else
       {

@@ -217,7 +217,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
             // Any parse failure comes back as false with a null value, as does an expression whose
             // type is not an enumeration.
-            if (expression.ExpectedType == ExpressionType.Enumeration)
+            if (expression.ExpectedType == ExpressionType.Enum)
             {
                 try
                 {

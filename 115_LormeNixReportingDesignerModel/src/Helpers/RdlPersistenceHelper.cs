@@ -404,7 +404,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
             // The WPF size is treated as inches and written as points with two decimals, so 1.0
             // gives "72.00pt".
-            string ptSize = string.Format(CultureInfo.InvariantCulture, "{0:F2}pt", RSize.ConvertDouble(wpfSize, RSizeUnit.InchQualifier3, RSizeUnit.PointQualifier3));
+            string ptSize = string.Format(CultureInfo.InvariantCulture, "{0:F2}pt", RSize.ConvertDouble(wpfSize, RSizeUnit.WpfUnits, RSizeUnit.Points));
             writer.WriteElementString(localName, ptSize);
         }
 

@@ -1077,13 +1077,13 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
          topLeft = new System.Windows.Point(newLeft, newTop);                     
          newParentBounds = new System.Windows.Rect(LormeNix.Reporting.ReportEngine.Core.RSize.ConvertDouble(newLeft - visualParent.CanvasLeft,
-                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixel, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter),
+                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixels, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres),
                                                    LormeNix.Reporting.ReportEngine.Core.RSize.ConvertDouble(newTop - visualParent.CanvasTop,
-                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixel, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter),
+                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixels, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres),
                                                    LormeNix.Reporting.ReportEngine.Core.RSize.ConvertDouble(newRight - newLeft,
-                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixel, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter),
+                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixels, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres),
                                                    LormeNix.Reporting.ReportEngine.Core.RSize.ConvertDouble(newBottom - newTop,
-                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixel, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter));
+                                                                      LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Pixels, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres));
       }
 
       private static string BuildSizeAndPositionRdl(System.Windows.Size parentSize, System.Windows.Rect newParentBounds, Type wrappingType, bool isCellReplacement)
@@ -1106,25 +1106,25 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
          {
             // Percentages come from the bounds divided by the scope size. For example, Left 3 cm
             // in a 12 cm wide scope gives 25%. A zero scope size would divide by zero.
-            left = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Left / parentSize.Width) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percentage);
-            width = LormeNix.Reporting.ReportEngine.Core.RSize.Format(((newParentBounds.Width * spanFactor) / parentSize.Width) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percentage);
+            left = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Left / parentSize.Width) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percent);
+            width = LormeNix.Reporting.ReportEngine.Core.RSize.Format(((newParentBounds.Width * spanFactor) / parentSize.Width) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percent);
          }
          else
          {
-            left = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Left, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter);
-            width = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Width * spanFactor, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter);
+            left = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Left, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres);
+            width = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Width * spanFactor, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres);
          }
 
          string top, height;
          if (isVerticalRelative)
          {
-            top = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Top / parentSize.Height) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percentage);
-            height = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Height / parentSize.Height) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percentage);
+            top = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Top / parentSize.Height) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percent);
+            height = LormeNix.Reporting.ReportEngine.Core.RSize.Format((newParentBounds.Height / parentSize.Height) * 100, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Percent);
          }
          else
          {
-            top = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Top, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter);
-            height = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Height, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimeter);
+            top = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Top, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres);
+            height = LormeNix.Reporting.ReportEngine.Core.RSize.Format(newParentBounds.Height, LormeNix.Reporting.ReportEngine.Core.RSizeUnit.Centimetres);
          }
 
          return string.Format(_sizeAndPositionRdlFormat, left, top, width, height);

@@ -237,7 +237,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             _legend = new DesignLegend(this, _rdlChart.Legend);
 
             if (_rdlChart.Palette == null)
-                _rdlChart.Palette = CreateRDLExpression(ExpressionType.Constant);
+                _rdlChart.Palette = CreateRDLExpression(ExpressionType.Variant);
             _palette = new DesignExpression(this, _rdlChart.Palette, typeof(ChartPaletteEnum));
             // A change to the palette or subtype expression only needs a redraw, not a new layout.
             _palette.PropertyChanged += OnVisualExpressionChanged;
@@ -259,7 +259,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             _valueAxis = new DesignValueAxis(this, _rdlChart.ValueAxis);
 
             if (_rdlChart.Subtype == null)
-                _rdlChart.Subtype = CreateRDLExpression(ExpressionType.Constant);
+                _rdlChart.Subtype = CreateRDLExpression(ExpressionType.Variant);
             _subtype = new DesignExpression(this, _rdlChart.Subtype, typeof(ChartSubTypeEnum));
             _subtype.PropertyChanged += OnVisualExpressionChanged;
 

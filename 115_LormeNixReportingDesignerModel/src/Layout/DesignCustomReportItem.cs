@@ -243,8 +243,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                                     // The full, unpadded boundary size is treated as inches and
                                     // converted to points. For example, 2 inches becomes 144
                                     // points.
-                                    dummyImage.W = Rdl.RSize.Convert(boundaryRect.Width, Rdl.RSizeUnit.Inch, Rdl.RSizeUnit.Point);
-                                    dummyImage.H = Rdl.RSize.Convert(boundaryRect.Height, Rdl.RSizeUnit.Inch, Rdl.RSizeUnit.Point);
+                                    dummyImage.W = Rdl.RSize.Convert(boundaryRect.Width, Rdl.RSizeUnit.Inches, Rdl.RSizeUnit.Points);
+                                    dummyImage.H = Rdl.RSize.Convert(boundaryRect.Height, Rdl.RSizeUnit.Inches, Rdl.RSizeUnit.Points);
                                     // Ensure fit to rectangle AND out fit to proportions
                                     dummyImage.Sizing = Rdl.ImageSizingEnum.Fit;
                                     dummyImage.SI = style;
@@ -813,10 +813,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.Integer);
                         break;
                     case "Double":
-                        _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.Float);
+                        _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.Double);
                         break;
                     case "RSize":
-                        _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.Size);
+                        _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.ReportUnit);
                         break;
                     case "Color":
                         _designProperty.Value.UpdateExpressionType(Rdl.ExpressionType.Color);

@@ -40,7 +40,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             if (_rdlDataLabel.Value == null)
             {
                 // A missing Value starts as a constant-string expression.
-                _rdlDataLabel.Value = CreateRDLExpression(ExpressionType.ConstantString);
+                _rdlDataLabel.Value = CreateRDLExpression(ExpressionType.String);
             }
             _value = new DesignExpression(this, _rdlDataLabel.Value);
 

@@ -148,11 +148,11 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             rdlFragment = (XmlNode)ObservableItem.CreateRDLFragment(string.Format( CultureInfo.InvariantCulture,
                                      rdlFragmentTemplate,
                                      listName,
-                                     RSize.ConvertDouble(bounds.Left - parent.CanvasLeft, RSizeUnit.Points, RSizeUnit.In),
-                                     RSize.ConvertDouble(bounds.Top - parent.CanvasTop, RSizeUnit.Points, RSizeUnit.In),
-                                     RSize.ConvertDouble(bounds.Width, RSizeUnit.Points, RSizeUnit.In),
-                                     RSize.ConvertDouble(bounds.Height, RSizeUnit.Points, RSizeUnit.In),
-                                     RSize.ConvertDouble(initialRepeatWidth, RSizeUnit.Points, RSizeUnit.In)));
+                                     RSize.ConvertDouble(bounds.Left - parent.CanvasLeft, RSizeUnit.Points, RSizeUnit.Inches),
+                                     RSize.ConvertDouble(bounds.Top - parent.CanvasTop, RSizeUnit.Points, RSizeUnit.Inches),
+                                     RSize.ConvertDouble(bounds.Width, RSizeUnit.Points, RSizeUnit.Inches),
+                                     RSize.ConvertDouble(bounds.Height, RSizeUnit.Points, RSizeUnit.Inches),
+                                     RSize.ConvertDouble(initialRepeatWidth, RSizeUnit.Points, RSizeUnit.Inches)));
          }
          else
          {

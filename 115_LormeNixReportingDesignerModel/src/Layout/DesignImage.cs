@@ -36,7 +36,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             this._value = new DesignExpression( this, _rdlImage.Value );
 
             if( _rdlImage.MIMEType == null )
-                _rdlImage.MIMEType = CreateRDLExpression( ExpressionType.MIMEType );
+                _rdlImage.MIMEType = CreateRDLExpression( ExpressionType.String );
             this._MIMEType = new DesignExpression( this, _rdlImage.MIMEType );
         }
 
@@ -148,8 +148,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     pi.Y = 0;
                     // The canvas size is in points and converted to pixels. For example, 72 pt
                     // becomes 96 px at 96 DPI.
-                    pi.W = RSize.Convert( this.CanvasWidth, RSizeUnit.Point, RSizeUnit.Px );
-                    pi.H = RSize.Convert( this.CanvasHeight, RSizeUnit.Point, RSizeUnit.Px );
+                    pi.W = RSize.Convert( this.CanvasWidth, RSizeUnit.Points, RSizeUnit.Pixels );
+                    pi.H = RSize.Convert( this.CanvasHeight, RSizeUnit.Points, RSizeUnit.Pixels );
                     commands.Add( PageDrawing.CreateImageDrawCommand( pi ) );
                 }
                 else

@@ -64,7 +64,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
 			if (_rdlList.RepeatCount == null)
 			{
-				_rdlList.RepeatCount = CreateRDLExpression(ExpressionType.IsInteger);
+				_rdlList.RepeatCount = CreateRDLExpression(ExpressionType.Integer);
 			}
 			_repeatCount = new DesignExpression(this, _rdlList.RepeatCount);
 

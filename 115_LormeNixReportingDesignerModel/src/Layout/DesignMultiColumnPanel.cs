@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          _interColumnGap = new DesignRSize(this, _rdlMultiColumnPanel.InterColumnGap);
 
          if (_rdlMultiColumnPanel.LastColumnHoldBack == null)
-            _rdlMultiColumnPanel.LastColumnHoldBack = CreateRDLExpression(ExpressionType.Single);
+            _rdlMultiColumnPanel.LastColumnHoldBack = CreateRDLExpression(ExpressionType.Double);
 
          _lastColumnHoldBack = new DesignExpression(this, _rdlMultiColumnPanel.LastColumnHoldBack);
 
@@ -256,7 +256,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                // also draws nothing.
                if (rawValue != null)
                   {
-                  holdback = RSizeDP.Evaluate(rawValue, LastColumnHoldBack.Link, RSizeUnit.Pt, RelativeTo.ParentItem);
+                  holdback = RSizeDP.Evaluate(rawValue, LastColumnHoldBack.Link, RSizeUnit.Points, RelativeTo.ParentItem);
                   drawHoldback = holdback > 0d;
                   }
                else

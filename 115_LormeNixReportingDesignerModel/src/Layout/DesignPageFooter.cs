@@ -58,7 +58,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             {
                 // A new DynamicHeight starts from the fixed height's text, so both show the same
                 // size until the user edits one.
-                _rdlPageFooter.DynamicHeight = CreateRDLExpression(ExpressionType.Size);
+                _rdlPageFooter.DynamicHeight = CreateRDLExpression(ExpressionType.ReportUnit);
                 _rdlPageFooter.DynamicHeight.Source = _height.Original;
             }
             _dynamicHeight = new DesignExpression(this, _rdlPageFooter.DynamicHeight);

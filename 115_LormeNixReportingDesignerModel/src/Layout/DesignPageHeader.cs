@@ -56,7 +56,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             // never null.
             if (_rdlPageHeader.Bookmark == null)
             {
-                _rdlPageHeader.Bookmark = CreateRDLExpression(ExpressionType.PlainText);
+                _rdlPageHeader.Bookmark = CreateRDLExpression(ExpressionType.String);
             }
             _bookmark = new DesignExpression(this, _rdlPageHeader.Bookmark);
 
@@ -65,7 +65,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             {
                 // A new DynamicHeight starts from the fixed height's text, so both show the same
                 // size until the user edits one.
-                _rdlPageHeader.DynamicHeight = CreateRDLExpression(ExpressionType.Size);
+                _rdlPageHeader.DynamicHeight = CreateRDLExpression(ExpressionType.ReportUnit);
                 _rdlPageHeader.DynamicHeight.Source = _height.Original;
             }
             _dynamicHeight = new DesignExpression(this, _rdlPageHeader.DynamicHeight);

@@ -98,28 +98,28 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          // dynamic margins starts with both forms agreeing.
          if (_rdlReportPage.DynamicBottomMargin == null)
          {
-            _rdlReportPage.DynamicBottomMargin = CreateRDLExpression(ExpressionType.RSize);
+            _rdlReportPage.DynamicBottomMargin = CreateRDLExpression(ExpressionType.ReportUnit);
             _rdlReportPage.DynamicBottomMargin.Source = _bottomMargin.Original;
          }
          _dynamicBottomMargin = new DesignExpression(this, _rdlReportPage.DynamicBottomMargin);
 
          if (_rdlReportPage.DynamicLeftMargin == null)
          {
-            _rdlReportPage.DynamicLeftMargin = CreateRDLExpression(ExpressionType.RSize);
+            _rdlReportPage.DynamicLeftMargin = CreateRDLExpression(ExpressionType.ReportUnit);
             _rdlReportPage.DynamicLeftMargin.Source = _leftMargin.Original;
          }
          _dynamicLeftMargin = new DesignExpression(this, _rdlReportPage.DynamicLeftMargin);
 
          if (_rdlReportPage.DynamicRightMargin == null)
          {
-            _rdlReportPage.DynamicRightMargin = CreateRDLExpression(ExpressionType.RSize);
+            _rdlReportPage.DynamicRightMargin = CreateRDLExpression(ExpressionType.ReportUnit);
             _rdlReportPage.DynamicRightMargin.Source = _rightMargin.Original;
          }
          _dynamicRightMargin = new DesignExpression(this, _rdlReportPage.DynamicRightMargin);
          
          if(_rdlReportPage.DynamicTopMargin == null)
          {
-            _rdlReportPage.DynamicTopMargin = CreateRDLExpression(ExpressionType.RSize);
+            _rdlReportPage.DynamicTopMargin = CreateRDLExpression(ExpressionType.ReportUnit);
             _rdlReportPage.DynamicTopMargin.Source = _topMargin.Original;
          }
          _dynamicTopMargin = new DesignExpression(this, _rdlReportPage.DynamicTopMargin);
@@ -142,7 +142,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
          if (_rdlReportPage.Watermark == null)
          {
-            _rdlReportPage.Watermark = CreateRDLExpression(ExpressionType.Text);
+            _rdlReportPage.Watermark = CreateRDLExpression(ExpressionType.String);
          }
          _watermark = new DesignExpression(this, _rdlReportPage.Watermark);
 

@@ -752,10 +752,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                                 break;
                             case TypeCode.Double:
                             case TypeCode.Decimal:
-                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Float);
+                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Double);
                                 break;
                             case TypeCode.DateTime:
-                                subreportParameter.Value.UpdateExpressionType(ExpressionType.DateTime);
+                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Date);
                                 break;
                         }
 

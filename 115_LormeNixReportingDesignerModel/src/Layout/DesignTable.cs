@@ -100,14 +100,14 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             if (_rdlTable.RepeatCount == null)
             {
-                _rdlTable.RepeatCount = CreateRDLExpression(ExpressionType.ETString);
+                _rdlTable.RepeatCount = CreateRDLExpression(ExpressionType.String);
             }
 
             _repeatCount = new DesignExpression(this, _rdlTable.RepeatCount);
 
             if (_rdlTable.DetailDataElementOutput == null)
             {
-                _rdlTable.DetailDataElementOutput = CreateRDLExpression(ExpressionType.ETDataElementOutput);
+                _rdlTable.DetailDataElementOutput = CreateRDLExpression(ExpressionType.Enum);
             }
 
             _detailDataElementOutput = new DesignExpression(this, _rdlTable.DetailDataElementOutput, typeof(DataElementOutputEnum));
@@ -1234,7 +1234,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 {
                     // FixedColumnsWidth is converted from inches to points here before it is added
                     // to CanvasLeft.
-                    double newCanvasLeftTeoretical = CanvasLeft + RSize.ConvertDouble(FixedColumnsWidth, RSizeUnit.INCH, RSizeUnit.POINT);
+                    double newCanvasLeftTeoretical = CanvasLeft + RSize.ConvertDouble(FixedColumnsWidth, RSizeUnit.Inches, RSizeUnit.Points);
                     Rect legalBounds = parent.CalculateLegalCanvasBounds();
                     if (newCanvasLeftTeoretical + delta > legalBounds.Right)
                     {

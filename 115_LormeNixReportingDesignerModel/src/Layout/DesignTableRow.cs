@@ -51,12 +51,12 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             _height.PropertyChanged += OnHeightPropertyChanged;
             if (_rdlTableRow.MinSpaceOnPage == null)
             {
-                _rdlTableRow.MinSpaceOnPage = CreateRDLExpression(ExpressionType.RSize);
+                _rdlTableRow.MinSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
             }
             _minSpaceOnPage = new DesignExpression(this, _rdlTableRow.MinSpaceOnPage);
             if (_rdlTableRow.MinSpaceInColumn == null)
             {
-                _rdlTableRow.MinSpaceInColumn = CreateRDLExpression(ExpressionType.RSize);
+                _rdlTableRow.MinSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
             }
             _minSpaceInColumn = new DesignExpression(this, _rdlTableRow.MinSpaceInColumn);
             if (_rdlTableRow.Visibility == null)

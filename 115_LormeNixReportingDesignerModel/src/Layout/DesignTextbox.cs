@@ -67,31 +67,31 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
       if (_rdlTextbox.MaximumAllowedHeight == null)
       {
-        _rdlTextbox.MaximumAllowedHeight = CreateRDLExpression(ExpressionType.Size);
+        _rdlTextbox.MaximumAllowedHeight = CreateRDLExpression(ExpressionType.ReportUnit);
       }
       _maximumAllowedHeight = new DesignExpression(this, _rdlTextbox.MaximumAllowedHeight);
 
       if (_rdlTextbox.MinimumAllowedHeight == null)
       {
-        _rdlTextbox.MinimumAllowedHeight = CreateRDLExpression(ExpressionType.Size);
+        _rdlTextbox.MinimumAllowedHeight = CreateRDLExpression(ExpressionType.ReportUnit);
       }
       _minimumAllowedHeight = new DesignExpression(this, _rdlTextbox.MinimumAllowedHeight);
 
       if (_rdlTextbox.MinimumAllowedWidth == null)
       {
-        _rdlTextbox.MinimumAllowedWidth = CreateRDLExpression(ExpressionType.Size);
+        _rdlTextbox.MinimumAllowedWidth = CreateRDLExpression(ExpressionType.ReportUnit);
       }
       _minimumAllowedWidth = new DesignExpression(this, _rdlTextbox.MinimumAllowedWidth);
 
       if (_rdlTextbox.MinimumFontSize == null)
       {
-        _rdlTextbox.MinimumFontSize = CreateRDLExpression(ExpressionType.Size);
+        _rdlTextbox.MinimumFontSize = CreateRDLExpression(ExpressionType.ReportUnit);
       }
       _minimumFontSize = new DesignExpression(this, _rdlTextbox.MinimumFontSize);
 
       if (_rdlTextbox.MaximumFontSize == null)
       {
-        _rdlTextbox.MaximumFontSize = CreateRDLExpression(ExpressionType.Size);
+        _rdlTextbox.MaximumFontSize = CreateRDLExpression(ExpressionType.ReportUnit);
       }
       _maximumFontSize = new DesignExpression(this, _rdlTextbox.MaximumFontSize);
 

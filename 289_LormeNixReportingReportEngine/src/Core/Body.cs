@@ -67,11 +67,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 _columnFirstPageTopOffset = RSize.CreateEmpty(reportDefinition, this, RelativeTo.Height);
         }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
-        internal RSize Height { get { return _height; } }
+        internal RSize Height { get { return _height; } set { _height = value; } }
 
-        internal int Columns { get { return _columns; } }
+        internal int Columns { get { return _columns; } set { _columns = value; } }
 
         internal RSize ColumnWidth
         {
@@ -79,11 +79,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _columnWidth = value; }
         }
 
-        internal RSize ColumnSpacing { get { return _columnSpacing; } }
+        internal RSize ColumnSpacing { get { return _columnSpacing; } set { _columnSpacing = value; } }
 
-        internal RSize ColumnFirstPageTopOffset { get { return _columnFirstPageTopOffset; } }
+        internal RSize ColumnFirstPageTopOffset { get { return _columnFirstPageTopOffset; } set { _columnFirstPageTopOffset = value; } }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
 
         internal override void FinalPass()
         {

@@ -274,21 +274,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #endregion
 
         #region Properties
-        internal ChartTypeEnum Type { get { return _type; } }
+        internal ChartTypeEnum Type { get { return _type; } set { _type = value; } }
 
-        internal Expression Subtype { get { return _subtype; } }
+        internal Expression Subtype { get { return _subtype; } set { _subtype = value; } }
 
-        internal Expression Palette { get { return _palette; } }
+        internal Expression Palette { get { return _palette; } set { _palette = value; } }
 
-        internal Legend Legend { get { return _legend; } }
+        internal Legend Legend { get { return _legend; } set { _legend = value; } }
 
-        internal Title Title { get { return _title; } }
+        internal Title Title { get { return _title; } set { _title = value; } }
 
-        internal ChartAxis CategoryAxis { get { return _categoryAxis; } }
+        internal ChartAxis CategoryAxis { get { return _categoryAxis; } set { _categoryAxis = value; } }
 
-        internal ChartAxis ValueAxis { get { return _valueAxis; } }
+        internal ChartAxis ValueAxis { get { return _valueAxis; } set { _valueAxis = value; } }
 
-        internal PlotArea PlotArea { get { return _plotArea; } }
+        internal PlotArea PlotArea { get { return _plotArea; } set { _plotArea = value; } }
 
         /// <summary>
         /// The matrix the chart's data is laid out in.

@@ -63,15 +63,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal bool Visible { get { return _visible; } }
+        internal bool Visible { get { return _visible; } set { _visible = value; } }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
 
-        internal LegendPositionEnum Position { get { return _position; } }
+        internal LegendPositionEnum Position { get { return _position; } set { _position = value; } }
 
-        internal LegendLayoutEnum Layout { get { return _layout; } }
+        internal LegendLayoutEnum Layout { get { return _layout; } set { _layout = value; } }
 
-        internal bool InsidePlotArea { get { return _insidePlotArea; } }
+        internal bool InsidePlotArea { get { return _insidePlotArea; } set { _insidePlotArea = value; } }
 
         internal override void FinalPass()
         {
@@ -113,11 +113,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal Expression Caption { get { return _caption; } }
+        internal Expression Caption { get { return _caption; } set { _caption = value; } }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
 
-        internal TitlePositionEnum Position { get { return _position; } }
+        internal TitlePositionEnum Position { get { return _position; } set { _position = value; } }
 
         internal override void FinalPass()
         {
@@ -154,9 +154,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal bool ShowGridLines { get { return _showGridLines; } }
+        internal bool ShowGridLines { get { return _showGridLines; } set { _showGridLines = value; } }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
 
         internal override void FinalPass()
         {
@@ -249,25 +249,25 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal bool Visible { get { return _visible; } }
+        internal bool Visible { get { return _visible; } set { _visible = value; } }
 
-        internal Style Style { get { return _style; } }
+        internal Style Style { get { return _style; } set { _style = value; } }
 
-        internal Title Title { get { return _title; } }
+        internal Title Title { get { return _title; } set { _title = value; } }
 
-        internal AxisTickMarksEnum MajorTickMarks { get { return _majorTickMarks; } }
+        internal AxisTickMarksEnum MajorTickMarks { get { return _majorTickMarks; } set { _majorTickMarks = value; } }
 
-        internal AxisTickMarksEnum MinorTickMarks { get { return _minorTickMarks; } }
+        internal AxisTickMarksEnum MinorTickMarks { get { return _minorTickMarks; } set { _minorTickMarks = value; } }
 
-        internal ChartGridLines MajorGridLines { get { return _majorGridLines; } }
+        internal ChartGridLines MajorGridLines { get { return _majorGridLines; } set { _majorGridLines = value; } }
 
-        internal ChartGridLines MinorGridLines { get { return _minorGridLines; } }
+        internal ChartGridLines MinorGridLines { get { return _minorGridLines; } set { _minorGridLines = value; } }
 
-        internal Expression MajorInterval { get { return _majorInterval; } }
+        internal Expression MajorInterval { get { return _majorInterval; } set { _majorInterval = value; } }
 
-        internal bool Reverse { get { return _reverse; } }
+        internal bool Reverse { get { return _reverse; } set { _reverse = value; } }
 
-        internal int TextRotation { get { return _textRotation; } }
+        internal int TextRotation { get { return _textRotation; } set { _textRotation = value; } }
 
         internal double MaxEval(Report report, Row row)
         {
@@ -500,19 +500,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Expression Value3 { get { return _value3; } }
 
-        internal Expression ChartLabel { get { return _chartLabel; } }
+        internal Expression ChartLabel { get { return _chartLabel; } set { _chartLabel = value; } }
 
-        internal Expression PlotType { get { return _plotType; } }
+        internal Expression PlotType { get { return _plotType; } set { _plotType = value; } }
 
-        internal Expression YAxis { get { return _yAxis; } }
+        internal Expression YAxis { get { return _yAxis; } set { _yAxis = value; } }
 
-        internal Expression NoMarker { get { return _noMarker; } }
+        internal Expression NoMarker { get { return _noMarker; } set { _noMarker = value; } }
 
-        internal Expression LineSize { get { return _lineSize; } }
+        internal Expression LineSize { get { return _lineSize; } set { _lineSize = value; } }
 
-        internal Expression Colour { get { return _colour; } }
+        internal Expression Colour { get { return _colour; } set { _colour = value; } }
 
-        internal DataPoint DP { get { return _dataPoint; } }
+        internal DataPoint DP { get { return _dataPoint; } set { _dataPoint = value; } }
 
         internal override void FinalPass()
         {

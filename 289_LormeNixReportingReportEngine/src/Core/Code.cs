@@ -16,7 +16,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private const string ClassName = "ReportCode";
         private const string InstanceCacheName = "codeinstance";
-        private readonly string _source;
+        private string _source;
         [NonSerialized]
         private Type _codeType;
         private bool _compiled;
@@ -27,7 +27,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _source = node.InnerText;
         }
 
-        internal string Source { get { return _source; } }
+        internal string Source { get { return _source; } set { _source = value; } }
 
         /// <summary>
         /// The compiled class, or null when there is no code or it does not compile.

@@ -163,7 +163,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal string ClassName { get; }
+        internal string ClassName { get; set; }
 
         internal string InstanceName { get; }
 

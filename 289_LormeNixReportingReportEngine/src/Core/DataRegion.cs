@@ -52,13 +52,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _dataSetName = value; }
         }
 
-        internal bool RequeryOnUse { get { return _requeryOnUse; } }
+        internal bool RequeryOnUse { get { return _requeryOnUse; } set { _requeryOnUse = value; } }
 
         /// <summary>
         /// In CSV output, whether the values of the rows around a nested region repeat on each
         /// of its lines rather than being left blank.
         /// </summary>
-        internal bool RepeatContentInCsv { get { return _repeatContentInCsv; } }
+        internal bool RepeatContentInCsv { get { return _repeatContentInCsv; } set { _repeatContentInCsv = value; } }
 
         internal Filters Filters
         {
@@ -78,7 +78,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _afterCalculatedValues = value; }
         }
 
-        internal NestedRowsBehaviour? NestedRowsBehaviour { get { return _nestedRowsBehaviour; } }
+        internal NestedRowsBehaviour? NestedRowsBehaviour { get { return _nestedRowsBehaviour; } set { _nestedRowsBehaviour = value; } }
 
         /// <summary>
         /// The data region this one is nested in, or null.

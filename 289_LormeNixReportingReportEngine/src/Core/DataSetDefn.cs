@@ -85,30 +85,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_DataSetDefn_QueryError"), _name == null ? null : _name.Nm));
         }
 
-        internal Name Name { get { return _name; } }
+        internal Name Name { get { return _name; } set { _name = value; } }
 
-        internal Query Query { get { return _query; } }
+        internal Query Query { get { return _query; } set { _query = value; } }
 
-        internal Fields Fields { get { return _fields; } }
+        internal Fields Fields { get { return _fields; } set { _fields = value; } }
 
-        internal Filters Filters { get { return _filters; } }
+        internal Filters Filters { get { return _filters; } set { _filters = value; } }
 
-        internal PrecalculatedValues PrecalculatedValues { get { return _precalculatedValues; } }
+        internal PrecalculatedValues PrecalculatedValues { get { return _precalculatedValues; } set { _precalculatedValues = value; } }
 
         internal bool IsCaseSensitive { get { return _caseSensitivity != TrueFalseAutoEnum.False; } }
 
-        internal string Collation { get { return _collation; } }
+        internal string Collation { get { return _collation; } set { _collation = value; } }
 
-        internal bool UsesExternalFiltering { get { return _usesExternalFiltering; } }
+        internal bool UsesExternalFiltering { get { return _usesExternalFiltering; } set { _usesExternalFiltering = value; } }
 
-        internal bool TreatMissingFieldsAsWarnings { get { return _treatMissingFieldsAsWarnings; } }
+        internal bool TreatMissingFieldsAsWarnings { get { return _treatMissingFieldsAsWarnings; } set { _treatMissingFieldsAsWarnings = value; } }
 
-        internal string RowKey { get { return _rowKey; } }
+        internal string RowKey { get { return _rowKey; } set { _rowKey = value; } }
 
         /// <summary>
         /// Rows written into the definition itself, read in place of the query's.
         /// </summary>
-        internal string XmlRowData { get { return _xmlRowData; } }
+        internal string XmlRowData { get { return _xmlRowData; } set { _xmlRowData = value; } }
 
         internal override void FinalPass()
         {

@@ -85,19 +85,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Name Name { get { return _name; } }
 
-        internal bool Transaction { get { return _transaction; } }
+        internal bool Transaction { get { return _transaction; } set { _transaction = value; } }
 
-        internal ConnectionProperties ConnectionProperties { get { return _connectionProperties; } }
+        internal ConnectionProperties ConnectionProperties { get { return _connectionProperties; } set { _connectionProperties = value; } }
 
-        internal string DataSourceReference { get { return _dataSourceReference; } }
+        internal string DataSourceReference { get { return _dataSourceReference; } set { _dataSourceReference = value; } }
 
         internal IList<DataContextType> AllowedContextTypes { get { return _allowedContextTypes; } }
 
         internal IList<DataContextType> AllowedParentContextTypes { get { return _allowedParentContextTypes; } }
 
-        internal DataContextType PrimaryContextType { get { return _primaryContextType; } }
+        internal DataContextType PrimaryContextType { get { return _primaryContextType; } set { _primaryContextType = value; } }
 
-        internal DataContextType SecondaryContextType { get { return _secondaryContextType; } }
+        internal DataContextType SecondaryContextType { get { return _secondaryContextType; } set { _secondaryContextType = value; } }
 
         internal override void FinalPass()
         {
@@ -214,11 +214,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_DataSourceDefn_RequiredElement"));
         }
 
-        internal string DataProvider { get { return _dataProvider; } }
+        internal string DataProvider { get { return _dataProvider; } set { _dataProvider = value; } }
 
-        internal bool IntegratedSecurity { get { return _integratedSecurity; } }
+        internal bool IntegratedSecurity { get { return _integratedSecurity; } set { _integratedSecurity = value; } }
 
-        internal string Prompt { get { return _prompt; } }
+        internal string Prompt { get { return _prompt; } set { _prompt = value; } }
 
         /// <summary>
         /// The connection string as written.

@@ -76,16 +76,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal ValueSourceType ValueSourceType { get { return _valueSourceType; } }
+        internal ValueSourceType ValueSourceType { get { return _valueSourceType; } set { _valueSourceType = value; } }
 
         /// <summary>
         /// The values written in the definition, or null when there are none.
         /// </summary>
-        internal List<Expression> Values { get { return _values; } }
+        internal List<Expression> Values { get { return _values; } set { _values = value; } }
 
-        internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } }
+        internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } set { _standardValueListReference = value; } }
 
-        internal string SelectedStandardValueKey { get { return _selectedStandardValueKey; } }
+        internal string SelectedStandardValueKey { get { return _selectedStandardValueKey; } set { _selectedStandardValueKey = value; } }
         #endregion
 
         internal override void FinalPass()

@@ -84,8 +84,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string Name { get; }
 
-        internal string MIMEType { get; }
+        internal string MIMEType { get; set; }
 
-        internal byte[] ImageData { get; }
+        internal byte[] ImageData { get; set; }
     }
 }

@@ -89,7 +89,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     internal class Field : ReportLink
     {
         private readonly Name _name;
-        private readonly int _columnNumber;
+        private int _columnNumber;
         private string _dataField;
         private Expression _value;
         private string _typeName;
@@ -148,11 +148,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Name Name { get { return _name; } }
 
-        internal int ColumnNumber { get { return _columnNumber; } }
+        internal int ColumnNumber { get { return _columnNumber; } set { _columnNumber = value; } }
 
-        internal string DataField { get { return _dataField; } }
+        internal string DataField { get { return _dataField; } set { _dataField = value; } }
 
-        internal Expression Value { get { return _value; } }
+        internal Expression Value { get { return _value; } set { _value = value; } }
 
         /// <summary>
         /// The type as written; a short name such as String is given as its System type.
@@ -167,7 +167,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal TypeCode Type { get { return _type; } }
+        internal TypeCode Type { get { return _type; } set { _type = value; } }
 
         /// <summary>
         /// The query column the field reads, with the name and description its provider gives;

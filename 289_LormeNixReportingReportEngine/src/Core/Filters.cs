@@ -138,13 +138,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Filter_OneValueRequired"));
         }
 
-        internal Expression FilterExpression { get { return _filterExpression; } }
+        internal Expression FilterExpression { get { return _filterExpression; } set { _filterExpression = value; } }
 
-        internal FilterOperatorEnum FilterOperator { get { return _filterOperator; } }
+        internal FilterOperatorEnum FilterOperator { get { return _filterOperator; } set { _filterOperator = value; } }
 
-        internal FilterValues FilterValues { get { return _filterValues; } }
+        internal FilterValues FilterValues { get { return _filterValues; } set { _filterValues = value; } }
 
-        internal bool? ForExternalFiltering { get { return _forExternalFiltering; } }
+        internal bool? ForExternalFiltering { get { return _forExternalFiltering; } set { _forExternalFiltering = value; } }
 
         /// <summary>
         /// Top and bottom filters keep rows by their place in the whole set.

@@ -79,17 +79,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Name Name { get { return _name; } }
 
-        internal Expression Label { get { return _label; } }
+        internal Expression Label { get { return _label; } set { _label = value; } }
 
-        internal GroupExpressions GroupExpressions { get { return _groupExpressions; } }
+        internal GroupExpressions GroupExpressions { get { return _groupExpressions; } set { _groupExpressions = value; } }
 
-        internal PageBreakVisibility PageBreakAtStart { get { return _pageBreakAtStart; } }
+        internal PageBreakVisibility PageBreakAtStart { get { return _pageBreakAtStart; } set { _pageBreakAtStart = value; } }
 
-        internal PageBreakVisibility PageBreakAtEnd { get { return _pageBreakAtEnd; } }
+        internal PageBreakVisibility PageBreakAtEnd { get { return _pageBreakAtEnd; } set { _pageBreakAtEnd = value; } }
 
-        internal Filters Filters { get { return _filters; } }
+        internal Filters Filters { get { return _filters; } set { _filters = value; } }
 
-        internal Expression ParentGroup { get { return _parentGroup; } }
+        internal Expression ParentGroup { get { return _parentGroup; } set { _parentGroup = value; } }
 
         internal string DataElementName { get { return _dataElementName ?? (_name == null ? null : _name.Nm); } }
 
@@ -312,9 +312,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal Expression SortExpression { get { return _sortExpression; } }
+        internal Expression SortExpression { get { return _sortExpression; } set { _sortExpression = value; } }
 
-        internal SortDirectionEnum Direction { get { return _direction; } }
+        internal SortDirectionEnum Direction { get { return _direction; } set { _direction = value; } }
 
         internal override void FinalPass()
         {
@@ -354,9 +354,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal Expression Hidden { get { return _hidden; } }
+        internal Expression Hidden { get { return _hidden; } set { _hidden = value; } }
 
-        internal string ToggleItem { get { return _toggleItem; } }
+        internal string ToggleItem { get { return _toggleItem; } set { _toggleItem = value; } }
 
         internal override void FinalPass()
         {

@@ -58,11 +58,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Image_RequiredValue"));
         }
 
-        internal ImageSourceEnum ImageSource { get { return _imageSource; } }
+        internal ImageSourceEnum ImageSource { get { return _imageSource; } set { _imageSource = value; } }
 
-        internal ImageSizingEnum Sizing { get { return _sizing; } }
+        internal ImageSizingEnum Sizing { get { return _sizing; } set { _sizing = value; } }
 
-        internal ImageAlignment Alignment { get { return _alignment; } }
+        internal ImageAlignment Alignment { get { return _alignment; } set { _alignment = value; } }
 
         internal override void FinalPass()
         {

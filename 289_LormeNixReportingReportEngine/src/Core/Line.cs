@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal LineTypeEnum LineType { get { return _lineType; } }
+        internal LineTypeEnum LineType { get { return _lineType; } set { _lineType = value; } }
 
         internal override void Run(IPresent ip, Row row)
         {

@@ -85,17 +85,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal Grouping Grouping { get { return _grouping; } }
+        internal Grouping Grouping { get { return _grouping; } set { _grouping = value; } }
 
-        internal Sorting Sorting { get { return _sorting; } }
+        internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
         /// <summary>
         /// When true an entry takes only the height of what it holds, not less than nothing;
         /// otherwise each entry takes at least the list's Height.
         /// </summary>
-        internal bool CanShrink { get { return _canShrink; } }
+        internal bool CanShrink { get { return _canShrink; } set { _canShrink = value; } }
         #endregion
 
         internal override void FinalPass()

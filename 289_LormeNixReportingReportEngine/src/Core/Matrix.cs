@@ -21,7 +21,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private const string CellSizeCacheName = "matrixcellsize";
 
         private Corner _corner;
-        private readonly List<ColumnGrouping> _columnGroupings = new List<ColumnGrouping>();
+        private List<ColumnGrouping> _columnGroupings = new List<ColumnGrouping>();
         private readonly List<RowGrouping> _rowGroupings = new List<RowGrouping>();
         private MatrixColumns _matrixColumns;
         private readonly List<MatrixRow> _matrixRows = new List<MatrixRow>();
@@ -138,7 +138,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return GetCurrentRows(report);
         }
 
-        internal List<ColumnGrouping> ColumnGroupings { get { return _columnGroupings; } }
+        internal List<ColumnGrouping> ColumnGroupings { get { return _columnGroupings; } set { _columnGroupings = value; } }
 
         #region Building
         /// <summary>

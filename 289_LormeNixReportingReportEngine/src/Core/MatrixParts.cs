@@ -44,7 +44,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
         internal override void FinalPass()
         {
@@ -102,15 +102,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_" + prefix + "_RequiredElement"));
         }
 
-        internal Grouping Grouping { get { return _grouping; } }
+        internal Grouping Grouping { get { return _grouping; } set { _grouping = value; } }
 
-        internal Sorting Sorting { get { return _sorting; } }
+        internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
-        internal Subtotal Subtotal { get { return _subtotal; } }
+        internal Subtotal Subtotal { get { return _subtotal; } set { _subtotal = value; } }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
-        internal Visibility Visibility { get { return _visibility; } }
+        internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal override void FinalPass()
         {
@@ -181,9 +181,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Subtotal_RequiredElement"));
         }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
-        internal SubtotalPositionEnum Position { get { return _position; } }
+        internal SubtotalPositionEnum Position { get { return _position; } set { _position = value; } }
 
         internal override void FinalPass()
         {
@@ -256,11 +256,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_ColumnGrouping_RequiredElement"));
         }
 
-        internal RSize Height { get { return _height; } }
+        internal RSize Height { get { return _height; } set { _height = value; } }
 
-        internal DynamicColumns DynamicColumns { get { return _dynamicColumns; } }
+        internal DynamicColumns DynamicColumns { get { return _dynamicColumns; } set { _dynamicColumns = value; } }
 
-        internal StaticColumns StaticColumns { get { return _staticColumns; } }
+        internal StaticColumns StaticColumns { get { return _staticColumns; } set { _staticColumns = value; } }
 
         internal override void FinalPass()
         {
@@ -296,7 +296,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             });
         }
 
-        internal RSize Width { get { return _width; } }
+        internal RSize Width { get { return _width; } set { _width = value; } }
 
         internal override void LayoutFinalPass()
         {
@@ -358,7 +358,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixCell_RequiredElement"));
         }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
         internal override void FinalPass()
         {
@@ -407,7 +407,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixCells_RequiredElement"));
         }
 
-        internal RSize Height { get { return _height; } }
+        internal RSize Height { get { return _height; } set { _height = value; } }
 
         internal List<MatrixCell> Cells { get { return _cells; } }
 

@@ -60,17 +60,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Query_MissingDataSourceName"));
         }
 
-        internal string DataSourceName { get { return _dataSourceName; } }
+        internal string DataSourceName { get { return _dataSourceName; } set { _dataSourceName = value; } }
 
-        internal DataSourceDefn DataSourceDefn { get { return _dataSourceDefn; } }
+        internal DataSourceDefn DataSourceDefn { get { return _dataSourceDefn; } set { _dataSourceDefn = value; } }
 
-        internal QueryCommandTypeEnum QueryCommandType { get { return _queryCommandType; } }
+        internal QueryCommandTypeEnum QueryCommandType { get { return _queryCommandType; } set { _queryCommandType = value; } }
 
-        internal Expression CommandText { get { return _commandText; } }
+        internal Expression CommandText { get { return _commandText; } set { _commandText = value; } }
 
-        internal int Timeout { get { return _timeout; } }
+        internal int Timeout { get { return _timeout; } set { _timeout = value; } }
 
-        internal QueryParameters QueryParameters { get { return _queryParameters; } }
+        internal QueryParameters QueryParameters { get { return _queryParameters; } set { _queryParameters = value; } }
 
         internal override void FinalPass()
         {
@@ -381,7 +381,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Name Name { get { return _name; } }
 
-        internal Expression Value { get { return _value; } }
+        internal Expression Value { get { return _value; } set { _value = value; } }
 
         internal override void FinalPass()
         {

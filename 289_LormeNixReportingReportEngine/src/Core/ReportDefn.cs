@@ -180,19 +180,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _author = value; }
         }
 
-        internal string Language { get { return _language; } }
+        internal string Language { get { return _language; } set { _language = value; } }
 
-        internal DataSourcesDefn DataSourcesDefn { get { return _dataSourcesDefn; } }
+        internal DataSourcesDefn DataSourcesDefn { get { return _dataSourcesDefn; } set { _dataSourcesDefn = value; } }
 
-        internal DataSetsDefn DataSetsDefn { get { return _dataSetsDefn; } }
+        internal DataSetsDefn DataSetsDefn { get { return _dataSetsDefn; } set { _dataSetsDefn = value; } }
 
-        internal ReportParameters ReportParameters { get { return _reportParameters; } }
+        internal ReportParameters ReportParameters { get { return _reportParameters; } set { _reportParameters = value; } }
 
-        internal ReportPages ReportPages { get { return _reportPages; } }
+        internal ReportPages ReportPages { get { return _reportPages; } set { _reportPages = value; } }
 
-        internal ExReportDefn ExSections { get { return _extensions; } }
+        internal ExReportDefn ExSections { get { return _extensions; } set { _extensions = value; } }
 
-        internal Code Code { get { return _code; } }
+        internal Code Code { get { return _code; } set { _code = value; } }
 
         internal CodeModules CodeModules
         {
@@ -200,11 +200,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _codeModules = value; }
         }
 
-        internal Classes Classes { get { return _classes; } }
+        internal Classes Classes { get { return _classes; } set { _classes = value; } }
 
-        internal EmbeddedImages EmbeddedImages { get { return _embeddedImages; } }
+        internal EmbeddedImages EmbeddedImages { get { return _embeddedImages; } set { _embeddedImages = value; } }
 
-        internal EmbeddedValueLists EmbeddedValueLists { get { return _embeddedValueLists; } }
+        internal EmbeddedValueLists EmbeddedValueLists { get { return _embeddedValueLists; } set { _embeddedValueLists = value; } }
 
         /// <summary>
         /// The embedded value lists by name.
@@ -223,11 +223,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         public string DataElementName { get { return _dataElementName; } }
 
-        public string DefaultXmlFileExtension { get { return _defaultXmlFileExtension; } }
+        public string DefaultXmlFileExtension { get { return _defaultXmlFileExtension; } set { _defaultXmlFileExtension = value; } }
 
-        public bool DiscardTextActivePreviewChanges { get { return _discardTextActivePreviewChanges; } }
+        public bool DiscardTextActivePreviewChanges { get { return _discardTextActivePreviewChanges; } set { _discardTextActivePreviewChanges = value; } }
 
-        public bool DoNotOverwrite { get { return _doNotOverwrite; } }
+        public bool DoNotOverwrite { get { return _doNotOverwrite; } set { _doNotOverwrite = value; } }
 
         internal SettingAndParameterMode SettingAndParameterMode
         {

@@ -65,7 +65,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _style = value; }
         }
 
-        internal Action Action { get { return _action; } }
+        internal Action Action { get { return _action; } set { _action = value; } }
 
         internal RSize Top
         {
@@ -103,11 +103,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _visibility = value; }
         }
 
-        internal Expression ToolTip { get { return _toolTip; } }
+        internal Expression ToolTip { get { return _toolTip; } set { _toolTip = value; } }
 
         internal Expression Label { get { return _label; } }
 
-        internal Expression Bookmark { get { return _bookmark; } }
+        internal Expression Bookmark { get { return _bookmark; } set { _bookmark = value; } }
 
         internal string RepeatWith { get { return _repeatWith; } }
 
@@ -115,7 +115,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Expression MinimumSpaceInColumn { get { return _minimumSpaceInColumn; } }
 
-        internal List<CustomProperty> CustomProperties { get { return _customProperties; } }
+        internal List<CustomProperty> CustomProperties { get { return _customProperties; } set { _customProperties = value; } }
 
         internal string DataElementName { get { return _dataElementName ?? (_name == null ? null : _name.Nm); } }
 

@@ -36,7 +36,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private readonly Dictionary<string, Expression> _values = new Dictionary<string, Expression>();
         [NonSerialized]
         private readonly XmlNode _node;
-        private readonly string _name;
+        private string _name;
         private int _orderSequence = -1;
         private StyleBorderColor _borderColor;
         private StyleBorderStyle _borderStyle;
@@ -109,7 +109,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal string Name { get { return _name; } }
+        internal string Name { get { return _name; } set { _name = value; } }
 
         internal int OrderSequence
         {

@@ -101,11 +101,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal string ReportName { get { return _reportName; } }
+        internal string ReportName { get { return _reportName; } set { _reportName = value; } }
 
-        internal Guid ReportId { get { return _reportId; } }
+        internal Guid ReportId { get { return _reportId; } set { _reportId = value; } }
 
-        internal SubreportSourceEnum Source { get { return _source; } }
+        internal SubreportSourceEnum Source { get { return _source; } set { _source = value; } }
 
         /// <summary>
         /// True when the subreport is an instance of a report block.
@@ -114,9 +114,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Expression NoRows { get { return _noRows; } }
 
-        internal bool MergeTransactions { get { return _mergeTransactions; } }
+        internal bool MergeTransactions { get { return _mergeTransactions; } set { _mergeTransactions = value; } }
 
-        internal bool AlwaysLoadData { get { return _alwaysLoadData; } }
+        internal bool AlwaysLoadData { get { return _alwaysLoadData; } set { _alwaysLoadData = value; } }
 
         internal string SettingsDisplayName { get { return _settingsDisplayName; } }
 

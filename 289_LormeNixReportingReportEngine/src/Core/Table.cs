@@ -69,17 +69,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal TableColumns TableColumns { get { return _tableColumns; } }
+        internal TableColumns TableColumns { get { return _tableColumns; } set { _tableColumns = value; } }
 
-        internal Header Header { get { return _header; } }
+        internal Header Header { get { return _header; } set { _header = value; } }
 
-        internal TableGroups TableGroups { get { return _tableGroups; } }
+        internal TableGroups TableGroups { get { return _tableGroups; } set { _tableGroups = value; } }
 
-        internal Details Details { get { return _details; } }
+        internal Details Details { get { return _details; } set { _details = value; } }
 
-        internal Footer Footer { get { return _footer; } }
+        internal Footer Footer { get { return _footer; } set { _footer = value; } }
 
-        internal bool FillPage { get { return _fillPage; } }
+        internal bool FillPage { get { return _fillPage; } set { _fillPage = value; } }
 
         internal string DetailDataElementName { get { return _detailDataElementName ?? "Detail"; } }
         #endregion

@@ -62,7 +62,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal RSize Width { get { return _width; } }
 
-        internal Visibility Visibility { get { return _visibility; } }
+        internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal override void FinalPass()
         {
@@ -121,7 +121,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     public class TableRow : ReportLink
     {
-        private readonly List<TableCell> _cells = new List<TableCell>();
+        private List<TableCell> _cells = new List<TableCell>();
         private RSize _height;
         private Visibility _visibility;
         private Expression _minimumSpaceOnPage;
@@ -181,11 +181,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_TableCellsRequired"));
         }
 
-        internal List<TableCell> TableCells { get { return _cells; } }
+        internal List<TableCell> TableCells { get { return _cells; } set { _cells = value; } }
 
-        internal RSize Height { get { return _height; } }
+        internal RSize Height { get { return _height; } set { _height = value; } }
 
-        internal Visibility Visibility { get { return _visibility; } }
+        internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal Table Table
         {
@@ -343,9 +343,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_TableCell_OneElementAllowed"));
         }
 
-        internal ReportItems ReportItems { get { return _reportItems; } }
+        internal ReportItems ReportItems { get { return _reportItems; } set { _reportItems = value; } }
 
-        internal int ColSpan { get { return _colSpan; } }
+        internal int ColSpan { get { return _colSpan; } set { _colSpan = value; } }
 
         /// <summary>
         /// The index of the first column the cell covers.
@@ -412,9 +412,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString(requiredElementKey));
         }
 
-        internal TableRows TableRows { get { return _tableRows; } }
+        internal TableRows TableRows { get { return _tableRows; } set { _tableRows = value; } }
 
-        internal bool RepeatOnNewPage { get { return _repeatOnNewPage; } }
+        internal bool RepeatOnNewPage { get { return _repeatOnNewPage; } set { _repeatOnNewPage = value; } }
 
         internal override void FinalPass()
         {
@@ -522,15 +522,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableGroup_RequiredElement"));
         }
 
-        internal Grouping Grouping { get { return _grouping; } }
+        internal Grouping Grouping { get { return _grouping; } set { _grouping = value; } }
 
-        internal Sorting Sorting { get { return _sorting; } }
+        internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
-        internal Header Header { get { return _header; } }
+        internal Header Header { get { return _header; } set { _header = value; } }
 
-        internal Footer Footer { get { return _footer; } }
+        internal Footer Footer { get { return _footer; } set { _footer = value; } }
 
-        internal Visibility Visibility { get { return _visibility; } }
+        internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal override void FinalPass()
         {
@@ -595,16 +595,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Details_RequiredElement"));
         }
 
-        internal TableRows TableRows { get { return _tableRows; } }
+        internal TableRows TableRows { get { return _tableRows; } set { _tableRows = value; } }
 
         /// <summary>
         /// The grouping of the details, when they repeat per group rather than per row.
         /// </summary>
         internal Grouping Grouping { get { return _grouping != null && _grouping.IsPopulated ? _grouping : null; } }
 
-        internal Sorting Sorting { get { return _sorting; } }
+        internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
-        internal Visibility Visibility { get { return _visibility; } }
+        internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal PrecalculatedValues BeforeCalculatedValues { get { return _beforeCalculatedValues; } }
 

@@ -125,33 +125,33 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal Expression Value { get { return _value; } }
+        internal Expression Value { get { return _value; } set { _value = value; } }
 
-        internal double Angle { get { return _angle; } }
+        internal double Angle { get { return _angle; } set { _angle = value; } }
 
-        internal bool CanGrow { get { return _canGrow; } }
+        internal bool CanGrow { get { return _canGrow; } set { _canGrow = value; } }
 
-        internal bool CanShrink { get { return _canShrink; } }
+        internal bool CanShrink { get { return _canShrink; } set { _canShrink = value; } }
 
-        internal bool AutoFitText { get { return _autoFitText; } }
+        internal bool AutoFitText { get { return _autoFitText; } set { _autoFitText = value; } }
 
-        internal LineBreakBehaviour LineBreakBehaviour { get { return _lineBreakBehaviour; } }
+        internal LineBreakBehaviour LineBreakBehaviour { get { return _lineBreakBehaviour; } set { _lineBreakBehaviour = value; } }
 
-        internal TextSplitBehaviour TextSplitBehaviour { get { return _textSplitBehaviour; } }
+        internal TextSplitBehaviour TextSplitBehaviour { get { return _textSplitBehaviour; } set { _textSplitBehaviour = value; } }
 
         /// <summary>
         /// The scope (data set, data region or group) in which a value equal to the one before
         /// it is hidden; null when duplicates show.
         /// </summary>
-        internal string HideDuplicates { get { return _hideDuplicates; } }
+        internal string HideDuplicates { get { return _hideDuplicates; } set { _hideDuplicates = value; } }
 
-        internal bool DisplayTrailingSpaces { get { return _displayTrailingSpaces; } }
+        internal bool DisplayTrailingSpaces { get { return _displayTrailingSpaces; } set { _displayTrailingSpaces = value; } }
 
-        internal bool SaveToDataSet { get { return _saveToDataSet; } }
+        internal bool SaveToDataSet { get { return _saveToDataSet; } set { _saveToDataSet = value; } }
 
-        internal bool MultilineEdit { get { return _multilineEdit; } }
+        internal bool MultilineEdit { get { return _multilineEdit; } set { _multilineEdit = value; } }
 
-        internal ActivePreviewValues ActivePreviewValues { get { return _activePreviewValues; } }
+        internal ActivePreviewValues ActivePreviewValues { get { return _activePreviewValues; } set { _activePreviewValues = value; } }
 
         internal DataElementStyleEnum DataElementStyle { get { return _dataElementStyle; } }
         #endregion

@@ -56,11 +56,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal ValueSourceType ValuesSourceType { get { return _valuesSourceType; } }
+        internal ValueSourceType ValuesSourceType { get { return _valuesSourceType; } set { _valuesSourceType = value; } }
 
-        internal DataSetReference DataSetReference { get { return _dataSetReference; } }
+        internal DataSetReference DataSetReference { get { return _dataSetReference; } set { _dataSetReference = value; } }
 
-        internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } }
+        internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } set { _standardValueListReference = value; } }
         #endregion
 
         internal override void FinalPass()
