@@ -117,9 +117,58 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _orderSequence = value; }
         }
 
-        internal Expression BackgroundColor { get { return Value("BackgroundColor"); } }
+        internal Expression BackgroundColor { get { return Value("BackgroundColor"); } set { SetValue("BackgroundColor", value); } }
 
-        internal Expression Format { get { return Value("Format"); } }
+        internal Expression Format { get { return Value("Format"); } set { SetValue("Format", value); } }
+
+        internal Expression BackgroundGradientEndColor { get { return Value("BackgroundGradientEndColor"); } set { SetValue("BackgroundGradientEndColor", value); } }
+
+        internal Expression BackgroundGradientType { get { return Value("BackgroundGradientType"); } set { SetValue("BackgroundGradientType", value); } }
+
+        internal Expression Calendar { get { return Value("Calendar"); } set { SetValue("Calendar", value); } }
+
+        internal Expression Color { get { return Value("Color"); } set { SetValue("Color", value); } }
+
+        internal Expression Direction { get { return Value("Direction"); } set { SetValue("Direction", value); } }
+
+        internal Expression FontFamily { get { return Value("FontFamily"); } set { SetValue("FontFamily", value); } }
+
+        internal Expression FontSize { get { return Value("FontSize"); } set { SetValue("FontSize", value); } }
+
+        internal Expression FontStyle { get { return Value("FontStyle"); } set { SetValue("FontStyle", value); } }
+
+        internal Expression FontWeight { get { return Value("FontWeight"); } set { SetValue("FontWeight", value); } }
+
+        internal Expression Language { get { return Value("Language"); } set { SetValue("Language", value); } }
+
+        internal Expression LineHeight { get { return Value("LineHeight"); } set { SetValue("LineHeight", value); } }
+
+        internal Expression NumeralLanguage { get { return Value("NumeralLanguage"); } set { SetValue("NumeralLanguage", value); } }
+
+        internal Expression NumeralVariant { get { return Value("NumeralVariant"); } set { SetValue("NumeralVariant", value); } }
+
+        internal Expression PaddingBottom { get { return Value("PaddingBottom"); } set { SetValue("PaddingBottom", value); } }
+
+        internal Expression PaddingLeft { get { return Value("PaddingLeft"); } set { SetValue("PaddingLeft", value); } }
+
+        internal Expression PaddingRight { get { return Value("PaddingRight"); } set { SetValue("PaddingRight", value); } }
+
+        internal Expression PaddingTop { get { return Value("PaddingTop"); } set { SetValue("PaddingTop", value); } }
+
+        internal Expression TextAlign { get { return Value("TextAlign"); } set { SetValue("TextAlign", value); } }
+
+        internal Expression TextDecoration { get { return Value("TextDecoration"); } set { SetValue("TextDecoration", value); } }
+
+        internal Expression VerticalAlign { get { return Value("VerticalAlign"); } set { SetValue("VerticalAlign", value); } }
+
+        internal Expression WritingMode { get { return Value("WritingMode"); } set { SetValue("WritingMode", value); } }
+
+        internal Expression UnicodeBiDirectional { get { return Value("UnicodeBiDi"); } set { SetValue("UnicodeBiDi", value); } }
+
+        /// <summary>
+        /// True for a style the user made, rather than one the style sheet gives.
+        /// </summary>
+        internal bool IsUserDefined { get; set; }
 
         internal StyleBorderColor BorderColor
         {
@@ -143,6 +192,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             get { return _backgroundImage; }
             set { _backgroundImage = value; }
+        }
+
+        /// <summary>
+        /// Sets the expression of a style element; null removes the element.
+        /// </summary>
+        private void SetValue(string name, Expression value)
+        {
+            if (value == null)
+                _values.Remove(name);
+            else
+                _values[name] = value;
         }
 
         private Expression Value(string name)
