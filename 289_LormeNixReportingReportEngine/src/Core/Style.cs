@@ -348,7 +348,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if ((text = Text(report, row, Find(chain, "VerticalAlign"))) != null)
                 si.VerticalAlign = ParseEnum(text, VerticalAlignEnum.Inherited);
             if ((text = Text(report, row, Find(chain, "Color"))) != null)
-                si.Color = XmlUtil.ColorFromHtml(text, Color.Black, report);
+                si.Color = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Black, report);
             if ((text = Text(report, row, Find(chain, "Direction"))) != null)
                 si.Direction = ParseEnum(text, DirectionEnum.LTR);
             if ((text = Text(report, row, Find(chain, "WritingMode"))) != null)
@@ -356,9 +356,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if ((text = Text(report, row, Find(chain, "BackgroundGradientType"))) != null)
                 si.BackgroundGradientType = ParseEnum(text, BackgroundGradientTypeEnum.Inherited);
             if ((text = Text(report, row, Find(chain, "BackgroundGradientEndColor"))) != null)
-                si.BackgroundGradientEndColor = XmlUtil.ColorFromHtml(text, Color.Empty, report);
+                si.BackgroundGradientEndColor = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Empty, report);
             if ((text = Text(report, row, Find(chain, "BackgroundColor"))) != null)
-                si.BackgroundColor = XmlUtil.ColorFromHtml(text, Color.Empty, report);
+                si.BackgroundColor = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Empty, report);
             si.PaddingLeft = Size(report, row, Find(chain, "PaddingLeft"), "RDLEngine_Style_LeftPaddingParseErrorFormat", own);
             si.PaddingTop = Size(report, row, Find(chain, "PaddingTop"), "RDLEngine_Style_TopPaddingParseErrorFormat", own);
             si.PaddingRight = Size(report, row, Find(chain, "PaddingRight"), "RDLEngine_Style_RightPaddingParseErrorFormat", own);
@@ -509,7 +509,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return "Empty";
             if (colour.IsNamedColor)
                 return colour.Name;
-            return ColorTranslator.ToHtml(Color.FromArgb(colour.R, colour.G, colour.B));
+            return ColorTranslator.ToHtml(System.Drawing.Color.FromArgb(colour.R, colour.G, colour.B));
         }
         #endregion
     }
