@@ -1269,8 +1269,8 @@ namespace LormeNix.Reporting.DesignerModel
         {
             if (expression == DataElementOutput && enumType == typeof(DataElementOutputEnum))
             {
-                validValues = new List<object> { DataElementOutputEnum.Auto, DataElementOutputEnum.ElementWithAttribute,
-                    DataElementOutputEnum.ElementWithContents };
+                validValues = new List<object> { DataElementOutputEnum.Auto, DataElementOutputEnum.Output,
+                    DataElementOutputEnum.ContentsOnly };
                 return true;
             }
             return base.TryGetValidEnumValues(enumType, expression, out validValues);

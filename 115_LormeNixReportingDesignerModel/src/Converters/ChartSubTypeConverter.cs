@@ -64,7 +64,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
 
             // NotSet doubles as the fallback list in GetStandardValues, so it must stay
             // registered.
-            _values.Add(ChartTypeEnum.NotSet, plainOnly);
+            _values.Add(ChartTypeEnum.Unknown, plainOnly);
             _values.Add(ChartTypeEnum.Column, stackedOptional);
             _values.Add(ChartTypeEnum.Bar, stackedOptional);
             _values.Add(ChartTypeEnum.Line, smoothLineOptional);
@@ -94,7 +94,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
 
             // Not able to match to a specific type, default to combination
             if (sc == null)
-                _values.TryGetValue(ChartTypeEnum.NotSet, out sc);
+                _values.TryGetValue(ChartTypeEnum.Unknown, out sc);
 
             return sc;
         }

@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
                 {
                     // BoundedBy is shown with the Between resource, so its name differs from its
                     // label.
-                    case FilterOperatorEnum.BoundedBy:
+                    case FilterOperatorEnum.Between:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_Between");
                     case FilterOperatorEnum.BottomN:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_BottomN");
@@ -43,7 +43,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_Equal");
                     case FilterOperatorEnum.GreaterThan:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_GreaterThan");
-                    case FilterOperatorEnum.GreaterThanEqual:
+                    case FilterOperatorEnum.GreaterThanOrEqual:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_GreaterThanOrEqual");
                     case FilterOperatorEnum.In:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_In");
@@ -51,7 +51,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_NotIn");
                     case FilterOperatorEnum.LessThan:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_LessThan");
-                    case FilterOperatorEnum.LessThanEqual:
+                    case FilterOperatorEnum.LessThanOrEqual:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_LessThanOrEqual");
                     case FilterOperatorEnum.Like:
                         return ReportingResourceHelper.GetResourceString("DesignerModel_DesignFilters_FilterOperator_Like");

@@ -23,7 +23,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
 		private static readonly StandardValuesCollection _standardValues = CreateLocalizedObjectStandardValues(new object[,]
 			                                                  {
 				                                                  {
-					                                                  FlowListDirectionEnum.LeftToRight,
+					                                                  FlowListDirectionEnum.LeftRight,
 					                                                  "DesignerModel_FlowListDirectionEnum_LeftRight"
 				                                                  },
 				                                                  {

@@ -40,7 +40,7 @@ namespace LormeNix.Reporting.DesignerModel.Converters
 					                                                  "ImageAlignment_MiddleLeft"
 				                                                  },
 				                                                  {
-					                                                  ImageAlignment.MiddleCentre,
+					                                                  ImageAlignment.Centre,
 					                                                    "ImageAlignment_Centre"
 				                                                  },
 				                                                  {

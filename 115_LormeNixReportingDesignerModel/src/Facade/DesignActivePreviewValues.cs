@@ -114,11 +114,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 // counts as empty while the source is InternalValues.
                 switch (_rdlActivePreviewValues.ValuesSourceType)
                 {
-                    case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.DataSetValues:
+                    case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.DataSet:
                         return _dataSetReference.IsPopulated;
                     case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.StandardValueList:
                         return _standardValueListReference.IsPopulated;
-                    case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.InternalValues:
+                    case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.Internal:
                         return _internalValues.IsPopulated;
                     case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.EmbeddedValueList:
                         // Whitespace-only names count as unpopulated.
@@ -142,10 +142,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             switch (ValuesSourceType)
             {
-                case ReportEngine.Core.ValueSourceType.DataSetValues:
+                case ReportEngine.Core.ValueSourceType.DataSet:
                     RdlPersistenceHelper.Serialize(writer, _dataSetReference);
                     break;
-                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.InternalValues:
+                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.Internal:
                     _internalValues.ToXml(writer);
                     break;
                 case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.StandardValueList:
@@ -166,10 +166,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // Comparable attribute instead.
             switch (this.ValuesSourceType)
             {
-                case ReportEngine.Core.ValueSourceType.InternalValues:
+                case ReportEngine.Core.ValueSourceType.Internal:
                     list.AddRange(this.InternalValues);
                     break;
-                case ReportEngine.Core.ValueSourceType.DataSetValues:
+                case ReportEngine.Core.ValueSourceType.DataSet:
                     list.Add(this.DataSetReference);
                     break;
                 case ReportEngine.Core.ValueSourceType.StandardValueList:
@@ -186,11 +186,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.None:
                     return ReportingResourceHelper.GetResourceString("DesignerModel_DesignActivePreviewValues_NoneDefined");
-                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.InternalValues:
+                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.Internal:
                     return ReportingResourceHelper.GetResourceString("DesignerModel_DesignActivePreviewValues_InternalDefined");  
                 case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.StandardValueList:
                     return string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignActivePreviewValues_StandardValueListDefinedFormat"), this.StandardValueListReference.ListName); 
-                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.DataSetValues:
+                case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.DataSet:
                     return string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignActivePreviewValues_DataSetValuesDefinedFormat"), this.DataSetReference.DataSetName);
                 case LormeNix.Reporting.ReportEngine.Core.ValueSourceType.EmbeddedValueList:
                     return string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignActivePreviewValues_EmbeddedValueListDefinedFormat"), this.EmbeddedListName); 
@@ -218,7 +218,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // The source type itself is searched first, whatever it is.
             searcher.Search(parentTextbox, nameof(ActivePreviewValues), this.ValuesSourceType);
 
-            if (this.ValuesSourceType == ValueSourceType.InternalValues && this.InternalValues != null)
+            if (this.ValuesSourceType == ValueSourceType.Internal && this.InternalValues != null)
             {
                 foreach (var internalValue in this.InternalValues)
                 {
@@ -232,7 +232,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 }
             }
 
-            else if (this.ValuesSourceType == ValueSourceType.DataSetValues && this.DataSetReference.IsPopulated)
+            else if (this.ValuesSourceType == ValueSourceType.DataSet && this.DataSetReference.IsPopulated)
             {
                 searcher.Search(parentTextbox, nameof(ActivePreviewValues), this.DataSetReference);
                 // Field names are searched in their expression form, e.g. a LabelField of Name is

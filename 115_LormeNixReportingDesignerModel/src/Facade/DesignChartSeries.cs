@@ -233,14 +233,14 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             if (chartType != ChartTypeEnum.Bar)
                 RemoveProperty(list, "ColumnHeight", typeof(DesignExpression));
 
-            if (chartType != ChartTypeEnum.HBar)
+            if (chartType != ChartTypeEnum.Bar)
                 RemoveProperty(list, "BarLength", typeof(DesignExpression));
 
-            if (chartType != ChartTypeEnum.Point && chartType != ChartTypeEnum.Scatter)
+            if (chartType != ChartTypeEnum.Scatter && chartType != ChartTypeEnum.Scatter)
                 RemoveProperty(list, "XValue", typeof(DesignExpression));
 
             if (chartType != ChartTypeEnum.Bubble && chartType != ChartTypeEnum.Radar &&
-               chartType != ChartTypeEnum.Point && chartType != ChartTypeEnum.Scatter)
+               chartType != ChartTypeEnum.Scatter && chartType != ChartTypeEnum.Scatter)
                 RemoveProperty(list, "YValue", typeof(DesignExpression));
 
             if (chartType != ChartTypeEnum.Scatter)

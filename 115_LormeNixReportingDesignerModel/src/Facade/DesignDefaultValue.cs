@@ -158,7 +158,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // A NotDefined source type is never populated, even when values or references hold
                 // data left from an earlier choice.
-                return ValueSourceType != ValueSourceType.NotDefined &&
+                return ValueSourceType != ValueSourceType.None &&
                        (_values.IsPopulated ||
                         _dataSetReference.IsPopulated ||
                         _standardValueListReference.IsPopulated ||
@@ -218,11 +218,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 case ValueSourceType.Values:
                     _values.ToXml(writer);
                     break;
-                case ValueSourceType.Standard:
+                case ValueSourceType.StandardValueList:
                     _standardValueListReference.ToXml(writer);
                     writer.WriteElementString("SelectedStandardValueKey", this.SelectedStandardValueKey);
                     break;
-                case ValueSourceType.EmbeddedList:
+                case ValueSourceType.EmbeddedValueList:
                     writer.WriteElementString("EmbeddedListName", this.EmbeddedListName);
                     writer.WriteElementString("EmbeddedListValueName", this.EmbeddedListValueName);
                     break;
@@ -240,7 +240,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 RemoveProperty(list, "Values", typeof (ObservableCollection<DesignValue>));
             }
-            if (ValueSourceType != ValueSourceType.Standard)
+            if (ValueSourceType != ValueSourceType.StandardValueList)
             {
                 RemoveProperty(list, "SelectedStandardValueKey", typeof(string));
             }
@@ -252,7 +252,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             List<BaseDesignItem> list = base.GetComparisonChildren();
             switch (ValueSourceType)
             {
-                case ValueSourceType.Standard:
+                case ValueSourceType.StandardValueList:
                     list.Add(StandardValueListReference);
                     break;
                 case ValueSourceType.DataSet:

@@ -742,7 +742,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         }
                     }
                 }
-                else if(DefaultValue.ValueSourceType == ValueSourceType.DataSetReferenceX && DefaultValue.DataSetReference.IsPopulated)
+                else if(DefaultValue.ValueSourceType == ValueSourceType.DataSet && DefaultValue.DataSetReference.IsPopulated)
                 {
                     searcher.Search(parentReport, "DesignReportParameters", DefaultValue.DataSetReference);
                     // Field names are searched using the "Fields!" expression prefix, so
@@ -762,7 +762,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         }
                     }
                 }
-                else if(ValidValues.ValuesSourceType == ValueSourceType.DataSetReferenceX && ValidValues.DataSetReference.IsPopulated)
+                else if(ValidValues.ValuesSourceType == ValueSourceType.DataSet && ValidValues.DataSetReference.IsPopulated)
                 {
                     searcher.Search(parentReport, "DesignReportParameters", ValidValues.DataSetReference);
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + ValidValues.DataSetReference.LabelField);

@@ -149,7 +149,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		public void Rebuild(StyleChangedSource source, Styles updatedStyles)
 		{
 			bool isFireVisualChanged = false;
-			if (source == StyleChangedSource.SharedStyleSheet)
+			if (source == StyleChangedSource.Shared)
 			{
 				DesignStyles newDesignStyles = new DesignStyles(this, updatedStyles);
 				// The new styles are written to XML and loaded again as RDL styles, so the rebuilt
@@ -173,13 +173,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 					}
 				}
 
-				_rdlStyleManager.Rebuild(StyleChangedSource.SharedStyleSheet, newRdlStyles);
+				_rdlStyleManager.Rebuild(StyleChangedSource.Shared, newRdlStyles);
 
 				_globalStyles = new DesignStyles(this, _rdlStyleManager.GlobalStyles);
 				OnNonDesignPropertyChanged("GlobalStyles");
 				isFireVisualChanged = true;
 			}
-			else if (source == StyleChangedSource.ReportDefinition)
+			else if (source == StyleChangedSource.Report)
 			{
 				_rdlStyleManager.Rebuild(source, updatedStyles);
 				_localStyles = new DesignStyles(this, _rdlStyleManager.LocalStyles);
@@ -252,7 +252,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 				}
 			}
 
-			_rdlStyleManager.Rebuild(StyleChangedSource.SharedStyleSheet, newRdlStyles);
+			_rdlStyleManager.Rebuild(StyleChangedSource.Shared, newRdlStyles);
 			_globalStyles = new DesignStyles(this, _rdlStyleManager.GlobalStyles);
 			OnNonDesignPropertyChanged("GlobalStyles");
 		}

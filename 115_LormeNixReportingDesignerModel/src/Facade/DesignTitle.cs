@@ -347,7 +347,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // Left and 0.
             RdlPersistenceHelper.Serialize(writer, _Style);
             RdlPersistenceHelper.Serialize(writer, "Caption", _Caption);
-            RdlPersistenceHelper.Serialize(writer, "Position", _rdlTitle.Position.ToString(), TitlePositionEnum.Left.ToString());
+            RdlPersistenceHelper.Serialize(writer, "Position", _rdlTitle.Position.ToString(), TitlePositionEnum.Near.ToString());
             RdlPersistenceHelper.Serialize(writer, "TextRotation", _rdlTitle.TextRotation, 0);
 
             #endregion

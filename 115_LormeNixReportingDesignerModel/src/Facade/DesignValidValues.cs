@@ -217,7 +217,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
          switch (ValuesSourceType)
          {
-            case ValueSourceType.Dataset:
+            case ValueSourceType.DataSet:
                RdlPersistenceHelper.Serialize(writer, _dataSetReference);
                break;
             case ValueSourceType.ParameterValues:
@@ -228,10 +228,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             case ValueSourceType.StandardValueList:
                RdlPersistenceHelper.Serialize(writer, _standardValueListReference);
                break;
-            case ValueSourceType.StandardFileList:
+            case ValueSourceType.FileName:
                RdlPersistenceHelper.Serialize(writer, _fileNameListReference);
                break;
-            case ValueSourceType.Embedded:
+            case ValueSourceType.EmbeddedValueList:
                writer.WriteElementString("EmbeddedListName", EmbeddedListName);
                break;
             default:
@@ -256,10 +256,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             case ValueSourceType.ParameterValues:
                children.AddRange(ParameterValues);
                break;
-            case ValueSourceType.Dataset:
+            case ValueSourceType.DataSet:
                children.Add(DataSetReference);
                break;
-            case ValueSourceType.StandardFileList:
+            case ValueSourceType.FileName:
                children.Add(FileNameListReference);
                break;
             case ValueSourceType.StandardValueList:

@@ -134,7 +134,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       // The subtype keeps its default unless the expression is a constant. An unparsable constant
       // falls back to Default. Parsing ignores case.
       if (chart.SubType.IsConstantExpression() && !Enum.TryParse(chart.SubType.GetConstantSymbol(), true, out _subtype))
-        _subtype = ChartSubTypeEnum.Default;
+        _subtype = ChartSubTypeEnum.Plain;
 
       // Runs even when parsing succeeds, so a subtype that does not fit the chart type is never
       // drawn.
@@ -185,34 +185,34 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         case ChartTypeEnum.Bar:
         case ChartTypeEnum.Area:
 
-          if (subType != ChartSubTypeEnum.Default && subType != ChartSubTypeEnum.Stacked && subType != ChartSubTypeEnum.PercentStacked)
-            fixedSubType = ChartSubTypeEnum.Default;
+          if (subType != ChartSubTypeEnum.Plain && subType != ChartSubTypeEnum.Stacked && subType != ChartSubTypeEnum.PercentStacked)
+            fixedSubType = ChartSubTypeEnum.Plain;
 
           break;
 
         case ChartTypeEnum.Line:
 
-          if (subType != ChartSubTypeEnum.Default && subType != ChartSubTypeEnum.SmoothLine)
-            fixedSubType = ChartSubTypeEnum.Default;
+          if (subType != ChartSubTypeEnum.Plain && subType != ChartSubTypeEnum.SmoothLine)
+            fixedSubType = ChartSubTypeEnum.Plain;
 
           break;
 
         case ChartTypeEnum.Pie:
         case ChartTypeEnum.Doughnut:
 
-          if (subType != ChartSubTypeEnum.Default && subType != ChartSubTypeEnum.Exploded)
-            fixedSubType = ChartSubTypeEnum.Default;
+          if (subType != ChartSubTypeEnum.Plain && subType != ChartSubTypeEnum.Exploded)
+            fixedSubType = ChartSubTypeEnum.Plain;
 
           break;
 
-        case ChartTypeEnum.XYPointsScatter:
+        case ChartTypeEnum.Scatter:
 
-          if (subType != ChartSubTypeEnum.Default && subType != ChartSubTypeEnum.Line && subType != ChartSubTypeEnum.SmoothLine)
-            fixedSubType = ChartSubTypeEnum.Default;
+          if (subType != ChartSubTypeEnum.Plain && subType != ChartSubTypeEnum.Line && subType != ChartSubTypeEnum.SmoothLine)
+            fixedSubType = ChartSubTypeEnum.Plain;
 
           break;
 
-        case ChartTypeEnum.StockHLC:
+        case ChartTypeEnum.Stock:
 
           if (subType != ChartSubTypeEnum.HighLowClose && subType != ChartSubTypeEnum.OpenHighLowClose && subType != ChartSubTypeEnum.Candlestick)
             fixedSubType = ChartSubTypeEnum.HighLowClose;
@@ -220,7 +220,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           break;
 
         default:
-          fixedSubType = ChartSubTypeEnum.Default;
+          fixedSubType = ChartSubTypeEnum.Plain;
           break;
       }
 
@@ -262,11 +262,11 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           DrawPieChartArea(commands, extents);
           break;
 
-        case ChartTypeEnum.XYPointsScatter:
+        case ChartTypeEnum.Scatter:
           DrawScatterChartArea(commands, extents);
           break;
 
-        case ChartTypeEnum.XYPointsBubble:
+        case ChartTypeEnum.Bubble:
           DrawScatterChartArea(commands, extents);
           break;
 
@@ -394,7 +394,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       style.PaddingRight = 2f;
       style.PaddingTop = 2f;
       style.PaddingBottom = 2f;
-      style.WritingMode = WritingModeEnum.LeftRight;
+      style.WritingMode = WritingModeEnum.lr_tb;
 
       // Without series grouping the legend has a single entry.
       int seriesCount = _usesSeries ? _seriesValues.Length : 1;
@@ -430,7 +430,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
       switch (legend.Layout)
       {
-        case LegendLayoutEnum.Horizontal:
+        case LegendLayoutEnum.Row:
           legendSize.Width = cumulativeExtents.Width + (seriesCount * markerSize * 2);
           legendSize.Height = itemExtents.Height;
           break;
@@ -450,7 +450,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           }
           break;
 
-        case LegendLayoutEnum.Vertical:
+        case LegendLayoutEnum.Column:
         default:
           legendSize.Width = itemExtents.Width;
           legendSize.Height = itemExtents.Height * seriesCount;
@@ -616,7 +616,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           if ((i & 1) != 0)
             itemStart.Y += itemExtents.Height;
         }
-        else if (legend.Layout == LegendLayoutEnum.Vertical)
+        else if (legend.Layout == LegendLayoutEnum.Column)
         {
           itemStart.Y += itemExtents.Height;
         }
@@ -774,7 +774,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
       // Stacked and percent-stacked columns draw one bar per category with the series end to end,
       // so the category width does not depend on the series count.
-      bool constantCategorySize = _subtype != ChartSubTypeEnum.Default;
+      bool constantCategorySize = _subtype != ChartSubTypeEnum.Plain;
 
       // Width 300, gaps 5 + 5 and 2 × 10 between categories: (300 − 10 − 20) / 3 = 90 for each
       // category.
@@ -919,7 +919,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       double xInterval = extents.Width / (categoryCount - 1);
       double yMult = extents.Height;
       
-      if (_subtype != ChartSubTypeEnum.Default)
+      if (_subtype != ChartSubTypeEnum.Plain)
         yMult /= (_categoryValues[_maxCategoryIndex] * maxSeriesValue) * seriesCount;
 
       List<Point> lastSeriesEndpoints = null;
@@ -933,7 +933,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
           double pointHeight = (categoryValues[cat] * seriesValues[serIdx]) * yMult;
 
-          if (_subtype != ChartSubTypeEnum.Default && lastSeriesEndpoints != null)
+          if (_subtype != ChartSubTypeEnum.Plain && lastSeriesEndpoints != null)
           {
             // stacked plots need to add the height of the previous series for this category
             pointHeight += (extents.Height - lastSeriesEndpoints[cat].Y);
@@ -945,7 +945,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         }
 
         PointCollection geometryPoints = new PointCollection(endpoints);
-        if (_subtype == ChartSubTypeEnum.Default || lastSeriesEndpoints == null)
+        if (_subtype == ChartSubTypeEnum.Plain || lastSeriesEndpoints == null)
         {
           // no stacking against previous series, go to bottom of area horizontally
           geometryPoints.Add(new Point(extents.Width, extents.Height));
@@ -1127,19 +1127,19 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           PieChartZeroPositionEnum zeroPosition = plotStyle.PieChartZero;
           switch (zeroPosition)
           {
-            case PieChartZeroPositionEnum.Right:
+            case PieChartZeroPositionEnum.ThreeOClock:
               radians = 0.0;
               break;
 
-            case PieChartZeroPositionEnum.Bottom:
+            case PieChartZeroPositionEnum.SixOClock:
               radians = 0.25;
               break;
 
-            case PieChartZeroPositionEnum.Left:
+            case PieChartZeroPositionEnum.NineOClock:
               radians = 0.5;
               break;
 
-            case PieChartZeroPositionEnum.Top:
+            case PieChartZeroPositionEnum.TwelveOClock:
             default:
               radians = -0.25;
               break;
@@ -1209,7 +1209,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
     {
       List<double> seriesValues = new List<double>(_scatterValues);
 
-      bool isBubble = (_type == ChartTypeEnum.XYPointsBubble);
+      bool isBubble = (_type == ChartTypeEnum.Bubble);
 
       // the marker size is relative to the smaller side of the plot area
       double markerSize = (Math.Min(extents.Width, extents.Height) / 20);
@@ -1264,7 +1264,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
             // Line and smooth-line scatter subtypes join consecutive points with straight
             // segments; no curve is drawn.
-            if (_subtype != ChartSubTypeEnum.Default && cat > 0)
+            if (_subtype != ChartSubTypeEnum.Plain && cat > 0)
               commands.Add(new LineDrawCommand(linePen, prevPt, pt));
           }
 

@@ -199,20 +199,20 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 Math.Max(designRectangle.CanvasHeight, 0));
 
             if (IsStrictlyDesignRectangle(designRectangle) &&
-                designRectangle.CornerStyle != CornerStyle.Square &&
+                designRectangle.CornerStyle != CornerStyle.Regular &&
                 designRectangle.CornerOffset.LayoutValue > 0) 
             {
                 double halfOfShortestSide = Math.Min(designRectangle.CanvasWidth, designRectangle.CanvasHeight) / 2.0;
                 double chamferOffset = Math.Min(designRectangle.CornerOffset.LayoutValue, halfOfShortestSide);
                 switch (designRectangle.CornerStyle)
                 {
-                    case CornerStyle.Fillet:
+                    case CornerStyle.Filleted:
                         AppendFilletedBorderCommands(commands, bounds, chamferOffset, styleInfo);
                         break;
-                    case CornerStyle.Chamfer:
+                    case CornerStyle.Chamfered:
                         AppendChamferedBorderCommands(commands, bounds, chamferOffset, styleInfo);
                         break;
-                    case CornerStyle.Scallop:
+                    case CornerStyle.Scalloped:
                         AppendScallopedBorderCommands(commands, bounds, chamferOffset, styleInfo);
                         break;
                 }
@@ -711,8 +711,8 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             styleInfo.FontWeight = FontWeightEnum.Bold;
             styleInfo.FontStyle = FontStyleEnum.Normal;
             styleInfo.Color = DrawingColor.Black;
-            styleInfo.TextAlign = TextAlignEnum.Default;
-            styleInfo.TextDecoration = TextDecorationEnum.Default;
+            styleInfo.TextAlign = TextAlignEnum.General;
+            styleInfo.TextDecoration = TextDecorationEnum.None;
             styleInfo.VerticalAlign = VerticalAlignEnum.Default;
         }
 
@@ -764,20 +764,20 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             bool fillAdded = false;
 
             if (IsStrictlyDesignRectangle(designRectangle) &&
-                designRectangle.CornerStyle != CornerStyle.Square &&
+                designRectangle.CornerStyle != CornerStyle.Regular &&
                 designRectangle.CornerOffset.LayoutValue > 0)
             {
                 switch (designRectangle.CornerStyle)
                 {
-                    case CornerStyle.Fillet:
+                    case CornerStyle.Filleted:
                         fillAdded = AppendFilletedBackgroundFillCommands(
                             commands, bounds, designRectangle.CornerOffset.LayoutValue, styleInfo);
                         break;
-                    case CornerStyle.Chamfer:
+                    case CornerStyle.Chamfered:
                         fillAdded = AppendChamferedBackgroundFillCommands(
                             commands, bounds, designRectangle.CornerOffset.LayoutValue, styleInfo);
                         break;
-                    case CornerStyle.Scallop:
+                    case CornerStyle.Scalloped:
                         fillAdded = AppendScallopedBackgroundFillCommands(
                             commands, bounds, designRectangle.CornerOffset.LayoutValue, styleInfo);
                         break;
@@ -1012,7 +1012,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             StyleInfo styleInfo)
         {
             return AppendBackgroundImageCommands(
-                commands, designItem, styleInfo, CornerStyle.Square, 0);
+                commands, designItem, styleInfo, CornerStyle.Regular, 0);
         }
 
         /// <summary>
@@ -1053,7 +1053,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             StyleInfo styleInfo)
         {
             return AppendBackgroundImageCommands(
-                commands, bounds, designItem, styleInfo, CornerStyle.Square, 0);
+                commands, bounds, designItem, styleInfo, CornerStyle.Regular, 0);
         }
 
         /// <summary>
@@ -1197,7 +1197,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 return null;
 
             if (resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.Unspecified ||
-                resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.StyleFolderImage)
+                resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.Shared)
             {
                 return null;
             }
@@ -1207,20 +1207,20 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 ImageSourceEnum imageSource = ImageSourceEnum.None;
                 switch (resolvedStyle.BackgroundImage.Source)
                 {
-                    case StyleBackgroundImageSourceEnum.EmbeddedImage:
-                        imageSource = ImageSourceEnum.EmbeddedImage;
+                    case StyleBackgroundImageSourceEnum.Embedded:
+                        imageSource = ImageSourceEnum.Embedded;
                         break;
 
                     case StyleBackgroundImageSourceEnum.Expression:
                         imageSource = ImageSourceEnum.Expression;
                         break;
 
-                    case StyleBackgroundImageSourceEnum.URI:
-                        imageSource = ImageSourceEnum.URI;
+                    case StyleBackgroundImageSourceEnum.External:
+                        imageSource = ImageSourceEnum.External;
                         break;
 
-                    case StyleBackgroundImageSourceEnum.DatabaseImage:
-                        imageSource = ImageSourceEnum.DatabaseImage;
+                    case StyleBackgroundImageSourceEnum.Database:
+                        imageSource = ImageSourceEnum.Database;
                         break;
                 }
 
@@ -1443,7 +1443,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             List<ImageCacheKey> keysToRemove = new List<ImageCacheKey>();
             foreach (ImageCacheKey key in _designImagesCache.Keys)
             {
-                if (key.SourceType == ImageSourceEnum.EmbeddedImage && key.OwningReport == report)
+                if (key.SourceType == ImageSourceEnum.Embedded && key.OwningReport == report)
                     keysToRemove.Add(key);
             }
 
@@ -1473,7 +1473,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             ImageCacheKey key = new ImageCacheKey();
             key.ImageId = imageId.ToUpperInvariant();
             key.SourceType = sourceType;
-            key.OwningReport = (key.SourceType == ImageSourceEnum.EmbeddedImage) ? item.GetDesignReport() : null;
+            key.OwningReport = (key.SourceType == ImageSourceEnum.Embedded) ? item.GetDesignReport() : null;
 
             // Find in cache
             ImageCacheEntry entry = null;            
@@ -1550,7 +1550,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 switch (sourceType)
                 {
                     // They've supplied a web address or a path to the image
-                    case ImageSourceEnum.URI:
+                    case ImageSourceEnum.External:
                         if (source.StartsWith("http:") || source.StartsWith("file:") || source.StartsWith("https:"))
                             sourceStream = WebRequest.Create(source).GetResponse().GetResponseStream();
                         else if (File.Exists(source))
@@ -1558,7 +1558,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                         break;
 
                     // They've supplied an embedded image.
-                    case ImageSourceEnum.EmbeddedImage:
+                    case ImageSourceEnum.Embedded:
                         if (item != null)
                         {
                             DesignReport report = item.GetDesignReport();
@@ -1581,7 +1581,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
                     // They've supplied an ID, perhaps from an Expression
                     case ImageSourceEnum.Expression:
-                    case ImageSourceEnum.DatabaseImage:
+                    case ImageSourceEnum.Database:
                         Guid imageId = new Guid(source);
                         byte[] data = Reporting.ReportEngine.DataConnector.Connector.Current.GetSharedImageBytesById(imageId);
                         if (data != null)

@@ -35,7 +35,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
 
             if (_parameterDefinition != null && _parameterDefinition.DefaultValue != null && 
-                _parameterDefinition.DefaultValue.ValueSourceType == ValueSourceType.Static)
+                _parameterDefinition.DefaultValue.ValueSourceType == ValueSourceType.Internal)
             {
                 // Only a static default is read, and only its first value is shown.
                 object[] values = _parameterDefinition.DefaultValue.GetValue(null);
@@ -64,7 +64,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             {
                 return _parameterDefinition != null && 
                     _parameterDefinition.ValidValues != null &&
-                    _parameterDefinition.ValidValues.ValuesSourceType == ValueSourceType.Static
+                    _parameterDefinition.ValidValues.ValuesSourceType == ValueSourceType.Internal
                         ? _parameterDefinition.ValidValues
                         : null;
             }

@@ -219,7 +219,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
          // Column is treated as the default direction and is not written. Every other direction is
          // written out by its enum name.
-         if( _rdlFlowList.Direction != FlowListDirectionEnum.Column )
+         if( _rdlFlowList.Direction != FlowListDirectionEnum.TopDown )
          {
             writer.WriteElementString("Direction", _rdlFlowList.Direction.ToString());
          }

@@ -243,7 +243,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             RdlPersistenceHelper.Serialize( writer, "MIMEType", this._MIMEType );
 
             // AutoSize is left out as the implied default; other sizings are written by enum name.
-            if( _rdlImage.Sizing != ImageSizingEnum._AutoSize )
+            if( _rdlImage.Sizing != ImageSizingEnum.AutoSize )
                 writer.WriteElementString( "Sizing", _rdlImage.Sizing.ToString() );
 
             // Alignment is always passed for serialization, even at its default.

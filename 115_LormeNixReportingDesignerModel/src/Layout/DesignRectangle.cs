@@ -281,7 +281,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             {
                 validValues = new List<object>
                                   {
-                                      DataElementOutputEnum.Nooutput,
+                                      DataElementOutputEnum.NoOutput,
                                       DataElementOutputEnum.Output,
                                       DataElementOutputEnum.Auto,
                                       DataElementOutputEnum.ContentsOnly

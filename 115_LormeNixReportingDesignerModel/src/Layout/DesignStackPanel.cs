@@ -82,7 +82,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             writer.WriteStartElement( "FlowPanel" );
             panel.ToInnerXml( writer );
 
-            writer.WriteElementString( "Direction", StackPanelDirectionEnum.horizontal.ToString() );
+            writer.WriteElementString( "Direction", StackPanelDirectionEnum.Horizontal.ToString() );
             writer.WriteEndElement();
         }
 
@@ -98,7 +98,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             // Vertical is left out because the omitted Direction is taken as vertical; any other
             // direction must be written.
-            if( _rdlStackPanel.Direction != StackPanelDirectionEnum.vertical )
+            if( _rdlStackPanel.Direction != StackPanelDirectionEnum.Vertical )
                 writer.WriteElementString( "Direction", _rdlStackPanel.Direction.ToString() );
 
             writer.WriteEndElement();

@@ -98,7 +98,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         }
                     }
                 }
-                else if (_rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+                else if (_rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
                 {
                     var subReportBlock = ManagerBCMapper.Instance.GetManagerBC<ReportBlockManagerBC, ReportBlock>().Get(_rdlSubreport.ReportId);
                     if (subReportBlock != null)
@@ -286,7 +286,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     {
                         _subReportDefinition = null;
                     }
-                    else if (_rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+                    else if (_rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
                     {
                         var subReportBlock = ManagerBCMapper.Instance.GetManagerBC<ReportBlockManagerBC, ReportBlock>().Get(value);
                         _subReportDefinition = subReportBlock;
@@ -296,7 +296,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                             // "ReportName" is raised below. When the lookup fails, the definition
                             // becomes null while the id stays set.
                             _rdlSubreport.Name.Nm = subReportBlock.Name;
-                            Source = SubreportSourceEnum.ReportBlock;
+                            Source = SubreportSourceEnum.BlockInstance;
                         }
                     }
                     else
@@ -370,7 +370,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 // than being blank.
                 string message = string.Format(
                     ReportingResourceHelper.GetResourceString(
-                        _rdlSubreport.Source == SubreportSourceEnum.ReportBlock
+                        _rdlSubreport.Source == SubreportSourceEnum.BlockInstance
                             ? "DesignerModel_ReportBlockTitleFormat"
                             : "DesignerModel_SubreportTitle"), ReportName);
                 commands.Add(PageDrawing.CreateDesignTimeStringDrawCommand(resolvedStyle, designSize, message));
@@ -643,7 +643,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             // ReportId is written only for the Database and ReportBlock sources and only when it
             // is set. Source is omitted for Inline, which is treated as the value implied when the
             // element is absent.
-            if (_rdlSubreport.Source == SubreportSourceEnum.Database || _rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+            if (_rdlSubreport.Source == SubreportSourceEnum.Database || _rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
             {
                 if (_rdlSubreport.ReportId != Guid.Empty)
                 {

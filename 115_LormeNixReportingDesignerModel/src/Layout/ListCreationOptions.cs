@@ -43,7 +43,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 		    _addLabels = false;
 		    _labelStyle = DesignDataRegion.LabelStyle.FieldName;
 		    _applyVerticalOrientation = false;
-		    _flowDirection = FlowListDirectionEnum.LeftToRight;
+		    _flowDirection = FlowListDirectionEnum.LeftRight;
 		    // Repeat sizes are size strings with a unit; both default to zero points.
 		    _repeatWidth = "0pt";
 		    _repeatHeight = "0pt";
