@@ -202,16 +202,16 @@ namespace LormeNix.Reporting.DesignerModel
                 _rdlReportItem.Top = CreateRDLRSize(RelativeTo.Top);
             }
             _top = new DesignRSize(this, _rdlReportItem.Top);
-            if (_rdlReportItem.MinSpaceOnPage == null)
+            if (_rdlReportItem.MinimumSpaceOnPage == null)
             {
-                _rdlReportItem.MinSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
+                _rdlReportItem.MinimumSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceOnPage = new DesignExpression(this, _rdlReportItem.MinSpaceOnPage);
-            if (_rdlReportItem.MinSpaceInColumn == null)
+            _minSpaceOnPage = new DesignExpression(this, _rdlReportItem.MinimumSpaceOnPage);
+            if (_rdlReportItem.MinimumSpaceInColumn == null)
             {
-                _rdlReportItem.MinSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
+                _rdlReportItem.MinimumSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceInColumn = new DesignExpression(this, _rdlReportItem.MinSpaceInColumn);
+            _minSpaceInColumn = new DesignExpression(this, _rdlReportItem.MinimumSpaceInColumn);
             if (_rdlReportItem.Height == null)
             {
                 // Height is measured relative to Top and Width relative to Left, which matches the

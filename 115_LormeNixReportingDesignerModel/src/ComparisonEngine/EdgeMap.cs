@@ -165,7 +165,7 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
 
                     // Edge flags and bounds carry over from the previous pass and must be cleared
                     // before any edge is fixed again.
-                    foreach ( Edge edge in _allEdges ) edge.Reset ();
+                    foreach ( Edge resetEdge in _allEdges ) resetEdge.Reset ();
                     mapping.Clear ();
                     candidateEdges.Clear ();
                     candidateEdges.AddRange (_allEdges);

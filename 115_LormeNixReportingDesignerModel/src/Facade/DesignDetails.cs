@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
+using LormeNix.Reporting.DesignerModel.Layout;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {

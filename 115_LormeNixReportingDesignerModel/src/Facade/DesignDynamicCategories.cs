@@ -5,6 +5,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.Resources;
+using LormeNix.Reporting.DesignerModel.Layout;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {

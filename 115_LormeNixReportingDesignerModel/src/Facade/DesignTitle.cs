@@ -16,6 +16,7 @@ using LormeNix.Reporting.SystemHelper;
 using System.ComponentModel;
 using System.Xml;
 using System.Linq;
+using WpfHelper = LormeNix.Reporting.ReportEngine.Core.WpfHelper;
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
     /// <summary>

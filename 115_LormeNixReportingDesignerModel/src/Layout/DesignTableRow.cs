@@ -49,16 +49,16 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             }
             _height = new DesignRSize(this, _rdlTableRow.Height);
             _height.PropertyChanged += OnHeightPropertyChanged;
-            if (_rdlTableRow.MinSpaceOnPage == null)
+            if (_rdlTableRow.MinimumSpaceOnPage == null)
             {
-                _rdlTableRow.MinSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
+                _rdlTableRow.MinimumSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceOnPage = new DesignExpression(this, _rdlTableRow.MinSpaceOnPage);
-            if (_rdlTableRow.MinSpaceInColumn == null)
+            _minSpaceOnPage = new DesignExpression(this, _rdlTableRow.MinimumSpaceOnPage);
+            if (_rdlTableRow.MinimumSpaceInColumn == null)
             {
-                _rdlTableRow.MinSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
+                _rdlTableRow.MinimumSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceInColumn = new DesignExpression(this, _rdlTableRow.MinSpaceInColumn);
+            _minSpaceInColumn = new DesignExpression(this, _rdlTableRow.MinimumSpaceInColumn);
             if (_rdlTableRow.Visibility == null)
             {
                 _rdlTableRow.Visibility = CreateRDLVisibility();

@@ -517,5 +517,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
         #endregion
+
+        internal CustomColours CustomColours { get { return _customColours; } set { _customColours = value; } }
     }
 }

@@ -297,6 +297,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _min?.FinalPass();
             _max?.FinalPass();
         }
+
+        internal Expression Max { get { return _max; } set { _max = value; } }
+
+        internal Expression Min { get { return _min; } set { _min = value; } }
     }
 
     /// <summary>

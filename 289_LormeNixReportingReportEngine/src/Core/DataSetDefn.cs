@@ -165,5 +165,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             foreach (ICacheData cached in OwnerReport.DataCache)
                 cached.ClearCache(report);
         }
+
+        internal TrueFalseAutoEnum CaseSensitivity { get { return _caseSensitivity; } set { _caseSensitivity = value; } }
     }
 }

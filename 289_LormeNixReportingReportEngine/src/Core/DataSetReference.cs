@@ -144,5 +144,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 writer.WriteElementString("SortOrder", _sortOrder.ToString());
             writer.WriteEndElement();
         }
+
+        internal string DataSetName { get { return _dataSetName; } set { _dataSetName = value; } }
+
+        internal string LabelField { get { return _labelField; } set { _labelField = value; } }
+
+        internal bool ReturnDistinctValues { get { return _returnDistinctValues; } set { _returnDistinctValues = value; } }
+
+        internal DataSetReferenceSortOrder SortOrder { get { return _sortOrder; } set { _sortOrder = value; } }
+
+        internal string ValueField { get { return _valueField; } set { _valueField = value; } }
     }
 }

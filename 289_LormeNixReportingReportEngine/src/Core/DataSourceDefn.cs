@@ -242,5 +242,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if (_connectString != null)
                 _connectString.FinalPass();
         }
+
+        internal Expression ConnectString { get { return _connectString; } set { _connectString = value; } }
     }
 }

@@ -176,5 +176,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             writer.WriteEndElement();
         }
+
+        internal DataSetReference DataSetReference { get { return _dataSetReference; } set { _dataSetReference = value; } }
+
+        internal string EmbeddedListName { get { return _embeddedListName; } set { _embeddedListName = value; } }
+
+        internal string EmbeddedListValueName { get { return _embeddedListValueName; } set { _embeddedListValueName = value; } }
     }
 }

@@ -133,5 +133,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             pages.CurrentPage.AddObject(pageImage);
             SetPagePositionEnd(pages, pageImage.Y + pageImage.H);
         }
+
+        internal Expression Value { get { return _value; } set { _value = value; } }
     }
 }

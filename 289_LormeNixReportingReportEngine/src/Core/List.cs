@@ -357,5 +357,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             internal int FirstItemIndex;
         }
         #endregion
+
+        internal Expression RepeatCount { get { return _repeatCount; } set { _repeatCount = value; } }
     }
 }

@@ -495,5 +495,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
             SetPagePositionEnd(pages, y);
         }
         #endregion
+
+        internal Corner Corner { get { return _corner; } set { _corner = value; } }
+
+        internal MatrixLayoutDirectionEnum LayoutDirection { get { return _layoutDirection; } set { _layoutDirection = value; } }
+
+        internal MatrixColumns MatrixColumns { get { return _matrixColumns; } set { _matrixColumns = value; } }
     }
 }

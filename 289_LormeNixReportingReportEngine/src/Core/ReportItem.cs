@@ -111,9 +111,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string RepeatWith { get { return _repeatWith; } }
 
-        internal Expression MinimumSpaceOnPage { get { return _minimumSpaceOnPage; } }
+        internal Expression MinimumSpaceOnPage { get { return _minimumSpaceOnPage; } set { _minimumSpaceOnPage = value; } }
 
-        internal Expression MinimumSpaceInColumn { get { return _minimumSpaceInColumn; } }
+        internal Expression MinimumSpaceInColumn { get { return _minimumSpaceInColumn; } set { _minimumSpaceInColumn = value; } }
 
         internal List<CustomProperty> CustomProperties { get { return _customProperties; } set { _customProperties = value; } }
 

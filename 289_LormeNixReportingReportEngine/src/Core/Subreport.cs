@@ -259,5 +259,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             PageItem last = pages.PanelResizeManager.PopPanel(out bool _, out Page _, out int _) ?? pageSubreport;
             SetPagePositionEnd(pages, last.Y + last.H);
         }
+
+        internal PrecalculatedValues AfterCalculatedValues { get { return _afterCalculatedValues; } set { _afterCalculatedValues = value; } }
+
+        internal PrecalculatedValues BeforeCalculatedValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
     }
 }

@@ -89,6 +89,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return (float)RSize.Evaluate(report, row, _dynamicWidth, RSizeUnit.Points, "RDLEngine_TableColumn_UnknownElement", null);
             return _width.Points;
         }
+
+        internal Expression DynamicWidth { get { return _dynamicWidth; } set { _dynamicWidth = value; } }
     }
 
     /// <summary>
@@ -182,6 +184,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal List<TableCell> TableCells { get { return _cells; } set { _cells = value; } }
+
+        internal Expression MinimumSpaceOnPage { get { return _minimumSpaceOnPage; } set { _minimumSpaceOnPage = value; } }
+
+        internal Expression MinimumSpaceInColumn { get { return _minimumSpaceInColumn; } set { _minimumSpaceInColumn = value; } }
 
         internal RSize Height { get { return _height; } set { _height = value; } }
 

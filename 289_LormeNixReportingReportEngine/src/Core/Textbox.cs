@@ -364,5 +364,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return 0;
             return (float)RSize.Evaluate(report, row, expression, RSizeUnit.Points, errorKey, Name == null ? null : Name.Nm);
         }
+
+        internal Expression AllowEdit { get { return _allowEdit; } set { _allowEdit = value; } }
+
+        internal Expression MaximumAllowedHeight { get { return _maximumAllowedHeight; } set { _maximumAllowedHeight = value; } }
+
+        internal Expression MaximumFontSize { get { return _maximumFontSize; } set { _maximumFontSize = value; } }
+
+        internal Expression MinimumAllowedHeight { get { return _minimumAllowedHeight; } set { _minimumAllowedHeight = value; } }
+
+        internal Expression MinimumAllowedWidth { get { return _minimumAllowedWidth; } set { _minimumAllowedWidth = value; } }
+
+        internal Expression MinimumFontSize { get { return _minimumFontSize; } set { _minimumFontSize = value; } }
     }
 }

@@ -153,6 +153,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             writer.WriteEndElement();
         }
+
+        internal string EmbeddedListName { get { return _embeddedListName; } set { _embeddedListName = value; } }
+
+        internal ParameterValues ParameterValues { get { return _parameterValues; } set { _parameterValues = value; } }
     }
 
     /// <summary>
