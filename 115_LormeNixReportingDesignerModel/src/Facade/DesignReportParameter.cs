@@ -732,7 +732,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 searcher.AddResultContextValue("CollectionItemName", Name);
                 searcher.Search(parentReport, "DesignReportParameters", Name);
-                if(DefaultValue.ValueSourceType == ValueSourceType.ParameterValueX && DefaultValue.Values != null)
+                if(DefaultValue.ValueSourceType == ValueSourceType.Internal && DefaultValue.Values != null)
                 {
                     foreach(DesignValue defaultValue in DefaultValue.Values)
                     {
@@ -751,7 +751,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + DefaultValue.DataSetReference.LabelField);
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + DefaultValue.DataSetReference.ValueField);
                 }
-                if(ValidValues.ValuesSourceType == ValueSourceType.ParameterValueX && ValidValues.ParameterValues != null)
+                if(ValidValues.ValuesSourceType == ValueSourceType.Internal && ValidValues.ParameterValues != null)
                 {
                     foreach(DesignParameterValue validValue in ValidValues.ParameterValues)
                     {

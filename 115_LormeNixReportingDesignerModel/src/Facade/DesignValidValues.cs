@@ -220,7 +220,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             case ValueSourceType.DataSet:
                RdlPersistenceHelper.Serialize(writer, _dataSetReference);
                break;
-            case ValueSourceType.ParameterValues:
+            case ValueSourceType.Internal:
                // Only populated parameter values are written. With none, no ParameterValues
                // element appears.
                _parameterValues.ToXml(writer);
@@ -253,7 +253,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
          // Only the selected source is compared. Embedded and None add no children here.
          switch (ValuesSourceType)
          {
-            case ValueSourceType.ParameterValues:
+            case ValueSourceType.Internal:
                children.AddRange(ParameterValues);
                break;
             case ValueSourceType.DataSet:

@@ -264,7 +264,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,                           
                             bounds.Left, bounds.Top,
                             bounds.Right, bounds.Top,
-                            DrawLineHelper.LineIntent.Top,
+                            DrawLineHelper.LineIntent.TopEdge,
                             DrawLineHelper.MitreOnLeft(styleInfo),
                             DrawLineHelper.MitreOnRight(styleInfo),
                             0.0, 0.0, 1.0, 1.0,
@@ -289,7 +289,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Right, bounds.Top,
                             bounds.Right, bounds.Bottom,
-                            DrawLineHelper.LineIntent.Right,
+                            DrawLineHelper.LineIntent.RightEdge,
                             DrawLineHelper.MitreOnTop(styleInfo),
                             DrawLineHelper.MitreOnBottom(styleInfo),
                             0.0, 0.0, 1.0, 1.0,
@@ -314,7 +314,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Left, bounds.Top,
                             bounds.Left, bounds.Bottom,
-                            DrawLineHelper.LineIntent.Left,
+                            DrawLineHelper.LineIntent.LeftEdge,
                             DrawLineHelper.MitreOnTop(styleInfo),
                             DrawLineHelper.MitreOnBottom(styleInfo),
                             0.0, 0.0, 1.0, 1.0,
@@ -339,7 +339,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                            GuidlineBorderThickness,
                            bounds.Left, bounds.Bottom,
                            bounds.Right, bounds.Bottom,
-                           DrawLineHelper.LineIntent.Bottom,
+                           DrawLineHelper.LineIntent.BottomEdge,
                            DrawLineHelper.MitreOnLeft(styleInfo),
                            DrawLineHelper.MitreOnRight(styleInfo),
                            0.0, 0.0, 1.0, 1.0,
@@ -382,7 +382,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,                           
                             bounds.Left, bounds.Top,
                             bounds.Right, bounds.Top,
-                            DrawLineHelper.LineIntent.Top,
+                            DrawLineHelper.LineIntent.TopEdge,
                             offset,
                             0.0, 0.0, 1.0, 1.0,
                             out _));
@@ -406,7 +406,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Right, bounds.Top + offset,
                             bounds.Right, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Right,
+                            DrawLineHelper.LineIntent.RightEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -430,7 +430,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Left, bounds.Top + offset,
                             bounds.Left, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Left,
+                            DrawLineHelper.LineIntent.LeftEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -454,7 +454,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                            GuidlineBorderThickness,
                            bounds.Left, bounds.Bottom,
                            bounds.Right, bounds.Bottom,
-                           DrawLineHelper.LineIntent.Bottom,
+                           DrawLineHelper.LineIntent.BottomEdge,
                            offset,
                            0.0, 0.0, 1.0, 1.0,
                            out _));
@@ -497,7 +497,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,                           
                             bounds.Left, bounds.Top,
                             bounds.Right, bounds.Top,
-                            DrawLineHelper.LineIntent.Top,
+                            DrawLineHelper.LineIntent.TopEdge,
                             offset,
                             0.0, 0.0, 1.0, 1.0,
                             out _));
@@ -521,7 +521,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Right, bounds.Top + offset,
                             bounds.Right, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Right,
+                            DrawLineHelper.LineIntent.RightEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -545,7 +545,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Left, bounds.Top + offset,
                             bounds.Left, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Left,
+                            DrawLineHelper.LineIntent.LeftEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -569,7 +569,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                            GuidlineBorderThickness,
                            bounds.Left, bounds.Bottom,
                            bounds.Right, bounds.Bottom,
-                           DrawLineHelper.LineIntent.Bottom,
+                           DrawLineHelper.LineIntent.BottomEdge,
                            offset,
                            0.0, 0.0, 1.0, 1.0,
                            out _));
@@ -611,7 +611,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,                           
                             bounds.Left, bounds.Top,
                             bounds.Right, bounds.Top,
-                            DrawLineHelper.LineIntent.Top,
+                            DrawLineHelper.LineIntent.TopEdge,
                             offset,
                             0.0, 0.0, 1.0, 1.0,
                             out _));
@@ -635,7 +635,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Right, bounds.Top + offset,
                             bounds.Right, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Right,
+                            DrawLineHelper.LineIntent.RightEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -659,7 +659,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                             GuidlineBorderThickness,
                             bounds.Left, bounds.Top + offset,
                             bounds.Left, bounds.Bottom - offset,
-                            DrawLineHelper.LineIntent.Left,
+                            DrawLineHelper.LineIntent.LeftEdge,
                             false, false,
                             0.0, 0.0, 1.0, 1.0,
                             out LineDrawCommand _));
@@ -683,7 +683,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                            GuidlineBorderThickness,
                            bounds.Left, bounds.Bottom,
                            bounds.Right, bounds.Bottom,
-                           DrawLineHelper.LineIntent.Bottom,
+                           DrawLineHelper.LineIntent.BottomEdge,
                            offset,
                            0.0, 0.0, 1.0, 1.0,
                            out _));

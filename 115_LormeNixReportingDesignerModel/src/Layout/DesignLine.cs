@@ -131,7 +131,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     startY,
                     endX,
                     endY,
-                    DrawLineHelper.LineIntent.Background,
+                    DrawLineHelper.LineIntent.Line,
                     false,
                     false,
                     0d, 0d, 1, 1, out boldLinecommand));

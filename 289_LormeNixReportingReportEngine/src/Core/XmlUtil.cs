@@ -12,6 +12,28 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// </summary>
     internal static class XmlUtil
     {
+        /// <summary>True when the text can stand as the name of an element (an XML name without a prefix).</summary>
+        internal static bool IsValidXmlTag(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return false;
+            try
+            {
+                System.Xml.XmlConvert.VerifyNCName(text);
+                return true;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>The text as an element name: each character a name cannot hold is escaped (_xHHHH_).</summary>
+        internal static string MakeValidXmlTag(string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : System.Xml.XmlConvert.EncodeLocalName(text);
+        }
+
         /// <summary>"true" or "false" in any case; anything else is logged (severity 4) and read as false.</summary>
         internal static bool Boolean(string text, ReportLog log)
         {
