@@ -600,7 +600,7 @@ namespace LormeNix.Reporting.DesignerModel
 			{				
 				// Only the nearest Table ancestor is considered, so a cell in a nested table must
 				// have its own table selected to match.
-				return tableCell.ColIndex == designTable.Columns.IndexOf(designTableColumn);
+				return tableCell.ColumnIndex == designTable.Columns.IndexOf(designTableColumn);
 			}
 			return false;
 		}

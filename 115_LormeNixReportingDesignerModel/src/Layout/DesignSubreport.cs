@@ -58,11 +58,11 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             // Missing optional RDL children are created up front, so the design wrappers and ToXml
             // can assume they are never null.
-            if (_rdlSubreport.NoRowsMessage == null)
+            if (_rdlSubreport.NoRows == null)
             {
-                _rdlSubreport.NoRowsMessage = CreateRDLExpression(ExpressionType.String);
+                _rdlSubreport.NoRows = CreateRDLExpression(ExpressionType.String);
             }
-            _noRows = new DesignExpression(this, _rdlSubreport.NoRowsMessage);
+            _noRows = new DesignExpression(this, _rdlSubreport.NoRows);
 
             if (_rdlSubreport.Parameters == null)
             {

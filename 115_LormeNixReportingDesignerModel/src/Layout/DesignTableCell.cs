@@ -228,10 +228,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         [Expandable(ExpansionMode.NotVisible)]
         public int ColumnIndex
         {
-            get { return _rdlTableCell.ColIndex; }
+            get { return _rdlTableCell.ColumnIndex; }
             set
             {
-                _rdlTableCell.ColIndex = value;
+                _rdlTableCell.ColumnIndex = value;
             }
         }
 

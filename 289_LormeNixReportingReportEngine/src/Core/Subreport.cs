@@ -112,7 +112,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal bool IsReportBlock { get { return _source == SubreportSourceEnum.BlockInstance; } }
 
-        internal Expression NoRows { get { return _noRows; } }
+        internal Expression NoRows { get { return _noRows; } set { _noRows = value; } }
 
         internal bool MergeTransactions { get { return _mergeTransactions; } set { _mergeTransactions = value; } }
 

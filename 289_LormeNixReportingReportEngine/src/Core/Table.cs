@@ -57,6 +57,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "DetailDataCollectionName":
                     case "DetailDataElementOutput":
                         break;
+                    case "RepeatCount":
+                        RepeatCount = new Expression(reportDefinition, this, xNode, ExpressionType.Integer);
+                        break;
                     default:
                         if (!DataRegionElement(xNode))
                             OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Table_UnknownElement"), xNode.Name));
@@ -377,5 +380,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
         #endregion
+
+        internal Expression RepeatCount { get; set; }
     }
 }
