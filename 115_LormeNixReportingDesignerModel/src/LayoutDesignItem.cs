@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using LormeNix.Reporting.Resources;
 using System.Reflection;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Exceptions;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Search;
@@ -172,12 +171,12 @@ namespace LormeNix.Reporting.DesignerModel
             _designAction = new DesignAction(this, _rdlReportItem.Action);
             if (_rdlReportItem.Bookmark == null)
             {
-                _rdlReportItem.Bookmark = CreateRDLExpression(ExpressionType.TextExpression);
+                _rdlReportItem.Bookmark = CreateRDLExpression(ExpressionType.String);
             }
             _bookmark = new DesignExpression(this, _rdlReportItem.Bookmark);
             if (_rdlReportItem.ToolTip == null)
             {
-                _rdlReportItem.ToolTip = CreateRDLExpression(ExpressionType.TextExpression);
+                _rdlReportItem.ToolTip = CreateRDLExpression(ExpressionType.String);
             }
             _toolTip = new DesignExpression(this, _rdlReportItem.ToolTip);
             if (_rdlReportItem.Visibility == null)
@@ -187,7 +186,7 @@ namespace LormeNix.Reporting.DesignerModel
             _visibility = new DesignVisibility(this, _rdlReportItem.Visibility);
             if (_rdlReportItem.OriginalDataElementOutput == null)
             {
-                _rdlReportItem.OriginalDataElementOutput = CreateRDLExpression(ExpressionType.DataElementOutput);
+                _rdlReportItem.OriginalDataElementOutput = CreateRDLExpression(ExpressionType.Enum);
             }
             // The enum type is passed so that the expression is read as a DataElementOutputEnum
             // value. TryGetValidEnumValues limits the choices offered for it.
@@ -203,16 +202,16 @@ namespace LormeNix.Reporting.DesignerModel
                 _rdlReportItem.Top = CreateRDLRSize(RelativeTo.Top);
             }
             _top = new DesignRSize(this, _rdlReportItem.Top);
-            if (_rdlReportItem.MinSpaceOnPage == null)
+            if (_rdlReportItem.MinimumSpaceOnPage == null)
             {
-                _rdlReportItem.MinSpaceOnPage = CreateRDLExpression(ExpressionType.Size);
+                _rdlReportItem.MinimumSpaceOnPage = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceOnPage = new DesignExpression(this, _rdlReportItem.MinSpaceOnPage);
-            if (_rdlReportItem.MinSpaceInColumn == null)
+            _minSpaceOnPage = new DesignExpression(this, _rdlReportItem.MinimumSpaceOnPage);
+            if (_rdlReportItem.MinimumSpaceInColumn == null)
             {
-                _rdlReportItem.MinSpaceInColumn = CreateRDLExpression(ExpressionType.Size);
+                _rdlReportItem.MinimumSpaceInColumn = CreateRDLExpression(ExpressionType.ReportUnit);
             }
-            _minSpaceInColumn = new DesignExpression(this, _rdlReportItem.MinSpaceInColumn);
+            _minSpaceInColumn = new DesignExpression(this, _rdlReportItem.MinimumSpaceInColumn);
             if (_rdlReportItem.Height == null)
             {
                 // Height is measured relative to Top and Width relative to Left, which matches the
@@ -1270,8 +1269,8 @@ namespace LormeNix.Reporting.DesignerModel
         {
             if (expression == DataElementOutput && enumType == typeof(DataElementOutputEnum))
             {
-                validValues = new List<object> { DataElementOutputEnum.Auto, DataElementOutputEnum.ElementWithAttribute,
-                    DataElementOutputEnum.ElementWithContents };
+                validValues = new List<object> { DataElementOutputEnum.Auto, DataElementOutputEnum.Output,
+                    DataElementOutputEnum.ContentsOnly };
                 return true;
             }
             return base.TryGetValidEnumValues(enumType, expression, out validValues);

@@ -3,12 +3,11 @@ using system = System;
 using rde=LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.DesignerModel.Facade;
 using rtc=LormeNix.Reporting.ReportEngine.Core;
-using msr=LormeNix.Reporting.DesignerModel.Reflection;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using DesignAction = LormeNix.Reporting.DesignerModel.Facade.DesignAction;
-using BaseDesignItem = LormeNix.Reporting.DesignerModel.Facade.BaseDesignItem;
+using BaseDesignItem = LormeNix.Reporting.DesignerModel.BaseDesignItem;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
@@ -107,7 +106,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // without null checks.
             if (this._rdlAction.Hyperlink == null)
             {
-                this._rdlAction.Hyperlink = CreateRDLExpression(rde.Core.ExpressionType.HyperLink);
+                this._rdlAction.Hyperlink = CreateRDLExpression(rde.Core.ExpressionType.URL);
             }
 
             this._hyperlink = new DesignExpression(this, _rdlAction.Hyperlink);
@@ -125,7 +124,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             if (this._rdlAction.BookmarkLink == null)
             {
-                this._rdlAction.BookmarkLink = CreateRDLExpression(rde.Core.ExpressionType.Bookmark);
+                this._rdlAction.BookmarkLink = CreateRDLExpression(rde.Core.ExpressionType.String);
             }
 
             this._bookmarkLink = new DesignExpression(this, _rdlAction.BookmarkLink);

@@ -158,7 +158,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // A NotDefined source type is never populated, even when values or references hold
                 // data left from an earlier choice.
-                return ValueSourceType != ValueSourceType.NotDefined &&
+                return ValueSourceType != ValueSourceType.None &&
                        (_values.IsPopulated ||
                         _dataSetReference.IsPopulated ||
                         _standardValueListReference.IsPopulated ||
@@ -175,7 +175,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         public DesignValue AddDefaultValue()
         {
             // The new value starts untyped; use CreateDesignValue when a specific type is needed.
-            Expression link = CreateRDLExpression(ExpressionType.NotDefined);
+            Expression link = CreateRDLExpression(ExpressionType.Variant);
             DesignValue value = new DesignValue(this, link);
             _values.Add(value);
 
@@ -187,7 +187,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// </summary>
         public DesignValue CreateDesignValue(string expression, TypeCode desiredType)
         {
-            Expression link = CreateRDLExpression(ExpressionType.NotDefined);
+            Expression link = CreateRDLExpression(ExpressionType.Variant);
             DesignValue value = new DesignValue(this, link);
             // The type is set before the expression so the expression is stored under the desired
             // type.
@@ -218,11 +218,11 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 case ValueSourceType.Values:
                     _values.ToXml(writer);
                     break;
-                case ValueSourceType.Standard:
+                case ValueSourceType.StandardValueList:
                     _standardValueListReference.ToXml(writer);
                     writer.WriteElementString("SelectedStandardValueKey", this.SelectedStandardValueKey);
                     break;
-                case ValueSourceType.EmbeddedList:
+                case ValueSourceType.EmbeddedValueList:
                     writer.WriteElementString("EmbeddedListName", this.EmbeddedListName);
                     writer.WriteElementString("EmbeddedListValueName", this.EmbeddedListValueName);
                     break;
@@ -240,7 +240,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 RemoveProperty(list, "Values", typeof (ObservableCollection<DesignValue>));
             }
-            if (ValueSourceType != ValueSourceType.Standard)
+            if (ValueSourceType != ValueSourceType.StandardValueList)
             {
                 RemoveProperty(list, "SelectedStandardValueKey", typeof(string));
             }
@@ -252,7 +252,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             List<BaseDesignItem> list = base.GetComparisonChildren();
             switch (ValueSourceType)
             {
-                case ValueSourceType.Standard:
+                case ValueSourceType.StandardValueList:
                     list.Add(StandardValueListReference);
                     break;
                 case ValueSourceType.DataSet:

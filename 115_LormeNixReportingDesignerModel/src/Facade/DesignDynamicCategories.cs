@@ -5,6 +5,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.Resources;
+using LormeNix.Reporting.DesignerModel.Layout;
 
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
@@ -54,7 +55,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             if (_rdlDynamicCategories.Label == null)
             {
-                _rdlDynamicCategories.Label = CreateRDLExpression(ExpressionType.NotDefined);
+                _rdlDynamicCategories.Label = CreateRDLExpression(ExpressionType.Variant);
             }
             _label = new DesignExpression(this, _rdlDynamicCategories.Label);
 

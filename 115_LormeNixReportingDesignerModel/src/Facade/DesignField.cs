@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Xml;
-using LormeNix.Reporting.BusinessLogic.Datasets.ReportFieldProvider;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.Core;
@@ -39,7 +38,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // A field with no value gets an empty untyped expression, so Value is never null
                 // afterwards.
-                _rdlField.Value = CreateRDLExpression(ExpressionType.IncompatibleType);
+                _rdlField.Value = CreateRDLExpression(ExpressionType.Variant);
             }
             _value = new DesignExpression(this, _rdlField.Value);
 

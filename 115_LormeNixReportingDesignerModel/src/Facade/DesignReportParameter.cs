@@ -732,7 +732,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 searcher.AddResultContextValue("CollectionItemName", Name);
                 searcher.Search(parentReport, "DesignReportParameters", Name);
-                if(DefaultValue.ValueSourceType == ValueSourceType.ParameterValueX && DefaultValue.Values != null)
+                if(DefaultValue.ValueSourceType == ValueSourceType.Internal && DefaultValue.Values != null)
                 {
                     foreach(DesignValue defaultValue in DefaultValue.Values)
                     {
@@ -742,7 +742,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         }
                     }
                 }
-                else if(DefaultValue.ValueSourceType == ValueSourceType.DataSetReferenceX && DefaultValue.DataSetReference.IsPopulated)
+                else if(DefaultValue.ValueSourceType == ValueSourceType.DataSet && DefaultValue.DataSetReference.IsPopulated)
                 {
                     searcher.Search(parentReport, "DesignReportParameters", DefaultValue.DataSetReference);
                     // Field names are searched using the "Fields!" expression prefix, so
@@ -751,7 +751,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + DefaultValue.DataSetReference.LabelField);
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + DefaultValue.DataSetReference.ValueField);
                 }
-                if(ValidValues.ValuesSourceType == ValueSourceType.ParameterValueX && ValidValues.ParameterValues != null)
+                if(ValidValues.ValuesSourceType == ValueSourceType.Internal && ValidValues.ParameterValues != null)
                 {
                     foreach(DesignParameterValue validValue in ValidValues.ParameterValues)
                     {
@@ -762,7 +762,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         }
                     }
                 }
-                else if(ValidValues.ValuesSourceType == ValueSourceType.DataSetReferenceX && ValidValues.DataSetReference.IsPopulated)
+                else if(ValidValues.ValuesSourceType == ValueSourceType.DataSet && ValidValues.DataSetReference.IsPopulated)
                 {
                     searcher.Search(parentReport, "DesignReportParameters", ValidValues.DataSetReference);
                     searcher.Search(parentReport, "DesignReportParameters", "Fields!" + ValidValues.DataSetReference.LabelField);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
-using LormeNix.Reporting.DesignerModel.DesignerEngine.Validation;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Helpers;
@@ -17,6 +16,7 @@ using LormeNix.Reporting.SystemHelper;
 using System.ComponentModel;
 using System.Xml;
 using System.Linq;
+using WpfHelper = LormeNix.Reporting.ReportEngine.Core.WpfHelper;
 namespace LormeNix.Reporting.DesignerModel.Facade
 {
     /// <summary>
@@ -49,7 +49,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // We need to store a reference because we do not persist nested objects unless they itself have
             // something to persist; since we are being asked to persist a single feature they are not covered.
             if (_rdlTitle.Caption == null)
-                _rdlTitle.Caption = CreateRDLExpression(ExpressionType.Text);
+                _rdlTitle.Caption = CreateRDLExpression(ExpressionType.String);
             // Caption and Style are created on the RDL object before wrapping, so the design
             // wrappers never hold a null RDL node.
             _Caption = new DesignExpression(this, _rdlTitle.Caption);
@@ -348,7 +348,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             // Left and 0.
             RdlPersistenceHelper.Serialize(writer, _Style);
             RdlPersistenceHelper.Serialize(writer, "Caption", _Caption);
-            RdlPersistenceHelper.Serialize(writer, "Position", _rdlTitle.Position.ToString(), TitlePositionEnum.Left.ToString());
+            RdlPersistenceHelper.Serialize(writer, "Position", _rdlTitle.Position.ToString(), TitlePositionEnum.Near.ToString());
             RdlPersistenceHelper.Serialize(writer, "TextRotation", _rdlTitle.TextRotation, 0);
 
             #endregion

@@ -217,10 +217,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
          switch (ValuesSourceType)
          {
-            case ValueSourceType.Dataset:
+            case ValueSourceType.DataSet:
                RdlPersistenceHelper.Serialize(writer, _dataSetReference);
                break;
-            case ValueSourceType.ParameterValues:
+            case ValueSourceType.Internal:
                // Only populated parameter values are written. With none, no ParameterValues
                // element appears.
                _parameterValues.ToXml(writer);
@@ -228,10 +228,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             case ValueSourceType.StandardValueList:
                RdlPersistenceHelper.Serialize(writer, _standardValueListReference);
                break;
-            case ValueSourceType.StandardFileList:
+            case ValueSourceType.FileName:
                RdlPersistenceHelper.Serialize(writer, _fileNameListReference);
                break;
-            case ValueSourceType.Embedded:
+            case ValueSourceType.EmbeddedValueList:
                writer.WriteElementString("EmbeddedListName", EmbeddedListName);
                break;
             default:
@@ -253,13 +253,13 @@ namespace LormeNix.Reporting.DesignerModel.Facade
          // Only the selected source is compared. Embedded and None add no children here.
          switch (ValuesSourceType)
          {
-            case ValueSourceType.ParameterValues:
+            case ValueSourceType.Internal:
                children.AddRange(ParameterValues);
                break;
-            case ValueSourceType.Dataset:
+            case ValueSourceType.DataSet:
                children.Add(DataSetReference);
                break;
-            case ValueSourceType.StandardFileList:
+            case ValueSourceType.FileName:
                children.Add(FileNameListReference);
                break;
             case ValueSourceType.StandardValueList:

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using LormeNix.Reporting.Resources;
-using LormeNix.Reporting.DesignerModel.ActionBehaviors;
 using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Facade;
@@ -132,7 +131,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     startY,
                     endX,
                     endY,
-                    DrawLineHelper.LineIntent.Background,
+                    DrawLineHelper.LineIntent.Line,
                     false,
                     false,
                     0d, 0d, 1, 1, out boldLinecommand));

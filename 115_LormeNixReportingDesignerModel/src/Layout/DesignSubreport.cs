@@ -16,7 +16,6 @@ using LormeNix.Reporting.DesignerModel.Attributes;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.DesignerModel.Search;
-using LormeNix.Reporting.DesignerModel.Tokens;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
@@ -59,11 +58,11 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             // Missing optional RDL children are created up front, so the design wrappers and ToXml
             // can assume they are never null.
-            if (_rdlSubreport.NoRowsMessage == null)
+            if (_rdlSubreport.NoRows == null)
             {
-                _rdlSubreport.NoRowsMessage = CreateRDLExpression(ExpressionType.String);
+                _rdlSubreport.NoRows = CreateRDLExpression(ExpressionType.String);
             }
-            _noRows = new DesignExpression(this, _rdlSubreport.NoRowsMessage);
+            _noRows = new DesignExpression(this, _rdlSubreport.NoRows);
 
             if (_rdlSubreport.Parameters == null)
             {
@@ -99,7 +98,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         }
                     }
                 }
-                else if (_rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+                else if (_rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
                 {
                     var subReportBlock = ManagerBCMapper.Instance.GetManagerBC<ReportBlockManagerBC, ReportBlock>().Get(_rdlSubreport.ReportId);
                     if (subReportBlock != null)
@@ -287,7 +286,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     {
                         _subReportDefinition = null;
                     }
-                    else if (_rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+                    else if (_rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
                     {
                         var subReportBlock = ManagerBCMapper.Instance.GetManagerBC<ReportBlockManagerBC, ReportBlock>().Get(value);
                         _subReportDefinition = subReportBlock;
@@ -297,7 +296,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                             // "ReportName" is raised below. When the lookup fails, the definition
                             // becomes null while the id stays set.
                             _rdlSubreport.Name.Nm = subReportBlock.Name;
-                            Source = SubreportSourceEnum.ReportBlock;
+                            Source = SubreportSourceEnum.BlockInstance;
                         }
                     }
                     else
@@ -371,7 +370,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 // than being blank.
                 string message = string.Format(
                     ReportingResourceHelper.GetResourceString(
-                        _rdlSubreport.Source == SubreportSourceEnum.ReportBlock
+                        _rdlSubreport.Source == SubreportSourceEnum.BlockInstance
                             ? "DesignerModel_ReportBlockTitleFormat"
                             : "DesignerModel_SubreportTitle"), ReportName);
                 commands.Add(PageDrawing.CreateDesignTimeStringDrawCommand(resolvedStyle, designSize, message));
@@ -644,7 +643,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             // ReportId is written only for the Database and ReportBlock sources and only when it
             // is set. Source is omitted for Inline, which is treated as the value implied when the
             // element is absent.
-            if (_rdlSubreport.Source == SubreportSourceEnum.Database || _rdlSubreport.Source == SubreportSourceEnum.ReportBlock)
+            if (_rdlSubreport.Source == SubreportSourceEnum.Database || _rdlSubreport.Source == SubreportSourceEnum.BlockInstance)
             {
                 if (_rdlSubreport.ReportId != Guid.Empty)
                 {
@@ -753,10 +752,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                                 break;
                             case TypeCode.Double:
                             case TypeCode.Decimal:
-                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Float);
+                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Double);
                                 break;
                             case TypeCode.DateTime:
-                                subreportParameter.Value.UpdateExpressionType(ExpressionType.DateTime);
+                                subreportParameter.Value.UpdateExpressionType(ExpressionType.Date);
                                 break;
                         }
 

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.DesignerModel.Attributes;
-using LormeNix.Reporting.DesignerModel.Common.Annotation;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.Helper;
@@ -229,10 +228,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         [Expandable(ExpansionMode.NotVisible)]
         public int ColumnIndex
         {
-            get { return _rdlTableCell.ColIndex; }
+            get { return _rdlTableCell.ColumnIndex; }
             set
             {
-                _rdlTableCell.ColIndex = value;
+                _rdlTableCell.ColumnIndex = value;
             }
         }
 

@@ -58,11 +58,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Image_RequiredValue"));
         }
 
-        internal ImageSourceEnum ImageSource { get { return _imageSource; } }
+        internal ImageSourceEnum ImageSource { get { return _imageSource; } set { _imageSource = value; } }
 
-        internal ImageSizingEnum Sizing { get { return _sizing; } }
+        internal ImageSizingEnum Sizing { get { return _sizing; } set { _sizing = value; } }
 
-        internal ImageAlignment Alignment { get { return _alignment; } }
+        internal ImageAlignment Alignment { get { return _alignment; } set { _alignment = value; } }
 
         internal override void FinalPass()
         {
@@ -133,5 +133,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             pages.CurrentPage.AddObject(pageImage);
             SetPagePositionEnd(pages, pageImage.Y + pageImage.H);
         }
+
+        internal Expression Value { get { return _value; } set { _value = value; } }
     }
 }

@@ -36,7 +36,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private readonly Dictionary<string, Expression> _values = new Dictionary<string, Expression>();
         [NonSerialized]
         private readonly XmlNode _node;
-        private readonly string _name;
+        private string _name;
         private int _orderSequence = -1;
         private StyleBorderColor _borderColor;
         private StyleBorderStyle _borderStyle;
@@ -109,7 +109,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal string Name { get { return _name; } }
+        internal string Name { get { return _name; } set { _name = value; } }
 
         internal int OrderSequence
         {
@@ -117,9 +117,58 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _orderSequence = value; }
         }
 
-        internal Expression BackgroundColor { get { return Value("BackgroundColor"); } }
+        internal Expression BackgroundColor { get { return Value("BackgroundColor"); } set { SetValue("BackgroundColor", value); } }
 
-        internal Expression Format { get { return Value("Format"); } }
+        internal Expression Format { get { return Value("Format"); } set { SetValue("Format", value); } }
+
+        internal Expression BackgroundGradientEndColor { get { return Value("BackgroundGradientEndColor"); } set { SetValue("BackgroundGradientEndColor", value); } }
+
+        internal Expression BackgroundGradientType { get { return Value("BackgroundGradientType"); } set { SetValue("BackgroundGradientType", value); } }
+
+        internal Expression Calendar { get { return Value("Calendar"); } set { SetValue("Calendar", value); } }
+
+        internal Expression Color { get { return Value("Color"); } set { SetValue("Color", value); } }
+
+        internal Expression Direction { get { return Value("Direction"); } set { SetValue("Direction", value); } }
+
+        internal Expression FontFamily { get { return Value("FontFamily"); } set { SetValue("FontFamily", value); } }
+
+        internal Expression FontSize { get { return Value("FontSize"); } set { SetValue("FontSize", value); } }
+
+        internal Expression FontStyle { get { return Value("FontStyle"); } set { SetValue("FontStyle", value); } }
+
+        internal Expression FontWeight { get { return Value("FontWeight"); } set { SetValue("FontWeight", value); } }
+
+        internal Expression Language { get { return Value("Language"); } set { SetValue("Language", value); } }
+
+        internal Expression LineHeight { get { return Value("LineHeight"); } set { SetValue("LineHeight", value); } }
+
+        internal Expression NumeralLanguage { get { return Value("NumeralLanguage"); } set { SetValue("NumeralLanguage", value); } }
+
+        internal Expression NumeralVariant { get { return Value("NumeralVariant"); } set { SetValue("NumeralVariant", value); } }
+
+        internal Expression PaddingBottom { get { return Value("PaddingBottom"); } set { SetValue("PaddingBottom", value); } }
+
+        internal Expression PaddingLeft { get { return Value("PaddingLeft"); } set { SetValue("PaddingLeft", value); } }
+
+        internal Expression PaddingRight { get { return Value("PaddingRight"); } set { SetValue("PaddingRight", value); } }
+
+        internal Expression PaddingTop { get { return Value("PaddingTop"); } set { SetValue("PaddingTop", value); } }
+
+        internal Expression TextAlign { get { return Value("TextAlign"); } set { SetValue("TextAlign", value); } }
+
+        internal Expression TextDecoration { get { return Value("TextDecoration"); } set { SetValue("TextDecoration", value); } }
+
+        internal Expression VerticalAlign { get { return Value("VerticalAlign"); } set { SetValue("VerticalAlign", value); } }
+
+        internal Expression WritingMode { get { return Value("WritingMode"); } set { SetValue("WritingMode", value); } }
+
+        internal Expression UnicodeBiDirectional { get { return Value("UnicodeBiDi"); } set { SetValue("UnicodeBiDi", value); } }
+
+        /// <summary>
+        /// True for a style the user made, rather than one the style sheet gives.
+        /// </summary>
+        internal bool IsUserDefined { get; set; }
 
         internal StyleBorderColor BorderColor
         {
@@ -143,6 +192,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             get { return _backgroundImage; }
             set { _backgroundImage = value; }
+        }
+
+        /// <summary>
+        /// Sets the expression of a style element; null removes the element.
+        /// </summary>
+        private void SetValue(string name, Expression value)
+        {
+            if (value == null)
+                _values.Remove(name);
+            else
+                _values[name] = value;
         }
 
         private Expression Value(string name)
@@ -288,7 +348,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if ((text = Text(report, row, Find(chain, "VerticalAlign"))) != null)
                 si.VerticalAlign = ParseEnum(text, VerticalAlignEnum.Inherited);
             if ((text = Text(report, row, Find(chain, "Color"))) != null)
-                si.Color = XmlUtil.ColorFromHtml(text, Color.Black, report);
+                si.Color = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Black, report);
             if ((text = Text(report, row, Find(chain, "Direction"))) != null)
                 si.Direction = ParseEnum(text, DirectionEnum.LTR);
             if ((text = Text(report, row, Find(chain, "WritingMode"))) != null)
@@ -296,9 +356,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             if ((text = Text(report, row, Find(chain, "BackgroundGradientType"))) != null)
                 si.BackgroundGradientType = ParseEnum(text, BackgroundGradientTypeEnum.Inherited);
             if ((text = Text(report, row, Find(chain, "BackgroundGradientEndColor"))) != null)
-                si.BackgroundGradientEndColor = XmlUtil.ColorFromHtml(text, Color.Empty, report);
+                si.BackgroundGradientEndColor = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Empty, report);
             if ((text = Text(report, row, Find(chain, "BackgroundColor"))) != null)
-                si.BackgroundColor = XmlUtil.ColorFromHtml(text, Color.Empty, report);
+                si.BackgroundColor = XmlUtil.ColorFromHtml(text, System.Drawing.Color.Empty, report);
             si.PaddingLeft = Size(report, row, Find(chain, "PaddingLeft"), "RDLEngine_Style_LeftPaddingParseErrorFormat", own);
             si.PaddingTop = Size(report, row, Find(chain, "PaddingTop"), "RDLEngine_Style_TopPaddingParseErrorFormat", own);
             si.PaddingRight = Size(report, row, Find(chain, "PaddingRight"), "RDLEngine_Style_RightPaddingParseErrorFormat", own);
@@ -449,7 +509,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return "Empty";
             if (colour.IsNamedColor)
                 return colour.Name;
-            return ColorTranslator.ToHtml(Color.FromArgb(colour.R, colour.G, colour.B));
+            return ColorTranslator.ToHtml(System.Drawing.Color.FromArgb(colour.R, colour.G, colour.B));
         }
         #endregion
     }

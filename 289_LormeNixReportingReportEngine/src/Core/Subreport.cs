@@ -101,22 +101,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
-        internal string ReportName { get { return _reportName; } }
+        internal string ReportName { get { return _reportName; } set { _reportName = value; } }
 
-        internal Guid ReportId { get { return _reportId; } }
+        internal Guid ReportId { get { return _reportId; } set { _reportId = value; } }
 
-        internal SubreportSourceEnum Source { get { return _source; } }
+        internal SubreportSourceEnum Source { get { return _source; } set { _source = value; } }
 
         /// <summary>
         /// True when the subreport is an instance of a report block.
         /// </summary>
         internal bool IsReportBlock { get { return _source == SubreportSourceEnum.BlockInstance; } }
 
-        internal Expression NoRows { get { return _noRows; } }
+        internal Expression NoRows { get { return _noRows; } set { _noRows = value; } }
 
-        internal bool MergeTransactions { get { return _mergeTransactions; } }
+        internal bool MergeTransactions { get { return _mergeTransactions; } set { _mergeTransactions = value; } }
 
-        internal bool AlwaysLoadData { get { return _alwaysLoadData; } }
+        internal bool AlwaysLoadData { get { return _alwaysLoadData; } set { _alwaysLoadData = value; } }
 
         internal string SettingsDisplayName { get { return _settingsDisplayName; } }
 
@@ -259,5 +259,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
             PageItem last = pages.PanelResizeManager.PopPanel(out bool _, out Page _, out int _) ?? pageSubreport;
             SetPagePositionEnd(pages, last.Y + last.H);
         }
+
+        internal PrecalculatedValues AfterCalculatedValues { get { return _afterCalculatedValues; } set { _afterCalculatedValues = value; } }
+
+        internal PrecalculatedValues BeforeCalculatedValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
     }
 }
