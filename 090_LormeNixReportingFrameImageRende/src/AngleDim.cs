@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {
+    using MathHelper = LormeNix.Reporting.Utilities.MathHelper;
     /// <summary>
     /// Database version of an angle dimension.  Internal database system object.
     /// </summary>

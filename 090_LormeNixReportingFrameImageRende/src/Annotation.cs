@@ -9,6 +9,7 @@ using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.Utilities.MathHelper;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

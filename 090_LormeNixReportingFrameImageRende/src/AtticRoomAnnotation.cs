@@ -5,6 +5,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -13,7 +13,7 @@ using LormeNix.Reporting.Utilities.CommonUtils.SupportingClasses.Logging;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 using LormeNix.Reporting.Utilities.SupportingClasses.Logging;
 
 namespace LormeNix.Reporting.FrameImageRenderer

@@ -7,6 +7,7 @@ using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.Utilities.MathHelper;
 using System;
 using System.Globalization;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

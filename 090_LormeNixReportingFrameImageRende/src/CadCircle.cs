@@ -8,6 +8,7 @@ using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.FrameImageHelper;
 
 using LormeNix.Reporting.FrameImageHelper.FrameData;
+using Settings = LormeNix.Reporting.FrameImageHelper.Settings;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

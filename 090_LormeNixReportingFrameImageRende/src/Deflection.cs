@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using LormeNix.Reporting.Utilities.GraphicsHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 using LormeNix.Reporting.Utilities.MathHelper;
 
 namespace LormeNix.Reporting.FrameImageRenderer

@@ -10,7 +10,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

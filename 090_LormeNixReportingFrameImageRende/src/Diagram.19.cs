@@ -9,7 +9,7 @@ using LormeNix.Reporting.FrameImageHelper.SystemHelper;
 using LormeNix.Reporting.FrameImageRenderer.Styles;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 using LormeNix.Reporting.Utilities.MathHelper.ShapeHelper;
 
 namespace LormeNix.Reporting.FrameImageRenderer

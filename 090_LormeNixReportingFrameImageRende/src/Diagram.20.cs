@@ -4,7 +4,6 @@ using System.Linq;
 using LormeNix.Reporting.FrameImageHelper;
 using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.Settings;
-using LormeNix.Reporting.FrameImageRenderer.Settings;
 using LormeNix.Reporting.Utilities;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;

@@ -8,6 +8,10 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
+using Settings = LormeNix.Reporting.FrameImageHelper.Settings;
+using Enumerations = LormeNix.Reporting.FrameImageHelper.Enumerations;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

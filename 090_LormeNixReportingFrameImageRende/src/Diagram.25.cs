@@ -13,6 +13,8 @@ using LormeNix.Reporting.Utilities.GraphicsHelper;
 
 using LormeNix.Reporting.SystemHelper;
 using HatchType = LormeNix.Reporting.FrameImageHelper.PlywoodSheet.HatchType;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
+using Settings = LormeNix.Reporting.FrameImageHelper.Settings;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -21,18 +21,6 @@ namespace LormeNix.Reporting.FrameImageRenderer
 {
     internal partial class Diagram : ILoggable
     {
-        #region Fields
-        private DiagramOptions _options;
-
-        private List<Bearing> _bearings;
-        private List<Annotation> _annotations;
-        private List<Jig> _jigPoints;
-
-        private Shape _mainShape;
-
-        private Vector2 _apex;
-        private string _trussType;
-        #endregion
 
         #region Private Methods
 

@@ -9,10 +9,10 @@ using LormeNix.Reporting.Utilities.MathHelper;
 using Enumerations = LormeNix.Reporting.FrameImageHelper.Enumerations;
 using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
 using Legacy = LormeNix.Reporting.Utilities.MathHelper.Legacy;
-using MathHelper = LormeNix.Reporting.Utilities.MathHelper;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {
+    using MathHelper = LormeNix.Reporting.Utilities.MathHelper;
 	/// <summary>
 	/// Diagram that holds important Truss Information such as: Shape, Members, Panels, Folding, Notches, TextBoxes, Dimensions and Annotations
 	/// </summary>

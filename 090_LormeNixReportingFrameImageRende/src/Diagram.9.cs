@@ -7,6 +7,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
+using Settings = LormeNix.Reporting.FrameImageHelper.Settings;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

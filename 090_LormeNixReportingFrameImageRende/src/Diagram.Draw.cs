@@ -8,6 +8,7 @@ using LormeNix.Reporting.Utilities.MathHelper;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {
+    using MathHelper = LormeNix.Reporting.Utilities.MathHelper.Angle;
     internal partial class Diagram : ILoggable
     {
         ///<summary>

@@ -11,6 +11,7 @@ using LormeNix.Reporting.Utilities.GraphicsHelper;
 using System.Windows;
 using System.Resources;
 using System.Windows.Media;
+using Settings = LormeNix.Reporting.FrameImageHelper.Settings;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -6,6 +6,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

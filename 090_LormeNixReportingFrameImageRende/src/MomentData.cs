@@ -1,5 +1,5 @@
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

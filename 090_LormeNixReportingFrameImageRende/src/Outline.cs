@@ -284,8 +284,8 @@ namespace LormeNix.Reporting.FrameImageRenderer {
 
                 var leftPoint = Vector2.Origin;
                 var rightPoint = Vector2.Origin;
-                LineEquation2 line;
-                Legacy.CalcLineHorz(out line, edge.Start.Y);
+                LineEquation2 line = new LineEquation2();
+                Legacy.CalcLineHorz(ref line, edge.Start.Y);
                 var isLeftFirst = true;
                 var isRightFirst = true;
 

@@ -4,6 +4,7 @@ using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.FrameImageHelper.WpfContext;
 using LormeNix.Reporting.Utilities.MathHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -2,7 +2,7 @@ using LormeNix.Reporting.FrameImage.Interactive;
 using LormeNix.Reporting.FrameImage.Options;
 using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using System.Globalization;
 

@@ -10,6 +10,7 @@ using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.Utilities.MathHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -14,6 +14,7 @@ using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
 
 #endregion Using Directives
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -8,9 +8,9 @@ using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.Utilities.MathHelper;
 using System;
 using System.Collections.Generic;
-using MathHelper = LormeNix.Reporting.Utilities.MathHelper;
 
 namespace LormeNix.Reporting.FrameImageRenderer {
+    using MathHelper = LormeNix.Reporting.Utilities.MathHelper;
     internal partial class Shape : ILoggable {
         public bool TryFindMomentConnectionPoints(MomentConnectorPoints selectedPoints, out SortedLabelledPoints momentConnectionPoints) {
             bool found = false;

@@ -6,7 +6,7 @@ using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using LormeNix.Reporting.Utilities.MathHelper;
 using LormeNix.Reporting.Utilities.MathHelper.GeometryTools;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 using System;
 
 namespace LormeNix.Reporting.FrameImageRenderer

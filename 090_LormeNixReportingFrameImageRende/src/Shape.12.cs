@@ -15,10 +15,6 @@ namespace LormeNix.Reporting.FrameImageRenderer
 {
     internal partial class Shape : ILoggable
     {
-        /// <summary>
-        /// The line segments that make up the outline, each with the member it originates from.
-        /// </summary>
-        private List<OutlineSegment> _outlineSegments;
 
         /// <summary>
         /// A comparison class to be able to sort Member (Polygons) on the LeftMost extremity.

@@ -5,13 +5,14 @@ using LormeNix.Reporting.Utilities.MathHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Utilities.CAM;
 using LormeNix.Reporting.Utilities;
 using LormeNix.Reporting.FrameImageHelper.CFGOperation;
 using LormeNix.Reporting.FrameImageHelper.CFGHandler;
 using LormeNix.Reporting.FrameImageHelper.CFGHandler.InterfaceAbstract;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer {
     internal partial class Shape : ILoggable {

@@ -7,6 +7,7 @@ using LormeNix.Reporting.Utilities.MathHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

@@ -5,6 +5,7 @@ using LormeNix.Reporting.FrameImageHelper;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
+using FrameData = LormeNix.Reporting.FrameImageHelper.FrameData;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {

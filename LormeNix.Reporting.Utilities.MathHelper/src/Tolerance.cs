@@ -28,6 +28,27 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         {
             return value1 < value2 || IsNearEqual(value1, value2, tolerance);
         }
+
+        public static bool IsLessThan(double value1, double value2, double tolerance)
+        {
+            return value1 < value2 - tolerance;
+        }
+
+        public static bool IsGreaterThan(double value1, double value2, double tolerance)
+        {
+            return value1 > value2 + tolerance;
+        }
+
+        public static bool IsNegative(double value, double tolerance = 0.0)
+        {
+            return value < -tolerance;
+        }
+
+        /// <summary>True when the value lies between the bounds (in either order), within the tolerance.</summary>
+        public static bool IsValueInRange(double value, double bound1, double bound2, double tolerance)
+        {
+            return value >= Math.Min(bound1, bound2) - tolerance && value <= Math.Max(bound1, bound2) + tolerance;
+        }
     }
 }
 

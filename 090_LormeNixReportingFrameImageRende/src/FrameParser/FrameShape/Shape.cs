@@ -4,14 +4,13 @@ using LormeNix.Reporting.FrameImageRenderer.Common.Output;
 using LormeNix.Reporting.FrameImageRenderer.FrameParser.FrameShape.Fixing;
 using LormeNix.Reporting.FrameImageRenderer.FrameParser.FrameShape.Labels;
 using LormeNix.Reporting.FrameImageRenderer.FrameParser.FrameShape.Wood;
-using LormeNix.Reporting.FrameImageRenderer.Settings;
 using LormeNix.Reporting.Utilities;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
 using System;
 using System.Collections.Generic;
 
-namespace LormeNix.Reporting.FrameImageRenderer.FrameParser.FrameShape
+namespace LormeNix.Reporting.FrameImageRenderer
 {
     internal partial class Shape : ILoggable
     {

@@ -1,0 +1,6 @@
+namespace LormeNix.Reporting.FrameImageHelper
+{
+    public class ColourScheme
+    {
+    }
+}

@@ -1,0 +1,860 @@
+// The Enumerations enumerations of the frame images, with the values their callers name.
+using System;
+
+namespace LormeNix.Reporting.FrameImageHelper.Enumerations
+{
+    public enum AngleDimensionPosition
+    {
+        Closest,
+        DimensionEnd,
+        Furthest
+    }
+
+    public enum ArrowStyle
+    {
+        AnBoth,
+        AnIn,
+        AnOut
+    }
+
+    public enum BearingDrawStatus
+    {
+        Normal,
+        Drag,
+        Hilite
+    }
+
+    public enum BearingSide
+    {
+        Near
+    }
+
+    public enum BearingSupportType
+    {
+        Unknown,
+        Normal,
+        Primary,
+        Secondary
+    }
+
+    public enum BearingSymbol
+    {
+        None,
+        Arrow,
+        BasePlate,
+        BearingAndHanger,
+        ConcealedSupport,
+        ConcealedSupportWithLedger,
+        InternalSupportBottom,
+        InternalSupportTop,
+        Invisible,
+        Ledger,
+        Wall
+    }
+
+    public enum BevelOutputStyle
+    {
+        Fill,
+        Hatched
+    }
+
+    public enum BevelType
+    {
+        None,
+        Double,
+        Partial
+    }
+
+    public enum BigBearingInnerStyle
+    {
+        Default,
+        Chevron,
+        Hatched,
+        RevHatched,
+        Solid,
+        Squeeze,
+        X
+    }
+
+    public enum ComplianceVersionType
+    {
+        None,
+        DesignComplianceCompliant,
+        DesignComplianceNonCompliant,
+        Unknown
+    }
+
+    public enum DataLocation
+    {
+        BottomLeft,
+        BottomMiddle,
+        BottomRight,
+        TopLeft,
+        TopMiddle,
+        TopRight
+    }
+
+    public enum DimensionMeasureType
+    {
+        Centimetres,
+        Metres,
+        UseGlobalInputSetting
+    }
+
+    public enum DimensionOrientation
+    {
+        None,
+        Above,
+        AboveWithArrow,
+        Aligned,
+        Angle,
+        Attic,
+        BackFacingRafter,
+        Below,
+        BelowWithArrow,
+        BothConventional,
+        Bottom,
+        BottomChord,
+        BottomExternal,
+        BottomHorizontal,
+        BottomLeft,
+        BottomN,
+        BottomN1,
+        BottomOutside,
+        BottomParallel,
+        BottomRaked,
+        BottomRight,
+        BottomStacked,
+        BottomVertical,
+        Cross,
+        Downwards,
+        Exterior,
+        ForRafterBrace,
+        Free,
+        Horizontal,
+        HorizontalSpecial,
+        Interior,
+        Internal,
+        InternalRaked,
+        Left,
+        LeftAndBottom,
+        LeftAndRight,
+        LeftConventional,
+        LeftFacingRafter,
+        LeftInvertedConventional,
+        LeftPerpendicular,
+        LeftRaked,
+        LeftSlope,
+        LeftStandOff,
+        LeftToRight,
+        Location,
+        MaximumJackLength,
+        Middle,
+        PositionReference,
+        PositionReferenceOutside,
+        QueenSlope,
+        Raked,
+        RakedBottom,
+        RakedTop,
+        ReverseHorizontal,
+        ReverseVertical,
+        ReverseVerticalFromApex,
+        Right,
+        RightFacingRafter,
+        RightInvertedConventional,
+        RightPerpendicular,
+        RightRaked,
+        RightSlope,
+        RightStandOff,
+        RightToLeft,
+        Roof,
+        Setback,
+        Slope,
+        StackedDownwards,
+        StackedHeightPics,
+        StackedHorizontalPics,
+        StackedUpwards,
+        Third,
+        Top,
+        TopExternal,
+        TopHorizontal,
+        TopLeft,
+        TopLeftDiagonal,
+        TopLeftMost,
+        TopMost,
+        TopN,
+        TopN1,
+        TopOutside,
+        TopParallel,
+        TopRight,
+        TopRightDiagonal,
+        TopStacked,
+        TopToBottom,
+        TrimmedHorizontal,
+        TrimmedVertical,
+        TruncatedTopArea,
+        Up,
+        Upwards,
+        Vertical,
+        Vertical2,
+        VerticalFromApex,
+        VerticalOutsideOfContext,
+        botHeightPics
+    }
+
+    public enum DimensionOrientationType
+    {
+        Horizontal,
+        LeftOrRight,
+        Magnitude,
+        Vertical
+    }
+
+    public enum DimensionSetType
+    {
+        Part,
+        TrussApplication,
+        TrussType,
+        Universal
+    }
+
+    public enum DistanceLocation
+    {
+        Above,
+        Centre,
+        CentreOnDimension,
+        Horizontal,
+        Inset,
+        Left,
+        LeftToRight,
+        MidPoint,
+        Middle,
+        OnLine,
+        Outside,
+        Start,
+        TopToBottom
+    }
+
+    public enum DistanceStyle
+    {
+        Unknown,
+        Apex,
+        ApexXY,
+        Distance,
+        DrawX,
+        End,
+        FirstPosition,
+        FormattedValue,
+        FromStartOfJointToPoint,
+        HalfApex,
+        HalfLowerApex,
+        Hanger,
+        Internal,
+        JigRef,
+        LastPosition,
+        LeftArrow,
+        LowerApex,
+        MaxYValue,
+        MeasurePoints,
+        MinYValue,
+        Normal,
+        Previous,
+        SetBackAll,
+        TwoArrows,
+        Undefined
+    }
+
+    public enum DistanceValue
+    {
+        ActualValue,
+        Delta,
+        Height,
+        Horizontal,
+        Length,
+        LongestLength,
+        Measured,
+        Positive,
+        RakedDistance,
+        ShortestLength,
+        Slope,
+        TotalLinearDistance,
+        Vertical,
+        Width,
+        X,
+        Y
+    }
+
+    public enum EndStyle
+    {
+        ArchitecturalTick,
+        Arrow,
+        BendError,
+        Circle,
+        Closed,
+        ClosedApex,
+        Dot,
+        External,
+        LeftCircle,
+        LeftClosed,
+        LeftDot,
+        LongArrow,
+        OpenApex,
+        OpenArrow,
+        RightCircle,
+        RightClosed,
+        RightDot,
+        T,
+        Ticks,
+        Variable
+    }
+
+    public enum FramePoint
+    {
+        AccidentPoint,
+        All,
+        AnalogJointBearing,
+        AnalogJointChords,
+        AnalogJointEnds,
+        ApexJoint,
+        AtticRoomAnnotationPoints,
+        AtticWall,
+        AtticWallHeightNonCavity,
+        AtticWebPostEndPoint,
+        AtticWebPostPoint,
+        BeamPocket,
+        BeamPocketHeight,
+        BeamPocketHeights,
+        BeamPocketWidths,
+        BevelLabelPoints,
+        Birdsmouth,
+        BlockingPoints,
+        Bottom,
+        BottomChordGribPoint,
+        BottomChordHeel,
+        BottomChordMVMPoints,
+        BottomChordPanelStudsPoints,
+        BottomHeel,
+        BottomJig,
+        BottomMemberEnd,
+        CamberHeight,
+        CamberLabels,
+        CeilingPoint,
+        Collar,
+        CollarExtension,
+        CollarJoint,
+        ConcreteBottomChordPoint,
+        DoubleCutOverhangPoint,
+        EVHeelHeight,
+        EndHeight,
+        EndVertical,
+        EngApex,
+        ExtremeMemberEnd,
+        ExtremeTopChordEnd,
+        FirstContactPoint,
+        FloorPoint,
+        FramePlanPoint,
+        FullStudOpeningPoint,
+        GableApex,
+        GableHorizontals,
+        GableWalls,
+        Hanger,
+        HangerLabel,
+        HangerLabels,
+        HangerLocation,
+        HoldDownPoints,
+        HorizontalTopChord,
+        HorizontalWebEnd,
+        InnerBearingLabels,
+        JoinerPlateHeightPoints,
+        Joint,
+        JointConnector,
+        Left,
+        LeftCavityWall,
+        LeftClearance,
+        LeftExtreme,
+        LeftHaunch,
+        LeftHeight,
+        LeftInside,
+        LeftWallJoint,
+        MemberCenter,
+        MemberElementNode,
+        MemberEnd,
+        MemberEndCenter,
+        MemberLeft,
+        MomentConnection,
+        NailClusterPoint,
+        Nib,
+        NibJoint,
+        NoggingPoints,
+        NorthlightOverhangStart,
+        OpeningPoints,
+        OverhangPoints,
+        PanelDiagonalPoints,
+        Peak,
+        PinnedJointPoint,
+        PitchBreakLocation,
+        Plate,
+        PlywoodPoint,
+        PosiBlock,
+        PosiPlate,
+        PosiVertJoint,
+        PratchLengthPoints,
+        PratchSetbackPoints,
+        ProfileJoint,
+        ProfileLED,
+        ProfileLGN,
+        PurlinPoints,
+        RaisedTieCheckPoints,
+        Raked,
+        Right,
+        RightCavityWall,
+        RightClearance,
+        RightExtreme,
+        RightHeight,
+        RightInside,
+        RightWallJoint,
+        RoomHeight,
+        RoomWidth,
+        Scab,
+        ScabConnectionPoints,
+        ScabLocation,
+        SetbackBottomChord,
+        SetbackTopChord,
+        SettingOutPoints,
+        SpecialHeel,
+        SpecialHeelActual,
+        StackedMembers,
+        StripePoint,
+        Stub,
+        SubJointPoint,
+        SummaryLabel,
+        Supports,
+        SupportsExtreme,
+        SymmetricalOffsetTick,
+        TBSeating,
+        Top,
+        TopAngle,
+        TopBottomChord,
+        TopChordGribPoint,
+        TopChordMVMPoints,
+        TopChordPanelStudsPoints,
+        TopChordToCollarPointLeftExtreme,
+        TopChordToWallPointLeftExtreme,
+        TopChordToWebPointLeftExtreme,
+        TopJig,
+        TopMemberEnd,
+        TrussToTruss,
+        USPEnd,
+        USPMultiWeb,
+        USPSingleWeb,
+        USPVertical,
+        Vertical,
+        VerticalWeb,
+        WallJoint,
+        Walls,
+        Web,
+        WebMVMPoints,
+        WebStudsPoints,
+        WebToWeb
+    }
+
+    public enum HangerSelection
+    {
+        All,
+        Both,
+        LeftFace,
+        RightFace
+    }
+
+    public enum HangerType
+    {
+        Unspecified,
+        All,
+        Embed,
+        FactoryFitted,
+        Nail,
+        Standard
+    }
+
+    public enum JigPointSymbol
+    {
+        Circle,
+        Cross,
+        Diamond
+    }
+
+    public enum LineStyle
+    {
+        Dashed,
+        DottedDash,
+        Invisible,
+        RawPoints,
+        Solid,
+        Wmf,
+        WmfDash
+    }
+
+    public enum MemberTextLocation
+    {
+        Default,
+        Center,
+        End,
+        Inside,
+        Left,
+        PosiCenter,
+        Right,
+        Start
+    }
+
+    public enum MemberTextOrientation
+    {
+        Global,
+        InPlace,
+        NotRotated,
+        Rotated
+    }
+
+    public enum MemberTypeSpecialization
+    {
+        None,
+        BackScab,
+        EVPosi,
+        FrontScab,
+        NoSpecialization,
+        ScabBraceLine,
+        ScabMemberCentre,
+        Strongback,
+        Strut
+    }
+
+    public enum MomentConnectorPoints
+    {
+        ColumnJoints,
+        ExactTruss,
+        Mid,
+        RowJoints
+    }
+
+    public enum PlateLabelLayoutMode
+    {
+        Compact,
+        MultiRow,
+        OffsetPlateLabel
+    }
+
+    public enum PlateOrientationStyle
+    {
+        Standard,
+        Text,
+        UpdateDimensionCornerPosition,
+        Words
+    }
+
+    public enum PlateQCLegendStyle
+    {
+        PlateQCLegendStyle_Normal,
+        PlateQCLegendStyle_Reduced,
+        Summarize,
+        kMainDiagram
+    }
+
+    public enum PlateReferenceSymbol
+    {
+        Star,
+        kAsterisk,
+        kBlowupNode,
+        kCross,
+        kNone
+    }
+
+    public enum PointPosition
+    {
+        Left
+    }
+
+    public enum PosiBlockPoint
+    {
+        Base,
+        BaseFulcrum,
+        Centre,
+        Fulcrum,
+        LeftApex,
+        RightApex
+    }
+
+    public enum RotationStyle
+    {
+        Normal,
+        MirrorAndRotate,
+        Mirrored,
+        Rotate180,
+        RotateAndMirror,
+        RotateClockwise90,
+        RotateCounterClockwise270,
+        RotateCounterClockwise90,
+        RotateLinear
+    }
+
+    public enum SheathingOrientation
+    {
+        None,
+        Parallel,
+        Vertical
+    }
+
+    public enum SheathingOutputStyle
+    {
+        None,
+        Box,
+        Diagonals,
+        Hatching,
+        SheeredThicknessOnly
+    }
+
+    public enum ShowMemberFilter
+    {
+        All,
+        ClosingsOnly,
+        GablingInform3XDwellingsOnly,
+        GablingInform6XDwellingsOnly,
+        JacksOnly,
+        JacksWithMekorOnly,
+        JoistsOnly,
+        JoistsWithMekorOnly
+    }
+
+    public enum TextOrientation
+    {
+        Below,
+        BestFit,
+        Distance,
+        Horizontal,
+        LeftToRight,
+        Parallel,
+        VerticalRight
+    }
+
+    public enum TextPosition
+    {
+        Default,
+        Above,
+        Alternate,
+        Below,
+        Hidden,
+        OutsideTop,
+        Top
+    }
+
+    public enum TextStyle
+    {
+        Normal,
+        Base,
+        Bold,
+        Italic,
+        Italics,
+        Plain,
+        Regular,
+        Underline,
+        Underlined
+    }
+
+    public enum TickStyle
+    {
+        None,
+        Both,
+        FullArchitecturalTick,
+        TickCrossedDistance
+    }
+
+    public enum TriStateBool
+    {
+        notSet,
+        Any,
+        False,
+        OnlyWithin18mm,
+        True,
+        no,
+        yes
+    }
+
+    public enum WallEdgePoints
+    {
+        Both,
+        Extremes,
+        Inner,
+        Outer,
+        TopChordWallEdges,
+        Upper
+    }
+
+    public enum TextHorizontalAlignment
+    {
+        Center,
+        Left,
+        Mask,
+        Right
+    }
+
+    [Flags]
+    public enum GraphicsHelperTextAlignment
+    {
+        HorizontalCenter = 1,
+        HorizontalLeft = 2,
+        HorizontalRight = 4,
+        VerticalBottom = 8,
+        VerticalCenter = 16,
+        VerticalTop = 32
+    }
+
+    public enum JointLabelFilter
+    {
+        AllAcademic,
+        BearingLabelButBracketOnly,
+        OnlyBearingJoints,
+        OnlyFritedJoints,
+        OnlyJointsWithConnectors,
+        OnlyPlatedJoints
+    }
+
+    public enum MidText
+    {
+        None,
+        ShowBoth
+    }
+
+    public enum PointEvasionMethodLevel
+    {
+        HardClear,
+        HardShiftDown,
+        MidClear,
+        ShiftRight,
+        SoftClear
+    }
+
+    public enum DimensionType
+    {
+        NotUsed,
+        FinalPoint
+    }
+
+    public enum ToggleMidTexts
+    {
+        Alternate,
+        Original,
+        Temporary
+    }
+
+    public enum PlywoodPoint
+    {
+        Any,
+        AnyVertical,
+        BottomMost,
+        LeftMost,
+        RightMost,
+        TopMost
+    }
+
+    public enum PitchBreakPointSelection
+    {
+        AllPitchBreakPoints,
+        Any,
+        TopChordBetweenUpperLeftAndApex,
+        TopChordBetweenUpperRightAndApex
+    }
+
+    public enum FullStudOpeningPoint
+    {
+        Centre,
+        Left,
+        Right
+    }
+
+    public enum PanelOpeningPoint
+    {
+        AllCorners,
+        Bottom,
+        Left,
+        Right,
+        Top
+    }
+
+    public enum MidTextToggle
+    {
+        MidText,
+        Toggle
+    }
+
+    public enum FloorPoints
+    {
+        BelowTop,
+        ExtremePoints,
+        Nominal
+    }
+
+    [Flags]
+    public enum TextVerticalAlignment
+    {
+        BaseLine = 1,
+        Bottom = 2,
+        Top = 4
+    }
+
+    public enum CavityWallPoint
+    {
+        Bottom,
+        Left,
+        Right
+    }
+
+    public enum WoodEngineType
+    {
+        Member,
+        Opening,
+        Sheet
+    }
+
+    [Flags]
+    public enum TextAlignConstant
+    {
+        kBaselineLeft = 1,
+        kCentre = 2,
+        kNoUpdateCP = 4
+    }
+
+    public enum BearingChordFilter
+    {
+        Unspecified,
+        ApplyToBottom,
+        ApplyToTop
+    }
+
+    public enum ShowMemberText
+    {
+        None
+    }
+
+    public enum PlanLayerSelection
+    {
+        All
+    }
+
+    public enum HatchStyle
+    {
+        BackwardDiagonal
+    }
+
+    public enum EndHeightDimensionLayout
+    {
+        EndVerticalsOnly
+    }
+
+    public enum DimensionPointId
+    {
+        DesignPlus
+    }
+
+    public enum CutType
+    {
+        Simple
+    }
+}

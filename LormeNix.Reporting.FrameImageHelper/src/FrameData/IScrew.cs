@@ -1,0 +1,6 @@
+namespace LormeNix.Reporting.FrameImageHelper.FrameData
+{
+    public interface IScrew
+    {
+    }
+}

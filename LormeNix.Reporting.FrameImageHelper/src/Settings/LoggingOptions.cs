@@ -1,0 +1,6 @@
+namespace LormeNix.Reporting.FrameImageHelper.Settings
+{
+    public class LoggingOptions
+    {
+    }
+}
