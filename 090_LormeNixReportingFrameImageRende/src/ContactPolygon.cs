@@ -45,6 +45,26 @@ namespace LormeNix.Reporting.FrameImageRenderer
     }
 
     /// <summary>
+    /// True when the edges close into one loop: each edge ends where the next one starts, and the
+    /// last ends where the first starts.
+    /// </summary>
+    public bool IsCircular
+    {
+      get
+      {
+        if (_edges == null || _edges.Count == 0)
+          return false;
+
+        for (int i = 0; i < _edges.Count; i++)
+        {
+          if (!_edges[i].EndPoint.IsNearEqual(_edges[(i + 1) % _edges.Count].StartPoint, 1.0e-6))
+            return false;
+        }
+        return true;
+      }
+    }
+
+    /// <summary>
     /// Returns -1 when no edge starts at parameter 0.0 exactly; this depends on the snapping done
     /// when edges are built.
     /// </summary>

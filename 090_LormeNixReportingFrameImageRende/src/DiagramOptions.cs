@@ -4758,7 +4758,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             Colour result = default(Colour);
 
             if (scheme != null && scheme.TryGetEntityColour(id, out value) == true
-                && parser.TryParseColour(value, ref result) == true)
+                && parser.TryParseColour(value, out result) == true)
             {
                 return result;
             }

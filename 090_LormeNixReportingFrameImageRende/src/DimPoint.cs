@@ -15,6 +15,16 @@ namespace LormeNix.Reporting.FrameImageRenderer
     /// </summary>
     internal class DimPoint : ICloneable, ILoggable
     {
+        /// <summary>
+        /// Which side of a dimension point its mid-text is shown on (values of <see cref="ToggleMidText"/>).
+        /// </summary>
+        internal static class DimMidText
+        {
+            public const int None = 0;
+            public const int Left = 4;
+            public const int Right = 5;
+        }
+
         #region Private Fields
 
         /// <summary>

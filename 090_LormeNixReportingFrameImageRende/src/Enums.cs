@@ -3,7 +3,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
   internal enum AnalogPointStyle
   {
     Chord,
-    Bearing
+    Bearing,
+    Lead
   }
 
   internal enum BackgroundMode
@@ -119,7 +120,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
     USPEnd,
     Saheel,
     StackSplice,
-    Any
+    Any,
+    Cripple
   }
 
   /// <summary>

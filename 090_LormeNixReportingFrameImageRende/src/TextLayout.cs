@@ -62,6 +62,21 @@ namespace LormeNix.Reporting.FrameImageRenderer
         public const uint VerticalMask = 0xFFFFFFE7;
 
         /// <summary>
+        /// Align the text with the vertical middle of the bounding rectangle (the bit that tells
+        /// BaseLine from Bottom).
+        /// </summary>
+        public const uint Middle = 16;
+
+        // The same alignments under the names that the drawing code also uses.
+        public const uint TextCenter = Center;
+        public const uint TextTop = Top;
+        public const uint TextBottom = Bottom;
+        public const uint HorizontalLeft = Left;
+        public const uint HorizontalRight = Right;
+        public const uint HorizontalCenter = Center;
+        public const uint VerticalCenter = Middle;
+
+        /// <summary>
         /// Center (6) covers both horizontal bits, so Left 0, Right 2 and Center 6 are told apart
         /// by masking with it.
         /// </summary>

@@ -1,6 +1,20 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper
 {
     public class DimensionInstance
     {
+        public DimensionDefinition Definition { get; set; }
+        public string Description { get; set; }
+        public string DisplayName { get; set; }
+        public Guid Id { get; set; }
+        public CascadingPropertySet Properties { get; set; }
+        public DimensionStyleOverride StyleOverride { get; set; }
     }
 }

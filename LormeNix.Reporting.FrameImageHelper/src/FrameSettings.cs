@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.RawDataAccess.FrameImage;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
 
 namespace LormeNix.Reporting.FrameImageHelper
 {
@@ -50,5 +53,25 @@ namespace LormeNix.Reporting.FrameImageHelper
         {
             return isLormeNixUser || entity.IsUserDefined;
         }
+
+        /// <summary>The settings' own colour names and the colours they stand for.</summary>
+        public IDictionary<string, Colour> NamedColours { get; } = new Dictionary<string, Colour>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The dimension whose values a dimension falls back to.</summary>
+        public DimensionInstance DefaultDimensionInstance { get; set; } = new DimensionInstance();
+
+        /// <summary>What the renderer writes to its diagnostic log.</summary>
+        public LoggingOptions DiagnosticOutput { get; set; } = new LoggingOptions();
+
+        /// <summary>The setting entities (styles, colour schemes, viewports) these settings hold.</summary>
+        public IList<SettingEntity> Entities { get; } = new List<SettingEntity>();
+
+        public bool TryGetEntity(Type entityType, Guid id, out SettingEntity entity)
+        {
+            entity = Entities.FirstOrDefault(item => entityType.IsInstanceOfType(item) && item.Id == id);
+            return entity != null;
+        }
+
+        public IEnumerable<SettingEntity> GetAllEntities(Type entityType) => Entities.Where(entityType.IsInstanceOfType);
     }
 }

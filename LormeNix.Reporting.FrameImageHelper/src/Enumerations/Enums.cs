@@ -695,17 +695,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Right
     }
 
-    [Flags]
-    public enum GraphicsHelperTextAlignment
-    {
-        HorizontalCenter = 1,
-        HorizontalLeft = 2,
-        HorizontalRight = 4,
-        VerticalBottom = 8,
-        VerticalCenter = 16,
-        VerticalTop = 32
-    }
-
     public enum JointLabelFilter
     {
         AllAcademic,
@@ -714,12 +703,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         OnlyFritedJoints,
         OnlyJointsWithConnectors,
         OnlyPlatedJoints
-    }
-
-    public enum MidText
-    {
-        None,
-        ShowBoth
     }
 
     public enum PointEvasionMethodLevel
@@ -735,13 +718,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
     {
         NotUsed,
         FinalPoint
-    }
-
-    public enum ToggleMidTexts
-    {
-        Alternate,
-        Original,
-        Temporary
     }
 
     public enum PlywoodPoint
@@ -776,12 +752,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Left,
         Right,
         Top
-    }
-
-    public enum MidTextToggle
-    {
-        MidText,
-        Toggle
     }
 
     public enum FloorPoints
@@ -856,5 +826,112 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
     public enum CutType
     {
         Simple
+    }
+
+    public enum ColourEntity
+    {
+        AboveStudColour,
+        AccidentColour,
+        AnalogAccidentColour,
+        AnalogColour,
+        AnnotationColour,
+        BaseLoadColour,
+        BaseLoadOutlineColour,
+        BelowStudColour,
+        BottomChordBracingColour,
+        ChevronBracingColour,
+        DefaultHorizontalMemberFill,
+        DefaultVerticalMemberFill,
+        DimBoxColour,
+        DimEndColour,
+        DimLineColour,
+        DimTextColour,
+        DimTickColour,
+        EliminatorMemberBracingColour,
+        EliminatorMemberBracingOutlineColour,
+        ExternalBearingColour,
+        ExternalJigPointColour,
+        ExternalPlateColour,
+        ExternalPlateHighlightColour,
+        FarPosiColour,
+        FullStudColour,
+        HiddenMemberColour,
+        HighestCSIShearLineColour,
+        IStiffenerMemberBracingColour,
+        IStiffenerMemberBracingOutlineColour,
+        InternalBearingColour,
+        InternalJigPointColour,
+        InternalPlateColour,
+        InternalPlateHighlightColour,
+        JackVariantsColour,
+        JointReferencePointFillColour,
+        JointReferencePointLineColour,
+        LoadDiagramTextColour,
+        MemberColour,
+        MemberOutlineColour,
+        MemberReductionColour,
+        MemberReductionOutlineColour,
+        NailClusterColour,
+        NailClusterOutlineColour,
+        NearPosiColour,
+        NonStructuralExternalPlateColour,
+        NonStructuralInternalPlateColour,
+        OriginMarkColour,
+        PlateReferencePointFillColour,
+        PlateReferencePointLineColour,
+        PlywoodColour,
+        PosiOutlineColour,
+        PosiWebColour,
+        PurlinBracingColour,
+        RafterBracingColour,
+        ScabBoltColour,
+        ScabColour,
+        ScabConnectorCentroidColour,
+        ScabNailColour,
+        ScabNutColour,
+        ScabOutlineColour,
+        ScabScrewColour,
+        ScabToothPlateColour,
+        ScabWasherColour,
+        TBraceColour,
+        TStiffenerMemberBracingColour,
+        TStiffenerMemberBracingOutlineColour,
+        TopChordBracingColour,
+        TurboWebOverlayFillColour,
+        TurboWebOverlayOutlineColour,
+        WebBracingColour
+    }
+
+    /// <summary>Text alignment flags of a text setting, combined with |: one horizontal and one vertical value.</summary>
+    public static class GraphicsHelperTextAlignment
+    {
+        public const uint HorizontalLeft = 0;
+        public const uint HorizontalRight = 2;
+        public const uint HorizontalCenter = 6;
+        public const uint VerticalTop = 0;
+        public const uint VerticalBottom = 8;
+        public const uint VerticalCenter = 16;
+    }
+
+    /// <summary>Mid-text settings of a dimension point.</summary>
+    public static class MidText
+    {
+        public const int None = 0;
+        public const int ShowBoth = 1;
+    }
+
+    /// <summary>Mid-text toggles of a dimension point.</summary>
+    public static class MidTextToggle
+    {
+        public const int MidText = 6;
+        public const int Toggle = 7;
+    }
+
+    /// <summary>Which of its mid-texts a dimension point shows.</summary>
+    public static class ToggleMidTexts
+    {
+        public const int Original = 8;
+        public const int Alternate = 9;
+        public const int Temporary = 10;
     }
 }

@@ -446,22 +446,25 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Subtract
     }
 
-    public enum PosHA
+    /// <summary>Horizontal text positions, held in a uint alignment field.</summary>
+    public static class PosHA
     {
-        Center,
-        Left,
-        Right
+        public const uint Left = 0;
+        public const uint Center = 1;
+        public const uint Right = 2;
     }
 
-    public enum PosVA
+    /// <summary>Vertical text positions, held in a uint alignment field.</summary>
+    public static class PosVA
     {
-        Above,
-        Below
+        public const uint Above = 0;
+        public const uint Below = 1;
     }
 
-    public enum MemberLineType
+    /// <summary>The member line a search asks for, passed as an int member type.</summary>
+    public static class MemberLineType
     {
-        ClosestChord,
-        Web
+        public const int ClosestChord = 0;
+        public const int Web = 1;
     }
 }

@@ -1,6 +1,18 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IFrameCadInfo
     {
+        IList<ICadAnnotation> CadAnnotations { get; }
+        IList<ICadCircle> CadCircles { get; }
+        IList<ICadLine> CadLines { get; }
+        IList<ICadRectangle> CadRectangles { get; }
     }
 }

@@ -1,6 +1,18 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IJigPoint
     {
+        double Camber { get; }
+        int Id { get; }
+        bool IsTopChord { get; }
+        Vector2 JigPoint { get; }
     }
 }

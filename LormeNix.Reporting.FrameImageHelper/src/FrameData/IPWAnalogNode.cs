@@ -1,6 +1,18 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPWAnalogNode
     {
+        Vector2 Centre { get; }
+        bool IsBearingNode { get; }
+        int JointId { get; }
+        AnalogType PWAnalogType { get; }
     }
 }

@@ -1,6 +1,17 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface ITeethData
     {
+        string MemberLabel { get; }
+        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ITeethData_ProvidedTeethCount ProvidedTeethCount { get; }
+        int RequiredTeethCount { get; }
     }
 }

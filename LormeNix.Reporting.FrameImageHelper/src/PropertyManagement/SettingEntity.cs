@@ -20,6 +20,12 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
 
         public ISettingsDatabase Owner { get; }
 
+        /// <summary>The id that other settings name this setting by.</summary>
+        public System.Guid Id { get; set; }
+
+        /// <summary>The kind of setting, by which the settings look entities up.</summary>
+        public System.Type EntityType => GetType();
+
         public abstract string DisplayName { get; }
 
         /// <summary>False for a setting the supplier delivers.</summary>

@@ -340,13 +340,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         WebWeb
     }
 
-    public enum ToggleMidText
-    {
-        None,
-        Off,
-        On
-    }
-
     public enum JoinerPlatePoint
     {
         Left_BearingTop,
@@ -420,5 +413,13 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         RightWallTop,
         Start,
         Wall
+    }
+
+    /// <summary>Mid-text switches of a dimension point.</summary>
+    public static class ToggleMidText
+    {
+        public const int None = 0;
+        public const int On = 2;
+        public const int Off = 3;
     }
 }

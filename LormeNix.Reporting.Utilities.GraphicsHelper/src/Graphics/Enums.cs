@@ -17,13 +17,14 @@ namespace LormeNix.Reporting.Utilities.GraphicsHelper.Graphics
         Round
     }
 
-    [Flags]
-    public enum TextAlign
+    /// <summary>Text alignment flags held in a uint: one horizontal and one vertical value, combined with |.</summary>
+    public static class TextAlign
     {
-        Baseline = 1,
-        Bottom = 2,
-        Center = 4,
-        Left = 8,
-        Right = 16
+        public const uint Left = 0;
+        public const uint Right = 2;
+        public const uint Center = 6;
+        public const uint Top = 0;
+        public const uint Bottom = 8;
+        public const uint Baseline = 24;
     }
 }

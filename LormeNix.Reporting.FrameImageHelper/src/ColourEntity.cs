@@ -1,6 +1,0 @@
-namespace LormeNix.Reporting.FrameImageHelper
-{
-    public class ColourEntity
-    {
-    }
-}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
+namespace LormeNix.Reporting.FrameImageHelper.FrameData
+{
+    public interface IUserDimension
+    {
+        int DirectionType { get; }
+        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IUserDimension_IsFromStandard IsFromStandard { get; }
+        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IUserDimension_MeasureType MeasureType { get; }
+        Vector2 Point1 { get; }
+        Vector2 Point2 { get; }
+    }
+}
