@@ -851,8 +851,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// </summary>
         /// <param name="dimension">The dimension object added to.</param>
         /// <param name="dimensionInfo">The dimension options being used.</param>
-        /// <param name="rightWall">The value indicating if the wall is on the right side.</param>
-        private void AddCavityWall(Dimension dimension, DimensionPointOptions dimensionInfo, bool rightWall)
+        /// <param name="right">The value indicating if the wall is on the right side.</param>
+        private void AddCavityWall(Dimension dimension, DimensionPointOptions dimensionInfo, bool right = false)
         {
             DimensionOrientation dimensionOrientation = dimension.Orientation;
 
@@ -873,7 +873,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         continue;
                     }
 
-                    if (!rightWall)
+                    if (!right)
                     {
                         // A wall belongs to the left side when its leftmost extremity is left of
                         // the apex, and to the right side when its rightmost extremity is right of

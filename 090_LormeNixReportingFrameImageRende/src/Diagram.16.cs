@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         // The named tokens are swapped for numbered placeholders in the order
                         // Chord, Spacing, Start, End, which matches the arguments of the
                         // string.Format call below.
-                        string extendedPurlinFormat = this.ReplaceFormattingTokens(_options.ExtendedPurlinFormat, new string[] { "Chord", "Spacing", "Start", "End" });
+                        string extendedPurlinFormat = ReplaceFormattingTokens(_options.ExtendedPurlinFormat, new string[] { "Chord", "Spacing", "Start", "End" });
                         foreach (IPurlinSpacing purlinSpacingInfo in frameDimensionInfo.PurlinSpacings)
                         {
                             string spacing = Units.FormatNativeDistance(outputContext, purlinSpacingInfo.Spacing);

@@ -8,6 +8,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
     using LormeNix.Reporting.FrameImageHelper.FrameData;
     using LormeNix.Reporting.FrameImageHelper.Settings;
     using LormeNix.Reporting.SystemHelper;
+    using LormeNix.Foundation.Utilities.Collections;
     using LormeNix.Reporting.Utilities.MathHelper;
 
     /// <summary>

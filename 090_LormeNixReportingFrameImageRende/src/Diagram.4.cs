@@ -514,7 +514,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
 			String yScaleFactor = String.Format("{0:F0}", mmScale);
 
-			autoNoteString = String.Format(this.ReplaceFormattingTokens(_options.ScaleText, new String[] { "Scale" }), yScaleFactor);
+			autoNoteString = String.Format(ReplaceFormattingTokens(_options.ScaleText, new String[] { "Scale" }), yScaleFactor);
 
 			Colour penColour = Colour.Black;
 

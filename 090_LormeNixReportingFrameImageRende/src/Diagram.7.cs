@@ -387,7 +387,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// ones only X, so points on one line measure along a single direction. Other orientations
         /// keep the point as it is.
         /// </summary>
-        private Vector2 AlterCoordinate(DimensionOrientation orientation, Vector2 originalPoint)
+        private static Vector2 AlterCoordinate(DimensionOrientation orientation, Vector2 originalPoint)
         {
             Vector2 coordinate;
             switch (orientation)

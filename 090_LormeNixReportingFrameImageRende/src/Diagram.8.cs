@@ -489,7 +489,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 					false);
 
 				Vector2Collection eaveWallPoints;
-				Vector2Collection tcWallPoints;
+				Vector2Collection tcWallPoints = null;
 				// The eave point and the top-chord point must both be found, otherwise nothing is
 				// added. Only the first point of each collection is used.
 				foundPathForHeight = _mainShape.CalculatesWallHeights(side, false, out eaveWallPoints);

@@ -1654,7 +1654,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// </summary>
         /// <param name="newOriginal">The new original.</param>
         /// <param name="updateOrigin">if set to <c>true</c> [update origin].</param>
-        public void UpdateOriginalPosition(Vector2 newOriginal, bool updateOrigin)
+        public void UpdateOriginalPosition(Vector2 newOriginal, bool updateOrigin = true)
         {
             _originalPosition = newOriginal;
 

@@ -119,7 +119,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			_pointId = style.PointId;
 			_pointOptions = style.PointOptions;
 
-			InitialiseValues(parent, style, colours);
+			InitialiseValues(parent, style.PointOptions, colours);
 		}
 
 		private void InitialiseValues(DimensionOptions parent, CascadingPropertySet style, ColourParser colours)

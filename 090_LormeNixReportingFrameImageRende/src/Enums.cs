@@ -35,7 +35,15 @@ namespace LormeNix.Reporting.FrameImageRenderer
   internal enum DimensionDirection
   {
     Horizontal = 0,
-    Vertical   = 1
+    Vertical   = 1,
+    Unknown,
+    Eaves,
+    Level,
+    HeelHeightLeft,
+    HeelHeightRight,
+    CrossDimension,
+    TrimmedRoomWidth,
+    PlateOffset
   }
 
   /// <summary>

@@ -297,9 +297,9 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     }
 
                     var otherEdge = _edges[innerLoop];
-                    Vector2 intersectionPoint;
+                    Vector2 intersectionPoint = default(Vector2);
 
-                    if (false == Legacy.IntersectLineLseg(out intersectionPoint, otherEdge.Start, otherEdge.End, line)) {
+                    if (false == Legacy.IntersectLineLseg(ref intersectionPoint, otherEdge.Start, otherEdge.End, line)) {
                         continue;
                     }
 

@@ -28,7 +28,8 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     Vector2 end = momentConnection.ConnectionPoints[1];
                     // A zero-length or degenerate first pair gives no line to test against, so
                     // that connection contributes no points but still counts as found.
-                    if (MathHelper.Legacy.CalcLinePointPoint2(out LineEquation2 equation, start, end) <= 0) {
+                    LineEquation2 equation = default(LineEquation2);
+                    if (MathHelper.Legacy.CalcLinePointPoint2(ref equation, start, end) <= 0) {
                         continue;
                     }
                     // Points are added in order until the first one that is off the line by more
@@ -49,7 +50,8 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                 found = true;
                 Vector2 start = momentConnection.ConnectionPoints[0];
                 Vector2 end = momentConnection.ConnectionPoints[1];
-                if (MathHelper.Legacy.CalcLinePointPoint2(out LineEquation2 equation, start, end) <= 0) {
+                LineEquation2 equation = default(LineEquation2);
+                if (MathHelper.Legacy.CalcLinePointPoint2(ref equation, start, end) <= 0) {
                     continue;
                 }
                 // If any point leaves the line through the first two points, the line is rebuilt
@@ -64,7 +66,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     }
                 }
                 if (!allPoints) {
-                    if (MathHelper.Legacy.CalcLinePointPoint2(out equation, start, end) > 0) {
+                    if (MathHelper.Legacy.CalcLinePointPoint2(ref equation, start, end) > 0) {
                         foreach (Vector2 connectionPoint in momentConnection.ConnectionPoints) {
                             if (!MathHelper.Legacy.IsPointOnLine(connectionPoint, equation, 1.0)) {
                                 continue;
@@ -81,10 +83,11 @@ namespace LormeNix.Reporting.FrameImageRenderer {
 
         public bool TryFindMemberLine(string memberId, ObjectLine lineType, out LineEquation2 memberLine) {
             bool output = false;
+            memberLine = default(LineEquation2);
             if (TryFindMemberLine(memberId, lineType, out LineSegment2 segment)) {
                 // A member segment whose line cannot be formed returns false even though the
                 // member exists.
-                output = MathHelper.Legacy.CalcLinePointPoint2(out memberLine, segment.Start, segment.End) != 0;
+                output = MathHelper.Legacy.CalcLinePointPoint2(ref memberLine, segment.Start, segment.End) != 0;
             } else {
                 memberLine = new LineEquation2();
             }
@@ -106,10 +109,12 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                         // at least 1 and less than NumberOfPoints.
                         Vector2 startA = member.Points[0];
                         Vector2 endA = member.Points[member.NumberOfPoints - 1];
-                        if (MathHelper.Legacy.CalcLinePointPoint2(out LineEquation2 lineA, startA, endA) > 0) {
+                        LineEquation2 lineA = default(LineEquation2);
+                        if (MathHelper.Legacy.CalcLinePointPoint2(ref lineA, startA, endA) > 0) {
                             Vector2 startB = member.Points[member.End0Points - 1];
                             Vector2 endB = member.Points[member.End0Points];
-                            if (MathHelper.Legacy.CalcLinePointPoint2(out LineEquation2 lineB, startB, endB) > 0) {
+                            LineEquation2 lineB = default(LineEquation2);
+                            if (MathHelper.Legacy.CalcLinePointPoint2(ref lineB, startB, endB) > 0) {
                                 found = true;
                                 if (lineType == ObjectLine.LongTop) {
                                     if (lineA.Distance < lineB.Distance) {
@@ -182,9 +187,12 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     // perpendicular onto the master's line. If the lines are parallel there is no
                     // intersection and no link.
                     Vector2 startPoint = secondarySegment.GetParameterPoint(0.5);
-                    if (MathHelper.Legacy.CalcLinePointPoint2(out LineEquation2 primaryEquation, secondarySegment.Start, secondarySegment.End) != 0) {
-                        MathHelper.Legacy.CalcLinePerpPoint(out LineEquation2 perpendicular, primaryEquation, startPoint, 0.0);
-                        if (MathHelper.Legacy.IntersectLines(out Vector2 endPoint, perpendicular, primaryLine)) {
+                    LineEquation2 primaryEquation = default(LineEquation2);
+                    if (MathHelper.Legacy.CalcLinePointPoint2(ref primaryEquation, secondarySegment.Start, secondarySegment.End) != 0) {
+                        LineEquation2 perpendicular = default(LineEquation2);
+                        MathHelper.Legacy.CalcLinePerpPoint(ref perpendicular, primaryEquation, startPoint, 0.0);
+                        Vector2 endPoint = default(Vector2);
+                        if (MathHelper.Legacy.IntersectLines(ref endPoint, perpendicular, primaryLine)) {
                             LineSegment2 stackSegment = new LineSegment2(startPoint, endPoint);
                             if (pairExists) {
                                 double newLength = MathHelper.Legacy.GetDistPointPoint(stackSegment.Start, stackSegment.End);
@@ -287,18 +295,22 @@ namespace LormeNix.Reporting.FrameImageRenderer {
         public bool TryFindParallelMemberSegment(CutMemberType memberType, ObjectLine lineType, LineSegment2 originalSegment, bool mustOverlap, out LineSegment2 parallelSegment) {
             // The midpoint is used for the overlap test. When overlap is required, the midpoint's
             // foot on the candidate line must fall within the candidate segment, within 0.1.
-            if (MathHelper.Legacy.CalcLinePointPoint(out LineEquation2 originalEquation, originalSegment.Start, originalSegment.End, 0.0) != -1) {
+            LineEquation2 originalEquation = default(LineEquation2);
+            if (MathHelper.Legacy.CalcLinePointPoint(ref originalEquation, originalSegment.Start, originalSegment.End, 0.0) != -1) {
                 Vector2 originalMid = originalSegment.GetParameterPoint(0.5);
                 foreach (Member member in _members) {
                     // Candidates must match the type, have a line of the requested kind and be
                     // parallel within 0.1. The first match in member order is returned.
-                    if (member.MemberType != memberType || !TryFindMemberLine(member.Id, lineType, out LineSegment2 segment) || MathHelper.Legacy.CalcLinePointPoint(out LineEquation2 memberEquation, segment.Start, segment.End, 0.0) == 0 || !MathHelper.Legacy.AreLinesParallel(originalEquation, memberEquation, 0.1)) {
+                    LineEquation2 memberEquation = default(LineEquation2);
+                    if (member.MemberType != memberType || !TryFindMemberLine(member.Id, lineType, out LineSegment2 segment) || MathHelper.Legacy.CalcLinePointPoint(ref memberEquation, segment.Start, segment.End, 0.0) == 0 || !MathHelper.Legacy.AreLinesParallel(originalEquation, memberEquation, 0.1)) {
                         continue;
                     }
                     bool flag = false;
                     if (mustOverlap) {
-                        MathHelper.Legacy.CalcLinePerpPoint(out LineEquation2 perpendicular, memberEquation, originalMid, 0.0);
-                        if (MathHelper.Legacy.IntersectLines(out Vector2 result, perpendicular, memberEquation) && MathHelper.Legacy.IsPointOnLseg(result, segment.Start, segment.End, 0.1)) {
+                        LineEquation2 perpendicular = default(LineEquation2);
+                        MathHelper.Legacy.CalcLinePerpPoint(ref perpendicular, memberEquation, originalMid, 0.0);
+                        Vector2 result = default(Vector2);
+                        if (MathHelper.Legacy.IntersectLines(ref result, perpendicular, memberEquation) && MathHelper.Legacy.IsPointOnLseg(result, segment.Start, segment.End, 0.1)) {
                             flag = true;
                         }
                     } else {

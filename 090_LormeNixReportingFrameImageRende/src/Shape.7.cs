@@ -33,10 +33,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			// Every member list is transformed with the same matrix, so the real members, the posi
 			// members and both pretend lists stay in one coordinate space and can still be
 			// compared after the transform.
-			this.TransformMembers(this._members, matrix);
-			this.TransformMembers(this._posiMembers, matrix);
-			this.TransformMembers(this._pretendMembers, matrix);
-			this.TransformMembers(this._pretendPosiMembers, matrix);
+			TransformMembers(this._members, matrix);
+			TransformMembers(this._posiMembers, matrix);
+			TransformMembers(this._pretendMembers, matrix);
+			TransformMembers(this._pretendPosiMembers, matrix);
 
 			// Update member type if we've rotated, based on the member angle.
 			if (invertMemberType & rotated && !this._isInvertedMemberType)

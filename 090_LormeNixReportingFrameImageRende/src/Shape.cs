@@ -47,7 +47,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 		private readonly List<ScrewInfo> _jointScrews = new List<ScrewInfo>();
 		private readonly List<ScabConnection> _scabConnections = new List<ScabConnection>();
 		private readonly List<MomentConnection> _momentConnections = new List<MomentConnection>();
-		private readonly Dictionary<int, Rectangle> _bearingPolygonMap = new Dictionary<int, Rectangle>();
+		private Dictionary<int, Rectangle> _bearingPolygonMap = new Dictionary<int, Rectangle>();
 		private readonly List<Notch> _notches = new List<Notch>();
 		private readonly List<Accident> _accidents = new List<Accident>();
 		private bool _useVariantLabels;
@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
 		private List<Plywood> _plywoodSheets;
 
-		private readonly bool _drawStrongbackBlocks;
+		private bool _drawStrongbackBlocks;
 
 		private ShapeDefinition _shapeDefinition;
 		private double _angle;

@@ -50,7 +50,9 @@ namespace LormeNix.Reporting.FrameImageHelper
 
         public string GetStringPropertyValue(string name) => FindValue(name) ?? string.Empty;
 
-        public bool GetBoolPropertyValue(string name) => bool.TryParse(FindValue(name), out bool value) && value;
+        public bool GetBoolPropertyValue(string name) => GetBoolPropertyValue(name, false);
+
+        public bool GetBoolPropertyValue(string name, bool defaultValue) => bool.TryParse(FindValue(name), out bool value) ? value : defaultValue;
 
         public int GetIntegerPropertyValue(string name)
         {
@@ -65,6 +67,11 @@ namespace LormeNix.Reporting.FrameImageHelper
         /// <summary>A size, stored in metres.</summary>
         public double GetSizePropertyValue(string name) => GetDoublePropertyValue(name);
 
+        public double GetSizePropertyValue(string name, double defaultValue)
+        {
+            return double.TryParse(FindValue(name), NumberStyles.Float, CultureInfo.InvariantCulture, out double value) ? value : defaultValue;
+        }
+
         /// <summary>A list of scales, separated by commas, semicolons or spaces.</summary>
         public double[] GetScalePropertyValue(string name)
         {
@@ -73,6 +80,8 @@ namespace LormeNix.Reporting.FrameImageHelper
             return value.Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries)
                         .Select(item => double.Parse(item, CultureInfo.InvariantCulture)).ToArray();
         }
+
+        public T GetEnumPropertyValue<T>(string name) where T : struct => GetEnumPropertyValue(name, default(T));
 
         public T GetEnumPropertyValue<T>(string name, T defaultValue) where T : struct
         {

@@ -53,4 +53,20 @@ namespace LormeNix.Reporting.FrameImageHelper
             return false;
         }
     }
+
+    /// <summary>The colour and enumeration overrides read into an out argument, for callers that pass one.</summary>
+    public static class DimensionStyleOverrideExtensions
+    {
+        public static bool TryGetColourProperty(this DimensionStyleOverride styleOverride, string name, ColourParser colours, out Colour value)
+        {
+            value = default(Colour);
+            return styleOverride.TryGetColourProperty(name, colours, ref value);
+        }
+
+        public static bool TryGetEnumProperty<T>(this DimensionStyleOverride styleOverride, string name, out T value) where T : struct
+        {
+            value = default(T);
+            return styleOverride.TryGetEnumProperty(name, ref value);
+        }
+    }
 }

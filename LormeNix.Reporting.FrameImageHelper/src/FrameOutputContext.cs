@@ -44,7 +44,7 @@ namespace LormeNix.Reporting.FrameImageHelper
         /// in the output units: feet and inches (to a sixteenth) or whole millimetres for lengths,
         /// with the unit where asked for. A hint, where given, is a .NET number format for angles.
         /// </summary>
-        public string FormatMeasurementValue(double value, MeasurementType type, bool includeUnits, bool isSmallLength, string hint)
+        public string FormatMeasurementValue(double value, MeasurementType type = MeasurementType.Length, bool includeUnits = true, bool isSmallLength = false, string hint = null)
         {
             switch (type)
             {

@@ -15,7 +15,7 @@ namespace LormeNix.Reporting.FrameImageHelper
         IList<IAnalogMember> AnalogMembers { get; }
         IList<IAnnotation> Annotations { get; }
         Vector2 Apex { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IFrameDimensionInfo_AtticRoomAnnotation AtticRoomAnnotation { get; }
+        IAtticRoomAnnotation AtticRoomAnnotation { get; }
         IList<IAnalogBearing> Bearings { get; }
         IList<IBracing> Braces { get; }
         string BuildVersion { get; }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.SystemHelper
 {
@@ -31,6 +32,18 @@ namespace LormeNix.Reporting.SystemHelper
                 }
             }
             return groups;
+        }
+    }
+
+    /// <summary>Reads a multimap's values into a ref argument, for callers that pass one.</summary>
+    public static class MultiMapExtensions
+    {
+        /// <summary>The key's values, where the key is held; the argument is left as it was otherwise.</summary>
+        public static bool TryGetValues<TKey, TValue>(this MultiMap<TKey, TValue> map, TKey key, ref IEnumerable<TValue> values)
+        {
+            if (!map.TryGetValues(key, out IList<TValue> found)) return false;
+            values = found;
+            return true;
         }
     }
 }

@@ -4,8 +4,9 @@ using System;
 namespace LormeNix.Reporting.Utilities.MathHelper
 {
 
-    public enum PriorityCategory
+    /// <summary>Priorities of dimension groups.</summary>
+    public static class PriorityCategory
     {
-        HorizontalDimension
+        public const int HorizontalDimension = 0;
     }
 }

@@ -72,8 +72,9 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             return first.TryGetIntersection(second, ref intersection);
         }
 
-        public static void CalcLinePointAngle(ref LineEquation2 line, Vector2 point, double angle, double tolerance)
+        public static void CalcLinePointAngle(out LineEquation2 line, Vector2 point, double angle, double tolerance)
         {
+            line = new LineEquation2();
             Legacy.CalcLinePointAngle(ref line, point, angle, tolerance);
         }
 

@@ -22,6 +22,9 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         }
 
         public Vector2 Direction => End - Start;
+
+        /// <summary>Scales both end points component by component.</summary>
+        public static LineSegment2 operator *(LineSegment2 segment, Vector2 scale) => new LineSegment2(segment.Start * scale, segment.End * scale);
         public double LengthSquare => Direction.MagnitudeSquare;
         public double Length => Direction.Magnitude;
         public bool IsZeroLength => LengthSquare == 0.0;
@@ -44,12 +47,16 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             return new LineSegment2(Start + shift, End + shift);
         }
 
-        /// <summary>The parameter of the point's foot on the infinite line and the point's distance from it.</summary>
-        public void DeriveParameterFromPerpPoint(Vector2 point, out double parameter, out double perpendicularDistance)
+        /// <summary>
+        /// The parameter of the point's foot on the infinite line and the point's distance from it;
+        /// false (parameter 0) for a segment of no length.
+        /// </summary>
+        public bool DeriveParameterFromPerpPoint(Vector2 point, out double parameter, out double perpendicularDistance)
         {
             double lengthSquare = LengthSquare;
             parameter = lengthSquare == 0.0 ? 0.0 : (point - Start).Dot(Direction) / lengthSquare;
             perpendicularDistance = point.Distance(GetParameterPoint(parameter));
+            return lengthSquare != 0.0;
         }
 
         public double CalculateDistanceToPoint(Vector2 point)
@@ -80,6 +87,13 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             if (!TryIntersect(other, ref parameter, ref otherParameter)) return false;
             intersection = GetParameterPoint(parameter);
             return true;
+        }
+
+        /// <summary>The intersection of the infinite line through the segment with the line; false for parallel lines.</summary>
+        public bool InfiniteIntersection(LineEquation2 line, ref Vector2 intersection)
+        {
+            var own = new LineEquation2(Start, End);
+            return own.IsInitialised && own.TryGetIntersection(line, ref intersection);
         }
 
         /// <summary>

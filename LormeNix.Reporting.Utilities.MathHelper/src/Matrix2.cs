@@ -13,6 +13,17 @@ namespace LormeNix.Reporting.Utilities.MathHelper
 
         public Vector2 Transform(Vector2 point) => new Vector2(M11 * point.X + M12 * point.Y + DX, M21 * point.X + M22 * point.Y + DY);
 
+        public LineSegment2 Transform(LineSegment2 segment) => new LineSegment2(Transform(segment.Start), Transform(segment.End));
+
+        public Vector2Collection Transform(Vector2Collection points) => points.TransformTo(this);
+
+        /// <summary>The rectangle that holds the transformed corners of the rectangle.</summary>
+        public Rectangle Transform(Rectangle rectangle)
+        {
+            var corners = new Vector2Collection { rectangle.Origin, rectangle.XExtremeY, rectangle.Extreme, rectangle.YExtremeX };
+            return corners.TransformTo(this).Extents;
+        }
+
         /// <summary>Follows this transformation with the other one.</summary>
         protected void Append(double m11, double m12, double m21, double m22, double dx, double dy)
         {

@@ -29,6 +29,13 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             return value1 < value2 || IsNearEqual(value1, value2, tolerance);
         }
 
+        /// <summary>The tolerance of comparisons that name none.</summary>
+        public const double DefaultTolerance = 1.0e-6;
+
+        public static bool IsNearEqual(double value1, double value2) => IsNearEqual(value1, value2, DefaultTolerance);
+
+        public static bool IsNearZero(double value) => IsNearZero(value, DefaultTolerance);
+
         public static bool IsLessThan(double value1, double value2, double tolerance)
         {
             return value1 < value2 - tolerance;

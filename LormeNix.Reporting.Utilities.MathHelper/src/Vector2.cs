@@ -70,6 +70,9 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         /// <summary>Scales each component by the matching component of the other vector.</summary>
         public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.X * b.X, a.Y * b.Y);
         public static Vector2 operator /(Vector2 a, double s) => new Vector2(a.X / s, a.Y / s);
+        /// <summary>Divides each component by the matching component of the other vector.</summary>
+        public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.X / b.X, a.Y / b.Y);
+        public static Vector2 operator -(Vector2 a, double s) => new Vector2(a.X - s, a.Y - s);
         public static bool operator ==(Vector2 a, Vector2 b) => a.X == b.X && a.Y == b.Y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 

@@ -36,6 +36,8 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         {
         }
 
+        public void Add(double x, double y) => Add(new Vector2(x, y));
+
         /// <summary>The smallest rectangle that holds every point (empty for no points).</summary>
         public Rectangle Extents
         {

@@ -9,6 +9,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Services.PageProcessingService.Rendering;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
+using Size = System.Windows.Size;
 
 namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using LormeNix.Reporting.Utilities.MathHelper;
+using Size = System.Windows.Size;
 using M = LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.SystemHelper;
 

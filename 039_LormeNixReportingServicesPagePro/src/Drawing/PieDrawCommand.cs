@@ -1,4 +1,5 @@
 using LormeNix.Reporting.Utilities.MathHelper;
+using Size = System.Windows.Size;
 using System;
 using System.Windows;
 using System.Windows.Media;

@@ -613,6 +613,7 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
 
     public enum ShowMemberFilter
     {
+        None,
         All,
         ClosingsOnly,
         GablingInform3XDwellingsOnly,
@@ -705,15 +706,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         OnlyPlatedJoints
     }
 
-    public enum PointEvasionMethodLevel
-    {
-        HardClear,
-        HardShiftDown,
-        MidClear,
-        ShiftRight,
-        SoftClear
-    }
-
     public enum DimensionType
     {
         NotUsed,
@@ -783,29 +775,11 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Sheet
     }
 
-    [Flags]
-    public enum TextAlignConstant
-    {
-        kBaselineLeft = 1,
-        kCentre = 2,
-        kNoUpdateCP = 4
-    }
-
     public enum BearingChordFilter
     {
         Unspecified,
         ApplyToBottom,
         ApplyToTop
-    }
-
-    public enum ShowMemberText
-    {
-        None
-    }
-
-    public enum PlanLayerSelection
-    {
-        All
     }
 
     public enum HatchStyle
@@ -821,11 +795,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
     public enum DimensionPointId
     {
         DesignPlus
-    }
-
-    public enum CutType
-    {
-        Simple
     }
 
     public enum ColourEntity
@@ -933,5 +902,44 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         public const int Original = 8;
         public const int Alternate = 9;
         public const int Temporary = 10;
+    }
+
+    /// <summary>Member cut kinds, passed as an int member type.</summary>
+    public static class CutType
+    {
+        public const int Simple = 0;
+    }
+
+    /// <summary>Text alignment flags (as the uint text alignment of an output context), combined with |.</summary>
+    public static class TextAlignConstant
+    {
+        public const uint kNoUpdateCP = 0;
+        public const uint kCentre = 6;
+        public const uint kBaselineLeft = 24;
+    }
+
+    /// <summary>The plan layer shown: a layer number, or all of them.</summary>
+    public static class PlanLayerSelection
+    {
+        public const int All = 0;
+    }
+
+    /// <summary>Member text filters by their member text names.</summary>
+    public static class ShowMemberText
+    {
+        public const ShowMemberFilter None = ShowMemberFilter.None;
+    }
+
+    /// <summary>
+    /// The steps a dimension text takes to clear other texts, in order; ShiftRight takes four
+    /// steps (ShiftRight to ShiftRight + 3) and MidClear ends the shifting.
+    /// </summary>
+    public enum PointEvasionMethodLevel
+    {
+        HardClear = 0,
+        SoftClear = 1,
+        ShiftRight = 2,
+        MidClear = 6,
+        HardShiftDown = 7
     }
 }

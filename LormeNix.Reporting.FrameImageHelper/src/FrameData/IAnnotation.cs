@@ -11,14 +11,14 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IAnnotation
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Bottom Bottom { get; }
+        double Bottom { get; }
         Colour Colour { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Left Left { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Material Material { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Right Right { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Text Text { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_TextSize TextSize { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Top Top { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAnnotation_Type Type { get; }
+        double Left { get; }
+        WallMaterialType Material { get; }
+        double Right { get; }
+        string Text { get; }
+        double TextSize { get; }
+        double Top { get; }
+        AnnotationType Type { get; }
     }
 }

@@ -12,15 +12,15 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IAtticRoomAnnotation
     {
         Vector2 CentrePoint { get; }
-        Vector2 Collar { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAtticRoomAnnotation_Colour Colour { get; }
-        Vector2 Floor { get; }
-        Vector2 LeftSlope { get; }
-        Vector2 LeftWall { get; }
-        Vector2 RightSlope { get; }
-        Vector2 RightWall { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAtticRoomAnnotation_Text Text { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAtticRoomAnnotation_TextSize TextSize { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IAtticRoomAnnotation_Type Type { get; }
+        LineSegment2 Collar { get; }
+        Colour Colour { get; }
+        LineSegment2 Floor { get; }
+        LineSegment2 LeftSlope { get; }
+        LineSegment2 LeftWall { get; }
+        LineSegment2 RightSlope { get; }
+        LineSegment2 RightWall { get; }
+        string Text { get; }
+        double TextSize { get; }
+        AnnotationType Type { get; }
     }
 }

@@ -11,31 +11,31 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface ICadAnnotation
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Alignment Alignment { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Angle Angle { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_AutoFit AutoFit { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_BottomBorder BottomBorder { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_BottomMargin BottomMargin { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_FontName FontName { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Height Height { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_InsertionPoint InsertionPoint { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_IsBold IsBold { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_IsItalic IsItalic { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_IsStrikeout IsStrikeout { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_IsUnderline IsUnderline { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Justification Justification { get; }
+        CadTextAlignment Alignment { get; }
+        double Angle { get; }
+        bool AutoFit { get; }
+        bool BottomBorder { get; }
+        double BottomMargin { get; }
+        string FontName { get; }
+        double Height { get; }
+        Vector2 InsertionPoint { get; }
+        bool IsBold { get; }
+        bool IsItalic { get; }
+        bool IsStrikeout { get; }
+        bool IsUnderline { get; }
+        CadTextJustification Justification { get; }
         IList<ICadLeaderLine> LeaderLines { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_LeftBorder LeftBorder { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_LeftMargin LeftMargin { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Length Length { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_RightBorder RightBorder { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_RightMargin RightMargin { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Style Style { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_Text Text { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_TextColour TextColour { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_TextSize TextSize { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_TopBorder TopBorder { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_TopMargin TopMargin { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadAnnotation_WrapText WrapText { get; }
+        bool LeftBorder { get; }
+        double LeftMargin { get; }
+        double Length { get; }
+        bool RightBorder { get; }
+        double RightMargin { get; }
+        ICadStyle Style { get; }
+        string Text { get; }
+        string TextColour { get; }
+        double TextSize { get; }
+        bool TopBorder { get; }
+        double TopMargin { get; }
+        bool WrapText { get; }
     }
 }

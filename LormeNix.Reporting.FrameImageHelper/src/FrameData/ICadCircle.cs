@@ -1,9 +1,18 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface ICadCircle
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadCircle_Centre Centre { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadCircle_Radius Radius { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadCircle_Style Style { get; }
+        Vector2 Centre { get; }
+        double Radius { get; }
+        ICadStyle Style { get; }
     }
 }

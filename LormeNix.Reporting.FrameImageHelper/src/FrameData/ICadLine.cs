@@ -1,12 +1,21 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface ICadLine
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_End End { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_EndMarkerStyle EndMarkerStyle { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_MarkerSize MarkerSize { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_Start Start { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_StartMarkerStyle StartMarkerStyle { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadLine_Style Style { get; }
+        Vector2 End { get; }
+        CadLineMarkerStyle EndMarkerStyle { get; }
+        double MarkerSize { get; }
+        Vector2 Start { get; }
+        CadLineMarkerStyle StartMarkerStyle { get; }
+        ICadStyle Style { get; }
     }
 }

@@ -1,11 +1,20 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface ICadRectangle
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadRectangle_Angle Angle { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadRectangle_Length Length { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadRectangle_Origin Origin { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadRectangle_Style Style { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ICadRectangle_Width Width { get; }
+        double Angle { get; }
+        double Length { get; }
+        Vector2 Origin { get; }
+        ICadStyle Style { get; }
+        double Width { get; }
     }
 }

@@ -1,10 +1,19 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IItemColours
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IItemColours_BackgroundColour BackgroundColour { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IItemColours_FillColour FillColour { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IItemColours_InnerLineColour InnerLineColour { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IItemColours_OutlineColour OutlineColour { get; }
+        string BackgroundColour { get; }
+        string FillColour { get; }
+        string InnerLineColour { get; }
+        string OutlineColour { get; }
     }
 }

@@ -12,6 +12,6 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IMemberDefect
     {
         double MemberDefectCircleRadius { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IMemberDefect_MemberLabel MemberLabel { get; }
+        string MemberLabel { get; }
     }
 }

@@ -11,8 +11,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IMemberMaterial
     {
         double Depth { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IMemberMaterial_Grade Grade { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IMemberMaterial_Species Species { get; }
+        string Grade { get; }
+        string Species { get; }
         double Width { get; }
     }
 }

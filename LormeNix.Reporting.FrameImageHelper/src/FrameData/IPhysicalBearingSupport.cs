@@ -1,7 +1,16 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPhysicalBearingSupport
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalBearingSupport_SupportType SupportType { get; }
+        BearingSupportType SupportType { get; }
     }
 }

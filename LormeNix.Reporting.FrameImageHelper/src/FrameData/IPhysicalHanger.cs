@@ -12,7 +12,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IPhysicalHanger
     {
         double FlangeWidth { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalHanger_IsOnBackFace IsOnBackFace { get; }
+        bool IsOnBackFace { get; }
         Size PhysicalSize { get; }
     }
 }

@@ -1,10 +1,19 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPhysicalHangerConnection
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalHangerConnection_IsFactoryFitted IsFactoryFitted { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalHangerConnection_IsHoldDown IsHoldDown { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalHangerConnection_IsNail IsNail { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPhysicalHangerConnection_IsStandard IsStandard { get; }
+        bool IsFactoryFitted { get; }
+        bool IsHoldDown { get; }
+        bool IsNail { get; }
+        bool IsStandard { get; }
     }
 }

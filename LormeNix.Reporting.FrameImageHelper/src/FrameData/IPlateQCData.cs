@@ -11,12 +11,12 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPlateQCData
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPlateQCData_FabricationTolerance FabricationTolerance { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPlateQCData_JointStressIndex JointStressIndex { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPlateQCData_MaximumRotationAngle MaximumRotationAngle { get; }
+        double FabricationTolerance { get; }
+        double JointStressIndex { get; }
+        double MaximumRotationAngle { get; }
         IList<IMemberDefect> MemberDefects { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPlateQCData_MessageCode MessageCode { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPlateQCData_MinimumRotationAngle MinimumRotationAngle { get; }
+        int MessageCode { get; }
+        double MinimumRotationAngle { get; }
         Vector2Collection MisplacementPolygon0 { get; }
         Vector2Collection MisplacementPolygon20 { get; }
     }

@@ -11,13 +11,13 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPosiMember
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_End0Points End0Points { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_ExternalLabel ExternalLabel { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_InternalLabel InternalLabel { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_Layer Layer { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_MemberType MemberType { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_PartId PartId { get; }
+        int End0Points { get; }
+        string ExternalLabel { get; }
+        string InternalLabel { get; }
+        int Layer { get; }
+        CutMemberType MemberType { get; }
+        int PartId { get; }
         Vector2Collection Points { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPosiMember_Size Size { get; }
+        string Size { get; }
     }
 }

@@ -1,10 +1,19 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
 namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public interface IPurlinSpacing
     {
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPurlinSpacing_ChordLabel ChordLabel { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPurlinSpacing_End End { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPurlinSpacing_Spacing Spacing { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IPurlinSpacing_Start Start { get; }
+        string ChordLabel { get; }
+        double End { get; }
+        double Spacing { get; }
+        double Start { get; }
     }
 }

@@ -11,7 +11,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface ITeethData
     {
         string MemberLabel { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.ITeethData_ProvidedTeethCount ProvidedTeethCount { get; }
+        int ProvidedTeethCount { get; }
         int RequiredTeethCount { get; }
     }
 }

@@ -12,8 +12,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IUserDimension
     {
         int DirectionType { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IUserDimension_IsFromStandard IsFromStandard { get; }
-        global::LormeNix.Reporting.FrameImageHelper.PendingTypes.IUserDimension_MeasureType MeasureType { get; }
+        bool IsFromStandard { get; }
+        DimensionMeasureType MeasureType { get; }
         Vector2 Point1 { get; }
         Vector2 Point2 { get; }
     }
