@@ -31,7 +31,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 		/// <param name="rectangle">The display area.</param>
 		/// <param name="zoomRectangle">The zoom rectangle.</param>
 		/// <param name="maxTextLength">The longest text length, used to enlarge the zoom area.</param>
-		private void CalculateScale(OutputContext output, LormeNix.Reporting.Utilities.MathHelper.Rectangle rectangle, ref LormeNix.Reporting.Utilities.MathHelper.Rectangle zoomRectangle, int maxTextLength)
+		private void CalculateScale(OutputContext output, LormeNix.Reporting.Utilities.MathHelper.Rectangle rectangle, ref LormeNix.Reporting.Utilities.MathHelper.Rectangle zoomRectangle, int maxTextLength = 0)
 		{
 			// Only the joint and plate focus modes zoom to a region. Every other focus keeps the
 			// whole-diagram layout in the else branch.

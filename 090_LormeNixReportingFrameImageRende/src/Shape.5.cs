@@ -16,7 +16,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// <param name="pointId"><see cref="LormeNix.Reporting.FrameImageHelper.Settings.TrussPoint"/> Point to find.</param>
         /// <param name="partId">Part filter argument.</param>
         /// <returns>A bool reflecting success.</returns>
-        public bool TryFindPoint(out LormeNix.Reporting.Utilities.MathHelper.Vector2 trussPoint, out string memberId, LormeNix.Reporting.FrameImageHelper.Settings.TrussPoint pointId, int partId)
+        public bool TryFindPoint(out LormeNix.Reporting.Utilities.MathHelper.Vector2 trussPoint, out string memberId, LormeNix.Reporting.FrameImageHelper.Settings.TrussPoint pointId, int partId = 0)
         {
             LormeNix.Reporting.Utilities.MathHelper.Vector2 vector2 = LormeNix.Reporting.Utilities.MathHelper.Vector2.Origin;
             var shouldReturn = false;
