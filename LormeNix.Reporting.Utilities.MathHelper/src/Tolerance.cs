@@ -49,11 +49,6 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             return value1 < value2 - tolerance;
         }
 
-        public static bool IsGreaterThan(double value1, double value2, double tolerance)
-        {
-            return value1 > value2 + tolerance;
-        }
-
         public static bool IsNegative(double value, double tolerance = 0.0)
         {
             return value < -tolerance;
