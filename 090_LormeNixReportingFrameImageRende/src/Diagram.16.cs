@@ -10,7 +10,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
-using LormeNix.Reporting.Utilities.MathHelper.Legacy;
+using static LormeNix.Reporting.Utilities.MathHelper.Legacy;
 
 namespace LormeNix.Reporting.FrameImageRenderer
 {
@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         // The named tokens are swapped for numbered placeholders in the order
                         // Chord, Spacing, Start, End, which matches the arguments of the
                         // string.Format call below.
-                        string extendedPurlinFormat = this.ReplaceFormattingTokens(_options.ExtendedPurlinFormat, new string[] { "Chord", "Spacing", "Start", "End" });
+                        string extendedPurlinFormat = ReplaceFormattingTokens(_options.ExtendedPurlinFormat, new string[] { "Chord", "Spacing", "Start", "End" });
                         foreach (IPurlinSpacing purlinSpacingInfo in frameDimensionInfo.PurlinSpacings)
                         {
                             string spacing = Units.FormatNativeDistance(outputContext, purlinSpacingInfo.Spacing);

@@ -21,18 +21,6 @@ namespace LormeNix.Reporting.FrameImageRenderer
 {
     internal partial class Diagram : ILoggable
     {
-        #region Fields
-        private DiagramOptions _options;
-
-        private List<Bearing> _bearings;
-        private List<Annotation> _annotations;
-        private List<Jig> _jigPoints;
-
-        private Shape _mainShape;
-
-        private Vector2 _apex;
-        private string _trussType;
-        #endregion
 
         #region Private Methods
 
@@ -399,7 +387,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// ones only X, so points on one line measure along a single direction. Other orientations
         /// keep the point as it is.
         /// </summary>
-        private Vector2 AlterCoordinate(DimensionOrientation orientation, Vector2 originalPoint)
+        private static Vector2 AlterCoordinate(DimensionOrientation orientation, Vector2 originalPoint)
         {
             Vector2 coordinate;
             switch (orientation)

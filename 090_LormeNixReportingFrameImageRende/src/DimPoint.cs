@@ -15,6 +15,16 @@ namespace LormeNix.Reporting.FrameImageRenderer
     /// </summary>
     internal class DimPoint : ICloneable, ILoggable
     {
+        /// <summary>
+        /// Which side of a dimension point its mid-text is shown on (values of <see cref="ToggleMidText"/>).
+        /// </summary>
+        internal static class DimMidText
+        {
+            public const int None = 0;
+            public const int Left = 4;
+            public const int Right = 5;
+        }
+
         #region Private Fields
 
         /// <summary>
@@ -1644,7 +1654,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// </summary>
         /// <param name="newOriginal">The new original.</param>
         /// <param name="updateOrigin">if set to <c>true</c> [update origin].</param>
-        public void UpdateOriginalPosition(Vector2 newOriginal, bool updateOrigin)
+        public void UpdateOriginalPosition(Vector2 newOriginal, bool updateOrigin = true)
         {
             _originalPosition = newOriginal;
 

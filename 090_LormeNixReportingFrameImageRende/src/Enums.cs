@@ -3,7 +3,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
   internal enum AnalogPointStyle
   {
     Chord,
-    Bearing
+    Bearing,
+    Lead
   }
 
   internal enum BackgroundMode
@@ -34,7 +35,15 @@ namespace LormeNix.Reporting.FrameImageRenderer
   internal enum DimensionDirection
   {
     Horizontal = 0,
-    Vertical   = 1
+    Vertical   = 1,
+    Unknown,
+    Eaves,
+    Level,
+    HeelHeightLeft,
+    HeelHeightRight,
+    CrossDimension,
+    TrimmedRoomWidth,
+    PlateOffset
   }
 
   /// <summary>
@@ -119,7 +128,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
     USPEnd,
     Saheel,
     StackSplice,
-    Any
+    Any,
+    Cripple
   }
 
   /// <summary>

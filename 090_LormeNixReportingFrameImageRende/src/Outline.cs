@@ -284,8 +284,8 @@ namespace LormeNix.Reporting.FrameImageRenderer {
 
                 var leftPoint = Vector2.Origin;
                 var rightPoint = Vector2.Origin;
-                LineEquation2 line;
-                Legacy.CalcLineHorz(out line, edge.Start.Y);
+                LineEquation2 line = new LineEquation2();
+                Legacy.CalcLineHorz(ref line, edge.Start.Y);
                 var isLeftFirst = true;
                 var isRightFirst = true;
 
@@ -297,9 +297,9 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     }
 
                     var otherEdge = _edges[innerLoop];
-                    Vector2 intersectionPoint;
+                    Vector2 intersectionPoint = default(Vector2);
 
-                    if (false == Legacy.IntersectLineLseg(out intersectionPoint, otherEdge.Start, otherEdge.End, line)) {
+                    if (false == Legacy.IntersectLineLseg(ref intersectionPoint, otherEdge.Start, otherEdge.End, line)) {
                         continue;
                     }
 

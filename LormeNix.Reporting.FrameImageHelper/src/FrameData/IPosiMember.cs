@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Reporting.FrameImageHelper.Enumerations;
+using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
+using LormeNix.Reporting.Utilities.MathHelper;
+
+namespace LormeNix.Reporting.FrameImageHelper.FrameData
+{
+    public interface IPosiMember
+    {
+        int End0Points { get; }
+        string ExternalLabel { get; }
+        string InternalLabel { get; }
+        int Layer { get; }
+        CutMemberType MemberType { get; }
+        int PartId { get; }
+        Vector2Collection Points { get; }
+        string Size { get; }
+    }
+}
