@@ -9,7 +9,15 @@ namespace LormeNix.MaterialManagement.BusinessModel
     /// Outcome of a substitution prompt; SkippedForAll asks callers to skip the remaining prompts
     /// as well.
     /// </summary>
-    public enum SubstitutionResultsEnum { NoSubstitutionRequired, SubstitutionPerformed, SubstitutionCancelled, SubstitutionSkipped, SubstitutionSkippedForAll, SubstitutionFailed, TemporarilyAdded }
+    public enum SubstitutionResultsEnum { NoSubstitutionRequired, SubstitutionPerformed, SubstitutionCancelled, SubstitutionSkipped, SubstitutionSkippedForAll, SubstitutionFailed, TemporarilyAdded,
+        // The answers the materials API (part 159) gives and reads.
+        Substituted = SubstitutionPerformed,
+        Skip = SubstitutionSkipped,
+        SkipAll = SubstitutionSkippedForAll,
+        Replace,
+        NoReplace,
+        UseOriginal,
+        ConsiderListContainsFullySubstitutedMaterial }
     public interface IMaterialSubstitutionInquiry
     {
 		/// <summary>

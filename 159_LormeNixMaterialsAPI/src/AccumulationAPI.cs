@@ -89,7 +89,7 @@ namespace LormeNix.Materials.API
 					case AccumulationRuleType.RandomLength:
 						results.AddRange(EvaluateRandomLengthRule(rule, accumulationInput));
 						break;
-					case AccumulationRuleType.TotalLinearFoot:
+					case AccumulationRuleType.TotalLinearFootage:
 						results.AddRange(EvaluateTotalLinearFootRule(rule, accumulationInput));
 						break;
 					case AccumulationRuleType.StockLengthOptimization:
@@ -346,11 +346,11 @@ namespace LormeNix.Materials.API
 		private int CalculcateQuantityWithWastage(WastageTypeEnum wastageType, double wastageValue, int quantity)
 		{
 			var result = quantity;
-			if (wastageType == WastageTypeEnum.WastagePercentage)
+			if (wastageType == WastageTypeEnum.Percent)
 			{
 				result = (int)Math.Ceiling(quantity * (wastageValue + 100) / 100);
 			}
-			else if (wastageType == WastageTypeEnum.WastageCuts)
+			else if (wastageType == WastageTypeEnum.Value)
 			{
 				result += (int)wastageValue;
 			}

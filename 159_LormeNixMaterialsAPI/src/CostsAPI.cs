@@ -16,6 +16,9 @@ using LormeNix.EntityType.BusinessEntities;
 using LormeNix.Materials.Model;
 using LormeNix.EntityType.BusinessManagers;
 using IMaterialProduct = LormeNix.Materials.ModelAccess.Interface.IMaterialProduct;
+using MaterialCost = LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 
 namespace LormeNix.Materials.API
 {
@@ -603,16 +606,16 @@ namespace LormeNix.Materials.API
                 {
                     switch (costParams.LengthRoundingWastageRule.CostType)
                     {
-                        case RoundingWastage.CostTypeEnum.Cost:
+                        case RoundingWastage.CostTypeEnum.UseForCosting:
                             lengthCost = GetMaterialCost(costingLength, 
                                                          costParams.StockLengthUsage, 
                                                          costList, out stockLength);
                             break;
-                        case RoundingWastage.CostTypeEnum.CostUsingOverLength:
+                        case RoundingWastage.CostTypeEnum.UseOverLength:
                             // Use over length cost
                             lengthCost = costList.FirstOrDefault(cost => cost.IsOverLength);
                             break;
-                        case RoundingWastage.CostTypeEnum.CostUsingRandomLength:
+                        case RoundingWastage.CostTypeEnum.UseRandomLength:
                             // Use random length cost
                             lengthCost = costList.FirstOrDefault(cost => cost.IsRandomLength);
                             break;
@@ -803,7 +806,7 @@ namespace LormeNix.Materials.API
                                                      {
                                                          ActualLength = piece.ActualLength, 
                                                          StockLengthUsage = piece.StockLengthUsage,
-                                                         LengthRoundingWastageRule = piece.IsAccumulationPiece ? new LengthConsumptionRuleHandle() { StockType = RoundingWastage.StockTypeEnum.Length }
+                                                         LengthRoundingWastageRule = piece.IsAccumulationPiece ? new LengthConsumptionRuleHandle() { StockType = RoundingWastage.StockTypeEnum.Actual }
                                                                                                              : rules,
                                                          UseAlternateCost = piece.UseAlternateLengthCost,
                                                          UsePartialCost = usePartialCost
@@ -913,7 +916,7 @@ namespace LormeNix.Materials.API
                         var lengthCost = productCost.FindNearestStockLengthCost(length);
                         if(lengthCost == null) continue;
 
-                        MaterialCostLogic.CostPerConverter(out memberCost, memberMaterial, lengthCost, UnitBaseHandle.Piece, false, length);
+                        MaterialCostLogic.CostPerConverter(out memberCost, memberMaterial, lengthCost, UnitBaseHandle.Piece, false, length, 1);
                     }
                     else
                     {
@@ -1926,7 +1929,7 @@ namespace LormeNix.Materials.API
             var block = MaterialApi.Instance.GetCostingConfigurationBlock(org);
             if (block != null)
             {
-                var mcsCollection = block.MaterialCostSchemeCollection;
+                IEnumerable<MaterialCostSchemeHandle> mcsCollection = block.MaterialCostSchemeCollection;
                 if (!IsMaterialCostSchemeFeatureEnabled)
                 {
                     mcsCollection = mcsCollection.Where(s => s.IsProxy);

@@ -12,6 +12,11 @@ using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.ModelAccess.Interface;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.Security;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+using IMaterialProduct = LormeNix.MaterialManagement.BusinessInterfaces.IMaterialProduct;
+using IFastener = LormeNix.MaterialManagement.BusinessInterfaces.IFastener;
+using IProprietaryMaterial = LormeNix.Materials.ModelAccess.Interface.IProprietaryMaterial;
+using ExternalMaterialMapping = LormeNix.Materials.Model.ExternalMaterialMapping;
 
 namespace LormeNix.Materials.API
 {

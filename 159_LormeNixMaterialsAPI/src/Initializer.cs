@@ -45,7 +45,7 @@ namespace LormeNix.Materials.API
             // continues.
             RegisterFactories();
             // Register the resource managers
-            GlobalResources.RegisterResourceManager(Resources.ResourceManager);
+            GlobalResources.RegisterResourceManager(LormeNix.Foundation.Units.Properties.Resources.ResourceManager);
             // Both the units resources and the materials resources are registered, since the
             // display names below come from the materials set.
             GlobalResources.RegisterResourceManager(Resource.ResourceManager);

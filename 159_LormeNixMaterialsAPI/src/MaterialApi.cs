@@ -42,11 +42,15 @@ using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.API.BusinessLogic;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess.Common;
-using LormeNix.Materials.ModelAccess.PropertyPresentation;
+using static LormeNix.Materials.ModelAccess.PropertyPresentation;
 
 using LormeNix.Configuration;
 using LormeNix.Utilities.Configuration;
 using LormeNix.Foundation.Units;
+using MaterialCost = LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
+using SubstitutionSchemeCategory = LormeNix.Materials.Model.SubstitutionSchemeCategory;
+using StockLengthMaterialCost = LormeNix.MaterialManagement.BusinessModel.Ex.StockLengthMaterialCost;
 
 #endregion Using Directives
 
@@ -653,12 +657,12 @@ namespace LormeNix.Materials.API
 		private static bool ConvertCostingEach(ref float newCost, MaterialCost matCost, CostingUnitBaseType costingUnit, bool isTargetUnit, float roundedLength)
 		{
 			// Each is the common base unit both passes convert through, so no scaling is needed.
-			if (costingUnit == CostingUnitBaseType.Each)
+			if (costingUnit == CostingUnitBaseType.Piece)
 				return true;
 
 			// Default is first resolved to the material type's own default unit. If that unit is
 			// Each, none of the switch cases match, the divisor stays 0 and the conversion fails.
-			if (costingUnit == CostingUnitBaseType.Default)
+			if (costingUnit == CostingUnitBaseType.None)
 			{
 				// Get the default unit.
 				costingUnit = GetCostDefaultUnit(matCost);
@@ -712,13 +716,13 @@ namespace LormeNix.Materials.API
 				case CostingUnitBaseType.Length:
 					divisor = length * quantity;
 					break;
-				case CostingUnitBaseType.Width:
+				case CostingUnitBaseType.Actual_Volume:
 					var materialWidth = material as IHasWidth;
 					var materialDepth = material as IHasDepth;
 					if (materialWidth != null && materialDepth != null)
 						divisor = length * materialWidth.Width * materialDepth.Depth * quantity;
 					break;
-				case CostingUnitBaseType.Board:
+				case CostingUnitBaseType.Nominal_Volume:
 					var nomProps = material as IHasNominals;
 					float nominalDepth = 0;
 					float nominalWidth = 0;
@@ -772,9 +776,9 @@ namespace LormeNix.Materials.API
 		internal static CostingUnitBaseType GetCostDefaultUnit(MaterialCost mc)
 		{
 			if (mc != null && mc.Material != null)
-				return ConstantTable.GetSupportedCostingUnits(mc.Material.Entity.GetType()).DefaultUnit;
+				return ConstantTable.GetSupportedCostingUnits(mc.Material.Entity.GetType()).DefaultUnit.ToUnitBaseType();
 			else
-				return CostingUnitBaseType.Each;
+				return CostingUnitBaseType.Piece;
 		}
 
 

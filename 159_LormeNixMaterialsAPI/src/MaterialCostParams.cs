@@ -39,8 +39,8 @@ namespace LormeNix.Materials.API
       {
          // CostUsage and StockLengthUsage share one stored value, so setting either changes what
          // both return.
-         get => StockLengthUsage;
-         set => StockLengthUsage = value;
+         get => (MaterialManagement.BusinessInterfaces.Usage)StockLengthUsage;
+         set => StockLengthUsage = (Materials.Common.StockLengthUsageTypes)value;
       }
 
       /// <summary>

@@ -51,8 +51,8 @@ namespace LormeNix.Materials.API
       /// </summary>
       public LormeNix.MaterialManagement.BusinessInterfaces.Usage CostingUsage
       {
-         get => _costingUsage;
-         set => _costingUsage = value;
+         get => (LormeNix.MaterialManagement.BusinessInterfaces.Usage)_costingUsage;
+         set => _costingUsage = (Materials.Common.StockLengthUsageTypes)value;
       }
 
       public Materials.Common.StockLengthUsageTypes StockLengthUsage

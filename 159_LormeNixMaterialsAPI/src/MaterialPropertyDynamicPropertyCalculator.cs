@@ -6,7 +6,7 @@ using LormeNix.Foundation.UI.Converters;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
-using LormeNix.Materials.ModelAccess.PropertyPresentation;
+using static LormeNix.Materials.ModelAccess.PropertyPresentation;
 
 namespace LormeNix.Materials.API
 {
@@ -104,7 +104,7 @@ namespace LormeNix.Materials.API
                     // becomes an empty string.
                     result = new StringResult(dateValue.HasValue ? dateValue.Value.ToShortDateString() : String.Empty);
                     break;
-                case DataType.Number:
+                case DataType.Numeric:
 
                     // Alias properties hold integers. Everything else of Number type is read as
                     // float and widened to decimal, and a missing value becomes 0.
@@ -119,7 +119,7 @@ namespace LormeNix.Materials.API
                         result = new NumberResult(floatValue.HasValue ? Convert.ToDecimal(floatValue.Value) : 0m);
                     }
                     break;
-                case DataType.String:
+                case DataType.Text:
                     string strValue = String.Empty;
 
                     // Database-keyed values come back as enums and are turned into their display

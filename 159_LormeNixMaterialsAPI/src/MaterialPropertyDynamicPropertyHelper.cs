@@ -58,7 +58,7 @@ namespace LormeNix.Materials.API
 
             switch (inType)
             {
-                case MaterialPropertyType.TypeEnum.Boolean:
+                case MaterialPropertyType.TypeEnum.Bool:
                     outType = DataType.Boolean;
                     break;
                 case MaterialPropertyType.TypeEnum.Date:
@@ -67,16 +67,16 @@ namespace LormeNix.Materials.API
                 // Database-keyed aliases surface as strings because their enum values are shown as
                 // display text.
                 case MaterialPropertyType.TypeEnum.AliasDBKey:
-                    outType = DataType.String;
+                    outType = DataType.Text;
                     break;
                 case MaterialPropertyType.TypeEnum.Alias:
                 // Alias and AliasCommonKey both become Number. In the calculator, only Alias is
                 // read as an integer.
                 case MaterialPropertyType.TypeEnum.AliasCommonKey:
-                    outType = DataType.Number;
+                    outType = DataType.Numeric;
                     break;
                 case MaterialPropertyType.TypeEnum.Database:
-                    outType = DataType.String;
+                    outType = DataType.Text;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("inType", "Invalid Material Property data type encountered.");
@@ -100,13 +100,13 @@ namespace LormeNix.Materials.API
                     outType = DataType.Date;
                     break;
                 case DataTypeEnum.Database:
-                    outType = DataType.String;
+                    outType = DataType.Text;
                     break;
                 case DataTypeEnum.Real:
-                    outType = DataType.Number;
+                    outType = DataType.Numeric;
                     break;
                 case DataTypeEnum.String:
-                    outType = DataType.String;
+                    outType = DataType.Text;
                     break;
                 default:
                     // Integer and Boolean are not mapped here and throw. Integer user properties

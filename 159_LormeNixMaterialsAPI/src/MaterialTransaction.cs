@@ -11,6 +11,7 @@ using LormeNix.Foundation.Validation;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.MaterialManagement.BusinessModel.Ex;
+using MaterialCost = LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost;
 
 namespace LormeNix.Materials.API
 {

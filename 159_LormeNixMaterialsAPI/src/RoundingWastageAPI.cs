@@ -13,6 +13,7 @@ namespace LormeNix.Materials.API
     using LormeNix.MaterialManagement.BusinessEntities;
     using LormeNix.MaterialManagement.BusinessInterfaces;
     using LormeNix.MaterialManagement.Resources;
+    using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 
     /// <summary>
     /// API class for rounding and wastage operations.
@@ -188,13 +189,13 @@ namespace LormeNix.Materials.API
             float wastageLength;
             switch (rule.WastageType)
             {
-                case RoundingWastage.WastageTypeEnum.FixedPercent:
+                case RoundingWastage.WastageTypeEnum.Percent:
                     // WastageValue is a percentage of the actual length. For example, 5 on a
                     // length of 2400 gives 120. Both operands are float, so a fractional
                     // percentage is kept.
                     wastageLength = actualLength * (rule.WastageValue / 100);
                     break;
-                case RoundingWastage.WastageTypeEnum.Absolute:
+                case RoundingWastage.WastageTypeEnum.Value:
                     // Absolute wastage is a fixed length added regardless of the member's length.
                     wastageLength = rule.WastageValue;
                     break;
@@ -375,9 +376,9 @@ namespace LormeNix.Materials.API
             if (rule == null)
                 return 0;
 
-            if (rule.WastageType == RoundingWastage.WastageTypeEnum.FixedPercent)
+            if (rule.WastageType == RoundingWastage.WastageTypeEnum.Percent)
                 return (float)Math.Ceiling(calculatedQuantity * rule.WastageValue / 100);
-            else if (rule.WastageType == RoundingWastage.WastageTypeEnum.WholeNumber)
+            else if (rule.WastageType == RoundingWastage.WastageTypeEnum.RoundUpToNext)
             {
                 // The wastage tops the quantity up to the next multiple of WastageValue. For
                 // example, 41 with a multiple of 10 gives 9, and 40 gives 0. The quantity is
@@ -479,11 +480,11 @@ namespace LormeNix.Materials.API
             // results are lazy Select projections over the block's collections.
             switch (schemeType)
             {
-                case SchemeType.Cost:
+                case SchemeType.CostWastage:
                     return blockHandle.CostConsumptionSchemeCollection.Select(s => new IdValuePair(s.Id, s.Name));
-                case SchemeType.Length:
+                case SchemeType.LengthWastage:
                     return blockHandle.LengthConsumptionSchemeCollection.Select(s => new IdValuePair(s.Id, s.Name));
-                case SchemeType.Quantity:
+                case SchemeType.QuantityWastage:
                     return blockHandle.QuantityConsumptionSchemeCollection.Select(s => new IdValuePair(s.Id, s.Name));
                 default:
                     return Enumerable.Empty<IdValuePair>();

@@ -205,9 +205,9 @@ namespace LormeNix.Materials.API
                     {
                         name = name + nameExtension;
                     }
-                    // Sheets created from a legacy id always get SheetProductType.Unknown, so they
+                    // Sheets created from a legacy id always get SheetProductType.None, so they
                     // only match records with that product type.
-                    retVal = AddUserDefinedSheet(legacyId, name, description, width, length, thickness, weight, grade, SheetProductType.Unknown);
+                    retVal = AddUserDefinedSheet(legacyId, name, description, width, length, thickness, weight, grade, SheetProductType.None);
                 }
             }
 

@@ -14,7 +14,11 @@ namespace LormeNix.Materials.Common
     Beams,    Bracing,    Bridging,    FloorStripBracing,    SheetBracing,    TrussBracing,    WallStripBracing,    WallBracingAssembly,    Connectors,    DirectBearing,    Fasteners,    Hangers,    HangerAssembly,    MetalPlate,    StripTies,    FloorMembers,    FloorMemberBlocking,    CantiLeverClosure,    FloorJoists,    NonParallelClosures,    ParallelClosures,    SquashBlocks,    Ledgers,    Posts,    ReinforcementAccessories,    BackerBlocks,    BeveledWebStiffeners,    CantileverFillerBlocks,    CantileverReinforcements,    FillerBlocks,    ShortCantileverReinforcement,    WebStiffeners,    RoofMembers,    RoofMemberBlocking,    HeelBlocking,    OutlookersRoofOverhang,    Purlin,    RoofJoist,    ShearBlocking,    Sheathing,    CeilingSheathing,    FloorSheathing,    RoofSheathing,    WallSheathing,    Truss,    MetalWebs,    TrussTrimmableEnd,    TrussMembers,    TrussPlates,    WallMembers,    FortyFiveDegreeCornerStuds,    Fillers,    Header,    ShearPanelBraceFrame,    Wall,    AnglesAndStraps,    Holdowns,    ConcreteAndMasonry,    EndCap,    JoistBox,    WallTies,    Fascia,    TrussWebStiffeners,    Strongback,    FloorRibbon,	RolledStripBracing,
     CeilingJoist,
     TrussSpacer,
-    AdjustableColumn
-
+    AdjustableColumn,
+    // The connector categories the materials API (part 159) maps.
+    ConnectorEndCuts,
+    ConnectorEndCutsAssembly,
+    ConnectorGussetSets,
+    ConnectorGussetSetsAssembly,
 	}
 }

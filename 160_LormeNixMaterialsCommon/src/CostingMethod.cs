@@ -10,5 +10,12 @@ namespace LormeNix.Materials.Common
 		StockLength = 1,
 		Normal = 2,
 		Aggregate = 4,
+		// The costing forms the materials API (part 159) names.
+		Product = 8,
+		LinearLength = 16,
+		LengthBased = StockLength | LinearLength,
+		Pack = 32,
+		Quantity = 64,
+		Base = Normal,
 	}
 }

@@ -37,5 +37,8 @@ namespace LormeNix.Materials.Common
 		/// </summary>
 		OverLength = 0x20,
 		StandardLength = 0x40,
+		// The over-length choices the materials API (part 159) reads.
+		AllowUnstockedItem = 0x80,
+		MaximumStockInformation = StandardLength,
 	}
 }

@@ -29,6 +29,12 @@ namespace LormeNix.Materials.Common
 		PrecutRegular = Precut | Regular, 
 		PrecutTurboweb = Precut | Turboweb, 
 		RegularTurboweb = Regular | Turboweb, 
-		PrecutRegularTurboweb = Precut | Regular | Turboweb
+		PrecutRegularTurboweb = Precut | Regular | Turboweb,
+		// The wall member usages the materials API (part 159) ranks stock lengths by, and its piece-only and compounded forms.
+		Stud = 0x8,
+		Plate = 0x10,
+		Noggin = 0x20,
+		JustPiece = 0x40,
+		CompoundedAndMin = 0x80,
 	}
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Materials.Common;
 
 namespace LormeNix.Materials.Model
 {
@@ -14,6 +16,14 @@ namespace LormeNix.Materials.Model
         public ConnectorLookup(IEnumerable<IConnectorMapping> mappings)
         {
             _mappings = mappings;
+        }
+
+        /// <summary>
+        /// The mappings of the connector in the region.
+        /// </summary>
+        public IEnumerable<IConnectorMapping> ByMaterialKey(MaterialKey materialKey, RegionalLormeNixMapType region)
+        {
+            return _mappings.Where(m => m.Region == region && m.MaterialKey.Equals(materialKey)).ToList();
         }
     }
 }

@@ -10,6 +10,11 @@ namespace LormeNix.Materials.Model
         Text=2,
         Date=3,
         Enum=4,
-        Boolean=5
+        Boolean=5,
+        // The property value kinds the materials API (part 159) maps to formula data types.
+        Integer,
+        Real,
+        String,
+        Database,
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace LormeNix.Materials.Model
 {
@@ -14,6 +16,22 @@ namespace LormeNix.Materials.Model
         public ExternalMaterialLookup(IEnumerable<ExternalMaterialMapping> mappings)
         {
             _mappings = mappings;
+        }
+
+        /// <summary>
+        /// The mapping that the outside system (mapping code) gives this id, or null.
+        /// </summary>
+        public ExternalMaterialMapping ByMappingId(string externalMappingId, Guid externalMappingCode)
+        {
+            return _mappings.FirstOrDefault(m => m.ExternalMappingCode == externalMappingCode && m.ExternalMappingId == externalMappingId);
+        }
+
+        /// <summary>
+        /// The outside system's (mapping code) mapping of the material, or null.
+        /// </summary>
+        public ExternalMaterialMapping ByMaterialId(Guid materialId, Guid externalMappingCode)
+        {
+            return _mappings.FirstOrDefault(m => m.ExternalMappingCode == externalMappingCode && m.MaterialId == materialId);
         }
     }
 }

@@ -39,6 +39,13 @@ namespace LormeNix.Materials.ModelAccess
         public virtual string Treatment => string.Empty;
         public virtual string DesignUsage => string.Empty;
 
+        // Whether the material carries the attribute (a value), which the materials API's
+        // substitution checks (part 159) compare only when both materials do.
+        public bool HasSpecies => !string.IsNullOrEmpty(Species);
+        public bool HasGrade => !string.IsNullOrEmpty(Grade);
+        public bool HasCondition => !string.IsNullOrEmpty(Condition);
+        public bool HasTreatment => !string.IsNullOrEmpty(Treatment);
+
         protected ConsiderMaterialHandle(Guid considerListId, MaterialHandle material)
         {
             _considerListId = considerListId;

@@ -327,6 +327,8 @@ namespace LormeNix.Materials.ModelAccess
 
         public virtual int? GetIntegerPropertyValue(Guid propertyId, MaterialKey matKey, DataHandle dataHandle) => null;
 
+        public virtual DateTime? GetDatePropertyValue(Guid propertyId, MaterialKey matKey, DataHandle dataHandle) => null;
+
         /// <summary>
         /// Orders two materials of the category in lists; by name unless the kind has its own
         /// order.

@@ -19,7 +19,13 @@ namespace LormeNix.Materials.ModelAccess
             Real,
             Int,
             Bool,
-            Enum
+            Enum,
+            // The property kinds the materials API (part 159) reads as dates, aliases and database keys.
+            Date,
+            Alias,
+            AliasCommonKey,
+            AliasDBKey,
+            Database,
         }
 
         public abstract Guid PropertyTypeID { get; }

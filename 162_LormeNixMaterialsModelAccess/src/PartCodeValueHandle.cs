@@ -123,6 +123,14 @@ namespace LormeNix.Materials.ModelAccess
 
         #region Public Methods
 
+        /// <summary>
+        /// A value whose special-order flag is left unset (the materials API's new part code items, part 159).
+        /// </summary>
+        public PartCodeValueHandle(string text, Guid? inventoryUnitId)
+            : this(text, inventoryUnitId, null)
+        {
+        }
+
         public PartCodeValueHandle(string text, Guid? inventoryUnitId, bool? isSpecialOrder)
         {
             // The unit is set before the text, so a stored unit is kept rather than replaced by

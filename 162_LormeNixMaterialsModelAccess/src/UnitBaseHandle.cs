@@ -125,6 +125,14 @@ namespace LormeNix.Materials.ModelAccess
 		#endregion
 
 		/// <summary>
+		/// The unit of the type, the small area unit for Area (the materials API's cost logic, part 159).
+		/// </summary>
+		public static UnitBaseHandle Get(CostingUnitBaseType unitBaseType)
+		{
+			return Get(unitBaseType, false);
+		}
+
+		/// <summary>
 		/// Any type not listed, including None, maps to None. For Area, isSheet chooses between the
 		/// large and small area unit.
 		/// </summary>

@@ -38,5 +38,8 @@ namespace LormeNix.Infrastructure.Entity
 		RegionElement,
 		Normal,
 		UseConstant,
+		// The unit regions of the system record that the materials API (part 159) enables special sorting for.
+		US_Imperial,
+		SI_Metric,
 	}
 }

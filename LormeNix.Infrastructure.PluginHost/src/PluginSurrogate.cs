@@ -29,6 +29,27 @@ namespace LormeNix.Infrastructure.PluginHost
                 throw e.InnerException;
             }
         }
+
+        /// <summary>
+        /// Runs the method on every plug-in of the interface in the assemblies matching the file
+        /// mask (the materials mirror exporters of the materials API, part 159); none found runs
+        /// nothing.
+        /// </summary>
+        public static void ExecutePluginMethod<TInterface>(string methodName, object[] arguments, string assemblyFileMask)
+        {
+            MethodInfo method = typeof(TInterface).GetMethod(methodName);
+            foreach (TInterface plugin in PluginsManager.GetPluginsFromAssembly<TInterface>(assemblyFileMask))
+            {
+                try
+                {
+                    method.Invoke(plugin, arguments);
+                }
+                catch (TargetInvocationException e) when (e.InnerException != null)
+                {
+                    throw e.InnerException;
+                }
+            }
+        }
     }
 }
 

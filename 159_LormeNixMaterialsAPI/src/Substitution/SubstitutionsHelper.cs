@@ -13,6 +13,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using SubstitutionScheme = LormeNix.Materials.Model.SubstitutionScheme;
+using Fixity = LormeNix.Materials.Common.Truss.Fixity;
 
 namespace LormeNix.Materials.API.Substitution
 {
@@ -172,7 +174,7 @@ namespace LormeNix.Materials.API.Substitution
 
             // The substitution group comes from the currently selected block of the data handle,
             // not from the block parameter.
-            SubstitutionGroupHandle substitutionGroup = MaterialApi.Instance.DataHandle.SelectedBlockHandle.SubstitutionGroupCollection.FirstOrDefault(sub => sub.Category.Id == application.SubstitutionCategoryID);
+            SubstitutionGroupHandle substitutionGroup = MaterialApi.Instance.DataHandle.SelectedBlockHandle.SubstitutionGroupCollection.FirstOrDefault(sub => sub.Category.Id == application.SubstitutionCategoryId);
 
             // no substitution group associated
             if (substitutionGroup == null)
@@ -202,7 +204,7 @@ namespace LormeNix.Materials.API.Substitution
                     // behind for the next one.
                     ConsiderGroupHandle givenConsiderList = materialList;
                     MaterialHandle givenMaterial = material;
-                    switch ((SubstitutionScheme)subOrder.Rule.SubstitutionScheme)
+                    switch ((SubstitutionScheme)LormeNix.MaterialManagement.BusinessEntities.SubstitutionRule.GetSubstitutionScheme(subOrder.Rule.Id))
                     {
                         case SubstitutionScheme.ManuallySubstitutionRule:
                             if (!isApplicable)
@@ -372,7 +374,7 @@ namespace LormeNix.Materials.API.Substitution
             {
                 ConsiderMaterialHandle previousSelection = selection.Item2;
                 material = previousSelection.Material;
-                materialList = candidateLists.FirstOrDefault(cl => cl.Id == previousSelection.ConsiderListID);
+                materialList = candidateLists.FirstOrDefault(cl => cl.Id == previousSelection.ConsiderListId);
                 return SubstitutionResultsEnum.Replace;
             }
             
@@ -398,7 +400,7 @@ namespace LormeNix.Materials.API.Substitution
                         if (selectedConsiderMaterial != null)
                         {
                             material = selectedConsiderMaterial.Material;
-                            materialList = candidateLists.FirstOrDefault(cl => cl.Id == selectedConsiderMaterial.ConsiderListID);
+                            materialList = candidateLists.FirstOrDefault(cl => cl.Id == selectedConsiderMaterial.ConsiderListId);
 
                             if (substitutionInquiry.UseUntilExit && key != null)
                             {
@@ -461,7 +463,7 @@ namespace LormeNix.Materials.API.Substitution
             if (similarMaterial != null)
             {
                 material = similarMaterial.Material;
-                materialList = candidateLists.FirstOrDefault(cl => cl.Id == similarMaterial.ConsiderListID);
+                materialList = candidateLists.FirstOrDefault(cl => cl.Id == similarMaterial.ConsiderListId);
                 if (key != null)
                 {
                     // Automatic picks are flagged false, so ClearManualReplacementCache drops them
@@ -635,12 +637,12 @@ namespace LormeNix.Materials.API.Substitution
                 float depth = (float)considerMaterial.ComparisonDepth;
                 Fixity fixity = new Fixity(FixityTypes.WidthMaxDepthMax, 0, width, depth + incrementValue, width);
                 ConsiderMaterialHandle nextSizeMaterial = considerMaterialCollection.GetNextSize(considerMaterial, fixity, ConstantTable.SizeTolerance);
-                newIndex = materialList.IndexOf(nextSizeMaterial.MaterialID);
+                newIndex = materialList.MaterialList.IndexOf(nextSizeMaterial.Id);
                 if (newIndex < 0)
                 {
                     fixity = new Fixity(FixityTypes.WidthMin, depth, width, depth, width + incrementValue);
                     nextSizeMaterial = considerMaterialCollection.GetNextSize(considerMaterial, fixity, ConstantTable.SizeTolerance);
-                    newIndex = materialList.IndexOf(nextSizeMaterial.MaterialID);
+                    newIndex = materialList.MaterialList.IndexOf(nextSizeMaterial.Id);
                 }
             }
 
@@ -1001,10 +1003,10 @@ namespace LormeNix.Materials.API.Substitution
 
             if (materialList != null && material != null)
             {
-                OrderedEntityCollection<MaterialManagement.BusinessEntities.ConsiderMaterial> cMats = (materialList as ConsiderList).ConsiderMaterialsCollection;
+                List<MaterialManagement.BusinessEntities.ConsiderMaterial> cMats = (materialList as ConsiderList).ConsiderMaterialsCollection;
                 for (int i = 0; i < cMats.Count; i++)
                 {
-                    if (cMats[i].MaterialsID == material.Id)
+                    if (cMats[i].MaterialsId == material.Id)
                     {
                         newIndex = i;
                         break;

@@ -78,5 +78,8 @@ namespace LormeNix.Materials.Common.Truss
 
         /// <summary>Combination of FixFlatwise and FixEdgewise.</summary>
         FixOrient = FixFlatwise | FixEdgewise,
+        // The combinations the materials API (part 159) matches substitutions by.
+        WidthMaxDepthMax = MaxWidth | MaxDepth,
+        WidthMin = MinWidth,
 	}
 }

@@ -32,5 +32,7 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         ApplyAdvancedRulesBidirectionally = 1048576,
         DataWarehouse = 2097152,
         ExtendedModelProperties = 4194304,
+        // The material cost schemes the materials API (part 159) can suppress.
+        MaterialCostScheme,
 	}
 }

@@ -38,6 +38,15 @@ namespace LormeNix.Common.BusinessEntities.Formulas
         /// <param name="name">The name of the dynamic property.</param>
         /// <param name="resultType">The type of result of the dynamic property.</param>
         /// <param name="description">The description of the dynamic property.</param>
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DynamicPropertyDescriptor"/> class with no
+        /// description (the materials API's property descriptors, part 159).
+        /// </summary>
+        public DynamicPropertyDescriptor(Guid id, string name, DataType resultType)
+            : this(id, name, resultType, null)
+        {
+        }
+
         public DynamicPropertyDescriptor(Guid id, string name, DataType resultType, string description)
             : this(id, name, resultType, description, null)
         {

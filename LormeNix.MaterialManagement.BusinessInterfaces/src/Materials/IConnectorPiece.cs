@@ -6,5 +6,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IConnectorPiece
     {
         IConnectorMaterial MemberMaterial { get; }
+
+        System.Collections.Generic.IReadOnlyList<IFixingInfo> Fixings { get; }
     }
 }

@@ -10,5 +10,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         None = 0x0,
         Regular = 0x2,
         TurboWeb = 0x4,
+        // The materials API (part 159) asks for a length cost with no usage given.
+        NotSpecified = None,
     }
 }

@@ -9,6 +9,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         Actual,
         RoundUpIncrement,
         RoundUpStock,
-        Percentage
+        Percentage,
+        // The stock length the materials API (part 159) accumulates a member to.
+        BPStockLength,
     }
 }

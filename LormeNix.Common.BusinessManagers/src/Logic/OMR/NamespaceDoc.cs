@@ -1,0 +1,10 @@
+namespace LormeNix.Common.BusinessManagers.Logic.OMR
+{
+    /// <summary>
+    /// The materials API (part 159) imports this namespace and calls none of its types.
+    /// This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material with a weight.
+    /// </summary>
+    public interface IHasWeight
+    {
+        float Weight { get; }
+    }
+}
