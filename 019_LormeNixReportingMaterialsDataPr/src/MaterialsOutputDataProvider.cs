@@ -11,6 +11,7 @@ namespace LormeNix.Reporting.MaterialsDataProvider
   using LormeNix.Reporting.ReportEngine.DataContext;
   using LormeNix.Reporting.ReportEngine.DataProvider;
   using LormeNix.Reporting.MaterialsDataProvider.DataResults;
+  using Initializer = LormeNix.Materials.API.Initializer;
 
   /// <summary>
   /// Maps report command text to material cost result builders, filtering by material kind where

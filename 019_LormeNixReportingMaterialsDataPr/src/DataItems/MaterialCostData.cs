@@ -51,8 +51,8 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataItems
     /// </summary>
     public StockLengthUsageTypes StockLengthUsage
     {
-      get { return Usage; }
-      set { Usage = value; }
+      get { return (StockLengthUsageTypes)Usage; }
+      set { Usage = (LormeNix.MaterialManagement.BusinessInterfaces.Usage)value; }
     }
   }
 }

@@ -92,19 +92,19 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
 			// or none, falls to the default and yields an empty string.
 			switch (usage)
 			{
-				case Usage.P:
+				case Usage.Precut:
 					return "P";
-				case Usage.P | Usage.R:
+				case Usage.Precut | Usage.Regular:
 					return "P, R";
-				case Usage.P | Usage.R | Usage.T:
+				case Usage.Precut | Usage.Regular | Usage.TurboWeb:
 					return "P, R, T";
-				case Usage.P | Usage.T:
+				case Usage.Precut | Usage.TurboWeb:
 					return "P, T";
-				case Usage.R:
+				case Usage.Regular:
 					return "R";
-				case Usage.R | Usage.T:
+				case Usage.Regular | Usage.TurboWeb:
 					return "R, T";
-				case Usage.T:
+				case Usage.TurboWeb:
 					return "T";
 				case Usage.None:
 			    default:
@@ -635,7 +635,7 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
 			{
 				switch (materialCost.CostingBasedUnit)
 				{
-					case CostingUnitBaseType.Each:
+					case CostingUnitBaseType.Piece:
 						// Each: the price per plate divided by the plate weight. For example, 1.50
 						// per plate at a weight of 0.75 gives 2.0 per unit weight.
 						costPerWeight = nslMatCost.ExternalCost / plateInfo.Weight;
@@ -660,10 +660,10 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
             string costType = "Currency";
 			switch (materialCostUnit)
 			{
-				case CostingUnitBaseType.Volume:
+				case CostingUnitBaseType.Actual_Volume:
 				// Board feet are grouped with volume, so both get the same type, hint and
 				// conversion.
-				case CostingUnitBaseType.BoardFeet:
+				case CostingUnitBaseType.Nominal_Volume:
                     costType = "PricePerVolume";
 					break;
 				case CostingUnitBaseType.Length:
@@ -688,8 +688,8 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
 			{
 				switch (materialCostUnit)
 				{
-					case CostingUnitBaseType.Volume:
-					case CostingUnitBaseType.BoardFeet:
+					case CostingUnitBaseType.Actual_Volume:
+					case CostingUnitBaseType.Nominal_Volume:
 						// Volume and board-foot prices share the per-thousand-board-feet hint.
 						dispUnit = "o=CurrencyPerKiloBoardFeet";
 						break;
@@ -733,11 +733,11 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
 						// every area-costed material, plates included.
 						properUnitCost = UnitsAPI.Convert<AreaMeasurementUnit, float>(costInternal, AreaMeasurementUnit.SquareInch, AreaMeasurementUnit.SquareFoot);
 						break;
-					case CostingUnitBaseType.BoardFeet:
-					case CostingUnitBaseType.Volume:
+					case CostingUnitBaseType.Nominal_Volume:
+					case CostingUnitBaseType.Actual_Volume:
 						// Cubic inch to cubic foot, shared by volume and board feet. Each and
 						// Weight fall through unconverted.
-						properUnitCost = UnitsAPI.Convert<VolumeMeasurementUnit, float>(costInternal, VolumeMeasurementUnit.InchCube, VolumeMeasurementUnit.FootCube);
+						properUnitCost = UnitsAPI.Convert<VolumeMeasurementUnit, float>(costInternal, VolumeMeasurementUnit.CubicInch, VolumeMeasurementUnit.CubicFeet);
 						break;
 				}
 			}

@@ -103,6 +103,10 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         SupplierGroup = 31,
         Trip = 32,
         ProductGroup = 33,
-        Unknown = 34
+        Unknown = 34,
+        /// <summary>
+        /// A cost effective date (the materials data provider, part 019).
+        /// </summary>
+        EffectiveDate = 35
     }
 }

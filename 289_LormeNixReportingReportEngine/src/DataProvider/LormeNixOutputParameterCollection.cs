@@ -35,6 +35,23 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 			}
 		}
 
+		/// <summary>
+		/// The value of the named parameter as T, or defaultValue when the collection has no such
+		/// parameter or its value is null (the materials data provider's optional parameters, part 019).
+		/// </summary>
+		public T GetParameterValue<T>(string parameterName, T defaultValue)
+		{
+			int index = IndexOf(parameterName);
+			object value = index < 0 ? null : base[index]?.Value;
+			if (value == null || value is DBNull)
+				return defaultValue;
+			if (value is T typed)
+				return typed;
+			if (typeof(T) == typeof(Guid))
+				return (T)(object)new Guid(value.ToString());
+			return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		public bool Contains(string parameterName)
 		{
 			return (-1 != IndexOf(parameterName));

@@ -12,5 +12,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         TurboWeb = 0x4,
         // The materials API (part 159) asks for a length cost with no usage given.
         NotSpecified = None,
+        // The pre-cut usage the materials data provider (part 019) shows, as the stock length usages have it.
+        Precut = 0x1,
     }
 }
