@@ -113,6 +113,11 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// <summary>
         /// The data the report's own command selects, with no entity context.
         /// </summary>
-        Command = 36
+        Command = 36,
+
+        /// <summary>
+        /// A cost effective date (the materials data provider, part 019).
+        /// </summary>
+        EffectiveDate = 37
     }
 }

@@ -10,5 +10,9 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         None = 0x0,
         Regular = 0x2,
         TurboWeb = 0x4,
+        // The materials API (part 159) asks for a length cost with no usage given.
+        NotSpecified = None,
+        // The pre-cut usage the materials data provider (part 019) shows, as the stock length usages have it.
+        Precut = 0x1,
     }
 }
