@@ -17,7 +17,12 @@ namespace LormeNix.MaterialManagement.BusinessModel
         Replace,
         NoReplace,
         UseOriginal,
-        ConsiderListContainsFullySubstitutedMaterial }
+        ConsiderListContainsFullySubstitutedMaterial,
+        // The manual prompt's buttons (part 271): OK is the replacement the API reads, and
+        // InternalError is reported before any prompt has run.
+        OK = Replace,
+        Cancel = SubstitutionCancelled,
+        InternalError }
     public interface IMaterialSubstitutionInquiry
     {
 		/// <summary>

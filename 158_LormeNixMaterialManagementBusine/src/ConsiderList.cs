@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data.SqlTypes;
 using System.Linq;
 using LormeNix.Common;
@@ -73,12 +74,20 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
         public ApplicationCategory ApplicationCategory { get; set; }
 
+        IApplicationCategory IConsiderList.ApplicationCategory => ApplicationCategory;
+
         public MaterialCostCategory MaterialCostCategory { get; set; }
 
         /// <summary>
         /// The line items, one a material.
         /// </summary>
         public List<ConsiderMaterial> ConsiderMaterialsCollection => _considerMaterials;
+
+        /// <summary>
+        /// The line items by their order, as the substitution prompt (part 271) lists them.
+        /// </summary>
+        public ReadOnlyObservableCollection<ConsiderMaterial> ConsiderMaterials =>
+            new ReadOnlyObservableCollection<ConsiderMaterial>(new ObservableCollection<ConsiderMaterial>(_considerMaterials.OrderBy(cm => cm.Order)));
 
         /// <summary>
         /// The materials of the line items, by their order.

@@ -20,6 +20,8 @@ namespace LormeNix.Materials.ModelAccess
 
         public Guid Id => _material.Id;
 
+        public Guid MaterialID => _material.Id;
+
         public string Name => _material.Name;
 
         public virtual float? ActualWidth => null;

@@ -8,5 +8,9 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IConsiderList
     {
         Guid Id { get; }
+
+        string Name { get; }
+
+        IApplicationCategory ApplicationCategory { get; }
     }
 }
