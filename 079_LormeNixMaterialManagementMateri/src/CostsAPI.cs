@@ -23,6 +23,7 @@ using LormeNix.MaterialManagement.V5Adapter;
 using LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport;
 using System.Diagnostics.CodeAnalysis;
 using LormeNix.MaterialManagement.BusinessModel.Legacy;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.MaterialsAPI
 {

@@ -18,7 +18,7 @@ using LormeNix.Materials.Security;
 using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
 
-using LormeNix.MaterialManagement.BusinessEntities.MaterialDataSets;
+using static LormeNix.MaterialManagement.BusinessEntities.MaterialDataSets;
 
 namespace LormeNix.MaterialManagement.MaterialsAPI
 {

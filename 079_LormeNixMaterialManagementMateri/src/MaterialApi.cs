@@ -43,6 +43,12 @@ using LormeNix.MaterialManagement.API.MaterialSelection;
 using LormeNix.Foundation.Utilities.Logging;
 using LormeNix.Materials.Substitution.Resources;
 using LormeNix.Foundation.PluginsAPI;
+using Material = LormeNix.MaterialManagement.BusinessEntities.Material;
+using MaterialCategory = LormeNix.MaterialManagement.BusinessEntities.MaterialCategory;
+using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
+using ApplicationCategory = LormeNix.MaterialManagement.BusinessEntities.ApplicationCategory;
+using SubstitutionSchemeCategory = LormeNix.MaterialManagement.BusinessEntities.SubstitutionSchemeCategory;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.MaterialsAPI
 {

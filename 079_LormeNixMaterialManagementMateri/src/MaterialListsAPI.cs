@@ -17,6 +17,7 @@ using LormeNix.Materials.API;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Truss;
 using LormeNix.Materials.ModelAccess;
+using Fixity = LormeNix.MaterialManagement.BusinessEntities.Fixity;
 #endregion
 
 namespace LormeNix.MaterialManagement.MaterialsAPI

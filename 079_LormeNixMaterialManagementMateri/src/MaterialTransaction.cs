@@ -16,6 +16,8 @@ using LormeNix.Materials.Security;
 using LormeNix.Materials.Resources.Exceptions;
 using LormeNix.MaterialManagement.BusinessEntities.Utilities;
 using LormeNix.MaterialManagement.BusinessInterfaces.Accumulation;
+using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 
 namespace LormeNix.MaterialManagement.MaterialsAPI

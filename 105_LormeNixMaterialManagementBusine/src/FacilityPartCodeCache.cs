@@ -195,7 +195,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
         public FacilityPartCodeModel GetPartCodeForMaterial(Guid? idFacility, Guid materialId, float stockLength, Usage lengthUsage, Usage fallBackUsage)
         {
-            return GetPartCodeForMaterial(idFacility, materialId, stockLength, lengthUsage, fallBackUsage);
+            return GetPartCodeForMaterial(idFacility, materialId, stockLength, (StockLengthUsageTypes)lengthUsage, (StockLengthUsageTypes)fallBackUsage);
         }
 
         public FacilityPartCodeModel GetPartCodeForMaterial(Guid? idFacility, Guid materialId, float stockLength, StockLengthUsageTypes lengthUsage,

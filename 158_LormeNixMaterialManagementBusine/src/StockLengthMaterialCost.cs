@@ -10,10 +10,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     /// the stock-length method.
     /// </summary>
     [Serializable]
-    public class StockLengthMaterialCost : MaterialCost
+    public class StockLengthMaterialCost : MaterialCost, IStockLengthMaterialCost
     {
-        private readonly float _stockLength;
-        private readonly StockLengthUsageTypes _stockLengthUsage;
+        private float _stockLength;
+        private StockLengthUsageTypes _stockLengthUsage;
         private readonly OverLengthOptions _lengthInfo;
 
         /// <summary>
@@ -30,7 +30,35 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             _lengthInfo = lengthInfo;
         }
 
-        public float StockLength => _stockLength;
+        /// <summary>
+        /// A new cost of a material (the older materials API, part 079, makes one per stock length
+        /// and then sets its length, usage and over-length option).
+        /// </summary>
+        public StockLengthMaterialCost(Material parentMaterial, CostEffectiveDate costEffectiveDate)
+            : base(CostingMethods.StockLength, 0, 0, parentMaterial, costEffectiveDate, default(CostingUnitBaseType))
+        {
+        }
+
+        public float StockLength
+        {
+            get { return _stockLength; }
+            set { _stockLength = value; }
+        }
+
+        /// <summary>
+        /// The usage bits of the stock length, as the older materials API reads and sets them.
+        /// </summary>
+        public Usage LengthUsage
+        {
+            get { return (Usage)_stockLengthUsage; }
+            set { _stockLengthUsage = (StockLengthUsageTypes)value; }
+        }
+
+        public bool IsRandomLength => _lengthInfo.HasFlag(OverLengthOptions.Random);
+
+        public bool IsOverLength => _lengthInfo.HasFlag(OverLengthOptions.OverLength);
+
+        public OverLengthOption OverLengthOption { get; set; }
 
         public StockLengthUsageTypes StockLengthUsage => _stockLengthUsage;
 

@@ -20,5 +20,13 @@ namespace LormeNix.Materials.Common
 		// Board-measure units of imperial lumber costs; the modified one prices random and over lengths as plain imperial.
 		Imperial = 8,
 		ImperialModified = 9,
+		/// <summary>
+		/// The units the older materials API (part 079) converts costs to: none set, the cost's own
+		/// unit, per unit and per foot of length.
+		/// </summary>
+		Undefined = 10,
+		Default = 11,
+		Unit = 12,
+		Foot = 13,
 	}
 }

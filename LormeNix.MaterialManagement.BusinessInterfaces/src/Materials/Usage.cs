@@ -10,5 +10,19 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         None = 0x0,
         Regular = 0x2,
         TurboWeb = 0x4,
+        /// <summary>
+        /// The older materials API (part 079) names the unset usage NoUsage, and its defaults of
+        /// part codes and costs Bty ("Default is 0") and Linear; all three are the empty usage.
+        /// </summary>
+        NoUsage = None,
+        Bty = None,
+        Linear = None,
+        /// <summary>
+        /// The costing bits of a stock length's usage, which order equal lengths: exact first,
+        /// then over and random together, then over alone (part 079's CostsAPI).
+        /// </summary>
+        CostingExact = 0x8,
+        CostingOver = 0x10,
+        CostingRandom = 0x20,
     }
 }
