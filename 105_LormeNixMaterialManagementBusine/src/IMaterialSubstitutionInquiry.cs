@@ -9,7 +9,11 @@ namespace LormeNix.MaterialManagement.BusinessModel
     /// Outcome of a substitution prompt; SkippedForAll asks callers to skip the remaining prompts
     /// as well.
     /// </summary>
-    public enum SubstitutionResultsEnum { NoSubstitutionRequired, SubstitutionPerformed, SubstitutionCancelled, SubstitutionSkipped, SubstitutionSkippedForAll, SubstitutionFailed, TemporarilyAdded }
+    public enum SubstitutionResultsEnum { NoSubstitutionRequired, SubstitutionPerformed, SubstitutionCancelled, SubstitutionSkipped, SubstitutionSkippedForAll, SubstitutionFailed, TemporarilyAdded,
+        // The results the substitution rules and the manual prompt (parts 079, 159, 271) give: the
+        // prompt's buttons (OK, Cancel, Skip, SkipAll), a replacement found or not, the original
+        // kept, and the older API's Substituted.
+        None, OK, Cancel, Skip, SkipAll, Replace, NoReplace, UseOriginal, Substituted, InternalError, ConsiderListContainsFullySubstitutedMaterial }
     public interface IMaterialSubstitutionInquiry
     {
 		/// <summary>

@@ -120,5 +120,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     /// All = 15 = 1|2|4|8. A new flag needs 16 and an updated All.
     /// </summary>
     [Flags]
-    public enum HybridMixedOptions { None = 0, Mixed_Species = 1, Mixed_Grade = 2, Mixed_Condition = 4, Mixed_Treatment = 8, All = 15 }
+    public enum HybridMixedOptions { None = 0, Mixed_Species = 1, Mixed_Grade = 2, Mixed_Condition = 4, Mixed_Treatment = 8, All = 15,
+        // The older materials API (part 079) builds hybrids whose members share both dimensions
+        // and may mix grades, the layers being controlled by the design.
+        Same_Dimensions = 16, BothDimensionsAndHybridGradesAndMixLayersControllable = Same_Dimensions | Mixed_Grade }
 }
