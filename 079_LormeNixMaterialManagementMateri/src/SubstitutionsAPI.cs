@@ -65,7 +65,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		public bool FindReplacement(IApplicationCategory appCategory, ref IMaterial replacedMaterial, ref IConsiderList givenConsiderList, Usage usage, string nullMaterialName, string nullConsiderListName)
 		{
 			// Passes no organization, so the lookup uses the cached root costing block.
-			return (FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, false, usage, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted);
+			return FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, false, usage, nullMaterialName, nullConsiderListName);
 		}
 
 		[Obsolete("Replaced by: bool FindReplacement(IApplicationCategory, ref IMaterial, ref IConsiderList, bool, Usage, string, string", false)]

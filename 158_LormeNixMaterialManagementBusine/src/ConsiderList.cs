@@ -75,6 +75,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
         public MaterialCostCategory MaterialCostCategory { get; set; }
 
+        IApplicationCategory IConsiderList.ApplicationCategory => ApplicationCategory;
+
+        IMaterialCostCategory IConsiderList.MaterialCostCategory => MaterialCostCategory;
+
         /// <summary>
         /// The line items, one a material.
         /// </summary>

@@ -5,5 +5,16 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IMaterialCost
     {
+        // What the older materials API (part 079) reads of a cost: the material, the cost and
+        // price, and whether it is used for costing and stocked.
+        IMaterial Material { get; }
+
+        float Cost { get; }
+
+        float Price { get; }
+
+        bool IsUsedForCosting { get; }
+
+        bool IsStocked { get; }
     }
 }
