@@ -14,5 +14,19 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         NotSpecified = None,
         // The pre-cut usage the materials data provider (part 019) shows, as the stock length usages have it.
         Precut = 0x1,
+        /// <summary>
+        /// The older materials API (part 079) names the unset usage NoUsage, and its defaults of
+        /// part codes and costs Bty ("Default is 0") and Linear; all three are the empty usage.
+        /// </summary>
+        NoUsage = None,
+        Bty = None,
+        Linear = None,
+        /// <summary>
+        /// The costing bits of a stock length's usage, which order equal lengths: exact first,
+        /// then over and random together, then over alone (part 079's CostsAPI).
+        /// </summary>
+        CostingExact = 0x8,
+        CostingOver = 0x10,
+        CostingRandom = 0x20,
     }
 }
