@@ -25,6 +25,8 @@ using LormeNix.Reporting.Services.PageProcessingService.Processing;
 
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Resources;
+using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper {
 

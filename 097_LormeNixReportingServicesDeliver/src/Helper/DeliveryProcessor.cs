@@ -34,6 +34,10 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Reporting.ReportEngine.Resources;
 using LormeNix.Infrastructure.BaseClasses;
 using LormeNix.Foundation.Core;
+using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
+using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
+using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
+using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper
 {

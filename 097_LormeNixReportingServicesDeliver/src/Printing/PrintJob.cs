@@ -4,6 +4,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.Services.PageProcessingService.Rendering;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.SystemHelper;
 using System;
 using System.Collections.Generic;
@@ -331,7 +332,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
             public PrintJobDescriptor(PrintTicket jobPrintTicket)
             {
                 _jobPrintTicket = jobPrintTicket;
-                _printingVisuals = new MultiMap<PrintTicket, Visual>(allowDuplicateKeys: true);
+                _printingVisuals = new MultiMap<PrintTicket, Visual>(allowDuplicateValues: true);
                 _printTicketErrorActions = new Dictionary<PrintTicket, PrinterErrorAction?>();
             }
 
