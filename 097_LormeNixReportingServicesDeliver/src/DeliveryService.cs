@@ -368,7 +368,7 @@ namespace LormeNix.Reporting.Services.DeliveryService
                             {
                                 DeliveryDefinition deliveryDefinition = DeliveryHelper.GetRuntimeDeliveryDefinition(job.Scheme, outputReport);
                                 if (deliveryDefinition != null
-                                    && deliveryDefinition.TargetType != TargetType.None)
+                                    && deliveryDefinition.TargetType != TargetType.Inherit)
                                 {
                                     // there is something that may be in the queue...
                                     return false;

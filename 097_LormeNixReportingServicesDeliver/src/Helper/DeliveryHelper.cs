@@ -27,6 +27,7 @@ using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.Resources;
 using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
 using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper {
 

@@ -38,6 +38,13 @@ using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseIn
 using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
 using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
 using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
+using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
+using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper
 {
@@ -168,7 +175,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         /// <param name="isForPreview">Instructs if we are trying to build a preview for the user.</param>
         public DeliveryProcessor(Guid sessionId, DeliveryJob job, Boolean isForPreview)
         {
-            _state = DeliveryState.Undetermined;
+            _state = DeliveryState.NotStarted;
 
             _job = job;
             _reportContext = new CommonReportOutputContext(_job);
@@ -207,7 +214,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         public Boolean BeginDelivery(Boolean isStagedJob)
         {
             if (DeliveryStarted != null)
-                DeliveryStarted(this, new DeliveryEventArgs(DeliveryState.Undetermined, _job.Id, _job.Scheme.Id, _job.Scheme.Name));
+                DeliveryStarted(this, new DeliveryEventArgs(DeliveryState.NotStarted, _job.Id, _job.Scheme.Id, _job.Scheme.Name));
 
             _state = DeliveryState.Processing;
 
@@ -258,7 +265,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // Final state follows the error message, so any earlier error marks the job Failed.
             if (String.IsNullOrWhiteSpace(_job.ErrorMessage))
-                _state = DeliveryState.Finished;
+                _state = DeliveryState.Complete;
             else
                 _state = DeliveryState.Failed;
 
@@ -345,7 +352,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 // Cancellation is checked between instructions only. An instruction already
                 // running finishes first.
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     break;
 
                 var instruction = instructions[i];
@@ -463,7 +470,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     stream.UnresolvedFields = DeliveryHelper.UpdateDeliveryFields(stream.OutputConfiguration, stream.UnresolvedFields, symbolMapping);
                 }
 
-                if (stream.OutputConfiguration.TargetType == TargetType.EmailAttachment || stream.OutputConfiguration.TargetType == TargetType.EmailMessage)
+                if (stream.OutputConfiguration.TargetType == TargetType.EmailAttach || stream.OutputConfiguration.TargetType == TargetType.EmailBody)
                 {
                     if (stream.OutputConfiguration.AdditionalAttachments != null)
                     {
@@ -502,7 +509,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // order of instructions. Delivery instead runs in last-instruction order.
             foreach (OutputStreamGroup streamGroup in groupedStreams.EnsureSorted(OutputStreamGroup.CompareByFirstInstructionIndex))
             {
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     return; // defer pressing on until user confirms the cancellation of the job
 
                 if (streamGroup.IsPrintedPdfStream)
@@ -517,15 +524,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         DeliveryDefinition deliveryDef = streamGroup.KeyDeliveryDefinition;
 
                         deliveryDef.TargetType = TargetType.File;
-                        deliveryDef.FileType = FileType.PDF;
+                        deliveryDef.FileType = FileType.Pdf;
                         // The printer name is kept here because TargetType is overwritten to File
                         // on the line above and PrinterName is no longer used for routing.
                         deliveryDef.FileCommandLine = deliveryDef.PrinterName;
                         deliveryDef.FileName = "CachedPrintStream";
                         deliveryDef.FilePath = _tempFolder.FullName;
-                        deliveryDef.FileNameType = FileNameType.Specified;
+                        deliveryDef.FileNameType = FileNameType.UseFileNameAsEntered;
                         deliveryDef.FilePhysicalProgram = "AcrobatReader";
-                        deliveryDef.FileOpenWithType = FileOpenWithType.ProgramSpecified;
+                        deliveryDef.FileOpenWithType = FileOpenWithType.PhysicalProgram;
                     }
                     else
                     {
@@ -547,7 +554,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
             foreach (OutputStreamGroup streamGroup in outputStreamGroups.EnsureSorted(OutputStreamGroup.CompareByLastInstructionIndex))
             {
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     return; // defer pressing on until user confirms the cancellation of the job
 
                 InstrumentStart(string.Empty);
@@ -561,11 +568,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         DeliverFileStream(streamGroup);
                         break;
 
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         DeliverEmailAttachmentStream(ref smtpSettings, streamGroup);
                         break;
 
-                    case TargetType.EmailMessage:
+                    case TargetType.EmailBody:
                         DeliverEmailBodyStream(ref smtpSettings, streamGroup);
                         break;
                 }
@@ -595,7 +602,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     // Sequenced files get their final name only now. HTML image references are
                     // rewritten to match the new name.
                     var newOutputPath = _fileNameGenerator.GeneratePath(stagedFile.ConvertToDeliveryDefinition(), true);
-                    if (stagedFile.FileType == FileType.HTML)
+                    if (stagedFile.FileType == FileType.Html)
                     {
                         StagingAreaHelper.UpdateHTMLImageReferences(stagedFile, newOutputPath);
                     }
@@ -603,15 +610,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 }
 
                 // Check if output file exists
-                if (stagedFile.FileExistsAction != FileExistsAction.Undetermined
+                if (stagedFile.FileExistsAction != FileExistsAction.OverwriteTheExistingFile
                     && StagingAreaHelper.DoesOutputFileExist(stagedFile))
                 {
-                    if (stagedFile.FileExistsAction == FileExistsAction.Abort)
+                    if (stagedFile.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport)
                     {
                         throw new InvalidOperationException(String.Format(CultureInfo.CurrentCulture, EngineResourceHelper.GetResourceString("RDLEngine_OneFileStreamGen_FileExists"),
                             stagedFile.OutputFilePath));
                     }
-                    else if (stagedFile.FileExistsAction == FileExistsAction.Append)
+                    else if (stagedFile.FileExistsAction == FileExistsAction.AppendTheNewData)
                     {
                         // If target file exists, attempt to copy to system temp folder
                         AppendStagedFileOutput(stagedFile);
@@ -624,7 +631,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 {
                     var success = StagingAreaHelper.TryDeliverStagedFile(stagedFile, localWriteUrl);
 
-                    if (success && stagedFile.FileOpenWithType != FileOpenWithType.Undetermined)
+                    if (success && stagedFile.FileOpenWithType != FileOpenWithType.Nothing)
                     {
                         // the output uri may have changed like in the case of sequencing, so update it
                         RunPostProcessingCommand(
@@ -777,7 +784,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // Only a job in Processing moves to Cancelling. The loops check this state between
             // steps.
             if (_state == DeliveryState.Processing)
-                _state = DeliveryState.Cancelling;
+                _state = DeliveryState.Cancelled;
 
             _job.SafeSetStatus(DeliveryStatus.Cancelling, DeliveryStatus.Processing);
         }
@@ -951,16 +958,16 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 var inputFiles = new string[] { stagedFile.StagedFilePath };
                 switch (stagedFile.FileType)
                 {
-                    case FileType.PDF:
+                    case FileType.Pdf:
                         FileAppender.AppendPdfFiles(tempTargetFile, inputFiles);
                         break;
 
-                    case FileType.HTML:
+                    case FileType.Html:
                         AbortProcessing("DeliveryProcessor_Html_CannotAppendError");
                         break;
 
                     case FileType.TXT:
-                    case FileType.CSV:
+                    case FileType.Csv:
                         var presentationType = DeliveryHelper.OutputTypeFromFileType(stagedFile.FileType);
                         if (presentationType.HasValue)
                         {
@@ -969,11 +976,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         }
                         break;
 
-                    case FileType.ETP:
+                    case FileType.Etp:
                         FileAppender.AppendEtpFiles(tempTargetFile, inputFiles);
                         break;
 
-                    case FileType.XLS:
+                    case FileType.Xlsx:
                         ExcelValet.AppendFiles(tempTargetFile, inputFiles);
                         break;
                 }
@@ -1057,7 +1064,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 {
                     // A printer error set to Queue keeps the job queued after the failure is
                     // rethrown.
-                    if (e.ErrorAction.GetValueOrDefault() == PrinterErrorAction.Queue)
+                    if (e.ErrorAction.GetValueOrDefault() == PrinterErrorAction.KeepThePrintJobInTheProcessingQueue)
                         _job.KeepInQueueOnFailure = true;
                     throw;
                 }
@@ -1074,7 +1081,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // several streams into one HTML file is rejected.
             if (fileStreamGroup.OutputStreams.Count > 1)
             {
-                if (fileStreamGroup.KeyDeliveryDefinition.FileType == FileType.HTML)
+                if (fileStreamGroup.KeyDeliveryDefinition.FileType == FileType.Html)
                 {
                     throw new NotSupportedException(ReportingResourceHelper.GetResourceString("DeliveryProcessor_Html_CannotAppendError"));
                 }
@@ -1092,7 +1099,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // The exists-action of the key definition applies to the whole group. With staging,
             // existence is checked at the client. Without staging, it is checked on the local
             // path. The error names the path the user configured.
-            if (deliveryDef.FileExistsAction == FileExistsAction.Abort)
+            if (deliveryDef.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport)
             {
                 if ((!fileStreamGroup.UseStagingArea && File.Exists(fileStreamGroup.OutputFilePath))
                     || fileExistsAtClient)
@@ -1115,7 +1122,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // deferred staged delivery it runs later, in DeliverStagedFiles.
             if (deliveredStagedFile)
             {
-                if (deliveryDef.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.Undetermined)
+                if (deliveryDef.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.Nothing)
                     RunPostProcessingCommand(fileStreamGroup.OutputFilePath, fileStreamGroup.IsPrintedPdfStream, deliveryDef);
             }
         }
@@ -1132,7 +1139,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             var localWriteUrl = stagedFile.OutputFilePath;
 
             // Check if output file exists
-            if (fileExistsAtClient && stagedFile.FileExistsAction == FileExistsAction.Append)
+            if (fileExistsAtClient && stagedFile.FileExistsAction == FileExistsAction.AppendTheNewData)
             {
                 // if target file exists, attempt to copy to system temp folder
                 AppendStagedFileOutput(stagedFile);
@@ -1208,7 +1215,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             foreach (OutputStreamGroup childGroup in innerGroups)
             {
                 var targetFile = childGroup.OutputFilePath;
-                if (childGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.Abort && File.Exists(targetFile))
+                if (childGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport && File.Exists(targetFile))
                     throw new InvalidOperationException(String.Format(CultureInfo.CurrentCulture, EngineResourceHelper.GetResourceString("RDLEngine_OneFileStreamGen_FileExists"), Path.GetFileName(targetFile)));
 
                 AssembleOutputFile(targetFile, childGroup);
@@ -1289,12 +1296,12 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // For Append, the text appenders are told that the target may already exist. The other
             // file types check File.Exists themselves to choose between create and append.
-            var nonExistentAftermath = streamGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.Append;
+            var nonExistentAftermath = streamGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.AppendTheNewData;
             FileType outputFileType;
-            if (streamGroup.DeliveryTargetType == TargetType.EmailMessage)
-                outputFileType = FileType.HTML;  // email message bodies have to be in HTML
+            if (streamGroup.DeliveryTargetType == TargetType.EmailBody)
+                outputFileType = FileType.Html;  // email message bodies have to be in HTML
             else
-                outputFileType = streamGroup.KeyDeliveryDefinition.FileType.GetValueOrDefault(FileType.PDF);
+                outputFileType = streamGroup.KeyDeliveryDefinition.FileType.GetValueOrDefault(FileType.Pdf);
 
             // ensure the directory path exists
             var outputDirectory = new DirectoryInfo(Path.GetDirectoryName(outputFileName));
@@ -1304,11 +1311,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             List<String> involvedHtmlImages = null;
             switch (outputFileType)
             {
-                case FileType.PDF:
+                case FileType.Pdf:
                     AssemblePdfFile(outputFileName, streamGroup);
                     break;
 
-                case FileType.HTML:
+                case FileType.Html:
                     // When a single HTML stream is copied and delivered as a file, the image
                     // metadata is stripped. Image references are then rewritten to an images
                     // folder beside the target. If staging is used, the folder is based on the
@@ -1339,7 +1346,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                                 // If skip file target behavior is expected cleanup image content and leave the skipFile or Abort if we encounter an issue.
                                 if (streamGroup.KeyDeliveryDefinition.FileExistsAction.HasValue)
                                 {
-                                    if (streamGroup.KeyDeliveryDefinition.FileExistsAction.Value == FileExistsAction.Undetermined)
+                                    if (streamGroup.KeyDeliveryDefinition.FileExistsAction.Value == FileExistsAction.OverwriteTheExistingFile)
                                     {
                                         foreach (var existingFile in Directory.EnumerateFiles(targetHtmlImageDirectory))
                                         {
@@ -1386,7 +1393,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     break;
 
-                case FileType.CSV:
+                case FileType.Csv:
                     if (TryCopySingleFile(streamGroup, outputFileName) == false)
                     {
                         var outputFileList = GetTemporaryFilePaths(streamGroup);
@@ -1394,11 +1401,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     break;
 
-                case FileType.ETP:
+                case FileType.Etp:
                     AssembleEtpFile(outputFileName, streamGroup);
                     break;
 
-                case FileType.XLS:
+                case FileType.Xlsx:
                     if (TryCopySingleFile(streamGroup, outputFileName) == false)
                     {
                         CombineExcelFiles(outputFileName, streamGroup);
@@ -1430,7 +1437,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
             // The file is written from scratch when no exists-action applies or the target is
             // missing. Otherwise the pages are appended to the existing PDF.
-            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
             {
                 using (var streamGen = new OneFileStreamGen(targetFileName, true, WpfPageItemRasterizer.Instance))
                 {
@@ -1468,7 +1475,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             if (report != null)
             {
                 var deliveryDefinition = streamGroup.KeyDeliveryDefinition;
-                if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+                if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
                 {
                     using (var streamGen = new OneFileStreamGen(targetFileName, true, WpfPageItemRasterizer.Instance))
                     {
@@ -1506,7 +1513,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             var deliveryDefinition = streamGroup.KeyDeliveryDefinition;
             String[] outputFileList = GetTemporaryFilePaths(streamGroup);
-            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
             {
                 ExcelValet.CombineFiles(targetFileName, outputFileList);
             }
@@ -1549,7 +1556,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     return true;
                 }
 
-                if (!File.Exists(targetFileName) || streamGroup.KeyDeliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined)
+                if (!File.Exists(targetFileName) || streamGroup.KeyDeliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile)
                 {
                     File.Copy(soleOutputStream.ProcessedOutputFileName, targetFileName, true);
                     return true;
@@ -1569,9 +1576,9 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // E-mail groups write their attachments into a new GUID subfolder of the session temp
             // folder. The files and the folder are removed at EndDelivery. The message body file
             // gets a temporary name.
-            if (streamGroup.DeliveryTargetType == TargetType.EmailAttachment || streamGroup.DeliveryTargetType == TargetType.EmailMessage)
+            if (streamGroup.DeliveryTargetType == TargetType.EmailAttach || streamGroup.DeliveryTargetType == TargetType.EmailBody)
             {
-                if (streamGroup.DeliveryTargetType == TargetType.EmailMessage)
+                if (streamGroup.DeliveryTargetType == TargetType.EmailBody)
                 {
                     var fileName = GenerateTempFileName(streamGroup.KeyDeliveryDefinition);
                     streamGroup.OutputFilePath = fileName;
@@ -1608,7 +1615,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
                 // Command lines containing %symbols% are resolved against the final output path
                 // when the group is named.
-                if (deliveryDef.FileOpenWithType.GetValueOrDefault(FileOpenWithType.Undetermined) != FileOpenWithType.Undetermined
+                if (deliveryDef.FileOpenWithType.GetValueOrDefault(FileOpenWithType.Nothing) != FileOpenWithType.Nothing
                     && DeliveryDefinitionBC.HasSymbols(deliveryDef.FileCommandLine))
                 {
                     var symbolMapping = new DeliverySymbolMapping(null);
@@ -1737,7 +1744,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         {
                             //We're generating non-paged output (e.g. spreadsheet or text file).
                             var outputType = DeliveryHelper.OutputTypeFromFileType(deliveryDefinition.FileType);
-                            if (deliveryDefinition.TargetType == TargetType.EmailMessage)
+                            if (deliveryDefinition.TargetType == TargetType.EmailBody)
                                 outputType = OutputPresentationType.HTML;
 
                             rawFileName = GenerateTempFileName(deliveryDefinition);
@@ -1745,7 +1752,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                             using (var rawStreamGen = new OneFileStreamGen(rawFileName, true, WpfPageItemRasterizer.Instance))
                             {
                                 var presentationParams = new OutputPresentationParameters(outputType.Value, deliveryDefinition.TargetType, TempFolderPath);
-                                if (deliveryDefinition.FileType == FileType.CSV)
+                                if (deliveryDefinition.FileType == FileType.Csv)
                                 {
                                     presentationParams.Delimiter = deliveryDefinition.CsvDelimiter;
                                     presentationParams.QuoteMode = deliveryDefinition.CsvQuoteMode;
@@ -1790,8 +1797,8 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         unresolvedDeliveryFields = DeliveryHelper.ResolveSymbols(intermediateDefinition, startSet, reportInstruction, outputReport, report, _isForPreview,
                                                                                  !isInheritedDeliveryDefinition, _runtimeSymbolValues);
 
-                        if (intermediateDefinition.TargetType == TargetType.EmailMessage)
-                            intermediateDefinition.FileType = FileType.HTML;  // email message bodies have to be in HTML
+                        if (intermediateDefinition.TargetType == TargetType.EmailBody)
+                            intermediateDefinition.FileType = FileType.Html;  // email message bodies have to be in HTML
 
                         if (!pagedOutput && _isForPreview)
                         {
@@ -1838,7 +1845,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     // attachments from the definition are added later, in ProcessInstructions.
                     if (promptingAttachments.Count > 0 || additional.Count > 0)
                     {
-                        if (intermediateDefinition.TargetType == TargetType.EmailAttachment || intermediateDefinition.TargetType == TargetType.EmailMessage)
+                        if (intermediateDefinition.TargetType == TargetType.EmailAttach || intermediateDefinition.TargetType == TargetType.EmailBody)
                         {
                             outputStream.AdditionalAttachments = promptingAttachments;
                             ProcessDummyAttachmentPages(outputStream, promptingAttachments, report);
@@ -1857,7 +1864,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         private List<String> ProcessAdditionalAttachments(DeliveryDefinition deliveryDefinition)
         {
             var additionalAttachments = new List<String>();
-            if (deliveryDefinition.TargetType == TargetType.EmailAttachment || deliveryDefinition.TargetType == TargetType.EmailMessage)
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach || deliveryDefinition.TargetType == TargetType.EmailBody)
             {
                 var staticAttachments = DeliveryDefinition.AdditionalAttachmentsFromXml(deliveryDefinition.AdditionalAttachments);
                 foreach (var attachment in staticAttachments)
@@ -1879,7 +1886,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // Only attachments marked AbortJob stop the job when their path is invalid, their
             // folder is missing or no files match. Other attachments are skipped silently.
-            var required = (attachmentDefinition.MissingAttachmentAction == MissingAttachmentAction.AbortJob);
+            var required = (attachmentDefinition.MissingAttachmentAction == MissingAttachmentAction.Fail);
 			if (attachmentDefinition.Path.IndexOfAny(Path.GetInvalidPathChars()) != -1)
 			{
 				if (required)
@@ -1956,9 +1963,9 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 switch (deliveryDefinition.TargetType)
                 {
                     case TargetType.File:
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         // A missing file type is treated as CSV, so it never counts as ETP.
-                        return deliveryDefinition.FileType.GetValueOrDefault(FileType.CSV) == FileType.ETP;
+                        return deliveryDefinition.FileType.GetValueOrDefault(FileType.Csv) == FileType.Etp;
                 }
             }
             return false;
@@ -2207,7 +2214,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             if (!_tempFolder.Exists)
                 _tempFolder.Create();
 
-            var extension = deliveryDefinition.TargetType == TargetType.EmailMessage ? ".htm"
+            var extension = deliveryDefinition.TargetType == TargetType.EmailBody ? ".htm"
                                                             : DeliveryDefinitionManagerBC.RetrieveFileExtention(deliveryDefinition);
             // The index starts at -1 and is raised before first use, so the first candidate name
             // is "0000" plus the extension. Names that already exist are skipped, giving for
@@ -2334,12 +2341,12 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             switch (deliveryDefinition.TargetType)
             {
                 case TargetType.Printer:
-                case TargetType.Unspecified:
-                case TargetType.EmailMessage:
+                case TargetType.Inherit:
+                case TargetType.EmailBody:
                     return false;
 
                 case TargetType.File:
-                case TargetType.EmailAttachment:
+                case TargetType.EmailAttach:
                     return true;
 
                 default:
@@ -2396,10 +2403,10 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     case TargetType.File:
                         message = "Writing to file " + streamGroup?.OutputFilePath;
                         break;
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         message = "Writing to file and sending email";
                         break;
-                    case TargetType.EmailMessage:
+                    case TargetType.EmailBody:
                         message = "Sending email";
                         break;
                     default:

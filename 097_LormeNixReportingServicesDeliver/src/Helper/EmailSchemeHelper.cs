@@ -67,7 +67,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
                 mail.Subject = sendConfig.EmailSubject;
 
-                if (sendConfig.TargetType == TargetType.HTMLEmail)
+                if (sendConfig.TargetType == TargetType.EmailBody)
                 {
                     mail.HTMLBody = sendConfig.EmailMessageBody;
                     mail.HTMLBodyPart.ContentTransferEncoding = "base64";
@@ -202,7 +202,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
                 mail.Subject = sendConfig.EmailSubject;
 
-                if (sendConfig.TargetType == TargetType.HTMLEmail)
+                if (sendConfig.TargetType == TargetType.EmailBody)
                 {
                     mail.IsBodyHtml = true;
                     mail.Body = sendConfig.EmailMessageBody;

@@ -272,7 +272,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             streamGroup.OutputFilePath = GenerateStagingFilePath(streamGroup.OutputFilePath);
             StagedFileDetails stagedFileDetails = new StagedFileDetails(streamGroup.OutputFilePath, streamGroup.OriginalOutputFilePath, streamGroup.IsPrintedPdfStream, streamGroup.KeyDeliveryDefinition);
             _currentJob.AddPendingStagedFile(stagedFileDetails);
-            if (!DeferDelivery && stagedFileDetails.FileExistsAction != FileExistsAction.Overwrite)
+            if (!DeferDelivery && stagedFileDetails.FileExistsAction != FileExistsAction.OverwriteTheExistingFile)
             {
                 fileExistsAtClient = DoesOutputFileExist(stagedFileDetails);
             }
@@ -541,7 +541,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             bool delivered = false;
             string imageFolderPath = null;
             delivered = TryCopyFile(stagedFile.StagedFilePath, stagedFile.OutputFilePath);
-            if (delivered && stagedFile.FileType == FileType.HTML)
+            if (delivered && stagedFile.FileType == FileType.Html)
             {
                 imageFolderPath = PathHelper.GetHtmlImageDirectory(stagedFile.StagedFilePath);
                 if (Directory.Exists(imageFolderPath))

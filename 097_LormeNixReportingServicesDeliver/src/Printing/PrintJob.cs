@@ -100,8 +100,8 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 if (printTicket.PageMediaSize == null)
                 {
                     // Get width and height in inches
-                    double width = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Point, RSizeUnit.Inch);
-                    double height = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Point, RSizeUnit.Inch);
+                    double width = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Points, RSizeUnit.Inches);
+                    double height = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Points, RSizeUnit.Inches);
 
                     if (PageRendering.TryGetPaperSize(printQueue, width, height, out PageMediaSize mediaSize))
                     {
@@ -185,7 +185,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                     // A printer whose queue cannot be found stops the whole print with a cancel
                     // action, before anything is written.
                     if (printQueue == null)
-                        throw new PrintingException( string.Format(ReportingResourceHelper.GetResourceString("NoPrintQueueForPrinterFormat"), printerName), PrinterErrorAction.Cancel);
+                        throw new PrintingException( string.Format(ReportingResourceHelper.GetResourceString("NoPrintQueueForPrinterFormat"), printerName), PrinterErrorAction.DeleteThePrintJob);
 
                     printingDescriptor = new PrintingDescriptor(printQueue, _mergePrinterSettings);
                     printingDescriptors.Add(printerName, printingDescriptor);
@@ -248,7 +248,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                                 // Without an imageable area, the printable area is the whole
                                 // oriented media, or else the page size in inches, starting at
                                 // origin 0,0.
-                                imageableArea = new CustomPageImageableArea(0, 0, printerCapabilities.OrientedPageMediaWidth.GetValueOrDefault(RSize.ConvertDouble(page.PageWidth, RSizeUnit.Point, RSizeUnit.Inch)), printerCapabilities.OrientedPageMediaHeight.GetValueOrDefault(RSize.ConvertDouble(page.PageHeight, RSizeUnit.Point, RSizeUnit.Inch)));
+                                imageableArea = new CustomPageImageableArea(0, 0, printerCapabilities.OrientedPageMediaWidth.GetValueOrDefault(RSize.ConvertDouble(page.PageWidth, RSizeUnit.Points, RSizeUnit.Inches)), printerCapabilities.OrientedPageMediaHeight.GetValueOrDefault(RSize.ConvertDouble(page.PageHeight, RSizeUnit.Points, RSizeUnit.Inches)));
                             }
 
                             // Transform the outer drawing group.
