@@ -375,11 +375,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
           fieldsChanged |= DeliveryFieldSet.FilePath;
         }
       }
-      if(fieldsToUpdate.HasFlag(DeliveryFieldSet.FileCommandLine)) {
+      if(fieldsToUpdate.HasFlag(DeliveryFieldSet.CommandLine)) {
         symbolMapping.SelectedFieldType = DeliverySymbolField.CommandLine;
         deliveryDefinition.FileCommandLine = SymbolMapper.EvaluateSymbolString(deliveryDefinition.FileCommandLine, symbolMapping);
         if(DeliveryDefinitionBC.HasSymbols(deliveryDefinition.FileCommandLine)) {
-          fieldsChanged |= DeliveryFieldSet.FileCommandLine;
+          fieldsChanged |= DeliveryFieldSet.CommandLine;
         }
       }
       if(fieldsToUpdate.HasFlag(DeliveryFieldSet.EmailTo)) {
@@ -417,11 +417,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
           fieldsChanged |= DeliveryFieldSet.EmailSubject;
         }
       }
-      if(fieldsToUpdate.HasFlag(DeliveryFieldSet.EmailBody)) {
+      if(fieldsToUpdate.HasFlag(DeliveryFieldSet.EmailMessageBody)) {
         symbolMapping.SelectedFieldType = DeliverySymbolField.EmailBody;
         deliveryDefinition.EmailMessageBody = SymbolMapper.EvaluateSymbolString(deliveryDefinition.EmailMessageBody, symbolMapping);
         if(DeliveryDefinitionBC.HasSymbols(deliveryDefinition.EmailMessageBody)) {
-          fieldsChanged |= DeliveryFieldSet.EmailBody;
+          fieldsChanged |= DeliveryFieldSet.EmailMessageBody;
         }
       }
       if(fieldsToUpdate.HasFlag(DeliveryFieldSet.AdditionalAttachments)) {

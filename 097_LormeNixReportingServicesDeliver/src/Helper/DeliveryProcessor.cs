@@ -44,6 +44,9 @@ using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAc
 using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
 using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
 using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PageNumbering = LormeNix.Reporting.Services.PageProcessingService.Processing.PageNumbering<
+    LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStream,
+    LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStreamGroup>;
 using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper
