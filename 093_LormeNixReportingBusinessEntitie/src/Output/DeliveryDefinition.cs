@@ -668,6 +668,15 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             }
         }
 
+        /// <summary>
+        /// The shrink-to-fit value a new definition starts with (as Initialise sets it), which a
+        /// report that inherits its delivery and does not override it gets.
+        /// </summary>
+        public bool DefaultShrinkToFitValue
+        {
+            get { return false; }
+        }
+
         public bool ShrinkToFit
         {
             get { return _shrinkToFit; }

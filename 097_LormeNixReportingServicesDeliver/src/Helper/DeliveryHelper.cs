@@ -54,15 +54,13 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
     /// Initializes the <see cref="DeliveryHelper"/> class.
     /// </summary>
     static DeliveryHelper() {
-      // Only these six legacy file types have a presentation type; any other value converts to
-      // null.
+      // Only these four file types have a presentation type; any other value converts to null.
+      // (The TIFF and printable text types of old are in no file type list of the suite.)
       _presentationTypeByFileType = new SortedDictionary<FileType, OutputPresentationType>();
-      _presentationTypeByFileType.Add(FileType.Csv, OutputPresentationType.Csv);
-      _presentationTypeByFileType.Add(FileType.Html, OutputPresentationType.ExportHtml);
-      _presentationTypeByFileType.Add(FileType.Pdf, OutputPresentationType.Pdf);
-      _presentationTypeByFileType.Add(FileType.Tiff, OutputPresentationType.Tiff);
-      _presentationTypeByFileType.Add(FileType.PrintableText, OutputPresentationType.PrintableText);
-      _presentationTypeByFileType.Add(FileType.Xml, OutputPresentationType.Xml);
+      _presentationTypeByFileType.Add(FileType.Csv, OutputPresentationType.CSV);
+      _presentationTypeByFileType.Add(FileType.Html, OutputPresentationType.HTML);
+      _presentationTypeByFileType.Add(FileType.Pdf, OutputPresentationType.PDF);
+      _presentationTypeByFileType.Add(FileType.Xml, OutputPresentationType.XML);
     }
     //-----------------------------------------------------------
     #endregion
@@ -115,16 +113,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
         rpt.SubmittedByUserId = reportContext.SubmittedByUserId;
         rpt.SubmittedBySeatId = reportContext.SubmittedBySeatId;
         rpt.UserLanguage = reportContext.SubmittedByUserLanguage;
-        rpt.SetRuntimeIdentity(reportContext.ParameterContext, outputRpt.Id);
+        rpt.SetRuntimeIdentity(reportContext.ParameterContext?.Id, outputRpt.Id);
 
         // The target type is stored as text. The sub-type holds the file type for file targets and
         // the printer name for printer targets, and is left unset for other targets.
         rpt.DeliveryTargetType = effectiveDeliveryDefinition.TargetType.ToString();
-        if (effectiveDeliveryDefinition.TargetType == Constants.TargetType.File ||
-            effectiveDeliveryDefinition.TargetType == Constants.TargetType.SecureFile) {
+        if (effectiveDeliveryDefinition.TargetType == TargetType.File) {
           rpt.DeliverySubType = effectiveDeliveryDefinition.FileType.ToString();
         }
-        else if (effectiveDeliveryDefinition.TargetType == Constants.TargetType.Printer) {
+        else if (effectiveDeliveryDefinition.TargetType == TargetType.Printer) {
           rpt.DeliverySubType = effectiveDeliveryDefinition.PrinterName;
         }
         // Settings are assigned after the language, units and identity have been set on the
@@ -453,7 +450,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
 
       OutputReportManagerBC.GetBestSettings(outputRpt, userId, out reportSettings, out seatCriSettings, out userCriSettings);
 
-      rpt.SetupCriSettings(RuntimeDataHelper.CreateRuntimeCriSettings(seatCriSettings));
+      rpt.SetupCriSettings(new List<LormeNix.Reporting.ReportEngine.Integration.RuntimeCriSetting>(RuntimeDataHelper.CreateRuntimeCriSettings(seatCriSettings)));
 
       rpt.SetupReportSettings(RuntimeDataHelper.CreateRuntimeReportSettings(reportSettings));
     }
@@ -541,13 +538,13 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper {
       // Printers accept external pages, file targets accept them only for PDF, and e-mail, Inherit
       // and any other target type do not.
       switch(deliveryDefinition.TargetType) {
-        case Constants.TargetType.Inherit:
-        case Constants.TargetType.Email:
+        case TargetType.Inherit:
+        case TargetType.EmailAttach:
+        case TargetType.EmailBody:
           return false;
-        case Constants.TargetType.Printer:
+        case TargetType.Printer:
           return true;
-        case Constants.TargetType.File:
-        case Constants.TargetType.SecureFile: {
+        case TargetType.File: {
             return (deliveryDefinition.FileType.HasValue && deliveryDefinition.FileType.Value == FileType.Pdf);
           }
       }

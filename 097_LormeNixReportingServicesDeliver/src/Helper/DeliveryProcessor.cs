@@ -766,7 +766,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     else
                         line += messageTxt;
-                    InstrumentationManager.Instance.AddMessage(InstrumentationManager.Category.Errors, line);
+                    InstrumentationManager.Instance.AddMessage(InstrumentationManager.Category.General, line);
                 }
 
                 if (e.InnerException != null)
@@ -969,7 +969,6 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         AbortProcessing("DeliveryProcessor_Html_CannotAppendError");
                         break;
 
-                    case FileType.TXT:
                     case FileType.Csv:
                         var presentationType = DeliveryHelper.OutputTypeFromFileType(stagedFile.FileType);
                         if (presentationType.HasValue)
@@ -1177,11 +1176,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 CommandRunType commandRunMode = deliveryDef.FileCommandRunMode;
 
-                // A print-only PDF always runs its command as RunOnceOnFileExists. Its
+                // A print-only PDF always runs its command as PrintPdfStream. Its
                 // FileCommandLine already holds the printer name, set in AllocateFileNames.
                 if (isPrintedPdfStream)
                 {
-                    commandRunMode = CommandRunType.RunOnceOnFileExists;
+                    commandRunMode = CommandRunType.PrintPdfStream;
                 }
                 else if (String.IsNullOrWhiteSpace(deliveryDef.FileCommandLine))
                 {
@@ -1255,7 +1254,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             AddFileToCleanUp(bodyFile);
 
             List<String> imageSection = null;
-            var messageBody = StringMultivalueHelper.StripMetadata(File.ReadAllText(bodyFile), ref imageSection);
+            var messageBody = StringMultivalueHelper.StripMetadata(File.ReadAllText(bodyFile), out imageSection);
 
             var imageFiles = new List<String>();
             if (imageSection.Count > 0)
@@ -1327,7 +1326,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     {
                         if (streamGroup.DeliveryTargetType == TargetType.File)
                         {
-                            var htmlContent = StringMultivalueHelper.StripMetadata(File.ReadAllText(outputFileName), ref involvedHtmlImages);
+                            var htmlContent = StringMultivalueHelper.StripMetadata(File.ReadAllText(outputFileName), out involvedHtmlImages);
                             if (involvedHtmlImages.Count > 0)
                             {
                                 String htmlImageDirectory = null;
@@ -1385,14 +1384,6 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     {
                         var outputFileList = GetTemporaryFilePaths(streamGroup);
                         FileAppender.AppendFiles(outputFileName, OutputPresentationType.HTML, nonExistentAftermath, outputFileList);
-                    }
-                    break;
-
-                case FileType.TXT:
-                    if (TryCopySingleFile(streamGroup, outputFileName) == false)
-                    {
-                        var outputFileList = GetTemporaryFilePaths(streamGroup);
-                        FileAppender.AppendFiles(outputFileName, OutputPresentationType.TXT, nonExistentAftermath, outputFileList);
                     }
                     break;
 
@@ -1702,7 +1693,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                             ReportStarted(this, new ReportDeliveryEventArgs(DeliveryState.Processing, _job.Id, scheme.Id, reportInstruction, report));
 
                         // Get our parameter data
-                        ContextHelper.ExtractParameterData(_job.OutputContext, outputReport, ref parameterData, ref previewData);
+                        ContextHelper.ExtractParameterData(_job.OutputContext, outputReport, out parameterData, out previewData);
 
                         // Get our data
                         report.RunGetData(parameterData, _job.Id, previewData);
@@ -2127,7 +2118,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         private OutputStream ProcessOrphanedIncludeFiles(IList<BaseInstruction> instructions)
         {
             DeliveryDefinition schemeDefinition = null;
-            if (OutputSchemeBC.TryGetDeliveryDefinition(_job.Scheme, ref schemeDefinition)
+            if (OutputSchemeBC.TryGetDeliveryDefinition(_job.Scheme, out schemeDefinition)
                 && DeliveryHelper.CanIncludeExternalPages(schemeDefinition))
             {
                 var orphanInclusions = new List<IncludeFileInstruction>();
@@ -2193,7 +2184,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 // PageChanged is subscribed for every completed page while a PageUpdated handler
                 // exists, so page edits are reported with the current report instruction.
-                e.CompletedPage.PageChanged += OnPageChanged;
+                e.CompletedPage.PageUpdated += OnPageChanged;
             }
             if (PageComplete != null && (_currentInstruction is ReportInstruction) && report != null)
             {
@@ -2283,19 +2274,19 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         if (_isForPreview && _cachePreviewArtefacts)
                         {
                             // Caching is switched off unless the command runs only once on
-                            // preview. It is also switched off when an interactive command has to
+                            // preview (PreviewAndProcess). It is also switched off when an interactive command has to
                             // reprompt. In either case, reusing the cached preview would skip work
                             // that has to run again.
-                            if (command.RunningMode != ProcessingCommandRunningMode.RunOnceOnPreview
+                            if (command.RunningMode != ProcessingCommandRunningMode.PreviewAndProcess
                                 || ( RepromptInteractiveDataRequested && (command is IInteractiveCommand) ))
                             {
                                 _cachePreviewArtefacts = false;
                             }
                         }
-                        // In preview, only RunOnceOnPreview commands run. Outside preview, every
+                        // In preview, only PreviewAndProcess commands run. Outside preview, every
                         // command runs.
                         if (!_isForPreview
-                            || command.RunningMode == ProcessingCommandRunningMode.RunOnceOnPreview)
+                            || command.RunningMode == ProcessingCommandRunningMode.PreviewAndProcess)
                         {
                             if (ProcessingCommandStarted != null)
                                 ProcessingCommandStarted(this, new ProcessingCommandEventArgs(DeliveryState.Processing, _job.Id, _job.Scheme.Id, instruction, command.Name));

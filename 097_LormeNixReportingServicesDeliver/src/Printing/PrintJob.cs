@@ -1,4 +1,5 @@
 using LormeNix.Reporting.BusinessEntities.Output;
+using LormeNix.Reporting.BusinessLogic.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
@@ -73,7 +74,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 // = Core setting.
                 printTicket.Collation = Collation.Collated;
 
-                if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.Manual)
+                if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.AnyPrinterThatSupports)
                 {
                     if (deliveryDefinition.PrinterRequireColour.HasValue)
                     {
@@ -85,7 +86,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
 
                     // The required size is skipped when it means any page size, so the page's own
                     // size is used further down.
-                    if (deliveryDefinition.PrinterRequirePageSizeId.HasValue && !Helpers.ObjectHelper.ReportingRequiredPageSizeBC.IsAnyPageSize(deliveryDefinition.PrinterRequirePageSize))
+                    if (deliveryDefinition.PrinterRequirePageSizeId.HasValue && !ReportingRequiredPageSizeBC.IsAnyPageSize(deliveryDefinition.PrinterRequirePageSize))
                         printTicket.PageMediaSize = PageRendering.GetPaperSize(deliveryDefinition.PrinterRequirePageSize, printQueue);
                 }
 
@@ -142,7 +143,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 }
             }
 
-            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.Manual && deliveryDefinition.PrinterRequireDoubleSided.HasValue)
+            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.AnyPrinterThatSupports && deliveryDefinition.PrinterRequireDoubleSided.HasValue)
             {
                 // A single page is always printed one-sided even when double-sided is requested.
                 if (deliveryDefinition.PrinterRequireDoubleSided.Value && processedPgs.Count > 1)
@@ -233,7 +234,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                         PrintCapabilities printerCapabilities = null;
                         PageRendering.TryGetPrintCapabilities(printingDescriptor.PrintQueue, jobPrintTicket, out printerCapabilities);
 
-                        DrawingImage drawingImage = PageDrawing.CreateDrawingImage(page, _watermark, page.PageWidth, page.PageHeight, out int imageCount);
+                        DrawingImage drawingImage = PageDrawing.CreateDrawingImage(page, _watermark, page.PageWidth, page.PageHeight, true, out int imageCount);
 
                         // Note - Using get true maximum imageable area gives unwanted result.
                         if (deliveryDefinition.ShrinkToFit && printerCapabilities != null)

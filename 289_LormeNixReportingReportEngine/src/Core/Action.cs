@@ -59,7 +59,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string EvaluateHyperlink(Report report, Row row)
         {
-            return _hyperlink == null ? null : _hyperlink.EvaluateString(report, row);
+            return _hyperlink == null || report.DisabledNavigation ? null : _hyperlink.EvaluateString(report, row);
         }
 
         internal string EvaluateBookmarkLink(Report report, Row row)

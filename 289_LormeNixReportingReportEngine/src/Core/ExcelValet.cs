@@ -11,7 +11,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// Describes a workbook file (.xlsx) as text, for a preview that cannot show the workbook
     /// itself: its file name and the names of its sheets.
     /// </summary>
-    public static class ExcelValet
+    public static partial class ExcelValet
     {
         private const string _workbookContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml";
 

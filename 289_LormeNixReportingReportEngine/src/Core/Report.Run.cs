@@ -112,6 +112,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         public Pages BuildPages()
         {
             Pages pages = new Pages(this, _startPageNumber);
+            HookPageCompleted(pages);
             pages.SuppressIfEmpty = SuppressEmptyPages;
             _pages = pages;
             _pageNumber = _startPageNumber;
@@ -129,6 +130,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (reportPage.PageFooter != null)
                     reportPage.PageFooter.RunPage(pages);
             }
+            // The last page is complete once its header and footer are drawn.
+            if (PageCompleted != null && pages.PageCount > 0)
+                pages.OnPreviousPageCompleted(false);
             _pageNumber = pages.PageCount == 0 ? _startPageNumber : _startPageNumber + pages.PageCount - 1;
             _totalPages = pages.PageCount;
             return pages;

@@ -124,6 +124,12 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     public virtual bool CanExecute(string configurationData, string inputValue, ReadOnlyCollection<DataContextPart> currentDataSelection) { return true; }
     public virtual bool Execute(string configurationData, string runtimeInputValue, ReadOnlyCollection<DataContextPart> currentDataSelection) { return true; }
 
+    /// <summary>
+    /// Takes the settings an instruction gives the command (its setting values, as saved with the
+    /// instruction) before it runs; a command with settings reads them here.
+    /// </summary>
+    public virtual void ApplyProcessingCommandSettings(string settingValues) { }
+
     #endregion
 
     #region ICloneable Members
