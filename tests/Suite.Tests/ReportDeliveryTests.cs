@@ -1,0 +1,101 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using LormeNix.Foundation.Utilities.Factory;
+using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.DAC;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Reporting.BusinessEntities.DataCollation;
+using LormeNix.Reporting.BusinessEntities.Output;
+using LormeNix.Reporting.BusinessLogic;
+using LormeNix.Reporting.BusinessManagers;
+using LormeNix.Reporting.DataAccess;
+using LormeNix.Reporting.ReportEngine.Constants;
+using LormeNix.Reporting.Services.DeliveryService.Helper;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // Part 097 (LormeNix.Reporting.Services.DeliveryService): which delivery definition a
+    // scheme's report is delivered by, and the delivery queue kept on disk.
+    public sealed class ReportDeliveryTests
+    {
+        private static DeliveryDefinition Definition(TargetType target, string fileName = null)
+        {
+            return new DeliveryDefinition { TargetType = target, FileName = fileName };
+        }
+
+        // Job: a report's own definition, or the scheme's when the report's target is Inherit.
+        [Fact]
+        public void AReportIsDeliveredByItsOwnDefinitionOrTheSchemesWhenItInherits()
+        {
+            var scheme = new OutputScheme { DeliveryDefinition = Definition(TargetType.EmailAttach) };
+            var report = new OutputReport { DeliveryDefinition = Definition(TargetType.File, "own") };
+
+            DeliveryDefinition resolved = DeliveryHelper.GetRuntimeDeliveryDefinition(scheme, report, out bool wasInherited);
+            Assert.Same(report.DeliveryDefinition, resolved);
+            Assert.False(wasInherited);
+
+            report.DeliveryDefinition = Definition(TargetType.Inherit);
+            resolved = DeliveryHelper.GetRuntimeDeliveryDefinition(scheme, report, out wasInherited);
+            Assert.Same(scheme.DeliveryDefinition, resolved);
+            Assert.True(wasInherited);
+        }
+
+        // Overrides win on both levels; a report with no definition inherits as well.
+        [Fact]
+        public void AnOverriddenDefinitionWinsOnTheReportAndOnTheScheme()
+        {
+            var scheme = new OutputScheme { DeliveryDefinition = Definition(TargetType.Printer) };
+            var report = new OutputReport { DeliveryDefinition = Definition(TargetType.Printer) };
+            report.ReplaceOverriddenDeliveryDefinition(Definition(TargetType.File, "override"));
+
+            Assert.Equal("override", DeliveryHelper.GetRuntimeDeliveryDefinition(scheme, report, out bool wasInherited).FileName);
+            Assert.False(wasInherited);
+
+            var bare = new OutputReport();
+            scheme.InitializeOverridenDeliveryDefinition();
+            scheme.OverriddenDeliveryDefinition.FileName = "scheme override";
+            Assert.Equal("scheme override", DeliveryHelper.GetRuntimeDeliveryDefinition(scheme, bare, out wasInherited).FileName);
+            Assert.True(wasInherited);
+        }
+
+        // A program of its own: it joins the reporting factories as the service's start does,
+        // queues a job for a single report (a report wrapper, which a reload keeps as saved) and
+        // reads the saved queue back with a new queue.
+        public sealed class QueueProgram : MarshalByRefObject
+        {
+            public string[] SaveAndReload()
+            {
+                DACFactory.Instance.AddFactories(new IFactory<IDataAccessController>[] { new ReportingDACFactory() });
+                BCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingBCFactory() });
+                ManagerBCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingManagerBCFactory() });
+
+                var scheme = new OutputScheme { Name = "Wrapped report", DeliveryDefinition = new DeliveryDefinition { TargetType = TargetType.File, FileName = "out" } };
+                scheme.GetEditableOutputReports().Add(new OutputReport { DeliveryDefinition = new DeliveryDefinition { TargetType = TargetType.Inherit } });
+                var job = new DeliveryJob(scheme, null, new ReadOnlyCollection<BaseInstruction>(new BaseInstruction[] { new ReportInstruction() }), Guid.Empty, null);
+
+                var queue = new DeliveryJobQueue();
+                queue.Clear();
+                queue.Add(job);
+                var reloaded = new DeliveryJobQueue();
+                string[] result = { reloaded.Count.ToString(), reloaded.Jobs.Single().Id.ToString(), job.Id.ToString(), reloaded.Jobs.Single().Scheme.Name };
+                reloaded.Clear();
+                return result;
+            }
+        }
+
+        // Job: the delivery queue is saved as its jobs change, and a new queue reads the saved
+        // jobs back.
+        [Fact]
+        public void ANewQueueReadsTheSavedJobsBack()
+        {
+            AppDomain domain = AppDomain.CreateDomain("delivery queue", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            var program = (QueueProgram)domain.CreateInstanceAndUnwrap(typeof(QueueProgram).Assembly.FullName, typeof(QueueProgram).FullName);
+            string[] result = program.SaveAndReload();
+
+            Assert.Equal(new[] { "1", result[2], result[2], "Wrapped report" }, result);
+        }
+    }
+}
