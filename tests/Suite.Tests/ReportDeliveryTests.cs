@@ -8,6 +8,7 @@ using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Reporting.BusinessEntities.DataCollation;
 using LormeNix.Reporting.BusinessEntities.Output;
+using LormeNix.Reporting.BusinessEntities.OutputContext;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.BusinessManagers;
 using LormeNix.Reporting.DataAccess;
@@ -62,8 +63,7 @@ namespace Suite.Tests
         }
 
         // A program of its own: it joins the reporting factories as the service's start does,
-        // queues a job for a single report (a report wrapper, which a reload keeps as saved) and
-        // reads the saved queue back with a new queue.
+        // queues a deferred job for a single report and reads the saved queue back with a new queue.
         public sealed class QueueProgram : MarshalByRefObject
         {
             public string[] SaveAndReload()
@@ -73,8 +73,13 @@ namespace Suite.Tests
                 ManagerBCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingManagerBCFactory() });
 
                 var scheme = new OutputScheme { Name = "Wrapped report", DeliveryDefinition = new DeliveryDefinition { TargetType = TargetType.File, FileName = "out" } };
-                scheme.GetEditableOutputReports().Add(new OutputReport { DeliveryDefinition = new DeliveryDefinition { TargetType = TargetType.Inherit } });
-                var job = new DeliveryJob(scheme, null, new ReadOnlyCollection<BaseInstruction>(new BaseInstruction[] { new ReportInstruction() }), Guid.Empty, null);
+                var report = new OutputReport { ReportDefinitionId = Guid.NewGuid(), Sequence = 1, DeliveryDefinition = new DeliveryDefinition { TargetType = TargetType.Inherit } };
+                scheme.GetEditableOutputReports().Add(report);
+                var instructions = new ReadOnlyCollection<BaseInstruction>(new BaseInstruction[] { new ReportInstruction(report.Id, null) });
+                var job = new DeliveryJob(scheme, new Context(string.Empty), instructions, Guid.Empty, new ClientEnvironment(Guid.NewGuid(), "seat", false));
+                // A deferred job (its files wait for their client) keeps its saved scheme on reload;
+                // any other has its reports' definitions read again from the database.
+                job.DeferDelivery = true;
 
                 var queue = new DeliveryJobQueue();
                 queue.Clear();
