@@ -34,6 +34,20 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Reporting.ReportEngine.Resources;
 using LormeNix.Infrastructure.BaseClasses;
 using LormeNix.Foundation.Core;
+using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
+using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
+using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
+using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
+using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
+using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PageNumbering = LormeNix.Reporting.Services.PageProcessingService.Processing.PageNumbering<
+    LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStream,
+    LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStreamGroup>;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.Services.DeliveryService.Helper
 {
@@ -164,7 +178,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         /// <param name="isForPreview">Instructs if we are trying to build a preview for the user.</param>
         public DeliveryProcessor(Guid sessionId, DeliveryJob job, Boolean isForPreview)
         {
-            _state = DeliveryState.Undetermined;
+            _state = DeliveryState.NotStarted;
 
             _job = job;
             _reportContext = new CommonReportOutputContext(_job);
@@ -203,7 +217,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         public Boolean BeginDelivery(Boolean isStagedJob)
         {
             if (DeliveryStarted != null)
-                DeliveryStarted(this, new DeliveryEventArgs(DeliveryState.Undetermined, _job.Id, _job.Scheme.Id, _job.Scheme.Name));
+                DeliveryStarted(this, new DeliveryEventArgs(DeliveryState.NotStarted, _job.Id, _job.Scheme.Id, _job.Scheme.Name));
 
             _state = DeliveryState.Processing;
 
@@ -254,7 +268,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // Final state follows the error message, so any earlier error marks the job Failed.
             if (String.IsNullOrWhiteSpace(_job.ErrorMessage))
-                _state = DeliveryState.Finished;
+                _state = DeliveryState.Complete;
             else
                 _state = DeliveryState.Failed;
 
@@ -341,7 +355,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 // Cancellation is checked between instructions only. An instruction already
                 // running finishes first.
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     break;
 
                 var instruction = instructions[i];
@@ -459,7 +473,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     stream.UnresolvedFields = DeliveryHelper.UpdateDeliveryFields(stream.OutputConfiguration, stream.UnresolvedFields, symbolMapping);
                 }
 
-                if (stream.OutputConfiguration.TargetType == TargetType.EmailAttachment || stream.OutputConfiguration.TargetType == TargetType.EmailMessage)
+                if (stream.OutputConfiguration.TargetType == TargetType.EmailAttach || stream.OutputConfiguration.TargetType == TargetType.EmailBody)
                 {
                     if (stream.OutputConfiguration.AdditionalAttachments != null)
                     {
@@ -498,7 +512,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // order of instructions. Delivery instead runs in last-instruction order.
             foreach (OutputStreamGroup streamGroup in groupedStreams.EnsureSorted(OutputStreamGroup.CompareByFirstInstructionIndex))
             {
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     return; // defer pressing on until user confirms the cancellation of the job
 
                 if (streamGroup.IsPrintedPdfStream)
@@ -513,15 +527,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         DeliveryDefinition deliveryDef = streamGroup.KeyDeliveryDefinition;
 
                         deliveryDef.TargetType = TargetType.File;
-                        deliveryDef.FileType = FileType.PDF;
+                        deliveryDef.FileType = FileType.Pdf;
                         // The printer name is kept here because TargetType is overwritten to File
                         // on the line above and PrinterName is no longer used for routing.
                         deliveryDef.FileCommandLine = deliveryDef.PrinterName;
                         deliveryDef.FileName = "CachedPrintStream";
                         deliveryDef.FilePath = _tempFolder.FullName;
-                        deliveryDef.FileNameType = FileNameType.Specified;
+                        deliveryDef.FileNameType = FileNameType.UseFileNameAsEntered;
                         deliveryDef.FilePhysicalProgram = "AcrobatReader";
-                        deliveryDef.FileOpenWithType = FileOpenWithType.ProgramSpecified;
+                        deliveryDef.FileOpenWithType = FileOpenWithType.PhysicalProgram;
                     }
                     else
                     {
@@ -543,7 +557,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
             foreach (OutputStreamGroup streamGroup in outputStreamGroups.EnsureSorted(OutputStreamGroup.CompareByLastInstructionIndex))
             {
-                if (_state == DeliveryState.Cancelling)
+                if (_state == DeliveryState.Cancelled)
                     return; // defer pressing on until user confirms the cancellation of the job
 
                 InstrumentStart(string.Empty);
@@ -557,11 +571,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         DeliverFileStream(streamGroup);
                         break;
 
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         DeliverEmailAttachmentStream(ref smtpSettings, streamGroup);
                         break;
 
-                    case TargetType.EmailMessage:
+                    case TargetType.EmailBody:
                         DeliverEmailBodyStream(ref smtpSettings, streamGroup);
                         break;
                 }
@@ -591,7 +605,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     // Sequenced files get their final name only now. HTML image references are
                     // rewritten to match the new name.
                     var newOutputPath = _fileNameGenerator.GeneratePath(stagedFile.ConvertToDeliveryDefinition(), true);
-                    if (stagedFile.FileType == FileType.HTML)
+                    if (stagedFile.FileType == FileType.Html)
                     {
                         StagingAreaHelper.UpdateHTMLImageReferences(stagedFile, newOutputPath);
                     }
@@ -599,15 +613,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 }
 
                 // Check if output file exists
-                if (stagedFile.FileExistsAction != FileExistsAction.Undetermined
+                if (stagedFile.FileExistsAction != FileExistsAction.OverwriteTheExistingFile
                     && StagingAreaHelper.DoesOutputFileExist(stagedFile))
                 {
-                    if (stagedFile.FileExistsAction == FileExistsAction.Abort)
+                    if (stagedFile.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport)
                     {
                         throw new InvalidOperationException(String.Format(CultureInfo.CurrentCulture, EngineResourceHelper.GetResourceString("RDLEngine_OneFileStreamGen_FileExists"),
                             stagedFile.OutputFilePath));
                     }
-                    else if (stagedFile.FileExistsAction == FileExistsAction.Append)
+                    else if (stagedFile.FileExistsAction == FileExistsAction.AppendTheNewData)
                     {
                         // If target file exists, attempt to copy to system temp folder
                         AppendStagedFileOutput(stagedFile);
@@ -620,7 +634,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 {
                     var success = StagingAreaHelper.TryDeliverStagedFile(stagedFile, localWriteUrl);
 
-                    if (success && stagedFile.FileOpenWithType != FileOpenWithType.Undetermined)
+                    if (success && stagedFile.FileOpenWithType != FileOpenWithType.Nothing)
                     {
                         // the output uri may have changed like in the case of sequencing, so update it
                         RunPostProcessingCommand(
@@ -752,7 +766,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     else
                         line += messageTxt;
-                    InstrumentationManager.Instance.AddMessage(InstrumentationManager.Category.Errors, line);
+                    InstrumentationManager.Instance.AddMessage(InstrumentationManager.Category.General, line);
                 }
 
                 if (e.InnerException != null)
@@ -773,7 +787,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // Only a job in Processing moves to Cancelling. The loops check this state between
             // steps.
             if (_state == DeliveryState.Processing)
-                _state = DeliveryState.Cancelling;
+                _state = DeliveryState.Cancelled;
 
             _job.SafeSetStatus(DeliveryStatus.Cancelling, DeliveryStatus.Processing);
         }
@@ -947,16 +961,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 var inputFiles = new string[] { stagedFile.StagedFilePath };
                 switch (stagedFile.FileType)
                 {
-                    case FileType.PDF:
+                    case FileType.Pdf:
                         FileAppender.AppendPdfFiles(tempTargetFile, inputFiles);
                         break;
 
-                    case FileType.HTML:
+                    case FileType.Html:
                         AbortProcessing("DeliveryProcessor_Html_CannotAppendError");
                         break;
 
-                    case FileType.TXT:
-                    case FileType.CSV:
+                    case FileType.Csv:
                         var presentationType = DeliveryHelper.OutputTypeFromFileType(stagedFile.FileType);
                         if (presentationType.HasValue)
                         {
@@ -965,11 +978,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         }
                         break;
 
-                    case FileType.ETP:
+                    case FileType.Etp:
                         FileAppender.AppendEtpFiles(tempTargetFile, inputFiles);
                         break;
 
-                    case FileType.XLS:
+                    case FileType.Xlsx:
                         ExcelValet.AppendFiles(tempTargetFile, inputFiles);
                         break;
                 }
@@ -1053,7 +1066,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 {
                     // A printer error set to Queue keeps the job queued after the failure is
                     // rethrown.
-                    if (e.ErrorAction.GetValueOrDefault() == PrinterErrorAction.Queue)
+                    if (e.ErrorAction.GetValueOrDefault() == PrinterErrorAction.KeepThePrintJobInTheProcessingQueue)
                         _job.KeepInQueueOnFailure = true;
                     throw;
                 }
@@ -1070,7 +1083,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // several streams into one HTML file is rejected.
             if (fileStreamGroup.OutputStreams.Count > 1)
             {
-                if (fileStreamGroup.KeyDeliveryDefinition.FileType == FileType.HTML)
+                if (fileStreamGroup.KeyDeliveryDefinition.FileType == FileType.Html)
                 {
                     throw new NotSupportedException(ReportingResourceHelper.GetResourceString("DeliveryProcessor_Html_CannotAppendError"));
                 }
@@ -1088,7 +1101,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // The exists-action of the key definition applies to the whole group. With staging,
             // existence is checked at the client. Without staging, it is checked on the local
             // path. The error names the path the user configured.
-            if (deliveryDef.FileExistsAction == FileExistsAction.Abort)
+            if (deliveryDef.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport)
             {
                 if ((!fileStreamGroup.UseStagingArea && File.Exists(fileStreamGroup.OutputFilePath))
                     || fileExistsAtClient)
@@ -1111,7 +1124,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // deferred staged delivery it runs later, in DeliverStagedFiles.
             if (deliveredStagedFile)
             {
-                if (deliveryDef.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.Undetermined)
+                if (deliveryDef.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.Nothing)
                     RunPostProcessingCommand(fileStreamGroup.OutputFilePath, fileStreamGroup.IsPrintedPdfStream, deliveryDef);
             }
         }
@@ -1128,7 +1141,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             var localWriteUrl = stagedFile.OutputFilePath;
 
             // Check if output file exists
-            if (fileExistsAtClient && stagedFile.FileExistsAction == FileExistsAction.Append)
+            if (fileExistsAtClient && stagedFile.FileExistsAction == FileExistsAction.AppendTheNewData)
             {
                 // if target file exists, attempt to copy to system temp folder
                 AppendStagedFileOutput(stagedFile);
@@ -1163,11 +1176,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 CommandRunType commandRunMode = deliveryDef.FileCommandRunMode;
 
-                // A print-only PDF always runs its command as RunOnceOnFileExists. Its
+                // A print-only PDF always runs its command as PrintPdfStream. Its
                 // FileCommandLine already holds the printer name, set in AllocateFileNames.
                 if (isPrintedPdfStream)
                 {
-                    commandRunMode = CommandRunType.RunOnceOnFileExists;
+                    commandRunMode = CommandRunType.PrintPdfStream;
                 }
                 else if (String.IsNullOrWhiteSpace(deliveryDef.FileCommandLine))
                 {
@@ -1204,7 +1217,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             foreach (OutputStreamGroup childGroup in innerGroups)
             {
                 var targetFile = childGroup.OutputFilePath;
-                if (childGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.Abort && File.Exists(targetFile))
+                if (childGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.FailTheProcessingOfTheReport && File.Exists(targetFile))
                     throw new InvalidOperationException(String.Format(CultureInfo.CurrentCulture, EngineResourceHelper.GetResourceString("RDLEngine_OneFileStreamGen_FileExists"), Path.GetFileName(targetFile)));
 
                 AssembleOutputFile(targetFile, childGroup);
@@ -1241,7 +1254,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             AddFileToCleanUp(bodyFile);
 
             List<String> imageSection = null;
-            var messageBody = StringMultivalueHelper.StripMetadata(File.ReadAllText(bodyFile), ref imageSection);
+            var messageBody = StringMultivalueHelper.StripMetadata(File.ReadAllText(bodyFile), out imageSection);
 
             var imageFiles = new List<String>();
             if (imageSection.Count > 0)
@@ -1285,12 +1298,12 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // For Append, the text appenders are told that the target may already exist. The other
             // file types check File.Exists themselves to choose between create and append.
-            var nonExistentAftermath = streamGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.Append;
+            var nonExistentAftermath = streamGroup.KeyDeliveryDefinition.FileExistsAction == FileExistsAction.AppendTheNewData;
             FileType outputFileType;
-            if (streamGroup.DeliveryTargetType == TargetType.EmailMessage)
-                outputFileType = FileType.HTML;  // email message bodies have to be in HTML
+            if (streamGroup.DeliveryTargetType == TargetType.EmailBody)
+                outputFileType = FileType.Html;  // email message bodies have to be in HTML
             else
-                outputFileType = streamGroup.KeyDeliveryDefinition.FileType.GetValueOrDefault(FileType.PDF);
+                outputFileType = streamGroup.KeyDeliveryDefinition.FileType.GetValueOrDefault(FileType.Pdf);
 
             // ensure the directory path exists
             var outputDirectory = new DirectoryInfo(Path.GetDirectoryName(outputFileName));
@@ -1300,11 +1313,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             List<String> involvedHtmlImages = null;
             switch (outputFileType)
             {
-                case FileType.PDF:
+                case FileType.Pdf:
                     AssemblePdfFile(outputFileName, streamGroup);
                     break;
 
-                case FileType.HTML:
+                case FileType.Html:
                     // When a single HTML stream is copied and delivered as a file, the image
                     // metadata is stripped. Image references are then rewritten to an images
                     // folder beside the target. If staging is used, the folder is based on the
@@ -1313,7 +1326,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     {
                         if (streamGroup.DeliveryTargetType == TargetType.File)
                         {
-                            var htmlContent = StringMultivalueHelper.StripMetadata(File.ReadAllText(outputFileName), ref involvedHtmlImages);
+                            var htmlContent = StringMultivalueHelper.StripMetadata(File.ReadAllText(outputFileName), out involvedHtmlImages);
                             if (involvedHtmlImages.Count > 0)
                             {
                                 String htmlImageDirectory = null;
@@ -1335,7 +1348,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                                 // If skip file target behavior is expected cleanup image content and leave the skipFile or Abort if we encounter an issue.
                                 if (streamGroup.KeyDeliveryDefinition.FileExistsAction.HasValue)
                                 {
-                                    if (streamGroup.KeyDeliveryDefinition.FileExistsAction.Value == FileExistsAction.Undetermined)
+                                    if (streamGroup.KeyDeliveryDefinition.FileExistsAction.Value == FileExistsAction.OverwriteTheExistingFile)
                                     {
                                         foreach (var existingFile in Directory.EnumerateFiles(targetHtmlImageDirectory))
                                         {
@@ -1374,15 +1387,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     break;
 
-                case FileType.TXT:
-                    if (TryCopySingleFile(streamGroup, outputFileName) == false)
-                    {
-                        var outputFileList = GetTemporaryFilePaths(streamGroup);
-                        FileAppender.AppendFiles(outputFileName, OutputPresentationType.TXT, nonExistentAftermath, outputFileList);
-                    }
-                    break;
-
-                case FileType.CSV:
+                case FileType.Csv:
                     if (TryCopySingleFile(streamGroup, outputFileName) == false)
                     {
                         var outputFileList = GetTemporaryFilePaths(streamGroup);
@@ -1390,11 +1395,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     }
                     break;
 
-                case FileType.ETP:
+                case FileType.Etp:
                     AssembleEtpFile(outputFileName, streamGroup);
                     break;
 
-                case FileType.XLS:
+                case FileType.Xlsx:
                     if (TryCopySingleFile(streamGroup, outputFileName) == false)
                     {
                         CombineExcelFiles(outputFileName, streamGroup);
@@ -1426,7 +1431,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
             // The file is written from scratch when no exists-action applies or the target is
             // missing. Otherwise the pages are appended to the existing PDF.
-            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
             {
                 using (var streamGen = new OneFileStreamGen(targetFileName, true, WpfPageItemRasterizer.Instance))
                 {
@@ -1464,7 +1469,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             if (report != null)
             {
                 var deliveryDefinition = streamGroup.KeyDeliveryDefinition;
-                if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+                if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
                 {
                     using (var streamGen = new OneFileStreamGen(targetFileName, true, WpfPageItemRasterizer.Instance))
                     {
@@ -1502,7 +1507,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             var deliveryDefinition = streamGroup.KeyDeliveryDefinition;
             String[] outputFileList = GetTemporaryFilePaths(streamGroup);
-            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined || !File.Exists(targetFileName))
+            if (deliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile || !File.Exists(targetFileName))
             {
                 ExcelValet.CombineFiles(targetFileName, outputFileList);
             }
@@ -1545,7 +1550,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     return true;
                 }
 
-                if (!File.Exists(targetFileName) || streamGroup.KeyDeliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.Undetermined)
+                if (!File.Exists(targetFileName) || streamGroup.KeyDeliveryDefinition.FileExistsAction.GetValueOrDefault() == FileExistsAction.OverwriteTheExistingFile)
                 {
                     File.Copy(soleOutputStream.ProcessedOutputFileName, targetFileName, true);
                     return true;
@@ -1565,9 +1570,9 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             // E-mail groups write their attachments into a new GUID subfolder of the session temp
             // folder. The files and the folder are removed at EndDelivery. The message body file
             // gets a temporary name.
-            if (streamGroup.DeliveryTargetType == TargetType.EmailAttachment || streamGroup.DeliveryTargetType == TargetType.EmailMessage)
+            if (streamGroup.DeliveryTargetType == TargetType.EmailAttach || streamGroup.DeliveryTargetType == TargetType.EmailBody)
             {
-                if (streamGroup.DeliveryTargetType == TargetType.EmailMessage)
+                if (streamGroup.DeliveryTargetType == TargetType.EmailBody)
                 {
                     var fileName = GenerateTempFileName(streamGroup.KeyDeliveryDefinition);
                     streamGroup.OutputFilePath = fileName;
@@ -1604,7 +1609,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
                 // Command lines containing %symbols% are resolved against the final output path
                 // when the group is named.
-                if (deliveryDef.FileOpenWithType.GetValueOrDefault(FileOpenWithType.Undetermined) != FileOpenWithType.Undetermined
+                if (deliveryDef.FileOpenWithType.GetValueOrDefault(FileOpenWithType.Nothing) != FileOpenWithType.Nothing
                     && DeliveryDefinitionBC.HasSymbols(deliveryDef.FileCommandLine))
                 {
                     var symbolMapping = new DeliverySymbolMapping(null);
@@ -1688,7 +1693,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                             ReportStarted(this, new ReportDeliveryEventArgs(DeliveryState.Processing, _job.Id, scheme.Id, reportInstruction, report));
 
                         // Get our parameter data
-                        ContextHelper.ExtractParameterData(_job.OutputContext, outputReport, ref parameterData, ref previewData);
+                        ContextHelper.ExtractParameterData(_job.OutputContext, outputReport, out parameterData, out previewData);
 
                         // Get our data
                         report.RunGetData(parameterData, _job.Id, previewData);
@@ -1733,7 +1738,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         {
                             //We're generating non-paged output (e.g. spreadsheet or text file).
                             var outputType = DeliveryHelper.OutputTypeFromFileType(deliveryDefinition.FileType);
-                            if (deliveryDefinition.TargetType == TargetType.EmailMessage)
+                            if (deliveryDefinition.TargetType == TargetType.EmailBody)
                                 outputType = OutputPresentationType.HTML;
 
                             rawFileName = GenerateTempFileName(deliveryDefinition);
@@ -1741,7 +1746,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                             using (var rawStreamGen = new OneFileStreamGen(rawFileName, true, WpfPageItemRasterizer.Instance))
                             {
                                 var presentationParams = new OutputPresentationParameters(outputType.Value, deliveryDefinition.TargetType, TempFolderPath);
-                                if (deliveryDefinition.FileType == FileType.CSV)
+                                if (deliveryDefinition.FileType == FileType.Csv)
                                 {
                                     presentationParams.Delimiter = deliveryDefinition.CsvDelimiter;
                                     presentationParams.QuoteMode = deliveryDefinition.CsvQuoteMode;
@@ -1786,8 +1791,8 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         unresolvedDeliveryFields = DeliveryHelper.ResolveSymbols(intermediateDefinition, startSet, reportInstruction, outputReport, report, _isForPreview,
                                                                                  !isInheritedDeliveryDefinition, _runtimeSymbolValues);
 
-                        if (intermediateDefinition.TargetType == TargetType.EmailMessage)
-                            intermediateDefinition.FileType = FileType.HTML;  // email message bodies have to be in HTML
+                        if (intermediateDefinition.TargetType == TargetType.EmailBody)
+                            intermediateDefinition.FileType = FileType.Html;  // email message bodies have to be in HTML
 
                         if (!pagedOutput && _isForPreview)
                         {
@@ -1834,7 +1839,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     // attachments from the definition are added later, in ProcessInstructions.
                     if (promptingAttachments.Count > 0 || additional.Count > 0)
                     {
-                        if (intermediateDefinition.TargetType == TargetType.EmailAttachment || intermediateDefinition.TargetType == TargetType.EmailMessage)
+                        if (intermediateDefinition.TargetType == TargetType.EmailAttach || intermediateDefinition.TargetType == TargetType.EmailBody)
                         {
                             outputStream.AdditionalAttachments = promptingAttachments;
                             ProcessDummyAttachmentPages(outputStream, promptingAttachments, report);
@@ -1853,7 +1858,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         private List<String> ProcessAdditionalAttachments(DeliveryDefinition deliveryDefinition)
         {
             var additionalAttachments = new List<String>();
-            if (deliveryDefinition.TargetType == TargetType.EmailAttachment || deliveryDefinition.TargetType == TargetType.EmailMessage)
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach || deliveryDefinition.TargetType == TargetType.EmailBody)
             {
                 var staticAttachments = DeliveryDefinition.AdditionalAttachmentsFromXml(deliveryDefinition.AdditionalAttachments);
                 foreach (var attachment in staticAttachments)
@@ -1875,7 +1880,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         {
             // Only attachments marked AbortJob stop the job when their path is invalid, their
             // folder is missing or no files match. Other attachments are skipped silently.
-            var required = (attachmentDefinition.MissingAttachmentAction == MissingAttachmentAction.AbortJob);
+            var required = (attachmentDefinition.MissingAttachmentAction == MissingAttachmentAction.Fail);
 			if (attachmentDefinition.Path.IndexOfAny(Path.GetInvalidPathChars()) != -1)
 			{
 				if (required)
@@ -1952,9 +1957,9 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 switch (deliveryDefinition.TargetType)
                 {
                     case TargetType.File:
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         // A missing file type is treated as CSV, so it never counts as ETP.
-                        return deliveryDefinition.FileType.GetValueOrDefault(FileType.CSV) == FileType.ETP;
+                        return deliveryDefinition.FileType.GetValueOrDefault(FileType.Csv) == FileType.Etp;
                 }
             }
             return false;
@@ -2113,7 +2118,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         private OutputStream ProcessOrphanedIncludeFiles(IList<BaseInstruction> instructions)
         {
             DeliveryDefinition schemeDefinition = null;
-            if (OutputSchemeBC.TryGetDeliveryDefinition(_job.Scheme, ref schemeDefinition)
+            if (OutputSchemeBC.TryGetDeliveryDefinition(_job.Scheme, out schemeDefinition)
                 && DeliveryHelper.CanIncludeExternalPages(schemeDefinition))
             {
                 var orphanInclusions = new List<IncludeFileInstruction>();
@@ -2179,7 +2184,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 // PageChanged is subscribed for every completed page while a PageUpdated handler
                 // exists, so page edits are reported with the current report instruction.
-                e.CompletedPage.PageChanged += OnPageChanged;
+                e.CompletedPage.PageUpdated += OnPageChanged;
             }
             if (PageComplete != null && (_currentInstruction is ReportInstruction) && report != null)
             {
@@ -2203,7 +2208,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             if (!_tempFolder.Exists)
                 _tempFolder.Create();
 
-            var extension = deliveryDefinition.TargetType == TargetType.EmailMessage ? ".htm"
+            var extension = deliveryDefinition.TargetType == TargetType.EmailBody ? ".htm"
                                                             : DeliveryDefinitionManagerBC.RetrieveFileExtention(deliveryDefinition);
             // The index starts at -1 and is raised before first use, so the first candidate name
             // is "0000" plus the extension. Names that already exist are skipped, giving for
@@ -2269,19 +2274,19 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         if (_isForPreview && _cachePreviewArtefacts)
                         {
                             // Caching is switched off unless the command runs only once on
-                            // preview. It is also switched off when an interactive command has to
+                            // preview (PreviewAndProcess). It is also switched off when an interactive command has to
                             // reprompt. In either case, reusing the cached preview would skip work
                             // that has to run again.
-                            if (command.RunningMode != ProcessingCommandRunningMode.RunOnceOnPreview
+                            if (command.RunningMode != ProcessingCommandRunningMode.PreviewAndProcess
                                 || ( RepromptInteractiveDataRequested && (command is IInteractiveCommand) ))
                             {
                                 _cachePreviewArtefacts = false;
                             }
                         }
-                        // In preview, only RunOnceOnPreview commands run. Outside preview, every
+                        // In preview, only PreviewAndProcess commands run. Outside preview, every
                         // command runs.
                         if (!_isForPreview
-                            || command.RunningMode == ProcessingCommandRunningMode.RunOnceOnPreview)
+                            || command.RunningMode == ProcessingCommandRunningMode.PreviewAndProcess)
                         {
                             if (ProcessingCommandStarted != null)
                                 ProcessingCommandStarted(this, new ProcessingCommandEventArgs(DeliveryState.Processing, _job.Id, _job.Scheme.Id, instruction, command.Name));
@@ -2330,12 +2335,12 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             switch (deliveryDefinition.TargetType)
             {
                 case TargetType.Printer:
-                case TargetType.Unspecified:
-                case TargetType.EmailMessage:
+                case TargetType.Inherit:
+                case TargetType.EmailBody:
                     return false;
 
                 case TargetType.File:
-                case TargetType.EmailAttachment:
+                case TargetType.EmailAttach:
                     return true;
 
                 default:
@@ -2392,10 +2397,10 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     case TargetType.File:
                         message = "Writing to file " + streamGroup?.OutputFilePath;
                         break;
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         message = "Writing to file and sending email";
                         break;
-                    case TargetType.EmailMessage:
+                    case TargetType.EmailBody:
                         message = "Sending email";
                         break;
                     default:

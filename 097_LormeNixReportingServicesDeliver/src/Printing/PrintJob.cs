@@ -1,9 +1,11 @@
 using LormeNix.Reporting.BusinessEntities.Output;
+using LormeNix.Reporting.BusinessLogic.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.Services.PageProcessingService.Rendering;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.SystemHelper;
 using System;
 using System.Collections.Generic;
@@ -72,7 +74,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 // = Core setting.
                 printTicket.Collation = Collation.Collated;
 
-                if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.Manual)
+                if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.AnyPrinterThatSupports)
                 {
                     if (deliveryDefinition.PrinterRequireColour.HasValue)
                     {
@@ -84,7 +86,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
 
                     // The required size is skipped when it means any page size, so the page's own
                     // size is used further down.
-                    if (deliveryDefinition.PrinterRequirePageSizeId.HasValue && !Helpers.ObjectHelper.ReportingRequiredPageSizeBC.IsAnyPageSize(deliveryDefinition.PrinterRequirePageSize))
+                    if (deliveryDefinition.PrinterRequirePageSizeId.HasValue && !ReportingRequiredPageSizeBC.IsAnyPageSize(deliveryDefinition.PrinterRequirePageSize))
                         printTicket.PageMediaSize = PageRendering.GetPaperSize(deliveryDefinition.PrinterRequirePageSize, printQueue);
                 }
 
@@ -99,8 +101,8 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 if (printTicket.PageMediaSize == null)
                 {
                     // Get width and height in inches
-                    double width = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Point, RSizeUnit.Inch);
-                    double height = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Point, RSizeUnit.Inch);
+                    double width = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Points, RSizeUnit.Inches);
+                    double height = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Points, RSizeUnit.Inches);
 
                     if (PageRendering.TryGetPaperSize(printQueue, width, height, out PageMediaSize mediaSize))
                     {
@@ -141,7 +143,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                 }
             }
 
-            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.Manual && deliveryDefinition.PrinterRequireDoubleSided.HasValue)
+            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.AnyPrinterThatSupports && deliveryDefinition.PrinterRequireDoubleSided.HasValue)
             {
                 // A single page is always printed one-sided even when double-sided is requested.
                 if (deliveryDefinition.PrinterRequireDoubleSided.Value && processedPgs.Count > 1)
@@ -184,7 +186,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                     // A printer whose queue cannot be found stops the whole print with a cancel
                     // action, before anything is written.
                     if (printQueue == null)
-                        throw new PrintingException( string.Format(ReportingResourceHelper.GetResourceString("NoPrintQueueForPrinterFormat"), printerName), PrinterErrorAction.Cancel);
+                        throw new PrintingException( string.Format(ReportingResourceHelper.GetResourceString("NoPrintQueueForPrinterFormat"), printerName), PrinterErrorAction.DeleteThePrintJob);
 
                     printingDescriptor = new PrintingDescriptor(printQueue, _mergePrinterSettings);
                     printingDescriptors.Add(printerName, printingDescriptor);
@@ -232,7 +234,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                         PrintCapabilities printerCapabilities = null;
                         PageRendering.TryGetPrintCapabilities(printingDescriptor.PrintQueue, jobPrintTicket, out printerCapabilities);
 
-                        DrawingImage drawingImage = PageDrawing.CreateDrawingImage(page, _watermark, page.PageWidth, page.PageHeight, out int imageCount);
+                        DrawingImage drawingImage = PageDrawing.CreateDrawingImage(page, _watermark, page.PageWidth, page.PageHeight, true, out int imageCount);
 
                         // Note - Using get true maximum imageable area gives unwanted result.
                         if (deliveryDefinition.ShrinkToFit && printerCapabilities != null)
@@ -247,7 +249,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                                 // Without an imageable area, the printable area is the whole
                                 // oriented media, or else the page size in inches, starting at
                                 // origin 0,0.
-                                imageableArea = new CustomPageImageableArea(0, 0, printerCapabilities.OrientedPageMediaWidth.GetValueOrDefault(RSize.ConvertDouble(page.PageWidth, RSizeUnit.Point, RSizeUnit.Inch)), printerCapabilities.OrientedPageMediaHeight.GetValueOrDefault(RSize.ConvertDouble(page.PageHeight, RSizeUnit.Point, RSizeUnit.Inch)));
+                                imageableArea = new CustomPageImageableArea(0, 0, printerCapabilities.OrientedPageMediaWidth.GetValueOrDefault(RSize.ConvertDouble(page.PageWidth, RSizeUnit.Points, RSizeUnit.Inches)), printerCapabilities.OrientedPageMediaHeight.GetValueOrDefault(RSize.ConvertDouble(page.PageHeight, RSizeUnit.Points, RSizeUnit.Inches)));
                             }
 
                             // Transform the outer drawing group.
@@ -331,7 +333,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
             public PrintJobDescriptor(PrintTicket jobPrintTicket)
             {
                 _jobPrintTicket = jobPrintTicket;
-                _printingVisuals = new MultiMap<PrintTicket, Visual>(allowDuplicateKeys: true);
+                _printingVisuals = new MultiMap<PrintTicket, Visual>(allowDuplicateValues: true);
                 _printTicketErrorActions = new Dictionary<PrintTicket, PrinterErrorAction?>();
             }
 
