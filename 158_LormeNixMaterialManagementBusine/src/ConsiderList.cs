@@ -78,8 +78,6 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
         public MaterialCostCategory MaterialCostCategory { get; set; }
 
-        IApplicationCategory IConsiderList.ApplicationCategory => ApplicationCategory;
-
         IMaterialCostCategory IConsiderList.MaterialCostCategory => MaterialCostCategory;
 
         /// <summary>

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
+using LormeNix.Configuration;
 using LormeNix.Foundation.Utilities.Factory;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.DAC;
@@ -13,6 +16,7 @@ using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.BusinessManagers;
 using LormeNix.Reporting.DataAccess;
 using LormeNix.Reporting.ReportEngine.Constants;
+using LormeNix.Reporting.Services.DeliveryService;
 using LormeNix.Reporting.Services.DeliveryService.Helper;
 using Xunit;
 
@@ -101,6 +105,54 @@ namespace Suite.Tests
             string[] result = program.SaveAndReload();
 
             Assert.Equal(new[] { "1", result[2], result[2], "Wrapped report" }, result);
+        }
+
+        // A program of its own: the service's host, as the background service starts it inside a
+        // WPF application, on a loopback net.tcp address with the part's own binding.
+        public sealed class HostProgram : MarshalByRefObject
+        {
+            public string Host(string ini)
+            {
+                ConfigLibrary.SetLormeNixINILoc(ini);
+                DACFactory.Instance.AddFactories(new IFactory<IDataAccessController>[] { new ReportingDACFactory() });
+                BCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingBCFactory() });
+                ManagerBCFactory.Instance.AddFactories(new IFactory<IBusinessController>[] { new ReportingManagerBCFactory() });
+                new System.Windows.Application();
+                var address = new Uri("net.tcp://127.0.0.1:1/DeliveryService");
+                try
+                {
+                    var host = new ServiceHost(new DeliveryService(), address);
+                    host.AddServiceEndpoint(typeof(IDeliveryService), WcfConfigurationHelper.ConfigureServiceNetTcpBinding(), address);
+                    return "hosted";
+                }
+                catch (Exception error)
+                {
+                    var chain = new List<string>();
+                    for (Exception e = error; e != null; e = e.InnerException)
+                        chain.Add(e.GetType().Name);
+                    return string.Join(" < ", chain) + " at " + error.InnerException.StackTrace.Contains("ReportingSettingsDAC.GetByTargetAndOwnerIds");
+                }
+            }
+        }
+
+        // Job: hosting the service. Its start reads the custom report items' settings from the
+        // database (ReportingSettingsDAC.GetByTargetAndOwnerIds) before it hooks the session's end
+        // and before a client can add, list or delete a job: with no server it stops there.
+        [Fact]
+        public void TheServiceStartStopsAtTheCustomReportItemSettingsWithoutAServer()
+        {
+            string ini = Path.Combine(Path.GetTempPath(), "lnxdelivery-" + Guid.NewGuid().ToString("N") + ".ini");
+            File.WriteAllLines(ini, new[] { "[Configurations]", "Plant=Plant", "[Configuration]", "Current=Plant", "[Plant]", "DBDefault=Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3" });
+            AppDomain domain = AppDomain.CreateDomain("delivery service", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                var program = (HostProgram)domain.CreateInstanceAndUnwrap(typeof(HostProgram).Assembly.FullName, typeof(HostProgram).FullName);
+                Assert.Equal("ServiceException < DatabaseNotFoundException < SqlException at True", program.Host(ini));
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
         }
     }
 }

@@ -17,5 +17,8 @@ namespace System.Windows
 
 		/// <summary>When the application ends; the start-up's database check keeps it open while it shows a message (part 261).</summary>
 		public ShutdownMode ShutdownMode { get; set; }
+
+		/// <summary>When Windows logs off or shuts down; the delivery service (part 097) holds it off while a job runs. No session ends under Mono, so nothing raises it.</summary>
+		public event SessionEndingCancelEventHandler SessionEnding;
 	}
 }
