@@ -126,9 +126,10 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 
     /// <summary>
     /// Takes the settings an instruction gives the command (its setting values, as saved with the
-    /// instruction) before it runs; a command with settings reads them here.
+    /// instruction) before it runs, as the engine's settings helper applies them.
     /// </summary>
-    public virtual void ApplyProcessingCommandSettings(string settingValues) { }
+    public void ApplyProcessingCommandSettings(string settingValues) =>
+        CustomReportItems.CriSettingsHelper.ApplyProcessingCommandSettings(this, settingValues);
 
     #endregion
 

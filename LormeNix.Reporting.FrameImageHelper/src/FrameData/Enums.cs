@@ -358,13 +358,6 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Top
     }
 
-    public enum MemberTerminationCheck
-    {
-        AllTerminate,
-        AtLeastOneThrough,
-        NoCheck
-    }
-
     public enum OutputMaterialType
     {
         Unknown,
