@@ -19,6 +19,7 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.IncidentReportClient;
 using LormeNix.Foundation.UI.Themes;
+using LormeNix.Foundation.UI.Validation;
 using LormeNix.Foundation.Units;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Validation;
@@ -105,9 +106,9 @@ namespace LormeNix.Reporting.Helper
                 ActiproThemeFixup.InitializeActiproOfficeThemes();
 
                 // If themes haven't been defined, we'll set a default one, if we're on the STA thread.
-                if (ThemeManager.Instance.CurrentTheme == Theme.Null && Thread.CurrentThread.GetApartmentState() == ApartmentState.STA)
+                if (!ThemeManager.Instance.IsThemeSet() && Thread.CurrentThread.GetApartmentState() == ApartmentState.STA)
                 {
-                    ThemeManager.Instance.Load("OfficeBlue");
+                    ThemeManager.Instance.LoadDefault(false);
                 }
 
                 _initializeCommonResourcesDone = true;
@@ -146,7 +147,7 @@ namespace LormeNix.Reporting.Helper
         {
             if (!_loadAllReportTemplatesDone)
             {
-                ReportDefinitionManagerBC.RealiseAllReportTemplates();
+                ReportDefinitionManagerBC.RealiseAllReportTemplates(null);
                 _loadAllReportTemplatesDone = true;
             }
         }
@@ -169,7 +170,7 @@ namespace LormeNix.Reporting.Helper
 
         public static bool IsDatabaseVersionOk()
         {
-            bool result = DBVersionChecker.CheckDBCompatibility(DataContextBuilder.DefaultContext, true) == DBVersionCheckResult.Ok;
+            bool result = DBVersionChecker.CheckDBCompatibility(DataContextBuilder.DefaultContext, true) == DBVersionCheckResult.DBVersionCheckSuccessful;
             // This flag is read by ClearLogonData, which skips removing the user identity after a
             // failed check.
             _databaseVersionCheckFailed = !result;
@@ -203,7 +204,7 @@ namespace LormeNix.Reporting.Helper
             {
                 Guid userIdentityId;
                 string errorMessage;
-                LogonAPI.Instance.ValidateCredentials(username, password, out userIdentityId, out errorMessage);
+                LogonAPI.Instance.ValidateCredentials(username, password, out userIdentityId, out errorMessage, out bool passwordExpired);
                 // If validation gives no message, a generic bad-credentials text is returned. A
                 // null user name gives an empty string.
                 if (string.IsNullOrEmpty(errorMessage)) errorMessage = ReportingResourceHelper.GetResourceString("AppArgument_BadCredentials_NotCustomSecurity");

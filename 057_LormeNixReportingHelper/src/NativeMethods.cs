@@ -196,5 +196,10 @@ namespace LormeNix.Reporting.Helper
 
         [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
         public static extern void CopyMemory(IntPtr destination, IntPtr source, int length);
+
+        public static void CopyMemory(IntPtr destination, IntPtr source, long length)
+        {
+            CopyMemory(destination, source, checked((int)length));
+        }
     }
 }

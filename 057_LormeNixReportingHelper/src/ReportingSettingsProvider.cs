@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.Helper
 			{
 				_reportSettingsId = Guid.NewGuid();
 
-				userSettings = new ReportingSettings(_reportSettingsId.Value, true, ReportingSettingsOwnerType.OnBehalfOf, LoggedInUserHelper.UserId, SettingsTargetType.Report, ReportingSettingsManagerBC.UserSettingsId, settingsBuilder.ToString(), null, new SqlBinary(new byte[8]));
+				userSettings = new ReportingSettings(_reportSettingsId.Value, true, ReportingSettingsOwnerType.User, LoggedInUserHelper.UserId, SettingsTargetType.UserConfiguration, ReportingSettingsManagerBC.UserSettingsId, settingsBuilder.ToString(), null, new SqlBinary(new byte[8]));
 				brokenRules = managerBC.Insert(userSettings);
 			}
 			else

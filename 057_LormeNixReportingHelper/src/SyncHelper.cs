@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.Helper
         private static void RefreshSettingValues(Guid targetId, RefreshContext context)
         {
             // 1) OutputReport setting values...
-            var outputReportSettings = TransactionManager.DefaultInstance.ExecuteCustomFunction(ReportingSettingsBC.CustomFunction.GetHierarchicalSettingsByOwner, typeof(ReportingSettings),
+            var outputReportSettings = TransactionManager.DefaultInstance.ExecuteCustomFunction(ReportingSettingsBC.CustomFunction.GetByTargetAndMultipleOwnerIds, typeof(ReportingSettings),
                 new object[] { targetId, context.SettingOwnerIds }) as IEnumerable<OwnedSetting>;
             var entities = new List<BaseEntity>(4);
             var cache = EntityCacheFactory.Instance.GetCache<ReportingSettings>();
@@ -443,7 +443,7 @@ namespace LormeNix.Reporting.Helper
                 {
                     if (_settingOwnerIds == null)
                     {
-                        var ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Application, false, true);
+                        var ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.User, false, true);
                         _settingOwnerIds = LoggedInUserHelper.GetIdsForOwnerTypes(_currentUserId, ownerTypes);
                     }
                     return _settingOwnerIds;

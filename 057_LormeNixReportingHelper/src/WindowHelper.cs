@@ -392,7 +392,7 @@ namespace LormeNix.Reporting.Helper
 				Guid.Empty,
 				"Icon",
 				imageData,
-				DataLocation.Database,
+				DataLocation.EmbeddedImage,
 				String.Empty,
 				Guid.Empty,
 				null,

@@ -82,6 +82,17 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 		}
 
 		/// <summary>
+		/// Forgets what was held for the user who logged off: the facilities valid as qualifiers.
+		/// </summary>
+		public void RemoveUserIdentity()
+		{
+			lock (_validQualifiers)
+			{
+				_validQualifiers.Clear();
+			}
+		}
+
+		/// <summary>
 		/// A facility is checked as a qualifier only while it is valid; any other is checked as no
 		/// facility.
 		/// </summary>

@@ -15,6 +15,19 @@ namespace LormeNix.Reporting.SystemHelper
 
         public object Value { get; }
 
+        /// <summary>
+        /// A value that was found wrong is marked invalid and is not applied.
+        /// </summary>
+        public bool IsValid { get; set; } = true;
+
+        /// <summary>
+        /// Orders values by their shown names, in the current culture.
+        /// </summary>
+        public static int CompareByName(NamedSelectFromValue x, NamedSelectFromValue y)
+        {
+            return string.Compare(x?.Name, y?.Name, System.StringComparison.CurrentCulture);
+        }
+
         public override string ToString() => Name;
     }
 }

@@ -16,6 +16,10 @@ namespace LormeNix.Reporting.SystemHelper
 
         public static string DocumentsFolder => Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 
+        public static string PicturesFolder => Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+
+        public static string ProgramFilesFolder => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+
         /// <summary>A relative path is taken from the program folder.</summary>
         public static string ResolveProgramFolderRelativePath(string path)
         {

@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 
 namespace LormeNix.Reporting.SystemHelper
 {
@@ -11,6 +14,29 @@ namespace LormeNix.Reporting.SystemHelper
         public static int GuessWindowsMajorVersion()
         {
             return Environment.OSVersion.Version.Major;
+        }
+
+        /// <summary>
+        /// The first running process started from the given program file; false when none runs.
+        /// </summary>
+        public static bool TryGetFirstProcessByExeFile(string exePath, out Process process)
+        {
+            process = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exePath))
+                .FirstOrDefault(candidate => IsStartedFrom(candidate, exePath));
+            return process != null;
+        }
+
+        private static bool IsStartedFrom(Process process, string exePath)
+        {
+            try
+            {
+                return string.Equals(Path.GetFullPath(process.MainModule.FileName), Path.GetFullPath(exePath), StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception ex) when (ex is InvalidOperationException || ex is System.ComponentModel.Win32Exception || ex is NotSupportedException)
+            {
+                // The process has ended or its modules cannot be read.
+                return false;
+            }
         }
     }
 }

@@ -17,6 +17,11 @@ namespace LormeNix.Reporting.SystemHelper
     /// </summary>
     public static class ProgressHelper
     {
+        /// <summary>
+        /// Set while the application processes reports with no user to watch (headless).
+        /// </summary>
+        public static bool IsProcessingHeadless { get; set; }
+
         public static IProgressMonitor BeginMonitoredTask(bool canCancel, string format, params object[] args)
         {
             return new TraceProgressMonitor(string.Format(CultureInfo.CurrentCulture, format ?? string.Empty, args ?? new object[0]));

@@ -34,6 +34,10 @@ namespace LormeNix.Reporting.Helper.DataCollation
     using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
     using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
     using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
+    using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
+    using FallThroughType = LormeNix.Reporting.BusinessEntities.DataCollation.FallThroughType;
+    using PageNumberingAction = LormeNix.Reporting.BusinessEntities.DataCollation.PageNumberingAction;
+    using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
 
     public class CollationProcessor
     {
@@ -512,7 +516,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
             // Each later report is compared against the first report of the sequence only, not
             // against its immediate predecessor.
             DeliveryDefinition previousDefinition = DeliveryHelper.GetRuntimeDeliveryDefinition(_scheme, reportInstructions[startIndex].RunReportId, out bool previousOverridingAttachment);
-            DeliveryDefinitionComparer comparer = new DeliveryDefinitionComparer(ignoreRoots: true, returnEquitableSortForNulls: true);
+            DeliveryDefinitionComparer comparer = new DeliveryDefinitionComparer(compareTopLevel: true, mergePrintSettings: true);
             for (int i = startIndex + 1; i <= endIndex; i++)
             {
                 DeliveryDefinition currentDefinition = DeliveryHelper.GetRuntimeDeliveryDefinition(_scheme, reportInstructions[i].RunReportId, out bool currentOverridingAttachment);
@@ -582,7 +586,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                 // A report that attaches to a previous email does not count as an email target
                 // itself. Run uses these two flags to check that some target exists for the
                 // attachment.
-                bool attachEmailNode = runNode.DeliveryTarget.TargetType == TargetType.Email && runNode.DeliveryTarget.AttachToPreviousEmail;
+                bool attachEmailNode = runNode.DeliveryTarget.TargetType == TargetType.EmailAttach && runNode.DeliveryTarget.AttachToPreviousEmail;
                 _containsEmailsToAttach |= attachEmailNode;
                 _containsEmailDeliveryTarget |= IsEmailDeliveryTarget(runNode.DeliveryTarget) && !attachEmailNode;
             }
@@ -697,7 +701,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
             }
             else
             {
-                DataContextType currentType = (outerContext.PrincipalItem != null) ? outerContext.PrincipalItem.ContextType : ReportEngine.DataContext.DataContextType.ContextNone;
+                DataContextType currentType = (outerContext.PrincipalItem != null) ? outerContext.PrincipalItem.ContextType : ReportEngine.DataContext.DataContextType.None;
                 if (currentType == runNode.RequiredContextType)
                 {
                     if (DataProviderHelper.TryConvertContext(outerContext,
@@ -753,7 +757,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
             }
 
             // Set up a loop over the context unless the node can run directly against the current context...
-            if (!(runNode.RequiredContextType == DataContextType.ContextNone
+            if (!(runNode.RequiredContextType == DataContextType.None
                 || (outerContext.PrincipalItem != null && (runNode.RequiredContextType == outerContext.PrincipalItem.ContextType
                 || runNode.AllowedContextTypes.Contains(outerContext.PrincipalItem.ContextType)))))
             {
@@ -761,7 +765,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
             }
             else
             {
-                if (runNode.RequiredSecondaryContextType != DataContextType.ContextNone
+                if (runNode.RequiredSecondaryContextType != DataContextType.None
                     && adjustedContext.ContainsItemsOfType(runNode.RequiredSecondaryContextType) == false)
                 {
                     LoadSecondaryTypeIntoContext(adjustedContext, runNode);
@@ -803,7 +807,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                         ReportInstruction instruction;
                         // A context with no selected type produces an instruction with a null data
                         // selection.
-                        if (adjustedContext.BaseSelectedType != DataContextType.ContextNone)
+                        if (adjustedContext.BaseSelectedType != DataContextType.None)
                         {
                             if (processingInjectedContext)
                             {
@@ -859,11 +863,11 @@ namespace LormeNix.Reporting.Helper.DataCollation
             {
                 // A target type of None on the report defers to the scheme-wide delivery
                 // definition.
-                if (definition.TargetType == TargetType.None && OutputSchemeBC.TryGetDeliveryDefinition(_scheme, out DeliveryDefinition globalDefinition))
+                if (definition.TargetType == TargetType.Inherit && OutputSchemeBC.TryGetDeliveryDefinition(_scheme, out DeliveryDefinition globalDefinition))
                 {
                     definition = globalDefinition;
                 }
-                if ((definition.TargetType == TargetType.Email || definition.TargetType == TargetType.FTP || definition.TargetType == TargetType.File) == true)
+                if ((definition.TargetType == TargetType.EmailAttach || definition.TargetType == TargetType.EmailBody || definition.TargetType == TargetType.File) == true)
                 {
                     DeliveryFieldSet fieldsToResolve = DeliveryDefinitionBC.CalculateFieldsToResolve(definition);
                     if (fieldsToResolve.HasFlag(DeliveryFieldSet.AdditionalAttachments))
@@ -871,7 +875,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                         // Clone so that we don't actually change the delivery attachments.
                         definition = (DeliveryDefinition)definition.Clone();
                         ReportInstruction instruction;
-                        if (currentContext.BaseSelectedType != DataContextType.ContextNone)
+                        if (currentContext.BaseSelectedType != DataContextType.None)
                         {
                             if (processingInjectedContext)
                             {
@@ -903,7 +907,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                     }
                     // Without a selected type, the key is the node id alone. Otherwise the key
                     // also covers the filtered items, so each loop item remembers its own answer.
-                    string inputKey = currentContext.BaseSelectedType == DataContextType.ContextNone ? runNode.Id.ToString() : RunTimeInputDictionary.MakeKey(runNode.Id, filteredItems);
+                    string inputKey = currentContext.BaseSelectedType == DataContextType.None ? runNode.Id.ToString() : RunTimeInputDictionary.MakeKey(runNode.Id, filteredItems);
                     List<string> initialSelectedFiles = null;
                     List<string> attachmentOptions = new List<string>();
                     if (_runTimeInputValues != null && _runTimeInputValues.ContainsKey(inputKey))
@@ -1007,7 +1011,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
         {
             // The test is the same as for reports. A command that does not match the principal
             // type is wrapped in an injected loop.
-            if (!(commandNode.RequiredContextType == DataContextType.ContextNone
+            if (!(commandNode.RequiredContextType == DataContextType.None
                 || (outerContext.PrincipalItem != null && (commandNode.RequiredContextType == outerContext.PrincipalItem.ContextType
                 || commandNode.AllowedContextTypes.Contains(outerContext.PrincipalItem.ContextType))))
                 )
@@ -1041,14 +1045,14 @@ namespace LormeNix.Reporting.Helper.DataCollation
                         OutputReport outputReport = _scheme.OutputReports[0]; // Context managers are common to all output reports in the scheme, so any will do.
                         bool isSchemeType = OutputSchemeBC.IsReportWrapper(_scheme);
                         // For a report wrapper, settings may be mapped to a CommandNode rather than an Entity.
-                        string settingsSourceId = isSchemeType ? commandNode.CommandId : commandNode.Id;
+                        Guid settingsSourceId = isSchemeType ? commandNode.CommandId : commandNode.Id;
                         string settingValues = ReportDefinitionSettingsHelper.ApplyProcessingCommandSettings(settingsSourceId, command, _processCommandSettings);
 
                         int repeatTimes = GetRepeatCount(commandNode);
                         for (int i = 0; i < repeatTimes; i++)
                         {
                             ProcessingCommandInstruction instruction;
-                            if (outerContext.BaseSelectedType != DataContextType.ContextNone)
+                            if (outerContext.BaseSelectedType != DataContextType.None)
                             {
                                 if (processingInjectedContext)
                                 {
@@ -1196,7 +1200,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                                 // all the pervious loop nodes have been processed, so it gets a fresh DataContext.
                                 if (child is FallThroughNode ftNode)
                                 {
-                                    if (ftNode.FallThroughType == FallThroughType.OuterNode)
+                                    if (ftNode.FallThroughType == FallThroughType.Sieve)
                                     {
                                         // This replaces innerContext for every later child of this
                                         // item as well.
@@ -1262,7 +1266,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
 
             // Outer-mode fall-through within a loop runs each child once per non-excluded item,
             // repeated by the parent's repeat count.
-            if (positionInLoop != null && fallthroughNode.FallThroughType == FallThroughType.OuterNode)
+            if (positionInLoop != null && fallthroughNode.FallThroughType == FallThroughType.Sieve)
             {
                 // For this case, we are OUTSIDE of the loop - so we can process each child against a separate context item.
                 foreach (CollationFlowNode child in fallthroughNode.Children)
@@ -1684,7 +1688,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
 
         private void KeepReportPageNumbers(int firstReportIndex, int lastReportIndex)
         {
-            ((ReportInstruction)_instructions[firstReportIndex]).PageNumberingActions.Add(PageNumberingAction.ReportRepeatBegin);
+            ((ReportInstruction)_instructions[firstReportIndex]).PageNumberingActions.Add(PageNumberingAction.Repeat);
             // The middle reports continue numbering, and the first and last are marked as begin
             // and end. With a single report, begin and end both go on it.
             for (int index = (firstReportIndex + 1); index < lastReportIndex; index++)
@@ -1692,10 +1696,10 @@ namespace LormeNix.Reporting.Helper.DataCollation
                 ReportInstruction instruction = _instructions[index] as ReportInstruction;
                 if (instruction != null)
                 {
-                    instruction.PageNumberingActions.Add(PageNumberingAction.ReportRepeatContinue);
+                    instruction.PageNumberingActions.Add(PageNumberingAction.NextRepeat);
                 }
             }
-            ((ReportInstruction)_instructions[lastReportIndex]).PageNumberingActions.Add(PageNumberingAction.ReportRepeatEnd);
+            ((ReportInstruction)_instructions[lastReportIndex]).PageNumberingActions.Add(PageNumberingAction.EndRepeat);
         }
 
         private void KeepGroupPageNumbers(bool isFirstRepeat, bool isLastRepeat, int firstReportIndex, int lastReportIndex)
@@ -1707,29 +1711,29 @@ namespace LormeNix.Reporting.Helper.DataCollation
                 ReportInstruction instruction = ((ReportInstruction)_instructions[firstReportIndex]);
                 if (isFirstRepeat)
                 {
-                    instruction.PageNumberingActions.Add(PageNumberingAction.ReportRepeatBegin);
+                    instruction.PageNumberingActions.Add(PageNumberingAction.Repeat);
                 }
                 else if (isLastRepeat)
                 {
-                    instruction.PageNumberingActions.Add(PageNumberingAction.ReportRepeatEnd);
+                    instruction.PageNumberingActions.Add(PageNumberingAction.EndRepeat);
                 }
                 else
                 {
-                    instruction.PageNumberingActions.Add(PageNumberingAction.ReportRepeatContinue);
+                    instruction.PageNumberingActions.Add(PageNumberingAction.NextRepeat);
                 }
             }
             else
             {
-                ((ReportInstruction)_instructions[firstReportIndex]).PageNumberingActions.Add((isFirstRepeat ? PageNumberingAction.GroupRepeatBeginMultipleReport : PageNumberingAction.GroupRepeatContinueMultipleReport));
+                ((ReportInstruction)_instructions[firstReportIndex]).PageNumberingActions.Add((isFirstRepeat ? PageNumberingAction.GroupRepeat : PageNumberingAction.NextGroupRepeat));
                 for (int index = (firstReportIndex + 1); index < lastReportIndex; index++)
                 {
                     ReportInstruction instruction = _instructions[index] as ReportInstruction;
                     if (instruction != null)
                     {
-                        instruction.PageNumberingActions.Add(PageNumberingAction.GroupRepeatContinueMultipleReport);
+                        instruction.PageNumberingActions.Add(PageNumberingAction.ContinueGroup);
                     }
                 }
-                ((ReportInstruction)_instructions[lastReportIndex]).PageNumberingActions.Add((isLastRepeat ? PageNumberingAction.GroupRepeatEndMultipleReport : PageNumberingAction.GroupRepeatIterationEndMultipleReport));
+                ((ReportInstruction)_instructions[lastReportIndex]).PageNumberingActions.Add((isLastRepeat ? PageNumberingAction.EndGroupRepeat : PageNumberingAction.ContinueGroup));
             }
         }
 
@@ -1908,7 +1912,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                                 // Disjunctions are indexed first, so for example A or B, and C.
                                 if (includeValid)
                                 {
-                                    if (filter.ResultRelationship == DataFilterRelationship.Disjunction)
+                                    if (filter.ResultRelationship == DataFilterRelationship.Or)
                                     {
                                         operationEvaluation |= isValid;
                                     }
@@ -1996,7 +2000,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                 {
                     if (orderByRelationship)
                     {
-                        if (filter.ResultRelationship == DataFilterRelationship.Disjunction)
+                        if (filter.ResultRelationship == DataFilterRelationship.Or)
                         {
                             returnMap.Add(filter.SupportedContextType, filter);
                         }
@@ -2063,7 +2067,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
             }
             else
             {
-                sourceType = DataContextType.ContextNone;
+                sourceType = DataContextType.None;
             }
 
             List<TypeAssociation> pathForContext = null;
@@ -2312,7 +2316,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                         DataContextType sourceContext = _userSuppliedContext.Items[0].ContextType;
                         // The second item's type is used as the alternative source when there is
                         // one.
-                        DataContextType alternativeSourceContext = _userSuppliedContext.Items.Count > 1 ? _userSuppliedContext.Items[1].ContextType : DataContextType.ContextNone;
+                        DataContextType alternativeSourceContext = _userSuppliedContext.Items.Count > 1 ? _userSuppliedContext.Items[1].ContextType : DataContextType.None;
                         List<DataContextType> targetContextTypeIfNeeded = new List<DataContextType>(1);
                         targetContextTypeIfNeeded.Add(sourceContext);
 

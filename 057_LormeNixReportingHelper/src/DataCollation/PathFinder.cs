@@ -121,7 +121,7 @@ namespace LormeNix.Reporting.Helper.DataCollation {
     /// <returns>Boolean used to indicate if operation was successful</returns>
     private static Boolean FindPathToSecondaryContext(RunReportNode reportNode) {
       // No data in the item (SchemeData), OR the context type matches the Categories required context type
-      if (DataContextType.SchemeData == reportNode.RequiredSecondaryContextType
+      if (DataContextType.None == reportNode.RequiredSecondaryContextType
         || reportNode.RequiredSecondaryContextType == reportNode.RequiredContextType) {
         return true;
       }
@@ -163,7 +163,7 @@ namespace LormeNix.Reporting.Helper.DataCollation {
       // can occur for the root node only; the first node attached to the main chain.
       // such a node should list validChain as a valid type, so its required type will
       // be validChain and no path is needed.
-      if (cbNode.RequiredContextType == DataContextType.SchemeData) {
+      if (cbNode.RequiredContextType == DataContextType.None) {
         return true;
       }
 

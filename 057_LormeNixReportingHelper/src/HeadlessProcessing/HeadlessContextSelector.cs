@@ -25,6 +25,9 @@ using LormeNix.Reporting.BusinessExceptions.DataCollation;
 
 namespace LormeNix.Reporting.Helper.HeadlessProcessing
 {
+    using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
+    using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+
     public class HeadlessContextSelector
     {
         #region Fields
@@ -662,14 +665,14 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 
                     switch (delivery.TargetType)
                     {
-                        case TargetType.OutputPrinter:
+                        case TargetType.Printer:
                             // A printer chosen at run time needs a user, so it fails at once
                             // whatever mappings exist.
-                            if (delivery.PrinterSelectionType == PrinterSelectionType.PromptUser)
+                            if (delivery.PrinterSelectionType == PrinterSelectionType.PromptUserForPrinter)
                             {
                                 HeadlessProcessingHelper.FailSubmission("HeadlessProcessingHelper_PromptPrintersError");
                             }
-                            else if (delivery.PrinterSelectionType == PrinterSelectionType.LogicalPrinter &&
+                            else if (delivery.PrinterSelectionType == PrinterSelectionType.UseASpecificLogicalPrinter &&
                                     delivery.OutputLogicalPrinterId != null &&
                                     NeedsPrinterMapping(delivery.OutputLogicalPrinterId.Value, userId, facilityId))
                             {
@@ -680,7 +683,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
                         case TargetType.File:
                             // Only a program chosen by the user for opening the file needs a
                             // mapping; other open-with types are not checked.
-                            if (delivery.FileOpenWithType == FileOpenWithType.SelectedApplication &&
+                            if (delivery.FileOpenWithType == FileOpenWithType.LogicalProgram &&
                                 delivery.OutputLogicalProgramId != null &&
                                 NeedsProgramMapping(delivery.OutputLogicalProgramId.Value, userId, facilityId))
                             {
@@ -699,12 +702,12 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
             {
                 switch (schemeDelivery.TargetType)
                 {
-                    case TargetType.OutputPrinter:
-                        if (schemeDelivery.PrinterSelectionType == PrinterSelectionType.PromptUser)
+                    case TargetType.Printer:
+                        if (schemeDelivery.PrinterSelectionType == PrinterSelectionType.PromptUserForPrinter)
                         {
                             HeadlessProcessingHelper.FailSubmission("HeadlessProcessingHelper_PromptPrintersError");
                         }
-                        else if (schemeDelivery.PrinterSelectionType == PrinterSelectionType.LogicalPrinter &&
+                        else if (schemeDelivery.PrinterSelectionType == PrinterSelectionType.UseASpecificLogicalPrinter &&
                                 schemeDelivery.OutputLogicalPrinterId != null &&
                                 NeedsPrinterMapping(schemeDelivery.OutputLogicalPrinterId.Value, userId, facilityId))
                         {
@@ -713,7 +716,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
                         break;
 
                     case TargetType.File:
-                        if (schemeDelivery.FileOpenWithType == FileOpenWithType.SelectedApplication &&
+                        if (schemeDelivery.FileOpenWithType == FileOpenWithType.LogicalProgram &&
                             schemeDelivery.OutputLogicalProgramId != null &&
                             NeedsProgramMapping(schemeDelivery.OutputLogicalProgramId.Value, userId, facilityId))
                         {

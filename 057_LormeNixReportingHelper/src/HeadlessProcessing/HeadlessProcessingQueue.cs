@@ -443,7 +443,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 			{
 				// Headless work starts once the non-headless job reaches any terminal delivery
 				// status.
-				if (de.DeliveryStatus == DeliveryStatus.Delivered || de.DeliveryStatus == DeliveryStatus.Failed || de.DeliveryStatus == DeliveryStatus.Canceled)
+				if (de.DeliveryStatus == DeliveryStatus.Completed || de.DeliveryStatus == DeliveryStatus.Failed || de.DeliveryStatus == DeliveryStatus.Cancelled)
 				{
 					// The handler unsubscribes before starting, so that later status events do not
 					// start a second run.
@@ -563,16 +563,16 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 				{
 					// Queued and Canceled do not change request state. A cancelled headless job
 					// does not advance the queue.
-					case DeliveryStatus.Queued:
-					case DeliveryStatus.Canceled:
+					case DeliveryStatus.Waiting:
+					case DeliveryStatus.Cancelled:
 						return;
 					case DeliveryStatus.Processing:
 						HeadlessProcessingHelper.SetProcessingStarted();
 						return;
-					case DeliveryStatus.Delivered:
+					case DeliveryStatus.Completed:
 					case DeliveryStatus.Failed:
 						HeadlessProcessingHelper.DisableHeadlessProcessing();
-						if (de.DeliveryStatus == DeliveryStatus.Delivered)
+						if (de.DeliveryStatus == DeliveryStatus.Completed)
 						{
 							HeadlessProcessingHelper.SetProcessingCompleted();
 						}

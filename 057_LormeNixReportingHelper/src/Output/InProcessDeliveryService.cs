@@ -74,7 +74,7 @@ namespace LormeNix.Reporting.Helper.Output
 
                 // Starting is set before the hand-off so the job already has a status when the
                 // worker raises BeginDelivery and moves it to Processing.
-                job.SafeSetStatus(DeliveryStatus.Starting);
+                job.SafeSetStatus(DeliveryStatus.InProgress);
 
                 if (_deliveryThread.ProcessDeliveryJob(job))
                 {
@@ -126,7 +126,7 @@ namespace LormeNix.Reporting.Helper.Output
                 // Create and queue a new job to process (no instructions!)
                 var job = new DeliveryJob(scheme, context, null, textActivePreviewSessionId, clientEnvironment);
 
-                job.SafeSetStatus(DeliveryStatus.Starting);
+                job.SafeSetStatus(DeliveryStatus.InProgress);
 
                 if (_deliveryThread.DeliverPreviewArtefacts(job))
                 {

@@ -34,6 +34,8 @@ namespace LormeNix.Reporting.Helper.Output
 {
     using DeliveryStatus = LormeNix.Reporting.BusinessEntities.Output.DeliveryStatus;
     using Action = System.Action;
+    using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
+    using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
 
 	public static class OutputSchemeDeliveryHelper
     {
@@ -158,7 +160,7 @@ namespace LormeNix.Reporting.Helper.Output
             commandLineArgs = commandInfo.CommandLineArguments;
 
             // Execute
-            if (commandInfo.RunAction == CommandRunType.Print)
+            if (commandInfo.RunAction == CommandRunType.PrintPdfStream)
             {
                 // A print request with no Acrobat Reader installed resolves nothing and returns
                 // false; the open-with type is ignored for printing.
@@ -171,18 +173,18 @@ namespace LormeNix.Reporting.Helper.Output
             {
                 switch (commandInfo.OpenWithType)
                 {
-                    case FileOpenWithType.DoNotOpen:
+                    case FileOpenWithType.Nothing:
                         exePath = string.Empty;
                         break;
 
-                    case FileOpenWithType.SpecifiedProgram:
+                    case FileOpenWithType.PhysicalProgram:
                         if (!string.IsNullOrWhiteSpace(commandInfo.PhysicalProgramPath))
                         {
                             exePath = PathHelper.ResolveProgramFolderRelativePath(commandInfo.PhysicalProgramPath);
                         }
                         break;
 
-                    case FileOpenWithType.Logical:
+                    case FileOpenWithType.LogicalProgram:
                         {
                             // A logical program is resolved for the submitting user and that
                             // user's facility, not for the user logged in now.
@@ -199,7 +201,7 @@ namespace LormeNix.Reporting.Helper.Output
                         }
                         break;
 
-                    case FileOpenWithType.OpenWithAssociatedProgram:
+                    case FileOpenWithType.AssociatedProgram:
                         if (!string.IsNullOrWhiteSpace(commandInfo.OutputFileToProcess))
                         {
                             exePath = ShellHelper.GetAssociationCommand(commandInfo.OutputFileToProcess);
@@ -223,7 +225,7 @@ namespace LormeNix.Reporting.Helper.Output
 
                 // If printing and there's a process for the associated exe already running - best judgment here is to 
                 // use the already running process for printing. There are other cases too but ignored for now.
-                if (commandInfo.RunAction == CommandRunType.Print)
+                if (commandInfo.RunAction == CommandRunType.PrintPdfStream)
                 {
                     // If the print program is already running the new process is not closed
                     // afterwards, because the existing instance is assumed to own the print.
@@ -252,7 +254,7 @@ namespace LormeNix.Reporting.Helper.Output
 
                         switch (commandInfo.RunAction)
                         {
-                            case CommandRunType.WaitAndProcessWhenInactive:
+                            case CommandRunType.RunAndWaitForIdle:
                                 {
                                     try
                                     {
@@ -269,8 +271,8 @@ namespace LormeNix.Reporting.Helper.Output
                                 }
                                 break;
 
-                            case CommandRunType.WaitAndCloseWhenInactive:
-                            case CommandRunType.Print:
+                            case CommandRunType.RunAndCloseWhenIdle:
+                            case CommandRunType.PrintPdfStream:
                                 {
                                     try
                                     {
@@ -303,7 +305,7 @@ namespace LormeNix.Reporting.Helper.Output
                                 }
                                 break;
 
-                            case CommandRunType.WaitAndCompleteBeforeContinuing:
+                            case CommandRunType.RunAndWaitForClose:
                                 {
                                     try
                                     {
@@ -988,7 +990,7 @@ namespace LormeNix.Reporting.Helper.Output
                         // This flag is set only for Email targets, despite its name. Scheme-level
                         // printer or filename handling below runs only when at least one report
                         // targets Email.
-                        if (outputReport.DeliveryDefinition.TargetType == TargetType.Email)
+                        if (outputReport.DeliveryDefinition.TargetType == TargetType.EmailAttach)
                         {
                             schemeIsGoingToPrinter = true;
                         }
@@ -1035,8 +1037,8 @@ namespace LormeNix.Reporting.Helper.Output
                         }
                         break;
 
-                    case TargetType.Email:
-                    case TargetType.Pdf:
+                    case TargetType.EmailAttach:
+                    case TargetType.File:
                         // not using printer settings at all
                         if (string.IsNullOrEmpty(clone.DeliveryDefinition.FileName))
                         {
@@ -1442,7 +1444,7 @@ namespace LormeNix.Reporting.Helper.Output
 
         private static bool CompleteJobDeliveryFilter(DeliveryJob jobToComplete)
         {
-            return jobToComplete != null && jobToComplete.Status == DeliveryStatus.Printing;
+            return jobToComplete != null && jobToComplete.Status == DeliveryStatus.FinalDeliveryPending;
         }
 
         private static bool RetryJobFilter(DeliveryJob jobToRetry)

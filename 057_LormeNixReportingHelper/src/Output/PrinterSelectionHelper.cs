@@ -25,6 +25,8 @@ using LormeNix.Reporting.Services.PageProcessingService.Rendering;
 
 namespace LormeNix.Reporting.Helper.Output
 {
+    using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
+
     /// <summary>
     /// Provides methods and classes associated with select printers for a printable output reports and scheme sections.
     /// </summary>
@@ -175,23 +177,23 @@ namespace LormeNix.Reporting.Helper.Output
         private static bool AnalyseDeliveryDefinition(DeliveryDefinition deliveryDefinition,
             string entityName, BaseEntity entity, SchemePrintersDescriptor printers, bool getPrinterMappings)
         {
-            if (deliveryDefinition.TargetType == TargetType.Email)
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach)
             {
                 return true;
             }
 
-            if (deliveryDefinition.TargetType == TargetType.Print)
+            if (deliveryDefinition.TargetType == TargetType.Printer)
             {
                 // A missing selection type falls back to the enum's default and matches a case
                 // only if that value is one of them.
                 switch (deliveryDefinition.PrinterSelectionType.GetValueOrDefault())
                 {
-                    case PrinterSelectionType.UserSpecified:
+                    case PrinterSelectionType.PromptUserForPrinter:
                         {
                             printers.AddPrompt(new ReportPrinterPrompt(entityName, entity));
                         }
                         break;
-                    case PrinterSelectionType.PrinterName:
+                    case PrinterSelectionType.UseASpecificLogicalPrinter:
                         {
                             if (getPrinterMappings && deliveryDefinition.OutputLogicalPrinterId.HasValue)
                             {

@@ -142,7 +142,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 
 				if (scheme.Watermarked)
 				{
-					schemeParameters.Add(GetConstantParameter(ReportParameterDefinitionManagerBC.ConstantParameter.WaterMark, scheme.DefaultWatermark), firstReport);
+					schemeParameters.Add(GetConstantParameter(ReportParameterDefinitionManagerBC.ConstantParameter.Watermark, scheme.DefaultWatermark), firstReport);
 				}
 
 				if (HasEmailDeliveryTarget(schemeDeliveryDef))
@@ -154,15 +154,15 @@ namespace LormeNix.Reporting.Helper.OutputContext
 						// A report with its own delivery target does not inherit the scheme's
 						// email settings. Only reports left as NotSet count toward the scheme's
 						// subject and body.
-						if (overridenDeliveryDef == null || overridenDeliveryDef.TargetType == TargetType.NotSet)
+						if (overridenDeliveryDef == null || overridenDeliveryDef.TargetType == TargetType.Inherit)
 						{
 							// We've got email selected for this report
-							if (schemeDeliveryDef.TargetType == TargetType.Email)
+							if (schemeDeliveryDef.TargetType == TargetType.EmailAttach)
 							{
 								if (schemeDeliveryDef.EmailAllowBodyEdit == true)
 								{
 									ReportParameter bodyParam = GetConstantParameter(
-										ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody,
+										ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody,
 										scheme.DeliveryDefinition.EmailMessageBody);
 									if (isReportWrapper)
 									{
@@ -216,12 +216,12 @@ namespace LormeNix.Reporting.Helper.OutputContext
 					List<ReportParameter> reportLevelParams = new List<ReportParameter>();
 
 					// Add the body and subject parameters if they are editable.
-					if (reportDeliveryDef.TargetType == TargetType.Email)
+					if (reportDeliveryDef.TargetType == TargetType.EmailAttach)
 					{
 						if (reportDeliveryDef.EmailAllowBodyEdit == true)
 						{
 							ReportParameter bodyParam = GetConstantParameter(
-								ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody,
+								ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody,
 								outputReport.DeliveryDefinition.EmailMessageBody);
 
 							// For a wrapper scheme the body and subject parameters are passed down to the reports
@@ -366,8 +366,8 @@ namespace LormeNix.Reporting.Helper.OutputContext
 							}
 							// A fresh value with no scheme, report or definition scope.
 							// GetSharedParamValue will match it by definition Id alone.
-							parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, userReportParameterDefinitionId: null,
-								outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, fileData: null);
+							parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, blockId: null,
+								outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, timestamp: SqlBinary.Null);
 						}
 						// With no saved value, the user is always asked. The wrapper subject and
 						// body override this below.
@@ -427,12 +427,12 @@ namespace LormeNix.Reporting.Helper.OutputContext
 			ReportParameterDefinitionManagerBC reportParameterDefinitionManagerBC = ManagerBCMapper.Instance.GetManagerBC<ReportParameterDefinitionManagerBC, ReportParameterDefinition>();
 
 			Guid constantEmailSubjectId = reportParameterDefinitionManagerBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailSubject);
-			Guid constantEmailBodyId = reportParameterDefinitionManagerBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody);
+			Guid constantEmailBodyId = reportParameterDefinitionManagerBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody);
 
 			// If we've got any new scheme parameters
 			if (schemeParameters.Count > 0)
 			{
-				Guid constantWatermarkId = reportParameterDefinitionManagerBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.WaterMark);
+				Guid constantWatermarkId = reportParameterDefinitionManagerBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.Watermark);
 
 				InputParameterGroup inputParameterGroup = new InputParameterGroup(String.Format(CultureInfo.InvariantCulture, ReportingResourceHelper.GetResourceString(("InputParameter_SchemeGroup")), scheme.Name));
 				Guid schemeId = scheme.Id;
@@ -456,8 +456,8 @@ namespace LormeNix.Reporting.Helper.OutputContext
 							{
 								paramValueAsString = userParam.Value.ToString();
 							}
-							parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, userReportParameterDefinitionId: null,
-								outputSchemeId: new Guid?(schemeId), outputReportId: null, name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, fileData: null);
+							parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, blockId: null,
+								outputSchemeId: new Guid?(schemeId), outputReportId: null, name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, timestamp: SqlBinary.Null);
 						}
 						needInput = true;
 
@@ -473,7 +473,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 								{
 									// Unlike the other branches, this value carries no report
 									// definition Id. It is scoped to the scheme only.
-									parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, scheme.DefaultWatermark, null);
+									parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, scheme.DefaultWatermark, null, SqlBinary.Null);
 									needInput = IsInputNeeded(userParam, parameterValue);
 								}
 							}
@@ -482,12 +482,12 @@ namespace LormeNix.Reporting.Helper.OutputContext
 								// Subject and body come from the runtime delivery definition, so
 								// an existing override wins over the stored definition. No prompt
 								// is shown, because the value is already known.
-								parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, schemeDeliveryDef.EmailSubject, null);
+								parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, schemeDeliveryDef.EmailSubject, null, SqlBinary.Null);
 								needInput = false;
 							}
 							else if (kvp.Key.Id.Value == constantEmailBodyId)
 							{
-								parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, schemeDeliveryDef.EmailMessageBody, null);
+								parameterValue = new ParameterValue(Guid.NewGuid(), kvp.Key.Id, null, new Guid?(schemeId), null, userParam.Name, schemeDeliveryDef.EmailMessageBody, null, SqlBinary.Null);
 								needInput = false;
 							}
 						}
@@ -537,8 +537,8 @@ namespace LormeNix.Reporting.Helper.OutputContext
 								{
 									paramValueAsString = userParam.Value.ToString();
 								}
-								parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, userReportParameterDefinitionId: null,
-									outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, fileData: null);
+								parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, blockId: null,
+									outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: paramValueAsString, reportDefinitionId: null, timestamp: SqlBinary.Null);
 							}
 							needInput = true;
 
@@ -552,15 +552,15 @@ namespace LormeNix.Reporting.Helper.OutputContext
 								if (parameter.Id.Value == constantEmailSubjectId)
 								{
 									DeliveryDefinition outputReportDeliveryDef = GetRuntimeDeliveryDefinition(outputReport, false);
-									parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, userReportParameterDefinitionId: null,
-										outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: outputReportDeliveryDef.EmailSubject, reportDefinitionId: null, fileData: null);
+									parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, blockId: null,
+										outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: outputReportDeliveryDef.EmailSubject, reportDefinitionId: null, timestamp: SqlBinary.Null);
 									needInput = false;
 								}
 								else if (parameter.Id.Value == constantEmailBodyId)
 								{
 									DeliveryDefinition outputReportDeliveryDef = GetRuntimeDeliveryDefinition(outputReport, false);
-									parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, userReportParameterDefinitionId: null,
-										outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: outputReportDeliveryDef.EmailMessageBody, reportDefinitionId: null, fileData: null);
+									parameterValue = new ParameterValue(Guid.NewGuid(), parameter.Id, blockId: null,
+										outputSchemeId: null, outputReportId: new Guid?(kvp.Key), name: userParam.Name, value: outputReportDeliveryDef.EmailMessageBody, reportDefinitionId: null, timestamp: SqlBinary.Null);
 									needInput = false;
 								}
 							}
@@ -623,7 +623,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 						if (parameterValue == null)
 						{
 							// ...and the sesrialization type isn't Report...
-							if (parameter.OwnerReport.SettingAndParameterMode == SettingAndParameterMode.None)
+							if (parameter.OwnerReport.SettingAndParameterMode == SettingAndParameterMode.Legacy)
 							{
 								// ...and the value is NULL or the Report Parameter should be created even if it doesn't have a value or
 								// may be left blank...
@@ -659,8 +659,8 @@ namespace LormeNix.Reporting.Helper.OutputContext
 											paramValueAsString = userParam.Value.ToString();
 										}
 									}
-									parameterValue = new ParameterValue(Guid.NewGuid(), userReportParameterDefinitionId: null,
-										reportParameterDefinitionId: null, reportDefinitionId: new Guid?(kvp.Key), outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, fileData: null);
+									parameterValue = new ParameterValue(Guid.NewGuid(), blockId: null,
+										reportParameterDefinitionId: null, reportDefinitionId: new Guid?(kvp.Key), outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, timestamp: SqlBinary.Null);
 								}
 							}
 							else
@@ -720,8 +720,8 @@ namespace LormeNix.Reporting.Helper.OutputContext
 										paramValueAsString = value.ToString();
 									}
 								}
-								parameterValue = new ParameterValue(Guid.NewGuid(), userReportParameterDefinitionId: null,
-									reportParameterDefinitionId: null, reportDefinitionId: new Guid?(kvp.Key), outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, fileData: null);
+								parameterValue = new ParameterValue(Guid.NewGuid(), blockId: null,
+									reportParameterDefinitionId: null, reportDefinitionId: new Guid?(kvp.Key), outputSchemeId: null, outputReportId: null, name: userParam.Name, value: paramValueAsString, timestamp: SqlBinary.Null);
 							}
 							needInput = true;
 						}
@@ -911,12 +911,12 @@ namespace LormeNix.Reporting.Helper.OutputContext
 			if (rdlParameter.Id != null)
 			{
 				// This is a SHARED report definition parameter, and so the value is keyed on the parameter definition only
-				paramValue = new ParameterValue(Guid.NewGuid(), userReportParameterDefinitionId: null, reportParameterDefinitionId: rdlParameter.Id, reportDefinitionId: null, outputSchemeId: null, outputReportId: null, name: userParameter.Name, value: strUserValue, fileData: null);
+				paramValue = new ParameterValue(Guid.NewGuid(), blockId: null, reportParameterDefinitionId: rdlParameter.Id, reportDefinitionId: null, outputSchemeId: null, outputReportId: null, name: userParameter.Name, value: strUserValue, timestamp: SqlBinary.Null);
 			}
 			else
 			{
 				// This is a LOCAL report definition parameter, and so we want to create a value for it - linked to the current report's definition
-				paramValue = new ParameterValue(Guid.NewGuid(), userReportParameterDefinitionId: null, reportParameterDefinitionId: null, reportDefinitionId: currentReport.ReportDefinitionId, outputSchemeId: null, outputReportId: null, name: userParameter.Name, value: strUserValue, fileData: null);
+				paramValue = new ParameterValue(Guid.NewGuid(), blockId: null, reportParameterDefinitionId: null, reportDefinitionId: currentReport.ReportDefinitionId, outputSchemeId: null, outputReportId: null, name: userParameter.Name, value: strUserValue, timestamp: SqlBinary.Null);
 			}
 
 			// The new value is added without checking for an existing one. Calling this twice for
@@ -1066,7 +1066,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 			
 			if (scheme.DeliveryDefinition != null)
 			{
-				if (scheme.DeliveryDefinition.TargetType == TargetType.Email || scheme.DeliveryDefinition.TargetType == TargetType.EmailToEmailGateway)
+				if (scheme.DeliveryDefinition.TargetType == TargetType.EmailAttach || scheme.DeliveryDefinition.TargetType == TargetType.EmailBody)
 				{
 					// Check whether the scheme's subject or body is editable
 					foreach (OutputReport outputReport in scheme.OutputReports)
@@ -1075,7 +1075,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 						// This mirrors BuildInputParameterGroups but reads the stored
 						// DeliveryDefinition, not the runtime override, so the two can disagree
 						// when an override exists.
-						if (outputReport.DeliveryDefinition == null || outputReport.DeliveryDefinition.TargetType == TargetType.NotSet)
+						if (outputReport.DeliveryDefinition == null || outputReport.DeliveryDefinition.TargetType == TargetType.Inherit)
 						{
 							// We've got email selected for this report
 							if (scheme.DeliveryDefinition.EmailAllowBodyEdit != null)
@@ -1104,7 +1104,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 				// We don't create overrides for any output reports that aren't set to 'Email'
 				if (outputReport.DeliveryDefinition != null)
 				{
-					if (outputReport.DeliveryDefinition.TargetType == TargetType.Email || outputReport.DeliveryDefinition.TargetType == TargetType.EmailToEmailGateway)
+					if (outputReport.DeliveryDefinition.TargetType == TargetType.EmailAttach || outputReport.DeliveryDefinition.TargetType == TargetType.EmailBody)
 					{
 						if (outputReport.DeliveryDefinition.EmailAllowBodyEdit != null)
 						{
@@ -1340,7 +1340,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 			ReportParameterDefinitionManagerBC refBC = ManagerBCMapper.Instance.GetManagerBC<ReportParameterDefinitionManagerBC, ReportParameterDefinition>();
 
 			Guid constantEmailSubjectId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailSubject);
-			Guid constantEmailBodyId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody);
+			Guid constantEmailBodyId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody);
 
 			DeliveryDefinition schemeDeliveryDef = GetRuntimeDeliveryDefinition(scheme, false);
 
@@ -1354,7 +1354,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 				DeliveryDefinition reportDelDef = GetRuntimeDeliveryDefinition(report, false);
 				// Reports that inherit the scheme delivery are left out here. Their values are
 				// scoped to the scheme and handled through schemeDeliveryDef.
-				if (reportDelDef.TargetType != TargetType.NotSet)
+				if (reportDelDef.TargetType != TargetType.Inherit)
 				{
 					if (isWrapped)
 					{
@@ -1475,7 +1475,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 					// either field. A NotSet report inherits the scheme's permissions.
 					isEmbeddedWithEditOverride = (reportDeliveryDef.EmailAllowSubjectEdit ?? false) || (reportDeliveryDef.EmailAllowBodyEdit ?? false);
 				}
-				else if (reportDeliveryDef.TargetType == TargetType.NotSet)
+				else if (reportDeliveryDef.TargetType == TargetType.Inherit)
 				{
 					isEmbeddedWithEditOverride = subjectAllowed || bodyAllowed;
 					hasReportWithEditOverride |= isEmbeddedWithEditOverride;
@@ -1505,7 +1505,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 				ReportParameterDefinitionManagerBC refBC = ManagerBCMapper.Instance.GetManagerBC<ReportParameterDefinitionManagerBC, ReportParameterDefinition>();
 
 				Guid constantEmailSubjectId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailSubject);
-				Guid constantEmailBodyId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody);
+				Guid constantEmailBodyId = refBC.GetConstantParameterDefinitionId(ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody);
 
 				// Work through the Context parameters
 				foreach (ParameterValue paramValue in context.ParameterValues)
@@ -1606,7 +1606,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 				{
 					deliverySchemeWriteToDocumentsFolder = FileDeliveryDefinitionTargetsDocumentsFolder(deliveryDefinition);
 				}
-				else if (deliveryDefinition.TargetType == TargetType.Email || deliveryDefinition.TargetType == TargetType.EmailToEmailGateway)
+				else if (deliveryDefinition.TargetType == TargetType.EmailAttach || deliveryDefinition.TargetType == TargetType.EmailBody)
 				{
 					deliverySchemeWriteToDocumentsFolder = EmailDeliveryDefinitionTargetsDocumentsFolder(deliveryDefinition);
 				}
@@ -1622,11 +1622,11 @@ namespace LormeNix.Reporting.Helper.OutputContext
 					{
 						delieverySchemeViaOutputReports = delieverySchemeViaOutputReports || FileDeliveryDefinitionTargetsDocumentsFolder(reportDeliveryDefinition);
 					}
-					else if (reportDeliveryDefinition.TargetType == TargetType.Email || reportDeliveryDefinition.TargetType == TargetType.EmailToEmailGateway)
+					else if (reportDeliveryDefinition.TargetType == TargetType.EmailAttach || reportDeliveryDefinition.TargetType == TargetType.EmailBody)
 					{
 						delieverySchemeViaOutputReports = delieverySchemeViaOutputReports || EmailDeliveryDefinitionTargetsDocumentsFolder(reportDeliveryDefinition);
 					}
-					else if (reportDeliveryDefinition.TargetType == TargetType.NotSet)
+					else if (reportDeliveryDefinition.TargetType == TargetType.Inherit)
 					{
 						// Inheriting reports follow the scheme's result. The scheme's own result
 						// is returned only through this path, so a scheme with no reports returns
@@ -1762,7 +1762,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 					DeliveryDefinition reportDeliveryDefinition = GetRuntimeDeliveryDefinition(outputReport, false);
 
 					// A NotSet report inherits the scheme target.
-					if (reportDeliveryDefinition != null && reportDeliveryDefinition.TargetType != TargetType.NotSet)
+					if (reportDeliveryDefinition != null && reportDeliveryDefinition.TargetType != TargetType.Inherit)
 					{
 						deliveryTarget = reportDeliveryDefinition.TargetType;
 					}
@@ -1844,7 +1844,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 
 		private static bool HasEmailDeliveryTarget(DeliveryDefinition deliveryDef)
 		{
-			return deliveryDef != null && (deliveryDef.TargetType == TargetType.Email || deliveryDef.TargetType == TargetType.EmailToEmailGateway);
+			return deliveryDef != null && (deliveryDef.TargetType == TargetType.EmailAttach || deliveryDef.TargetType == TargetType.EmailBody);
 		}
 
 		private static ParameterValue GetSharedParamValue(Context context, Guid sharedParameterId)
@@ -1899,7 +1899,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 
 					switch (constantParameter)
 					{
-						case ReportParameterDefinitionManagerBC.ConstantParameter.WaterMark:
+						case ReportParameterDefinitionManagerBC.ConstantParameter.Watermark:
 							{
 								param.Prompt = ReportingResourceHelper.GetResourceString("InputParameter_WaterMark");
 								param.AllowBlank = true;
@@ -1911,7 +1911,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 								param.AllowBlank = true;
 								break;
 							}
-						case ReportParameterDefinitionManagerBC.ConstantParameter.EmailMessageBody:
+						case ReportParameterDefinitionManagerBC.ConstantParameter.EmailBody:
 							{
 								param.Prompt = ReportingResourceHelper.GetResourceString("InputParameter_EmailBody");
 								param.AllowBlank = true;
@@ -1936,7 +1936,7 @@ namespace LormeNix.Reporting.Helper.OutputContext
 						XmlDocument doc = new XmlDocument();
 						doc.LoadXml(valueXml.ToString());
 
-						param.DefaultValue = new DefaultValue(null, param, doc.DocumentElement, ExpressionType.Direct);
+						param.DefaultValue = new DefaultValue(null, param, doc.DocumentElement, ExpressionType.String);
 					}
 					return param;
 				}

@@ -61,7 +61,7 @@ namespace LormeNix.Reporting.Helper.ReportEngine
                 foreach (var packagedSharedImage in report.SharedImages)
                 {
                     timestamp = GetTimestamp<SharedImageManagerBC, SharedImage>(packagedSharedImage.Id);
-                    var image = new SharedImage(packagedSharedImage.Id, packagedSharedImage.Name, null, DataLocation.Database, null, SharedImageManagerBC.ImportedImageCategoryId, null, timestamp, true, true);
+                    var image = new SharedImage(packagedSharedImage.Id, packagedSharedImage.Name, null, DataLocation.EmbeddedImage, null, SharedImageManagerBC.ImportedImageCategoryId, null, timestamp, true, true);
                     image.ImageBytes = packagedSharedImage.ImageBytes;
                     image.ThumbnailBytes = SharedImageHelper.GetThumbnailBytesFromImageBytes(packagedSharedImage.ImageBytes);
                     sharedImages.Add(image);

@@ -254,7 +254,7 @@ namespace LormeNix.Reporting.Helper.Settings
 		{
 			get
 			{
-				return _definition.DataType == SettingValueType.MultivalueString &&
+				return _definition.IsMultivalue && _definition.DataType == SettingValueType.String &&
 							 _definition.DataProviderSetting is IDataProviderReportSettingMergeable;
 			}
 		}
@@ -294,7 +294,7 @@ namespace LormeNix.Reporting.Helper.Settings
 		public ReportDefinitionSetting(CriSettingDefinition definition, CriSettingValue value, int sequence)
 		{
 			_settingSource = ReportDefinitionSettingType.CriSetting;
-			_settingAndParameterMode = SettingAndParameterMode.ReportDefinitionSetting;
+			_settingAndParameterMode = SettingAndParameterMode.Legacy;
 			_definition = new CriSettingDefinitionAdapter(definition, sequence);
 			if (value != null)
 			{
@@ -571,7 +571,7 @@ namespace LormeNix.Reporting.Helper.Settings
 				IList<string> values;
 				if (IsMultivalue == true)
 				{
-					values = StringMultivalueHelper.StringToMultivalue(value);
+					values = StringMultivalueHelper.StringToMultivalue(value).ToList();
 				}
 				else
 				{
@@ -583,7 +583,7 @@ namespace LormeNix.Reporting.Helper.Settings
 				{
 					foreach (var val in values)
 					{
-						if (_settingAndParameterMode == SettingAndParameterMode.ReportSetting)
+						if (_settingAndParameterMode == SettingAndParameterMode.Legacy)
 						{
 							// Report setting values use the older context-free check.
 							if (CriSettingsHelper.IsValidDataForType(val, _definition.ValueType) == false)

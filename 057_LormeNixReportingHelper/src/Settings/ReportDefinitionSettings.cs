@@ -360,7 +360,7 @@ namespace LormeNix.Reporting.Helper.Settings
                 {
                     if (!sharedSettingsById.ContainsKey(settingDef.SharedSettingDefinitionId.Value))
                     {
-                        ReportDefinitionSetting setting = new ReportDefinitionSetting(settingDef, null, null, SettingAndParameterMode.DefaultsAndValuesEditableByUser);
+                        ReportDefinitionSetting setting = new ReportDefinitionSetting(settingDef, null, null, SettingAndParameterMode.Extended);
                         sharedSettingsById.Add(settingDef.SharedSettingDefinitionId.Value, setting);
                     }
                 }
@@ -688,7 +688,7 @@ namespace LormeNix.Reporting.Helper.Settings
                         sharedParameterGroup.AddSetting(new ReportDefinitionSetting(def, reportSetting, null, reportDef.SettingAndParameterMode));
                         // Called after every AddSetting, so the shared group always ends in the
                         // user-editable mode, whatever mode the report itself uses.
-                        sharedParameterGroup.InitialiseSettingAndParameterMode(SettingAndParameterMode.DefaultsAndValuesEditableByUser);
+                        sharedParameterGroup.InitialiseSettingAndParameterMode(SettingAndParameterMode.Extended);
                     }
                 }
             }

@@ -105,7 +105,7 @@ namespace LormeNix.Reporting.Helper.Settings
             IEnumerable<ReportingSettingsOwnerType> allowedOwnerTypes)
         {
             // Special case, this is for a cri
-            if (targetType == SettingsTargetType.Cri)
+            if (targetType == SettingsTargetType.CriConfiguration)
             {
                 // A custom report item target is treated as a scheme. It has no report definition,
                 // defaults or scheme inheritance.
@@ -123,7 +123,7 @@ namespace LormeNix.Reporting.Helper.Settings
             ReportDefinitionSettings optionalInheritedSettings = null;
 
             // We need to inherit settings based upon the scheme settings
-            if (targetType == SettingsTargetType.Report)
+            if (targetType == SettingsTargetType.OutputReport)
             {
                 // The report is read a second time here because the call above returns only the
                 // loaded definition, not the report entity.
@@ -751,7 +751,7 @@ namespace LormeNix.Reporting.Helper.Settings
             foreach (ReportSettingDefinition def in definitions)
             {
                 // originalReportDef may be null. In that case the default setting mode is used.
-                ReportDefinitionSetting setting = new ReportDefinitionSetting(def, null, DataProviderHelper.GetDataProvidersFromReport(originalReportDef), originalReportDef?.SettingAndParameterMode ?? SettingAndParameterMode.Default);
+                ReportDefinitionSetting setting = new ReportDefinitionSetting(def, null, DataProviderHelper.GetDataProvidersFromReport(originalReportDef), originalReportDef?.SettingAndParameterMode ?? SettingAndParameterMode.Extended);
                 group.AddSetting(setting);
             }
 
@@ -852,7 +852,7 @@ namespace LormeNix.Reporting.Helper.Settings
                     else
                     {
                         // There is no explicit entity
-                        if (ownerType == ReportingSettingsOwnerType.LormeNixDefault)
+                        if (ownerType == ReportingSettingsOwnerType.LormeNix)
                         {
                             // This will load the defaults
                             loadedSettings
@@ -966,7 +966,7 @@ namespace LormeNix.Reporting.Helper.Settings
             // Get the entity
             ReportDefinition definition = null;
             // Target types other than Report and Definition load nothing and give null defaults.
-            if (targetType == SettingsTargetType.Report)
+            if (targetType == SettingsTargetType.OutputReport)
             {
                 OutputReport report = ManagerBCMapper.Instance.GetManagerBC<OutputReportManagerBC, OutputReport>().Get(targetId, null);
                 if (report != null)
@@ -976,7 +976,7 @@ namespace LormeNix.Reporting.Helper.Settings
                     definition = report.ReportDefinition;
                 }
             }
-            else if (targetType == SettingsTargetType.Definition)
+            else if (targetType == SettingsTargetType.ReportDefinition)
             {
                 definition = ManagerBCMapper.Instance.GetManagerBC<ReportDefinitionManagerBC, ReportDefinition>().Get(targetId, null);
                 if (definition != null)

@@ -33,6 +33,13 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
             }
         }
 
+        /// <summary>The settings of an item with no values yet.</summary>
+        public CriSetting(string criName, string criType)
+        {
+            CriName = criName;
+            CriType = criType;
+        }
+
         public string CriName { get; }
 
         public string CriType { get; }
@@ -46,6 +53,31 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         public EntityCollection<CriSettingValue> GetEditableSettingValues()
         {
             return _settingValues;
+        }
+
+        /// <summary>The value of the given name (ordinal, case-sensitive); null when none has it.</summary>
+        public CriSettingValue this[string name]
+        {
+            get
+            {
+                foreach (CriSettingValue value in _settingValues)
+                {
+                    if (string.Equals(value.Name, name, StringComparison.Ordinal))
+                        return value;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The CriSetting element as text.</summary>
+        public string ToXml()
+        {
+            var xmlBuilder = new System.Text.StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xmlBuilder, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                ToXml(writer);
+            }
+            return xmlBuilder.ToString();
         }
 
         public void ToXml(XmlWriter writer)

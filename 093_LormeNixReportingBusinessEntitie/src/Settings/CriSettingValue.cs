@@ -33,7 +33,11 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
 
         public bool Invalid => _value.Invalid;
 
-        public bool IsMergeable => _value.IsMergeable;
+        public bool IsMergeable
+        {
+            get { return _value.IsMergeable; }
+            set { _value.IsMergeable = value; }
+        }
 
         public List<string> MergeableValues => _value.MergeableValues;
 

@@ -57,6 +57,20 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
             return _settings;
         }
 
+        /// <summary>The settings of the item of the given name (ordinal, case-sensitive); null when none has it.</summary>
+        public CriSetting this[string criName]
+        {
+            get
+            {
+                foreach (CriSetting setting in _settings)
+                {
+                    if (string.Equals(setting.CriName, criName, StringComparison.Ordinal))
+                        return setting;
+                }
+                return null;
+            }
+        }
+
         public string ToXml()
         {
             StringBuilder xmlBuilder = new StringBuilder();

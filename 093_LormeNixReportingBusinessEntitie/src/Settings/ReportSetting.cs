@@ -21,6 +21,24 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
             _setting = new RuntimeReportSetting(node);
         }
 
+        /// <summary>A shared setting, named by its definition's id.</summary>
+        public ReportSetting(Guid sharedSettingId, string value)
+        {
+            _setting = new RuntimeReportSetting(sharedSettingId, value);
+        }
+
+        /// <summary>A local setting of the main report.</summary>
+        public ReportSetting(string group, string name, string value)
+        {
+            _setting = new RuntimeReportSetting(group, name, value);
+        }
+
+        /// <summary>A local setting of a sub-report.</summary>
+        public ReportSetting(string group, string name, string value, string associatedSubreport)
+        {
+            _setting = new RuntimeReportSetting(group, name, value, associatedSubreport);
+        }
+
         public string Name => _setting.Name;
 
         public string Value => _setting.Value;
@@ -31,7 +49,11 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         /// <summary>The shared setting's id; null for a local setting.</summary>
         public Guid? SharedSettingId => _setting.SharedSettingId;
 
-        public bool IsMergeable => _setting.IsMergeable;
+        public bool IsMergeable
+        {
+            get { return _setting.IsMergeable; }
+            set { _setting.IsMergeable = value; }
+        }
 
         public List<string> MergeableValues => _setting.MergeableValues;
 

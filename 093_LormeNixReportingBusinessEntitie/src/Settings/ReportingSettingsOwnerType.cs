@@ -32,6 +32,12 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         /// Settings is associated to a report block placed in a composed report: the most
         /// specific level.
         /// </summary>
-        Block = 4
+        Block = 4,
+
+        /// <summary>
+        /// Settings held by an output scheme for its reports (the report helper's scheme settings,
+        /// part 057); having no inheritance priority it ranks above every owner level.
+        /// </summary>
+        Scheme = 5
     }
 }

@@ -18,7 +18,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 		/// <param name="rhsMissing">The collection of missing items found while matching, if specified.</param>
 		/// <returns>The collection of key/value pairs where the keys have a matching value in the value object.</returns>
 		/// <remarks>This method will do its best to match identical elements in each collection.  It gives up when it finds elements that are greater than the current element.</remarks>
-		public static KeyValuePair<T, T>[] Match<T>(this IEnumerable<T> lhs, IEnumerable<T> rhs, IComparer<T> comparer, ICollection<T> rhsMissing)
+		public static KeyValuePair<T, T>[] Match<T>(this IEnumerable<T> lhs, IEnumerable<T> rhs, IComparer<T> comparer, ICollection<T> rhsMissing = null)
 		{
 			List<KeyValuePair<T, T>> matchedData = new List<KeyValuePair<T, T>>();
 

@@ -109,6 +109,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (OwnerReport != null)
                 {
                     OwnerReport.ApplyUnitsUsed |= parser.ApplyUnitsUsed;
+                    OwnerReport.ApplyLocalizationUsed |= parser.ApplyLocalizationUsed;
                     OwnerReport.ContainsPageNumberExpression |= parser.ContainsPageNumberExpression;
                     foreach (RuntimeSymbol symbol in parser.RuntimeSymbols)
                         OwnerReport.RuntimeSymbols[symbol.Name] = symbol;

@@ -296,6 +296,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _applyUnitsUsed = value; }
         }
 
+        /// <summary>
+        /// Set when an expression of the definition calls ApplyLocalization.
+        /// </summary>
+        internal bool ApplyLocalizationUsed { get; set; }
+
+        /// <summary>
+        /// Set when the definition is edited or shown as a report block rather than a report; its
+        /// parameters and settings are then localized as the block's.
+        /// </summary>
+        public bool? IsReportBlock { get; set; }
+
         internal bool ContainsPageNumberExpression
         {
             get { return _containsPageNumberExpression; }

@@ -11,7 +11,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private ReportDefn _ownerReport;
         private ReportLink _parent;
-        private readonly int _objectNumber;
+        private int _objectNumber;
 
         protected ReportLink(ReportDefn reportDefinition, ReportLink parent)
         {
@@ -35,6 +35,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal int ObjectNumber
         {
             get { return _objectNumber; }
+            set { _objectNumber = value; }
         }
 
         /// <summary>

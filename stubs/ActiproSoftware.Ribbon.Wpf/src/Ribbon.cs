@@ -59,6 +59,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public class Tab : ItemsControl
     {
+        /// <summary>The name a program finds the tab by.</summary>
+        public string Id { get; set; }
+
         public bool IsContextualTab { get; set; }
     }
 

@@ -6,5 +6,14 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
 {
     public class RibbonWindow : Window
     {
+        public static readonly DependencyProperty IsMinimizeButtonVisibleProperty =
+            DependencyProperty.Register("IsMinimizeButtonVisible", typeof(bool), typeof(RibbonWindow), new PropertyMetadata(true));
+
+        /// <summary>Whether the title bar offers a minimize button.</summary>
+        public bool IsMinimizeButtonVisible
+        {
+            get { return (bool)GetValue(IsMinimizeButtonVisibleProperty); }
+            set { SetValue(IsMinimizeButtonVisibleProperty, value); }
+        }
     }
 }

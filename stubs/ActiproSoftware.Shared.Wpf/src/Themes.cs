@@ -13,6 +13,14 @@ namespace ActiproSoftware.Windows.Themes
     public enum ThemeName
     {
         OfficeBlue,
+        Classic,
+        Royale,
+        HighContrast,
+        Windows7Aero,
+        Windows7Blue,
+        Windows7Olive,
+        Windows7Silver,
+        Windows8,
     }
 
     /// <summary>A resource dictionary that applies while one of its themes is active.</summary>
