@@ -74,7 +74,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                                                      { _centrePoint.X + _radius, _centrePoint.Y + _radius }, // Top right.
                                                      { _centrePoint.X + _radius, _centrePoint.Y - _radius }, // Bottom right.
                                                      { _centrePoint.X - _radius, _centrePoint.Y - _radius } /* Bottom left */ };
-            UpdateWorldBounds(_polygonPoints, resizeWorldBoundsAsNecessary: true);
+            UpdateWorldBounds(_polygonPoints, updateOrigin: true);
         }
 
         public override void Draw(OutputContext output)

@@ -150,7 +150,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // Update the bounding box.
             UpdateWorldBounds(new Rectangle(new Vector2(FindExtremity(ExtremityType.Leftmost).X, FindExtremity(ExtremityType.Topmost).Y),
                                             new Vector2(FindExtremity(ExtremityType.Rightmost).X, FindExtremity(ExtremityType.Bottommost).Y)),
-                              resizeWorldBoundsAsNecessary: true);
+                              updateOrigin: true);
         }
 
         private void DrawMarker(OutputContext output, Vector2 markerTipPoint, Vector2 markerTailPoint, CadLineMarkerStyle markerStyle)

@@ -83,24 +83,24 @@ namespace LormeNix.Reporting.FrameImageRenderer
           AddScabLabels(dimension, dimensionInfo);
           break;
         case FramePoint.ExtremeMemberEnd:
-          AddExtremeMemberEnds(dimension, dimensionInfo, alignWithCutMembers: true);
+          AddExtremeMemberEnds(dimension, dimensionInfo, topChord: true, isScab: null);
           break;
         case FramePoint.MemberEnd:
           // A null isTopEndRequired does not restrict by end, whereas TopMemberEnd and
           // BottomMemberEnd below pass false and true.
-          AddMemberEnds(dimension, dimensionInfo, alignWithCutMembers: true, isTopEndRequired: null, stackAlongFirstMember: false, includeExtendedEnds: false);
+          AddMemberEnds(dimension, dimensionInfo, topChord: true, isScab: null, isExtreme: false, justStackChords: false);
           break;
         case FramePoint.ExtremeTopChordEnd:
           AddTopChordExtremePoint(dimension, dimensionInfo);  //FB115760
           break;
         case FramePoint.TopMemberEnd:
-          AddMemberEnds(dimension, dimensionInfo, alignWithCutMembers: true, isTopEndRequired: false, stackAlongFirstMember: false, includeExtendedEnds: false);
+          AddMemberEnds(dimension, dimensionInfo, topChord: true, isScab: false, isExtreme: false, justStackChords: false);
           break;
         case FramePoint.BottomMemberEnd:
-          AddMemberEnds(dimension, dimensionInfo, alignWithCutMembers: true, isTopEndRequired: true, stackAlongFirstMember: false, includeExtendedEnds: false);
+          AddMemberEnds(dimension, dimensionInfo, topChord: true, isScab: true, isExtreme: false, justStackChords: false);
           break;
         case FramePoint.StackedMembers:
-          AddMemberEndsStackChords(dimension, dimensionInfo, alignWithCutMembers: true, isTopEndRequired: null);
+          AddMemberEndsStackChords(dimension, dimensionInfo, topChord: true, isScab: null);
           break;
         case FramePoint.TopAngle:
           AddAngles(dimension, dimensionOptions, dimensionInfo);
@@ -171,7 +171,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
           FrameData.CutMemberType bottomChordType = dimension.FindSuitableMemberType();
           AddJointPoints(dimension, JointType.BentSplice, bottomChordType, dimensionInfo);
           AddJointPoints(dimension, JointType.Splice, bottomChordType, dimensionInfo);
-          AddJointPoints(dimension, JointType.VerticalWeb, bottomChordType, dimensionInfo, showAllSides: true);
+          AddJointPoints(dimension, JointType.VerticalWeb, bottomChordType, dimensionInfo, terminationCheck: Shape.MemberTerminationCheck.NoCheck);
           break;
         case FramePoint.WallJoint:
           AddJointPoints(dimension, JointType.Wall, dimension.FindSuitableMemberType(), dimensionInfo);

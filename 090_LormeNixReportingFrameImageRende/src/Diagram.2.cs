@@ -327,7 +327,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     foreach (DimPoint point in originalDimension.Points)
                     {
                         point.Position = new Vector2(point.Position.X, updatePositionY);
-                        point.UpdateOriginalPosition(point.Position, includeXOffset: true);
+                        point.UpdateOriginalPosition(point.Position, updateOrigin: true);
                         // Start points lose their tick mark, except a MemberEndCenter start.
                         if (IsSetbackStartPoint(point) && point.SelectedPoint != FramePoint.MemberEndCenter)
                         {

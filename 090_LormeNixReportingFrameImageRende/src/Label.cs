@@ -784,8 +784,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         public Label(Guid sourceDimensionId, DimensionPointOptions options) 
             : base(ArtefactType.Joint, 
                 MovementConstraint.Movable, 
-                IsInteractive: true, 
-                CanEnterEditState: false)
+                canDelete: true, 
+                canEditText: false)
         {
             // set the source dimension id as the basis of our interactive id
             Source = sourceDimensionId;

@@ -1958,6 +1958,25 @@ namespace LormeNix.Reporting.FrameImageRenderer
         }
 
         /// <summary>
+        /// The named form that the dimension clustering (flatten) and the truss point search
+        /// (includeCutLines) call. A member's points are its flat outline and hold no cut lines,
+        /// so both search the points as <see cref="GetExtremity(ExtremityType)"/> does.
+        /// </summary>
+        public Vector2 GetExtremity(ExtremityType extremityType, bool flatten = true, bool includeCutLines = false)
+        {
+            return this.GetExtremity(extremityType, false);
+        }
+
+        /// <summary>
+        /// The named form that the truss point search (includeCutLines) and the member clustering
+        /// (bypassPretend) call: the check without the ultraspan overlap, as the other callers make it.
+        /// </summary>
+        public bool IsVertical(bool includeCutLines = false, bool bypassPretend = false)
+        {
+            return this.IsVertical(false);
+        }
+
+        /// <summary>
         /// Searches all points. For left and right, near ties in X (0.5 for left, 1.0 for right)
         /// are settled by Y: the lower point when isLowest is set, otherwise the higher one.
         /// </summary>

@@ -168,7 +168,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// <b>true</b> if the origin of this interactive element is derived from the bounds;
         /// otherwise <b>false</b>.
         /// </param>
-        protected void UpdateWorldBounds(IEnumerable<Vector2> bounds, bool updateOrigin)
+        protected void UpdateWorldBounds(IEnumerable<Vector2> bounds, bool updateOrigin = false)
         {
             // The bounds are replaced, not appended to.
             _worldBounds.Clear();

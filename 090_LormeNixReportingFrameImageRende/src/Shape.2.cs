@@ -19,7 +19,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
 
         #region draw
 
-        public int Draw(OutputContext output, int partId, bool drawBlankPolygon, bool drawOutlineOnly) {
+        public int Draw(OutputContext output, int partId, bool drawBlankPolygon, bool drawOutlineOnly = false) {
             HashSet<int> drawnPartIdSet = new HashSet<int>();
 
             CutMemberType memberType = CutMemberType.cmrOther;
@@ -761,7 +761,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
         /// Draws one layer for joint drawing. A part id of 0 means every part, and this overload
         /// applies no role ordering, strongback rule or hatching.
         /// </summary>
-        public void Draw(OutputContext output, int layerId, int partId, bool forJointDrawing) {
+        public void Draw(OutputContext output, int layerId, int partId, bool forJointDrawing = false) {
             foreach (Member member in _pretendMembers) {
                 if (member.LayerId == layerId) {
                     if (member.PartId == partId || partId == 0) {

@@ -779,11 +779,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // Webs are tried first, and chords only when no web crosses the vertical line. When
             // both fail, the method returns false and heelHeight holds whatever the last attempt
             // wrote.
-            if (TryFindPolygonIntersect(lineEquation, LormeNix.Reporting.FrameImageHelper.FrameData.CutMemberType.Web, highestPoint: true, highestMember: false, out heelHeight))
+            if (TryFindPolygonIntersect(lineEquation, LormeNix.Reporting.FrameImageHelper.FrameData.CutMemberType.Web, useHighestPoint: true, useHighestMember: false, out heelHeight))
             {
                 shouldReturn = true;
             }
-            else if (TryFindPolygonIntersect(lineEquation, LormeNix.Reporting.FrameImageHelper.FrameData.CutMemberType.Chord, highestPoint: true, highestMember: false, out heelHeight))
+            else if (TryFindPolygonIntersect(lineEquation, LormeNix.Reporting.FrameImageHelper.FrameData.CutMemberType.Chord, useHighestPoint: true, useHighestMember: false, out heelHeight))
             {
                 shouldReturn = true;
             }

@@ -1020,7 +1020,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			}
 		}
 
-		public void CalculateMemberText(OutputContext output, bool drawVariantText, bool suppressStackText, int jointId)
+		public void CalculateMemberText(OutputContext output, bool drawVariantText, bool suppressStackText, int jointId = 0)
 		{
 			if (_memberTexts.Count > 0)
 			{
