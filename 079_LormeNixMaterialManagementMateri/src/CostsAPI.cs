@@ -123,7 +123,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 var dataModel = DataModel.Instance;
                 // The block handle is selected before the cache is read, so the lookups below run
                 // against this organization's block.
-                dataModel.DataHandle.SelectBlockHandle(block.Id, block.OrganizationId);
+                dataModel.DataHandle.SelectBlockHandle(block.Id);
 
                 // The flagged default is preferred. If it is missing or invalid, the first
                 // category by name is used instead. Either way, null is returned unless the chosen
@@ -499,7 +499,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                     cost.Cost = matCost;
                     cost.Price = matPrice;
                     cost.CostingUsage = Usage.NoUsage;
-                    cost.BasedUnitsType = materialCostBase.BasedUnitsType;
+                    cost.BasedUnitsType = materialCostBase.BasedUnitsType.ToUnitBaseType();
                     cost.UnitCost = materialCostBase.Cost;
                     cost.UnitPrice = materialCostBase.Price;
                 }
@@ -903,7 +903,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 MaterialCategory materialCategory = (MaterialCategory)MaterialApi.Definitions.GetMaterialCategory(((Material)material).MaterialCategoriesId);
                 var supportedCostingUnit = ConstantTable.GetSupportedCostingUnits(entityType, materialCategory.IsStockLength);
 
-                returnValue = supportedCostingUnit.SupportedUnits.Contains(costingUnit);
+                returnValue = supportedCostingUnit.SupportedUnits.Select(unit => unit.ToUnitBaseType()).Contains(costingUnit);
             }
             return returnValue;
         }
@@ -1116,7 +1116,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 float roundedLength;
                 var cost = MaterialCostManagerBC.GetMaterialCost(materialLength, usage, true, matCost, out roundedLength);
                 if (cost != null)
-                    bUtype = cost.BasedUnitsType;
+                    bUtype = cost.BasedUnitsType.ToUnitBaseType();
             }
             return bUtype;
         }
@@ -1574,14 +1574,14 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         {
             var entityType = MaterialApi.Definitions.GetEntityTypeAndMaterialCategoryMapping((MaterialCategory)materialCategory);
             var supportedCostingUnit = ConstantTable.GetSupportedCostingUnits(entityType, materialCategory.IsStockLength);
-            return supportedCostingUnit.SupportedUnits;
+            return supportedCostingUnit.SupportedUnits.Select(unit => unit.ToUnitBaseType()).Distinct();
         }
 
         public IEnumerable<CostingUnitBaseType> GetSupportedCostingUnits(MaterialCategoryModel materialCategory)
         {
             var entityType = MaterialApi.Definitions.GetEntityTypeAndMaterialCategoryMapping(materialCategory.Entity);
             var supportedCostingUnit = ConstantTable.GetSupportedCostingUnits(entityType, materialCategory.IsStockLength);
-            return supportedCostingUnit.SupportedUnits;
+            return supportedCostingUnit.SupportedUnits.Select(unit => unit.ToUnitBaseType()).Distinct();
         }
 
         /// <summary>

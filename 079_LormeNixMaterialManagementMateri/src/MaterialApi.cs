@@ -130,6 +130,14 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             get { return LormeNix.Materials.API.MaterialApi.Instance.DataHandle; }
         }
 
+        /// <summary>
+        /// The newer materials API's data handle, which the material lists read (part 159).
+        /// </summary>
+        internal LormeNix.Materials.ModelAccess.DataHandle DataHandle
+        {
+            get { return _data; }
+        }
+
 
         public static DefinitionsAPI Definitions
         {
@@ -596,7 +604,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             if (cost != null && !MaterialCostManagerBC.CostPerConverter(out unitCost, cost, basedUnit, isReturnPrice, roundedLength))
             {
                 unitCost = isReturnPrice ? cost.Price : cost.Cost;
-                basedUnit = cost.BasedUnitsType;
+                basedUnit = cost.BasedUnitsType.ToUnitBaseType();
             }
             return unitCost;
         }
@@ -937,7 +945,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             foreach(IMaterial material in materials)
             {
                 ConsiderMaterial anonymousCM = new ConsiderMaterial(anonymousList, material, anonymousList.ConsiderMaterials.Count);
-                ((Collection<ConsiderMaterial>)anonymousList.ConsiderMaterialsCollection).Add(anonymousCM);
+                anonymousList.ConsiderMaterialsCollection.Add(anonymousCM);
             }
             return anonymousList;
         }
@@ -2006,7 +2014,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             if (memberMaterials == null || !memberMaterials.Any())
                 return checkResults;
 
-            EntityType type = EntityTypeManager.GetInstance(DataContextBuilder.DefaultContext).GetEntityType(entityTypeId);
+            LormeNix.EntityTypes.EntityType type = EntityTypeManager.GetInstance(DataContextBuilder.DefaultContext).GetEntityType(entityTypeId);
             if (type == null)
                 return checkResults;
 

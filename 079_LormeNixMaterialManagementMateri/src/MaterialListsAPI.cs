@@ -1241,7 +1241,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             // only once.
             if (memberLumberSetting.ConsiderListsId != Guid.Empty && !dependencies.ContainsKey(memberLumberSetting.ConsiderListsId))
             {
-                var dependencyData = new DependencyData() { DepType = DependencyType.ConsiderList, Id = memberLumberSetting.ConsiderListsId };
+                var dependencyData = new DependencyData() { DepType = DependencyType.MaterialList, Id = memberLumberSetting.ConsiderListsId };
                 dependencies.Add(memberLumberSetting.ConsiderListsId, dependencyData);
             }
         }

@@ -146,7 +146,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 				throw new ApplicationException("Program Error: block material block id does not match current configuration block id");
 			}
 			var matCost = MaterialApi.Instance.CreateNewMaterialCost(costEffectiveDate, material);
-			matCost.BasedUnitsType = basedUnit;
+			matCost.BasedUnitsType = basedUnit.ToCostingUnit();
 			matCost.Cost = cost;
 			matCost.Price = price;
 			matCost.IsStocked = isStocked;
@@ -218,7 +218,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		/// <returns></returns>
 		public MaterialCost UpdateMaterialCost(MaterialCost matCost, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.Linear, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
 		{
-			matCost.BasedUnitsType = basedUnit;
+			matCost.BasedUnitsType = basedUnit.ToCostingUnit();
 			matCost.Cost = cost;
 			matCost.Price = price;
 			matCost.IsStocked = isStocked;

@@ -92,7 +92,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             // scheme must not be null, since its Id is read straight away.
             return DataModel.Instance.LengthConsumptionRuleCache.GetByParent(scheme.Id)
                 .Select(r => r.Entity)
-                .ToList();
+                .ToList<ILengthRoundingWastageRule>();
 
         }
 

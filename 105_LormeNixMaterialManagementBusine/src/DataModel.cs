@@ -204,6 +204,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 		public DataModel()
 		{
 			_isSingleFacility = false;
+			LormeNix.MaterialManagement.BusinessEntities.ConsiderList.IsAssemblyApplicationCategoryId = AppCatEnumID.IsAssemblyApplicationCategoryId;
 
 			_accumulationSchemeCache = new AccumulationSchemeCache(this);
 			_aggregateMaterialCache = new AggregateMaterialCache(this);

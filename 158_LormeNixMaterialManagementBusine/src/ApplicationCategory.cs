@@ -98,6 +98,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         /// </summary>
         public List<ApplicationMaterial> GetApplicationMaterials() => _applicationMaterials;
 
+        public IEnumerable<ApplicationMaterial> ApplicationMaterials => _applicationMaterials;
+
         public void SetExcludedMaterialsProvider(IExcludedMaterialsProvider provider)
         {
             _excludedMaterialsProvider = provider;

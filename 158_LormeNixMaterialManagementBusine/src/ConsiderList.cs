@@ -24,9 +24,9 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         private readonly bool _isIncludedForSeals;
         private readonly Guid _configurationBlocksId;
         private readonly Guid? _materialCostCategoriesId;
-        private readonly bool _hasParent;
-        private readonly Guid _parentId;
-        private readonly bool _isAutoManaged;
+        private bool _hasParent;
+        private Guid _parentId;
+        private bool _isAutoManaged;
         private readonly List<ConsiderMaterial> _considerMaterials = new List<ConsiderMaterial>();
         private readonly List<Organization> _considerFacilities = new List<Organization>();
 
@@ -45,6 +45,54 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             _parentId = parentId;
             _isAutoManaged = isAutoManaged;
             TimeStamp = timestamp;
+        }
+
+        /// <summary>
+        /// An empty list, which a serialization surrogate (part 079) fills.
+        /// </summary>
+        public ConsiderList()
+            : this(Guid.NewGuid(), Guid.Empty, null, false, false, Guid.Empty, null, false, Guid.Empty, false, SqlBinary.Null)
+        {
+        }
+
+        /// <summary>
+        /// A new list of the application category in the configuration block (part 079).
+        /// </summary>
+        public ConsiderList(string name, IApplicationCategory applicationCategory, IConfigurationBlock block)
+            : this(Guid.NewGuid(), name, applicationCategory, block)
+        {
+        }
+
+        public ConsiderList(Guid id, string name, IApplicationCategory applicationCategory, IConfigurationBlock block)
+            : this(id, applicationCategory == null ? Guid.Empty : applicationCategory.Id, name, false, false,
+                  block == null ? Guid.Empty : block.Id, null, false, Guid.Empty, false, SqlBinary.Null)
+        {
+            ApplicationCategory = applicationCategory as ApplicationCategory;
+            ConfigurationBlock = block;
+        }
+
+        /// <summary>
+        /// Tells whether an application category is one of the assembly categories; the business
+        /// model (part 105) sets it from the store's required categories.
+        /// </summary>
+        public static Func<Guid, bool> IsAssemblyApplicationCategoryId { get; set; }
+
+        /// <summary>
+        /// A list of an assembly application category, whose lists may be managed automatically.
+        /// </summary>
+        public bool IsAssemblyConsiderList => IsAssemblyApplicationCategoryId != null && IsAssemblyApplicationCategoryId(_applicationCategoryId);
+
+        /// <summary>
+        /// The parent list under the older materials API's name (part 079); setting it sets the parent.
+        /// </summary>
+        public Guid MasterMaterialListsID
+        {
+            get { return _parentId; }
+            set
+            {
+                _parentId = value;
+                _hasParent = value != Guid.Empty;
+            }
         }
 
         public Guid ApplicationCategoryId => _applicationCategoryId;
@@ -66,7 +114,11 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 
         public Guid ParentId => _parentId;
 
-        public bool IsAutoManaged => _isAutoManaged;
+        public bool IsAutoManaged
+        {
+            get { return _isAutoManaged; }
+            set { _isAutoManaged = value; }
+        }
 
         public bool HasChildrenConsiderLists { get; set; }
 

@@ -11,7 +11,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     [Serializable]
     public class ConsiderMaterial : CacheableEntity
     {
-        private readonly int _order;
+        private int _order;
         private readonly Guid _materialsId;
         private readonly Guid _considerListsId;
         private readonly Guid _materialCategoriesId;
@@ -26,7 +26,28 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             TimeStamp = timestamp;
         }
 
+        /// <summary>
+        /// A new line item of the material at the given place of the list (part 079).
+        /// </summary>
+        public ConsiderMaterial(ConsiderList considerList, IMaterial material, int order)
+            : this(Guid.NewGuid(), order, material.Id, considerList.Id, material.MaterialCategoriesId, SqlBinary.Null)
+        {
+            ConsiderList = considerList;
+            Material = material;
+        }
+
         public int Order => _order;
+
+        /// <summary>
+        /// The place in the list under the older materials API's name (part 079), which renumbers it.
+        /// </summary>
+        public int ItemOrder
+        {
+            get { return _order; }
+            set { _order = value; }
+        }
+
+        public Guid MaterialsID => _materialsId;
 
         public Guid MaterialsId => _materialsId;
 

@@ -71,5 +71,32 @@ namespace LormeNix.MaterialManagement.BusinessEntities
                     return LormeNix.Materials.Common.CostingUnitBaseType.None;
             }
         }
+
+        /// <summary>
+        /// The costing unit of a unit kind, as the older materials API (part 079) stores a cost:
+        /// a piece (or the cost's own unit) each, a length per lineal foot, an area per square
+        /// foot, the board and imperial kinds per board foot, the actual volume per cubic metre.
+        /// </summary>
+        public static CostingUnitBaseType ToCostingUnit(this LormeNix.Materials.Common.CostingUnitBaseType unit)
+        {
+            switch (unit)
+            {
+                case LormeNix.Materials.Common.CostingUnitBaseType.Length:
+                case LormeNix.Materials.Common.CostingUnitBaseType.Foot:
+                    return CostingUnitBaseType.LF;
+                case LormeNix.Materials.Common.CostingUnitBaseType.Area:
+                    return CostingUnitBaseType.SqFoot;
+                case LormeNix.Materials.Common.CostingUnitBaseType.Nominal_Volume:
+                case LormeNix.Materials.Common.CostingUnitBaseType.Imperial:
+                case LormeNix.Materials.Common.CostingUnitBaseType.ImperialModified:
+                    return CostingUnitBaseType.BdFt;
+                case LormeNix.Materials.Common.CostingUnitBaseType.Actual_Volume:
+                    return CostingUnitBaseType.M3;
+                case LormeNix.Materials.Common.CostingUnitBaseType.Box:
+                    return CostingUnitBaseType.Bundle;
+                default:
+                    return CostingUnitBaseType.Each;
+            }
+        }
     }
 }

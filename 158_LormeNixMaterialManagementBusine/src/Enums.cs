@@ -136,6 +136,23 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         MATERIAL_PAINTED_FINISH = 125,
         MATERIAL_SHEATHING_FINISH = 126,
         MATERIAL_PRODUCT = 127,
+        // The names by which the older materials API (part 079) reads the same V2 types, its
+        // user-defined strip, and the macro types of the legacy odd-size and alternate ids.
+        NONE_USED = NONE,
+        null_Type = NONE,
+        DIMENSIONAL_LUMBER = MATERIAL_TIMBER,
+        PLATE_MATERIAL = MATERIAL_METAL_PLATE,
+        HANGER = MATTYPE_HANGER,
+        ODD_SIZE_LUMBER = MATERIAL_ODD_SIZE_LUMBER,
+        ALTERNATE_LUMBER = MATERIAL_ALTERNATE_LUMBER,
+        USER_DEFINED_RECTANGULAR = MATERIAL_USER_DEFINED_RECTANGULAR,
+        USER_DEFINED_SHEET = MATERIAL_USER_DEFINED_SHEET,
+        USER_DEFINED_STRIP = 128,
+        MacroWood = 129,
+        MacroBeamWood = 130,
+        OddSizeLumber = MATERIAL_ODD_SIZE_LUMBER,
+        OddSizeLumberWood = 131,
+        AlternateMacroLumber = MATERIAL_ALTERNATE_LUMBER,
 
     };
 

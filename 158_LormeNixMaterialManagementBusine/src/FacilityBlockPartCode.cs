@@ -7,7 +7,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     /// What a facility part code is given for: a material at a stock length and its usage.
     /// </summary>
     [Serializable]
-    public class FacilityBlockPartCode
+    public class FacilityBlockPartCode : IFacilityBlockPartCode
     {
         private readonly Guid _materialsId;
         private readonly Usage _stockLengthUsage;

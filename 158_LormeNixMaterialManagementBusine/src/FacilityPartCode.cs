@@ -23,6 +23,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             get { return _materialBlock; }
         }
 
+        IFacilityBlockPartCode IFacilityPartCode.MaterialBlock => MaterialBlock;
+
+        IFacilityPartCodeValue IFacilityPartCode.PartCode => PartCode;
+
         public FacilityPartCodeValue PartCode
         {
             get { return _partCode; }

@@ -1,4 +1,5 @@
 using System;
+using LormeNix.MaterialManagement.BusinessInterfaces;
 
 namespace LormeNix.MaterialManagement.BusinessEntities
 {
@@ -7,7 +8,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     /// part is a special order.
     /// </summary>
     [Serializable]
-    public class FacilityPartCodeValue
+    public class FacilityPartCodeValue : IFacilityPartCodeValue
     {
         private readonly string _text;
         private readonly Guid _inventoryUnitId;

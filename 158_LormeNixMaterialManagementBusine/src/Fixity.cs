@@ -38,6 +38,11 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             _minThickness = minThickness;
         }
 
+        /// <summary>
+        /// A fixity with no type and no size bounds, new at each read.
+        /// </summary>
+        public static Fixity Empty => new Fixity(default(MAT_FIXITY), 0f, 0f, 0f, 0f);
+
         public FixityTypes FixityType
         {
             get { return _fixityType; }

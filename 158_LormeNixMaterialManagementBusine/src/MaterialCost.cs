@@ -200,6 +200,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             }
         }
 
+        LormeNix.Materials.Common.CostingUnitBaseType IMaterialCost.BasedUnitsType => BasedUnitsType.ToUnitBaseType();
+
         public CostingUnitBaseType BasedUnitsType
         {
             get { return _basedUnitsType; }

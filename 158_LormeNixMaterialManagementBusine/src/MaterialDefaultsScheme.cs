@@ -14,7 +14,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         private string _name;
         private Guid _configurationBlockId;
         private bool _isDefault;
-        private readonly IList<TrussLumberDefaults> _trussLumberDefaults;
+        private IList<TrussLumberDefaults> _trussLumberDefaults;
 
         public MaterialDefaultsScheme(Guid id, Guid configurationBlockId, string name, bool isDefault, IList<TrussLumberDefaults> trussLumberDefaults)
             : base(id)
@@ -43,6 +43,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             set { Set(ref _isDefault, value, "IsDefault"); }
         }
 
-        public IEnumerable<TrussLumberDefaults> TrussLumberDefaults => _trussLumberDefaults;
+        public IList<TrussLumberDefaults> TrussLumberDefaults
+        {
+            get { return _trussLumberDefaults; }
+            set { _trussLumberDefaults = value ?? new List<TrussLumberDefaults>(); }
+        }
     }
 }

@@ -18,6 +18,9 @@ namespace LormeNix.Materials.Common
 		/// <summary>
 		/// Alkaline-Copper-Quat.
 		/// </summary>
-		ACQ
+		ACQ,
+
+		/// <summary>Rebuilt from a legacy odd-size id (part 079): turned as the design needs.</summary>
+		RotateAsRequired
 	}
 }

@@ -265,6 +265,16 @@ namespace LormeNix.EntityTypes
         [NameTag("ETM_FILLER")]
         FILLER           = 424,
         [NameTag("ETM_BRACINGLAT")]
-        BRACINGLAT       = 425
+        BRACINGLAT       = 425,
+        // The member groups by which the older materials API (part 079) picks a truss lumber
+        // default's application category.
+        [NameTag("ETM_FloorChordRight")]
+        FloorChordRight  = 426,
+        [NameTag("ETM_FloorChordLeft")]
+        FloorChordLeft   = 427,
+        [NameTag("ETM_Webs")]
+        Webs             = 428,
+        [NameTag("ETM_All")]
+        All              = 429
     }
 }

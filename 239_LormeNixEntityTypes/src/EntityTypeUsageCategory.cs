@@ -37,6 +37,11 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_Dependent")]
 		Dependent = 0x0005,
 		[NameTag("UC_Required")]
-		Required = 0x0006
+		Required = 0x0006,
+		// The truss sub groups whose lumber defaults the older materials API (part 079) fills.
+		[NameTag("UC_Girder")]
+		Girder = 0x0007,
+		[NameTag("UC_Truss")]
+		Truss = 0x0008
 	}
 }

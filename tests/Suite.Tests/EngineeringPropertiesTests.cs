@@ -68,6 +68,7 @@ namespace Suite.Tests
             public string Description => string.Empty;
             public bool IsObsolete => false;
             public MaterialClassType MaterialClassType => MaterialClassType.HingePlate;
+            public bool IsComposite => false;
             public IMaterial BaseMaterial() => this;
         }
 

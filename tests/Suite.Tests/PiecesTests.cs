@@ -33,6 +33,7 @@ namespace Suite.Tests
             public Guid Id { get; } = Guid.NewGuid();
             public Guid MaterialCategoriesId => Guid.Empty;
             public MaterialClassType MaterialClassType => MaterialClassType.MetalWeb;
+            public bool IsComposite => false;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);
             public string OriginalName => "W1";
             public string Description => "";

@@ -13,6 +13,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
+using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
 
 namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
 {
@@ -140,7 +141,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
                                     }
                                     newItem.Cost = cost.ExternalCost;
                                     newItem.Price = cost.ExternalPrice;
-                                    newItem.UnitBase = cost.BasedUnitsType;
+                                    newItem.UnitBase = cost.BasedUnitsType.ToUnitBaseType();
                                     newItem.InStock = cost.IsStocked;
                                     newItem.UseForCosting = cost.IsUsedForCosting;
                                 }
@@ -892,6 +893,53 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
         /// Copies only the fields present in the document. Null leaves the existing value
         /// unchanged.
         /// </summary>
+        /// <summary>
+        /// The real cost of an item at its resolved date and material: the cost of the item's id,
+        /// else (for an item without id) the first of the material's costs at that date that the
+        /// filter keeps (null keeps all), else a new cost from the factory, marked new in Item1.
+        /// An item whose date or material was not resolved is logged and gives a null tuple.
+        /// </summary>
+        private Boolean GetActualMaterialCost<T>(LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.NonLinearItem item,
+            Func<CostEffectiveDate, Material, MaterialCost> createCost, Func<IEnumerable<T>, IEnumerable<T>> filter,
+            Dictionary<Guid, Tuple<Boolean, CostEffectiveDate>> actualCostEffectiveDates,
+            Dictionary<Guid, Tuple<Boolean, IMaterial>> actualMaterials, out Tuple<Boolean, T> tuple) where T : MaterialCost
+        {
+            tuple = null;
+            Tuple<Boolean, CostEffectiveDate> dateTuple = null;
+            Tuple<Boolean, IMaterial> materialTuple = null;
+            if ((item.CostEffectiveDateId == null) || !actualCostEffectiveDates.TryGetValue((Guid)item.CostEffectiveDateId, out dateTuple)
+                || (item.MaterialId == null) || !actualMaterials.TryGetValue((Guid)item.MaterialId, out materialTuple))
+            {
+                var dict = new Dictionary<string, object>();
+                dict["LocalId"] = item.LocalId;
+                dict["CostEffectiveDateId"] = item.CostEffectiveDateId;
+                dict["MaterialId"] = item.MaterialId;
+                SuiteLogger.Instance.WriteWarning("Could not load Material Cost data because its Cost Effective Date or Material was undefined.", dict);
+                return true;
+            }
+
+            // A date created during this load has no stored costs yet.
+            IEnumerable<T> existing = dateTuple.Item1
+                ? Enumerable.Empty<T>()
+                : MaterialCostManagerBC.GetMaterialCosts(materialTuple.Item2, dateTuple.Item2).OfType<T>().ToList();
+            T cost = (item.Id != null)
+                ? existing.FirstOrDefault(c => c.Id == (Guid)item.Id)
+                : (filter == null ? existing : filter(existing)).FirstOrDefault();
+            Boolean isNew = false;
+            if (cost == null)
+            {
+                cost = (T)createCost(dateTuple.Item2, (Material)materialTuple.Item2);
+                isNew = true;
+            }
+
+            if (item.Id == null)
+            {
+                item.Id = cost.Id;
+            }
+            tuple = new Tuple<Boolean, T>(isNew, cost);
+            return false;
+        }
+
         private void UpdateActualMaterialCost(LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.NonLinearItem item, MaterialCost materialCost)
         {
             if (item.Cost != null)
@@ -917,7 +965,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
             // A UnitBase of 0 counts as unset and does not overwrite.
             if ((item.UnitBase != null) && (item.UnitBase != 0))
             {
-                materialCost.BasedUnitsType = item.UnitBase.Value;
+                materialCost.BasedUnitsType = item.UnitBase.Value.ToCostingUnit();
             }
         }
 

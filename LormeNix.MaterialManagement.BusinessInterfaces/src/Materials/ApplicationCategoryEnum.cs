@@ -10,5 +10,10 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         BeamConnectors,
         Content,
         Connectors,
+        // The categories by which the older materials API (part 079) fills truss lumber defaults.
+        RoofTrusses,
+        FloorTrusses,
+        WoodWallPanels,
+        MTSWebTemplate,
     }
 }

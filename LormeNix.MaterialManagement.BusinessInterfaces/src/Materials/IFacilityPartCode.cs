@@ -5,5 +5,9 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IFacilityPartCode
     {
+        // What the older materials API (part 079) reads: the material's entry and the code.
+        IFacilityBlockPartCode MaterialBlock { get; }
+
+        IFacilityPartCodeValue PartCode { get; }
     }
 }

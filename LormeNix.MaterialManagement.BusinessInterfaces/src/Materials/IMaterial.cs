@@ -13,5 +13,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Guid MaterialCategoriesId { get; }
 
         MaterialClassType MaterialClassType { get; }
+
+        bool IsComposite { get; }
     }
 }

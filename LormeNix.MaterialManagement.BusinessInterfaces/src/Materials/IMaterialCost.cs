@@ -16,5 +16,10 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         bool IsUsedForCosting { get; }
 
         bool IsStocked { get; }
+
+        /// <summary>
+        /// The unit kind the cost is given per, as the older materials API (part 079) converts it.
+        /// </summary>
+        LormeNix.Materials.Common.CostingUnitBaseType BasedUnitsType { get; }
     }
 }

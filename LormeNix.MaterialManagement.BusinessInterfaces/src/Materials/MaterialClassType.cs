@@ -137,5 +137,9 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         PaintedFinish,
         SheathingFinish,
         Product,
+        // The older materials API (part 079): no class found, and the classes it creates.
+        None,
+        UserDefinedIShapeEWP,
+        StripBracing,
     }
 }

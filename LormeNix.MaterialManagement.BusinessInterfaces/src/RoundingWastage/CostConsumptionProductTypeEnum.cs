@@ -10,5 +10,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         Floor,
         Wall,
         Item,
+        // No product type given (part 079's material piece).
+        Undefined,
     }
 }

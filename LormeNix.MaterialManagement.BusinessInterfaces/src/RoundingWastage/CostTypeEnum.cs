@@ -10,6 +10,10 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         UseForCosting,
         UseOverLength,
         UseRandomLength,
-        MaterialLength
+        MaterialLength,
+        // The names the older materials API (part 079) gives the same lengths.
+        Exact = UseForCosting,
+        Over = UseOverLength,
+        Random = UseRandomLength
     }
 }

@@ -5,5 +5,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
     /// </summary>
     public interface ILengthRoundingWastageRule : IRoundingWastageRule
     {
+        CostTypeEnum CostType { get; }
     }
 }

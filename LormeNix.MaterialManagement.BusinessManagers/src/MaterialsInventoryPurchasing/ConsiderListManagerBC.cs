@@ -83,6 +83,11 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
         /// The next larger listed material within the fixity, or the current one when there is
         /// none; null for an empty list. An unlisted current material starts at the first entry.
         /// </summary>
+        public static IMaterial GetNextSize(IConsiderList materialList, IMaterial currentMaterial, IFixity fixity)
+        {
+            return GetNextSize(materialList, currentMaterial, fixity as Fixity ?? (fixity == null ? null : new Fixity(fixity.ToImmutable())));
+        }
+
         public static IMaterial GetNextSize(IConsiderList materialList, IMaterial currentMaterial, Fixity fixity)
         {
             var materials = Materials(materialList);
@@ -104,6 +109,11 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
         /// current one when there is none; null for an empty list. An unlisted current material
         /// starts at the last entry.
         /// </summary>
+        public static IMaterial GetPreviousSize(IConsiderList materialList, IMaterial currentMaterial, IFixity fixity)
+        {
+            return GetPreviousSize(materialList, currentMaterial, fixity as Fixity ?? (fixity == null ? null : new Fixity(fixity.ToImmutable())));
+        }
+
         public static IMaterial GetPreviousSize(IConsiderList materialList, IMaterial currentMaterial, Fixity fixity)
         {
             var materials = Materials(materialList);

@@ -1,0 +1,10 @@
+namespace LormeNix.EntityTypes.Entity
+{
+    /// <summary>
+    /// The older materials API (part 079) imports this namespace and calls none of its types.
+    /// This holder only makes the namespace exist so the using directive compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
