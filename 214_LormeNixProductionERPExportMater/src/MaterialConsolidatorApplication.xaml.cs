@@ -42,7 +42,7 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
 			if (((ISimpleLogonAPI)LogonAPI.Instance).LogonToSystem())
 			{
 				// Initialize the Infrastructure.
-				SystemInitializer.Initialize<Initializer>();
+				SystemInitializer.Initialize<LormeNix.Common.BusinessManagers.Initializer>();
 
 				// Load the ribbon theme.
 				ThemeManager.Instance.LoadDefault(true);

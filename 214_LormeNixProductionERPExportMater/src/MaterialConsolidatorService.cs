@@ -71,14 +71,14 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
 				// case-sensitive; any other name gets the ERP import format.
 				if (exportDialog.FileName.Contains(".csv"))
 				{
-					if (!_erpExportAPI.WriteCSVFileOutput(productionMaterials, workOrderNumber, description, exportDialog.FileName, ref writeErrorMessage))
+					if (!_erpExportAPI.WriteCSVFileOutput(productionMaterials, workOrderNumber, description, exportDialog.FileName, out writeErrorMessage))
 					{
 						System.Windows.Forms.MessageBox.Show(writeErrorMessage);
 					}
 				}
 				else
 				{
-					if (!_erpExportAPI.WriteBizTrakFileOutput(productionMaterials, workOrderNumber, description, exportDialog.FileName, ref writeErrorMessage))
+					if (!_erpExportAPI.WriteBizTrakFileOutput(productionMaterials, workOrderNumber, description, exportDialog.FileName, out writeErrorMessage))
 					{
 						System.Windows.Forms.MessageBox.Show(writeErrorMessage);
 					}

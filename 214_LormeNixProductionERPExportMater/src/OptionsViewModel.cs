@@ -73,7 +73,7 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
         {
             // Every scheme in the list is written, not just the selected one, so edits made to any
             // scheme are saved together as per-user settings.
-            SettingsManagerBC.Update(ImportExportSettingsScheme.SettingsId, SettingsOwnerType.SystemUser, null, SchemeList.ToList(),
+            SettingsManagerBC.Update(ImportExportSettingsScheme.SettingsId, SettingsOwnerType.User, null, SchemeList.ToList(),
                 new XmlSerializer(typeof(List<ImportExportSettingsScheme>)));
             // The dialog closes only after the update call returns; if saving throws, it stays
             // open.

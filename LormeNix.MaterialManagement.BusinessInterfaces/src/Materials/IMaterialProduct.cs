@@ -7,6 +7,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     {
         LormeNix.Materials.Common.MaterialKey Key { get; }
 
+        string Name { get; }
+
         string OriginalName { get; }
 
         string Description { get; }

@@ -59,7 +59,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public class Tab : ItemsControl
     {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(Tab), new PropertyMetadata(string.Empty));
+
         public bool IsContextualTab { get; set; }
+
+        public string Label
+        {
+            get { return (string)GetValue(LabelProperty); }
+            set { SetValue(LabelProperty, value); }
+        }
     }
 
     public class ContextualTabGroup : ItemsControl
