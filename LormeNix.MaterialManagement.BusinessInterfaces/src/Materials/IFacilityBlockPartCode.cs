@@ -8,5 +8,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IFacilityBlockPartCode
     {
         Guid MaterialId { get; }
+
+        // The stock length the code is given for, as the ERP export (part 286) matches it.
+        float StockLength { get; }
     }
 }
