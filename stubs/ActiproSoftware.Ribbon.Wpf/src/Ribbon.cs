@@ -62,7 +62,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         /// <summary>The name a program finds the tab by.</summary>
         public string Id { get; set; }
 
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(Tab), new PropertyMetadata(string.Empty));
+
         public bool IsContextualTab { get; set; }
+
+        public string Label
+        {
+            get { return (string)GetValue(LabelProperty); }
+            set { SetValue(LabelProperty, value); }
+        }
     }
 
     public class ContextualTabGroup : ItemsControl
