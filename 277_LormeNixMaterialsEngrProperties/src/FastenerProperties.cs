@@ -199,7 +199,7 @@ namespace LormeNix.Materials.EngrProperties
 				}
 				catch (Exception)
 				{
-					if(DialogResult.Retry != MessageBox.Show("Could not open pltsize.dat file", "I/O Error!", MessageBoxButtons.RetryCancel))
+					if(DialogResult.Retry != MessageBox.Show("Could not open " + fileName + " file", "I/O Error!", MessageBoxButtons.RetryCancel))
 					{
 						return;
 					}

@@ -5,6 +5,7 @@ using LormeNix.Configuration;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using System.Collections.Generic;
 using LormeNix.EngineeringProperties;
+using EngineeringProperties;
 using LormeNix.EngineeringInterfaces;
 
 
@@ -374,7 +375,7 @@ namespace LormeNix.Materials.EngrProperties
 		/// </summary>
 		public static HingePlateProperty GetHingePlateProperties(IPlate plate)
 		{
-			ILormeNixEngineeringProperties igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UFC);            
+			IEngineeringProperties igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UFC);            
             
             IHingePlate igf=(IHingePlate)plate;
             IHingePlateProperties co = ((IEngineeringProperties)igrp).GetHingePlateProperties(igf);

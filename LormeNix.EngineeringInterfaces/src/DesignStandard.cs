@@ -17,6 +17,7 @@ namespace LormeNix.EngineeringInterfaces
         NAWoodStandard = UnitedStates,
         Standard_3rdEdition2005 = UnitedStates,
         Standard_3rdEdition2012 = UnitedStates,
+        UFC = UnitedStates,
 
         Canada = 1,
         CAN_CSA_O86_14 = Canada,
@@ -24,6 +25,7 @@ namespace LormeNix.EngineeringInterfaces
         LSD = Canada,
         LRFD = Canada,
         NASteelStandard = Canada,
+        NBCC = Canada,
 
         Australia = 100,
         AS_AUF_HB_7_CA_2016 = Australia,
