@@ -173,7 +173,7 @@ namespace LormeNix.Reporting.Controls
 		{
 			// In Command mode Alt+Plus runs the button command; WPF reports Alt chords as
 			// Key.System, so the real key is read from SystemKey.
-			if ( ButtonIntent == PropertyGridButtonIntent.Command )
+			if ( ButtonIntent == PropertyGridButtonIntent.DialogLauncher )
 			{
 				if ( e.Key == Key.System && e.SystemKey == Key.OemPlus && Keyboard.Modifiers == ModifierKeys.Alt )
 				{

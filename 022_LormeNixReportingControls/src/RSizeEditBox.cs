@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.Controls
         {
             // Alt+Plus comes through as Key.System, so the real key has to be read from SystemKey.
             // The command runs only when the button opens a selection dialog.
-            if ((ButtonIntent == PropertyGridButtonIntent.SelectUsingDialog) &&
+            if ((ButtonIntent == PropertyGridButtonIntent.DialogLauncher) &&
                 (e.Key == Key.System) && (e.SystemKey == Key.OemPlus) && (Keyboard.Modifiers == ModifierKeys.Alt))
             {
                 if (ButtonCommand != null)

@@ -102,14 +102,14 @@ namespace LormeNix.Reporting.Controls
         {
             switch (_mode)
             {
-                case TextInsertionMode.InsertAtCaret:
+                case TextInsertionMode.InsertAtCursorAndAdvance:
                     // Caret goes after the new text, e.g. "abc" gives start 3 and length 0.
                     _selectionStart = string.IsNullOrEmpty(text) ? 0 : text.Length;
                     _selectionLength = 0;
                     _selectionChangePending = true;
                     break;
 
-                case TextInsertionMode.OverwriteAndSelectText:
+                case TextInsertionMode.OverwriteSelectionAndSelect:
                 case TextInsertionMode.OverwriteFieldAndSelect:
                     _selectionStart = 0;
                     _selectionLength = string.IsNullOrEmpty(text) ? 0 : text.Length;

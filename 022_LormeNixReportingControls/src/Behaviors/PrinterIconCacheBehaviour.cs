@@ -4,6 +4,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using ActiproSoftware.Windows.Media;
 using LormeNix.Reporting.Helper;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.SystemHelper;
 
 namespace LormeNix.Reporting.Controls.Behaviors

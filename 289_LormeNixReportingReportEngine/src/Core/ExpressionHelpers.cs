@@ -83,7 +83,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// Multi-value texts in their legacy form (comma separated, quoted where needed), and the
     /// images that HTML output carries inside itself.
     /// </summary>
-    internal static class StringMultivalueHelper
+    public static class StringMultivalueHelper
     {
         private static readonly Regex _embeddedImage = new Regex("src\\s*=\\s*([\"'])data:image/[^;]+;base64,[^\"']*\\1", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
@@ -97,7 +97,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// Removes the images written into the HTML as data addresses, and gives them back.
         /// </summary>
-        internal static string StripMetadata(string html, out List<string> externalImages)
+        public static string StripMetadata(string html, out List<string> externalImages)
         {
             var images = new List<string>();
             string stripped = _embeddedImage.Replace(html ?? string.Empty, match =>

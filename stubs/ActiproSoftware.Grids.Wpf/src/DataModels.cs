@@ -144,6 +144,20 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
             }
         }
 
+        /// <summary>Sets the value to the standard value after the current one, the first after the last.</summary>
+        public bool CycleToNextStandardValue()
+        {
+            var values = new List<object>();
+            if (StandardValues != null && !IsReadOnly)
+            {
+                foreach (object value in StandardValues) values.Add(value);
+            }
+
+            if (values.Count == 0) return false;
+            Value = values[(values.IndexOf(Value) + 1) % values.Count];
+            return true;
+        }
+
         /// <summary>Tells the grid to read the model again.</summary>
         public void Refresh(PropertyRefreshReason reason)
         {

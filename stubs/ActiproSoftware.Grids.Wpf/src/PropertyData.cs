@@ -11,5 +11,8 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         object Target { get; }
 
         object Value { get; set; }
+
+        /// <summary>Sets the value to the standard value after the current one; false where there is none.</summary>
+        bool CycleToNextStandardValue();
     }
 }

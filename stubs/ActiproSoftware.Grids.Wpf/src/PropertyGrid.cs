@@ -36,6 +36,16 @@ namespace ActiproSoftware.Windows.Controls.Grids
             set { SetValue(DataFactoryProperty, value); }
         }
 
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register("SelectedItem", typeof(object), typeof(PropertyGrid), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
+
+        /// <summary>The row picked; a click on a row picks it.</summary>
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+            set { SetValue(SelectedItemProperty, value); }
+        }
+
         /// <summary>The value editors, each for the properties of its type.</summary>
         public Collection<PropertyEditor> PropertyEditors { get; } = new Collection<PropertyEditor>();
 
@@ -46,6 +56,29 @@ namespace ActiproSoftware.Windows.Controls.Grids
             ItemsSource = DataFactory == null || dataObject == null
                 ? (IEnumerable)new IDataModel[0]
                 : DataFactory.GetDataModels(new DataFactoryRequest(dataObject));
+        }
+
+        /// <summary>Called when SelectedItem changes, with the row left and the row picked.</summary>
+        protected virtual void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            RaiseEvent(e);
+        }
+
+        protected override void OnPreviewMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnPreviewMouseLeftButtonDown(e);
+            var container = ContainerFromElement(this, e.OriginalSource as DependencyObject);
+            if (container != null)
+            {
+                SelectedItem = ItemContainerGenerator.ItemFromContainer(container);
+            }
+        }
+
+        private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var removed = e.OldValue == null ? new object[0] : new[] { e.OldValue };
+            var added = e.NewValue == null ? new object[0] : new[] { e.NewValue };
+            ((PropertyGrid)d).OnSelectionChanged(new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, removed, added));
         }
 
         private static void OnSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((PropertyGrid)d).Refresh();

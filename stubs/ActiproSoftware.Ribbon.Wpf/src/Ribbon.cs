@@ -109,6 +109,26 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             base.OnSelectionChanged(e);
             var oldItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
             RaiseEvent(new ObjectPropertyChangedRoutedEventArgs(SelectedItemChangedEvent, oldItem, SelectedItem));
+            OnSelectedItemChanged(oldItem, SelectedItem);
+        }
+
+        /// <summary>The item under the mouse, else the selected one.</summary>
+        public object ActiveItem
+        {
+            get
+            {
+                foreach (object item in Items)
+                {
+                    if (ItemContainerGenerator.ContainerFromItem(item) is UIElement container && container.IsMouseOver) return item;
+                }
+
+                return SelectedItem;
+            }
+        }
+
+        /// <summary>Called after SelectedItemChanged is raised, with the item left and the item picked.</summary>
+        protected virtual void OnSelectedItemChanged(object oldSelectedItem, object newSelectedItem)
+        {
         }
     }
 }

@@ -83,10 +83,34 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public class ComboBox : System.Windows.Controls.ComboBox
     {
+        /// <summary>Raised when the control runs its command (an accelerator or an execute).</summary>
+        public event ExecuteRoutedEventHandler Click;
+
+        protected void RaiseClickEvent(ExecuteRoutedEventArgs e)
+        {
+            OnClick(e);
+        }
+
+        protected virtual void OnClick(ExecuteRoutedEventArgs e)
+        {
+            Click?.Invoke(this, e);
+        }
     }
 
     public class TextBox : System.Windows.Controls.TextBox
     {
+        /// <summary>Raised when the control runs its command (an accelerator or an execute).</summary>
+        public event ExecuteRoutedEventHandler Click;
+
+        protected void RaiseClickEvent(ExecuteRoutedEventArgs e)
+        {
+            OnClick(e);
+        }
+
+        protected virtual void OnClick(ExecuteRoutedEventArgs e)
+        {
+            Click?.Invoke(this, e);
+        }
     }
 
     /// <summary>A ribbon menu of buttons.</summary>
@@ -172,7 +196,23 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             : base(routedEvent, source)
         {
         }
+
+        public ExecuteRoutedEventArgs(ExecuteReason reason)
+        {
+            Reason = reason;
+        }
+
+        /// <summary>What made the control run its command.</summary>
+        public ExecuteReason Reason { get; }
     }
 
     public delegate void ExecuteRoutedEventHandler(object sender, ExecuteRoutedEventArgs e);
+
+    public enum ExecuteReason
+    {
+        Execute,
+        Accelerator,
+        KeyboardNavigation,
+        Mouse,
+    }
 }

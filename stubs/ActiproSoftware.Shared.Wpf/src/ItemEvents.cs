@@ -9,6 +9,20 @@ using System.Windows.Media;
 
 namespace ActiproSoftware.Windows
 {
+    public static class LogicalTreeHelperExtended
+    {
+        /// <summary>The top of the element's logical tree.</summary>
+        public static DependencyObject GetRoot(DependencyObject element)
+        {
+            for (DependencyObject parent = element; parent != null; parent = LogicalTreeHelper.GetParent(parent))
+            {
+                element = parent;
+            }
+
+            return element;
+        }
+    }
+
     public class DependencyObjectItemRoutedEventArgs : RoutedEventArgs
     {
         public DependencyObjectItemRoutedEventArgs(RoutedEvent routedEvent, object source, DependencyObject item) : base(routedEvent, source)
@@ -30,6 +44,60 @@ namespace ActiproSoftware.Windows.Media
             var result = new List<DependencyObject>();
             Collect(element, type, result);
             return result;
+        }
+
+        /// <summary>The nearest element of the type above the element (visual parents, else logical), or null.</summary>
+        public static DependencyObject GetAncestor(this DependencyObject element, Type type)
+        {
+            return GetCurrentOrAncestor(GetParent(element), type);
+        }
+
+        public static T GetAncestor<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return GetAncestor(element, typeof(T)) as T;
+        }
+
+        /// <summary>The element itself where it is of the type, else its nearest ancestor of the type.</summary>
+        public static DependencyObject GetCurrentOrAncestor(this DependencyObject element, Type type)
+        {
+            while (element != null && !type.IsInstanceOfType(element))
+            {
+                element = GetParent(element);
+            }
+
+            return element;
+        }
+
+        /// <summary>The popup that holds the element, by its visual root's logical parent.</summary>
+        public static System.Windows.Controls.Primitives.Popup GetAncestorPopup(this DependencyObject element)
+        {
+            DependencyObject root = element;
+            for (DependencyObject parent = root; parent != null; parent = GetParent(parent))
+            {
+                if (parent is System.Windows.Controls.Primitives.Popup popup) return popup;
+                root = parent;
+            }
+
+            return (root as FrameworkElement)?.Parent as System.Windows.Controls.Primitives.Popup;
+        }
+
+        /// <summary>The first element of the type below the element, depth first, or null.</summary>
+        public static DependencyObject GetFirstDescendant(this DependencyObject element, Type type)
+        {
+            var all = GetAllDescendants(element, type);
+            return all.Count > 0 ? all[0] : null;
+        }
+
+        public static T GetDescendant<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return GetFirstDescendant(element, typeof(T)) as T;
+        }
+
+        private static DependencyObject GetParent(DependencyObject element)
+        {
+            if (element == null) return null;
+            return (element is Visual || element is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(element) : null)
+                ?? LogicalTreeHelper.GetParent(element);
         }
 
         private static void Collect(DependencyObject element, Type type, List<DependencyObject> result)

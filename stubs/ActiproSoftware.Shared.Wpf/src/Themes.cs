@@ -101,3 +101,12 @@ namespace ActiproSoftware.Windows.Themes
         }
     }
 }
+
+namespace ActiproSoftware.Windows.Themes
+{
+    /// <summary>The keys of the theme's brushes that the reporting controls (part 022) look up.</summary>
+    public static class AssetResourceKeys
+    {
+        public static readonly ComponentResourceKey EditBackgroundDisabledBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "EditBackgroundDisabledBrushKey");
+    }
+}

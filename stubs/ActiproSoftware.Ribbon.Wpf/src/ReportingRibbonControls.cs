@@ -1,0 +1,61 @@
+// Stand-in for ActiproSoftware.Ribbon.Wpf's recent document menu, font family combo box and in-ribbon
+// gallery, as the reporting controls (part 022) derive from them.
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using ActiproSoftware.Windows.DocumentManagement;
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
+{
+    /// <summary>The application menu's list of recent documents, from its Manager, newest first.</summary>
+    public class RecentDocumentMenu : ItemsControl
+    {
+        public static readonly DependencyProperty ManagerProperty =
+            DependencyProperty.Register("Manager", typeof(RecentDocumentManager), typeof(RecentDocumentMenu), new PropertyMetadata(null, OnManagerChanged));
+
+        public RecentDocumentManager Manager
+        {
+            get { return (RecentDocumentManager)GetValue(ManagerProperty); }
+            set { SetValue(ManagerProperty, value); }
+        }
+
+        private static void OnManagerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var menu = (RecentDocumentMenu)d;
+            var manager = e.NewValue as RecentDocumentManager;
+            menu.ItemsSource = manager?.Documents.OrderByDescending(doc => doc.LastOpenedDateTime).Take(manager.MaxFilteredDocumentCount).ToList();
+        }
+    }
+
+    /// <summary>A combo box of the system's font families, by name, each shown in its own font.</summary>
+    public class FontFamilyComboBox : ComboBox
+    {
+        public FontFamilyComboBox()
+        {
+            foreach (FontFamily fontFamily in Fonts.SystemFontFamilies.OrderBy(f => f.Source, StringComparer.InvariantCulture))
+            {
+                Items.Add(new ComboBoxItem { Content = fontFamily, FontFamily = fontFamily, ToolTip = fontFamily.ToString() });
+            }
+        }
+    }
+
+    /// <summary>A gallery shown in the ribbon itself, in lines that scroll.</summary>
+    public class RibbonGallery : PopupGallery
+    {
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
+{
+    /// <summary>The panel of a ribbon gallery: its items in ColumnCount columns, scrolled to VerticalOffset.</summary>
+    public class RibbonGalleryPanel : WrapPanel
+    {
+        public static readonly DependencyProperty ColumnCountProperty =
+            DependencyProperty.Register("ColumnCount", typeof(int), typeof(RibbonGalleryPanel), new PropertyMetadata(1));
+
+        public static readonly DependencyProperty VerticalOffsetProperty =
+            DependencyProperty.Register("VerticalOffset", typeof(double), typeof(RibbonGalleryPanel), new PropertyMetadata(0.0));
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for WPF's GridLength, CornerRadius and DataGridLength (Mono has no WPF): the lengths that
+// the reporting controls' arithmetic binding converters (part 022) give for a computed number, so
+// that the converters run under Mono.
+namespace System.Windows
+{
+	public struct GridLength
+	{
+		/// <summary>A length of the pixels given.</summary>
+		public GridLength(double pixels)
+		{
+			Value = pixels;
+		}
+
+		public double Value { get; }
+	}
+
+	public struct CornerRadius
+	{
+		/// <summary>The same radius at every corner.</summary>
+		public CornerRadius(double uniformRadius)
+		{
+			TopLeft = TopRight = BottomRight = BottomLeft = uniformRadius;
+		}
+
+		public double TopLeft { get; }
+
+		public double TopRight { get; }
+
+		public double BottomRight { get; }
+
+		public double BottomLeft { get; }
+	}
+}
+
+namespace System.Windows.Controls
+{
+	public struct DataGridLength
+	{
+		/// <summary>A length of the pixels given.</summary>
+		public DataGridLength(double pixels)
+		{
+			Value = pixels;
+		}
+
+		public double Value { get; }
+	}
+}
