@@ -9,12 +9,6 @@ namespace LormeNix.Reporting.SystemHelper
     {
         public delegate bool TryDeriveKey<TItem, TKey>(TItem item, out TKey key);
 
-        /// <summary>The index of the list's last item; -1 for an empty list.</summary>
-        public static int LastIndex<T>(this IList<T> list)
-        {
-            return list.Count - 1;
-        }
-
         public static bool IsNullOrEmpty<T>(this ICollection<T> collection)
         {
             return collection == null || collection.Count == 0;
