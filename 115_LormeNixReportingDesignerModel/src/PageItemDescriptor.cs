@@ -4,6 +4,7 @@ using System.Linq;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.ReportEngine.Core;
+using Core = LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 

@@ -835,7 +835,7 @@ namespace LormeNix.Reporting.DesignerModel
 			}
 
 			// Add the default line style for a line
-			if (isLine && styleInfo.BStyleDefault == BorderStyleEnum.Default)
+			if (isLine && styleInfo.BStyleDefault == BorderStyleEnum.Inherited)
 			{
 				styleInfo.BStyleDefault = BorderStyleEnum.Solid;
 			}

@@ -12,6 +12,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
         private Pen _pen;
         private Rect _rect;
 
+        /// <summary>
+        /// An ellipse drawn where it stands, unscaled (the designer's drawings).
+        /// </summary>
+        public EllipseDrawCommand(Brush brush, Pen pen, Rect rect)
+            : this(brush, pen, rect, new Point(0, 0), 1, 1)
+        {
+        }
+
         public EllipseDrawCommand(Brush brush, Pen pen, Rect rect, Point parentOrg, double scaleX, double scaleY)
             : base(parentOrg, scaleX, scaleY)
         {

@@ -14,6 +14,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
         private double _angle;
         private Point _rotationOrigin;
 
+        /// <summary>
+        /// A line drawn where it stands, unscaled (the designer's drawings).
+        /// </summary>
+        public LineDrawCommand(Pen pen, Point point1, Point point2)
+            : this(pen, point1, point2, new Point(0, 0), 1, 1)
+        {
+        }
+
         public LineDrawCommand(Pen pen, Point point1, Point point2, Point parentOrg, double scaleX, double scaleY)
             : this( pen, point1, point2 , parentOrg, scaleX, scaleY, 0, new Point(0,0))
         {

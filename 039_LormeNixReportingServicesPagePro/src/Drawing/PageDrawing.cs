@@ -1491,6 +1491,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, 0.0, false, TextTrimming.None);
         }
 
+        public static DrawCommand CreateDesignTimeStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, double angle)
+        {
+            return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, angle, false, TextTrimming.None);
+        }
+
         public static DrawCommand CreateDesignTimeStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, double angle, bool isArrangedByParent)
         {
             return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, angle, isArrangedByParent, TextTrimming.None);

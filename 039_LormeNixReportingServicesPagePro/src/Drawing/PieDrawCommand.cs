@@ -16,6 +16,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
         private Rect _rect;
         private double _startAngle, _sweepAngle;
 
+        /// <summary>
+        /// A slice drawn where it stands, unscaled (the designer's drawings).
+        /// </summary>
+        public PieDrawCommand(Brush brush, Pen pen, Rect rect, double startAngle, double sweepAngle)
+            : this(brush, pen, rect, startAngle, sweepAngle, new Point(0, 0), 1, 1)
+        {
+        }
+
         public PieDrawCommand(Brush brush, Pen pen, Rect rect, double startAngle, double sweepAngle, Point parentOrg, double scaleX, double scaleY)
             : base(parentOrg, scaleX, scaleY)
         {

@@ -24,14 +24,14 @@ namespace LormeNix.Reporting.DesignerModel.Converters
             _standardValues = CreateLocalizedObjectStandardValues(new object[,] 
                                                                   {{null, null},
                                                                    {DataContextType.None, "DesignerModel_DataContextType_None"}, 
-                                                                   {DataContextType.ProjectList, "DesignerModel_DataContextType_Project"},
+                                                                   {DataContextType.Project, "DesignerModel_DataContextType_Project"},
                                                                    {DataContextType.Transaction, "DesignerModel_DataContextType_Transaction"}, 
                                                                    {DataContextType.Structure, "DesignerModel_DataContextType_Structure"}, 
                                                                    {DataContextType.Item, "DesignerModel_DataContextType_Item"}, 
                                                                    {DataContextType.FrameItem, "DesignerModel_DataContextType_FrameItem"},
-                                                                   {DataContextType.CallOffList, "DesignerModel_DataContextType_CallOff"}, 
+                                                                   {DataContextType.CallOff, "DesignerModel_DataContextType_CallOff"}, 
                                                                    {DataContextType.Invoice, "DesignerModel_DataContextType_Invoice"},
-                                                                   {DataContextType.BatchList, "DesignerModel_DataContextType_Batch"}, 
+                                                                   {DataContextType.Batch, "DesignerModel_DataContextType_Batch"}, 
                                                                    {DataContextType.Customer, "DesignerModel_DataContextType_Customer"}, 
                                                                    {DataContextType.Supplier, "DesignerModel_DataContextType_Supplier"}, 
                                                                    {DataContextType.Contact, "DesignerModel_DataContextType_Contact"}, 
@@ -48,13 +48,13 @@ namespace LormeNix.Reporting.DesignerModel.Converters
                                                                    {DataContextType.Wall, "DesignerModel_DataContextType_Wall"}, 
                                                                    {DataContextType.WoodWall, "DesignerModel_DataContextType_WoodWall"},
                                                                    {DataContextType.Truss, "DesignerModel_DataContextType_Truss"},
-                                                                   {DataContextType.MaterialsList, "DesignerModel_DataContextType_PlanViewMaterialsList"},
+                                                                   {DataContextType.PlanViewMaterialsList, "DesignerModel_DataContextType_PlanViewMaterialsList"},
                                                                    {DataContextType.FloorContainer, "DesignerModel_DataContextType_FloorContainer"},
                                                                    {DataContextType.Plane, "DesignerModel_DataContextType_Plane"},
                                                                    {DataContextType.OperatingCompany, "DesignerModel_DataContextType_OperatingCompany"},
                                                                    {DataContextType.Employee, "DesignerModel_DataContextType_Employee"},
                                                                    {DataContextType.SupplierGroup, "DesignerModel_DataContextType_SupplierGroup"},
-                                                                   {DataContextType.TripList, "DesignerModel_DataContextType_Trip"}});
+                                                                   {DataContextType.Trip, "DesignerModel_DataContextType_Trip"}});
         }
 
         #region TypeConverter overrides

@@ -294,10 +294,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 string serType = LormeNix.Reporting.ReportEngine.DataContext.DataContextHelper.CreateMultiContextText(this._contextDescriptor.SelectedContextTypes);
                 // The last argument is the default passed to the helper, here "Report" for both
                 // lists.
-                RdlPersistenceHelper.Serialize(writer, "AllowedContextTypes", serType, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Report.ToString());
+                RdlPersistenceHelper.Serialize(writer, "AllowedContextTypes", serType, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Command.ToString());
 
                 string parentSerType = LormeNix.Reporting.ReportEngine.DataContext.DataContextHelper.CreateMultiContextText(this._contextDescriptor.ParentSelectedContextTypes);
-                RdlPersistenceHelper.Serialize(writer, "AllowedParentContextTypes", parentSerType, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Report.ToString());
+                RdlPersistenceHelper.Serialize(writer, "AllowedParentContextTypes", parentSerType, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Command.ToString());
             }
 
             // Written from the stored enum, with None as the default passed to the helper.
@@ -430,7 +430,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     //reset the type to Report if not supported anymore
                     if (!ContextTypesDescriptor.IsContextTypeSupported(this._contextDescriptor, this.PrimaryContextType.Value))
                     {
-                        this.PrimaryContextType = ReportEngine.DataContext.DataContextType.Report;
+                        this.PrimaryContextType = ReportEngine.DataContext.DataContextType.Command;
                     }
                 }
 
@@ -439,7 +439,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     //reset the type to Report if not supported anymore
                     if (!ContextTypesDescriptor.IsContextTypeSupported(this._contextDescriptor, this.SecondaryContextType.Value))
                     {
-                        this.SecondaryContextType = ReportEngine.DataContext.DataContextType.Report;
+                        this.SecondaryContextType = ReportEngine.DataContext.DataContextType.Command;
                     }
                 }
             }

@@ -215,7 +215,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 case ValueSourceType.DataSet:
                     RdlPersistenceHelper.Serialize(writer, _dataSetReference);
                     break;
-                case ValueSourceType.Values:
+                case ValueSourceType.Internal:
                     _values.ToXml(writer);
                     break;
                 case ValueSourceType.StandardValueList:
@@ -236,7 +236,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             List<DesignProperty> list = base.GetComparisonProperties(beingExpanded);
             // Hides properties that do not apply to the current source type, so comparison does
             // not report differences in data that is not persisted.
-            if (ValueSourceType != ValueSourceType.Values)
+            if (ValueSourceType != ValueSourceType.Internal)
             {
                 RemoveProperty(list, "Values", typeof (ObservableCollection<DesignValue>));
             }

@@ -87,16 +87,16 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 switch (type)
                 {
-                    case TargetType.TargetToFile:
+                    case TargetType.File:
                         _isAllowedForFileOutput = true;
                         break;
-                    case TargetType.TargetToPrinter:
+                    case TargetType.Printer:
                         _isAllowedForPrinterOutput = true;
                         break;
-                    case TargetType.TargetToEmail:
+                    case TargetType.EmailAttach:
                     // Both e-mail variants map to the same single flag. ToXml writes both back
                     // whenever e-mail is allowed.
-                    case TargetType.TargetToEmailonSuccess:
+                    case TargetType.EmailBody:
                         _isAllowedForEmailOutput = true;
                         break;
                 }
@@ -561,20 +561,20 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
                 if (_isAllowedForPrinterOutput)
                 {
-                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.TargetToPrinter.ToString());
+                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.Printer.ToString());
                 }
 
                 if (_isAllowedForFileOutput)
                 {
-                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.TargetToFile.ToString());
+                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.File.ToString());
                 }
 
                 if (_isAllowedForEmailOutput)
                 {
                     // E-mail is saved as both e-mail target types so the constructor's mapping
                     // restores the single flag.
-                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.TargetToEmailonSuccess.ToString());
-                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.TargetToEmail.ToString());
+                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.EmailBody.ToString());
+                    RdlPersistenceHelper.Serialize(writer, "DeliveryType", TargetType.EmailAttach.ToString());
                 }
 
                 writer.WriteEndElement();

@@ -791,7 +791,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         internal override List<DesignProperty> GetComparisonProperties(bool beingExpanded)
         {
             List<DesignProperty> props = base.GetComparisonProperties(beingExpanded);
-            bool dataProviderValueType = (this.ValueType == ReportEngine.Integration.SettingValueType.DataProviderSettingsCollection);
+            bool dataProviderValueType = (this.ValueType == ReportEngine.Integration.SettingValueType.DataProvider);
             if (dataProviderValueType)
             {
                 RemoveProperty(props, "UseStandardSelectFromValues", typeof(bool));

@@ -435,7 +435,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
           legendSize.Height = itemExtents.Height;
           break;
 
-        case LegendLayoutEnum.Flow:
+        case LegendLayoutEnum.Table:
           if (seriesCount > 1)
           {
             legendSize.Width = itemExtents.Width * 2;
@@ -567,7 +567,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         // if we are a **flow** layout, calculate if we need to keep going down or move back to the top
         // and move across horizontally instead
         double indentX = 0;
-        if (legend.Layout == LegendLayoutEnum.Flow)
+        if (legend.Layout == LegendLayoutEnum.Table)
         {
           // In a flow layout, odd-numbered items go in the second column; the row moves down only
           // after them (see below).
@@ -611,7 +611,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         }
 
         // move the start down for the next marker/series-name value, unless we are horizontal, in which case move across instead
-        if (legend.Layout == LegendLayoutEnum.Flow)
+        if (legend.Layout == LegendLayoutEnum.Table)
         {
           if ((i & 1) != 0)
             itemStart.Y += itemExtents.Height;

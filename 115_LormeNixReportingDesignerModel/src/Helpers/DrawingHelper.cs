@@ -713,7 +713,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             styleInfo.Color = DrawingColor.Black;
             styleInfo.TextAlign = TextAlignEnum.General;
             styleInfo.TextDecoration = TextDecorationEnum.None;
-            styleInfo.VerticalAlign = VerticalAlignEnum.Default;
+            styleInfo.VerticalAlign = VerticalAlignEnum.Inherited;
         }
 
         #endregion Public Functions
@@ -1077,7 +1077,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
             bool imageAdded = false;
 
-            if (styleInfo.BackgroundImageSource != StyleBackgroundImageSourceEnum.Unspecified)
+            if (styleInfo.BackgroundImageSource != StyleBackgroundImageSourceEnum.NoValue)
             {
                 PageImage backgroundImage = styleInfo.BackgroundImage;
                 if (backgroundImage != null)
@@ -1196,7 +1196,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             if (designItem == null || resolvedStyle.BackgroundImage == null)
                 return null;
 
-            if (resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.Unspecified ||
+            if (resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.NoValue ||
                 resolvedStyle.BackgroundImage.Source == StyleBackgroundImageSourceEnum.Shared)
             {
                 return null;
@@ -1212,7 +1212,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                         break;
 
                     case StyleBackgroundImageSourceEnum.Expression:
-                        imageSource = ImageSourceEnum.Expression;
+                        imageSource = ImageSourceEnum.Shared;
                         break;
 
                     case StyleBackgroundImageSourceEnum.External:
@@ -1580,7 +1580,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                         break;
 
                     // They've supplied an ID, perhaps from an Expression
-                    case ImageSourceEnum.Expression:
+                    case ImageSourceEnum.Shared:
                     case ImageSourceEnum.Database:
                         Guid imageId = new Guid(source);
                         byte[] data = Reporting.ReportEngine.DataConnector.Connector.Current.GetSharedImageBytesById(imageId);

@@ -75,14 +75,14 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         }
 
         /// <summary>
-        /// Clears the supported types, empties the selection and sets both context types to Bold.
+        /// Clears the supported types, empties the selection and sets both context types to Unknown.
         /// </summary>
         public void RefreshSupportedContextTypes()
         {
             this._contextDescriptor.SupportedContextTypes = null;
             this._contextDescriptor.SelectedContextTypes = new List<DataContextType>();
-            this.PrimaryContextType = DataContextType.Bold;
-            this.SecondaryContextType = DataContextType.Bold;
+            this.PrimaryContextType = DataContextType.Unknown;
+            this.SecondaryContextType = DataContextType.Unknown;
         }
     }
 }

@@ -30,7 +30,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         /// Nothing is written for an item that is not populated, so empty elements never appear in
         /// the output.
         /// </summary>
-        public static void Serialize(XmlWriter writer, string localName, ObservableItem item)
+        public static void Serialize(this XmlWriter writer, string localName, ObservableItem item)
         {
             if (item.IsPopulated)
             {
@@ -40,7 +40,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string ns, string localName, ObservableItem item)
+        public static void Serialize(this XmlWriter writer, string ns, string localName, ObservableItem item)
         {
             if (item.IsPopulated)
             {
@@ -65,7 +65,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         /// Maps a TypeCode to a presentation type name; codes not listed in the switch write
         /// nothing at all.
         /// </summary>
-        public static void Serialize(XmlWriter writer, string localName, TypeCode dataType, bool usePrefix)
+        public static void Serialize(this XmlWriter writer, string localName, TypeCode dataType, bool usePrefix)
         {
             string presentationType = null;
             switch (dataType)
@@ -109,12 +109,12 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, bool flagValue)
+        public static void Serialize(this XmlWriter writer, string localName, bool flagValue)
         {
             writer.WriteElementString(localName, flagValue ? "true" : "false");
         }
 
-        public static void Serialize(XmlWriter writer, string prefix, string localName, bool flagValue)
+        public static void Serialize(this XmlWriter writer, string prefix, string localName, bool flagValue)
         {
             string namespaceURI = PrefixToNamespaceURI(prefix);
             if (string.IsNullOrEmpty(namespaceURI))
@@ -131,7 +131,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         /// Writes the flag only when it differs from the default, so defaults are implied by
         /// absence.
         /// </summary>
-        public static void Serialize(XmlWriter writer, string localName, bool flagValue, bool defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, bool flagValue, bool defaultValue)
         {
             if (flagValue != defaultValue)
             {
@@ -139,7 +139,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, int value, int defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, int value, int defaultValue)
         {
             if (value != defaultValue)
             {
@@ -147,7 +147,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, double value, double defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, double value, double defaultValue)
         {
             if (value != defaultValue)
             {
@@ -157,7 +157,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, string textValue)
+        public static void Serialize(this XmlWriter writer, string localName, string textValue)
         {
             if (!string.IsNullOrEmpty(textValue))
             {
@@ -183,7 +183,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, string textValue, string defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, string textValue, string defaultValue)
         {
             // This comparison is case-sensitive, while the expression and size overloads below
             // ignore case.
@@ -193,7 +193,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, DesignExpression exp, string defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, DesignExpression exp, string defaultValue)
         {
             // Empty expressions and those equal to the default, ignoring case, are left out.
             if (!string.IsNullOrEmpty(exp.Expression) && 0 != string.Compare(exp.Expression, defaultValue, true))
@@ -202,7 +202,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string ns, string localName, DesignExpression exp, string defaultValue)
+        public static void Serialize(this XmlWriter writer, string ns, string localName, DesignExpression exp, string defaultValue)
         {
             if (!string.IsNullOrEmpty(exp.Expression) && 0 != string.Compare(exp.Expression, defaultValue, true))
             {
@@ -218,7 +218,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, string localName, DesignRSize size, string defaultValue)
+        public static void Serialize(this XmlWriter writer, string localName, DesignRSize size, string defaultValue)
         {
             if (!string.IsNullOrEmpty(size.Original) && 0 != string.Compare(size.Original, defaultValue, true))
             {
@@ -226,7 +226,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, ObservableItem item)
+        public static void Serialize(this XmlWriter writer, ObservableItem item)
         {
             if (item.IsPopulated)
             {
@@ -234,7 +234,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, ObservableItem item, bool forceOutput)
+        public static void Serialize(this XmlWriter writer, ObservableItem item, bool forceOutput)
         {
             if (forceOutput || item.IsPopulated)
             {
@@ -242,7 +242,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             }
         }
 
-        public static void Serialize(XmlWriter writer, DesignItems items)
+        public static void Serialize(this XmlWriter writer, DesignItems items)
         {
             if (items.IsPopulated)
             {

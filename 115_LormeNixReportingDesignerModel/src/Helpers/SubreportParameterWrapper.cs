@@ -28,7 +28,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 // Valid values that come from a data set or data source cannot be listed here, so
                 // only a message is prepared.
                 if (_parameterDefinition.ValidValues.ValuesSourceType == ValueSourceType.DataSet ||
-                    _parameterDefinition.ValidValues.ValuesSourceType == ValueSourceType.DataSource)
+                    _parameterDefinition.ValidValues.ValuesSourceType == ValueSourceType.FileName)
                 {
                     _unsupportedMessage = ReportingResourceHelper.GetResourceString("EditSubreportParametersWindow_DataSetValueListUnsupportedMessage");
                 }

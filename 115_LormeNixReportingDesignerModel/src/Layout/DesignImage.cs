@@ -236,7 +236,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             base.ToXml( writer );
 
             // An Unknown source is left out of the output entirely.
-            if( _rdlImage.ImageSource != ImageSourceEnum.Unknown )
+            if( _rdlImage.ImageSource != ImageSourceEnum.None )
                 writer.WriteElementString( "Source", _rdlImage.ImageSource.ToString() );
 
             RdlPersistenceHelper.Serialize( writer, "Value", this._value );
@@ -293,7 +293,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         {
             string type = this.ImageSourceType.ToString();
             string val = "";
-            if( type.ToLower().Trim() != ImageSourceEnum.Unknown.ToString().ToLower() )
+            if( type.ToLower().Trim() != ImageSourceEnum.None.ToString().ToLower() )
             {
                 val = this.ImagePath.Expression;
             }

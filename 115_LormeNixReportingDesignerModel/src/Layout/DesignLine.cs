@@ -96,7 +96,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     // bottom-right.
                     switch (LineType)
                     {
-                        case LineTypeEnum.ForwardSlash:
+                        case LineTypeEnum.BottomToTop:
                             {
                                 endX = CanvasWidth;
                                 startY = CanvasHeight;
@@ -314,7 +314,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             {
                 if (lte == LineTypeEnum.Vertical || lte == LineTypeEnum.Horizontal)
                 {
-                    lte = LineTypeEnum.BackSlash;
+                    lte = LineTypeEnum.TopToBottom;
                 }
             }
 
@@ -363,18 +363,18 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             if ((createParams.End.Y > createParams.Start.Y && createParams.End.X > createParams.Start.X) ||
                 (createParams.End.Y < createParams.Start.Y && createParams.End.X < createParams.Start.X))
             {
-                return LineTypeEnum.BackSlash;
+                return LineTypeEnum.TopToBottom;
             }
 
             if ((createParams.End.Y > createParams.Start.Y && createParams.End.X < createParams.Start.X) ||
                 (createParams.End.Y < createParams.Start.Y && createParams.End.X > createParams.Start.X))
             {
-                return LineTypeEnum.ForwardSlash;
+                return LineTypeEnum.BottomToTop;
             }
 
             // Not reachable with numeric coordinates, because the earlier checks cover every case
             // where both deltas are at least 3.
-            return LineTypeEnum.EndsAtBottomLeft;
+            return LineTypeEnum.BottomToTop;
         }
 
         [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "int")]

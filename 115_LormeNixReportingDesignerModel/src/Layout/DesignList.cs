@@ -625,8 +625,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 			// The value "Item" matches the hint returned when there is no grouping, and is passed
 			// as the default.
 			RdlPersistenceHelper.Serialize(writer, "DataInstanceName", DataInstanceName, "Item");
-			// Unknown means no value was set, so the element is omitted.
-			if (DataInstanceElementOutput != DataInstanceElementOutputEnum.Unknown)
+			// Output is the value an omitted element is read as, so it is not written.
+			if (DataInstanceElementOutput != DataInstanceElementOutputEnum.Output)
 			{
 				writer.WriteElementString("DataInstanceElementOutput", DataInstanceElementOutput.ToString());
 			}

@@ -747,13 +747,13 @@ namespace LormeNix.Reporting.DesignerModel.Layout
       [DmAttribs.Priority(40)]
       [System.ComponentModel.Category("DesignerModel_CategoryName_Integration")]
       [System.ComponentModel.Description("DesignerModel_DesignReport_Description_BlockContextType")]
-      [System.ComponentModel.DefaultValue(DataContextType.Table)]
+      [System.ComponentModel.DefaultValue(DataContextType.Command)]
       [System.ComponentModel.TypeConverterAttribute(typeof(DmConvert.NullableContextTypeConverter))]
       public DataContextType BlockContextType
       {
          // A block reads a null primary context as Table, while a report reads it as None. The two
          // properties share the same controller field.
-         get { return (DataSourceDefinitions.ContextController.PrimaryContextType.GetValueOrDefault(DataContextType.Table)); }
+         get { return (DataSourceDefinitions.ContextController.PrimaryContextType.GetValueOrDefault(DataContextType.Command)); }
          set
          {
             if (!_updatingSupportedContext)
@@ -1618,7 +1618,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          List<DataContextType> types = DataSourceDefinitions.ContextController.ContextDescriptor.ParentSelectedContextTypes;
          // Table is the default, so it is not written. An empty or Table-only parent list leaves
          // the element out.
-         RdlPersistenceHelper.Serialize( writer, "ParentRequiredContext", DataContextHelper.CreateMultiContextText( types ), DataContextType.Table.ToString() );
+         RdlPersistenceHelper.Serialize( writer, "ParentRequiredContext", DataContextHelper.CreateMultiContextText( types ), DataContextType.Command.ToString() );
 
          writer.WriteEndElement(); // LormeNixExtensions
 
@@ -1727,7 +1727,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         // If the primary context is not one of the allowed types, the stored value falls back to
         // Table. When the allowed list is empty, anything stored is left as it is.
         if (ContextTypesDescriptor.SelectedContextTypes.Count > 0 && !ContextTypesDescriptor.SelectedContextTypes.Contains(PrimaryContextType))
-           _reportEntity.PrimaryRequiredDataContextType = DataContextType.Table;
+           _reportEntity.PrimaryRequiredDataContextType = DataContextType.Command;
 
          SortedDictionary<DcpSettings.ReportingSettingsOwnerType, Helper.Settings.ReportDefinitionSettings> oldSettings =
             new SortedDictionary<DcpSettings.ReportingSettingsOwnerType, Helper.Settings.ReportDefinitionSettings>();
@@ -2634,19 +2634,19 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          {
             if( IsReportBlock )
             {
-               BlockContextType = DataContextType.Table;
+               BlockContextType = DataContextType.Command;
                primChanged = true;
             }
             else
             {
-               PrimaryContextType = DataContextType.Table;
+               PrimaryContextType = DataContextType.Command;
                primChanged = true;
             }
          }
 
          if ((oldSecondaryContext != DataContextType.None) && (!BusinessManagers.Helpers.ContextTypesDescriptor.IsContextTypeSupported(ContextTypesDescriptor, oldSecondaryContext)))
          {
-            SecondaryContextType = DataContextType.Table;
+            SecondaryContextType = DataContextType.Command;
          }
 
          if (IsReportBlock)
@@ -2695,7 +2695,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                }
                else if (!BusinessManagers.Helpers.ContextTypesDescriptor.IsContextTypeSelectable(ContextTypesDescriptor, PrimaryContextType))
                {
-                  _reportEntity.PrimaryRequiredDataContextType = DataContextType.Table;
+                  _reportEntity.PrimaryRequiredDataContextType = DataContextType.Command;
                }
 
                OnPropertyChanged("AllowedContextTypes");
@@ -2883,7 +2883,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                   reportParam.ValidValues.EmbeddedListName = newName;
                   if (newList == null)
                   {
-                     reportParam.ValidValues.ValuesSourceType = ValueSourceType.Dynamic;
+                     reportParam.ValidValues.ValuesSourceType = ValueSourceType.None;
                   }
                }
 
@@ -2892,7 +2892,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                   reportParam.DefaultValue.EmbeddedListName = newName;
                   if (newList == null)
                   {
-                     reportParam.DefaultValue.ValueSourceType = ValueSourceType.Dynamic;
+                     reportParam.DefaultValue.ValueSourceType = ValueSourceType.None;
                      reportParam.DefaultValue.EmbeddedListValueName = String.Empty;
                   }
                }

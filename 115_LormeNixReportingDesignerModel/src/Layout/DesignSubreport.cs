@@ -651,7 +651,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 }
             }
 
-            if (_rdlSubreport.Source != SubreportSourceEnum.Inline)
+            if (_rdlSubreport.Source != SubreportSourceEnum.External)
             {
                 writer.WriteElementString("Source", _rdlSubreport.Source.ToString());
             }

@@ -13,6 +13,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private Expression _hyperlink;
         private Expression _bookmarkLink;
+        private Drillthrough _drill;
 
         internal Action(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -30,7 +31,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _bookmarkLink = new Expression(reportDefinition, this, xNode, ExpressionType.String);
                         break;
                     case "Drillthrough":
-                        // Drill-through opens another report interactively, which no output here does.
+                        // Drill-through opens another report interactively, which no output here
+                        // does; it is kept for the designer.
+                        _drill = new Drillthrough(reportDefinition, this, xNode);
                         break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ReportItems_UnknownElement"), xNode.Name));
@@ -49,6 +52,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             get { return _bookmarkLink; }
             set { _bookmarkLink = value; }
+        }
+
+        internal Drillthrough Drill
+        {
+            get { return _drill; }
+            set { _drill = value; }
         }
 
         internal override void FinalPass()

@@ -29,13 +29,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private ChartAxis _valueAxis;
         private PlotArea _plotArea;
         private CustomColours _customColours;
-        private Expression _showTooltips;
-        private Expression _showTooltipsX;
+        internal Expression _showTooltips;
+        internal Expression _showTooltipsX;
         private Expression _tooltipXFormat;
         private Expression _tooltipYFormat;
         private Matrix _chartMatrix;
         private int _dataValueCount;
-        private bool _hasSeriesGroupings;
+        private SeriesGroupings _seriesGroupings;
+        private CategoryGroupings _categoryGroupings;
+        private ChartData _chartData;
+        private int _pointWidth;
+        private ChartElementOutputEnum _chartElementOutput = ChartElementOutputEnum.Output;
 
         internal Chart(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent, node)
@@ -60,12 +64,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         break;
                     case "SeriesGroupings":
                         seriesGroupings = xNode;
+                        _seriesGroupings = new SeriesGroupings(reportDefinition, this, xNode);
                         break;
                     case "CategoryGroupings":
                         categoryGroupings = xNode;
+                        _categoryGroupings = new CategoryGroupings(reportDefinition, this, xNode);
                         break;
                     case "ChartData":
                         chartData = xNode;
+                        _chartData = new ChartData(reportDefinition, this, xNode);
                         break;
                     case "Legend":
                         _legend = new Legend(reportDefinition, this, xNode);
@@ -98,8 +105,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _tooltipYFormat = new Expression(reportDefinition, this, xNode, ExpressionType.String);
                         break;
                     case "PointWidth":
-                    case "ThreeDProperties":
+                        _pointWidth = XmlUtil.Integer(xNode.InnerText);
+                        break;
                     case "ChartElementOutput":
+                        _chartElementOutput = ChartEnum.Parse(this, xNode, ChartElementOutputEnum.Output, "RDLEngine_Chart_UnknownElement");
+                        break;
+                    case "ThreeDProperties":
                         break;
                     default:
                         if (!DataRegionElement(xNode))
@@ -118,7 +129,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _tooltipYFormat = _tooltipYFormat ?? new Expression(reportDefinition, this, string.Empty, ExpressionType.String);
 
             _chartMatrix = new Matrix(reportDefinition, this, BuildMatrixNode(seriesGroupings, categoryGroupings, chartData));
-            _hasSeriesGroupings = seriesGroupings != null;
             if (_type == ChartTypeEnum.Scatter && _dataValueCount < 2)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Chart_ScatterChartRequirement"));
             if (_type == ChartTypeEnum.Bubble && _dataValueCount < 3)
@@ -296,10 +306,27 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal Matrix ChartMatrix { get { return _chartMatrix; } }
 
         /// <summary>
-        /// The series levels of the chart (the column levels of its matrix), or null when it
-        /// has no SeriesGroupings.
+        /// The series levels of the chart as written, or null when it has no SeriesGroupings.
         /// </summary>
-        internal List<ColumnGrouping> SeriesGroupings { get { return _hasSeriesGroupings ? _chartMatrix.ColumnGroupings : null; } }
+        internal SeriesGroupings SeriesGroupings { get { return _seriesGroupings; } set { _seriesGroupings = value; } }
+
+        /// <summary>
+        /// The category levels of the chart as written, or null when it has no CategoryGroupings.
+        /// </summary>
+        internal CategoryGroupings CategoryGroupings { get { return _categoryGroupings; } set { _categoryGroupings = value; } }
+
+        /// <summary>
+        /// The chart's series and their data points as written.
+        /// </summary>
+        internal ChartData ChartData { get { return _chartData; } set { _chartData = value; } }
+
+        internal int PointWidth { get { return _pointWidth; } set { _pointWidth = value; } }
+
+        internal ChartElementOutputEnum ChartElementOutput { get { return _chartElementOutput; } set { _chartElementOutput = value; } }
+
+        internal Expression _ToolTipXFormat { get { return _tooltipXFormat; } set { _tooltipXFormat = value; } }
+
+        internal Expression _ToolTipYFormat { get { return _tooltipYFormat; } set { _tooltipYFormat = value; } }
         #endregion
 
         internal override void FinalPass()

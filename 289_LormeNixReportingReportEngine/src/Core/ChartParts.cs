@@ -88,6 +88,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Expression _caption;
         private Style _style;
         private TitlePositionEnum _position = TitlePositionEnum.Center;
+        private int _textRotation;
 
         internal Title(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -106,12 +107,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _position = ChartEnum.Parse(this, xNode, TitlePositionEnum.Center, "RDLEngine_TitlePosition_UnknownElement");
                         return true;
                     case "TextRotation":
+                        _textRotation = XmlUtil.Integer(xNode.InnerText);
                         return true;
                     default:
                         return false;
                 }
             });
         }
+
+        internal int TextRotation { get { return _textRotation; } set { _textRotation = value; } }
 
         internal Expression Caption { get { return _caption; } set { _caption = value; } }
 
@@ -188,6 +192,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Expression _max;
         private bool _reverse;
         private int _textRotation;
+        private Title _title2;
+        private Expression _minorInterval;
+        private bool _margin;
+        private int _crossAt;
+        private bool _interlaced;
+        private bool _scalar;
+        private bool _logScale;
+        private bool _month;
+        private bool _canOmit;
 
         internal Axis(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -222,6 +235,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         return true;
                     case "MinorInterval":
                         OwnerReport.Log.LogError(0, EngineResourceHelper.GetResourceString("RDLEngine_Axis_MinorIntervalIgnored"));
+                        _minorInterval = new Expression(reportDefinition, this, xNode, ExpressionType.Integer);
+                        return true;
+                    case "Title2":
+                        _title2 = new Title(reportDefinition, this, xNode);
                         return true;
                     case "Min":
                         _min = new Expression(reportDefinition, this, xNode, ExpressionType.Variant);
@@ -236,12 +253,25 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _textRotation = XmlUtil.Integer(xNode.InnerText);
                         return true;
                     case "Margin":
+                        _margin = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        return true;
                     case "CrossAt":
+                        _crossAt = XmlUtil.Integer(xNode.InnerText);
+                        return true;
                     case "Interlaced":
+                        _interlaced = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        return true;
                     case "Scalar":
+                        _scalar = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        return true;
                     case "LogScale":
+                        _logScale = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        return true;
                     case "Month":
+                        _month = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        return true;
                     case "CanOmit":
+                        _canOmit = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
                         return true;
                     default:
                         return false;
@@ -269,6 +299,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal int TextRotation { get { return _textRotation; } set { _textRotation = value; } }
 
+        internal Title Title2 { get { return _title2; } set { _title2 = value; } }
+
+        internal Expression MinorInterval { get { return _minorInterval; } set { _minorInterval = value; } }
+
+        internal bool Margin { get { return _margin; } set { _margin = value; } }
+
+        internal int CrossAt { get { return _crossAt; } set { _crossAt = value; } }
+
+        internal bool Interlaced { get { return _interlaced; } set { _interlaced = value; } }
+
+        internal bool Scalar { get { return _scalar; } set { _scalar = value; } }
+
+        internal bool LogScale { get { return _logScale; } set { _logScale = value; } }
+
+        internal bool Month { get { return _month; } set { _month = value; } }
+
+        internal bool CanOmit { get { return _canOmit; } set { _canOmit = value; } }
+
         internal double MaxEval(Report report, Row row)
         {
             return Bound(_max, report, row);
@@ -291,6 +339,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             _style?.FinalPass();
             _title?.FinalPass();
+            _title2?.FinalPass();
+            _minorInterval?.FinalPass();
             _majorGridLines?.FinalPass();
             _minorGridLines?.FinalPass();
             _majorInterval?.FinalPass();

@@ -137,7 +137,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal ReportClass this[string instanceName]
         {
-            get { return _items.Find(c => string.Equals(c.InstanceName, instanceName, StringComparison.OrdinalIgnoreCase)); }
+            get { return _items.Find(c => string.Equals(c.InstanceName?.Nm, instanceName, StringComparison.OrdinalIgnoreCase)); }
         }
     }
 
@@ -159,13 +159,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (xNode.Name == "ClassName")
                     ClassName = xNode.InnerText;
                 else if (xNode.Name == "InstanceName")
-                    InstanceName = xNode.InnerText;
+                    InstanceName = new Name(xNode.InnerText);
             }
         }
 
         internal string ClassName { get; set; }
 
-        internal string InstanceName { get; }
+        internal Name InstanceName { get; }
 
         internal object GetInstance(Report report)
         {

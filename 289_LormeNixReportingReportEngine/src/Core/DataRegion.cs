@@ -93,6 +93,48 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The data set the region reads; setting it names that data set (null: the report's only one).
+        /// </summary>
+        internal DataSetDefn DataSetDefn
+        {
+            get { return GetDataSet(); }
+            set { _dataSetName = value == null || value.Name == null ? null : value.Name.Nm; }
+        }
+
+        /// <summary>
+        /// Whether the region is nested in a data region that reads the same data set.
+        /// </summary>
+        internal bool UsesParentDataSet
+        {
+            get
+            {
+                DataRegion parent = ParentDataRegion;
+                return parent != null && parent.GetDataSet() != null && parent.GetDataSet() == GetDataSet();
+            }
+        }
+
+        /// <summary>
+        /// Whether the data region this one is nested in groups its rows (a matrix always does).
+        /// </summary>
+        internal bool ParentDataRegionGrouped
+        {
+            get
+            {
+                switch (ParentDataRegion)
+                {
+                    case Matrix _:
+                        return true;
+                    case List list:
+                        return list.Grouping != null;
+                    case Table table:
+                        return table.TableGroups != null || (table.Details != null && table.Details.Grouping != null);
+                    default:
+                        return false;
+                }
+            }
+        }
+
+        /// <summary>
         /// Set by a layout that found no rows, so that a stack panel closes the gap it leaves.
         /// </summary>
         internal bool EmptyForLayout

@@ -20,6 +20,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Filters _filters;
         private PrecalculatedValues _precalculatedValues;
         private TrueFalseAutoEnum _caseSensitivity = TrueFalseAutoEnum.True;
+        private TrueFalseAutoEnum _accentSensitivity = TrueFalseAutoEnum.False;
+        private TrueFalseAutoEnum _kanatypeSensitivity = TrueFalseAutoEnum.False;
+        private TrueFalseAutoEnum _widthSensitivity = TrueFalseAutoEnum.False;
+        private string _xmlRowFile;
         private string _collation;
         private bool _usesExternalFiltering;
         private bool _treatMissingFieldsAsWarnings;
@@ -59,10 +63,18 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "Collation":
                         _collation = xNode.InnerText;
                         break;
+                    // Comparisons of text follow CaseSensitivity alone; these are kept for the designer.
                     case "AccentSensitivity":
+                        _accentSensitivity = TrueFalseAuto.GetStyle(xNode.InnerText, OwnerReport.Log);
+                        break;
                     case "KanatypeSensitivity":
+                        _kanatypeSensitivity = TrueFalseAuto.GetStyle(xNode.InnerText, OwnerReport.Log);
+                        break;
                     case "WidthSensitivity":
-                        // Comparisons of text follow CaseSensitivity alone.
+                        _widthSensitivity = TrueFalseAuto.GetStyle(xNode.InnerText, OwnerReport.Log);
+                        break;
+                    case "XmlRowFile":
+                        _xmlRowFile = xNode.InnerText;
                         break;
                     case "UsesExternalFiltering":
                         _usesExternalFiltering = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
@@ -96,6 +108,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal PrecalculatedValues PrecalculatedValues { get { return _precalculatedValues; } set { _precalculatedValues = value; } }
 
         internal bool IsCaseSensitive { get { return _caseSensitivity != TrueFalseAutoEnum.False; } }
+
+        internal TrueFalseAutoEnum AccentSensitivity { get { return _accentSensitivity; } set { _accentSensitivity = value; } }
+
+        internal TrueFalseAutoEnum KanatypeSensitivity { get { return _kanatypeSensitivity; } set { _kanatypeSensitivity = value; } }
+
+        internal TrueFalseAutoEnum WidthSensitivity { get { return _widthSensitivity; } set { _widthSensitivity = value; } }
+
+        /// <summary>
+        /// The file of XML rows the designer previews the data set from.
+        /// </summary>
+        internal string XmlRowFile { get { return _xmlRowFile; } set { _xmlRowFile = value; } }
 
         internal string Collation { get { return _collation; } set { _collation = value; } }
 

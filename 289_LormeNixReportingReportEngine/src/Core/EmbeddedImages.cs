@@ -12,7 +12,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     internal class EmbeddedImages : ReportLink
     {
-        private readonly Dictionary<string, EmbeddedImage> _items = new Dictionary<string, EmbeddedImage>(StringComparer.Ordinal);
+        private readonly List<EmbeddedImage> _items = new List<EmbeddedImage>();
 
         internal EmbeddedImages(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -29,17 +29,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 EmbeddedImage image = new EmbeddedImage(reportDefinition, this, xNode);
                 if (image.Name == null)
                     continue;
-                if (_items.ContainsKey(image.Name))
+                if (this[image.Name.Nm] != null)
                     OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_Duplicate"), image.Name));
                 else
-                    _items.Add(image.Name, image);
+                    _items.Add(image);
             }
         }
 
         internal EmbeddedImage this[string name]
         {
-            get { return name != null && _items.TryGetValue(name, out EmbeddedImage image) ? image : null; }
+            get { return name == null ? null : _items.Find(image => string.Equals(image.Name.Nm, name, StringComparison.Ordinal)); }
         }
+
+        /// <summary>
+        /// The images in the order written, which the designer edits in place.
+        /// </summary>
+        internal List<EmbeddedImage> Items { get { return _items; } }
     }
 
     /// <summary>
@@ -51,7 +56,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal EmbeddedImage(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
         {
-            Name = node.Attributes?["Name"]?.Value;
+            string name = node.Attributes?["Name"]?.Value;
+            Name = name == null ? null : new Name(name);
             if (Name == null)
                 OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_UnspecifiedName"));
             foreach (XmlNode xNode in node.ChildNodes)
@@ -82,7 +88,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_EmbeddedImage_RequiredMIMEType"), Name));
         }
 
-        internal string Name { get; }
+        internal Name Name { get; }
 
         internal string MIMEType { get; set; }
 

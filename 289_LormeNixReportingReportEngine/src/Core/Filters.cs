@@ -147,6 +147,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal bool? ForExternalFiltering { get { return _forExternalFiltering; } set { _forExternalFiltering = value; } }
 
         /// <summary>
+        /// Whether the designer edits the operator as one that takes a single value.
+        /// </summary>
+        internal bool FilterOperatorSingleRow { get; set; }
+
+        /// <summary>
         /// Top and bottom filters keep rows by their place in the whole set.
         /// </summary>
         internal bool IsSetFilter

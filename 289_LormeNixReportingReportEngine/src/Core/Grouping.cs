@@ -24,6 +24,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Expression _parentGroup;
         private string _dataElementName;
         private string _dataCollectionName;
+        private Expression _dataElementOutput;
+        private Custom _custom;
+        private bool _inMatrix;
 
         internal Grouping(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -63,7 +66,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _dataCollectionName = xNode.InnerText;
                         break;
                     case "Custom":
+                        _custom = new Custom(reportDefinition, this, xNode);
+                        break;
                     case "DataElementOutput":
+                        _dataElementOutput = new Expression(reportDefinition, this, xNode, ExpressionType.Enum);
                         break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Grouping_UnknownElement"), xNode.Name));
@@ -94,6 +100,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal string DataElementName { get { return _dataElementName ?? (_name == null ? null : _name.Nm); } }
 
         internal string DataCollectionName { get { return _dataCollectionName; } }
+
+        /// <summary>
+        /// The data element name as written, null when the definition leaves it out.
+        /// </summary>
+        internal string OriginalDataElementName { get { return _dataElementName; } set { _dataElementName = value; } }
+
+        internal string OriginalDataCollectionName { get { return _dataCollectionName; } set { _dataCollectionName = value; } }
+
+        internal Expression DataElementOutput { get { return _dataElementOutput; } set { _dataElementOutput = value; } }
+
+        internal Custom Custom { get { return _custom; } set { _custom = value; } }
+
+        /// <summary>
+        /// Whether the grouping is a level of a matrix (the designer marks it).
+        /// </summary>
+        internal bool InMatrix { get { return _inMatrix; } set { _inMatrix = value; } }
 
         /// <summary>
         /// True when the grouping has group expressions, so that its instances are real groups.

@@ -135,5 +135,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal Expression Value { get { return _value; } set { _value = value; } }
+
+        internal Expression MIMEType { get { return _mimeType; } set { _mimeType = value; } }
     }
 }

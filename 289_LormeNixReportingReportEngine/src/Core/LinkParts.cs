@@ -293,7 +293,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     internal class ColumnGroupings : ReportLinkList<ColumnGrouping>
     {
         internal ColumnGroupings(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
-            : base(reportDefinition, parent, node, "ColumnGrouping", "RDLEngine_ColumnGroupings", (r, p, n) => new ColumnGrouping(r, p, n))
+            : base(reportDefinition, parent, node, "ColumnGrouping", "RDLEngine_ColumnGroups", (r, p, n) => new ColumnGrouping(r, p, n))
         {
         }
     }

@@ -23,6 +23,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private bool _canShrink;
         private PrecalculatedValues _beforeRowCalculatedValues;
         private PrecalculatedValues _afterRowCalculatedValues;
+        private string _dataInstanceName;
+        private DataInstanceElementOutputEnum _dataInstanceElementOutput = DataInstanceElementOutputEnum.Output;
 
         internal List(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : this(reportDefinition, parent, node, true)
@@ -77,7 +79,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     _afterRowCalculatedValues = new PrecalculatedValues(OwnerReport, this, xNode);
                     return true;
                 case "DataInstanceName":
+                    _dataInstanceName = xNode.InnerText;
+                    return true;
                 case "DataInstanceElementOutput":
+                    if (!Enum.TryParse(xNode.InnerText, true, out _dataInstanceElementOutput))
+                        _dataInstanceElementOutput = DataInstanceElementOutputEnum.Output;
                     return true;
                 default:
                     return DataRegionElement(xNode);
@@ -85,6 +91,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         #region Properties
+        /// <summary>
+        /// The data instance name as written, null when the definition leaves it out.
+        /// </summary>
+        internal string OriginalDataInstanceName { get { return _dataInstanceName; } set { _dataInstanceName = value; } }
+
+        internal DataInstanceElementOutputEnum DataInstanceElementOutput { get { return _dataInstanceElementOutput; } set { _dataInstanceElementOutput = value; } }
+
+        internal PrecalculatedValues BeforeRowPrecalcValues { get { return _beforeRowCalculatedValues; } set { _beforeRowCalculatedValues = value; } }
+
+        internal PrecalculatedValues AfterRowPrecalcValues { get { return _afterRowCalculatedValues; } set { _afterRowCalculatedValues = value; } }
+
         internal Grouping Grouping { get { return _grouping; } set { _grouping = value; } }
 
         internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }

@@ -21,11 +21,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private const string CellSizeCacheName = "matrixcellsize";
 
         private Corner _corner;
-        private List<ColumnGrouping> _columnGroupings = new List<ColumnGrouping>();
-        private readonly List<RowGrouping> _rowGroupings = new List<RowGrouping>();
+        private ColumnGroupings _columnGroupingsDefn;
+        private RowGroupings _rowGroupingsDefn;
         private MatrixColumns _matrixColumns;
-        private readonly List<MatrixRow> _matrixRows = new List<MatrixRow>();
+        private MatrixRows _matrixRowsDefn;
         private MatrixLayoutDirectionEnum _layoutDirection;
+        private bool _groupsBeforeRowHeaders;
+        private string _cellDataElementName;
+        private MatrixCellDataElementOutputEnum _cellDataElementOutput = MatrixCellDataElementOutputEnum.Output;
 
         internal Matrix(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent, node)
@@ -40,42 +43,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _corner = new Corner(reportDefinition, this, xNode);
                         break;
                     case "ColumnGroupings":
-                        MatrixPartReader.Read(this, xNode, "RDLEngine_ColumnGroups_UnknownElement", child =>
-                        {
-                            if (child.Name != "ColumnGrouping")
-                                return false;
-                            _columnGroupings.Add(new ColumnGrouping(reportDefinition, this, child));
-                            return true;
-                        });
+                        _columnGroupingsDefn = new ColumnGroupings(reportDefinition, this, xNode);
                         break;
                     case "RowGroupings":
-                        MatrixPartReader.Read(this, xNode, "RDLEngine_RowGroupings_UnknownElement", child =>
-                        {
-                            if (child.Name != "RowGrouping")
-                                return false;
-                            _rowGroupings.Add(new RowGrouping(reportDefinition, this, child));
-                            return true;
-                        });
+                        _rowGroupingsDefn = new RowGroupings(reportDefinition, this, xNode);
                         break;
                     case "MatrixColumns":
                         _matrixColumns = new MatrixColumns(reportDefinition, this, xNode);
                         break;
                     case "MatrixRows":
-                        MatrixPartReader.Read(this, xNode, "RDLEngine_MatrixRows_UnknownElement", child =>
-                        {
-                            if (child.Name != "MatrixRow")
-                                return false;
-                            _matrixRows.Add(new MatrixRow(reportDefinition, this, child));
-                            return true;
-                        });
+                        _matrixRowsDefn = new MatrixRows(reportDefinition, this, xNode);
                         break;
                     case "LayoutDirection":
                         if (!Enum.TryParse(xNode.InnerText, true, out _layoutDirection))
                             OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_MatrixLayoutDirection_UnknownElement"), xNode.InnerText));
                         break;
                     case "GroupsBeforeRowHeaders":
+                        _groupsBeforeRowHeaders = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        break;
                     case "CellDataElementName":
+                        _cellDataElementName = xNode.InnerText;
+                        break;
                     case "CellDataElementOutput":
+                        if (!Enum.TryParse(xNode.InnerText, true, out _cellDataElementOutput))
+                            OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_UnknownElement"), xNode.InnerText));
                         break;
                     default:
                         if (!DataRegionElement(xNode))
@@ -83,13 +74,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         break;
                 }
             }
-            if (_columnGroupings.Count == 0)
+            if (_columnGroupingsDefn == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_RequiredColumnGroupings"));
-            if (_rowGroupings.Count == 0)
+            if (_rowGroupingsDefn == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_RequiredRowGroupings"));
             if (_matrixColumns == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_RequiredColumns"));
-            if (_matrixRows.Count == 0)
+            if (_matrixRowsDefn == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_RequiredRows"));
             if (_matrixColumns != null && _matrixRows.Any(r => r.Cells.Count != _matrixColumns.Items.Count))
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Matrix_CellsCountError"));
@@ -138,7 +129,26 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return GetCurrentRows(report);
         }
 
-        internal List<ColumnGrouping> ColumnGroupings { get { return _columnGroupings; } set { _columnGroupings = value; } }
+        /// <summary>
+        /// The column levels as written (ColumnGroupings), which the designer edits in place.
+        /// </summary>
+        internal ColumnGroupings ColumnGroupings { get { return _columnGroupingsDefn; } set { _columnGroupingsDefn = value; } }
+
+        internal RowGroupings RowGroupings { get { return _rowGroupingsDefn; } set { _rowGroupingsDefn = value; } }
+
+        internal MatrixRows MatrixRows { get { return _matrixRowsDefn; } set { _matrixRowsDefn = value; } }
+
+        internal bool GroupsBeforeRowHeaders { get { return _groupsBeforeRowHeaders; } set { _groupsBeforeRowHeaders = value; } }
+
+        internal string CellDataElementName { get { return _cellDataElementName; } set { _cellDataElementName = value; } }
+
+        internal MatrixCellDataElementOutputEnum CellDataElementOutput { get { return _cellDataElementOutput; } set { _cellDataElementOutput = value; } }
+
+        private List<ColumnGrouping> _columnGroupings { get { return _columnGroupingsDefn?.Items ?? new List<ColumnGrouping>(); } }
+
+        private List<RowGrouping> _rowGroupings { get { return _rowGroupingsDefn?.Items ?? new List<RowGrouping>(); } }
+
+        private List<MatrixRow> _matrixRows { get { return _matrixRowsDefn?.Items ?? new List<MatrixRow>(); } }
 
         #region Building
         /// <summary>

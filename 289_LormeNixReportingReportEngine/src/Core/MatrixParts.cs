@@ -154,6 +154,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private ReportItems _reportItems;
         private SubtotalPositionEnum _position = SubtotalPositionEnum.After;
+        private Style _style;
+        private string _dataElementName;
+        private Expression _dataElementOutput;
 
         internal Subtotal(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -170,8 +173,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_SubtotalPosition_UnknownElement"), xNode.InnerText));
                         return true;
                     case "Style":
+                        _style = Style.GetOutputStyle(reportDefinition, this, xNode);
+                        return true;
                     case "DataElementName":
+                        _dataElementName = xNode.InnerText;
+                        return true;
                     case "DataElementOutput":
+                        _dataElementOutput = new Expression(reportDefinition, this, xNode, ExpressionType.Enum);
                         return true;
                     default:
                         return false;
@@ -185,9 +193,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal SubtotalPositionEnum Position { get { return _position; } set { _position = value; } }
 
+        internal Style Style { get { return _style; } set { _style = value; } }
+
+        internal string DataElementName { get { return _dataElementName; } set { _dataElementName = value; } }
+
+        internal Expression DataElementOutput { get { return _dataElementOutput; } set { _dataElementOutput = value; } }
+
         internal override void FinalPass()
         {
             _reportItems?.FinalPass();
+            _style?.FinalPass();
+            _dataElementOutput?.FinalPass();
         }
 
         internal override void LayoutFinalPass()
@@ -378,7 +394,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     internal class MatrixRow : ReportLink
     {
         private RSize _height;
-        private readonly List<MatrixCell> _cells = new List<MatrixCell>();
+        private MatrixCells _matrixCells;
 
         internal MatrixRow(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -391,36 +407,35 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _height = new RSize(reportDefinition, this, xNode, RelativeTo.Height);
                         return true;
                     case "MatrixCells":
-                        MatrixPartReader.Read(this, xNode, "RDLEngine_MatrixCells_UnknownElement", cellNode =>
-                        {
-                            if (cellNode.Name != "MatrixCell")
-                                return false;
-                            _cells.Add(new MatrixCell(reportDefinition, this, cellNode));
-                            return true;
-                        });
+                        _matrixCells = new MatrixCells(reportDefinition, this, xNode);
                         return true;
                     default:
                         return false;
                 }
             });
-            if (_cells.Count == 0)
+            if (_matrixCells == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_MatrixCells_RequiredElement"));
         }
 
         internal RSize Height { get { return _height; } set { _height = value; } }
 
-        internal List<MatrixCell> Cells { get { return _cells; } }
+        internal List<MatrixCell> Cells { get { return _matrixCells?.Items ?? new List<MatrixCell>(); } }
+
+        /// <summary>
+        /// The row's cells as written (MatrixCells), which the designer edits in place.
+        /// </summary>
+        internal MatrixCells MatrixCells { get { return _matrixCells; } set { _matrixCells = value; } }
 
         internal override void FinalPass()
         {
-            foreach (MatrixCell cell in _cells)
+            foreach (MatrixCell cell in Cells)
                 cell.FinalPass();
         }
 
         internal override void LayoutFinalPass()
         {
             _height?.LayoutFinalPass();
-            foreach (MatrixCell cell in _cells)
+            foreach (MatrixCell cell in Cells)
                 cell.LayoutFinalPass();
         }
     }

@@ -32,6 +32,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_ParameterValues_RequiredElement"));
         }
 
+        /// <summary>
+        /// The values in the order written, which the designer edits in place.
+        /// </summary>
+        internal List<ParameterValue> Items { get { return _items; } }
+
         internal override void FinalPass()
         {
             foreach (ParameterValue item in _items)

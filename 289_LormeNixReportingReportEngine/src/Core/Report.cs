@@ -95,6 +95,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _description = value; }
         }
 
+        /// <summary>
+        /// The author written in the report's definition.
+        /// </summary>
+        public string Author
+        {
+            get { return ReportDefinition.Author; }
+            set { ReportDefinition.Author = value; }
+        }
+
         public string Comment
         {
             get { return _comment; }

@@ -37,6 +37,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private EmbeddedImages _embeddedImages;
         private EmbeddedValueLists _embeddedValueLists;
         private string _dataElementName;
+        private DataElementStyleEnum _dataElementStyle = DataElementStyleEnum.Auto;
+        private bool _suppressReportsElement;
+        private string _dataSchema;
+        private string _dataTransform;
         private string _defaultXmlFileExtension;
         private bool _discardTextActivePreviewChanges;
         private bool _doNotOverwrite;
@@ -137,11 +141,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         if (!Enum.TryParse(xNode.InnerText, true, out _settingAndParameterMode))
                             _log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ReportDefn_UnknownElement"), xNode.InnerText));
                         break;
+                    // Settings of the XML rendering, which this engine does not produce; they are
+                    // kept for the designer.
                     case "DataElementStyle":
+                        _dataElementStyle = Core.DataElementStyle.GetStyle(xNode.InnerText, _log);
+                        break;
                     case "SuppressReportsElement":
+                        _suppressReportsElement = XmlUtil.Boolean(xNode.InnerText, _log);
+                        break;
                     case "DataSchema":
+                        _dataSchema = xNode.InnerText;
+                        break;
                     case "DataTransform":
-                        // Settings of the XML rendering, which this engine does not produce.
+                        _dataTransform = xNode.InnerText;
                         break;
                     default:
                         _log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ReportDefn_UnknownElement"), xNode.Name));
@@ -247,6 +259,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal Dictionary<string, ReportLink> LUAggrScope { get { return _luAggrScope; } }
 
         public string DataElementName { get { return _dataElementName; } }
+
+        /// <summary>
+        /// The data element name as written (the designer edits it).
+        /// </summary>
+        internal string OriginalDataElementName { get { return _dataElementName; } set { _dataElementName = value; } }
+
+        internal DataElementStyleEnum DataElementStyle { get { return _dataElementStyle; } set { _dataElementStyle = value; } }
+
+        internal bool SuppressReportsElement { get { return _suppressReportsElement; } set { _suppressReportsElement = value; } }
+
+        internal string DataSchema { get { return _dataSchema; } set { _dataSchema = value; } }
+
+        internal string DataTransform { get { return _dataTransform; } set { _dataTransform = value; } }
+
+        /// <summary>
+        /// Whether the definition is a report block's (the designer sets it before the layout pass).
+        /// </summary>
+        internal bool IsReportBlock { get; set; }
 
         public string DefaultXmlFileExtension { get { return _defaultXmlFileExtension; } set { _defaultXmlFileExtension = value; } }
 

@@ -46,7 +46,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
 		Inset,
 		WindowInset,
 		Outset,
-		Inherited
+		Inherited,
+		/// <summary>
+		/// A border that only marks a page division in the designer; it takes no room.
+		/// </summary>
+		PageDivider
 	}
 
 	public enum CalendarEnum
@@ -141,9 +145,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
 		Stock,
 		Map,
 		/// <summary>
-		/// Unknown is last and not 0, so an unset chart type defaults to Column.
+		/// Unknown is not 0, so an unset chart type defaults to Column.
 		/// </summary>
-		Unknown
+		Unknown,
+		StackedColumn,
+		Pyramid,
+		Radar
 	}
 
 	public enum CollectionMethodType

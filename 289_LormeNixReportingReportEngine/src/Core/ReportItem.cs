@@ -40,6 +40,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private List<CustomProperty> _customProperties;
         private string _dataElementName;
         private DataElementOutputEnum _dataElementOutput = DataElementOutputEnum.Auto;
+        private Expression _originalDataElementOutput;
         private PageBreakVisibility _pageBreakAtStart;
         private PageBreakVisibility _pageBreakAtEnd;
         private List<ReportItem> _yParents;
@@ -120,6 +121,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal string DataElementName { get { return _dataElementName ?? (_name == null ? null : _name.Nm); } }
 
         internal DataElementOutputEnum DataElementOutput { get { return _dataElementOutput; } }
+
+        /// <summary>
+        /// The data element name as written, null when the definition leaves it out.
+        /// </summary>
+        internal string OriginalDataElementName { get { return _dataElementName; } set { _dataElementName = value; } }
+
+        /// <summary>
+        /// The data element output as written, null when the definition leaves it out.
+        /// </summary>
+        internal Expression OriginalDataElementOutput { get { return _originalDataElementOutput; } set { _originalDataElementOutput = value; } }
 
         internal PageBreakVisibility PageBreakAtStart
         {
@@ -259,6 +270,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 case "DataElementOutput":
                     if (!Enum.TryParse(xNode.InnerText, out _dataElementOutput))
                         _dataElementOutput = DataElementOutputEnum.Auto;
+                    _originalDataElementOutput = new Expression(OwnerReport, this, xNode, ExpressionType.Enum);
                     break;
                 case "Custom":
                     break;

@@ -28,6 +28,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The entries logged so far as one text, a line each.
+        /// </summary>
+        public string GetAccumulatedErrors()
+        {
+            return string.Join(Environment.NewLine, _errorItems);
+        }
+
+        /// <summary>
         /// Takes over the entries of another log, such as the parse errors of a definition.
         /// </summary>
         internal void Add(ReportLog other)

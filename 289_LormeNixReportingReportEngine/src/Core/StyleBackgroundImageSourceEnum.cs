@@ -12,6 +12,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         None,
         Inherited,
         Connection,
-        NoValue
+        NoValue,
+        /// <summary>
+        /// The image's value is an expression that gives a shared image's id.
+        /// </summary>
+        Expression
     }
 }

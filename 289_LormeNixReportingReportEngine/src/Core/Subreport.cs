@@ -26,7 +26,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private string _settingsDisplayName;
         private PrecalculatedValues _beforeCalculatedValues;
         private PrecalculatedValues _afterCalculatedValues;
-        private readonly List<KeyValuePair<string, Expression>> _parameters = new List<KeyValuePair<string, Expression>>();
+        private SubReportParameters _parametersDefn;
         private ReportDefn _reportDefn;
 
         internal Subreport(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
@@ -66,7 +66,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _afterCalculatedValues = new PrecalculatedValues(reportDefinition, this, xNode);
                         break;
                     case "Parameters":
-                        ReadParameters(reportDefinition, xNode);
+                        _parametersDefn = new SubReportParameters(reportDefinition, this, xNode);
+                        foreach (SubreportParameter parameter in _parametersDefn.Items)
+                        {
+                            if (parameter.Name.Nm == null)
+                                OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_SubreportParameter_NameRequired"));
+                            else if (parameter.Value == null)
+                                OwnerReport.Log.LogError(8, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_SubreportParameter_ValueRequired"), parameter.Name.Nm));
+                        }
                         break;
                     default:
                         if (!ReportItemElement(xNode))
@@ -78,29 +85,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_Subreport_NameRequired"));
         }
 
-        private void ReadParameters(ReportDefn reportDefinition, XmlNode node)
+        #region Properties
+        /// <summary>
+        /// The parameters the subreport passes, as written (the designer edits them in place).
+        /// </summary>
+        internal SubReportParameters Parameters { get { return _parametersDefn; } set { _parametersDefn = value; } }
+
+        /// <summary>
+        /// The named parameter values the subreport passes (those with a name and a value).
+        /// </summary>
+        private List<KeyValuePair<string, Expression>> _parameters
         {
-            foreach (XmlNode xNode in node.ChildNodes)
+            get
             {
-                if (xNode.NodeType != XmlNodeType.Element)
-                    continue;
-                if (xNode.Name != "Parameter")
+                List<KeyValuePair<string, Expression>> parameters = new List<KeyValuePair<string, Expression>>();
+                if (_parametersDefn != null)
                 {
-                    OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_SubreportParameters_UnknownElement"), xNode.Name));
-                    continue;
+                    foreach (SubreportParameter parameter in _parametersDefn.Items)
+                        if (parameter.Name.Nm != null && parameter.Value != null)
+                            parameters.Add(new KeyValuePair<string, Expression>(parameter.Name.Nm, parameter.Value));
                 }
-                string name = xNode.Attributes?["Name"]?.Value;
-                XmlNode valueNode = xNode.SelectSingleNode("*[local-name()='Value']");
-                if (name == null)
-                    OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_SubreportParameter_NameRequired"));
-                else if (valueNode == null)
-                    OwnerReport.Log.LogError(8, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_SubreportParameter_ValueRequired"), name));
-                else
-                    _parameters.Add(new KeyValuePair<string, Expression>(name, new Expression(reportDefinition, this, valueNode, ExpressionType.Variant)));
+                return parameters;
             }
         }
 
-        #region Properties
         internal string ReportName { get { return _reportName; } set { _reportName = value; } }
 
         internal Guid ReportId { get { return _reportId; } set { _reportId = value; } }

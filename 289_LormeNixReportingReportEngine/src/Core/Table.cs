@@ -23,6 +23,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Footer _footer;
         private bool _fillPage;
         private string _detailDataElementName;
+        private string _detailDataCollectionName;
+        private Expression _detailDataElementOutput;
 
         internal Table(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent, node)
@@ -55,7 +57,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _detailDataElementName = xNode.InnerText;
                         break;
                     case "DetailDataCollectionName":
+                        _detailDataCollectionName = xNode.InnerText;
+                        break;
                     case "DetailDataElementOutput":
+                        _detailDataElementOutput = new Expression(reportDefinition, this, xNode, ExpressionType.Enum);
                         break;
                     case "RepeatCount":
                         RepeatCount = new Expression(reportDefinition, this, xNode, ExpressionType.Integer);
@@ -74,6 +79,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #region Properties
         internal TableColumns TableColumns { get { return _tableColumns; } set { _tableColumns = value; } }
 
+        /// <summary>
+        /// The number of columns of the table.
+        /// </summary>
+        internal int ColumnCount { get { return _tableColumns == null ? 0 : _tableColumns.Items.Count; } }
+
+        /// <summary>
+        /// The width, in points, that the designer gives each star-sized column.
+        /// </summary>
+        internal double StarSizingWidth { get; set; }
+
         internal Header Header { get { return _header; } set { _header = value; } }
 
         internal TableGroups TableGroups { get { return _tableGroups; } set { _tableGroups = value; } }
@@ -85,6 +100,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal bool FillPage { get { return _fillPage; } set { _fillPage = value; } }
 
         internal string DetailDataElementName { get { return _detailDataElementName ?? "Detail"; } }
+
+        /// <summary>
+        /// The detail data element name as written, null when the definition leaves it out.
+        /// </summary>
+        internal string OriginalDetailDataElementName { get { return _detailDataElementName; } set { _detailDataElementName = value; } }
+
+        internal string OriginalDetailDataCollectionName { get { return _detailDataCollectionName; } set { _detailDataCollectionName = value; } }
+
+        /// <summary>
+        /// The detail collection's name: as written, else "Details_Collection".
+        /// </summary>
+        internal string DetailDataCollectionName { get { return _detailDataCollectionName ?? "Details_Collection"; } }
+
+        internal Expression DetailDataElementOutput { get { return _detailDataElementOutput; } set { _detailDataElementOutput = value; } }
         #endregion
 
         internal override void FinalPass()

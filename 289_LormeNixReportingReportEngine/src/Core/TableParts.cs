@@ -62,6 +62,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal RSize Width { get { return _width; } }
 
+        /// <summary>
+        /// The column's width as written, which the designer sets.
+        /// </summary>
+        internal RSize FixedWidth { get { return _width; } set { _width = value; } }
+
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal override void FinalPass()
@@ -192,6 +197,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal RSize Height { get { return _height; } set { _height = value; } }
 
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
+
+        internal PrecalculatedValues BeforePrecalcValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
+
+        internal PrecalculatedValues AfterPrecalcValues { get { return _afterCalculatedValues; } set { _afterCalculatedValues = value; } }
 
         internal Table Table
         {
@@ -606,13 +615,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The grouping of the details, when they repeat per group rather than per row.
         /// </summary>
-        internal Grouping Grouping { get { return _grouping != null && _grouping.IsPopulated ? _grouping : null; } }
+        internal Grouping Grouping { get { return _grouping != null && _grouping.IsPopulated ? _grouping : null; } set { _grouping = value; } }
 
         internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal PrecalculatedValues BeforeCalculatedValues { get { return _beforeCalculatedValues; } }
+
+        internal PrecalculatedValues BeforeDetailsPrecalcValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
 
         internal override void FinalPass()
         {

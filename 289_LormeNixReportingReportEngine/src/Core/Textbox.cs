@@ -38,6 +38,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private bool _multilineEdit;
         private ActivePreviewValues _activePreviewValues;
         private DataElementStyleEnum _dataElementStyle = DataElementStyleEnum.Auto;
+        private ToggleImage _toggleImage;
+        private System.Windows.TextTrimming _textTrimming = System.Windows.TextTrimming.None;
+        private bool _isToggle;
         private readonly HashSet<string> _expressionReferences = new HashSet<string>();
 
         internal Textbox(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
@@ -106,10 +109,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "DataElementStyle":
                         _dataElementStyle = Core.DataElementStyle.GetStyle(xNode.InnerText, OwnerReport.Log);
                         break;
+                    // Interactive toggling and trimming marks are drawn by viewers, not by the
+                    // engine; their values are kept for the designer.
                     case "ToggleImage":
+                        _toggleImage = new ToggleImage(reportDefinition, this, xNode);
+                        break;
                     case "TextTrimming":
-                        // Interactive toggling and trimming marks are drawn by viewers, not by the
-                        // engine.
+                        if (!Enum.TryParse(xNode.InnerText, true, out _textTrimming))
+                            _textTrimming = System.Windows.TextTrimming.None;
+                        break;
+                    case "ToggleInitial":
+                        _isToggle = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
                         break;
                     default:
                         if (ReportItemElement(xNode))
@@ -154,6 +164,31 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal ActivePreviewValues ActivePreviewValues { get { return _activePreviewValues; } set { _activePreviewValues = value; } }
 
         internal DataElementStyleEnum DataElementStyle { get { return _dataElementStyle; } }
+
+        /// <summary>
+        /// The textbox's own data element style as written (Auto when left out).
+        /// </summary>
+        internal DataElementStyleEnum OverrideDataElementStyle { get { return _dataElementStyle; } set { _dataElementStyle = value; } }
+
+        internal ToggleImage ToggleImage { get { return _toggleImage; } set { _toggleImage = value; } }
+
+        internal System.Windows.TextTrimming TextTrimming { get { return _textTrimming; } set { _textTrimming = value; } }
+
+        /// <summary>
+        /// The ToggleInitial element: whether the textbox is initially shown.
+        /// </summary>
+        internal bool IsToggle { get { return _isToggle; } set { _isToggle = value; } }
+
+        /// <summary>
+        /// The text with its trailing spaces made non-breaking, so that they are shown.
+        /// </summary>
+        internal static string AddNonBreakingTrailingSpaces(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            string trimmed = text.TrimEnd(' ');
+            return trimmed + new string('\u00A0', text.Length - trimmed.Length);
+        }
         #endregion
 
         internal override void FinalPass()

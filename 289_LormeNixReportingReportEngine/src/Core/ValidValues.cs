@@ -18,6 +18,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private DataSetReference _dataSetReference;
         private StandardValueListReference _standardValueListReference;
         private string _embeddedListName;
+        private FileNameListReference _fileNameListReference;
 
         internal ValidValues(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -43,6 +44,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         break;
                     case "EmbeddedListName":
                         _embeddedListName = xNode.InnerText;
+                        break;
+                    case "FileNameListReference":
+                        _fileNameListReference = new FileNameListReference(reportDefinition, this, xNode);
                         break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ValidValues_UnknownElement"), xNode.Name));
@@ -155,6 +159,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal string EmbeddedListName { get { return _embeddedListName; } set { _embeddedListName = value; } }
+
+        /// <summary>
+        /// The folder and filter of the file names offered, when the values are file names.
+        /// </summary>
+        internal FileNameListReference FileNameListReference { get { return _fileNameListReference; } set { _fileNameListReference = value; } }
 
         internal ParameterValues ParameterValues { get { return _parameterValues; } set { _parameterValues = value; } }
     }
