@@ -35,22 +35,22 @@ namespace LormeNix.Reporting.DesignerModel
          InitialiseReportItems(_rdlBody.ReportItems);
 
          if (_rdlBody.Height == null)
-            _rdlBody.Height = CreateRDLRSize(RelativeTo.ParentItem);
+            _rdlBody.Height = CreateRDLRSize(RelativeTo.Height);
 
          _height = new DesignRSize(this, _rdlBody.Height);
 
          if (_rdlBody.ColumnSpacing == null)
-            _rdlBody.ColumnSpacing = CreateRDLRSize(RelativeTo.Self);
+            _rdlBody.ColumnSpacing = CreateRDLRSize(RelativeTo.Width);
 
          _columnSpacing = new DesignRSize(this, _rdlBody.ColumnSpacing);
 
          if (_rdlBody.ColumnWidth == null)
-            _rdlBody.ColumnWidth = CreateRDLRSize(RelativeTo.Self);
+            _rdlBody.ColumnWidth = CreateRDLRSize(RelativeTo.Width);
 
          _columnWidth = new DesignRSize(this, _rdlBody.ColumnWidth);
 
          if (_rdlBody.ColumnFirstPageTopOffset == null)
-            _rdlBody.ColumnFirstPageTopOffset = CreateRDLRSize(RelativeTo.ParentItem);
+            _rdlBody.ColumnFirstPageTopOffset = CreateRDLRSize(RelativeTo.Height);
 
          _columnFirstPageTopOffset = new DesignRSize(this, _rdlBody.ColumnFirstPageTopOffset);
 

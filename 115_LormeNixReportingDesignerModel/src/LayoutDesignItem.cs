@@ -194,12 +194,12 @@ namespace LormeNix.Reporting.DesignerModel
                 typeof(DataElementOutputEnum));
             if (_rdlReportItem.Left == null)
             {
-                _rdlReportItem.Left = CreateRDLRSize(RelativeTo.Left);
+                _rdlReportItem.Left = CreateRDLRSize(RelativeTo.Width);
             }
             _left = new DesignRSize(this, _rdlReportItem.Left);
             if (_rdlReportItem.Top == null)
             {
-                _rdlReportItem.Top = CreateRDLRSize(RelativeTo.Top);
+                _rdlReportItem.Top = CreateRDLRSize(RelativeTo.Height);
             }
             _top = new DesignRSize(this, _rdlReportItem.Top);
             if (_rdlReportItem.MinimumSpaceOnPage == null)
@@ -216,12 +216,12 @@ namespace LormeNix.Reporting.DesignerModel
             {
                 // Height is measured relative to Top and Width relative to Left, which matches the
                 // axis of each dimension.
-                _rdlReportItem.Height = CreateRDLRSize(RelativeTo.Top);
+                _rdlReportItem.Height = CreateRDLRSize(RelativeTo.Height);
             }
             _height = new DesignRSize(this, _rdlReportItem.Height);
             if (_rdlReportItem.Width == null)
             {
-                _rdlReportItem.Width = CreateRDLRSize(RelativeTo.Left);
+                _rdlReportItem.Width = CreateRDLRSize(RelativeTo.Width);
             }
             _width = new DesignRSize(this, _rdlReportItem.Width);
             if (_rdlReportItem.Style == null)

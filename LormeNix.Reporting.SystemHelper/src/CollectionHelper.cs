@@ -5,7 +5,7 @@ using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.SystemHelper
 {
-    public static class CollectionHelper
+    public static partial class CollectionHelper
     {
         public delegate bool TryDeriveKey<TItem, TKey>(TItem item, out TKey key);
 

@@ -1556,6 +1556,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             return CreateStringDrawCommand(styleInfo, pointsRect, text, true, true, 0, 0, 1, 1, angle, textTrimming);
         }
 
+        /// <summary>
+        /// Text drawn at design time where it stands (bounds in report units), unrotated and unscaled.
+        /// </summary>
+        public static TextDrawCommand CreateStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, bool isClipped)
+        {
+            return CreateStringDrawCommand(styleInfo, bounds, text, isClipped, true, 0, 0, 1, 1, 0);
+        }
+
         public static TextDrawCommand CreateStringDrawCommand(
             StyleInfo styleInfo,
             Rect bounds,

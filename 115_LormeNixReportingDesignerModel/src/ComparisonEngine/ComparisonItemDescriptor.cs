@@ -1600,7 +1600,7 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
 
         #region Helper
 
-        private static void RemoveNodeFromCollection(MergeTarget target, List<string> errors)
+        private void RemoveNodeFromCollection(MergeTarget target, List<string> errors)
         {
             var errorMessage = ReportingResourceHelper.GetResourceString("DesignerModel_Merge_DeleteFailedError");
 

@@ -186,7 +186,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 					// throws. For example, 45 inside the range stays 45, gives 45 % 90 = 45 and is
 					// rejected. A value beyond the range is clamped to the limit first and passes
 					// only if that limit is a multiple of 90.
-					int rotation = (int)Math.Min(Math.Max(value, this.MinimumRotationAngle), this.MaximumRotationAngle);
+					int rotation = (int)Math.Min(Math.Max(value, MinimumRotationAngle), MaximumRotationAngle);
 					if ((rotation % 90) != 0)
 					{
 						throw new InvalidOperationException(ReportingResourceHelper.GetResourceString("DesignerModel_ChartRotationProperty_Error"));

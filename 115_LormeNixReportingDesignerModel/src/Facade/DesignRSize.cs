@@ -214,7 +214,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 {
                     sizesList.Add(size.Link);
                 }
-                return RSize.TryGetRelativeUnitSize(sizesList, ref relativeUnitSize);
+                return RSize.TryGetRelativeUnitSize(sizesList, out relativeUnitSize);
             }
             return false;
         }
@@ -386,8 +386,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                         relativeBoundary = newParentHeight / 100;
                         break;
                     case RSizeUnit.Star:
-                    case RSizeUnit.PercentWidth:
-                    case RSizeUnit.PercentHeight:
+                    case RSizeUnit.PercentPageWidth:
+                    case RSizeUnit.PercentPageHeight:
                         relativeBoundary = RSize.GetUnitSize(unitType, _rdlRSize, RSizeUnit.Points, _rdlRSize.RelativeDimension);
                         break;
                     default:

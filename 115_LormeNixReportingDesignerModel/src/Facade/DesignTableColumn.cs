@@ -36,7 +36,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             _rdlTableColumn = rdlColumn;
             if (_rdlTableColumn.FixedWidth == null)
             {
-                _rdlTableColumn.FixedWidth = CreateRDLRSize(RelativeTo.None);
+                _rdlTableColumn.FixedWidth = CreateRDLRSize(RelativeTo.NotSet);
             }
 
             _width = new DesignRSize(this, _rdlTableColumn.FixedWidth);
@@ -174,7 +174,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     {
                         // A temporary RSize parses the evaluated text, so the new layout value
                         // keeps the expression's own unit when it is written back.
-                        DesignRSize rsizeCopy = new DesignRSize(this, evaluatedExpression, RelativeTo.None);
+                        DesignRSize rsizeCopy = new DesignRSize(this, evaluatedExpression, RelativeTo.NotSet);
                         if (rsizeCopy.LayoutValue != cappedWidth)
                         {
                             changed = true;

@@ -320,7 +320,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             // Create height     
             if (_rdlColumnGrouping.Height == null)
             {
-                _rdlColumnGrouping.Height = CreateRDLRSize(RelativeTo.ColumnGrouping);
+                _rdlColumnGrouping.Height = CreateRDLRSize(RelativeTo.Height);
             }
 
             _height = new DesignRSize(this, _rdlColumnGrouping.Height);

@@ -28,7 +28,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          // A missing gap or hold-back is filled with an empty value first, so the design wrappers
          // below always have an object to wrap.
          if (_rdlMultiColumnPanel.InterColumnGap == null)
-            _rdlMultiColumnPanel.InterColumnGap = CreateRDLRSize(RelativeTo.Self);
+            _rdlMultiColumnPanel.InterColumnGap = CreateRDLRSize(RelativeTo.Width);
 
          _interColumnGap = new DesignRSize(this, _rdlMultiColumnPanel.InterColumnGap);
 
@@ -256,7 +256,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                // also draws nothing.
                if (rawValue != null)
                   {
-                  holdback = RSizeDP.Evaluate(rawValue, LastColumnHoldBack.Link, RSizeUnit.Points, RelativeTo.ParentItem);
+                  holdback = RSizeDP.Evaluate(rawValue, LastColumnHoldBack.Link, RSizeUnit.Points, RelativeTo.Height);
                   drawHoldback = holdback > 0d;
                   }
                else

@@ -43,7 +43,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             if (rdlPageFooter.FixedHeight == null)
             {
-                rdlPageFooter.FixedHeight = CreateRDLRSize(RelativeTo.Page);
+                rdlPageFooter.FixedHeight = CreateRDLRSize(RelativeTo.Height);
             }
             _height = new DesignRSize(this, rdlPageFooter.FixedHeight);
 

@@ -42,7 +42,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             if (_rdlPageHeader.FixedHeight == null)
             {
-                _rdlPageHeader.FixedHeight = CreateRDLRSize(RelativeTo.Page);
+                _rdlPageHeader.FixedHeight = CreateRDLRSize(RelativeTo.Height);
             }
             _height = new DesignRSize(this, _rdlPageHeader.FixedHeight);
 

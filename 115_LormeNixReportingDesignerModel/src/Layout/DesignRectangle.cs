@@ -62,7 +62,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             InitialiseReportItems(rdlRectangle.ReportItems);
             if (rdlRectangle.CornerOffset == null)
             {
-                rdlRectangle.CornerOffset = CreateRDLRSize(RelativeTo.None);
+                rdlRectangle.CornerOffset = CreateRDLRSize(RelativeTo.NotSet);
             }
             _cornerOffset = new DesignRSize(this, rdlRectangle.CornerOffset);
             // Corner style is copied once here; later changes go through the CornerStyle setter

@@ -833,7 +833,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
       [System.ComponentModel.TypeConverterAttribute(typeof(DmConvert.BlockLayoutTypeConverter))]
       public DcpReportDefinitions.BlockLayoutType BlockType
       {
-         get { return ((_reportBlockEntity != null) ? _reportBlockEntity.BlockType : DcpReportDefinitions.BlockLayoutType.NonFinancial); }
+         get { return ((_reportBlockEntity != null) ? _reportBlockEntity.BlockType : DcpReportDefinitions.BlockLayoutType.Spanning); }
          set 
          {
             if ((_reportBlockEntity != null) && (_reportBlockEntity.BlockType != value))
@@ -2414,7 +2414,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         {
                            key = pair.Value;
                         }
-                        else if( !DsbValuePersistenceHelper.TryObjectToString( pair.Value, selectionList.ValueType.GetTypeCode(), ref key ) )
+                        else if( !DsbValuePersistenceHelper.TryObjectToString( pair.Value, selectionList.ValueType.GetTypeCode(), out key ) )
                         {
                            key = pair.Value.ToString();
                         }
@@ -3033,7 +3033,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                   {
                      var element = node as XmlElement;
                      Guid id = Guid.Empty;
-                     if( element != null && Reporting.SystemHelper.XmlDomHelper.GetElementId( element, ref id ) )
+                     if( element != null && Reporting.SystemHelper.XmlDomHelper.GetElementId( element, out id ) )
                      {
                         // A stored translation is cloned before the memento is loaded into it, so
                         // restoring never changes the cached entity. An unknown id gets a new

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Xml;
 using System.Xml.XPath;
 using LormeNix.Reporting.ReportEngine.Core;
+using Style = LormeNix.Reporting.ReportEngine.Core.Style;
 using LormeNix.Reporting.DesignerModel.Facade;
 using System.ComponentModel;
 using LormeNix.Reporting.DesignerModel.Attributes;
@@ -54,13 +55,13 @@ namespace LormeNix.Reporting.DesignerModel.Layout
          // wrappers never hold a null, and ToXml always writes these elements.
          if (_rdlReportPage.PageHeight == null)
          {
-            _rdlReportPage.PageHeight = CreateRDLRSize(RelativeTo.Zero);
+            _rdlReportPage.PageHeight = CreateRDLRSize(RelativeTo.Height);
          }
          _pageHeight = new DesignRSize(this, _rdlReportPage.PageHeight);
 
          if (_rdlReportPage.PageWidth == null)
          {
-            _rdlReportPage.PageWidth = CreateRDLRSize(RelativeTo.PageWidth);
+            _rdlReportPage.PageWidth = CreateRDLRSize(RelativeTo.Width);
          }
          _pageWidth = new DesignRSize(this, _rdlReportPage.PageWidth);
 
@@ -71,25 +72,25 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
          if (_rdlReportPage.BottomMargin == null)
          {
-            _rdlReportPage.BottomMargin = CreateRDLRSize(RelativeTo.Zero);
+            _rdlReportPage.BottomMargin = CreateRDLRSize(RelativeTo.Height);
          }
          _bottomMargin = new DesignRSize(this, _rdlReportPage.BottomMargin);
 
          if (_rdlReportPage.LeftMargin == null)
          {
-            _rdlReportPage.LeftMargin = CreateRDLRSize(RelativeTo.PageWidth);
+            _rdlReportPage.LeftMargin = CreateRDLRSize(RelativeTo.Width);
          }
          _leftMargin = new DesignRSize(this, _rdlReportPage.LeftMargin);
 
          if (_rdlReportPage.RightMargin == null)
          {
-            _rdlReportPage.RightMargin = CreateRDLRSize(RelativeTo.PageWidth);
+            _rdlReportPage.RightMargin = CreateRDLRSize(RelativeTo.Width);
          }
          _rightMargin = new DesignRSize(this, _rdlReportPage.RightMargin);
 
          if (_rdlReportPage.TopMargin == null)
          {
-            _rdlReportPage.TopMargin = CreateRDLRSize(RelativeTo.Zero);
+            _rdlReportPage.TopMargin = CreateRDLRSize(RelativeTo.Height);
          }
          _topMargin = new DesignRSize(this, _rdlReportPage.TopMargin);
 

@@ -45,7 +45,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             _rdlTableRow = rdlTableRow;
             if (_rdlTableRow.Height == null)
             {
-                _rdlTableRow.Height = CreateRDLRSize(RelativeTo.Top);
+                _rdlTableRow.Height = CreateRDLRSize(RelativeTo.Height);
             }
             _height = new DesignRSize(this, _rdlTableRow.Height);
             _height.PropertyChanged += OnHeightPropertyChanged;

@@ -16,6 +16,15 @@ namespace LormeNix.Reporting.DesignerModel.Search
 
 		#endregion
 
+		/// <summary>
+		/// The keys of the context values a result carries, by their names.
+		/// </summary>
+		public enum ResultContext
+		{
+			CollectionItemName,
+			DataSetName
+		}
+
 		#region Public Properties
 
 		public FindContext FindContext

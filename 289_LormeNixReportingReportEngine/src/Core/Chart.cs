@@ -25,8 +25,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private Expression _palette;
         private Legend _legend;
         private Title _title;
-        private ChartAxis _categoryAxis;
-        private ChartAxis _valueAxis;
+        private CategoryAxis _categoryAxis;
+        private ValueAxis _valueAxis;
         private PlotArea _plotArea;
         private CustomColours _customColours;
         internal Expression _showTooltips;
@@ -81,10 +81,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _title = new Title(reportDefinition, this, xNode);
                         break;
                     case "CategoryAxis":
-                        _categoryAxis = new ChartAxis(reportDefinition, this, xNode);
+                        _categoryAxis = new CategoryAxis(reportDefinition, this, xNode);
                         break;
                     case "ValueAxis":
-                        _valueAxis = new ChartAxis(reportDefinition, this, xNode);
+                        _valueAxis = new ValueAxis(reportDefinition, this, xNode);
                         break;
                     case "PlotArea":
                         _plotArea = new PlotArea(reportDefinition, this, xNode);
@@ -294,9 +294,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Title Title { get { return _title; } set { _title = value; } }
 
-        internal ChartAxis CategoryAxis { get { return _categoryAxis; } set { _categoryAxis = value; } }
+        internal CategoryAxis CategoryAxis { get { return _categoryAxis; } set { _categoryAxis = value; } }
 
-        internal ChartAxis ValueAxis { get { return _valueAxis; } set { _valueAxis = value; } }
+        internal ValueAxis ValueAxis { get { return _valueAxis; } set { _valueAxis = value; } }
 
         internal PlotArea PlotArea { get { return _plotArea; } set { _plotArea = value; } }
 

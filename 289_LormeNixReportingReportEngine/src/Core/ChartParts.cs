@@ -590,7 +590,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     internal class CustomColours : ReportLink
     {
-        private readonly List<Expression> _items = new List<Expression>();
+        private readonly List<CustomColour> _items = new List<CustomColour>();
 
         internal CustomColours(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -599,16 +599,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                 if (xNode.Name != "CustomColour")
                     return false;
-                foreach (XmlNode colourNode in xNode.ChildNodes)
-                {
-                    if (colourNode.NodeType == XmlNodeType.Element && colourNode.Name == "Expression")
-                        _items.Add(new Expression(reportDefinition, this, colourNode, ExpressionType.Color));
-                }
+                _items.Add(new CustomColour(reportDefinition, this, xNode));
                 return true;
             });
-            if (_items.Count == 0)
+            if (!_items.Exists(item => item.ColourExpression != null))
                 OwnerReport.Log.LogError(4, EngineResourceHelper.GetResourceString("RDLEngine_CustomColours_RequiredElement"));
         }
+
+        /// <summary>
+        /// The colours of the palette in the order written, which the designer edits in place.
+        /// </summary>
+        internal List<CustomColour> Items { get { return _items; } }
 
         /// <summary>
         /// The colours the expressions give; one that is not a colour is left out.
@@ -616,9 +617,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal Color[] GetColours(Report report, Row row)
         {
             List<Color> colours = new List<Color>();
-            foreach (Expression item in _items)
+            foreach (CustomColour item in _items)
             {
-                Color colour = XmlUtil.ColorFromHtml(item.EvaluateString(report, row), Color.Empty, report);
+                if (item.ColourExpression == null)
+                    continue;
+                Color colour = XmlUtil.ColorFromHtml(item.ColourExpression.EvaluateString(report, row), Color.Empty, report);
                 if (!colour.IsEmpty)
                     colours.Add(colour);
             }
@@ -627,7 +630,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal override void FinalPass()
         {
-            foreach (Expression item in _items)
+            foreach (CustomColour item in _items)
                 item.FinalPass();
         }
     }

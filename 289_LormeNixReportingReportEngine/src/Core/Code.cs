@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml;
@@ -39,6 +40,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (!_compiled)
                     Compile();
                 return _codeType;
+            }
+        }
+
+        /// <summary>
+        /// The functions the code declares (the public static methods of its compiled class); none
+        /// when it does not compile.
+        /// </summary>
+        internal IList<System.Reflection.MethodInfo> Functions
+        {
+            get
+            {
+                Type codeType = CodeType;
+                return codeType == null
+                    ? new List<System.Reflection.MethodInfo>()
+                    : codeType.GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly).ToList();
             }
         }
 

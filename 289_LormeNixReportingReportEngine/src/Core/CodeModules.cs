@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
 using LormeNix.Reporting.ReportEngine.Resources;
@@ -89,6 +90,18 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal string CdModule { get; set; }
 
         internal bool IsAssociatedCodeModule { get; set; }
+
+        /// <summary>
+        /// The full names of the public types the module's assembly exports; none when it does not load.
+        /// </summary>
+        internal IList<string> ExportedTypes
+        {
+            get
+            {
+                Assembly assembly = LoadModule();
+                return assembly == null ? new List<string>() : assembly.GetExportedTypes().Select(t => t.FullName).ToList();
+            }
+        }
 
         /// <summary>
         /// The module's assembly; a module that does not load is logged once and gives null.

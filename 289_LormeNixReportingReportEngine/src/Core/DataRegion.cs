@@ -78,7 +78,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _afterCalculatedValues = value; }
         }
 
-        internal NestedRowsBehaviour? NestedRowsBehaviour { get { return _nestedRowsBehaviour; } set { _nestedRowsBehaviour = value; } }
+        /// <summary>
+        /// The rows a nested region reads; Auto when the definition leaves it out (the rows of the
+        /// parent's group).
+        /// </summary>
+        internal NestedRowsBehaviour NestedRowsBehaviour
+        {
+            get { return _nestedRowsBehaviour ?? Core.NestedRowsBehaviour.Auto; }
+            set { _nestedRowsBehaviour = value == Core.NestedRowsBehaviour.Auto ? (NestedRowsBehaviour?)null : value; }
+        }
 
         /// <summary>
         /// The data region this one is nested in, or null.

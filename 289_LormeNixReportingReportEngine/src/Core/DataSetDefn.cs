@@ -27,7 +27,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private string _collation;
         private bool _usesExternalFiltering;
         private bool _treatMissingFieldsAsWarnings;
-        private string _rowKey;
+        private Expression _rowKey;
         private string _xmlRowData;
 
         internal DataSetDefn(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
@@ -83,7 +83,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _treatMissingFieldsAsWarnings = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
                         break;
                     case "RowKey":
-                        _rowKey = xNode.InnerText;
+                        _rowKey = new Expression(reportDefinition, this, xNode, ExpressionType.Integer);
                         break;
                     case "Rows":
                         _xmlRowData = xNode.OuterXml;
@@ -126,7 +126,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal bool TreatMissingFieldsAsWarnings { get { return _treatMissingFieldsAsWarnings; } set { _treatMissingFieldsAsWarnings = value; } }
 
-        internal string RowKey { get { return _rowKey; } set { _rowKey = value; } }
+        internal Expression RowKey { get { return _rowKey; } set { _rowKey = value; } }
 
         /// <summary>
         /// Rows written into the definition itself, read in place of the query's.

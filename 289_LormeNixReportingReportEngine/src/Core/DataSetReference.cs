@@ -147,6 +147,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string DataSetName { get { return _dataSetName; } set { _dataSetName = value; } }
 
+        /// <summary>
+        /// The type of the value field's data; Empty when the data set or the field is not known.
+        /// </summary>
+        internal TypeCode TypeValueField
+        {
+            get
+            {
+                DataSetDefn dataSet = _dataSet ?? (OwnerReport.DataSetsDefn == null || _dataSetName == null ? null : OwnerReport.DataSetsDefn[_dataSetName]);
+                Field valueField = dataSet == null || dataSet.Fields == null || _valueField == null ? null : dataSet.Fields[_valueField];
+                return valueField == null ? TypeCode.Empty : valueField.Type;
+            }
+        }
+
         internal string LabelField { get { return _labelField; } set { _labelField = value; } }
 
         internal bool ReturnDistinctValues { get { return _returnDistinctValues; } set { _returnDistinctValues = value; } }

@@ -35,7 +35,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 Add(new DataSetDefn(reportDefinition, this, ReportingDataProvider.CreateContextDataSet(false)));
         }
 
-        private void Add(DataSetDefn dataSet)
+        internal void Add(DataSetDefn dataSet)
         {
             if (dataSet.Name == null)
                 return;
@@ -48,6 +48,53 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal Dictionary<string, DataSetDefn> Items { get { return _items; } }
+
+        /// <summary>
+        /// Puts the data set at the position given among the others (the designer's order).
+        /// </summary>
+        internal void Insert(int index, DataSetDefn item)
+        {
+            List<DataSetDefn> items = _items.Values.ToList();
+            items.RemoveAll(i => i == item);
+            items.Insert(Math.Max(0, Math.Min(index, items.Count)), item);
+            _items.Clear();
+            foreach (DataSetDefn i in items)
+                Add(i);
+        }
+
+        internal void Remove(string name)
+        {
+            if (name != null)
+                _items.Remove(name);
+        }
+
+        internal void Clear()
+        {
+            _items.Clear();
+        }
+
+        /// <summary>
+        /// Puts the new data set where the old one stands.
+        /// </summary>
+        internal void Replace(DataSetDefn oldDataSet, DataSetDefn newDataSet)
+        {
+            int index = _items.Values.ToList().IndexOf(oldDataSet);
+            if (oldDataSet != null && oldDataSet.Name != null)
+                _items.Remove(oldDataSet.Name.Nm);
+            Insert(index < 0 ? _items.Count : index, newDataSet);
+        }
+
+        /// <summary>
+        /// Points the queries that read the renamed data source at its new name.
+        /// </summary>
+        internal void ProcessDataSourceChange(string oldName, string newName)
+        {
+            foreach (DataSetDefn dataSet in _items.Values)
+            {
+                if (dataSet.Query != null && dataSet.Query.DataSourceName == oldName)
+                    dataSet.Query.DataSourceName = newName;
+            }
+        }
 
         internal DataSetDefn this[string name]
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Xml;
 using LormeNix.Reporting.ReportEngine.Helpers;
 using LormeNix.Reporting.ReportEngine.Resources;
@@ -50,6 +51,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal Dictionary<string, DataSourceDefn> Items { get { return _items; } }
+
+        /// <summary>
+        /// Puts the data source at the position given among the others (the designer's order).
+        /// </summary>
+        internal void Insert(int index, DataSourceDefn item)
+        {
+            List<DataSourceDefn> items = _items.Values.ToList();
+            items.RemoveAll(i => i == item);
+            items.Insert(Math.Max(0, Math.Min(index, items.Count)), item);
+            _items.Clear();
+            foreach (DataSourceDefn i in items)
+                Add(i);
+        }
+
+        internal void Remove(string name)
+        {
+            if (name != null)
+                _items.Remove(name);
+        }
+
+        internal void Clear()
+        {
+            _items.Clear();
+        }
 
         internal DataSourceDefn this[string name]
         {

@@ -17,7 +17,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private const string ValueCacheName = "defaultvalue";
 
         private ValueSourceType _valueSourceType;
-        private List<Expression> _values;
+        private Values _valuesDefn;
         private DataSetReference _dataSetReference;
         private StandardValueListReference _standardValueListReference;
         private string _selectedStandardValueKey;
@@ -42,12 +42,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             _valueSourceType = sourceType;
                         break;
                     case "Values":
-                        _values = new List<Expression>();
-                        foreach (XmlNode valueNode in xNode.ChildNodes)
-                        {
-                            if (valueNode.NodeType == XmlNodeType.Element && valueNode.Name == "Value")
-                                _values.Add(new Expression(reportDefinition, this, valueNode, valueType));
-                        }
+                        _valuesDefn = new Values(reportDefinition, this, xNode, valueType);
                         break;
                     case "DataSetReference":
                         _dataSetReference = new DataSetReference(reportDefinition, this, xNode);
@@ -81,7 +76,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The values written in the definition, or null when there are none.
         /// </summary>
-        internal List<Expression> Values { get { return _values; } set { _values = value; } }
+        /// <summary>
+        /// The values as written (the designer edits them in place), or null.
+        /// </summary>
+        internal Values Values { get { return _valuesDefn; } set { _valuesDefn = value; } }
+
+        private List<Expression> _values { get { return _valuesDefn?.Items; } }
 
         internal StandardValueListReference StandardValueListReference { get { return _standardValueListReference; } set { _standardValueListReference = value; } }
 

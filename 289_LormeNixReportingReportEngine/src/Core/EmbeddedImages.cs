@@ -72,7 +72,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "ImageData":
                         try
                         {
-                            ImageData = Convert.FromBase64String(xNode.InnerText);
+                            Convert.FromBase64String(xNode.InnerText);
+                            ImageData = xNode.InnerText;
                         }
                         catch (FormatException)
                         {
@@ -92,6 +93,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string MIMEType { get; set; }
 
-        internal byte[] ImageData { get; set; }
+        /// <summary>
+        /// The image's bytes as written, in base 64.
+        /// </summary>
+        internal string ImageData { get; set; }
+
+        /// <summary>
+        /// The image's bytes, or null when it has none.
+        /// </summary>
+        internal byte[] ImageBytes { get { return ImageData == null ? null : Convert.FromBase64String(ImageData); } }
     }
 }

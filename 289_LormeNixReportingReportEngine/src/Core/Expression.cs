@@ -22,6 +22,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private bool _setsValues;
         private string _parseError;
         private Field _editableField;
+        private HashSet<string> _referencedScopeNames;
+        private HashSet<string> _referencedNamedValues;
+        private HashSet<string> _referencedSchemeNamedValues;
 
         internal Expression(ReportDefn reportDefinition, ReportLink parent, XmlNode node, ExpressionType type)
             : this(reportDefinition, parent, node == null ? string.Empty : node.InnerText, type)
@@ -49,6 +52,65 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal ExpressionType Type { get { return _type; } }
+
+        /// <summary>
+        /// The type the expression's value is expected to have where it stands.
+        /// </summary>
+        internal ExpressionType ExpectedType { get { return _type; } }
+
+        /// <summary>
+        /// The page or group names the parsed expression is tied to, or null.
+        /// </summary>
+        internal HashSet<string> ReferencedScopeNames { get { return _referencedScopeNames; } }
+
+        /// <summary>
+        /// The named values the parsed expression reads, or null.
+        /// </summary>
+        internal HashSet<string> ReferencedNamedValues { get { return _referencedNamedValues; } }
+
+        /// <summary>
+        /// The scheme named values the parsed expression reads, or null.
+        /// </summary>
+        internal HashSet<string> ReferencedSchemeNamedValues { get { return _referencedSchemeNamedValues; } }
+
+        /// <summary>
+        /// Whether the text is a constant the user typed in: anything not starting with "=".
+        /// </summary>
+        internal static bool IsConstantExpression(string source)
+        {
+            return source == null || !source.StartsWith("=", StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// The value of a constant text, without the double quotes around it, if any.
+        /// </summary>
+        internal static string GetConstantSymbol(string source)
+        {
+            if (source != null && source.Length >= 2 && source[0] == '"' && source[source.Length - 1] == '"')
+                return source.Substring(1, source.Length - 2);
+            return source;
+        }
+
+        internal bool IsDesignTimeConstant()
+        {
+            return IsConstantExpression(_source);
+        }
+
+        internal string GetConstantSymbol()
+        {
+            return GetConstantSymbol(_source);
+        }
+
+        /// <summary>
+        /// Takes the text as the expression's source and parses it: the parser's message, or an
+        /// empty string when it parsed.
+        /// </summary>
+        internal string ParseExpression(string source)
+        {
+            Source = source;
+            FinalPass();
+            return _parseError ?? string.Empty;
+        }
 
         /// <summary>
         /// The parsed expression; an expression not yet parsed is parsed on first use.
@@ -106,6 +168,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 _containsAggregateFunction = parser.ContainsAggregateFunction;
                 _setsValues = parser.SetsValues;
                 _editableField = parser.EditableField;
+                _referencedScopeNames = parser.ReferencedScopeNames;
+                _referencedNamedValues = parser.ReferencedNamedValues;
+                _referencedSchemeNamedValues = parser.ReferencedSchemeNamedValues;
                 if (OwnerReport != null)
                 {
                     OwnerReport.ApplyUnitsUsed |= parser.ApplyUnitsUsed;

@@ -222,6 +222,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
+        /// <summary>
+        /// The palette's colours as WPF brushes (the designer's drawings).
+        /// </summary>
+        internal static System.Windows.Media.Brush[] LookupPaletteBrushes(ChartPaletteEnum palette)
+        {
+            return LookupPaletteColours(palette)
+                .Select(c => (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(c.A, c.R, c.G, c.B)))
+                .ToArray();
+        }
+
         private static Color[] Colours(params string[] html)
         {
             return html.Select(ColorTranslator.FromHtml).ToArray();

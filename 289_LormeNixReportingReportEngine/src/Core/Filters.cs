@@ -329,7 +329,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
         }
 
-        internal IList<FilterValue> Items { get { return _items; } }
+        internal List<FilterValue> Items { get { return _items; } }
 
         internal override void FinalPass()
         {

@@ -31,7 +31,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             return null;
                         }
                         mimeType = embedded.MIMEType;
-                        return embedded.ImageData;
+                        return embedded.ImageBytes;
                     case ImageSourceEnum.External:
                         string location = value.EvaluateString(report, row);
                         if (string.IsNullOrWhiteSpace(location))

@@ -240,7 +240,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The Values of a default value: one expression of the expected type for each Value.
     /// </summary>
     [Serializable]
-    internal class Values : ReportLink
+    internal class Values : ReportLink, IEnumerable<Expression>
     {
         internal Values(ReportDefn reportDefinition, ReportLink parent, XmlNode node, ExpressionType expectedType)
             : base(reportDefinition, parent)
@@ -254,6 +254,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal List<Expression> Items { get; private set; }
+
+        internal int Count { get { return Items.Count; } }
+
+        internal Expression this[int index] { get { return Items[index]; } }
+
+        public IEnumerator<Expression> GetEnumerator()
+        {
+            return Items.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
 
         internal override void FinalPass()
         {

@@ -26,7 +26,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private MatrixColumns _matrixColumns;
         private MatrixRows _matrixRowsDefn;
         private MatrixLayoutDirectionEnum _layoutDirection;
-        private bool _groupsBeforeRowHeaders;
+        private int _groupsBeforeRowHeaders;
         private string _cellDataElementName;
         private MatrixCellDataElementOutputEnum _cellDataElementOutput = MatrixCellDataElementOutputEnum.Output;
 
@@ -59,7 +59,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_MatrixLayoutDirection_UnknownElement"), xNode.InnerText));
                         break;
                     case "GroupsBeforeRowHeaders":
-                        _groupsBeforeRowHeaders = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        _groupsBeforeRowHeaders = XmlUtil.Integer(xNode.InnerText);
                         break;
                     case "CellDataElementName":
                         _cellDataElementName = xNode.InnerText;
@@ -138,7 +138,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal MatrixRows MatrixRows { get { return _matrixRowsDefn; } set { _matrixRowsDefn = value; } }
 
-        internal bool GroupsBeforeRowHeaders { get { return _groupsBeforeRowHeaders; } set { _groupsBeforeRowHeaders = value; } }
+        internal int GroupsBeforeRowHeaders { get { return _groupsBeforeRowHeaders; } set { _groupsBeforeRowHeaders = value; } }
 
         internal string CellDataElementName { get { return _cellDataElementName; } set { _cellDataElementName = value; } }
 

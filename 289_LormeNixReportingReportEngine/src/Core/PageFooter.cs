@@ -20,6 +20,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         bool _printOnLastPage;	// Should be printed on the last page
         ReportItems _reportItems;		// Contents of footer
         Style _style;
+        Expression _bookmark;	// The bookmark the designer gives the section
         
     
         /// <summary>
@@ -55,6 +56,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "DynamicHeight":
                         _dynamicHeight = new Expression(reportDefinition, this, xNode, ExpressionType.ReportUnit);
                         break;
+                    case "Bookmark":
+                        _bookmark = new Expression(reportDefinition, this, xNode, ExpressionType.String);
+                        break;
                     default:
                         // Unknown elements are logged at level 4 and skipped, and parsing
                         // continues with the next child.
@@ -81,6 +85,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			get { return _dynamicHeight; }
 			set { _dynamicHeight = value; }
 		}
+        internal Expression Bookmark
+        {
+            get { return _bookmark; }
+            set { _bookmark = value; }
+        }
+
         internal RSize FixedHeight
         {
             get { return  _fixedHeight; }

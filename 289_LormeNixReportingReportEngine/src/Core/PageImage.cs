@@ -10,10 +10,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// </summary>
     public class PageImage : PageItem, ICloneable
     {
-        private readonly ImageFormat _imageFormat;
-        private readonly object _imageObject;
-        private readonly int _samplesW;
-        private readonly int _samplesH;
+        private ImageFormat _imageFormat;
+        private object _imageObject;
+        private int _samplesW;
+        private int _samplesH;
 
         internal PageImage(ImageFormat imageFormat, object imageObject, int samplesW, int samplesH, ReportItem sourceItem)
             : base(sourceItem)
@@ -37,6 +37,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
         public byte[] ImageData { get { return _imageObject as byte[]; } }
 
         public int SamplesW { get { return _samplesW; } }
+
+        /// <summary>
+        /// Puts another image in this one's place (the designer redraws an image it changed).
+        /// </summary>
+        internal void ReplaceImageData(ImageFormat imageFormat, object imageObject, int samplesW, int samplesH)
+        {
+            _imageFormat = imageFormat;
+            _imageObject = imageObject;
+            _samplesW = samplesW;
+            _samplesH = samplesH;
+        }
 
         public int SamplesH { get { return _samplesH; } }
 

@@ -72,6 +72,36 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal QueryParameters QueryParameters { get { return _queryParameters; } set { _queryParameters = value; } }
 
+        /// <summary>
+        /// The columns the command gives, by name, with the type of each, in their order; filled
+        /// by <see cref="UpdatesColumns"/>.
+        /// </summary>
+        internal IDictionary Columns { get; } = new System.Collections.Specialized.OrderedDictionary(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Asks the data source, on the connection given, for the columns the command text gives
+        /// (their schema only, no rows) and keeps them as <see cref="Columns"/>.
+        /// </summary>
+        internal void UpdatesColumns(IDbConnection connection, string commandText)
+        {
+            Columns.Clear();
+            using (connection)
+            {
+                connection.Open();
+                using (IDbCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = commandText;
+                    command.CommandType = _queryCommandType == QueryCommandTypeEnum.StoredProcedure ? CommandType.StoredProcedure
+                        : _queryCommandType == QueryCommandTypeEnum.TableDirect ? CommandType.TableDirect : CommandType.Text;
+                    using (IDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly))
+                    {
+                        for (int i = 0; i < reader.FieldCount; i++)
+                            Columns[reader.GetName(i)] = reader.GetFieldType(i);
+                    }
+                }
+            }
+        }
+
         internal override void FinalPass()
         {
             if (_dataSourceName != null && OwnerReport.DataSourcesDefn != null)

@@ -18,6 +18,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
 	[TypeConverter(typeof(RSizeConverter))]
 	public class RSize : ReportLink
 	{
+		/// <summary>
+		/// The name under which the designer's wrapper of a size tells that its laid-out value
+		/// changed.
+		/// </summary>
+		public const string LayoutValuePropertyName = "LayoutValue";
+
 		#region Conversion Constants
 		public const double PixelsPerInch = 96;	// GDI+ always assumes 96 pixels per inch
 		public const double WpfUnitsPerInch = 96;	// WPF always assumes 96 WPF units per inch

@@ -193,6 +193,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The named values the report's expressions have set (SetValue), by name; setting it
+        /// replaces them with a copy of those given.
+        /// </summary>
+        public IDictionary<string, object> ReportValues
+        {
+            get { return _namedValues; }
+            set
+            {
+                _namedValues.Clear();
+                if (value != null)
+                {
+                    foreach (KeyValuePair<string, object> pair in value)
+                        _namedValues[pair.Key] = pair.Value;
+                }
+            }
+        }
+
+        /// <summary>
         /// The values that expressions of every report of a delivery share (GetSchemeValue).
         /// </summary>
         public IDictionary<string, object> SchemeValues

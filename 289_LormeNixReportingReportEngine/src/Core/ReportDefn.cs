@@ -25,7 +25,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private string _name;
         private string _description;
         private string _author;
-        private string _language;
+        private Expression _language;
         private DataSourcesDefn _dataSourcesDefn;
         private DataSetsDefn _dataSetsDefn;
         private ReportParameters _reportParameters;
@@ -54,7 +54,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private readonly List<string> _settingsItemNames = new List<string>();
         private readonly ListDictionary _luEmbeddedValueLists = new ListDictionary();
         private readonly Dictionary<string, ReportItem> _luReportItems = new Dictionary<string, ReportItem>(StringComparer.Ordinal);
-        private readonly Dictionary<string, ReportLink> _luAggrScope = new Dictionary<string, ReportLink>(StringComparer.Ordinal);
+        private readonly NameTable<ReportLink> _luAggrScope = new NameTable<ReportLink>();
         private readonly List<ICacheData> _dataCache = new List<ICacheData>();
         private bool _applyUnitsUsed;
         private bool _containsPageNumberExpression;
@@ -93,7 +93,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _author = xNode.InnerText;
                         break;
                     case "Language":
-                        _language = xNode.InnerText;
+                        _language = new Expression(this, this, xNode, ExpressionType.String);
                         break;
                     case "DataSources":
                         _dataSourcesDefn = new DataSourcesDefn(this, this, xNode);
@@ -217,7 +217,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _author = value; }
         }
 
-        internal string Language { get { return _language; } set { _language = value; } }
+        internal Expression Language { get { return _language; } set { _language = value; } }
 
         internal DataSourcesDefn DataSourcesDefn { get { return _dataSourcesDefn; } set { _dataSourcesDefn = value; } }
 
@@ -256,7 +256,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The data regions and groupings by name, the scopes an aggregate may name.
         /// </summary>
-        internal Dictionary<string, ReportLink> LUAggrScope { get { return _luAggrScope; } }
+        internal NameTable<ReportLink> LUAggrScope { get { return _luAggrScope; } }
+
+        /// <summary>
+        /// The report's embedded images by name.
+        /// </summary>
+        internal NameTable<EmbeddedImage> LUEmbeddedImages
+        {
+            get
+            {
+                NameTable<EmbeddedImage> images = new NameTable<EmbeddedImage>();
+                if (_embeddedImages != null)
+                {
+                    foreach (EmbeddedImage image in _embeddedImages.Items)
+                        images[image.Name.Nm] = image;
+                }
+                return images;
+            }
+        }
 
         public string DataElementName { get { return _dataElementName; } }
 

@@ -434,6 +434,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The table cell that holds the item, as the designer records it.
+        /// </summary>
+        internal TableCell TC { get; set; }
+
+        /// <summary>
+        /// Whether the item stands in a matrix, as the designer records it.
+        /// </summary>
+        internal bool IsInMatrix { get; set; }
+
+        /// <summary>
         /// True when the item is (inside) a cell of a table or matrix, where page breaks are not
         /// taken.
         /// </summary>

@@ -94,6 +94,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return RelativeTo.Width;
         }
 
+        /// <summary>
+        /// The page region (header, body or footer) the element stands in, or null when it stands
+        /// in none.
+        /// </summary>
+        internal PageRegion? GetParentPageRegion()
+        {
+            for (ReportLink link = this; link != null; link = link.Parent)
+            {
+                if (link is PageHeader)
+                    return PageRegion.Header;
+                if (link is PageFooter)
+                    return PageRegion.Footer;
+                if (link is Body)
+                    return PageRegion.Body;
+            }
+            return null;
+        }
+
         internal bool TryGetAncestor<T>(out T ancestor) where T : class
         {
             for (ReportLink link = _parent; link != null; link = link.Parent)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Xml;
@@ -10,7 +11,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// The ReportParameters of a definition, by name in the order written.
     /// </summary>
     [Serializable]
-    internal class ReportParameters : ReportLink
+    internal class ReportParameters : ReportLink, IEnumerable<ReportParameter>
     {
         private readonly OrderedDictionary _items = new OrderedDictionary(StringComparer.Ordinal);
 
@@ -33,6 +34,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal OrderedDictionary Items { get { return _items; } }
+
+        /// <summary>
+        /// The parameters in the order written.
+        /// </summary>
+        public IEnumerator<ReportParameter> GetEnumerator()
+        {
+            foreach (ReportParameter parameter in _items.Values)
+                yield return parameter;
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
 
         internal ReportParameter FindReportParameterByName(string name)
         {

@@ -259,6 +259,47 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _backgroundImage = other._backgroundImage ?? _backgroundImage;
         }
 
+        /// <summary>
+        /// Takes over the values of the other style that this one does not set yet, so that a
+        /// style combined earlier wins: the designer combines an item's own style before its named
+        /// style and the styles around it. A line takes the same values; its defaults are given
+        /// when the style is resolved.
+        /// </summary>
+        internal void CombineDesignTimeStyle(Style other, bool forLine)
+        {
+            if (other == null)
+                return;
+            foreach (KeyValuePair<string, Expression> value in other._values)
+            {
+                if (!_values.ContainsKey(value.Key))
+                    _values[value.Key] = value.Value;
+            }
+            _borderColor = _borderColor ?? other._borderColor;
+            _borderStyle = _borderStyle ?? other._borderStyle;
+            _borderWidth = _borderWidth ?? other._borderWidth;
+            _backgroundImage = _backgroundImage ?? other._backgroundImage;
+        }
+
+        /// <summary>
+        /// The values of this style as the designer shows them, with no report running:
+        /// expressions that need data are left at their defaults.
+        /// </summary>
+        internal StyleInfo GetDesignTimeStyleInfo(bool forLine)
+        {
+            return Resolve(null, null, new List<Style> { this }, forLine);
+        }
+
+        /// <summary>
+        /// The colour a constant expression names, or the default one for an expression that
+        /// needs a running report.
+        /// </summary>
+        internal static Color GetDesignTimeColourValue(Expression expression, Color defaultColour)
+        {
+            if (expression == null || !Expression.IsConstantExpression(expression.Source) || string.IsNullOrWhiteSpace(expression.Source))
+                return defaultColour;
+            return XmlUtil.ColorFromHtml(expression.Source.Trim(), defaultColour, null);
+        }
+
         #region Resolving
         /// <summary>
         /// The values of this style alone; values it does not set stay Inherited.
@@ -486,7 +527,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         private static CultureInfo GetCulture(Report report, string language)
         {
-            string name = string.IsNullOrWhiteSpace(language) ? report?.ReportDefinition?.Language : language;
+            string name = string.IsNullOrWhiteSpace(language) ? report?.ReportDefinition?.Language?.Source : language;
             if (!string.IsNullOrWhiteSpace(name) && !name.StartsWith("=", StringComparison.Ordinal))
             {
                 try

@@ -138,6 +138,22 @@ namespace LormeNix.Reporting.ReportEngine.Core
         public int NumeralVariant { get; set; }
         #endregion
 
+        /// <summary>
+        /// The image format a MIME type names, or the default one for a type not known.
+        /// </summary>
+        public static ImageFormat GetImageFormat(string mimeType, ImageFormat defaultFormat)
+        {
+            return string.IsNullOrWhiteSpace(mimeType) ? defaultFormat : ImageHelper.GetImageFormat(mimeType.Trim()) ?? defaultFormat;
+        }
+
+        /// <summary>
+        /// The repeat a BackgroundRepeat value names (case ignored), or the default one.
+        /// </summary>
+        public static BackgroundRepeat GetBackgroundRepeat(string value, BackgroundRepeat defaultRepeat)
+        {
+            return Enum.TryParse(value?.Trim(), true, out BackgroundRepeat repeat) ? repeat : defaultRepeat;
+        }
+
         public object Clone()
         {
             return MemberwiseClone();

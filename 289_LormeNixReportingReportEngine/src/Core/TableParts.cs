@@ -16,6 +16,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
             : base(reportDefinition, parent, node, "TableColumn", "RDLEngine_TableColumns", (r, p, n) => new TableColumn(r, p, n))
         {
         }
+
+        /// <summary>
+        /// The width, in points, of what holds the table: the item it stands in, else the page's
+        /// content width.
+        /// </summary>
+        internal double GetParentWidth()
+        {
+            for (ReportLink link = Parent == null ? null : Parent.Parent; link != null; link = link.Parent)
+            {
+                if (link is ReportItem item && item.Width != null)
+                    return item.Width.Points;
+            }
+            ReportPage page = OwnerReportPage;
+            return page == null ? 0 : page.GetContentWidth();
+        }
     }
 
     /// <summary>
@@ -128,7 +143,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     public class TableRow : ReportLink
     {
-        private List<TableCell> _cells = new List<TableCell>();
+        private TableCells _tableCells;
         private RSize _height;
         private Visibility _visibility;
         private Expression _minimumSpaceOnPage;
@@ -164,15 +179,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _afterCalculatedValues = new PrecalculatedValues(reportDefinition, this, xNode);
                         break;
                     case "TableCells":
-                        foreach (XmlNode cellNode in xNode.ChildNodes)
-                        {
-                            if (cellNode.NodeType != XmlNodeType.Element)
-                                continue;
-                            if (cellNode.Name == "TableCell")
-                                _cells.Add(new TableCell(reportDefinition, this, cellNode));
-                            else
-                                OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableCells_UnknownElement"), cellNode.Name));
-                        }
+                        _tableCells = new TableCells(reportDefinition, this, xNode);
                         break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_UnknownElement"), xNode.Name));
@@ -184,11 +191,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_HeightRequired"));
                 _height = RSize.CreateEmpty(reportDefinition, this, RelativeTo.Height);
             }
-            if (_cells.Count == 0)
+            if (_tableCells == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_TableCellsRequired"));
         }
 
-        internal List<TableCell> TableCells { get { return _cells; } set { _cells = value; } }
+        /// <summary>
+        /// The row's cells as written (TableCells), which the designer edits in place.
+        /// </summary>
+        internal TableCells TableCells { get { return _tableCells; } set { _tableCells = value; } }
+
+        private List<TableCell> _cells { get { return _tableCells?.Items ?? new List<TableCell>(); } }
 
         internal Expression MinimumSpaceOnPage { get { return _minimumSpaceOnPage; } set { _minimumSpaceOnPage = value; } }
 
@@ -331,6 +343,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private ReportItems _reportItems;
         private int _colSpan = 1;
+
+        /// <summary>
+        /// A cell that starts at the column given (a cell the designer inserts).
+        /// </summary>
+        internal TableCell(ReportDefn reportDefinition, ReportLink parent, XmlNode node, int columnIndex)
+            : this(reportDefinition, parent, node)
+        {
+            ColumnIndex = columnIndex;
+        }
 
         internal TableCell(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)

@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private TextSplitBehaviour _textSplitBehaviour = TextSplitBehaviour.NoSplit;
         private string _hideDuplicates;
         private Expression _allowEdit;
-        private bool _displayTrailingSpaces;
+        private Expression _displayTrailingSpaces;
         private bool _saveToDataSet;
         private bool _multilineEdit;
         private ActivePreviewValues _activePreviewValues;
@@ -95,7 +95,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _allowEdit = new Expression(reportDefinition, this, xNode, ExpressionType.Boolean);
                         break;
                     case "DisplayTrailingSpaces":
-                        _displayTrailingSpaces = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
+                        _displayTrailingSpaces = new Expression(reportDefinition, this, xNode, ExpressionType.Boolean);
                         break;
                     case "SaveToDataSet":
                         _saveToDataSet = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
@@ -155,7 +155,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal string HideDuplicates { get { return _hideDuplicates; } set { _hideDuplicates = value; } }
 
-        internal bool DisplayTrailingSpaces { get { return _displayTrailingSpaces; } set { _displayTrailingSpaces = value; } }
+        internal Expression DisplayTrailingSpaces { get { return _displayTrailingSpaces; } set { _displayTrailingSpaces = value; } }
 
         internal bool SaveToDataSet { get { return _saveToDataSet; } set { _saveToDataSet = value; } }
 
@@ -262,7 +262,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     text = text.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ');
                     break;
             }
-            if (!_displayTrailingSpaces)
+            if (_displayTrailingSpaces == null || !_displayTrailingSpaces.EvaluateBoolean(report, row))
                 text = text.TrimEnd(' ');
             return text;
         }

@@ -551,6 +551,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// Measures the text on one line, with no limit to its size.
+        /// </summary>
+        internal static Size MeasureTextBox(StyleInfo styleInfo, string text)
+        {
+            return MeasureTextBox(styleInfo, text, 0, 0);
+        }
+
+        /// <summary>
         /// Measure a html-free string within a text box.
         /// Same as MeasureString excepts deals with writing mode
         /// </summary>

@@ -15,6 +15,14 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
         String,
         Color,
         Length,
-        DateTime
+        DateTime,
+        /// <summary>
+        /// Values of a list the user made (a selection list), of no fixed kind.
+        /// </summary>
+        Custom,
+        /// <summary>
+        /// No list chosen yet.
+        /// </summary>
+        NoneSelected
     }
 }
