@@ -66,7 +66,7 @@ namespace LormeNix.Reporting.DesignerModel
 
          // Height changes cascade to CanvasHeight only in report blocks. The handler checks this
          // again when it runs.
-         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock)
+         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock == true)
             _height.PropertyChanged += OnHeightPropertyChanged;
          }
 
@@ -224,7 +224,7 @@ namespace LormeNix.Reporting.DesignerModel
 
       private void OnHeightPropertyChanged(object sender, PropertyChangedEventArgs e)
          {
-         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock && e.PropertyName == RSizeDP.LayoutValuePropertyName)
+         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock == true && e.PropertyName == RSizeDP.LayoutValuePropertyName)
             OnCascadePropertyChanged("CanvasHeight");
          }
 

@@ -290,11 +290,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal string DataTransform { get { return _dataTransform; } set { _dataTransform = value; } }
 
-        /// <summary>
-        /// Whether the definition is a report block's (the designer sets it before the layout pass).
-        /// </summary>
-        internal bool IsReportBlock { get; set; }
-
         public string DefaultXmlFileExtension { get { return _defaultXmlFileExtension; } set { _defaultXmlFileExtension = value; } }
 
         public bool DiscardTextActivePreviewChanges { get { return _discardTextActivePreviewChanges; } set { _discardTextActivePreviewChanges = value; } }
@@ -342,6 +337,17 @@ namespace LormeNix.Reporting.ReportEngine.Core
             get { return _applyUnitsUsed; }
             set { _applyUnitsUsed = value; }
         }
+
+        /// <summary>
+        /// Set when an expression of the definition calls ApplyLocalization.
+        /// </summary>
+        internal bool ApplyLocalizationUsed { get; set; }
+
+        /// <summary>
+        /// Set when the definition is edited or shown as a report block rather than a report; its
+        /// parameters and settings are then localized as the block's.
+        /// </summary>
+        public bool? IsReportBlock { get; set; }
 
         internal bool ContainsPageNumberExpression
         {
