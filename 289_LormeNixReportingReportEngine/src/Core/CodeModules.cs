@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
 using LormeNix.Reporting.ReportEngine.Resources;
@@ -91,6 +92,18 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal bool IsAssociatedCodeModule { get; set; }
 
         /// <summary>
+        /// The full names of the public types the module's assembly exports; none when it does not load.
+        /// </summary>
+        internal IList<string> ExportedTypes
+        {
+            get
+            {
+                Assembly assembly = LoadModule();
+                return assembly == null ? new List<string>() : assembly.GetExportedTypes().Select(t => t.FullName).ToList();
+            }
+        }
+
+        /// <summary>
         /// The module's assembly; a module that does not load is logged once and gives null.
         /// </summary>
         internal Assembly LoadModule()
@@ -137,7 +150,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal ReportClass this[string instanceName]
         {
-            get { return _items.Find(c => string.Equals(c.InstanceName, instanceName, StringComparison.OrdinalIgnoreCase)); }
+            get { return _items.Find(c => string.Equals(c.InstanceName?.Nm, instanceName, StringComparison.OrdinalIgnoreCase)); }
         }
     }
 
@@ -159,13 +172,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (xNode.Name == "ClassName")
                     ClassName = xNode.InnerText;
                 else if (xNode.Name == "InstanceName")
-                    InstanceName = xNode.InnerText;
+                    InstanceName = new Name(xNode.InnerText);
             }
         }
 
         internal string ClassName { get; set; }
 
-        internal string InstanceName { get; }
+        internal Name InstanceName { get; }
 
         internal object GetInstance(Report report)
         {

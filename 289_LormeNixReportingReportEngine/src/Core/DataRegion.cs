@@ -78,7 +78,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _afterCalculatedValues = value; }
         }
 
-        internal NestedRowsBehaviour? NestedRowsBehaviour { get { return _nestedRowsBehaviour; } set { _nestedRowsBehaviour = value; } }
+        /// <summary>
+        /// The rows a nested region reads; Auto when the definition leaves it out (the rows of the
+        /// parent's group).
+        /// </summary>
+        internal NestedRowsBehaviour NestedRowsBehaviour
+        {
+            get { return _nestedRowsBehaviour ?? Core.NestedRowsBehaviour.Auto; }
+            set { _nestedRowsBehaviour = value == Core.NestedRowsBehaviour.Auto ? (NestedRowsBehaviour?)null : value; }
+        }
 
         /// <summary>
         /// The data region this one is nested in, or null.
@@ -89,6 +97,48 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                 TryGetAncestor(out DataRegion parent);
                 return parent;
+            }
+        }
+
+        /// <summary>
+        /// The data set the region reads; setting it names that data set (null: the report's only one).
+        /// </summary>
+        internal DataSetDefn DataSetDefn
+        {
+            get { return GetDataSet(); }
+            set { _dataSetName = value == null || value.Name == null ? null : value.Name.Nm; }
+        }
+
+        /// <summary>
+        /// Whether the region is nested in a data region that reads the same data set.
+        /// </summary>
+        internal bool UsesParentDataSet
+        {
+            get
+            {
+                DataRegion parent = ParentDataRegion;
+                return parent != null && parent.GetDataSet() != null && parent.GetDataSet() == GetDataSet();
+            }
+        }
+
+        /// <summary>
+        /// Whether the data region this one is nested in groups its rows (a matrix always does).
+        /// </summary>
+        internal bool ParentDataRegionGrouped
+        {
+            get
+            {
+                switch (ParentDataRegion)
+                {
+                    case Matrix _:
+                        return true;
+                    case List list:
+                        return list.Grouping != null;
+                    case Table table:
+                        return table.TableGroups != null || (table.Details != null && table.Details.Grouping != null);
+                    default:
+                        return false;
+                }
             }
         }
 

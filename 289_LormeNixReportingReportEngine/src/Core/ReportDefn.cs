@@ -25,7 +25,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private string _name;
         private string _description;
         private string _author;
-        private string _language;
+        private Expression _language;
         private DataSourcesDefn _dataSourcesDefn;
         private DataSetsDefn _dataSetsDefn;
         private ReportParameters _reportParameters;
@@ -37,6 +37,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private EmbeddedImages _embeddedImages;
         private EmbeddedValueLists _embeddedValueLists;
         private string _dataElementName;
+        private DataElementStyleEnum _dataElementStyle = DataElementStyleEnum.Auto;
+        private bool _suppressReportsElement;
+        private string _dataSchema;
+        private string _dataTransform;
         private string _defaultXmlFileExtension;
         private bool _discardTextActivePreviewChanges;
         private bool _doNotOverwrite;
@@ -50,7 +54,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private readonly List<string> _settingsItemNames = new List<string>();
         private readonly ListDictionary _luEmbeddedValueLists = new ListDictionary();
         private readonly Dictionary<string, ReportItem> _luReportItems = new Dictionary<string, ReportItem>(StringComparer.Ordinal);
-        private readonly Dictionary<string, ReportLink> _luAggrScope = new Dictionary<string, ReportLink>(StringComparer.Ordinal);
+        private readonly NameTable<ReportLink> _luAggrScope = new NameTable<ReportLink>();
         private readonly List<ICacheData> _dataCache = new List<ICacheData>();
         private bool _applyUnitsUsed;
         private bool _containsPageNumberExpression;
@@ -89,7 +93,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _author = xNode.InnerText;
                         break;
                     case "Language":
-                        _language = xNode.InnerText;
+                        _language = new Expression(this, this, xNode, ExpressionType.String);
                         break;
                     case "DataSources":
                         _dataSourcesDefn = new DataSourcesDefn(this, this, xNode);
@@ -137,11 +141,19 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         if (!Enum.TryParse(xNode.InnerText, true, out _settingAndParameterMode))
                             _log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ReportDefn_UnknownElement"), xNode.InnerText));
                         break;
+                    // Settings of the XML rendering, which this engine does not produce; they are
+                    // kept for the designer.
                     case "DataElementStyle":
+                        _dataElementStyle = Core.DataElementStyle.GetStyle(xNode.InnerText, _log);
+                        break;
                     case "SuppressReportsElement":
+                        _suppressReportsElement = XmlUtil.Boolean(xNode.InnerText, _log);
+                        break;
                     case "DataSchema":
+                        _dataSchema = xNode.InnerText;
+                        break;
                     case "DataTransform":
-                        // Settings of the XML rendering, which this engine does not produce.
+                        _dataTransform = xNode.InnerText;
                         break;
                     default:
                         _log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ReportDefn_UnknownElement"), xNode.Name));
@@ -205,7 +217,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _author = value; }
         }
 
-        internal string Language { get { return _language; } set { _language = value; } }
+        internal Expression Language { get { return _language; } set { _language = value; } }
 
         internal DataSourcesDefn DataSourcesDefn { get { return _dataSourcesDefn; } set { _dataSourcesDefn = value; } }
 
@@ -244,9 +256,39 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The data regions and groupings by name, the scopes an aggregate may name.
         /// </summary>
-        internal Dictionary<string, ReportLink> LUAggrScope { get { return _luAggrScope; } }
+        internal NameTable<ReportLink> LUAggrScope { get { return _luAggrScope; } }
+
+        /// <summary>
+        /// The report's embedded images by name.
+        /// </summary>
+        internal NameTable<EmbeddedImage> LUEmbeddedImages
+        {
+            get
+            {
+                NameTable<EmbeddedImage> images = new NameTable<EmbeddedImage>();
+                if (_embeddedImages != null)
+                {
+                    foreach (EmbeddedImage image in _embeddedImages.Items)
+                        images[image.Name.Nm] = image;
+                }
+                return images;
+            }
+        }
 
         public string DataElementName { get { return _dataElementName; } }
+
+        /// <summary>
+        /// The data element name as written (the designer edits it).
+        /// </summary>
+        internal string OriginalDataElementName { get { return _dataElementName; } set { _dataElementName = value; } }
+
+        internal DataElementStyleEnum DataElementStyle { get { return _dataElementStyle; } set { _dataElementStyle = value; } }
+
+        internal bool SuppressReportsElement { get { return _suppressReportsElement; } set { _suppressReportsElement = value; } }
+
+        internal string DataSchema { get { return _dataSchema; } set { _dataSchema = value; } }
+
+        internal string DataTransform { get { return _dataTransform; } set { _dataTransform = value; } }
 
         public string DefaultXmlFileExtension { get { return _defaultXmlFileExtension; } set { _defaultXmlFileExtension = value; } }
 

@@ -16,6 +16,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
             : base(reportDefinition, parent, node, "TableColumn", "RDLEngine_TableColumns", (r, p, n) => new TableColumn(r, p, n))
         {
         }
+
+        /// <summary>
+        /// The width, in points, of what holds the table: the item it stands in, else the page's
+        /// content width.
+        /// </summary>
+        internal double GetParentWidth()
+        {
+            for (ReportLink link = Parent == null ? null : Parent.Parent; link != null; link = link.Parent)
+            {
+                if (link is ReportItem item && item.Width != null)
+                    return item.Width.Points;
+            }
+            ReportPage page = OwnerReportPage;
+            return page == null ? 0 : page.GetContentWidth();
+        }
     }
 
     /// <summary>
@@ -61,6 +76,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         internal RSize Width { get { return _width; } }
+
+        /// <summary>
+        /// The column's width as written, which the designer sets.
+        /// </summary>
+        internal RSize FixedWidth { get { return _width; } set { _width = value; } }
 
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
@@ -123,7 +143,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     public class TableRow : ReportLink
     {
-        private List<TableCell> _cells = new List<TableCell>();
+        private TableCells _tableCells;
         private RSize _height;
         private Visibility _visibility;
         private Expression _minimumSpaceOnPage;
@@ -159,15 +179,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _afterCalculatedValues = new PrecalculatedValues(reportDefinition, this, xNode);
                         break;
                     case "TableCells":
-                        foreach (XmlNode cellNode in xNode.ChildNodes)
-                        {
-                            if (cellNode.NodeType != XmlNodeType.Element)
-                                continue;
-                            if (cellNode.Name == "TableCell")
-                                _cells.Add(new TableCell(reportDefinition, this, cellNode));
-                            else
-                                OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableCells_UnknownElement"), cellNode.Name));
-                        }
+                        _tableCells = new TableCells(reportDefinition, this, xNode);
                         break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_UnknownElement"), xNode.Name));
@@ -179,11 +191,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_HeightRequired"));
                 _height = RSize.CreateEmpty(reportDefinition, this, RelativeTo.Height);
             }
-            if (_cells.Count == 0)
+            if (_tableCells == null)
                 OwnerReport.Log.LogError(8, EngineResourceHelper.GetResourceString("RDLEngine_TableRow_TableCellsRequired"));
         }
 
-        internal List<TableCell> TableCells { get { return _cells; } set { _cells = value; } }
+        /// <summary>
+        /// The row's cells as written (TableCells), which the designer edits in place.
+        /// </summary>
+        internal TableCells TableCells { get { return _tableCells; } set { _tableCells = value; } }
+
+        private List<TableCell> _cells { get { return _tableCells?.Items ?? new List<TableCell>(); } }
 
         internal Expression MinimumSpaceOnPage { get { return _minimumSpaceOnPage; } set { _minimumSpaceOnPage = value; } }
 
@@ -192,6 +209,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal RSize Height { get { return _height; } set { _height = value; } }
 
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
+
+        internal PrecalculatedValues BeforePrecalcValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
+
+        internal PrecalculatedValues AfterPrecalcValues { get { return _afterCalculatedValues; } set { _afterCalculatedValues = value; } }
 
         internal Table Table
         {
@@ -322,6 +343,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private ReportItems _reportItems;
         private int _colSpan = 1;
+
+        /// <summary>
+        /// A cell that starts at the column given (a cell the designer inserts).
+        /// </summary>
+        internal TableCell(ReportDefn reportDefinition, ReportLink parent, XmlNode node, int columnIndex)
+            : this(reportDefinition, parent, node)
+        {
+            ColumnIndex = columnIndex;
+        }
 
         internal TableCell(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -606,13 +636,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The grouping of the details, when they repeat per group rather than per row.
         /// </summary>
-        internal Grouping Grouping { get { return _grouping != null && _grouping.IsPopulated ? _grouping : null; } }
+        internal Grouping Grouping { get { return _grouping != null && _grouping.IsPopulated ? _grouping : null; } set { _grouping = value; } }
 
         internal Sorting Sorting { get { return _sorting; } set { _sorting = value; } }
 
         internal Visibility Visibility { get { return _visibility; } set { _visibility = value; } }
 
         internal PrecalculatedValues BeforeCalculatedValues { get { return _beforeCalculatedValues; } }
+
+        internal PrecalculatedValues BeforeDetailsPrecalcValues { get { return _beforeCalculatedValues; } set { _beforeCalculatedValues = value; } }
 
         internal override void FinalPass()
         {
