@@ -10,11 +10,11 @@ namespace LormeNix.Reporting.FrameImageHelper
 {
     public class DimensionInstance
     {
-        public DimensionDefinition Definition { get; set; }
+        public DimensionDefinition Definition { get; set; } = new DimensionDefinition();
         public string Description { get; set; }
         public string DisplayName { get; set; }
         public Guid Id { get; set; }
-        public CascadingPropertySet Properties { get; set; }
+        public CascadingPropertySet Properties { get; set; } = new CascadingPropertySet();
         public DimensionStyleOverride StyleOverride { get; set; }
     }
 }

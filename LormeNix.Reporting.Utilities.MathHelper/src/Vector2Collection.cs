@@ -79,11 +79,12 @@ namespace LormeNix.Reporting.Utilities.MathHelper
                 case ExtremePoint.Right:
                 case ExtremePoint.Rightmost:
                     return candidate.X > current.X;
+                // The frame image's world has Y growing downwards: the top is the smallest Y.
                 case ExtremePoint.Top:
                 case ExtremePoint.Up:
-                    return candidate.Y > current.Y;
-                default:
                     return candidate.Y < current.Y;
+                default:
+                    return candidate.Y > current.Y;
             }
         }
 
