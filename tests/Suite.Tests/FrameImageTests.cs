@@ -95,19 +95,28 @@ namespace Suite.Tests
             Assert.Null(output.RenderTarget.WpfImage);
         }
 
+        [Fact]
+        public void FrameWithAStyleTheSettingsLackIsRefused()
+        {
+            var selection = TwoMemberFrame(out var output, out _, OutputMode.Wpf);
+            var missing = Guid.NewGuid();
+            var error = Assert.ThrowsAny<Exception>(() => FrameRenderer.DrawFrame(selection, output, null, missing));
+            Assert.Equal($"Diagram style not found (ID={missing}).", error.Message);
+            Assert.Null(output.RenderTarget.WpfImage);
+        }
+
         // What the renderer draws, as the WPF context would receive it inside the DrawingVisual.
         sealed class RecordingContext : LormeNix.Reporting.FrameImageHelper.Interactive.ISimpleGraphicsContext
         {
             public readonly List<IList<Vector2>> Polygons = new List<IList<Vector2>>();
-            public int Lines, Texts;
             public double HorizontalPixelsPerInch => 96;
             public double VerticalPixelsPerInch => 96;
-            public void DrawLine(Graphics.Pen lineStyle, Vector2 start, Vector2 end) => Lines++;
-            public void DrawPolyLine(Graphics.Pen lineStyle, IList<Vector2> points) => Lines++;
+            public void DrawLine(Graphics.Pen lineStyle, Vector2 start, Vector2 end) { }
+            public void DrawPolyLine(Graphics.Pen lineStyle, IList<Vector2> points) { }
             public void DrawRectangle(Graphics.Pen lineStyle, Graphics.Brush fillStyle, Rectangle rect) { }
             public void DrawPolygon(Graphics.Pen lineStyle, Graphics.Brush fillStyle, IList<Vector2> points) => Polygons.Add(points.ToList());
             public void DrawEllipse(Graphics.Pen lineStyle, Graphics.Brush fillStyle, Rectangle rect) { }
-            public void DrawText(LormeNix.Reporting.FrameImageHelper.Interactive.TextBlock textBlock, Colour foreground, Vector2 origin) => Texts++;
+            public void DrawText(LormeNix.Reporting.FrameImageHelper.Interactive.TextBlock textBlock, Colour foreground, Vector2 origin) { }
             public void PushClip(Rectangle clippingRegion) { }
             public void PopClip() { }
         }
