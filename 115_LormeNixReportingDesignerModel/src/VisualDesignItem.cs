@@ -901,6 +901,11 @@ namespace LormeNix.Reporting.DesignerModel
 			this.InvalidateExtents();
 		}
 
+		internal void OnVisualItemsAdded(params VisualDesignItem[] childItems)
+		{
+			OnVisualItemsAdded((IEnumerable<VisualDesignItem>)childItems);
+		}
+
 		protected internal void ForwardVisualItemInsertion(Type parentType, IEnumerable<VisualDesignItem> childItems)
 		{
 			//Forward the event notification to the parent in the hierarchy.

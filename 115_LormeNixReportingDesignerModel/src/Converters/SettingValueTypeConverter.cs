@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 
 using LormeNix.Reporting.ReportEngine.Integration;
+using LormeNix.Reporting.SystemHelper;
 
 namespace LormeNix.Reporting.DesignerModel.Converters
 {

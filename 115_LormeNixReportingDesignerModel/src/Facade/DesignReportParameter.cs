@@ -51,7 +51,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
             // The expression type comes from the data type at construction time. A later change to
             // DataType does not rebuild the default value wrapper.
-            ExpressionType expressionType = DataType.ConvertToExpressionType(_rdlReportParameter.DataTypeCode);
+            ExpressionType expressionType = ReportEngine.Core.DataType.ConvertToExpressionType(_rdlReportParameter.DataTypeCode);
 
             if (_rdlReportParameter.DefaultValue == null)
                 _rdlReportParameter.DefaultValue = CreateRDLDefaultValue(expressionType);

@@ -468,10 +468,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             }
             else
             {
-                RemoveProperty(properties, nameof(BorderStyle), typeof(DesignStyleBorderStyle));
+                RemoveProperty(properties, "BorderStyle", typeof(DesignStyleBorderStyle));
             }
             RemoveProperty(properties, nameof(NamedStyle), typeof(string));
-            RemoveProperty(properties, nameof(LineHeight), typeof(DesignExpression));
+            RemoveProperty(properties, "LineHeight", typeof(DesignExpression));
             return properties;
         }
         #endregion

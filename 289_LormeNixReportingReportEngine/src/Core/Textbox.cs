@@ -39,7 +39,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private ActivePreviewValues _activePreviewValues;
         private DataElementStyleEnum _dataElementStyle = DataElementStyleEnum.Auto;
         private ToggleImage _toggleImage;
-        private System.Windows.TextTrimming _textTrimming = System.Windows.TextTrimming.None;
+        // Kept as the number of the WPF TextTrimming value (None, CharacterEllipsis, WordEllipsis),
+        // so that the engine loads where WPF does not.
+        private int _textTrimming;
+        private static readonly string[] TextTrimmingNames = { "None", "CharacterEllipsis", "WordEllipsis" };
         private bool _isToggle;
         private readonly HashSet<string> _expressionReferences = new HashSet<string>();
 
@@ -115,8 +118,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         _toggleImage = new ToggleImage(reportDefinition, this, xNode);
                         break;
                     case "TextTrimming":
-                        if (!Enum.TryParse(xNode.InnerText, true, out _textTrimming))
-                            _textTrimming = System.Windows.TextTrimming.None;
+                        _textTrimming = Math.Max(0, Array.FindIndex(TextTrimmingNames, n => string.Equals(n, xNode.InnerText.Trim(), StringComparison.OrdinalIgnoreCase)));
                         break;
                     case "ToggleInitial":
                         _isToggle = XmlUtil.Boolean(xNode.InnerText, OwnerReport.Log);
@@ -172,7 +174,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal ToggleImage ToggleImage { get { return _toggleImage; } set { _toggleImage = value; } }
 
-        internal System.Windows.TextTrimming TextTrimming { get { return _textTrimming; } set { _textTrimming = value; } }
+        internal System.Windows.TextTrimming TextTrimming { get { return (System.Windows.TextTrimming)_textTrimming; } set { _textTrimming = (int)value; } }
 
         /// <summary>
         /// The ToggleInitial element: whether the textbox is initially shown.
