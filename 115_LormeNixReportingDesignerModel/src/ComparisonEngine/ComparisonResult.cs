@@ -9,7 +9,7 @@ using System.Windows.Input;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.Helper;
-using LormeNix.Reporting.Helper.WindowHelper;
+using static LormeNix.Reporting.Helper.WindowHelper;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using Point = System.Windows.Point;

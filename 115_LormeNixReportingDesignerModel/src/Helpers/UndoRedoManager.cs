@@ -1106,7 +1106,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       {
          // The designer settings choose whether the position and size are written as a percentage
          // of the scope or in absolute centimetres, separately for each axis.
-         ReportDesignerSettings.Instance.GetInsertionDetails(invalidSettingsThrowException: false, out bool isHorizontalRelative, out bool isVerticalRelative);
+         ReportDesignerSettings.Instance.GetInsertionDetails(false, out bool isHorizontalRelative, out bool isVerticalRelative);
 
          // A multi-column panel wrapping free items is made twice as wide as the selection,
          // presumably so the items fit in one of its two columns. A cell replacement keeps the

@@ -53,7 +53,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private readonly Dictionary<string, CustomReportItem> _customizableCris = new Dictionary<string, CustomReportItem>();
         private readonly List<string> _settingsItemNames = new List<string>();
         private readonly ListDictionary _luEmbeddedValueLists = new ListDictionary();
-        private readonly Dictionary<string, ReportItem> _luReportItems = new Dictionary<string, ReportItem>(StringComparer.Ordinal);
+        private readonly NameTable<ReportItem> _luReportItems = new NameTable<ReportItem>();
         private readonly NameTable<ReportLink> _luAggrScope = new NameTable<ReportLink>();
         private readonly List<ICacheData> _dataCache = new List<ICacheData>();
         private bool _applyUnitsUsed;
@@ -251,7 +251,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// The report items by name, filled as they are read.
         /// </summary>
-        internal Dictionary<string, ReportItem> LUReportItems { get { return _luReportItems; } }
+        internal NameTable<ReportItem> LUReportItems { get { return _luReportItems; } }
 
         /// <summary>
         /// The data regions and groupings by name, the scopes an aggregate may name.
