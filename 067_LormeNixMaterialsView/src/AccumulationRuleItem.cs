@@ -7,6 +7,7 @@ using System.Windows;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.MaterialManagement.BusinessManagers;
 using LormeNix.MaterialManagement.Resources;
 using LormeNix.Common.BusinessEntities.Formulas;

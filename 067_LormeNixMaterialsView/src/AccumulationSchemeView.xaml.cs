@@ -4,7 +4,6 @@ using Unity;
 using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Controls;
-using LormeNix.Foundation.UI.Behaviors.UIElement;
 
 namespace LormeNix.Materials.View
 {

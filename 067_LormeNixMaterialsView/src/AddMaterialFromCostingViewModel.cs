@@ -152,7 +152,7 @@ namespace LormeNix.Materials.View
                         // Replacing the collection and raising the change forces the tree control
                         // to rebind; the selection is then moved back to the old node. Without
                         // this the control keeps highlighting the rejected node.
-                        _considerGroupTree = new ObservableCollection<Materials.View.ConsiderGroupNode>(_considerGroupTree);
+                        _considerGroupTree = new ObservableCollection<LormeNix.Materials.View.ConsiderGroupNode>(_considerGroupTree);
                         _selectedConsiderNode = _considerGroupTree.First();
                         OnPropertyChanged(() => ConsiderGroupTree);
                         _selectedConsiderNode.SetIsSelected(false);

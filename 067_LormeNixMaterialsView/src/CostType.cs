@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.MaterialManagement.Resources;
 
 namespace LormeNix.Materials.View

@@ -96,7 +96,7 @@ namespace LormeNix.Materials.View
         /// </summary>
         /// <param name="view">The Dialog.</param>
         /// <param name="parentWnd">A windows parent.</param>
-        internal static void SetParentWinHnd(Window view, System.IntPtr parentWnd)
+        internal static void SetParentWinHnd(this Window view, System.IntPtr parentWnd = default(System.IntPtr))
         {
             // Without a view there is no window to assign an owner to.
             if (view == null)
@@ -122,7 +122,7 @@ namespace LormeNix.Materials.View
         /// </summary>
         /// <param name="viewModel">A view model that has time editor controls and implemented IValidatableViewModel.</param>
         /// <returns></returns>
-        public static bool HasExitingTimeErrors(IValidatableViewModel viewModel)
+        public static bool HasExitingTimeErrors(this IValidatableViewModel viewModel)
         {
             bool hasExitingError = false;
 

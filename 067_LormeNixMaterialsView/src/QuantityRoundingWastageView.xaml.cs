@@ -71,7 +71,7 @@ namespace LormeNix.Materials.View
         private void OnSelectedApplicationCategoryChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             if(ViewModel == null) return;
-            ViewModel.SelectedApplicationCategory = e.NewValue as Materials.ModelAccess.ApplicationCategoryNode;
+            ViewModel.SelectedApplicationCategory = e.NewValue as LormeNix.Materials.ModelAccess.ApplicationCategoryNode;
         }
 
         private void OnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

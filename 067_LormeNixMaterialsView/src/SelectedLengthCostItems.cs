@@ -8,7 +8,6 @@ using System.ComponentModel;
 using Microsoft.Win32;
 
 using Prism.Commands;
-using LormeNix.Foundation.Core.EventArgs;
 using LormeNix.Foundation.Units;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.MaterialManagement.Resources;

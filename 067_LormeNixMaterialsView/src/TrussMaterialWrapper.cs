@@ -20,7 +20,7 @@ using LormeNix.MaterialManagement.BusinessLogicInterface.Manager;
 using LormeNix.MaterialManagement.BusinessLogicInterface.Manager.Extension;
 using Prism.Commands;
 using Prism.Events;
-using LormeNix.Materials.ModelAccess.MaterialSoftLock;
+using static LormeNix.Materials.ModelAccess.MaterialSoftLock;
 using Unity;
 
 namespace LormeNix.Materials.View

@@ -16,6 +16,14 @@ namespace LormeNix.Materials.Common
 		Fastener = 7,
 		Insulation = 8,
 		TShape = 9,
-		Receptacle = 10
+		Receptacle = 10,
+		// The shapes the materials screens (part 067) name: a sheet is the flat shape.
+		Sheet = Flat,
+		Sheeting = Flat,
+		DurationLength = 11,
+		Slotted = 12,
+		Arch = 13,
+		Joist = 14,
+		Truss = 15
 	}
 }

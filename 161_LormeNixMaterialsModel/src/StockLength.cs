@@ -35,6 +35,32 @@ namespace LormeNix.Materials.Model
             public int GetHashCode(StockLength obj) => obj._usage.GetHashCode();
         }
 
+        /// <summary>
+        /// Orders stock lengths by length, lengths within the tolerance counting as equal, then by usage.
+        /// </summary>
+        public sealed class Comparer : IComparer<StockLength>
+        {
+            private readonly float _tolerance;
+
+            public Comparer(float tolerance)
+            {
+                _tolerance = tolerance;
+            }
+
+            public int Compare(StockLength x, StockLength y)
+            {
+                if (ReferenceEquals(x, y))
+                    return 0;
+                if (x == null)
+                    return -1;
+                if (y == null)
+                    return 1;
+                if (Math.Abs(x._length - y._length) > _tolerance)
+                    return x._length.CompareTo(y._length);
+                return x._usage.CompareTo(y._usage);
+            }
+        }
+
         private readonly float _length;
         private readonly StockLengthUsageTypes _usage;
 

@@ -294,7 +294,7 @@ namespace LormeNix.Materials.ModelAccess
         /// <summary>
         /// Stock-length materials are costed by length, others by the piece.
         /// </summary>
-        protected static CostingUnitBaseType GetDefaultUnitBaseType(bool isStockLength) =>
+        public static CostingUnitBaseType GetDefaultUnitBaseType(bool isStockLength) =>
             isStockLength ? CostingUnitBaseType.Length : CostingUnitBaseType.Piece;
 
         /// <summary>

@@ -9,6 +9,21 @@ namespace LormeNix.Materials.ModelAccess
         public enum LockingZone
         {
             NotLocked,
+            // The zones the materials screens (part 067) lock, one per screen or tab.
+            MaterialDefaults,
+            ApplicationCategories,
+            MaterialList,
+            ConsiderList,
+            MaterialCosting,
+            CostingData,
+            MaterialCostSchemes,
+            MaterialSearch,
+            Substitutions,
+            PartCodes,
+            MMSLengthConsumption,
+            StructuralRound,
+            AccumulationScheme,
+            Aggregates,
         }
     }
 }

@@ -54,6 +54,19 @@ namespace LormeNix.EntityTypes
 		/// Sets a required compatibility between the parents of two or more <see cref="BusinessEntities.EntityTypes.IMaterial"/> objects.
 		/// </summary>
 		[NameTag("MCC_SameParentMaterial")]
-		SameParentMaterial		= 0x0040
+		SameParentMaterial		= 0x0040,
+
+		// The names and codes the truss material defaults (part 067) compare members by.
+		Thickness = Width,
+		Size = Width,
+		MaterialType = SameMaterialType,
+		ParentMaterialType = SameParentMaterial,
+		Category = 0x0080,
+		BaseCategory = 0x0100,
+		GroupOverride = 0x0200,
+		GradeOverride = 0x0400,
+		TreatmentOverride = 0x0800,
+		ConditionOverride = 0x1000,
+		OrientationOverride = 0x2000
 	}
 }

@@ -8,7 +8,7 @@ using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.UI.Services;
 using LormeNix.Common.UI.UserControls.SelectionLists;
 using LormeNix.Foundation.UI.ViewModel;
-using LormeNix.MaterialManagement.BusinessModel.CommonModelAccess;
+using static LormeNix.MaterialManagement.BusinessModel.CommonModelAccess;
 using Prism.Commands;
 
 namespace LormeNix.Materials.View.Composite

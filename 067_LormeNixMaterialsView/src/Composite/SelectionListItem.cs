@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using LormeNix.MaterialManagement.BusinessModel.CommonModelAccess;
+using static LormeNix.MaterialManagement.BusinessModel.CommonModelAccess;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Materials.ModelAccess;

@@ -13,7 +13,7 @@ namespace LormeNix.Materials.View.Converters
     public override object Convert( object value, Type targetType, object parameter, CultureInfo culture )
     {
       var materialCategory = value as MaterialCategoryHandle;
-      if( ( materialCategory != null ) && ( materialCategory.ShapeItem.Shape == Materials.Common.ShapeType.Composite ) )
+      if( ( materialCategory != null ) && ( materialCategory.ShapeItem.Shape == LormeNix.Materials.Common.ShapeType.Composite ) )
       {
         return false;
       }

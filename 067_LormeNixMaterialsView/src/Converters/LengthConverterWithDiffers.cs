@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using LormeNix.Foundation.Units.UI;
+using LengthConverter = LormeNix.Foundation.Units.UI.LengthConverter;
 using LormeNix.MaterialManagement.Resources;
 
 namespace LormeNix.Materials.View.Converters

@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Data;
 using LormeNix.Foundation.Units.UI;
+using LengthConverter = LormeNix.Foundation.Units.UI.LengthConverter;
 
 namespace LormeNix.Materials.View.Converters
 {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using LormeNix.Foundation.Units.UI;
+using LengthConverter = LormeNix.Foundation.Units.UI.LengthConverter;
 
 namespace LormeNix.Materials.View.Converters
 {

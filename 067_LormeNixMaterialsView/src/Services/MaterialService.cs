@@ -7,7 +7,6 @@ using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Resources;
 using LormeNix.Materials.View.Composite;
-using LormeNix.Materials.View.Resource;
 using LormeNix.Materials.Validation;
 using LormeNix.Materials.View.Material;
 using Prism.Commands;

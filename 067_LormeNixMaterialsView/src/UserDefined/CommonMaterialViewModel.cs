@@ -200,7 +200,7 @@ namespace LormeNix.Materials.View.UserDefined
             _material.Description = _description;
             foreach (PropertyEditHandle property in _properties)
             {
-                property.PropertySetter.Apply();
+                property.Apply();
             }
             ApplyDesignValues();
             if (_isNew)

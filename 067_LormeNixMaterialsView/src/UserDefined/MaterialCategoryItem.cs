@@ -85,6 +85,16 @@ namespace LormeNix.Materials.View.UserDefined
 
         public ObservableCollection<MaterialSelectorItem> Materials
         {
+            get
+            {
+                // Built from the category's licensed materials on first read, and again after ResetMaterials.
+                if (_materials == null)
+                {
+                    int order = 0;
+                    _materials = new ObservableCollection<MaterialSelectorItem>(_matCat.LicensedMaterials.Select(m => new MaterialSelectorItem(this, m, ++order)));
+                }
+                return _materials;
+            }
             private set
             {
                 if (ReferenceEquals(value, _materials))

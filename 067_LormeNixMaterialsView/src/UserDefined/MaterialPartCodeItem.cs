@@ -3,7 +3,6 @@ using LormeNix.EntityType.BusinessEntities;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
-using LormeNix.Materials.View.Helper;
 
 namespace LormeNix.Materials.View.UserDefined
 {

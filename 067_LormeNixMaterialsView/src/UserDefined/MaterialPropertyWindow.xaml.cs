@@ -132,14 +132,14 @@ namespace LormeNix.Materials.View.UserDefined
 
       public IEnumerable<DataType> DataTypeList
       {
-        get { return Materials.View.DataType.List; }
+        get { return LormeNix.Materials.View.DataType.List; }
       }
 
       public Visibility IsNumericType
       {
         get
         {
-          return _dataType.Type != Materials.Model.DataTypeEnum.Numeric ? Visibility.Collapsed : Visibility.Visible;
+          return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Numeric ? Visibility.Collapsed : Visibility.Visible;
         }
       }
 
@@ -152,7 +152,7 @@ namespace LormeNix.Materials.View.UserDefined
       {
         get
         {
-          return _dataType.Type != Materials.Model.DataTypeEnum.Enum ? Visibility.Collapsed : Visibility.Visible;
+          return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Enum ? Visibility.Collapsed : Visibility.Visible;
         }
       }
 
@@ -217,7 +217,7 @@ namespace LormeNix.Materials.View.UserDefined
       /// Reports None for any non-numeric type even if a unit stays selected from an earlier
       /// choice, so switching types never leaks a stale unit.
       /// </summary>
-      public MeasurementType MeasurementType { get { return _dataType.Type != Materials.Model.DataTypeEnum.Numeric || _selectedPropertyUnitType == null ? MeasurementType.None : _selectedPropertyUnitType.Item; } }
+      public MeasurementType MeasurementType { get { return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Numeric || _selectedPropertyUnitType == null ? MeasurementType.None : _selectedPropertyUnitType.Item; } }
 
       EnumItem<MeasurementType> _selectedPropertyUnitType;
       public EnumItem<MeasurementType> SelectedPropertyUnitType
@@ -238,7 +238,7 @@ namespace LormeNix.Materials.View.UserDefined
       /// Empty unless the type is Enum and a list type is chosen; the stored value is the type's
       /// Name.
       /// </summary>
-      public String EnumTypeString { get { return _dataType.Type != Materials.Model.DataTypeEnum.Enum || _selectedPropertyEnumType == null ? string.Empty : _selectedPropertyEnumType.Type.Name; } }
+      public String EnumTypeString { get { return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Enum || _selectedPropertyEnumType == null ? string.Empty : _selectedPropertyEnumType.Type.Name; } }
 
       EnumType _selectedPropertyEnumType;
       public EnumType SelectedPropertyEnumType

@@ -10,6 +10,7 @@ namespace LormeNix.Materials.View.UserDefined
     using LormeNix.Materials.Model;
     using LormeNix.Materials.ModelAccess;
     using LormeNix.MaterialManagement.BusinessEntities;
+    using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
     using LormeNix.MaterialManagement.BusinessInterfaces;
     using LormeNix.MaterialManagement.BusinessModel;
     using LormeNix.MaterialManagement.Resources;
@@ -596,7 +597,7 @@ namespace LormeNix.Materials.View.UserDefined
             {
                 foreach (PropertyEditHandle prop in _properties)
                 {
-                    prop.PropertySetter.Apply();
+                    prop.Apply();
                 }
             }
 

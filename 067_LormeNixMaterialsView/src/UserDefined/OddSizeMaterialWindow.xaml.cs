@@ -23,7 +23,7 @@ namespace LormeNix.Materials.View.UserDefined
             this.Loaded += this.OnViewLoaded;
         }
 
-        public OddSizeMaterialWindow(UserDefinedViewModel parentViewModel, Materials.ModelAccess.UserMaterialHandle selectedMaterial)
+        public OddSizeMaterialWindow(UserDefinedViewModel parentViewModel, LormeNix.Materials.ModelAccess.UserMaterialHandle selectedMaterial)
         {
             this.InitializeComponent();
             this.DataContext = new OddSizeMaterialViewModel(this, parentViewModel, selectedMaterial.Id);

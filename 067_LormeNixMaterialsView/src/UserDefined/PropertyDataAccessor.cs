@@ -10,7 +10,7 @@ using LormeNix.Foundation.Units;
 using LormeNix.MaterialManagement.Resources;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
-using LormeNix.Materials.ModelAccess.PropertySetter;
+using static LormeNix.Materials.ModelAccess.PropertySetter;
 using LormeNix.Materials.View.Converters;
 
 namespace LormeNix.Materials.View.UserDefined

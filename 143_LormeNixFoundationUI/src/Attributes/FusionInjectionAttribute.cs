@@ -56,6 +56,13 @@ namespace LormeNix.Foundation.UI.Attributes
         }
 
         /// <summary>
+        /// A view that is alone in its grouping takes position 0.
+        /// </summary>
+        public FusionInjectionAttribute(string groupingName) : this(groupingName, 0)
+        {
+        }
+
+        /// <summary>
         /// Uses the type's full name as the grouping name, so this and the string overload refer to
         /// the same grouping when given the same text. A null type throws before the other
         /// constructor runs.

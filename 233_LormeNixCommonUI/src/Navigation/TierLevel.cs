@@ -6,5 +6,8 @@ namespace LormeNix.Common.UI.Navigation
     public enum TierLevel
     {
         Tier1,
+        // The materials navigation (part 067): its root node is level zero, the screens' nodes level one.
+        Zero = Tier1,
+        One,
     }
 }

@@ -9,6 +9,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         None,
         Percent,
         RoundUpToNext,
-        Value
+        Value,
+        // The name the materials screens (part 067) use.
+        Percentage = Percent
     }
 }

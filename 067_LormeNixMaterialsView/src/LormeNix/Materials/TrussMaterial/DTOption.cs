@@ -1,6 +1,6 @@
 namespace LormeNix.Materials.TrussMaterial
 {
-	using LormeNix.Materials.Common.Truss.Fixity;
+	using static LormeNix.Materials.Common.Truss.Fixity;
 	using LormeNix.MaterialManagement.Resources;
 
 	/// <summary>

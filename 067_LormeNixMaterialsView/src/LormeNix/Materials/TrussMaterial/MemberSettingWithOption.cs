@@ -3,7 +3,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessManagers;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Materials.Common;
-using LormeNix.Materials.Common.Truss.Fixity;
+using static LormeNix.Materials.Common.Truss.Fixity;
 using LormeNix.Materials.ModelAccess;
 using System.Collections.Generic;
 
