@@ -176,7 +176,7 @@ namespace LormeNix.Materials.View
             string result;
             switch (wastageType)
             {
-                case RoundingWastage.WastageTypeEnum.Percentage:
+                case RoundingWastage.WastageTypeEnum.Percent:
                     result = string.Format(Resource.AccumulationRuleWastagePercentageFormat, wastageValue);
                     break;
 

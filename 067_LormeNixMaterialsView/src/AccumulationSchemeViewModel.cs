@@ -50,7 +50,7 @@ namespace LormeNix.Materials.View
 
 		#region "Properties"
 
-		public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.Accumulation; } }
+		public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.ConsumptionRules; } }
 
 		public IList<Guid> Qualifiers
 		{

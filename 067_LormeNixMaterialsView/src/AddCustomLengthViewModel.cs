@@ -368,7 +368,7 @@ namespace LormeNix.Materials.View
     /// </summary>
     private StockLengthUsageTypes GetUsage()
     {
-      StockLengthUsageTypes usage = StockLengthUsageTypes.Normal;
+      StockLengthUsageTypes usage = StockLengthUsageTypes.Regular;
 
       if (_isRegular)
       {

@@ -36,7 +36,7 @@ namespace LormeNix.Materials.View
         private List<AggregateItemHandle> _selectedItems;
         private bool? _allSelected;
 
-        public override MaterialNavigationEnum MaterialNavigationId => MaterialNavigationEnum.Aggregates;
+        public override MaterialNavigationEnum MaterialNavigationId => MaterialNavigationEnum.ConsumptionRules;
 
         public IList<Guid> Qualifiers => MMSController.DataHandle.Qualifiers;
 

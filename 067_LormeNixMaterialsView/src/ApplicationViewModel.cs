@@ -38,7 +38,7 @@ namespace LormeNix.Materials.View
 		{
 			get
 			{
-				return MaterialNavigationEnum.ApplicationMode;
+				return MaterialNavigationEnum.ApplicationCtegories;
 			}
 		}
 		public IList<Guid> Qualifiers

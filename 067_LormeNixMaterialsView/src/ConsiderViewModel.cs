@@ -48,7 +48,7 @@ namespace LormeNix.Materials.View
   {
     public override MaterialNavigationEnum MaterialNavigationId
     {
-      get { return MaterialNavigationEnum.ConsiderViewModel; }
+      get { return MaterialNavigationEnum.ConsiderList; }
     }
 
     public IList<Guid> Qualifiers
@@ -525,8 +525,8 @@ namespace LormeNix.Materials.View
 
     public bool IsDoubleClickMoveAllowed
     {
-      get { return !IsAutoManaged && (SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialList, Qualifiers).HasFlag(Privilege.Modify) ||
-                                      (this.Mode == Mode.CreateNew && SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialList, Qualifiers).HasFlag(Privilege.View))); }
+      get { return !IsAutoManaged && (SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialListSetup, Qualifiers).HasFlag(Privilege.Update) ||
+                                      (this.Mode == Mode.AddNew && SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialListSetup, Qualifiers).HasFlag(Privilege.Read))); }
     }
 
     public bool UseMultipleFacilityMode
@@ -864,7 +864,7 @@ namespace LormeNix.Materials.View
       nodeToSelect.SetIsSelected(true);
 
       OnSelectedConsiderGroupChanged(nodeToSelect);
-      this.Mode = Mode.CreateNew;
+      this.Mode = Mode.AddNew;
       this._view._materialListNameTextBox.Focus();
 
       HasChanges = true;
@@ -1147,7 +1147,7 @@ namespace LormeNix.Materials.View
       //we want to initialize the push down stuff last
       //because we need the ui stuff in place 1st
       bool useMultiFacilityMode;
-      this.Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.MaterialList, this.Qualifiers, out useMultiFacilityMode);
+      this.Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.MaterialListSetup, this.Qualifiers, out useMultiFacilityMode);
       this.UseMultipleFacilityMode = useMultiFacilityMode;
       // GetPushDownFacilities is expected to return at least one facility. An empty list would
       // make SelectedFacility null and the next line throw.
@@ -2559,7 +2559,7 @@ namespace LormeNix.Materials.View
       float tolerance = .00000001f;//arbitrary (planed for enough precision to compare meters to thousands of an inch)
       string cost = string.Empty;
       UnitBaseHandle unit = null;
-      bool materialTypeIsSheeting = (Data.MaterialCategoryCollection.Find(mat.MaterialCategoryID).ShapeItem.Shape == ShapeType.Sheeting);
+      bool materialTypeIsSheeting = (Data.MaterialCategoryCollection.Find(mat.MaterialCategoryID).ShapeItem.Shape == ShapeType.Flat);
       ProductCostHandle productCost = this.SelectedCostCategory.GetCurrentCostEffectiveDate().ProductCostCollection.Find(mat.MaterialCategoryID, mat.Id);
       if (productCost != null)
       {

@@ -31,7 +31,7 @@ namespace LormeNix.Materials.View
 		private CostWastageProductType _selectedProductType;
 		private ObservableCollection<CostConsumptionRuleItem> _costConsumptionItems;
 
-		public override MaterialNavigationEnum MaterialNavigationId => MaterialNavigationEnum.MaterialCategories;
+		public override MaterialNavigationEnum MaterialNavigationId => MaterialNavigationEnum.ConsumptionRules;
 
 		public IList<Guid> Qualifiers => MMSController.DataHandle.Qualifiers;
 

@@ -59,12 +59,12 @@ namespace LormeNix.Materials.View
                 var lengthBasedCost = MaterialListCostSortLogic.FindLengthCostForSorting(priceX);
                 if (lengthBasedCost != null)
                 {
-                    MaterialListCostSortLogic.GetLengthBasedCostForSorting(x, lengthBasedCost, ref costX);
+                    MaterialListCostSortLogic.GetLengthBasedCostForSorting(x, lengthBasedCost, out costX);
                 }
             }
             else
             {
-                MaterialListCostSortLogic.GetPieceBasedCostForSorting(priceX, ref costX);
+                MaterialListCostSortLogic.GetPieceBasedCostForSorting(priceX, out costX);
             }
 
             if (priceY.CostingMethod == CostingMethod.LengthBased && priceY.LengthCostCollection.Any())
@@ -72,12 +72,12 @@ namespace LormeNix.Materials.View
                 var lengthBasedCost = MaterialListCostSortLogic.FindLengthCostForSorting(priceY);
                 if (lengthBasedCost != null)
                 {
-                    MaterialListCostSortLogic.GetLengthBasedCostForSorting(y, lengthBasedCost, ref costY);
+                    MaterialListCostSortLogic.GetLengthBasedCostForSorting(y, lengthBasedCost, out costY);
                 }
             }
             else
             {
-                MaterialListCostSortLogic.GetPieceBasedCostForSorting(priceY, ref costY);
+                MaterialListCostSortLogic.GetPieceBasedCostForSorting(priceY, out costY);
             }
 
             // Any direction other than Ascend is treated as descending.

@@ -334,10 +334,10 @@ namespace LormeNix.Materials.View
                 bool hasPermissions = true;
 
                 // All three permissions need add-row rights; the first one missing ends the check.
-                foreach (MaterialPermission perm in new[] { MaterialPermission.AllowEditMaterials, MaterialPermission.AllowEditCommercial, MaterialPermission.AllowEditCustomization })
+                foreach (MaterialPermission perm in new[] { MaterialPermission.MaterialCosting, MaterialPermission.MaterialCosting, MaterialPermission.MaterialCosting })
                 {
                     Privilege privilege = SecurityHelper.GetCurrentUserPrivileges(perm, Qualifiers);
-                    if (!privilege.HasFlag(Privilege.AddDbRow))
+                    if (!privilege.HasFlag(Privilege.Create))
                     {
                         hasPermissions = false;
                         break;
@@ -598,7 +598,7 @@ namespace LormeNix.Materials.View
             
             // The facility list is taken to have at least one entry; the first one is selected by
             // default.
-            this.Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.AllowEditCustomization, Qualifiers, out var useMultipleFacilityMode);
+            this.Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.MaterialCosting, Qualifiers, out var useMultipleFacilityMode);
             UseMultipleFacilityMode = useMultipleFacilityMode;
 
             SelectedFacility = this.Facilities.FirstOrDefault();
@@ -1178,7 +1178,7 @@ namespace LormeNix.Materials.View
             // A cost counts as worth copying if any value or flag is set; for length costing, any
             // set length entry also counts.
             bool result = cost.Cost != 0 || cost.Price != 0 || cost.IsUsedForCosting || cost.IsStocked;
-            if (cost.CostingMethod == CostingMethod.Length)
+            if (cost.CostingMethod == CostingMethod.StockLength)
             {
                 result = result || cost.LengthCostCollection.Any(lc => lc.Cost != 0 || lc.Price != 0 || lc.IsStocked || lc.IsUsedForCosting);
             }
@@ -1194,7 +1194,7 @@ namespace LormeNix.Materials.View
             productCost.IsStocked = clipboardCostItem.IsStocked;
             productCost.IsUsedForCosting = clipboardCostItem.IsUsedForCosting;
 
-            if (productCost.CostingMethod == CostingMethod.Length)
+            if (productCost.CostingMethod == CostingMethod.StockLength)
             {
                 foreach (var newLengthItem in clipboardCostItem.LengthCosts)
                 {
@@ -1228,7 +1228,7 @@ namespace LormeNix.Materials.View
             productCost.IsStocked = false;
             productCost.IsUsedForCosting = false;
 
-            if (productCost.CostingMethod == CostingMethod.Length)
+            if (productCost.CostingMethod == CostingMethod.StockLength)
             {
                 foreach (var currentLengthCost in productCost.LengthCostCollection)
                 {

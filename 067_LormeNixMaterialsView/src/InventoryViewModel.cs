@@ -64,7 +64,7 @@ namespace LormeNix.Materials.View
 		{
 			get
 			{
-				return MaterialNavigationEnum.InventoryModel;
+				return MaterialNavigationEnum.Inventory;
 			}
 		}
 
@@ -318,7 +318,7 @@ namespace LormeNix.Materials.View
 			RestoreTimberCategoryGrouping();
 
 			// Set Multiple Facility list
-			Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.Read, Qualifiers, out bool multiFacMode);
+			Facilities = MaterialManagementUIHelpers.GetPushDownFacilities(MaterialPermission.InventoryAssignment, Qualifiers, out bool multiFacMode);
 			UseMultipleFacilityMode = multiFacMode;
 
 			SelectedFacility = Facilities.FirstOrDefault();

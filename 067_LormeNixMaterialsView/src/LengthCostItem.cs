@@ -86,20 +86,20 @@ namespace LormeNix.Materials.View
 
         public bool IsPrecut
         {
-            get { return _usage.HasFlag(StockLengthUsageTypes.IsPrecut); }
-            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.IsPrecut, value); }
+            get { return _usage.HasFlag(StockLengthUsageTypes.Precut); }
+            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.Precut, value); }
         }
 
         public bool IsRegular
         {
-            get { return _usage.HasFlag(StockLengthUsageTypes.IsRegular); }
-            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.IsRegular, value); }
+            get { return _usage.HasFlag(StockLengthUsageTypes.Regular); }
+            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.Regular, value); }
         }
 
         public bool IsTurboweb
         {
-            get { return _usage.HasFlag(StockLengthUsageTypes.IsTurboweb); }
-            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.IsTurboweb, value); }
+            get { return _usage.HasFlag(StockLengthUsageTypes.Turboweb); }
+            set { Usage = HandleUsageFlagSet(StockLengthUsageTypes.Turboweb, value); }
         }
 
         public float? CostExternal

@@ -440,7 +440,7 @@ namespace LormeNix.Materials.View
 
             // The usage must contain the Regular flag, the TurboWeb flag or both. Other flags
             // alone are rejected.
-            if (!usage.HasFlag(StockLengthUsageTypes.Regular) && !usage.HasFlag(StockLengthUsageTypes.TurboWeb))
+            if (!usage.HasFlag(StockLengthUsageTypes.Regular) && !usage.HasFlag(StockLengthUsageTypes.Turboweb))
             {
                 throw new ArgumentOutOfRangeException("usage", "At a minimum, usage must include at least one of Usage.Regular or Usage.TurboWeb.");
             }
@@ -805,7 +805,7 @@ namespace LormeNix.Materials.View
                     // A licensed, in-use material without a cost gets a default cost, which is
                     // added to the effective date's collection. Building the list therefore
                     // changes the model.
-                    productCost = new ProductCostHandle(category.Id, material.Id, CostingMethod.HighestCost, this.SelectedMaterialCategory.UnitBaseType);
+                    productCost = new ProductCostHandle(category.Id, material.Id, CostingMethod.StockLength, this.SelectedMaterialCategory.UnitBaseType);
                     productCosts.Add(productCost);
                 }
 

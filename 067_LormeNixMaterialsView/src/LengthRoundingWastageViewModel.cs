@@ -40,7 +40,7 @@ namespace LormeNix.Materials.View
             { EntityTypeUsageCategory.None.ToString(),     Application.Current.FindResource("icoGenericMemberTypes16Image") }
         };
 
-        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.LengthWastage; } }
+        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.ConsumptionRules; } }
         public IList<Guid> Qualifiers { get { return MMSController.DataHandle.Qualifiers; } }
         public string ModelDisplayName
         {

@@ -31,7 +31,7 @@ namespace LormeNix.Materials.View
 
 		public override MaterialNavigationEnum MaterialNavigationId
 		{
-			get { return MaterialNavigationEnum.MaterialCostSchemes; }
+			get { return MaterialNavigationEnum.MaterialCosting; }
 		}
 
 		public IList<Guid> Qualifiers => MMSController.DataHandle.Qualifiers;
@@ -218,7 +218,7 @@ namespace LormeNix.Materials.View
 			HasChanges = true;
 			// Add mode marks the selected scheme as newly created until the user switches to
 			// another scheme.
-			Mode = LormeNix.Foundation.UI.ViewModel.Mode.Add;
+			Mode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
 		}
 
 		private void OnSaveAsScheme()
@@ -261,7 +261,7 @@ namespace LormeNix.Materials.View
 			_view._materialCostSchemeNameTextBox.Focus();
 
 			HasChanges = true;
-			Mode = LormeNix.Foundation.UI.ViewModel.Mode.Add;
+			Mode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
 		}
 
 		private void OnDeleteScheme()

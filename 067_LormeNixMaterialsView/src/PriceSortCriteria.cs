@@ -63,7 +63,7 @@ namespace LormeNix.Materials.View
                 var lengthBasedCost = MaterialListCostSortLogic.FindLengthCostForSorting(priceX);
                 if (lengthBasedCost != null)
                 {
-                    MaterialListCostSortLogic.GetLengthBasedPriceForSorting(x, lengthBasedCost, ref costX);
+                    MaterialListCostSortLogic.GetLengthBasedPriceForSorting(x, lengthBasedCost, out costX);
                 }
             }
 
@@ -72,7 +72,7 @@ namespace LormeNix.Materials.View
                 var lengthBasedCost = MaterialListCostSortLogic.FindLengthCostForSorting(priceY);
                 if (lengthBasedCost != null)
                 {
-                    MaterialListCostSortLogic.GetLengthBasedPriceForSorting(y, lengthBasedCost, ref costY);
+                    MaterialListCostSortLogic.GetLengthBasedPriceForSorting(y, lengthBasedCost, out costY);
                 }
             }
 

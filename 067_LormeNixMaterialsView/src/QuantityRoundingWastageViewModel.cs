@@ -42,7 +42,7 @@ namespace LormeNix.Materials.View
 
 		public override MaterialNavigationEnum MaterialNavigationId
 		{
-			get { return MaterialNavigationEnum.Structural_RoundingWastage; }
+			get { return MaterialNavigationEnum.ConsumptionRules; }
 		}
 
 		public IList<Guid> Qualifiers

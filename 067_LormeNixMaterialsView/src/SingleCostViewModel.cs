@@ -184,7 +184,7 @@ namespace LormeNix.Materials.View
 
         public Visibility ChangeCostVisibility
         {
-            get => this.SelectedMaterialCategory.ShapeItem.Shape == ShapeType.Sheet ? Visibility.Collapsed : Visibility.Visible;
+            get => this.SelectedMaterialCategory.ShapeItem.Shape == ShapeType.Flat ? Visibility.Collapsed : Visibility.Visible;
         }
 
         #endregion
@@ -502,7 +502,7 @@ namespace LormeNix.Materials.View
                 if (!materialCostLookup.TryGetValue(material.Id, out productCostHandle))
                 {
                     productCostHandle = new ProductCostHandle(selectedMaterialCategory.Id, material.Id,
-                        CostingMethod.FabShopItem, selectedMaterialCategory.UnitBaseType);
+                        CostingMethod.Normal, selectedMaterialCategory.UnitBaseType);
                     materialProductCosts.Add(productCostHandle);
                 }
 

@@ -32,7 +32,7 @@ namespace LormeNix.Materials.View
 
         #region Properties
 
-        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.Substitution; } }
+        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.Substitutions; } }
 
         public IEnumerable<Guid> Qualifiers { get { return MMSController.DataHandle.Qualifiers; } }
 

@@ -36,7 +36,7 @@ namespace LormeNix.Materials.View
 
         #region Public Properties
 
-        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.Material; } }
+        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.MaterialDefaults; } }
 
         public System.Collections.Generic.IList<Guid> Qualifiers { get { return MMSController.DataHandle.Qualifiers; } }
 

@@ -397,7 +397,7 @@ namespace LormeNix.Materials.View
             get
             {
                 MaterialsPrivilegeHolder privilegeHolder = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.None);
-                return privilegeHolder.HasFlag(Privilege.Modify);
+                return privilegeHolder.HasFlag(Privilege.Update);
             }
         }
 
@@ -543,7 +543,7 @@ namespace LormeNix.Materials.View
 
         private void OnNewProperty()
         {
-            MaterialPropertyWindow editPropertyDialog = new MaterialPropertyWindow(this, "", "", DataType.Create(DataTypeEnum.None), MeasurementType.Unknown, "");
+            MaterialPropertyWindow editPropertyDialog = new MaterialPropertyWindow(this, "", "", DataType.Create(DataTypeEnum.NotDefined), MeasurementType.Unknown, "");
             if (ShowDialog(editPropertyDialog))
             {
                 PropertyTypeHandle newProperty = new PropertyTypeHandle

@@ -17,11 +17,5 @@ namespace LormeNix.Materials.Common
 		Pack = 32,
 		Quantity = 64,
 		Base = Normal,
-		// The names the materials screens (part 067) cost by: per stock length or one standard cost.
-		Length = StockLength,
-		HighestCost = StockLength,
-		Standard = Normal,
-		FabShopItem = Normal,
-		PerInventoryUnit = Normal,
 	}
 }

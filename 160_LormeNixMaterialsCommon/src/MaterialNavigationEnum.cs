@@ -23,26 +23,6 @@ namespace LormeNix.Materials.Common
 		/// <summary>Consumption rules for material categories</summary>
 		ConsumptionRules,
 		/// <summary>Partcodes used in generating the shopdetail file</summary>
-		PartCodes,
-		// The names the materials screens (part 067) use, each for the navigation node its view is injected under.
-		UserDefinedMaterial = UserDefined,
-		InventoryModel = Inventory,
-		ApplicationCategory = ApplicationCtegories,
-		ApplicationMode = ApplicationCtegories,
-		MaterialList = ConsiderList,
-		ConsiderViewModel = ConsiderList,
-		MaterialCosts = MaterialCosting,
-		MaterialCostSchemes = MaterialCosting,
-		MaterialSubstitution = Substitutions,
-		Substitution = Substitutions,
-		MailSetting = MaterialDefaults,
-		Material = MaterialDefaults,
-		Wastage = ConsumptionRules,
-		LengthWastage = ConsumptionRules,
-		Structural_RoundingWastage = ConsumptionRules,
-		MaterialCategories = ConsumptionRules,
-		Accumulation = ConsumptionRules,
-		Aggregates = ConsumptionRules,
-		PartCodeSettings = PartCodes,
+		PartCodes
 	}
 }

@@ -17,9 +17,7 @@ namespace LormeNix.Materials.Common
 		Insulation = 8,
 		TShape = 9,
 		Receptacle = 10,
-		// The shapes the materials screens (part 067) name: a sheet is the flat shape.
-		Sheet = Flat,
-		Sheeting = Flat,
+		// The shapes the materials screens (part 067) name.
 		DurationLength = 11,
 		Slotted = 12,
 		Arch = 13,

@@ -36,11 +36,5 @@ namespace LormeNix.Materials.Common
 		Noggin = 0x20,
 		JustPiece = 0x40,
 		CompoundedAndMin = 0x80,
-		// The names the materials screens (part 067) use.
-		NotSet = None,
-		IsPrecut = Precut, AvailableForPreCuttingOnly = Precut,
-		IsRegular = Regular, AvailableForRegularProduction = Regular, Normal = Regular,
-		IsTurboweb = Turboweb, AvailableForTurboTruss = Turboweb, TurboWeb = Turboweb,
-		IsUseable = PrecutRegularTurboweb,
 	}
 }

@@ -16,9 +16,5 @@ namespace LormeNix.Materials.Model
         Real,
         String,
         Database,
-        // The names the materials screens (part 067) use.
-        None = NotDefined,
-        Number = Numeric,
-        DateTime = Date,
     }
 }

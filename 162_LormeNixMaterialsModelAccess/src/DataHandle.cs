@@ -98,6 +98,11 @@ namespace LormeNix.Materials.ModelAccess
         public BlockHandle SelectedBlockHandle { get; private set; }
 
         /// <summary>
+        /// The organizations a user's privileges are asked for: the selected one, or none.
+        /// </summary>
+        public IList<Guid> Qualifiers => SelectedOrganizationID == Guid.Empty ? new List<Guid>() : new List<Guid> { SelectedOrganizationID };
+
+        /// <summary>
         /// Reads nothing yet: each part loads on first use.
         /// </summary>
         public DataHandle(string name, IDataProvider provider)

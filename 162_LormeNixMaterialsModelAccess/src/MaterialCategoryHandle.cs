@@ -127,6 +127,14 @@ namespace LormeNix.Materials.ModelAccess
             set { if (value == _increment) return; _increment = value; OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// Whether any material of this category applies to the application category.
+        /// </summary>
+        public bool IsApplicable(ApplicationCategoryHandle applicationCategory)
+        {
+            return applicationCategory.ApplicationMaterials[Id].Count > 0;
+        }
+
         public virtual bool IsPredefined => _isPredefined;
 
         /// <summary>

@@ -56,11 +56,7 @@ namespace LormeNix.EntityTypes
 		[NameTag("MCC_SameParentMaterial")]
 		SameParentMaterial		= 0x0040,
 
-		// The names and codes the truss material defaults (part 067) compare members by.
-		Thickness = Width,
-		Size = Width,
-		MaterialType = SameMaterialType,
-		ParentMaterialType = SameParentMaterial,
+		// The codes the truss material defaults (part 067) compare members by.
 		Category = 0x0080,
 		BaseCategory = 0x0100,
 		GroupOverride = 0x0200,

@@ -38,11 +38,6 @@ namespace LormeNix.Infrastructure.Entity
 		/// <summary>
 		/// Test single bits with HasFlag or a mask, not equality.
 		/// </summary>
-		All		= CRUD | Active | Execute,
-
-		// The names the materials screens (part 067) check.
-		View	= Read,
-		Modify	= Update,
-		AddDbRow	= Create
+		All		= CRUD | Active | Execute
 	}
 }

@@ -18,13 +18,13 @@ namespace LormeNix.Materials.View.Converters
     /// </summary>
     private Dictionary<StockLengthUsageTypes, string> _usageMap = new Dictionary<StockLengthUsageTypes, string>
     {
-      { StockLengthUsageTypes.AvailableForPreCuttingOnly, "LormeNixPrecutOnlyIcon16"},
-      { StockLengthUsageTypes.AvailableForPreCuttingOnly | StockLengthUsageTypes.AvailableForRegularProduction, "LormeNixRegAndPreIcon16"},
-      { StockLengthUsageTypes.AvailableForPreCuttingOnly | StockLengthUsageTypes.AvailableForTurboTruss, "LormeNixTboAndPreIcon16"},
-      { StockLengthUsageTypes.AvailableForPreCuttingOnly | StockLengthUsageTypes.AvailableForRegularProduction | StockLengthUsageTypes.AvailableForTurboTruss, "LormeNixRegAndTboAndPreIcon16"},
-      { StockLengthUsageTypes.AvailableForRegularProduction, "LormeNixRegularOnlyIcon16"},
-      { StockLengthUsageTypes.AvailableForRegularProduction | StockLengthUsageTypes.AvailableForTurboTruss, "LormeNixRegAndTboIcon16"},
-      { StockLengthUsageTypes.AvailableForTurboTruss, "LormeNixTurboOnlyIcon16"}
+      { StockLengthUsageTypes.Precut, "LormeNixPrecutOnlyIcon16"},
+      { StockLengthUsageTypes.Precut | StockLengthUsageTypes.Regular, "LormeNixRegAndPreIcon16"},
+      { StockLengthUsageTypes.Precut | StockLengthUsageTypes.Turboweb, "LormeNixTboAndPreIcon16"},
+      { StockLengthUsageTypes.Precut | StockLengthUsageTypes.Regular | StockLengthUsageTypes.Turboweb, "LormeNixRegAndTboAndPreIcon16"},
+      { StockLengthUsageTypes.Regular, "LormeNixRegularOnlyIcon16"},
+      { StockLengthUsageTypes.Regular | StockLengthUsageTypes.Turboweb, "LormeNixRegAndTboIcon16"},
+      { StockLengthUsageTypes.Turboweb, "LormeNixTurboOnlyIcon16"}
     };
 
     public object Convert( object value, Type targetType, object parameter, CultureInfo culture )

@@ -68,7 +68,7 @@ namespace LormeNix.Materials.View.Navigation
             // Only some nodes pass these facility ids to the permission check; the others pass
             // null.
             var facilityIds = MMSController.DataHandle.Qualifiers;
-            var mmsNode = new NavigationItem(Resource.Navigation_MMS, KeyMMSNavigation, organization, TierLevel.Zero, _moduleName, GlobalResources.GetApplicationResource("icoMaterialManagement16Image") as ImageSource);
+            var mmsNode = new NavigationItem(Resource.Navigation_MMS, KeyMMSNavigation, organization, TierLevel.Tier1, _moduleName, GlobalResources.GetApplicationResource("icoMaterialManagement16Image") as ImageSource);
 
 
             var showHideMaterialNavigationNodesEventArgs = new ShowHideMaterialNavigationNodesEventArgs();
@@ -85,27 +85,27 @@ namespace LormeNix.Materials.View.Navigation
             // The insertion order here decides the fallback selection when NodeToSelect is not
             // among them. An entry whose node was filtered out holds null.
             var createdNavigationNodes = new List<Tuple<MaterialNavigationEnum, NavigationItem>>();
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.UserDefinedMaterial, AddChildNode(mmsNode, MaterialPermission.ConfigureUserMaterialCategory, null,
-                                            Resource.Navigation_UserDefinedMaterial, KeyUserDefinedMaterialCategorySetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.UserDefinedMaterial))));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.Inventory, AddChildNode(mmsNode, MaterialPermission.ConfigureInventory, facilityIds, 
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.UserDefined, AddChildNode(mmsNode, MaterialPermission.UserDefinedMaterialCategory, null,
+                                            Resource.Navigation_UserDefinedMaterial, KeyUserDefinedMaterialCategorySetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.UserDefined))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.Inventory, AddChildNode(mmsNode, MaterialPermission.InventoryAssignment, facilityIds, 
                                             Resource.Navigation_ItemMaster, KeyInventoryViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.Inventory))));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.ApplicationCategory, AddChildNode(mmsNode, MaterialPermission.ConfigureApplicationCategory, null, 
-                                            Resource.Navigation_ApplicationCategories, KeyApplicationCategorySetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.ApplicationCategory))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.ApplicationCtegories, AddChildNode(mmsNode, MaterialPermission.ApplicationCategorySetup, null, 
+                                            Resource.Navigation_ApplicationCategories, KeyApplicationCategorySetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.ApplicationCtegories))));
             // Kept in a field so SelectMaterialListNode can select it later; it is null when it
             // was not created.
-            _materialListNode = AddChildNode(mmsNode, MaterialPermission.ConfigureMaterialListDefault, facilityIds, Resource.Navigation_MaterialList, KeyMaterialListSetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MaterialList));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MaterialList, _materialListNode));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MaterialCosts, AddChildNode(mmsNode, MaterialPermission.ConfigureFacilityMaterialCosts, facilityIds, 
-                                            Resource.Navigation_MaterialCosting, KeyConfigureMaterialCostsViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MaterialCosts))));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MaterialSubstitution, AddChildNode(mmsNode, MaterialPermission.ConfigureMaterialSubstitution, facilityIds, Resource.Navigation_Substitutions, KeySubstitutionRulesConfigViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MaterialSubstitution))));
+            _materialListNode = AddChildNode(mmsNode, MaterialPermission.MaterialListSetup, facilityIds, Resource.Navigation_MaterialList, KeyMaterialListSetupViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.ConsiderList));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.ConsiderList, _materialListNode));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MaterialCosting, AddChildNode(mmsNode, MaterialPermission.MaterialCosting, facilityIds, 
+                                            Resource.Navigation_MaterialCosting, KeyConfigureMaterialCostsViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MaterialCosting))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.Substitutions, AddChildNode(mmsNode, MaterialPermission.SubstitutionSchemes, facilityIds, Resource.Navigation_Substitutions, KeySubstitutionRulesConfigViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.Substitutions))));
             // The Material Defaults node is recorded under MailSetting, so a handler must use that
             // value to show or select it.
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MailSetting, AddChildNode(mmsNode, MaterialPermission.ConfigureMasDefaults, null,
-                                            Resource.Navigation_MaterialDefaults, KeyMaterialDefaultsViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MailSetting))));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.Wastage, AddChildNode(mmsNode, MaterialPermission.ConfigureRoundingWastage, null, 
-                                            Resource.Navigation_ConsumptionRules, KeyConfigureRoundingWastageViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.Wastage))));
-            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.PartCodeSettings, AddChildNode(mmsNode, MaterialPermission.ConfigureFacilityPartCodes, null, 
-                                            Resource.Navigation_PartCodes, KeyConfigurePartCodeViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.PartCodeSettings))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.MaterialDefaults, AddChildNode(mmsNode, MaterialPermission.MaterialDefaults, null,
+                                            Resource.Navigation_MaterialDefaults, KeyMaterialDefaultsViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.MaterialDefaults))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.ConsumptionRules, AddChildNode(mmsNode, MaterialPermission.ConsumptionRules, null, 
+                                            Resource.Navigation_ConsumptionRules, KeyConfigureRoundingWastageViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.ConsumptionRules))));
+            createdNavigationNodes.Add(new Tuple<MaterialNavigationEnum, NavigationItem>(MaterialNavigationEnum.PartCodes, AddChildNode(mmsNode, MaterialPermission.MaterialPartCodes, null, 
+                                            Resource.Navigation_PartCodes, KeyConfigurePartCodeViewModel, organization, showMaterialNavigationNodes || nodesToShow.Any(n => n == MaterialNavigationEnum.PartCodes))));
             
             NavigationItem nodeIfNavigationToNodes = null;
             if (createdNavigationNodes.Any())
@@ -135,7 +135,7 @@ namespace LormeNix.Materials.View.Navigation
         private bool CheckSecurity(MaterialPermission permission, IList<Guid> facilitiesIds)
         {
             var userPrivileges = SecurityHelper.GetCurrentUserPrivileges(permission, facilitiesIds);
-            return userPrivileges != UserPrivileges.None;
+            return userPrivileges != LormeNix.Infrastructure.Entity.Privilege.None;
         }
 
         /// <summary>

@@ -34,9 +34,9 @@ namespace LormeNix.Materials.View.Navigation
                     _selectedNavigationItem = value;
                     base.OnPropertyChanged(() => SelectedNavigationItem);
 
-                    // The root node (TierLevel.Zero) and null never publish
+                    // The root node (TierLevel.Tier1) and null never publish
                     // SelectedItemChangedEvent; they only update the binding.
-                    if (value != null && value.TheTierLevel != TierLevel.Zero)
+                    if (value != null && value.TheTierLevel != TierLevel.Tier1)
                     {
                         _controller.Publish<SelectedItemChangedEvent, SelectedItemChangedEventArgs>(selectedItemChangedEventArgs);
                     }

@@ -1153,7 +1153,7 @@ namespace LormeNix.Materials.View.PartCode
 			if (lengths == null) throw new ArgumentNullException(nameof(lengths));
 			// Usage must carry Regular or TurboWeb; any other combination is rejected before any
 			// state is touched.
-			if (!(usage.HasFlag(StockLengthUsageTypes.Regular) || usage.HasFlag(StockLengthUsageTypes.TurboWeb)))
+			if (!(usage.HasFlag(StockLengthUsageTypes.Regular) || usage.HasFlag(StockLengthUsageTypes.Turboweb)))
 			{
 				throw new ArgumentOutOfRangeException(nameof(usage), "At a minimum, usage must include at least one of Usage.Regular or Usage.TurboWeb.");
 			}

@@ -35,7 +35,7 @@ namespace LormeNix.Materials.View.Rules
 
         protected override string GetDefaultFormattedMessageId()
         {
-            return nameof(LocalizedStrings.Validation_Format_ValueMustBeGreaterThanZero);
+            return nameof(LormeNix.MaterialManagement.Resources.Resource.Validation_Format_ValueMustBeGreaterThanZero);
         }
     }
 }

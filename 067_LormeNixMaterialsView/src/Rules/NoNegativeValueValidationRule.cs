@@ -34,7 +34,7 @@ namespace LormeNix.Materials.View.Rules
 
         protected override string GetDefaultFormattedMessageId()
         {
-            return nameof(LocalizedStrings.Validation_Format_ValueCannotBeNegative);
+            return nameof(LormeNix.MaterialManagement.Resources.Resource.Validation_Format_ValueCannotBeNegative);
         }
     }
 }

@@ -241,7 +241,7 @@ namespace LormeNix.Materials.View.UserDefined
                     designDataHandle = new DesignDataHandle(_material.Id, designCode);
                     designMaterial.DesignDataCollection.Add(designDataHandle);
                 }
-                designDataHandle.SetDesignValues(pair.Value.ToXml(ref typeName), typeName, pair.Value.DesignableTypes);
+                designDataHandle.SetDesignValues(pair.Value.ToXml(out typeName), typeName, pair.Value.DesignableTypes);
             }
         }
 

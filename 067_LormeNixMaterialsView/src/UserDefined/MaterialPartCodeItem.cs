@@ -89,7 +89,7 @@ namespace LormeNix.Materials.View.UserDefined
       else
       {
         // A row without an item stands for the material-level part code with a zero, unset length.
-        _stockLength = new StockLength(0, StockLengthUsageTypes.NotSet);
+        _stockLength = new StockLength(0, StockLengthUsageTypes.None);
         _partCodeValue = _parent.PartCodeValue;
 
         _isReadOnly = _partCodeValue.Text.Length > 0 && handle.Altered == false;
@@ -130,7 +130,7 @@ namespace LormeNix.Materials.View.UserDefined
 
           if (productCost == null)
           {
-            productCost = new ProductCostHandle(materialCategory.Id, _parent.Handle.Id, CostingMethod.PerInventoryUnit, unitBaseType);
+            productCost = new ProductCostHandle(materialCategory.Id, _parent.Handle.Id, CostingMethod.Normal, unitBaseType);
             // Indexing by category id assumes the collection already has an entry for that
             // category.
             costEffective.ProductCostCollection[materialCategory.Id].Add(productCost);
@@ -146,13 +146,13 @@ namespace LormeNix.Materials.View.UserDefined
             // added first if absent, all at zero cost, then the length's own entry.
             if (productCost.LengthCostCollection.FindRandomLengthCost() == null)
             {
-              lengthCost = new LengthCostHandle(LengthCostHandle.RandomLengthFlag, StockLengthUsageTypes.IsUseable, unitBaseType, 0f, 0f, false, false);
+              lengthCost = new LengthCostHandle(LengthCostHandle.RandomLengthFlag, StockLengthUsageTypes.PrecutRegularTurboweb, unitBaseType, 0f, 0f, false, false);
               productCost.LengthCostCollection.Add(lengthCost);
             }
 
             if (productCost.LengthCostCollection.FindOverLengthCost() == null)
             {
-              lengthCost = new LengthCostHandle(LengthCostHandle.OverLengthFlag, StockLengthUsageTypes.IsUseable, unitBaseType, 0f, 0f, false, false);
+              lengthCost = new LengthCostHandle(LengthCostHandle.OverLengthFlag, StockLengthUsageTypes.PrecutRegularTurboweb, unitBaseType, 0f, 0f, false, false);
               productCost.LengthCostCollection.Add(lengthCost);
             }
 

@@ -404,7 +404,7 @@ namespace LormeNix.Materials.View.UserDefined
             }
 
             // Usage must include Regular, TurboWeb or both; other flags may be present alongside.
-            if (!usage.HasFlag(StockLengthUsageTypes.Regular) && !usage.HasFlag(StockLengthUsageTypes.TurboWeb))
+            if (!usage.HasFlag(StockLengthUsageTypes.Regular) && !usage.HasFlag(StockLengthUsageTypes.Turboweb))
             {
                 throw new ArgumentOutOfRangeException("usage", "At a minimum, usage must include at least one of Usage.Regular or Usage.TurboWeb.");
             }
@@ -567,7 +567,7 @@ namespace LormeNix.Materials.View.UserDefined
 
                             // typeName is passed by ref and shared across iterations, so ToXml may
                             // see the name left by an earlier standard.
-                            designDataHandle.SetDesignValues(pair.Value.ToXml(ref typeName), typeName, pair.Value.DesignableTypes);
+                            designDataHandle.SetDesignValues(pair.Value.ToXml(out typeName), typeName, pair.Value.DesignableTypes);
                         }
                     }
                 }

@@ -140,7 +140,7 @@ namespace LormeNix.Materials.View.UserDefined
             _isLicensedDesignValues = licenceHelper.IsLicensedForUserDefinedEngineeringValues();
 
             // InventoryRaw - inventory materials include both assembled components and raw materials, reusing the privileges of the InventoryRaw category
-            Privilege userPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.InventoryRaw, Qualifiers);
+            Privilege userPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.InventoryAssignment, Qualifiers);
             // Full access means the PartialAll flag. The Create flag grants access only in
             // Protected mode.
             _hasInventoryPrivilege = userPrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && userPrivilege.HasFlag(Privilege.Create));
@@ -151,12 +151,12 @@ namespace LormeNix.Materials.View.UserDefined
             // permission itself is held.
             if (_hasInventoryPrivilege)
             {
-                Privilege listPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.EngineeringMaterialList, Qualifiers);
+                Privilege listPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialListSetup, Qualifiers);
                 _hasMaterialListPrivilege = listPrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && listPrivilege.HasFlag(Privilege.Create));
             }
 
             // UDMDetailed - detailed material includes both lumber, i-shape and open web truss assembled components, reusing the privileges of UDMDetailed category
-            Privilege partCodePrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.UDMDetailed, Qualifiers);
+            Privilege partCodePrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialPartCodes, Qualifiers);
             _hasPartCodePrivilege = partCodePrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && partCodePrivilege.HasFlag(Privilege.Create));
 
             // Build the materials for each tab - materials only have to be iterated once, and the cost when switching tabs is minimal after this
@@ -217,7 +217,7 @@ namespace LormeNix.Materials.View.UserDefined
                 dialog.ShowDialog();
                 
                 // Cancelling or closing the dialog leaves the selection and the data untouched.
-                if (dialog.ViewModel.Result != MessageBoxEx.ResultValue.Ok)
+                if (dialog.ViewModel.Result != MessageBoxEx.ResultValue.OK)
                 {
                     return;
                 }

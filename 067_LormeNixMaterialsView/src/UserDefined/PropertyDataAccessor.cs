@@ -90,11 +90,11 @@ namespace LormeNix.Materials.View.UserDefined
                     _typeConverter = new NumberTypeConverter();
                 }
             }
-            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Number)
+            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Numeric)
             {
                 _typeConverter = new NumberTypeConverter();
             }
-            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.DateTime)
+            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Date)
             {
                 _typeConverter = new DateTypeConverter();
             }

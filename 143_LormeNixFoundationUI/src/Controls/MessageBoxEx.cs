@@ -113,9 +113,7 @@ namespace LormeNix.Foundation.UI.Controls
 			No = 3,
 			DoNotSave = 3,
 			DoNotDelete = 3,
-			Retry = 4,
-			// The name the materials screens (part 067) use.
-			Ok = OK
+			Retry = 4
 		}
 
 		#endregion Enums

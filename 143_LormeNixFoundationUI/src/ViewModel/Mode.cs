@@ -9,8 +9,5 @@ namespace LormeNix.Foundation.UI.ViewModel
         View,
         Edit,
         AddNew,
-        // The names the materials screens (part 067) use for a screen that adds a new item.
-        Add = AddNew,
-        CreateNew = AddNew,
     };
 }

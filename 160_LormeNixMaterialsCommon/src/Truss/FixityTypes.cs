@@ -81,11 +81,5 @@ namespace LormeNix.Materials.Common.Truss
         // The combinations the materials API (part 159) matches substitutions by.
         WidthMaxDepthMax = MaxWidth | MaxDepth,
         WidthMin = MinWidth,
-        // The names the truss material defaults (part 067) use; a member's thickness is its width.
-        IsFixDepth = FixDepth, IsFixSpecies = FixSpecies, IsFixGrade = FixGrade,
-        FixThickness = FixWidth, IsFixThickness = FixWidth,
-        IsMaxDepth = MaxDepth, MaxThickness = MaxWidth, IsMaxThickness = MaxWidth,
-        IsMinDepth = MinDepth, MinThickness = MinWidth, IsMinThickness = MinWidth,
-        IsFixEdgewise = FixEdgewise, IsFixFlatwise = FixFlatwise, IsFixCondition = FixCondition, IsFixTreatment = FixTreatment,
 	}
 }

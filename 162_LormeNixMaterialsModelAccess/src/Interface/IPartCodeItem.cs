@@ -6,7 +6,7 @@ namespace LormeNix.Materials.ModelAccess.Interface
     /// <summary>
     /// Part Code Item interface
     /// </summary>
-    public interface IPartCodeItem
+    interface IPartCodeItem
     {
         /// <summary>
         /// Gets Part Code Value

@@ -6,8 +6,7 @@ namespace LormeNix.Common.UI.Navigation
     public enum TierLevel
     {
         Tier1,
-        // The materials navigation (part 067): its root node is level zero, the screens' nodes level one.
-        Zero = Tier1,
+        // The level of the materials screens' nodes under the materials node (part 067).
         One,
     }
 }

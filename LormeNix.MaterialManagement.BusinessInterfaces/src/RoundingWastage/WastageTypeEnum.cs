@@ -9,8 +9,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         None,
         Percent,
         RoundUpToNext,
-        Value,
-        // The name the materials screens (part 067) use.
-        Percentage = Percent
+        Value
     }
 }

@@ -411,7 +411,7 @@ namespace LormeNix.Materials.TrussMaterial
         // member.
         if (_isFixThickness.HasValue)
         {
-          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.FixThickness, _isFixThickness.Value));
+          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.FixWidth, _isFixThickness.Value));
         }
       }
     }
@@ -436,7 +436,7 @@ namespace LormeNix.Materials.TrussMaterial
         // unchanged.
         if (_isMaxThickness.HasValue)
         {
-          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.MaxThickness, _isMaxThickness.Value));
+          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.MaxWidth, _isMaxThickness.Value));
         }
       }
     }
@@ -459,7 +459,7 @@ namespace LormeNix.Materials.TrussMaterial
         OnPropertyChanged(nameof(IsMinThickness));
         if (_isMinThickness.HasValue)
         {
-          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.MinThickness, _isMinThickness.Value));
+          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetBit(s.Fixity, FixityTypes.MinWidth, _isMinThickness.Value));
         }
       }
     }

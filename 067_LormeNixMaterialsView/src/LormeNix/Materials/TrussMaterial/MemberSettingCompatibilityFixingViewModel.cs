@@ -117,7 +117,7 @@ namespace LormeNix.Materials.TrussMaterial
         {
             MaterialCompatibilityCodes codes = memberSetting.MaterialCompatibilityCodes;
             StringBuilder mismatchProperties = new StringBuilder();
-            if ((codes & MaterialCompatibilityCodes.Thickness) != 0)
+            if ((codes & MaterialCompatibilityCodes.Width) != 0)
             {
                 mismatchProperties.Append("Thickness,");
             }
@@ -137,11 +137,11 @@ namespace LormeNix.Materials.TrussMaterial
             {
                 mismatchProperties.Append("Species,");
             }
-            if ((codes & MaterialCompatibilityCodes.MaterialType) != 0)
+            if ((codes & MaterialCompatibilityCodes.SameMaterialType) != 0)
             {
                 mismatchProperties.Append("Material Type,");
             }
-            if ((codes & MaterialCompatibilityCodes.ParentMaterialType) != 0)
+            if ((codes & MaterialCompatibilityCodes.SameParentMaterial) != 0)
             {
                 mismatchProperties.Append("Parent Material Type,");
             }

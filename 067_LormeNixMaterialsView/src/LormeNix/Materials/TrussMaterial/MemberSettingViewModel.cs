@@ -329,7 +329,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixSpecies = (value.HasValue ? value : !_isFixSpecies);
         OnPropertyChanged(nameof(IsFixSpecies));
-        SetFixityBits(_isFixSpecies, FixityTypes.IsFixSpecies);
+        SetFixityBits(_isFixSpecies, FixityTypes.FixSpecies);
       }
     }
 
@@ -342,7 +342,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixGrade = (value.HasValue ? value : !_isFixGrade);
         OnPropertyChanged(nameof(IsFixGrade));
-        SetFixityBits(_isFixGrade, FixityTypes.IsFixGrade);
+        SetFixityBits(_isFixGrade, FixityTypes.FixGrade);
       }
     }
 
@@ -357,7 +357,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixDepth = (value.HasValue ? value : !_isFixDepth);
         OnPropertyChanged(nameof(IsFixDepth));
-        SetFixityBits(_isFixDepth, FixityTypes.IsFixDepth);
+        SetFixityBits(_isFixDepth, FixityTypes.FixDepth);
       }
     }
 
@@ -372,7 +372,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isMaxDepth = (value.HasValue ? value : !_isMaxDepth);
         OnPropertyChanged(nameof(IsMaxDepth));
-        SetFixityBits(_isMaxDepth, FixityTypes.IsMaxDepth);
+        SetFixityBits(_isMaxDepth, FixityTypes.MaxDepth);
       }
     }
 
@@ -387,7 +387,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isMinDepth = (value.HasValue ? value : !_isMinDepth);
         OnPropertyChanged(nameof(IsMinDepth));
-        SetFixityBits(_isMinDepth, FixityTypes.IsMinDepth);
+        SetFixityBits(_isMinDepth, FixityTypes.MinDepth);
       }
     }
 
@@ -402,7 +402,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixThickness = (value.HasValue ? value : !_isFixThickness);
         OnPropertyChanged(nameof(IsFixThickness));
-        SetFixityBits(_isFixThickness, FixityTypes.IsFixThickness);
+        SetFixityBits(_isFixThickness, FixityTypes.FixWidth);
       }
     }
 
@@ -417,7 +417,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isMaxThickness = (value.HasValue ? value : !_isMaxThickness);
         OnPropertyChanged(nameof(IsMaxThickness));
-        SetFixityBits(_isMaxThickness, FixityTypes.IsMaxThickness);
+        SetFixityBits(_isMaxThickness, FixityTypes.MaxWidth);
       }
     }
 
@@ -432,7 +432,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isMinThickness = (value.HasValue ? value : !_isMinThickness);
         OnPropertyChanged(nameof(IsMinThickness));
-        SetFixityBits(_isMinThickness, FixityTypes.IsMinThickness);
+        SetFixityBits(_isMinThickness, FixityTypes.MinWidth);
       }
     }
 
@@ -448,7 +448,7 @@ namespace LormeNix.Materials.TrussMaterial
         _isFixSize = (value.HasValue ? value : !_isFixSize);
         OnPropertyChanged(nameof(IsFixSize));
         // Fixing the size sets both the fix-depth and fix-thickness bits together.
-        SetFixityBits(_isFixSize, FixityTypes.IsFixDepth | FixityTypes.IsFixThickness);
+        SetFixityBits(_isFixSize, FixityTypes.FixDepth | FixityTypes.FixWidth);
       }
     }
 
@@ -463,7 +463,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixCondition = (value.HasValue ? value : !_isFixCondition);
         OnPropertyChanged(nameof(IsFixCondition));
-        SetFixityBits(_isFixCondition, FixityTypes.IsFixCondition);
+        SetFixityBits(_isFixCondition, FixityTypes.FixCondition);
       }
     }
 
@@ -478,7 +478,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixTreatment = (value.HasValue ? value : !_isFixTreatment);
         OnPropertyChanged(nameof(IsFixTreatment));
-        SetFixityBits(_isFixTreatment, FixityTypes.IsFixTreatment);
+        SetFixityBits(_isFixTreatment, FixityTypes.FixTreatment);
       }
     }
 
@@ -493,7 +493,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixFlatwise = (value.HasValue ? value : !_isFixFlatwise);
         OnPropertyChanged(nameof(IsFixFlatwise));
-        SetFixityBits(_isFixFlatwise, FixityTypes.IsFixFlatwise);
+        SetFixityBits(_isFixFlatwise, FixityTypes.FixFlatwise);
       }
     }
 
@@ -508,7 +508,7 @@ namespace LormeNix.Materials.TrussMaterial
         // handle tristate toggle if value is null
         _isFixEdgewise = (value.HasValue ? value : !_isFixEdgewise);
         OnPropertyChanged(nameof(IsFixEdgewise));
-        SetFixityBits(_isFixEdgewise, FixityTypes.IsFixEdgewise);
+        SetFixityBits(_isFixEdgewise, FixityTypes.FixEdgewise);
       }
     }
 
@@ -921,14 +921,14 @@ namespace LormeNix.Materials.TrussMaterial
     private void OnNextSize(object parameter)
     {
       // Steps upward keeping at least the current size. Thickness is held first.
-      Fixity fixity = CreateFixity(FixityTypes.IsMinThickness | FixityTypes.IsMinDepth | FixityTypes.IsFixThickness);
+      Fixity fixity = CreateFixity(FixityTypes.MinWidth | FixityTypes.MinDepth | FixityTypes.FixWidth);
 
       ConsiderMaterialHandle cm = _selectedConsiderList.GetNextSize(_selectedMaterial, fixity, _tolerance);
 
       // if we could not find a match with a fixed thickness, look again with a fixed depth
       if (cm == null || cm == _selectedMaterial)
       {
-        fixity = CreateFixity(FixityTypes.IsMinThickness | FixityTypes.IsMinDepth | FixityTypes.IsFixDepth);
+        fixity = CreateFixity(FixityTypes.MinWidth | FixityTypes.MinDepth | FixityTypes.FixDepth);
         cm = _selectedConsiderList.GetNextSize(_selectedMaterial, fixity, _tolerance);
       }
 
@@ -944,14 +944,14 @@ namespace LormeNix.Materials.TrussMaterial
     private void OnPreviousSize(object parameter)
     {
       // Steps downward within the current maximums. Thickness is held first, then depth.
-      Fixity fixity = CreateFixity(FixityTypes.IsMaxThickness | FixityTypes.IsMaxDepth | FixityTypes.IsFixThickness);
+      Fixity fixity = CreateFixity(FixityTypes.MaxWidth | FixityTypes.MaxDepth | FixityTypes.FixWidth);
 
       ConsiderMaterialHandle cm = _selectedConsiderList.GetPreviousSize(_selectedMaterial, fixity, _tolerance);
 
       // if we could not find a match with a fixed thickness, look again with a fixed depth
       if (cm == null || cm == _selectedMaterial)
       {
-        fixity = CreateFixity(FixityTypes.IsMaxThickness | FixityTypes.IsMaxDepth | FixityTypes.IsFixDepth);
+        fixity = CreateFixity(FixityTypes.MaxWidth | FixityTypes.MaxDepth | FixityTypes.FixDepth);
         cm = _selectedConsiderList.GetPreviousSize(_selectedMaterial, fixity, _tolerance);
       }
 
@@ -1299,18 +1299,18 @@ namespace LormeNix.Materials.TrussMaterial
       // fix-thickness entries.
       var fixityBits = new (bool? flag, FixityTypes bit)[]
       {
-        (_isFixSpecies,   FixityTypes.IsFixSpecies),
-        (_isFixGrade,     FixityTypes.IsFixGrade),
-        (_isFixDepth,     FixityTypes.IsFixDepth),
-        (_isMaxDepth,     FixityTypes.IsMaxDepth),
-        (_isMinDepth,     FixityTypes.IsMinDepth),
-        (_isFixThickness, FixityTypes.IsFixThickness),
-        (_isMaxThickness, FixityTypes.IsMaxThickness),
-        (_isMinThickness, FixityTypes.IsMinThickness),
-        (_isFixCondition, FixityTypes.IsFixCondition),
-        (_isFixTreatment, FixityTypes.IsFixTreatment),
-        (_isFixFlatwise,  FixityTypes.IsFixFlatwise),
-        (_isFixEdgewise,  FixityTypes.IsFixEdgewise),
+        (_isFixSpecies,   FixityTypes.FixSpecies),
+        (_isFixGrade,     FixityTypes.FixGrade),
+        (_isFixDepth,     FixityTypes.FixDepth),
+        (_isMaxDepth,     FixityTypes.MaxDepth),
+        (_isMinDepth,     FixityTypes.MinDepth),
+        (_isFixThickness, FixityTypes.FixWidth),
+        (_isMaxThickness, FixityTypes.MaxWidth),
+        (_isMinThickness, FixityTypes.MinWidth),
+        (_isFixCondition, FixityTypes.FixCondition),
+        (_isFixTreatment, FixityTypes.FixTreatment),
+        (_isFixFlatwise,  FixityTypes.FixFlatwise),
+        (_isFixEdgewise,  FixityTypes.FixEdgewise),
       };
 
       foreach (MemberLumberSettingHandle setting in _memberLumberSettings)

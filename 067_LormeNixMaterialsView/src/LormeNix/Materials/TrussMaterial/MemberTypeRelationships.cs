@@ -166,7 +166,7 @@ namespace LormeNix.Materials.TrussMaterial
 
             MaterialCompatibilityCodes compatibilityCodes = MaterialCompatibilityCodes.None;
 
-            if ((comparableCodes & (int)MaterialCompatibilityCodes.Size) != 0)
+            if ((comparableCodes & (int)MaterialCompatibilityCodes.Width) != 0)
             {
                 float memberWidth = memberSetting.GetMemberLumberWidth();
                 float masterWidth = masterSetting.GetMemberLumberWidth();
@@ -174,7 +174,7 @@ namespace LormeNix.Materials.TrussMaterial
                 // 0.1, 3.5 and 3.55 match.
                 if (Math.Abs(memberWidth - masterWidth) > MaterialsGeneralSettings.Instance.SizeTolerance)
                 {
-                    compatibilityCodes |= MaterialCompatibilityCodes.Size;
+                    compatibilityCodes |= MaterialCompatibilityCodes.Width;
                 }
             }
 
@@ -235,11 +235,11 @@ namespace LormeNix.Materials.TrussMaterial
         /// </summary>
         private static readonly MaterialCompatibilityCodes[] _autoFixPreferences = new MaterialCompatibilityCodes[]
         {
-            MaterialCompatibilityCodes.Size | MaterialCompatibilityCodes.Species |
+            MaterialCompatibilityCodes.Width | MaterialCompatibilityCodes.Species |
             MaterialCompatibilityCodes.Grade,
-            MaterialCompatibilityCodes.Size | MaterialCompatibilityCodes.Species,
-            MaterialCompatibilityCodes.Size | MaterialCompatibilityCodes.Grade,
-            MaterialCompatibilityCodes.Size,
+            MaterialCompatibilityCodes.Width | MaterialCompatibilityCodes.Species,
+            MaterialCompatibilityCodes.Width | MaterialCompatibilityCodes.Grade,
+            MaterialCompatibilityCodes.Width,
             MaterialCompatibilityCodes.Grade | MaterialCompatibilityCodes.Species,
             MaterialCompatibilityCodes.Species,
             MaterialCompatibilityCodes.Grade
