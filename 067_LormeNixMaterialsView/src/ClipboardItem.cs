@@ -93,7 +93,7 @@ namespace LormeNix.Materials.View
                    lengthCost.UnitBaseType,
                    lengthCost.IsStocked,
                    lengthCost.IsUsedForCosting,
-                   CostingMethodType.Length)
+                   CostingMethodType.StockLength)
         {
             _stockLength = lengthCost.StockLength;
             _usage = lengthCost.Usage;
@@ -144,7 +144,7 @@ namespace LormeNix.Materials.View
         {
             _id = productCost.MaterialID;
 
-            if (productCost.CostingMethod == CostingMethodType.Length)
+            if (productCost.CostingMethod == CostingMethodType.StockLength)
             {
                 foreach (var item in productCost.LengthCostCollection)
                     _lengthCosts.Add(new ClipboardLengthCostItem(item));

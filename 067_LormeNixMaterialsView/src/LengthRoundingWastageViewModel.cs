@@ -37,7 +37,7 @@ namespace LormeNix.Materials.View
             { EntityTypeUsageCategory.Roof.ToString(),     Application.Current.FindResource("Roof16") },
             { EntityTypeUsageCategory.Floor.ToString(),    Application.Current.FindResource("Floor16") },
             { EntityTypeUsageCategory.Generic.ToString(),  Application.Current.FindResource("icoGenericMemberTypes16Image") },
-            { EntityTypeUsageCategory.None.ToString(),     Application.Current.FindResource("icoGenericMemberTypes16Image") }
+            { EntityTypeUsageCategory.Unknown.ToString(),     Application.Current.FindResource("icoGenericMemberTypes16Image") }
         };
 
         public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.ConsumptionRules; } }

@@ -200,7 +200,7 @@ namespace LormeNix.Materials.View.Composite
 			// as unsaved.
 			if (selectedMaterialItem == null)
 			{
-				var comModel = _materialCategory.CreateCompositeMaterial (MaterialType.Composite);
+				var comModel = _materialCategory.CreateCompositeMaterial (MaterialType.CompositeUDM);
 				var comItem = CompositeMaterialItem.CreateNew (this, comModel);
 				_materialItems.Add(comItem );
 				selectedMaterialItem = comItem;
@@ -271,7 +271,7 @@ namespace LormeNix.Materials.View.Composite
             if (MaterialManagementUIHelpers.HasExitingTimeErrors(this))
 				return;
 
-			var model = _materialCategory.CreateCompositeMaterial(MaterialType.Composite);
+			var model = _materialCategory.CreateCompositeMaterial(MaterialType.CompositeUDM);
 			var item = CompositeMaterialItem.CreateNew(this, model);
 			_materialItems.Add( item);
             SetSelectedMaterial(item);

@@ -234,8 +234,8 @@ namespace LormeNix.Materials.TrussMaterial
         // untouched.
         if (_thicknessOption.HasValue)
         {
-          IsFixThickness = _thicknessOption.Value == ThickDepthOptionsEnum.Fixed;
-          IsMaxThickness = _thicknessOption.Value == ThickDepthOptionsEnum.MaxAllowed;
+          IsFixThickness = _thicknessOption.Value == ThickDepthOptionsEnum.Fix;
+          IsMaxThickness = _thicknessOption.Value == ThickDepthOptionsEnum.Max;
         }
       }
     }
@@ -261,8 +261,8 @@ namespace LormeNix.Materials.TrussMaterial
         // sets IsFixDepth only, MaxAllowed sets IsMaxDepth only, and any other option clears both.
         if (_depthOption.HasValue)
         {
-          IsFixDepth = _depthOption.Value == ThickDepthOptionsEnum.Fixed;
-          IsMaxDepth = _depthOption.Value == ThickDepthOptionsEnum.MaxAllowed;
+          IsFixDepth = _depthOption.Value == ThickDepthOptionsEnum.Fix;
+          IsMaxDepth = _depthOption.Value == ThickDepthOptionsEnum.Max;
         }
       }
     }
@@ -682,7 +682,7 @@ namespace LormeNix.Materials.TrussMaterial
     {
       if (!values.Any())
       {
-        return ThickDepthOptionsEnum.NA;
+        return ThickDepthOptionsEnum.None;
       }
 
       var vTest = values.First();
@@ -701,7 +701,7 @@ namespace LormeNix.Materials.TrussMaterial
     {
       if (!values.Any())
       {
-        return OrientationOptionsEnum.NA;
+        return OrientationOptionsEnum.None;
       }
 
       var vTest = values.First();

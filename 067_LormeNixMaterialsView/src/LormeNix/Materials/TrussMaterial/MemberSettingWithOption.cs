@@ -101,7 +101,7 @@ namespace LormeNix.Materials.TrussMaterial
         /// </summary>
         public float GetMemberLumberWidth()
         {
-            if (_settingItem.Orientation == OrientationOptionsEnum.WideFace)
+            if (_settingItem.Orientation == OrientationOptionsEnum.Flat)
             {
                 return DefaultMaterial.Depth;
             }

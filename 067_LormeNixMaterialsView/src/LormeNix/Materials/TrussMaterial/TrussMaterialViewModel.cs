@@ -57,7 +57,7 @@ namespace LormeNix.Materials.TrussMaterial
             new Dictionary<string, Object>{
                 {EntityTypeUsageCategory.Roof.ToString(), Application.Current.FindResource("Roof16")},
                 {EntityTypeUsageCategory.Floor.ToString(), Application.Current.FindResource("Floor16")},
-                {EntityTypeUsageCategory.None.ToString(), Application.Current.FindResource("icoGenericMemberTypes16Image")}
+                {EntityTypeUsageCategory.Unknown.ToString(), Application.Current.FindResource("icoGenericMemberTypes16Image")}
             };
 
 
@@ -175,7 +175,7 @@ namespace LormeNix.Materials.TrussMaterial
                     _schemes.Remove(customScheme);
                 }
 
-                SetSelectedScheme(value, EntityTypeUsageCategory.None, Guid.Empty, false);
+                SetSelectedScheme(value, EntityTypeUsageCategory.Unknown, Guid.Empty, false);
             }
         }
 
@@ -465,7 +465,7 @@ namespace LormeNix.Materials.TrussMaterial
                         // By default the first subgroup matching the usage is chosen. A subgroup
                         // that holds the initial entity type overrides that choice, and the last
                         // such match wins.
-                        if (defaultUsage == EntityTypeUsageCategory.None || defaultUsage == (EntityTypeUsageCategory)usage.Source)
+                        if (defaultUsage == EntityTypeUsageCategory.Unknown || defaultUsage == (EntityTypeUsageCategory)usage.Source)
                         {
                             nodeToSelect = subGroup;
                         }
