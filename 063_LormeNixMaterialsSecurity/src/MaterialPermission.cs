@@ -8,6 +8,8 @@ namespace LormeNix.Materials.Security
         UserDefinedMaterialCategory,
         InventoryAssignment,
         ApplicationCategorySetup, MaterialListSetup, MaterialCosting,
-        SubstitutionSchemes, MaterialDefaults, ConsumptionRules, MaterialPartCodes
+        SubstitutionSchemes, MaterialDefaults, ConsumptionRules, MaterialPartCodes,
+        // A check that asks for no area's permission (part 067).
+        None
     }
 }

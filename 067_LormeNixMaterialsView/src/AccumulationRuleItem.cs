@@ -7,6 +7,7 @@ using System.Windows;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.MaterialManagement.BusinessManagers;
 using LormeNix.MaterialManagement.Resources;
 using LormeNix.Common.BusinessEntities.Formulas;
@@ -175,7 +176,7 @@ namespace LormeNix.Materials.View
             string result;
             switch (wastageType)
             {
-                case RoundingWastage.WastageTypeEnum.Percentage:
+                case RoundingWastage.WastageTypeEnum.Percent:
                     result = string.Format(Resource.AccumulationRuleWastagePercentageFormat, wastageValue);
                     break;
 

@@ -37,10 +37,10 @@ namespace LormeNix.Materials.View
             { EntityTypeUsageCategory.Roof.ToString(),     Application.Current.FindResource("Roof16") },
             { EntityTypeUsageCategory.Floor.ToString(),    Application.Current.FindResource("Floor16") },
             { EntityTypeUsageCategory.Generic.ToString(),  Application.Current.FindResource("icoGenericMemberTypes16Image") },
-            { EntityTypeUsageCategory.None.ToString(),     Application.Current.FindResource("icoGenericMemberTypes16Image") }
+            { EntityTypeUsageCategory.Unknown.ToString(),     Application.Current.FindResource("icoGenericMemberTypes16Image") }
         };
 
-        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.LengthWastage; } }
+        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.ConsumptionRules; } }
         public IList<Guid> Qualifiers { get { return MMSController.DataHandle.Qualifiers; } }
         public string ModelDisplayName
         {

@@ -20,7 +20,7 @@ using LormeNix.MaterialManagement.BusinessLogicInterface.Manager;
 using LormeNix.MaterialManagement.BusinessLogicInterface.Manager.Extension;
 using Prism.Commands;
 using Prism.Events;
-using LormeNix.Materials.ModelAccess.MaterialSoftLock;
+using static LormeNix.Materials.ModelAccess.MaterialSoftLock;
 using Unity;
 
 namespace LormeNix.Materials.View
@@ -36,7 +36,7 @@ namespace LormeNix.Materials.View
 
         #region Public Properties
 
-        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.Material; } }
+        public override MaterialNavigationEnum MaterialNavigationId { get { return MaterialNavigationEnum.MaterialDefaults; } }
 
         public System.Collections.Generic.IList<Guid> Qualifiers { get { return MMSController.DataHandle.Qualifiers; } }
 

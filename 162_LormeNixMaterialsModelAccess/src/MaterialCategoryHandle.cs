@@ -127,6 +127,14 @@ namespace LormeNix.Materials.ModelAccess
             set { if (value == _increment) return; _increment = value; OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// Whether any material of this category applies to the application category.
+        /// </summary>
+        public bool IsApplicable(ApplicationCategoryHandle applicationCategory)
+        {
+            return applicationCategory.ApplicationMaterials[Id].Count > 0;
+        }
+
         public virtual bool IsPredefined => _isPredefined;
 
         /// <summary>
@@ -294,7 +302,7 @@ namespace LormeNix.Materials.ModelAccess
         /// <summary>
         /// Stock-length materials are costed by length, others by the piece.
         /// </summary>
-        protected static CostingUnitBaseType GetDefaultUnitBaseType(bool isStockLength) =>
+        public static CostingUnitBaseType GetDefaultUnitBaseType(bool isStockLength) =>
             isStockLength ? CostingUnitBaseType.Length : CostingUnitBaseType.Piece;
 
         /// <summary>

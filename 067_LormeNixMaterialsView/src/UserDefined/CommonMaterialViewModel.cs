@@ -200,7 +200,7 @@ namespace LormeNix.Materials.View.UserDefined
             _material.Description = _description;
             foreach (PropertyEditHandle property in _properties)
             {
-                property.PropertySetter.Apply();
+                property.Apply();
             }
             ApplyDesignValues();
             if (_isNew)
@@ -241,7 +241,7 @@ namespace LormeNix.Materials.View.UserDefined
                     designDataHandle = new DesignDataHandle(_material.Id, designCode);
                     designMaterial.DesignDataCollection.Add(designDataHandle);
                 }
-                designDataHandle.SetDesignValues(pair.Value.ToXml(ref typeName), typeName, pair.Value.DesignableTypes);
+                designDataHandle.SetDesignValues(pair.Value.ToXml(out typeName), typeName, pair.Value.DesignableTypes);
             }
         }
 

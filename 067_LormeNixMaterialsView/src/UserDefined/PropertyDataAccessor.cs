@@ -10,7 +10,7 @@ using LormeNix.Foundation.Units;
 using LormeNix.MaterialManagement.Resources;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
-using LormeNix.Materials.ModelAccess.PropertySetter;
+using static LormeNix.Materials.ModelAccess.PropertySetter;
 using LormeNix.Materials.View.Converters;
 
 namespace LormeNix.Materials.View.UserDefined
@@ -90,11 +90,11 @@ namespace LormeNix.Materials.View.UserDefined
                     _typeConverter = new NumberTypeConverter();
                 }
             }
-            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Number)
+            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Numeric)
             {
                 _typeConverter = new NumberTypeConverter();
             }
-            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.DateTime)
+            else if (_materialPropertyItem.DataType.Type == DataTypeEnum.Date)
             {
                 _typeConverter = new DateTypeConverter();
             }

@@ -6,5 +6,7 @@ namespace LormeNix.Common.UI.Navigation
     public enum TierLevel
     {
         Tier1,
+        // The level of the materials screens' nodes under the materials node (part 067).
+        One,
     }
 }

@@ -3,7 +3,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessManagers;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Materials.Common;
-using LormeNix.Materials.Common.Truss.Fixity;
+using static LormeNix.Materials.Common.Truss.Fixity;
 using LormeNix.Materials.ModelAccess;
 using System.Collections.Generic;
 
@@ -101,7 +101,7 @@ namespace LormeNix.Materials.TrussMaterial
         /// </summary>
         public float GetMemberLumberWidth()
         {
-            if (_settingItem.Orientation == OrientationOptionsEnum.WideFace)
+            if (_settingItem.Orientation == OrientationOptionsEnum.Flat)
             {
                 return DefaultMaterial.Depth;
             }
