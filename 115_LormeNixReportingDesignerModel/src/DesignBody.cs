@@ -35,22 +35,22 @@ namespace LormeNix.Reporting.DesignerModel
          InitialiseReportItems(_rdlBody.ReportItems);
 
          if (_rdlBody.Height == null)
-            _rdlBody.Height = CreateRDLRSize(RelativeTo.ParentItem);
+            _rdlBody.Height = CreateRDLRSize(RelativeTo.Height);
 
          _height = new DesignRSize(this, _rdlBody.Height);
 
          if (_rdlBody.ColumnSpacing == null)
-            _rdlBody.ColumnSpacing = CreateRDLRSize(RelativeTo.Self);
+            _rdlBody.ColumnSpacing = CreateRDLRSize(RelativeTo.Width);
 
          _columnSpacing = new DesignRSize(this, _rdlBody.ColumnSpacing);
 
          if (_rdlBody.ColumnWidth == null)
-            _rdlBody.ColumnWidth = CreateRDLRSize(RelativeTo.Self);
+            _rdlBody.ColumnWidth = CreateRDLRSize(RelativeTo.Width);
 
          _columnWidth = new DesignRSize(this, _rdlBody.ColumnWidth);
 
          if (_rdlBody.ColumnFirstPageTopOffset == null)
-            _rdlBody.ColumnFirstPageTopOffset = CreateRDLRSize(RelativeTo.ParentItem);
+            _rdlBody.ColumnFirstPageTopOffset = CreateRDLRSize(RelativeTo.Height);
 
          _columnFirstPageTopOffset = new DesignRSize(this, _rdlBody.ColumnFirstPageTopOffset);
 
@@ -66,7 +66,7 @@ namespace LormeNix.Reporting.DesignerModel
 
          // Height changes cascade to CanvasHeight only in report blocks. The handler checks this
          // again when it runs.
-         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock)
+         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock == true)
             _height.PropertyChanged += OnHeightPropertyChanged;
          }
 
@@ -224,7 +224,7 @@ namespace LormeNix.Reporting.DesignerModel
 
       private void OnHeightPropertyChanged(object sender, PropertyChangedEventArgs e)
          {
-         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock && e.PropertyName == RSizeDP.LayoutValuePropertyName)
+         if (_rdlBody.OwnerReport != null && _rdlBody.OwnerReport.IsReportBlock == true && e.PropertyName == RSizeDP.LayoutValuePropertyName)
             OnCascadePropertyChanged("CanvasHeight");
          }
 

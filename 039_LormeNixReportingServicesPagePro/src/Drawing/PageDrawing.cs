@@ -1491,6 +1491,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, 0.0, false, TextTrimming.None);
         }
 
+        public static DrawCommand CreateDesignTimeStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, double angle)
+        {
+            return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, angle, false, TextTrimming.None);
+        }
+
         public static DrawCommand CreateDesignTimeStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, double angle, bool isArrangedByParent)
         {
             return CreateDesignTimeStringDrawCommand(styleInfo, bounds, text, angle, isArrangedByParent, TextTrimming.None);
@@ -1549,6 +1554,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 RSize.ConvertDouble(bounds.Height, RSizeUnit.Pixels, RSizeUnit.Points));
 
             return CreateStringDrawCommand(styleInfo, pointsRect, text, true, true, 0, 0, 1, 1, angle, textTrimming);
+        }
+
+        /// <summary>
+        /// Text drawn at design time where it stands (bounds in report units), unrotated and unscaled.
+        /// </summary>
+        public static TextDrawCommand CreateStringDrawCommand(StyleInfo styleInfo, Rect bounds, string text, bool isClipped)
+        {
+            return CreateStringDrawCommand(styleInfo, bounds, text, isClipped, true, 0, 0, 1, 1, 0);
         }
 
         public static TextDrawCommand CreateStringDrawCommand(

@@ -83,7 +83,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     /// Multi-value texts in their legacy form (comma separated, quoted where needed), and the
     /// images that HTML output carries inside itself.
     /// </summary>
-    internal static class StringMultivalueHelper
+    public static class StringMultivalueHelper
     {
         private static readonly Regex _embeddedImage = new Regex("src\\s*=\\s*([\"'])data:image/[^;]+;base64,[^\"']*\\1", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
@@ -97,7 +97,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// Removes the images written into the HTML as data addresses, and gives them back.
         /// </summary>
-        internal static string StripMetadata(string html, out List<string> externalImages)
+        public static string StripMetadata(string html, out List<string> externalImages)
         {
             var images = new List<string>();
             string stripped = _embeddedImage.Replace(html ?? string.Empty, match =>
@@ -220,6 +220,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 default:
                     return Colours("#4169E1", "#FF4500", "#32CD32", "#FFD700", "#9370DB", "#20B2AA", "#FF69B4", "#A0522D", "#708090", "#DC143C", "#00CED1", "#9ACD32");
             }
+        }
+
+        /// <summary>
+        /// The palette's colours as WPF brushes (the designer's drawings).
+        /// </summary>
+        internal static System.Windows.Media.Brush[] LookupPaletteBrushes(ChartPaletteEnum palette)
+        {
+            return LookupPaletteColours(palette)
+                .Select(c => (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(c.A, c.R, c.G, c.B)))
+                .ToArray();
         }
 
         private static Color[] Colours(params string[] html)

@@ -95,6 +95,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
             set { _description = value; }
         }
 
+        /// <summary>
+        /// The author written in the report's definition.
+        /// </summary>
+        public string Author
+        {
+            get { return ReportDefinition.Author; }
+            set { ReportDefinition.Author = value; }
+        }
+
         public string Comment
         {
             get { return _comment; }
@@ -181,6 +190,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             get { return _originalUserDataContext; }
             set { _originalUserDataContext = value; }
+        }
+
+        /// <summary>
+        /// The named values the report's expressions have set (SetValue), by name; setting it
+        /// replaces them with a copy of those given.
+        /// </summary>
+        public IDictionary<string, object> ReportValues
+        {
+            get { return _namedValues; }
+            set
+            {
+                _namedValues.Clear();
+                if (value != null)
+                {
+                    foreach (KeyValuePair<string, object> pair in value)
+                        _namedValues[pair.Key] = pair.Value;
+                }
+            }
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private ReportDefn _ownerReport;
         private ReportLink _parent;
-        private readonly int _objectNumber;
+        private int _objectNumber;
 
         protected ReportLink(ReportDefn reportDefinition, ReportLink parent)
         {
@@ -35,6 +35,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal int ObjectNumber
         {
             get { return _objectNumber; }
+            set { _objectNumber = value; }
         }
 
         /// <summary>
@@ -92,6 +93,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             isCustomProperty = false;
             return RelativeTo.Width;
+        }
+
+        /// <summary>
+        /// The page region (header, body or footer) the element stands in, or null when it stands
+        /// in none.
+        /// </summary>
+        internal PageRegion? GetParentPageRegion()
+        {
+            for (ReportLink link = this; link != null; link = link.Parent)
+            {
+                if (link is PageHeader)
+                    return PageRegion.Header;
+                if (link is PageFooter)
+                    return PageRegion.Footer;
+                if (link is Body)
+                    return PageRegion.Body;
+            }
+            return null;
         }
 
         internal bool TryGetAncestor<T>(out T ancestor) where T : class

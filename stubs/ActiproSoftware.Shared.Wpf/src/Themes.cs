@@ -13,6 +13,14 @@ namespace ActiproSoftware.Windows.Themes
     public enum ThemeName
     {
         OfficeBlue,
+        Classic,
+        Royale,
+        HighContrast,
+        Windows7Aero,
+        Windows7Blue,
+        Windows7Olive,
+        Windows7Silver,
+        Windows8,
     }
 
     /// <summary>A resource dictionary that applies while one of its themes is active.</summary>
@@ -99,5 +107,14 @@ namespace ActiproSoftware.Windows.Themes
         {
             obj.SetValue(ThemeProperty, themeName);
         }
+    }
+}
+
+namespace ActiproSoftware.Windows.Themes
+{
+    /// <summary>The keys of the theme's brushes that the reporting controls (part 022) look up.</summary>
+    public static class AssetResourceKeys
+    {
+        public static readonly ComponentResourceKey EditBackgroundDisabledBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "EditBackgroundDisabledBrushKey");
     }
 }
