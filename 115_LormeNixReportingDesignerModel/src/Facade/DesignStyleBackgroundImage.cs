@@ -68,7 +68,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 // Unlike the other slots, repeat starts from a shared initial enum value rather
                 // than an empty expression.
-                _rdlStyleBackgroundImage.BackgroundRepeat = CreateRDLExpression(ExpressionType.Enum, LormeNix.Reporting.ReportEngine.ReportEngine.GlobalConstants.BackGroundRepeatEnumInitialValue);
+                _rdlStyleBackgroundImage.BackgroundRepeat = CreateRDLExpression(ExpressionType.Enum, LormeNix.Reporting.ReportEngine.Constants.GlobalConstants.BackGroundRepeatEnumInitialValue);
             }
 
             // The enum type lets the editor offer the BackgroundRepeat members as choices.

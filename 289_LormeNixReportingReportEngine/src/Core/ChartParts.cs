@@ -537,6 +537,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case "DataPoint":
                         _dataPoint = new DataPoint(reportDefinition, this, xNode);
                         break;
+                    case "DataValues":
+                        Values = new DataValues(reportDefinition, this, xNode);
+                        break;
                     default:
                         OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_ChartExpression_UnknownElement"), xNode.Name));
                         break;
@@ -567,6 +570,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         internal Expression Colour { get { return _colour; } set { _colour = value; } }
 
         internal DataPoint DP { get { return _dataPoint; } set { _dataPoint = value; } }
+
+        /// <summary>
+        /// The data values the designer keeps beside the value expressions.
+        /// </summary>
+        internal DataValues Values { get; set; }
 
         internal override void FinalPass()
         {

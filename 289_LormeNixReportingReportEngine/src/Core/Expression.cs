@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Xml;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.Resources;
@@ -110,6 +111,80 @@ namespace LormeNix.Reporting.ReportEngine.Core
             Source = source;
             FinalPass();
             return _parseError ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Whether the text is a constant that reads as a size in report units.
+        /// </summary>
+        internal bool IsRequiredReportUnitExpression()
+        {
+            return _type == ExpressionType.ReportUnit && IsDesignTimeConstant()
+                && RSize.DefineSizeValueAndUnit(_source, out double _, out string _);
+        }
+
+        /// <summary>
+        /// Widens the range to whole tokens of the complete text and parses that part in this
+        /// expression's scope, without logging: the parser's message, or an empty string.
+        /// </summary>
+        internal string ParsePartialExpression(string completeExpression, ref int startIndex, ref int length)
+        {
+            if (!CalculatePartialExpressionRange(completeExpression, ref startIndex, ref length))
+                return string.Empty;
+            string part = completeExpression.Substring(startIndex, length).TrimStart('=');
+            Parser parser = new Parser(this, OwnerReport == null ? new List<ICacheData>() : OwnerReport.DataCache);
+            parser.LocalizableTextDictionary = OwnerReport == null ? null : OwnerReport.LocalizableTextDictionary;
+            try
+            {
+                parser.Parse(NameLookup.Create(this), "=" + part);
+                return string.Empty;
+            }
+            catch (ParserException ex)
+            {
+                return ex.Message;
+            }
+        }
+
+        // String literals, [placeholders], names (with dots and !) and single other characters.
+        private static readonly Regex _tokens = new Regex(@"""(?:[^""]|"""")*""?|\[[^\[\]]*\]|[\w.!]+|\S");
+        private static readonly Regex _placeholders = new Regex(@"\[[^\[\]\r\n]+\]");
+
+        /// <summary>
+        /// The start and length of each [xxx] or [xxx.yyy] placeholder in the text.
+        /// </summary>
+        internal static IList<Tuple<int, int>> CalculateInsertionRanges(string expression)
+        {
+            List<Tuple<int, int>> ranges = new List<Tuple<int, int>>();
+            if (expression == null)
+                return ranges;
+            foreach (Match match in _placeholders.Matches(expression))
+                ranges.Add(new Tuple<int, int>(match.Index, match.Length));
+            return ranges;
+        }
+
+        /// <summary>
+        /// Widens the range to the tokens it touches: a length of 1 or less selects the token at the
+        /// start; else both ends move out to whole tokens. False when no token is there.
+        /// </summary>
+        internal static bool CalculatePartialExpressionRange(string completeExpression, ref int startIndex, ref int length)
+        {
+            if (string.IsNullOrEmpty(completeExpression) || startIndex < 0 || startIndex >= completeExpression.Length)
+                return false;
+            int end = Math.Min(completeExpression.Length, startIndex + Math.Max(length, 1));
+            int newStart = -1, newEnd = -1;
+            foreach (Match token in _tokens.Matches(completeExpression))
+            {
+                int tokenEnd = token.Index + token.Length;
+                if (tokenEnd <= startIndex || token.Index >= end)
+                    continue;
+                if (newStart < 0)
+                    newStart = token.Index;
+                newEnd = tokenEnd;
+            }
+            if (newStart < 0)
+                return false;
+            startIndex = newStart;
+            length = newEnd - newStart;
+            return true;
         }
 
         /// <summary>

@@ -13,8 +13,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     internal class Fields : ReportLink
     {
-        private readonly List<Field> _items = new List<Field>();
-        private readonly Dictionary<string, Field> _byName = new Dictionary<string, Field>(StringComparer.Ordinal);
+        private readonly FieldList _items = new FieldList();
 
         internal Fields(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
             : base(reportDefinition, parent)
@@ -31,21 +30,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 Field field = new Field(reportDefinition, this, xNode, _items.Count);
                 if (field.Name == null)
                     continue;
-                if (_byName.ContainsKey(field.Name.Nm))
+                if (_items[field.Name.Nm] != null)
                 {
                     OwnerReport.Log.LogError(4, string.Format(CultureInfo.InvariantCulture, EngineResourceHelper.GetResourceString("RDLEngine_Fields_Duplicates"), field.Name.Nm));
                     continue;
                 }
-                _items.Add(field);
-                _byName.Add(field.Name.Nm, field);
+                _items.Add(field.Name.Nm, field);
             }
         }
 
-        internal List<Field> Items { get { return _items; } }
+        internal FieldList Items { get { return _items; } }
 
         internal Field this[string name]
         {
-            get { return name != null && _byName.TryGetValue(name, out Field field) ? field : null; }
+            get { return _items[name]; }
         }
 
         internal override void FinalPass()
@@ -82,6 +80,49 @@ namespace LormeNix.Reporting.ReportEngine.Core
     }
 
     /// <summary>
+    /// Field types as the designer asks them: a field's type is a TypeCode, and one whose type
+    /// is not known reads as Object.
+    /// </summary>
+    internal static class FieldTypeEnum
+    {
+        internal const TypeCode Unknown = TypeCode.Object;
+    }
+
+    /// <summary>
+    /// The fields of a data set in column order, also kept by name (the designer rebuilds the
+    /// list by name after an edit).
+    /// </summary>
+    [Serializable]
+    internal class FieldList : List<Field>
+    {
+        private readonly Dictionary<string, Field> _byName = new Dictionary<string, Field>(StringComparer.Ordinal);
+
+        internal ICollection<string> Keys { get { return _byName.Keys; } }
+
+        internal Field this[string name]
+        {
+            get { return name != null && _byName.TryGetValue(name, out Field field) ? field : null; }
+        }
+
+        /// <summary>
+        /// Adds the field under the name as the next column; a name already there throws.
+        /// </summary>
+        internal void Add(string name, Field field)
+        {
+            _byName.Add(name, field);
+            if (field != null)
+                field.ColumnNumber = Count;
+            Add(field);
+        }
+
+        internal new void Clear()
+        {
+            _byName.Clear();
+            base.Clear();
+        }
+    }
+
+    /// <summary>
     /// A field of a data set: the column it reads (DataField), or the expression it is worked
     /// out from (Value), and its type.
     /// </summary>
@@ -95,6 +136,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         private string _typeName;
         private TypeCode _type = TypeCode.Object;
         private QueryColumn _queryColumn;
+
+        internal Field(ReportDefn reportDefinition, ReportLink parent, XmlNode node)
+            : this(reportDefinition, parent, node, 0)
+        {
+        }
 
         internal Field(ReportDefn reportDefinition, ReportLink parent, XmlNode node, int columnNumber)
             : base(reportDefinition, parent)
@@ -148,7 +194,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         internal Name Name { get { return _name; } }
 
-        internal int ColumnNumber { get { return _columnNumber; } set { _columnNumber = value; } }
+        internal int ColumnNumber
+        {
+            get { return _columnNumber; }
+            set
+            {
+                _columnNumber = value;
+                if (_queryColumn != null && _queryColumn.ColumnNumber != value)
+                    _queryColumn = new QueryColumn(_queryColumn.Name, value) { DisplayName = _queryColumn.DisplayName, Description = _queryColumn.Description };
+            }
+        }
 
         internal string DataField { get { return _dataField; } set { _dataField = value; } }
 
@@ -164,6 +219,33 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (string.IsNullOrEmpty(_typeName) || _typeName.Contains("."))
                     return _typeName;
                 return "System." + _typeName;
+            }
+            set
+            {
+                _typeName = value;
+                _type = TypeCodeFromName(value);
+            }
+        }
+
+        /// <summary>
+        /// Brings the field in line with its edited name, type and place: a field that reads a
+        /// column reads the one of its name when none is written, at its column number.
+        /// </summary>
+        internal void RefreshField(DataSetDefn dataSet)
+        {
+            if (_value != null)
+            {
+                _queryColumn = null;
+                return;
+            }
+            if (string.IsNullOrEmpty(_dataField))
+                _dataField = _name == null ? null : _name.Nm;
+            QueryColumn old = _queryColumn;
+            _queryColumn = new QueryColumn(_dataField, _columnNumber);
+            if (old != null)
+            {
+                _queryColumn.DisplayName = old.DisplayName;
+                _queryColumn.Description = old.Description;
             }
         }
 

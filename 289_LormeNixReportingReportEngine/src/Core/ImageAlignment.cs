@@ -14,6 +14,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
         BottomLeft,
         BottomCentre,
         BottomRight,
-        Inherited
+        Inherited,
+        /// <summary>
+        /// Tiled over the whole area rather than placed once.
+        /// </summary>
+        Repeat
     }
 }

@@ -36,6 +36,38 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _values.Remove(new Key(owner, name));
         }
 
+        /// <summary>Adds a value the report keeps under a name alone, not tied to an object.</summary>
+        public void Add(string key, object value)
+        {
+            Add(null, key, value);
+        }
+
+        /// <summary>The value kept under a name alone, or null.</summary>
+        public object Get(string key)
+        {
+            return Get(null, key);
+        }
+
+        /// <summary>The names of the values kept under a name alone.</summary>
+        public List<string> GetKeys()
+        {
+            var keys = new List<string>();
+            foreach (Key key in _values.Keys)
+                if (key.Owner == null)
+                    keys.Add(key.Name);
+            return keys;
+        }
+
+        /// <summary>Takes the other cache's values; a value already under a key stays.</summary>
+        public void Merge(RCache other)
+        {
+            if (other == null)
+                return;
+            foreach (KeyValuePair<Key, object> entry in other._values)
+                if (!_values.ContainsKey(entry.Key))
+                    _values.Add(entry.Key, entry.Value);
+        }
+
         private struct Key
         {
             private readonly object _owner;
@@ -46,6 +78,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 _owner = owner;
                 _name = name;
             }
+
+            public object Owner { get { return _owner; } }
+
+            public string Name { get { return _name; } }
 
             public override bool Equals(object obj)
             {

@@ -79,6 +79,27 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         public RCache Cache { get { return _cache; } }
 
+        /// <summary>
+        /// Takes the run state kept in another cache (of an earlier run of the same design).
+        /// </summary>
+        public void MergeCache(RCache cache)
+        {
+            _cache.Merge(cache);
+        }
+
+        /// <summary>
+        /// Logs each size of the definition that came out negative, in the definition's log and
+        /// this report's.
+        /// </summary>
+        public void UpdateNegativeSizeErrors()
+        {
+            // The sizes log to the definition's log; the new entries are taken into this one.
+            int logged = _reportDefinition.Log.ErrorItems.Count;
+            foreach (RSize size in _reportDefinition.NegativeSizes)
+                size.LogNegativeSizeErrors();
+            _log.Add(_reportDefinition.Log, logged);
+        }
+
         public DataSets DataSets { get { return _dataSets; } }
 
         public DataSources DataSources { get { return _dataSources; } }

@@ -461,6 +461,41 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// The layout pass for a report being designed or run; the report is not needed by the
+        /// pages' own pass.
+        /// </summary>
+        internal void LayoutFinalPass(Report report)
+        {
+            LayoutFinalPass();
+        }
+
+        /// <summary>
+        /// Parses the report parameters again after shared parameter definitions changed.
+        /// </summary>
+        internal void RefreshSharedParameters()
+        {
+            if (_reportParameters != null)
+                _reportParameters.FinalPass();
+        }
+
+        /// <summary>
+        /// Reads the shared setting definitions again (their localisation keys and values) after
+        /// they changed.
+        /// </summary>
+        internal void RefreshSharedSettings()
+        {
+            if (ReportSettingDefinitions == null)
+                return;
+            foreach (ReportSettingDefinition definition in ReportSettingDefinitions)
+            {
+                if (!definition.IsShared)
+                    continue;
+                definition.UpdateLocalization(this);
+                definition.FinalPass();
+            }
+        }
+
+        /// <summary>
         /// Runs every page of the definition through a renderer that is not paged.
         /// </summary>
         internal void Run(IPresent ip)

@@ -45,5 +45,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _errorItems.AddRange(other.ErrorItems);
             MaxSeverity = Math.Max(MaxSeverity, other.MaxSeverity);
         }
+
+        /// <summary>
+        /// Takes over the entries of another log from the given index on.
+        /// </summary>
+        internal void Add(ReportLog other, int fromIndex)
+        {
+            if (other == null || fromIndex >= other.ErrorItems.Count)
+                return;
+            _errorItems.AddRange(other.ErrorItems.GetRange(fromIndex, other.ErrorItems.Count - fromIndex));
+            MaxSeverity = Math.Max(MaxSeverity, other.MaxSeverity);
+        }
     }
 }
