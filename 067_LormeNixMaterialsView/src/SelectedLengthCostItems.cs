@@ -803,7 +803,7 @@ namespace LormeNix.Materials.View
 				                 	ViewModel = new ItemsListMessageBoxViewModel(new ListCollectionView(itemList),
 				                 	                                             Resource.MaterialCostPiece_Random_Overlength,
 				                 	                                             LormeNix.Infrastructure.Resources.Resource.MessageBox_Warning,
-				                 	                                             Visibility.OkButton)
+				                 	                                             System.Windows.Visibility.Hidden)
 				                 };
 
 				MaterialManagementUIHelpers.SetParentWinHnd(messageBox);

@@ -24,7 +24,7 @@ namespace LormeNix.Materials.View
 
             // Real values convert using the property's external unit when it has one; a negative
             // or absent unit falls back to the generic converter.
-            if (materialProperty.Type == MaterialPropertyType.TypeEnum.REAL)
+            if (materialProperty.Type == MaterialPropertyType.TypeEnum.Real)
             {
                 int extUnitValue;
                 if (materialProperty is RealPropertyType)

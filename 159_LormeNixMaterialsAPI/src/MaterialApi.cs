@@ -1056,5 +1056,15 @@ namespace LormeNix.Materials.API
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Converts a cost (or price) per one unit base into the cost per another, for a piece of the
+		/// given dimension, length and quantity; false, with newCost -1, where either unit base cannot
+		/// be worked out for it.
+		/// </summary>
+		public bool CostPerConverter(out float newCost, UnitBaseHandle newCostPer, float oldCost, UnitBaseHandle oldCostPer, MaterialDimension dimension, float length, int quantity)
+		{
+			return LormeNix.Materials.ModelAccess.CostPerConverter.Convert(out newCost, newCostPer, oldCost, oldCostPer, dimension, length, quantity);
+		}
 	}
 }

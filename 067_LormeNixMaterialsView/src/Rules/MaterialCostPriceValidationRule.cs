@@ -52,7 +52,7 @@ namespace LormeNix.Materials.View.Rules
                     type = Foundation.UI.Validation.Rules.FormatRule.FormatType.Currency;
                     break;
                 case ChangeCostingAction.ChangeValueFormat.Factor:
-                    type = Foundation.UI.Validation.Rules.FormatRule.FormatType.Factor;
+                    type = Foundation.UI.Validation.Rules.FormatRule.FormatType.Number;
                     break;
                 case ChangeCostingAction.ChangeValueFormat.Percentage:
                     type = Foundation.UI.Validation.Rules.FormatRule.FormatType.Percentage;

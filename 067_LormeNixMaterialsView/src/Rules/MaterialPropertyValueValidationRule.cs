@@ -17,7 +17,7 @@ namespace LormeNix.Materials.View.Rules
             var errorMsg = string.Empty;
             var result = ValidationResult.ValidResult;
 
-            if (Context.CurrentValidationType != ValidationType.Save)
+            if (Context.CurrentValidationType != ValidationType.SavingTime)
                 return result;
 
             if (!(Context.DataSource is CompositePropertiesViewModel viewModel))

@@ -8,7 +8,7 @@ namespace LormeNix.Foundation.UI.Helpers
     /// <summary>
     /// Helpers for DevExpress grids.
     /// </summary>
-    public static class DxGridHelper
+    public static partial class DxGridHelper
     {
         private static readonly StringAsDateTimeComparer _dateTimeComparer = new StringAsDateTimeComparer();
 

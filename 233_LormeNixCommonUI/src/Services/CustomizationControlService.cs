@@ -168,9 +168,11 @@ namespace LormeNix.Common.UI.Services
 
         /// <summary>
         /// Saves one sub-tree. If includeDxFormatConditions is false, no control attributes are
-        /// built at all, so nothing is written for this call.
+        /// built at all, so nothing is written for this call. saveUserOnly writes the current
+        /// user's records alone, with no default-user record for the secondary entity;
+        /// adminOverride also writes the same settings under the default (administrator) user.
         /// </summary>
-        public void SaveCustomizations(FrameworkElement startingControl, Guid? dependentEntityId = null, Guid? secondaryDependentEntityId = null, bool includeDxFormatConditions = true)
+        public void SaveCustomizations(FrameworkElement startingControl, Guid? dependentEntityId = null, Guid? secondaryDependentEntityId = null, bool includeDxFormatConditions = true, bool saveUserOnly = false, bool adminOverride = false)
         {
             var currentUserId = LogonAPI.Instance.CurrentlyLoggedInUserId;
 
@@ -179,7 +181,12 @@ namespace LormeNix.Common.UI.Services
                 // An empty name means the walk starts at _container itself, matching the path
                 // convention used when loading.
                 var currentContainerName = startingControl != null ? GetFullySpecifiedParentName(_container, startingControl) : string.Empty;
-                var customizations = ExtractCustomizationControls(startingControl ?? _container, currentContainerName, currentUserId, dependentEntityId, secondaryDependentEntityId, includeDxFormatConditions);
+                var customizations = ExtractCustomizationControls(startingControl ?? _container, currentContainerName, currentUserId, dependentEntityId, saveUserOnly ? null : secondaryDependentEntityId, includeDxFormatConditions);
+                var defaultUserId = adminOverride ? GetDefaultUserId() : currentUserId;
+                if (defaultUserId != currentUserId)
+                {
+                    customizations = customizations.Concat(ExtractCustomizationControls(startingControl ?? _container, currentContainerName, defaultUserId, dependentEntityId, null, includeDxFormatConditions)).ToList();
+                }
                 ManagerBCMapper.Instance.GetManagerBC<CustomizationControlManagerBC, CustomizationControl>().SaveCustomizationControls(customizations);
             }
         }

@@ -14,5 +14,8 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 
         /// <summary>Sets the value to the standard value after the current one; false where there is none.</summary>
         bool CycleToNextStandardValue();
+
+        /// <summary>The converter that turns the property's values into text and back.</summary>
+        System.ComponentModel.TypeConverter Converter { get; }
     }
 }

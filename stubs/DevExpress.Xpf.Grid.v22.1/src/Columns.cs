@@ -34,6 +34,9 @@ namespace DevExpress.Xpf.Grid
         None,
         Row,
         Cell,
+        // Rows picked with Ctrl and Shift, or each click adding a row (part 067's screens).
+        Extended,
+        MultiSelect,
     }
 
     public enum TableViewHitTest

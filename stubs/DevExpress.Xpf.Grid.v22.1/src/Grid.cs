@@ -147,12 +147,21 @@ namespace DevExpress.Xpf.Grid
             if (rowHandle >= 0 && rowHandle < Rows.Count && !_selectedRowHandles.Contains(rowHandle))
             {
                 _selectedRowHandles.Add(rowHandle);
+                SyncSelectedItem(rowHandle, true);
             }
         }
 
-        public void UnselectItem(int rowHandle) => _selectedRowHandles.Remove(rowHandle);
+        public void UnselectItem(int rowHandle)
+        {
+            _selectedRowHandles.Remove(rowHandle);
+            SyncSelectedItem(rowHandle, false);
+        }
 
-        public void UnselectAll() => _selectedRowHandles.Clear();
+        public void UnselectAll()
+        {
+            _selectedRowHandles.Clear();
+            SelectedItems.Clear();
+        }
 
         /// <summary>Writes a value into the row's property named by the column's field name.</summary>
         public void SetCellValue(int rowHandle, ColumnBase column, object value)
