@@ -21,6 +21,7 @@ using LormeNix.Foundation.Units;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.MaterialManagement.Resources;
 using Unity;
+using ColorPickerGallery = LormeNix.Foundation.UI.Controls.ColorPickerGallery;
 
 
 namespace LormeNix.Materials.View

@@ -15,7 +15,7 @@ namespace LormeNix.Materials.ModelAccess
     /// products, and the rows, filters and property lookups its grids use. Each kind of category
     /// is a subclass; <see cref="Create"/> picks the one for a stored category by its provider.
     /// </summary>
-    public abstract class MaterialCategoryHandle : HandleBase
+    public abstract partial class MaterialCategoryHandle : HandleBase
     {
         private static readonly Lazy<bool> _isAliasLicensed = new Lazy<bool>(() => new LicenseHelper().IsLicensedForAlias());
 

@@ -41,5 +41,7 @@ namespace LormeNix.Infrastructure.Entity
 		// The unit regions of the system record that the materials API (part 159) enables special sorting for.
 		US_Imperial,
 		SI_Metric,
+		// The 2020 region, in which the inventory screen (part 067) locks the symbols of proprietary materials.
+		Is2020,
 	}
 }

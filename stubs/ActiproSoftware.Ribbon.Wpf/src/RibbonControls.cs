@@ -53,6 +53,15 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             get { return (bool?)GetValue(IsCheckedProperty); }
             set { SetValue(IsCheckedProperty, value); }
         }
+
+        /// <summary>Raised when the button runs its command (a click), as the ribbon's controls report it.</summary>
+        public new event ExecuteRoutedEventHandler Click;
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            Click?.Invoke(this, new ExecuteRoutedEventArgs());
+        }
     }
 
     /// <summary>A ribbon button with a label that shows the content it holds in a popup.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Data.Filtering.CriteriaOperator.TryParse (DevExpress.Data.v22.1).
+// Stand-in for DevExpress.Data.Filtering.CriteriaOperator.TryParse and Parse (DevExpress.Data.v22.1).
 using System;
 using DevExpress.Data.Filtering.Helpers;
 
@@ -17,6 +17,12 @@ namespace DevExpress.Data.Filtering
             {
                 return null;
             }
+        }
+
+        /// <summary>The criteria the text holds (null for blank text); FormatException where it is not valid criteria text.</summary>
+        public static CriteriaOperator Parse(string text)
+        {
+            return CriteriaParser.Parse(text, out _);
         }
     }
 }
