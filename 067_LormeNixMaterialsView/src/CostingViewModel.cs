@@ -788,7 +788,7 @@ namespace LormeNix.Materials.View
             if (newEffDateWindow.ShowDialog() == true)
             {
                 // Just doing this will make sure only validated information is in the costing base when used for future calcualtions
-                this.SelectedEffectiveDate = this.SelectedCostCategoryHandle.CopyEffecitveDate(this.SelectedEffectiveDateHandle, newEffDateWindow.DateTime, _materialCategories);
+                this.SelectedEffectiveDate = this.SelectedCostCategoryHandle.CopyEffectiveDate(this.SelectedEffectiveDateHandle, this.Block, newEffDateWindow.DateTime, _materialCategories);
 
                 this.OnPropertyChanged("CostEffectiveDates");
 
@@ -1074,7 +1074,7 @@ namespace LormeNix.Materials.View
             foreach (var effDate in sourceCostCategory.EffectiveDateCollection)
             {
                 // Create a new effective date
-                var newEff = newCostCategory.CopyEffecitveDate(effDate, _materialCategories);
+                var newEff = newCostCategory.CopyEffectiveDate(effDate, this.Block, _materialCategories);
 
                 // Picks the date nearest to today that is not in the future, i.e. the current one.
                 // Example: with dates 10 days ago, 3 days ago and 5 days ahead, the one 3 days ago

@@ -221,9 +221,9 @@ namespace LormeNix.Materials.View
         /// <param name="entityLock">The Entity lock.</param>
         public static void UpdateStatusBar(EntityLock entityLock)
         {
-            // Shows the soft-lock message only when the IsLockedByOthers bit is set in LockResult;
+            // Shows the soft-lock message only when the FailToGetLock bit (locked by another user) is set in LockResult;
             // any other lock outcome, or a null lock, falls back to the ready text.
-            var statusBarText = ((entityLock != null) && ((entityLock.LockResult & LockResult.IsLockedByOthers) == LockResult.IsLockedByOthers))
+            var statusBarText = ((entityLock != null) && ((entityLock.LockResult & LockResult.FailToGetLock) == LockResult.FailToGetLock))
                                     ? string.Format(Resource.MMS_SoftLockingMessage, entityLock.LockInfo) : Resource.MMS_OperationReadyMessage;
 
             SetStatusBarText(GetCurrentStatusBar(), statusBarText, false);
@@ -603,7 +603,7 @@ namespace LormeNix.Materials.View
             // facility.
             var currentUserPrivileges = SecurityHelper.GetCurrentUserPrivileges(permission, qualifiers);
 
-            foreach (var privilege in new[] { Privilege.NameSearch, Privilege.Update, Privilege.Create, Privilege.ConvertAndSave })
+            foreach (var privilege in new[] { Privilege.Read, Privilege.Update, Privilege.Create, Privilege.ConvertAndSave })
             {
                 if (currentUserPrivileges.HasFlag(privilege))
                 {

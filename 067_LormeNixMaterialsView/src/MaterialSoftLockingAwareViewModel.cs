@@ -229,7 +229,7 @@ namespace LormeNix.Materials.View
                 // user's locale.
                 var elapsedTimeMetrics = new Dictionary<string, string>();
                 elapsedTimeMetrics.Add(TelemetryScreenName, _stopWatch.Elapsed.TotalMinutes.ToString("F2", CultureInfo.InvariantCulture));
-                LormeNixTelemetry.Instance.TrackEvent(LormeNixTelemetry.Category.Performance, "Leave Materials Screen", elapsedTimeMetrics);
+                LormeNixTelemetry.Instance.TrackEvent(LormeNixTelemetry.Category.Materials, "Leave Materials Screen", elapsedTimeMetrics);
 
                 // stop sync timer
                 if (_syncTimer != null)
@@ -268,9 +268,9 @@ namespace LormeNix.Materials.View
                 string message = string.Empty;
                 if (EntityLock != null)
                 {
-                    // Only LockedBy or Mixed results produce a message; any other result publishes
+                    // Only FailToGetLock (locked by another user) or Mixed results produce a message; any other result publishes
                     // an empty message, which clears the status bar for this shell.
-                    if (EntityLock.LockResult.Equals(LockResult.LockedBy) || EntityLock.LockResult.Equals(LockResult.Mixed))
+                    if (EntityLock.LockResult.Equals(LockResult.FailToGetLock) || EntityLock.LockResult.Equals(LockResult.Mixed))
                     {
                         message = GetSoftLockingMessage();
                     }
@@ -286,9 +286,9 @@ namespace LormeNix.Materials.View
         /// </summary>
         protected virtual string GetSoftLockingMessage()
         {
-            // LockResult is tested as flags here, so a combined value that includes LockedBy still
+            // LockResult is tested as flags here, so a combined value that includes FailToGetLock still
             // yields the message.
-            if ((EntityLock == null) || ((EntityLock.LockResult & LockResult.LockedBy) != LockResult.LockedBy))
+            if ((EntityLock == null) || ((EntityLock.LockResult & LockResult.FailToGetLock) != LockResult.FailToGetLock))
             {
                 return string.Empty;
             }

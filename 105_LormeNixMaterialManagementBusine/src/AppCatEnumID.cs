@@ -125,5 +125,26 @@ namespace LormeNix.MaterialManagement.BusinessModel
         {
             return Lookup(appCatEnum);
         }
+
+        /// <summary>
+        /// The assembly application categories that have a connector category (beams, content).
+        /// </summary>
+        public static IEnumerable<Guid> AssemblyApplicationCategoryIds => _assemblyToConnectorDictionary.Keys.ToList();
+
+        /// <summary>
+        /// The connector category of an assembly category, or Guid.Empty.
+        /// </summary>
+        public static Guid GetConnectorApplicationCategoryId(Guid assemblyAppCatId)
+        {
+            return _assemblyToConnectorDictionary.TryGetValue(assemblyAppCatId, out Guid connectorId) ? connectorId : Guid.Empty;
+        }
+
+        /// <summary>
+        /// The assembly category whose connector category this is, or Guid.Empty.
+        /// </summary>
+        public static Guid GetAssemblyApplicationCategoryId(Guid connectorAppCatId)
+        {
+            return _assemblyToConnectorDictionary.FirstOrDefault(pair => pair.Value == connectorAppCatId && connectorAppCatId != Guid.Empty).Key;
+        }
     }
 }

@@ -88,5 +88,32 @@ namespace LormeNix.Materials.ModelAccess
         {
             return new ConsiderGroupHandle(provider);
         }
+
+        /// <summary>
+        /// The change set that ApplyChanges carries into another block: the new or changed lists
+        /// (the name they had, their values now, the materials they gained) and the removed ones.
+        /// </summary>
+        public (List<(string oldName, ConsiderGroup group, List<MaterialKey> addedMaterialKeys)> createList, List<ConsiderGroup> removeList) GetChanges()
+        {
+            ConsiderGroupHandle[] handles;
+            IConsiderGroupProvider[] originals;
+            lock (Lock)
+            {
+                handles = ActiveList.ToArray();
+                originals = OriginalProviders;
+            }
+            var activeIds = new HashSet<Guid>(handles.Select(h => h.Id));
+            List<ConsiderGroup> removeList = originals.Where(p => !activeIds.Contains(p.ConsiderGroup.Id)).Select(p => p.ConsiderGroup).ToList();
+            var createList = handles.Select(h => h.GetChanges()).Where(c => c.HasValue).Select(c => c.Value).ToList();
+            return (createList, removeList);
+        }
+
+        /// <summary>
+        /// The lists of an application category.
+        /// </summary>
+        public IEnumerable<ConsiderGroupHandle> GetByAppCat(Guid applicationCategoryId)
+        {
+            return this.Where(h => h.ApplicationCategoryID == applicationCategoryId).ToList();
+        }
     }
 }

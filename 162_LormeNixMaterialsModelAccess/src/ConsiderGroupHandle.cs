@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.Sync;
 using LormeNix.Materials.Model;
@@ -120,5 +121,48 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public override string ToString() => _name;
+
+        /// <summary>
+        /// A new, unnamed list of the block.
+        /// </summary>
+        public ConsiderGroupHandle(Guid blockId)
+            : this(new ConsiderGroupKey(blockId, Guid.NewGuid()), string.Empty, Guid.Empty, Enumerable.Empty<MaterialKey>())
+        {
+        }
+
+        /// <summary>
+        /// The lists made with this one for the child application categories (same name, same
+        /// cost category).
+        /// </summary>
+        public IList<ConsiderGroupHandle> Children { get; } = new List<ConsiderGroupHandle>();
+
+        /// <summary>
+        /// A detached copy of the list as it is now: same key, values and materials.
+        /// </summary>
+        public ConsiderGroupHandle Copy()
+        {
+            var copy = new ConsiderGroupHandle(_key, _name, _applicationCategoryId, MaterialList)
+            {
+                IsDefault = _isDefault,
+                IsSealIncluded = _isSealIncluded,
+                IsAutoManaged = _isAutoManaged,
+                CostCategoryID = _costCategoryId,
+            };
+            copy.Altered = Altered;
+            return copy;
+        }
+
+        /// <summary>
+        /// Null for a stored list with no change; else the name it had, its values, and the
+        /// materials it gained.
+        /// </summary>
+        internal (string oldName, ConsiderGroup group, List<MaterialKey> addedMaterialKeys)? GetChanges()
+        {
+            List<MaterialKey> added = _materialList?.GetAddedMaterialKeys() ?? new List<MaterialKey>();
+            if (Provider != null && !Altered && added.Count == 0)
+                return null;
+            var group = new ConsiderGroup(_key, _name, _isDefault, _isSealIncluded, _isAutoManaged, _applicationCategoryId, _costCategoryId);
+            return (Provider?.ConsiderGroup.Name ?? _name, group, added);
+        }
     }
 }

@@ -11,18 +11,19 @@ namespace LormeNix.Materials.ModelAccess
     {
         private readonly Guid _considerListId;
         private readonly MaterialHandle _material;
+        private readonly string _name;
 
         public Guid ConsiderListId => _considerListId;
 
         public MaterialHandle Material => _material;
 
-        public MaterialKey Key => _material.Key;
+        public MaterialKey Key => _material?.Key ?? new MaterialKey(Guid.Empty);
 
-        public Guid Id => _material.Id;
+        public Guid Id => _material?.Id ?? Guid.Empty;
 
-        public Guid MaterialID => _material.Id;
+        public Guid MaterialID => _material?.Id ?? Guid.Empty;
 
-        public string Name => _material.Name;
+        public string Name => _material?.Name ?? _name;
 
         public virtual float? ActualWidth => null;
         public virtual float? ActualDepth => null;
@@ -54,10 +55,28 @@ namespace LormeNix.Materials.ModelAccess
             _material = material ?? throw new ArgumentNullException(nameof(material));
         }
 
-        public override bool Equals(object obj) =>
-            obj is ConsiderMaterialHandle other && other._considerListId == _considerListId && other._material.Key == _material.Key;
+        /// <summary>
+        /// An entry with no material, shown by name: the one that stands for settings whose
+        /// materials differ.
+        /// </summary>
+        private ConsiderMaterialHandle(string name)
+        {
+            _considerListId = Guid.Empty;
+            _name = name;
+        }
 
-        public override int GetHashCode() => _considerListId.GetHashCode() ^ _material.Id.GetHashCode();
+        public static ConsiderMaterialHandle GetDiffersMaterial(string name) => new DiffersMaterial(name);
+
+        private sealed class DiffersMaterial : ConsiderMaterialHandle
+        {
+            public DiffersMaterial(string name) : base(name) { }
+        }
+
+        public override bool Equals(object obj) =>
+            obj is ConsiderMaterialHandle other && other._considerListId == _considerListId
+            && (_material == null ? ReferenceEquals(this, other) : other._material != null && other._material.Key == _material.Key);
+
+        public override int GetHashCode() => _considerListId.GetHashCode() ^ Id.GetHashCode();
 
         public override string ToString() => Name;
     }

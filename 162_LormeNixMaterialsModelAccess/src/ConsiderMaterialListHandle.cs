@@ -203,5 +203,14 @@ namespace LormeNix.Materials.ModelAccess
 				Altered = true;
 			}
 		}
+
+		/// <summary>
+		/// The materials in the list now that the stored list lacks (all of them for a new list).
+		/// </summary>
+		internal List<MaterialKey> GetAddedMaterialKeys()
+		{
+			var stored = new HashSet<MaterialKey>(Provider?.MaterialKeys ?? Enumerable.Empty<MaterialKey>());
+			return ActiveList.Where(mk => !stored.Contains(mk)).ToList();
+		}
 	}
 }

@@ -213,18 +213,18 @@ namespace LormeNix.Materials.ModelAccess
         /// The assemblies of the assembly application category whose members are all in the
         /// component consider list, so the assembly list can follow the component list.
         /// </summary>
-        public IEnumerable<MaterialKey> GetAutoManagedAssemblyList(Guid assemblyApplicationCategoryId, ConsiderGroupHandle componentList)
+        public HashSet<MaterialKey> GetAutoManagedAssemblyList(Guid assemblyApplicationCategoryId, ConsiderGroupHandle componentList)
         {
             ApplicationCategoryHandle appCat = ApplicationCategoryCollection.Find(assemblyApplicationCategoryId);
             if (appCat == null)
-                return Enumerable.Empty<MaterialKey>();
+                return new HashSet<MaterialKey>();
             return MaterialCategoryCollection.OfType<ILormeNixCompositeAssemblyCategory>().Cast<MaterialCategoryHandle>()
                 .SelectMany(category => category.MaterialCollection)
                 .Where(material => !material.IsObsolete && appCat.IsApplicable(material))
                 .OfType<ILormeNixCompositeHandle>()
                 .Where(assembly => assembly.CompositeMemberIDs.All(componentList.MaterialList.Contains))
                 .Select(assembly => ((MaterialHandle)assembly).Key)
-                .ToList();
+                .ToHashSet();
         }
 
         /// <summary>

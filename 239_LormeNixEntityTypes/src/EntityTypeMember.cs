@@ -275,6 +275,10 @@ namespace LormeNix.EntityTypes
         [NameTag("ETM_Webs")]
         Webs             = 428,
         [NameTag("ETM_All")]
-        All              = 429
+        All              = 429,
+        // The member type a sub group's other members take their material compatibility from
+        // (the materials screens' member settings, part 067).
+        [NameTag("ETM_Master")]
+        Master           = 430
     }
 }

@@ -38,6 +38,9 @@ namespace LormeNix.Infrastructure.Entity
 		/// <summary>
 		/// Test single bits with HasFlag or a mask, not equality.
 		/// </summary>
-		All		= CRUD | Active | Execute
+		All		= CRUD | Active | Execute,
+
+		// Converting a record and saving the result (the materials screens' push to facilities, part 067).
+		ConvertAndSave = 0x10000
 	}
 }

@@ -4503,6 +4503,12 @@ namespace LormeNix.MaterialManagement.Resources {
             }
         }
         
+        public static string MMS_OperationThinkingMessage {
+            get {
+                return ResourceManager.GetString("MMS_OperationThinkingMessage", resourceCulture);
+            }
+        }
+        
         public static string MMS_RoundingWastageScheme_Delete_LastOne {
             get {
                 return ResourceManager.GetString("MMS_RoundingWastageScheme_Delete_LastOne", resourceCulture);

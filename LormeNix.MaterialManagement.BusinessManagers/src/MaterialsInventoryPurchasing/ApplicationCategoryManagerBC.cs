@@ -68,5 +68,20 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
                 return false;
             return !cache.GetExcludedMaterials(application.Id).Any(m => m.Entity != null && m.Entity.Id == material.Id);
         }
+
+        /// <summary>
+        /// The assembly application categories whose consider lists follow a connector category's.
+        /// </summary>
+        public static IEnumerable<Guid> AssemblyApplicationCategoryIds => AppCatEnumID.AssemblyApplicationCategoryIds;
+
+        public static Guid GetConnectorApplicationCategoryId(Guid assemblyAppCatId)
+        {
+            return AppCatEnumID.GetConnectorApplicationCategoryId(assemblyAppCatId);
+        }
+
+        public static Guid GetAssemblyApplicationCategoryId(Guid connectorAppCatId)
+        {
+            return AppCatEnumID.GetAssemblyApplicationCategoryId(connectorAppCatId);
+        }
     }
 }

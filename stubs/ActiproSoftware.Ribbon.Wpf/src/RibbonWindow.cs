@@ -15,5 +15,15 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
             get { return (bool)GetValue(IsMinimizeButtonVisibleProperty); }
             set { SetValue(IsMinimizeButtonVisibleProperty, value); }
         }
+
+        public static readonly DependencyProperty StatusBarProperty =
+            DependencyProperty.Register("StatusBar", typeof(object), typeof(RibbonWindow), new PropertyMetadata(null));
+
+        /// <summary>The status bar shown along the window's foot.</summary>
+        public object StatusBar
+        {
+            get { return GetValue(StatusBarProperty); }
+            set { SetValue(StatusBarProperty, value); }
+        }
     }
 }

@@ -621,9 +621,9 @@ namespace LormeNix.Materials.TrussMaterial
                 {
                     var substResult = CheckDefaultMaterialAvailability(tld.TrussTypeID, s);
 
-                    if (SubstitutionResultsEnum.SubstitutionAutomatic == substResult)
+                    if (SubstitutionResultsEnum.Substituted == substResult)
                         readOnlyMaterialReplaced = true;
-                    else if (SubstitutionResultsEnum.PassThroughNotFoundAndAddedTemp == substResult)
+                    else if (SubstitutionResultsEnum.TemporarilyAdded == substResult)
                         _haveTemporaryMaterialsBeenAdded = true;
                 }
             }
@@ -649,7 +649,7 @@ namespace LormeNix.Materials.TrussMaterial
         public static SubstitutionResultsEnum CheckDefaultMaterialAvailability(Guid idTrussType, MemberLumberSettingHandle member)
         {
             // The setting is left alone when its material is found in its consider list.
-            SubstitutionResultsEnum substitutionResult = SubstitutionResultsEnum.None;
+            SubstitutionResultsEnum substitutionResult = SubstitutionResultsEnum.NoSubstitutionRequired;
             DataHandle dataHandle = MaterialApi.Instance.DataHandle;
 
             //Cl handle will not exist if passed CL is from other citadel DB in some edge cases
@@ -671,7 +671,7 @@ namespace LormeNix.Materials.TrussMaterial
 
             // The setting is rewritten only when a substitute was chosen automatically or a
             // temporary material was added. Other results leave it as it was.
-            if (SubstitutionResultsEnum.SubstitutionAutomatic == substitutionResult || SubstitutionResultsEnum.PassThroughNotFoundAndAddedTemp == substitutionResult)
+            if (SubstitutionResultsEnum.Substituted == substitutionResult || SubstitutionResultsEnum.TemporarilyAdded == substitutionResult)
             {                
                 member.ConsiderListID = considerList.Id;
                 member.DefaultMaterialID = currentMaterial.Id;
@@ -684,7 +684,7 @@ namespace LormeNix.Materials.TrussMaterial
         {
             DataHandle dataHandle = MaterialApi.Instance.DataHandle;
 
-            EntityType et = EntityTypeManager.GetInstance(DataContextBuilder.DefaultContext).GetEntityType(idTrussType);
+            LormeNix.EntityTypes.EntityType et = EntityTypeManager.GetInstance(DataContextBuilder.DefaultContext).GetEntityType(idTrussType);
 
             if (et == null)
             {

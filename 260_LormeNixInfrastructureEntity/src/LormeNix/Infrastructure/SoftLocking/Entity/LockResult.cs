@@ -15,6 +15,9 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
 		CheckoutLock = 0x2,
 		FailToGetLock = 0x4,
 		LockRescinded = 0x8,
-		ExportLock = 0x10
+		ExportLock = 0x10,
+		// Held in part and refused in part: the materials soft lock (part 162) holds a screen's
+		// zone while another user holds one of its extra zones.
+		Mixed = EditLock | FailToGetLock
 	}
 }
