@@ -75,7 +75,7 @@ namespace LormeNix.Materials.View
         if (_formulaLookUpViewModel == null)
         {
           _formulaLookUpViewModel = _container.Resolve<FormulaLookUpViewModel>();
-          _formulaLookUpViewModel.Initialize(formula => formula.DeclaredDataType == DataType.Decimal);
+          _formulaLookUpViewModel.Initialize(formula => formula.DeclaredDataType == LormeNix.Common.BusinessEntities.DataType.Numeric);
           _formulaLookUpViewModel.IsBuilderButtonVisible = true;
           _formulaLookUpViewModel.AreControlsFocusable = false;
         }

@@ -45,7 +45,7 @@ namespace LormeNix.Materials.View
       _rangeLength = new RangeLength();
       _lengths = _singleLength;
 
-      _externalUnit = ExternalUnits.Feet.ToExternalUnit();
+      _externalUnit = ExternalUnits.LengthLarge.ToExternalUnit();
       _unitConverter = UnitsAPI.Instance.GetConverter(_externalUnit.MeasurementType);
     }
 

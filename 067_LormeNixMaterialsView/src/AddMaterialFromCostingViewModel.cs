@@ -1086,7 +1086,7 @@ namespace LormeNix.Materials.View
                 //Collect all materials within the application category and save the composite
                 foreach (var material in materialCat.MaterialCollection.OfType<ILormeNixCompositeHandle>())
                 {
-                    if (appCategory.IsApplicable(material))
+                    if (appCategory.IsApplicable((MaterialHandle)material))
                     {
                         allMaterialComposites.Add(material);
                     }

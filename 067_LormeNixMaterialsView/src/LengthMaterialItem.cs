@@ -40,7 +40,7 @@ namespace LormeNix.Materials.View
 					// The over-length entry is created on first set so the flag has somewhere to
 					// live; it is added to the collection, so it then shows up in HasCost and
 					// HasZeroCost.
-					costHandle = new LengthCostHandle(LengthCostHandle.OverLengthFlag, LormeNix.Materials.Common.StockLengthUsageTypes.OverLength, _productCost.UnitBaseType, true);
+					costHandle = new LengthCostHandle(LengthCostHandle.OverLengthFlag, LormeNix.Materials.Common.StockLengthUsageTypes.Regular, _productCost.UnitBaseType, true);
 					_productCost.LengthCostCollection.AddCost(costHandle);
 				}
 

@@ -692,12 +692,12 @@ namespace LormeNix.Materials.View
 
 		void MirrorShapeVerticallyButton_Click(object sender, RoutedEventArgs e)
 		{
-			SelectedShape.MirrorShape(MirrorDirection.Top);
+			SelectedShape.MirrorShape(MirrorDirection.Horizontal);
 		}
 
 		void MirrorShapeHorizontallyButton_Click(object sender, RoutedEventArgs e)
 		{
-			SelectedShape.MirrorShape(MirrorDirection.Left);
+			SelectedShape.MirrorShape(MirrorDirection.Vertical);
 		}
 
 		void SendShapeToBackButton_Click(object sender, RoutedEventArgs e)

@@ -6,7 +6,7 @@ namespace LormeNix.Materials.ModelAccess
     /// A row of the material grids: one material with its values as display cells. The row shows
     /// the original name or the name (alias when set).
     /// </summary>
-    public abstract class MaterialDisplayHandle : MaterialWrapperHandle, IComparable<MaterialDisplayHandle>
+    public abstract class MaterialDisplayHandle : MaterialWrapperHandle, IComparable<MaterialDisplayHandle>, IMaterialContainer
     {
         public override string Description => Material.Description;
 
@@ -25,5 +25,10 @@ namespace LormeNix.Materials.ModelAccess
         {
             return ((IComparable<MaterialPropertyWrapperHandle>)this).CompareTo(other);
         }
+
+        /// <summary>
+        /// What a screen keeps with the row (e.g. its length-costing item); the handle only holds it.
+        /// </summary>
+        public object Tag { get; set; }
     }
 }

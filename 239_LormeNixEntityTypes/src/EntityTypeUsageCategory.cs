@@ -42,6 +42,12 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_Girder")]
 		Girder = 0x0007,
 		[NameTag("UC_Truss")]
-		Truss = 0x0008
+		Truss = 0x0008,
+		// The generic member types' group of the length rounding screen, and the element usage the
+		// materials program's truss material defaults open at (part 067).
+		[NameTag("UC_Generic")]
+		Generic = 0x0009,
+		[NameTag("UC_Element")]
+		ELEMENT = 0x000A
 	}
 }

@@ -82,7 +82,7 @@ namespace LormeNix.Materials.View.Composite
             this._commonDialogService = commonDialogService;
             ChangeSelectedCategoryCommand = new DelegateCommand<ApplicationSelectionListCategory>(RefreshSelectionListValues);
             ConfigureSelectionListsCommand = new DelegateCommand(ConfigureSelectionLists);
-            this._categories = new ListCollectionView(CommonModel.ApplicationSelectionListCategories);
+            this._categories = new ListCollectionView((System.Collections.IList)CommonModel.ApplicationSelectionListCategories);
             // Predefined categories are filtered out, so only user categories are listed.
             this._categories.Filter = UserFilter;
             
@@ -112,7 +112,7 @@ namespace LormeNix.Materials.View.Composite
         private void ConfigureSelectionLists()
         {
             ApplicationSelectionListCategory curCategory = SelectedCategory;
-            _commonDialogService.ShowSelectionListsDialog(SelectionListDefinitionLevel.Local, curCategory);
+            _commonDialogService.ShowSelectionListsDialog(SelectionListDefinitionLevel.User, curCategory);
             // The collection is replaced after the dialog because categories may have changed, but
             // no change notification is raised for Categories.
             this._categories = ApplicationSelectionListCategoryManagerBC.GetSystemSelectionListCategories();

@@ -745,7 +745,7 @@ namespace LormeNix.Materials.View.Composite
       // Published without a material, unlike PublishDataChangedEvent, which passes the v4
       // material.
       _controller.Publish<DataChangedEvent, DataChangedEventArgs>(
-        new DataChangedEventArgs(this, null));
+        new DataChangedEventArgs(this, null, Guid.Empty));
     }
 
     //============================================================
@@ -813,7 +813,7 @@ namespace LormeNix.Materials.View.Composite
     private void PublishDataChangedEvent()
     {
       _controller.Publish<DataChangedEvent, DataChangedEventArgs>(
-        new DataChangedEventArgs(this, _v4Material));
+        new DataChangedEventArgs(this, _v4Material, Guid.Empty));
     }
     #region ICleanupable
 

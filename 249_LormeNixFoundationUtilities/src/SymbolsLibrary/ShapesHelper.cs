@@ -19,7 +19,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// Copies appearance and geometry into a new shape. Brushes, transforms and point collections
     /// are shared by reference, not cloned.
     /// </summary>
-    public static Shape CopyShape(Shape shape)
+    public static Shape CopyShape(this Shape shape)
     {
       switch (shape)
       {
@@ -145,7 +145,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// <summary>
     /// Moves the shape so that its bounding-box center lands on centerPt.
     /// </summary>
-    public static void CenterShape(System.Windows.Shapes.Shape shape, Point centerPt)
+    public static void CenterShape(this System.Windows.Shapes.Shape shape, Point centerPt)
     {
       Point shapeOffset = ShapesHelper.GetCenterPoint(shape);
       // The offset is the target minus the current center. For example, target (15,15) and center
@@ -186,7 +186,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// Horizontal mirroring flips about the horizontal center axis (Y values); Vertical mirroring
     /// flips about the vertical axis (X values).
     /// </summary>
-    public static void MirrorShape(System.Windows.Shapes.Shape shape, MirrorDirection direction)
+    public static void MirrorShape(this System.Windows.Shapes.Shape shape, MirrorDirection direction)
     {
       switch (shape)
       {
@@ -302,7 +302,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// <summary>
     /// An unknown shape type gives an empty collection here instead of throwing.
     /// </summary>
-    public static PointCollection GetPoints(System.Windows.Shapes.Shape shape)
+    public static PointCollection GetPoints(this System.Windows.Shapes.Shape shape)
     {
       return new PointCollection(ShapesHelper.GetPoints(ShapesXMLConverter.ToSymbolShape(shape, false)));
     }
@@ -337,7 +337,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
       return (IEnumerable<Point>) points;
     }
 
-    public static void SetPoints(System.Windows.Shapes.Shape shape, PointCollection points)
+    public static void SetPoints(this System.Windows.Shapes.Shape shape, PointCollection points)
     {
       switch (shape)
       {
@@ -354,7 +354,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// Box shapes use Margin plus half their size, lines use the midpoint, and point shapes use
     /// their bounding-box center.
     /// </summary>
-    public static Point GetCenterPoint(System.Windows.Shapes.Shape shape)
+    public static Point GetCenterPoint(this System.Windows.Shapes.Shape shape)
     {
       switch (shape)
       {
@@ -397,7 +397,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// <summary>
     /// Only Polyline and Polygon are changed; for other shapes SetPoints does nothing.
     /// </summary>
-    public static void OffsetPoints(System.Windows.Shapes.Shape shape, double xOffset, double yOffset)
+    public static void OffsetPoints(this System.Windows.Shapes.Shape shape, double xOffset, double yOffset)
     {
       PointCollection points = ShapesHelper.OffsetPoints((IEnumerable<Point>) ShapesHelper.GetPoints(shape), xOffset, yOffset);
       ShapesHelper.SetPoints(shape, points);

@@ -15,7 +15,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
   /// </summary>
   public static class ShapesXMLConverter
   {
-    public static string ToXml(CompositeSymbolShape composite)
+    public static string ToXml(this CompositeSymbolShape composite)
     {
       return SerializationHelper.ObjectToString((object) composite, true);
     }
@@ -31,7 +31,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// <summary>
     /// A null composite gives an empty list. Every call returns new WPF shapes.
     /// </summary>
-    public static IEnumerable<Shape> ToShapes(CompositeSymbolShape composite)
+    public static IEnumerable<Shape> ToShapes(this CompositeSymbolShape composite)
     {
       List<Shape> shapes = new List<Shape>();
       foreach (SymbolShape symbolShape in composite?.Shapes ?? Enumerable.Empty<SymbolShape>())
@@ -90,7 +90,7 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
     /// <summary>
     /// A null sequence gives an empty composite. Any unsupported shape throws.
     /// </summary>
-    public static CompositeSymbolShape ToCompositeSymbolShape(IEnumerable<Shape> shapes)
+    public static CompositeSymbolShape ToCompositeSymbolShape(this IEnumerable<Shape> shapes)
     {
       List<SymbolShape> source = new List<SymbolShape>();
       foreach (Shape shape in shapes ?? Enumerable.Empty<Shape>())

@@ -37,12 +37,13 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         }
 
         /// <summary>
-        /// The categories the system defines (predefined ones), by name.
+        /// The system's selection list categories, predefined and user-defined, by name (callers
+        /// filter by level).
         /// </summary>
         public static ListCollectionView GetSystemSelectionListCategories()
         {
             return new ListCollectionView(ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>()
-                .GetAllItems().Cast<ApplicationSelectionListCategory>().Where(c => c.IsPredefined).OrderBy(c => c.CategoryName).ToList());
+                .GetAllItems().Cast<ApplicationSelectionListCategory>().OrderBy(c => c.CategoryName).ToList());
         }
     }
 }

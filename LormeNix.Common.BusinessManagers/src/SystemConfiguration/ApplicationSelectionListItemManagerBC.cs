@@ -42,6 +42,18 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         }
 
         /// <summary>
+        /// Every item of a selection list category, active or not, as loaded (callers order them).
+        /// </summary>
+        public static IEnumerable<ApplicationSelectionListItem> GetAllApplicationSelectionListItemsByCategory(Guid categoryId)
+        {
+            var manager = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
+            return manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), categoryId)
+                .Select(id => manager.Get(id))
+                .Where(item => item != null)
+                .ToList();
+        }
+
+        /// <summary>
         /// Deletes items of a category in one save.
         /// </summary>
         public List<BrokenRule> DeleteValue(IEnumerable<ApplicationSelectionListItem> items, ApplicationSelectionListCategory category)
