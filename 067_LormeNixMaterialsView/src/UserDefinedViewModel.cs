@@ -396,7 +396,7 @@ namespace LormeNix.Materials.View
         {
             get
             {
-                MaterialsPrivilegeHolder privilegeHolder = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.None);
+                Privilege privilegeHolder = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.None, MMSController.DataHandle.Qualifiers);
                 return privilegeHolder.HasFlag(Privilege.Update);
             }
         }
@@ -982,7 +982,7 @@ namespace LormeNix.Materials.View
                 newCategory.UnitBaseType = MaterialCategoryHandle.GetDefaultUnitBaseType(newCategory.IsStockLength);
             }
 
-            newCategory.ImagesID = currentCategory.ImagesID;
+            newCategory.ImagesId = currentCategory.ImagesId;
             newCategory.Name = currentCategory.Name;
             newCategory.Note = currentCategory.Note;
             // Every existing property definition is indexed by property type, so it can be carried
@@ -1063,7 +1063,7 @@ namespace LormeNix.Materials.View
                     }
                     else
                     {
-                        if (propertyType.Type == MaterialPropertyType.TypeEnum.enumEditorEnum && definition.DisplayUnitType >= 0)
+                        if (propertyType.Type == MaterialPropertyType.TypeEnum.Enum && definition.DisplayUnitType >= 0)
                         {
                             // Editable enums are not allowed to have unit conversions - This can only happen for
                             // a real property that has been changed to a editable enum. There is no conceptual difference
@@ -1077,7 +1077,7 @@ namespace LormeNix.Materials.View
                             // Notes: I am modifying the definition of the user property instead of predefined one since
                             // the user can edit it if the value is zero
                             RealPropertyType realPropertyType;
-                            if (propertyType.Type == MaterialPropertyType.TypeEnum.realEditorField
+                            if (propertyType.Type == MaterialPropertyType.TypeEnum.Real
                                  && definition.DisplayUnitType < 0
                                  && PredefinedPropertyType.LookupReal.TryGetValue(id, out realPropertyType))
                             {
@@ -1257,10 +1257,10 @@ namespace LormeNix.Materials.View
                 MenuItemWithCommand menuItem = null;
                 switch (materialType)
                 {
-                    case MaterialType.enumRectangularPlate:
+                    case MaterialType.RectangularUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Rectangular)));
                         break;
-                    case MaterialType.enumStripBracing:
+                    case MaterialType.RectangularEWPUDM:
                         // Strip bracing, wall and web-flange materials can be created only with
                         // the design-values license.
                         if (_isLicensedDesignValues)
@@ -1268,46 +1268,46 @@ namespace LormeNix.Materials.View
                             menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Rectangular)));
                         }
                         break;
-                    case MaterialType.enumWall:
+                    case MaterialType.DimensionalLumberUDM:
                         if (_isLicensedDesignValues)
                         {
                             menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Rectangular)));
                         }
                         break;
-                    case MaterialType.enumIShape:
+                    case MaterialType.IShapeUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.IShape)));
                         break;
-                    case MaterialType.enumWebFlange:
+                    case MaterialType.IShapeEWPUDM:
                         if (_isLicensedDesignValues)
                         {
                             menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.IShape)));
                         }
                         break;
-                    case MaterialType.enumCShape:
+                    case MaterialType.CShapeUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.CShape)));
                         break;
-                    case MaterialType.enumTShape:
+                    case MaterialType.TShapeUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.TShape)));
                         break;
-                    case MaterialType.DROPIN:
+                    case MaterialType.ReceptacleUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Receptacle)));
                         break;
-                    case MaterialType.enumFastener:
+                    case MaterialType.FastenerUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Fastener)));
                         break;
-                    case MaterialType.enumInsulation:
+                    case MaterialType.Insulation:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Insulation)));
                         break;
-                    case MaterialType.enumSheet:
+                    case MaterialType.SheetUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Flat)));
                         break;
-                    case MaterialType.enumStockLength:
+                    case MaterialType.StripUDM:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(() => OnNewMaterial(materialType, ShapeItem.Strip)));
                         break;
-                    case MaterialType.enumHybridTypes:
+                    case MaterialType.HybridLumber:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(OnNewHybrid));
                         break;
-                    case MaterialType.enumOddSizeTypes:
+                    case MaterialType.OddSizeLumber:
                         menuItem = new MenuItemWithCommand(materialType, new DelegateCommand(OnNewOddSize));
                         break;
                     default:

@@ -216,6 +216,12 @@ namespace LormeNix.Materials.Common
 		/// <summary>Definition for a hanger assembly: a hanger with its connector pieces.</summary>
 		HangerAssembly,
 
+		/// <summary>Definition for a rectangular EWP user-defined material with fire-resistive design properties.</summary>
+		EWPFRProperties,
+
+		/// <summary>Definition for a steel user-defined material with fire-resistive design properties.</summary>
+		SteelFRProperties,
+
         /// <summary>Definition for a formed steel.</summary>
         SteelFormed = 99
     }

@@ -90,5 +90,10 @@ namespace LormeNix.Materials.Model
             return _length == item._length
                 && _usage == item._usage;
         }
+
+        /// <summary>
+        /// Whether the stock length has an actual length; a zero length stands for no particular length.
+        /// </summary>
+        public bool IsDefinedLength => _length > 0f;
     }
 }

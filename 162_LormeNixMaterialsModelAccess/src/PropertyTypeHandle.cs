@@ -116,5 +116,13 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public override string ToString() => _name;
+
+        /// <summary>
+        /// A new user-defined property type with a fresh id, its values set through the properties.
+        /// </summary>
+        public PropertyTypeHandle()
+            : this(Guid.NewGuid(), string.Empty, string.Empty, true, DataTypeEnum.NotDefined, 0, string.Empty)
+        {
+        }
     }
 }

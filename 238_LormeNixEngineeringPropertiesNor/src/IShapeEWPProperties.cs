@@ -19,7 +19,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 	/// </summary>
 	[Serializable]
 	[PersistentlySerializableAttribute]
-	public sealed class IShapeEWPProperties : DesignValuesBase<IShapeEWPProperties>, IIShapeEWPProperties
+	public sealed class IShapeEWPProperties : DesignValuesBase<IShapeEWPProperties>, IIShapeEWPProperties, IDesignStandardDisplaySettingsProvider
 	{
 
 		/// <summary>

@@ -20,7 +20,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 {
     [PersistentlySerializable]
     [Serializable]
-    public sealed class RectangularShapeProperties : DesignValuesBase<RectangularShapeProperties>, IRectangularShapeEWPPropertiesNA, ILumberPropertiesNA
+    public sealed class RectangularShapeProperties : DesignValuesBase<RectangularShapeProperties>, IRectangularShapeEWPPropertiesNA, ILumberPropertiesNA, IDesignStandardDisplaySettingsProvider
     {
         private string _version;
         private bool _allowHoles;

@@ -490,20 +490,20 @@ namespace LormeNix.Materials.View.UserDefined
                     switch (materialClassType)
                     {
                             // Check to see if Fire Resistive is available
-                            case MaterialType.TimberFRProperties:
+                            case MaterialType.FireRetardant:
                             case MaterialType.EWPFRProperties:
                             case MaterialType.SteelFRProperties:
                             visibleForMatType = _parent.IsLicensedDesignValues;
                             break;
-                            case MaterialType.Timber:
-                            case MaterialType.EWP:
+                            case MaterialType.DimensionalLumberUDM:
+                            case MaterialType.RectangularEWPUDM:
                             case MaterialType.Steel:
-                            case MaterialType.Lumber:
+                            case MaterialType.RectangularUDM:
                             case MaterialType.Plate:
-                            case MaterialType.Sheathing:
+                            case MaterialType.SheetUDM:
                             case MaterialType.Hanger:
                             case MaterialType.Connector:
-                            case MaterialType.Hardware:
+                            case MaterialType.GeneralHardware:
                             break;
                             default:
                             onNewMaterialType = _materialType;
@@ -566,7 +566,7 @@ namespace LormeNix.Materials.View.UserDefined
                     {
                         // Count properties have no display unit; any unit index of 0 or more is
                         // reset to -1.
-                        if (propertyType.Type == MaterialPropertyType.TypeEnum.Count && propDef.DisplayUnitType >= 0)
+                        if (propertyType.Type == MaterialPropertyType.TypeEnum.Int && propDef.DisplayUnitType >= 0)
                             propDef.DisplayUnitType = -1;
                     }
 
@@ -610,7 +610,7 @@ namespace LormeNix.Materials.View.UserDefined
                 {
                     // The parent's design code is cast through int, so both enums must keep the
                     // same numeric values.
-                    displaySettings = designStandardDisplaySettingsProvider.GetDisplaySettings(selectedItem.V4Material, (DesignStandard)(int)_parent.SelectedDesignStandard.DesignCode);
+                    displaySettings = designStandardDisplaySettingsProvider.GetDisplaySettings(selectedItem.V4Material, (LormeNix.EngineeringInterfaces.DesignStandard)(int)_parent.SelectedDesignStandard.DesignCode);
                 }
                 else
                 {

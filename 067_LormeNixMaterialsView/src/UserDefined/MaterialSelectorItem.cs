@@ -11,6 +11,7 @@ namespace LormeNix.Materials.View.UserDefined
     using LormeNix.Materials.ModelAccess;
     using LormeNix.MaterialManagement.BusinessEntities;
     using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
+    using DesignStandard = LormeNix.Materials.View.DesignStandard;
     using LormeNix.MaterialManagement.BusinessInterfaces;
     using LormeNix.MaterialManagement.BusinessModel;
     using LormeNix.MaterialManagement.Resources;
@@ -68,7 +69,7 @@ namespace LormeNix.Materials.View.UserDefined
 
             if (material is IDesignUsageMaterialHandle design)
             {
-                _hasEWPDesign = design.DesignUsage.HasFlag(DesignUsageTypes.EWP);
+                _hasEWPDesign = design.DesignUsage.HasFlag(DesignUsageTypes.SingleMember);
                 _hasTrussDesign = design.DesignUsage.HasFlag(DesignUsageTypes.Truss);
             }
             else if (_material is IDesignMaterialHandle)
@@ -263,7 +264,7 @@ namespace LormeNix.Materials.View.UserDefined
                     _hasEWPDesign = value;
                     OnPropertyChanged(nameof(HasEWPDesign));
 
-                    SetDesignUsage(_hasEWPDesign, DesignUsageTypes.EWP);
+                    SetDesignUsage(_hasEWPDesign, DesignUsageTypes.SingleMember);
                 }
             }
         }
@@ -513,7 +514,7 @@ namespace LormeNix.Materials.View.UserDefined
             // too.
             if (designDataHandle is null)
             {
-                MaterialClassType type = _material.MaterialType;
+                MaterialClassType type = V4Material.MaterialClassType;
 
                 designValues = (global::EngineeringProperties.EngineeringPropertiesFactory.Instance
                     .GetPropertiesForDesignCode((LormeNix.EngineeringInterfaces.DesignStandard)designCode)
@@ -543,7 +544,7 @@ namespace LormeNix.Materials.View.UserDefined
                 foreach (KeyValuePair<DesignStandard, IDesignValues> pair in _designValuesLookup)
                 {
                     byte designCode = pair.Key.DesignCode;
-                    MaterialClassType type = _material.MaterialType;
+                    MaterialClassType type = V4Material.MaterialClassType;
 
                     IBasicModifiableProvider provider = global::EngineeringProperties.EngineeringPropertiesFactory.Instance
                         .GetPropertiesForDesignCode((LormeNix.EngineeringInterfaces.DesignStandard)designCode)

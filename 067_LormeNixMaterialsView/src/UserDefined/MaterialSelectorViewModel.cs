@@ -143,7 +143,7 @@ namespace LormeNix.Materials.View.UserDefined
             Privilege userPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.InventoryAssignment, Qualifiers);
             // Full access means the PartialAll flag. The Create flag grants access only in
             // Protected mode.
-            _hasInventoryPrivilege = userPrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && userPrivilege.HasFlag(Privilege.Create));
+            _hasInventoryPrivilege = userPrivilege.HasFlag(Privilege.CRUD) || (Mode == Mode.Protected && userPrivilege.HasFlag(Privilege.Create));
 
             // Test for UDM list permissions - only test if the user has inventory privileges
             _hasMaterialListPrivilege = false;
@@ -152,12 +152,12 @@ namespace LormeNix.Materials.View.UserDefined
             if (_hasInventoryPrivilege)
             {
                 Privilege listPrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialListSetup, Qualifiers);
-                _hasMaterialListPrivilege = listPrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && listPrivilege.HasFlag(Privilege.Create));
+                _hasMaterialListPrivilege = listPrivilege.HasFlag(Privilege.CRUD) || (Mode == Mode.Protected && listPrivilege.HasFlag(Privilege.Create));
             }
 
             // UDMDetailed - detailed material includes both lumber, i-shape and open web truss assembled components, reusing the privileges of UDMDetailed category
             Privilege partCodePrivilege = SecurityHelper.GetCurrentUserPrivileges(MaterialPermission.MaterialPartCodes, Qualifiers);
-            _hasPartCodePrivilege = partCodePrivilege.HasFlag(Privilege.PartialAll) || (Mode == Mode.Protected && partCodePrivilege.HasFlag(Privilege.Create));
+            _hasPartCodePrivilege = partCodePrivilege.HasFlag(Privilege.CRUD) || (Mode == Mode.Protected && partCodePrivilege.HasFlag(Privilege.Create));
 
             // Build the materials for each tab - materials only have to be iterated once, and the cost when switching tabs is minimal after this
             // Then pick the tab selected based on the block

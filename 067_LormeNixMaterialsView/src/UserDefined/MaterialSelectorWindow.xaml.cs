@@ -62,7 +62,7 @@ namespace LormeNix.Materials.View.UserDefined
     {
       InitializeComponent();
 
-      DataContext = new MaterialSelectorViewModel(window: this, appCat, block, costCategory);
+      DataContext = new MaterialSelectorViewModel(view: this, appCat, block, costCategory);
       Loaded += OnLoaded;
       _availableMaterialDataGrid.SelectionChanging += OnMaterialSelectionChanging;
     }

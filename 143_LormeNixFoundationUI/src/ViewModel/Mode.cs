@@ -9,5 +9,7 @@ namespace LormeNix.Foundation.UI.ViewModel
         View,
         Edit,
         AddNew,
+        // A view model whose data may be created but not otherwise changed (part 067's material selector).
+        Protected,
     };
 }
