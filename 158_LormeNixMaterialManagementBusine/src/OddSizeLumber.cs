@@ -456,7 +456,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
       return string.Format("{0} {1}", DeriveSize(oddWidth, oddDepth, parentWidth, parentDepth, parentNominalWidth, parentNominalDepth, true), originalName);
     }
 
-    internal static string RemoveSize(string materialName)
+    public static string RemoveSize(string materialName)
     {
       // Use AU specific size removal rule for the Challenger dataset, otherwise use default size removal rule
       var removeSizeRegex = LormeNixProductInformation.Instance.Dataset == DatasetType.Challenger ? _removeSizeRegexAU : _removeSizeRegex;

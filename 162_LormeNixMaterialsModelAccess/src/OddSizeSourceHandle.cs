@@ -7,7 +7,7 @@ namespace LormeNix.Materials.ModelAccess
     /// A material odd sizes can be cut from (lumber), as the odd-size grids show it: its sizes and
     /// the values an odd size inherits from it.
     /// </summary>
-    public abstract class OddSizeSourceHandle : IComparable<OddSizeSourceHandle>
+    public abstract class OddSizeSourceHandle : IComparable<OddSizeSourceHandle>, IMaterialContainer
     {
         private readonly MaterialHandle _material;
         private readonly NameCell _name;
@@ -48,5 +48,15 @@ namespace LormeNix.Materials.ModelAccess
         }
 
         public override string ToString() => _name.Text;
+
+        /// <summary>
+        /// The id of the source material.
+        /// </summary>
+        public Guid Id => _material.Id;
+
+        /// <summary>
+        /// The place of the source in the list as filtered, from 1.
+        /// </summary>
+        public int Order { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using LormeNix.MaterialManagement.Resources;
 
 namespace LormeNix.Materials.ModelAccess
 {
@@ -77,8 +79,9 @@ namespace LormeNix.Materials.ModelAccess
         /// <summary>
         /// A yes/no value, edited as its localized text.
         /// </summary>
-        public sealed class BooleanSetter : StringSetter
+        public sealed class BooleanSetter : StandardSetter
         {
+            public override IEnumerable<string> StandardValues => new[] { Resource.Yes, Resource.No };
         }
 
         public abstract class EnumSetter : PropertySetter
@@ -130,6 +133,14 @@ namespace LormeNix.Materials.ModelAccess
                 _value.Value = Text;
                 _value.IsModifiable = isModifiable;
             }
+        }
+
+        /// <summary>
+        /// A text value picked from a fixed list: the editors offer StandardValues as its choices.
+        /// </summary>
+        public abstract class StandardSetter : StringSetter
+        {
+            public abstract IEnumerable<string> StandardValues { get; }
         }
     }
 }

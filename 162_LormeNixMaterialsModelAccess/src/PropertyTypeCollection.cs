@@ -28,6 +28,18 @@ namespace LormeNix.Materials.ModelAccess
             }
         }
 
+        /// <summary>
+        /// Whether no type in the list has the given name (ignoring case and outer blanks).
+        /// </summary>
+        public bool IsNameUnique(string name)
+        {
+            string trimmed = (name ?? string.Empty).Trim();
+            lock (Lock)
+            {
+                return !ActiveList.Any(h => string.Equals((h.Name ?? string.Empty).Trim(), trimmed, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
         internal void Commit(Transaction transaction, IDataProvider parentProvider)
         {
             var loaded = new Dictionary<Guid, IPropertyTypeProvider>();

@@ -12,7 +12,7 @@ namespace LormeNix.Materials.ModelAccess
     /// …): its shape values, kept by the typed subclass, and the values of the properties the user
     /// declared on the category.
     /// </summary>
-    public abstract class UserDefinedMaterialHandle : UserMaterialHandle
+    public abstract partial class UserDefinedMaterialHandle : UserMaterialHandle
     {
         /// <summary>
         /// The values of the properties declared on the category.

@@ -12,6 +12,7 @@ using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
+using UserDefinedMaterial = LormeNix.MaterialManagement.BusinessEntities.UserDefinedMaterial;
 
 namespace LormeNix.Materials.View.UserDefined
 {
@@ -252,7 +253,7 @@ namespace LormeNix.Materials.View.UserDefined
         {
             return global::EngineeringProperties.EngineeringPropertiesFactory.Instance
                 .GetPropertiesForDesignCode((LormeNix.EngineeringInterfaces.DesignStandard)designCode)
-                .GetProvider(_material.MaterialType) as IBasicModifiableProvider;
+                .GetProvider(V4Material.MaterialClassType) as IBasicModifiableProvider;
         }
     }
 }

@@ -217,7 +217,7 @@ namespace LormeNix.Materials.View.UserDefined
       /// Reports None for any non-numeric type even if a unit stays selected from an earlier
       /// choice, so switching types never leaks a stale unit.
       /// </summary>
-      public MeasurementType MeasurementType { get { return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Numeric || _selectedPropertyUnitType == null ? MeasurementType.None : _selectedPropertyUnitType.Item; } }
+      public MeasurementType MeasurementType { get { return _dataType.Type != LormeNix.Materials.Model.DataTypeEnum.Numeric || _selectedPropertyUnitType == null ? MeasurementType.Unknown : _selectedPropertyUnitType.Item; } }
 
       EnumItem<MeasurementType> _selectedPropertyUnitType;
       public EnumItem<MeasurementType> SelectedPropertyUnitType
@@ -268,7 +268,7 @@ namespace LormeNix.Materials.View.UserDefined
       /// </summary>
       static ViewModel()
       {
-        _propertyUnitTypes = new List<EnumItem<MeasurementType>> { new EnumItem<MeasurementType>(MeasurementType.None, Resource.None) };
+        _propertyUnitTypes = new List<EnumItem<MeasurementType>> { new EnumItem<MeasurementType>(MeasurementType.Unknown, Resource.None) };
         _propertyUnitTypes.AddRange(EnumItem<MeasurementType>.BuildList());
       }
 
@@ -317,8 +317,8 @@ namespace LormeNix.Materials.View.UserDefined
           if (string.Compare(_originalName, newName, true) == 0)
             return true;
 
-          // Returns the negated result of IsNameUnique.
-          return !_parentViewModel.PropertyTypes.IsNameUnique(newName);
+          // Valid when no other property type has the name.
+          return _parentViewModel.PropertyTypes.IsNameUnique(newName);
         }
 
         return true;

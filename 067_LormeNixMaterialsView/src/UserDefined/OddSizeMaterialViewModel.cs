@@ -289,7 +289,7 @@ namespace LormeNix.Materials.View.UserDefined
 		{
 			get
 			{
-				return DataHandle.RegionType == Infrastructure.Entity.RegionType.AustraliaNewZeland;
+				return DataHandle.RegionType == Infrastructure.Entity.RegionType.Australia;
 			}
 		}
 
@@ -671,7 +671,7 @@ namespace LormeNix.Materials.View.UserDefined
 			// Australia/New Zealand and Europe list depth first, other regions width first. Both
 			// arguments to string.Format below are still passed as width, depth; only the
 			// placeholder order changes.
-			string format = (DataHandle.RegionType == Infrastructure.Entity.RegionType.AustraliaNewZeland || DataHandle.RegionType == Infrastructure.Entity.RegionType.Europe) ? "{1}x{0}" : "{0}x{1}";
+			string format = (DataHandle.RegionType == Infrastructure.Entity.RegionType.Australia || DataHandle.RegionType == Infrastructure.Entity.RegionType.Europe) ? "{1}x{0}" : "{0}x{1}";
 
 			float depth = oddDepth;
 			float width = oddWidth;
@@ -684,7 +684,7 @@ namespace LormeNix.Materials.View.UserDefined
 				// "Small" unit as is.
 				var fis = Foundation.Units.UnitsAPI.Instance.CreateCustomFormat<Foundation.Units.UnitFormatters.FISUnitFormatter>("{1}{|»}-{2:/}");
 
-				externalUnit = new Foundation.Units.ExternalUnit<Foundation.Units.LengthMeasurementUnit>("OddSizeLumber", Foundation.Units.LengthMeasurementUnit.Small, fis);
+				externalUnit = new Foundation.Units.ExternalUnit<Foundation.Units.LengthMeasurementUnit>("OddSizeLumber", Foundation.Units.LengthMeasurementUnit.Inch, fis);
 
 				// On non-metric schemes, a size within 0.28125 (0.25 + 1/32) of the parent on both
 				// axes shows the parent's nominal size instead. For example, a parent 3.5 wide cut
@@ -707,8 +707,8 @@ namespace LormeNix.Materials.View.UserDefined
 				externalUnit = Foundation.Units.UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<Foundation.Units.LengthMeasurementUnit>("Small");
 			}
 
-			float oddWidthInExternal = Foundation.Units.UnitsAPI.ConvertToExternal(width, externalUnit);
-			float oddDepthInExternal = Foundation.Units.UnitsAPI.ConvertToExternal(depth, externalUnit);
+			string oddWidthInExternal = Foundation.Units.UnitsAPI.ConvertToExternal(width, externalUnit);
+			string oddDepthInExternal = Foundation.Units.UnitsAPI.ConvertToExternal(depth, externalUnit);
 
 			return string.Format(format, oddWidthInExternal, oddDepthInExternal);
 		}

@@ -74,7 +74,7 @@ namespace LormeNix.Materials.View.UserDefined
 
       // Only the first data object decides the rows; a null request or an unknown item type yields
       // an empty list.
-      switch (request?.DataObjects.FirstOrDefault())
+      switch (request?.DataObjects.Cast<object>().FirstOrDefault())
       {
         case CommonMaterialViewModel.MaterialItem materialItem:
           accessors = BuildAccessors(false, materialItem.Properties);

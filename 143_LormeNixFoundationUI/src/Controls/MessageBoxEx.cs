@@ -113,7 +113,12 @@ namespace LormeNix.Foundation.UI.Controls
 			No = 3,
 			DoNotSave = 3,
 			DoNotDelete = 3,
-			Retry = 4
+			Retry = 4,
+
+			// No answer (yet): the start value of a dialog's result before any button is chosen.
+			None = 5,
+			Default = None,
+			Unknown = None
 		}
 
 		#endregion Enums
@@ -595,6 +600,12 @@ namespace LormeNix.Foundation.UI.Controls
 		public static ResultValue ShowWarningMessages(string mainMessage, IEnumerable<string> warningMessages, MessageBoxExButton buttons)
 		{
 			return ShowWarningMessages(mainMessage, LormeNix.Foundation.UI.Properties.Resources.System_Question_Confirmation_Msg, warningMessages, buttons);
+		}
+
+		public static ResultValue ShowWarningMessages(string mainMessage, string question, IEnumerable<string> warningMessages)
+		{
+			// The warning lines show as the box's details; the box only informs, so it has OK alone.
+			return ShowWarningMessages(mainMessage, question, warningMessages, MessageBoxExButton.OK);
 		}
 
 		public static ResultValue ShowWarningMessages(string mainMessage, string question, IEnumerable<string> warningMessages, MessageBoxExButton buttons)
