@@ -77,8 +77,7 @@ namespace LormeNix.Materials.ModelAccess
                                               List<(string oldName, ConsiderGroup group, List<MaterialKey> addedMaterialKeys)> changedGroups,
                                               List<ConsiderGroup> removedGroups)
         {
-            foreach (BlockHandle block in FindOrganizationBlocks(organizations))
-                block.ApplyConsiderGroupChanges(removedGroups, changedGroups);
+            BusinessCollection.ApplyConsiderGroupChanges(organizations, removedGroups, changedGroups);
         }
 
         public void ApplyCostCategoryChanges(IEnumerable<(Guid Id, bool IsBusiness)> organizations,
@@ -86,8 +85,7 @@ namespace LormeNix.Materials.ModelAccess
                                              List<CostCategoryHandle> addedCategories,
                                              List<(string, CostCategory, List<EffectiveDate>, List<EffectiveDateHandle>, List<(DateTime?, EffectiveDate, Dictionary<Guid, (List<Guid>, List<ProductCostHandle>, List<(ProductCost, List<LengthCostHandle>)>)>)>)> changedCategories)
         {
-            foreach (BlockHandle block in FindOrganizationBlocks(organizations))
-                block.ApplyCostCategoryChanges(removedCategories, addedCategories, changedCategories);
+            BusinessCollection.ApplyCostCategoryChanges(organizations, removedCategories, addedCategories, changedCategories);
         }
 
         public void ApplyInventoryChanges(IEnumerable<(Guid Id, bool IsBusiness)> organizations,
@@ -97,22 +95,7 @@ namespace LormeNix.Materials.ModelAccess
                                           Dictionary<Guid, MaterialSymbol> changedPrimarySymbols,
                                           Dictionary<Guid, MaterialSymbol> changedSecondarySymbols)
         {
-            foreach (BlockHandle block in FindOrganizationBlocks(organizations))
-                block.ApplyInventoryChanges(changedMaterials, assemblyToConnectorAppCatIds, changedColors, changedPrimarySymbols, changedSecondarySymbols);
-        }
-
-        private List<BlockHandle> FindOrganizationBlocks(IEnumerable<(Guid Id, bool IsBusiness)> organizations)
-        {
-            var blocks = new List<BlockHandle>();
-            foreach (var (id, isBusiness) in organizations)
-            {
-                BlockHandle block = isBusiness
-                    ? BusinessCollection.FirstOrDefault(b => b.Id == id)?.Block
-                    : FindFacility(id)?.Block;
-                if (block != null && !blocks.Contains(block))
-                    blocks.Add(block);
-            }
-            return blocks;
+            BusinessCollection.ApplyInventoryChanges(organizations, changedMaterials, assemblyToConnectorAppCatIds, changedColors, changedPrimarySymbols, changedSecondarySymbols);
         }
     }
 }
