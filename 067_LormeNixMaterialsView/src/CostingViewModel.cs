@@ -334,7 +334,7 @@ namespace LormeNix.Materials.View
                 bool hasPermissions = true;
 
                 // All three permissions need add-row rights; the first one missing ends the check.
-                foreach (MaterialPermission perm in new[] { MaterialPermission.MaterialCosting, MaterialPermission.MaterialCosting, MaterialPermission.MaterialCosting })
+                foreach (MaterialPermission perm in new[] { MaterialPermission.InventoryAssignment, MaterialPermission.MaterialListSetup, MaterialPermission.MaterialCosting })
                 {
                     Privilege privilege = SecurityHelper.GetCurrentUserPrivileges(perm, Qualifiers);
                     if (!privilege.HasFlag(Privilege.Create))
