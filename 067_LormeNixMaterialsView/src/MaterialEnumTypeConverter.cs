@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.Resources;
 
@@ -17,16 +16,13 @@ namespace LormeNix.Materials.View
     /// </summary>
     public class MaterialEnumTypeConverter : TypeConverter
     {
-        private static readonly string[] _assemblyNames = { "LormeNix.MaterialManagement.BusinessInterfaces", "LormeNix.MaterialManagement.BusinessEntities" };
-
         private readonly string _enumTypeName;
         private readonly Type _enumType;
 
         public MaterialEnumTypeConverter(string enumTypeName)
         {
             _enumTypeName = enumTypeName;
-            _enumType = _assemblyNames.Select(Assembly.Load).SelectMany(a => a.GetExportedTypes())
-                .FirstOrDefault(t => t.IsEnum && t.Name == enumTypeName && t.IsDefined(typeof(ApplicableToEnumTypePropertyAttribute), false));
+            _enumType = LormeNix.MaterialManagement.BusinessEntities.Util.EnumTypesAssignableForMaterialProperties.FirstOrDefault(t => t.Name == enumTypeName);
         }
 
         /// <summary>
