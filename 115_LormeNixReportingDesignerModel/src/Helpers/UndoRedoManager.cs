@@ -307,6 +307,14 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       }
 
       /// <summary>
+      /// Begins recording a change with no UI state, not merged with the change before it.
+      /// </summary>
+      public IDocumentChangeContext RecordChange(string description)
+      {
+         return RecordChange(description, null, MinMergeTimeout);
+      }
+
+      /// <summary>
       /// Begins recording changes to the document.
       /// </summary>
       /// <param name="description">The description of the change.</param>
@@ -322,22 +330,6 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       /// changes to specific areas of the report can be changes in this manner - these areas are
       /// specified by adding object data under the IDocumentChangeContext context.
       /// </remarks>
-      public IDocumentChangeContext RecordChange(string description)
-      {
-         // No UI state, and not merged with the change before it.
-         return RecordChange(description, null, MinMergeTimeout);
-      }
-
-      /// <summary>
-      /// Begins recording changes to the document.
-      /// </summary>
-      /// <param name="description">The description of the change.</param>
-      /// <param name="state">The ui state data that is associated with the change.</param>
-      /// <param name="isMergable">True if this action can be merge with another one of the same time
-      /// that happened in quick succession, or false to not merge the change.</param>
-      /// <returns>
-      /// An IDocumentChangeContext that is used to specify which areas of the report are subject to change.
-      /// </returns>
       public IDocumentChangeContext RecordChange(string description, IUiState state, bool isMergable)
       {
          return RecordChange(description, state, isMergable ? MaxMergeTimeout : MinMergeTimeout);
