@@ -51,9 +51,6 @@ namespace ActiproSoftware.Windows.Controls.Docking
             remove { RemoveHandler(WindowActivatedEvent, value); }
         }
 
-        /// <summary>The docking window that last took the keyboard focus.</summary>
-        public DockingWindow ActiveWindow => _activeWindow;
-
         /// <summary>Raises WindowActivated for the window that became active.</summary>
         protected virtual void OnWindowActivated(DockingWindowEventArgs e)
         {
