@@ -1,6 +1,7 @@
 // Stand-in for ActiproSoftware.Ribbon.Wpf's recent document menu, font family combo box and in-ribbon
 // gallery, as the reporting controls (part 022) derive from them.
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -9,7 +10,7 @@ using ActiproSoftware.Windows.DocumentManagement;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 {
-    /// <summary>The application menu's list of recent documents, from its Manager, newest first.</summary>
+    /// <summary>The application menu's list of recent documents, from its Manager, newest first, shown again as the list changes.</summary>
     public class RecentDocumentMenu : ItemsControl
     {
         public static readonly DependencyProperty ManagerProperty =
@@ -24,8 +25,17 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         private static void OnManagerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var menu = (RecentDocumentMenu)d;
-            var manager = e.NewValue as RecentDocumentManager;
-            menu.ItemsSource = manager?.Documents.OrderByDescending(doc => doc.LastOpenedDateTime).Take(manager.MaxFilteredDocumentCount).ToList();
+            if (e.OldValue is RecentDocumentManager old) old.Documents.CollectionChanged -= menu.OnDocumentsChanged;
+            if (e.NewValue is RecentDocumentManager manager) manager.Documents.CollectionChanged += menu.OnDocumentsChanged;
+            menu.ShowDocuments();
+        }
+
+        private void OnDocumentsChanged(object sender, NotifyCollectionChangedEventArgs e) => ShowDocuments();
+
+        private void ShowDocuments()
+        {
+            var manager = Manager;
+            ItemsSource = manager?.Documents.OrderByDescending(doc => doc.LastOpenedDateTime).Take(manager.MaxFilteredDocumentCount).ToList();
         }
     }
 

@@ -3,6 +3,7 @@
 // that keeps at most MaxDocumentCount unpinned ones and is saved to and read from XML.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Media;
@@ -46,10 +47,14 @@ namespace ActiproSoftware.Windows.DocumentManagement
         public object Tag { get; set; }
     }
 
-    /// <summary>The document references; changes between BeginUpdate and EndUpdate are one batch.</summary>
+    /// <summary>
+    /// The document references; changes between BeginUpdate and EndUpdate are one batch, told to
+    /// listeners once (as a reset) by the last EndUpdate.
+    /// </summary>
     public class DocumentReferenceCollection : ObservableCollection<DocumentReference>
     {
         private int _updateDepth;
+        private bool _changedInUpdate;
 
         public bool IsUpdating => _updateDepth > 0;
 
@@ -60,7 +65,22 @@ namespace ActiproSoftware.Windows.DocumentManagement
 
         public void EndUpdate()
         {
-            if (_updateDepth > 0) _updateDepth--;
+            if (_updateDepth > 0 && --_updateDepth == 0 && _changedInUpdate)
+            {
+                _changedInUpdate = false;
+                base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (IsUpdating)
+            {
+                _changedInUpdate = true;
+                return;
+            }
+
+            base.OnCollectionChanged(e);
         }
     }
 
@@ -73,7 +93,7 @@ namespace ActiproSoftware.Windows.DocumentManagement
 
         public int MaxFilteredDocumentCount { get; set; } = 10;
 
-        /// <summary>Marks the document opened now, adding it where it is not listed, and drops the oldest unpinned ones past MaxDocumentCount.</summary>
+        /// <summary>Marks the document opened now and puts it first, adding it where it is not listed, and drops the oldest unpinned ones past MaxDocumentCount.</summary>
         public void NotifyDocumentOpened(Uri location, string name)
         {
             DocumentReference document = Documents.FirstOrDefault(d => d.Location == location);
@@ -85,6 +105,7 @@ namespace ActiproSoftware.Windows.DocumentManagement
 
             document.Name = name;
             document.LastOpenedDateTime = DateTime.Now;
+            Documents.Move(Documents.IndexOf(document), 0);
             var unpinned = Documents.Where(d => !d.IsPinnedRecentDocument).OrderByDescending(d => d.LastOpenedDateTime).ToList();
             foreach (DocumentReference old in unpinned.Skip(Math.Max(0, MaxDocumentCount)))
             {
