@@ -51,9 +51,13 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 
-    /// <summary>A gallery shown in the ribbon itself, in lines that scroll.</summary>
+    /// <summary>A gallery shown in the ribbon itself, in lines that scroll: its items stand in a ribbon gallery panel.</summary>
     public class RibbonGallery : PopupGallery
     {
+        public RibbonGallery()
+        {
+            ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(Primitives.RibbonGalleryPanel)));
+        }
     }
 }
 
