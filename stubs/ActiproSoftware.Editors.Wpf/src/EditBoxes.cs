@@ -267,7 +267,6 @@ namespace ActiproSoftware.Windows.Controls.Editors
     {
         Visible,
         Hidden,
-        Collapsed,
     }
 
     /// <summary>An edit box of a nullable double, in the current culture's number format.</summary>

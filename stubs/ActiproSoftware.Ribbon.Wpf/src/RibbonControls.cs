@@ -221,7 +221,5 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     {
         Execute,
         Accelerator,
-        KeyboardNavigation,
-        Mouse,
     }
 }
