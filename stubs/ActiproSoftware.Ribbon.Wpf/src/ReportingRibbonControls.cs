@@ -63,7 +63,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
 namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
 {
-    /// <summary>The panel of a ribbon gallery: its items in ColumnCount columns, scrolled to VerticalOffset.</summary>
+    /// <summary>
+    /// The panel of a ribbon gallery: its items wrapped in lines of ColumnCount columns (as many items
+    /// as the width holds); VerticalOffset is the scroll of its lines, 0 while its lines do not scroll.
+    /// </summary>
     public class RibbonGalleryPanel : WrapPanel
     {
         public static readonly DependencyProperty ColumnCountProperty =
@@ -71,5 +74,14 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
 
         public static readonly DependencyProperty VerticalOffsetProperty =
             DependencyProperty.Register("VerticalOffset", typeof(double), typeof(RibbonGalleryPanel), new PropertyMetadata(0.0));
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            Size size = base.MeasureOverride(constraint);
+            double itemWidth = InternalChildren.Count > 0 ? InternalChildren[0].DesiredSize.Width : 0;
+            int columns = itemWidth > 0 && !double.IsInfinity(constraint.Width) ? (int)(constraint.Width / itemWidth) : InternalChildren.Count;
+            SetValue(ColumnCountProperty, Math.Max(1, columns));
+            return size;
+        }
     }
 }
