@@ -663,7 +663,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             IList<IMaterial> materials = new List<IMaterial>();
             foreach (var matId in matIds)
             {
-                IMaterial material = MaterialCategoryManagerBC.GetMaterial(matId);
+                IMaterial material = LormeNix.MaterialManagement.V5Adapter.MaterialCategoryAD.GetMaterial(matId);
                 // Keys that no longer resolve to a material are skipped, so the result can be
                 // shorter than the key set.
                 if (material != null)

@@ -46,16 +46,6 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
         }
 
         /// <summary>
-        /// The material of the key: in the key's category when it names one, else wherever it is held.
-        /// </summary>
-        public static IMaterial GetMaterial(LormeNix.Materials.Common.MaterialKey key)
-        {
-            if (key == null)
-                return null;
-            return (key.MaterialCategoryKey == Guid.Empty ? null : GetMaterial(key.EntityID, key.MaterialCategoryKey)) ?? GetMaterial(key.EntityID);
-        }
-
-        /// <summary>
         /// The material of the id in whichever category holds it, or null.
         /// </summary>
         public static IMaterial GetMaterial(Guid materialsId)
