@@ -890,10 +890,6 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
         }
 
         /// <summary>
-        /// Copies only the fields present in the document. Null leaves the existing value
-        /// unchanged.
-        /// </summary>
-        /// <summary>
         /// The real cost of an item at its resolved date and material: the cost of the item's id,
         /// else (for an item without id) the first of the material's costs at that date that the
         /// filter keeps (null keeps all), else a new cost from the factory, marked new in Item1.
@@ -940,6 +936,10 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
             return false;
         }
 
+        /// <summary>
+        /// Copies only the fields present in the document. Null leaves the existing value
+        /// unchanged.
+        /// </summary>
         private void UpdateActualMaterialCost(LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.NonLinearItem item, MaterialCost materialCost)
         {
             if (item.Cost != null)
