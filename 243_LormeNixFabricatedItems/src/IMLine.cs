@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A line of a member: its outline or one of its cut lines.
+	/// </summary>
+	public interface IMLine
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A member of a fabricated item: a chord, web, stud or other piece cut from one material.
+	/// </summary>
+	public interface IMember
+	{
+	}
+}

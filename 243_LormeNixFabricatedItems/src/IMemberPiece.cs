@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// One material piece of a member as a framing model lists it.
+	/// </summary>
+	public interface IMemberPiece
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// How a member's line is drawn.
+	/// </summary>
+	public enum LineType
+	{
+		Solid
+	}
+}

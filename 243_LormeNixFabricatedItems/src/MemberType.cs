@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// The kind of a member.
+	/// </summary>
+	public enum MemberType
+	{
+	}
+}
