@@ -25,7 +25,7 @@ namespace LormeNix.Persistence.Utilities
         /// <param name="progressCallback"></param>
         /// <returns>The entire set of requested job sections.  Items not requested are not filled in but should not be null.</returns>
         IJobContent Read(string fullpath,
-                         ModelDataTypes sectionsToRead = ModelDataTypes.AllJobContent,
+                         ModelDataTypes sectionsToRead = ModelDataTypes.All,
                          PersistenceProgressCallback progressCallback = null);
 
         /// <summary>Reads job contents from file asynchronously.</summary>
@@ -34,7 +34,7 @@ namespace LormeNix.Persistence.Utilities
         /// <param name="progressCallback"></param>
         /// <returns>The entire set of requested job sections.  Items not requested are not filled in but should not be null.</returns>
         IJobContentAsync ReadAsync(string fileName,
-                                   ModelDataTypes sectionsToRead = ModelDataTypes.AllJobContent,
+                                   ModelDataTypes sectionsToRead = ModelDataTypes.All,
                                    PersistenceProgressCallback progressCallback = null);
 
         /// <summary>Reads job contents from file.</summary>
@@ -147,7 +147,7 @@ namespace LormeNix.Persistence.Utilities
         /// <param name="progressCallback">A call back method to notify when progress has been made.</param>
         /// <returns>The entire set of requested job sections.  Items not requested are not filled in but should not be null.</returns>
         IJobContent Read(byte[] data,
-                         ModelDataTypes sectionsToRead = ModelDataTypes.AllJobContent,
+                         ModelDataTypes sectionsToRead = ModelDataTypes.All,
                          PersistenceProgressCallback progressCallback = null);
 
         /// <summary>Reads job contents from a byte[] asynchronously.</summary>
@@ -156,7 +156,7 @@ namespace LormeNix.Persistence.Utilities
         /// <param name="progressCallback">A call back method to notify when progress has been made.</param>
         /// <returns>The entire set of requested job sections.  Items not requested are not filled in but should not be null.</returns>
         IJobContentAsync ReadAsync(byte[] data,
-                                   ModelDataTypes sectionsToRead = ModelDataTypes.AllJobContent,
+                                   ModelDataTypes sectionsToRead = ModelDataTypes.All,
                                    PersistenceProgressCallback progressCallback = null);
 
         /// <summary>Reads the Model section out of a byte[].</summary>

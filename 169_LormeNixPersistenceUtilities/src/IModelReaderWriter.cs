@@ -12,19 +12,15 @@ namespace LormeNix.Persistence.Utilities
     public interface IModelReaderWriter
     {
         /// <summary>
-        /// By default the job, model and settings sections are read. Pass other ModelDataTypes
+        /// By default the model (the job) and settings sections are read. Pass other ModelDataTypes
         /// flags to read more or fewer sections. The progress callback may be null.
         /// </summary>
-        IJobContent Read(string fileName, ModelDataTypes sectionsToRead = ModelDataTypes.JobSection
-                   | ModelDataTypes.ModelSection
-                   | ModelDataTypes.SettingsSection, PersistenceProgressCallback progressCallback = null);
+        IJobContent Read(string fileName, ModelDataTypes sectionsToRead = ModelDataTypes.Model | ModelDataTypes.Defaults, PersistenceProgressCallback progressCallback = null);
         /// <summary>
         /// Takes the same section defaults as Read, but returns an IJobContentAsync instead of
         /// finished content.
         /// </summary>
-        IJobContentAsync ReadAsync(string fileName, ModelDataTypes sectionsToRead = ModelDataTypes.JobSection
-            | ModelDataTypes.ModelSection
-            | ModelDataTypes.SettingsSection, PersistenceProgressCallback progressCallback = null);
+        IJobContentAsync ReadAsync(string fileName, ModelDataTypes sectionsToRead = ModelDataTypes.Model | ModelDataTypes.Defaults, PersistenceProgressCallback progressCallback = null);
         IDictionary<string, object> ReadObjectsFromFile(string fileName);
         /// <summary>
         /// The categoryIdentifier picks one object by the same enum key that WriteObjectToFile
@@ -52,12 +48,8 @@ namespace LormeNix.Persistence.Utilities
         IEnumerable<IModelImage> ReadImages(ModelData blob);
         IEnumerable<IAnnotation> ReadAnnotations(ModelData blob);
 
-        IJobContent Read(byte[] data, ModelDataTypes sectionsToRead = ModelDataTypes.JobSection
-                    | ModelDataTypes.ModelSection
-                    | ModelDataTypes.SettingsSection, PersistenceProgressCallback progressCallback = null);
-        IJobContentAsync ReadAsync(byte[] data, ModelDataTypes sectionsToRead = ModelDataTypes.JobSection
-            | ModelDataTypes.ModelSection
-            | ModelDataTypes.SettingsSection, PersistenceProgressCallback progressCallback = null);
+        IJobContent Read(byte[] data, ModelDataTypes sectionsToRead = ModelDataTypes.Model | ModelDataTypes.Defaults, PersistenceProgressCallback progressCallback = null);
+        IJobContentAsync ReadAsync(byte[] data, ModelDataTypes sectionsToRead = ModelDataTypes.Model | ModelDataTypes.Defaults, PersistenceProgressCallback progressCallback = null);
         IModel ReadModel(byte[] data, PersistenceProgressCallback progressCallback = null);
         ITrussList ReadTrusses(byte[] data, PersistenceProgressCallback progressCallback = null);
         ITrussDesignsResults ReadTrussDesignsResults(byte[] data, PersistenceProgressCallback progressCallback = null);
