@@ -22,6 +22,8 @@ namespace LormeNix.Defaults
 		/// <summary>Status-Designed. You may apply seal and show certification information on truss drawing.</summary>
 		NonStructural = DetailOnly,
 		/// <summary>Status-Not Certified. Please choose Certify option to perform truss design.</summary>
-		NonCertified = 5
+		NonCertified = 5,
+		/// <summary>No status: the model gives none for the item.</summary>
+		None = 6
 	}
 }

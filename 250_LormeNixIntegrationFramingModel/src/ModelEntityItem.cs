@@ -31,7 +31,7 @@ namespace LormeNix.Integration.FramingModel
 
         private List<IAttachable> _attachableObjects = new List<IAttachable>();
 
-        private SimpleDesignStatus _simpleDesignStatus = SimpleDesignStatus.NONE;
+        private SimpleDesignStatus _simpleDesignStatus = SimpleDesignStatus.None;
 
         private TrussType.FabricatedType _fabricatedType = TrussType.FabricatedType.FieldFramed;
 

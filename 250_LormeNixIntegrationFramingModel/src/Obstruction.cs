@@ -1,7 +1,7 @@
 using System;
 using LormeNix.FabricatedItems;
 using LormeNix.Geometry;
-using ProfileShapeType = LormeNix.FabricatedItems.ProfileShapeType;
+using ProfileShapeType = LormeNix.Integration.FramingModel.ProfileShapeType;
 
 namespace LormeNix.Integration.FramingModel
 {

@@ -2,7 +2,7 @@ using System;
 using LormeNix.FabricatedItems;
 using LormeNix.Geometry;
 using LormeNix.MaterialManagement.BusinessModel;
-using StrappingAttachment = LormeNix.Integration.FramingModel.Enums.StrappingAttachment;
+using StrappingAttachment = LormeNix.Integration.FramingModel.StrappingAttachment;
 
 
 namespace LormeNix.Integration.FramingModel.Implementation

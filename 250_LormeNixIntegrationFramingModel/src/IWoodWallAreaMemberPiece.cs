@@ -1,0 +1,9 @@
+namespace LormeNix.Integration.FramingModel
+{
+	/// <summary>
+	/// A member piece that covers an area of a wood wall (sheathing and the like).
+	/// </summary>
+	public interface IWoodWallAreaMemberPiece
+	{
+	}
+}
