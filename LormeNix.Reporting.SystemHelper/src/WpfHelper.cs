@@ -13,6 +13,11 @@ namespace LormeNix.Reporting.SystemHelper
 
         public static double PagePixelsPerDip => 1.0;
 
+        /// <summary>
+        /// The screen's pixels per device-independent pixel (the system dpi over 96).
+        /// </summary>
+        public static double ScreenPixelsPerDip => VisualTreeHelper.GetDpi(new DrawingVisual()).PixelsPerDip;
+
         public static SolidColorBrush GetCachedBrush(byte r, byte g, byte b, byte a)
         {
             Color color = Color.FromArgb(a, r, g, b);
