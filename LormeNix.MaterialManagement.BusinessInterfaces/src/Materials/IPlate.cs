@@ -1,10 +1,14 @@
 namespace LormeNix.MaterialManagement.BusinessInterfaces
 {
     /// <summary>
-    /// A connector plate, of a plate series (its plate type).
+    /// A connector plate, of a plate series (its plate type), with its length and width.
     /// </summary>
     public interface IPlate : IMaterial
     {
         string PlateType { get; }
+
+        float Length { get; }
+
+        float Width { get; }
     }
 }
