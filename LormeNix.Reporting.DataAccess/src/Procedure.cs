@@ -113,11 +113,5 @@ namespace LormeNix.Reporting.DataAccess
                 throw;
             }
         }
-
-        /// <summary>What the generic row members of the reporting DACs answer.</summary>
-        internal static NotSupportedException NoRowLayout(Type entityType)
-        {
-            return new NotSupportedException($"The {entityType.Name} rows of the reporting database and the procedures that read and write them whole are not in the suite's sources.");
-        }
     }
 }
