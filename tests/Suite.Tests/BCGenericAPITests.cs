@@ -17,7 +17,7 @@ namespace Suite.Tests
             {
                 GUID = memberGuid,
                 memberTypeEnum = MemberPayload.DesignEngineMemberTypeEnum.MT_JOIST,
-                product = new Product { materialID = 1003, plies = 1 },
+                product = new Product { materialID = 1003, plies = 1, productWidth = 1.5, productDepth = 9.25 },
                 horizontalMemberPayload = new HorizontalMemberPayloadDTO { length = 4.0 },
                 loadDurationFactorsInput = new LoadDurationFactorsInput { DeadLoadDuration = 90, LiveLoadDuration = 100, SnowLoadDuration = 115, WindLoadDuration = 160, RoofLiveLoadDuration = 125 },
             };
@@ -44,10 +44,16 @@ namespace Suite.Tests
             var solution = rgh.solutionHeader.solutionColl.Single();
             Assert.True(solution.isValid);
             Assert.Equal(memberGuid, solution.payloadGUID);
-            // wL^2/8 at midspan and wL/2 at the ends for 1000 N/m over 4 m.
-            Assert.Equal(2000.0, solution.horizontalSpanningSolution.positiveMoment.designMoment, 1);
-            Assert.Equal(2.0, solution.horizontalSpanningSolution.positiveMoment.location, 3);
-            Assert.Equal(2000.0, solution.horizontalSpanningSolution.endShear.designShear, 1);
+            // wL^2/8 at midspan and wL/2 at the ends for 1000 N/m over 4 m (2000 N m and 2000 N),
+            // answered in foot-pounds, pounds and inches.
+            var moment = solution.horizontalSpanningSolution.positiveMoment;
+            Assert.Equal(1475.1, moment.designMoment, 1);
+            Assert.Equal(78.74, moment.location, 2);
+            Assert.Equal(449.6, solution.horizontalSpanningSolution.endShear.designShear, 1);
+            // A dead load alone takes the dead load's duration (90 %) on the section's capacity.
+            Assert.Equal(0.9, moment.loadDurationFactor, 3);
+            Assert.Equal(4171.2, moment.controlMoment, 1);
+            Assert.True(solution.pass);
             // The engine wrote a GUID into the request it sent, and the report came back for it.
             Assert.Equal(16, rgh.analysisHeader.GUID.Length);
             // The report is the PDF design report (part 023) of the analysed member.

@@ -30,7 +30,7 @@ namespace Suite.Tests
     /// (part 030) over the calculation stand-in; sent to the calculation web site (part 091, its
     /// loopback stand-in); and printed through the print selection's model and command. The member
     /// is the framer's, so it is made here: a 12 ft flush beam of product 1003 on two 3 1/2" walls,
-    /// with a uniform dead load of 1000 N/m.
+    /// with a uniform dead load of 1000 N/m (or the span and uniform loads a test gives).
     /// </summary>
     public class MemberDesignEngineTests
     {
@@ -55,9 +55,18 @@ namespace Suite.Tests
             public float OnCenterSpacing(LengthMeasurementUnit unit) => UnitsAPI.Convert(16f, LengthMeasurementUnit.Inches, unit);
         }
 
-        private sealed class DeadLoad : IDistributedLoad
+        private sealed class UniformLoad : IDistributedLoad
         {
-            public LoadType LoadType => LoadType.Dead;
+            private readonly float _spanFeet, _newtonsPerMeter;
+
+            public UniformLoad(LoadType type, float spanFeet, float newtonsPerMeter)
+            {
+                LoadType = type;
+                _spanFeet = spanFeet;
+                _newtonsPerMeter = newtonsPerMeter;
+            }
+
+            public LoadType LoadType { get; }
             public LoadOriginType Origin => LoadOriginType.Floor;
             public LoadApplicationDirection Direction => LoadApplicationDirection.Vertical;
             public LoadApplication LoadApplication { get; } = new LoadApplication(LoadLocation.Top);
@@ -65,17 +74,18 @@ namespace Suite.Tests
             public string SourceID => null;
             public string UserLoadNote => null;
             public float Start(LengthMeasurementUnit unit) => 0f;
-            public float End(LengthMeasurementUnit unit) => UnitsAPI.Convert(SpanFeet, LengthMeasurementUnit.Feet, unit);
+            public float End(LengthMeasurementUnit unit) => UnitsAPI.Convert(_spanFeet, LengthMeasurementUnit.Feet, unit);
             public float StartMagnitude(ForceMeasurementUnit force, LengthMeasurementUnit length) => PerLength(force, length);
             public float EndMagnitude(ForceMeasurementUnit force, LengthMeasurementUnit length) => PerLength(force, length);
-            private static float PerLength(ForceMeasurementUnit force, LengthMeasurementUnit length) =>
-                UnitsAPI.Convert(LoadNewtonsPerMeter, ForceMeasurementUnit.Newton, force) / UnitsAPI.Convert(1f, LengthMeasurementUnit.Meter, length);
+            private float PerLength(ForceMeasurementUnit force, LengthMeasurementUnit length) =>
+                UnitsAPI.Convert(_newtonsPerMeter, ForceMeasurementUnit.Newton, force) / UnitsAPI.Convert(1f, LengthMeasurementUnit.Meter, length);
         }
 
         private sealed class Loads : ILoadingContainer
         {
+            public IDistributedLoad[] Distributed { get; set; } = { new UniformLoad(LoadType.Dead, SpanFeet, LoadNewtonsPerMeter) };
             public IEnumerable<IConcentratedLoad> GetConcentratedLoads() => Enumerable.Empty<IConcentratedLoad>();
-            public IEnumerable<IDistributedLoad> GetDistributedLoads() => new IDistributedLoad[] { new DeadLoad() };
+            public IEnumerable<IDistributedLoad> GetDistributedLoads() => Distributed;
             public IEnumerable<IConcentratedLoad> GetAlternateAxisConcentratedLoads() => Enumerable.Empty<IConcentratedLoad>();
             public IEnumerable<IDistributedLoad> GetAlternateAxisDistributedLoads() => Enumerable.Empty<IDistributedLoad>();
             public IEnumerable<IAxialLoad> GetAxialLoads() => Enumerable.Empty<IAxialLoad>();
@@ -113,7 +123,8 @@ namespace Suite.Tests
             public PreferredFastenerManufacturer PreferredFastenerManufacturer => PreferredFastenerManufacturer.None;
             public ServiceLevel ServiceLevel => ServiceLevel.DryUse;
             public UsageCategory UsageCategory => UsageCategory.Alpha;
-            public ILoadingContainer Loads { get; } = new Loads();
+            public float SpanFeet { get; set; } = MemberDesignEngineTests.SpanFeet;
+            public ILoadingContainer Loads { get; set; } = new Loads();
             public IEnumerable<ISupport> Supports { get; set; }
             public IProduct DefaultProduct { get; } = new Product();
             public IEnumerable<IProduct> ConsiderList => new[] { DefaultProduct };
@@ -148,6 +159,13 @@ namespace Suite.Tests
             return new Beam { Supports = new[] { Wall(0f), Wall(SpanFeet * 12f - 3.5f) } };
         }
 
+        // The issue's 14 ft beam on two walls, with a dead and a floor live load over its length.
+        private static Beam FourteenFootBeam(float liveNewtonsPerMeter)
+        {
+            var loads = new Loads { Distributed = new[] { new UniformLoad(LoadType.Dead, 14f, 900f), new UniformLoad(LoadType.FloorLive, 14f, liveNewtonsPerMeter) } };
+            return new Beam { SpanFeet = 14f, Loads = loads, Supports = new[] { Wall(0f), Wall(14f * 12f - 3.5f) } };
+        }
+
         private static ReportInformation Report()
         {
             var job = new Dictionary<string, string> { { "Job Name", "Garage" }, { "City", "Boise" } };
@@ -177,23 +195,41 @@ namespace Suite.Tests
         [Fact]
         public void DesignMemberGivesTheCalculationsSolutionOfTheProduct()
         {
-            var beam = TwelveFootBeam();
+            var beam = FourteenFootBeam(1500f);
 
             var design = new BCMemberDesignEngine().DesignMember(beam);
 
             var solution = Assert.IsType<HorizontalSpanningSolution>(SolutionOf(design, beam));
             Assert.Same(beam.DefaultProduct, solution.Product);
+            // The payload goes out in metres and newtons; the engine answers its moment (wL^2/8)
+            // in foot-pounds and its end shear (wL/2) in pounds, each within what the product's
+            // section carries for a live load's duration.
+            var moment = solution.MomentSolutions.Single();
+            var shear = solution.ShearSolutions.Single();
+            Assert.Equal(4029, moment.DesignMoment(MomentMeasurementUnit.FootPounds), 0);
+            Assert.Equal(1151, shear.DesignShear(ForceMeasurementUnit.PoundForce), 0);
+            Assert.Equal(5703, moment.ControlMoment(MomentMeasurementUnit.FootPounds), 0);
+            Assert.Equal(3159, shear.ControlShear(ForceMeasurementUnit.PoundForce), 0);
             Assert.Equal(MaterialDesignStatus.Pass, solution.DesignStatus);
-            // The payload goes out in metres and newtons; the factory reads the engine's moment
-            // (wL^2/8 = 1672.2) in foot-pounds and its end shear (wL/2 = 1828.8) in pounds.
-            double span = SpanFeet * 0.3048;
-            Assert.Equal(LoadNewtonsPerMeter * span * span / 8, solution.MomentSolutions.Single().DesignMoment(MomentMeasurementUnit.FootPounds), 0);
-            Assert.Equal(LoadNewtonsPerMeter * span / 2, solution.ShearSolutions.Single().DesignShear(ForceMeasurementUnit.PoundForce), 0);
             // The calculation is kept with the solution, for the report: the engine's answer for
             // this member (its entity id as the payload's GUID).
             var calculation = Calculation(solution).solutionColl.Single();
             Assert.True(calculation.isValid);
             Assert.Equal(beam.EntityID.ToString(), CSUtil.StringUtil.GetStringFromByteArray(calculation.payloadGUID));
+        }
+
+        [Fact]
+        public void ABeamLoadedPastItsControlMomentFails()
+        {
+            var beam = FourteenFootBeam(3000f);
+
+            var solution = SolutionOf(new BCMemberDesignEngine().DesignMember(beam), beam);
+
+            // 6547 ft-lb against the section's 5703; its shear (1871 lb of 3159) still passes.
+            var moment = ((HorizontalSpanningSolution)solution).MomentSolutions.Single();
+            Assert.Equal(6547, moment.DesignMoment(MomentMeasurementUnit.FootPounds), 0);
+            Assert.True(moment.DesignMoment(MomentMeasurementUnit.FootPounds) > moment.ControlMoment(MomentMeasurementUnit.FootPounds));
+            Assert.Equal(MaterialDesignStatus.Fail, solution.DesignStatus);
         }
 
         [Fact]
