@@ -39,6 +39,11 @@ namespace LormeNix.Foundation.PluginsAPI
 			Executable = Programs,
 
 			/// <summary>
+			/// The folder of the management integration assembly, which sits beside the programs, as <see cref="Programs"/>.
+			/// </summary>
+			Management = Programs,
+
+			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
 			/// </summary>
 			AddInsAndPrograms = AddIns | Programs

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using FilterConfiguration = LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ManagementApp.Interfaces.Attachments;
 

@@ -15,6 +15,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 		LineChart,
 		Map,
 		Production,
-		ProjectDashboard
+		ProjectDashboard,
+		/// <summary>Any display type: a query of every kind of gadget.</summary>
+		AllQueryGadget
 	}
 }
