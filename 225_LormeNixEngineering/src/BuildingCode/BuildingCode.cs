@@ -57,9 +57,9 @@ namespace LormeNix.Engineering.BuildingCode
   /// </summary>
   public enum VibrationSpanOptions
   {
-        [LocDisplayName(BuildingCodeStrings.ClearSpan)]
+        [LocDisplayName(BuildingCodeStrings.Description_Definition_VibrationClearSpan)]
         ClearSpan,
-        [LocDisplayName(BuildingCodeStrings.DesignSpan)]
+        [LocDisplayName(BuildingCodeStrings.Description_Definition_VibrationDesignSpan)]
         DesignSpan
   }
 

@@ -36,7 +36,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public virtual IDisplayProperties CreateTrussDisplayProperties(BuildingCodeType buildingCodeType, IBuildingCode buildingCode, ITruss aTruss)
         {
-            return CreateDisplayProperties(buildingCodeType, buildingCode, JobApplicationStyle.NA);
+            return CreateDisplayProperties(buildingCodeType, buildingCode, JobApplicationStyle.Undefined);
         }
     }
 }

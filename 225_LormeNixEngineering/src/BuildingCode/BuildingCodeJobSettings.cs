@@ -171,7 +171,7 @@ namespace LormeNix.Engineering.BuildingCode
             // that name.
             if (!String.IsNullOrEmpty(legacyCodeName))
             {
-                foreach (var type in BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.NA, supportCheck: true))
+                foreach (var type in BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.Undefined, includeAll: true))
                 {
                     if (type.Name() != legacyCodeName)
                     {
@@ -190,7 +190,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                     // Stored legacy code values are reused only in this configuration; otherwise a
                     // fresh code with default values is created.
-                    if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BCoreProductStandAlone))
+                    if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BCoreProductStandAlone))
                     {
                         foreach (IBuildingCode code in legacyBuildingCodes)
                         {

@@ -3,6 +3,9 @@ using LormeNix.Engineering.BuildingCode.Display;
 
 namespace LormeNix.Engineering.BuildingCode
 {
+    // The display property attributes and types of LormeNix.DisplayProperties.dll, not the namespace LormeNix.Engineering.DisplayProperties.
+    using DisplayProperties = LormeNix.DisplayProperties;
+
     /// <summary>
     /// Attribute only; each member's number is fixed explicitly, so appending new members leaves
     /// existing values unchanged.
@@ -51,25 +54,25 @@ namespace LormeNix.Engineering.BuildingCode
     /// </summary>
     public enum BuildingCodeType
     {
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2000)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2000)]
         IBC2000 = 0,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2003)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2003)]
         IBC2003 = 1,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2006)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2006)]
         IBC2006 = 2,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCC1995)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_NBCC1995)]
         NBCC1995 = 3,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCC2005)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_NBCC2005)]
         NBCC2005 = 4,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCC2010)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_NBCC2010)]
         NBCC2010 = 5,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2009)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2009)]
         IBC2009 = 6,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2012)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2012)]
         IBC2012 = 7,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2009)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2009)]
         IRC2009 = 8,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2012)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2012)]
         IRC2012 = 9,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.BCA2011)]
         BCA2011 = 10,
@@ -86,75 +89,75 @@ namespace LormeNix.Engineering.BuildingCode
         [Obsolete] IBC2003_OBC = 16,
         [Obsolete] IBC2006_FBC2007 = 17,
         [Obsolete] IBC2006_OBC2007 = 18,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2006WISC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2006_WISC)]
         IBC2006_WISC = 19,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2009FBC2010)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2009_FBC2010)]
         IBC2009_FBC2010 = 20,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2009OBC2011)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2009_OBC2011)]
         IBC2009_OBC2011 = 21,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2009OBC2013)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2009_OBC2013)]
         IBC2009_OBC2013 = 22,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2009WISC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2009_WISC)]
         IBC2009_WISC = 23,
         [Obsolete] IRC2000 = 24,
         [Obsolete] IRC2000_WISC = 25,
         [Obsolete] IRC2003 = 26,
         [Obsolete] IRC2003_FRC2004 = 27,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2003MNSRC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2003_MNSRC)]
         IRC2003_MNSRC = 28,
         [Obsolete] IRC2003_ORC = 29,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2006)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2006)]
         IRC2006 = 30,
         [Obsolete] IRC2006_FRC2007 = 31,
         [Obsolete] IRC2006_ORC2007 = 32,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2006WISC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2006_WISC)]
         IRC2006_WISC = 33,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2009FRC2010)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2009_FRC2010)]
         IRC2009_FRC2010 = 34,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2009ORC2011)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2009_ORC2011)]
         IRC2009_ORC2011 = 35,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2009ORC2013)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2009_ORC2013)]
         IRC2009_ORC2013 = 36,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2012MNSRC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2012_MNSRC)]
         IRC2012_MNSRC = 37,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2012FBC2013)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2012_FBC2013)]
         IBC2012_FBC2013 = 38,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2012FRC2013)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2012_FRC2013)]
         IRC2012_FRC2013 = 39,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2015)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2015)]
         IBC2015 = 40,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2015)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2015)]
         IRC2015 = 41,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCC2015)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_NBCC2015)]
         NBCC2015 = 42,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.BCA2016)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_BCA2016)]
         BCA2016 = 43,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2012FBC2017)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2012_FBC2017)]
         IBC2012_FBC2017 = 44,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2012FRC2017)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2012_FRC2017)]
         IRC2012_FRC2017 = 45,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2018)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2018)]
         IBC2018 = 46,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2018)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2018)]
         IRC2018 = 47,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2015WISC)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2015_WISC)]
         IBC2015_WISC = 48,
         /// <summary>
         /// The member name HUD has no year, but its display string refers to 2018. The later
         /// edition is the separate member HUD2024, so renaming this one would not make the two
         /// consistent.
         /// </summary>
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrHUD2018)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_HUD)]
         HUD = 49,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2018FBC2020)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2018_FBC2020)]
         IBC2018_FBC2020 = 50,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2018FRC2020)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2018_FRC2020)]
         IRC2018_FRC2020 = 51,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIBC2021)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IBC2021)]
         IBC2021 = 52,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrIRC2021)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_IRC2021)]
         IRC2021 = 53,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCC2020)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Building_Code_Name_NBCC2020)]
         NBCC2020 = 54,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.NewZealand2022)]
         NewZealand2022 = 55,
@@ -178,9 +181,9 @@ namespace LormeNix.Engineering.BuildingCode
     /// </summary>
     public enum CVCCalculationMethod
     {
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.CSA086_14)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Description_Definition_CSA086_14)]
         CSA086_14 = 0,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.CSA086_19)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Description_Definition_CSA086_19)]
         CSA086_19 = 1,
     }
 
@@ -417,9 +420,9 @@ namespace LormeNix.Engineering.BuildingCode
     {
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.Null)]
         Null = 0,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE702)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.ASCE702_Name)]
         ASCE702 = 1,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE705)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.ASCE705_Name)]
         ASCE705 = 2,
         /// <summary>
         /// AS2002 and NZS2002 share one display string. The NBCC residential and commercial members
@@ -430,29 +433,29 @@ namespace LormeNix.Engineering.BuildingCode
         AS2002 = 3,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrAS44241445)]
         NZS2002 = 4,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCResidential)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCResidential_Name)]
         NBCCResidential2005 = 5,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCCommercial)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCCommercial_Name)]
         NBCCCommercial2005 = 6,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCFarm)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCFarm_Name)]
         NBCCFarm = 7,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCResidential)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCResidential_Name)]
         NBCCResidential2010 = 8,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCCommercial)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCCommercial_Name)]
         NBCCCommercial2010 = 9,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE710)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.ASCE710_Name)]
         ASCE710 = 10,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCResidential)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCResidential_Name)]
         NBCCResidential2015 = 11,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCCommercial)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCCommercial_Name)]
         NBCCCommercial2015 = 12,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE716)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.ASCE716_Name)]
         ASCE716 = 13,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrHUD)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.HUD_Name)]
         HUD = 14,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCResidential)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCResidential_Name)]
         NBCCResidential2020 = 15,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrNBCCCommercial)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCCommercial_Name)]
         NBCCCommercial2020 = 16,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE722)]
         ASCE722 = 17
@@ -463,15 +466,15 @@ namespace LormeNix.Engineering.BuildingCode
     /// </summary>
     public enum MaterialTypeFilter
     {
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Battens)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_MaterialTypeFilter_Battens)]
         Battens = 0,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Decking)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_MaterialTypeFilter_Decking)]
         Decking = 1,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Suspended)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_MaterialTypeFilter_Suspended)]
         Suspended = 2,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.Clipped)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_MaterialTypeFilter_Clipped)]
         Clipped = 3,
-        [DisplayProperties.LocDisplayName(BuildingCodeStrings.None)]
+        [DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_MaterialTypeFilter_None)]
         None = 4
     }
 

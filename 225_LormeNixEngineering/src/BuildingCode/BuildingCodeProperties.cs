@@ -232,7 +232,7 @@ namespace LormeNix.Engineering.BuildingCode
 			// 28 psf, converted to internal pressure units. The same value is the default for
 			// every "Default" material created here.
 			float defaultMaterialLoadValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float> (
-				28f, PressureMeasurementUnit.PoundsPerSquareFoot );
+				28f, PressureMeasurementUnit.PoundsPerSquareFeet );
 
 			this.floorPlaneMaterial = CreateDirectMaterial ( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.FloorLoading, false );
 
@@ -252,7 +252,7 @@ namespace LormeNix.Engineering.BuildingCode
 			roofMassDeadLoad = 0;
 
 			float defaultMaterialLoadValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float> (
-				28f, PressureMeasurementUnit.PoundsPerSquareFoot );
+				28f, PressureMeasurementUnit.PoundsPerSquareFeet );
 
 			roofPlaneMaterial = CreateDirectMaterial ( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.RoofLoading, false );
 			roofOverhangMaterial = CreateDirectMaterial ( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.SoffitLoading, false );
@@ -261,12 +261,12 @@ namespace LormeNix.Engineering.BuildingCode
 
 		protected virtual void InitializeAtticLoading ()
 		{
-			atticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 40, PressureMeasurementUnit.PoundsPerSquareFoot );
-			atticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 10, PressureMeasurementUnit.PoundsPerSquareFoot );
-			atticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 10, PressureMeasurementUnit.PoundsPerSquareFoot );
+			atticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 40, PressureMeasurementUnit.PoundsPerSquareFeet );
+			atticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 10, PressureMeasurementUnit.PoundsPerSquareFeet );
+			atticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 10, PressureMeasurementUnit.PoundsPerSquareFeet );
 			atticWallDeadLoad = 0;
 
-			float defaultMaterialLoadValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 28, PressureMeasurementUnit.PoundsPerSquareFoot );
+			float defaultMaterialLoadValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 28, PressureMeasurementUnit.PoundsPerSquareFeet );
 			atticWallMaterial = CreateDirectMaterial( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.AtticWallLoading, false );
 			atticCeilingMaterial = CreateDirectMaterial( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.AtticCeilingLoading, false );
 			this.atticFloorMaterial = CreateDirectMaterial( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.FloorLoading, false );
@@ -277,7 +277,7 @@ namespace LormeNix.Engineering.BuildingCode
 			wallDeadLoad = 0;
 
 			float defaultMaterialLoadValue = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(
-				28f, PressureMeasurementUnit.PoundsPerSquareFoot );
+				28f, PressureMeasurementUnit.PoundsPerSquareFeet );
 
 			this.wallMaterial = CreateDirectMaterial( "Default", defaultMaterialLoadValue, 0, false, MaterialLoadingProperties.PropertyType.WallLoading, false );
 		}
@@ -917,7 +917,7 @@ namespace LormeNix.Engineering.BuildingCode
 			{
 				// Clipped is left out under the Asia configuration. Every other filter, and
 				// Clipped under other configurations, goes on to the fixing check.
-				if ( filterType != MaterialTypeFilter.Clipped || !( ApplicationConfiguration.IsCurrentConfiguration ( Configuration.Asia ) ) )
+				if ( filterType != MaterialTypeFilter.Clipped || !( ApplicationConfiguration.IsCurrentConfiguration ( LormeNix.Settings.Configuration.AsiaPacific ) ) )
 				{
 					var fixingType = MapFixingType ( filterType );
 					// The Contains check on materialTypeEnums keeps a filter from being listed
@@ -936,7 +936,7 @@ namespace LormeNix.Engineering.BuildingCode
 		/// numeric spacing arguments are all zero. loadValue is expected in internal pressure
 		/// units, as the callers pass.
 		/// </summary>
-		public static MaterialLoadingProperties CreateDirectMaterial ( string materialName, float loadValue, float stiffness, bool isDefault, MaterialLoadingProperties.PropertyType propertyType, bool windPermeability )
+		public static MaterialLoadingProperties CreateDirectMaterial ( string materialName, float loadValue, float stiffness, bool isDefault, MaterialLoadingProperties.PropertyType propertyType, bool windPermeability = false )
 		{
 			return new MaterialLoadingProperties ( materialName, MaterialLoadingProperties.FixingMethod.Direct, MaterialLoadingProperties.RestraintEdge.Clad,
 				loadValue, stiffness, MaterialLoadingProperties.SpacingMethod.Continuous, 0, 0, 0, isDefault, propertyType, windPermeability );

@@ -40,7 +40,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                List<BuildingCodeType> buildingCodeList = GetBuildingCodeTypes(Settings.JobApplicationStyle.Basic);
+                List<BuildingCodeType> buildingCodeList = GetBuildingCodeTypes(Settings.JobApplicationStyle.Undefined);
                 if (buildingCodeList.Count > 0)
                 {
                     return buildingCodeList[0];
@@ -215,7 +215,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         internal static bool ShowIntegratedDesignDisplay(Settings.JobApplicationStyle jobApplicationStyle)
         {
-            return Settings.ApplicationSettings.ApplicationSupportsTrussIntegration && ((jobApplicationStyle == Settings.JobApplicationStyle.Basic && Settings.ApplicationSettings.NewJobsUseTrussIntegration) || jobApplicationStyle.HasFlag(Settings.JobApplicationStyle.TrussIntegration));
+            return Settings.ApplicationSettings.ApplicationSupportsTrussIntegration && ((jobApplicationStyle == Settings.JobApplicationStyle.Undefined && Settings.ApplicationSettings.NewJobsUseTrussIntegration) || jobApplicationStyle.HasFlag(Settings.JobApplicationStyle.IntegratedTruss));
         }
 
         ///<summary>
@@ -260,7 +260,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                 // In the USA configuration, NBCC codes are appended after any US codes, from
                 // newest to oldest.
-                if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.CANADA) || showIntegratedDesignDisplay == false || includeAll == true)
+                if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.Canada) || showIntegratedDesignDisplay == false || includeAll == true)
                 {
                     AddIfSupported(buildingCodeTypes, BuildingCodeType.NBCC2020);
                     AddIfSupported(buildingCodeTypes, BuildingCodeType.NBCC2015);
@@ -269,11 +269,11 @@ namespace LormeNix.Engineering.BuildingCode
                     AddIfSupported(buildingCodeTypes, BuildingCodeType.NBCC1995);
                 }
             }
-            else if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.FrameCAD_AUSTRALIA))
+            else if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.Australia))
             {
                 AddIfSupported(buildingCodeTypes, BuildingCodeType.BCA2016);
             }
-            else if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.FrameCAD_NEW_ZEALAND))
+            else if (Settings.ApplicationConfiguration.IsCurrentConfiguration(Settings.Configuration.NewZealand))
             {
                 AddIfSupported(buildingCodeTypes, BuildingCodeType.NewZealand2021);
                 AddIfSupported(buildingCodeTypes, BuildingCodeType.NewZealand2022);
@@ -295,9 +295,9 @@ namespace LormeNix.Engineering.BuildingCode
                     object value = propInfo.GetValue(buildingCode, null);
 
                     // Returns true only when OccupancyCategory is readable, holds a
-                    // Defaults.OccupancyCategory and equals ResidentialBuildings. Any other case,
+                    // Defaults.OccupancyCategory and equals Residential. Any other case,
                     // including null, returns false.
-                    return (value is Defaults.OccupancyCategory && (Defaults.OccupancyCategory)value == Defaults.OccupancyCategory.ResidentialBuildings);
+                    return (value is Defaults.OccupancyCategory && (Defaults.OccupancyCategory)value == Defaults.OccupancyCategory.Residential);
                 }
             }
 

@@ -201,9 +201,9 @@ namespace LormeNix.Engineering.Loading
 			{
 				// One shared light load is used for each placeholder entry. It is given in lbf/ft²
 				// and converted to the internal pressure unit.
-				float matLoad = UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsForceSqrFoot);
+				float matLoad = UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
-				MaterialLoadingPropsCollection roofProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.RoofLoad));
+				MaterialLoadingPropsCollection roofProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_RoofLoadingMaterialsLibName));
 				roofProps.Add(new MaterialLoadingProperties("Default",
 															MaterialLoadingProperties.FixingMethod.None,
 															MaterialLoadingProperties.RestraintEdge.None,
@@ -220,7 +220,7 @@ namespace LormeNix.Engineering.Loading
 				// methods, so they carry a load only.
 				Add(roofProps);
 
-				MaterialLoadingPropsCollection ceilingProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.CeilingLoad));
+				MaterialLoadingPropsCollection ceilingProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_CeilingLoadingMaterialsLibName));
 				ceilingProps.Add(new MaterialLoadingProperties("Default",
 															   MaterialLoadingProperties.FixingMethod.None,
 															   MaterialLoadingProperties.RestraintEdge.None,
@@ -235,7 +235,7 @@ namespace LormeNix.Engineering.Loading
 															   false));
 				Add(ceilingProps);
 
-				MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.FloorLoad));
+				MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_FloorLoadingMaterialsLibName));
 				floorProps.Add(new MaterialLoadingProperties("Default",
 															 MaterialLoadingProperties.FixingMethod.None,
 															 MaterialLoadingProperties.RestraintEdge.None,
@@ -250,15 +250,15 @@ namespace LormeNix.Engineering.Loading
 															 false));
 				Add(floorProps);
 
-				MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.SoffitLoad));
+				MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_SoffitLoadingMaterialsLibName));
 				// Soffit, wall and attic wall are added with no entries. Callers must handle an
 				// empty collection in these categories.
 				Add(soffitProps);
 
-				MaterialLoadingPropsCollection wallProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.WallLoad));
+				MaterialLoadingPropsCollection wallProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_WallLoadingMaterialsLibName));
 				Add(wallProps);
 
-				MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.AtticWallLoad));
+				MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_AtticWallLoadingMaterialsLibName));
 				Add(atticWall);
 			}
 		}
@@ -277,13 +277,13 @@ namespace LormeNix.Engineering.Loading
 			}
 			else
 			{
-				MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.FloorLoad));
+				MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_FloorLoadingMaterialsLibName));
 				// Unlike the placeholder in CreateSystemDefaultLibrary, this entry uses Direct
 				// fixing, a Clad edge and Continuous spacing, with the same light load.
 				floorProps.Add(new MaterialLoadingProperties("Default",
 															 MaterialLoadingProperties.FixingMethod.Direct,
 															 MaterialLoadingProperties.RestraintEdge.Clad,
-															 UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsForceSqrFoot),
+															 UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsPerSquareFeet),
 															 0f,
 															 MaterialLoadingProperties.SpacingMethod.Continuous,
 															 0,
@@ -302,7 +302,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPFloorLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.FloorLoad));
+			MaterialLoadingPropsCollection floorProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_FloorLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.FloorLoading;
 			// The load is given in kPa and follows the mass in the name: 30 kg/m² × 9.81 m/s² ≈
 			// 294 Pa = 0.294 kPa.
@@ -395,7 +395,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPRoofLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection roofProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.RoofLoad));
+			MaterialLoadingPropsCollection roofProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_RoofLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.RoofLoading;
 			// 44 kg/m² × 9.81 ≈ 431.6 Pa, which is stored as 0.431 kPa.
 			AddDefaultLoadingMaterialPropsInMetric("Roof tiles & battens - 44kg/m2",
@@ -565,7 +565,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPCeilingLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection ceilingProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.CeilingLoad));
+			MaterialLoadingPropsCollection ceilingProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_CeilingLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.CeilingLoading;
 			AddDefaultLoadingMaterialPropsInMetric("10mm Plasterboard & battens - 11kg/m2",
 												   MaterialLoadingProperties.FixingMethod.Battens,
@@ -736,12 +736,12 @@ namespace LormeNix.Engineering.Loading
 		{
 			// Each spacing is converted separately. Passing min and max in the wrong argument
 			// position would swap them silently, because all three are floats.
-			float maxSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(maxSpacingMM, LengthMeasurementUnit.Millimetres);
-			float minSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(minSpacingMM, LengthMeasurementUnit.Millimetres);
-			float restraintSpace = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(restraintSpacingMM, LengthMeasurementUnit.Millimetres);
+			float maxSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(maxSpacingMM, LengthMeasurementUnit.Millimeter);
+			float minSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(minSpacingMM, LengthMeasurementUnit.Millimeter);
+			float restraintSpace = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(restraintSpacingMM, LengthMeasurementUnit.Millimeter);
 			// The load is converted as a double and only then narrowed to float for the entry.
-			float loadValuePa = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(loadValueKPa, PressureMeasurementUnit.KiloPascals);
-			float stiffness = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, float>(stiffnessNmm2, FlexuralRigidityMeasurementUnit.NewtonMillimetersSquared);
+			float loadValuePa = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(loadValueKPa, PressureMeasurementUnit.KiloPascal);
+			float stiffness = UnitsAPI.ConvertToInternal<FlexuralRigidityMeasurementUnit, float>(stiffnessNmm2, FlexuralRigidityMeasurementUnit.NewtonMillimeterSquare);
 			// Catalogue entries pass true in the tenth argument, where the non-AP placeholders
 			// pass false. This flag is the one difference between the two kinds of entry.
 			MaterialLoadingProperties mlp = new MaterialLoadingProperties(name,
@@ -773,17 +773,17 @@ namespace LormeNix.Engineering.Loading
 			}
 			else
 			{
-				MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.AtticWallLoad));
+				MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_AtticWallLoadingMaterialsLibName));
 				// The placeholder here uses a Clad edge, where the CreateSystemDefaultLibrary
 				// placeholders use None.
-				atticWall.Add(new MaterialLoadingProperties("Default", MaterialLoadingProperties.FixingMethod.None, MaterialLoadingProperties.RestraintEdge.Clad, UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsForceSqrFoot), 0, MaterialLoadingProperties.SpacingMethod.None, 0, 0, 0, false, MaterialLoadingProperties.PropertyType.AtticWallLoading, false));
+				atticWall.Add(new MaterialLoadingProperties("Default", MaterialLoadingProperties.FixingMethod.None, MaterialLoadingProperties.RestraintEdge.Clad, UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsPerSquareFeet), 0, MaterialLoadingProperties.SpacingMethod.None, 0, 0, 0, false, MaterialLoadingProperties.PropertyType.AtticWallLoading, false));
 				Add(atticWall);
 			}
 		}
 
 		private void CreateSystemDefaultAPAtticWallLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.AtticWallLoad));
+			MaterialLoadingPropsCollection atticWall = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_AtticWallLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.AtticWallLoading;
 			AddDefaultLoadingMaterialPropsInMetric("10mm Plasterboard direct - 9kg/m2",
 												   MaterialLoadingProperties.FixingMethod.Direct,
@@ -817,7 +817,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPWallLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection wallProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.WallLoad));
+			MaterialLoadingPropsCollection wallProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_WallLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.WallLoading;
 			// 13 kg/m² × 9.81 ≈ 127.5 Pa, which is stored as 0.128 kPa.
 			AddDefaultLoadingMaterialPropsInMetric("Plasterboard direct – one side – 13kg/m2",
@@ -890,8 +890,8 @@ namespace LormeNix.Engineering.Loading
 			}
 			else
 			{
-				MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.SoffitLoad));
-				soffitProps.Add(new MaterialLoadingProperties("Default", MaterialLoadingProperties.FixingMethod.None, MaterialLoadingProperties.RestraintEdge.Clad, UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsForceSqrFoot), 0, MaterialLoadingProperties.SpacingMethod.None, 0, 0, 0, false, MaterialLoadingProperties.PropertyType.SoffitLoading, false));
+				MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_SoffitLoadingMaterialsLibName));
+				soffitProps.Add(new MaterialLoadingProperties("Default", MaterialLoadingProperties.FixingMethod.None, MaterialLoadingProperties.RestraintEdge.Clad, UnitsAPI.ConvertToInternal(0.028f, PressureMeasurementUnit.PoundsPerSquareFeet), 0, MaterialLoadingProperties.SpacingMethod.None, 0, 0, 0, false, MaterialLoadingProperties.PropertyType.SoffitLoading, false));
 				Add(soffitProps);
 			}
 		}
@@ -902,7 +902,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPSoffitLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.SoffitLoad));
+			MaterialLoadingPropsCollection soffitProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_SoffitLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.SoffitLoading;
 			AddDefaultLoadingMaterialPropsInMetric("4.5mm fibre cement sheet - 7kg/m2",
 												   MaterialLoadingProperties.FixingMethod.None,
@@ -946,7 +946,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		private void CreateSystemDefaultAPGableLoadMaterialsLibrary()
 		{
-			MaterialLoadingPropsCollection gableProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.GableLoad));
+			MaterialLoadingPropsCollection gableProps = new MaterialLoadingPropsCollection(Strings.Text(BuildingCodeStrings.LoadingMaterialPropsCollProps_GableLoadingMaterialsLibName));
 			MaterialLoadingProperties.PropertyType propertyType = MaterialLoadingProperties.PropertyType.GableLoading;
 			AddDefaultLoadingMaterialPropsInMetric("Rendered Sheet Cladding - 17kg/m2",
 												   MaterialLoadingProperties.FixingMethod.Direct,

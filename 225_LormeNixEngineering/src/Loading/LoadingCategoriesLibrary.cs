@@ -35,7 +35,7 @@ namespace LormeNix.Engineering.Loading
 		/// </summary>
 		public LoadingCategoriesLibrary()
 		{
-			name = Strings.Text(BuildingCodeStrings.sLoadCategoryLibLibrary);
+			name = Strings.Text(BuildingCodeStrings.LoadingCategoriesLibraryProps_DisplayName);
 			CreateSystemDefaultLibrary();
 		}
 		
@@ -248,7 +248,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibFloorLiveLoad);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoryPropsCollection_System_FloorLiveLoadName);
 			}
 		}
 
@@ -256,7 +256,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibRoofLiveLoad);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoryPropsCollection_System_RoofLiveLoad_LibName);
 			}
 		}
 
@@ -264,7 +264,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibRoofLiveLoadAustralia);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoryPropsCollection_System_AustraliaRoofLiveLoadName);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibRoofLiveLoadNewZealand);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoryPropsCollection_System_NewZealandRoofLiveLoadName);
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibGroundSnowLoad);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoriesLibraryProps_SnowLoading_LibName);
 			}
 		}
 
@@ -288,7 +288,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibGroundLoadStandardsAustralia);
+				return Strings.Text(BuildingCodeStrings.GroundSnowLoadLocProps_AustraliaSnowLoad_LibName);
 			}
 		}
 
@@ -296,7 +296,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibGroundLoadStandardsNewZealand);
+				return Strings.Text(BuildingCodeStrings.GroundSnowLoadLocProps_NewZealandSnowLoad_LibName);
 			}
 		}
 
@@ -304,7 +304,7 @@ namespace LormeNix.Engineering.Loading
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.sLoadCategoryLibWindLoad);
+				return Strings.Text(BuildingCodeStrings.LoadingCategoriesLibraryProps_WindLoading_LibName);
 			}
 		}
 
@@ -456,14 +456,14 @@ namespace LormeNix.Engineering.Loading
 		private static LoadingCategoryPropsCollection GetSystemDefaultFloorLiveLoadingCategoryProps()
 		{
 			LoadingCategoryPropsCollection loadingCategoryPropsCollection = new LoadingCategoryPropsCollection(FloorLiveLoadLibraryName);
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_NZBC_AS1170))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NewZealand))
 			{
 				AddDefaultLoadingCategoryProps("Non-habitable Roof Space", "Non-habitable roof spaces in self-contained dwellings", 0.5f, 1.4f, loadingCategoryPropsCollection);
 				AddDefaultLoadingCategoryProps("General Domestic", "General areas, private kitchens and laundries in self-contained dwellings", 1.5f, 1.8f, loadingCategoryPropsCollection);
 				AddDefaultLoadingCategoryProps("Domestic Balcony", "Balconies, and roofs used for floor type activities, in self-contained dwellings greater than 1m above ground level", 2.0f, 1.8f, loadingCategoryPropsCollection);
 				AddDefaultLoadingCategoryProps("General Office", "Offices for general use", 3.0f, 2.7f, loadingCategoryPropsCollection);
 			}
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				// Floor Uniform Distributed Actions
 				AddDefaultLoadingCategoryProps("A1 - General", "General areas, private kitchens and laundries in self-contained dwellings", 1.5f, 1.8f, loadingCategoryPropsCollection);
@@ -517,7 +517,7 @@ namespace LormeNix.Engineering.Loading
 		private static LoadingCategoriesLibrary GetSystemDefaultRoofLiveLoadingCategoryProps()
 		{
 			LoadingCategoriesLibrary loadingCategoriesLibrary = new LoadingCategoriesLibrary(RoofLiveLoadLibraryName);
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				loadingCategoriesLibrary.Add(GetSystemDefaultAustraliaRoofLiveLoadingCategoryProps());
 				loadingCategoriesLibrary.Add(GetSystemDefaultNewZealandRoofLiveLoadingCategoryProps());
@@ -528,7 +528,7 @@ namespace LormeNix.Engineering.Loading
 		private static LoadingCategoryPropsCollection GetSystemDefaultAustraliaRoofLiveLoadingCategoryProps()
 		{
 			LoadingCategoryPropsCollection loadingCategoryPropsCollection = new LoadingCategoryPropsCollection(RoofLiveLoadLibraryNameAustralia);
-			if(ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				// The concentrated load is given as -1.0 and passed through the kN conversion like
 				// any other value. No code here rejects or treats negative values.
@@ -542,7 +542,7 @@ namespace LormeNix.Engineering.Loading
 			LoadingCategoryPropsCollection loadingCategoryPropsCollection = new LoadingCategoryPropsCollection(RoofLiveLoadLibraryNameNewZealand);
 			// The New Zealand roof table is also filled only under the Australian configuration.
 			// Under any other configuration it is returned empty but still named.
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				AddDefaultLoadingCategoryProps("R2 - Structural Elements (Standard)", "Structural Elements (Standard)", 0.25f, -1.0f, loadingCategoryPropsCollection);
 				AddDefaultLoadingCategoryProps("R2 - Structural Elements (Special Design)", "Structural Elements (Special Design)", 0.25f, -1.0f, loadingCategoryPropsCollection);
@@ -558,7 +558,7 @@ namespace LormeNix.Engineering.Loading
 		private static LoadingCategoriesLibrary GetSystemDefaultGroundSnowLoadingCategoriesProps()
 		{
 			LoadingCategoriesLibrary loadingCategoriesLibrary = new LoadingCategoriesLibrary(GroundSnowLoadLibraryName);
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				loadingCategoriesLibrary.Add(GetSystemDefaultAustraliaGroundSnowLoadLocProps());
 				loadingCategoriesLibrary.Add(GetSystemDefaultNewZealandGroundSnowLoadLocProps());
@@ -569,7 +569,7 @@ namespace LormeNix.Engineering.Loading
 		private static LoadingCategoriesLibrary GetSystemDefaultWindLoadingCategoryProps()
 		{
 			LoadingCategoriesLibrary loadingCategoriesLibrary = new LoadingCategoriesLibrary(WindLoadLibraryName);
-			if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.BuildingCode_AustralianBuildingCodes))
+			if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
 			{
 				loadingCategoriesLibrary.Add(GetSystemDefaultAustraliaWindLoadProps());
 				loadingCategoriesLibrary.Add(GetSystemDefaultNewZealandWindLoadProps());

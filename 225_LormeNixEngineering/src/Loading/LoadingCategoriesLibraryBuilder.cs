@@ -857,7 +857,7 @@ namespace LormeNix.Engineering.Loading
 			windClassification = WindClassificationType.None;
 			// The default speed is 50 kph, converted to internal units. Code reading windSpeed
 			// must treat it as already converted.
-			windSpeed = LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.SpeedMeasurementUnit, float>(50f, LormeNix.Foundation.Units.SpeedMeasurementUnit.Kph);
+			windSpeed = LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.SpeedMeasurementUnit, float>(50f, LormeNix.Foundation.Units.SpeedMeasurementUnit.KilometerPerHour);
 			windRegion = WindRegionType.NonCyclonic;
 			// Reset always clears isDefault, so a reset entry becomes editable.
 			isDefault = false;

@@ -81,7 +81,7 @@ namespace LormeNix.Engineering.Loading
       get
       {
         ExternalUnit<PressureMeasurementUnit> pressureUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<PressureMeasurementUnit>("PressureExtra001");
-        UnitFormatHint<PressureMeasurementUnit> hint = new UnitFormatHint<PressureMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.DisplayFormatNumberOnly };
+        UnitFormatHint<PressureMeasurementUnit> hint = new UnitFormatHint<PressureMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Value };
         return UnitsAPI.ConvertToExternal(this.load, pressureUnit, hint);
       }
     }
@@ -101,7 +101,7 @@ namespace LormeNix.Engineering.Loading
       get
       {
         ExternalUnit<LengthMeasurementUnit> lengthUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<LengthMeasurementUnit>("Small");
-        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.DisplayFormatNumberOnly };
+        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Value };
         return UnitsAPI.ConvertToExternal(this.restraintSpacing, lengthUnit, hint);
       }
     }
@@ -124,7 +124,7 @@ namespace LormeNix.Engineering.Loading
       get
       {
         ExternalUnit<FlexuralRigidityMeasurementUnit> flexStiffnessUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<FlexuralRigidityMeasurementUnit>("FlexuralRigidity");
-        UnitFormatHint<FlexuralRigidityMeasurementUnit> hint = new UnitFormatHint<FlexuralRigidityMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.DisplayFormatNumberOnly };
+        UnitFormatHint<FlexuralRigidityMeasurementUnit> hint = new UnitFormatHint<FlexuralRigidityMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Value };
         return UnitsAPI.ConvertToExternal(this.stiffness, flexStiffnessUnit, hint);
       }
     }
@@ -177,7 +177,7 @@ namespace LormeNix.Engineering.Loading
       get
       {
         ExternalUnit<LengthMeasurementUnit> lengthUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<LengthMeasurementUnit>("Small");
-        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.DisplayFormatNumberOnly };
+        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Value };
         return UnitsAPI.ConvertToExternal(this.maxSpacing, lengthUnit, hint);
       }
     }
@@ -194,7 +194,7 @@ namespace LormeNix.Engineering.Loading
       get
       {
         ExternalUnit<LengthMeasurementUnit> lengthUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<LengthMeasurementUnit>("Small");
-        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.DisplayFormatNumberOnly };
+        UnitFormatHint<LengthMeasurementUnit> hint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Value };
         return UnitsAPI.ConvertToExternal(this.minSpacing, lengthUnit, hint);
       }
     }
@@ -325,7 +325,7 @@ namespace LormeNix.Engineering.Loading
 
       if (SerializationHelper.ContainsName(info, "loadValue"))
       {
-        bool isUK = ApplicationConfiguration.IsCurrentConfiguration(Configuration.UK);
+        bool isUK = ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.England);
         // Older files stored load and lengths in other units; only their presence of "loadValue"
         // marks such data. Load is scaled by 0.001 for the UK configuration and by 1/144
         // otherwise, e.g. a stored 144 becomes 1.0 outside the UK.
@@ -521,8 +521,8 @@ namespace LormeNix.Engineering.Loading
 
       // The table values above are millimetres; both bounds must be converted before return,
       // including the 0 defaults.
-      lo = UnitsAPI.ConvertToInternal(lo, LengthMeasurementUnit.MM);
-      hi = UnitsAPI.ConvertToInternal(hi, LengthMeasurementUnit.MM);
+      lo = UnitsAPI.ConvertToInternal(lo, LengthMeasurementUnit.Millimeter);
+      hi = UnitsAPI.ConvertToInternal(hi, LengthMeasurementUnit.Millimeter);
     }
 
     /// <summary>
@@ -639,29 +639,32 @@ namespace LormeNix.Engineering.Loading
 
     public enum FixingMethod
     {
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodBattens)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_Battens)]
       Battens,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodDirect)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_Direct)]
       Direct,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodSuspended)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_Suspended)]
       [Obsolete("Use SuspendedOrOverbattens instead", true)]
       Suspended,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodClippedBattens)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_ClippedBattens)]
       [Obsolete("Use SuspendedOrOverbattens instead", true)]
       ClippedBattens,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodContinuous)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_Continuous)]
       [Obsolete("Use Direct instead", true)]
       Continuous,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodNone)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_None)]
       None,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodSuspendedOrOverbattens)]
-      SuspendedOrOverbattens
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_SuspendedOrOverbattens)]
+      SuspendedOrOverbattens,
+
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_FixingMethod_SuspendedOrSubpurlins)]
+      SuspendedOrSubpurlins
     }
 
     public enum PropertyType
@@ -691,57 +694,57 @@ namespace LormeNix.Engineering.Loading
     [Obsolete("Please use SpacingMethod instead", true)]
     public enum RestraintLocation
     {
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpaceByPanelPoints)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintLocation_PanelPoints)]
       PanelPoints,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpaceBy0_5m)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintLocation_MidPanels)]
       MidPanels,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpaceBy0_5m1)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintLocation_AtBearings)]
       AtBearings
     }
 
     [Obsolete("Please use FixingMethod instead", true)]
     public enum RestraintMethod
     {
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodDirectWall)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintMethod_DirectWall)]
       DirectWall,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodDirectCeiling)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintMethod_DirectCeiling)]
       DirectCeiling,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodMinM35x70F5Overbatten)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintMethod_Overbatten)]
       Min_35x70_F5_Overbatten
     }
 
     [Obsolete("Please use SpacingMethod instead", true)]
     public enum RestraintMethodType
     {
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodSpacing)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintMethodType_Spacing)]
       Spacing,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingFixingMethodOther)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_RestraintMethodType_Other)]
       Other
     }
 
     public enum SpacingMethod
     {
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodNone)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_None)]
       None,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodSpacing)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_Spacing)]
       Spacing,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodContinuous)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_Continuous)]
       Continuous,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodMidPanels)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_MidPanel)]
       MidPanels,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodPanelPoints)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_PanelPoint)]
       PanelPoints,
 
-      [LocDisplayName(BuildingCodeStrings.MaterialLoadingSpacingMethodAtBearings)]
+      [LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Enum_SpacingMethod_Bearings)]
       AtBearings
     }
 

@@ -17,27 +17,28 @@ namespace LormeNix.Engineering.Loading
 	{
       public enum ExposureCategoryType
       {
-         [LocDisplayName(BuildingCodeStrings.ExposureCategoryNoExposure)] NoExposure,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_NoExposure_DispName)] NoExposure,
          /// <summary>
          /// These members stay so that older stored integers keep their positions, and they are
          /// marked as errors at compile time; snow region now lives in SnowRegionType.
          /// </summary>
          [Obsolete("Please use SnowRegionType.SubAlpine instead", true)] SubAlpine,
          [Obsolete("Please use SnowRegionType.Alpine instead", true)] Alpine,
-         [LocDisplayName(BuildingCodeStrings.ExposureCategorySheltered)] Sheltered,
-         [LocDisplayName(BuildingCodeStrings.ExposureCategorySemiSheltered)] SemiSheltered,
-         [LocDisplayName(BuildingCodeStrings.ExposureCategoryWindSwept)] WindSwept
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_Sheltered_DispName)] Sheltered,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_SemiSheltered_DispName)] SemiSheltered,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_WindSwept_DispName)] WindSwept
       }
 
       public enum GeneralRegionType
       {
          AS,
-         NZS
+         NZS,
+         ASAdditional
       }
 
       public enum RegionType
       {
-         [LocDisplayName(BuildingCodeStrings.RegionNoSnow)] NoSnow,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_NoSnow_DispName)] NoSnow,
          AC,
          AN,
          AS,
@@ -51,16 +52,16 @@ namespace LormeNix.Engineering.Loading
 
       public enum SnowRegionType
       {
-         [LocDisplayName(BuildingCodeStrings.SnowRegionSubAlpine)] SubAlpine,
-         [LocDisplayName(BuildingCodeStrings.SnowRegionAlpine)] Alpine,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_SubAlpine_DispName)] SubAlpine,
+         [LocDisplayName(BuildingCodeStrings.RegionSnowLoadProps_Alpine_DispName)] Alpine,
       }
 
       public enum TerrainCategoryType
       {
-         [LocDisplayName (BuildingCodeStrings.TerrainCategoryNoTerrain)]               NoTerrain,
-         [LocDisplayName (BuildingCodeStrings.TerrainCategoryRemovalOfGroundSnow)]     RemovalOfGroundSnowDepth,
-         [LocDisplayName (BuildingCodeStrings.TerrainCategoryNoChangeOfGroundSnow)]    NoChangeOfGroundSnowDepth,
-         [LocDisplayName (BuildingCodeStrings.TerrainCategoryIncreaseOfGroundSnow)]    IncreaseOfGroundSnowDepth
+         [LocDisplayName (BuildingCodeStrings.RegionSnowLoadProps_NoTerrain_DispName)]               NoTerrain,
+         [LocDisplayName (BuildingCodeStrings.RegionSnowLoadProps_RemovalOfGroundSnowDepth_DispName)]     RemovalOfGroundSnowDepth,
+         [LocDisplayName (BuildingCodeStrings.RegionSnowLoadProps_NoChangeOfGroundSnowDepth_DispName)]    NoChangeOfGroundSnowDepth,
+         [LocDisplayName (BuildingCodeStrings.RegionSnowLoadProps_IncreaseOfGroundSnowDepth_DispName)]    IncreaseOfGroundSnowDepth
       }
 
       /// <summary>

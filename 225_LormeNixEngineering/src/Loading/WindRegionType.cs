@@ -10,9 +10,9 @@ namespace LormeNix.Engineering.Loading
   /// </summary>
   public enum WindRegionType
   {
-    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.NonCyclonic)]
+    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.ASNZSWindRegionType_NonCyclonic)]
     NonCyclonic = 0,
-    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Cyclonic)]
+    [LocDisplayName(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.ASNZSWindRegionType_Cyclonic)]
     Cyclonic = 1
   }
   #endregion WindRegionType

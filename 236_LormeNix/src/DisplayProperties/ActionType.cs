@@ -28,6 +28,13 @@ namespace LormeNix.DisplayProperties
 		/// </summary>
 		StandardMenu = 1 << 2,
 		/// <summary>
+		/// Appearances that the library actions of the building code and loading settings
+		/// (part 225) ask for; the grid gives them no look of their own.
+		/// </summary>
+		BeginText = 1 << 3,
+		Model = 1 << 4,
+		Edit = 1 << 5,
+		/// <summary>
 		/// Indicates that the action should be accessible from a dialog accept button.
 		/// </summary>
 		DialogAccept = 1 << 6,

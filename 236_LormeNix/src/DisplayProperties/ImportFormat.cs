@@ -16,6 +16,11 @@ namespace LormeNix.DisplayProperties
 		///<summary>
 		/// Ifc
 		///</summary>
-		IFC = 1 << 1
+		IFC = 1 << 1,
+
+		///<summary>
+		/// HiDef
+		///</summary>
+		HiDef = 1 << 2
 	}
 }

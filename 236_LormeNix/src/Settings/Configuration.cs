@@ -23,6 +23,27 @@ namespace LormeNix.Settings
     /// England is not included in NorthAmerica, AsiaPacific, LormeNix or All.
     /// </summary>
     England = (1 << 10),
+    /// <summary>
+    /// The standalone shear wall and header programs and the shear wall import: configurations of
+    /// their own, outside All, that the building code settings hide their loading standard from.
+    /// </summary>
+    ShearWallStandalone = (1 << 11),
+    ShearWallImport = (1 << 12),
+    HeaderStandalone = (1 << 13),
+    /// <summary>
+    /// Products, editions and modes that the building code and loading settings (part 225) ask
+    /// for: each its own bit, outside All.
+    /// </summary>
+    MiveLor = (1 << 14),
+    FrameCAD = (1 << 15),
+    APCloud = (1 << 16),
+    BCoreProductStandAlone = (1 << 17),
+    CMP = (1 << 18),
+    TrussEngineering = (1 << 19),
+    MetalPlateCorrelation = (1 << 20),
+    Enterprise = (1 << 21),
+    ApiMode = (1 << 22),
+    BuildingCode = (1 << 23),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

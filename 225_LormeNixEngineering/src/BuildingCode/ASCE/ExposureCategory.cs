@@ -9,17 +9,17 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
   /// </summary>
   public enum ExposureCategory
   {
-    [LocDisplayName(BuildingCodeStrings.SnowLoadingOnly)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Snow_Loading_Only)]
     SnowLoadingOnly = 0,
-    [LocDisplayName(BuildingCodeStrings.SuburbanAreas)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Suburban_Areas)]
     SuburbanAreas = 1,
-    [LocDisplayName(BuildingCodeStrings.ScatteredObstructions)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Scattered_Obstructions)]
     ScatteredObstructions = 2,
-    [LocDisplayName(BuildingCodeStrings.FlatOpenTerrain)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Flat_Open_Terrain)]
     FlatOpenTerrain = 3,
-    [LocDisplayName(BuildingCodeStrings.AboveTreeline)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Above_Treeline)]
     AboveTreeline = 4,
-    [LocDisplayName(BuildingCodeStrings.AlaskaOpenField)]
+    [LocDisplayName(BuildingCodeStrings.ASCE7_Exposure_Categories_Alaska_Open_Field)]
     AlaskaOpenField = 5
   }
 }

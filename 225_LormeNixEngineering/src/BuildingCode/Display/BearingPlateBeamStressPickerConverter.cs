@@ -12,6 +12,9 @@ using LormeNix.Infrastructure.Resources.Strings;
 
 namespace LormeNix.Engineering.BuildingCode.Display
 {
+   // The display property types of LormeNix.DisplayProperties.dll, not the namespace LormeNix.Engineering.DisplayProperties.
+   using DisplayProperties = LormeNix.DisplayProperties;
+
    /// <summary>
    /// BearingPlateBeamStressPickerConverter
    /// </summary>
@@ -124,13 +127,13 @@ namespace LormeNix.Engineering.BuildingCode.Display
       {
          if (baseProps != null)
          {
-            ExternalUnit<PressureMeasurementUnit> pressureFormat = (new UnitFormatHint<PressureMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.Synopsis }).ApplyHints(DisplayStyle);
-            // The input is read again with the Synopsis hint so the echoed value is formatted the
+            ExternalUnit<PressureMeasurementUnit> pressureFormat = (new UnitFormatHint<PressureMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol }).ApplyHints(DisplayStyle);
+            // The input is read again with the unit symbol hint so the echoed value is formatted the
             // same way as the limits.
             string strValue = UnitsAPI.ConvertToExternal<PressureMeasurementUnit, float>(DisplayProperties.UnitDisplayTypes.MeasurementExpressionInterpreter<PressureMeasurementUnit>.InterpretStringExpression(newValue, pressureFormat), pressureFormat);
             string strMin = UnitsAPI.ConvertToExternal<PressureMeasurementUnit, float>(baseProps.MinValue, pressureFormat);
             string strMax = UnitsAPI.ConvertToExternal<PressureMeasurementUnit, float>(baseProps.MaxValue, pressureFormat);
-            return string.Format(Strings.Text(PropertyStrings.InvalidValue), strValue, strMin, strMax);
+            return string.Format(Strings.Text(PropertyStrings.DisplayProps_OutOfRange), strValue, strMin, strMax);
          }
          // With no current picker there are no limits to show, so the message is empty.
          return string.Empty;

@@ -71,7 +71,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		{
 			get
 			{
-				if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.TrussEngineering))
+				if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussEngineering))
 				{
 					return BuildingCodeStrings.BuildingCodeCategory;
 				}
@@ -186,7 +186,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
 						// Defaults specific to the new loading standard are applied after the
 						// shared values are copied, so those values do not overwrite them.
-						ILoadingStandard loadingStandard = code.LoadingStandardProperties;
+						LoadingStandardProperties loadingStandard = code.LoadingStandardProperties;
 						if (loadingStandard != null)
 						{
 							loadingStandard.InitializeLoadingStandardSpecificDefaults();
@@ -258,7 +258,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
         {
             // A refresh is needed only in the CMP configuration and only when the two styles
             // differ in whether the integrated design display is shown.
-            return ApplicationConfiguration.IsCurrentConfiguration(Configuration.CMP) && 
+            return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CMP) && 
                 !BuildingCodeUtility.ShowIntegratedDesignDisplay(oldStyle).Equals(BuildingCodeUtility.ShowIntegratedDesignDisplay(newStyle));
         }
 

@@ -90,7 +90,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
 		#region Browsable
 		[Browsable(false)]
-		public virtual BuildingCodeStrings CategoryNameGeneral => BuildingCodeStrings.ALTroGeneral;
+		public virtual BuildingCodeStrings CategoryNameGeneral => BuildingCodeStrings.Category_General;
 
 		[Browsable(false)]
 		public bool TraceMode => ApplicationSettings.IsSystemTrace;
@@ -284,7 +284,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.AtticWallMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.AtticWallLoading);
 				}
 				// Assigning null through the setter clears the stored material, so the next read
@@ -307,7 +307,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.WallMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.WallLoading);
 				}
 				return ContainedProperties.WallMaterial;
@@ -328,7 +328,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.AtticFloorMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.FloorLoading);
 				}
 				return ContainedProperties.AtticFloorMaterial;
@@ -349,7 +349,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.AtticCeilingMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.AtticCeilingLoading);
 				}
 				return ContainedProperties.AtticCeilingMaterial;
@@ -370,7 +370,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.RoofPlaneMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.RoofLoading);
 				}
 				return ContainedProperties.RoofPlaneMaterial;
@@ -393,7 +393,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.RoofOverhangMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.SoffitLoading);
 				}
 				return ContainedProperties.RoofOverhangMaterial;
@@ -414,7 +414,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.CeilingPlaneMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.CeilingLoading);
 				}
 				return ContainedProperties.CeilingPlaneMaterial;
@@ -437,7 +437,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.FloorCeilingPlaneMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.CeilingLoading);
 				}
 				return ContainedProperties.FloorCeilingPlaneMaterial;
@@ -458,7 +458,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 					else
 						ContainedProperties.GablePlaneMaterial
 							= BuildingCodeProperties.CreateDirectMaterial(
-									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.poundsPerSquareFoot),
+									"Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28, PressureMeasurementUnit.PoundsPerSquareFeet),
 									0.0F, false, MaterialLoadingProperties.PropertyType.GableLoading);
 				}
 				return ContainedProperties.GablePlaneMaterial;
@@ -529,9 +529,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		#region UI Visible
 		[RefreshProperties(RefreshProperties.All)]
 		[DynamicCategorySortHint(nameof(CategoryNameGeneral), 1)]
-		[LocDisplayName(BuildingCodeStrings.ALTroLoadingStandard)]
-		[LocDescription(BuildingCodeStrings.ALTroLoadingStandardDescription)]
-		[DynamicBrowsableConfig(Configuration.All & ~(Configuration.ShearWallStandalone | Configuration.ShearWallImport | Configuration.HeaderStandalone))]
+		[LocDisplayName(BuildingCodeStrings.Property_Loading_Standard)]
+		[LocDescription(BuildingCodeStrings.Description_Loading_Standard)]
+		[DynamicBrowsableConfig(Settings.Configuration.All & ~(Settings.Configuration.ShearWallStandalone | Settings.Configuration.ShearWallImport | Settings.Configuration.HeaderStandalone))]
 		[SortHint(2)]
 		[ImportBlacklist(ImportFormat.HiDef)]
 		public EnumPicker DisplayLoadingStandard
@@ -562,7 +562,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Floor Joist...
 		/// </summary>
 		[SortHint(1)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCategory)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -588,7 +588,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(2)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveLimt)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -612,7 +612,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Floor Joist...
 		/// </summary>
 		[SortHint(3)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -636,7 +636,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(4)]
 		[LocDisplayName(BuildingCodeStrings.ALLimitsTotalCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -659,7 +659,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(5)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalLimit)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -681,7 +681,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Floor Joist...
 		/// </summary>
 		[SortHint(6)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -703,7 +703,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		}
 
 		[SortHint(7)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveAllowable)]
 		[DynamicDescription(nameof(AllowableCantileverDeflectionDescription))]
 		[DynamicBrowsable(nameof(BrowsableAllowableCantileverDeflection))]
@@ -728,9 +728,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
 
 		[SortHint(8)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
-		[LocDisplayName(BuildingCodeStrings.ALTroCVCCalculation)]
-		[LocDescription(BuildingCodeStrings.ALTroLimitsCVCCalculationDescription)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
+		[LocDisplayName(BuildingCodeStrings.Property_Definition_CVC_Calculation_Method)]
+		[LocDescription(BuildingCodeStrings.Property_Definition_CVC_Calculation_Method_Desc)]
 		[DynamicBrowsable(nameof(IsCanadaBuildingCode))]
 		[ImportBlacklist(ImportFormat.HiDef)]
 		public EnumPicker DisplayCVCCalculationMethod
@@ -777,9 +777,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		}
 
 		[SortHint(9)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
-		[LocDisplayName(BuildingCodeStrings.ALTroDefinitionContinuousSpanCVCCalculation)]
-		[LocDescription(BuildingCodeStrings.ALTroDefinitionContinuousSpanCVCCalculationDescription)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
+		[LocDisplayName(BuildingCodeStrings.Property_Definition_Continuous_Span_CVC_Calculation)]
+		[LocDescription(BuildingCodeStrings.Description_Definition_Continuous_Span_CVC_Calculation)]
 		[DynamicBrowsable(nameof(BrowsableContinuousSpanCVCCalculation))]
 		[ImportBlacklist(ImportFormat.HiDef)]
 		public Percent FJDefinitionContinuousSpanCVCCalculation
@@ -798,9 +798,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		}
 
 		[SortHint(10)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
-		[LocDisplayName(BuildingCodeStrings.ALTroLimitsMaximumVibrationLimit)]
-		[LocDescription(BuildingCodeStrings.ALTroLimitsMaximumVibrationLimitDescription)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
+		[LocDisplayName(BuildingCodeStrings.Property_Definition_MaximumVibrationLimit)]
+		[LocDescription(BuildingCodeStrings.Description_Definition_MaximumVibrationLimit)]
 		[DynamicBrowsable(nameof(BrowsableMaximumVibrationLimit))]
 		[ImportBlacklist(ImportFormat.HiDef)]
 		public Percent DisplayMaximumVibrationLimit
@@ -823,9 +823,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the vibration span option for the Floor Joist...
 		/// </summary>
 		[SortHint(11)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflection, 90)]
-		[LocDisplayName(BuildingCodeStrings.ALTroLimitsVibrationSpanOption)]
-		[LocDescription(BuildingCodeStrings.ALTroLimitsVibrationSpanOptionDescription)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Joist_Deflection, 90)]
+		[LocDisplayName(BuildingCodeStrings.Property_Definition_VibrationSpanOptions)]
+		[LocDescription(BuildingCodeStrings.Property_Definition_VibrationSpanOptionsDesc)]
 		[DynamicBrowsable(nameof(IsCanadaBuildingCode))]
 		[ImportBlacklist(ImportFormat.HiDef)]
 		public EnumPicker DisplayVibrationSpanOption
@@ -849,7 +849,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(1)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -872,7 +872,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(2)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveLimt)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -894,7 +894,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Floor Joist...
 		/// </summary>
 		[SortHint(3)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -920,7 +920,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(4)]
 		[LocDisplayName(BuildingCodeStrings.ALLimitsTotalCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -943,7 +943,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(5)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalLimit)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -965,7 +965,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Floor Joist...
 		/// </summary>
 		[SortHint(6)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -987,7 +987,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		}
 
 		[SortHint(7)]
-		[CategorySortHint(BuildingCodeStrings.ALTroFloorJoistDeflectionCantilever, 100)]
+		[CategorySortHint(BuildingCodeStrings.Category_Floor_Beam_Deflection, 100)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveAllowable)]
 		[DynamicDescription(nameof(AllowableCantileverDeflectionDescription))]
 		[DynamicBrowsable(nameof(BrowsableAllowableCantileverDeflection))]
@@ -1016,7 +1016,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(1)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1039,7 +1039,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(2)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveLimt)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1061,7 +1061,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Header...
 		/// </summary>
 		[SortHint(3)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -1087,7 +1087,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(4)]
 		[LocDisplayName(BuildingCodeStrings.ALLimitsTotalCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1110,7 +1110,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(5)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalLimit)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1132,7 +1132,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Header...
 		/// </summary>
 		[SortHint(6)]
-		[CategorySortHint(BuildingCodeStrings.ALTroHeaderDeflection, 110)]
+		[CategorySortHint(BuildingCodeStrings.Category_Header_Deflection, 110)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -1159,7 +1159,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(1)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1182,7 +1182,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(2)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveLimt)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1204,7 +1204,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Roof Member...
 		/// </summary>
 		[SortHint(3)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsLiveCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
@@ -1229,7 +1229,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(4)]
 		[LocDisplayName(BuildingCodeStrings.ALLimitsTotalCategory)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[DynamicDescription(nameof(DeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1252,7 +1252,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// </summary>
 		[SortHint(5)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalLimit)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[LocDescription(BuildingCodeStrings.ALTroDeflectionLimitDescription)]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]
 		[ImportBlacklist(ImportFormat.HiDef)]
@@ -1274,7 +1274,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 		/// Gets or sets the deflection ratio for the Roof Member...
 		/// </summary>
 		[SortHint(6)]
-		[CategorySortHint(BuildingCodeStrings.ALTroRoofMemberDeflection, CategoryRoofMemberDeflection)]
+		[CategorySortHint(BuildingCodeStrings.Category_Roof_Member_Deflection, CategoryRoofMemberDeflection)]
 		[LocDisplayName(BuildingCodeStrings.ALTroLimitsTotalCantilever)]
 		[DynamicDescription(nameof(CantileverDeflectionRatioDescription))]
 		[DynamicBrowsable(nameof(BrowsableDeflectionSettings))]

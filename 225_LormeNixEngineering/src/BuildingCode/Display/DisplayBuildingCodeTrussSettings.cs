@@ -60,7 +60,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
         #region ICommonDisplay
 
         [Browsable(false)]
-        public BuildingCodeStrings CategoryNameGeneral { get { return ApplicationConfiguration.IsCurrentConfiguration(Configuration.TrussEngineering) ? BuildingCodeStrings.BuildingCodeCategory : BuildingCodeStrings.WorkingWithLoadingStandards; } }
+        public BuildingCodeStrings CategoryNameGeneral { get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussEngineering) ? BuildingCodeStrings.BuildingCodeCategory : BuildingCodeStrings.WorkingWithLoadingStandards; } }
 
         #endregion
 
@@ -142,7 +142,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
             {
                 // The code list is fixed to the LormeNix style. This wrapper has no style of its
                 // own to choose from.
-                List<BuildingCodeType> types = BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.LormeNix, false);
+                List<BuildingCodeType> types = BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.IntegratedTruss, false);
                 // Keeps the current code in the list even when that style would not offer it.
                 if (!types.Contains(_settings.BuildingCodeType))
                 {

@@ -14,23 +14,23 @@ namespace LormeNix.Engineering.BuildingCode.IBC
   /// </summary>
   public enum SeismicDesignCategory
   {
-    [LocDisplayName(BuildingCodeStrings.A)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_A)]
     A = 0,
-    [LocDisplayName(BuildingCodeStrings.B)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_B)]
     B = 1,
-    [LocDisplayName(BuildingCodeStrings.C)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_C)]
     C = 2,
-    [LocDisplayName(BuildingCodeStrings.D)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_D)]
     D = 3,
-    [LocDisplayName(BuildingCodeStrings.D0)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_D0)]
     D0 = 4,
-    [LocDisplayName(BuildingCodeStrings.D1)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_D1)]
     D1 = 5,
-    [LocDisplayName(BuildingCodeStrings.D2)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_D2)]
     D2 = 6,
-    [LocDisplayName(BuildingCodeStrings.E)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_E)]
     E = 7,
-    [LocDisplayName(BuildingCodeStrings.F)]
+    [LocDisplayName(BuildingCodeStrings.Property_SeismicDesignCategory_F)]
     F = 8
   }
 

@@ -16,11 +16,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
   /// </summary>
   public enum CeilingType
   {
-    [LocDisplayName(BuildingCodeStrings.PlasterOrGypsum)]
+    [LocDisplayName(BuildingCodeStrings.CeilingType_PlasterOrGypsum)]
     PlasterOrGypsum = 0,
-    [LocDisplayName(BuildingCodeStrings.Flexible)]
+    [LocDisplayName(BuildingCodeStrings.CeilingType_Flexible)]
     Flexible = 1,
-    [LocDisplayName(BuildingCodeStrings.None)]
+    [LocDisplayName(BuildingCodeStrings.CeilingType_None)]
     None = 2
   }
 
@@ -29,33 +29,33 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
   /// </summary>
   public enum ProvinceType
   {
-    [LocDisplayName(BuildingCodeStrings.Yukon)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Yukon)]
     Yukon = 0,
-    [LocDisplayName(BuildingCodeStrings.NorthwestTerritories)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_NorthwestTerritories)]
     NorthwestTerritories = 1,
-    [LocDisplayName(BuildingCodeStrings.BritishColumbia)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_BritishColumbia)]
     BritishColumbia = 2,
-    [LocDisplayName(BuildingCodeStrings.Nunavut)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Nunavut)]
     Nunavut = 3,
-    [LocDisplayName(BuildingCodeStrings.Alberta)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Alberta)]
     Alberta = 4,
-    [LocDisplayName(BuildingCodeStrings.Saskatchewan)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Saskatchewan)]
     Saskatchewan = 5,
-    [LocDisplayName(BuildingCodeStrings.Manitoba)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Manitoba)]
     Manitoba = 6,
-    [LocDisplayName(BuildingCodeStrings.Ontario)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Ontario)]
     Ontario = 7,
-    [LocDisplayName(BuildingCodeStrings.Quebec)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Quebec)]
     Quebec = 8,
-    [LocDisplayName(BuildingCodeStrings.Newfoundland)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_Newfoundland)]
     Newfoundland = 9,
-    [LocDisplayName(BuildingCodeStrings.NewBrunswick)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_NewBrunswick)]
     NewBrunswick = 10,
-    [LocDisplayName(BuildingCodeStrings.NovaScotia)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_NovaScotia)]
     NovaScotia = 11,
-    [LocDisplayName(BuildingCodeStrings.PEI)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_PEI)]
     PEI = 12,
-    [LocDisplayName(BuildingCodeStrings.ProvinceNone)]
+    [LocDisplayName(BuildingCodeStrings.ProvinceType_None)]
     None = 13
   }
 

@@ -151,7 +151,7 @@ namespace LormeNix.Engineering.Loading.Display
         // The node is visible only when the base flag is set and the current configuration matches
         // the given flags; the setter changes only the base flag.
         return ( base.Browsable &&
-                 ApplicationConfiguration.IsCurrentConfiguration( Configuration.MetalPlateCorrelation | Configuration.Enterprise ) );
+                 ApplicationConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.MetalPlateCorrelation | LormeNix.Settings.Configuration.Enterprise ) );
       }
       set
       {

@@ -85,9 +85,9 @@ namespace LormeNix.Engineering.Loading.Display
 	
 	#region Public Properties
 	[LormeNix.DisplayProperties.SortHint(0)]		
-	[LormeNix.DisplayProperties.CategorySortHint(BuildingCodeStrings.BuildingCode_Caption_GroundSnowLoads, 50)]
-	[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.GroundSnowLoad_Caption_UserItemLocation)]
-	[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.GroundSnowLoad_Caption_UserItemLocationDesc)]
+	[LormeNix.DisplayProperties.CategorySortHint(BuildingCodeStrings.GroundSnowLoadLocProps_GroundSnowValues_CategoryName, 50)]
+	[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.GroundSnowLoadLocProps_Location_Name)]
+	[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.GroundSnowLoadLocProps_Location_Descr)]
 	public string DisplayLocation
 	{
 		get { return GroundSnowLoadLocProps.Location; }
@@ -105,9 +105,9 @@ namespace LormeNix.Engineering.Loading.Display
 	}
 	
 	[LormeNix.DisplayProperties.SortHint(1)]		
-	[LormeNix.DisplayProperties.CategorySortHint(BuildingCodeStrings.BuildingCode_Caption_GroundSnowLoads, 50)]
-	[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.GroundSnowLoad_Caption_UserItemName)]
-	[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.GroundSnowLoad_Caption_UserItemNameDesc)]
+	[LormeNix.DisplayProperties.CategorySortHint(BuildingCodeStrings.GroundSnowLoadLocProps_GroundSnowValues_CategoryName, 50)]
+	[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.GroundSnowLoadLocProps_Display_Location_Name)]
+	[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.GroundSnowLoadLocProps_Display_Location_Name_Descr)]
 	[LormeNix.DisplayProperties.DynamicBrowsable("IsUserModified")]
 	public string DisplayLocationName
 	{
@@ -121,9 +121,9 @@ namespace LormeNix.Engineering.Loading.Display
 		switch (action)
 		{
 			case GroundSnowLoadLocAction.New:
-				return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.GroundSnowLoadLocationName), ActionType.BeginText, GetEventHandler(GroundSnowLoadLocAction.New));					
+				return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.GroundSnowLoadLocProps_New_ActionName), ActionType.BeginText, GetEventHandler(GroundSnowLoadLocAction.New));					
 			case GroundSnowLoadLocAction.Delete:
-				return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.GroundSnowLoadLocationDelete), ActionType.BeginText, GetEventHandler(GroundSnowLoadLocAction.Delete));
+				return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.GroundSnowLoadLocProps_Delete_ActionName), ActionType.BeginText, GetEventHandler(GroundSnowLoadLocAction.Delete));
 			default:
 				return null;
 		}

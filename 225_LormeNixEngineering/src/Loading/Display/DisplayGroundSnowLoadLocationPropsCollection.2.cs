@@ -113,8 +113,8 @@ namespace LormeNix.Engineering.Loading.Display
       {
         case DisplayGroundSnowLoadLocationProperties.GroundSnowLoadLocAction.New:
           return new ObjectAction(
-            Strings.Text( (Enum)BuildingCodeStrings.NewGroundSnowLocation ),
-            ActionType.Standard,
+            Strings.Text( (Enum)BuildingCodeStrings.GroundSnowLoadLocProps_New_ActionName ),
+            ActionType.StandardMenu,
             GetEventHandler( DisplayGroundSnowLoadLocationProperties.GroundSnowLoadLocAction.New ) );
       }
 
@@ -146,8 +146,8 @@ namespace LormeNix.Engineering.Loading.Display
         // The new location is created from the collection name, so the name decides which kind of
         // location defaults are used.
         DisplayGroundSnowLoadLocationProperties newLocProps = DisplayGroundSnowLoadLocationProperties.GetDisplayProps( locCol.ContainedProps.Name );
-        // Marked NewUnsaved so the item is treated as not yet stored until it is saved.
-        newLocProps.PropertyState = DisplayPropertiesState.NewUnsaved;
+        // Marked New so the item is treated as not yet stored until it is saved.
+        newLocProps.PropertyState = DisplayPropertiesState.New;
         locCol.Add( newLocProps );
         // Listeners are raised only after the item is in the collection, so a handler sees it
         // already added.

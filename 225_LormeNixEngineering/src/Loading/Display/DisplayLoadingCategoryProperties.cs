@@ -76,8 +76,8 @@ namespace LormeNix.Engineering.Loading.Display
 		
 		#region Properties
 		[LormeNix.DisplayProperties.SortHint(0)]		
-		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryItemName)]
-		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryItemNameDesc)]
+		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryProps_LoadCategoryName)]
+		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryProps_LoadCategoryNameDescription)]
 		[LormeNix.DisplayProperties.DynamicReadOnly("DispPropsReadOnly")]		
 		public string DisplayLoadCategoryName 
 		{
@@ -96,8 +96,8 @@ namespace LormeNix.Engineering.Loading.Display
 
 		}
 		[LormeNix.DisplayProperties.SortHint(2)]		
-		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryDescription)]
-		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryDescriptionDesc)]		
+		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryProps_DescriptionName)]
+		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryProps_DescriptionDescription)]		
 		[LormeNix.DisplayProperties.DynamicReadOnly("DispPropsReadOnly")]		
 		public string DisplayDescription 
 		{
@@ -106,25 +106,25 @@ namespace LormeNix.Engineering.Loading.Display
 		}
 		
 		[LormeNix.DisplayProperties.SortHint(4)]		
-		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryUniformDistributedActionName)]
-		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryUniformDistributedActionNameDesc)]
+		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryProps_UniformDistributedActionName)]
+		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryProps_UniformDistributedActionDescription)]
 		[LormeNix.DisplayProperties.DynamicReadOnly("DispPropsReadOnly")]		
 		public Pressure DisplayUniformDistributedAction 
 		{
 			// The pressure is shown with a range from 0 up to 100 psf, converted to internal
 			// units. Only the value is written back; the bounds are rebuilt on every get.
-			get { return new Pressure(LoadingCategoryProps.UniformDistributedAction, 0.0f, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(100.0f, LormeNix.Foundation.Units.PressureMeasurementUnit.PSF)); }
+			get { return new Pressure(LoadingCategoryProps.UniformDistributedAction, 0.0f, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(100.0f, LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet)); }
 			set { LoadingCategoryProps.UniformDistributedAction = value.Value; }
 		}
 		
 		[LormeNix.DisplayProperties.SortHint(5)]		
-		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryConcentratedLiveLoadName)]
-		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryConcentratedLiveLoadNameDesc)]
+		[LormeNix.DisplayProperties.LocDisplayName(BuildingCodeStrings.LoadingCategoryProps_ConcFloorLiveLoadName)]
+		[LormeNix.DisplayProperties.LocDescription(BuildingCodeStrings.LoadingCategoryProps_ConcFloorLiveLoadDescription)]
 		[LormeNix.DisplayProperties.DynamicBrowsable("HideConcFloorLiveLoad")]
 		public ConcentratedLoad DisplayConcentratedLiveLoad 
 		{
 			// Same pattern as above, with a range from 0 up to 100 lb converted to internal units.
-			get { return new ConcentratedLoad(LoadingCategoryProps.ConcentratedFloorLiveLoad, 0.0f, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(100.0f, LormeNix.Foundation.Units.ForceMeasurementUnit.LB)); }
+			get { return new ConcentratedLoad(LoadingCategoryProps.ConcentratedFloorLiveLoad, 0.0f, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(100.0f, LormeNix.Foundation.Units.ForceMeasurementUnit.Pound)); }
 			set { LoadingCategoryProps.ConcentratedFloorLiveLoad = value.Value; }
 		}
 		#endregion
@@ -159,9 +159,9 @@ namespace LormeNix.Engineering.Loading.Display
 			switch (action)
 			{
 				case LoadingCategoryAction.New:
-					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryExpanderNew)), ActionType.BeginText, GetEventHandler(LoadingCategoryAction.New));					
+					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryProps_NewLoadingCategory_ActionName)), ActionType.BeginText, GetEventHandler(LoadingCategoryAction.New));					
 				case LoadingCategoryAction.Delete:
-					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryExpanderDelete)), ActionType.BeginText, GetEventHandler(LoadingCategoryAction.Delete));
+					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryProps_DeleteLoadingCategory_ActionName)), ActionType.BeginText, GetEventHandler(LoadingCategoryAction.Delete));
 				default:
 					return null;
 			}
@@ -312,7 +312,7 @@ namespace LormeNix.Engineering.Loading.Display
 			switch (action)
 			{
 				case DisplayLoadingCategoryProperties.LoadingCategoryAction.New:
-					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryExpanderNew)), ActionType.BeginText, GetEventHandler(DisplayLoadingCategoryProperties.LoadingCategoryAction.New));
+					return new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryProps_NewLoadingCategory_ActionName)), ActionType.BeginText, GetEventHandler(DisplayLoadingCategoryProperties.LoadingCategoryAction.New));
 				default:
 					return null;
 			}
@@ -353,7 +353,7 @@ namespace LormeNix.Engineering.Loading.Display
 		{
 			if(!LormeNix.Settings.ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BuildingCode))
 			{
-                ObjectAction NewAction = new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryExpanderNew)), ActionType.BeginText, GetEventHandler(DisplayLoadingCategoryProperties.LoadingCategoryAction.New));
+                ObjectAction NewAction = new ObjectAction(LormeNix.Infrastructure.Resources.Strings.Strings.Text((System.Enum)(BuildingCodeStrings.LoadingCategoryProps_NewLoadingCategory_ActionName)), ActionType.BeginText, GetEventHandler(DisplayLoadingCategoryProperties.LoadingCategoryAction.New));
 				Actions.Add(NewAction);
 			}
 		}

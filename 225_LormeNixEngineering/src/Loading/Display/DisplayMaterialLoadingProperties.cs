@@ -6,6 +6,7 @@ using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode.Display;
 using LormeNix.Infrastructure.Resources.Strings;
 using LormeNix.Settings;
+using UnitDisplayTypes = LormeNix.DisplayProperties.UnitDisplayTypes;
 
 namespace LormeNix.Engineering.Loading.Display
 {
@@ -40,7 +41,7 @@ namespace LormeNix.Engineering.Loading.Display
     [Browsable(false)]
     public bool IsBrowsableForConfiguration
     {
-      get { return ApplicationConfiguration.IsCurrentConfiguration(Configuration.ApiMode); }
+      get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ApiMode); }
     }
 
     [Browsable(false)]
@@ -50,9 +51,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(0),
-    LocDisplayName(BuildingCodeStrings.NAME),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.NAMEDESC),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Name),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_NameDescr),
     DynamicReadOnly("Level1ReadOnly")]
     public string DisplayName
     {
@@ -96,9 +97,9 @@ namespace LormeNix.Engineering.Loading.Display
     public event NameChangedEventHandler TitleChanged;
 
     [SortHint(5),
-    LocDisplayName(BuildingCodeStrings.LOADING),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.LOADINGDESC),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Loading),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_LoadingDescr),
     DynamicReadOnly("Level1ReadOnly")]
     public UnitDisplayTypes.AreaLoad DisplayLoading
     {
@@ -108,9 +109,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(8),
-    LocDisplayName(BuildingCodeStrings.RESTRAINTMETHOD),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.RESTRAINTMETHODDESC),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_RestraintMethod),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_RestraintMethodDescr),
     DynamicReadOnly("RestraintMethodReadOnly"),
     DynamicBrowsable("BrowseRestraintMethod"),
     RefreshProperties(RefreshProperties.All)]
@@ -148,7 +149,7 @@ namespace LormeNix.Engineering.Loading.Display
 
     [SortHint(10),
     LocDisplayName(BuildingCodeStrings.RESTRAINTEDGE),
-    LocCategory(BuildingCodeStrings.DESIGN),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
     LocDescription(BuildingCodeStrings.RESTRAINTEDGEDESC),
     DynamicReadOnly("BattenEdgeReadOnly")]
     public EnumPicker DisplayRestraintEdge
@@ -158,9 +159,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(12),
-    LocDisplayName(BuildingCodeStrings.STIFFNESS),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.STIFFNESSDESC),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_Stiffness),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_StiffnessDescr),
     DynamicReadOnly("StiffnessReadOnly"),
     DynamicBrowsable("BrowseStiffness")]
     public UnitDisplayTypes.FlexuralRigidity DisplayStiffness
@@ -171,7 +172,7 @@ namespace LormeNix.Engineering.Loading.Display
 
     [SortHint(14),
     DynamicDisplayName("DisplayNameRestraintSpacing"),
-    LocCategory(BuildingCodeStrings.DESIGN),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
     DynamicDescription("DisplayDescRestraintSpacing"),
     DynamicReadOnly("Level1ReadOnly"),
     DynamicBrowsable("BrowseRestraintSpacing"),
@@ -209,9 +210,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(15),
-    LocDisplayName(BuildingCodeStrings.MINSPACING),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.MINSPACING),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_MinSpacing),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_MinSpacing),
     DynamicReadOnly("MinimumSpacingReadOnly"),
     DynamicBrowsable("BrowseMinSpacing"),
     RefreshProperties(RefreshProperties.All)]
@@ -249,9 +250,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(16),
-    LocDisplayName(BuildingCodeStrings.MAXSPACING),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.MAXSPACING),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_MaxSpacing),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_MaxSpacing),
     DynamicReadOnly("MaximumSpacingReadOnly"),
     DynamicBrowsable("BrowseMaxSpacing"),
     RefreshProperties(RefreshProperties.All)]
@@ -289,7 +290,7 @@ namespace LormeNix.Engineering.Loading.Display
 
     [SortHint(13),
     LocDisplayName(BuildingCodeStrings.SPACINGMETHOD),
-    LocCategory(BuildingCodeStrings.DESIGN),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
     LocDescription(BuildingCodeStrings.SPACINGMETHODDESC),
     DynamicReadOnly("ReadOnlySpacingMethod"),
     RefreshProperties(RefreshProperties.All)]
@@ -312,9 +313,9 @@ namespace LormeNix.Engineering.Loading.Display
     }
 
     [SortHint(20),
-    LocDisplayName(BuildingCodeStrings.WINDPERMEABILITY),
-    LocCategory(BuildingCodeStrings.DESIGN),
-    LocDescription(BuildingCodeStrings.WINDPERMEABILITYDESC),
+    LocDisplayName(BuildingCodeStrings.LoadingMaterialProps_WindPermeability),
+    LocCategory(BuildingCodeStrings.LoadingMaterialProps_Category),
+    LocDescription(BuildingCodeStrings.LoadingMaterialProps_WindPermeabilityDescr),
     DynamicBrowsable("BrowseWindPermeability")]
     public YesNo DisplayWindPermeability
     {
@@ -415,9 +416,9 @@ namespace LormeNix.Engineering.Loading.Display
       get
       {
         if (materialLoadingProps.ML_FixingMethod == MaterialLoadingProperties.FixingMethod.SuspendedOrOverbattens)
-          return Strings.Text(BuildingCodeStrings.TRIBSPACING);
+          return Strings.Text(BuildingCodeStrings.LoadingMaterialProps_RestraintSpacing);
         else
-          return Strings.Text(BuildingCodeStrings.BATTEN_SPACING);
+          return Strings.Text(BuildingCodeStrings.LoadingMaterialProps_BattenSpacing);
       }
     }
 
@@ -427,9 +428,9 @@ namespace LormeNix.Engineering.Loading.Display
       get
       {
         if (materialLoadingProps.ML_FixingMethod == MaterialLoadingProperties.FixingMethod.SuspendedOrOverbattens)
-          return Strings.Text(BuildingCodeStrings.TRIBSPACINGDESC);
+          return Strings.Text(BuildingCodeStrings.LoadingMaterialProps_RestraintSpacingDescr);
         else
-          return Strings.Text(BuildingCodeStrings.BATTEN_SPACING_DESC);
+          return Strings.Text(BuildingCodeStrings.LoadingMaterialProps_BattenSpacingDescr);
       }
     }
 
@@ -585,9 +586,9 @@ namespace LormeNix.Engineering.Loading.Display
       switch (action)
       {
         case DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.New:
-          return new ObjectAction(Strings.Text(BuildingCodeStrings.NEWDLG), ActionType.Model, DisplayMaterialLoadingProperties.GetEventHandler(DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.New));
+          return new ObjectAction(Strings.Text(BuildingCodeStrings.LoadingMaterialProps_NewActionName), ActionType.Model, DisplayMaterialLoadingProperties.GetEventHandler(DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.New));
         case DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.Delete:
-          return new ObjectAction(Strings.Text(BuildingCodeStrings.DELETE), ActionType.Model, DisplayMaterialLoadingProperties.GetEventHandler(DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.Delete));
+          return new ObjectAction(Strings.Text(BuildingCodeStrings.LoadingMaterialProps_DeleteActionName), ActionType.Model, DisplayMaterialLoadingProperties.GetEventHandler(DisplayMaterialLoadingPropsCollection.MaterialsLoadingAction.Delete));
         default:
           return null;
       }
@@ -638,7 +639,7 @@ namespace LormeNix.Engineering.Loading.Display
         // Attaching the collection's check makes later renames of the new entry reject duplicate
         // names.
         newMatsLoading.TitleChanged += matsLoading.CheckUniqueName;
-        newMatsLoading.PropertyState = DisplayPropertiesState.Added;
+        newMatsLoading.PropertyState = DisplayPropertiesState.New;
         matsLoading.Add(newMatsLoading);
         matsLoading.TriggerItemAdded(newMatsLoading);
       }
@@ -673,7 +674,7 @@ namespace LormeNix.Engineering.Loading.Display
       {
         // The delete action is found by its localized display text, so it must match the text used
         // when the action was created.
-        if (action.Name == Strings.Text(BuildingCodeStrings.DELETE))
+        if (action.Name == Strings.Text(BuildingCodeStrings.LoadingMaterialProps_DeleteActionName))
           action.Enabled = !materialLoadingProps.ReadOnly;
       }
     }

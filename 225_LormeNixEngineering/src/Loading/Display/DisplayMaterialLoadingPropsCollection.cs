@@ -125,9 +125,9 @@ namespace LormeNix.Engineering.Loading.Display
             if (context is DisplayMaterialLoadingPropsCollection objects)
             {
                 var item = new DisplayMaterialLoadingProperties();
-                // A new entry starts in the Unknown state because nothing about it has been set
+                // A new entry starts in the New state because nothing about it has been set
                 // yet.
-                item.PropertyState = DisplayPropertiesState.Unknown;
+                item.PropertyState = DisplayPropertiesState.New;
 
                 objects.Add(item);
                 // Listeners are told only after the item is in the collection, so they can find it

@@ -8,6 +8,9 @@ using System.ComponentModel;
 
 namespace LormeNix.Engineering.Loading.Display
 {
+  // The display property attributes and types of LormeNix.DisplayProperties.dll, not the namespace LormeNix.Engineering.DisplayProperties.
+  using DisplayProperties = LormeNix.DisplayProperties;
+
   /// <summary>
   /// Summary description for DisplayRegionGroundSnowLoadProps
   /// </summary>
@@ -138,7 +141,7 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        return Strings.Text( (Enum)BuildingCodeStrings.TerrainCategoryType );
+        return Strings.Text( (Enum)BuildingCodeStrings.RegionSnowLoadProps_TerrainCategory_Name );
       }
     }
 
@@ -150,7 +153,7 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        return Strings.Text( (Enum)BuildingCodeStrings.TerrainCategoryTypeDesc );
+        return Strings.Text( (Enum)BuildingCodeStrings.RegionSnowLoadProps_TerrainCategory_Descr );
       }
     }
 
@@ -162,7 +165,7 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        return Strings.Text( (Enum)BuildingCodeStrings.SnowRegionType );
+        return Strings.Text( (Enum)BuildingCodeStrings.RegionSnowLoadProps_SnowRegionType_Name );
       }
     }
 
@@ -174,7 +177,7 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        return Strings.Text( (Enum)BuildingCodeStrings.SnowRegionTypeDesc );
+        return Strings.Text( (Enum)BuildingCodeStrings.RegionSnowLoadProps_SnowRegionType_Descr );
       }
     }
 
@@ -247,9 +250,9 @@ namespace LormeNix.Engineering.Loading.Display
     /// Gives access to the Ground Snow Loading Region Type property.
     /// </summary>
     [DisplayProperties.SortHintAttribute( 2 )]
-    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.GroundSnowRegionCategory, 50 )]
-    [LocDisplayNameAttribute( (object)BuildingCodeStrings.DisplayRegion_DisplayName )]
-    [LocDescriptionAttribute( (object)BuildingCodeStrings.DisplayRegion_Description )]
+    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_GroundSnowValues_CategoryName, 50 )]
+    [LocDisplayNameAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_Region_Name )]
+    [LocDescriptionAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_Region_Descr )]
     [RefreshPropertiesAttribute( RefreshProperties.All )]
     [DynamicBrowsableAttribute( "DisplayRegionGroundSnowLoadProps" )]
     [DynamicReadOnlyAttribute( "ReadOnlyRegion" )]
@@ -285,9 +288,9 @@ namespace LormeNix.Engineering.Loading.Display
     /// Gives access to the Altitude property.
     /// </summary>
     [DisplayProperties.SortHintAttribute( 4 )]
-    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.GroundSnowRegionCategory, 50 )]
-    [LocDisplayNameAttribute( (object)BuildingCodeStrings.DisplayAltitude_Name )]
-    [LocDescriptionAttribute( (object)BuildingCodeStrings.DisplayAltitude_Desc )]
+    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_GroundSnowValues_CategoryName, 50 )]
+    [LocDisplayNameAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_Altitude_Name )]
+    [LocDescriptionAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_Altitude_Descr )]
     [RefreshPropertiesAttribute( RefreshProperties.All )]
     [DynamicBrowsableAttribute( "DisplayRegionGroundSnowLoadProps" )]
     [DynamicReadOnlyAttribute( "ReadOnlyAltitude" )]
@@ -310,7 +313,7 @@ namespace LormeNix.Engineering.Loading.Display
     /// Gives access to the snow region type property.
     /// </summary>
     [DynamicSortHintAttribute( "SortHintSnowRegionType" )]
-    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.GroundSnowRegionCategory, 50 )]
+    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_GroundSnowValues_CategoryName, 50 )]
     [DynamicDisplayNameAttribute( "SnowRegionTypeDisplayName" )]
     [DynamicDescriptionAttribute( "SnowRegionTypeDescription" )]
     [RefreshPropertiesAttribute( RefreshProperties.All )]
@@ -333,7 +336,7 @@ namespace LormeNix.Engineering.Loading.Display
     /// Gives access to the Terrain Category property.
     /// </summary>
     [DynamicSortHintAttribute( "SortHintTerrainCategory" )]
-    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.GroundSnowRegionCategory, 50 )]
+    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_GroundSnowValues_CategoryName, 50 )]
     [DynamicDisplayNameAttribute( "TerrainCategoryDisplayName" )]
     [DynamicDescriptionAttribute( "TerrainCategoryDescription" )]
     [RefreshPropertiesAttribute( RefreshProperties.All )]
@@ -367,7 +370,7 @@ namespace LormeNix.Engineering.Loading.Display
     /// Gives access to the ground snow property.
     /// </summary>
     [DynamicSortHintAttribute( "SortHintGroundSnowLoad" )]
-    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.GroundSnowRegionCategory, 50 )]
+    [DisplayProperties.CategorySortHintAttribute( (object)BuildingCodeStrings.RegionSnowLoadProps_GroundSnowValues_CategoryName, 50 )]
     [DynamicDisplayNameAttribute( "GroundSnowLoadDisplayName" )]
     [DynamicDescriptionAttribute( "GroundSnowLoadDesrciption" )]
     [DynamicBrowsableAttribute( "DisplayRegionGroundSnowLoadProps" )]
@@ -378,7 +381,7 @@ namespace LormeNix.Engineering.Loading.Display
       {
         // The lower bound comes from the contained props and the upper bound is 50 psf in internal
         // units, so the allowed range can change with the other settings.
-        return new Pressure( this.ContainedProps.GroundSnowLoad, this.ContainedProps.MinimumAllowedGroundSnowLoad(), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 50f, PressureMeasurementUnit.PoundPerSquareFoot ) );
+        return new Pressure( this.ContainedProps.GroundSnowLoad, this.ContainedProps.MinimumAllowedGroundSnowLoad(), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>( 50f, PressureMeasurementUnit.PoundsPerSquareFeet ) );
       }
       // Unlike the other setters this one calls no post-update hook and the property has no
       // RefreshProperties attribute, so dependent rows are not refreshed by it.

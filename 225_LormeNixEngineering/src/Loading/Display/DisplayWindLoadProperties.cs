@@ -120,7 +120,7 @@ namespace LormeNix.Engineering.Loading.Display
       {
         // The wind region row is hidden only for the NZ collection; any other name, including an
         // unrecognised one, shows it.
-        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadParentCollectionName_NZ ) )
+        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_NewZealandWindLoad_LibName ) )
         {
           return false;
         }
@@ -142,11 +142,11 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadParentCollectionName_NZ ) )
+        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_NewZealandWindLoad_LibName ) )
         {
-          return Strings.Text( (Enum)BuildingCodeStrings.WindClassificationDisplayName_NZ );
+          return Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_WindZone_Name );
         }
-        return Strings.Text( (Enum)BuildingCodeStrings.WindClassificationDisplayName );
+        return Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_WindClassification_Name );
       }
     }
 
@@ -158,11 +158,11 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadParentCollectionName_NZ ) )
+        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_NewZealandWindLoad_LibName ) )
         {
-          return Strings.Text( (Enum)BuildingCodeStrings.WindClassificationDesc_NZ );
+          return Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_WindZone_Descr );
         }
-        return Strings.Text( (Enum)BuildingCodeStrings.WindClassificationDesc );
+        return Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_WindClassification_Descr );
       }
     }
 
@@ -232,11 +232,11 @@ namespace LormeNix.Engineering.Loading.Display
     {
       get
       {
-        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadParentCollectionName_AS ) )
+        if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_AustraliaWindLoad_LibName ) )
         {
           return GetAustraliaWindClassificationsEnumPicker( this.ContainedProps.WindClassification, false );
         }
-        else if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadParentCollectionName_NZ ) )
+        else if ( this.parentCollectionName == Strings.Text( (Enum)BuildingCodeStrings.WindLoadProps_NewZealandWindLoad_LibName ) )
         {
           return GetNewZealandWindClassificationsEnumPicker( this.ContainedProps.WindClassification );
         }
@@ -256,8 +256,8 @@ namespace LormeNix.Engineering.Loading.Display
     /// </summary>
     [SortHintAttribute( 4 )]
     [CategorySortHintAttribute( (object)BuildingCodeStrings.Lateral_Force_Note_EditDesignGravityLoadsCategory, 1 )]
-    [LocDisplayNameAttribute( (object)BuildingCodeStrings.DesignWindSpeed )]
-    [LocDescriptionAttribute( (object)BuildingCodeStrings.DesignWindSpeed_Desc )]
+    [LocDisplayNameAttribute( (object)BuildingCodeStrings.ASNZSWindLoadProps_DesignWindSpeed_Name )]
+    [LocDescriptionAttribute( (object)BuildingCodeStrings.ASNZSWindLoadProps_DesignWindSpeed_Description )]
     [RefreshPropertiesAttribute( RefreshProperties.All )]
     [DynamicBrowsableAttribute( "DisplayRegionWindLoadProps" )]
     [DynamicReadOnlyAttribute( "ReadOnlyRegionWindLoadProps" )]
@@ -280,8 +280,8 @@ namespace LormeNix.Engineering.Loading.Display
     /// </summary>
     [SortHintAttribute( 6 )]
     [CategorySortHintAttribute( (object)BuildingCodeStrings.Lateral_Force_Note_EditDesignGravityLoadsCategory, 1 )]
-    [LocDisplayNameAttribute( (object)BuildingCodeStrings.DisplayWindRegionType )]
-    [LocDescriptionAttribute( (object)BuildingCodeStrings.DisplayWindRegionTypeDesc )]
+    [LocDisplayNameAttribute( (object)BuildingCodeStrings.ASNZSWindLoadProps_WindRegion_Name )]
+    [LocDescriptionAttribute( (object)BuildingCodeStrings.ASNZSWindLoadProps_WindRegion_Description )]
     [DynamicBrowsableAttribute( "ShowWindRegionType" )]
     [DynamicReadOnlyAttribute( "ReadOnlyRegionWindLoadProps" )]
     public EnumPicker DisplayWindRegionType
