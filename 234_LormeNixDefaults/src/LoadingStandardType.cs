@@ -20,6 +20,13 @@ namespace LormeNix.Defaults
 		///<summary> ASCE 7 10 </summary>
 		SNOW_ASCE_10 = 4,
 		///<summary> ASCE 7 16 </summary>
-		SNOW_ASCE_16 = 5
+		SNOW_ASCE_16 = 5,
+		// Read by the North American building codes (part 226) under these names.
+		SNOW_ASCE_22,
+		OBC_1997_ruling,
+		NbcCnad2005,
+		OBC_2006,
+		NBCC_2010,
+		OBC_2012,
 	}
 }

@@ -173,7 +173,43 @@ namespace LormeNix.Engineering.BuildingCode
         /// This is the highest value in use. The next new code should take 61.
         /// </summary>
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrHUD2024)]
-        HUD2024 = 60
+        HUD2024 = 60,
+        // Read by the North American building codes (part 226) under these names.
+        BC5_NBCC2015Bulletin,
+        NBCC2025,
+        CA_OBC2012,
+        NBCC_1995_BC,
+        NBCC_BC_2000,
+        NBCC2015_Northwest_PEG,
+        NBCC2020_Northwest_PEG,
+        ACSC2019_Northwest_PEG,
+        ASCE7_98,
+        ASCE7_2002,
+        ASCE7_05,
+        ASCE7_10,
+        ASCE7_16,
+        ASCE7_22,
+        SBC_2001,
+        SBC_2007,
+        SBC_2010,
+        SBC_2013,
+        MBC_2014_RES,
+        MBC_2014_COM,
+        MBC_2015_RES,
+        MBC_2015_COM,
+        AWC_SDPWS_2015,
+        DADE_2017,
+        CONNSBC_2018,
+        NDS_2005,
+        NDS_2015,
+        NCSEA_2022,
+        UBC_1997,
+        SEAOC_1999,
+        SEAOC_2008,
+        CBC_2016,
+        TPIC_2014,
+        FBC_2026,
+        FRC_2026,
     }
 
     /// <summary>
@@ -458,7 +494,20 @@ namespace LormeNix.Engineering.BuildingCode
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.NBCCCommercial_Name)]
         NBCCCommercial2020 = 16,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.StrASCE722)]
-        ASCE722 = 17
+        ASCE722 = 17,
+        // Read by the North American building codes (part 226) under these names.
+        C1,
+        ASCE7,
+        FBC2026Properties,
+        HFP,
+        HFPRSA,
+        CA_NBCC95,
+        NBCCResidential2025,
+        NBCCCommercial2025,
+        NBCC_NA_2020_ASD,
+        NBCC_NA_2020_LRFD,
+        NBCC_NA_Canada_ASD,
+        NBCC_NA_Canada_LRFD,
     }
 
     /// <summary>

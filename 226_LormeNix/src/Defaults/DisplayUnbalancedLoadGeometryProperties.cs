@@ -94,8 +94,8 @@ namespace LormeNix.Defaults
         [
           SortHint(1), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           RefreshProperties(RefreshProperties.All),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_UseRoofProfileDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_UseRoofProfileDescription),
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__UseGeometryInfo),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__UseGeometryInfo_D),
         ]
         public YesNo UseRoofProfileDisplay
         {
@@ -110,8 +110,8 @@ namespace LormeNix.Defaults
             SortHint(2), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1), 
             DynamicReadOnly("VerifyEditMode"),
             RefreshProperties(RefreshProperties.All),
-            LocDisplayName(BuildingCodeStrings.GEOMETRY_ProfileVerifiedDisplayName),
-            LocDescription(BuildingCodeStrings.GEOMETRY_ProfileVerifiedDescription),
+            LocDisplayName(BuildingCodeStrings.AdvancedLoading__VerificationProfileInfo),
+            LocDescription(BuildingCodeStrings.AdvancedLoading__VerificationProfileInfo_D),
         ]
         public YesNo ProfileVerifiedDisplay
         {
@@ -123,8 +123,8 @@ namespace LormeNix.Defaults
         [
           SortHint(3), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_TrussProfileTypeDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_TrussProfileTypeDescription),
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__TrussProfile),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__TrussProfile_D),
         ]
         public EnumPicker TrussProfileTypeDisplay
         {
@@ -146,8 +146,8 @@ namespace LormeNix.Defaults
           SortHint(4), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
           RefreshProperties(RefreshProperties.All),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_RidgeLineLeftDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_RidgeLineLeftDescription)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__TrussProfileRidgeLeft),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__TrussProfileRidgeLeft_D)
         ]
         public Distance RidgeLineLeftDisplay
         {
@@ -160,8 +160,8 @@ namespace LormeNix.Defaults
           SortHint(5), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
           RefreshProperties(RefreshProperties.All),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_RidgeLineRightDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_RidgeLineRightDescription)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__TrussProfileRidgeRight),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__TrussProfileRidgeRight_D)
         ]
         public Distance RidgeLineRightDisplay
         {
@@ -172,8 +172,8 @@ namespace LormeNix.Defaults
         [
           SortHint(6), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_SlopeLeftDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_SlopeLeftDescription)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__TrussProfileSlopeLeft),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__TrussProfileSlopeLeft_D)
         ]
         public Slope SlopeLeftDisplay
         {
@@ -184,8 +184,8 @@ namespace LormeNix.Defaults
         [
           SortHint(7), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_SlopeRightDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_SlopeRightDescription)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__TrussProfileSlopeRight),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__TrussProfileSlopeRight_D)
         ]
         public Slope SlopeRightDisplay
         {
@@ -199,8 +199,8 @@ namespace LormeNix.Defaults
           SortHint(8), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
           ReadOnly(true),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_WidthOfRoofProfileDisplayName),
-          LocDescription(BuildingCodeStrings.GEOMETRY_WidthOfRoofProfileDescription)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__WidthOfRoofProfile),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__WidthOfRoofProfile_D)
         ]
         public Distance WidthOfRoofProfileDisplay
         {
@@ -213,8 +213,8 @@ namespace LormeNix.Defaults
           SortHint(9), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),
           DynamicReadOnly("UseRoofProfileEdit"),
           RefreshProperties(RefreshProperties.All),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_RoofPlaneEaveRidgeDisplayNameLeft),
-          LocDescription(BuildingCodeStrings.GEOMETRY_RoofPlaneEaveRidgeDescriptionLeft),
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__RoofPlaneEaveRidgeLeft),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__RoofPlaneEaveRidgeLeft_D),
         ]
         public Distance RoofPlaneEaveRidgeLeftDisplay
         {
@@ -233,8 +233,8 @@ namespace LormeNix.Defaults
           SortHint(10), CategorySortHint(BuildingCodeStrings.GeometryGroup, 1),       
           DynamicReadOnly("UseRoofProfileEdit"),
           RefreshProperties(RefreshProperties.All),
-          LocDisplayName(BuildingCodeStrings.GEOMETRY_RoofPlaneEaveRidgeDisplayNameRight),
-          LocDescription(BuildingCodeStrings.GEOMETRY_RoofPlaneEaveRidgeDescriptionRight)
+          LocDisplayName(BuildingCodeStrings.AdvancedLoading__RoofPlaneEaveRidgeRight),
+          LocDescription(BuildingCodeStrings.AdvancedLoading__RoofPlaneEaveRidgeRight_D)
         ]
         public Distance RoofPlaneEaveRidgeRightDisplay
         {

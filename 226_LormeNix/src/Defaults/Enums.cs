@@ -44,11 +44,11 @@ namespace LormeNix.Defaults
     [Serializable]
     public enum LiveLoadCondEnum
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeAllLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_ALL_LIVE_LOADS)]
         LLC_INCLUDE_ALL_LIVE_LOADS = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeOnlyLongTermLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_ONLY_LONG_TERM_LIVE_LOADS)]
         LLC_INCLUDE_ONLY_LONG_TERM_LIVE_LOADS = 1,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeNoAdditionalLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_NO_ADDITIONAL_LIVE_LOADS)]
         LLC_INCLUDE_NO_ADDITIONAL_LIVE_LOADS = 2,
     }
 
@@ -76,9 +76,9 @@ namespace LormeNix.Defaults
     [Serializable]
     public enum LoadTypeEnum
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeConcentrated)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeEnum_LT_CONC)]
         LT_CONC = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeUniform)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeEnum_LT_UNIFORM)]
         LT_UNIFORM = 1,
     }
 
@@ -231,11 +231,11 @@ namespace LormeNix.Defaults
     {
         [LocDisplayName(BuildingCodeStrings.TrussProfileNotSet)]
         TrussProfNotSet = 0,
-        [LocDisplayName(BuildingCodeStrings.TrussProfileCommon)]
+        [LocDisplayName(BuildingCodeStrings.TrussProfEnum_Common)]
         TrussProfCommon = 1,
         TrussProfFlat = 2,
         TrussProfFlatBackToBack = 3,
-        [LocDisplayName(BuildingCodeStrings.TrussProfileHip)]
+        [LocDisplayName(BuildingCodeStrings.TrussProfEnum_Hip)]
         TrussProfHip = 4,
         TrussProfMono = 5,
         TrussProfMonoBackToBack = 6,

@@ -13,7 +13,7 @@ using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Serialization;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessEntities;
-using LengthUnit = LormeNix.Foundation.Units.LengthUnit;
+using LengthUnit = LormeNix.Foundation.Units.LengthMeasurementUnit;
 
 namespace LormeNix.Defaults
 {

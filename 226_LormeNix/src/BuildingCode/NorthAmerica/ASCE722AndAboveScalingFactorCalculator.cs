@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.Engineering.BuildingCode;
 
 namespace LormeNix.BuildingCode.NorthAmerica

@@ -12,7 +12,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             // The >= comparison relies on the enum order, so any standard declared after ASCE7_22
             // also uses the 7-22 calculator.
-            if (loadingStandard >= LoadingStandardType.ASCE7_22)
+            if (loadingStandard >= LoadingStandardType.ASCE722)
             {
                 return new ASCE722AndAboveScalingFactorCalculator(loadingStandard, zoneType, zoneSubType, pitch, isOverhangPresent, roofType, meanRoofHeight, valueOfB);
             }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using Engineering.BuildingCode;
-using Engineering.BuildingCode.NorthAmerica;
+using LormeNix.Engineering.BuildingCode;
+using LormeNix.Engineering.BuildingCode.NorthAmerica;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.BuildingCode.NorthAmerica;
 using LormeNix.DisplayProperties.Defaults;

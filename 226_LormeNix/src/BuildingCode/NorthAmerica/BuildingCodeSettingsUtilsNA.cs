@@ -305,7 +305,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 case LormeNix.Defaults.BuildingCode.Raleigh_Durham_RALEIGH:
                 case LormeNix.Defaults.BuildingCode.CNR_IRC1994:
                 case LormeNix.Defaults.BuildingCode.IRC_500_1_3_2011:
-                case LormeNix.Defaults.BuildingCode.IRC_2006:
+                case LormeNix.Defaults.BuildingCode.IRC2006:
                 case LormeNix.Defaults.BuildingCode.CNR_IRC1999:
                 case LormeNix.Defaults.BuildingCode.HUD:
                 case LormeNix.Defaults.BuildingCode.ASCE_722_16:
@@ -694,7 +694,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 case LormeNix.Defaults.BuildingCode.IRC_1000_9_11_2006:
                 case LormeNix.Defaults.BuildingCode.NBC_IRC1999_ON:
                 case LormeNix.Defaults.BuildingCode.IRC_500_1_3_2011:
-                case LormeNix.Defaults.BuildingCode.IRC_2006:
+                case LormeNix.Defaults.BuildingCode.IRC2006:
                 case LormeNix.Defaults.BuildingCode.ASCE_710_16:
                 case LormeNix.Defaults.BuildingCode.Columbia_2016:
                 case LormeNix.Defaults.BuildingCode.BUILDING_CODE_NBC2023:

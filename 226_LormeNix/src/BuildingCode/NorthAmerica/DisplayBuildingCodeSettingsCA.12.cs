@@ -3,7 +3,7 @@ using LormeNix.DisplayProperties.UnitDisplayTypes;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {
-	public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+	public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
 	{
 		/// <summary>
 		/// Builds the "Solar Zone N" category for one zone. Each call takes the next category order

@@ -138,7 +138,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // Only these four code editions let the user choose the vibration calculation method;
             // every other edition is pinned to Rational below.
-            if (codeProperties.Code == BuildingCodeType.CA_OBC2012 || codeProperties.Code == BuildingCodeType.CA_NBCC20 || codeProperties.Code == BuildingCodeType.CA_NBCC15 || codeProperties.Code == BuildingCodeType.CA_NBCC10)
+            if (codeProperties.Code == BuildingCodeType.CA_OBC2012 || codeProperties.Code == BuildingCodeType.NBCC2020 || codeProperties.Code == BuildingCodeType.NBCC2015 || codeProperties.Code == BuildingCodeType.NBCC2010)
             {
                 PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, EnumPicker> CVCCalculation = displaySettings.RegisterPseudoProperty("CVCCalculationMethod",
                c =>

@@ -282,7 +282,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // is.
             switch (bct)
             {
-                case BuildingCodeType.NBCC95:
+                case BuildingCodeType.NBCC1995:
                     ((LoadingStandardPropertiesNBCC)buildingCode.LoadingStandardProperties).WindDesignMethod = WindDesignMethodCA.NBCC95MWFRS;
                     break;
                 case BuildingCodeType.NBCC2005:

@@ -15,18 +15,9 @@ using LormeNix.Foundation.ResourceManagement;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {
-public class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsNA
+public partial class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsNA
 {
 
-        /// <summary>
-        /// The category title comes from the configuration value "BearingStress", with the global
-        /// resource string as the default.
-        /// </summary>
-        protected override string _dynamicCategoryNameForBearingStress
-        {
-            get { return Interfaces.getConfigurationValue("BearingStress", GlobalResources.GetString("GBearingStress")); }
-        }
-        
         /// <summary>
         /// Builds the Canadian bearing-stress category. Properties appear in the order they are
         /// added: supporting member, value type, beam, other, plate, solid wall pocket, vertical

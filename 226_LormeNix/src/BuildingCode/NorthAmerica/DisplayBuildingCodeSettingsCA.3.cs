@@ -14,7 +14,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// <summary>
     /// This class handles the special cases for the display names and the property ordering for Canada.
     /// </summary>
-    public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
     {
         /// <summary>
         /// Sets up the general category.
@@ -24,7 +24,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         protected override DisplayCategory SetupGeneral(IConfigurableDisplaySettings<BuildingCodePropertiesNA> displaySettings)
         {
             // The shared counter is pre-incremented so each category gets the next order position.
-            DisplayCategory source = new(Strings.Text(BuildingCodeStrings.General), ++_categoryCounter);
+            DisplayCategory source = new(Strings.Text(BuildingCodeStrings.Category_General), ++_categoryCounter);
 
             // Design Code
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, DesignCode> runDesignCode = displaySettings.RegisterPseudoProperty(

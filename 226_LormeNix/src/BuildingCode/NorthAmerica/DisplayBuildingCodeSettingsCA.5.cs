@@ -5,7 +5,7 @@ using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.NBCC;
 using LormeNix.Engineering.DisplayProperties;
 using LormeNix.Infrastructure.UI.DisplaySettings;
-using LormeNix.ProfessionalLicense;
+using ProfessionalLicense = LormeNix.BuildingCode.NorthAmerica.ProfessionalLicense;
 using LormeNix.Settings;
 using System;
 using static System.Math;
@@ -113,7 +113,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// occupancy get a field that defaults to No and is locked by the read-only and
 			// visibility rules. Any other code with a non-Building occupancy gets no long-span
 			// field at all.
-			if ((_buildingCodeProperties.Code == BuildingCodeType.NBCC_2020 && ProfessionalLicense.IsExpertEngineeringUser) || _buildingCodeProperties.OccupancyCategory == OccupancyCategory.Building)
+			if ((_buildingCodeProperties.Code == BuildingCodeType.NBCC2020 && ProfessionalLicense.IsExpertEngineeringUser) || _buildingCodeProperties.OccupancyCategory == OccupancyCategory.Building)
 			{
 				PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, YesNo> pseudoPropertyDisplaySetting3 = displaySettings.RegisterPseudoProperty("UsingLongSpanDesign", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new YesNo(d.UseLongSpanDesign), new YesNo(true)), delegate(BuildingCodePropertiesNA c, YesNo value)
 				{
@@ -124,7 +124,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				});
 				displayCategory.AddAndUpdateProperty(pseudoPropertyDisplaySetting3);
 			}
-			else if (_buildingCodeProperties.Code == BuildingCodeType.NBCC_2020 && !ProfessionalLicense.IsExpertEngineeringUser)
+			else if (_buildingCodeProperties.Code == BuildingCodeType.NBCC2020 && !ProfessionalLicense.IsExpertEngineeringUser)
 			{
 				PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, YesNo> pseudoPropertyDisplaySetting4 = displaySettings.RegisterPseudoProperty("UsingLongSpanDesign", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new YesNo(d.UseLongSpanDesign), new YesNo(false)), delegate(BuildingCodePropertiesNA c, YesNo value)
 				{
@@ -197,7 +197,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			bool result = false;
 			BuildingCodeType code = bcs.Code;
-			if (code == BuildingCodeType.NBCC_2020)
+			if (code == BuildingCodeType.NBCC2020)
 			{
 				if (ProfessionalLicense.IsExpertEngineeringUser)
 				{
@@ -208,7 +208,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 					result = true;
 				}
 			}
-			else if (code == BuildingCodeType.NBCC_2015 && bcs.OccupancyCategory == OccupancyCategory.Building)
+			else if (code == BuildingCodeType.NBCC2015 && bcs.OccupancyCategory == OccupancyCategory.Building)
 			{
 				result = true;
 			}
@@ -234,7 +234,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// later enum value.
 			if (!ProfessionalLicense.IsExpertEngineeringUser && bcs.OccupancyCategory == 0)
 			{
-				return code >= BuildingCodeType.NBCC_2020;
+				return code >= BuildingCodeType.NBCC2020;
 			}
 			return false;
 		}

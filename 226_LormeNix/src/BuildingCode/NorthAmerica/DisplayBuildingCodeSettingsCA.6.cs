@@ -13,7 +13,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// <summary>
     /// A configurable display settings class for Building Code Settings CA.
     /// </summary>
-    public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
     {
         /// <summary>
         /// Checks whether Cs for farm applications is read only.

@@ -6,7 +6,7 @@ using LormeNix.Infrastructure.UI.DisplaySettings;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {
-	public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+	public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
 	{
 		/// <summary>
 		/// Builds the hip/flat roof shape category: a flat-top and piggyback choice, the hip-end

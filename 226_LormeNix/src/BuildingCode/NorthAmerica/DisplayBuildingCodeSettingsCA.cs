@@ -3,7 +3,6 @@ using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.NBCC;
 using LormeNix.Engineering.DisplayProperties;
-using LormeNix.Engineering.Infrastructure.Helpers;
 using LormeNix.Foundation.Units.SystemOfMeasurement;
 using LormeNix.Foundation.Units.Unit;
 using LormeNix.Infrastructure.UI;
@@ -16,7 +15,7 @@ using static LormeNix.Engineering.DisplayProperties.LabelHelper;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {
-    public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
     {
         public DisplayBuildingCodeSettingsCA() : this(null)
         { }

@@ -144,7 +144,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
       {
          get
          {
-            return Strings.Text(BuildingCodeStrings.DisplaySettings_DisplayPropertyName);
+            return Strings.Text(BuildingCodeStrings.DisplayName_Engineering_Building_Code_Settings);
          }
       }
 

@@ -1,7 +1,6 @@
 using System;
 using LormeNix.Defaults;
 using LormeNix.Engineering.BuildingCode;
-using LormeNix.Engineering.Resources;
 using LormeNix.Infrastructure.UI.DisplaySettings;
 using LormeNix.Engineering.DisplayProperties;
 using LormeNix.DisplayProperties;
@@ -11,6 +10,15 @@ namespace LormeNix.BuildingCode.NorthAmerica
     public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
     {
         #region Override Methods
+
+        /// <summary>
+        /// The United States settings offer no solar panel loading (only the NBCC standards hold
+        /// one), so there is no category for it.
+        /// </summary>
+        protected override DisplayCategory SetupSolarLoading(IConfigurableDisplaySettings<BuildingCodePropertiesNA> displaySettings)
+        {
+            return null;
+        }
 
         /// <summary>
         /// Builds the roof deflection category, listing live and total ratio, live and total limit,

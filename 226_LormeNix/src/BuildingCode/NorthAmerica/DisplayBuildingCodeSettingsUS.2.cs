@@ -62,7 +62,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			pseudoPropertyDisplaySetting5.TypeConverter(typeof(EnumToDisplayTypeConverter<ExposureCategory>));
 			// Exposure has no meaning when no wind loading standard is selected, so the field is
 			// hidden in that case.
-			pseudoPropertyDisplaySetting5.BrowsableIf((BuildingCodePropertiesNA c) => ((BuildingCodePropertiesIBC)c).ASCEProperties.WindLoadingStandardType != LoadingStandardType.None);
+			pseudoPropertyDisplaySetting5.BrowsableIf((BuildingCodePropertiesNA c) => ((BuildingCodePropertiesIBC)c).ASCEProperties.WindLoadingStandardType != LoadingStandardType.Null);
 			displayCategory.AddAndUpdateProperty(pseudoPropertyDisplaySetting5);
 			// Captured by the getter below and built only on its first call, so the same latitude
 			// and longitude array (bound to the first properties object passed in) is returned on

@@ -20,7 +20,7 @@ using Truss6Loading = LormeNix.Defaults.Loading.V6.Truss;
 namespace LormeNix.BuildingCode.NorthAmerica
 {
     // This file contains extensions to the baseclass functionality to manage the US settings
-    public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
     {
         /// <summary>
         /// Each attic load is wrapped in an AreaLoad limited to MinPressure through MaxPressure.

@@ -204,7 +204,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 LoadingStandardType loadingStandardProp = c.LoadingStandardProperties.LoadingStandard;
                 // SMS and SM1 stay visible for a site-specific spectrum under any standard.
                 // Otherwise they are hidden only for HFP and IBC2018_ASCE710.
-                return c.ConsiderSeismic == true && (spectrumType == SpectrumTypeCategory.SiteSpecific || (loadingStandardProp != LoadingStandardType.HFP && loadingStandardProp != LoadingStandardType.IBC2018_ASCE710));
+                return c.ConsiderSeismic == true && (spectrumType == SpectrumTypeCategory.SiteSpecific || (loadingStandardProp != LoadingStandardType.HFP && loadingStandardProp != LoadingStandardType.ASCE710));
             });
             spectralResponseAccelerationSetting.TypeConverter(typeof(DecimalQuantityArrayConverter));
             categorySeismicLoading.AddAndUpdateProperty(spectralResponseAccelerationSetting);
@@ -231,7 +231,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 // This differs from the SMS/SM1 rule: HFPRSA also hides SDS and SD1 unless the
                 // spectrum is site-specific. If you edit either list of excluded standards, check
                 // whether the other should change too.
-                return c.ConsiderSeismic == true && (spectrumType == SpectrumTypeCategory.SiteSpecific || (loadingStandardProp != LoadingStandardType.HFP && loadingStandardProp != LoadingStandardType.HFPRSA && loadingStandardProp != LoadingStandardType.IBC2018_ASCE710) );
+                return c.ConsiderSeismic == true && (spectrumType == SpectrumTypeCategory.SiteSpecific || (loadingStandardProp != LoadingStandardType.HFP && loadingStandardProp != LoadingStandardType.HFPRSA && loadingStandardProp != LoadingStandardType.ASCE710) );
             });
             designSpectralResponseAccelerationSetting.TypeConverter(typeof(DecimalQuantityArrayConverter));
             categorySeismicLoading.AddAndUpdateProperty(designSpectralResponseAccelerationSetting);

@@ -15,7 +15,7 @@ using LormeNix.TrussBase;
 /// <summary>
 /// Building code us settings
 /// </summary>
-public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
+public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 {
 	/// <summary>
 	/// Constructor

@@ -89,7 +89,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
 
         [LormeNix.DisplayProperties.DynamicCategory("LoadRestraintCategoryString")]
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraintDist1)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraint_DragLoadDist1)]
         [LormeNix.DisplayProperties.SortHint(1)]
         public LormeNix.DisplayProperties.UnitDisplayTypes.Distance DragLoadDist1
         {
@@ -106,7 +106,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
 
         [LormeNix.DisplayProperties.DynamicCategory("LoadRestraintCategoryString")]
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraintDist2)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraint_DragLoadDist2)]
         [LormeNix.DisplayProperties.SortHint(2)]
         public LormeNix.DisplayProperties.UnitDisplayTypes.Distance DragLoadDist2
         {
@@ -123,7 +123,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
 
         [LormeNix.DisplayProperties.DynamicCategory("LoadRestraintCategoryString")]
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraintMeasureFrom)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraint_DragLoadMeasureFrom)]
         [LormeNix.DisplayProperties.SortHint(3)]
         public LormeNix.DisplayProperties.EnumPicker DragLoadMeasureFrom
         {
@@ -140,7 +140,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
 
         [LormeNix.DisplayProperties.DynamicCategory("LoadRestraintCategoryString")]
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraintChordLocation)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraint_DragLoadRestraintChordLocation)]
         [LormeNix.DisplayProperties.SortHint(4)]
         public LormeNix.DisplayProperties.EnumPicker DragLoadChordLocation
         {

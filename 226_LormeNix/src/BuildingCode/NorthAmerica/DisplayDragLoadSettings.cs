@@ -48,8 +48,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
         #endregion
 
         #region Properties
-        [LormeNix.DisplayProperties.LocCategory(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.LoadingCategory)]
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadDOLName)]
+        [LormeNix.DisplayProperties.LocCategory(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadSetting_DOLCategory)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadSetting_DOLName)]
         [Editor(typeof(EngineeringDisplayEditor<DOLControl, LormeNix.BuildingCode.NorthAmerica.Loading.DOL>), typeof(System.Drawing.Design.UITypeEditor))]
         [TypeConverter(typeof(DOLConverter))]
         public LormeNix.BuildingCode.NorthAmerica.Loading.DOL DragDOL

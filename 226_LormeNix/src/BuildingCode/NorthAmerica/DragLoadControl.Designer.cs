@@ -278,7 +278,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     public string LoadingConditionCategoryString =>
       String.Format(Resources.DisplayNameStrings.Text(Resources.DisplayNameStrings.DisplayNameStringID.LoadingConditionCategoryFormat), index + 1);
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadType),
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_DragLoadType),
       RefreshProperties(RefreshProperties.All), SortHint(1)]
     public EnumPicker DragLoadType
     {
@@ -288,7 +288,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     [System.ComponentModel.Browsable(false)]
     public bool BrowsableTotalDragLoadPLF => data.LoadType == Defaults.LoadTypeEnum.LT_UNIFORM;
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.TotalDragLoadinPLF),
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_TotalDragLoad),
       DynamicBrowsable("BrowsableTotalDragLoadPLF"), SortHint(2)]
     public ForcePerUnitLength TotalDragLoadinPLF
     {
@@ -298,7 +298,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     [System.ComponentModel.Browsable(false)]
     public bool BrowsableTotalDragLoadMass => data.LoadType == Defaults.LoadTypeEnum.LT_CONC;
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.TotalDragLoadinPLF),
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_TotalDragLoad),
       DynamicBrowsable("BrowsableTotalDragLoadMass"), SortHint(3)]
     public ConcentratedLoad TotalDragLoadinMass
     {
@@ -306,7 +306,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
       set => data.DragLoad = value.Value;
     }
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadLiveLoadCondition),
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_DragLiveLoadCondition),
       SortHint(4)]
     public EnumPicker DragLoadLiveLoadCondition
     {
@@ -314,14 +314,14 @@ namespace LormeNix.BuildingCode.NorthAmerica
       set => data.LiveLoadCondition = (Defaults.LiveLoadCondEnum)value.CurrentData;
     }
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadOriginWind), SortHint(5)]
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_Wind), SortHint(5)]
     public YesNo DragLoadOriginWind
     {
       get => new YesNo(data.LoadOrigin == Defaults.LoadOriginEnum.LO_WIND || data.LoadOrigin == Defaults.LoadOriginEnum.LO_WIND_AND_SEISMIC);
       set => SetLoadOriginWind(data, value);
     }
     [DynamicCategory("LoadingConditionCategoryString"),
-      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadOriginSeismic),
+      LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_Seismic),
       SortHint(6)]
     public YesNo DragLoadOriginSeismic
     {

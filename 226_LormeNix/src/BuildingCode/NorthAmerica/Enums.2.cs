@@ -6,9 +6,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
 {
     public enum CarriedOnTypes
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.TopChordTopChord)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CarriedOnTypeTopChord)]
         TopChordTopChord = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.BottomChordBottomChord)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CarriedOnTypeBottomChord)]
         BottomChordBottomChord = 1,
         TopChordBottomChord = 2,
         BottomChordTopChord = 3,
@@ -32,31 +32,31 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
     public enum CornerFramingTypes
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.CornerFramingOpenJackRafter)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CornerFramingTypeOpenJackRafter)]
         OpenJackRafter = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.CornerFramingClosedJack)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CornerFramingTypeClosedJack)]
         ClosedJack = 1,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.CornerRafterConv)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CornerFramingTypeCornerRafterConv)]
         CornerRafterConv = 2,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.CornerGirder)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CornerFramingTypeCornerGirder)]
         CornerGirder = 3,
     }
 
     public enum EndJackTypes
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.EndJackOpenJackRafter)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_EndJackTypeOpenJackRafter)]
         OpenJackRafter = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.EndJackPartialJack)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_EndJackTypePartialJack)]
         PartialJack = 1,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.EndJackClosedJack)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_EndJackTypeClosedJack)]
         ClosedJack = 2,
     }
 
     public enum FasciaBeamLocationTypes
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.EndOfOverhang)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_FasciaBeamLocationTypeEndOfOverhang)]
         EndOfOverhang = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.EndOfCantilever)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_FasciaBeamLocationTypeEndOfCantilever)]
         EndOfCantilever = 1,
     }
 
@@ -65,13 +65,13 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// </summary>
     public enum LoadFromTypes
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.FrontSide)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_LoadFromTypeFrontside)]
         FrontSide = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.BackSide)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_LoadFromTypeBackside)]
         BackSide = 1,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.BothSides)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_LoadFromTypeBothsides)]
         BothSides = 2,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.TopEdge)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_LoadFromTypeTopEdge)]
         TopEdge = 3,
     }
 

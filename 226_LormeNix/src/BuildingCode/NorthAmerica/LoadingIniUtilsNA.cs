@@ -14,6 +14,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
 {
 	using BuildingCode = LormeNix.Defaults.BuildingCode;
 	using ThermalFactor = LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor;
+	using LoadingStandardType = LormeNix.Defaults.LoadingStandardType;
+	using ExposureCategory = LormeNix.Defaults.ExposureCategory;
+	using ImportanceFactor = LormeNix.Engineering.BuildingCode.ASCE.ImportanceFactor;
 
 	public class LoadingIniUtilsNA
 	{
@@ -809,7 +812,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// branches below matters: WIND_USER_DEF has to be caught before the 95 check and the
 			// general table.
 			double result = 1.0;
-			if ((windDesignMethod == WindLoadingStandardType.WIND_HUD_CC) || (windDesignMethod == WindLoadingStandardType.WIND_NONE))
+			if ((windDesignMethod == WindLoadingStandardType.WIND_HUD_CC) || (windDesignMethod == WindLoadingStandardType.WIND_NOT_DEFINED))
 			{
 				result = 1.0;
 			}
@@ -857,7 +860,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			
 			// No-wind, user-defined and HUD methods always get a Ci of 1.0, whatever the code or
 			// occupancy.
-			if (windDesignMethod == WindLoadingStandardType.WIND_NONE ||
+			if (windDesignMethod == WindLoadingStandardType.WIND_NOT_DEFINED ||
 				windDesignMethod == WindLoadingStandardType.WIND_USER_DEF ||
 				windDesignMethod == WindLoadingStandardType.WIND_HUD_CC)
 			{

@@ -23,7 +23,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 if (loadingStandard.ToString().Contains("ASCE"))
                 {
                     loadingStandard = properties.LoadingStandardType;
-                    if (loadingStandard == LormeNix.Engineering.BuildingCode.LoadingStandardType.ASCE7_02 || loadingStandard == LormeNix.Engineering.BuildingCode.LoadingStandardType.ASCE7_05)
+                    if (loadingStandard == LormeNix.Engineering.BuildingCode.LoadingStandardType.ASCE702 || loadingStandard == LormeNix.Engineering.BuildingCode.LoadingStandardType.ASCE705)
                     {
                         return false;
                     }
@@ -214,68 +214,68 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// </summary>
         public static bool IsPre95WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_93MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_93Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_93CC;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_93
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_93
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_93;
         }
 
         public static bool Is95WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_95MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_95Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_95CC;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_95
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_95
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_95;
         }
 
         public static bool Is98WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_98MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_98Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_98CC;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_98
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_98
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_98;
         }
 
         public static bool Is02WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_02MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_02Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_02CC
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_02Directional
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_02LowRise;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_02
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_02
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_02
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_02
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_02;
         }
 
         public static bool Is05WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_05MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_05Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_05CC
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_05Directional
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_05LowRise;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_05
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_05
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_05
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_05
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05;
         }
 
         public static bool Is10WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_10MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_10Directional
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_10CC
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_10Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_10LowRise;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_10
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_10
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_10
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_10
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_10;
         }
 
         public static bool Is16WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_16MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_16Directional
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_16CC
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_16Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_16LowRise;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_16
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_16
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_16
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_16
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_16;
         }
 
         public static bool Is22WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
-            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_22MWFRS
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_22CC
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_22Envelope
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_22Directional
-                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.ASCE7_22LowRise;
+            return windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_22
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_CC_22
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_22
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_22
+                || windDesignMethod == LormeNix.Defaults.WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_22;
         }
 
         public static void UpdateCalculatedSeismicDesignCategory(LormeNix.Engineering.BuildingCode.BuildingCodePropertiesNA bcs)

@@ -38,24 +38,24 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.ASCE7_10:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.SBC_2010:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.SBC_2013:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC_2005:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC_2010:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC_2015:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC2005:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC2010:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.NBCC2015:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.MBC_2014_RES:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.MBC_2014_COM:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.MBC_2015_RES:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.MBC_2015_COM:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC_2006:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC_2009:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC_2012:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC_2015:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC_2012:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC_2015:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2006:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2009:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2012:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2015:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2012:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2015:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.AWC_SDPWS_2015:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.ASCE7_16:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.FBC_2017:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2012_FBC2017:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.DADE_2017:
-                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC_2018:
+                case LormeNix.Engineering.BuildingCode.BuildingCodeType.IBC2018:
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.CONNSBC_2018:
                     return TopChordBearingReactionLimitsASCE710.Instance;
                 case LormeNix.Engineering.BuildingCode.BuildingCodeType.ASCE7_22:

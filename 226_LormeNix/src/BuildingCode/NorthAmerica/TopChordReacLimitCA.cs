@@ -15,6 +15,15 @@ namespace LormeNix.BuildingCode.NorthAmerica
         protected TopChordReacLimitCA(SerializationInfo info, StreamingContext context)
         {
         }
+        /// <summary>
+        /// Kept for jobs saved with this type; its limits are those of the current tables
+        /// (TopChordBearingReactionLimitsTPIC2014, as the building codes pick them).
+        /// </summary>
+        public NAEngineeringInterfaces.ITopChordReacLimitQueryResult GetTCBearingLimit(NAEngineeringInterfaces.ITopChordReacLimitQueryData queryData)
+        {
+            return TopChordBearingReactionLimitsTPIC2014.Instance.GetTCBearingLimit(queryData);
+        }
+
         #region ISerializable Methods
         /// <summary>
         /// Writes no values into info, so serialized instances carry no state of their own.

@@ -14,6 +14,15 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
         }
 
+        /// <summary>
+        /// Kept for jobs saved with this type; its limits are those of the current tables
+        /// (TopChordBearingReactionLimitsASCE710, as the building codes pick them).
+        /// </summary>
+        public NAEngineeringInterfaces.ITopChordReacLimitQueryResult GetTCBearingLimit(NAEngineeringInterfaces.ITopChordReacLimitQueryData queryData)
+        {
+            return TopChordBearingReactionLimitsASCE710.Instance.GetTCBearingLimit(queryData);
+        }
+
         #region ISerializable Members
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DisplayBuildingCodeSettingsCA;
+using static LormeNix.BuildingCode.NorthAmerica.DisplayBuildingCodeSettingsCA;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {

@@ -4,7 +4,7 @@ using System.Globalization;
 
 using LormeNix.Foundation.Units.Common;
 
-using DisplayBuildingCodeSettingsCA;
+using static LormeNix.BuildingCode.NorthAmerica.DisplayBuildingCodeSettingsCA;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {

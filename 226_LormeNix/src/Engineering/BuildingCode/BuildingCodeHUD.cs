@@ -15,7 +15,7 @@ namespace LormeNix.Engineering.BuildingCode
         #region Fields
 
         public override BuildingCodeType Code { get { return BuildingCodeType.HUD; } }
-        public override Defaults.BuildingCode BuildingCodeEng { get { return Defaults.BuildingCode.HUD_IRC; } }
+        public override Defaults.BuildingCode BuildingCodeEng { get { return Defaults.BuildingCode.HUD; } }
 
         #endregion Fields
 
@@ -48,13 +48,13 @@ namespace LormeNix.Engineering.BuildingCode
         protected BuildingCodeHUD(SerializationInfo info, StreamingContext context) : base(info, context)
         { }
 
-        public override string Description { get { return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.BuildingCodeHUDDescription); } }
+        public override string Description { get { return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Description_Building_Code_HUD); } }
 
         public override LoadingStandardType[] AllowedLoadingStandardTypes
         {
             get
             {
-                return new LoadingStandardType[] { LoadingStandardType.ASCE_7_22 };
+                return new LoadingStandardType[] { LoadingStandardType.ASCE722 };
             }
         }
 

@@ -52,7 +52,7 @@ namespace LormeNix.Engineering.BuildingCode
             {
                 // A new array is built on each read, so callers cannot change the allowed set by
                 // editing what they get back.
-                return new LoadingStandardType[] { LoadingStandardType.ASCE_7_22 };
+                return new LoadingStandardType[] { LoadingStandardType.ASCE722 };
             }
         }
 

@@ -76,7 +76,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override string Description
         {
-            get { return Strings.Text(BuildingCodeStrings.IBC2000Description); }
+            get { return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2000); }
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             // A new array is built on every read, so callers may modify the result without
             // affecting later reads. Put the intended default first.
-            get { return new[] { LoadingStandardType.ASCE, LoadingStandardType.C1 }; }
+            get { return new[] { LoadingStandardType.ASCE705, LoadingStandardType.C1 }; }
         }
     }
 }

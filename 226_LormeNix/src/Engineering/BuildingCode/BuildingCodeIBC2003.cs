@@ -72,7 +72,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override string Description
         {
-            get { return Strings.Text(BuildingCodeStrings.IBC2003Description); }
+            get { return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2003); }
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             // The order matters, because InitializeDefaultValues takes element zero as the
             // default. A fresh array is returned on each read.
-            get { return new[] { LoadingStandardType.ASCE, LoadingStandardType.C1 }; }
+            get { return new[] { LoadingStandardType.ASCE705, LoadingStandardType.C1 }; }
         }
     }
 }

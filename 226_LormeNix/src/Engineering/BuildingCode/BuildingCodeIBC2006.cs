@@ -73,7 +73,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override string Description
         {
-            get { return Strings.Text(BuildingCodeStrings.IBC2006Description); }
+            get { return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2006); }
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace LormeNix.Engineering.BuildingCode
         public override LoadingStandardType[] AllowedLoadingStandardTypes
         {
             // Only ASCE is allowed from this edition on, whereas the older editions also allow C1.
-            get { return new[] { LoadingStandardType.ASCE }; }
+            get { return new[] { LoadingStandardType.ASCE705 }; }
         }
     }
 }

@@ -87,7 +87,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override string Description
         {
-            get { return Strings.Text(BuildingCodeStrings.IBC2009Description); }
+            get { return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2009); }
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override LoadingStandardType[] AllowedLoadingStandardTypes
         {
-            get { return new[] { LoadingStandardType.ASCE }; }
+            get { return new[] { LoadingStandardType.ASCE705 }; }
         }
 
         /// <summary>

@@ -19,12 +19,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// Code and BuildingCodeEng must name the same edition, or the two lookups would disagree
         /// about which code this object is.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIBC2012; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2012; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIBC2012;
+                return Defaults.BuildingCode.IBC2012;
             }
         }
         #endregion Properties
@@ -72,7 +72,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IBC2012Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2012);
             }
         }
         /// <summary>
@@ -84,7 +84,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
         #endregion

@@ -17,12 +17,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must match BuildingCodeEng below, since both identify this same edition.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIBC2015; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2015; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIBC2015;
+                return Defaults.BuildingCode.IBC2015;
             }
         }
         #endregion Properties
@@ -70,7 +70,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IBC2015Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2015);
             }
         }
 
@@ -83,7 +83,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
 

@@ -17,12 +17,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIBC2018; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2018; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIBC2018;
+                return Defaults.BuildingCode.IBC2018;
             }
         }
         #endregion Properties
@@ -69,7 +69,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IBC2018Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2018);
             }
         }
         #endregion
@@ -82,7 +82,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_16 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE716 };
             }
         }
     }

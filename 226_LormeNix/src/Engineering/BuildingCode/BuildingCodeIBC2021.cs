@@ -16,12 +16,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIBC2021; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2021; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIBC2021;
+                return Defaults.BuildingCode.IBC2021;
             }
         }
         #endregion Properties
@@ -68,7 +68,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IBC2021Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IBC2021);
             }
         }
         #endregion
@@ -80,7 +80,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_16 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE716 };
             }
         }
 

@@ -44,12 +44,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIBC2024; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2024; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIBC2024;
+                return Defaults.BuildingCode.IBC2024;
             }
         }
         #endregion Properties
@@ -85,7 +85,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_22 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE722 };
             }
         }
 

@@ -22,9 +22,9 @@ namespace LormeNix.Engineering.BuildingCode
 		/// Identifies this settings object as the IRC 2009 code within the BuildingCodeType
 		/// enumeration.
 		/// </summary>
-		public override BuildingCodeType Code => BuildingCodeType.IRC_2009;
+		public override BuildingCodeType Code => BuildingCodeType.IRC2009;
 
-		public override LormeNix.Defaults.BuildingCode BuildingCodeEng => LormeNix.Defaults.BuildingCode.IRC_2009;
+		public override LormeNix.Defaults.BuildingCode BuildingCodeEng => LormeNix.Defaults.BuildingCode.IRC2009;
 
 		/// <summary>
 		/// Each instance starts with its own WallBracingChecks, so a new object never shares
@@ -71,7 +71,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return Strings.Text(BuildingCodeStrings.International_Residential_Code_IRC_2009);
+				return Strings.Text(BuildingCodeStrings.Description_Building_Code_IRC2009);
 			}
 
 		}
@@ -79,7 +79,7 @@ namespace LormeNix.Engineering.BuildingCode
 		/// Builds a new one-element array on every call, so callers can change the result without
 		/// touching other callers.
 		/// </summary>
-		public override LoadingStandardType[] AllowedLoadingStandardTypes => new LoadingStandardType[] { LoadingStandardType.ASCE_7_05 };
+		public override LoadingStandardType[] AllowedLoadingStandardTypes => new LoadingStandardType[] { LoadingStandardType.ASCE705 };
 
 		internal override bool IsIBCSettings => false;
 

@@ -10,7 +10,6 @@ using LormeNix.Engineering.BuildingCode.Templates.Girder;
 using LormeNix.Engineering.BuildingCode.Templates.Header;
 using LormeNix.Engineering.BuildingCode.Templates.Gable;
 using LormeNix.Engineering.BuildingCode.Templates.Wall;
-using LormeNix.Engineering.BuildingCode.Settings;
 using LormeNix.Engineering.EngineeringInterfaces;
 using LormeNix.Infrastructure.Resources.Strings;
 
@@ -28,12 +27,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// Code and BuildingCodeEng must name the same edition; derived residential editions
         /// override both together.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIRC2012; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2012; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIRC2012;
+                return Defaults.BuildingCode.IRC2012;
             }
         }
         #endregion Properties
@@ -85,7 +84,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IRC2012Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IRC2012);
             }
         }
         /// <summary>
@@ -97,7 +96,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
         #endregion

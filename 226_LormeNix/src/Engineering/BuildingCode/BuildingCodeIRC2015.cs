@@ -17,12 +17,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below, since both identify this edition.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIRC2015; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2015; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIRC2015;
+                return Defaults.BuildingCode.IRC2015;
             }
         }
         #endregion Properties
@@ -69,7 +69,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IRC2015Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IRC2015);
             }
         }
         /// <summary>
@@ -81,7 +81,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
         #endregion

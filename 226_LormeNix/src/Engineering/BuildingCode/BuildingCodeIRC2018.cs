@@ -17,12 +17,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIRC2018; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2018; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIRC2018;
+                return Defaults.BuildingCode.IRC2018;
             }
         }
         #endregion Properties
@@ -68,7 +68,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IRC2018Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IRC2018);
             }
         }
         #endregion
@@ -80,7 +80,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_16 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE716 };
             }
         }
     }

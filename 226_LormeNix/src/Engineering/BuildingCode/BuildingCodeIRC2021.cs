@@ -16,12 +16,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIRC2021; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2021; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIRC2021;
+                return Defaults.BuildingCode.IRC2021;
             }
         }
         #endregion Properties
@@ -67,7 +67,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                return Strings.Text(BuildingCodeStrings.IRC2021Description);
+                return Strings.Text(BuildingCodeStrings.Description_Building_Code_IRC2021);
             }
         }
         #endregion
@@ -79,7 +79,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_16 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE716 };
             }
         }
     }

@@ -42,12 +42,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIRC2024; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2024; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIRC2024;
+                return Defaults.BuildingCode.IRC2024;
             }
         }
         #endregion Properties
@@ -80,7 +80,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_22 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE722 };
             }
         }
     }

@@ -26,12 +26,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2006Wisc; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2006_WISC; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2006Wisc;
+                return Defaults.BuildingCode.WISC_IBC2006;
             }
         }
         #endregion Properties

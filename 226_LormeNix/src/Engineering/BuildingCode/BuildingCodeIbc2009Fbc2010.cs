@@ -28,12 +28,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2009Fbc2010; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2009_FBC2010; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2009Fbc2010;
+                return Defaults.BuildingCode.FBC2010;
             }
         }
         #endregion Properties
@@ -58,7 +58,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
     }

@@ -28,12 +28,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2009Obc2011; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2009_OBC2011; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2009Obc2011;
+                return Defaults.BuildingCode.OHIOBC11;
             }
         }
         #endregion Properties

@@ -27,12 +27,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2009Obc2013; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2009_OBC2013; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2009Obc2013;
+                return Defaults.BuildingCode.OHIOBC13;
             }
         }
         #endregion Properties

@@ -27,12 +27,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2009Wisc; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2009_WISC; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2009Wisc;
+                return Defaults.BuildingCode.WISC_IBC2009;
             }
         }
         #endregion Properties

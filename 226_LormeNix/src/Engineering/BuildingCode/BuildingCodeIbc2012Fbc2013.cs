@@ -28,12 +28,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2012Fbc2013; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2012_FBC2013; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2012Fbc2013;
+                return Defaults.BuildingCode.FBC2013;
             }
         }
         #endregion Properties

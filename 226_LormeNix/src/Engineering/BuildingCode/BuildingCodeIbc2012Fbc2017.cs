@@ -30,12 +30,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2012Fbc2017; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2012_FBC2017; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2012Fbc2017;
+                return Defaults.BuildingCode.FBC2017;
             }
         }
         #endregion Properties

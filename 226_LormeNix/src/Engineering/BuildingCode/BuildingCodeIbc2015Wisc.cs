@@ -31,12 +31,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2015Wisc; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2015_WISC; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2015Wisc;
+                return Defaults.BuildingCode.WISC_IBC2015;
             }
         }
         #endregion Properties

@@ -28,12 +28,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2018Fbc2020; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2018_FBC2020; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2018Fbc2020;
+                return Defaults.BuildingCode.FBC2020;
             }
         }
         #endregion Properties

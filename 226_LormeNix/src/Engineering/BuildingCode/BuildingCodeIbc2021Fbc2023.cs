@@ -29,12 +29,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIbc2021Fbc2023; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IBC2021_FBC2023; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIbc2021Fbc2023;
+                return Defaults.BuildingCode.FBC2023;
             }
         }
 
@@ -47,7 +47,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardASCE7_22 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE722 };
             }
         }
         #endregion Properties

@@ -27,12 +27,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIrc2003Mnsrc; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2003_MNSRC; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIrc2003Mnsrc;
+                return Defaults.BuildingCode.MNSRC;
             }
         }
         #endregion Properties

@@ -29,12 +29,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIrc2006; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2006; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIrc2006;
+                return Defaults.BuildingCode.IRC2006;
             }
         }
         #endregion Properties

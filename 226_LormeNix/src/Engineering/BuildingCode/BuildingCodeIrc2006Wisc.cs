@@ -29,12 +29,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIrc2006Wisc; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2006_WISC; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIrc2006Wisc;
+                return Defaults.BuildingCode.WISC_IRC2006;
             }
         }
         #endregion Properties

@@ -28,12 +28,12 @@ namespace LormeNix.Engineering.BuildingCode
         /// <summary>
         /// Must agree with BuildingCodeEng below.
         /// </summary>
-        public override BuildingCodeType Code { get { return BuildingCodeType.BuildingCodeIrc2009Frc2010; } }
+        public override BuildingCodeType Code { get { return BuildingCodeType.IRC2009_FRC2010; } }
         public override Defaults.BuildingCode BuildingCodeEng
         {
             get
             {
-                return Defaults.BuildingCode.BuildingCodeIrc2009Frc2010;
+                return Defaults.BuildingCode.FRC2010;
             }
         }
         #endregion Properties
@@ -60,7 +60,7 @@ namespace LormeNix.Engineering.BuildingCode
             get
             {
                 return
-                    new LoadingStandardType[] { LoadingStandardType.LoadingStandardNE_AsceSeid710 };
+                    new LoadingStandardType[] { LoadingStandardType.ASCE710 };
             }
         }
     }

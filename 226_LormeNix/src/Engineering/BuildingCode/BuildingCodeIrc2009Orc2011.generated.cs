@@ -27,7 +27,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2009Orc2011;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2009_ORC2011;
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2009Orc2011;
+				return LormeNix.Defaults.BuildingCode.OHIORC11;
 			}
 		}
 

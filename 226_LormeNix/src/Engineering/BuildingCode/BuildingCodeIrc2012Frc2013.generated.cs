@@ -27,7 +27,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2012Frc2013;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2012_FRC2013;
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2012Frc2013;
+				return LormeNix.Defaults.BuildingCode.FRC2013;
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2012Frc2017;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2012_FRC2017;
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2012Frc2017;
+				return LormeNix.Defaults.BuildingCode.FRC2017;
 			}
 		}
 

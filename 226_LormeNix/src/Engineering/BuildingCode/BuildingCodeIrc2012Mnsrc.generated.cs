@@ -26,7 +26,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2012Mnsrc;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2012_MNSRC;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2012Mnsrc;
+				return LormeNix.Defaults.BuildingCode.MNSRC_IRC2012;
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2018Frc2020;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2018_FRC2020;
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2018Frc2020;
+				return LormeNix.Defaults.BuildingCode.FRC2020;
 			}
 		}
 

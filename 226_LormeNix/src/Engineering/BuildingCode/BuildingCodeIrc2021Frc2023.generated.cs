@@ -25,7 +25,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Engineering.BuildingCode.BuildingCodeType.Irc2021Frc2023;
+				return LormeNix.Engineering.BuildingCode.BuildingCodeType.IRC2021_FRC2023;
 			}
 		}
 
@@ -33,7 +33,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return LormeNix.Defaults.BuildingCode.Irc2021Frc2023;
+				return LormeNix.Defaults.BuildingCode.FRC2023;
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace LormeNix.Engineering.BuildingCode
 		{
 			get
 			{
-				return new LormeNix.Engineering.BuildingCode.LoadingStandardType[] { LormeNix.Engineering.BuildingCode.LoadingStandardType.AsceTenants };
+				return new LormeNix.Engineering.BuildingCode.LoadingStandardType[] { LormeNix.Engineering.BuildingCode.LoadingStandardType.ASCE722 };
 			}
 		}
 	}

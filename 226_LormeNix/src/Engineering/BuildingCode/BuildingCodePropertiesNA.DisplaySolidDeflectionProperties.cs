@@ -31,13 +31,13 @@ public abstract partial class BuildingCodePropertiesNA
 				switch (_solid)
 				{
 				case SolidForDeflection.FloorBeam:
-					return BuildingCodeStrings.Categories_Floor;
+					return BuildingCodeStrings.Category_Floor;
 				case SolidForDeflection.Header:
 					return BuildingCodeStrings.Categories_Header;
 				case SolidForDeflection.RoofBeam:
-					return BuildingCodeStrings.Categories_Roof;
+					return BuildingCodeStrings.Category_Roof;
 				default:
-					return BuildingCodeStrings.Categories_Floor;
+					return BuildingCodeStrings.Category_Floor;
 				}
 			}
 		}

@@ -40,7 +40,7 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IBC2009_OBC2013:
                     buildingCode = new BuildingCodeIbc2009Obc2013();
                     break;
-                case BuildingCodeType.IBC2006_WI:
+                case BuildingCodeType.IBC2006_WISC:
                     buildingCode = new BuildingCodeIbc2006Wisc();
                     break;
                 case BuildingCodeType.IBC2009:
@@ -49,10 +49,10 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IBC2009_FBC2010:
                     buildingCode = new BuildingCodeIbc2009Fbc2010();
                     break;
-                case BuildingCodeType.IBC2009_WI:
+                case BuildingCodeType.IBC2009_WISC:
                     buildingCode = new BuildingCodeIbc2009Wisc();
                     break;
-                case BuildingCodeType.IBC2015_WI:
+                case BuildingCodeType.IBC2015_WISC:
                     buildingCode = new BuildingCodeIbc2015Wisc();
                     break;
                 case BuildingCodeType.IBC2012:
@@ -70,19 +70,19 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IBC2024:
                     buildingCode = new BuildingCodeIBC2024();
                     break;
-                case BuildingCodeType.IRC2003_MN:
+                case BuildingCodeType.IRC2003_MNSRC:
                     buildingCode = new BuildingCodeIrc2003Mnsrc();
                     break;
                 case BuildingCodeType.IRC2006:
                     buildingCode = new BuildingCodeIrc2006();
                     break;
-                case BuildingCodeType.IRC2009_OAC2011:
+                case BuildingCodeType.IRC2009_ORC2011:
                     buildingCode = new BuildingCodeIrc2009Orc2011();
                     break;
-                case BuildingCodeType.IRC2009_OAC2013:
+                case BuildingCodeType.IRC2009_ORC2013:
                     buildingCode = new BuildingCodeIrc2009Orc2013();
                     break;
-                case BuildingCodeType.IRC2006_WI:
+                case BuildingCodeType.IRC2006_WISC:
                     buildingCode = new BuildingCodeIrc2006Wisc();
                     break;
                 case BuildingCodeType.IRC2009:
@@ -94,19 +94,19 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IRC2012:
                     buildingCode = new BuildingCodeIRC2012();
                     break;
-                case BuildingCodeType.BC5_NBCC1995:
+                case BuildingCodeType.NBCC1995:
                     buildingCode = new BuildingCodeNBCC1995();
                     break;
-                case BuildingCodeType.BC5_NBCC2005:
+                case BuildingCodeType.NBCC2005:
                     buildingCode = new BuildingCodeNBCC2005();
                     break;
-                case BuildingCodeType.BC5_NBCC2010:
+                case BuildingCodeType.NBCC2010:
                     buildingCode = new BuildingCodeNBCC2010();
                     break;
-                case BuildingCodeType.BC5_NBCC2015:
+                case BuildingCodeType.NBCC2015:
                     buildingCode = new BuildingCodeNBCC2015();
                     break;
-                case BuildingCodeType.BC5_NBCC2020:
+                case BuildingCodeType.NBCC2020:
                     buildingCode = new BuildingCodeNBCC2020();
                     break;
                 case BuildingCodeType.IBC2012_FBC2013:
@@ -224,10 +224,10 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIBC2006();
 
-                case BuildingCodeType.IBC2006_WI:
+                case BuildingCodeType.IBC2006_WISC:
                     // The 'as ... != null' test has the same effect as the 'is' test used in the
                     // other cases.
-                    if ((buildingCode as BuildingCodeIbc2006Wisc) != null && buildingCode.Code == BuildingCodeType.IBC2006_WI)
+                    if ((buildingCode as BuildingCodeIbc2006Wisc) != null && buildingCode.Code == BuildingCodeType.IBC2006_WISC)
                     {
                         return new BuildingCodeIbc2006Wisc(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -301,8 +301,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIbc2009Fbc2010();
 
-                case BuildingCodeType.IBC2009_WI:
-                    if (buildingCode is BuildingCodeIbc2009Wisc && buildingCode.Code == BuildingCodeType.IBC2009_WI)
+                case BuildingCodeType.IBC2009_WISC:
+                    if (buildingCode is BuildingCodeIbc2009Wisc && buildingCode.Code == BuildingCodeType.IBC2009_WISC)
                     {
                         return new BuildingCodeIbc2009Wisc(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -316,8 +316,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIbc2009Wisc();
 
-                case BuildingCodeType.IBC2015_WI:
-                    if (buildingCode is BuildingCodeIbc2015Wisc && buildingCode.Code == BuildingCodeType.IBC2015_WI)
+                case BuildingCodeType.IBC2015_WISC:
+                    if (buildingCode is BuildingCodeIbc2015Wisc && buildingCode.Code == BuildingCodeType.IBC2015_WISC)
                     {   
                         return new BuildingCodeIbc2015Wisc(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -405,8 +405,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIBC2024();
 
-                case BuildingCodeType.IRC2003_MN:
-                    if ((buildingCode as BuildingCodeIrc2003Mnsrc) != null && buildingCode.Code == BuildingCodeType.IRC2003_MN)
+                case BuildingCodeType.IRC2003_MNSRC:
+                    if ((buildingCode as BuildingCodeIrc2003Mnsrc) != null && buildingCode.Code == BuildingCodeType.IRC2003_MNSRC)
                     {
                         return new BuildingCodeIrc2003Mnsrc(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -435,8 +435,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIrc2006();
 
-                case BuildingCodeType.IRC2009_OAC2011:
-                    if (buildingCode is BuildingCodeIrc2009Orc2011 && buildingCode.Code == BuildingCodeType.IRC2009_OAC2011)
+                case BuildingCodeType.IRC2009_ORC2011:
+                    if (buildingCode is BuildingCodeIrc2009Orc2011 && buildingCode.Code == BuildingCodeType.IRC2009_ORC2011)
                     {
                         return new BuildingCodeIrc2009Orc2011(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -450,8 +450,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIrc2009Orc2011();
 
-                case BuildingCodeType.IRC2009_OAC2013:
-                    if (buildingCode is BuildingCodeIrc2009Orc2013 && buildingCode.Code == BuildingCodeType.IRC2009_OAC2013)
+                case BuildingCodeType.IRC2009_ORC2013:
+                    if (buildingCode is BuildingCodeIrc2009Orc2013 && buildingCode.Code == BuildingCodeType.IRC2009_ORC2013)
                     {
                         return new BuildingCodeIrc2009Orc2013(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -465,8 +465,8 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIrc2009Orc2013();
 
-                case BuildingCodeType.IRC2006_WI:
-                    if (buildingCode is BuildingCodeIrc2006Wisc && buildingCode.Code == BuildingCodeType.IRC2006_WI)
+                case BuildingCodeType.IRC2006_WISC:
+                    if (buildingCode is BuildingCodeIrc2006Wisc && buildingCode.Code == BuildingCodeType.IRC2006_WISC)
                     {
                         return new BuildingCodeIrc2006Wisc(buildingCode as BuildingCodePropertiesIBC);
                     }
@@ -720,7 +720,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeIRC2024();
 
-                case BuildingCodeType.BC5_NBCC1995:
+                case BuildingCodeType.NBCC1995:
                     // The Canadian cases match on runtime class only; Code is not compared here,
                     // unlike the US cases.
                     if (buildingCode is BuildingCodeNBCC1995)
@@ -743,7 +743,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeNBCC1995();
 
-                case BuildingCodeType.BC5_NBCC2005:
+                case BuildingCodeType.NBCC2005:
                     if (buildingCode is BuildingCodeNBCC2005)
                     {
                         return new BuildingCodeNBCC2005(buildingCode as BuildingCodeNBCC2005);
@@ -757,7 +757,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeNBCC2005();
 
-                case BuildingCodeType.BC5_NBCC2010:
+                case BuildingCodeType.NBCC2010:
                     if (buildingCode is BuildingCodeNBCC2010)
                     {
                         return new BuildingCodeNBCC2010(buildingCode as BuildingCodeNBCC2010);
@@ -771,7 +771,7 @@ namespace LormeNix.Engineering.BuildingCode
 
                     return new BuildingCodeNBCC2010();
 
-                case BuildingCodeType.BC5_NBCC2015:
+                case BuildingCodeType.NBCC2015:
                     if (buildingCode is BuildingCodeNBCC2015)
                     {
                         return new BuildingCodeNBCC2015(buildingCode as BuildingCodeNBCC2015);
@@ -784,7 +784,7 @@ namespace LormeNix.Engineering.BuildingCode
                     }
 
                     return new BuildingCodeNBCC2015();
-                case BuildingCodeType.BC5_NBCC2020:
+                case BuildingCodeType.NBCC2020:
                     if (buildingCode is BuildingCodeNBCC2020)
                     {
                         return new BuildingCodeNBCC2020(buildingCode as BuildingCodeNBCC2020);
@@ -870,7 +870,7 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IBC2018:
                 case BuildingCodeType.IBC2021:
                 case BuildingCodeType.IBC2024:
-                case BuildingCodeType.IRC2003_MN:
+                case BuildingCodeType.IRC2003_MNSRC:
                 case BuildingCodeType.IRC2006:
                 case BuildingCodeType.IRC2009:
                 case BuildingCodeType.IRC2009_FRC2010:
@@ -881,15 +881,15 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IRC2018:
                 case BuildingCodeType.IRC2021:
                 case BuildingCodeType.IRC2024:
-                case BuildingCodeType.IBC2006_WI:
+                case BuildingCodeType.IBC2006_WISC:
                 case BuildingCodeType.IBC2009_FBC2010:
                 case BuildingCodeType.IBC2009_OBC2011:
                 case BuildingCodeType.IBC2009_OBC2013:
-                case BuildingCodeType.IBC2009_WI:
-                case BuildingCodeType.IBC2015_WI:
-                case BuildingCodeType.IRC2006_WI:
-                case BuildingCodeType.IRC2009_OAC2011:
-                case BuildingCodeType.IRC2009_OAC2013:
+                case BuildingCodeType.IBC2009_WISC:
+                case BuildingCodeType.IBC2015_WISC:
+                case BuildingCodeType.IRC2006_WISC:
+                case BuildingCodeType.IRC2009_ORC2011:
+                case BuildingCodeType.IRC2009_ORC2013:
                 case BuildingCodeType.IBC2012_FBC2013:
                 case BuildingCodeType.IBC2012_FBC2017:
                 case BuildingCodeType.IRC2012_FRC2017:
@@ -897,11 +897,11 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IRC2018_FRC2020:
                 case BuildingCodeType.IBC2021_FBC2023:
                 case BuildingCodeType.IRC2021_FRC2023:
-                case BuildingCodeType.BC5_NBCC1995:
-                case BuildingCodeType.BC5_NBCC2005:
-                case BuildingCodeType.BC5_NBCC2010:
-                case BuildingCodeType.BC5_NBCC2015:
-                case BuildingCodeType.BC5_NBCC2020:
+                case BuildingCodeType.NBCC1995:
+                case BuildingCodeType.NBCC2005:
+                case BuildingCodeType.NBCC2010:
+                case BuildingCodeType.NBCC2015:
+                case BuildingCodeType.NBCC2020:
                 case BuildingCodeType.HUD:
                 case BuildingCodeType.HUD2024:
                     return true;
@@ -944,7 +944,7 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IBC2015:
                 case BuildingCodeType.IBC2018:
                 case BuildingCodeType.IBC2021:
-                case BuildingCodeType.IRC2003_MN:
+                case BuildingCodeType.IRC2003_MNSRC:
                 case BuildingCodeType.IRC2006:
                 case BuildingCodeType.IRC2009:
                 case BuildingCodeType.IRC2009_FRC2010:
@@ -954,15 +954,15 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IRC2015:
                 case BuildingCodeType.IRC2018:
                 case BuildingCodeType.IRC2021:
-                case BuildingCodeType.IBC2006_WI:
+                case BuildingCodeType.IBC2006_WISC:
                 case BuildingCodeType.IBC2009_FBC2010:
                 case BuildingCodeType.IBC2009_OBC2011:
                 case BuildingCodeType.IBC2009_OBC2013:
-                case BuildingCodeType.IBC2009_WI:
-                case BuildingCodeType.IBC2015_WI:
-                case BuildingCodeType.IRC2006_WI:
-                case BuildingCodeType.IRC2009_OAC2011:
-                case BuildingCodeType.IRC2009_OAC2013:
+                case BuildingCodeType.IBC2009_WISC:
+                case BuildingCodeType.IBC2015_WISC:
+                case BuildingCodeType.IRC2006_WISC:
+                case BuildingCodeType.IRC2009_ORC2011:
+                case BuildingCodeType.IRC2009_ORC2013:
                 case BuildingCodeType.IBC2012_FBC2013:
                 case BuildingCodeType.IBC2012_FBC2017:
                 case BuildingCodeType.IRC2012_FRC2017:
@@ -1005,11 +1005,11 @@ namespace LormeNix.Engineering.BuildingCode
                         }
                     }
                     break;
-                case BuildingCodeType.BC5_NBCC1995:
-                case BuildingCodeType.BC5_NBCC2005:
-                case BuildingCodeType.BC5_NBCC2010:
-                case BuildingCodeType.BC5_NBCC2015:
-                case BuildingCodeType.BC5_NBCC2020:
+                case BuildingCodeType.NBCC1995:
+                case BuildingCodeType.NBCC2005:
+                case BuildingCodeType.NBCC2010:
+                case BuildingCodeType.NBCC2015:
+                case BuildingCodeType.NBCC2020:
                     // Canadian codes use the same rule as the US codes: the given object is shown
                     // only if it is NBCC-family and its Code matches.
                     if (buildingCode is NBCC.BuildingCodePropertiesNBCC && buildingCode.Code == buildingCodeType)

@@ -9,17 +9,17 @@ namespace LormeNix.Engineering.BuildingCode
     /// </summary>
     public enum SoilClassification
     {
-        [LocDisplayName(BuildingCodeStrings.SoilClassA)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_A)]
         A = 0,
-        [LocDisplayName(BuildingCodeStrings.SoilClassB)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_B)]
         B = 1,
-        [LocDisplayName(BuildingCodeStrings.SoilClassC)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_C)]
         C = 2,
-        [LocDisplayName(BuildingCodeStrings.SoilClassD)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_D)]
         D = 3,
-        [LocDisplayName(BuildingCodeStrings.SoilClassE)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_E)]
         E = 4,
-        [LocDisplayName(BuildingCodeStrings.SoilClassF)]
+        [LocDisplayName(BuildingCodeStrings.Property_SoilClassification_F)]
         F = 5,
     }
 }

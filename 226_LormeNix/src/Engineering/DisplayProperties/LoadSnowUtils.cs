@@ -8,6 +8,7 @@ using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 
 using LormeNix.Defaults;
+using ThermalFactor = LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor;
 using LoadingStandardType = LormeNix.Defaults.LoadingStandardType;
 
 using LormeNix.Engineering.BuildingCode;
@@ -33,7 +34,7 @@ namespace LormeNix.Engineering.DisplayProperties
             List<Enum> availableExposureCategories,
             List<Enum> excludedRoofExposureCategories,
             DisplayCategory categorySnow,
-            TrussApplicationType applicationType = TrussApplicationType.NotDetermined)
+            TrussApplicationType applicationType = TrussApplicationType.Undefined)
         {
             // The IsSnowLoadingEnabled flag set here gates the visibility of every other property
             // in this category.
@@ -70,7 +71,7 @@ namespace LormeNix.Engineering.DisplayProperties
             // This filter is fixed at setup from the loadingStandard argument. IRCGround is
             // removed from the choices when the standard is older than ASCE7_10, and the filter is
             // not re-evaluated later.
-            if (loadingStandard < BuildingCode.LoadingStandardType.ASCE7_10)
+            if (loadingStandard < BuildingCode.LoadingStandardType.SNOW_ASCE_10)
             {
                 Enum[] filterIRCGroundFactor = { SnowLoadLocation.IRCGround };
                 pslSnowLoadLocation.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, filterIRCGroundFactor));
@@ -125,7 +126,7 @@ namespace LormeNix.Engineering.DisplayProperties
             pslPseudoIsWindsweptArea.BrowsableIf(pslPseudoIsWindsweptAreaBcs =>
                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslPseudoIsWindsweptAreaBcs.BuildingCodeEng) &&
                pslPseudoIsWindsweptAreaBcs.ASCEProperties.IsSnowLoadingEnabled &&
-               pslPseudoIsWindsweptAreaBcs.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE7_10 &&
+               pslPseudoIsWindsweptAreaBcs.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.SNOW_ASCE_10 &&
                pslPseudoIsWindsweptAreaBcs.LoadingOptions.RoofExposureCategory != RoofExposureCategory.Sheltered);
 
             categorySnow.AddAndUpdateProperty(pslPseudoIsWindsweptArea);
@@ -151,7 +152,7 @@ namespace LormeNix.Engineering.DisplayProperties
                c => new DecimalQuantity((float)ASCEProperties.GetCeFactor((int)(c as BuildingCodePropertiesIBC).LoadingOptions.RoofExposureCategory, (c as BuildingCodePropertiesIBC).ASCEProperties.ExposureCategoryEng, (c as BuildingCodePropertiesIBC).LoadingOptions.WindsweptArea), 0f, 1.5f, 1), null);
 
             ipsSnowExposureFactor.BrowsableIf(pslBcs =>
-                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslBcs.BuildingCodeEng) && pslBcs.ASCEProperties.IsSnowLoadingEnabled && !(pslBcs.LoadingStandardProperties.LoadingStandard < LoadingStandardType.ASCE7_10));
+                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslBcs.BuildingCodeEng) && pslBcs.ASCEProperties.IsSnowLoadingEnabled && !(pslBcs.LoadingStandardProperties.LoadingStandard < LoadingStandardType.SNOW_ASCE_10));
 
             ipsSnowExposureFactor.ReadOnly(true);
             categorySnow.AddAndUpdateProperty(ipsSnowExposureFactor);
@@ -237,7 +238,7 @@ namespace LormeNix.Engineering.DisplayProperties
 
             pslRValue.BrowsableIf(pslRValueBcs =>
                pslRValueBcs.ASCEProperties.SnowDesignCodeType is LoadingStandardType.OBC_1997_ruling or LoadingStandardType.OBC_2006 or LoadingStandardType.OBC_2012 &&
-               pslRValueBcs.ASCEProperties.IsSnowLoadingEnabled && applicationType == TrussApplicationType.NotDetermined);
+               pslRValueBcs.ASCEProperties.IsSnowLoadingEnabled && applicationType == TrussApplicationType.Undefined);
 
             categorySnow.AddAndUpdateProperty(pslRValue);
 
@@ -246,7 +247,7 @@ namespace LormeNix.Engineering.DisplayProperties
                (c, value) => c.ASCEProperties.RoofVentilation = value);
 
             pslVentilation.BrowsableIf(pslVentilationBcs => pslVentilationBcs.ASCEProperties.SnowDesignCodeType < LoadingStandardType.NBCC_2010 &&
-                pslVentilationBcs.ASCEProperties.IsSnowLoadingEnabled && (applicationType == TrussApplicationType.NotDetermined));
+                pslVentilationBcs.ASCEProperties.IsSnowLoadingEnabled && (applicationType == TrussApplicationType.Undefined));
 
             pslVentilation.TypeConverter(typeof(EnumToDisplayTypeConverter<RoofVentilation>));
             categorySnow.AddAndUpdateProperty(pslVentilation);
@@ -384,7 +385,7 @@ namespace LormeNix.Engineering.DisplayProperties
                     value = true;
                 }
                 else if (bcs.LoadingOptions.GroundSnow ||
-                    bcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.ASCE7_02 ||
+                    bcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.SNOW_ASCE_02 ||
                     bcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.OBC_1997_ruling ||
                     bcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.OBC_2006 ||
                     bcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.OBC_2012 ||
@@ -416,7 +417,7 @@ namespace LormeNix.Engineering.DisplayProperties
             if (!bcsNA.ASCEProperties.IsConstructionLoadingEnabled)
             {
                 bcsNA.ASCEProperties.IsSnowLoadingEnabled = true;
-                throw new Exception(Strings.Text(BuildingCodeStrings.TopChordLiveLoadZeroWarning));
+                throw new Exception(Strings.Text(BuildingCodeStrings.RoofTopChordLiveErrorMessage));
             }
 
             bcsNA.ASCEProperties.IsSnowLoadingEnabled = value;

@@ -5,6 +5,9 @@ using System.Text;
 using System.Windows.Forms;
 using LormeNix.BuildingCode.NorthAmerica;
 using LormeNix.Defaults;
+using EnclosureClassification = LormeNix.Engineering.BuildingCode.ASCE.EnclosureClassification;
+using ImportanceFactor = LormeNix.Engineering.BuildingCode.ASCE.ImportanceFactor;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Engineering.BuildingCode;
@@ -158,7 +161,7 @@ namespace LormeNix.Engineering.DisplayProperties
             // The second comparison adds nothing beyond the first as long as ASCE_07_16 orders at
             // or after ASCE_07_05. As written, ground elevation shows for ASCE_07_05 and later,
             // and only for non-HUD codes.
-            if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_05 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_16)
+            if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE705 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE716)
               return !BuildingCodeSettingsUtilsNA.IsHudBuildingCode((c as BuildingCodePropertiesIBC).BuildingCodeEng);
           }
           return false;
@@ -188,7 +191,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         if (((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false)
         {
-          if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_05 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_16)
+          if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE705 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE716)
             return !BuildingCodeSettingsUtilsNA.IsHudBuildingCode((c as BuildingCodePropertiesIBC).BuildingCodeEng);
         }
         return false;
@@ -1156,7 +1159,7 @@ namespace LormeNix.Engineering.DisplayProperties
         var bcs722 = bcsIBC.ASCEProperties as ASCE722Properties;
         // Tornado fields appear only when wind is considered, the properties are the ASCE 7-22
         // kind, and the loading standard is exactly ASCE_07_16.
-        return bcs722 != null && bcsIBC.LoadingStandardType == LoadingStandardType.ASCE_07_16;
+        return bcs722 != null && bcsIBC.LoadingStandardType == LoadingStandardType.ASCE716;
       }
       return false;
     }
@@ -1787,7 +1790,7 @@ namespace LormeNix.Engineering.DisplayProperties
 
       // The byte casts compare the standards by their underlying order. Standards before
       // ASCE_07_16 always hide PartiallyOpen, and also hide Open when it is not available.
-      if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE_07_16)
+      if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE716)
       {
         if (availableEnclosureClassifications.Contains(EnclosureClassification.Open))
         {
@@ -1798,7 +1801,7 @@ namespace LormeNix.Engineering.DisplayProperties
           lostValues = new Enum[] { EnclosureClassification.PartiallyOpen, EnclosureClassification.Open };
         }
       }
-      else if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE_07_05)
+      else if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE705)
       {
         if (availableEnclosureClassifications.Contains(EnclosureClassification.Open))
         {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.Foundation.IO;
 using LormeNix.Foundation.Specifications;
 using LormeNix.Foundation.Utilities;

@@ -24,7 +24,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // Identifies this set as the 7-02 edition; code that chooses rules by standard reads
             // this value rather than the class type.
-            get { return LoadingStandardType.ASCE_702; }
+            get { return LoadingStandardType.ASCE702; }
         }
 
         #region Constructor(s)
@@ -36,10 +36,10 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // The snow rules are set to the 7-98 code type, not a 7-02 one, so snow checks for
             // this standard follow that code type.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_98;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_98;
             // Wind defaults to the steel 7-02 option. This line runs only for new objects; copies
             // keep the source's wind choice.
-            WindLoadingStandardType = WindLoadingStandardType.ASCE_Steel_02;
+            WindLoadingStandardType = WindLoadingStandardType.WIND_ASCE_MWFRS_02;
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // The copy resets the snow code type after the base copy, so a copy always uses the
             // 7-98 snow rules whatever the source held.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_98;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_98;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
             {
                 // The display name comes from the string resources, so it follows the current UI
                 // language.
-                return Strings.Text(BCStrings.LoadingStandardName_ASCE7_02);
+                return Strings.Text(BCStrings.ASCE702_Name);
             }
         }
 

@@ -25,7 +25,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public override LoadingStandardType LoadingStandard
         {
             // Identifies this set as the 7-05 edition for code that chooses rules by standard.
-            get { return LoadingStandardType.ASCE_705; }
+            get { return LoadingStandardType.ASCE705; }
         }
 
         #region Constructor(s)
@@ -36,8 +36,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public ASCE705Properties() : base()
         {
             // New objects use the 7-05 snow rules and the steel 7-05 wind option.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_05;
-            WindLoadingStandardType = WindLoadingStandardType.ASCE_Steel_05;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_05;
+            WindLoadingStandardType = WindLoadingStandardType.WIND_ASCE_MWFRS_05;
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // This has to run after the base copy, or the source edition's snow code type would
             // remain.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_05;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_05;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
             get
             {
                 // The display name is read from the localized resources.
-                return Strings.Text(BCStrings.LoadingStandardName_ASCE7_05);
+                return Strings.Text(BCStrings.ASCE705_Name);
             }
         }
 

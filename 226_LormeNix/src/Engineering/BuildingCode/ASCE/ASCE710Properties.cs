@@ -24,7 +24,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public override LoadingStandardType LoadingStandard
         {
             // Identifies this set as the 7-10 edition for code that chooses rules by standard.
-            get { return LoadingStandardType.ASCE_710; }
+            get { return LoadingStandardType.ASCE710; }
         }
 
         #region Constructor(s)
@@ -35,9 +35,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public ASCE710Properties()
             : base()
         {
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_10;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_10;
             // 7-10 defaults to the wood wind option, where 7-02 and 7-05 default to steel.
-            WindLoadingStandardType = WindLoadingStandardType.ASCE_Wood_10;
+            WindLoadingStandardType = WindLoadingStandardType.WIND_ASCE_MWFRS_10;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // This must follow the base copy so that it replaces the source edition's snow code
             // type.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_10;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_10;
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             get
             {
-                return Strings.Text(BCStrings.LoadingStandardName_ASCE7_10);
+                return Strings.Text(BCStrings.ASCE710_Name);
             }
         }
 

@@ -24,7 +24,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public override LoadingStandardType LoadingStandard
         {
             // Identifies this set as the 7-16 edition for code that chooses rules by standard.
-            get { return LoadingStandardType.ASCE_716; }
+            get { return LoadingStandardType.ASCE716; }
         }
 
         #region Constructor(s)
@@ -35,9 +35,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public ASCE716Properties()
             : base()
         {
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_16;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_16;
 			// 7-16 has its own wind standard type rather than a steel or wood option.
-			WindLoadingStandardType = WindLoadingStandardType.ASCE_716;
+			WindLoadingStandardType = WindLoadingStandardType.WIND_ASCE_MWFRS_16;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
             : base(source)
         {
             // This must run after the base copy to replace the source's snow code type.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_16;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_16;
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             get
             {
-                return Strings.Text(BCStrings.LoadingStandardName_ASCE7_16);
+                return Strings.Text(BCStrings.ASCE716_Name);
             }
         }
 

@@ -33,8 +33,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public ASCE722Properties() : base()
         {
             // New 7-22 objects use the 7-22 snow rules and the 7-22 wind standard.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_22;
-            WindLoadingStandardType = WindLoadingStandardType.ASCE_722;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_22;
+            WindLoadingStandardType = WindLoadingStandardType.WIND_ASCE_MWFRS_22;
 
             // Tornado loads are off until the designer turns them on.
             this.isTornadoLoadingEnabled = false; // Default is off
@@ -64,7 +64,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             // This must run after the base copy to replace the source's snow code type. The wind
             // standard type is kept from the source.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_22;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_22;
 
             this.isTornadoLoadingEnabled = false; // Default is off
             // This is the same 60 mph default as a new object.
@@ -87,7 +87,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public override LoadingStandardType LoadingStandard
         {
             // Identifies this set as the 7-22 edition for code that chooses rules by standard.
-            get { return LoadingStandardType.ASCE_722; }
+            get { return LoadingStandardType.ASCE722; }
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         {
             get
             {
-                return Strings.Text(BCStrings.LoadingStandardName_ASCE7_22);
+                return Strings.Text(BCStrings.StrASCE722);
             }
         }
 

@@ -12,6 +12,8 @@ using LormeNix.Foundation.Utilities.Serialization;
 using LormeNix.Geometry.Utilities;
 
 namespace LormeNix.Engineering.BuildingCode.ASCE {
+    using LoadingStandardType = LormeNix.Defaults.LoadingStandardType;
+
     [Serializable]
     public abstract class ASCEProperties : LoadingStandardPropertiesNA, ISerializable {
 #region Constructors
@@ -384,6 +386,15 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             get { return this.allowGSLFactorLC1Edit; }
             set { this.allowGSLFactorLC1Edit = value; }
         }
+
+        /// <summary>
+        /// The solar panel loading of the standard; the United States settings offer none, so it
+        /// stays as it is set.
+        /// </summary>
+        public override SolarLoadCondition SolarLoadingCondition {
+            get { return this.solarLoadingCondition; }
+            set { this.solarLoadingCondition = value; }
+        }
         #endregion //General
 
 #region Variables
@@ -393,6 +404,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
         [NonSerialized]
         private bool cleanUpGroundHeightUnits = false;
         private bool allowGSLFactorLC1Edit = false;
+        private SolarLoadCondition solarLoadingCondition;
 
         private ImportanceFactor _importanceFactor;
         private bool considerWindLoading;

@@ -5,9 +5,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
 {
     public enum BuildingRigidityClassification
     {
-        [LocDisplayName(BuildingCodeStrings.BuildingRigidityFlexible)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Wind_BuildingRigidity_Flexible)]
         Flexible = 0,
-        [LocDisplayName(BuildingCodeStrings.BuildingRigidityRigid)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Wind_BuildingRigidity_Rigid)]
         Rigid = 1,
     }
 
@@ -16,7 +16,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum CAndCMethodTypes
     {
-        [LocDisplayName(BuildingCodeStrings.CAndCMethodPart1AndPart3)]
+        [LocDisplayName(BuildingCodeStrings.ASCE710_Part1AndPart3)]
         Part1AndPart3 = 0,
     }
 
@@ -37,13 +37,13 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum EnclosureClassification
     {
-        [LocDisplayName(BuildingCodeStrings.EnclosurePartiallyEnclosed)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Enclosure_Classification_Partially_Enclosed)]
         PartiallyEnclosed = 0,
-        [LocDisplayName(BuildingCodeStrings.EnclosureEnclosed)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Enclosure_Classification_Enclosed)]
         Enclosed = 1,
-        [LocDisplayName(BuildingCodeStrings.EnclosureOpen)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Enclosure_Classification_Open)]
         Open = 2,
-        [LocDisplayName(BuildingCodeStrings.EnclosurePartiallyOpen)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Enclosure_Classification_Partially_Open)]
         PartiallyOpen = 3,
     }
 
@@ -52,13 +52,13 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum ImportanceFactor
     {
-        [LocDisplayName(BuildingCodeStrings.ImportanceFarmBuildings)]
+        [LocDisplayName(BuildingCodeStrings.Importance_Factor_Farm_Buildings)]
         Farm_Buildings = 0,
-        [LocDisplayName(BuildingCodeStrings.ImportanceGeneralConstruction)]
+        [LocDisplayName(BuildingCodeStrings.Importance_Factor_General_Construction)]
         General_Construction = 1,
-        [LocDisplayName(BuildingCodeStrings.ImportanceAssemblyHalls)]
+        [LocDisplayName(BuildingCodeStrings.Importance_Factor_Assembly_Halls)]
         Assembly_Halls = 2,
-        [LocDisplayName(BuildingCodeStrings.ImportanceEssentialFacilities)]
+        [LocDisplayName(BuildingCodeStrings.Importance_Factor_Essential_Facilities)]
         Essential_Facilities = 3,
     }
 
@@ -67,7 +67,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum MWFRSMethodTypes
     {
-        [LocDisplayName(BuildingCodeStrings.MWFRSDirectionalProcedure)]
+        [LocDisplayName(BuildingCodeStrings.ASCE710_DirectionalProcedure)]
         DirectionalProcedure = 0,
     }
 
@@ -76,9 +76,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum RainConsiderationOptions
     {
-        [LocDisplayName(BuildingCodeStrings.RainConsiderationYes)]
+        [LocDisplayName(BuildingCodeStrings.RainConsiderationOptions_NA_Yes)]
         Yes = 0,
-        [LocDisplayName(BuildingCodeStrings.RainConsiderationNo)]
+        [LocDisplayName(BuildingCodeStrings.RainConsiderationOptions_NA_No)]
         No = 1,
     }
 
@@ -87,9 +87,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum RainOnSnowSurcharge
     {
-        [LocDisplayName(BuildingCodeStrings.RainOnSnowAsRequired)]
+        [LocDisplayName(BuildingCodeStrings.Rain_On_Snow_Surcharge_As_Required)]
         As_Required = 0,
-        [LocDisplayName(BuildingCodeStrings.RainOnSnowNo)]
+        [LocDisplayName(BuildingCodeStrings.Rain_On_Snow_Surcharge_No)]
         No = 1,
     }
 
@@ -99,35 +99,35 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum RoofExposure
     {
-        [LocDisplayName(BuildingCodeStrings.RoofExposureFull)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Exposure_Fully_Exposed)]
         ASCE_Full = 0,
-        [LocDisplayName(BuildingCodeStrings.RoofExposurePartial)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Exposure_Partially_Exposed)]
         ASCE_Partial = 1,
-        [LocDisplayName(BuildingCodeStrings.RoofExposureSheltered)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Exposure_Sheltered)]
         ASCE_Sheltered = 2,
     }
 
     public enum RoofSurface
     {
-        [LocDisplayName(BuildingCodeStrings.RoofSurfaceUnobstructedSlippery)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Surface_Unobstructed_Slippery)]
         Unobstructed_Slippery = 0,
-        [LocDisplayName(BuildingCodeStrings.RoofSurfaceOther)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Surface_Other)]
         Other = 1,
     }
 
     public enum RoofVentilation
     {
-        [LocDisplayName(BuildingCodeStrings.RoofVentilated)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Ventilation_Ventilated)]
         Ventilated = 0,
-        [LocDisplayName(BuildingCodeStrings.RoofUnventilated)]
+        [LocDisplayName(BuildingCodeStrings.Roof_Ventilation_Unventilated)]
         Unventilated = 1,
     }
 
     public enum SnowDesignMethod
     {
-        [LocDisplayName(BuildingCodeStrings.SnowDesignASCE)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_SnowDesignMethod_ASCE7)]
         ASCE = 0,
-        [LocDisplayName(BuildingCodeStrings.SnowDesignUnfactored)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_SnowDesignMethod_Unfactored)]
         Unfactored = 1,
     }
 
@@ -136,27 +136,27 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum ThermalFactor
     {
-        [LocDisplayName(BuildingCodeStrings.ThermalOther)]
+        [LocDisplayName(BuildingCodeStrings.Thermal_Factor_All_Other_Structures)]
         ASCE_Other = 0,
-        [LocDisplayName(BuildingCodeStrings.ThermalJustBelowFreezing)]
+        [LocDisplayName(BuildingCodeStrings.Thermal_Factor_Just_Below_Freezing)]
         ASCE_JustBelowFreezing = 1,
-        [LocDisplayName(BuildingCodeStrings.ThermalJustAboveFreezing)]
+        [LocDisplayName(BuildingCodeStrings.Thermal_Factor_Just_Above_Freezing)]
         ASCE_JustAboveFreezing = 2,
-        [LocDisplayName(BuildingCodeStrings.ThermalContinuouslyHeated)]
+        [LocDisplayName(BuildingCodeStrings.Thermal_Factor_Continuously_Heated)]
         ASCE_ContinuouslyHeated = 3,
-        [LocDisplayName(BuildingCodeStrings.ThermalKeptBelowFreezing)]
+        [LocDisplayName(BuildingCodeStrings.Thermal_Factor_Kept_Below_Freezing)]
         ASCE_KeptBelowFreezing = 4,
     }
 
     public enum WallBracingProjectType
     {
-        [LocDisplayName(BuildingCodeStrings.WallBracingIRC)]
+        [LocDisplayName(BuildingCodeStrings.Property_WallBracingProjectType_IRC)]
         IRC = 0,
-        [LocDisplayName(BuildingCodeStrings.WallBracingDetachedOne)]
+        [LocDisplayName(BuildingCodeStrings.Property_WallBracingProjectType_DetachedOne)]
         DetachedOne = 1,
-        [LocDisplayName(BuildingCodeStrings.WallBracingDetachedTwo)]
+        [LocDisplayName(BuildingCodeStrings.Property_WallBracingProjectType_DetachedTwo)]
         DetachedTwo = 2,
-        [LocDisplayName(BuildingCodeStrings.WallBracingTownhouse)]
+        [LocDisplayName(BuildingCodeStrings.Property_WallBracingProjectType_Townhouse)]
         Townhouse = 3,
     }
 
@@ -165,11 +165,11 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum WindConsiderationOptions
     {
-        [LocDisplayName(BuildingCodeStrings.WindConsiderationYes)]
+        [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_Yes)]
         Yes = 0,
-        [LocDisplayName(BuildingCodeStrings.WindConsiderationNo)]
+        [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_NA_No)]
         No = 1,
-        [LocDisplayName(BuildingCodeStrings.WindConsiderationUserDefined)]
+        [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_UserDefined)]
         UserDefined = 2,
     }
 
@@ -178,7 +178,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
     /// </summary>
     public enum WindLoadingMethod
     {
-        [LocDisplayName(BuildingCodeStrings.WindLoadingMethodTwo)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Wind_Method_2)]
         MethodTwo = 0,
     }
 }

@@ -34,9 +34,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public HUDLoadingStandardProperties() : base()
         {
             // HUD uses the 7-05 snow rules and the wood 7-05 wind option.
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_05;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_05;
 
-                WindLoadingStandardType = WindLoadingStandardType.ASCE_Wood_05;
+                WindLoadingStandardType = WindLoadingStandardType.WIND_HUD_CC;
         }
 
         /// <summary>
@@ -54,8 +54,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
         public HUDLoadingStandardProperties(ASCEProperties source)
             : base(source)
         {
-            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.ASCE7_05;
-            WindLoadingStandardType = WindLoadingStandardType.ASCE_Wood_05;
+            SnowDesignCodeType = LormeNix.Defaults.LoadingStandardType.SNOW_ASCE_05;
+            WindLoadingStandardType = WindLoadingStandardType.WIND_HUD_CC;
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE
             get
             {
                 // The display name is read from the localized resources.
-                return Strings.Text(BCStrings.LoadingStandardName_ASCEHUD);
+                return Strings.Text(BCStrings.HUD_Name);
             }
         }
 

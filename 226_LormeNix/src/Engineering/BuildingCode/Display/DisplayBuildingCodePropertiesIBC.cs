@@ -1,3 +1,4 @@
+using UnitDisplayTypes = LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode.ASCE;
 using LormeNix.Engineering.BuildingCode.ASCE.Display;
@@ -192,22 +193,22 @@ namespace LormeNix.Engineering.BuildingCode.Display
     }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFDeadDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFDeadMin); } }
+    public string LegacyLDFDeadDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFDeadMin); } }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFFloorLiveDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFLiveMin); } }
+    public string LegacyLDFFloorLiveDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFLiveMin); } }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFRoofLiveDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFRoofLiveMax); } }
+    public string LegacyLDFRoofLiveDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFRoofLiveMax); } }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFSnowDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFSnowMax); } }
+    public string LegacyLDFSnowDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFSnowMax); } }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFWindDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFWindMax); } }
+    public string LegacyLDFWindDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFWindMax); } }
 
     [System.ComponentModel.Browsable(false)]
-    public string LegacyLDFSeismicDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.BuildingCodeSettingsLdfDescription), LDFSeismicMax); } }
+    public string LegacyLDFSeismicDescription { get { return string.Format(LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.LoadDurationFactor_Description), LDFSeismicMax); } }
 
     /// <summary>
     /// The legacy duration factor rows are hidden in the BC Framer application mode.
@@ -230,9 +231,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
     #region Properties - used by BuildingCodeSettingsControl for UI
     #region Floor
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsFloorLiveLoadTopChordDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsFloorCategoryDisplayName, (ushort)20)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsFloorLiveLoadTopChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Live_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, (ushort)20)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Live_Load_IBC)]
     [SortHint((UInt16)1)]
     public UnitDisplayTypes.AreaLoad FloorTopLiveLoad
     {
@@ -254,9 +255,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
       }
     }
 
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadTopChordDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsFloorCategoryDisplayName, (ushort)20)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadTopChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Dead_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, (ushort)20)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Dead_Load_IBC)]
     [SortHint((UInt16)3)]
     public UnitDisplayTypes.AreaLoad FloorTopChordDeadLoad
     {
@@ -275,9 +276,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
       }
     }
 
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadBottomChordDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsFloorCategoryDisplayName, (ushort)20)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadBottomChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Bottom_Chord_Dead_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, (ushort)20)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Bottom_Chord_Dead_Load_IBC)]
     [SortHint((UInt16)4)]
     public UnitDisplayTypes.AreaLoad FloorBottomChordDeadLoad
     {
@@ -297,7 +298,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     }
 
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadMassDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsFloorCategoryDisplayName, (ushort)20)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, (ushort)20)]
     [LocDescription(BuildingCodeStrings.BuildingCodeSettingsFloorDeadLoadMassDescription)]
     [DynamicBrowsable("BrowsableMassDeadLoad")]
     [SortHint((UInt16)5)]
@@ -320,9 +321,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
     #endregion
 
     #region Roof
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLiveLoadTopChordDisplayNameDefault)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsRoofCategoryDisplayName, (ushort)10)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsLLTopChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Top_Chord_Live_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, (ushort)10)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Top_Chord_Live_Load_IBC)]
     [SortHint((UInt16)1)]
     [System.ComponentModel.RefreshProperties(System.ComponentModel.RefreshProperties.All)]
     public UnitDisplayTypes.AreaLoad TopChordLiveLoad
@@ -344,9 +345,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
       }
     }
 
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsDeadLoadTopChordDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsRoofCategoryDisplayName, (ushort)10)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsDLTopChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Top_Chord_Dead_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, (ushort)10)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Top_Chord_Dead_Load_IBC)]
     [SortHint((UInt16)2)]
     public UnitDisplayTypes.AreaLoad RoofTopChordDeadLoad
     {
@@ -363,9 +364,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
       }
     }
 
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLiveLoadBottomChordDisplayNameDefault)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsRoofCategoryDisplayName, (ushort)10)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsLLBottomChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Bottom_Chord_Live_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, (ushort)10)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Bottom_Chord_Live_Load_IBC)]
     [SortHint((UInt16)20)]
     [System.ComponentModel.RefreshProperties(System.ComponentModel.RefreshProperties.All)]
     public UnitDisplayTypes.AreaLoad BottomChordLiveLoad
@@ -383,9 +384,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
       }
     }
 
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsDeadLoadBottomChordDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsRoofCategoryDisplayName, (ushort)10)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsDLBottomChordDescription)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Bottom_Chord_Dead_Load)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, (ushort)10)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Bottom_Chord_Dead_Load_IBC)]
     [SortHint((UInt16)21)]
     public UnitDisplayTypes.AreaLoad RoofBottomChordDeadLoad
     {
@@ -403,7 +404,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     }
 
     [SortHint((UInt16)25)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsRoofCategoryDisplayName, (ushort)10)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, (ushort)10)]
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsRoofMassDisplayName)]
     [LocDescription(BuildingCodeStrings.BuildingCodeSettingsRoofMassDescription)]
     [DynamicBrowsable("BrowsableMassDeadLoad")]
@@ -482,8 +483,8 @@ namespace LormeNix.Engineering.BuildingCode.Display
     /// </summary>
     [System.ComponentModel.ReadOnly(true)]
     [System.ComponentModel.RefreshProperties(System.ComponentModel.RefreshProperties.All)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsSeismicCategoryDisplayName, (ushort)80)]
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsConsiderSeismicDescription)]
+    [CategorySortHint(BuildingCodeStrings.Property_Seismic_Category, (ushort)80)]
+    [LocDisplayName(BuildingCodeStrings.Property_Seismic_ConsiderSeismicDesc)]
     [LocDescription(BuildingCodeStrings.BuildingCodeSettingsConsiderSeismicAccessibilityDescription)]
     [SortHint((UInt16)0)]
     public YesNo DisplayConsiderSeismicLoad
@@ -493,9 +494,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
     }
 
     [DynamicBrowsable("BrowsableDesignCategory")]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsSeismicCategoryDisplayName, (ushort)80)]
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsSeismicDesignCategoryDisplayName)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsSeismicDesignCategoryDescription)]
+    [CategorySortHint(BuildingCodeStrings.Property_Seismic_Category, (ushort)80)]
+    [LocDisplayName(BuildingCodeStrings.Property_Seismic_SeismicDesignCategory)]
+    [LocDescription(BuildingCodeStrings.Property_Seismic_SeismicDesignCategoryDesc)]
     [SortHint((UInt16)10)]
     public StringPicker DisplaySeismicDesignCategory
     {
@@ -550,9 +551,9 @@ namespace LormeNix.Engineering.BuildingCode.Display
     }
 
     [DynamicBrowsable("BrowsableSoilClassification")]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsSeismicCategoryDisplayName, (ushort)80)]
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsSoilClassificationDisplayName)]
-    [LocDescription(BuildingCodeStrings.BuildingCodeSettingsSoilClassificationDescription)]
+    [CategorySortHint(BuildingCodeStrings.Property_Seismic_Category, (ushort)80)]
+    [LocDisplayName(BuildingCodeStrings.Property_Seismic_SoilClassification)]
+    [LocDescription(BuildingCodeStrings.Property_Seismic_SoilClassificationDesc)]
     [SortHint((UInt16)20)]
     public EnumPicker DisplaySoilClassification
     {
@@ -571,7 +572,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [SortHint((UInt16)1)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfDeadDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFDeadDescription")]
     public DecimalQuantity LDFDead
     {
@@ -584,7 +585,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [SortHint((UInt16)2)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfLiveFloorDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFFloorLiveDescription")]
     public DecimalQuantity LDFLive
     {
@@ -595,7 +596,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [SortHint((UInt16)3)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfLiveRoofDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFRoofLiveDescription")]
     public DecimalQuantity LDFRoofLive
     {
@@ -606,8 +607,8 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
     [SortHint((UInt16)4)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfSnowDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [LocDisplayName(BuildingCodeStrings.LoadDurationFactor_SnowSection_SnowLDF)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFSnowDescription")]
     public DecimalQuantity LDFSnow
     {
@@ -620,7 +621,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [SortHint((UInt16)5)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
     [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfWindDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFWindDescription")]
     public DecimalQuantity LDFWind
     {
@@ -630,8 +631,8 @@ namespace LormeNix.Engineering.BuildingCode.Display
 
     [SortHint((UInt16)6)]
     [DynamicBrowsable("ShowLegacyLDFSection")]
-    [LocDisplayName(BuildingCodeStrings.BuildingCodeSettingsLdfSeismicDisplayName)]
-    [CategorySortHint(BuildingCodeStrings.BuildingCodeSettingsLoadingDurationFactorCategoryDisplayName, (ushort)85)]
+    [LocDisplayName(BuildingCodeStrings.LoadDurationFactor_Seismic)]
+    [CategorySortHint(BuildingCodeStrings.LoadDurationFactors_CategoryName, (ushort)85)]
     [DynamicDescription("LegacyLDFSeismicDescription")]
     public DecimalQuantity LDFSeismic
     {

@@ -95,30 +95,30 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
 							// whatever LoadingStandardProperties that call leaves in place. If
 							// that object is not a LoadingStandardPropertiesNBCC, the cast throws
 							// InvalidCastException. The same holds for the cases below.
-							UpdateLoadingStandard(LoadingStandardType.NBCC1995);
+							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
 							break;
 					case OccupancyCategory.Lof : 
-							UpdateLoadingStandard(LoadingStandardType.NBCC1995);
+							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
 							break;
 					case OccupancyCategory.Normal : 
-							UpdateLoadingStandard(LoadingStandardType.NBCC1995);
+							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
 							break;
                     case OccupancyCategory.Essential:
-                        UpdateLoadingStandard(LoadingStandardType.NBCC1995);
+                        UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
                         ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
                         break;                            
 					case OccupancyCategory.AgriBuilding : 
 							// Only the loading standard changes here; no importance level is
 							// assigned.
-							UpdateLoadingStandard(LoadingStandardType.NBCCFarmBuilding);
+							UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
 							break;
                     case OccupancyCategory.Residential:
                         // Residential assigns no importance level; it turns on pattern snow load
                         // cases instead.
-                        UpdateLoadingStandard(LoadingStandardType.NBCCResidential);
+                        UpdateLoadingStandard(LoadingStandardType.NBCCResidential2020);
                         ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).GeneratePatternSnowLoadcases = true;
                         break;
 					// Any other category keeps the current loading standard and its properties.
@@ -130,7 +130,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
 		
 		//=========================================================
 		public override string Description {
-			get { return Strings.Text(BuildingCodeStrings.NBCC2020); }
+			get { return Strings.Text(BuildingCodeStrings.Building_Code_Name_NBCC2020); }
 		}
 		
 		//=========================================================
@@ -144,8 +144,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
 				// A new array is built on each call, so a caller can change it without affecting
 				// later results. The order is NBCCResidential, then NBCC1995.
 				List<LoadingStandardType> allowedLoadingStandardTypes = new List<LoadingStandardType>();
-				allowedLoadingStandardTypes.Add(LoadingStandardType.NBCCResidential);
-				allowedLoadingStandardTypes.Add(LoadingStandardType.NBCC1995);
+				allowedLoadingStandardTypes.Add(LoadingStandardType.NBCCResidential2020);
+				allowedLoadingStandardTypes.Add(LoadingStandardType.NBCCCommercial2020);
 				return allowedLoadingStandardTypes.ToArray();
 			}
 		}

@@ -79,19 +79,19 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 					// Each case switches the loading standard before touching its properties; the
 					// cast assumes the properties object after the switch is an NBCC one.
 					case OccupancyCategory.PostDisaster:
-						UpdateLoadingStandard(LoadingStandardType.USERDEFINED);
+						UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2025);
 						((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
 						break;
 					case OccupancyCategory.I:
-						UpdateLoadingStandard(LoadingStandardType.USERDEFINED);
+						UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2025);
 						((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
 						break;
 					case OccupancyCategory.II:
-						UpdateLoadingStandard(LoadingStandardType.USERDEFINED);
+						UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2025);
 						((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
 						break;
 					case OccupancyCategory.III:
-						UpdateLoadingStandard(LoadingStandardType.USERDEFINED);
+						UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2025);
 						((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
 						break;
 					// Category IV picks ASCE7, which is not in AllowedLoadingStandardTypes, and
@@ -102,7 +102,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 					// Residential is the only case that uses the NBCC2025 standard, and it turns
 					// on pattern snow load cases instead of setting an importance level.
 					case OccupancyCategory.Residential:
-						UpdateLoadingStandard(LoadingStandardType.NBCC2025);
+						UpdateLoadingStandard(LoadingStandardType.NBCCResidential2025);
 						((LoadingStandardPropertiesNBCC)LoadingStandardProperties).GeneratePatternSnowLoadcases = true;
 						break;
 				}
@@ -139,8 +139,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 		public override LoadingStandardType[] AllowedLoadingStandardTypes =>
 		new LoadingStandardType[]
 		{
-			LoadingStandardType.NBCC2025,
-			LoadingStandardType.USERDEFINED
+			LoadingStandardType.NBCCResidential2025,
+			LoadingStandardType.NBCCCommercial2025
 		};
 
 		/// <summary>

@@ -985,7 +985,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           switch (Code)
           {
-            case BuildingCodeType.NBCC95:
+            case BuildingCodeType.NBCC1995:
               NBCCLoadingStandardProps.WindDesignMethod = WindDesignMethodCA.NBCC95CC;
               break;
             case BuildingCodeType.NBCC2005:
@@ -1010,7 +1010,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           switch (Code)
           {
-            case BuildingCodeType.NBCC95:
+            case BuildingCodeType.NBCC1995:
               NBCCLoadingStandardProps.WindDesignMethod = WindDesignMethodCA.NBCC95MWFRS;
               break;
             case BuildingCodeType.NBCC2005:
@@ -1043,34 +1043,34 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // Make the new code match any possible new conditions
       switch (Code)
       {
-        case BuildingCodeType.NBCC95:
-          SetNewLoadingStandardProperties(LoadingStandardType.FarmNBCC95);
+        case BuildingCodeType.NBCC1995:
+          SetNewLoadingStandardProperties(LoadingStandardType.NBCCFarm);
           break;
 
         case BuildingCodeType.NBCC2005:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2005);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2005);
+          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2005);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2005);
           break;
         
         case BuildingCodeType.NBCC2010:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2010);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2010); 
+          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2010);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2010); 
           break;
 
         case BuildingCodeType.NBCC2015:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2015);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2015);
+          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2015);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2015);
           break;
         
         case BuildingCodeType.NBCC2020:
           if (OccupancyCategory == OccupancyCategory.Category1)
           {
-            SetNewLoadingStandardProperties(LoadingStandardType.Residential2020);
+            SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2020);
             ((LoadingStandardPropertiesNBCC)LoadingStandardProperties).GeneratePatternSnowLoadcases = true;
           }
           else
           {
-            SetNewLoadingStandardProperties(LoadingStandardType.Commercial2020);
+            SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2020);
           }
           break;
       }
@@ -1084,102 +1084,102 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // defaults call.
       switch (loadingType)
       {
-        case LoadingStandardType.Commercial2005:
+        case LoadingStandardType.NBCCCommercial2005:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2005Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2005);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
           }
           break;
 
-        case LoadingStandardType.Commercial2010:
+        case LoadingStandardType.NBCCCommercial2010:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2010Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2010);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
           }
           break;
 
-        case LoadingStandardType.Commercial2015:
+        case LoadingStandardType.NBCCCommercial2015:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2015Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2015);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
           }
           break;
 
-        case LoadingStandardType.Commercial2020:
+        case LoadingStandardType.NBCCCommercial2020:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2020Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2020);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
           }
           break;
 
-        case LoadingStandardType.FarmNBCC95:
+        case LoadingStandardType.NBCCFarm:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4FarmLoadingStandardProperties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.FarmNBCC95);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
           }
           break;
 
-        case LoadingStandardType.Residential2005:
+        case LoadingStandardType.NBCCResidential2005:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2005Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2005);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2005);
           }
           break;
 
-        case LoadingStandardType.Residential2010:
+        case LoadingStandardType.NBCCResidential2010:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2010Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2010);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2010);
           }
           break;
 
-        case LoadingStandardType.Residential2015:
+        case LoadingStandardType.NBCCResidential2015:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2015Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2015);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2015);
           }
           break;
 
-        case LoadingStandardType.Residential2020:
+        case LoadingStandardType.NBCCResidential2020:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2020Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2020);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2020);
           }
           break;
       }
@@ -1704,39 +1704,39 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         switch (loadingStandard)
         {
-          case LoadingStandardType.Commercial2005:
+          case LoadingStandardType.NBCCCommercial2005:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2005Properties();
             break;
 
-          case LoadingStandardType.Commercial2010:
+          case LoadingStandardType.NBCCCommercial2010:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2010Properties();
             break;
 
-          case LoadingStandardType.Commercial2015:
+          case LoadingStandardType.NBCCCommercial2015:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2015Properties();
             break;
 
-          case LoadingStandardType.Commercial2020:
+          case LoadingStandardType.NBCCCommercial2020:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2020Properties();
             break;
 
-          case LoadingStandardType.FarmNBCC95:
+          case LoadingStandardType.NBCCFarm:
             LoadingStandardProperties = new NBCCPart4FarmLoadingStandardProperties();
             break;
 
-          case LoadingStandardType.Residential2005:
+          case LoadingStandardType.NBCCResidential2005:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2005Properties();
             break;
 
-          case LoadingStandardType.Residential2010:
+          case LoadingStandardType.NBCCResidential2010:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2010Properties();
             break;
 
-          case LoadingStandardType.Residential2015:
+          case LoadingStandardType.NBCCResidential2015:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2015Properties();
             break;
 
-          case LoadingStandardType.Residential2020:
+          case LoadingStandardType.NBCCResidential2020:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2020Properties();
             break;
 
@@ -1861,8 +1861,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
       // The non-short-circuit & evaluates every operand. Only Commercial 2010 or 2015
       // post-disaster jobs, outside system trace, are limited to opening Category 3.
-      return (loadingStandard.LoadingStandard == LoadingStandardType.Commercial2010 ||
-            (loadingStandard.LoadingStandard == LoadingStandardType.Commercial2015)) &
+      return (loadingStandard.LoadingStandard == LoadingStandardType.NBCCCommercial2010 ||
+            (loadingStandard.LoadingStandard == LoadingStandardType.NBCCCommercial2015)) &
             loadingStandard.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster &
             !ApplicationSettings.IsSystemTrace;
     }

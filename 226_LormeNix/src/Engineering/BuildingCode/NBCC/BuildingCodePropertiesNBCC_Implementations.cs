@@ -3,6 +3,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     using System;
     using System.Runtime.Serialization;
     using LormeNix.Defaults;
+    using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
     using LormeNix.Infrastructure.Resources.Strings;
 
     /// <summary>
@@ -67,7 +68,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             set
             {
                 base.OccupancyCategory = OccupancyCategory.Farm;
-                this.UpdateLoadingStandard(LoadingStandardType.Part4Farm);
+                this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
             }
         }
 
@@ -84,7 +85,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.NBCC1995);
+                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC1995);
             }
         }
 
@@ -104,7 +105,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 // affecting the edition.
                 return new LoadingStandardType[]
                 {
-                    LoadingStandardType.Part4Farm
+                    LoadingStandardType.NBCCFarm
                 };
             }
         }
@@ -188,7 +189,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 {
                     case OccupancyCategory.Residential:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part9Residential2005);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2005);
                             break;
                         }
 
@@ -197,28 +198,28 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             // The importance level is set after UpdateLoadingStandard. The update
                             // can replace LoadingStandardProperties, so setting it first could be
                             // lost. The cast assumes the new properties are NBCC properties.
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2005);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
                             break;
                         }
 
                     case OccupancyCategory.LowHazard:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2005);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
                             break;
                         }
 
                     case OccupancyCategory.PostDisaster:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2005);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
                             break;
                         }
 
                     case OccupancyCategory.EmergencyShelter:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2005);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
                             break;
                         }
@@ -227,7 +228,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                     // for this edition. Assigning it directly still switches to Part4Farm.
                     case OccupancyCategory.Farm:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Farm);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
                             break;
                         }
                 }
@@ -238,7 +239,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.NBCC2005);
+                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2005);
             }
         }
 
@@ -258,8 +259,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 // it.
                 return new LoadingStandardType[]
                 {
-                    LoadingStandardType.Part9Residential2005,
-                    LoadingStandardType.Part4Commercial2005
+                    LoadingStandardType.NBCCResidential2005,
+                    LoadingStandardType.NBCCCommercial2005
                 };
             }
         }
@@ -348,7 +349,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 {
                     case OccupancyCategory.Residential:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part9Residential2010);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2010);
                             break;
                         }
 
@@ -357,28 +358,28 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             // The importance level is assigned after the standard update, because
                             // the update can replace LoadingStandardProperties. The cast assumes
                             // NBCC properties.
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2010);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
                             break;
                         }
 
                     case OccupancyCategory.LowHazard:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2010);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
                             break;
                         }
 
                     case OccupancyCategory.PostDisaster:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2010);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
                             break;
                         }
 
                     case OccupancyCategory.EmergencyShelter:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2010);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
                             break;
                         }
@@ -387,7 +388,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                     // AllowedOccupancyCategorys.
                     case OccupancyCategory.Farm:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Farm);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
                             break;
                         }
                 }
@@ -398,7 +399,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.NBCC2010);
+                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2010);
             }
         }
 
@@ -416,8 +417,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             {
                 return new LoadingStandardType[]
                 {
-                    LoadingStandardType.Part9Residential2010,
-                    LoadingStandardType.Part4Commercial2010
+                    LoadingStandardType.NBCCResidential2010,
+                    LoadingStandardType.NBCCCommercial2010
                 };
             }
         }
@@ -505,7 +506,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 {
                     case OccupancyCategory.Residential:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part9Residential2015);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2015);
                             break;
                         }
 
@@ -514,28 +515,28 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             // The importance level is assigned after the standard update, because
                             // the update can replace LoadingStandardProperties. The cast assumes
                             // NBCC properties.
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2015);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
                             break;
                         }
 
                     case OccupancyCategory.LowHazard:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2015);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
                             break;
                         }
 
                     case OccupancyCategory.PostDisaster:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2015);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
                             break;
                         }
 
                     case OccupancyCategory.EmergencyShelter:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Commercial2015);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
                             break;
                         }
@@ -544,7 +545,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                     // AllowedOccupancyCategorys.
                     case OccupancyCategory.Farm:
                         {
-                            this.UpdateLoadingStandard(LoadingStandardType.Part4Farm);
+                            this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
                             break;
                         }
                 }
@@ -555,7 +556,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.NBCC2015);
+                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2015);
             }
         }
 
@@ -573,8 +574,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             {
                 return new LoadingStandardType[]
                 {
-                    LoadingStandardType.Part9Residential2015,
-                    LoadingStandardType.Part4Commercial2015
+                    LoadingStandardType.NBCCResidential2015,
+                    LoadingStandardType.NBCCCommercial2015
                 };
             }
         }

@@ -33,23 +33,23 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             switch (loadingStandardType)
             {
-                case LoadingStandardType.Part4Commercial2005:
-                case LoadingStandardType.Part4Commercial2010:
-                case LoadingStandardType.Part4Commercial2015:
+                case LoadingStandardType.NBCCCommercial2005:
+                case LoadingStandardType.NBCCCommercial2010:
+                case LoadingStandardType.NBCCCommercial2015:
                     return part4CommercialRanges;
-                case LoadingStandardType.Part4Farm:
+                case LoadingStandardType.NBCCFarm:
                     return part4FarmRanges;
-                case LoadingStandardType.Part9Residential2005:
-                case LoadingStandardType.Part9Residential2010:
-                case LoadingStandardType.Part9Residential2015:
+                case LoadingStandardType.NBCCResidential2005:
+                case LoadingStandardType.NBCCResidential2010:
+                case LoadingStandardType.NBCCResidential2015:
                     return part9ResidentialRanges;
 
                 // The 2020 cases must stay separate from the grouped cases above. Those objects
                 // raise the roof dead-load minimums (for example a bottom chord of 7.3 instead of
                 // 7.0 or 5.0) and override the flat-slope top-chord minimum.
-                case LoadingStandardType.Part4Commercial2020:
+                case LoadingStandardType.NBCCCommercial2020:
                     return part4CommercialRangesNBCC2020;
-                case LoadingStandardType.Part9Residential2020:
+                case LoadingStandardType.NBCCResidential2020:
                     return part9ResidentialRangesNBCC2020;
                 default:
                     return defaultRanges;

@@ -28,27 +28,27 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     public enum NBCCImportanceCategory
     {
-        [LocDisplayName(BuildingCodeStrings.NBCCImportanceCommercialLow)]
+        [LocDisplayName(BuildingCodeStrings.NBCCLoadStandardProps_ImportanceLevel_Low)]
         CommercialLow = 0,
-        [LocDisplayName(BuildingCodeStrings.NBCCImportanceCommercialNormal)]
+        [LocDisplayName(BuildingCodeStrings.NBCCLoadStandardProps_ImportanceLevel_Normal)]
         CommercialNormal = 1,
         [LocDisplayName(BuildingCodeStrings.NBCCImportanceCommercialEmergencyShelter)]
         CommercialEmergencyShelter = 2,
-        [LocDisplayName(BuildingCodeStrings.NBCCImportanceCommercialPostDisaster)]
+        [LocDisplayName(BuildingCodeStrings.NBCCLoadStandardProps_ImportanceLevel_PostDisaster)]
         CommercialPostDisaster = 3,
-        [LocDisplayName(BuildingCodeStrings.NBCCImportanceFarm)]
+        [LocDisplayName(BuildingCodeStrings.NBCCLoadStandardProps_ImportanceLevel_Farm_LHO)]
         Farm = 4,
-        [LocDisplayName(BuildingCodeStrings.NBCCImportanceResidential)]
+        [LocDisplayName(BuildingCodeStrings.NBCCLoadStandardProps_ImportanceLevel_Residential_HSB)]
         Residential = 5,
     }
 
     public enum OpeningConditions
     {
-        [LocDisplayName(BuildingCodeStrings.OpeningCategory1)]
+        [LocDisplayName(BuildingCodeStrings.OpeningConditions_I)]
         Category1 = 0,
-        [LocDisplayName(BuildingCodeStrings.OpeningCategory2)]
+        [LocDisplayName(BuildingCodeStrings.OpeningConditions_II)]
         Category2 = 1,
-        [LocDisplayName(BuildingCodeStrings.OpeningCategory3)]
+        [LocDisplayName(BuildingCodeStrings.OpeningConditions_III)]
         Category3 = 2,
     }
 
@@ -58,11 +58,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     public enum RoofExposureType : byte
     {
-        [LocDisplayName(BuildingCodeStrings.RoofExposureTypeNo)]
+        [LocDisplayName(BuildingCodeStrings.NBCCRoofExposureType_No)]
         No = 0,
-        [LocDisplayName(BuildingCodeStrings.RoofExposureTypeYes)]
+        [LocDisplayName(BuildingCodeStrings.NBCCRoofExposureType_Yes)]
         Yes = 1,
-        [LocDisplayName(BuildingCodeStrings.RoofExposureTypeNorthOfTreeLine)]
+        [LocDisplayName(BuildingCodeStrings.NBCCRoofExposureType_NorthOfTreeline)]
         NorthOfTreeLine = 2,
     }
 }

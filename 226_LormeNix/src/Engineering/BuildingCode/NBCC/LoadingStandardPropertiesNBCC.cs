@@ -733,7 +733,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               if (locData == null)
               {
                   locData = this.LocationDataProvider.GetLocationData(this.LocationDataProvider.DefaultProvinceName,
-                                                                      Strings.Text(BuildingCodeStrings.Ontario));
+                                                                      Strings.Text(BuildingCodeStrings.ProvinceType_Ontario));
               }
               return locData;
           }
@@ -1714,25 +1714,25 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
           switch (toConvertEnum)
           {
-              case WindLoadingStandardType.NBCC2005CC:
+              case WindLoadingStandardType.WIND_NBCC_CC_05:
                   return WindDesignMethodCA.NBCC2005CC;
-              case WindLoadingStandardType.NBCC2010CC:
+              case WindLoadingStandardType.WIND_NBCC_CC_10:
                   return WindDesignMethodCA.NBCC2010CC;
-              case WindLoadingStandardType.NBCC2015CC:
+              case WindLoadingStandardType.WIND_NBCC_CC_15:
                   return WindDesignMethodCA.NBCC2015CC;
-              case WindLoadingStandardType.NBCC2020CC:
+              case WindLoadingStandardType.WIND_NBCC_CC_20:
                   return WindDesignMethodCA.NBCC2020CC;
-              case WindLoadingStandardType.NBCC2005MWFRS:
+              case WindLoadingStandardType.WIND_NBCC_MWFRS_05:
                   return WindDesignMethodCA.NBCC2005MWFRS;
-              case WindLoadingStandardType.NBCC2010MWFRS:
+              case WindLoadingStandardType.WIND_NBCC_MWFRS_10:
                   return WindDesignMethodCA.NBCC2010MWFRS;
-              case WindLoadingStandardType.NBCC2015MWFRS:
+              case WindLoadingStandardType.WIND_NBCC_MWFRS_15:
                   return WindDesignMethodCA.NBCC2015MWFRS;
-              case WindLoadingStandardType.NBCC2020MWFRS:
+              case WindLoadingStandardType.WIND_NBCC_MWFRS_20:
                   return WindDesignMethodCA.NBCC2020MWFRS;
-              case WindLoadingStandardType.NBCC95CC:
+              case WindLoadingStandardType.WIND_NBCC_CC_95:
                   return WindDesignMethodCA.NBCC95CC;
-              case WindLoadingStandardType.NBCC95MWFRS:
+              case WindLoadingStandardType.WIND_NBCC_MWFRS_95:
                   return WindDesignMethodCA.NBCC95MWFRS;
               default:
                   return WindDesignMethodCA.UserDefined;

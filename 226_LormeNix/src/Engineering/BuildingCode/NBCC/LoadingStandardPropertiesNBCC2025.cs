@@ -26,7 +26,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return LormeNix.Defaults.BuildingCode.Building_Code_NBCC_2025;
+                return LormeNix.Defaults.BuildingCode.NBCC2025;
             }
         }
 
@@ -37,7 +37,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 return true;
             }
         }
-        public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCC_2025_Part_9_Properties;
+        public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCCResidential2025;
 
         #endregion Properties
 
@@ -198,7 +198,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return LormeNix.Defaults.BuildingCode.Building_Code_NBCC_2025;
+                return LormeNix.Defaults.BuildingCode.NBCC2025;
             }
         }
 
@@ -210,7 +210,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             }
         }
 
-        public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCC_2025_Part_4_Properties;
+        public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCCCommercial2025;
 
         public override WindDesignMethodCA[] AllowedWindDesignMethods
         {

@@ -78,7 +78,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 					// InvalidCastException. Literals written with a lowercase "f", such as 0.4f in
 					// the Guthrie row, are the same float type as those written with "F".
 					locationData  = new Object[,] {
-                        { "Unknown", LangStrings.Text(BuildingCodeStrings.BCLUserDefined), "USERDEFINE", 0.0F, 0.0F, 0.0F, false },
+                        { "Unknown", LangStrings.Text(BuildingCodeStrings.UserDefined), "USERDEFINE", 0.0F, 0.0F, 0.0F, false },
                         { "Alberta","Acadia Valley","AL_ACAD", 1.4F, 0.1F, 0.39F,true },
                         { "Alberta","Airdrie","AL_AIRD", 1.1F, 0.1F, 0.38F,true },
                         { "Alberta","Athabasca","AL_ATHA", 1.7F, 0.1F, 0.30F,true },

@@ -82,7 +82,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                     // [r,6] = true.
                     LocationDataProviderNBCC2005.locationData = new object[,]
             { 
-                {"Unknown", Strings.Text(BuildingCodeStrings.RC_946), "USERDEFINE", 0.0f,  0.0f, 0.0f, false},
+                {"Unknown", Strings.Text(BuildingCodeStrings.UserDefined), "USERDEFINE", 0.0f,  0.0f, 0.0f, false},
                 {"Alberta", "Acadia Valley", "AL_ACAD", 1.5f, 0.1f, .52f, true},
                 {"Alberta", "Airdrie", "AL_AIRD", 1.2f, 0.1f, .51f, true},
                 {"Alberta", "Athabasca", "AL_ATHA", 1.5f, 0.1f, .4f, true},

@@ -51,7 +51,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 		{
 			// prop must not be null. The type test returns false for null, and the && then skips
 			// the LoadingStandard read.
-			return ( IsLoadingStandardPart4Commercial( prop ) && prop.LoadingStandard.Equals( LoadingStandardType.NBCC_Part4_Comm_15_Natural_Branch ) );
+			return ( IsLoadingStandardPart4Commercial( prop ) && prop.LoadingStandard.Equals( LoadingStandardType.NBCCCommercial2015 ) );
 		}
 	}
 }

@@ -6,6 +6,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     using LormeNix.BuildingCode.NorthAmerica.Display;
     using LormeNix.BuildingCode.NorthAmerica.Loading;
     using LormeNix.Defaults;
+    using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
     using LormeNix.Engineering.BuildingCode.Display;
     using LormeNix.Foundation.Units;
     using LormeNix.ValueReference;
@@ -36,7 +37,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return LoadingStandardType.NBCC2005SuppDL;
+                return LoadingStandardType.NBCCCommercial2005;
             }
         }
 

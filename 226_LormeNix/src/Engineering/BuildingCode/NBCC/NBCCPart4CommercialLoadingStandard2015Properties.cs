@@ -6,6 +6,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     using LormeNix.BuildingCode.NorthAmerica.Display;
     using LormeNix.BuildingCode.NorthAmerica.Loading;
     using LormeNix.Defaults;
+    using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
     using LormeNix.Engineering.BuildingCode.Display;
     using LormeNix.Foundation.Units;
     using LormeNix.ValueReference;
@@ -45,7 +46,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return LoadingStandardType.NBCC2015DL;
+                return LoadingStandardType.NBCCCommercial2015;
             }
         }
 

@@ -22,11 +22,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       private double _roofTopChordDeadLoad;
       private double _roofBottomChordDeadLoad;
 
-      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.Commercial2020;
+      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.NBCC2020;
 
       public override bool IsBuildingCodeNewerThan2010 => true;
 
-      public override LoadingStandardType LoadingStandard => LoadingStandardType.CanadaCommercial2020;
+      public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCCCommercial2020;
 
       /// <summary>
       /// Returns a new array on every call, so callers may change the result without affecting this

@@ -28,7 +28,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       private bool snowSlopeReduction;
       private WindConsiderationOptions considerWindLoading;
 
-      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.NBCCFarmBuildings;
+      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.NBCC1995;
 
       //******************************************************************************************
       //  Property name   :  AllowedMinRoofDeflectionSetValues
@@ -80,7 +80,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
          get
          {
-            return LoadingStandardType.CanadaFarm;
+            return LoadingStandardType.NBCCFarm;
          }
       }
 

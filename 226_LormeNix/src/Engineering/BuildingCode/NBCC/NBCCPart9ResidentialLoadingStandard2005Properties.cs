@@ -15,12 +15,12 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 	{
 		protected override LormeNix.Defaults.BuildingCode BuildingCode
 		{
-			get { return LormeNix.Defaults.BuildingCode.Nbcc2005p9; }
+			get { return LormeNix.Defaults.BuildingCode.NBCC2005; }
 		}
 
 		public override LoadingStandardType LoadingStandard
 		{
-			get { return LoadingStandardType.Nbcc2005part9; }
+			get { return LoadingStandardType.NBCCResidential2005; }
 		}
 
 		#region Constructors

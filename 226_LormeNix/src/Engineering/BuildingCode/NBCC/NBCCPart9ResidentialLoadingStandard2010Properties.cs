@@ -15,12 +15,12 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 	{
 		protected override LormeNix.Defaults.BuildingCode BuildingCode
 		{
-			get { return LormeNix.Defaults.BuildingCode.Nbcc2010p9; }
+			get { return LormeNix.Defaults.BuildingCode.NBCC2010; }
 		}
 
 		public override LoadingStandardType LoadingStandard
 		{
-			get { return LoadingStandardType.Nbcc2010part9; }
+			get { return LoadingStandardType.NBCCResidential2010; }
 		}
 
 		#region Constructors

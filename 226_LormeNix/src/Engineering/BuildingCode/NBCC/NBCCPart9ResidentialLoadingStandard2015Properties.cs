@@ -16,7 +16,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 	{
 		protected override LormeNix.Defaults.BuildingCode BuildingCode
 		{
-			get { return LormeNix.Defaults.BuildingCode.Nbcc2015p9; }
+			get { return LormeNix.Defaults.BuildingCode.NBCC2015; }
 		}
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
 		public override LoadingStandardType LoadingStandard
 		{
-			get { return LoadingStandardType.Nbcc2015part9; }
+			get { return LoadingStandardType.NBCCResidential2015; }
 		}
 
 		#region Constructors

@@ -18,7 +18,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 	{
 		protected override LormeNix.Defaults.BuildingCode BuildingCode
 		{
-			get { return LormeNix.Defaults.BuildingCode.Nbcc2020p9; }
+			get { return LormeNix.Defaults.BuildingCode.NBCC2020; }
 		}
 
 		public override bool IsBuildingCodeNewerThan2010
@@ -28,7 +28,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
 		public override LoadingStandardType LoadingStandard
 		{
-			get { return LoadingStandardType.Nbcc2020part9; }
+			get { return LoadingStandardType.NBCCResidential2020; }
 		}
 
 		#region Constructors

@@ -210,7 +210,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
 		public override string LoadingStandardName
 		{
-			get { return Strings.Strings.Text(BuildingCodeStrings.LoadingStandardResidentialName); }
+			get { return Strings.Strings.Text(BuildingCodeStrings.NBCCResidential_Name); }
 		}
 		#endregion
 

@@ -13,13 +13,13 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// <summary>
         /// Surfaces which are flat in plan
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.RoofSurfaceTypeUnobstructed)]
+        [LocDisplayName(BuildingCodeStrings.NBCCRoofSurfaceType_UnobstructedSlippery)]
         UnobstructedSlippery,
 
         /// <summary>
         /// Exception for RoofSurfaceTypeFlat which may or may not be slippery.  Slippery includes solar panels, a metal roof, or something similar.  Default to calculations for Other.
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.RoofSurfaceTypeOther)]
+        [LocDisplayName(BuildingCodeStrings.NBCCRoofSurfaceType_Other)]
         Other,
     }
 }

@@ -11,13 +11,13 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// <summary>
         ///  Open terrain with nearly level ground covered with low grass
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.TerrainOpen)]
+        [LocDisplayName(BuildingCodeStrings.TerrainType_Open)]
         Open,
 
         /// <summary>
         /// Rough terrain with groundcovered by closely spaced obstructions with heights of 3 m with buildings which average 15 m
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.TerrainRough)]
+        [LocDisplayName(BuildingCodeStrings.TerrainType_Rough)]
         Rough
     }
 }

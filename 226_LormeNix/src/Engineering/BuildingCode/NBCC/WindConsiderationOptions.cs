@@ -17,13 +17,13 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// <summary>
         /// Building code only considers Part 4 (except section 4.1.2 of Part 4)
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.WindConsiderationOnlyPart4)]
+        [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_OnlyPart4)]
         OnlyPart4,
 
         /// <summary>
         /// Building code forces user defined loads
         /// </summary>
-        [LocDisplayName(BuildingCodeStrings.WindConsiderationUserDefined)]
+        [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_UserDefined)]
         UserDefined,
     }
 }

@@ -1,3 +1,4 @@
+using UnitDisplayTypes = LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode.Display;
 using LormeNix.Foundation.ResourceManagement;
@@ -93,7 +94,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             {
                 // The check relies on LoadingStandardType values being ordered so that later
                 // standards compare greater.
-                return IsConsideringWind && ContainedProperties.LoadingStandard >= LoadingStandardType.ASCE_16;
+                return IsConsideringWind && ContainedProperties.LoadingStandard >= LoadingStandardType.ASCE716;
             }
         }
 
@@ -102,7 +103,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         {
             get
             {
-                return IsConsideringWind && ContainedProperties.LoadingStandard >= LoadingStandardType.ASCE_22;
+                return IsConsideringWind && ContainedProperties.LoadingStandard >= LoadingStandardType.ASCE722;
             }
         }
 
@@ -226,7 +227,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                 switch (ContainedProperties.SnowDesignMethod)
                 {
                     case SnowDesignMethod.ASCE:
-                        return Strings.Text(BuildingCodeStrings.ASCEGroundSnowLoadDesc);
+                        return Strings.Text(BuildingCodeStrings.ASCE7_Description_ASCE7_Ground_Snow_Load);
                     case SnowDesignMethod.Unfactored:
                         return Strings.Text(BuildingCodeStrings.UnfactoredGroundSnowLoadDesc);
                     default:
@@ -390,7 +391,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [RefreshProperties(RefreshProperties.All)]
         [DynamicBrowsable("IsConsideringWindOrSnow")]
-        [CategorySortHint(BuildingCodeStrings.RiskCategory, 1)]
+        [CategorySortHint(BuildingCodeStrings.Property_Risk_Category, 1)]
         [DynamicDisplayName("BrowsableRiskOrImportanceDisplayName")]
         [DynamicDescription("BrowsableRiskOrImportanceHelpDesc")]
         [SortHint(3)]
@@ -407,8 +408,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("BrowsableExposureCategory")]
-        [CategorySortHint(BuildingCodeStrings.RiskCategory, 1)]
-        [LocDisplayName(BuildingCodeStrings.ExposureCategories)]
+        [CategorySortHint(BuildingCodeStrings.Property_Risk_Category, 1)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_Exposure_Categories)]
         [LocDescription(BuildingCodeStrings.MultipleExposureCategoryHelpDesc)]
         [SortHint(4)]
         public DirectionalPicker ExposureCategories
@@ -444,7 +445,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(1)]
-        [LocDisplayName(BuildingCodeStrings.ConsiderWind)]
+        [LocDisplayName(BuildingCodeStrings.Property_Consider_Wind_Load)]
         [LocDescription(BuildingCodeStrings.WindAnalysisHelpDesc)]
         public EnumPicker DisplayWindConsiderationOptions
         {
@@ -462,7 +463,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                 {
                     if (!ValidateWindExposureCategories())
                     {
-                        string exMessage = Strings.Text(BuildingCodeStrings.ErrorInvalidWindExposureCategories);
+                        string exMessage = Strings.Text(BuildingCodeStrings.ASCE7_WindExposureError_Prefix);
                         foreach (Enum category in ContainedProperties.ValidSnowAndWindExposureCategories)
                         {
                             exMessage += Environment.NewLine + "  " + EnumDataExtractor.ExtractDisplayName(category);
@@ -597,7 +598,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsMWFRSMethodBrowsable")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(3)]
-        [LocDisplayName(BuildingCodeStrings.MWFRSMethod)]
+        [LocDisplayName(BuildingCodeStrings.ASCE710_Property_MWFRSMethod)]
         [LocDescription(BuildingCodeStrings.MWFRSMethodHelpDesc)]
         public EnumPicker MWFRSMethod
         {
@@ -614,7 +615,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsCAndCMethodBrowsable")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(3)]
-        [LocDisplayName(BuildingCodeStrings.CAndCMethod)]
+        [LocDisplayName(BuildingCodeStrings.ASCE710_Property_CAndCMethod)]
         [LocDescription(BuildingCodeStrings.CAndCMethodHelpDesc)]
         public EnumPicker CAndCMethod
         {
@@ -661,7 +662,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("BrowsableWindSpeed")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(5)]
-        [LocDisplayName(BuildingCodeStrings.WindSpeed)]
+        [LocDisplayName(BuildingCodeStrings.Property_Wind_Speed)]
         [LocDescription(BuildingCodeStrings.WindSpeedHelpDesc)]
         public UnitDisplayTypes.Speed WindSpeed
         {
@@ -711,8 +712,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(7)]
-        [LocDisplayName(BuildingCodeStrings.NumberOfDirections)]
-        [LocDescription(BuildingCodeStrings.NumberOfDirectionsHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_Wind_Directions)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_Wind_Directions)]
         public EnumPicker Directions
         {
             get
@@ -728,7 +729,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsConsideringWind")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(8)]
-        [LocDisplayName(BuildingCodeStrings.WindDirectionalityFactor)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_WindDirectionalityFactor)]
         [LocDescription(BuildingCodeStrings.WindSpeedHelpDesc)]        
         public DecimalQuantityPicker WindDirectionality
         {
@@ -747,8 +748,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsASCE716OrHigher")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(10)]
-        [LocDisplayName(BuildingCodeStrings.GroundElevation)]
-        [LocDescription(BuildingCodeStrings.GroundElevationHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.Property_Ground_Elevation)]
+        [LocDescription(BuildingCodeStrings.Description_Ground_Elevation)]
         public UnitDisplayTypes.Distance GroundElevation
         {
             get
@@ -767,8 +768,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [ReadOnly(true)]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(12)]
-        [LocDisplayName(BuildingCodeStrings.GroundElevationFactor)]
-        [LocDescription(BuildingCodeStrings.GroundElevationFactorHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.Property_Elevation_Factor)]
+        [LocDescription(BuildingCodeStrings.Description_Ground_Factor)]
         public DecimalQuantity GroundElevationFactor
         {
             get
@@ -780,8 +781,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsConsideringWind")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(14)]
-        [LocDisplayName(BuildingCodeStrings.EnclosureClassificationName)]
-        [LocDescription(BuildingCodeStrings.EnclosureClassificationDescription)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_EnclosureClassification)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_EnclosureClassification)]
         public EnumPicker EnclosureClassification
         {
             get
@@ -792,8 +793,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                 // partially enclosed.
                 if (DisplayAsTrussIntegratedDesign)
                 {
-                    if (ContainedProperties.LoadingStandard == LoadingStandardType.ASCE_16 ||
-                        ContainedProperties.LoadingStandard == LoadingStandardType.ASCE_22)
+                    if (ContainedProperties.LoadingStandard == LoadingStandardType.ASCE716 ||
+                        ContainedProperties.LoadingStandard == LoadingStandardType.ASCE722)
                     {
                         validClassifications = new Enum[]
                      {
@@ -835,8 +836,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsConsideringWind")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(16)]
-        [LocDisplayName(BuildingCodeStrings.GroundHeight)]
-        [LocDescription(BuildingCodeStrings.DirectionalGroundHeightHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_GroundHeight)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_GroundHeight)]
         public DirectionalDistance GroundHeight
         {
             get
@@ -866,7 +867,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(18)]
-        [LocDisplayName(BuildingCodeStrings.BuildingRigidityName)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_BuildingRigidity)]
         [LocDescription(BuildingCodeStrings.BuildingRigidityDescription)]
         public EnumPicker BuildingRigidity
         {
@@ -883,7 +884,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsBuildingFlexible")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(20)]
-        [LocDisplayName(BuildingCodeStrings.DampingRatioName)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_Damping_Ratio)]
         [LocDescription(BuildingCodeStrings.RigidityClassificationDescription)]
         public DecimalQuantity DampingRatio
         {
@@ -902,7 +903,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         [DynamicBrowsable("IsBuildingFlexible")]
         [CategorySortHint(BuildingCodeStrings.BatteryWindLoading, 70)]
         [SortHint(22)]
-        [LocDisplayName(BuildingCodeStrings.BuildingNaturalFrequencyName)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_Building_Natural_Frequency)]
         [LocDescription(BuildingCodeStrings.RigidityClassificationDescription)]
         public DecimalQuantity BuildingNaturalFrequency
         {
@@ -917,9 +918,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
-        [LocDisplayName(BuildingCodeStrings.ConsiderSnow)]
-        [LocDescription(BuildingCodeStrings.ConsiderSnowHelpDesc)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Consider_Snow)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_ConsiderSnow)]
         [SortHint(0)]
         public YesNo ConsiderSnowLoad
         {
@@ -936,9 +937,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [DynamicBrowsable("ShowSnowLDFInSnowSection")]
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDisplayName(BuildingCodeStrings.LDF)]
-        [LocDescription(BuildingCodeStrings.LDFSnowHelpDesc)]
+        [LocDescription(BuildingCodeStrings.LoadDurationFactor_SnowSection_Description)]
         [SortHint(1)]
         public StringPicker LDFSnow
         {
@@ -990,9 +991,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [DynamicBrowsable("IsConsideringSnow")]
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
-        [LocDisplayName(BuildingCodeStrings.SnowLoadDesignMethod)]
-        [LocDescription(BuildingCodeStrings.SnowLoadDesignMethodHelpDesc)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.ASCE7_Property_SnowDesignMethod)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_SnowDesignMethod)]
         [SortHint(2)]
         public EnumPicker SnowDesignMethod
         {
@@ -1008,7 +1009,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [DynamicBrowsable("IsConsideringSnow")]
         [DynamicDisplayName("SnowLoadDisplayName")]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [DynamicDescription("SnowLoadDisplayDescription")]
         [SortHint(3)]
         public UnitDisplayTypes.AreaLoad GroundSnowLoad
@@ -1026,8 +1027,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
                 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.RoofExposure)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Roof_Exposure)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.RoofExposureHelpDesc)]
         [SortHint(4)]
         public EnumPicker RoofExposure
@@ -1043,8 +1044,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.RoofSurface)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Roof_Surface)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.RoofSurfaceHelpDesc)]
         [SortHint(5)]
         public EnumPicker RoofSurface
@@ -1061,7 +1062,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [DynamicBrowsable("IsRoofSurfaceUnobstructedSlippery")]
         [LocDisplayName(BuildingCodeStrings.CsForFarmApplications)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.CsForFarmApplicationsHelpDesc)]
         [SortHint(12)]
         public YesNo CsForFarmApplications
@@ -1077,8 +1078,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.EaveOverhangFactor)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Eave_Overhang_Factor)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.EaveOverhangFactorHelpDesc)]
         [SortHint(6)]
         public DecimalQuantity EaveOverhangFactor
@@ -1094,8 +1095,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.RainOnSnowSurcharge)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Rain_On_Snow_Surcharge)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.RainOnSnowSurchargeHelpDesc)]
         [SortHint(8)]
         public EnumPicker RainOnSnowSurcharge
@@ -1111,8 +1112,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.ThermalFactor)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Thermal_Factor)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.ThermalFactorHelpDesc)]
         [SortHint(9)]
         public EnumPicker ThermalFactorEntry
@@ -1129,9 +1130,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.RoofRValueName)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
-        [LocDescription(BuildingCodeStrings.RoofRValueHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.Property_Roof_R_Value)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_RoofRValue)]
         [SortHint(10)]
         public DecimalQuantity RoofRValue
         {
@@ -1146,9 +1147,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.RoofVentilation)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
-        [LocDescription(BuildingCodeStrings.RoofVentilationHelpDesc)]
+        [LocDisplayName(BuildingCodeStrings.Property_Roof_Ventilation)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
+        [LocDescription(BuildingCodeStrings.ASCE7_Description_RoofVentilation)]
         [SortHint(11)]
         public EnumPicker RoofVentilation
         {
@@ -1163,8 +1164,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsASCESnowDesignMethodSelected")]
-        [LocDisplayName(BuildingCodeStrings.ThermalFactor)]
-        [CategorySortHint(BuildingCodeStrings.Snow, 50)]
+        [LocDisplayName(BuildingCodeStrings.Property_Thermal_Factor)]
+        [CategorySortHint(BuildingCodeStrings.Category_Snow, 50)]
         [LocDescription(BuildingCodeStrings.ThermalFactorHelpDesc)]
         [SortHint(12)]
         public DecimalQuantity ThermalCtFactorValue
@@ -1181,9 +1182,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(BuildingCodeStrings.Rain, 60)]
-        [LocDisplayName(BuildingCodeStrings.ConsiderRain)]
-        [LocDescription(BuildingCodeStrings.ConsiderRainHelpDesc)]
+        [CategorySortHint(BuildingCodeStrings.Category_Rain, 60)]
+        [LocDisplayName(BuildingCodeStrings.Property_Consider_Rain)]
+        [LocDescription(BuildingCodeStrings.Description_ConsiderRain)]
         [SortHint(0)]
         public YesNo ConsiderRainLoad
         {
@@ -1199,9 +1200,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsConsideringRain")]
-        [CategorySortHint(BuildingCodeStrings.Rain, 60)]
-        [LocDisplayName(BuildingCodeStrings.RainLoadRoof)]
-        [LocDescription(BuildingCodeStrings.RainLoadHelpDesc)]
+        [CategorySortHint(BuildingCodeStrings.Category_Rain, 60)]
+        [LocDisplayName(BuildingCodeStrings.Property_Rain_Load)]
+        [LocDescription(BuildingCodeStrings.Description_Rain_Load)]
         [SortHint(1)]
         public UnitDisplayTypes.AreaLoad RainLoadRoof
         {
@@ -1217,9 +1218,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         }
 
         [DynamicBrowsable("IsConsideringRain")]
-        [CategorySortHint(BuildingCodeStrings.Rain, 60)]
-        [LocDisplayName(BuildingCodeStrings.RainIntensityRoof)]
-        [LocDescription(BuildingCodeStrings.RainIntensityHelpDesc)]
+        [CategorySortHint(BuildingCodeStrings.Category_Rain, 60)]
+        [LocDisplayName(BuildingCodeStrings.Property_Rain_Intensity)]
+        [LocDescription(BuildingCodeStrings.Description_Rain_Intensity)]
         [SortHint(2)]
         public DecimalQuantity RainIntensityRoof
         {

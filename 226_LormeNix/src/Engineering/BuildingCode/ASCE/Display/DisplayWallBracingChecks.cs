@@ -85,9 +85,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         /// </summary>
         [SortHint(0)]
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(BCstrings.WallBracingChecksCategory, 80)]
-        [LocDisplayName(BCstrings.WallBracingChecksProperty)]
-        [LocDescription(BCstrings.WallBracingChecksTip)]
+        [CategorySortHint(BCstrings.Property_WallBracingChecks_Category, 80)]
+        [LocDisplayName(BCstrings.Property_WallBracingChecks)]
+        [LocDescription(BCstrings.Property_WallBracingChecks_ConsiderBracingAnalysisDesc)]
         public YesNo DisplayConsiderWallBracingAnalysis
         {
             get
@@ -104,9 +104,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [SortHint(10)]
         [DynamicBrowsable("IsIRC")]
-        [CategorySortHint(BCstrings.WallBracingChecksCategory, 80)]
-        [LocDisplayName(BCstrings.WallMethodProjectTypeTitle)]
-        [LocDescription(BCstrings.WallMethodProjectTypeDescription)]
+        [CategorySortHint(BCstrings.Property_WallBracingChecks_Category, 80)]
+        [LocDisplayName(BCstrings.Property_WallBracingChecks_ProjectType)]
+        [LocDescription(BCstrings.Property_WallBracingChecks_ProjectTypeDesc)]
         public EnumPicker DisplayProjectType
         {
             get
@@ -122,9 +122,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         [SortHint(20)]
         [DynamicBrowsable("IsIRC")]
-        [CategorySortHint(BCstrings.WallBracingChecksCategory, 80)]
-        [LocDisplayName(BCstrings.WallMethodNumberOfStoriesTitle)]
-        [LocDescription(BCstrings.WallMethodNumberOfStoriesDescription)]
+        [CategorySortHint(BCstrings.Property_WallBracingChecks_Category, 80)]
+        [LocDisplayName(BCstrings.Property_WallBracingChecks_NumberOfStories)]
+        [LocDescription(BCstrings.Property_WallBracingChecks_NumberOfStoriesDesc)]
         public StringPicker DisplayNumberOfStories
         {
             get

@@ -32,9 +32,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
     }
 
     [Browsable(false)]
-    public override string DeflectionRatioDescription { get { return base.DeflectionRatioDescription + " " + Strings.Text(BuildingCodeStrings.m_sDEFLECTIONRATIODESCRIPTIONNBCC); } }
+    public override string DeflectionRatioDescription { get { return base.DeflectionRatioDescription + " " + Strings.Text(BuildingCodeStrings.Description_Refer_To_NBCC_Deflection); } }
     [Browsable(false)]
-    public override string CantileverDeflectionRatioDescription { get { return base.CantileverDeflectionRatioDescription + " " + Strings.Text(BuildingCodeStrings.m_sDEFLECTIONRATIODESCRIPTIONNBCC); } }
+    public override string CantileverDeflectionRatioDescription { get { return base.CantileverDeflectionRatioDescription + " " + Strings.Text(BuildingCodeStrings.Description_Refer_To_NBCC_Deflection); } }
     /// <summary>
     /// Direct cast rather than "as": a contained object of another type fails here with an
     /// InvalidCastException instead of yielding null.
@@ -69,9 +69,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
     /// RefreshProperties.All makes the grid re-read every row after a change, which the Location
     /// picker needs because its list is keyed on the province.
     /// </summary>
-    [LocDisplayName(BuildingCodeStrings.m_sPROVINCE)]
-    [LocDescription(BuildingCodeStrings.m_sPROVINCEDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sSSLNAME, (ushort)1)]
+    [LocDisplayName(BuildingCodeStrings.Property_Province)]
+    [LocDescription(BuildingCodeStrings.Description_Province_NBCC)]
+    [CategorySortHint(BuildingCodeStrings.Property_Specified_Snow_Load, (ushort)1)]
     [SortHint(10)]
     [RefreshProperties(RefreshProperties.All)]
     public StringPicker Province {
@@ -86,9 +86,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
         this.ContainedPropertiesNBCC.Province = (string)value.CurrentData;
       }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sLOCATION)]
-    [LocDescription(BuildingCodeStrings.m_sLOCATIONDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sSSLNAME, (ushort)1)]
+    [LocDisplayName(BuildingCodeStrings.Property_Location)]
+    [LocDescription(BuildingCodeStrings.Description_Location_NBCC)]
+    [CategorySortHint(BuildingCodeStrings.Property_Specified_Snow_Load, (ushort)1)]
     [SortHint(11)]
     [RefreshProperties(RefreshProperties.All)]
     public StringPicker Location {
@@ -106,9 +106,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
 
     #region Floor
     #region Visible
-    [LocDisplayName(BuildingCodeStrings.m_sFLOORLIVEDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sFLOORLIVEDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sFLOOR, 3)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Live_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Live_Load_NBC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, 3)]
     [SortHint(1)]
     public AreaLoad FloorTopLiveLoad {
       get {
@@ -123,9 +123,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
         BuildingCodeSettingsUtilsNA.MappingHelperSet<float, LoadingStandardPropertiesNBCC>(base.ContainedProperties.LoadingStandardProperties, (d, v) => d.FloorTopChordLiveLoad = v, value.Value);
       }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sFLOORDEADTOPDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sFLOORDEADTOPDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sFLOOR, 3)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Dead_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Dead_Load_NBC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, 3)]
     [SortHint(3)]
     public AreaLoad FloorTopChordDeadLoad {
       get {
@@ -135,9 +135,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
         BuildingCodeSettingsUtilsNA.MappingHelperSet<float, LoadingStandardPropertiesNBCC>(base.ContainedProperties.LoadingStandardProperties, (d, v) => d.FloorTopChordDeadLoad = v, value.Value);
       }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sFLOORDEADBOTTOMDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sFLOORDEADBOTTOMDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sFLOOR, 3)]
+    [LocDisplayName(BuildingCodeStrings.Property_Floor_Bottom_Chord_Dead_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Floor_Bottom_Chord_Dead_Load_NBC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, 3)]
     [SortHint(4)]
     public AreaLoad FloorBottomChordDeadLoad {
       get {
@@ -147,9 +147,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
         BuildingCodeSettingsUtilsNA.MappingHelperSet<float, LoadingStandardPropertiesNBCC>(base.ContainedProperties.LoadingStandardProperties, (d, v) => d.FloorBottomChordDeadLoad = v, value.Value);
       }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sCONSIDERFLOORLIVELTDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sCONSIDERFLOORLIVELTDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sFLOOR, 3)]
+    [LocDisplayName(BuildingCodeStrings.Property_FloorLive_LongTermLoad_NBC)]
+    [LocDescription(BuildingCodeStrings.Description_FloorLive_LongTermLoad_NBC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Floor, 3)]
     [SortHint(5)]
     public YesNo ConsiderFloorLiveALongTermLoad {
       get {
@@ -167,9 +167,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
     #endregion
     #region Roof
     #region Visible
-    [LocDisplayName(BuildingCodeStrings.m_sROOFTOPCHORDDEADDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sROOFTOPCHORDDEADDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sROOF, 4)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Top_Chord_Dead_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Top_Chord_Dead_Load_NBCC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, 4)]
     [SortHint(1)]
     public AreaLoad RoofTopChordDeadLoad {
       // Roof and attic loads sit directly on the building-code settings, unlike the floor loads,
@@ -177,17 +177,17 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
       get { return new AreaLoad(base.ContainedProperties.RoofTopChordDeadLoad, Ranges.RoofTopChordDeadLoadMin, Ranges.RoofTopChordDeadLoadMax); }
       set { base.ContainedProperties.RoofTopChordDeadLoad = value.Value; }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sROOFBOTTOMLIVEDSIPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sROOFBOTTOMCHORDLIVEDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sROOF, 4)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Bottom_Chord_Live_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Bottom_Chord_Live_Load_NBCC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, 4)]
     [SortHint(2)]
     public AreaLoad BottomChordLiveLoad {
       get { return new AreaLoad(base.ContainedProperties.RoofBottomChordLiveLoad, Ranges.RoofBottomChordLiveLoadMin, Ranges.RoofBottomChordLiveLoadMax); }
       set { base.ContainedProperties.RoofBottomChordLiveLoad = value.Value; }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sROOFBOTTOMDEADDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sROOFBOTTOMDEADDESCRIPTION)]
-    [CategorySortHint(BuildingCodeStrings.m_sROOF, 4)]
+    [LocDisplayName(BuildingCodeStrings.Property_Roof_Bottom_Chord_Dead_Load)]
+    [LocDescription(BuildingCodeStrings.Description_Roof_Bottom_Chord_Dead_Load_NBCC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Roof, 4)]
     [SortHint(3)]
     public AreaLoad RoofBottomChordDeadLoad {
       get { return new AreaLoad(base.ContainedProperties.RoofBottomChordDeadLoad, Ranges.RoofBottomChordDeadLoadMin, Ranges.RoofBottomChordDeadLoadMax); }
@@ -198,40 +198,40 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
     #region Attic
     #region Visible
     [SortHint(1)]
-    [LocDisplayName(BuildingCodeStrings.m_sATTICLIVEDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sATTICLIVEDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sATTIC, 5)]
+    [LocDisplayName(BuildingCodeStrings.Property_Attic_Floor_Live_Loading)]
+    [LocDescription(BuildingCodeStrings.Description_Attic_Floor_Live_Loading)]
+    [CategorySortHint(BuildingCodeStrings.Category_Attic, 5)]
     public AreaLoad AtticFloorLiveLoad {
       get { return new AreaLoad(base.ContainedProperties.AtticFloorLiveLoad, Ranges.AtticFloorLiveLoadMin, Ranges.AtticFloorLiveLoadMax); }
       set { base.ContainedProperties.AtticFloorLiveLoad = value.Value; }
     }
     [SortHint(2)]
-    [LocDisplayName(BuildingCodeStrings.m_sATTICDEADDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sATTICDEADDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sATTIC, 5)]
+    [LocDisplayName(BuildingCodeStrings.Property_Attic_Floor_Dead_Loading)]
+    [LocDescription(BuildingCodeStrings.Description_Attic_Floor_Dead_Loading)]
+    [CategorySortHint(BuildingCodeStrings.Category_Attic, 5)]
     public AreaLoad AtticFloorDeadLoad {
       get { return new AreaLoad(base.ContainedProperties.AtticFloorDeadLoad, Ranges.AtticFloorDeadLoadMin, Ranges.AtticFloorDeadLoadMax); }
       set { base.ContainedProperties.AtticFloorDeadLoad = value.Value; }
     }
     [SortHint(3)]
-    [LocDisplayName(BuildingCodeStrings.m_sATTICCYCILINGDEADDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sATTICCYCILINGDEADDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sATTIC, 5)]
+    [LocDisplayName(BuildingCodeStrings.Property_Attic_Ceiling_Dead_Loading)]
+    [LocDescription(BuildingCodeStrings.Description_Attic_Ceiling_Dead_Loading)]
+    [CategorySortHint(BuildingCodeStrings.Category_Attic, 5)]
     public AreaLoad AtticCeilingDeadLoad {
       get { return new AreaLoad(base.ContainedProperties.AtticCeilingDeadLoad, Ranges.AtticCeilingDeadLoadMin, Ranges.AtticCeilingDeadLoadMax); }
       set { base.ContainedProperties.AtticCeilingDeadLoad = value.Value; }
     }
     [SortHint(4)]
-    [LocDisplayName(BuildingCodeStrings.m_sATTICWALLDEADDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sATTICWALLDEADDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sATTIC, 5)]
+    [LocDisplayName(BuildingCodeStrings.Property_Attic_Wall_Dead_Loading)]
+    [LocDescription(BuildingCodeStrings.Description_Attic_Wall_Dead_Loading)]
+    [CategorySortHint(BuildingCodeStrings.Category_Attic, 5)]
     public AreaLoad AtticWallDeadLoad {
       get { return new AreaLoad(base.ContainedProperties.AtticWallDeadLoad, Ranges.AtticWallDeadLoadMin, Ranges.AtticWallDeadLoadMax); }
       set { base.ContainedProperties.AtticWallDeadLoad = value.Value; }
     }
-    [LocDisplayName(BuildingCodeStrings.m_sCONSIDERCEILINGLIVELTDISPLAY)]
-    [LocDescription(BuildingCodeStrings.m_sCONSIDERCEILINGLIVELTDESC)]
-    [CategorySortHint(BuildingCodeStrings.m_sATTIC, 5)]
+    [LocDisplayName(BuildingCodeStrings.Property_AtticFloorLive_LongTermLoad_NBC)]
+    [LocDescription(BuildingCodeStrings.Description_AtticFloorLive_LongTermLoad_NBC)]
+    [CategorySortHint(BuildingCodeStrings.Category_Attic, 5)]
     [SortHint(5)]
     public YesNo ConsiderAtticFloorLiveALongTermLoad {
       get {

@@ -28,7 +28,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 			/// <summary>
 			/// Static.
 			/// </summary>
-			[LocDisplayName(LOC_STATIC_840)]
+			[LocDisplayName(WindLoadCalculationProcedure_Static)]
 			Static
 		}
 		#region Data Members
@@ -123,8 +123,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <returns></returns>
 		private bool IsOnlyOpeningCategoryThreeSettable()
 		{
-			return ((this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2010Low ||
-				this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2010Normal) &&
+			return ((this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2010 ||
+				this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2010) &&
 				(this.ContainedProps.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster) &&
 				(!Settings.ApplicationSettings.IsSystemTrace));
 		}
@@ -182,8 +182,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 			{
 				// Under NBCC 2015 partial snow is both hidden and read-only; the browsable getter
 				// below is the inverse of this one.
-				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Low
-					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Normal)
+				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015
+					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015)
 					return true;
 				return false;
 			}
@@ -197,8 +197,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		{
 			get
 			{
-				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Low
-					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Normal)
+				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015
+					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015)
 					return false;
 				return true;
 			}
@@ -213,8 +213,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 			get
 			{
 				// Same NBCC 2015 rule as partial snow, applied to pattern snow.
-				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Low
-					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Normal)
+				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015
+					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015)
 					return true;
 				return false;
 			}
@@ -228,8 +228,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		{
 			get
 			{
-				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Low
-					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCC2015Normal)
+				if (this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015
+					|| this.ContainedProps.LoadingStandard == LoadingStandardType.NBCCCommercial2015)
 					return false;
 				return true;
 			}
@@ -270,8 +270,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_SlopeReduction
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_SLOPE_FACTOR_REDUCTION_271);
-				return Strings.Text(LOC_CONSIDER_SLOPE_FACTOR_REDUCTION_270);
+			get { if (this.IsResidential) return Strings.Text(NBCCSnow_SlopeReduction);
+				return Strings.Text(NBCCSnow_SlopeReduction);
 			}
 		}
 		/// <summary>
@@ -280,8 +280,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_RoofSurface
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_ROOF_SURFACE_274);
-				return Strings.Text(LOC_ROOF_SURFACE_273);
+			get { if (this.IsResidential) return Strings.Text(NBCCSnow_RoofSurface);
+				return Strings.Text(NBCCSnow_RoofSurface);
 			}
 		}
 		/// <summary>
@@ -290,8 +290,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_RoofExposure
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_ROOF_EXPOSURE_277);
-				return Strings.Text(LOC_ROOF_EXPOSURE_276);
+			get { if (this.IsResidential) return Strings.Text(NBCCSnow_RoofExposure);
+				return Strings.Text(NBCCSnow_RoofExposure);
 			}
 		}
 		/// <summary>
@@ -301,8 +301,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_GeneratePartialSnow
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_GENERATE_PARTIAL_UNBALANCE_LOAD_CASES_876);
-				return Strings.Text(LOC_CONSIDER_PARTIAL_UNBALANCE_875);
+			get { if (this.IsResidential) return Strings.Text(NBCCSnow_GeneratePartialSnow);
+				return Strings.Text(NBCCSnow_ConsiderUnbalanced);
 			}
 		}
 		/// <summary>
@@ -312,7 +312,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_GeneratePatternSnow
 		{
-			get { return Strings.Text(LOC_GENERATE_PATTERN_UNBALANCE_LOAD_CASES_878); }
+			get { return Strings.Text(NBCCSnow_GeneratePatternSnow); }
 		}
 		#endregion // Read-Only
 		#region Read/Write
@@ -333,8 +333,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_WindLoadingProcedure
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_CALCULATION_PROCEDURE_RESIDENTIAL_660);
-				return Strings.Text(LOC_CALCULATION_PROCEDURE_COMMERCIAL_659);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_WindLoadingProcedure);
+				return Strings.Text(NBCCWind_WindLoadingProcedure_Part4);
 			}
 		}
 		/// <summary>
@@ -343,8 +343,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_WindDirectionCount
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_HEADING_FOR_WIND_DIRECTION_RESIDENTIAL_663);
-				return Strings.Text(LOC_HEADING_FOR_WIND_DIRECTION_COMMERCIAL_662);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_WindDirectionCount);
+				return Strings.Text(NBCCWind_WindDirectionCount_Part4);
 			}
 		}
 		/// <summary>
@@ -354,7 +354,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		public string DisplayName_ReferenceVelocityPressure
 		{
 			get { if (this.IsResidential) return Strings.Text(LOC_WIND_SPEED_RESIDENTIAL_666);
-				return Strings.Text(LOC_REFERENCE_VELOCITY_PRESSURE_665);
+				return Strings.Text(NBCCWind_ReferenceVelocityPressure);
 			}
 		}
 		/// <summary>
@@ -363,8 +363,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_OpeningCategory
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_OPENING_DURING_WIND_RESIDENTIAL_669);
-				return Strings.Text(LOC_OPENING_DURING_WIND_COMMERCIAL_668);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_OpeningCategory);
+				return Strings.Text(NBCCWind_OpeningCategory_Part4);
 			}
 		}
 		/// <summary>
@@ -373,8 +373,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_HillsAndEscarpment
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_CONSIDER_TOPOGRAPHICAL_FACTOR_RESIDENTIAL_672);
-				return Strings.Text(LOC_CONSIDER_TOPOGRAPHICAL_FACTOR_COMMERCIAL_671);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_ConsiderHillsAndEscarpments);
+				return Strings.Text(NBCCWind_ConsiderHillsAndEscarpments);
 			}
 		}
 		/// <summary>
@@ -383,8 +383,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_Terrain
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_TOPOGRAPHICAL_FACTOR_RESIDENTIAL_675);
-				return Strings.Text(LOC_TOPOGRAPHICAL_FACTOR_COMMERCIAL_674);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_HillsAndEscarpment);
+				return Strings.Text(NBCCWind_HillsAndEscarpment_Part4);
 			}
 		}
 		/// <summary>
@@ -393,8 +393,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[Browsable(false)]
 		public string DisplayName_RoughTerrainUpwardExtent
 		{
-			get { if (this.IsResidential) return Strings.Text(LOC_UPWIND_FLAT_TERRAIN_DISTANCE_RESIDENTIAL_678);
-				return Strings.Text(LOC_UPWIND_FLAT_TERRAIN_DISTANCE_COMMERCIAL_677);
+			get { if (this.IsResidential) return Strings.Text(NBCCWind_RoughTerrainUpwardExtent);
+				return Strings.Text(NBCCWind_RoughTerrainUpwardExtent_Part4);
 			}
 		}
 		#endregion // Extra functions to manage the display of the wind
@@ -454,9 +454,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[SortHint(3)]
 		[DynamicReadOnly(nameof(ReadonlyImportanceCategory))]
 		[RefreshProperties(RefreshProperties.All)]
-		[CategorySortHint(BuildingCodeStrings.LOC_LOADS_720, 1)]
-		[LocDisplayName(LOC_IMPORTANCE_CATEGORY_261)]
-		[LocDescription(LOC_SELECT_IMPORTANCE_CATEGORY_263)]
+		[CategorySortHint(BuildingCodeStrings.Loads, 1)]
+		[LocDisplayName(NBCCLoadStandardProps_ImportanceCategory)]
+		[LocDescription(NBCCLoadStandardProps_ImportanceCategory_Desc)]
 		public EnumPicker ImportanceCategory
 		{
 			get
@@ -480,9 +480,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DisplayNameIndent(1)]
 		[DynamicReadOnly(nameof(ReadonlyImportanceCategoryCommercial))]
 		[DynamicBrowsable(nameof(ShowImportanceCategoryCommercial))]
-		[CategorySortHint(BuildingCodeStrings.LOC_LOADS_720, 1)]
-		[LocDisplayName(LOC_IMPORTANCE_CATEGORY_SUB_262)]
-		[LocDescription(LOC_SELECT_IMPORTANCE_CATEGORY_263)]
+		[CategorySortHint(BuildingCodeStrings.Loads, 1)]
+		[LocDisplayName(NBCCLoadStandardProps_ImportanceCategory_Part4)]
+		[LocDescription(NBCCLoadStandardProps_ImportanceCategory_Desc)]
 		public EnumPicker ImportanceCategoryCommercial
 		{
 			get
@@ -506,9 +506,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The consider unbalanced.</value>
 		[SortHint(1)]
 		[DynamicReadOnly(nameof(IsPart4))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
-		[LocDisplayName(LOC_CONSIDER_PARTIAL_UNBALANCE_264)]
-		[LocDescription(LOC_SELECT_WHETHER_LOCAL_EROSION_CASES_ARE_CONSIDERED_265)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
+		[LocDisplayName(NBCCSnow_ConsiderUnbalanced)]
+		[LocDescription(NBCCSnow_ConsiderUnbalanced_Desc)]
 		public YesNo DisplayConsiderUnbalanced
 		{
 			get { return new YesNo(ContainedProps.ConsiderUnbalancedSnow); }
@@ -520,9 +520,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The ground snow load.</value>
 		[SortHint(3)]
 		[DynamicReadOnly(nameof(IsLocationDefined))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
-		[LocDisplayName(LOC_GROUND_SNOW_LOAD_266)]
-		[LocDescription(LOC_BASIC_GROUND_SNOW_LOAD_MAY_BE_CHANGED_BY_USER_267)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
+		[LocDisplayName(NBCCSnow_GroundSnowLoad)]
+		[LocDescription(NBCCSnow_GroundSnowLoad_Desc)]
 		public AreaLoad DisplayGroundSnowLoad
 		{
 			// Ground snow load is limited to 0 to 1000 psf, converted to internal units; it is
@@ -536,9 +536,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The rain load.</value>
 		[SortHint(5)]
 		[DynamicReadOnly(nameof(IsLocationDefined))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
-		[LocDisplayName(LOC_RAIN_LOAD_268)]
-		[LocDescription(LOC_VALUE_OF_RAIN_LOAD_USED_IN_DESIGNS_269)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
+		[LocDisplayName(NBCCSnow_RainLoad)]
+		[LocDescription(NBCCSnow_RainLoad_Desc)]
 		public AreaLoad DisplayRainLoad
 		{
 			get { return new AreaLoad(this.ContainedProps.RainLoad, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PSF)); }
@@ -551,9 +551,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The slope reduction.</value>
 		[SortHint(8)]
 		[DynamicNameIndent(nameof(NameIndentSize))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
 		[DynamicDisplayName(nameof(DisplayName_SlopeReduction))]
-		[LocDescription(LOC_SLOPE_FACTOR_CAN_BE_SET_USED_WHEN_DETERMINING_LOADS_272)]
+		[LocDescription(NBCCSnow_SlopeReduction_Desc)]
 		public YesNo DisplaySlopeReduction
 		{
 			get { return new YesNo(this.ContainedProps.SlopeReduction); }
@@ -565,9 +565,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The roof surface.</value>
 		[SortHint(11)]
 		[DynamicNameIndent(nameof(NameIndentSize))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
 		[DynamicDisplayName(nameof(DisplayName_RoofSurface))]
-		[LocDescription(LOC_TYPE_OF_SURFACE_OF_ROOF_275)]
+		[LocDescription(NBCCSnow_RoofSurface_Desc)]
 		public EnumPicker DisplayRoofSurface
 		{
 			get { return new EnumPicker(this.ContainedProps.RoofSurface); }
@@ -580,9 +580,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[SortHint(14)]
 		[DynamicReadOnly(nameof(ReadonlyRoofExposure))]
 		[DynamicNameIndent(nameof(NameIndentSize))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
 		[DynamicDisplayName(nameof(DisplayName_RoofExposure))]
-		[LocDescription(LOC_SELECT_ROOF_EXPOSURE_278)]
+		[LocDescription(NBCCSnow_RoofExposure_Desc)]
 		public EnumPicker DisplayRoofExposure
 		{
 			get { return new EnumPicker(this.ContainedProps.RoofExposure); }
@@ -596,9 +596,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicReadOnly(nameof(ReadonlyPartialSnow))]
 		[DynamicBrowsable(nameof(BrowsableonlyPartialSnow))]
 		[DynamicNameIndent(nameof(NameIndentSize))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
 		[DynamicDisplayName(nameof(DisplayName_GeneratePartialSnow))]
-		[LocDescription(BuildingCodeStrings.LOC_SELECT_WHETHER_LOCAL_EROSION_CASES_ARE_CONSIDERED_877)]
+		[LocDescription(BuildingCodeStrings.NBCCSnow_GeneratePartialSnow_Desc)]
 		public YesNo DisplayGeneratePartialSnow
 		{
 			get { return new YesNo(this.ContainedProps.GeneratePartialSnowLoadcases); }
@@ -611,9 +611,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[SortHint(16)]
 		[DynamicReadOnly(nameof(ReadonlyPatternSnow))]
 		[DynamicBrowsable(nameof(BrowsableonlyPatternSnow))]
-		[CategorySortHint(BuildingCodeStrings.LOC_SNOW_187, 4)]
+		[CategorySortHint(BuildingCodeStrings.Category_Snow, 4)]
 		[DynamicDisplayName(nameof(DisplayName_GeneratePatternSnow))]
-		[LocDescription(BuildingCodeStrings.LOC_SELECT_WHETHER_ADDITIONAL_LOAD_CASES_ARE_GENERATED_879)]
+		[LocDescription(BuildingCodeStrings.NBCCSnow_GeneratePatternSnow_Desc)]
 		public YesNo DisplayGeneratePatternSnow
 		{
 			get { return new YesNo(this.ContainedProps.GeneratePatternSnowLoadcases); }
@@ -630,7 +630,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[SortHint(1)]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
-		[LocDisplayName(LOC_CONSIDER_THI_WIND_656)]
+		[LocDisplayName(NBCCWind_ConsiderWindLoading)]
 		[DynamicDescription(nameof(Description_ConsiderWindLoading))]
 		public EnumPicker ConsiderWindLoading
 		{
@@ -682,7 +682,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicNameIndent(nameof(NameIndentSize))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_WindLoadingProcedure))]
-		[LocDescription(BuildingCodeStrings.LOC_STATIC_661)]
+		[LocDescription(BuildingCodeStrings.WindLoadCalculationProcedure_Static)]
 		public EnumPicker WindLoadingProcedure
 		{
 			get { return new EnumPicker(WindLoadCalculationProcedure.Static); }
@@ -696,7 +696,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicNameIndent(nameof(NameIndentSize))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_WindDirectionCount))]
-		[LocDescription(LOC_SELECT_THE_WIND_DIRECTION_COUNT_664)]
+		[LocDescription(NBCCWind_WindDirectionCount_Desc)]
 		public EnumPicker WindDirectionCount
 		{
 			get
@@ -792,7 +792,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicNameIndent(nameof(NameIndentSize))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_ReferenceVelocityPressure))]
-		[LocDescription(LOC_REFERENCE_VELOCITY_PRESSURE_FOR_CALCULATION_OF_WIND_LOADS_667)]
+		[LocDescription(NBCCWind_ReferenceVelocityPressure_Desc)]
 		public AreaLoad WindVelocityPressure
 		{
 			get { return new AreaLoad(this.ContainedProps.WindVelocityPressure, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PSF)); }
@@ -807,7 +807,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicNameIndent(nameof(NameIndentSize))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_OpeningCategory))]
-		[LocDescription(LOC_OPENING_COND_DURING_WIND_STORM_670)]
+		[LocDescription(NBCCWind_OpeningCategory_Desc)]
 		public EnumPicker OpeningCategory
 		{
 			get
@@ -837,8 +837,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[SortHint(19)]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
-		[LocDisplayName(LOC_CONSIDER_TOPOGRAPHIC_EFFECT_686)]
-		[LocDescription(LOC_SELECT_WHETHER_TO_USE_TOPOGRAPHIC_EFFECT_MULTIPLIER_687)]
+		[LocDisplayName(NBCCWind_ConsiderHillsAndEscarpments)]
+		[LocDescription(NBCCWind_ConsiderHillsAndEscarpments_Desc)]
 		public YesNo ConsiderHillsAndEscarpments
 		{
 			get { return new YesNo(this.ContainedProps.ConsiderHillsAndEscarpments); }
@@ -853,7 +853,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicBrowsable(nameof(ShowHillsAndEscarpment))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_HillsAndEscarpment))]
-        [LocDescription(LOC_TOPOGRAPHIC_EFFECT_MULTIPLIER_673)]
+        [LocDescription(Property_Topographic_Factor)]
 		public DecimalQuantity HillsAndEscarpment
 		{
 			// The topographic multiplier is limited to the range 0.5 to 10.
@@ -869,7 +869,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_Terrain))]
-		[LocDescription(LOC_TOPOGRAPHIC_EFFECT_TYPE_676)]
+		[LocDescription(NBCCWind_HillsAndEscarpment_Desc)]
 		public EnumPicker Terrain
 		{
 			get { return new EnumPicker(this.ContainedProps.Terrain); }
@@ -884,7 +884,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[DynamicNameIndent(nameof(NameIndentSize))]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
 		[DynamicDisplayName(nameof(DisplayName_RoughTerrainUpwardExtent))]
-		[LocDescription(LOC_DISTANCE_FROM_POINT_STRUCTURE_EXTEND_679)]
+		[LocDescription(NBCCWind_RoughTerrainUpwardExtent_Desc)]
 		public BigDistance RoughTerrainUpwardExtent
 		{
 			get
@@ -902,8 +902,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The wind on roof top for uplift.</value>
 		[SortHint(35)]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
-		[LocDisplayName(LOC_DEAD_LOAD_ON_TOP_CHORDS_DURING_WIND_UPLIFT_690)]
-		[LocDescription(LOC_VALUE_OF_MINIMUM_DEAD_LOAD_CONSIDERED_691)]
+		[LocDisplayName(NBCCWind_RoofTopDeadForUplift)]
+		[LocDescription(NBCCWind_RoofTopDeadForUplift_Desc)]
 		public AreaLoad DisplayWindRoofTopDeadForUplift
 		{
 			// The top chord uplift dead load cannot exceed the roof top chord dead load.
@@ -916,8 +916,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		/// <value>The unfactored Wind Roof BotDeadForUplift load.</value>
 		[SortHint(40)]
 		[CategorySortHint(BuildingCodeStrings.LOC_WIND_SPEED_STATIC_231, 5)]
-		[LocDisplayName(LOC_DEAD_LOAD_ON_BOTTOM_CHORDS_DURING_WIND_UPLIFT_688)]
-		[LocDescription(LOC_VALUE_OF_MAXIMUM_DEAD_LOAD_CONSIDERED_689)]
+		[LocDisplayName(NBCCWind_RoofBotDeadForUplift)]
+		[LocDescription(NBCCWind_RoofBotDeadForUplift_Desc)]
 		public AreaLoad DisplayWindRoofBotDeadForUplift
 		{
 			// The bottom chord uplift dead load cannot exceed the roof bottom chord dead load.

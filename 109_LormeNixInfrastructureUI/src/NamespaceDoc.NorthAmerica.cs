@@ -1,0 +1,20 @@
+namespace LormeNix.Infrastructure.UI.Support
+{
+    /// <summary>
+    /// The North American building codes (part 226) import this namespace and use none of its types;
+    /// this holder only makes the namespace exist.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Infrastructure.UI.Controls
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 226.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,30 @@
+namespace LormeNix.BuildingCode.Resources
+{
+    /// <summary>
+    /// The North American building codes (part 226) import this namespace and use none of its types;
+    /// this holder only makes the namespace exist.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.BuildingCode.Resources.Strings
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 226.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.BuildingCode.Resources.Managers
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 226.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LormeNix.Defaults
+{
+    public static class DefaultConstants
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LormeNix.Engineering.BuildingCode
+{
+    public static class DesignCodeUtilsIBC
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LormeNix.Engineering.DisplayProperties
+{
+    public static class LabelHelper
+    {
+    }
+}
