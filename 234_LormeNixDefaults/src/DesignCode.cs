@@ -28,6 +28,20 @@ namespace LormeNix.Defaults
 		/// <summary>TPIC 2014</summary>
 		TPIC2014 = 8,
 		/// <summary>TPIC 2019</summary>
-		TPIC2019 = 9
+		TPIC2019 = 9,
+		// Read by the North American building codes (part 226) under these names.
+		TPI1999,
+		TPI2022,
+		ICC_ESR,
+		EBC,
+		Eurocode,
+		CSA_O86,
+		BDPZ,
+		NBCC,
+		NBCC1995,
+		NBCC2005,
+		NBCC2010,
+		NBCC2015,
+		NBCC2025,
 	}
 }

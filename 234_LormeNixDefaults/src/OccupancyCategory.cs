@@ -27,6 +27,22 @@ namespace LormeNix.Defaults
 		EmergencyShelter = 4,
 
 		/// <summary>LowOccupancy</summary>
-		LowOccupancy = 5
+		LowOccupancy = 5,
+		// Read by the North American building codes (part 226) under these names.
+		StructureHospital,
+		I,
+		II,
+		III,
+		IV,
+		Building,
+		Bridge,
+		Garden,
+		OccupiedRoof,
+		OccupiedRoofBackFreeWalkway,
+		ArcTempBuildingClosedNoStuds,
+		RuralAgriculture,
+		CategoryI,
+		CategoryII,
+		CategoryIII,
 	}
 }

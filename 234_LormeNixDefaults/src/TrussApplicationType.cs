@@ -22,6 +22,12 @@ namespace LormeNix.Defaults
 		/// <summary> This truss is to be used as panels that are delivered separate from the rest of the truss</summary>
 		Panel,
 		/// <summary>The total </summary>
-		NumApps
+		NumApps,
+		// Read by the North American building codes (part 226) under these names.
+		Gable = 1,
+		CAD,
+		Truss,
+		Shedding,
+		StairCase,
 	}
 }

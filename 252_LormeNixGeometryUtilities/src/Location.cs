@@ -90,6 +90,9 @@ namespace LormeNix.Geometry.Utilities
 		/// </summary>
 		TOP = Top,
 
-		BOTTOM = Bottom
+		BOTTOM = Bottom,
+		// Read by the North American building codes (part 226): where wind acts on a truss part.
+		ExteriorRoof = 0x80,
+		OutwardFacing = 0x100
 	}
 }

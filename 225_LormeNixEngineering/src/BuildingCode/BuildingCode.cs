@@ -16,7 +16,13 @@ namespace LormeNix.Engineering.BuildingCode
     Solar_Ready = 0,
 
     [LocDisplayName(BuildingCodeStrings.CustomSolar)]
-    Custom_Solar = 1
+    Custom_Solar = 1,
+    // Read by the North American building codes (part 226) under these names.
+    DynamicRoofZones,
+    LoadedTruss,
+    ManualRoofZones,
+    NotApplicable,
+    Standard,
   }
   #endregion Design Procedures
 
@@ -30,7 +36,9 @@ namespace LormeNix.Engineering.BuildingCode
     From_Left = 0,
 
     [LocDisplayName(BuildingCodeStrings.FromRight)]
-    From_Right = 1
+    From_Right = 1,
+    // Read by the North American building codes (part 226) under these names.
+    Upper,
   }
   #endregion Roof Install Side
 
@@ -47,7 +55,13 @@ namespace LormeNix.Engineering.BuildingCode
     Right_Side = 1,
 
     [LocDisplayName(BuildingCodeStrings.UserDefined)]
-    User_Defined = 2
+    User_Defined = 2,
+    // Read by the North American building codes (part 226) under these names.
+    BothSideMono,
+    CustomerSpecific,
+    Duo,
+    Flush,
+    None,
   }
   #endregion Panel Install Side
 

@@ -221,6 +221,9 @@ namespace LormeNix.Engineering.BuildingCode
         CSA086_14 = 0,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.Description_Definition_CSA086_19)]
         CSA086_19 = 1,
+        // Read by the North American building codes (part 226) under these names.
+        Joists,
+        Rational,
     }
 
     /// <summary>
@@ -508,6 +511,8 @@ namespace LormeNix.Engineering.BuildingCode
         NBCC_NA_2020_LRFD,
         NBCC_NA_Canada_ASD,
         NBCC_NA_Canada_LRFD,
+        // Read by the North American building codes (part 226) under these names.
+        CRIB = 18,
     }
 
     /// <summary>
@@ -535,7 +540,10 @@ namespace LormeNix.Engineering.BuildingCode
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.Four)]
         Four = 0,
         [DisplayProperties.LocDisplayName(BuildingCodeStrings.Eight)]
-        Eight = 1
+        Eight = 1,
+        // Read by the North American building codes (part 226) under these names.
+        One,
+        Two,
     }
 
     /// <summary>

@@ -106,6 +106,8 @@ namespace LormeNix.Defaults
         FullyExposed = 0,
         PartiallyExposed = 1,
         Sheltered = 2,
+        // Read by the North American building codes (part 226) under these names.
+        Unknown,
     }
 
     public enum RoofSlopeCatergory

@@ -59,7 +59,7 @@ public class ManualManLoadInfo : ICloneable
 	public virtual void Initialize()
 	{
 		FromLeft = true;
-		ChordType = ChordType.Bot;
+		ChordType = ChordType.CT_BOT_CHORD;
 		DistFromEndToLoadCtr = 0.0;
 	}
 

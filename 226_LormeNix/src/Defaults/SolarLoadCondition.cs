@@ -50,10 +50,10 @@ namespace LormeNix.Defaults
                // multiple and install side to their defaults.
                if (_solarDesignType == SolarDesignProcedures.DynamicRoofZones && value == SolarDesignProcedures.ManualRoofZones)
                {
-                   SolarDeadLoadPsf = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.LBF_SQFT);
-                   ConnectionParallelSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(4, LengthMeasurementUnit.IN);
-                   ConnectionMultiple = SolarConnectionPerpendicularSpacings.OneTimes;
-                   InstallationType = SolarPanelInstallationMethod.Left;
+                   SolarDeadLoadPsf = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
+                   ConnectionParallelSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(4, LengthMeasurementUnit.Inch);
+                   ConnectionMultiple = SolarConnectionPerpendicularSpacings.X1;
+                   InstallationType = SolarPanelInstallationMethod.Left_Side;
                }
                _solarDesignType = value;
             }
@@ -174,10 +174,10 @@ namespace LormeNix.Defaults
             SolarZones.Add(new SolarZone());
          }
          SolarDesignType = SolarDesignProcedures.ManualRoofZones;
-         InstallationType = SolarPanelInstallationMethod.Left;
-         SolarDeadLoadPsf = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5, PressureMeasurementUnit.LBF_SQFT);
-         ConnectionParallelSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(4, LengthMeasurementUnit.IN);
-         ConnectionMultiple = SolarConnectionPerpendicularSpacings.OneTimes;
+         InstallationType = SolarPanelInstallationMethod.Left_Side;
+         SolarDeadLoadPsf = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
+         ConnectionParallelSpacing = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(4, LengthMeasurementUnit.Inch);
+         ConnectionMultiple = SolarConnectionPerpendicularSpacings.X1;
          ApplySolarLoadOnPiggyBack = false;
          SolarLoadingEnabled = false;
          SupportedZones = 4;
@@ -330,22 +330,22 @@ namespace LormeNix.Defaults
          double distInZoneArray;
          if (isStartDistance)
          {
-            distInZoneArray = SolarZones[zone].InstallationSide == SolarInstallSide.Left
+            distInZoneArray = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left
                                  ? SolarZones[zone].StartDistance - TrussContext.TrussSolarReadyMin
                                  : TrussContext.TrussSolarReadyMax - SolarZones[zone].EndDistance;
          }
          else
          {
-            distInZoneArray = SolarZones[zone].InstallationSide == SolarInstallSide.Left
+            distInZoneArray = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left
                                  ? SolarZones[zone].EndDistance - TrussContext.TrussSolarReadyMin
                                  : TrussContext.TrussSolarReadyMax - SolarZones[zone].StartDistance;
          }
 
-         float leftOverhangDist = SolarZones[zone].InstallationSide == SolarInstallSide.Left
+         float leftOverhangDist = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left
                                  ? TrussContext.TrussOverhangLeftBound - TrussContext.TrussSolarReadyMin
                                  : TrussContext.TrussSolarReadyMax - TrussContext.TrussOverhangRightBound;
 
-         float rightOverhangDist = SolarZones[zone].InstallationSide == SolarInstallSide.Left
+         float rightOverhangDist = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left
                                  ? TrussContext.TrussOverhangRightBound - TrussContext.TrussSolarReadyMin
                                  : TrussContext.TrussSolarReadyMax - TrussContext.TrussOverhangLeftBound;
 
@@ -364,7 +364,7 @@ namespace LormeNix.Defaults
          // Right-side zones store distances measured from the right end of the solar-ready span,
          // so the given distance is mirrored back to an absolute x here. With ReadyMin 0 and
          // ReadyMax 300, a distance of 50 becomes x 250 on the right and x 50 on the left.
-         bool isSetOnLeft = SolarZones[zone].InstallationSide == SolarInstallSide.Left;
+         bool isSetOnLeft = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left;
 
          //Reverse distance if installed from the right
          double realDist = isSetOnLeft
@@ -443,7 +443,7 @@ namespace LormeNix.Defaults
          // than from the chord beneath them.
          if (isManualPiggybackZone)
          {
-            currentChordAngle = SolarZones[zone].InstallationSide == SolarInstallSide.Left ? PiggybackAngleLeft : PiggybackAngleRight;
+            currentChordAngle = SolarZones[zone].InstallationSide == SolarInstallSide.From_Left ? PiggybackAngleLeft : PiggybackAngleRight;
          }
 
          // Rake length is the horizontal length divided by the cosine of the slope. For example,
@@ -515,7 +515,7 @@ namespace LormeNix.Defaults
          SolarZones[zone].RakeLength = rakeLength;
 
          // Custom zones are flagged as piggyback from their final position and slope.
-         if (InstallationType == SolarPanelInstallationMethod.Custom)
+         if (InstallationType == SolarPanelInstallationMethod.User_Defined)
             CalcIfCustomZoneIsPiggyBack(zone);
       }
 
@@ -525,7 +525,7 @@ namespace LormeNix.Defaults
       /// </summary>
       private int SetStandardSolarZones(SolarPanelInstallationMethod side)
       {
-         if (side == SolarPanelInstallationMethod.Custom)
+         if (side == SolarPanelInstallationMethod.User_Defined)
             return SupportedZones;
 
          int zone = 0;
@@ -533,7 +533,7 @@ namespace LormeNix.Defaults
          double endFound = double.MaxValue;
          bool sloppedSection;
 
-         if (side == SolarPanelInstallationMethod.Left)
+         if (side == SolarPanelInstallationMethod.Left_Side)
          {
             // The walk only continues while each chord has the same sloped-or-flat state as the
             // first chord. A change in that state ends the run.
@@ -616,9 +616,9 @@ namespace LormeNix.Defaults
          {
             return;
          }
-         if (side == SolarPanelInstallationMethod.Left)
+         if (side == SolarPanelInstallationMethod.Left_Side)
          {
-            SolarZones[currentZone].InstallationSide = SolarInstallSide.Left;
+            SolarZones[currentZone].InstallationSide = SolarInstallSide.From_Left;
             SolarZones[currentZone].StartDistance = newStart;
             SetDistInZoneArray(newEnd - TrussContext.TrussSolarReadyMin, currentZone, false, false);
          }
@@ -627,12 +627,12 @@ namespace LormeNix.Defaults
             // The side is set to Left only for the duration of this call, so SetDistInZoneArray
             // treats newStart as an absolute x measured from ReadyMin and writes StartDistance. It
             // is switched to Right once the zone is stored.
-            SolarZones[currentZone].InstallationSide = SolarInstallSide.Left;
+            SolarZones[currentZone].InstallationSide = SolarInstallSide.From_Left;
             SolarZones[currentZone].EndDistance = newEnd;
             // The ReadyMin offset subtracted here is added back inside SetDistInZoneArray, so the
             // stored start equals newStart.
             SetDistInZoneArray(newStart - TrussContext.TrussSolarReadyMin, currentZone, true, false);
-            SolarZones[currentZone].InstallationSide = SolarInstallSide.Right;
+            SolarZones[currentZone].InstallationSide = SolarInstallSide.From_Right;
          }
       }
 
@@ -658,11 +658,11 @@ namespace LormeNix.Defaults
             for (int i = 0; i < SolarZones.Count; i++)
                SolarZones[i].IsPiggybackSection = false;
          }
-         else if (ApplySolarLoadOnPiggyBack || InstallationType == SolarPanelInstallationMethod.Custom)
+         else if (ApplySolarLoadOnPiggyBack || InstallationType == SolarPanelInstallationMethod.User_Defined)
          {
             if (!TrussContext.FlatTop)
             {
-               if (InstallationType != SolarPanelInstallationMethod.Custom)
+               if (InstallationType != SolarPanelInstallationMethod.User_Defined)
                {
                   // For standard methods, the last flat zone that has a length is marked as the
                   // piggyback zone.
@@ -696,7 +696,7 @@ namespace LormeNix.Defaults
          PiggybackAngleLeft = leftPBackAngle;
          PiggybackAngleRight = rightPBackAngle;
 
-         if (jobLevel || InstallationType == SolarPanelInstallationMethod.Custom)
+         if (jobLevel || InstallationType == SolarPanelInstallationMethod.User_Defined)
             return;
          if (applySolarToPiggyback)
          {
@@ -715,18 +715,18 @@ namespace LormeNix.Defaults
             {
                SolarZones[zoneToNullIndex] = new SolarZone
                                                 {
-                                                   StartDistance = InstallationType == SolarPanelInstallationMethod.Right
+                                                   StartDistance = InstallationType == SolarPanelInstallationMethod.Right_Side
                                                                       ? TrussContext.TrussSolarReadyMax
                                                                       : TrussContext.TrussSolarReadyMin,
-                                                   EndDistance = InstallationType == SolarPanelInstallationMethod.Right
+                                                   EndDistance = InstallationType == SolarPanelInstallationMethod.Right_Side
                                                                     ? TrussContext
                                                                          .TrussSolarReadyMax
                                                                     : TrussContext
                                                                          .TrussSolarReadyMin,
                                                    InstallationSide =
-                                                      InstallationType == SolarPanelInstallationMethod.Right
-                                                         ? SolarInstallSide.Right
-                                                         : SolarInstallSide.Left
+                                                      InstallationType == SolarPanelInstallationMethod.Right_Side
+                                                         ? SolarInstallSide.From_Right
+                                                         : SolarInstallSide.From_Left
                                                 };
                GeneratedZones--;
                SupportedZones--;
@@ -740,12 +740,12 @@ namespace LormeNix.Defaults
       /// <param name="side"></param>
       public void SetSolarInstallationType(SolarPanelInstallationMethod side, bool trussContextExists)
       {
-         bool maxZoneCustomInstallation = InstallationType != SolarPanelInstallationMethod.Custom &&
-                                          side == SolarPanelInstallationMethod.Custom;
+         bool maxZoneCustomInstallation = InstallationType != SolarPanelInstallationMethod.User_Defined &&
+                                          side == SolarPanelInstallationMethod.User_Defined;
 
          InstallationType = side;
 
-         if (side == SolarPanelInstallationMethod.Custom || !trussContextExists)
+         if (side == SolarPanelInstallationMethod.User_Defined || !trussContextExists)
          {
             GeneratedZones = SupportedZones;
             if (!maxZoneCustomInstallation)
@@ -760,15 +760,15 @@ namespace LormeNix.Defaults
          {
             SolarZones.Add(new SolarZone
             {
-               StartDistance = side == SolarPanelInstallationMethod.Right
+               StartDistance = side == SolarPanelInstallationMethod.Right_Side
                   ? TrussContext.TrussSolarReadyMax
                   : TrussContext.TrussSolarReadyMin,
-               EndDistance = side == SolarPanelInstallationMethod.Right
+               EndDistance = side == SolarPanelInstallationMethod.Right_Side
                   ? TrussContext.TrussSolarReadyMax
                   : TrussContext.TrussSolarReadyMin,
-               InstallationSide = side == SolarPanelInstallationMethod.Right
-                  ? SolarInstallSide.Right
-                  : SolarInstallSide.Left
+               InstallationSide = side == SolarPanelInstallationMethod.Right_Side
+                  ? SolarInstallSide.From_Right
+                  : SolarInstallSide.From_Left
             });
          }
          if (maxZoneCustomInstallation)
@@ -800,7 +800,7 @@ namespace LormeNix.Defaults
       /// </summary>
       public int SetFlatTopZone(SolarPanelInstallationMethod side)
       {
-         if (side == SolarPanelInstallationMethod.Custom)
+         if (side == SolarPanelInstallationMethod.User_Defined)
             return SupportedZones;
 
          InstallationType = side;
@@ -812,7 +812,7 @@ namespace LormeNix.Defaults
          double startFound = sectionStart;
          double endFound = sectionEnd;
 
-         if (side == SolarPanelInstallationMethod.Left)
+         if (side == SolarPanelInstallationMethod.Left_Side)
          {
             for (int i = 0; i < TrussContext.TrussSolarChordModel.Count; i++)
             {
@@ -838,7 +838,7 @@ namespace LormeNix.Defaults
                   break;
             }
          }
-         else if (side == SolarPanelInstallationMethod.Right)
+         else if (side == SolarPanelInstallationMethod.Right_Side)
          {
             for (int i = TrussContext.TrussSolarChordModel.Count - 1; i >= 0; i--)
             {
@@ -879,7 +879,7 @@ namespace LormeNix.Defaults
          // An angle of 0 or 90 degrees counts as no piggyback slope on that side.
          const double rightAngle = Math.PI / 2;
 
-         if (side != SolarPanelInstallationMethod.Custom &&
+         if (side != SolarPanelInstallationMethod.User_Defined &&
              ApplySolarLoadOnPiggyBack &&
              !TrussContext.FlatTop &&
              generatedZones < SupportedZones
@@ -927,7 +927,7 @@ namespace LormeNix.Defaults
                      }
                      else
                      {
-                        desiredEnd = InstallationType == SolarPanelInstallationMethod.Left
+                        desiredEnd = InstallationType == SolarPanelInstallationMethod.Left_Side
                                          ? end
                                          : start;
                      }
@@ -942,12 +942,12 @@ namespace LormeNix.Defaults
                   }
                   else
                   {
-                     desiredEnd = InstallationType == SolarPanelInstallationMethod.Right
+                     desiredEnd = InstallationType == SolarPanelInstallationMethod.Right_Side
                                      ? start
                                      : end;
                   }
 
-                  double sectionPBackAngle = InstallationType == SolarPanelInstallationMethod.Right ? PiggybackAngleRight : PiggybackAngleLeft;
+                  double sectionPBackAngle = InstallationType == SolarPanelInstallationMethod.Right_Side ? PiggybackAngleRight : PiggybackAngleLeft;
                   // A 90 degree angle is measured as flat, which keeps the cosine below from
                   // reaching zero.
                   if (Tolerance.IsNearEqual(sectionPBackAngle, rightAngle, Tolerance.LargeAngle))
@@ -958,10 +958,10 @@ namespace LormeNix.Defaults
                   // The piggyback zone is only created when its rake length on the install side
                   // exceeds the parallel connection spacing.
                   createPiggybackZone =
-                     (InstallationType == SolarPanelInstallationMethod.Left &&
+                     (InstallationType == SolarPanelInstallationMethod.Left_Side &&
                       Tolerance.IsGreaterThan((desiredEnd - start) / Math.Cos(sectionPBackAngle),
                                                  ConnectionParallelSpacing, Tolerance.Distance)) ||
-                     (InstallationType == SolarPanelInstallationMethod.Right &&
+                     (InstallationType == SolarPanelInstallationMethod.Right_Side &&
                       Tolerance.IsGreaterThan((end - desiredEnd) / Math.Cos(sectionPBackAngle),
                                                  ConnectionParallelSpacing, Tolerance.Distance));
                   break;
@@ -974,13 +974,13 @@ namespace LormeNix.Defaults
             // The piggyback flag must be set before SetZone, because SetDistInZoneArray reads it
             // to choose the piggyback angle.
             SolarZones[generatedZones].IsPiggybackSection = true;
-            if (side == SolarPanelInstallationMethod.Left)
+            if (side == SolarPanelInstallationMethod.Left_Side)
             {
-               SetZone(generatedZones, start, desiredEnd, SolarPanelInstallationMethod.Left);
+               SetZone(generatedZones, start, desiredEnd, SolarPanelInstallationMethod.Left_Side);
             }
             else
             {
-               SetZone(generatedZones, desiredEnd, end, SolarPanelInstallationMethod.Right);
+               SetZone(generatedZones, desiredEnd, end, SolarPanelInstallationMethod.Right_Side);
             }
             return generatedZones + 1;
          }
@@ -999,7 +999,7 @@ namespace LormeNix.Defaults
          if (SolarZones[zone].InstallationSide == installSide)
             return;
          SolarZones[zone].InstallationSide = installSide;
-         SolarZones[zone].StartDistance = installSide == SolarInstallSide.Left ? TrussContext.TrussSolarReadyMin : TrussContext.TrussSolarReadyMax;
+         SolarZones[zone].StartDistance = installSide == SolarInstallSide.From_Left ? TrussContext.TrussSolarReadyMin : TrussContext.TrussSolarReadyMax;
          SolarZones[zone].EndDistance = SolarZones[zone].StartDistance;
          CalcDistAlongRake(zone);
       }
@@ -1059,12 +1059,12 @@ namespace LormeNix.Defaults
       {
          int newZoneCount = zoneCount - _supportedZones;
 
-         SolarInstallSide side = SolarZones[0].InstallationSide == SolarInstallSide.Left ? SolarInstallSide.Left : SolarInstallSide.Right;
+         SolarInstallSide side = SolarZones[0].InstallationSide == SolarInstallSide.From_Left ? SolarInstallSide.From_Left : SolarInstallSide.From_Right;
 
          if (newZoneCount < 0)
          {
             List<SolarZone> lSolarZones = new List<SolarZone>();
-            List<SolarZone> usedSolarZones = side == SolarInstallSide.Left ? SolarZones.Where(x => x.StartDistance != x.EndDistance).OrderBy(x => x.StartDistance)?.ToList()
+            List<SolarZone> usedSolarZones = side == SolarInstallSide.From_Left ? SolarZones.Where(x => x.StartDistance != x.EndDistance).OrderBy(x => x.StartDistance)?.ToList()
                                : SolarZones.Where(x => x.StartDistance != x.EndDistance).OrderByDescending(x => x.StartDistance)?.ToList();
             for (int i = 0; i < maxZones; i++)
             {
@@ -1073,15 +1073,15 @@ namespace LormeNix.Defaults
                else
                   lSolarZones.Add(new SolarZone
                   {                     
-                     StartDistance = InstallationType == SolarPanelInstallationMethod.Right
+                     StartDistance = InstallationType == SolarPanelInstallationMethod.Right_Side
                            ? TrussContext.TrussSolarReadyMax
                            : TrussContext.TrussSolarReadyMin,
-                     EndDistance = InstallationType == SolarPanelInstallationMethod.Right
+                     EndDistance = InstallationType == SolarPanelInstallationMethod.Right_Side
                            ? TrussContext.TrussSolarReadyMax
                            : TrussContext.TrussSolarReadyMin,
-                     InstallationSide = InstallationType == SolarPanelInstallationMethod.Right
-                        ? SolarInstallSide.Right
-                        : SolarInstallSide.Left
+                     InstallationSide = InstallationType == SolarPanelInstallationMethod.Right_Side
+                        ? SolarInstallSide.From_Right
+                        : SolarInstallSide.From_Left
                   });
             }
             SolarZones = lSolarZones;

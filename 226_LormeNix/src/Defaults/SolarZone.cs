@@ -41,7 +41,7 @@ namespace LormeNix.Defaults
 		public virtual void Initialize()
 		{
 			// Defaults describe an empty, sloped, non-piggyback zone on the left side.
-			InstallationSide	= SolarInstallSide.Left;
+			InstallationSide	= SolarInstallSide.From_Left;
 			StartDistance		= 0;
 			EndDistance			= 0;
 			RakeLength			= 0;

@@ -12,6 +12,8 @@ namespace LormeNix.DisplayProperties
 		/// <summary>
 		/// The standard and the alternative direction names.
 		/// </summary>
-		StandardAndAlternative
+		StandardAndAlternative,
+		// Read by the North American building codes (part 226) under these names.
+		None,
 	}
 }

@@ -73,6 +73,9 @@ namespace LormeNix.Settings
         /// <summary>
         /// Equals 3, meaning both the Modeling and IntegratedTruss bits are set.
         /// </summary>
-        ModelingWithIntegration = Modeling | IntegratedTruss
+        ModelingWithIntegration = Modeling | IntegratedTruss,
+        // Read by the North American building codes (part 226): a job of the framer edition with
+        // integrated trusses.
+        TrussMiveLorIntegration = 8
     }
 }

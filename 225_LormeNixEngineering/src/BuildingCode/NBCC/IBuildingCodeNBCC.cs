@@ -21,7 +21,18 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     [LocDisplayName(BuildingCodeStrings.CeilingType_Flexible)]
     Flexible = 1,
     [LocDisplayName(BuildingCodeStrings.CeilingType_None)]
-    None = 2
+    None = 2,
+    // Read by the North American building codes (part 226) under these names.
+    All,
+    Attached4,
+    Attached8,
+    Cathedral,
+    Clg1,
+    Clg2,
+    Clg3,
+    Drywall,
+    NoDrywall,
+    UnVented,
   }
 
   /// <summary>

@@ -1491,7 +1491,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             }
             else
             {
-                return importanceFactor == ImportanceFactor.IV ? 1.0f : 0.75f;
+                return importanceFactor == ImportanceFactor.Essential_Facilities ? 1.0f : 0.75f;
             }
         }
 

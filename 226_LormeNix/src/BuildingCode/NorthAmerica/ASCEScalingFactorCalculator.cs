@@ -228,7 +228,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// </summary>
         protected static float ConvertEffectiveAreaToSquareFeet(float effectiveArea)
         {
-            float effectiveAreaInUnits = UnitsAPI.Convert<AreaMeasurementUnit, float>(effectiveArea, AreaMeasurementUnit.InternalSquareFoot, AreaMeasurementUnit.Foot);
+            float effectiveAreaInUnits = UnitsAPI.Convert<AreaMeasurementUnit, float>(effectiveArea, AreaMeasurementUnit.SquareFoot, AreaMeasurementUnit.SquareFoot);
             return effectiveAreaInUnits;
         }
         #endregion //Protected Methods

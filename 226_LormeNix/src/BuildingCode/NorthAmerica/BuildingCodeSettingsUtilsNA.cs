@@ -135,11 +135,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
             bcs.LoadingOptions.Alfa = LoadingIniUtilsNA.GetAlfaValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType);
             // Table heights are read in feet and stored in metres, so a table value of 900 ft is
             // stored as about 274.3 m.
-            bcs.LoadingOptions.Zg = UnitsAPI.Convert(LoadingIniUtilsNA.GetZgValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType), LengthMeasurementUnit.ft, LengthMeasurementUnit.m);
+            bcs.LoadingOptions.Zg = UnitsAPI.Convert(LoadingIniUtilsNA.GetZgValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType), LengthMeasurementUnit.Foot, LengthMeasurementUnit.Meter);
             bcs.LoadingOptions.D0 = LoadingIniUtilsNA.GetD0Value(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType);
 
             bcs.LoadingOptions.AlfaCC = LoadingIniUtilsNA.GetAlfaCCValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType);
-            bcs.LoadingOptions.ZgCC = UnitsAPI.Convert(LoadingIniUtilsNA.GetZgCCValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType), LengthMeasurementUnit.ft, LengthMeasurementUnit.m);
+            bcs.LoadingOptions.ZgCC = UnitsAPI.Convert(LoadingIniUtilsNA.GetZgCCValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType), LengthMeasurementUnit.Foot, LengthMeasurementUnit.Meter);
             bcs.LoadingOptions.D0CC = LoadingIniUtilsNA.GetD0CCValue(bcs.ASCEProperties.ExposureCategoryEng, bcs.ASCEProperties.WindLoadingStandardType);
         }
         /// <summary>
@@ -281,7 +281,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 case LormeNix.Defaults.BuildingCode.SBC_GENERAL09:
                 case LormeNix.Defaults.BuildingCode.UBC_GENERAL12:
                     return new DesignCode[]{
-                        DesignCode.TPI1995,
+                        DesignCode.ANSI95,
                         DesignCode.ICC_ESR,
                         DesignCode.TPI2002,
                     };

@@ -68,12 +68,12 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
 			// For a non-residential setup the getter always reports Custom, whatever value is
 			// stored. The fallback gives Standard for residential and Custom otherwise.
-			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, SolarDesignProcedures> solarDesign = displaySettings.RegisterPseudoProperty("solarDesignProcedure", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (!SolarLoadPropertyUtils.checkIfResidential(c)) ? SolarDesignProcedures.Custom : d.SolarLoadingCondition.SolarDesignType, SolarLoadPropertyUtils.checkIfResidential(c) ? SolarDesignProcedures.Standard : SolarDesignProcedures.Custom), delegate (BuildingCodePropertiesNA c, SolarDesignProcedures value)
+			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, SolarDesignProcedures> solarDesign = displaySettings.RegisterPseudoProperty("solarDesignProcedure", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (!SolarLoadPropertyUtils.checkIfResidential(c)) ? SolarDesignProcedures.Custom_Solar : d.SolarLoadingCondition.SolarDesignType, SolarLoadPropertyUtils.checkIfResidential(c) ? SolarDesignProcedures.Standard : SolarDesignProcedures.Custom_Solar), delegate (BuildingCodePropertiesNA c, SolarDesignProcedures value)
 			{
 				DisplayBuildingCodeSettingsNA.MappingHelperSet(c.LoadingStandardProperties, delegate (LoadingStandardPropertiesNBCC d, SolarDesignProcedures v)
 				{
 					d.SolarLoadingCondition.SolarDesignType = v;
-				}, (SolarLoadPropertyUtils.checkIfResidential(c) ? value : SolarDesignProcedures.Custom));
+				}, (SolarLoadPropertyUtils.checkIfResidential(c) ? value : SolarDesignProcedures.Custom_Solar));
 			});
 			solarDesign.BrowsableIf((BuildingCodePropertiesNA c) => SolarLoadPropertyUtils.checkIfSolarloadingEnabled(c));
 			// This is read-only for non-residential setups because both the getter and the setter
@@ -81,7 +81,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			solarDesign.ReadOnlyIf((BuildingCodePropertiesNA c) => !SolarLoadPropertyUtils.checkIfResidential(c));
 			// The allowed set is taken once, from the properties held when the category is built.
 			// It is not read again from the instance passed to each lambda.
-			solarDesign.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.IncludedClosedSet, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignProcedures));
+			solarDesign.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignProcedures));
 			solarDesign.TypeConverter(typeof(EnumToDisplayTypeConverter<SolarDesignProcedures>));
 			solarDesign.SetDisplayName(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_DESIGN_PROCEDURES_HEADER));
 			solarDesign.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_DESIGN_PROCEDURES_DESCRIPTION));
@@ -98,7 +98,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// one when neither side is mono, otherwise the left-mono or right-mono one. All three
 			// read and write the same InstallationType and differ only in their allowed sets.
 			solarSetting.BrowsableIf((BuildingCodePropertiesNA c) => SolarLoadPropertyUtils.checkIfSolarloadingEnabled(c) && !SolarLoadPropertyUtils.isLeftSideMono(c, _aTruss != null) && !SolarLoadPropertyUtils.isRightSideMono(c, _aTruss != null));
-			solarSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.IncludedClosedSet, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethods));
+			solarSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethods));
 			solarSetting.TypeConverter(typeof(EnumToDisplayTypeConverter<SolarPanelInstallationMethod>));
 			solarSetting.SetDisplayName(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_HEADER));
 			solarSetting.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_DESCRIPTION));
@@ -114,7 +114,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				}, value);
 			});
 			solarSettingMonoLeft.BrowsableIf((BuildingCodePropertiesNA c) => SolarLoadPropertyUtils.checkIfSolarloadingEnabled(c) && SolarLoadPropertyUtils.isLeftSideMono(c, _aTruss != null));
-			solarSettingMonoLeft.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.IncludedClosedSet, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethodsLeftMono));
+			solarSettingMonoLeft.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethodsLeftMono));
 			solarSettingMonoLeft.TypeConverter(typeof(EnumToDisplayTypeConverter<SolarPanelInstallationMethod>));
 			solarSettingMonoLeft.SetDisplayName(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_HEADER));
 			solarSettingMonoLeft.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_DESCRIPTION));
@@ -130,7 +130,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				}, value);
 			});
 			solarSettingMonoRight.BrowsableIf((BuildingCodePropertiesNA c) => SolarLoadPropertyUtils.checkIfSolarloadingEnabled(c) && SolarLoadPropertyUtils.isRightSideMono(c, _aTruss != null));
-			solarSettingMonoRight.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.IncludedClosedSet, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethodsRightMono));
+			solarSettingMonoRight.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarDesignInstallMethodsRightMono));
 			solarSettingMonoRight.TypeConverter(typeof(EnumToDisplayTypeConverter<SolarPanelInstallationMethod>));
 			solarSettingMonoRight.SetDisplayName(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_HEADER));
 			solarSettingMonoRight.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PLACEMENT_METHOD_PRIMARY_DESCRIPTION));
@@ -140,10 +140,10 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// units. The stored SolarDeadLoadPsf is passed to AreaLoad with no conversion.
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, AreaLoad> solarDeadLoad = displaySettings.RegisterPseudoProperty("SolarLoadRoof", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, delegate (LoadingStandardPropertiesNBCC d)
 			{
-				float min = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.lb_ft2);
-				float max = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50f, PressureMeasurementUnit.lb_ft2);
+				float min = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsPerSquareFeet);
+				float max = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50f, PressureMeasurementUnit.PoundsPerSquareFeet);
 				return new AreaLoad((float)d.SolarLoadingCondition.SolarDeadLoadPsf, min, max);
-			}, new AreaLoad(5f, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.lb_ft2), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50f, PressureMeasurementUnit.lb_ft2))), delegate (BuildingCodePropertiesNA c, AreaLoad value)
+			}, new AreaLoad(5f, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsPerSquareFeet), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50f, PressureMeasurementUnit.PoundsPerSquareFeet))), delegate (BuildingCodePropertiesNA c, AreaLoad value)
 			{
 				DisplayBuildingCodeSettingsNA.MappingHelperSet(c.LoadingStandardProperties, delegate (LoadingStandardPropertiesNBCC d, AreaLoad v)
 				{
@@ -161,7 +161,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// The parallel spacing is limited to 1 to 10 in, and the fallback is 4 in, all
 			// converted to internal length units. The stored ConnectionParallelSpacing is passed
 			// to Distance with no conversion.
-			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, Distance> connectionParallelSpacing = displaySettings.RegisterPseudoProperty("solarRakeConnectionSpacing", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new Distance((float)d.SolarLoadingCondition.ConnectionParallelSpacing, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(1f, LengthMeasurementUnit.@in), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(10f, LengthMeasurementUnit.@in)), new Distance(UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(4f, LengthMeasurementUnit.@in), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(1f, LengthMeasurementUnit.@in), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(10f, LengthMeasurementUnit.@in))), delegate (BuildingCodePropertiesNA c, Distance value)
+			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, Distance> connectionParallelSpacing = displaySettings.RegisterPseudoProperty("solarRakeConnectionSpacing", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new Distance((float)d.SolarLoadingCondition.ConnectionParallelSpacing, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(1f, LengthMeasurementUnit.Inch), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(10f, LengthMeasurementUnit.Inch)), new Distance(UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(4f, LengthMeasurementUnit.Inch), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(1f, LengthMeasurementUnit.Inch), UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(10f, LengthMeasurementUnit.Inch))), delegate (BuildingCodePropertiesNA c, Distance value)
 			{
 				DisplayBuildingCodeSettingsNA.MappingHelperSet(c.LoadingStandardProperties, delegate (LoadingStandardPropertiesNBCC d, Distance v)
 				{
@@ -176,7 +176,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			connectionParallelSpacing.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PARALLEL_CONNECTION_DESCRIPTION));
 			displayCategory.AddAndUpdateProperty(connectionParallelSpacing);
 
-			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, SolarConnectionPerpendicularSpacings> solarPerpendicularSpacing = displaySettings.RegisterPseudoProperty("solarConnectionPerpendicularSpacing", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.SolarLoadingCondition.ConnectionMultiple, SolarConnectionPerpendicularSpacings.Two), delegate (BuildingCodePropertiesNA c, SolarConnectionPerpendicularSpacings value)
+			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, SolarConnectionPerpendicularSpacings> solarPerpendicularSpacing = displaySettings.RegisterPseudoProperty("solarConnectionPerpendicularSpacing", (BuildingCodePropertiesNA c) => DisplayBuildingCodeSettingsNA.MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.SolarLoadingCondition.ConnectionMultiple, SolarConnectionPerpendicularSpacings.X2), delegate (BuildingCodePropertiesNA c, SolarConnectionPerpendicularSpacings value)
 			{
 				DisplayBuildingCodeSettingsNA.MappingHelperSet(c.LoadingStandardProperties, delegate (LoadingStandardPropertiesNBCC d, SolarConnectionPerpendicularSpacings v)
 				{
@@ -187,7 +187,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			solarPerpendicularSpacing.ReadOnlyIf((BuildingCodePropertiesNA c) => !SolarLoadPropertyUtils.checkIfCustomSolar(c));
 			// The choices are limited to the allowed perpendicular spacings taken when the
 			// category is built; the fallback is Two.
-			solarPerpendicularSpacing.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.IncludedClosedSet, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarPerpendicularSpacings));
+			solarPerpendicularSpacing.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((LoadingStandardPropertiesNBCC)(object)_buildingCodeProperties.LoadingStandardProperties).AllowedSolarPerpendicularSpacings));
 			solarPerpendicularSpacing.TypeConverter(typeof(EnumToDisplayTypeConverter<SolarConnectionPerpendicularSpacings>));
 			solarPerpendicularSpacing.SetDisplayName(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PERPENDICULAR_CONNECTION_HEADER));
 			solarPerpendicularSpacing.SetDescription(Strings.Text(BuildingCodeStrings.SOLAR_SELECTION_PERPENDICULAR_CONNECTION_DESCRIPTION));

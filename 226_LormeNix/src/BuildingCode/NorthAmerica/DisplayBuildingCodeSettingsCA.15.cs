@@ -186,7 +186,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         protected override DeflectionConstantValue MakeDeflectionConstantValue(BuildingCodePropertiesNA bcs, Defaults.TrussApplicationType tat, int loadSet, int ithDeflectionParameter, bool useAlternate, string countryID)
         {
             int displayLoadSet = loadSet;
-            if (tat == Defaults.TrussApplicationType.BearingPad)
+            if (tat == Defaults.TrussApplicationType.Floor)
             {
                 // Bearing-pad load sets are shown five slots further on, so loadSet 1 is displayed
                 // as set 6. Only the displayed number moves; the lookups below still use the raw
@@ -245,9 +245,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // and gets 0.
             switch (tat)
             {
-                case Defaults.TrussApplicationType.Top:
+                case Defaults.TrussApplicationType.Roof:
                     return prop.GetMinAllowedLoverRSet(tat, loadSet, (CeilingType)bcs.CeilingTypeRoof)[ithDeflectionParameter];
-                case Defaults.TrussApplicationType.BearingPad:
+                case Defaults.TrussApplicationType.Floor:
                     return prop.GetMinAllowedLoverRSet(tat, loadSet, (CeilingType)bcs.CeilingTypeFloor)[ithDeflectionParameter];
                 default:
                     return 0;

@@ -112,8 +112,8 @@ public partial class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsN
             // Read-only applies to the container row itself; its values are edited through the
             // child properties.
             bearingPlateBeamProp.ReadOnly(true);
-            // Units are declared as English with the "Medium" size for the beam group.
-            bearingPlateBeamProp.Units(MeasurementType.English, "Medium");
+            // Units are declared as pressure with the "Medium" size for the beam group.
+            bearingPlateBeamProp.Units(MeasurementType.Pressure, "Medium");
             // BeamConverter controls how the array of three stresses is shown and expanded in the
             // grid.
             bearingPlateBeamProp.TypeConverter(typeof(BeamConverter));

@@ -147,7 +147,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // Shows Unknown when the properties are not the NBCC type.
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, ProvinceType> runProvince = displaySettings.RegisterPseudoProperty(
-                "Province", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => d.ProvinceEnum, ProvinceType.Unknown),
+                "Province", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => d.ProvinceEnum, ProvinceType.None),
                 delegate (BuildingCodePropertiesNA c, ProvinceType value)
                 {
                     MappingHelperSet(c, delegate (BuildingCodePropertiesNBCC d, ProvinceType v)

@@ -163,7 +163,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// gives 3, meaning 3 in 12. Abs makes a negative angle compare as the same pitch.
 			double num = Abs(12f * (float)Tan(hipEndSlope));
 			float angleTolerance = LormeNix.Geometry.Utilities.Tolerance.Angle;
-			double num2 = LormeNix.Foundation.Units.UnitsAPI.ConvertToExternal(ranges.MinNonFlatRoofSlope, LormeNix.Foundation.Units.PressureMeasurementUnit.lbPerSquareFoot);
+			double num2 = LormeNix.Foundation.Units.UnitsAPI.ConvertToExternal(ranges.MinNonFlatRoofSlope, LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet);
 			float num3 = ranges.RoofTopChordDeadLoadMin;
 			// The tolerance keeps a slope that equals the minimum, give or take rounding, from
 			// being treated as flat.
@@ -175,7 +175,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				// Min keeps a lower range minimum if the NBCC table already gives one below 4.2
 				// psf.
-				num3 = Min(num3, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(4.2f, LormeNix.Foundation.Units.PressureMeasurementUnit.lbPerSquareFoot));
+				num3 = Min(num3, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(4.2f, LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet));
 			}
 			return num3;
 		}

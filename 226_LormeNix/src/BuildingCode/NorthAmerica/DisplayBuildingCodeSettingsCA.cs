@@ -60,14 +60,14 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // Any shows both roof and floor general loading and truss groups; FloorTrussOnly shows
             // only floor groups; every other type shows roof groups, plus the floor truss group
             // for RoofAndFloorTruss.
-            if (GetTrussApplicationType == TrussApplicationType.Any)
+            if (GetTrussApplicationType == TrussApplicationType.Undefined)
             {
                 aList.Add(SetupGeneralRoofLoading(displaySettings));
                 aList.Add(SetupGeneralFloorLoading(displaySettings));
                 aList.Add(SetupRoofTruss(displaySettings));
                 aList.Add(SetupFloorTruss(displaySettings));
             }
-            else if (GetTrussApplicationType == TrussApplicationType.FloorTrussOnly)
+            else if (GetTrussApplicationType == TrussApplicationType.Floor)
             {
                 aList.Add(SetupGeneralFloorLoading(displaySettings));
                 aList.Add(SetupFloorTruss(displaySettings));
@@ -76,7 +76,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             {
                 aList.Add(SetupGeneralRoofLoading(displaySettings));
                 aList.Add(SetupRoofTruss(displaySettings));
-                if (GetTrussApplicationType == TrussApplicationType.RoofAndFloorTruss)
+                if (GetTrussApplicationType == TrussApplicationType.Undefined)
                 {
                     aList.Add(SetupFloorTruss(displaySettings));
                 }
@@ -120,7 +120,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             aList.Add(SetupGeometry(displaySettings));
             // Bearing stress and the per-member deflection categories are listed only for Any,
             // where the setting is not yet narrowed to one truss kind.
-            if (GetTrussApplicationType == TrussApplicationType.Any)
+            if (GetTrussApplicationType == TrussApplicationType.Undefined)
             {
                 aList.Add(SetupAllowableBearingStress(displaySettings));
                 aList.Add(SetupFloorBeamDeflectionCategory(displaySettings));
@@ -130,7 +130,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             }
             // Roof deflection limits, standard then alternate, are appended for every type except
             // FloorTrussOnly.
-            if (GetTrussApplicationType != TrussApplicationType.FloorTrussOnly)
+            if (GetTrussApplicationType != TrussApplicationType.Floor)
             {
                 List<DisplayCategory> aROOFAllowableDeflLimitslist = new List<DisplayCategory>();
                 SetupROOFDeflectionLimits(displaySettings, aROOFAllowableDeflLimitslist);
@@ -141,12 +141,12 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
                 foreach (DisplayCategory cat in aROOFAltAllowableDeflLimitslist) { aList.Add(cat); }
             }
-            if (GetTrussApplicationType == TrussApplicationType.FloorTrussOnly || GetTrussApplicationType == TrussApplicationType.Any)
+            if (GetTrussApplicationType == TrussApplicationType.Floor || GetTrussApplicationType == TrussApplicationType.Undefined)
             {
                 List<DisplayCategory> aFLRAllowableDeflLimitslist = new List<DisplayCategory>();
                 // Floor limits are built as FloorTrussOnly even when the type is Any, so the floor
                 // groups match the floor-only layout.
-                SetupFLRDeflectionLimits(displaySettings, aFLRAllowableDeflLimitslist, TrussApplicationType.FloorTrussOnly);
+                SetupFLRDeflectionLimits(displaySettings, aFLRAllowableDeflLimitslist, TrussApplicationType.Floor);
                 foreach (DisplayCategory cat in aFLRAllowableDeflLimitslist) { aList.Add(cat); }
             }
             aList.Add(InitializeTopChordReacLimitCateg(displaySettings));

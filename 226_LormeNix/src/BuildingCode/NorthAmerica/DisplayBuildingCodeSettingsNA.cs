@@ -111,7 +111,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
          {
             // With no truss this returns None, which IsJobLevel treats as editing job-level
             // settings.
-            return _aTruss != null ? _aTruss.Defaults.TrussApplicationType : TrussApplicationType.None;
+            return _aTruss != null ? _aTruss.Defaults.TrussApplicationType : TrussApplicationType.Undefined;
          }
       }
 
@@ -133,7 +133,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
       {
          get
          {
-            return GetTrussApplicationType == TrussApplicationType.None;
+            return GetTrussApplicationType == TrussApplicationType.Undefined;
          }
       }
 
@@ -517,7 +517,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             {
             });
             bearingPlateBeam.ReadOnly(true)
-                            .Units(MeasurementType.Imperial, "Medium")
+                            .Units(MeasurementType.Pressure, "Medium")
                             .TypeConverter(typeof(BeamConverter))
                             .BrowsableIf(CheckEngineeringNotStandalone)
                             .SetDescription(GlobalResources.GetString(String.Format("LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__{0}_IBC_D", bearingPlateBeam.Name)));

@@ -281,11 +281,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             switch (oc)
             {
-                case OccupancyCategory.CommercialLowRiseBuilding:
+                case OccupancyCategory.Commercial:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Commercial;
-                case OccupancyCategory.CropStorageForAgricultureII:
+                case OccupancyCategory.Agricultural:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Agricultural;
-                case OccupancyCategory.EssentialFacilities:
+                case OccupancyCategory.Essential:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Essential;
                 default:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Residential;

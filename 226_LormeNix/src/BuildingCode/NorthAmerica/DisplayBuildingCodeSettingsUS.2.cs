@@ -16,7 +16,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			DisplayCategory displayCategory = new DisplayCategory("General", ++_categoryCounter);
 			ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, LoadingStandardType> configurablePropertyDisplaySetting = displaySettings.Get((BuildingCodePropertiesNA c) => c.LoadingStandardType);
-			configurablePropertyDisplaySetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.OnlyEnableItems, ((BuildingCodePropertiesIBC)_buildingCodeProperties).AllowedLoadingStandardTypes));
+			configurablePropertyDisplaySetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((BuildingCodePropertiesIBC)_buildingCodeProperties).AllowedLoadingStandardTypes));
 			// Locked when the licence allows a single loading standard, since that one standard is
 			// then the only possible choice.
 			configurablePropertyDisplaySetting.ReadOnlyIf((BuildingCodePropertiesNA c) => ((BuildingCodePropertiesIBC)_buildingCodeProperties).AllowedLoadingStandardTypes.Length == 1);
@@ -28,7 +28,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				((BuildingCodePropertiesIBC)c).SetDesignCode(v);
 			});
-			pseudoPropertyDisplaySetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.OnlyEnableItems, _availableDesignCodes));
+			pseudoPropertyDisplaySetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, _availableDesignCodes));
 			// Same rule as the loading standard: a single available design code leaves nothing to
 			// choose.
 			pseudoPropertyDisplaySetting.ReadOnlyIf((BuildingCodePropertiesNA c) => _availableDesignCodes.Count == 1);
@@ -38,7 +38,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				((BuildingCodePropertiesIBC)c).EORProperties.ConstructionType = v;
 			});
-			pseudoPropertyDisplaySetting2.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.OnlyEnableItems, _availableConstructionTypes));
+			pseudoPropertyDisplaySetting2.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, _availableConstructionTypes));
 			pseudoPropertyDisplaySetting2.TypeConverter(typeof(EnumToDisplayTypeConverter<ConstructionType>));
 			// Fixed once at setup from the application setting, unlike the BrowsableIf checks that
 			// are evaluated against each properties object.
@@ -58,7 +58,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				SetExposureCategory(c, value, _excludedRoofExposureCategories);
 			});
-			pseudoPropertyDisplaySetting5.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.OnlyEnableItems, _availableExposureCategories));
+			pseudoPropertyDisplaySetting5.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, _availableExposureCategories));
 			pseudoPropertyDisplaySetting5.TypeConverter(typeof(EnumToDisplayTypeConverter<ExposureCategory>));
 			// Exposure has no meaning when no wind loading standard is selected, so the field is
 			// hidden in that case.
@@ -103,7 +103,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// Agricultural gives I, Essential gives III, and every other category (Residential
 			// included) gives II. GetGeneralImportanceFactor inverts this, so the two mappings
 			// must be changed together or the dropdown will not show what was stored.
-			ImportanceFactor importanceFactor = ((category == USOccupancyCategory.Commercial) ? ImportanceFactor.IIoverhang : ((category == USOccupancyCategory.Agricultural) ? ImportanceFactor.I : ((category != USOccupancyCategory.Essential) ? ImportanceFactor.II : ImportanceFactor.III)));
+			ImportanceFactor importanceFactor = ((category == USOccupancyCategory.Commercial) ? ImportanceFactor.Assembly_Halls : ((category == USOccupancyCategory.Agricultural) ? ImportanceFactor.Farm_Buildings : ((category != USOccupancyCategory.Essential) ? ImportanceFactor.General_Construction : ImportanceFactor.Essential_Facilities)));
 			if (bcProps is BuildingCodePropertiesIBC buildingCodePropertiesIBC)
 			{
 				buildingCodePropertiesIBC.ASCEProperties.ImportanceFactor = importanceFactor;
@@ -122,11 +122,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			switch (factor)
 			{
-			case ImportanceFactor.IIoverhang:
+			case ImportanceFactor.Assembly_Halls:
 				return USOccupancyCategory.Commercial;
-			case ImportanceFactor.I:
+			case ImportanceFactor.Farm_Buildings:
 				return USOccupancyCategory.Agricultural;
-			case ImportanceFactor.III:
+			case ImportanceFactor.Essential_Facilities:
 				return USOccupancyCategory.Essential;
 			// Any factor without its own case, II included, reads back as Residential, which is
 			// also the category SetGeneralImportanceFactor turns into II.
@@ -156,7 +156,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// Exposure A does not allow a fully exposed roof. The option is excluded, and a stored
 			// FullyExposed value falls back to PartiallyExposed so the model never holds a choice
 			// the list hides.
-			if (value == ExposureCategory.A)
+			if (value == ExposureCategory.SnowLoadingOnly)
 			{
 				excludedRoofExposureCategories.Add(RoofExposureCategory.FullyExposed);
 				if (((BuildingCodePropertiesIBC)bcs).LoadingOptions.RoofExposureCategory == RoofExposureCategory.FullyExposed)

@@ -179,9 +179,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     }
 
                     const string locale = "US";
-                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.truss_Floor, deflectionTypeIndex, ratioFlag, locale);
+                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.Floor, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(lRatioDef);
-                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.truss_Floor, deflectionTypeIndex, ratioFlag, locale);
+                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.Floor, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(absDefDef);
                 }
                 // The index must advance once per category so the second category's settings bind
@@ -224,9 +224,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
                         continue;
                     }
                     const string locale = "US";
-                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.truss_Roof, deflectionTypeIndex, ratioFlag, locale);
+                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.Roof, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(lRatioDef);
-                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.truss_Roof, deflectionTypeIndex, ratioFlag, locale);
+                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.Roof, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(absDefDef);
                 }
                 deflectionTypeIndex++;
@@ -263,9 +263,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 for (int ratioFlag = 0; ratioFlag < 9; ratioFlag++)
                 {
                     const string locale = "US";
-                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.truss_Roof, deflectionTypeIndex, ratioFlag, locale);
+                    var lRatioDef = MakeLOverRDisplayProperty(displaySettings, TrussApplicationType.Roof, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(lRatioDef);
-                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.truss_Roof, deflectionTypeIndex, ratioFlag, locale);
+                    var absDefDef = MakeAbsoluteDeflectionDisplayProperty(displaySettings, TrussApplicationType.Roof, deflectionTypeIndex, ratioFlag, locale);
                     category.AddAndUpdateProperty(absDefDef);
                 }
             }

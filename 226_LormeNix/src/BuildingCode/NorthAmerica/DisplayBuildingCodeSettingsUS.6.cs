@@ -124,7 +124,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // holds are hidden from the drop-down. The result depends on the code edition in
             // BuildingCodeEng.
             BuildingCodeSettingsUtilsNA.ConvertToEnumList<SiteClassCategory>(siteClassEnumList, LoadingIniUtilsNA.GetSiteClassCategories(bldgCodePropertiesIBC.BuildingCodeEng));
-            siteClassSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.RemoveValues, siteClassEnumList));
+            siteClassSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, siteClassEnumList));
             siteClassSetting.BrowsableIf(c => ((BuildingCodePropertiesIBC)c).ConsiderSeismic == true);
             siteClassSetting.TypeConverter(typeof(EnumToDisplayTypeConverter<SiteClassCategory>));
             categorySeismicLoading.AddAndUpdateProperty(siteClassSetting);
@@ -136,7 +136,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // As with site class, the spectrum types in this list are removed from the choices
             // shown, not kept. This list does not depend on the code edition.
             BuildingCodeSettingsUtilsNA.ConvertToEnumList<SpectrumTypeCategory>(specTypeEnumList, LoadingIniUtilsNA.GetSpectrumTypeCategories());
-            spectrumTypeSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.RemoveValues, specTypeEnumList));
+            spectrumTypeSetting.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, specTypeEnumList));
             spectrumTypeSetting.BrowsableIf(c => ((BuildingCodePropertiesIBC)c).ConsiderSeismic == true);
             spectrumTypeSetting.TypeConverter(typeof(EnumToDisplayTypeConverter<SpectrumTypeCategory>));
             categorySeismicLoading.AddAndUpdateProperty(spectrumTypeSetting);

@@ -136,12 +136,12 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// </summary>
 		private static OccupancyCategory ConvertUSOccupancyCategory(USOccupancyCategory value)
 		{
-			if (value == USOccupancyCategory.Residential) return OccupancyCategory.OccupancyI;
-			if (value == USOccupancyCategory.LowHazard) return OccupancyCategory.OccupancyIII;
-			if (value == USOccupancyCategory.Commercial) return OccupancyCategory.OccupancyII;
-			if (value == USOccupancyCategory.Essential) return OccupancyCategory.OccupancyIV;
+			if (value == USOccupancyCategory.Residential) return OccupancyCategory.Residential;
+			if (value == USOccupancyCategory.LowHazard) return OccupancyCategory.Agricultural;
+			if (value == USOccupancyCategory.Commercial) return OccupancyCategory.Commercial;
+			if (value == USOccupancyCategory.Essential) return OccupancyCategory.Essential;
 
-			return OccupancyCategory.OccupancyI;
+			return OccupancyCategory.Residential;
 		}
 
 		/// <summary>

@@ -121,14 +121,14 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
 
         // Any application type other than FloorAndRoof or FloorOnly falls through to the roof-only
         // categories.
-        if(applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupGeneralFloorLoading(displaySettings));
             categories.Add(this.SetupGeneralRoofLoading(displaySettings));
             categories.Add(this.SetupRoofTruss(displaySettings));
             categories.Add(this.SetupFloorTruss(displaySettings));
         }
-        else if(applicationType == TrussApplicationType.FloorOnly)
+        else if(applicationType == TrussApplicationType.Floor)
         {
             categories.Add(this.SetupGeneralFloorLoading(displaySettings));
             categories.Add(this.SetupFloorTruss(displaySettings));
@@ -189,7 +189,7 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
 
         categories.Add(this.SetupDOLs(displaySettings));
 
-        if (applicationType == TrussApplicationType.FloorAndRoof)
+        if (applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupAllowableBearingStress(displaySettings));
         }
@@ -199,7 +199,7 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
             categories.Add(this.SetupLumberCreepFactor(displaySettings));
         }
 
-        if (applicationType == TrussApplicationType.FloorAndRoof)
+        if (applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupFloorBeamDeflectionCategory(displaySettings));
             categories.Add(this.SetupFloorDeflectionCategory(displaySettings));
@@ -207,10 +207,10 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
 
         // Floor deflection limits are always built as FloorOnly, even when the application type is
         // FloorAndRoof.
-        if(applicationType == TrussApplicationType.FloorOnly || applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Floor || applicationType == TrussApplicationType.Undefined)
         {
             List<DisplayCategory> FLRdefLimits = new List<DisplayCategory>();
-            this.SetupFLRDeflectionLimits(displaySettings, FLRdefLimits, TrussApplicationType.FloorOnly);
+            this.SetupFLRDeflectionLimits(displaySettings, FLRdefLimits, TrussApplicationType.Floor);
 
             foreach(DisplayCategory category in FLRdefLimits)
             {
@@ -218,7 +218,7 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
             }
         }
 
-        if(applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupHeaderDeflectionCategory(displaySettings));
             categories.Add(this.SetupRoofDeflectionCategory(displaySettings));
@@ -226,7 +226,7 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
 
         // Roof and roof wind deflection limits apply to every type except FloorOnly. Each helper
         // fills its own list, and that list is appended in order.
-        if (applicationType != TrussApplicationType.FloorOnly)
+        if (applicationType != TrussApplicationType.Floor)
         {
             List<DisplayCategory> roofDeflectionLimits = new List<DisplayCategory>();
             this.SetupROOFDeflectionLimits(displaySettings, roofDeflectionLimits);

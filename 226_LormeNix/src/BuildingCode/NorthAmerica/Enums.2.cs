@@ -214,6 +214,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         Gable = 1,
         MaxOfGableAndHip = 2,
         None = 3,
+        // Read by the North American building codes (part 226) under these names.
+        EndVertical,
+        FlatRoof,
+        MonoRoof,
+        Parapet,
     }
 
     public enum ZoneSubType
@@ -238,5 +243,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         OnePrime = 3,
         Four = 4,
         Five = 5,
+        // Read by the North American building codes (part 226) under these names.
+        None,
     }
 }

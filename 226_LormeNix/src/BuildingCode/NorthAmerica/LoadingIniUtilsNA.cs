@@ -39,9 +39,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		static private LimitedAccessLoadSettings[] _limitedAccessLoadSettings = 
 								new LimitedAccessLoadSettings[] { 						 
 								new LimitedAccessLoadSettings(0.0, 0.0, 0.0, false),
-								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFoot), 42.0, 12.0, false),	
-								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFoot), 72.0, 0.1, true),
-								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFoot), 42.0, 24.0, false) };
+								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFeet), 42.0, 12.0, false),	
+								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFeet), 72.0, 0.1, true),
+								new LimitedAccessLoadSettings(UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.0, PressureMeasurementUnit.PoundsPerSquareFeet), 42.0, 24.0, false) };
 
 		/// <summary>
 		/// Get limited access load descriptions.
@@ -214,7 +214,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			// Default of 10 psf converted to internal pressure units. It is converted as a float
 			// and then widened to double, so it may not equal a double conversion of 10.0 exactly.
-			return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFoot);
+			return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
 		}
 
 		#endregion DeadLoad
@@ -269,7 +269,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		static public double GetDefaultSafeLoad()
 		{
 			// 2000 pounds, converted as a mass through a float before being returned as double.
-			return UnitsAPI.ConvertToInternal<MassMeasurementUnit, float>(2000.0f, MassMeasurementUnit.Pounds); 
+			return UnitsAPI.ConvertToInternal<MassMeasurementUnit, float>(2000.0f, MassMeasurementUnit.Pound); 
 		}
 
 		/// <summary>
@@ -293,7 +293,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			// Returns the same 10 psf as GetDefaultUBCBottomChordLiveLoad; the two are kept
 			// separate so each code family has its own default.
-			return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFoot);
+			return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
 		}
 
 		static public LoadingItem<LoadingStandardType>[] GetAvailableSnowDesignMethodsEx(BuildingCodePropertiesNA bcs)
@@ -723,15 +723,15 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// later list puts I_ZERO first. Because of this, list position cannot be used to tell
 			// which enum value was picked.
 			if (LoadingUtilsNA.IsPre95WindDesignMethod(windDesignMethod))
-				return new LoadingItem<ImportanceFactor>[] { new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.I_ONE), 
-														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.I_TWO),
-														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.I_THREE),
-														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.I_ZERO) };
+				return new LoadingItem<ImportanceFactor>[] { new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.General_Construction), 
+														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.Essential_Facilities),
+														new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.Farm_Buildings) };
 
-			return new LoadingItem<ImportanceFactor>[] { new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.I_ZERO),
-													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.I_ONE),
-													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.I_TWO),
-													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.I_THREE) };
+			return new LoadingItem<ImportanceFactor>[] { new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.Farm_Buildings),
+													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.General_Construction),
+													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+													 new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.Essential_Facilities) };
 		}
 
 		/// <summary>
@@ -744,9 +744,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// The pre-95 default is I_ZERO and the later default is I_ONE. Check the labels:
 			// I_ZERO is the farm-buildings entry in both lists.
 			if (LoadingUtilsNA.IsPre95WindDesignMethod(windDesignMethod))
-				return ImportanceFactor.I_ZERO;
+				return ImportanceFactor.Farm_Buildings;
 			else
-				return ImportanceFactor.I_ONE;
+				return ImportanceFactor.General_Construction;
 		}
 
 		/// <summary>
@@ -1050,24 +1050,24 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode)
 					&& isHighVelocityHurricaneZone)
 				{
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 156.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 170.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO ||
-							 importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls ||
+							 importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 180.0;
 				}
 				else
 				{
 					// Outside the FBC high-velocity zone, the 10 edition's minimums (100/110/115)
 					// are higher than the 16 and 22 values (85 to 100).
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 100.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 110.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO ||
-							 importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls ||
+							 importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 115.0;
 				}
 			}
@@ -1076,23 +1076,23 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode)
 					&& isHighVelocityHurricaneZone)
 				{
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 156.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 170.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO ||
-							 importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls ||
+							 importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 180.0;
 				}
 				else
 				{
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 85.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 90.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls)
 						return 95.0;
-					else if (importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 100.0;
 				}
 			}
@@ -1101,24 +1101,24 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode)
 					&& isHighVelocityHurricaneZone)
 				{
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 156.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 170.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO ||
-						importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls ||
+						importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 180.0;
 				}
 				else
 				{
 					//!!!no changes expected here from 2016 to 2022
-					if (importanceFactor == ImportanceFactor.I_ZERO)
+					if (importanceFactor == ImportanceFactor.Farm_Buildings)
 						return 85.0;
-					else if (importanceFactor == ImportanceFactor.I_ONE)
+					else if (importanceFactor == ImportanceFactor.General_Construction)
 						return 90.0;
-					else if (importanceFactor == ImportanceFactor.I_TWO)
+					else if (importanceFactor == ImportanceFactor.Assembly_Halls)
 						return 95.0;
-					else if (importanceFactor == ImportanceFactor.I_THREE)
+					else if (importanceFactor == ImportanceFactor.Essential_Facilities)
 						return 100.0;
 				}
 			}
@@ -1534,14 +1534,14 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// <returns>array of ChordTypes.</returns>
 		static public LoadingItem<ChordType>[] GetAvailableWaterTankChordTypes()
 		{
-			return new LoadingItem<ChordType>[] { new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_TOP_CHORD"), ChordType.TopChord),
-												new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_BOT_CHORD"), ChordType.BotChord), 
-												new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_INT_CHORD"), ChordType.Interior) };
+			return new LoadingItem<ChordType>[] { new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_TOP_CHORD"), ChordType.CT_TOP_CHORD),
+												new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_BOT_CHORD"), ChordType.CT_BOT_CHORD), 
+												new LoadingItem<ChordType>(GlobalResources.GetString("ChordType_CT_INT_CHORD"), ChordType.CT_INT_CHORD) };
 		}
 				
 		static public ChordType GetDefaultWaterTankChordType()
 		{
-			return ChordType.TopChord;
+			return ChordType.CT_TOP_CHORD;
 		}
 		#endregion WaterTankLoading
 		#endregion Non Code Dependent

@@ -542,7 +542,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     int seed = 0;
                     // The module id checked depends on whether the Engineering configuration is
                     // current.
-                    int moduleId = LormeNix.Settings.ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Engineering) ? 312 : 112;
+                    int moduleId = LormeNix.Settings.ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussEngineering) ? 312 : 112;
                     long response = LormeNixLicensing.AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(LormeNix.Infrastructure.Helpers.SuiteLicenseHelper.CreateLicenseArgs(moduleId), string.Empty, ref seed);
                     System.Random expected = new System.Random(seed);
                     // The response is accepted only when it is nonzero and equals the first Next()

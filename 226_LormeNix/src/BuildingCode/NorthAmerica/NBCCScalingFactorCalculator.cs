@@ -235,7 +235,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// </summary>
 		protected static float ConvertEffectiveAreaToSquareMeter(float effectiveArea)
 		{
-			return UnitsAPI.Convert<AreaMeasurementUnit, float>(effectiveArea, AreaMeasurementUnit.SquareFoot, AreaMeasurementUnit.SquareMeter);
+			return UnitsAPI.Convert<AreaMeasurementUnit, float>(effectiveArea, AreaMeasurementUnit.SquareFoot, AreaMeasurementUnit.MeterSquare);
 		}
 
 		/// <summary>

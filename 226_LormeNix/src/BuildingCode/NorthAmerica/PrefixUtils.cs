@@ -22,7 +22,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             // Every application type other than FloorTruss gets the "Roof" prefix, so "Deflection"
             // becomes either "FloorDeflection" or "RoofDeflection".
-            if (tat == LormeNix.Defaults.TrussApplicationType.FloorTruss)
+            if (tat == LormeNix.Defaults.TrussApplicationType.Floor)
                 return "Floor" + name;
             else
                 return "Roof" + name;

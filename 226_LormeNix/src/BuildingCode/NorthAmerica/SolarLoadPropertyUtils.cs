@@ -39,7 +39,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
          * lambda function for checkIfCustomSolar
          * */
         public static Func<BuildingCodePropertiesNA, bool> checkIfCustomSolar =
-            (BuildingCodePropertiesNA c) => IsValidType<LoadingStandardPropertiesNBCC>(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.SolarLoadingCondition.SolarDesignType == SolarDesignProcedures.Custom || c.OccupancyCategory != Defaults.OccupancyCategory.Residential);
+            (BuildingCodePropertiesNA c) => IsValidType<LoadingStandardPropertiesNBCC>(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.SolarLoadingCondition.SolarDesignType == SolarDesignProcedures.Custom_Solar || c.OccupancyCategory != Defaults.OccupancyCategory.Residential);
 
         /**
          * lambda function for checkIfZonesCountIsVariable

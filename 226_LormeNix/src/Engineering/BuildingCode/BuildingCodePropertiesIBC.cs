@@ -25,9 +25,7 @@ namespace LormeNix.Engineering.BuildingCode
     {
         private SeismicDesignCategory seismicDesignCategory = SeismicDesignCategory.A;
         private SoilClassification seismicSoil = SoilClassification.D;
-        private bool considerSeismic;
         private DesignCode designCode = DesignCode.TPI2014;
-        private EORProperties eorProperties = new EORProperties();
         private DeflectionParameter[] floorDeflectionParameters;
         private DeflectionParameter[] roofDeflectionParameters;
         private ITopChordReacLimit topChordReacLimit;
@@ -62,7 +60,7 @@ namespace LormeNix.Engineering.BuildingCode
                 UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
                 UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(769, PressureMeasurementUnit.PoundPerSquareInch),
                 UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
-                BearingStressMaterialType.NoMaterial, true, true);
+                BearingStressMaterialType.NoDesignSupporting, true, true);
         }
 
         protected BuildingCodePropertiesIBC(BuildingCodePropertiesIBC source)
@@ -70,9 +68,7 @@ namespace LormeNix.Engineering.BuildingCode
         {
             seismicDesignCategory = source.seismicDesignCategory;
             seismicSoil = source.seismicSoil;
-            considerSeismic = source.considerSeismic;
             designCode = source.designCode;
-            eorProperties = source.eorProperties;
             floorDeflectionParameters = CopyOf(source.floorDeflectionParameters);
             roofDeflectionParameters = CopyOf(source.roofDeflectionParameters);
             topChordReacLimit = source.topChordReacLimit;
@@ -118,17 +114,6 @@ namespace LormeNix.Engineering.BuildingCode
             return parameters;
         }
 
-        /// <summary>
-        /// The ASCE standard the code holds (every United States code holds one).
-        /// </summary>
-        public ASCEProperties ASCEProperties => LoadingStandardProperties as ASCEProperties;
-
-        public EORProperties EORProperties
-        {
-            get { return eorProperties; }
-            set { eorProperties = value; }
-        }
-
         public SeismicDesignCategory SeismicDesignCategory
         {
             get { return seismicDesignCategory; }
@@ -141,13 +126,6 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get { return seismicSoil; }
             set { seismicSoil = value; }
-        }
-
-        public override bool ConsiderSeismic => considerSeismic;
-
-        public void SetConsiderSeismic(bool value)
-        {
-            considerSeismic = value;
         }
 
         public override DesignCode DesignCode => designCode;

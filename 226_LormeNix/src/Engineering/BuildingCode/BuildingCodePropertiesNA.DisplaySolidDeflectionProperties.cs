@@ -30,7 +30,7 @@ public abstract partial class BuildingCodePropertiesNA
 			{
 				switch (_solid)
 				{
-				case SolidForDeflection.FloorBeam:
+				case SolidForDeflection.Beam:
 					return BuildingCodeStrings.Category_Floor;
 				case SolidForDeflection.Header:
 					return BuildingCodeStrings.Categories_Header;
@@ -176,7 +176,7 @@ public abstract partial class BuildingCodePropertiesNA
 		{
 			switch (_solid)
 			{
-			case SolidForDeflection.FloorBeam:
+			case SolidForDeflection.Beam:
 				switch (limit)
 				{
 				case Limit.LLAbsMin:

@@ -235,7 +235,7 @@ public abstract partial class BuildingCodePropertiesNA
 		{
 			switch (s)
 			{
-			case SolidForDeflection.FloorBeam:
+			case SolidForDeflection.Beam:
 				_liveCantileverDeflectionRatio = b.FBLiveCantileverDeflectionRatio;
 				_liveDeflectionLimit = b.FBLiveDeflectionLimit;
 				_liveDeflectionRatio = b.FBLiveDeflectionRatio;

@@ -5,6 +5,7 @@ using LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces;
 using LormeNix.Defaults;
 using LormeNix.DisplayProperties;
 using LormeNix.Foundation.Utilities.Serialization;
+using LormeNix.Engineering.BuildingCode.EOR;
 
 namespace LormeNix.Engineering.BuildingCode;
 
@@ -315,6 +316,8 @@ public abstract partial class BuildingCodePropertiesNA : BuildingCodeProperties,
 		useLongSpanDesign = source.useLongSpanDesign;
 		applySheathingLoad = source.applySheathingLoad;
 		considerUnbalancedFloorLiveLoad = source.considerUnbalancedFloorLiveLoad;
+		considerSeismic = source.considerSeismic;
+		eorProperties = new EORProperties(source.eorProperties);
 		// Goes through the property; the getter and setter only touch the backing field.
 		UseWaneFactor = source.UseWaneFactor;
 		// A null source value leaves bearingPlateStress null on the copy instead of creating an

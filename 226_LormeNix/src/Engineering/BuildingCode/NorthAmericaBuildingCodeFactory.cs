@@ -916,7 +916,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override LormeNix.DisplayProperties.IDisplayProperties CreateTrussDisplayProperties(BuildingCodeType buildingCodeType, IBuildingCode buildingCode, LormeNix.TrussBase.ITruss aTruss)
         {
-            return CreateDisplayPropertiesInternal(buildingCodeType, buildingCode, LormeNix.Settings.JobApplicationStyle.Plan, aTruss);
+            return CreateDisplayPropertiesInternal(buildingCodeType, buildingCode, LormeNix.Settings.JobApplicationStyle.Modeling, aTruss);
         }
 
         LormeNix.DisplayProperties.IDisplayProperties CreateDisplayPropertiesInternal(BuildingCodeType buildingCodeType,
@@ -929,9 +929,9 @@ namespace LormeNix.Engineering.BuildingCode
             // Truss flag. HasFlag is used because the style can combine several flags.
             bool hasTrussIntegration = LormeNix.Settings.ApplicationSettings.ApplicationSupportsTrussIntegration &&
                                        (aTruss != null ||
-                                        (style == LormeNix.Settings.JobApplicationStyle.Plan &&
+                                        (style == LormeNix.Settings.JobApplicationStyle.Modeling &&
                                          LormeNix.Settings.ApplicationSettings.NewJobsUseTrussIntegration) ||
-                                        style.HasFlag(LormeNix.Settings.JobApplicationStyle.Truss));
+                                        style.HasFlag(LormeNix.Settings.JobApplicationStyle.IntegratedTruss));
 
             LormeNix.DisplayProperties.IDisplayProperties displayBuildingCode;
             switch (buildingCodeType)

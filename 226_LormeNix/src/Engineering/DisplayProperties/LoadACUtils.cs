@@ -56,7 +56,7 @@ namespace LormeNix.Engineering.DisplayProperties
 			});
 			// Chord types passed in availableWaterTankChordTypes are left out of the dropdown,
 			// since the filter type is Do_not_Show.
-			propertyDisplaySetting3.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Do_not_Show, availableWaterTankChordTypes));
+			propertyDisplaySetting3.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, availableWaterTankChordTypes));
 			propertyDisplaySetting3.BrowsableIf((BuildingCodePropertiesNA c) => ((LoadingStandardPropertiesNA)((BuildingCodePropertiesIBC)c).LoadingStandardProperties).ApplyWaterTank);
 			propertyDisplaySetting3.TypeConverter(typeof(EnumToDisplayTypeConverter<ChordType>));
 			categoryAC.AddAndUpdateProperty(propertyDisplaySetting3);
@@ -120,7 +120,7 @@ namespace LormeNix.Engineering.DisplayProperties
 			Func<BuildingCodePropertiesNA, bool> isReadOnly = (BuildingCodePropertiesNA c) => isReadOnlyGenerally(c) || (ACUnitSize)ACUnit.GetValue(c) != ACUnitSize.UserDefined;
 			// Falls back to the top chord when the standard does not map; the chord list is not
 			// filtered here, unlike the US layout.
-			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, ChordType> propertyDisplaySetting = displaySettings.RegisterPseudoProperty<ChordType>("ACAppliedTo", (BuildingCodePropertiesNA c) => BuildingCodeSettingsUtilsNA.MappingHelperGet<ChordType, LoadingStandardPropertiesNBCC>(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WaterTankChord, ChordType.Top), delegate(BuildingCodePropertiesNA c, ChordType value)
+			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, ChordType> propertyDisplaySetting = displaySettings.RegisterPseudoProperty<ChordType>("ACAppliedTo", (BuildingCodePropertiesNA c) => BuildingCodeSettingsUtilsNA.MappingHelperGet<ChordType, LoadingStandardPropertiesNBCC>(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WaterTankChord, ChordType.CT_TOP_CHORD), delegate(BuildingCodePropertiesNA c, ChordType value)
 			{
 				BuildingCodeSettingsUtilsNA.MappingHelperSet<ChordType, LoadingStandardPropertiesNBCC>(c.LoadingStandardProperties, delegate(LoadingStandardPropertiesNBCC d, ChordType v)
 				{

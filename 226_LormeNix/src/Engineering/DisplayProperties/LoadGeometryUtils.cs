@@ -32,7 +32,7 @@ namespace LormeNix.Engineering.DisplayProperties
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA,Slope> prop_TransversePitch = displaySettings.RegisterPseudoProperty<Slope>( "TransversePitch",
 				delegate( BuildingCodePropertiesNA bcnp ) { return new Slope( (float)bcnp.LoadingOptions.SnowTransverseRoofPitch, -688, 688 ); },
 				delegate( BuildingCodePropertiesNA bcnp, Slope value ) { bcnp.LoadingOptions.SnowTransverseRoofPitch = value.Value; } );
-			prop_TransversePitch.Units( Foundation.Units.MeasurementType.PITCH, "AngleSpecial" );
+			prop_TransversePitch.Units( Foundation.Units.MeasurementType.Angle, "AngleSpecial" );
 			cat_Geometry.Properties.Add(prop_TransversePitch);
 			
 			return cat_Geometry;

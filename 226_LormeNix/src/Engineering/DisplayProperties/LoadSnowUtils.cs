@@ -52,7 +52,7 @@ namespace LormeNix.Engineering.DisplayProperties
               (c, value) => SetSnowDesignMethod(displaySettings, c, value, availableThermalFactors, availableExposureCategories));
 
             pslLoadingStandard.TypeConverter(typeof(EnumToDisplayTypeConverter<LoadingStandardType>));
-            pslLoadingStandard.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.ExcludeUnless, availableSnowDesignMethods));
+            pslLoadingStandard.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, availableSnowDesignMethods));
             // The snow design method is offered only for IBC codes. Its choices are limited to
             // availableSnowDesignMethods.
             pslLoadingStandard.BrowsableIf(loadingStandardValue =>
@@ -71,7 +71,7 @@ namespace LormeNix.Engineering.DisplayProperties
             // This filter is fixed at setup from the loadingStandard argument. IRCGround is
             // removed from the choices when the standard is older than ASCE7_10, and the filter is
             // not re-evaluated later.
-            if (loadingStandard < BuildingCode.LoadingStandardType.SNOW_ASCE_10)
+            if (loadingStandard < BuildingCode.LoadingStandardType.ASCE710)
             {
                 Enum[] filterIRCGroundFactor = { SnowLoadLocation.IRCGround };
                 pslSnowLoadLocation.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, filterIRCGroundFactor));
@@ -126,7 +126,7 @@ namespace LormeNix.Engineering.DisplayProperties
             pslPseudoIsWindsweptArea.BrowsableIf(pslPseudoIsWindsweptAreaBcs =>
                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslPseudoIsWindsweptAreaBcs.BuildingCodeEng) &&
                pslPseudoIsWindsweptAreaBcs.ASCEProperties.IsSnowLoadingEnabled &&
-               pslPseudoIsWindsweptAreaBcs.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.SNOW_ASCE_10 &&
+               pslPseudoIsWindsweptAreaBcs.LoadingStandardProperties.LoadingStandard >= BuildingCode.LoadingStandardType.ASCE710 &&
                pslPseudoIsWindsweptAreaBcs.LoadingOptions.RoofExposureCategory != RoofExposureCategory.Sheltered);
 
             categorySnow.AddAndUpdateProperty(pslPseudoIsWindsweptArea);
@@ -152,7 +152,7 @@ namespace LormeNix.Engineering.DisplayProperties
                c => new DecimalQuantity((float)ASCEProperties.GetCeFactor((int)(c as BuildingCodePropertiesIBC).LoadingOptions.RoofExposureCategory, (c as BuildingCodePropertiesIBC).ASCEProperties.ExposureCategoryEng, (c as BuildingCodePropertiesIBC).LoadingOptions.WindsweptArea), 0f, 1.5f, 1), null);
 
             ipsSnowExposureFactor.BrowsableIf(pslBcs =>
-                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslBcs.BuildingCodeEng) && pslBcs.ASCEProperties.IsSnowLoadingEnabled && !(pslBcs.LoadingStandardProperties.LoadingStandard < LoadingStandardType.SNOW_ASCE_10));
+                BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(pslBcs.BuildingCodeEng) && pslBcs.ASCEProperties.IsSnowLoadingEnabled && !(pslBcs.LoadingStandardProperties.LoadingStandard < BuildingCode.LoadingStandardType.ASCE710));
 
             ipsSnowExposureFactor.ReadOnly(true);
             categorySnow.AddAndUpdateProperty(ipsSnowExposureFactor);
@@ -210,7 +210,7 @@ namespace LormeNix.Engineering.DisplayProperties
                pslThermalFactorBcs.ASCEProperties.IsSnowLoadingEnabled &&
                (pslThermalFactorBcs.ASCEProperties.SnowDesignCodeType != LoadingStandardType.NBCC_2010));
 
-            pslThermalFactor.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.ExcludeUnless, availableThermalFactors));
+            pslThermalFactor.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Exclude, availableThermalFactors));
             pslThermalFactor.TypeConverter(typeof(EnumToDisplayTypeConverter<ThermalFactor>));
             categorySnow.AddAndUpdateProperty(pslThermalFactor);
 
@@ -258,7 +258,7 @@ namespace LormeNix.Engineering.DisplayProperties
                c => new Distance((float)(c as BuildingCodePropertiesIBC).LoadingOptions.SnowTransverseLu, 240f, float.MaxValue),
                (c, value) => (c as BuildingCodePropertiesIBC).LoadingOptions.SnowTransverseLu = value.Value);
 
-            ciaBuildingLu.Units(MeasurementType.English, "Tiny");
+            ciaBuildingLu.Units(MeasurementType.Length, "Tiny");
 
             ciaBuildingLu.BrowsableIf(ciaBuildingLuBcs =>
                   (ciaBuildingLuBcs.ASCEProperties.SnowDesignCodeType == LoadingStandardType.OBC_1997_ruling ||

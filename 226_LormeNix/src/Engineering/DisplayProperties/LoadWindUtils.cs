@@ -146,7 +146,7 @@ namespace LormeNix.Engineering.DisplayProperties
           (BuildingCodePropertiesNA c) =>
           {
             var bcs = c as BuildingCodePropertiesIBC;
-            return new Distance(bcs.ASCEProperties.GroundHeight, 0, float.MaxValue, LengthMeasurementUnit.FootInch);
+            return new Distance(bcs.ASCEProperties.GroundHeight, 0, float.MaxValue, LengthMeasurementUnit.Foot);
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
@@ -167,7 +167,7 @@ namespace LormeNix.Engineering.DisplayProperties
           return false;
         });
 
-      groundEvelationSetting.Units(MeasurementType.Small, "Tiny");
+      groundEvelationSetting.Units(MeasurementType.Length, "Tiny");
       groundEvelationSetting.Editor(typeof(CalculatorEditor), typeof(System.Drawing.Design.UITypeEditor));
       groundEvelationSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(groundEvelationSetting);
@@ -554,7 +554,7 @@ namespace LormeNix.Engineering.DisplayProperties
           return false;
         return bcs.LoadingOptions.RemoveWindLC == false;
       });
-      windHeightAboveGroundSetting.Units(MeasurementType.Small, "Tiny");
+      windHeightAboveGroundSetting.Units(MeasurementType.Length, "Tiny");
       windHeightAboveGroundSetting.Editor(typeof(CalculatorEditor), typeof(System.Drawing.Design.UITypeEditor));
       windHeightAboveGroundSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(windHeightAboveGroundSetting);
@@ -687,7 +687,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return ((BuildingCodePropertiesIBC)c).LoadingOptions.LoadDistributionDesignMethod == LoadDistributionDesignMethodsEnum.FullIntegratedTrussDesign;
       });
-      buildingWidthSetting.Units(MeasurementType.Small, "Tiny");
+      buildingWidthSetting.Units(MeasurementType.Length, "Tiny");
       buildingWidthSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(buildingWidthSetting);
 
@@ -720,7 +720,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return ((BuildingCodePropertiesIBC)c).LoadingOptions.LoadDistributionDesignMethod == LoadDistributionDesignMethodsEnum.FullIntegratedTrussDesign;
       });
-      buildingLengthSetting.Units(MeasurementType.Small, "Tiny");
+      buildingLengthSetting.Units(MeasurementType.Length, "Tiny");
       buildingLengthSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(buildingLengthSetting);
 
@@ -891,7 +891,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return IsShowDistToEave(c) && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
       });
-      distToEaveSetting.Units(MeasurementType.Small, "Tiny");
+      distToEaveSetting.Units(MeasurementType.Length, "Tiny");
       distToEaveSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(distToEaveSetting);
 
@@ -910,7 +910,7 @@ namespace LormeNix.Engineering.DisplayProperties
            (BuildingCodePropertiesNA c) =>
            {
              // Podium and parapet heights are limited to 0 to 100 in internal length units.
-             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.HeightOfPodium, 0, 100, LengthMeasurementUnit.FootInch);
+             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.HeightOfPodium, 0, 100, LengthMeasurementUnit.Foot);
            },
            (BuildingCodePropertiesNA c, Distance v) =>
            {
@@ -1004,7 +1004,7 @@ namespace LormeNix.Engineering.DisplayProperties
            "ParapetHeight",
            (BuildingCodePropertiesNA c) =>
            {
-             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.ParapetHeight, 0, 100, LengthMeasurementUnit.FootInch);
+             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.ParapetHeight, 0, 100, LengthMeasurementUnit.Foot);
            },
            (BuildingCodePropertiesNA c, Distance v) =>
            {
@@ -1277,7 +1277,7 @@ namespace LormeNix.Engineering.DisplayProperties
     private static float GetMaxHtAboveGround(BuildingCodePropertiesNA bcs)
     {
       // Methods outside the list get an effectively unbounded maximum height.
-      float maxHt = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(float.MaxValue, LengthMeasurementUnit.FootInch);
+      float maxHt = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(float.MaxValue, LengthMeasurementUnit.Foot);
       var bcsIBC = bcs as BuildingCodePropertiesIBC;
       switch (bcsIBC.ASCEProperties.WindLoadingStandardType)
       {
@@ -1317,7 +1317,7 @@ namespace LormeNix.Engineering.DisplayProperties
         }
       }
 
-      return new Distance(htAaboveGrd, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(0, LengthMeasurementUnit.FootInch), GetMaxHtAboveGround(bcs));
+      return new Distance(htAaboveGrd, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(0, LengthMeasurementUnit.Foot), GetMaxHtAboveGround(bcs));
     }
 
     private static AreaLoad GetTopDeadLoad(BuildingCodePropertiesNA bcs)
@@ -1411,11 +1411,11 @@ namespace LormeNix.Engineering.DisplayProperties
     /// </summary>
     private static ImportanceFactorPre95 GetPre95ImportanceFactor(ImportanceFactor oc)
     {
-      if (oc == ImportanceFactor.AssemblyBuilding)
+      if (oc == ImportanceFactor.Assembly_Halls)
         return ImportanceFactorPre95.Assembly_Halls;
-      else if (oc == ImportanceFactor.EssentialFacilities)
+      else if (oc == ImportanceFactor.Essential_Facilities)
         return ImportanceFactorPre95.Essential_Facilities;
-      else if (oc == ImportanceFactor.AgriculturalFacilities)
+      else if (oc == ImportanceFactor.Farm_Buildings)
         return ImportanceFactorPre95.Farm_Buildings;
       else
         return ImportanceFactorPre95.General_Construction;
@@ -1427,19 +1427,19 @@ namespace LormeNix.Engineering.DisplayProperties
     /// </summary>
     private static void SetImportanceFactor(BuildingCodePropertiesNA bcs, ImportanceFactorPre95 ocPre95)
     {
-      ImportanceFactor oc = ImportanceFactor.BasicProtection;
+      ImportanceFactor oc = ImportanceFactor.General_Construction;
       {
         if (ocPre95 == ImportanceFactorPre95.Farm_Buildings)
         {
-          oc = ImportanceFactor.AgriculturalFacilities;
+          oc = ImportanceFactor.Farm_Buildings;
         }
         else if (ocPre95 == ImportanceFactorPre95.Essential_Facilities)
         {
-          oc = ImportanceFactor.EssentialFacilities;
+          oc = ImportanceFactor.Essential_Facilities;
         }
         else if (ocPre95 == ImportanceFactorPre95.Assembly_Halls)
         {
-          oc = ImportanceFactor.AssemblyBuilding;
+          oc = ImportanceFactor.Assembly_Halls;
         }
       }
       SetImportanceFactor(bcs, oc);

@@ -145,8 +145,8 @@ namespace LormeNix.Engineering.DisplayProperties
                     Distance distance = new Distance((float)manLoadItemInfo.DistFromEndToLoadCtr, -100, 10000);
                     dataGridViewLoadList.Rows[rowNum].Cells["Distance"].Value = distance.ConvertFromInternalToDisplay((float)manLoadItemInfo.DistFromEndToLoadCtr);
 
-                    dataGridViewLoadList.Rows[rowNum].Cells["AlongTC"].Value = (manLoadItemInfo.ChordType == ChordType.TOP_CHORD);
-                    dataGridViewLoadList.Rows[rowNum].Cells["AlongBC"].Value = (manLoadItemInfo.ChordType == ChordType.BOTTOM_CHORD);
+                    dataGridViewLoadList.Rows[rowNum].Cells["AlongTC"].Value = (manLoadItemInfo.ChordType == ChordType.CT_TOP_CHORD);
+                    dataGridViewLoadList.Rows[rowNum].Cells["AlongBC"].Value = (manLoadItemInfo.ChordType == ChordType.CT_BOT_CHORD);
                 }
             }
             else
@@ -217,9 +217,9 @@ namespace LormeNix.Engineering.DisplayProperties
 
                     // An unchecked AlongTC means bottom chord, even when AlongBC is unchecked too.
                     if (Convert.ToBoolean(dataGridViewLoadList.Rows[row].Cells["AlongTC"].Value))
-                        manLoadInfoItem.ChordType = ChordType.TOP_CHORD;
+                        manLoadInfoItem.ChordType = ChordType.CT_TOP_CHORD;
                     else
-                        manLoadInfoItem.ChordType = ChordType.BOTTOM_CHORD;
+                        manLoadInfoItem.ChordType = ChordType.CT_BOT_CHORD;
 
                     _manLoadList.Add(manLoadInfoItem);
                 }

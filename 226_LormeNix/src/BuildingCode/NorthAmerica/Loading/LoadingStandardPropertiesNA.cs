@@ -181,10 +181,10 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
             ccRoofZoneNA = Defaults.RoofZone.Automatic;
             windExtPressure = 0.0F;
             windIntPressure = 0.0F;
-            windOnCantilever = Location.Neither;
-            windOnEndVert = Location.Neither;
-            windOnOverhang = Location.Neither;
-            windOnPorch = Location.Neither;
+            windOnCantilever = Location.None;
+            windOnEndVert = Location.None;
+            windOnOverhang = Location.None;
+            windOnPorch = Location.None;
             this.windTrussCategory = WindTrussCategory.UndefinedTruss;
             this.windTrussDistFromRoofEnd = 0.0F;
             this.waterTankWeightPerTruss = 0.0F;
@@ -193,7 +193,7 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
             this.waterTankUnit = Defaults.ACUnitSize.None;
             this.waterTankDist = 0.0F;
             this.waterTankDim = 0.0F;
-            this.waterTankChord = ChordType.TopChord;
+            this.waterTankChord = ChordType.CT_TOP_CHORD;
             this.buildingWidth = 0.0F;
             this.buildingLength = 0.0F;
 
@@ -457,7 +457,7 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
                     // _spanLimit was never set, it stays 0, and every non-negative position is
                     // then rejected.
                     float spanMax = _spanLimit;
-                    if (waterTankChord == ChordType.TopChord)
+                    if (waterTankChord == ChordType.CT_TOP_CHORD)
                     {
                         // Top chord placement uses its own pair of limits in place of 0 and
                         // _spanLimit.
@@ -516,7 +516,7 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
                     // if chord tupe == TC
                     float spanMin = 0;
                     float spanMax = _spanLimit;
-                    if (waterTankChord == ChordType.TopChord)
+                    if (waterTankChord == ChordType.CT_TOP_CHORD)
                     {
                         spanMin = _tcSpanLimitMin;
                         spanMax = _tcSpanLimitMax;

@@ -19,5 +19,9 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
         NBCC2015CC = 8,
         NBCC2020MWFRS = 9,
         NBCC2020CC = 10,
+        // Read by the North American building codes (part 226) under these names.
+        NBCC2025MWFRS,
+        NBCC2025CC,
+        NBCC2025Hybrid,
     }
 }

@@ -82,7 +82,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
 
         private void Initialize() { // Not including Display Defaults found in DisplayDefaults.resx
             this._importanceFactor = ImportanceFactor.General_Construction;
-            this.exposureCategories = new DirectionalEnums(ExposureCategory.C);
+            this.exposureCategories = new DirectionalEnums(ExposureCategory.ScatteredObstructions);
             // 144 inches is 12 feet.
             this.WaterTankDist = UnitsAPI.ConvertToInternal(144d, LengthMeasurementUnit.Inches); // 12'
             this.buildingNaturalFrequency = 1f;
@@ -98,14 +98,14 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             this.windLoadingMethod = WindLoadingMethod.MethodTwo;
             this.mwfrsMethod = MWFRSMethodTypes.DirectionalProcedure;
             this.cAndCMethod = CAndCMethodTypes.Part1AndPart3;
-            this.windSpeed = UnitsAPI.ConvertToInternal(90f, SpeedMeasurementUnit.Mph); // 90 mph
+            this.windSpeed = UnitsAPI.ConvertToInternal(90f, SpeedMeasurementUnit.MilesPerHour); // 90 mph
             this._mdsmLayoutLoadedTrussDesignMethod = MDSMLayoutLoadedTrussDesignMethodsEnum.ConditionMaximum;
             this.windMaxBotDead = 0.0;
             this.windMaxTopDead = 0.0;
 
             this.considerSnowLoading = true;
             this.eaveOverhangFactor = 2.0f;
-            this.groundSnowLoad = UnitsAPI.ConvertToInternal(30f, PressureMeasurementUnit.PoundsPerSquareFoot); // 30 psf
+            this.groundSnowLoad = UnitsAPI.ConvertToInternal(30f, PressureMeasurementUnit.PoundsPerSquareFeet); // 30 psf
             this.rainOnSnowSurcharge = RainOnSnowSurcharge.No;
             this.roofExposure = RoofExposure.ASCE_Partial;
             this.roofRValue = 30; // [(ft * ft * F * hour)/BTUs]
@@ -213,7 +213,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             if (serializationVersion < 1009) {
                 // Streams below 1009 have no stored choice for this, so wind on the overhang is
                 // set to the top chord.
-                WindOnOverhang = Location.TopChord;
+                WindOnOverhang = Location.Top;
             }
             // 1010: version to store "consider wind loading" as WindConsiderationOption
             if (serializationVersion < 1010 && !DoesFieldExist("considerWindLoading", info)) {
@@ -264,7 +264,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             // The converted values are read back in miles per hour and pounds per square foot, for
             // example a stored 90 becomes 90 mph in internal units.
             this.windSpeed = UnitsAPI.ConvertToInternal(this.windSpeed, SpeedMeasurementUnit.MilesPerHour);
-            this.groundSnowLoad = UnitsAPI.ConvertToInternal(this.groundSnowLoad, PressureMeasurementUnit.PoundsPerSquareFoot);
+            this.groundSnowLoad = UnitsAPI.ConvertToInternal(this.groundSnowLoad, PressureMeasurementUnit.PoundsPerSquareFeet);
             // Ground heights are not scaled here. The flag defers that until the GroundHeights
             // getter is first used.
             this.cleanUpGroundHeightUnits = true;
@@ -467,7 +467,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
                 case Direction.SouthWest: return (ExposureCategory)this.exposureCategories.SouthWest;
 
                 //mistake
-                default: return ExposureCategory.D;
+                default: return ExposureCategory.FlatOpenTerrain;
             }
         }
         #endregion // Variables
@@ -595,7 +595,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
 
         public float InitialEffectiveArea {
             // The value is built from 70 in pounds per square foot, converted to internal units.
-            get { return UnitsAPI.ConvertToInternal(70f, PressureMeasurementUnit.PoundsPerSquareFoot); }
+            get { return UnitsAPI.ConvertToInternal(70f, PressureMeasurementUnit.PoundsPerSquareFeet); }
         }
 
         public virtual float ImportanceFactorWind {
@@ -606,7 +606,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
                             const float message_windSpeedLimit = 100f; // 100 mph in UnitsAPI.InternalWindSpeedUnit
                             // This is a Farm_Buildings example. At 90 mph the factor is 0.87, and
                             // at 110 mph it is 0.77. Exactly 100 mph still gives 0.87.
-                            float windSpeedLimit = UnitsAPI.ConvertToInternal(message_windSpeedLimit, SpeedMeasurementUnit.Mph);
+                            float windSpeedLimit = UnitsAPI.ConvertToInternal(message_windSpeedLimit, SpeedMeasurementUnit.MilesPerHour);
                             // if less than 100 then means no check in ASCE7.Loading
                             return (this.WindSpeed <= windSpeedLimit) ? (0.87f) : (0.77f);
                         }
@@ -630,10 +630,10 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             get { return new double[2] { UnitsAPI.ConvertToInternal(Single.MinValue, LengthMeasurementUnit.Feet), UnitsAPI.ConvertToInternal(Single.MaxValue, LengthMeasurementUnit.Feet) }; }
         }
         public override double[] GetMinMaxWindInternalPressure {
-            get { return new double[2] { UnitsAPI.ConvertToInternal(Single.MinValue, PressureMeasurementUnit.PoundsPerSquareFoot), UnitsAPI.ConvertToInternal(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFoot) }; }
+            get { return new double[2] { UnitsAPI.ConvertToInternal(Single.MinValue, PressureMeasurementUnit.PoundsPerSquareFeet), UnitsAPI.ConvertToInternal(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet) }; }
         }
         public override double[] GetMinMaxWindExternalPressure {
-            get { return new double[2] { UnitsAPI.ConvertToInternal(Single.MinValue, PressureMeasurementUnit.PoundsPerSquareFoot), UnitsAPI.ConvertToInternal(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFoot) }; }
+            get { return new double[2] { UnitsAPI.ConvertToInternal(Single.MinValue, PressureMeasurementUnit.PoundsPerSquareFeet), UnitsAPI.ConvertToInternal(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet) }; }
         }
         #endregion wind
 
@@ -767,27 +767,27 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             switch (roofExposure) {
                 case RoofExposure.ASCE_Full: // class 3
                     switch (exposureCategory) {
-                        case ExposureCategory.AB: return 1.1f;
-                        case ExposureCategory.B:  case ExposureCategory.C: return 0.9f;
-                        case ExposureCategory.D: return 0.8f;
-                        case ExposureCategory.E: case ExposureCategory.F: return 0.7f;
+                        case ExposureCategory.SnowLoadingOnly: return 1.1f;
+                        case ExposureCategory.SuburbanAreas:  case ExposureCategory.ScatteredObstructions: return 0.9f;
+                        case ExposureCategory.FlatOpenTerrain: return 0.8f;
+                        case ExposureCategory.AboveTreeline: case ExposureCategory.AlaskaOpenField: return 0.7f;
                         default: return 1.0f;
                     }
                 case RoofExposure.ASCE_Partial: // class 2
                     switch (exposureCategory) {
-                        case ExposureCategory.AB: return 1.1f;
-                        case ExposureCategory.B:  case ExposureCategory.C: return 1.0f;
-                        case ExposureCategory.D: return 0.9f;
-                        case ExposureCategory.E: case ExposureCategory.F: return 0.8f;
+                        case ExposureCategory.SnowLoadingOnly: return 1.1f;
+                        case ExposureCategory.SuburbanAreas:  case ExposureCategory.ScatteredObstructions: return 1.0f;
+                        case ExposureCategory.FlatOpenTerrain: return 0.9f;
+                        case ExposureCategory.AboveTreeline: case ExposureCategory.AlaskaOpenField: return 0.8f;
                         default: return 1.0f;
                     }
                 case RoofExposure.ASCE_Sheltered: // class 1
                     switch (exposureCategory) {
-                        case ExposureCategory.AB: return 1.3f;
-                        case ExposureCategory.B: return 1.2f;
-                        case ExposureCategory.C: return 1.1f;
-                        case ExposureCategory.D: return 1.0f;
-                        case ExposureCategory.E:  case ExposureCategory.F: return 0.8f;
+                        case ExposureCategory.SnowLoadingOnly: return 1.3f;
+                        case ExposureCategory.SuburbanAreas: return 1.2f;
+                        case ExposureCategory.ScatteredObstructions: return 1.1f;
+                        case ExposureCategory.FlatOpenTerrain: return 1.0f;
+                        case ExposureCategory.AboveTreeline:  case ExposureCategory.AlaskaOpenField: return 0.8f;
                         default: return 1.0f;
                     }
                 default:
@@ -796,7 +796,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
         }
 
         public virtual Enum[] ValidSnowAndWindExposureCategories {
-            get { return new Enum[] { ExposureCategory.B, ExposureCategory.C, ExposureCategory.D }; }
+            get { return new Enum[] { ExposureCategory.SuburbanAreas, ExposureCategory.ScatteredObstructions, ExposureCategory.FlatOpenTerrain }; }
         }
 
         public virtual Enum[] ValidSnowExposureCategories { // note: ICC ASCE allows users to input whatever they want for snow
@@ -848,19 +848,19 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
         }
 
         public override float AllowedMinFloorTopChordLiveLoad {
-            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFoot); }
+            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
         }
 
         public override float AllowedMinFloorTopChordDeadLoad {
-            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFoot); }
+            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
         }
 
         public override float AllowedMinFloorBottomChordLiveLoad {
-            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFoot); }
+            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
         }
 
         public override float AllowedMinFloorBottomChordDeadLoad {
-            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFoot); } // was 0 previously as well in ASCE
+            get { return UnitsAPI.ConvertToInternal(0f, PressureMeasurementUnit.PoundsPerSquareFeet); } // was 0 previously as well in ASCE
         }
 
         public override double[] GetMinMaxAllowedWaterTankDim {

@@ -317,7 +317,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
 			if (ldfSettings != null)
 			{
 				// Arguments fill the typed text, then min and max at three decimals.
-				return string.Format(Infrastructure.Resources.Strings.Strings.Text(PropertyStrings.InvalidPropertyValue)
+				return string.Format(Infrastructure.Resources.Strings.Strings.Text(PropertyStrings.DisplayProps_OutOfRange)
 						, newValue, this.ToString(ldfSettings.MinValue), this.ToString(ldfSettings.MaxValue));
 			}
 			else

@@ -287,7 +287,7 @@ namespace LormeNix.Engineering.BuildingCode.EOR
 			SeismicDesignCategoryOverride = SeismicDesignCategoryOverrideCategory.None;
 			// The speed is stored in internal units. 80 mph is converted here, so reading the
 			// property returns the internal value, not 80.
-			ServiceWindSpeed = LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal( 80.0f, SpeedMeasurementUnit.MPH );
+			ServiceWindSpeed = LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal( 80.0f, SpeedMeasurementUnit.MilesPerHour );
 			SiteClass = SiteClassCategory.D_StiffSoil;
 			SpectralResponseAccelerationSms = 1f;
 			SpectralResponseAccelerationSm1 = 1f;

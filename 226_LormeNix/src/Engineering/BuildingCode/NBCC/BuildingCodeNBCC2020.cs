@@ -98,11 +98,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
 							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialPostDisaster;
 							break;
-					case OccupancyCategory.Lof : 
+					case OccupancyCategory.LowOccupancy : 
 							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
 							break;
-					case OccupancyCategory.Normal : 
+					case OccupancyCategory.Commercial : 
 							UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
 							((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialNormal;
 							break;
@@ -110,7 +110,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
                         UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
                         ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialEmergencyShelter;
                         break;                            
-					case OccupancyCategory.AgriBuilding : 
+					case OccupancyCategory.Agricultural : 
 							// Only the loading standard changes here; no importance level is
 							// assigned.
 							UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
@@ -156,9 +156,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC {
 				// A new array is built on each call, in this order.
 				List<OccupancyCategory> allowedOccupancyCategories = new List<OccupancyCategory>();
 				allowedOccupancyCategories.Add(OccupancyCategory.Residential);	
-				allowedOccupancyCategories.Add(OccupancyCategory.Normal);	
+				allowedOccupancyCategories.Add(OccupancyCategory.Commercial);	
 				allowedOccupancyCategories.Add(OccupancyCategory.StructureHospital);	
-                allowedOccupancyCategories.Add(OccupancyCategory.Lof);	
+                allowedOccupancyCategories.Add(OccupancyCategory.LowOccupancy);	
 				allowedOccupancyCategories.Add(OccupancyCategory.Essential);
 				return allowedOccupancyCategories.ToArray();
 			}

@@ -126,7 +126,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       InitializeDefaultValues();
       InitializedLoadDurationFactors();
       // The minimum spec load is set to 20.9 psf before the loading-option defaults are reset.
-      LoadingOptions.MinimumSpecLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(20.9f, PressureMeasurementUnit.PoundPerSquareFoot);
+      LoadingOptions.MinimumSpecLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(20.9f, PressureMeasurementUnit.PoundsPerSquareFeet);
       ResetLoadingOptionsDefault();
     }
 
@@ -181,7 +181,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1305, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(769, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1305, PressureMeasurementUnit.PoundPerSquareInch),
-            BearingStressMaterialType.NoMaterial, true, true);
+            BearingStressMaterialType.NoDesignSupporting, true, true);
       }
       else
       {
@@ -194,7 +194,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(769, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
-            BearingStressMaterialType.NoMaterial, true, true);
+            BearingStressMaterialType.NoDesignSupporting, true, true);
       }
     }
 
@@ -204,9 +204,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     protected override void InitializeRoofLoading()
     {
-      RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Plane);
-      RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Overhang);     
-      CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Ceiling);
+      RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.RoofLoading);
+      RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.SoffitLoading);     
+      CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.CeilingLoading);
     }
 
     /// <summary>
@@ -222,10 +222,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     protected override void InitializeAtticLoading()
     {
-      AtticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticWallDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundPerSquareFoot);
+      AtticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticWallDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
     }
 
     /// <summary>
@@ -597,9 +597,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           }
 
           // Deserialise the deflections values if the occupancy is category 1 or 2, because those two has the same deflections values
-          if (OccupancyCategory == OccupancyCategory.Category1 && occupancyValues.ContainsKey(OccupancyCategory.Category2))
+          if (OccupancyCategory == OccupancyCategory.Residential && occupancyValues.ContainsKey(OccupancyCategory.Commercial))
           {
-            foreach (KeyValuePair<CeilingType, DeflectionParameter[]> keyValuePair in occupancyValues[OccupancyCategory.Category2].DeflectionParameters)
+            foreach (KeyValuePair<CeilingType, DeflectionParameter[]> keyValuePair in occupancyValues[OccupancyCategory.Commercial].DeflectionParameters)
             {
               ((LoadingStandardPropertiesNBCC)LoadingStandardProperties).SetAltRoofDeflectionParameters(keyValuePair.Key, keyValuePair.Value);
             }
@@ -888,16 +888,16 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             found = true;
             break;
           }
-          if (occ == OccupancyCategory.Category3 && oldPropNBCC.OccupancyCategory == OccupancyCategory.Category6)
+          if (occ == OccupancyCategory.Agricultural && oldPropNBCC.OccupancyCategory == OccupancyCategory.LowOccupancy)
           {
             found = true;
-            UpdateOccupancyCategory(OccupancyCategory.Category3);
+            UpdateOccupancyCategory(OccupancyCategory.Agricultural);
             break;
           }
-          if (occ == OccupancyCategory.Category6 && oldPropNBCC.OccupancyCategory == OccupancyCategory.Category3)
+          if (occ == OccupancyCategory.LowOccupancy && oldPropNBCC.OccupancyCategory == OccupancyCategory.Agricultural)
           {
             found = true;
-            UpdateOccupancyCategory(OccupancyCategory.Category6);
+            UpdateOccupancyCategory(OccupancyCategory.LowOccupancy);
             break;
           }
         }
@@ -922,39 +922,39 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
         if (RoofBottomChordDeadLoad < InputRanges.RoofBottomChordDeadLoadMin)
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
         // Floor live load is checked against the loading standard's own minimum, not against
@@ -963,19 +963,19 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(40.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(40.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(50.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(50.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(30.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(30.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
 
@@ -1048,22 +1048,22 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           break;
 
         case BuildingCodeType.NBCC2005:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2005);
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2005);
           else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2005);
           break;
         
         case BuildingCodeType.NBCC2010:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2010);
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2010);
           else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2010); 
           break;
 
         case BuildingCodeType.NBCC2015:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2015);
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2015);
           else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2015);
           break;
         
         case BuildingCodeType.NBCC2020:
-          if (OccupancyCategory == OccupancyCategory.Category1)
+          if (OccupancyCategory == OccupancyCategory.Residential)
           {
             SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2020);
             ((LoadingStandardPropertiesNBCC)LoadingStandardProperties).GeneratePatternSnowLoadcases = true;
@@ -1237,19 +1237,19 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         switch (((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel)
         {
           case NBCCImportanceCategory.Residential:
-            return OccupancyCategory.Category1;
+            return OccupancyCategory.Residential;
           case NBCCImportanceCategory.CommercialPostDisaster:
-            return OccupancyCategory.Category4;
+            return OccupancyCategory.PostDisaster;
           case NBCCImportanceCategory.CommercialNormal:
-            return OccupancyCategory.Category2;
+            return OccupancyCategory.Commercial;
           case NBCCImportanceCategory.CommercialLow:
-            return OccupancyCategory.Category6;
+            return OccupancyCategory.LowOccupancy;
           case NBCCImportanceCategory.Farm:
-            return OccupancyCategory.Category3;
+            return OccupancyCategory.Agricultural;
           case NBCCImportanceCategory.CommercialEmergencyShelter:
-            return OccupancyCategory.Category5;
+            return OccupancyCategory.EmergencyShelter;
           default: 
-            return OccupancyCategory.Category2;
+            return OccupancyCategory.Commercial;
         }
       }
     }
@@ -1407,7 +1407,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.RoofPlaneMaterial == null)
         {
-          base.RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Plane);
+          base.RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.RoofLoading);
         }
         return base.RoofPlaneMaterial;
       }
@@ -1420,7 +1420,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.RoofOverhangMaterial == null)
         {
-          base.RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Overhang);
+          base.RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.SoffitLoading);
         }
         return base.RoofOverhangMaterial;
       }
@@ -1433,7 +1433,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.CeilingPlaneMaterial == null)
         {
-          base.CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Ceiling);
+          base.CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.CeilingLoading);
         }
         return base.CeilingPlaneMaterial;
       }
@@ -1627,7 +1627,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // toggles. Setting the same category does nothing.
       if (BearingStressValueCategory != newType)
       {
-        if (newType == BearingStressValueType.Allowable)
+        if (newType == BearingStressValueType.Specified)
         {
           BearingPlateStress.BearingPlateBeamSCL *= (float)0.8;
           BearingPlateStress.BearingPlateBeamDimension *= (float)0.8;
@@ -1662,7 +1662,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     protected Loading.MaterialLoadingProperties CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType propertyType)
     {
       // The default direct material is 28 psf with a zero second value.
-      return CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0F, PressureMeasurementUnit.PoundPerSquareFoot), 0.0F, false, propertyType, false);
+      return CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0F, PressureMeasurementUnit.PoundsPerSquareFeet), 0.0F, false, propertyType, false);
     }
     #endregion Protected methods
 
@@ -1851,7 +1851,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
 
         // The third argument caps the pressure at 1000 psf for display.
-        AreaLoad pressureLoad = new AreaLoad(((LoadingStandardPropertiesNBCC)LoadingStandardProperties).WindVelocityPressure, 0, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0F, PressureMeasurementUnit.PoundPerSquareFoot));
+        AreaLoad pressureLoad = new AreaLoad(((LoadingStandardPropertiesNBCC)LoadingStandardProperties).WindVelocityPressure, 0, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0F, PressureMeasurementUnit.PoundsPerSquareFeet));
         return pressureLoad.ConvertFromInternalToDisplay(pressureLoad.Value);
       }
     }

@@ -193,7 +193,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.NormalHazard:
+                    case OccupancyCategory.Commercial:
                         {
                             // The importance level is set after UpdateLoadingStandard. The update
                             // can replace LoadingStandardProperties, so setting it first could be
@@ -203,7 +203,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.LowHazard:
+                    case OccupancyCategory.LowOccupancy:
                         {
                             this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
@@ -274,9 +274,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 return new OccupancyCategory[]
                 {
                     OccupancyCategory.Residential,
-                    OccupancyCategory.NormalHazard,
+                    OccupancyCategory.Commercial,
                     OccupancyCategory.PostDisaster,
-                    OccupancyCategory.LowHazard,
+                    OccupancyCategory.LowOccupancy,
                     OccupancyCategory.EmergencyShelter
                 };
             }
@@ -353,7 +353,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.NormalHazard:
+                    case OccupancyCategory.Commercial:
                         {
                             // The importance level is assigned after the standard update, because
                             // the update can replace LoadingStandardProperties. The cast assumes
@@ -363,7 +363,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.LowHazard:
+                    case OccupancyCategory.LowOccupancy:
                         {
                             this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
@@ -430,9 +430,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 return new OccupancyCategory[]
                 {
                     OccupancyCategory.Residential,
-                    OccupancyCategory.NormalHazard,
+                    OccupancyCategory.Commercial,
                     OccupancyCategory.PostDisaster,
-                    OccupancyCategory.LowHazard,
+                    OccupancyCategory.LowOccupancy,
                     OccupancyCategory.EmergencyShelter
                 };
             }
@@ -510,7 +510,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.NormalHazard:
+                    case OccupancyCategory.Commercial:
                         {
                             // The importance level is assigned after the standard update, because
                             // the update can replace LoadingStandardProperties. The cast assumes
@@ -520,7 +520,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                             break;
                         }
 
-                    case OccupancyCategory.LowHazard:
+                    case OccupancyCategory.LowOccupancy:
                         {
                             this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
                             ((LoadingStandardPropertiesNBCC)this.LoadingStandardProperties).ImportanceLevel = NBCCImportanceCategory.CommercialLow;
@@ -587,9 +587,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                 return new OccupancyCategory[]
                 {
                     OccupancyCategory.Residential,
-                    OccupancyCategory.NormalHazard,
+                    OccupancyCategory.Commercial,
                     OccupancyCategory.PostDisaster,
-                    OccupancyCategory.LowHazard,
+                    OccupancyCategory.LowOccupancy,
                     OccupancyCategory.EmergencyShelter
                 };
             }

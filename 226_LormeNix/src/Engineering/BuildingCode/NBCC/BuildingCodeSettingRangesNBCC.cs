@@ -65,7 +65,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -73,7 +73,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -81,7 +81,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -89,7 +89,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -97,7 +97,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -105,7 +105,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -113,7 +113,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -141,7 +141,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -149,7 +149,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -157,7 +157,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -170,7 +170,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -204,7 +204,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(2.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(2.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -212,7 +212,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -220,7 +220,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -228,7 +228,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -236,7 +236,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -244,7 +244,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -252,7 +252,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -260,7 +260,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -360,7 +360,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -368,7 +368,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -376,7 +376,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -384,7 +384,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.Pascal);
             }
         }
     }
@@ -400,7 +400,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -408,7 +408,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -416,7 +416,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.Pascal);
             }
         }
     }
@@ -431,7 +431,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -439,7 +439,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -447,7 +447,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.Pascal);
             }
         }
     }
@@ -462,7 +462,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(4.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(4.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -470,7 +470,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(4.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(4.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -478,7 +478,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(21.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(21.0f, PressureMeasurementUnit.Pascal);
             }
         }
     }
@@ -493,7 +493,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -501,7 +501,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.Pascal);
             }
         }
 
@@ -509,7 +509,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50.0f, PressureMeasurementUnit.NewtonPerSquareMeter);
+                return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(50.0f, PressureMeasurementUnit.Pascal);
             }
         }
     }

@@ -166,7 +166,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           {
               // 6.99 psf sits just under the 7 psf default bottom-chord dead load, so the default
               // never disables the roof ceiling type, and any lighter load does.
-              return this.RoofBottomChordDeadLoad < UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(6.99f, PressureMeasurementUnit.PoundPerSquareFoot);
+              return this.RoofBottomChordDeadLoad < UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(6.99f, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
       }
 
@@ -306,18 +306,18 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           this.importanceLevelCommercial = NBCCImportanceCategory.CommercialNormal;
 
           this.groundSnowLoad = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundPerSquareFoot);
-          this.rainLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
+          this.rainLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundsPerSquareFeet);
           this.roofSurface = RoofSurfaceType.Other;
           this.roofExposure = RoofExposureType.No;
 
           this.windDirectionCount = NumberOfWindDirections.Four;
-          this.groundHeights = new DirectionDictionary<float>(0.0f, DirectionDictionaryConsideration.NorthSouthEastWest);
+          this.groundHeights = new DirectionDictionary<float>(0.0f, DirectionDictionaryConsideration.Standard);
 
           windVelocityPressure = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundsPerSquareFeet);
           windPressureDeflection = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundsPerSquareFeet);
 
           openingCategory = OpeningConditions.Category2;
 
@@ -337,9 +337,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           topologyShapeType = TopologyShapeType.Plain;
 
           WindExtPressure = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, double>(10.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, double>(10.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           WindIntPressure = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 
           WindOnCantilever = Location.ExteriorRoof;
           WindOnEndVert = Location.ExteriorRoof;
@@ -355,13 +355,13 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               <LengthMeasurementUnit, double>(4, LengthMeasurementUnit.Foot);
 
           RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundsPerSquareFeet);
           // This uses the virtual code value, so derived standards can change the bottom-chord
           // live default.
           RoofBottomChordLiveLoad = RoofBottomChordLiveLoadByCode;
-          RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5, PressureMeasurementUnit.PoundPerSquareFoot);
+          RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
           RoofTopChordLiveLoad = UnitsAPI.ConvertToInternal
-              <PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              <PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 
           groundSnowLoadFactor = 0.8F;
           allowGSLFactorLC1Edit = false;
@@ -373,7 +373,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               <LengthMeasurementUnit, float>(2f, LengthMeasurementUnit.Foot);
 
           StabilizerInstallationLoad = UnitsAPI.ConvertToInternal
-              <LineLoadMeasurementUnit, double>(5.0, LineLoadMeasurementUnit.PoundPerFoot);
+              <LineLoadMeasurementUnit, double>(5.0, LineLoadMeasurementUnit.PoundsPerFoot);
           OfficeMovingLoad = UnitsAPI.ConvertToInternal
               <ForceMeasurementUnit, double>(2000.0, ForceMeasurementUnit.Pound);
           OfficeMovingLoadLength = OfficeMovingLoadWidth = UnitsAPI.ConvertToInternal
@@ -397,15 +397,15 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           // constructor repeats the same choice.
           if (this is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (this is NBCCPart4FarmLoadingStandardProperties)
           {
-              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+              piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           piggyBackLeftHeelHgt = 0;
           piggyBackRightHeelHgt = 0;
@@ -474,15 +474,15 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           {
               if (this is NBCCPart9ResidentialLoadingStandardPropertiesBase)
               {
-                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
               }
               else if (this is NBCCPart4FarmLoadingStandardProperties)
               {
-                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundPerSquareFoot);
+                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundsPerSquareFeet);
               }
               else
               {
-                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+                  piggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
               }
           }
 
@@ -505,7 +505,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               // Files that still have a snowLoadingCase entry stored these loads as plain psf
               // numbers. Each is scaled by the internal value of 1 psf. For example, a stored 25
               // becomes 25 times that factor, which is the internal value of 25 psf.
-              float psfFactorToConvertedUnits = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1.0f, PressureMeasurementUnit.PoundPerSquareFoot);
+              float psfFactorToConvertedUnits = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
               this.groundSnowLoad *= psfFactorToConvertedUnits;
               this.rainLoad *= psfFactorToConvertedUnits;
               this.windVelocityPressure *= psfFactorToConvertedUnits;
@@ -559,7 +559,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               // direction is indexed below.
               if (groundHeights.DirectionsToConsider == DirectionDictionaryConsideration.None)
               {
-                  groundHeights = new DirectionDictionary<float>(groundHeights, DirectionDictionaryConsideration.NorthSouthEastWest);
+                  groundHeights = new DirectionDictionary<float>(groundHeights, DirectionDictionaryConsideration.Standard);
               }
 
               foreach (Enum item in LormeNix.DisplayProperties.DirectionUtils.GetCardinalsAndOrdinals())
@@ -586,7 +586,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
           get
           {
-              return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.000, PressureMeasurementUnit.PoundPerSquareFoot);
+              return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.000, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
       }
 
@@ -756,7 +756,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
           _floorDeflectionParameters = new Dictionary<CeilingType, DeflectionParameter[]>();
           _floorDeflectionParameters[CeilingType.None] = new DeflectionParameter[3] { new DeflectionParameter(), new DeflectionParameter(), new DeflectionParameter() };
-          _floorDeflectionParameters[CeilingType.Gypsum] = new DeflectionParameter[3] { new DeflectionParameter(), new DeflectionParameter(), new DeflectionParameter() };
+          _floorDeflectionParameters[CeilingType.PlasterOrGypsum] = new DeflectionParameter[3] { new DeflectionParameter(), new DeflectionParameter(), new DeflectionParameter() };
           _floorDeflectionParameters[CeilingType.Drywall] = new DeflectionParameter[3] { new DeflectionParameter(), new DeflectionParameter(), new DeflectionParameter() };
 
           // Rows are read one after another: for each load set j, the None, Gypsum and Drywall
@@ -766,7 +766,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           {
 
               InitialParameterSets(_floorDeflectionParameters[CeilingType.None][j], FloorDeflectionSetValues[index++], DeflectionAbsoluteDefaults);
-              InitialParameterSets(_floorDeflectionParameters[CeilingType.Gypsum][j], FloorDeflectionSetValues[index++], DeflectionAbsoluteDefaults);
+              InitialParameterSets(_floorDeflectionParameters[CeilingType.PlasterOrGypsum][j], FloorDeflectionSetValues[index++], DeflectionAbsoluteDefaults);
               InitialParameterSets(_floorDeflectionParameters[CeilingType.Drywall][j], FloorDeflectionSetValues[index++], DeflectionAbsoluteDefaults);
 
           }
@@ -823,10 +823,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       /// </summary>
       public override void InitializeLoadingStandardSpecificDefaults()
       {
-          RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.PoundPerSquareFoot);
-          RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.0f, PressureMeasurementUnit.PoundPerSquareFoot);
-          FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundPerSquareFoot);
-          FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.PoundPerSquareFoot);
+          RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
+          RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
+          FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
+          FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
       }
 
       /// <summary>
@@ -1032,8 +1032,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[] {
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(0.0f, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(0.0f, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1043,8 +1043,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[] {
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1053,7 +1053,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
           get
           {
-              return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.9, PressureMeasurementUnit.PoundPerSquareFoot);
+              return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(20.9, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
       }
 
@@ -1149,17 +1149,17 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       #region Floor Load Cases Live and Dead
       public override float AllowedMinFloorTopChordDeadLoad
       {
-          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundPerSquareFoot); }
+          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
       }
 
       public override float AllowedMinFloorBottomChordLiveLoad
       {
-          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(0.0f, PressureMeasurementUnit.PoundPerSquareFoot); }
+          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(0.0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
       }
 
       public override float AllowedMinFloorBottomChordDeadLoad
       {
-          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.PoundPerSquareFoot); }
+          get { return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.0f, PressureMeasurementUnit.PoundsPerSquareFeet); }
       }
       #endregion
 
@@ -1171,8 +1171,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
           // The lower limit matches allowedPiggyBackTCDead, 3 psf. The upper limit is 1000 psf.
           get { return new float[] {   
-                        UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.PoundPerSquareFoot),
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000, PressureMeasurementUnit.PoundPerSquareFoot)
+                        UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(3.0f, PressureMeasurementUnit.PoundsPerSquareFeet),
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000, PressureMeasurementUnit.PoundsPerSquareFeet)
                         }; }
       }
       #endregion
@@ -1545,8 +1545,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[]  {  
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1569,8 +1569,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[] {
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1585,8 +1585,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[] {
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1596,8 +1596,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           get
           {
               return new double[] {
-                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot),
-                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundPerSquareFoot)
+                            UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet),
+                                UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(Single.MaxValue, PressureMeasurementUnit.PoundsPerSquareFeet)
                           };
           }
       }
@@ -1955,8 +1955,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           {
               // The lower limit equals the 5 lb/ft default installation load.
               return new double[] {
-                            UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(5.0, LineLoadMeasurementUnit.PoundPerFoot),
-                                UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, float>(Single.MaxValue, LineLoadMeasurementUnit.PoundPerFoot)
+                            UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, double>(5.0, LineLoadMeasurementUnit.PoundsPerFoot),
+                                UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, float>(Single.MaxValue, LineLoadMeasurementUnit.PoundsPerFoot)
                           };
           }
       }
@@ -2066,6 +2066,6 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       /// This is the lowest piggyback top-chord dead load, 3 psf, the same as the lower limit in
       /// MinMaxPiggyBackTCDead.
       /// </summary>
-      private double allowedPiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+      private double allowedPiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
   }
 }

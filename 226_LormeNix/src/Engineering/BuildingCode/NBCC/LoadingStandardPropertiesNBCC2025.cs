@@ -180,10 +180,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// </summary>
         public override void InitializeLoadingStandardSpecificDefaults()
         {
-            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
+            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
             ConsiderRoofTrussMovingLoad = false;
             ConsiderRoofBeamMovingLoad = false;
         }
@@ -310,17 +310,17 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// The code-required bottom chord live load is fixed at 10 psf, converted to internal units
         /// on every read.
         /// </summary>
-        public override float RoofBottomChordLiveLoadByCode => (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10.0, PressureMeasurementUnit.Pounds_Per_Square_Foot);
+        public override float RoofBottomChordLiveLoadByCode => (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 
         /// <summary>
         /// Transforms inherited abstract loading requirements based on 2025 NBCC standard
         /// </summary>
         public override void InitializeLoadingStandardSpecificDefaults()
         {
-            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
-            FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.Pounds_Per_Square_Foot);
+            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+            FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
             // A 300 lb roof moving load over a 200 by 200 mm footprint; each value is converted
             // from its own unit into internal units.

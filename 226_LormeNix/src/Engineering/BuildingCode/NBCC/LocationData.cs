@@ -33,9 +33,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          bool isLocationDefined)
       {
          // Inputs are in kPa; only the converted internal values are stored.
-         groundSnowLoadPressure = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(groundSnowLoad_kPa, PressureMeasurementUnit.Kilopascal);
-         rainOnSnowSurcharge = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(rainOnSnowSurcharge_kPa, PressureMeasurementUnit.Kilopascal);
-         windVelocityPressure = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(windVelocityPressure_kPa, PressureMeasurementUnit.Kilopascal);
+         groundSnowLoadPressure = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(groundSnowLoad_kPa, PressureMeasurementUnit.KiloPascal);
+         rainOnSnowSurcharge = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(rainOnSnowSurcharge_kPa, PressureMeasurementUnit.KiloPascal);
+         windVelocityPressure = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(windVelocityPressure_kPa, PressureMeasurementUnit.KiloPascal);
          this.isLocationDefined = isLocationDefined;
          locationID = id;
       }
@@ -69,7 +69,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          // factor(1 psf).
          if (SerializationHelper.ContainsName(info, "groundSnowLoad"))
          {
-            float conversionOldForteToInternalForce = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1, PressureMeasurementUnit.PoundsPerSquareFoot);
+            float conversionOldForteToInternalForce = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1, PressureMeasurementUnit.PoundsPerSquareFeet);
             groundSnowLoadPressure = conversionOldForteToInternalForce * info.GetSingle("groundSnowLoad");
             rainOnSnowSurcharge = rainOnSnowSurcharge * conversionOldForteToInternalForce;
             windVelocityPressure = windVelocityPressure * conversionOldForteToInternalForce;

@@ -150,7 +150,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                return "Nunavut";
             case ProvinceType.Ontario:
                return "Ontario";
-            case ProvinceType.PrinceEdwardIsland:
+            case ProvinceType.PEI:
                return "Prince Edward Island";
             case ProvinceType.Quebec:
                return "Quebec";
@@ -165,7 +165,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
       /// <summary>
       /// Must stay the exact inverse of ProvinceToString; unmatched strings, including null, give
-      /// ProvinceType.Unknown.
+      /// ProvinceType.None.
       /// </summary>
       internal ProvinceType StringToProvince(string province)
       {
@@ -190,7 +190,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             case "Ontario":
                return ProvinceType.Ontario;
             case "Prince Edward Island":
-               return ProvinceType.PrinceEdwardIsland;
+               return ProvinceType.PEI;
             case "Quebec":
                return ProvinceType.Quebec;
             case "Saskatchewan":
@@ -198,7 +198,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             case "Yukon":
                return ProvinceType.Yukon;
             default:
-               return ProvinceType.Unknown;
+               return ProvinceType.None;
 
          }
       }

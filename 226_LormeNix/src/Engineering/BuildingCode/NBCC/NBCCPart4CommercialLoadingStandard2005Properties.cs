@@ -193,7 +193,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return (float)UnitsAPI.ConvertToInternal(10D, PressureMeasurementUnit.PoundsPerSquareFoot);
+                return (float)UnitsAPI.ConvertToInternal(10D, PressureMeasurementUnit.PoundsPerSquareFeet);
             }
         }
 

@@ -125,7 +125,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          {
             // 10 psf converted to internal pressure units; it is a fixed code value, so no setter
             // exists.
-            return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10d, PressureMeasurementUnit.PoundsPerSquareFoot);
+            return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10d, PressureMeasurementUnit.PoundsPerSquareFeet);
          }
       }
 
@@ -278,11 +278,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       /// </summary>
       public override void InitializeLoadingStandardSpecificDefaults()
       {
-         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFoot);
-         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFoot);
+         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
-         FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFoot);
-         FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFoot);
+         FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+         FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
          MovingLoadRoof = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, float>(300f, ForceMeasurementUnit.Newtons);
          MovingLoadLengthRoof = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(200f, LengthMeasurementUnit.Millimeters);

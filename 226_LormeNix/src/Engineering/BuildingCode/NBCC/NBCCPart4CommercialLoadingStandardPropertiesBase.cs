@@ -99,9 +99,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             else
             {
                 // These fixed 5 psf values match the ones set in InitializeDefaultValues.
-                this.WindMaxBotDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
-                this.WindMaxTopDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
-                this.PiggyBackTCDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
+                this.WindMaxBotDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
+                this.WindMaxTopDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
+                this.PiggyBackTCDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
             }
         }
 
@@ -116,9 +116,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
             // The 50 psf floor live load equals AllowedMinFloorTopChordLiveLoad, so the default
             // starts at the minimum.
-            this.FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal(50F, PressureMeasurementUnit.PoundsPerSquareFoot);
-            this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal(7D, PressureMeasurementUnit.PoundsPerSquareFoot);
-            this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
+            this.FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal(50F, PressureMeasurementUnit.PoundsPerSquareFeet);
+            this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal(7D, PressureMeasurementUnit.PoundsPerSquareFeet);
+            this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
             // Snow slope reduction is on by default, and wind is handled by Part 4 only unless the
             // user changes it.
             this.snowSlopeReduction = true;
@@ -126,9 +126,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
             // The 5 psf wind dead loads do not exceed the 5 psf top chord and 7 psf bottom chord
             // dead loads set above.
-            this.WindMaxBotDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
-            this.WindMaxTopDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
-            this.PiggyBackTCDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFoot);
+            this.WindMaxBotDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
+            this.WindMaxTopDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
+            this.PiggyBackTCDead = UnitsAPI.ConvertToInternal(5D, PressureMeasurementUnit.PoundsPerSquareFeet);
         }
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return UnitsAPI.ConvertToInternal(50F, PressureMeasurementUnit.PoundsPerSquareFoot);
+                return UnitsAPI.ConvertToInternal(50F, PressureMeasurementUnit.PoundsPerSquareFeet);
             }
         }
 

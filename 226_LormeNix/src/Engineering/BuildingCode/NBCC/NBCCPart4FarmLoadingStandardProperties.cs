@@ -137,12 +137,12 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          else
          {
             // These values duplicate those in InitializeDefaultValues; change both together.
-            FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFoot);
-            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundsPerSquareFoot);
-            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
-            WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
-            WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
-            PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
+            FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFeet);
+            RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundsPerSquareFeet);
+            RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
+            WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
+            WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
+            PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
          }
       }
 
@@ -158,17 +158,17 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          // The base defaults run first so the farm values below override them.
          base.InitializeDefaultValues();
 
-         FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFoot);
-         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundsPerSquareFoot);
-         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
+         FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFeet);
+         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7, PressureMeasurementUnit.PoundsPerSquareFeet);
+         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
          nbccBotChdLive = 0d;
          snowSlopeReduction = true;
          // The default wind method is NBCC95MWFRS, which must stay inside
          // AllowedWindDesignMethods.
          WindDesignMethod = WindDesignMethodCA.NBCC95MWFRS;
-         WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
-         WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
-         PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFoot);
+         WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
+         WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
+         PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4, PressureMeasurementUnit.PoundsPerSquareFeet);
       }
 
       #endregion Loading Standard
@@ -329,7 +329,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          get
          {
             // Fixed minimum of 30 psf, the same value as the default floor top chord live load.
-            return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFoot);
+            return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(30, PressureMeasurementUnit.PoundsPerSquareFeet);
          }
       }
 

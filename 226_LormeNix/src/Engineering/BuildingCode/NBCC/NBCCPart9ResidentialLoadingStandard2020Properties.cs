@@ -198,10 +198,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 		/// </summary>
 		public override void InitializeLoadingStandardSpecificDefaults()
 		{
-			this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundPerSquareFoot);
+			this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
 			this.ConsiderRoofTrussMovingLoad = false; 
 			this.ConsiderRoofBeamMovingLoad = false;
 		}

@@ -95,11 +95,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 				// Same 5 psf bottom, 3 psf top and 3 psf piggyback values that
 				// InitializeDefaultValues sets.
 				this.WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-					5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+					5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 				this.WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-					3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+					3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 				this.PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-					3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+					3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 			}
 		}
 
@@ -112,22 +112,22 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 			base.InitializeDefaultValues();
 
 			this.FloorTopChordLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(
-				40.0f, PressureMeasurementUnit.PoundPerSquareFoot);
+				40.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
 			RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-				7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+				7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 			RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-				3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+				3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 			this.considerUnbalancedSnow = false;
 			this.considerOfficeMovingLoad = false;
 			this.snowSlopeReduction = false;
 			this.considerWindLoading = WindConsiderationOptions.OnlyPart4;
 			this.GroundSnowLoadFactor = 0.55f;
 			this.WindMaxBotDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-					5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+					5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 			this.WindMaxTopDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-				3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+				3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 			this.PiggyBackTCDead = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(
-				3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+				3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 		}
 
 		#endregion
@@ -292,7 +292,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 			get
 			{
 				return UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(
-					30.0f, PressureMeasurementUnit.PoundPerSquareFoot);
+					30.0f, PressureMeasurementUnit.PoundsPerSquareFeet);
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         private ASCEProperties containedProperties;
         private DisplayWallBracingChecks wallBracingChecks = null;
         private DOL snowDOL = null;
-        private JobApplicationStyle jobApplicationStyle = JobApplicationStyle.None;
+        private JobApplicationStyle jobApplicationStyle = JobApplicationStyle.Undefined;
 
         public DisplayASCEJobSettings(ASCEProperties properties)
         {
@@ -209,9 +209,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                 // Methods other than ASCE and Unfactored give no dynamic name or description.
                 switch (ContainedProperties.SnowDesignMethod)
                 {
-                    case SnowDesignMethod.ASCE:
+                    case ASCE.SnowDesignMethod.ASCE:
                         return Strings.Text(BuildingCodeStrings.SnowLoadASCE);
-                    case SnowDesignMethod.Unfactored:
+                    case ASCE.SnowDesignMethod.Unfactored:
                         return Strings.Text(BuildingCodeStrings.SnowLoadUnFactored);
                     default:
                         return null;
@@ -226,9 +226,9 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             {
                 switch (ContainedProperties.SnowDesignMethod)
                 {
-                    case SnowDesignMethod.ASCE:
+                    case ASCE.SnowDesignMethod.ASCE:
                         return Strings.Text(BuildingCodeStrings.ASCE7_Description_ASCE7_Ground_Snow_Load);
-                    case SnowDesignMethod.Unfactored:
+                    case ASCE.SnowDesignMethod.Unfactored:
                         return Strings.Text(BuildingCodeStrings.UnfactoredGroundSnowLoadDesc);
                     default:
                         return null;
@@ -251,7 +251,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             get
             {
                 return ContainedProperties.IsSnowLoadingEnabled &&
-                    ContainedProperties.SnowDesignMethod == SnowDesignMethod.ASCE;
+                    ContainedProperties.SnowDesignMethod == ASCE.SnowDesignMethod.ASCE;
             }
         }
 
@@ -261,7 +261,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             get
             {
                 return IsASCESnowDesignMethodSelected &&
-                    ContainedProperties.RoofSurface == RoofSurface.Unobstructed_Slippery;
+                    ContainedProperties.RoofSurface == ASCE.RoofSurface.Unobstructed_Slippery;
             }
         }
 
@@ -381,7 +381,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         {
             get
             {
-                return (JobApplicationStyle == JobApplicationStyle.None &&
+                return (JobApplicationStyle == JobApplicationStyle.Undefined &&
                     ApplicationSettings.NewJobsUseTrussIntegration) ||
                     JobApplicationStyle.HasFlag(JobApplicationStyle.TrussMiveLorIntegration);
             }
@@ -512,7 +512,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
 
         /// <summary>
         /// Matching is by enum name text, because the valid list holds values of type Enum and not
-        /// ExposureCategory. A category whose name is absent from
+        /// ExposureCategory. SnowLoadingOnly category whose name is absent from
         /// ValidSnowAndWindExposureCategories counts as invalid.
         /// </summary>
         private bool ValidateWindExposureCategory(ExposureCategory category)
@@ -535,7 +535,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
         {
             // Any valid category selected by snow will be valid for wind (no change)
             // If there is an exposure that isn't valid for wind, it will be changed to C.
-            ExposureCategory defaultCategory = ExposureCategory.C;
+            ExposureCategory defaultCategory = ExposureCategory.ScatteredObstructions;
 
             if (!ValidateWindExposureCategory(ContainedProperties.GetExposureCategory(Direction.North)))
             {
@@ -798,19 +798,19 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                     {
                         validClassifications = new Enum[]
                      {
-                        EnclosureClassification.Enclosed,
-                        EnclosureClassification.PartiallyEnclosed,
-                        EnclosureClassification.Open,
-                        EnclosureClassification.PartiallyOpen
+                        ASCE.EnclosureClassification.Enclosed,
+                        ASCE.EnclosureClassification.PartiallyEnclosed,
+                        ASCE.EnclosureClassification.Open,
+                        ASCE.EnclosureClassification.PartiallyOpen
                      };
                     }
                     else
                     {
                         validClassifications = new Enum[]
                      {
-                        EnclosureClassification.Enclosed,
-                        EnclosureClassification.PartiallyEnclosed,
-                        EnclosureClassification.Open
+                        ASCE.EnclosureClassification.Enclosed,
+                        ASCE.EnclosureClassification.PartiallyEnclosed,
+                        ASCE.EnclosureClassification.Open
                      };
                     }
                 }
@@ -818,8 +818,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
                 {
                     validClassifications = new Enum[]
                      {
-                        EnclosureClassification.PartiallyEnclosed,
-                        EnclosureClassification.Enclosed
+                        ASCE.EnclosureClassification.PartiallyEnclosed,
+                        ASCE.EnclosureClassification.Enclosed
                      };
                 }
 
@@ -1018,7 +1018,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             {
                 // Ground snow load is limited to 5 to 1000 psf, converted to internal pressure
                 // units.
-                return new UnitDisplayTypes.AreaLoad(ContainedProperties.GroundSnowLoad, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsForcePerSquareFoot), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000f, PressureMeasurementUnit.PoundsForcePerSquareFoot));
+                return new UnitDisplayTypes.AreaLoad(ContainedProperties.GroundSnowLoad, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsPerSquareFeet), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000f, PressureMeasurementUnit.PoundsPerSquareFeet));
             }
             set
             {
@@ -1209,7 +1209,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE.Display
             get
             {
                 // Roof rain load uses the same 5 to 1000 psf range as ground snow load.
-                return new UnitDisplayTypes.AreaLoad(ContainedProperties.RainLoadRoof, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsForcePerSquareFoot), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000f, PressureMeasurementUnit.PoundsForcePerSquareFoot));
+                return new UnitDisplayTypes.AreaLoad(ContainedProperties.RainLoadRoof, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5f, PressureMeasurementUnit.PoundsPerSquareFeet), UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000f, PressureMeasurementUnit.PoundsPerSquareFeet));
             }
             set
             {

@@ -527,7 +527,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		{
 			// Ground snow load is limited to 0 to 1000 psf, converted to internal units; it is
 			// read-only once a location supplies it.
-			get { return new AreaLoad(this.ContainedProps.GroundSnowLoad, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PSF)); }
+			get { return new AreaLoad(this.ContainedProps.GroundSnowLoad, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PoundsPerSquareFeet)); }
 			set { ContainedProps.GroundSnowLoad = value.Value; }
 		}
 		/// <summary>
@@ -541,7 +541,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[LocDescription(NBCCSnow_RainLoad_Desc)]
 		public AreaLoad DisplayRainLoad
 		{
-			get { return new AreaLoad(this.ContainedProps.RainLoad, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PSF)); }
+			get { return new AreaLoad(this.ContainedProps.RainLoad, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PoundsPerSquareFeet)); }
 			set { ContainedProps.RainLoad = value.Value; }
 		}
 		#region Display name of ground snow depends on residential
@@ -795,7 +795,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 		[LocDescription(NBCCWind_ReferenceVelocityPressure_Desc)]
 		public AreaLoad WindVelocityPressure
 		{
-			get { return new AreaLoad(this.ContainedProps.WindVelocityPressure, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PSF)); }
+			get { return new AreaLoad(this.ContainedProps.WindVelocityPressure, 0.0f, UnitsAPI.ConvertToInternal(1000.0f, PressureMeasurementUnit.PoundsPerSquareFeet)); }
 			set { this.ContainedProps.WindVelocityPressure = value.Value; }
 		}
 		/// <summary>
