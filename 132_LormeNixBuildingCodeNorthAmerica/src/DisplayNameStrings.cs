@@ -85,6 +85,13 @@ namespace LormeNix.BuildingCode.NorthAmerica.Resources
 			DragLoadCondition_Seismic,
 			LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindPressure_Description,
 			LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindDeflection_Description,
+			// Read by the North American building codes (part 226) under these names.
+			WaterTank_TooClose,
+			WaterTank_Input_Problem,
+			Loading,
+			YouMustChooseAtleastOneChord,
+			DISTANCE_MESSAGE_ID,
+			DISTANCE_CAPTION_ID,
 		}
 	}
 }

@@ -272,5 +272,9 @@ namespace LormeNix.Defaults
 		WIND_PRESSURE_CORR,
 		WIND_PRESSURE_CORR_2021,
 		YB_2018,
+		// Read by the North American building codes (part 226) under these names.
+		NBCC2017,
+		ASCE_7_2010,
+		ASCE_7_2022,
 	}
 }

@@ -512,7 +512,7 @@ namespace LormeNix.Engineering.BuildingCode
         NBCC_NA_Canada_ASD,
         NBCC_NA_Canada_LRFD,
         // Read by the North American building codes (part 226) under these names.
-        CRIB = 18,
+        CRIB,
     }
 
     /// <summary>

@@ -88,14 +88,14 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				LoadMovingOfficeUtils.SetUpFloorMovingOfficeLoadCA(displaySettings, category);
 
 				// NBCC2005, NBCC2010
-				if ((asNBCC != null) && (asNBCC.Code >= ECode.NBCC2005))
+				if ((asNBCC != null) && (asNBCC.Code >= BuildingCodeType.NBCC2005))
 				{
 					LoadMovingOfficeUtils.SetUpRoofBeamMovingLoadCA(displaySettings, category);
 				}
 			}
 
 			// NBCC2005, NBCC2010
-			if ((asNBCC != null) && (asNBCC.Code >= ECode.NBCC2005))
+			if ((asNBCC != null) && (asNBCC.Code >= BuildingCodeType.NBCC2005))
 			{
 				LoadMovingOfficeUtils.SetUpRoofTrussMovingLoadCA(displaySettings, category);
 			}

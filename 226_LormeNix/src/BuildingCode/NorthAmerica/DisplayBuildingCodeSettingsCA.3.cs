@@ -94,7 +94,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     }
 
                     // if 2017 building code engine: apply back-free walkway loading only if it results in higher roof load                 
-                    if (_buildingCodeProperties.BuildingCodeEng >= BuildingCodeEng.NBCC2017)
+                    if (_buildingCodeProperties.BuildingCodeEng >= LormeNix.Defaults.BuildingCode.NBCC2017)
                     {
                         // Compares the category held before this edit with the new one. The roof
                         // top chord dead load is only ever raised here, never lowered, and only

@@ -171,7 +171,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				num3 = ranges.RoofTopChordDeadLoadMinFlatSlope;
 			}
-			else if (_buildingCodeProperties.OccupancyCategory == OccupancyCategory.Bridge && _buildingCodeProperties.BuildingCodeEng >= BuildingCodeEngine.ASCE_7_2010 && _buildingCodeProperties.BuildingCodeEng < BuildingCodeEngine.ASCE_7_2022)
+			else if (_buildingCodeProperties.OccupancyCategory == OccupancyCategory.Bridge && _buildingCodeProperties.BuildingCodeEng >= LormeNix.Defaults.BuildingCode.ASCE_7_2010 && _buildingCodeProperties.BuildingCodeEng < LormeNix.Defaults.BuildingCode.ASCE_7_2022)
 			{
 				// Min keeps a lower range minimum if the NBCC table already gives one below 4.2
 				// psf.

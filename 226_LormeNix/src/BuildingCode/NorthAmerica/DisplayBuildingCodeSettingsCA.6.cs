@@ -24,7 +24,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             // Editable only for NBCC 2020 with importance category commercial low and an
             // unobstructed slippery roof; any other code edition, category or surface locks it.
-            if (bcs.Code == (BuildingCodeType)BuildingCodes.NBCC2020)
+            if (bcs.Code == (BuildingCodeType)BuildingCodeType.NBCC2020)
             {
                 //read only unless the importance category is commercial low
                 if (DisplayBuildingCodeSettingsNA.MappingHelperGet<bool, NBCC.LoadingStandardPropertiesNBCC>(bcs.LoadingStandardProperties, d => d.ImportanceLevel == NBCC.NBCCImportanceCategory.CommercialLow, false))
@@ -52,7 +52,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             // Shown for NBCC 2020 with commercial low importance regardless of roof surface, so a
             // visible value stays read only until the roof surface is unobstructed slippery.
-            if (bcs.Code == (BuildingCodeType)BuildingCodes.NBCC2020)
+            if (bcs.Code == (BuildingCodeType)BuildingCodeType.NBCC2020)
             {
                 //visible only if the importance category is commercial low
                 if (DisplayBuildingCodeSettingsNA.MappingHelperGet<bool, NBCC.LoadingStandardPropertiesNBCC>(bcs.LoadingStandardProperties, d => d.ImportanceLevel == NBCC.NBCCImportanceCategory.CommercialLow, false))

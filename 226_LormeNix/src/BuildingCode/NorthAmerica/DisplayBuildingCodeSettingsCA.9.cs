@@ -162,7 +162,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// external and internal pressures below show only for UserDefined, so exactly one of
 			// the two pairs is visible.
 			buildingCodePd.BrowsableIf((BuildingCodePropertiesNA c) => !checkIfWindDesignMethodUserDefined(c));
-			buildingCodePd.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.WindPressureW));
+			buildingCodePd.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindPressure_Description));
 			displayCategory.AddAndUpdateProperty(buildingCodePd);
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, AreaLoad> windDeflection = displaySettings.RegisterPseudoProperty("WindDeflection", (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new AreaLoad((float)d.WindPressureDeflection, (float)d.GetMinMaxWindPressureDeflection[0], (float)d.GetMinMaxWindPressureDeflection[1]), new AreaLoad(0f, 0f, 0f)), delegate(BuildingCodePropertiesNA c, AreaLoad value)
 			{
@@ -173,7 +173,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			});
 			windDeflection.ReadOnlyIf((BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.IsLocationDefined, defaultRetVal: true) || checkWindIgnored(c));
 			windDeflection.BrowsableIf((BuildingCodePropertiesNA c) => !checkIfWindDesignMethodUserDefined(c));
-			windDeflection.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.WindPressureW45));
+			windDeflection.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindDeflection_Description));
 			displayCategory.AddAndUpdateProperty(windDeflection);
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, AreaLoad> extWindPressure = displaySettings.RegisterPseudoProperty("ExtWindPressure", (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new AreaLoad((float)d.WindExtPressure, (float)d.GetMinMaxWindExternalPressure[0], (float)d.GetMinMaxWindExternalPressure[1]), new AreaLoad(0f, 0f, 0f)), delegate(BuildingCodePropertiesNA c, AreaLoad value)
 			{

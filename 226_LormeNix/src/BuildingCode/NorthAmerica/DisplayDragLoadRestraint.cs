@@ -83,7 +83,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             {
                 // Category text is numbered from one, so index 0 reads as restraint 1.
                 return string.Format(LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.Text(
-                    LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.LoadRestraintCategory), 
+                    LormeNix.BuildingCode.NorthAmerica.Resources.DisplayNameStrings.DisplayNameStringID.DragLoadRestraint_LoadRestraintCategory), 
                     (this.index + 1)); 
             }
         }

@@ -276,7 +276,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
   {
     [System.ComponentModel.Browsable(false)]
     public string LoadingConditionCategoryString =>
-      String.Format(Resources.DisplayNameStrings.Text(Resources.DisplayNameStrings.DisplayNameStringID.LoadingConditionCategoryFormat), index + 1);
+      String.Format(Resources.DisplayNameStrings.Text(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_LoadingConditionCategory), index + 1);
     [DynamicCategory("LoadingConditionCategoryString"),
       LocDisplayName(Resources.DisplayNameStrings.DisplayNameStringID.DragLoadCondition_DragLoadType),
       RefreshProperties(RefreshProperties.All), SortHint(1)]
