@@ -374,42 +374,42 @@ namespace LormeNix.Defaults
             get
             {
                 // Maps the detailed TrussStatus onto a coarse DesignStatus. Any value not listed,
-                // including DSN_UNKNOWN, counts as NoDesign.
-                DesignStatus status = DesignStatus.NoDesign;
+                // including DSN_UNKNOWN, counts as NotDesigned.
+                DesignStatus status = DesignStatus.NotDesigned;
                 switch (this.TrussStatus)
                 {
                     case TrussStatus.DSN_FAIL:
                     case TrussStatus.DSN_FAIL_UNTIL_RECYCLE:
-                        status = DesignStatus.Unsafe;
+                        status = DesignStatus.Failed;
                         break;
                     case TrussStatus.DSN_OK:
                     case TrussStatus.DSN_NOTE:
                     case TrussStatus.DSN_NOTE_UNTIL_RECYCLE:
-                        status = DesignStatus.Safe;
+                        status = DesignStatus.Designed;
                         break;
                     case TrussStatus.DSN_DETAILONLY:
-                        status = DesignStatus.IsDetailOnly;
+                        status = DesignStatus.NonStructural;
                         break;
                     case TrussStatus.DSN_WARNING:
                     case TrussStatus.DSN_WARNING_UNTIL_RECYCLE:
                     case TrussStatus.DSN_WARNING_DESIGN:
                     case TrussStatus.DSN_WARNING_MANUFACTURE:
-                        status = DesignStatus.Warning;
+                        status = DesignStatus.DesignWithWarnings;
                         break;
                     case TrussStatus.DSN_UNKNOWN:
                     default:
-                        status = DesignStatus.NoDesign;
+                        status = DesignStatus.NotDesigned;
                         break;
                 }
 
-                // Flag bits are added only to Safe or Warning results. Unsafe, NoDesign and
-                // IsDetailOnly are returned without flags, even when warnings or indeterminate
-                // states are set. For example, DSN_OK with a truss warning and NonCertified gives
-                // Safe | HasTrussWarning | NonCertified.
-                if (status != DesignStatus.Unsafe && status != DesignStatus.NoDesign && status != DesignStatus.IsDetailOnly)
+                // Flag bits are added only to Designed or DesignWithWarnings results. Failed,
+                // NotDesigned and NonStructural are returned without flags, even when warnings or
+                // indeterminate states are set. For example, DSN_OK with a truss warning and
+                // NonCertified gives Designed | Warnings | NonCertified.
+                if (status != DesignStatus.Failed && status != DesignStatus.NotDesigned && status != DesignStatus.NonStructural)
                 {
                     if (TrussWarning != TrussWarning.WNG_NULL)
-                        status |= DesignStatus.HasTrussWarning;
+                        status |= DesignStatus.Warnings;
                     if (NonCertified)
                         status |= DesignStatus.NonCertified;
                     if (_designInderterminte)
@@ -663,7 +663,7 @@ namespace LormeNix.Defaults
             Overhang = new Overhang();
             SeatCut = 0.0f;
             ButtCut = 0.0f;
-            HeelReductionType = HeelReductionMethod.SquareHeel;
+            HeelReductionType = HeelReductionMethod.None;
             BearingSize = 0.0f;
             HeelMatch = 0.0f;				// the actual height of the heel at the end
             HeelHeight = 0.0f;				// the nominal height of the heel at the end

@@ -127,6 +127,17 @@ namespace LormeNix.Defaults
 
         }
 
+        /// <summary>
+        /// A new settings object of this same type, given this one's values through Copy, so its
+        /// loading objects and deflection grid are its own.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = (AlmedexBuildingCodeSettings<TLoadingOptions, TLoadingStandardSettings>)Activator.CreateInstance(GetType());
+            clone.Copy(this);
+            return clone;
+        }
+
         #endregion Methods:Public
     }
 }

@@ -156,6 +156,21 @@ namespace LormeNix.Defaults
 			this.WebOptimisationOptions				= null;
 		}
 
+		/// <summary>
+		/// The settings this object owns are cloned as well, so the copy and the source never
+		/// share them; derived defaults clone their own options after this.
+		/// </summary>
+		public virtual object Clone()
+		{
+			var clone = (AlmedexGeneralDefaults<TGeneralSettings, TDesignInfo, TBuildingCodeSettings, TEndInformation, TExternalConnectionOptionsCollection, TWebOptimisationOptions>)MemberwiseClone();
+			clone.GeneralSettings = _generalSettings == null ? null : (TGeneralSettings)_generalSettings.Clone();
+			clone.DesignInfo = _designInfo == null ? default(TDesignInfo) : (TDesignInfo)_designInfo.Clone();
+			clone.ExternalConnectionOptionsCollection = _externalConnectionOptionsCollection == null ? null : (TExternalConnectionOptionsCollection)_externalConnectionOptionsCollection.Clone();
+			clone.BuildingCodeSettings = _buildingCodeSettings == null ? default(TBuildingCodeSettings) : (TBuildingCodeSettings)_buildingCodeSettings.Clone();
+			clone.WebOptimisationOptions = _webOptimisationOptions == null ? null : (TWebOptimisationOptions)_webOptimisationOptions.Clone();
+			return clone;
+		}
+
 		public virtual void Copy(AlmedexGeneralDefaults<TGeneralSettings, TDesignInfo, TBuildingCodeSettings, TEndInformation, TExternalConnectionOptionsCollection, TWebOptimisationOptions> from)
 		{
 			// A null source or copying onto itself is a no-op.

@@ -16,7 +16,7 @@ namespace LormeNix.Defaults
 		/// Initialize except the top plate depth, which Initialize sets to 90 while the declaration
 		/// gives 35.
 		/// </summary>
-		private ExternalConnectionType		_connectionType		= ExternalConnectionType.UnSet;
+		private ExternalConnectionType		_connectionType		= ExternalConnectionType.None;
 		private bool						_autoDesign			= false;
 		private bool						_useNonStockHangers = false;
 		private bool						_calculateConnectorZeroUplift = false;
@@ -89,7 +89,7 @@ namespace LormeNix.Defaults
 		{
 			// _calculateConnectorZeroUplift is not reset here, so calling Initialize on a used
 			// object leaves that flag as it was.
-			_connectionType	= ExternalConnectionType.UnSet;
+			_connectionType	= ExternalConnectionType.None;
 			_autoDesign		= false;
 			_useNonStockHangers = false;
 			_designOverStressed	= false;

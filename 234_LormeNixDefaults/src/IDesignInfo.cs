@@ -23,5 +23,9 @@ namespace LormeNix.Defaults
 		/// If this truss will be located in a wet service.
 		/// </summary>
 		bool WetService{ get;}
+		/// <summary>
+		/// If the truss is designed as a long span.
+		/// </summary>
+		bool LongSpanDesign{ get;}
 	}
 }

@@ -16,6 +16,8 @@ namespace LormeNix.Defaults
 		/// <summary>bottom overhang soffit runs horizontal</summary>
 		Level = 2,
 		/// <summary> the outer web piece runs down to the bottom chord but DOES NOT go underneath it</summary>
-		Return = 3
+		Return = 3,
+		/// <summary>the overhang is framed as a ladder (what part 140's overhang starts with)</summary>
+		Ladder = 4
 	}
 }

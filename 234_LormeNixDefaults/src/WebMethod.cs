@@ -12,6 +12,8 @@ namespace LormeNix.Defaults
 		/// <summary>Wood webs</summary>
 		Wood = 0,
 		/// <summary>Posi webs (deprecated)</summary>
-		Posi = 1
+		Posi = 1,
+		/// <summary>No webbing method chosen yet (what part 140's basics start with)</summary>
+		None = -1
 	}
 }
