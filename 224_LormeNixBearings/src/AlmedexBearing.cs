@@ -577,7 +577,7 @@ namespace LormeNix.Bearings
 
     public BearingSymbolTypeEnum BearingSymbolType
     {
-      get{return SymbolType;}
+      get{return (BearingSymbolTypeEnum)SymbolType;}
     }
 
     #endregion BearingSymbolType
@@ -767,7 +767,7 @@ namespace LormeNix.Bearings
       this.SizeYReq = 0.0f;
       this.Point = new Point2D(0.0f, 0.0f);
       this.Exist = true;
-      this.Location = BearingLocation.CTR;
+      this.Location = BearingLocation.Middle;
       this.Big = false;
       this.Joint = 0;
       this.RollerAngle = 0.0f;
@@ -797,26 +797,26 @@ namespace LormeNix.Bearings
 
     /// <summary>
     /// Builds the outline from the reference point, grown by fOffset on every side. With size 4,
-    /// depth 2, point (10,5) and offset 1: LEFT gives l=5, r=11, width 6; top 6, bottom 2, height
+    /// depth 2, point (10,5) and offset 1: Left gives l=5, r=11, width 6; top 6, bottom 2, height
     /// 4.
     /// </summary>
     public RectangleF BearingRectF(float fOffset)
     {
       float l = 0.0f, r = 0.0f;
 
-      // LEFT runs the bearing leftward from point.X, RIGHT runs it rightward, CTR centres it. Any
+      // Left runs the bearing leftward from point.X, Right runs it rightward, Middle centres it. Any
       // other location leaves l and r at 0.
       switch (locEdge)
       {
-        case BearingLocation.LEFT:
+        case BearingLocation.Left:
           l = (this.point.X - this.size) - fOffset;
           r = this.point.X + fOffset;
           break;
-        case BearingLocation.RIGHT:
+        case BearingLocation.Right:
           l = this.point.X - fOffset;
           r = (this.point.X + this.size) + fOffset;
           break;
-        case BearingLocation.CTR:
+        case BearingLocation.Middle:
           {
             float fHalfSize = (this.size/2.0f);
             l = (this.point.X - fHalfSize) - fOffset;

@@ -1,0 +1,13 @@
+namespace LormeNix.Bearings
+{
+  /// <summary>
+  /// Where a bearing's point lies along it: in its middle, at its left or at its right edge.
+  /// The numbers are those the truss files store (centre 0, left 1, right 2).
+  /// </summary>
+  public enum BearingLocation
+  {
+    Middle = 0,
+    Left = 1,
+    Right = 2
+  }
+}

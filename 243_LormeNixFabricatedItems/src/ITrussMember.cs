@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A member of a truss (a bearing snaps to one).
+	/// </summary>
+	public interface ITrussMember
+	{
+	}
+}
