@@ -118,6 +118,23 @@ namespace LormeNix.JobBase
         }
 
         /// <summary>
+        /// A memberwise copy whose parts are clones of this instance's, so the two can be edited
+        /// apart; derived defaults clone their own options after this.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = (AlmedexJobDefaults<TGeneralSettings, TBasics, TDesignInfo, TBuildingCodeSettings, TExternalConnectionOptionsCollection>)MemberwiseClone();
+            clone.GeneralSettings = (TGeneralSettings)GeneralSettings.Clone();
+            clone.BasicsShape = (TBasics)BasicsShape.Clone();
+            clone.BasicsDetail = (TBasics)BasicsDetail.Clone();
+            clone.DesignInfoRoof = (TDesignInfo)DesignInfoRoof.Clone();
+            clone.DesignInfoFloor = (TDesignInfo)DesignInfoFloor.Clone();
+            clone.BuildingCodeSettings = (TBuildingCodeSettings)BuildingCodeSettings.Clone();
+            clone.ExternalConnectionOptionsCollection = (TExternalConnectionOptionsCollection)ExternalConnectionOptionsCollection.Clone();
+            return clone;
+        }
+
+        /// <summary>
         /// Only GeneralSettings is carried over; the other parts keep this instance's values.
         /// </summary>
         public virtual void Copy(AlmedexJobDefaults<TGeneralSettings, TBasics, TDesignInfo, TBuildingCodeSettings, TExternalConnectionOptionsCollection> from)
