@@ -65,7 +65,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         private static string GetVersioningPrefix(TalmeRaIntegration_API_Version apiVersion)
         {
-            // The enum value becomes the version number, e.g. V_7 gives "/api/v7/" with slashes at
+            // The enum value becomes the version number, e.g. V7 gives "/api/v7/" with slashes at
             // both ends, so segments append with no leading slash.
             return "/api/v" + ((int)apiVersion).ToString() + "/";
         }
@@ -103,7 +103,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         {
             get
             {
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Builder + ForwardSlash + Status;
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Builder + ForwardSlash + Status;
             }
         }
 
@@ -111,7 +111,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         {
             get
             {
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Builder + ForwardSlash + ProjectsPerYear;
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Builder + ForwardSlash + ProjectsPerYear;
             }
 		}
 
@@ -119,7 +119,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 		{
             get
             {
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Project + ForwardSlash + Type;
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Project + ForwardSlash + Type;
             }
 		}
 
@@ -127,7 +127,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 		{
             get
 			{
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Project + ForwardSlash + Status;
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Project + ForwardSlash + Status;
 			}
         }
 
@@ -145,7 +145,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
             {
                 // An extra slash follows the prefix, giving
                 // "/api/v7//project/designticket/status"; changing it changes the path sent.
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + ForwardSlash + Project + ForwardSlash + DesignTicket +
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + ForwardSlash + Project + ForwardSlash + DesignTicket +
                        ForwardSlash + Status;
             }
         }
@@ -154,7 +154,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         {
             get
             {
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Project + ForwardSlash + DesignTicket +
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Project + ForwardSlash + DesignTicket +
                        ForwardSlash + Services;
             }
         }
@@ -163,21 +163,21 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         {
             get
             {
-                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Project + ForwardSlash + DesignTicket +
+                return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Project + ForwardSlash + DesignTicket +
                        ForwardSlash + Priorities;
             }
         }
 
         public static string GetLocationEndPoint()
         {
-            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + Location;
+            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + Location;
         }
 
         public static string GetLocationEndPoint(int locationId)
         {            
             // Location-based paths default to version 7; only the single project path and sales
             // status use version 9.
-            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7);
+            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7);
         }
 
         private static string GetLocationEndPoint(int locationId, TalmeRaIntegration_API_Version apiVersion)
@@ -188,7 +188,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
             
         public static string GetBuilderEndPoint(int locationId)
         {            
-            return GetBuilderEndPoint(locationId, TalmeRaIntegration_API_Version.V_7);
+            return GetBuilderEndPoint(locationId, TalmeRaIntegration_API_Version.V7);
         }
 
         private static string GetBuilderEndPoint(int locationId, TalmeRaIntegration_API_Version apiVersion)
@@ -198,17 +198,17 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         public static string GetBuilderEndPoint(int locationId, int builderId)
         {
-            return GetBuilderEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + builderId;
+            return GetBuilderEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + builderId;
         }
 
         public static string GetDealersEndPoint(int locationID)
         {   
-            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + DistributorDealers;
+            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V7) + ForwardSlash + DistributorDealers;
         }
 
         public static string GetProjectsForDealerEndPoint(int locationId, int dealerId)
         {            
-            string result = GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + GetProjectsForDealer;
+            string result = GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + GetProjectsForDealer;
                 // The dealer filter is added only for ids above zero; zero or a negative id gives
                 // the unfiltered path.
                 if (dealerId > BCCDefaultID.UnknownId)
@@ -221,7 +221,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         public static string GetProjectsForBuilderEndPoint(int locationId, int builderId)
         {
-            string result = GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + GetProjectsForBuilder;
+            string result = GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + GetProjectsForBuilder;
             // Same rule for builders: only a positive id adds "?builderId=".
             if (builderId > BCCDefaultID.UnknownId)
             {
@@ -243,14 +243,14 @@ namespace LormeNix.Common.TalmeRaAPIAccess
                 attachmentType = ((int)attachment).ToString();
             }
 
-            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + GetAttachmentsByType + ForwardSlash + attachmentType;
+            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + GetAttachmentsByType + ForwardSlash + attachmentType;
         }
 
         public static string GetAllProjectsEndPoint(int locationId, bool includeInactive)
         {            
             // The flag is always written out, as "?includeInactive=true" or
             // "?includeInactive=false".
-            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + GetProjectsForOrganization +
+            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + GetProjectsForOrganization +
                                    (includeInactive ? IncludeInactive + True : IncludeInactive + False);
         }
 
@@ -260,7 +260,7 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         /// </summary>
         public static string GetProjectEndPoint(int locationId, int projectId)
         {
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_9);
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V9);
         }
 
         private static string GetProjectEndPoint(int locationId, int projectId, TalmeRaIntegration_API_Version apiVersion)
@@ -270,51 +270,51 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         public static string GetSuperConfirmEndPoint(int locationId, int projectId)
         {            
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + MiveLor + ForwardSlash + Confirm;
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + MiveLor + ForwardSlash + Confirm;
         }
 
         public static string GetConfirmProjectAttachmentEndPoint(int locationId, int projectId)
         {            
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + ConfirmProjectAttachment;
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + ConfirmProjectAttachment;
         }
 
         public static string GetProjectStatusEndPoint(int locationId, int projectId)
         {           
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + Status;
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + Status;
         }
 
         public static string GetAttachmentByIdEndPoint(int locationId, int projectId, int attachmentId)
         {            
             // The attachment id comes before the action name, e.g.
             // ".../project/345/attachment/9/getAttachmentById".
-            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + attachmentId + ForwardSlash + GetAttachmentById;
+            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + attachmentId + ForwardSlash + GetAttachmentById;
         }
 
         public static string GetCreateProjectEndPoint(int locationId)
         {            
-            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + CreateProject;
+            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + CreateProject;
         }
 
         public static string GetProjectSalesStatusEndpoint()
         {
-            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_9) + Project + ForwardSlash + SalesStatus;
+            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V9) + Project + ForwardSlash + SalesStatus;
         }
 
         public static string GetCreateDesignServiceTicketEndpoint(int locationID)
         {            
-            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + CreateDesignTicket;
+            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V7) + ForwardSlash + CreateDesignTicket;
         }
 
         public static string GetAttachmentToDesignServiceTicketAssociationEndpoint(int locationId, int projectId, int attachmentID, int designServiceTicketID)
         {           
             // E.g. ".../project/345/attachment/9/designserviceticketid/4/associate".
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + Attachment + ForwardSlash + attachmentID + ForwardSlash +
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + Attachment + ForwardSlash + attachmentID + ForwardSlash +
                    DesignServiceTicketID + ForwardSlash + designServiceTicketID + ForwardSlash + Associate;
         }
 
         public static string GetDesignServiceTicketEndPoint(int locationId, int designServiceTicketId)
         {
-            return GetDesignServiceTicketEndPoint(locationId, designServiceTicketId, TalmeRaIntegration_API_Version.V_7);
+            return GetDesignServiceTicketEndPoint(locationId, designServiceTicketId, TalmeRaIntegration_API_Version.V7);
         }
 
         private static string GetDesignServiceTicketEndPoint(int locationId, int designServiceTicketId, TalmeRaIntegration_API_Version apiVersion)
@@ -324,12 +324,12 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         public static string GetDesignServiceTicketStatusUpdateEndPoint(int locationId, int designServiceTicketId)
         {            
-            return GetDesignServiceTicketEndPoint(locationId, designServiceTicketId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + Status;
+            return GetDesignServiceTicketEndPoint(locationId, designServiceTicketId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + Status;
         }
 
         public static string GetUnusedDesignServiceTicketEndpoint(int locationID, int projectID)
         {
-            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + Project + ForwardSlash + projectID + ForwardSlash + UnusedDesignServiceTicket;
+            return GetLocationEndPoint(locationID, TalmeRaIntegration_API_Version.V7) + ForwardSlash + Project + ForwardSlash + projectID + ForwardSlash + UnusedDesignServiceTicket;
         }
 
         private static string GetAttachmentEndpoint(int locationId, int projectId, TalmeRaIntegration_API_Version apiVersion)
@@ -344,52 +344,52 @@ namespace LormeNix.Common.TalmeRaAPIAccess
 
         public static string GetExternalSharedFilesServiceEndPoint(int locationId)
         {
-            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + SharedFiles;
+            return GetLocationEndPoint(locationId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + SharedFiles;
         }
 
         public static string GetMiscAttachmentServiceEndPoint(int locationId, int projectId)
         {
             // Uses the enum's number here, while the material list and job paths use its
             // Description text.
-            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + (int)BCCLocationAttachmentType.GeneralMisc;
+            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + (int)BCCLocationAttachmentType.MiscAttachment;
         }
 
         public static string GetAttachmentCreateServiceEndPoint(int locationId, int projectId)
         {
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + CreateProjectAttachment;
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + CreateProjectAttachment;
         }
 
         public static string GetAttachmentUpdateServiceEndPoint(int locationId, int projectId)
         {
-            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + UpdateProjectAttachment;
+            return GetProjectEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + UpdateProjectAttachment;
         }
 
         public static string GetJobServiceEndPoint(int locationId, int projectId)
         {
-            return GetJobServiceEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7);
+            return GetJobServiceEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7);
         }
 
         public static string GetMaterialListAttachmentEndPoint(int locationId, int projectId)
         {
-            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + GetAttachmentString(BCCLocationAttachmentType.MaterialListReport);
+            return GetAttachmentEndpoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + GetAttachmentString(BCCLocationAttachmentType.ProdMmdlAttachment);
         }
 
         private static string GetJobServiceEndPoint(int locationId, int projectId, TalmeRaIntegration_API_Version apiVersion)
         {
-            // The segment is the Description on TrussJob when it has one, otherwise its enum name.
-            return GetAttachmentEndpoint(locationId, projectId, apiVersion) + ForwardSlash + GetAttachmentString(BCCLocationAttachmentType.TrussJob);
+            // The segment is the Description on MmdlAttachment when it has one, otherwise its enum name.
+            return GetAttachmentEndpoint(locationId, projectId, apiVersion) + ForwardSlash + GetAttachmentString(BCCLocationAttachmentType.MmdlAttachment);
         }
 
         public static string GetJobServiceEndPoint(int locationId, int projectId, string jobAttachmentId)
         {
-            return GetJobServiceEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V_7) + ForwardSlash + jobAttachmentId;
+            return GetJobServiceEndPoint(locationId, projectId, TalmeRaIntegration_API_Version.V7) + ForwardSlash + jobAttachmentId;
         }
 
         public static string GetValidOrgsForUserAndProjectEndPoint(string user, int projectID)
         {
             // The user value is inserted as given, with no escaping, so characters such as "/" or
             // "?" would change the path.
-            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V_7) + User + ForwardSlash + user + ForwardSlash +  Project + ForwardSlash + projectID + ForwardSlash + GetValidOrgsForUserAndProject;
+            return GetVersioningPrefix(TalmeRaIntegration_API_Version.V7) + User + ForwardSlash + user + ForwardSlash +  Project + ForwardSlash + projectID + ForwardSlash + GetValidOrgsForUserAndProject;
         }
 
         #endregion End Points

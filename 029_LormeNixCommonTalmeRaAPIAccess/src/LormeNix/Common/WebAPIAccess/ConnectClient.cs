@@ -43,7 +43,7 @@ namespace LormeNix.Common.WebAPIAccess
         /// Returns default(T) for a blank endpoint, or when the call fails or no client exists;
         /// logging happens only when log is not null.
         /// </summary>
-        public T Get<T>(string serviceEndpoint, string authorization, TextWriter log, string description) where T : new()
+        public T Get<T>(string serviceEndpoint, string authorization, TextWriter log = null, string description = "") where T : new()
         {
             if (string.IsNullOrWhiteSpace(serviceEndpoint))
             {
@@ -202,7 +202,7 @@ namespace LormeNix.Common.WebAPIAccess
         /// The body is logged before the endpoint is checked, so a blank endpoint still writes a
         /// log entry and then returns default(T).
         /// </summary>
-        public T Post<T>(string serviceEndpoint, string authorization, Object requestBody, TextWriter log, string description) where T : new()
+        public T Post<T>(string serviceEndpoint, string authorization, Object requestBody, TextWriter log, string description = "") where T : new()
         {
             if (log != null)
             {
