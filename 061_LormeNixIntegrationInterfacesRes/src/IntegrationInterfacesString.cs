@@ -418,5 +418,17 @@ namespace LormeNix.IntegrationInterfaces.Resources
 
     #endregion
 
+    #region DescriptiveTruss
+
+    /// <summary>
+    /// How a descriptive truss is created: from a detail, a shape, a template or a profile.
+    /// </summary>
+    GGS_DCMN_DETAIL,
+    GGS_DCMN_SHAPE,
+    GGS_DCMN_TEMPLATE,
+    GGS_DCMN_PROFILE,
+
+    #endregion
+
   }
 }

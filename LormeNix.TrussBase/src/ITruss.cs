@@ -5,5 +5,9 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface ITruss
 	{
+		/// <summary>
+		/// Gets the truss's name (its label in the job).
+		/// </summary>
+		string Name { get; }
 	}
 }

@@ -9,11 +9,11 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum CustomDetailSplicingMethods
 	{
-		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_String4)]
+		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_DetailThenSplice)]
 		DetailThenSplice,
-		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_String5)]
+		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_SpliceThenDetail)]
 		SpliceThenDetail,
-		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_String6)]
+		[LocDisplayName(IntegrationInterfacesString.CustomDetailSplicingMethods_FixedSplice)]
 		FixedSplice
 	}
 }

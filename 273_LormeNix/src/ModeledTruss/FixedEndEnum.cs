@@ -8,9 +8,9 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum FixedEndEnum
 	{
-		[LocDisplayName(IntegrationInterfacesString.FixedEndEnum_String0)]
+		[LocDisplayName(IntegrationInterfacesString.FloorZoneProps_FixedDiagonalCountEnd_Left)]
 		Left = 10,
-		[LocDisplayName(IntegrationInterfacesString.FixedEndEnum_String1)]
+		[LocDisplayName(IntegrationInterfacesString.FloorZoneProps_FixedDiagonalCountEnd_Right)]
 		Right = 20
 	}
 }

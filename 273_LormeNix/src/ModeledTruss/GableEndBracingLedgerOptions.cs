@@ -10,17 +10,17 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum GableEndBracingLedgerOptions
 	{
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String0)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_None)]
 		None,
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String5)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Other)]
 		Other,
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String1)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option1)]
 		Option1,
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String2)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option2)]
 		Option2,
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String3)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option3)]
 		Option3,
-		[LocDisplayName(IntegrationInterfacesString.GableEndBracingLedgerOptions_String4)]
+		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option4)]
 		Option4
 	}
 }

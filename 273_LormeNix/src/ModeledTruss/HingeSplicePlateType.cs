@@ -8,9 +8,9 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum HingeSplicePlateType
 	{
-		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateTypeMTH18D)]
+		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateType_MTH18D)]
 		MTH18D,
-		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateTypeSMH18D)]
+		[LocDisplayName(IntegrationInterfacesString.HingeSplicePlateType_SMH18D)]
 		SMH18D
 	}
 }

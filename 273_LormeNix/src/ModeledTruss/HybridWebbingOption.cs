@@ -9,11 +9,11 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum HybridWebbingOption
 	{
-		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_String0)]
+		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_None)]
 		None = 10,
-		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_String1)]
+		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_EndsOnly)]
 		EndsOnly = 20,
-		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_String2)]
+		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_EndsAndChase)]
 		EndsAndChase = 30
 	}
 }

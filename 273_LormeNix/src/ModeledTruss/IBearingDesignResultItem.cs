@@ -26,10 +26,10 @@ namespace LormeNix.ModeledTruss
 		/// <summary>
 		/// Reactions are tagged as "Large" weight, not as length.
 		/// </summary>
-		[ExternalUnit(MeasurementType.Weight, "Large")]
+		[ExternalUnit(MeasurementType.Force, "Large")]
 		float HorizontalReaction { get; }
 
-		[ExternalUnit(MeasurementType.Weight, "Large")]
+		[ExternalUnit(MeasurementType.Force, "Large")]
 		float VerticalReaction { get; }
 
 		string HoldDown { get; }

@@ -104,7 +104,7 @@ namespace LormeNix.ModeledTruss
 		/// <summary>
 		/// Maximum section force of member in help:Menu_Options_Preferences|preferences|group=Fraiming_Pallete_Group (lb).
 		/// </summary>
-		[ExternalUnit(LormeNix.Foundation.Units.MeasurementType.ForceWeight, "Large")]
+		[ExternalUnit(LormeNix.Foundation.Units.MeasurementType.Force, "Large")]
 		float MaxForce { get; }
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace LormeNix.ModeledTruss
 		/// <summary>
 		/// Maximum section shear force of member in help:Menu_Options_Preferences|preferences|group=Fraiming_Pallete_Group (lb).
 		/// </summary>
-		[ExternalUnit(LormeNix.Foundation.Units.MeasurementType.ForceWeight, "Large")]
+		[ExternalUnit(LormeNix.Foundation.Units.MeasurementType.Force, "Large")]
 		float MaxShearForce { get; }
 
 		/// <summary>
@@ -914,11 +914,11 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum InfillPartialGableStyle
     {       
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMQT_NONE) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Infill_PartialGablePitched_None) ]
         None,
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMS_LETINMEMBER_ONLY) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Infill_PartialGablePitched_LetInMember) ]
         LetInMember,
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMS_DUELRIDGED_BOTH) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Infill_PartialGablePitched_DualRidge) ]
         DualRidge
     }
 
@@ -942,11 +942,11 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public enum LabelGroupBreakoutOption
     {
-		[ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_LLGB_NO) ]
+		[ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.LoadLabellingOption_No) ]
         No,
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_LLGB_DIFFERENTLABELPREFIX) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.LoadLabellingOption_DifferentLabellingGroup) ]
         DifferentLabellingGroup,
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_LLGB_VARIANTLABELPREFIX) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.LoadLabellingOption_VariantLabellingGroup) ]
         VariantLabellingGroup
     }
 
@@ -1052,13 +1052,13 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum MechZoneACAppliedLocation
     {
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_TOP_CHORD) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACAppliedLocation_TopChord) ]
         TopChord,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_BOTTOM_CHORD) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACAppliedLocation_BottomChord) ]
         BottomChord,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_INTERNAL_CHORD) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACAppliedLocation_InternalChord) ]
         InternalChord
     }
 
@@ -1069,19 +1069,19 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum MechZoneACLoadType
     {
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_NONE) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_None) ]
         None,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_AC120) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_120) ]
         AC120,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_AC150) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_150) ]
         AC150,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_AC200) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_200) ]
         AC200,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMHAIL_USER_DEFINED) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_UserDefined) ]
         UserDefined
     }
 
@@ -1091,13 +1091,13 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum MechZoneCollarTieOption
     {
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMQT_YES) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneCollarTieOptions_Yes) ]
         Yes,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMQT_NO) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneCollarTieOptions_No) ]
         No,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMWT_BEST_FIT) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneCollarTieOptions_BestFit) ]
         BestFit
     }
 
@@ -1106,13 +1106,13 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum MechZoneDesignMethod
     {
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMW_ROOM_WIDTH) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneDesignMethod_RoomWidth) ]
         RoomWidth,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMW_WALL_HEIGHT) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneDesignMethod_WallHeight) ]
         WallHeight,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMW_WALL_OFFSET) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneDesignMethod_WallOffset) ]
         WallOffset
     }
 
@@ -1133,16 +1133,16 @@ namespace LormeNix.ModeledTruss
     /// </summary>
     public enum MechZoneStackedBCType : byte
     {
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMT_NO_STACKED) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_No) ]
         No_StackedBC,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMT_FULLY_STACKED) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_Full) ]
         Fully_StackedBC,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMT_STRUCTURAL_STACKED) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_Structural) ]
         Structural_StackedBC,
 
-        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.GGS_PSMT_NON_STRUCTURAL_STACKED) ]
+        [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_NonStructural) ]
         NonStructural_StackedBC
 
     }

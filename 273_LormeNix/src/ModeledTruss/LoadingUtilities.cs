@@ -23,7 +23,7 @@ namespace LormeNix.ModeledTruss
             if (trussLoad.IsConcentratedLoad)
                 return trussLoad.Load;
 
-            Geo.Point2D location = trussLoad.Location;
+            Geo.Point2D[] location = trussLoad.Location;
             float[] load = trussLoad.Load;
 
             float factor = 1.0f;

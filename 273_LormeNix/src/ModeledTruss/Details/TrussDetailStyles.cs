@@ -82,16 +82,16 @@ namespace LormeNix.ModeledTruss.Details
         /// Display names come from localized resource strings, so renaming a member does not change
         /// what the user sees.
         /// </summary>
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Structural)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.RoofBottomChordVerticalStepStructural)]
         Structural = 0,
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Filler)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.RoofBottomChordVerticalStepFiller)]
         Filler = 1,
     }
     public enum VerticalStepSlopeMethod
     {
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Pitch)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.RoofBottomChordVerticalStepByPitch)]
         Pitch = 0,
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Run)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.RoofBottomChordVerticalStepByRun)]
         Run = 1,
     }
     /// <summary>
@@ -101,17 +101,17 @@ namespace LormeNix.ModeledTruss.Details
 
     public enum StrongbackVerticalsVerticalPlacement
     {
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.FromTop)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.StrongbackVerticalsVerticalPlacement_FromTop)]
         FromTop = 0,
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.FromBottom)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.StrongbackVerticalsVerticalPlacement_FromBottom)]
         FromBottom = 1
     }
 
     public enum VerticalDetailWebbingStyles
     {
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.SameWebDir)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.VerticalsWebbingStyle_SameWebbingDirection)]
         SameWebbingDirection = 0,
-        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.WebbingOut)]
+        [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.VerticalsWebbingStyle_VerticalOut)]
         VerticalOut = 1
     }
 

@@ -10,11 +10,11 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
     /// </summary>
     public enum DropTopOptions
     {
-        [LocDisplayName(IntegrationInterfacesString.Yes)]
+        [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_Yes)]
         Yes,
-        [LocDisplayName(IntegrationInterfacesString.No)]
+        [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_No)]
         No,
-        [LocDisplayName(IntegrationInterfacesString.Advanced)]
+        [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_Advanced)]
         Advanced
     }
 

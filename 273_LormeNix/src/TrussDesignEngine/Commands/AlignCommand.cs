@@ -25,11 +25,11 @@ namespace LormeNix.TrussDesignEngine.Commands
         /// </summary>
         public enum SpliceAlignmentOption
         {
-            [LocDisplayName(IntegrationInterfacesString.Yes)]
+            [LocDisplayName(IntegrationInterfacesString.SpliceAlignmentOption_Yes)]
             Yes,
-            [LocDisplayName(IntegrationInterfacesString.No)]
+            [LocDisplayName(IntegrationInterfacesString.SpliceAlignmentOption_No)]
             No,
-            [LocDisplayName(IntegrationInterfacesString.AsNeeded)]
+            [LocDisplayName(IntegrationInterfacesString.SpliceAlignmentOption_AsNeeded)]
             AsNeeded
         };
 

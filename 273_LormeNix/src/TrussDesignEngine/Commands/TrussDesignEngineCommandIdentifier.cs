@@ -214,6 +214,7 @@ namespace LormeNix.TrussDesignEngine.Commands
 		RedefineGussetLineType,
 		EditOverhangLoad,
 		DeleteOverhangLoad,
+		CreateFloorStrongBack,
 	}
 
 	/// <summary>

@@ -1,0 +1,9 @@
+namespace LormeNix.Analogs.Analysis
+{
+	/// <summary>
+	/// A member of a truss's analysis model, with its end joints and results.
+	/// </summary>
+	public interface IEngrMember
+	{
+	}
+}
