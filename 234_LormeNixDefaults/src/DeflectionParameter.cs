@@ -32,6 +32,7 @@ namespace LormeNix.Defaults
             _collarDeflectionConstant = DeflectionConstant.New();
             _wallDeflectionConstant = DeflectionConstant.New();
             _horizontalDeflectionConstant = DeflectionConstant.New();
+            _parapetEndVerticalDeflectionConstant = DeflectionConstant.New();
             _coveDeflectionConstant = DeflectionConstant.New();
             _wallPlateDeflectionConstant = DeflectionConstant.New();
             _wallStudDeflectionConstant = DeflectionConstant.New();
@@ -97,6 +98,11 @@ namespace LormeNix.Defaults
         /// Horizontal deflection
         /// </summary>
         private DeflectionConstant _horizontalDeflectionConstant = DeflectionConstant.New();
+
+        /// <summary>
+        /// Parapet end vertical deflection (read by the North American building codes, part 226)
+        /// </summary>
+        private DeflectionConstant _parapetEndVerticalDeflectionConstant = DeflectionConstant.New();
 
         /// <summary>
         /// Cove deflection
@@ -237,6 +243,15 @@ namespace LormeNix.Defaults
         }
 
         /// <summary>
+        /// Parapet end vertical deflection
+        /// </summary>
+        public DeflectionConstant ParapetEndVerticalDeflectionConstant
+        {
+            get { return _parapetEndVerticalDeflectionConstant; }
+            set { _parapetEndVerticalDeflectionConstant = DeflectionConstant.New(value.AllowableLR, value.AllowableMaxDeflectionLimit, value.MinimumForRatioTest); }
+        }
+
+        /// <summary>
         /// Cove deflection
         /// </summary>
         public DeflectionConstant CoveDeflectionConstant
@@ -329,6 +344,7 @@ namespace LormeNix.Defaults
             this._collarDeflectionConstant = from.CollarDeflectionConstant;
             this._wallDeflectionConstant = from.WallDeflectionConstant;
             this._horizontalDeflectionConstant = from.HorizontalDeflectionConstant;
+            this._parapetEndVerticalDeflectionConstant = from._parapetEndVerticalDeflectionConstant;
             this._coveDeflectionConstant = from.CoveDeflectionConstant;
             this._wallPlateDeflectionConstant = from._wallPlateDeflectionConstant;
             this._wallStudDeflectionConstant = from._wallStudDeflectionConstant;
@@ -362,6 +378,7 @@ namespace LormeNix.Defaults
             clone._collarDeflectionConstant = this._collarDeflectionConstant;
             clone._wallDeflectionConstant = this._wallDeflectionConstant;
             clone._horizontalDeflectionConstant = this._horizontalDeflectionConstant;
+            clone._parapetEndVerticalDeflectionConstant = this._parapetEndVerticalDeflectionConstant;
             clone._coveDeflectionConstant = this._coveDeflectionConstant;
             clone._wallPlateDeflectionConstant = this._wallPlateDeflectionConstant;
             clone._wallStudDeflectionConstant = this._wallStudDeflectionConstant;

@@ -24,7 +24,7 @@ namespace LormeNix.Defaults
 		/// <summary>The total </summary>
 		NumApps,
 		// Read by the North American building codes (part 226) under these names.
-		Gable = 1,
+		Gable,
 		CAD,
 		Truss,
 		Shedding,

@@ -57,7 +57,7 @@ namespace LormeNix.Defaults
 		WIND_NBCC_CC_20,
 		WIND_NBCC_MWFRS_20,
 		// Read by the North American building codes (part 226) under these names.
-		WIND_ASCE_CC_22 = 2,
+		WIND_ASCE_CC_22,
 		WIND_ASCE_MWFRS_22,
 		WIND_ASCE_MWFRS_ALL_HEIGHTS_22,
 		WIND_ASCE_HYBRID_22,

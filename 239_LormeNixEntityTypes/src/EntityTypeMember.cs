@@ -279,6 +279,10 @@ namespace LormeNix.EntityTypes
         // The member type a sub group's other members take their material compatibility from
         // (the materials screens' member settings, part 067).
         [NameTag("ETM_Master")]
-        Master           = 430
+        Master           = 430,
+        // Read by the North American building codes (part 226) under these names.
+        T_KerfMember,
+        P_KerfMember,
+        Chord,
     }
 }

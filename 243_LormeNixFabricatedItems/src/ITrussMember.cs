@@ -1,3 +1,5 @@
+using LormeNix.EntityTypes;
+
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
@@ -5,5 +7,26 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface ITrussMember
 	{
+		/// <summary>
+		/// Whether the member is a heel member.
+		/// </summary>
+		bool IsHeelMbr { get; }
+
+		/// <summary>
+		/// Whether the member belongs to a detail; unknown when not set.
+		/// </summary>
+		bool? IsDetailMember { get; }
+
+		MemberType MemberType { get; }
+
+		/// <summary>
+		/// The member's role in its entity type (chord, web, kerf member, ...).
+		/// </summary>
+		EntityTypeMember EntityMemberType { get; }
+
+		/// <summary>
+		/// The member's angle to the horizontal.
+		/// </summary>
+		float Angle { get; }
 	}
 }

@@ -5,5 +5,7 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum MemberType
 	{
+		// Read by the North American building codes (part 226): a member that exists in the truss.
+		Real,
 	}
 }

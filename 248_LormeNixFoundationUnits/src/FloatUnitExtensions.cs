@@ -18,5 +18,21 @@ namespace LormeNix.Foundation.Units
         {
             return UnitsAPI.ConvertToExternal(internalValue, externalMeasurementUnit);
         }
+
+        /// <summary>
+        /// A pressure given in pounds per square foot, in internal units.
+        /// </summary>
+        public static float PSFToInternal(this float poundsPerSquareFoot)
+        {
+            return UnitsAPI.ConvertToInternal(poundsPerSquareFoot, PressureMeasurementUnit.PoundsPerSquareFeet);
+        }
+
+        /// <summary>
+        /// A length given in yards (three feet each), in internal units.
+        /// </summary>
+        public static float UnitsYardToInternalUnits(this int yards)
+        {
+            return UnitsAPI.ConvertToInternal(yards * 3f, LengthMeasurementUnit.Foot);
+        }
     }
 }

@@ -1,3 +1,6 @@
+using LormeNix.Defaults;
+using LormeNix.EntityTypes;
+
 namespace LormeNix.TrussBase
 {
 	/// <summary>
@@ -9,5 +12,30 @@ namespace LormeNix.TrussBase
 		/// Gets the truss's name (its label in the job).
 		/// </summary>
 		string Name { get; }
+
+		/// <summary>
+		/// The truss's defaults (its application type among them).
+		/// </summary>
+		IGeneralDefaults Defaults { get; }
+
+		/// <summary>
+		/// The values the truss's entity type results set (attic and gambrel dimensions, ...).
+		/// </summary>
+		EntityTypeResults EntityTypeResults { get; }
+
+		/// <summary>
+		/// The steepest top chord slope of the truss.
+		/// </summary>
+		float MaxTopChordSlope { get; }
+
+		/// <summary>
+		/// The truss's pieces.
+		/// </summary>
+		ITrussPieces Pieces { get; }
+
+		/// <summary>
+		/// The truss's span.
+		/// </summary>
+		float Span { get; }
 	}
 }

@@ -101,6 +101,8 @@ namespace LormeNix.DisplayProperties
         /// The texts a boolean cell shows and reads (the DevExpress grid wrappers, part 235).
         /// </summary>
         True,
-        False
+        False,
+        // Read by the North American building codes (part 226) under these names.
+        Uneven,
     }
 }

@@ -15,5 +15,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FloorTrusses,
         WoodWallPanels,
         MTSWebTemplate,
+        // Read by the North American building codes (part 226) under these names.
+        Wood,
     }
 }

@@ -22,5 +22,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FIX_COND_CLASS = 1 << 10,
         FIX_TREATMENT_TYPE = 1 << 11,
         FIXED_SIZE = FIX_DEPTH | FIX_THICKNESS,
+        // Read by the North American building codes (part 226): a structural material.
+        STRUCTURAL = 1 << 12,
     }
 }

@@ -222,12 +222,12 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			return code == BuildingCodeType.NBCC_1995_BC || code == BuildingCodeType.NBCC_BC_2000;
 		}
 
-		private static bool ShowSnowPattern(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPattern(BuildingCodePropertiesNA bcs)
 		{
 			return bcs.Code != BuildingCodeType.NBCC_1995_BC;
 		}
 
-		private static bool IsSnowPatternReadOnly(BuildingCodePropertiesNA bcs)
+		private bool IsSnowPatternReadOnly(BuildingCodePropertiesNA bcs)
 		{
 			BuildingCodeType code = bcs.Code;
 			// Locks the snow pattern only for non-expert users with occupancy 0, on NBCC 2020 or a
@@ -239,7 +239,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			return false;
 		}
 
-		private static bool ShowSnowPartial(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPartial(BuildingCodePropertiesNA bcs)
 		{
 			if (bcs.Code == BuildingCodeType.NBCC_1995_BC)
 			{
@@ -251,7 +251,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			return MappingHelperGet(bcs.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.ImportanceLevel != NBCCImportanceCategory.Residential, false);
 		}
 
-		private static bool ShowSnowPartialPart4(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPartialPart4(BuildingCodePropertiesNA bcs)
 		{
 			if (bcs.Code == BuildingCodeType.NBCC_1995_BC)
 			{

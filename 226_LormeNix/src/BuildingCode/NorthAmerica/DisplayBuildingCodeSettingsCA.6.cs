@@ -20,7 +20,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// </summary>
         /// <param name="bcs">The BCS to check for the read only property.</param>
         /// <returns>Return whether or not the property is read only.</returns>
-        private static bool IsCsForFarmApplicationsReadOnly(BuildingCodePropertiesNA bcs)
+        private bool IsCsForFarmApplicationsReadOnly(BuildingCodePropertiesNA bcs)
         {
             // Editable only for NBCC 2020 with importance category commercial low and an
             // unobstructed slippery roof; any other code edition, category or surface locks it.
@@ -48,7 +48,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// </summary>
         /// <param name="bcs">The bcs.</param>
         /// <returns>Return whether or not to show the property.</returns>
-        private static bool ShowCsForFarmApplications(BuildingCodePropertiesNA bcs)
+        private bool ShowCsForFarmApplications(BuildingCodePropertiesNA bcs)
         {
             // Shown for NBCC 2020 with commercial low importance regardless of roof surface, so a
             // visible value stays read only until the roof surface is unobstructed slippery.

@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Design;
 using LormeNix.BuildingCode.NorthAmerica.Loading;
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Engineering.BuildingCode;

@@ -518,8 +518,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
             });
             bearingPlateBeam.ReadOnly(true)
                             .Units(MeasurementType.Pressure, "Medium")
-                            .TypeConverter(typeof(BeamConverter))
-                            .BrowsableIf(CheckEngineeringNotStandalone)
+                            .TypeConverter(typeof(BeamConverter));
+            bearingPlateBeam.BrowsableIf(CheckEngineeringNotStandalone)
                             .SetDescription(GlobalResources.GetString(String.Format("LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__{0}_IBC_D", bearingPlateBeam.Name)));
          category.AddAndUpdateProperty(bearingPlateBeam);
 

@@ -162,7 +162,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // Under TPI 2022 or later design codes, an AFBR_LR default of 0 is raised to L/120.
             // This includes the case where the lookup above threw.
-            if (ithDeflectionParameter == (int)BCINDEX.AFBR_LR && this._buildingCodeProperties.DesignCode.IsTPI2022OrLaterDesignCode() && defaultValue == 0)
+            if (ithDeflectionParameter == (int)BCINDEX.AFBR_LR && BuildingCodeSettingsUtilsNA.IsTPI2022OrLaterDesignCode(this._buildingCodeProperties.DesignCode) && defaultValue == 0)
             {
                 defaultValue = 120;
             }
@@ -196,7 +196,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 // HUD codes always take the first limited-access description. Other codes use
                 // LmtdAccessLoad as the index into the descriptions, so it must be within their
                 // bounds.
-                bool isHudBuildingCode = ((BuildingCodePropertiesIBC)bcs).BuildingCodeEng.IsHudBuildingCode();
+                bool isHudBuildingCode = BuildingCodeSettingsUtilsNA.IsHudBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng);
                 string[] descriptions = LoadingIniUtilsNA.GetLimitedAccessLoadDescriptions();
                 ((BuildingCodePropertiesIBC)bcs).LoadingOptions.LAL = isHudBuildingCode ? LoadingIniUtilsNA.GetLimitedAccessLoadSettings(descriptions[0]) 
                     : LoadingIniUtilsNA.GetLimitedAccessLoadSettings(descriptions[((BuildingCodePropertiesIBC)bcs).LoadingOptions.LmtdAccessLoad]);

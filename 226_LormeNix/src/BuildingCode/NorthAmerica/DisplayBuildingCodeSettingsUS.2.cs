@@ -1,4 +1,5 @@
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.EOR;
@@ -62,7 +63,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			pseudoPropertyDisplaySetting5.TypeConverter(typeof(EnumToDisplayTypeConverter<ExposureCategory>));
 			// Exposure has no meaning when no wind loading standard is selected, so the field is
 			// hidden in that case.
-			pseudoPropertyDisplaySetting5.BrowsableIf((BuildingCodePropertiesNA c) => ((BuildingCodePropertiesIBC)c).ASCEProperties.WindLoadingStandardType != LoadingStandardType.Null);
+			pseudoPropertyDisplaySetting5.BrowsableIf((BuildingCodePropertiesNA c) => ((BuildingCodePropertiesIBC)c).ASCEProperties.WindLoadingStandardType != WindLoadingStandardType.WIND_NOT_DEFINED);
 			displayCategory.AddAndUpdateProperty(pseudoPropertyDisplaySetting5);
 			// Captured by the getter below and built only on its first call, so the same latitude
 			// and longitude array (bound to the first properties object passed in) is returned on

@@ -5,6 +5,7 @@ using LormeNix.Engineering.DisplayProperties;
 using LormeNix.Infrastructure.UI.DisplaySettings;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Defaults;
+using UnitDisplayTypes = LormeNix.DisplayProperties.UnitDisplayTypes;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {

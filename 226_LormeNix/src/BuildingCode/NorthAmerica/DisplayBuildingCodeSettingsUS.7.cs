@@ -176,7 +176,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // The upper limit is 10000 psf, converted to internal pressure units.
             var MaxValue = 10000f.PSFToInternal();
             var asceMinimumRoofLiveLoadSetting = displaySettings.RegisterPseudoProperty<AreaLoad>(
-                nameof(PressureUnitConverter.Lminpsf),
+                "Lminpsf",
                 c => new AreaLoad((float)((BuildingCodePropertiesIBC)c).ASCEProperties.MinimumRoofRegularLoad, MinValue, MaxValue),
                 (c, value) => ((BuildingCodePropertiesIBC)c).ASCEProperties.MinimumRoofRegularLoad = value);
             // The explicit minimum is hidden when the regular roof load already serves as the

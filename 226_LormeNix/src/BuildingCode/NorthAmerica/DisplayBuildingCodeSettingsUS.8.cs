@@ -137,7 +137,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		private static OccupancyCategory ConvertUSOccupancyCategory(USOccupancyCategory value)
 		{
 			if (value == USOccupancyCategory.Residential) return OccupancyCategory.Residential;
-			if (value == USOccupancyCategory.LowHazard) return OccupancyCategory.Agricultural;
+			if (value == USOccupancyCategory.Agricultural) return OccupancyCategory.Agricultural;
 			if (value == USOccupancyCategory.Commercial) return OccupancyCategory.Commercial;
 			if (value == USOccupancyCategory.Essential) return OccupancyCategory.Essential;
 

@@ -197,7 +197,7 @@ namespace LormeNix.Engineering.BuildingCode
 
         public override DeflectionParameter[] RoofDeflectionParameters
         {
-            get { return roofDeflectionParameters ?? (roofDeflectionParameters = NewDeflectionParameters(Enum.GetValues(typeof(RoofLoadSet)).Length)); }
+            get { return roofDeflectionParameters ?? (roofDeflectionParameters = NewDeflectionParameters((int)RoofLoadSet.LrlRtlLive4 + 1)); }
             set { roofDeflectionParameters = value; }
         }
 
@@ -206,7 +206,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         public override ITopChordReacLimit TopChordReacLimit
         {
-            get { return topChordReacLimit ?? TopChordReacLimit.GetDefaultTopChordReactionLimits(Code); }
+            get { return topChordReacLimit ?? LormeNix.BuildingCode.NorthAmerica.TopChordReacLimit.GetDefaultTopChordReactionLimits(Code); }
             set { topChordReacLimit = value; }
         }
 
@@ -252,7 +252,7 @@ namespace LormeNix.Engineering.BuildingCode
 
         string IBuildingCodeIBC.WindSpeed => ASCEProperties?.WindSpeed.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
 
-        string IBuildingCodeIBC.ExposureCategory => ASCEProperties?.ExposureCategories?.ToString() ?? string.Empty;
+        string IBuildingCodeIBC.ExposureCategory => ASCEProperties?.ExposureCategoryEng.ToString() ?? string.Empty;
 
         string IBuildingCodeIBC.EnclosureClassification => ASCEProperties?.EnclosureClassification.ToString() ?? string.Empty;
 

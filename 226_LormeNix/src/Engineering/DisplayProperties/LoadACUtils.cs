@@ -72,7 +72,7 @@ namespace LormeNix.Engineering.DisplayProperties
 			categoryAC.AddAndUpdateProperty(propertyDisplaySetting4);
 			// Weight is unbounded in this layout, taking float.MinValue and float.MaxValue, and is
 			// entered per unit length in pounds.
-			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, Mass> propertyDisplaySetting5 = displaySettings.RegisterPseudoProperty<Mass>("WaterTankWeight", (BuildingCodePropertiesNA c) => new Mass((float)((LoadingStandardPropertiesNA)((BuildingCodePropertiesIBC)c).LoadingStandardProperties).WaterTankWeightPerTruss, float.MinValue, float.MaxValue, MassMeasurementUnit.PoundsPerUnitLength), delegate(BuildingCodePropertiesNA c, Mass value)
+			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, Mass> propertyDisplaySetting5 = displaySettings.RegisterPseudoProperty<Mass>("WaterTankWeight", (BuildingCodePropertiesNA c) => new Mass((float)((LoadingStandardPropertiesNA)((BuildingCodePropertiesIBC)c).LoadingStandardProperties).WaterTankWeightPerTruss, float.MinValue, float.MaxValue, MassMeasurementUnit.Pound), delegate(BuildingCodePropertiesNA c, Mass value)
 			{
 				((LoadingStandardPropertiesNA)((BuildingCodePropertiesIBC)c).LoadingStandardProperties).WaterTankWeightPerTruss = value.Value;
 			});

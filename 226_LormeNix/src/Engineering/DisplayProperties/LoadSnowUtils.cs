@@ -8,6 +8,7 @@ using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 
 using LormeNix.Defaults;
+using RoofSurface = LormeNix.Engineering.BuildingCode.ASCE.RoofSurface;
 using ThermalFactor = LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor;
 using LoadingStandardType = LormeNix.Defaults.LoadingStandardType;
 
@@ -341,25 +342,25 @@ namespace LormeNix.Engineering.DisplayProperties
             }
             else
             {
-                if (code.Is05SnowDesignMethodRequired())
+                if (LoadingUtilsNA.Is05SnowDesignMethodRequired(code))
                 {
                     disable = true;
                 }
                 else
                 {
-                    if (code.Is10SnowDesignMethodRequired())
+                    if (LoadingUtilsNA.Is10SnowDesignMethodRequired(code))
                     {
                         disable = true;
                     }
                     else
                     {
-                        if (code.Is16SnowDesignMethodRequired())
+                        if (LoadingUtilsNA.Is16SnowDesignMethodRequired(code))
                         {
                             disable = true;
                         }
                         else
                         {
-                            if (code.Is22SnowDesignMethodRequired())
+                            if (LoadingUtilsNA.Is22SnowDesignMethodRequired(code))
                             {
                                 disable = true;
                             }

@@ -353,7 +353,7 @@ namespace LormeNix.Engineering.DisplayProperties
           {
             // When the loading-standard properties are not ASCEProperties, a zero value with a
             // zero range is shown.
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new AreaLoad((float)d.WindExtPressure, (float)d.GetMinMaxWindExternalPressure[0], (float)d.GetMinMaxWindExternalPressure[1]);
             }, new AreaLoad(0f, 0f, 0f));
@@ -382,7 +382,7 @@ namespace LormeNix.Engineering.DisplayProperties
           "InternalWindPressure",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new AreaLoad((float)d.WindIntPressure, (float)d.GetMinMaxWindInternalPressure[0], (float)d.GetMinMaxWindInternalPressure[1]);
             }, new AreaLoad(0f, 0f, 0f));
@@ -617,7 +617,7 @@ namespace LormeNix.Engineering.DisplayProperties
       fLExpZoneSetting.BrowsableIf(delegate (BuildingCodePropertiesNA c)
       {
         // This field is shown only for the Florida 2007 code with exposure D.
-        return LoadingUtilsNA.IsFlorida2007BuildingCode(((BuildingCodePropertiesIBC)c).BuildingCodeEng) && ((BuildingCodePropertiesIBC)c).ASCEProperties.ExposureCategoryEng == ExposureCategory.D && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
+        return LoadingUtilsNA.IsFlorida2007BuildingCode(((BuildingCodePropertiesIBC)c).BuildingCodeEng) && ((BuildingCodePropertiesIBC)c).ASCEProperties.ExposureCategoryEng == LormeNix.Defaults.ExposureCategory.FlatOpenTerrain && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
       });
       categoryWind.AddAndUpdateProperty(fLExpZoneSetting);
 
@@ -666,7 +666,7 @@ namespace LormeNix.Engineering.DisplayProperties
           "BuildingWidth",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.BuildingWidth, (float)d.GetMinMaxBuildingWidth[0], (float)d.GetMinMaxBuildingWidth[1]);
             }, new Distance(0, 0, 0));
@@ -698,7 +698,7 @@ namespace LormeNix.Engineering.DisplayProperties
           "BuildingLength",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.BuildingLength, (float)d.GetMinMaxBuildingLength[0], (float)d.GetMinMaxBuildingLength[1]);
             }, new Distance(0, 0, 0));
@@ -874,7 +874,7 @@ namespace LormeNix.Engineering.DisplayProperties
           "DistanceToEave",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.WindTrussDistFromRoofEnd, (float)d.GetMinMaxWindTrussDistFromRoofEnd[0], (float)d.GetMinMaxWindTrussDistFromRoofEnd[1]);
             }, new Distance(0, 0, 0));

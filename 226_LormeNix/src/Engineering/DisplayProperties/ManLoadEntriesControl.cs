@@ -93,10 +93,10 @@ namespace LormeNix.Engineering.DisplayProperties
                     {
                         _manLoadList =
                         ((DisplayBuildingCodeSettingsNA)
-                        (((DisplayPropertiesCollection)
+                        ((DisplayPropertiesCollection)
                         ((DisplayBuildingCodeTrussSettings)
                         ((DisplayPropertiesCollection)
-                        ((CompositeDisplayProperties)tempItem).CompositeProperties)[0]).CompositeProperties)[0]).Entity)
+                        ((CompositeDisplayProperties)tempItem).CompositeProperties)[0]).CompositeProperties)[0]).Entity
                         as ManualManLoadList;
                         return;
                     }

@@ -700,7 +700,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             get {
                 // For standards at or above CRIB in the enum order, the user-entered Ct is used
                 // and the ThermalFactor choice is ignored.
-                if (this.LoadingStandard >= LoadingStandard.CRIB) // MSC Thermal Factor 
+                if (this.LoadingStandard >= BuildingCode.LoadingStandardType.CRIB) // MSC Thermal Factor 
                     return ThermalCtFactorValue;
 
                 switch (this.ThermalFactor) {
@@ -903,6 +903,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
         }
 
         public LormeNix.Defaults.ExposureCategory ExposureCategoryEng { 
+            get { return this.exposureCategoryEng; }
             set { this.exposureCategoryEng = value; } 
         }
 

@@ -85,7 +85,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC1995);
+                return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Building_Code_Name_NBCC1995);
             }
         }
 
@@ -239,7 +239,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2005);
+                return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Building_Code_Name_NBCC2005);
             }
         }
 
@@ -399,7 +399,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2010);
+                return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Building_Code_Name_NBCC2010);
             }
         }
 
@@ -556,7 +556,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get
             {
-                return Strings.Text(Display.BuildingCodeStrings.Building_Code_Name_NBCC2015);
+                return Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.Building_Code_Name_NBCC2015);
             }
         }
 

@@ -662,6 +662,21 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
                                                             SolarPanelInstallationMethod.Duo };}
       }
 
+      /// <summary>
+      /// Where wind may act on a cantilever, porch, end vertical or overhang: nowhere, on the
+      /// exterior roof zone, on the outward face or on the top chord.
+      /// </summary>
+      public virtual Location[] AllowedWindLocationValues
+      {
+          get { return new Location[] { Location.None, Location.ExteriorRoof, Location.OutwardFacing, Location.Top }; }
+      }
+
+      public virtual SolarConnectionPerpendicularSpacings[] AllowedSolarPerpendicularSpacings
+      {
+          get { return new SolarConnectionPerpendicularSpacings[] { SolarConnectionPerpendicularSpacings.X1, SolarConnectionPerpendicularSpacings.X2,
+                                                                    SolarConnectionPerpendicularSpacings.X3, SolarConnectionPerpendicularSpacings.X4 }; }
+      }
+
       public virtual SolarPanelInstallationMethod[] AllowedSolarDesignInstallMethodsRightMono
       {
           get { return new SolarPanelInstallationMethod[] {
@@ -1759,6 +1774,14 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
               || WindDesignMethod == WindDesignMethodCA.NBCC2015MWFRS
               || WindDesignMethod == WindDesignMethodCA.NBCC2020MWFRS
               || WindDesignMethod == WindDesignMethodCA.NBCC95MWFRS;
+      }
+
+      /// <summary>
+      /// The hybrid method (MWFRS and C&amp;C together); only the 2025 standard offers one.
+      /// </summary>
+      public bool IsWindMethodHybrid()
+      {
+          return WindDesignMethod == WindDesignMethodCA.NBCC2025Hybrid;
       }
 
       public bool ConsiderFloorLiveLongTerm

@@ -85,7 +85,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           locationData = new object[,]
           {
-            { "Unknown", Strings.Text(Display.BuildingCodeStrings.UserDefined), "USERDEFINE", 0.0F, 0.0F, 0.0F, false },
+            { "Unknown", Strings.Text(LormeNix.Engineering.BuildingCode.Display.BuildingCodeStrings.UserDefined), "USERDEFINE", 0.0F, 0.0F, 0.0F, false },
 		        #region Provinces codes
 
             #region Alberta codes

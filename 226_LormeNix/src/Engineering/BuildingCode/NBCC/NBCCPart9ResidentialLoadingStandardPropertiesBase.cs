@@ -210,7 +210,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
 		public override string LoadingStandardName
 		{
-			get { return Strings.Strings.Text(BuildingCodeStrings.NBCCResidential_Name); }
+			get { return LormeNix.Infrastructure.Resources.Strings.Strings.Text(BuildingCodeStrings.NBCCResidential_Name); }
 		}
 		#endregion
 
@@ -235,9 +235,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 			{
 				// The ceiling order in these three lines must match the row order of
 				// RoofDeflectionSetValues.
-				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.Drywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
-				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.NoDrywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
-				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.Cathedral][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.Drywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.NoDrywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofDeflectionParameters[CeilingType.Cathedral][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
 			}
 
 			this._roofAltDeflectionParameters = new Dictionary<CeilingType, DeflectionParameter[]>();
@@ -253,9 +253,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 			{
 				// The ceiling order in these three lines must match the row order of
 				// RoofAltDeflectionSetValues.
-				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.Drywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
-				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.NoDrywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
-				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.Cathedral][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], NBCCPart9ResidentialLoadingStandardPropertiesBase.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.Drywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.NoDrywall][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
+				this.InitialParameterSets(this._roofAltDeflectionParameters[CeilingType.Cathedral][set], NBCCPart9ResidentialLoadingStandardPropertiesBase.RoofAltDeflectionSetValues[card++], this.DeflectionAbsoluteDefaults);
 			}
 		}
 		#endregion
