@@ -55,6 +55,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public MAT_FIXITY FixityEnumValue
         {
             get { return (MAT_FIXITY)_fixityType; }
+            set { FixityType = (FixityTypes)value; }
         }
 
         public float MinDepth

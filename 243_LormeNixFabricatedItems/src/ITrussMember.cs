@@ -1,4 +1,5 @@
 using LormeNix.EntityTypes;
+using LormeNix.Geometry;
 
 namespace LormeNix.FabricatedItems
 {
@@ -28,5 +29,10 @@ namespace LormeNix.FabricatedItems
 		/// The member's angle to the horizontal.
 		/// </summary>
 		float Angle { get; }
+
+		/// <summary>
+		/// The member's outline.
+		/// </summary>
+		Polygon2D Polygon { get; }
 	}
 }

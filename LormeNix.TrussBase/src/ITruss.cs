@@ -26,7 +26,7 @@ namespace LormeNix.TrussBase
 		/// <summary>
 		/// The steepest top chord slope of the truss.
 		/// </summary>
-		float MaxTopChordSlope { get; }
+		float MaxTopChordSlope();
 
 		/// <summary>
 		/// The truss's pieces.

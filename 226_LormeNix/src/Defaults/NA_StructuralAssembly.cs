@@ -1060,7 +1060,7 @@ namespace LormeNix.Defaults
             this.StrongBack.MinSpacing = 24.0;
             // Fixity is read before its value is set. With no token assigned, each read makes a
             // new token, so this value may not be kept.
-            this.StrongBack.Fixity.FixityEnumValue = MAT_FIXITY.STRUCTURAL;
+            ((LormeNix.MaterialManagement.BusinessEntities.Fixity)this.StrongBack.Fixity).FixityEnumValue = MAT_FIXITY.STRUCTURAL;
             this.StrongBack.Material = null;
             this.StrongBack.MaterialCalcd = null;
             this.Unique = false;

@@ -81,7 +81,7 @@ namespace LormeNix.Defaults
 						Point2D pInter = new Point2D();
 						// A crossing is trimmed at the intersection point; chords that overlap in
 						// x without crossing are trimmed by height instead.
-						if (Point2DUtils.bIntersectLsegLseg2(ref pInter, startPnt, endPnt, TrussSolarChordModel[i].startPoint, TrussSolarChordModel[i].endPoint, 0f))
+						if (Point2DUtils.bIntersectLsegLseg2(out pInter, startPnt, endPnt, TrussSolarChordModel[i].startPoint, TrussSolarChordModel[i].endPoint, 0f))
 						{
 							HandleIntersectingChords(i, newAdd_Index, pInter);
 						}

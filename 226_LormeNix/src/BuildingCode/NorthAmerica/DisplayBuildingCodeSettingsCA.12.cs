@@ -18,8 +18,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// zone is absent from the condition's zone list.
 			var installSideProperty = displaySettings.RegisterPseudoProperty(
 				$"SolarInstallSideZ{zoneNumber}",
-				c => MappingHelperGet(c.LoadingStandardProperties, d => d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).InstallationSide, Engineering.BuildingCode.SolarInstallSide.Upper),
-				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (d, v) => d.SolarLoadingCondition.SetInstallSideInZoneArray(value, zoneNumber - 1), value)
+				c => MappingHelperGet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d) => d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).InstallationSide, Engineering.BuildingCode.SolarInstallSide.Upper),
+				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d, Engineering.BuildingCode.SolarInstallSide v) => d.SolarLoadingCondition.SetInstallSideInZoneArray(value, zoneNumber - 1), value)
 			)
 			.BrowsableIf(c => SolarLoadPropertyUtils.checkIfZoneBrowsabled(c, zoneNumber, _aTruss != null))
 			.ReadOnlyIf(c => !SolarLoadPropertyUtils.checkIfZoneUserControlled(c, _aTruss != null))
@@ -32,8 +32,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// passes false for the end distance.
 			var fromDistanceProperty = displaySettings.RegisterPseudoProperty(
 				$"SolarFromDistanceZ{zoneNumber}",
-				c => MappingHelperGet(c.LoadingStandardProperties, d => { return d.SolarLoadingCondition.GetDistInZoneArray(zoneNumber - 1, true); }, new Distance(0, 0, float.MaxValue)),
-				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (d, v) => d.SolarLoadingCondition.SetDistInZoneArray(value.Value, zoneNumber - 1, true, true), value)
+				c => MappingHelperGet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d) => { return d.SolarLoadingCondition.GetDistInZoneArray(zoneNumber - 1, true); }, new Distance(0, 0, float.MaxValue)),
+				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d, Distance v) => d.SolarLoadingCondition.SetDistInZoneArray(value.Value, zoneNumber - 1, true, true), value)
 			)
 			.BrowsableIf(c => SolarLoadPropertyUtils.checkIfZoneBrowsabled(c, zoneNumber, _aTruss != null))
 			.ReadOnlyIf(c => !SolarLoadPropertyUtils.checkIfZoneUserControlled(c, _aTruss != null))
@@ -43,8 +43,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
 			var toDistanceProperty = displaySettings.RegisterPseudoProperty(
 				$"SolarToDistanceZ{zoneNumber}",
-				c => MappingHelperGet(c.LoadingStandardProperties, d => { return d.SolarLoadingCondition.GetDistInZoneArray(zoneNumber - 1, false); }, new Distance(0, 0, float.MaxValue)),
-				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (d, v) => d.SolarLoadingCondition.SetDistInZoneArray(value.Value, zoneNumber - 1, false, true), value)
+				c => MappingHelperGet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d) => { return d.SolarLoadingCondition.GetDistInZoneArray(zoneNumber - 1, false); }, new Distance(0, 0, float.MaxValue)),
+				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d, Distance v) => d.SolarLoadingCondition.SetDistInZoneArray(value.Value, zoneNumber - 1, false, true), value)
 			)
 			.BrowsableIf(c => SolarLoadPropertyUtils.checkIfZoneBrowsabled(c, zoneNumber, _aTruss != null))
 			.ReadOnlyIf(c => !SolarLoadPropertyUtils.checkIfZoneUserControlled(c, _aTruss != null))
@@ -57,11 +57,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// ElementAtOrDefault.
 			var fromRakeLengthProperty = displaySettings.RegisterPseudoProperty(
 				$"SolarFromRakeDistanceZ{zoneNumber}",
-				c => MappingHelperGet(c.LoadingStandardProperties, d => { return new Distance((float)d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).RakeLength, 0, float.MaxValue); }, new Distance(0, 0, float.MaxValue)),
-				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (d, v) => d.SolarLoadingCondition.SolarZones[zoneNumber - 1].RakeLength = (float)v.Value, value)
+				c => MappingHelperGet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d) => { return new Distance((float)d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).RakeLength, 0, float.MaxValue); }, new Distance(0, 0, float.MaxValue)),
+				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d, Distance v) => d.SolarLoadingCondition.SolarZones[zoneNumber - 1].RakeLength = (float)v.Value, value)
 			)
-			.ReadOnly(true)
 			.BrowsableIf(c => SolarLoadPropertyUtils.checkIfZoneBrowsabled(c, zoneNumber, _aTruss != null))
+			.ReadOnly(true)
 			.SetDisplayName(SolarLoadPropertyUtils.createUniqueZonePropName(Infrastructure.Resources.Strings.Strings.Text(Engineering.BuildingCode.Display.BuildingCodeStrings.FromRakeLength), zoneNumber))
 			.SetDescription(SolarLoadPropertyUtils.createUniqueZonePropName(Infrastructure.Resources.Strings.Strings.Text(Engineering.BuildingCode.Display.BuildingCodeStrings.FromRakeLengthDescription), zoneNumber));
 			lobjDisplayCategory.AddAndUpdateProperty(fromRakeLengthProperty);
@@ -70,11 +70,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// to No when it cannot be read.
 			var isPiggybackProperty = displaySettings.RegisterPseudoProperty(
 				$"SolarIsPiggybackZ{zoneNumber}",
-				c => MappingHelperGet(c.LoadingStandardProperties, d => { return new LormeNix.DisplayProperties.YesNo(d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).IsPiggybackSection); }, new LormeNix.DisplayProperties.YesNo(false)),
-				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (d, v) => d.SolarLoadingCondition.SolarZones[zoneNumber - 1].IsPiggybackSection = value.Value, value)
+				c => MappingHelperGet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d) => { return new LormeNix.DisplayProperties.YesNo(d.SolarLoadingCondition.SolarZones.ElementAtOrDefault(zoneNumber - 1).IsPiggybackSection); }, new LormeNix.DisplayProperties.YesNo(false)),
+				(c, value) => MappingHelperSet(c.LoadingStandardProperties, (LormeNix.BuildingCode.NorthAmerica.Loading.LoadingStandardPropertiesNA d, LormeNix.DisplayProperties.YesNo v) => d.SolarLoadingCondition.SolarZones[zoneNumber - 1].IsPiggybackSection = value.Value, value)
 			)
-			.ReadOnly(true)
 			.BrowsableIf(c => SolarLoadPropertyUtils.checkIfZoneBrowsabled(c, zoneNumber, _aTruss != null))
+			.ReadOnly(true)
 			.SetDisplayName(SolarLoadPropertyUtils.createUniqueZonePropName(Infrastructure.Resources.Strings.Strings.Text(Engineering.BuildingCode.Display.BuildingCodeStrings.SolarIsPiggyback), zoneNumber))
 			.SetDescription(SolarLoadPropertyUtils.createUniqueZonePropName(Infrastructure.Resources.Strings.Strings.Text(Engineering.BuildingCode.Display.BuildingCodeStrings.SolarIsPiggybackDescription), zoneNumber));
 			lobjDisplayCategory.AddAndUpdateProperty(isPiggybackProperty);

@@ -34,7 +34,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // The design code is display-only, which is why its setter above is empty.
             runDesignCode
-                .ReadOnly()
+                .ReadOnly(true)
                 .TypeConverter(typeof(EnumToDisplayTypeConverter<DesignCode>));
 
             source.AddAndUpdateProperty(runDesignCode);
@@ -139,7 +139,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // This filter uses the full allowed list, without the attic-based exclusion applied to
             // the editable category.
             runOccupancyCategoryPart4.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((BuildingCodePropertiesNBCC)_buildingCodeProperties).AllowedOccupancyCategorys));
-            runOccupancyCategoryPart4.ReadOnly()
+            runOccupancyCategoryPart4.ReadOnly(true);
+            runOccupancyCategoryPart4
                 .BrowsableIf(c => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => IsJobLevel && d.ImportanceLevel == NBCCImportanceCategory.Residential));
             runOccupancyCategoryPart4.TypeConverter(typeof(EnumToDisplayTypeConverter<OccupancyCategory>));
 
@@ -166,7 +167,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // The picker is rebuilt on every read, from the location names and the current
             // location.
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, StringPicker> runLocation = displaySettings.RegisterPseudoProperty(
-                "Location", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new StringPicker(d.GetLocationNames(), d.Location)),
+                "Location", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new StringPicker(d.GetLocationNames().ToList(), d.Location)),
                 delegate (BuildingCodePropertiesNA c, StringPicker value)
                 {
                     MappingHelperSet(c, delegate (BuildingCodePropertiesNBCC d, StringPicker v)

@@ -576,13 +576,23 @@ namespace LormeNix.BuildingCode.NorthAmerica
       protected static RetType MappingHelperGet<RetType, CheckType>(
          object t,
          Func<CheckType, RetType> f,
-         RetType defaultValue)
+         RetType defaultRetVal = default(RetType))
       {
          if (!(t is CheckType))
          {
-            return defaultValue;
+            return defaultRetVal;
          }
          return f((CheckType)t);
+      }
+
+      //--------------------------------
+      // Same, for callers whose lambda takes the static type of t.
+      protected static RetType MappingHelperGet<RetType, CheckType>(
+         CheckType t,
+         Func<CheckType, RetType> f,
+         RetType defaultRetVal = default(RetType))
+      {
+         return MappingHelperGet<RetType, CheckType>((object)t, f, defaultRetVal);
       }
 
       //--------------------------------
@@ -596,6 +606,16 @@ namespace LormeNix.BuildingCode.NorthAmerica
             return;
          }
          f((CheckType)t, value);
+      }
+
+      //--------------------------------
+      // Same, for callers whose lambda takes the static type of t.
+      protected static void MappingHelperSet<SetType, CheckType>(
+         CheckType t,
+         Action<CheckType, SetType> f,
+         SetType value)
+      {
+         MappingHelperSet<SetType, CheckType>((object)t, f, value);
       }
 
       //--------------------------------
@@ -792,7 +812,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
          int loadSet,
          int ithDeflectionParameter,
          string countryID,
-         bool useAlternate)
+         bool useAlternate = false)
       {
          // The property name is built as prefix + part + "LOverR" + optional "ALT" + countryID +
          // load set. For example, Floor, index 0, load set 2 and no alternate gives "FloorTruss" +
@@ -835,7 +855,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
          int loadSet,
          int ithDeflectionParameter,
          string countryID,
-         bool useAlternate)
+         bool useAlternate = false)
       {
          String ithParameterName = GetIthDeflectionParameterName(ithDeflectionParameter);
          // The upper bound is the smaller of the standard's DeflectionAbsoluteMax and the subclass

@@ -1,5 +1,6 @@
 using LormeNix.Defaults;
 using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
+using ImportanceFactor = LormeNix.Engineering.BuildingCode.ASCE.ImportanceFactor;
 using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.EOR;

@@ -31,7 +31,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
         private void SetDesignSpectralResponseSd1(BuildingCodePropertiesNA bcs, DecimalQuantity v)
         {
-            bcs.EORProperties.DesignSpectralResponseSd1 = v;
+            bcs.EORProperties.DesignSpectralResponseSd1 = v.Value;
             // The seismic design category is derived from the spectral values, so it must be
             // recalculated after each of them changes or it would go stale.
             LoadingUtilsNA.UpdateCalculatedSeismicDesignCategory(bcs);
@@ -39,13 +39,13 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
         private void SetDesignSpectralResponseSds(BuildingCodePropertiesNA bcs, DecimalQuantity v)
         {
-            bcs.EORProperties.DesignSpectralResponseSds = v;
+            bcs.EORProperties.DesignSpectralResponseSds = v.Value;
             LoadingUtilsNA.UpdateCalculatedSeismicDesignCategory(bcs);
         }
 
         private void SetMappedSpectralResponseS1(BuildingCodePropertiesNA bcs, DecimalQuantity v)
         {
-            bcs.EORProperties.MappedSpectralResponseS1 = v;
+            bcs.EORProperties.MappedSpectralResponseS1 = v.Value;
             LoadingUtilsNA.UpdateCalculatedSeismicDesignCategory(bcs);
         }
 
@@ -82,7 +82,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 c => new AreaLoad(Convert.ToSingle(c.LoadingOptions.LAL.Load),
                     MinPressure,
                     MaxPressure),
-                (c, value) => c.LoadingOptions.LAL.Load = value);
+                (c, value) => c.LoadingOptions.LAL.Load = value.Value);
             // While the limited access load follows the building code, its load, size and
             // full-panel values are shown read-only because they come from the chosen code entry.
             lALLoadSetting.ReadOnlyIf(c=>c.LoadingOptions.LALFollowBldgCode);
@@ -95,14 +95,14 @@ namespace LormeNix.BuildingCode.NorthAmerica
             var lALMinHeightSetting = displaySettings.RegisterPseudoProperty<Distance>(
                 "LALMinHeight",
                 c => new Distance(Convert.ToSingle(((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumHeight), MinWidthHeightLAL, MaxWidthHeightLAL),
-                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumHeight = value);
+                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumHeight = value.Value);
             lALMinHeightSetting.ReadOnlyIf(c=>c.LoadingOptions.LALFollowBldgCode);
             lALCategory.AddAndUpdateProperty(lALMinHeightSetting);
 
             var lALMinWidthSetting = displaySettings.RegisterPseudoProperty<Distance>(
                 "LALMinWidth",
                 c => new Distance(Convert.ToSingle(((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumWidth), MinWidthHeightLAL, MaxWidthHeightLAL),
-                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumWidth = value);
+                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.LAL.MinimumWidth = value.Value);
             lALMinWidthSetting.ReadOnlyIf(c=>c.LoadingOptions.LALFollowBldgCode);
             lALCategory.AddAndUpdateProperty(lALMinWidthSetting);
 
@@ -155,7 +155,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 c => new ForcePerUnitLength(Convert.ToSingle(((BuildingCodePropertiesIBC)c).LoadingOptions.BrInstallLoad),
                     MinAsceStab,
                     MaxAsceStab),
-                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.BrInstallLoad = value);
+                (c, value) => ((BuildingCodePropertiesIBC)c).LoadingOptions.BrInstallLoad = value.Value);
 
 
             category.AddAndUpdateProperty(StabilizerInstallationLoad);
@@ -178,7 +178,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             var asceMinimumRoofLiveLoadSetting = displaySettings.RegisterPseudoProperty<AreaLoad>(
                 "Lminpsf",
                 c => new AreaLoad((float)((BuildingCodePropertiesIBC)c).ASCEProperties.MinimumRoofRegularLoad, MinValue, MaxValue),
-                (c, value) => ((BuildingCodePropertiesIBC)c).ASCEProperties.MinimumRoofRegularLoad = value);
+                (c, value) => ((BuildingCodePropertiesIBC)c).ASCEProperties.MinimumRoofRegularLoad = value.Value);
             // The explicit minimum is hidden when the regular roof load already serves as the
             // minimum, since it would have no effect there.
             asceMinimumRoofLiveLoadSetting.BrowsableIf(c=>!((BuildingCodePropertiesIBC)c).ASCEProperties.UseRoofRegularLoadAsMinimum);
@@ -212,7 +212,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             bclCategory.AddAndUpdateProperty(displaySettings.RegisterPseudoProperty<AreaLoad>("IBCBCLL", 
                 c=>new AreaLoad(Convert.ToSingle(c.LoadingOptions.IBCBCLLMagnitude),MinValue,MaxValue),
-                (c, value)=> c.LoadingOptions.IBCBCLLMagnitude = value)
+                (c, value)=> c.LoadingOptions.IBCBCLLMagnitude = value.Value)
                 .BrowsableIf(c=>c.LoadingOptions.BottomChordLiveLoadType == BottomChordLiveLoadType.IBC)
                 .ReadOnlyIf(c=>c.LoadingOptions.IBCFollowBldCode));
 

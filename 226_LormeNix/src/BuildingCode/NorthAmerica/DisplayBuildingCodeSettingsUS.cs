@@ -296,12 +296,12 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
 
         // The unbalanced live load option is shown only while construction loading is enabled.
         var IsUnbalancedLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "IsUnbalancedLiveLoad",
-            getter: buildingCodeProperties =>
+            propertyName: "IsUnbalancedLiveLoad",
+            getExpression: buildingCodeProperties =>
             {
                 return new YesNo(((BuildingCodePropertiesIBC)buildingCodeProperties).LoadingOptions.UnbalRoofLiveLoads);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 ((BuildingCodePropertiesIBC)buildingCodeProperties).LoadingOptions.UnbalRoofLiveLoads = value.Value;
             }).BrowsableIf(buildingCodeProperties => ((BuildingCodePropertiesIBC)buildingCodeProperties).ASCEProperties.IsConstructionLoadingEnabled);
@@ -310,32 +310,32 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
         // The roof top chord live load is shown only while construction loading is enabled. Its
         // value is held between MinPressure and MaxPressure.
         var topChordLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofTopChordLiveLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofTopChordLiveLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofTopChordLiveLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofTopChordLiveLoad
+            setExpression: SetRoofTopChordLiveLoad
         ).BrowsableIf(istrussModelPropertyConstructionType => ((BuildingCodePropertiesIBC)istrussModelPropertyConstructionType).ASCEProperties.IsConstructionLoadingEnabled);
         category.AddAndUpdateProperty(topChordLiveLoad);
 
         var topChordDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofTopChordDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofTopChordDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofTopChordDeadLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofTopChordDeadLoad
+            setExpression: SetRoofTopChordDeadLoad
         );
         category.AddAndUpdateProperty(topChordDeadLoad);
 
         var bottomChordLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofBottomChordLiveLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofBottomChordLiveLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofBottomChordLiveLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 buildingCodeProperties.RoofBottomChordLiveLoad = value.Value;
             }
@@ -345,24 +345,24 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
         // This setter goes through SetRoofBottomChordDeadLoad, unlike the bottom chord live load,
         // which is assigned directly.
         var bottomChordDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofBottomChordDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofBottomChordDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofBottomChordDeadLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofBottomChordDeadLoad
+            setExpression: SetRoofBottomChordDeadLoad
         );
         category.AddAndUpdateProperty(bottomChordDeadLoad);
 
         // The mass dead load has its own range taken from Ranges. It is shown only in EOR vertical
         // mode under ASCE 7-10 or later.
         var massDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofMassDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofMassDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofMassDeadLoad, Ranges.RoofMassDeadLoadMin, Ranges.RoofMassDeadLoadMax);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 buildingCodeProperties.RoofMassDeadLoad = value.Value;
             })
@@ -372,13 +372,13 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
         // The mapping helpers apply only to IBC properties. The getter falls back to Yes
         // otherwise.
         var applySheathingLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "ApplySheathingDeadLoad",
-            getter: buildingCodeProperties =>
+            propertyName: "ApplySheathingDeadLoad",
+            getExpression: buildingCodeProperties =>
             {
                 return MappingHelperGet(buildingCodeProperties, (BuildingCodePropertiesIBC buildingCodePropertiesIBC) =>
                 new YesNo(buildingCodePropertiesIBC.ApplySheathingLoad), new YesNo(true));
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 MappingHelperSet(buildingCodeProperties, (BuildingCodePropertiesIBC buildingCodePropertiesIBC, YesNo v) =>
                 buildingCodePropertiesIBC.ApplySheathingLoad = v.Value, value);

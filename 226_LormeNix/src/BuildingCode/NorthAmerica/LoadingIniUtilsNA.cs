@@ -1223,7 +1223,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// <param name="windOpenCondition">open condition</param>
 		/// <param name="positiveValue">true for positive value, false for negative value</param>
 		/// <returns>Gcpi value for positive value or negative value</returns>
-		static public double GetGCpiValue(WindLoadingStandardType windDesignMethod, LormeNix.Defaults.EnclosureClassification windOpenCondition, bool positiveValue)
+		static public double GetGCpiValue(WindLoadingStandardType windDesignMethod, LormeNix.Defaults.EnclosureClassification windOpenCondition, bool positiveValue = false)
 		{
 			// Column 1 is the positive internal pressure value and column 0 the negative. For
 			// example, a post-95 method with classification 1 gives +0.55 or -0.55.

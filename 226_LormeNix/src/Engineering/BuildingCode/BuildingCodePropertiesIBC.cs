@@ -120,7 +120,11 @@ namespace LormeNix.Engineering.BuildingCode
             set { seismicDesignCategory = value; }
         }
 
-        public SeismicDesignCategory SeismicCategory => seismicDesignCategory;
+        public SeismicDesignCategory SeismicCategory
+        {
+            get { return seismicDesignCategory; }
+            set { seismicDesignCategory = value; }
+        }
 
         public SoilClassification SeismicSoil
         {

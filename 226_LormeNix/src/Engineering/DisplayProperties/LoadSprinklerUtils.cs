@@ -112,7 +112,8 @@ namespace LormeNix.Engineering.DisplayProperties
                      "ManDOL",
                      (BuildingCodePropertiesNA c) => { return ((BuildingCodePropertiesIBC)c).LoadingOptions.ManDOL; },
                      (c, value) => { ((BuildingCodePropertiesIBC)c).LoadingOptions.ManDOL = value; }
-                  ).BrowsableIf(c => { return ((BuildingCodePropertiesIBC)c).LoadingOptions.ManLoadsSelected; });
+                  );
+         DOLSetting.BrowsableIf(c => { return ((BuildingCodePropertiesIBC)c).LoadingOptions.ManLoadsSelected; });
          // SetDOLSettings is called before the entry is added so its extra settings are in place
          // when the grid first shows it.
          LoadGeneralUtils.SetDOLSettings(DOLSetting);
@@ -137,7 +138,8 @@ namespace LormeNix.Engineering.DisplayProperties
                     {
                        ((BuildingCodePropertiesIBC)c).LoadingOptions.ManLoadsList = value;
                     }
-                )
+                );
+         manualpnlLodsSetting
                   .BrowsableIf(c => { return ((BuildingCodePropertiesIBC)c).LoadingOptions.ManLoadsSelected && IsTrussLevel == true ; })
                   .ReadOnlyIf(c => { return ((BuildingCodePropertiesIBC)c).LoadingOptions.AutomaticManLoadPlacement; });
 
@@ -254,7 +256,8 @@ namespace LormeNix.Engineering.DisplayProperties
                     {
                        BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d, ManualManLoadList v) => d.ManLoadsList = v, value);
                     }
-                )
+                );
+         manDistrubutionListSetting
                   .BrowsableIf(c => { return ((LoadingStandardPropertiesNBCC)c.LoadingStandardProperties).ManLoadsSelected && IsTrussLevel == true; })
                   .ReadOnlyIf(c => { return ((LoadingStandardPropertiesNBCC)c.LoadingStandardProperties).AutomaticManLoadPlacement; });
 

@@ -360,7 +360,7 @@ namespace LormeNix.Engineering.DisplayProperties
           },
           (BuildingCodePropertiesNA c, AreaLoad value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, AreaLoad v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, AreaLoad v) =>
             {
               d.WindExtPressure = v.Value;
             }, value);
@@ -389,7 +389,7 @@ namespace LormeNix.Engineering.DisplayProperties
           },
           (BuildingCodePropertiesNA c, AreaLoad value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, AreaLoad v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, AreaLoad v) =>
             {
               d.WindIntPressure = v.Value;
             }, value);
@@ -673,7 +673,7 @@ namespace LormeNix.Engineering.DisplayProperties
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.BuildingWidth = v.Value;
             }, value);
@@ -705,7 +705,7 @@ namespace LormeNix.Engineering.DisplayProperties
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.BuildingLength = v.Value;
             }, value);
@@ -881,7 +881,7 @@ namespace LormeNix.Engineering.DisplayProperties
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.WindTrussDistFromRoofEnd = v.Value;
             }, value);

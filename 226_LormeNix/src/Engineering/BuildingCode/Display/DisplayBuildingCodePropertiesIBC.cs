@@ -578,7 +578,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     {
       // Only the dry wood component of each duration factor is edited here. Other components of
       // the same factor are left unchanged.
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.DeadOnlyDOL.WoodDry, LDFDeadMin, LDFDeadMax, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.DeadOnlyDOL.WoodDry, LDFDeadMin, LDFDeadMax, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.DeadOnlyDOL.WoodDry = value.Value; }
     }
 
@@ -589,7 +589,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [DynamicDescription("LegacyLDFFloorLiveDescription")]
     public DecimalQuantity LDFLive
     {
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.FloorDOL.WoodDry, LDFLiveMin, LDFLiveMax, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.FloorDOL.WoodDry, LDFLiveMin, LDFLiveMax, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.FloorDOL.WoodDry = value.Value; }
     }
 
@@ -601,7 +601,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     public DecimalQuantity LDFRoofLive
     {
       // The roof live factor is stored in the construction duration factor.
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.ConstrDOL.WoodDry, LDFRoofLiveMin, LDFRoofLiveMaxLegacy, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.ConstrDOL.WoodDry, LDFRoofLiveMin, LDFRoofLiveMaxLegacy, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.ConstrDOL.WoodDry = value.Value; }
     }
 
@@ -614,7 +614,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     {
       // This is the same SnowDOL object that ResetComposites hands to the ASCE job settings
       // display, so edits made in either place show up in both.
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.SnowDOL.WoodDry, LDFSnowMin, LDFSnowMax, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.SnowDOL.WoodDry, LDFSnowMin, LDFSnowMax, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.SnowDOL.WoodDry = value.Value; }
     }
 
@@ -625,7 +625,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [DynamicDescription("LegacyLDFWindDescription")]
     public DecimalQuantity LDFWind
     {
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.WindDOL.WoodDry, LDFWindMin, LDFWindMax, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.WindDOL.WoodDry, LDFWindMin, LDFWindMax, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.WindDOL.WoodDry = value.Value; }
     }
 
@@ -636,7 +636,7 @@ namespace LormeNix.Engineering.BuildingCode.Display
     [DynamicDescription("LegacyLDFSeismicDescription")]
     public DecimalQuantity LDFSeismic
     {
-      get { return new DecimalQuantity(ContainedPropertiesIBC.LoadingOptions.SeismicDOL.WoodDry, LDFSeismicMin, LDFSeismicMax, decimalPlaces); }
+      get { return new DecimalQuantity((float)ContainedPropertiesIBC.LoadingOptions.SeismicDOL.WoodDry, LDFSeismicMin, LDFSeismicMax, decimalPlaces); }
       set { ContainedPropertiesIBC.LoadingOptions.SeismicDOL.WoodDry = value.Value; }
     }
     #endregion

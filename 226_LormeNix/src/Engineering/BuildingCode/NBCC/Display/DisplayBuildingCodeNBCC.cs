@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 
 using LormeNix.BuildingCode.NorthAmerica;
@@ -78,7 +79,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
       get {
         // A new picker is built on each read, so the choices always reflect the provider's current
         // province list.
-        return new StringPicker(this.ContainedPropertiesNBCC.LocationDataProvider.GetProvinceNames(), this.ContainedPropertiesNBCC.Province);
+        return new StringPicker(this.ContainedPropertiesNBCC.LocationDataProvider.GetProvinceNames().ToList(), this.ContainedPropertiesNBCC.Province);
       }
       set {
         // The picked value is cast to string; a picker whose current data is not a string throws
@@ -95,7 +96,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display {
       get {
         // The location choices come from the province stored at the moment of reading, so this
         // must be read after Province has been set.
-        return new StringPicker(this.ContainedPropertiesNBCC.LocationDataProvider.GetLocationNames(this.ContainedPropertiesNBCC.Province)
+        return new StringPicker(this.ContainedPropertiesNBCC.LocationDataProvider.GetLocationNames(this.ContainedPropertiesNBCC.Province).ToList()
             , this.ContainedPropertiesNBCC.Location);
       }
       set {
