@@ -25,6 +25,7 @@ namespace LormeNix.Reporting.Controls
 	/// Single-string editor for a property grid cell: commits when the drop-down closes or focus
 	/// leaves, and can accept expressions or run a command from a side button.
 	/// </summary>
+	[System.Windows.Markup.ContentProperty("PopupContent")]
 	public class PopupEditBox : PartEditBoxBase<string>, IPropertyGridCellProxy
 	{
 		public const string PopupPartName = "PART_Popup";

@@ -13,4 +13,4 @@ namespace LormeNix.Reporting.ReportEngine.Reports { }
 namespace LormeNix.Reporting.ReportEngine.Settings { }
 namespace LormeNix.Reporting.ReportEngine.Core.Xml { }
 namespace LormeNix.Reporting.ReportEngine.DataContext.Conversion { }
-namespace LormeNix.Reporting.ReportEngine.Utilities { }
+namespace LormeNix.Reporting.ReportEngine.Utilities { internal static class NamespaceDoc { } }

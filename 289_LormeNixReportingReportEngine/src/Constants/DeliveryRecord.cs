@@ -46,6 +46,7 @@ namespace LormeNix.Reporting.ReportEngine.Constants
 		Xlsx,
 		Dxf,
 		Autodesk,
+		None,
 	}
 
 	public enum PrinterSelectionType

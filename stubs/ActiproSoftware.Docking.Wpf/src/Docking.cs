@@ -21,7 +21,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
 
     public delegate void DockingWindowEventHandler(object sender, DockingWindowEventArgs e);
 
-    public partial class DockSite : Control
+    public partial class DockSite : ContentControl
     {
         public static readonly DependencyProperty PrimaryDocumentProperty =
             DependencyProperty.Register("PrimaryDocument", typeof(DockingWindow), typeof(DockSite), new PropertyMetadata(null, OnPrimaryDocumentChanged));

@@ -301,9 +301,27 @@ namespace ActiproSoftware.Windows.Controls.Editors
         }
     }
 
-    /// <summary>An edit box of a nullable Int32.</summary>
+    /// <summary>An edit box of a nullable Int32, valid between Minimum and Maximum.</summary>
     public class Int32EditBox : Primitives.PartEditBoxBase<int?>
     {
+        public static readonly DependencyProperty MinimumProperty =
+            DependencyProperty.Register("Minimum", typeof(int), typeof(Int32EditBox), new PropertyMetadata(int.MinValue));
+
+        public static readonly DependencyProperty MaximumProperty =
+            DependencyProperty.Register("Maximum", typeof(int), typeof(Int32EditBox), new PropertyMetadata(int.MaxValue));
+
+        public int Minimum
+        {
+            get { return (int)GetValue(MinimumProperty); }
+            set { SetValue(MinimumProperty, value); }
+        }
+
+        public int Maximum
+        {
+            get { return (int)GetValue(MaximumProperty); }
+            set { SetValue(MaximumProperty, value); }
+        }
+
         protected override string ConvertToString(int? valueToConvert)
         {
             return valueToConvert?.ToString(CultureInfo.CurrentCulture);
@@ -321,7 +339,7 @@ namespace ActiproSoftware.Windows.Controls.Editors
 
         protected override bool IsValidValue(int? value)
         {
-            return true;
+            return value == null || (value >= Minimum && value <= Maximum);
         }
 
         protected override bool TryConvertFromString(string textToConvert, bool canCoerce, out int? value)

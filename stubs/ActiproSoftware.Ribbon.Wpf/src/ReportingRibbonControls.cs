@@ -52,7 +52,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     }
 
     /// <summary>A gallery shown in the ribbon itself, in lines that scroll: its items stand in a ribbon gallery panel.</summary>
-    public class RibbonGallery : PopupGallery
+    public partial class RibbonGallery : PopupGallery
     {
         public RibbonGallery()
         {

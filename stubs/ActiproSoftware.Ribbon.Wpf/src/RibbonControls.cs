@@ -34,7 +34,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     }
 
     /// <summary>A ribbon button, which may stay checked (as the buttons of a menu that pick one choice).</summary>
-    public class Button : Primitives.ButtonBase
+    public partial class Button : Primitives.ButtonBase
     {
         public static readonly DependencyProperty LabelProperty =
             DependencyProperty.Register("Label", typeof(string), typeof(Button), new PropertyMetadata(string.Empty));
@@ -90,7 +90,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 
-    public class ComboBox : System.Windows.Controls.ComboBox
+    public partial class ComboBox : System.Windows.Controls.ComboBox
     {
         /// <summary>Raised when the control runs its command (an accelerator or an execute).</summary>
         public event ExecuteRoutedEventHandler Click;

@@ -84,6 +84,14 @@ namespace ActiproSoftware.Windows.Controls
         private static void OnIsPopupOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = (PopupButton)d;
+            if (button.PopupMenu != null && button.PopupContent == null)
+            {
+                button.PopupMenu.PlacementTarget = button;
+                button.PopupMenu.Placement = PlacementMode.Bottom;
+                button.PopupMenu.IsOpen = (bool)e.NewValue;
+                return;
+            }
+
             if (button._popup == null)
             {
                 button._popup = new Popup { PlacementTarget = button, Placement = PlacementMode.Bottom, StaysOpen = false };

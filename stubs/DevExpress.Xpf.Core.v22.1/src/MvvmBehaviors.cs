@@ -1,6 +1,7 @@
 // Stand-in for DevExpress.Mvvm.UI and DevExpress.Mvvm.UI.Interactivity (DevExpress.Xpf.Core.v22.1):
 // the behaviors attached to an element through Interaction.Behaviors, and EventToCommand, which runs a
-// command with its parameter when the named event of the element it is attached to is raised.
+// command with its parameter when the named event of the element it is attached to is raised, and the
+// base of the converters that turn an event's arguments into a command parameter.
 using System;
 using System.Reflection;
 using System.Windows;
@@ -146,5 +147,25 @@ namespace DevExpress.Mvvm.UI
                 command.Execute(parameter);
             }
         }
+    }
+}
+
+namespace DevExpress.Mvvm.UI
+{
+    /// <summary>Turns the arguments of an event into the parameter of a command.</summary>
+    public interface IEventArgsConverter
+    {
+        object Convert(object sender, object args);
+    }
+
+    /// <summary>Converts the arguments of events of one type; arguments of another type give null.</summary>
+    public abstract class EventArgsConverterBase<TArgs> : IEventArgsConverter
+    {
+        object IEventArgsConverter.Convert(object sender, object args)
+        {
+            return args is TArgs typedArgs ? Convert(sender, typedArgs) : null;
+        }
+
+        protected abstract object Convert(object sender, TArgs args);
     }
 }

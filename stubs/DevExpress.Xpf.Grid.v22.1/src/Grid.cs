@@ -222,7 +222,14 @@ namespace DevExpress.Xpf.Grid
 
         public event GridColumnDataEventHandler CustomUnboundColumnData;
 
-        public event RoutedEventHandler EndSorting;
+        public static readonly RoutedEvent EndSortingEvent =
+            EventManager.RegisterRoutedEvent("EndSorting", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(GridControl));
+
+        public event RoutedEventHandler EndSorting
+        {
+            add { AddHandler(EndSortingEvent, value); }
+            remove { RemoveHandler(EndSortingEvent, value); }
+        }
 
         public object GetFocusedRow() => View == null ? null : GetRow(View.FocusedRowHandle);
 
@@ -242,7 +249,7 @@ namespace DevExpress.Xpf.Grid
                 list.Clear();
                 rows.ForEach(r => list.Add(r));
             }
-            EndSorting?.Invoke(this, new RoutedEventArgs());
+            RaiseEvent(new RoutedEventArgs(EndSortingEvent, this));
         }
 
         /// <summary>Asks CustomUnboundColumnData for an unbound column's value.</summary>

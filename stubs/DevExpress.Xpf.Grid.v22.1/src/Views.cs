@@ -157,14 +157,14 @@ namespace DevExpress.Xpf.Grid
         public AutoGenerateColumnsMode AutoGenerateColumns { get; set; }
 
         /// <summary>Raised when ItemsSource changes.</summary>
-        public event RoutedEventHandler ItemsSourceChanged;
+        public event ItemsSourceChangedEventHandler ItemsSourceChanged;
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
             if (e.Property == ItemsSourceProperty)
             {
-                ItemsSourceChanged?.Invoke(this, new RoutedEventArgs());
+                ItemsSourceChanged?.Invoke(this, new ItemsSourceChangedEventArgs(e.OldValue, e.NewValue));
             }
         }
     }

@@ -1,0 +1,244 @@
+// Stand-in for more of ActiproSoftware.Ribbon.Wpf, as the report viewer, designer and composer
+// windows (part 100) use it: the backstage of the application menu with its tabs, the task tab
+// control of a dialog, the ribbon's split button, mini toolbar, context menu, menu item, separator,
+// image, text block, font size combo box, colour picker gallery and minimization button, the
+// ribbon's application menu state, its tabs as its XAML content and the items beside its tabs, the
+// image and tooltip texts of a button, the label of a combo box, the popup of a ribbon gallery, and
+// the checkable command parameter that a ribbon control hands to its command. Each derives from the
+// nearest WPF control.
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using ActiproSoftware.Windows;
+
+namespace ActiproSoftware.Windows.Controls.Ribbon
+{
+    [ContentProperty("Tabs")]
+    public partial class Ribbon
+    {
+        public static readonly DependencyProperty IsApplicationMenuOpenProperty =
+            DependencyProperty.Register("IsApplicationMenuOpen", typeof(bool), typeof(Ribbon), new PropertyMetadata(false, OnIsApplicationMenuOpenChanged));
+
+        public static readonly RoutedEvent IsApplicationMenuOpenChangedEvent =
+            EventManager.RegisterRoutedEvent("IsApplicationMenuOpenChanged", RoutingStrategy.Bubble, typeof(BooleanPropertyChangedRoutedEventHandler), typeof(Ribbon));
+
+        /// <summary>Whether the application menu (the backstage) is open.</summary>
+        public bool IsApplicationMenuOpen
+        {
+            get { return (bool)GetValue(IsApplicationMenuOpenProperty); }
+            set { SetValue(IsApplicationMenuOpenProperty, value); }
+        }
+
+        public event BooleanPropertyChangedRoutedEventHandler IsApplicationMenuOpenChanged
+        {
+            add { AddHandler(IsApplicationMenuOpenChangedEvent, value); }
+            remove { RemoveHandler(IsApplicationMenuOpenChangedEvent, value); }
+        }
+
+        /// <summary>The controls shown at the end of the tab row, beside the tabs.</summary>
+        public ObservableCollection<UIElement> TabPanelItems { get; } = new ObservableCollection<UIElement>();
+
+        private static void OnIsApplicationMenuOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Ribbon)d).RaiseEvent(new BooleanPropertyChangedRoutedEventArgs(IsApplicationMenuOpenChangedEvent, (bool)e.OldValue, (bool)e.NewValue));
+        }
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
+{
+    /// <summary>The full-window application menu: a column of tabs, the selected one's content beside it.</summary>
+    public class Backstage : TabControl
+    {
+        public Backstage()
+        {
+            TabStripPlacement = Dock.Left;
+        }
+    }
+
+    /// <summary>A tab of a backstage.</summary>
+    public class BackstageTab : TabItem
+    {
+    }
+
+    /// <summary>A tab control whose tabs stand for the tasks of a dialog.</summary>
+    public class TaskTabControl : TabControl
+    {
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TaskTabItem();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is TaskTabItem;
+        }
+    }
+
+    /// <summary>A tab of a task tab control.</summary>
+    public class TaskTabItem : TabItem
+    {
+    }
+
+    /// <summary>A popup button whose click also runs its command.</summary>
+    public class SplitButton : PopupButton
+    {
+    }
+
+    /// <summary>The small toolbar shown beside a selection: the content it holds.</summary>
+    public class MiniToolBar : ContentControl
+    {
+    }
+
+    public class ContextMenu : System.Windows.Controls.ContextMenu
+    {
+    }
+
+    public class MenuItem : System.Windows.Controls.MenuItem
+    {
+    }
+
+    public class Separator : System.Windows.Controls.Separator
+    {
+    }
+
+    public class Image : System.Windows.Controls.Image
+    {
+    }
+
+    public class TextBlock : System.Windows.Controls.TextBlock
+    {
+    }
+
+    /// <summary>A combo box of the usual font sizes, in points.</summary>
+    public class FontSizeComboBox : ComboBox
+    {
+        public FontSizeComboBox()
+        {
+            IsEditable = true;
+            foreach (double size in new double[] { 8, 9, 10, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 })
+            {
+                Items.Add(size);
+            }
+        }
+    }
+
+    public partial class Button
+    {
+        public static readonly DependencyProperty ImageSourceSmallProperty =
+            DependencyProperty.Register("ImageSourceSmall", typeof(System.Windows.Media.ImageSource), typeof(Button), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ScreenTipHeaderProperty =
+            DependencyProperty.Register("ScreenTipHeader", typeof(string), typeof(Button), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ScreenTipDescriptionProperty =
+            DependencyProperty.Register("ScreenTipDescription", typeof(string), typeof(Button), new PropertyMetadata(null));
+
+        /// <summary>The small image shown beside the label.</summary>
+        public System.Windows.Media.ImageSource ImageSourceSmall
+        {
+            get { return (System.Windows.Media.ImageSource)GetValue(ImageSourceSmallProperty); }
+            set { SetValue(ImageSourceSmallProperty, value); }
+        }
+
+        /// <summary>The heading of the button's tooltip.</summary>
+        public string ScreenTipHeader
+        {
+            get { return (string)GetValue(ScreenTipHeaderProperty); }
+            set { SetValue(ScreenTipHeaderProperty, value); }
+        }
+
+        /// <summary>The text of the button's tooltip.</summary>
+        public string ScreenTipDescription
+        {
+            get { return (string)GetValue(ScreenTipDescriptionProperty); }
+            set { SetValue(ScreenTipDescriptionProperty, value); }
+        }
+    }
+
+    public partial class ComboBox
+    {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(ComboBox), new PropertyMetadata(string.Empty));
+
+        public string Label
+        {
+            get { return (string)GetValue(LabelProperty); }
+            set { SetValue(LabelProperty, value); }
+        }
+    }
+
+    public partial class RibbonGallery
+    {
+        public static readonly DependencyProperty PopupContentProperty =
+            DependencyProperty.Register("PopupContent", typeof(object), typeof(RibbonGallery), new PropertyMetadata(null));
+
+        /// <summary>What the gallery shows when it drops down: its popup gallery.</summary>
+        public object PopupContent
+        {
+            get { return GetValue(PopupContentProperty); }
+            set { SetValue(PopupContentProperty, value); }
+        }
+    }
+
+    /// <summary>A gallery of colours to pick from.</summary>
+    public class ColorPickerGallery : PopupGallery
+    {
+    }
+
+    /// <summary>A button that minimizes the ribbon it stands in, or restores it.</summary>
+    public class ToggleMinimizationButton : System.Windows.Controls.Button
+    {
+        protected override void OnClick()
+        {
+            base.OnClick();
+            for (DependencyObject element = this; element != null; element = LogicalTreeHelper.GetParent(element))
+            {
+                if (element is Ribbon ribbon)
+                {
+                    ribbon.IsMinimized = !ribbon.IsMinimized;
+                    return;
+                }
+            }
+        }
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Input
+{
+    /// <summary>The parameter a ribbon control hands its command: whether the control shows checked, and data of the caller's.</summary>
+    public interface ICheckableCommandParameter
+    {
+        bool Handled { get; set; }
+
+        bool? IsChecked { get; set; }
+
+        object Tag { get; set; }
+    }
+
+    public class CheckableCommandParameter : ICheckableCommandParameter
+    {
+        public bool Handled { get; set; }
+
+        public bool? IsChecked { get; set; }
+
+        public object Tag { get; set; }
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Primitives
+{
+    /// <summary>The viewer's home tab (part 100) imports this namespace and calls none of its types; this holder only makes the namespace exist.</summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Resources
+{
+    /// <summary>The printer configuration window (part 100) imports this namespace and calls none of its types; this holder only makes the namespace exist.</summary>
+    public static class NamespaceDoc
+    {
+    }
+}
