@@ -20,6 +20,7 @@ using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.IncidentReportClient;
 using LormeNix.Foundation.UI.Themes;
 using LormeNix.Foundation.UI.Validation;
+using RuleManager = LormeNix.Foundation.UI.Validation.RuleManager;
 using LormeNix.Foundation.Units;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Validation;

@@ -135,7 +135,7 @@ namespace LormeNix.Reporting.Helper
 			return null;
 		}
 
-		public static void MakeDialogWindow( Window window )
+		public static void MakeDialogWindow( this Window window )
 		{
 			MakeDialogWindow( window, false );
 		}

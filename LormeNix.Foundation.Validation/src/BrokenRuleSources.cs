@@ -17,5 +17,8 @@ namespace LormeNix.Foundation.Validation
 
         /// <summary>The object the rule is reported for, if one was given.</summary>
         public IValidateableObject ValidatedObject { get; }
+
+        /// <summary>The entity the rule is reported for: the validated object.</summary>
+        public IValidateableObject Entity => ValidatedObject;
     }
 }

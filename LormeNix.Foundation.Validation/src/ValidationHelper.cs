@@ -5,8 +5,8 @@ using System.Linq;
 namespace LormeNix.Foundation.Validation
 {
     /// <summary>
-    /// Keys under which the validation errors of an entity's properties are kept, and the broken
-    /// rule lists that validation returns.
+    /// Keys under which the validation errors of an entity's properties (and property paths) are
+    /// kept, and the broken rule lists that validation returns.
     /// </summary>
     public static class ValidationHelper
     {
@@ -14,6 +14,30 @@ namespace LormeNix.Foundation.Validation
         public static string CreateErrorKey(Guid entityId, string propertyName)
         {
             return entityId.ToString() + "." + propertyName;
+        }
+
+        /// <summary>Whether the property name is a path through properties of properties ("Address.Street").</summary>
+        public static bool IsNestedProperty(string propertyName)
+        {
+            return propertyName != null && propertyName.IndexOf('.') > 0;
+        }
+
+        /// <summary>
+        /// The key of the error of a property path: the key of its last property on the object
+        /// that holds it, where that object is validated, else the key of the path on the entity.
+        /// </summary>
+        public static string CreateNestedErrorKey(IValidateableObject entity, string propertyName)
+        {
+            string[] path = propertyName.Split('.');
+            object owner = entity;
+            for (int i = 0; i < path.Length - 1 && owner != null; i++)
+            {
+                owner = System.ComponentModel.TypeDescriptor.GetProperties(owner)[path[i]]?.GetValue(owner);
+            }
+
+            return owner is IValidateableObject nested
+                ? CreateErrorKey(nested.Id, path[path.Length - 1])
+                : CreateErrorKey(entity.Id, propertyName);
         }
 
         /// <summary>No broken rule: what a validation that passes returns.</summary>

@@ -13,12 +13,25 @@ namespace LormeNix.Reporting.SystemHelper
 
         public string Name { get; }
 
-        public object Value { get; }
+        public object Value { get; set; }
 
         /// <summary>
         /// A value that was found wrong is marked invalid and is not applied.
         /// </summary>
         public bool IsValid { get; set; } = true;
+
+        /// <summary>Why the value was found wrong, for the list that shows it.</summary>
+        public string ErrorMessage { get; set; }
+
+        /// <summary>In an editable list: whether the name is valid (not blank, not repeated), and why not.</summary>
+        public bool IsNameValid { get; set; } = true;
+
+        public string NameErrorMessage { get; set; }
+
+        /// <summary>In an editable list: whether the value is valid for the list's type, and why not.</summary>
+        public bool IsValueValid { get; set; } = true;
+
+        public string ValueErrorMessage { get; set; }
 
         /// <summary>
         /// Orders values by their shown names, in the current culture.

@@ -78,17 +78,17 @@ namespace LormeNix.Reporting.Controls.WindowStates
             controller.ForceSave();
         }
 
-        public static object WatchProperty(DependencyObject containerObject, FrameworkElement propertyObject, string propertyName)
+        public static object WatchProperty(this DependencyObject containerObject, FrameworkElement propertyObject, string propertyName)
         {
             return WatchProperty(containerObject, propertyObject, propertyObject.Name, propertyName, null);
         }
 
-        public static object WatchProperty(DependencyObject containerObject, FrameworkElement propertyObject, string propertyName, IValueConverter converter)
+        public static object WatchProperty(this DependencyObject containerObject, FrameworkElement propertyObject, string propertyName, IValueConverter converter)
         {
             return WatchProperty(containerObject, propertyObject, propertyObject.Name, propertyName, converter);
         }
 
-        public static object WatchProperty(DependencyObject containerObject, DependencyObject propertyObject, string propertyObjectName, string propertyName)
+        public static object WatchProperty(this DependencyObject containerObject, DependencyObject propertyObject, string propertyObjectName, string propertyName)
         {
             return WatchProperty(containerObject, propertyObject, propertyObjectName, propertyName, null);
         }
@@ -98,7 +98,7 @@ namespace LormeNix.Reporting.Controls.WindowStates
         /// name. For example, control "Filters" and element "Grid1" give the key "FiltersGrid1". If
         /// the control has no parent root, it returns null without watching.
         /// </summary>
-        public static object WatchProperty(DependencyObject containerObject, DependencyObject propertyObject, string propertyObjectName, string propertyName, IValueConverter converter)
+        public static object WatchProperty(this DependencyObject containerObject, DependencyObject propertyObject, string propertyObjectName, string propertyName, IValueConverter converter)
         {
             if (typeof(UserControl).IsAssignableFrom(containerObject.GetType()))
             {
@@ -132,7 +132,7 @@ namespace LormeNix.Reporting.Controls.WindowStates
         /// <summary>
         /// Returns defaultValue for null and for any value that is not a bool.
         /// </summary>
-        public static bool ValueToBool(object value, bool defaultValue)
+        public static bool ValueToBool(this object value, bool defaultValue)
         {
             if (value != null && value is bool)
             {

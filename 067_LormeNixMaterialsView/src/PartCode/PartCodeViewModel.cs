@@ -14,6 +14,7 @@ using LormeNix.Common.UI.Navigation;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Foundation.UI.Helpers;
 using LormeNix.Foundation.UI.Validation;
+using RuleManager = LormeNix.Foundation.UI.Validation.RuleManager;
 using LormeNix.Foundation.UI.Validation.Configuration;
 using LormeNix.Foundation.UI.Validation.Rules;
 using LormeNix.Foundation.UI.ViewModel;

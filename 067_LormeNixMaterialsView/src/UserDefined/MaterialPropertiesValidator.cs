@@ -1,4 +1,5 @@
 using LormeNix.Foundation.UI.Validation;
+using RuleManager = LormeNix.Foundation.UI.Validation.RuleManager;
 using LormeNix.Foundation.UI.Validation.Configuration;
 using LormeNix.Foundation.UI.Validation.Rules;
 using LormeNix.Foundation.Validation;

@@ -12,7 +12,9 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 {
     /// <summary>
     /// Helpers of the designer: connections and query columns of a data set, the commands a data
-    /// source offers, the standard colour and format lists, and walking the elements of a fragment.
+    /// source offers, the standard colour and format lists and named colours, the kinds of item the
+    /// result set search finds, a background image's source as an image source, and walking the
+    /// elements of a fragment.
     /// </summary>
     public static class DesignerUtility
     {
@@ -60,6 +62,49 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 .Select(Color.FromKnownColor).Where(c => !c.IsSystemColor && c.A == 255).Select(c => c.Name).ToArray();
 
             public static readonly string[] FormatList = { string.Empty, "#,##0", "#,##0.00", "0", "0.00", "0%", "0.00%", "C", "d", "D", "t", "T", "g", "G" };
+
+            /// <summary>The colour names of ColorList in colour order: by hue, then saturation, then brightness.</summary>
+            public static readonly string[] ColorListColorSort = ColorList.Select(Color.FromName)
+                .OrderBy(c => c.GetHue()).ThenBy(c => c.GetSaturation()).ThenBy(c => c.GetBrightness()).Select(c => c.Name).ToArray();
+        }
+
+        /// <summary>The named WPF colours, each as a frozen brush, by name in the order WPF lists them.</summary>
+        public static class StaticDictionaries
+        {
+            public static readonly Dictionary<string, System.Windows.Media.SolidColorBrush> ColoursByName = typeof(System.Windows.Media.Colors)
+                .GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                .ToDictionary(p => p.Name, p =>
+                {
+                    var brush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)p.GetValue(null));
+                    brush.Freeze();
+                    return brush;
+                });
+        }
+
+        /// <summary>The kinds of item the result set search of the designer finds.</summary>
+        public enum ResultSetSearchableItemType
+        {
+            ResultSet,
+            ResultSetField,
+            Column,
+            Field,
+            Command,
+            Parameter,
+            QueryParameter,
+            QueryParamField
+        }
+
+        /// <summary>The image source a style background image names, as the source of an image; the style's own kinds (inherited, no value, an expression) give None.</summary>
+        public static ImageSourceEnum ConvertBackgroundImageSource(StyleBackgroundImageSourceEnum source)
+        {
+            switch (source)
+            {
+                case StyleBackgroundImageSourceEnum.External: return ImageSourceEnum.External;
+                case StyleBackgroundImageSourceEnum.Embedded: return ImageSourceEnum.Embedded;
+                case StyleBackgroundImageSourceEnum.Database: return ImageSourceEnum.Database;
+                case StyleBackgroundImageSourceEnum.Shared: return ImageSourceEnum.Shared;
+                default: return ImageSourceEnum.None;
+            }
         }
 
         /// <summary>

@@ -112,6 +112,21 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         public float FontSize { get; set; }
 
+        /// <summary>
+        /// The font size, in points, that replaces the style's own for one item (its text drawn
+        /// smaller or larger than the style says); null where there is none.
+        /// </summary>
+        public float? FontSizeOverride { get; private set; }
+
+        public bool HasFontSizeOverride => FontSizeOverride.HasValue;
+
+        /// <summary>Draws the item's text at this size from now on, whatever the style says.</summary>
+        public void SetFontSizeOverride(float fontSize)
+        {
+            FontSizeOverride = fontSize;
+            FontSize = fontSize;
+        }
+
         public FontWeightEnum FontWeight { get; set; }
         public string Format { get; set; }
         public TextDecorationEnum TextDecoration { get; set; }

@@ -7,6 +7,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
 {
     public class DockingWindow : ContentControl
     {
+        /// <summary>The text of the window's title bar and tab.</summary>
+        public string Title { get; set; }
     }
 
     public class DockingWindowEventArgs : RoutedEventArgs

@@ -17,5 +17,8 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 
         /// <summary>The converter that turns the property's values into text and back.</summary>
         System.ComponentModel.TypeConverter Converter { get; }
+
+        /// <summary>The property's value on each of its targets.</summary>
+        System.Collections.IList Values { get; }
     }
 }

@@ -1,14 +1,20 @@
 // Stand-in for more of ActiproSoftware.Ribbon.Wpf, as the report viewer, designer and composer
 // windows (part 100) use it: the backstage of the application menu with its tabs, the task tab
-// control of a dialog, the ribbon's split button, mini toolbar, context menu, menu item, separator,
+// control of a dialog, the ribbon's split button, mini toolbar, context menu, separator,
 // image, text block, font size combo box, colour picker gallery and minimization button, the
 // ribbon's application menu state, its tabs as its XAML content and the items beside its tabs, the
-// image and tooltip texts of a button, the label of a combo box, the popup of a ribbon gallery, and
+// quick access toolbar's items and place, the categories a popup gallery groups and filters its
+// items by, the galleries' base, the screen tip and mini toolbar services, the image and tooltip
+// texts of a button, the label of a combo box, the popup of a ribbon gallery, and
 // the checkable command parameter that a ribbon control hands to its command. Each derives from the
 // nearest WPF control.
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using ActiproSoftware.Windows;
 
@@ -38,6 +44,52 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
 
         /// <summary>The controls shown at the end of the tab row, beside the tabs.</summary>
         public ObservableCollection<UIElement> TabPanelItems { get; } = new ObservableCollection<UIElement>();
+
+        public static readonly DependencyProperty QuickAccessToolBarLocationProperty =
+            DependencyProperty.Register("QuickAccessToolBarLocation", typeof(QuickAccessToolBarLocation), typeof(Ribbon), new PropertyMetadata(QuickAccessToolBarLocation.Above));
+
+        /// <summary>Where the quick access toolbar stands.</summary>
+        public QuickAccessToolBarLocation QuickAccessToolBarLocation
+        {
+            get { return (QuickAccessToolBarLocation)GetValue(QuickAccessToolBarLocationProperty); }
+            set { SetValue(QuickAccessToolBarLocationProperty, value); }
+        }
+
+        /// <summary>The ribbon's controls the user put on the quick access toolbar.</summary>
+        public ObservableCollection<FrameworkElement> QuickAccessToolBarItems { get; } = new ObservableCollection<FrameworkElement>();
+
+        /// <summary>The quick access toolbar's controls, by name, as XML that DeserializeQuickAccessToolBarItems reads.</summary>
+        public string SerializeQuickAccessToolBarItems()
+        {
+            return new XElement("QuickAccessToolBar", QuickAccessToolBarItems.Select(item => new XElement("Item", new XAttribute("Name", item.Name ?? string.Empty)))).ToString();
+        }
+
+        /// <summary>
+        /// Puts on the quick access toolbar the ribbon's controls named in XML that
+        /// SerializeQuickAccessToolBarItems wrote; names the ribbon does not hold are passed over.
+        /// Markup that does not parse throws XamlParseException and leaves the toolbar as it was.
+        /// </summary>
+        public void DeserializeQuickAccessToolBarItems(string serializedItems)
+        {
+            XElement root;
+            try
+            {
+                root = XElement.Parse(serializedItems);
+            }
+            catch (XmlException ex)
+            {
+                throw new XamlParseException(ex.Message, ex);
+            }
+
+            QuickAccessToolBarItems.Clear();
+            foreach (XElement item in root.Elements("Item"))
+            {
+                if (LogicalTreeHelper.FindLogicalNode(this, (string)item.Attribute("Name") ?? string.Empty) is FrameworkElement element)
+                {
+                    QuickAccessToolBarItems.Add(element);
+                }
+            }
+        }
 
         private static void OnIsApplicationMenuOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -92,10 +144,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     }
 
     public class ContextMenu : System.Windows.Controls.ContextMenu
-    {
-    }
-
-    public class MenuItem : System.Windows.Controls.MenuItem
     {
     }
 
@@ -182,6 +230,39 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 
+    public partial class PopupGallery
+    {
+        public static readonly DependencyProperty CategoryProperty =
+            DependencyProperty.RegisterAttached("Category", typeof(string), typeof(PopupGallery), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty FilterCategoryProperty =
+            DependencyProperty.Register("FilterCategory", typeof(string), typeof(PopupGallery), new PropertyMetadata(null, OnFilterCategoryChanged));
+
+        /// <summary>The category a gallery item is grouped under.</summary>
+        public static string GetCategory(DependencyObject item)
+        {
+            return (string)item.GetValue(CategoryProperty);
+        }
+
+        public static void SetCategory(DependencyObject item, string category)
+        {
+            item.SetValue(CategoryProperty, category);
+        }
+
+        /// <summary>The category whose items the gallery shows; null shows them all.</summary>
+        public string FilterCategory
+        {
+            get { return (string)GetValue(FilterCategoryProperty); }
+            set { SetValue(FilterCategoryProperty, value); }
+        }
+
+        private static void OnFilterCategoryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var category = (string)e.NewValue;
+            ((PopupGallery)d).Items.Filter = category == null ? null : new System.Predicate<object>(item => item is DependencyObject o && GetCategory(o) == category);
+        }
+    }
+
     /// <summary>A gallery of colours to pick from.</summary>
     public class ColorPickerGallery : PopupGallery
     {
@@ -224,6 +305,72 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
         public bool? IsChecked { get; set; }
 
         public object Tag { get; set; }
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
+{
+    /// <summary>The base of the ribbon's galleries: a list whose selected item is the pick.</summary>
+    public abstract class GalleryBase : ListBox
+    {
+    }
+}
+
+namespace ActiproSoftware.Windows.Controls.Ribbon.UI
+{
+    /// <summary>The heading and text of the tooltip the ribbon shows for an element.</summary>
+    public static class ScreenTipService
+    {
+        public static readonly DependencyProperty ScreenTipHeaderProperty =
+            DependencyProperty.RegisterAttached("ScreenTipHeader", typeof(string), typeof(ScreenTipService), new PropertyMetadata(null, OnScreenTipChanged));
+
+        public static readonly DependencyProperty ScreenTipDescriptionProperty =
+            DependencyProperty.RegisterAttached("ScreenTipDescription", typeof(string), typeof(ScreenTipService), new PropertyMetadata(null, OnScreenTipChanged));
+
+        public static void SetScreenTipHeader(DependencyObject element, string header)
+        {
+            element.SetValue(ScreenTipHeaderProperty, header);
+        }
+
+        public static void SetScreenTipDescription(DependencyObject element, string description)
+        {
+            element.SetValue(ScreenTipDescriptionProperty, description);
+        }
+
+        /// <summary>The element's tooltip reads the heading, then the text beneath it.</summary>
+        private static void OnScreenTipChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is FrameworkElement element)
+            {
+                string header = (string)element.GetValue(ScreenTipHeaderProperty);
+                string description = (string)element.GetValue(ScreenTipDescriptionProperty);
+                element.ToolTip = string.IsNullOrEmpty(description) ? header : header + System.Environment.NewLine + description;
+            }
+        }
+    }
+
+    /// <summary>Shows one mini toolbar at a time beside the point the user acted at.</summary>
+    public static class MiniToolBarService
+    {
+        private static Popup _popup;
+
+        /// <summary>Shows the toolbar at the point, in the coordinates of the placement target; the toolbar shown before closes.</summary>
+        public static void Show(Controls.MiniToolBar miniToolBar, UIElement placementTarget, Point location)
+        {
+            Hide();
+            _popup = new Popup { Child = miniToolBar, PlacementTarget = placementTarget, Placement = PlacementMode.Relative, HorizontalOffset = location.X, VerticalOffset = location.Y, StaysOpen = false, IsOpen = true };
+        }
+
+        /// <summary>Closes the toolbar shown, if any.</summary>
+        public static void Hide()
+        {
+            if (_popup != null)
+            {
+                _popup.IsOpen = false;
+                _popup.Child = null;
+                _popup = null;
+            }
+        }
     }
 }
 

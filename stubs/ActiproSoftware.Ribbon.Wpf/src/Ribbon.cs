@@ -105,7 +105,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     }
 
     /// <summary>A gallery of items in a popup; raises SelectedItemChanged when the pick changes.</summary>
-    public class PopupGallery : ListBox
+    public partial class PopupGallery : Primitives.GalleryBase
     {
         public static readonly RoutedEvent SelectedItemChangedEvent =
             EventManager.RegisterRoutedEvent("SelectedItemChanged", RoutingStrategy.Bubble, typeof(ObjectPropertyChangedRoutedEventHandler), typeof(PopupGallery));

@@ -1,6 +1,6 @@
 // Stand-in for more of ActiproSoftware.Ribbon.Wpf: a ribbon's minimized state, the labels of groups and
-// buttons, the ribbon's button, check box, combo box, text box, popup button and menu, the quick access
-// toolbar's clone events, and the items presenter of a scrolling menu.
+// buttons, the ribbon's button, check box, combo box, text box (with its command), popup button and
+// menu, the quick access toolbar's clone events, and the items presenter of a scrolling menu.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -108,6 +108,25 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public class TextBox : System.Windows.Controls.TextBox
     {
+        public static readonly DependencyProperty CommandProperty =
+            DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(TextBox));
+
+        public static readonly DependencyProperty CommandParameterProperty =
+            DependencyProperty.Register("CommandParameter", typeof(object), typeof(TextBox));
+
+        /// <summary>The command the text box stands for, with its parameter.</summary>
+        public System.Windows.Input.ICommand Command
+        {
+            get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
+
         /// <summary>Raised when the control runs its command (an accelerator or an execute).</summary>
         public event ExecuteRoutedEventHandler Click;
 

@@ -1,5 +1,5 @@
-// Stand-in for ActiproSoftware.Ribbon.Wpf's RibbonWindow: the window that hosts a ribbon; here a plain
-// WPF window.
+// Stand-in for ActiproSoftware.Ribbon.Wpf's RibbonWindow: the window that hosts a ribbon, with the name
+// of its open document; here a plain WPF window.
 using System.Windows;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon
@@ -14,6 +14,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         {
             get { return (bool)GetValue(IsMinimizeButtonVisibleProperty); }
             set { SetValue(IsMinimizeButtonVisibleProperty, value); }
+        }
+
+        public static readonly DependencyProperty DocumentNameProperty =
+            DependencyProperty.Register("DocumentName", typeof(string), typeof(RibbonWindow), new PropertyMetadata(null));
+
+        /// <summary>The name of the document open in the window, shown in its title bar.</summary>
+        public string DocumentName
+        {
+            get { return (string)GetValue(DocumentNameProperty); }
+            set { SetValue(DocumentNameProperty, value); }
         }
 
         public static readonly DependencyProperty StatusBarProperty =

@@ -1,9 +1,11 @@
 // Stand-in for ActiproSoftware.Windows' DependencyObjectItemRoutedEventArgs, Media.VisualTreeHelperExtended
 // and Serialization.ItemSerializationEventArgs (ActiproSoftware.Shared.Wpf): a routed event about an
-// item (which a handler may replace), the descendants of an element in its visual tree, and the
+// item (which a handler may replace), the descendants of an element in its visual tree and the
+// focusable elements next to one, and the
 // event about an object written to or read from a serialized layout and its XML node.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
@@ -91,6 +93,49 @@ namespace ActiproSoftware.Windows.Media
         public static T GetDescendant<T>(this DependencyObject element) where T : DependencyObject
         {
             return GetFirstDescendant(element, typeof(T)) as T;
+        }
+
+        /// <summary>Every element of the type below the element in its visual tree, depth first.</summary>
+        public static IEnumerable<T> GetAllDescendants<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return GetAllDescendants(element, typeof(T)).Cast<T>();
+        }
+
+        /// <summary>The element of the type below the element that comes after index others of the type, depth first, or null.</summary>
+        public static DependencyObject GetDescendant(this DependencyObject element, Type type, int index)
+        {
+            var all = GetAllDescendants(element, type);
+            return index >= 0 && index < all.Count ? all[index] : null;
+        }
+
+        public static T GetDescendant<T>(this DependencyObject element, int index) where T : DependencyObject
+        {
+            return GetDescendant(element, typeof(T), index) as T;
+        }
+
+        /// <summary>The focusable element after the element in the container's visual tree (the first one after the last), or null.</summary>
+        public static UIElement GetNextFocusable(UIElement element, DependencyObject container)
+        {
+            return StepFocusable(element, container, 1);
+        }
+
+        /// <summary>The focusable element before the element in the container's visual tree (the last one before the first), or null.</summary>
+        public static UIElement GetPreviousFocusable(UIElement element, DependencyObject container)
+        {
+            return StepFocusable(element, container, -1);
+        }
+
+        private static UIElement StepFocusable(UIElement element, DependencyObject container, int step)
+        {
+            var focusable = GetAllDescendants(container, typeof(UIElement)).Cast<UIElement>()
+                .Where(e => e == element || (e.Focusable && e.IsEnabled && e.IsVisible)).ToList();
+            int index = focusable.IndexOf(element);
+            if (focusable.Count < 2 || index < 0)
+            {
+                return focusable.FirstOrDefault(e => e != element);
+            }
+
+            return focusable[(index + step + focusable.Count) % focusable.Count];
         }
 
         private static DependencyObject GetParent(DependencyObject element)

@@ -1,5 +1,5 @@
 // Stand-in for more of ActiproSoftware.Shared.Wpf, as the report viewer, designer and composer
-// windows (part 100) use it: the popup button's menu, an expander, an image, a list of radio
+// windows (part 100) use it: the popup button's menu and offsets, an expander, an image, a list of radio
 // buttons and the spectrum colour picker, each derived from the nearest WPF control, and the
 // namespaces that the windows import and of which they call no type.
 using System.Windows;
@@ -12,6 +12,12 @@ namespace ActiproSoftware.Windows.Controls
     {
         public static readonly DependencyProperty PopupMenuProperty =
             DependencyProperty.Register("PopupMenu", typeof(ContextMenu), typeof(PopupButton), new PropertyMetadata(null));
+
+        /// <summary>How far right of the button's left edge the popup opens.</summary>
+        public double PopupHorizontalOffset { get; set; }
+
+        /// <summary>How far below the button's bottom edge the popup opens.</summary>
+        public double PopupVerticalOffset { get; set; }
 
         /// <summary>The menu the button opens where it has no popup content.</summary>
         public ContextMenu PopupMenu

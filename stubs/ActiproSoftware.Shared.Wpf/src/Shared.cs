@@ -98,6 +98,8 @@ namespace ActiproSoftware.Windows.Controls
                 button._popup.Closed += (s, a) => button.IsPopupOpen = false;
             }
             button._popup.Child = button.PopupContent as UIElement ?? new ContentControl { Content = button.PopupContent };
+            button._popup.HorizontalOffset = button.PopupHorizontalOffset;
+            button._popup.VerticalOffset = button.PopupVerticalOffset;
             button._popup.IsOpen = (bool)e.NewValue;
         }
     }

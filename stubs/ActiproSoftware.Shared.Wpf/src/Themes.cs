@@ -1,6 +1,6 @@
 // Stand-in for the theme manager of ActiproSoftware.Shared.Wpf: theme catalogs registered by name,
 // the resource dictionaries a catalog lists for its themes, tinted catalogs that recolour groups
-// of a base theme, and the theme set on an element. It applies no styles: the stand-in controls
+// of a base theme, the theme set on an element and the application's current theme. It applies no styles: the stand-in controls
 // draw with WPF's own.
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,8 @@ namespace ActiproSoftware.Windows.Themes
         Windows7Olive,
         Windows7Silver,
         Windows8,
+        Office2013Light,
+        Office2016Colorful,
     }
 
     /// <summary>A resource dictionary that applies while one of its themes is active.</summary>
@@ -103,6 +105,9 @@ namespace ActiproSoftware.Windows.Themes
                 _catalogs[name] = catalog;
         }
 
+        /// <summary>The theme the application's windows take, by name.</summary>
+        public static string CurrentTheme { get; set; }
+
         public static void SetTheme(DependencyObject obj, string themeName)
         {
             obj.SetValue(ThemeProperty, themeName);
@@ -112,9 +117,20 @@ namespace ActiproSoftware.Windows.Themes
 
 namespace ActiproSoftware.Windows.Themes
 {
-    /// <summary>The keys of the theme's brushes that the reporting controls (part 022) look up.</summary>
+    /// <summary>The keys of the theme's brushes that the reporting controls (part 022) and windows (part 100) look up.</summary>
     public static class AssetResourceKeys
     {
         public static readonly ComponentResourceKey EditBackgroundDisabledBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "EditBackgroundDisabledBrushKey");
+        public static readonly ComponentResourceKey ListItemBackgroundSelectedFocusedBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemBackgroundSelectedFocusedBrushKey");
+        public static readonly ComponentResourceKey ListItemBackgroundSelectedNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemBackgroundSelectedNormalBrushKey");
+        public static readonly ComponentResourceKey ListItemBorderSelectedFocusedBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemBorderSelectedFocusedBrushKey");
+        public static readonly ComponentResourceKey ListItemBorderSelectedNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemBorderSelectedNormalBrushKey");
+        public static readonly ComponentResourceKey ListItemForegroundSelectedFocusedBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemForegroundSelectedFocusedBrushKey");
+        public static readonly ComponentResourceKey ListItemForegroundSelectedNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemForegroundSelectedNormalBrushKey");
+        public static readonly ComponentResourceKey ListItemInnerBorderSelectedFocusedBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemInnerBorderSelectedFocusedBrushKey");
+        public static readonly ComponentResourceKey ListItemInnerBorderSelectedNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ListItemInnerBorderSelectedNormalBrushKey");
+        public static readonly ComponentResourceKey RibbonToolBarTrayBackgroundNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "RibbonToolBarTrayBackgroundNormalBrushKey");
+        public static readonly ComponentResourceKey ToolTipBackgroundNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ToolTipBackgroundNormalBrushKey");
+        public static readonly ComponentResourceKey ToolTipBorderNormalBrushKey = new ComponentResourceKey(typeof(AssetResourceKeys), "ToolTipBorderNormalBrushKey");
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for more of DevExpress.Xpf.Grid, as the report item selection and the converters of the
 // report windows (part 100) use it: the arguments of ItemsSourceChanged, the grid's columns as its
-// XAML content, and the converter between a column width and its invariant text.
+// XAML content, the view's search panel, and the converter between a column width and its invariant text.
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -28,6 +28,22 @@ namespace DevExpress.Xpf.Grid
     [ContentProperty("Columns")]
     public partial class GridControl
     {
+    }
+
+    public abstract partial class DataViewBase
+    {
+        /// <summary>Whether the view shows its search panel.</summary>
+        public bool ActualShowSearchPanel { get; private set; }
+
+        /// <summary>Shows the search panel and, where asked, moves the keyboard focus into it (here: to the view).</summary>
+        public void ShowSearchPanel(bool moveFocusToSearchPanel)
+        {
+            ActualShowSearchPanel = true;
+            if (moveFocusToSearchPanel)
+            {
+                Focus();
+            }
+        }
     }
 
     /// <summary>Converts a column width to its invariant text (its pixels) and back.</summary>

@@ -1,0 +1,7 @@
+// Namespaces that the report windows (part 100) import and of which they use no type; one empty
+// holder each makes the namespace exist in this assembly.
+
+namespace LormeNix.Foundation.UI.WPF
+{
+    public static class NamespaceDoc { }
+}
