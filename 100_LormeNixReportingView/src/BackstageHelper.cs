@@ -9,6 +9,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Image = System.Windows.Controls.Image;
+using TextBlock = System.Windows.Controls.TextBlock;
 using Window = ActiproSoftware.Windows.Controls.Ribbon.RibbonWindow;
 
 namespace LormeNix.Reporting.View

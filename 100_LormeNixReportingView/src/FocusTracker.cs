@@ -34,7 +34,7 @@ namespace LormeNix.Reporting.View
 
             // Read-only TextBoxes are skipped; any ComboBox qualifies, and both must also be
             // visible and enabled.
-            if (container is TextBox tb && tb.IsReadOnly is false || container is Controls.ComboBox)
+            if (container is TextBox tb && tb.IsReadOnly is false || container is Controls::ComboBox)
             {
                 // Only want visible and enabled controls.  Recursively climbs the tree.
                 if (container.IsVisible && container.IsEnabled)

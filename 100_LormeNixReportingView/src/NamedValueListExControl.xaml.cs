@@ -5,6 +5,7 @@ using ActiproSoftware.Windows.Media;
 using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.Controls.WindowStates;
 using LormeNix.Reporting.ReportEngine.Core;
+using Visibility = System.Windows.Visibility;
 using LormeNix.Reporting.ReportEngine.Helpers;
 using LormeNix.Reporting.ReportEngine.Integration;
 using LormeNix.Reporting.Resources;

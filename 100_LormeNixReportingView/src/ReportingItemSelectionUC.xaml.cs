@@ -11,6 +11,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.Controls.WindowStates;
 using ContextMenu = ActiproSoftware.Windows.Controls.Ribbon.Controls.ContextMenu;
+using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
 using LormeNix.Reporting.View.Converters;
 
 namespace LormeNix.Reporting.View

@@ -27,10 +27,10 @@ namespace LormeNix.Reporting.View
       {
         // Unspecified is shown with the "Inherit" text rather than an "Unspecified" one, so a
         // target with no type of its own reads as taking its type from elsewhere.
-        _targetTypeTextMapping.Add(TargetType.Unspecified, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_Inherit"));
+        _targetTypeTextMapping.Add(TargetType.Inherit, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_Inherit"));
         _targetTypeTextMapping.Add(TargetType.File, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_File"));
         _targetTypeTextMapping.Add(TargetType.Printer, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_Printer"));
-        _targetTypeTextMapping.Add(TargetType.EmailAttachment, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_EmailAsAttachment"));
+        _targetTypeTextMapping.Add(TargetType.EmailAttach, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_EmailAsAttachment"));
         _targetTypeTextMapping.Add(TargetType.EmailBody, Resources.ReportingResourceHelper.GetResourceString("OutputTargetType_EmailAsBody"));
       }
 

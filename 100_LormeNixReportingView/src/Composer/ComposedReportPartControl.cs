@@ -285,9 +285,9 @@ namespace LormeNix.Reporting.View.Composer
         private bool NeedsInsertionMarkers(object dragData)
         {
             bool needsMarkers = false;
-            if (dragData is ReportBlock block && block.BlockType == BlockLayoutType.FixedBlock)
+            if (dragData is ReportBlock block && block.BlockType == BlockLayoutType.Floating)
             {
-                if (block.TargetRegion == TargetRegion.AnyContent)
+                if (block.TargetRegion == TargetRegion.AnyRegion)
                 {
                     needsMarkers = true;
                 }
@@ -301,11 +301,11 @@ namespace LormeNix.Reporting.View.Composer
                     {
                         if (StackFromBottom)
                         {
-                            needsMarkers = block.TargetRegion == TargetRegion.Footer;
+                            needsMarkers = block.TargetRegion == TargetRegion.PageFooter;
                         }
                         else
                         {
-                            needsMarkers = block.TargetRegion == TargetRegion.Header;
+                            needsMarkers = block.TargetRegion == TargetRegion.PageHeader;
                         }
                     }
                 }

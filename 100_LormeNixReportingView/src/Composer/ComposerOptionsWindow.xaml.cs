@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using LormeNix.Reporting.View.Controls.Helpers;
 using LormeNix.Reporting.View.Designer;
 
 namespace LormeNix.Reporting.View.Composer

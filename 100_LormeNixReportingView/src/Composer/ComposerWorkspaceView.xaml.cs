@@ -100,7 +100,7 @@ namespace LormeNix.Reporting.View.Composer
             {
                 switch (pageMode)
                 {
-                    case LormeNix.Reporting.Helper.PageMode.FitToPageWidth:
+                    case LormeNix.Reporting.Helper.PageMode.FitWidth:
                         rate = availableWidth / requiredWidth;
                         // The vertical scroll bar shows or hides once the new zoom is applied,
                         // which changes the width available. If the scaled page will overflow
@@ -118,7 +118,7 @@ namespace LormeNix.Reporting.View.Composer
                         }
                         break;
 
-                    case LormeNix.Reporting.Helper.PageMode.FitToPage:
+                    case LormeNix.Reporting.Helper.PageMode.FitPage:
                         // A whole-page fit leaves nothing to scroll vertically, so the width now
                         // taken by a visible bar is counted as available.
                         availableWidth += verticalScrollBar.ActualWidth;

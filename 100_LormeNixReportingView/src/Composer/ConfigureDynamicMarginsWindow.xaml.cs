@@ -1,5 +1,4 @@
 using System.Windows;
-using LormeNix.Reporting.View.Controls.Helpers;
 
 namespace LormeNix.Reporting.View.Composer
 {

@@ -5,7 +5,6 @@ using LormeNix.Foundation.UI.WPF;
 using LormeNix.Reporting.ComposerModel;
 using LormeNix.Reporting.ComposerModel.Panels;
 using LormeNix.Reporting.ComposerModel.Panels.Controller;
-using LormeNix.Reporting.View.Controls.Helpers;
 using LormeNix.Reporting.View.EventClasses;
 using LormeNix.Reporting.View.TabUc.Automation.Controller;
 

@@ -39,10 +39,10 @@ namespace LormeNix.Reporting.View.Converters
                 case DataLocation.EmbeddedImage:
                     helpText = ReportingResourceHelper.GetResourceString("SharedImage_EmbeddedHelp");
                     break;
-                case DataLocation.ABSOLUTEPath:
+                case DataLocation.AbsolutePath:
                     helpText = ReportingResourceHelper.GetResourceString("SharedImage_AbsolutePathHelp");
                     break;
-                case DataLocation.RELATIVEPath:
+                case DataLocation.RelativePath:
                     helpText = ReportingResourceHelper.GetResourceString("SharedImage_RelativePathHelp");
                     break;
                 default:

@@ -43,10 +43,10 @@ namespace LormeNix.Reporting.View.Converters
                     isChecked = dataLocationValue == DataLocation.EmbeddedImage;
                     break;
                 case "AbsolutePath":
-                    isChecked = dataLocationValue == DataLocation.ABSOLUTEPath;
+                    isChecked = dataLocationValue == DataLocation.AbsolutePath;
                     break;
                 case "RelativePath":
-                    isChecked = dataLocationValue == DataLocation.RELATIVEPath;
+                    isChecked = dataLocationValue == DataLocation.RelativePath;
                     break;
                 default:
                     // An unknown or missing parameter leaves the button unchecked.
@@ -77,10 +77,10 @@ namespace LormeNix.Reporting.View.Converters
                     resultVal = isChecked ? DataLocation.EmbeddedImage : resultVal;
                     break;
                 case "AbsolutePath":
-                    resultVal = isChecked ? DataLocation.ABSOLUTEPath : resultVal;
+                    resultVal = isChecked ? DataLocation.AbsolutePath : resultVal;
                     break;
                 case "RelativePath":
-                    resultVal = isChecked ? DataLocation.RELATIVEPath : resultVal;
+                    resultVal = isChecked ? DataLocation.RelativePath : resultVal;
                     break;
             }
 

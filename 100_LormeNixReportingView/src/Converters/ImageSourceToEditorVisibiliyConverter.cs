@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Data;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.ReportEngine.Core;
+using Visibility = System.Windows.Visibility;
 
 /// <summary>
 /// Shows only the image-source editor parts that apply to the selected image source.
@@ -47,7 +48,7 @@ internal class ImageSourceToEditorVisibiliyConverter : IValueConverter
 		}
 
 		// Get the image source from the value
-		ImageSourceEnum imageSource = ImageSourceEnum.Unknown;
+		ImageSourceEnum imageSource = ImageSourceEnum.None;
 		if (value is ImageSourceEnum)
 		{
 			imageSource = (ImageSourceEnum)value;
@@ -69,7 +70,7 @@ internal class ImageSourceToEditorVisibiliyConverter : IValueConverter
 				break;
 
 			case SourceEditorPart.BrowseButton:
-				if (imageSource != ImageSourceEnum.File &&
+				if (imageSource != ImageSourceEnum.Shared &&
 					imageSource != ImageSourceEnum.External)
 				{
 					vis = Visibility.Collapsed;

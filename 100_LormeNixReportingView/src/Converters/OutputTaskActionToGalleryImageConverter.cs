@@ -14,7 +14,7 @@ using LormeNix.Reporting.BusinessEntities.Output;
       public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
       {
           // Non-enum values fall back to None, which has no overlay image.
-          OutputTaskAction outputAction = OutputTaskAction.None;
+          OutputTaskAction outputAction = OutputTaskAction.Unknown;
           if (value is OutputTaskAction)
           {
               outputAction = (OutputTaskAction)value;
@@ -23,15 +23,15 @@ using LormeNix.Reporting.BusinessEntities.Output;
           ResourceKey imageKey = null;
           switch (outputAction)
           {
-              case OutputTaskAction.Preview:
+              case OutputTaskAction.OpenInViewer:
                   imageKey = ResourceKeys.GalleryPreviewOverlayImageKey;
                   break;
 
-              case OutputTaskAction.Print:
+              case OutputTaskAction.SendToProcessingQueue:
                   imageKey = ResourceKeys.GalleryPrintOverlayImageKey;
                   break;
 
-              case OutputTaskAction.Prompt:
+              case OutputTaskAction.PromptUser:
                   imageKey = ResourceKeys.GalleryPromptOverlayImageKey;
                   break;
           }

@@ -17,7 +17,7 @@ namespace LormeNix.Reporting.View.Converters
             PageMode controlState = (PageMode)value;
 
             // default the page mode is page width so return false if it is intialized.
-            if (PageMode.Unknown == controlState || PageMode.FullPage == controlState ||
+            if (PageMode.Unknown == controlState || PageMode.FitPage == controlState ||
                 parameter == null)
             {
                 return false;

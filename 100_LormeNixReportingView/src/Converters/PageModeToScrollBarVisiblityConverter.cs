@@ -17,12 +17,12 @@ namespace LormeNix.Reporting.View.Converters
 
             // The value must be a PageMode; null or any other type throws here.
             var pageMode = (PageMode)value;
-            if (pageMode == PageMode.PageWidth)
+            if (pageMode == PageMode.FitWidth)
             {
                 // At page width, only vertical scrolling is available.
                 return paramIsVertical ? ScrollBarVisibility.Auto : ScrollBarVisibility.Hidden;
             }
-            else if (pageMode == PageMode.WholePage)
+            else if (pageMode == PageMode.FitPage)
             {
                 return ScrollBarVisibility.Hidden;
             }

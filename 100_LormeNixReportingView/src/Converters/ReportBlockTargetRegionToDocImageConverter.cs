@@ -22,11 +22,11 @@ public class ReportBlockTargetRegionToDocImageConverter : IValueConverter
 		ResourceKey imageKey = null;
 		switch ((TargetRegion)value)
 		{
-			case TargetRegion.Any:
+			case TargetRegion.AnyRegion:
 				imageKey = ResourceKeys.BlockAnyRegionImage16Key;
 				break;
 
-			case TargetRegion.Header:
+			case TargetRegion.PageHeader:
 				imageKey = ResourceKeys.BlockHeaderRegionImage16Key;
 				break;
 
@@ -34,7 +34,7 @@ public class ReportBlockTargetRegionToDocImageConverter : IValueConverter
 				imageKey = ResourceKeys.BlockBodyRegionImage16Key;
 				break;
 
-			case TargetRegion.Footer:
+			case TargetRegion.PageFooter:
 				imageKey = ResourceKeys.BlockFooterRegionImage16Key;
 				break;
 		}

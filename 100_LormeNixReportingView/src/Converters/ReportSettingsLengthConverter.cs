@@ -21,7 +21,7 @@ namespace LormeNix.Reporting.View.Converters
 				formatHint = new UnitFormatHint<LengthMeasurementUnit>
 					{
 						MeasurementUnit = LengthMeasurementUnit.Millimeter,
-						UnitDisplayFormat = DisplayFormat.ValueWithSymbol
+						UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol
 					};
 			}
 

@@ -74,8 +74,8 @@ namespace LormeNix.Reporting.View.Converters
 				if (designExpression != null)
 				{
 					// Source=SharedImage
-					if (AreEqual(values[1], ImageSourceEnum.SharedImage)
-						|| AreEqual(values[1], StyleBackgroundImageSourceEnum.SharedImage))
+					if (AreEqual(values[1], ImageSourceEnum.Shared)
+						|| AreEqual(values[1], StyleBackgroundImageSourceEnum.Shared))
 					{
 						// Value=... (a guid value wrapped in quotes)
 						Guid id;

@@ -47,10 +47,10 @@ namespace LormeNix.Reporting.View.Converters
                     case (TargetType.File):
                         resourceKey = use16PxIcon ? ResourceKeys.TargetTypeFileImage16Key : ResourceKeys.TargetTypeFileImage32Key;
                         break;
-                    case (TargetType.EmailAttachment):
+                    case (TargetType.EmailAttach):
                         resourceKey = use16PxIcon ? ResourceKeys.TargetTypeEmailAttachmentImage16Key : ResourceKeys.TargetTypeEmailAttachmentImage32Key;
                         break;
-                    case (TargetType.EmailInBody):
+                    case (TargetType.EmailBody):
                         resourceKey = use16PxIcon ? ResourceKeys.TargetTypeEmailBodyImage16Key : ResourceKeys.TargetTypeEmailBodyImage32Key;
                         break;
                 }

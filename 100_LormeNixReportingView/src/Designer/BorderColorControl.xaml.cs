@@ -17,6 +17,8 @@ using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.SystemHelper;
+using Style = LormeNix.Reporting.ReportEngine.Core.Style;
+using WpfHelper = LormeNix.Reporting.SystemHelper.WpfHelper;
 
 namespace LormeNix.Reporting.View.Designer
 {

@@ -12,6 +12,8 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.DesignerModel.Facade;
 using LormeNix.Reporting.ReportEngine.Core;
+using Visibility = System.Windows.Visibility;
+using Action = System.Action;
 
 namespace LormeNix.Reporting.View.Designer
 {
@@ -218,7 +220,7 @@ namespace LormeNix.Reporting.View.Designer
                 // with no expression.
                 if (String.IsNullOrWhiteSpace(TextValue))
                 {
-                    borderStyle = BorderStyleEnum.INHERIT;
+                    borderStyle = BorderStyleEnum.Inherited;
                 }
                 else
                 {
@@ -228,20 +230,21 @@ namespace LormeNix.Reporting.View.Designer
                     if (borderStyleString[0] == '=')
                         borderStyleString = borderStyleString.Substring(1);
                     // Any text that is not an enum name, including a real expression, throws
-                    // ArgumentException and falls to ERROR, leaving every item unchecked.
+                    // ArgumentException and falls to a value outside the enum, leaving every item
+                    // unchecked.
                     borderStyle = (BorderStyleEnum)Enum.Parse(typeof(BorderStyleEnum), borderStyleString, true);
                 }
             }
             catch (ArgumentException)
             {
-                borderStyle = BorderStyleEnum.ERROR;
+                borderStyle = (BorderStyleEnum)(-1);
             }
-            noneStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.NONE);
-            solidStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.SOLID);
-            doubleStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.DOUBLE);
-            dottedStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.DOTTED);
-            dashedStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.DASHED);
-            inheritStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.INHERIT);
+            noneStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.None);
+            solidStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.Solid);
+            doubleStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.Double);
+            dottedStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.Dotted);
+            dashedStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.Dashed);
+            inheritStyleMenuItem.IsChecked = (borderStyle == BorderStyleEnum.Inherited);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 namespace LormeNix.Reporting.View.Designer
 {
-    using LormeNix.Reporting.View.Resources;
     using System.Windows;
     using System.Windows.Controls;
 

@@ -6,7 +6,6 @@ namespace LormeNix.Reporting.View.Designer
     using LormeNix.Reporting.DesignerModel.Helpers;
     using LormeNix.Reporting.Resources;
     using LormeNix.Reporting.SystemHelper;
-    using LormeNix.Reporting.View.Controls;
     using LormeNix.Reporting.View.Properties;
     using System;
     using System.ComponentModel;

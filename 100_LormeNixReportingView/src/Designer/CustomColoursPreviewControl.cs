@@ -12,6 +12,7 @@ using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.SystemHelper;
+using WpfHelper = LormeNix.Reporting.SystemHelper.WpfHelper;
 
 namespace LormeNix.Reporting.View.Designer
 {
@@ -105,7 +106,7 @@ namespace LormeNix.Reporting.View.Designer
                 renderRect.Width -= borderThickness.Left + borderThickness.Right;
                 renderRect.Height -= borderThickness.Top + borderThickness.Bottom;
 
-                Pen borderPen = PageDrawingHelper.FindPen(LormeNix.Reporting.DesignerModel.Helpers.DrawingHelper.GuidlineBorderColour, 1.0, BorderStyleEnum.DashDot);
+                Pen borderPen = PageDrawingHelper.FindPen(LormeNix.Reporting.DesignerModel.Helpers.DrawingHelper.GuidlineBorderColour, 1.0, BorderStyleEnum.Dashed);
                 Brush chequerboardBrush = null;
                 // The chequerboard background only appears behind colours, so that transparent
                 // colours still show. An empty list leaves the background unfilled.

@@ -9,7 +9,6 @@ using LormeNix.Reporting.DesignerModel;
 using LormeNix.Reporting.DesignerModel.Tools;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine;
-using LormeNix.Reporting.View.Helper;
 using LormeNix.Reporting.View.Properties;
 
 namespace LormeNix.Reporting.View.Designer

@@ -4,7 +4,7 @@ using LormeNix.Reporting.ReportEngine.Utilities;
 using LormeNix.Reporting.ReportEngine.Designer;
 using LormeNix.Reporting.View.ServerDialogs;
 using System.Windows;
-using LormeNixResources = LormeNix.Reporting.Resources.Resources;
+using LormeNixResources = LormeNix.Reporting.Resources.Properties.Resources;
 
 namespace LormeNix.Reporting.View.Designer
 {

@@ -171,7 +171,7 @@ namespace LormeNix.Reporting.View.Designer
 
             switch (pageMode)
             {
-                case PageMode.Width:
+                case PageMode.FitWidth:
 
                     zoomRate = scrollAreaWidth / requiredWidth;
 
@@ -186,7 +186,7 @@ namespace LormeNix.Reporting.View.Designer
                         zoomRate = (scrollAreaWidth + vScrollBar.Width) / requiredWidth;
 
                     break;
-                case PageMode.Page:
+                case PageMode.FitPage:
 
                     // The bar's width is added back so the fit is measured against the area the
                     // page would have with no bar showing.
@@ -199,10 +199,10 @@ namespace LormeNix.Reporting.View.Designer
                     // high the result is 0.6.
                     zoomRate = widthRate < heightRate ? widthRate : heightRate;
                     break;
-                case PageMode.UserDefined:
+                case PageMode.Zoom:
                     zoomRate = currentRate;
                     break;
-                case PageMode.Adjust:
+                case PageMode.ActualSize:
                 default:
                     zoomRate = 1.0;
                     break;

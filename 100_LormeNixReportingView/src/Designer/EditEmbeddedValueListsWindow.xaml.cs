@@ -5,7 +5,7 @@ using LormeNix.Reporting.ReportEngine.Designer.Entities;
 using LormeNix.Reporting.Resources.Customization;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using LormeNixResources = LormeNix.Reporting.Resources.Resources;
+using LormeNixResources = LormeNix.Reporting.Resources.Properties.Resources;
 
 namespace LormeNix.Reporting.View.Designer
 {

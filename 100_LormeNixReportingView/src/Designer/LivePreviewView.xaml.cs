@@ -86,7 +86,7 @@ namespace LormeNix.Reporting.View.Designer
 
             switch (pageMode)
             {
-                case PageMode.FitToWidth:
+                case PageMode.FitWidth:
                     zoomRate = availableWidth/ requiredWidth;
                     // Scaling to the width changes the height, and that decides whether a vertical
                     // scroll bar will show. The available width is then corrected for the bar's
@@ -104,7 +104,7 @@ namespace LormeNix.Reporting.View.Designer
                         zoomRate = (availableWidth + vScrollBar.Width) / requiredWidth;
                     }
                     break;
-                case PageMode.FitToPage:
+                case PageMode.FitPage:
                     // The bar's width is added back because a page that fits entirely never needs
                     // a vertical scroll bar.
                     availableWidth += vScrollBar.ActualWidth;
@@ -115,7 +115,7 @@ namespace LormeNix.Reporting.View.Designer
                     zoomRate = (rate1 < rate2 ? rate1 : rate2);
                     break;
                 
-                case PageMode.CustomPercentage:
+                case PageMode.Zoom:
                     zoomRate = currentRate;
                     break;
 

@@ -5,7 +5,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using LormeNix.Reporting.BusinessEntities;
 using LormeNix.Reporting.DesignerModel;
-using LormeNix.Reporting.View.Helper;
 using LormeNix.Reporting.View.Properties;
 using LormeNix.Reporting.ReportEngine;
 

@@ -3,7 +3,6 @@ using System.Windows.Input;
 
 using ActiproSoftware.Windows.Controls.Docking;
 
-using LormeNix.Reporting.View.Helper;
 
 namespace LormeNix.Reporting.View.Designer
 {

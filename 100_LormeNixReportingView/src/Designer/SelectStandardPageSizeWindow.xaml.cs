@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 
 using LormeNix.Reporting.DesignerModel;
-using LormeNix.Reporting.View.Helper;
 
 namespace LormeNix.Reporting.View.Designer
 {

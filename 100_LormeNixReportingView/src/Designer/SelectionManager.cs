@@ -1056,7 +1056,7 @@ public class SelectionManager : BaseObservable
                 item.IsSelected = true;
                 CurrentLivePreviewSelection = item;
 
-                _reportDescriptor.TryFindVisualDesignItem(item, ref visualItem);
+                _reportDescriptor.TryFindVisualDesignItem(item, out visualItem);
 
                 item.DesignItem = visualItem;
                 MarkRelatedPageItems(item);
@@ -1127,7 +1127,7 @@ public class SelectionManager : BaseObservable
     public void SaveCurrentLivePreviewSelection()
     {
         int itemIndex = -1;
-        if (_reportDescriptor?.TryFindItemIndex(_currentLivePreviewSelection, ref itemIndex) == true)
+        if (_reportDescriptor?.TryFindItemIndex(_currentLivePreviewSelection, out itemIndex) == true)
         {
             _savedLivePreviewSelectionName = _currentLivePreviewSelection.SourceItemName;
             _savedLivePreviewSelectionIndex = itemIndex;
@@ -1148,7 +1148,7 @@ public class SelectionManager : BaseObservable
         if (_savedLivePreviewSelectionIndex != -1)
         {
             PageItemDescriptor restoredPageItem = null;
-            if (_reportDescriptor?.TryFindBestItemMatch(_savedLivePreviewSelectionName, _savedLivePreviewSelectionIndex, ref restoredPageItem) == true)
+            if (_reportDescriptor?.TryFindBestItemMatch(_savedLivePreviewSelectionName, _savedLivePreviewSelectionIndex, out restoredPageItem) == true)
             {
                 SelectItem(restoredPageItem);
                 return restoredPageItem;

@@ -52,10 +52,10 @@ namespace LormeNix.Reporting.View.Selectors
 
                 switch (valueType)
                 {
-                    case SettingValueType.Colour:
+                    case SettingValueType.Color:
                         return element.FindResource("_colourEditorDataTemplate") as DataTemplate;
 
-                    case SettingValueType.Date:
+                    case SettingValueType.DateTime:
                         return element.FindResource("_dateTimeEditorDataTemplate") as DataTemplate;
 
                     case SettingValueType.Length:
@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.View.Selectors
                     // Integer, Decimal and String all edit as plain text, so numeric input is not
                     // restricted by this template.
                     case SettingValueType.Integer:
-                    case SettingValueType.Decimal:
+                    case SettingValueType.Real:
                     case SettingValueType.String:
                         return element.FindResource("_stringEditorDataTemplate") as DataTemplate;
 

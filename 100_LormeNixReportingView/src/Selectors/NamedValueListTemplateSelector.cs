@@ -31,7 +31,7 @@ namespace LormeNix.Reporting.View.Selectors
                 else
                 {
                     Trace.WriteLine("This template selector can only be used with NamedValueExControl.");
-                    valueType = SettingValueType.None;
+                    valueType = SettingValueType.Undefined;
                 }
 
                 switch (valueType)
@@ -41,7 +41,7 @@ namespace LormeNix.Reporting.View.Selectors
                         // scope, so every key below must be reachable from the container.
                         return element.FindResource("_booleanValueDataTemplate") as DataTemplate;
 
-                    case SettingValueType.Colour:
+                    case SettingValueType.Color:
                         return element.FindResource("_colourValueDataTemplate") as DataTemplate;
 
                     case SettingValueType.DateTime:
@@ -56,10 +56,9 @@ namespace LormeNix.Reporting.View.Selectors
                     case SettingValueType.RSize:
                         return element.FindResource("_rSizeValueDataTemplate") as DataTemplate;
 
-                    // None, String and StringList all share the plain string editor.
-                    case SettingValueType.None:
+                    // Undefined and String share the plain string editor.
+                    case SettingValueType.Undefined:
                     case SettingValueType.String:
-                    case SettingValueType.StringList:
                         return element.FindResource("_stringValueDataTemplate") as DataTemplate;                        
 
                     default:

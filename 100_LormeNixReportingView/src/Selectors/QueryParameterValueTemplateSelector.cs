@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using LormeNix.Reporting.DesignerModel;
 using LormeNix.Reporting.DesignerModel.Helpers;
 
 namespace LormeNix.Reporting.View.Selectors

@@ -54,10 +54,10 @@ namespace LormeNix.Reporting.View.Selectors
                 // selector.
                 switch (definition.ValueType)
                 {
-                    case SettingValueType.Colour:
+                    case SettingValueType.Color:
                         return element.FindResource("_colourDefaultDataTemplate") as DataTemplate;
 
-                    case SettingValueType.Date:
+                    case SettingValueType.DateTime:
                         return element.FindResource("_dateTimeDefaultDataTemplate") as DataTemplate;
 
                     case SettingValueType.Length:
@@ -75,7 +75,7 @@ namespace LormeNix.Reporting.View.Selectors
                     // Integer and Decimal share one numeric template; any difference between them
                     // must be handled inside that template.
                     case SettingValueType.Integer:
-                    case SettingValueType.Decimal:
+                    case SettingValueType.Real:
                         return element.FindResource("_numericDefaultDataTemplate") as DataTemplate;
 
                     case SettingValueType.String:

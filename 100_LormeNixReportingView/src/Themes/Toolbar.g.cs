@@ -72,16 +72,16 @@ namespace LormeNix.Reporting.View.Themes.Converters {
             {
                 switch ((LormeNix.Reporting.BusinessEntities.Output.FileNameType)value)
                 {
-                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.AsEntered:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.UseFileNameAsEntered:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileNameType_UseFileNameAsEntered");
                         break;
-                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.Sequenced:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.AppendSequenceNumber:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileNameType_AppendSequenceNumber");
                         break;
-                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.Dated:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.AppendDate:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileNameType_AppendDate");
                         break;
-                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.DateTimed:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileNameType.AppendDateAndTime:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileNameType_AppendDateAndTime");
                         break;
                     default:
@@ -93,13 +93,13 @@ namespace LormeNix.Reporting.View.Themes.Converters {
             {
                 switch ((LormeNix.Reporting.BusinessEntities.Output.FileExistsAction)value)
                 {
-                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.Replace:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.OverwriteTheExistingFile:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileExistsAction_OverwriteTheExistingFile");
                         break;
-                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.Fail:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.FailTheProcessingOfTheReport:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileExistsAction_FailTheProcessingOfTheReport");
                         break;
-                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.Append:
+                    case LormeNix.Reporting.BusinessEntities.Output.FileExistsAction.AppendTheNewData:
                         result = LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("DeliveryDefinition_FileExistsAction_AppendTheNewData");
                         break;
                     default:

@@ -9,6 +9,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using LormeNix.Reporting.BusinessEntities.Output;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.Constants;
+using FileType = LormeNix.Reporting.ReportEngine.Constants.FileType;
 using ActiproSoftware.Windows.Media;
 
 namespace LormeNix.Reporting.View.Viewer

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using LormeNix.Reporting.View.Properties;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine;
-using LormeNix.Reporting.View.Validation;
 
 namespace LormeNix.Reporting.View.Viewer
 {

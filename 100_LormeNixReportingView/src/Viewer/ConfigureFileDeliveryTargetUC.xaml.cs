@@ -7,6 +7,7 @@ using System.Windows.Data;
 using System.Windows.Controls.Primitives;
 using ActiproSoftware.Windows.Media;
 using LormeNix.Reporting.BusinessEntities;
+using Output = LormeNix.Reporting.BusinessEntities.Output;
 using LormeNix.Reporting.Helper;
 
 
@@ -97,7 +98,7 @@ namespace LormeNix.Reporting.View.Viewer {
                     var listBoxItem = c as ListBoxItem;
                     // Content is dereferenced without a null check, so every generated item must
                     // have non-null Content.
-                    if (listBoxItem != null && listBoxItem.Content.Equals(Output.FileExistsAction.Append))
+                    if (listBoxItem != null && listBoxItem.Content.Equals(Output.FileExistsAction.AppendTheNewData))
                     {
                         var binding = new Binding("SelectedValue")
                         {

@@ -1,7 +1,6 @@
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Resources;
 using LormeNix.Reporting.Helper;
-using LormeNix.Reporting.View.Ribbon.Resources;
 using LormeNix.Reporting.UtilitiesModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -16,6 +16,8 @@ namespace LormeNix.Reporting.View.Viewer
 	using LormeNix.Reporting.ReportEngine.Core;
 	using LormeNix.Reporting.Services.PageProcessingService.Processing;
 	using LormeNix.Reporting.SystemHelper;
+	using Matrix = System.Windows.Media.Matrix;
+	using Visibility = System.Windows.Visibility;
 
 	public class PagePreviewPanel : VirtualizingPanel, IScrollInfo
 	{

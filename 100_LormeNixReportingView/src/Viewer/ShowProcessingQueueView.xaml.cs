@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using LormeNix.Reporting.Controls;
+using WindowStates = LormeNix.Reporting.Controls.WindowStates;
 
 using LormeNix.Reporting.Helper;
 

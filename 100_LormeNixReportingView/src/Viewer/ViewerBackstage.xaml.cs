@@ -5,9 +5,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 using Image = System.Windows.Controls.Image;
-using MenuItem = ActiproSoftware.Windows.Controls.Ribbon.Controls.MenuItem;
-using MessageBox = LormeNix.Reporting.View.Controls.MessageBox;
-using MessageBoxIconType = LormeNix.Reporting.View.Controls.MessageBoxIconType;
 using Path = System.IO.Path;
 using Separator = ActiproSoftware.Windows.Controls.Ribbon.Controls.Separator;
 
