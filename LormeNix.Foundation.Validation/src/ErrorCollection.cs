@@ -8,7 +8,8 @@ namespace LormeNix.Foundation.Validation
     /// <summary>
     /// The broken rules gathered while validating, observable so that views follow them. A rule
     /// of a property of an object is kept under the key ValidationHelper.CreateErrorKey gives for
-    /// them (so one such rule a property); a rule of no object is kept without a key.
+    /// them (so one such rule a property, the later replacing the earlier); a rule of no object is
+    /// kept without a key.
     /// </summary>
     public class ErrorCollection : KeyedCollection<string, BrokenRule>, INotifyCollectionChanged, INotifyPropertyChanged
     {
@@ -29,8 +30,17 @@ namespace LormeNix.Foundation.Validation
             return item.ValidatedObject == null ? null : ValidationHelper.CreateErrorKey(item.ValidatedObject.Id, item.PropertyName);
         }
 
+        /// <summary>A rule of a property that already has one replaces it.</summary>
         protected override void InsertItem(int index, BrokenRule item)
         {
+            string key = GetKeyForItem(item);
+            if (key != null && Contains(key))
+            {
+                int oldIndex = IndexOf(this[key]);
+                RemoveItem(oldIndex);
+                index = oldIndex < index ? index - 1 : index;
+            }
+
             base.InsertItem(index, item);
             OnChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
         }
