@@ -103,7 +103,7 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         public bool IsReadOnly => IsValueReadOnly;
 
         /// <summary>The property's value on its one target.</summary>
-        public IList Values => new[] { Value };
+        public IList<object> Values => new List<object> { Value };
 
         /// <summary>Whether the value cannot be edited; a derived model may decide otherwise.</summary>
         public virtual bool IsValueReadOnly => IsValueReadOnlyCore;

@@ -19,6 +19,6 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         System.ComponentModel.TypeConverter Converter { get; }
 
         /// <summary>The property's value on each of its targets.</summary>
-        System.Collections.IList Values { get; }
+        System.Collections.Generic.IList<object> Values { get; }
     }
 }
