@@ -84,12 +84,22 @@ namespace ActiproSoftware.Windows.Controls
         private static void OnIsPopupOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = (PopupButton)d;
+            if (button.PopupMenu != null && button.PopupContent == null)
+            {
+                button.PopupMenu.PlacementTarget = button;
+                button.PopupMenu.Placement = PlacementMode.Bottom;
+                button.PopupMenu.IsOpen = (bool)e.NewValue;
+                return;
+            }
+
             if (button._popup == null)
             {
                 button._popup = new Popup { PlacementTarget = button, Placement = PlacementMode.Bottom, StaysOpen = false };
                 button._popup.Closed += (s, a) => button.IsPopupOpen = false;
             }
             button._popup.Child = button.PopupContent as UIElement ?? new ContentControl { Content = button.PopupContent };
+            button._popup.HorizontalOffset = button.PopupHorizontalOffset;
+            button._popup.VerticalOffset = button.PopupVerticalOffset;
             button._popup.IsOpen = (bool)e.NewValue;
         }
     }
