@@ -1,5 +1,5 @@
 using System;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using System.Runtime.Serialization;
 
 namespace Daldaren.Interfaces

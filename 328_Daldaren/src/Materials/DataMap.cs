@@ -6,7 +6,7 @@ using Daldaren.Utilities;
 using Daldaren.Configuration;
 using Daldaren.LocalizedStrings;
 using Daldaren.SuiteHelpers;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using LormeNix.Common;
 using LormeNix.Utilities;
 using LormeNix.Materials.Model;

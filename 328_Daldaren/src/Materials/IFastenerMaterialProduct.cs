@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 using Daldaren.Serialization.Surrogates;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.Persistence;
 
 namespace Daldaren.Materials
@@ -12,7 +12,7 @@ namespace Daldaren.Materials
     /// I use that for references, but I'm using this for
     /// regression testing.
     /// </summary>
-    public interface IFastenerMaterialProduct : IMaterialProduct, Interfaces.IPersist, ISerializable
+    public interface IFastenerMaterialProduct : IMaterialProduct, Daldaren.Interfaces.IPersist, ISerializable
     {
         //
         // Allows for access to the quantity of the fastener being used

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 using Daldaren.Serialization.Surrogates;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.Persistence;
 
 namespace Daldaren.Materials

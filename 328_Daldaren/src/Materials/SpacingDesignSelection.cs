@@ -816,7 +816,7 @@ namespace Daldaren.Materials
         /// <summary>
         /// Sets the material - necessary for ReClad framework.
         /// </summary>
-        internal override LormeNix.API.Materials.IInventoryMaterial InternalInventoryMaterial
+        internal override IInventoryMaterial InternalInventoryMaterial
         {
             set
             {

@@ -15,7 +15,7 @@ namespace Daldaren.Shared
 
   using Daldaren.LocalizedStrings;
   using Daldaren.Interfaces;
-  using Daldaren.LocalizedStrings.Strings;
+  using static Daldaren.LocalizedStrings.Strings;
   using Daldaren.Utility;
 
   using LogonComponent;

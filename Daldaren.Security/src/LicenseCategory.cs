@@ -1,0 +1,15 @@
+// Part of Daldaren.Security, which no part of the suite holds; written from its callers with only
+// the members they use.
+namespace Daldaren.Security
+{
+    /// <summary>
+    /// The licensed options of the suite; each value is the module id that the licensing library
+    /// is asked for.
+    /// </summary>
+    public enum LicenseCategory
+    {
+        ProductVersion3,
+        ValueLine,
+        ValueLineWall,
+    }
+}
