@@ -36,10 +36,18 @@ namespace Lormenix.Design
         }
     }
 
+    /// <summary>
+    /// A product's design status. Undesigned (also read as NotDesigned and Unknow) is zero: the
+    /// material selectors (part 328) take a zero status as "not designed" and show each status
+    /// by its value as an image index.
+    /// </summary>
     public enum MaterialDesignStatus
     {
+        Undesigned,
         Pass,
         Fail,
+        NotDesigned = Undesigned,
+        Unknow = Undesigned,
     }
 
     public enum FastenerPattern

@@ -168,6 +168,7 @@ namespace Daldaren.LocalizedStrings
 			ComponentBuilder_ShoulderAssembly_Types_KingsAndTrimmers,
 			ComponentBuilder_ShoulderAssembly_Types_KingsOnly,
 			ComponentBuilder_ShoulderAssembly_Types_TrimmersOnly,
+			ConfigurationProps_Daldaren_ConnectionType,
 			Conversion_Captions_ConvertToBeam,
 			CoveCmd_Error_Parallel,
 			CoveCmd_ExplodeCove,

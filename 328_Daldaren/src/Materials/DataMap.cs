@@ -18,7 +18,6 @@ using LormeNix.MaterialManagement.BusinessModel;
 using EngineeringProperties;
 using LormeNix.Infrastructure.Entity.IO;
 using LormeNix.Foundation.Utilities.Logging;
-using ProductTags = LormeNix.MaterialManagement.BusinessEntities.ProductTags;
 using DataModel = LormeNix.MaterialManagement.BusinessModel.DataModel;
 
 namespace Daldaren.Materials

@@ -36,7 +36,7 @@ namespace Daldaren.Materials
         /// yet another internal list was put into the childs so these original lists are intact, but with no
         /// selected materials; selected will be added where appropriate and not intrnally mod-ed elsewhere).
         /// </remarks>
-        LormeNix.Materials.Common.InventoryMaterials OriginalConsideredMaterials { get; }
+        InventoryMaterials OriginalConsideredMaterials { get; }
 
         /// <summary>
         /// Gets the currently selected material.
@@ -65,6 +65,6 @@ namespace Daldaren.Materials
         /// Designer; the Replacement control cannot then re-filter old materials, so we provide this method
         /// so the child can directly adjust its materials.
         /// </summary>
-        void SetFilteredMaterials(ConsiderList considerList, LormeNix.Materials.Common.InventoryMaterials materials);
+        void SetFilteredMaterials(ConsiderList considerList, InventoryMaterials materials);
     }
 }

@@ -4,8 +4,6 @@ using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Common;
 
 
-using MaterialKey=Daldaren.Materials.MaterialKey;
-
 namespace Daldaren.Materials
 {
 	/// <summary>
@@ -26,8 +24,7 @@ namespace Daldaren.Materials
             set;
         }
         /// <summary>
-        /// This is the LormeNix.Materials.Common key, not the Daldaren MaterialKey that the using
-        /// alias names.
+        /// This is the LormeNix.Materials.Common key.
         /// </summary>
         LormeNix.Materials.Common.MaterialKey MaterialKey { get; }
 

@@ -187,7 +187,7 @@ namespace Daldaren.Materials
 		/// default of zero.
 		/// </summary>
 		public InventorySteelBracing(Guid id, string name, float actualWidth, float actualDepth,
-				LormeNix.MaterialManagement.BusinessEntities.MaterialManufacturer manufacturer, bool inInventory,
+				MaterialManufacturer manufacturer, bool inInventory,
 				string alternateID, MaterialSource source, bool canBeRotated,
 				ProductTags productTags, bool isPerm)
 			: base(id, name, actualWidth, actualDepth, manufacturer, inInventory, alternateID, source, canBeRotated, productTags, isPerm)
@@ -207,7 +207,7 @@ namespace Daldaren.Materials
 		/// this constructor, and the weight is left at zero.
 		/// </summary>
 		public InventorySteelBracing(Guid id, string name, float actualWidth, float actualDepth,
-				LormeNix.MaterialManagement.BusinessEntities.MaterialManufacturer manufacturer, bool inInventory,
+				MaterialManufacturer manufacturer, bool inInventory,
 				string alternateID, MaterialSource source, bool canBeRotated, 
 				ProductTags productTags, bool isPerm,
 				MetalConnectorApplication application, string series,

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using LormeNix.Materials.API;
 using LormeNix.Materials.ModelAccess;
 using Daldaren.Interfaces;
-using Daldaren.Units;
 
 namespace Daldaren.Materials
 {

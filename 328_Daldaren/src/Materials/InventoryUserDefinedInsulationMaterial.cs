@@ -4,7 +4,6 @@ using LormeNix.Materials;
 using LormeNix.Materials.API;
 using LormeNix.Materials.ModelAccess;
 using Daldaren.Interfaces;
-using Daldaren.Units;
 
 namespace Daldaren.Materials
 {

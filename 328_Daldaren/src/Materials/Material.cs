@@ -19,7 +19,6 @@ using Daldaren.BusinessLayerAccess.Materials;
 using Daldaren.BusinessLayerAccess.ModelImport;
 using Daldaren.SuiteAccess;
 
-using ApplicationSettings = Daldaren.Shared.ApplicationSettings;
 using MessageBoxOptions = System.Windows.Forms.MessageBoxOptions;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
@@ -27,7 +26,6 @@ using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = System.Windows.Forms.MessageBox;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.MaterialManagement.BusinessEntities;
-using MaterialManufacturerInfo = Daldaren.Materials.MaterialManufacturerInfo;
 
 using LormeNix.Foundation.Utilities.Logging;
 

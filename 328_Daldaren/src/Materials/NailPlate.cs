@@ -28,6 +28,13 @@ namespace Daldaren.Materials
         }
         #endregion
 
+        #region INailPlate Implementation
+        public string PlateType
+        {
+            get { return ContainedInventoryMat.PlateType; }
+        }
+        #endregion INailPlate Implementation
+
         #region Private members
         InventoryNailPlate ContainedInventoryMat
         {

@@ -7,6 +7,7 @@ using Daldaren.Serialization;
 using System.Runtime.Serialization;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.Persistence.Utilities;
 
 namespace Daldaren.Materials

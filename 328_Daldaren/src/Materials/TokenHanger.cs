@@ -17,7 +17,7 @@ namespace Daldaren.Materials
     /// </summary>
     public class TokenHanger : TokenMaterial, ITokenHanger
     {
-        private RegionInfo _country;
+        private System.Globalization.RegionInfo _country;
         private MetalConnectorApplication _application;
         private Guid _metalConnectorSeriesID;
         private string _series;
@@ -34,7 +34,7 @@ namespace Daldaren.Materials
         private float _flangeSlopePrice;
 
         //-------------------------------------------------------------------------------
-        public RegionInfo Country
+        public System.Globalization.RegionInfo Country
         {
             get { return _country; }
             set { _country = value; }
@@ -133,7 +133,7 @@ namespace Daldaren.Materials
             // Any hanger built without explicit values gets the US region, the Miscellaneous
             // application and empty series and model strings. Code that filters by region or
             // series will therefore see these values rather than null.
-            _country = new RegionInfo("US");
+            _country = new System.Globalization.RegionInfo("US");
             _application = MetalConnectorApplication.Miscellaneous;
             // new Guid() is Guid.Empty, so a hanger built this way has no series link until
             // MetalConnectorSeriesID is set.
@@ -159,7 +159,7 @@ namespace Daldaren.Materials
         public TokenHanger(Guid materialID, string name, string alternateID,
                               MaterialApplicationCategoryCollection applicationCategories, bool inInventory,
                               bool canBeRotated, bool notDisplayed, float actualWidth, float actualDepth,
-                              RegionInfo country, MetalConnectorApplication application,
+                              System.Globalization.RegionInfo country, MetalConnectorApplication application,
                               Guid metalConnectorSeriesID, string series, string model, float listPrice,
                               float installPrice, float setupCostPerSeries, float skewPrice, float slopePrice,
                               float slopeAndSkewPrice, float openCloseTopPrice, float reverseFlangePrice,

@@ -14,7 +14,7 @@ namespace Daldaren.Materials
     /// </summary>
     public class TokenSteelBracing : TokenMaterial, ITokenSteelBracing
     {
-        private RegionInfo _country;
+        private System.Globalization.RegionInfo _country;
         private MetalConnectorApplication _application;
         private string _series;
         private float _listPrice;
@@ -33,7 +33,7 @@ namespace Daldaren.Materials
         private string _strapShape;
 
         //-------------------------------------------------------------------------------
-        public RegionInfo Country
+        public System.Globalization.RegionInfo Country
         {
             get { return _country; }
             set { _country = value; }
@@ -120,7 +120,7 @@ namespace Daldaren.Materials
             // The short constructor's defaults are the US region, the Miscellaneous application,
             // empty strings and zero for every number. A zero length, gauge or maximum load
             // therefore means the value has not been set.
-            _country = new RegionInfo("US");
+            _country = new System.Globalization.RegionInfo("US");
             _application = MetalConnectorApplication.Miscellaneous;
             _series = "";
             _listPrice = 0;
@@ -138,7 +138,7 @@ namespace Daldaren.Materials
         public TokenSteelBracing(Guid materialID, string name, string alternateID,
                                  MaterialApplicationCategoryCollection applicationCategories, bool inInventory,
                                  bool canBeRotated, bool notDisplayed, float actualWidth, float actualDepth,
-                                 RegionInfo country, MetalConnectorApplication application, string series, float listPrice,
+                                 System.Globalization.RegionInfo country, MetalConnectorApplication application, string series, float listPrice,
                                  float installPrice, float length, int gauge, float wallHeight, float installAngle,
                                  string plateNails, string studNails, float maxLoad, string strapShape)
             : base(materialID, name, alternateID, applicationCategories, inInventory, canBeRotated,

@@ -20,6 +20,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Utilities;
 using Strings = Daldaren.LocalizedStrings.Strings;
+using ConsiderList = Daldaren.Materials.ConsiderList;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.API;

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Lormenix.Design
+{
+    /// <summary>
+    /// The adjustable column design engine's adapter, a plug-in that the column design helper
+    /// (part 328) loads from AdjustableColumnMemberDesignEngineAdapter.dll beside the programs:
+    /// which column caps fit each column series, and which series ship with a top plate.
+    /// </summary>
+    public interface IAdjustableColumnMemberDesignEngineAdapter
+    {
+        Dictionary<string, List<string>> GetCompatibleColumnCaps();
+
+        IList<string> GetSeriesShippedWithTopPlate();
+    }
+}

@@ -1,0 +1,30 @@
+namespace LormeNix.Foundation.PluginsAPI.Plugins
+{
+    /// <summary>
+    /// The materials of the Daldaren base (part 328) import this namespace and call none of its
+    /// types. This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Foundation.PluginsAPI.Plugins.LicensingManager
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 328.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Foundation.PluginsAPI.Plugins.LicensingManager.LicenseSecurityManager
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 328.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Daldaren.Materials
+{
+    public interface IInventoryMetalWeb : IInventoryMaterial
+    {
+    }
+}

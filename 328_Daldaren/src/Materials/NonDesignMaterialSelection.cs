@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+using Daldaren.Interfaces;
+using LormeNix.Foundation.Utilities;
+
+namespace Daldaren.Materials
+{
+    /// <summary>
+    /// The pooled, unchangeable selection of a material chosen without a design (a
+    /// NonDesignSelection); each change makes a new instance, as DesignMaterialSelection does
+    /// for designed materials.
+    /// </summary>
+    [Serializable]
+    [FlyweightApproved]
+    public sealed class NonDesignMaterialSelection : MaterialSelectionBase, IPersist, ISerializable
+    {
+        private class NonDesignMaterialSelectionComparer : IEqualityComparer<NonDesignMaterialSelection>
+        {
+            bool IEqualityComparer<NonDesignMaterialSelection>.Equals(NonDesignMaterialSelection x, NonDesignMaterialSelection y)
+            {
+                return x.SameContents(y);
+            }
+
+            int IEqualityComparer<NonDesignMaterialSelection>.GetHashCode(NonDesignMaterialSelection obj)
+            {
+                int hash = obj._selection.AppCat.GetHashCode();
+                if (obj.SelectedInventoryMaterial != null)
+                    hash ^= obj.SelectedInventoryMaterial.ID.GetHashCode();
+                if (obj.SelectedInventoryConsiderList != null)
+                    hash ^= obj.SelectedInventoryConsiderList.ID.GetHashCode();
+                return hash;
+            }
+        }
+
+        private static readonly FlyweightPool<NonDesignMaterialSelection> pooledReferences = new FlyweightPool<NonDesignMaterialSelection>(new NonDesignMaterialSelectionComparer(), false);
+
+        private NonDesignSelection _selection;
+
+        private NonDesignMaterialSelection(NonDesignSelection selection)
+        {
+            _selection = selection;
+        }
+
+        /// <summary>
+        /// The facility's default selection of the category.
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(MaterialApplicationCategory category, Guid facilityId)
+        {
+            category = MatCatHelper.ValidateApplicationCategory(category);
+            return Intern(new NonDesignMaterialSelection(new NonDesignSelection(category, facilityId)));
+        }
+
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, bool isFlat)
+        {
+            return NewInstance(selection, selection.SelectedInventoryConsiderList, selection.SelectedInventoryMaterial, isFlat);
+        }
+
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, ConsiderList considerList, IInventoryMaterial material, bool isFlat)
+        {
+            return Intern(new NonDesignMaterialSelection(new NonDesignSelection(selection._selection, considerList, material, isFlat)));
+        }
+
+        /// <summary>
+        /// The pooled instance with the same contents.
+        /// </summary>
+        public static NonDesignMaterialSelection Intern(NonDesignMaterialSelection src)
+        {
+            if (src == null) return null;
+            return pooledReferences.Intern(src);
+        }
+
+        public NonDesignSelection NonDesignSelection
+        {
+            get { return _selection; }
+        }
+
+        public override MaterialSelection MaterialSelection
+        {
+            get { return _selection; }
+        }
+
+        public override MaterialSelectionBase Copy_SetSelected(ConsiderList considerList, IInventoryMaterial material, bool isFlat)
+        {
+            return NewInstance(this, considerList, material, isFlat);
+        }
+
+        public override MaterialSelectionBase Copy_SetSelected(ConsiderList considerList)
+        {
+            return NewInstance(this, considerList, SelectedInventoryMaterial, SelectedMaterialIsFlat);
+        }
+
+        public override MaterialSelectionBase Copy_SetSelected(IInventoryMaterial material, bool isFlat)
+        {
+            return NewInstance(this, SelectedInventoryConsiderList, material, isFlat);
+        }
+
+        public override MaterialSelectionBase Copy_SetSelectedMaterial(IMaterial selectedMaterialArg)
+        {
+            return NewInstance(this, SelectedInventoryConsiderList, selectedMaterialArg.InventoryMaterial, selectedMaterialArg.IsRotated);
+        }
+
+        public override MaterialSelectionBase Copy_SetDisplayName(string newName)
+        {
+            return Intern(new NonDesignMaterialSelection(new NonDesignSelection(_selection, newName)));
+        }
+
+        /// <summary>
+        /// A selection without a design has one ply: the copy is the same selection.
+        /// </summary>
+        public override MaterialSelectionBase Copy_SetPlies(int newPlies)
+        {
+            return this;
+        }
+
+        /// <summary>
+        /// A selection without a design has the default spacing: the copy is the same selection.
+        /// </summary>
+        public override MaterialSelectionBase Copy_SetSpacing(float newSpacing)
+        {
+            return this;
+        }
+
+        public override MaterialSelectionBase Copy_SetFlat(bool newFlat)
+        {
+            return NewInstance(this, newFlat);
+        }
+
+        public override MaterialSelectionBase Copy()
+        {
+            return Intern(new NonDesignMaterialSelection((NonDesignSelection)_selection.Copy()));
+        }
+
+        public override bool SameContents(MaterialSelectionBase m)
+        {
+            NonDesignMaterialSelection selection = m as NonDesignMaterialSelection;
+            if (selection == null)
+                return false;
+            if (ReferenceEquals(this, selection))
+                return true;
+            return _selection.SameContents(selection._selection);
+        }
+
+        #region Persistence
+        private NonDesignMaterialSelection(SerializationInfo info, StreamingContext context)
+        {
+            _selection = (NonDesignSelection)info.GetValue("_selection", typeof(NonDesignSelection));
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("_selection", _selection);
+        }
+        #endregion Persistence
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material with a density.
+    /// </summary>
+    public interface IHasDensity
+    {
+        float Density { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace LormeNix.MaterialManagement.BusinessInterfaces
+{
+    /// <summary>
+    /// A material with a grade.
+    /// </summary>
+    public interface IHasGrade
+    {
+        string Grade { get; }
+    }
+}
