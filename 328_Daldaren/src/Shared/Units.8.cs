@@ -174,7 +174,13 @@ namespace Daldaren.Shared
       /// <summary>
       /// Specifies that trailing zeroes are removed from the string.
       /// </summary>
-      Trimmed     = 0x02
+      Trimmed     = 0x02,
+
+      /// <summary>
+      /// Asks for a second section in other units after the value (an angle's converter clears it
+      /// where that section has no value).
+      /// </summary>
+      ShowSecondaryUnits = 0x04
     }
 
     /// <summary>
