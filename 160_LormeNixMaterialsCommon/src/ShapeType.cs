@@ -22,6 +22,8 @@ namespace LormeNix.Materials.Common
 		Slotted = 12,
 		Arch = 13,
 		Joist = 14,
-		Truss = 15
+		Truss = 15,
+		// The shape of the user defined categories of generic materials (part 328's storage).
+		Generic = 16
 	}
 }

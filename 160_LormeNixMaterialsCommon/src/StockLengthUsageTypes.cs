@@ -32,6 +32,8 @@ namespace LormeNix.Materials.Common
 		PrecutRegularTurboweb = Precut | Regular | Turboweb,
 		// The costing of part 328 asks for a material's stock lengths of any assigned usage.
 		Assigned = Precut | Regular | Turboweb,
+		// The plies of a laminated member are costed from regular stock (part 328's costing).
+		Laminated = Regular,
 		// The wall member usages the materials API (part 159) ranks stock lengths by, and its piece-only and compounded forms.
 		Stud = 0x8,
 		Plate = 0x10,

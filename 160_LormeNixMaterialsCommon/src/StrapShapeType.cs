@@ -19,6 +19,8 @@ namespace LormeNix.Materials.Common
         /// <summary>Flat Straps</summary>
         Flat,
         /// <summary>T Shaped Strap</summary>
-        TShape
+        TShape,
+        // The strap shape a material's part code names "FL" (part 328).
+        FurringAngle
     }
 }

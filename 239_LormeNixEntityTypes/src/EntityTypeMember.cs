@@ -279,6 +279,16 @@ namespace LormeNix.EntityTypes
         // The member type a sub group's other members take their material compatibility from
         // (the materials screens' member settings, part 067).
         [NameTag("ETM_Master")]
-        Master           = 430
+        Master           = 430,
+        // The truss lumber defaults (part 328) also keep a default for the plates, the lateral
+        // braces on webs and the braces along the top and bottom edges.
+        [NameTag("ETM_METAL_PLATE")]
+        METAL_PLATE      = 431,
+        [NameTag("ETM_BRACE_ON_WEB")]
+        BRACE_ON_WEB     = 432,
+        [NameTag("ETM_BRACE_ON_TOP_EDGE")]
+        BRACE_ON_TOP_EDGE = 433,
+        [NameTag("ETM_BRACE_ON_BOTTOM_EDGE")]
+        BRACE_ON_BOTTOM_EDGE = 434
     }
 }

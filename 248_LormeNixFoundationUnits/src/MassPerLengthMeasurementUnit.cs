@@ -47,6 +47,10 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN/m")]
         [ConversionFactor(9.80665)]
         KiloNewtonsPerMeter,
+        // The unit translator of part 328 also names kip/ft.
+        [UnitSymbol("kip/ft")]
+        [ConversionFactor(0.671962080685401429)]
+        KipsPerFoot,
 
         [UnitSymbol("lb/in")]
         [ConversionFactor(55.99684005711678)]

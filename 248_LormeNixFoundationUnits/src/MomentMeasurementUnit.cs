@@ -27,6 +27,10 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN m")]
         [ConversionFactor(0.0003048)]
         KiloNewtonMeter,
+        // The unit translator of part 328 also names kN mm.
+        [UnitSymbol("kN mm")]
+        [ConversionFactor(0.3048)]
+        KiloNewtonMillimeter,
 
         [UnitSymbol("lb in")]
         [ConversionFactor(2.6977073143221673)]

@@ -43,5 +43,7 @@ namespace LormeNix.Infrastructure.Entity
 		SI_Metric,
 		// The 2020 region, in which the inventory screen (part 067) locks the symbols of proprietary materials.
 		Is2020,
+		// The region of a company's own data, which part 328 maps as North America.
+		Company,
 	}
 }

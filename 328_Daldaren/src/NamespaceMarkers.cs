@@ -332,3 +332,17 @@ namespace LormeNix.Plugin.Interfaces
     {
     }
 }
+
+namespace LormeNix.Integration.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Integration.Utilities.DataTransferObject
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

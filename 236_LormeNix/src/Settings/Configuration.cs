@@ -23,6 +23,19 @@ namespace LormeNix.Settings
     /// England is not included in NorthAmerica, AsiaPacific, LormeNix or All.
     /// </summary>
     England = (1 << 10),
+    // The program configurations that the Daldaren base (part 328) asks for, each its own bit;
+    // none is in the region masks below.
+    Site = (1 << 11),
+    CIS = (1 << 12),
+    BC = (1 << 13),
+    LormeNix20_20 = (1 << 14),
+    Pamir = (1 << 15),
+    designQPV9 = (1 << 16),
+    designQuickRoof = (1 << 17),
+    CanadaMetric = (1 << 18),
+    Alteris = (1 << 19),
+    USInch = (1 << 20),
+    ENGLISH = (1 << 21),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
@@ -52,6 +65,10 @@ namespace LormeNix.Settings
         /// <summary>
         /// Equals 3, meaning both the Modeling and IntegratedTruss bits are set.
         /// </summary>
-        ModelingWithIntegration = Modeling | IntegratedTruss
+        ModelingWithIntegration = Modeling | IntegratedTruss,
+        // The job kinds a job file's header names (part 328's compatibility check): a truss job,
+        // and a framed job with engineering.
+        TrussOnly = 8,
+        FramedEngineering = 16
     }
 }

@@ -196,7 +196,7 @@ namespace Daldaren.JobNavigation
 				throw new ArgumentNullException("directoryInfoToWrap");
 			}
 			this.wrappedFileSystemInfo = directoryInfoToWrap;
-			base.wrappedFileSystemInfo = directoryInfoToWrap;
+			base.ef = directoryInfoToWrap;
 		}
 
 		/// <summary>
@@ -212,7 +212,7 @@ namespace Daldaren.JobNavigation
 				throw new ArgumentNullException("path");
 			}
 			this.wrappedFileSystemInfo = new DirectoryInfo(path);
-			base.wrappedFileSystemInfo = this.wrappedFileSystemInfo;
+			base.ef = this.wrappedFileSystemInfo;
 		}
 
 

@@ -117,7 +117,7 @@ namespace Daldaren.JobNavigation
 			// Both this field and the base field must point to the same FileInfo, or base members
 			// would act on a different object.
 			this.wrappedFileSystemInfo = new FileInfo(path);
-			base.wrappedFileSystemInfo = this.wrappedFileSystemInfo;
+			base.ef = this.wrappedFileSystemInfo;
 		}
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace Daldaren.JobNavigation
 				throw new ArgumentNullException("infoToWrap");
 			}
 			this.wrappedFileSystemInfo=infoToWrap;
-			base.wrappedFileSystemInfo = infoToWrap;
+			base.ef = infoToWrap;
 		}
 
 		/// <summary>

@@ -110,9 +110,9 @@ namespace Daldaren.Materials
             if (!_isRefreshed)
             {
                 if (containedMaterial == null && containedMaterialID != Guid.Empty
-                    && Daldaren.Materials.DAL.Storage.AllMaterials.Contains(containedMaterialID))
+                    && Daldaren.Materials.Storage.AllMaterials.Contains(containedMaterialID))
                 {
-                    containedMaterial = Daldaren.Materials.DAL.Storage.FindMaterial(containedMaterialID);// note that once the material is replaced by a fresh object, this code need never execute again
+                    containedMaterial = Daldaren.Materials.Storage.FindMaterial(containedMaterialID);// note that once the material is replaced by a fresh object, this code need never execute again
                     // Clearing the ID after a successful lookup means a later call cannot replace
                     // the resolved object.
                     containedMaterialID = Guid.Empty;

@@ -131,7 +131,7 @@ namespace Daldaren.Materials
 			// is lost on the round trip.
 			switch (mat.SheathingType)
 			{
-				case LormeNix.Materials.Common.SheetProductType.OSB:
+				case LormeNix.Materials.Common.SheetProductType.OrientedStrandBoard:
 					SheathingType = SheetMaterialType.OSB;
 					break;
 				case LormeNix.Materials.Common.SheetProductType.Plywood:
@@ -147,13 +147,13 @@ namespace Daldaren.Materials
 			// than failing.
 			switch (mat.NailSize)
 			{
-				case LormeNix.Materials.Common.NailSizeType.S6:
+				case LormeNix.Materials.Common.NailSizeType.Nail6d:
 					NailSize = NailSizeType.Nail6d;
 					break;
-				case LormeNix.Materials.Common.NailSizeType.S8:
+				case LormeNix.Materials.Common.NailSizeType.Nail8d:
 					NailSize = NailSizeType.Nail8d;
 					break;
-				case LormeNix.Materials.Common.NailSizeType.S10:
+				case LormeNix.Materials.Common.NailSizeType.Nail10d:
 					NailSize = NailSizeType.Nail10d;
 					break;
 				default:

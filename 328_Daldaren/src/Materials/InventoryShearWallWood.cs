@@ -250,17 +250,17 @@ namespace Daldaren.Materials
 					this.SheathingType = SheetMaterialType.None;
 					break;
 				}
-				case LormeNix.Materials.Common.SheetProductType.CompPly:
+				case LormeNix.Materials.Common.SheetProductType.ComplySheet:
 				{
 					this.SheathingType = SheetMaterialType.CompPly;
 					break;
 				}
-				case LormeNix.Materials.Common.SheetProductType.Gypsum:
+				case LormeNix.Materials.Common.SheetProductType.GypsumBoard:
 				{
 					this.SheathingType = SheetMaterialType.Gypsum;
 					break;
 				}
-				case LormeNix.Materials.Common.SheetProductType.OSB:
+				case LormeNix.Materials.Common.SheetProductType.OrientedStrandBoard:
 				{
 					this.SheathingType = SheetMaterialType.OSB;
 					break;
@@ -270,7 +270,7 @@ namespace Daldaren.Materials
 					this.SheathingType = SheetMaterialType.Plywood;
 					break;
 				}
-				case LormeNix.Materials.Common.SheetProductType.Waferboard:
+				case LormeNix.Materials.Common.SheetProductType.WaferBoard:
 				{
 					this.SheathingType = SheetMaterialType.Waferboard;
 					break;

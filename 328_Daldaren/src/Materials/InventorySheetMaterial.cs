@@ -425,17 +425,17 @@ namespace Daldaren.Materials
 				// including None, becomes OSB.
 				switch (mat.ProductType)
 				{
-					case LormeNix.Materials.Common.SheetProductType.CompPly:
+					case LormeNix.Materials.Common.SheetProductType.ComplySheet:
 					{
 						this.type = SheetMaterialType.CompPly;
 						break;
 					}
-					case LormeNix.Materials.Common.SheetProductType.Gypsum:
+					case LormeNix.Materials.Common.SheetProductType.GypsumBoard:
 					{
 						this.type = SheetMaterialType.Gypsum;
 						break;
 					}
-					case LormeNix.Materials.Common.SheetProductType.OSB:
+					case LormeNix.Materials.Common.SheetProductType.OrientedStrandBoard:
 					{
 						this.type = SheetMaterialType.OSB;
 						break;
@@ -445,7 +445,7 @@ namespace Daldaren.Materials
 						this.type = SheetMaterialType.Plywood;
 						break;
 					}
-					case LormeNix.Materials.Common.SheetProductType.Waferboard:
+					case LormeNix.Materials.Common.SheetProductType.WaferBoard:
 					case LormeNix.Materials.Common.SheetProductType.Chipboard:
 					{
 						this.type = SheetMaterialType.Waferboard;

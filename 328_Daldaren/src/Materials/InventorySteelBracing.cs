@@ -279,7 +279,7 @@ namespace Daldaren.Materials
 
 			// Under the Canada metric configuration the suite mass per length is converted to a
 			// line load; otherwise the raw suite value is stored unchanged.
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.CanadaMetric) == true)
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CanadaMetric) == true)
 				this.weight = this.unitConverter.LineLoadFromSuiteMassPerLength(mat.MassPerLength);
 			else
 				this.weight = mat.MassPerLength;
@@ -304,7 +304,7 @@ namespace Daldaren.Materials
 			// In the metric branch the mass is converted to a force, so the stored weight is a
 			// force per length rather than a mass per length.
 			float newWeight = 0;
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.CanadaMetric) == true)
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CanadaMetric) == true)
 			{
 				float massPerLength = Units.MassFromSuite(mat.MassPerLength);
 				massPerLength = Units.ConvertMassToForce(massPerLength);

@@ -229,7 +229,7 @@ namespace Daldaren.Materials
             this.ActualWidth = unitConverter.DistanceFromSuite(mat.Width);
             this.Grade = mat.Grade;
             this.ProductWeight = unitConverter.AreaLoadFromSuiteMassPerArea(mat.MassPerArea);
-            this.MaterialType = Materials.MaterialType.FlatUDM;
+            this.MaterialType = MaterialType.FlatUDM;
             this.MaterialCategory = MaterialCategory.UserDefinedMaterial;
             // Library imports are always filed under the non-proprietary manufacturer.
             this.Manufacturer = manufacturers.NonProprietary;
@@ -282,13 +282,13 @@ namespace Daldaren.Materials
             switch (s)
             {
                 case LormeNix.Materials.Common.SheetProductType.Chipboard: return SheetMaterialType.Chipboard;
-                case LormeNix.Materials.Common.SheetProductType.CompPly: return SheetMaterialType.CompPly;
-                case LormeNix.Materials.Common.SheetProductType.Gypsum: return SheetMaterialType.Gypsum;
-                case LormeNix.Materials.Common.SheetProductType.OSB: return SheetMaterialType.OSB;
+                case LormeNix.Materials.Common.SheetProductType.ComplySheet: return SheetMaterialType.CompPly;
+                case LormeNix.Materials.Common.SheetProductType.GypsumBoard: return SheetMaterialType.Gypsum;
+                case LormeNix.Materials.Common.SheetProductType.OrientedStrandBoard: return SheetMaterialType.OSB;
                 case LormeNix.Materials.Common.SheetProductType.Plywood: return SheetMaterialType.Plywood;
-                case LormeNix.Materials.Common.SheetProductType.Waferboard: return SheetMaterialType.Waferboard;
+                case LormeNix.Materials.Common.SheetProductType.WaferBoard: return SheetMaterialType.Waferboard;
                 // An undefined product becomes None, whereas any unlisted product becomes Other.
-                case LormeNix.Materials.Common.SheetProductType.Undefined: return SheetMaterialType.None;
+                case LormeNix.Materials.Common.SheetProductType.None: return SheetMaterialType.None;
                 default: return SheetMaterialType.Other;
             }
         }

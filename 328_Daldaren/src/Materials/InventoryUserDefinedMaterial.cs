@@ -109,7 +109,7 @@ namespace Daldaren.Materials
 		/// </summary>
 		protected void UpdateLegacyNominalDimensions()
 		{
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.USInch))
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.USInch))
 			{
 				// A nominal still at float.MinValue fails the comparison, so it is left unset.
 				if (!float.IsNaN(nominalWidth) && nominalWidth != 0 && nominalWidth / 12 > ActualWidth - Units.ToleranceDistance)

@@ -74,7 +74,7 @@ namespace Daldaren.Materials
                 ma.CopyTo(materials, 0);
                 ma2 = new IInventoryMaterial[0];
                 var ds = new SpacingDesignSelection(mac, string.Empty, cl, rfmat,
-                                                    1, DefaultConstants.Materials.DefaultSpacing, PlyFlag.Single,
+                                                    1, DefaultConstants.Materials.DefaultSpacing, PlyFlag.One,
                                                     new float[] { 1f }, materials,
                                                     ma2, false);
                 selection = DesignMaterialSelection.NewInstance(mac, ds);

@@ -207,7 +207,7 @@ namespace Daldaren.Materials
         /// </summary>
         static private bool IsValidAppCat_Internal(MaterialApplicationCategory structureAppCat)
         {
-            if (structureAppCat == MaterialApplicationCategory.None)
+            if (structureAppCat == MaterialApplicationCategory.Undefined)
             {
                 return false;
             }

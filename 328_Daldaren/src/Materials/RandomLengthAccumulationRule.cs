@@ -24,7 +24,7 @@ namespace Daldaren.Materials
 		/// Percentage is the fallback type when no member is flagged as default, so HasDefault must
 		/// be checked before trusting the default values.
 		/// </summary>
-		private readonly WastageTypeEnum _defaultWastageType = WastageTypeEnum.Percentage;
+		private readonly WastageTypeEnum _defaultWastageType = WastageTypeEnum.Percent;
 		private readonly float _defaultWastage;
 		private readonly bool _hasDefault;
 

@@ -22,7 +22,7 @@ namespace Daldaren.Materials
         private readonly float _percentage;
         private readonly bool _isDefault;
         private readonly float _wastageValue;
-        private readonly RoundingWastage.WastageTypeEnum _wastageType = RoundingWastage.WastageTypeEnum.Round;
+        private readonly RoundingWastage.WastageTypeEnum _wastageType = RoundingWastage.WastageTypeEnum.RoundUpToNext;
 
         /// <summary>
         /// Constructor.

@@ -19,7 +19,7 @@ namespace Daldaren.Materials
 		private readonly float _to;
 		private readonly float _from;
 		private readonly float _resultingLength;
-		private readonly WastageTypeEnum _wastageType = WastageTypeEnum.Percentage;
+		private readonly WastageTypeEnum _wastageType = WastageTypeEnum.Percent;
 		private readonly float _wastageValue;
 		private readonly Guid _formulaID;
 
@@ -40,7 +40,7 @@ namespace Daldaren.Materials
 			_wastageType	= suiteRule.Properties.WastageType;
 			// Percentages arrive as whole percent and are stored as a fraction, so a suite value
 			// of 5 becomes 0.05; length wastage is kept as given, with no unit conversion.
-			_wastageValue = _wastageType == WastageTypeEnum.Length ? (float)suiteRule.Properties.WastageValue : (float)(suiteRule.Properties.WastageValue / 100.0); // Suite stores as a percentage 1.0 = 1%
+			_wastageValue = _wastageType == WastageTypeEnum.Value ? (float)suiteRule.Properties.WastageValue : (float)(suiteRule.Properties.WastageValue / 100.0); // Suite stores as a percentage 1.0 = 1%
 			_formulaID = suiteRule.Properties.FormulaId;
 		}
 

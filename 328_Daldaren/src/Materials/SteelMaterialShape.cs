@@ -83,6 +83,7 @@ namespace Daldaren.Materials
 		/// "ST" shape.
 		/// </summary>
 		STShape,
-		WTShape
+		WTShape,
+		RoundShape
 	}
 }

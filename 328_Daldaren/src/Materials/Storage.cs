@@ -485,7 +485,7 @@ namespace Daldaren.Materials
                 inventory = dataHandle.SelectedBlockHandle.InventoryCollection[eachCategory.Id];
                 switch (eachCategory.ShapeItem.Shape)
                 {
-                    case ShapeType.FlatMaterial:
+                    case ShapeType.Flat:
                         LoadUserDefinedSheet(inventory, eachCategory.MaterialCollection.Where(m => inventory[m.Id] && m is UDMSheetHandle).Cast<UDMSheetHandle>(), cachedMaterials);
                         break;
                     case ShapeType.Fastener:
@@ -503,7 +503,7 @@ namespace Daldaren.Materials
                         LoadUserDefinedRectangularND(inventory, eachCategory.MaterialCollection.Where(m => inventory[m.Id] && m is UDMRectangularNDHandle).Cast<UDMRectangularNDHandle>(), cachedMaterials);
                         LoadUserDefinedRectangularTimber(inventory, eachCategory.MaterialCollection.Where(m => inventory[m.Id] && m is UDMRectangularTimberHandle).Cast<UDMRectangularTimberHandle>(), cachedMaterials);
                         break;
-                    case ShapeType.StripBracing:
+                    case ShapeType.Strip:
                         LoadUserDefinedStripBracing(inventory, eachCategory.MaterialCollection.Where(m => inventory[m.Id] && m is UDMStripBracingHandle).Cast<UDMStripBracingHandle>(), cachedMaterials);
                         break;
                     case ShapeType.Generic:
@@ -726,7 +726,7 @@ namespace Daldaren.Materials
             {
                 // Gypsum sheets get their own item type. Every other product type becomes a plain
                 // sheet material.
-                if (material.ProductType == SheetProductType.Gypsum)
+                if (material.ProductType == SheetProductType.GypsumBoard)
                 {
                     cachedMaterials.Add(new InventoryGypsumSheetMaterial(material, Manufacturers));
                 }
@@ -1161,7 +1161,7 @@ namespace Daldaren.Materials
             else if (v5Material is SheetHandle)
             {
                 SheetHandle v5Sheet = (SheetHandle)v5Material;
-                if (v5Sheet.ProductType == SheetProductType.Gypsum)
+                if (v5Sheet.ProductType == SheetProductType.GypsumBoard)
                 {
                     material = new InventoryGypsumSheetMaterial(v5Sheet, _manufacturers);
                 }

@@ -6,6 +6,10 @@ namespace Daldaren.Materials
 		/// SQL is 0, the default.
 		/// </summary>
 		SQL,            // Primary
-		File            // Not Supported
+		File,           // Not Supported
+		/// <summary>
+		/// Materials kept by an outside source; a Storage cannot be made of it.
+		/// </summary>
+		External
 	}
 }

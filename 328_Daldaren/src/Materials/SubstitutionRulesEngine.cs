@@ -26,7 +26,7 @@ namespace Daldaren.Materials
             // Both out values are set before any early return, so every false return reports
             // Ignored with a null selection unless the engine itself ran.
             newMaterialSelection = null;
-            substitutionResult = SubstitutionResultsEnum.Ignored;
+            substitutionResult = SubstitutionResultsEnum.SubstitutionSkipped;
             // Generic manufacturer materials are never substituted; the method returns false
             // without asking the engine.
             if (MaterialManufacturers.IsGeneric(materialToSubstitute.SelectedInventoryMaterial.Manufacturer))
@@ -75,7 +75,7 @@ namespace Daldaren.Materials
             substitutionResult = MaterialApi.Substitutions.FindReplacement(sampleMatCat, ref fromMaterial, ref fromList, pricingConfigBlockHandle,
                 useManuallyPlugedRulesFirst, materialName, listnName);
             
-            if (substitutionResult == SubstitutionResultsEnum.Success)
+            if (substitutionResult == SubstitutionResultsEnum.SubstitutionPerformed)
             {
                 //the engine found a result, so create a inventory material and new list, and return back in the out args the selection
                 var subUsedInvMaterialStack = DataMap.GetInventoryMaterial(fromMaterial.Id);

@@ -43,14 +43,14 @@ namespace Daldaren.Reflection
 
                     // With ExcludeChildren, a matched field is not descended into. Unmatched
                     // fields still are.
-                    if ((this.flags & ReflectionExecutorFlags.ExcludeChildren) > 0)
+                    if ((this.flags & ReflectionExecutorFlags.SkipRecursionOnPredicateMatch) > 0)
                         continue;
                 }
 
                 if (fi.FieldType.IsPrimitive || fi.FieldType.IsEnum)
                     continue;
 
-                if ((this.flags & ReflectionExecutorFlags.SerializableOnly) > 0)
+                if ((this.flags & ReflectionExecutorFlags.SkipNonSerializedMembers) > 0)
                     if (fi.IsNotSerialized || !fi.FieldType.IsSerializable)
                         continue;
 
@@ -63,7 +63,7 @@ namespace Daldaren.Reflection
                 var valType = (fi.FieldType.IsSealed ? fi.FieldType : val.GetType());
                 // System types are skipped unless they are arrays, collections or generic. Those
                 // are still walked, since they may hold project objects.
-                if ((this.flags & ReflectionExecutorFlags.ExcludeSystemTypes) > 0)
+                if ((this.flags & ReflectionExecutorFlags.SkipSystemTypes) > 0)
                     if (!(valType.IsArray || val is ICollection || valType.IsGenericType) &&
                         valType.Namespace.StartsWith("System"))
                             continue;

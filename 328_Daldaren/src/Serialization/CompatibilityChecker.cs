@@ -411,7 +411,7 @@ namespace Daldaren.Serialization
         {
             get
             {
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Alteris))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Alteris))
 				{
                     return new byte[] { (byte)'A', (byte)'P' };
 				}
@@ -505,7 +505,7 @@ namespace Daldaren.Serialization
 		{
 			get
 			{
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Alteris))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Alteris))
 				{
 					return new byte[]{(byte)'O', (byte)'F', (byte)'S', (byte)'A', (byte)'P'} ;
 				}

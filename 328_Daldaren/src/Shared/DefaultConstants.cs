@@ -118,7 +118,7 @@ namespace Daldaren.Shared
             /// would make the fallback read 0.
             /// </summary>
             [NonSerialized]
-            private static float minimumSupportWidthCutoffPercentageFromWallsToBeams = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9) ? 0.60f : minimumSupportWidthCutoffPercentage;
+            private static float minimumSupportWidthCutoffPercentageFromWallsToBeams = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9) ? 0.60f : minimumSupportWidthCutoffPercentage;
 
             [NonSerialized]
             private static float minimumLongBearingLength = Units.TolFourteenInchToInternal;
@@ -153,7 +153,7 @@ namespace Daldaren.Shared
             {
                 get
                 {
-                    if (!ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9))
+                    if (!ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9))
                         return Units.TolTwentyFourInchToInternal;
                     else
                         return UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.MM);
@@ -247,7 +247,7 @@ namespace Daldaren.Shared
             /// is fixed at first use of the type.
             /// </summary>
             [NonSerialized]
-            private static float _minimumSupportWidthForValleyTrussBCBearing = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(30, Units.LengthUnits.MM) : 0;
+            private static float _minimumSupportWidthForValleyTrussBCBearing = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(30, Units.LengthUnits.MM) : 0;
 
             public static float MinimumBCSupportWidthCloseToVertical => _minimumBCSupportWidthCloseToVertical;
 
@@ -711,7 +711,7 @@ namespace Daldaren.Shared
             /// In QPV9 this is 60 mm. Otherwise it falls back to the general distance tolerance, so
             /// almost any positive length passes. It is fixed at first use of the type.
             /// </summary>
-            private static float _minimumTopPlateLength = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(60, Units.LengthUnits.MM) : Units.ToleranceDistance;
+            private static float _minimumTopPlateLength = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(60, Units.LengthUnits.MM) : Units.ToleranceDistance;
 
             public static float MinimumTopPlateLength => _minimumTopPlateLength;
 
@@ -832,7 +832,7 @@ namespace Daldaren.Shared
             /// MaximumOverhangLength.
             /// </summary>
             [NonSerialized]
-            public static float maximumOverhangLength = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(450, Units.LengthUnits.MM) : (float.MaxValue);
+            public static float maximumOverhangLength = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(450, Units.LengthUnits.MM) : (float.MaxValue);
 
             public static float MaximumOverhangLength
             {
@@ -889,7 +889,7 @@ namespace Daldaren.Shared
             /// chosen once, at type initialisation.
             /// </summary>
             [NonSerialized]
-            private static float supportedGablePercentage = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQuickRoof) ? 0.899f : 0.779f;
+            private static float supportedGablePercentage = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQuickRoof) ? 0.899f : 0.779f;
 
             [NonSerialized]
             private static float minimumSideBearingLength = UnitsFactory.DefaultInstance.DistanceToInternal(235, Units.LengthUnits.MM);
@@ -1119,7 +1119,7 @@ namespace Daldaren.Shared
             /// In QPV9 this is 35 mm. Otherwise it is 1.5 inches, which is 38.1 mm, so the two are
             /// close but not equal. It is fixed at first use of the type.
             /// </summary>
-            private static float minimumDetailWidthForOverlapCheck = ProgramConfiguration.IsCurrentConfiguration(Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(35, Units.LengthUnits.MM) : UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Units.LengthUnits.Inches);
+            private static float minimumDetailWidthForOverlapCheck = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.designQPV9) ? UnitsFactory.DefaultInstance.DistanceToInternal(35, Units.LengthUnits.MM) : UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Units.LengthUnits.Inches);
 
             public static float MaximumKeyDetailOverlap
             {

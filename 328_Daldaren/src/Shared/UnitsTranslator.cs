@@ -19,7 +19,7 @@ namespace Daldaren.Shared
         {
             switch (lengthUnits)
             {
-                case Units.LengthUnits.CM: return LormeNix.Foundation.Units.LengthMeasurementUnit.CM;
+                case Units.LengthUnits.CM: return LormeNix.Foundation.Units.LengthMeasurementUnit.Centimeter;
                 case Units.LengthUnits.Feet: return LormeNix.Foundation.Units.LengthMeasurementUnit.Feet;
                 // FID, FIF and FIS all translate to plain Feet. What tells these feet-inch styles
                 // apart is the format id from ToInfrastructureUnitFormatId, so callers need both
@@ -32,10 +32,10 @@ namespace Daldaren.Shared
                 case Units.LengthUnits.FIF: return LormeNix.Foundation.Units.LengthMeasurementUnit.Feet;
                 case Units.LengthUnits.FIS: return LormeNix.Foundation.Units.LengthMeasurementUnit.Feet;
                 case Units.LengthUnits.Inches: return LormeNix.Foundation.Units.LengthMeasurementUnit.Inches;
-                case Units.LengthUnits.KM: return LormeNix.Foundation.Units.LengthMeasurementUnit.KM;
+                case Units.LengthUnits.KM: return LormeNix.Foundation.Units.LengthMeasurementUnit.Kilometer;
                 case Units.LengthUnits.Meters: return LormeNix.Foundation.Units.LengthMeasurementUnit.Meters;
                 case Units.LengthUnits.Mile: return LormeNix.Foundation.Units.LengthMeasurementUnit.Mile;
-                case Units.LengthUnits.MM: return LormeNix.Foundation.Units.LengthMeasurementUnit.MM;
+                case Units.LengthUnits.MM: return LormeNix.Foundation.Units.LengthMeasurementUnit.Millimeter;
                 default:
                     break;
             }
@@ -91,16 +91,16 @@ namespace Daldaren.Shared
             // treated as pounds.
             switch (forceUnits)
             {
-                case Units.ForceUnits.kg: return LormeNix.Foundation.Units.ForceMeasurementUnit.kg;
+                case Units.ForceUnits.kg: return LormeNix.Foundation.Units.ForceMeasurementUnit.Kilogram;
                 // The source enum spells kN in lower case; the library name is kN, so mapping by
                 // name text would not work.
-                case Units.ForceUnits.kn: return LormeNix.Foundation.Units.ForceMeasurementUnit.kN;
-                case Units.ForceUnits.lb: return LormeNix.Foundation.Units.ForceMeasurementUnit.lb;
-                case Units.ForceUnits.n: return LormeNix.Foundation.Units.ForceMeasurementUnit.N;
+                case Units.ForceUnits.kn: return LormeNix.Foundation.Units.ForceMeasurementUnit.KiloNewton;
+                case Units.ForceUnits.lb: return LormeNix.Foundation.Units.ForceMeasurementUnit.Pound;
+                case Units.ForceUnits.n: return LormeNix.Foundation.Units.ForceMeasurementUnit.Newton;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.ForceMeasurementUnit.lb;
+            return LormeNix.Foundation.Units.ForceMeasurementUnit.Pound;
         }
 
         /// <summary>
@@ -114,22 +114,22 @@ namespace Daldaren.Shared
             // back from the library unit cannot always recover the original choice.
             switch (pressureUnits)
             {
-                case Units.PressureUnits.kg_cm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.kg_cm2;
-                case Units.PressureUnits.kg_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.kg_m2;
-                case Units.PressureUnits.kN_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.kN_m2;
-                case Units.PressureUnits.kPa: return LormeNix.Foundation.Units.PressureMeasurementUnit.kPa;
-                case Units.PressureUnits.lb_ft2: return LormeNix.Foundation.Units.PressureMeasurementUnit.lb_ft2;
-                case Units.PressureUnits.lb_in2: return LormeNix.Foundation.Units.PressureMeasurementUnit.lb_in2;
-                case Units.PressureUnits.N_cm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.N_cm2;
+                case Units.PressureUnits.kg_cm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.KilogramPerCentimeterSquare;
+                case Units.PressureUnits.kg_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.KilogramPerMeterSquare;
+                case Units.PressureUnits.kN_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.KiloNewtonPerMeterSquare;
+                case Units.PressureUnits.kPa: return LormeNix.Foundation.Units.PressureMeasurementUnit.KiloPascal;
+                case Units.PressureUnits.lb_ft2: return LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet;
+                case Units.PressureUnits.lb_in2: return LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareInch;
+                case Units.PressureUnits.N_cm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.NewtonsPerCentimeterSquare;
                 // Pa shares the N_m2 result because one pascal is one newton per square metre, so
                 // a value of 250 Pa stays 250 in N_m2 with no scaling.
                 case Units.PressureUnits.Pa:
-                case Units.PressureUnits.N_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.N_m2;
-                case Units.PressureUnits.N_mm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.N_mm2;
+                case Units.PressureUnits.N_m2: return LormeNix.Foundation.Units.PressureMeasurementUnit.Pascal;
+                case Units.PressureUnits.N_mm2: return LormeNix.Foundation.Units.PressureMeasurementUnit.NewtonPerMillimeterSquare;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.PressureMeasurementUnit.N_m2;
+            return LormeNix.Foundation.Units.PressureMeasurementUnit.Pascal;
         }
 
         /// <summary>
@@ -143,16 +143,16 @@ namespace Daldaren.Shared
             // would be read as imperial.
             switch (densityUnits)
             {
-                case Units.DensityUnits.kg_m3: return LormeNix.Foundation.Units.DensityMeasurementUnit.kg_m3;
-                case Units.DensityUnits.kn_m3: return LormeNix.Foundation.Units.DensityMeasurementUnit.kn_m3;
-                case Units.DensityUnits.lb_ft3: return LormeNix.Foundation.Units.DensityMeasurementUnit.lb_ft3;
-                case Units.DensityUnits.lb_in3: return LormeNix.Foundation.Units.DensityMeasurementUnit.lb_in3;
+                case Units.DensityUnits.kg_m3: return LormeNix.Foundation.Units.DensityMeasurementUnit.KilogramPerMeterCube;
+                case Units.DensityUnits.kn_m3: return LormeNix.Foundation.Units.DensityMeasurementUnit.KiloNewtonPerMeterCube;
+                case Units.DensityUnits.lb_ft3: return LormeNix.Foundation.Units.DensityMeasurementUnit.PoundsPerFeetCube;
+                case Units.DensityUnits.lb_in3: return LormeNix.Foundation.Units.DensityMeasurementUnit.PoundsPerInchCube;
                 // The source n_mm3 is named N_mm3 in the library; only the letter case differs.
-                case Units.DensityUnits.n_mm3: return LormeNix.Foundation.Units.DensityMeasurementUnit.N_mm3;
+                case Units.DensityUnits.n_mm3: return LormeNix.Foundation.Units.DensityMeasurementUnit.NewtonPerMillimeterCube;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.DensityMeasurementUnit.lb_ft3;
+            return LormeNix.Foundation.Units.DensityMeasurementUnit.PoundsPerFeetCube;
         }
 
         /// <summary>
@@ -166,24 +166,24 @@ namespace Daldaren.Shared
             // the pressure translation above wherever both translate the same setting.
             switch (units)
             {
-                case Units.PressureUnits.kg_cm2: return MassPerAreaMeasurementUnit.kg_cm2;
-                case Units.PressureUnits.kg_m2: return MassPerAreaMeasurementUnit.kg_m2;
-                case Units.PressureUnits.kN_m2: return MassPerAreaMeasurementUnit.kN_m2;
-                case Units.PressureUnits.kPa: return MassPerAreaMeasurementUnit.kPa;
-                case Units.PressureUnits.lb_ft2: return MassPerAreaMeasurementUnit.lb_ft2;
-                case Units.PressureUnits.lb_in2: return MassPerAreaMeasurementUnit.lb_in2;
-                case Units.PressureUnits.N_cm2: return MassPerAreaMeasurementUnit.N_cm2;
-                case Units.PressureUnits.N_mm2: return MassPerAreaMeasurementUnit.N_mm2;
+                case Units.PressureUnits.kg_cm2: return MassPerAreaMeasurementUnit.KilogramPerCentimeterSquare;
+                case Units.PressureUnits.kg_m2: return MassPerAreaMeasurementUnit.KilogramPerMeterSquare;
+                case Units.PressureUnits.kN_m2: return MassPerAreaMeasurementUnit.KiloNewtonPerMeterSquare;
+                case Units.PressureUnits.kPa: return MassPerAreaMeasurementUnit.KiloPascal;
+                case Units.PressureUnits.lb_ft2: return MassPerAreaMeasurementUnit.PoundsPerSquareFeet;
+                case Units.PressureUnits.lb_in2: return MassPerAreaMeasurementUnit.PoundsPerSquareInch;
+                case Units.PressureUnits.N_cm2: return MassPerAreaMeasurementUnit.NewtonsPerCentimeterSquare;
+                case Units.PressureUnits.N_mm2: return MassPerAreaMeasurementUnit.NewtonPerMillimeterSquare;
                 // Here Pa keeps its own target, unlike the pressure translation, which folds Pa
                 // into N_m2. N_m2 has no case in this switch, so it takes the lb_ft2 default
                 // below.
-                case Units.PressureUnits.Pa: return MassPerAreaMeasurementUnit.Pa;
+                case Units.PressureUnits.Pa: return MassPerAreaMeasurementUnit.Pascal;
                 default:
                     break;
             }
             // Any unit with no case here, including N_m2 and values cast from integers outside the
             // enum, comes back as lb_ft2.
-            return MassPerAreaMeasurementUnit.lb_ft2;
+            return MassPerAreaMeasurementUnit.PoundsPerSquareFeet;
         }
 
         /// <summary>
@@ -197,22 +197,22 @@ namespace Daldaren.Shared
             // directly.
             switch (lineLoadUnits)
             {
-                case Units.ForcePerUnitLengthUnits.kg_cm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kg_cm;
-                case Units.ForcePerUnitLengthUnits.kg_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kg_m;
-                case Units.ForcePerUnitLengthUnits.kN_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kN_m;
-                case Units.ForcePerUnitLengthUnits.lb_ft: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.lb_ft;
-                case Units.ForcePerUnitLengthUnits.lb_in: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.lb_in;
-                case Units.ForcePerUnitLengthUnits.kip_in: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kip_in;
-                case Units.ForcePerUnitLengthUnits.N_cm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.N_cm;
-                case Units.ForcePerUnitLengthUnits.N_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.N_m;
-                case Units.ForcePerUnitLengthUnits.kN_mm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kN_mm;
+                case Units.ForcePerUnitLengthUnits.kg_cm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KilogramsPerCentimeter;
+                case Units.ForcePerUnitLengthUnits.kg_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KilogramsPerMeter;
+                case Units.ForcePerUnitLengthUnits.kN_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KiloNewtonsPerMeter;
+                case Units.ForcePerUnitLengthUnits.lb_ft: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.PoundsPerFoot;
+                case Units.ForcePerUnitLengthUnits.lb_in: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.PoundsPerInch;
+                case Units.ForcePerUnitLengthUnits.kip_in: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KipsPerInch;
+                case Units.ForcePerUnitLengthUnits.N_cm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.NewtonsPerCentimeter;
+                case Units.ForcePerUnitLengthUnits.N_m: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.NewtonsPerMeter;
+                case Units.ForcePerUnitLengthUnits.kN_mm: return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KiloNewtonsPerMillimeter;
                 default:
                     break;
             }
             // kip_ft is never returned by a case above, so it appears only for units without a
             // case or values outside the enum. A caller that gets kip_ft cannot tell which input
             // produced it.
-            return LormeNix.Foundation.Units.LineLoadMeasurementUnit.kip_ft;
+            return LormeNix.Foundation.Units.LineLoadMeasurementUnit.KipsPerFoot;
         }
 
         /// <summary>
@@ -224,20 +224,20 @@ namespace Daldaren.Shared
         {
             switch (lineLoadUnits)
             {
-                case Units.ForcePerUnitLengthUnits.kg_cm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.kg_cm;
-                case Units.ForcePerUnitLengthUnits.kg_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.kg_m;
-                case Units.ForcePerUnitLengthUnits.kN_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.kN_m;
-                case Units.ForcePerUnitLengthUnits.lb_ft: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.lb_ft;
-                case Units.ForcePerUnitLengthUnits.lb_in: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.lb_in;
-                case Units.ForcePerUnitLengthUnits.N_cm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.N_cm;
-                case Units.ForcePerUnitLengthUnits.N_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.N_m;
-                case Units.ForcePerUnitLengthUnits.kN_mm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.N_mm;
+                case Units.ForcePerUnitLengthUnits.kg_cm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.KilogramsPerCentimeter;
+                case Units.ForcePerUnitLengthUnits.kg_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.KilogramsPerMeter;
+                case Units.ForcePerUnitLengthUnits.kN_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.KiloNewtonsPerMeter;
+                case Units.ForcePerUnitLengthUnits.lb_ft: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.PoundsPerFoot;
+                case Units.ForcePerUnitLengthUnits.lb_in: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.PoundsPerInch;
+                case Units.ForcePerUnitLengthUnits.N_cm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.NewtonsPerCentimeter;
+                case Units.ForcePerUnitLengthUnits.N_m: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.NewtonsPerMeter;
+                case Units.ForcePerUnitLengthUnits.kN_mm: return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.NewtonsPerMillimeter;
                 default:
                     break;
             }
             // kip_in has no case in this switch, unlike the line-load translation, so it falls
             // through to kip_ft here.
-            return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.kip_ft;
+            return LormeNix.Foundation.Units.MassPerLengthMeasurementUnit.KipsPerFoot;
         }
 
         /// <summary>
@@ -251,18 +251,18 @@ namespace Daldaren.Shared
             // differs.
             switch (momentUnits)
             {
-                case Units.MomentUnits.kgm: return LormeNix.Foundation.Units.MomentMeasurementUnit.kgm;
-                case Units.MomentUnits.kNm: return LormeNix.Foundation.Units.MomentMeasurementUnit.kNm;
-                case Units.MomentUnits.lbft: return LormeNix.Foundation.Units.MomentMeasurementUnit.lbft;
-                case Units.MomentUnits.lbin: return LormeNix.Foundation.Units.MomentMeasurementUnit.lbin;
-                case Units.MomentUnits.Nm: return LormeNix.Foundation.Units.MomentMeasurementUnit.Nm;
-                case Units.MomentUnits.Nmm: return LormeNix.Foundation.Units.MomentMeasurementUnit.Nmm;
+                case Units.MomentUnits.kgm: return LormeNix.Foundation.Units.MomentMeasurementUnit.KilogramMeter;
+                case Units.MomentUnits.kNm: return LormeNix.Foundation.Units.MomentMeasurementUnit.KiloNewtonMeter;
+                case Units.MomentUnits.lbft: return LormeNix.Foundation.Units.MomentMeasurementUnit.PoundsFeet;
+                case Units.MomentUnits.lbin: return LormeNix.Foundation.Units.MomentMeasurementUnit.PoundsInch;
+                case Units.MomentUnits.Nm: return LormeNix.Foundation.Units.MomentMeasurementUnit.NewtonMeter;
+                case Units.MomentUnits.Nmm: return LormeNix.Foundation.Units.MomentMeasurementUnit.NewtonMillimeter;
                 default:
                     break;
             }
             // The default kNmm is not returned by any case, so it comes only from moment units
             // without a case or from values outside the enum.
-            return LormeNix.Foundation.Units.MomentMeasurementUnit.kNmm;
+            return LormeNix.Foundation.Units.MomentMeasurementUnit.KiloNewtonMillimeter;
         }
 
         /// <summary>
@@ -277,8 +277,8 @@ namespace Daldaren.Shared
             {
                 case Units.AngleUnits.Degrees: return LormeNix.Foundation.Units.AngleMeasurementUnit.Degrees;
                 case Units.AngleUnits.Radians: return LormeNix.Foundation.Units.AngleMeasurementUnit.Radians;
-                case Units.AngleUnits.Rise10: return LormeNix.Foundation.Units.AngleMeasurementUnit.Rise10;
-                case Units.AngleUnits.Rise12: return LormeNix.Foundation.Units.AngleMeasurementUnit.Rise12;
+                case Units.AngleUnits.Rise10: return LormeNix.Foundation.Units.AngleMeasurementUnit.PitchRiseOver10;
+                case Units.AngleUnits.Rise12: return LormeNix.Foundation.Units.AngleMeasurementUnit.Pitch;
                 default:
                     break;
             }
@@ -298,15 +298,15 @@ namespace Daldaren.Shared
             // length.
             switch (areaUnits)
             {
-                case Units.AreaUnits.cm2: return LormeNix.Foundation.Units.AreaMeasurementUnit.cm2;
-                case Units.AreaUnits.ft2: return LormeNix.Foundation.Units.AreaMeasurementUnit.ft2;
-                case Units.AreaUnits.in2: return LormeNix.Foundation.Units.AreaMeasurementUnit.in2;
-                case Units.AreaUnits.m2: return LormeNix.Foundation.Units.AreaMeasurementUnit.m2;
-                case Units.AreaUnits.mm2: return LormeNix.Foundation.Units.AreaMeasurementUnit.mm2;
+                case Units.AreaUnits.cm2: return LormeNix.Foundation.Units.AreaMeasurementUnit.CentimeterSquare;
+                case Units.AreaUnits.ft2: return LormeNix.Foundation.Units.AreaMeasurementUnit.SquareFoot;
+                case Units.AreaUnits.in2: return LormeNix.Foundation.Units.AreaMeasurementUnit.SquareInch;
+                case Units.AreaUnits.m2: return LormeNix.Foundation.Units.AreaMeasurementUnit.MeterSquare;
+                case Units.AreaUnits.mm2: return LormeNix.Foundation.Units.AreaMeasurementUnit.MillimeterSquare;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.AreaMeasurementUnit.in2;
+            return LormeNix.Foundation.Units.AreaMeasurementUnit.SquareInch;
         }
 
         /// <summary>
@@ -319,14 +319,14 @@ namespace Daldaren.Shared
             // Unmatched mass units default to lb.
             switch (massUnits)
             {
-                case Units.MassUnits.gram: return LormeNix.Foundation.Units.MassMeasurementUnit.gram;
-                case Units.MassUnits.kg: return LormeNix.Foundation.Units.MassMeasurementUnit.kg;
-                case Units.MassUnits.lb: return LormeNix.Foundation.Units.MassMeasurementUnit.lb;
-                case Units.MassUnits.mg: return LormeNix.Foundation.Units.MassMeasurementUnit.mg;
+                case Units.MassUnits.gram: return LormeNix.Foundation.Units.MassMeasurementUnit.Gram;
+                case Units.MassUnits.kg: return LormeNix.Foundation.Units.MassMeasurementUnit.Kilogram;
+                case Units.MassUnits.lb: return LormeNix.Foundation.Units.MassMeasurementUnit.Pound;
+                case Units.MassUnits.mg: return LormeNix.Foundation.Units.MassMeasurementUnit.Milligram;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.MassMeasurementUnit.lb;
+            return LormeNix.Foundation.Units.MassMeasurementUnit.Pound;
         }
 
         /// <summary>
@@ -338,16 +338,16 @@ namespace Daldaren.Shared
         {
             switch (momentOfInertiaUnits)
             {
-                case Units.MomentOfInertiaUnits.cm4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.cm4;
-                case Units.MomentOfInertiaUnits.in4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.in4;
-                case Units.MomentOfInertiaUnits.m4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.m4;
-                case Units.MomentOfInertiaUnits.mm4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.mm4;
+                case Units.MomentOfInertiaUnits.cm4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.CentimeterPowerFour;
+                case Units.MomentOfInertiaUnits.in4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.InchPowerFour;
+                case Units.MomentOfInertiaUnits.m4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.MeterPowerFour;
+                case Units.MomentOfInertiaUnits.mm4: return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.MillimeterPowerFour;
                 default:
                     break;
             }
             // ft4 is returned only through this fallback, because no case maps to it. Any moment
             // of inertia unit without a case is therefore treated as ft4.
-            return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.ft4;
+            return LormeNix.Foundation.Units.MomentOfInertiaMeasurementUnit.FeetPowerFour;
         }
 
         /// <summary>
@@ -361,17 +361,17 @@ namespace Daldaren.Shared
             // told apart from an explicit mph.
             switch (speedUnits)
             {
-                case Units.SpeedUnits.ft_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.ft_s;
-                case Units.SpeedUnits.in_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.in_s;
-                case Units.SpeedUnits.km_hr: return LormeNix.Foundation.Units.SpeedMeasurementUnit.km_hr;
-                case Units.SpeedUnits.km_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.km_s;
-                case Units.SpeedUnits.m_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.m_s;
-                case Units.SpeedUnits.mm_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.mm_s;
-                case Units.SpeedUnits.mph: return LormeNix.Foundation.Units.SpeedMeasurementUnit.mph;
+                case Units.SpeedUnits.ft_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.FeetPerSecond;
+                case Units.SpeedUnits.in_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.InchesPerSecond;
+                case Units.SpeedUnits.km_hr: return LormeNix.Foundation.Units.SpeedMeasurementUnit.KilometerPerHour;
+                case Units.SpeedUnits.km_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.KilometerPerSecond;
+                case Units.SpeedUnits.m_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.MeterPerSecond;
+                case Units.SpeedUnits.mm_s: return LormeNix.Foundation.Units.SpeedMeasurementUnit.MillimeterPerSecond;
+                case Units.SpeedUnits.mph: return LormeNix.Foundation.Units.SpeedMeasurementUnit.MilesPerHour;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.SpeedMeasurementUnit.mph;
+            return LormeNix.Foundation.Units.SpeedMeasurementUnit.MilesPerHour;
         }
 
 
@@ -384,14 +384,14 @@ namespace Daldaren.Shared
         {
             switch (units)
             {
-                case Units.FlexuralRigidityUnits.kN_m2: return FlexuralRigidityMeasurementUnit.kN_m2;
-                case Units.FlexuralRigidityUnits.lb_in2: return FlexuralRigidityMeasurementUnit.lb_in2;
+                case Units.FlexuralRigidityUnits.N_mm2: return FlexuralRigidityMeasurementUnit.NewtonMillimeterSquare;
+                case Units.FlexuralRigidityUnits.lb_in2: return FlexuralRigidityMeasurementUnit.PoundInchSquare;
                 default:
                     break;
             }
             // Any flexural rigidity unit other than lb_in2, including out-of-range values, falls
-            // back to kN_m2.
-            return LormeNix.Foundation.Units.FlexuralRigidityMeasurementUnit.kN_m2;
+            // back to N mm².
+            return LormeNix.Foundation.Units.FlexuralRigidityMeasurementUnit.NewtonMillimeterSquare;
         }
 
         /// <summary>
@@ -404,15 +404,15 @@ namespace Daldaren.Shared
             // Unmatched volume units default to ft3.
             switch (volumeUnits)
             {
-                case Units.VolumeUnits.cm3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.cm3;
-                case Units.VolumeUnits.ft3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.ft3;
-                case Units.VolumeUnits.in3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.in3;
-                case Units.VolumeUnits.m3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.m3;
-                case Units.VolumeUnits.mm3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.mm3;
+                case Units.VolumeUnits.cm3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.CentimeterCube;
+                case Units.VolumeUnits.ft3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.CubicFeet;
+                case Units.VolumeUnits.in3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.CubicInch;
+                case Units.VolumeUnits.m3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.MeterCube;
+                case Units.VolumeUnits.mm3: return LormeNix.Foundation.Units.VolumeMeasurementUnit.MillimeterCube;
                 default:
                     break;
             }
-            return LormeNix.Foundation.Units.VolumeMeasurementUnit.ft3;
+            return LormeNix.Foundation.Units.VolumeMeasurementUnit.CubicFeet;
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace Daldaren.Shared
         {
             // The argument is never read, so every frequency unit translates to Hz. Adding a
             // frequency unit needs a switch here, or it will silently be handled as hertz.
-            return LormeNix.Foundation.Units.FrequencyMeasurementUnit.Hz;
+            return LormeNix.Foundation.Units.FrequencyMeasurementUnit.Hertz;
         }
 
         /// <summary>

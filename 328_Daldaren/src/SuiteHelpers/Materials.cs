@@ -41,9 +41,9 @@ namespace Daldaren.SuiteHelpers
       // Any unit other than millimetres, including unknown values, is treated as imperial.
       switch (units)
       {
-        case LormeNix.Foundation.Units.InternalUnits.Inches:
+        case LormeNix.Foundation.Units.InternalUnits.Imperial:
           return Daldaren.Shared.Units.UnitSet.Imperial_Internal;
-        case LormeNix.Foundation.Units.InternalUnits.Millimeters:
+        case LormeNix.Foundation.Units.InternalUnits.Metric:
           return Daldaren.Shared.Units.UnitSet.Metric3_Internal;
         default:
           return Daldaren.Shared.Units.UnitSet.Imperial_Internal;
@@ -58,17 +58,17 @@ namespace Daldaren.SuiteHelpers
     {
       switch (region)
       {
-        case LormeNix.Infrastructure.Entity.RegionType.UK:
-          return LormeNix.Settings.Configuration.UnitedKingdom;
+        case LormeNix.Infrastructure.Entity.RegionType.UnitedKingdom:
+          return LormeNix.Settings.Configuration.England;
         case LormeNix.Infrastructure.Entity.RegionType.Australia:
           return LormeNix.Settings.Configuration.Australia;
         case LormeNix.Infrastructure.Entity.RegionType.NorthAmerica:
         // Company regions share the North America mapping. Only the Canada dataset selects the
         // Canadian configuration.
         case LormeNix.Infrastructure.Entity.RegionType.Company:
-          if (dataSetType == LormeNix.Infrastructure.ProductInfo.DatasetType.Canada)
+          if (dataSetType == LormeNix.Infrastructure.ProductInfo.DatasetType.CASuite)
           {
-            return LormeNix.Settings.Configuration.NorthAmericaCanada;
+            return LormeNix.Settings.Configuration.Canada;
           }
           return LormeNix.Settings.Configuration.NorthAmerica;
         default:
@@ -83,7 +83,7 @@ namespace Daldaren.SuiteHelpers
     {
       // With an Undefined dataset, North America and Company regions always map to NorthAmerica,
       // never to Canada.
-      return GetV3RegionFromV4(region, LormeNix.Infrastructure.ProductInfo.DatasetType.Undefined);
+      return GetV3RegionFromV4(region, LormeNix.Infrastructure.ProductInfo.DatasetType.None);
     }
 
     public static bool IsSuiteMaterial(IInventoryMaterial structureMaterial)
@@ -330,10 +330,10 @@ namespace Daldaren.SuiteHelpers
         case LormeNix.Materials.Common.StrapShapeType.FurringAngle:
           strapShape = "FL";
           break;
-        case LormeNix.Materials.Common.StrapShapeType.Angle:
+        case LormeNix.Materials.Common.StrapShapeType.LShape:
           strapShape = "L";
           break;
-        case LormeNix.Materials.Common.StrapShapeType.Tee:
+        case LormeNix.Materials.Common.StrapShapeType.TShape:
           strapShape = "T";
           break;
         default:
@@ -684,43 +684,43 @@ namespace Daldaren.SuiteHelpers
       switch (matType)
       {
         case MaterialType.DimensionLumber:
-          return LormeNix.Materials.Common.MaterialType.DimensionLumber;
+          return LormeNix.Materials.Common.MaterialType.DimensionalLumber;
         case MaterialType.RectangularEWP:
           return LormeNix.Materials.Common.MaterialType.RectangularEWP;
         case MaterialType.JoistEWP:
-          return LormeNix.Materials.Common.MaterialType.JoistEWP;
+          return LormeNix.Materials.Common.MaterialType.IShapeEWP;
         case MaterialType.Hanger:
           return LormeNix.Materials.Common.MaterialType.Hanger;
         case MaterialType.HybridLumber:
           return LormeNix.Materials.Common.MaterialType.HybridLumber;
         case MaterialType.MetalPlate:
-          return LormeNix.Materials.Common.MaterialType.MetalPlate;
+          return LormeNix.Materials.Common.MaterialType.Plate;
         case MaterialType.MetalWeb:
           return LormeNix.Materials.Common.MaterialType.MetalWeb;
         case MaterialType.OddSizeMaterial:
-          return LormeNix.Materials.Common.MaterialType.OddSizeMaterial;
+          return LormeNix.Materials.Common.MaterialType.OddSizeLumber;
         case MaterialType.ShearPanel:
           return LormeNix.Materials.Common.MaterialType.ShearPanel;
         case MaterialType.SheetMaterial:
           // Sheet and gypsum sheet materials both map to the same suite type, so the mapping
           // cannot be reversed for these two.
-          return LormeNix.Materials.Common.MaterialType.Sheet;
+          return LormeNix.Materials.Common.MaterialType.SheetMaterial;
         case MaterialType.GypsumSheetMaterial:
-          return LormeNix.Materials.Common.MaterialType.Sheet;
+          return LormeNix.Materials.Common.MaterialType.SheetMaterial;
         case MaterialType.SteelBracing:
-          return LormeNix.Materials.Common.MaterialType.SteelBracing;
+          return LormeNix.Materials.Common.MaterialType.RolledStripBracing;
         case MaterialType.UserDefinedMaterial:
-          return LormeNix.Materials.Common.MaterialType.UserDefinedProduct;
+          return LormeNix.Materials.Common.MaterialType.UserDefinedMaterial;
         case MaterialType.IShapeUDM:
           return LormeNix.Materials.Common.MaterialType.IShapeUDM;
         case MaterialType.CShapeUDM:
           return LormeNix.Materials.Common.MaterialType.CShapeUDM;
         case MaterialType.FlatUDM:
-          return LormeNix.Materials.Common.MaterialType.FlatUDM;
+          return LormeNix.Materials.Common.MaterialType.SheetUDM;
         case MaterialType.FastenerUDM:
           return LormeNix.Materials.Common.MaterialType.FastenerUDM;
         case MaterialType.RectangleUDM:
-          return LormeNix.Materials.Common.MaterialType.RectangleUDM;
+          return LormeNix.Materials.Common.MaterialType.RectangularUDM;
         case MaterialType.Fastener:
           return LormeNix.Materials.Common.MaterialType.Fastener;
         case MaterialType.AngleAndStrap:
@@ -732,7 +732,7 @@ namespace Daldaren.SuiteHelpers
         case MaterialType.Holdown:
           return LormeNix.Materials.Common.MaterialType.Holdown;
         case MaterialType.Tiedown:
-          return LormeNix.Materials.Common.MaterialType.Tiedown;
+          return LormeNix.Materials.Common.MaterialType.TrussAndRafterTiedown;
         case MaterialType.JoistBox:
           return LormeNix.Materials.Common.MaterialType.JoistBox;
         case MaterialType.EndCap:
@@ -887,7 +887,7 @@ namespace Daldaren.SuiteHelpers
         // Only called on a cache miss. Whatever this returns is stored, so the next call with the
         // same key skips the database.
         partCodeHandle = MaterialApi.PartCode.GetPartCodeForMaterial(facilityID, materialKey.MaterialCategoryKey,
-          materialKey.EntityID, suiteStockLength, LormeNix.MaterialManagement.BusinessInterfaces.Usage.FramingStudio, LormeNix.MaterialManagement.BusinessInterfaces.Usage.MembersAndConnections);
+          materialKey.EntityID, suiteStockLength, StockLengthUsageTypes.JustPiece, StockLengthUsageTypes.CompoundedAndMin);
         _cachedPartCodeValueHandles.Add(cacheKey, partCodeHandle);
       }
 
@@ -1187,11 +1187,11 @@ namespace Daldaren.SuiteHelpers
         // Regional map type for NA and UK emvironments is automatically added to the list when the logon component is activated (for connected datasets);
         if (region == LormeNix.Settings.Configuration.NorthAmerica)
         {
-          regionalMap = LormeNix.Materials.Common.RegionalLormeNixMapType.NorthAmerica;
+          regionalMap = LormeNix.Materials.Common.RegionalLormeNixMapType.US;
         }
-        else if (region == LormeNix.Settings.Configuration.NorthAmericaCanada)
+        else if (region == LormeNix.Settings.Configuration.Canada)
         {
-          regionalMap = LormeNix.Materials.Common.RegionalLormeNixMapType.UnitedKingdom;
+          regionalMap = LormeNix.Materials.Common.RegionalLormeNixMapType.CA;
         }
 
         // Any region other than the two handled above leaves the name null.

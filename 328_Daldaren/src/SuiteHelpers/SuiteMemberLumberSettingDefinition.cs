@@ -195,7 +195,7 @@ namespace Daldaren.SuiteHelpers
         /// </summary>
         private MaterialApplicationCategory GetMaterialAppCat()
         {
-            if(this.EntityTypeMember == EntityTypeMember.METAL_WEB_MEMBER)
+            if(this.EntityTypeMember == EntityTypeMember.MetalWeb)
                 return MaterialApplicationCategory.Truss_MetalWeb;
             return MaterialApplicationCategory.Truss;
         }
@@ -218,7 +218,7 @@ namespace Daldaren.SuiteHelpers
                 cList = this.MaterialSelection.SelectedInventoryConsiderList;
                 considerLists.Add(cListID, cList);
             }
-            LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum orientation = this.IsFlatOrientation ? LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum.FLAT : LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum.EDGE;
+            LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum orientation = this.IsFlatOrientation ? LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum.Flat : LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum.Edge;
             // The member kind goes back as its int value, matching the cast when reading.
             MemberLumberSettingHandle memberLumberSetting = new MemberLumberSettingHandle(this.FixityDef.ToSuiteFixity(), cListID, matID, orientation, (int)this.entityTypeMember);
             return memberLumberSetting;
@@ -273,7 +273,7 @@ namespace Daldaren.SuiteHelpers
             {
                 SuiteMaterialDefinition defaultMaterial = fixup_info.GetValue("defaultMaterialDef", typeof(SuiteMaterialDefinition)) as SuiteMaterialDefinition;
                 SuiteConsiderListDefinition defaultConsiderList = fixup_info.GetValue("considerListDef", typeof(SuiteConsiderListDefinition)) as SuiteConsiderListDefinition;
-                var orientedAsFlat = (OrientationOptionsEnum)fixup_info.GetValue("orientation", typeof(OrientationOptionsEnum)) == OrientationOptionsEnum.FLAT;
+                var orientedAsFlat = (OrientationOptionsEnum)fixup_info.GetValue("orientation", typeof(OrientationOptionsEnum)) == OrientationOptionsEnum.Flat;
 
                 // Old files carry no facility, so the root organization is used.
                 NonDesignMaterialSelection ms = NonDesignMaterialSelection.NewInstance(GetMaterialAppCat(), Facilities.RootOrganization.Id);

@@ -57,11 +57,11 @@ namespace Daldaren.SuiteHelpers
         public SuiteTrussLumberDefaultsDefinition(Guid trussType, Guid facilityId)
         {
             trussTypeId = trussType;
-            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.TOP_CHORD, facilityId));
-            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BOTTOM_CHORD, facilityId));
-            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.WEB_MEMBER, facilityId));
+            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.TopChord, facilityId));
+            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BottomChord, facilityId));
+            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.Web, facilityId));
             MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.METAL_PLATE, facilityId));
-            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BEARING, facilityId));
+            MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BearingBlock, facilityId));
             MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BRACE_ON_WEB, facilityId));
             MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BRACE_ON_TOP_EDGE, facilityId));
             MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(EntityTypeMember.BRACE_ON_BOTTOM_EDGE, facilityId));

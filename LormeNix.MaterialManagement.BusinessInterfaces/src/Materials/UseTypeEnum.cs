@@ -12,5 +12,12 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         HFXBalloonPanel,
         HFXSPanel,
         HFXSBalloonPanel,
+        // The use kinds the shear panels of part 328 name: a solid, line or outback panel, a
+        // panel of a moment frame, and shear panels in general.
+        Solid,
+        Line,
+        Outback,
+        ShearPanel,
+        ShearPanels,
     }
 }
