@@ -17,6 +17,8 @@ namespace LormeNix.Materials.Common
 		/// <summary>Option for 2-7/8" cfs frame</summary>
 		ColdFormedSteelMomentFrame,
 		/// <summary>Option for 2-7/8" mf special picture frame</summary>
-		ColdFormedSteelPictureFrame
+		ColdFormedSteelPictureFrame,
+		// The frame kind a new inventory moment frame of part 328 starts as.
+		Hardy
 	}
 }

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Foundation.Utilities
@@ -7,7 +9,7 @@ namespace LormeNix.Foundation.Utilities
     /// Keeps one shared instance of each value of <typeparamref name="T"/> (flyweights): interning
     /// a value returns the instance first interned with an equal value, as the comparer decides.
     /// </summary>
-    public class FlyweightPool<T> : IFlyweightPool where T : class
+    public class FlyweightPool<T> : IFlyweightPool, IEnumerable<T> where T : class
     {
         private readonly Dictionary<T, T> _instances;
         private readonly bool _threadSafe;
@@ -44,6 +46,28 @@ namespace LormeNix.Foundation.Utilities
         public void Clear()
         {
             _instances.Clear();
+        }
+
+        /// <summary>
+        /// The pooled instances, as they stand when the enumeration starts (the materials refresh
+        /// of part 328 updates them while it walks the pool).
+        /// </summary>
+        public IEnumerator<T> GetEnumerator()
+        {
+            T[] instances;
+            if (_threadSafe)
+            {
+                lock (_instances)
+                    instances = _instances.Values.ToArray();
+            }
+            else
+                instances = _instances.Values.ToArray();
+            return ((IEnumerable<T>)instances).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

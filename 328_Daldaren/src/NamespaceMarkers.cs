@@ -312,20 +312,6 @@ namespace LormeNix.IDesignModel
     }
 }
 
-namespace LormeNix.Materials.MainWindow
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Materials.MainWindow.Interfaces
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Plugin.Interfaces
 {
     internal static class NamespaceMarker

@@ -63,9 +63,13 @@ namespace Daldaren.Compression
 
     internal class CompressedInputStream :ICSharpCode.SharpZipLib.Zip.ZipInputStream, ICompressedInputStream
     {
+        // The stream read from; SharpZipLib 1.x keeps its own reference to it private.
+        private readonly Stream baseInputStream;
+
         public CompressedInputStream(Stream stream, string password)
             : base(stream)
         {
+            baseInputStream = stream;
             IsStreamOwner = false;  //tell object to leave it open when done
             Password = password;
         }

@@ -150,7 +150,7 @@ namespace Daldaren.Configuration
 				builder.Append( "; " );
                 // Windows mode sends SSPI and leaves out the stored login and password; every
                 // other mode sends them.
-                if( this.ConnectionType == DatabaseConnectionSecurity.Windows )
+                if( this.ConnectionType == DatabaseConnectionSecurity.Trusted )
                 {
                     builder.Append( "Integrated Security=SSPI;" );
                 }

@@ -686,7 +686,7 @@ namespace Daldaren.Materials
 				{
 					// first, try to find the non-proprietary manufacturer;
 					// this should only be considered a best guess as it is possible the Materials Manager changes this
-					foreach (var manufacturer in Manufacturers)
+					foreach (MaterialManufacturer manufacturer in Manufacturers)
 					{
 						if (manufacturer.Name == "Non-Proprietary")
 						{

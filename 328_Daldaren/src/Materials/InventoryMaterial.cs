@@ -562,7 +562,7 @@ namespace Daldaren.Materials
         private InventoryMaterial DoLegacyCleanup(InventoryMaterial refreshedMaterial) {
             if (ReferenceEquals (refreshedMaterial, this) && GetType() == typeof(InventoryMaterial))
             {
-                foreach (var m in Storage.AllMaterials)
+                foreach (InventoryMaterial m in Storage.AllMaterials)
                 {
                     if (m.MaterialType == MaterialType)
                     {

@@ -231,7 +231,7 @@ namespace Daldaren.Materials
                 // Weight is converted as a concentrated load, not as a distance.
                 panelWeight = this.unitConverter.ConcentratedLoadFromSuite(mat.Weight);
                 manufacturerID = mat.ManufacturerId;
-                spUseType = mat.UseType;
+                spUseType = (UseTypeEnum)mat.UseType;
                 // manufacturerID keeps the handle's ID even when the lookup finds no manufacturer.
                 this.Manufacturer = FindMatchingManufacturer(manufacturers, mat.ManufacturerId); 
         }

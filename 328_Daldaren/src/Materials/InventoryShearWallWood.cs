@@ -302,7 +302,7 @@ namespace Daldaren.Materials
 				}
 			}
 			this.IsStructuralSheathing = mat.StructuralSheathing;
-			this.SheathingThickness = InventoryMaterial.unitConverter.DistanceFromSuite(mat.SheathingThickness);
+			this.SheathingThickness = this.unitConverter.DistanceFromSuite(mat.SheathingThickness);
 			// Any nail size other than 6d, 8d or 10d is stored as Undefined rather than being
 			// rejected.
 			LormeNix.Materials.Common.NailSizeType nailSize = mat.NailSize;
@@ -322,9 +322,9 @@ namespace Daldaren.Materials
 			{
 				this.NailSize = NailSizeType.Nail10d;
 			}
-			this.EdgeSpacing = InventoryMaterial.unitConverter.DistanceFromSuite(mat.EdgeSpacing);
-			this.FieldSpacing = InventoryMaterial.unitConverter.DistanceFromSuite(mat.FieldSpacing);
-			this.StudSpacing = InventoryMaterial.unitConverter.DistanceFromSuite(mat.StudSpacing);
+			this.EdgeSpacing = this.unitConverter.DistanceFromSuite(mat.EdgeSpacing);
+			this.FieldSpacing = this.unitConverter.DistanceFromSuite(mat.FieldSpacing);
+			this.StudSpacing = this.unitConverter.DistanceFromSuite(mat.StudSpacing);
 			this.IsBlocked = mat.Blocked;
 			// The engineering values live on the cached business entity, not on the handle. The
 			// cast yields null when the cached entity is not a shear-wall record, and the block is
@@ -343,12 +343,12 @@ namespace Daldaren.Materials
 					{
 						// Both unit shear and shear modulus are converted as line loads, from mass
 						// per length in the suite units.
-						this.UnitShearCapacity = InventoryMaterial.unitConverter.LineLoadFromSuiteMassPerLength(properties.UnitShear);
-						this.MinFastenerPenetration = InventoryMaterial.unitConverter.DistanceFromSuite(properties.MinFastenerPenetration);
+						this.UnitShearCapacity = this.unitConverter.LineLoadFromSuiteMassPerLength(properties.UnitShear);
+						this.MinFastenerPenetration = this.unitConverter.DistanceFromSuite(properties.MinFastenerPenetration);
 						// The adjustment factor is a plain ratio and is stored without unit
 						// conversion.
 						this.UnblockedAdjustmentFactor = properties.UnblockedAdjustmentFactor;
-						this.ShearModulus = InventoryMaterial.unitConverter.LineLoadFromSuiteMassPerLength(properties.ShearModulus);
+						this.ShearModulus = this.unitConverter.LineLoadFromSuiteMassPerLength(properties.ShearModulus);
 					}
 				}
 			}

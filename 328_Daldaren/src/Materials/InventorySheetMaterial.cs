@@ -263,7 +263,7 @@ namespace Daldaren.Materials
 				// mark the record as modified.
 				if (this.modeledThickness == float.MinValue)
 				{
-					this.modeledThickness = InventoryMaterial.unitConverter.DistanceFromSuite(this.Thickness);
+					this.modeledThickness = this.unitConverter.DistanceFromSuite(this.Thickness);
 				}
 				return this.modeledThickness;
 			}
@@ -409,8 +409,8 @@ namespace Daldaren.Materials
 		/// </summary>
 		public InventorySheetMaterial(LormeNix.Materials.ModelAccess.SheetHandle mat, Manufacturers manufacturers) : base(mat)
 		{
-			this.ActualWidth = InventoryMaterial.unitConverter.DistanceFromSuite(mat.Width);
-			this.ActualDepth = InventoryMaterial.unitConverter.DistanceFromSuite(mat.Thickness);
+			this.ActualWidth = this.unitConverter.DistanceFromSuite(mat.Width);
+			this.ActualDepth = this.unitConverter.DistanceFromSuite(mat.Thickness);
 			this.MaterialType = Daldaren.Materials.MaterialType.SheetMaterial;
 			this.MaterialCategory = Daldaren.Materials.MaterialCategory.SheetMaterial;
 			this.Manufacturer = base.FindMatchingManufacturer(manufacturers, mat.ManufacturerId);
@@ -418,8 +418,8 @@ namespace Daldaren.Materials
 			if (entity != null)
 			{
 				LormeNix.EngineeringInterfaces.ISheetModelingProperties properties = InventoryMaterial._engPropAPI.GetSheetModelingProperties(entity);
-				this.thickness = InventoryMaterial.unitConverter.DistanceFromSuite(mat.Thickness);
-				this.length = InventoryMaterial.unitConverter.DistanceFromSuite(mat.Length);
+				this.thickness = this.unitConverter.DistanceFromSuite(mat.Thickness);
+				this.length = this.unitConverter.DistanceFromSuite(mat.Length);
 				this.productGrade = mat.Grade;
 				// Waferboard and Chipboard both become Waferboard. Every unlisted product type,
 				// including None, becomes OSB.
@@ -462,14 +462,14 @@ namespace Daldaren.Materials
 				this.gradeDesignation = properties.GradeDesignation;
 				this.groupNumber = properties.GroupNumber;
 				this.panelGrade = properties.PanelGrade;
-				this.weight = InventoryMaterial.unitConverter.AreaLoadFromSuiteMassPerArea(mat.MassPerArea);
+				this.weight = this.unitConverter.AreaLoadFromSuiteMassPerArea(mat.MassPerArea);
 				// These four enums are cast directly from the engineering values. That relies on
 				// the numeric codes matching the local enum values.
 				this.bondClassification = (SheetMaterialBondClassification)properties.BondClassification;
 				this.gradeStressLevel = (SheetMaterialGradeStressLevel)properties.GradeStressLevel;
 				this.sandingStatus = (SheetMaterialSandingStatus)properties.SandingStatus;
 				this.edgeType = (SheetMaterialEdgeType)properties.EdgeType;
-				this.ModeledThickness = InventoryMaterial.unitConverter.DistanceFromSuite(properties.ModeledThickness);
+				this.ModeledThickness = this.unitConverter.DistanceFromSuite(properties.ModeledThickness);
 				// A zero modeled thickness from the database means none was given, so the nominal
 				// thickness is used. The check reads the field after rounding, so only a true zero
 				// triggers the fallback.

@@ -129,7 +129,10 @@ namespace Daldaren.Materials
             // Imported materials always take the non-proprietary manufacturer from the given
             // collection.
             this.Manufacturer = manufacturers.NonProprietary;
-            this.Shape = mat.Shape;
+            // The model's receptacle shape, in the user defined shapes.
+            this.Shape = mat.Shape == LormeNix.MaterialManagement.BusinessInterfaces.ReceptacleShapeEnum.Rectangular ? UserDefinedMaterialShape.Rectangle
+                : mat.Shape == LormeNix.MaterialManagement.BusinessInterfaces.ReceptacleShapeEnum.Circular ? UserDefinedMaterialShape.Circular
+                : UserDefinedMaterialShape.None;
         }
         #endregion
 

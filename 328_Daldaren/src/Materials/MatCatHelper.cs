@@ -63,7 +63,7 @@ namespace Daldaren.Materials
 		public static MaterialApplicationCategory EnsureMatCatIsLegacySafe( MaterialApplicationCategory cat )
 		{
 			MaterialApplicationCategory output = cat;
-			if ( SerializeHelper.CurrentPersistType == PersistType.File )
+			if ( SerializeHelper.CurrentPersistType == SerializeHelper.PersistType.File )
 			{
 				if ( output == MaterialApplicationCategory.Sheathing_RoofBattens )
 				{

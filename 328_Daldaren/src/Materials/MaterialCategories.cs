@@ -51,7 +51,7 @@ namespace Daldaren.Materials
             return Get(id);
         }
 
-        internal IMaterialCategory Find(MaterialCategory suiteMatCat)
+        internal IMaterialCategory Find(LormeNix.Materials.Model.MaterialCategory suiteMatCat)
         {
             if (suiteMatCat == null)
             {
@@ -112,7 +112,7 @@ namespace Daldaren.Materials
             return _materialCategories.Values;
         }
 
-        public IMaterialCategory Add(MaterialCategory suiteMatCat)
+        public IMaterialCategory Add(LormeNix.Materials.Model.MaterialCategory suiteMatCat)
         {
             IMaterialCategory cat;
             // The first entry added for an id wins. A later call with the same id returns the

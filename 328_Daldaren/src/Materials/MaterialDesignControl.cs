@@ -46,7 +46,7 @@ namespace Daldaren.Materials
             // selected one. Without this, a product dropped by the filter would keep its flat flag
             // into GetSelection.
             var newFlatMaterials = new InventoryMaterials();
-            foreach (var material in flatMaterials)
+            foreach (InventoryMaterial material in flatMaterials)
                 if (consideredMaterials.Contains(material.ID) || (_materialSelected != null && _materialSelected.ID == material.ID))
                     newFlatMaterials.Add(material);
 

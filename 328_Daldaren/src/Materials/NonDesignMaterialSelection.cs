@@ -71,6 +71,25 @@ namespace Daldaren.Materials
             return pooledReferences.Intern(src);
         }
 
+        /// <summary>
+        /// Points each pooled selection at the current consider list and material of the same
+        /// ids, after the materials were read again.
+        /// </summary>
+        internal static void RefreshMaterials()
+        {
+            foreach (NonDesignMaterialSelection p in pooledReferences)
+            {
+                ConsiderList current = p.SelectedInventoryConsiderList;
+                if (current == null)
+                    continue;
+                ConsiderList list = DataMap.GetConsiderLists(current.FacilityId).GetConsiderList(current.ApplicationCategory, current.ID);
+                if (list == null)
+                    continue;
+                IInventoryMaterial mat = p.SelectedInventoryMaterial == null ? null : list.FindLicensedInventoryMaterial(p.SelectedInventoryMaterial.ID);
+                p._selection = new NonDesignSelection(p._selection, list, mat ?? p.SelectedInventoryMaterial, p.SelectedMaterialIsFlat);
+            }
+        }
+
         public NonDesignSelection NonDesignSelection
         {
             get { return _selection; }

@@ -276,7 +276,7 @@ namespace Daldaren.Materials
         internal SpacingDesignSelection(MaterialApplicationCategory appCat, string materialName, float width, float depth, float weight, int plies)
         {
             this._appCat = appCat;
-            this._considerList = ConsiderLists.GetGenericList(appCat);            
+            this._considerList = Daldaren.Materials.ConsiderLists.GetGenericList(appCat);            
             MaterialApplicationCategoryCollection materialAppCats = new MaterialApplicationCategoryCollection();
             materialAppCats.Add(appCat);
 
@@ -928,7 +928,7 @@ namespace Daldaren.Materials
 
             // The legacy states and the flat flag are written only when persisting to a file, so
             // that older readers of saved files still find the keys they expect.
-            if(SerializeHelper.CurrentPersistType == PersistType.File)
+            if(SerializeHelper.CurrentPersistType == SerializeHelper.PersistType.File)
             {
                 var legacyState = ToLegacySpacingDesignStates();
                 info.AddValue("_spacingDesignStates", legacyState);

@@ -32,7 +32,7 @@ namespace Daldaren.Materials {
         /// Writes through SerializeHelper keyed on this concrete type.
         /// </summary>
         public override void GetObjectData(SerializationInfo info, StreamingContext context) {
-            Daldaren.Serialization.SerializeHelper.DataOut<StockLengthOptimizationAccumulationRule>(this, info, context);
+            Daldaren.Serialization.SerializeHelper.DataOut(this, info, context);
         }
 
         #endregion

@@ -741,7 +741,7 @@ namespace Daldaren.Materials
         {
             foreach (SteelBeamHandle material in GetInventoryMaterials(inventory, inventoryMaterials))
             {
-                SteelMaterialShape shape = material.SteelShape;
+                SteelMaterialShape shape = (SteelMaterialShape)material.SteelShape;
                 // Steel beams other than I, C or hollow shapes are skipped, yet still count as in
                 // inventory.
                 if (shape.IsIShape() || shape.IsCShape() || shape.IsHollow())
@@ -1233,7 +1233,7 @@ namespace Daldaren.Materials
             else if (v5Material is SteelBeamHandle)
             {
                 SteelBeamHandle v5SteelMaterial = (SteelBeamHandle)v5Material;
-                SteelMaterialShape shape = v5SteelMaterial.SteelShape;
+                SteelMaterialShape shape = (SteelMaterialShape)v5SteelMaterial.SteelShape;
                 // Hollow steel shapes are excluded here, while LoadSteelMaterial accepts them. A
                 // hollow section reached only through this path therefore returns null.
                 if (shape.IsIShape() || shape.IsCShape())

@@ -57,7 +57,7 @@ namespace Daldaren.Materials
                 fromMaterial =SuiteHelpers.V3Exchange.Material(materialToSubstitute.SelectedInventoryMaterial);
             }
             ConsiderGroupHandle fromList = MaterialApi.MaterialLists.GetConsiderList(materialToSubstitute.SelectedInventoryConsiderList.ID,
-                sampleMatCat.Id, facilityAccessor.Organization);
+                sampleMatCat.Id, facilityAccessor.Organization, false);
 
             // Manually entered replacement rules are given priority over other rules in the engine
             // search.
@@ -86,7 +86,7 @@ namespace Daldaren.Materials
                 // returned.
                 if (subUsedInvMaterialStack != null && subUsedInvList != null)
                 {
-                    newMaterialSelection = materialToSubstitute.Copy_SetSelected(subUsedInvList, subUsedInvMaterialStack);
+                    newMaterialSelection = materialToSubstitute.Copy_SetSelected(subUsedInvList, subUsedInvMaterialStack, materialToSubstitute.SelectedMaterialIsFlat);
                 }
             }
             

@@ -15,6 +15,10 @@ namespace Daldaren.Materials
 		/// <summary>
 		/// Used in the Auto Bid Dialog when filtering user defined materials. These would never go into the model stream.
 		/// </summary>
-		Fastener
+		Fastener,
+		/// <summary>
+		/// A round receptacle (the model's circular receptacle shape).
+		/// </summary>
+		Circular
 	}
 }

@@ -127,7 +127,7 @@ namespace Daldaren.Materials
                 this.outsideDiameter = this.unitConverter.DistanceFromSuite(steelMat.OutsideDiameter);
                 this.insideDiameter = this.unitConverter.DistanceFromSuite(steelMat.InsideDiameter);
                 this.thickness = this.unitConverter.DistanceFromSuite(steelMat.SteelThickness);
-                this.shape = steelMat.SteelShape;
+                this.shape = (SteelMaterialShape)steelMat.SteelShape;
                 // Mass per length is converted to a line load, so ProductWeight is a force per
                 // length, not a mass.
                 this.productWeight = this.unitConverter.LineLoadFromSuiteMassPerLength(steelMat.MassPerLength);

@@ -36,7 +36,7 @@ namespace Daldaren.RegData
 			if(mfgID.Equals(lormeNixMfg))
 				b = Brand.LormeNix;
 			else if(mfgID.Equals(tjMfg))
-				b = Brand.JalraRix;
+				b = Brand.TrusJoist;
 			else if (mfgID.Equals(nonProprietaryMfg))
 				b = Brand.NonProprietary;
 			return b;
@@ -47,7 +47,7 @@ namespace Daldaren.RegData
         public static Brand GetBrandInfo()
 		{
 			if (SecurityChecker.ProductID == LicensedProduct.DordatixCascadeSoftware)
-				return Brand.Dordatix;
+				return Brand.Boise;
 			else
                 return Brand.LormeNix;
 		}

@@ -36,7 +36,12 @@ namespace Daldaren.Serialization
             V724 = 0x00003,
 			V420 = 0x00002,
 			V410 = 0x00001,
-			LegacyFormat = 0
+			LegacyFormat = 0,
+			/// <summary>
+			/// Written to a file for other readers: categories and states are saved in the forms
+			/// older readers accept.
+			/// </summary>
+			File = 0x00010
 		}
 
 		static PersistType currentPersistType = PersistType.CurrentFormat;

@@ -142,14 +142,14 @@ namespace Daldaren.Shared
 
             // A plain number is decided by the current spacing unit setting: metric units leave it
             // unchanged.
-            LormeNix.Foundation.Units.LengthUnits unit = LormeNix.Foundation.Units.UnitsFactory.DefaultInstance.SpacingDistanceType;
+            Units.LengthUnits unit = UnitsFactory.DefaultInstance.SpacingDistanceType;
 
             switch (unit)
             {
-                case LormeNix.Foundation.Units.LengthUnits.millimeters:
-                case LormeNix.Foundation.Units.LengthUnits.centimeters:
-                case LormeNix.Foundation.Units.LengthUnits.meters:
-                case LormeNix.Foundation.Units.LengthUnits.meters_and_a_hundreth:
+                case Units.LengthUnits.MM:
+                case Units.LengthUnits.CM:
+                case Units.LengthUnits.Meters:
+                case Units.LengthUnits.KM:
                     return true;
             }
 

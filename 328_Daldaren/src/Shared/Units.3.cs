@@ -15,34 +15,34 @@ namespace Daldaren.Shared
 
         private void InitializeTolerances()
         {      
-            tolDensity = Units.DensityToInternal(0.05f, DensityUnits.lb_ft3);
+            tolDensity = DensityToInternal(0.05f, DensityUnits.lb_ft3);
 
             // 1/32 inch, written in feet because the converter is given LengthUnits.Feet:
             // 0.03125/12 ≈ 0.0026 ft.
-            tolDist = Units.DistanceToInternal(0.03125f/12.0f, LengthUnits.Feet);
+            tolDist = DistanceToInternal(0.03125f/12.0f, LengthUnits.Feet);
             // Area tolerance is twice the distance tolerance taken as a plain number, so it is not
             // converted as an area.
             tolArea = 2.0f * tolDist;
 
-            tolAngle = Units.AngleToInternal(0.1f, AngleUnits.Degrees);
+            tolAngle = AngleToInternal(0.1f, AngleUnits.Degrees);
             // Derived from tolAngle, so it must stay after that assignment; it is the same 0.1
             // degree expressed in radians.
-            tolAngleRadians = Units.InternalToAngle(tolAngle, AngleUnits.Radians);
+            tolAngleRadians = InternalToAngle(tolAngle, AngleUnits.Radians);
 
-            tolAngleOneHundreth = Units.AngleToInternal(0.01f, AngleUnits.Degrees);
-            tolAngleOneHundrethRadians = Units.InternalToAngle(tolAngleOneHundreth, AngleUnits.Radians);
+            tolAngleOneHundreth = AngleToInternal(0.01f, AngleUnits.Degrees);
+            tolAngleOneHundrethRadians = InternalToAngle(tolAngleOneHundreth, AngleUnits.Radians);
 
             // Slope tolerance is given as an angle of 0.1 degree but goes through the slope
             // converter, so its internal value need not equal tolAngle.
-            tolSlope = Units.SlopeToInternal(0.1f, AngleUnits.Degrees);
+            tolSlope = SlopeToInternal(0.1f, AngleUnits.Degrees);
 
             // Reference angles stored in internal units so callers can compare without converting
             // again.
-            tolThreeHundredSixtyDegreesToInternal = Units.AngleToInternal(360.0f, AngleUnits.Degrees);
-            tolTwoHundredSeventyDegreesToInternal = Units.AngleToInternal(270.0f, AngleUnits.Degrees);
-            tolOneHundredEightyDegreesToInternal = Units.AngleToInternal(180.0f, AngleUnits.Degrees);
-            tolNinetyDegreesToInternal = Units.AngleToInternal(90.0f, AngleUnits.Degrees);
-            tolZeroDegreesToInternal = Units.AngleToInternal(0.0f, AngleUnits.Degrees);
+            tolThreeHundredSixtyDegreesToInternal = AngleToInternal(360.0f, AngleUnits.Degrees);
+            tolTwoHundredSeventyDegreesToInternal = AngleToInternal(270.0f, AngleUnits.Degrees);
+            tolOneHundredEightyDegreesToInternal = AngleToInternal(180.0f, AngleUnits.Degrees);
+            tolNinetyDegreesToInternal = AngleToInternal(90.0f, AngleUnits.Degrees);
+            tolZeroDegreesToInternal = AngleToInternal(0.0f, AngleUnits.Degrees);
 
             tolConcentratedLoad = ConcentratedLoadToInternal(0.05f, ForceUnits.lb);
             tolForcePerUnitLength = ForcePerUnitLengthToInternal(0.05f, ForcePerUnitLengthUnits.lb_ft);

@@ -1263,7 +1263,7 @@ namespace Daldaren.Shared
 				if (displayUnits == UnitSet.Imperial_Output || displayUnits == UnitSet.Imperial3_Output ||displayUnits == UnitSet.Imperial4_Output)
 				{
 					BaseUnits bu = BaseSets[(int)DisplayIndex, (int)type];
-					UnitConverter uc = this.GetConverter(type);
+					UnitConverter uc = GetConverter(type);
 					FormatOptions fo = DisplayFormatOptions | FormatOptions.DisplayLabel;
 					string dispVal = uc.FormatOutputString(num, bu, type, fo);
 					// Feet are computed from the original internal value, not from the display
@@ -1301,11 +1301,11 @@ namespace Daldaren.Shared
 			UnitSet oldDisp = DisplayUnits;
 			// Passing FormatOptions.None here, and again when restoring, means the display format
 			// options may differ from what they were before the call.
-			this.SetDisplayUnits(toUnits, FormatOptions.None);
+			SetDisplayUnits(toUnits, FormatOptions.None);
 			string ret = this.InternalToDisplayString(val, type, displayLabel);
 			// Restoring happens only if InternalToDisplayString returns normally; if it throws,
 			// the display units are left as toUnits.
-			this.SetDisplayUnits(oldDisp, FormatOptions.None);
+			SetDisplayUnits(oldDisp, FormatOptions.None);
 			return ret;
 		}
 

@@ -146,7 +146,7 @@ namespace Daldaren.SuiteHelpers
 					// For stock-length costing, the row is chosen by length instead of by
 					// unitBasedHandle. The first row within ToleranceDistance of stockLength wins.
 					// A stockLength of zero or less takes the first over-length row instead.
-					if (productCost.CostingMethod == CostingMethod.StockLengths)
+					if (productCost.CostingMethod == CostingMethod.StockLength)
 					{
 						// Special case to account for variations in stock length costing
 						LengthCostHandle desiredLengthCost = null;
@@ -180,15 +180,15 @@ namespace Daldaren.SuiteHelpers
 							// twelve-inch internal tolerance length converted to suite units.
 							float length = stockLength.IsGreaterThan(0, Units.ToleranceDistance) ? UnitsFactory.DefaultInstance.DistanceToSuite(stockLength) : UnitsFactory.DefaultInstance.DistanceToSuite(Units.TolTwelveInchToInternal);
 							MaterialApi.Costs.GetMaterialPricing((LormeNix.Materials.ModelAccess.Interface.IMaterialProduct)material, desiredLengthCost, out totalCost, out totalPrice, length);
-							costMethod = ConvertSuiteCostMethod(desiredLengthCost.UnitBaseHandle);
+							costMethod = ConvertSuiteCostMethod(UnitBaseHandle.Get(desiredLengthCost.UnitBaseType, false));
 						}
 					}
 					else
 					{
 						// Only this branch uses unitBasedHandle. The reported method is the
-						// favourable one, which may differ from the method used for the price.
+						// product cost's own unit base, which may differ from the one used for the price.
 						MaterialApi.Costs.GetProductPricing(productCost, unitBasedHandle, out totalCost, out totalPrice);
-						costMethod = ConvertSuiteCostMethod(MaterialApi.Costs.GetFavorableCostMethod(productCost));
+						costMethod = ConvertSuiteCostMethod(UnitBaseHandle.Get(productCost.UnitBaseType, false));
 					}
 				}
 			}
@@ -318,7 +318,7 @@ namespace Daldaren.SuiteHelpers
 			else
 			{
 				// Find I we have this in stock
-				result = MaterialApi.Costs.IsInStock(suiteMaterial, suiteLength, costCategoryHandle:costCategoryHandle);
+				result = MaterialApi.Costs.IsInStock(suiteMaterial, suiteLength, costCategory:costCategoryHandle);
 			}
 
 			return result;
@@ -394,10 +394,10 @@ namespace Daldaren.SuiteHelpers
 			switch (productType)
 			{
 				case Costing.MaterialProductType.RoofTruss:
-					return CostConsumptionProductType.RoofTruss;
+					return CostConsumptionProductType.Roof;
 
 				case Costing.MaterialProductType.FloorTruss:
-					return CostConsumptionProductType.FloorTruss;
+					return CostConsumptionProductType.Floor;
 
 				case Costing.MaterialProductType.Wall:
 					return CostConsumptionProductType.Wall;

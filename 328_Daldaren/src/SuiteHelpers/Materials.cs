@@ -291,7 +291,7 @@ namespace Daldaren.SuiteHelpers
       return e;
     }
 
-    public static IInventoryMaterial GetInventoryMaterial(MaterialHandle mat)
+    public static IInventoryMaterial GetInventoryMaterial(this MaterialHandle mat)
     {
       // Look into default storage first before making a new in-memory structural material.
       InventoryMaterial e = Storage.AllMaterials[mat.Id];
@@ -302,7 +302,7 @@ namespace Daldaren.SuiteHelpers
       return e;
     }
 
-    public static IInventoryMaterial GetInventoryMaterial(Guid matId)
+    public static IInventoryMaterial GetInventoryMaterial(this Guid matId)
     {
       // Look into default storage first before making a new in-memory structural material.
       InventoryMaterial e = Storage.AllMaterials[matId];
@@ -454,7 +454,7 @@ namespace Daldaren.SuiteHelpers
       return null;
     }
 
-    public static MaterialHandle GetMaterialHandleByID(Guid suiteMatID)
+    public static MaterialHandle GetMaterialHandleByID(this Guid suiteMatID)
     {
       LormeNix.MaterialManagement.BusinessModel.MaterialModel suiteMatModel = GetMaterialModel(suiteMatID);
       if (suiteMatModel != null && suiteMatModel.IsValid)
@@ -560,7 +560,7 @@ namespace Daldaren.SuiteHelpers
       if (ConfigurationRouter.ReadFromDB == false)
         return null;
 
-      LormeNix.Materials.ModelAccess.CostingConfigurationBlockHandle configurationSet = LormeNix.Materials.API.MaterialApi.Instance.GetCostingConfigurationBlock(facilityAccessor.Organization);
+      LormeNix.Materials.ModelAccess.BlockHandle configurationSet = LormeNix.Materials.API.MaterialApi.Instance.GetCostingConfigurationBlock(facilityAccessor.Organization);
       // A consider list key pairs the organization's costing block with the list ID. The same list
       // ID in another organization is a different key.
       ConsiderGroupKey suiteCLKey = new ConsiderGroupKey(configurationSet.Id, suiteCLID);
@@ -570,7 +570,7 @@ namespace Daldaren.SuiteHelpers
     /// <summary>
     /// Returns the suite consider list with the given ID.
     /// </summary>
-    public static ConsiderGroupHandle GetConsiderList(Guid suiteCLID, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
+    public static ConsiderGroupHandle GetConsiderList(this Guid suiteCLID, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
     {
       // If not in V4 mode, we don't have any corresponding V4 materials.
       if (ConfigurationRouter.ReadFromDB == false)

@@ -26,7 +26,7 @@ namespace Daldaren.SuiteHelpers
     public class SuiteFixityDefinition : IObjectReference, ISpecializedUndoRedoMementoSkip
     {
         public MAT_FIXITY FixityEnumValue{ get { return fixityEnumValue; } }
-        public FixityTypes FixityType { get { return fixityEnumValue; } }
+        public FixityTypes FixityType { get { return (FixityTypes)fixityEnumValue; } }
         public float MinDepth{ get { return minDepth; } }
         public float MaxDepth { get { return maxDepth; } }
         public float MinThickness { get { return minThickness; } }
@@ -114,7 +114,7 @@ namespace Daldaren.SuiteHelpers
 
         private SuiteFixityDefinition(LormeNix.Materials.Common.Truss.Fixity src)
         {
-            this.fixityEnumValue = src.FixityType;
+            this.fixityEnumValue = (MAT_FIXITY)src.FixityType;
             this.maxDepth = src.MaxDepth;
             this.maxThickness = src.MaxThickness;
             this.minDepth = src.MinDepth;

@@ -402,12 +402,9 @@ namespace Daldaren.SuiteHelpers
                 // list's GUID, and that GUID is also the dictionary key.
                 var cg = new ConsiderGroupHandle(new ConsiderGroupKey(blockHandle.Id, key.Key),
                     cl.Name,
-                    isDead: false,
-                    isLocked: false,
-                    isMaterialNameLocked: false,
-                    appCat: appCatID,
-                    costCategoryKey: cl.CostCategoryID,
-                    materialKeys: cl.AllMaterials.Select(m => new MaterialKey(m.MaterialCategoryObj.Id, m.ID)));
+                    appCatID,
+                    cl.AllMaterials.Select(m => new MaterialKey(m.MaterialCategoryObj.Id, m.ID)))
+                    { CostCategoryID = cl.CostCategoryID };
                 considerGroups.Add(key.Key, cg);
             }
 
