@@ -4,7 +4,7 @@ namespace LormeNix.Settings
 {
   // Flags enum used to provide a mask of configurations.
   [Flags]
-  public enum Configuration
+  public enum Configuration : long
   {
     /// <summary>
     /// No region: the empty mask, which matches no configuration.
@@ -23,19 +23,40 @@ namespace LormeNix.Settings
     /// England is not included in NorthAmerica, AsiaPacific, LormeNix or All.
     /// </summary>
     England = (1 << 10),
+    /// <summary>
+    /// The standalone shear wall and header programs and the shear wall import: configurations of
+    /// their own, outside All, that the building code settings hide their loading standard from.
+    /// </summary>
+    ShearWallStandalone = (1 << 11),
+    ShearWallImport = (1 << 12),
+    HeaderStandalone = (1 << 13),
+    /// <summary>
+    /// Products, editions and modes that the building code and loading settings (part 225) ask
+    /// for: each its own bit, outside All.
+    /// </summary>
+    MiveLor = (1 << 14),
+    FrameCAD = (1 << 15),
+    APCloud = (1 << 16),
+    BCoreProductStandAlone = (1 << 17),
+    CMP = (1 << 18),
+    TrussEngineering = (1 << 19),
+    MetalPlateCorrelation = (1 << 20),
+    Enterprise = (1 << 21),
+    ApiMode = (1 << 22),
+    BuildingCode = (1 << 23),
     // The program configurations that the Daldaren base (part 328) asks for, each its own bit;
-    // none is in the region masks below.
-    Site = (1 << 11),
-    CIS = (1 << 12),
-    BC = (1 << 13),
-    LormeNix20_20 = (1 << 14),
-    Pamir = (1 << 15),
-    designQPV9 = (1 << 16),
-    designQuickRoof = (1 << 17),
-    CanadaMetric = (1 << 18),
-    Alteris = (1 << 19),
-    USInch = (1 << 20),
-    ENGLISH = (1 << 21),
+    // none is in the region masks below (the enum is a long, for the bits past 31).
+    Site = (1L << 24),
+    CIS = (1L << 25),
+    BC = (1L << 26),
+    LormeNix20_20 = (1L << 27),
+    Pamir = (1L << 28),
+    designQPV9 = (1L << 29),
+    designQuickRoof = (1L << 30),
+    CanadaMetric = (1L << 31),
+    Alteris = (1L << 32),
+    USInch = (1L << 33),
+    ENGLISH = (1L << 34),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
