@@ -19,7 +19,6 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.ManagementApp.Interfaces;
 using Daldaren.Configuration;
 using Daldaren.Helper;
-using IConfigurationManagerInterface = LormeNix.ManagementApp.Interfaces.IConfigurationManagerInterface;
 using LormeNix.Common.BusinessEntities.Formulas;
 using LormeNix.Common.BusinessManagers.Formulas;
 using LormeNix.EngineeringProperties;

@@ -146,7 +146,7 @@ namespace Daldaren.SuiteHelpers
                 // and then returns false, so false does not mean the current context is unusable.
                 if (facilityID != Guid.Empty && facilityID != _facilityID)
                 {
-                    IDataContext dataContext = DualModeSettingsAPI.GetDataContext(DualModeApplication.Optimizer, facilityID);
+                    IDataContext dataContext = DualModeSettingsAPI.GetDataContext(DualModeApplication.Structure, facilityID);
                     if (dataContext != null)
                     {
                         // The facility is remembered only after a context was found, so a failed
