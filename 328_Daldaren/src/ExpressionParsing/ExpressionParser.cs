@@ -83,6 +83,14 @@ namespace Daldaren.ExpressionParsing
 				}
 			}
 
+			/// <summary>
+			/// Evaluates the parsed expression; an expression that cannot parse yields null.
+			/// </summary>
+			public override object Evaluate()
+			{
+				return IsValid ? expression.Evaluate() : null;
+			}
+
             public override bool IsValid
             {
                 get
