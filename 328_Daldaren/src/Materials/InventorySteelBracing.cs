@@ -187,7 +187,7 @@ namespace Daldaren.Materials
 		/// default of zero.
 		/// </summary>
 		public InventorySteelBracing(Guid id, string name, float actualWidth, float actualDepth,
-				LormeNix.MaterialManagement.BusinessEntities.MaterialManufacturer manufacturer, bool inInventory,
+				MaterialManufacturer manufacturer, bool inInventory,
 				string alternateID, MaterialSource source, bool canBeRotated,
 				ProductTags productTags, bool isPerm)
 			: base(id, name, actualWidth, actualDepth, manufacturer, inInventory, alternateID, source, canBeRotated, productTags, isPerm)
@@ -207,7 +207,7 @@ namespace Daldaren.Materials
 		/// this constructor, and the weight is left at zero.
 		/// </summary>
 		public InventorySteelBracing(Guid id, string name, float actualWidth, float actualDepth,
-				LormeNix.MaterialManagement.BusinessEntities.MaterialManufacturer manufacturer, bool inInventory,
+				MaterialManufacturer manufacturer, bool inInventory,
 				string alternateID, MaterialSource source, bool canBeRotated, 
 				ProductTags productTags, bool isPerm,
 				MetalConnectorApplication application, string series,
@@ -279,7 +279,7 @@ namespace Daldaren.Materials
 
 			// Under the Canada metric configuration the suite mass per length is converted to a
 			// line load; otherwise the raw suite value is stored unchanged.
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.CanadaMetric) == true)
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CanadaMetric) == true)
 				this.weight = this.unitConverter.LineLoadFromSuiteMassPerLength(mat.MassPerLength);
 			else
 				this.weight = mat.MassPerLength;
@@ -304,7 +304,7 @@ namespace Daldaren.Materials
 			// In the metric branch the mass is converted to a force, so the stored weight is a
 			// force per length rather than a mass per length.
 			float newWeight = 0;
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.CanadaMetric) == true)
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CanadaMetric) == true)
 			{
 				float massPerLength = Units.MassFromSuite(mat.MassPerLength);
 				massPerLength = Units.ConvertMassToForce(massPerLength);

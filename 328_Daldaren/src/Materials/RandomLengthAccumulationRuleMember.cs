@@ -7,6 +7,7 @@ using Daldaren.Serialization;
 using System.Runtime.Serialization;
 using LormeNix.Materials.Model;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using RoundingWastage = LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage;
 using LormeNix.Persistence.Utilities;
 
 namespace Daldaren.Materials
@@ -21,7 +22,7 @@ namespace Daldaren.Materials
         private readonly float _percentage;
         private readonly bool _isDefault;
         private readonly float _wastageValue;
-        private readonly RoundingWastage.WastageTypeEnum _wastageType = RoundingWastage.WastageTypeEnum.Round;
+        private readonly RoundingWastage.WastageTypeEnum _wastageType = RoundingWastage.WastageTypeEnum.RoundUpToNext;
 
         /// <summary>
         /// Constructor.
