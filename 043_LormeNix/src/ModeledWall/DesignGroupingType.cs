@@ -9,38 +9,38 @@ namespace LormeNix.ModeledWall
     /// </summary>
     public enum DesignGroupingType
     {
-        [LocDisplayName(IntegrationInterfacesString.Stud_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Stud)]
         Stud,
 
-        [LocDisplayName(IntegrationInterfacesString.OpeningShoulder_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_OpeningShoulder)]
         OpeningShoulder,
 
-        [LocDisplayName(IntegrationInterfacesString.Header_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Header)]
         Header,
 
-        [LocDisplayName(IntegrationInterfacesString.TopPlate_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_TopPlate)]
         TopPlate,
 
-        [LocDisplayName(IntegrationInterfacesString.BottomPlate_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_BottomPlate)]
         BottomPlate,
 
-        [LocDisplayName(IntegrationInterfacesString.Trimmer_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Trimmer)]
         Trimmer,
 
-        [LocDisplayName(IntegrationInterfacesString.Sill_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Sill)]
         Sill,
 
-        [LocDisplayName(IntegrationInterfacesString.UnderOvers_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_UnderOvers)]
         UnderOvers,
 
         /// <summary>
         /// Junction and BeamPocket come after the member kinds, so reordering would change the
         /// numeric value of any stored grouping type.
         /// </summary>
-        [LocDisplayName(IntegrationInterfacesString.Junction_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Junction)]
         Junction,
 
-        [LocDisplayName(IntegrationInterfacesString.BeamPocket_String)]
+        [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_BeamPocket)]
         BeamPocket,
     }
 }
