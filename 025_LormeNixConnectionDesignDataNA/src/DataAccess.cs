@@ -39,7 +39,7 @@ namespace LormeNix.ConnectionDesign.Data.NA
         /// <returns>The IDataAccess's region.</returns>
         public override LormeNixRegion GetRegion()
         {
-            return LormeNixRegion.LormeNix_NA;
+            return LormeNixRegion.NA;
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace LormeNix.ConnectionDesign.Data
 		{
 			if (connectionDesignOptions != null)
 			{
-				HangerDataManager xmlDatabase = HangerDataCache.GetHangerDataManager(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NotSet));
+				HangerDataManager xmlDatabase = HangerDataCache.GetHangerDataManager(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown));
 				if ((xmlDatabase != null) && (xmlDatabase.IsValidDatabase()))
 				{
 					List<Guid> productTypeIDs;
@@ -1203,7 +1203,7 @@ namespace LormeNix.ConnectionDesign.Data
 			Dictionary<string, int> availableTimberNameValues = new Dictionary<string, int>();
 			if (SuiteApiHelper.CanAccessMaterials)
 			{
-				MANAGED_CTRY_CODE currentCountry = HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NotSet);
+				MANAGED_CTRY_CODE currentCountry = HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown);
 				availableTimberNameValues = HangerDataCache.GetTimberGroupNameValueMap
 					(SuiteApiHelper.GetMaterials(MATERIAL_TYPE.SolidTimber), currentCountry);
 				// In the UK region, the HDWood and Optional names are added with value 0. Add
@@ -1257,7 +1257,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <returns>List of available Connector Consider Lists based off connection type.</returns>
 		public static List<IConsiderList> GetConnectorConsiderLists(ConnectionType connectionType, Guid facilityId)
 		{
-			return GetConnectorConsiderLists(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NotSet), connectionType, facilityId);
+			return GetConnectorConsiderLists(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown), connectionType, facilityId);
 		}
 
 		/// <summary>
@@ -1315,7 +1315,7 @@ namespace LormeNix.ConnectionDesign.Data
 					country = MANAGED_CTRY_CODE.UnitedKingdom;
 					break;
 				case LormeNix.Settings.Configuration.Canada:
-					country = MANAGED_CTRY_CODE.Canada;
+					country = MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA;
 					break;
 				case LormeNix.Settings.Configuration.Mexico:
 					country = MANAGED_CTRY_CODE.Mexico;
@@ -1340,8 +1340,8 @@ namespace LormeNix.ConnectionDesign.Data
 			// it is reset to NotSet unless that region's data lists it among its countries.
 			switch (lormenixRegion)
 			{
-				case LormeNixRegion.NotSet:
-				case LormeNixRegion.USA:
+				case LormeNixRegion.Unknown:
+				case LormeNixRegion.NA:
 					break;
 				default:
 					XmlDataAccess xmlDataAccess = HangerDataCache.GetXmlDataAssemblyDataAccess(lormenixRegion);
@@ -1598,7 +1598,7 @@ namespace LormeNix.ConnectionDesign.Data
 					// after the suppliers the map lists.
 					List<string> suppliers = map[HangerMaterialMap.MapID.Suppliers].GetStringIdList();
 					LormeNixRegion region = HangerDataCache.GetRegion(country);
-					if (region != LormeNixRegion.NotSet)
+					if (region != LormeNixRegion.Unknown)
 					{
 						XmlDataAccess xmlDataAccess = HangerDataCache.GetXmlDataAssemblyDataAccess(region);
 						// This throws if the region has no data access.

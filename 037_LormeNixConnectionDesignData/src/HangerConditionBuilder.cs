@@ -232,7 +232,7 @@ namespace LormeNix.ConnectionDesign.Data
 
             // Example for a region other than US: NORTH_AMERICA maps 4 to 7, 5 to 8 and 6 to 9,
             // while 7, 8 and 9 become 10, 11 and 12. NZ_AUSTRALIA keeps 4, 5 and 6 as they are.
-            if (region != LormeNixRegion.US)
+            if (region != LormeNixRegion.NA)
             {
                 if (conditionTypeParameter <= 3)
                 {
@@ -246,7 +246,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 4;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
                         {
                             returnConditionTypes = 7;
                         }
@@ -257,7 +257,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 5;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
                         {
                             returnConditionTypes = 8;
                         }
@@ -274,7 +274,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 6;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA)
+                        else if (region == LormeNixRegion.NA)
                         {
                             returnConditionTypes = 9;
                         }

@@ -61,12 +61,12 @@ namespace LormeNix.ConnectionDesign.Data
         // Note: LormeNix services should be ordered in order of preference i.e. when looking for material data
         // the LormeNix Australian service should be favoured and only if the material cannot be found by this service
         // should the other services be queried
-        private static LormeNixRegion[] _lormenixRegions = { LormeNixRegion.Australia, LormeNixRegion.NorthAmerica, LormeNixRegion.LATAM };
+        private static LormeNixRegion[] _lormenixRegions = { LormeNixRegion.Australia, LormeNixRegion.NA, LormeNixRegion.LATAM };
         /// <summary>
         /// Europe and unknown regions are never looked up. Other regions are added here at run time
         /// when their data assembly cannot be loaded.
         /// </summary>
-        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.UnknownRegion, LormeNixRegion.Europe };
+        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.Unknown, LormeNixRegion.Europe };
         private static Dictionary<LormeNixRegion, Assembly> _assemblyLookup = new Dictionary<LormeNixRegion, Assembly>();
         private static Dictionary<Assembly, XmlDataAccess> _dataAccessLookup = new Dictionary<Assembly, XmlDataAccess>();
 
@@ -642,7 +642,7 @@ namespace LormeNix.ConnectionDesign.Data
         {
             bool found = false;
             manufacturer = string.Empty;
-            region = LormeNixRegion.UnknownRegion;
+            region = LormeNixRegion.Unknown;
             country = MANAGED_CTRY_CODE.UnknownCountry;
 
             foreach (LormeNixRegion lormeNixRegion in _lormenixRegions)
@@ -1200,7 +1200,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// <returns>LormeNixRegion</returns>
         public static LormeNixRegion GetRegion(MANAGED_CTRY_CODE country)
         {
-            LormeNixRegion region = LormeNixRegion.UnknownRegion;
+            LormeNixRegion region = LormeNixRegion.Unknown;
 
             foreach (LormeNixRegion lormeNixRegion in _lormenixRegions)
             {
@@ -1548,7 +1548,7 @@ namespace LormeNix.ConnectionDesign.Data
             return GetProgramsPath() + @"BMP\HANGERS\";
         }
 
-        public static MANAGED_CTRY_CODE GetCountryMatchingSQLDatabase(LormeNixRegion lormenixRegion = LormeNixRegion.UnknownRegion)
+        public static MANAGED_CTRY_CODE GetCountryMatchingSQLDatabase(LormeNixRegion lormenixRegion = LormeNixRegion.Unknown)
         {
             if(_countryMatchingSQLDatabase == MANAGED_CTRY_CODE.UnknownCountry)
             {
@@ -1685,7 +1685,7 @@ namespace LormeNix.ConnectionDesign.Data
         {
             if (SuiteApiHelper.CanAccessSuiteSettings && schemedConnectionOptions != null)
             {
-                MANAGED_CTRY_CODE country = GetCountryMatchingSQLDatabase(LormeNixRegion.UnknownRegion);
+                MANAGED_CTRY_CODE country = GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown);
                 ApplicationCategoryEnum buttAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.ButtConnection);
                 ApplicationCategoryEnum crossAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.CrossConnection);
 
@@ -1933,10 +1933,10 @@ namespace LormeNix.ConnectionDesign.Data
 
             switch (country)
             {
-                case MANAGED_CTRY_CODE.UnitedStates:
+                case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA:
                     designStandard_ = DesignStandard.AMERICANSTANDARD;
                     break;
-                case MANAGED_CTRY_CODE.Canada:
+                case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA:
                     designStandard_ = DesignStandard.CANADIANSTANDARD;
                     break;
                 case MANAGED_CTRY_CODE.Mexico:
@@ -1958,7 +1958,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// </summary>
         private static string GetDatabaseKey(Assembly xmlDataAssembly, MANAGED_CTRY_CODE country, string manufacturer)
         {
-            LormeNixRegion region = LormeNixRegion.UnknownRegion;
+            LormeNixRegion region = LormeNixRegion.Unknown;
             string countrySuffix = string.Empty;
             XmlDataAccess xmlDataAccess = GetXmlDataAssemblyDataAccess(xmlDataAssembly);
 

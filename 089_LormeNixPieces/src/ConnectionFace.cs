@@ -16,6 +16,9 @@ namespace LormeNix.Pieces
 		Back = 0x8,
 		FrontAndBack = 0xC,
 		TopAndBottom = 0x3,
-		AllFaces = 0xF
+		AllFaces = 0xF,
+		None = Undefined,
+		Face1 = Front,
+		Face2 = Back
 	}
 }

@@ -270,7 +270,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                             // supporting member and a nonzero fixing height gets
                                             // an alternate depth. The dimension check accepts that
                                             // depth when the main depth fails.
-                                            if (database.GetDataAccess().GetRegion() == LormeNixRegion.US &&
+                                            if (database.GetDataAccess().GetRegion() == LormeNixRegion.NA &&
                                                 isSupporting &&
                                                 connection.SupportingConstructs.Count == 1 &&
                                                 connection.SupportingConstructs[0].FixingHeight != 0f)
@@ -1112,7 +1112,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     float supportingBackEdgeDepth;
                     Point2D connectionTabStart;
 
-                    if (region == LormeNixRegion.US)
+                    if (region == LormeNixRegion.NA)
                     {
                         upper = supportingConstruct.UpperConnectionPoint;
                         lower = supportingConstruct.LowerConnectionPoint;
@@ -2981,7 +2981,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool requireVerticalStiffener = false;  // default show model stating vertical stiffener is not required.
 
             // Outside the US region no vertical stiffener is ever required by this check.
-            if (database.GetDataAccess().GetRegion() != LormeNixRegion.US)
+            if (database.GetDataAccess().GetRegion() != LormeNixRegion.NA)
             {
                 return requireVerticalStiffener; //return default value, region is not NA.
             }

@@ -328,7 +328,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		internal static HangerDataManager GetHangerDataManagerForSQLDatabaseMatchingCountry()
 		{
 			// Always uses the North America region, whatever the caller's country is.
-			return HangerDataCache.GetHangerDataManager(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NorthAmerica));
+			return HangerDataCache.GetHangerDataManager(HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 		}
 
 		internal static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country)

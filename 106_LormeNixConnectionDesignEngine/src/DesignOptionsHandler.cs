@@ -1019,7 +1019,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			// With no options or no regional data, US_Region is assumed.
 			if (ret == null)
-				return LormeNixRegion.US_Region;
+				return LormeNixRegion.NA;
 			return ret.Value;
 		}
 

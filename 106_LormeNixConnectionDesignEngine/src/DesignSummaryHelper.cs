@@ -70,7 +70,7 @@ namespace LormeNix.ConnectionDesign.Engine
             IUnitFormatHint hint = null;
             // For NA, lengths are formatted with the DashedFIS unit format. Every other country
             // passes a null hint and gets the default format.
-            if (country == MANAGED_CTRY_CODE.NA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA)
             {
                 hint = UnitsUtilities.LengthOutputUnit.GetHint(false);
                 hint.UnitFormatId = "DashedFIS";
@@ -151,7 +151,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     var outputReactionHint = UnitsUtilities.ReactionOutputUnit.GetHint(false);
 
                     // USA displays 0 precision for reactions
-                    if (country == MANAGED_CTRY_CODE.NA)
+                    if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA)
                         outputReactionHint.Precision = 0;
 
                     string outputXLoadString = UnitsUtilities.ConvertToString(xLoad, UnitsUtilities.ReactionOutputUnit, outputReactionHint);
@@ -159,7 +159,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     
                     string lcString;
                     // North American countries use the load case number, others use the load case reference
-                    if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+                    if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                         lcString = load.LoadCaseNo.ToString();
                     else
                         lcString = (load.Reference.Length <= 1) ? string.Format(" {0}", load.Reference) : load.Reference;
@@ -175,7 +175,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
             }
 
-            if (country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
             {
                 // Displays the reaction required for side nails for the various seat sizes
                 str += System.Environment.NewLine;
@@ -223,7 +223,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 return str;
             }
 
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                 str += string.Format("{0}:\t{1}", Resources.description, designRecord.HangerDescription);
             else
                 str += string.Format("{0}:\t\t{1}", Resources.hanger, designRecord.HangerDescription);
@@ -232,7 +232,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
             // Show "Fixing:" label (instead of 'Not Applicable')
             // for fasteners (with no capacity and no nails)
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
             {
                 str += string.Format("{0}:\t{1}", Resources.connection, fixingRecord.GetConnectionDescription());
                 str += System.Environment.NewLine;
@@ -260,7 +260,7 @@ namespace LormeNix.ConnectionDesign.Engine
             // NA and CA read cost and sell from the suite data, and the availability flag is not
             // checked. Other countries read them from the hanger database. Both values stay 0 when
             // the database is null.
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                 SuiteApiHelper.GetExtraHangerData(designRecord.HangerId, out costAndSellAvailable, out cost, out sell);
             else
             {
@@ -402,7 +402,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         System.Environment.NewLine);
 
                     // Write the appropriate header for Canada or the USA
-                    if (options.Country == MANAGED_CTRY_CODE.CA)
+                    if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                         str += GetReactionTableHeaderInHangerSummaryCA();
                     else
                         str += GetReactionTableHeaderInHangerSummary();
@@ -426,7 +426,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             System.Environment.NewLine);
 
                         // Write the appropriate header for Canada or the USA
-                        if (options.Country == MANAGED_CTRY_CODE.CA)
+                        if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                             str += GetReactionTableHeaderInHangerSummaryCA();
                         else
                             str += GetReactionTableHeaderInHangerSummary();
@@ -602,7 +602,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 if (firstReaction != null)
                 {
                     // Show a side nailing column for Canada
-                    if (options.Country == MANAGED_CTRY_CODE.CA)
+                    if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                     {
                         AddReactionInfoCA(ref str,
                                     downForce.Duration,

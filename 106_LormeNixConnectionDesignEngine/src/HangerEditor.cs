@@ -674,7 +674,7 @@ namespace LormeNix.ConnectionDesign.Engine
         if (_hangerBitmap != null)
           _hangerBitmap.Dispose();
         // For the US region, images sit in a subfolder named after the manufacturer.
-        if (_dataManager.GetDataAccess().GetRegion() == LormeNixRegion.US)
+        if (_dataManager.GetDataAccess().GetRegion() == LormeNixRegion.NA)
           filename = Path.Combine(_dataManager.GetManufacturer(), filename);
 
         string imagePath = Path.Combine(_hangerEditorOptions.HangerBitmapFolder, filename);
@@ -698,7 +698,7 @@ namespace LormeNix.ConnectionDesign.Engine
       HangerDesignEngine hangerDesignEngine = new HangerDesignEngine(_designEngine, _dataManager);
       // The summary uses a data manager found by the engine's country and the hanger's
       // manufacturer, not _dataManager.
-      HangerDataManager hangerDatamanager = HangerDataCache.GetHangerDataManager(LormeNixRegion.None, hangerDesignEngine.Options.Country, selectedValue.ManufacturerName);
+      HangerDataManager hangerDatamanager = HangerDataCache.GetHangerDataManager(LormeNixRegion.Unknown, hangerDesignEngine.Options.Country, selectedValue.ManufacturerName);
       textBoxDetails.Text = DesignSummaryHelper.GetHangerSummary(selectedValue, hangerDatamanager,
                                                                  hangerDesignEngine.Options, hangerDesignEngine.ConnectionAttributes,
                                                                  _currentConnection, _country, true);

@@ -234,7 +234,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						// Girder and Held down truss checks of Chord Depth
                         if (supporting && _options.ConnectionType != ConnectionType.Hanger && !_connectionAttributes.WallConnection
                             && DesignOptionsHandler.GetAllowGirderChordDepthCheck(_options) 
-						    && _database.GetCountry() != MANAGED_CTRY_CODE.CA && 
+						    && _database.GetCountry() != MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA && 
 						    !ReactionHandlerNA.CheckGirderChordDepthUS((reactionDataCollectionListMap.Keys.First()), 
 						    _connection.SupportedConstructs, hangerAttributes, fixingAttributes, 
 						    capacityCheckingMode, _connection.Centre))
@@ -781,7 +781,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				reactionAttributes = new ReactionAttributeData(fixingReaction);
 
-                 if(DesignOptionsHandler.GetDesignRegion(_options) == LormeNixRegion.US)
+                 if(DesignOptionsHandler.GetDesignRegion(_options) == LormeNixRegion.NA)
                  {
                      // In the US, capacity is the connector load scaled by the reaction's load
                      // duration (1 when it is not positive) plus bearing. For example, 100 × 1.6 +
@@ -1178,7 +1178,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpLift -= connectorValue;
 					}
 				}
-				else if(ConnectorPenetratesMember(connectorId, construct, fixingAttributes, LormeNixRegion.US) == false)
+				else if(ConnectorPenetratesMember(connectorId, construct, fixingAttributes, LormeNixRegion.NA) == false)
 				{
 					// A nail that misses the member and cannot be removed, or has no tabulated
 					// value, rejects the reaction.
@@ -1274,7 +1274,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				int loadCount = 0;
 				foreach (Guid sOperatableConnectorKey in fixingAttributes.SupportedConnectors)
 				{
-					if (ConnectorPenetratesMember(sOperatableConnectorKey, construct, fixingAttributes, LormeNixRegion.US))
+					if (ConnectorPenetratesMember(sOperatableConnectorKey, construct, fixingAttributes, LormeNixRegion.NA))
 						loadCount++;
 				}
 
@@ -1714,7 +1714,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				EngineeredConstruct supporting = _connection.SupportingConstructs[0];
 				float bearingThickness = 0.0f;
 				
-				if (_options.Country == MANAGED_CTRY_CODE.CA)
+				if (_options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
 				{ 
 					bearingThickness = supporting.BearingCapacity;
 				}
@@ -2270,7 +2270,7 @@ namespace LormeNix.ConnectionDesign.Engine
             List<TimberGroupInfo> timberGroupInfoLst = new List<TimberGroupInfo>();
 			LormeNixRegion designRegion = DesignOptionsHandler.GetDesignRegion(_options);
             // 37330 Timber group lookup can be avoided for USTF Design Option
-            if (designRegion != LormeNixRegion.US)
+            if (designRegion != LormeNixRegion.NA)
             {                
                 bool isGroupEleMaterialFound = false;                        
                 Interfaces.TimberGroupType timberGroupTypToUse = fixingAttributes.UseSupportingWoodGroup ? TimberGroupType.Supporting :

@@ -195,7 +195,7 @@ namespace LormeNix.ConnectionDesign.Engine
         internal static bool ModifyGirderCountryReactions(EngineeredConstruct construct, FixingAttributeData fixingAttributes, HangerDesignOptions options, float dol, int iModFactor, ref float download, ref float upLift)
         {
             bool modifiedTPI = false;
-            if (options.GetDesignRegion() == LormeNixRegion.USA)
+            if (options.GetDesignRegion() == LormeNixRegion.NA)
             {
                 float hef = (float)fixingAttributes.EffectiveHeight;
                 float depth = construct.ElementDepth;

@@ -65,12 +65,12 @@ namespace LormeNix.ConnectionDesign.Objects
             {
                 case Region.US:
                     {
-                        countryCode = Interfaces.MANAGED_CTRY_CODE.COUNTRY_US;
+                        countryCode = Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA;
                         break;
                     }
                 case Region.CA:
                     {
-                        countryCode = Interfaces.MANAGED_CTRY_CODE.COUNTRY_CA;
+                        countryCode = Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA;
                         break;
                     }
             }

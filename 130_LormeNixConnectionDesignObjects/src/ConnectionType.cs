@@ -35,6 +35,26 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// Maximum pre-defined connect types. This is not an actual connection type to be used.
         /// </summary>
-        Max
+        Max,
+        ButtConnection = Butt,
+        CrossConnection = Cross,
+        TrussToTruss = Butt,
+        TimberToTimber = Butt,
+        TimberToConcrete = Cross,
+        Hanger = Butt,
+        HoldDown = Cross,
+        TieDown = Cross,
+        Unknown = None,
+        Unspecified = None,
+        Girder = Max + 1,
+        Cleat,
+        Padstud,
+        CleatOnWall,
+        IHanger,
+        JHanger,
+        THanger,
+        LHanger,
+        cttGlb,
+        cttPly
     }
 }

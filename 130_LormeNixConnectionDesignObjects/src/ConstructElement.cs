@@ -366,7 +366,7 @@ namespace LormeNix.ConnectionDesign.Objects
 
                             // Crossings are found within half a millimetre, so an edge that only
                             // grazes the line still counts.
-                            if ( LineSeg2DUtils.iIntersectLineLseg2( ref intersect, start, end, scanLine, Tolerance.Point5mm ) > 0 )
+                            if ( LineSeg2DUtils.iIntersectLineLseg2( out intersect, start, end, scanLine, Tolerance.Point5mm ) > 0 )
                             {
                                 intersects.Add( intersect );
                             }

@@ -476,7 +476,7 @@ namespace LormeNix.ConnectionDesign.Objects
                         foreach ( LineSeg2D ring in polyPoints.ClosedSegments )
                         {
                             Point2D intersect = new Point2D( );
-                            if ( LineSeg2DUtils.iIntersectLine2( ref intersect, ring, scanLine, distTol ) > 0 )
+                            if ( LineSeg2DUtils.iIntersectLine2( out intersect, ring, scanLine, distTol ) > 0 )
                             {
                                 intersects.Add( intersect.Y );
                             }

@@ -13,9 +13,9 @@ namespace LormeNix.ConnectionDesign.Objects
     public class ConstructFixingInformation : IConstructFixingInformation, ICloneable
     {
         /// <summary>
-        /// Stays null until a location is set.
+        /// Stays at the origin until a location is set.
         /// </summary>
-        private Point2D _connectionLocation = null;
+        private Point2D _connectionLocation;
         private string _connectedMemberInternalLabel = string.Empty;
         private string _connectedMemberExternalLabel = string.Empty;
 

@@ -55,5 +55,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// TrussBlock describes truss block types.
         /// </summary>
         TrussBlock = 10,
+        CompressionMember = 11,
+        TensionMember = 12
     }
 }

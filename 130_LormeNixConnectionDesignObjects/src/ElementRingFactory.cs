@@ -44,10 +44,10 @@ namespace LormeNix.ConnectionDesign.Objects
             Line lineRight = LormeNix.Geometry.Utilities.Lines.CalcLineVert(ydist);
             // The intersection result type is not checked, so parallel lines leave a point at its
             // default value.
-            var ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(ref a, lineLeft, bottomLine);
-            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(ref b, lineRight, bottomLine);
-            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(ref c, lineRight, topLine);
-            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(ref d, lineLeft, topLine);
+            var ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(out a, lineLeft, bottomLine);
+            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(out b, lineRight, bottomLine);
+            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(out c, lineRight, topLine);
+            ptType = LormeNix.Geometry.Utilities.Point2DUtils.IntersectLines(out d, lineLeft, topLine);
             var points = new LormeNix.Geometry.Point2D[] { a, b, c, d };
             var ptsConverted = new List<LormeNix.Geometry.Point3D>(points.Length);           
             foreach (var pt in points)

@@ -19,6 +19,7 @@ namespace LormeNix.ConnectionDesign.Objects
     BottomPlate,
     Header,
     Block,
-    Nog
+    Nog,
+    Wall
   };
 }

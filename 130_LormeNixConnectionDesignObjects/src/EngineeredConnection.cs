@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Contracts = LormeNix.ConnectionDesign.Interfaces;
+using ConnectorFaceType = LormeNix.Pieces.ConnectionFace;
 using System.Xml.Serialization;
 using LormeNix.EntityType.BusinessObjects;
 using LormeNix.Geometry;

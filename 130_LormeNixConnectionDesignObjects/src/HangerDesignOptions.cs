@@ -55,7 +55,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// NA is the value LicenseFailureInfo and LicenseChecker treat as "no country", so license
     /// checks are skipped until a country is set.
     /// </summary>
-    private Interfaces.MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.NA;
+    private Interfaces.MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA;
     /// <summary>
     /// Never created here; stays null until assigned through DataAccess.
     /// </summary>
@@ -665,7 +665,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Every field keeps its empty default unless all constructor arguments pass the check, so
     /// partial data is thrown away as a whole.
     /// </summary>
-    private Interfaces.MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.NA;
+    private Interfaces.MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA;
     private ConnectorIdType _connectorIdType = ConnectorIdType.None;
     private IEnumerable<string> _failedConnectors = null;
     private IEnumerable<ConnectionType> _connectionTypesToCheck = null;
@@ -696,7 +696,7 @@ namespace LormeNix.ConnectionDesign.Objects
     public LicenseFailureInfo(Interfaces.MANAGED_CTRY_CODE country, ConnectorIdType connectorIdType, ConnectionType[] connectionTypes, string[] failedConnectors)
     {
       // Stores all or nothing: one missing or empty argument leaves the object in its empty state.
-      if (country != Interfaces.MANAGED_CTRY_CODE.NA &&
+      if (country != Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA &&
           connectorIdType != ConnectorIdType.None &&
           connectionTypes != null && connectionTypes.Length > 0 &&
           failedConnectors != null && failedConnectors.Length > 0)
@@ -717,7 +717,7 @@ namespace LormeNix.ConnectionDesign.Objects
     public bool IsDataComplete(Interfaces.MANAGED_CTRY_CODE country)
     {
       bool valid = false;
-      if (country != Interfaces.MANAGED_CTRY_CODE.NA &&
+      if (country != Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA &&
           this._country == country &&
           this._connectorIdType != ConnectorIdType.None &&
           this._connectionTypesToCheck != null && this._connectionTypesToCheck.Any() &&
@@ -748,7 +748,7 @@ namespace LormeNix.ConnectionDesign.Objects
       // still null, as long as every entry was filled in.
       if (!String.IsNullOrEmpty(connectorId) &&
           connectorIdType != ConnectorIdType.None &&
-          country != Interfaces.MANAGED_CTRY_CODE.NA &&
+          country != Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA &&
           connectionType != ConnectionType.None &&
           this._licenseFailureInfoList != null && this._licenseFailureInfoList.Any())
       {

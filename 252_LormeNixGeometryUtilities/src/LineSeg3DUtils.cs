@@ -31,7 +31,7 @@ namespace LormeNix.Geometry.Utilities
         /// </summary>
         /// <param name="line"></param>
         /// <returns></returns>
-        public static LineSeg2D ToLineSeg2D(LineSeg3D line)
+        public static LineSeg2D ToLineSeg2D(this LineSeg3D line)
         {
             return (LineSeg2D)line;
         }

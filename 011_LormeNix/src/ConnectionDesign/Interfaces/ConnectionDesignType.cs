@@ -12,5 +12,10 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Standard = 0x01,
         OverHeelWebTieDown = 0x02,
         VerticalWebTieDown = 0x04,
+        UseProgramSetting = None,
+        ConnectionOriented = Standard,
+        GirderTruss = Standard,
+        TimberToTimber = Standard,
+        IndependentConnection = Standard
     }
 }

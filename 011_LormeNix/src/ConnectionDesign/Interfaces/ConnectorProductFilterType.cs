@@ -17,5 +17,9 @@ namespace LormeNix.ConnectionDesign.Interfaces
         HoldDowns = 0x20,
         ConcreteAndMasonry = 0x40,
         CapsAndBases = 0x80,
+        Hanger = Hangers,
+        Plate = 0x100,
+        CrossingPlateLocal = 0x200,
+        CrossingPlateQuad = 0x400
     }
 }

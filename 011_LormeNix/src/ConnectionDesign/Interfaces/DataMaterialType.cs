@@ -18,6 +18,9 @@ namespace LormeNix.ConnectionDesign.Interfaces
         BlockHigh = 0x40,
         IJoist = 0x80,
         UnknownNailerSupport = 0x200,
-        AllTypes = Timber | Steel | Brick | Concrete | BlockLow | BlockMed | BlockHigh | IJoist | UnknownNailerSupport
+        AllTypes = Timber | Steel | Brick | Concrete | BlockLow | BlockMed | BlockHigh | IJoist | UnknownNailerSupport,
+        Wood = Timber,
+        NonWood = 0x400,
+        Oriented = 0x800
     }
 }

@@ -8,5 +8,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Category1,
         Category2,
         Category3,
+        PassedEngineeringTest = -1
     }
 }

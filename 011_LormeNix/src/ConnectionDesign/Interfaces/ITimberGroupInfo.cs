@@ -9,7 +9,12 @@ namespace LormeNix.ConnectionDesign.Interfaces
     {
         None,
         Wood,
-        HangerWood
+        HangerWood,
+        Normal = Wood,
+        WoodGroup = Wood,
+        HangerWoodGroup = HangerWood,
+        Supporting = Wood,
+        Supported = HangerWood
     }
 
     public interface ITimberGroupInfo : ICloneable

@@ -12,6 +12,17 @@ namespace LormeNix.ConnectionDesign.Interfaces
         EA=1,
         NA=2,
         AP=4,
-        ALL=EA|NA|AP
+        ALL=EA|NA|AP,
+        Europe = EA,
+        EMEA = EA,
+        UK = EA,
+        Australia = AP,
+        AUSTRALIA = AP,
+        NZ_AUSTRALIA = AP,
+        Canada = 8,
+        LATAM = 16,
+        MexicoUSA = 32,
+        NA_CUSTOM = 64,
+        South = 128
     }
 }

@@ -19,9 +19,19 @@ namespace LormeNix.ConnectionDesign.Interfaces
         CTRY_ROM = 10,
         CTRY_RUS = 11,
         CTRY_TUR = 12,
-        CTRY_USA = 13,
-        CTRY_CAN = 14,
+        MANAGED_CTRY_CODE_USA = 13,
+        MANAGED_CTRY_CODE_CANADA = 14,
         CTRY_AUS = 15,
         CTRY_NZL = 16,
+        UNKNOWN_CTRY = CTRY_UNKNOWN,
+        UNKNOWN_CTRY_CODE = CTRY_UNKNOWN,
+        UnknownCountry = CTRY_UNKNOWN,
+        Undetermined = CTRY_UNKNOWN,
+        NotSet = CTRY_UNKNOWN,
+        UnitedKingdom = CTRY_UK,
+        Germany = CTRY_GER,
+        Mexico = 17,
+        Brazil = 18,
+        China_SI = 19
     }
 }

@@ -12,6 +12,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         Hanger = 0x01,
         Fastener = 0x02,
         TrussAndRafterTieDown = 0x04,
-        Angle = 0x08
+        Angle = 0x08,
+        Plate = 0x10,
+        CrossingPlateLocal = 0x20,
+        CrossingPlateQuad = 0x40
     };
 }

@@ -6,6 +6,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     public enum Region
     {
         UnitedStates = 0,
-        Canada = 1
+        Canada = 1,
+        US = UnitedStates,
+        CA = Canada
     }
 }

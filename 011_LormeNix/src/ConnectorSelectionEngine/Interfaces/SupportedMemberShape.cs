@@ -3,6 +3,7 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     public enum SupportedMemberShape
     {
         Rectangular = 0,
-        IShape = 1
+        IShape = 1,
+        Rounded = IShape
     }
 }

@@ -7,6 +7,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         TrussTopChord = 2,
         RafterOrJoist = 3,
         StackingTruss = 4,
-        StackingTrussWithUplift = 5
+        StackingTrussWithUplift = 5,
+        Stud = RafterOrJoist,
+        Compression = 6,
+        Tension = 7
     }
 }

@@ -13,6 +13,10 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         LVL = 5,
         PSL = 6,
         LSL = 7,
-        Glulam = 8
+        Glulam = 8,
+        Timber = SPF,
+        DFL = DF,
+        SP = SYP,
+        EWP = LVL
     }
 }

@@ -3,6 +3,7 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     public enum SupportingMemberShape
     {
 		Rectangular		=	0,
-        IShape			= 1
+        IShape			= 1,
+        Rounded = IShape
     }
 }

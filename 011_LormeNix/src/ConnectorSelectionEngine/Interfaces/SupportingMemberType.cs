@@ -10,6 +10,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
 		Post				= 5,
 		GirderOrBeam		= 6,
 		CantileverTruss		= 7,
-		StackingTrussWithUplift	= 8
+		StackingTrussWithUplift	= 8,
+		Header = GirderOrBeam,
+		CompressionStud = 9,
+		TensionStud = 10
     }
 }
