@@ -12,9 +12,11 @@ using LormeNix.Foundation.Units;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using System.Windows.Forms;
 using LormeNix.Settings;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Data
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
 	/// <summary>
 	/// Data utility functions
 	/// </summary>
@@ -2010,7 +2012,7 @@ namespace LormeNix.ConnectionDesign.Data
 			{
 				foreach (ConnectionConstruct connCon in connectionConstructs)
 				{
-					if (connCon.MaterialTypes == DataMaterialType.None)
+					if (connCon.MaterialTypes == DataMaterialType.Undefined)
 					{
 						connCon.MaterialTypes = DataMaterialType.SolidTimber;
 					}

@@ -24,7 +24,7 @@ namespace LormeNix.ConnectionDesign.Data
                 string[] allTypes = connectedConstructTypeString.Split(new char[] { '+' }, System.StringSplitOptions.RemoveEmptyEntries);
                 if (allTypes != null && allTypes.Length > 0)
                 {
-                    connectedConstructType = ConnectedConstructType.None;
+                    connectedConstructType = ConnectedConstructType.Undefined;
 
                     foreach (string type in allTypes)
                     {

@@ -171,7 +171,7 @@ namespace LormeNix.ConnectionDesign.Data
 			_length = 0.0f;
 			_endDistance = 0.0f;
 			_edgeDistance = 0.0f;
-			_applicationType = ConnectorApplicationType.Basic;
+			_applicationType = ConnectorApplicationType.Unknown;
 			_memberConnectorIdList = new List<Guid>();
 			_packageConnectorIdList = new List<Guid>();
 			_fastenerType = FastenerTypesEnum.Unknown;

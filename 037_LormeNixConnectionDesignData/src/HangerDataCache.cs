@@ -17,6 +17,8 @@ using LormeNix.ConnectionDesign.XmlDatabase;
 using LormeNix.EngineeringInterfaces;
 using LormeNix.EngineeringProperties;
 using LormeNix.Foundation.Utilities.Collections;
+using EngineeringProperties;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -66,7 +68,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// Europe and unknown regions are never looked up. Other regions are added here at run time
         /// when their data assembly cannot be loaded.
         /// </summary>
-        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.Unknown, LormeNixRegion.Europe };
+        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.UnknownRegion, LormeNixRegion.Europe };
         private static Dictionary<LormeNixRegion, Assembly> _assemblyLookup = new Dictionary<LormeNixRegion, Assembly>();
         private static Dictionary<Assembly, XmlDataAccess> _dataAccessLookup = new Dictionary<Assembly, XmlDataAccess>();
 
@@ -429,6 +431,22 @@ namespace LormeNix.ConnectionDesign.Data
         }
 
         /// <summary>
+        /// Get the Hanger Data Manager of a country, its region worked out from the country
+        /// </summary>
+        public static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country)
+        {
+            return GetHangerDataManager(country, string.Empty);
+        }
+
+        /// <summary>
+        /// Get the Hanger Data Manager of a country and manufacturer, its region worked out from the country
+        /// </summary>
+        public static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country, string manufacturer)
+        {
+            return GetHangerDataManager(LormeNixRegion.Unknown, country, manufacturer);
+        }
+
+        /// <summary>
         /// Get a specific Hanger Data Manager (optionally suppressing popup for missing software to contain required data)
         /// </summary>
         /// <param name="region"></param>
@@ -642,7 +660,7 @@ namespace LormeNix.ConnectionDesign.Data
         {
             bool found = false;
             manufacturer = string.Empty;
-            region = LormeNixRegion.Unknown;
+            region = LormeNixRegion.UnknownRegion;
             country = MANAGED_CTRY_CODE.UnknownCountry;
 
             foreach (LormeNixRegion lormeNixRegion in _lormenixRegions)
@@ -970,7 +988,7 @@ namespace LormeNix.ConnectionDesign.Data
             bool found = false;
             timberGroup = 0;
             timberGroupName = string.Empty;
-            materialType = DataMaterialType.None;
+            materialType = DataMaterialType.Undefined;
 
             MaterialTimberGroup timberGroupStuff = null;
 
@@ -1200,7 +1218,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// <returns>LormeNixRegion</returns>
         public static LormeNixRegion GetRegion(MANAGED_CTRY_CODE country)
         {
-            LormeNixRegion region = LormeNixRegion.Unknown;
+            LormeNixRegion region = LormeNixRegion.UnknownRegion;
 
             foreach (LormeNixRegion lormeNixRegion in _lormenixRegions)
             {
@@ -1548,7 +1566,7 @@ namespace LormeNix.ConnectionDesign.Data
             return GetProgramsPath() + @"BMP\HANGERS\";
         }
 
-        public static MANAGED_CTRY_CODE GetCountryMatchingSQLDatabase(LormeNixRegion lormenixRegion = LormeNixRegion.Unknown)
+        public static MANAGED_CTRY_CODE GetCountryMatchingSQLDatabase(LormeNixRegion lormenixRegion = LormeNixRegion.UnknownRegion)
         {
             if(_countryMatchingSQLDatabase == MANAGED_CTRY_CODE.UnknownCountry)
             {
@@ -1685,7 +1703,7 @@ namespace LormeNix.ConnectionDesign.Data
         {
             if (SuiteApiHelper.CanAccessSuiteSettings && schemedConnectionOptions != null)
             {
-                MANAGED_CTRY_CODE country = GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown);
+                MANAGED_CTRY_CODE country = GetCountryMatchingSQLDatabase(LormeNixRegion.UnknownRegion);
                 ApplicationCategoryEnum buttAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.ButtConnection);
                 ApplicationCategoryEnum crossAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.CrossConnection);
 
@@ -1733,7 +1751,7 @@ namespace LormeNix.ConnectionDesign.Data
                                 // Materials are grouped by thickness, material and grade, so each
                                 // distinct combination is queried only once.
                                 foreach (IMaterial material in materialList.Where(mat => mat is IMemberMaterial).DistinctBy(mat => new {
-                                    MaterialOfThickness = (mat as IMemberMaterial).Thickness,
+                                    MaterialOfThickness = (mat as IMemberMaterial).Width,
                                     MaterialOf = (mat as IMemberMaterial).GetMaterialOf(),
                                     MaterialGrade = (mat as IMemberMaterial).GetMaterialGrade()
                                 }))
@@ -1958,7 +1976,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// </summary>
         private static string GetDatabaseKey(Assembly xmlDataAssembly, MANAGED_CTRY_CODE country, string manufacturer)
         {
-            LormeNixRegion region = LormeNixRegion.Unknown;
+            LormeNixRegion region = LormeNixRegion.UnknownRegion;
             string countrySuffix = string.Empty;
             XmlDataAccess xmlDataAccess = GetXmlDataAssemblyDataAccess(xmlDataAssembly);
 

@@ -1458,7 +1458,7 @@ namespace LormeNix.ConnectionDesign.Data
 
         public ReactionFilter GetReactionFilter()
         {
-            ReactionFilter reactionFilter = ReactionFilter.None;
+            ReactionFilter reactionFilter = ReactionFilter.Unknown;
             XmlDataAccess dataAccess = HangerDataCache.GetXmlDataAssemblyDataAccess(this._xmlDataAssembly);
             if (dataAccess != null)
             {
@@ -1537,7 +1537,7 @@ namespace LormeNix.ConnectionDesign.Data
                                 // Duration of load is matched when the filter has no flags at all
                                 // or asks for it explicitly, so a filter with only WoodGroup set
                                 // skips the duration test.
-                                if (reactionFilter == ReactionFilter.None || ((reactionFilter & ReactionFilter.DurationOfLoad) == ReactionFilter.DurationOfLoad))
+                                if (reactionFilter == ReactionFilter.Unknown || ((reactionFilter & ReactionFilter.DurationOfLoad) == ReactionFilter.DurationOfLoad))
                                 {
                                     // Exact matches use the tolerance comparison, so near-equal
                                     // float durations still count as the same duration.

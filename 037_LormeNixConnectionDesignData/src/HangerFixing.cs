@@ -87,8 +87,8 @@ namespace LormeNix.ConnectionDesign.Data
     /// Both design types default to UseProgramSetting, which defers the choice of design or check
     /// to the program setting.
     /// </summary>
-    private ConnectionDesignType _hangerConnectionDesignType = ConnectionDesignType.UseProgramSetting;
-    private ConnectionDesignType _tieDownConnectionDesignType = ConnectionDesignType.UseProgramSetting;
+    private ConnectionDesignType _hangerConnectionDesignType = ConnectionDesignType.None;
+    private ConnectionDesignType _tieDownConnectionDesignType = ConnectionDesignType.None;
     private SupportMaterial _supportMaterial;
     private string _message = string.Empty;
     private List<AdditionalHanger> _additionalHangers = new List<AdditionalHanger>();

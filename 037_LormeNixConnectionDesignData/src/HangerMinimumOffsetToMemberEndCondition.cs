@@ -117,7 +117,7 @@ namespace LormeNix.ConnectionDesign.Data {
             this.Name = HangerConditionType.MinimumOffsetToMemberEnd.ToString();
             _minimumOffsetRequired = 0;
             _connectorUsage = ConnectorUsage.None;
-            _connectedConstructType = ConnectedConstructType.None;
+            _connectedConstructType = ConnectedConstructType.Undefined;
             _connectedElementArrangement = ConnectedElementArrangement.None;
             _inclusionMethod = InclusionMethod.None;
             _inclusionNumber = 0;
@@ -355,7 +355,7 @@ namespace LormeNix.ConnectionDesign.Data {
         public bool HasValidData()
         {
             return _connectorUsage != ConnectorUsage.None
-                && _connectedConstructType != ConnectedConstructType.None
+                && _connectedConstructType != ConnectedConstructType.Undefined
                 && (!Tolerance.IsNearZero(_minimumOffsetRequired) || _offsetCalculationMethod != OffsetCalculationMethod.None);
         }
 

@@ -17,7 +17,6 @@ namespace LormeNix.Pieces
 		FrontAndBack = 0xC,
 		TopAndBottom = 0x3,
 		AllFaces = 0xF,
-		None = Undefined,
 		Face1 = Front,
 		Face2 = Back
 	}

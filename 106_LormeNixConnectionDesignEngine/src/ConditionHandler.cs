@@ -2509,10 +2509,10 @@ namespace LormeNix.ConnectionDesign.Engine
                     bool constructTypeAllowed = false;
                     EngineeredConstructCollection applicableConstructs = null;
 
-                    if (condition.ConnectedConstructType != ConnectedConstructType.None)
+                    if (condition.ConnectedConstructType != ConnectedConstructType.Undefined)
                     {
                         // initialize
-                        ConnectedConstructType constructType = ConnectedConstructType.None;
+                        ConnectedConstructType constructType = ConnectedConstructType.Undefined;
 
                         // evaluate applicable construct type
                         if (connection.SupportingConstructs.Contains(construct))
@@ -2530,7 +2530,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         }
 
                         // check construct type is applicable
-                        if (constructType != ConnectedConstructType.None)
+                        if (constructType != ConnectedConstructType.Undefined)
                         {
                             constructTypeAllowed = IsConditionApplicable(condition.ConnectedConstructType, constructType);
                         }
@@ -3590,7 +3590,7 @@ namespace LormeNix.ConnectionDesign.Engine
         /// <returns>returns the highest order connected construct type.</returns>
         private static ConnectedConstructType GetConnectedConstructType(EngineeredConstructCollection constructs)
         {
-            ConnectedConstructType value = ConnectedConstructType.None;
+            ConnectedConstructType value = ConnectedConstructType.Undefined;
             if (constructs != null && constructs.Count > 0)
             {
                 foreach (EngineeredConstruct construct in constructs)

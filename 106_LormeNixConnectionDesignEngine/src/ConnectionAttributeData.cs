@@ -30,7 +30,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		private bool _pitchBreak = false;
 		private float _nailerAndSupportOverallHeight = 0;
 		private float _nailerFixingHeight = 0;
-		private DataMaterialType _nailerAndSupportTypes = DataMaterialType.None;
+		private DataMaterialType _nailerAndSupportTypes = DataMaterialType.Undefined;
 		private float _girderDepth = 0;
 		private StandardConnection _standardConnection = null;
 		/// <summary>

@@ -154,7 +154,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				//Just use the first element in the list to find the hole face, there may be multiple entries but the first
 				//will suffice here as we need to know which side the connection will be on for trimming and hole direction.
-				ConnectionFace connectionFace = ConnectionFace.None;
+				ConnectionFace connectionFace = ConnectionFace.Undefined;
 				// Assumes connection is not null here; only the supporting construct list being
 				// empty is handled, by leaving the face as None.
 				if (connection.SupportingConstructs.Any())

@@ -429,8 +429,8 @@ namespace LormeNix.ConnectionDesign.Engine
 					if (ret || shouldLog)
 						foreach (var engineeredConstruct in connection.SupportedConstructs)
 							if (supportedConstruct.MaterialTypes !=
-									DataMaterialType.None &&
-								engineeredConstruct.MaterialType != DataMaterialType.None &&
+									DataMaterialType.Undefined &&
+								engineeredConstruct.MaterialType != DataMaterialType.Undefined &&
 								!HasAnyUsedFlagsInCommon(supportedConstruct.MaterialTypes,
 									engineeredConstruct.MaterialType))
 							{
@@ -497,8 +497,8 @@ namespace LormeNix.ConnectionDesign.Engine
 					if (ret || shouldLog)
 						foreach (var engineeredConstruct in connection.SupportingConstructs)
 							if (supportingConstruct.MaterialTypes !=
-									DataMaterialType.None &&
-								engineeredConstruct.MaterialType != DataMaterialType.None &&
+									DataMaterialType.Undefined &&
+								engineeredConstruct.MaterialType != DataMaterialType.Undefined &&
 								!HasAnyUsedFlagsInCommon(supportingConstruct.MaterialTypes,
 									engineeredConstruct.MaterialType))
 							{
@@ -564,8 +564,8 @@ namespace LormeNix.ConnectionDesign.Engine
 			DataMaterialType dataMaterialType2)
 		{
 			var ret = true;
-			if (dataMaterialType1 != DataMaterialType.None &&
-				dataMaterialType2 != DataMaterialType.None)
+			if (dataMaterialType1 != DataMaterialType.Undefined &&
+				dataMaterialType2 != DataMaterialType.Undefined)
 			{
 				ret = false;
 				foreach (var mappedFlag in

@@ -1453,7 +1453,7 @@ namespace LormeNix.ConnectionDesign.Engine
       if (fixingAttributes != null && this._options != null && this.Connection.ConnectionType == ConnectionType.Hanger)
         {
         var hangerPoly = new Polygon2D();
-        var face = ConnectionFace.None;
+        var face = ConnectionFace.Undefined;
         if (hangerAttributes.IsCustom == false)
           {
           var hangerArea = GetHangerArea(fixingAttributes.FixingDimensionData, ref hangerPoly, ref face);
@@ -1461,7 +1461,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
             foreach (var excludedPolygon in _options.ExcludeArea)
               {
-              if (face != ConnectionFace.None && excludedPolygon.ConnectionFace == face)
+              if (face != ConnectionFace.Undefined && excludedPolygon.ConnectionFace == face)
                 {
                 var intersection = new Polygon2D();
                 if (Polygon2DUtils.iIntersectPolygons(hangerPoly, excludedPolygon.Polygon, intersection) > 2)
@@ -1486,7 +1486,7 @@ namespace LormeNix.ConnectionDesign.Engine
     private List<PointF> GetHangerArea(HangerDimensionData hangerDimensionData)
       {
       Polygon2D polygon = null;
-      var face = ConnectionFace.None;
+      var face = ConnectionFace.Undefined;
       return (GetHangerArea(hangerDimensionData, ref polygon, ref face));
       }
 
@@ -1498,7 +1498,7 @@ namespace LormeNix.ConnectionDesign.Engine
     private List<PointF> GetHangerArea(HangerDimensionData hangerDimensionData, ref Polygon2D hangerPoly, ref ConnectionFace connectionFace)
       {
       List<PointF> hangerArea = null;
-      connectionFace = ConnectionFace.None;
+      connectionFace = ConnectionFace.Undefined;
       if (hangerPoly != null)
         {
         hangerPoly.Clear();
@@ -1536,7 +1536,7 @@ namespace LormeNix.ConnectionDesign.Engine
         // Used for the evaluation for the largest depth
         var largestDepth = 0.0f;
         var sumConstructThickness = 0.0f;
-        connectionFace = ConnectionFace.None;
+        connectionFace = ConnectionFace.Undefined;
         foreach (EngineeredConstruct construct in this.Connection.SupportedConstructs)
           {
           sumConstructThickness += (float)construct.TotalThickness;
@@ -3034,7 +3034,7 @@ namespace LormeNix.ConnectionDesign.Engine
       if (fixingAttributes != null)
       {
         var materialTypes =  isSupporting ? fixingAttributes.SupportingMaterialTypes : fixingAttributes.SupportedMaterialTypes;
-        if (materialTypes != DataMaterialType.none)
+        if (materialTypes != DataMaterialType.Undefined)
         {
           var constructs = ConnectionDesignHelper.GetConstructs(this.Connection, isSupporting);
           if (constructs != null)
@@ -3043,7 +3043,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
               // A construct with no material type is not checked. Otherwise it must share a flag
               // with the fixing's allowed types. An allowed set of none accepts everything.
-              if ((construct.MaterialType != DataMaterialType.none) && ((materialTypes & construct.MaterialType) == DataMaterialType.none))
+              if ((construct.MaterialType != DataMaterialType.Undefined) && ((materialTypes & construct.MaterialType) == DataMaterialType.Undefined))
               {
                 returnValue = false;
                 break;
@@ -3073,7 +3073,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
           // With no wall material recorded, any fixing passes. Otherwise the fixing's allowed wall
           // types must share at least one flag with it.
-          if (ConnectionAttributes.NailerAndSupportTypes == DataMaterialType.none || (ConnectionAttributes.NailerAndSupportTypes & fixingAttributes.SupportingWallType) != DataMaterialType.none)
+          if (ConnectionAttributes.NailerAndSupportTypes == DataMaterialType.Undefined || (ConnectionAttributes.NailerAndSupportTypes & fixingAttributes.SupportingWallType) != DataMaterialType.Undefined)
             return (true);
           return (false);
         }
@@ -3133,7 +3133,7 @@ namespace LormeNix.ConnectionDesign.Engine
         fixingAttributes.MinimumDepthAbove = limitHangerFixing.MinDepthAbove;
         fixingAttributes.WidthTolerance = limitHangerFixing.WidthTolerance;
         // A fixing with no allowed wall material falls back to the default wall type set.
-        fixingAttributes.SupportingWallType = limitHangerFixing.AllowedWallMaterial == DataMaterialType.none ? DefaultSupportingWallTypes : limitHangerFixing.AllowedWallMaterial;
+        fixingAttributes.SupportingWallType = limitHangerFixing.AllowedWallMaterial == DataMaterialType.Undefined ? DefaultSupportingWallTypes : limitHangerFixing.AllowedWallMaterial;
         fixingAttributes.SupportedMaterialTypes = limitHangerFixing.AllowedSupportedMaterials;
         fixingAttributes.SupportingMaterialTypes = limitHangerFixing.AllowedSupportingMaterials;
         fixingAttributes.SupportingMemberTypes = limitHangerFixing.AllowedSupportingMembers;

@@ -2292,7 +2292,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             {
                                 int memberJointGrp = 0;
                                 string memberGrpStr = string.Empty;
-                                DataMaterialType groupMaterialType = DataMaterialType.None;
+                                DataMaterialType groupMaterialType = DataMaterialType.Undefined;
                                 if (HangerDataCache.GetMaterialTimberGroupInfo(ele.Material, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
                                 {
                                     bool isMemberJointGroupNoFound = false;
@@ -2323,7 +2323,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     {
                         int memberJointGrp = 0;
                         string memberGrpStr = string.Empty;
-                        DataMaterialType groupMaterialType = DataMaterialType.None;
+                        DataMaterialType groupMaterialType = DataMaterialType.Undefined;
                         if (HangerDataCache.GetMaterialTimberGroupInfo(construct.ElementMaterial, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
                             timberGroupInfoLst.Add(new TimberGroupInfo(memberJointGrp, memberGrpStr, timberGroupTypToUse, groupMaterialType));
                     }

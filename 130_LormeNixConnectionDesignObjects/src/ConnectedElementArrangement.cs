@@ -9,5 +9,8 @@ namespace LormeNix.ConnectionDesign.Objects
     SingleTopChord,
     SingleBottomChord,
     NormalHeel,
+    Single,
+    Double,
+    Triple
   }
 }

@@ -11,7 +11,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Defines a connection construct object
     /// </summary>
     [Serializable]
-    public class ConnectionConstruct : IConnectionConstruct
+    public class ConnectionConstruct : IConnectionConstruct, IComparable
     {
         #region Fields
 

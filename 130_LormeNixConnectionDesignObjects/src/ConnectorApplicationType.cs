@@ -20,6 +20,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// <summary>
     /// NoPenetrationReduction describes that the connector has no penetration reduction.
     /// </summary>
-    NoPenetrationReduction = 2
+    NoPenetrationReduction = 2,
+    SlantUpDownAngle = Slanted
   }
 }

@@ -18,7 +18,10 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// Token to check ANY of the children of the node
         /// </summary>
-        OR = 2
+        OR = 2,
+        HGR_COND = Condition,
+        LeftParenthesis,
+        RightParenthesis
     }
 
     /// <summary>
@@ -72,7 +75,8 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// I Joist
         /// </summary>
-        IJoist        
+        IJoist,
+        Old = -1
     }
 
     [Flags]
@@ -99,6 +103,12 @@ namespace LormeNix.ConnectionDesign.Objects
         /// This means truss, wall or beam
         /// aka CanBeConnected
         /// </summary>
-        Any = 7
+        Any = 7,
+        OneSolePlate = 8,
+        TwoSolePlate = 16,
+        ThreeSolePlate = 32,
+        All = Any | OneSolePlate | TwoSolePlate | ThreeSolePlate,
+        Material = 64,
+        SingleMember = 128
     }
 }

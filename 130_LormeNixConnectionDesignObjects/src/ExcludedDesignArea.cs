@@ -46,7 +46,7 @@ namespace LormeNix.ConnectionDesign.Objects
         public bool Add(Polygon2D polygon, ConnectionFace connectionFace)
         {
             bool added = false;
-            if ((connectionFace != ConnectionFace.None) && (Contains(polygon) == false))
+            if ((connectionFace != ConnectionFace.Undefined) && (Contains(polygon) == false))
             {
                 ExcludedPolygon excludedPolygon = new ExcludedPolygon();
                 excludedPolygon.Polygon = polygon;

@@ -10,6 +10,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         Normal = 0,
         Reversed = 1,
-        Other = 2
+        Other = 2,
+        None = 3
     }
 }

@@ -116,5 +116,15 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Describes hanger condition for construct application type.
     /// </summary>
     ConstructApplicationType = 21,
+    AntiSplitPlate = AntiSplitPlateDesignExtension,
+    Bearing = BearingArea,
+    ConnectorUsage = Usage,
+    EndVerticalSetback = EndVerticalSetbackDistance,
+    HangerFloorCondition = Floor,
+    HangerFlushCondition = Flush,
+    IJoistSupport = IJoistSupportRequired,
+    IJoistSupportCondition = IJoistSupportRequired,
+    MaterialCondition = Material,
+    MaximumOffset = Offset
   }
 }

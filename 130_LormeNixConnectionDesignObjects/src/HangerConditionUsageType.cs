@@ -7,6 +7,7 @@ namespace LormeNix.ConnectionDesign.Objects
   {
     None=0,
     Condition=1,
-    DesignExtension=2
+    DesignExtension=2,
+    Validation = Condition
   }
 }

@@ -8,7 +8,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Wind speed, dead load and live load ranges that a standard connection refers to by ID.
     /// </summary>
     [Serializable]
-    public class LoadingCondition : ICloneable, ILoadingCondition
+    public class LoadingCondition : ICloneable, ILoadingCondition, IComparable
     {
         #region Fields
 

@@ -8,6 +8,9 @@ namespace LormeNix.ConnectionDesign.Objects
         None = 0,
         UpDown,
         LeftRight,
-        FrontBack
+        FrontBack,
+        UpDownForce = UpDown,
+        LeftRightForce = LeftRight,
+        FrontBackForce = FrontBack
     }
 }

@@ -12,7 +12,7 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Defines a ConnectionType 
     /// </summary>
     [Serializable]
-    public class StandardConnection : IStandardConnection, ISerializable
+    public class StandardConnection : IStandardConnection, ISerializable, IComparable
     {
         #region Fields
 

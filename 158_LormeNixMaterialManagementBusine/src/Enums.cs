@@ -153,7 +153,11 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         OddSizeLumber = MATERIAL_ODD_SIZE_LUMBER,
         OddSizeLumberWood = 131,
         AlternateMacroLumber = MATERIAL_ALTERNATE_LUMBER,
-
+        CONNECTOR = MATTYPE_CONNECTOR,
+        Connector = MATTYPE_CONNECTOR,
+        Hanger = MATTYPE_HANGER,
+        NOT_DEFINED = NONE,
+        SolidTimber = MATTYPE_TIMBER
     };
 
     /// <summary>

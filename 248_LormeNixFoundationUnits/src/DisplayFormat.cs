@@ -18,6 +18,7 @@ namespace LormeNix.Foundation.Units
 		/// <summary>
 		/// Represents a value and its abbreviation.
 		/// </summary>
-		ValueWithMeasurementAbbreviation
+		ValueWithMeasurementAbbreviation,
+		ValueAndUnit = ValueWithMeasurementUnitSymbol
 	}
 }

@@ -92,6 +92,8 @@ namespace LormeNix.Foundation.Units
 						return _abbreviation;
 					}
 					return _symbol;
+				case UnitSymbolFormat.TrimUnderlineCharacters:
+					return GetDisplayString(UnitSymbolFormat.Symbol).Replace("_", string.Empty);
 				default:
 					return _abbreviation;
 			}

@@ -6,6 +6,7 @@ namespace LormeNix.Foundation.Units
     public enum UnitSymbolFormat
     {
         Symbol,
-        Abbreviation
+        Abbreviation,
+        TrimUnderlineCharacters
     }
 }

@@ -37,5 +37,9 @@ namespace LormeNix.EngineeringInterfaces
         /// No standard: a record read for none.
         /// </summary>
         Undefined = 255,
+        AMERICANSTANDARD = UnitedStates,
+        CANADIANSTANDARD = Canada,
+        MexicanStandard = 2,
+        BrazilianStandard = 3
     }
 }

@@ -34,6 +34,10 @@ namespace LormeNix.Settings
     /// All is equal to LormeNix, which is 103.
     /// </summary>
     All = LormeNix,
+    Symphony = England,
+    Germany = (1 << 11),
+    CanadaBlue = (1 << 12),
+    China = (1 << 13)
   }
 
     /// <summary>

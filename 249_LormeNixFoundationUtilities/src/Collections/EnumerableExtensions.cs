@@ -11,5 +11,20 @@ namespace LormeNix.Foundation.Utilities.Collections
 		{
 			yield return item;
 		}
+
+		/// <summary>
+		/// The items with the first of each key, in their order.
+		/// </summary>
+		public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> items, System.Func<T, TKey> keySelector)
+		{
+			HashSet<TKey> keys = new HashSet<TKey>();
+			foreach (T item in items)
+			{
+				if (keys.Add(keySelector(item)))
+				{
+					yield return item;
+				}
+			}
+		}
 	}
 }

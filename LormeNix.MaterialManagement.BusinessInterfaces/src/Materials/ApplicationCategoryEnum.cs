@@ -15,5 +15,9 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FloorTrusses,
         WoodWallPanels,
         MTSWebTemplate,
+        Beam = Beams,
+        Hangers,
+        Undetermined,
+        None = Undetermined
     }
 }

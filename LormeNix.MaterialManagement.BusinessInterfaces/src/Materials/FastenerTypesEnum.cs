@@ -18,5 +18,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Tensioner = 256,
         Epoxy = 512,
         Misc = 1024,
+        Unknown = Undefined,
+        Others = Misc
     }
 }

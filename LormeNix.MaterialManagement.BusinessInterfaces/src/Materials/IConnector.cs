@@ -5,5 +5,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IConnector : IComposite
     {
+        System.Collections.Generic.IReadOnlyList<IConnectorPiece> ConnectorPieces { get; }
     }
 }

@@ -5,5 +5,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IManufacturer
     {
+        System.Guid Id { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IProprietaryMaterial : IMaterial
     {
         IManufacturer Manufacturer { get; }
+        System.Guid ManufacturersId { get; }
     }
 }

@@ -12,7 +12,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Standard = 0x01,
         OverHeelWebTieDown = 0x02,
         VerticalWebTieDown = 0x04,
-        UseProgramSetting = None,
         ConnectionOriented = Standard,
         GirderTruss = Standard,
         TimberToTimber = Standard,

@@ -13,5 +13,18 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Cross = 0x02,
         Parallel = 0x04,
         ParallelCross = 0x08,
+        Hanger = Butt,
+        TieDown = Cross,
+        HoldDown = Cross,
+        HangerSpecial = 0x10,
+        HoldDownSpecial = 0x20,
+        Single = 0x40,
+        Double = 0x80,
+        Padstud = 0x100,
+        CleatOnWall = 0x200,
+        Over = 0x400,
+        Under = 0x800,
+        Left = 0x1000,
+        Right = 0x2000
     }
 }

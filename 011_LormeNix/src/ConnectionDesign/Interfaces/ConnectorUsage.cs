@@ -12,5 +12,15 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Hanger = 0x0001,
         Holddown = 0x0002,
         Both = 0x0003,
+        NotSet = None,
+        HangerOnly = Hanger,
+        HoldDownOnly = Holddown,
+        HangerAndHoldDown = Both,
+        Supporting = 0x0004,
+        Supported = 0x0008,
+        Single = 0x0010,
+        Double = 0x0020,
+        Left = 0x0040,
+        Right = 0x0080
     }
 }

@@ -21,6 +21,18 @@ namespace LormeNix.ConnectionDesign.Interfaces
         AllTypes = Timber | Steel | Brick | Concrete | BlockLow | BlockMed | BlockHigh | IJoist | UnknownNailerSupport,
         Wood = Timber,
         NonWood = 0x400,
-        Oriented = 0x800
+        Oriented = 0x800,
+        SolidTimber = Timber,
+        LumberMaterial = Timber,
+        pine = Timber,
+        lumber = Timber,
+        Metal = Steel,
+        pSL = 0x1000,
+        pBA = 0x2000,
+        PosiStrut = 0x4000,
+        Regular = 0x8000,
+        HDWood = 0x10000,
+        Optional = 0x20000,
+        Custom = 0x40000
     }
 }

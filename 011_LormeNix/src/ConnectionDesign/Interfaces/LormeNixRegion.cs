@@ -23,6 +23,7 @@ namespace LormeNix.ConnectionDesign.Interfaces
         LATAM = 16,
         MexicoUSA = 32,
         NA_CUSTOM = 64,
-        South = 128
+        South = 128,
+        UnknownRegion = 256
     }
 }
