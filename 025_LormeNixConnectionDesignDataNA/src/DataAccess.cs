@@ -8,6 +8,7 @@ using LormeNix.ConnectionDesign.Interfaces;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Data.NA
 {

@@ -20,6 +20,9 @@ namespace LormeNix.ConnectionDesign.Objects
     Header,
     Block,
     Nog,
-    Wall
+    Wall,
+    etHgrcontrol,
+    etPost,
+    etScissor
   };
 }

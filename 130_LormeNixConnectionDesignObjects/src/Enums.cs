@@ -32,7 +32,17 @@ namespace LormeNix.ConnectionDesign.Objects
     {
         None = 0,
         Single = 1,
-        Overall = 2
+        Overall = 2,
+        Standard = Single,
+        SingleCheck = Single,
+        Individual = Single,
+        Bearing = Single,
+        OverallCheck = Overall,
+        Group = Overall,
+        ccmCheckCapacityAfterConnectorDesignWhenReactionCheckFails = Single | Overall,
+        ServiceMode = 4,
+        StrengthMode = 8,
+        Processed = 16
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// degrees, so 75 gives 15.
         /// </summary>
         Value = 0,
-        DifferenceTo90Deg = 1
+        DifferenceTo90Deg = 1,
+        scmMedian = 2
     }
 }

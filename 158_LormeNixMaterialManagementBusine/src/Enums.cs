@@ -157,7 +157,9 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         Connector = MATTYPE_CONNECTOR,
         Hanger = MATTYPE_HANGER,
         NOT_DEFINED = NONE,
-        SolidTimber = MATTYPE_TIMBER
+        SolidTimber = MATTYPE_TIMBER,
+        MaterialConnector = MATTYPE_CONNECTOR,
+        MaterialHanger = MATTYPE_HANGER
     };
 
     /// <summary>
