@@ -9,7 +9,11 @@ namespace LormeNix.ConnectionDesign.Data
         /// The order of these codes sets their numeric values, so inserting a code shifts every
         /// code after it.
         /// </summary>
-        NONE, TT, TD, GD, GT, LAST, TTT, TPD, TPW
+        NONE, TT, TD, GD, GT, LAST, TTT, TPD, TPW,
+        SupportedConstructTotalThickness = TT,
+        SupportedConstructOverallDepth = TD,
+        SupportingConstructOverallDepth = GD,
+        SupportingConstructTotalThickness = GT
     }
 
     /// <summary>
@@ -24,7 +28,8 @@ namespace LormeNix.ConnectionDesign.Data
         /// <summary>
         /// Use this to check that strap lengths are greater than a user specified value
         /// </summary>
-        MinimumRequired
+        MinimumRequired,
+        MinimumStrapLength = MinimumRequired
     }
 
     /// <summary>
@@ -46,7 +51,13 @@ namespace LormeNix.ConnectionDesign.Data
 
         FailSupportingIShape = 4,
         FailSupportedIShape = 5,
-        Last = 6
+        Last = 6,
+        AllowByConnectorType = 7,
+        Avoidable,
+        FillersNStiffeners,
+        Unavoidable,
+        UnavoidableBottomFiller,
+        UnavoidableWebFiller
     }
 
     /// <summary>
@@ -63,7 +74,8 @@ namespace LormeNix.ConnectionDesign.Data
         None = 0,
         Centre = 1,
         Left = 2,
-        Right = 4
+        Right = 4,
+        Center = Centre
     }
 
     /// <summary>
@@ -76,7 +88,9 @@ namespace LormeNix.ConnectionDesign.Data
         SimpleRatios,
         SumOfRatios,
         SumOfSquares,
-        Hankinson
+        Hankinson,
+        Simple = SimpleRatios,
+        AngleBasedEquation = Hankinson
     }
 
     /// <summary>
@@ -115,7 +129,10 @@ namespace LormeNix.ConnectionDesign.Data
         /// <summary>
         /// Used when offsetting from the end of a member by the width of the wider of the two flanges
         /// </summary>
-        MaxFlangeWidth
+        MaxFlangeWidth,
+        MaximumFlangeWidth = MaxFlangeWidth,
+        OverallDepth = Depth,
+        OverallWidth = Width
     }
 
     /// <summary>
@@ -134,6 +151,9 @@ namespace LormeNix.ConnectionDesign.Data
         /// <summary>
         /// Inclusion check is performed using nail depth multiples
         /// </summary>
-        Depth
+        Depth,
+        NumberOfElements = Number,
+        EntireCollection = 3,
+        OffsetDistanceFromConnectionVerticalLine
     }
 }

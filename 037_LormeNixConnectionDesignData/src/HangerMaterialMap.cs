@@ -18,7 +18,8 @@ namespace LormeNix.ConnectionDesign.Data {
         public enum MapID {
 
             None = 0, Suppliers = 1, Fasteners, Hangers, Connectors,
-            ConnectorPieces, AnglesAndStraps, Last, Exclusions
+            ConnectorPieces, AnglesAndStraps, Last, Exclusions,
+            ConnectorToNailMap
         }
 
         private Hashtable _hangerIdMaterialGuidTable = null;

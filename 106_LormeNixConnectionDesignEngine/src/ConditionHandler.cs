@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -3272,7 +3273,7 @@ namespace LormeNix.ConnectionDesign.Engine
             for (int currPointIndex = 0; currPointIndex < polygon.Count; currPointIndex++)
             {
                 nextPointIndex = (currPointIndex + 1) < polygon.Count ? (currPointIndex + 1) : 0;
-                if (Point2DUtils.IntersectLineLseg(ref intersctPoint, polygon[currPointIndex], polygon[nextPointIndex], line))
+                if (Point2DUtils.IntersectLineLseg(out intersctPoint, polygon[currPointIndex], polygon[nextPointIndex], line))
                 {
                     success = true;
                     break;
@@ -3431,7 +3432,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         Point3D cp = elementRing.Vertices[cur];
                         Point2D currentPoint = new Point2D(cp.X, cp.Y);
                         LineSeg2D lineSeg2D = new LineSeg2D(previousPoint, currentPoint);
-                        if (LineSeg2DUtils.iIntersectLine2(ref result, lineSeg2D, line2d, Tolerance.Point02mm* 0.5f) > 0)
+                        if (LineSeg2DUtils.iIntersectLine2(out result, lineSeg2D, line2d, Tolerance.Point02mm* 0.5f) > 0)
                         {
                             if (result.Y > upperChecker.Y)
                             {

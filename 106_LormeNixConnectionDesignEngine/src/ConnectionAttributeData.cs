@@ -6,6 +6,7 @@ using LormeNix.Geometry.Objects;
 using LormeNix.Pieces.Interfaces;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.ConnectionDesign.Data;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {

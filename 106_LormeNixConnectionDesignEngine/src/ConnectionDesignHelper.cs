@@ -8,6 +8,9 @@ using LormeNix.ConnectionDesign.Objects;
 using LormeNix.ConnectionDesign.Interfaces;
 using LormeNix.Geometry.Objects;
 using LormeNix.Geometry.Utilities;
+using Polygon2D = LormeNix.Geometry.Polygon2D;
+using Point2D = LormeNix.Geometry.Point2D;
+using ConnectionFace = LormeNix.Pieces.ConnectionFace;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -45,7 +48,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		/// <param name="hangerDesignRecord">HangerDesignRecord object containing the details about the FixingDesignRecordCollection</param>
 		/// <param name="returnFirstIfNotFound">Flag to denote whether the first record in the collection is to be returned by default.</param>
 		/// <returns>FixingDesignRecord object</returns>
-		public static FixingDesignRecord GetSelectedFixingDesignRecord(HangerDesignRecord hangerDesignRecord, bool returnFirstIfNotFound)
+		public static FixingDesignRecord GetSelectedFixingDesignRecord(HangerDesignRecord hangerDesignRecord, bool returnFirstIfNotFound = true)
 		{
 			FixingDesignRecord selectedFixingDesignRecord = null;
 			// A null record, a null list or an empty list all yield null, even when
@@ -212,7 +215,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						string description = string.Empty;
 						HangerConnectionSide connectionSide = HangerConnectionSide.Both;
 
-						if (database.GetFixingConnectorDescription(connectorID, out description, out quantityRequired, out connectionSide))
+						if (database.GetFixingConnectorDescription(connectorID, ref description, ref quantityRequired, ref connectionSide))
 						{
 							ConnectorDesignRecord connectorRecord = new ConnectorDesignRecord();
 							connectorRecord.ConnectorId = connectorID;
@@ -234,7 +237,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						string description = string.Empty;
 						HangerConnectionSide connectionSide = HangerConnectionSide.Both;
 
-						if (database.GetFixingConnectorDescription(connectorID, out description, out quantityRequired, out connectionSide))
+						if (database.GetFixingConnectorDescription(connectorID, ref description, ref quantityRequired, ref connectionSide))
 						{
 							ConnectorDesignRecord connectorRecord = new ConnectorDesignRecord();
 							connectorRecord.ConnectorId = connectorID;
@@ -506,21 +509,25 @@ namespace LormeNix.ConnectionDesign.Engine
 			Guid hangerID = Guid.Empty;
 			List<Guid> fixingIDs = null;
 
-			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, out hangerID, out fixingIDs, out hangerName, out fixingNames);
+			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, ref hangerID, ref fixingIDs, ref hangerName, ref fixingNames);
 		}
 
 		internal static HangerDataManager GetHangerXmlIDAndFixingXmlIDListFromIMaterial(IMaterial material, MANAGED_CTRY_CODE country, out Guid hangerID, out List<Guid> fixingIDs)
 		{
 			string hangerName = null;
 			List<string> fixingNames = null;
-			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, out hangerID, out fixingIDs, out hangerName, out fixingNames);
+			hangerID = Guid.Empty;
+			fixingIDs = null;
+			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, ref hangerID, ref fixingIDs, ref hangerName, ref fixingNames);
 		}
 
 		internal static HangerDataManager GetHangerXmlIDAndFixingXmlIDListFromIMaterial(IMaterial material, MANAGED_CTRY_CODE country, out string hangerName, out List<string> fixingNames)
 		{
 			Guid hangerID = Guid.Empty;
 			List<Guid> fixingIDs = new List<Guid>();
-			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, out hangerID, out fixingIDs, out hangerName, out fixingNames);
+			hangerName = null;
+			fixingNames = null;
+			return HangerDataCache.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, ref hangerID, ref fixingIDs, ref hangerName, ref fixingNames);
 		}
 
 		
@@ -559,7 +566,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			// If the hanger is not found, the record comes back with default values and HangerId
 			// left unset.
-			if (database != null && database.GetHangerGeneralDetails(hangerId, out hangerName, out hangerDescription, out imageFilename, out fastenerHanger, out isSpecifiedByOthers))
+			if (database != null && database.GetHangerGeneralDetails(hangerId, ref hangerName, ref hangerDescription, ref imageFilename, ref fastenerHanger, ref isSpecifiedByOthers))
 			{
 				newRecord.HangerId = hangerId;
 				newRecord.HangerName = hangerName;

@@ -5,6 +5,7 @@ using LormeNix.ConnectionDesign.Interfaces;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.EntityTypes;
 using LormeNix.Geometry.Utilities;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -78,7 +79,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								construct.ElementCollection.Count > 0)
 								foreach (var constructElement in construct.ElementCollection)
 									matchingAllowedEntityTypeMembers.Add(
-										constructElement.EntityTypeMemberCode);
+										(EntityTypeMember)constructElement.EntityTypeMemberCode);
 							if (matchingAllowedEntityTypeMembers.Count > 0)
 								ret = matchingAllowedEntityTypeMembers[0];
 						}
@@ -1006,7 +1007,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			return ret.Value;
 		}
 
-		public static LormeNixRegion GetDesignRegion(HangerDesignOptions options)
+		public static LormeNixRegion GetDesignRegion(this HangerDesignOptions options)
 		{
 			LormeNixRegion? ret = null;
 			if (options != null)
@@ -1290,8 +1291,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				var xmlDesignTolerances =
 					GetDesignTolerances(
-						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion
-							.US_Region));
+						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 				if (xmlDesignTolerances != null)
 					ret = xmlDesignTolerances.BigDistanceTolerance;
 			}
@@ -1319,8 +1319,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				var xmlDesignTolerances =
 					GetDesignTolerances(
-						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion
-							.US_Region));
+						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 				if (xmlDesignTolerances != null)
 					ret = xmlDesignTolerances.DistanceTolerance;
 			}
@@ -1330,7 +1329,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			return ret.Value;
 		}
 
-		public static float GetForceTolerance(HangerDesignOptions options)
+		public static float GetForceTolerance(this HangerDesignOptions options)
 		{
 			float? ret = null;
 			if (options != null)
@@ -1348,8 +1347,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				var xmlDesignTolerances =
 					GetDesignTolerances(
-						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion
-							.US_Region));
+						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 				if (xmlDesignTolerances != null)
 					ret = xmlDesignTolerances.ForceTolerance;
 			}
@@ -1377,8 +1375,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				var xmlDesignTolerances =
 					GetDesignTolerances(
-						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion
-							.US_Region));
+						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 				if (xmlDesignTolerances != null)
 					ret = xmlDesignTolerances.AngleTolerance;
 			}
@@ -1406,8 +1403,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				var xmlDesignTolerances =
 					GetDesignTolerances(
-						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion
-							.US_Region));
+						HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.NA));
 				if (xmlDesignTolerances != null)
 					ret = xmlDesignTolerances.DolTolerance;
 			}

@@ -10,6 +10,7 @@ using LormeNix.Infrastructure.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HangerDesignApplicationType = LormeNix.ConnectionDesign.Objects.HangerApplicationType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -237,7 +238,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 str += string.Format("{0}:\t{1}", Resources.connection, fixingRecord.GetConnectionDescription());
                 str += System.Environment.NewLine;
                 string supplier = string.Empty;
-                if (SuiteApiHelper.GetMaterialManufacturer(designRecord.MappedMaterial, out supplier))
+                if (SuiteApiHelper.GetMaterialManufacturer(designRecord.MappedMaterial, ref supplier))
                 {
                     str += string.Format("{0}:\t\t{1}", Resources.supplier, supplier);
                     str += System.Environment.NewLine;
@@ -261,7 +262,7 @@ namespace LormeNix.ConnectionDesign.Engine
             // checked. Other countries read them from the hanger database. Both values stay 0 when
             // the database is null.
             if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
-                SuiteApiHelper.GetExtraHangerData(designRecord.HangerId, out costAndSellAvailable, out cost, out sell);
+                SuiteApiHelper.GetExtraHangerData(designRecord.HangerId, ref costAndSellAvailable, ref cost, ref sell);
             else
             {
                 if (database != null) //24666 - hangers may be missing from kernel db
@@ -336,7 +337,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool measuresSummarySectionAdded = false;
             // The extension title is written once, before the first required item, and only if at
             // least one item is needed.
-            if (fixingRecord.RequiredWebFillersAndStiffeners != WebFillerStiffener.NA)
+            if (fixingRecord.RequiredWebFillersAndStiffeners != WebFillerStiffener.None)
             {
                 if (!measuresSummarySectionAdded)
                 {

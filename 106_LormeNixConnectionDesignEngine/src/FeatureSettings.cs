@@ -4,6 +4,7 @@ using System.Reflection;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
+    using Configuration = System.Configuration.Configuration;
     internal sealed class FeatureSettings
     {
         static FeatureSettings()

@@ -86,7 +86,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
         public List<Guid> RemovedConnectors { get; set; } = new List<Guid>();
 
-        public SupportMaterial SupportMaterial { get; set; } = null;
+        public SupportMaterial SupportMaterial { get; set; }
 
         public bool UseSupportingWoodGroup { get; set; } = false;
         public bool UseSupportedWoodGroup { get; set; } = false;

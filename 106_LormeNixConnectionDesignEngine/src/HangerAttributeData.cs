@@ -33,7 +33,7 @@ namespace LormeNix.ConnectionDesign.Engine
         /// Defaults to Ok, so a hanger that was never checked counts as usable on every IsUsableBy
         /// property.
         /// </summary>
-        private ProductUsageCheckStatus _productUsageStatus = ProductUsageCheckStatus.Ok;
+        private ProductUsageCheckStatus _productUsageStatus = ProductUsageCheckStatus.Passed;
 
         internal ProductUsageCheckStatus ProductUsageStatus
         {

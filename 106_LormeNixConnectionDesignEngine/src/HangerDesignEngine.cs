@@ -12,6 +12,7 @@ namespace LormeNix.ConnectionDesign.Engine
   using LormeNix.Geometry.Utilities;
   using LormeNix.MaterialManagement.BusinessInterfaces;
   using LormeNix.Pieces;
+  using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
   internal class HangerDesignEngine
     {
@@ -547,7 +548,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
         var hangerXmlId = Guid.Empty;
         List<Guid> fixingXmlIdCollection = null;
-        this._database = ConnectionDesignHelper.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, ref hangerXmlId, ref fixingXmlIdCollection);
+        this._database = ConnectionDesignHelper.GetHangerXmlIDAndFixingXmlIDListFromIMaterial(material, country, out hangerXmlId, out fixingXmlIdCollection);
         if (hangerXmlId != Guid.Empty && fixingXmlIdCollection != null)
           {
           var fixingRecords = new FixingRecordCollection();

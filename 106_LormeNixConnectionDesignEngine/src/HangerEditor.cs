@@ -20,6 +20,7 @@ using System.Linq;
 using LormeNix.EntityType.BusinessManagers;
 using LormeNix.ConnectionDesign.Engine;
 using System.Windows.Forms;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {

@@ -8,6 +8,7 @@ using LormeNix.ConnectionDesign.Objects;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
+    using View = System.Windows.Forms.View;
 	/// <summary>
 	/// Owner-drawn list of candidate hanger and fixing pairs. Each item's Tag is a
 	/// HangerDesignRecord cut down to a single fixing, which the drawing code needs.

@@ -13,6 +13,7 @@ using LormeNix.EntityType.BusinessManagers;
 using System.Linq;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.ConnectionDesign.XmlDatabase;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -2157,7 +2158,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			    // If no location is stored for the connector, the method returns true
 			    // (penetrating) and caches nothing, so the same lookup is repeated on the next
 			    // call.
-			    if (_database.GetFixingConnectorLocation(connectorId, ref deltaPointFromConnectorCenter))
+			    if (_database.GetFixingConnectorLocation(connectorId, out deltaPointFromConnectorCenter))
 				{
 			        fastenerLocPoint = new Point2D(deltaPointFromConnectorCenter.X, deltaPointFromConnectorCenter.Y);
 					doesPenetrate = false;
@@ -2293,7 +2294,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 int memberJointGrp = 0;
                                 string memberGrpStr = string.Empty;
                                 DataMaterialType groupMaterialType = DataMaterialType.Undefined;
-                                if (HangerDataCache.GetMaterialTimberGroupInfo(ele.Material, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
+                                if (HangerDataCache.GetMaterialTimberGroupInfo(ele.Material, timberGroupTypToUse, _database.GetCountry(), out memberJointGrp, out memberGrpStr, out groupMaterialType))
                                 {
                                     bool isMemberJointGroupNoFound = false;
                                     foreach (TimberGroupInfo timberGroupInfo in timberGroupInfoLst)
@@ -2324,7 +2325,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         int memberJointGrp = 0;
                         string memberGrpStr = string.Empty;
                         DataMaterialType groupMaterialType = DataMaterialType.Undefined;
-                        if (HangerDataCache.GetMaterialTimberGroupInfo(construct.ElementMaterial, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
+                        if (HangerDataCache.GetMaterialTimberGroupInfo(construct.ElementMaterial, timberGroupTypToUse, _database.GetCountry(), out memberJointGrp, out memberGrpStr, out groupMaterialType))
                             timberGroupInfoLst.Add(new TimberGroupInfo(memberJointGrp, memberGrpStr, timberGroupTypToUse, groupMaterialType));
                     }
                 }
@@ -2836,7 +2837,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         //On perpendicular projection calculation new LineSeg2D wrt new perpendicular line lies within region where pen point lies.
                                         Line perpendicularLine = Lines.CalcLinePerpPoint(Lines.CalcLinePointPoint(colinearSegment.Start, colinearSegment.End, 0.0f), penetrationLocation, 0.0f);
                                         Point2D intersectPoint = new Point2D();
-                                        bool intersects = Point2DUtils.IntersectLineLseg(ref intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
+                                        bool intersects = Point2DUtils.IntersectLineLseg(out intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
 
                                         // PTS-24805: Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
                                         if (intersects && LineSeg2DUtils.IsPointOnLseg(intersectPoint, colinearSegment, distTol))

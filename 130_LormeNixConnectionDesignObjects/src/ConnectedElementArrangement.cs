@@ -11,6 +11,9 @@ namespace LormeNix.ConnectionDesign.Objects
     NormalHeel,
     Single,
     Double,
-    Triple
+    Triple,
+    TopChord = SingleTopChord,
+    BottomChord = SingleBottomChord,
+    Unspecified = None
   }
 }

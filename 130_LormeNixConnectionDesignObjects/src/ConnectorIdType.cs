@@ -10,6 +10,8 @@ namespace LormeNix.ConnectionDesign.Objects
   {
     None = 0,
     XmlHangerId = 1,
-    MaterialName = 2
+    MaterialName = 2,
+    Connector = 3,
+    KPK = 4
   }
 }

@@ -56,6 +56,29 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         TrussBlock = 10,
         CompressionMember = 11,
-        TensionMember = 12
+        TensionMember = 12,
+        None = Undefined,
+        Wall = WallMember,
+        TopChord = TrussTopChord,
+        BottomChord = TrussBottomChord,
+        Chord = 13,
+        Common,
+        Endwall,
+        FixedTruss,
+        Floor,
+        GenericMember,
+        Girder,
+        Hanger,
+        Headwall,
+        Poss,
+        RoofToWall,
+        Shearwall,
+        SpecialMember,
+        Stud,
+        Support,
+        SwitchMember,
+        Truss,
+        WallBracing,
+        WallToWall
     }
 }

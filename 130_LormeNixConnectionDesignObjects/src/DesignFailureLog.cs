@@ -303,7 +303,7 @@ namespace LormeNix.ConnectionDesign.Objects
             /// <param name="value">The value.</param>
             /// <param name="minValue">The minimum value.</param>
             /// <param name="maxValue">The maximum value.</param>
-            public FailureRange(float value, float? minValue, float? maxValue)
+            public FailureRange(float value, float? minValue, float? maxValue = null)
             {
                 _value = value;
                 _minValue = minValue;

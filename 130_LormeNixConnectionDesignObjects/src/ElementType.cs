@@ -23,6 +23,8 @@ namespace LormeNix.ConnectionDesign.Objects
     Wall,
     etHgrcontrol,
     etPost,
-    etScissor
+    etScissor,
+    TOP_CHORD = TopChord,
+    WOP
   };
 }

@@ -166,7 +166,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// Iterates by index over the current list, so a SortOnSkew during enumeration can make the
         /// loop read from the replaced list partway through.
         /// </summary>
-        public System.Collections.IEnumerator GetEnumerator()
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             for (int i = 0; i < _lormenixEngineeredConstructs.Count; i++)
             {
@@ -174,7 +174,7 @@ namespace LormeNix.ConnectionDesign.Objects
             }
         }
 
-        IEnumerator<EngineeredConstruct> IEnumerable<EngineeredConstruct>.GetEnumerator()
+        public IEnumerator<EngineeredConstruct> GetEnumerator()
         {
             return _lormenixEngineeredConstructs.GetEnumerator();
         }

@@ -160,7 +160,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// Gets the enumerator.
         /// Required by the .NET framework to support foreach over all elements in a collection
         /// </summary>
-        public System.Collections.IEnumerator GetEnumerator()
+        public IEnumerator<EngineeredLoad> GetEnumerator()
         {
             // Walks by index and reads Count each pass, so loads added during enumeration are also
             // visited.
@@ -168,6 +168,11 @@ namespace LormeNix.ConnectionDesign.Objects
             {
                 yield return _lormenixEngineeredLoads[index];
             }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -21,7 +21,10 @@ namespace LormeNix.ConnectionDesign.Objects
         OR = 2,
         HGR_COND = Condition,
         LeftParenthesis,
-        RightParenthesis
+        RightParenthesis,
+        And = AND,
+        Or = OR,
+        Identifer = Condition
     }
 
     /// <summary>
@@ -86,7 +89,14 @@ namespace LormeNix.ConnectionDesign.Objects
         /// I Joist
         /// </summary>
         IJoist,
-        Old = -1
+        Old = -1,
+        None = Undefined,
+        Any = 9,
+        Blocking,
+        Joist,
+        Nogging,
+        TieDown,
+        Truss
     }
 
     [Flags]

@@ -11,6 +11,8 @@ namespace LormeNix.ConnectionDesign.Objects
         Normal = 0,
         Reversed = 1,
         Other = 2,
-        None = 3
+        None = 3,
+        SingleAngle = 4,
+        Planed = 5
     }
 }

@@ -125,6 +125,16 @@ namespace LormeNix.ConnectionDesign.Objects
     IJoistSupport = IJoistSupportRequired,
     IJoistSupportCondition = IJoistSupportRequired,
     MaterialCondition = Material,
-    MaximumOffset = Offset
+    MaximumOffset = Offset,
+    None = Unknown,
+    AntiSplitDesignExtension = AntiSplitPlateDesignExtension,
+    Strap = StrapLength,
+    CalcWebFillerAndStiffenerSupport = 22,
+    ConstructGeometry,
+    ConstructInternalGeometry,
+    ConstructNotAllowed,
+    EagleRimBoardStiffenerTest,
+    IJoistCapacityTest,
+    Unchecked
   }
 }

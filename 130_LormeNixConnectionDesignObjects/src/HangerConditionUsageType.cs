@@ -8,6 +8,10 @@ namespace LormeNix.ConnectionDesign.Objects
     None=0,
     Condition=1,
     DesignExtension=2,
-    Validation = Condition
+    Validation = Condition,
+    Fail = 3,
+    FailWithSolution,
+    InclusionCondition,
+    InformationalCondition
   }
 }

@@ -11,6 +11,11 @@ namespace LormeNix.ConnectionDesign.Objects
         Top = 3,
         Bottom = 4,
         Front = 5,
-        Back = 6
+        Back = 6,
+        AuxSupporting = 7,
+        Both,
+        MainSupporting,
+        SupportingMemberEdge,
+        SupportingMemberFace
     };
 }

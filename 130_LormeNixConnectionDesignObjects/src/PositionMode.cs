@@ -8,7 +8,9 @@ namespace LormeNix.ConnectionDesign.Objects
         Centre = 0,
         Left = 1,
         Right = 2,
-        Number = 3
-
+        Number = 3,
+        Center = Centre,
+        BeamTopAligned = 4,
+        CheckRange = 5
     }
 }

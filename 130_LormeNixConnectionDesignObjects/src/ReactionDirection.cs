@@ -11,6 +11,9 @@ namespace LormeNix.ConnectionDesign.Objects
         FrontBack,
         UpDownForce = UpDown,
         LeftRightForce = LeftRight,
-        FrontBackForce = FrontBack
+        FrontBackForce = FrontBack,
+        Down = UpDown,
+        Left = LeftRight,
+        Front = FrontBack
     }
 }

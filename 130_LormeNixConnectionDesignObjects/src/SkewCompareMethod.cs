@@ -8,6 +8,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         Value = 0,
         DifferenceTo90Deg = 1,
-        scmMedian = 2
+        scmMedian = 2,
+        Origin = 3
     }
 }

@@ -18,6 +18,7 @@ namespace LormeNix.ConnectionDesign.Objects
     Lvl = 3,
     Steel = 4,
     Masonry = 5,
-    Concrete = 6
+    Concrete = 6,
+    Combination = 7
   }
 }

@@ -143,6 +143,8 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public ReadOnlyObservableCollection<ConsiderMaterial> ConsiderMaterials =>
             new ReadOnlyObservableCollection<ConsiderMaterial>(new ObservableCollection<ConsiderMaterial>(_considerMaterials.OrderBy(cm => cm.Order)));
 
+        System.Collections.ICollection IConsiderList.ConsiderMaterials => ConsiderMaterials;
+
         /// <summary>
         /// The materials of the line items, by their order.
         /// </summary>

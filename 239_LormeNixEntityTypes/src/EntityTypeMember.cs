@@ -279,6 +279,33 @@ namespace LormeNix.EntityTypes
         // The member type a sub group's other members take their material compatibility from
         // (the materials screens' member settings, part 067).
         [NameTag("ETM_Master")]
-        Master           = 430
+        Master           = 430,
+        // The wall, floor and special member types of a connection design construct (part 106).
+        [NameTag("ETM_Endwall")]
+        Endwall = 431,
+        [NameTag("ETM_EndwallHoldDown")]
+        EndwallHoldDown = 432,
+        [NameTag("ETM_Floor")]
+        Floor = 433,
+        [NameTag("ETM_Headwall")]
+        Headwall = 434,
+        [NameTag("ETM_HeadwallHoldDown")]
+        HeadwallHoldDown = 435,
+        [NameTag("ETM_Shearwall")]
+        Shearwall = 436,
+        [NameTag("ETM_ShearwallHoldDown")]
+        ShearwallHoldDown = 437,
+        [NameTag("ETM_SpecialMember")]
+        SpecialMember = 438,
+        [NameTag("ETM_WallBracing2D")]
+        WallBracing2D = 439,
+        [NameTag("ETM_WallBracingGhost")]
+        WallBracingGhost = 440,
+        [NameTag("ETM_WallBracingRuntBlock")]
+        WallBracingRuntBlock = 441,
+        [NameTag("ETM_WallBracingWallFramingWithWoodNailer")]
+        WallBracingWallFramingWithWoodNailer = 442,
+        [NameTag("ETM_WallBracingWoodSubGirt")]
+        WallBracingWoodSubGirt = 443
     }
 }

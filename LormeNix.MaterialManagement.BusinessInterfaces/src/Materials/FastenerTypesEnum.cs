@@ -19,6 +19,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Epoxy = 512,
         Misc = 1024,
         Unknown = Undefined,
-        Others = Misc
+        Others = Misc,
+        nail = Nail
     }
 }

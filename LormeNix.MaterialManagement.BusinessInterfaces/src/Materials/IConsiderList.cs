@@ -18,5 +18,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         IApplicationCategory ApplicationCategory { get; }
 
         IMaterialCostCategory MaterialCostCategory { get; }
+
+        System.Collections.ICollection ConsiderMaterials { get; }
     }
 }

@@ -20,6 +20,10 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Hanger = Hangers,
         Plate = 0x100,
         CrossingPlateLocal = 0x200,
-        CrossingPlateQuad = 0x400
+        CrossingPlateQuad = 0x400,
+        Standard = 0x800,
+        BlockingRequired = 0x1000,
+        HUCK = 0x2000,
+        SkewedToeNail = 0x4000
     }
 }

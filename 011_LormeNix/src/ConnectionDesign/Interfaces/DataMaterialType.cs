@@ -33,6 +33,7 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Regular = 0x8000,
         HDWood = 0x10000,
         Optional = 0x20000,
-        Custom = 0x40000
+        Custom = 0x40000,
+        StickBuilt = 0x80000
     }
 }

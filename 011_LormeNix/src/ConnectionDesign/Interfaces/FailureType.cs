@@ -8,6 +8,9 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Category1,
         Category2,
         Category3,
-        PassedEngineeringTest = -1
+        PassedEngineeringTest = -1,
+        None = PassedEngineeringTest,
+        Hook = 3,
+        Interaction = 4
     }
 }

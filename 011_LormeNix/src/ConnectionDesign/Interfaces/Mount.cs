@@ -7,6 +7,10 @@ namespace LormeNix.ConnectionDesign.Interfaces
     {
         None,
         Face,
-        Top
+        Top,
+        TopMounted = Top,
+        SideMounted = Face,
+        EndMounted = 3,
+        Girder
     }
 }

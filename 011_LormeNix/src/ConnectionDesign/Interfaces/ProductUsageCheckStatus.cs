@@ -14,6 +14,25 @@ namespace LormeNix.ConnectionDesign.Interfaces
         FailUsableByMaxReaction                 = 0x04,
         FailUsableBySupportsTopChord            = 0x08,
         FailUsableBySupportsBottomChord         = 0x10,
-        FailUsableBySupportsNormalHeel          = 0x20
+        FailUsableBySupportsNormalHeel          = 0x20,
+        EntityType = FailUsableByEntityType,
+        NotUsableByEntityType = FailUsableByEntityType,
+        NotforEntityType = FailUsableByEntityType,
+        MaxSpan = FailUsableByMaxSpan,
+        NotUsableByMaxSpan = FailUsableByMaxSpan,
+        MaxSpanExceeded = FailUsableByMaxSpan,
+        MaxReaction = FailUsableByMaxReaction,
+        NotUsableByMaxReaction = FailUsableByMaxReaction,
+        MaxReactionExceeded = FailUsableByMaxReaction,
+        SupportTopChord = FailUsableBySupportsTopChord,
+        NotValidForSupportsTopChord = FailUsableBySupportsTopChord,
+        SupportBottomChord = FailUsableBySupportsBottomChord,
+        NotValidForSupportsBottomChord = FailUsableBySupportsBottomChord,
+        SupportNormalHeel = FailUsableBySupportsNormalHeel,
+        NotValidForSupportsNormalHeel = FailUsableBySupportsNormalHeel,
+        NotUsableByAnchoredChordType = 0x40,
+        NotUsableByGirderChordType = 0x80,
+        NotUsableByHeelType = 0x100,
+        NotChecked = 0x200
     }
 }

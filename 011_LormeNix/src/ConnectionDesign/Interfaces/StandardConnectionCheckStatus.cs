@@ -21,7 +21,26 @@ namespace LormeNix.ConnectionDesign.Interfaces
         FailSupportingEntityTypeMember          = 0x0b,
         FailSupportedHeight                     = 0x0c,
         FailSupportedDataMaterialType           = 0x0d,
-        FailSupportingDataMaterialType          = 0x0e
+        FailSupportingDataMaterialType          = 0x0e,
 #endregion
+        Success = Passed,
+        ConnectionTypeMismatch = FailConnectionTypeMismatch,
+        DeadLoadMismatch = FailLoadingConditionDeadLoad,
+        LiveLoadMismatch = FailLoadingConditionLiveLoad,
+        WindSpeedMismatch = FailLoadingConditionWindSpeed,
+        EntityTypeMismatch = FailSupportedEntityType,
+        EntityTypeMemberMismatch = FailSupportedEntityTypeMember,
+        SupportingEntityTypeMismatch = FailSupportingEntityType,
+        SupportingEntityTypeMemberMismatch = FailSupportingEntityTypeMember,
+        MaterialMismatch = FailSupportedDataMaterialType,
+        SupportingMaterialMismatch = FailSupportingDataMaterialType,
+        NoSupportedConstructs = FailNoSupportedConstructs,
+        SpanMismatch = FailSupportedSpan,
+        SupportedHorizontalElementHeightMismatch = FailSupportedHeight,
+        LoadingConditionSkipped = 0x0f,
+        ExceededAllowableDownloadBearing = 0x10,
+        ExceededAllowableUpliftBearing = 0x11,
+        ExceededAllowableLeftLateralBearing = 0x12,
+        ExceededAllowableRightLateralBearing = 0x13
     }
 }

@@ -8,5 +8,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Unknown     = 0x0000,
         Standard    = 0x0001,
         Professional= 0x0002,
+        Advanced = Professional
     }
 }

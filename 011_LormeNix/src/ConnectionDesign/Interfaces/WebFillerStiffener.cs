@@ -12,6 +12,15 @@ namespace LormeNix.ConnectionDesign.Interfaces
 		Stiffeners	    =	0x01,
 		Filler			=	0x02,
         BackerBlock1      =	0x04,
-        BackerBlock2      = (1 << 3)
+        BackerBlock2      = (1 << 3),
+        Stiffener = Stiffeners,
+        SpacerBlock = BackerBlock1,
+        SupportedItemWebFiller = (1 << 4),
+        SupportingItemBottomFiller = (1 << 5),
+        SupportingItemWebStiffener = (1 << 6),
+        Bearing = (1 << 7),
+        HorizontalFiller = (1 << 8),
+        VerticalFillerAndStiffener = (1 << 9),
+        VerticalFillerOnly = (1 << 10)
 	}
 }

@@ -43,7 +43,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// <summary>
         /// Constructor from hanger dimension xml object
         /// </summary>
-        public HangerDimensionData(XmlDatabase::HangerDimension hangerDimension)
+        public HangerDimensionData(HangerDimension hangerDimension)
             : this()
         {
             // A null source is accepted and leaves every field at its default: all sizes 0, both
