@@ -9,6 +9,7 @@ using LormeNix.ConnectionDesign.Objects;
 using LormeNix.ConnectionDesign.Presenter;
 using LormeNix.ConnectionDesign.View;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.API
 {
