@@ -13,6 +13,7 @@ namespace LormeNix.ConnectionDesign.Objects
         Other = 2,
         None = 3,
         SingleAngle = 4,
-        Planed = 5
+        Planed = 5,
+        VerticalFlange = 6
     }
 }

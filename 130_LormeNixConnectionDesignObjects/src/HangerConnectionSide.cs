@@ -16,6 +16,7 @@ namespace LormeNix.ConnectionDesign.Objects
         Both,
         MainSupporting,
         SupportingMemberEdge,
-        SupportingMemberFace
+        SupportingMemberFace,
+        Undefined = Unknown
     };
 }

@@ -24,6 +24,11 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Standard = 0x800,
         BlockingRequired = 0x1000,
         HUCK = 0x2000,
-        SkewedToeNail = 0x4000
+        SkewedToeNail = 0x4000,
+        Strap = Straps,
+        Column = CapsAndBases,
+        Hold = HoldDowns,
+        Joists = 0x8000,
+        Clips = 0x10000
     }
 }

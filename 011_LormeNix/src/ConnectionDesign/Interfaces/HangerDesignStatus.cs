@@ -242,6 +242,20 @@ namespace LormeNix.ConnectionDesign.Interfaces
         WallType = FailWallType,
         ZeroLoadForces = FailZeroLoadFoces,
         IncorrectHangerTruss = FailHangerTrussQuantity,
-        IncorrectFixingTruss = FailFixingTrussQuantity
+        IncorrectFixingTruss = FailFixingTrussQuantity,
+        VariationMisc,
+        FailureSupportingMemberMaterialThickness = FailSupportingThickness,
+        FailureSupportingMemberTotalMemberDepth = FailSupportingDepth,
+        FailureSupportingMemberPitch = FailSupportingPitch,
+        FailureSupportedMemberSkew = FailSupportedSkew,
+        FailureSupportedMemberPitch = FailSupportedPitch,
+        FailureSupportedMemberMaterialThickness = FailSupportedThickness,
+        FailureSupportedMemberTotalMemberDepth = FailSupportedDepth,
+        FailureExceedsDownLoadCapacity = FailDownLoad,
+        FailureExceedsUpLoadCapacity = FailUpLoad,
+        FailureAddingIStiffenerOrIJoistFiller = FailAddingIJoistFillerOrStiffner,
+        FailureSixtyPercentRule = FailSixtyPercentRule,
+        VariationFaceMountingPrecluded = FailFaceMountGeometry,
+        VariationTopMountingPrecluded = FailTopMountGeometry
     }
 }

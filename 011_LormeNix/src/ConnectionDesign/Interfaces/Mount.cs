@@ -11,6 +11,8 @@ namespace LormeNix.ConnectionDesign.Interfaces
         TopMounted = Top,
         SideMounted = Face,
         EndMounted = 3,
-        Girder
+        Girder,
+        Straight = Top,
+        Slope = Face
     }
 }

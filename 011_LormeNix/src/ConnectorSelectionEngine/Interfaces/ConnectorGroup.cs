@@ -11,6 +11,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         None = 0x00,
         Even = 0x01,
         Odd = 0x02,
-        All = 0x03
+        All = 0x03,
+        Top = Even,
+        Side = Odd
     }
 }

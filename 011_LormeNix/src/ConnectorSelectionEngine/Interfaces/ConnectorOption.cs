@@ -11,6 +11,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         None = 0,
         ReversedLeft = 1,
         ReversedRight = 2,
-        BothFlangesReversed = ReversedLeft | ReversedRight
+        BothFlangesReversed = ReversedLeft | ReversedRight,
+        StubSide = 4,
+        ConnectingSide = 8
     }
 }

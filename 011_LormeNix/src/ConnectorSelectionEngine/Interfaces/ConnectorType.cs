@@ -15,6 +15,9 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         Angle = 0x08,
         Plate = 0x10,
         CrossingPlateLocal = 0x20,
-        CrossingPlateQuad = 0x40
+        CrossingPlateQuad = 0x40,
+        Strap = 0x80,
+        Joist = 0x100,
+        Clip = 0x200
     };
 }

@@ -13,6 +13,10 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         FillerBlocksRequired = 0x02,
         OneBackerBlockRequired = 0x04,
         TwoBackerBlocksRequired = 0x08,
-        BackerBlocksRequired = OneBackerBlockRequired | TwoBackerBlocksRequired
+        BackerBlocksRequired = OneBackerBlockRequired | TwoBackerBlocksRequired,
+        Bearing = 0x10,
+        HorizontalWebFiller = 0x20,
+        VerticalWebFillerAndStiffener = 0x40,
+        VerticalWebFiller = 0x80
     }
 }

@@ -4,6 +4,7 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     {
 		Rectangular		=	0,
         IShape			= 1,
-        Rounded = IShape
+        Rounded = IShape,
+        Beam = 2
     }
 }

@@ -13,6 +13,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
 		StackingTrussWithUplift	= 8,
 		Header = GirderOrBeam,
 		CompressionStud = 9,
-		TensionStud = 10
+		TensionStud = 10,
+		PlatanusWall = Wall,
+		Truss = 11
     }
 }

@@ -206,7 +206,7 @@ namespace LormeNix.ConnectorSelectionEngine.Design
 
 				// With Undefined, any option is accepted. Otherwise the fixing's options must
 				// include every flag in the filter.
-				if (connectorOptionFilter != ConnectorOption.Undefined && !fixing.ToConnectorOption().HasFlag(connectorOptionFilter))
+				if (connectorOptionFilter != ConnectorOption.None && !fixing.ToConnectorOption().HasFlag(connectorOptionFilter))
 					return false;
 
 				return true;

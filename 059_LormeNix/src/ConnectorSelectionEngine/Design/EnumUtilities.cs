@@ -26,7 +26,7 @@ namespace LormeNix.ConnectorSelectionEngine.Design
         /// </summary>
         public static ConnectorType ToConnectorType(this ConnectorProductFilterType connectorProductType)
         {
-            var ret = ConnectorType.None;
+            var ret = ConnectorType.Undefined;
 
             switch(connectorProductType)
             {
