@@ -443,7 +443,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// </summary>
         public static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country, string manufacturer)
         {
-            return GetHangerDataManager(LormeNixRegion.Unknown, country, manufacturer);
+            return GetHangerDataManager(GetRegion(country), country, manufacturer);
         }
 
         /// <summary>

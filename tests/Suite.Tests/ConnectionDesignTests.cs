@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
+using LormeNix.ConnectionDesign.API;
+using LormeNix.ConnectionDesign.Data;
+using LormeNix.ConnectionDesign.Engine;
+using LormeNix.ConnectionDesign.Interfaces;
+using LormeNix.ConnectionDesign.Objects;
+using LormeNix.ConnectionDesign.XmlDatabase;
+using LormeNix.ConnectorSelectionEngine.Factory;
+using LormeNix.ConnectorSelectionEngine.Interfaces;
+using LormeNix.Foundation.Units;
+using Xunit;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
+using DataAccessNA = LormeNix.ConnectionDesign.Data.NA.DataAccess;
+
+namespace Suite.Tests
+{
+    public class ConnectionDesignTests
+    {
+        public ConnectionDesignTests()
+        {
+            // Hanger data is in inches and pounds.
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+        }
+
+        // A made-up one-hanger document: hanger LUS26 with fixing 10d, its member ranges and one overall
+        // reaction of 600 connector load plus 400 bearing, at most 1000 down.
+        private static XmlDocument OneHangerDocument(out Guid hangerId)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateElement("Database"));
+            HangerDimension dimension = new HangerDimension { OverallWidth = 1.56f, OverallHeight = 3.125f, OverallDepth = 2f };
+            HangerSupplier supplier = new HangerSupplier { Title = "ALMEDEX" };
+            HangerFixingReaction reaction = new HangerFixingReaction { MemberIndex = -1, LoadDuration = 1f, MaxDownLoad = 1000f, MaxUplift = 500f, ConnectorLoad = 600f, BearingDown = 400f };
+            HangerMember carried = new HangerMember { MinThickness = 1f, MaxThickness = 2f, MinDepth = 3f, MaxDepth = 12f, MinSlope = -45f, MaxSlope = 45f, MinSkew = 45f, MaxSkew = 135f };
+            HangerMember carrier = new HangerMember { MinThickness = 1f, MaxThickness = 6f, MinDepth = 3f, MaxDepth = 24f, MinSlope = -45f, MaxSlope = 45f, MaxSkew = 180f };
+            HangerGeneral hanger = new HangerGeneral { Title = "LUS26", SupplierId = supplier.Id, DimensionId = dimension.Id, ProductType = ConnectorProductFilterType.Hangers };
+            HangerFixing fixing = new HangerFixing
+            {
+                HangerId = hanger.Id, Title = "10d",
+                SupportedReactionIdList = new List<Guid> { reaction.Id }, SupportingReactionIdList = new List<Guid> { reaction.Id }
+            };
+            hanger.SupportedIdList = new List<Guid> { carried.Id };
+            hanger.SupportingIdList = new List<Guid> { carrier.Id };
+            hanger.FixingIdList = new List<Guid> { fixing.Id };
+            HangerIdMaterialGuidMap hangerMap = new HangerIdMaterialGuidMap(HangerMaterialMap.MapID.Hangers);
+            hangerMap.IdGuidPairList.Add(new IdGuidPair("LUS26", Guid.NewGuid()));
+            foreach (XmlDatabaseObject record in new XmlDatabaseObject[] { dimension, supplier, reaction, carried, carrier, hanger, fixing, hangerMap })
+            {
+                // Database/<type's full name>/<record>, as XmlDatabaseCore reads it.
+                XmlNode typeNode = doc.DocumentElement.SelectSingleNode(record.GetType().FullName)
+                    ?? doc.DocumentElement.AppendChild(doc.CreateElement(record.GetType().FullName));
+                StringWriter writer = new StringWriter();
+                new XmlSerializer(record.GetType()).Serialize(writer, record);
+                XmlDocument recordDoc = new XmlDocument();
+                recordDoc.LoadXml(writer.ToString());
+                typeNode.AppendChild(doc.ImportNode(recordDoc.DocumentElement, true));
+            }
+            hangerId = hanger.Id;
+            return doc;
+        }
+
+        // One 2-ply girder carrying one joist with a downward load, as the connector selection builds it.
+        private static EngineeredConnection GirderAndJoist(float downwardLoad)
+        {
+            IInputDesignProblem problem = ConnectionSelectionEngineFactory.NewInputDesignProblem(DesignMethodology.ASD, Region.UnitedStates, ConnectorType.Hanger);
+            problem.SupportingMember = ConnectionSelectionEngineFactory.NewSupportingMember(SupportingMemberType.GirderOrBeam, SupportingMemberShape.Rectangular, SupportingMaterialType.SPF, 1.5f, 9.25f);
+            problem.SupportingMember.Plies = 2;
+            ISupportedMember joist = ConnectionSelectionEngineFactory.NewSupportedMember(SupportedMemberType.RafterOrJoist, SupportedMemberShape.Rectangular, SupportedMaterialType.SPF, 1.5f, 5.5f);
+            joist.DownwardLoad = downwardLoad;
+            joist.DownwardLdf = LoadDurationFactor._100;
+            problem.SupportedMembers.Add(joist);
+            return ConnectionDesignEngineerdConnectionHelper.GetEngineeredConnection(problem);
+        }
+
+        private static HangerDataManager OneHangerNorthAmericanData()
+        {
+            Guid hangerId;
+            return new HangerDataManager(LormeNixRegion.NA, new XmlDatabaseCore(OneHangerDocument(out hangerId)));
+        }
+
+        [Fact]
+        public void HangerDataReadsTheOneHangerDocumentAndSplitsAConnectorName()
+        {
+            Guid hangerId;
+            HangerDataManager data = new HangerDataManager(new XmlDatabaseCore(OneHangerDocument(out hangerId)));
+            string hangerName = null, fixingName = null;
+
+            Assert.Equal(1.56f, data.GetHangerOverallWidth(hangerId));
+            Assert.True(data.SplitConnectorName("LUS26 10d", ref hangerName, ref fixingName));
+            Assert.Equal("LUS26", hangerName);
+            Assert.Equal("10d", fixingName);
+            Assert.False(data.SplitConnectorName("LUS26 16d", ref hangerName, ref fixingName));
+            Assert.False(data.SplitConnectorName(string.Empty, ref hangerName, ref fixingName));
+        }
+
+        [Fact]
+        public void NorthAmericanRegionDataNamesItsCountriesFilesAndReactionFilter()
+        {
+            DataAccessNA access = new DataAccessNA();
+
+            Assert.Equal("USA", access.GetCountrySuffix(MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA));
+            Assert.Equal("CANADA", access.GetCountrySuffix(MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA));
+            Assert.Equal("HangerDataUSA.Mfr.xml", access.GetResourceName(MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA, "Mfr"));
+            Assert.Equal(ReactionFilter.rfInputUpliftAndDownload, access.GetReactionFilter());
+            Assert.False(access.IsCountryAvailable(MANAGED_CTRY_CODE.UnitedKingdom));
+            Assert.False(access.IsCountryAvailable(MANAGED_CTRY_CODE.Mexico));
+            // The hanger data finds the region's assembly by its file name and knows its countries.
+            Assert.Equal(LormeNixRegion.NA, HangerDataCache.GetRegion(MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA));
+            Assert.Equal("LormeNix.ConnectionDesign.Data.NA", HangerDataCache.GetXmlDataAssembly(LormeNixRegion.NA).GetName().Name);
+        }
+
+        [Fact]
+        public void DesignHangerPassesWithinTheCapacityAndReportsTheFailureAboveIt()
+        {
+            HangerDataManager data = OneHangerNorthAmericanData();
+            HangerDesignOptions options = new HangerDesignOptions { ReportFailures = true };
+            HangerDesignRecord passed = new HangerDesignRecord();
+            HangerDesignRecord failed = new HangerDesignRecord();
+
+            Assert.True(ConnectionDesignAPI.Instance.DesignHanger(data, "LUS26", GirderAndJoist(800f), options, passed));
+            Assert.True(passed.AnyFixingPassedDesign);
+            Assert.Equal("LUS26", passed.HangerName);
+
+            Assert.False(ConnectionDesignAPI.Instance.DesignHanger(data, "LUS26", GirderAndJoist(1200f), options, failed));
+            Assert.False(failed.AnyFixingPassedDesign);
+            Assert.Contains(HangerDesignStatus.FailDownLoad, failed.FixingList.Cast<FixingDesignRecord>().Single().FailureLog.DesignFailures);
+        }
+
+        [Fact]
+        public void DesignHangerWithNoRecordDesignsNothing()
+        {
+            Assert.False(ConnectionDesignAPI.Instance.DesignHanger(OneHangerNorthAmericanData(), "LUS26", GirderAndJoist(800f), new HangerDesignOptions(), (HangerDesignRecord)null));
+        }
+
+        [Fact]
+        public void StandardConnectionMatchIsLoggedAndTheCriticalFailureIsTheWorstConstructs()
+        {
+            EngineeredConnection connection = GirderAndJoist(800f);
+            // The joist is 5.5 deep.
+            StandardConnection fitting = new StandardConnection { ConnectionType = ConnectionType.Butt, UseSupportedHeight = true, SupportedHeightMin = 5f, SupportedHeightMax = 6f };
+            StandardConnection other = new StandardConnection { ConnectionType = ConnectionType.Cross, UseSupportedHeight = true, SupportedHeightMin = 7f, SupportedHeightMax = 9f };
+            StandardConnectionLog fittingLog = new StandardConnectionLog();
+            StandardConnectionLog otherLog = new StandardConnectionLog();
+
+            Assert.True(ConnectionDesignAPI.Instance.DoesConnectionMatchStandardConnection(connection, fitting, fittingLog));
+            Assert.Empty(fittingLog.StandardConnectionFailures);
+            Assert.False(ConnectionDesignAPI.Instance.DoesConnectionMatchStandardConnection(connection, other, otherLog));
+            Assert.Equal(new[] { StandardConnectionCheckStatus.ConnectionTypeMismatch, StandardConnectionCheckStatus.SupportedHorizontalElementHeightMismatch },
+                otherLog.StandardConnectionFailures.ToArray());
+            Assert.Equal(other.ID, otherLog.StandardConnectionID);
+
+            Assert.Equal(FailureType.PassedEngineeringTest, new EngineeredConnection().GetCriticalFailureCategory());
+            connection.SupportedConstructs[0].FailureType = FailureType.Category3;
+            Assert.Equal(FailureType.Category3, connection.GetCriticalFailureCategory());
+        }
+
+        [Fact]
+        public void ConnectorSelectionAlwaysAssignsItsSolutionsAndRefusesAnUndefinedType()
+        {
+            IConnectorSelectionEngine engine = ConnectionSelectionEngineFactory.NewInstance();
+            IInputDesignProblem problem = ConnectionSelectionEngineFactory.NewInputDesignProblem(DesignMethodology.ASD, Region.UnitedStates, ConnectorType.Hanger);
+            problem.SupportingMember = ConnectionSelectionEngineFactory.NewSupportingMember(SupportingMemberType.GirderOrBeam, SupportingMemberShape.Rectangular, SupportingMaterialType.SPF, 1.5f, 9.25f);
+            ISupportedMember joist = ConnectionSelectionEngineFactory.NewSupportedMember(SupportedMemberType.RafterOrJoist, SupportedMemberShape.Rectangular, SupportedMaterialType.SPF, 1.5f, 5.5f);
+            joist.DownwardLoad = 800f;
+            joist.DownwardLdf = LoadDurationFactor._100;
+            problem.SupportedMembers.Add(joist);
+            IList<IOutputSolution> solutions;
+
+            // The shipped US data (one ALMEDEX hanger) holds one solution.
+            Assert.True(engine.Select(problem, out solutions));
+            Assert.Single(solutions);
+
+            problem.Type = ConnectorType.Undefined;
+            solutions = null;
+            Assert.Throws<ArgumentException>(() => engine.Select(problem, out solutions));
+            Assert.NotNull(solutions);
+            Assert.Empty(solutions);
+        }
+
+        [Fact]
+        public void HangerEditorOpensListingTheConnectionsRecords()
+        {
+            HangerDataManager data = OneHangerNorthAmericanData();
+            EngineeredConnection connection = GirderAndJoist(800f);
+            HangerDesignOptions options = new HangerDesignOptions();
+            HangerDesignRecord record = new HangerDesignRecord();
+            ConnectionDesignAPI.Instance.DesignHanger(data, "LUS26", connection, options, record);
+
+            using (HangerEditor editor = new HangerEditor(connection, data, new List<string> { "LUS26" }, options, record))
+            {
+                editor.Show();
+                Application.DoEvents();
+                ListView list = Controls(editor).OfType<HangerListView>().Single();
+                ListViewItem item = list.Items.Cast<ListViewItem>().Single();
+                Assert.Equal("LUS26", item.Text);
+                Assert.Equal("10d", item.SubItems[1].Text);
+                editor.Close();
+            }
+        }
+
+        private static IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Controls(child))
+                    yield return grandChild;
+            }
+        }
+    }
+}
