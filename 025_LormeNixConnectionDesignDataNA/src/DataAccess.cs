@@ -389,12 +389,12 @@ namespace LormeNix.ConnectionDesign.Data.NA
         {
             // Only glulam and ply connection types map to the Beam category. Every other type
             // gives None.
-            ApplicationCategoryEnum appCategory = ApplicationCategoryEnum.None;
+            ApplicationCategoryEnum appCategory = ApplicationCategoryEnum.Undetermined;
 
             if (connectionType == ConnectionType.cttGlb ||
                 connectionType == ConnectionType.cttPly)
             {
-                appCategory = ApplicationCategoryEnum.Beam;
+                appCategory = ApplicationCategoryEnum.Beams;
             }
 
             return appCategory;

@@ -29,7 +29,6 @@ namespace LormeNix.ConnectionDesign.Data
         /// Use this to check that strap lengths are greater than a user specified value
         /// </summary>
         MinimumRequired,
-        MinimumStrapLength = MinimumRequired
     }
 
     /// <summary>
@@ -75,7 +74,6 @@ namespace LormeNix.ConnectionDesign.Data
         Centre = 1,
         Left = 2,
         Right = 4,
-        Center = Centre
     }
 
     /// <summary>
@@ -130,9 +128,6 @@ namespace LormeNix.ConnectionDesign.Data
         /// Used when offsetting from the end of a member by the width of the wider of the two flanges
         /// </summary>
         MaxFlangeWidth,
-        MaximumFlangeWidth = MaxFlangeWidth,
-        OverallDepth = Depth,
-        OverallWidth = Width
     }
 
     /// <summary>

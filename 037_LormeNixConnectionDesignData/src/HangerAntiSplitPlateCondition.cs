@@ -14,8 +14,8 @@ namespace LormeNix.ConnectionDesign.Data
         {
             // A default-constructed condition is named after its type, and the name can be
             // replaced by the overloads below.
-            ConditionType = HangerConditionType.AntiSplitPlate;
-            Name = HangerConditionType.AntiSplitPlate.ToString();
+            ConditionType = HangerConditionType.AntiSplitPlateDesignExtension;
+            Name = HangerConditionType.AntiSplitPlateDesignExtension.ToString();
         }
 
         internal HangerAntiSplitPlateCondition(HangerConditionUsageType hangerConditionUsageType)
@@ -44,7 +44,7 @@ namespace LormeNix.ConnectionDesign.Data
             }
 
             // The type is set again here, though this() has already set it.
-            ConditionType = HangerConditionType.AntiSplitPlate;
+            ConditionType = HangerConditionType.AntiSplitPlateDesignExtension;
             float value;
             if (parameters.Length > 1 && float.TryParse(parameters[1], out value))
             {

@@ -18,8 +18,8 @@ namespace LormeNix.ConnectionDesign.Data
         /// </summary>
         public HangerBearingAreaCondition()
         {
-            ConditionType = HangerConditionType.Bearing;
-            Name = HangerConditionType.Bearing.ToString();
+            ConditionType = HangerConditionType.BearingArea;
+            Name = HangerConditionType.BearingArea.ToString();
         }
 
         internal HangerBearingAreaCondition(HangerConditionUsageType hangerConditionUsageType)

@@ -91,13 +91,13 @@ namespace LormeNix.ConnectionDesign.Data
                                 return new HangerStrapLengthCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.Offset:
                                 return new HangerOffsetCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.EndVerticalSetback:
+                            case HangerConditionType.EndVerticalSetbackDistance:
                                 return new HangerEndVerticalSetbackDistanceCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.NumberOfCarriedTrussRange:
                                 return new HangerNumberOfCarriedTrussRangeCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.IJoistSupport:
+                            case HangerConditionType.IJoistSupportRequired:
                                 return new HangerIJoistSupportCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.AntiSplitPlate:
+                            case HangerConditionType.AntiSplitPlateDesignExtension:
                                 return new HangerAntiSplitPlateCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.MinimumOffsetToMemberEnd:
                                 return new HangerMinimumOffsetToMemberEndCondition(name, hangerConditionUsageType, parameters);
@@ -186,21 +186,21 @@ namespace LormeNix.ConnectionDesign.Data
                     {
                         condType = HangerConditionType.Offset;
                     }
-                    else if (lowerParameter == HangerConditionType.EndVerticalSetback.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.EndVerticalSetbackDistance.ToString().ToLower())
                     {
-                        condType = HangerConditionType.EndVerticalSetback;
+                        condType = HangerConditionType.EndVerticalSetbackDistance;
                     }
                     else if (lowerParameter == HangerConditionType.NumberOfCarriedTrussRange.ToString().ToLower())
                     {
                         condType = HangerConditionType.NumberOfCarriedTrussRange;
                     }
-                    else if (lowerParameter == HangerConditionType.IJoistSupport.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.IJoistSupportRequired.ToString().ToLower())
                     {
-                        condType = HangerConditionType.IJoistSupport;
+                        condType = HangerConditionType.IJoistSupportRequired;
                     }
-                    else if (lowerParameter == HangerConditionType.AntiSplitPlate.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.AntiSplitPlateDesignExtension.ToString().ToLower())
                     {
-                        condType = HangerConditionType.AntiSplitPlate;
+                        condType = HangerConditionType.AntiSplitPlateDesignExtension;
                     }
                     else if (lowerParameter == HangerConditionType.MinimumOffsetToMemberEnd.ToString().ToLower())
                     {

@@ -54,8 +54,8 @@ namespace LormeNix.ConnectionDesign.Data
     {
       // The default name is the enum member's text. The constructors that take a name replace it
       // after this has run.
-      this.ConditionType = HangerConditionType.HangerFlushCondition;
-      this.Name = HangerConditionType.HangerFlushCondition.ToString();
+      this.ConditionType = HangerConditionType.Flush;
+      this.Name = HangerConditionType.Flush.ToString();
       this._minDepth = 0.0f;
       // The default range of 0 to float.MaxValue sets no practical depth limit until parameters
       // narrow it.

@@ -44,8 +44,8 @@ namespace LormeNix.ConnectionDesign.Data
     /// </summary>
     public HangerIJoistSupportCondition()
     {
-      ConditionType = HangerConditionType.IJoistSupportCondition;
-      Name = HangerConditionType.IJoistSupportCondition.ToString();
+      ConditionType = HangerConditionType.IJoistSupportRequired;
+      Name = HangerConditionType.IJoistSupportRequired.ToString();
       _designMode = DesignMode.Fail;
       _connectorSeatLength = 0f;
       _noSupportMinWebThickness = float.MaxValue;
@@ -77,7 +77,7 @@ namespace LormeNix.ConnectionDesign.Data
       {
         throw new ArgumentNullException("parameters");
       }
-      ConditionType = HangerConditionType.IJoistSupportCondition;
+      ConditionType = HangerConditionType.IJoistSupportRequired;
       int designMode;
       float value;
       if (parameters.Length > 1)

@@ -18,8 +18,8 @@ namespace LormeNix.ConnectionDesign.Data
 
     public HangerMaterialCondition()
     {
-      ConditionType = HangerConditionType.MaterialCondition;
-      Name = HangerConditionType.MaterialCondition.ToString();
+      ConditionType = HangerConditionType.Material;
+      Name = HangerConditionType.Material.ToString();
       _requiredMaterial = string.Empty;
     }
 

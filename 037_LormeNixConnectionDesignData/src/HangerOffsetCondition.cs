@@ -49,8 +49,8 @@ namespace LormeNix.ConnectionDesign.Data
         #region constructors
         public HangerOffsetCondition()
         {
-            ConditionType = HangerConditionType.MaximumOffset;
-            Name = HangerConditionType.MaximumOffset.ToString();
+            ConditionType = HangerConditionType.Offset;
+            Name = HangerConditionType.Offset.ToString();
             _useFreeEdgePrecentage = false;
             _useOverlapPrecentage = false;
             _maxFreeEdge = 0.0f;

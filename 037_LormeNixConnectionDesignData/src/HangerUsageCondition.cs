@@ -70,8 +70,8 @@ namespace LormeNix.ConnectionDesign.Data
         public HangerUsageCondition() 
             : base()
         {
-            ConditionType = HangerConditionType.ConnectorUsage;
-            Name = HangerConditionType.ConnectorUsage.ToString();
+            ConditionType = HangerConditionType.Usage;
+            Name = HangerConditionType.Usage.ToString();
             // None is the state the ConnectorUsage setter looks for before it will apply a value.
             _connectionTypeUsage = ConnectionTypeUsage.None;
         }

@@ -92,7 +92,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 {
                                     switch (hangerCondition.ConditionType)
                                     {
-                                        case HangerConditionType.None:
+                                        case HangerConditionType.Unknown:
                                             break;
                                         case HangerConditionType.TopMount:
                                             return Mount.TopMounted;
@@ -460,7 +460,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.Strap:
+                                    case HangerConditionType.StrapLength:
 
                                         strapConditionCheck = HangerStrapLengthConditionCheck;
                                         if (!strapConditionCheck(hangerCondition, connection, options, conditionFailure))
@@ -491,7 +491,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         }
 
                                         break;
-                                    case HangerConditionType.EndVerticalSetback:
+                                    case HangerConditionType.EndVerticalSetbackDistance:
                                         // The setback check applies only to girder J hangers that
                                         // have at least one supporting construct. Otherwise the
                                         // current result is kept.
@@ -529,7 +529,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.IJoistSupport:
+                                    case HangerConditionType.IJoistSupportRequired:
 
                                         iJoistSupportConditionCheck = HangerIJoistSupportConditionCheck;
                                         if (!iJoistSupportConditionCheck(hangerCondition, connection, conditionFailure))
@@ -543,7 +543,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.AntiSplitDesignExtension:
+                                    case HangerConditionType.AntiSplitPlateDesignExtension:
 
                                         antiSplitPlateConditionCheck = HangerAntiSplitDesignExtensionConditionCheck;
                                         if (!antiSplitPlateConditionCheck(hangerCondition, connection, construct, conditionFailure))
@@ -618,7 +618,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.None:
+                                    case HangerConditionType.Unknown:
                                         break;
 
                                     // Condition types with no handler here always fail.
@@ -684,7 +684,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // A None type or usage acts as a wildcard. Each kept term is preceded by
                         // the operator last seen before it. The leading operator is dropped, so
                         // the result always starts with an identifier.
-                        if (getType == HangerConditionType.None || hangerCondition.ConditionType == getType)
+                        if (getType == HangerConditionType.Unknown || hangerCondition.ConditionType == getType)
                         {
                             if (getUsageType == HangerConditionUsageType.None || hangerCondition.ConditionUsageType == getUsageType)
                             {
@@ -1521,7 +1521,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // The last top chord crossed by the vertical line through the centre is
                         // used. Its bounding box gives the height, and its X extent clipped to the
                         // required width gives the width.
-                        if (element.Type == ElementType.TOP_CHORD && LineIntersectPoly(line, mbr.Polygon))
+                        if (element.Type == ElementType.TopChord && LineIntersectPoly(line, mbr.Polygon))
                         {
                             constructWop = element;
                         }
@@ -1792,7 +1792,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // is the required strap length when one is set.
                         supportedDepth = connection.ConnectionType == ConnectionType.JHanger && options != null && options.MinimiseStrapLength && connection.SupportedConstructs.RequiredStrapLength != null
                             ? connection.SupportedConstructs.RequiredStrapLength
-                            : GetOverallDepth(connection.SupportedConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength);
+                            : GetOverallDepth(connection.SupportedConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumRequired);
                     }
 
                     // Get supporting construct
@@ -1801,7 +1801,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     if (isSupportingApplicable)
                     {
                         supportingThickness = GetTotalThickness(connection.SupportingConstructs);
-                        supportingDepth = GetOverallDepth(connection.SupportingConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength);
+                        supportingDepth = GetOverallDepth(connection.SupportingConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumRequired);
                     }
 
                     // run requirement only if we have both construct requirements
@@ -1822,7 +1822,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         // A minimum check needs the strap to be at least the total, and a maximum
                         // check needs it to be at most the total.
-                        if (strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength)
+                        if (strapLengthCheckType == StrapLengthCheckType.MinimumRequired)
                         {
                             if (strapLengthCondition.StrapLength >= totalItemParameterValue)
                             {
@@ -2313,10 +2313,10 @@ namespace LormeNix.ConnectionDesign.Engine
                 success = true;
                 bool? isSupporting = null;
                 List<ApplicationType> allowedTypes = null;
-                ApplicationType checkedType = ApplicationType.None;
+                ApplicationType checkedType = ApplicationType.Undefined;
 
                 // A construct with no application type, or a condition that does not run, passes.
-                if (applicationTypeCondition.RunCheck() && construct.ApplicationType != ApplicationType.None)
+                if (applicationTypeCondition.RunCheck() && construct.ApplicationType != ApplicationType.Undefined)
                 {
                     // check the supporting construct
                     if (applicationTypeCondition.IncludedSupporterTypes != null && applicationTypeCondition.IncludedSupporterTypes.Any())
@@ -2422,7 +2422,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
 
                 // check for center location requirement or if its the none case
-                if (checkLocation.HasFlag(CheckLocation.Center) || checkLocation == CheckLocation.None)
+                if (checkLocation.HasFlag(CheckLocation.Centre) || checkLocation == CheckLocation.None)
                 {
                     // default to center using location as supplied ... none had been specified
                     points.Add(constructLocation);
@@ -2453,13 +2453,13 @@ namespace LormeNix.ConnectionDesign.Engine
                     // value.
                     switch (hangerCondition.OffsetCalculationMethod)
                     {
-                        case OffsetCalculationMethod.OverallWidth:
+                        case OffsetCalculationMethod.Width:
                             minimumOffset = hangerDimensionData.OverallWidth;
                             break;
                         case OffsetCalculationMethod.Height:
                             minimumOffset = hangerDimensionData.OverallHeight;
                             break;
-                        case OffsetCalculationMethod.OverallDepth:
+                        case OffsetCalculationMethod.Depth:
                             minimumOffset = hangerDimensionData.OverallDepth;
                             break;
                         case OffsetCalculationMethod.LeftFlangeWidth:
@@ -2468,7 +2468,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         case OffsetCalculationMethod.RightFlangeWidth:
                             minimumOffset = hangerDimensionData.RightFlangeWidth;
                             break;
-                        case OffsetCalculationMethod.MaximumFlangeWidth:
+                        case OffsetCalculationMethod.MaxFlangeWidth:
                             minimumOffset = Math.Max(hangerDimensionData.LeftFlangeWidth, hangerDimensionData.RightFlangeWidth);
                             break;
                     }
@@ -3544,7 +3544,7 @@ namespace LormeNix.ConnectionDesign.Engine
             if (conditionFailure != null)
             {
                 // Name and type are set only by the first failure. Later failures only add ranges.
-                if (conditionFailure.ConditionType == HangerConditionType.None)
+                if (conditionFailure.ConditionType == HangerConditionType.Unknown)
                 {
                     SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure, isSupporting);
                 }
@@ -3574,7 +3574,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
             if (conditionFailure != null && conditionFailure.ReactionConditionCheckInformation != null)
             {
-                if (conditionFailure.ConditionType == HangerConditionType.None)
+                if (conditionFailure.ConditionType == HangerConditionType.Unknown)
                 {
                     // Set only if its not already set
                     SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure, isSupporting);

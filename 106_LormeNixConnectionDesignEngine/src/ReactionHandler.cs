@@ -914,7 +914,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		private bool ReactionConditionCheck(Guid reactionId, EngineeredConstruct construct, HangerDimensionData hangerDimensionData, DesignFailureLog.ConditionFailure conditionFailure, bool isSupporting)
 		{
 			HangerCondition failedCondition = null;
-			return CheckFilteredReactionCondition(reactionId, construct, HangerConditionType.None,
+			return CheckFilteredReactionCondition(reactionId, construct, HangerConditionType.Unknown,
 				HangerConditionUsageType.InclusionCondition, 
 				hangerDimensionData, isSupporting, ref failedCondition, conditionFailure);
 		}
@@ -973,12 +973,12 @@ namespace LormeNix.ConnectionDesign.Engine
 		
 			if(_options.AllowAntiSplitPlateUsage)
 			{
-				HangerCondition antiSplitPlateCondition = GetFailedCondition(reactionId, construct, HangerConditionType.AntiSplitPlate,
+				HangerCondition antiSplitPlateCondition = GetFailedCondition(reactionId, construct, HangerConditionType.AntiSplitPlateDesignExtension,
 					fixingAttributes.FixingDimensionData,
 					HangerConditionUsageType.InformationalCondition, isSupporting);
 
 				if (antiSplitPlateCondition != null && 
-				    antiSplitPlateCondition.ConditionType == HangerConditionType.AntiSplitPlate && 
+				    antiSplitPlateCondition.ConditionType == HangerConditionType.AntiSplitPlateDesignExtension && 
 				    antiSplitPlateCondition.ConditionUsageType == HangerConditionUsageType.InformationalCondition)
 				{
 					fixingAttributes.IsAntiSplitPlateRequired = true;
@@ -1001,7 +1001,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (reactionExpression != null  && reactionExpression.Count > 0)
 				{
 					Queue<ConditionExpressionParameter> AntiSplitPlateExpression = ConditionHandler.GetConditionsOfType(
-						_database, reactionExpression, HangerConditionType.AntiSplitPlate,
+						_database, reactionExpression, HangerConditionType.AntiSplitPlateDesignExtension,
 						HangerConditionUsageType.InformationalCondition);
 
 					if (AntiSplitPlateExpression != null && AntiSplitPlateExpression.Count > 0)

@@ -24,7 +24,6 @@ namespace LormeNix.ConnectionDesign.Objects
     etHgrcontrol,
     etPost,
     etScissor,
-    TOP_CHORD = TopChord,
     WOP
   };
 }

@@ -90,7 +90,6 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         IJoist,
         Old = -1,
-        None = Undefined,
         Any = 9,
         Blocking,
         Joist,

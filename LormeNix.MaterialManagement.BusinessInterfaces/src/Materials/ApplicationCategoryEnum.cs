@@ -15,9 +15,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FloorTrusses,
         WoodWallPanels,
         MTSWebTemplate,
-        Beam = Beams,
         Hangers,
         Undetermined,
-        None = Undetermined
     }
 }
