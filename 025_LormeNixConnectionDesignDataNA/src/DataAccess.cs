@@ -8,6 +8,7 @@ using LormeNix.ConnectionDesign.Interfaces;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Data.NA
 {
@@ -39,7 +40,7 @@ namespace LormeNix.ConnectionDesign.Data.NA
         /// <returns>The IDataAccess's region.</returns>
         public override LormeNixRegion GetRegion()
         {
-            return LormeNixRegion.LormeNix_NA;
+            return LormeNixRegion.NA;
         }
 
         /// <summary>
@@ -388,12 +389,12 @@ namespace LormeNix.ConnectionDesign.Data.NA
         {
             // Only glulam and ply connection types map to the Beam category. Every other type
             // gives None.
-            ApplicationCategoryEnum appCategory = ApplicationCategoryEnum.None;
+            ApplicationCategoryEnum appCategory = ApplicationCategoryEnum.Undetermined;
 
             if (connectionType == ConnectionType.cttGlb ||
                 connectionType == ConnectionType.cttPly)
             {
-                appCategory = ApplicationCategoryEnum.Beam;
+                appCategory = ApplicationCategoryEnum.Beams;
             }
 
             return appCategory;

@@ -91,13 +91,13 @@ namespace LormeNix.ConnectionDesign.Data
                                 return new HangerStrapLengthCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.Offset:
                                 return new HangerOffsetCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.EndVerticalSetback:
+                            case HangerConditionType.EndVerticalSetbackDistance:
                                 return new HangerEndVerticalSetbackDistanceCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.NumberOfCarriedTrussRange:
                                 return new HangerNumberOfCarriedTrussRangeCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.IJoistSupport:
+                            case HangerConditionType.IJoistSupportRequired:
                                 return new HangerIJoistSupportCondition(name, hangerConditionUsageType, parameters);
-                            case HangerConditionType.AntiSplitPlate:
+                            case HangerConditionType.AntiSplitPlateDesignExtension:
                                 return new HangerAntiSplitPlateCondition(name, hangerConditionUsageType, parameters);
                             case HangerConditionType.MinimumOffsetToMemberEnd:
                                 return new HangerMinimumOffsetToMemberEndCondition(name, hangerConditionUsageType, parameters);
@@ -186,21 +186,21 @@ namespace LormeNix.ConnectionDesign.Data
                     {
                         condType = HangerConditionType.Offset;
                     }
-                    else if (lowerParameter == HangerConditionType.EndVerticalSetback.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.EndVerticalSetbackDistance.ToString().ToLower())
                     {
-                        condType = HangerConditionType.EndVerticalSetback;
+                        condType = HangerConditionType.EndVerticalSetbackDistance;
                     }
                     else if (lowerParameter == HangerConditionType.NumberOfCarriedTrussRange.ToString().ToLower())
                     {
                         condType = HangerConditionType.NumberOfCarriedTrussRange;
                     }
-                    else if (lowerParameter == HangerConditionType.IJoistSupport.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.IJoistSupportRequired.ToString().ToLower())
                     {
-                        condType = HangerConditionType.IJoistSupport;
+                        condType = HangerConditionType.IJoistSupportRequired;
                     }
-                    else if (lowerParameter == HangerConditionType.AntiSplitPlate.ToString().ToLower())
+                    else if (lowerParameter == HangerConditionType.AntiSplitPlateDesignExtension.ToString().ToLower())
                     {
-                        condType = HangerConditionType.AntiSplitPlate;
+                        condType = HangerConditionType.AntiSplitPlateDesignExtension;
                     }
                     else if (lowerParameter == HangerConditionType.MinimumOffsetToMemberEnd.ToString().ToLower())
                     {
@@ -232,7 +232,7 @@ namespace LormeNix.ConnectionDesign.Data
 
             // Example for a region other than US: NORTH_AMERICA maps 4 to 7, 5 to 8 and 6 to 9,
             // while 7, 8 and 9 become 10, 11 and 12. NZ_AUSTRALIA keeps 4, 5 and 6 as they are.
-            if (region != LormeNixRegion.US)
+            if (region != LormeNixRegion.NA)
             {
                 if (conditionTypeParameter <= 3)
                 {
@@ -246,7 +246,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 4;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
                         {
                             returnConditionTypes = 7;
                         }
@@ -257,7 +257,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 5;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
                         {
                             returnConditionTypes = 8;
                         }
@@ -274,7 +274,7 @@ namespace LormeNix.ConnectionDesign.Data
                         {
                             returnConditionTypes = 6;
                         }
-                        else if (region == LormeNixRegion.NORTH_AMERICA)
+                        else if (region == LormeNixRegion.NA)
                         {
                             returnConditionTypes = 9;
                         }

@@ -15,5 +15,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FloorTrusses,
         WoodWallPanels,
         MTSWebTemplate,
+        Hangers,
+        Undetermined,
     }
 }

@@ -3,6 +3,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     public enum SupportingMemberShape
     {
 		Rectangular		=	0,
-        IShape			= 1
+        IShape			= 1,
+        Rounded = IShape,
+        Beam = 2
     }
 }
