@@ -280,7 +280,6 @@ namespace LormeNix.EntityTypes
         // (the materials screens' member settings, part 067).
         [NameTag("ETM_Master")]
         Master           = 430,
-<<<<<<< HEAD
         // The truss lumber defaults (part 328) also keep a default for the plates, the lateral
         // braces on webs and the braces along the top and bottom edges.
         [NameTag("ETM_METAL_PLATE")]
@@ -290,35 +289,33 @@ namespace LormeNix.EntityTypes
         [NameTag("ETM_BRACE_ON_TOP_EDGE")]
         BRACE_ON_TOP_EDGE = 433,
         [NameTag("ETM_BRACE_ON_BOTTOM_EDGE")]
-        BRACE_ON_BOTTOM_EDGE = 434
-=======
+        BRACE_ON_BOTTOM_EDGE = 434,
         // The wall, floor and special member types of a connection design construct (part 106).
         [NameTag("ETM_Endwall")]
-        Endwall = 431,
+        Endwall = 435,
         [NameTag("ETM_EndwallHoldDown")]
-        EndwallHoldDown = 432,
+        EndwallHoldDown = 436,
         [NameTag("ETM_Floor")]
-        Floor = 433,
+        Floor = 437,
         [NameTag("ETM_Headwall")]
-        Headwall = 434,
+        Headwall = 438,
         [NameTag("ETM_HeadwallHoldDown")]
-        HeadwallHoldDown = 435,
+        HeadwallHoldDown = 439,
         [NameTag("ETM_Shearwall")]
-        Shearwall = 436,
+        Shearwall = 440,
         [NameTag("ETM_ShearwallHoldDown")]
-        ShearwallHoldDown = 437,
+        ShearwallHoldDown = 441,
         [NameTag("ETM_SpecialMember")]
-        SpecialMember = 438,
+        SpecialMember = 442,
         [NameTag("ETM_WallBracing2D")]
-        WallBracing2D = 439,
+        WallBracing2D = 443,
         [NameTag("ETM_WallBracingGhost")]
-        WallBracingGhost = 440,
+        WallBracingGhost = 444,
         [NameTag("ETM_WallBracingRuntBlock")]
-        WallBracingRuntBlock = 441,
+        WallBracingRuntBlock = 445,
         [NameTag("ETM_WallBracingWallFramingWithWoodNailer")]
-        WallBracingWallFramingWithWoodNailer = 442,
+        WallBracingWallFramingWithWoodNailer = 446,
         [NameTag("ETM_WallBracingWoodSubGirt")]
-        WallBracingWoodSubGirt = 443
->>>>>>> p1
+        WallBracingWoodSubGirt = 447
     }
 }
