@@ -17,6 +17,8 @@ using LormeNix.ConnectionDesign.XmlDatabase;
 using LormeNix.EngineeringInterfaces;
 using LormeNix.EngineeringProperties;
 using LormeNix.Foundation.Utilities.Collections;
+using EngineeringProperties;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -61,7 +63,7 @@ namespace LormeNix.ConnectionDesign.Data
         // Note: LormeNix services should be ordered in order of preference i.e. when looking for material data
         // the LormeNix Australian service should be favoured and only if the material cannot be found by this service
         // should the other services be queried
-        private static LormeNixRegion[] _lormenixRegions = { LormeNixRegion.Australia, LormeNixRegion.NorthAmerica, LormeNixRegion.LATAM };
+        private static LormeNixRegion[] _lormenixRegions = { LormeNixRegion.Australia, LormeNixRegion.NA, LormeNixRegion.LATAM };
         /// <summary>
         /// Europe and unknown regions are never looked up. Other regions are added here at run time
         /// when their data assembly cannot be loaded.
@@ -426,6 +428,22 @@ namespace LormeNix.ConnectionDesign.Data
         public static HangerDataManager GetHangerDataManager(LormeNixRegion region, MANAGED_CTRY_CODE country, string manufacturer)
         {
             return GetHangerDataManager(region, country, manufacturer, true);
+        }
+
+        /// <summary>
+        /// Get the Hanger Data Manager of a country, its region worked out from the country
+        /// </summary>
+        public static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country)
+        {
+            return GetHangerDataManager(country, string.Empty);
+        }
+
+        /// <summary>
+        /// Get the Hanger Data Manager of a country and manufacturer, its region worked out from the country
+        /// </summary>
+        public static HangerDataManager GetHangerDataManager(MANAGED_CTRY_CODE country, string manufacturer)
+        {
+            return GetHangerDataManager(GetRegion(country), country, manufacturer);
         }
 
         /// <summary>
@@ -970,7 +988,7 @@ namespace LormeNix.ConnectionDesign.Data
             bool found = false;
             timberGroup = 0;
             timberGroupName = string.Empty;
-            materialType = DataMaterialType.None;
+            materialType = DataMaterialType.Undefined;
 
             MaterialTimberGroup timberGroupStuff = null;
 
@@ -1733,7 +1751,7 @@ namespace LormeNix.ConnectionDesign.Data
                                 // Materials are grouped by thickness, material and grade, so each
                                 // distinct combination is queried only once.
                                 foreach (IMaterial material in materialList.Where(mat => mat is IMemberMaterial).DistinctBy(mat => new {
-                                    MaterialOfThickness = (mat as IMemberMaterial).Thickness,
+                                    MaterialOfThickness = (mat as IMemberMaterial).Width,
                                     MaterialOf = (mat as IMemberMaterial).GetMaterialOf(),
                                     MaterialGrade = (mat as IMemberMaterial).GetMaterialGrade()
                                 }))
@@ -1933,10 +1951,10 @@ namespace LormeNix.ConnectionDesign.Data
 
             switch (country)
             {
-                case MANAGED_CTRY_CODE.UnitedStates:
+                case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA:
                     designStandard_ = DesignStandard.AMERICANSTANDARD;
                     break;
-                case MANAGED_CTRY_CODE.Canada:
+                case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA:
                     designStandard_ = DesignStandard.CANADIANSTANDARD;
                     break;
                 case MANAGED_CTRY_CODE.Mexico:

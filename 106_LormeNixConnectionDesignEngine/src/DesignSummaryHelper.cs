@@ -10,6 +10,7 @@ using LormeNix.Infrastructure.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HangerDesignApplicationType = LormeNix.ConnectionDesign.Objects.HangerApplicationType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -70,7 +71,7 @@ namespace LormeNix.ConnectionDesign.Engine
             IUnitFormatHint hint = null;
             // For NA, lengths are formatted with the DashedFIS unit format. Every other country
             // passes a null hint and gets the default format.
-            if (country == MANAGED_CTRY_CODE.NA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA)
             {
                 hint = UnitsUtilities.LengthOutputUnit.GetHint(false);
                 hint.UnitFormatId = "DashedFIS";
@@ -151,7 +152,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     var outputReactionHint = UnitsUtilities.ReactionOutputUnit.GetHint(false);
 
                     // USA displays 0 precision for reactions
-                    if (country == MANAGED_CTRY_CODE.NA)
+                    if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA)
                         outputReactionHint.Precision = 0;
 
                     string outputXLoadString = UnitsUtilities.ConvertToString(xLoad, UnitsUtilities.ReactionOutputUnit, outputReactionHint);
@@ -159,7 +160,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     
                     string lcString;
                     // North American countries use the load case number, others use the load case reference
-                    if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+                    if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                         lcString = load.LoadCaseNo.ToString();
                     else
                         lcString = (load.Reference.Length <= 1) ? string.Format(" {0}", load.Reference) : load.Reference;
@@ -175,7 +176,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
             }
 
-            if (country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
             {
                 // Displays the reaction required for side nails for the various seat sizes
                 str += System.Environment.NewLine;
@@ -223,7 +224,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 return str;
             }
 
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                 str += string.Format("{0}:\t{1}", Resources.description, designRecord.HangerDescription);
             else
                 str += string.Format("{0}:\t\t{1}", Resources.hanger, designRecord.HangerDescription);
@@ -232,12 +233,12 @@ namespace LormeNix.ConnectionDesign.Engine
 
             // Show "Fixing:" label (instead of 'Not Applicable')
             // for fasteners (with no capacity and no nails)
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
             {
                 str += string.Format("{0}:\t{1}", Resources.connection, fixingRecord.GetConnectionDescription());
                 str += System.Environment.NewLine;
                 string supplier = string.Empty;
-                if (SuiteApiHelper.GetMaterialManufacturer(designRecord.MappedMaterial, out supplier))
+                if (SuiteApiHelper.GetMaterialManufacturer(designRecord.MappedMaterial, ref supplier))
                 {
                     str += string.Format("{0}:\t\t{1}", Resources.supplier, supplier);
                     str += System.Environment.NewLine;
@@ -260,8 +261,8 @@ namespace LormeNix.ConnectionDesign.Engine
             // NA and CA read cost and sell from the suite data, and the availability flag is not
             // checked. Other countries read them from the hanger database. Both values stay 0 when
             // the database is null.
-            if (country == MANAGED_CTRY_CODE.NA || country == MANAGED_CTRY_CODE.CA)
-                SuiteApiHelper.GetExtraHangerData(designRecord.HangerId, out costAndSellAvailable, out cost, out sell);
+            if (country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA || country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
+                SuiteApiHelper.GetExtraHangerData(designRecord.HangerId, ref costAndSellAvailable, ref cost, ref sell);
             else
             {
                 if (database != null) //24666 - hangers may be missing from kernel db
@@ -336,7 +337,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool measuresSummarySectionAdded = false;
             // The extension title is written once, before the first required item, and only if at
             // least one item is needed.
-            if (fixingRecord.RequiredWebFillersAndStiffeners != WebFillerStiffener.NA)
+            if (fixingRecord.RequiredWebFillersAndStiffeners != WebFillerStiffener.None)
             {
                 if (!measuresSummarySectionAdded)
                 {
@@ -402,7 +403,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         System.Environment.NewLine);
 
                     // Write the appropriate header for Canada or the USA
-                    if (options.Country == MANAGED_CTRY_CODE.CA)
+                    if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                         str += GetReactionTableHeaderInHangerSummaryCA();
                     else
                         str += GetReactionTableHeaderInHangerSummary();
@@ -426,7 +427,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             System.Environment.NewLine);
 
                         // Write the appropriate header for Canada or the USA
-                        if (options.Country == MANAGED_CTRY_CODE.CA)
+                        if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                             str += GetReactionTableHeaderInHangerSummaryCA();
                         else
                             str += GetReactionTableHeaderInHangerSummary();
@@ -602,7 +603,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 if (firstReaction != null)
                 {
                     // Show a side nailing column for Canada
-                    if (options.Country == MANAGED_CTRY_CODE.CA)
+                    if (options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
                     {
                         AddReactionInfoCA(ref str,
                                     downForce.Duration,

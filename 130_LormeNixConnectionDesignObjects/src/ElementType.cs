@@ -19,6 +19,11 @@ namespace LormeNix.ConnectionDesign.Objects
     BottomPlate,
     Header,
     Block,
-    Nog
+    Nog,
+    Wall,
+    etHgrcontrol,
+    etPost,
+    etScissor,
+    WOP
   };
 }

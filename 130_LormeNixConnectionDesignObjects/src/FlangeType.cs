@@ -10,6 +10,10 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         Normal = 0,
         Reversed = 1,
-        Other = 2
+        Other = 2,
+        None = 3,
+        SingleAngle = 4,
+        Planed = 5,
+        VerticalFlange = 6
     }
 }

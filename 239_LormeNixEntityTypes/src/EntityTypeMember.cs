@@ -280,9 +280,46 @@ namespace LormeNix.EntityTypes
         // (the materials screens' member settings, part 067).
         [NameTag("ETM_Master")]
         Master           = 430,
+        // The truss lumber defaults (part 328) also keep a default for the plates, the lateral
+        // braces on webs and the braces along the top and bottom edges.
+        [NameTag("ETM_METAL_PLATE")]
+        METAL_PLATE      = 431,
+        [NameTag("ETM_BRACE_ON_WEB")]
+        BRACE_ON_WEB     = 432,
+        [NameTag("ETM_BRACE_ON_TOP_EDGE")]
+        BRACE_ON_TOP_EDGE = 433,
+        [NameTag("ETM_BRACE_ON_BOTTOM_EDGE")]
+        BRACE_ON_BOTTOM_EDGE = 434,
+        // The wall, floor and special member types of a connection design construct (part 106).
+        [NameTag("ETM_Endwall")]
+        Endwall = 435,
+        [NameTag("ETM_EndwallHoldDown")]
+        EndwallHoldDown = 436,
+        [NameTag("ETM_Floor")]
+        Floor = 437,
+        [NameTag("ETM_Headwall")]
+        Headwall = 438,
+        [NameTag("ETM_HeadwallHoldDown")]
+        HeadwallHoldDown = 439,
+        [NameTag("ETM_Shearwall")]
+        Shearwall = 440,
+        [NameTag("ETM_ShearwallHoldDown")]
+        ShearwallHoldDown = 441,
+        [NameTag("ETM_SpecialMember")]
+        SpecialMember = 442,
+        [NameTag("ETM_WallBracing2D")]
+        WallBracing2D = 443,
+        [NameTag("ETM_WallBracingGhost")]
+        WallBracingGhost = 444,
+        [NameTag("ETM_WallBracingRuntBlock")]
+        WallBracingRuntBlock = 445,
+        [NameTag("ETM_WallBracingWallFramingWithWoodNailer")]
+        WallBracingWallFramingWithWoodNailer = 446,
+        [NameTag("ETM_WallBracingWoodSubGirt")]
+        WallBracingWoodSubGirt = 447,
         // Read by the North American building codes (part 226) under these names.
         T_KerfMember,
         P_KerfMember,
-        Chord,
+        Chord
     }
 }

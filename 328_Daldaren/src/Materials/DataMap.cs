@@ -6,7 +6,7 @@ using Daldaren.Utilities;
 using Daldaren.Configuration;
 using Daldaren.LocalizedStrings;
 using Daldaren.SuiteHelpers;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using LormeNix.Common;
 using LormeNix.Utilities;
 using LormeNix.Materials.Model;
@@ -18,7 +18,6 @@ using LormeNix.MaterialManagement.BusinessModel;
 using EngineeringProperties;
 using LormeNix.Infrastructure.Entity.IO;
 using LormeNix.Foundation.Utilities.Logging;
-using ProductTags = LormeNix.MaterialManagement.BusinessEntities.ProductTags;
 using DataModel = LormeNix.MaterialManagement.BusinessModel.DataModel;
 
 namespace Daldaren.Materials
@@ -687,7 +686,7 @@ namespace Daldaren.Materials
 				{
 					// first, try to find the non-proprietary manufacturer;
 					// this should only be considered a best guess as it is possible the Materials Manager changes this
-					foreach (var manufacturer in Manufacturers)
+					foreach (MaterialManufacturer manufacturer in Manufacturers)
 					{
 						if (manufacturer.Name == "Non-Proprietary")
 						{

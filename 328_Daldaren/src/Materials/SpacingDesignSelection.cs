@@ -276,7 +276,7 @@ namespace Daldaren.Materials
         internal SpacingDesignSelection(MaterialApplicationCategory appCat, string materialName, float width, float depth, float weight, int plies)
         {
             this._appCat = appCat;
-            this._considerList = ConsiderLists.GetGenericList(appCat);            
+            this._considerList = Daldaren.Materials.ConsiderLists.GetGenericList(appCat);            
             MaterialApplicationCategoryCollection materialAppCats = new MaterialApplicationCategoryCollection();
             materialAppCats.Add(appCat);
 
@@ -816,7 +816,7 @@ namespace Daldaren.Materials
         /// <summary>
         /// Sets the material - necessary for ReClad framework.
         /// </summary>
-        internal override LormeNix.API.Materials.IInventoryMaterial InternalInventoryMaterial
+        internal override IInventoryMaterial InternalInventoryMaterial
         {
             set
             {
@@ -928,7 +928,7 @@ namespace Daldaren.Materials
 
             // The legacy states and the flat flag are written only when persisting to a file, so
             // that older readers of saved files still find the keys they expect.
-            if(SerializeHelper.CurrentPersistType == PersistType.File)
+            if(SerializeHelper.CurrentPersistType == SerializeHelper.PersistType.File)
             {
                 var legacyState = ToLegacySpacingDesignStates();
                 info.AddValue("_spacingDesignStates", legacyState);

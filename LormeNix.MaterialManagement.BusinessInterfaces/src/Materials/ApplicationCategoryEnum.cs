@@ -15,6 +15,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         FloorTrusses,
         WoodWallPanels,
         MTSWebTemplate,
+        Hangers,
+        Undetermined,
         // Read by the North American building codes (part 226) under these names.
         Wood,
     }

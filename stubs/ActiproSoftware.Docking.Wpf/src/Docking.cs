@@ -7,6 +7,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
 {
     public class DockingWindow : ContentControl
     {
+        /// <summary>The text of the window's title bar and tab.</summary>
+        public string Title { get; set; }
     }
 
     public class DockingWindowEventArgs : RoutedEventArgs
@@ -21,7 +23,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
 
     public delegate void DockingWindowEventHandler(object sender, DockingWindowEventArgs e);
 
-    public partial class DockSite : Control
+    public partial class DockSite : ContentControl
     {
         public static readonly DependencyProperty PrimaryDocumentProperty =
             DependencyProperty.Register("PrimaryDocument", typeof(DockingWindow), typeof(DockSite), new PropertyMetadata(null, OnPrimaryDocumentChanged));
