@@ -1,3 +1,5 @@
+using LormeNix.Geometry;
+
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
@@ -5,5 +7,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IMLine
 	{
+		Line Line { get; }
+
+		ITrussMember Member { get; }
 	}
 }

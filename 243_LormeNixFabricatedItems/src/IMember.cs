@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
@@ -5,5 +7,6 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IMember
 	{
+		IEnumerable<INotch> Notches { get; }
 	}
 }

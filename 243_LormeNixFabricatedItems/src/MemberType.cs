@@ -1,9 +1,11 @@
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
-	/// The kind of a member.
+	/// The kind of a member; a member of no kind yet is MEMBER_UNDEFINED (-1, as the truss files
+	/// store it).
 	/// </summary>
 	public enum MemberType
 	{
+		MEMBER_UNDEFINED = -1
 	}
 }

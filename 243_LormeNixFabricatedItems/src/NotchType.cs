@@ -1,9 +1,13 @@
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
-	/// The kind of a notch cut into a member.
+	/// The kind of a notch cut into a member (numbered as the truss files store them).
 	/// </summary>
 	public enum NotchType
 	{
+		None,
+		Birdsmouth,
+		Taper,
+		Butterfly
 	}
 }

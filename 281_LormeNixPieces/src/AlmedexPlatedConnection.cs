@@ -97,11 +97,11 @@ namespace LormeNix.Pieces
             refPoint[0] = new Point2D(0.0f, 0.0f);
             refPoint[1] = new Point2D(0.0f, 0.0f);
             plateAngle = 0.0f;
-            plateOrientation = PlateOrientation.WebNone;
+            plateOrientation = PlateOrientation.None;
             jointRelated = 0;
             jointNum = 0;
             xtics = 0;
-            jointCharacteristics = JointCharacteristics.None;
+            jointCharacteristics = JointCharacteristics.NONE_JNT;
             manAdjust = false;
             custJointCenter = new Point2D(0.0f, 0.0f);
             locPt = new Point2D(0.0f, 0.0f);
@@ -132,7 +132,7 @@ namespace LormeNix.Pieces
             
             // The conversion runs only when the enum came back empty, so a stored enum value is
             // never overwritten by an older xtics value.
-            if (jointCharacteristics == JointCharacteristics.None && xtics != 0)
+            if (jointCharacteristics == JointCharacteristics.NONE_JNT && xtics != 0)
             {
                 jointCharacteristics = ConvertLongToJointCharacteristics((long)xtics);
                 // Clearing xtics means the next save stores the characteristics only in the enum
@@ -300,6 +300,15 @@ namespace LormeNix.Pieces
             set { jointCharacteristics = value; }
         }
 
+        /// <summary>
+        /// The xtics bits are the characteristics' bits, so a stored xtics value reads as the
+        /// same flags.
+        /// </summary>
+        private static JointCharacteristics ConvertLongToJointCharacteristics(long xtics)
+        {
+            return (JointCharacteristics)xtics;
+        }
+
         public BorderViolationSeqEnum CurrentBorderViolation
         {
             get { return currentBorderViol; }
@@ -368,55 +377,55 @@ namespace LormeNix.Pieces
         /// A pure splice is a spliced joint that joins exactly two members.
         /// </summary>
         public bool IsPureSplice { get { return IsSpliced && NumOfMembers == 2; } }
-        public bool IsSpliced { get { return JointCharacteristics.HasFlag(JointCharacteristics.PlateSpliced); } }
-        public bool IsOnFlatFace { get { return JointCharacteristics.HasFlag(JointCharacteristics.FlatFacePlate); } }    // 2**0 1
-        public bool IsHeel { get { return JointCharacteristics.HasFlag(JointCharacteristics.Heel); } }                   // 2**5 32
-        public bool IsAtBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.EndBearing); } }        // 2**8 256
-        public bool IsTopChordBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.TopChordBearing); } }                   // 2**10 1024
-        public bool IsReinforcingMemberPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.ReinforcingMemberPlate); } }      // 2**11 2048
-        public bool IsWedgePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.WedgePlate); } }       // 2**12 4096
-        public bool IsBlockPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.BlockSpliced); } }     // 2**13 8192
-        public bool IsStackPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.Stacked); } }           // 2**14 16384
-        public bool IsNonStructuralPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.NonStructuralPlate); } }   // 2**15 32768
-        public bool IsFieldJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.FieldSpliced); } }      // 2**17 131072
-        public bool IsManuallyAdded { get { return JointCharacteristics.HasFlag(JointCharacteristics.ManuallyAdded); } }  // 2**21 2097152
-        public bool IsTiePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.TiePlate); } }            // 2**18 262144
-        public bool IsAtBreak { get { return JointCharacteristics.HasFlag(JointCharacteristics.AtBreak); } }              // 2**6 64
-        public bool IsSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.PlateToSplit); } }      // 2**3 8
-        public bool IsRemoved { get { return JointCharacteristics.HasFlag(JointCharacteristics.RemovedPlate); } }         // 2**1 2
-        public bool IsMerged { get { return JointCharacteristics.HasFlag(JointCharacteristics.ToBeMerged); } }            // 2**2 4
-        public bool IsStacked { get { return JointCharacteristics.HasFlag(JointCharacteristics.StackingPlate); } }        // 2**4 16
-        public bool IsLeftBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.LeftBearing); } }      // 2**9 512
+        public bool IsSpliced { get { return JointCharacteristics.HasFlag(JointCharacteristics.SPLICED_JNT); } }
+        public bool IsOnFlatFace { get { return JointCharacteristics.HasFlag(JointCharacteristics.PLATE_ON_FLAT_JNT); } }    // 2**0 1
+        public bool IsHeel { get { return JointCharacteristics.HasFlag(JointCharacteristics.HEEL_JNT); } }                   // 2**5 32
+        public bool IsAtBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.BEARING_JNT); } }        // 2**8 256
+        public bool IsTopChordBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.TOPBEAR_JNT); } }                   // 2**10 1024
+        public bool IsReinforcingMemberPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.REINF_PLATE_JNT); } }      // 2**11 2048
+        public bool IsWedgePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.WEDGE_PLATE_JNT); } }       // 2**12 4096
+        public bool IsBlockPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.BLOCK_PLATE_JNT); } }     // 2**13 8192
+        public bool IsStackPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.STACK_PLATE_JNT); } }           // 2**14 16384
+        public bool IsNonStructuralPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.NONSTRUCT_PLATE_JNT); } }   // 2**15 32768
+        public bool IsFieldJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.FIELD_JNT); } }      // 2**17 131072
+        public bool IsManuallyAdded { get { return JointCharacteristics.HasFlag(JointCharacteristics.MAN_ADDED_PLATE_JNT); } }  // 2**21 2097152
+        public bool IsTiePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.TIE_PLATE_JNT); } }            // 2**18 262144
+        public bool IsAtBreak { get { return JointCharacteristics.HasFlag(JointCharacteristics.BREAK_JNT); } }              // 2**6 64
+        public bool IsSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.SPLIT_JNT); } }      // 2**3 8
+        public bool IsRemoved { get { return JointCharacteristics.HasFlag(JointCharacteristics.REMOVED_JNT); } }         // 2**1 2
+        public bool IsMerged { get { return JointCharacteristics.HasFlag(JointCharacteristics.MERGED_JNT); } }            // 2**2 4
+        public bool IsStacked { get { return JointCharacteristics.HasFlag(JointCharacteristics.STACKED_JNT); } }        // 2**4 16
+        public bool IsLeftBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.LEFTBRG_JNT); } }      // 2**9 512
         /// <summary>
         /// Same test as IsMetalWeb.
         /// </summary>
         public bool IsPosiPresent { get { return IsMetalWeb; } }                                                              // 2.16 65536
-        public bool IsMetalWeb { get { return JointCharacteristics.HasFlag(JointCharacteristics.MetalWebTruss); } }        // 2.16 65536
-        public bool IsShearPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.ShearPlate); } }    // 2.19 524288
-        public bool IsOverlayPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.OverlayPlate); } }  // 2.20 1048576
-        public bool IsHingeShearPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.HingeShearPlate); } }          // 2.22 4194304
-        public bool IsFailedHingePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.FailedHingePlate); } }          // 2.23 8388608
-        public bool IsHighTensionDueToTension { get { return JointCharacteristics.HasFlag(JointCharacteristics.HighTensionDueToTension); } }    // 2.24 16777216
-        public bool IsHighTensionDueToMoment { get { return JointCharacteristics.HasFlag(JointCharacteristics.HighTensionDueToMoment); } }    // 2.25 33554432
-        public bool IsHighTensionDueToSplice { get { return JointCharacteristics.HasFlag(JointCharacteristics.HighTensionDueToSplice); } }    // 2.26 67108864
-        public bool IsIgnoredPlateToRetain { get { return JointCharacteristics.HasFlag(JointCharacteristics.IgnoredPlateToRetain); } }        // 2.27 134217728
-        public bool IsBearingPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.BearingPlate); } }                  // 2.28 268435456
-        public bool IsMdsmAdjustedPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.PlateMovedAcrossJoint); } }     // 2.29 536870912
-        public bool IsSafetyBlockAtJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.SafetyBlockAtJoint); } }            // 2.30 1073741824
-        public bool IsPrescriptivePlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.PrescriptivePlate); } }         // 2.31 2147483648
-        public bool IsBottomChordStackJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.BottomChordStack); } }           // 2.32 4294967296
-        public bool IsRightSideAngledPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.RightSideAngledPlate); } }   // 2.33 8589934592
-        public bool IsRightBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.RightBearing); } }                       // 2.34 17179869184
-        public bool IsAntiSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.HasAntiSplittingPlateAdded); } }        // 2.35 34359738368
-        public bool IsMatrixWebJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.MatrixWeb); } }                         // 2.36 68719476736
-        public bool IsDoubleCutTurboWebJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.DoubleCutTurboWeb); } }         // 2.37 137438953472
-        public bool IsUserEditedJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.IsUserEdited); } }                     // 2.38 274877906944
-        public bool IsHangerAntiSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.HasHangerEndAntiSplittingPlate); } }   // 2.39 549755813888 
-        public bool IsWebPassThruJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.WebPassesThrough); } }                 // 2.40 1099511627776
-        public bool IsMergedMasterPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.MergedMaster); } }                    // 2.41 2199023255552
-        public bool IsComplexMergeSplitJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.ComplexMergeSplit); } }          // 2.42 4398046511104
-        public bool IsMergedBeforeSplitJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.MergedBeforeSplit); } }          // 2.43 8796093022208
-        public bool IsSplitMasterPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.MultiSpliceSplitMaster); } }      // 2.44 17592186044416
+        public bool IsMetalWeb { get { return JointCharacteristics.HasFlag(JointCharacteristics.METALWEB_JNT); } }        // 2.16 65536
+        public bool IsShearPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.SHEAR_PLATE_JNT); } }    // 2.19 524288
+        public bool IsOverlayPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.OVERLAY_PLATE_JNT); } }  // 2.20 1048576
+        public bool IsHingeShearPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.HINGE_SHEAR_PLATE_JNT); } }          // 2.22 4194304
+        public bool IsFailedHingePlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.FAILED_HINGE_JNT); } }          // 2.23 8388608
+        public bool IsHighTensionDueToTension { get { return JointCharacteristics.HasFlag(JointCharacteristics.HIGH_TEN_T_VAL_JNT); } }    // 2.24 16777216
+        public bool IsHighTensionDueToMoment { get { return JointCharacteristics.HasFlag(JointCharacteristics.HIGH_TEN_M_VAL_JNT); } }    // 2.25 33554432
+        public bool IsHighTensionDueToSplice { get { return JointCharacteristics.HasFlag(JointCharacteristics.HIGH_TEN_S_VAL_JNT); } }    // 2.26 67108864
+        public bool IsIgnoredPlateToRetain { get { return JointCharacteristics.HasFlag(JointCharacteristics.RETAIN_IGNORE_PLT_JNT); } }        // 2.27 134217728
+        public bool IsBearingPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.BEARING_PLATE_JNT); } }                  // 2.28 268435456
+        public bool IsMdsmAdjustedPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.MDSM_ADJUSTED_JNT); } }     // 2.29 536870912
+        public bool IsSafetyBlockAtJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.SAFETY_BLOCK_JNT); } }            // 2.30 1073741824
+        public bool IsPrescriptivePlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.PRESCRIPTIVE_JNT); } }         // 2.31 2147483648
+        public bool IsBottomChordStackJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.BOTTOM_CUTBACK_STACK_JNT); } }           // 2.32 4294967296
+        public bool IsRightSideAngledPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.RIGHT_SIDE_ANGLED_PLATE_JNT); } }   // 2.33 8589934592
+        public bool IsRightBearing { get { return JointCharacteristics.HasFlag(JointCharacteristics.RIGHTBRG_JNT); } }                       // 2.34 17179869184
+        public bool IsAntiSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.ANTISPLIT_JNT); } }        // 2.35 34359738368
+        public bool IsMatrixWebJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.MATRIXWEB_JNT); } }                         // 2.36 68719476736
+        public bool IsDoubleCutTurboWebJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.ONE_TOW_DBLCUT_JNT); } }         // 2.37 137438953472
+        public bool IsUserEditedJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.USER_EDITED_JNT); } }                     // 2.38 274877906944
+        public bool IsHangerAntiSplitPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.HNG_ANTISPLIT_JNT); } }   // 2.39 549755813888 
+        public bool IsWebPassThruJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.WEB_PASS_THRU_JNT); } }                 // 2.40 1099511627776
+        public bool IsMergedMasterPlate { get { return JointCharacteristics.HasFlag(JointCharacteristics.MERGE_MASTER_PLATE_JNT); } }                    // 2.41 2199023255552
+        public bool IsComplexMergeSplitJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.COMPLEX_JNT); } }          // 2.42 4398046511104
+        public bool IsMergedBeforeSplitJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.ANTE_SPLIT_OPERATION); } }          // 2.43 8796093022208
+        public bool IsSplitMasterPlateJoint { get { return JointCharacteristics.HasFlag(JointCharacteristics.SPLIT_MASTER_PLATE_JNT); } }      // 2.44 17592186044416
 
         public virtual bool IsBlessedPlate { get { return false; } }
         public virtual IPlatedConnection SecondaryConnection { get { return null; } }
@@ -427,17 +436,17 @@ namespace LormeNix.Pieces
         /// </summary>
         public bool IsAuxiliaryPlateJoint
         {
-            get { return (JointCharacteristics & (JointCharacteristics.ReinforcingMemberPlate | JointCharacteristics.WedgePlate | JointCharacteristics.BlockSpliced | JointCharacteristics.Stacked | JointCharacteristics.NonStructuralPlate | JointCharacteristics.RakingTopChordStitchPlate)) != 0; } // combine 2.11, 2.12, 2.13, 2.14, 2.15, 2.48
+            get { return (JointCharacteristics & (JointCharacteristics.REINF_PLATE_JNT | JointCharacteristics.WEDGE_PLATE_JNT | JointCharacteristics.BLOCK_PLATE_JNT | JointCharacteristics.STACK_PLATE_JNT | JointCharacteristics.NONSTRUCT_PLATE_JNT | JointCharacteristics.RAKING_TOP_CHORD_STITCH_JNT)) != 0; } // combine 2.11, 2.12, 2.13, 2.14, 2.15, 2.48
         }
 
         public bool IsNobitePlateJoint
         {
-            get { return (JointCharacteristics & (JointCharacteristics.TiePlate | JointCharacteristics.ShearPlate | JointCharacteristics.OverlayPlate | JointCharacteristics.HingeShearPlate | JointCharacteristics.HasAntiSplittingPlateAdded | JointCharacteristics.HasHangerEndAntiSplittingPlate)) != 0; }  //combine 2.18, 2.19, 2.20, 2.22, 2.35, 2.39
+            get { return (JointCharacteristics & (JointCharacteristics.TIE_PLATE_JNT | JointCharacteristics.SHEAR_PLATE_JNT | JointCharacteristics.OVERLAY_PLATE_JNT | JointCharacteristics.HINGE_SHEAR_PLATE_JNT | JointCharacteristics.ANTISPLIT_JNT | JointCharacteristics.HNG_ANTISPLIT_JNT)) != 0; }  //combine 2.18, 2.19, 2.20, 2.22, 2.35, 2.39
         }
 
         public bool IsHighTensionPlateJoint
         {
-            get { return (JointCharacteristics & (JointCharacteristics.HighTensionDueToTension | JointCharacteristics.HighTensionDueToMoment | JointCharacteristics.HighTensionDueToSplice)) != 0; } // combine 2.24, 2.25, 2.26
+            get { return (JointCharacteristics & (JointCharacteristics.HIGH_TEN_T_VAL_JNT | JointCharacteristics.HIGH_TEN_M_VAL_JNT | JointCharacteristics.HIGH_TEN_S_VAL_JNT)) != 0; } // combine 2.24, 2.25, 2.26
         }
 
         public bool IsDamagedPlate
@@ -447,12 +456,12 @@ namespace LormeNix.Pieces
 
         public bool IsPlateRetainedDuringTrussEdit
         {
-            get { return (JointCharacteristics & (JointCharacteristics.PlateRetainedDuringTrussEdit)) != 0; } // Checks flag is 2.45
+            get { return (JointCharacteristics & (JointCharacteristics.RETAIN_PLT)) != 0; } // Checks flag is 2.45
         }
 
         public bool IsRakingTopChordStitchPlate
         {
-            get { return (JointCharacteristics & (JointCharacteristics.RakingTopChordStitchPlate)) != 0; } // Checks flag is 2.48
+            get { return (JointCharacteristics & (JointCharacteristics.RAKING_TOP_CHORD_STITCH_JNT)) != 0; } // Checks flag is 2.48
         }
 
         public bool IsManuallyAdjusted { get { return manAdjust; } }

@@ -13,9 +13,10 @@ namespace LormeNix.Pieces
 	[Serializable]
 	public class ExternalConnectionInfo : Piece, IAlmedexExternalConnectionInfo, ISerializable
 	{
-		void IAlmedexExternalConnectionInfo.set_ID(Guid value)
+		Guid IAlmedexExternalConnectionInfo.ID
 		{
-			ID = value;
+			get { return ID; }
+			set { ID = value; }
 		}
 
 		#region Constructor(s)
@@ -60,8 +61,8 @@ namespace LormeNix.Pieces
 			_location = new Point2D();
 			_locationMin = new Point2D();
 			_locationMax = new Point2D();
-			_designFlag = DesignFlag.None;
-			_used = ExternalConnectorUsage.Used;
+			_designFlag = DesignFlag.Auto;
+			_used = ExternalConnectorUsage.Hanger;
 			// Reuses an existing collection so callers holding a reference to it see it emptied
 			// rather than orphaned.
 			if (_framingTrusses == null)
@@ -78,15 +79,15 @@ namespace LormeNix.Pieces
 			_name = String.Empty;
 			_fixDesc = String.Empty;
 			_fixTitle = String.Empty;
-			_fixingMount = FixingMount.Unknown;
+			_fixingMount = FixingMount.None;
 			_isNail = false;
 			_isGeometricalFitOnly = false;
 			_material = null;
 			_materialID = Guid.Empty;
 			_memberLabel = String.Empty;
-			_chordType = ChordType.Top;
+			_chordType = ChordType.CT_TOP_CHORD;
 			_timberGroup = 0;
-			_connectionFace = ConnectionFace.Normal;
+			_connectionFace = ConnectionFace.Undefined;
 			_supportedIDs = new List<Guid>();
 			_fixingMessage = String.Empty;
 			_isInjected = false;
@@ -196,7 +197,7 @@ namespace LormeNix.Pieces
 		/// <summary>
 		/// Any chord type other than Bottom counts as top chord.
 		/// </summary>
-		public virtual bool IsOnTopChord { get { return ChordType != ChordType.Bottom; } }
+		public virtual bool IsOnTopChord { get { return ChordType != ChordType.CT_BOT_CHORD; } }
 
 		public bool IsBearingEnhancer
 		{
@@ -466,14 +467,14 @@ namespace LormeNix.Pieces
 
 		/// <summary>
 		/// Only the first framing truss decides the position. Returns None when no hanger is
-		/// selected, there are no trusses, or the usage is neither Used nor Holddown.
+		/// selected, there are no trusses, or the usage is neither Hanger nor Holddown.
 		/// </summary>
 		public HangerPosition GetHangerPosition()
 		{
 			HangerPosition hangerPosition = HangerPosition.None;
 			if (!string.IsNullOrEmpty(_selectedHanger) && FramingTrusses.Count > 0 && FramingTrusses[0] != null)
 			{
-				if (_used == ExternalConnectorUsage.Used)
+				if (_used == ExternalConnectorUsage.Hanger)
 				{
 					if (FramingTrusses[0].HorzDir == TrussHorzDir.Front)
 						hangerPosition = HangerPosition.FrontFace;

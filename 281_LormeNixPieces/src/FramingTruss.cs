@@ -273,8 +273,8 @@ namespace LormeNix.Pieces
             _horzDir = TrussHorzDir.Front;
             _vertDir = TrussVertDir.Up;
             _trussPos = TrussPosition.None;
-            _chordType = ChordType.Unassigned;
-            _girderChordType = ChordType.Unassigned;
+            _chordType = ChordType.CT_NULL_CHORD;
+            _girderChordType = ChordType.CT_NULL_CHORD;
             _material = null;
             _timberGroup = 0;
             

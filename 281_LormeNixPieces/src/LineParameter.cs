@@ -853,7 +853,7 @@ namespace LormeNix.Pieces
 				// Reports UNDEFINED only when line1 is null; the other three lines are not
 				// checked.
 				if (line1 == null)
-					return LineType.UNDEFINED;
+					return LineType.LINE_UNDEFINED;
 				else
 					return LineType.POINTTOPOINT;
 			}
@@ -977,7 +977,7 @@ namespace LormeNix.Pieces
 			{
 				// UNDEFINED only when line1 is null, the same rule as the point to point type.
 				if (line1 == null)
-					return LineType.UNDEFINED;
+					return LineType.LINE_UNDEFINED;
 				else
 					return LineType.POINTTOPOINTPERP;
 			}

@@ -192,7 +192,7 @@ namespace LormeNix.Pieces
         /// </summary>
         public bool HasInfiniteEnd
         {
-            get{ return (InfiniteEnd != MemberEnds.NONE) ? true : false;} 
+            get{ return (InfiniteEnd != MemberEnds.None) ? true : false;} 
         }
 
         public abstract bool HasLongEdgeBevel { get; }
@@ -316,7 +316,7 @@ namespace LormeNix.Pieces
             RemovalState = Pieces.RemovalState.EXISTS;
             NextMember = null;
             MemberType = MemberType.MEMBER_UNDEFINED;
-            EntityMemberType = EntityTypeMember.MEMBER_UNDEFINED;
+            EntityMemberType = EntityTypeMember.None;
             Exist = true;
             Angle = 0.0f;
             PartNo = 0;

@@ -62,7 +62,7 @@ namespace LormeNix.Pieces
             _memberName = string.Empty;
             _isNotch = false;
             _end0 = 0;
-            _chordType = ChordType.Unassigned;
+            _chordType = ChordType.CT_NULL_CHORD;
             // Reuses an existing polygon by reinitializing it, keeping the same instance for any
             // outside holder.
             if( _polygon == null )

@@ -28,10 +28,10 @@ namespace LormeNix.Pieces
 			_type				= NotchType.None;
 			_solved				= false;
 
-			_iSideTruss			= Location.NONE;
-			_iMemberEnd			= Location.NONE;
-			_heelLoc			= Location.NONE;
-			_memberFace			= Location.NONE;
+			_iSideTruss			= Location.None;
+			_iMemberEnd			= Location.None;
+			_heelLoc			= Location.None;
+			_memberFace			= Location.None;
 
 			_depth				= 0;
 

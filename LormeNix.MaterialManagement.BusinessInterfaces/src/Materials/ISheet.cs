@@ -3,7 +3,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// <summary>
     /// A sheet material (sheathing, panels).
     /// </summary>
-    public interface ISheet : IMemberMaterial, IMaterialProduct, IHasDesignDimensions, IHasManufactureDimensions
+    public interface ISheet : IMemberMaterial, IMaterialProduct, IHasDesignDimensions, IHasManufactureDimensions, IHasArea
     {
         float Thickness { get; }
 
