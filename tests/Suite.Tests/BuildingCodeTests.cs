@@ -18,11 +18,15 @@ namespace Suite.Tests
         public void FactoryScanReadsEveryMatchingLibraryAndOffersNoCodeWithoutAFactory()
         {
             string[] matched = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "LormeNix.BuildingCode.*.dll");
-            // The resource libraries of parts 111 and 132 match the pattern; no building code plug-in is built yet.
+            // The resource libraries of parts 111 and 132 match the pattern beside the North American codes (part 226).
             Assert.Contains(matched, f => Path.GetFileName(f) == "LormeNix.BuildingCode.Resources.dll");
             Assert.Contains(matched, f => Path.GetFileName(f) == "LormeNix.BuildingCode.NorthAmerica.Resources.dll");
+            Assert.Contains(matched, f => Path.GetFileName(f) == "LormeNix.BuildingCode.NorthAmerica.dll");
 
-            Assert.Empty(BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.Undefined, includeAll: true));
+            var codes = BuildingCodeUtility.GetBuildingCodeTypes(JobApplicationStyle.Undefined, includeAll: true);
+            Assert.NotEmpty(codes);
+            var northAmerica = new NorthAmericaBuildingCodeFactory();
+            Assert.All(codes, code => Assert.True(northAmerica.DoesFactorySupportBuildingCode(code)));
 
             string[] loaded = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name).ToArray();
             foreach (string file in matched)
