@@ -207,6 +207,21 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
+		/// End 0 (start) or 1 (end); setting one while modifications are asserted on fails a debug
+		/// assertion.
+		/// </summary>
+		public FPoint this[int index]
+		{
+			[DebuggerStepThrough]
+			get => ptLineSeg[index];
+			set
+			{
+				Debug.Assert(!assertOnMods, "This LineSeg must not be modified.");
+				ptLineSeg[index] = value;
+			}
+		}
+
+		/// <summary>
 		///  Return the start point of the segment
 		/// </summary>
 		public FPoint StartPoint
@@ -962,7 +977,7 @@ namespace Daldaren.Geometry
 			{
 				// ...P/Line Normal/Line of Intersection Right triangle
 				//  NOTE: P MAY BE DEGENERATE, SO I WANT TO AVOID NORMALIZING TO A 0-LENGTH VECTOR.
-				var
+				float
 					uX = P1.Y - P0.Y,//	NOTE: PERPENDICULAR TO NORMAL.
 					uY = P0.X - P1.X;
 				var length = (float)Math.Sqrt(uX * uX + uY * uY);

@@ -145,6 +145,15 @@ namespace Daldaren.Geometry
         #region Read only
 
         /// <summary>
+        /// End 0 (start) or 1 (end).
+        /// </summary>
+        public Point3D this[int index]
+        {
+            get => ptLineSeg[index];
+            set => ptLineSeg[index] = value;
+        }
+
+        /// <summary>
         /// Get the start point of the line segment
         /// </summary>
         public Point3D StartPoint => this[0];

@@ -207,7 +207,7 @@ namespace Daldaren.Geometry
         /// </summary>
         public Plane3D(Point3DArray vertices, float fTolSet)
         {
-            float fTol = UnitsFactory.DefaultInstance.DistanceToInternal(2.0f, LengthUnits.kIN);
+            float fTol = UnitsFactory.DefaultInstance.DistanceToInternal(2.0f, LengthUnits.Inches);
             float fTolSqd = fTol * fTol;
 
             if (vertices.Count < 3) throw new Exception("Need at least 3 points to construct a plane");
@@ -1114,11 +1114,7 @@ namespace Daldaren.Geometry
             }
             else
             {
-                Point3D proj = new Point3D();
-                proj.X = pnt3D.X - A * f;
-                proj.Y = pnt3D.Y - B * f;
-                proj.Z = pnt3D.Z - C * f;
-                return proj;
+                return new Point3D(pnt3D.X - A * f, pnt3D.Y - B * f, pnt3D.Z - C * f);
             }
         }
 
@@ -1395,9 +1391,9 @@ namespace Daldaren.Geometry
             // The angle is folded into [0, pi/2], so either orientation of the normal gives the
             // same pitch. Example: normal (0.6,0,0.8) gives about 0.6435 rad.
             if (f > (float)(Math.PI / 2.0)) f = (float)Math.PI - f;
-            if (AngleUnits.kRADIAN != units)
+            if (AngleUnits.Radians != units)
             {
-                f = UnitsFactory.DefaultInstance.ConvertUnit(f, AngleUnits.kRADIAN, units);
+                f = UnitsFactory.DefaultInstance.ConvertUnit(f, AngleUnits.Radians, units);
             }
             return f;
         }

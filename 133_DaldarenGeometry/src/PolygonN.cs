@@ -144,7 +144,7 @@ namespace Daldaren.Geometry
 			nPoints = source.Count;
 			point = nPoints > 0 ? new FPoint[nPoints] : null;
 			var i = 0;
-			foreach (var p in source)
+			foreach (FPoint p in source)
 			{
 				point[i++] = p;
 			}

@@ -185,7 +185,7 @@ namespace Daldaren.Geometry
 
       ArrayList Union (PolygonN polygon1, PolygonN polygon2)
       {
-         ArrayList unions = PolygonN.Union (p1: polygon1, p2: polygon2, includeSmallAreas: true);
+         ArrayList unions = PolygonN.Union (p1: polygon1, p2: polygon2, eliminateHoles: true);
 
          if (unions == null) {
             if (ThrowGeometryExceptions)
@@ -254,8 +254,8 @@ namespace Daldaren.Geometry
       {
          PolygonN tmp = new PolygonN (polygon);
 
-         while (tmp.ContainsDuplicateAdjacentPoints (equalityTolerance: EqualityTolerance))
-            tmp = tmp.RemovedDuplicatePoints (equalityTolerance: EqualityTolerance);
+         while (tmp.ContainsDuplicateAdjacentPoints (fTol: EqualityTolerance))
+            tmp = tmp.RemovedDuplicatePoints (fTol: EqualityTolerance);
 
          tmp = tmp.RemoveCollinearPoints (EqualityTolerance, false);
 

@@ -64,12 +64,12 @@ namespace Daldaren.Geometry
       // Serialization constructor.
       private Transform (SerializationInfo info, StreamingContext context)
       {
-         SerializeHelper.DataIn (o: this, info: info, context: context);
+         SerializeHelper.DataIn (obj: this, info: info, context: context);
       }
 
       public void GetObjectData (SerializationInfo info, StreamingContext context)
       {
-         SerializeHelper.DataOut (o: this, info: info, context: context);
+         SerializeHelper.DataOut (obj: this, info: info, context: context);
       }
 
       public System.Drawing.Drawing2D.Matrix DrawingMatrix
@@ -207,19 +207,19 @@ namespace Daldaren.Geometry
          if (Math.Abs (eqMirror.A) > 0.001) {
             float angle = eqMirror.FindAngleToHorizontal ();
             float intercept = -eqMirror.C / eqMirror.A;
-            t.Translate (translation: new FPoint (x: intercept, y: 0));
+            t.Translate (translation: new FPoint (ax: intercept, ay: 0));
             t.Rotate (angle: angle);
-            t.Scale (scale: new FPoint (x: 1, y: -1));
+            t.Scale (scale: new FPoint (ax: 1, ay: -1));
             t.Rotate (angle: -angle);
-            t.Translate (translation: new FPoint (x: -intercept, y: 0));
+            t.Translate (translation: new FPoint (ax: -intercept, ay: 0));
          }
          // It must be horizontal line.
          else if (Math.Abs (eqMirror.B) > 0.001) {
             // Find the intercept for the horizontal line.
             float intercept = -eqMirror.C / eqMirror.B;
-            t.Translate (translation: new FPoint (0, y: intercept));
-            t.Scale (scale: new FPoint (1, y: -1));
-            t.Translate (translation: new FPoint (0, y: -intercept));
+            t.Translate (translation: new FPoint (0, ay: intercept));
+            t.Scale (scale: new FPoint (1, ay: -1));
+            t.Translate (translation: new FPoint (0, ay: -intercept));
          }
 
          Multiply (postMatrix: t);
@@ -353,7 +353,7 @@ namespace Daldaren.Geometry
          float x = m11 * pt.X + m12 * pt.Y + m13;
          float y = m21 * pt.X + m22 * pt.Y + m23;
 
-         return new FPoint (x: x, y: y);
+         return new FPoint (ax: x, ay: y);
       }
 
       /// <summary>
@@ -364,7 +364,7 @@ namespace Daldaren.Geometry
          float x = m11 * pt.X + m12 * pt.Y + m13;
          float y = m21 * pt.X + m22 * pt.Y + m23;
 
-         return new Point3D (x: x, y: y, z: pt.Z);
+         return new Point3D (fXdata: x, fYdata: y, fZdata: pt.Z);
       }
 
       /// <summary>
@@ -375,7 +375,7 @@ namespace Daldaren.Geometry
          float x = m11 * vector.X + m12 * vector.Y;
          float y = m21 * vector.X + m22 * vector.Y;
 
-         return new FPoint (x: x, y: y);
+         return new FPoint (ax: x, ay: y);
       }
 
       /// <summary>
@@ -385,15 +385,15 @@ namespace Daldaren.Geometry
       {
          Vector3D n = new Vector3D (a: plane.A, b: plane.B, c: plane.C);
 
-         Point3D pt = new Point3D (x: n.A * -plane.D,
-            y: n.B * -plane.D,
-            z: n.C * -plane.D);
+         Point3D pt = new Point3D (fXdata: n.A * -plane.D,
+            fYdata: n.B * -plane.D,
+            fZdata: n.C * -plane.D);
 
-         FPoint newPt = TransformPoint (pt: new FPoint (x: pt.X, y: pt.Y));
-         FPoint newN = TransformVector (vector: new FPoint (x: n.A, y: n.B));
+         FPoint newPt = TransformPoint (pt: new FPoint (ax: pt.X, ay: pt.Y));
+         FPoint newN = TransformVector (vector: new FPoint (ax: n.A, ay: n.B));
 
-         return new Plane3D (normal: new Vector3D (a: newN.X, b: newN.Y, c: n.C),
-            position: new Point3D (x: newPt.X, newPt.Y, pt.Z));
+         return new Plane3D (vectNormPlane: new Vector3D (a: newN.X, b: newN.Y, c: n.C),
+            pntOnPlane: new Point3D (fXdata: newPt.X, newPt.Y, pt.Z));
       }
 
       /// <summary>
@@ -414,7 +414,7 @@ namespace Daldaren.Geometry
          PolygonN newPolygon = new PolygonN ();
 
          for (int i = 0; i < polygon.NumPoints; ++i)
-            newPolygon.AddPoint (pt: TransformPoint (pt: polygon[i]));
+            newPolygon.AddPoint (fp: TransformPoint (pt: polygon[i]));
 
          return newPolygon;
       }
@@ -424,16 +424,16 @@ namespace Daldaren.Geometry
       /// </summary>
       public LineSeg TransformLineSeg (LineSeg lineSeg)
       {
-         return new LineSeg (start: TransformPoint (pt: lineSeg[0]),
-            end: TransformPoint (pt: lineSeg[1]),
-            tolerance: lineSeg.Tolerance);
+         return new LineSeg (point1: TransformPoint (pt: lineSeg[0]),
+            point2: TransformPoint (pt: lineSeg[1]),
+            aTol: lineSeg.Tolerance);
       }
 
       public LineSeg3D TransformLineSeg3D (LineSeg3D lineSeg)
       {
-         return new LineSeg3D (start: TransformPoint (pt: lineSeg[0]),
-            end: TransformPoint (pt: lineSeg[1]),
-            tolerance: lineSeg.Tolerance);
+         return new LineSeg3D (pnt1: TransformPoint (pt: lineSeg[0]),
+            pnt2: TransformPoint (pt: lineSeg[1]),
+            fTolSet: lineSeg.Tolerance);
       }
 
       /// <summary>
@@ -454,7 +454,7 @@ namespace Daldaren.Geometry
          FPoint topLeft = TransformPoint (pt: rect.TopLeft);
          FPoint bottomRight = TransformPoint (pt: rect.BottomRight);
 
-         return new FRect (topLeft: topLeft, bottomRight: bottomRight);
+         return new FRect (leftTop: topLeft, rightBot: bottomRight);
       }
 
       public float TransformAngle (float angle)

@@ -3,14 +3,15 @@ using System.IO;
 namespace Daldaren.Utilities
 {
     /// <summary>
-    /// Writes diagnostic files into the folder of their kind (trace files under
-    /// TraceFileHelper.GetTraceFilePath).
+    /// Writes diagnostic files into the folder of their kind (trace files, and the chronological
+    /// dumps the geometry writes, under TraceFileHelper.GetTraceFilePath).
     /// </summary>
     public static class FileWriter
     {
         public enum ContentType
         {
-            Trace
+            Trace,
+            Chrono
         }
 
         /// <summary>
@@ -29,6 +30,14 @@ namespace Daldaren.Utilities
         public static void Write(ContentType contentType, string fileName, string text)
         {
             File.WriteAllText(GetPath(contentType, fileName), text);
+        }
+
+        /// <summary>
+        /// Adds text at the end of the file, creating it when missing.
+        /// </summary>
+        public static void Append(ContentType contentType, string fileName, string text)
+        {
+            File.AppendAllText(GetPath(contentType, fileName), text);
         }
     }
 }

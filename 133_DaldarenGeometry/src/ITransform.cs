@@ -1,0 +1,16 @@
+namespace Daldaren.Geometry
+{
+    /// <summary>
+    /// A 2D transformation that entities are moved by (Transform implements it).
+    /// </summary>
+    public interface ITransform
+    {
+    }
+
+    /// <summary>
+    /// A transformation held as a matrix (Transform implements it).
+    /// </summary>
+    public interface IMatrix
+    {
+    }
+}

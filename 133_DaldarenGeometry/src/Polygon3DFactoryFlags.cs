@@ -1,0 +1,21 @@
+using System;
+
+namespace Daldaren.Geometry
+{
+    /// <summary>
+    /// Options of Polygon3DFactory.CreateCylinderPolygons.
+    /// </summary>
+    [Flags]
+    public enum Polygon3DFactoryFlags
+    {
+        None = 0,
+        /// <summary>The corners, rather than the side midpoints, lie at the requested size.</summary>
+        Circumscribed = 1,
+        /// <summary>A side, rather than a corner, is centred on the start angle.</summary>
+        FirstFlat = 2,
+        /// <summary>Faces that fail Polygon3DImmutable's checks are left out.</summary>
+        ValidatePolygons = 4,
+        Obround = 8,
+        RoundedRectangular = 16,
+    }
+}
