@@ -20,5 +20,7 @@ namespace LormeNix.Materials.Common
     ConnectorEndCutsAssembly,
     ConnectorGussetSets,
     ConnectorGussetSetsAssembly,
+    // The wall members' header categories of the administration entities (part 136).
+    StructuralStud,
 	}
 }

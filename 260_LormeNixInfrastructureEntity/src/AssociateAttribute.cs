@@ -11,6 +11,7 @@ namespace LormeNix.Infrastructure.Entity
   {
     private string _idField;
     private bool _isReadOnly;
+    private bool _isVersioned;
 
     /// <summary>
     /// Gets the ID field of the associated entity (for default constructor this property is null). 
@@ -30,6 +31,14 @@ namespace LormeNix.Infrastructure.Entity
     }
 
     /// <summary>
+    /// Gets a value indicating whether the associated entity is referred to by a version of it.
+    /// </summary>
+    public bool IsVersioned
+    {
+      get { return _isVersioned; }
+    }
+
+    /// <summary>
     /// Passing only an id field makes the association read-only by default.
     /// </summary>
     public AssociateAttribute(string idField)
@@ -37,10 +46,11 @@ namespace LormeNix.Infrastructure.Entity
     {
     }
 
-    public AssociateAttribute(string idField, bool isReadOnly)
+    public AssociateAttribute(string idField, bool isReadOnly = true, bool isVersioned = false)
     {
       _idField = idField;
       _isReadOnly = isReadOnly;
+      _isVersioned = isVersioned;
     }
 
     /// <summary>

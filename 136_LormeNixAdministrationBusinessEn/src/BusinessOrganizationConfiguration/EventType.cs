@@ -9,6 +9,10 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// ClearValues is zero, so an unset EventType reads as ClearValues.
 		/// </summary>
 		ClearValues,
-		Report
+		Report,
+		/// <summary>
+		/// ClearValues, under the name the scheduled event and its DAC read.
+		/// </summary>
+		Clear = ClearValues
 	}
 }

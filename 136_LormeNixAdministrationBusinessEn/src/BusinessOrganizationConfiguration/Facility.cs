@@ -166,43 +166,43 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
         public string StructureExportFolder
         {
             get { return _structureExportFolder; }
-            set { SetString(ref _structureExportFolder, value, true, () => StructureExportFolder); }
+            set { SetString(ref _structureExportFolder, value, () => StructureExportFolder, true); }
         }
 
         public string StructureModelFolder
         {
             get { return _structureModelFolder; }
-            set { SetString(ref _structureModelFolder, value, true, () => StructureModelFolder); }
+            set { SetString(ref _structureModelFolder, value, () => StructureModelFolder, true); }
         }
 
         public string StructureAttachmentFolder
         {
             get { return _structureAttachmentFolder; }
-            set { SetString(ref _structureAttachmentFolder, value, true, () => StructureAttachmentFolder); }
+            set { SetString(ref _structureAttachmentFolder, value, () => StructureAttachmentFolder, true); }
         }
 
         public string ProjectAttachmentFolder
         {
             get { return _projectAttachmentFolder; }
-            set { SetString(ref _projectAttachmentFolder, value, true, () => ProjectAttachmentFolder); }
+            set { SetString(ref _projectAttachmentFolder, value, () => ProjectAttachmentFolder, true); }
         }
 
         public string TransactionAttachmentFolder
         {
             get { return _transactionAttachmentFolder; }
-            set { SetString(ref _transactionAttachmentFolder, value, true, () => TransactionAttachmentFolder); }
+            set { SetString(ref _transactionAttachmentFolder, value, () => TransactionAttachmentFolder, true); }
         }
 
         public string Note
 		{
 			get { return _note; }
-			set { SetString(ref _note, value, true, () => Note); }
+			set { SetString(ref _note, value, () => Note, true); }
 		}
 		
         public string ExitMessage
         {
             get { return _exitMessage; }
-            set { SetString(ref _exitMessage, value, true, () => ExitMessage); }
+            set { SetString(ref _exitMessage, value, () => ExitMessage, true); }
         }
 
         public Guid DefaultCountriesId

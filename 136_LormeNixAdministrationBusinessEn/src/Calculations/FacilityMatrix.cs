@@ -28,7 +28,7 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// <summary>
 		///     Backing field for <see cref="ResultType" />
 		/// </summary>
-		private DataType _dataType = DataType.Double;
+		private DataType _dataType = DataType.Numeric;
 
 		/// <summary>
 		///     Backing field for <see cref="FacilityId" />.

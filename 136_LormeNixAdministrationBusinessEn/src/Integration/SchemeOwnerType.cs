@@ -16,6 +16,11 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// <summary>
 		/// Owned by a structure.
 		/// </summary>
-		Structure
+		Structure,
+		/// <summary>
+		/// No owning entity: the scheme DAC's name for an admin scheme (and for a parent type it
+		/// does not map).
+		/// </summary>
+		Invalid = SystemAdmin
 	}
 }

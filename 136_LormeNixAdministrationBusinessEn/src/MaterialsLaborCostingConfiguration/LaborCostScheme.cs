@@ -41,19 +41,19 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// </summary>
 		public ReadOnlyObservableCollection<LaborCostSchemeCategory> CostSchemeCategoriesForRoof
 		{
-			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.Roof); }
+			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.RoofTrusses); }
 		}
 		public ReadOnlyObservableCollection<LaborCostSchemeCategory> CostSchemeCategoriesForFloor
 		{
-			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.Floor); }
+			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.FloorTrusses); }
 		}
 		public ReadOnlyObservableCollection<LaborCostSchemeCategory> CostSchemeCategoriesForPanel
 		{
-			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.Panel); }
+			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.WallPanels); }
 		}
 		public ReadOnlyObservableCollection<LaborCostSchemeCategory> CostSchemeCategoriesForManufactured
 		{
-			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.Manufactured); }
+			get { return GetCostSchemeCategoriesFor(CostProductCategoryEnum.ManufacturedItems); }
 		}
 		/// <summary>
 		/// A read-only view over the live facility collection, unlike the per-category snapshots.

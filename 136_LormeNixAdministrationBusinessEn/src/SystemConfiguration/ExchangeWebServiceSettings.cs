@@ -648,7 +648,7 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// </summary>
 		/// <returns>A tuple where the first item indicates whether the connection test was successful
 		/// and the second item is the error message (if any) for the test.</returns>
-		public async Task<(bool success, string errorMessage)> TestConnection()
+		public async Task<(bool CanConnect, string ErrorMessage)> TestConnection()
 		{
 			// Success is the default. Failure is reported either through an exception message, or
 			// with an empty message when there is no Office 365 account or no EWS service could be
@@ -713,7 +713,7 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 
 					// The EmailServerType value is handed to ExchangeService as an EWS version, so
 					// the two enums must keep matching values.
-					var newService = new ExchangeService(ExchangeVersion);
+					var newService = new ExchangeService((Microsoft.Exchange.WebServices.Data.ExchangeVersion)ExchangeVersion);
 					newService.Credentials = credentials;
 					exService = newService;
 
@@ -1207,7 +1207,7 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// <param name="graphMessage"></param>
 		/// <param name="attachments"></param>
 		/// <returns></returns>
-		private async Task AddGraphAttachments(IGraphServiceClient client, User account, Message graphMessage, IEnumerable<string> attachments)
+		private async Task AddGraphAttachments(GraphServiceClient client, User account, Message graphMessage, IEnumerable<string> attachments)
 		{
 			// Missing files are skipped. Each file is uploaded in one request, and a failed upload
 			// is logged while the rest continue, so the message can go out with some attachments

@@ -12,5 +12,7 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       ApplyToGoods = 0x02,
       ApplyToServicesAndDelivery = 0x04,
       All = ApplyToGoods | ApplyToServicesAndDelivery,
+      // The option that a simple tax rate group's types have (part 136), on the next free bit.
+      Amount = 0x08,
    }
 }

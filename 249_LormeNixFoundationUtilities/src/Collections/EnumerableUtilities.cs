@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,6 +21,19 @@ namespace LormeNix.Foundation.Utilities.Collections
 			where T : class
 		{
 			return items.Where(item => item != null);
+		}
+
+		/// <summary>Each item followed by all of its descendants, depth first, in their order.</summary>
+		public static IEnumerable<T> TraverseDepthFirst<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> children)
+		{
+			foreach (var item in items)
+			{
+				yield return item;
+				foreach (var descendant in TraverseDepthFirst(children(item), children))
+				{
+					yield return descendant;
+				}
+			}
 		}
 	}
 }

@@ -11,5 +11,9 @@ namespace LormeNix.Foundation.Utilities.Serialization
         AllowMultiple = false, Inherited = false)]
     public sealed class PersistentlySerializableAttribute : System.Attribute
     {
+        /// <summary>
+        /// The namespace under which the type is written, where its owner names one.
+        /// </summary>
+        public string Namespace { get; set; }
     }
 }

@@ -1,0 +1,10 @@
+namespace LormeNix.Infrastructure.Common.EntityDefinitions
+{
+    /// <summary>
+    /// The attachment subfolder of the administration entities (part 136) imports this namespace
+    /// and uses none of its types. This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
