@@ -5,6 +5,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ManagementApp.Interfaces.Production;
 

@@ -1,7 +1,6 @@
 using System;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.Integration.MaterialManagement;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;
 using LormeNix.ProjectManagement.Resources;

@@ -1,4 +1,3 @@
-using LormeNix.FramingModel.Interfaces;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
 using LormeNix.Administration.BusinessEntities;
+using MaterialsLaborCostingConfiguration = LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;

@@ -4,7 +4,6 @@ using LormeNix.FabricatedItems.Interfaces;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Geometry;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.JobSite.DrawingProject.Interfaces;
 
 namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 

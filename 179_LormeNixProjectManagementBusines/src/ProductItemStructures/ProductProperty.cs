@@ -1,9 +1,7 @@
 using System;
 using System.Data.SqlTypes;
-using BIM.Common.Utilities;
 using LormeNix.Common.BusinessEntities.Formulas;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.JobSite.JobSetup.BusinessEntities;
 
 namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 

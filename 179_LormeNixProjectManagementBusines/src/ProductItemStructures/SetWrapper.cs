@@ -1,6 +1,5 @@
 using System;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.JobSite.JobSetup.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;
 using LormeNix.ProjectManagement.Resources;
 

@@ -1,0 +1,15 @@
+// Namespaces that the project management entities (part 179) import and of which they use no
+// type. These holders only make the namespaces exist so the usings compile.
+namespace LormeNix.Materials.Common.Interfaces
+{
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Materials.Common.BusinessEntities
+{
+    public static class NamespaceDoc
+    {
+    }
+}

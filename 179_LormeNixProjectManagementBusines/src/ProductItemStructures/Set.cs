@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlTypes;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Infrastructure.Entity;
+
+namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
+{
+    /// <summary>
+    /// A set of a structure: a named container of items and of other sets, with its type (an
+    /// application selection list item), its parent set (by database id) and its datum height.
+    /// </summary>
+    [Serializable]
+    public class Set : CacheableEntity, IItemContainer
+    {
+        private string _name;
+        private string _description;
+        private string _note;
+        private long? _parentSetDbId;
+        private Guid _structureId;
+        private long _structureDbId;
+        private Guid _orderTransactionId;
+        private long _orderTransactionDbId;
+        private Guid _setTypeId;
+        private double? _datumHeight;
+        private long _createdTime;
+
+        [Associate(nameof(_setTypeId))]
+        private ApplicationSelectionListItem _setType;
+
+        private EntityCollection<Item> _items = new EntityCollection<Item>();
+        private EntityCollection<Set> _sets = new EntityCollection<Set>();
+
+        public Set()
+        {
+        }
+
+        public Set(string description, string note, long? parentSetDbId, string setName, Guid setId, Guid structureId,
+            Guid setTypeId, SqlBinary timeStamp, Guid orderTransactionId, double? datumHeight, long createdTime,
+            long setDbId, long structureDbId, long orderTransactionDbId)
+            : base(setId)
+        {
+            _description = description;
+            _note = note;
+            _parentSetDbId = parentSetDbId;
+            _name = setName;
+            _structureId = structureId;
+            _setTypeId = setTypeId;
+            TimeStamp = timeStamp;
+            _orderTransactionId = orderTransactionId;
+            _datumHeight = datumHeight;
+            _createdTime = createdTime;
+            DatabaseId = setDbId;
+            _structureDbId = structureDbId;
+            _orderTransactionDbId = orderTransactionDbId;
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { Set(ref _name, value); }
+        }
+
+        public string Description
+        {
+            get { return _description; }
+            set { Set(ref _description, value); }
+        }
+
+        public string Note
+        {
+            get { return _note; }
+            set { Set(ref _note, value); }
+        }
+
+        /// <summary>
+        /// The note as plain text (the note is kept as rich text).
+        /// </summary>
+        public string NoteValue
+        {
+            get { return Common.BusinessEntities.FilterConfiguration.FlowDocumentXmlHandler.ParsePlainTextFromRichText(_note); }
+        }
+
+        public long? ParentSetDbId
+        {
+            get { return _parentSetDbId; }
+            set { Set(ref _parentSetDbId, value); }
+        }
+
+        public Guid StructureId
+        {
+            get { return _structureId; }
+            set { Set(ref _structureId, value); }
+        }
+
+        public long StructureDbId
+        {
+            get { return _structureDbId; }
+            set { Set(ref _structureDbId, value); }
+        }
+
+        public Guid OrderTransactionId
+        {
+            get { return _orderTransactionId; }
+            set { Set(ref _orderTransactionId, value); }
+        }
+
+        public long OrderTransactionDbId
+        {
+            get { return _orderTransactionDbId; }
+            set { Set(ref _orderTransactionDbId, value); }
+        }
+
+        public Guid SetTypeId
+        {
+            get { return _setTypeId; }
+            set { Set(ref _setTypeId, value); }
+        }
+
+        public virtual ApplicationSelectionListItem SetType
+        {
+            get { return _setType; }
+            set { Set(ref _setType, value); }
+        }
+
+        public double? DatumHeight
+        {
+            get { return _datumHeight; }
+            set { Set(ref _datumHeight, value); }
+        }
+
+        public long CreatedTime
+        {
+            get { return _createdTime; }
+            set { Set(ref _createdTime, value); }
+        }
+
+        /// <summary>
+        /// The structure that holds the set.
+        /// </summary>
+        public Guid ParentId
+        {
+            get { return _structureId; }
+        }
+
+        public IEnumerable<Item> Items
+        {
+            get { return _items; }
+        }
+
+        public EntityCollection<Item> GetItems()
+        {
+            return _items;
+        }
+
+        public EntityCollection<Set> GetSets()
+        {
+            return _sets;
+        }
+    }
+}
