@@ -19,5 +19,7 @@ namespace LormeNix.Administration.BusinessEntities
         /// Represents an job number type of OT &amp; Structure number.
         /// </summary>
         OTAndStructureReference = 3,
+        // A structure's default job number type (part 179), on the value left free.
+        Automatic = 0
     }
 }

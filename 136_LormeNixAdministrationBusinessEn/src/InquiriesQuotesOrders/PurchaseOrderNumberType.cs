@@ -16,6 +16,8 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 		/// <summary>
 		/// Defines number as a Manual Entry
 		/// </summary>
-		Manual
+		Manual,
+		// The customer's number, as an order transaction sets it (part 179); appended.
+		Customer
 	}
 }

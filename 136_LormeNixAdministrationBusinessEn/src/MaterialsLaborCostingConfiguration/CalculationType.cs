@@ -30,6 +30,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// Pre-Calculation
 		/// </summary>
-		PreCalculation
+		PreCalculation,
+		// No calculation, as the item cost breakdowns (part 179) test for it; appended.
+		None
 	}
 }

@@ -35,6 +35,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
         /// Cost based on a formula.
         /// </summary>
         [XmlEnum("16")]
-        FormulaBased = 16
+        FormulaBased = 16,
+        // The method that the delivery cost calculation (part 179) tests for; appended.
+        [XmlEnum("32")]
+        PostcodeInArea = 32
     }
 }

@@ -18,6 +18,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		Structure,
 		[XmlEnum("1")]
 		[LocalizableDescription("DistributionLevel_Item", typeof(Resource))]
-		Item
+		Item,
+		// No distribution: the delivery is hidden (part 179); appended.
+		[XmlEnum("2")]
+		None
 	}
 }

@@ -14,6 +14,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		None,
 		External,
 		OrderTransaction,
-		Structure
+		Structure,
+		// The level from which an invoice group is system managed (part 179); appended.
+		Assembly
 	}
 }

@@ -159,7 +159,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
 			// signal to mute notifications on the new instance while it is being filled.
 			CopyToEntityContext context =
 				new CopyToEntityContext(
-					EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.AllPropertiesExceptId, CopyIgnoreFields.HasChildChanged);
+					EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
 			// The copy keeps the source Id and DatabaseId, both through the base constructor and
 			// through CopyContentsTo. A clone therefore identifies the same stored record as its
 			// source.
@@ -849,7 +849,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
 
 			// Must be set before the first property assignment, or every field copy would fire a
 			// notification on the target.
-			copiedEntity._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.HasChildChanged);
+			copiedEntity._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
 			copiedEntity.Id = _id;
 			copiedEntity.DatabaseId = _databaseId;

@@ -56,9 +56,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
             , int quantity
             , GroupType containerGroupType
             , SqlBinary timestamp
-            , int projectGroupItemOrder
-            , long? associatedGroupItemDbId
-            , Guid? modelEntitiesId)
+            , int projectGroupItemOrder = 0
+            , long? associatedGroupItemDbId = null
+            , Guid? modelEntitiesId = null)
             : base( id )
         {
             _id = id;

@@ -108,11 +108,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
             {
                 switch (productType)
                 {
-                    case ProductCategoryEnum.Roof:
+                    case ProductCategoryEnum.RoofTrusses:
                         _component = new ComponentRoof();
                         break;
 
-                    case ProductCategoryEnum.Floor:
+                    case ProductCategoryEnum.FloorTrusses:
                         _component = new ComponentFloor();
                         break;
 

@@ -103,10 +103,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         public string PaymentTermText
         {
             get { return _paymentTermText; }
-            set { SetProperty(ref _paymentTermText, value, "PaymentTermText"); }
+            set { Set(ref _paymentTermText, value, "PaymentTermText"); }
         }
 
-        public Guid? PaymentTermId { get { return _paymentTermId; } set { SetProperty(ref _paymentTermId, value, "PaymentTermId"); } }
+        public Guid? PaymentTermId { get { return _paymentTermId; } set { Set(ref _paymentTermId, value, "PaymentTermId"); } }
 
         /// <summary>
         /// Only the first pricing is exposed; null when the collection is empty.
@@ -125,7 +125,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         }
         public override IEntityCollection GroupItems { get { return _groupItems; } }
 
-        public GroupManageLevel SystemManageLevel { get { return _systemManageLevel; } set { SetProperty(ref _systemManageLevel, value, "SystemManageLevel"); } }
+        public GroupManageLevel SystemManageLevel { get { return _systemManageLevel; } set { Set(ref _systemManageLevel, value, "SystemManageLevel"); } }
 
         /// <summary>
         /// Relies on the enum order: Assembly and any level declared after it count as system
@@ -135,7 +135,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         public bool ReferenceUpdated
         {
             get { return _referenceUpdated; }
-            set { SetProperty(ref _referenceUpdated, value, "ReferenceUpdated"); }
+            set { Set(ref _referenceUpdated, value, "ReferenceUpdated"); }
         }
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
                     foreach (var po in _purchaseOrderNumbers)
                     {
                         if (g._purchaseOrderNumbers.FirstOrDefault(s => s.Id == po.Id) == null)
-                            changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Deleted));
+                            changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Removed));
                     }
                 }
             }

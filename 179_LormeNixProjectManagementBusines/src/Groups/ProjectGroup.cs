@@ -100,7 +100,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 				// Deleted status, whether or not this group still holds it.
 				foreach( StructureGroup x in g._structureGroups )
 				{
-					changes.Add(ChangedEntityHelper.CreateChangedEntity(context, x, ChangedStatus.Deleted));
+					changes.Add(ChangedEntityHelper.CreateChangedEntity(context, x, ChangedStatus.Removed));
 				}
 				// Groups held here but missing from the other copy are reported only when this
 				// list is longer than the other.
@@ -110,7 +110,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					{
 						if( g._structureGroups.FirstOrDefault(s => s.Id == group.Id) == null )
 						{
-							changes.Add(ChangedEntityHelper.CreateChangedEntity(context, group, ChangedStatus.Deleted));
+							changes.Add(ChangedEntityHelper.CreateChangedEntity(context, group, ChangedStatus.Removed));
 						}
 					}
 				}

@@ -87,7 +87,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 
 		public override BusinessObjectType BusinessObjectType
 		{
-			get { return BusinessObjectType.ProductionGroup; }
+			get { return BusinessObjectType.ProjectProductionGroup; }
 		}
 
 		public Guid? LaborCostSchemesId

@@ -155,7 +155,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					// status.
 					if( !_purchaseOrderNumbers.Any(p => p.Id == po.Id) )
 					{
-						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Updated));
+						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Modified));
 					}
 				}
 				foreach( PurchaseOrderNumber po in _purchaseOrderNumbers )
@@ -163,7 +163,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					// Purchase orders present only in this group are reported with New status.
 					if( g._purchaseOrderNumbers.FirstOrDefault(s => s.Id == po.Id) == null )
 					{
-						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.New));
+						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Added));
 					}
 				}
 			}

@@ -381,14 +381,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         private ChangedEntity CreateBandingPackChange(BaseEntity groupItem, ChangedEntityContext context)
         {
             ((BandingPack) groupItem).HasGroupContainerChanges = true;
-            return ChangedEntityHelper.CreateChangedEntity(context, groupItem, ChangedStatus.Applied);
+            return ChangedEntityHelper.CreateChangedEntity(context, groupItem, ChangedStatus.Modified);
         }
 
         public override object GetCopy(IDictionary<Guid, Guid> idDictionary)
         {
             StructureGroup result = (StructureGroup)(base.GetCopy(idDictionary));
             // A copy always starts as NotStarted, whatever the status of the source.
-            result.ProductionStatus = ProductionStatus.NotStarted;
+            result.ProductionStatus = ProductionStatus.None;
             return result;
         }
 

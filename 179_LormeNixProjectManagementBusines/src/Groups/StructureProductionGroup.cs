@@ -75,7 +75,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         #endregion
 
         #region Public Properties
-        public override BusinessObjectType BusinessObjectType => BusinessObjectType.Group;
+        public override BusinessObjectType BusinessObjectType => BusinessObjectType.StructureProductionGroup;
 
         /// <summary>
         /// These fixed definition ids pick the scheduled tracking point; the date is null when no

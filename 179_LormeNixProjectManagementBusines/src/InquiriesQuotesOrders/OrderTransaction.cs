@@ -258,7 +258,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// Gets the WorkAssignmentAssociatedObjectType.
         /// </summary>
         /// <value>The WorkAssignmentAssociatedObjectType.</value>
-        public WorkAssignmentAssociatedObjectType WorkAssignmentAssociatedObjectType { get { return WorkAssignmentAssociatedObjectType.Transaction; } }
+        public WorkAssignmentAssociatedObjectType WorkAssignmentAssociatedObjectType { get { return WorkAssignmentAssociatedObjectType.OrderTransaction; } }
 
         /// <summary>
         /// Gets the WorkAssignment Business Object name.
@@ -275,7 +275,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// <summary>
         /// Gets BusinessObjectType
         /// </summary>
-        public BusinessObjectType BusinessObjectType { get { return BusinessObjectType.Orders; } }
+        public BusinessObjectType BusinessObjectType { get { return BusinessObjectType.OrderTransaction; } }
         #endregion
 
         #region Properties
@@ -954,32 +954,32 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
         public Guid DesignFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Designer); }
+            get { return GetFacilityId(FacilityTypes.Design); }
             set
             {
                 // The change notification is raised even when SetFacilityId stored nothing because
                 // the transaction has no facility relations.
-                SetFacilityId(FacilityTypes.Designer, value);
+                SetFacilityId(FacilityTypes.Design, value);
                 OnPropertyChanged(() => DesignFacilityId);
             }
         }
 
         public Guid ManufacturingFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Manufacturer); }
+            get { return GetFacilityId(FacilityTypes.Manufacturing); }
             set
             {
-                SetFacilityId(FacilityTypes.Manufacturer, value);
+                SetFacilityId(FacilityTypes.Manufacturing, value);
                 OnPropertyChanged( () => ManufacturingFacilityId);
             }
         }
 
         public Guid ShippingFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Shipper); }
+            get { return GetFacilityId(FacilityTypes.Shipping); }
             set
             {
-                SetFacilityId(FacilityTypes.Shipper, value);
+                SetFacilityId(FacilityTypes.Shipping, value);
                 OnPropertyChanged(() => ShippingFacilityId);
             }
         }
@@ -1002,7 +1002,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             // Every project note must have a NoteType, because it is dereferenced for each note
             // scanned.
-            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.OTSummaryNotes); }
+            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.OrderNoteTypeSummary); }
         }
 
        
@@ -1038,7 +1038,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// </summary>
         public ProjectNote OTDeliveryNote
         {
-            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType ==  ApplicationSelectionListItemType.OTDeliveryNotes); }
+            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType ==  ApplicationSelectionListItemType.OrderNoteTypeDelivery); }
         }
 
 
@@ -1385,7 +1385,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
             Privilege privilege;
             privileges.TryGetValue(ProjectManagementPermission.StructureAttachments, out privilege);
-            if (privilege.HasFlag(Privilege.ViewAll))
+            if (privilege.HasFlag(Privilege.Read))
             {
                 foreach (var c in Structures)
                 {

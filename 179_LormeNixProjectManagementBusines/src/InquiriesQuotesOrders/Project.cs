@@ -123,7 +123,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
 
             // New projects default to manual ordering in the project tree.
-            _projectTreeSortType = SortType.ManualSort;
+            _projectTreeSortType = SortType.UserDefined;
 
             // An empty placeholder path so AttachmentPath is never null before a real root and
             // folder are assigned.
@@ -431,7 +431,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             LinkedCollection<ChangedEntity> changes;
 
-            if (other.TryCastToEntityType<Project>(out var otherAsT))
+            if (TryCastToEntityType<Project>(other, out var otherAsT))
             {
                 // The base result may be null, so an empty list is used in its place before child
                 // changes are appended.

@@ -9,5 +9,22 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     [Serializable]
     public class TransactionMultiQuote : BaseEntity
     {
+        private long _multiQuoteId;
+        private MultiQuote _multiQuote;
+
+        /// <summary>
+        /// The database id of the multi-quote (0 while it is not stored).
+        /// </summary>
+        public long MultiQuoteId
+        {
+            get { return _multiQuoteId; }
+            set { Set(ref _multiQuoteId, value); }
+        }
+
+        public MultiQuote MultiQuote
+        {
+            get { return _multiQuote; }
+            set { Set(ref _multiQuote, value); }
+        }
     }
 }

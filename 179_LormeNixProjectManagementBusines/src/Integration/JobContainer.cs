@@ -45,7 +45,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Integration
       get
       {
         //Structure/Banding delivery only
-        if (_groupType is GroupType.StructureDelivery or GroupType.BandingDelivery)
+        if (_groupType is GroupType.Delivery)
         {
           return _groups.Where(g => g.Packs.First().Items.Any());
         }

@@ -168,7 +168,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
             // Change notifications are muted during the copy only when the context ignores manual
             // cost change status, then always turned back on afterwards.
-            castCopy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ManualCostChangeStatus);
+            castCopy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             // Assigned through the properties rather than the fields so that, when notifications
             // are on, the copy raises its change events.

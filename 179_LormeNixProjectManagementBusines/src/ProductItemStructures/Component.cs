@@ -103,7 +103,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             // The copy keeps the source's Id and DatabaseId from the base constructor.
             // CopyContentsTo then assigns them again from the source.
-            CopyToEntityContext context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.New, CopyIgnoreFields.ChildEntities);
+            CopyToEntityContext context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(this.GetType()), CopyMethod.Deep, CopyIgnoreFields.ChildEntities);
             toCopy.CopyContentsTo(context, this);
         }
 
@@ -474,17 +474,17 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// <inheritdoc />
         /// <summary> Determines whether this instance is roof truss.</summary>
         /// <returns><c>true</c> if this instance is roof truss; otherwise, <c>false</c>.</returns>
-        public bool IsRoofTruss => this._productType == ProductCategoryEnum.RoofTruss;
+        public bool IsRoofTruss => this._productType == ProductCategoryEnum.RoofTrusses;
 
         /// <inheritdoc />
         /// <summary>Determines whether this instance is floor truss.</summary>
         /// <returns><c>true</c> if this instance is floor truss; otherwise, <c>false</c>.</returns>
-        public bool IsFloorTruss => this._productType == ProductCategoryEnum.FloorTruss;
+        public bool IsFloorTruss => this._productType == ProductCategoryEnum.FloorTrusses;
 
         /// <inheritdoc />
         /// <summary>Determines whether this instance is wall panel.</summary>
         /// <returns><c>true</c> if this instance is wall panel; otherwise, <c>false</c>.</returns>
-        public bool IsWallPanel => this._productType == ProductCategoryEnum.WallPanel;
+        public bool IsWallPanel => this._productType == ProductCategoryEnum.WallPanels;
 
         /// <summary>
         ///     Gets the name of the component category.

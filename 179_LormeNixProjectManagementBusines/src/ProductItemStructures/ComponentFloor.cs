@@ -222,7 +222,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var t = (ComponentFloor)target;
             // While the flag is set, the setters below may copy values without raising
             // notifications; it is cleared at the end so later edits notify again.
-            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.IgnoreChangeNotifications);
+            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             // Assigning through the setters runs StandardizeString again on the already
             // standardized strings.

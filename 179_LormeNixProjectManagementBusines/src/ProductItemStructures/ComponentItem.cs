@@ -337,7 +337,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var copy = (ComponentItem)target;
             // Notifications may be muted while the fields are filled in, and are always switched
             // back on at the end.
-            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.NotifyChanges);
+            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             // Copy the attributes:
             copy.CalculatedQuantity = _calculatedQuantity;
             copy.SetupQuantity = _setupQuantity;
@@ -391,7 +391,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                             && (_laborCostSchemeId.HasValue && other._laborCostSchemeId.HasValue && _laborCostSchemeId.Value == other._laborCostSchemeId.Value || !_laborCostSchemeId.HasValue && !other._laborCostSchemeId.HasValue))
                         {
                             // Let's compare the children
-                            if (context.ChangeDetectionMethod == ChangeDetectionMethod.Accurate)
+                            if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
                             {
                                 // Only accurate detection goes down into child breakdowns and
                                 // child items; any other method treats matching scalars as
@@ -421,7 +421,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         protected override LinkedCollection<ChangedEntity> GetChangesFromChildren(ChangedEntityContext context, BaseEntity other)
         {
             LinkedCollection<ChangedEntity> changedEntities;
-            if (other.TryCastToEntityType<ComponentItem>(out var otherType))
+            if (TryCastToEntityType<ComponentItem>(other, out var otherType))
             {
                 // The base changes come first and the two compositions are appended under their
                 // field names.

@@ -95,7 +95,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         protected ComponentMember(ComponentMember toCopy) : base(toCopy._id, toCopy._databaseId)
         {
             var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()),
-                CopyMethod.ToNew, CopyIgnoreFields.NotifyChanges);
+                CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
             toCopy.CopyContentsTo(context, this);
         }
 
@@ -205,7 +205,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                 _posiStyle = value;
             }
         }
-        public bool IsPosiStrut => (PosiStyle == PosiStyle.Style3 || PosiStyle == PosiStyle.Style1 || PosiStyle == PosiStyle.Style2);
+        public bool IsPosiStrut => (PosiStyle == PosiStyle.FAR_POSI || PosiStyle == PosiStyle.FULL_POSI || PosiStyle == PosiStyle.NEAR_POSI);
         public bool IsMembers => ComponentPieceType.HasValue ? ComponentPieceType.Value == ProductItemStructures.ComponentPieceType.Members : false;
 
         public bool IsMiscellaneous => ComponentPieceType.HasValue ? ComponentPieceType.Value == ProductItemStructures.ComponentPieceType.Miscellaneous : false;
@@ -254,7 +254,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         protected override bool? CopyContentsTo(CopyToEntityContext context, BaseEntity target)
         {
             var copy = (ComponentMember)target;
-            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.NotifyChanges);
+            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             copy.Id = _id;
             copy.DatabaseId = _databaseId;
             copy.HasChildChanged = HasChildChanged;

@@ -280,7 +280,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var t = (ComponentRoof)target;
             // While the flag is set, the setters below may copy values without raising
             // notifications; it is cleared afterwards so later edits notify again.
-            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.IgnoreChangeNotifications);
+            t._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             // TrussHeight is copied, and OverallHeight follows because both use the same field.
             t.TrussHeight = _trsHeightDim;

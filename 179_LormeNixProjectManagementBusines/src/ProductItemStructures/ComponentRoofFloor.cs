@@ -988,7 +988,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             // Change processing on the target is switched off only when the caller passes
             // NoChangeProcessing. The flag has to be set before the first assignment so that the
             // whole batch of setters below is covered.
-            crf._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.NoChangeProcessing);
+            crf._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             crf.Reference = _reference;
             crf.Description = _description;
             crf.TopChordPieceDepth = _topChordPieceDepth;

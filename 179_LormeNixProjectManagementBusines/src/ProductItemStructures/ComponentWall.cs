@@ -404,7 +404,7 @@ public sealed class ComponentWall : Component
         else
         {
             WallType = ProductItemStructures.WallType.Wood;
-            WallFabricationType = PanelizedFabricationFg ? ProductItemStructures.WallFabricationType.Panelized : ProductItemStructures.WallFabricationType.Sticklib;
+            WallFabricationType = PanelizedFabricationFg ? ProductItemStructures.WallFabricationType.Panelized : ProductItemStructures.WallFabricationType.FieldFramed;
         }
     }
 
@@ -426,7 +426,7 @@ public sealed class ComponentWall : Component
         ComponentWall wall = (ComponentWall)target;
         // When the Database copy flag is set, notifications are suppressed while the fields are
         // assigned, and they are re-enabled before returning.
-        wall._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag( CopyIgnoreFields.Database );
+        wall._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag( CopyIgnoreFields.ChangeNotifications );
         wall.Area = _areaDim;
         wall.OverallHeight = _heightDim;
         wall.Thickness = _thickness;

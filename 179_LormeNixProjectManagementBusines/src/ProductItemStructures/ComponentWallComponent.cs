@@ -141,7 +141,7 @@ public sealed class ComponentWallComponent : Component
         ComponentWallComponent wallComp = (ComponentWallComponent)target;
         // Notifications are suppressed only for database copies and are always turned back on
         // before returning.
-        wallComp._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag( CopyIgnoreFields.Database );
+        wallComp._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag( CopyIgnoreFields.ChangeNotifications );
         wallComp.WallComponentType = _wallComponentType;
         wallComp.PliesQty = _pliesQty;
         wallComp.TemplateLibraryName = _templateLibraryName;

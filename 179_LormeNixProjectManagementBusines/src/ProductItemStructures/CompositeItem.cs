@@ -284,7 +284,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
             // Notifications are suppressed while child collections are ignored, and restored at
             // the end of the method.
-            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChildCollections);
+            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             castTarget.CalculatedQuantity = _calculatedQuantity;
             castTarget.WastageQuantity = _wastageQuantity;
             castTarget.IsModifiable = _isModifiable;

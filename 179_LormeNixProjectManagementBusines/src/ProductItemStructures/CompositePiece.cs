@@ -78,7 +78,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
             var castTarget = (CompositePiece)target;
 
-            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChildCollections);
+            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             // A deep clone, so the target never shares piece instances with the source.
             castTarget.Pieces = _pieces.DeepCloneList();
             // Notifications are switched back on even when they were suppressed for the copy.

@@ -78,7 +78,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             // The copy constructor keeps the same id and goes through CopyContentsTo, so both copy
             // paths set the same fields.
-            var copyContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.RetainId, CopyIgnoreFields.ChildCollections);
+            var copyContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
             toCopy.CopyContentsTo(copyContext, this);
         }
 
@@ -180,7 +180,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var castTarget = (FramingModelReference)target;
             // Notifications stay quiet during the copy when child collections are ignored, and are
             // turned back on afterwards.
-            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChildCollections);
+            castTarget._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             castTarget.Id = _id;
             castTarget.DatabaseId = _databaseId;
             castTarget.HasChildChanged = HasChildChanged;

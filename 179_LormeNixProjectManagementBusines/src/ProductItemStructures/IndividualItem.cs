@@ -507,7 +507,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             IndividualItem copiedEntity = (IndividualItem)target;
 
             //turn ON ignoreNotifications if specified in copy-to context.
-            copiedEntity._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.IgnoreChangeNotifications);
+            copiedEntity._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             copiedEntity.Fastening = _fastening;
             copiedEntity.CalculatedQuantity = _calculatedQuantity;
@@ -561,7 +561,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
                 // The cost breakdowns are only compared with the Specific detection method. Other
                 // methods report no change once the fields above match.
-                if (context.ChangeDetectionMethod == ChangeDetectionMethod.Specific)
+                if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
                 {
                     //I'm putting this here for target comparison scenarios.  The rest of the fields are very standard and handled by other methods.
                     return ChangedEntityHelper.HasChanges(context, ItemCostBreakDownCollection, other.ItemCostBreakDownCollection);

@@ -172,7 +172,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         protected Item(Item toCopy) : base(toCopy._id, toCopy._databaseId)
         {
             // copy constructor - used to make a copy of the object
-            var copyContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Clone, CopyIgnoreFields.PropertyChangeNotification);
+            var copyContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
             toCopy.CopyContentsTo(copyContext, this);
         }
 
@@ -199,7 +199,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
         public BusinessObjectType BusinessObjectType
         {
-            get { return BusinessObjectType.Items; }
+            get { return BusinessObjectType.Item; }
         }
 
         public string Name
@@ -765,7 +765,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var copy = (Item)target;
             // While this flag is set, the property assignments below raise no notifications on the
             // target. It is cleared at the end.
-            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.PropertyChangeNotification);
+            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
             copy.Id = _id;
             copy.DatabaseId = _databaseId;
@@ -882,7 +882,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
                 // Child collections are compared only when equality is by database id. Other
                 // methods stop at the scalar fields.
-                if (context.ChangeDetectionMethod == ChangeDetectionMethod.ByDatabaseId)
+                if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
                 {
                     // use DatabaseId for determining equality
                     if (ChangedEntityHelper.HasChanges(context, _pieces, other._pieces) ||

@@ -14,5 +14,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ServiceItem,
         Manufactured,
         ManufacturedComposite,
+        // An item of no type yet; appended.
+        Undefined
     }
 }

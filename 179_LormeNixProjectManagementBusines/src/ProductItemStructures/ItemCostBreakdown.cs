@@ -91,8 +91,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             var context = new CopyToEntityContext(
                 EntityCacheFactory.Instance.GetCache(GetType()),
-                CopyMethod.CopyFully,
-                CopyIgnoreFields.DoNotSendNotifications);
+                CopyMethod.Deep,
+                CopyIgnoreFields.ChangeNotifications);
 
             toCopy.CopyContentsTo(context, this);
         }
@@ -297,7 +297,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         public bool IsCostIncludedInMarkup()
         {
             return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.None) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         public bool IsCostIncludedInMargin()
         {
             return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.None) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
 
         /// <summary>
@@ -316,8 +316,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// </summary>
         public bool IsWorkUnitsIncludedInMarkup()
         {
-            return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.CostOnly) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+            return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.Cost) &&
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
         #endregion
 
@@ -337,7 +337,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
             // The flag must be set before any property setters run, because SourceType and
             // CalculationType raise OnPropertyChanged directly.
-            copiedItem._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.DoNotSendNotifications);
+            copiedItem._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             copiedItem.Id = _id;
             copiedItem.DatabaseId = _databaseId;
             copiedItem.HasChildChanged = HasChildChanged;
@@ -447,8 +447,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var dbIdTemp = target.DatabaseId;
             var context = new CopyToEntityContext(
                 EntityCacheFactory.Instance.GetCache<ItemCostBreakdown>(),
-                CopyMethod.CopyFully,
-                CopyIgnoreFields.DoNotIgnoreFields);
+                CopyMethod.Deep,
+                CopyIgnoreFields.None);
 
             CopyContentsTo(context, target);
             target.Id = idTemp;

@@ -83,11 +83,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             // Service items are tagged as Service owners, and every other item type as Item.
             if (_item.ItemType == ItemAndPieceType.ServiceItem)
             {
-                OwnerType = (byte)OwnerTypeDistinguisher.Service;
+                OwnerType = (byte)GenericOwnerType.Service;
             }
             else
             {
-                OwnerType = (byte)OwnerTypeDistinguisher.Item;
+                OwnerType = (byte)GenericOwnerType.Item;
             }
 
             if (_item.Formula != null)

@@ -520,7 +520,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 			}
 		}
 
-		public MaterialKey ParentMaterialKey => _materialProduct?.MaterialKey;
+		public MaterialKey ParentMaterialKey => _materialProduct?.Key;
 
 		public IMaterialProduct Material
 		{
@@ -771,9 +771,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 		protected Piece(Piece toCopy)
 			: base(toCopy._id, toCopy._databaseId)
 		{
-			// CopyIgnoreFields.Id mutes change notifications on the new instance while
+			// CopyIgnoreFields.ChangeNotifications mutes change notifications on the new instance while
 			// CopyContentsTo fills it.
-			CopyToEntityContext copyToEntityContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Clone, CopyIgnoreFields.Id);
+			CopyToEntityContext copyToEntityContext = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
 			toCopy.CopyContentsTo(copyToEntityContext, this);
 		}
 
@@ -787,7 +787,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 			Piece piece = (Piece)target;
 			// Notifications are muted on the target only for copies that ignore ids, which is what
 			// the copy constructor asks for, so building a clone raises no PropertyChanged events.
-			piece._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.Id);
+			piece._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 			piece.Id = _id;
 			piece.DatabaseId = _databaseId;
 			piece.HasChildChanged = base.HasChildChanged;
@@ -937,7 +937,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 				}
 				// The formula collection is only compared under AssumeChanged; with other methods
 				// matching scalar fields mean no change.
-				if (context.ChangeDetectionMethod == ChangeDetectionMethod.AssumeChanged)
+				if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
 				{
 					return ChangedEntityHelper.HasChanges(context, _associatedFormulas, piece._associatedFormulas);
 				}

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
+using System.Linq;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 
 namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 {
@@ -11,12 +13,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     /// application selection list item), its parent set (by database id) and its datum height.
     /// </summary>
     [Serializable]
-    public class Set : CacheableEntity, IItemContainer
+    public class Set : CacheableEntity, IItemContainer, IPriceableSet
     {
         private string _name;
         private string _description;
         private string _note;
-        private long? _parentSetDbId;
+        private Guid? _setParentId;
+        private long? _setParentDbId;
         private Guid _structureId;
         private long _structureDbId;
         private Guid _orderTransactionId;
@@ -30,6 +33,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
         private EntityCollection<Item> _items = new EntityCollection<Item>();
         private EntityCollection<Set> _sets = new EntityCollection<Set>();
+        private EntityCollection<Pricing> _pricings = new EntityCollection<Pricing>();
 
         public Set()
         {
@@ -42,7 +46,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             _description = description;
             _note = note;
-            _parentSetDbId = parentSetDbId;
+            _setParentDbId = parentSetDbId;
             _name = setName;
             _structureId = structureId;
             _setTypeId = setTypeId;
@@ -81,10 +85,19 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             get { return Common.BusinessEntities.FilterConfiguration.FlowDocumentXmlHandler.ParsePlainTextFromRichText(_note); }
         }
 
-        public long? ParentSetDbId
+        /// <summary>
+        /// The set that holds this set, if any (null for a set directly in its structure).
+        /// </summary>
+        public Guid? SetParentId
         {
-            get { return _parentSetDbId; }
-            set { Set(ref _parentSetDbId, value); }
+            get { return _setParentId; }
+            set { Set(ref _setParentId, value); }
+        }
+
+        public long? SetParentDbId
+        {
+            get { return _setParentDbId; }
+            set { Set(ref _setParentDbId, value); }
         }
 
         public Guid StructureId
@@ -153,9 +166,42 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             return _items;
         }
 
+        public IEnumerable<Set> SubSets
+        {
+            get { return _sets; }
+        }
+
         public EntityCollection<Set> GetSets()
         {
             return _sets;
+        }
+
+        /// <summary>
+        /// The first pricing record stands for the set; with no pricings this is null.
+        /// </summary>
+        public Pricing Pricing
+        {
+            get { return _pricings.Count <= 0 ? null : _pricings[0]; }
+        }
+
+        public PricingLevel PricingGroupLevel
+        {
+            get { return PricingLevel.Set; }
+        }
+
+        IPricingRecord IPriceableEntity.Pricing
+        {
+            get { return Pricing; }
+        }
+
+        IEnumerable<IPriceableSet> IPriceableSet.SubSets
+        {
+            get { return _sets; }
+        }
+
+        IEnumerable<IPriceableItem> IPriceableSet.Items
+        {
+            get { return _items.OfType<IPriceableItem>(); }
         }
     }
 }

@@ -546,7 +546,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get
             {
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Summary);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureNoteTypeSummary);
             }
         }
 
@@ -570,7 +570,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             {
                 // This reads SelectedNote, so when no note is selected it is matched against the
                 // summary note and a NullReferenceException results if there is none.
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Custom && pn.Id == SelectedNote.Id);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote.Id);
             }
         }
 
@@ -591,7 +591,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get
             {
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Delivery);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureNoteTypeDelivery);
             }
         }
 
@@ -1796,7 +1796,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                 {
                     // Children are compared only in scoped detection; otherwise equal fields mean
                     // no change, whatever the children hold.
-                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Scoped)
+                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
                     {
                         return
                             ChangedEntityHelper.HasChanges(context, this._jobSiteInfo, otherStructure._jobSiteInfo) ||
@@ -2078,7 +2078,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                 Structure structureTarget = target as Structure;
                 // When extension file references are copied, the target's component items are
                 // rebound to the target's own components by id.
-                if (!context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ExtensionFileReferences))
+                if (!context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChildEntities))
                 {
 
                     SetComponentReference(structureTarget.Items.OfType<ComponentItem>(), null, structureTarget.Components);

@@ -24,7 +24,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// </summary>
         public StructureWrapper()
         {
-            OwnerType = (byte)TreeNodeType.Structure;
+            OwnerType = (byte)GenericOwnerType.Structure;
         }
 
         #region Serialized Properties

@@ -137,7 +137,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductServices
 
 			// Notifications are suppressed only when the context asks for it, and are switched
 			// back on after the copy. If a setter throws, they stay suppressed.
-			targetTransactionService._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotification);
+			targetTransactionService._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
 
 			targetTransactionService.ServicesId = ServicesId;
 			targetTransactionService.CanApplyTax = CanApplyTax;

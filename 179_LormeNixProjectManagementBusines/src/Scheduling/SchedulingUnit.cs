@@ -95,8 +95,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Scheduling
                 // in. With Manual only zero is replaced by the estimate. For example, under Manual
                 // with an estimate of 8, setting 0 stores 8 and setting 5 stores 5.
                 if ((value == decimal.Zero &&
-                     (_unitSizeCalculationType == SchedulingUnitSizeCalculationType.Manual)) ||
-                    _unitSizeCalculationType == SchedulingUnitSizeCalculationType.Calculate)
+                     (_unitSizeCalculationType == SchedulingUnitSizeCalculationType.Overridden)) ||
+                    _unitSizeCalculationType == SchedulingUnitSizeCalculationType.Automatic)
                 {
                     value = _estimatedUnitSize;
                 }

@@ -6,13 +6,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Sorting
     /// Sort info for an item. The parent is the enclosing item when there is one, else the
     /// enclosing set, else the structure.
     /// </summary>
-    public abstract class ItemSortInfo : SortInfo
+    public class ItemSortInfo : SortInfo
     {
         private readonly Guid _structureId;
         private readonly Guid? _parentSetId;
         private readonly Guid? _parentItemId;
 
-        protected ItemSortInfo(Guid projectId, Guid structureId, Guid? parentSetId, Guid? parentItemId, Guid itemId,
+        public ItemSortInfo(Guid projectId, Guid structureId, Guid? parentSetId, Guid? parentItemId, Guid itemId,
             SortOwnerType ownerType, int sortIndex, long createdTime, string name, long projectDbId, long structureDbId,
             long? parentSetDbId, long? parentItemDbId, long itemDbId)
             : base(projectId, parentItemId ?? parentSetId ?? structureId, itemId, ownerType, sortIndex, createdTime, name,

@@ -31,7 +31,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Sorting
                     _setType = value;
                     // IsALevelSet is derived only here. A set whose type is never assigned reports
                     // false.
-                    _isALevelSet = _setType == ApplicationSelectionListItemType.LLevelSet;
+                    _isALevelSet = _setType == ApplicationSelectionListItemType.Level;
                 }
             }
         }

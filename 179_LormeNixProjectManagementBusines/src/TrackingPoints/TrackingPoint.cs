@@ -201,7 +201,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.TrackingPoints
         {
             // A full copy ignoring PublishingStatus, which makes CopyContentsTo mute change
             // notifications on this new instance while copying.
-            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.FullCopy, CopyIgnoreFields.PublishingStatus);
+            var context = new CopyToEntityContext(EntityCacheFactory.Instance.GetCache(GetType()), CopyMethod.Deep, CopyIgnoreFields.ChangeNotifications);
 
             toCopy.CopyContentsTo(context, this);
         }
@@ -216,7 +216,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.TrackingPoints
             var copy = (TrackingPoint)target;
             // Notifications are suppressed only when PublishingStatus is ignored. The flag is
             // reset to false at the end either way.
-            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.PublishingStatus);
+            copy._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             copy.Id = _id;
             copy.DatabaseId = _databaseId;
             copy.HasChildChanged = HasChildChanged;

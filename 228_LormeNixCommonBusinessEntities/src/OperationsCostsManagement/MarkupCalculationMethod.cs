@@ -6,6 +6,8 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
    public enum MarkupCalculationMethod
    {
       Percentage,
-      WorkUnits //user-defined for labor coverage in manufacutring metrics
+      WorkUnits, //user-defined for labor coverage in manufacutring metrics
+      // The method of a transaction service (part 179), appended.
+      ApplyToCostAndMarkup
    }
 }

@@ -388,6 +388,8 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       StructureNoteTypeDelivery,
 
       // Data type of a whole number from 0 to 255 (the data-type range checks, part 122)
-      Byte
+      Byte,
+      // The note type of a custom order note (part 179), appended.
+      Custom
    }
 }
