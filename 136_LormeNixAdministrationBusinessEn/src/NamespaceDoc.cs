@@ -20,3 +20,10 @@ namespace LormeNix.Administration.BusinessEntities.StartOfFiscalYear
 	{
 	}
 }
+
+namespace LormeNix.Administration.BusinessEntities.DataManagementTools
+{
+	public static class NamespaceDoc
+	{
+	}
+}

@@ -30,9 +30,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// A <see cref="string" /> that contains the SQL query statement
 		/// for retrieving all items for this specific instance from the database.
 		/// The select statement must select the parentId from the table that
-		/// has the association with the parentType.
+		/// has the association with the parentType. Null by default: a DAC of entities read by
+		/// their database id alone gives none, and Get then finds nothing by Guid.
 		/// </returns>
-		protected abstract string GetEntityQueryStatement();
+		protected virtual string GetEntityQueryStatement() => null;
 
 		/// <summary>
 		/// A function that creates SQL Query statement
@@ -74,7 +75,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="id">
 		/// A <see cref="Guid" /> that contains the id of the specific item to retrieve.
 		/// </param>
-		protected abstract void FillEntityQueryCommandParams(ref Database db, ref DbCommand dbCommand, Guid id);
+		protected virtual void FillEntityQueryCommandParams(ref Database db, ref DbCommand dbCommand, Guid id)
+		{
+			throw new NotImplementedException();
+		}
 
 		/// <summary>
 		/// A function that initializes and adds the parameters

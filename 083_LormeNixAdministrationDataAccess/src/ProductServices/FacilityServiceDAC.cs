@@ -253,13 +253,13 @@ namespace LormeNix.Administration.DataAccess.ProductServices
             autoAddItemsDataTable.Rows.Add(
                service.UnitCostFormulaId,
                service.Id,
-               AutoAddFormulaType.UnitCost);
+               AutoAddFormulaType.ServiceUnitCost);
 
          if (service.UnitPriceFormulaId != null)
             autoAddItemsDataTable.Rows.Add(
                service.UnitPriceFormulaId,
                service.Id,
-               AutoAddFormulaType.UnitPrice);
+               AutoAddFormulaType.ServiceUnitPrice);
 
          // A SqlParameter is required because Structured is a SqlClient type, so this command must
          // be a SqlCommand.

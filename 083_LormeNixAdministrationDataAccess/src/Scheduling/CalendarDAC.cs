@@ -16,6 +16,7 @@ using LormeNix.Common.DataAccess;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using ProjectsAssociatesProvider = LormeNix.Common.DataAccess.ProjectsAssociatesProvider;
 
 #endregion Using directives
 

@@ -1,0 +1,65 @@
+using System;
+using System.Data.SqlTypes;
+using LormeNix.Infrastructure.Entity;
+
+namespace LormeNix.Administration.BusinessEntities.Invoices
+{
+	/// <summary>
+	/// A payment term of a configuration block: its description and the days allowed for payment.
+	/// </summary>
+	[Serializable]
+	public class PaymentTerm : CacheableEntity
+	{
+		private string _description;
+		private short? _daysForPayment;
+		private Guid _configurationBlockId;
+		private bool _isActive;
+		private bool _isDefault;
+
+		public PaymentTerm()
+		{
+		}
+
+		public PaymentTerm(Guid id, string description, short? daysForPayment, Guid configurationBlockId, bool isActive,
+			bool isDefault, SqlBinary timestamp)
+			: base(id)
+		{
+			_description = description;
+			_daysForPayment = daysForPayment;
+			_configurationBlockId = configurationBlockId;
+			_isActive = isActive;
+			_isDefault = isDefault;
+			TimeStamp = timestamp;
+		}
+
+		public string Description
+		{
+			get { return _description; }
+			set { Set(ref _description, value); }
+		}
+
+		public short? DaysForPayment
+		{
+			get { return _daysForPayment; }
+			set { Set(ref _daysForPayment, value); }
+		}
+
+		public Guid ConfigurationBlockId
+		{
+			get { return _configurationBlockId; }
+			set { Set(ref _configurationBlockId, value); }
+		}
+
+		public bool IsActive
+		{
+			get { return _isActive; }
+			set { Set(ref _isActive, value); }
+		}
+
+		public bool IsDefault
+		{
+			get { return _isDefault; }
+			set { Set(ref _isDefault, value); }
+		}
+	}
+}
