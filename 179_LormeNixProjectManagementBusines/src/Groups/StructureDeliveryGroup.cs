@@ -5,6 +5,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ManagementApp.Interfaces.Production;
 
@@ -154,7 +155,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					// status.
 					if( !_purchaseOrderNumbers.Any(p => p.Id == po.Id) )
 					{
-						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Updated));
+						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Modified));
 					}
 				}
 				foreach( PurchaseOrderNumber po in _purchaseOrderNumbers )
@@ -162,7 +163,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 					// Purchase orders present only in this group are reported with New status.
 					if( g._purchaseOrderNumbers.FirstOrDefault(s => s.Id == po.Id) == null )
 					{
-						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.New));
+						changes.Add(ChangedEntityHelper.CreateChangedEntity(context, po, ChangedStatus.Added));
 					}
 				}
 			}
