@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LormeNix.Geometry;
 
 namespace LormeNix.FabricatedItems
 {
@@ -8,5 +9,7 @@ namespace LormeNix.FabricatedItems
 	public interface IMember
 	{
 		IEnumerable<INotch> Notches { get; }
+
+		Polygon2D Polygon { get; }
 	}
 }

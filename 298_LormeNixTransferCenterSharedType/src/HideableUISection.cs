@@ -9,6 +9,9 @@ namespace LormeNix.TransferCenter.SharedTypes
 		DeliveryOptions,
 		SealOptions,
 		CoverLetterInformation,
-		AdditionalDeliveryAddresses
+		AdditionalDeliveryAddresses,
+		General,
+		PhaseList,
+		Sync
 	}
 }

@@ -9,5 +9,10 @@ namespace LormeNix.TrussBase
 		/// Gets the truss's name (its label in the job).
 		/// </summary>
 		string Name { get; }
+
+		/// <summary>
+		/// Gets the truss's pieces: its members and their outlines.
+		/// </summary>
+		ITrussPieces Pieces { get; }
 	}
 }
