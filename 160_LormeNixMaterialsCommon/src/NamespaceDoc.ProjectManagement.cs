@@ -6,10 +6,3 @@ namespace LormeNix.Materials.Common.Interfaces
     {
     }
 }
-
-namespace LormeNix.Materials.Common.BusinessEntities
-{
-    public static class NamespaceDoc
-    {
-    }
-}
