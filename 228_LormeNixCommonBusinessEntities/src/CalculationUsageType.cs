@@ -33,6 +33,12 @@ namespace LormeNix.Common.BusinessEntities
         Report,
         ReportBlock,
         TrackingPoint,
-        ProductionFileDeliveryDate
+        ProductionFileDeliveryDate,
+        // The query kinds that the constant usage list of part 083 names; appended.
+        QueryEventResolutions,
+        QueryWorkOrderOperationColumns,
+        QueryCalculatedEventData,
+        QueryConditionalFormattingColumns,
+        QueryReportLayoutTemplates
     }
 }

@@ -118,7 +118,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="entity">
 		/// A <see cref="TEntity" /> that contains the information about the entity to insert.
 		/// </param>
-		protected abstract void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity);
+		/// <remarks>Adds none by default: a DAC that fills an update by calling this base adds only its own.</remarks>
+		protected virtual void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity)
+		{
+		}
 
 		/// <summary>
 		/// Virtual method to accommodate entity datatypes that do not use Guids for identifiers. And therefore

@@ -384,7 +384,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
             {
                 Database db = CreateDatabase();
                 using (DbCommand dbCommand = DACHelper.CreateCommand(db, _selectLogoSql,
-                                                                     false, (byte)CommandTimeoutGroup.Default))
+                                                                     false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_BusinessesID", DbType.Guid, id);
                     object logo = ExecuteScalar(db, dbCommand);
@@ -420,7 +420,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
             {
                 Database db = CreateDatabase();
                 using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkBusinessNameUniqueSql,
-                                                                     false, (byte)CommandTimeoutGroup.Default))
+                                                                     false, (byte)CommandTimeout.Default))
                 {
                     // Passing the record's own Id excludes that row, so renaming a record to the
                     // name it already has still counts as unique. For a new record, any Id not yet
@@ -460,7 +460,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 // The true argument marks this command as a stored procedure call, unlike the
                 // inline SQL checks above.
                 using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkBusinessActiveRequiredStoredProc,
-                                                                     true, (byte)CommandTimeoutGroup.Default))
+                                                                     true, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@BusinessesId", DbType.Guid, businessId);
                     DbParameter param = DACHelper.AddCommandParameter(dbCommand, "@IsRequired", DbType.Boolean);
@@ -556,7 +556,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
             try
             {
                 Database db = CreateDatabase();
-                using (var cmd = DACHelper.CreateCommand(db, _getAllBusinessesSproc, true, (byte)CommandTimeoutGroup.Default))
+                using (var cmd = DACHelper.CreateCommand(db, _getAllBusinessesSproc, true, (byte)CommandTimeout.Default))
                 {
                     // The false argument is passed on to TypedDataReader's constructor; the outer
                     // using disposes the reader before the command.

@@ -9,6 +9,7 @@ using LormeNix.Foundation.Core.Exceptions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using LormeNix.Common.DataAccess.ProjectsAssociatesProvider;
 using LormeNix.Common.BusinessEntities.Interfaces;
+using LormeNix.Management.ApplicationFramework.AssociateParameters;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.Common.BusinessEntities;

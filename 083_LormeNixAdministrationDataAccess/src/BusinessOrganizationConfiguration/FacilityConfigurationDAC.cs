@@ -77,7 +77,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
             {
                 Database database = CreateDatabase();
                 using (DbCommand command = DACHelper.CreateCommand
-                    (database, GetFacilityConfigurationsByFacilityIdSql, true, CommandTimeout))
+                    (database, GetFacilityConfigurationsByFacilityIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(command, "@FacilitiesId", System.Data.DbType.Guid, facilityId);
 

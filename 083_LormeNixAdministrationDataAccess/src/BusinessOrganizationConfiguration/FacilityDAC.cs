@@ -378,15 +378,15 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 // A later row of the same scheme type overwrites an earlier one, so only the last
                 // scheme per type is kept. Scheme types other than Quantity, Length and Cost are
                 // ignored, and a type with no row stays null.
-                if (schemeType == SchemeType.Quantity)
+                if (schemeType == SchemeType.QuantityWastage)
                 {
                     defaultQuantityRoundingWastageSchemeId = roundingsWastageSchemeId;
                 }
-                else if (schemeType == SchemeType.Length)
+                else if (schemeType == SchemeType.LengthWastage)
                 {
                     defaultLengthRoundingWastageSchemeId = roundingsWastageSchemeId;
                 }
-                else if (schemeType == SchemeType.Cost)
+                else if (schemeType == SchemeType.CostWastage)
                 {
                     defaultCostWastageSchemeId = roundingsWastageSchemeId;
                 }
@@ -403,8 +403,8 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 distributionLevel, fixedCost, availableCalculationMethods, defaultDeliveryCostMethod, defaultDeliveryQuantityId, 
                 canMaterialAddOn, exitMessage, sharedRootPath, localRootPath,studioDesignFilesFolder, studioModelFilesFolder, 
                 defaultTreeSortType, defaultShowReportGroups, structureAttachmentFolder, transactionAttachmentFolder, 
-                projectAttachmentFolder, taxId, defaultLengthRoundingWastageSchemeId, 
-                defaultQuantityRoundingWastageSchemeId, moveAssociatedItemOption, jobNumberType, 
+                projectAttachmentFolder, taxId, defaultQuantityRoundingWastageSchemeId, 
+                defaultLengthRoundingWastageSchemeId, moveAssociatedItemOption, jobNumberType, 
                 generateFoldersById, productionConnectionString, defaultCostWastageSchemeId, autoPopulateStrGrps, 
                 standardFilesDefaultPath, calculateVolumePerItem, plateThickness, noGroupTypeForDelGroupings, 
                 noGroupTypeForProdGroupings, thirdPartyCredentialPath, thirdPartyCredentialKey, deliveryCostCalculationFormulaId, 
@@ -703,17 +703,17 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
 
                 // Only Structure and Transaction types choose a procedure. The Id is sent as
                 // Int64, and a null Id is passed through as the parameter value.
-                if (type == (byte)FolderType.Structure)
+                if (type == (byte)FolderType.StructureAttachments)
                 {
                     dbCommand = DACHelper.CreateCommand(database, GetFacilityAttachmentSubfoldersByStructuresIdStoredProc, true);
                     DACHelper.AddCommandParameter(dbCommand, "@Structure_Id", DbType.Int64, Id);
-                    DACHelper.AddCommandParameter(dbCommand, "@Type", DbType.Byte, FolderType.Structure);
+                    DACHelper.AddCommandParameter(dbCommand, "@Type", DbType.Byte, FolderType.StructureAttachments);
                 }
-                else if (type == (byte)FolderType.Transaction)
+                else if (type == (byte)FolderType.TransactionAttachments)
                 {
                     dbCommand = DACHelper.CreateCommand(database, GetFacilityAttachmentSubfoldersByTransactionsIdStoredProc, true);
                     DACHelper.AddCommandParameter(dbCommand, "@Transaction_Id", DbType.Int64, Id);
-                    DACHelper.AddCommandParameter(dbCommand, "@Type", DbType.Byte, FolderType.Transaction);
+                    DACHelper.AddCommandParameter(dbCommand, "@Type", DbType.Byte, FolderType.TransactionAttachments);
                 }
 
                 using (var dbResult = new TypedDataReader(ExecuteReader(database, dbCommand), false))

@@ -7,6 +7,7 @@ using LormeNix.Common.DataAccess;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.Management.ApplicationFramework.AssociateParameters;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -50,7 +50,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 dataReader.GetString(@"Name"),
                 (EventType) dataReader.GetByte(@"ActionType"),
                 dataReader.GetNullableGuid(@"FacilitiesId"),
-                dataReader.GetTimeStamp(@"RecordVersion"));
+                dataReader.GetTimeStamp(@"RecordVersion"), false);
         }
 
         protected override void FillDeleteStoredProcedureParameters(Database db, DbCommand dbCommand,

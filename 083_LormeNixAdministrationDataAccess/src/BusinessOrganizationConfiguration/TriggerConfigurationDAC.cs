@@ -94,7 +94,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 (ActionType) dataReader.GetByte("ActionType"),
                 dataReader.GetNullableGuid("FacilitiesId"),
                 dataReader.GetTimeStamp("RecordVersion"),
-                dataReader.GetEnum<FilterConfiguration.ExecuteTriggers>("ExecuteTriggers"));
+                dataReader.GetEnum<LormeNix.Common.BusinessEntities.FilterConfiguration.ExecuteTriggers>("ExecuteTriggers"));
         }
 
         /// <summary>
@@ -397,15 +397,15 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
         public override void FillParentIdsQueryCommandParams(Database database, DbCommand command, Type type, Guid guid)
         {
             // Only a Facility parent adds the facility filter; the trigger type filter is always
-            // added, so only built-in triggers come back.
+            // added, so only triggers come back.
             if (type == typeof(Facility))
             {
                 DACHelper.AddCommandParameter(command, "@FacilitiesId", DbType.Guid, guid);
             }
 
-            // Passing TriggerType.BuiltIn restricts results to built-in triggers regardless of
+            // Passing TriggerType.Trigger restricts results to triggers (not scheduled events) regardless of
             // parent.
-            DACHelper.AddCommandParameter(command, "@TriggerType", DbType.Byte, TriggerType.BuiltIn);
+            DACHelper.AddCommandParameter(command, "@TriggerType", DbType.Byte, TriggerType.Trigger);
         }
 
         /// <summary>
@@ -431,7 +431,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
             // Unlike the parent query above, the facility id is always sent here, whatever
             // parentType is.
             DACHelper.AddCommandParameter(dbCommand, "@FacilitiesId", DbType.Guid, parentId);
-            DACHelper.AddCommandParameter(dbCommand, "@TriggerType", DbType.Byte, TriggerType.BuiltIn);
+            DACHelper.AddCommandParameter(dbCommand, "@TriggerType", DbType.Byte, TriggerType.Trigger);
         }
 
         #endregion

@@ -145,7 +145,7 @@ namespace LormeNix.Administration.DataAccess.Calculations
             try
             {
                 Database database = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, CheckIfMatrixInUseSql, true, CommandTimeout))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, CheckIfMatrixInUseSql, true, CommandTimeout.Default))
                 {              
                     DACHelper.AddCommandParameter(dbCommand, "@p_MatrixId", System.Data.DbType.Guid, matrixId);                   
                 }
@@ -166,7 +166,7 @@ namespace LormeNix.Administration.DataAccess.Calculations
             try
             {
                 Database database = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, CheckMatrixNameUniqueSql, true, CommandTimeout))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, CheckMatrixNameUniqueSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@MatricesId", System.Data.DbType.Guid, MatrixId);
                     DACHelper.AddCommandParameter(dbCommand, "@MatrixName", System.Data.DbType.String, MatrixName);                    

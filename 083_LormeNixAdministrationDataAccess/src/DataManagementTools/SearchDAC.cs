@@ -328,63 +328,63 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
 
             switch (sqlType)
             {
-                case DedicatedSearchType.CustomerCompaniesListByBlockId:
+                case DedicatedSearchType.ActiveCustomerTypeCompanies:
                     {
                         sqlStatement = GetActiveCustomerTypeCompaniesSqlTemplate;
                     }
                     break;
 
-                case DedicatedSearchType.CompaniesListByBlockIdAndNotType:
+                case DedicatedSearchType.ActiveNotCustomerTypeCompanies:
                     {
                         sqlStatement = GetActiveNotCustomerTypeCompaniesSqlTemplate;
                     }
                     break;
 
-                case DedicatedSearchType.AvailableCompaniesListByBlockId:
+                case DedicatedSearchType.ActiveNotOtherTypeCompanies:
                     {
                         sqlStatement = GetActiveNotOtherTypeCompaniesSqlTemplate;
                     }
                     break;
-                case DedicatedSearchType.GetActiveSalesPersonInBlock:
+                case DedicatedSearchType.ActiveSalesPeople:
                     {
                         sqlStatement = GetActiveSalesPersonSqlTemplate;
                     }
                     break;
-                case DedicatedSearchType.GetActiveEmployeeInBlock:
+                case DedicatedSearchType.ActiveEmployee:
                     {
                         sqlStatement = GetActiveEmployeeSqlTemplate;
                     }
                     break;
-                case DedicatedSearchType.GetSalesAreaByBlockInHierarchy:
+                case DedicatedSearchType.SalesAreaByBlocksInHierarchy:
                     {
                         sqlStatement = GetSalesAreaByBlocksInHierarchy;
                     }
                     break;
-                case DedicatedSearchType.GetAllCompanies:
+                case DedicatedSearchType.AllCompanies:
                     {
                         sqlStatement = GetAllCompanies;
                     }
                     break;
 
-                case DedicatedSearchType.GetAllCompaniesByBlockId:
+                case DedicatedSearchType.CompaniesByBlock:
                     {
                         sqlStatement = GetAllCompaniesByBlock;
                     }
                     break;
 
-                case DedicatedSearchType.GetActiveEmployeesHavingAtLeastOneSkill:
+                case DedicatedSearchType.ActiveEmployeesWithAtLeastOneSkill:
                     {
                         sqlStatement = GetActiveEmployeesHavingAtLeastOneSkill;
                     }
                     break;
 
-                case DedicatedSearchType.GetActiveEmployeesHavingAtLeastOneSkillAndSelectedEmployee:
+                case DedicatedSearchType.ActiveEmployeesWithAtLeastOneSkillOrSelectedEmployee:
                     {
                         sqlStatement = GetActiveEmployeesHavingAtLeastOneSkillAndSelectedEmployee;
                     }
                     break;
 
-                case DedicatedSearchType.GetActivePersonnelEmployeeInBlock:
+                case DedicatedSearchType.ActiveEmployeePersonnel:
                     {
                         sqlStatement = GetActiveEmployeePersonnelSqlTemplate;
                     }

@@ -30,10 +30,10 @@ namespace LormeNix.Administration.DataAccess.InquiriesQuotesOrders
                 // No id or version column is read; a note is identified by its parent id and note
                 // type, the same pair delete uses.
                 return new CompanyProfileNote(
-                    parentId: dataReader.GetGuid("CompanyProfilesId"),
+                    companyProfileId: dataReader.GetGuid("CompanyProfilesId"),
                     note: dataReader.GetString("Note"), 
                     noteTypeId: dataReader.GetGuid("NoteTypeId"),
-                    addNoteToJob: dataReader.GetBoolean("AddNoteToJob")
+                    addNotesToJob: dataReader.GetBoolean("AddNoteToJob")
                     );
             }
 

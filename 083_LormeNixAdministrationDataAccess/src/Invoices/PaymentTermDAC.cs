@@ -285,7 +285,7 @@ namespace LormeNix.Administration.DataAccess.Invoices
                 Database database = base.CreateDatabase();
                 // The command is created as text, not as a stored procedure, because the statement
                 // is a complete EXEC batch.
-                using (DbCommand cmd = DACHelper.CreateCommand(database, _getPaymentTermByBlockIdSql, false, (byte)CommandTimeoutType.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(database, _getPaymentTermByBlockIdSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@BlocksID", DbType.Guid, blockId);
                     // Disposing the reader before the command closes the reader's result set while
@@ -325,7 +325,7 @@ namespace LormeNix.Administration.DataAccess.Invoices
             try
             {
                 Database database = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, _checkUniqueSql, false, (byte)(CommandTimeoutType.Default)))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, _checkUniqueSql, false, (byte)(CommandTimeout.Default)))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@Description", DbType.String, paymentTermDescription);
                     DACHelper.AddCommandParameter(dbCommand, "@PaymentTermsID", DbType.Guid, id);
@@ -354,7 +354,7 @@ namespace LormeNix.Administration.DataAccess.Invoices
             try
             {
                 Database database = base.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(database, _selectPaymentTermNamesByBlockIdStoredProcedure, false, (byte)CommandTimeoutType.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(database, _selectPaymentTermNamesByBlockIdStoredProcedure, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@BlocksID", DbType.Guid, blockId);
 

@@ -12,6 +12,7 @@ using LormeNix.Common.BusinessEntities.Interfaces;
 using LormeNix.Common.DataAccess.ProjectsAssociatesProvider;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.DAC;
+using LormeNix.Management.ApplicationFramework.AssociateParameters;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 

@@ -208,9 +208,9 @@ namespace LormeNix.Administration.DataAccess.MaterialsLaborCostingConfiguration
           try
           {
               Database database = CreateDatabase();
-              // The read-uncommitted lock hint lets this read go ahead without waiting on writers,
-              // at the risk of seeing uncommitted rows.
-              using (DbCommand command = DACHelper.CreateCommand(database, _selectByParentSql, false, (byte)LockHints.ReadUncommitted))
+              // The settings hold one command definition, the configured timeout; the read takes
+              // the server's default locking.
+              using (DbCommand command = DACHelper.CreateCommand(database, _selectByParentSql, false, CommandTimeout.Default))
               {
                   DACHelper.AddCommandParameter(command, "@p_BlocksID", DbType.Guid, blockId);
                   using (TypedDataReader reader = new TypedDataReader(ExecuteReader(database, command), false))

@@ -330,7 +330,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             // For date constants, the range and default values are converted to UTC text before
             // saving. CreateEntity converts them back on read, so the two conversions must stay
             // matched.
-            if (entity.DataType == DataType.DateTime)
+            if (entity.DataType == DataType.Date)
             {
                 // convert date to UTC and format before saving
                 LormeNix.Infrastructure.DAC.DACHelper.AddCommandParameter(dbCommand, "@p_MinRange", DbType.String, ConstantValueDAC.ConvertDateTimeZoneAndFormat(entity.MinRange, false));
@@ -364,7 +364,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
 
             // Dates are converted to UTC the same way as on insert, so that reading and then
             // updating a constant leaves its stored value unchanged.
-            if (entity.DataType == DataType.DateTime)
+            if (entity.DataType == DataType.Date)
             {
                 LormeNix.Infrastructure.DAC.DACHelper.AddCommandParameter(dbCommand, "@p_MinRange", DbType.String, ConstantValueDAC.ConvertDateTimeZoneAndFormat(entity.MinRange, false));
                 LormeNix.Infrastructure.DAC.DACHelper.AddCommandParameter(dbCommand, "@p_MaxRange", DbType.String, ConstantValueDAC.ConvertDateTimeZoneAndFormat(entity.MaxRange, false));
@@ -425,7 +425,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             // Date values are stored as text in UTC and turned back into local time here. This
             // must mirror the conversion done on insert and update, or the values shift by the UTC
             // offset on each save.
-            if (constant.DataType == DataType.DateTime)
+            if (constant.DataType == DataType.Date)
             {
                 // convert date types to local time
                 // expects that this is the format that is being stored in the database
@@ -454,12 +454,11 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                 try
                 {
                     Core.Database database = this.CreateDatabase();
-                    using (DbCommand sqlCommand = LormeNix.Infrastructure.DAC.DACHelper.CreateCommand(database, GetConstantReferencesSql, isStoredProcedure: true))
+                    using (DbCommand sqlCommand = LormeNix.Infrastructure.DAC.DACHelper.CreateCommand(database, GetConstantReferencesSql, isStoredProc: true))
                     {
                         LormeNix.Infrastructure.DAC.DACHelper.AddCommandParameter(sqlCommand, "@ConstantsId", DbType.Guid, constant.Id);
-                        // The outer using statement owns the command, and this wrapper is told not
-                        // to dispose the reader it wraps.
-                        using (TypedReader dataReader = new TypedReader(this.ExecuteReader(database, sqlCommand), disposeReader: false))
+                        // The outer using statement owns the command.
+                        using (TypedReader dataReader = new TypedReader(this.ExecuteReader(database, sqlCommand), isStoredProc: false))
                         {
                             while (dataReader.Read())
                             {
@@ -467,7 +466,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 string categoryName = dataReader.GetString("CategoryName");
                                 string costSchemeName = dataReader.GetString("CostSchemeName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.LaborCalculations,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.LaborCalculation,
                                                                            string.Format(CultureInfo.CurrentCulture,
                                                                                          Resource.CalculationUsageType_LaborCalculationFormat,
                                                                                          costSchemeName,
@@ -486,14 +485,14 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 string queryName = dataReader.GetString("QueryName");
                                 FilterType filterType = dataReader.GetEnum<FilterType>("FilterType");
 
-                                // The usage type starts as QueryReports, so a filter type with
+                                // The usage type starts as ReportingGadget, so a filter type with
                                 // none of the flags tested below still counts as a report query.
                                 // The flags are tested in this order and the first one set wins,
                                 // so a filter with several flags is listed only once.
-                                CalculationUsageType usageType = CalculationUsageType.QueryReports;
-                                if (filterType.HasFlag(FilterType.Report))
+                                CalculationUsageType usageType = CalculationUsageType.ReportingGadget;
+                                if (filterType.HasFlag(FilterType.Reporting))
                                 {
-                                    usageType = CalculationUsageType.QueryReports;
+                                    usageType = CalculationUsageType.ReportingGadget;
                                 }
                                 else if (filterType.HasFlag(FilterType.EventResolution))
                                 {
@@ -538,7 +537,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 // would be true for every formula.
                                 if (!string.IsNullOrWhiteSpace(constant.Name) && formulaString.Contains(constant.Name))
                                 {
-                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.Formulas,
+                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.Formula,
                                                                                String.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_FormulaFormat, formulaName)));
                                 }
                             }
@@ -554,12 +553,12 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 // Public shortcuts show only the shortcut name.
                                 if (isPrivate)
                                 {
-                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.DashboardShortcuts,
+                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.Shortcut,
                                                                                string.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_PrivateShortcutFormat, shortcutName, userName)));
                                 }
                                 else
                                 {
-                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.DashboardShortcuts,
+                                    usages.Add(new CalculationUsageInformation(CalculationUsageType.Shortcut,
                                                                                string.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_PublicShortcutFormat, shortcutName)));
                                 }
                             }
@@ -569,7 +568,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                             {
                                 string calendarName = dataReader.GetString("CalendarName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendars,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendar,
                                                                            String.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_CalendarWorkOrderOrSchedulingLevelFormat, calendarName)));
                             }
                             dataReader.NextResult();
@@ -578,7 +577,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                             {
                                 string calendarName = dataReader.GetString("CalendarName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendars,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendar,
                                                                            String.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_CalendarConditionalFormattingFormat, calendarName)));
                             }
                             dataReader.NextResult();
@@ -590,7 +589,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 // formatted text.
                                 string workstationName = dataReader.GetString("WorkStationName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendars,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendar,
                                                                            String.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_CalendarWorkstationAutoAssignRulesFormat, calendarName)));
                             }
                             dataReader.NextResult();
@@ -599,7 +598,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                             {
                                 string calendarName = dataReader.GetString("CalendarName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendars,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Calendar,
                                                                            String.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_CalendarAutoScheduleConditionsFormat, calendarName)));
                             }
 
@@ -613,7 +612,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                                 DateTime restrictionDate = dataReader.GetDateTime("RestrictionDate");
                                 BusinessObjectType businessObjectType = dataReader.GetEnum<BusinessObjectType>("BusinessObjectLevel");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.SalesDeliveryAreaRestrictions,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.SalesDeliveryArea,
                                                                            string.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_SalesDeliveryAreaExceptionDateRuleFormat,
                                                                                          saleDeliveryAreaName, restrictionDate.ToShortDateString(),
                                                                                          EnumToDisplayConverter.ToDisplayString(businessObjectType)
@@ -626,7 +625,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                             {
                                 string triggerName = dataReader.GetString("TriggerName");
 
-                                usages.Add(new CalculationUsageInformation(CalculationUsageType.TriggerNotifyUserConditions,
+                                usages.Add(new CalculationUsageInformation(CalculationUsageType.Trigger,
                                                                            string.Format(CultureInfo.CurrentCulture, Resource.CalculationUsageType_TriggerNotifyUsersConditionsFormat, triggerName)));
                             }
                         }

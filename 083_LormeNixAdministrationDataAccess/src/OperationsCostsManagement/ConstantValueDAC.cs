@@ -192,7 +192,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
          // DateTime constants are converted to a midday UTC string before saving. If the Constant
          // is not loaded, the value is stored as given even for a date constant, so the stored
          // format depends on whether Constant was set.
-         if(entity.Constant != null && entity.Constant.DataType == Common.BusinessEntities.DataType.DateTime)
+         if(entity.Constant != null && entity.Constant.DataType == Common.BusinessEntities.DataType.Date)
          {
             DACHelper.AddCommandParameter(dbCommand, "@p_ConstantValue", System.Data.DbType.String, ConvertDateTimeZoneAndFormat(entity.Value, false));
          }
@@ -223,7 +223,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
          DACHelper.AddCommandParameter(dbCommand, "@p_FacilitiesID", System.Data.DbType.Guid, entity.FacilityId);
          DACHelper.AddCommandParameter(dbCommand, "@p_ConstantsID", System.Data.DbType.Guid, entity.ConstantId);
          DACHelper.AddCommandParameter(dbCommand, "@p_ConstantValuesID", System.Data.DbType.Guid, entity.Id);
-         if (entity.Constant != null && entity.Constant.DataType == Common.BusinessEntities.DataType.DateTime)
+         if (entity.Constant != null && entity.Constant.DataType == Common.BusinessEntities.DataType.Date)
          {
             DACHelper.AddCommandParameter(dbCommand, "@p_ConstantValue", System.Data.DbType.String, ConvertDateTimeZoneAndFormat(entity.Value, false));
          }

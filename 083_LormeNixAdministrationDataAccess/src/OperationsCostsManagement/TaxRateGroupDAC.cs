@@ -505,7 +505,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                 Database db = CreateDatabase();
                 // The final false argument and the default timeout are shared by all inline
                 // statements in this class.
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkAssociateWithCustomersSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkAssociateWithCustomersSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_TaxRateGroupsID", DbType.Guid, taxRateGroupId);
                     var outputParameter = DACHelper.AddCommandParameter(dbCommand, "@p_Associated", DbType.Boolean);
@@ -537,7 +537,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             try
             {
                 Database db = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkAssociateWithTransactionsSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkAssociateWithTransactionsSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_TaxRateGroupsID", DbType.Guid, taxRateGroupId);
                     var outputParameter = DACHelper.AddCommandParameter(dbCommand, "@p_Associated", DbType.Boolean);
@@ -569,7 +569,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             try
             {
                 Database db = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkTaxRateGroupNameUniqueSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _checkTaxRateGroupNameUniqueSql, false, (byte)CommandTimeout.Default))
                 {
                     // The entity's own id goes in so that a group being edited is not reported as
                     // a duplicate of itself.
@@ -609,7 +609,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             try
             {
                 Database db = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _selectByConfigurationBlockSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _selectByConfigurationBlockSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_BlockID", DbType.Guid, blockId);
                     using (TypedDataReader taxRateGroupTypedDataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -649,7 +649,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             {
                 var db = CreateDatabase();
 
-                using (var dbCommand = DACHelper.CreateCommand(db, _selectActiveNamesByConfigurationBlockSql, false, (byte)CommandTimeOut.Default))
+                using (var dbCommand = DACHelper.CreateCommand(db, _selectActiveNamesByConfigurationBlockSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_BlocksId", DbType.Guid, blockId);
                     // Only active groups are listed. The SQL sorts them by GroupName, so the
@@ -690,7 +690,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                 {
                     var db = CreateDatabase();
 
-                    using (var dbCommand = DACHelper.CreateCommand(db, _getDuplicateTaxRateGroupIdsSql, false, (byte)CommandTimeOut.Default))
+                    using (var dbCommand = DACHelper.CreateCommand(db, _getDuplicateTaxRateGroupIdsSql, false, (byte)CommandTimeout.Default))
                     {
                         DACHelper.AddCommandParameter(dbCommand, "@p_" + _idColumnName, DbType.Guid, taxRateGroup.Id);
                         DACHelper.AddCommandParameter(dbCommand, "@p_GroupName", DbType.String, taxRateGroup.Name);
@@ -741,7 +741,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             try
             {
                 Database db = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _updateElementDependencyForTaxRateTypeSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _updateElementDependencyForTaxRateTypeSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_newTaxRateTypesID", DbType.Guid, newId);
                     DACHelper.AddCommandParameter(dbCommand, "@p_oldTaxRateTypesID", DbType.Guid, oldId);
@@ -762,7 +762,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             try
             {
                 Database db = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _updateElementDependencyForOtherTaxRateGroupSql, false, (byte)CommandTimeOut.Default))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, _updateElementDependencyForOtherTaxRateGroupSql, false, (byte)CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@p_newTaxRateGroupsID", DbType.Guid, newId);
                     DACHelper.AddCommandParameter(dbCommand, "@p_oldTaxRateGroupsID", DbType.Guid, oldId);

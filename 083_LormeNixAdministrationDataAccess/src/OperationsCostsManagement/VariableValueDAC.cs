@@ -63,7 +63,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
                     timeStamp: dataReader.GetTimeStamp("RecordVersion"),
                     ownerDbId: dataReader.GetInt64("Owner_Id"),
                     ownerType: dataReader.GetEnum<ApplyToLevel>("OwnerType"),
-                    databaseId: dataReader.GetInt64("VariableValues_Id"));
+                    variableValueDbId: dataReader.GetInt64("VariableValues_Id"));
         }
 
         protected override string GetIdColumnName()
@@ -87,7 +87,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             DACHelper.AddCommandParameter(dbCommand, "@VariableValues_ID", DbType.Int64, entity.DatabaseId);
             DACHelper.AddCommandParameter(dbCommand, "@ConstantsID", DbType.Guid, entity.ConstantId);
             //if dataType is DateTime 
-            if (entity.Constant != null && entity.Constant.DataType == DataType.DateTime)
+            if (entity.Constant != null && entity.Constant.DataType == DataType.Date)
             {
                 DACHelper.AddCommandParameter(dbCommand, "@VariableValue", DbType.String, ConstantValueDAC.ConvertDateTimeZoneAndFormat(entity.Value, false));
             }
@@ -116,7 +116,7 @@ namespace LormeNix.Administration.DataAccess.OperationsCostsManagement
             DACHelper.AddCommandParameter(dbCommand, "@OwnerType", DbType.Byte, entity.OwnerType);
             // Same DateTime conversion as on update, so inserted and updated values keep a
             // consistent stored format.
-            if (entity.Constant != null && entity.Constant.DataType == DataType.DateTime)
+            if (entity.Constant != null && entity.Constant.DataType == DataType.Date)
             {
                 DACHelper.AddCommandParameter(dbCommand, "@VariableValue", DbType.String, ConstantValueDAC.ConvertDateTimeZoneAndFormat(entity.Value, false));
             }

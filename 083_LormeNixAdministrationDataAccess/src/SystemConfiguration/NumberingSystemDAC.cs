@@ -238,7 +238,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _selectAllNumberingSystemByBlockIdSql, false, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _selectAllNumberingSystemByBlockIdSql, false, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@p_BlocksID", DbType.Guid, blockId);
 
@@ -448,7 +448,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _generateSequenceNumberSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _generateSequenceNumberSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemsId);
                     DACHelper.AddCommandParameter(cmd, "@OwnerId", DbType.Guid, ownerId);
@@ -478,7 +478,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUniqueReferenceNumber, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUniqueReferenceNumber, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@UniqueLevelId", DbType.Guid, uniquenessLevelId);
                     // When ownerId is null, @Owner_Id is left out of the command entirely rather
@@ -518,7 +518,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUsedReferenceOwnerSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUsedReferenceOwnerSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@UniqueLevelId", DbType.Guid, uniquenessLevelId);
                     DACHelper.AddCommandParameter(cmd, "@Owner_Id", DbType.Int64, ownerId);
@@ -547,7 +547,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteSequenceCounterSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteSequenceCounterSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemId);
                     ExecuteNonQuery(db, cmd);
@@ -568,7 +568,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveSequenceCounterCurrentAlphaSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveSequenceCounterCurrentAlphaSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemId);
                     DACHelper.AddCommandParameter(cmd, "@AlphaLength", DbType.Byte, alphaLength);
@@ -593,7 +593,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSequenceCounterSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSequenceCounterSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemId);
                     using (TypedDataReader dataReader = new TypedDataReader(this.ExecuteReader(db, cmd)))
@@ -626,7 +626,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUnusedSequenceNumberSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _saveUnusedSequenceNumberSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemsId);
                     // entityId is nullable and is passed through as-is, unlike
@@ -662,7 +662,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUsedReferencesSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUsedReferencesSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@UniqueLevelId", DbType.Guid, uniquenessLevelId);
                     DACHelper.AddCommandParameter(cmd, "@ReferenceNo", DbType.String, referenceNumber);
@@ -691,7 +691,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUnusedSequencesSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUnusedSequencesSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemsId);
                     ExecuteNonQuery(db, cmd);
@@ -711,7 +711,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUnusedSequencesSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteUnusedSequencesSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemsId);
                     DACHelper.AddCommandParameter(cmd, "@OwnerId", DbType.Guid, ownerId);
@@ -737,7 +737,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getPreviousStatusReferenceByOwnerIdSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getPreviousStatusReferenceByOwnerIdSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@Owner_Id", DbType.Int64, ownerId);
                     DACHelper.AddCommandParameter(cmd, "@TransactionStatusesId", DbType.Guid, transactionStatusesId);
@@ -769,7 +769,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getGeneratedSequenceByOwnerIdSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getGeneratedSequenceByOwnerIdSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@Owner_Id", DbType.Int64, ownerId);
                     DACHelper.AddCommandParameter(cmd, "@TransactionStatusesId", DbType.Guid, transactionStatusesId);
@@ -801,7 +801,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSourceSequenceNoSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSourceSequenceNoSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@UniqueLevelId", DbType.Guid, uniquenessLevelId);
                     DACHelper.AddCommandParameter(cmd, "@CategoryType", DbType.Byte, (byte)categoryType);
@@ -835,7 +835,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             {
                 Database db = this.CreateDatabase();
 
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getUnusedSequencesSQL, false, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getUnusedSequencesSQL, false, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@p_numberingSystemsId", DbType.Guid, numberingSystemsId);
                     DACHelper.AddCommandParameter(cmd, "@p_configurationBlockId", DbType.Guid, configurationBlockId);
@@ -867,7 +867,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _copySequenceCounterByOwnerSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _copySequenceCounterByOwnerSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemId);
                     DACHelper.AddCommandParameter(cmd, "@FromOwnerId", DbType.Guid, fromOwnerId);
@@ -893,7 +893,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteSequenceCounterByOwnerSQL, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _deleteSequenceCounterByOwnerSQL, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@NumberingSystemsId", DbType.Guid, numberingSystemId);
                     DACHelper.AddCommandParameter(cmd, "@OwnerId", DbType.Guid, ownerId);
@@ -917,7 +917,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
             try
             {
                 Database db = this.CreateDatabase();
-                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSequenceNumberById, true, CommandTimeoutCategory.Default))
+                using (DbCommand cmd = DACHelper.CreateCommand(db, _getSequenceNumberById, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(cmd, "@UniqueLevelId", DbType.Guid, uniqueLevelId);
                     DACHelper.AddCommandParameter(cmd, "@Owner_Id", DbType.Int64, ownerId);

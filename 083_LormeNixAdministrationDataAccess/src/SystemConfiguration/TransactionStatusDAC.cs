@@ -12,6 +12,7 @@ using LormeNix.Common.DataAccess.ProjectsAssociatesProvider;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.Management.ApplicationFramework.AssociateParameters;
 
 namespace LormeNix.Administration.DataAccess.SystemConfiguration
 {

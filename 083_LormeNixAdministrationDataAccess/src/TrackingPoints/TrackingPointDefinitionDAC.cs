@@ -11,6 +11,7 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Resources;
+using Resource = LormeNix.Administration.Resources.Resource;
 
 namespace LormeNix.Administration.DataAccess.TrackingPoints
 {
@@ -439,7 +440,7 @@ namespace LormeNix.Administration.DataAccess.TrackingPoints
             // The checks run in order, and each object type is matched by at most one of them. The
             // two structure-group types share one procedure.
             string sqlQuery = null;
-            if (parentObjectType == BusinessObjectType.Transaction)
+            if (parentObjectType == BusinessObjectType.OrderTransaction)
                sqlQuery = InsertParentTrackingPointDetailsByTransaction;
             if (parentObjectType == BusinessObjectType.Structure)
                sqlQuery = InsertParentTrackingPointDetailsByStructure;

@@ -291,7 +291,7 @@ namespace LormeNix.Administration.DataAccess.UserManagement
          {
             Database database = CreateDatabase();
 
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, _checkDeleteStoredProcedureSql, true, DEFAULT_COMMAND_TIMEOUT))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, _checkDeleteStoredProcedureSql, true, CommandTimeout.Default))
             {
                DACHelper.AddCommandParameter(dbCommand, "@ContactsID", DbType.Guid, entity.Id);
 
@@ -361,7 +361,7 @@ namespace LormeNix.Administration.DataAccess.UserManagement
 
             // The false flag marks this as command text rather than a procedure name, matching the
             // EXEC string.
-            using (DbCommand command = DACHelper.CreateCommand(db, _getContactsInfoByCompanyIdStoredProc, false, DEFAULT_COMMAND_TIMEOUT))
+            using (DbCommand command = DACHelper.CreateCommand(db, _getContactsInfoByCompanyIdStoredProc, false, CommandTimeout.Default))
             {
                DACHelper.AddCommandParameter(command, "@CompanyProfilesId", DbType.Guid, companyId);
 

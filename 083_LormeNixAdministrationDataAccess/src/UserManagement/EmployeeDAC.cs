@@ -16,6 +16,7 @@ using LormeNix.Common.DataAccess.ProjectsAssociatesProvider;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.BusinessEntities.AuditTracking;
 using LormeNix.Infrastructure.DAC;
+using LormeNix.Management.ApplicationFramework.AssociateParameters;
 using HistoryRecord = LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord;
 using BusinessObjectType = LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType;
 

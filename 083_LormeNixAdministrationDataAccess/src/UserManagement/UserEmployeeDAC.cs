@@ -86,18 +86,18 @@ namespace LormeNix.Administration.DataAccess.UserManagement
       }
 
       /// <summary>
-      /// The message option is matched exactly, while the other two are tested as flags in this
+      /// The grid settings option is matched exactly, while the other two are tested as flags in this
       /// order, so a value holding both flags picks the gadget copy.
       /// </summary>
       private string GetSqlString(UserSettingOptions selectionCategoriesEnum)
       {
-         if (selectionCategoriesEnum == UserSettingOptions.UientryControlMessages)
+         if (selectionCategoriesEnum == UserSettingOptions.DataGridSettings)
             return CopyUIControlAttributesByUserSql;
 
-         if (selectionCategoriesEnum.HasFlag(UserSettingOptions.Instrumentation))
+         if (selectionCategoriesEnum.HasFlag(UserSettingOptions.DashboardGadgets))
             return CopyNavigationGadgetUsersByUserSql;
 
-         if (selectionCategoriesEnum.HasFlag(UserSettingOptions.RRInstrumentation))
+         if (selectionCategoriesEnum.HasFlag(UserSettingOptions.UserShortcuts))
             return CopyUserShortcutsByUserSql;
 
          // An empty string comes back when no option matches, and that text is then used as the

@@ -19,6 +19,7 @@ using LormeNix.Infrastructure.BusinessEntities.Query;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.Resources;
+using Resource = LormeNix.Administration.Resources.Resource;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

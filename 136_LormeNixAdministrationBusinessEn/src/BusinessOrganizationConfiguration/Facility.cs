@@ -1241,7 +1241,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             RemoteDesignerDownloads attachmentDownloads,
             string invoicePath, GroupManageLevel invoiceGroupManageLevel, bool unassignedItemAlert, long? productionRegistrationDatabaseId,
 			string archivePath, bool applyDeliveryMarkup, string mvpAlternateRootPath, bool isDataWarehouseEnabled, Guid dataWarehouseId,
-			DistanceToSiteCalculationMethod distanceToSiteCalculationMethod)
+			DistanceToSiteCalculationMethod distanceToSiteCalculationMethod = DistanceToSiteCalculationMethod.Off)
 			: this(id, name, businessId)
 		{
 			_active = active;

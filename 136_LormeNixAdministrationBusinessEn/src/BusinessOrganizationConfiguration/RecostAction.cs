@@ -66,9 +66,9 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 
         /// <summary>
         /// The constructor writes fields directly, so none of the clearing cascades run. Flag and
-        /// id pairs are stored exactly as given.
+        /// id pairs are stored exactly as given; those left out take a new action's defaults.
         /// </summary>
-        public RecostAction(long configureTriggers_Id, bool useCurrentLaborCostScheme, Nullable<Guid> laborCostSchemesId, bool useCurrentMaterialCostScheme, Nullable<Guid> materialCostSchemeId, TrackedProducts recostItemTypes, RecostOptions recostOptions, Nullable<DateTime> costEffectiveDate, bool useCurrentTaxRateGroup, Nullable<Guid> taxRateGroupId, bool useCurrentDiscountRateGroup, Nullable<Guid> discountRateGroupId, bool useCurrentMarkupRateGroup, Nullable<Guid> markupRateGroupId, bool useCurrentQuantityRoundingWastageScheme, bool useCurrentLengthRoundingWastageScheme, bool useCurrentCostWastageScheme, RecostMethod recostMethod, Nullable<Guid> employeesId, Nullable<Guid> skillsId, string jobTitle)
+        public RecostAction(long configureTriggers_Id, bool useCurrentLaborCostScheme, Nullable<Guid> laborCostSchemesId, bool useCurrentMaterialCostScheme, Nullable<Guid> materialCostSchemeId, TrackedProducts recostItemTypes, RecostOptions recostOptions, Nullable<DateTime> costEffectiveDate, bool useCurrentTaxRateGroup = true, Nullable<Guid> taxRateGroupId = null, bool useCurrentDiscountRateGroup = true, Nullable<Guid> discountRateGroupId = null, bool useCurrentMarkupRateGroup = true, Nullable<Guid> markupRateGroupId = null, bool useCurrentQuantityRoundingWastageScheme = true, bool useCurrentLengthRoundingWastageScheme = true, bool useCurrentCostWastageScheme = true, RecostMethod recostMethod = RecostMethod.RecalculateCostAndSellingPrice, Nullable<Guid> employeesId = null, Nullable<Guid> skillsId = null, string jobTitle = null)
         {
             TriggerConfigurationDatabaseId = configureTriggers_Id;
             _useCurrentLaborCostScheme = useCurrentLaborCostScheme;

@@ -81,8 +81,8 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
         /// </summary>
         public CompanyProfile(Guid id, string name, string alternateName, bool useAlternativeName, string url,
             Guid? billToCompanyId, string companyId, Guid? postalAddressId, bool isActive, Guid noteTypeId,
-            SqlBinary timeStamp, Guid? defaultImportPatternId, Guid? defaultDisplayOrderTransactionNoteTypeId,
-            Guid? defaultDisplayStructureNoteTypeId, bool linkMultipleStructuresToFirst)
+            SqlBinary timeStamp, Guid? defaultImportPatternId, Guid? defaultDisplayOrderTransactionNoteTypeId = null,
+            Guid? defaultDisplayStructureNoteTypeId = null, bool linkMultipleStructuresToFirst = false)
             : this(id)
         {
             _name = name;

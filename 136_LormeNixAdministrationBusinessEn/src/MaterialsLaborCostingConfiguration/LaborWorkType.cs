@@ -35,7 +35,7 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		{
 			
 		}
-		public LaborWorkType(Guid id, String name, String description, Guid laborTypeId, Guid workTypeId, Byte quantityToApply, SqlBinary timeStamp, int itemOrder, string reportingField, bool isOverhead)
+		public LaborWorkType(Guid id, String name, String description, Guid laborTypeId, Guid workTypeId, Byte quantityToApply, SqlBinary timeStamp, int itemOrder, string reportingField, bool isOverhead = false)
 			:this()
 		{
 			_id = id;

@@ -297,7 +297,7 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
         /// <param name="hideEmptyWeekendDays">enable or disable showing empty week ends</param>
         public FacilityCalendar(Guid id, bool allowOverride, Guid calendarId, Guid facilitiesId, bool isActive, SchedulingUnitType schedulingUnitType, bool useWorkStations, bool showUnassignedWorkstations, SqlBinary timeStamp,
                                 Guid? formulaId, int defaultFormulaValue, int constantValue, bool isSyncWSWithPG, byte weekViewAttributeCount, byte twoWeekViewAttributeCount, byte monthViewAttributeCount, bool isAutoSchedulingEnabled, short autoScheduleOffset,
-                                short autoScheduleCutOff, AutoScheduleStartingPoint autoScheduleStartingPoint, Guid? autoScheduleCalendarId, bool useDeliveryRules, bool closeCalendarGap, Guid? productionCalendarMappingListId, bool areConditionsEnabled, string autoScheduleConditions, short autoScheduleConditionsLimit, bool autoAssignWorkstations, Guid workDayScheduleId, bool hideEmptyWeekendDays)
+                                short autoScheduleCutOff, AutoScheduleStartingPoint autoScheduleStartingPoint, Guid? autoScheduleCalendarId, bool useDeliveryRules, bool closeCalendarGap, Guid? productionCalendarMappingListId, bool areConditionsEnabled, string autoScheduleConditions, short autoScheduleConditionsLimit, bool autoAssignWorkstations, Guid workDayScheduleId, bool hideEmptyWeekendDays = false)
             : this(id)
         {
             // Also set by the chained constructor. Setting it again has no further effect.

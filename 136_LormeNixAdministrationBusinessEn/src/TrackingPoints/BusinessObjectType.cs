@@ -46,6 +46,13 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Facility", typeof(Resource))]
 		Facility = 13,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionPack", typeof(Resource))]
-		ProductionPack = 14
+		ProductionPack = 14,
+		// The group levels that the tracking point definition DAC (part 083) reads; appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StructuresStructuresGroup", typeof(Resource))]
+		StructuresStructuresGroup = 15,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfStructuresStructure", typeof(Resource))]
+		GroupOfStructuresStructure = 16,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfTransactionsTransaction", typeof(Resource))]
+		GroupOfTransactionsTransaction = 17
 	}
 }

@@ -19,6 +19,11 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         ConditionalFormatting = 16,
         Tract = 32,
         Mobile = 64,
-        Portal = 128
+        Portal = 128,
+        // The filter kinds that the constant usage list of part 083 tests; appended.
+        EventResolution = 256,
+        WorkOrderOperationColumn = 512,
+        CalculatedEventData = 1024,
+        ReportLayoutTemplate = 2048
     }
 }

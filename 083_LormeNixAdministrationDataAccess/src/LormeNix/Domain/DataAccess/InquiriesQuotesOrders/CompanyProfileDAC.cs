@@ -342,7 +342,7 @@ namespace LormeNix.Domain.DataAccess.InquiriesQuotesOrders
 				DACHelper.AddCommandParameter(command, "@Owner_Id", DbType.Int64, associatesParameter.BusinessLevelParameter.BusinessObjectdbId);
 				// Owner type is sent as a byte: Order when the owner is an order transaction,
 				// Component otherwise. Here "otherwise" can only mean a structure.
-				DACHelper.AddCommandParameter(command, "@OwnerType", DbType.Byte, associatesParameter.OwnerType == typeof(OrderTransaction) ? (byte)CustomerOWnerType.Order : (byte)CustomerOWnerType.Component);
+				DACHelper.AddCommandParameter(command, "@OwnerType", DbType.Byte, associatesParameter.OwnerType == typeof(OrderTransaction) ? (byte)OwnerType.OrderTransaction : (byte)OwnerType.Structure);
 			}
 			DACHelper.AddCommandParameter(command, "@CompanyProfilesId", DbType.Guid, associatesParameter.CustomerParameter.CustomerId);
 		}

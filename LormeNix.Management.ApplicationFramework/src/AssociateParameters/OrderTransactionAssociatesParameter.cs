@@ -1,0 +1,19 @@
+using System;
+using LormeNix.Common.BusinessEntities;
+
+namespace LormeNix.Management.ApplicationFramework.AssociateParameters
+{
+    /// <summary>
+    /// The associates parameter of an order transaction: its sales person, status and sales and
+    /// delivery area, as the DACs of those associates read them.
+    /// </summary>
+    [Serializable]
+    public class OrderTransactionAssociatesParameter : SupplyAssociatesParameter
+    {
+        public Guid EmployeeId { get; set; }
+
+        public Guid OrderTransactionStatusId { get; set; }
+
+        public Guid? SalesDeliveryAreaId { get; set; }
+    }
+}
