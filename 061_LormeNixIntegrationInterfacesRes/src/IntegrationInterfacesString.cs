@@ -430,5 +430,17 @@ namespace LormeNix.IntegrationInterfaces.Resources
 
     #endregion
 
+    #region ReportLayouts
+
+    /// <summary>
+    /// The display names of the engineering reports a batch or a truss prints by default.
+    /// </summary>
+    StandardReportLayout,
+    JointBlowupsReportLayout,
+    EngineeringReportLayout,
+    EstimatingReportLayout,
+
+    #endregion
+
   }
 }

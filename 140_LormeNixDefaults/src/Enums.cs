@@ -61,6 +61,8 @@ namespace LormeNix.Defaults
         /// Invalid
         /// </summary>
         DSN_MAX,
+        // Read by the truss defaults (part 276) under these names.
+        Preliminary,
     }
 
     /// <summary>

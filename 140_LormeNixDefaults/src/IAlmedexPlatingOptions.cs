@@ -34,7 +34,9 @@ namespace LormeNix.Defaults
 		BottomWeb = 6106,
 		EndWeb = 6107,
 		EndOnly = 6108,
-		VerticalWeb = 6109
+		VerticalWeb = 6109,
+		// Read by the truss defaults (part 276) under these names.
+		EndColumn,
 	}
 
 	/// <summary>

@@ -166,7 +166,10 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     /// Positional values: None is 0, Flat is 1 and Edge is 2.
     /// </summary>
     [PersistentlySerializable]
-    public enum OrientationOptionsEnum : byte { None, Flat, Edge }
+    public enum OrientationOptionsEnum : byte { None, Flat, Edge,
+ // Read by the truss defaults (part 276) under these names.
+ Present,
+}
 
     /// <summary>
     /// All = 15 = 1|2|4|8. A new flag needs 16 and an updated All.

@@ -137,6 +137,22 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         {
             return new LormeNix.Materials.Common.Truss.Fixity(_fixityType, _minDepth, _minThickness, _maxDepth, _maxThickness);
         }
+
+        /// <summary>
+        /// Takes the flags and bounds of another fixity; a null one leaves this as it is.
+        /// </summary>
+        public void Copy(IFixity from)
+        {
+            if (from == null)
+            {
+                return;
+            }
+            FixityEnumValue = from.FixityEnumValue;
+            MinDepth = from.MinDepth;
+            MinThickness = from.MinThickness;
+            MaxDepth = from.MaxDepth;
+            MaxThickness = from.MaxThickness;
+        }
     }
 
     /// <summary>

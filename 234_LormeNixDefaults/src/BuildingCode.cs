@@ -276,5 +276,7 @@ namespace LormeNix.Defaults
 		NBCC2017,
 		ASCE_7_2010,
 		ASCE_7_2022,
+		// Read by the truss defaults (part 276) under these names.
+		BuildingCode_TwoThousandTenAlberta,
 	}
 }

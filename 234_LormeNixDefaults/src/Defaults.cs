@@ -38,6 +38,8 @@ namespace LormeNix.Defaults
 		/// </summary>
 		[LocDisplayName(LocComponentResources.StrAnalyticalDesignMethodEndChoiceBothEnds)]
 		BothEnds = 3,
+		// Read by the truss defaults (part 276) under these names.
+		TypicalHangerSupport,
 	}
 	#endregion
 

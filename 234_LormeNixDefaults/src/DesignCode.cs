@@ -43,5 +43,7 @@ namespace LormeNix.Defaults
 		NBCC2010,
 		NBCC2015,
 		NBCC2025,
+		// Read by the truss defaults (part 276) under these names.
+		NDS_05,
 	}
 }

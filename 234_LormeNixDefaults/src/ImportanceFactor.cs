@@ -12,6 +12,8 @@ namespace LormeNix.Defaults
 		///<summary>Assembly Halls</summary>
 		Assembly_Halls = 2,
 		///<summary>Essential Facilities</summary>
-		Essential_Facilities = 3
+		Essential_Facilities = 3,
+		// Read by the truss defaults (part 276) under these names.
+		IF_I_IV,
 	}
 }

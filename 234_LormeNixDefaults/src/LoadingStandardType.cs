@@ -28,5 +28,10 @@ namespace LormeNix.Defaults
 		OBC_2006,
 		NBCC_2010,
 		OBC_2012,
+		// Read by the truss defaults (part 276) under these names.
+		LST_GENERAL,
+		LST_ASCE_PART_1,
+		LST_ASCE_PART_2,
+		LST_ASCE_PART_3,
 	}
 }

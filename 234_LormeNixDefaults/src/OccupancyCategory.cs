@@ -44,5 +44,7 @@ namespace LormeNix.Defaults
 		CategoryI,
 		CategoryII,
 		CategoryIII,
+		// Read by the truss defaults (part 276) under these names.
+		General,
 	}
 }

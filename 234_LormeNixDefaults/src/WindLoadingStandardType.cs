@@ -96,5 +96,22 @@ namespace LormeNix.Defaults
 		None_Specified,
 		None_Specified_HighRise,
 		None_Specified_LowRise,
+		// Read by the truss defaults (part 276) under these names.
+		WLST_NBCC_2005,
+		WLST_NBCC_2010,
+		NBCC_OB2005,
+		NBCC_OB2005_D,
+		NBCC_OB2005_E,
+		NBCC2000_2005,
+		NBCC_OB2010_A,
+		NBCC_OB2010_B,
+		NBCC_OB2010_C1,
+		NBCC_OB2010_C1_ALT,
+		NBCC_OB2010_H,
+		NBCC_OB2010_Q,
+		NBCC_OB2010_H_AL,
+		NBCC_OB2010_BL_AL,
+		EWA,
+		EWA_ALT,
 	}
 }

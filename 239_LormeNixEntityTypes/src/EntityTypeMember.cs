@@ -320,6 +320,19 @@ namespace LormeNix.EntityTypes
         // Read by the North American building codes (part 226) under these names.
         T_KerfMember,
         P_KerfMember,
-        Chord
+        Chord,
+        // Read by the truss defaults (part 276) under these names.
+        SUBTOP,
+        SUBTOP_X,
+        SUBBOTTOM,
+        SUBBOTTOM_X,
+        MainMember,
+        Overhang,
+        TopChordExtension,
+        WebLine,
+        Bracing,
+        RoofRafter,
+        RoofF_Rafter,
+        RoofC_Rafter,
     }
 }

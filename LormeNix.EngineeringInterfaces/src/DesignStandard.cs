@@ -40,6 +40,8 @@ namespace LormeNix.EngineeringInterfaces
         AMERICANSTANDARD = UnitedStates,
         CANADIANSTANDARD = Canada,
         MexicanStandard = 2,
-        BrazilianStandard = 3
+        BrazilianStandard = 3,
+        // Read by the truss defaults (part 276) under these names.
+        ViewFromNodes,
     }
 }

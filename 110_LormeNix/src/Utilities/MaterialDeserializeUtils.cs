@@ -74,7 +74,7 @@ namespace LormeNix.Utilities
             return considerList;
         }
 
-        public static IMaterial GetSerializedMaterial(IMaterial material, Guid materialID, IConsiderList considerList,
+        public static IMaterial GetSerializedMaterial(IMaterial material, Guid materialID, IConsiderList considerList = null,
             float? greaterDimension = null, float? smallerDimension = null)
         {
             if (material == null)

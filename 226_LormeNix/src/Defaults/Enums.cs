@@ -13,6 +13,8 @@ namespace LormeNix.Defaults
         Unit150lb5ft = 2,
         Unit200lb5ft = 3,
         UserDefined = 4,
+        // Read by the truss defaults (part 276) under these names.
+        Tons,
     }
 
     /// <summary>
@@ -32,6 +34,10 @@ namespace LormeNix.Defaults
     {
         None = 0,
         IBC = 1,
+        // Read by the truss defaults (part 276) under these names.
+        IBC2000,
+        IBC2006,
+        NBCC,
     }
 
     [Serializable]
@@ -59,6 +65,8 @@ namespace LormeNix.Defaults
         EngineeringLoadedTrussDesign = 1,
         LayoutLoadedTrussDesign = 2,
         FullIntegratedTrussDesign = 3,
+        // Read by the truss defaults (part 276) under these names.
+        Truss,
     }
 
     /// <summary>
@@ -88,6 +96,8 @@ namespace LormeNix.Defaults
         Unknown = 0,
         ConditionMatch = 1,
         ConditionMaximum = 2,
+        // Read by the truss defaults (part 276) under these names.
+        ModelVerticalWebLoadsSelectively,
     }
 
     public enum PosDirecEnum
@@ -108,6 +118,10 @@ namespace LormeNix.Defaults
         Sheltered = 2,
         // Read by the North American building codes (part 226) under these names.
         Unknown,
+        // Read by the truss defaults (part 276) under these names.
+        NotViaPDB,
+        OkWithUserInput,
+        UserInputEnclosed,
     }
 
     public enum RoofSlopeCatergory
@@ -168,6 +182,8 @@ namespace LormeNix.Defaults
         Zone1Prime = 32785,
         Zone2 = 32800,
         Zone3 = 32832,
+        // Read by the truss defaults (part 276): a bit of its own, outside the complement bit.
+        A = 1 << 16,
     }
 
     public enum SnowLoadLocation
@@ -175,6 +191,9 @@ namespace LormeNix.Defaults
         Roof = 0,
         Ground = 1,
         IRCGround = 2,
+        // Read by the truss defaults (part 276) under these names.
+        SpileRoof,
+        Tile,
     }
 
     [Serializable]
@@ -183,6 +202,8 @@ namespace LormeNix.Defaults
         OpenTerrain = 0,
         DenselyForested = 1,
         AllOthers = 2,
+        // Read by the truss defaults (part 276) under these names.
+        TypeB,
     }
 
     [Serializable]
@@ -251,6 +272,9 @@ namespace LormeNix.Defaults
         UniformSnowLoadCaseOnly = 0,
         DoForAnyGeometry = 1,
         OnlyAsNeededByCode = 2,
+        // Read by the truss defaults (part 276) under these names.
+        UseNBCC1995Method,
+        UseNBCC2005Method,
     }
 
     /// <summary>
@@ -261,6 +285,8 @@ namespace LormeNix.Defaults
     {
         SingleEnvelope = 1,
         DirectionalEnvelope = 2,
+        // Read by the truss defaults (part 276) under these names.
+        Automatic,
     }
 
     [Serializable]
@@ -271,5 +297,7 @@ namespace LormeNix.Defaults
         HipTruss = 2,
         EndJackTruss = 3,
         CornerTruss = 4,
+        // Read by the truss defaults (part 276) under these names.
+        NonTypical,
     }
 }

@@ -44,6 +44,8 @@ namespace LormeNix.DisplayProperties
 		[LocDisplayName(PropertyStrings.Direction_Southeast2)]
 		SouthEastAlternative,
 		[LocDisplayName(PropertyStrings.Direction_Southwest2)]
-		SouthWestAlternative
+		SouthWestAlternative,
+		// Read by the truss defaults (part 276) under these names.
+		Up,
 	}
 }

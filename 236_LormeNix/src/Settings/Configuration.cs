@@ -71,7 +71,9 @@ namespace LormeNix.Settings
     Symphony = England,
     Germany = (1 << 11),
     CanadaBlue = (1 << 12),
-    China = (1 << 13)
+    China = (1 << 13),
+    // Read by the truss defaults (part 276): a bit of its own, outside All, so not current unless set.
+    TenHundred = (1L << 35),
   }
 
     /// <summary>

@@ -19,5 +19,17 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Undetermined,
         // Read by the North American building codes (part 226) under these names.
         Wood,
+        // Read by the truss defaults (part 276) under these names.
+        AtticWeb,
+        Bearing,
+        Bracing,
+        FasteningAngles,
+        ForeignItemTrussLinked,
+        Lateral_Bracing,
+        Lumber,
+        LumberSettings,
+        RoofFAndCRafters,
+        RoofRafters,
+        TrussPlating,
     }
 }

@@ -7,19 +7,24 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     /// </summary>
     public interface IFixity
     {
-        MAT_FIXITY FixityEnumValue { get; }
+        MAT_FIXITY FixityEnumValue { get; set; }
 
-        float MaxDepth { get; }
+        float MaxDepth { get; set; }
 
-        float MaxThickness { get; }
+        float MaxThickness { get; set; }
 
-        float MinDepth { get; }
+        float MinDepth { get; set; }
 
-        float MinThickness { get; }
+        float MinThickness { get; set; }
 
         /// <summary>
         /// The fixity as the catalogue's immutable value.
         /// </summary>
         Fixity ToImmutable();
+
+        /// <summary>
+        /// Takes the flags and bounds of another fixity.
+        /// </summary>
+        void Copy(IFixity from);
     }
 }

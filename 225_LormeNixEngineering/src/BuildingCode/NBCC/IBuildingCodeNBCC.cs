@@ -33,6 +33,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     Drywall,
     NoDrywall,
     UnVented,
+    // Read by the truss defaults (part 276) under these names.
+    Attic,
+    Roof,
   }
 
   /// <summary>

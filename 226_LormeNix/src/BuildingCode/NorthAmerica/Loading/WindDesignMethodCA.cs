@@ -23,5 +23,17 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
         NBCC2025MWFRS,
         NBCC2025CC,
         NBCC2025Hybrid,
+        // Read by the truss defaults (part 276) under these names.
+        Interior,
+        Exterior,
+        Passive,
+        ElementDesign,
+        ElementDesignAlt,
+        Directional,
+        Enhanced,
+        EnhancedAlt,
+        FarmInterior,
+        FarmExterior,
+        Wind0,
     }
 }

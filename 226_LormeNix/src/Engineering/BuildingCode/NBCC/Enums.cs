@@ -64,5 +64,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         Yes = 1,
         [LocDisplayName(BuildingCodeStrings.NBCCRoofExposureType_NorthOfTreeline)]
         NorthOfTreeLine = 2,
+        // Read by the truss defaults (part 276) under these names.
+        Partially,
     }
 }

@@ -25,5 +25,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         /// </summary>
         [LocDisplayName(BuildingCodeStrings.WindConsiderationOptions_UserDefined)]
         UserDefined,
+        // Read by the truss defaults (part 276) under these names.
+        Ignore,
     }
 }

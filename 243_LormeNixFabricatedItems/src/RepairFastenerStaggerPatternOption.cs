@@ -1,0 +1,10 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// How the fastener rows of a repair connection are staggered.
+	/// </summary>
+	public enum RepairFastenerStaggerPatternOption
+	{
+		Auto
+	}
+}

@@ -1,0 +1,20 @@
+namespace LormeNix.Foundation.Utilities.LocalizationManager
+{
+    /// <summary>
+    /// Part 276 (the truss defaults) imports this namespace and uses none of its types;
+    /// this holder only makes the namespace exist.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Foundation.Utilities.Versioning
+{
+    /// <summary>
+    /// The same for this namespace, imported by part 276.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
