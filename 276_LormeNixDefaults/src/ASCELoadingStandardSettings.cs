@@ -154,7 +154,7 @@ namespace LormeNix.Defaults {
         /// Derived from RoofSurfaceCondition rather than stored, so it always agrees with it.
         /// </summary>
         public bool IsSlipperyRoof {
-            get { return this.RoofSurfaceCondition == RoofSurface.CS_SLIPPERY; }
+            get { return this.RoofSurfaceCondition == RoofSurface.Unobstructed_Slippery; }
         }
         private double _windHtAboveGrd;
         public double WindHtAboveGrd {
@@ -188,25 +188,25 @@ namespace LormeNix.Defaults {
         /// </summary>
         public virtual void Initialize() {
             this.LoadingStandardType = LoadingStandardType.LST_GENERAL;
-            this.WindLoadingStandardType = WindLoadingStandardType.WLST_ASCE_7_98;
+            this.WindLoadingStandardType = WindLoadingStandardType.ASCE_7_98;
             // Assigned directly because LoadRemovalType has no setter. Starting at
             // REMOVE_MAINTENANCE means construction loading is off and snow loading is on.
             this._loadRemovalType = LoadRemovalType.REMOVE_MAINTENANCE;
             this.ImportanceFactor = ImportanceFactor.IF_I_IV;
-            this.ExposureCategory = ExposureCategory.EC_A;
+            this.ExposureCategory = ExposureCategory.SnowLoadingOnly;
             this.GroundSnowLoad = 0;
-            this.RoofSurfaceCondition = RoofSurface.CS_SLIPPERY;
+            this.RoofSurfaceCondition = RoofSurface.Unobstructed_Slippery;
             this.EaveOverhangFactor = 1.0;
-            this.ThermalFactor = ThermalFactor.TF_CTCB10;
+            this.ThermalFactor = ThermalFactor.ASCE_Other;
             this.ThermalCtFactorValue = 1.2;
             this.WindVelocity = 0;
             this.WindDirectionalityFactor = 1.0;
-            this.EnclosureClassification = EnclosureClassification.EC_Enclosed;
+            this.EnclosureClassification = EnclosureClassification.Enclosed;
             // Assigned through the field, which has the same effect as the WindHtAboveGrd setter.
             this._windHtAboveGrd = 0;
             this.TopographicFactor = 1.0;
-            this.BuildingRigidity = BuildingRigidityClassification.BRC_Flexible;
-            this.Directions = NumberOfWindDirections.WD_4;
+            this.BuildingRigidity = BuildingRigidityClassification.Flexible;
+            this.Directions = NumberOfWindDirections.Four;
             this.IsRainLoadingEnabled = false;
             this.RainLoadRoof = 0.0;
             this.RainIntensityRoof = 0.0;
@@ -221,7 +221,7 @@ namespace LormeNix.Defaults {
         /// </summary>
         private void SynchronizeWindDesignMethodWithSnow(out WindLoadingStandardType windDesignMethod) {
             if (this.LoadingStandardType == LoadingStandardType.LST_ASCE_PART_1) {
-                windDesignMethod = WindLoadingStandardType.WLST_ASCE_7_10;
+                windDesignMethod = WindLoadingStandardType.ASCE_7_10;
             } else if (this.LoadingStandardType == LoadingStandardType.LST_ASCE_PART_2) {
                 windDesignMethod = WindLoadingStandardType.WLST_NBCC_2005;
             } else if (this.LoadingStandardType == LoadingStandardType.LST_ASCE_PART_3) {

@@ -10,6 +10,14 @@ namespace LormeNix.Defaults
 		Advanced,
 		AdvancedWithApplicableSystemEffects,
 		AdvancedStiffness,
+		// The multi-point and advanced methods the general preferences tell apart.
+		True,
+		Multi3_60,
+		Multi4_45,
+		Multi5_36,
+		HankinsonAndSegment,
+		Segment,
+		Bound2,
 		/// <summary>
 		/// Max sits after the real methods, as the last value.
 		/// </summary>

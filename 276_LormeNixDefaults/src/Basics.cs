@@ -24,13 +24,13 @@ namespace LormeNix.Defaults
 	{
 		public enum QuantityCalculation
 		{
-			[LocDisplayName(IntegrationInterfacesString.Modeled)]
+			[LocDisplayName(IntegrationInterfacesString.QuantityPropertyControl_Model)]
 			Modeled,
 
-			[LocDisplayName(IntegrationInterfacesString.ModelAdjustment)]
+			[LocDisplayName(IntegrationInterfacesString.QuantityPropertyControl_ModelPlusUserAdded)]
 			ModelAdjustment,
 
-			[LocDisplayName(IntegrationInterfacesString.UserDefined)]
+			[LocDisplayName(IntegrationInterfacesString.QuantityPropertyControl_UserDefined)]
 			UserDefined
 		}
 

@@ -1,9 +1,11 @@
-using Engineering = LormeNix.Engineering.BuildingCode;
 using Asce = LormeNix.Engineering.BuildingCode.ASCE;
 using NorthAmerica = LormeNix.BuildingCode.NorthAmerica;
 using NorthAmericaLoading = LormeNix.BuildingCode.NorthAmerica.Loading;
 
 namespace LormeNix.Defaults {
+	// Inside the namespace: at file level the namespace LormeNix.Engineering would hide the alias.
+	using Engineering = LormeNix.Engineering.BuildingCode;
+
 	/// <summary>
 	/// Maps loading options between the stored defaults (IBCBuildingCodeSettings) and the
 	/// engineering model (BuildingCodePropertiesIBC). The two overloads of MapCountryLoadingOptions
@@ -219,7 +221,7 @@ namespace LormeNix.Defaults {
 				options.MinimumRoofRegularLoad = asce.MinimumRoofRegularLoad;
 				// The defaults keep only a yes/no flag. Ignore maps to true, and every other
 				// option maps to false.
-				options.RemoveWindLC = asce.WindConsiderationOption == Asce.WindConsiderationOptions.IgnoreWind;
+				options.RemoveWindLC = asce.WindConsiderationOption == Asce.WindConsiderationOptions.No;
 				MapASCEToLoadingStandardSettings(asce, target.LoadingStandard);
 				options.TopDead = standard.FloorTopChordDeadLoad;
 				options.TopLive = standard.FloorTopChordLiveLoad;
@@ -418,7 +420,7 @@ namespace LormeNix.Defaults {
 				BuildingCodeSettingsMapNA.MapCountryLoadingOptions_MovingOfficeLoading(codeProperties, source);
 				// The bool maps to exactly two enum values. Any other WindConsiderationOptions
 				// value cannot be produced from the defaults.
-				asce.WindConsiderationOption = options.RemoveWindLC ? Asce.WindConsiderationOptions.IgnoreWind : Asce.WindConsiderationOptions.ConsiderWind;
+				asce.WindConsiderationOption = options.RemoveWindLC ? Asce.WindConsiderationOptions.No : Asce.WindConsiderationOptions.Yes;
 				asce.UseRoofRegularLoadAsMinimum = options.UseRoofRegularLoadAsMinimum;
 				asce.MinimumRoofRegularLoad = options.MinimumRoofRegularLoad;
 				MapToASCEFromLoadingStandardSettings(asce, source.LoadingStandard);
@@ -460,13 +462,13 @@ namespace LormeNix.Defaults {
 			asceProperties.ExposureCategoryEng = loadingStandard.ExposureCategory;
 			asceProperties.GroundHeight = (float)loadingStandard.GroundHeight;
 			asceProperties.GroundSnowLoad = (float)loadingStandard.GroundSnowLoad;
-			asceProperties.ImportanceFactor = loadingStandard.ImportanceFactor;
+			asceProperties.ImportanceFactor = (Asce.ImportanceFactor)loadingStandard.ImportanceFactor;
 			asceProperties.IsConstructionLoadingEnabled = loadingStandard.IsConstructionLoadingEnabled;
 			asceProperties.IsSlipperyRoof = loadingStandard.IsSlipperyRoof;
 			asceProperties.IsSnowLoadingEnabled = loadingStandard.IsSnowLoadingEnabled;
 			// The enum is stored as its underlying integer value.
 			asceProperties.LoadRemovalType = (int)loadingStandard.LoadRemovalType;
-			asceProperties.RoofSurface = loadingStandard.RoofSurfaceCondition;
+			asceProperties.RoofSurface = (Asce.RoofSurface)loadingStandard.RoofSurfaceCondition;
 			// Thermal factors use different enum types on each side, so they go through the
 			// conversion utility rather than a cast.
 			asceProperties.ThermalFactor = ThermalFactorConversionUtility.ConvertToBuildingCodeThermalFactor(loadingStandard.ThermalFactor);
@@ -516,10 +518,10 @@ namespace LormeNix.Defaults {
 			loadingStandard.ExposureCategory = asceProperties.ExposureCategoryEng;
 			loadingStandard.GroundHeight = asceProperties.GroundHeight;
 			loadingStandard.GroundSnowLoad = asceProperties.GroundSnowLoad;
-			loadingStandard.ImportanceFactor = asceProperties.ImportanceFactor;
+			loadingStandard.ImportanceFactor = (ImportanceFactor)asceProperties.ImportanceFactor;
 			loadingStandard.IsConstructionLoadingEnabled = asceProperties.IsConstructionLoadingEnabled;
 			loadingStandard.IsSnowLoadingEnabled = asceProperties.IsSnowLoadingEnabled;
-			loadingStandard.RoofSurfaceCondition = asceProperties.RoofSurface;
+			loadingStandard.RoofSurfaceCondition = (RoofSurface)asceProperties.RoofSurface;
 			loadingStandard.ThermalFactor = ThermalFactorConversionUtility.ConvertToDefaultsThermalFactor(asceProperties.ThermalFactor);
 			loadingStandard.ThermalCtFactorValue = asceProperties.ThermalCtFactorValue;
 			loadingStandard.WindDirectionalityFactor = asceProperties.WindDirectionalityFactor;
@@ -547,6 +549,33 @@ namespace LormeNix.Defaults {
 				loadingStandard.IsTornadoLoadEnabled = false;
 				loadingStandard.TornadoVelocity = 0.0;
 			}
+		}
+
+		/// <summary>
+		/// The US codes' own settings, after the common fields and loading options: the top chord
+		/// bearing reaction limits and the creep factors.
+		/// </summary>
+		internal static void InitializeBuildingCodeProperties(Engineering.BuildingCodePropertiesIBC target, IBCBuildingCodeSettings source) {
+			target.TopChordReacLimit = source.TopChordReacLimit;
+			target.SeasonedLbrInDryServiceCreepFactor = source.SeasonedLbrInDryServiceCreepFactor;
+			target.UnSeasonedLbrOrWetServiceCreepFactor = source.UnseasonedLbrOrWetServiceCreepFactor;
+			target.MinSeasonedLumberCreepFactor = source.MinSeasonedLumberCreepFactor;
+			target.MaxSeasonedLumberCreepFactor = source.MaxSeasonedLumberCreepFactor;
+			target.MinUnseasonedLumberCreepFactor = source.MinUnseasonedLumberCreepFactor;
+			target.MaxUnseasonedLumberCreepFactor = source.MaxUnseasonedLumberCreepFactor;
+		}
+
+		/// <summary>
+		/// The reverse of the method above.
+		/// </summary>
+		internal static void MapBuildingCode(Engineering.BuildingCodePropertiesIBC source, IBCBuildingCodeSettings target) {
+			target.TopChordReacLimit = source.TopChordReacLimit;
+			target.SeasonedLbrInDryServiceCreepFactor = source.SeasonedLbrInDryServiceCreepFactor;
+			target.UnseasonedLbrOrWetServiceCreepFactor = source.UnSeasonedLbrOrWetServiceCreepFactor;
+			target.MinSeasonedLumberCreepFactor = source.MinSeasonedLumberCreepFactor;
+			target.MaxSeasonedLumberCreepFactor = source.MaxSeasonedLumberCreepFactor;
+			target.MinUnseasonedLumberCreepFactor = source.MinUnseasonedLumberCreepFactor;
+			target.MaxUnseasonedLumberCreepFactor = source.MaxUnseasonedLumberCreepFactor;
 		}
 	}
 }

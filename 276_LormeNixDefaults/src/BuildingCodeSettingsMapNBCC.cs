@@ -214,7 +214,7 @@ namespace LormeNix.Defaults
         // options above.
         target.LoadingOptions.Rain = lsp_bc.RainLoad;
         // Any roof surface other than Smooth maps to Obstructed.
-        target.LoadingStandard.RoofSurfaceCondition = lsp_bc.RoofSurface == RoofSurfaceType.Smooth ? RoofSurface.Smooth : RoofSurface.Obstructed;
+        target.LoadingStandard.RoofSurfaceCondition = lsp_bc.RoofSurface == RoofSurfaceType.UnobstructedSlippery ? RoofSurface.Unobstructed_Slippery : RoofSurface.Other;
         target.LoadingOptions.HipEndSlope = lsp_bc.HipEndSlope;
         target.LoadingOptions.PiggyBackLeftHeelHgt = lsp_bc.PiggyBackLeftHeelHgt;
         target.LoadingOptions.PiggyBackLeftSlope = lsp_bc.PiggyBackLeftSlope;
@@ -233,22 +233,22 @@ namespace LormeNix.Defaults
         // the source.
         switch (lsp_bc.RoofExposure)
         {
-          case RoofExposureType.Exposed:
-            target.LoadingOptions.RoofExposureCategory = RoofExposureCategory.Exposed;
+          case RoofExposureType.Yes:
+            target.LoadingOptions.RoofExposureCategory = RoofExposureCategory.FullyExposed;
             break;
 
           case RoofExposureType.Partially:
             target.LoadingOptions.RoofExposureCategory = RoofExposureCategory.PartiallyExposed;
             break;
 
-          case RoofExposureType.Sheltered:
+          case RoofExposureType.No:
             target.LoadingOptions.RoofExposureCategory = RoofExposureCategory.Sheltered;
             break;
         }
 
         // Only a sheltered roof counts as not exposed to wind. Exposed and Partially both give
         // true.
-        target.LoadingOptions.ExposedToWind = lsp_bc.RoofExposure != RoofExposureType.Sheltered;
+        target.LoadingOptions.ExposedToWind = lsp_bc.RoofExposure != RoofExposureType.No;
         target.LoadingOptions.ReduceByPitch = lsp_bc.SlopeReduction;
 
         // ConsiderUnbalancedSnow selects the 1995 method, and anything else selects the 2005
@@ -265,7 +265,7 @@ namespace LormeNix.Defaults
         }
         else
         {
-          target.LoadingOptions.RemoveWindLC = lsp_bc.ConsiderWindLoading == WindConsiderationOptions.ConsiderWindLoading;
+          target.LoadingOptions.RemoveWindLC = lsp_bc.ConsiderWindLoading == WindConsiderationOptions.YesAll;
         }
 
         switch (lsp_bc.WindDesignMethod)
@@ -311,7 +311,7 @@ namespace LormeNix.Defaults
             break;
 
           case WindDesignMethodCA.Wind0:
-            target.LoadingStandard.WindLoadingStandardType = WindLoadingStandardType.NoneType;
+            target.LoadingStandard.WindLoadingStandardType = WindLoadingStandardType.WIND_NOT_DEFINED;
 
             break;
         }
@@ -324,20 +324,20 @@ namespace LormeNix.Defaults
         {
           switch (lsp_bc.OpeningCategory)
           {
-            case OpeningConditions.Enclosed:
+            case OpeningConditions.Category1:
               target.LoadingOptions.WindGCpiNegative = -0.3f;
               target.LoadingOptions.WindGCpiPositive = 0.0f;
               target.LoadingStandard.EnclosureClassification = EnclosureClassification.Enclosed;
               break;
 
-            case OpeningConditions.PartiallyEnclosed:
+            case OpeningConditions.Category2:
               target.LoadingOptions.WindGCpiNegative = -0.7f;
               target.LoadingOptions.WindGCpiPositive = 0.7f;
               target.LoadingStandard.EnclosureClassification =
-                  EnclosureClassification.PartiallyEnclosedLowAndVertRandom;
+                  EnclosureClassification.PartiallyEnclosed;
               break;
 
-            case OpeningConditions.OpenBuilding:
+            case OpeningConditions.Category3:
               target.LoadingOptions.WindGCpiNegative = -1.4f;
               target.LoadingOptions.WindGCpiPositive = 1.4;
               target.LoadingStandard.EnclosureClassification = EnclosureClassification.Open;
@@ -350,20 +350,20 @@ namespace LormeNix.Defaults
           // three listed opening categories change anything.
           switch (lsp_bc.OpeningCategory)
           {
-            case OpeningConditions.Enclosed:
+            case OpeningConditions.Category1:
               target.LoadingOptions.WindGCpiNegative = -0.15f;
               target.LoadingOptions.WindGCpiPositive = 0.0f;
               target.LoadingStandard.EnclosureClassification = EnclosureClassification.Enclosed;
               break;
 
-            case OpeningConditions.PartiallyEnclosed:
+            case OpeningConditions.Category2:
               target.LoadingOptions.WindGCpiNegative = -0.45f;
               target.LoadingOptions.WindGCpiPositive = 0.3f;
               target.LoadingStandard.EnclosureClassification =
-                  EnclosureClassification.PartiallyEnclosedLowAndVertRandom;
+                  EnclosureClassification.PartiallyEnclosed;
               break;
 
-            case OpeningConditions.OpenBuilding:
+            case OpeningConditions.Category3:
               target.LoadingOptions.WindGCpiNegative = -0.7f;
               target.LoadingOptions.WindGCpiPositive = 0.7;
               target.LoadingStandard.EnclosureClassification = EnclosureClassification.Open;
@@ -375,11 +375,11 @@ namespace LormeNix.Defaults
         switch (lsp_bc.Terrain)
         {
           case TerrainType.Open:
-            target.LoadingStandard.ExposureCategory = ExposureCategory.Open;
+            target.LoadingStandard.ExposureCategory = ExposureCategory.ScatteredObstructions;
             break;
 
           case TerrainType.Rough:
-            target.LoadingStandard.ExposureCategory = ExposureCategory.RoughSuburban;
+            target.LoadingStandard.ExposureCategory = ExposureCategory.SuburbanAreas;
             break;
         }
 
@@ -711,14 +711,14 @@ namespace LormeNix.Defaults
 
         switch (source.LoadingStandard.RoofSurfaceCondition)
         {
-          case RoofSurface.Smooth:
-            lsp_bc.RoofSurface = RoofSurfaceType.Smooth;
+          case RoofSurface.Unobstructed_Slippery:
+            lsp_bc.RoofSurface = RoofSurfaceType.UnobstructedSlippery;
             break;
 
           // An obstructed roof always clears the farm snow factor flag. The flag was copied on
           // line 576, and this assignment overrides it.
-          case RoofSurface.Obstructed:
-            lsp_bc.RoofSurface = RoofSurfaceType.Obstructed;
+          case RoofSurface.Other:
+            lsp_bc.RoofSurface = RoofSurfaceType.Other;
             lsp_bc.CsForFarmApplications = false;
             break;
         }
@@ -727,15 +727,15 @@ namespace LormeNix.Defaults
         switch (source.LoadingOptions.RoofExposureCategory)
         {
           case RoofExposureCategory.Sheltered:
-            lsp_bc.RoofExposure = RoofExposureType.Sheltered;
+            lsp_bc.RoofExposure = RoofExposureType.No;
             break;
 
           case RoofExposureCategory.PartiallyExposed:
             lsp_bc.RoofExposure = RoofExposureType.Partially;
             break;
 
-          case RoofExposureCategory.Exposed:
-            lsp_bc.RoofExposure = RoofExposureType.Exposed;
+          case RoofExposureCategory.FullyExposed:
+            lsp_bc.RoofExposure = RoofExposureType.Yes;
             break;
         }
 
@@ -744,11 +744,11 @@ namespace LormeNix.Defaults
         // This is the inverse of the forward mapping. A true RemoveWindLC maps to
         // ConsiderWindLoading and false maps to Ignore. The Part 4 override on the forward side is
         // not undone here.
-        lsp_bc.ConsiderWindLoading = source.LoadingOptions.RemoveWindLC ? WindConsiderationOptions.ConsiderWindLoading : WindConsiderationOptions.Ignore;
+        lsp_bc.ConsiderWindLoading = source.LoadingOptions.RemoveWindLC ? WindConsiderationOptions.YesAll : WindConsiderationOptions.Ignore;
 
         switch (source.LoadingStandard.WindLoadingStandardType)
         {
-          case WindLoadingStandardType.NoneType:
+          case WindLoadingStandardType.WIND_NOT_DEFINED:
             lsp_bc.WindDesignMethod = WindDesignMethodCA.Wind0;
             break;
 
@@ -852,26 +852,26 @@ namespace LormeNix.Defaults
         switch (source.LoadingStandard.EnclosureClassification)
         {
           case EnclosureClassification.Enclosed:
-            lsp_bc.OpeningCategory = OpeningConditions.Enclosed;
+            lsp_bc.OpeningCategory = OpeningConditions.Category1;
             break;
 
-          case EnclosureClassification.PartiallyEnclosedLowAndVertRandom:
-            lsp_bc.OpeningCategory = OpeningConditions.PartiallyEnclosed;
+          case EnclosureClassification.PartiallyEnclosed:
+            lsp_bc.OpeningCategory = OpeningConditions.Category2;
             break;
 
           case EnclosureClassification.Open:
-            lsp_bc.OpeningCategory = OpeningConditions.OpenBuilding;
+            lsp_bc.OpeningCategory = OpeningConditions.Category3;
             break;
         }
 
         // Exposure categories other than Open and RoughSuburban leave Terrain unchanged.
         switch (source.LoadingStandard.ExposureCategory)
         {
-          case ExposureCategory.Open:
+          case ExposureCategory.ScatteredObstructions:
             lsp_bc.Terrain = TerrainType.Open;
             break;
 
-          case ExposureCategory.RoughSuburban:
+          case ExposureCategory.SuburbanAreas:
             lsp_bc.Terrain = TerrainType.Rough;
             break;
         }
@@ -917,6 +917,23 @@ namespace LormeNix.Defaults
       {
         lsp_farm.NBCCBotChdLive = source.LoadingOptions.NBCCBotChordLoadCheck.NBCCBotChdLive;
       }
+    }
+
+    /// <summary>
+    /// The Canadian codes' own settings, after the common fields and loading options: the top
+    /// chord bearing reaction limits (which the Canadian codes keep fixed).
+    /// </summary>
+    internal static void InitializeBuildingCodeProperties(BuildingCodePropertiesNBCC target, IBCBuildingCodeSettings source)
+    {
+      target.TopChordReacLimit = source.TopChordReacLimit;
+    }
+
+    /// <summary>
+    /// The reverse of the method above.
+    /// </summary>
+    internal static void MapBuildingCode(BuildingCodePropertiesNBCC source, IBCBuildingCodeSettings target)
+    {
+      target.TopChordReacLimit = source.TopChordReacLimit;
     }
   }
 }

@@ -73,64 +73,64 @@ namespace LormeNix.Defaults
 				case BuildingCode.IRC2024:
 					buildingCodeProperties = new BuildingCodeIRC2024();
 					break;
-				case BuildingCode.IBC2009FBC2010:
+				case BuildingCode.FBC2010:
 					buildingCodeProperties = new BuildingCodeIbc2009Fbc2010();
 					break;
-				case BuildingCode.IBC2009OBC2011:
+				case BuildingCode.OHIOBC11:
 					buildingCodeProperties = new BuildingCodeIbc2009Obc2011();
 					break;
-				case BuildingCode.IBC2009OBC2013:
+				case BuildingCode.OHIOBC13:
 					buildingCodeProperties = new BuildingCodeIbc2009Obc2013();
 					break;
-				case BuildingCode.IBC2006WISC:
+				case BuildingCode.WISC_IBC2006:
 					buildingCodeProperties = new BuildingCodeIbc2006Wisc();
 					break;
-				case BuildingCode.IBC2009WISC:
+				case BuildingCode.WISC_IBC2009:
 					buildingCodeProperties = new BuildingCodeIbc2009Wisc();
 					break;
-				case BuildingCode.IBC2015WISC:
+				case BuildingCode.WISC_IBC2015:
 					buildingCodeProperties = new BuildingCodeIbc2015Wisc();
 					break;
-				case BuildingCode.IRC2003MNSRC:
+				case BuildingCode.MNSRC:
 					buildingCodeProperties = new BuildingCodeIrc2003Mnsrc();
 					break;
-				case BuildingCode.IRC2012MNSRC:
+				case BuildingCode.MNSRC_IRC2012:
 					buildingCodeProperties = new BuildingCodeIrc2012Mnsrc();
 					break;
-				case BuildingCode.IRC2006WISC:
+				case BuildingCode.WISC_IRC2006:
 					buildingCodeProperties = new BuildingCodeIrc2006Wisc();
 					break;
-				case BuildingCode.IRC2009FRC2010:
+				case BuildingCode.FRC2010:
 					buildingCodeProperties = new BuildingCodeIrc2009Frc2010();
 					break;
-				case BuildingCode.IRC2009ORC2011:
+				case BuildingCode.OHIORC11:
 					buildingCodeProperties = new BuildingCodeIrc2009Orc2011();
 					break;
-				case BuildingCode.IRC2009ORC2013:
+				case BuildingCode.OHIORC13:
 					buildingCodeProperties = new BuildingCodeIrc2009Orc2013();
 					break;
-				case BuildingCode.IBC2012FBC2013:
+				case BuildingCode.FBC2013:
 					buildingCodeProperties = new BuildingCodeIbc2012Fbc2013();
 					break;
-				case BuildingCode.IRC2012FRC2013:
+				case BuildingCode.FRC2013:
 					buildingCodeProperties = new BuildingCodeIrc2012Frc2013();
 					break;
-				case BuildingCode.IBC2012FBC2017:
+				case BuildingCode.FBC2017:
 					buildingCodeProperties = new BuildingCodeIbc2012Fbc2017();
 					break;
-				case BuildingCode.IRC2012FRC2017:
+				case BuildingCode.FRC2017:
 					buildingCodeProperties = new BuildingCodeIrc2012Frc2017();
 					break;
-				case BuildingCode.IBC2018FBC2020:
+				case BuildingCode.FBC2020:
 					buildingCodeProperties = new BuildingCodeIbc2018Fbc2020();
 					break;
-				case BuildingCode.IRC2018FRC2020:
+				case BuildingCode.FRC2020:
 					buildingCodeProperties = new BuildingCodeIrc2018Frc2020();
 					break;
-				case BuildingCode.IBC2021FBC2023:
+				case BuildingCode.FBC2023:
 					buildingCodeProperties = new BuildingCodeIbc2021Fbc2023();
 					break;
-				case BuildingCode.IRC2021FRC2023:
+				case BuildingCode.FRC2023:
 					buildingCodeProperties = new BuildingCodeIrc2021Frc2023();
 					break;
 				case BuildingCode.NBCC1995:
@@ -151,7 +151,7 @@ namespace LormeNix.Defaults
 				case BuildingCode.HUD:
 					buildingCodeProperties = new BuildingCodeHUD();
 					break;
-				case BuildingCode.HUD2024:
+				case BuildingCode.HUD_2024_IRC:
 					buildingCodeProperties = new BuildingCodeHUD2024();
 					break;
 				default:

@@ -1080,7 +1080,7 @@ namespace LormeNix.Defaults
 			get { return groundSnow; }
 			set {
 				groundSnow = value;
-                snowLoadLocation = groundSnow ? SnowLoadLocation.GroundSnow : SnowLoadLocation.Rooftop;
+                snowLoadLocation = groundSnow ? SnowLoadLocation.Ground : SnowLoadLocation.Roof;
 			}
 		}
         /// <summary>
@@ -1092,7 +1092,7 @@ namespace LormeNix.Defaults
             set
             {
                 snowLoadLocation = value;
-                groundSnow = (snowLoadLocation != SnowLoadLocation.Rooftop);
+                groundSnow = (snowLoadLocation != SnowLoadLocation.Roof);
             }
         }
 		public bool ReduceByPitch
@@ -1638,7 +1638,7 @@ namespace LormeNix.Defaults
             WaterTankWeightPerTruss = 0;
             WaterTankDist = 0;
             WaterTankDim = 0;
-            WaterTankChord = ChordType.Top;
+            WaterTankChord = ChordType.CT_TOP_CHORD;
             ApplyWaterTank = false;
             WaterTankUnit = ACUnitSize.Tons;
             TrennWand = 0;
@@ -1708,7 +1708,7 @@ namespace LormeNix.Defaults
 			WindOnEndVert = Geometry.Utilities.Location.None;
 			// Wind on the overhang defaults to both sides, unlike the other wind locations, which
 			// default to None.
-			WindOnOverhang =Geometry.Utilities.Location.Both; //Fixes Issue: 80201
+			WindOnOverhang =Geometry.Utilities.Location.LeftOrRight; //Fixes Issue: 80201
 
 			WindSpeed = 0;
 			WindExtPressure = 0;
@@ -1770,9 +1770,9 @@ namespace LormeNix.Defaults
 			// GroundSnow is set before SnowLoadLocation, so the location line decides the final
 			// value of both.
 			GroundSnow = false;
-            SnowLoadLocation = SnowLoadLocation.Rooftop;
+            SnowLoadLocation = SnowLoadLocation.Roof;
 			InputCbIsFinalCb = false;
-			UnbalanceSnow = UnbalancedSnowLoadMethod.NoUB;
+			UnbalanceSnow = UnbalancedSnowLoadMethod.UniformSnowLoadCaseOnly;
 			UseUnbalanceSnowMethod = false;
 			AltUnbalSnowMethodID = "";
 			SnowStartPos = 0;
@@ -1787,7 +1787,7 @@ namespace LormeNix.Defaults
 			
 			SnowDOL = new DOL();
 			SnowLocID = "";
-			ProvinceEnum = ProvinceType.Unknown;
+			ProvinceEnum = ProvinceType.None;
 			
 			BrInstallLoad = 0;
 			ProfLevelOverride = false;
@@ -1871,7 +1871,7 @@ namespace LormeNix.Defaults
 
 			TopographicFactorWind = 1;
 			HeightOfHillorEscarpment = 0;
-			TopologyShapeType = TopologyShapeType.NoHillOrEscarpment;
+			TopologyShapeType = TopologyShapeType.Plain;
 			HillWidth = 0;
 			DistanceFromHillPeak = 0;
 			IsOnHillSlopeSide = false;
@@ -1923,7 +1923,7 @@ namespace LormeNix.Defaults
 			// topographic factor of 1 rather than 0.
 			if (!SerializationHelper.ContainsName(info, "topographicFactorWind")) topographicFactorWind = 1;
 			if (!SerializationHelper.ContainsName(info, "heightOfHillorEscarpment")) heightOfHillorEscarpment = 0;
-			if (!SerializationHelper.ContainsName(info, "topologyShapeType")) topologyShapeType = TopologyShapeType.NoHillOrEscarpment;
+			if (!SerializationHelper.ContainsName(info, "topologyShapeType")) topologyShapeType = TopologyShapeType.Plain;
 			if (!SerializationHelper.ContainsName(info, "hillWidth")) hillWidth = 0;
 			if (!SerializationHelper.ContainsName(info, "distanceFromHillPeak")) distanceFromHillPeak = 0;
 			if (!SerializationHelper.ContainsName(info, "isOnHillSlopeSide")) isOnHillSlopeSide = false;
@@ -1937,9 +1937,9 @@ namespace LormeNix.Defaults
 			// the location is derived from it. Newer files store the location, and the flag is
 			// derived from that.
 			if (!SerializationHelper.ContainsName(info, "snowLoadLocation")) // check if new var is included
-				SnowLoadLocation = groundSnow ? SnowLoadLocation.GroundSnow : SnowLoadLocation.Rooftop;   // if not, set it based on old value
+				SnowLoadLocation = groundSnow ? SnowLoadLocation.Ground : SnowLoadLocation.Roof;   // if not, set it based on old value
 			else
-				groundSnow = (snowLoadLocation != SnowLoadLocation.Rooftop); // otherwise, set the old value based on the new one
+				groundSnow = (snowLoadLocation != SnowLoadLocation.Roof); // otherwise, set the old value based on the new one
 		}
         #endregion
         /// <summary>

@@ -992,7 +992,7 @@ namespace LormeNix.Defaults
                 if (SerializationHelper.ContainsName(_serializationInfo, "selfweightPLF"))
                 {
                     float value = _serializationInfo.GetSingle("selfweightPLF");
-                    SelfWeightPerUnitLength = UnitsAPI.ConvertToInternal(value, LineLoadMeasurementUnit.PoundsPerLinearFoot);
+                    SelfWeightPerUnitLength = UnitsAPI.ConvertToInternal(value, LineLoadMeasurementUnit.PoundsPerLinealFoot);
                 }
 
                 // This is the same legacy conversion as above, applied to the total dead
@@ -1000,7 +1000,7 @@ namespace LormeNix.Defaults
                 if (SerializationHelper.ContainsName(_serializationInfo, "selfweightTotalDeadPLF"))
                 {
                     float value = _serializationInfo.GetSingle("selfweightTotalDeadPLF");
-                    SelfWeightTotalDeadPerUnitLength = UnitsAPI.ConvertToInternal(value, LineLoadMeasurementUnit.PoundsPerLinearFoot);
+                    SelfWeightTotalDeadPerUnitLength = UnitsAPI.ConvertToInternal(value, LineLoadMeasurementUnit.PoundsPerLinealFoot);
                 }
                 // The reference is released so the info is not kept alive with the object and the
                 // conversion cannot be applied a second time.

@@ -384,7 +384,11 @@ namespace LormeNix.Defaults
 		/// <summary>
 		/// This is the count of uses, not a use, and it can size arrays indexed by this enum.
 		/// </summary>
-		Max = 10
+		Max = 10,
+		// The bounds under the names the fabricated item defaults compare with: below the first
+		// use, and the count.
+		FabItemMaterialMode = Default,
+		NumApplications = Max
 	}
 
 	[Serializable]
@@ -487,11 +491,11 @@ namespace LormeNix.Defaults
 		/// The display names come from localized resources, so the text shown can differ by
 		/// language, while the numeric value stays fixed.
 		/// </summary>
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString38)]
+		[LocDisplayName(IntegrationInterfacesString.LoadcaseSelectionOptions_None)]
 		None = 0,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString39)]
+		[LocDisplayName(IntegrationInterfacesString.LoadcaseSelectionOptions_FirstLoadcaseOnly)]
 		FirstLoadcaseOnly = 1,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString40)]
+		[LocDisplayName(IntegrationInterfacesString.LoadcaseSelectionOptions_AllLoadcases)]
 		AllLoadcases = 2
 	}		// F83435
 
@@ -514,31 +518,31 @@ namespace LormeNix.Defaults
 
 	public enum MemberLabelingOptions
 	{
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString33)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingOptions_LABEL_WITHOUT_SIZE)]
 		LABEL_WITHOUT_SIZE = 0,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString34)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingOptions_LABEL_WITH_SIZE)]
 		LABEL_WITH_SIZE = 1,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString35)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingOptions_LABEL_SIZE_ONLY)]
 		LABEL_SIZE_ONLY = 2,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString36)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingOptions_LABEL_NONE)]
 		LABEL_NONE = 3,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString37)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingOptions_LABEL_CUSTOM)]
 		LABEL_CUSTOM = 4
 	}		// F80190
 
 	public enum MemberLabelingType
 	{
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString27)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_JT_TO_JT)]
 		LABEL_JT_TO_JT = 0,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString28)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_LEFT_TO_RIGHT)]
 		LABEL_LEFT_TO_RIGHT = 1,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString29)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_DUPLICATES)]
 		LABEL_DUPLICATES = 2,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString30)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_INTERNAL)]
 		LABEL_INTERNAL = 3,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString31)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_USE_SAVED)]
 		LABEL_USE_SAVED = 4,
-		[LocDisplayName(IntegrationInterfacesString.IntegrationInterfacesString32)]
+		[LocDisplayName(IntegrationInterfacesString.MemberLabelingType_LABEL_DUPLICATES_L_TO_R)]
 		LABEL_DUPLICATES_L_TO_R = 5
 
 	}		// F78541

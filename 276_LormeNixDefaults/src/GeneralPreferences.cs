@@ -319,7 +319,7 @@ namespace LormeNix.Defaults
       EnableAdvancedHeelEditing = true;
       // The default depends on the active application configuration when the object is
       // initialized, so two sets built under different configurations differ here.
-      ExcludeOverhangMoment = ApplicationConfiguration.IsCurrentConfiguration(Configuration.NorthAmerica);
+      ExcludeOverhangMoment = ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NorthAmerica);
       ContinuityCode = 3;
       this.Unique = false;
 

@@ -803,7 +803,7 @@ namespace LormeNix.Defaults
         public override void Initialize()
         {
             base.Initialize();
-            this.BuildingCode = BuildingCode.IBC_2018;
+            this.BuildingCode = BuildingCode.IBC2018;
             // Every reset forces NDS_05, whatever design code was in use before.
             this.DesignCode = DesignCode.NDS_05;                       // Now always NDS-05
             this.DesignStandard = DesignStandard.ViewFromNodes;
@@ -830,7 +830,7 @@ namespace LormeNix.Defaults
                 this.DeflnLimits[m,n] = new DeflectionLimits();
                 }
             }
-            this.SettingFlags = PersistedPropertiesFlags.PPF_None;
+            this.SettingFlags = PersistedPropertiesFlags.None;
             this.SettingName = String.Empty;
             this.Unique = false;
             this.FlatwiseLumberTCGapBasedDeflectionFactors = new Single[] { 1, 1 };

@@ -133,7 +133,7 @@ namespace LormeNix.Defaults
 			{
 				foreach ( MemberLumberSetting setting in defaults.MemberLumberSettings )
 				{
-					if ( setting.ConsiderList == null || setting.DefaultMaterial.MaterialClassType == MaterialClassEnum.NOT_DEFINED )
+					if ( setting.ConsiderList == null || setting.DefaultMaterial.MaterialClassType == MaterialClassType.None )
 					{
 						return true;
 					}
@@ -569,7 +569,7 @@ namespace LormeNix.Defaults
                 }
             }
 
-            return EntityTypeMember.Undefined;
+            return EntityTypeMember.None;
 		}
 
         /// <summary>
@@ -593,18 +593,18 @@ namespace LormeNix.Defaults
                 case EntityTypeMember.SUBTOP :
                 case EntityTypeMember.SUBTOP_X:
                 case EntityTypeMember.MainMember :
-                    alternativeMemberType = EntityTypeMember.TOPCHORD;
+                    alternativeMemberType = EntityTypeMember.TopChord;
                     return true;
                 case EntityTypeMember.WebLine:
                     alternativeMemberType = EntityTypeMember.Web;
                     return true;
                 case EntityTypeMember.SUBBOTTOM :
                 case EntityTypeMember.SUBBOTTOM_X :
-                    alternativeMemberType = EntityTypeMember.BOTTOMCHORD;
+                    alternativeMemberType = EntityTypeMember.BottomChord;
                     return true;
             }
 
-            alternativeMemberType = EntityTypeMember.Undefined;
+            alternativeMemberType = EntityTypeMember.None;
             return false;
         }
 
@@ -1022,7 +1022,7 @@ namespace LormeNix.Defaults
 		public IMemberMaterial GetDefaultRoofRafterMaterial()
 		{
 			// Uses a fixed entity type ID with the top chord member.
-			return GetDefaultMaterial( new Guid("cf8576c9-031b-615f-e5ac-874b86083853"), EntityTypeMember.TOPCHORD);
+			return GetDefaultMaterial( new Guid("cf8576c9-031b-615f-e5ac-874b86083853"), EntityTypeMember.TopChord);
 		}
 
 		private readonly Guid _gableEntityTypeId = new Guid("7CDAB2DA-D6A4-FB85-D863-FCF16559CCC6");
@@ -1068,7 +1068,7 @@ namespace LormeNix.Defaults
 		public IMemberMaterial GetDefaultMaterial( Guid entityTypeId, EntityTypeMember fabmbr )
 		{
 			// Undefined members short-circuit before any lookup.
-			if ( fabmbr == EntityTypeMember.Undefined )
+			if ( fabmbr == EntityTypeMember.None )
 			{
 				return MaterialCategory.NullMaterial;
 			}
@@ -1096,15 +1096,15 @@ namespace LormeNix.Defaults
 		/// <returns></returns>
 		public EntityTypeMember GetMappedEntityTypeMember(EntityTypeMember fabmbr)
 		{
-			if ( fabmbr == EntityTypeMember.Undefined )
+			if ( fabmbr == EntityTypeMember.None )
 			{
-				return EntityTypeMember.Undefined;
+				return EntityTypeMember.None;
 			}
 
 			TrussLumberDefaults tld = this[CurrentEntityType];
 			if ( tld == null )
 			{
-				return EntityTypeMember.Undefined;
+				return EntityTypeMember.None;
 			}
 
 			return GetMappedEntityType(this.CurrentEntityType, fabmbr, tld.MemberLumberSettings);
@@ -1396,7 +1396,7 @@ namespace LormeNix.Defaults
 			{
 				return false;
 			}
-            setting.Orientation = isFlat ? OrientationOptionsEnum.Flat : OrientationOptionsEnum.OnEdge;
+            setting.Orientation = isFlat ? OrientationOptionsEnum.Flat : OrientationOptionsEnum.Edge;
 			return true;
 		}
 
@@ -1487,7 +1487,7 @@ namespace LormeNix.Defaults
 			// The fixity is copied into the setting's existing Fixity instead of sharing the
 			// caller's instance.
 			setting.Fixity.Copy(fixity);
-            setting.Orientation = isFlat ? OrientationOptionsEnum.Flat : OrientationOptionsEnum.OnEdge;
+            setting.Orientation = isFlat ? OrientationOptionsEnum.Flat : OrientationOptionsEnum.Edge;
 
 			return true;
 		}

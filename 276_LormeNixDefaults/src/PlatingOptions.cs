@@ -597,14 +597,14 @@ namespace LormeNix.Defaults
             ShearStepAngle = (float)30.0;
 
             // use int
-            PerimeterViolations = PerimViolations.BuildingCodeLimits;//0
+            PerimeterViolations = PerimViolations.NotAllowed;//0
 
             //use float
             MaxStackChordSpacing = (float)14.0;
             StackedChordIntertiaFactor = (float)1.0;
 
             //use int
-            PlateSymmetric = PlateTrussSymmetric.Symmetric;//4
+            PlateSymmetric = PlateTrussSymmetric.IgnoreSplicesOverhangsExtensions;//4
 
             // use float
             AMSGripFactor = (float)1.5;
@@ -629,7 +629,7 @@ namespace LormeNix.Defaults
             ApplyMinBite = false;
 
             // use int
-            NonStructuralMemberOptions = NonStructMemberOptions.Automatic;//2
+            NonStructuralMemberOptions = NonStructMemberOptions.PlateSeperately;//2
 
             //use float
             TiePlateRibbonBlock = (float)0.0;
@@ -2758,7 +2758,7 @@ namespace LormeNix.Defaults
                     // facility default below.
                     if (base.ConsiderListID != System.Guid.Empty)
                     {
-                        ReadOnlyCollection<IOrganization> organizationList = ManagerBCMapper.Instance.GetManagerBC<OrganizationManagerBC, Organization>().GetOrganizations();
+                        var organizationList = ManagerBCMapper.Instance.GetManagerBC<OrganizationManagerBC, Organization>().GetOrganizations();
                         // Organizations are tried in the order GetOrganizations returns them, and
                         // the first non-null list wins. If two organizations both hold the ID, the
                         // one listed first is used.

@@ -1041,9 +1041,9 @@ namespace LormeNix.Defaults
             // direction. The indexer, MoveUp and MoveDown work on positions 0 to 2 of this list.
             this._order = new List<GussetUpgrade>();
 
-            _order.Add(GussetUpgrade.ThicknessUpgrade); // default order
-            _order.Add(GussetUpgrade.StrengthGussetUpgrade);
-            _order.Add(GussetUpgrade.GrainDirection);
+            _order.Add(GussetUpgrade.IncrementMaterial); // default order
+            _order.Add(GussetUpgrade.DoubleLayer);
+            _order.Add(GussetUpgrade.ChangeGrainDirection);
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace LormeNix.Defaults
                 this.fBotChord.Copy(objFrom.fBotChord);
                 this.fWebChord.Copy(objFrom.fWebChord);
                 this.iLoadSharingIndex = objFrom.iLoadSharingIndex;
-                this.fLoadSharingTable.Copy<AllowStressCRTableItem>(objFrom.fLoadSharingTable);
+                this.fLoadSharingTable.Copy(objFrom.fLoadSharingTable);
             }
         }
 

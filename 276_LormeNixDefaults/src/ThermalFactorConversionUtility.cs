@@ -16,19 +16,20 @@ namespace LormeNix.Defaults
             // different underlying values to same-named members.
             switch (thermalFactor)
             {
-                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_10:
-                    return ThermalFactor.Ct_10;
-                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_11:
-                    return ThermalFactor.Ct_11;
-                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_12:
-                    return ThermalFactor.Ct_12;
-                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_13:
-                    return ThermalFactor.Ct_13;
+                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_Other:
+                    return ThermalFactor.ASCE_Other;
+                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_JustAboveFreezing:
+                    return ThermalFactor.ASCE_JustAboveFreezing;
+                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_JustBelowFreezing:
+                    return ThermalFactor.ASCE_JustBelowFreezing;
+                case LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_KeptBelowFreezing:
+                    return ThermalFactor.ASCE_IntentionallyBelowFreezing;
                 default:
-                    // Any building-code value without a matching case, including Ct_Default itself
-                    // and any value added to that enum later, lands here, so an unmapped setting
-                    // silently becomes the standard default instead of throwing.
-                    return ThermalFactor.Ct_Default;
+                    // Any building-code value without a matching case, such as the continuously
+                    // heated factor or any value added to that enum later, lands here, so an
+                    // unmapped setting silently becomes the standard default (Other, Ct 1.0)
+                    // instead of throwing.
+                    return ThermalFactor.ASCE_Other;
             }
         }
 
@@ -43,18 +44,18 @@ namespace LormeNix.Defaults
             // factors.
             switch (thermalFactor)
             {
-                case ThermalFactor.Ct_10:
-                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_10;
-                case ThermalFactor.Ct_11:
-                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_11;
-                case ThermalFactor.Ct_12:
-                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_12;
-                case ThermalFactor.Ct_13:
-                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_13;
+                case ThermalFactor.ASCE_Other:
+                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_Other;
+                case ThermalFactor.ASCE_JustAboveFreezing:
+                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_JustAboveFreezing;
+                case ThermalFactor.ASCE_JustBelowFreezing:
+                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_JustBelowFreezing;
+                case ThermalFactor.ASCE_IntentionallyBelowFreezing:
+                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_KeptBelowFreezing;
                 default:
                     // Same fallback in this direction; new members added to the defaults enum must
-                    // also get a case here, or they round-trip back as Ct_Default.
-                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.Ct_Default;
+                    // also get a case here, or they round-trip back as Other.
+                    return LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_Other;
             }
         }
     }

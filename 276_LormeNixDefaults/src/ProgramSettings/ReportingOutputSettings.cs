@@ -257,7 +257,7 @@ namespace LormeNix.Defaults.ProgramSettings
 		{
 			get
 			{
-                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred) ? "B2C6BA1F-4017-4B6D-9C53-F94D77F77052" : "BDD492CD-3BF1-4E39-863C-A25298877F13");
+                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred) ? "B2C6BA1F-4017-4B6D-9C53-F94D77F77052" : "BDD492CD-3BF1-4E39-863C-A25298877F13");
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred))
+                if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred))
                 {
                     return Guid.Empty;
                 }
@@ -287,7 +287,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred))
+                if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred))
                 {
                     return Guid.Empty;
                 }
@@ -302,7 +302,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred) ? "B7138EF1-E3C1-4F84-8E60-FC696F616357" : "ACB75D4B-1089-41D7-BD48-F7C84F3177C9");
+                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred) ? "B7138EF1-E3C1-4F84-8E60-FC696F616357" : "ACB75D4B-1089-41D7-BD48-F7C84F3177C9");
             }
         }
 
@@ -310,7 +310,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred) ? "34773B91-8195-4F95-97C5-FD40800E9A19" : "997B8E67-AC5F-4DC4-A046-0710A74283C1");
+                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred) ? "34773B91-8195-4F95-97C5-FD40800E9A19" : "997B8E67-AC5F-4DC4-A046-0710A74283C1");
             }
         }
 
@@ -318,7 +318,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred) ? "3DE5BFDC-C2D7-47F0-8B85-98F9CA1E9E82" : "BCAD4F86-7B2C-4509-BAFD-8730274D3BBB");
+                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred) ? "3DE5BFDC-C2D7-47F0-8B85-98F9CA1E9E82" : "BCAD4F86-7B2C-4509-BAFD-8730274D3BBB");
             }
         }
 
@@ -326,7 +326,7 @@ namespace LormeNix.Defaults.ProgramSettings
         {
             get
             {
-                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(Configuration.TenHundred) ? "6F6FE8D4-1C94-44E2-AE72-C4C341ED22DA" : "1300F665-D658-4CDB-86E7-C716B89F38DF");
+                return new Guid(ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TenHundred) ? "6F6FE8D4-1C94-44E2-AE72-C4C341ED22DA" : "1300F665-D658-4CDB-86E7-C716B89F38DF");
             }
         }
 
