@@ -20,6 +20,8 @@ namespace LormeNix.Administration.BusinessEntities
         /// </summary>
         OTAndStructureReference = 3,
         // A structure's default job number type (part 179), on the value left free.
-        Automatic = 0
+        Automatic = 0,
+        // The job number type that the structure DAC (part 117) stores when none is chosen; appended.
+        PurchaseOrder = 4
     }
 }

@@ -11,6 +11,9 @@ namespace LormeNix.Materials.Common
 		QuantityWastage,
 		CostWastage,
 		MaterialCost,
-		ProxyCostCategory
+		ProxyCostCategory,
+		// The grid cut wastage schemes that an order transaction keeps (part 117); appended.
+		GridCutCost,
+		GridCutQuantity
 	}
 }

@@ -56,9 +56,3 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductComponentStructures
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessEntities.ProductionManualTracking
-{
-    public static class NamespaceDoc
-    {
-    }
-}

@@ -6,7 +6,7 @@ using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 
-namespace LormeNix.ProjectManagement.BusinessEntities
+namespace LormeNix.ProjectManagement.BusinessEntities.Scheduling
 {
     /// <summary>
     /// A maintenance period that takes up capacity on a calendar. It can be placed on a date and a

@@ -41,7 +41,10 @@ namespace LormeNix.Infrastructure.DAC
         /// <param name="db">Database object to be used to issue the Update commands</param>
         /// <param name="dbCommand">DbCommand instance which will be used to execute update calls</param>
         /// <param name="entity">Entity TEntity that has the information used to fill dbCommand</param>
-        protected abstract void FillUpdateCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity);
+        /// <remarks>Adds none by default, for a DAC that updates in bulk only.</remarks>
+        protected virtual void FillUpdateCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity)
+        {
+        }
 
         /// <summary>
         /// Override this method to fill dbCommand parameters using the TEntity

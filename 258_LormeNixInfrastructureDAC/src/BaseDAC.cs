@@ -64,8 +64,12 @@ namespace LormeNix.Infrastructure.DAC
 
         #region Abstract Methods
 
-        protected abstract string GetUpdateStatement();
-        protected abstract string GetInsertStatement();
+        /// <summary>
+        /// None by default: a DAC that gives its statements by entity overrides those forms, and
+        /// an empty statement makes the insert or update a no-op.
+        /// </summary>
+        protected virtual string GetUpdateStatement() => null;
+        protected virtual string GetInsertStatement() => null;
         /// <summary>
         /// Deletes go through <see cref="DeleteStoredProcedureName"/>, which the DACs set; like it,
         /// this statement is none unless a DAC gives one.

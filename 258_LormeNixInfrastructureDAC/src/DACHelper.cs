@@ -460,7 +460,7 @@ namespace LormeNix.Infrastructure.DAC
       /// <param name="guids">Guids ids list</param>
       /// <returns>Data Table</returns>
       /// <exception cref="ArgumentException">Parameter cannot be null.</exception>
-      public static DataTable CreateDataTableForIdList(IEnumerable<Guid> guids)
+      public static DataTable CreateDataTableForIdList(this IEnumerable<Guid> guids)
       {
          if (guids == null)
          {
@@ -486,7 +486,7 @@ namespace LormeNix.Infrastructure.DAC
       /// <param name="columnName">The column name.</param>
       /// <returns>Data Table</returns>
       /// <exception cref="ArgumentException">Parameter cannot be null.</exception>
-      public static DataTable CreateDataTableForIdList<T>(IEnumerable<T> values, string columnName = "ID")
+      public static DataTable CreateDataTableForIdList<T>(this IEnumerable<T> values, string columnName = "ID")
       {
          if (values == null)
          {
@@ -757,7 +757,7 @@ namespace LormeNix.Infrastructure.DAC
       /// <param name="paramType">Type of the param.</param>
       /// <returns>The <see cref="DbParameter"/> instance added to the command</returns>
       /// <exception cref="ArgumentException">A parameter was not given (or empty/null).</exception>
-      public static DbParameter AddCommandParameter(DbCommand command, string paramName, DbType paramType)
+      public static DbParameter AddCommandParameter(this DbCommand command, string paramName, DbType paramType)
       {
          if (command == null)
          {
@@ -786,7 +786,7 @@ namespace LormeNix.Infrastructure.DAC
       /// <param name="paramValue">Parameter value.</param>
       /// <returns>The <see cref="DbParameter"/> instance added to the command</returns>
       /// <exception cref="ArgumentException">A parameter was not given (or empty/null).</exception>
-      public static DbParameter AddCommandParameter(DbCommand command, string paramName, DbType paramType, object paramValue)
+      public static DbParameter AddCommandParameter(this DbCommand command, string paramName, DbType paramType, object paramValue)
       {
          DbParameter parameter = DACHelper.AddCommandParameter(command, paramName, paramType);
          // A null value becomes DBNull, since ADO.NET would otherwise treat the parameter as

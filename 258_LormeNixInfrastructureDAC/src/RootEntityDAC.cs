@@ -58,7 +58,7 @@ namespace LormeNix.Infrastructure.DAC
 		/// </summary>
 		/// <returns>A <see cref="string"/> that contains the ID column name.</returns>
 		/// <remarks>This should be used to identify the column that the ID is stored in from the results of the GetIds command. <see cref="GetIdsQueryStatement"/></remarks>
-		protected abstract string GetIdColumnName();
+		protected virtual string GetIdColumnName() => null;
 
 		/// <summary>
 		/// A function that initializes and adds the parameters

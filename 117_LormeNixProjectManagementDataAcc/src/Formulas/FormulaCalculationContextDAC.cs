@@ -83,7 +83,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Formulas
         {
             switch (entityType)
             {
-                case BusinessObjectType.Order:
+                case BusinessObjectType.OrderTransaction:
                 {
                     parameterName = "@Transactions_Id";
                     return Sql.GetByOrderTransactionId;

@@ -8,6 +8,7 @@ using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 
 #endregion Imports

@@ -80,11 +80,11 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 // the entity already holds its owner's database id.
                 entity.ParentDbId = parentDatabaseId;
                 // Every parent other than Structure is stored with the Transactions owner type.
-                BusinessObjectType businessObjectType = BusinessObjectType.Transactions;
+                BusinessObjectType businessObjectType = BusinessObjectType.OrderTransaction;
 
                 if (parentType == typeof(Structure))
                 {
-                    businessObjectType = BusinessObjectType.Structures;
+                    businessObjectType = BusinessObjectType.Structure;
                 }
                 
                 DACHelper.AddCommandParameter(dbCommand, "@AssociatedCompaniesID", DbType.Guid, entity.Id);

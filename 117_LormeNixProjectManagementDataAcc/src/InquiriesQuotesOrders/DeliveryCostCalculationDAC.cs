@@ -6,7 +6,6 @@ using System.Data.Common;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
-using LormeNix.ProjectManagement.BusinessEntities.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using LormeNix.Administration.BusinessEntities;

@@ -113,7 +113,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiFamilyDefinitionByProjectIdSql, true, CommandTimeout))
+                    database, GetMultiFamilyDefinitionByProjectIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@Projects_Id", DbType.Int64, projectId);                    

@@ -111,7 +111,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiFamilyLevelByPhaseIdSql, true, CommandTimeout))
+                    database, GetMultiFamilyLevelByPhaseIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@MultiFamilyPhases_Id", DbType.Int64, phaseId);
@@ -156,7 +156,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiFamilyLevelByLevelIdSql, true, CommandTimeout))
+                    database, GetMultiFamilyLevelByLevelIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@MultiFamilyLevels_Id", DbType.Int64, levelId);

@@ -110,7 +110,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiFamilyPhaseByProjectIdSql, true, CommandTimeout))
+                    database, GetMultiFamilyPhaseByProjectIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@Projects_Id", DbType.Int64, projectId);
@@ -155,7 +155,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiFamilyPhaseByPhaseIdSql, true, CommandTimeout))
+                    database, GetMultiFamilyPhaseByPhaseIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@MultiFamilyPhases_Id", DbType.Int64, phaseId);

@@ -106,7 +106,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
                 Database database = CreateDatabase();
 
                 using (DbCommand dbCommand = DACHelper.CreateCommand(
-                    database, GetMultiQuoteByTransactionIdSql, true, CommandTimeout))
+                    database, GetMultiQuoteByTransactionIdSql, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(
                         dbCommand, "@Transactions_Id", DbType.Int64, transactionId);

@@ -259,9 +259,9 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			// with this one.
 			ParentTransactionType parentTransactionType;
 			if (isTransactionMasterLink)
-				parentTransactionType = ParentTransactionType.Link;
+				parentTransactionType = ParentTransactionType.TractQuoteTransaction;
 			else
-				parentTransactionType = parentTransactionsId != null ? ParentTransactionType.Revision : ParentTransactionType.None;
+				parentTransactionType = parentTransactionsId != null ? ParentTransactionType.HistoricTransaction : ParentTransactionType.NoParent;
 
 			// The procedure returns two result sets. The first holds the single transaction row
 			// already read above; the second holds one row per rounding wastage scheme. Every
@@ -279,7 +279,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 					gridCutWastageCostSchemesId = roundingWastageSchemesId;
 				else if (schemeType == SchemeType.GridCutQuantity)
 					gridCutWastageQtySchemesId = roundingWastageSchemesId;
-				else if (schemeType == SchemeType.Cost)
+				else if (schemeType == SchemeType.CostWastage)
 					costWastageSchemeId = roundingWastageSchemesId;
 			}
 
@@ -350,7 +350,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				var db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, sqlCommandText, false, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, sqlCommandText, false, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@p_TransactionsId", DbType.Guid, orderTransactionId);
 					DACHelper.AddCommandParameter(dbCommand, "@Transactions_Id", DbType.Int64, orderTransactionDbId);
@@ -385,7 +385,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				string _sql = GetStructuresLinkStatusByTransactionIdSql;
 				var db = base.CreateDatabase();
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Transaction_Id", DbType.Int64, TransactionId);
 					using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -419,7 +419,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				var _sql = Get_TransactionsByProjects_IdSql;
 				var db = base.CreateDatabase();
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Projects_Id", DbType.Int64, TransactionId);
 					using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -455,7 +455,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				var _sql = Get_TransactionsByProjects_IdSql;
 				var db = base.CreateDatabase();
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, _sql, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Projects_Id", DbType.Int64, TransactionId);
 					using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -517,7 +517,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 						return null;
 				}
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, storedProcedure, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, storedProcedure, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, parameterName, DbType.Int64, entityId);
 					using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -557,7 +557,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 
 				Database db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, sqlCommand, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, sqlCommand, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Entity_Id", DbType.Int64, orderTransactionDbId);
 					// The procedure is told the type name "OrderTransaction" so it resolves
@@ -593,7 +593,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				Database db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetChangedEntitiesInSyncHierarchy, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetChangedEntitiesInSyncHierarchy, true, CommandTimeout.Default))
 				{
 					// The bucket is taken from the first level only, so every level passed in is
 					// expected to share that RootDbId. An empty sequence throws
@@ -634,7 +634,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				Database db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetShallowOTStoredProc, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetShallowOTStoredProc, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Transactions_ID", DbType.Int64, orderTransactionId);
 
@@ -658,7 +658,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				Database db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetShallowOTProjectStoredProc, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetShallowOTProjectStoredProc, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Projects_Id", DbType.Int64, projectId);
 
@@ -688,9 +688,9 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 				Guid? parentTransactionsId = dataReader.GetNullableGuid("ParentTransactionsId");
 				ParentTransactionType type;
 				if (dataReader.GetBoolean("LinkType"))
-					type = ParentTransactionType.Link;
+					type = ParentTransactionType.TractQuoteTransaction;
 				else
-					type = parentTransactionsId != null ? ParentTransactionType.Revision : ParentTransactionType.None;
+					type = parentTransactionsId != null ? ParentTransactionType.HistoricTransaction : ParentTransactionType.NoParent;
 				transactions.Add(new OrderTransaction()
 				{
 					Id = dataReader.GetGuid("TransactionsId"),
@@ -729,7 +729,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 				try
 				{
 					Database db = CreateDatabase();
-					using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetFacilityIdByTransactionId, true, CommandType.Text))
+					using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetFacilityIdByTransactionId, true, CommandTimeout.Default))
 					{
 						DACHelper.AddCommandParameter(dbCommand, "@Transactions_Id", DbType.Int64, transactionDbId.Value);
 						// A DBNull result or no row gives null after the "as Guid?" conversion,
@@ -757,7 +757,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			// This flag is the inverse of the mapping in CreateEntity. Only the Link type is
 			// written as LinkType = true; Revision and None both store false, and on reading they
 			// are told apart by the parent id alone.
-			if (entity.ParentTransactionType == ParentTransactionType.Link)
+			if (entity.ParentTransactionType == ParentTransactionType.TractQuoteTransaction)
 				isTransactionMasterLink = true;
 
 			DACHelper.AddCommandParameter(dbCommand, "@TransactionsID", DbType.Guid, entity.Id);
@@ -825,7 +825,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			try
 			{
 				Database db = CreateDatabase();
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetVersionedTransactionsByParentTransactionId, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetVersionedTransactionsByParentTransactionId, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Transactions_Id", DbType.Int64, orderTransactionDbId);
 					using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -870,7 +870,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			try
 			{
 				Database db = CreateDatabase();
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, CheckIfVersionOfSameStatusExists, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, CheckIfVersionOfSameStatusExists, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@TransactionStatusesID", DbType.Guid, transactionStatusesId);
 					DACHelper.AddCommandParameter(dbCommand, "@Transactions_ID", DbType.Int64, transactiondbId);
@@ -897,7 +897,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 		{
 			Database db = CreateDatabase();
 			var result = new List<long>();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, Rpt_StructureIdsByTransactionIds, true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, Rpt_StructureIdsByTransactionIds, true, CommandTimeout.Default))
 			{
 				using (DataTable contextIdList = DACHelper.CreateDataTableForIdList(transactiondbIds, "ID"))
 				{
@@ -927,7 +927,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 		{
 			List<string> transactionReferenceNames = new List<string>();
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetReleaseTransactionInfoByQuoteTransactionIds, true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetReleaseTransactionInfoByQuoteTransactionIds, true, CommandTimeout.Default))
 			{
 				using (DataTable dataTable = DACHelper.CreateDataTableForIdList(quoteIds, "ID"))
 				{
@@ -963,7 +963,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			}
 
 			var db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetOrderTransactionIdsByReferences, true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetOrderTransactionIdsByReferences, true, CommandTimeout.Default))
 			{
 				SqlParameter parameter = new SqlParameter("@tvpOTReferences", dtValue);
 				// The single "Value" column must match the string table type in the database.
@@ -995,7 +995,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			SqlBinary returnTimeStamp;
 
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateOrderTransactionTimeStamp, false, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateOrderTransactionTimeStamp, false, CommandTimeout.Default))
 			{
 				DACHelper.AddCommandParameter(dbCommand, "@TransactionsId", DbType.Guid, transactionId);
 				returnTimeStamp = new SqlBinary(ExecuteScalar(db, dbCommand) as byte[]);
@@ -1012,7 +1012,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 		{
 			SqlBinary returnTimeStamp = default(SqlBinary);
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateShallowLoadedOrderTransaction, true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateShallowLoadedOrderTransaction, true, CommandTimeout.Default))
 			{
 				DACHelper.AddCommandParameter(dbCommand, "@TransactionsId", DbType.Guid, orderTransaction.Id);
 				DACHelper.AddCommandParameter(dbCommand, "@TransactionName", DbType.String, orderTransaction.Name);
@@ -1038,7 +1038,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			SqlBinary returnTimeStamp;
 
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetOrderTransactionTimestamp, false, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetOrderTransactionTimestamp, false, CommandTimeout.Default))
 			{
 				DACHelper.AddCommandParameter(dbCommand, "@TransactionsId", DbType.Guid, transactionId);
 				// A missing row gives SqlBinary.Null rather than an exception.
@@ -1052,7 +1052,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 		{
 			OrderTransaction Transaction = null;
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, string.Format(GetOrderTransactionStoredProcedure), true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, string.Format(GetOrderTransactionStoredProcedure), true, CommandTimeout.Default))
 			{
 				DACHelper.AddCommandParameter(dbCommand, "@Transactions_ID", DbType.Int64, transactionDatabaseId);
 				using (TypedDataReader dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -1079,7 +1079,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 		{
 			var list = new List<long>();
 			Database db = CreateDatabase();
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, string.Format(GetComponentItemsByTrussLibraryAndTransactionId), true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, string.Format(GetComponentItemsByTrussLibraryAndTransactionId), true, CommandTimeout.Default))
 			{
 				DACHelper.AddCommandParameter(dbCommand, "@TrussLibrary", DbType.String, libraryName);
 				DACHelper.AddCommandParameter(dbCommand, "@Transactions_Id", DbType.Int64, transactionsId);
@@ -1100,7 +1100,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				var db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetTransactionsTotalNetDueAmountForCustomerSql, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetTransactionsTotalNetDueAmountForCustomerSql, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@ConfigurationBlocksId", DbType.Guid, statusConfigurationBlocksId);
 					DACHelper.AddCommandParameter(dbCommand, "@CompanyProfileBlockDetailsId", DbType.Guid, companyProfileBlockDetailsId);
@@ -1136,7 +1136,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 
 			Database db = CreateDatabase();
 
-			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetTransactionIdsByStructuresIdsSql, true, CommandType.Text))
+			using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetTransactionIdsByStructuresIdsSql, true, CommandTimeout.Default))
 			{
 				using (DataTable structureIdList = DACHelper.CreateDataTableForIdList(structureIds, "ID"))
 				{
@@ -1167,7 +1167,7 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 			{
 				var db = CreateDatabase();
 
-				using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateTransactionsForPurgeSql, true, CommandType.Text))
+				using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateTransactionsForPurgeSql, true, CommandTimeout.Default))
 				{
 					DACHelper.AddCommandParameter(dbCommand, "@Transactions_ID", DbType.Int64, transactionDatabaseId);
 

@@ -8,7 +8,6 @@ using System.Data;
 using LormeNix.Foundation.Core.Exceptions;
 using System.Data.SqlTypes;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.Infrastructure.DAC.EntityQueryFactory;
 
 namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 {

@@ -7,7 +7,6 @@ using System.Data.Common;
 using System.Data;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.Infrastructure.DAC.EntityQueryFactory;
 
 namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
 {

@@ -450,7 +450,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Integration
 			List<CompanyProfileData> companyProfileDatas = new List<CompanyProfileData>();
             try
             {
-                IEnumerable<ApplicationSelectionListItem> companyTypes = ApplicationSelectionListItemManagerBC.GetAllApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyProfileType);
+                IEnumerable<ApplicationSelectionListItem> companyTypes = ApplicationSelectionListItemManagerBC.GetAllApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType);
                 Database db = DatabaseFactoryWrapper.CreateDatabase(_context);
                 //store_procedure [LormeNix].[Get_CompanyProfileDataByCompanyName]
                 // @BlocksId, @CompanyId, @CompanyName

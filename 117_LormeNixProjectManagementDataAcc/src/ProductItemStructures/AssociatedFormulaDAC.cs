@@ -36,7 +36,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
             if (parentType == typeof(Piece))
                 ownerType = AssociatedFormulaOwnerType.Piece;
             else if (parentType==typeof(CompositeItemProperty))
-                ownerType=AssociatedFormulaOwnerType.ItemProperty;    
+                ownerType=AssociatedFormulaOwnerType.CompositeItemProperty;    
 
             DACHelper.AddCommandParameter(dbCommand, "@Owner_Id", DbType.Int64, parentId);
             // The owner type is sent as Byte here but as Int16 on insert; both carry the same enum

@@ -181,7 +181,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 
 			// The parent info is matched to the entities inside CreateComponentItemDataTable.
 			// Update passes null here.
-			var itemsTvp = entities.CreateComponentItemDataTable(entityParentInfoCollection);
+			var itemsTvp = ItemDataTableFactory.CreateComponentItemDataTable(entities, entityParentInfoCollection);
 
 			var paramItems = new SqlParameter("@tvpItems", (object)itemsTvp)
 			{
@@ -598,7 +598,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 				//Add attributes based on master component's product type
 				switch (e.ProductType)
 				{
-					case ProductCategoryEnum.Roof:
+					case ProductCategoryEnum.RoofTrusses:
 						{
 							ComponentRoof comp = e as ComponentRoof;
 							DataRow row = roofAttributesTable.NewRow();
@@ -618,7 +618,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 							roofAttributesTable.Rows.Add(row);
 							break;
 						}
-					case ProductCategoryEnum.Floor:
+					case ProductCategoryEnum.FloorTrusses:
 						{
 							ComponentFloor comp = e as ComponentFloor;
 							DataRow row = floorAttributesTable.NewRow();
@@ -633,7 +633,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 							floorAttributesTable.Rows.Add(row);
 							break;
 						}
-					case ProductCategoryEnum.Wall:
+					case ProductCategoryEnum.WallPanels:
 						{
 							//Must separate Wall Frame and Wall Components, since not all wall components use the wall attributes
 							if (!e.IsWallComponent)
@@ -1038,11 +1038,11 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 					//Create a new component of the correct Product Category, then set base properties
 					Component component = null;
 					ProductCategoryEnum productCategory = dataReader.GetEnum<ProductCategoryEnum>("ProductType");
-					if (productCategory == ProductCategoryEnum.Roof)
+					if (productCategory == ProductCategoryEnum.RoofTrusses)
 					{
 						component = new ComponentRoof();
 					}
-					else if (productCategory == ProductCategoryEnum.Floor)
+					else if (productCategory == ProductCategoryEnum.FloorTrusses)
 					{
 						component = new ComponentFloor();
 					}

@@ -18,6 +18,7 @@ using LormeNix.Management.Settings;
 using LormeNix.Materials.Common;
 using LormeNix.Pieces;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
 
 namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 {

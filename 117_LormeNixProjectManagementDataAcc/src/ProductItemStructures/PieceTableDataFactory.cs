@@ -69,7 +69,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                 PieceCostingFactors costingFactor = 0;
                 if (entity.IsRoundedToStockLength)
                 {
-                    costingFactor = costingFactor | PieceCostingFactors.RoundedToStockLength;
+                    costingFactor = costingFactor | PieceCostingFactors.RoundToStockLength;
                 }
 
                 if (entity.IsAlternateLengthCosting)

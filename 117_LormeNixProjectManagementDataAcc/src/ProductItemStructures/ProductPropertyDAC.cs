@@ -99,8 +99,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                 using (DbCommand dbCommand = DACHelper.CreateCommand(db,
                                                                      sqlCommandText,
                                                                      false,
-                                                                     (int)ProjectManagementDataAccessExceptionCode
-                                                                         .ReadProductPropertiesSPFailed))
+                                                                     CommandTimeout.Default))
                 {
                     // The returned reader stays open after the command is disposed, and the caller
                     // is responsible for disposing it.
@@ -226,7 +225,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                 var database = this.CreateDatabase();
                 // The true flag marks GetStoredProcedure as a stored procedure name, unlike the
                 // raw EXEC text used elsewhere.
-                using (var dbCommand = DACHelper.CreateCommand(database, GetStoredProcedure, true, (int)ProjectManagementDataAccessExceptionCode.ReadProductPropertiesSPFailed))
+                using (var dbCommand = DACHelper.CreateCommand(database, GetStoredProcedure, true, CommandTimeout.Default))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@Structures_Id", DbType.Int64, structureId);
 

@@ -378,7 +378,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 					{
 						// A parent outside the loaded rows is fetched by its database id with a
 						// separate query; if that lookup returns null the next line throws.
-						parent = Get(Guid.Empty, set.ParentDbId);
+						parent = Get(Guid.Empty, set.SetParentDbId);
 					}
 					set.SetParentId = parent.Id;
 				}

@@ -121,7 +121,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                return null;
 
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, sql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, sql, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Entity_Id", DbType.Int64, structureDbId);
                dbCommand.AddCommandParameter("@EntityType", DbType.String, typeof(Structure).Name.ToString());
@@ -207,7 +207,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       public bool IsReferenceUnique(long orderTransactionDbId, long structureDbId, string reference)
       {
          Database db = CreateDatabase();
-         using (DbCommand dbCommand = DACHelper.CreateCommand(db, IsUniqueReferenceForUpdateSql, false, TransactionIsolationLevel.ReadUncommitted))
+         using (DbCommand dbCommand = DACHelper.CreateCommand(db, IsUniqueReferenceForUpdateSql, false, CommandTimeout.Default))
          {
             dbCommand.AddCommandParameter("@Transactions_ID", DbType.Int64, orderTransactionDbId);
             dbCommand.AddCommandParameter("@p_Reference", DbType.String, reference);
@@ -223,7 +223,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       public bool IsReferenceUnique(long orderTransactionDbId, string reference)
       {
          Database db = CreateDatabase();
-         using (DbCommand dbCommand = DACHelper.CreateCommand(db, IsUniqueReferenceSql, false, TransactionIsolationLevel.ReadUncommitted))
+         using (DbCommand dbCommand = DACHelper.CreateCommand(db, IsUniqueReferenceSql, false, CommandTimeout.Default))
          {
             dbCommand.AddCommandParameter("@Transactions_ID", DbType.Int64, orderTransactionDbId);
             dbCommand.AddCommandParameter("@p_Reference", DbType.String, reference);
@@ -241,7 +241,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, this.StructureContractPrice, false, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, this.StructureContractPrice, false, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Transactions_ID", DbType.Int64, orderTransactionDbId);
                using (var dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
@@ -272,7 +272,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             var db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, GetManyContractPricesSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetManyContractPricesSql, true, CommandTimeout.Default))
             {
                DataTable dataTable = DACHelper.CreateDataTableForIdList(structureDbIds, "ID");
                SqlParameter param = new SqlParameter("@tvpStructureIds", dataTable);
@@ -311,7 +311,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             Database db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresSyncVersionsByIdStoredProc, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresSyncVersionsByIdStoredProc, true, CommandTimeout.Default))
             {
                DataTable dataTable = DACHelper.CreateDataTableForIdList(structureDbIds, "ID");
                SqlParameter param = new SqlParameter("@tvpStructureIds", dataTable);
@@ -383,11 +383,11 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
             var schemeType = dataReader.GetEnum<SchemeType>("SchemeType");
             var schemeId = dataReader.GetGuid("RoundingWastageSchemesID");
 
-            if (schemeType == SchemeType.LengthRoundingWastageScheme)
+            if (schemeType == SchemeType.LengthWastage)
                entity.LengthRoundingWastageSchemeId = schemeId;
-            else if (schemeType == SchemeType.QuantityRoundingWastageScheme)
+            else if (schemeType == SchemeType.QuantityWastage)
                entity.QuantityRoundingWastageSchemeId = schemeId;
-            else if (schemeType == SchemeType.CostWastageScheme)
+            else if (schemeType == SchemeType.CostWastage)
                entity.CostWastageSchemeId = schemeId;
          }
       }
@@ -461,7 +461,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          // An unknown disposition byte reads as NotSet rather than null.
          var selectedOrderDisposition = EnumHelper.IsValid((StructureOrderDispositionType)intOrderDispositionType, true)
                                        ? (StructureOrderDispositionType?)intOrderDispositionType
-                                       : StructureOrderDispositionType.NotSet;
+                                       : StructureOrderDispositionType.None;
 
          return new Structure(dataReader.GetGuid(IdColumnName),
                               dataReader.GetInt64("Structures_ID"),
@@ -531,7 +531,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdsByModelIdSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdsByModelIdSql, true, CommandTimeout.Default))
             {
                dbCommand.CommandType = CommandType.StoredProcedure;
                dbCommand.AddCommandParameter("@ModelId", DbType.Guid, modelId);
@@ -564,7 +564,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdsByModelPathSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdsByModelPathSql, true, CommandTimeout.Default))
             {
                dbCommand.CommandType = CommandType.StoredProcedure;
                dbCommand.AddCommandParameter("@ModelPath", DbType.String, modelPath);
@@ -590,7 +590,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresLinkStatusByStructureIDSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresLinkStatusByStructureIDSql, true, CommandTimeout.Default))
             {
                dbCommand.CommandType = CommandType.StoredProcedure;
                dbCommand.AddCommandParameter("@Structure_Id", DbType.Int64, structureId);
@@ -615,7 +615,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             Database db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureLinkStatusForManyStructuresSQL, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureLinkStatusForManyStructuresSQL, true, CommandTimeout.Default))
             {
                DataTable dataTable = DACHelper.CreateDataTableForIdList(structureDbIds, "ID");
                SqlParameter param = new SqlParameter("@tvpStructureIds", dataTable);
@@ -649,7 +649,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresLinksByStructureIDSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructuresLinksByStructureIDSql, true, CommandTimeout.Default))
             {
                dbCommand.CommandType = CommandType.StoredProcedure;
                dbCommand.AddCommandParameter("@Structure_ID", DbType.Int64, structuredbId);
@@ -697,7 +697,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, Del_SyncVersionsStoredProc, true, TransactionIsolationLevel.ReadUncommitted))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, Del_SyncVersionsStoredProc, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structuresDbId);
 
@@ -719,7 +719,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, SaveModelSavedTimeSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, SaveModelSavedTimeSql, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@ModelFilesId", DbType.Guid, guid);
                dbCommand.AddCommandParameter("@ExternalVersion", DbType.DateTime, dateTime);
@@ -751,7 +751,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, UpdateLinkedStructuresInformationSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, UpdateLinkedStructuresInformationSql, true, CommandTimeout.Default))
             {
                using (DataTable dataTable = CreateLinkedStructuresDataTable(linkedStructuresToUpdate, structures))
                {
@@ -804,7 +804,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             Database db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, SaveStructureSyncTime, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, SaveStructureSyncTime, true, CommandTimeout.Default))
             {
                using (DataTable dataTable = CreateSyncVersionDataTable(structures, isCopy))
                {
@@ -864,7 +864,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, _getStructureFilesStoredProcedure, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, _getStructureFilesStoredProcedure, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structureId);
 
@@ -910,7 +910,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
             try
             {
                Database db = CreateDatabase();
-               using (var dbCommand = DACHelper.CreateCommand(db, _saveStructureFilesStoredProcedure, true, TransactionIsolationLevel.ReadUncommitted))
+               using (var dbCommand = DACHelper.CreateCommand(db, _saveStructureFilesStoredProcedure, true, CommandTimeout.Default))
                {
                   SqlParameter param = new SqlParameter("@tvpStructureFilesType", dataTable);
                   param.SqlDbType = SqlDbType.Structured;
@@ -936,7 +936,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetUpdateAllJobNamesSQL(settings, facilityId), false, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetUpdateAllJobNamesSQL(settings, facilityId), false, CommandTimeout.Default))
             {
                ExecuteNonQuery(db, dbCommand);
             }
@@ -1011,7 +1011,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                                                      structure.PackagesFilterXML,
                                                      structure.BOMShoppingCartsFilterXML);
          Database db = CreateDatabase();
-         using (var dbCommand = DACHelper.CreateCommand(db, UpdateShallowLoadedStructureSql, true, TransactionIsolationLevel.ReadUncommitted))
+         using (var dbCommand = DACHelper.CreateCommand(db, UpdateShallowLoadedStructureSql, true, CommandTimeout.Default))
          {
             dbCommand.AddCommandParameter("@StructuresId", DbType.Guid, structure.Id);
             dbCommand.AddCommandParameter("@StructureName", DbType.String, structure.Name);
@@ -1057,7 +1057,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetSyncTimesStoredProc, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetSyncTimesStoredProc, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structureDbId);
 
@@ -1091,7 +1091,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureLinkToDataByStructureId, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureLinkToDataByStructureId, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structure_Id", DbType.Int64, structureDbId);
 
@@ -1139,7 +1139,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetReferencesByStructuresIdSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetReferencesByStructuresIdSql, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@StructuresId", DbType.Guid, structureId);
 
@@ -1168,7 +1168,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetEngineeringFilePropertiesForAllStructuresSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetEngineeringFilePropertiesForAllStructuresSql, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@FacilitiesId", DbType.Guid, facilityId);
 
@@ -1313,7 +1313,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             Database db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureDbIdByStructureId, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureDbIdByStructureId, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@StructuresId", DbType.Guid, structureId);
                // Returns null when no structure matches the GUID.
@@ -1334,7 +1334,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          {
             Database db = CreateDatabase();
 
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdByStructureDbId, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureIdByStructureDbId, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structureDbId);
                return (Guid?)ExecuteScalar(db, dbCommand);
@@ -1375,7 +1375,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          return structureLaborCostSchemeId;
       }
 
-      private Guid? GetNullableGuidByStructureDbId(long? structureDbId, string sql, bool secondParameter = false, SchemeType schemeType = SchemeType.LengthRoundingWastageScheme)
+      private Guid? GetNullableGuidByStructureDbId(long? structureDbId, string sql, bool secondParameter = false, SchemeType schemeType = SchemeType.LengthWastage)
       {
          if (!structureDbId.HasValue)
             return null;
@@ -1384,7 +1384,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, sql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, sql, true, CommandTimeout.Default))
             {
                dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structureDbId.Value);
                if (secondParameter)
@@ -1564,31 +1564,31 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          var sql = string.Empty;
          switch (property)
          {
-            case JobNameProperty.TransactionName:
+            case JobNameProperty.OrderTransactionName:
                sql = "t.TransactionName";
                break;
             case JobNameProperty.StructureName:
                sql = "s.StructureName";
                break;
-            case JobNameProperty.SiteName:
+            case JobNameProperty.StructureSiteName:
                sql = "j.SiteName";
                break;
-            case JobNameProperty.LotNumber:
+            case JobNameProperty.StructureLotNumber:
                sql = "j.LotNumber";
                break;
-            case JobNameProperty.SalesDeliveryAreaName:
+            case JobNameProperty.StructureDeliveryArea:
                sql = "sda.SaleDeliveryAreaName";
                break;
-            case JobNameProperty.PostalAddressSiteName:
+            case JobNameProperty.StructureSubdivision:
                sql = "st.SiteName";
                break;
-            case JobNameProperty.PostalAddressStreetName:
+            case JobNameProperty.StructureAddressLine1:
                sql = "pa.Street";
                break;
-            case JobNameProperty.PostalAddressStreet2Name:
+            case JobNameProperty.StructureAddressLine2:
                sql = "pa.Street2";
                break;
-            case JobNameProperty.PostalAddressCity:
+            case JobNameProperty.StructureCity:
                sql = "pa.City";
                break;
             case JobNameProperty.ModelName:
@@ -1600,19 +1600,19 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
             case JobNameProperty.StructureCategory:
                sql = "a.ListName";
                break;
-            case JobNameProperty.Elevation:
+            case JobNameProperty.StructureElevation:
                sql = "s.Elevation";
                break;
-            case JobNameProperty.PlanName:
+            case JobNameProperty.OrderTransactionPlanName:
                sql = "t.PlanName";
                break;
-            case JobNameProperty.CompanyName:
+            case JobNameProperty.CustomerName:
                sql = "cp.CompanyName";
                break;
-            case JobNameProperty.MultiFamilyName:
+            case JobNameProperty.MultiFamilyPhaseName:
                sql = "mfp.Name";
                break;
-            case JobNameProperty.MultiFamilyLevelsName:
+            case JobNameProperty.MultiFamilyLevelName:
                sql = "mfl.Name";
                break;
             case JobNameProperty.ProjectName:
@@ -1681,7 +1681,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureItemSummariesSql, true, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureItemSummariesSql, true, CommandTimeout.Default))
             {
                DataTable dataTable = DACHelper.CreateDataTableForIdList(structureDbIds, "ID");
                SqlParameter param = new SqlParameter("@tvpContextIdList", dataTable);
@@ -1905,7 +1905,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetModelImportPatternsForAllStructuresSql, false, TransactionIsolationLevel.ReadUncommitted))
+            using (var dbCommand = DACHelper.CreateCommand(db, GetModelImportPatternsForAllStructuresSql, false, CommandTimeout.Default))
             {
                using (var dataReader = new TypedDataReader(ExecuteReader(db, dbCommand), false))
                {
@@ -1933,7 +1933,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateModelImportPatternsForStructuresSql, false, TransactionIsolationLevel.ReadUncommitted))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateModelImportPatternsForStructuresSql, false, CommandTimeout.Default))
             {
                var datatable = new DataTable();
                datatable.Columns.Add("ID", typeof(Int64));

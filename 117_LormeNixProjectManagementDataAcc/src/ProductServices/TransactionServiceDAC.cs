@@ -209,5 +209,15 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductServices
         {
             return this.DeleteBulkChanges(entities);
         }
+
+        public void Insert(TransactionService[] entities, EntityParentInfo[] entityParentInfoCollection)
+        {
+            this.InsertBulkChanges(entities, entityParentInfoCollection);
+        }
+
+        public bool Update(TransactionService[] entities, out IList<TransactionService> conflictingEntities)
+        {
+            return this.UpdateBulkChanges(entities, out conflictingEntities);
+        }
     }
 }

@@ -96,13 +96,13 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             
             Database database = CreateDatabase();
             
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, UnscheduledEntitiesStoredProcedure, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, UnscheduledEntitiesStoredProcedure, isStoredProc: true))
             {
                 // The calendar triggers are split by type into three id lists. A type with no
                 // triggers still sends an empty table-valued parameter rather than leaving the
                 // parameter out.
                 DataTable availableTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Available)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.AvailableForSchedulingTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -112,7 +112,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 dbCommand.Parameters.Add(availableTrgParameter);
 
                 DataTable scheduledTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Scheduled)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.ScheduleTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -122,7 +122,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 dbCommand.Parameters.Add(scheduledTrgParameter);
 
                 DataTable completedTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Completed)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.CompletedTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -134,7 +134,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 // Facility parameters are sent only for Entity owners on calendars of the
                 // component-produced manufacturing facility type. In that case every entity takes
                 // its facility id from the facilityId argument instead of the FacilitiesID column.
-                Boolean fillFacilityParams = ownerType == BusinessObjectType.Entity && calendar.FacilityType == FacilityTypes.ComponentProduced_ManufacturingType;
+                Boolean fillFacilityParams = ownerType == BusinessObjectType.Entity && calendar.FacilityType == FacilityTypes.Manufacturing;
                 if (fillFacilityParams)
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@FacilityType", DbType.Byte, calendar.FacilityType);
@@ -203,7 +203,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             IList<ScheduledEntity> scheduledEntities = new List<ScheduledEntity>();
             Database database = CreateDatabase();
 
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, ScheduledEntitiesStoredProcedure, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, ScheduledEntitiesStoredProcedure, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(dbCommand, "@CalendarID", DbType.Guid, calendar.Id);
                 DACHelper.AddCommandParameter(dbCommand, "@StartDate", DbType.DateTime, startDate);
@@ -213,7 +213,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 // Only the Scheduled and Completed triggers are sent here. Available triggers are
                 // not part of this query.
                 DataTable startTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Scheduled)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.ScheduleTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -223,7 +223,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 dbCommand.Parameters.Add(startTrgParameter);
 
                 DataTable completedTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Completed)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.CompletedTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -241,7 +241,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 // Same rule as for unscheduled entities: the facility parameters are sent, and the
                 // facilityId argument overrides the FacilitiesID column, only for Entity owners on
                 // component-produced manufacturing calendars.
-                Boolean fillFacilityParams = ownerType == BusinessObjectType.Entity && calendar.FacilityType == FacilityTypes.ComponentProduced_ManufacturingType;
+                Boolean fillFacilityParams = ownerType == BusinessObjectType.Entity && calendar.FacilityType == FacilityTypes.Manufacturing;
                 if (fillFacilityParams)
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@FacilityType", DbType.Byte, calendar.FacilityType);
@@ -335,7 +335,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             IList<ScheduledEntity> scheduledEntities = new List<ScheduledEntity>();
             Database database = CreateDatabase();
 
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetScheduledEntitiesByCalendarUnitsIdStoredProcedureSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetScheduledEntitiesByCalendarUnitsIdStoredProcedureSQL, isStoredProc: true))
             {
                 // The id table is disposed only after the reader has been fully consumed, because
                 // the command still refers to it while it runs.
@@ -470,7 +470,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         {
             // Owners of type Facilities use the production-group procedures for insert; every
             // other owner type uses the standard procedure.
-            if (entity.OwnerType != BusinessObjectType.Facilities)
+            if (entity.OwnerType != BusinessObjectType.Facility)
             {
                 return InsertSQL;
             } else
@@ -486,7 +486,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             {
                 // The same Facilities split as insert. Any entity that is not a ScheduledEntity
                 // gets an empty statement name.
-                if (scheduledEntity.OwnerType != BusinessObjectType.Facilities)
+                if (scheduledEntity.OwnerType != BusinessObjectType.Facility)
                     return UpdateSQL;
                 else
                     return UpdateForProductionGroupSQL;
@@ -500,8 +500,8 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             Database db = CreateDatabase();
             // Facilities owners go to the production-group procedure; all other owner types go to
             // the standard one.
-            string sql = scheduledEntity.OwnerType == BusinessObjectType.Facilities ? AssignScheduledEntityToWorkStationForProductionGroupSQL : AssignScheduledEntityToWorkStationSQL;
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, sql, isSqlCommand: true))
+            string sql = scheduledEntity.OwnerType == BusinessObjectType.Facility ? AssignScheduledEntityToWorkStationForProductionGroupSQL : AssignScheduledEntityToWorkStationSQL;
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, sql, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(dbCommand, "@WorkStationsId", DbType.Guid, workStationsId);
                 DACHelper.AddCommandParameter(dbCommand, "@ScheduledEntities_Id", DbType.Int64, scheduledEntity.DatabaseId.Value);
@@ -519,7 +519,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         public void ProcessScheduledEntitiesForChangeInTrackingPoint(TrackingPoint trackingPoint, Nullable<Guid> calendarIdToExclude, Nullable<Guid> workStationsId, Guid calendarsId)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, ProcessScheduledEntitiesForChangeInTrackingPointSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, ProcessScheduledEntitiesForChangeInTrackingPointSQL, isStoredProc: true))
             {
                 //handling timezone of user, date coming from ui sets to 00:00:00 on register, require this to use users timezone 
                 var trackDate = trackingPoint.TrackingPointDate.HasValue ? trackingPoint.TrackingPointDate.Value.ToLocalTime() : trackingPoint.TrackingPointDate;
@@ -547,7 +547,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         public void ProcessScheduledEntitiesForChangeInTrackingPoints(TrackingPoint[] trackingPoints, Nullable<Guid> calendarIdToExclude, Nullable<Guid>[] workStationIds, Guid[] calendarIds)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, ProcessScheduledEntitiesForChangeInTrackingPointsSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, ProcessScheduledEntitiesForChangeInTrackingPointsSQL, isStoredProc: true))
             {
                 using (DataTable dataTable = new DataTable())
                 {
@@ -598,7 +598,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             Database database = CreateDatabase();
             Guid configureTrackingPointId= Guid.Empty;
 
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetConfigureTrackingPointForDelGroupsSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetConfigureTrackingPointForDelGroupsSQL, isStoredProc: true))
             {
                 using (DataTable configureTrackingPointsDataTable = configureTrackingPointIDs.CreateDataTableForIdList())
                 {
@@ -631,7 +631,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             Database database = CreateDatabase();
             try
             {
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetTrackingPointByConfigurationIdAndOwnerId, isSqlCommand: true))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetTrackingPointByConfigurationIdAndOwnerId, isStoredProc: true))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@ConfigureTrackingPointsId", DbType.Guid, dynamicId);
                     DACHelper.AddCommandParameter(dbCommand, "@Owner_Id", DbType.Int64, ownerDbId);
@@ -658,7 +658,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         public void UpdateScheduledEntitiesPriority(IEnumerable<ScheduledEntity> scheduledEntities)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, BulkUpdateScheduledPrioritiesSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, BulkUpdateScheduledPrioritiesSQL, isStoredProc: true))
             {
                 // The entities are copied to a list once to fill the table. The sequence is
                 // enumerated again for each returned row, so it must give the same items each time
@@ -693,12 +693,12 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
 
             Database database = CreateDatabase();
 
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetUncompletedEntitiesMarkedAsScheduledSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetUncompletedEntitiesMarkedAsScheduledSQL, isStoredProc: true))
             {
                 // Only Scheduled and Completed trigger ids are sent. An empty list for either type
                 // is still passed as an empty table.
                 DataTable startTriggerDataTable = calendar.TriggerCollection
-                   .Where(trigger => trigger.TriggerType == CalendarTriggerType.Scheduled)
+                   .Where(trigger => trigger.TriggerType == CalendarTriggerType.ScheduleTrigger)
                    .Select(ctp => ctp.ConfigureTrackingPointId)
                    .ToList()
                    .CreateDataTableForIdList();
@@ -708,7 +708,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 dbCommand.Parameters.Add(startTrgParameter);
 
                 DataTable completedTriggerDataTable = calendar.TriggerCollection
-                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.Completed)
+                    .Where(trigger => trigger.TriggerType == CalendarTriggerType.CompletedTrigger)
                     .Select(ctp => ctp.ConfigureTrackingPointId)
                     .ToList()
                     .CreateDataTableForIdList();
@@ -779,7 +779,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         internal void UpdateScheduledUnitSize(Int64 schedulingUnitId, decimal unitSize)
         {
             Database database = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(database, UpdateScheduledUnitsSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(database, UpdateScheduledUnitsSQL, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(dbCommand, "@CalendarUnits_Id", DbType.Int64, schedulingUnitId);
                 DACHelper.AddCommandParameter(dbCommand, "@UnitSize", DbType.Decimal, unitSize);
@@ -791,7 +791,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         internal void UpdateScheduledUnitSize(IEnumerable<SchedulingUnit> entities)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, BulkUpdateScheduledUnitsSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, BulkUpdateScheduledUnitsSQL, isStoredProc: true))
             {
                 using (DataTable dataTable = CreateDataTable(entities))
                 {
@@ -822,7 +822,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         public void UpdateScheduledEntityUnitSize(ScheduledEntity scheduledEntity, Decimal unitSize)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateScheduledEntityUnitSizeSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, UpdateScheduledEntityUnitSizeSQL, isStoredProc: true))
             {
                 DACHelper.AddCommandParameter(dbCommand, "@ScheduledUnitSize", DbType.Decimal, unitSize);
                 DACHelper.AddCommandParameter(dbCommand, "@ScheduledEntities_Id", DbType.Int64, scheduledEntity.DatabaseId.Value);
@@ -839,7 +839,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         {
             List<ScheduledEntity> leftOverEntities = new List<ScheduledEntity>();
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetSplitEntitiesToBeScheduled, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, GetSplitEntitiesToBeScheduled, isStoredProc: true))
             {
                 DataTable ownerIdsTable = DACHelper.CreateDataTableForIdList(ownerIds, "ID");
                 SqlParameter ownerIdsParameter = new SqlParameter("@OwnerIdList", ownerIdsTable);
@@ -884,7 +884,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 Database database = CreateDatabase();
                 using (DbCommand dbCommand =
                     DACHelper.CreateCommand(database, CheckIfEntitiesOnTripsStoredProcedure,
-                        isSqlCommand: true))
+                        isStoredProc: true))
                 {
                     DataTable calendarUnitsIDsDataTable = DACHelper.CreateDataTableForIdList(calendarUnitIds, "ID");
                     SqlParameter calendarUnitsIDsParameter = new SqlParameter("@CalendarUnits_IDs", calendarUnitsIDsDataTable)
@@ -916,7 +916,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             try
             {
                 Database database = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetUncompletedScheduledEntityDetailsSql, isSqlCommand: true))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetUncompletedScheduledEntityDetailsSql, isStoredProc: true))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@CalendarId", DbType.Guid, calendarId);
                     DACHelper.AddCommandParameter(dbCommand, "@OwnerType", DbType.Byte, ownerType);
@@ -963,17 +963,17 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             // Rows are split by owner type. Facilities owners go to the production-group procedure
             // and all others to the standard one. Each procedure runs only if it has at least one
             // row, and the sequence is enumerated up to four times.
-            if (scheduledEntitiesWorkStations.Any(sed => sed.OwnerType != BusinessObjectType.Facilities))
-                this.UpdateWorkStationsForScheduledEntitiesList(UpdateScheduledEntityWorkStationsSQL, scheduledEntitiesWorkStations.Where(sed => sed.OwnerType != BusinessObjectType.Facilities));
+            if (scheduledEntitiesWorkStations.Any(sed => sed.OwnerType != BusinessObjectType.Facility))
+                this.UpdateWorkStationsForScheduledEntitiesList(UpdateScheduledEntityWorkStationsSQL, scheduledEntitiesWorkStations.Where(sed => sed.OwnerType != BusinessObjectType.Facility));
 
-            if (scheduledEntitiesWorkStations.Any(sed => sed.OwnerType == BusinessObjectType.Facilities))
-                this.UpdateWorkStationsForScheduledEntitiesList(UpdateScheduledEntityWorkStationsForProductionGroupsSQL, scheduledEntitiesWorkStations.Where(sed => sed.OwnerType == BusinessObjectType.Facilities));
+            if (scheduledEntitiesWorkStations.Any(sed => sed.OwnerType == BusinessObjectType.Facility))
+                this.UpdateWorkStationsForScheduledEntitiesList(UpdateScheduledEntityWorkStationsForProductionGroupsSQL, scheduledEntitiesWorkStations.Where(sed => sed.OwnerType == BusinessObjectType.Facility));
         }
 
         private void UpdateWorkStationsForScheduledEntitiesList(string updateWorkStationsSQL, IEnumerable<ScheduledEntityDetails> scheduledEntitiesWorkStations)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, updateWorkStationsSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, updateWorkStationsSQL, isStoredProc: true))
             {
                 DataTable dataTable = new DataTable();
                 // Column order is work station Guid first, then scheduled entity id. The table
@@ -995,7 +995,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
         public bool DeleteLeftoverUnsplitScheduledEntities(IEnumerable<ScheduledEntity> scheduledEntities)
         {
             Database db = CreateDatabase();
-            using (DbCommand dbCommand = DACHelper.CreateCommand(db, DeleteUnsplitScheduledEntitiesSQL, isSqlCommand: true))
+            using (DbCommand dbCommand = DACHelper.CreateCommand(db, DeleteUnsplitScheduledEntitiesSQL, isStoredProc: true))
             {
                 DataTable dataTable = new DataTable();
                 dataTable.Columns.Add("ID", typeof(Int64));
@@ -1026,7 +1026,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             try
             {
                 Database database = CreateDatabase();
-                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetOwnerReferencesByIdsSql, isSqlCommand: true))
+                using (DbCommand dbCommand = DACHelper.CreateCommand(database, GetOwnerReferencesByIdsSql, isStoredProc: true))
                 {
                     DACHelper.AddCommandParameter(dbCommand, "@OwnerType", DbType.Byte, ownerType);
 

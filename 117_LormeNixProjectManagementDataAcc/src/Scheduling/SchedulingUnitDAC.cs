@@ -8,12 +8,10 @@ using System.Linq;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using LormeNix.Administration.BusinessEntities.Common;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Infrastructure.DAC;
-using LormeNix.Infrastructure.DAC.Common;
 using LormeNix.Infrastructure.DAC.Exceptions;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
@@ -178,7 +176,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             }
             else if (parentType == typeof (InvoiceGroup))
             {
-                ownerType = BusinessObjectType.GroupInvoice;
+                ownerType = BusinessObjectType.InvoiceGroup;
             }
             else if (parentType == typeof (Structure))
             {
@@ -186,23 +184,23 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             }
             else if (parentType == typeof (ProjectProductionGroup))
             {
-                ownerType = BusinessObjectType.GroupProjectProduction;
+                ownerType = BusinessObjectType.ProjectProductionGroup;
             }
             else if (parentType == typeof (StructureProductionGroup))
             {
-                ownerType = BusinessObjectType.GroupStructureProduction;
+                ownerType = BusinessObjectType.StructureProductionGroup;
             }
             else if (parentType == typeof (ProjectDeliveryGroup))
             {
-                ownerType = BusinessObjectType.GroupProjectDelivery;
+                ownerType = BusinessObjectType.ProjectDeliveryGroup;
             }
             else if (parentType == typeof (StructureDeliveryGroup))
             {
-                ownerType = BusinessObjectType.GroupStructureDelivery;
+                ownerType = BusinessObjectType.StructureDeliveryGroup;
             }
             else if (parentType == typeof (BandingPack))
             {
-                ownerType = BusinessObjectType.GroupBanding;
+                ownerType = BusinessObjectType.BandingPack;
             }
             else if ((parentType == typeof(Item))
                 || (parentType == typeof(IndividualItem))
@@ -211,7 +209,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 || (parentType == typeof(AggregateItem))
                 || (parentType == typeof(TransactionService)))
             {
-                ownerType = BusinessObjectType.ItemService;
+                ownerType = BusinessObjectType.Item;
             }
 
             return ownerType;
@@ -379,7 +377,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 case BusinessObjectType.Structure:
                     sqlString = GetUncompletedStructureIdsSQL;
                     break;
-                case BusinessObjectType.ItemService:
+                case BusinessObjectType.Item:
                     sqlString = GetUncompletedItemIdsSQL;
                     break;
             }
@@ -389,9 +387,9 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 // First throws if the calendar has no Complete trigger, and likewise below for
                 // Scheduled; only the Estimated trigger is optional and is sent as null when
                 // absent.
-                var completedTrigger = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Complete).First();
+                var completedTrigger = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.CompletedTrigger).First();
                 var estimateTrigger = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Estimated).FirstOrDefault();
-                var scheduleTrigger = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Scheduled).First();
+                var scheduleTrigger = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.ScheduleTrigger).First();
 
                 DACHelper.AddCommandParameter(dbCommand, "@FacilitiesID", DbType.Guid, facilityId);
                 DACHelper.AddCommandParameter(dbCommand, "@AvailableTriggerID", DbType.Guid, estimateTrigger == null ? (Guid?)null : estimateTrigger.ConfigureTrackingPointId);
@@ -409,7 +407,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                        Guid? childOwnerId = transactionsId;
                        // At structure and item level each row names a child of the order, which
                        // may be null when the order has none; such rows are skipped.
-                       if (calendar.SchedulingLevel == BusinessObjectType.ItemService || calendar.SchedulingLevel == BusinessObjectType.Structure)
+                       if (calendar.SchedulingLevel == BusinessObjectType.Item || calendar.SchedulingLevel == BusinessObjectType.Structure)
                        {
                            childOwnerId = dataReader.GetNullableGuid("ChildOwnerId");
                            childOwnerDbId = dataReader.GetNullableInt64("ChildOwnerDbId");
@@ -461,9 +459,9 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
             {
                  // Unlike the single-trigger query, every trigger of each type is sent, joined
                  // into comma-delimited strings; a type with no trigger gives an empty list.
-                 var completedTriggers = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Complete).Select(ctp => ctp.ConfigureTrackingPointId);
+                 var completedTriggers = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.CompletedTrigger).Select(ctp => ctp.ConfigureTrackingPointId);
                 var estimatedTriggers = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Estimated).Select(ctp => ctp.ConfigureTrackingPointId);
-                var scheduleTriggers = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.Scheduled).Select(ctp => ctp.ConfigureTrackingPointId);
+                var scheduleTriggers = calendar.TriggerCollection.Where(trigger => trigger.TriggerType == CalendarTriggerType.ScheduleTrigger).Select(ctp => ctp.ConfigureTrackingPointId);
 
                 DACHelper.AddCommandParameter(dbCommand, "@FacilitiesID", DbType.Guid, facilityId);
                 DACHelper.AddCommandParameter(dbCommand, "@completedTriggers", DbType.String, DACHelper.BuildCommaDelimitedGuidString(completedTriggers));

@@ -230,7 +230,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
         {
             while (dataReader.Read())
             {
-                var sortInfo = new StructureSortInfo(dataReader.GetGuid("TransactionsID"),
+                var sortInfo = new StructureSortInfo(Guid.Empty, dataReader.GetGuid("TransactionsID"),
                                                      dataReader.GetGuid("OwnerId"),
                                                      dataReader.GetInt32("SortOrder"),
                                                      dataReader.GetInt64("CreatedTime"),
@@ -247,7 +247,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
         {
             while (dataReader.Read())
             {
-                var sortInfo = new SetSortInfo(dataReader.GetGuid("StructuresID"),
+                var sortInfo = new SetSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                dataReader.GetNullableGuid("ParentSetsID"),
                                                dataReader.GetGuid("OwnerId"),
                                                dataReader.GetInt32("SortOrder"),
@@ -281,7 +281,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                     // NameSuffix, which the other kinds do not read.
                     case ItemAndPieceType.CompositeMember:
                     case ItemAndPieceType.CustomCompositeMember:
-                        SortInfo sortInfo = new CompositeItemSortInfo(dataReader.GetGuid("StructuresID"),
+                        SortInfo sortInfo = new CompositeItemSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                                       dataReader.GetNullableGuid("SetsID"),
                                                                       dataReader.GetGuid("OwnerId"),
                                                                       dataReader.GetInt32("SortOrder"),
@@ -298,7 +298,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                         break;
 
                     case ItemAndPieceType.Component:
-                        sortInfo = new ComponentItemSortInfo(dataReader.GetGuid("StructuresID"),
+                        sortInfo = new ComponentItemSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                              dataReader.GetNullableGuid("SetsID"),
                                                              dataReader.GetNullableGuid("AssociatedItemsID"),
                                                              dataReader.GetGuid("OwnerId"),
@@ -317,7 +317,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                     // The associated-item identifiers are passed as null here. Only components
                     // carry a link to an associated item.
                     default:
-                        sortInfo = new ItemSortInfo(dataReader.GetGuid("StructuresID"),
+                        sortInfo = new ItemSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                     dataReader.GetNullableGuid("SetsID"),
                                                     null,
                                                     dataReader.GetGuid("OwnerId"),
@@ -342,7 +342,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
 
             while (dataReader.Read())
             {
-                var sortInfo = new IndividualItemSortInfo(dataReader.GetGuid("StructuresID"),
+                var sortInfo = new IndividualItemSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                           dataReader.GetNullableGuid("SetsID"),
                                                           dataReader.GetGuid("OwnerId"),
                                                           dataReader.GetInt32("SortOrder"),
@@ -366,7 +366,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
 
             while (dataReader.Read())
             {
-                var sortInfo = new ItemSortInfo(dataReader.GetGuid("StructuresID"),
+                var sortInfo = new ItemSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                 dataReader.GetNullableGuid("SetsID"),
                                                 null,
                                                 dataReader.GetGuid("OwnerId"),
@@ -387,7 +387,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
         {
             while (dataReader.Read())
             {
-                var sortInfo = new GroupSortInfo(dataReader.GetGuid("StructuresID"),
+                var sortInfo = new GroupSortInfo(Guid.Empty, dataReader.GetGuid("StructuresID"),
                                                  dataReader.GetGuid("OwnerId"),
                                                  dataReader.GetEnum<SortOwnerType>("OwnerType"),
                                                  dataReader.GetInt32("SortOrder"),
@@ -406,9 +406,9 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
             {
                 // Banding-pack rows carry no owner type column. Every row is tagged as a banding
                 // pack group, and the banding pack owner plays the parent's role.
-                var sortInfo = new GroupSortInfo(dataReader.GetGuid("BandingPackOwnerId"), 
+                var sortInfo = new GroupSortInfo(Guid.Empty, dataReader.GetGuid("BandingPackOwnerId"), 
                                                  dataReader.GetGuid("OwnerId"),
-                                                 SortOwnerType.BandingPackGroup, 
+                                                 SortOwnerType.BandingPack, 
                                                  dataReader.GetInt32("SortOrder"),
                                                  dataReader.GetInt64("CreatedTime"),
                                                  dataReader.GetString("Reference"),
@@ -423,7 +423,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
         {
             while (dataReader.Read())
             {
-                var sortInfo = new GroupSortInfo(dataReader.GetGuid("TransactionsID"),
+                var sortInfo = new GroupSortInfo(Guid.Empty, dataReader.GetGuid("TransactionsID"),
                                                  dataReader.GetGuid("OwnerId"),
                                                  dataReader.GetEnum<SortOwnerType>("OwnerType"),
                                                  dataReader.GetInt32("SortOrder"),
@@ -489,7 +489,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                                                                                                                   // The GroupType parameter selects which kind is
                                                                                                                   // returned. The enum is sent as an Int16, so its
                                                                                                                   // values must fit that range.
-                                                                                                                  DACHelper.AddCommandParameter(cmd, "@GroupType", DbType.Int16, GroupType.Invoice);
+                                                                                                                  DACHelper.AddCommandParameter(cmd, "@GroupType", DbType.Int16, GroupType.InvoiceGroup);
                                                                                                               }), false))
                 {
                     CreateTransactionGroupsSortInfoData(sortInfoData, typedReader);
@@ -502,7 +502,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                                                                                                               (Database db, DbCommand cmd) =>
                                                                                                               {
                                                                                                                   DACHelper.AddCommandParameter(cmd, "@Transactions_Id", DbType.Int64, transactionDbId);
-                                                                                                                  DACHelper.AddCommandParameter(cmd, "@GroupType", DbType.Int16, GroupType.Supplier);
+                                                                                                                  DACHelper.AddCommandParameter(cmd, "@GroupType", DbType.Int16, GroupType.SupplierGroup);
                                                                                                               }), false))
                 {
                     CreateTransactionGroupsSortInfoData(sortInfoData, typedReader);

@@ -7,11 +7,11 @@ using System.Linq;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.TrackingPoints;
 using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
@@ -938,7 +938,7 @@ namespace LormeNix.ProjectManagement.DataAccess.TrackingPoints
             SqlBinary timeStamp = dataReader.GetTimeStamp("RecordVersion");
 
             return new TrackingPoint(id: trackingPointId, isCompleted: isCompleted, trackingPointDate: trackingPointDate, personnelId: personnelId,
-                facilityId: facilityId, definitionId: configureTrackingPointId, dbId: dbId, ownerDbId: ownerDbId, ownerType: ownerType,
+                facilityId: facilityId, trackingPointDefinitionId: configureTrackingPointId, trackingPointDbId: dbId, ownerdbId: ownerDbId, ownerType: ownerType,
                 textEntry: textEntry, selectionListId: selectionListId, timeStamp: timeStamp);
         }
 
@@ -1327,14 +1327,14 @@ namespace LormeNix.ProjectManagement.DataAccess.TrackingPoints
                 SqlBinary timeStamp = dataReader.GetTimeStamp("RecordVersion");
 
                 var trackingPoint = new TrackingPoint(id: id, isCompleted: isCompleted, trackingPointDate: trackingPointDate, personnelId: personnelId,
-                facilityId: facilityId, definitionId: configureTrackingPointId, dbId: dbId, ownerDbId: ownerDbId, ownerType: ownerType,
+                facilityId: facilityId, trackingPointDefinitionId: configureTrackingPointId, trackingPointDbId: dbId, ownerdbId: ownerDbId, ownerType: ownerType,
                 textEntry: textEntry, selectionListId: selectionListId, timeStamp: timeStamp);
                 // Rows owned by any other type, or by owners not in the lists passed in, are
                 // dropped.
                 if (trackingPoint.OwnerType == Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Structure && structureDic.TryGetValue(trackingPoint.OwnerDbId, out Structure str))
-                    _ = str?.TrackingPoints.Add(trackingPoint);
-                else if (trackingPoint.OwnerType == Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Transaction && transactionDic.TryGetValue(trackingPoint.OwnerDbId, out OrderTransaction ot))
-                    _ = ot?.TrackingPoints.Add(trackingPoint);
+                    str?.TrackingPoints.Add(trackingPoint);
+                else if (trackingPoint.OwnerType == Administration.BusinessEntities.TrackingPoints.BusinessObjectType.OrderTransaction && transactionDic.TryGetValue(trackingPoint.OwnerDbId, out OrderTransaction ot))
+                    ot?.TrackingPoints.Add(trackingPoint);
             }
         }
 
@@ -1343,7 +1343,7 @@ namespace LormeNix.ProjectManagement.DataAccess.TrackingPoints
         {
             switch (businessObjectType)
             {
-                case Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Transaction:
+                case Administration.BusinessEntities.TrackingPoints.BusinessObjectType.OrderTransaction:
                     storedProcedure = "[LormeNix].[Get_TransactionsIdByTransactions_Id]";
                     parameterName = "@Transactions_Id";
                     resultName = "TransactionsId";

@@ -534,7 +534,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Trips
             {
                 // The switch lists every scheduling level the rollup supports. A new level needs
                 // both a case here and a matching procedure.
-                case BusinessObjectType.OT: return UpdateOTLevelTripRollupValuesStoredProcedure;
+                case BusinessObjectType.OrderTransaction: return UpdateOTLevelTripRollupValuesStoredProcedure;
                 case BusinessObjectType.Structure: return UpdateStructureLevelTripRollupValuesStoredProcedure;
                 case BusinessObjectType.StructureDeliveryGroup:
                 case BusinessObjectType.Project:

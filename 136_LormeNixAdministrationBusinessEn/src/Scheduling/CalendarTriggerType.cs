@@ -16,6 +16,10 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// <summary>
 		/// The completed property has been set on the tracking point (children) mapped to a calendar.
 		/// </summary>
-		CompletedTrigger = 2
+		CompletedTrigger = 2,
+		/// <summary>
+		/// The estimated trigger that the project management DACs (part 117) read, optional on a calendar; appended.
+		/// </summary>
+		Estimated = 3
 	}
 }

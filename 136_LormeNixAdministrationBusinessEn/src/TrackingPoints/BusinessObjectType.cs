@@ -53,6 +53,23 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfStructuresStructure", typeof(Resource))]
 		GroupOfStructuresStructure = 16,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfTransactionsTransaction", typeof(Resource))]
-		GroupOfTransactionsTransaction = 17
+		GroupOfTransactionsTransaction = 17,
+		// The owner and scheduling levels that the project management DACs (part 117) read; appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Entity", typeof(Resource))]
+		Entity = 18,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StructureGroup", typeof(Resource))]
+		StructureGroup = 19,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_FrameGroups", typeof(Resource))]
+		FrameGroups = 20,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_DeliveryGroup", typeof(Resource))]
+		DeliveryGroup = 21,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_AddressReleaseGroup", typeof(Resource))]
+		AddressReleaseGroup = 22,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SmartGroup", typeof(Resource))]
+		SmartGroup = 23,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_JobWalk", typeof(Resource))]
+		JobWalk = 24,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Group", typeof(Resource))]
+		Group = 25
 	}
 }

@@ -16,6 +16,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         SealGroup,
         SupplierGroup,
         ProductionPack,
+        // The group kinds that the group item and sort DACs (part 117) name; appended.
+        ProjectGroup,
+        StructureGroup,
+        DownloadGroup,
+        TransactionGroup,
+        Delivery,
+        Design,
     }
 
     /// <summary>

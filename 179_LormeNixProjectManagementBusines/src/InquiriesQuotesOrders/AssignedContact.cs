@@ -1,13 +1,83 @@
 using System;
+using System.Data.SqlTypes;
 using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 {
     /// <summary>
-    /// A contact assigned to an order transaction or a structure.
+    /// A contact assigned to an order transaction or a structure, in a role, and whether it is the
+    /// owner's primary contact.
     /// </summary>
     [Serializable]
     public class AssignedContact : BaseEntity
     {
+        /// <summary>
+        /// The kind of owner, as it is stored.
+        /// </summary>
+        public enum OwnerTypeEnum : byte
+        {
+            OrderTransaction = 0,
+            Structure = 1
+        }
+
+        private Guid _contactsId;
+        private Guid _ownerId;
+        private OwnerTypeEnum _ownerType;
+        private string _role;
+        private long _ownerDbId;
+        private bool _isPrimary;
+
+        public AssignedContact()
+        {
+        }
+
+        public AssignedContact(Guid id, Guid contactsId, Guid ownerId, byte ownerType, string role, long ownerDbId, long databaseId, bool isPrimary, SqlBinary timeStamp)
+            : base(id)
+        {
+            _contactsId = contactsId;
+            _ownerId = ownerId;
+            _ownerType = (OwnerTypeEnum)ownerType;
+            _role = role;
+            _ownerDbId = ownerDbId;
+            DatabaseId = databaseId;
+            _isPrimary = isPrimary;
+            TimeStamp = timeStamp;
+        }
+
+        public Guid ContactsId
+        {
+            get { return _contactsId; }
+            set { Set(ref _contactsId, value); }
+        }
+
+        public Guid OwnerId
+        {
+            get { return _ownerId; }
+            set { Set(ref _ownerId, value); }
+        }
+
+        public OwnerTypeEnum OwnerType
+        {
+            get { return _ownerType; }
+            set { Set(ref _ownerType, value); }
+        }
+
+        public string Role
+        {
+            get { return _role; }
+            set { Set(ref _role, value); }
+        }
+
+        public long OwnerDbId
+        {
+            get { return _ownerDbId; }
+            set { Set(ref _ownerDbId, value); }
+        }
+
+        public bool IsPrimary
+        {
+            get { return _isPrimary; }
+            set { Set(ref _isPrimary, value); }
+        }
     }
 }

@@ -1,13 +1,44 @@
 using System;
+using System.Data.SqlTypes;
 using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 {
     /// <summary>
-    /// A level of a multi-family project.
+    /// A level of a multi-family project, within one of its phases.
     /// </summary>
     [Serializable]
     public class MultiFamilyLevel : BaseEntity
     {
+        private long _phaseId;
+        private string _name;
+
+        public MultiFamilyLevel()
+        {
+        }
+
+        public MultiFamilyLevel(Guid id, long databaseId, long phaseId, string name, SqlBinary timeStamp)
+            : base(id)
+        {
+            DatabaseId = databaseId;
+            _phaseId = phaseId;
+            _name = name;
+            TimeStamp = timeStamp;
+        }
+
+        /// <summary>
+        /// The database id of the phase the level is in.
+        /// </summary>
+        public long PhaseId
+        {
+            get { return _phaseId; }
+            set { Set(ref _phaseId, value); }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { Set(ref _name, value); }
+        }
     }
 }

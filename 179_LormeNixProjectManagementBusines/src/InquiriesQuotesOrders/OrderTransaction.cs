@@ -129,6 +129,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         private AlwaysNeverPromptOption _moveAssociatedItemsOption;
         private long? _selectedOrientationDefinitionDbId;
         private bool _isArchived;
+        private bool _isPurged;
 
         private EntityCollection<SchedulingUnit> _schedulingUnitsCollection = new EntityCollection<SchedulingUnit>();
 
@@ -195,7 +196,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             Guid? lengthRoundingWastageSchemeId, long createdTime, Guid? createdByUserId, Guid? parentTransactionId, long? parentTransactionDbId,
             AlwaysNeverPromptOption moveAssociatedItemsOption, bool useAlternateDesignPath, bool isMaster, Guid? costWastageSchemeId, bool isMultiQuote, ParentTransactionType parentTransactionType , string planName,
             long? selectedOrientationDefinitionDbId,
-            bool isArchived, float distanceToSite, bool isDistanceToSiteEditable , int driveTime)
+            bool isArchived, float distanceToSite, bool isDistanceToSiteEditable , int driveTime, bool isPurged = false)
             : this(id, reference, name)
         {
             _databaseId = databaseId;
@@ -244,6 +245,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             _planName = planName;
             _selectedOrientationDefinitionDbId = selectedOrientationDefinitionDbId;
             _isArchived = isArchived;
+            _isPurged = isPurged;
             _distanceToSite = distanceToSite;
             _isDistanceToSiteEditable = isDistanceToSiteEditable;
             _driveTime = driveTime;
@@ -1216,6 +1218,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             get { return _isArchived; }
             set { Set(ref _isArchived, value); }
+        }
+
+        /// <summary>
+        /// Whether the transaction's data has been purged, as its DAC reads and stores it.
+        /// </summary>
+        public bool IsPurged
+        {
+            get { return _isPurged; }
+            set { Set(ref _isPurged, value); }
         }
 
         /// <summary>

@@ -6,6 +6,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     public enum OwnerType
     {
         OrderTransaction = 0,
-        Structure = 1
+        Structure = 1,
+        // A delivery group, as the tracking point DAC (part 117) owns its items; appended.
+        DeliveryGroup = 2
     }
 }

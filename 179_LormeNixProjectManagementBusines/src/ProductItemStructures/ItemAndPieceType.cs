@@ -15,6 +15,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Manufactured,
         ManufacturedComposite,
         // An item of no type yet; appended.
-        Undefined
+        Undefined,
+        // The kinds that the sort and item DACs (part 117) name; appended.
+        CompositeMember,
+        CustomCompositeMember,
+        Other
     }
 }

@@ -54,6 +54,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             string workTypeName,
             string costDefinition,
             bool isMaterialAdderCost,
+            bool isOverhead,
             ItemCostBreakDownSourceType sourceType,
             string laborCostCategoryName,
             int listOrder,
@@ -76,6 +77,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             _workTypeName = workTypeName;
             _costDefinition = costDefinition;
             _isMaterialAdderCost = isMaterialAdderCost;
+            _isOverhead = isOverhead;
             _sourceType = sourceType;
             _laborCostCategoryName = laborCostCategoryName;
             _listOrder = listOrder;
@@ -253,6 +255,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             }
         }
 
+        /// <summary>
+        /// Whether the cost is an overhead, as the breakdown's DAC reads and stores it.
+        /// </summary>
+        public bool IsOverhead
+        {
+            get { return _isOverhead; }
+            set { Set(ref _isOverhead, value); }
+        }
+
         public bool IsMaterialAdderCost
         {
             get { return _isMaterialAdderCost; }
@@ -355,6 +366,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             copiedItem.CalculationType = _calculationType;
             copiedItem.CostDefinition = _costDefinition;
             copiedItem.IsMaterialAdderCost = _isMaterialAdderCost;
+            copiedItem.IsOverhead = _isOverhead;
             copiedItem.SourceType = _sourceType;
             copiedItem.LaborCostCategoryName = _laborCostCategoryName;
             copiedItem.ItemsId = _itemsId;
@@ -479,6 +491,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         private MaterialsLaborCostingConfiguration.CalculationType _calculationType;
         private string _costDefinition;
         private bool _isMaterialAdderCost;
+        private bool _isOverhead;
         private ItemCostBreakDownSourceType _sourceType;
         private string _laborCostCategoryName;
         private Guid? _laborWorkTypesId;

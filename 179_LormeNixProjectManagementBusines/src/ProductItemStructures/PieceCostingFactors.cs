@@ -10,6 +10,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     {
         None = 0,
         RoundToStockLength = 1,
-        AlternateLengthCosting = 2
+        AlternateLengthCosting = 2,
+        // The flags that the piece DAC (part 117) reads; appended.
+        IsClamp = 4,
+        ShowPieceAsPartListItem = 8
     }
 }

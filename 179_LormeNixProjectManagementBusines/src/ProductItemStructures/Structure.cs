@@ -153,7 +153,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                          string elevation, bool isPriceLocked, long? selectedOrientationDbId, Guid estimatorId, Guid designerId, bool sentToProduction, string trussLibrary,
                          DateTime? costEffectiveDate, Guid? laborCostSchemeId, Guid? materialCostSchemeId, StructureOrderDispositionType? structureOrderDispositionType, bool isArchived,
                          long? multiFamilyLevelId, bool isRestricted, bool hasSiteSpecificOptions, float distanceToSite, bool isDistanceToSiteEditable,
-                         int driveTime, decimal totalPrice)
+                         int driveTime, decimal totalPrice, bool isPurged = false)
             : this(id)
         {
             _id = id;
@@ -198,6 +198,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             _materialCostSchemeId = materialCostSchemeId;
             _orderDisposition = structureOrderDispositionType;
             _isArchived = isArchived;
+            _isPurged = isPurged;
             _multiFamilyLevelId = multiFamilyLevelId;
             _isRestricted = isRestricted;
             _hasSiteSpecificOptions = hasSiteSpecificOptions;
@@ -1447,6 +1448,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             set { Set(ref _isArchived, value); }
         }
 
+        /// <summary>
+        /// Whether the structure's data has been purged, as its DAC reads and stores it.
+        /// </summary>
+        public bool IsPurged
+        {
+            get { return _isPurged; }
+            set { Set(ref _isPurged, value); }
+        }
+
         /// <summary>Gets or sets whether the structure is restricted.
         /// </summary>
         public bool IsRestricted
@@ -2197,6 +2207,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         private EntityCollection<AssociatedCompany> _structureCompanies;
         private long? _tractMasterStructuresDbId;
         private bool _isArchived;
+        private bool _isPurged;
         private long? _multiFamilyLevelId;
         private bool _isRestricted;
         private ItemSummaries _itemSummaries;

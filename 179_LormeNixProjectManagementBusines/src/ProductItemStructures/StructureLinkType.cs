@@ -8,6 +8,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Linked,
         Versioned,
         Quote,
-        Common
+        Common,
+        // The links that the structure DAC (part 117) reads as a flag set; appended, each its own bit.
+        ModelFiles = 4,
+        ParentStructure = 8,
+        QuoteStructures = 16,
+        TractMasterStructures = 32
     }
 }

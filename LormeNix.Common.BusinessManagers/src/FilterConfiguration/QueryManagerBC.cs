@@ -59,6 +59,27 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
+        /// A business object property's value as read from the database, in the property's data
+        /// type where its metadata gives one (an enumeration by its value); a database null is none.
+        /// </summary>
+        public object ConvertMetadataValue(Guid businessObjectMetadataId, Guid propertyMetadataId, object value)
+        {
+            if (value == null || value == DBNull.Value)
+            {
+                return null;
+            }
+
+            var property = MetadataHelper.GetBusinessPropertyMetadata(propertyMetadataId);
+            var dataType = property == null ? null : Nullable.GetUnderlyingType(property.DataType ?? typeof(object)) ?? property.DataType;
+            if (dataType == null || dataType.IsInstanceOfType(value))
+            {
+                return value;
+            }
+
+            return dataType.IsEnum ? Enum.ToObject(dataType, value) : value is IConvertible ? Convert.ChangeType(value, dataType) : value;
+        }
+
+        /// <summary>
         /// Runs an SQL statement of the query builder and returns its first result set.
         /// </summary>
         public DataTable ExecuteSearch(string sqlStatement)

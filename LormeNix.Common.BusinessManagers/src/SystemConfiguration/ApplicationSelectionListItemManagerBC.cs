@@ -42,6 +42,15 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         }
 
         /// <summary>
+        /// Every item of a selection list category named by its kind, through the category
+        /// controller's table of stored ids.
+        /// </summary>
+        public static IEnumerable<ApplicationSelectionListItem> GetAllApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType categoryType)
+        {
+            return GetAllApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryBC.GetGuid(categoryType));
+        }
+
+        /// <summary>
         /// Every item of a selection list category, active or not, as loaded (callers order them).
         /// </summary>
         public static IEnumerable<ApplicationSelectionListItem> GetAllApplicationSelectionListItemsByCategory(Guid categoryId)

@@ -53,6 +53,18 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             command.Parameters[parameterName].Value = value ?? DBNull.Value;
         }
 
+        /// <summary>Adds an input parameter of the given type and value; null is sent as a database null.</summary>
+        public DbParameter AddInParameter(DbCommand command, string name, DbType dbType, object value)
+        {
+            var parameter = command.CreateParameter();
+            parameter.ParameterName = name;
+            parameter.DbType = dbType;
+            parameter.Direction = ParameterDirection.Input;
+            parameter.Value = value ?? DBNull.Value;
+            command.Parameters.Add(parameter);
+            return parameter;
+        }
+
         /// <summary>The value of the command's named parameter, as the provider left it after the call.</summary>
         public object GetParameterValue(DbCommand command, string name) => command.Parameters[name].Value;
 

@@ -1,0 +1,57 @@
+using System;
+using System.Data.SqlTypes;
+using LormeNix.Infrastructure.Entity;
+
+namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The multi-family settings of a project: the names its phases, levels and releases go by.
+    /// </summary>
+    [Serializable]
+    public class MultiFamilyDefinition : BaseEntity
+    {
+        private long _projectId;
+        private string _phaseAlias;
+        private string _levelAlias;
+        private string _releaseAlias;
+
+        public MultiFamilyDefinition()
+        {
+        }
+
+        public MultiFamilyDefinition(Guid id, long databaseId, long projectId, string phaseAlias, string levelAlias, string releaseAlias, SqlBinary timeStamp)
+            : base(id)
+        {
+            DatabaseId = databaseId;
+            _projectId = projectId;
+            _phaseAlias = phaseAlias;
+            _levelAlias = levelAlias;
+            _releaseAlias = releaseAlias;
+            TimeStamp = timeStamp;
+        }
+
+        public long ProjectId
+        {
+            get { return _projectId; }
+            set { Set(ref _projectId, value); }
+        }
+
+        public string PhaseAlias
+        {
+            get { return _phaseAlias; }
+            set { Set(ref _phaseAlias, value); }
+        }
+
+        public string LevelAlias
+        {
+            get { return _levelAlias; }
+            set { Set(ref _levelAlias, value); }
+        }
+
+        public string ReleaseAlias
+        {
+            get { return _releaseAlias; }
+            set { Set(ref _releaseAlias, value); }
+        }
+    }
+}
