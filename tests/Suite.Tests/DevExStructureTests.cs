@@ -99,7 +99,7 @@ namespace Suite.Tests
 
             Assert.Equal(Direction.SouthEast, LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("southeast", typeof(Direction)));
             Assert.Equal(Direction.WestAlternative, LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("WestAlternative", typeof(Direction)));
-            Assert.Null(LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("Up", typeof(Direction)));
+            Assert.Null(LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("Sideways", typeof(Direction)));
 
             Assert.ThrowsAny<Exception>(() => LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("two", typeof(double)));
         }
