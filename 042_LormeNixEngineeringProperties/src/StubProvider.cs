@@ -318,6 +318,7 @@ namespace LormeNix.EngineeringProperties
          public float IntermediateReactionWithWebStiffenersMaximum { get; set; }
          public float ShearStiffnessCoeffK { get; set; }
          public float AxialStiffnessOfJoist { get; set; }
+         public float MaxSideLoad { get; set; }
          public int MaxPlies { get; set; }
          public string EvaluationNumber { get; set; }
          public OrientationTypeEnum Orientation { get; set; }

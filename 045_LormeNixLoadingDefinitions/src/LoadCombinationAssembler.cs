@@ -24,6 +24,30 @@ namespace LormeNix.LoadingDefinitions
             this.isRoof = isRoof;
         }
 
+        public ILoadCombinationDefinitionsProvider Provider
+        {
+            get { return provider; }
+        }
+
+        /// <summary>
+        /// The result under one combination for another product: each fragment scaled by its load
+        /// case's factor and by the spacing ratio, the member's own weight by the weight ratio.
+        /// </summary>
+        public T GetLoadCombination(LoadCombinationIdentifier identifier, float weightRatio, float spacingRatio)
+        {
+            ILoadObjectBuilder<T> combination = builder.Copy();
+            foreach (LoadingResult<LoadFragmentIdentifier, T> fragment in fragments)
+            {
+                float factor = identifier.Definition.LoadCaseFactor(LoadCaseOf(fragment.LoadIdentifier));
+                if (factor != 0f)
+                {
+                    float ratio = fragment.LoadIdentifier.LoadType == LoadType.SelfWeight ? weightRatio : spacingRatio;
+                    combination.Add(new[] { fragment.LoadObject }, factor * ratio);
+                }
+            }
+            return combination.Create();
+        }
+
         private LoadCase LoadCaseOf(LoadFragmentIdentifier identifier)
         {
             LoadCase loadCase = identifier.LoadType.GetLoadCase();

@@ -19,6 +19,12 @@ namespace LormeNix.LoadingDefinitions
 
         public float MagnitudeNormal { get; private set; }
 
+        /// <summary>The vertical part of the reaction.</summary>
+        public float MagnitudeVertical
+        {
+            get { return ForceY; }
+        }
+
         public float Location { get; private set; }
     }
 }

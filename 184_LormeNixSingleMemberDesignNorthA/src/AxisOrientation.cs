@@ -8,6 +8,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
     {
         Undefined,
         AlongMaterialDepth,
-        AlongMaterialSinglePlyWidth
+        AlongMaterialSinglePlyWidth,
+        None = Undefined,
+        AlongMaterialWidth = AlongMaterialSinglePlyWidth
     }
 }

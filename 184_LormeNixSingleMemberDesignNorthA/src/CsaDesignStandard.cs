@@ -1661,7 +1661,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             }
 
             identifier = loadOverSupport.LoadIdentifier;
-            float loadDurationFactor = loadDurationFactors.GetLoadDurationFactor(loadOverSupport.LoadIdentifier, deadQPrimeR, forQPrimeR: true);
+            float loadDurationFactor = loadDurationFactors.GetLoadDurationFactor(loadOverSupport.LoadIdentifier, deadQPrimeR, useSimilarLiveLoadCases: true);
             // The sign is flipped and the load is scaled by its own duration factor for Q′r.
             load = -1.0f * loadOverSupport.LoadObject.Force; // Flip sign to match the default reaction being evaluated
             load = load * loadDurationFactor;

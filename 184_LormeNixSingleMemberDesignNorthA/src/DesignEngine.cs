@@ -20,6 +20,7 @@ using LormeNix.SingleMemberDesignEngine.NorthAmerica.Payload.Objects;
 using Lormenix.Design;
 using Lormenix.Design.Utilities;
 using Lormenix.EngineeringProperties.Interface;
+using Design = Lormenix.Design;
 
 namespace LormeNix.SingleMemberDesign.NorthAmerica
 {
@@ -198,7 +199,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                         case BuildingCodeType.CSAO86_16:
                         case BuildingCodeType.ONRV:
                         case BuildingCodeType.NBCC:
-                            switch (payload.BuildingImportance)
+                            switch ((Importance)payload.BuildingImportance)
                             {
                                 case Importance.II:
                                 case Importance.IV:

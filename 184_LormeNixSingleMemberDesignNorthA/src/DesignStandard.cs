@@ -374,7 +374,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                     // midpoint on either side, widened by the fragment tolerance. memberDepth is
                     // compared directly with foot values, so it must be given in feet.
                     if (supportLocation - memberDepth <= loadStart + FragmentUtility.ToleranceDistance_Feet && loadStart - FragmentUtility.ToleranceDistance_Feet <= supportLocation + memberDepth 
-                        && concentratedLoad.LoadType == OrientedLoadType.Dead)
+                        && concentratedLoad.LoadType == LoadType.Dead)
                     {
                         // One load can fall inside the windows of two supports that lie close
                         // together, and it is then added to each of them.

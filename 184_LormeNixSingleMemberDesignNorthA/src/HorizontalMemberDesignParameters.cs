@@ -157,7 +157,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         internal readonly HorizontalSpanningSolutionBuilder SpanningBuilder;
         internal readonly List<int> RemovedSupportNodes;
         
-        internal SpanningDesignParameters(IHorizontalMemberPayload payload, DesignStandard designStandard, bool useBareJoistParameters)
+        internal SpanningDesignParameters(IHorizontalMemberPayload payload, DesignStandard designStandard, bool useBareJoistParameters = false)
             : base(payload, designStandard, useBareJoistParameters)
         {
             Criteria = payload.DeflectionCriteria;

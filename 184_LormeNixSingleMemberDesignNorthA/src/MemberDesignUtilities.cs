@@ -182,7 +182,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             return ldf;
         }
 
-        internal static bool IsRoofBeam(DesignEngineMemberType memberType)
+        internal static bool IsRoofBeam(this DesignEngineMemberType memberType)
         {
             return memberType == DesignEngineMemberType.RoofBeamVertical || memberType == DesignEngineMemberType.RoofBeamSloped;
         }

@@ -305,7 +305,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			}
 		}
 
-		private double CalculateVolumeFactor(NdsProductProperties properties, LormeNix.Utilities.Diagram<LormeNix.Utilities.Polynomial> momentDiagram)
+		private double CalculateVolumeFactor(NdsProductProperties properties, LormeNix.Support.Diagram<LormeNix.Support.Polynomial> momentDiagram)
 		{
 			double longestDiagramTransition = AnalysisResultInspection.CalculateLongestDiagramTransition(momentDiagram);
 
@@ -614,7 +614,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		{
 			// With no axis design values the ratio stays NaN, and NaN carries through FcE and Cp.
 			double axialSlenderness = double.NaN;
-			if (productProperties.AxisDesignValues != AxisFlags.None)
+			if (productProperties.AxisDesignValues != AxisOrientation.None)
 			{
 				double axisLength = length;
 				double axisDistance = MemberDesignUtilities.ProductAxisDistance(productProperties, false);

@@ -82,11 +82,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
       #region Overrides
 
-      protected override DesignStandard DesignStandard
+      protected override LormeNix.EngineeringInterfaces.DesignStandard DesignStandard
       {
          get
          {
-            return DesignStandard.NDS;
+            return LormeNix.EngineeringInterfaces.DesignStandard.NDS;
          }
       }
 

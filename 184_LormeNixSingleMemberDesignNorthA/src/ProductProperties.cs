@@ -112,7 +112,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			InitializeGeometry(product);
 
 			//DETERMINE IF WET SERVICE
-			IsWet = (payload.ServiceLevel == ServiceLevel.Moist || payload.ServiceLevel == ServiceLevel.Wet);
+			IsWet = (payload.ServiceLevel == ServiceLevel.MoistUse || payload.ServiceLevel == ServiceLevel.WetUse);
 
 			IsGreen = false;
 

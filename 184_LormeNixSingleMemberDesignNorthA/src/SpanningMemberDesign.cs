@@ -2649,7 +2649,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				float localMinLocation;
 				float localMaximum;
 				float localMaxLocation;
-				AnalysisResultInspection.FindLocalMaximum(diagram.GetEquation(dl), beginningLocation, endingLocation, out localMinimum, localMinimumLocation: out localMinLocation, out localMaximum, localMaximumLocation: out localMaxLocation);
+				AnalysisResultInspection.FindLocalMaximum(diagram.GetEquation(dl), beginningLocation, endingLocation, out localMinimum, minLocation: out localMinLocation, out localMaximum, maxLocation: out localMaxLocation);
 				if (localMaximum > maximum)
 				{
 					maximum = localMaximum;

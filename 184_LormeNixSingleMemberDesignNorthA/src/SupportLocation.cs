@@ -3,6 +3,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
     internal enum SupportLocation
     {
         End,
-        Intermediate
+        Intermediate,
+        Interior = Intermediate,
+        END = End,
+        INTERIOR = Intermediate
     }
 }

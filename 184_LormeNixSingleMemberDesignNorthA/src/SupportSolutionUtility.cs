@@ -19,6 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Strings = LormeNix.Infrastructure.Resources.Strings.Strings;
+using LoadApplicationDirection = LormeNix.LoadingDefinitions.LoadApplicationDirection;
 
 namespace LormeNix.SingleMemberDesign.NorthAmerica
 {
@@ -501,11 +502,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 // Every condition except Manual is listed in the bearing-length-unexpected note.
                 // ManualException is also listed separately as hanging ply.
                 BearingLengthCondition condition = support.BearingCondition;
-                if (condition != BearingLengthCondition.Manual)
+                if (condition != BearingLengthCondition.Expected)
                 {
                     unexpectedMinBearingLengthSupports.Add(supportCounter);
 
-                    if (condition == BearingLengthCondition.ManualException)
+                    if (condition == BearingLengthCondition.UnexpectedLengthWithHangingPly)
                         hangingExceptionFoundBearingLengthSupports.Add(supportCounter);
                 }
 

@@ -40,6 +40,16 @@ namespace LormeNix.Foundation.Units
 		// Another spelling that callers use, with the factor and symbol of Degrees.
 		[UnitSymbol("degrees", "°")]
 		[ConversionFactor(45d)]
-		Degree
+		Degree,
+		// Spellings of part 184, with the factor and symbol of Degrees and Radians.
+		[UnitSymbol("degrees", "°")]
+		[ConversionFactor(45d)]
+		DegreeDecimal,
+		[UnitSymbol("radians", "rad")]
+		[ConversionFactor(45d * (Math.PI / 180))]
+		Radian,
+		[UnitSymbol("radians", "rad")]
+		[ConversionFactor(45d * (Math.PI / 180))]
+		RADIAN,
 	}
 }

@@ -59,6 +59,19 @@ namespace LormeNix.Foundation.Units
 		/// </summary>
 		[UnitSymbol("hectare")]
 		[ConversionFactor(1D / 10000)]
-		Hectare
+		Hectare,
+		// Spellings of part 184, with the factor and symbol of their unit.
+		[UnitSymbol("in²")]
+		[ConversionFactor(1d / (0.0254d * 0.0254d))]
+		Inch2,
+		[UnitSymbol("in²")]
+		[ConversionFactor(1d / (0.0254d * 0.0254d))]
+		SquareInches,
+		[UnitSymbol("mm²")]
+		[ConversionFactor(1000d * 1000d)]
+		Millimetre2,
+		[UnitSymbol("mm²")]
+		[ConversionFactor(1000d * 1000d)]
+		SquareMillimeter,
 	}
 }

@@ -67,5 +67,9 @@ namespace LormeNix.Foundation.Units
 		[UnitSymbol("g/mm³")]
 		[ConversionFactor(1 / 1000d / 1000d)]
 		GramPerMillimeterCube,
+		// The name part 184 uses for pounds per cubic foot.
+		[UnitSymbol("lb/ft³")]
+		[ConversionFactor(0.3048d * 0.3048d * 0.3048d / 0.45359237d)]
+		PcfReference,
 	}
 }

@@ -18,5 +18,16 @@ namespace LormeNix.Foundation.Units
         {
             return UnitsAPI.ConvertToExternal(internalValue, externalMeasurementUnit);
         }
+
+        // The shorter names that part 184 uses.
+        public static float ToInternal(this float externalValue, Enum externalMeasurementUnit)
+        {
+            return externalValue.ConvertToInternal(externalMeasurementUnit);
+        }
+
+        public static float ToExternal(this float internalValue, Enum externalMeasurementUnit)
+        {
+            return internalValue.ConvertToExternal(externalMeasurementUnit);
+        }
     }
 }

@@ -51,5 +51,15 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb")]
         [ConversionFactor(0.224808944)]
         PoundsForce,
+        // Spellings of part 184, with the factor and symbol of their unit.
+        [UnitSymbol("lb")]
+        [ConversionFactor(0.224808944)]
+        POUND,
+        [UnitSymbol("kip")]
+        [ConversionFactor(0.000224808944)]
+        KIP,
+        [UnitSymbol("kN")]
+        [ConversionFactor(0.001)]
+        Kilonewtons,
     }
 }

@@ -91,5 +91,24 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("in", "\"")]
         [ConversionFactor(39.37007874015748)]
         Numband,
+        // Spellings the single member design engine (part 184) uses; each repeats the factor and symbol of its unit.
+        [UnitSymbol("ft", "'")]
+        [ConversionFactor(3.2808398950131235)]
+        FOOT,
+        [UnitSymbol("ft", "'")]
+        [ConversionFactor(3.2808398950131235)]
+        DecimalFeet,
+        [UnitSymbol("ft", "'")]
+        [ConversionFactor(3.2808398950131235)]
+        FeetDecimal,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        INCH,
+        [UnitSymbol("mm")]
+        [ConversionFactor(1000)]
+        Millimetre,
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        Metre,
     }
 }

@@ -65,5 +65,15 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb/in")]
         [ConversionFactor(55.99684005711678)]
         PoundForcePerInch,
+        // Spellings of part 184, with the factor and symbol of their unit.
+        [UnitSymbol("lb/ft")]
+        [ConversionFactor(671.9620806854014)]
+        POUNDPERFOOT,
+        [UnitSymbol("lb/ft")]
+        [ConversionFactor(671.9620806854014)]
+        PoundForce_Foot,
+        [UnitSymbol("lb/in")]
+        [ConversionFactor(55.99684005711678)]
+        POUNDPERINCH,
     }
 }

@@ -49,5 +49,12 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb ft")]
         [ConversionFactor(0.2248089428601806)]
         PoundForceFoot,
+        // Spellings of part 184, with the factor and symbol of their unit.
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        FOOTPOUND,
+        [UnitSymbol("lb in")]
+        [ConversionFactor(2.6977073143221673)]
+        INCHPOUND,
     }
 }

@@ -27,6 +27,10 @@ namespace LormeNix.Foundation.Units
 
         [UnitSymbol("ft⁴")]
         [ConversionFactor(115.86176745895207)]
-        FeetPowerFour
+        FeetPowerFour,
+        // The name part 184 uses for feet to the fourth power.
+        [UnitSymbol("ft⁴")]
+        [ConversionFactor(115.86176745895207)]
+        FourthPowerOfFeet,
     }
 }

@@ -74,5 +74,18 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kPa")]
         [ConversionFactor(0.001)]
         KilopascalsAbsolute,
+        // Spellings of part 184, with the factor and symbol of their unit.
+        [UnitSymbol("MPa")]
+        [ConversionFactor(0.000001)]
+        Mpa,
+        [UnitSymbol("N/mm²")]
+        [ConversionFactor(0.000001)]
+        NewtonsPerMillimeterSquared,
+        [UnitSymbol("lb/ft²")]
+        [ConversionFactor(0.020885434147405352854363577)]
+        PoundForcePerSquareFoot,
+        [UnitSymbol("lb/ft²")]
+        [ConversionFactor(0.020885434147405352854363577)]
+        PoundsPerSquareFootReference,
     }
 }

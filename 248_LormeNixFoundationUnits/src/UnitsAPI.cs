@@ -188,6 +188,25 @@ namespace LormeNix.Foundation.Units
         }
 
         /// <summary>
+        /// The units that lengths, forces and pressures are held in internally (part 184 reads
+        /// external values in them).
+        /// </summary>
+        public static LengthMeasurementUnit InternalLengthUnit
+        {
+            get { return (LengthMeasurementUnit)Instance.GetInternalMeasurementUnit(MeasurementType.Length); }
+        }
+
+        public static ForceMeasurementUnit ForceUnit
+        {
+            get { return (ForceMeasurementUnit)Instance.GetInternalMeasurementUnit(MeasurementType.Force); }
+        }
+
+        public static PressureMeasurementUnit PressureUnit
+        {
+            get { return (PressureMeasurementUnit)Instance.GetInternalMeasurementUnit(MeasurementType.Pressure); }
+        }
+
+        /// <summary>
         /// Gets the currently configured internal units.
         /// </summary>
         /// <value>The internal units.</value>

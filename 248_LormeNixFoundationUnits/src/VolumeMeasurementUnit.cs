@@ -35,6 +35,16 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("Bft")]
         [OptionalUnitSymbolInput("BoardFoot")]
         [ConversionFactor(423.7760006578631)]
-        BoardFoot
+        BoardFoot,
+        // Spellings of part 184, with the factor and symbol of their unit.
+        [UnitSymbol("mm³")]
+        [ConversionFactor(1e+9)]
+        CubicMillimeter,
+        [UnitSymbol("in³")]
+        [ConversionFactor(61023.744094732284)]
+        Inch3,
+        [UnitSymbol("m³")]
+        [ConversionFactor(1)]
+        Metre3,
     }
 }

@@ -18,6 +18,11 @@ namespace LormeNix.EngineeringInterfaces
         Standard_3rdEdition2005 = UnitedStates,
         Standard_3rdEdition2012 = UnitedStates,
         UFC = UnitedStates,
+        // The names of the single member design engine (part 184).
+        NDS = UnitedStates,
+        IBC_2000 = UnitedStates,
+        ASD2012 = UnitedStates,
+        SmDesignEngineUsa = UnitedStates,
 
         Canada = 1,
         CAN_CSA_O86_14 = Canada,
@@ -26,6 +31,9 @@ namespace LormeNix.EngineeringInterfaces
         LRFD = Canada,
         NASteelStandard = Canada,
         NBCC = Canada,
+        Csa = Canada,
+        CSA086_10 = Canada,
+        SmDesignEngineCsa = Canada,
 
         Australia = 100,
         AS_AUF_HB_7_CA_2016 = Australia,

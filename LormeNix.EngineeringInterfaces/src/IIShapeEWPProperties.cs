@@ -58,5 +58,8 @@ namespace LormeNix.EngineeringInterfaces
         float AxialStiffnessOfJoist { get; }
 
         int MaxPlies { get; }
+
+        /// <summary>The side load a ply may take (0: none given), read by the ply check of part 184.</summary>
+        float MaxSideLoad { get; }
     }
 }

@@ -53,6 +53,9 @@ namespace Lormenix.Design
 
         public int SupportingMemberPlies { get; set; }
 
+        /// <summary>A hanger that holds the member against a fire wall (noted by part 184).</summary>
+        public bool FireWallHangerSituation { get; set; }
+
         public float RequiredBearingLength(LengthMeasurementUnit lengthUnit) { return _requiredBearingLength.ConvertToExternal(lengthUnit); }
 
         public void SetRequiredBearingLength(float value, LengthMeasurementUnit lengthUnit) { _requiredBearingLength = value.ConvertToInternal(lengthUnit); }

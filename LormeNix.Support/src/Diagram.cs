@@ -23,6 +23,18 @@ namespace LormeNix.Support
             get { return equations.Count; }
         }
 
+        /// <summary>The keys between which the equations hold, first to last.</summary>
+        public IEnumerable<float> Bounds
+        {
+            get { return keys; }
+        }
+
+        /// <summary>Where the diagram ends: its last key (0 when it has none).</summary>
+        public float DiagramExtent
+        {
+            get { return keys.Count == 0 ? 0f : keys[keys.Count - 1]; }
+        }
+
         public T GetEquation(int index)
         {
             return equations[index];

@@ -43,6 +43,33 @@ namespace LormeNix.Support
             return power < coefficients.Length ? coefficients[power] : 0f;
         }
 
+        /// <summary>The number of coefficients: the order plus one.</summary>
+        public int Size
+        {
+            get { return coefficients.Length; }
+        }
+
+        /// <summary>The coefficient of x to the given power (0 past the last).</summary>
+        public float Constant(int power)
+        {
+            return Coefficient(power);
+        }
+
+        /// <summary>The derivative: { 5, -5 } gives { -5 }; a constant gives { 0 }.</summary>
+        public Polynomial GetDerivative()
+        {
+            if (coefficients.Length <= 1)
+            {
+                return new Polynomial(new float[] { 0f });
+            }
+            return new Polynomial(Enumerable.Range(1, coefficients.Length - 1).Select(i => i * coefficients[i]).ToArray());
+        }
+
+        public static Polynomial operator *(Polynomial a, float factor)
+        {
+            return new Polynomial(a.coefficients.Select(c => c * factor).ToArray());
+        }
+
         public static Polynomial operator +(Polynomial a, Polynomial b)
         {
             return Combine(a, b, 1f);

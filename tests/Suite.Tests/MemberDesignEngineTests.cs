@@ -69,7 +69,7 @@ namespace Suite.Tests
             public LoadType LoadType { get; }
             public LoadOriginType Origin => LoadOriginType.Floor;
             public LoadApplicationDirection Direction => LoadApplicationDirection.Vertical;
-            public LoadApplication LoadApplication { get; } = new LoadApplication(LoadLocation.Top);
+            public LoadApplication LoadApplication { get; } = new LoadApplication(MemberLoadLocation.Top);
             public string Source => "Floor";
             public string SourceID => null;
             public string UserLoadNote => null;

@@ -15,7 +15,7 @@ namespace Lormenix.Design
     /// </summary>
     public sealed class Moment
     {
-        private float _control, _design;
+        private float _control, _design, _location;
 
         private Moment()
         {
@@ -27,9 +27,22 @@ namespace Lormenix.Design
 
         public float DesignMoment(MomentMeasurementUnit momentUnit) { return _design.ConvertToExternal(momentUnit); }
 
+        public float Location(LengthMeasurementUnit lengthUnit) { return _location.ConvertToExternal(lengthUnit); }
+
+        public LoadCombinationIdentifier ControllingCombination { get; private set; }
+
+        public float LoadDurationFactor { get; private set; }
+
         public static Moment NewInstance(float control, float design, MomentMeasurementUnit momentUnit, LoadCombinationIdentifier controllingCombination, float loadDurationFactor, float location, LengthMeasurementUnit lengthUnit)
         {
-            return new Moment { _control = control.ConvertToInternal(momentUnit), _design = design.ConvertToInternal(momentUnit) };
+            return new Moment
+            {
+                _control = control.ConvertToInternal(momentUnit),
+                _design = design.ConvertToInternal(momentUnit),
+                _location = location.ConvertToInternal(lengthUnit),
+                ControllingCombination = controllingCombination,
+                LoadDurationFactor = loadDurationFactor,
+            };
         }
     }
 
@@ -52,9 +65,34 @@ namespace Lormenix.Design
 
         public float Location(LengthMeasurementUnit lengthUnit) { return _location.ConvertToExternal(lengthUnit); }
 
+        public LoadCombinationIdentifier ControllingCombination { get; private set; }
+
+        public float LoadDurationFactor { get; private set; }
+
+        /// <summary>A tapered end cut whose shear could not be checked, so it is left for review.</summary>
+        public bool TaperNoteForReviewRequired { get; private set; }
+
+        /// <summary>A tapered end cut that does not meet the criteria of its shear check.</summary>
+        public bool TaperNoteNotMeetingCriteria { get; private set; }
+
         public static Shear NewInstance(float control, float design, ForceMeasurementUnit forceUnit, LoadCombinationIdentifier controllingCombination, float loadDurationFactor, float location, LengthMeasurementUnit lengthUnit)
         {
-            return new Shear { _control = control.ConvertToInternal(forceUnit), _design = design.ConvertToInternal(forceUnit), _location = location.ConvertToInternal(lengthUnit) };
+            return NewInstance(control, design, forceUnit, controllingCombination, loadDurationFactor, location, lengthUnit, false, false);
+        }
+
+        public static Shear NewInstance(float control, float design, ForceMeasurementUnit forceUnit, LoadCombinationIdentifier controllingCombination, float loadDurationFactor, float location, LengthMeasurementUnit lengthUnit,
+            bool taperNoteForReviewRequired, bool taperNoteNotMeetingCriteria)
+        {
+            return new Shear
+            {
+                _control = control.ConvertToInternal(forceUnit),
+                _design = design.ConvertToInternal(forceUnit),
+                _location = location.ConvertToInternal(lengthUnit),
+                ControllingCombination = controllingCombination,
+                LoadDurationFactor = loadDurationFactor,
+                TaperNoteForReviewRequired = taperNoteForReviewRequired,
+                TaperNoteNotMeetingCriteria = taperNoteNotMeetingCriteria,
+            };
         }
     }
 
@@ -64,7 +102,7 @@ namespace Lormenix.Design
     /// </summary>
     public sealed class DeflectionResults
     {
-        private float _deflection, _allowable, _location;
+        private float _deflection, _shearDeflection, _allowable, _location;
 
         private DeflectionResults()
         {
@@ -79,6 +117,11 @@ namespace Lormenix.Design
         public bool Pass { get { return CalculatedRatio >= AllowableRatio; } }
 
         public float Deflection(LengthMeasurementUnit lengthUnit) { return _deflection.ConvertToExternal(lengthUnit); }
+
+        /// <summary>The bending part of the deflection; the rest is the shear part.</summary>
+        public float FlexuralDeflection(LengthMeasurementUnit lengthUnit) { return (_deflection - _shearDeflection).ConvertToExternal(lengthUnit); }
+
+        public float ShearDeflection(LengthMeasurementUnit lengthUnit) { return _shearDeflection.ConvertToExternal(lengthUnit); }
 
         public float Allowable(LengthMeasurementUnit lengthUnit) { return _allowable.ConvertToExternal(lengthUnit); }
 
@@ -95,6 +138,16 @@ namespace Lormenix.Design
                 AllowableRatio = allowableRatio,
                 ControllingCombination = controllingCombination,
             };
+        }
+
+        /// <summary>
+        /// A deflection of a bending and a shear part; the deflection is their sum.
+        /// </summary>
+        public static DeflectionResults NewInstance(float flexuralDeflection, float shearDeflection, float allowable, float location, LengthMeasurementUnit lengthUnit, float calculatedRatio, float allowableRatio, LoadCombinationIdentifier controllingCombination)
+        {
+            DeflectionResults results = NewInstance(flexuralDeflection + shearDeflection, allowable, location, lengthUnit, calculatedRatio, allowableRatio, controllingCombination);
+            results._shearDeflection = shearDeflection.ConvertToInternal(lengthUnit);
+            return results;
         }
     }
 
@@ -146,6 +199,23 @@ namespace Lormenix.Design
 
         public float ControlReactionWebStiffenerPos(ForceMeasurementUnit forceUnit) { return _controlReactionWebStiffenerPos.ConvertToExternal(forceUnit); }
 
+        // The CSA bearing checks of the single member design engine (part 184): the ratios of the
+        // reaction to the bearing resistance Qr and to the secondary bearing resistance Q'r, the
+        // factors they were found with, and whether the adjusted bearing length is to be noted.
+
+        public float QRRatio { get; private set; }
+
+        public float QPrimeRRatio { get; private set; }
+
+        /// <summary>True when the bearing resistance Qr, not Q'r, governs the support.</summary>
+        public bool QRControls { get { return QRRatio > QPrimeRRatio; } }
+
+        public bool IsEndSupport { get; private set; }
+
+        public bool ShowAdjustedLengthNote { get; private set; }
+
+        public ISupportSolutionDesignBaseParams DesignParams { get; private set; }
+
         public static SupportSolution NewInstance(float bearingLengthRequired, float bearingLengthWithWebStiffener, float controlBearingLength, float location, LengthMeasurementUnit lengthUnit,
             float designReactionPos, float controlReactionPos, float designReactionNeg, float controlReactionNeg, float controlReactionWebStiffenerPos, ForceMeasurementUnit forceUnit,
             float designReactionPosLoadDurationFactor, LoadCombinationIdentifier designReactionPosControllingCombination,
@@ -172,6 +242,66 @@ namespace Lormenix.Design
                 Pass = pass,
             };
         }
+
+        public static SupportSolution NewInstance(float bearingLengthRequired, float bearingLengthWithWebStiffener, float controlBearingLength, float location, LengthMeasurementUnit lengthUnit,
+            float designReactionPos, float controlReactionPos, float designReactionNeg, float controlReactionNeg, float controlReactionWebStiffenerPos, ForceMeasurementUnit forceUnit,
+            float designReactionPosLoadDurationFactor, LoadCombinationIdentifier designReactionPosControllingCombination,
+            float designReactionNegLoadDurationFactor, LoadCombinationIdentifier designReactionNegControllingCombination,
+            List<LoadCaseComponentSolution> designReactionPosComponents, List<LoadCaseComponentSolution> designReactionNegComponents,
+            ISupport support, bool pass, float supportCapacity, float maximumReaction, float qRRatio, float qPrimeRRatio, bool isEndSupport,
+            bool showAdjustedLengthNote, ISupportSolutionDesignBaseParams designParams)
+        {
+            SupportSolution solution = NewInstance(bearingLengthRequired, bearingLengthWithWebStiffener, controlBearingLength, location, lengthUnit,
+                designReactionPos, controlReactionPos, designReactionNeg, controlReactionNeg, controlReactionWebStiffenerPos, forceUnit,
+                designReactionPosLoadDurationFactor, designReactionPosControllingCombination, designReactionNegLoadDurationFactor, designReactionNegControllingCombination,
+                designReactionPosComponents, designReactionNegComponents, support, pass, PressureMeasurementUnit.PoundsPerSquareInch, 0f, 0f, supportCapacity, maximumReaction);
+            solution.QRRatio = qRRatio;
+            solution.QPrimeRRatio = qPrimeRRatio;
+            solution.IsEndSupport = isEndSupport;
+            solution.ShowAdjustedLengthNote = showAdjustedLengthNote;
+            solution.DesignParams = designParams;
+            return solution;
+        }
+    }
+
+    /// <summary>
+    /// The factors a bearing check was made with, kept with its support solution.
+    /// </summary>
+    public interface ISupportSolutionDesignBaseParams
+    {
+    }
+
+    /// <summary>
+    /// The CSA bearing factors: load duration KD, service condition KSCP and the bearing strength FCP.
+    /// </summary>
+    public interface ISupportSolutionCsaDesignParams : ISupportSolutionDesignBaseParams
+    {
+        float KD { get; }
+
+        float KSCP { get; }
+
+        float FCP { get; }
+    }
+
+    /// <summary>
+    /// Whether the secondary bearing (Q'r) checks of supported joists and trusses are skipped, and
+    /// whether one was skipped although its load was above the threshold.
+    /// </summary>
+    public sealed class QPrimeConsiderations
+    {
+        public QPrimeConsiderations(bool skipQPrimeRJoist, bool skipQPrimeTruss)
+        {
+            SkipQPrimeRJoist = skipQPrimeRJoist;
+            SkipQPrimeTruss = skipQPrimeTruss;
+        }
+
+        public bool SkipQPrimeRJoist { get; private set; }
+
+        public bool SkipQPrimeTruss { get; private set; }
+
+        public bool JoistQPrimeRSkippedButNotUnderThreshold { get; set; }
+
+        public bool TrussQPrimeRSkippedButNotUnderThreshold { get; set; }
     }
 
     /// <summary>
@@ -233,13 +363,19 @@ namespace Lormenix.Design
 
         public GeometryValidation GeometryValidation { get; private set; }
 
-        public bool Pass { get { return Shear.Pass && Moment.Pass && CombinedInteraction.Pass && GeometryValidation.Pass; } }
+        public bool Pass { get { return Shear.Pass && Moment.Pass && (CombinedInteraction == null || CombinedInteraction.Pass) && GeometryValidation.Pass; } }
 
         public float Location(LengthMeasurementUnit lengthUnit) { return Shear.Location(lengthUnit); }
 
         public static HoleSolution NewInstance(Shear shear, Moment moment, CombinedInteraction combinedInteraction, bool passedGeometryValidation)
         {
             return new HoleSolution { Shear = shear, Moment = moment, CombinedInteraction = combinedInteraction, GeometryValidation = new GeometryValidation(passedGeometryValidation) };
+        }
+
+        /// <summary>A hole checked for shear and moment alone, its geometry allowed.</summary>
+        public static HoleSolution NewInstance(Shear shear, Moment moment)
+        {
+            return NewInstance(shear, moment, null, true);
         }
     }
 
@@ -254,9 +390,19 @@ namespace Lormenix.Design
 
         public float Percentage { get; private set; }
 
+        /// <summary>The largest percentage allowed (0: no limit); the check passes while not above it.</summary>
+        public float LimitPercentage { get; private set; }
+
+        public bool Pass { get { return LimitPercentage <= 0 || Percentage <= LimitPercentage; } }
+
         public static CvcSolution NewInstance(float span, float percentage, LengthMeasurementUnit lengthUnit)
         {
             return new CvcSolution { Percentage = percentage };
+        }
+
+        public static CvcSolution NewInstance(float span, float percentage, LengthMeasurementUnit lengthUnit, float limitPercentage)
+        {
+            return new CvcSolution { Percentage = percentage, LimitPercentage = limitPercentage };
         }
     }
 
@@ -283,6 +429,17 @@ namespace Lormenix.Design
         None,
         Overhang,
         Tailspan,
+        // The reinforcements of the single member design engine (part 184): one or two sides, single
+        // or double OSB or sawn plywood, on the spanning member only or on it and its host.
+        OneSidedSingleOsb,
+        OneSidedDoubleOsb,
+        TwoSidedSingleSp,
+        BOTH,
+        BothHostAndSpanning,
+        OnSpanningOnly,
+        DROPPINGEAVE,
+        DROPPINGROOF,
+        NONE = None,
     }
 
     /// <summary>
@@ -380,6 +537,12 @@ namespace Lormenix.Design
         {
             return new SlendernessRatio { Design = design, Control = control };
         }
+
+        /// <summary>A column's slenderness against the limit of 50 that CSA O86 and the NDS both set.</summary>
+        public static SlendernessRatio NewInstance(float design)
+        {
+            return NewInstance(design, 50f);
+        }
     }
 
     /// <summary>
@@ -397,6 +560,13 @@ namespace Lormenix.Design
         public static InteractionResults NewInstance(float design, float control, string description, LoadCombinationIdentifier controllingCombination)
         {
             return new InteractionResults { Design = design, Control = control };
+        }
+
+        /// <summary>An interaction found from a force against the capacity for it.</summary>
+        public static InteractionResults NewInstance(float design, float control, string description, LoadCombinationIdentifier controllingCombination,
+            float capacity, float force, ForceMeasurementUnit forceUnit, float loadDurationFactor)
+        {
+            return NewInstance(design, control, description, controllingCombination);
         }
     }
 

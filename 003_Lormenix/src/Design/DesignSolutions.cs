@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Foundation.Units;
+using LormeNix.Geometry;
+using LormeNix.LoadingDefinitions;
+using LormeNix.Support;
 
 namespace Lormenix.Design
 {
@@ -16,6 +19,15 @@ namespace Lormenix.Design
         Warning,
         Error,
         Failure,
+        // The kinds of the single member design engine (part 184): details of a check, a material
+        // that cannot be designed, a trace; and its names of the first ones.
+        Details,
+        MaterialError,
+        Trace,
+        Information = Info,
+        INFORMATION = Info,
+        WARNING = Warning,
+        ERROR = Error,
     }
 
     /// <summary>
@@ -23,16 +35,19 @@ namespace Lormenix.Design
     /// </summary>
     public sealed class Note
     {
-        private Note(string text)
+        private Note(string text, DesignNoteMessageType severity)
         {
             Text = text;
+            Severity = severity;
         }
 
         public string Text { get; private set; }
 
-        public static Note NewInstance(string text, bool includeInDesignSummary, bool includeInMemberReport, DesignNoteMessageType messageType = DesignNoteMessageType.None)
+        public DesignNoteMessageType Severity { get; private set; }
+
+        public static Note NewInstance(string text, bool isStandardNote, bool showNoteOnDesigns, DesignNoteMessageType severity = DesignNoteMessageType.None)
         {
-            return new Note(text);
+            return new Note(text, severity);
         }
     }
 
@@ -55,6 +70,9 @@ namespace Lormenix.Design
         NoPattern,
         Aligned,
         Staggered,
+        // The names the single member design engine (part 184) uses.
+        NONE = NoPattern,
+        Regular = Aligned,
     }
 
     /// <summary>
@@ -169,6 +187,83 @@ namespace Lormenix.Design
         public AccessoryDetails Accessories { get; internal set; }
 
         public IPlyToPlySolution PlyToPlySolution { get; internal set; }
+
+        // What the single member design engine (part 184) reports further: the unbraced lengths,
+        // the moments and deflections each way, the permanent, elastic, cantilever and bare joist
+        // deflections, the results under each load combination, and the ply-to-ply fastening of
+        // each zone of the member.
+
+        public float TopUnbracedLength { get; internal set; }
+
+        public float BottomUnbracedLength { get; internal set; }
+
+        public Moment PositiveMoment { get; internal set; }
+
+        public Moment NegativeMoment { get; internal set; }
+
+        public DeflectionResults PermanentDeflection { get; internal set; }
+
+        public DeflectionResults ElasticDeflection { get; internal set; }
+
+        public DeflectionResults PositiveTotalLoadDeflection { get; internal set; }
+
+        public DeflectionResults NegativeTotalLoadDeflection { get; internal set; }
+
+        public DeflectionResults PositiveLiveLoadDeflection { get; internal set; }
+
+        public DeflectionResults NegativeLiveLoadDeflection { get; internal set; }
+
+        public DeflectionResults CantileverLoadDeflection { get; internal set; }
+
+        internal readonly List<DeflectionResults> bareJoistDeflections = new List<DeflectionResults>();
+
+        public IEnumerable<DeflectionResults> BareJoistLoadDeflections { get { return bareJoistDeflections; } }
+
+        internal readonly Dictionary<LoadCombinationIdentifier, LoadCombinationResults> combinationResults = new Dictionary<LoadCombinationIdentifier, LoadCombinationResults>();
+
+        public IReadOnlyDictionary<LoadCombinationIdentifier, LoadCombinationResults> LoadCombinationResults { get { return combinationResults; } }
+
+        public IReadOnlyDictionary<LineSeg2D, ConnectorResultsPerFastenerTypeCollection> PlyToPlySolutions { get; internal set; }
+
+        public IEnumerable<string> QPrimeRTraceSupportIds { get; internal set; }
+    }
+
+    /// <summary>
+    /// The results of a spanning member under one load combination: shear, moments each way, the
+    /// deflections of each consideration and the supports.
+    /// </summary>
+    public sealed class LoadCombinationResults
+    {
+        internal readonly List<SupportSolution> supports = new List<SupportSolution>();
+        internal readonly Dictionary<DeflectionConsideration, DeflectionResults[]> deflections = new Dictionary<DeflectionConsideration, DeflectionResults[]>();
+
+        public Shear Shear { get; internal set; }
+
+        public Moment PositiveMoment { get; internal set; }
+
+        public Moment NegativeMoment { get; internal set; }
+
+        public IEnumerable<SupportSolution> SupportSolutions { get { return supports; } }
+
+        /// <summary>The cantilever length, cantilever span and other span deflections of a consideration.</summary>
+        public IReadOnlyDictionary<DeflectionConsideration, DeflectionResults[]> Deflections { get { return deflections; } }
+    }
+
+    /// <summary>
+    /// What a deflection is taken under: the total load at its location, a cantilever, a bare joist
+    /// under live load, the elastic (non-creep) part, the live load alone. LIVE, ELASTIC and
+    /// BARE_JOIST name the considerations whose governing combination is kept apart.
+    /// </summary>
+    public enum DeflectionConsideration
+    {
+        LOCATION,
+        CANTILEVER,
+        BARELL,
+        ELASTICLOCATION,
+        LLOCATION,
+        LIVE = LLOCATION,
+        ELASTIC = ELASTICLOCATION,
+        BARE_JOIST = BARELL,
     }
 
     /// <summary>
@@ -193,6 +288,12 @@ namespace Lormenix.Design
     {
         private bool? _passOverride;
         private bool _resultsPass = true;
+
+        internal void Restart()
+        {
+            _passOverride = null;
+            _resultsPass = true;
+        }
 
         internal abstract ProductDesignSolution Solution { get; }
 
@@ -228,16 +329,22 @@ namespace Lormenix.Design
         }
     }
 
+    /// <summary>
+    /// Creating the solution starts the builder afresh, so one builder can serve several products.
+    /// </summary>
     public abstract class ProductDesignSolutionBuilder<TSolution> : ProductDesignSolutionBuilder where TSolution : ProductDesignSolution, new()
     {
-        internal readonly TSolution solution = new TSolution();
+        internal TSolution solution = new TSolution();
 
         internal override ProductDesignSolution Solution { get { return solution; } }
 
         public TSolution CreateSolution()
         {
             Finish();
-            return solution;
+            TSolution created = solution;
+            solution = new TSolution();
+            Restart();
+            return created;
         }
     }
 
@@ -264,6 +371,82 @@ namespace Lormenix.Design
         public void SetAccessories(AccessoryDetails accessories) { solution.Accessories = accessories; }
 
         public void SetPlyToPlySolution(IPlyToPlySolution plyToPlySolution) { solution.PlyToPlySolution = plyToPlySolution; }
+
+        public void SetTopUnbracedLength(float length) { solution.TopUnbracedLength = length; }
+
+        public void SetBottomUnbracedLength(float length) { solution.BottomUnbracedLength = length; }
+
+        public void AddPositiveMoment(Moment moment) { solution.PositiveMoment = Result(moment, moment.Pass); }
+
+        public void AddNegativeMoment(Moment moment) { solution.NegativeMoment = Result(moment, moment.Pass); }
+
+        // A deflection not found (null) is not set and does not fail the product.
+
+        public void SetPermanentDeflection(DeflectionResults deflection) { solution.PermanentDeflection = Checked(deflection); }
+
+        public void SetElasticDeflection(DeflectionResults deflection) { solution.ElasticDeflection = Checked(deflection); }
+
+        public void AddPositiveTotalLoadDeflection(DeflectionResults deflection) { solution.PositiveTotalLoadDeflection = Checked(deflection); }
+
+        public void AddNegativeTotalLoadDeflection(DeflectionResults deflection) { solution.NegativeTotalLoadDeflection = Checked(deflection); }
+
+        public void AddPositiveLiveLoadDeflection(DeflectionResults deflection) { solution.PositiveLiveLoadDeflection = Checked(deflection); }
+
+        public void AddNegativeLiveLoadDeflection(DeflectionResults deflection) { solution.NegativeLiveLoadDeflection = Checked(deflection); }
+
+        public void AddCantileverLoadDeflection(DeflectionResults deflection) { solution.CantileverLoadDeflection = Checked(deflection); }
+
+        public void AddBareJoistLoadDeflection(DeflectionResults deflection)
+        {
+            if (deflection != null)
+                solution.bareJoistDeflections.Add(Checked(deflection));
+        }
+
+        private DeflectionResults Checked(DeflectionResults deflection)
+        {
+            return deflection == null ? null : Result(deflection, deflection.Pass);
+        }
+
+        /// <summary>Set false when the plies of a multi-ply member cannot carry a load between them.</summary>
+        public bool PassMultiplePlyCheck { set { Result(value, value); } }
+
+        /// <summary>Set false when the member has more plies than the product allows.</summary>
+        public bool PassMaxPliesCheck { set { Result(value, value); } }
+
+        public void SetPlyToPlySolutions(IDictionary<LineSeg2D, ConnectorResultsPerFastenerTypeCollection> sectionSolutions)
+        {
+            solution.PlyToPlySolutions = new Dictionary<LineSeg2D, ConnectorResultsPerFastenerTypeCollection>(sectionSolutions);
+        }
+
+        public void SetShearSolutionForLoadCombination(Shear shear, LoadCombinationIdentifier combination) { ResultsUnder(combination).Shear = shear; }
+
+        public void SetMomentSolutionsForLoadCombination(Moment positiveMoment, Moment negativeMoment, LoadCombinationIdentifier combination)
+        {
+            LoadCombinationResults results = ResultsUnder(combination);
+            results.PositiveMoment = positiveMoment;
+            results.NegativeMoment = negativeMoment;
+        }
+
+        public void SetDeflectionSolutionsForLoadCombination(DeflectionResults cantileverLength, DeflectionResults cantileverSpan, DeflectionResults span, LoadCombinationIdentifier combination, DeflectionConsideration consideration)
+        {
+            ResultsUnder(combination).deflections[consideration] = new[] { cantileverLength, cantileverSpan, span };
+        }
+
+        public void AddSupportSolutionForLoadCombination(SupportSolution support, LoadCombinationIdentifier combination) { ResultsUnder(combination).supports.Add(support); }
+
+        /// <summary>The supports whose secondary bearing (Q'r) was checked, for the design trace.</summary>
+        public void AddQPrimeRNote_Trace(IEnumerable<string> supportIds) { solution.QPrimeRTraceSupportIds = supportIds.ToList(); }
+
+        private LoadCombinationResults ResultsUnder(LoadCombinationIdentifier combination)
+        {
+            LoadCombinationResults results;
+            if (!solution.combinationResults.TryGetValue(combination, out results))
+            {
+                results = new LoadCombinationResults();
+                solution.combinationResults.Add(combination, results);
+            }
+            return results;
+        }
     }
 
     public sealed class HorizontalCapacitySolutionBuilder : ProductDesignSolutionBuilder<HorizontalCapacitySolution>
@@ -312,6 +495,21 @@ namespace Lormenix.Design
             _solutions = solutions.ToList();
         }
 
+        internal MemberDesignSolution(IEnumerable<IProductDesignSolution> solutions, IEnumerable<Note> notes, IEnumerable<KeyValuePair<ISupport, object>> reactions)
+            : this(solutions)
+        {
+            Notes = notes.ToList();
+            Reactions = reactions.ToList();
+        }
+
+        public IEnumerable<IProductDesignSolution> ProductDesignSolutions { get { return _solutions; } }
+
+        /// <summary>The notes of the member as a whole (for example, why no product was designed).</summary>
+        public IEnumerable<Note> Notes { get; private set; } = Enumerable.Empty<Note>();
+
+        /// <summary>The unfactored reactions found at each support.</summary>
+        public IEnumerable<KeyValuePair<ISupport, object>> Reactions { get; private set; } = Enumerable.Empty<KeyValuePair<ISupport, object>>();
+
         public IProductDesignSolution GetProductDesignSolution(Guid materialId, bool isRotated, int plies, float onCenterSpacing, LengthMeasurementUnit lengthUnit)
         {
             return _solutions.FirstOrDefault(s => s.Product != null
@@ -329,16 +527,33 @@ namespace Lormenix.Design
     public sealed class SolutionBuilder
     {
         private readonly List<IProductDesignSolution> _solutions = new List<IProductDesignSolution>();
+        private readonly List<Note> _notes = new List<Note>();
+        private readonly List<KeyValuePair<ISupport, object>> _reactions = new List<KeyValuePair<ISupport, object>>();
 
         public void AddProductDesignSolution(IProductDesignSolution solution)
         {
             _solutions.Add(solution);
         }
 
+        public void AddNote(Note note)
+        {
+            _notes.Add(note);
+        }
+
+        /// <summary>
+        /// A reaction at a support (the truss model's IModeledReaction, of an assembly above this one).
+        /// </summary>
+        public void AddReaction(object reaction, ISupport support)
+        {
+            _reactions.Add(new KeyValuePair<ISupport, object>(support, reaction));
+        }
+
         public MemberDesignSolution CreateMemberDesignSolution()
         {
-            var solution = new MemberDesignSolution(_solutions);
+            var solution = new MemberDesignSolution(_solutions, _notes, _reactions);
             _solutions.Clear();
+            _notes.Clear();
+            _reactions.Clear();
             return solution;
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LormeNix.EngineeringInterfaces;
 using LormeNix.Foundation.Units;
 using LormeNix.LoadingDefinitions;
 using LormeNix.Support;
@@ -50,6 +51,31 @@ namespace Lormenix.Design
         IEnumerable<IProduct> ConsiderList { get; }
 
         float Length(LengthMeasurementUnit lengthUnit);
+
+        /// <summary>
+        /// Allowable stress (NDS) or limit states (CSA) design; the single member design engine
+        /// (part 184) takes the load combinations of its code under it.
+        /// </summary>
+        DesignMethodology DesignMethod { get; }
+    }
+
+    public enum DesignMethodology
+    {
+        ASD,
+        LSD,
+    }
+
+    /// <summary>
+    /// The importance categories, numbered as <see cref="IMemberPayload.BuildingImportance"/>.
+    /// </summary>
+    public enum Importance
+    {
+        I,
+        II,
+        III,
+        IV,
+        Temporary_Component_Supplemental_Bracing,
+        Undefined,
     }
 
     /// <summary>
@@ -80,6 +106,46 @@ namespace Lormenix.Design
         float RollAngle(AngleMeasurementUnit angleUnit);
 
         IEnumerable<float> SquashBlockLocations(LengthMeasurementUnit lengthUnit);
+
+        // What the single member design engine (part 184) asks further of a horizontal member: the
+        // CSA vibration (clear span, continuous span share, edition, limit), the beam checks, the
+        // members it carries (their hangers and wall connections), and the ply-to-ply fastening.
+
+        bool IsClearSpan { get; }
+
+        float ContinuousSpanCVC { get; }
+
+        bool IsCSA086_14 { get; }
+
+        float MaxVibrationLimit { get; }
+
+        bool IsModelledBeam { get; }
+
+        bool ConsiderMultiplyWidthForBeamStabilityFactor { get; }
+
+        bool ConsiderBeamSecondaryBearingCheckJoist { get; }
+
+        bool ConsiderBeamSecondaryBearingCheckTruss { get; }
+
+        float AllowableCantileverDeflection(LengthMeasurementUnit lengthUnit);
+
+        IEnumerable<ISupportedConnection> SupportedConnections { get; }
+
+        IEnumerable<IFastener> PlyToPlyFastenerConsiderList { get; }
+
+        bool AvoidLaminationAtHangerLocation { get; }
+
+        int MaxUniqueSolutions { get; }
+
+        float UseSameSolutionForLoadsWithin(LineLoadMeasurementUnit lineLoadUnit);
+
+        float MinLaminationLength { get; }
+
+        bool AutomaticallyUseScrewsForLargerLoads { get; }
+
+        float ForLoadsGreaterThan(LineLoadMeasurementUnit lineLoadUnit);
+
+        bool AutomaticallyUseScrewsForThreeOrMore { get; }
     }
 
     /// <summary>
@@ -91,7 +157,52 @@ namespace Lormenix.Design
 
         bool ColumnCap { get; }
 
-        IVerticalBracing Bracing { get; }
+        IVerticalBracingDetails Bracing { get; }
+
+        /// <summary>The products the column bears on and carries (none: null), for crushing.</summary>
+        IProduct TopProduct { get; }
+
+        IProduct BottomProduct { get; }
+
+        /// <summary>The bearing areas at its top and bottom, in square inches.</summary>
+        double TopArea { get; }
+
+        double BottomArea { get; }
+    }
+
+    /// <summary>
+    /// A member carried by the one designed (a joist or truss on a hanger, or bearing on it): where
+    /// it stands along the member (Center, Start and End), on which face, the hanger's bearing width
+    /// (DimensionB) and length (DimensionLb1), and whether the carried member's own load comes
+    /// only through its concentrated loads (those whose source id holds SupportedId).
+    /// </summary>
+    public interface ISupportedConnection
+    {
+        string SupportedId { get; }
+
+        MemberLoadLocation LoadFace { get; }
+
+        bool DirectLoadsOnly { get; }
+
+        bool IsQPrimeRCalculationNeeded { get; }
+
+        double Start(LengthMeasurementUnit lengthUnit);
+
+        double End(LengthMeasurementUnit lengthUnit);
+
+        double Center(LengthMeasurementUnit lengthUnit);
+
+        float DimensionB(LengthMeasurementUnit lengthUnit);
+
+        float DimensionLb1(LengthMeasurementUnit lengthUnit);
+    }
+
+    /// <summary>
+    /// A payload whose member also carries walls, each on a connection.
+    /// </summary>
+    public interface ISupportedWallConnections
+    {
+        IEnumerable<ISupportedConnection> SupportedWallConnections { get; }
     }
 
     public interface IHorizontalBracing
@@ -103,7 +214,7 @@ namespace Lormenix.Design
         float UnbracedLengthAtBottom(LengthMeasurementUnit lengthUnit);
     }
 
-    public interface IVerticalBracing
+    public interface IVerticalBracingDetails
     {
         float UnbracedLengthAlongStrongAxis(LengthMeasurementUnit lengthUnit);
 
@@ -194,23 +305,23 @@ namespace Lormenix.Design
     /// </summary>
     public interface IFloorPerformance
     {
-        FloorBlocking Blocking { get; }
+        BlockingPly Blocking { get; }
 
         int RowsOfBlocking { get; }
 
-        FloorStrapping Strapping { get; }
+        StrappingType Strapping { get; }
 
         int RowsOfStrapping { get; }
 
-        FloorCeiling Ceiling { get; }
+        CeilingType Ceiling { get; }
 
         float CeilingThickness(LengthMeasurementUnit lengthUnit);
 
-        FloorDecking Decking { get; }
+        DeckingType Decking { get; }
 
         float DeckingThickness(LengthMeasurementUnit lengthUnit);
 
-        FloorDeckingAttachment DeckingAttachment { get; }
+        DeckingAttachmentType DeckingAttachment { get; }
 
         bool PerpendicularPartitions { get; }
 
@@ -221,17 +332,29 @@ namespace Lormenix.Design
         bool ApplyGarageFloorLoad { get; }
 
         bool ApplyOfficeSafeLoad { get; }
+
+        /// <summary>A joist that carries other members, designed as a beam (part 184).</summary>
+        bool IsJoistActingAsASupporter { get; }
     }
 
-    public enum FloorBlocking { None, OnePly, TwoPly, Bridging }
+    // The names after the first line of each are the single member design engine's (part 184), whose
+    // CSA vibration check reads them; the first line's are those the member design engine (part 071)
+    // hands on by name.
 
-    public enum FloorStrapping { None, Strap_1x2, Strap_1x3, Strap_1x4, Strap_1x5, Strap_1x6, Strap_2x2, Strap_2x3, Strap_2x4, Strap_2x5, Strap_2x6 }
+    public enum BlockingPly { None, OnePly, TwoPly, Bridging,
+        NoBlocking, SinglePly, DoublePly, MetalBridging, Blocked }
 
-    public enum FloorCeiling { None, Gypsum, Suspended, PlasterBoardTwelvePtFiveMM, PlasterBoardFifteenMM, PlasterBoardNineteenMM, PlasterBoardTwoXTwelvePtFiveMM, PlasterBoardTwoXFifteenMM, PlasterBoardThirtyOnePtFiveMM }
+    public enum StrappingType { None, Strap_1x2, Strap_1x3, Strap_1x4, Strap_1x5, Strap_1x6, Strap_2x2, Strap_2x3, Strap_2x4, Strap_2x5, Strap_2x6,
+        NoStrapping, OneByFour, OneByFourFour, OneByFive, OneByFiveFour, OneByFiveFive, OneBySix, OneBySeven, OneByEight, OneByNine, OneByTen }
 
-    public enum FloorDecking { None, Other, Plywood_DF, Plywood_Softwood, OSB, OSB2, OSB3, OSB4, P4, P5 }
+    public enum CeilingType { None, Gypsum, Suspended, PlasterBoardTwelvePtFiveMM, PlasterBoardFifteenMM, PlasterBoardNineteenMM, PlasterBoardTwoXTwelvePtFiveMM, PlasterBoardTwoXFifteenMM, PlasterBoardThirtyOnePtFiveMM,
+        NotAttached }
 
-    public enum FloorDeckingAttachment { None, GluedAndNailed, Nailed, Other }
+    public enum DeckingType { None, Other, Plywood_DF, Plywood_Softwood, OSB, OSB2, OSB3, OSB4, P4, P5,
+        A115, A212 }
+
+    public enum DeckingAttachmentType { None, GluedAndNailed, Nailed, Other,
+        Nail, Screw, Glued, GlueAndScrews }
 
     /// <summary>
     /// The role of the member in the structure.
@@ -255,6 +378,18 @@ namespace Lormenix.Design
         TopMountedRoofBeam,
         HangingRoofBeam,
         StraddlingColumn,
+        // Roles and kinds that the single member design engine (part 184) tells apart.
+        Rafter,
+        Truss,
+        Post,
+        Stud,
+        BearingWall,
+        Horizontal,
+        Sloped,
+        Independent,
+        RoofBeamSloped,
+        RoofBeamVertical,
+        DimensionalLumber,
     }
 
     /// <summary>
@@ -302,6 +437,20 @@ namespace Lormenix.Design
         BC_101,
         NBC,
         NBC_14,
+        // The codes that the single member design engine (part 184) designs to: the Canadian ones under
+        // CSA O86, the American ones under the NDS.
+        CSAO86_10,
+        CSAO86_14,
+        CSAO86_16,
+        ONRV,
+        NBCC,
+        IRC,
+        SBC_2012,
+        SBC_2017,
+        OBCSB2018,
+        OBCSB2021,
+        SBC_FF_1998,
+        SBC_FF_2004,
     }
 
     public enum EndCutCondition
@@ -311,6 +460,9 @@ namespace Lormenix.Design
         Notch,
         Taper,
         Tapered,
+        // End cuts that the single member design engine (part 184) checks.
+        CuttingNotches,
+        TAPERCUTROOF,
     }
 
     public enum HoleShape
@@ -320,6 +472,11 @@ namespace Lormenix.Design
         Rectangular,
         Obround,
         RoundedRectangular,
+        // Shapes that the single member design engine (part 184) sizes.
+        Oval,
+        Square,
+        Tapered,
+        TruncatedTriangular,
     }
 
     public enum PreferredFastener
@@ -327,6 +484,15 @@ namespace Lormenix.Design
         Nails,
         Screws,
         Bolts,
+        // The kinds of a ply-to-ply fastener (IFastener.TypeFastener), as part 184 names them.
+        Nail,
+        Screw,
+        Bolt,
+        LAG,
+        SinglePlyNail,
+        ShortScrews,
+        StandardScrews,
+        NAIL = Nail,
     }
 
     public enum PreferredFastenerManufacturer
@@ -394,6 +560,9 @@ namespace Lormenix.Design
 
         float Cost { get; }
 
+        /// <summary>The maker of the material; some makers' capacities scale differently with plies.</summary>
+        Guid ManufacturersID { get; }
+
         float MaterialWidth(LengthMeasurementUnit lengthUnit);
 
         float MaterialDepth(LengthMeasurementUnit lengthUnit);
@@ -407,5 +576,52 @@ namespace Lormenix.Design
         Nail,
         Screw,
         Bolt,
+    }
+
+    // The kinds of material that the single member design engine (part 184) designs, each handing
+    // on its engineering values for a design standard.
+
+    public interface IWoodMaterialInfo : IMaterialInfo
+    {
+        string Species { get; }
+
+        float Density(DensityMeasurementUnit densityUnit);
+    }
+
+    /// <summary>An engineered wood product.</summary>
+    public interface IEwpInfo : IWoodMaterialInfo
+    {
+    }
+
+    /// <summary>An I-joist: flanges of FlangeDepth on a web of EffectiveWebThickness.</summary>
+    public interface IJoistEwpInfo : IEwpInfo
+    {
+        IIShapeEWPProperties GetIShapeEWPProperties(DesignStandard designStandard);
+
+        float MassPerUnitLength(LineLoadMeasurementUnit lineLoadUnit);
+
+        float EffectiveWebThickness(LengthMeasurementUnit lengthUnit);
+
+        float FlangeDepth(LengthMeasurementUnit lengthUnit);
+    }
+
+    /// <summary>A rectangular engineered product (LVL, LSL, PSL, glulam).</summary>
+    public interface IRectangularEwpInfo : IEwpInfo
+    {
+        IRectangularShapeEWPProperties GetRectangularShapeEWPProperties(DesignStandard designStandard);
+
+        ILumberProperties GetLumberProperties(DesignStandard designStandard);
+    }
+
+    /// <summary>Sawn lumber: its grade, condition ("G…" green) and treatment ("I" incised).</summary>
+    public interface IDimensionalLumberInfo : IWoodMaterialInfo
+    {
+        string Grade { get; }
+
+        string Condition { get; }
+
+        string Treatment { get; }
+
+        ILumberProperties GetLumberProperties(DesignStandard designStandard);
     }
 }

@@ -16,5 +16,8 @@ namespace LormeNix.LoadingDefinitions
         float Location(LengthMeasurementUnit lengthUnit);
 
         float Magnitude(ForceMeasurementUnit forceUnit);
+
+        /// <summary>What the load comes from ("Wall", a member's kind), as the design engine (part 184) tells it.</summary>
+        string LoadSourceType { get; }
     }
 }

@@ -24,23 +24,32 @@ namespace LormeNix.LoadingDefinitions
     /// </summary>
     public sealed class LoadApplication
     {
-        public LoadApplication(LoadLocation loadLocation)
+        public LoadApplication(MemberLoadLocation loadLocation)
         {
             LoadLocation = loadLocation;
         }
 
-        public LoadLocation LoadLocation { get; private set; }
+        public MemberLoadLocation LoadLocation { get; private set; }
     }
 
     /// <summary>
     /// The face of the member a load bears on; a side load is on its front or back.
     /// </summary>
-    public enum LoadLocation
+    public enum MemberLoadLocation
     {
         Top,
         Bottom,
         FrontSide,
         BackSide,
+        // The places the single member design engine (part 184) tells apart: on the top chord, hung
+        // from or floating beside the member, and its own names of the faces.
+        OnTopChord,
+        Floating,
+        Hanging,
+        FrontFace,
+        BackFace,
+        TOP = Top,
+        BOT = Bottom,
     }
 
     /// <summary>

@@ -11,5 +11,19 @@ namespace LormeNix.LoadingDefinitions
         LiveRoof,
         Snow,
         Wind,
+        // Past the factor arrays (factor 0): the kinds that the single member design engine (part 184)
+        // sorts the loads of its connection checks into, and its upper-case names of the first five.
+        Gravity,
+        Uplift,
+        Lateral,
+        LateralWithoutZ,
+        Connection,
+        Trib,
+        None,
+        DEAD = Dead,
+        LIVE = Live,
+        ROOFLIVE = LiveRoof,
+        SNOW = Snow,
+        WIND = Wind,
     }
 }

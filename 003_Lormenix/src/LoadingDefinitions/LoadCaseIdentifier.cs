@@ -21,5 +21,11 @@ namespace LormeNix.LoadingDefinitions
         {
             return other != null && other.GetType() == GetType() && other.LoadCase == LoadCase;
         }
+
+        /// <summary>True when other names the same load case, in whatever pattern.</summary>
+        public virtual bool SimilarContents(LoadCaseIdentifier other)
+        {
+            return other != null && other.LoadCase == LoadCase;
+        }
     }
 }

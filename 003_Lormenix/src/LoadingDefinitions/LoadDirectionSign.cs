@@ -13,5 +13,6 @@ namespace LormeNix.LoadingDefinitions
         Up = POSITIVE,
         Downward = POSITIVE,
         Upward = NEGATIVE,
+        Positive = POSITIVE,
     }
 }

@@ -382,5 +382,37 @@ namespace LormeNix.Loading
         /// Tornado Secondary Lateral Truss envelope negative - applies to the reference end of the lateral truss.
         /// </summary>
         Tornado_Secondary_LT_Envelope_Neg = 167,
+        /// <summary>
+        /// The components of a reaction that the single member design engine (part 184) reports by
+        /// the load type of the member's loads.
+        /// </summary>
+        Live = 200,
+        Snow,
+        Construction,
+        Wind,
+        WindSuction,
+        Maintenance,
+        Platform,
+        Rain,
+        Infection,
+        Fluid,
+        Soil,
+        Thermal,
+        EarthQuakeX,
+        EarthQuakeZ,
+        Vertical,
+        WindParallel,
+        WindCombination,
+        WindSuctionParallel,
+        WindSuctionCombination,
+        WindParallelCross,
+        WindCombinationCross,
+        WindSuctionParallelCross,
+        WindSuctionCombinationCross,
+        EarthquakeXParallel,
+        EarthquakeXCombination,
+        EarthquakeZParallel,
+        EarthquakeZCombination,
+        Unassigned,
     }
 }

@@ -136,6 +136,12 @@ namespace LormeNix.Loading
 		System,
 		UserInput,
 		Transfer,
-		SelfWeight
+		SelfWeight,
+		// The origins of a reaction that the single member design engine (part 184) tells apart:
+		// from the loads on the member, from a lateral (horizontal deflection) load, or passed on
+		// by a member it carries.
+		Primary,
+		Secondary,
+		Reactant
 	}
 }

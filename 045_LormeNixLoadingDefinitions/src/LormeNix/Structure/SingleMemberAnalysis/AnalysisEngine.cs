@@ -292,7 +292,7 @@ namespace LormeNix.Structure.SingleMemberAnalysis
                 if (analysis != null)
                 {
                     var shearDiagram = ShearDiagramUtility.CreateShearDiagram(analogForSingleFragment, analogLoads, analysis);
-                    var analyisSolution = new AnalysisSolution(analysis, shearDiagram, (float)ei);
+                    var analyisSolution = new AnalysisSolution(analysis, shearDiagram, (float)ei, (float)Math.Cos(analogForSingleFragment.Slope(AngleMeasurementUnit.Radians)));
                     memberSolution.Add(new LoadingResult<LoadFragmentIdentifier, AnalysisSolution>(fragIdentifier, analyisSolution));
                 }
             }

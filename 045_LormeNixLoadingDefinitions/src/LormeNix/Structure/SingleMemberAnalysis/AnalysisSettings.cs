@@ -35,6 +35,11 @@ namespace LormeNix.Structure.SingleMemberAnalysis
                 if (windComponentsExist)
                     yield return new LoadCombinationDefinition("0.6D + W", new float[] { 0.6f, 0, 0, 0, 1 });
             }
+
+            // Floor live and roof live each stand in a combination of their own.
+            public bool ConsiderRoofLiveAndFloorLiveTogether => false;
+
+            public bool ConsiderUpwardLoadsInPatternedLoadCases => false;
         }
     }
 }

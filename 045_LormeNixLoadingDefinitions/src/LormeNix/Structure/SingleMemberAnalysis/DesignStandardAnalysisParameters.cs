@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Lormenix.Design;
+using LormeNix.Foundation.Units;
 
 namespace LormeNix.Structure.SingleMemberAnalysis
 {
@@ -18,6 +19,26 @@ namespace LormeNix.Structure.SingleMemberAnalysis
             Holes = holes;
             PerformReactionAnalysis = performReactionAnalysis;
             MemberDepth = memberDepth;
+        }
+
+        /// <summary>
+        /// What a horizontal member's payload asks of its analysis (the single member design
+        /// engine, part 184): office-safe loading where the floor calls for it, a roof beam's roof
+        /// loads, its holes, and the reactions of loads within the default product's depth of a
+        /// support taken apart.
+        /// </summary>
+        public DesignStandardAnalysisParameters(IHorizontalMemberPayload payload)
+            : this(payload.Performance != null && payload.Performance.ApplyOfficeSafeLoad,
+                  payload.MemberType == DesignEngineMemberType.RoofBeamVertical || payload.MemberType == DesignEngineMemberType.RoofBeamSloped,
+                  payload.Holes, true, ProductDepth(payload.DefaultProduct))
+        {
+        }
+
+        private static float ProductDepth(IProduct product)
+        {
+            return product.IsRotated
+                ? product.Plies * product.MaterialDetails.MaterialWidth(LengthMeasurementUnit.Feet)
+                : product.MaterialDetails.MaterialDepth(LengthMeasurementUnit.Feet);
         }
 
         public bool ApplyOfficeSafeLoading { get; private set; }
