@@ -37,10 +37,9 @@ namespace LormeNix.LoadingDefinitions
 
         public bool ConsiderUpwardLoadsInPatternedLoadCases => true;
 
-        protected static LoadCombinationDefinition Combination(string name, float dead, float live, float snow, float wind)
+        protected static LoadCombinationDefinition Combination(string name, float dead, float live, float roofLive, float snow, float wind)
         {
-            // Roof live takes the live factor: on a roof the live loads are roof live.
-            return new LoadCombinationDefinition(name, new[] { dead, live, live, snow, wind });
+            return new LoadCombinationDefinition(name, new[] { dead, live, roofLive, snow, wind });
         }
     }
 
@@ -61,26 +60,26 @@ namespace LormeNix.LoadingDefinitions
             float s = 1.5f * snowImportanceUltimate, w = 1.4f * windImportanceUltimate;
             ultimate = new List<LoadCombinationDefinition>
             {
-                Combination("1.4D", 1.4f, 0, 0, 0),
-                Combination("1.25D + 1.5L", 1.25f, 1.5f, 0, 0),
-                Combination("1.25D + 1.5L + 0.5S", 1.25f, 1.5f, 0.5f * snowImportanceUltimate, 0),
-                Combination("1.25D + 1.5L + 0.4W", 1.25f, 1.5f, 0, 0.4f * windImportanceUltimate),
-                Combination("1.25D + 1.5S", 1.25f, 0, s, 0),
-                Combination("1.25D + 1.5S + 0.5L", 1.25f, 0.5f, s, 0),
-                Combination("1.25D + 1.5S + 0.4W", 1.25f, 0, s, 0.4f * windImportanceUltimate),
-                Combination("1.25D + 1.4W", 1.25f, 0, 0, w),
-                Combination("1.25D + 1.4W + 0.5L", 1.25f, 0.5f, 0, w),
-                Combination("1.25D + 1.4W + 0.5S", 1.25f, 0, 0.5f * snowImportanceUltimate, w),
-                Combination("0.9D + 1.4W", 0.9f, 0, 0, w),
+                Combination("1.4D", 1.4f, 0, 0, 0, 0),
+                Combination("1.25D + 1.5L", 1.25f, 1.5f, 1.5f, 0, 0),
+                Combination("1.25D + 1.5L + 0.5S", 1.25f, 1.5f, 1.5f, 0.5f * snowImportanceUltimate, 0),
+                Combination("1.25D + 1.5L + 0.4W", 1.25f, 1.5f, 1.5f, 0, 0.4f * windImportanceUltimate),
+                Combination("1.25D + 1.5S", 1.25f, 0, 0, s, 0),
+                Combination("1.25D + 1.5S + 0.5L", 1.25f, 0.5f, 0.5f, s, 0),
+                Combination("1.25D + 1.5S + 0.4W", 1.25f, 0, 0, s, 0.4f * windImportanceUltimate),
+                Combination("1.25D + 1.4W", 1.25f, 0, 0, 0, w),
+                Combination("1.25D + 1.4W + 0.5L", 1.25f, 0.5f, 0.5f, 0, w),
+                Combination("1.25D + 1.4W + 0.5S", 1.25f, 0, 0, 0.5f * snowImportanceUltimate, w),
+                Combination("0.9D + 1.4W", 0.9f, 0, 0, 0, w),
             };
             serviceability = new List<LoadCombinationDefinition>
             {
-                Combination("D", 1, 0, 0, 0),
-                Combination("D + L", 1, 1, 0, 0),
-                Combination("D + S", 1, 0, snowImportanceServiceability, 0),
-                Combination("D + L + 0.5S", 1, 1, 0.5f * snowImportanceServiceability, 0),
-                Combination("D + S + 0.5L", 1, 0.5f, snowImportanceServiceability, 0),
-                Combination("D + W", 1, 0, 0, windImportanceServiceability),
+                Combination("D", 1, 0, 0, 0, 0),
+                Combination("D + L", 1, 1, 1, 0, 0),
+                Combination("D + S", 1, 0, 0, snowImportanceServiceability, 0),
+                Combination("D + L + 0.5S", 1, 1, 1, 0.5f * snowImportanceServiceability, 0),
+                Combination("D + S + 0.5L", 1, 0.5f, 0.5f, snowImportanceServiceability, 0),
+                Combination("D + W", 1, 0, 0, 0, windImportanceServiceability),
             };
         }
 
@@ -126,26 +125,29 @@ namespace LormeNix.LoadingDefinitions
             {
                 definitions = new List<LoadCombinationDefinition>
                 {
-                    Combination("D", 1, 0, 0, 0),
-                    Combination("D + L", 1, 1, 0, 0),
-                    Combination("D + L + S", 1, 1, 1, 0),
-                    Combination("D + L + 0.6W", 1, 1, 0, 0.6f),
-                    Combination("D + L + 0.6W + S/2", 1, 1, 0.5f, 0.6f),
-                    Combination("D + L + S + 0.3W", 1, 1, 1, 0.3f),
-                    Combination("0.6D + 0.6W", 0.6f, 0, 0, 0.6f),
+                    Combination("D", 1, 0, 0, 0, 0),
+                    Combination("D + L", 1, 1, 0, 0, 0),
+                    Combination("D + L + Lr", 1, 1, 1, 0, 0),
+                    Combination("D + L + S", 1, 1, 0, 1, 0),
+                    Combination("D + L + 0.6W", 1, 1, 0, 0, 0.6f),
+                    Combination("D + L + 0.6W + S/2", 1, 1, 0, 0.5f, 0.6f),
+                    Combination("D + L + S + 0.3W", 1, 1, 0, 1, 0.3f),
+                    Combination("0.6D + 0.6W", 0.6f, 0, 0, 0, 0.6f),
                 };
             }
             else
             {
                 definitions = new List<LoadCombinationDefinition>
                 {
-                    Combination("D", 1, 0, 0, 0),
-                    Combination("D + L", 1, 1, 0, 0),
-                    Combination("D + S", 1, 0, 1, 0),
-                    Combination("D + 0.75L + 0.75S", 1, 0.75f, 0.75f, 0),
-                    Combination("D + 0.6W", 1, 0, 0, 0.6f),
-                    Combination("D + 0.75L + 0.45W + 0.75S", 1, 0.75f, 0.75f, 0.45f),
-                    Combination("0.6D + 0.6W", 0.6f, 0, 0, 0.6f),
+                    Combination("D", 1, 0, 0, 0, 0),
+                    Combination("D + L", 1, 1, 0, 0, 0),
+                    Combination("D + Lr", 1, 0, 1, 0, 0),
+                    Combination("D + S", 1, 0, 0, 1, 0),
+                    Combination("D + 0.75L + 0.75Lr", 1, 0.75f, 0.75f, 0, 0),
+                    Combination("D + 0.75L + 0.75S", 1, 0.75f, 0, 0.75f, 0),
+                    Combination("D + 0.6W", 1, 0, 0, 0, 0.6f),
+                    Combination("D + 0.75L + 0.45W + 0.75S", 1, 0.75f, 0, 0.75f, 0.45f),
+                    Combination("0.6D + 0.6W", 0.6f, 0, 0, 0, 0.6f),
                 };
             }
         }

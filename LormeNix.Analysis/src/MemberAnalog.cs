@@ -11,10 +11,13 @@ namespace LormeNix.Analysis
     /// each node: vertical displacement, then rotation. A supporting node (Pinned, NoneFree,
     /// EndFixed) holds its displacement and an EndFixed node its rotation too. Displacements holds,
     /// per node and degree of freedom, 0 for a held one and otherwise its 1-based equation number,
-    /// counted node by node.
+    /// counted node by node. The member's ends are nodes too.
     /// </summary>
     public sealed class MemberAnalog
     {
+        // 1/32 inch: a support within it of an end stands at the end.
+        private const float EndTolerance_Feet = 0.0026041667f;
+
         private readonly float length;
         private readonly float slope;
         private readonly List<INode> nodes;
@@ -24,6 +27,17 @@ namespace LormeNix.Analysis
             this.length = length.ConvertToInternal(lengthUnit);
             this.slope = slope.ConvertToInternal(angleUnit);
             this.nodes = nodes.OrderBy(node => node.Location(LengthMeasurementUnit.Feet)).ToList();
+            // The analog runs from the member's start to its end (the load fragments are clamped
+            // to that range): an end that no support reaches gets a cantilever node of its own.
+            float lengthInFeet = length.ConvertToInternal(lengthUnit).ConvertToExternal(LengthMeasurementUnit.Feet);
+            if (this.nodes.Count > 0 && this.nodes[0].Location(LengthMeasurementUnit.Feet) > EndTolerance_Feet)
+            {
+                this.nodes.Insert(0, Node.NewInstance(0f, SupportFixity.Cantilever, false, LengthMeasurementUnit.Feet));
+            }
+            if (this.nodes.Count > 0 && this.nodes[this.nodes.Count - 1].Location(LengthMeasurementUnit.Feet) < lengthInFeet - EndTolerance_Feet)
+            {
+                this.nodes.Add(Node.NewInstance(lengthInFeet, SupportFixity.Cantilever, false, LengthMeasurementUnit.Feet));
+            }
 
             Displacements = new int[this.nodes.Count, DispPerNode];
             int equation = 0;

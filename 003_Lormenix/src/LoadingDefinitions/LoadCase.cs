@@ -11,15 +11,19 @@ namespace LormeNix.LoadingDefinitions
         LiveRoof,
         Snow,
         Wind,
-        // Past the factor arrays (factor 0): the kinds that the single member design engine (part 184)
-        // sorts the loads of its connection checks into, and its upper-case names of the first five.
-        Gravity,
-        Uplift,
-        Lateral,
-        LateralWithoutZ,
-        Connection,
-        Trib,
-        None,
+        // The tributary case of the single member design engine (part 184), past the factor arrays
+        // (factor 0).
+        Trib = 10,
+        // The kinds that its shear checks sort concentrated and side loads into; each is the index
+        // of its factor in the factors those checks take (dead, live, snow, wind, tributary):
+        // gravity and uplift loads take the dead factor, lateral ones the wind factor, connection
+        // and other loads the tributary one.
+        Gravity = 0,
+        Uplift = 0,
+        Lateral = 3,
+        LateralWithoutZ = 3,
+        Connection = 4,
+        None = 4,
         DEAD = Dead,
         LIVE = Live,
         ROOFLIVE = LiveRoof,
