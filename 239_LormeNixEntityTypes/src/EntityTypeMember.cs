@@ -316,6 +316,23 @@ namespace LormeNix.EntityTypes
         [NameTag("ETM_WallBracingWallFramingWithWoodNailer")]
         WallBracingWallFramingWithWoodNailer = 446,
         [NameTag("ETM_WallBracingWoodSubGirt")]
-        WallBracingWoodSubGirt = 447
+        WallBracingWoodSubGirt = 447,
+        // Read by the North American building codes (part 226) under these names.
+        T_KerfMember,
+        P_KerfMember,
+        Chord,
+        // Read by the truss defaults (part 276) under these names.
+        SUBTOP,
+        SUBTOP_X,
+        SUBBOTTOM,
+        SUBBOTTOM_X,
+        MainMember,
+        Overhang,
+        TopChordExtension,
+        WebLine,
+        Bracing,
+        RoofRafter,
+        RoofF_Rafter,
+        RoofC_Rafter,
     }
 }

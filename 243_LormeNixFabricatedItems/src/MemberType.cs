@@ -6,6 +6,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum MemberType
 	{
-		MEMBER_UNDEFINED = -1
+		MEMBER_UNDEFINED = -1,
+		// Read by the North American building codes (part 226): a member that exists in the truss.
+		Real,
 	}
 }

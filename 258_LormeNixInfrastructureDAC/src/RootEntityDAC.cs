@@ -58,7 +58,7 @@ namespace LormeNix.Infrastructure.DAC
 		/// </summary>
 		/// <returns>A <see cref="string"/> that contains the ID column name.</returns>
 		/// <remarks>This should be used to identify the column that the ID is stored in from the results of the GetIds command. <see cref="GetIdsQueryStatement"/></remarks>
-		protected abstract string GetIdColumnName();
+		protected virtual string GetIdColumnName() => null;
 
 		/// <summary>
 		/// A function that initializes and adds the parameters
@@ -118,7 +118,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="entity">
 		/// A <see cref="TEntity" /> that contains the information about the entity to insert.
 		/// </param>
-		protected abstract void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity);
+		/// <remarks>Adds none by default: a DAC that fills an update by calling this base adds only its own.</remarks>
+		protected virtual void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity)
+		{
+		}
 
 		/// <summary>
 		/// Virtual method to accommodate entity datatypes that do not use Guids for identifiers. And therefore

@@ -71,7 +71,9 @@ namespace LormeNix.Settings
     Symphony = England,
     Germany = (1 << 11),
     CanadaBlue = (1 << 12),
-    China = (1 << 13)
+    China = (1 << 13),
+    // Read by the truss defaults (part 276): a bit of its own, outside All, so not current unless set.
+    TenHundred = (1L << 35),
   }
 
     /// <summary>
@@ -94,6 +96,9 @@ namespace LormeNix.Settings
         // The job kinds a job file's header names (part 328's compatibility check): a truss job,
         // and a framed job with engineering.
         TrussOnly = 8,
-        FramedEngineering = 16
+        FramedEngineering = 16,
+        // Read by the North American building codes (part 226): a job of the framer edition with
+        // integrated trusses.
+        TrussMiveLorIntegration = 32
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.Engineering.BuildingCode;
 
 namespace LormeNix.BuildingCode.NorthAmerica
@@ -1490,7 +1491,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             }
             else
             {
-                return importanceFactor == ImportanceFactor.IV ? 1.0f : 0.75f;
+                return importanceFactor == ImportanceFactor.Essential_Facilities ? 1.0f : 0.75f;
             }
         }
 

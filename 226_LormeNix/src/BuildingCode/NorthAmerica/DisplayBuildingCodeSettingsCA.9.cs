@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Design;
 using LormeNix.BuildingCode.NorthAmerica.Loading;
 using LormeNix.Defaults;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Engineering.BuildingCode;
@@ -40,16 +41,16 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			Func<BuildingCodePropertiesNA, bool> checkWindIgnored = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.ConsiderWindLoading == WindConsiderationOptions.UserDefined || (d.ConsiderWindLoading == WindConsiderationOptions.OnlyPart4 && !d.IsPart4), false);
 			// Opening category is locked only for the two older loading standards with
 			// post-disaster importance, and never while system trace is on.
-			Func<BuildingCodePropertiesNA, bool> checkOpeningCategoryReadOnly = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (d.LoadingStandard == LoadingStandardType.CA_NBCC2005 || d.LoadingStandard == LoadingStandardType.CA_NBCC95) && (d.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster && !ApplicationSettings.IsSystemTrace), false);
+			Func<BuildingCodePropertiesNA, bool> checkOpeningCategoryReadOnly = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (d.LoadingStandard == LoadingStandardType.NBCCCommercial2005 || d.LoadingStandard == LoadingStandardType.CA_NBCC95) && (d.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster && !ApplicationSettings.IsSystemTrace), false);
 			// Same standard and importance test as the read-only check, narrowed to the 2010
 			// method and the 2015 and 2020 MWFRS methods. It ignores the system-trace flag, so it
 			// can hold while the field is still editable.
-			Func<BuildingCodePropertiesNA, bool> checkIfOpeningCategoryPostDisaster = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (d.WindDesignMethod == WindDesignMethodCA.NBCC2010 || d.WindDesignMethod == WindDesignMethodCA.NBCC2015MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2020MWFRS) && (d.LoadingStandard == LoadingStandardType.CA_NBCC2005 || d.LoadingStandard == LoadingStandardType.CA_NBCC95) && d.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster, false);
+			Func<BuildingCodePropertiesNA, bool> checkIfOpeningCategoryPostDisaster = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => (d.WindDesignMethod == WindDesignMethodCA.NBCC2010MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2015MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2020MWFRS) && (d.LoadingStandard == LoadingStandardType.NBCCCommercial2005 || d.LoadingStandard == LoadingStandardType.CA_NBCC95) && d.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster, false);
 			Func<BuildingCodePropertiesNA, bool> checkIfWindDesignMethodUserDefined = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WindDesignMethod == WindDesignMethodCA.UserDefined, false);
 			// MWFRS and C&C method sets are disjoint, so the two roof-zone fields and the truss
 			// fields swap visibility as the method changes. UserDefined belongs to neither set and
 			// shows none of them.
-			Func<BuildingCodePropertiesNA, bool> checkIfWindDesignMethodMWFRS = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WindDesignMethod == WindDesignMethodCA.NBCC2005MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2010 || d.WindDesignMethod == WindDesignMethodCA.NBCC2015MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2020MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC95MWFRS, false);
+			Func<BuildingCodePropertiesNA, bool> checkIfWindDesignMethodMWFRS = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WindDesignMethod == WindDesignMethodCA.NBCC2005MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2010MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2015MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC2020MWFRS || d.WindDesignMethod == WindDesignMethodCA.NBCC95MWFRS, false);
 			Func<BuildingCodePropertiesNA, bool> checkIfWindDesignMethodCC = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.WindDesignMethod == WindDesignMethodCA.NBCC2005CC || d.WindDesignMethod == WindDesignMethodCA.NBCC2010CC || d.WindDesignMethod == WindDesignMethodCA.NBCC2015CC || d.WindDesignMethod == WindDesignMethodCA.NBCC2020CC || d.WindDesignMethod == WindDesignMethodCA.NBCC95CC, false);
 			Func<BuildingCodePropertiesNA, bool> checkIfFarm = (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.IsPart4Farm, false);
 			// The OnlyPart4 fallback is only what the panel shows when the properties are not
@@ -162,7 +163,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// external and internal pressures below show only for UserDefined, so exactly one of
 			// the two pairs is visible.
 			buildingCodePd.BrowsableIf((BuildingCodePropertiesNA c) => !checkIfWindDesignMethodUserDefined(c));
-			buildingCodePd.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.WindPressureW));
+			buildingCodePd.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindPressure_Description));
 			displayCategory.AddAndUpdateProperty(buildingCodePd);
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, AreaLoad> windDeflection = displaySettings.RegisterPseudoProperty("WindDeflection", (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new AreaLoad((float)d.WindPressureDeflection, (float)d.GetMinMaxWindPressureDeflection[0], (float)d.GetMinMaxWindPressureDeflection[1]), new AreaLoad(0f, 0f, 0f)), delegate(BuildingCodePropertiesNA c, AreaLoad value)
 			{
@@ -173,7 +174,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			});
 			windDeflection.ReadOnlyIf((BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.IsLocationDefined, defaultRetVal: true) || checkWindIgnored(c));
 			windDeflection.BrowsableIf((BuildingCodePropertiesNA c) => !checkIfWindDesignMethodUserDefined(c));
-			windDeflection.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.WindPressureW45));
+			windDeflection.SetDescription(NorthAmericaDisplayNameStrings.Text(NorthAmericaDisplayNameStrings.DisplayNameStringID.LormeNix_Engineering_BuildingCode_BuildingCodePropertiesNA__WindDeflection_Description));
 			displayCategory.AddAndUpdateProperty(windDeflection);
 			PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, AreaLoad> extWindPressure = displaySettings.RegisterPseudoProperty("ExtWindPressure", (BuildingCodePropertiesNA c) => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => new AreaLoad((float)d.WindExtPressure, (float)d.GetMinMaxWindExternalPressure[0], (float)d.GetMinMaxWindExternalPressure[1]), new AreaLoad(0f, 0f, 0f)), delegate(BuildingCodePropertiesNA c, AreaLoad value)
 			{
