@@ -43,6 +43,7 @@ namespace Suite.Tests
             public string MaterialID => "1003";
             public string Name => "1-3/4\" x 9-1/2\" LVL";
             public float Cost => 10f;
+            public Guid ManufacturersID => Guid.Empty;
             public float MaterialWidth(LengthMeasurementUnit unit) => UnitsAPI.Convert(1.75f, LengthMeasurementUnit.Inches, unit);
             public float MaterialDepth(LengthMeasurementUnit unit) => UnitsAPI.Convert(9.5f, LengthMeasurementUnit.Inches, unit);
         }
@@ -141,6 +142,26 @@ namespace Suite.Tests
             public float Slope(AngleMeasurementUnit unit) => 0f;
             public float RollAngle(AngleMeasurementUnit unit) => 0f;
             public IEnumerable<float> SquashBlockLocations(LengthMeasurementUnit unit) => Enumerable.Empty<float>();
+            // What the single member design engine (part 184) also asks; this engine reads none of it.
+            public DesignMethodology DesignMethod => DesignMethodology.ASD;
+            public bool IsClearSpan => false;
+            public float ContinuousSpanCVC => 0f;
+            public bool IsCSA086_14 => false;
+            public float MaxVibrationLimit => 0f;
+            public bool IsModelledBeam => false;
+            public bool ConsiderMultiplyWidthForBeamStabilityFactor => false;
+            public bool ConsiderBeamSecondaryBearingCheckJoist => false;
+            public bool ConsiderBeamSecondaryBearingCheckTruss => false;
+            public float AllowableCantileverDeflection(LengthMeasurementUnit unit) => 0f;
+            public IEnumerable<ISupportedConnection> SupportedConnections => Enumerable.Empty<ISupportedConnection>();
+            public IEnumerable<IFastener> PlyToPlyFastenerConsiderList => Enumerable.Empty<IFastener>();
+            public bool AvoidLaminationAtHangerLocation => false;
+            public int MaxUniqueSolutions => 0;
+            public float UseSameSolutionForLoadsWithin(LineLoadMeasurementUnit unit) => 0f;
+            public float MinLaminationLength => 0f;
+            public bool AutomaticallyUseScrewsForLargerLoads => false;
+            public float ForLoadsGreaterThan(LineLoadMeasurementUnit unit) => 0f;
+            public bool AutomaticallyUseScrewsForThreeOrMore => false;
         }
 
         // A 3 1/2" wall bearing from start to start + 3.5 inches (the engine's own support class).

@@ -98,6 +98,7 @@ namespace Suite.Tests
             public LoadApplicationDirection Direction { get { return LoadApplicationDirection.Vertical; } }
             public float Location(LengthMeasurementUnit unit) { return location; }
             public float Magnitude(ForceMeasurementUnit unit) { return magnitude; }
+            public string LoadSourceType { get { return null; } }
             public LoadApplication LoadApplication { get { return null; } }
             public string Source { get { return null; } }
             public string SourceID { get { return null; } }
@@ -191,14 +192,15 @@ namespace Suite.Tests
         public void LiveLoadIsAnalysedSpanBySpanAndASupportPullingDownIsLetGo()
         {
             // Two spans, 10 ft and a short 2 ft end span. Loading the long span alone lifts the
-            // far end support, which the span rule lets go of; the long span then bears alone.
+            // far end support, which the span rule lets go of; the long span then bears alone, the
+            // member's end staying as a free node.
             var parameters = new DesignStandardAnalysisParameters(false, false, null, false, 1f);
             var result = Analyse(12f, Supports(0, 10, 12), new Loads(new LineLoad(LoadType.FloorLive, 0, 12, -100, -100)), out _, out _, parameters);
 
             Assert.Equal(2, result.Count);
-            var longSpan = result.Single(r => r.LoadObject.NodeSolutions.Count == 2).LoadObject.NodeSolutions;
-            Assert.Equal(new[] { 0f, 10f }, longSpan.Select(n => n.Location));
-            Assert.All(longSpan, n => Assert.Equal(500f, n.ForceY, 0));
+            var longSpan = result.Single(r => r.LoadObject.NodeSolutions[0].RemovedSupports.Any()).LoadObject.NodeSolutions;
+            Assert.Equal(new[] { 0f, 10f, 12f }, longSpan.Select(n => n.Location));
+            Assert.Equal(new[] { 500f, 500f, 0f }, longSpan.Select(n => (float)Math.Round(n.ForceY)));
             Assert.Equal(new[] { 2 }, longSpan[0].RemovedSupports);
             Assert.True(parameters.NodeRemoved);
 
