@@ -17,6 +17,7 @@ using LormeNix.Foundation.Core.Exceptions;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Common;
 using LormeNix.Infrastructure.Core;
+using ConfigurationSource = LormeNix.Infrastructure.Common.ConfigurationSource;
 
 using LormeNix.DataManager.Commands;
 using LormeNix.DataManager.Events;

@@ -215,7 +215,7 @@ namespace LormeNix.DataManager
         /// Only the dataset, overwrite flag, sysadmin choice and defrag choice reach the builder;
         /// names, profile and backup settings are not carried.
         /// </summary>
-        internal DatabaseBuilderContext CreateContext(bool overwriteDb)
+        internal DatabaseBuilderContext CreateContext(bool overwriteDb = false)
         {
             var databaseBuilderContext = new DatabaseBuilderContext
             {

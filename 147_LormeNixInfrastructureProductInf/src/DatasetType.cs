@@ -67,6 +67,12 @@ namespace LormeNix.Infrastructure.ProductInfo
 		Customer = 20,
 		Utility = 21,
 		CurrentVersion = 22,
+		// The datasets the data manager (part 002) names: none read yet (a command line that gives
+		// none), the database without a dataset's content, and the truss dataset a new database
+		// starts with.
+		Unknown = 23,
+		CoreData = 24,
+		Truss = 25,
 
 		#endregion General/Initial/Unit test
 

@@ -98,7 +98,7 @@ namespace LormeNix.Infrastructure.ProductInfo
 		/// <returns>
 		///   <c>true</c> if the specified dataset info is equivalent to the specified dataset type; otherwise, <c>false</c>.
 		/// </returns>
-		public static bool AreEquivalent(DatasetInfo info, DatasetType type)
+		public static bool AreEquivalent(this DatasetInfo info, DatasetType type)
 		{
 			// A null info is treated as the absence of a dataset, so it matches only
 			// DatasetType.None.

@@ -46,7 +46,12 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
 			/// </summary>
-			AddInsAndPrograms = AddIns | Programs
+			AddInsAndPrograms = AddIns | Programs,
+
+			/// <summary>
+			/// The running application's directory and each folder above it (not their sub-folders).
+			/// </summary>
+			Ancestors = 4
 		}
 
 		/// <summary>
@@ -225,6 +230,14 @@ namespace LormeNix.Foundation.PluginsAPI
 				searchOptions |= TypeSearchOptions.SearchRecursively; // Enforce SearchRecursively on the AddIns folder.
 				IEnumerable<TExtension> programPlugins = TypeSearcher.GetInstances<TExtension>(PluginFolderPath, new[] { pattern }, null, searchOptions, pluginParameters);
 				plugins.AddRange(programPlugins);
+			}
+			if ((folders & SearchFolder.Ancestors) == SearchFolder.Ancestors)
+			{
+				searchOptions &= ~TypeSearchOptions.SearchRecursively;
+				for (DirectoryInfo folder = new DirectoryInfo(RuntimeEnvironment.Instance.RuntimeDirectory); folder != null; folder = folder.Parent)
+				{
+					plugins.AddRange(TypeSearcher.GetInstances<TExtension>(folder.FullName, new[] { pattern }, null, searchOptions, pluginParameters));
+				}
 			}
 			// Program-folder plug-ins come first, then AddIns plug-ins. If neither flag is set,
 			// the result is empty.

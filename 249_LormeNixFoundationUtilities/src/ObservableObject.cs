@@ -319,6 +319,12 @@ namespace LormeNix.Foundation.Utilities
 			return (((MemberExpression) propertyExpression.Body).Member.Name);
 		}
 
+		/// <summary>Raises PropertyChanged for the named property, as OnPropertyChanged does.</summary>
+		protected void RaisePropertyChanged(string propertyName)
+		{
+			OnPropertyChanged(propertyName);
+		}
+
 		/// <summary>Raises the <see cref="INotifyPropertyChanged.PropertyChanged"/> event.</summary>
 		/// <param name="propertyName">Specifies the value of the name of the property that changed.</param>
 		/// <remarks>This method will always marshal the delivery of the event on the UI Dispatcher.</remarks>

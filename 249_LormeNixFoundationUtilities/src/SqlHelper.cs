@@ -28,6 +28,31 @@ namespace LormeNix.Foundation.Utilities
     }
 
     /// <summary>
+    /// Tells whether a server name (as a connection's data source gives it, with any protocol,
+    /// instance or port) names this machine: ".", "(local)", "localhost", the loopback address or
+    /// the machine's name. An empty name is not local.
+    /// </summary>
+    public static bool IsSQLServerInstanceLocal(string dataSource)
+    {
+      if (string.IsNullOrWhiteSpace(dataSource))
+      {
+        return false;
+      }
+
+      string host = dataSource.Trim();
+      int protocol = host.IndexOf(':');
+      if (protocol >= 0)
+      {
+        host = host.Substring(protocol + 1);
+      }
+      host = host.Split('\\', ',')[0].Trim();
+      return host == "." || host == "127.0.0.1" ||
+             string.Equals(host, "(local)", StringComparison.OrdinalIgnoreCase) ||
+             string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase) ||
+             string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
+    }
+
+    /// <summary>
     /// A connection string as a file stores it (XML serializable); empty until one is set.
     /// </summary>
     public sealed class ConnectionDetails

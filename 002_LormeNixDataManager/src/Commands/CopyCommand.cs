@@ -20,7 +20,7 @@ namespace LormeNix.DataManager.Commands
     /// </summary>
     protected override void OnAfterWorkerSuccess(DatabasePropertyInfo parameter)
     {
-      this.ViewModel.ParentViewModel.RefreshSelectableProfilesList(blockUserSelection: true);
+      this.ViewModel.ParentViewModel.RefreshSelectableProfilesList(viewDetails: true);
       DataManagerBC.Instance.FillDatabaseProperties(parameter);
     }
   }

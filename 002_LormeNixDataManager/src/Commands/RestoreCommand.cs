@@ -20,7 +20,7 @@ namespace LormeNix.DataManager.Commands
     /// </summary>
     protected override void OnAfterWorkerSuccess(DatabasePropertyInfo parameter)
     {
-      ViewModel.ParentViewModel.RefreshSelectableProfilesList(blockUserSelection: true);
+      ViewModel.ParentViewModel.RefreshSelectableProfilesList(viewDetails: true);
       DataManagerBC.Instance.FillDatabaseProperties(parameter);
     }
   }

@@ -214,7 +214,7 @@ namespace LormeNix.DataManager.LiteBackup
             DBCC Shrinkdatabase(@DBName);
             DBCC SHRINKFILE(@LogName, 0, TRUNCATEONLY);";
 
-            return DatabaseHelper.ExecuteNonQuery(CommandType.Text, _sqlConnectionString, dbMaintenance, commandTimeout: 0);
+            return DatabaseHelper.ExecuteNonQuery(CommandType.Text, _sqlConnectionString, dbMaintenance, timeout: 0);
         }
 
         /// <summary>

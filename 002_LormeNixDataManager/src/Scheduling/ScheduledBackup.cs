@@ -1,5 +1,6 @@
 using LormeNix.DataManager.Properties;
 using LormeNix.Foundation.Utilities.Serialization;
+using LormeNix.Foundation.UI.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

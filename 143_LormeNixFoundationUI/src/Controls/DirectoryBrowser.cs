@@ -12,11 +12,15 @@ namespace LormeNix.Foundation.UI.Controls
 
 		public string SelectedPath { get; set; }
 
+		/// <summary>Whether the dialog offers to make a new folder.</summary>
+		public bool ShowNewFolderButton { get; set; } = true;
+
 		public DialogResult ShowDialog()
 		{
 			using (var dialog = new FolderBrowserDialog())
 			{
 				dialog.SelectedPath = RootFolder ?? string.Empty;
+				dialog.ShowNewFolderButton = ShowNewFolderButton;
 				DialogResult result = dialog.ShowDialog();
 				if (result == DialogResult.OK)
 				{

@@ -1,6 +1,6 @@
 // Stand-in for more of DevExpress.Xpf.Editors and DevExpress.Xpf.Bars (DevExpress.Xpf.Core.v22.1): the
 // EditValueChanging event that may cancel a new edit value, a combo box's display member, items and
-// selected index, the bar item and its click event, and the XAML namespace map of the editors.
+// selected index, the bar item with its click event and command, a sub-menu item, and the XAML namespace map of the editors.
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -80,8 +80,22 @@ namespace DevExpress.Xpf.Bars
     {
         public event ItemClickEventHandler ItemClick;
 
-        /// <summary>Clicks the item: its handlers run with the item as the event's item.</summary>
-        public void PerformClick() => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+        /// <summary>The command a click runs (the Data Manager's row menu, part 002).</summary>
+        public static readonly DependencyProperty CommandProperty =
+            DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(BarItem));
+
+        public System.Windows.Input.ICommand Command
+        {
+            get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+
+        /// <summary>Clicks the item: its handlers run with the item as the event's item, then its command.</summary>
+        public void PerformClick()
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            Command?.Execute(null);
+        }
     }
 
     /// <summary>A clickable menu or toolbar item showing its content.</summary>
@@ -95,6 +109,11 @@ namespace DevExpress.Xpf.Bars
             get { return GetValue(ContentProperty); }
             set { SetValue(ContentProperty, value); }
         }
+    }
+
+    /// <summary>A menu item that opens a sub-menu of items.</summary>
+    public class BarSubItem : BarButtonItem
+    {
     }
 
     public class ItemClickEventArgs : RoutedEventArgs
