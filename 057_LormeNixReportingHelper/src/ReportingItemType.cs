@@ -16,6 +16,7 @@ namespace LormeNix.Reporting.Helper {
     /// <summary>
     /// Blocks can be used within a report, and can be built from existing data.
     /// </summary>
-    Block
-  }
+    Block,
+    None,
+}
 }

@@ -140,7 +140,7 @@ namespace LormeNix.Reporting.ViewModel
             // In ViewOnly mode no handlers are attached, so edits are neither validated nor
             // tracked, and _excludeTypeNamesForHandler stays null. UnregisterHandlers applies the
             // same Mode check so that attach and detach stay paired.
-            if (_mode != EditMode.ViewOnly)
+            if (_mode != EditMode.View)
             {
                 _excludeTypeNamesForHandler = new List<Type>();
                 // Derived overrides run here, from the base constructor, before the derived
@@ -312,7 +312,7 @@ namespace LormeNix.Reporting.ViewModel
 
         private void UnregisterHandlers()
         {
-            if (Mode != EditMode.ViewOnly)
+            if (Mode != EditMode.View)
             {
                 RegisterEventHandler(_entity, false);
             }

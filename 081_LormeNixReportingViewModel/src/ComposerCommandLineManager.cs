@@ -312,7 +312,7 @@ namespace LormeNix.Reporting.ViewModel
         private bool SelectReport()
         {            
             //limit the selection to composer reports
-            var openWindowSettings = new OpenWindowSettings(ReportingItemType.ComposedReport, null);
+            var openWindowSettings = new OpenWindowSettings(ReportingItemType.Report, null);
             var window = new OpenDesignReportingItemWindow(PersistFor.Composer);
             var openReportViewModel = new OpenDesignReportingItemViewModel(false, PersistFor.Composer, openWindowSettings);
             window.DataContext = openReportViewModel;

@@ -102,29 +102,29 @@ namespace LormeNix.Reporting.ViewModel
 
 		public bool IsExportWindow {
 			get {
-				return (_usageMode == PersistFor.ReportDesignExportAsGlobalBlock) || (_usageMode == PersistFor.ReportDesignExport);
+				return (_usageMode == PersistFor.ExportBlock) || (_usageMode == PersistFor.ExportReport);
 			}
 		}
 
 		public bool SupportOnlyBlockSelection {
 			get {
-				return _usageMode == PersistFor.ReportDesignExportAsGlobalBlock || _usageMode == PersistFor.ReportDesignCompareAsGlobalBlock;
+				return _usageMode == PersistFor.ExportBlock || _usageMode == PersistFor.CompareBlock;
 			}
 		}
 
 		public bool SupportOnlyReportSelection {
 			get {
-				return (_usageMode == PersistFor.ReportComposerOpen) ||
-				(_usageMode == PersistFor.ReportDesignExport) ||
-				(_usageMode == PersistFor.ReportDesignExportAsSubreport) ||
-				(_usageMode == PersistFor.ReportDesignCompareReport) ||
-				(_usageMode == PersistFor.ReportFooterPublish);
+				return (_usageMode == PersistFor.Composer) ||
+				(_usageMode == PersistFor.ExportReport) ||
+				(_usageMode == PersistFor.Subreport) ||
+				(_usageMode == PersistFor.CompareReport) ||
+				(_usageMode == PersistFor.PublishReport);
 			}
 		}
 
 		public bool SupportCompleteSelection {
 			get {
-				return _usageMode == PersistFor.ReportDesignOpen;
+				return _usageMode == PersistFor.Designer;
 			}
 		}
 
@@ -267,7 +267,7 @@ namespace LormeNix.Reporting.ViewModel
 						SharedImageManagerBC.NoCategoryImageId,
 						ResourceKeys.NoCategoryImageKey.ToString(),
 						ImageHelper.ConvertImageToByteArray(Application.Current.TryFindResource(ResourceKeys.NoCategoryImageKey) as BitmapImage),
-						DataLocation.Database,
+						DataLocation.EmbeddedImage,
 						null,
 						Guid.Empty,
 						null,
@@ -290,26 +290,26 @@ namespace LormeNix.Reporting.ViewModel
 			// Every mode must create _reportingItemsSelectionViewModel. A PersistFor value not
 			// listed here leaves it null, and Close and the selection properties would then throw.
 			switch( usageMode ) {
-			case PersistFor.ReportDesignOpen:
+			case PersistFor.Designer:
 				SetOpenMode();
 				break;
-			case PersistFor.ReportComposerOpen:
+			case PersistFor.Composer:
 				SetComposerMode();
 				break;
-			case PersistFor.ReportDesignExport:
-			case PersistFor.ReportDesignExportAsGlobalBlock:
+			case PersistFor.ExportReport:
+			case PersistFor.ExportBlock:
 				SetExportMode();
 				break;
-			case PersistFor.ReportDesignExportAsSubreport:
+			case PersistFor.Subreport:
 				SetSubreportMode();
 				break;
-			case PersistFor.ReportDesignCompareReport:
+			case PersistFor.CompareReport:
 				SetCompareReportMode();
 				break;
-			case PersistFor.ReportDesignCompareAsGlobalBlock:
+			case PersistFor.CompareBlock:
 				SetCompareBlockMode();
 				break;
-			case PersistFor.ReportFooterPublish:
+			case PersistFor.PublishReport:
 				SetPublishReportMode();
 				break;
 			}
@@ -317,11 +317,11 @@ namespace LormeNix.Reporting.ViewModel
 			// Runs after the mode switch because the category lists it searches are only built by
 			// the Set...Mode methods.
 			if(initialSettings != null) {
-				_isInitialReportSelected = (initialSettings.ReportingTypeSelection == ReportingItemType.ReportDesign);
+				_isInitialReportSelected = (initialSettings.ReportingTypeSelection == ReportingItemType.Report);
 				// Initial categories are resolved only against the list for the requested item
 				// type. In a mode that never built that list it is null, and no initial categories
 				// are set.
-				List<ReportingItemCategoryDescriptor> sourceCategories = (initialSettings.ReportingTypeSelection == ReportingItemType.ReportDesign) ? _reportCategories : _blockCategories;
+				List<ReportingItemCategoryDescriptor> sourceCategories = (initialSettings.ReportingTypeSelection == ReportingItemType.Report) ? _reportCategories : _blockCategories;
 				if( initialSettings.SelectedCategoryIds != null && sourceCategories != null ) {
 					_initialItemCategories = new List<ReportingItemCategoryDescriptor>();
 					// Ids with no matching descriptor are skipped silently. The kept categories
@@ -361,7 +361,7 @@ namespace LormeNix.Reporting.ViewModel
 		private void SetExportMode( ) {
 			PrimaryActionButtonText = ReportingResourceHelper.GetResourceString( "OpenDesignReportingItem_ExportButton" );
 			CancelButtonText = ReportingResourceHelper.GetResourceString( "OpenDesignReportingItem_CloseButton" );
-			if (_usageMode == PersistFor.ReportDesignExportAsGlobalBlock)
+			if (_usageMode == PersistFor.ExportBlock)
 			{
 				WindowTitle = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_WindowTitle_ExportBlocks");
 				UpdateBlockCategories();
@@ -374,7 +374,7 @@ namespace LormeNix.Reporting.ViewModel
 			{
 				WindowTitle = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_WindowTitle_ExportReport");
 				UpdateReportCategories();
-				_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDesign, null, _reportCategories, null);
+				_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, null, _reportCategories, null);
 				_reportingItemsSelectionViewModel.FusionInjectionIdentity = "DesignerReportExport";
 				HelpContext = "ExportReport";
 			}
@@ -387,7 +387,7 @@ namespace LormeNix.Reporting.ViewModel
 			WindowTitle = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_WindowTitle_SelectSubreport");
 			PrimaryActionButtonText = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_InsertButton");
 			UpdateReportCategories();
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDesign, null, _reportCategories, null);
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, null, _reportCategories, null);
 			_reportingItemsSelectionViewModel.ShowCategoryImage = ReportDesignerSettings.Instance.ShowCategoryImageInSelections;
 			_reportingItemsSelectionViewModel.FusionInjectionIdentity = "DesignerSubreportOpen";
 			HelpContext = "Subreport";
@@ -396,7 +396,7 @@ namespace LormeNix.Reporting.ViewModel
 		private void SetOpenMode() {
 			UpdateBlockCategories();
 			UpdateReportCategories();
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.ReportDesign, ReportingItemType.Block, _reportCategories, _blockCategories );
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.Report, ReportingItemType.Block, _reportCategories, _blockCategories );
 			_reportingItemsSelectionViewModel.FusionInjectionIdentity = "DesignerOpen";
 			_reportingItemsSelectionViewModel.ShowCategoryImage = ReportDesignerSettings.Instance.ShowCategoryImageInSelections;
 			_helpContext = "Open";
@@ -405,7 +405,7 @@ namespace LormeNix.Reporting.ViewModel
 		private void SetComposerMode() {
 			_enableComposedReportsOnly = true;
 			UpdateReportCategories();
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.ReportDesign, null, _reportCategories, null );
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.Report, null, _reportCategories, null );
 			_reportingItemsSelectionViewModel.FusionInjectionIdentity = "ComposerOpen";
 			_reportingItemsSelectionViewModel.ShowCategoryImage = ReportComposerSettings.Instance.ShowCategoryImageInSelections;
 			HelpContext = "Composer";
@@ -413,7 +413,7 @@ namespace LormeNix.Reporting.ViewModel
 
 		private void SetCompareReportMode() {
 			UpdateReportCategories( );
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.ReportDesign, null, _reportCategories, null );
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel( ReportingItemType.Report, null, _reportCategories, null );
 			_reportingItemsSelectionViewModel.FusionInjectionIdentity = "CompareReportOpen";
 			_reportingItemsSelectionViewModel.ShowCategoryImage = ReportDesignerSettings.Instance.ShowCategoryImageInSelections;
 			_helpContext = "CompareReports";
@@ -431,7 +431,7 @@ namespace LormeNix.Reporting.ViewModel
 			UpdateReportCategories();
 			WindowTitle = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_WindowTitle_SelectReportToPublish");
 			PrimaryActionButtonText = ReportingResourceHelper.GetResourceString("OpenDesignReportingItem_PublishButton");
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDesign, null, _reportCategories, null);
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, null, _reportCategories, null);
 			_reportingItemsSelectionViewModel.FusionInjectionIdentity = "PublishReportOpen";
 			_reportingItemsSelectionViewModel.ShowCategoryImage = ReportDesignerSettings.Instance.ShowCategoryImageInSelections;
 			_helpContext = "PublishReport";
@@ -536,10 +536,10 @@ namespace LormeNix.Reporting.ViewModel
 			// Only the two export modes act without closing first. true is passed so the window
 			// closes after a successful export. All other modes open and close.
 			switch(_usageMode) {
-				case PersistFor.ReportDesignExport:
+				case PersistFor.ExportReport:
 					ExecuteExportReport(true);
 					break;
-				case PersistFor.ReportDesignExportAsGlobalBlock:
+				case PersistFor.ExportBlock:
 					ExecuteExportBlock(true);
 					break;
 				default:
@@ -771,7 +771,7 @@ namespace LormeNix.Reporting.ViewModel
 				repDefCategory = null;
 			}
 			// The last argument is true only in composer mode.
-			if( ExportHelper.InteractiveReportDefinitionExport( reportDefinition, repDefCategory, (_usageMode == PersistFor.ReportComposerOpen) ) == true ) {
+			if( ExportHelper.InteractiveReportDefinitionExport( reportDefinition, repDefCategory, (_usageMode == PersistFor.Composer) ) == true ) {
 				if( closeWindow ) {
 					Close( true );
 				}

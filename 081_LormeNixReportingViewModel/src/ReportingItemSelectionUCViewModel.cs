@@ -599,13 +599,13 @@ namespace LormeNix.Reporting.ViewModel
 
             switch (type)
             {
-                case ReportingItemType.OutputScheme:
+                case ReportingItemType.Scheme:
                     RealiseReportTemplates<OutputScheme>();
                     break;
-                case ReportingItemType.ReportDefinition:
+                case ReportingItemType.Report:
                     RealiseReportTemplates<ReportDefinition>();
                     break;
-                case ReportingItemType.ReportBlock:
+                case ReportingItemType.Block:
                     RealiseReportTemplates<ReportBlock>();
                     break;
                 default:
@@ -1412,7 +1412,7 @@ namespace LormeNix.Reporting.ViewModel
                 // selected.
                 if (TryGetItemIndexById(e.EntityId, out index))
                 {
-                    if (e.Action == ReportingEntityUpdateType.Update)
+                    if (e.Action == ReportingEntityUpdateType.Updated)
                     {
                         // update entity
                         _reportingItemDescriptors[index].RefreshEntity();
@@ -1440,7 +1440,7 @@ namespace LormeNix.Reporting.ViewModel
                             }
                         }
                     }
-                    else if (e.Action == ReportingEntityUpdateType.Delete)
+                    else if (e.Action == ReportingEntityUpdateType.Deleted)
                     {
                         // remove entity from view
                         _reportingItemDescriptors.RemoveAt(index);
@@ -1450,7 +1450,7 @@ namespace LormeNix.Reporting.ViewModel
             else if (_currentCategoryDescriptors.Count > 0 && _currentCategoryDescriptors[0].Category.GetType() == e.EntityType)
             {
                 // changed entity is CATEGORY
-                if (e.Action == ReportingEntityUpdateType.Update)
+                if (e.Action == ReportingEntityUpdateType.Updated)
                 {
                     // update entity
                     int index;
@@ -1470,7 +1470,7 @@ namespace LormeNix.Reporting.ViewModel
                         }
                     }
                 }
-                else if (e.Action == ReportingEntityUpdateType.Insert || e.Action == ReportingEntityUpdateType.Delete)
+                else if (e.Action == ReportingEntityUpdateType.Added || e.Action == ReportingEntityUpdateType.Deleted)
                 {
                     // Inserting or deleting a category rebuilds the category list with no
                     // preferred ids, so the selection falls back to the first category, or to all

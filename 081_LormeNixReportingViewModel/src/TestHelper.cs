@@ -23,6 +23,10 @@ using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.Services.DeliveryService.Helper;
 using LormeNix.Reporting.Services.PageProcessingService.Processing;
 using LormeNix.Reporting.Services.PageProcessingService.Rendering;
+using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
+using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
+using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
+using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
 
 namespace LormeNix.Reporting.ViewModel
 {
@@ -772,7 +776,7 @@ namespace LormeNix.Reporting.ViewModel
                         case TargetType.File:
                             WriteFileDeliveryTarget(instructionSummaryWriter, deliveryDef);
                             break;
-                        case TargetType.EmailAttachment:
+                        case TargetType.EmailAttach:
                             WriteEmailAttachDeliveryTarget(instructionSummaryWriter, deliveryDef);
                             break;
                         case TargetType.EmailBody:

@@ -6,7 +6,7 @@ using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
 {
     /// <summary>
     /// Named property values, held as invariant text, over a parent set: a property this set does

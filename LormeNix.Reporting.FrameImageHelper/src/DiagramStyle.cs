@@ -4,7 +4,7 @@ using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     /// <summary>
     /// A diagram style: its own property values over those of the style it derives from, its
@@ -13,7 +13,6 @@ namespace LormeNix.Reporting.FrameImageHelper
     public class DiagramStyle : SettingEntity
     {
         private DiagramStyle _parentStyle;
-        private string _displayName;
 
         public DiagramStyle(ISettingsDatabase owner)
             : base(owner)
@@ -22,14 +21,6 @@ namespace LormeNix.Reporting.FrameImageHelper
             StyleOverrides = new DimensionStyleOverrides();
             DimensionSets = new List<DimensionSet>();
         }
-
-        public override string DisplayName => _displayName;
-
-        public override bool IsUserDefined => IsUserDefinedStyle;
-
-        public bool IsUserDefinedStyle { get; set; }
-
-        public void SetDisplayName(string displayName) => _displayName = displayName;
 
         public IList<DimensionSet> DimensionSets { get; set; }
 

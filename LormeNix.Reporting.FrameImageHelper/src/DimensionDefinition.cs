@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     /// <summary>A dimension's definition: its name and the points it measures between.</summary>
     public class DimensionDefinition

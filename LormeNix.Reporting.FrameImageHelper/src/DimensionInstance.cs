@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     public class DimensionInstance
     {

@@ -6,7 +6,7 @@ using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 using LormeNix.Reporting.Utilities.MathHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     public class DimensionSet
     {

@@ -126,7 +126,7 @@ namespace LormeNix.Reporting.FrameImageHelper
             public int PartId => _inner.PartId;
             public string PartLabel => _inner.PartLabel;
             public Vector2Collection Points => _inner.Points?.TranslateTo(_offset);
-            public IList<IReduction> Reductions => _inner.Reductions;
+            public IEnumerable<IReduction> Reductions => _inner.Reductions;
             public LineSegment2 RightBevel => _inner.RightBevel;
             public string Size => _inner.Size;
             public int StartJoint => _inner.StartJoint;

@@ -5,7 +5,7 @@ using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     /// <summary>The member text style: a default text style and one for each member type specialisation.</summary>
     public class MemberTextStyle : SettingEntity
@@ -15,10 +15,9 @@ namespace LormeNix.Reporting.FrameImageHelper
         {
             DefaultStyle = new MemberTypeTextStyle();
             MemberTypeSpecializations = new List<MemberTypeTextStyle>();
+            DisplayName = nameof(MemberTextStyle);
+            IsUserDefined = false;
         }
-
-        public override string DisplayName => nameof(MemberTextStyle);
-        public override bool IsUserDefined => false;
 
         public MemberTypeTextStyle DefaultStyle { get; set; }
         public IList<MemberTypeTextStyle> MemberTypeSpecializations { get; set; }

@@ -1,8 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Reporting.SystemHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper.Enumerations
+namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
 {
-    /// <summary>Reads style overrides written as "Name=Value" pairs separated by semicolons.</summary>
+    /// <summary>
+    /// Reads style overrides written as "Name=Value" pairs separated by semicolons, and gives the
+    /// display names of enumeration values (the frame image text "Type_Value", else the value's name).
+    /// </summary>
     public static class PropertyHelper
     {
         /// <summary>
@@ -21,6 +27,28 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
                 properties.Add(new KeyValuePair<string, string>(entry.Substring(0, split).Trim(), entry.Substring(split + 1).Trim()));
             }
             return true;
+        }
+    
+        /// <summary>The name the user knows the enumeration value by.</summary>
+        public static string GetDisplayEnumValue<T>(T value) where T : struct
+        {
+            return GetDisplayEnumValue(typeof(T), value);
+        }
+
+        /// <summary>Each value of the enumeration (but those suppressed) with its display name, in the enumeration's order.</summary>
+        public static IList<NamedSelectFromValue> GetDisplayEnumValues(Type enumType, IEnumerable<object> suppressedValues = null)
+        {
+            var suppressed = new HashSet<object>(suppressedValues ?? Enumerable.Empty<object>());
+            return Enum.GetValues(enumType).Cast<object>().Distinct().Where(value => !suppressed.Contains(value))
+                .Select(value => new NamedSelectFromValue(GetDisplayEnumValue(enumType, value), value)).ToList();
+        }
+
+        private static string GetDisplayEnumValue(Type enumType, object value)
+        {
+            string name = Enum.GetName(enumType, value) ?? Convert.ToString(value);
+            string key = enumType.Name + "_" + name;
+            string text = FrameImageResourceHelper.GetResourceString(key);
+            return string.IsNullOrEmpty(text) || text == key ? name : text;
         }
     }
 }

@@ -4,21 +4,17 @@ using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     /// <summary>A viewport: the diagram style it shows and the point styles it overrides.</summary>
     public class ViewportDefinition : SettingEntity
     {
-        private readonly string _displayName;
-
         public ViewportDefinition(ISettingsDatabase owner, string displayName)
             : base(owner)
         {
-            _displayName = displayName;
+            DisplayName = displayName;
+            IsUserDefined = false;
         }
-
-        public override string DisplayName => _displayName;
-        public override bool IsUserDefined => false;
 
         public Guid StyleId { get; set; }
 

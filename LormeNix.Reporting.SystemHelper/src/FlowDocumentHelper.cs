@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -77,6 +78,103 @@ namespace LormeNix.Reporting.SystemHelper
             using (DrawingContext dc = group.Open())
                 RenderFlowDocument(dc, part, maxWidth, Math.Max(1, size.Height));
             return group;
+        }
+
+        /// <summary>Whether the text is written as FlowDocument XAML (its validity aside).</summary>
+        public static bool IsPossibleFlowDocument(string text)
+        {
+            return !string.IsNullOrWhiteSpace(text) && text.TrimStart().StartsWith("<FlowDocument", StringComparison.Ordinal);
+        }
+
+        /// <summary>Whether the text is FlowDocument XAML whose content a report can draw; the result says what is wrong where not.</summary>
+        public static bool IsValidDocument(string text, out FlowDocumentResult result)
+        {
+            result = new FlowDocumentResult();
+            FlowDocument document;
+            try
+            {
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(text ?? string.Empty)))
+                    document = XamlReader.Load(stream) as FlowDocument;
+            }
+            catch (Exception exception) when (exception is XamlParseException || exception is System.Xml.XmlException)
+            {
+                result.Add(FlowDocumentResult.FlowDocumentStatus.InvalidXaml, exception.Message);
+                return false;
+            }
+            if (document == null)
+            {
+                result.Add(FlowDocumentResult.FlowDocumentStatus.InvalidXaml, "The text is not a FlowDocument.");
+                return false;
+            }
+            CheckContent(document, result);
+            return result.Status == FlowDocumentResult.FlowDocumentStatus.ValidFlowDocument;
+        }
+
+        /// <summary>A document of one paragraph for each line of the plain text.</summary>
+        public static FlowDocument PlainTextToFlowDocument(string text)
+        {
+            var document = new FlowDocument();
+            foreach (string line in (text ?? string.Empty).Replace("\r\n", "\n").Split('\n'))
+                document.Blocks.Add(new Paragraph(new Run(line)));
+            return document;
+        }
+
+        /// <summary>The document as FlowDocument XAML.</summary>
+        public static string SaveFlowDocument(FlowDocument document)
+        {
+            return XamlWriter.Save(document);
+        }
+
+        /// <summary>The plain text of the document; the result says what of its content a report cannot draw.</summary>
+        public static string GetDocumentText(FlowDocument document, out FlowDocumentResult result)
+        {
+            result = new FlowDocumentResult();
+            CheckContent(document, result);
+            return new TextRange(document.ContentStart, document.ContentEnd).Text;
+        }
+
+        private static void CheckContent(FlowDocument document, FlowDocumentResult result)
+        {
+            foreach (object element in LogicalTreeHelper.GetChildren(document).OfType<object>().SelectMany(Descendants))
+            {
+                if (element is BlockUIContainer || element is InlineUIContainer)
+                    result.Add(FlowDocumentResult.FlowDocumentStatus.UiContainer, element.GetType().Name);
+                else if (element is Figure || element is Floater)
+                    result.Add(FlowDocumentResult.FlowDocumentStatus.Unsupported, element.GetType().Name);
+            }
+        }
+
+        private static IEnumerable<object> Descendants(object element)
+        {
+            yield return element;
+            if (element is DependencyObject parent)
+            {
+                foreach (object child in LogicalTreeHelper.GetChildren(parent).OfType<object>().SelectMany(Descendants))
+                    yield return child;
+            }
+        }
+
+        /// <summary>What a check of FlowDocument XAML found: the kinds of fault and a message for each.</summary>
+        public class FlowDocumentResult
+        {
+            [Flags]
+            public enum FlowDocumentStatus
+            {
+                ValidFlowDocument = 0,
+                InvalidXaml = 1,
+                UiContainer = 2,
+                Unsupported = 4,
+            }
+
+            public FlowDocumentStatus Status { get; private set; }
+
+            public IList<string> ErrorMessages { get; } = new List<string>();
+
+            internal void Add(FlowDocumentStatus status, string message)
+            {
+                Status |= status;
+                ErrorMessages.Add(message);
+            }
         }
 
         public static bool ContainsJustifiedText(FlowDocument document)

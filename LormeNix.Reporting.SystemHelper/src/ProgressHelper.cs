@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using LormeNix.Reporting.SystemHelper.TaskMonitor;
 
 namespace LormeNix.Reporting.SystemHelper
 {
@@ -13,10 +14,19 @@ namespace LormeNix.Reporting.SystemHelper
     }
 
     /// <summary>
-    /// Starts monitored tasks. Without a progress window the monitor traces its messages.
+    /// Starts monitored tasks. The monitor traces its messages; a UI task is also shown in the
+    /// progress window the application registered, unless reports are processed headless.
     /// </summary>
     public static class ProgressHelper
     {
+        private static ITaskMonitorUI _progressUi;
+
+        /// <summary>Registers the window that shows the progress of UI tasks.</summary>
+        public static void RegisterProgressUi(ITaskMonitorUI progressUi)
+        {
+            _progressUi = progressUi;
+        }
+
         /// <summary>
         /// Set while the application processes reports with no user to watch (headless).
         /// </summary>
@@ -24,27 +34,45 @@ namespace LormeNix.Reporting.SystemHelper
 
         public static IProgressMonitor BeginMonitoredTask(bool canCancel, string format, params object[] args)
         {
-            return new TraceProgressMonitor(string.Format(CultureInfo.CurrentCulture, format ?? string.Empty, args ?? new object[0]));
+            return new TraceProgressMonitor(string.Format(CultureInfo.CurrentCulture, format ?? string.Empty, args ?? new object[0]), canCancel, null);
         }
 
         public static IProgressMonitor BeginMonitoredUiTask(bool canCancel, string format, params object[] args)
         {
-            return BeginMonitoredTask(canCancel, format, args);
+            ITaskMonitorUI ui = IsProcessingHeadless ? null : _progressUi;
+            return new TraceProgressMonitor(string.Format(CultureInfo.CurrentCulture, format ?? string.Empty, args ?? new object[0]), canCancel, ui);
         }
 
-        private class TraceProgressMonitor : BaseDisposable, IProgressMonitor
+        private class TraceProgressMonitor : BaseDisposable, IProgressMonitor, ITaskStatus
         {
             private readonly string _task;
+            private readonly ITaskMonitorUI _ui;
 
-            public TraceProgressMonitor(string task)
+            public TraceProgressMonitor(string task, bool canCancel, ITaskMonitorUI ui)
             {
                 _task = task;
+                _ui = ui;
+                CanCancel = canCancel;
+                StatusMessage = task;
                 Trace.WriteLine(task);
+                _ui?.ShowUi(this);
             }
+
+            public string StatusMessage { get; private set; }
+
+            public bool CanCancel { get; }
 
             public void UpdateProgress(string progress)
             {
+                StatusMessage = progress;
                 Trace.WriteLine(_task + ": " + progress);
+                _ui?.UpdateProgress(this);
+            }
+
+            protected override void DisposeOfManagedResources()
+            {
+                _ui?.HideUi();
+                base.DisposeOfManagedResources();
             }
         }
     }

@@ -6,6 +6,7 @@ namespace LormeNix.Reporting.Utilities.GraphicsHelper
     public enum OutputMode
     {
         Wpf,
-        Pdf
+        Pdf,
+        Standard,
     }
 }

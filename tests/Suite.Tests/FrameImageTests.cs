@@ -6,6 +6,8 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using LormeNix.Reporting.FrameImageHelper;
 using LormeNix.Reporting.FrameImageHelper.FrameData;
+using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
+using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.FrameImageRenderer;
 using LormeNix.Reporting.RawDataAccess.FrameImage;
 using LormeNix.Reporting.Utilities.GraphicsHelper;

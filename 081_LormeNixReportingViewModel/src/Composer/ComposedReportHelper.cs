@@ -46,7 +46,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
 			// Without a primary context manager and a real block context type no filters can be
 			// queried, so the dialog is never shown and the method returns false.
-			if (contextProvider != null && contextType != DataContextType.NoContext)
+			if (contextProvider != null && contextType != DataContextType.None)
 			{
 				// The loop node carries the required context type and the current filter
 				// selection, so the dialog can list the filters for that context with the present
@@ -85,7 +85,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 				CollationFlowNodeBC.AddModifier(chartContextNode, filterMod);
 
 				SelectFilterWindowViewModel viewModel = new SelectFilterWindowViewModel(chartContextNode, includedFilters, excludedFilters, contextProvider, EditMode.Edit);
-				BaseWindow window = new SelectFilterWindow(SelectFilterWindow.HelpContextKey.BodyFilter) { DataContext = viewModel };
+				BaseWindow window = new SelectFilterWindow(SelectFilterWindow.HelpContextKey.ComposerContext) { DataContext = viewModel };
 
 				bool? dialogResult = window.ShowDialog();
 				if (dialogResult == true)
@@ -159,11 +159,11 @@ namespace LormeNix.Reporting.ViewModel.Composer
 			// gets the page filter topic.
 			if (part == report.Body)
 			{
-				key = SelectFilterWindow.HelpContextKey.BodyFilter;
+				key = SelectFilterWindow.HelpContextKey.ComposerContext;
 			}
 			else
 			{
-				key = SelectFilterWindow.HelpContextKey.PageFilter;
+				key = SelectFilterWindow.HelpContextKey.ComposerHeaderAndFooterContext;
 			}
 
 			SelectFilterWindowViewModel viewModel = new SelectFilterWindowViewModel(includedFilterList, excludedFilterList, filterList, EditMode.Edit);
@@ -217,7 +217,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 			IContextManager contextProvider = report.PrimaryContextManager;
 			DataContextType contextType = report.BlockContextType;
 
-			if (contextProvider != null && contextType != DataContextType.NoContext)
+			if (contextProvider != null && contextType != DataContextType.None)
 			{
 				var chartContextNode = new ContextLoopNode();
 				var sortMod = new SortModifier();
@@ -248,7 +248,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 				CollationFlowNodeBC.AddModifier(chartContextNode, sortMod);
 
 				SelectSortWindowViewModel viewModel = new SelectSortWindowViewModel(chartContextNode, includedSorts, contextProvider, EditMode.Edit);
-				BaseWindow window = new SelectSortWindow(SelectSortWindow.HelpContextKey.BodySort) { DataContext = viewModel };
+				BaseWindow window = new SelectSortWindow(SelectSortWindow.HelpContextKey.ComposerContext) { DataContext = viewModel };
 
 				bool? dialogResult = window.ShowDialog();
 				if (dialogResult == true)
@@ -331,7 +331,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
 			// The secondary check is skipped when either side has no context, so a report or block
 			// without one never fails it.
-			if (cbtSecondaryContextType != DataContextType.NoContext && reinstantiatedPrimaryContextType != DataContextType.NoContext)
+			if (cbtSecondaryContextType != DataContextType.None && reinstantiatedPrimaryContextType != DataContextType.None)
 			{
 				secondaryContextTypesMatched = MatchContextTypes(reinstantiatedPrimaryContextType, cbtSecondaryContextType);
 			}
@@ -347,7 +347,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
 			// A block that needs a data context must find it among the types the chosen provider
 			// supports; a null list counts as unsupported.
-			if (reinstantiatedPrimaryContextType != DataContextType.NoContext)
+			if (reinstantiatedPrimaryContextType != DataContextType.None)
 			{
 				// to validate block, need the provider which already has the data provider loaded on it
 				supportedBlockContextTypes = DataProviderHelper.RetrieveSupportedContextTypes(contextProvider);
@@ -363,7 +363,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
 				// A block with no context of its own keeps the report's current block context
 				// type.
-				if (reinstantiatedPrimaryContextType != DataContextType.NoContext)
+				if (reinstantiatedPrimaryContextType != DataContextType.None)
 				{
 					report.BlockContextType = reinstantiatedPrimaryContextType;
 				}
@@ -472,7 +472,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 		/// </summary>
 		private static bool MatchContextTypes(DataContextType lhs, DataContextType rhs)
 		{
-			if (lhs == DataContextType.NoContext || rhs == DataContextType.NoContext)
+			if (lhs == DataContextType.None || rhs == DataContextType.None)
 			{
 				return true;
 			}
@@ -489,7 +489,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 			{
 				filterList.Add(FirstPageDataFilter.Instance);
 			}
-			else if (report.PrimaryContextManager != null && report.BlockContextType != DataContextType.NoContext)
+			else if (report.PrimaryContextManager != null && report.BlockContextType != DataContextType.None)
 			{
 				IList<DataFilter> availableFilters = report.PrimaryContextManager.QueryFilters(report.BlockContextType);
 				filterList.AddRange(availableFilters);

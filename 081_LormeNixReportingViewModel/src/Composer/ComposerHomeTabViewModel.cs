@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using LormeNix.Reporting.Base;
 using LormeNix.Reporting.ComposerModel;
 using LormeNix.Reporting.ComposerModel.Document;
 

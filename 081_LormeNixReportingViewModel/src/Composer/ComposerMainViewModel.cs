@@ -93,7 +93,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 var dialogResult = setZoomWindow.ShowDialog();
                 if (dialogResult.GetValueOrDefault(false))
                 {
-                    if (setZoomViewModel.SelectedPageMode == PageMode.ZoomRate)
+                    if (setZoomViewModel.SelectedPageMode == PageMode.Zoom)
                     {
                         // The dialog works in percent while ZoomRate is a fraction, so 150 becomes
                         // 1.5.
@@ -242,8 +242,8 @@ namespace LormeNix.Reporting.ViewModel.Composer
             /// <param name="parameter">The command parameter.</param>
             public override void Execute(object parameter)
             {
-                var openDialog = new OpenDesignReportingItemWindow(PersistFor.Reports);
-                var openDlgViewModel = new OpenDesignReportingItemViewModel(true, PersistFor.Reports);
+                var openDialog = new OpenDesignReportingItemWindow(PersistFor.Composer);
+                var openDlgViewModel = new OpenDesignReportingItemViewModel(true, PersistFor.Composer);
                 openDialog.DataContext = openDlgViewModel;
                 var result = openDialog.ShowDialog();
                 if (result.GetValueOrDefault(false)
@@ -815,7 +815,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                     ComposerWorkspaceView.SetZoomScrollAdjust(_zoomRate, value);
 
                     _zoomRate = value;
-                    PageMode = PageMode.ZoomRate;
+                    PageMode = PageMode.Zoom;
 
                     OnPropertyChanged("ZoomRate");
                 }
@@ -838,7 +838,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
                     // Fit modes work out their own rate; ZoomRate mode keeps whatever rate was
                     // set, which also stops the ZoomRate setter from recursing through here.
-                    if (_pageMode != PageMode.ZoomRate)
+                    if (_pageMode != PageMode.Zoom)
                     {
                         UpdateZoomState();
                     }
@@ -1498,7 +1498,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 changes.AddRange(UpdateReportCategories(recentEntity, currentCategories, out ICollection<Guid> updatedCategoryIds));
 
                 //Add changes for any settingsentities that were updated or added.
-                changes.AddRange(ReportDefinitionSettingsHelper.CalculateChanges(recentEntity.Id, LoggedInUserHelper.UserId, SettingsTargetType.Report, report));
+                changes.AddRange(ReportDefinitionSettingsHelper.CalculateChanges(recentEntity.Id, LoggedInUserHelper.UserId, SettingsTargetType.ReportDefinition, report));
 
                 // The category, settings and entity changes may touch the same entity more than
                 // once, so duplicates are removed before they are applied in a single call.

@@ -467,7 +467,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                         if (floatingContainer != null)
                         {
                             ComposedReportPart part = ComposedReportPart.GetReportPart(floatingContainer);
-                            if ((block.BlockType == BlockLayoutType.Float) && CanDropInRegion(block, part))
+                            if ((block.BlockType == BlockLayoutType.Floating) && CanDropInRegion(block, part))
                             {
                                 canDrag = true;
                                 if (!validateOnly)
@@ -503,7 +503,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
                                 // An alternate container only accepts blocks of the same layout
                                 // kind: floating with floating, stacked with stacked.
-                                canDrag = CanDropInRegion(block, part) && (alternateBlock.IsFloating == (block.BlockType == BlockLayoutType.Float));
+                                canDrag = CanDropInRegion(block, part) && (alternateBlock.IsFloating == (block.BlockType == BlockLayoutType.Floating));
                                 if (canDrag && !validateOnly)
                                 {
                                     AddAlternateBlock(block, alternateBlock);
@@ -537,13 +537,13 @@ namespace LormeNix.Reporting.ViewModel.Composer
             // TargetRegion.All keeps the part the user dropped on.
             switch (block.TargetRegion)
             {
-                case TargetRegion.Header:
+                case TargetRegion.PageHeader:
                     dropRegion = report.Header;
                     break;
                 case TargetRegion.Body:
                     dropRegion = report.Body;
                     break;
-                case TargetRegion.Footer:
+                case TargetRegion.PageFooter:
                     dropRegion = report.Footer;
                     break;
             }
@@ -559,13 +559,13 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
             // All-region blocks fit anywhere; otherwise the part must be exactly the block's
             // region. Parts other than header, body and footer reject the drop.
-            if (block.TargetRegion == TargetRegion.All)
+            if (block.TargetRegion == TargetRegion.AnyRegion)
             {
                 canDrop = true;
             }
             else if (reportPart == report.Header)
             {
-                canDrop = (block.TargetRegion == TargetRegion.Header);
+                canDrop = (block.TargetRegion == TargetRegion.PageHeader);
             }
             else if (reportPart == report.Body)
             {
@@ -573,7 +573,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
             }
             else if (reportPart == report.Footer)
             {
-                canDrop = (block.TargetRegion == TargetRegion.Footer);
+                canDrop = (block.TargetRegion == TargetRegion.PageFooter);
             }
             else
             {
@@ -621,7 +621,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
             using (report.DeferUpdates())
             {
-                if (block.BlockType == BlockLayoutType.Normal)
+                if (block.BlockType == BlockLayoutType.Spanning)
                 {
                     ComposerCollection<ReportBlockContainer> stackedContainers = reportPart.StackedContainers;
                     AlternateBlockContainer alternateBlock = new AlternateBlockContainer(reportPart);
@@ -667,7 +667,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                         selectedItem = alternateBlock;
                     }
                 }
-                else if (block.BlockType == BlockLayoutType.Float)
+                else if (block.BlockType == BlockLayoutType.Floating)
                 {
                     FloatingBlock floatingBlock = new FloatingBlock(reportPart.PageBlocks);
                     AlternateBlockContainer alternateBlock = new AlternateBlockContainer(floatingBlock);
@@ -753,14 +753,14 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
             if (itemToMove != null)
             {
-                if (dragDropInfo.Action == WorkspaceDragAction.Move)
+                if (dragDropInfo.Action == WorkspaceDragAction.LocalDragDelta)
                 {
                     if (itemContainer != null)
                     {
                         return CanMove(itemToMove, itemContainer, dragDropInfo.DropTargetPosition);
                     }
                 }
-                else if (dragDropInfo.Action == WorkspaceDragAction.Reorder)
+                else if (dragDropInfo.Action == WorkspaceDragAction.CollectionItemDrag)
                 {
                     // Reorder is always allowed; DoReorderCollection ignores invalid combinations.
                     return true;
@@ -779,12 +779,12 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
             if (itemToMove != null)
             {
-                if ((dragDropInfo.Action == WorkspaceDragAction.Move) &&
+                if ((dragDropInfo.Action == WorkspaceDragAction.LocalDragDelta) &&
                     (itemContainer != null))
                 {
                     DoMove(itemToMove, itemContainer, dragDropInfo.DropTargetPosition);
                 }
-                else if (dragDropInfo.Action == WorkspaceDragAction.Reorder)
+                else if (dragDropInfo.Action == WorkspaceDragAction.CollectionItemDrag)
                 {
                     DoReorderCollection(itemToMove, itemContainer);
                 }
@@ -1116,7 +1116,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 }
 
                 EditPageSizeViewModel viewModel = new EditPageSizeViewModel(pageSize, report.CustomPageWidth.PhysicalSizeOrDefault, report.CustomPageHeight.PhysicalSizeOrDefault);
-                EditPageSizeWindow window = new EditPageSizeWindow(EditPageSizeWindow.HelpContextKey.EditPageSize) { DataContext = viewModel };
+                EditPageSizeWindow window = new EditPageSizeWindow(EditPageSizeWindow.HelpContextKey.Composer) { DataContext = viewModel };
                 bool? result = window.ShowDialog();
 
                 if (result == true)
@@ -1171,7 +1171,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 if (composedReport != null)
                 {
                     EditMultiContextViewModel viewModel = new EditMultiContextViewModel(composedReport.ContextTypesDescriptor, false);
-                    EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.None) { DataContext = viewModel };
+                    EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.Composer) { DataContext = viewModel };
                     bool result = window.ShowDialog().GetValueOrDefault();
                     if (result)
                     {
@@ -1245,7 +1245,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                                         blockInstance.Metadata.BlockDefinition,
                                         false);
                         ReportDefinitionSettingsWindow window =
-                                new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.EditBlockSettings);
+                                new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.ComposerBlock);
                         window.DataContext = viewModel;
 
                         blockInstance.Metadata.BlockDefinition.IsReportBlock = false; //Turn it back off.
@@ -1273,7 +1273,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                                         ReportCompiler.CreateDummyReportForTranslations(report),
                                         false);
 
-                        ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.EditReportSettings)
+                        ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.ComposerReport)
                         {
                             DataContext = viewModel
                         };

@@ -117,7 +117,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 default:
                     break;
-                case ChartTypeEnum.BarChart:
+                case ChartTypeEnum.Bar:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -128,7 +128,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_BarLengthsLabel");
                         break;
                     }
-                case ChartTypeEnum.ColumnChart:
+                case ChartTypeEnum.Column:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -139,7 +139,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_ColumnHeightsLabel");
                         break;
                     }
-                case ChartTypeEnum.LineChart:
+                case ChartTypeEnum.Line:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -150,7 +150,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_YValueLabel");
                         break;
                     }
-                case ChartTypeEnum.AreaChart:
+                case ChartTypeEnum.Area:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -161,7 +161,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_YValueLabel");
                         break;
                     }
-                case ChartTypeEnum.PieChart:
+                case ChartTypeEnum.Pie:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -172,7 +172,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_PieSliceSizeLabel");
                         break;
                     }
-                case ChartTypeEnum.DoughnutChart:
+                case ChartTypeEnum.Doughnut:
                     {
                         _usesCategories = true;
                         _showBubbleSize = false;
@@ -185,7 +185,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                 // Point and bubble charts have no category grouping. Point does not set the
                 // category label, so it keeps the text from the previous chart type.
-                case ChartTypeEnum.PointChart:
+                case ChartTypeEnum.Scatter:
                     {
                         _usesCategories = false;
                         _showBubbleSize = false;
@@ -195,7 +195,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _valueExpressionLabel = ReportingResourceHelper.GetResourceString("EditChartData_YValueLabel");
                         break;
                     }
-                case ChartTypeEnum.BubbleChart:
+                case ChartTypeEnum.Bubble:
                     {
                         _usesCategories = false;
                         // Bubble size is only shown along with coordinates, because the view model

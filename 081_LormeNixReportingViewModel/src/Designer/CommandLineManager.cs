@@ -341,8 +341,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // Using the "Open" window
                 OpenWindowSettings windowSettings = new OpenWindowSettings(ReportingItemType.Report, null);
 
-                OpenDesignReportingItemWindow openWindow = new OpenDesignReportingItemWindow(PersistFor.Page);
-                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(false, PersistFor.Page, windowSettings);
+                OpenDesignReportingItemWindow openWindow = new OpenDesignReportingItemWindow(PersistFor.Designer);
+                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(false, PersistFor.Designer, windowSettings);
                 openWindow.DataContext = viewModel;
 
                 // The splash screen is suppressed while the Open window is shown and restored only

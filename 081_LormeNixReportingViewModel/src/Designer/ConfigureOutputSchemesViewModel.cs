@@ -327,7 +327,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
             else if (param == "Summary")
             {
-                this.ViewWhat = View.Enumerations.ViewWhat.Summary;
+                this.ViewWhat = View.Enumerations.ViewWhat.SchemeSummary;
             }
 
             this.Close(true);
@@ -563,7 +563,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // The same export path shows a different confirmation depending on
                     // ExportUsesComposerSettings.
-                    ExportHelper.ShowExportCompleteMessage(_exportUsesComposerSettings ? ConfirmationUsage.Composer : ConfirmationUsage.Export);
+                    ExportHelper.ShowExportCompleteMessage(_exportUsesComposerSettings ? ConfirmationUsage.ConfirmComposerExportComplete : ConfirmationUsage.ConfirmDesignerExportComplete);
                 }
             }
         }

@@ -14,7 +14,7 @@ using LormeNix.Reporting.ReportEngine.DataCollation;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.Processing;
 using LormeNix.Reporting.Resources;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Viewer;
 using LormeNix.Reporting.View.Viewer;
@@ -73,7 +73,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             // An empty-Guid entry stands for no command; a stored CommandId of Guid.Empty
             // therefore selects it.
-            ProcessingCommand noCommandOption = new ProcessingCommand(Guid.Empty, noCommandMessage, DataContextType.All, ProcessingCommandRunningMode.One, false);
+            ProcessingCommand noCommandOption = new ProcessingCommand(Guid.Empty, noCommandMessage, DataContextType.All, ProcessingCommandRunningMode.Unknown, false);
 
             processingCommands.Insert(0, noCommandOption);
 
@@ -413,7 +413,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         if (!ReportDefinitionSettingsHelper.ContainsGroup(reportSettings, commandThumbprint))
                         {
                             ReportingSettingsOwnerType[] ownerRange = BusinessManagers.Settings.ReportingSettingsManagerBC.GetOwnerTypesRange(
-                            ReportingSettingsOwnerType.Open,
+                            ReportingSettingsOwnerType.User,
                             true,
                             SecurityContext.Instance.IsLormeNixUser);
 
@@ -438,7 +438,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             false);
 
                         ReportDefinitionSettingsWindow settingsWindow = new ReportDefinitionSettingsWindow(
-                            ReportDefinitionSettingsWindow.HelpContextKey.PrerequisiteCommand_Configure);
+                            ReportDefinitionSettingsWindow.HelpContextKey.PrerequisiteCommand);
                         viewModel.ShowGroupsList = false;
                         settingsWindow.DataContext = viewModel;
 

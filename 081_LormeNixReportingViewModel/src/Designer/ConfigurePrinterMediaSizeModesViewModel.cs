@@ -187,7 +187,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             // A new override starts with a blank printer name, so Validate reports it as blank
             // until the user picks a printer.
-            PrinterOverrideDescriptor newDescriptor = new PrinterOverrideDescriptor(string.Empty, MediaSizeAdjustmentMode.StretchToFit);
+            PrinterOverrideDescriptor newDescriptor = new PrinterOverrideDescriptor(string.Empty, MediaSizeAdjustmentMode.Automatic);
             _values.Add(newDescriptor);
             // Selecting the new row lets the user edit it at once and enables the delete command.
             SelectedValue = newDescriptor;

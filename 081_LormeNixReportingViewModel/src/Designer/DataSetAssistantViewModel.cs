@@ -347,15 +347,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _generateLabels = allowLabels;
 
             _availableLabeStyles = new List<NamedSelectFromValue>();
-            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.Plain));
-            NamedSelectFromValue defaultSelect = MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.Embossed);
+            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.FieldName));
+            NamedSelectFromValue defaultSelect = MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.FieldDescriptionText);
             _availableLabeStyles.Add(defaultSelect);
             // Embossed is the default style and is selected while being inserted second, keeping
             // the list order Plain, Embossed, Engraved, Pill, Tag.
             SelectedLabelStyleItem = defaultSelect;
-            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.Engraved));
-            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.Pill));
-            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.Tag));
+            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.FieldDescriptionProperty));
+            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.FieldDisplayNameText));
+            _availableLabeStyles.Add(MakeNamedSelectFromValue(DesignDataRegion.LabelStyle.FieldDisplayNameProperty));
 
             _dataSets = new List<DesignDataSetDefn>(designReport.DataSetDefinitions);
             _availableFields = new List<IndexedField>();

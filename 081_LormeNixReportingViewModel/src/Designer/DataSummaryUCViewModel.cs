@@ -976,7 +976,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 foreach (DesignDataSetDefn designDataSet in dataSourceItem.DataSetDefinitions)
                 {
-                    if (designDataSet.Status == DesignerUtility.DesignDataSetStatus.Error)
+                    if (designDataSet.Status == DesignerUtility.DesignDataSetStatus.Missing)
                         return true;
                 }
             }
@@ -998,7 +998,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         // Placeholder rows (no name) and data sets without query text are skipped,
                         // because no columns can be fetched for them.
-                        if (designDataSet.Status == DesignerUtility.DesignDataSetStatus.Error && !string.IsNullOrEmpty(designDataSet.Name))
+                        if (designDataSet.Status == DesignerUtility.DesignDataSetStatus.Missing && !string.IsNullOrEmpty(designDataSet.Name))
                         {
                             if (!string.IsNullOrEmpty(designDataSet.Query?.CommandText?.Expression) &&
                                 TryRefreshFields(changeContext, designDataSet, designDataSource.ConnectionProperties))
@@ -1045,7 +1045,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         }
                     }
                     designDataSet.Fields.UpdateItemsDesignFields();
-                    designDataSet.Status = DesignerUtility.DesignDataSetStatus.Valid;
+                    designDataSet.Status = DesignerUtility.DesignDataSetStatus.Ok;
 
                     return true;
                 }
@@ -1056,7 +1056,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         private bool CanRefreshDataSet(object parameter)
         {
             DesignDataSetDefn designDataSet = parameter as DesignDataSetDefn;
-            return designDataSet != null && designDataSet.Status == DesignerUtility.DesignDataSetStatus.Error;
+            return designDataSet != null && designDataSet.Status == DesignerUtility.DesignDataSetStatus.Missing;
         }
 
         private void RefreshDataSet(object parameter)
@@ -1141,7 +1141,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     undo.AddMementoChangeSource(this._selectedDataSource, this._selectedDataSource.ContextDescriptor);
 
                     EditMultiContextViewModel viewModel = new EditMultiContextViewModel(this.SelectedDataSource.ContextDescriptor, this._designReport.IsReportBlock);
-                    EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.DataSource);
+                    EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.DesignReport);
                     window.DataContext = viewModel;
 
                     // The primary type is captured before the dialog so that it can be kept,

@@ -453,7 +453,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // A sibling hint supplier is the first model with the matching name; if none
                     // matches, no requestor is added.
-                    if (dataModel.HintMode == HintMode.SiblingProperty)
+                    if (dataModel.HintMode == HintMode.FromPropertyValue)
                     {
                         foreach (DesignItemPropertyModel propertyModel in dataModels)
                         {
@@ -509,7 +509,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             foreach (DesignItemPropertyModel dataModel in dataModels)
             {
-                if (dataModel.HintMode == HintMode.ExplicitText ||
+                if (dataModel.HintMode == HintMode.FixedText ||
                     dataModel.HintMode == HintMode.OverdrivenByEditorTag)
                 {
                     dataModel.ClearInheritHintText();

@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         private string _category;
         private string _categoryKey;
         private string _categoryDescriptionKey;
-        private HintMode _hintMode = HintMode.Localized;
+        private HintMode _hintMode = HintMode.FixedTextKey;
         private HintAttribute _hintAttribute;
         private List<DesignItemPropertyModel> _hintValueRequestorPropertyModels;
         private string[] _propertyPaths;
@@ -157,7 +157,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             get
             {
                 // If a dynamic or inherited hint text has the Hint property should have that value, view the current value and return it.
-                if (_hintMode == HintMode.Dynamic || _hintMode == HintMode.Inherited || _hintMode == HintMode.OverrideInherit && !_overrideInheritHintText)
+                if (_hintMode == HintMode.Dynamic || _hintMode == HintMode.Inhertit || _hintMode == HintMode.OverrideInherited && !_overrideInheritHintText)
                     return UpdateHintText();
                 else
                     return _hintText;
@@ -729,7 +729,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                         // In RefreshIfExpression mode, only non-constant expressions request a
                         // preview refresh. A plain constant does not, even though it was changed.
-                        if (LivePreviewPropertyMode == LivePreviewPropertyMode.RefreshIfExpression && expression.IsConstantExpression() == false)
+                        if (LivePreviewPropertyMode == LivePreviewPropertyMode.Refresh && expression.IsConstantExpression() == false)
                         {
                             _designItem.GetDesignReport().LivePreviewRefreshNeeded = true;
                         }
@@ -767,12 +767,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                                 }
                                 else
                                 {
-                                    double valueToConvert = RSize.Convert(multiplier, units.Value, RSizeUnit.cm);
+                                    double valueToConvert = RSize.Convert(multiplier, units.Value, RSizeUnit.Centimetres);
                                     double maxValue = (Math.Min(rect.Width.LayoutValue, rect.Height.LayoutValue) / 2);
                                     if (valueToConvert > maxValue)
                                     {
                                         // Limit the offset to half of the smaller side.
-                                        string newValue = RSize.Format(maxValue, RSizeUnit.cm, units.Value, CultureInfo.CurrentCulture);
+                                        string newValue = RSize.Format(maxValue, RSizeUnit.Centimetres, units.Value, CultureInfo.CurrentCulture);
                                         // When clamping produces the text already shown, no change
                                         // source is added; the assignment below still runs but
                                         // leaves the same text.
@@ -929,7 +929,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         _designItem.GetDesignReport().LivePreviewRefreshNeeded = true;
                     }
-                    else if (LivePreviewPropertyMode == LivePreviewPropertyMode.Rebuild)
+                    else if (LivePreviewPropertyMode == LivePreviewPropertyMode.DataRebuild)
                     {
                         _designItem.GetDesignReport().LivePreviewRebuildNeeded = true;
                     }
@@ -1338,7 +1338,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             // Used when Hint must be a static value but the file being displayed was from an
             // earlier version where it was inherited, such as Height.
-            _hintMode = HintMode.Static;
+            _hintMode = HintMode.FixedText;
             _hintText = string.Empty;
         }
 
@@ -1509,15 +1509,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
             if (hint != null)
             {
                 _hintMode = hint.HintMode;
-                if (_hintMode == HintMode.Localized)
+                if (_hintMode == HintMode.FixedTextKey)
                 {
                     _hintText = ReportingResourceHelper.GetResourceString(hint.HintTextOrKey);
                 }
-                else if (_hintMode == HintMode.Static)
+                else if (_hintMode == HintMode.FixedText)
                 {
                     _hintText = hint.HintTextOrKey;
                 }
-                else if (_hintMode == HintMode.DynamicImplicit || _hintMode == HintMode.DynamicExplicit || _hintMode == HintMode.OverrideInherit)
+                else if (_hintMode == HintMode.DynamicImplicit || _hintMode == HintMode.DynamicExplicit || _hintMode == HintMode.OverrideInherited)
                 {
                     _hintAttribute = hint;
                 }

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using LormeNix.Reporting.BusinessEntities.Output;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Core;
 using LormeNix.Reporting.DesignerModel.Output;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.AzureConnector;
@@ -70,10 +69,8 @@ using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.DesignerModel.Layout.Shapes;
 using LormeNix.Reporting.Helper.Settings;
 using LormeNix.Reporting.Resources.Parameters;
-using LormeNix.Reporting.View.Output;
 using LormeNix.Reporting.View.SecurityUsersGroups;
 using LormeNix.Reporting.View.Translation;
-using LormeNix.Reporting.ViewModel.Designer.Report;
 using LormeNix.Reporting.ViewModel.Designer.Translation;
 using LormeNix.Reporting.ReportEngine.Composer;
 using LormeNix.Reporting.TextOutputDataProvider;
@@ -879,8 +876,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // The dialog and its view model both use the local development persistence mode, and
             // the view model's first argument is true. The chosen item is read from
             // SelectedReportingItem.Report.
-            OpenDesignReportingItemWindow dialog = new OpenDesignReportingItemWindow(PersistFor.LocalDevelopment);
-            OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.LocalDevelopment);
+            OpenDesignReportingItemWindow dialog = new OpenDesignReportingItemWindow(PersistFor.PublishReport);
+            OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.PublishReport);
             dialog.DataContext = viewModel;
             bool? result = dialog.ShowDialog();
 

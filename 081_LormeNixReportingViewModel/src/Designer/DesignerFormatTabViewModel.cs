@@ -545,12 +545,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 ConvertUnitType convUnit = null;
                 switch (unitType)
                 {
-                    case RSizeUnit.In:
-                    case RSizeUnit.Mm:
-                    case RSizeUnit.Cm:
-                    case RSizeUnit.Pt:
-                    case RSizeUnit.Pica:
-                    case RSizeUnit.RSize:
+                    case RSizeUnit.Inches:
+                    case RSizeUnit.Millimetres:
+                    case RSizeUnit.Centimetres:
+                    case RSizeUnit.Points:
+                    case RSizeUnit.Picas:
+                    case RSizeUnit.DesignUnit:
                         convUnit = new ConvertUnitType(unitType, false);
                         break;
 

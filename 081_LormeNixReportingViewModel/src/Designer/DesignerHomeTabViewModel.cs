@@ -2119,13 +2119,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         private void ToggleMode(object parameter)
         {
-            if (_designerMainViewModel.DesignerMode == DesignerMode.NormalDesign)
+            if (_designerMainViewModel.DesignerMode == DesignerMode.Design)
             {
                 this._designerMainViewModel.SetDesignerMode(DesignerMode.LivePreview);
             }
             else
             {
-                this._designerMainViewModel.SetDesignerMode(DesignerMode.NormalDesign);
+                this._designerMainViewModel.SetDesignerMode(DesignerMode.Design);
             }
         }
 
@@ -2140,15 +2140,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
             if (cmdParam != null)
             {
                 cmdParam.Handled = true;
-                cmdParam.IsChecked = CanToggleMode(null) && _designerMainViewModel.DesignerMode == DesignerMode.NormalDesign;
+                cmdParam.IsChecked = CanToggleMode(null) && _designerMainViewModel.DesignerMode == DesignerMode.Design;
             }
 
-            return _designerMainViewModel.ReportOpen && (_designerMainViewModel.DesignerMode != DesignerMode.NormalDesign);
+            return _designerMainViewModel.ReportOpen && (_designerMainViewModel.DesignerMode != DesignerMode.Design);
         }
 
         private void SelectDesignMode(object parameter)
         {
-            this._designerMainViewModel.SetDesignerMode(DesignerMode.NormalDesign);
+            this._designerMainViewModel.SetDesignerMode(DesignerMode.Design);
         }
 
         /// <summary>

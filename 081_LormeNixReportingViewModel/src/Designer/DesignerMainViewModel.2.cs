@@ -35,7 +35,7 @@ using LormeNix.Reporting.DesignerModel.Database;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.StyleHandling;
 using LormeNix.Reporting.Helper;
-using LormeNix.Reporting.Helper.WindowHelper;
+using static LormeNix.Reporting.Helper.WindowHelper;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.ReportEngine.Renderers;
 using LormeNix.Reporting.Resources;
@@ -53,22 +53,12 @@ using LormeNix.Reporting.UserExtensions.Data;
 using LormeNix.Reporting.UserExtensions.Types;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Designer;
-using LormeNix.Reporting.View.Ribbon;
 using LormeNix.Reporting.ViewModel.Common;
 using LormeNix.Reporting.ViewModel.Designer.EList;
 using LormeNix.Reporting.ViewModel.Designer.PropertyBinding;
 using LormeNix.Reporting.ViewModel.Designer.Wizard;
-using LormeNix.Reporting.ViewModel.Ribbon;
-using LormeNix.Reporting.ViewModel.Ribbon.Composer;
-using LormeNix.Reporting.ViewModel.Ribbon.Designer;
-using DataType = LormeNix.Reporting.UserExtensions.Types.DataType;
-using DesignReportItem = LormeNix.Reporting.DesignerModel.Layout.DesignReportItem;
 using Environment = System.Environment;
-using FileDialogHelper = LormeNix.Reporting.BusinessManagers.Helpers.FileDialogHelper;
-using GAComponents = LormeNix.Reporting.ReportEngine.Renderers.GAComponents;
-using LivePreviewPersistError = LormeNix.Reporting.BusinessExceptions.LivePreviewPersistError;
 using Rectangle = System.Windows.Shapes.Rectangle;
-using TextStyles = LormeNix.Reporting.DesignerModel.Layout.TextStyles;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -133,7 +123,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // Zoom starts at 1, print mode is on and free drag is off, whatever the saved settings
             // are. Only the ruler options come from the settings.
             _zoomRate = 1;
-            _pageMode = PageMode.PrintMode;
+            _pageMode = PageMode.ActualSize;
             _allowFreeDrag = false;
 
             // The theme is set before ApplySettings and before the commands are created.
@@ -308,10 +298,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     ReportComposerSettings settings = ReportComposerSettings.Instance;
 
                     // Compute the page width from the left and right margins and the width of the Body of the report block
-                    double leftMarginInPercent = RSize.Evaluate(settings.DefaultPageLeftMargin, RSizeUnit.Millimeter);
+                    double leftMarginInPercent = RSize.Evaluate(settings.DefaultPageLeftMargin, RSizeUnit.Millimetres);
                     // Both margins are subtracted from the default page width below, so they must
                     // be in the same units as that width.
-                    double rightMarginInPercent = RSize.Evaluate(settings.DefaultPageRightMargin, RSizeUnit.Millimeter);
+                    double rightMarginInPercent = RSize.Evaluate(settings.DefaultPageRightMargin, RSizeUnit.Millimetres);
 
                     // Get the page width from settings. If it's not available, force the page width to be 0 - no constraint for the left and right margins. 
                     bool isCentimeters = ReportDesignerSettings.Instance.MeasurementUnitOfRuler == "Centimeters";

@@ -699,7 +699,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				Guid id = this._currentReportDefinition.Id;
 				Guid userId = LoggedInUserHelper.UserId;
-				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog(ReportDefinitionSettingsHelper.SaveChanges(id, userId, SettingsTargetType.Designer, this._designReport.Settings, isSaveAs), "Designer_SaveErrorHeading");
+				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog(ReportDefinitionSettingsHelper.SaveChanges(id, userId, SettingsTargetType.UserConfiguration, this._designReport.Settings, isSaveAs), "Designer_SaveErrorHeading");
 			}
 		}
 

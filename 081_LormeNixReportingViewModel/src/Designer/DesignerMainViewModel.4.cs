@@ -389,7 +389,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // models for the design selection.
                     SelectionManager.ClearLivePreviewSelection();
                     SelectionManager.ClearLivePreviewPages();
-                    DesignerMode = DesignerMode.Designer;
+                    DesignerMode = DesignerMode.Design;
                     RefreshDataModels();
                 }
                 this.DesignerHomeTabViewModel.RequestInvalidateRequery("DesignerMode");

@@ -154,8 +154,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 // Subreport insertion succeeds only if the picker returns true and a report is
                 // selected. A null descriptor or null report counts as a cancel.
-                OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(PersistFor.Reporting);
-                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.Reporting);
+                OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(PersistFor.Subreport);
+                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.Subreport);
                 window.DataContext = viewModel;
 
                 bool? dialogResult = window.ShowDialog();
@@ -524,7 +524,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 newStyles.Items.Add(style.Name, style.RdlStyle);
             }
-            DesignStyleManager.Rebuild(StyleChangedSource.ManualStyleUpdate, newStyles);
+            DesignStyleManager.Rebuild(StyleChangedSource.Report, newStyles);
             NotifyLocalStylesChanged();
             UpdatePropertyHintText();
         }

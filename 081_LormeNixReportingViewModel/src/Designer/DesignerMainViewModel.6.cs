@@ -68,8 +68,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Document = LormeNix.Reporting.Queries.Document;
-using Point = LormeNix.Reporting.DesignerModel.Drawing.Point;
 using LormeNix.Utilities.Configuration;
 
 namespace LormeNix.Reporting.ViewModel.Designer

@@ -145,9 +145,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             public override void Execute(object parameter)
             {
-                var window = new OpenDesignReportingItemWindow(PersistFor.Report);
+                var window = new OpenDesignReportingItemWindow(PersistFor.ExportReport);
                 // The same open-item window is reused in export mode, which the true flag selects.
-                var viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.Report);
+                var viewModel = new OpenDesignReportingItemViewModel(true, PersistFor.ExportReport);
 
                 window.DataContext = viewModel;
                 window.ShowDialog();
@@ -742,7 +742,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             bool dialogResult;
                             // MonoScript reports use the basic parameters dialog. Every other mode
                             // uses the extended one.
-                            if (ViewModel.DesignReport.SettingAndParameterMode == SettingAndParameterMode.MonoScript)
+                            if (ViewModel.DesignReport.SettingAndParameterMode == SettingAndParameterMode.Extended)
                             {
                                 var viewModel = new ReportParametersViewModel(designReportParameters);
                                 var window = new ReportParametersWindow();
@@ -811,7 +811,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             bool isModified = ViewModel.DesignReport.IsModified; // Cache this.
 
                             changeContext.AddMementoChangeSource(designReportSettingDefinitions.DesignParent, designReportSettingDefinitions);
-                            if (ViewModel.DesignReport.SettingAndParameterMode == SettingAndParameterMode.MonoScript)
+                            if (ViewModel.DesignReport.SettingAndParameterMode == SettingAndParameterMode.Extended)
                             {
                                 var viewModel = new ReportSettingsViewModel(ViewModel.DesignReport, designReportSettingDefinitions);
                                 var window = new ReportSettingsWindow();

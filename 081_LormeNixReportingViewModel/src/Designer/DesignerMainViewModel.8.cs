@@ -60,7 +60,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Windows;
-using RelationalOperator = LormeNix.Reporting.DesignerModel.ParameterConfig.RelationalOperator;
 using LormeNix.Reporting.DesignerModel.ViewModel;
 using ActiproSoftware.Windows.Controls.Grids.PropertyData;
 using LormeNix.Reporting.Helper;
@@ -72,8 +71,6 @@ using LormeNix.Reporting.Services.Wpf.ReportEngine.Client;
 using LormeNix.Reporting.Services.Wpf.DeliveryService.Client;
 using LormeNix.Reporting.Helper.Settings;
 using LormeNix.Reporting.Helper.FileFormats;
-using Designer = LormeNix.Reporting.DesignerModel.Designer;
-using ReportDataFieldReferencesItem = LormeNix.Reporting.DesignerModel.Bess.ReportDataFieldReferencesItem;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -235,8 +232,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 SetZoomWindow window = new SetZoomWindow();
                 // Both fit rates are computed now so the dialog can show the percentage each fit
                 // mode would produce, next to the current rate.
-                double widthRate = ViewModel.CalculateZoomRate(PageMode.PageWidth);
-                double wholeRate = ViewModel.CalculateZoomRate(PageMode.WholePage);
+                double widthRate = ViewModel.CalculateZoomRate(PageMode.FitWidth);
+                double wholeRate = ViewModel.CalculateZoomRate(PageMode.FitPage);
                 SetZoomViewModel viewModel = new SetZoomViewModel(ViewModel.PageMode, ViewModel.ZoomRate, widthRate, wholeRate);
                 window.DataContext = viewModel;
 
@@ -245,7 +242,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // The dialog works in percent while ZoomRate is a fraction. For example, 150
                     // entered in the dialog becomes 1.5. Choosing a fit mode sets PageMode
                     // instead, leaving the rate to be derived from that mode.
-                    if (viewModel.SelectedPageMode == PageMode.ZoomRate)
+                    if (viewModel.SelectedPageMode == PageMode.Zoom)
                         ViewModel.ZoomRate = (float)(viewModel.ZoomRate / 100.0F);
                     else
                         ViewModel.PageMode = viewModel.SelectedPageMode;

@@ -25,7 +25,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
 
                 string undoRedoDescription = GetUndoRedoDescription(imageDesignItems);
-                ReportEngine.Core.ImageSourceEnum imageSource = ReportEngine.Core.ImageSourceEnum.EmbeddedImage;
+                ReportEngine.Core.ImageSourceEnum imageSource = ReportEngine.Core.ImageSourceEnum.Embedded;
                 DesignerModel.Facade.DesignExpression imagePath = null;
 
                 // Changes are recorded around the whole dialog; if the dialog is cancelled nothing
@@ -69,7 +69,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         // Only external and shared sources open a picker; any other source type,
                         // including embedded, falls through and leaves the items unchanged.
-                        if (imageSource == ReportEngine.Core.ImageSourceEnum.ExternalImage)
+                        if (imageSource == ReportEngine.Core.ImageSourceEnum.External)
                         {
                             OpenFileDialog dialog = new OpenFileDialog();
                             dialog.RestoreDirectory = true;
@@ -94,7 +94,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                                 UpdateImages(imageDesignItems, selectedFilename, mimeType);
                             }
                         }
-                        else if (imageSource == ReportEngine.Core.ImageSourceEnum.SharedImage)
+                        else if (imageSource == ReportEngine.Core.ImageSourceEnum.Shared)
                         {
                             BusinessEntities.ImageLibrary.SharedImage initialImage = null;
 
@@ -436,10 +436,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             public override void Execute(object parameter)
             {
-                View.OpenDesignReportingItemWindow window = new View.OpenDesignReportingItemWindow(View.Enumerations.PersistFor.ReportBlock);
+                View.OpenDesignReportingItemWindow window = new View.OpenDesignReportingItemWindow(View.Enumerations.PersistFor.ExportBlock);
                 // The window lists saved report blocks; the export itself is driven from that
                 // dialog.
-                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(false, View.Enumerations.PersistFor.ReportBlock);
+                OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(false, View.Enumerations.PersistFor.ExportBlock);
                 window.DataContext = viewModel;
                 window.ShowDialog();
             }
@@ -500,7 +500,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                                                                 designReportPage.PageWidth.LayoutValue,
                                                                 designReportPage.PageHeight.LayoutValue);
 
-                        View.Designer.EditPageSizeWindow window = new View.Designer.EditPageSizeWindow(View.Designer.EditPageSizeWindow.HelpContextKey.ReportPageEdit);
+                        View.Designer.EditPageSizeWindow window = new View.Designer.EditPageSizeWindow(View.Designer.EditPageSizeWindow.HelpContextKey.Designer);
                         window.DataContext = viewModel;
                         if (window.ShowDialog() == true)
                         {
@@ -679,8 +679,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                         View.Designer.EditMultiContextWindow window = new View.Designer.EditMultiContextWindow(
                             primaryContextType ?
-                            View.Designer.EditMultiContextWindow.HelpContextKey.PrimaryReportSubscriptions :
-                            View.Designer.EditMultiContextWindow.HelpContextKey.ReportSubscriptions);
+                            View.Designer.EditMultiContextWindow.HelpContextKey.DesignReport :
+                            View.Designer.EditMultiContextWindow.HelpContextKey.DesignBlock);
                         window.DataContext = viewModel;
 
                         if (window.ShowDialog() == true)

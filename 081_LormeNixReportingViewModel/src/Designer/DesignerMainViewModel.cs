@@ -577,7 +577,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					_pageMode = value;
 					// In a fitted page mode the zoom is recalculated from the page; in the
 					// user-defined mode the zoom the user chose is kept.
-					if (_pageMode != Helper.PageMode.UserDefinedOnUI)
+					if (_pageMode != Helper.PageMode.Zoom)
 					{
 						UpdateZoomState();
 					}					
@@ -623,7 +623,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					_zoomRate = value;
 					// Any explicit zoom change switches the page mode to user-defined, which stops
 					// fitted modes from recalculating the zoom again.
-					PageMode = Helper.PageMode.UserDefinedOnUI;
+					PageMode = Helper.PageMode.Zoom;
 					OnNonEntityPropertyChanged("ZoomRate");			
 				}
 			}
@@ -1237,7 +1237,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		private string _selectedtItemsHelpContext = null; // currently just retain for future purpose, i.e. we may add a button to display this help content
 		private LormeNix.Reporting.DesignerModel.Layout.DesignReport _designReport = null;
 		private double _zoomRate = 1.0;
-		private Helper.PageMode _pageMode = Reporting.Helper.PageMode.WholePage;
+		private Helper.PageMode _pageMode = Reporting.Helper.PageMode.FitPage;
 		private DesignerView _designerView;
 		private LivePreviewView _livePreviewView;
 		private System.Windows.Controls.Page _activeView = null;

@@ -18,7 +18,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		/// Never reassigned here, so the shared parameter and settings dialogs always open in their
 		/// Ex variants.
 		/// </summary>
-		private static SettingAndParameterMode _settingsAndParameterMode = SettingAndParameterMode.CompatibleMode;
+		private static SettingAndParameterMode _settingsAndParameterMode = SettingAndParameterMode.Legacy;
 
 		/// <summary>
 		/// Configures the report categories.
@@ -52,7 +52,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				// Both modes refresh open reports' shared parameter definitions after an OK; only
 				// the window and view model differ.
-				if (_settingsAndParameterMode == SettingAndParameterMode.StyleResourceDictionary)
+				if (_settingsAndParameterMode == SettingAndParameterMode.Extended)
 				{
 					ReportParametersWindow window = new ReportParametersWindow();
 					ReportParametersViewModel model = new ReportParametersViewModel();
@@ -89,7 +89,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				// Both modes refresh open reports' shared settings definitions after an OK; only
 				// the window and view model differ.
-				if (_settingsAndParameterMode == SettingAndParameterMode.StyleResourceDictionary)
+				if (_settingsAndParameterMode == SettingAndParameterMode.Extended)
 				{
 					ReportSettingsWindow window = new ReportSettingsWindow();
 					ReportSettingsViewModel model = new ReportSettingsViewModel();

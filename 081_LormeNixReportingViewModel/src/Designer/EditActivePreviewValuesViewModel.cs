@@ -76,7 +76,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
           ValueSourceType sourceType = (ValueSourceType) _valueSourceTypes[valueSourceTypeIndex].Value;
           // Component groups are never offered here, and the standard list option is hidden when
           // no provider has configured any lists.
-          if (sourceType == ValueSourceType.ComponentGroup || (sourceType == ValueSourceType.StandardValueList && _standardSelectionListsMap.Count == 0))
+          if (sourceType == ValueSourceType.FileName || (sourceType == ValueSourceType.StandardValueList && _standardSelectionListsMap.Count == 0))
           {
             _valueSourceTypes.RemoveAt(valueSourceTypeIndex);                        
           }
@@ -94,7 +94,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         switch (_valuesSourceType)
         {
-          case ValueSourceType.InternalValues:
+          case ValueSourceType.Internal:
             foreach (DesignParameterValue internalValue in first.InternalValues)
             {
               _internalValues.Add(new NamedSelectFromValue(internalValue.Label.Expression, internalValue.Value.Expression));
@@ -112,7 +112,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _selectedStandardValueList = GetSelectionListFromReference(first.StandardValueListReference);
             _standardValueListConfiguration = first.StandardValueListReference.ConfigurationString;
             break;
-          case ValueSourceType.EmbeddedList:
+          case ValueSourceType.EmbeddedValueList:
             _selectedEmbeddedValueList = first.EmbeddedListName;
             break;
         }
@@ -282,7 +282,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
       List<BrokenRule> brokenRules = new List<BrokenRule>();
       switch (_valuesSourceType)
       {
-        case ValueSourceType.InternalValues:
+        case ValueSourceType.Internal:
           if (_internalValues.Count == 0)
           {
             brokenRules.Add(new BrokenRule(Entity, "InternalValues", "EditActivePreviewValuesViewModel_NoInternalValuesError"));
@@ -308,7 +308,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             brokenRules.Add(new BrokenRule(Entity, "StandardValueList", "EditActivePreviewValuesViewModel_NoStandardValueListError"));
           }
           break;
-        case ValueSourceType.EmbeddedList:
+        case ValueSourceType.EmbeddedValueList:
           if (_selectedEmbeddedValueList == null)
           {
             brokenRules.Add(new BrokenRule(Entity, "EmbeddedValueList", "EditActivePreviewValuesViewModel_NoEmbeddedValueListError"));
@@ -509,7 +509,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
           // source type itself is changed and the old references stay as they were.
           switch (_valuesSourceType)
           {
-            case ValueSourceType.InternalValues:
+            case ValueSourceType.Internal:
               {
                 design.DataSetReference.Clear();
                 design.StandardValueListReference.Clear();
@@ -553,7 +553,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
               }
               break;
 
-            case ValueSourceType.EmbeddedList:
+            case ValueSourceType.EmbeddedValueList:
               {
                 design.InternalValues.Clear();
                 design.DataSetReference.Clear();

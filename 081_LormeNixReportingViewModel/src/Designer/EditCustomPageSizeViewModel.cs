@@ -144,7 +144,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             RSizeUnit unit = RSizeUnit.Inches;
             if (isMetricUnit)
             {
-                unit = RSizeUnit.Millimeters;
+                unit = RSizeUnit.Millimetres;
             }
 
             // A missing or non-positive stored size leaves the text empty, which Validate later

@@ -88,7 +88,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// Initializes a new instance of the <see cref="EditDataSetViewModel"/> class.
         /// </summary>
         public EditDataSetViewModel(DesignDataSetDefn designDataSet, bool isEditMode, DesignDataSourceDefn dataSourceParent, DesignerMainViewModel designerMainViewModel)
-            : base(designerMainViewModel.CurrentReportDefinition, isEditMode ? EditMode.EditExisting : EditMode.CreateNew)
+            : base(designerMainViewModel.CurrentReportDefinition, isEditMode ? EditMode.Edit : EditMode.AddNew)
         {
             this._designDataSet = designDataSet;
             this._dataSourceParent = dataSourceParent;
@@ -1399,7 +1399,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             else
             {
                 additionalInformation = string.Empty;
-                return ExternalFilterValidationResult.Failed;
+                return ExternalFilterValidationResult.Exception;
             }
         }
 
@@ -1565,7 +1565,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                     // The two setting modes use different parameter dialogs. Both preselect the
                     // target parameter and report the last current one.
-                    if (report.SettingAndParameterMode == SettingAndParameterMode.CompatibilityMode)
+                    if (report.SettingAndParameterMode == SettingAndParameterMode.Legacy)
                     {
                         var paramsViewModel = new ReportParametersViewModel(designReportParams);
 
@@ -1715,7 +1715,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // Set a default value if its available
             if (!String.IsNullOrEmpty(designParameterDescriptor.DefaultValue) || ( paramDescriptor != null && !String.IsNullOrEmpty(paramDescriptor.InitialValue)) )
             {
-                adapterParameter.DefaultValue.ValueSourceType = ValueSourceType.Value;
+                adapterParameter.DefaultValue.ValueSourceType = ValueSourceType.Internal;
 
                 DesignValue defValue = adapterParameter.DefaultValue.AddDefaultValue();
 
@@ -1755,7 +1755,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     adapterParameter.ValidValues.StandardValueListReference.Update(dataSourceName,
                                                                                    selectionList,
                                                                                    designParameterDescriptor.ParameterValueListConfig);
-                    adapterParameter.ValidValues.ValuesSourceType = ValueSourceType.SpecifiedList;
+                    adapterParameter.ValidValues.ValuesSourceType = ValueSourceType.Internal;
                 }
             }
             else
@@ -1786,7 +1786,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 if (valuesAdded)
                 {
-                    adapterParameter.ValidValues.ValuesSourceType = ValueSourceType.Value;
+                    adapterParameter.ValidValues.ValuesSourceType = ValueSourceType.Internal;
                 }
                 else
                 {

@@ -66,7 +66,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				// New lists start as character strings with no values and no original list.
 				_name = name;
-				_dataType = ConfigurationDataType.CharacterString;
+				_dataType = ConfigurationDataType.String;
 				_values = new ObservableCollection<NamedSelectFromValue>();
 			}
 

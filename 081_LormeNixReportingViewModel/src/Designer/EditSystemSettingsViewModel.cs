@@ -305,7 +305,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
            	// The sub-dialog is given the working dictionary. The result is adopted only when the
            	// dialog returns true; otherwise the current dictionary stays.
-           	ConfigurePrinterMediaSizeModesWindow window = new ConfigurePrinterMediaSizeModesWindow(ConfigurePrinterMediaSizeModesWindow.HelpContextKey.ConfigurePrinterMediaSizeMode);
+           	ConfigurePrinterMediaSizeModesWindow window = new ConfigurePrinterMediaSizeModesWindow(ConfigurePrinterMediaSizeModesWindow.HelpContextKey.SystemOverridesTopic);
            	ConfigurePrinterMediaSizeModesViewModel viewModel = new ConfigurePrinterMediaSizeModesViewModel(_printerMediaSizeAdjustmentModes);
 
            	window.DataContext = viewModel;

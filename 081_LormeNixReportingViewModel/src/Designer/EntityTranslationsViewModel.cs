@@ -223,7 +223,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 				}
 
 				// Commit changes to database.
-				var brokenRules = EntityTranslationHelper.SaveTranslations(IsRunningAsLormeNixUser ? TranslationOwnerType.LormeNixUser : TranslationOwnerType.YourCompanyUser);
+				var brokenRules = EntityTranslationHelper.SaveTranslations(IsRunningAsLormeNixUser ? TranslationOwnerType.LormeNix : TranslationOwnerType.OperatingCompany);
 				if (brokenRules != null && brokenRules.Count > 0)
 				{
 					// If broken rules were found, rollback changes.
@@ -278,7 +278,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
 		private TranslationDescriptor CreateTranslationDescriptor(EntityTranslations entityTranslations)
 		{
-			var ownerType = IsRunningAsLormeNixUser ? TranslationOwnerType.LormeNixUser : TranslationOwnerType.YourCompanyUser;
+			var ownerType = IsRunningAsLormeNixUser ? TranslationOwnerType.LormeNix : TranslationOwnerType.OperatingCompany;
 			return new TranslationDescriptor(entityTranslations, ownerType);
 		}
 
@@ -992,8 +992,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					// Only a YourCompanyUser sees the LormeNixUser layer as a read-only fallback.
 					// For a LormeNixUser this returns null, so the LormeNix columns fall back to
 					// the entity's own name and description.
-					if (_ownerType == TranslationOwnerType.YourCompanyUser)
-					{ return _entityTranslations.GetName(TranslationOwnerType.LormeNixUser); }
+					if (_ownerType == TranslationOwnerType.OperatingCompany)
+					{ return _entityTranslations.GetName(TranslationOwnerType.LormeNix); }
 					return null;
 				}
 			}
@@ -1001,8 +1001,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				get
 				{
-					if (_ownerType == TranslationOwnerType.YourCompanyUser)
-					{ return _entityTranslations.GetDescription(TranslationOwnerType.LormeNixUser); }
+					if (_ownerType == TranslationOwnerType.OperatingCompany)
+					{ return _entityTranslations.GetDescription(TranslationOwnerType.LormeNix); }
 					return null;
 				}
 			}

@@ -1308,7 +1308,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 						_image.ThumbnailBytes = bitmapData; // Use the same data since the image is already small.
 						// The image only needs to exist in memory; it is never saved as a shared
 						// image.
-						_image.DataLocation = DataLocation.FileSystem;
+						_image.DataLocation = DataLocation.AbsolutePath;
 					}
 				}
 				else

@@ -3505,7 +3505,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 _allowRichText = true;
 
-                if (FlowDocumentHelper.TryGetFlowDocument(_expressionText, ref _richTextValue))
+                if (FlowDocumentHelper.TryGetFlowDocument(_expressionText, out _richTextValue))
                 {
                     // The original text is recorded as the saved form, so leaving rich text mode
                     // without edits does not rewrite it.
@@ -3548,7 +3548,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // Text that does not parse as a document is wrapped as plain text, so
                     // switching to rich text never fails.
-                    if (!FlowDocumentHelper.TryGetFlowDocument(_expressionText, ref richText))
+                    if (!FlowDocumentHelper.TryGetFlowDocument(_expressionText, out richText))
                     {
                         richText = FlowDocumentHelper.PlainTextToFlowDocument(_expressionText);
                     }

@@ -175,8 +175,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
           // error.
           if (_filter.ExternalFilterCandidate && _filter.ForExternalFiltering.GetValueOrDefault(false))
           {
-            return _validationResult != ExternalFilterValidationResult.Ok &&
-                   _validationResult != ExternalFilterValidationResult.NotSet;
+            return _validationResult != ExternalFilterValidationResult.FilterOk &&
+                   _validationResult != ExternalFilterValidationResult.NotAvailable;
           }
           return false;
         }
@@ -198,13 +198,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
             switch (ExternalValidationResult)
             {
-              case ExternalFilterValidationResult.BadField:
+              case ExternalFilterValidationResult.FieldNotSupported:
                 message.Append(ReportingResourceHelper.GetResourceString("ExternalFilterValidation_FieldNotSupported"));
                 break;
-              case ExternalFilterValidationResult.BadOperator:
+              case ExternalFilterValidationResult.OperatorNotSupported:
                 message.Append(ReportingResourceHelper.GetResourceString("ExternalFilterValidation_OperatorNotSupported"));
                 break;
-              case ExternalFilterValidationResult.BadCombination:
+              case ExternalFilterValidationResult.CombinationNotSupported:
                 message.Append(ReportingResourceHelper.GetResourceString("ExternalFilterValidation_CombinationNotSupported"));
                 break;
               case ExternalFilterValidationResult.BadValue:
@@ -236,8 +236,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
       {
         get
         {
-          return (_filter.FilterOperator == FilterOperatorEnum.Range) ||
-              (_filter.FilterOperator == FilterOperatorEnum.IN) ||
+          return (_filter.FilterOperator == FilterOperatorEnum.Between) ||
+              (_filter.FilterOperator == FilterOperatorEnum.In) ||
               (_filter.FilterOperator == FilterOperatorEnum.NotIn);
         }
       }
@@ -504,7 +504,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
           bool modified = false;
           DesignFilter f = filterDescriptor.Filter;
-          if (f.FilterOperator == FilterOperatorEnum.Range)
+          if (f.FilterOperator == FilterOperatorEnum.Between)
           {
             #region Launch Filter Range Creation
 
@@ -515,7 +515,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
             #endregion //Launch Filter Range Creation
           }
-          else if (f.FilterOperator == FilterOperatorEnum.IN || f.FilterOperator == FilterOperatorEnum.NotIn)
+          else if (f.FilterOperator == FilterOperatorEnum.In || f.FilterOperator == FilterOperatorEnum.NotIn)
           {
             #region Launch Filter Values List Construction
 
@@ -721,7 +721,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _filterOperators.Remove(FilterOperatorEnum.Between);
             _filterOperators.Remove(FilterOperatorEnum.NotNull);
             _filterOperators.Remove(FilterOperatorEnum.IsNull);
-            _filterOperators.Remove(FilterOperatorEnum.RegExpr);
+            _filterOperators.Remove(FilterOperatorEnum.Regex);
           }
           else
           {
@@ -959,7 +959,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         #region Filter Operator Selection
 
-        if (calcField.Filter.FilterOperator == FilterOperatorEnum.None)
+        if (calcField.Filter.FilterOperator == FilterOperatorEnum.Unknown)
         {
           errorHelper.Append(ReportingResourceHelper.GetResourceString("FilterExpressions_OperatorRequired"));
         }

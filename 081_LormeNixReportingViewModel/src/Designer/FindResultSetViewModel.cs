@@ -32,7 +32,6 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.ViewModel.Viewer;
 using LormeNix.Reporting.Resources;
 
-using DesignerReportingHelper = LormeNix.Reporting.DesignerModel.ReportingHelper;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -703,7 +702,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 if (settings == null)
                 {
                     settings = new ReportingSettings(Guid.NewGuid(), true, ReportingSettingsOwnerType.User, userId,
-                                                     SettingsTargetType.ResultSetSearchOptions, targetId, settingsXml,
+                                                     SettingsTargetType.UserConfiguration, targetId, settingsXml,
                                                      default(Guid?), default(SqlBinary));
                     brokenRules = settingsManager.Insert(settings);
                 }

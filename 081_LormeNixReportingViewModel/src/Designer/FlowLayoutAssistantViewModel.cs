@@ -47,9 +47,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			_flowDirection = _flowList.FlowDirection;
 			// An unset direction shows as RightThenDown, and __UNKNOWN__ is left out of the
 			// choices below.
-			if (_flowDirection == FlowListDirectionEnum.__UNKNOWN__)
+			if (_flowDirection == FlowListDirectionEnum.Unknown)
 			{
-				_flowDirection = FlowListDirectionEnum.RightThenDown;
+				_flowDirection = FlowListDirectionEnum.LeftRight;
 			}
 			_repeatWidth = _flowList.RepeatWidth.DisplayOriginal;
 			_repeatHeight = _flowList.RepeatHeight.DisplayOriginal;
@@ -60,7 +60,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			foreach (NamedSelectFromValue nsfv in fld.GetStandardValues())
 			{
 				if (nsfv != null &&
-					(FlowListDirectionEnum)nsfv.Value != FlowListDirectionEnum.__UNKNOWN__)
+					(FlowListDirectionEnum)nsfv.Value != FlowListDirectionEnum.Unknown)
 				{
 					_directionValues.Add(nsfv);
 				}

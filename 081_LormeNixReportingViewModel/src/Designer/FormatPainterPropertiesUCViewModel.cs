@@ -8,14 +8,10 @@ using LormeNix.Reporting.BusinessEntities;
 using LormeNix.Reporting.BusinessManagers;
 using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.Helper;
-using LormeNix.Reporting.Report;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.View.Designer;
 using LormeNix.Reporting.ViewModel.Designer.Toolbox;
 using LormeNix.Reporting.WPF.Helper;
-using DependencyProperties = LormeNix.Reporting.BusinessEntities.DependencyProperties;
-using Line = LormeNix.Reporting.BusinessEntities.Line;
-using Resources = LormeNix.Reporting.BusinessEntities.Resources;
 
 #endregion
 

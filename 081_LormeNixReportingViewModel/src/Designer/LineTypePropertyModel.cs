@@ -6,7 +6,6 @@ using LormeNix.Reporting.DesignerModel.Shapes;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
-using LormeNix.Reporting.ViewModel.Designer.Commands;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -70,7 +69,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                         // Height and Width are left out here because they cannot be chosen for a
                         // line in a table cell.
-                        if (lineType != LineTypeEnum.Width && lineType != LineTypeEnum.Height)
+                        if (lineType != LineTypeEnum.Horizontal && lineType != LineTypeEnum.Vertical)
                         {
                             _allowedValues.Add(nValue);
                         }
@@ -98,7 +97,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 // The model can be attached after the line type is already set, so it is locked
                 // here; this setter never unlocks it, only Refresh does.
-                if ((LineTypeEnum)ValueCore == LineTypeEnum.Height)
+                if ((LineTypeEnum)ValueCore == LineTypeEnum.Vertical)
                 {
                     _heightPropertyModel?.SetReadOnlyMode(true);
                 }
@@ -121,7 +120,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 // Same as the height setter: locks on attach when the type is already Width, and
                 // leaves the model unchanged otherwise.
-                if ((LineTypeEnum)ValueCore == LineTypeEnum.Width)
+                if ((LineTypeEnum)ValueCore == LineTypeEnum.Horizontal)
                 {
                     _widthPropertyModel?.SetReadOnlyMode(true);
                 }
@@ -191,11 +190,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 bool readWidth = false;    
                 switch (currentLineType)
                 {
-                    case LineTypeEnum.Height:
+                    case LineTypeEnum.Vertical:
                         readHeight = true;
                         break;
 
-                    case LineTypeEnum.Width:
+                    case LineTypeEnum.Horizontal:
                         readWidth = true;
                         break;
                     default:

@@ -20,7 +20,7 @@ using LormeNix.Reporting.BusinessLogic.ReportDefinitions;
 using LormeNix.Reporting.BusinessLogic.Output;
 using LormeNix.Reporting.BusinessLogic.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.Settings;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.Helper;
@@ -48,6 +48,7 @@ using System.Collections.Specialized;
 using LormeNix.Reporting.Controls;
 using System.Data.SqlTypes;
 using LormeNix.Foundation.Validation;
+using Action = System.Action;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

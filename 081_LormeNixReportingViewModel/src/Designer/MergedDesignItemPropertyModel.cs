@@ -158,8 +158,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					{
                         // Do not update Width / Height for standard lines.
                         if (!((propertyModel.ParentDesignItem is DesignLine line)
-                            && (((propertyModel.NameKey == "DesignerModel_PropertyName_Width") && (line.LineType == ReportEngine.Core.LineTypeEnum.Standard))
-                                || ((propertyModel.NameKey == "DesignerModel_PropertyName_Height") && (line.LineType == ReportEngine.Core.LineTypeEnum.Plumb)))))
+                            && (((propertyModel.NameKey == "DesignerModel_PropertyName_Width") && (line.LineType == ReportEngine.Core.LineTypeEnum.Horizontal))
+                                || ((propertyModel.NameKey == "DesignerModel_PropertyName_Height") && (line.LineType == ReportEngine.Core.LineTypeEnum.Vertical)))))
                         {
                             // Set it.
                             propertyModel.Value = value;

@@ -532,7 +532,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             // A report with no primary context is checked as if it used the Job context.
             if (primaryContextType == LormeNix.Reporting.ReportEngine.DataContext.DataContextType.None)
-                primaryContextType = LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Job;
+                primaryContextType = LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Project;
 
             if (ContextTypesDescriptor.IsContextTypeSelectable(Report.ContextTypesDescriptor, primaryContextType) == false)
             {

@@ -312,7 +312,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     _selectedValidValueListName = _selectedValidValueList?.DisplayName;
                     // The select-from list feeds the default candidates only when the default is
                     // internal.
-                    if (_defaultValueSourceType == ValueSourceType.SelectValuesInternal)
+                    if (_defaultValueSourceType == ValueSourceType.Internal)
                     {
                         UpdateDefaultValidValuesMap();
                     }
@@ -432,7 +432,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     _validValuesEmbeddedListName = _validValuesEmbeddedList?.Name ?? string.Empty;
 
-                    if (_defaultValueSourceType == ValueSourceType.SelectValuesInternal)
+                    if (_defaultValueSourceType == ValueSourceType.Internal)
                     {
                         UpdateDefaultValidValuesMap();
                     }
@@ -694,9 +694,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// True when the default is picked from a list. An internal default counts only when the
         /// select-from source is internal, standard or embedded.
         /// </summary>
-        private bool UseStandardValuesForDefault => _defaultValueSourceType == ValueSourceType.SelectValuesStandard ||
-                                                    _defaultValueSourceType == ValueSourceType.SelectValuesEmbedded || 
-                                                    (_defaultValueSourceType == ValueSourceType.SelectValuesInternal && (_selectFromValuesSourceType == ValueSourceType.SelectValuesInternal || _selectFromValuesSourceType == ValueSourceType.SelectValuesStandard || _selectFromValuesSourceType == ValueSourceType.SelectValuesEmbedded));
+        private bool UseStandardValuesForDefault => _defaultValueSourceType == ValueSourceType.StandardValueList ||
+                                                    _defaultValueSourceType == ValueSourceType.EmbeddedValueList || 
+                                                    (_defaultValueSourceType == ValueSourceType.Internal && (_selectFromValuesSourceType == ValueSourceType.Internal || _selectFromValuesSourceType == ValueSourceType.StandardValueList || _selectFromValuesSourceType == ValueSourceType.EmbeddedValueList));
 
         #endregion // Private Properties
 
@@ -925,7 +925,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             _internalValidValues = new List<NamedSelectFromValue>();
 
-            if (_originalParameter.ValidValues.ValuesSourceType == ValueSourceType.SelectValuesInternal)
+            if (_originalParameter.ValidValues.ValuesSourceType == ValueSourceType.Internal)
             {
                 var userValues = new List<string>();
                 foreach (var validValue in _originalParameter.ValidValues.ParameterValues)
@@ -1035,7 +1035,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             switch (_selectFromValuesSourceType)
             {
-                case ValueSourceType.SelectValuesInternal:
+                case ValueSourceType.Internal:
                     {
                         if (_internalValidValues.Count == 0)
                         {
@@ -1061,7 +1061,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesStandard:
+                case ValueSourceType.StandardValueList:
                     {
                         if (_selectedValidValueList == null)
                         {
@@ -1100,7 +1100,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.CommonFile:
+                case ValueSourceType.FileName:
                     {
                         if (!_validValuesFileNameUseWindowsSelectMode && string.IsNullOrEmpty(_validValuesFileNameFolder))
                         {
@@ -1111,7 +1111,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesEmbedded:
+                case ValueSourceType.EmbeddedValueList:
                     {
                         // An embedded list needs both the resolved list object and a non-blank
                         // name. A name left in the design whose list no longer exists fails here.
@@ -1138,7 +1138,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             switch (_defaultValueSourceType)
             {
-                case ValueSourceType.SelectValuesInternal:
+                case ValueSourceType.Internal:
                     {
                         // An expression default is checked only by the design value's own
                         // expression validation. Membership in the select-from list and the type
@@ -1174,7 +1174,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesStandard:
+                case ValueSourceType.StandardValueList:
                     {
                         if (_selectedDefaultValueList == null)
                         {
@@ -1223,7 +1223,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesEmbedded:
+                case ValueSourceType.EmbeddedValueList:
                     {
                         if (_defaultValueEmbeddedList == null || string.IsNullOrEmpty(_defaultValueEmbeddedListName))
                         {
@@ -1251,7 +1251,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // When values come from the internal or standard list, the default must equal one
             // entry's value-or-key string exactly. Other sources only check that the text converts
             // to the data type.
-            if (_selectFromValuesSourceType == ValueSourceType.SelectValuesInternal || _selectFromValuesSourceType == ValueSourceType.SelectValuesStandard)
+            if (_selectFromValuesSourceType == ValueSourceType.Internal || _selectFromValuesSourceType == ValueSourceType.StandardValueList)
             {
                 bool found = false;
                 foreach (var validValue in _selectFromValuesForDefaultMap.Values)
@@ -1341,7 +1341,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesInternal:
+                case ValueSourceType.Internal:
                     {
                         ClearValidValuesDataSet();
                         ClearValidValuesStandardListReference();
@@ -1359,7 +1359,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesStandard:
+                case ValueSourceType.StandardValueList:
                     {
                         ClearValidValuesInternal();
                         ClearValidValuesDataSet();
@@ -1378,7 +1378,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.CommonFile:
+                case ValueSourceType.FileName:
                     {
                         ClearValidValuesInternal();
                         ClearValidValuesDataSet();
@@ -1395,7 +1395,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesEmbedded:
+                case ValueSourceType.EmbeddedValueList:
                     {
                         ClearValidValuesInternal();
                         ClearValidValuesDataSet();
@@ -1407,7 +1407,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.Free:
+                case ValueSourceType.None:
                     {
                         ClearValidValuesInternal();
                         ClearValidValuesDataSet();
@@ -1453,15 +1453,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // An internal default with no text is saved with source type Free. The switch below
             // still follows the edited type, so the first stored value then holds an empty
             // expression rather than being cleared.
-            if (_defaultValueSourceType == ValueSourceType.SelectValuesInternal)
+            if (_defaultValueSourceType == ValueSourceType.Internal)
             {
                 if (String.IsNullOrEmpty(_defaultValueInternal))
                 {
-                    _originalParameter.DefaultValue.ValueSourceType = ValueSourceType.Free;
+                    _originalParameter.DefaultValue.ValueSourceType = ValueSourceType.None;
                 }
                 else
                 {
-                    _originalParameter.DefaultValue.ValueSourceType = ValueSourceType.SelectValuesInternal;
+                    _originalParameter.DefaultValue.ValueSourceType = ValueSourceType.Internal;
                 }
             }
             else
@@ -1482,7 +1482,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesInternal:
+                case ValueSourceType.Internal:
                     {
                         ClearDefaultValueDataSet();
                         ClearDefaultStandardListValue();
@@ -1496,7 +1496,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesStandard:
+                case ValueSourceType.StandardValueList:
                     {
                         ClearDefaultStaticValues();
                         ClearDefaultValueDataSet();
@@ -1514,7 +1514,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.SelectValuesEmbedded:
+                case ValueSourceType.EmbeddedValueList:
                     {
                         ClearDefaultStaticValues();
                         ClearDefaultValueDataSet();
@@ -1526,7 +1526,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         break;
                     }
 
-                case ValueSourceType.Free:
+                case ValueSourceType.None:
                     {
                         ClearDefaultStaticValues();
                         ClearDefaultValueDataSet();
@@ -1603,11 +1603,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             switch (_defaultValueSourceType)
             {
-                case ValueSourceType.Free:
+                case ValueSourceType.None:
                     displayDefaultValue = string.Empty;
                     break;
 
-                case ValueSourceType.SelectValuesInternal:
+                case ValueSourceType.Internal:
                     {
                         if (string.IsNullOrEmpty(_defaultValueInternal))
                         {
@@ -1638,10 +1638,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     displayDefaultValue = string.Empty;
                     break;
 
-                case ValueSourceType.SelectValuesEmbedded:
+                case ValueSourceType.EmbeddedValueList:
                     displayDefaultValue = string.Empty;
                     break;
-                case ValueSourceType.CommonFile:
+                case ValueSourceType.FileName:
                 default:
                     displayDefaultValue = string.Empty;
                     break;
@@ -1659,7 +1659,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         private void UpdateDefaultValidValuesMap()
         {
             bool sourcesSet = false;
-            if (_defaultValueSourceType == ValueSourceType.SelectValuesStandard)
+            if (_defaultValueSourceType == ValueSourceType.StandardValueList)
             {
                 _selectFromValuesForDefaultMap = new Dictionary<string, ValidParameterValue>();
 
@@ -1673,7 +1673,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 sourcesSet = true;
             }
-            else if (_defaultValueSourceType == ValueSourceType.SelectValuesEmbedded)
+            else if (_defaultValueSourceType == ValueSourceType.EmbeddedValueList)
             {
                 _selectFromValuesForDefaultMap = new Dictionary<string, ValidParameterValue>();
 
@@ -1686,9 +1686,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
                 sourcesSet = true;
             }
-            else if (_defaultValueSourceType == ValueSourceType.SelectValuesInternal)
+            else if (_defaultValueSourceType == ValueSourceType.Internal)
             {
-                if (_selectFromValuesSourceType == ValueSourceType.SelectValuesInternal)
+                if (_selectFromValuesSourceType == ValueSourceType.Internal)
                 {
                     _selectFromValuesForDefaultMap = new Dictionary<string, ValidParameterValue>();
                     foreach (var value in InternalValidValues)
@@ -1698,7 +1698,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                     sourcesSet = true;
                 }
-                else if (_selectFromValuesSourceType == ValueSourceType.SelectValuesStandard)
+                else if (_selectFromValuesSourceType == ValueSourceType.StandardValueList)
                 {
                     _selectFromValuesForDefaultMap = new Dictionary<string, ValidParameterValue>();
 
@@ -1714,7 +1714,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         sourcesSet = true;
                     }
                 }
-                else if (_selectFromValuesSourceType == ValueSourceType.SelectValuesEmbedded)
+                else if (_selectFromValuesSourceType == ValueSourceType.EmbeddedValueList)
                 {
                     _selectFromValuesForDefaultMap = new Dictionary<string, ValidParameterValue>();
 
@@ -1739,7 +1739,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // therefore drop out of the default.
                 if (IsMultiValue)
                 {
-                    if (_defaultValueSourceType == ValueSourceType.SelectValuesInternal)
+                    if (_defaultValueSourceType == ValueSourceType.Internal)
                     {
                         UpdateDefaultValidValueStates(_defaultValueInternal);
                         UpdateMultiValueSelectValues();
@@ -1753,7 +1753,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // A single internal default is matched by its persisted value string. The
                     // other sources are matched by the stored list key.
-                    var valueOrKey = (_defaultValueSourceType == ValueSourceType.SelectValuesInternal) ? _defaultValueInternal : _selectedDefaultValueKey;
+                    var valueOrKey = (_defaultValueSourceType == ValueSourceType.Internal) ? _defaultValueInternal : _selectedDefaultValueKey;
                     UpdateSelectedDefaultValue(valueOrKey);
                 }
             }
@@ -1801,13 +1801,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 case TypeCode.UInt32:
                     break;
                 case TypeCode.Int64:
-                    return (selectionListType == ExternalListValueType.Integer || selectionListType == ExternalListValueType.Long);
+                    return (selectionListType == ExternalListValueType.Integer || selectionListType == ExternalListValueType.LongInteger);
                 case TypeCode.UInt64:
                     break;
                 case TypeCode.Single:
                     break;
                 case TypeCode.Double:
-                    return (selectionListType == ExternalListValueType.Double);
+                    return (selectionListType == ExternalListValueType.Float);
                 case TypeCode.Decimal:
                     return (selectionListType == ExternalListValueType.Decimal);
                 case TypeCode.DateTime:
@@ -1838,11 +1838,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 case TypeCode.UInt16:
                     break;
                 case TypeCode.Int32:
-                    return (embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Int);
+                    return (embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Int32);
                 case TypeCode.UInt32:
                     break;
                 case TypeCode.Int64:
-                    return (embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Int || embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Long);
+                    return (embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Int32 || embeddedListType == Reporting.ReportEngine.Core.ConfigurationDataType.Int64);
                 case TypeCode.UInt64:
                     break;
                 case TypeCode.Single:

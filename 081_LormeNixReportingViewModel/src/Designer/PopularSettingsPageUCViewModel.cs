@@ -85,13 +85,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // only one of the two constants.
             _mesurementUnitsIsInches = ReportDesignerSettings.Instance.MeasurementUnitOfRuler == _inches;
 
-            _defaultPageLeftMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageLeftMargin, RelativeTo.PageWidth));
-            _defaultPageRightMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageRightMargin, RelativeTo.PageWidth));
-            _defaultPageTopMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageTopMargin, RelativeTo.PageHeight));
-            _defaultPageBottomMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageBottomMargin, RelativeTo.PageHeight));
-            _defaultHeaderHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultHeaderHeight, RelativeTo.PageHeight));
-            _defaultBodyHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultBodyHeight, RelativeTo.PageHeight));
-            _defaultFooterHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultFooterHeight, RelativeTo.PageHeight));
+            _defaultPageLeftMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageLeftMargin, RelativeTo.Width));
+            _defaultPageRightMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageRightMargin, RelativeTo.Width));
+            _defaultPageTopMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageTopMargin, RelativeTo.Height));
+            _defaultPageBottomMargin = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultPageBottomMargin, RelativeTo.Height));
+            _defaultHeaderHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultHeaderHeight, RelativeTo.Height));
+            _defaultBodyHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultBodyHeight, RelativeTo.Height));
+            _defaultFooterHeight = new SizeDescriptor(CreateDesignSize(ReportDesignerSettings.Instance.DefaultFooterHeight, RelativeTo.Height));
 
             double width = ReportDesignerSettings.Instance.DefaultRequiredPageSizeWidth;
             double height = ReportDesignerSettings.Instance.DefaultRequiredPageSizeHeight;
@@ -143,10 +143,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _showVerticalRuler = ReportComposerSettings.Instance.ShowVerticalRuler;
             _mesurementUnitsIsInches = ReportComposerSettings.Instance.MeasurementUnitOfRuler == _inches;
 
-            _defaultPageLeftMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageLeftMargin, RelativeTo.PageWidth));
-            _defaultPageRightMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageRightMargin, RelativeTo.PageWidth));
-            _defaultPageTopMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageTopMargin, RelativeTo.PageHeight));
-            _defaultPageBottomMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageBottomMargin, RelativeTo.PageHeight));
+            _defaultPageLeftMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageLeftMargin, RelativeTo.Width));
+            _defaultPageRightMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageRightMargin, RelativeTo.Width));
+            _defaultPageTopMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageTopMargin, RelativeTo.Height));
+            _defaultPageBottomMargin = new SizeDescriptor(CreateDesignSize(ReportComposerSettings.Instance.DefaultPageBottomMargin, RelativeTo.Height));
 
             double width = ReportComposerSettings.Instance.DefaultRequiredPageSizeWidth;
             double height = ReportComposerSettings.Instance.DefaultRequiredPageSizeHeight;
@@ -762,7 +762,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 InsertionSizeUnits value = (InsertionSizeUnits)obj;
 
-                return (value != InsertionSizeUnits.NotProvided) &&
+                return (value != InsertionSizeUnits.Unset) &&
                        (value != _alternateInsertionSizeUnits);
             }
 
@@ -778,7 +778,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 InsertionSizeUnits value = (InsertionSizeUnits)obj;
 
-                return (value != InsertionSizeUnits.NotProvided) &&
+                return (value != InsertionSizeUnits.Unset) &&
                        (value != _defaultInsertionSizeUnits);
             }
 

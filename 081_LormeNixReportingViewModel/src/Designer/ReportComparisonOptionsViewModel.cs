@@ -17,7 +17,6 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Designer;
 using LormeNix.Reporting.WPF.Helper;
 using LormeNix.Reporting.WPF.FontSelection;
-using Point = LormeNix.Reporting.BusinessEntities.Point;
 using Size = System.Drawing.Size;
 
 #endregion

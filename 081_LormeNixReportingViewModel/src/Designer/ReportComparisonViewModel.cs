@@ -425,7 +425,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 // The merge button is hidden only when merge buttons show and the selected
                 // difference is a create action, which is offered through the delete command.
-                return (ShowMergeButtons == false || Result.LeftSelectedDescriptor == null || Result.LeftSelectedDescriptor.MergeAction != MergeAction.Create);
+                return (ShowMergeButtons == false || Result.LeftSelectedDescriptor == null || Result.LeftSelectedDescriptor.MergeAction != MergeAction.Insert);
             }
         }
 
@@ -883,7 +883,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             // The open dialog offers only the same kind of item as the open document, so a block
             // is compared with blocks and a report with reports.
-            PersistFor persistFor = openBlock ? PersistFor.Block : PersistFor.Report;
+            PersistFor persistFor = openBlock ? PersistFor.CompareBlock : PersistFor.CompareReport;
             OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(persistFor);
             OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(true, persistFor);
             window.DataContext = viewModel;
@@ -1796,7 +1796,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 // Create actions are excluded here and handled by the delete command, so exactly
                 // one of the two commands is enabled for a mergeable difference.
-                return difference.MergeAction != MergeAction.Create;
+                return difference.MergeAction != MergeAction.Insert;
             }
 
             return false;
@@ -1815,7 +1815,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             if (CanMergeDifference(parameter) && parameter is ComparisonDescriptor difference && difference.CanMerge)
             {
-                return difference.MergeAction == MergeAction.Create;
+                return difference.MergeAction == MergeAction.Insert;
             }
 
             return false;

@@ -27,7 +27,7 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Designer;
-using LormeNix.Reporting.View.MultiValueSelectionListUC;
+using static LormeNix.Reporting.View.MultiValueSelectionListUC;
 using LormeNix.Reporting.ViewModel.Viewer;
 
 namespace LormeNix.Reporting.ViewModel.Designer
@@ -214,8 +214,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // These mirror fields feed the source type combos. With no current parameter
                     // they fall back to Direct. Because the setters below forward only on change,
                     // this assignment never writes back a value the model does not already hold.
-                    SelectFromValuesSourceType = _currentParameter?.SelectFromValuesSourceType ?? ValueSourceType.Direct;
-                    DefaultValueSourceType = _currentParameter?.DefaultValueSourceType ?? ValueSourceType.Direct;
+                    SelectFromValuesSourceType = _currentParameter?.SelectFromValuesSourceType ?? ValueSourceType.None;
+                    DefaultValueSourceType = _currentParameter?.DefaultValueSourceType ?? ValueSourceType.None;
                 }
             }
         }
@@ -280,7 +280,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         public bool IsEditingBlockParameters => _isEditingBlockParameters;
 
-        public bool ShowConfigureStandardListsButton => IsValueSourceTypeAllowed(ValueSourceType.StandardList);
+        public bool ShowConfigureStandardListsButton => IsValueSourceTypeAllowed(ValueSourceType.StandardValueList);
 
         public ListCollectionView AvailableDataTypes
         {
@@ -659,22 +659,22 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 // In report mode, standard lists are offered only if the report has any, and data
                 // sets only if an external data source supplied them.
-                if (ValueSourceType.StandardList == sourceType)
+                if (ValueSourceType.StandardValueList == sourceType)
                     return _standardSelectionListsMap.Count > 0;
-                if (ValueSourceType.ReportDataSet == sourceType)
+                if (ValueSourceType.DataSet == sourceType)
                     return (_dataSets?.Count ?? 0) > 0;
             }
             else
             {
                 // Shared parameters cannot use sources tied to one report: standard lists, report
                 // data sets or embedded lists.
-                if (ValueSourceType.StandardList == sourceType ||
-                    ValueSourceType.ReportDataSet == sourceType ||
-                    ValueSourceType.ReportEmbeddedList == sourceType)
+                if (ValueSourceType.StandardValueList == sourceType ||
+                    ValueSourceType.DataSet == sourceType ||
+                    ValueSourceType.EmbeddedValueList == sourceType)
                     return false;
             }
             // Prompt never applies to a default value.
-            if (isForDefault && ValueSourceType.Prompt == sourceType)
+            if (isForDefault && ValueSourceType.FileName == sourceType)
                 return false;
             return true;
         }
@@ -878,7 +878,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             var valueSourceTypeItem = item as KeyValuePair<ValueSourceType, string>?;
             if (null != valueSourceTypeItem)
             {
-                if (valueSourceTypeItem.Value.Key == ValueSourceType.Prompt)
+                if (valueSourceTypeItem.Value.Key == ValueSourceType.FileName)
                 {
                     // Prompt is offered only for String parameters. With no current parameter the
                     // type counts as String.
@@ -1250,7 +1250,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 string parameterType = parameter as string;
                 if (null != parameterType && !String.IsNullOrEmpty(parameterType))
                 {
-                    if (parameterType == "DefaultValue" && _currentParameter.DefaultValueSourceType == ValueSourceType.StandardList)
+                    if (parameterType == "DefaultValue" && _currentParameter.DefaultValueSourceType == ValueSourceType.StandardValueList)
                     {
                         // With a single provider its name is used directly, even before a list is
                         // chosen.
@@ -1259,7 +1259,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         else
                             dataSourceName = GetSelectionListDataSourceName(_currentParameter.SelectedDefaultValueList);
                     }
-                    else if (parameterType == "ValidValues" && _currentParameter.SelectFromValuesSourceType == ValueSourceType.StandardList)
+                    else if (parameterType == "ValidValues" && _currentParameter.SelectFromValuesSourceType == ValueSourceType.StandardValueList)
                     {
                         if (_singleListProvider)
                             dataSourceName = _singleListDataSourceName;

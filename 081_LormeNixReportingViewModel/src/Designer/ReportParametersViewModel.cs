@@ -229,8 +229,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     _currentParameter = value;
                     if (_currentParameter == default(DesignReportParameter))
                     {
-                        DefaultValueSourceType = ValueSourceType.Default;
-                        SelectFromValuesSourceType = ValueSourceType.Default;
+                        DefaultValueSourceType = ValueSourceType.None;
+                        SelectFromValuesSourceType = ValueSourceType.None;
 
                         DefaultValueDataSetName = String.Empty;
                         DefaultValueValueField = String.Empty;
@@ -267,7 +267,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         // Available keys are loaded only for the StandardValues source. Their list
                         // depends on _defaultValueListConfiguration, so this must run after that
                         // field is set.
-                        if (DefaultValueSourceType == ValueSourceType.StandardValues)
+                        if (DefaultValueSourceType == ValueSourceType.StandardValueList)
                         {
                             UpdateAvailableDefaultValues();
                             SelectedDefaultValueKey = _currentParameter.DefaultValue.SelectedStandardValueKey;
@@ -494,7 +494,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             
         public bool ShowConfigureStandardListsButton
         {
-            get { return IsValueSourceTypeAllowed(ValueSourceType.StandardValues, false); }
+            get { return IsValueSourceTypeAllowed(ValueSourceType.StandardValueList, false); }
         }
 
         public ListCollectionView ValueSourceTypes
@@ -991,7 +991,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             }
                             break;
 
-                        case ValueSourceType.Static:
+                        case ValueSourceType.Internal:
                             // check the string value can be converted
                             propertyInError = String.Format(ReportingResourceHelper.GetResourceString("ReportParameter_Error_PropertyInError"), parameter.Name, "DefaultValue");
 
@@ -1005,7 +1005,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             }
                             break;
 
-                        case ValueSourceType.StandardValues:
+                        case ValueSourceType.StandardValueList:
                             // check the standard value list exists, its type matches and the selected key is valid
                             propertyInError = String.Format(ReportingResourceHelper.GetResourceString("ReportParameter_Error_PropertyInError"), parameter.Name, "DefaultValue");
                             string listName = parameter.DefaultValue.StandardValueListReference.ListName;
@@ -1368,13 +1368,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // if editing shared parameters neither standard values nor data sets are allowed
             if (_isEditingCommonParameters)
             {
-                if (sourceType == ValueSourceType.StandardValues || sourceType == ValueSourceType.DataSet)
+                if (sourceType == ValueSourceType.StandardValueList || sourceType == ValueSourceType.DataSet)
                 {
                     return false;
                 }
             }
             // else if we are not showing shared parameters, and there are no standard lists, hide the option
-            else if (sourceType == ValueSourceType.StandardValues)
+            else if (sourceType == ValueSourceType.StandardValueList)
             {
                 // For report and block parameters, the StandardValues result is returned here. The
                 // ExternalList and RoundRobinStatic checks below are never reached for it.
@@ -1382,13 +1382,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
 
             // external lists cannot be default values
-            if (isForDefault && sourceType == ValueSourceType.ExternalList)
+            if (isForDefault && sourceType == ValueSourceType.FileName)
             {
                 return false;
             }
 
             // round-robin parameters are not supported
-            if (sourceType == ValueSourceType.RoundRobinStatic)
+            if (sourceType == ValueSourceType.EmbeddedValueList)
             {
                 return false;
             }
@@ -1438,15 +1438,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     return selectionListType == ExternalListValueType.Decimal;
 
                 case TypeCode.Int32:
-                    return selectionListType == ExternalListValueType.Integer32;
+                    return selectionListType == ExternalListValueType.Integer;
 
                 // An Int64 parameter accepts both 32-bit and 64-bit integer lists. A String
                 // parameter accepts any list type. Any type not listed here is rejected.
                 case TypeCode.Int64:
-                    return (selectionListType == ExternalListValueType.Integer32 || selectionListType == ExternalListValueType.Integer64);
+                    return (selectionListType == ExternalListValueType.Integer || selectionListType == ExternalListValueType.LongInteger);
 
                 case TypeCode.Double:
-                    return selectionListType == ExternalListValueType.Double;
+                    return selectionListType == ExternalListValueType.Float;
 
                 case TypeCode.String:
                     return true;
@@ -1482,16 +1482,16 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 _currentParameter.PropertyChanged -= OnCurrentParameterPropertyChanged;
 
                 // update the default value
-                if (_defaultValueSourceType == ValueSourceType.Static)
+                if (_defaultValueSourceType == ValueSourceType.Internal)
                 {
                     // there will either be a value which is populated or not
                     if (_currentParameter.DefaultValue.Values == null || _currentParameter.DefaultValue.Values.Count == 0)
                     {
-                        _currentParameter.DefaultValue.ValueSourceType = ValueSourceType.Default;
+                        _currentParameter.DefaultValue.ValueSourceType = ValueSourceType.None;
                     }
                     else
                     {
-                        _currentParameter.DefaultValue.ValueSourceType = ValueSourceType.Static;
+                        _currentParameter.DefaultValue.ValueSourceType = ValueSourceType.Internal;
                     }
                 }
                 else
@@ -1509,13 +1509,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _currentParameter.DefaultValue.DataSetReference.ValueField = DefaultValueValueField;
                         break;
 
-                    case ValueSourceType.Static:
+                    case ValueSourceType.Internal:
                         // the static values are updated purely through the entity reference
                         ClearDefaultValueDataSet();
                         ClearDefaultStandardListValue();
                         break;
 
-                    case ValueSourceType.StandardValues:
+                    case ValueSourceType.StandardValueList:
                         ClearDefaultStaticValues();
                         ClearDefaultValueDataSet();
                         string dataSourceName = GetSelectionListDataSourceName(_selectedDefaultValueList);
@@ -1529,7 +1529,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         }
                         break;
 
-                    case ValueSourceType.Default:
+                    case ValueSourceType.None:
                         ClearDefaultStaticValues();
                         ClearDefaultValueDataSet();
                         ClearDefaultStandardListValue();
@@ -1551,7 +1551,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         _currentParameter.ValidValues.DataSetReference.SortOrder = ValidValuesDataSetSortOrder;
                         break;
 
-                    case ValueSourceType.Static:
+                    case ValueSourceType.Internal:
                         ClearValidValuesDataSet();
                         ClearValidValuesStandardListReference();
                         ClearValidValuesFileNameListReference();
@@ -1559,7 +1559,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         // the static values are updated purely through the entity reference from a string
                         break;
                         
-                    case ValueSourceType.StandardValues:
+                    case ValueSourceType.StandardValueList:
                         ClearValidValuesString();
                         ClearValidValuesDataSet();
                         ClearValidValuesFileNameListReference();
@@ -1573,13 +1573,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                     // The external-list source keeps its file-name list reference. Every other
                     // non-static source clears it.
-                    case ValueSourceType.ExternalList:
+                    case ValueSourceType.FileName:
                         ClearValidValuesString();
                         ClearValidValuesDataSet();
                         ClearValidValuesStandardListReference();
                         break;
 
-                    case ValueSourceType.Default:
+                    case ValueSourceType.None:
                         ClearValidValuesString();
                         ClearValidValuesDataSet();
                         ClearValidValuesStandardListReference();
@@ -1662,7 +1662,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             ValidValuesDisplayField = default(string);
             ValidValuesValueField = default(string);
             UseDistinctDataSetValidValues = false;
-            ValidValuesDataSetSortOrder = DataSetReferenceSortOrder.Unspecified; 
+            ValidValuesDataSetSortOrder = DataSetReferenceSortOrder.Default; 
         }
 
         private void UpdateStandardSelectionLists()
@@ -2148,7 +2148,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     selectValues.Add(new NamedSelectFromValue(parameterValue.Label.Expression, parameterValue.Value.Expression));
                 }
 
-                NamedValueListWindow window = new NamedValueListWindow(selectValues, NamedValueListWindow.HelpContextKey.ValidValues);
+                NamedValueListWindow window = new NamedValueListWindow(selectValues, NamedValueListWindow.HelpContextKey.Parameters);
                 window.AllowMultiLineValues = _currentParameter.IsMultiLine;
                 if (window.ShowDialog() == true)
                 {
@@ -2214,14 +2214,14 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         // Configuring lists is offered only when the matching source is
                         // StandardValues and the list's data source has a configurable provider.
-                        if (_defaultValueSourceType == ValueSourceType.StandardValues)
+                        if (_defaultValueSourceType == ValueSourceType.StandardValueList)
                         {
                             selectedList = _selectedDefaultValueList;
                         }
                     }
                     else if (type == "ValidValues")
                     {
-                        if (_selectFromValuesType == ValueSourceType.StandardValues)
+                        if (_selectFromValuesType == ValueSourceType.StandardValueList)
                         {
                             selectedList = _selectedValidValueList;
                         }
@@ -2396,7 +2396,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // ExternalList stays in the view only for String parameters.
             // ValueSourceTypes.Refresh() is called whenever the data type changes so that this
             // filter is applied again.
-            return ((ValueSourceType)((ComboBoxItem)item).Tag != ValueSourceType.ExternalList || SelectedDataType == TypeCode.String);
+            return ((ValueSourceType)((ComboBoxItem)item).Tag != ValueSourceType.FileName || SelectedDataType == TypeCode.String);
         }
 
         #endregion

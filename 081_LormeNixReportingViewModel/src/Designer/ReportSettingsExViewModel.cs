@@ -17,7 +17,7 @@ using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.DesignerModel;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Facade;
@@ -34,7 +34,7 @@ using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.ViewModel.Viewer;
 using LormeNix.Reporting.View.Designer;
-using LormeNix.Reporting.View.MultiValueSelectionListUC;
+using static LormeNix.Reporting.View.MultiValueSelectionListUC;
 using LormeNix.Reporting.View.Viewer;
 
 namespace LormeNix.Reporting.ViewModel.Designer
@@ -168,7 +168,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                 }
                 _settingValueTypes = valueTypes;
-                _settingAndParameterMode = SettingAndParameterMode.CompatibleWithParameter;
+                _settingAndParameterMode = SettingAndParameterMode.Legacy;
             }
             else
             {
@@ -470,17 +470,17 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         switch (kvp.Key)
                         {
-                            case ValueSourceType.FreeForm:
+                            case ValueSourceType.None:
                                 // no condition
                                 filteredTypes.Add(kvp);
                                 break;
-                            case ValueSourceType.DefineInReport:
+                            case ValueSourceType.StandardValueList:
                                 if(!IsSharedSettings && !CollectionHelper.IsNullOrEmpty(_standardSelectFromValuesNames))
                                 {
                                     filteredTypes.Add(kvp);
                                 }
                                 break;
-                            case ValueSourceType.EmbeddedInReport:
+                            case ValueSourceType.EmbeddedValueList:
                                 if (!IsSharedSettings)
                                 {
                                     filteredTypes.Add(kvp);
@@ -542,20 +542,20 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     if (_currentReportSetting.UseStandardSelectFromValues)
                     {
-                        return ValueSourceType.DefineInReport;
+                        return ValueSourceType.StandardValueList;
                     }
                     else if (_currentReportSetting.UseEmbeddedSelectFromValues)
                     {
-                        return ValueSourceType.EmbeddedInReport;
+                        return ValueSourceType.EmbeddedValueList;
                     }
                     else
                     {
-                        return ValueSourceType.FreeForm;
+                        return ValueSourceType.None;
                     }
                 }
                 else
                 {
-                    return ValueSourceType.FreeForm;
+                    return ValueSourceType.None;
                 }
             }
             // The two flags are set in pairs, so at most one source is active. Each setter clears
@@ -564,15 +564,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 switch (value)
                 {
-                    case ValueSourceType.FreeForm:
+                    case ValueSourceType.None:
                         UseDPStandardSettings = false;
                         UseEmbeddedValueList = false;
                         break;
-                    case ValueSourceType.DefineInReport:
+                    case ValueSourceType.StandardValueList:
                         UseDPStandardSettings = true;
                         UseEmbeddedValueList = false;
                         break;
-                    case ValueSourceType.EmbeddedInReport:
+                    case ValueSourceType.EmbeddedValueList:
                         UseDPStandardSettings = false;
                         UseEmbeddedValueList = true;
                         break;
@@ -1704,7 +1704,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 ReportDefinitionSettingsViewModel viewModel = new ReportDefinitionSettingsViewModel(ReportDefinitionSettingsHelper.GetSimulatedSettings(reportDefn, designDefinitions), reportDefn, false);
                 viewModel.IsPreviewMode = true;
-                ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.Designer);
+                ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.DesignerDefaults);
                 window.DataContext = viewModel;
                 window.ShowDialog();
             }
@@ -2002,7 +2002,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         currentValues.Add(new NamedSelectFromValue(currentKey, currentValue));
                     }
                 }
-                NamedValueListExWindow win = new NamedValueListExWindow(valueType, currentValues, ReportingResourceHelper.GetResourceString("SelectFromValue_EditTitle"), NamedValueListExWindow.HelpContextKey.Designer);
+                NamedValueListExWindow win = new NamedValueListExWindow(valueType, currentValues, ReportingResourceHelper.GetResourceString("SelectFromValue_EditTitle"), NamedValueListExWindow.HelpContextKey.Settings);
                 if (win.ShowDialog().GetValueOrDefault(false))
                 {
                     ICollection<NamedSelectFromValue> displayObjects = win.GetNamedValues();

@@ -17,7 +17,7 @@ using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.DesignerModel;
 using LormeNix.Reporting.DesignerModel.Converters;
 using LormeNix.Reporting.DesignerModel.Facade;
@@ -33,7 +33,7 @@ using LormeNix.Reporting.ReportEngine.Integration;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
-using LormeNix.Reporting.View.MultiValueSelectionListUC;
+using static LormeNix.Reporting.View.MultiValueSelectionListUC;
 using LormeNix.Reporting.View.Viewer;
 using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Viewer;
@@ -747,7 +747,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         public bool IsMultivalueAvailable
         {
             // Multivalue is not offered for Date, Bool or DataProvider settings.
-            get { return (_currentReportSetting != null) && (_currentReportSetting.ValueType != SettingValueType.Date) && (_currentReportSetting.ValueType != SettingValueType.Bool) && (_currentReportSetting.ValueType != SettingValueType.DataProvider); }
+            get { return (_currentReportSetting != null) && (_currentReportSetting.ValueType != SettingValueType.DateTime) && (_currentReportSetting.ValueType != SettingValueType.Boolean) && (_currentReportSetting.ValueType != SettingValueType.DataProvider); }
         }
         /// <summary>
         /// Is the currently select setting to support multiple values.
@@ -1045,7 +1045,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                     // Only Bool settings can control another setting. Local rows are added before
                     // shared ones.
-                    if (_reportSettings[i].ValueType == SettingValueType.Bool && name != _currentReportSetting.Name && existingSettingNames.Add(name))
+                    if (_reportSettings[i].ValueType == SettingValueType.Boolean && name != _currentReportSetting.Name && existingSettingNames.Add(name))
                     {
                         _controllingSettingDescriptors.Add(new ControllingSettingDescriptor(name, settingCategory));
                     }
@@ -1059,7 +1059,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // A shared setting whose name matches a local setting, or the current one, is
                     // not offered, so the local name shadows it.
-                    if (existingSettingNames.Add(reportSettingDefn.Name) && reportSettingDefn.ValueType == SettingValueType.Bool)
+                    if (existingSettingNames.Add(reportSettingDefn.Name) && reportSettingDefn.ValueType == SettingValueType.Boolean)
                     {
                         _controllingSettingDescriptors.Add(new ControllingSettingDescriptor(reportSettingDefn.Name, sharedSettingCategory));
                     }
@@ -1568,7 +1568,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 ReportDefinitionSettingsViewModel viewModel = new ReportDefinitionSettingsViewModel(ReportDefinitionSettingsHelper.GetSimulatedSettings(reportDefinition, reportSettingDefinitions), reportDefinition, false);
                 viewModel.IsPreviewMode = true;
                 
-                ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.SettingPreviewWindow);
+                ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.PreviewSettings);
                 window.DataContext = viewModel;
 
                 window.ShowDialog();
@@ -1910,7 +1910,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         }
                     }
                     string title = ReportingResourceHelper.GetResourceString("SelectFromValue_EditTitle");
-                    NamedValueListWindow window = new NamedValueListWindow(valueList, title, NamedValueListWindow.HelpContextKey.ReportSelectFromValues);
+                    NamedValueListWindow window = new NamedValueListWindow(valueList, title, NamedValueListWindow.HelpContextKey.Settings);
 
                     if (window.ShowDialog() == true)
                     {

@@ -609,7 +609,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         ViewModel.ContextTypesDescriptor,
                         false);
 
-                EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.BaseAssetDesigner_Save_EditName);
+                EditMultiContextWindow window = new EditMultiContextWindow(EditMultiContextWindow.HelpContextKey.ReportSaveAs);
                 window.DataContext = viewModel;
 
                 // The primary context is captured before the edit dialog opens, because

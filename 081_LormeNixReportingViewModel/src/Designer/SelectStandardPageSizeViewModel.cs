@@ -74,7 +74,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     RSizeUnit sizeUnit = RSizeUnit.Inch;
                     if (useMetricUnit)
-                        sizeUnit = RSizeUnit.Centimeter;
+                        sizeUnit = RSizeUnit.Centimetres;
 
                     // Width and height arrive in points and are converted to inches, or
                     // centimetres when metric units were requested.

@@ -77,7 +77,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					break;
 				default:
 				// Unknown modes fall through to Default and show no selection.
-				case PageMode.Default:
+				case PageMode.Unknown:
 					_selectedIndex = _noSelectionIndex;
 					break;
 			}

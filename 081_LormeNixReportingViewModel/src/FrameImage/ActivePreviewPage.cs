@@ -5,7 +5,7 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.SystemHelper;
 
-namespace LormeNix.Reporting.ViewModel.FrameImage
+namespace LormeNix.Reporting.ViewModel.Viewer
 {
     /// <summary>
     /// ActivePreviewCanvasItem represents one item that can be drawn on the active preview canvas.

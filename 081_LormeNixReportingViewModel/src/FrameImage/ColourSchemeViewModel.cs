@@ -267,7 +267,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			if (InternalValidate(false))
 			{
-				_parentUpdater.SaveLiveChanges(EditedColourScheme, _isNewColourScheme ? LiveUpdateAction.SaveAs : LiveUpdateAction.Save);
+				_parentUpdater.SaveLiveChanges(EditedColourScheme, _isNewColourScheme ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 				// After the first apply, the scheme exists in the parent, so later applies are
 				// plain saves. The refreshed criteria then pick up its name.
 				_isNewColourScheme = false;

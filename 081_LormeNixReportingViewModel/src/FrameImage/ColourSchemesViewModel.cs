@@ -237,7 +237,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 			// expected to succeed.
 			ColourScheme colourScheme = (ColourScheme)entity;
 			
-			if (action == LiveUpdateAction.SaveAs)
+			if (action == LiveUpdateAction.Create)
 			{
 				// SaveAs appends a clone and points the edit index at it, so a later Save in the
 				// same dialog overwrites that copy rather than the original.

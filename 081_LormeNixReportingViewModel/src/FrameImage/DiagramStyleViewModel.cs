@@ -16,6 +16,7 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.FrameImage;
+using LormeNix.Foundation.Utilities.Collections;
 using System.Linq;
 
 namespace LormeNix.Reporting.ViewModel.FrameImage
@@ -430,7 +431,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             if (ValidateInternal(false, false))
             {
-                _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.New : LiveUpdateAction.Update);
+                _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 
                 // After the first apply the style exists in the parent, so later applies send
                 // Update, and the validation lists are rebuilt to include it.
@@ -611,13 +612,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             // Either the entity is a dimension set or, in release builds, nothing local changes
             // and the style alone is pushed on.
-            Debug.Assert((action != LiveUpdateAction.New) || (entity is DimensionSetEntity), "Only a new dimension set can be live-saved by a child");
+            Debug.Assert((action != LiveUpdateAction.Create) || (entity is DimensionSetEntity), "Only a new dimension set can be live-saved by a child");
             Debug.Assert(entity is DimensionSetEntity, "Only a dimension set can be live-saved by a child");
 
             DimensionSetEntity editEntity = entity as DimensionSetEntity;
             if (editEntity != null)
             {
-                if (action == LiveUpdateAction.New)
+                if (action == LiveUpdateAction.Create)
                 {
                     // Remembers where the new set was appended so that a later Save from the same
                     // child dialog replaces it instead of adding another.
@@ -641,7 +642,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
             // Every live change from a child is passed up straight away as a change to the whole
             // style.
-            _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.New : LiveUpdateAction.Update);
+            _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 
             _isNewDiagramStyle = false;
             _hasAppliedUpdates = true;

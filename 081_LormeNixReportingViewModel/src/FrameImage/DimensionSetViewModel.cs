@@ -163,7 +163,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
 		public bool UsesTrussPart
 		{
-			get => _editedDimensionSet.SetType == DimensionSetType.TrussPart;
+			get => _editedDimensionSet.SetType == DimensionSetType.Part;
 		}
 
 		public ICollection<NamedSelectFromValue> Dimensions
@@ -294,7 +294,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
 			foreach (NamedSelectFromValue app in validTrussApps)
 			{
-				if (!app.Value.Equals(TrussApplicationType.NotDefined))
+				if (!app.Value.Equals(TrussApplicationType.Undefined))
 				{
 					_trussApps[count++] = app;
 				}
@@ -314,7 +314,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			// A Standard set is the base set and has no parent to inherit suppressible dimensions
 			// from.
-			_isBaseSet = setToEdit.SetType == DimensionSetType.Standard;
+			_isBaseSet = setToEdit.SetType == DimensionSetType.Universal;
 			_affectsPreview = affectsPreview;
 
 			_owner = owner;
@@ -584,7 +584,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				// else checks the instance they put in.
 				DimensionSet clonedSet = EditedDimensionSet.Clone(_owner);
 				DimensionSetEntity clonedEntity = new DimensionSetEntity(clonedSet, _owner);
-				_parentUpdater.SaveLiveChanges(clonedEntity, _isNewDimensionSet ? LiveUpdateAction.Add : LiveUpdateAction.Save);
+				_parentUpdater.SaveLiveChanges(clonedEntity, _isNewDimensionSet ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 				// Later uniqueness checks compare against the state that was last applied, not the
 				// state the dialog opened with.
 				_originalDimensionSet = clonedSet;
@@ -718,7 +718,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			// Called by a child dimension dialog on live apply. Every call ends by pushing this
 			// whole set to the parent preview.
-			if (action == LiveUpdateAction.Add)
+			if (action == LiveUpdateAction.Create)
 			{
 				// Records the new row so a following Save from the same child replaces it.
 				_editedDimensionIndex = _dimensions.Count;

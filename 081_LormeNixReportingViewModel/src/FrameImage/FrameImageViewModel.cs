@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				// The first Apply adds a new instance and later ones update it, because the flag
 				// is cleared below; the title, help context and cancel text then switch from "New"
 				// to "Edit" and "Close".
-				_parentUpdater.SaveLiveChanges(EditedDimensionInstance, _isNewDimension ? LiveUpdateAction.AddEntity : LiveUpdateAction.UpdateEntity);
+				_parentUpdater.SaveLiveChanges(EditedDimensionInstance, _isNewDimension ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 				_isNewDimension = false;
 				_hasAppliedUpdates = true;
 				OnNonEntityPropertyChanged("HasAppliedUpdates");
@@ -619,7 +619,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				// A separate clone is sent to the live preview, so later edits in the dialog do
 				// not change what was already applied.
 				DimensionPointEntity entity = new DimensionPointEntity(EditedDimensionPoint.Clone(_database), _database);
-				_parentUpdater.SaveLiveChanges(entity, _isNewPoint ? LiveUpdateAction.AddEntity : LiveUpdateAction.UpdateEntity);
+				_parentUpdater.SaveLiveChanges(entity, _isNewPoint ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 				// After Apply the point is no longer new, so Save As becomes available and a later
 				// Apply updates rather than adds.
 				_isNewPoint = false;

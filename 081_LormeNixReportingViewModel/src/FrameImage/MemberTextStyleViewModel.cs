@@ -547,7 +547,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			// This reads EditedMemberTextStyle, which rebuilds the specializations from the dialog
 			// rows before they are handed to the parent.
-			_parentUpdater.SaveLiveChanges(EditedMemberTextStyle, _isNewTextStyle ? LiveUpdateAction.Add : LiveUpdateAction.Edit);
+			_parentUpdater.SaveLiveChanges(EditedMemberTextStyle, _isNewTextStyle ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 			// After the first Apply the style exists in the parent, so later Applies send Edit,
 			// and the title and cancel text switch accordingly.
 			_isNewTextStyle = false;

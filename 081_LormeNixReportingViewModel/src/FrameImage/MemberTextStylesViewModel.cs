@@ -191,7 +191,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
         public void SaveLiveChanges(SettingEntity entity, LiveUpdateAction action)
         {
-            if (action == LiveUpdateAction.Add)
+            if (action == LiveUpdateAction.Create)
             {
                 MemberTextStyle m = (MemberTextStyle)entity.Clone();
                 // Record the index before adding, so later Save actions from the same dialog

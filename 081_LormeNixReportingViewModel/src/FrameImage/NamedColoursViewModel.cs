@@ -168,7 +168,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				// a missing name.
 				if (_coloursInUse.Contains(selectedColour.Name.ToUpperInvariant()))
 				{
-					MessageBoxEx.ShowErrorMessage(string.Format(ReportingResourceHelper.GetResourceString("FrameImage_NamedColour_InUse"), selectedColour.Name), MessageBoxEx.MessageBoxExButton.Ok, null);
+					MessageBoxEx.ShowErrorMessage(string.Format(ReportingResourceHelper.GetResourceString("FrameImage_NamedColour_InUse"), selectedColour.Name), MessageBoxEx.MessageBoxExButton.OK, null);
 				}
 				else
 				{

@@ -579,7 +579,7 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
                 _material = new SampleMaterial(_isImperial);
                 _memberType = memberType;
                 _reductions = _emptyReductions;
-                _end0BevelType = _end1BevelType = BevelType.Normal;
+                _end0BevelType = _end1BevelType = BevelType.None;
                 _end0BevelCuts = _end1BevelCuts = _emptyBevels;
                 // A non-structural member is a small triangle with sides equal to the material
                 // depth. Its first two points are the same, which gives end 0 two points as the
@@ -801,7 +801,7 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
                 {
                     bevel = new SampleBevel(-Math.Abs(cutAngle), 0.0, _end0PointCount);
                 }
-                _end1BevelType = BevelType.Bevel;
+                _end1BevelType = BevelType.Single;
                 _end1BevelCuts = new[] { bevel };
             }
 
@@ -821,7 +821,7 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
                 }
                 else
                 {
-                    bevelType = BevelType.DoubleAsymmetrical;
+                    bevelType = BevelType.Double;
                     var offset = _material.Width * (Math.Abs(frontCutAngle) < Math.Abs(backCutAngle) ? 0.4 : 0.6);
                     var firstBevel = new SampleBevel(Math.Abs(frontCutAngle), offset, edgeIndex);
                     var secondBevel = new SampleBevel(-Math.Abs(backCutAngle), offset, edgeIndex);

@@ -7,6 +7,7 @@ using LormeNix.Reporting.ReportEngine.Integration;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.TextOutputDataProvider.DynamicSettings;
+using DynamicColumns = LormeNix.Reporting.TextOutputDataProvider.DynamicSettings.DynamicColumns;
 using LormeNix.Reporting.View.Viewer;
 using LormeNix.Reporting.ViewModel.Viewer;
 using System;
@@ -1014,8 +1015,8 @@ namespace LormeNix.Reporting.ViewModel.TextDataProvider
         private void ConfigureColumnTypes(object parameter)
         {
             string title = ReportingResourceHelper.GetResourceString(@"EditMultiValueListWindow_ConfigureColumnTypesTitle");
-            EditMultiValueListWindow editMultiValueListWindow = new EditMultiValueListWindow(EditMultiValueListWindow.HelpContextKey.TextOutputDataProviderDynamicColumnSettingColumnTypes);
-            EditMultiValueListViewModel editMultiValueListViewModel = new EditMultiValueListViewModel(SettingValueType.TypeText, _orderedColumnTypes, title);
+            EditMultiValueListWindow editMultiValueListWindow = new EditMultiValueListWindow(EditMultiValueListWindow.HelpContextKey.EditAllowedColumnTypes);
+            EditMultiValueListViewModel editMultiValueListViewModel = new EditMultiValueListViewModel(SettingValueType.String, _orderedColumnTypes, title);
             editMultiValueListWindow.DataContext = editMultiValueListViewModel;
             if (editMultiValueListWindow.ShowDialog() == true) {
                 List<string> columnTypes = new List<string>();

@@ -9,6 +9,7 @@ using LormeNix.Reporting.TextOutputDataProvider.ConfigurablePdfIncludeFileDefini
 
 namespace LormeNix.Reporting.ViewModel.TextDataProvider
 {
+    using Configuration = LormeNix.Reporting.TextOutputDataProvider.ConfigurablePdfIncludeFileDefinition.Configuration;
     /// <summary>
     /// View model for the PDF include file dialog; every property reads and writes the
     /// Configuration parsed from the string passed in, and ConfigurationString serializes it back.

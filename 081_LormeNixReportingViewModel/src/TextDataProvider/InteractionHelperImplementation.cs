@@ -12,11 +12,12 @@ using LormeNix.Reporting.TextOutputDataProvider;
 using LormeNix.Reporting.TextOutputDataProvider.ConfigurablePdfIncludeFileDefinition;
 using LormeNix.Reporting.TextOutputDataProvider.DynamicSettings;
 using LormeNix.Reporting.ViewModel.Viewer;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 
 
 namespace LormeNix.Reporting.ViewModel.TextDataProvider
 {
+    using Configuration = LormeNix.Reporting.TextOutputDataProvider.ConfigurablePdfIncludeFileDefinition.Configuration;
     /// <summary>
     /// Opens the text output data provider's dialogs and resolves the PDF include file at run time.
     /// </summary>

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using ParameterValue = LormeNix.Reporting.BusinessEntities.OutputContext.ParameterValue;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -98,7 +99,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					// Setting HasChanged to true also clears BeenReset, so an edit after a reset
 					// no longer reads as reset.
 					HasChanged = true;
-                    TextState = ActivePreviewTextState.Edited;
+                    TextState = ActivePreviewTextState.Changed;
                 }
 			}
 
@@ -114,7 +115,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					OnPropertyChanged("HasError");
 					// Any flip of HasError, including back to false, moves the state to
 					// InvalidValue.
-					this.TextState = ActivePreviewTextState.InvalidValue;
+					this.TextState = ActivePreviewTextState.Error;
 				}
 			}
 		}
@@ -242,7 +243,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			//convert to correct type
 			_value = ParameterValue.ConvertStringToValueType(paramValue.Value, _parameterDefinition.DataTypeCode, true);
 
-			_textState = ActivePreviewTextState.AsRendered;
+			_textState = ActivePreviewTextState.Normal;
 
 			if (_parameterDefinition.IsMultiLine && _parameterDefinition.DataTypeCode == TypeCode.String)
 			{
@@ -318,12 +319,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			}
 			if (textDataStore.TryGetValue(previewSource,out _value))
 			{
-				_textState = ActivePreviewTextState.Edited;
+				_textState = ActivePreviewTextState.Changed;
 			}
 			else
 			{
 				_value = previewSource.OriginalValue;
-				_textState = ActivePreviewTextState.AsRendered;
+				_textState = ActivePreviewTextState.Normal;
 			}
 
 			//if we're using date time strip time since user can't edit
@@ -414,7 +415,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			// Setting it earlier would be undone by nothing, but the order keeps the final state
 			// AsRendered and reset.
 			HasChanged = false;
-			TextState = ActivePreviewTextState.AsRendered;
+			TextState = ActivePreviewTextState.Normal;
 			BeenReset = true;
 		}
 

@@ -24,6 +24,7 @@ using LormeNix.Reporting.ReportEngine.CustomReportItems;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.Services.PageProcessingService.Processing;
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.View.Viewer;
 
 namespace LormeNix.Reporting.ViewModel.Viewer

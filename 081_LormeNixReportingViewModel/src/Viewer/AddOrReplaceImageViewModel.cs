@@ -58,12 +58,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
       // Here we carefully handle the case that the image has no data location set. This could arise if the image
       // was in the database prior to DataLocation being added to the decsription, and then the database upgraded.
-      if (Entity.DataLocation == DataLocation.Unspecified)
+      if (Entity.DataLocation == DataLocation.Undefined)
       {
         // A location of Unspecified becomes Project here. As a result the viewmodel never holds
         // Unspecified after construction, even though Entity.DataLocation may still be
         // Unspecified.
-        DataLocation = DataLocation.Project;
+        DataLocation = DataLocation.RelativePath;
       }
       else
       {
@@ -321,7 +321,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       {
         // A blank path, or an unspecified location, skips the load check completely. Any rule
         // about a missing path has to come from the business validation below.
-        if ((!String.IsNullOrWhiteSpace(ImagePath)) && DataLocation != DataLocation.Unspecified)
+        if ((!String.IsNullOrWhiteSpace(ImagePath)) && DataLocation != DataLocation.Undefined)
         {
           // Loading the file into the entity happens here, inside validation. A successful
           // Validate therefore already modifies the entity before anything is committed.

@@ -39,6 +39,7 @@ using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Designer;
 
 using static LormeNix.Reporting.Helper.Settings.ReportDefinitionSettingsHelper;
+using FallThroughType = LormeNix.Reporting.BusinessEntities.DataCollation.FallThroughType;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -2371,7 +2372,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 case DataContextType.Item:
                     node = new ContextLoopNode(ReportingResourceHelper.GetResourceString("ContextLoop_Item"));
                     break;
-                case DataContextType.FramingItem:
+                case DataContextType.FrameItem:
                     node = new ContextLoopNode(ReportingResourceHelper.GetResourceString("ContextLoop_FrameItem"));
                     break;
                 case DataContextType.CallOff:
@@ -2743,7 +2744,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             HashSet<Guid> processCommandNodeIds = CollationFlowHelper.GetProcessCommandNodeIds(outputScheme.CollationFlow);
             var allSettings = new Dictionary<Guid, Dictionary<ReportingSettingsOwnerType, ReportDefinitionSettings>>();
 
-            allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.OutputScheme, true, SecurityContext.Instance.IsLormeNixUser);
+            allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Scheme, true, SecurityContext.Instance.IsLormeNixUser);
 
             foreach (var entry in ReportDefinitionSettingsHelper.GetSettings(user, outputScheme, null, allowedOwnerTypes))
             {

@@ -741,12 +741,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			{
 			scheme = null;
 			OutputTaskAction effectiveAction = ResolveAction(outputTask);
-			if (effectiveAction != OutputTaskAction.NoAction)
+			if (effectiveAction != OutputTaskAction.Unknown)
 				{
 				if (outputTask.OutputScheme != null)
 					{
 					scheme = outputTask.OutputScheme;
-					viewWhat = effectiveAction == OutputTaskAction.View ? ViewWhat.PreviewScheme : ViewWhat.Preview;
+					viewWhat = effectiveAction == OutputTaskAction.OpenInViewer ? ViewWhat.PreviewScheme : ViewWhat.Preview;
 					ReportDefinitionManagerBC.RealiseTemplatesForEntity(null, scheme, false);
 					return true;
 					}
@@ -758,7 +758,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					if (reportDeliveryDefinition != null)
 						{
 						scheme = ViewerMainViewModel.CreateReportWrapperScheme(reportDefinition, reportDeliveryDefinition);
-						viewWhat = effectiveAction == OutputTaskAction.View ? ViewWhat.PreviewReport : ViewWhat.Preview;
+						viewWhat = effectiveAction == OutputTaskAction.OpenInViewer ? ViewWhat.PreviewReport : ViewWhat.Preview;
 						return true;
 						}
 					}
@@ -777,7 +777,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 		private static OutputTaskAction ResolveAction(OutputTask outputTask)
 			{
 			OutputTaskAction retval = outputTask.Action;
-			if (retval == OutputTaskAction.None)
+			if (retval == OutputTaskAction.Unknown)
 				{
 				SelectActionWindow window = new SelectActionWindow();
 				SelectActionViewModel model = new SelectActionViewModel();
@@ -2374,11 +2374,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			ReportingItemType reportingType;
 			if (isReportSelection)
 			    {
-			    reportingType = ReportingItemType.ReportDefinition;
+			    reportingType = ReportingItemType.Report;
 			    }
 			else
 			    {
-			    reportingType = ReportingItemType.OutputScheme;
+			    reportingType = ReportingItemType.Scheme;
 			    }
 			OpenWindowSettings winSettings = new OpenWindowSettings(reportingType, selectedCategoryIds);
 			ViewerOpenWindowViewModel viewModel = new ViewerOpenWindowViewModel(ReportViewerSettings.Instance.AllowMultipleSchemeSelection, winSettings);

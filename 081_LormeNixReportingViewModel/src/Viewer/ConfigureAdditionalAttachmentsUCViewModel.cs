@@ -254,7 +254,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             private class ContextSymbolInputFieldHelper : TextInputFieldHelper
             {
                 public ContextSymbolInputFieldHelper(AdditionalAttachment source, string property)
-                    : base(source, property, TextInsertionMode.Token)
+                    : base(source, property, TextInsertionMode.InsertAtCursorAndAdvance)
                 {
                 }
 

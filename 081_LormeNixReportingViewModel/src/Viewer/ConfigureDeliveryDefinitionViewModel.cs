@@ -296,7 +296,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     ConfigureDeliveryHelper.CopyValidationErrors(_fileTabViewModel, this);
                     break;
 
-                case TargetType.EmailAttachment:
+                case TargetType.EmailAttach:
                     // When attaching to a previous e-mail, its e-mail settings come from that
                     // message, so the e-mail tab is not validated; the attached file settings
                     // still are.
@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     ConfigureDeliveryHelper.CopyValidationErrors(_additionalAttachmentsViewModel, this);
                     break;
 
-                case TargetType.EmailHTML:
+                case TargetType.EmailBody:
                     ConfigureDeliveryHelper.CopyValidationErrors(_emailTabViewModel, this);
 
                     ConfigureDeliveryHelper.CopyValidationErrors(_additionalAttachmentsViewModel, this);

@@ -213,7 +213,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         private class EmailInputFieldHelper : TextInputFieldHelper
         {
             public EmailInputFieldHelper(DeliveryDefinition source, string propertyName, bool selectOnInsert)
-                : base(source, propertyName, selectOnInsert ? TextInsertionMode.SelectAndReplace : TextInsertionMode.InsertAfterSelection)
+                : base(source, propertyName, selectOnInsert ? TextInsertionMode.OverwriteSelectionAndSelect : TextInsertionMode.InsertAtCursorAndAdvance)
             {
             }
 
@@ -239,7 +239,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             private bool _isSingleAddress;
 
             public EmailAddressInputFieldHelper(DeliveryDefinition source, string propertyName, bool isSingleAddress)
-                : base(source, propertyName, isSingleAddress ? TextInsertionMode.WholeString : TextInsertionMode.InsertAfterSelection)
+                : base(source, propertyName, isSingleAddress ? TextInsertionMode.OverwriteFieldAndSelect : TextInsertionMode.InsertAtCursorAndAdvance)
             {
                 _isSingleAddress = isSingleAddress;
             }

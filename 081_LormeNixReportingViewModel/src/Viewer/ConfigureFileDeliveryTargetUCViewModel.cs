@@ -21,6 +21,11 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Viewer;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -80,7 +85,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
       // Any stored XML extension is discarded unless the file type is BROWSE_XML, so a non-XML
       // target always starts with the report's default.
-      if (Entity.FileType != FileType.BROWSE_XML)
+      if (Entity.FileType != FileType.Xml)
         Entity.XmlFileExtension = _defaultXmlFileExtension;
 
       _contextPathSymbols = new List<DataContextSymbol>();
@@ -147,7 +152,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       switch (Entity.CsvDelimiter)
       {
         case null:
-          _delimiterType = CsvDelimiterType.Custom;
+          _delimiterType = CsvDelimiterType.Character;
           _delimiterCharacter = ",";
           break;
         case "\\t":
@@ -157,7 +162,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
           _delimiterType = CsvDelimiterType.Space;
           break;
         default:
-          _delimiterType = CsvDelimiterType.Custom;
+          _delimiterType = CsvDelimiterType.Character;
           _delimiterCharacter = Entity.CsvDelimiter;
           break;
       }
@@ -415,17 +420,17 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
     private void UpdateAssociatedProgram()
     {
-      if (Entity.FileOpenWithType.GetValueOrDefault() == FileOpenWithType.Associated)
+      if (Entity.FileOpenWithType.GetValueOrDefault() == FileOpenWithType.AssociatedProgram)
       {
         if (Entity.FileType.HasValue)
         {
           string extension;
           switch (Entity.FileType.Value)
           {
-            case FileType.BROWSE_XML:
+            case FileType.Xml:
               extension = Entity.XmlFileExtension;
               break;
-            case FileType.CSV:
+            case FileType.Csv:
               extension = Entity.FileExtension;
               break;
             default:
@@ -454,10 +459,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     {
       switch (Entity.FileType.GetValueOrDefault())
       {
-        case FileType.BROWSE_XML:
+        case FileType.Xml:
           Entity.FileExtension = "csv";
           break;
-        case FileType.CSV:
+        case FileType.Csv:
           Entity.XmlFileExtension = _defaultXmlFileExtension;
           break;
         default:
@@ -468,12 +473,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
       // The logical program survives only in MappedProgram mode, and the physical program only in
       // SpecifiedProgram mode. An unset mode counts as the enum default.
-      if (Entity.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.MappedProgram)
+      if (Entity.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.LogicalProgram)
       {
         Entity.OutputLogicalProgram = null;
       }
 
-      if (Entity.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.SpecifiedProgram)
+      if (Entity.FileOpenWithType.GetValueOrDefault() != FileOpenWithType.PhysicalProgram)
       {
         Entity.FilePhysicalProgram = string.Empty;
       }
@@ -502,7 +507,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
       if (deliveryDefinition.TargetType == TargetType.File)
       {
-        if (deliveryDefinition.FileOpenWithType == FileOpenWithType.MappedProgram)
+        if (deliveryDefinition.FileOpenWithType == FileOpenWithType.LogicalProgram)
         {
           // Only a set, non-empty id is checked. A missing selection is not reported here.
           if (deliveryDefinition.OutputLogicalProgramId != null && deliveryDefinition.OutputLogicalProgramId != Guid.Empty)
@@ -612,7 +617,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     private class ContextSymbolInputFieldHelper : TextInputFieldHelper
     {
       public ContextSymbolInputFieldHelper(DeliveryDefinition source, string property)
-        : base(source, property, TextInsertionMode.OverwriteCurrentSelection)
+        : base(source, property, TextInsertionMode.OverwriteSelectionAndSelect)
       {
       }
 

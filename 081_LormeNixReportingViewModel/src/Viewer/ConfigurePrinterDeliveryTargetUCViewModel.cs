@@ -89,16 +89,16 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
             _printerSelectionTypes = 
                 EnumHelper<PrinterSelectionType>.GetValuesList();
-            _printerSelectionTypes.Remove(PrinterSelectionType.LogicalPrinter);
+            _printerSelectionTypes.Remove(PrinterSelectionType.UseASpecificLogicalPrinter);
             // Removing LogicalPrinter and inserting it at index 2 makes it the third entry,
             // whatever its position in the enum. This needs at least two other values left after
             // the removal, or Insert throws.
-            _printerSelectionTypes.Insert(2, PrinterSelectionType.LogicalPrinter);
-            _printerSelectionTypes.Remove(PrinterSelectionType.PrinterName);
+            _printerSelectionTypes.Insert(2, PrinterSelectionType.UseASpecificLogicalPrinter);
+            _printerSelectionTypes.Remove(PrinterSelectionType.UseASpecificPrinter);
             // PrinterName goes in as the fifth entry. It is placed after LogicalPrinter, so the
             // index counts that entry too, and at least four entries must remain after the
             // removal.
-            _printerSelectionTypes.Insert(4, PrinterSelectionType.PrinterName);
+            _printerSelectionTypes.Insert(4, PrinterSelectionType.UseASpecificPrinter);
 
             _printerErrorActions =
                 EnumHelper<PrinterErrorAction>.GetValuesList();
@@ -211,7 +211,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 this.Errors.AddRange(errorsToAdd);
             }
 
-            if (Entity.PrinterSelectionType == PrinterSelectionType.LogicalPrinter)
+            if (Entity.PrinterSelectionType == PrinterSelectionType.UseASpecificLogicalPrinter)
             {
                 if (this.Entity.OutputLogicalPrinterId == null || 
                     this.Entity.OutputLogicalPrinterId == System.Guid.Empty)
@@ -234,7 +234,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     }
                 }
             }
-            else if (Entity.PrinterSelectionType == PrinterSelectionType.PrinterName)
+            else if (Entity.PrinterSelectionType == PrinterSelectionType.UseASpecificPrinter)
             {
                 if (string.IsNullOrEmpty(Entity.PrinterName))
                 {
@@ -252,14 +252,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // This runs only when the dialog closes with a positive result. It clears data that
             // belongs to modes other than the chosen one, so nothing left over from another mode
             // is saved. Saved settings and page range are kept only for Interactive.
-            if (Entity.PrinterSelectionType != PrinterSelectionType.Interactive)
+            if (Entity.PrinterSelectionType != PrinterSelectionType.PromptUserForPrinter)
             {
                 Entity.PrinterSettings = null;
                 Entity.PrintPageFrom = null;
                 Entity.PrintPageTo = null;
             }
 
-            if (Entity.PrinterSelectionType != PrinterSelectionType.LogicalPrinter)
+            if (Entity.PrinterSelectionType != PrinterSelectionType.UseASpecificLogicalPrinter)
             {
                 Entity.OutputLogicalPrinter = null;
             }
@@ -277,7 +277,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         private static string GetSpecificPrinterName(DeliveryDefinition deliveryDefinition)
         {
-            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.PrinterName)
+            if (deliveryDefinition.PrinterSelectionType == PrinterSelectionType.UseASpecificPrinter)
             {
                 // The printer name pattern mode gets no specific printer
                 return string.Empty;
@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             // The command is enabled only for a concrete name that exists in the descriptor map
             // and has a live PrintQueue. PrinterName mode never allows fine-tuning.
-            if (Entity.PrinterSelectionType != PrinterSelectionType.PrinterName &&
+            if (Entity.PrinterSelectionType != PrinterSelectionType.UseASpecificPrinter &&
                 !string.IsNullOrWhiteSpace(Entity.PrinterName))
             {
                 return _printQueueDescriptorMap.TryGetValue(

@@ -8,7 +8,7 @@ using LormeNix.Reporting.BusinessEntities.OutputContext;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.BusinessManagers.OutputContext;
 using LormeNix.Reporting.BusinessLogic.Output;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.DataCollation;
 using LormeNix.Reporting.Helper.HeadlessProcessing;

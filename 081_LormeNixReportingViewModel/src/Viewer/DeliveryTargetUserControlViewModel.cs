@@ -731,7 +731,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 			// Printer targets show only display text; the e-mail and attachment areas are hidden.
 			if (TT == TargetType.Printer || 
-				TT == TargetType.XPSPrint)
+				TT == TargetType.Printer)
 			{
 				ShowReportDisplayText = true;
 				ShowReportEmailDetails = false;
@@ -777,7 +777,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			SchemeDeliveryDefinition.DisplayText = GetDeliveryDefinitionDisplayText(false);
 
 			if (TT == TargetType.Printer || 
-				TT == TargetType.XPSPrint)
+				TT == TargetType.Printer)
 			{
 				ShowSchemeDisplayText = true;
 				ShowSchemeEmailDetails = false;
@@ -1315,7 +1315,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 				ConfigureDeliveryDefinitionViewModel.ConfigurationType configurationType = (forScheme)
 					                                                                      ? ConfigureDeliveryDefinitionViewModel.ConfigurationType.SchemeDeliveryTarget
-					                                                                      : ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryOverride;
+					                                                                      : ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryDefinition;
 
 				// Reset Scheme Data is disabled by default, so only General needs to be checked here.
 				bool showResetSchemeData = (ViewModel.ViewerMainViewModel.GeneralEnabled && configurationType != ConfigureDeliveryDefinitionViewModel.ConfigurationType.SchemeDeliveryTarget);

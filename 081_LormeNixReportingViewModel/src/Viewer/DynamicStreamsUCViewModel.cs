@@ -500,7 +500,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 this.ResolveDeliveryContextSymbols(outputReport);
 
-                if (deliveryDefinition.TargetType == TargetType.EmailAttachment ||
+                if (deliveryDefinition.TargetType == TargetType.EmailAttach ||
                     deliveryDefinition.TargetType == TargetType.EmailBody)
                 {
                     if (_additionalAttachements == null)
@@ -798,7 +798,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     case TargetType.File:
                         imageKey = ResourceKeys.TargetTypeFileImage32Key;
                         break;
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         imageKey = ResourceKeys.TargetTypeEmailAttachmentImage32Key;
                         break;
                     case TargetType.EmailBody:
@@ -869,7 +869,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             /// </summary>
             public void UnpackAttachments()
             {
-                if (_streams[0].OutputConfiguration.TargetType == TargetType.EmailAttachment ||
+                if (_streams[0].OutputConfiguration.TargetType == TargetType.EmailAttach ||
                     _streams[0].OutputConfiguration.TargetType == TargetType.EmailBody)
                 {
                     HashSet<string> addedAttachments = new HashSet<string>();

@@ -431,7 +431,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                _selectedItemStatusMessage = ReportingResourceHelper.GetResourceString("ImportPackageDetailsViewModel_StatusMessage_Valid");
             }
-            else if (importStatus.HasFlag(ImportStatus.BlockedByLormenixOwnership))
+            else if (importStatus.HasFlag(ImportStatus.Blocked))
             {
                _selectedItemStatusMessage = ReportingResourceHelper.GetResourceString("ImportPackageDetailsViewModel_StatusMessage_Blocked");
             }
@@ -440,21 +440,21 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                // While the messages are condensed into a single piece of text, they are
                // combined by means of a UI newline
                StringBuilder message = new StringBuilder();
-               if (importStatus.HasFlag(ImportStatus.RenameClash))
+               if (importStatus.HasFlag(ImportStatus.NameClashes))
                {
                   message.Append(ReportingResourceHelper.GetResourceString("ImportPackageDetailsViewModel_StatusMessage_NameClashes"));
                }
 
                // There are potentially two lines of text that may need display together and
                // separated by a newline.
-               if (importStatus.HasFlag(ImportStatus.OverwriteClash))
+               if (importStatus.HasFlag(ImportStatus.Overwrite))
                {
                   if (message.Length > 0)
                   {
                      message.AppendLine();
                   }
 
-                  if (importStatus.HasFlag(ImportStatus.UpdateWillBeRenamed))
+                  if (importStatus.HasFlag(ImportStatus.Rename))
                   {
                      message.Append(ReportingResourceHelper.GetResourceString("ImportPackageDetailsViewModel_StatusMessage_Rename"));
                   }
@@ -465,7 +465,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                   // The ownership warning is only added below an overwrite message, never on its
                   // own. With OverwriteClash set, a RenameClash status gives up to three lines.
-                  if (importStatus.HasFlag(ImportStatus.WillFailLormenixOwnerShip))
+                  if (importStatus.HasFlag(ImportStatus.LormeNixOwnershipLost))
                   {
                      message.AppendLine();
                      message.Append(ReportingResourceHelper.GetResourceString("ImportPackageDetailsViewModel_StatusMessage_LormeNixOwnershipRemoved"));

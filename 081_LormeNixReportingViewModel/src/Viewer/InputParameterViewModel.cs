@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Data;
 using System.Windows.Input;
-using LormeNix.Reporting.View.MultiValueSelectionListUC;
+using static LormeNix.Reporting.View.MultiValueSelectionListUC;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -303,7 +303,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			{
                 // Parameter mode and the other modes use different multi-value editors; in both,
                 // the value is replaced only when the dialog returns true.
-                if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.Parameter)
+                if (inputParameter.SettingAndParameterMode == SettingAndParameterMode.Legacy)
 			    {
                     EditMultiValueListViewModel viewModel = new EditMultiValueListViewModel(inputParameter);
                     EditMultiValueListWindow listWindow = new EditMultiValueListWindow

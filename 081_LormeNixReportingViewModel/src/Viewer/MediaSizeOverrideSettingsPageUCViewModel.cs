@@ -158,7 +158,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 // USER LEVEL -- The setting was NOT found so we need to insert
                 reportingSetting = new ReportingSettings(Guid.NewGuid(), true, ReportingSettingsOwnerType.User,
-                    targetOwner, SettingsTargetType.UserGeneric, target, userMediaAjustments, null, SqlBinary.Null);
+                    targetOwner, SettingsTargetType.UserConfiguration, target, userMediaAjustments, null, SqlBinary.Null);
                 failures = reportingSettingsManager.Insert(reportingSetting);
             }
             else
@@ -181,7 +181,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         private void ConfigureOverrides(Object obj)
         {
-            var view = new ConfigurePrinterMediaSizeModesWindow(ConfigurePrinterMediaSizeModesWindow.HelpContextKey.UserSettings);
+            var view = new ConfigurePrinterMediaSizeModesWindow(ConfigurePrinterMediaSizeModesWindow.HelpContextKey.UserOverridesTopic);
             var model = new ConfigurePrinterMediaSizeModesViewModel(_userMediaSizeAdjustments);
             view.DataContext = model;
             if ((view.ShowDialog()).GetValueOrDefault(false))

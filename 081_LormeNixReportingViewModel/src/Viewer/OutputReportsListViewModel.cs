@@ -167,7 +167,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         public OutputReportsListViewModel(OutputScheme outputScheme, EditMode mode)
         {
-            _allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Inherit, true, SecurityContext.Instance.IsLormeNixUser);
+            _allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Scheme, true, SecurityContext.Instance.IsLormeNixUser);
             _outputReportItems = new SortedDictionary<Guid, OutputReportItem>();
             _canEdit = (mode != 0);
             _ownerOutputScheme = outputScheme;
@@ -205,7 +205,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // TargetType without a null check.
                     OutputReportManagerBC.GenerateDefaultDeliveryDefinition(reportItem);
                 }
-                if (reportItem.DeliveryDefinition.TargetType == TargetType.SchemeDefinedTarget)
+                if (reportItem.DeliveryDefinition.TargetType == TargetType.Inherit)
                 {
                     // A report that inherits the scheme target shows the scheme target's text
                     // instead of its own.
@@ -293,7 +293,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
 
             // need to ensure that we apply the target description for the default target type
-            if (newReport.DeliveryDefinition.TargetType == TargetType.SchemeDefinedTarget)
+            if (newReport.DeliveryDefinition.TargetType == TargetType.Inherit)
             {
                 newReport.DeliveryDefinition.DisplayText = DeliveryDefinitionBC.GetDisplayText(_dummySchemeReport.DeliveryDefinition);
             }
@@ -564,12 +564,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             if (outputReport != null && _outputReportItems.TryGetValue(outputReport.Id, out outputReportItem))
             {
                 var deliveryDefinition = outputReport.DeliveryDefinition;
-                if (deliveryDefinition.TargetType != TargetType.SchemeDefinedTarget)
+                if (deliveryDefinition.TargetType != TargetType.Inherit)
                 {
                     // The chosen target type is remembered so toggling back restores it instead of
                     // a default.
                     outputReportItem.LastSelectedTargetType = deliveryDefinition.TargetType;
-                    deliveryDefinition.TargetType = TargetType.SchemeDefinedTarget;
+                    deliveryDefinition.TargetType = TargetType.Inherit;
                     // use the scheme delivery definition display text as the reference text
                     deliveryDefinition.DisplayText = DeliveryDefinitionBC.GetDisplayText(_dummySchemeReport.DeliveryDefinition);
                 }
@@ -589,7 +589,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             if (outputReport != null)
             {
                 var deliveryDefinition = outputReport.DeliveryDefinition;
-                if (deliveryDefinition != null && deliveryDefinition.TargetType != TargetType.SchemeDefinedTarget)
+                if (deliveryDefinition != null && deliveryDefinition.TargetType != TargetType.Inherit)
                 {
                     return true;
                 }
@@ -645,8 +645,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         }
                     }
 
-                    var configType = isDefaultReport ? ConfigureDeliveryDefinitionViewModel.ConfigurationType.ParentReport :
-                        ConfigureDeliveryDefinitionViewModel.ConfigurationType.OutputReport;
+                    var configType = isDefaultReport ? ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryTarget :
+                        ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryDefinition;
 
                     if (ConfigureDeliveryHelper.ConfigureDeliveryDefinition(deliveryDefinitionClone, configType,
                                                                             defaultReportDefinition, outputReports,
@@ -667,7 +667,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         // also update target path for other schemes that reference this target type
                         foreach (var report in this.OutputReports)
                         {
-                            if (report.DeliveryDefinition.TargetType == TargetType.SchemeDefinedTarget)
+                            if (report.DeliveryDefinition.TargetType == TargetType.Inherit)
                             {
                                 report.DeliveryDefinition.DisplayText = displayText;
                             }
@@ -830,9 +830,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 _lastSelectedTargetType = outputReport.DeliveryDefinition.TargetType;
                 // An inheriting report has no explicit target to remember, so FileSystem is used
                 // as the one to restore.
-                if (_lastSelectedTargetType == TargetType.SchemeDefinedTarget)
+                if (_lastSelectedTargetType == TargetType.Inherit)
                 {
-                    _lastSelectedTargetType = TargetType.FileSystem;
+                    _lastSelectedTargetType = TargetType.File;
                 }
                 _reportDef = null;
                 var reportDefinition = outputReport.ReportDefinition;
@@ -876,9 +876,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     var viewModel = new ReportDefinitionSettingsViewModel(_settings, this._reportDef,
                                                                           ReportDefinitionSettingsViewModel.DisplayMode.HidePrerequisiteCommand, true);
                     // Ensure the selector drop down is set to the most precise editable one (so, not Inherit if it can be edited)
-                    var orderOfPreference = new[] {ReportingSettingsOwnerType.Team, ReportingSettingsOwnerType.Project,
-                                                   ReportingSettingsOwnerType.AccountGroup, ReportingSettingsOwnerType.Inherit};
-                    var ownerTypeToSelect = ReportingSettingsOwnerType.Inherit;
+                    var orderOfPreference = new[] {ReportingSettingsOwnerType.User, ReportingSettingsOwnerType.Facility,
+                                                   ReportingSettingsOwnerType.OperatingCompany, ReportingSettingsOwnerType.Scheme};
+                    var ownerTypeToSelect = ReportingSettingsOwnerType.Scheme;
                     foreach (var ownerType in orderOfPreference)
                     {
                         ReportDefinitionSettings settings;
@@ -890,7 +890,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     }
                     viewModel.SelectedOwnerType = ownerTypeToSelect;
 
-                    var window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.OutputScheme);
+                    var window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.SchemeReport);
                     window.DataContext = viewModel;
                     WindowHelper.GetActiveWindow().Cursor = System.Windows.Input.Cursors.Arrow;
                     if (window.ShowDialog() == true)

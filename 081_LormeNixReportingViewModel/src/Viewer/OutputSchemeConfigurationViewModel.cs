@@ -752,7 +752,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
               if (oOtherScheme == null || !ReferenceEquals(outputReport.DeliveryDefinition, oOtherScheme.DeliveryDefinition))
               {
                 // Only renaming files if they are Save As or Email
-                if (outputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.File || outputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Email)
+                if (outputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.File || outputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.EmailAttach)
                 {
                   // Renamed definitions are edited in place on the current scheme's objects before
                   // SaveAsScheme copies them.
@@ -1011,7 +1011,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       _reportCategoryDescriptors = ReportingItemCategoryDescriptor.BuildReportCategoryList();
       _reportCategoryDescriptors.Sort(ReportingItemCategoryDescriptor.CompareCategoryBySequence);
 
-      _reportingSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDefinition, null, _reportCategoryDescriptors, null);
+      _reportingSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, null, _reportCategoryDescriptors, null);
       _reportingSelectionViewModel.PropertyChanged += OnSelectedReportChanged;
 
       _reportingSelectionViewModel.ShowCategoryImage = ReportDesignerSettings.Instance.ShowCategoryImageInSelections;
@@ -1562,7 +1562,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
           OutputReport mappedOutputReport;
           if (outputReportsDictionary.TryGetValue(orpt.Id, out mappedOutputReport))
           {
-            bool isAttachReport = (mappedOutputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Email) &&
+            bool isAttachReport = (mappedOutputReport.DeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.EmailAttach) &&
                                   (mappedOutputReport.DeliveryDefinition.AttachToPreviousEmail);
 
             hasAttachToPrevious |= isAttachReport;

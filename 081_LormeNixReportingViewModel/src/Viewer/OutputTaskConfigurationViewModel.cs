@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       private ListCollectionView _availableTaskGalleries = null;
 
       // The type of the wrapped item; cached for property change notification purposes.
-      private WrappedItemType _wrappedItemType = WrappedItemType.NoItem;
+      private WrappedItemType _wrappedItemType = WrappedItemType.Undefined;
       // A displayable string representing the type of output produced by the related task (report, scheme, etc.).
       private String _outputType;
 
@@ -146,7 +146,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             _taskToEdit = taskToEdit;
             // A new task is marked for creation, and there is no initial item for the selection
             // control to navigate to.
-            _taskToEdit.Action = OutputTaskAction.Create;
+            _taskToEdit.Action = OutputTaskAction.SendToProcessingQueue;
 
             _initialItem = null;
             _isInitialReportSelected = null;

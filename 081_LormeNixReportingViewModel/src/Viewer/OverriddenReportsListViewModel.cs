@@ -217,7 +217,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             string displayText;
             // Inheriting reports show the scheme's text, so that text must already be current when
             // this runs.
-            if (report.OverriddenDeliveryDefinition.TargetType == TargetType.SchemeDefault)
+            if (report.OverriddenDeliveryDefinition.TargetType == TargetType.Inherit)
             {
                 displayText = _dummySchemeReport.OverriddenDeliveryDefinition.DisplayText;
             }
@@ -330,10 +330,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 DeliveryDefinition deliveryDefinition = report.OverriddenDeliveryDefinition;
 
                 TargetType newTargetType;
-                if (deliveryDefinition.TargetType != TargetType.SchemeDefault)
+                if (deliveryDefinition.TargetType != TargetType.Inherit)
                 {
                     _lastSelectedTargetTypes[deliveryDefinition.Id] = deliveryDefinition.TargetType;
-                    newTargetType = TargetType.SchemeDefault;
+                    newTargetType = TargetType.Inherit;
                 }
                 else
                 {
@@ -372,7 +372,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 DeliveryDefinition deliveryDefinition = report.OverriddenDeliveryDefinition;
 
-                return (deliveryDefinition != null) && (deliveryDefinition.TargetType != TargetType.SchemeDefault);
+                return (deliveryDefinition != null) && (deliveryDefinition.TargetType != TargetType.Inherit);
             }
             
             return true;
@@ -431,7 +431,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         foreach (OutputReport schemeReport in _ownerOutputScheme.OutputReports)
                         {
                             // Reports with active scheme default picker need to update display text as well.
-                            if (schemeReport.OverriddenDeliveryDefinition.TargetType == TargetType.SchemeDefault)
+                            if (schemeReport.OverriddenDeliveryDefinition.TargetType == TargetType.Inherit)
                             {
                                 UpdateDeliveryDefinitionDisplayText(schemeReport);
                             }

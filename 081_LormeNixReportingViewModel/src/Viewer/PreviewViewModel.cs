@@ -6,7 +6,7 @@ using LormeNix.Reporting.BusinessLogic.Output;
 using LormeNix.Reporting.BusinessManagers.Helpers;
 using LormeNix.Reporting.BusinessManagers.Output;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.DataCollation;
 using LormeNix.Reporting.Helper.Output;
@@ -32,6 +32,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using LormeNix.Foundation.Core.Exceptions;
+using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -452,7 +453,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					hasNonPreviewableOutput |= (outputDeliveryDef.TargetType == TargetType.None);
 					_hasPagedOutput |= PageNumbering<OutputStream, OutputStreamGroup>.IsPagedOutput(outputDeliveryDef);
 					hasHtmlOutput |= IsHtmlDeliveryDefinition(outputDeliveryDef);
-					if (outputDeliveryDef.TargetType == TargetType.Email ||
+					if (outputDeliveryDef.TargetType == TargetType.EmailAttach ||
 						outputDeliveryDef.TargetType == TargetType.MediaFile)
 					{
 						var additionalAttachments = DeliveryDefinition.AdditionalAttachmentsFromXml(outputDeliveryDef.AdditionalAttachments);
@@ -472,7 +473,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				_hasPagedOutput |= PageNumbering<OutputStream, OutputStreamGroup>.IsPagedOutput(deliveryDef);
 
 				hasHtmlOutput |= IsHtmlDeliveryDefinition(deliveryDef);
-				if (deliveryDef.TargetType == TargetType.Email ||
+				if (deliveryDef.TargetType == TargetType.EmailAttach ||
 					deliveryDef.TargetType == TargetType.MediaFile)
 				{
 					// At scheme level any additional attachment counts, whether it is prompted or
@@ -497,7 +498,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			{
 				return true;
 			}
-			if ((deliveryDef.TargetType == TargetType.FileSystem || deliveryDef.TargetType == TargetType.Email) &&
+			if ((deliveryDef.TargetType == TargetType.File || deliveryDef.TargetType == TargetType.EmailAttach) &&
 				deliveryDef.FileType == FileType.Html)
 			{
 				return true;
@@ -648,12 +649,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			}
 			if (stringBuilder == null)
 			{
-				PageType = PageType.NoPagesToShow;
+				PageType = PageType.NoOutput;
 			}
 			else
 			{
 				ProcessingCommandNames = stringBuilder.ToString();
-				PageType = PageType.ProcessingCommandsOnlyError;
+				PageType = PageType.ProcessingCommandOnly;
 			}
 		}
 
@@ -664,13 +665,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				if (_viewerMainViewModel.SelectedPageThumbnail == null ||
 					_viewerMainViewModel.SelectedPageThumbnail.OrgPage == null)
 				{
-					PageType = PageType.None;
+					PageType = PageType.Unknown;
 				}
 				else if (_viewerMainViewModel.SelectedPageThumbnail.OrgPage is FakePage)
 				{
 					if ((_viewerMainViewModel.SelectedPageThumbnail.OrgPage as FakePage).SubPages != null)
 					{
-						PageType = PageType.SubPages;
+						PageType = PageType.FakedMultiplePage;
 					}
 					else
 					{
@@ -679,7 +680,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				}
 				else
 				{
-					PageType = PageType.OnePage;
+					PageType = PageType.FakedSinglePage;
 				}
 
 				// An Unknown page is always a FakePage without SubPages. Its first element is

@@ -15,6 +15,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
   using LormeNix.Reporting.Controls;
   using LormeNix.Reporting.Helper.Output;
   using LormeNix.Reporting.Resources;
+  using LormeNix.Reporting.SystemHelper;
   using LormeNix.Reporting.View.Viewer;
   using static LormeNix.Reporting.BusinessManagers.Helpers.LoggedInUserHelper;
   using static LormeNix.Reporting.BusinessManagers.SecurityLogic.ReportingSecurityManager;

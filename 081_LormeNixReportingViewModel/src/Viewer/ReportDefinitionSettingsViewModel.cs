@@ -6,7 +6,7 @@ using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessManagers.SecurityLogic;
 using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.Settings;
 using LormeNix.Reporting.ReportEngine.Core;
@@ -149,7 +149,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineUserLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.WindowsUser);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.User);
           return null;
         }
       }
@@ -169,7 +169,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineCompanyLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.Company);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.OperatingCompany);
           return null;
         }
       }
@@ -179,7 +179,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineLormeNixLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.Global);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.LormeNix);
           return null;
         }
       }
@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         else
         {
           // Something wrong. Assume current level is user for safety.
-          _currentOwnerLevel = ReportingSettingsOwnerType.WindowsUser;
+          _currentOwnerLevel = ReportingSettingsOwnerType.User;
         }
   
         ReportDefinitionSetting inheritedSetting = _setting.InheritedValue;
@@ -372,7 +372,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       private void ReevaluateValue()
       {
         #region Processing logic for hard-coded settings processing
-        if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+        if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
         {
           if (_setting.Value != null)
           {
@@ -494,7 +494,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       {
         if (IsLimitedToStandardValues && value != null)
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             foreach (KeyValuePair<string, string> name in _setting.Definition.SelectFromValues)
             {
@@ -587,7 +587,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         string value = _setting.Value == null ? string.Empty : _setting.Value.ToString();
         IEnumerable<string> values;
-        if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+        if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
         {
           values = StringMultivalueHelper.StringToMultivalue(value);
         }
@@ -692,7 +692,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         IReportDefinitionSettingDefinition definition = _setting.Definition;
         if (definition != null)
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             IList<string> settingValue = StringMultivalueHelper.StringToMultivalue(_evaluatedValue == null ? string.Empty : _evaluatedValue.ToString());
             EditMultiValueListViewModel model = new EditMultiValueListViewModel(definition.DataType, settingValue);
@@ -781,7 +781,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
           }
 
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             multivalue = StringMultivalueHelper.MultivalueToString(selectedValues);
             valueRepresentation = StringMultivalueHelper.MultivalueToString(selectedKeys);
@@ -964,7 +964,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       {
         get
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             // Use resolved view of proxied shared value and special handling of select from lists.
             if (IsLimitedToStandardValues && _evaluatedValue != null)
@@ -980,7 +980,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
             else
             {
-              if (_setting.Definition.DataType == SettingValueType.Date)
+              if (_setting.Definition.DataType == SettingValueType.DateTime)
               {
                 DateTime dt;
                 if (DateTime.TryParse(_evaluatedValue.ToString(), out dt))
@@ -1021,7 +1021,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
           if (_evaluatedValue != value)
           {
-            if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+            if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
             {
               string valueString;
               if (value == null)
@@ -1227,7 +1227,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
           {
             case SettingValueType.String:
             case SettingValueType.Integer:
-            case SettingValueType.Float:
+            case SettingValueType.Real:
               return "TextBoxTemplate";
             case SettingValueType.Length:
               return "LengthEditorTemplate";
@@ -1239,7 +1239,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
               return "FontEditorTemplate";
             case SettingValueType.RSize:
               return "RSizeEditorTemplate";
-            case SettingValueType.Date:
+            case SettingValueType.DateTime:
               return "DateTimeEditorTemplate";
             case SettingValueType.DataProvider:
               return "DataProviderValueEditorTemplate";
@@ -1302,7 +1302,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         if (_setting.Reset())
         {
           #region Processing logic for hard-coded settings processing
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             _evaluatedValue = string.IsNullOrEmpty(_setting.Value) ? string.Empty : _setting.Value;
             SetValid(_setting.Definition.Validate(_evaluatedValue.ToString(), ref _errorMessage));
@@ -1885,13 +1885,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
           editableOwnerTypes.Add(entry.Key);
           _editableOwnerTypes.Add(entry.Key);
-          if (entry.Key == ReportingSettingsOwnerType.Global)
+          if (entry.Key == ReportingSettingsOwnerType.LormeNix)
             _canSeeLormeNixLevel = true;
-          else if (entry.Key == ReportingSettingsOwnerType.Company)
+          else if (entry.Key == ReportingSettingsOwnerType.OperatingCompany)
             _canSeeCompanyLevel = true;
           else if (entry.Key == ReportingSettingsOwnerType.Facility)
             _canSeeFacilityLevel = true;
-          else if (entry.Key == ReportingSettingsOwnerType.WindowsUser)
+          else if (entry.Key == ReportingSettingsOwnerType.User)
             _canSeeUserLevel = true;
         }
         foreach (ReportDefinitionSettingGroup group in entry.Value.Groups)
@@ -1907,14 +1907,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       }
       else
       {
-        currentOwnerType = ReportingSettingsOwnerType.WindowsUser;
+        currentOwnerType = ReportingSettingsOwnerType.User;
       }
       editableOwnerTypes.Sort(ReportingSettingsManagerBC.CompareSettingsOwnerTypes);
 
       List<NamedSelectFromValue> ownerTypeEntries = new List<NamedSelectFromValue>(editableOwnerTypes.Count);
       foreach (ReportingSettingsOwnerType entry in editableOwnerTypes)
       {
-        if (canSeeAll || entry == ReportingSettingsOwnerType.WindowsUser)
+        if (canSeeAll || entry == ReportingSettingsOwnerType.User)
         {
           NamedSelectFromValue selectionEntry = new NamedSelectFromValue(ReportingSettingsManagerBC.GetNameOfOwnerType(entry) as string, entry);
           ownerTypeEntries.Add(selectionEntry);
@@ -2064,7 +2064,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         bool ownerTypeResult = true;
         ReportingSettingsOwnerType ownerType = (ReportingSettingsOwnerType)entry.Value;
         ReportDefinitionSettings settings = _settingsByOwner[ownerType];
-        bool isUser = (ownerType == ReportingSettingsOwnerType.WindowsUser);
+        bool isUser = (ownerType == ReportingSettingsOwnerType.User);
         if (ownerType == (ReportingSettingsOwnerType)SelectedOwnerType)
         {
           // Prepare the _groups collection for display

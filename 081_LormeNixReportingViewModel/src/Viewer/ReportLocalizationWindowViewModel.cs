@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using LormeNix.Reporting.Controls;
+using Visibility = System.Windows.Visibility;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

@@ -13,7 +13,7 @@ using LormeNix.Reporting.BusinessEntities.ReportDefinitions ;
 using LormeNix.Reporting.BusinessManagers.Output;
 using LormeNix.Reporting.BusinessManagers.ReportDefinitions;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.View;

@@ -8,7 +8,7 @@ using LormeNix.Reporting.BusinessEntities.DataCollation;
 using LormeNix.Reporting.BusinessLogic.DataCollation;
 using LormeNix.Reporting.BusinessManagers.Output;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.DataCollation;
 using LormeNix.Reporting.ReportEngine.DataContext;

@@ -348,7 +348,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             // A task with no OutputSchemeId is treated as a plain output task, and one with a
             // scheme Id is treated as an output scheme.
-            var type = task.OutputSchemeId == null ? WrappedItemType.OutputTask : WrappedItemType.OutputScheme;
+            var type = task.OutputSchemeId == null ? WrappedItemType.Report : WrappedItemType.Scheme;
             return new OutputTaskDependencyObject(task.SharedImage, task.Name, type, task.Action, gallery, task.UiDescription, task.Sequence, task);
         }
 

@@ -95,7 +95,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 				// A custom mode is mapped back to an option only if the rate equals one of the
 				// fixed percentages.
-				case LormeNix.Reporting.Helper.PageMode.Custom:
+				case LormeNix.Reporting.Helper.PageMode.Zoom:
 					UpdateSelectedIndexByZoomRate();
 					break;
 
@@ -156,7 +156,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					}
 					else
 					{
-						_selectedPageMode = LormeNix.Reporting.Helper.PageMode.Custom;
+						_selectedPageMode = LormeNix.Reporting.Helper.PageMode.Zoom;
 					}
 
 					OnNonEntityPropertyChanged("SelectedIndex");
@@ -188,14 +188,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 						switch (value)
 						{
 							case _400PercentIndex:
-								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Custom;
+								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Zoom;
 								// The field is set directly so the ZoomRate setter does not
 								// recompute the index that was just chosen.
 								_zoomRate = _zoomRate400;
 								break;
 
 							case _200PercentIndex:
-								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Custom;
+								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Zoom;
 								_zoomRate = _zoomRate200;
 								break;
 
@@ -205,7 +205,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 								break;
 
 							case _75PercentIndex:
-								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Custom;
+								SelectedPageMode = LormeNix.Reporting.Helper.PageMode.Zoom;
 								_zoomRate = _zoomRate75;
 								break;
 

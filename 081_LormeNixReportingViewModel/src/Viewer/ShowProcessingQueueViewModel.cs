@@ -337,23 +337,23 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
             switch (status)
             {
-                case DeliveryStatus.NoJob:
-                case DeliveryStatus.Received:
+                case DeliveryStatus.NotStarted:
+                case DeliveryStatus.Waiting:
                 case DeliveryStatus.Cancelled:
                     // These statuses leave the current status-bar text unchanged, because null
                     // text is skipped below.
                     text = null;
                     break; 
 
-                case DeliveryStatus.Delivery:
+                case DeliveryStatus.Delivering:
                     text = ReportingResourceHelper.GetResourceString("StatusBar_Job_Started");
                     break;
 
-                case DeliveryStatus.Delivered:
+                case DeliveryStatus.Completed:
                     text = ReportingResourceHelper.GetResourceString("StatusBar_Job_Finished");
                     break;
 
-                case DeliveryStatus.Failure:
+                case DeliveryStatus.Failed:
                     text = ReportingResourceHelper.GetResourceString("StatusBar_Job_Failed");
                     additionalText = job.ErrorMessage;
                     break; 
@@ -539,11 +539,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 default:
                     break;
 
-                case StagingAreaCommandType.TestStagingFolder:
+                case StagingAreaCommandType.CompareFolder:
                     Services.DeliveryService.Helper.StagingAreaHelper.TryReadStagingTestFile(commandInfo);
                     break;
 
-                case StagingAreaCommandType.QueryFiles:
+                case StagingAreaCommandType.QueryFilePaths:
                     Services.DeliveryService.Helper.StagingAreaHelper.QueryFilePaths(commandInfo);
                     break;
 
@@ -712,7 +712,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // &= means a single selected job that fails the check disables the whole
                     // command. Only the user's own Failure or Cancelled jobs can be retried.
                     retryEnabled &= (job.SubmitEnvironment.UserId == _userId &&
-                                    (job.Status == DeliveryStatus.Failure || job.Status == DeliveryStatus.Cancelled));
+                                    (job.Status == DeliveryStatus.Failed || job.Status == DeliveryStatus.Cancelled));
                 }
                 return retryEnabled;
             }
@@ -730,7 +730,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // sent even if the selection changed after CanExecute ran.
                     if (job.SubmitEnvironment.UserId == _userId)
                     {
-                        if (job.Status == DeliveryStatus.Failure ||
+                        if (job.Status == DeliveryStatus.Failed ||
                             job.Status == DeliveryStatus.Cancelled)
                         {
                             jobs.Add(job);
@@ -759,7 +759,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Completion also requires that the job was submitted from this machine by
                     // this user and is in ConfirmationDocumentProcessed.
-                    completeDeliveryEnabled &= (job.Status == DeliveryStatus.ConfirmationDocumentProcessed &&
+                    completeDeliveryEnabled &= (job.Status == DeliveryStatus.FinalDeliveryPending &&
                         job.SubmitEnvironment.UserId == _userId &&
                         job.SubmitEnvironment.MachineName == _machineName);
                 }
@@ -777,7 +777,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 List<DeliveryJob> jobs = new List<DeliveryJob>();
                 foreach (DeliveryJob job in SelectedDeliveryJobs)
                 {
-                    if (job.Status == DeliveryStatus.ConfirmationDocumentProcessed &&
+                    if (job.Status == DeliveryStatus.FinalDeliveryPending &&
                         job.SubmitEnvironment.UserId == _userId &&
                         job.SubmitEnvironment.MachineName == _machineName)
                     {

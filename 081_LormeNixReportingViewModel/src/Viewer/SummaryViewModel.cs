@@ -330,7 +330,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // A report whose target is Default delivers the way the scheme does, so it
                     // copies the scheme's text. Row 0 has already been processed, so that text is
                     // current.
-                    if (newDeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Default)
+                    if (newDeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Inherit)
                     {
                         newDeliveryDefinition.DisplayText = scheme.OverriddenDeliveryDefinition.DisplayText;
                     }
@@ -567,7 +567,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Only a used report with the Default target depends on the scheme's delivery
                     // definition.
-                    return _isUsed && OutputTargetType == ReportEngine.Constants.TargetType.Default;
+                    return _isUsed && OutputTargetType == ReportEngine.Constants.TargetType.Inherit;
                 }
             }
 
@@ -600,7 +600,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Toggling use changes the scheme only for a report that delivers through the
                     // Default target.
-                    affectsScheme = OutputTargetType == ReportEngine.Constants.TargetType.Default;
+                    affectsScheme = OutputTargetType == ReportEngine.Constants.TargetType.Inherit;
                     return BusinessLogic.Output.DeliveryDefinitionBC.PromptsForPrinter(_deliveryDefinition);
                 }
 
@@ -619,7 +619,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     affectsPrinters = BusinessLogic.Output.DeliveryDefinitionBC.PromptsForPrinter(newDeliveryDef) != BusinessLogic.Output.DeliveryDefinitionBC.PromptsForPrinter(this._deliveryDefinition);
                     affectsStreams = ChangeAffectsStreams(newDeliveryDef);
                     // This is true only when exactly one of the old and new targets is Default.
-                    return ChangedToOrFromValue<ReportEngine.Constants.TargetType>(OutputTargetType, newDeliveryDef.TargetType, ReportEngine.Constants.TargetType.Default);
+                    return ChangedToOrFromValue<ReportEngine.Constants.TargetType>(OutputTargetType, newDeliveryDef.TargetType, ReportEngine.Constants.TargetType.Inherit);
                 }
 
                 affectsPrinters = false;
@@ -649,7 +649,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     if (BusinessLogic.Output.OutputReportBC.TryGetDeliveryDefinition(report, out reportDeliveryDef))
                     {
                         result[report.Id] = new DeliveryDetails(true, reportDeliveryDef, deliveryComparer);
-                        anyUsedReportUsesSchemeDeliveryDef |= reportDeliveryDef.TargetType == ReportEngine.Constants.TargetType.Default;
+                        anyUsedReportUsesSchemeDeliveryDef |= reportDeliveryDef.TargetType == ReportEngine.Constants.TargetType.Inherit;
                     }
                 }
 

@@ -512,13 +512,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 // Insert or update is decided by whether the manager already knows the id before
                 // Update is called. Update is used for both cases.
-                savedEntityIds[gallery.Id] = taskGalleryManager.Get(gallery.Id) == null ? ReportingEntityUpdateType.Insert : ReportingEntityUpdateType.Update;
+                savedEntityIds[gallery.Id] = taskGalleryManager.Get(gallery.Id) == null ? ReportingEntityUpdateType.Added : ReportingEntityUpdateType.Updated;
                 taskGalleryManager.Update(gallery);
             }
 
             foreach (BUSINESSENTITIES::SelectionLists.ReportingOutputTaskGallery gallery in _privateGalleries)
             {
-                savedEntityIds[gallery.Id] = taskGalleryManager.Get(gallery.Id) == null ? ReportingEntityUpdateType.Insert : ReportingEntityUpdateType.Update;
+                savedEntityIds[gallery.Id] = taskGalleryManager.Get(gallery.Id) == null ? ReportingEntityUpdateType.Added : ReportingEntityUpdateType.Updated;
                 taskGalleryManager.Update(gallery);
             }
 
@@ -528,7 +528,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 foreach (BUSINESSENTITIES::SelectionLists.ReportingOutputTaskGallery gallery in _deletedPublicGalleries)
                 {
                     taskGalleryManager.Delete(gallery);
-                    savedEntityIds[gallery.Id] = ReportingEntityUpdateType.Delete;
+                    savedEntityIds[gallery.Id] = ReportingEntityUpdateType.Deleted;
                 }
             }
             if (_deletedPrivateGalleries != null && _deletedPrivateGalleries.Count > 0)
@@ -536,7 +536,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 foreach (BUSINESSENTITIES::SelectionLists.ReportingOutputTaskGallery gallery in _deletedPrivateGalleries)
                 {
                     taskGalleryManager.Delete(gallery);
-                    savedEntityIds[gallery.Id] = ReportingEntityUpdateType.Delete;
+                    savedEntityIds[gallery.Id] = ReportingEntityUpdateType.Deleted;
                 }
             }
 

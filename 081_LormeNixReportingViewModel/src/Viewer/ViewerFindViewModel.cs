@@ -20,6 +20,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using OutputStreamAlias = LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStream;
 using OutputStreamGroupAlias = LormeNix.Reporting.Services.PageProcessingService.Processing.OutputStreamGroup;
+using Matrix = System.Windows.Media.Matrix;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -494,7 +495,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 if (OutputReportBC.TryGetDeliveryDefinition(outputReport, out targetDelivery))
                 {
                     // if targetDelivery is one of the 'use scheme delivery' definitions, use the scheme delivery definition instead
-                    if (targetDelivery.TargetType == TargetType.UseSchemeDefinition)
+                    if (targetDelivery.TargetType == TargetType.Inherit)
                     {
                         // On failure the out value can be null, which the check below handles.
                         OutputSchemeBC.TryGetDeliveryDefinition(currentScheme, out targetDelivery);
@@ -540,7 +541,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         }
                         noPageNumbersStart = index;
                     }
-                    else if (pageRegion == PageRegion.Bottom)
+                    else if (pageRegion == PageRegion.Footer)
                     {
                         break;
                     }

@@ -131,11 +131,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 return;
             }
 
-            if (deliveryDefinition.TargetType == TargetType.EMAIL)
+            if (deliveryDefinition.TargetType == TargetType.EmailAttach)
             {
                 ShortDeliveryText = deliveryDefinition.DisplayText;
             }
-            else if (deliveryDefinition.TargetType == TargetType.FILE)
+            else if (deliveryDefinition.TargetType == TargetType.File)
             {
                 // For file targets only the file name part of DisplayText is shown. For example,
                 // "C:\out\r.pdf" shows as "r.pdf".

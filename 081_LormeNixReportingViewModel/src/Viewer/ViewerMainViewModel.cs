@@ -54,6 +54,8 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using Visibility = System.Windows.Visibility;
+using Page = System.Windows.Controls.Page;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -273,7 +275,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     {
                         this.ViewerHomeTabViewModel.SetDeliveryDetails(null);
                     }
-                    else if (CurrentOutputReport.OverriddenDeliveryDefinition.TargetType == Constants.TargetType.None)
+                    else if (CurrentOutputReport.OverriddenDeliveryDefinition.TargetType == ReportEngine.Constants.TargetType.None)
                     {
                         //no report target, use the scheme's delivery details
                         this.ViewerHomeTabViewModel.SetDeliveryDetails(this.CurrentPreviewScheme.OverriddenDeliveryDefinition);
@@ -691,7 +693,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     PreviewViewModel previewViewModel = this.CurrentView.DataContext as PreviewViewModel;
                     if (previewViewModel != null)
                     {
-                        hasError = (this.ViewWhatState != ViewWhat.None && previewViewModel.PageRendering.HasError);
+                        hasError = (this.ViewWhatState != ViewWhat.Nothing && previewViewModel.PageRendering.HasError);
                     }
                 }
 
@@ -1073,7 +1075,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
         }
 
-        public DeliveryServiceCallback.DeliveryServiceStatus CurrentDeliveryServiceStatus
+        public Services.DeliveryServiceCallback.DeliveryServiceStatus CurrentDeliveryServiceStatus
         {
             get
             {
@@ -1250,7 +1252,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 switch (this.ViewWhatState)
                 {
                     case ViewWhat.Preview:
-                    case ViewWhat.Summary:
+                    case ViewWhat.SchemeSummary:
                         if (this.HasValidSchemeSelectionIndex)
                         {
                             completeSchemeName = this.CurrentPreviewScheme.UiName;
@@ -1529,7 +1531,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 return;
             }
 
-            if (this.ViewWhatState == ViewWhat.None)
+            if (this.ViewWhatState == ViewWhat.Nothing)
                 MainRibbon.IsApplicationMenuOpen = true;
         }
 
@@ -1755,7 +1757,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     }
                 // The summary works on a clone of the scheme. Edits reach the real scheme only
                 // through ApplySummaryViewChanges.
-                case ViewWhat.Summary:
+                case ViewWhat.SchemeSummary:
                     {
                         if (this.HasValidSchemeSelectionIndex)
                         {
@@ -1764,7 +1766,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         }
                         break;
                     }
-                case ViewWhat.None:
+                case ViewWhat.Nothing:
                 default:
                     {
                         break;
@@ -1779,7 +1781,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
             else
             {
-                this.ViewWhatState = ViewWhat.None;
+                this.ViewWhatState = ViewWhat.Nothing;
             }
         }
 
@@ -1947,7 +1949,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // later submit cannot reuse artefacts from a different preview.
             OutputSchemeDeliveryHelper.InProcessDeliveryService.CleanupCachedPreviewArtefacts();
 
-            this.ViewWhatState = ViewWhat.None;
+            this.ViewWhatState = ViewWhat.Nothing;
             this.GeneralEnabled = false;
             this.ShowDeliveryPanel = false;
             this.FindModeEnabled = false;
@@ -1998,19 +2000,19 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             if (deliveryDefinition != null)
             {
-                if (deliveryDefinition.TargetType == Constants.TargetType.PrintToPaper)
+                if (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Printer)
                 {
                     return _deliveryTargetPrinterImage;
                 }
-                else if (deliveryDefinition.TargetType == Constants.TargetType.PrintToFile)
+                else if (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.File)
                 {
                     return _deliveryTargetFileImage;
                 }
-                else if (deliveryDefinition.TargetType == Constants.TargetType.Email)
+                else if (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.EmailAttach)
                 {
                     return _deliveryTargetEmailAttachmentImage;
                 }
-                else if (deliveryDefinition.TargetType == Constants.TargetType.EmailMessageBody)
+                else if (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.EmailBody)
                 {
                     return _deliveryTargetEmailBodyImage;
                 }
@@ -2171,7 +2173,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 // A report-level target other than None takes precedence over the scheme's
                 // delivery definition.
-                if (outputReport.OverriddenDeliveryDefinition != null && outputReport.OverriddenDeliveryDefinition.TargetType != Constants.TargetType.None)
+                if (outputReport.OverriddenDeliveryDefinition != null && outputReport.OverriddenDeliveryDefinition.TargetType != ReportEngine.Constants.TargetType.None)
                 {
                     deliveryDefinition = outputReport.OverriddenDeliveryDefinition;
                 }
@@ -2180,9 +2182,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // A FileType with no value is treated as Image, so print-to-file and email
                     // with no file type still count as candidates.
-                    if (deliveryDefinition.TargetType == Constants.TargetType.PrintToPaper ||
-                        (deliveryDefinition.TargetType == Constants.TargetType.PrintToFile && deliveryDefinition.FileType.GetValueOrDefault(FileType.Image) == FileType.Image) ||
-                        (deliveryDefinition.TargetType == Constants.TargetType.Email && deliveryDefinition.FileType.GetValueOrDefault(FileType.Image) == FileType.Image)
+                    if (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.Printer ||
+                        (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.File && deliveryDefinition.FileType.GetValueOrDefault(FileType.Image) == FileType.Image) ||
+                        (deliveryDefinition.TargetType == ReportEngine.Constants.TargetType.EmailAttach && deliveryDefinition.FileType.GetValueOrDefault(FileType.Image) == FileType.Image)
                         )
                     {
                         return true;
@@ -2577,19 +2579,19 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     jobResourceString = null;
                     break;
 
-                case DeliveryStatus.Started:
+                case DeliveryStatus.InProgress:
                     jobResourceString = ReportingResourceHelper.GetResourceString("StatusBar_Job_Started");
                     break;
 
-                case DeliveryStatus.ReConfigTried: //should never happen
+                case DeliveryStatus.Pending: //should never happen
                     jobResourceString = null;
                     break;
 
-                case DeliveryStatus.Finished:
+                case DeliveryStatus.Completed:
                     jobResourceString = ReportingResourceHelper.GetResourceString("StatusBar_Job_Finished");
                     break;
 
-                case DeliveryStatus.HostMissing: //should never happen
+                case DeliveryStatus.Error: //should never happen
                     jobResourceString = null;
                     break;
 
@@ -2934,7 +2936,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 DeliveryStatusChangedEventArgs args = e as DeliveryStatusChangedEventArgs;
 
-                if (args.DeliveryStatus == DeliveryStatus.Started)
+                if (args.DeliveryStatus == DeliveryStatus.InProgress)
                 {
                     SetIsInProcessBusyAsync(true);
                 }
@@ -3152,7 +3154,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             if (checkableParam != null)
             {
                 checkableParam.Handled = true;
-                checkableParam.IsChecked = this.ViewWhatState == ViewWhat.Summary;
+                checkableParam.IsChecked = this.ViewWhatState == ViewWhat.SchemeSummary;
             }
             return this.GeneralEnabled && ActivePreviewMode == ActivePreviewType.None;
         }
@@ -3160,9 +3162,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         private void ViewSummary(object parameter)
         {
-            if (this.ViewWhatState != ViewWhat.Summary)
+            if (this.ViewWhatState != ViewWhat.SchemeSummary)
             {
-                this.SetCurrentView(ViewWhat.Summary, 0);
+                this.SetCurrentView(ViewWhat.SchemeSummary, 0);
             }
         }
 

@@ -292,7 +292,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				bool isEnterprise = SecurityContext.Instance.IsLormeNixUser;
 
 				ReportDefn reportDefn = LormeNix.Reporting.Helper.ReportEngine.ReportEngineHelper.LoadReportDefinition(itemDescriptor.Report);
-				ReportingSettingsOwnerType[] ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Reporting_PerReport, true, isEnterprise);
+				ReportingSettingsOwnerType[] ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.User, true, isEnterprise);
 				ReportDefinitionSettingsViewModel settingsViewModel = new ReportDefinitionSettingsViewModel(
 																			ReportDefinitionSettingsHelper.GetSettings(
 																				userId,
@@ -303,9 +303,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 																			false);
 
 				// Opens the editor on the per-report owner level.
-				settingsViewModel.SelectedOwnerType = ReportingSettingsOwnerType.Reporting_PerReport;
+				settingsViewModel.SelectedOwnerType = ReportingSettingsOwnerType.User;
 
-				bool? editResult = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.Viewer)
+				bool? editResult = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.ViewerOpen)
 				{
 					DataContext = settingsViewModel
 				}.ShowDialog();
@@ -314,7 +314,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				// dialog discards the edits.
 				if (editResult == true)
 				{
-					var brokenRules = ReportDefinitionSettingsHelper.SaveChanges(itemDescriptor.Report.Id, userId, BusinessEntities.Settings.SettingsTargetType.Viewer, settingsViewModel.SettingsByOwner);
+					var brokenRules = ReportDefinitionSettingsHelper.SaveChanges(itemDescriptor.Report.Id, userId, BusinessEntities.Settings.SettingsTargetType.ReportDefinition, settingsViewModel.SettingsByOwner);
 					// Failed rules are shown in a dialog, but the window stays open so the user
 					// can carry on.
 					if (brokenRules != null && brokenRules.Count > 0)

@@ -10,6 +10,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         Xml,
         Csv,
         Etp,
-        Xlsx
+        Xlsx,
+        Image,
     }
 }

@@ -22,6 +22,19 @@ namespace LormeNix.Reporting.BusinessEntities.SecurityLogic
         /// Permission to view reports and schemes that are not in the top level
         /// branches of the reports management tree view.
         /// </summary>
-        [ResourceDescription("ReportSpecificPermissions", typeof(Resources))] ReportSpecificPermssions
+        [ResourceDescription("ReportSpecificPermissions", typeof(Resources))] ReportSpecificPermssions,
+        Administrator,
+        Execute,
+        CustomOutput,
+        ManageSchemes,
+        EditPublicTaskGalleries,
+        ConfigureFacilityPrinter,
+        PrinterMapping,
+        EditFacilityProgramMapping,
+        ManageSchemeSettings,
+        ManageReportSettings,
+        CanManageNationalReferenceData,
+        EditOthersProcessingQueueItem,
+        AdministerReportingOutput,
     }
 }

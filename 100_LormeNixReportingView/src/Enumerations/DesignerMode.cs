@@ -4,6 +4,9 @@ namespace LormeNix.Reporting.View.Enumerations {
 	/// </summary>
 	public enum DesignerMode {
 		Design,
-		LivePreview
+		LivePreview,
+		None,
+		Mouse,
+		Navigation,
 	}
 }

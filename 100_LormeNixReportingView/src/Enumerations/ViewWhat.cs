@@ -6,6 +6,18 @@ namespace LormeNix.Reporting.View.Enumerations {
 		Nothing,
 		SchemeDetail,
 		SchemeSummary,
-		ReportDetail
+		ReportDetail,
+		Submit,
+		Preview,
+		PreviewSummary,
+		PreviewScheme,
+		PreviewReport,
+		Report,
+		ScanForIssues,
+		ViewPreview,
+		SelectedReports,
+		Both,
+		SummaryView,
+		OpenProcessWindow,
 	}
 }

@@ -32,7 +32,11 @@ namespace LormeNix.Reporting.DesignerModel.Attributes
         /// <summary>
         /// Synonym for overriding textbox/textboxstyle and property grid edits
         /// </summary>
-        OverrideInherited
-
+        OverrideInherited,
+        Overdriven,
+        OverdrivenByEditorTag,
+        DynamicExplicit,
+        DynamicImplicit,
+        DetectedDecimalPlaces,
     }
 }

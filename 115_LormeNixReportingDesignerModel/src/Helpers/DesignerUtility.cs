@@ -54,6 +54,22 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         }
 
         /// <summary>
+        /// A table (or view) of a database: its name and the schema (namespace) it belongs to.
+        /// </summary>
+        public class SchemaInfo
+        {
+            public SchemaInfo(string nameSpace, string name)
+            {
+                Namespace = nameSpace;
+                Name = name;
+            }
+
+            public string Namespace { get; }
+
+            public string Name { get; }
+        }
+
+        /// <summary>
         /// The standard values offered for colours and formats.
         /// </summary>
         public static class StaticLists

@@ -7,7 +7,8 @@ namespace LormeNix.Reporting.ReportEngine.Constants
 		/// </summary>
 		Character = 0,
 		Tab,
-		None
+		None,
+		Space,
 	}
 
 	public enum CsvLineEnding
@@ -68,7 +69,14 @@ namespace LormeNix.Reporting.ReportEngine.Constants
 		Printer,
 		File,
 		EmailAttach,
-		EmailBody
+		EmailBody,
+		None,
+		EmailDistribution,
+		DataContext,
+		AzureBlobStorage,
+		SharePoint,
+		OutputBinOnly,
+		MediaFile,
 	}
 
 	public enum FileNameType

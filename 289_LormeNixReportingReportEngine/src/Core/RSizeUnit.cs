@@ -35,6 +35,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         Point = Points,
         Pixel = Pixels,
         wpfUnit = WpfUnits,
-        DesignUnit = WpfUnits
+        DesignUnit = WpfUnits,
+        FontHeightInch16,
+        FontHeightInch32,
+        FontHeightInch64,
+        FontHeightInch128,
+        FontHeightInch256,
     }
 }

@@ -49,8 +49,9 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
     /// }
     /// </code>
     /// </summary>
-    OutputLanguage = 3
-  }
+    OutputLanguage = 3,
+    CriReport,
+}
 
   /// <summary>
   /// Interface for Reports to communicate to their Client Web Services for the state of

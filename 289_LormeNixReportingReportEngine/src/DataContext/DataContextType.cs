@@ -118,6 +118,22 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// <summary>
         /// A cost effective date (the materials data provider, part 019).
         /// </summary>
-        EffectiveDate = 37
+        EffectiveDate = 37,
+        Global = 38,
+        OnePer = 39,
+        Default = 40,
+        All = 41,
+        Var = 42,
+        SystemType = 43,
+        Context = 44,
+        NoData = 45,
+        StandardModel = 46,
+        ModelBuild = 47,
+        AnyAllowed = 48,
+        Queryable = 49,
+        Projection = 50,
+        Ignore = 51,
+        Scheme = 52,
+        Report = 53,
     }
 }

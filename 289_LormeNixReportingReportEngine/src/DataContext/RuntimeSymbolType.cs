@@ -8,6 +8,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext
         FilePath,
         EmailAddress,
         EmailSubject,
-        EmailBody
+        EmailBody,
+        Text,
+        ReportName,
     }
 }

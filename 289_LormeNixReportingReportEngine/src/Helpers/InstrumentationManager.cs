@@ -29,8 +29,12 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
       UI,
       Designer,
       LowLevel,
-      Delivery
-    }
+      Delivery,
+      Preview,
+      Display,
+      Search,
+      Viewer,
+  }
 
     private const string _instrumentationLogTag = "InstrumentationLog";
     private const string _dateAttribName = "DateWitten";

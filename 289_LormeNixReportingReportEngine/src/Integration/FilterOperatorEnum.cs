@@ -21,6 +21,8 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         Between = 12,
         Regex = 13,
         NotIn = 14,
-        Unknown = 15
+        Unknown = 15,
+        NotNull,
+        IsNull,
     }
 }

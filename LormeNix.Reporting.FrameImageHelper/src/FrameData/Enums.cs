@@ -331,7 +331,9 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         cmrTopChord,
         pay,
         web,
-        whole
+        whole,
+        NonStructural,
+        Cut,
     }
 
     public enum ExtremeBearingPoint
@@ -364,7 +366,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Metal,
         Posi,
         Steel,
-        Timber
+        Timber,
+        TrussMember,
     }
 
     public enum PenType
@@ -402,7 +405,9 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Architectural,
         Bottom,
         Structural,
-        Top
+        Top,
+        ProfilePlan,
+        Plan,
     }
 
     public enum RigidityType
@@ -413,7 +418,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public enum TrussApplicationType
     {
         ConcreteFloorAttic,
-        Piggyback
+        Piggyback,
+        ProfilePlanView,
     }
 
     public enum WallMaterialType
@@ -436,7 +442,10 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Unknown,
         Notch,
         Overlap,
-        Subtract
+        Subtract,
+        Circular,
+        Rectangular,
+        Triangular,
     }
 
     /// <summary>Horizontal text positions, held in a uint alignment field.</summary>

@@ -27,7 +27,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         int PartId { get; }
         string PartLabel { get; }
         Vector2Collection Points { get; }
-        IList<IReduction> Reductions { get; }
+        IEnumerable<IReduction> Reductions { get; }
         LineSegment2 RightBevel { get; }
         string Size { get; }
         int StartJoint { get; }

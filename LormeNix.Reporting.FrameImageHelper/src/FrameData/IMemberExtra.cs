@@ -14,5 +14,6 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         BevelType End0BevelType { get; }
         IEnumerable<IBevel> End1BevelCuts { get; }
         BevelType End1BevelType { get; }
+        double OverallLength { get; }
     }
 }

@@ -30,6 +30,7 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
         PlywoodSheet,
         PolygonGroup,
         ScabJointConnection,
-        kPlateArtefact
+        kPlateArtefact,
+        Section,
     }
 }

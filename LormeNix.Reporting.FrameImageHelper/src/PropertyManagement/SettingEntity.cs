@@ -26,9 +26,21 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
         /// <summary>The kind of setting, by which the settings look entities up.</summary>
         public System.Type EntityType => GetType();
 
-        public abstract string DisplayName { get; }
+        /// <summary>The name the user knows the setting by.</summary>
+        public virtual string DisplayName { get; set; }
 
         /// <summary>False for a setting the supplier delivers.</summary>
-        public abstract bool IsUserDefined { get; }
+        public virtual bool IsUserDefined { get; set; } = true;
+
+        /// <summary>Writes the setting's own properties (those beyond its id and name) as XML elements.</summary>
+        protected virtual void SerializeProperties(System.Xml.XmlWriter writer)
+        {
+        }
+
+        /// <summary>Reads one of the setting's own properties at the reader's element; false where it is not one of them.</summary>
+        protected virtual bool DeserializeProperty(System.Xml.XmlReader reader)
+        {
+            return false;
+        }
     }
 }

@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -19,6 +20,7 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         Category = 1,
         Name = 2,
         SubcategoryText = 4,
+        Low = 0,
     }
 
     /// <summary>Why a model is asked to refresh.</summary>
@@ -26,6 +28,18 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
     {
         /// <summary>The value of the property changed outside the grid.</summary>
         Value,
+
+        /// <summary>The row is read again as it is, nothing known to have changed.</summary>
+        Normal,
+
+        /// <summary>The property's value changed.</summary>
+        ValueChanged,
+
+        /// <summary>The value of a property the row depends on changed.</summary>
+        PropertyValueChanged,
+
+        /// <summary>The property's traits (name, category, editor) changed.</summary>
+        MetaDataChanged,
     }
 
     /// <summary>One row of the grid.</summary>
@@ -62,8 +76,13 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         }
     }
 
+    /// <summary>A category row of the grid.</summary>
+    public interface ICategoryModel : IDataModel
+    {
+    }
+
     /// <summary>A category row, under which the grid groups the properties of that category.</summary>
-    public class CategoryModel : DataModelBase
+    public class CategoryModel : DataModelBase, ICategoryModel
     {
         private readonly string _displayName;
 
@@ -205,5 +224,70 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
             get { return PropertyDescriptor?.GetValue(Target); }
             set { PropertyDescriptor?.SetValue(Target, value); }
         }
+    }
+
+    /// <summary>
+    /// Makes the rows of the grid from the property models of each selected object: those without a
+    /// category first, then a category row for each category named, followed by its properties.
+    /// </summary>
+    public abstract class DataFactoryBase : IDataFactory
+    {
+        public IList<IDataModel> GetDataModels(IDataFactoryRequest request)
+        {
+            var rows = new List<IDataModel>();
+            var categories = new List<KeyValuePair<ICategoryModel, List<IDataModel>>>();
+            var byName = new Dictionary<string, List<IDataModel>>(StringComparer.CurrentCulture);
+            if (request?.DataObjects == null) return rows;
+            foreach (object dataObject in request.DataObjects)
+            {
+                IList<IPropertyModel> models = GetPropertyModels(dataObject, request);
+                if (models == null) continue;
+                foreach (IPropertyModel model in models)
+                {
+                    string category = (model as CachedPropertyModelBase)?.Category ?? (model as PropertyDescriptorPropertyModel)?.Category;
+                    if (string.IsNullOrEmpty(category))
+                    {
+                        rows.Add(model);
+                        continue;
+                    }
+
+                    if (!byName.TryGetValue(category, out List<IDataModel> properties))
+                    {
+                        properties = new List<IDataModel>();
+                        byName.Add(category, properties);
+                        categories.Add(new KeyValuePair<ICategoryModel, List<IDataModel>>(CreateCategoryModel(category, request), properties));
+                    }
+
+                    properties.Add(model);
+                }
+            }
+
+            foreach (var category in categories)
+            {
+                rows.Add(category.Key);
+                rows.AddRange(category.Value);
+            }
+
+            return rows;
+        }
+
+        protected abstract IList<IPropertyModel> GetPropertyModels(object dataObject, IDataFactoryRequest request);
+
+        protected virtual ICategoryModel CreateCategoryModel(string displayName, IDataFactoryRequest request) => new CategoryModel(displayName);
+    }
+
+    /// <summary>Orders the rows of the grid: by sort order, then by name.</summary>
+    public class DataModelSortComparer : IComparer<IDataModel>, IComparer
+    {
+        public virtual int Compare(IDataModel lhs, IDataModel rhs)
+        {
+            if (ReferenceEquals(lhs, rhs)) return 0;
+            if (lhs == null) return -1;
+            if (rhs == null) return 1;
+            int order = ((lhs as DataModelBase)?.SortOrder ?? 0).CompareTo((rhs as DataModelBase)?.SortOrder ?? 0);
+            return order != 0 ? order : string.Compare(lhs.DisplayName, rhs.DisplayName, StringComparison.CurrentCulture);
+        }
+
+        int IComparer.Compare(object x, object y) => Compare(x as IDataModel, y as IDataModel);
     }
 }

@@ -2,7 +2,7 @@
 // model of one property shown in the property grid.
 namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 {
-    public interface IPropertyModel
+    public interface IPropertyModel : IDataModel
     {
         string Name { get; }
 

@@ -7,5 +7,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         None,
         Above,
         Below,
+        Unspecified,
+        OutsideRibbon,
     }
 }

@@ -195,6 +195,12 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
 
             return args.Item;
         }
+
+        /// <summary>Tells the clone's handlers that it is no longer used, so that they can let go of it.</summary>
+        public static void DisposeClone(UIElement clone)
+        {
+            clone?.RaiseEvent(new DependencyObjectItemRoutedEventArgs(CloneDisposedEvent, clone, clone));
+        }
     }
 }
 

@@ -23,6 +23,8 @@ namespace ActiproSoftware.Windows.Themes
         Windows8,
         Office2013Light,
         Office2016Colorful,
+        Office2016Dark,
+        Office2016BlueWhite,
     }
 
     /// <summary>A resource dictionary that applies while one of its themes is active.</summary>

@@ -7,10 +7,11 @@ using System.Windows.Media;
 using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.Utilities.MathHelper;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
 using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using Rectangle = LormeNix.Reporting.Utilities.MathHelper.Rectangle;
 
-namespace LormeNix.Reporting.Utilities.GraphicsHelper
+namespace LormeNix.Reporting.FrameImageHelper.Interactive
 {
     /// <summary>
     /// Draws the frame image's primitives into a WPF drawing context. Given an output area, it
