@@ -27,6 +27,11 @@ using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseIn
 using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
 using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
 using IncludeFileInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.IncludeFileInstruction;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
 
 namespace LormeNix.Reporting.ViewModel
 {
@@ -169,9 +174,9 @@ namespace LormeNix.Reporting.ViewModel
             schemeTargetDefinition.FileName = Path.GetFileNameWithoutExtension(xmlResultsPath);
             schemeTargetDefinition.FileType = FileType.Xml;
             schemeTargetDefinition.XmlFileExtension = "xml";
-            schemeTargetDefinition.FileNameType = FileNameType.File;
-            schemeTargetDefinition.FileExistsAction = FileExistsAction.Overwrite;
-            schemeTargetDefinition.FileOpenWithType = FileOpenWithType.None;
+            schemeTargetDefinition.FileNameType = FileNameType.UseFileNameAsEntered;
+            schemeTargetDefinition.FileExistsAction = FileExistsAction.OverwriteTheExistingFile;
+            schemeTargetDefinition.FileOpenWithType = FileOpenWithType.Nothing;
             foreach (var outputReport in previewScheme.OutputReports)
             {
                 outputReport.OverriddenDeliveryDefinition.TargetType = TargetType.None;
@@ -898,17 +903,17 @@ namespace LormeNix.Reporting.ViewModel
 
         private static void WriteFilePostProcessingOptions(TestManager.InstructionSummaryWriter instructionSummaryWriter, DeliveryDefinition deliveryDef)
         {
-            if (deliveryDef.FileOpenWithType != FileOpenWithType.None)
+            if (deliveryDef.FileOpenWithType != FileOpenWithType.Nothing)
             {
                 using (instructionSummaryWriter.CreateContainerElement("PostProcessing"))
                 {
                     instructionSummaryWriter.AddAttribute("OpenWithType", deliveryDef.FileOpenWithType.ToString());
                     instructionSummaryWriter.AddAttribute("RunMode", deliveryDef.FileCommandRunMode.ToString());
-                    if (deliveryDef.FileOpenWithType == FileOpenWithType.Program)
+                    if (deliveryDef.FileOpenWithType == FileOpenWithType.PhysicalProgram)
                     {
                         instructionSummaryWriter.WriteStringElement("Program", deliveryDef.FilePhysicalProgram);
                     }
-                    else if (deliveryDef.FileOpenWithType == FileOpenWithType.OutputProgram)
+                    else if (deliveryDef.FileOpenWithType == FileOpenWithType.LogicalProgram)
                     {
                         // When the logical program is not resolved, its id is written instead.
                         instructionSummaryWriter.WriteStringElement("LogicalProgram", deliveryDef.OutputLogicalProgram?.Name ?? deliveryDef.OutputLogicalProgramId.ToString());

@@ -19,8 +19,11 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
 
         public CascadingPropertySet Parent { get; set; }
 
+        /// <summary>The set values are inherited from; none for a set of its own.</summary>
+        public CascadingPropertySet BaseSet => Parent;
+
         /// <summary>The definitions of the properties that may be set, shared with the parent sets.</summary>
-        public IDictionary<string, PropertyDefinition> Definitions { get; } = new Dictionary<string, PropertyDefinition>();
+        public PropertyDefinitionCollection Definitions { get; } = new PropertyDefinitionCollection();
 
         /// <summary>This set's own values (not those it inherits).</summary>
         public IList<BaseProperty> Values => _values.Values.ToList();
@@ -28,6 +31,55 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
         public void SetPropertyValue(string name, string value)
         {
             _values[name] = new BaseProperty(name, value);
+        }
+
+        /// <summary>Sets the value (a number, flag, id or text), kept as invariant text.</summary>
+        public void SetPropertyValue(string name, object value)
+        {
+            SetPropertyValue(name, Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Sets the property as the grid edited it.</summary>
+        public void SetPropertyValue(BaseProperty property)
+        {
+            _values[property.Name] = property;
+        }
+
+        public void RemoveProperty(string name) => _values.Remove(name);
+
+        /// <summary>The property, from this set or the nearest parent that holds it.</summary>
+        public bool TryFindProperty(string name, out BaseProperty property)
+        {
+            for (CascadingPropertySet set = this; set != null; set = set.Parent)
+            {
+                if (set._values.TryGetValue(name, out property)) return true;
+            }
+            property = null;
+            return false;
+        }
+
+        /// <summary>A copy of this set's own values over the same parent and definitions.</summary>
+        public CascadingPropertySet Clone()
+        {
+            var clone = new CascadingPropertySet { Parent = Parent };
+            foreach (PropertyDefinition definition in Definitions) clone.Definitions.Add(definition);
+            foreach (KeyValuePair<string, BaseProperty> value in _values) clone._values.Add(value.Key, new BaseProperty(value.Key, value.Value.GetStringValue()));
+            return clone;
+        }
+
+        /// <summary>This set's own values as XML elements (Property, with Name and Value).</summary>
+        public System.Xml.Linq.XElement ToXElement(string elementName)
+        {
+            return new System.Xml.Linq.XElement(elementName, _values.Values.Select(property =>
+                new System.Xml.Linq.XElement("Property", new System.Xml.Linq.XAttribute("Name", property.Name), new System.Xml.Linq.XAttribute("Value", property.GetStringValue() ?? string.Empty))));
+        }
+
+        /// <summary>Reads the values that ToXElement wrote.</summary>
+        public void ReadXElement(System.Xml.Linq.XElement element)
+        {
+            if (element == null) return;
+            foreach (System.Xml.Linq.XElement property in element.Elements("Property"))
+                SetPropertyValue((string)property.Attribute("Name"), (string)property.Attribute("Value"));
         }
 
         /// <summary>True when this set holds no value of its own for the property.</summary>
@@ -39,7 +91,7 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
         {
             for (CascadingPropertySet set = this; set != null; set = set.Parent)
             {
-                if (set.Definitions.TryGetValue(name, out PropertyDefinition found))
+                if (set.Definitions.Contains(name) && set.Definitions[name] is PropertyDefinition found)
                 {
                     definition = found;
                     return true;
@@ -107,5 +159,11 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
             }
             return null;
         }
+    }
+
+    /// <summary>The property definitions of a set, by name.</summary>
+    public class PropertyDefinitionCollection : System.Collections.ObjectModel.KeyedCollection<string, PropertyDefinition>
+    {
+        protected override string GetKeyForItem(PropertyDefinition item) => item.Name;
     }
 }

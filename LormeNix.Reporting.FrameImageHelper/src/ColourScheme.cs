@@ -16,8 +16,22 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
             IsUserDefined = false;
         }
 
-        public IDictionary<ColourEntity, string> Colours { get; } = new Dictionary<ColourEntity, string>();
+        public IDictionary<ColourEntity, string> Colours { get; private set; } = new Dictionary<ColourEntity, string>();
 
         public bool TryGetEntityColour(ColourEntity id, out string value) => Colours.TryGetValue(id, out value);
+
+        /// <summary>The colour definitions the scheme sets, by item.</summary>
+        public IEnumerable<KeyValuePair<ColourEntity, string>> DefinedColours => Colours;
+
+        public void Clear() => Colours.Clear();
+
+        public void AddEntityColour(ColourEntity entity, string colourDefinition) => Colours[entity] = colourDefinition;
+
+        public override SettingEntity Clone()
+        {
+            var clone = (ColourScheme)base.Clone();
+            clone.Colours = new Dictionary<ColourEntity, string>(Colours);
+            return clone;
+        }
     }
 }

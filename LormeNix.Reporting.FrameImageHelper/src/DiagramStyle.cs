@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.Utilities.GraphicsHelper;
@@ -36,6 +37,20 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         }
 
         public DimensionStyleOverrides StyleOverrides { get; set; }
-        public CascadingPropertySet StyleProperties { get; }
+        public CascadingPropertySet StyleProperties { get; private set; }
+
+        /// <summary>The id of the supplier's default diagram style, which every other style derives from.</summary>
+        public static readonly Guid DefaultId = new Guid("6A3C1F0E-2B6D-4C5E-9E0A-7D3B2F1C4A10");
+
+        public bool IsDefaultStyle => Id == DefaultId;
+
+        public override SettingEntity Clone()
+        {
+            var clone = (DiagramStyle)base.Clone();
+            clone.StyleProperties = StyleProperties.Clone();
+            clone.StyleOverrides = new DimensionStyleOverrides(StyleOverrides?.ToXml());
+            clone.DimensionSets = DimensionSets.Select(set => set.Clone(Owner)).ToList();
+            return clone;
+        }
     }
 }

@@ -9,13 +9,33 @@ using LormeNix.Reporting.Utilities.MathHelper;
 
 namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
-    public class DimensionInstance
+    public class DimensionInstance : SettingEntity
     {
+        /// <summary>The id of the settings' default dimension, whose values a dimension falls back to.</summary>
+        public static readonly Guid DefaultInstanceId = new Guid("3B7E5A1C-9D2F-4E6B-A0C8-1F4D7E2B5C63");
+
+        /// <summary>The order of the property categories of a dimension in the property grid, by category.</summary>
+        public static readonly IDictionary<string, int> CategoryPriorities = new Dictionary<string, int>();
+
+        public DimensionInstance()
+            : this(null)
+        {
+        }
+
+        public DimensionInstance(ISettingsDatabase owner)
+            : base(owner)
+        {
+        }
+
         public DimensionDefinition Definition { get; set; } = new DimensionDefinition();
-        public string Description { get; set; }
-        public string DisplayName { get; set; }
-        public Guid Id { get; set; }
         public CascadingPropertySet Properties { get; set; } = new CascadingPropertySet();
         public DimensionStyleOverride StyleOverride { get; set; }
+
+        public override SettingEntity Clone()
+        {
+            var clone = (DimensionInstance)base.Clone();
+            clone.Properties = Properties.Clone();
+            return clone;
+        }
     }
 }

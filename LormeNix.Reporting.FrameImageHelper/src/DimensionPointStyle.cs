@@ -11,7 +11,21 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
 {
     public class DimensionPointStyle
     {
+        /// <summary>The order of the property categories of a dimension point in the property grid, by category.</summary>
+        public static readonly IDictionary<string, int> StyleCategoryPriorities = new Dictionary<string, int>();
+
         public FramePoint PointId { get; set; }
         public CascadingPropertySet PointOptions { get; set; }
+
+        /// <summary>A point style at the frame point, with no options of its own.</summary>
+        public static DimensionPointStyle Create(FramePoint pointId) => new DimensionPointStyle { PointId = pointId, PointOptions = new CascadingPropertySet() };
+
+        public void UpdatePosition(FramePoint pointId) => PointId = pointId;
+
+        /// <summary>A copy of the point style, for other settings.</summary>
+        public DimensionPointStyle Clone(ISettingsDatabase owner)
+        {
+            return new DimensionPointStyle { PointId = PointId, PointOptions = PointOptions?.Clone() ?? new CascadingPropertySet() };
+        }
     }
 }

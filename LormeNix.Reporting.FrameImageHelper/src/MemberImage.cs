@@ -124,11 +124,26 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
             IsUserDefined = true;
         }
 
-        public MemberDiagramStyle Clone()
+        public override SettingEntity Clone()
         {
-            var clone = (MemberDiagramStyle)MemberwiseClone();
+            var clone = (MemberDiagramStyle)base.Clone();
+            clone.StyleProperties = StyleProperties.Clone();
             clone._shapeStyles = new List<MemberShapeStyle>(_shapeStyles);
             return clone;
+        }
+
+        /// <summary>The style as the stored row of the member image settings (its properties and shape styles in the definition XML).</summary>
+        public static explicit operator LormeNix.Reporting.RawDataAccess.MemberImage.MemberDiagramStyleObject(MemberDiagramStyle style)
+        {
+            System.Xml.Linq.XElement definition = style.StyleProperties.ToXElement("Definition");
+            foreach (MemberShapeStyle shapeStyle in style._shapeStyles)
+            {
+                System.Xml.Linq.XElement element = shapeStyle.Style.ToXElement("ShapeStyle");
+                element.Add(new System.Xml.Linq.XAttribute("Shape", shapeStyle.Shape));
+                definition.Add(element);
+            }
+            return new LormeNix.Reporting.RawDataAccess.MemberImage.MemberDiagramStyleObject(style.Id, style.DisplayName, style.Description, style.IsUserDefined,
+                definition.ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
         }
     }
 }

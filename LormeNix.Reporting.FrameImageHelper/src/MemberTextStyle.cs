@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Reporting.FrameImageHelper.Enumerations;
 using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
@@ -21,5 +22,19 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
 
         public MemberTypeTextStyle DefaultStyle { get; set; }
         public IList<MemberTypeTextStyle> MemberTypeSpecializations { get; set; }
+
+        /// <summary>Keeps the given member type styles in place of those the style had.</summary>
+        public void UpdateSpecialisationStyles(IEnumerable<MemberTypeTextStyle> specialisations)
+        {
+            MemberTypeSpecializations = new List<MemberTypeTextStyle>(specialisations);
+        }
+
+        public override SettingEntity Clone()
+        {
+            var clone = (MemberTextStyle)base.Clone();
+            clone.DefaultStyle = DefaultStyle?.Clone();
+            clone.MemberTypeSpecializations = MemberTypeSpecializations?.Select(style => style.Clone()).ToList();
+            return clone;
+        }
     }
 }

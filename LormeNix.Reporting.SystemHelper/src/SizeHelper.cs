@@ -36,5 +36,15 @@ namespace LormeNix.Reporting.SystemHelper
             unit = candidateUnit;
             return true;
         }
+    
+        /// <summary>Whether the text is a size in the culture.</summary>
+        public static bool IsValidSize(CultureInfo culture, string text) => TryParseSize(culture, text, out _, out _);
+
+        /// <summary>The size written in one culture, written in another (a text that is no size is returned as it is).</summary>
+        public static string ConvertCultures(CultureInfo from, CultureInfo to, string text)
+        {
+            if (!TryParseSize(from, text, out double value, out string unit)) return text;
+            return value.ToString(to) + unit;
+        }
     }
 }

@@ -39,6 +39,8 @@ using LormeNix.Reporting.View.Viewer;
 using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Designer;
 using LormeNix.Reporting.ViewModel.Viewer;
+using SetZoomViewModel = LormeNix.Reporting.ViewModel.Designer.SetZoomViewModel;
+using OptionsWindowViewModel = LormeNix.Reporting.ViewModel.Designer.OptionsWindowViewModel;
 
 namespace LormeNix.Reporting.ViewModel.Composer
 {

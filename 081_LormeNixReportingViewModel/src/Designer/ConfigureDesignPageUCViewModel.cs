@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using LormeNix.Reporting.ViewModel.Composer;
+using DelegateCommand = LormeNix.Reporting.Controls.DelegateCommand;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

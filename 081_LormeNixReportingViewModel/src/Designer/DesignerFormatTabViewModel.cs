@@ -18,6 +18,7 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.ViewModel.Commands;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

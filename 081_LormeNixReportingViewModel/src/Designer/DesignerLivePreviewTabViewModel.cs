@@ -13,6 +13,7 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Commands;
 using LormeNix.Reporting.View.Enumerations;
 using LormeNix.Infrastructure.ManagerBC;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

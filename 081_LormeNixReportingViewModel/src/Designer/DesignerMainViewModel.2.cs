@@ -59,6 +59,7 @@ using LormeNix.Reporting.ViewModel.Designer.PropertyBinding;
 using LormeNix.Reporting.ViewModel.Designer.Wizard;
 using Environment = System.Environment;
 using Rectangle = System.Windows.Shapes.Rectangle;
+using QuickAccessToolBarLocation = ActiproSoftware.Windows.Controls.Ribbon.QuickAccessToolBarLocation;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -221,7 +222,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             // Default is replaced by Below and written back to the settings, so later reads never
             // see Default.
-            if (ReportDesignerSettings.Instance.QatLocation == QuickAccessToolBarLocation.Default)
+            if (ReportDesignerSettings.Instance.QatLocation == QuickAccessToolBarLocation.Unspecified)
             {
                 ReportDesignerSettings.Instance.QatLocation = QuickAccessToolBarLocation.Below;
             }

@@ -69,6 +69,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using LormeNix.Utilities.Configuration;
+using ManagerBCMapper = LormeNix.Infrastructure.ManagerBC.ManagerBCMapper;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -881,8 +882,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             public override void Execute(object parameter)
             {
-                OpenDesignReportingItemWindow dialog = new(persistFor: Enumerations.PersistFor.Save);
-                var viewModel = new OpenDesignReportingItemViewModel(true, Enumerations.PersistFor.Save);
+                OpenDesignReportingItemWindow dialog = new(persistFor: View.Enumerations.PersistFor.Designer);
+                var viewModel = new OpenDesignReportingItemViewModel(true, View.Enumerations.PersistFor.Designer);
                 dialog.DataContext = viewModel;
 
                 bool? dialogResult = dialog.ShowDialog();

@@ -71,6 +71,8 @@ using LormeNix.Reporting.Services.Wpf.ReportEngine.Client;
 using LormeNix.Reporting.Services.Wpf.DeliveryService.Client;
 using LormeNix.Reporting.Helper.Settings;
 using LormeNix.Reporting.Helper.FileFormats;
+using PersistFor = LormeNix.Reporting.View.Enumerations.PersistFor;
+using BaseDesignItem = LormeNix.Reporting.DesignerModel.BaseDesignItem;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -174,7 +176,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     context.AddMementoChangeSource(designReport, designReport.Settings as IDocumentMemento);
                     ReportDefinitionSettingsViewModel viewModel = new ReportDefinitionSettingsViewModel(
                         designReport.Settings, designReport.GetReportDefinition(), isViewOnly: false);
-                    ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow((ReportDefinitionSettingsWindow.HelpContextKey)HelpContextKey.DialogSettingsParameterReports)
+                    ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.DesignerDefaults)
                     {
                         DataContext = viewModel
                     };
@@ -859,9 +861,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 if (model != null)
                 {
                     // Get the window up and ready to go.
-                    OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(PersistFor.SubreportLibrary);
+                    OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(PersistFor.Subreport);
                     OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(
-                        fromItem: true, persistFor: PersistFor.SubreportLibrary);
+                        fromItem: true, persistFor: PersistFor.Subreport);
                     window.Owner = WindowHelper.GetActiveWindow();
                     window.DataContext = viewModel;
 

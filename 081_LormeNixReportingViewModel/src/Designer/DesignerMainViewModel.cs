@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using LormeNix.Reporting.DesignerModel;
 using LormeNix.Reporting.View.Designer;
+using ErrorSeverity = LormeNix.Reporting.ReportEngine.Core.ErrorSeverity;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

@@ -10,6 +10,7 @@ using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Viewer;
+using ReportingResourceHelper = LormeNix.Reporting.Resources.ReportingResourceHelper;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

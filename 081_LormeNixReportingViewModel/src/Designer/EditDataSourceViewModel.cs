@@ -17,6 +17,7 @@ using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.ViewModel.Commands;
+using DesignReport = LormeNix.Reporting.DesignerModel.Layout.DesignReport;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

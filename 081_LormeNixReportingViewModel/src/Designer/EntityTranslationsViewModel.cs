@@ -28,6 +28,7 @@ using LormeNix.Reporting.RawDataAccess.EntityTranslations;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.ViewModel.Viewer;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

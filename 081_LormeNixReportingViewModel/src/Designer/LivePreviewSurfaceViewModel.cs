@@ -11,6 +11,8 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View.Designer;
+using Action = System.Action;
+using Page = LormeNix.Reporting.ReportEngine.Core.Page;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

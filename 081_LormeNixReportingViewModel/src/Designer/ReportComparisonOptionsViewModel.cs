@@ -18,6 +18,7 @@ using LormeNix.Reporting.View.Designer;
 using LormeNix.Reporting.WPF.Helper;
 using LormeNix.Reporting.WPF.FontSelection;
 using Size = System.Drawing.Size;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 #endregion
 

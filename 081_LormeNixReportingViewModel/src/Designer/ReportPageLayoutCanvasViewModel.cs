@@ -14,6 +14,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -473,7 +474,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			CanvasDragThumbDelta eventArgs = parameter as CanvasDragThumbDelta;
 			if (eventArgs != null && eventArgs.DraggedObject != null && this._reportPage != null)
 			{
-				DesignReportPageMargin draggedMargin = eventArgs.DraggedObject as DesignReportPageMargin;
+				DesignRSize draggedMargin = eventArgs.DraggedObject as DesignRSize;
 				if (draggedMargin != null)
 				{
 					if (draggedMargin == this._reportPage.LeftPageMargin)

@@ -29,6 +29,7 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Designer;
 using static LormeNix.Reporting.View.MultiValueSelectionListUC;
 using LormeNix.Reporting.ViewModel.Viewer;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

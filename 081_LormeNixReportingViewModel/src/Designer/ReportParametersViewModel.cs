@@ -57,6 +57,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 using LormeNix.Reporting.ViewModel.Viewer;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {

@@ -28,6 +28,8 @@ using LormeNix.Reporting.ReportEngine.Helpers;
 using System.IO.IsolatedStorage;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.Output;
+using Matrix = System.Windows.Media.Matrix;
+using Rectangle = System.Drawing.Rectangle;
 
 
 namespace LormeNix.Reporting.ViewModel.Designer

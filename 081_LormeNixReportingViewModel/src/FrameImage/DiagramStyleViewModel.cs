@@ -18,6 +18,7 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.FrameImage;
 using LormeNix.Foundation.Utilities.Collections;
 using System.Linq;
+using DimensionSetType = LormeNix.Reporting.FrameImageHelper.Enumerations.DimensionSetType;
 
 namespace LormeNix.Reporting.ViewModel.FrameImage
 {
@@ -223,13 +224,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
             string displayName;
             switch (dimensionSet.SetType)
             {
-                case DimensionSetType.Application:
+                case DimensionSetType.TrussApplication:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_ApplicationSummary"), dimensionSet.TrussApplication.ToString());
                     break;
-                case DimensionSetType.Type:
+                case DimensionSetType.TrussType:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_TrussTypeSummary"), dimensionSet.TrussType);
                     break;
-                case DimensionSetType.Member:
+                case DimensionSetType.Part:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_PartSummary"), dimensionSet.TrussPartId);
                     break;
                 default:
@@ -253,7 +254,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                 // later one starts as an Application set.
                 if (_dimensionSets.Count > 0)
                 {
-                    newSet.SetType = DimensionSetType.Application;
+                    newSet.SetType = DimensionSetType.TrussApplication;
                 }
 
                 // -1 marks "new"; a live "New" save from the child dialog sets this to the

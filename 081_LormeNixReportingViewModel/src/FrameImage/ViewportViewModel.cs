@@ -9,6 +9,7 @@ using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Resources;
+using LormeNix.Reporting.SystemHelper;
 
 namespace LormeNix.Reporting.ViewModel.FrameImage
 {

@@ -712,7 +712,7 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
                             // A cut near 0 or near ±90 degrees runs straight up with no horizontal
                             // step. This also keeps Tan away from zero and infinity in the
                             // branches below.
-                            if (Tolerance.IsNearZero(angleRad, 0.001) || Tolerance.IsNearZero(Math.Abs(angleRad) - Angle.HalfPi, 0.001))
+                            if (Tolerance.IsNearZero(angleRad, 0.001) || Tolerance.IsNearZero(Math.Abs(angleRad) - Angle.HALF_PI, 0.001))
                             {
                                 cutEnd.Y += cutDepth;
                             }

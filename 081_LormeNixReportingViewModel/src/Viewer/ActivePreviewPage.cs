@@ -15,6 +15,7 @@ using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View.Enumerations;
 using LormeNix.Reporting.View.ViewModel.Viewer;
 using System.Windows;
+using ParameterValue = LormeNix.Reporting.BusinessEntities.OutputContext.ParameterValue;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

@@ -4,6 +4,7 @@ using LormeNix.Foundation.Validation;
 using LormeNix.Reporting.BusinessEntities.OutputContext;
 using LormeNix.Reporting.BusinessLogic.OutputContext;
 using LormeNix.Reporting.ReportEngine.Core;
+using ParameterValue = LormeNix.Reporting.BusinessEntities.OutputContext.ParameterValue;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

@@ -8,6 +8,7 @@ using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.Exceptions;
 using LormeNix.Reporting.Resources;
+using LormeNix.Reporting.SystemHelper;
 using static LormeNix.Reporting.SystemHelper.PathHelper;
 using LormeNix.Reporting.UI.ImageHelper;
 using LormeNix.Reporting.UI.WindowDataActivators;

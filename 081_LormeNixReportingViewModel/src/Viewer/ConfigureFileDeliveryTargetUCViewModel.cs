@@ -26,6 +26,7 @@ using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
 using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
 using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
 using ImageCompression = LormeNix.Reporting.BusinessEntities.Output.ImageCompression;
+using CommandRunType = LormeNix.Reporting.BusinessEntities.Output.CommandRunType;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

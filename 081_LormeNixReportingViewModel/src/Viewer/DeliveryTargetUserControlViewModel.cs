@@ -26,6 +26,8 @@ using LormeNix.Reporting.ResourceManagement;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.ViewModel.Commands;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

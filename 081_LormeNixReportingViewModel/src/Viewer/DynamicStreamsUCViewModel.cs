@@ -34,6 +34,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     using LormeNix.Reporting.View;
 
     using Entity = LormeNix.Reporting.BusinessEntities.Output.OutputScheme;
+    using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
+    using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
 
     public class DynamicStreamsUCViewModel : BaseViewModel<Entity>
     {

@@ -33,6 +33,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.View.Viewer;
 using LormeNix.Reporting.ViewModel.Commands;
+using Action = System.Action;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

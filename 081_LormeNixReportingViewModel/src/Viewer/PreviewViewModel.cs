@@ -33,6 +33,9 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using LormeNix.Foundation.Core.Exceptions;
 using BaseInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.BaseInstruction;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using ProcessingCommandInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ProcessingCommandInstruction;
+using ReportInstruction = LormeNix.Reporting.BusinessEntities.DataCollation.ReportInstruction;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

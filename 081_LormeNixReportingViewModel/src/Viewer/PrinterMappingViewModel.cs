@@ -20,6 +20,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
   using static LormeNix.Reporting.BusinessManagers.Helpers.LoggedInUserHelper;
   using static LormeNix.Reporting.BusinessManagers.SecurityLogic.ReportingSecurityManager;
   using static LormeNix.Reporting.Services.PageProcessingService.Rendering.PageRendering;
+  using BrokenRule = LormeNix.Foundation.Validation.BrokenRule;
 
   /// <summary>
   /// View model for the printer mapping dialog. Each logical printer gets one row, and that row

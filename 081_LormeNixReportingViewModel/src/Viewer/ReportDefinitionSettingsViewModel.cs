@@ -31,6 +31,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using Visibility = System.Windows.Visibility;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

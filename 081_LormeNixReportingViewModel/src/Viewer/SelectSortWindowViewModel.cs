@@ -13,6 +13,7 @@ using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.ViewModel.Commands;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

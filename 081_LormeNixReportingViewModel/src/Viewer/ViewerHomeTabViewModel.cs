@@ -256,7 +256,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
             // Enabled only when no preview mode is active, an output report is current, and the
             // report is being viewed (Report or Both).
-            return this.ViewerMainViewModel.ActivePreviewMode == ViewerPreviewMode.None
+            return this.ViewerMainViewModel.ActivePreviewMode == ActivePreviewType.None
                    && this.ViewerMainViewModel.CurrentOutputReport != null
                    && (ViewWhatState == ViewWhat.Report || ViewWhatState == ViewWhat.Both);
         }
@@ -276,7 +276,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
 
             return this.ViewerMainViewModel.ShrinkToFitIsEnabled
-                   && this.ViewerMainViewModel.ActivePreviewMode == ViewerPreviewMode.None
+                   && this.ViewerMainViewModel.ActivePreviewMode == ActivePreviewType.None
                    && (this.ViewWhatState == ViewWhat.Both || this.ViewWhatState == ViewWhat.Report);
         }
 
@@ -311,7 +311,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // Find is blocked while pages are being processed and needs paged output in the
             // preview.
             return !this.ViewerMainViewModel.PageProcessingInProgress &&
-                   this.ViewerMainViewModel.ActivePreviewMode == ViewerPreviewMode.None &&
+                   this.ViewerMainViewModel.ActivePreviewMode == ActivePreviewType.None &&
                    this.ViewerMainViewModel.PreviewViewModel != null &&
                    this.ViewerMainViewModel.PreviewViewModel.HasPagedOutput &&
                    (this.ViewerMainViewModel.ViewWhatState == ViewWhat.Both || this.ViewerMainViewModel.ViewWhatState == ViewWhat.Report);

@@ -56,6 +56,9 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Visibility = System.Windows.Visibility;
 using Page = System.Windows.Controls.Page;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
+using Action = System.Action;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {

@@ -29,6 +29,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// <summary>
         /// Uses Adobe PDF Reader to open a pdf stream, issue an internal print command, and then close the application
         /// </summary>
-        PrintPdfStream
+        PrintPdfStream,
+        Unassigned,
     }
 }

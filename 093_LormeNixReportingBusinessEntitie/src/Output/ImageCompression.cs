@@ -18,6 +18,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// <summary>
         /// The least compression (highest file size, highest quality).
         /// </summary>
-        Low
+        Low,
+        Tiff,
     }
 }

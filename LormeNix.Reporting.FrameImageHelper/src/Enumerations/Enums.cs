@@ -62,7 +62,8 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
     {
         None,
         Double,
-        Partial
+        Partial,
+        Single,
     }
 
     public enum BigBearingInnerStyle

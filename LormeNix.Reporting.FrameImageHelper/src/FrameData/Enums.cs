@@ -420,6 +420,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         ConcreteFloorAttic,
         Piggyback,
         ProfilePlanView,
+        Undefined,
     }
 
     public enum WallMaterialType

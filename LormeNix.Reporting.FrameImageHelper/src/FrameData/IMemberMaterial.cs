@@ -11,6 +11,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
     public interface IMemberMaterial
     {
         double Depth { get; }
+        double StockLength { get; }
         string Grade { get; }
         string Species { get; }
         double Width { get; }

@@ -28,5 +28,31 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         public bool ShowOddWidth { get; set; }
         public double TextSizeInPoints { get; set; }
         public double VerticalOffsetInPoints { get; set; }
+
+        /// <summary>The offsets and text size as invariant-culture size texts in points ("4pt").</summary>
+        public string Offset { get => ToPoints(OffsetInPoints); set => OffsetInPoints = FromPoints(value); }
+
+        public string VerticalOffset { get => ToPoints(VerticalOffsetInPoints); set => VerticalOffsetInPoints = FromPoints(value); }
+
+        public string TextSize { get => ToPoints(TextSizeInPoints); set => TextSizeInPoints = FromPoints(value); }
+
+        public MemberTypeTextStyle Clone() => (MemberTypeTextStyle)MemberwiseClone();
+
+        private static string ToPoints(double points) => points.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
+
+        /// <summary>A size text in points; a size in mm, cm or inches is converted, a bare number read as points.</summary>
+        private static double FromPoints(string size)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(size ?? string.Empty, @"^\s*([-+]?[0-9]*\.?[0-9]+)\s*(pt|mm|cm|in)?\s*$");
+            if (!match.Success) return 0.0;
+            double value = double.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            switch (match.Groups[2].Value)
+            {
+                case "mm": return value * 72.0 / 25.4;
+                case "cm": return value * 72.0 / 2.54;
+                case "in": return value * 72.0;
+                default: return value;
+            }
+        }
     }
 }

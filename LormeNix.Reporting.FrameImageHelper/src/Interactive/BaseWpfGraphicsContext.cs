@@ -20,6 +20,9 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
     /// </summary>
     public class BaseWpfGraphicsContext : ISimpleGraphicsContext
     {
+        /// <summary>Orders interactive parts by the order they are drawn in, lowest first.</summary>
+        public static int CompareByZOrder(IBaseInteractive lhs, IBaseInteractive rhs) => lhs.ZOrder.CompareTo(rhs.ZOrder);
+
         private const double DeviceUnitsPerInch = 96.0;
         private readonly DrawingContext _context;
         private readonly Rect? _outputArea;

@@ -20,6 +20,9 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
     {
         Vector2 Origin { get; }
 
+        /// <summary>The order the part is drawn in: a part of higher order is drawn over those of lower.</summary>
+        int ZOrder { get; }
+
         /// <summary>The outline: a polygon, a line (two points) or a point's radii (one point).</summary>
         IList<Vector2> Bounds { get; }
 

@@ -11,5 +11,7 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
 
         /// <summary>The kind of setting entity that the property names.</summary>
         public System.Type EntityType { get; }
+
+        public override BaseProperty CreateProperty(object value) => new EntityProperty(this, value as System.Guid?);
     }
 }

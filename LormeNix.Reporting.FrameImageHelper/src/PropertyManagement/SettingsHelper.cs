@@ -13,6 +13,15 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
             return new FrameSettings(new FrameImageSettingsContext(settingsXml));
         }
 
+        /// <summary>The settings as the XML that ParseFrameSettings reads.</summary>
+        public static string SerializeFrameSettings(FrameSettings settings)
+        {
+            var text = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture);
+            using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                settings.Serialize(writer);
+            return text.ToString();
+        }
+
         public static MemberSettings ParseMemberSettings(string settingsXml)
         {
             return new MemberSettings(new MemberImageSettingsContext(settingsXml));

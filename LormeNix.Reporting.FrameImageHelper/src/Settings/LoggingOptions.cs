@@ -19,5 +19,13 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         public bool IncludeMissingPoints { get; set; }
         public bool IsEnabled { get; set; }
         public bool IsVerbose { get; set; }
+
+        /// <summary>The file the renderer writes its log to.</summary>
+        public string LogFilePath { get; set; }
+
+        /// <summary>Whether entries are added to the file rather than replacing it.</summary>
+        public bool AppendEntries { get; set; }
+
+        public LoggingOptions Clone() => (LoggingOptions)MemberwiseClone();
     }
 }

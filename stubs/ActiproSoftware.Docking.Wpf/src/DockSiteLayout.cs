@@ -23,7 +23,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
         public Rect StandardMdiBounds { get; set; } = new Rect(0, 0, double.NaN, double.NaN);
     }
 
-    public class ToolWindow : DockingWindow
+    public partial class ToolWindow : DockingWindow
     {
     }
 

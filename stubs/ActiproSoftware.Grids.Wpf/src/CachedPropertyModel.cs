@@ -12,7 +12,7 @@ using System.Windows.Controls;
 
 namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 {
-    public abstract class CachedPropertyModelBase : DataModelBase, IPropertyModel, IDisposable
+    public abstract class CachedPropertyModelBase : DataModelBase, IPropertyModel
     {
         public virtual string Name => NameCore;
 
@@ -135,6 +135,8 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
             throw new NotSupportedException("No child can be added to the property.");
         }
 
+        public void Refresh() => Refresh(PropertyRefreshReason.Normal);
+
         /// <summary>Tells the grid to read the model (and its children) again.</summary>
         public virtual void Refresh(PropertyRefreshReason reason)
         {
@@ -147,14 +149,20 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         {
         }
 
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
+    }
+}
 
-        protected virtual void Dispose(bool disposing)
+namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
+{
+    /// <summary>A property row that stands for the same property of several selected objects, each a child row.</summary>
+    public class MergedPropertyModel : CachedPropertyModelBase
+    {
+        public IList<IDataModel> Children { get; } = new List<IDataModel>();
+
+        public override object Value
         {
+            get { return (Children.FirstOrDefault() as IPropertyModel)?.Value; }
+            set { foreach (IPropertyModel child in Children.OfType<IPropertyModel>()) child.Value = value; }
         }
     }
 }

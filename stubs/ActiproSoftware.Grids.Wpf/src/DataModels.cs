@@ -43,7 +43,7 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
     }
 
     /// <summary>One row of the grid.</summary>
-    public interface IDataModel
+    public interface IDataModel : IDisposable
     {
         string DisplayName { get; }
     }
@@ -52,6 +52,15 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
     public interface IDataFactoryRequest
     {
         IEnumerable DataObjects { get; }
+
+        /// <summary>The row whose child rows are asked for; none for the grid's top rows.</summary>
+        IDataModel Parent { get; }
+
+        /// <summary>Whether the grid groups the rows under their categories.</summary>
+        bool IsCategorized { get; }
+
+        /// <summary>The category of the rows that name none.</summary>
+        string MiscCategoryName { get; }
     }
 
     /// <summary>Makes the rows of the grid for the selected objects.</summary>
@@ -67,12 +76,43 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 
         public abstract string DisplayName { get; }
 
+        private bool _isExpanded;
+
         /// <summary>Orders the row among its siblings before their names do.</summary>
         public int SortOrder { get; set; }
+
+        /// <summary>The row this row is a child of; none for a top row.</summary>
+        public IDataModel Parent { get; set; }
+
+        /// <summary>Whether the row shows its child rows.</summary>
+        public bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set
+            {
+                if (_isExpanded == value) return;
+                _isExpanded = value;
+                OnPropertyChanged(new PropertyChangedEventArgs(nameof(IsExpanded)));
+            }
+        }
+
+        /// <summary>Whether the row has been set up; a derived row sets it once its traits are read.</summary>
+        protected bool IsInitialized { get; set; }
 
         protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
         {
             PropertyChanged?.Invoke(this, e);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>Lets go of what the row holds; a row that holds nothing has nothing to do.</summary>
+        protected virtual void Dispose(bool disposing)
+        {
         }
     }
 
@@ -92,6 +132,12 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         }
 
         public override string DisplayName => _displayName;
+
+        /// <summary>The rows under the category.</summary>
+        public IList<IDataModel> Children { get; } = new List<IDataModel>();
+
+        /// <summary>The text that describes the category.</summary>
+        public string Description { get; set; }
     }
 
     /// <summary>A property row of a target object, read and written through a PropertyDescriptor.</summary>
@@ -179,6 +225,8 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
             Value = values[(values.IndexOf(Value) + 1) % values.Count];
             return true;
         }
+
+        public void Refresh() => Refresh(PropertyRefreshReason.Normal);
 
         /// <summary>Tells the grid to read the model again.</summary>
         public void Refresh(PropertyRefreshReason reason)

@@ -18,6 +18,9 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
         /// <summary>The converter that turns the property's values into text and back.</summary>
         System.ComponentModel.TypeConverter Converter { get; }
 
+        /// <summary>Tells the grid to read the model again.</summary>
+        void Refresh();
+
         /// <summary>The property's value on each of its targets.</summary>
         System.Collections.Generic.IList<object> Values { get; }
     }

@@ -91,6 +91,12 @@ namespace ActiproSoftware.Windows.Controls.Grids
             }
 
             public IEnumerable DataObjects { get; }
+
+            public IDataModel Parent => null;
+
+            public bool IsCategorized => true;
+
+            public string MiscCategoryName => "Misc";
         }
     }
 

@@ -9,6 +9,14 @@ using System.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.UI;
 
+namespace ActiproSoftware.Windows.Controls.Ribbon
+{
+    /// <summary>A collection of ribbon controls (the quick access toolbar's items), telling its listeners when it changes.</summary>
+    public class RibbonControlCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>
+    {
+    }
+}
+
 namespace ActiproSoftware.Windows.Controls.Ribbon.Customization
 {
     /// <summary>A control of the ribbon, as a customization list shows it.</summary>
@@ -79,7 +87,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Customization
             ribbon.QuickAccessToolBarItems.Clear();
             foreach (RibbonControlReference item in items)
             {
-                if (item.Control is FrameworkElement element) ribbon.QuickAccessToolBarItems.Add(element);
+                if (item.Control != null) ribbon.QuickAccessToolBarItems.Add(item.Control);
             }
         }
 
@@ -88,7 +96,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Customization
         {
             foreach (RibbonControlReference item in items)
             {
-                if (!ribbon.QuickAccessToolBarItems.Contains(item.Control as FrameworkElement)) CloneService.DisposeClone(item.Control);
+                if (!ribbon.QuickAccessToolBarItems.Contains(item.Control)) CloneService.DisposeClone(item.Control);
             }
         }
 

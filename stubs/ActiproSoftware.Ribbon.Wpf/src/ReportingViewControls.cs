@@ -46,7 +46,25 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         public ObservableCollection<UIElement> TabPanelItems { get; } = new ObservableCollection<UIElement>();
 
         public static readonly DependencyProperty QuickAccessToolBarLocationProperty =
-            DependencyProperty.Register("QuickAccessToolBarLocation", typeof(QuickAccessToolBarLocation), typeof(Ribbon), new PropertyMetadata(QuickAccessToolBarLocation.Above));
+            DependencyProperty.Register("QuickAccessToolBarLocation", typeof(QuickAccessToolBarLocation), typeof(Ribbon), new PropertyMetadata(QuickAccessToolBarLocation.Above, OnQuickAccessToolBarLocationChanged));
+
+        public static readonly RoutedEvent QuickAccessToolBarLocationChangedEvent =
+            EventManager.RegisterRoutedEvent("QuickAccessToolBarLocationChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(Ribbon));
+
+        /// <summary>Raised when the quick access toolbar is moved.</summary>
+        public event RoutedEventHandler QuickAccessToolBarLocationChanged
+        {
+            add { AddHandler(QuickAccessToolBarLocationChangedEvent, value); }
+            remove { RemoveHandler(QuickAccessToolBarLocationChangedEvent, value); }
+        }
+
+        /// <summary>Whether the toolbar's menu offers the item that opens its customization.</summary>
+        public bool IsCustomizeQuickAccessToolBarMenuItemVisible { get; set; }
+
+        private static void OnQuickAccessToolBarLocationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Ribbon)d).RaiseEvent(new RoutedEventArgs(QuickAccessToolBarLocationChangedEvent));
+        }
 
         /// <summary>Where the quick access toolbar stands.</summary>
         public QuickAccessToolBarLocation QuickAccessToolBarLocation
@@ -56,12 +74,12 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         }
 
         /// <summary>The ribbon's controls the user put on the quick access toolbar.</summary>
-        public ObservableCollection<FrameworkElement> QuickAccessToolBarItems { get; } = new ObservableCollection<FrameworkElement>();
+        public RibbonControlCollection<UIElement> QuickAccessToolBarItems { get; } = new RibbonControlCollection<UIElement>();
 
         /// <summary>The quick access toolbar's controls, by name, as XML that DeserializeQuickAccessToolBarItems reads.</summary>
         public string SerializeQuickAccessToolBarItems()
         {
-            return new XElement("QuickAccessToolBar", QuickAccessToolBarItems.Select(item => new XElement("Item", new XAttribute("Name", item.Name ?? string.Empty)))).ToString();
+            return new XElement("QuickAccessToolBar", QuickAccessToolBarItems.Select(item => new XElement("Item", new XAttribute("Name", (item as FrameworkElement)?.Name ?? string.Empty)))).ToString();
         }
 
         /// <summary>
