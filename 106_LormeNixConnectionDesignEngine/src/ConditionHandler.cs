@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -91,7 +92,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 {
                                     switch (hangerCondition.ConditionType)
                                     {
-                                        case HangerConditionType.None:
+                                        case HangerConditionType.Unknown:
                                             break;
                                         case HangerConditionType.TopMount:
                                             return Mount.TopMounted;
@@ -270,7 +271,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                             // supporting member and a nonzero fixing height gets
                                             // an alternate depth. The dimension check accepts that
                                             // depth when the main depth fails.
-                                            if (database.GetDataAccess().GetRegion() == LormeNixRegion.US &&
+                                            if (database.GetDataAccess().GetRegion() == LormeNixRegion.NA &&
                                                 isSupporting &&
                                                 connection.SupportingConstructs.Count == 1 &&
                                                 connection.SupportingConstructs[0].FixingHeight != 0f)
@@ -459,7 +460,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.Strap:
+                                    case HangerConditionType.StrapLength:
 
                                         strapConditionCheck = HangerStrapLengthConditionCheck;
                                         if (!strapConditionCheck(hangerCondition, connection, options, conditionFailure))
@@ -490,7 +491,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         }
 
                                         break;
-                                    case HangerConditionType.EndVerticalSetback:
+                                    case HangerConditionType.EndVerticalSetbackDistance:
                                         // The setback check applies only to girder J hangers that
                                         // have at least one supporting construct. Otherwise the
                                         // current result is kept.
@@ -528,7 +529,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.IJoistSupport:
+                                    case HangerConditionType.IJoistSupportRequired:
 
                                         iJoistSupportConditionCheck = HangerIJoistSupportConditionCheck;
                                         if (!iJoistSupportConditionCheck(hangerCondition, connection, conditionFailure))
@@ -542,7 +543,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.AntiSplitDesignExtension:
+                                    case HangerConditionType.AntiSplitPlateDesignExtension:
 
                                         antiSplitPlateConditionCheck = HangerAntiSplitDesignExtensionConditionCheck;
                                         if (!antiSplitPlateConditionCheck(hangerCondition, connection, construct, conditionFailure))
@@ -617,7 +618,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                                         break;
 
-                                    case HangerConditionType.None:
+                                    case HangerConditionType.Unknown:
                                         break;
 
                                     // Condition types with no handler here always fail.
@@ -683,7 +684,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // A None type or usage acts as a wildcard. Each kept term is preceded by
                         // the operator last seen before it. The leading operator is dropped, so
                         // the result always starts with an identifier.
-                        if (getType == HangerConditionType.None || hangerCondition.ConditionType == getType)
+                        if (getType == HangerConditionType.Unknown || hangerCondition.ConditionType == getType)
                         {
                             if (getUsageType == HangerConditionUsageType.None || hangerCondition.ConditionUsageType == getUsageType)
                             {
@@ -1112,7 +1113,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     float supportingBackEdgeDepth;
                     Point2D connectionTabStart;
 
-                    if (region == LormeNixRegion.US)
+                    if (region == LormeNixRegion.NA)
                     {
                         upper = supportingConstruct.UpperConnectionPoint;
                         lower = supportingConstruct.LowerConnectionPoint;
@@ -1520,7 +1521,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // The last top chord crossed by the vertical line through the centre is
                         // used. Its bounding box gives the height, and its X extent clipped to the
                         // required width gives the width.
-                        if (element.Type == ElementType.TOP_CHORD && LineIntersectPoly(line, mbr.Polygon))
+                        if (element.Type == ElementType.TopChord && LineIntersectPoly(line, mbr.Polygon))
                         {
                             constructWop = element;
                         }
@@ -1791,7 +1792,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         // is the required strap length when one is set.
                         supportedDepth = connection.ConnectionType == ConnectionType.JHanger && options != null && options.MinimiseStrapLength && connection.SupportedConstructs.RequiredStrapLength != null
                             ? connection.SupportedConstructs.RequiredStrapLength
-                            : GetOverallDepth(connection.SupportedConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength);
+                            : GetOverallDepth(connection.SupportedConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumRequired);
                     }
 
                     // Get supporting construct
@@ -1800,7 +1801,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     if (isSupportingApplicable)
                     {
                         supportingThickness = GetTotalThickness(connection.SupportingConstructs);
-                        supportingDepth = GetOverallDepth(connection.SupportingConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength);
+                        supportingDepth = GetOverallDepth(connection.SupportingConstructs, strapLengthCheckType == StrapLengthCheckType.MinimumRequired);
                     }
 
                     // run requirement only if we have both construct requirements
@@ -1821,7 +1822,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         // A minimum check needs the strap to be at least the total, and a maximum
                         // check needs it to be at most the total.
-                        if (strapLengthCheckType == StrapLengthCheckType.MinimumStrapLength)
+                        if (strapLengthCheckType == StrapLengthCheckType.MinimumRequired)
                         {
                             if (strapLengthCondition.StrapLength >= totalItemParameterValue)
                             {
@@ -2312,10 +2313,10 @@ namespace LormeNix.ConnectionDesign.Engine
                 success = true;
                 bool? isSupporting = null;
                 List<ApplicationType> allowedTypes = null;
-                ApplicationType checkedType = ApplicationType.None;
+                ApplicationType checkedType = ApplicationType.Undefined;
 
                 // A construct with no application type, or a condition that does not run, passes.
-                if (applicationTypeCondition.RunCheck() && construct.ApplicationType != ApplicationType.None)
+                if (applicationTypeCondition.RunCheck() && construct.ApplicationType != ApplicationType.Undefined)
                 {
                     // check the supporting construct
                     if (applicationTypeCondition.IncludedSupporterTypes != null && applicationTypeCondition.IncludedSupporterTypes.Any())
@@ -2421,7 +2422,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
 
                 // check for center location requirement or if its the none case
-                if (checkLocation.HasFlag(CheckLocation.Center) || checkLocation == CheckLocation.None)
+                if (checkLocation.HasFlag(CheckLocation.Centre) || checkLocation == CheckLocation.None)
                 {
                     // default to center using location as supplied ... none had been specified
                     points.Add(constructLocation);
@@ -2452,13 +2453,13 @@ namespace LormeNix.ConnectionDesign.Engine
                     // value.
                     switch (hangerCondition.OffsetCalculationMethod)
                     {
-                        case OffsetCalculationMethod.OverallWidth:
+                        case OffsetCalculationMethod.Width:
                             minimumOffset = hangerDimensionData.OverallWidth;
                             break;
                         case OffsetCalculationMethod.Height:
                             minimumOffset = hangerDimensionData.OverallHeight;
                             break;
-                        case OffsetCalculationMethod.OverallDepth:
+                        case OffsetCalculationMethod.Depth:
                             minimumOffset = hangerDimensionData.OverallDepth;
                             break;
                         case OffsetCalculationMethod.LeftFlangeWidth:
@@ -2467,7 +2468,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         case OffsetCalculationMethod.RightFlangeWidth:
                             minimumOffset = hangerDimensionData.RightFlangeWidth;
                             break;
-                        case OffsetCalculationMethod.MaximumFlangeWidth:
+                        case OffsetCalculationMethod.MaxFlangeWidth:
                             minimumOffset = Math.Max(hangerDimensionData.LeftFlangeWidth, hangerDimensionData.RightFlangeWidth);
                             break;
                     }
@@ -2509,10 +2510,10 @@ namespace LormeNix.ConnectionDesign.Engine
                     bool constructTypeAllowed = false;
                     EngineeredConstructCollection applicableConstructs = null;
 
-                    if (condition.ConnectedConstructType != ConnectedConstructType.None)
+                    if (condition.ConnectedConstructType != ConnectedConstructType.Undefined)
                     {
                         // initialize
-                        ConnectedConstructType constructType = ConnectedConstructType.None;
+                        ConnectedConstructType constructType = ConnectedConstructType.Undefined;
 
                         // evaluate applicable construct type
                         if (connection.SupportingConstructs.Contains(construct))
@@ -2530,7 +2531,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         }
 
                         // check construct type is applicable
-                        if (constructType != ConnectedConstructType.None)
+                        if (constructType != ConnectedConstructType.Undefined)
                         {
                             constructTypeAllowed = IsConditionApplicable(condition.ConnectedConstructType, constructType);
                         }
@@ -2981,7 +2982,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool requireVerticalStiffener = false;  // default show model stating vertical stiffener is not required.
 
             // Outside the US region no vertical stiffener is ever required by this check.
-            if (database.GetDataAccess().GetRegion() != LormeNixRegion.US)
+            if (database.GetDataAccess().GetRegion() != LormeNixRegion.NA)
             {
                 return requireVerticalStiffener; //return default value, region is not NA.
             }
@@ -3272,7 +3273,7 @@ namespace LormeNix.ConnectionDesign.Engine
             for (int currPointIndex = 0; currPointIndex < polygon.Count; currPointIndex++)
             {
                 nextPointIndex = (currPointIndex + 1) < polygon.Count ? (currPointIndex + 1) : 0;
-                if (Point2DUtils.IntersectLineLseg(ref intersctPoint, polygon[currPointIndex], polygon[nextPointIndex], line))
+                if (Point2DUtils.IntersectLineLseg(out intersctPoint, polygon[currPointIndex], polygon[nextPointIndex], line))
                 {
                     success = true;
                     break;
@@ -3431,7 +3432,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         Point3D cp = elementRing.Vertices[cur];
                         Point2D currentPoint = new Point2D(cp.X, cp.Y);
                         LineSeg2D lineSeg2D = new LineSeg2D(previousPoint, currentPoint);
-                        if (LineSeg2DUtils.iIntersectLine2(ref result, lineSeg2D, line2d, Tolerance.Point02mm* 0.5f) > 0)
+                        if (LineSeg2DUtils.iIntersectLine2(out result, lineSeg2D, line2d, Tolerance.Point02mm* 0.5f) > 0)
                         {
                             if (result.Y > upperChecker.Y)
                             {
@@ -3543,7 +3544,7 @@ namespace LormeNix.ConnectionDesign.Engine
             if (conditionFailure != null)
             {
                 // Name and type are set only by the first failure. Later failures only add ranges.
-                if (conditionFailure.ConditionType == HangerConditionType.None)
+                if (conditionFailure.ConditionType == HangerConditionType.Unknown)
                 {
                     SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure, isSupporting);
                 }
@@ -3573,7 +3574,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
             if (conditionFailure != null && conditionFailure.ReactionConditionCheckInformation != null)
             {
-                if (conditionFailure.ConditionType == HangerConditionType.None)
+                if (conditionFailure.ConditionType == HangerConditionType.Unknown)
                 {
                     // Set only if its not already set
                     SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure, isSupporting);
@@ -3590,7 +3591,7 @@ namespace LormeNix.ConnectionDesign.Engine
         /// <returns>returns the highest order connected construct type.</returns>
         private static ConnectedConstructType GetConnectedConstructType(EngineeredConstructCollection constructs)
         {
-            ConnectedConstructType value = ConnectedConstructType.None;
+            ConnectedConstructType value = ConnectedConstructType.Undefined;
             if (constructs != null && constructs.Count > 0)
             {
                 foreach (EngineeredConstruct construct in constructs)

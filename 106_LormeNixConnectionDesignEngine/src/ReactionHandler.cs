@@ -13,6 +13,7 @@ using LormeNix.EntityType.BusinessManagers;
 using System.Linq;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.ConnectionDesign.XmlDatabase;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 
 namespace LormeNix.ConnectionDesign.Engine
 {
@@ -234,7 +235,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						// Girder and Held down truss checks of Chord Depth
                         if (supporting && _options.ConnectionType != ConnectionType.Hanger && !_connectionAttributes.WallConnection
                             && DesignOptionsHandler.GetAllowGirderChordDepthCheck(_options) 
-						    && _database.GetCountry() != MANAGED_CTRY_CODE.CA && 
+						    && _database.GetCountry() != MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA && 
 						    !ReactionHandlerNA.CheckGirderChordDepthUS((reactionDataCollectionListMap.Keys.First()), 
 						    _connection.SupportedConstructs, hangerAttributes, fixingAttributes, 
 						    capacityCheckingMode, _connection.Centre))
@@ -781,7 +782,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				reactionAttributes = new ReactionAttributeData(fixingReaction);
 
-                 if(DesignOptionsHandler.GetDesignRegion(_options) == LormeNixRegion.US)
+                 if(DesignOptionsHandler.GetDesignRegion(_options) == LormeNixRegion.NA)
                  {
                      // In the US, capacity is the connector load scaled by the reaction's load
                      // duration (1 when it is not positive) plus bearing. For example, 100 × 1.6 +
@@ -913,7 +914,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		private bool ReactionConditionCheck(Guid reactionId, EngineeredConstruct construct, HangerDimensionData hangerDimensionData, DesignFailureLog.ConditionFailure conditionFailure, bool isSupporting)
 		{
 			HangerCondition failedCondition = null;
-			return CheckFilteredReactionCondition(reactionId, construct, HangerConditionType.None,
+			return CheckFilteredReactionCondition(reactionId, construct, HangerConditionType.Unknown,
 				HangerConditionUsageType.InclusionCondition, 
 				hangerDimensionData, isSupporting, ref failedCondition, conditionFailure);
 		}
@@ -972,12 +973,12 @@ namespace LormeNix.ConnectionDesign.Engine
 		
 			if(_options.AllowAntiSplitPlateUsage)
 			{
-				HangerCondition antiSplitPlateCondition = GetFailedCondition(reactionId, construct, HangerConditionType.AntiSplitPlate,
+				HangerCondition antiSplitPlateCondition = GetFailedCondition(reactionId, construct, HangerConditionType.AntiSplitPlateDesignExtension,
 					fixingAttributes.FixingDimensionData,
 					HangerConditionUsageType.InformationalCondition, isSupporting);
 
 				if (antiSplitPlateCondition != null && 
-				    antiSplitPlateCondition.ConditionType == HangerConditionType.AntiSplitPlate && 
+				    antiSplitPlateCondition.ConditionType == HangerConditionType.AntiSplitPlateDesignExtension && 
 				    antiSplitPlateCondition.ConditionUsageType == HangerConditionUsageType.InformationalCondition)
 				{
 					fixingAttributes.IsAntiSplitPlateRequired = true;
@@ -1000,7 +1001,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (reactionExpression != null  && reactionExpression.Count > 0)
 				{
 					Queue<ConditionExpressionParameter> AntiSplitPlateExpression = ConditionHandler.GetConditionsOfType(
-						_database, reactionExpression, HangerConditionType.AntiSplitPlate,
+						_database, reactionExpression, HangerConditionType.AntiSplitPlateDesignExtension,
 						HangerConditionUsageType.InformationalCondition);
 
 					if (AntiSplitPlateExpression != null && AntiSplitPlateExpression.Count > 0)
@@ -1178,7 +1179,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpLift -= connectorValue;
 					}
 				}
-				else if(ConnectorPenetratesMember(connectorId, construct, fixingAttributes, LormeNixRegion.US) == false)
+				else if(ConnectorPenetratesMember(connectorId, construct, fixingAttributes, LormeNixRegion.NA) == false)
 				{
 					// A nail that misses the member and cannot be removed, or has no tabulated
 					// value, rejects the reaction.
@@ -1274,7 +1275,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				int loadCount = 0;
 				foreach (Guid sOperatableConnectorKey in fixingAttributes.SupportedConnectors)
 				{
-					if (ConnectorPenetratesMember(sOperatableConnectorKey, construct, fixingAttributes, LormeNixRegion.US))
+					if (ConnectorPenetratesMember(sOperatableConnectorKey, construct, fixingAttributes, LormeNixRegion.NA))
 						loadCount++;
 				}
 
@@ -1714,7 +1715,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				EngineeredConstruct supporting = _connection.SupportingConstructs[0];
 				float bearingThickness = 0.0f;
 				
-				if (_options.Country == MANAGED_CTRY_CODE.CA)
+				if (_options.Country == MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA)
 				{ 
 					bearingThickness = supporting.BearingCapacity;
 				}
@@ -2157,7 +2158,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			    // If no location is stored for the connector, the method returns true
 			    // (penetrating) and caches nothing, so the same lookup is repeated on the next
 			    // call.
-			    if (_database.GetFixingConnectorLocation(connectorId, ref deltaPointFromConnectorCenter))
+			    if (_database.GetFixingConnectorLocation(connectorId, out deltaPointFromConnectorCenter))
 				{
 			        fastenerLocPoint = new Point2D(deltaPointFromConnectorCenter.X, deltaPointFromConnectorCenter.Y);
 					doesPenetrate = false;
@@ -2270,7 +2271,7 @@ namespace LormeNix.ConnectionDesign.Engine
             List<TimberGroupInfo> timberGroupInfoLst = new List<TimberGroupInfo>();
 			LormeNixRegion designRegion = DesignOptionsHandler.GetDesignRegion(_options);
             // 37330 Timber group lookup can be avoided for USTF Design Option
-            if (designRegion != LormeNixRegion.US)
+            if (designRegion != LormeNixRegion.NA)
             {                
                 bool isGroupEleMaterialFound = false;                        
                 Interfaces.TimberGroupType timberGroupTypToUse = fixingAttributes.UseSupportingWoodGroup ? TimberGroupType.Supporting :
@@ -2292,8 +2293,8 @@ namespace LormeNix.ConnectionDesign.Engine
                             {
                                 int memberJointGrp = 0;
                                 string memberGrpStr = string.Empty;
-                                DataMaterialType groupMaterialType = DataMaterialType.None;
-                                if (HangerDataCache.GetMaterialTimberGroupInfo(ele.Material, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
+                                DataMaterialType groupMaterialType = DataMaterialType.Undefined;
+                                if (HangerDataCache.GetMaterialTimberGroupInfo(ele.Material, timberGroupTypToUse, _database.GetCountry(), out memberJointGrp, out memberGrpStr, out groupMaterialType))
                                 {
                                     bool isMemberJointGroupNoFound = false;
                                     foreach (TimberGroupInfo timberGroupInfo in timberGroupInfoLst)
@@ -2323,8 +2324,8 @@ namespace LormeNix.ConnectionDesign.Engine
                     {
                         int memberJointGrp = 0;
                         string memberGrpStr = string.Empty;
-                        DataMaterialType groupMaterialType = DataMaterialType.None;
-                        if (HangerDataCache.GetMaterialTimberGroupInfo(construct.ElementMaterial, timberGroupTypToUse, _database.GetCountry(), ref memberJointGrp, ref memberGrpStr, ref groupMaterialType))
+                        DataMaterialType groupMaterialType = DataMaterialType.Undefined;
+                        if (HangerDataCache.GetMaterialTimberGroupInfo(construct.ElementMaterial, timberGroupTypToUse, _database.GetCountry(), out memberJointGrp, out memberGrpStr, out groupMaterialType))
                             timberGroupInfoLst.Add(new TimberGroupInfo(memberJointGrp, memberGrpStr, timberGroupTypToUse, groupMaterialType));
                     }
                 }
@@ -2836,7 +2837,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         //On perpendicular projection calculation new LineSeg2D wrt new perpendicular line lies within region where pen point lies.
                                         Line perpendicularLine = Lines.CalcLinePerpPoint(Lines.CalcLinePointPoint(colinearSegment.Start, colinearSegment.End, 0.0f), penetrationLocation, 0.0f);
                                         Point2D intersectPoint = new Point2D();
-                                        bool intersects = Point2DUtils.IntersectLineLseg(ref intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
+                                        bool intersects = Point2DUtils.IntersectLineLseg(out intersectPoint, colinearSegment.Start, colinearSegment.End, perpendicularLine);
 
                                         // PTS-24805: Solution is for nail and not for bolt and anchors. Prevent unboxing with value null error.
                                         if (intersects && LineSeg2DUtils.IsPointOnLseg(intersectPoint, colinearSegment, distTol))

@@ -9,5 +9,11 @@ namespace LormeNix.ConnectionDesign.Objects
     SingleTopChord,
     SingleBottomChord,
     NormalHeel,
+    Single,
+    Double,
+    Triple,
+    TopChord = SingleTopChord,
+    BottomChord = SingleBottomChord,
+    Unspecified = None
   }
 }

@@ -18,7 +18,13 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// Token to check ANY of the children of the node
         /// </summary>
-        OR = 2
+        OR = 2,
+        HGR_COND = Condition,
+        LeftParenthesis,
+        RightParenthesis,
+        And = AND,
+        Or = OR,
+        Identifer = Condition
     }
 
     /// <summary>
@@ -29,7 +35,17 @@ namespace LormeNix.ConnectionDesign.Objects
     {
         None = 0,
         Single = 1,
-        Overall = 2
+        Overall = 2,
+        Standard = Single,
+        SingleCheck = Single,
+        Individual = Single,
+        Bearing = Single,
+        OverallCheck = Overall,
+        Group = Overall,
+        ccmCheckCapacityAfterConnectorDesignWhenReactionCheckFails = Single | Overall,
+        ServiceMode = 4,
+        StrengthMode = 8,
+        Processed = 16
     }
 
     /// <summary>
@@ -72,7 +88,14 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// I Joist
         /// </summary>
-        IJoist        
+        IJoist,
+        Old = -1,
+        Any = 9,
+        Blocking,
+        Joist,
+        Nogging,
+        TieDown,
+        Truss
     }
 
     [Flags]
@@ -99,6 +122,12 @@ namespace LormeNix.ConnectionDesign.Objects
         /// This means truss, wall or beam
         /// aka CanBeConnected
         /// </summary>
-        Any = 7
+        Any = 7,
+        OneSolePlate = 8,
+        TwoSolePlate = 16,
+        ThreeSolePlate = 32,
+        All = Any | OneSolePlate | TwoSolePlate | ThreeSolePlate,
+        Material = 64,
+        SingleMember = 128
     }
 }

@@ -116,5 +116,12 @@ namespace LormeNix.ConnectionDesign.Objects
     /// Describes hanger condition for construct application type.
     /// </summary>
     ConstructApplicationType = 21,
+    CalcWebFillerAndStiffenerSupport = 22,
+    ConstructGeometry,
+    ConstructInternalGeometry,
+    ConstructNotAllowed,
+    EagleRimBoardStiffenerTest,
+    IJoistCapacityTest,
+    Unchecked
   }
 }

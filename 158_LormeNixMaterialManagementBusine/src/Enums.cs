@@ -153,14 +153,23 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         OddSizeLumber = MATERIAL_ODD_SIZE_LUMBER,
         OddSizeLumberWood = 131,
         AlternateMacroLumber = MATERIAL_ALTERNATE_LUMBER,
-
+        CONNECTOR = MATTYPE_CONNECTOR,
+        Connector = MATTYPE_CONNECTOR,
+        Hanger = MATTYPE_HANGER,
+        NOT_DEFINED = NONE,
+        SolidTimber = MATTYPE_TIMBER,
+        MaterialConnector = MATTYPE_CONNECTOR,
+        MaterialHanger = MATTYPE_HANGER
     };
 
     /// <summary>
     /// Positional values: None is 0, Flat is 1 and Edge is 2.
     /// </summary>
     [PersistentlySerializable]
-    public enum OrientationOptionsEnum : byte { None, Flat, Edge }
+    public enum OrientationOptionsEnum : byte { None, Flat, Edge,
+ // Read by the truss defaults (part 276) under these names.
+ Present,
+}
 
     /// <summary>
     /// All = 15 = 1|2|4|8. A new flag needs 16 and an updated All.

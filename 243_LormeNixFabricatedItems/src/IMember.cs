@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using LormeNix.Geometry;
+
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
@@ -5,5 +8,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IMember
 	{
+		IEnumerable<INotch> Notches { get; }
+
+		Polygon2D Polygon { get; }
 	}
 }

@@ -1,9 +1,48 @@
+using System.Collections.Generic;
+using LormeNix.EntityTypes;
+using LormeNix.Geometry;
+
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
-	/// A member of a truss (a bearing snaps to one).
+	/// A member of a truss (a bearing snaps to one): its part number, its lines and the cut lines
+	/// at each end.
 	/// </summary>
-	public interface ITrussMember
+	public interface ITrussMember : IMember
 	{
+		int PartNumber { get; }
+
+		IEnumerable<IMLine> MLine { get; }
+
+		IEnumerable<IMLine> StartCutLines { get; }
+
+		IEnumerable<IMLine> EndCutLines { get; }
+
+		/// <summary>
+		/// Whether the member is a heel member.
+		/// </summary>
+		bool IsHeelMbr { get; }
+
+		/// <summary>
+		/// Whether the member belongs to a detail; unknown when not set.
+		/// </summary>
+		bool? IsDetailMember { get; }
+
+		MemberType MemberType { get; }
+
+		/// <summary>
+		/// The member's role in its entity type (chord, web, kerf member, ...).
+		/// </summary>
+		EntityTypeMember EntityMemberType { get; }
+
+		/// <summary>
+		/// The member's angle to the horizontal.
+		/// </summary>
+		float Angle { get; }
+
+		/// <summary>
+		/// The member's outline.
+		/// </summary>
+		Polygon2D Polygon { get; }
 	}
 }

@@ -30,9 +30,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// A <see cref="string" /> that contains the SQL query statement
 		/// for retrieving all items for this specific instance from the database.
 		/// The select statement must select the parentId from the table that
-		/// has the association with the parentType.
+		/// has the association with the parentType. Null by default: a DAC of entities read by
+		/// their database id alone gives none, and Get then finds nothing by Guid.
 		/// </returns>
-		protected abstract string GetEntityQueryStatement();
+		protected virtual string GetEntityQueryStatement() => null;
 
 		/// <summary>
 		/// A function that creates SQL Query statement
@@ -57,7 +58,7 @@ namespace LormeNix.Infrastructure.DAC
 		/// </summary>
 		/// <returns>A <see cref="string"/> that contains the ID column name.</returns>
 		/// <remarks>This should be used to identify the column that the ID is stored in from the results of the GetIds command. <see cref="GetIdsQueryStatement"/></remarks>
-		protected abstract string GetIdColumnName();
+		protected virtual string GetIdColumnName() => null;
 
 		/// <summary>
 		/// A function that initializes and adds the parameters
@@ -74,7 +75,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="id">
 		/// A <see cref="Guid" /> that contains the id of the specific item to retrieve.
 		/// </param>
-		protected abstract void FillEntityQueryCommandParams(ref Database db, ref DbCommand dbCommand, Guid id);
+		protected virtual void FillEntityQueryCommandParams(ref Database db, ref DbCommand dbCommand, Guid id)
+		{
+			throw new NotImplementedException();
+		}
 
 		/// <summary>
 		/// A function that initializes and adds the parameters
@@ -114,7 +118,10 @@ namespace LormeNix.Infrastructure.DAC
 		/// <param name="entity">
 		/// A <see cref="TEntity" /> that contains the information about the entity to insert.
 		/// </param>
-		protected abstract void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity);
+		/// <remarks>Adds none by default: a DAC that fills an update by calling this base adds only its own.</remarks>
+		protected virtual void FillInsertCommandParams(ref Database db, ref DbCommand dbCommand, TEntity entity)
+		{
+		}
 
 		/// <summary>
 		/// Virtual method to accommodate entity datatypes that do not use Guids for identifiers. And therefore

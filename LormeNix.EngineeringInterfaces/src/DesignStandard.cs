@@ -37,5 +37,11 @@ namespace LormeNix.EngineeringInterfaces
         /// No standard: a record read for none.
         /// </summary>
         Undefined = 255,
+        AMERICANSTANDARD = UnitedStates,
+        CANADIANSTANDARD = Canada,
+        MexicanStandard = 2,
+        BrazilianStandard = 3,
+        // Read by the truss defaults (part 276) under these names.
+        ViewFromNodes,
     }
 }

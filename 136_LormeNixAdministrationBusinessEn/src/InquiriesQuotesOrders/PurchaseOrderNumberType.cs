@@ -16,6 +16,10 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 		/// <summary>
 		/// Defines number as a Manual Entry
 		/// </summary>
-		Manual
+		Manual,
+		// The customer's number, as an order transaction sets it (part 179); appended.
+		Customer,
+		// The owner kind of an inquiry's numbers, as the purchase order number DAC (part 083) reads it; appended.
+		Inquiry
 	}
 }

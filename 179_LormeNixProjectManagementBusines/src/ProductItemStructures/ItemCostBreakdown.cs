@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
 using LormeNix.Administration.BusinessEntities;
+using MaterialsLaborCostingConfiguration = LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;
@@ -53,6 +54,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             string workTypeName,
             string costDefinition,
             bool isMaterialAdderCost,
+            bool isOverhead,
             ItemCostBreakDownSourceType sourceType,
             string laborCostCategoryName,
             int listOrder,
@@ -75,6 +77,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             _workTypeName = workTypeName;
             _costDefinition = costDefinition;
             _isMaterialAdderCost = isMaterialAdderCost;
+            _isOverhead = isOverhead;
             _sourceType = sourceType;
             _laborCostCategoryName = laborCostCategoryName;
             _listOrder = listOrder;
@@ -90,8 +93,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             var context = new CopyToEntityContext(
                 EntityCacheFactory.Instance.GetCache(GetType()),
-                CopyMethod.CopyFully,
-                CopyIgnoreFields.DoNotSendNotifications);
+                CopyMethod.Deep,
+                CopyIgnoreFields.ChangeNotifications);
 
             toCopy.CopyContentsTo(context, this);
         }
@@ -252,6 +255,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             }
         }
 
+        /// <summary>
+        /// Whether the cost is an overhead, as the breakdown's DAC reads and stores it.
+        /// </summary>
+        public bool IsOverhead
+        {
+            get { return _isOverhead; }
+            set { Set(ref _isOverhead, value); }
+        }
+
         public bool IsMaterialAdderCost
         {
             get { return _isMaterialAdderCost; }
@@ -296,7 +308,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         public bool IsCostIncludedInMarkup()
         {
             return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.None) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
 
         /// <summary>
@@ -306,7 +318,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         public bool IsCostIncludedInMargin()
         {
             return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.None) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
 
         /// <summary>
@@ -315,8 +327,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// </summary>
         public bool IsWorkUnitsIncludedInMarkup()
         {
-            return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.CostOnly) &&
-                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnitsOnly);
+            return (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.Cost) &&
+                    (CalculationType != MaterialsLaborCostingConfiguration.CalculationType.WorkUnit);
         }
         #endregion
 
@@ -336,7 +348,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 
             // The flag must be set before any property setters run, because SourceType and
             // CalculationType raise OnPropertyChanged directly.
-            copiedItem._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.DoNotSendNotifications);
+            copiedItem._ignoreChangeNotifications = context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChangeNotifications);
             copiedItem.Id = _id;
             copiedItem.DatabaseId = _databaseId;
             copiedItem.HasChildChanged = HasChildChanged;
@@ -354,6 +366,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             copiedItem.CalculationType = _calculationType;
             copiedItem.CostDefinition = _costDefinition;
             copiedItem.IsMaterialAdderCost = _isMaterialAdderCost;
+            copiedItem.IsOverhead = _isOverhead;
             copiedItem.SourceType = _sourceType;
             copiedItem.LaborCostCategoryName = _laborCostCategoryName;
             copiedItem.ItemsId = _itemsId;
@@ -446,8 +459,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             var dbIdTemp = target.DatabaseId;
             var context = new CopyToEntityContext(
                 EntityCacheFactory.Instance.GetCache<ItemCostBreakdown>(),
-                CopyMethod.CopyFully,
-                CopyIgnoreFields.DoNotIgnoreFields);
+                CopyMethod.Deep,
+                CopyIgnoreFields.None);
 
             CopyContentsTo(context, target);
             target.Id = idTemp;
@@ -478,6 +491,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         private MaterialsLaborCostingConfiguration.CalculationType _calculationType;
         private string _costDefinition;
         private bool _isMaterialAdderCost;
+        private bool _isOverhead;
         private ItemCostBreakDownSourceType _sourceType;
         private string _laborCostCategoryName;
         private Guid? _laborWorkTypesId;

@@ -153,7 +153,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                          string elevation, bool isPriceLocked, long? selectedOrientationDbId, Guid estimatorId, Guid designerId, bool sentToProduction, string trussLibrary,
                          DateTime? costEffectiveDate, Guid? laborCostSchemeId, Guid? materialCostSchemeId, StructureOrderDispositionType? structureOrderDispositionType, bool isArchived,
                          long? multiFamilyLevelId, bool isRestricted, bool hasSiteSpecificOptions, float distanceToSite, bool isDistanceToSiteEditable,
-                         int driveTime, decimal totalPrice)
+                         int driveTime, decimal totalPrice, bool isPurged = false)
             : this(id)
         {
             _id = id;
@@ -198,6 +198,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             _materialCostSchemeId = materialCostSchemeId;
             _orderDisposition = structureOrderDispositionType;
             _isArchived = isArchived;
+            _isPurged = isPurged;
             _multiFamilyLevelId = multiFamilyLevelId;
             _isRestricted = isRestricted;
             _hasSiteSpecificOptions = hasSiteSpecificOptions;
@@ -546,7 +547,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get
             {
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Summary);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureNoteTypeSummary);
             }
         }
 
@@ -570,7 +571,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             {
                 // This reads SelectedNote, so when no note is selected it is matched against the
                 // summary note and a NullReferenceException results if there is none.
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Custom && pn.Id == SelectedNote.Id);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Custom && pn.Id == SelectedNote.Id);
             }
         }
 
@@ -591,7 +592,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get
             {
-                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == (ApplicationSelectionListItemType)NoteTypeSelectionListItem.Delivery);
+                return _projectNotes.FirstOrDefault(pn => pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureNoteTypeDelivery);
             }
         }
 
@@ -1447,6 +1448,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             set { Set(ref _isArchived, value); }
         }
 
+        /// <summary>
+        /// Whether the structure's data has been purged, as its DAC reads and stores it.
+        /// </summary>
+        public bool IsPurged
+        {
+            get { return _isPurged; }
+            set { Set(ref _isPurged, value); }
+        }
+
         /// <summary>Gets or sets whether the structure is restricted.
         /// </summary>
         public bool IsRestricted
@@ -1796,7 +1806,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                 {
                     // Children are compared only in scoped detection; otherwise equal fields mean
                     // no change, whatever the children hold.
-                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Scoped)
+                    if (context.ChangeDetectionMethod == ChangeDetectionMethod.Deep)
                     {
                         return
                             ChangedEntityHelper.HasChanges(context, this._jobSiteInfo, otherStructure._jobSiteInfo) ||
@@ -2078,7 +2088,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
                 Structure structureTarget = target as Structure;
                 // When extension file references are copied, the target's component items are
                 // rebound to the target's own components by id.
-                if (!context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ExtensionFileReferences))
+                if (!context.CopyIgnoreFields.HasFlag(CopyIgnoreFields.ChildEntities))
                 {
 
                     SetComponentReference(structureTarget.Items.OfType<ComponentItem>(), null, structureTarget.Components);
@@ -2197,6 +2207,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         private EntityCollection<AssociatedCompany> _structureCompanies;
         private long? _tractMasterStructuresDbId;
         private bool _isArchived;
+        private bool _isPurged;
         private long? _multiFamilyLevelId;
         private bool _isRestricted;
         private ItemSummaries _itemSummaries;

@@ -4,7 +4,7 @@ namespace LormeNix.Settings
 {
   // Flags enum used to provide a mask of configurations.
   [Flags]
-  public enum Configuration
+  public enum Configuration : long
   {
     /// <summary>
     /// No region: the empty mask, which matches no configuration.
@@ -44,6 +44,19 @@ namespace LormeNix.Settings
     Enterprise = (1 << 21),
     ApiMode = (1 << 22),
     BuildingCode = (1 << 23),
+    // The program configurations that the Daldaren base (part 328) asks for, each its own bit;
+    // none is in the region masks below (the enum is a long, for the bits past 31).
+    Site = (1L << 24),
+    CIS = (1L << 25),
+    BC = (1L << 26),
+    LormeNix20_20 = (1L << 27),
+    Pamir = (1L << 28),
+    designQPV9 = (1L << 29),
+    designQuickRoof = (1L << 30),
+    CanadaMetric = (1L << 31),
+    Alteris = (1L << 32),
+    USInch = (1L << 33),
+    ENGLISH = (1L << 34),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
@@ -55,6 +68,12 @@ namespace LormeNix.Settings
     /// All is equal to LormeNix, which is 103.
     /// </summary>
     All = LormeNix,
+    Symphony = England,
+    Germany = (1 << 11),
+    CanadaBlue = (1 << 12),
+    China = (1 << 13),
+    // Read by the truss defaults (part 276): a bit of its own, outside All, so not current unless set.
+    TenHundred = (1L << 35),
   }
 
     /// <summary>
@@ -73,6 +92,13 @@ namespace LormeNix.Settings
         /// <summary>
         /// Equals 3, meaning both the Modeling and IntegratedTruss bits are set.
         /// </summary>
-        ModelingWithIntegration = Modeling | IntegratedTruss
+        ModelingWithIntegration = Modeling | IntegratedTruss,
+        // The job kinds a job file's header names (part 328's compatibility check): a truss job,
+        // and a framed job with engineering.
+        TrussOnly = 8,
+        FramedEngineering = 16,
+        // Read by the North American building codes (part 226): a job of the framer edition with
+        // integrated trusses.
+        TrussMiveLorIntegration = 32
     }
 }

@@ -15,18 +15,9 @@ using LormeNix.Foundation.ResourceManagement;
 
 namespace LormeNix.BuildingCode.NorthAmerica
 {
-public class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsNA
+public partial class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsNA
 {
 
-        /// <summary>
-        /// The category title comes from the configuration value "BearingStress", with the global
-        /// resource string as the default.
-        /// </summary>
-        protected override string _dynamicCategoryNameForBearingStress
-        {
-            get { return Interfaces.getConfigurationValue("BearingStress", GlobalResources.GetString("GBearingStress")); }
-        }
-        
         /// <summary>
         /// Builds the Canadian bearing-stress category. Properties appear in the order they are
         /// added: supporting member, value type, beam, other, plate, solid wall pocket, vertical
@@ -121,8 +112,8 @@ public class DisplayBuildingCodeSettingsCA: DisplayBuildingCodeSettingsNA
             // Read-only applies to the container row itself; its values are edited through the
             // child properties.
             bearingPlateBeamProp.ReadOnly(true);
-            // Units are declared as English with the "Medium" size for the beam group.
-            bearingPlateBeamProp.Units(MeasurementType.English, "Medium");
+            // Units are declared as pressure with the "Medium" size for the beam group.
+            bearingPlateBeamProp.Units(MeasurementType.Pressure, "Medium");
             // BeamConverter controls how the array of three stresses is shown and expanded in the
             // grid.
             bearingPlateBeamProp.TypeConverter(typeof(BeamConverter));

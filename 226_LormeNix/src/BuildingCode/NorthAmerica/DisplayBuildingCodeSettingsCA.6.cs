@@ -13,18 +13,18 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// <summary>
     /// A configurable display settings class for Building Code Settings CA.
     /// </summary>
-    public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
     {
         /// <summary>
         /// Checks whether Cs for farm applications is read only.
         /// </summary>
         /// <param name="bcs">The BCS to check for the read only property.</param>
         /// <returns>Return whether or not the property is read only.</returns>
-        private static bool IsCsForFarmApplicationsReadOnly(BuildingCodePropertiesNA bcs)
+        private bool IsCsForFarmApplicationsReadOnly(BuildingCodePropertiesNA bcs)
         {
             // Editable only for NBCC 2020 with importance category commercial low and an
             // unobstructed slippery roof; any other code edition, category or surface locks it.
-            if (bcs.Code == (BuildingCodeType)BuildingCodes.NBCC2020)
+            if (bcs.Code == (BuildingCodeType)BuildingCodeType.NBCC2020)
             {
                 //read only unless the importance category is commercial low
                 if (DisplayBuildingCodeSettingsNA.MappingHelperGet<bool, NBCC.LoadingStandardPropertiesNBCC>(bcs.LoadingStandardProperties, d => d.ImportanceLevel == NBCC.NBCCImportanceCategory.CommercialLow, false))
@@ -48,11 +48,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// </summary>
         /// <param name="bcs">The bcs.</param>
         /// <returns>Return whether or not to show the property.</returns>
-        private static bool ShowCsForFarmApplications(BuildingCodePropertiesNA bcs)
+        private bool ShowCsForFarmApplications(BuildingCodePropertiesNA bcs)
         {
             // Shown for NBCC 2020 with commercial low importance regardless of roof surface, so a
             // visible value stays read only until the roof surface is unobstructed slippery.
-            if (bcs.Code == (BuildingCodeType)BuildingCodes.NBCC2020)
+            if (bcs.Code == (BuildingCodeType)BuildingCodeType.NBCC2020)
             {
                 //visible only if the importance category is commercial low
                 if (DisplayBuildingCodeSettingsNA.MappingHelperGet<bool, NBCC.LoadingStandardPropertiesNBCC>(bcs.LoadingStandardProperties, d => d.ImportanceLevel == NBCC.NBCCImportanceCategory.CommercialLow, false))

@@ -30,14 +30,14 @@ public abstract partial class BuildingCodePropertiesNA
 			{
 				switch (_solid)
 				{
-				case SolidForDeflection.FloorBeam:
-					return BuildingCodeStrings.Categories_Floor;
+				case SolidForDeflection.Beam:
+					return BuildingCodeStrings.Category_Floor;
 				case SolidForDeflection.Header:
 					return BuildingCodeStrings.Categories_Header;
 				case SolidForDeflection.RoofBeam:
-					return BuildingCodeStrings.Categories_Roof;
+					return BuildingCodeStrings.Category_Roof;
 				default:
-					return BuildingCodeStrings.Categories_Floor;
+					return BuildingCodeStrings.Category_Floor;
 				}
 			}
 		}
@@ -176,7 +176,7 @@ public abstract partial class BuildingCodePropertiesNA
 		{
 			switch (_solid)
 			{
-			case SolidForDeflection.FloorBeam:
+			case SolidForDeflection.Beam:
 				switch (limit)
 				{
 				case Limit.LLAbsMin:

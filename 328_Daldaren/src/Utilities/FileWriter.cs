@@ -1,0 +1,43 @@
+using System.IO;
+
+namespace Daldaren.Utilities
+{
+    /// <summary>
+    /// Writes diagnostic files into the folder of their kind (trace files, and the chronological
+    /// dumps the geometry writes, under TraceFileHelper.GetTraceFilePath).
+    /// </summary>
+    public static class FileWriter
+    {
+        public enum ContentType
+        {
+            Trace,
+            Chrono
+        }
+
+        /// <summary>
+        /// The full path of a file of the kind; the folder is created when missing.
+        /// </summary>
+        public static string GetPath(ContentType contentType, string fileName)
+        {
+            string folder = TraceFileHelper.GetTraceFilePath;
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, fileName);
+        }
+
+        /// <summary>
+        /// Writes text as the whole content of the file, replacing an earlier one.
+        /// </summary>
+        public static void Write(ContentType contentType, string fileName, string text)
+        {
+            File.WriteAllText(GetPath(contentType, fileName), text);
+        }
+
+        /// <summary>
+        /// Adds text at the end of the file, creating it when missing.
+        /// </summary>
+        public static void Append(ContentType contentType, string fileName, string text)
+        {
+            File.AppendAllText(GetPath(contentType, fileName), text);
+        }
+    }
+}
