@@ -259,7 +259,7 @@ namespace LormeNix.Reporting.Helper
             }
         }
 
-        public static void SuppressSplashScreenOnIdle(Window window)
+        public static void SuppressSplashScreenOnIdle(Window window = null)
         {
             if (_splashLogonWindowViewModel != null)
             {

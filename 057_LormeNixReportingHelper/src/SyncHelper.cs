@@ -21,7 +21,7 @@ using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 
-namespace LormeNix.Reporting.Helper
+namespace LormeNix.Reporting.Helper.Output
 {
     /// <summary>
     /// Re-syncs cached entities with the database, walking from a root into schemes, output

@@ -946,6 +946,16 @@ namespace LormeNix.Reporting.ComposerModel
 		}
 
 		/// <summary>
+		/// The zero-based page number of each container of the body, as the last renumbering
+		/// left them (told as changed when a renumbering moved one).
+		/// </summary>
+		[Browsable(false)]
+		public IList<int> PageNumbering
+		{
+			get { return _body.StackedContainers.Select(container => container.PageNumber).ToList(); }
+		}
+
+		/// <summary>
 		/// Gets the number of pages determined by the last renumbering operation.
 		/// </summary>
 		[Browsable(false)]

@@ -8,7 +8,7 @@ namespace LormeNix.Reporting.ViewModel
     /// </summary>
     public static class ReportingMessageBox
     {
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon = MessageBoxImage.None)
         {
             return MessageBox.Show(messageBoxText, caption, button, icon);
         }

@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.View
 		/// allowNullOrEmpty is inverted into IsValueRequired, while allowWhiteSpace maps straight
 		/// onto AllowEmptyValue.
 		/// </summary>
-		public NamedValueListExWindow(System.TypeCode valueDataCode, IEnumerable<NamedSelectFromValue> namedValues, bool allowNullOrEmpty, bool allowWhiteSpace, HelpContextKey helpContext)
+		public NamedValueListExWindow(System.TypeCode valueDataCode, IEnumerable<NamedSelectFromValue> namedValues, bool allowNullOrEmpty, bool allowWhiteSpace, HelpContextKey helpContext = HelpContextKey.Parameters)
 		{
 			_helpContext = helpContext;
 			InitializeComponent();

@@ -702,7 +702,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             return changes1.Concat(changes2).ToArray();
         }
 
-        public static T[] GetChildren<T>(BaseEntity parent) where T : BaseEntity
+        public static T[] GetChildren<T>(this BaseEntity parent) where T : BaseEntity
         {
             // The manager is looked up by the simple type name of T, and a non-null manager is
             // cast directly. Null is returned, rather than an empty array, when no manager is

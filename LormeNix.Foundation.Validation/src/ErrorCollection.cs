@@ -27,7 +27,7 @@ namespace LormeNix.Foundation.Validation
 
         protected override string GetKeyForItem(BrokenRule item)
         {
-            return item.ValidatedObject == null ? null : ValidationHelper.CreateErrorKey(item.ValidatedObject.Id, item.PropertyName);
+            return ValidationHelper.GetErrorKey(item);
         }
 
         /// <summary>A rule of a property that already has one replaces it.</summary>

@@ -73,5 +73,15 @@ namespace LormeNix.Foundation.Validation
         {
             return rules.Select(rule => rule.Validate(entity, propertyName, value)).FirstOrDefault(broken => broken != null);
         }
+
+        /// <summary>
+        /// The first rule registered for the property that its present value breaks, or null. A list
+        /// view calls it with the rows beside the entity (<paramref name="list"/>).
+        /// </summary>
+        public BrokenRule ValidateProperty(IValidateableObject entity, string propertyName, object list = null)
+        {
+            object value = System.ComponentModel.TypeDescriptor.GetProperties(entity)[propertyName]?.GetValue(entity);
+            return Validate(entity, propertyName, value, GetRules(entity, propertyName));
+        }
     }
 }

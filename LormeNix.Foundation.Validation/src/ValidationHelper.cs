@@ -16,6 +16,12 @@ namespace LormeNix.Foundation.Validation
             return entityId.ToString() + "." + propertyName;
         }
 
+        /// <summary>The key an error collection keeps the rule under: null for a rule of no object.</summary>
+        public static string GetErrorKey(BrokenRule brokenRule)
+        {
+            return brokenRule.ValidatedObject == null ? null : CreateErrorKey(brokenRule.ValidatedObject.Id, brokenRule.PropertyName);
+        }
+
         /// <summary>Whether the property name is a path through properties of properties ("Address.Street").</summary>
         public static bool IsNestedProperty(string propertyName)
         {

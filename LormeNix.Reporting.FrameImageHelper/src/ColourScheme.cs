@@ -9,7 +9,7 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
     /// <summary>A colour scheme: the colour definition (a name or a colour value) of each diagram item.</summary>
     public class ColourScheme : SettingEntity
     {
-        public ColourScheme(ISettingsDatabase owner, string displayName)
+        public ColourScheme(ISettingsDatabase owner, string displayName = null)
             : base(owner)
         {
             DisplayName = displayName;

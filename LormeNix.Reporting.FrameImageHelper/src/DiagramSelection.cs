@@ -10,6 +10,17 @@ namespace LormeNix.Reporting.FrameImageHelper
 {
     public class DiagramSelection
     {
+        public DiagramSelection()
+        {
+        }
+
+        /// <summary>The part of the frame that a diagram shows.</summary>
+        public DiagramSelection(DiagramFocus focus, IFrameDimensionInfo frame)
+        {
+            Focus = focus;
+            Frame = frame;
+        }
+
         public int EndJointId { get; set; }
         public DiagramFocus Focus { get; set; }
         public IFrameDimensionInfo Frame { get; set; }

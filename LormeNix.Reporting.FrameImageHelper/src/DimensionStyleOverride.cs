@@ -67,7 +67,7 @@ namespace LormeNix.Reporting.FrameImageHelper
 
         public bool? IsOpaque { get => GetBool(nameof(IsOpaque)); set => Set(nameof(IsOpaque), value?.ToString(CultureInfo.InvariantCulture)); }
 
-        public bool IsPopulated => Values.Count > 0;
+        public bool IsPopulated() => Values.Count > 0;
 
         public bool TryGetStringProperty(string name, out string value) => Values.TryGetValue(name, out value);
 

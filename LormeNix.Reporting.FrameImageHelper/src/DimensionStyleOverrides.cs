@@ -30,7 +30,7 @@ namespace LormeNix.Reporting.FrameImageHelper
         public bool TryGetPopulatedStyleOverride(string name, out DimensionStyleOverride styleOverride)
         {
             styleOverride = StyleOverrides.LastOrDefault(item => item.DimensionName == name);
-            return styleOverride != null && styleOverride.IsPopulated;
+            return styleOverride != null && styleOverride.IsPopulated();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace LormeNix.Reporting.FrameImageHelper
 
         public string ToXml()
         {
-            return new XElement(RootName, StyleOverrides.Where(item => item.IsPopulated).Select(item => item.ToXElement())).ToString(SaveOptions.DisableFormatting);
+            return new XElement(RootName, StyleOverrides.Where(item => item.IsPopulated()).Select(item => item.ToXElement())).ToString(SaveOptions.DisableFormatting);
         }
 
         public override string ToString() => ToXml();

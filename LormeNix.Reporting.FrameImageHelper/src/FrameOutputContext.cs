@@ -10,6 +10,25 @@ namespace LormeNix.Reporting.FrameImageHelper
     /// </summary>
     public class FrameOutputContext
     {
+        public FrameOutputContext()
+        {
+        }
+
+        /// <summary>
+        /// What a frame or member is drawn into and how: the target, the frame settings (when the
+        /// settings given are frame settings), the units read from the units service (input and
+        /// output imperial or metric), the override settings, and whether primitives are clipped.
+        /// </summary>
+        public FrameOutputContext(FrameRenderTarget renderTarget, object imageSettings, ReportEngine.Units.ICriUnitsService unitsService, string overrideSettings, bool clipOutputPrimitives)
+        {
+            RenderTarget = renderTarget;
+            ImageSettings = imageSettings as FrameSettings;
+            IsInputUnitsImperial = unitsService?.InputUnitsSet != null && ReportEngine.Units.UnitsManager.IsUnitsSetImperial(unitsService.InputUnitsSet);
+            IsOutputUnitsImperial = unitsService?.OutputUnitsSet != null && ReportEngine.Units.UnitsManager.IsUnitsSetImperial(unitsService.OutputUnitsSet);
+            OverrideSettings = overrideSettings;
+            ClipOutputPrimitives = clipOutputPrimitives;
+        }
+
         public bool ClipOutputPrimitives { get; set; }
         public FrameSettings ImageSettings { get; set; }
         public bool IsInputUnitsImperial { get; set; }

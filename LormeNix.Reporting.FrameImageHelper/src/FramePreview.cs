@@ -26,7 +26,13 @@ namespace LormeNix.Reporting.FrameImageHelper
     /// <summary>Draws the preview of the frame image settings dialog in a diagram style.</summary>
     public interface IFramePreviewRenderer
     {
-        void Render(FrameOutputContext outputContext, Rectangle zoomSelection, Guid diagramStyleId);
+        /// <summary>Draws the selection into the output context; gives the items shown in the image.</summary>
+        System.Collections.Generic.IEnumerable<FramePreviewItem> Render(FrameOutputContext outputContext, DiagramSelection selection, Guid diagramStyleId);
+    }
+
+    /// <summary>An item shown in a frame preview image, as a preview renderer reports it.</summary>
+    public class FramePreviewItem
+    {
     }
 
     /// <summary>Draws a member in a member image style, for the member image settings dialog.</summary>

@@ -36,11 +36,11 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
         }
 
         /// <summary>Each value of the enumeration (but those suppressed) with its display name, in the enumeration's order.</summary>
-        public static IList<NamedSelectFromValue> GetDisplayEnumValues(Type enumType, IEnumerable<object> suppressedValues = null)
+        public static NamedSelectFromValue[] GetDisplayEnumValues(Type enumType, IEnumerable<object> suppressedValues = null)
         {
             var suppressed = new HashSet<object>(suppressedValues ?? Enumerable.Empty<object>());
             return Enum.GetValues(enumType).Cast<object>().Distinct().Where(value => !suppressed.Contains(value))
-                .Select(value => new NamedSelectFromValue(GetDisplayEnumValue(enumType, value), value)).ToList();
+                .Select(value => new NamedSelectFromValue(GetDisplayEnumValue(enumType, value), value)).ToArray();
         }
 
         private static string GetDisplayEnumValue(Type enumType, object value)

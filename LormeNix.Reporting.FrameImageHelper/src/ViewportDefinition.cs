@@ -9,7 +9,7 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
     /// <summary>A viewport: the diagram style it shows and the point styles it overrides.</summary>
     public class ViewportDefinition : SettingEntity
     {
-        public ViewportDefinition(ISettingsDatabase owner, string displayName)
+        public ViewportDefinition(ISettingsDatabase owner, string displayName = null)
             : base(owner)
         {
             DisplayName = displayName;

@@ -10,7 +10,7 @@ namespace LormeNix.Reporting.SystemHelper
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected internal virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

@@ -46,7 +46,7 @@ namespace LormeNix.Reporting.SystemHelper
         }
 
         /// <summary>The items by the key each gives; a later item of a key already seen is left out.</summary>
-        public static Dictionary<TKey, TItem> IndexBy<TItem, TKey>(IEnumerable<TItem> items, Func<TItem, TKey> keyOf)
+        public static Dictionary<TKey, TItem> IndexBy<TKey, TItem>(IEnumerable<TItem> items, Func<TItem, TKey> keyOf)
         {
             var result = new Dictionary<TKey, TItem>();
             foreach (TItem item in items)

@@ -11,7 +11,7 @@ namespace LormeNix.Reporting.SystemHelper
             Value = value;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public object Value { get; set; }
 
@@ -39,6 +39,14 @@ namespace LormeNix.Reporting.SystemHelper
         public static int CompareByName(NamedSelectFromValue x, NamedSelectFromValue y)
         {
             return string.Compare(x?.Name, y?.Name, System.StringComparison.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Orders values by the values themselves (an enumeration's values in their declared order).
+        /// </summary>
+        public static int CompareByValue(NamedSelectFromValue x, NamedSelectFromValue y)
+        {
+            return System.Collections.Comparer.Default.Compare(x?.Value, y?.Value);
         }
 
         public override string ToString() => Name;

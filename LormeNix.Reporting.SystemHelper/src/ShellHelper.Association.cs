@@ -32,5 +32,18 @@ namespace LormeNix.Reporting.SystemHelper
                 }
             }
         }
+
+        /// <summary>
+        /// The name of the program that opens files of the extension (".csv"): its file
+        /// description, else its file name; empty when the extension has none.
+        /// </summary>
+        public static string GetAssociationAppName(string extension)
+        {
+            string program = GetAssociationCommand("file" + extension);
+            if (string.IsNullOrEmpty(program))
+                return string.Empty;
+            string description = File.Exists(program) ? System.Diagnostics.FileVersionInfo.GetVersionInfo(program).FileDescription : null;
+            return string.IsNullOrEmpty(description) ? Path.GetFileNameWithoutExtension(program) : description;
+        }
     }
 }

@@ -30,5 +30,29 @@ namespace LormeNix.Reporting.SystemHelper
             }
             return display.ToString().Trim();
         }
+
+        /// <summary>
+        /// A symbol made from a name shown to the user: its letters, digits and underscores, each
+        /// word after a space or other sign starting with a capital ("Order details" gives
+        /// "OrderDetails"); an underscore goes before a leading digit. Null or blank gives empty.
+        /// </summary>
+        public static string MakeSymbolFromDisplayName(string displayName)
+        {
+            var symbol = new StringBuilder();
+            bool wordStart = false;
+            foreach (char current in displayName ?? string.Empty)
+            {
+                if (!char.IsLetterOrDigit(current) && current != '_')
+                {
+                    wordStart = symbol.Length > 0;
+                    continue;
+                }
+                if (symbol.Length == 0 && char.IsDigit(current))
+                    symbol.Append('_');
+                symbol.Append(wordStart ? char.ToUpperInvariant(current) : current);
+                wordStart = false;
+            }
+            return symbol.ToString();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace LormeNix.Reporting.Utilities.MathHelper
 {
@@ -13,6 +14,11 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         public Polygon(Vector2Collection points)
         {
             Points = points;
+        }
+
+        public Polygon(IEnumerable<Vector2> points)
+            : this(new Vector2Collection(points))
+        {
         }
 
         public Vector2Collection Points { get; set; }

@@ -257,7 +257,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
         /// ignored, so targets for different units or languages can still match. A null on either
         /// side always gives false.
         /// </summary>
-        public static bool DoTargetsMatch(DeliveryDefinition definition1, DeliveryDefinition definition2, bool justTarget)
+        public static bool DoTargetsMatch(DeliveryDefinition definition1, DeliveryDefinition definition2, bool justTarget = false)
         {
             if (definition1 == null || definition2 == null)
             {

@@ -71,7 +71,7 @@ namespace LormeNix.Reporting.BusinessLogic.Output
         /// Returns null on success, or a broken rule if the scheme is already in the category;
         /// schemes are matched by Id, not by reference.
         /// </summary>
-        public static BrokenRule AddScheme(SchemeCategory category, OutputScheme schemeToAdd, OutputScheme addAfterScheme)
+        public static BrokenRule AddScheme(SchemeCategory category, OutputScheme schemeToAdd, OutputScheme addAfterScheme = null)
         {
             BrokenRule brokenRule = null;
 

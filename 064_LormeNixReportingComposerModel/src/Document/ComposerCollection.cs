@@ -79,6 +79,12 @@ namespace LormeNix.Reporting.ComposerModel.Document
             }
         }
 
+        /// <summary>Tells listeners that the whole collection changed, so that they bind it again.</summary>
+        public void Reset()
+        {
+            OnChildCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
         public void Move(int oldIndex, int newIndex)
         {
             T item = _items[oldIndex];

@@ -334,7 +334,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			// commit if we're OK
 			if (this.Errors.Count < 1)
 			{
-				Close(dialogResult: true);
+				Close(closeResult: true);
 			}
 		}
 

@@ -187,7 +187,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		{
 			if (ValidateData())
 			{
-				Close(dialogResult: true);
+				Close(closeResult: true);
 			}
 		}
 

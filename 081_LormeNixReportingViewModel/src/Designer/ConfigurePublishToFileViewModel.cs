@@ -115,7 +115,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		{
 			if (ValidateFolderPath())
 			{
-				Close(dialogResult: true);
+				Close(closeResult: true);
 			}
 		}
 

@@ -28,7 +28,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         /// <param name="mainViewModel">The main view model.</param>
         /// <param name="namedStylesMode">if set to <c>true</c> [named styles mode].</param>
-        public DesignItemDataFactory(DesignerMainViewModel mainViewModel, Boolean namedStylesMode)
+        public DesignItemDataFactory(DesignerMainViewModel mainViewModel = null, Boolean namedStylesMode = false)
         {
             _namedStylesMode = namedStylesMode;
             _mainViewModel = mainViewModel;

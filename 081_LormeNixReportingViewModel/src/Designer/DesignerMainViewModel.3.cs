@@ -107,7 +107,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			// The block is refreshed from the temporary report before the existence check below,
 			// so a plain update persists the current design.
 			if (isReportBlock)
-				this.UpdateBlockFromTemporaryReport(tempReportDefinitionEntity, _currentReportBlock);
+				UpdateBlockFromTemporaryReport(tempReportDefinitionEntity, _currentReportBlock);
 
 			bool isNewEntity = false;
 			if (!saveAs)
@@ -133,13 +133,13 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					// A Save As of a block builds a fresh, active, user-defined block that keeps
 					// the type and target region of the block being edited.
 					newBlock = new ReportBlock();
-					this.UpdateBlockFromTemporaryReport(tempReportDefinitionEntity, newBlock);
+					UpdateBlockFromTemporaryReport(tempReportDefinitionEntity, newBlock);
 					newBlock.IsUserDefined = true;
 					newBlock.IsActive = true;
 					newBlock.BlockType = _currentReportBlock.BlockType;
                     newBlock.TargetRegion = _currentReportBlock.TargetRegion;
 
-                    newReportDefinition = this.CreateTemporaryReportFromBlock(newBlock);
+                    newReportDefinition = CreateTemporaryReportFromBlock(newBlock);
 				}
 				else
 				{
@@ -163,8 +163,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 																										 tempReportDefinitionEntity.UsesLocalization,
 																										 hasSettings: tempReportDefinitionEntity.HasSettings,
 																										 hasCriSettings: tempReportDefinitionEntity.HasCriSettings,
-                                                                                                         hasPreReqSettings: tempReportDefinitionEntity.HasPrerequisiteCommandSettings, 
-																										 customAssembly: string.Empty, 
+                                                                                                         hasPrerequisiteCommandSettings: tempReportDefinitionEntity.HasPrerequisiteCommandSettings, 
+																										 composerModel: string.Empty, 
 																										 multiContext:tempReportDefinitionEntity.MultiContext);
 
 					newReportDefinition.SharedImage = tempReportDefinitionEntity.SharedImage;

@@ -175,7 +175,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // whatever the dialog changes.
                     context.AddMementoChangeSource(designReport, designReport.Settings as IDocumentMemento);
                     ReportDefinitionSettingsViewModel viewModel = new ReportDefinitionSettingsViewModel(
-                        designReport.Settings, designReport.GetReportDefinition(), isViewOnly: false);
+                        designReport.Settings, designReport.GetReportDefinition(), isSchemeLevel: false);
                     ReportDefinitionSettingsWindow window = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.DesignerDefaults)
                     {
                         DataContext = viewModel
@@ -863,7 +863,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // Get the window up and ready to go.
                     OpenDesignReportingItemWindow window = new OpenDesignReportingItemWindow(PersistFor.Subreport);
                     OpenDesignReportingItemViewModel viewModel = new OpenDesignReportingItemViewModel(
-                        fromItem: true, persistFor: PersistFor.Subreport);
+                        isDesignerMode: true, usageMode: PersistFor.Subreport);
                     window.Owner = WindowHelper.GetActiveWindow();
                     window.DataContext = viewModel;
 

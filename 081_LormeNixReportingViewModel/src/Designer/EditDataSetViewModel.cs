@@ -1515,10 +1515,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
             if (designParameterDescriptor != null)
             {
                 using (var changeContext = this._designerMainViewModel.BeginRecordingChange("UndoRedo_EditReportParameters",
-                                                                              recordChangeImmediate: false))
+                                                                              isMergeable: false))
                 {
                     // The report parameter edits are recorded as one undoable change.
-                    // recordChangeImmediate is false, so the change is not recorded at once.
+                    // It is not mergeable, so it is not merged into the change before it.
                     changeContext.AddChangeSource(designReportParams);
 
                     bool parameterAdded = false;

@@ -100,7 +100,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// <param name="designGrouping">The source Grouping specification (if Is-Cloned = false) or the Grouping which it clones.</param>
         /// <param name="isTableGroup">True if this grouping is for a table.</param>
         /// <param name="isCloned">True if DesignGrouping is an actual instance already created (avoids cloning); False if DesignGrouping is actually the source for the Clone.</param>
-        public EditDesignGroupViewModel(DesignGrouping designGrouping, bool isTableGroup, bool isCloned)
+        public EditDesignGroupViewModel(DesignGrouping designGrouping, bool isTableGroup = false, bool isCloned = false)
             : this(designGrouping, isTableGroup, isCloned, true)
         {
         }

@@ -754,7 +754,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // Help for the item under its path is tried first. A root group is then looked
                     // up by its name, and any other item falls back to its own name and
                     // description.
-                    if (HelpProvider.TryLookupDesignerExpressionItem(selectionPath, selectedItem.DisplayName, ref itemTitle, ref itemDescription, ref itemHelpTopic))
+                    if (HelpProvider.TryLookupDesignerExpressionItem(selectionPath, selectedItem.DisplayName, out itemTitle, out itemDescription, out itemHelpTopic))
                     {
                         if (String.IsNullOrWhiteSpace(itemDescription))
                         {
@@ -763,7 +763,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                     else if (selectedItem.Tag != null)
                     {
-                        HelpProvider.TryLookupDesignerExpressionRootItem(selectedItem.DisplayName, ref itemTitle, ref itemDescription, ref itemHelpTopic);
+                        HelpProvider.TryLookupDesignerExpressionRootItem(selectedItem.DisplayName, out itemTitle, out itemDescription, out itemHelpTopic);
                     }
                     else
                     {
@@ -3628,7 +3628,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             ? null
                             : new HashSet<string>(codeModule.AssociatedCriCounts.Keys);
 
-                            if (ModulesAndClassesHelper.TryGetCodeModule(codeModule.CodeModule, criCounts, classNameLookup, ref result))
+                            if (ModulesAndClassesHelper.TryGetCodeModule(codeModule.CodeModule, criCounts, classNameLookup, out result))
                             {
                                 metadata.Add(result);
                             }

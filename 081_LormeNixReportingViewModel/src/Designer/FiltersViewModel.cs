@@ -1105,7 +1105,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
           // The same obj is passed by ref on every iteration, so a later evaluation can see the
           // value left by the previous one.
-          if (designFilterValue.FilterValueExpression.TryEvaluateExpression(ref obj))
+          if (designFilterValue.FilterValueExpression.TryEvaluateExpression(out obj))
           {
             values[i++] = obj;
           }

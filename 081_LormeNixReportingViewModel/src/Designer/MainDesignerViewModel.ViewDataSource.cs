@@ -847,7 +847,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 else if (PageRendering.TryGetPrintCapabilities(printQueue, out PrintCapabilities capabilities))
                 {
                     // guess at what the page size should be
-                    if (!PageRendering.TryGetPaperSize(printQueue, wpfWidth, wpfHeight, ref size))
+                    if (!PageRendering.TryGetPaperSize(printQueue, wpfWidth, wpfHeight, out size))
                     {
                         // sheet is not defined so use the printer runtime data
                         size = PrinterHelper.GetDefaultPageMediaSize(printQueue);
@@ -1011,7 +1011,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			runtimeReport.SubmittedByUserId = LoggedInUserHelper.UserId;
 			runtimeReport.SubmittedBySeatId = CurrentSeatId;
 			runtimeReport.UserLanguage = CultureInfo.CurrentCulture.Name;
-			runtimeReport.SetRuntimeIdentity(_contextSelection.ParameterOutputContext, CurrentScheme.OutputReports[0].Id);
+			runtimeReport.SetRuntimeIdentity(_contextSelection.ParameterOutputContext?.Id, CurrentScheme.OutputReports[0].Id);
 
 			// Load the default translations
 

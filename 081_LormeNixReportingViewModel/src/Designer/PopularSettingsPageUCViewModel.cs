@@ -693,22 +693,22 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             if (!string.IsNullOrEmpty(_defaultPageLeftMargin.ErrorMessage))
             {
-                result.Add(new BrokenRule("Size", _defaultPageLeftMargin.ErrorMessage));
+                result.Add(new BrokenRule(null, "Size", _defaultPageLeftMargin.ErrorMessage));
             }
 
             if (!string.IsNullOrEmpty(_defaultPageRightMargin.ErrorMessage))
             {
-                result.Add(new BrokenRule("Size", _defaultPageRightMargin.ErrorMessage));
+                result.Add(new BrokenRule(null, "Size", _defaultPageRightMargin.ErrorMessage));
             }
 
             if (!string.IsNullOrEmpty(_defaultPageTopMargin.ErrorMessage))
             {
-                result.Add(new BrokenRule("Size", _defaultPageTopMargin.ErrorMessage));
+                result.Add(new BrokenRule(null, "Size", _defaultPageTopMargin.ErrorMessage));
             }
 
             if (!string.IsNullOrEmpty(_defaultPageBottomMargin.ErrorMessage))
             {
-                result.Add(new BrokenRule("Size", _defaultPageBottomMargin.ErrorMessage));
+                result.Add(new BrokenRule(null, "Size", _defaultPageBottomMargin.ErrorMessage));
             }
             
             // In composer mode these descriptors are null, so checking them here would throw.
@@ -716,17 +716,17 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 if (!string.IsNullOrEmpty(_defaultHeaderHeight.ErrorMessage))
                 {
-                    result.Add(new BrokenRule("Size", _defaultHeaderHeight.ErrorMessage));
+                    result.Add(new BrokenRule(null, "Size", _defaultHeaderHeight.ErrorMessage));
                 }
 
                 if (!string.IsNullOrEmpty(_defaultBodyHeight.ErrorMessage))
                 {
-                    result.Add(new BrokenRule("Size", _defaultBodyHeight.ErrorMessage));
+                    result.Add(new BrokenRule(null, "Size", _defaultBodyHeight.ErrorMessage));
                 }
 
                 if (!string.IsNullOrEmpty(_defaultFooterHeight.ErrorMessage))
                 {
-                    result.Add(new BrokenRule("Size", _defaultFooterHeight.ErrorMessage));
+                    result.Add(new BrokenRule(null, "Size", _defaultFooterHeight.ErrorMessage));
                 }
             }
 

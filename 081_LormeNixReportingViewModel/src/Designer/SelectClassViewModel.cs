@@ -214,7 +214,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					{
 						foreach(var method in candidateMethods)
 						{
-							if (CodeModuleMetadata.TryFindLocalizerMethod(method, ref localizer))
+							if (CodeModuleMetadata.TryFindLocalizerMethod(method, out localizer))
 							{
 								localizerFound = true;
 								break;

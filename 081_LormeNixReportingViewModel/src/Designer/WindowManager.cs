@@ -161,7 +161,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         /// <param name="report">The report to open initially, can be null</param>
         /// <param name="requestingViewModel">Model of the window requesting a new window, used to find window positions</param>
-        public void CreateWindow(BaseEntity report, BaseReportMainViewModel requestingViewModel, bool fromComposer)
+        public void CreateWindow(BaseEntity report, BaseReportMainViewModel requestingViewModel, bool fromComposer = false)
         {
             CreateWindow(report, null, requestingViewModel,fromComposer,false);
         }

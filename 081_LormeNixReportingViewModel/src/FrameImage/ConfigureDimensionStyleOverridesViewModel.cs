@@ -530,19 +530,19 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
                 // The colour checks read the public properties, which return the stored string
                 // unchanged, so this is the same as reading the override directly.
-                if (!string.IsNullOrEmpty(this.TextColour) && !colourParser.TryParseColour(this.TextColour, ref tempColour))
+                if (!string.IsNullOrEmpty(this.TextColour) && !colourParser.TryParseColour(this.TextColour, out tempColour))
                 {
                     isValid = false;
                     this.TextColourError = string.Format(LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("ConfigureDimensionStyleOverridesViewModel_ColourErrorFormat"), this.TextColour);
                 }
 
-                if (!string.IsNullOrEmpty(this.BoxColour) && !colourParser.TryParseColour(this.BoxColour, ref tempColour))
+                if (!string.IsNullOrEmpty(this.BoxColour) && !colourParser.TryParseColour(this.BoxColour, out tempColour))
                 {
                     isValid = false;
                     this.BoxColourError = string.Format(LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("ConfigureDimensionStyleOverridesViewModel_ColourErrorFormat"), this.BoxColour);
                 }
 
-                if (!string.IsNullOrEmpty(this.LineColour) && !colourParser.TryParseColour(this.LineColour, ref tempColour))
+                if (!string.IsNullOrEmpty(this.LineColour) && !colourParser.TryParseColour(this.LineColour, out tempColour))
                 {
                     isValid = false;
                     this.LineColourError = string.Format(LormeNix.Reporting.Resources.ReportingResourceHelper.GetResourceString("ConfigureDimensionStyleOverridesViewModel_ColourErrorFormat"), this.LineColour);

@@ -569,7 +569,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				}
 
 				_savedAsCopy = true;
-				Close(result: true);
+				Close(closeResult: true);
 			}
 		}
 

@@ -581,7 +581,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				_isNewPoint = isNew;
 				_isDefaultPoint = false;
 			}
-			_styleProperties = new PropertySetAdapter(_editedPoint, _database);
+			_styleProperties = new PropertySetAdapter(_editedPoint.PointOptions, _database);
 			foreach (KeyValuePair<string, int> styleCategoryPriority in DimensionPointStyle.StyleCategoryPriorities)
 			{
 				_styleProperties.SetCategoryPriority(styleCategoryPriority.Key, styleCategoryPriority.Value);

@@ -490,7 +490,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                 BasicPropertyGridPropertyItem gridItem = CreateItem(definition, settings);
                 // The ref variable is overwritten on each pass, so the handler below is attached
                 // to this definition's property.
-                if (_sourcePropertySet.TryFindNonInheritedProperty(definition.Name, ref property))
+                if (_sourcePropertySet.TryFindNonInheritedProperty(definition.Name, out property))
                 {
                     gridItem.PropertyData = property;
                     gridItem.IsInherited = false;

@@ -335,7 +335,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     if (!ValidateStringTextboxValue(textItem.ValueAsString(), textItem.PreviewSource))
                     {
                         textItem.HasError = true;
-                        brokenRuleList.Add(new BrokenRule(textItem.PreviewSource.TextboxName, "System_InvalidFormat"));
+                        brokenRuleList.Add(new BrokenRule(null, textItem.PreviewSource.TextboxName, "System_InvalidFormat"));
                         continue;
                     }
 
@@ -353,7 +353,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     if (newValue == null)
                     {
                         textItem.HasError = true;
-                        brokenRuleList.Add(new BrokenRule(textItem.PreviewSource.TextboxName, "System_InvalidFormat"));
+                        brokenRuleList.Add(new BrokenRule(null, textItem.PreviewSource.TextboxName, "System_InvalidFormat"));
                         continue;
                     }
 
@@ -413,14 +413,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         if (func != null)
                         {
                             // If the parameter value is null we need to just create a new parameter value, and set the type to nullable.
-                            ReportParameter reportParameter = func.ReportParameter;
+                            ReportParameter reportParameter = func.Parameter;
                             ParameterValue parameterValue = OutputContextHelper.GetParameterValueFromFunctionReportParameter(_viewModel.CurrentContext, reportParameter, _outputReport, _outputScheme);
                             // A missing parameter value is created only when the page text allows
                             // parameter editing; otherwise no preview item is made for it.
                             if (parameterValue == null && pageText.CanEditParameter)
                             {
                                 // Get the entity id of the parameter value for this page. If it doesn't exist create one.
-                                parameterValue = OutputContextHelper.CreateParameterValueForActivePreview(this._viewModel.CurrentContext, reportParameter, _outputReport, _page.RuntimeReport);
+                                parameterValue = OutputContextHelper.CreateParameterValueForActivePreview(this._viewModel.CurrentContext, reportParameter, _outputReport, _page.Report);
                             }
 
                             if (parameterValue != null)
@@ -614,7 +614,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     FunctionReportParameter funcParam = textbox.Value.Expr as FunctionReportParameter;
                     // Multi-value parameters and prompt functions are excluded, since a single
                     // text entry cannot represent them.
-                    if (funcParam != null && !funcParam.ReportParameter.MultiValue && !(funcParam is FunctionReportParameterPrompt))
+                    if (funcParam != null && !funcParam.Parameter.MultiValue && !(funcParam is FunctionReportParameterPrompt))
                     {
                         return pageText.CanEditParameter;
                     }

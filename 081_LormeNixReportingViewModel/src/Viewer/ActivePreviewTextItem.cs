@@ -238,7 +238,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 			//get info needed to call RPL and override value
 			FunctionReportParameter frp = (FunctionReportParameter)((Textbox)textItem.SourceItem).Value.Expr;
-			_parameterDefinition = frp.ReportParameter;
+			_parameterDefinition = frp.Parameter;
 
 			//convert to correct type
 			_value = ParameterValue.ConvertStringToValueType(paramValue.Value, _parameterDefinition.DataTypeCode, true);

@@ -469,7 +469,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                             IEnumerable<Tab> contextRibbonTabs;
                             IEnumerable<Group> reportingGroups = CreateReportingControls();
                             contextRibbonTabs = null;
-                            _interactiveImageUi = criUi.CreateUI(namedObjectSize, reportingGroups, ref contextRibbonTabs);
+                            _interactiveImageUi = criUi.CreateUI(namedObjectSize, reportingGroups, out contextRibbonTabs);
                             if (_interactiveImageUi != null)
                             {
                                 _interactiveImageCanvasItem.ParentPage.InteractiveImageUi = _interactiveImageUi;

@@ -2263,7 +2263,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Filters are looked up by the ids that have configured values. A filter id
                     // found in neither the include nor the exclude set is left out of both lists.
-                    List<DataFilter> filters = contextManager.GetFilters(filterModifier.ConfiguredValues.Keys.ToList().AsReadOnly());
+                    List<DataFilter> filters = contextManager.GetFilters(filterModifier.ConfiguredValues.Keys.ToList().AsReadOnly()).ToList();
 
                     foreach (DataFilter filter in filters)
                     {
@@ -2286,7 +2286,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 if (sortModifier != null)
                 {
-                    List<DataSort> sortings = contextManager.GetSorts(sortModifier.ConfiguredValues.Keys.ToList().AsReadOnly());
+                    List<DataSort> sortings = contextManager.GetSorts(sortModifier.ConfiguredValues.Keys.ToList().AsReadOnly()).ToList();
 
                     foreach (DataSort sortItem in sortings)
                     {

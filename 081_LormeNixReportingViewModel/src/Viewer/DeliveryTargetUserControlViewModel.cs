@@ -1164,7 +1164,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 							if (viewerMainViewModel.ContextSelectionManager.ProcessPreviewInputParameter())
 							{
 								OutputContextHelper.CopyEmailParametersToDeliveryData(currentScheme, viewerMainViewModel.CurrentParameterOutputContext);
-								viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(clearInputs: true);
+								viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(ignoreCurrentSelection: true);
 								viewerMainViewModel.SetCurrentView(ViewerMainViewModel.PreviewCurrentForm);
 							}
 						}
@@ -1172,7 +1172,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 						{
 							// Only output parameters were added, so resolved flags are cleared
 							// without clearing inputs.
-							viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(clearInputs: false);
+							viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(ignoreCurrentSelection: false);
 						}
 					}
 				}
@@ -1322,7 +1322,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				// Reset Scheme Data is disabled by default, so only General needs to be checked here.
 				bool showResetSchemeData = (ViewModel.ViewerMainViewModel.GeneralEnabled && configurationType != ConfigureDeliveryDefinitionViewModel.ConfigurationType.SchemeDeliveryTarget);
 				bool ok = ConfigureDeliveryHelper.ConfigureDeliveryDefinition(clonedOfDeliveryDefinition, configurationType, reportDefinition,
-					parentReportDefinitions, offerReset: false, showResetSchemeData: showResetSchemeData);
+					parentReportDefinitions, false, showResetSchemeData);
 
 				bool targetTypeChanged = false;
 

@@ -531,7 +531,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     _displayName = outputReport.ReportDefinition.UiName;
                     if (outputReport.ReportDefinition.SharedImageId != null)
                     {
-                        SharedImage image = ManagerBCMapper.Instance.GetManagerBC<SharedImageManagerBC, SharedImage>().Get((long)outputReport.ReportDefinition.SharedImageId);
+                        SharedImage image = ManagerBCMapper.Instance.GetManagerBC<SharedImageManagerBC, SharedImage>().Get((Guid)outputReport.ReportDefinition.SharedImageId);
                         _thumbnailImage = image.ThumbnailBitmapImage;
                     }
                 }

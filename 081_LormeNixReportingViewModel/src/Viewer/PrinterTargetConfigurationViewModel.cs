@@ -19,7 +19,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     public PrinterTargetConfigurationViewModel(DeliveryDefinition deliveryDefinition)
       : base(deliveryDefinition, EditMode.Edit)
     {
-      _printerTargetUCViewModel = new ConfigurePrinterDeliveryTargetUCViewModel(deliveryDefinition, isReadOnly: false);
+      _printerTargetUCViewModel = new ConfigurePrinterDeliveryTargetUCViewModel(deliveryDefinition, allowUnmappedLogicalPrinters: false);
       OKCommand = new DelegateCommand(ExecuteOKCommand);
     }
 

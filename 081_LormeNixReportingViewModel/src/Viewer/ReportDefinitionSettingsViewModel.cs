@@ -417,11 +417,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 _evaluatedValue = _setting.Value;
               }
             }
-            SetValid(_setting.Definition.Validate(_setting.Value, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(_setting.Value, out _errorMessage));
           }
           else
           {
-            SetValid(_setting.Definition.Validate((string)null, ref _errorMessage));
+            SetValid(_setting.Definition.Validate((string)null, out _errorMessage));
           }
         }
         #endregion
@@ -481,11 +481,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 }
               }
             }
-            SetValid(_setting.Definition.Validate(value, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(value, out _errorMessage));
           }
           else
           {
-            SetValid(_setting.Definition.Validate((string)null, ref _errorMessage));
+            SetValid(_setting.Definition.Validate((string)null, out _errorMessage));
           }
         }
         #endregion
@@ -511,7 +511,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
               valueString = valueStringAsString;
             }
-            else if (ValuePersistenceHelper.TryObjectToString(value, _setting.Definition.DataType, ref valueStringAsString))
+            else if (ValuePersistenceHelper.TryObjectToString(value, _setting.Definition.DataType, out valueStringAsString))
             {
               valueString = valueStringAsString;
             }
@@ -1069,7 +1069,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     valueToValidate = ConvertLengthToInputFormat(valueString);
                   }
 
-                  if (_setting.Definition.Validate(valueToValidate, ref _errorMessage))
+                  if (_setting.Definition.Validate(valueToValidate, out _errorMessage))
                   {
                     _setting.Value = valueString;
                     SetValid(true);
@@ -1169,7 +1169,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 else
                 {
                   _evaluatedValue = uiObject;
-                  if (_setting.Definition.Validate(valueString, ref _errorMessage))
+                  if (_setting.Definition.Validate(valueString, out _errorMessage))
                   {
                     _setting.Value = valueString;
                     SetValid(true);
@@ -1306,7 +1306,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
           if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             _evaluatedValue = string.IsNullOrEmpty(_setting.Value) ? string.Empty : _setting.Value;
-            SetValid(_setting.Definition.Validate(_evaluatedValue.ToString(), ref _errorMessage));
+            SetValid(_setting.Definition.Validate(_evaluatedValue.ToString(), out _errorMessage));
             _setAtLevels.Remove(_currentOwnerLevel);
             if (IsMultivalue)
             {
@@ -1338,7 +1338,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
               _evaluatedValue = s;
             }
-            SetValid(_setting.Definition.Validate(s, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(s, out _errorMessage));
             _setAtLevels.Remove(_currentOwnerLevel);
             if (IsMultivalue)
             {

@@ -1736,6 +1736,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             return outScheme;
         }
 
+        /// <summary>The page asked for when the preview of the form shown is built again: its first.</summary>
+        public const int PreviewCurrentForm = 0;
+
         /// <summary>
         /// Sets the current view
         /// </summary>
@@ -2592,10 +2595,6 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 case DeliveryStatus.Completed:
                     jobResourceString = ReportingResourceHelper.GetResourceString("StatusBar_Job_Finished");
-                    break;
-
-                case DeliveryStatus.Error: //should never happen
-                    jobResourceString = null;
                     break;
 
                 case DeliveryStatus.Error:

@@ -16,6 +16,11 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
     {
         private readonly RuntimeReportSetting _setting;
 
+        /// <summary>A blank local setting, that a settings edit reports its broken rules against.</summary>
+        public ReportSetting() : this(string.Empty, string.Empty, string.Empty)
+        {
+        }
+
         public ReportSetting(XmlNode node)
         {
             _setting = new RuntimeReportSetting(node);

@@ -32,7 +32,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// parent may be null; the RDL link is then null too. The display text is derived from
         /// sizeText, not re-read from the parsed size.
         /// </summary>
-        public DesignRSize(BaseDesignItem parent, string sizeText, RelativeTo relativeTo) : base(parent)
+        public DesignRSize(BaseDesignItem parent, string sizeText, RelativeTo relativeTo = RelativeTo.Width) : base(parent)
         {
             _rdlRSize = new RSize(this.GetOwnerReport(), parent?.Link, sizeText, relativeTo);
             _displayOriginal = RSize.ConvertSizeToLocalFormat(sizeText);

@@ -101,7 +101,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         private bool _dataSetsChanged;
         private bool _contextTypesChanged;
 
-        public DocumentUpdateResult(IUiState uiState)
+        public DocumentUpdateResult(IUiState uiState = null)
         {
             this._uiState = uiState;
             this._pathsToUpdatedProperties = new HashSet<string>();

@@ -278,7 +278,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       /// changes to specific areas of the report can be changes in this manner - these areas are
       /// specified by adding object data under the IDocumentChangeContext context.
       /// </remarks>
-      public IDocumentChangeContext RecordChangeResource(string descriptionKey, IUiState state, bool isMergable)
+      public IDocumentChangeContext RecordChangeResource(string descriptionKey, IUiState state, bool isMergable = false)
       {
          // A mergeable change is given MaxMergeTimeout and a non-mergeable one MinMergeTimeout
          // (zero).
@@ -330,7 +330,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       /// changes to specific areas of the report can be changes in this manner - these areas are
       /// specified by adding object data under the IDocumentChangeContext context.
       /// </remarks>
-      public IDocumentChangeContext RecordChange(string description, IUiState state, bool isMergable)
+      public IDocumentChangeContext RecordChange(string description, IUiState state, bool isMergable = false)
       {
          return RecordChange(description, state, isMergable ? MaxMergeTimeout : MinMergeTimeout);
       }

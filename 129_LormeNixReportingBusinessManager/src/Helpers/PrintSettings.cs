@@ -63,7 +63,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         /// </summary>
         /// <param name="printQueue">The printer queue for this print setting.</param>
         /// <param name="xmlPrinterSettings">The printer settings shorthand XML for the user's printer preferences.</param>
-        public PrintSettings(PrintQueue printQueue, string xmlPrinterSettings) : this(printQueue, xmlPrinterSettings, null, null) { }
+        public PrintSettings(PrintQueue printQueue, string xmlPrinterSettings = "") : this(printQueue, xmlPrinterSettings, null, null) { }
 
         /// <summary>
         /// Public constructor

@@ -8,7 +8,7 @@ namespace LormeNix.Foundation.UI.Dialogs
 	/// </summary>
 	public class TechnicalSupportDialog : Window
 	{
-		public TechnicalSupportDialog(TechnicalSupportDialogViewModel viewModel, ImageSource icon)
+		public TechnicalSupportDialog(TechnicalSupportDialogViewModel viewModel, ImageSource icon = null)
 		{
 			DataContext = viewModel;
 			if (icon != null)

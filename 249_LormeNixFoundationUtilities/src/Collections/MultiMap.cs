@@ -35,7 +35,7 @@ namespace LormeNix.Foundation.Utilities.Collections
         public int KeyCount => _map.Count;
 
         /// <summary>The key's values; an empty list when the key is absent.</summary>
-        public IList<TValue> this[TKey key] => _map.TryGetValue(key, out var values) ? values : new List<TValue>();
+        public List<TValue> this[TKey key] => _map.TryGetValue(key, out var values) ? values : new List<TValue>();
 
         public bool ContainsValue(TKey key, TValue value) => _map.TryGetValue(key, out var values) && values.Contains(value);
 

@@ -87,11 +87,25 @@ namespace LormeNix.Reporting.ReportEngine.Core
     {
         private static readonly Regex _embeddedImage = new Regex("src\\s*=\\s*([\"'])data:image/[^;]+;base64,[^\"']*\\1", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
-        internal static IEnumerable<string> StringToMultivalue(string value)
+        internal static IList<string> StringToMultivalue(string value)
         {
             if (string.IsNullOrEmpty(value))
                 return new string[0];
-            return new ParameterLexer(value).Lex().Cast<object>().Select(v => Convert.ToString(v, CultureInfo.InvariantCulture));
+            return new ParameterLexer(value).Lex().Cast<object>().Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)).ToList();
+        }
+
+        /// <summary>
+        /// The values in the form StringToMultivalue reads: comma separated, a value that holds a
+        /// comma or a quote, or starts or ends with a space, in double quotes ("" for a quote).
+        /// </summary>
+        internal static string MultivalueToString(IEnumerable<string> values)
+        {
+            return string.Join(",", (values ?? new string[0]).Select(v =>
+            {
+                v = v ?? string.Empty;
+                bool quote = v.IndexOf(',') >= 0 || v.IndexOf('"') >= 0 || v.Trim().Length != v.Length;
+                return quote ? "\"" + v.Replace("\"", "\"\"") + "\"" : v;
+            }));
         }
 
         /// <summary>
@@ -145,6 +159,23 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     return true;
                 default:
                     return false;
+            }
+        }
+
+        /// <summary>The kind of value an input of the type code is edited as (text for the others).</summary>
+        internal static Integration.SettingValueType ConvertToInputType(TypeCode typeCode)
+        {
+            switch (typeCode)
+            {
+                case TypeCode.Boolean: return Integration.SettingValueType.Boolean;
+                case TypeCode.DateTime: return Integration.SettingValueType.DateTime;
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64: return Integration.SettingValueType.Integer;
+                case TypeCode.Single:
+                case TypeCode.Double:
+                case TypeCode.Decimal: return Integration.SettingValueType.Real;
+                default: return Integration.SettingValueType.String;
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using LormeNix.Reporting.ReportEngine.DataContext;
+using LormeNix.Reporting.ReportEngine.Helpers;
 
 namespace LormeNix.Reporting.ReportEngine.Core
 {
@@ -44,6 +45,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
         public Report Report { get { return _report; } }
 
         public ReportPage ReportPage { get { return _reportPage; } }
+
+        /// <summary>The name of the report the page was laid out for.</summary>
+        public string ReportName { get { return _report?.Name; } }
 
         public float PageHeight { get; set; }
 
@@ -230,6 +234,32 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <summary>
         /// A copy with its own list of copied items; listeners are not copied.
         /// </summary>
+        /// <summary>
+        /// The region (header, body or footer) of the report that the item on the page came from;
+        /// the body for an item of no report item.
+        /// </summary>
+        public PageRegion GetParentPageRegion(PageItem item)
+        {
+            return item?.SourceItem?.GetParentPageRegion() ?? PageRegion.Body;
+        }
+
+        /// <summary>
+        /// Writes the page for a test's output summary: its number, size and image file, and each
+        /// of its items.
+        /// </summary>
+        public void WriteTestData(ITestOutputSummaryWriter resultWriter, string imageName)
+        {
+            using (resultWriter.CreateContainerElement("Page"))
+            {
+                resultWriter.AddAttribute("Number", _pageNumber.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                resultWriter.AddAttribute("Width", resultWriter.PointsToString(PageWidth));
+                resultWriter.AddAttribute("Height", resultWriter.PointsToString(PageHeight));
+                resultWriter.AddNonEmptyAttribute("Image", imageName);
+                foreach (PageItem item in _items)
+                    item.WriteTestData(resultWriter, true);
+            }
+        }
+
         public object Clone()
         {
             Page clone = (Page)MemberwiseClone();

@@ -70,6 +70,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         public CriEnvironment Environment { get; set; }
 
+        /// <summary>True for the image of a custom report item that the user can work with in active preview.</summary>
+        public bool IsInteractive { get { return Environment != null && Environment.IsInteractive; } }
+
         public override void WriteTestData(ITestOutputSummaryWriter resultWriter, bool isRootItem)
         {
             using (resultWriter.CreateContainerElement("ImageItem"))

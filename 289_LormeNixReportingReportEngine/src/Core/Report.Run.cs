@@ -26,6 +26,16 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
 
         /// <summary>
+        /// Gives the parameters new values without reading the data again (the designer's live
+        /// preview, where a parameter change touches no query).
+        /// </summary>
+        public void ReplaceParameterValues(IDictionary parameters)
+        {
+            SetParameters(parameters);
+            _runtimeParameterValuesAvailable = true;
+        }
+
+        /// <summary>
         /// Gets the data for the run of a job (whose id the data providers are given), with the
         /// values the user typed over the rows of a data set in active preview put in place of
         /// the values read, matched by field and row.

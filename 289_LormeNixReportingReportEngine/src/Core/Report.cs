@@ -308,6 +308,24 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #region Named values, symbols and settings
         public void SetOutputLanguage(Guid languageId)
         {
+            LoadOutputLanguage(languageId);
+            _translationDictionary = _outputLanguage.IsDefault
+                ? null
+                : LocalizationManager.LoadDictionaryForReport(_reportDefinition.ReportDefinitionId, _outputLanguage.Locale);
+        }
+
+        /// <summary>
+        /// The output language, with the translations given (the designer's, not yet saved)
+        /// instead of those stored for the report.
+        /// </summary>
+        public void SetOutputLanguage(Guid languageId, TranslationDictionary translationDictionary)
+        {
+            LoadOutputLanguage(languageId);
+            _translationDictionary = _outputLanguage.IsDefault ? null : translationDictionary;
+        }
+
+        private void LoadOutputLanguage(Guid languageId)
+        {
             Language language = null;
             if (languageId != Guid.Empty && languageId != LanguageConstants.DefaultLanguageId)
             {
@@ -316,9 +334,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     language = connector.LoadLanguage(languageId);
             }
             _outputLanguage = language ?? LocalizationManager.LoadDefaultLanguage();
-            _translationDictionary = _outputLanguage.IsDefault
-                ? null
-                : LocalizationManager.LoadDictionaryForReport(_reportDefinition.ReportDefinitionId, _outputLanguage.Locale);
         }
 
         public void SetRuntimeIdentity(Guid? mailingInfoId, Guid outputReportId)
@@ -351,7 +366,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 _runtimeSymbols[name] = symbol;
         }
 
-        public void SetupCriSettings(List<RuntimeCriSetting> criSettings)
+        public void SetupCriSettings(IEnumerable<RuntimeCriSetting> criSettings)
         {
             _criSettings = criSettings == null ? RuntimeCriSetting.EmptyCriSettingsMap : RuntimeCriSetting.SortCriSettings(criSettings);
         }

@@ -959,26 +959,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
             return WpfHelperBase.GetCachedBrush(r, g, b, a);
         }
 
-        /// <summary>
-        /// Draws the drawing on a 96 dpi bitmap of the size in WPF units and returns it as PNG
-        /// data; the drawing's own origin is kept.
-        /// </summary>
+        /// <summary>The drawing as PNG data (see the system helpers' WpfHelper).</summary>
         public static byte[] DrawingToBitmapData(Drawing drawing, int width, int height)
         {
-            DrawingVisual visual = new DrawingVisual();
-            using (DrawingContext dc = visual.RenderOpen())
-            {
-                dc.DrawDrawing(drawing);
-            }
-            RenderTargetBitmap bitmap = new RenderTargetBitmap(Math.Max(width, 1), Math.Max(height, 1), 96.0, 96.0, PixelFormats.Pbgra32);
-            bitmap.Render(visual);
-            PngBitmapEncoder encoder = new PngBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(bitmap));
-            using (MemoryStream stream = new MemoryStream())
-            {
-                encoder.Save(stream);
-                return stream.ToArray();
-            }
+            return SystemHelper.WpfHelper.DrawingToBitmapData(drawing, width, height);
         }
 
         /// <summary>

@@ -10,6 +10,17 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     public class MemberTypeTextStyle
     {
+        public MemberTypeTextStyle()
+        {
+        }
+
+        /// <summary>The text style of members of the type and specialization.</summary>
+        public MemberTypeTextStyle(CutMemberType memberType, MemberTypeSpecialization memberTypeSpecialization)
+        {
+            MemberType = memberType;
+            MemberTypeSpecialization = memberTypeSpecialization;
+        }
+
         public bool HideDuplicateLabels { get; set; }
         public bool IsInside { get; set; }
         public MemberTextLocation Location { get; set; }

@@ -19,6 +19,16 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
         /// <summary>The category the property grid groups the property under.</summary>
         public string Category { get; set; }
 
+        /// <summary>The category's name as the user reads it (the category where no text is held for it).</summary>
+        public string DisplayCategory
+        {
+            get
+            {
+                string text = FrameImageResourceHelper.GetResourceString(Category);
+                return string.IsNullOrEmpty(text) || text == Category ? Category : text;
+            }
+        }
+
         /// <summary>The order within its category, lowest first.</summary>
         public int Priority { get; set; }
 

@@ -31,7 +31,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
         }
 
         /// <summary>Opens the window where it is closed and makes it the active one, focusing it if asked.</summary>
-        public void Activate(bool focus)
+        public void Activate(bool focus = true)
         {
             Open();
             if (focus) Focus();

@@ -51,7 +51,7 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
     /// <summary>What the grid asks its factory for: the objects selected in it.</summary>
     public interface IDataFactoryRequest
     {
-        IEnumerable DataObjects { get; }
+        IList<object> DataObjects { get; }
 
         /// <summary>The row whose child rows are asked for; none for the grid's top rows.</summary>
         IDataModel Parent { get; }

@@ -87,10 +87,10 @@ namespace ActiproSoftware.Windows.Controls.Grids
         {
             public DataFactoryRequest(object dataObject)
             {
-                DataObjects = dataObject as IEnumerable<object> ?? new[] { dataObject };
+                DataObjects = dataObject is IEnumerable<object> objects ? new List<object>(objects) : new List<object> { dataObject };
             }
 
-            public IEnumerable DataObjects { get; }
+            public IList<object> DataObjects { get; }
 
             public IDataModel Parent => null;
 

@@ -161,8 +161,17 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     {
     }
 
+    /// <summary>A context menu that can bring a mini toolbar with it, shown beside it as it opens.</summary>
     public class ContextMenu : System.Windows.Controls.ContextMenu
     {
+        public MiniToolBar MiniToolBar { get; set; }
+
+        protected override void OnOpened(RoutedEventArgs e)
+        {
+            base.OnOpened(e);
+            if (MiniToolBar != null && PlacementTarget != null)
+                UI.MiniToolBarService.Show(MiniToolBar, PlacementTarget, System.Windows.Input.Mouse.GetPosition(PlacementTarget));
+        }
     }
 
     public class Separator : System.Windows.Controls.Separator

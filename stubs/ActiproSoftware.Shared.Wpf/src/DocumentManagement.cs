@@ -16,6 +16,8 @@ namespace ActiproSoftware.Windows.DocumentManagement
         Uri Location { get; set; }
 
         string Name { get; set; }
+
+        bool IsPinnedRecentDocument { get; set; }
     }
 
     /// <summary>A document the user opened: where it is, its name, description and images, and data of the caller's in Tag.</summary>
@@ -57,6 +59,17 @@ namespace ActiproSoftware.Windows.DocumentManagement
         private bool _changedInUpdate;
 
         public bool IsUpdating => _updateDepth > 0;
+
+        /// <summary>The references as they stand now, to go through while the collection changes.</summary>
+        public IDocumentReference[] ToArray()
+        {
+            return Enumerable.ToArray<IDocumentReference>(this);
+        }
+
+        public bool Remove(IDocumentReference document)
+        {
+            return base.Remove(document as DocumentReference);
+        }
 
         public void BeginUpdate()
         {

@@ -40,6 +40,16 @@ namespace LormeNix.Reporting.Controls
         /// With no metadata the default is default(Color), which is transparent black, until a
         /// value is assigned.
         /// </summary>
+        /// <summary>The colour chosen in the picker.</summary>
+        public static readonly DependencyProperty SelectedColorProperty =
+            DependencyProperty.Register("SelectedColor", typeof(Color), typeof(ColorPickerControl), null);
+
+        public Color SelectedColor
+        {
+            get { return (Color)GetValue(SelectedColorProperty); }
+            set { SetValue(SelectedColorProperty, value); }
+        }
+
         private static readonly DependencyProperty DefaultColorProperty =
             DependencyProperty.Register("DefaultColor", typeof(Color), typeof(ColorPickerControl), null);
 
