@@ -28,6 +28,8 @@ using LormeNix.Reporting.ReportEngine.Helpers;
 using System.IO.IsolatedStorage;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.Output;
+using Matrix = System.Windows.Media.Matrix;
+using Rectangle = System.Drawing.Rectangle;
 
 
 namespace LormeNix.Reporting.ViewModel.Designer
@@ -159,7 +161,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         /// <param name="report">The report to open initially, can be null</param>
         /// <param name="requestingViewModel">Model of the window requesting a new window, used to find window positions</param>
-        public void CreateWindow(BaseEntity report, BaseReportMainViewModel requestingViewModel, bool fromComposer)
+        public void CreateWindow(BaseEntity report, BaseReportMainViewModel requestingViewModel, bool fromComposer = false)
         {
             CreateWindow(report, null, requestingViewModel,fromComposer,false);
         }

@@ -34,6 +34,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     using LormeNix.Reporting.View;
 
     using Entity = LormeNix.Reporting.BusinessEntities.Output.OutputScheme;
+    using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
+    using DeliveryFieldSet = LormeNix.Reporting.BusinessEntities.Output.DeliveryFieldSet;
 
     public class DynamicStreamsUCViewModel : BaseViewModel<Entity>
     {
@@ -500,7 +502,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 this.ResolveDeliveryContextSymbols(outputReport);
 
-                if (deliveryDefinition.TargetType == TargetType.EmailAttachment ||
+                if (deliveryDefinition.TargetType == TargetType.EmailAttach ||
                     deliveryDefinition.TargetType == TargetType.EmailBody)
                 {
                     if (_additionalAttachements == null)
@@ -529,7 +531,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     _displayName = outputReport.ReportDefinition.UiName;
                     if (outputReport.ReportDefinition.SharedImageId != null)
                     {
-                        SharedImage image = ManagerBCMapper.Instance.GetManagerBC<SharedImageManagerBC, SharedImage>().Get((long)outputReport.ReportDefinition.SharedImageId);
+                        SharedImage image = ManagerBCMapper.Instance.GetManagerBC<SharedImageManagerBC, SharedImage>().Get((Guid)outputReport.ReportDefinition.SharedImageId);
                         _thumbnailImage = image.ThumbnailBitmapImage;
                     }
                 }
@@ -798,7 +800,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     case TargetType.File:
                         imageKey = ResourceKeys.TargetTypeFileImage32Key;
                         break;
-                    case TargetType.EmailAttachment:
+                    case TargetType.EmailAttach:
                         imageKey = ResourceKeys.TargetTypeEmailAttachmentImage32Key;
                         break;
                     case TargetType.EmailBody:
@@ -869,7 +871,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             /// </summary>
             public void UnpackAttachments()
             {
-                if (_streams[0].OutputConfiguration.TargetType == TargetType.EmailAttachment ||
+                if (_streams[0].OutputConfiguration.TargetType == TargetType.EmailAttach ||
                     _streams[0].OutputConfiguration.TargetType == TargetType.EmailBody)
                 {
                     HashSet<string> addedAttachments = new HashSet<string>();
