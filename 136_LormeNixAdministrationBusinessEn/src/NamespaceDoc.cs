@@ -27,3 +27,11 @@ namespace LormeNix.Administration.BusinessEntities.DataManagementTools
 	{
 	}
 }
+
+// Imported and not used by the project models' contexts (part 017).
+namespace LormeNix.Administration.BusinessEntities.Extensions
+{
+	public static class NamespaceDoc
+	{
+	}
+}

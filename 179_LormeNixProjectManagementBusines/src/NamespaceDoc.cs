@@ -62,3 +62,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductionManualTracking
     {
     }
 }
+
+// Imported and not used by the project models' contexts (part 017).
+namespace LormeNix.ProjectManagement.BusinessEntities.Enums
+{
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -68,6 +68,10 @@ namespace LormeNix.Common.BusinessEntities
         /// <summary>
         /// Data is force
         /// </summary>
-        Force
+        Force,
+
+        // The calculated values' whole number and whole number percent types (part 155); appended.
+        Int,
+        WholeNumberPercent
     }
 }

@@ -20,9 +20,15 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 		/// <summary>The current user's privileges on each entity; Execute on those not secured.</summary>
 		public Dictionary<Guid, Privilege> GetCurrentUserPrivilegesForEntities(IEnumerable<Guid> entityIds, string entityTypeName)
 		{
+			return GetUserPrivilegesForEntities(LogonAPI.Instance.CurrentlyLoggedInUserId, entityIds, entityTypeName);
+		}
+
+		/// <summary>The user's privileges on each entity; Execute on those not secured.</summary>
+		public Dictionary<Guid, Privilege> GetUserPrivilegesForEntities(Guid userId, IEnumerable<Guid> entityIds, string entityTypeName)
+		{
 			var permission = GetDynamicPermission(entityTypeName);
 			var secured = new HashSet<Guid>(GetSecuredEntityIds(permission));
-			var privileges = LogonAPI.Instance.CurrentUserPrivileges;
+			var privileges = userId == LogonAPI.Instance.CurrentlyLoggedInUserId ? LogonAPI.Instance.CurrentUserPrivileges : LogonAPI.Instance.GetUserPrivileges(userId);
 			var result = new Dictionary<Guid, Privilege>();
 			foreach (Guid entityId in entityIds)
 			{
@@ -32,6 +38,15 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 						.Aggregate((Privilege)0, (all, p) => all | p.Privilege);
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Re-reads the current user's privileges, with those given for single entities of the type,
+		/// so that entities secured or opened since logon are seen.
+		/// </summary>
+		public void RefreshDynamicPermissionForType(string entityTypeName)
+		{
+			LogonAPI.Instance.RefreshCurrentUserPrivileges();
 		}
 
 		/// <summary>True when privileges are given for the entity alone, under any entity type's permission.</summary>

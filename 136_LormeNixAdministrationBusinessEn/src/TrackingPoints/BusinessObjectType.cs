@@ -53,6 +53,9 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfStructuresStructure", typeof(Resource))]
 		GroupOfStructuresStructure = 16,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfTransactionsTransaction", typeof(Resource))]
-		GroupOfTransactionsTransaction = 17
+		GroupOfTransactionsTransaction = 17,
+		// An owner of project e-mails beside orders and projects (part 155); appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_FusionOrderHeader", typeof(Resource))]
+		FusionOrderHeader = 18
 	}
 }

@@ -15,6 +15,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Manufactured,
         ManufacturedComposite,
         // An item of no type yet; appended.
-        Undefined
+        Undefined,
+        // The piece types that the project models (part 155) read; appended.
+        Piece,
+        BulkSolidLumber,
+        ProcessAffectedPiece
     }
 }

@@ -27,6 +27,18 @@ namespace LormeNix.Foundation.Utilities.Collections
 			CheckReentrancy();
 			var newItems = items.ToList();
 			Items.Clear();
+			AddAndNotify(newItems);
+		}
+
+		/// <summary>Appends the given items in their order, reported as one reset.</summary>
+		public void AddRange(IEnumerable<T> items)
+		{
+			CheckReentrancy();
+			AddAndNotify(items.ToList());
+		}
+
+		private void AddAndNotify(IEnumerable<T> newItems)
+		{
 			foreach (var item in newItems)
 			{
 				Items.Add(item);
