@@ -33,7 +33,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
     /// </summary>
     [Table("BusinessMgmt.Transactions")]
     public class OrderTransactionModel
-        : ObservableObject, IOrderTransactionNavigationNode, IOrderTransactionJobInfo, IOrderTransactionContactsModel
+        : ObservableObject, IOrderTransactionNavigationNode, IOrderTransactionJobInfo, IOrderTransactionContactsModel, IPriceableTransaction
     {
         private CompanyProfileModel _customer;
         private JobSiteInfoModel _jobSiteInfo;
@@ -166,7 +166,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         {
             get
             {
-                return BusinessObjectType.OrderTransactionContainer;
+                return BusinessObjectType.OrderTransaction;
             }
         }
 
@@ -174,7 +174,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         {
             get
             {
-                return TreeBusinessObjectType.Transaction;
+                return TreeBusinessObjectType.OrderTransaction;
             }
         }
 
@@ -311,7 +311,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         {
             get
             {
-                return PricingLevel.Transaction;
+                return PricingLevel.OrderTransaction;
             }
         }
 
@@ -564,9 +564,9 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         {
             var paths = new List<string>();
 
-            privileges.TryGetValue(ProjectManagementPermission.OrderDocumentGroup, out var documentPrivilege);
+            privileges.TryGetValue(ProjectManagementPermission.StructureAttachments, out var documentPrivilege);
 
-            if (documentPrivilege.IsFlagSet(Privilege.Access))
+            if (documentPrivilege.HasFlag(Privilege.Read))
             {
                 paths.AddRange(this.Structures.Where(x => isValidAttachmentPath(x.AttachmentPath.FullPath)).Select(x => x.AttachmentPath.FullPath).ToList());
             }

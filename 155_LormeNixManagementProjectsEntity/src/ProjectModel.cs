@@ -16,7 +16,6 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
     using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 
     using Projects;
-    using Projects.Project;
 
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
@@ -148,7 +147,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         ///     This is the <see cref="TreeBusinessObjectType" /> identifier of an <see cref="INavigationNode" />.
         /// </summary>
         [NotMapped]
-        public TreeBusinessObjectType TreeBusinessObjectType => TreeBusinessObjectType.None;
+        public TreeBusinessObjectType TreeBusinessObjectType => TreeBusinessObjectType.Project;
 
         /// <summary>
         ///     <see cref="DirectoryPath" /> build from  <see cref="RootPath" /> and <see cref="RelativeAttachmentPath" />
@@ -238,8 +237,8 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
             // TryGetValue leaves the out value at default(Privilege) when a permission is missing
             // from the dictionary, so an absent entry behaves like having no privilege bits set
             // and every check below fails.
-            privileges.TryGetValue(ProjectManagementPermission.ViewOrders, out Privilege OrderView);
-            privileges.TryGetValue(ProjectManagementPermission.ModifyOrders, out Privilege OrderFileEdit);
+            privileges.TryGetValue(ProjectManagementPermission.OrderTransactionAttachments, out Privilege OrderView);
+            privileges.TryGetValue(ProjectManagementPermission.StructureAttachments, out Privilege OrderFileEdit);
 
             // Get Request files and sub files directly
             foreach (OrderTransactionModel childOrder in this.Children)

@@ -16,6 +16,7 @@ using LormeNix.Management.Projects.EntityFramework.Models.JobInfo;
 using LormeNix.Management.Projects.EntityFramework.Models.JobSiteInfo;
 using LormeNix.Management.Projects.EntityFramework.Models.Items;
 using LormeNix.Management.Projects.EntityFramework.Models.Navigation;
+using LormeNix.Management.Projects.EntityFramework.Models.Notes;
 using LormeNix.Management.Projects.EntityFramework.Models.Pricing;
 using LormeNix.Management.Projects.EntityFramework.Models.Pricing.PricingModels;
 using LormeNix.Management.Projects.EntityFramework.Models.ProjectEmails;
@@ -159,6 +160,14 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         [Column("MaterialCostCategoriesId")]
         [ForeignKey("MaterialCostCategory")]
         public Guid? MaterialCostSchemeId { get; set; }
+
+        [Column("DeliveryNotesId")]
+        [ForeignKey("DeliveryNoteModel")]
+        public Guid? DeliveryNotesId { get; set; }
+
+        [Column("SummaryNotesId")]
+        [ForeignKey("SummaryNoteModel")]
+        public Guid? SummaryNotesId { get; set; }
 
         [Column("JobName")]
         public string JobName { get; internal set; }
@@ -324,6 +333,10 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
 
         public MaterialCostCategoryModel MaterialCostCategory { get; set; }
 
+        public CommonNoteModel DeliveryNoteModel { get; set; }
+
+        public CommonNoteModel SummaryNoteModel { get; set; }
+
         public SyncVersionModel SyncVersion { get; internal set; }
 
         [NotMapped]
@@ -379,7 +392,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
                 // the manufacturing facility has UnassignedItemAlert set. First() throws if no
                 // facility reference of type Structure is loaded.
                 if (HasLooseItems && HasProductionGroups
-                    && FacilityReferences.First(facilityReference => facilityReference.ReferenceType == FacilityReferenceType.Structure).Facility.UnassignedItemAlert)
+                    && FacilityReferences.First(facilityReference => facilityReference.ReferenceType == (byte)FacilityTypes.Manufacturing).Facility.UnassignedItemAlert)
                 {
                     return true;
                 }
@@ -514,7 +527,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
             {
                 // The manufacturing facility is the first reference of type Structure. This throws
                 // if there is none.
-                return FacilityReferences.First(facilityReference => facilityReference.ReferenceType == FacilityReferenceType.Structure);
+                return FacilityReferences.First(facilityReference => facilityReference.ReferenceType == (byte)FacilityTypes.Manufacturing);
             }
         }
         #endregion

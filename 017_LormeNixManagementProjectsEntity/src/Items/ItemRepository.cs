@@ -3,7 +3,8 @@ using System.Data.Entity;
 using System.Linq;
 using LormeNix.Infrastructure.SecurityFramework.ManagerBC;
 using LormeNix.Management.Projects.EntityFramework.Models.Items;
-using IItem = LormeNix.Foundation.Utilities.Item.IItem;
+using ItemAndPieceType = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType;
+using StructureGroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Items
 {
@@ -41,7 +42,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Items
         private IQueryable<ItemModel> GetComponentItemsQuery()
         {
             return GetItemsQuery()
-                .Where(x => x.ItemTypeByte == (byte)IItem.ItemType.Component) // Ensures component query only gets Component Items
+                .Where(x => x.ItemTypeByte == (byte)ItemAndPieceType.Component) // Ensures component query only gets Component Items
                 .Where(x => x.ComponentLinkedItems.All(cli => cli.AssociatedItem == null)) // Ensures that an associated item is null
                 .Include(x => x.ComponentLinkedItems.Select(y => y.Component)) // Includes the basic Component
                 .Include(x => x.ComponentLinkedItems.Select(y => y.Component.ComponentPieces)) // Includes the component pieces
@@ -64,7 +65,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Items
         private IQueryable<ItemModel> GetNonComponentItemsQuery()
         {
             return GetItemsQuery()
-                   .Where(x => x.ItemTypeByte != (byte)IItem.ItemType.Component) // Ensures non-component query does not include the Component Item Type
+                   .Where(x => x.ItemTypeByte != (byte)ItemAndPieceType.Component) // Ensures non-component query does not include the Component Item Type
                    .Include(x => x.Pieces.Select(y => y.Material));
         }
 
@@ -106,7 +107,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Items
             return DataContext.SealGroupItems.Include(x => x.SealItem)
                               .Include(x => x.StructureGroup.Seal)
                               .AsNoTracking()
-                              .Where(x => x.StructureGroup.GroupTypeByte == (byte)StructureGroupType.Seal &&
+                              .Where(x => x.StructureGroup.GroupTypeByte == (byte)StructureGroupType.SealGroup &&
                                      x.StructureGroup.StructureDatabaseId == structureDatabaseId)
                               .ToDictionary(x => x.ItemDatabaseId);
         }

@@ -4,6 +4,7 @@ using LormeNix.Management.Projects.EntityFramework.Models.JobSiteInfo;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
+using RelatedTable = LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OwnerType;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.JobInfo
 {
@@ -40,7 +41,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.JobInfo
             List<AssignedContactModel> assignedContacts = DataContext.AssignedContacts
                                 .Include(x => x.Contact)
                                 .Include(x => x.Contact.Personnel)
-                                .Where(x => x.OwnerTypeByte == (byte)RelatedTable.JobInfo && x.OwnerDatabaseId == jobInfo.DatabaseId).ToList();
+                                .Where(x => x.OwnerTypeByte == (byte)RelatedTable.OrderTransaction && x.OwnerDatabaseId == jobInfo.DatabaseId).ToList();
 
             // Each contact costs two extra queries for its default email address and phone number.
             // Either one is null when there is no default.

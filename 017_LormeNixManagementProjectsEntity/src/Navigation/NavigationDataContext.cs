@@ -5,7 +5,7 @@ using LormeNix.Management.Projects.EntityFramework.Models;
 using LormeNix.Management.Projects.EntityFramework.Models.Facility;
 using LormeNix.Management.Projects.EntityFramework.Models.Items;
 
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Navigation
 {

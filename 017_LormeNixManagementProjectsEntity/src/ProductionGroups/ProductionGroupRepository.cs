@@ -8,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
+using OwnerType = LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType;
+using ProductionGroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGroups
 {
@@ -49,7 +51,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGrou
         {
             // First throws when no structure group has this id; a group of another type with the
             // same id is also treated as not found.
-            return DataContext.ProductionGroups.First(x => x.GroupTypeByte == (byte)ProductionGroupType.Structure && x.Id == productionGroupId);
+            return DataContext.ProductionGroups.First(x => x.GroupTypeByte == (byte)ProductionGroupType.StructureProductionGroup && x.Id == productionGroupId);
         }
 
         /// <summary>
@@ -69,7 +71,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGrou
                 .Include(x => x.GroupItems.Select(y => y.Item.ComponentLinkedItems.Select(z => z.Component.ComponentPieces.Select(w => w.ComponentPiecePoints))))
                 .Include(p => p.ProductionDetails)
                 .Include(x => x.GroupItems.Select(y => y.Item.ItemCostBreakdowns.Select(z => z.LaborWorkType)))
-                .Where(x => x.GroupTypeByte == (byte)ProductionGroupType.Structure && x.StructureDatabaseId == structureDatabaseId).ToList();
+                .Where(x => x.GroupTypeByte == (byte)ProductionGroupType.StructureProductionGroup && x.StructureDatabaseId == structureDatabaseId).ToList();
 
             foreach (var group in productionGroups)
             {
@@ -88,7 +90,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGrou
                 }
 
                 var scheduleUnits = DataContext.SchedulingUnits.Where(schedulingUnit =>
-                        schedulingUnit.OwnerTypeByte == (byte)OwnerType.ProductionGroup &&
+                        schedulingUnit.OwnerTypeByte == (byte)OwnerType.StructureProductionGroup &&
                         schedulingUnit.OwnerDatabaseId == group.DatabaseId)
                     .ToList();
 
@@ -157,7 +159,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGrou
         public IEnumerable<SchedulingUnitModel> GetSchedulingUnits(long groupDatabaseId)
         {
             return DataContext.SchedulingUnits.Where(schedulingUnit =>
-                            schedulingUnit.OwnerTypeByte == (byte)OwnerType.ProductionGroup &&
+                            schedulingUnit.OwnerTypeByte == (byte)OwnerType.StructureProductionGroup &&
                             schedulingUnit.OwnerDatabaseId == groupDatabaseId)
                 .ToList();
         }
@@ -175,7 +177,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProductionGrou
             // matching the list query above.
             return DataContext.ProductionGroups
                .AsNoTracking()
-               .Count(x => x.GroupTypeByte == (byte)ProductionGroupType.Structure && x.StructureDatabaseId == structureDbId);
+               .Count(x => x.GroupTypeByte == (byte)ProductionGroupType.StructureProductionGroup && x.StructureDatabaseId == structureDbId);
         }
     }
 }

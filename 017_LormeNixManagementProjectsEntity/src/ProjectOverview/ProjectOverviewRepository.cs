@@ -50,7 +50,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProjectOvervie
         public IEnumerable<ConfigureTrackingPointModel> GetStructureTrackingPointConfigurations()
         {
             return DataContext.ConfigureTrackingPoints
-                .Where(x => x.IsActive && x.TrackingPointGroup.BusinessObjectType == (short)BusinessEntities.TrackingPoints.BusinessObjectType.Structure)
+                .Where(x => x.IsActive && x.TrackingPointGroup.BusinessObjectType == (short)Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Structure)
                 .OrderBy(x => x.TrackingPointGroup.ListOrder).ThenBy(x => x.ListOrder)
                 .AsNoTracking()
                 .ToList();
@@ -68,7 +68,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.ProjectOvervie
             // definitions.
             structure.TrackingPoints = DataContext.TrackingPoints
                 .Include(x => x.ConfigureTrackingPoint)
-                .Where(x => x.OwnerTypeByte == (byte)BusinessEntities.TrackingPoints.BusinessObjectType.Structure && x.OwnerDatabaseId == structure.DatabaseId)
+                .Where(x => x.OwnerTypeByte == (byte)Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Structure && x.OwnerDatabaseId == structure.DatabaseId)
                 .OrderBy(x => x.ConfigureTrackingPoint.TrackingPointGroup.ListOrder).ThenBy(x => x.ConfigureTrackingPoint.ListOrder)
                 .AsNoTracking()
                 .ToList();

@@ -4,6 +4,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Query
 	using System.Collections.Generic;
 	using LormeNix.Management.Projects.EntityFramework.Models.Query;
 	using LormeNix.Common.BusinessEntities.FilterConfiguration;
+	using QueryModel = LormeNix.Management.Projects.EntityFramework.Models.Query.QueryModel;
 
 	/// <summary>
 	/// The filter predicates are Func, not Expression, so they run in memory after rows are loaded.

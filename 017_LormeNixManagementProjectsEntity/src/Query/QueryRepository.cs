@@ -7,6 +7,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.SecurityFramework.ManagerBC;
 using LormeNix.Management.Projects.EntityFramework.Models.Query;
 using LormeNix.Administration.BusinessManagers.LicenseManager;
+using QueryModel = LormeNix.Management.Projects.EntityFramework.Models.Query.QueryModel;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Query
 {
@@ -43,7 +44,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Query
 			// Only queries with the Quick bit set in the FilterType flags are returned, and only
 			// those the user owns or that are public. For example, a FilterType of 3 matches Quick
 			// when Quick is the 1 bit.
-			return DataContext.QueryModels.Where(x => ((x.FilterType & (byte) FilterType.Quick) == (byte) FilterType.Quick) && (x.UsersId == userId || x.IsPublic)).ToList();
+			return DataContext.QueryModels.Where(x => ((x.FilterType & (byte) FilterType.Query) == (byte) FilterType.Query) && (x.UsersId == userId || x.IsPublic)).ToList();
 		}
 
 		/// <summary>
@@ -86,7 +87,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Query
 				// Anything without an explicit view privilege is hidden.
 				Privilege priv = Privilege.None;
 				userEntityPrivileges.TryGetValue(queryModel.QueriesId, out priv);
-				if (!priv.HasFlag(Privilege.ViewBit))
+				if (!priv.HasFlag(Privilege.Read))
 				{
 					queryModels.RemoveAll(x => x.QueriesId == queryModel.QueriesId);
 				}
@@ -132,7 +133,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Query
 			// This excludes only queries whose FilterType is exactly Quick. A query that combines
 			// Quick with other flags still comes back, which is not the same test as the mask used
 			// above.
-			return DataContext.QueryModels.Include(x => x.GadgetModel).Where(x => x.FilterType != (byte) FilterType.Quick).Where(filter).ToList();
+			return DataContext.QueryModels.Include(x => x.GadgetModel).Where(x => x.FilterType != (byte) FilterType.Query).Where(filter).ToList();
 		}
 
 		#region IDispose

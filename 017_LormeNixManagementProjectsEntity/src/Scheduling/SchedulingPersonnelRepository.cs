@@ -76,7 +76,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling
         /// table-valued parameter. Only values that parse as Guid are returned, and the rest are
         /// skipped without notice.
         /// </summary>
-        public IEnumerable<Guid> GetFacilitiesByIdsAndType(IEnumerable<long> databaseIds, BusinessOrganizationConfiguration.FacilityRelationEntityType type, BusinessOrganizationConfiguration.FacilityTypes facilityType)
+        public IEnumerable<Guid> GetFacilitiesByIdsAndType(IEnumerable<long> databaseIds, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityRelationEntityType type, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityTypes facilityType)
         {
             var results = new List<Guid>();
             SqlConnection connection = (SqlConnection)this.DataContext.Database.Connection;

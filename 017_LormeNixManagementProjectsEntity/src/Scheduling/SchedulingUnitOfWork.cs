@@ -1,5 +1,5 @@
 using LormeNix.Management.Projects.EntityFramework.Models;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling
 {

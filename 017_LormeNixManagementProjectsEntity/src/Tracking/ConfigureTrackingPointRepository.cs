@@ -19,7 +19,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Tracking
         /// loaded. They are ordered only by their own position and not by group, so items from
         /// different groups can interleave.
         /// </summary>
-        public IEnumerable<ConfigureTrackingPointModel> GetByBusinessObjectType(BusinessEntities.TrackingPoints.BusinessObjectType businessObjectType)
+        public IEnumerable<ConfigureTrackingPointModel> GetByBusinessObjectType(Administration.BusinessEntities.TrackingPoints.BusinessObjectType businessObjectType)
         {
             return DataContext.ConfigureTrackingPoints
                   .Include(configureTrackingPoint => configureTrackingPoint.TrackingPointGroup)

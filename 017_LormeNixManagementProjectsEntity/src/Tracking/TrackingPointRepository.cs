@@ -19,7 +19,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Tracking
         /// no checkpoints yields an empty list. The order is by group position and then by the
         /// definition's position.
         /// </summary>
-        public List<TrackingPointModel> GetTrackingPoints(long ownerId, BusinessEntities.TrackingPoints.BusinessObjectType ownerType)
+        public List<TrackingPointModel> GetTrackingPoints(long ownerId, Administration.BusinessEntities.TrackingPoints.BusinessObjectType ownerType)
         {
             byte ownerTypeByte = (byte)ownerType;
             return DataContext.TrackingPoints

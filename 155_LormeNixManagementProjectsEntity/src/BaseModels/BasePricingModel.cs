@@ -372,7 +372,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.BaseModels
         /// </summary>
         void ProjectManagementBusinessEntities.GeneralCostingPricingConfiguration.IEditablePricingRecord.SetPricingVersion(bool useLegacyPricing)
         {
-            Version = useLegacyPricing ? ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingVersion.Legacy : ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingVersion.Advanced;
+            Version = useLegacyPricing ? ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingVersion.V1 : ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingVersion.V2;
         }
 
         /// <summary>

@@ -332,7 +332,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Batching
         {
             get
             {
-                return BusinessObjectType.ProductionGroup;
+                return BusinessObjectType.StructureProductionGroup;
             }
         }
 
@@ -684,7 +684,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing
         }
 
         [NotMapped]
-        public Boolean IsSimpleTax => !(DeliveryCostMethod == DeliveryCostMethod.RoofArea);
+        public Boolean IsSimpleTax => !(DeliveryCostMethod == DeliveryCostMethod.CostByArea);
 
         [Column("IsTaxOnFreight")]
         public Boolean IsTaxOnDelivery { get; set; }
@@ -738,7 +738,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing
                 // Setting the level also rewrites HideDelivery, so it is true only for AtBase. Set
                 // the level first and any HideDelivery override afterwards, or the override is
                 // lost.
-                HideDelivery          = DistributionLevel == DistributionLevel.AtBase;
+                HideDelivery          = DistributionLevel == DistributionLevel.None;
             }
         }
 

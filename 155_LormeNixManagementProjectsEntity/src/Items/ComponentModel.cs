@@ -110,13 +110,13 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
       /// <summary>
       /// Foreign key relationship to the floor attributes.
       /// </summary>
-      [InverseProperty(nameof(Component))]
+      [InverseProperty(nameof(ComponentAttributesFloor.Component))]
 		internal ComponentAttributesFloor FloorAttributes { get; set; }
 
 		/// <summary>
 		/// Foreign key relationship to the roof attributes.
 		/// </summary>
-		[InverseProperty(nameof(Component))]
+		[InverseProperty(nameof(ComponentAttributesRoof.Component))]
 		internal ComponentAttributesRoof RoofAttributes { get; set; }
 
       /// <summary>
@@ -128,7 +128,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
       /// <summary>
       /// Foreign key relationship to the wall attributes.
       /// </summary>
-      [InverseProperty(nameof(Component))]
+      [InverseProperty(nameof(ComponentAttributesWall.Component))]
 		internal ComponentAttributesWall WallAttributes { get; private set; }
       /// <summary>
       /// Priority is floor, then roof, then wall; if several rows exist, the first found wins.
@@ -161,15 +161,15 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
 
          if (FloorAttributes != null)
          {
-            productCategory = ProductCategoryEnum.Floor;
+            productCategory = ProductCategoryEnum.FloorTrusses;
          }
          else if (RoofAttributes != null)
          {
-            productCategory = ProductCategoryEnum.Roof;
+            productCategory = ProductCategoryEnum.RoofTrusses;
          }
          else if (WallAttributes != null)
          {
-            productCategory = ProductCategoryEnum.Wall;
+            productCategory = ProductCategoryEnum.WallPanels;
          }
 
          return productCategory;

@@ -307,11 +307,11 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
                 case ItemAndPieceType.Component:
                     switch (Component.ProductCategory)
                     {
-                        case ProductCategoryEnum.FloorTruss:
+                        case ProductCategoryEnum.FloorTrusses:
                             return Resource.PricingDetails_ProductCategoryFloorTrusses;
-                        case ProductCategoryEnum.RoofTruss:
+                        case ProductCategoryEnum.RoofTrusses:
                             return Resource.PricingDetails_ProductCategoryRoofTrusses;
-                        case ProductCategoryEnum.WallPanel:
+                        case ProductCategoryEnum.WallPanels:
                             return Resource.PricingDetails_ProductCategoryWallPanels;
                     }
                     break;

@@ -12,6 +12,6 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
         [InverseProperty(nameof(Items.SealModel.SealGroup))]
         public SealModel Seal { get; private set; }
 
-        public override BusinessObjectType BusinessObjectType => BusinessObjectType.Seal;
+        public override BusinessObjectType BusinessObjectType => BusinessObjectType.SealGroup;
     }
 }

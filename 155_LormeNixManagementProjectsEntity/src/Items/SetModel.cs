@@ -60,7 +60,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
         public long? ParentSetDatabaseId { get; private set; }
 
         [NotMapped]
-        public PricingLevel PricingGroupLevel => PricingLevel.GroupLevel;
+        public PricingLevel PricingGroupLevel => PricingLevel.Set;
 
         [NotMapped]
         public IPricingRecord Pricing 

@@ -66,7 +66,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
         }
 
         [NotMapped]
-        public PricingLevel PricingGroupLevel => PricingLevel.ServiceLevel;
+        public PricingLevel PricingGroupLevel => PricingLevel.Item;
 
         /// <summary>
         /// First pricing row or null when there is none.

@@ -3,6 +3,7 @@ using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using DataType = LormeNix.Common.BusinessEntities.DataType;
 
 namespace LormeNix.Management.Projects.EntityFramework.Models.Query
 {
@@ -75,14 +76,14 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Query
                     case DataType.Date:
                         returnValue = typeof(DateTime);
                         break;
-                    case DataType.Decimal:
+                    case DataType.Numeric:
                     // Int maps to decimal along with the percent types, not to int.
                     case DataType.Int:
-                    case DataType.Percent:
+                    case DataType.Percentage:
                     case DataType.WholeNumberPercent:
                         returnValue = typeof(decimal);
                         break;
-                    case DataType.String:
+                    case DataType.Text:
                         returnValue = typeof(string);
                         break;
                    default:

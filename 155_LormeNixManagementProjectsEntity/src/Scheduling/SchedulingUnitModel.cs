@@ -57,11 +57,10 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Scheduling
 		public decimal UnitSize { get; set; }
 
 		/// <summary>
-		/// True only for the two user-override calculation types. Any other stored byte, including
-		/// one outside the enum, gives false. Get-only, so EF does not map it.
+		/// True only for the user-override calculation type, Overridden. Any other stored byte,
+		/// including one outside the enum, gives false. Get-only, so EF does not map it.
 		/// </summary>
 		public bool IsUnitSizeOverridden =>
-			SchedulingUnitSizeCalculationType.UserNumericOverride == UnitSizeCalculationType ||
-			SchedulingUnitSizeCalculationType.UserPercentageOverride == UnitSizeCalculationType;
+			SchedulingUnitSizeCalculationType.Overridden == UnitSizeCalculationType;
 	}
 }

@@ -51,7 +51,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.Invoicing
       /// Compares by numeric value, so any level at or above SystemManaged counts as system
       /// managed.
       /// </summary>
-      [NotMapped] public bool IsSystemManaged => (int)SystemManageLevel >= (int)GroupManageLevel.SystemManaged;
+      [NotMapped] public bool IsSystemManaged => (int)SystemManageLevel >= (int)GroupManageLevel.Assembly;
       /// <summary>
       /// Null when there is no pricing record; with several, the first in collection order wins.
       /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
-using LormeNix.ProjectManagement.BusinessEntities.Pricing;
 
 namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.PricingModels
 {
@@ -26,7 +25,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.PricingMod
         #region Pricing
 
         [NotMapped]
-        public PricingOwnerType OwnerType => PricingOwnerType.Transaction;
+        public PricingOwnerType OwnerType => PricingOwnerType.OrderTransaction;
 
         #endregion Pricing
 

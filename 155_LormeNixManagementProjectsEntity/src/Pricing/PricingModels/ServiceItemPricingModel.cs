@@ -24,7 +24,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.PricingMod
         #region Pricing
 
         [NotMapped]
-        public PricingOwnerType OwnerType => PricingOwnerType.Service;
+        public PricingOwnerType OwnerType => PricingOwnerType.TransactionService;
 
         #endregion
 

@@ -70,7 +70,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Pricing.TaxRates
         {
             return GetAllTaxRateTypes().All(x => !x.IsRequiresFromToRange && !x.IsTieredTax && !x.IsTaxOnTax &&
                                                  x.AdditionalTaxAmount.GetValueOrDefault() == decimal.Zero &&
-                                                 x.TaxRateType.TaxRateOptions == TaxRateOptions.Value);
+                                                 x.TaxRateType.TaxRateOptions == TaxRateOptions.Amount);
         }
 
         /// <summary>
