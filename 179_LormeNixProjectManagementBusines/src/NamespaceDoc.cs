@@ -56,13 +56,6 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductComponentStructures
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessEntities.ProductionManualTracking
-{
-    public static class NamespaceDoc
-    {
-    }
-}
-
 // Imported and not used by the project models' contexts (part 017).
 namespace LormeNix.ProjectManagement.BusinessEntities.Enums
 {

@@ -16,6 +16,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ManufacturedComposite,
         // An item of no type yet; appended.
         Undefined,
+        // The kinds that the sort and item DACs (part 117) name; appended.
+        CompositeMember,
+        CustomCompositeMember,
+        Other,
         // The piece types that the project models (part 155) read; appended.
         Piece,
         BulkSolidLumber,
