@@ -56,3 +56,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductComponentStructures
     }
 }
 
+// Imported and not used by the project models' contexts (part 017).
+namespace LormeNix.ProjectManagement.BusinessEntities.Enums
+{
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -70,6 +70,9 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_JobWalk", typeof(Resource))]
 		JobWalk = 24,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Group", typeof(Resource))]
-		Group = 25
+		Group = 25,
+		// An owner of project e-mails beside orders and projects (part 155); appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_FusionOrderHeader", typeof(Resource))]
+		FusionOrderHeader = 26
 	}
 }
