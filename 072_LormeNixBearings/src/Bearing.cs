@@ -397,7 +397,7 @@ namespace LormeNix.Bearings
 			};
 			connectionAngleManuallySetByUser = -1f; // -1f means it has never been set
 			_bearingMaterialChoiceType = BearingMaterialChoiceTypeEnum.BetterMaterial;
-			_applyFlushPlate = ApplyFlushPlate.NoChange;
+			_applyFlushPlate = ApplyFlushPlate.Threshold;
 			_requiredSizeOnGeometry = 0.0f;
 			connectingEntityIDs = null;
 			IsDesignHangerAsStandardBearing = false;
@@ -458,14 +458,14 @@ namespace LormeNix.Bearings
 			{
 				switch (SnapDir)
 				{
-					case BearingSnapDir.BearingSnapEast:
-						return SnapDirection.East;
-					case BearingSnapDir.BearingSnapWest:
-						return SnapDirection.West;
-					case BearingSnapDir.BearingSnapSouth:
-						return SnapDirection.South;
+					case BearingSnapDir.BRG_SNAP_X_POS:
+						return SnapDirection.Right;
+					case BearingSnapDir.BRG_SNAP_X_NEG:
+						return SnapDirection.Left;
+					case BearingSnapDir.BRG_SNAP_Y_NEG:
+						return SnapDirection.Down;
 					default:
-						return SnapDirection.North;
+						return SnapDirection.Up;
 				}
 			}
 
@@ -477,7 +477,7 @@ namespace LormeNix.Bearings
 						return SupportingEntityType.Steel;
 					case BearingSymbol.SymbolJackStud:
 						return SupportingEntityType.Jackpost;
-					case BearingSymbol.SymbolHanger:
+					case BearingSymbol.Hanger:
 						return SupportingEntityType.Hanger;
 					case BearingSymbol.SymbolWitness:
 						return SupportingEntityType.Witness;
@@ -512,20 +512,20 @@ namespace LormeNix.Bearings
 			{
 				switch (memberBearing.SnapDirection)
 				{
-					case SnapDirection.West:
-						SnapDir = BearingSnapDir.BearingSnapWest;
+					case SnapDirection.Left:
+						SnapDir = BearingSnapDir.BRG_SNAP_X_NEG;
 						Point = new Point2D(Point.X - Tolerance.Distance, Point.Y);
 						return;
-					case SnapDirection.East:
-						SnapDir = BearingSnapDir.BearingSnapEast;
+					case SnapDirection.Right:
+						SnapDir = BearingSnapDir.BRG_SNAP_X_POS;
 						Point = new Point2D(Point.X + Tolerance.Distance, Point.Y);
 						return;
-					case SnapDirection.South:
-						SnapDir = BearingSnapDir.BearingSnapSouth;
+					case SnapDirection.Down:
+						SnapDir = BearingSnapDir.BRG_SNAP_Y_NEG;
 						Point = new Point2D(Point.X, Point.Y + Tolerance.Distance);
 						return;
 					default:
-						SnapDir = BearingSnapDir.BearingSnapNorth;
+						SnapDir = BearingSnapDir.BRG_SNAP_Y_POS;
 						Point = new Point2D(Point.X, Point.Y - Tolerance.Distance);
 						break;
 				}
@@ -535,10 +535,10 @@ namespace LormeNix.Bearings
 			{
 				switch (snapMemberType)
 				{
-					case TrussConnectionChordType.Top:
+					case TrussConnectionChordType.TopChord:
 						SnapToMbrType = (int)AttachedEdge.Top;
 						break;
-					case TrussConnectionChordType.Bottom:
+					case TrussConnectionChordType.BottomChord:
 						SnapToMbrType = (int)AttachedEdge.Bottom;
 						break;
 					default:
@@ -581,7 +581,7 @@ namespace LormeNix.Bearings
 					case SupportingEntityType.Witness:
 						return BearingSymbol.SymbolWitness;
 					case SupportingEntityType.Hanger:
-						return BearingSymbol.SymbolHanger;
+						return BearingSymbol.Hanger;
 					default:
 						return BearingSymbol.SymbolWood;
 				}
@@ -614,9 +614,9 @@ namespace LormeNix.Bearings
 		/// </summary>
 		public bool IsOnLeftZoneOrRightZone(bool isOnLeftZone)
 		{
-			if (isOnLeftZone && TrussZone == LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Left)
+			if (isOnLeftZone && TrussZone == LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.LeftEndZone)
 				return true;
-			if (!isOnLeftZone && TrussZone == LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Right)
+			if (!isOnLeftZone && TrussZone == LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.RightEndZone)
 				return true;
 
 			return false;

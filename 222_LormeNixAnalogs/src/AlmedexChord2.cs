@@ -73,7 +73,7 @@ namespace LormeNix.Analogs
 		public virtual void Initialize()
 		{
 			iID = 99;
-			iType = ChordType.Unknown;
+			iType = ChordType.CT_NULL_CHORD;
 			fAngle = 99.9f;
 			panels = new List<TPanel2>();
 		}

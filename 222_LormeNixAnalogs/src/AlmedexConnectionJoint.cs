@@ -32,7 +32,7 @@ namespace LormeNix.Analogs
         public virtual void Initialize()
         {
             ID = 0;
-            sqCutStatus = SquareCut.NotSet;
+            sqCutStatus = SquareCut.Unknown;
             scabEnd = false;
             nonTriangEV = false;
             SAWedgeAtJnt = false;

@@ -36,7 +36,7 @@ namespace LormeNix.Analogs
             memberEndCuts = 0;
             memberPointPositions = 0;
             platingWedges = 0;
-            girder = GirderLoadingMethod.NotSet;
+            girder = GirderLoadingMethod.None;
             overallLength = 0;
             spacing = 0;
             leftOverhang = 0;

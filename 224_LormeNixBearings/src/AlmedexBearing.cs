@@ -73,6 +73,13 @@ namespace LormeNix.Bearings
     PlateHorizontalSegment,
     Stud,
     HangerAndWall,
+    // The symbols that the bearings (part 072) map supporting entities to, kept below Last.
+    SymbolWood,
+    SymbolSteel,
+    SymbolJackStud,
+    SymbolWitness,
+    SymbolUnbrace,
+    SymbolRidge,
     Last
 	};
   /// <summary>

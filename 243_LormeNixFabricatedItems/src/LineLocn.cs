@@ -5,6 +5,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum LineLocn
 	{
-		Center
+		Center,
+		// Read by the truss analog (part 274): the member's net line.
+		NET_LOCN
 	}
 }

@@ -9,5 +9,11 @@ namespace LormeNix.FabricatedItems
 		MEMBER_UNDEFINED = -1,
 		// Read by the North American building codes (part 226): a member that exists in the truss.
 		Real,
+		// Read by the truss analog (part 274) and the bearings (part 072): a member's place in the truss.
+		Common,
+		Chord,
+		Stud,
+		TopChord,
+		TopChordShear,
 	}
 }

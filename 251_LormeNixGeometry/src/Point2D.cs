@@ -163,6 +163,14 @@ namespace LormeNix.Geometry
 		}
 
 		/// <summary>
+		/// The point halfway between this point and the other.
+		/// </summary>
+		public Point2D CalcMidpoint(Point2D other)
+		{
+			return new Point2D((X + other.X) / 2.0f, (Y + other.Y) / 2.0f);
+		}
+
+		/// <summary>
 		/// Clones (deep copy) this Point2D.
 		/// </summary>
 		/// <returns>

@@ -196,7 +196,7 @@ namespace LormeNix.Analogs
 
         public virtual void Initialize()
         {
-            BraceType = BracingTypeFlag.None;
+            BraceType = BracingTypeFlag.BT_NONE;
             LocationCount = 0;
             BracesPerLocation = 0;
             MaxUnbrLen = 0f;
@@ -432,11 +432,11 @@ namespace LormeNix.Analogs
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             //this optimization reduces output of 0 valued objects
-            if (_braceInfoPermanent != null && _braceInfoPermanent.BraceType == BracingTypeFlag.None)
+            if (_braceInfoPermanent != null && _braceInfoPermanent.BraceType == BracingTypeFlag.BT_NONE)
                 _braceInfoPermanent = null;
 
             //this optimization reduces output of 0 valued objects
-            if (_braceInfoTemporary != null && _braceInfoTemporary.BraceType == BracingTypeFlag.None)
+            if (_braceInfoTemporary != null && _braceInfoTemporary.BraceType == BracingTypeFlag.BT_NONE)
                 _braceInfoTemporary = null;
 
             SerializationHelper.GetFieldData(this, info, context);

@@ -281,6 +281,15 @@ namespace LormeNix.Analogs
             return JointLockStatus.Unlocked;
         }
 
+        public override bool IsGeneralExtendedChordBearingJoint
+        {
+            get { return isGeneralExtendedChordBearingJoint; }
+            set { isGeneralExtendedChordBearingJoint = value; }
+        }
+
+        [NonSerialized]
+        private bool isGeneralExtendedChordBearingJoint;
+
         /// <summary>
         /// Gets or Sets the label for this joint.
         /// </summary>

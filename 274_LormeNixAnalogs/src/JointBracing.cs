@@ -67,7 +67,7 @@ namespace LormeNix.Analogs
 
         public virtual void Initialize()
         {
-            BracingType = BracingTypeFlag.None;
+            BracingType = BracingTypeFlag.BT_NONE;
             BracesPerLocation = 0;
             StabilizerFailed = false;
         }

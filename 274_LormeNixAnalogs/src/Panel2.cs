@@ -210,14 +210,14 @@ namespace LormeNix.Analogs
                 // A bracing whose type is NONE is dropped before saving so it is not written; the
                 // property getters recreate an empty bracing on next read, so this method changes
                 // the object's state as a side effect.
-                if (_bracingPermanent.BrType == BracingTypeFlag.NONE)
+                if (_bracingPermanent.BrType == BracingTypeFlag.BT_NONE)
                 {
                     _bracingPermanent = null;
                 }
             }
             if (_bracingTemporary != null)
             {
-                if (_bracingTemporary.BrType == BracingTypeFlag.NONE)
+                if (_bracingTemporary.BrType == BracingTypeFlag.BT_NONE)
                 {
                     _bracingTemporary = null;
                 }

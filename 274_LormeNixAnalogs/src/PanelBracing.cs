@@ -244,8 +244,8 @@ namespace LormeNix.Analogs
 
         public virtual void Initialize()
         {
-            BrType = BracingTypeFlag.None;
-            BrTypeManuallySelectedByUser = BracingTypeFlag.None;
+            BrType = BracingTypeFlag.BT_NONE;
+            BrTypeManuallySelectedByUser = BracingTypeFlag.BT_NONE;
             NumberOfBracesUsed = 0;
             EliminatorLength = 0.0f;
             T_I_Material = null;

@@ -122,7 +122,11 @@ namespace LormeNix.Pieces
         ScabFrameMember = 4096,
         HingeFlatTopChord = 8192,
         HipOverframing = 16384,
-        DroppedOuterChord = 32768
+        DroppedOuterChord = 32768,
+        // The groups of members that a joint's lock status leaves out (part 274's Joint2).
+        Warpage = 65536,
+        Extended = 131072,
+        Color = 262144
     };
 
     /// <summary>

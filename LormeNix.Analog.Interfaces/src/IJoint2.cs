@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using LormeNix.FabricatedItems;
+using LormeNix.Geometry;
+
 namespace LormeNix.Analogs
 {
 	/// <summary>
@@ -5,5 +9,16 @@ namespace LormeNix.Analogs
 	/// </summary>
 	public interface IJoint2
 	{
+		int iID { get; }
+
+		/// <summary>
+		/// The joint's point in the panel point system.
+		/// </summary>
+		Point2D Point { get; }
+
+		/// <summary>
+		/// The members that meet at the joint.
+		/// </summary>
+		IEnumerable<IMember> Members { get; }
 	}
 }

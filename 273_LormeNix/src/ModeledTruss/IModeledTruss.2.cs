@@ -1527,7 +1527,14 @@ namespace LormeNix.ModeledTruss
         HangerAndWall,
         Auto,
         Plane,
-        Earthed
+        Earthed,
+        // The supporting entities that the bearings (part 072) map their symbols to.
+        Wood,
+        Steel,
+        Lateral,
+        Ridge,
+        Jackpost,
+        Witness
     }
 
 	/// <summary>
@@ -1539,7 +1546,12 @@ namespace LormeNix.ModeledTruss
 		Pinned,
 		Rigid,
         VerticalRoller,
-        Auto
+        Auto,
+        // The supports that the bearings (part 072) map their fixities to.
+        ContinuousBearing,
+        Uplift,
+        Lateral,
+        Outrigger
     }
 
     /// <summary>

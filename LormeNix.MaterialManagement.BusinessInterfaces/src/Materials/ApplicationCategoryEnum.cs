@@ -31,5 +31,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         RoofFAndCRafters,
         RoofRafters,
         TrussPlating,
+        // Read by the bearings (part 072): the inventory a bearing's steel comes from.
+        SteelInventory,
     }
 }

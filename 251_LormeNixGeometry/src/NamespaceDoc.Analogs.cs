@@ -1,0 +1,10 @@
+namespace LormeNix.Geometry.Enumerations
+{
+    /// <summary>
+    /// The truss analog (part 274) imports this namespace and uses none of its types; this holder only
+    /// makes the namespace exist.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace LormeNix.Analogs
+{
+	/// <summary>
+	/// The kind of an analog joint, as flags (splice, bearing, physical, …); a joint's copy clones it.
+	/// </summary>
+	public interface IJointType : ICloneable
+	{
+		bool IsSplice { get; }
+	}
+}
