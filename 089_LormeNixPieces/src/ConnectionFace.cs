@@ -18,6 +18,9 @@ namespace LormeNix.Pieces
 		TopAndBottom = 0x3,
 		AllFaces = 0xF,
 		Face1 = Front,
-		Face2 = Back
+		Face2 = Back,
+		// Read by part 280's hanger part: the girder's sides, opposite a carried truss's direction.
+		Left = 0x10,
+		Right = 0x20
 	}
 }

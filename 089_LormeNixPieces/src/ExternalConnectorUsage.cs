@@ -8,6 +8,8 @@ namespace LormeNix.Pieces
 		None = 0,
 		Hanger = 1,
 		Holddown = 2,
-		Both = 3
+		Both = 3,
+		// Read by part 280's hanger part.
+		DOYourOwnDarnWork
 	}
 }

@@ -1,3 +1,5 @@
+using LormeNix.Geometry;
+
 namespace LormeNix.Pieces
 {
 	/// <summary>
@@ -5,5 +7,13 @@ namespace LormeNix.Pieces
 	/// </summary>
 	public interface ITurboWeb
 	{
+		bool IsTurboWebCut { get; }
+
+		bool IsSquare { get; }
+
+		/// <summary>
+		/// The centre of the turbo web's optimised cut.
+		/// </summary>
+		Point2D FptOptiCentre { get; }
 	}
 }

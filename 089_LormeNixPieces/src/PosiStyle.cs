@@ -9,6 +9,8 @@ namespace LormeNix.Pieces
 		FULL_POSI = 1,
 		NEAR_POSI = 2,
 		FAR_POSI = 3,
-		ISMETAL = 4
+		ISMETAL = 4,
+		// Read by part 280's repair scab.
+		Y6
 	}
 }

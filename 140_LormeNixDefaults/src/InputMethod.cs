@@ -7,6 +7,9 @@ namespace LormeNix.Defaults
     {
         None     = 0,
         Shape    = 1,
-        Detail   = 2 
+        Detail   = 2,
+        // Read by part 280's sheathing settings: the mono and floor truss inputs.
+        MONOINPUT,
+        FLOORINPUT
     }
 }

@@ -334,5 +334,8 @@ namespace LormeNix.EntityTypes
         RoofRafter,
         RoofF_Rafter,
         RoofC_Rafter,
+        // Read by part 280 under these names.
+        Member,
+        TrussSlackVertical,
     }
 }

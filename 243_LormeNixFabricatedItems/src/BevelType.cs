@@ -13,6 +13,8 @@ namespace LormeNix.FabricatedItems
 		Miter,
 		Square,
 		StraightIn,
-		StraightOut
+		StraightOut,
+		// Read by part 280: a bevel cut by both of its lines.
+		DoubleLine
 	}
 }

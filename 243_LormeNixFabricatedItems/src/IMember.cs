@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using LormeNix.Geometry;
+using LormeNix.MaterialManagement.BusinessInterfaces;
 
 namespace LormeNix.FabricatedItems
 {
@@ -11,5 +13,16 @@ namespace LormeNix.FabricatedItems
 		IEnumerable<INotch> Notches { get; }
 
 		Polygon2D Polygon { get; }
+
+		Guid ID { get; }
+
+		IMaterial Material { get; }
+
+		MemberType MemberType { get; }
+
+		/// <summary>
+		/// The number of outline points on the member's first end (they come first in the polygon).
+		/// </summary>
+		int PointsOnEnd0 { get; }
 	}
 }

@@ -28,8 +28,6 @@ namespace LormeNix.FabricatedItems
 		/// </summary>
 		bool? IsDetailMember { get; }
 
-		MemberType MemberType { get; }
-
 		/// <summary>
 		/// The member's role in its entity type (chord, web, kerf member, ...).
 		/// </summary>

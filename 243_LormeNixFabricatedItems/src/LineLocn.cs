@@ -1,10 +1,20 @@
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
-	/// Where a member's line lies across its depth.
+	/// Where a member's line lies across its depth. Center, Top and Bottom are the positions of a
+	/// member's three lines (as the truss files number them: centre 0, upper 1, lower 2, lip 3);
+	/// after them the line locations that part 280's members report.
 	/// </summary>
 	public enum LineLocn
 	{
-		Center
+		Center,
+		Top,
+		Bottom,
+		Left = 4,
+		Front,
+		ScabOnBottom,
+		PieceLocn,
+		Outside,
+		Inside
 	}
 }

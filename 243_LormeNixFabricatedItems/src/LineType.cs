@@ -24,6 +24,8 @@ namespace LormeNix.FabricatedItems
 		TYPE_SQUARE_CUT_POLYGON_FIT,
 		TYPE_SQUARE_CUT_PERPENDICULAR,
 		TYPE_POINT_TO_POINT,
-		Solid
+		Solid,
+		// Read by part 280's repair scab.
+		DEFAULT
 	}
 }

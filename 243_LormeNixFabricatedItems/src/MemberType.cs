@@ -9,5 +9,21 @@ namespace LormeNix.FabricatedItems
 		MEMBER_UNDEFINED = -1,
 		// Read by the North American building codes (part 226): a member that exists in the truss.
 		Real,
+		// Read by part 280, numbered as the truss files store them.
+		TC = 2,
+		BC = 3,
+		WEB = 4,
+		TrussScabVMbr = 14,
+		// Read by part 280, after the kinds that the truss files store (the last is 83).
+		COMMERCIAL = 84,
+		COMMERCIAL_HIP,
+		TorRefComm,
+		COMMERCIAL_REV,
+		PLANK,
+		BASIC_SCAB,
+		PROGRAM_GENERATED_STUD,
+		TOR_BOT_CHORD,
+		COMMERCIAL_SEC,
+		PLANK_PART,
 	}
 }

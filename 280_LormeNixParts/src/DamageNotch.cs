@@ -94,12 +94,11 @@ namespace LormeNix.Parts
 
 		#region Properties
 		/// <summary>
-		/// Exposes the location enum as a DamageFace, which relies on a conversion defined with
-		/// those types.
+		/// Exposes the location enum as a DamageFace, which numbers the faces alike.
 		/// </summary>
 		DamageFace INotchDamage.NotchFace
 		{
-			get { return DamageNotchLocation; }
+			get { return (DamageFace)DamageNotchLocation; }
 		}
 
 		public Point2D NotchCenter

@@ -131,17 +131,17 @@ namespace LormeNix.Parts
 		#region iPlateDamage
 		DamageFace IPlateDamage.PlateDamageFace
 		{
-			get { return plateDamageLocation; }
+			get { return (DamageFace)plateDamageLocation; }
 		}
 
 		PlateDamageType IPlateDamage.FrontFaceDamageType
 		{
-			get { return this.FrontPlateDamageType; }
+			get { return (PlateDamageType)this.FrontPlateDamageType; }
 		}
 
 		PlateDamageType IPlateDamage.BackFaceDamageType
 		{
-			get { return this.BackPlateDamageType; }
+			get { return (PlateDamageType)this.BackPlateDamageType; }
 		}
 		#endregion
 		#endregion

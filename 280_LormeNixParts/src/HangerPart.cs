@@ -342,7 +342,7 @@ namespace LormeNix.Parts
             {
                 // A truss-to-wall hanger with no other flag is never on the top chord, whatever
                 // chord type the carried truss reports.
-                return GetChordType != LormeNix.Defaults.ChordType.BottomChord && ConnectionType != HngConnectionTypeEnum.TrussToWall;
+                return GetChordType != LormeNix.Defaults.ChordType.CT_BOT_CHORD && ConnectionType != HngConnectionTypeEnum.TrussToWall;
             }
         }
 
@@ -359,7 +359,7 @@ namespace LormeNix.Parts
                     return ((CarriedTruss)FramingTrusses[0]).GirderChordType;
                         
                 }
-                return LormeNix.Defaults.ChordType.TopChord;
+                return LormeNix.Defaults.ChordType.CT_TOP_CHORD;
             }
         }
 
@@ -373,7 +373,7 @@ namespace LormeNix.Parts
                 LormeNix.MaterialManagement.BusinessInterfaces.IConnectorMaterial cMat = this.Material != null ? this.Material as LormeNix.MaterialManagement.BusinessInterfaces.IConnectorMaterial : null;
                 if (cMat == null)
                 {
-                    return (int)LormeNix.MaterialManagement.BusinessInterfaces.MaterialUseFlag.Hanger;
+                    return (int)LormeNix.MaterialManagement.BusinessInterfaces.ApplicationEnum.Hanger;
                 }
                 return (int)cMat.Application;
             }
@@ -635,7 +635,7 @@ namespace LormeNix.Parts
                 ConnectionFace connFace = base.ConnectionFace;
                 // A face set on the base wins; only when it is None is the face worked out from
                 // the side of the first carried truss, opposite to it.
-                if (connFace != ConnectionFace.None)    // Truss To Truss - use longer truss
+                if (connFace != ConnectionFace.Undefined)    // Truss To Truss - use longer truss
                 {
                     return connFace;
                 }

@@ -66,7 +66,7 @@ namespace LormeNix.Parts
         if (lineParameter != null) {
           return lineParameter.type;
         }
-        return LineType.INIT_LINETYPE;
+        return LineType.LINE_UNDEFINED;
       }
     }
 
@@ -139,7 +139,7 @@ namespace LormeNix.Parts
       {
         // A LineMember never reports an infinite end, and assignments to this property are
         // ignored.
-        return MemberEnds.NONE_INFINITE; // LineMembers are finite to begin with.
+        return MemberEnds.None; // LineMembers are finite to begin with.
       }
     }
 
@@ -148,8 +148,8 @@ namespace LormeNix.Parts
       get
       {
         // The line and MLine accessors index the three-slot collections by LineLocn, so those
-        // collections must hold an entry for each of TOP, CENTER and BOTTOM.
-        return Line[LineLocn.BOTTOM];
+        // collections must hold an entry for each of Top, Center and Bottom.
+        return Line[LineLocn.Bottom];
       }
     }
 
@@ -157,7 +157,7 @@ namespace LormeNix.Parts
     {
       get
       {
-        return MLine[LineLocn.BOTTOM];
+        return MLine[LineLocn.Bottom];
       }
     }
 
@@ -165,7 +165,7 @@ namespace LormeNix.Parts
     {
       get
       {
-        return Line[LineLocn.CENTER];
+        return Line[LineLocn.Center];
       }
     }
 
@@ -173,7 +173,7 @@ namespace LormeNix.Parts
     {
       get
       {
-        return MLine[LineLocn.CENTER];
+        return MLine[LineLocn.Center];
       }
     }
 
@@ -181,7 +181,7 @@ namespace LormeNix.Parts
     {
       get
       {
-        return Line[LineLocn.TOP];
+        return Line[LineLocn.Top];
       }
     }
 
@@ -189,7 +189,7 @@ namespace LormeNix.Parts
     {
       get
       {
-        return MLine[LineLocn.TOP];
+        return MLine[LineLocn.Top];
       }
     }
 
@@ -457,7 +457,7 @@ namespace LormeNix.Parts
 
       get
       {
-        return PosiStyle.None;
+        return PosiStyle.NO_POSI;
       }
     }
 
@@ -510,7 +510,7 @@ namespace LormeNix.Parts
 
       get
       {
-        return InputGroupType.NONE;
+        return InputGroupType.NormalInput;
       }
     }
 
@@ -523,7 +523,7 @@ namespace LormeNix.Parts
 
       get
       {
-        return SquareCut.NONE;
+        return SquareCut.Unknown;
       }
     }
 
@@ -752,7 +752,7 @@ namespace LormeNix.Parts
       // Three line slots, one for each LineLocn used by the Upper, Center and Lower accessors.
       Line = new LineCollection(3);
       AreLinesSolved = false;
-      LineLocation = LineLocn.CENTER;
+      LineLocation = LineLocn.Center;
 
       VersaModified = false;
       LineParams = null;
@@ -779,17 +779,17 @@ namespace LormeNix.Parts
 
       if (LineParams != null) {
         switch (LineParams.type) {
-          case LineType.VARIABLE_WIDTH:
+          case LineType.ABOVE:
             size = 1;
             mline[0] = LineParams.a.line1;
             parameter[0] = LineParams.a.offset;
             break;
           // Shoe types use no boundary lines, but they still return their offset in slot 0.
-          case LineType.SHOE_PERPENDICULAR: case LineType.SHOE_VERTICAL:
+          case LineType.HORIZONTAL: case LineType.VERTICAL:
             size = 0;
             parameter[0] = LineParams.hv.offset;
             break;
-          case LineType.PARALLELOGRAM:
+          case LineType.POINTTOPOINT:
             size = 4;
             mline[0] = LineParams.pp.line1;
             mline[1] = LineParams.pp.line2;
@@ -797,7 +797,7 @@ namespace LormeNix.Parts
             mline[3] = LineParams.pp.line4;
             parameter[0] = LineParams.pp.offset;
             break;
-          case  LineType.SLOPED_CUT_PERPENDICULAR:
+          case  LineType.TYPE_SCISSORS:
             size = 4;
             mline[0] = LineParams.sc.line1;
             mline[1] = LineParams.sc.line2;
@@ -805,7 +805,7 @@ namespace LormeNix.Parts
             mline[3] = LineParams.sc.line4;
             parameter[0] = LineParams.sc.horzWidth;
             break;
-          case  LineType.SLOPED_RECTANGLE: case  LineType.BACKER_RECTANGLE: case LineType.FIXED_LENGTH_RECT_BACKER:
+          case  LineType.TYPE_SQUARE: case  LineType.TYPE_SQUARE_CUT_POLYGON_FIT: case LineType.TYPE_SQUARE_CUT_PERPENDICULAR:
             size = 4;
             mline[0] = LineParams.sq.line1;
             mline[1] = LineParams.sq.line2;
@@ -813,7 +813,7 @@ namespace LormeNix.Parts
             mline[3] = LineParams.sq.line4;
             parameter[0] = LineParams.sq.offset;
             break;
-          case LineType.PARALLEL:
+          case LineType.POINTTOPOINTPERP:
             size = 4;
             mline[0] = LineParams.ppp.line1;
             mline[1] = LineParams.ppp.line2;
@@ -823,7 +823,7 @@ namespace LormeNix.Parts
             break;
           // This is a variation of the Sloped Cut member, so grouping it under that to allow it
           // to use the GetLineParamsInfo method.
-          case LineType.SLOPED_CUT_PERPENDICULAR_MINIMUM_LENGTH:
+          case LineType.TYPE_SQUARE_CUT_FIXED_LENGTH:
             // Only three boundary lines apply here; slot 3 stays null.
             size = 3;
             mline[0] = LineParams.sc_fixedlength.line1;
@@ -831,7 +831,7 @@ namespace LormeNix.Parts
             mline[2] = LineParams.sc_fixedlength.line3;
             parameter[0] = LineParams.sc_fixedlength.length;
             break;
-          case LineType.PLUMB_SLANT:
+          case LineType.POINTSLOPED:
             // The only case that uses parameter slot 1. IsSlopeStoredAsRatio reads this slot.
             size = 2;
             mline[0] = LineParams.ps.line1;
@@ -839,28 +839,28 @@ namespace LormeNix.Parts
             parameter[0] = LineParams.ps.voffset;
             parameter[1] = LineParams.ps.slope;
             break;
-          case LineType.PERPENDICULAR:
+          case LineType.TYPE_FIXED_BY_ANGLES:
             size = 3;
             mline[0] = LineParams.p.line1;
             mline[1] = LineParams.p.line2;
             mline[2] = LineParams.p.line3;
             parameter[0] = LineParams.p.offset;
             break;
-          case LineType.DOUBLECUT:
+          case LineType.TYPE_DIVISION:
             size = 2;
             mline[0] = LineParams.d.line1;
             mline[1] = LineParams.d.line2;
             parameter[0] = LineParams.d.pct;
             break;
           // Segmented parallel returns four lines and no parameter.
-          case LineType.SEGMENTED_PARALLEL:
+          case LineType.TYPE_POINT_TO_POINT:
             size = 4;
             mline[0] = LineParams.pps.line1;
             mline[1] = LineParams.pps.line2;
             mline[2] = LineParams.pps.line3;
             mline[3] = LineParams.pps.line4;
             break;
-          case LineType.PLUMB_CUT:
+          case LineType.ORIGIN:
             size = 0;
             break;
         }

@@ -60,18 +60,18 @@ namespace LormeNix.Parts {
             // Runs after Skew, IsSkewed, SkewAngle and HorzDir are all set, because Angle is
             // derived from them.
             this.ConvertSkewInfoToAngle();
-            base.IsSloped = connectionInfo.TrussSlopeSetting != LormeNix.ModeledTruss.SlopeEnum.Flat;
+            base.IsSloped = connectionInfo.TrussSlopeSetting != LormeNix.ModeledTruss.SlopeEnum.None;
             // A slope given in inches per twelve is converted to degrees; any other unit is taken
             // as degrees already. For example, 12 in 12 is 45 degrees.
-            base.VerticalAngle = (connectionInfo.TrussSlopeUnits == LormeNix.ModeledTruss.SlopeUnitsEnum.inchesPerTwelve) ? (float)LormeNix.Foundation.Units.UnitsAPI.Convert<LormeNix.Foundation.Units.AngleMeasurementUnit, float>(connectionInfo.TrussSlope, LormeNix.Foundation.Units.AngleMeasurementUnit.InchesPer12, LormeNix.Foundation.Units.AngleMeasurementUnit.Degrees) : connectionInfo.TrussSlope;
+            base.VerticalAngle = (connectionInfo.TrussSlopeUnits == LormeNix.ModeledTruss.SlopeUnitsEnum.Pitch) ? (float)LormeNix.Foundation.Units.UnitsAPI.Convert<LormeNix.Foundation.Units.AngleMeasurementUnit, float>(connectionInfo.TrussSlope, LormeNix.Foundation.Units.AngleMeasurementUnit.Pitch, LormeNix.Foundation.Units.AngleMeasurementUnit.Degrees) : connectionInfo.TrussSlope;
             base.VertDir = TrussVertDir.None;
             // A left slope maps to Down and a right slope maps to Up. Any other setting leaves
             // VertDir as None.
-            if (connectionInfo.TrussSlopeSetting == LormeNix.ModeledTruss.SlopeEnum.Left)
+            if (connectionInfo.TrussSlopeSetting == LormeNix.ModeledTruss.SlopeEnum.Down)
             {
                 base.VertDir = TrussVertDir.Down;
             }
-            if (connectionInfo.TrussSlopeSetting == LormeNix.ModeledTruss.SlopeEnum.Right)
+            if (connectionInfo.TrussSlopeSetting == LormeNix.ModeledTruss.SlopeEnum.Up)
             {
                 base.VertDir = TrussVertDir.Up;
             }
@@ -167,7 +167,7 @@ namespace LormeNix.Parts {
 
         public bool OnGirderBottomChord {
             get {
-                return (base.GirderChordType == ChordType.Bottom);
+                return (base.GirderChordType == ChordType.CT_BOT_CHORD);
             }
         }
 
@@ -190,7 +190,7 @@ namespace LormeNix.Parts {
             {
                 if (this._considerList == null)
                 {
-                    this._considerList = LormeNix.Utilities.MaterialDeserializeUtils.GetSerializedConsiderList(this._considerList, this._considerListID, LormeNix.MaterialManagement.BusinessInterfaces.ApplicationCategoryEnum.TrussHanger);
+                    this._considerList = LormeNix.Utilities.MaterialDeserializeUtils.GetSerializedConsiderList(this._considerList, this._considerListID, LormeNix.MaterialManagement.BusinessInterfaces.ApplicationCategoryEnum.Hangers);
                 }
                 return this._considerList;
             }
@@ -376,7 +376,7 @@ namespace LormeNix.Parts {
             float height = base.Depth / (float)(Math.Cos((double)r));
             // The rectangle goes downward on a top-chord girder and upward on a bottom-chord
             // girder.
-            if (base.GirderChordType == ChordType.Top)
+            if (base.GirderChordType == ChordType.CT_TOP_CHORD)
             {
                 height *= -1f;
             }
@@ -831,7 +831,7 @@ namespace LormeNix.Parts {
             this.Fv = 0f;
             this.Fcp = 0f;
             this.PitchBreak = false;
-            this.ChordType = ChordType.Bottom;
+            this.ChordType = ChordType.CT_BOT_CHORD;
             this.Infill = false;
             this.MemberPolyArray = new ExtendedList<MemberPoly>();
             // Placeholder name used until a real truss name is assigned.
@@ -977,7 +977,7 @@ namespace LormeNix.Parts {
         
         public bool OnBottomChord {
             get {
-                return (this.chordType == ChordType.Bottom);
+                return (this.chordType == ChordType.CT_BOT_CHORD);
             }
         }
 

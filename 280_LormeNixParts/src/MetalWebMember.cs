@@ -114,7 +114,7 @@ namespace LormeNix.Parts
       get
       {
         // Whether this is a posi member depends only on PosiStyle, which Initialize sets to None.
-        return (PosiStyle != PosiStyle.None);
+        return (PosiStyle != PosiStyle.NO_POSI);
       }
     }
 
@@ -193,7 +193,7 @@ namespace LormeNix.Parts
     {
       base.Initialize();
 
-      PosiStyle = PosiStyle.None;
+      PosiStyle = PosiStyle.NO_POSI;
       memberOverlapsPosi = null;
       posiType = 0;
       topSide = 0;

@@ -38,7 +38,7 @@ namespace LormeNix.Parts
 			nailTypeID = values[3];
 			// Empty flag and count fields fall back to Default and 1, so older records with blank
 			// trailing fields still load.
-			flag = string.IsNullOrEmpty(values[4]) ? NailLocFlagEnum.Default : (NailLocFlagEnum)Convert.ToInt32(values[4]);
+			flag = string.IsNullOrEmpty(values[4]) ? NailLocFlagEnum.NF_NONE : (NailLocFlagEnum)Convert.ToInt32(values[4]);
 			count = string.IsNullOrEmpty(values[5]) ? 1 : Convert.ToInt32(values[5]);
 		}
 

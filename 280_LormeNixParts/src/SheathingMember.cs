@@ -106,7 +106,7 @@ namespace LormeNix.Parts
 			base.Initialize();
 			this.trimmableEnd					= false;
 			this.whichEnd						= -1;
-			this.LineLocation 					= LineLocn.FRONT;
+			this.LineLocation 					= LineLocn.Front;
 			this.BlockLength					= 0.0f;
 			this.BlockWidth						= 0.0f;
 			this.TrimmableLength				= 0.0f;

@@ -142,7 +142,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.Line[LineLocn.LL_CENTER];
+				return base.Line[LineLocn.Center];
 			}
 		}
 
@@ -150,7 +150,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.Line[LineLocn.LL_TOP];
+				return base.Line[LineLocn.Top];
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.Line[LineLocn.LL_BOT];
+				return base.Line[LineLocn.Bottom];
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.MLine[LineLocn.LL_CENTER];
+				return base.MLine[LineLocn.Center];
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.MLine[LineLocn.LL_TOP];
+				return base.MLine[LineLocn.Top];
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace LormeNix.Parts
 		{
 			get
 			{
-				return base.MLine[LineLocn.LL_BOT];
+				return base.MLine[LineLocn.Bottom];
 			}
 		}
 
@@ -446,7 +446,7 @@ namespace LormeNix.Parts
 			{
 				if (this.considerList == null)
 				{
-					this.considerList = MaterialDeserializeUtils.GetSerializedConsiderList(this.considerList, this.considerListID, ApplicationCategoryEnum.ANCHOR_BEARING);
+					this.considerList = MaterialDeserializeUtils.GetSerializedConsiderList(this.considerList, this.considerListID, ApplicationCategoryEnum.Bearing);
 				}
 				return this.considerList;
 			}
@@ -889,12 +889,12 @@ namespace LormeNix.Parts
 
 		public bool IsMemberCondition(MemberConditionEnum eCondition)
 		{
-			if ((eCondition & MemberConditionEnum.Exists) > (MemberConditionEnum)0 && !base.Exist)
+			if ((eCondition & MemberConditionEnum.Exist) > (MemberConditionEnum)0 && !base.Exist)
 			{
 				return false;
 			}
-			// HasMaterial is judged by the outline having points, not by an assigned material.
-			if ((eCondition & MemberConditionEnum.HasMaterial) > (MemberConditionEnum)0 && this.Points == 0)
+			// The material condition is judged by the outline having points, not by an assigned material.
+			if ((eCondition & MemberConditionEnum.HavePoints) > (MemberConditionEnum)0 && this.Points == 0)
 			{
 				return false;
 			}

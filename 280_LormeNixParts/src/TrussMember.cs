@@ -145,14 +145,14 @@ namespace LormeNix.Parts
             // Depth is truncated to an int for the label, so a depth of 3.5 prints as 3.
             int lth = 0;
 
-            // CUSTOM produces an empty label; only NONE falls back to the internal or external
+            // LABEL_NONE produces an empty label; only LABEL_WITHOUT_SIZE falls back to the internal or external
             // label chosen by LabelType.
-            if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.CUSTOM
-                    || mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.NONE)
+            if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_NONE
+                    || mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_WITHOUT_SIZE)
             {
-                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.NONE)
+                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_WITHOUT_SIZE)
                 {
-                    if (mbrJntLabelingSettings.LabelType == MemberLabelingType.INTERNAL)
+                    if (mbrJntLabelingSettings.LabelType == MemberLabelingType.LABEL_INTERNAL)
                     {
                         label = this.InternalLabel;
                     }
@@ -163,11 +163,11 @@ namespace LormeNix.Parts
                 }
 
             }
-            else if (this.PosiStyle != PosiStyle.PosiNone)
+            else if (this.PosiStyle != PosiStyle.NO_POSI)
             {
                 lth = (int)this.MemberDepth;
 
-                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.VALUE)
+                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_SIZE_ONLY)
                 {
                     label = lth.ToString();
                 }
@@ -180,11 +180,11 @@ namespace LormeNix.Parts
             {
                 string mbrSzStr = this.GetMemberSize();
 
-                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.VALUE)
+                if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_SIZE_ONLY)
                 {
                     label = mbrSzStr;
                 }
-                else if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.TEMPLATE)
+                else if (mbrJntLabelingSettings.LabelOption == MemberLabelingOptions.LABEL_CUSTOM)
                 {
                     label = this.GetCustomMemberLabel(mbrJntLabelingSettings);
                 }
@@ -303,10 +303,10 @@ namespace LormeNix.Parts
             float minLength = float.MaxValue, maxLength = float.MaxValue;
             Line memberLine = null;
 
-            int iRes = Lines.iCalcLinePointPoint(ref memberLine, Polygon[0], Polygon[Polygon.Count - 1], 0f);
+            int iRes = Lines.iCalcLinePointPoint(out memberLine, Polygon[0], Polygon[Polygon.Count - 1], 0f);
             if (iRes != 1)
             {
-                iRes = Lines.iCalcLinePointPoint(ref memberLine, Polygon[PointsOnEnd0 - 1], Polygon[PointsOnEnd0], 0f);
+                iRes = Lines.iCalcLinePointPoint(out memberLine, Polygon[PointsOnEnd0 - 1], Polygon[PointsOnEnd0], 0f);
             }
 
             for (int iPt = 0; iPt < Polygon.Count && iRes > 0; iPt++)
@@ -341,7 +341,7 @@ namespace LormeNix.Parts
             {
                 template = mbrJntLabelingSettings.TurboWebMemberLabelTemplate;
             }
-            else if (this.PosiStyle == PosiStyle.PosiNone && mbrJntLabelingSettings.WoodMemberLabelTemplate != 0)
+            else if (this.PosiStyle == PosiStyle.NO_POSI && mbrJntLabelingSettings.WoodMemberLabelTemplate != 0)
             {
                 template = mbrJntLabelingSettings.WoodMemberLabelTemplate;
             }
@@ -352,47 +352,47 @@ namespace LormeNix.Parts
 
             // Each set bit of the template appends one field followed by a space, in this fixed
             // order, so the label keeps a trailing space.
-            if ((template & (int)MemberLabelingTemplateValues.INTERNALLABEL) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Internal_Label) > 0)
             {
                 label = label + this.InternalLabel + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.EXTERNALLABEL) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.External_Label) > 0)
             {
                 label = label + this.ExternalLabel + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.SIZE) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Size) > 0)
             {
                 label = label + this.GetMemberSize() + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.DEPTH) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Depth) > 0)
             {
                 label = label + ((int)(this.MemberDepth)).ToString() + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.THICKNESS) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Thickness) > 0)
             {
                 label = label + string.Format("{0:0.00}", this.MemberThickness) + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.SPECIES) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Species) > 0)
             {
                 label = label + this.GetMemberSpecies() + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.GRADE) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Grade) > 0)
             {
                 label = label + this.GetMemberGrade() + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.TREATMENT) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Treatment) > 0)
             {
                 label = label + this.GetMemberTreatment() + " ";
             }
 
-            if ((template & (int)MemberLabelingTemplateValues.LENGTH) > 0)
+            if ((template & (int)MemberLabelTemplateOptions.Length) > 0)
             {
                 Distance mbrLth = new Distance(GetMemberLength());
                 label = label + mbrLth.ConvertFromInternalToDisplay(mbrLth.Value) + " ";

@@ -332,20 +332,20 @@ namespace LormeNix.Parts
 				int iCounter;
 				// Get the newest member endcut data
 				BevelCollection aBevels = new BevelCollection(2);
-				if (End1.BevelInfo.BevelType != BevelType.NONE)
+				if (End1.BevelInfo.BevelType != BevelType.None)
 					aBevels[0] = End1.BevelInfo;
-				if (End2.BevelInfo.BevelType != BevelType.NONE)
+				if (End2.BevelInfo.BevelType != BevelType.None)
 					aBevels[1] = End2.BevelInfo;
 
 				//If any of the End cut values are a null(NaN) or infinity value then it has to be a point1D
-				if (aBevels[0].BevelType == BevelType.DOUBLE_LINE && !aBevels[0].isValidLine(aBevels[0].A) && aBevels[0].isValidLine(aBevels[0].B))
+				if (aBevels[0].BevelType == BevelType.DoubleLine && !aBevels[0].isValidLine(aBevels[0].A) && aBevels[0].isValidLine(aBevels[0].B))
 					aBevels[0].A.Copy(aBevels[0].B);
 
-				if (aBevels[1].BevelType == BevelType.DOUBLE_LINE && !aBevels[1].isValidLine(aBevels[1].A) && aBevels[1].isValidLine(aBevels[1].B))
+				if (aBevels[1].BevelType == BevelType.DoubleLine && !aBevels[1].isValidLine(aBevels[1].A) && aBevels[1].isValidLine(aBevels[1].B))
 					aBevels[1].A.Copy(aBevels[1].B);
 
 				// Account for type 2 cuts.
-				if (aBevels[0].BevelType == BevelType.ANGLE)
+				if (aBevels[0].BevelType == BevelType.Double)
 				{
 					aBevels.Add((Bevel)aBevels[0].Clone());
 					iCounter = aBevels.Count - 1;
@@ -356,7 +356,7 @@ namespace LormeNix.Parts
 					aBevels[iCounter].A.Copy(aBevels[0].B);
 					aBevels[iCounter].B.Copy(OrgBevelAngle);
 				}
-				if (aBevels[1].BevelType == BevelType.ANGLE)
+				if (aBevels[1].BevelType == BevelType.Double)
 				{
 					aBevels.Add((Bevel)aBevels[1].Clone());
 					iCounter = aBevels.Count - 1;
@@ -368,7 +368,7 @@ namespace LormeNix.Parts
 				// Remove all of the bevels that have no cut on them
 				for (int i = 0; i < aBevels.Count; i++)
 				{
-					if (aBevels[i].BevelType == BevelType.NONE)
+					if (aBevels[i].BevelType == BevelType.None)
 					{
 						aBevels.RemoveAt(i);
 						i = -1;
@@ -597,7 +597,7 @@ namespace LormeNix.Parts
 		{
 			base.Initialize();
 			heelMember = false;
-			squareCutStatus = SquareCut.None;
+			squareCutStatus = SquareCut.Unknown;
 			isSquareCutMember = false;
 			originalSpliceMember = false;
             Bolts = 0;
@@ -641,7 +641,7 @@ namespace LormeNix.Parts
 			}
 
 			isWebOptimized = WebOptimized.None;
-			manuallySelectedBracing = BracingTypeFlag.None;
+			manuallySelectedBracing = BracingTypeFlag.BT_NONE;
 			bearingBlock = false;
 			HasOutlookerInfo = false;            
 			IsScabRepair = false;

@@ -36,7 +36,10 @@ namespace LormeNix.Pieces
     {
         None = -1,
         Front = 0,
-        Back = 1
+        Back = 1,
+        // Read by part 280's carried truss and hanger part.
+        Left = 2,
+        Right = 3
     }
 
     public enum ChordLocation
@@ -62,8 +65,11 @@ namespace LormeNix.Pieces
         Cross = 4,
         Side = 5,
         Dummy = 6,
+        // Read by part 280's carried truss.
+        LeftOriginApprox = 7,
+        RightOriginApprox = 8,
         /* provide future modification this must be the last in this enumeration */
-        Last = 7
+        Last = 9
     }
 
     [Serializable]

@@ -54,7 +54,7 @@ namespace LormeNix.Parts.RepairParts
         {
             get
             {
-                return MemberLines[LineLocn.LEFT];
+                return MemberLines[LineLocn.Left];
             }
         }
 

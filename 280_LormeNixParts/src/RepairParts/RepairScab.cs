@@ -698,7 +698,7 @@ namespace LormeNix.Parts.RepairParts
         {
             get
             {
-                return WebOptimized.NONE;
+                return WebOptimized.None;
             }
             set
             { }
@@ -739,7 +739,7 @@ namespace LormeNix.Parts.RepairParts
         public override InputGroupType InputGroup
         {
             get
-            { return InputGroupType.None; }
+            { return InputGroupType.NormalInput; }
             set
             {
                 
@@ -749,7 +749,7 @@ namespace LormeNix.Parts.RepairParts
         public override SquareCut SqCutStatus
         {
             get
-            { return SquareCut.None; }
+            { return SquareCut.Unknown; }
             set
             {
                 

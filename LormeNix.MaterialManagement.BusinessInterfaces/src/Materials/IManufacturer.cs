@@ -6,5 +6,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IManufacturer
     {
         System.Guid Id { get; }
+
+        string Name { get; }
     }
 }

@@ -8,5 +8,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IMetalWeb : IMaterial
     {
         PointF[] Polygon { get; }
+
+        float Depth { get; }
     }
 }

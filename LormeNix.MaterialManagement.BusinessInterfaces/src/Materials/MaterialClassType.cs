@@ -141,5 +141,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         None,
         UserDefinedIShapeEWP,
         StripBracing,
+        // Read by part 280: the jack blocking that nail-on hangers use.
+        JackBlocking,
     }
 }

@@ -109,16 +109,16 @@ namespace LormeNix.Pieces
 		
 
 		/// <summary>
-		/// Gives the same result as GetBevelType: both lines usable means PEAK, one means STANDARD,
-		/// none means NONE.
+		/// Gives the same result as GetBevelType: both lines usable means DoubleLine, one means Single,
+		/// none means None.
 		/// </summary>
 		BevelType CalcBevelType()
 		{
-			BevelType aType = BevelType.NONE;
+			BevelType aType = BevelType.None;
 			if (isValidLine(_lineA) && isValidLine(_lineB))
-				aType = BevelType.PEAK;
+				aType = BevelType.DoubleLine;
 			else if (isValidLine(_lineA) || isValidLine(_lineB))
-				aType = BevelType.STANDARD;
+				aType = BevelType.Single;
 			return aType;
 		}
 
@@ -134,7 +134,7 @@ namespace LormeNix.Pieces
 
 		public virtual void Initialize()
 		{
-			_bevelType = BevelType.NONE;
+			_bevelType = BevelType.None;
 			// Always two slots, because Copy writes indexes 0 and 1 without checking the length.
 			BevelLineSeg = new Point2D[2];
 			BevelAngle = 0.0f;
@@ -173,11 +173,11 @@ namespace LormeNix.Pieces
 		public BevelType GetBevelType()
 		{
 			if (isValidLine(_lineA) && isValidLine(_lineB))
-				return BevelType.PEAK;
+				return BevelType.DoubleLine;
 			else if (isValidLine(_lineA) || isValidLine(_lineB))
-				return BevelType.STANDARD;
+				return BevelType.Single;
 			else
-				return BevelType.NONE;
+				return BevelType.None;
 		}
 
 		/// <summary>
@@ -186,11 +186,11 @@ namespace LormeNix.Pieces
 		public void SetBevelType()
 		{
 			if (isValidLine(_lineA) && isValidLine(_lineB))
-				_bevelType = BevelType.PEAK;
+				_bevelType = BevelType.DoubleLine;
 			else if (isValidLine(_lineA) || isValidLine(_lineB))
-				_bevelType = BevelType.STANDARD;
+				_bevelType = BevelType.Single;
 			else
-				_bevelType = BevelType.NONE;
+				_bevelType = BevelType.None;
 		}
 
 		public void Copy(Bevel from)
@@ -237,7 +237,7 @@ namespace LormeNix.Pieces
 		float GetBevelAngle2Legacy()
 		{
 			// Only a PEAK bevel has a second angle; every other type returns 0.
-			if (BevelType == BevelType.PEAK)
+			if (BevelType == BevelType.DoubleLine)
 			{
 				var ang = (float)Math.Atan2(-B.A, B.B);
 				return (ang >= 0) ? ang : ang + (float)Math.PI;
@@ -256,7 +256,7 @@ namespace LormeNix.Pieces
 					return 0;
 				// A PEAK bevel uses line A. A STANDARD bevel falls back to B when A is unusable.
 				var line = _lineA;
-				if (_bevelType == BevelType.STANDARD && !isValidLine(_lineA))
+				if (_bevelType == BevelType.Single && !isValidLine(_lineA))
 					line = _lineB;
 
 				var slope = -line.B / line.A;
@@ -267,7 +267,7 @@ namespace LormeNix.Pieces
 				// ends.
 				if (_onLeftEnd)
 					slope = -slope;
-				if (_bevelType == BevelType.PEAK)
+				if (_bevelType == BevelType.DoubleLine)
 					return (thickness / 2);
 				// A negative slope puts the offset at 0; otherwise it is the full thickness.
 				return slope < 0 ? 0 : thickness;
@@ -284,7 +284,7 @@ namespace LormeNix.Pieces
 				var thickness = _boardThickness == 0 ? 1.5f : _boardThickness;
 				if (_onLeftEnd)
 					slope = -slope;
-				if (BevelType == BevelType.PEAK)
+				if (BevelType == BevelType.DoubleLine)
 					return (thickness / 2);
 				return slope < 0 ? 0 : thickness;
 			}
@@ -298,7 +298,7 @@ namespace LormeNix.Pieces
 
 		public int PolyIndex(IMember member)
 		{
-			if (BevelType == BevelType.NONE || member == null ||
+			if (BevelType == BevelType.None || member == null ||
 				member.Polygon == null || member.Polygon.Count < 4)
 				return -1;
 

@@ -1,0 +1,21 @@
+using LormeNix.FabricatedItems;
+
+namespace LormeNix.Pieces
+{
+	/// <summary>
+	/// A wood member of a truss: its end cuts, long bevels, and whether it is a scab repair or
+	/// folds for shipping.
+	/// </summary>
+	public interface IWoodMember
+	{
+		ICutEnd EndCut1 { get; }
+
+		ICutEnd EndCut2 { get; }
+
+		bool IsScabRepair { get; }
+
+		bool IsFoldableMember { get; }
+
+		IMitreLong MitreLong { get; }
+	}
+}

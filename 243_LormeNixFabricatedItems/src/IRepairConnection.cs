@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A fastened connection region of a scab or gusset repair.
+	/// </summary>
+	public interface IRepairConnection
+	{
+	}
+}

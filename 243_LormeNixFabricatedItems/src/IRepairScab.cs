@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A scab repair of a damaged member.
+	/// </summary>
+	public interface IRepairScab
+	{
+	}
+}

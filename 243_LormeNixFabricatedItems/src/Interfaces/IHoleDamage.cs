@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems.Interfaces
+{
+	/// <summary>
+	/// A hole in a member.
+	/// </summary>
+	public interface IHoleDamage : IMemberDamage
+	{
+	}
+}

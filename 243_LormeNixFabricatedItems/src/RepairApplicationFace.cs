@@ -1,0 +1,12 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// The face a repair is applied to, numbered as the truss files store them (both 0, front 1,
+	/// back 2); a gusset's member A after them.
+	/// </summary>
+	public enum RepairApplicationFace
+	{
+		Front = 1,
+		MemberA = 3
+	}
+}
