@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace LormeNix.Analogs
 {
 	/// <summary>
-	/// A chord of a truss's analog: an ordered run of panels from its start joint to its end joint.
+	/// A chord of a truss's analog: the line of panels along a top or bottom chord, from its start
+	/// joint to its end joint.
 	/// </summary>
 	public interface IChord2
 	{
