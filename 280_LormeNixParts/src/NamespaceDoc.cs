@@ -58,3 +58,13 @@ namespace LormeNix.PartTypes
     {
     }
 }
+
+namespace LormeNix.Parts.Objects
+{
+    /// <summary>
+    /// The same for this namespace, imported by the truss analog (part 274).
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
