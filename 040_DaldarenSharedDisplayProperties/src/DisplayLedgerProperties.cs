@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using Lormenix.Design;
 using LormeNix.DisplayProperties;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Settings;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
@@ -19,6 +20,8 @@ using Justification = Daldaren.Shared.DisplayProperties.ObjectJustification.Just
 
 namespace Daldaren.Shared.DisplayProperties
 {
+	using Configuration = LormeNix.Settings.Configuration;
+
     /// <summary>
     /// Display properties for a ledger.
     /// </summary>
@@ -32,8 +35,8 @@ namespace Daldaren.Shared.DisplayProperties
 		/// The support spacing bounds are 300 mm to 1000 mm, converted once to internal units and
 		/// shared by the wall and beam spacing pickers.
 		/// </summary>
-		private static readonly float _supportMinSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 300f, Units.LengthUnits.Millimeter );
-		private static readonly float _supportMaxSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 1000f, Units.LengthUnits.Millimeter );
+		private static readonly float _supportMinSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 300f, Units.LengthUnits.MM );
+		private static readonly float _supportMaxSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 1000f, Units.LengthUnits.MM );
 
 		[Browsable( false )]
 		public bool InEditMode
@@ -270,7 +273,7 @@ public override DisplayPropertiesState PropertyState
 		// Each switch into New or Edit state gives the ledger a fresh SchemeID. Setting the state
 		// twice therefore produces two different IDs. Other states keep the existing ID.
 		base.PropertyState = value;
-		if (value == DisplayPropertiesState.New || value == DisplayPropertiesState.Edit)
+		if (value == DisplayPropertiesState.New || value == DisplayPropertiesState.Modified)
 		{
 		    ContainedProperties.SchemeID = Guid.NewGuid();
 		}
@@ -327,11 +330,11 @@ public override DisplayPropertiesState PropertyState
 			{
 				// Only two choices are offered, generic or advanced. The setter stores only
 				// whether generic was chosen.
-				return new EnumPicker( IsGenericMaterial ? EntityMaterialType.GenericMaterial : EntityMaterialType.AdvancedMaterial );
+				return new EnumPicker( IsGenericMaterial ? EntityMaterialType.Generic : EntityMaterialType.Material );
 			}
 			set
 			{
-				ContainedProperties.IsGenericMaterial = ((EntityMaterialType)((StringPicker)value).CurrentData == EntityMaterialType.GenericMaterial);
+				ContainedProperties.IsGenericMaterial = ((EntityMaterialType)((StringPicker)value).CurrentData == EntityMaterialType.Generic);
 			}
 		}
 
@@ -515,7 +518,7 @@ public override DisplayPropertiesState PropertyState
 				// requires the selected generic material to be an IUserDefinedMaterial.
 				if (IsGenericMaterial)
 				{
-					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.LormeNixTrussAdvanced_Ledger, value.Value, ContainedProperties.Material.SelectedInstanceMaterial.ActualDepth, ((IUserDefinedMaterial)ContainedProperties.Material.SelectedInstanceMaterial).ProductWeight, ContainedProperties.Material.SelectedMaterialPly );
+					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.Ledgers, value.Value, ContainedProperties.Material.SelectedInstanceMaterial.ActualDepth, ((IUserDefinedMaterial)ContainedProperties.Material.SelectedInstanceMaterial).ProductWeight, ContainedProperties.Material.SelectedMaterialPly );
 				}
 			}
 			// Width and depth are bounded from one sixteenth of an inch up to 100 times the
@@ -541,7 +544,7 @@ public override DisplayPropertiesState PropertyState
 				// ply. The same IUserDefinedMaterial cast applies.
 				if (IsGenericMaterial)
 				{
-					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.LormeNixTrussAdvanced_Ledger, ContainedProperties.Material.SelectedInstanceMaterial.ActualWidth, value.Value, ((IUserDefinedMaterial)ContainedProperties.Material.SelectedInstanceMaterial).ProductWeight, ContainedProperties.Material.SelectedMaterialPly );
+					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.Ledgers, ContainedProperties.Material.SelectedInstanceMaterial.ActualWidth, value.Value, ((IUserDefinedMaterial)ContainedProperties.Material.SelectedInstanceMaterial).ProductWeight, ContainedProperties.Material.SelectedMaterialPly );
 				}
 			}
 			get { return new Distance( ContainedProperties.Material.SelectedInstanceMaterial.ActualDepth, Units.TolSixteenthInchToInternal, Units.TolTwelveInchToInternal * 100 ); }
@@ -608,7 +611,7 @@ public override DisplayPropertiesState PropertyState
 				// depth and ply. Non-generic materials ignore the value.
 				if (IsGenericMaterial)
 				{
-					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.LormeNixTrussAdvanced_Ledger, ContainedProperties.Material.SelectedInstanceMaterial.ActualWidth, ContainedProperties.Material.SelectedInstanceMaterial.ActualDepth, value.Value, ContainedProperties.Material.SelectedMaterialPly );
+					ContainedProperties.Material = DesignMaterialSelection.NewGenericInstance( MaterialApplicationCategory.Ledgers, ContainedProperties.Material.SelectedInstanceMaterial.ActualWidth, ContainedProperties.Material.SelectedInstanceMaterial.ActualDepth, value.Value, ContainedProperties.Material.SelectedMaterialPly );
 				}
 			}
 			get
@@ -620,7 +623,7 @@ public override DisplayPropertiesState PropertyState
 					IUserDefinedMaterial userDefinedMaterial = ContainedProperties.Material.SelectedInstanceMaterial as IUserDefinedMaterial;
 					if (userDefinedMaterial != null)
 					{
-						return new ForcePerUnitLength( userDefinedMaterial.ProductWeight, 0f, UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal( 100f, Units.ForcePerUnitLengthUnits.PoundsPerFoot ) );
+						return new ForcePerUnitLength( userDefinedMaterial.ProductWeight, 0f, UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal( 100f, Units.ForcePerUnitLengthUnits.lb_ft ) );
 					}
 				}
 				return new ForcePerUnitLength( 0.0f );
@@ -986,7 +989,7 @@ public override DisplayPropertiesState PropertyState
 			{
 				// Start and end elevations and the offset distance all span -100 ft to +100 ft in
 				// internal units.
-				return new Distance( ContainedProperties.StartElevation, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Foot ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Foot ) );
+				return new Distance( ContainedProperties.StartElevation, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Feet ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Feet ) );
 			}
 		}
 
@@ -1004,7 +1007,7 @@ public override DisplayPropertiesState PropertyState
 			}
 			get
 			{
-				return new Distance( ContainedProperties.EndElevation, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Foot ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Foot ) );
+				return new Distance( ContainedProperties.EndElevation, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Feet ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Feet ) );
 			}
 		}
 
@@ -1024,7 +1027,7 @@ public override DisplayPropertiesState PropertyState
 			}
 			get
 			{
-				return new Distance( ContainedProperties.OffsetDistance, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Foot ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Foot ) );
+				return new Distance( ContainedProperties.OffsetDistance, UnitsFactory.DefaultInstance.DistanceToInternal( -100f, Units.LengthUnits.Feet ), UnitsFactory.DefaultInstance.DistanceToInternal( 100f, Units.LengthUnits.Feet ) );
 			}
 		}
 

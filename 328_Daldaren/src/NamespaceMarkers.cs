@@ -92,13 +92,6 @@ namespace Daldaren.Framework.API
     }
 }
 
-namespace Daldaren.Graphics
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Helper
 {
     internal static class NamespaceMarker

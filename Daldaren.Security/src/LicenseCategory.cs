@@ -11,5 +11,8 @@ namespace Daldaren.Security
         ProductVersion3,
         ValueLine,
         ValueLineWall,
+        CategoryLeftAppShellAdvanced,
+        ComponentSymbol,
+        MiscHangerList,
     }
 }

@@ -95,6 +95,32 @@ namespace Daldaren.Security
             get { return IsLicensed(0, nameof(IsNorthAmericaSapphireEngineering)); }
         }
 
+        public static bool IsProfessional
+        {
+            get { return IsLicensed(0, nameof(IsProfessional)); }
+        }
+
+        /// <summary>
+        /// Whether the licence lets connections show both makers' specifications (dual spec).
+        /// </summary>
+        public static bool IsLicensedForDualSpec
+        {
+            get { return IsLicensed(0, nameof(IsLicensedForDualSpec)); }
+        }
+
+        public static bool IsFeaturesUnderConsiderationLicensed
+        {
+            get { return IsLicensed(0, nameof(IsFeaturesUnderConsiderationLicensed)); }
+        }
+
+        /// <summary>
+        /// Whether the licence holds system trace while the user has it masked (hidden).
+        /// </summary>
+        public static bool IsSystemTraceMasked
+        {
+            get { return IsLicensed(0, nameof(IsSystemTraceMasked)); }
+        }
+
         /// <summary>
         /// Whether the licence lets the manufacturer's materials be included.
         /// </summary>

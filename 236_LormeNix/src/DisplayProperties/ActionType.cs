@@ -58,5 +58,7 @@ namespace LormeNix.DisplayProperties
 		/// OnActionTriggered function.
 		/// </remarks>
 		SelectionList = 1 << 11,
+		Grouping = 1 << 12,
+		DrawingSet = 1 << 13,
 	}
 }

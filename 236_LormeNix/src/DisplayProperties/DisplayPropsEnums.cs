@@ -62,6 +62,7 @@ namespace LormeNix.DisplayProperties
         /// Shown when a property holds different values across several selected objects.
         /// </summary>
         Varies,
+        General,
         SettingCategory_Design,
         SettingCategory_Roof,
         SettingCategory_Truss,

@@ -48,5 +48,38 @@ namespace LormeNix.DisplayProperties
       // description.
       return false;
     }
+
+    /// <summary>
+    /// Whether the feature starts masked (hidden) before the user chooses; not by default.
+    /// </summary>
+    public virtual bool IsFeatureMaskedByDefault(Guid featureId)
+    {
+      return false;
+    }
+
+    /// <summary>
+    /// The feature whose masking decides whether this one is shown; none by default.
+    /// </summary>
+    public virtual Guid GetFeatureBrowsableDependancy(Guid featureId)
+    {
+      return Guid.Empty;
+    }
+
+    /// <summary>
+    /// Whether the feature is shown while the feature it depends on is (or is not) masked; shown by
+    /// default.
+    /// </summary>
+    public virtual bool IsFeatureBrowsableConsideringFeatureMasked(Guid featureId, Guid featureConsiderID, bool featureConsiderMasked)
+    {
+      return true;
+    }
+
+    /// <summary>
+    /// The feature's place in the managers' list; all alike by default.
+    /// </summary>
+    public virtual int GetFeatureDisplaySortHint(Guid featureId)
+    {
+      return 0;
+    }
   }
 }

@@ -64,6 +64,14 @@ namespace LormeNix.DisplayProperties
             return properties;
         }
 
+        /// <summary>
+        /// The view settings: those registered, else the defaults.
+        /// </summary>
+        static public ViewProperties ViewProperties
+        {
+            get { return (ViewProperties)GetProgramSetting(typeof(ViewProperties)); }
+        }
+
         static public PropertiesBase GetProgramSettingByInterface(Type type)
         {
             // SingleOrDefault throws if more than one registered type matches the interface.

@@ -57,6 +57,8 @@ namespace LormeNix.Settings
     Alteris = (1L << 32),
     USInch = (1L << 33),
     ENGLISH = (1L << 34),
+    Structure = (1L << 35),
+    GarveMex = (1L << 36),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
@@ -94,6 +96,9 @@ namespace LormeNix.Settings
         // The job kinds a job file's header names (part 328's compatibility check): a truss job,
         // and a framed job with engineering.
         TrussOnly = 8,
-        FramedEngineering = 16
+        FramedEngineering = 16,
+        // The desktop program's jobs, and the jobs it publishes to the web (lite) client.
+        DesktopApplication = 32,
+        WebLitePublish = 64
     }
 }

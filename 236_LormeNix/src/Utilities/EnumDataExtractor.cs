@@ -7,14 +7,8 @@ namespace LormeNix.Utilities
     /// <summary>
     /// A utility class to return DisplayName attribute values conveniently for Enums.
     /// </summary>
-    public sealed class EnumDataExtractor
+    public static class EnumDataExtractor
     {
-        #region Constructor
-        /// <summary>
-        /// Hiding constructor since this is a static class.
-        /// </summary>
-        private EnumDataExtractor() { }
-        #endregion
 
         #region Public methods
         /// <summary>
@@ -22,7 +16,7 @@ namespace LormeNix.Utilities
         /// </summary>
         /// <param name="enumValue">The Enum value to extract</param>
         /// <returns></returns>
-        public static string ExtractDisplayName(Enum enumValue)
+        public static string ExtractDisplayName(this Enum enumValue)
         {
             // Set default of Enum.ToString
             string displayName = enumValue.ToString();

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using LocalStrings = Daldaren.LocalizedStrings.Strings;
 
 using LormeNix.DisplayProperties;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Geometry.Objects;
 using LormeNix.ModeledTruss;
 

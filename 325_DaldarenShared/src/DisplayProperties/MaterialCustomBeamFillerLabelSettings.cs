@@ -43,7 +43,7 @@ namespace Daldaren.Shared.DisplayProperties
             // sequence suffix.
             this.Template = "FIL" + InternalLabelingConstants.ConsolidatedSequence;
             // Five inches is converted to internal distance units before the font is built.
-            this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(5, Units.LengthUnits.Inch));
+            this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(5, Units.LengthUnits.Inches));
         }
 
         #endregion

@@ -42,7 +42,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.Template = "PAC" + InternalLabelingConstants.ConsolidatedSequence;
             // The 5-inch height goes through UnitsFactory so the font holds internal units, not
             // inches.
-            this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(5, Units.LengthUnits.Inch));
+            this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(5, Units.LengthUnits.Inches));
         }
 
         #endregion

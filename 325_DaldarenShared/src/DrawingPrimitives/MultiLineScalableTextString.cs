@@ -53,7 +53,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 		{
 			// The final false keeps each line from updating StringPosition on every change; Draw
 			// repositions the lines itself.
-			var textString = new ScalableTextString(switchMask, fontSize, location, text, angle, fontStyle, textJustification, fontName, scaleTextType, false);
+			var textString = new ScalableTextString(switchMask, fontSize, location, text, angle, fontStyle, textJustification, true, fontName, scaleTextType, false);
 			// Centering each line vertically on its anchor lets lines be stacked by simply
 			// subtracting whole text heights.
 			textString.AnchorVerticalJustification = TextVerticalJustificationStyles.Center;

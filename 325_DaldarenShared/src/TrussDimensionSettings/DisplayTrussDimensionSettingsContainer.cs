@@ -2,7 +2,6 @@ using LormeNix.DisplayProperties;
 using Daldaren.Shared.TrussDimensionSettings;
 using Daldaren.LocalizedStrings;
 using System.ComponentModel;
-using Daldaren.ApplicationSettings;
 using Daldaren.Interfaces;
 using Daldaren.IconLibrary;
 using Daldaren.Security;

@@ -8,7 +8,6 @@ using Daldaren.Shared.TrussDimensionSettings;
 using Daldaren.Security;
 using Daldaren.Interfaces;
 using System.Linq;
-using Daldaren.DisplayProperties;
 namespace Daldaren.Shared.TrussDimensionSettings
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.DisplayProperties;
-using Daldaren.DisplayProperties;
 using Daldaren.Serialization;
 using Daldaren.Interfaces;
 

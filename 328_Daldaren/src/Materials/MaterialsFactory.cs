@@ -3,7 +3,6 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.MaterialsAPI;
 using LormeNix.MaterialManagement.BusinessEntities;
 using Daldaren.Conversion;
-using Daldaren.Graphics;
 using Daldaren.SuiteHelpers;
 using Daldaren.Shared;
 using Daldaren.Versions;

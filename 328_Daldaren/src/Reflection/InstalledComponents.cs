@@ -49,6 +49,30 @@ namespace Daldaren.Reflection
         }
 
         /// <summary>
+        /// The type of that full name in the first component holding it, or null. A file that is no
+        /// loadable assembly is passed over.
+        /// </summary>
+        public Type FindType(string fullName)
+        {
+            foreach (string file in _files)
+            {
+                try
+                {
+                    Type type = Assembly.LoadFrom(file).GetType(fullName, false);
+                    if (type != null)
+                        return type;
+                }
+                catch (BadImageFormatException)
+                {
+                }
+                catch (FileLoadException)
+                {
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// The concrete public types of the components that are, implement or derive from
         /// baseType. A file that is no loadable assembly is passed over.
         /// </summary>

@@ -46,5 +46,10 @@ namespace Daldaren.Reflection
         {
             get { return GetAllLikeNamedComponents("Shared.dll"); }
         }
+
+        public static InstalledComponents ServiceManagerComponents
+        {
+            get { return GetAllLikeNamedComponents("ServiceManager.dll"); }
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Daldaren.RegData
 		LormeNix,
 		NonProprietary,
 		NoBrand,
-		Boise
+		Boise,
+		Alpine
 	}
 }

@@ -15,6 +15,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     [Editor(typeof(CalculatorEditor), typeof(UITypeEditor))]
     public class Distance : DisplayPropertiesTypeBase<LengthMeasurementUnit>, IEquatable<Distance>
     {
+        /// <summary>
+        /// A length with no limits (one that is shown, not entered).
+        /// </summary>
+        public Distance(float value) :
+            base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
         public Distance(float value, float minValue, float maxValue) :
             base(value, minValue, maxValue)
         {

@@ -23,6 +23,13 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         private UnitSize _displayUnitSizeFormat = new UnitSize();
 
         /// <summary>
+        /// A line load with no limits (one that is shown, not entered).
+        /// </summary>
+        public ForcePerUnitLength(float value) : this(value, float.MinValue, float.MaxValue)
+        {
+        }
+
+        /// <summary>
         /// ForcePerUnitLength.
         /// </summary>
         /// <param name="value">Value of the measurement placed in type object.</param>

@@ -82,7 +82,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                         base.Add(opttionGroup);
                         // The state is set after adding, so the group is flagged Updated for
                         // saving.
-                        opttionGroup.PropertyState = DisplayPropertiesState.Updated;
+                        opttionGroup.PropertyState = DisplayPropertiesState.Modified;
                         break;
                     }
                 }
@@ -115,7 +115,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                 {  // Add to the end of the collection
                     this.Add(group);
                 }
-                group.PropertyState = DisplayPropertiesState.Updated;
+                group.PropertyState = DisplayPropertiesState.Modified;
             }
         }
 

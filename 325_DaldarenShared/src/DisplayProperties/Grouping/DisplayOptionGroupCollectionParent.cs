@@ -11,7 +11,7 @@ using System.ComponentModel;
 using Daldaren.Unity;
 using System.Linq;
 using System.Windows.Forms;
-using CommandStep.MessageSettings;
+using static Daldaren.Shared.CommandStep.MessageSettings;
 using LormeNix.BuilderProducts.Common;
 
 namespace Daldaren.Shared.DisplayProperties.Grouping
@@ -551,7 +551,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                     }
                 }
                 groupCollection.Clear();
-                groupCollection.PropertyState = DisplayPropertiesState.Edited;
+                groupCollection.PropertyState = DisplayPropertiesState.Modified;
                 DisplayOptionTrussGroup newGroup = new DisplayOptionTrussGroup();
                 groupCollection.Add(newGroup);
                 foreach (var entity in allTrusses)
@@ -590,7 +590,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                     == MessageButtons.OK)
                 {
                     targetGroup.Clear();
-                    targetGroup.PropertyState = DisplayPropertiesState.Edited;
+                    targetGroup.PropertyState = DisplayPropertiesState.Modified;
                     foreach (DisplayOptionTrussGroup group in groupCollection)
                     {
                         targetGroup.Add(group.Clone() as DisplayOptionTrussGroup);

@@ -1,4 +1,3 @@
-using Geometry;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Foundation.Utilities.Serialization;
 using Daldaren.Interfaces;

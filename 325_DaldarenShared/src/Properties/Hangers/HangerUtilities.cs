@@ -7,6 +7,8 @@ using System;
 
 namespace Daldaren.Shared.Properties.Hangers
 {
+  using Materials = Daldaren.SuiteHelpers.Materials;
+
   public static class HangerUtilities
   {
     internal static string GetLormenixEquivalent(IConnectorList solutionList)

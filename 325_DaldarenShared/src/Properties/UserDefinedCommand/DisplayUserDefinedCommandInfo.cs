@@ -3,7 +3,6 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand
     using System;
     using System.ComponentModel;
     using LormeNix.DisplayProperties;
-    using Daldaren.Defaults;
     using Daldaren.LocalizedStrings;
     using Daldaren.Security;
     using Daldaren.Shared.DisplayProperties;

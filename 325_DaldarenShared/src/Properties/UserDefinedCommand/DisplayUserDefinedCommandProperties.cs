@@ -4,7 +4,6 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand
     using System.ComponentModel;
     using LormeNix.DisplayProperties;
     using LormeNix.Settings;
-    using Daldaren.Defaults;
     using Daldaren.LocalizedStrings;
     using Daldaren.Security;
     using Daldaren.Shared.DisplayProperties;

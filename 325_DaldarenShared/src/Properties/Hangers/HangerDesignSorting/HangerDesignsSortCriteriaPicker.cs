@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms.Design;
-using UIAutoTypeEditorAttribute = LormeNix.DisplayProperties.UIAutoTypeEditorAttribute;
+using UIAutoTypeEditorAttribute = LormeNix.DisplayProperties.UIAutoTypeEditor;
 
 namespace Daldaren.Shared.Properties.Hangers.HangerDesignSorting
 {

@@ -9,7 +9,6 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand.DataMoverCommand
     using LormeNix.Configuration;
     using LormeNix.DisplayProperties;
     using LormeNix.Foundation.IO;
-    using Daldaren.Defaults;
     using Daldaren.LocalizedStrings;
     using Daldaren.Shared.DisplayProperties;
 

@@ -50,7 +50,7 @@ namespace Daldaren.Shared.Properties.Pickers.ConnectorList_Picker.FramingConnect
 			{
 				// Get the cost of the material based on its ID
 				FacilityAccessor facility = new FacilityAccessor(Guid.Empty);
-				GetCostAndPrice(material.ID, MaterialApplicationCategory.Connector, MaterialProductType.Standard, out float cost, out float price);
+				GetCostAndPrice(material.ID, MaterialApplicationCategory.FramingConnectors, MaterialProductType.Item, out float cost, out float price);
 
 				// Return the cost as a currency string
 				return cost.ToString("C2");
@@ -163,7 +163,7 @@ namespace Daldaren.Shared.Properties.Pickers.ConnectorList_Picker.FramingConnect
 				Guid suiteMatCatId = Guid.Empty;
 				// The mapped suite category is filled in here but the settings below take the
 				// category from the material handle instead.
-				appCat.MapToSuiteAppCat(ref suiteMatCatId);
+				appCat.MapToSuiteAppCat(out suiteMatCatId);
 				matSettings = new SuiteMaterialSettings
 				{
 					CostingWastageSchemeID = wastScheme,

@@ -1,0 +1,19 @@
+using System;
+
+namespace LormeNix.DisplayProperties
+{
+    /// <summary>
+    /// The program's view settings (see ProgramSettings.ViewProperties): whether the property grid
+    /// shows a material's own properties.
+    /// </summary>
+    [Serializable]
+    public class ViewProperties : PropertiesBase
+    {
+        public bool DisplayIndividualMaterialProperties { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+            DisplayIndividualMaterialProperties = false;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using LormeNix.DisplayProperties;
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// The categories of the suite's settings beside the common ones of SettingCategory.
+    /// </summary>
+    public static class DefaultSettingCategories
+    {
+        private static readonly SettingCategory drawingAndMarkup = new SettingCategory("Drawing and Markup");
+
+        public static SettingCategory DrawingAndMarkup
+        {
+            get { return drawingAndMarkup; }
+        }
+    }
+}

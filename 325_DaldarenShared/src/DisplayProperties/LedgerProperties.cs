@@ -1,0 +1,166 @@
+using System;
+using System.Runtime.Serialization;
+using Daldaren.Interfaces;
+using Daldaren.Materials;
+using Daldaren.Serialization;
+using Daldaren.Shared.DisplayProperties.ObjectJustification;
+using LormeNix.DisplayProperties;
+using ServiceLevel = Lormenix.Design.ServiceLevel;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// Which side of its support a ledger is attached to.
+    /// </summary>
+    public enum Attachment
+    {
+        Interior,
+        Exterior
+    }
+
+    /// <summary>
+    /// How an elevation offset is measured.
+    /// </summary>
+    public enum OffsetMethods
+    {
+    }
+
+    /// <summary>
+    /// What an object's elevation is measured from.
+    /// </summary>
+    public enum ElevationReferenceStyles
+    {
+    }
+
+    /// <summary>
+    /// How a ledger is input.
+    /// </summary>
+    public enum LedgerInputType
+    {
+    }
+
+    /// <summary>
+    /// The additional products (specifications of products added to an object).
+    /// </summary>
+    [Serializable]
+    public class ProductSpecificationCollection : System.Collections.CollectionBase
+    {
+    }
+
+    /// <summary>
+    /// The settings of a ledger: its material, attachment and justification, elevations and
+    /// offsets, support spacings, end cuts of a sloped ledger, service level, scheme and
+    /// additional products.
+    /// </summary>
+    [Serializable]
+    public class LedgerProperties : PropertiesBase, IPersist, ISerializable
+    {
+        /// <summary>
+        /// How a sloped ledger's ends are cut.
+        /// </summary>
+        public enum EndCut
+        {
+            Custom
+        }
+
+        public LedgerProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public LedgerProperties(LedgerProperties source) : base(source)
+        {
+            Material = source.Material;
+            IsGenericMaterial = source.IsGenericMaterial;
+            HideGenericLabel = source.HideGenericLabel;
+            Plies = source.Plies;
+            AttachmentType = source.AttachmentType;
+            SelectedInputMethod = source.SelectedInputMethod;
+            LedgerType = source.LedgerType;
+            LedgerEdgeJustification = source.LedgerEdgeJustification;
+            ElevationReferenceStyle = source.ElevationReferenceStyle;
+            StartElevation = source.StartElevation;
+            EndElevation = source.EndElevation;
+            OffsetDistance = source.OffsetDistance;
+            OffsetMethod = source.OffsetMethod;
+            WallDefaultSupportSpacing = source.WallDefaultSupportSpacing;
+            BeamDefaultSupportSpacing = source.BeamDefaultSupportSpacing;
+            SlopedLedger = source.SlopedLedger;
+            StartLocationEndCut = source.StartLocationEndCut;
+            EndLocationEndCut = source.EndLocationEndCut;
+            ServiceLevel = source.ServiceLevel;
+            SchemeUsed = source.SchemeUsed;
+            SchemeID = source.SchemeID;
+            AdditionalProducts = source.AdditionalProducts;
+        }
+
+        private LedgerProperties(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataOut(this, info, context);
+        }
+
+        public DesignMaterialSelection Material { get; set; }
+
+        public bool IsGenericMaterial { get; set; }
+
+        public bool HideGenericLabel { get; set; }
+
+        public int Plies { get; set; }
+
+        public Attachment AttachmentType { get; set; }
+
+        public LedgerInputType SelectedInputMethod { get; set; }
+
+        /// <summary>
+        /// How the ledger sits against its support's face.
+        /// </summary>
+        public MedialPosition LedgerType { get; set; }
+
+        public LateralPosition LedgerEdgeJustification { get; set; }
+
+        public ElevationReferenceStyles ElevationReferenceStyle { get; set; }
+
+        public float StartElevation { get; set; }
+
+        public float EndElevation { get; set; }
+
+        public float OffsetDistance { get; set; }
+
+        public OffsetMethods OffsetMethod { get; set; }
+
+        public float WallDefaultSupportSpacing { get; set; }
+
+        public float BeamDefaultSupportSpacing { get; set; }
+
+        public bool SlopedLedger { get; set; }
+
+        public EndCut StartLocationEndCut { get; set; }
+
+        public EndCut EndLocationEndCut { get; set; }
+
+        public ServiceLevel ServiceLevel { get; set; }
+
+        public string SchemeUsed { get; set; }
+
+        public Guid SchemeID { get; set; }
+
+        public ProductSpecificationCollection AdditionalProducts { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+            Material = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ledgers, Guid.Empty);
+            IsGenericMaterial = false;
+            HideGenericLabel = false;
+            Plies = 1;
+            AttachmentType = Attachment.Interior;
+            SchemeUsed = string.Empty;
+            SchemeID = Guid.NewGuid();
+            AdditionalProducts = new ProductSpecificationCollection();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// The display switches a primitive belongs to, as bits; a drawing shows a primitive when its
+    /// mask shares a bit with the switches turned on.
+    /// </summary>
+    [Serializable]
+    public struct Mask : IEquatable<Mask>
+    {
+        private readonly long _bits;
+
+        public Mask(long bits)
+        {
+            _bits = bits;
+        }
+
+        /// <summary>
+        /// No switch.
+        /// </summary>
+        public static readonly Mask Zero = new Mask(0);
+
+        /// <summary>
+        /// Every switch (all bits set).
+        /// </summary>
+        public static readonly Mask MinusOne = new Mask(-1);
+
+        internal bool Intersects(Mask other)
+        {
+            return (_bits & other._bits) != 0;
+        }
+
+        public bool Equals(Mask other)
+        {
+            return _bits == other._bits;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Mask && Equals((Mask)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return _bits.GetHashCode();
+        }
+
+        public static bool operator ==(Mask a, Mask b)
+        {
+            return a._bits == b._bits;
+        }
+
+        public static bool operator !=(Mask a, Mask b)
+        {
+            return a._bits != b._bits;
+        }
+    }
+}

@@ -1,0 +1,344 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using Daldaren.Geometry;
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// The base of everything a view draws: its switch mask (Mask), the mask that picks its color
+    /// and line style (ColorMask), how it is snapped to, and its bounds, outline and transform.
+    /// </summary>
+    [Serializable]
+    public abstract class Primitive
+    {
+        /// <summary>
+        /// The points of a primitive that the cursor snaps to.
+        /// </summary>
+        [Flags]
+        public enum SnapType
+        {
+            None = 0,
+            EndPointSnap = 1,
+            IntersectionPointSnap = 2,
+            PerpendicularSnap = 4,
+            MidpointSnap = 8
+        }
+
+        /// <summary>
+        /// How a group decides whether it is shown.
+        /// </summary>
+        public enum VisibilityCheckType
+        {
+            SimpleTest,
+            ComponentVisibility
+        }
+
+        protected Primitive()
+        {
+        }
+
+        protected Primitive(Primitive source)
+        {
+            Mask = source.Mask;
+            ColorMask = source.ColorMask;
+            SnapTypes = source.SnapTypes;
+            ColorLineStyle = source.ColorLineStyle;
+            VisibleDetailLevel = source.VisibleDetailLevel;
+        }
+
+        public Mask Mask { get; set; }
+
+        public Mask ColorMask { get; set; }
+
+        public SnapType SnapTypes { get; set; }
+
+        /// <summary>
+        /// A color and line style of its own, in place of the one its color mask gives; null for none.
+        /// </summary>
+        public ColorLineStyleInfo ColorLineStyle { get; set; }
+
+        public DrawingInfo.VisualDetailLevel VisibleDetailLevel { get; set; }
+
+        public abstract Primitive CreateCopy();
+
+        public abstract RectangleF WorldBounds();
+
+        public abstract void Draw(DrawingInfo drawInfo);
+
+        /// <summary>
+        /// The pass drawn over everything else; nothing by default.
+        /// </summary>
+        public virtual void DrawTopMost(DrawingInfo drawInfo)
+        {
+        }
+
+        public abstract void GeometricTransform(Transform xform);
+
+        /// <summary>
+        /// The outline's points; by default the corners of the bounds, a closed shape.
+        /// </summary>
+        public virtual PointF[] ConvertToPoints(out bool formsClosedShape)
+        {
+            RectangleF r = WorldBounds();
+            formsClosedShape = true;
+            return new[] { new PointF(r.Left, r.Top), new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom), new PointF(r.Left, r.Bottom) };
+        }
+
+        /// <summary>
+        /// The outline as lines joining its points in turn (back to the first for a closed shape).
+        /// </summary>
+        public virtual Line[] ConvertToLines(out bool formsClosedShape)
+        {
+            PointF[] points = ConvertToPoints(out formsClosedShape);
+            List<Line> lines = new List<Line>();
+            for (int i = 0; i + 1 < points.Length; i++)
+                lines.Add(new Line(Mask, points[i], points[i + 1]) { ColorMask = ColorMask });
+            if (formsClosedShape && points.Length > 2)
+                lines.Add(new Line(Mask, points[points.Length - 1], points[0]) { ColorMask = ColorMask });
+            return lines.ToArray();
+        }
+
+        /// <summary>
+        /// The squared distance from p to the primitive; by default to its bounds (zero inside
+        /// them when doInsideCheck).
+        /// </summary>
+        protected virtual double ComputeDistanceSquared(PointF p, bool doInsideCheck)
+        {
+            RectangleF r = WorldBounds();
+            if (doInsideCheck && r.Contains(p))
+                return 0;
+            double dx = Math.Max(Math.Max(r.Left - p.X, 0), p.X - r.Right);
+            double dy = Math.Max(Math.Max(r.Top - p.Y, 0), p.Y - r.Bottom);
+            return dx * dx + dy * dy;
+        }
+
+        /// <summary>
+        /// The pen for the primitive: its own color and line style, else the drawing's default.
+        /// </summary>
+        protected GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
+        {
+            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight, style.DashPattern);
+        }
+    }
+
+    /// <summary>
+    /// A straight line from Start to End.
+    /// </summary>
+    [Serializable]
+    public class Line : Primitive
+    {
+        public Line(Mask mask, PointF start, PointF end)
+        {
+            Mask = mask;
+            Start = start;
+            End = end;
+            SnapTypes = SnapType.EndPointSnap | SnapType.IntersectionPointSnap | SnapType.PerpendicularSnap | SnapType.MidpointSnap;
+        }
+
+        public Line(Line source) : base(source)
+        {
+            Start = source.Start;
+            End = source.End;
+        }
+
+        public PointF Start { get; set; }
+
+        public PointF End { get; set; }
+
+        public override Primitive CreateCopy()
+        {
+            return new Line(this);
+        }
+
+        public override RectangleF WorldBounds()
+        {
+            return DrawingUtilities.CreateRectangleBounds(new[] { Start, End });
+        }
+
+        public override void Draw(DrawingInfo drawInfo)
+        {
+            if (drawInfo.IsVisible(this))
+                drawInfo.Grfx.DrawLine(GetPrimaryPen(ColorMask, drawInfo), Start, End);
+        }
+
+        public override PointF[] ConvertToPoints(out bool formsClosedShape)
+        {
+            formsClosedShape = false;
+            return new[] { Start, End };
+        }
+
+        protected override double ComputeDistanceSquared(PointF p, bool doInsideCheck)
+        {
+            float dx = End.X - Start.X;
+            float dy = End.Y - Start.Y;
+            float lengthSq = dx * dx + dy * dy;
+            float t = lengthSq == 0 ? 0 : Math.Max(0, Math.Min(1, ((p.X - Start.X) * dx + (p.Y - Start.Y) * dy) / lengthSq));
+            return Vector2DStruct.DistanceSq((Vector2DStruct)p, new Vector2DStruct(Start.X + t * dx, Start.Y + t * dy));
+        }
+
+        public override void GeometricTransform(Transform xform)
+        {
+            Start = xform.TransformPoint(Start);
+            End = xform.TransformPoint(End);
+        }
+    }
+
+    /// <summary>
+    /// A named group of primitives (an entity's drawing), drawn and transformed as one.
+    /// </summary>
+    [Serializable]
+    public class GroupPrimitive : Primitive
+    {
+        private readonly PrimitiveBuffer _primitives = new PrimitiveBuffer();
+
+        public GroupPrimitive(string name, Guid id, VisibilityCheckType visibilityMode)
+        {
+            Name = name;
+            ID = id;
+            VisibilityMode = visibilityMode;
+            Mask = Mask.MinusOne;
+        }
+
+        /// <summary>
+        /// Copies the group; its primitives too (each copied) when copyPrimitives.
+        /// </summary>
+        public GroupPrimitive(GroupPrimitive source, bool copyPrimitives) : base(source)
+        {
+            Name = source.Name;
+            ID = source.ID;
+            VisibilityMode = source.VisibilityMode;
+            if (copyPrimitives)
+            {
+                foreach (Primitive primitive in source._primitives)
+                    _primitives.Add(primitive.CreateCopy());
+            }
+        }
+
+        public string Name { get; set; }
+
+        public Guid ID { get; set; }
+
+        public VisibilityCheckType VisibilityMode { get; set; }
+
+        public PrimitiveBuffer Primitives
+        {
+            get { return _primitives; }
+        }
+
+        public override Primitive CreateCopy()
+        {
+            return new GroupPrimitive(this, true);
+        }
+
+        public override RectangleF WorldBounds()
+        {
+            return _primitives.WorldBounds();
+        }
+
+        public override void Draw(DrawingInfo drawInfo)
+        {
+            if (!drawInfo.IsVisible(this))
+                return;
+            foreach (Primitive primitive in _primitives)
+                primitive.Draw(drawInfo);
+        }
+
+        public override void DrawTopMost(DrawingInfo drawInfo)
+        {
+            foreach (Primitive primitive in _primitives)
+                primitive.DrawTopMost(drawInfo);
+        }
+
+        public override void GeometricTransform(Transform xform)
+        {
+            foreach (Primitive primitive in _primitives)
+                primitive.GeometricTransform(xform);
+        }
+    }
+
+    /// <summary>
+    /// An ordered list of primitives (a view's drawing, a group's members).
+    /// </summary>
+    [Serializable]
+    public class PrimitiveBuffer : IEnumerable<Primitive>
+    {
+        private readonly List<Primitive> _items = new List<Primitive>();
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public Primitive this[int index]
+        {
+            get { return _items[index]; }
+        }
+
+        public void Add(Primitive primitive)
+        {
+            _items.Add(primitive);
+        }
+
+        /// <summary>
+        /// The primitives of that type (or derived from it), in groups too when recursive.
+        /// </summary>
+        public List<Primitive> GetAllPrimitivesOfType(Type type, bool recursive)
+        {
+            List<Primitive> found = new List<Primitive>();
+            foreach (Primitive primitive in _items)
+            {
+                if (type.IsInstanceOfType(primitive))
+                    found.Add(primitive);
+                GroupPrimitive group = primitive as GroupPrimitive;
+                if (recursive && group != null)
+                    found.AddRange(group.Primitives.GetAllPrimitivesOfType(type, true));
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Drops the pens and brushes made for the primitives' own styles, so that they are made
+        /// anew (after a style or quality change).
+        /// </summary>
+        public void FlushAllPenBrushCache()
+        {
+            if (_cache != null)
+                _cache.Flush();
+        }
+
+        [NonSerialized]
+        private GraphicsCache _cache;
+
+        /// <summary>
+        /// The pens and brushes made while this buffer is drawn.
+        /// </summary>
+        internal GraphicsCache Cache
+        {
+            get { return _cache ?? (_cache = new GraphicsCache()); }
+        }
+
+        public RectangleF WorldBounds()
+        {
+            RectangleF bounds = RectangleF.Empty;
+            foreach (Primitive primitive in _items)
+            {
+                RectangleF r = primitive.WorldBounds();
+                bounds = bounds.IsEmpty ? r : RectangleF.Union(bounds, r);
+            }
+            return bounds;
+        }
+
+        public IEnumerator<Primitive> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+    }
+}

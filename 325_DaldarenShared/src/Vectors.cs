@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// A 2D vector (or point) of floats.
+    /// </summary>
+    [Serializable]
+    public struct Vector2DStruct
+    {
+        public float X;
+        public float Y;
+
+        public Vector2DStruct(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public static float DistanceSq(Vector2DStruct a, Vector2DStruct b)
+        {
+            float dx = a.X - b.X;
+            float dy = a.Y - b.Y;
+            return dx * dx + dy * dy;
+        }
+
+        public static explicit operator Vector2DStruct(PointF p)
+        {
+            return new Vector2DStruct(p.X, p.Y);
+        }
+
+        public static explicit operator PointF(Vector2DStruct v)
+        {
+            return new PointF(v.X, v.Y);
+        }
+    }
+
+    /// <summary>
+    /// A 3D vector (or point) of floats; Empty (all NaN) stands for no value.
+    /// </summary>
+    [Serializable]
+    public struct Vector3DStruct
+    {
+        public float X;
+        public float Y;
+        public float Z;
+
+        public static readonly Vector3DStruct Empty = new Vector3DStruct(float.NaN, float.NaN, float.NaN);
+
+        public Vector3DStruct(float x, float y, float z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public bool IsEmpty()
+        {
+            return float.IsNaN(X) && float.IsNaN(Y) && float.IsNaN(Z);
+        }
+    }
+
+    /// <summary>
+    /// A triangle (or polygon) mesh: a vertex list and faces that each take a run of vertices.
+    /// </summary>
+    [Serializable]
+    public class Mesh
+    {
+        private readonly List<Vector3DStruct> _vertices = new List<Vector3DStruct>();
+        private readonly List<Face> _faces = new List<Face>();
+
+        public IList<Vector3DStruct> Vertices
+        {
+            get { return _vertices; }
+        }
+
+        public IList<Face> Faces
+        {
+            get { return _faces; }
+        }
+
+        /// <summary>
+        /// Appends the vertices and returns the index of the first.
+        /// </summary>
+        public int AddVertices(IEnumerable<Vector3DStruct> vertices)
+        {
+            int start = _vertices.Count;
+            _vertices.AddRange(vertices);
+            return start;
+        }
+
+        /// <summary>
+        /// Adds a face of count vertices starting at vertex index start.
+        /// </summary>
+        public Face AddFaceRange(int start, int count)
+        {
+            if (start < 0 || count < 3 || start + count > _vertices.Count)
+                throw new ArgumentOutOfRangeException(nameof(count), "A face takes three or more existing vertices.");
+            Face face = new Face(start, count);
+            _faces.Add(face);
+            return face;
+        }
+
+        /// <summary>
+        /// One face: its vertex run and, when the source gives one, its normal.
+        /// </summary>
+        [Serializable]
+        public class Face
+        {
+            public Face(int start, int count)
+            {
+                Start = start;
+                Count = count;
+                Normal = Vector3DStruct.Empty;
+            }
+
+            public int Start { get; }
+
+            public int Count { get; }
+
+            public Vector3DStruct Normal { get; set; }
+        }
+    }
+}
