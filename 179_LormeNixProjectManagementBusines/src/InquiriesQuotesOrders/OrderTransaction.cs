@@ -129,6 +129,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         private AlwaysNeverPromptOption _moveAssociatedItemsOption;
         private long? _selectedOrientationDefinitionDbId;
         private bool _isArchived;
+        private bool _isPurged;
 
         private EntityCollection<SchedulingUnit> _schedulingUnitsCollection = new EntityCollection<SchedulingUnit>();
 
@@ -195,7 +196,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             Guid? lengthRoundingWastageSchemeId, long createdTime, Guid? createdByUserId, Guid? parentTransactionId, long? parentTransactionDbId,
             AlwaysNeverPromptOption moveAssociatedItemsOption, bool useAlternateDesignPath, bool isMaster, Guid? costWastageSchemeId, bool isMultiQuote, ParentTransactionType parentTransactionType , string planName,
             long? selectedOrientationDefinitionDbId,
-            bool isArchived, float distanceToSite, bool isDistanceToSiteEditable , int driveTime)
+            bool isArchived, float distanceToSite, bool isDistanceToSiteEditable , int driveTime, bool isPurged = false)
             : this(id, reference, name)
         {
             _databaseId = databaseId;
@@ -244,6 +245,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             _planName = planName;
             _selectedOrientationDefinitionDbId = selectedOrientationDefinitionDbId;
             _isArchived = isArchived;
+            _isPurged = isPurged;
             _distanceToSite = distanceToSite;
             _isDistanceToSiteEditable = isDistanceToSiteEditable;
             _driveTime = driveTime;
@@ -258,7 +260,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// Gets the WorkAssignmentAssociatedObjectType.
         /// </summary>
         /// <value>The WorkAssignmentAssociatedObjectType.</value>
-        public WorkAssignmentAssociatedObjectType WorkAssignmentAssociatedObjectType { get { return WorkAssignmentAssociatedObjectType.Transaction; } }
+        public WorkAssignmentAssociatedObjectType WorkAssignmentAssociatedObjectType { get { return WorkAssignmentAssociatedObjectType.OrderTransaction; } }
 
         /// <summary>
         /// Gets the WorkAssignment Business Object name.
@@ -275,7 +277,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// <summary>
         /// Gets BusinessObjectType
         /// </summary>
-        public BusinessObjectType BusinessObjectType { get { return BusinessObjectType.Orders; } }
+        public BusinessObjectType BusinessObjectType { get { return BusinessObjectType.OrderTransaction; } }
         #endregion
 
         #region Properties
@@ -954,32 +956,32 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
         public Guid DesignFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Designer); }
+            get { return GetFacilityId(FacilityTypes.Design); }
             set
             {
                 // The change notification is raised even when SetFacilityId stored nothing because
                 // the transaction has no facility relations.
-                SetFacilityId(FacilityTypes.Designer, value);
+                SetFacilityId(FacilityTypes.Design, value);
                 OnPropertyChanged(() => DesignFacilityId);
             }
         }
 
         public Guid ManufacturingFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Manufacturer); }
+            get { return GetFacilityId(FacilityTypes.Manufacturing); }
             set
             {
-                SetFacilityId(FacilityTypes.Manufacturer, value);
+                SetFacilityId(FacilityTypes.Manufacturing, value);
                 OnPropertyChanged( () => ManufacturingFacilityId);
             }
         }
 
         public Guid ShippingFacilityId
         {
-            get { return GetFacilityId(FacilityTypes.Shipper); }
+            get { return GetFacilityId(FacilityTypes.Shipping); }
             set
             {
-                SetFacilityId(FacilityTypes.Shipper, value);
+                SetFacilityId(FacilityTypes.Shipping, value);
                 OnPropertyChanged(() => ShippingFacilityId);
             }
         }
@@ -1002,7 +1004,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             // Every project note must have a NoteType, because it is dereferenced for each note
             // scanned.
-            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.OTSummaryNotes); }
+            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType == ApplicationSelectionListItemType.OrderNoteTypeSummary); }
         }
 
        
@@ -1038,7 +1040,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         /// </summary>
         public ProjectNote OTDeliveryNote
         {
-            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType ==  ApplicationSelectionListItemType.OTDeliveryNotes); }
+            get { return _projectNotes.FirstOrDefault(pn=>pn.NoteType.ApplicationSelectionListItemType ==  ApplicationSelectionListItemType.OrderNoteTypeDelivery); }
         }
 
 
@@ -1219,6 +1221,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         }
 
         /// <summary>
+        /// Whether the transaction's data has been purged, as its DAC reads and stores it.
+        /// </summary>
+        public bool IsPurged
+        {
+            get { return _isPurged; }
+            set { Set(ref _isPurged, value); }
+        }
+
+        /// <summary>
         /// Summarises the designers of all structures. With no structures the result is
         /// Person.UnassignedId. When every structure has the same designer, that id is returned.
         /// When the designers differ, Guid.Empty is returned. For example, designers {A, A} give A,
@@ -1385,7 +1396,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
             Privilege privilege;
             privileges.TryGetValue(ProjectManagementPermission.StructureAttachments, out privilege);
-            if (privilege.HasFlag(Privilege.ViewAll))
+            if (privilege.HasFlag(Privilege.Read))
             {
                 foreach (var c in Structures)
                 {

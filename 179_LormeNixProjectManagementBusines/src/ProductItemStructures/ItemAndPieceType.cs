@@ -14,5 +14,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ServiceItem,
         Manufactured,
         ManufacturedComposite,
+        // An item of no type yet; appended.
+        Undefined,
+        // The kinds that the sort and item DACs (part 117) name; appended.
+        CompositeMember,
+        CustomCompositeMember,
+        Other
     }
 }

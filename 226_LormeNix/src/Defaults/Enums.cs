@@ -13,6 +13,8 @@ namespace LormeNix.Defaults
         Unit150lb5ft = 2,
         Unit200lb5ft = 3,
         UserDefined = 4,
+        // Read by the truss defaults (part 276) under these names.
+        Tons,
     }
 
     /// <summary>
@@ -32,6 +34,10 @@ namespace LormeNix.Defaults
     {
         None = 0,
         IBC = 1,
+        // Read by the truss defaults (part 276) under these names.
+        IBC2000,
+        IBC2006,
+        NBCC,
     }
 
     [Serializable]
@@ -44,11 +50,11 @@ namespace LormeNix.Defaults
     [Serializable]
     public enum LiveLoadCondEnum
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeAllLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_ALL_LIVE_LOADS)]
         LLC_INCLUDE_ALL_LIVE_LOADS = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeOnlyLongTermLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_ONLY_LONG_TERM_LIVE_LOADS)]
         LLC_INCLUDE_ONLY_LONG_TERM_LIVE_LOADS = 1,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.IncludeNoAdditionalLiveLoads)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LiveLoadCondEnum_LLC_INCLUDE_NO_ADDITIONAL_LIVE_LOADS)]
         LLC_INCLUDE_NO_ADDITIONAL_LIVE_LOADS = 2,
     }
 
@@ -59,6 +65,8 @@ namespace LormeNix.Defaults
         EngineeringLoadedTrussDesign = 1,
         LayoutLoadedTrussDesign = 2,
         FullIntegratedTrussDesign = 3,
+        // Read by the truss defaults (part 276) under these names.
+        Truss,
     }
 
     /// <summary>
@@ -76,9 +84,9 @@ namespace LormeNix.Defaults
     [Serializable]
     public enum LoadTypeEnum
     {
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeConcentrated)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeEnum_LT_CONC)]
         LT_CONC = 0,
-        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeUniform)]
+        [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeEnum_LT_UNIFORM)]
         LT_UNIFORM = 1,
     }
 
@@ -88,6 +96,8 @@ namespace LormeNix.Defaults
         Unknown = 0,
         ConditionMatch = 1,
         ConditionMaximum = 2,
+        // Read by the truss defaults (part 276) under these names.
+        ModelVerticalWebLoadsSelectively,
     }
 
     public enum PosDirecEnum
@@ -106,6 +116,12 @@ namespace LormeNix.Defaults
         FullyExposed = 0,
         PartiallyExposed = 1,
         Sheltered = 2,
+        // Read by the North American building codes (part 226) under these names.
+        Unknown,
+        // Read by the truss defaults (part 276) under these names.
+        NotViaPDB,
+        OkWithUserInput,
+        UserInputEnclosed,
     }
 
     public enum RoofSlopeCatergory
@@ -166,6 +182,8 @@ namespace LormeNix.Defaults
         Zone1Prime = 32785,
         Zone2 = 32800,
         Zone3 = 32832,
+        // Read by the truss defaults (part 276): a bit of its own, outside the complement bit.
+        A = 1 << 16,
     }
 
     public enum SnowLoadLocation
@@ -173,6 +191,9 @@ namespace LormeNix.Defaults
         Roof = 0,
         Ground = 1,
         IRCGround = 2,
+        // Read by the truss defaults (part 276) under these names.
+        SpileRoof,
+        Tile,
     }
 
     [Serializable]
@@ -181,6 +202,8 @@ namespace LormeNix.Defaults
         OpenTerrain = 0,
         DenselyForested = 1,
         AllOthers = 2,
+        // Read by the truss defaults (part 276) under these names.
+        TypeB,
     }
 
     [Serializable]
@@ -231,11 +254,11 @@ namespace LormeNix.Defaults
     {
         [LocDisplayName(BuildingCodeStrings.TrussProfileNotSet)]
         TrussProfNotSet = 0,
-        [LocDisplayName(BuildingCodeStrings.TrussProfileCommon)]
+        [LocDisplayName(BuildingCodeStrings.TrussProfEnum_Common)]
         TrussProfCommon = 1,
         TrussProfFlat = 2,
         TrussProfFlatBackToBack = 3,
-        [LocDisplayName(BuildingCodeStrings.TrussProfileHip)]
+        [LocDisplayName(BuildingCodeStrings.TrussProfEnum_Hip)]
         TrussProfHip = 4,
         TrussProfMono = 5,
         TrussProfMonoBackToBack = 6,
@@ -249,6 +272,9 @@ namespace LormeNix.Defaults
         UniformSnowLoadCaseOnly = 0,
         DoForAnyGeometry = 1,
         OnlyAsNeededByCode = 2,
+        // Read by the truss defaults (part 276) under these names.
+        UseNBCC1995Method,
+        UseNBCC2005Method,
     }
 
     /// <summary>
@@ -259,6 +285,8 @@ namespace LormeNix.Defaults
     {
         SingleEnvelope = 1,
         DirectionalEnvelope = 2,
+        // Read by the truss defaults (part 276) under these names.
+        Automatic,
     }
 
     [Serializable]
@@ -269,5 +297,7 @@ namespace LormeNix.Defaults
         HipTruss = 2,
         EndJackTruss = 3,
         CornerTruss = 4,
+        // Read by the truss defaults (part 276) under these names.
+        NonTypical,
     }
 }

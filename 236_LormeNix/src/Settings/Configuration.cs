@@ -73,7 +73,9 @@ namespace LormeNix.Settings
     Symphony = England,
     Germany = (1 << 11),
     CanadaBlue = (1 << 12),
-    China = (1 << 13)
+    China = (1 << 13),
+    // Read by the truss defaults (part 276): a bit of its own, outside All, so not current unless set.
+    TenHundred = (1L << 35),
   }
 
     /// <summary>
@@ -97,8 +99,11 @@ namespace LormeNix.Settings
         // and a framed job with engineering.
         TrussOnly = 8,
         FramedEngineering = 16,
+        // Read by the North American building codes (part 226): a job of the framer edition with
+        // integrated trusses.
+        TrussMiveLorIntegration = 32,
         // The desktop program's jobs, and the jobs it publishes to the web (lite) client.
-        DesktopApplication = 32,
-        WebLitePublish = 64
+        DesktopApplication = 64,
+        WebLitePublish = 128
     }
 }

@@ -14,7 +14,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// <summary>
     /// This class handles the special cases for the display names and the property ordering for Canada.
     /// </summary>
-    public class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
+    public partial class DisplayBuildingCodeSettingsCA : DisplayBuildingCodeSettingsNA
     {
         /// <summary>
         /// Sets up the general category.
@@ -24,7 +24,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         protected override DisplayCategory SetupGeneral(IConfigurableDisplaySettings<BuildingCodePropertiesNA> displaySettings)
         {
             // The shared counter is pre-incremented so each category gets the next order position.
-            DisplayCategory source = new(Strings.Text(BuildingCodeStrings.General), ++_categoryCounter);
+            DisplayCategory source = new(Strings.Text(BuildingCodeStrings.Category_General), ++_categoryCounter);
 
             // Design Code
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, DesignCode> runDesignCode = displaySettings.RegisterPseudoProperty(
@@ -34,7 +34,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // The design code is display-only, which is why its setter above is empty.
             runDesignCode
-                .ReadOnly()
+                .ReadOnly(true)
                 .TypeConverter(typeof(EnumToDisplayTypeConverter<DesignCode>));
 
             source.AddAndUpdateProperty(runDesignCode);
@@ -94,7 +94,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     }
 
                     // if 2017 building code engine: apply back-free walkway loading only if it results in higher roof load                 
-                    if (_buildingCodeProperties.BuildingCodeEng >= BuildingCodeEng.NBCC2017)
+                    if (_buildingCodeProperties.BuildingCodeEng >= LormeNix.Defaults.BuildingCode.NBCC2017)
                     {
                         // Compares the category held before this edit with the new one. The roof
                         // top chord dead load is only ever raised here, never lowered, and only
@@ -139,7 +139,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // This filter uses the full allowed list, without the attic-based exclusion applied to
             // the editable category.
             runOccupancyCategoryPart4.SetAttribute(new EnumToDisplayFilterAttribute(EnumToDisplayFilterType.Include, ((BuildingCodePropertiesNBCC)_buildingCodeProperties).AllowedOccupancyCategorys));
-            runOccupancyCategoryPart4.ReadOnly()
+            runOccupancyCategoryPart4.ReadOnly(true);
+            runOccupancyCategoryPart4
                 .BrowsableIf(c => MappingHelperGet(c.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => IsJobLevel && d.ImportanceLevel == NBCCImportanceCategory.Residential));
             runOccupancyCategoryPart4.TypeConverter(typeof(EnumToDisplayTypeConverter<OccupancyCategory>));
 
@@ -147,7 +148,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // Shows Unknown when the properties are not the NBCC type.
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, ProvinceType> runProvince = displaySettings.RegisterPseudoProperty(
-                "Province", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => d.ProvinceEnum, ProvinceType.Unknown),
+                "Province", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => d.ProvinceEnum, ProvinceType.None),
                 delegate (BuildingCodePropertiesNA c, ProvinceType value)
                 {
                     MappingHelperSet(c, delegate (BuildingCodePropertiesNBCC d, ProvinceType v)
@@ -166,7 +167,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
             // The picker is rebuilt on every read, from the location names and the current
             // location.
             ConfigurablePropertyDisplaySetting<BuildingCodePropertiesNA, StringPicker> runLocation = displaySettings.RegisterPseudoProperty(
-                "Location", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new StringPicker(d.GetLocationNames(), d.Location)),
+                "Location", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new StringPicker(d.GetLocationNames().ToList(), d.Location)),
                 delegate (BuildingCodePropertiesNA c, StringPicker value)
                 {
                     MappingHelperSet(c, delegate (BuildingCodePropertiesNBCC d, StringPicker v)

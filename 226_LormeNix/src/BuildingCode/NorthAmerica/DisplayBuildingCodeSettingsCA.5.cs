@@ -5,7 +5,7 @@ using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.NBCC;
 using LormeNix.Engineering.DisplayProperties;
 using LormeNix.Infrastructure.UI.DisplaySettings;
-using LormeNix.ProfessionalLicense;
+using ProfessionalLicense = LormeNix.BuildingCode.NorthAmerica.ProfessionalLicense;
 using LormeNix.Settings;
 using System;
 using static System.Math;
@@ -113,7 +113,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// occupancy get a field that defaults to No and is locked by the read-only and
 			// visibility rules. Any other code with a non-Building occupancy gets no long-span
 			// field at all.
-			if ((_buildingCodeProperties.Code == BuildingCodeType.NBCC_2020 && ProfessionalLicense.IsExpertEngineeringUser) || _buildingCodeProperties.OccupancyCategory == OccupancyCategory.Building)
+			if ((_buildingCodeProperties.Code == BuildingCodeType.NBCC2020 && ProfessionalLicense.IsExpertEngineeringUser) || _buildingCodeProperties.OccupancyCategory == OccupancyCategory.Building)
 			{
 				PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, YesNo> pseudoPropertyDisplaySetting3 = displaySettings.RegisterPseudoProperty("UsingLongSpanDesign", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new YesNo(d.UseLongSpanDesign), new YesNo(true)), delegate(BuildingCodePropertiesNA c, YesNo value)
 				{
@@ -124,7 +124,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				});
 				displayCategory.AddAndUpdateProperty(pseudoPropertyDisplaySetting3);
 			}
-			else if (_buildingCodeProperties.Code == BuildingCodeType.NBCC_2020 && !ProfessionalLicense.IsExpertEngineeringUser)
+			else if (_buildingCodeProperties.Code == BuildingCodeType.NBCC2020 && !ProfessionalLicense.IsExpertEngineeringUser)
 			{
 				PseudoPropertyDisplaySetting<BuildingCodePropertiesNA, YesNo> pseudoPropertyDisplaySetting4 = displaySettings.RegisterPseudoProperty("UsingLongSpanDesign", (BuildingCodePropertiesNA c) => MappingHelperGet(c, (BuildingCodePropertiesNBCC d) => new YesNo(d.UseLongSpanDesign), new YesNo(false)), delegate(BuildingCodePropertiesNA c, YesNo value)
 				{
@@ -163,7 +163,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			// gives 3, meaning 3 in 12. Abs makes a negative angle compare as the same pitch.
 			double num = Abs(12f * (float)Tan(hipEndSlope));
 			float angleTolerance = LormeNix.Geometry.Utilities.Tolerance.Angle;
-			double num2 = LormeNix.Foundation.Units.UnitsAPI.ConvertToExternal(ranges.MinNonFlatRoofSlope, LormeNix.Foundation.Units.PressureMeasurementUnit.lbPerSquareFoot);
+			double num2 = LormeNix.Foundation.Units.UnitsAPI.ConvertToExternal(ranges.MinNonFlatRoofSlope, LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet);
 			float num3 = ranges.RoofTopChordDeadLoadMin;
 			// The tolerance keeps a slope that equals the minimum, give or take rounding, from
 			// being treated as flat.
@@ -171,11 +171,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			{
 				num3 = ranges.RoofTopChordDeadLoadMinFlatSlope;
 			}
-			else if (_buildingCodeProperties.OccupancyCategory == OccupancyCategory.Bridge && _buildingCodeProperties.BuildingCodeEng >= BuildingCodeEngine.ASCE_7_2010 && _buildingCodeProperties.BuildingCodeEng < BuildingCodeEngine.ASCE_7_2022)
+			else if (_buildingCodeProperties.OccupancyCategory == OccupancyCategory.Bridge && _buildingCodeProperties.BuildingCodeEng >= LormeNix.Defaults.BuildingCode.ASCE_7_2010 && _buildingCodeProperties.BuildingCodeEng < LormeNix.Defaults.BuildingCode.ASCE_7_2022)
 			{
 				// Min keeps a lower range minimum if the NBCC table already gives one below 4.2
 				// psf.
-				num3 = Min(num3, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(4.2f, LormeNix.Foundation.Units.PressureMeasurementUnit.lbPerSquareFoot));
+				num3 = Min(num3, LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(4.2f, LormeNix.Foundation.Units.PressureMeasurementUnit.PoundsPerSquareFeet));
 			}
 			return num3;
 		}
@@ -197,7 +197,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		{
 			bool result = false;
 			BuildingCodeType code = bcs.Code;
-			if (code == BuildingCodeType.NBCC_2020)
+			if (code == BuildingCodeType.NBCC2020)
 			{
 				if (ProfessionalLicense.IsExpertEngineeringUser)
 				{
@@ -208,7 +208,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 					result = true;
 				}
 			}
-			else if (code == BuildingCodeType.NBCC_2015 && bcs.OccupancyCategory == OccupancyCategory.Building)
+			else if (code == BuildingCodeType.NBCC2015 && bcs.OccupancyCategory == OccupancyCategory.Building)
 			{
 				result = true;
 			}
@@ -222,24 +222,24 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			return code == BuildingCodeType.NBCC_1995_BC || code == BuildingCodeType.NBCC_BC_2000;
 		}
 
-		private static bool ShowSnowPattern(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPattern(BuildingCodePropertiesNA bcs)
 		{
 			return bcs.Code != BuildingCodeType.NBCC_1995_BC;
 		}
 
-		private static bool IsSnowPatternReadOnly(BuildingCodePropertiesNA bcs)
+		private bool IsSnowPatternReadOnly(BuildingCodePropertiesNA bcs)
 		{
 			BuildingCodeType code = bcs.Code;
 			// Locks the snow pattern only for non-expert users with occupancy 0, on NBCC 2020 or a
 			// later enum value.
 			if (!ProfessionalLicense.IsExpertEngineeringUser && bcs.OccupancyCategory == 0)
 			{
-				return code >= BuildingCodeType.NBCC_2020;
+				return code >= BuildingCodeType.NBCC2020;
 			}
 			return false;
 		}
 
-		private static bool ShowSnowPartial(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPartial(BuildingCodePropertiesNA bcs)
 		{
 			if (bcs.Code == BuildingCodeType.NBCC_1995_BC)
 			{
@@ -251,7 +251,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 			return MappingHelperGet(bcs.LoadingStandardProperties, (LoadingStandardPropertiesNBCC d) => d.ImportanceLevel != NBCCImportanceCategory.Residential, false);
 		}
 
-		private static bool ShowSnowPartialPart4(BuildingCodePropertiesNA bcs)
+		private bool ShowSnowPartialPart4(BuildingCodePropertiesNA bcs)
 		{
 			if (bcs.Code == BuildingCodeType.NBCC_1995_BC)
 			{

@@ -1,7 +1,6 @@
 using System;
 using LormeNix.Defaults;
 using LormeNix.Engineering.BuildingCode;
-using LormeNix.Engineering.Resources;
 using LormeNix.Infrastructure.UI.DisplaySettings;
 using LormeNix.Engineering.DisplayProperties;
 using LormeNix.DisplayProperties;
@@ -11,6 +10,15 @@ namespace LormeNix.BuildingCode.NorthAmerica
     public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
     {
         #region Override Methods
+
+        /// <summary>
+        /// The United States settings offer no solar panel loading (only the NBCC standards hold
+        /// one), so there is no category for it.
+        /// </summary>
+        protected override DisplayCategory SetupSolarLoading(IConfigurableDisplaySettings<BuildingCodePropertiesNA> displaySettings)
+        {
+            return null;
+        }
 
         /// <summary>
         /// Builds the roof deflection category, listing live and total ratio, live and total limit,
@@ -154,7 +162,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
 
             // Under TPI 2022 or later design codes, an AFBR_LR default of 0 is raised to L/120.
             // This includes the case where the lookup above threw.
-            if (ithDeflectionParameter == (int)BCINDEX.AFBR_LR && this._buildingCodeProperties.DesignCode.IsTPI2022OrLaterDesignCode() && defaultValue == 0)
+            if (ithDeflectionParameter == (int)BCINDEX.AFBR_LR && BuildingCodeSettingsUtilsNA.IsTPI2022OrLaterDesignCode(this._buildingCodeProperties.DesignCode) && defaultValue == 0)
             {
                 defaultValue = 120;
             }
@@ -188,7 +196,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 // HUD codes always take the first limited-access description. Other codes use
                 // LmtdAccessLoad as the index into the descriptions, so it must be within their
                 // bounds.
-                bool isHudBuildingCode = ((BuildingCodePropertiesIBC)bcs).BuildingCodeEng.IsHudBuildingCode();
+                bool isHudBuildingCode = BuildingCodeSettingsUtilsNA.IsHudBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng);
                 string[] descriptions = LoadingIniUtilsNA.GetLimitedAccessLoadDescriptions();
                 ((BuildingCodePropertiesIBC)bcs).LoadingOptions.LAL = isHudBuildingCode ? LoadingIniUtilsNA.GetLimitedAccessLoadSettings(descriptions[0]) 
                     : LoadingIniUtilsNA.GetLimitedAccessLoadSettings(descriptions[((BuildingCodePropertiesIBC)bcs).LoadingOptions.LmtdAccessLoad]);
@@ -273,11 +281,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         {
             switch (oc)
             {
-                case OccupancyCategory.CommercialLowRiseBuilding:
+                case OccupancyCategory.Commercial:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Commercial;
-                case OccupancyCategory.CropStorageForAgricultureII:
+                case OccupancyCategory.Agricultural:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Agricultural;
-                case OccupancyCategory.EssentialFacilities:
+                case OccupancyCategory.Essential:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Essential;
                 default:
                     return DisplayBuildingCodeSettingsUS.USOccupancyCategory.Residential;

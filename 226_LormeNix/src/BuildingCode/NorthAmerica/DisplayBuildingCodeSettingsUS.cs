@@ -3,6 +3,10 @@ namespace LormeNix.BuildingCode.NorthAmerica;
 using System;
 using System.Collections.Generic;
 using LormeNix.Defaults;
+using ThermalFactor = LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor;
+using EnclosureClassification = LormeNix.Engineering.BuildingCode.ASCE.EnclosureClassification;
+using LoadingStandardType = LormeNix.Defaults.LoadingStandardType;
+using ExposureCategory = LormeNix.Defaults.ExposureCategory;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Engineering.BuildingCode;
@@ -15,7 +19,7 @@ using LormeNix.TrussBase;
 /// <summary>
 /// Building code us settings
 /// </summary>
-public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
+public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 {
 	/// <summary>
 	/// Constructor
@@ -121,14 +125,14 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 
         // Any application type other than FloorAndRoof or FloorOnly falls through to the roof-only
         // categories.
-        if(applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupGeneralFloorLoading(displaySettings));
             categories.Add(this.SetupGeneralRoofLoading(displaySettings));
             categories.Add(this.SetupRoofTruss(displaySettings));
             categories.Add(this.SetupFloorTruss(displaySettings));
         }
-        else if(applicationType == TrussApplicationType.FloorOnly)
+        else if(applicationType == TrussApplicationType.Floor)
         {
             categories.Add(this.SetupGeneralFloorLoading(displaySettings));
             categories.Add(this.SetupFloorTruss(displaySettings));
@@ -189,7 +193,7 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 
         categories.Add(this.SetupDOLs(displaySettings));
 
-        if (applicationType == TrussApplicationType.FloorAndRoof)
+        if (applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupAllowableBearingStress(displaySettings));
         }
@@ -199,7 +203,7 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
             categories.Add(this.SetupLumberCreepFactor(displaySettings));
         }
 
-        if (applicationType == TrussApplicationType.FloorAndRoof)
+        if (applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupFloorBeamDeflectionCategory(displaySettings));
             categories.Add(this.SetupFloorDeflectionCategory(displaySettings));
@@ -207,10 +211,10 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 
         // Floor deflection limits are always built as FloorOnly, even when the application type is
         // FloorAndRoof.
-        if(applicationType == TrussApplicationType.FloorOnly || applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Floor || applicationType == TrussApplicationType.Undefined)
         {
             List<DisplayCategory> FLRdefLimits = new List<DisplayCategory>();
-            this.SetupFLRDeflectionLimits(displaySettings, FLRdefLimits, TrussApplicationType.FloorOnly);
+            this.SetupFLRDeflectionLimits(displaySettings, FLRdefLimits, TrussApplicationType.Floor);
 
             foreach(DisplayCategory category in FLRdefLimits)
             {
@@ -218,7 +222,7 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
             }
         }
 
-        if(applicationType == TrussApplicationType.FloorAndRoof)
+        if(applicationType == TrussApplicationType.Undefined)
         {
             categories.Add(this.SetupHeaderDeflectionCategory(displaySettings));
             categories.Add(this.SetupRoofDeflectionCategory(displaySettings));
@@ -226,7 +230,7 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 
         // Roof and roof wind deflection limits apply to every type except FloorOnly. Each helper
         // fills its own list, and that list is appended in order.
-        if (applicationType != TrussApplicationType.FloorOnly)
+        if (applicationType != TrussApplicationType.Floor)
         {
             List<DisplayCategory> roofDeflectionLimits = new List<DisplayCategory>();
             this.SetupROOFDeflectionLimits(displaySettings, roofDeflectionLimits);
@@ -292,12 +296,12 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
 
         // The unbalanced live load option is shown only while construction loading is enabled.
         var IsUnbalancedLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "IsUnbalancedLiveLoad",
-            getter: buildingCodeProperties =>
+            propertyName: "IsUnbalancedLiveLoad",
+            getExpression: buildingCodeProperties =>
             {
                 return new YesNo(((BuildingCodePropertiesIBC)buildingCodeProperties).LoadingOptions.UnbalRoofLiveLoads);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 ((BuildingCodePropertiesIBC)buildingCodeProperties).LoadingOptions.UnbalRoofLiveLoads = value.Value;
             }).BrowsableIf(buildingCodeProperties => ((BuildingCodePropertiesIBC)buildingCodeProperties).ASCEProperties.IsConstructionLoadingEnabled);
@@ -306,32 +310,32 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
         // The roof top chord live load is shown only while construction loading is enabled. Its
         // value is held between MinPressure and MaxPressure.
         var topChordLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofTopChordLiveLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofTopChordLiveLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofTopChordLiveLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofTopChordLiveLoad
+            setExpression: SetRoofTopChordLiveLoad
         ).BrowsableIf(istrussModelPropertyConstructionType => ((BuildingCodePropertiesIBC)istrussModelPropertyConstructionType).ASCEProperties.IsConstructionLoadingEnabled);
         category.AddAndUpdateProperty(topChordLiveLoad);
 
         var topChordDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofTopChordDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofTopChordDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofTopChordDeadLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofTopChordDeadLoad
+            setExpression: SetRoofTopChordDeadLoad
         );
         category.AddAndUpdateProperty(topChordDeadLoad);
 
         var bottomChordLiveLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofBottomChordLiveLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofBottomChordLiveLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofBottomChordLiveLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 buildingCodeProperties.RoofBottomChordLiveLoad = value.Value;
             }
@@ -341,24 +345,24 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
         // This setter goes through SetRoofBottomChordDeadLoad, unlike the bottom chord live load,
         // which is assigned directly.
         var bottomChordDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofBottomChordDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofBottomChordDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofBottomChordDeadLoad, DisplayBuildingCodeSettingsNA.MinPressure, DisplayBuildingCodeSettingsNA.MaxPressure);
             },
-            setter: SetRoofBottomChordDeadLoad
+            setExpression: SetRoofBottomChordDeadLoad
         );
         category.AddAndUpdateProperty(bottomChordDeadLoad);
 
         // The mass dead load has its own range taken from Ranges. It is shown only in EOR vertical
         // mode under ASCE 7-10 or later.
         var massDeadLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "RoofMassDeadLoadNA",
-            getter: buildingCodeProperties =>
+            propertyName: "RoofMassDeadLoadNA",
+            getExpression: buildingCodeProperties =>
             {
                 return new AreaLoad(buildingCodeProperties.RoofMassDeadLoad, Ranges.RoofMassDeadLoadMin, Ranges.RoofMassDeadLoadMax);
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 buildingCodeProperties.RoofMassDeadLoad = value.Value;
             })
@@ -368,13 +372,13 @@ public class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettingsNA
         // The mapping helpers apply only to IBC properties. The getter falls back to Yes
         // otherwise.
         var applySheathingLoad = displaySettings.RegisterPseudoProperty(
-            pseudoName: "ApplySheathingDeadLoad",
-            getter: buildingCodeProperties =>
+            propertyName: "ApplySheathingDeadLoad",
+            getExpression: buildingCodeProperties =>
             {
                 return MappingHelperGet(buildingCodeProperties, (BuildingCodePropertiesIBC buildingCodePropertiesIBC) =>
                 new YesNo(buildingCodePropertiesIBC.ApplySheathingLoad), new YesNo(true));
             },
-            setter: (buildingCodeProperties, value) =>
+            setExpression: (buildingCodeProperties, value) =>
             {
                 MappingHelperSet(buildingCodeProperties, (BuildingCodePropertiesIBC buildingCodePropertiesIBC, YesNo v) =>
                 buildingCodePropertiesIBC.ApplySheathingLoad = v.Value, value);

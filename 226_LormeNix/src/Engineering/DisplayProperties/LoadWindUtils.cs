@@ -5,6 +5,9 @@ using System.Text;
 using System.Windows.Forms;
 using LormeNix.BuildingCode.NorthAmerica;
 using LormeNix.Defaults;
+using EnclosureClassification = LormeNix.Engineering.BuildingCode.ASCE.EnclosureClassification;
+using ImportanceFactor = LormeNix.Engineering.BuildingCode.ASCE.ImportanceFactor;
+using LoadingStandardType = LormeNix.Engineering.BuildingCode.LoadingStandardType;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Engineering.BuildingCode;
@@ -143,7 +146,7 @@ namespace LormeNix.Engineering.DisplayProperties
           (BuildingCodePropertiesNA c) =>
           {
             var bcs = c as BuildingCodePropertiesIBC;
-            return new Distance(bcs.ASCEProperties.GroundHeight, 0, float.MaxValue, LengthMeasurementUnit.FootInch);
+            return new Distance(bcs.ASCEProperties.GroundHeight, 0, float.MaxValue, LengthMeasurementUnit.Foot);
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
@@ -158,13 +161,13 @@ namespace LormeNix.Engineering.DisplayProperties
             // The second comparison adds nothing beyond the first as long as ASCE_07_16 orders at
             // or after ASCE_07_05. As written, ground elevation shows for ASCE_07_05 and later,
             // and only for non-HUD codes.
-            if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_05 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_16)
+            if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE705 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE716)
               return !BuildingCodeSettingsUtilsNA.IsHudBuildingCode((c as BuildingCodePropertiesIBC).BuildingCodeEng);
           }
           return false;
         });
 
-      groundEvelationSetting.Units(MeasurementType.Small, "Tiny");
+      groundEvelationSetting.Units(MeasurementType.Length, "Tiny");
       groundEvelationSetting.Editor(typeof(CalculatorEditor), typeof(System.Drawing.Design.UITypeEditor));
       groundEvelationSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(groundEvelationSetting);
@@ -188,7 +191,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         if (((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false)
         {
-          if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_05 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE_07_16)
+          if (c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE705 || c.LoadingStandardProperties.LoadingStandard >= LoadingStandardType.ASCE716)
             return !BuildingCodeSettingsUtilsNA.IsHudBuildingCode((c as BuildingCodePropertiesIBC).BuildingCodeEng);
         }
         return false;
@@ -350,14 +353,14 @@ namespace LormeNix.Engineering.DisplayProperties
           {
             // When the loading-standard properties are not ASCEProperties, a zero value with a
             // zero range is shown.
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new AreaLoad((float)d.WindExtPressure, (float)d.GetMinMaxWindExternalPressure[0], (float)d.GetMinMaxWindExternalPressure[1]);
             }, new AreaLoad(0f, 0f, 0f));
           },
           (BuildingCodePropertiesNA c, AreaLoad value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, AreaLoad v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, AreaLoad v) =>
             {
               d.WindExtPressure = v.Value;
             }, value);
@@ -379,14 +382,14 @@ namespace LormeNix.Engineering.DisplayProperties
           "InternalWindPressure",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new AreaLoad((float)d.WindIntPressure, (float)d.GetMinMaxWindInternalPressure[0], (float)d.GetMinMaxWindInternalPressure[1]);
             }, new AreaLoad(0f, 0f, 0f));
           },
           (BuildingCodePropertiesNA c, AreaLoad value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, AreaLoad v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, AreaLoad v) =>
             {
               d.WindIntPressure = v.Value;
             }, value);
@@ -551,7 +554,7 @@ namespace LormeNix.Engineering.DisplayProperties
           return false;
         return bcs.LoadingOptions.RemoveWindLC == false;
       });
-      windHeightAboveGroundSetting.Units(MeasurementType.Small, "Tiny");
+      windHeightAboveGroundSetting.Units(MeasurementType.Length, "Tiny");
       windHeightAboveGroundSetting.Editor(typeof(CalculatorEditor), typeof(System.Drawing.Design.UITypeEditor));
       windHeightAboveGroundSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(windHeightAboveGroundSetting);
@@ -614,7 +617,7 @@ namespace LormeNix.Engineering.DisplayProperties
       fLExpZoneSetting.BrowsableIf(delegate (BuildingCodePropertiesNA c)
       {
         // This field is shown only for the Florida 2007 code with exposure D.
-        return LoadingUtilsNA.IsFlorida2007BuildingCode(((BuildingCodePropertiesIBC)c).BuildingCodeEng) && ((BuildingCodePropertiesIBC)c).ASCEProperties.ExposureCategoryEng == ExposureCategory.D && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
+        return LoadingUtilsNA.IsFlorida2007BuildingCode(((BuildingCodePropertiesIBC)c).BuildingCodeEng) && ((BuildingCodePropertiesIBC)c).ASCEProperties.ExposureCategoryEng == LormeNix.Defaults.ExposureCategory.FlatOpenTerrain && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
       });
       categoryWind.AddAndUpdateProperty(fLExpZoneSetting);
 
@@ -663,14 +666,14 @@ namespace LormeNix.Engineering.DisplayProperties
           "BuildingWidth",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.BuildingWidth, (float)d.GetMinMaxBuildingWidth[0], (float)d.GetMinMaxBuildingWidth[1]);
             }, new Distance(0, 0, 0));
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.BuildingWidth = v.Value;
             }, value);
@@ -684,7 +687,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return ((BuildingCodePropertiesIBC)c).LoadingOptions.LoadDistributionDesignMethod == LoadDistributionDesignMethodsEnum.FullIntegratedTrussDesign;
       });
-      buildingWidthSetting.Units(MeasurementType.Small, "Tiny");
+      buildingWidthSetting.Units(MeasurementType.Length, "Tiny");
       buildingWidthSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(buildingWidthSetting);
 
@@ -695,14 +698,14 @@ namespace LormeNix.Engineering.DisplayProperties
           "BuildingLength",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.BuildingLength, (float)d.GetMinMaxBuildingLength[0], (float)d.GetMinMaxBuildingLength[1]);
             }, new Distance(0, 0, 0));
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.BuildingLength = v.Value;
             }, value);
@@ -717,7 +720,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return ((BuildingCodePropertiesIBC)c).LoadingOptions.LoadDistributionDesignMethod == LoadDistributionDesignMethodsEnum.FullIntegratedTrussDesign;
       });
-      buildingLengthSetting.Units(MeasurementType.Small, "Tiny");
+      buildingLengthSetting.Units(MeasurementType.Length, "Tiny");
       buildingLengthSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(buildingLengthSetting);
 
@@ -871,14 +874,14 @@ namespace LormeNix.Engineering.DisplayProperties
           "DistanceToEave",
           (BuildingCodePropertiesNA c) =>
           {
-            return c.LoadingStandardProperties.MappingHelperGet((ASCEProperties d) =>
+            return BuildingCodeSettingsUtilsNA.MappingHelperGet(c.LoadingStandardProperties, (ASCEProperties d) =>
             {
               return new Distance((float)d.WindTrussDistFromRoofEnd, (float)d.GetMinMaxWindTrussDistFromRoofEnd[0], (float)d.GetMinMaxWindTrussDistFromRoofEnd[1]);
             }, new Distance(0, 0, 0));
           },
           (BuildingCodePropertiesNA c, Distance value) =>
           {
-            c.LoadingStandardProperties.MappingHelperSet((ASCEProperties d, Distance v) =>
+            BuildingCodeSettingsUtilsNA.MappingHelperSet(c.LoadingStandardProperties, (ASCEProperties d, Distance v) =>
             {
               d.WindTrussDistFromRoofEnd = v.Value;
             }, value);
@@ -888,7 +891,7 @@ namespace LormeNix.Engineering.DisplayProperties
       {
         return IsShowDistToEave(c) && ((BuildingCodePropertiesIBC)c).LoadingOptions.RemoveWindLC == false;
       });
-      distToEaveSetting.Units(MeasurementType.Small, "Tiny");
+      distToEaveSetting.Units(MeasurementType.Length, "Tiny");
       distToEaveSetting.TypeConverter(typeof(DistanceConverter));
       categoryWind.AddAndUpdateProperty(distToEaveSetting);
 
@@ -907,7 +910,7 @@ namespace LormeNix.Engineering.DisplayProperties
            (BuildingCodePropertiesNA c) =>
            {
              // Podium and parapet heights are limited to 0 to 100 in internal length units.
-             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.HeightOfPodium, 0, 100, LengthMeasurementUnit.FootInch);
+             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.HeightOfPodium, 0, 100, LengthMeasurementUnit.Foot);
            },
            (BuildingCodePropertiesNA c, Distance v) =>
            {
@@ -1001,7 +1004,7 @@ namespace LormeNix.Engineering.DisplayProperties
            "ParapetHeight",
            (BuildingCodePropertiesNA c) =>
            {
-             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.ParapetHeight, 0, 100, LengthMeasurementUnit.FootInch);
+             return new Distance((c as BuildingCodePropertiesIBC).EORProperties.ParapetHeight, 0, 100, LengthMeasurementUnit.Foot);
            },
            (BuildingCodePropertiesNA c, Distance v) =>
            {
@@ -1156,7 +1159,7 @@ namespace LormeNix.Engineering.DisplayProperties
         var bcs722 = bcsIBC.ASCEProperties as ASCE722Properties;
         // Tornado fields appear only when wind is considered, the properties are the ASCE 7-22
         // kind, and the loading standard is exactly ASCE_07_16.
-        return bcs722 != null && bcsIBC.LoadingStandardType == LoadingStandardType.ASCE_07_16;
+        return bcs722 != null && bcsIBC.LoadingStandardType == LoadingStandardType.ASCE716;
       }
       return false;
     }
@@ -1274,7 +1277,7 @@ namespace LormeNix.Engineering.DisplayProperties
     private static float GetMaxHtAboveGround(BuildingCodePropertiesNA bcs)
     {
       // Methods outside the list get an effectively unbounded maximum height.
-      float maxHt = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(float.MaxValue, LengthMeasurementUnit.FootInch);
+      float maxHt = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(float.MaxValue, LengthMeasurementUnit.Foot);
       var bcsIBC = bcs as BuildingCodePropertiesIBC;
       switch (bcsIBC.ASCEProperties.WindLoadingStandardType)
       {
@@ -1314,7 +1317,7 @@ namespace LormeNix.Engineering.DisplayProperties
         }
       }
 
-      return new Distance(htAaboveGrd, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(0, LengthMeasurementUnit.FootInch), GetMaxHtAboveGround(bcs));
+      return new Distance(htAaboveGrd, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(0, LengthMeasurementUnit.Foot), GetMaxHtAboveGround(bcs));
     }
 
     private static AreaLoad GetTopDeadLoad(BuildingCodePropertiesNA bcs)
@@ -1408,11 +1411,11 @@ namespace LormeNix.Engineering.DisplayProperties
     /// </summary>
     private static ImportanceFactorPre95 GetPre95ImportanceFactor(ImportanceFactor oc)
     {
-      if (oc == ImportanceFactor.AssemblyBuilding)
+      if (oc == ImportanceFactor.Assembly_Halls)
         return ImportanceFactorPre95.Assembly_Halls;
-      else if (oc == ImportanceFactor.EssentialFacilities)
+      else if (oc == ImportanceFactor.Essential_Facilities)
         return ImportanceFactorPre95.Essential_Facilities;
-      else if (oc == ImportanceFactor.AgriculturalFacilities)
+      else if (oc == ImportanceFactor.Farm_Buildings)
         return ImportanceFactorPre95.Farm_Buildings;
       else
         return ImportanceFactorPre95.General_Construction;
@@ -1424,19 +1427,19 @@ namespace LormeNix.Engineering.DisplayProperties
     /// </summary>
     private static void SetImportanceFactor(BuildingCodePropertiesNA bcs, ImportanceFactorPre95 ocPre95)
     {
-      ImportanceFactor oc = ImportanceFactor.BasicProtection;
+      ImportanceFactor oc = ImportanceFactor.General_Construction;
       {
         if (ocPre95 == ImportanceFactorPre95.Farm_Buildings)
         {
-          oc = ImportanceFactor.AgriculturalFacilities;
+          oc = ImportanceFactor.Farm_Buildings;
         }
         else if (ocPre95 == ImportanceFactorPre95.Essential_Facilities)
         {
-          oc = ImportanceFactor.EssentialFacilities;
+          oc = ImportanceFactor.Essential_Facilities;
         }
         else if (ocPre95 == ImportanceFactorPre95.Assembly_Halls)
         {
-          oc = ImportanceFactor.AssemblyBuilding;
+          oc = ImportanceFactor.Assembly_Halls;
         }
       }
       SetImportanceFactor(bcs, oc);
@@ -1787,7 +1790,7 @@ namespace LormeNix.Engineering.DisplayProperties
 
       // The byte casts compare the standards by their underlying order. Standards before
       // ASCE_07_16 always hide PartiallyOpen, and also hide Open when it is not available.
-      if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE_07_16)
+      if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE716)
       {
         if (availableEnclosureClassifications.Contains(EnclosureClassification.Open))
         {
@@ -1798,7 +1801,7 @@ namespace LormeNix.Engineering.DisplayProperties
           lostValues = new Enum[] { EnclosureClassification.PartiallyOpen, EnclosureClassification.Open };
         }
       }
-      else if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE_07_05)
+      else if ((byte)loadingStandard < (byte)LoadingStandardType.ASCE705)
       {
         if (availableEnclosureClassifications.Contains(EnclosureClassification.Open))
         {

@@ -126,7 +126,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       InitializeDefaultValues();
       InitializedLoadDurationFactors();
       // The minimum spec load is set to 20.9 psf before the loading-option defaults are reset.
-      LoadingOptions.MinimumSpecLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(20.9f, PressureMeasurementUnit.PoundPerSquareFoot);
+      LoadingOptions.MinimumSpecLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(20.9f, PressureMeasurementUnit.PoundsPerSquareFeet);
       ResetLoadingOptionsDefault();
     }
 
@@ -181,7 +181,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1305, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(769, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1305, PressureMeasurementUnit.PoundPerSquareInch),
-            BearingStressMaterialType.NoMaterial, true, true);
+            BearingStressMaterialType.NoDesignSupporting, true, true);
       }
       else
       {
@@ -194,7 +194,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(769, PressureMeasurementUnit.PoundPerSquareInch),
             UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1044, PressureMeasurementUnit.PoundPerSquareInch),
-            BearingStressMaterialType.NoMaterial, true, true);
+            BearingStressMaterialType.NoDesignSupporting, true, true);
       }
     }
 
@@ -204,9 +204,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     protected override void InitializeRoofLoading()
     {
-      RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Plane);
-      RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Overhang);     
-      CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Ceiling);
+      RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.RoofLoading);
+      RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.SoffitLoading);     
+      CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.CeilingLoading);
     }
 
     /// <summary>
@@ -222,10 +222,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     /// </summary>
     protected override void InitializeAtticLoading()
     {
-      AtticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundPerSquareFoot);
-      AtticWallDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundPerSquareFoot);
+      AtticFloorLiveLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(40, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticFloorDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticCeilingDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
+      AtticWallDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5, PressureMeasurementUnit.PoundsPerSquareFeet);
     }
 
     /// <summary>
@@ -597,9 +597,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           }
 
           // Deserialise the deflections values if the occupancy is category 1 or 2, because those two has the same deflections values
-          if (OccupancyCategory == OccupancyCategory.Category1 && occupancyValues.ContainsKey(OccupancyCategory.Category2))
+          if (OccupancyCategory == OccupancyCategory.Residential && occupancyValues.ContainsKey(OccupancyCategory.Commercial))
           {
-            foreach (KeyValuePair<CeilingType, DeflectionParameter[]> keyValuePair in occupancyValues[OccupancyCategory.Category2].DeflectionParameters)
+            foreach (KeyValuePair<CeilingType, DeflectionParameter[]> keyValuePair in occupancyValues[OccupancyCategory.Commercial].DeflectionParameters)
             {
               ((LoadingStandardPropertiesNBCC)LoadingStandardProperties).SetAltRoofDeflectionParameters(keyValuePair.Key, keyValuePair.Value);
             }
@@ -888,16 +888,16 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             found = true;
             break;
           }
-          if (occ == OccupancyCategory.Category3 && oldPropNBCC.OccupancyCategory == OccupancyCategory.Category6)
+          if (occ == OccupancyCategory.Agricultural && oldPropNBCC.OccupancyCategory == OccupancyCategory.LowOccupancy)
           {
             found = true;
-            UpdateOccupancyCategory(OccupancyCategory.Category3);
+            UpdateOccupancyCategory(OccupancyCategory.Agricultural);
             break;
           }
-          if (occ == OccupancyCategory.Category6 && oldPropNBCC.OccupancyCategory == OccupancyCategory.Category3)
+          if (occ == OccupancyCategory.LowOccupancy && oldPropNBCC.OccupancyCategory == OccupancyCategory.Agricultural)
           {
             found = true;
-            UpdateOccupancyCategory(OccupancyCategory.Category6);
+            UpdateOccupancyCategory(OccupancyCategory.LowOccupancy);
             break;
           }
         }
@@ -922,39 +922,39 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(5.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(4.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofTopChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(3.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
         if (RoofBottomChordDeadLoad < InputRanges.RoofBottomChordDeadLoadMin)
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
 
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(7.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            RoofBottomChordDeadLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
         // Floor live load is checked against the loading standard's own minimum, not against
@@ -963,19 +963,19 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           if (NBCCLoadingStandardProps is NBCCPart9ResidentialLoadingStandardPropertiesBase)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(40.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(40.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4CommercialLoadingStandardPropertiesBase)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(50.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(50.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else if (NBCCLoadingStandardProps is NBCCPart4FarmLoadingStandardProperties)
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(30.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(30.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
           else
           {
-            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundPerSquareFoot);
+            FloorLiveLoad = (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(0.0, PressureMeasurementUnit.PoundsPerSquareFeet);
           }
         }
 
@@ -985,7 +985,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           switch (Code)
           {
-            case BuildingCodeType.NBCC95:
+            case BuildingCodeType.NBCC1995:
               NBCCLoadingStandardProps.WindDesignMethod = WindDesignMethodCA.NBCC95CC;
               break;
             case BuildingCodeType.NBCC2005:
@@ -1010,7 +1010,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
           switch (Code)
           {
-            case BuildingCodeType.NBCC95:
+            case BuildingCodeType.NBCC1995:
               NBCCLoadingStandardProps.WindDesignMethod = WindDesignMethodCA.NBCC95MWFRS;
               break;
             case BuildingCodeType.NBCC2005:
@@ -1043,34 +1043,34 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // Make the new code match any possible new conditions
       switch (Code)
       {
-        case BuildingCodeType.NBCC95:
-          SetNewLoadingStandardProperties(LoadingStandardType.FarmNBCC95);
+        case BuildingCodeType.NBCC1995:
+          SetNewLoadingStandardProperties(LoadingStandardType.NBCCFarm);
           break;
 
         case BuildingCodeType.NBCC2005:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2005);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2005);
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2005);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2005);
           break;
         
         case BuildingCodeType.NBCC2010:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2010);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2010); 
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2010);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2010); 
           break;
 
         case BuildingCodeType.NBCC2015:
-          if (OccupancyCategory == OccupancyCategory.Category1) SetNewLoadingStandardProperties(LoadingStandardType.Residential2015);
-          else SetNewLoadingStandardProperties(LoadingStandardType.Commercial2015);
+          if (OccupancyCategory == OccupancyCategory.Residential) SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2015);
+          else SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2015);
           break;
         
         case BuildingCodeType.NBCC2020:
-          if (OccupancyCategory == OccupancyCategory.Category1)
+          if (OccupancyCategory == OccupancyCategory.Residential)
           {
-            SetNewLoadingStandardProperties(LoadingStandardType.Residential2020);
+            SetNewLoadingStandardProperties(LoadingStandardType.NBCCResidential2020);
             ((LoadingStandardPropertiesNBCC)LoadingStandardProperties).GeneratePatternSnowLoadcases = true;
           }
           else
           {
-            SetNewLoadingStandardProperties(LoadingStandardType.Commercial2020);
+            SetNewLoadingStandardProperties(LoadingStandardType.NBCCCommercial2020);
           }
           break;
       }
@@ -1084,102 +1084,102 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // defaults call.
       switch (loadingType)
       {
-        case LoadingStandardType.Commercial2005:
+        case LoadingStandardType.NBCCCommercial2005:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2005Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2005);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2005);
           }
           break;
 
-        case LoadingStandardType.Commercial2010:
+        case LoadingStandardType.NBCCCommercial2010:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2010Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2010);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2010);
           }
           break;
 
-        case LoadingStandardType.Commercial2015:
+        case LoadingStandardType.NBCCCommercial2015:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2015Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2015);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2015);
           }
           break;
 
-        case LoadingStandardType.Commercial2020:
+        case LoadingStandardType.NBCCCommercial2020:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2020Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Commercial2020);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCCommercial2020);
           }
           break;
 
-        case LoadingStandardType.FarmNBCC95:
+        case LoadingStandardType.NBCCFarm:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart4FarmLoadingStandardProperties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.FarmNBCC95);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCFarm);
           }
           break;
 
-        case LoadingStandardType.Residential2005:
+        case LoadingStandardType.NBCCResidential2005:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2005Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2005);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2005);
           }
           break;
 
-        case LoadingStandardType.Residential2010:
+        case LoadingStandardType.NBCCResidential2010:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2010Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2010);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2010);
           }
           break;
 
-        case LoadingStandardType.Residential2015:
+        case LoadingStandardType.NBCCResidential2015:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2015Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2015);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2015);
           }
           break;
 
-        case LoadingStandardType.Residential2020:
+        case LoadingStandardType.NBCCResidential2020:
           if (oldLoadingStandard != null)
           {
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2020Properties(oldLoadingStandard);
           }
           else
           {
-            this.UpdateLoadingStandard(LoadingStandardType.Residential2020);
+            this.UpdateLoadingStandard(LoadingStandardType.NBCCResidential2020);
           }
           break;
       }
@@ -1237,19 +1237,19 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         switch (((LoadingStandardPropertiesNBCC)LoadingStandardProperties).ImportanceLevel)
         {
           case NBCCImportanceCategory.Residential:
-            return OccupancyCategory.Category1;
+            return OccupancyCategory.Residential;
           case NBCCImportanceCategory.CommercialPostDisaster:
-            return OccupancyCategory.Category4;
+            return OccupancyCategory.PostDisaster;
           case NBCCImportanceCategory.CommercialNormal:
-            return OccupancyCategory.Category2;
+            return OccupancyCategory.Commercial;
           case NBCCImportanceCategory.CommercialLow:
-            return OccupancyCategory.Category6;
+            return OccupancyCategory.LowOccupancy;
           case NBCCImportanceCategory.Farm:
-            return OccupancyCategory.Category3;
+            return OccupancyCategory.Agricultural;
           case NBCCImportanceCategory.CommercialEmergencyShelter:
-            return OccupancyCategory.Category5;
+            return OccupancyCategory.EmergencyShelter;
           default: 
-            return OccupancyCategory.Category2;
+            return OccupancyCategory.Commercial;
         }
       }
     }
@@ -1407,7 +1407,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.RoofPlaneMaterial == null)
         {
-          base.RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Plane);
+          base.RoofPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.RoofLoading);
         }
         return base.RoofPlaneMaterial;
       }
@@ -1420,7 +1420,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.RoofOverhangMaterial == null)
         {
-          base.RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Overhang);
+          base.RoofOverhangMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.SoffitLoading);
         }
         return base.RoofOverhangMaterial;
       }
@@ -1433,7 +1433,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         if (base.CeilingPlaneMaterial == null)
         {
-          base.CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.Ceiling);
+          base.CeilingPlaneMaterial = CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType.CeilingLoading);
         }
         return base.CeilingPlaneMaterial;
       }
@@ -1627,7 +1627,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       // toggles. Setting the same category does nothing.
       if (BearingStressValueCategory != newType)
       {
-        if (newType == BearingStressValueType.Allowable)
+        if (newType == BearingStressValueType.Specified)
         {
           BearingPlateStress.BearingPlateBeamSCL *= (float)0.8;
           BearingPlateStress.BearingPlateBeamDimension *= (float)0.8;
@@ -1662,7 +1662,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     protected Loading.MaterialLoadingProperties CreateDefaultDirectMaterial(Loading.MaterialLoadingProperties.PropertyType propertyType)
     {
       // The default direct material is 28 psf with a zero second value.
-      return CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0F, PressureMeasurementUnit.PoundPerSquareFoot), 0.0F, false, propertyType, false);
+      return CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0F, PressureMeasurementUnit.PoundsPerSquareFeet), 0.0F, false, propertyType, false);
     }
     #endregion Protected methods
 
@@ -1704,39 +1704,39 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
         switch (loadingStandard)
         {
-          case LoadingStandardType.Commercial2005:
+          case LoadingStandardType.NBCCCommercial2005:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2005Properties();
             break;
 
-          case LoadingStandardType.Commercial2010:
+          case LoadingStandardType.NBCCCommercial2010:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2010Properties();
             break;
 
-          case LoadingStandardType.Commercial2015:
+          case LoadingStandardType.NBCCCommercial2015:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2015Properties();
             break;
 
-          case LoadingStandardType.Commercial2020:
+          case LoadingStandardType.NBCCCommercial2020:
             LoadingStandardProperties = new NBCCPart4CommercialLoadingStandard2020Properties();
             break;
 
-          case LoadingStandardType.FarmNBCC95:
+          case LoadingStandardType.NBCCFarm:
             LoadingStandardProperties = new NBCCPart4FarmLoadingStandardProperties();
             break;
 
-          case LoadingStandardType.Residential2005:
+          case LoadingStandardType.NBCCResidential2005:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2005Properties();
             break;
 
-          case LoadingStandardType.Residential2010:
+          case LoadingStandardType.NBCCResidential2010:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2010Properties();
             break;
 
-          case LoadingStandardType.Residential2015:
+          case LoadingStandardType.NBCCResidential2015:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2015Properties();
             break;
 
-          case LoadingStandardType.Residential2020:
+          case LoadingStandardType.NBCCResidential2020:
             LoadingStandardProperties = new NBCCPart9ResidentialLoadingStandard2020Properties();
             break;
 
@@ -1851,7 +1851,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       {
 
         // The third argument caps the pressure at 1000 psf for display.
-        AreaLoad pressureLoad = new AreaLoad(((LoadingStandardPropertiesNBCC)LoadingStandardProperties).WindVelocityPressure, 0, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0F, PressureMeasurementUnit.PoundPerSquareFoot));
+        AreaLoad pressureLoad = new AreaLoad(((LoadingStandardPropertiesNBCC)LoadingStandardProperties).WindVelocityPressure, 0, UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(1000.0F, PressureMeasurementUnit.PoundsPerSquareFeet));
         return pressureLoad.ConvertFromInternalToDisplay(pressureLoad.Value);
       }
     }
@@ -1861,8 +1861,8 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
       // The non-short-circuit & evaluates every operand. Only Commercial 2010 or 2015
       // post-disaster jobs, outside system trace, are limited to opening Category 3.
-      return (loadingStandard.LoadingStandard == LoadingStandardType.Commercial2010 ||
-            (loadingStandard.LoadingStandard == LoadingStandardType.Commercial2015)) &
+      return (loadingStandard.LoadingStandard == LoadingStandardType.NBCCCommercial2010 ||
+            (loadingStandard.LoadingStandard == LoadingStandardType.NBCCCommercial2015)) &
             loadingStandard.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster &
             !ApplicationSettings.IsSystemTrace;
     }

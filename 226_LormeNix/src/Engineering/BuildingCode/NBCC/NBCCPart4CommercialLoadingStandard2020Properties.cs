@@ -22,11 +22,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       private double _roofTopChordDeadLoad;
       private double _roofBottomChordDeadLoad;
 
-      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.Commercial2020;
+      protected override Defaults.BuildingCode BuildingCode => Defaults.BuildingCode.NBCC2020;
 
       public override bool IsBuildingCodeNewerThan2010 => true;
 
-      public override LoadingStandardType LoadingStandard => LoadingStandardType.CanadaCommercial2020;
+      public override LoadingStandardType LoadingStandard => LoadingStandardType.NBCCCommercial2020;
 
       /// <summary>
       /// Returns a new array on every call, so callers may change the result without affecting this
@@ -125,7 +125,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
          {
             // 10 psf converted to internal pressure units; it is a fixed code value, so no setter
             // exists.
-            return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10d, PressureMeasurementUnit.PoundsPerSquareFoot);
+            return (float)UnitsAPI.ConvertToInternal<PressureMeasurementUnit, double>(10d, PressureMeasurementUnit.PoundsPerSquareFeet);
          }
       }
 
@@ -278,11 +278,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
       /// </summary>
       public override void InitializeLoadingStandardSpecificDefaults()
       {
-         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFoot);
-         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFoot);
+         RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+         RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
-         FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFoot);
-         FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFoot);
+         FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+         FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
 
          MovingLoadRoof = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, float>(300f, ForceMeasurementUnit.Newtons);
          MovingLoadLengthRoof = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(200f, LengthMeasurementUnit.Millimeters);

@@ -18,7 +18,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 	{
 		protected override LormeNix.Defaults.BuildingCode BuildingCode
 		{
-			get { return LormeNix.Defaults.BuildingCode.Nbcc2020p9; }
+			get { return LormeNix.Defaults.BuildingCode.NBCC2020; }
 		}
 
 		public override bool IsBuildingCodeNewerThan2010
@@ -28,7 +28,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
 		public override LoadingStandardType LoadingStandard
 		{
-			get { return LoadingStandardType.Nbcc2020part9; }
+			get { return LoadingStandardType.NBCCResidential2020; }
 		}
 
 		#region Constructors
@@ -198,10 +198,10 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 		/// </summary>
 		public override void InitializeLoadingStandardSpecificDefaults()
 		{
-			this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundPerSquareFoot);
-			this.FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundPerSquareFoot);
+			this.RoofTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.RoofBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(7.3f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.FloorTopChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(10.4f, PressureMeasurementUnit.PoundsPerSquareFeet);
+			this.FloorBottomChordDeadLoad = UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(5.2f, PressureMeasurementUnit.PoundsPerSquareFeet);
 			this.ConsiderRoofTrussMovingLoad = false; 
 			this.ConsiderRoofBeamMovingLoad = false;
 		}
