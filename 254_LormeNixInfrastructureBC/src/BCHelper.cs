@@ -5,7 +5,7 @@ using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Infrastructure.BC
 {
-    public class BCHelper
+    public static class BCHelper
     {
         /// <summary>
         /// Retrieves a business controller based on its entity
@@ -54,7 +54,7 @@ namespace LormeNix.Infrastructure.BC
         /// </summary>
         /// <param name="collection">This is a collection of entities, typically an EntityCollection</param>
         /// <param name="entity">The entity to remove from the list of entities</param>
-        public static bool RemoveEntityFromCollection<T>(System.Collections.ObjectModel.ObservableCollection<T> collection, T entity)
+        public static bool RemoveEntityFromCollection<T>(this System.Collections.ObjectModel.ObservableCollection<T> collection, T entity)
         { 
             // Unlike the list overload this uses the collection's own equality, not Id.
             if (collection == null || entity == null)

@@ -16,9 +16,13 @@ namespace LormeNix.Foundation.Validation
         }
 
         /// <summary>The object the rule is reported for, if one was given.</summary>
-        public IValidateableObject ValidatedObject { get; }
+        public IValidateableObject ValidatedObject { get; private set; }
 
         /// <summary>The entity the rule is reported for: the validated object.</summary>
-        public IValidateableObject Entity => ValidatedObject;
+        public IValidateableObject Entity
+        {
+            get => ValidatedObject;
+            set => ValidatedObject = value;
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		///     <see cref="CellValue" />
 		///     is placed.
 		/// </param>
-		public CellValue(Guid rowValueId, Guid columnValueId, Guid? layerValueId)
+		public CellValue(Guid rowValueId, Guid columnValueId, Guid? layerValueId = null)
 			: this()
 		{
 			// This constructor takes row before column, while the id constructor takes column

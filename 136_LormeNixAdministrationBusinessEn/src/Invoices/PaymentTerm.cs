@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlTypes;
+using LormeNix.Common;
 using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Administration.BusinessEntities.Invoices
@@ -8,16 +9,24 @@ namespace LormeNix.Administration.BusinessEntities.Invoices
 	/// A payment term of a configuration block: its description and the days allowed for payment.
 	/// </summary>
 	[Serializable]
-	public class PaymentTerm : CacheableEntity
+	public class PaymentTerm : CacheableEntity, IConfigurationBlockItem
 	{
 		private string _description;
 		private short? _daysForPayment;
 		private Guid _configurationBlockId;
+		private IConfigurationBlock _configurationBlock;
 		private bool _isActive;
 		private bool _isDefault;
 
 		public PaymentTerm()
 		{
+		}
+
+		/// <summary>A new payment term of the given block, as the payment term business controller (part 137) makes one.</summary>
+		public PaymentTerm(IConfigurationBlock block)
+		{
+			_configurationBlock = block;
+			_configurationBlockId = block.Id;
 		}
 
 		public PaymentTerm(Guid id, string description, short? daysForPayment, Guid configurationBlockId, bool isActive,
@@ -48,6 +57,13 @@ namespace LormeNix.Administration.BusinessEntities.Invoices
 		{
 			get { return _configurationBlockId; }
 			set { Set(ref _configurationBlockId, value); }
+		}
+
+		[Parent]
+		public IConfigurationBlock ConfigurationBlock
+		{
+			get { return _configurationBlock; }
+			set { Set(ref _configurationBlock, value); }
 		}
 
 		public bool IsActive

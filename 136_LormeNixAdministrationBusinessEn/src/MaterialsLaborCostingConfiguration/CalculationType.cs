@@ -32,6 +32,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// </summary>
 		PreCalculation,
 		// No calculation, as the item cost breakdowns (part 179) test for it; appended.
-		None
+		None,
+		// A factor, as the labor cost calculation business controller (part 137) gives a new calculation; appended.
+		Factor
 	}
 }

@@ -25,6 +25,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// Defines the Line as from Component Detail
 		/// </summary>
-		ComponentDetail = 3
+		ComponentDetail = 3,
+
+		// A product item's attribute, the left side that the condition business controller (part 137) gives a new condition; appended.
+		ProductItemAttribute = 4
 	}
 }

@@ -24,6 +24,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// Calculate costs across all structures owned by an order transaction.
 		/// </summary>
-		OrderTransactions
+		OrderTransactions,
+
+		// The material level, as the labor cost calculation business controller (part 137) gives a new calculation; appended.
+		Material
 	}
 }

@@ -34,6 +34,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		///  The matrix factor type.
 		/// </summary>
-		Matrix
+		Matrix,
+
+		// All properties, which the labor cost calculation business controller (part 137) leaves out of the factor types; appended.
+		AllProperties
 	}
 }

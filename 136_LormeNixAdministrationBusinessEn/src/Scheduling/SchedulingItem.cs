@@ -20,6 +20,8 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// <summary>
 		/// To calculate the unit size off the wall structure items.
 		/// </summary>
-		Wall
+		Wall,
+		// No scheduling item, as a new calendar (part 137) starts; appended.
+		None
 	}
 }

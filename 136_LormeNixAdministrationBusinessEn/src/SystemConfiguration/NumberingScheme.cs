@@ -23,6 +23,10 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// <summary>
 		/// Change the ID character only. 
 		/// </summary>
-		ChangeIDCharOnly
+		ChangeIDCharOnly,
+
+		// A plain sequence and a dated one, the numbering system business controller's (part 137) schemes that are no new reference; appended.
+		Sequence,
+		DateSequence
 	}
 }

@@ -16,6 +16,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// <summary>
 		/// Numeric Numbering System
 		/// </summary>
-		Numeric
+		Numeric,
+
+		// An alpha part then a numeric one, as a default numbering system (part 137) has; appended.
+		Sequence
 	}
 }

@@ -53,6 +53,17 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfStructuresStructure", typeof(Resource))]
 		GroupOfStructuresStructure = 16,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfTransactionsTransaction", typeof(Resource))]
-		GroupOfTransactionsTransaction = 17
+		GroupOfTransactionsTransaction = 17,
+		// The group tracking point levels and no level, as the tracking point and calendar business controllers (part 137) read them; appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ClientProject", typeof(Resource))]
+		ClientProject = 18,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Package", typeof(Resource))]
+		Package = 19,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Unit", typeof(Resource))]
+		Unit = 20,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Outlailer", typeof(Resource))]
+		Outlailer = 21,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_None", typeof(Resource))]
+		None = 22
 	}
 }

@@ -15,6 +15,8 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
         TaskComplete2 = 0x01 << 1,
         Selection1 = 0x01 << 2,
         Selection2 = 0x01 << 3,
-        TextEntry = 0x01 << 4
+        TextEntry = 0x01 << 4,
+        // No custom option, below every real one, as the tracking point facility business controller (part 137) reads it; appended.
+        Unknown = 0
 	}
 }

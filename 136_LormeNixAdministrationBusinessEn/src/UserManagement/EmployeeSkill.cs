@@ -50,7 +50,7 @@ namespace LormeNix.Administration.BusinessEntities.UserManagement
         {
         }
 
-        public EmployeeSkill(Guid id, Guid skillId, System.Data.SqlTypes.SqlBinary timeStamp)
+        public EmployeeSkill(Guid id, Guid skillId, System.Data.SqlTypes.SqlBinary timeStamp = default)
             : base(id)
         {
             _skillId = skillId;

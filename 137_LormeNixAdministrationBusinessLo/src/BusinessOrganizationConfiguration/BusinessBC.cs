@@ -114,7 +114,7 @@ namespace LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguratio
             Business business = new Business();
             business.Parent = null;
             business.IsOperatingCompany = true;
-            business.Active = ActiveStatus.Inactive;
+            business.Active = ActiveStatus.ManuallyInActive;
             business.FiscalDay = 1;
             business.FiscalMonth = 1;
 

@@ -25,6 +25,7 @@ namespace LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguratio
     using LormeNix.Administration.BusinessEntities.StandardItemLists;
     using LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration;
     using LormeNix.Administration.Resources;
+    using Resource = LormeNix.Administration.Resources.Resource;
     
     using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
     using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;

@@ -241,7 +241,7 @@ namespace LormeNix.Administration.BusinessLogic.Calculations
             {
                 av = new AxisValue(axisDef.SelectionType, axisDef.EntityTypeGroupID);
                 // For a numeric axis, text that does not parse as a decimal is stored as "0".
-                if (axisDef.DataType == AxisDataType.Double)
+                if (axisDef.DataType == AxisDataType.Numeric)
                 {
                     decimal test;
                     av.Value = decimal.TryParse(value, out test) ? value : "0";

@@ -226,10 +226,10 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
             BrokenRule brokenRule = null;
             if (emailAddress != null)
             {
-                var type = new PropertyTypeRule() { Type = PropertyTypeRule.PropertyType.Email };
+                var type = new PropertyTypeRule() { Type = PropertyTypeRule.PropertyType.EmailAddress };
                 // Validated with the invariant culture so the result does not depend on the
                 // server's locale.
-                brokenRule = type.DoValidate(emailAddress.Email, CultureInfo.InvariantCulture);
+                brokenRule = type.Validate(emailAddress.Email, CultureInfo.InvariantCulture);
 
                 if (brokenRule != null)
                 {

@@ -293,7 +293,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
 
             if (!string.IsNullOrEmpty(number))
             {
-                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneNumber }.DoValidate(number, CultureInfo.InvariantCulture) == null)
+                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneNumber }.Validate(number, CultureInfo.InvariantCulture) == null)
                 {
                     status = true;
                 }
@@ -312,7 +312,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
 
             if (!string.IsNullOrEmpty(areaCode))
             {
-                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneAreaCode }.DoValidate(areaCode, CultureInfo.InvariantCulture) == null)
+                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneAreaCode }.Validate(areaCode, CultureInfo.InvariantCulture) == null)
                 {
                     status = true;
                 }
@@ -332,7 +332,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
             bool status = false;
             if (!string.IsNullOrEmpty(countryCode))
             {
-                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.CountryCode }.DoValidate(countryCode, CultureInfo.InvariantCulture) == null)
+                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.CountryCode }.Validate(countryCode, CultureInfo.InvariantCulture) == null)
                 {
                     status = true;
                 }
@@ -355,7 +355,7 @@ namespace LormeNix.Administration.BusinessLogic.CommonFunctions
             bool status = false;
             if (!string.IsNullOrEmpty(extension))
             {
-                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneExtension }.DoValidate(extension, CultureInfo.InvariantCulture) == null)
+                if (new PropertyTypeRule { Type = PropertyTypeRule.PropertyType.PhoneExtension }.Validate(extension, CultureInfo.InvariantCulture) == null)
                 {
                     status = true;
                 }

@@ -64,7 +64,7 @@ namespace LormeNix.Administration.BusinessLogic.Integration
 		/// </summary>
 		public static MgmtScheme CreateMgmtScheme(SchemeType schemeType)
 		{
-			return new MgmtScheme { IsActive = true, Name = string.Empty, XML = string.Empty, SchemeType = schemeType, OwnerDbId = 0, OwnerType = SchemeOwnerType.None };
+			return new MgmtScheme { IsActive = true, Name = string.Empty, XML = string.Empty, SchemeType = schemeType, OwnerDbId = 0, OwnerType = SchemeOwnerType.SystemAdmin };
 		}
 
 		public static MgmtScheme CopyMgmtScheme(MgmtScheme schemeToCopy)

@@ -14,7 +14,7 @@ namespace LormeNix.Administration.BusinessLogic.Invoices
 	using LormeNix.Infrastructure.Entity;
 	using LormeNix.Infrastructure.DAC;
 
-    using ConfigurationBlockBC = LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlockBC; 
+    using ConfigurationBlockBC = LormeNix.Common.ConfigurationBlockComponent.Logic.ConfigurationBlockBC; 
 
 	/// <summary>
 	/// Payment terms are configuration-block items; a description must be unique within its block.

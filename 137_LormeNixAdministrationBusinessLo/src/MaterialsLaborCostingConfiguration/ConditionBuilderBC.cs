@@ -25,7 +25,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
         {
             return new ConditionBuilder()
                     {
-                        Criteria = CriteriaType.Equal,
+                        Criteria = CriteriaType.EqualTo,
                         VariableLeftType = ComponentDataType.ProductItemAttribute,
                         LaborCostCalculationsID = calculation.Id,
                         IsAttributeCondition = true
@@ -45,7 +45,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
                 return new ConditionBuilder()
                         {
                             VariableLeftType = ComponentDataType.ProductItemAttribute,
-                            Criteria = CriteriaType.Equal,
+                            Criteria = CriteriaType.EqualTo,
                             LaborCostCalculationsID = calculation.Id,
                             VariableRight = string.Empty,
                             ParenthesisLeft = string.Empty,
@@ -60,7 +60,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
                     return new ConditionBuilder()
                             {
                                 VariableLeftType = ComponentDataType.ProductItemAttribute,
-                                Criteria = CriteriaType.Equal,
+                                Criteria = CriteriaType.EqualTo,
                                 LaborCostCategoriesID = category.Id,
                                 VariableRight = string.Empty,
                                 ParenthesisLeft = string.Empty,

@@ -54,7 +54,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
             return new LaborCostCalculation
             {
                 LaborCostCategoryId = parent.Id,
-                ComponentDataType = ComponentDataType.MatrixTable,
+                ComponentDataType = ComponentDataType.ComponentDetail,
                 CalculationType = CalculationType.Factor,
                 CostLevel = CostLevel.Material
             };
@@ -124,7 +124,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
             // Only one of ComponentDetailMapping and ComponentData is ever set. A matrix table
             // uses the mapping and every other type uses the entity, so the unused one is cleared
             // to avoid keeping a stale reference.
-            if(laborCostCalculation.ComponentDataType == ComponentDataType.MatrixTable)
+            if(laborCostCalculation.ComponentDataType == ComponentDataType.ComponentDetail)
             {
                 // update ComponentDetailMapping
                 laborCostCalculation.ComponentDetailMapping = (ComponentDetailMapping)parameter;
@@ -283,7 +283,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
             {                
                // Only calculation-type components refer to a sibling calculation; matrix and other
                // component data are left unchanged.
-               if(calculation.ComponentDataType == ComponentDataType.Calculation)
+               if(calculation.ComponentDataType == ComponentDataType.LaborCostCalculation)
                {
                     if (calculation.ComponentData is LaborCostCalculation)
                     {
@@ -295,7 +295,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
                 // attribute conditions are not relinked.
                 foreach (var condition in calculation.Conditions)
                 {
-                    if (condition.VariableLeftType == ComponentDataType.Calculation)
+                    if (condition.VariableLeftType == ComponentDataType.LaborCostCalculation)
                     {
                         if (condition.VariableLeft is LaborCostCalculation)
                         {
@@ -309,7 +309,7 @@ namespace LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfigurati
             // are relinked the same way.
             foreach (var condition in category.Conditions)
             {
-                if (condition.VariableLeftType == ComponentDataType.Calculation)
+                if (condition.VariableLeftType == ComponentDataType.LaborCostCalculation)
                 {
                     if (condition.VariableLeft is LaborCostCalculation)
                     {

@@ -49,7 +49,7 @@ namespace LormeNix.Administration.BusinessLogic.OperationsCostsManagement
             get
             {
                 return from DataType dt in Enum.GetValues(typeof(DataType))
-                       where dt != DataType.String
+                       where dt != DataType.Text
                        select dt;
             }
         }

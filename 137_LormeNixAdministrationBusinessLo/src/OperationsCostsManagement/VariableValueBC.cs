@@ -90,7 +90,7 @@ namespace LormeNix.Administration.BusinessLogic.OperationsCostsManagement
             {
                 // Stops at the first structure that fails, so any structures after it get no
                 // defaults; earlier inserts are not rolled back here.
-                brokenRules = this.InsertDefaultVariableValues(transactionDbId, id, ApplyToLevel.Structures);
+                brokenRules = this.InsertDefaultVariableValues(transactionDbId, id, ApplyToLevel.Structure);
                 if (brokenRules != null && brokenRules.Any())
                     break;
             }

@@ -10,6 +10,7 @@ using LormeNix.Administration.Resources;
 using LormeNix.Administration.DataAccess.Scheduling;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.BC;
+using ProjectsAssociatesProvider = LormeNix.Common.BusinessLogic.ProjectsAssociatesProvider;
 
 namespace LormeNix.Administration.BusinessLogic.Scheduling
 {

@@ -24,7 +24,7 @@ namespace LormeNix.Administration.BusinessLogic.Services
             var manufacturingId = FindFacilityWithType(projectFacility, availableFacilities, FacilityTypes.Manufacturing);
             var shippingId = FindFacilityWithType(projectFacility, availableFacilities, FacilityTypes.Shipping);
 
-            AssignFacilityRelations(designId, manufacturingId, shippingId, orderTransaction.Id, FacilityRelationEntityType.Transaction, orderTransaction.FacilityRelations);
+            AssignFacilityRelations(designId, manufacturingId, shippingId, orderTransaction.Id, FacilityRelationEntityType.OrderTransaction, orderTransaction.FacilityRelations);
         }
 
         public void PushTransactionFacilityToStructure(Structure structure, OrderTransaction transaction)

@@ -202,7 +202,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
             // ConfigurationBlock, or the cast throws.
             NumberingSystem numberingSystem = new NumberingSystem
             {
-                SchemeType = isCreateNewReferenceScheme ? NumberingScheme.Reference : NumberingScheme.Sequence
+                SchemeType = isCreateNewReferenceScheme ? NumberingScheme.CreateNewReference : NumberingScheme.Sequence
                 , Threshold = 0.9m
                 , NumeringSystemSequenceType = NumberingSystemSequenceType.Sequence
                 , AlphaLength = 1
@@ -507,13 +507,13 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                         // not listed here leaves the id empty, and then nothing is saved.
                         switch (numberingSystem.UniquenessLevel)
                         {
-                            case NumberingSystemUniquenessLevel.Facility:
+                            case NumberingSystemUniquenessLevel.ConfigurationBlock:
                                 uniqueLevelId = numberingSystem.ConfigurationBlockId;
                                 break;
                             case NumberingSystemUniquenessLevel.Project:
                                 uniqueLevelId = (Guid)projectId;
                                 break;
-                            case NumberingSystemUniquenessLevel.OrderTransaction:
+                            case NumberingSystemUniquenessLevel.OT:
                                 uniqueLevelId = (Guid)otId;
                                 break;
                             case NumberingSystemUniquenessLevel.Structure:
@@ -870,7 +870,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
             {
                 switch (selectedRef.ReferenceItem.Name.ApplicationSelectionListItemType)
                 {
-                    case ApplicationSelectionListItemType.Business:
+                    case ApplicationSelectionListItemType.BusinessId:
                         reference += businessId;
                         break;
                     case ApplicationSelectionListItemType.Customer:
@@ -883,18 +883,18 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                         // The "00" format pads the day to two digits, so the 7th gives "07".
                         reference += referenceNumberDate.Value.Day.ToString(NumberStringFormat);
                         break;
-                    case ApplicationSelectionListItemType.Facility:
+                    case ApplicationSelectionListItemType.FacilityId:
                         reference += facilityId;
                         break;
-                    case ApplicationSelectionListItemType.Free:
+                    case ApplicationSelectionListItemType.TextValue:
                         reference += selectedRef.ItemValue;
                         break;
-                    case ApplicationSelectionListItemType.Year:
+                    case ApplicationSelectionListItemType.Last2DigitsOfYear:
                         string yearWith2Digits = referenceNumberDate.Value.Year.ToString();
                         // Keeps the last two digits of the year, so 2024 gives "24".
                         reference += yearWith2Digits.Substring(yearWith2Digits.Length - 2, 2);
                         break;
-                    case ApplicationSelectionListItemType.YearDigit:
+                    case ApplicationSelectionListItemType.LastDigitOfYear:
                         string yearDigit = referenceNumberDate.Value.Year.ToString();
                         // Keeps only the last digit of the year, so 2024 gives "4".
                         reference += yearDigit.Substring(yearDigit.Length - 1, 1);
@@ -902,27 +902,27 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
                     case ApplicationSelectionListItemType.Month:
                         reference += referenceNumberDate.Value.Month.ToString(NumberStringFormat);
                         break;
-                    case ApplicationSelectionListItemType.Quarter:
+                    case ApplicationSelectionListItemType.QuarterNumber:
                         // Integer division maps months 1-3 to quarter 1, 4-6 to 2, and so on.
                         // Example: May gives (5+2)/3 = 2.
                         reference += (((referenceNumberDate.Value.Month + 2) / 3)).ToString();
                         break;
-                    case ApplicationSelectionListItemType.ProjectCustomerReference:
+                    case ApplicationSelectionListItemType.ProjectReference:
                         reference += projectReference;
                         break;
-                    case ApplicationSelectionListItemType.SalesPerson:
+                    case ApplicationSelectionListItemType.SalesPersonAlias:
                         reference += salesPersonAlias;
                         break;
                     case ApplicationSelectionListItemType.SequenceNumber:
                         reference += sequenceNumber;
                         break;
-                    case ApplicationSelectionListItemType.OperatingCompany:
+                    case ApplicationSelectionListItemType.OperatingCompanyId:
                         reference += operatingCompanyId.ToString();
                         break;
                     case ApplicationSelectionListItemType.Seperator:
                         reference += selectedRef.ItemValue;
                         break;
-                    case ApplicationSelectionListItemType.OrderTransaction:
+                    case ApplicationSelectionListItemType.OrderTransactionReference:
                         reference += orderTransactionReference;
                         break;
                     case ApplicationSelectionListItemType.StructureReference:
@@ -957,7 +957,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
             // null, which means an empty alias is accepted.
             IEnumerable<ApplicationSelectionListItemType> numberingTypesList = numberingSystem.GetSelectedReferenceItems().Select(sr => sr.ReferenceItem.Name.ApplicationSelectionListItemType);
 
-            if (numberingTypesList.Contains(ApplicationSelectionListItemType.Facility)
+            if (numberingTypesList.Contains(ApplicationSelectionListItemType.FacilityId)
                     && facility == null)
             {
                 return false;
@@ -967,17 +967,17 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
             {
                 return false;
             }
-            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.SalesPerson)
+            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.SalesPersonAlias)
                     && salesPerson == null)
             {
                 return false;
             }
-            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.ProjectCustomerReference)
+            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.ProjectReference)
                     && string.IsNullOrWhiteSpace(projectReference))
             {
                 return false;
             }
-            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.OrderTransaction)
+            else if (numberingTypesList.Contains(ApplicationSelectionListItemType.OrderTransactionReference)
                     && string.IsNullOrWhiteSpace(orderTransactionReference))
             {
 

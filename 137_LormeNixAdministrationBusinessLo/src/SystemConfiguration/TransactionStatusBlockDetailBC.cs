@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.ApplicationConfiguration;
 using LormeNix.Infrastructure.BC;
+using LormeNix.Foundation.Validation;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.DataAccess.SystemConfiguration;
 using LormeNix.Common;
@@ -93,7 +94,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
             if (blockId != Guid.Empty && txnStatusDetailDAC != null)
             {
                 Type blockType = typeof(LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock);
-                resultList.AddRange(txnStatusDetailDAC.GetAllItems(blockType, blockId));
+                resultList.AddRange(txnStatusDetailDAC.GetAllItems(blockType, blockId).Cast<TransactionStatusBlockDetail>());
                 OrderTransactionRequiredPropertyBC reqPropsBC =
                 BCMapper.Instance.GetBC(this.DataContext, typeof(OrderTransactionRequiredProperty).Name)
                 as OrderTransactionRequiredPropertyBC;

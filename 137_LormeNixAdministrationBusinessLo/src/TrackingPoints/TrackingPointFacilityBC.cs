@@ -94,22 +94,22 @@ namespace LormeNix.Administration.BusinessLogic.TrackingPoints
         /// </summary>
         private static readonly Dictionary<Guid, DataType> _productionTrackingPointDataTypes = new Dictionary<Guid, DataType>
         {
-            { ProductionTrackingPoint_DateDeliveryRequested, DataType.DateTime },
-            { ProductionTrackingPoint_DateDeliveryScheduled, DataType.DateTime },
+            { ProductionTrackingPoint_DateDeliveryRequested, DataType.Date },
+            { ProductionTrackingPoint_DateDeliveryScheduled, DataType.Date },
             { ProductionTrackingPoint_LoadedToMVP, DataType.Boolean },
             { ProductionTrackingPoint_ReleaseToShop, DataType.Boolean },
             { ProductionTrackingPoint_AtSaw, DataType.Boolean },
             { ProductionTrackingPoint_SawComplete, DataType.Boolean },
             { ProductionTrackingPoint_AtTable, DataType.Boolean },
             { ProductionTrackingPoint_DeliveryOrderComplete, DataType.Boolean },
-            { ProductionTrackingPoint_BookingDate, DataType.DateTime },
-            { ProductionTrackingPoint_BookingStatusList, DataType.Code },
-            { ProductionTrackingPoint_BookingStateList, DataType.Code },
+            { ProductionTrackingPoint_BookingDate, DataType.Date },
+            { ProductionTrackingPoint_BookingStatusList, DataType.SelectionList },
+            { ProductionTrackingPoint_BookingStateList, DataType.SelectionList },
             { ProductionTrackingPoint_BookingDeliveredState, DataType.Boolean },
-            { ProductionTrackingPoint_DateDeliveryRequired, DataType.DateTime },
-            { ProductionTrackingPoint_DateInvoiceCreated, DataType.DateTime },
-            { ProductionTrackingPoint_DateInvoiceSent, DataType.DateTime },
-            { ProductionTrackingPoint_DateInvoicePaid, DataType.DateTime },
+            { ProductionTrackingPoint_DateDeliveryRequired, DataType.Date },
+            { ProductionTrackingPoint_DateInvoiceCreated, DataType.Date },
+            { ProductionTrackingPoint_DateInvoiceSent, DataType.Date },
+            { ProductionTrackingPoint_DateInvoicePaid, DataType.Date },
         };
 
         #endregion Private Data Members
@@ -335,11 +335,11 @@ namespace LormeNix.Administration.BusinessLogic.TrackingPoints
                             displayOptionIsEnabled = trackingPointFacility.TrackingPointDefinition.IsCompletedShown;
                             message = TrackingPointDefinitionProductionTrackingPointCheckBoxOptionRequired;
                             break;
-                        case DataType.DateTime:
+                        case DataType.Date:
                             displayOptionIsEnabled = trackingPointFacility.TrackingPointDefinition.IsDateShown;
                             message = TrackingPointDefinitionProductionTrackingPointDateOptionRequired;
                             break;
-                        case DataType.Code:
+                        case DataType.SelectionList:
                             // A selection list counts as enabled only when it is shown and also
                             // has a category. Shown with a null SelectionListCategoryId still
                             // breaks the rule.

@@ -207,7 +207,8 @@ namespace LormeNix.Administration.BusinessLogic.UserManagement
         }
         private IEnumerable<ContactModel> GetContactModelByCompany(Guid companyId, bool includeInactive)
         {
-            return MyDAC.GetContactInfoByCompanyId(companyId, includeInactive);
+            // The DAC's procedure takes the company alone and leaves includeInactive to it.
+            return MyDAC.GetContactInfoByCompanyId(companyId);
         }
 
         public override Type[] GetParentTypesForChildrenOfMasterContainer(Type masterContainerType)

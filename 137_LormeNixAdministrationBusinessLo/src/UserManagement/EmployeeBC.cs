@@ -8,6 +8,7 @@ using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessLogic.ProjectsAssociatesProvider;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Administration.BusinessLogic.UserManagement

@@ -13,6 +13,9 @@ namespace LormeNix.Common.BusinessEntities.ContactInformation
         Employee,
         CompanyProfile,
         PurchaseOrder,
-        SalesOrder
+        SalesOrder,
+        // The billing and shipping addresses that the postal address business controller (part 137) reads.
+        Billing,
+        Shipping
     }
 }

@@ -390,6 +390,10 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       // Data type of a whole number from 0 to 255 (the data-type range checks, part 122)
       Byte,
       // The note type of a custom order note (part 179), appended.
-      Custom
+      Custom,
+      // A separator and the internal update date and time of a numbering reference (part 137), appended.
+      Seperator,
+      UpdateInternalDate,
+      UpdateInternalTime
    }
 }

@@ -1,0 +1,10 @@
+namespace LormeNix.Common.Exceptions
+{
+    /// <summary>
+    /// The numbering system business controller (part 137) imports this namespace and uses none of
+    /// its types. This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
