@@ -54,16 +54,33 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		GroupOfStructuresStructure = 16,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_GroupOfTransactionsTransaction", typeof(Resource))]
 		GroupOfTransactionsTransaction = 17,
+		// The owner and scheduling levels that the project management DACs (part 117) read; appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Entity", typeof(Resource))]
+		Entity = 18,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StructureGroup", typeof(Resource))]
+		StructureGroup = 19,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_FrameGroups", typeof(Resource))]
+		FrameGroups = 20,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_DeliveryGroup", typeof(Resource))]
+		DeliveryGroup = 21,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_AddressReleaseGroup", typeof(Resource))]
+		AddressReleaseGroup = 22,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SmartGroup", typeof(Resource))]
+		SmartGroup = 23,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_JobWalk", typeof(Resource))]
+		JobWalk = 24,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Group", typeof(Resource))]
+		Group = 25,
 		// The group tracking point levels and no level, as the tracking point and calendar business controllers (part 137) read them; appended.
 		[LocalizableDescription("EnumDescription_BusinessObjectType_ClientProject", typeof(Resource))]
-		ClientProject = 18,
+		ClientProject = 26,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Package", typeof(Resource))]
-		Package = 19,
+		Package = 27,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Unit", typeof(Resource))]
-		Unit = 20,
+		Unit = 28,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Outlailer", typeof(Resource))]
-		Outlailer = 21,
+		Outlailer = 29,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_None", typeof(Resource))]
-		None = 22
+		None = 30
 	}
 }
