@@ -28,14 +28,6 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         {
         }
 
-        /// <summary>
-        /// A length with no bounds.
-        /// </summary>
-        public Distance(float value) :
-            this(value, float.MinValue, float.MaxValue)
-        {
-        }
-
         public Distance(float value, float minValue, float maxValue, LengthMeasurementUnit dataUnits) :
             base(value, minValue, maxValue, dataUnits)
         {
