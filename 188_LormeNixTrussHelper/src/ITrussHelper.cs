@@ -16,6 +16,9 @@ using LormeNix.TrussBase;
 
 namespace LormeNix.TrussHelper;
 
+// LormeNix.BuildingCode (a namespace) would hide the building code enumeration here.
+using BuildingCode = LormeNix.Defaults.BuildingCode;
+
 /// <summary>
 /// Helper functions that interact with a Truss
 /// </summary>

@@ -1,0 +1,10 @@
+namespace LormeNix.TrussBase
+{
+	/// <summary>
+	/// How much of a truss's design results is kept when it is saved; its values come with the truss
+	/// (part 168), which reads them.
+	/// </summary>
+	public enum SaveTrussDesignResultMode
+	{
+	}
+}
