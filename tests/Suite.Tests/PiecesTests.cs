@@ -40,6 +40,7 @@ namespace Suite.Tests
             public string Description => "";
             public bool IsObsolete => false;
             public PointF[] Polygon { get; set; }
+            public float Depth => 0f;
         }
 
         private static PosiInfo Posi(Location side)
