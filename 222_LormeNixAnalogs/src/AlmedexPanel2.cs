@@ -73,7 +73,7 @@ namespace LormeNix.Analogs
 		public virtual void Initialize()
 		{
 			iPanelNo = 99;
-			iLeft_or_Right = Location.LEFT;
+			iLeft_or_Right = Location.Left;
 			iTypeDesign = PanelDesignType.UNDESIGNED;
 			iTypeLoading = PanelLoadingType.PARTIAL;
 		}

@@ -91,8 +91,6 @@ namespace LormeNix.Geometry.Utilities
 		TOP = Top,
 
 		BOTTOM = Bottom,
-		// The truss analog's (part 222) name for the left side of a panel.
-		LEFT = Left,
 		// Read by the North American building codes (part 226): where wind acts on a truss part.
 		ExteriorRoof = 0x80,
 		OutwardFacing = 0x100
