@@ -4,10 +4,18 @@ using System.Collections;
 namespace Daldaren.Shared
 {
     /// <summary>
-    /// The kind of view a command is asked about.
+    /// The kind of view a command is asked about; views combine as flags where an entity is valid
+    /// in several (ValidViewType).
     /// </summary>
+    [Flags]
     public enum ViewType
     {
+        Graphics3D = 1,
+        Elevation = 2,
+        WallPanels = 4,
+        Wallpanels_Stacking = 8,
+        StackingHelper = 16,
+        MappingBundle3D = 32
     }
 
     /// <summary>

@@ -128,6 +128,90 @@ namespace Daldaren.Unity
     }
 }
 
+namespace Daldaren.Shared.BOM
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties.Options.ElevationPricing
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties.Trusses
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.Entities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.Entities.Floorwall
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.Entities.Trusses
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.Entities.Trusses.FloorTrussesLogic
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.ModelData
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.ModelData.Elevations
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.ModelData.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.ModelData.Pieces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.Graphics2D
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
 // The same for these namespaces of other LormeNix products' parts.
 
 namespace LormeNix.BuilderProducts.Common

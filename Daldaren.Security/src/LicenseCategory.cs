@@ -14,5 +14,6 @@ namespace Daldaren.Security
         CategoryLeftAppShellAdvanced,
         ComponentSymbol,
         MiscHangerList,
+        DevelopmentKit,
     }
 }

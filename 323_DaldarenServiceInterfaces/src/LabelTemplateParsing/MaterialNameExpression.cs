@@ -1,6 +1,7 @@
 namespace Daldaren.ServiceInterfaces.LabelTemplateParsing
 {
     using System;
+    using Daldaren.ExpressionParsing;
     using Daldaren.Shared.DisplayProperties;
 
     /// <summary>

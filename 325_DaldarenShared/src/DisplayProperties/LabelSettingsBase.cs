@@ -68,6 +68,46 @@ namespace Daldaren.Shared.DisplayProperties
         public const string ConsolidatedSequence = "%ConsolidatedSequence%";
         public const string GroupQuantity = "%GroupQuantity%";
         public const string EntityLabel = "%EntityLabel%";
+        public const string Depth = "%Depth%";
+        public const string ActualDepth = "%ActualDepth%";
+        public const string Width = "%Width%";
+        public const string ActualWidth = "%ActualWidth%";
+        public const string Grade = "%Grade%";
+        public const string Condition = "%Condition%";
+        public const string Species = "%Species%";
+        public const string Treatment = "%Treatment%";
+        public const string Material = "%Material%";
+        public const string RoundedLength = "%RoundedLength%";
+        public const string ExactLength = "%ExactLength%";
+        public const string MaterialPlank = "%MaterialPlank%";
+        public const string MaterialSeries = "%MaterialSeries%";
+        public const string Thinned = "%Thinned%";
+        public const string MemberLabel = "%MemberLabel%";
+        public const string Size = "%Size%";
+        public const string MemberName = "%MemberName%";
+        public const string Quantity = "%Quantity%";
+        public const string QuantityPrefix = "%QuantityPrefix%";
+        public const string QuantitySuffix = "%QuantitySuffix%";
+        public const string Ply = "%Ply%";
+    }
+
+    /// <summary>
+    /// Finds the stored tokens (%Name%) in a label template.
+    /// </summary>
+    public static class InternalTokenHelper
+    {
+        /// <summary>
+        /// The tokens in the text, in order, each as written (with its percent signs).
+        /// </summary>
+        public static List<string> GetNewInternalTokensInString(string text)
+        {
+            List<string> tokens = new List<string>();
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(text ?? string.Empty, "%[A-Za-z0-9_]+%"))
+            {
+                tokens.Add(match.Value);
+            }
+            return tokens;
+        }
     }
 
     /// <summary>

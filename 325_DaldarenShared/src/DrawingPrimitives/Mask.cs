@@ -1,6 +1,6 @@
 using System;
 
-namespace Daldaren.Shared.DrawingPrimitives
+namespace Daldaren.Shared
 {
     /// <summary>
     /// The display switches a primitive belongs to, as bits; a drawing shows a primitive when its

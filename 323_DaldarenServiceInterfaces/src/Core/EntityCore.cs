@@ -1,0 +1,370 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Daldaren.Shared;
+
+// The Daldaren entity core that no part declares and the parts above this assembly (entities,
+// managers, the program) build on: written from the callers in this assembly, with only the
+// members they call.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An object of a job's model.
+    /// </summary>
+    public interface IEntity
+    {
+    }
+
+    /// <summary>
+    /// An entity that holds other entities.
+    /// </summary>
+    public interface IEntityParent
+    {
+    }
+
+    /// <summary>
+    /// An entity that holds entities it manages itself.
+    /// </summary>
+    public interface IEntityContainer
+    {
+    }
+
+    /// <summary>
+    /// An entity that carries a label.
+    /// </summary>
+    public interface IEntityLabel
+    {
+    }
+
+    /// <summary>
+    /// An entity that carries several labels.
+    /// </summary>
+    public interface IContainsMultipleLabels
+    {
+    }
+
+    /// <summary>
+    /// An entity whose label is shown in elevations.
+    /// </summary>
+    public interface IElevationLabelEntity
+    {
+    }
+
+    /// <summary>
+    /// An entity the user can select.
+    /// </summary>
+    public interface ISelectable
+    {
+    }
+
+    /// <summary>
+    /// An entity that draws itself into the views.
+    /// </summary>
+    public interface IDraw
+    {
+    }
+
+    /// <summary>
+    /// An entity that can be dragged and dropped to move it.
+    /// </summary>
+    public interface IDragDropMove
+    {
+    }
+
+    /// <summary>
+    /// An entity that can be dimensioned automatically.
+    /// </summary>
+    public interface IAutoDimensionable
+    {
+    }
+
+    /// <summary>
+    /// An entity that draws its orthogonal connections.
+    /// </summary>
+    public interface IDrawOrthogonalConnections
+    {
+    }
+
+    /// <summary>
+    /// A bearing of the model.
+    /// </summary>
+    public interface IBearing
+    {
+    }
+
+    /// <summary>
+    /// The connections of a job.
+    /// </summary>
+    public interface IConnectionList
+    {
+    }
+
+    /// <summary>
+    /// The entities changed by an edit.
+    /// </summary>
+    public interface IChangedEntitiesArray
+    {
+    }
+
+    /// <summary>
+    /// A member of a wood wall that comes from outside the wall.
+    /// </summary>
+    public interface IExternalWoodWallMember
+    {
+    }
+
+    /// <summary>
+    /// A component of a wood wall that comes from outside the wall.
+    /// </summary>
+    public interface IExternalWoodWallComponent
+    {
+    }
+
+    /// <summary>
+    /// A job (its model and settings).
+    /// </summary>
+    public interface IJob
+    {
+    }
+
+    /// <summary>
+    /// The program's access to the open jobs.
+    /// </summary>
+    public interface IJobPortalEx
+    {
+    }
+
+    /// <summary>
+    /// A record of the entities an edit changed.
+    /// </summary>
+    public interface IEntityChangeToken
+    {
+    }
+
+    /// <summary>
+    /// The part of a change record that the user interface reads.
+    /// </summary>
+    public interface IEntityChangeTokenUI
+    {
+    }
+
+    /// <summary>
+    /// How an entity changed.
+    /// </summary>
+    public enum EntityChangeType
+    {
+        None
+    }
+
+    /// <summary>
+    /// What was done to an entity.
+    /// </summary>
+    public enum EntityAction
+    {
+        Created,
+        Edited,
+        Deleted
+    }
+
+    /// <summary>
+    /// The kinds (families) of entities.
+    /// </summary>
+    public enum FamilyType
+    {
+        Wall,
+        SnowZone,
+        WindZone
+    }
+
+    /// <summary>
+    /// The lines (display switches) of a wall's portals.
+    /// </summary>
+    [Flags]
+    public enum PortalLineID
+    {
+        StackedPortal = 0x01,
+        StackedPortalLabel = 0x02
+    }
+
+    /// <summary>
+    /// The lines (display switches) of a wall's openings.
+    /// </summary>
+    [Flags]
+    public enum WallOpeningLineID
+    {
+        StackedOpening = 0x01,
+        StackedOpeningLabel = 0x02
+    }
+
+    /// <summary>
+    /// A collection of entities.
+    /// </summary>
+    [Serializable]
+    public class EntityCollection : CollectionBase
+    {
+    }
+
+    /// <summary>
+    /// The base of the model's entities.
+    /// </summary>
+    [Serializable]
+    public abstract class EntityBase
+    {
+    }
+
+    /// <summary>
+    /// The base of the managers that hold a job's entities of one kind.
+    /// </summary>
+    public abstract class EntityManagerBase
+    {
+    }
+
+    /// <summary>
+    /// The manager of a kind of label.
+    /// </summary>
+    public interface ILabelManager
+    {
+    }
+
+    /// <summary>
+    /// A command of the program.
+    /// </summary>
+    public abstract class BaseCommand
+    {
+    }
+
+    /// <summary>
+    /// What a pick in a view hit.
+    /// </summary>
+    public class HitTestDetail
+    {
+    }
+
+    /// <summary>
+    /// The hits of a pick.
+    /// </summary>
+    public class HitTestDetailCollection : CollectionBase
+    {
+    }
+
+    /// <summary>
+    /// Routes the program's views.
+    /// </summary>
+    public interface IViewRouter
+    {
+    }
+
+    /// <summary>
+    /// Routes the program's views (extended).
+    /// </summary>
+    public interface IViewRouterEx : IViewRouter
+    {
+    }
+
+    /// <summary>
+    /// Presents a view.
+    /// </summary>
+    public interface IViewPresenter
+    {
+    }
+
+    /// <summary>
+    /// The views in which an entity or line is shown.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public sealed class ValidViewTypeAttribute : Attribute
+    {
+        public ValidViewTypeAttribute(ViewType viewType)
+        {
+            ViewType = viewType;
+        }
+
+        public ViewType ViewType { get; }
+    }
+
+    /// <summary>
+    /// A line that has no display switch of its own.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class NoSwitchAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// A line that has no colour of its own.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class NoColorAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// A line whose display switch starts off.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SwitchOffByDefaultAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The categories of display switches.
+    /// </summary>
+    public enum SwitchCategory
+    {
+        Tag
+    }
+
+    /// <summary>
+    /// The subcategories of display switches.
+    /// </summary>
+    public enum SwitchSubCategory
+    {
+        BundleTag
+    }
+
+    /// <summary>
+    /// The category and subcategory a line's display switch is listed under.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SwitchCategoryAttribute : Attribute
+    {
+        public SwitchCategoryAttribute(SwitchCategory category, SwitchSubCategory subCategory)
+        {
+            Category = category;
+            SubCategory = subCategory;
+        }
+
+        public SwitchCategory Category { get; }
+
+        public SwitchSubCategory SubCategory { get; }
+    }
+
+    /// <summary>
+    /// The lines that follow a line's display switch: lines of the same enumeration, or of another
+    /// family's enumeration.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class SlaveLineIDsAttribute : Attribute
+    {
+        public SlaveLineIDsAttribute(Type lineIdType, string[] lineIds)
+            : this(null, null, lineIdType, lineIds)
+        {
+        }
+
+        public SlaveLineIDsAttribute(Type familyType, string family, Type lineIdType, string[] lineIds)
+        {
+            FamilyType = familyType;
+            Family = family;
+            LineIDType = lineIdType;
+            LineIDs = lineIds;
+        }
+
+        public Type FamilyType { get; }
+
+        public string Family { get; }
+
+        public Type LineIDType { get; }
+
+        public string[] LineIDs { get; }
+    }
+}
