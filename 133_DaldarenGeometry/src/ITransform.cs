@@ -5,6 +5,7 @@ namespace Daldaren.Geometry
     /// </summary>
     public interface ITransform
     {
+        FPoint TransformPoint(FPoint pt);
     }
 
     /// <summary>

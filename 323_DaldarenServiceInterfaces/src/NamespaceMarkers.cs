@@ -99,13 +99,6 @@ namespace Daldaren.TrussModel
     }
 }
 
-namespace Daldaren.Units
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Defaults
 {
     internal static class NamespaceMarker

@@ -9,7 +9,6 @@ using Daldaren.Material;
 using Daldaren.ServiceInterfaces.TrussModel;
 using Daldaren.Truss.Helper.Interfaces;
 using Daldaren.TrussModel;
-using Daldaren.Units;
 using Daldaren.Utility;
 
 namespace Daldaren.ServiceInterfaces

@@ -24,6 +24,61 @@ namespace Daldaren.Shared
     [Serializable]
     public class CommandArray : CollectionBase
     {
+        /// <summary>
+        /// Adds the command when the licence holds the option it needs; an unlicensed command is
+        /// not added. Returns whether it was.
+        /// </summary>
+        public bool LicensedAdd(Daldaren.Security.LicenseCategory licenseCategory, Command command)
+        {
+            if (!Daldaren.Security.SecurityChecker.IsOptionSelected(licenseCategory))
+                return false;
+            List.Add(command);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A command of the program, with the state its menu item and button show.
+    /// </summary>
+    [Serializable]
+    public class Command
+    {
+        public bool Visible { get; set; }
+
+        public bool Enabled { get; set; }
+    }
+
+    /// <summary>
+    /// A command that resolves an error of the model, offered when the error is selected.
+    /// </summary>
+    [Serializable]
+    public class ErrorResolveCommand : Command
+    {
+        /// <summary>
+        /// The errors a command resolves.
+        /// </summary>
+        public enum ErrorSolutions
+        {
+            AttachWalls,
+            StudConnected,
+            PostInterferenceWithStud
+        }
+
+        public ErrorSolutions ErrorType { get; set; }
+    }
+
+    /// <summary>
+    /// An input of the user (a key, a mouse event) that a command reads.
+    /// </summary>
+    public class UserInput
+    {
+    }
+
+    /// <summary>
+    /// A group of the search-and-view model data.
+    /// </summary>
+    public class ModelDataGroup
+    {
     }
 
     /// <summary>
@@ -45,13 +100,17 @@ namespace Daldaren.Shared
         public class MessageSettings
         {
             /// <summary>
-            /// The buttons a message shows (ShowOKCancel) and the one the user chose (OK, Cancel).
+            /// The buttons a message shows (ShowOKCancel, YesNo) and the one the user chose (OK,
+            /// Cancel, Yes, No).
             /// </summary>
             public enum MessageButtons
             {
                 OK,
                 Cancel,
-                ShowOKCancel
+                ShowOKCancel,
+                YesNo,
+                Yes,
+                No
             }
         }
     }

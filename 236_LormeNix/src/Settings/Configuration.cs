@@ -59,6 +59,7 @@ namespace LormeNix.Settings
     ENGLISH = (1L << 34),
     Structure = (1L << 35),
     GarveMex = (1L << 36),
+    LumberTalk = (1L << 37),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

@@ -13,6 +13,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IEntity
     {
+        /// <summary>
+        /// The entity that holds this one, if any.
+        /// </summary>
+        IEntityParent Parent { get; set; }
     }
 
     /// <summary>
@@ -76,6 +80,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IAutoDimensionable
     {
+        /// <summary>
+        /// The entities it holds (its dimension settings among them).
+        /// </summary>
+        EntityCollection Entities { get; }
     }
 
     /// <summary>
@@ -83,6 +91,22 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IDrawOrthogonalConnections
     {
+    }
+
+    /// <summary>
+    /// An entity that makes its orthogonal connections.
+    /// </summary>
+    public interface ICreateOrthogonalConnections
+    {
+    }
+
+    /// <summary>
+    /// How connectors are designed: allowable stress or limit states design.
+    /// </summary>
+    public enum ConnectorDesignMethod
+    {
+        ASD,
+        LSD
     }
 
     /// <summary>
@@ -125,6 +149,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IJob
     {
+        /// <summary>
+        /// The job file's full path.
+        /// </summary>
+        string FullPath { get; }
     }
 
     /// <summary>
@@ -132,6 +160,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IJobPortalEx
     {
+        /// <summary>
+        /// The current job.
+        /// </summary>
+        IJob Job { get; }
     }
 
     /// <summary>
@@ -202,14 +234,79 @@ namespace Daldaren.ServiceInterfaces
     [Serializable]
     public class EntityCollection : CollectionBase
     {
+        public int Add(IEntity entity)
+        {
+            return List.Add(entity);
+        }
+
+        public bool Contains(IEntity entity)
+        {
+            return List.Contains(entity);
+        }
+
+        /// <summary>
+        /// Removes the entity; false when it was not in the collection.
+        /// </summary>
+        public bool Remove(IEntity entity)
+        {
+            if (!List.Contains(entity))
+                return false;
+            List.Remove(entity);
+            return true;
+        }
+
+        public IEntity this[int index]
+        {
+            get { return (IEntity)List[index]; }
+        }
     }
 
     /// <summary>
-    /// The base of the model's entities.
+    /// The base of the model's entities: its name and family, the entity that holds it, and the
+    /// notices a holder gets when entities are added to it or removed.
     /// </summary>
     [Serializable]
-    public abstract class EntityBase
+    public abstract class EntityBase : IEntity
     {
+        protected EntityBase()
+        {
+            ID = Guid.NewGuid();
+        }
+
+        protected EntityBase(EntityBase toCopy)
+        {
+            ID = Guid.NewGuid();
+            Parent = toCopy.Parent;
+        }
+
+        /// <summary>
+        /// The entity's identity; a copy gets its own.
+        /// </summary>
+        public Guid ID { get; set; }
+
+        public IEntityParent Parent { get; set; }
+
+        public abstract string EntityName { get; }
+
+        public abstract string EntityTypeName { get; }
+
+        protected abstract FamilyType FamilyType { get; }
+
+        protected abstract string FamilyTypeImageLocalName { get; }
+
+        /// <summary>
+        /// Called when an entity has been added to this one.
+        /// </summary>
+        protected virtual void EntityAdded(IEntity entity)
+        {
+        }
+
+        /// <summary>
+        /// Called when an entity has been removed from this one.
+        /// </summary>
+        protected virtual void EntityRemoved(IEntity entity)
+        {
+        }
     }
 
     /// <summary>
@@ -217,6 +314,31 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public abstract class EntityManagerBase
     {
+        /// <summary>
+        /// The program's access to the jobs, handed to the manager when the program starts it.
+        /// </summary>
+        public IJobPortalEx JobPortal { get; set; }
+
+        /// <summary>
+        /// The commands the manager offers (those the licence allows).
+        /// </summary>
+        public CommandArray AllValidCommands { get; } = new CommandArray();
+    }
+
+    /// <summary>
+    /// Compares objects by reference, whatever their own equality says.
+    /// </summary>
+    public sealed class ObjectReferenceComparer<T> : IEqualityComparer<T> where T : class
+    {
+        public bool Equals(T x, T y)
+        {
+            return ReferenceEquals(x, y);
+        }
+
+        public int GetHashCode(T obj)
+        {
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
+        }
     }
 
     /// <summary>
@@ -231,6 +353,20 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public abstract class BaseCommand
     {
+        /// <summary>
+        /// Starts the command in the given view; false when it can't run.
+        /// </summary>
+        public abstract bool StartCommand(ViewType viewType);
+
+        /// <summary>
+        /// The next step of the command (what it asks or shows).
+        /// </summary>
+        public abstract CommandStep GetNextCommandStep();
+
+        /// <summary>
+        /// Sets the command's menu item and button state.
+        /// </summary>
+        public abstract void UpdateUIClues(Command cmd, IUICommandArgs args);
     }
 
     /// <summary>
@@ -344,14 +480,14 @@ namespace Daldaren.ServiceInterfaces
     /// family's enumeration.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SlaveLineIDsAttribute : Attribute
+    public sealed class SlaveLineIDs : Attribute
     {
-        public SlaveLineIDsAttribute(Type lineIdType, string[] lineIds)
+        public SlaveLineIDs(Type lineIdType, string[] lineIds)
             : this(null, null, lineIdType, lineIds)
         {
         }
 
-        public SlaveLineIDsAttribute(Type familyType, string family, Type lineIdType, string[] lineIds)
+        public SlaveLineIDs(Type familyType, string family, Type lineIdType, string[] lineIds)
         {
             FamilyType = familyType;
             Family = family;

@@ -23,6 +23,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ITrussDesignData
     {
+        /// <summary>
+        /// Whether the truss is one of the production trusses.
+        /// </summary>
+        bool IsProductionTruss { get; }
     }
 
     /// <summary>
@@ -57,8 +61,43 @@ namespace Daldaren.ServiceInterfaces
     /// The base of the zones that carry a pressure (snow, wind).
     /// </summary>
     [Serializable]
-    public class PressureZoneEntity
+    public abstract class PressureZoneEntity : EntityBase, System.Runtime.Serialization.ISerializable
     {
+        protected PressureZoneEntity(Daldaren.Geometry.Polygon3DImmutable polygon, IPressureCase[] pressureCases, EntityCollection supporters)
+        {
+            Polygon = polygon;
+            PressureCases = pressureCases;
+            Supporters = supporters;
+        }
+
+        protected PressureZoneEntity(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            Polygon = (Daldaren.Geometry.Polygon3DImmutable)info.GetValue("Polygon", typeof(Daldaren.Geometry.Polygon3DImmutable));
+            PressureCases = (IPressureCase[])info.GetValue("PressureCases", typeof(IPressureCase[]));
+            Supporters = (EntityCollection)info.GetValue("Supporters", typeof(EntityCollection));
+        }
+
+        public virtual void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            info.AddValue("Polygon", Polygon);
+            info.AddValue("PressureCases", PressureCases);
+            info.AddValue("Supporters", Supporters);
+        }
+
+        /// <summary>
+        /// The zone's outline.
+        /// </summary>
+        public Daldaren.Geometry.Polygon3DImmutable Polygon { get; }
+
+        /// <summary>
+        /// The pressures on the zone.
+        /// </summary>
+        public IPressureCase[] PressureCases { get; }
+
+        /// <summary>
+        /// The entities that carry the zone.
+        /// </summary>
+        public EntityCollection Supporters { get; }
     }
 }
 
@@ -173,6 +212,20 @@ namespace Daldaren.ServiceInterfaces.ApplicationUI
     /// </summary>
     public interface IFileCommandHandler
     {
+        /// <summary>
+        /// Whether a job is open.
+        /// </summary>
+        bool HasValidJobOpen();
+
+        /// <summary>
+        /// Stops the command that is running.
+        /// </summary>
+        void AbortCommand();
+
+        /// <summary>
+        /// Closes the program.
+        /// </summary>
+        void CloseApplication();
     }
 }
 
@@ -195,10 +248,7 @@ namespace Daldaren.ServiceInterfaces.FabricationView
 
 namespace Daldaren.ServiceInterfaces.OrthogonalConnection
 {
-    /// <summary>
-    /// An entity that makes its orthogonal connections.
-    /// </summary>
-    public interface ICreateOrthogonalConnections
+    internal static class NamespaceMarker
     {
     }
 }
@@ -248,6 +298,18 @@ namespace Daldaren.ServiceInterfaces.Importing.IFCConversionParameters
     [Serializable]
     public class IFCConversionArgsBase
     {
+        /// <summary>
+        /// The kind of object the conversion imports.
+        /// </summary>
+        public ImportObjectType ObjectType { get; set; }
+    }
+
+    /// <summary>
+    /// The kinds of object an IFC conversion imports.
+    /// </summary>
+    public enum ImportObjectType
+    {
+        CADElement
     }
 }
 
@@ -257,7 +319,86 @@ namespace LormeNix.Utilities.XmlComparison
     /// The base of values compared as XML.
     /// </summary>
     [Serializable]
-    public class XmlComparableBase
+    public abstract class XmlComparableBase
+    {
+        /// <summary>
+        /// The name the value is compared and listed under.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// A float's part of a hash code.
+        /// </summary>
+        protected int HashFloat(float value)
+        {
+            return value.GetHashCode();
+        }
+
+        /// <summary>
+        /// Whether the other value holds the same content.
+        /// </summary>
+        public abstract bool ContentEquals(XmlComparableBase comparable);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An error or warning that the hub reports on a job.
+    /// </summary>
+    [Serializable]
+    public class HubErrorAndWarning
+    {
+    }
+
+    /// <summary>
+    /// The settings of a holdown connector.
+    /// </summary>
+    [Serializable]
+    public class HoldownConnectorProperties
+    {
+    }
+
+    /// <summary>
+    /// The settings of a holdown connector's component outside the wall.
+    /// </summary>
+    [Serializable]
+    public class HoldownConnectorComponentProperties
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.AutoDimension
+{
+    /// <summary>
+    /// The truss dimension settings an entity carries.
+    /// </summary>
+    [Serializable]
+    public class TrussDimensionSettingsEntity
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.SearchAndView
+{
+    /// <summary>
+    /// An item of the search-and-view model data.
+    /// </summary>
+    public class ModelData
+    {
+    }
+
+    /// <summary>
+    /// The material of an item of the search-and-view model data.
+    /// </summary>
+    public class ModelDataMaterial
+    {
+    }
+
+    /// <summary>
+    /// The page of model data that a provider has moved to.
+    /// </summary>
+    public class ModelDataPageChangedEventArgs : EventArgs
     {
     }
 }

@@ -5,6 +5,7 @@ namespace Daldaren.ServiceInterfaces.Options
     using System.Drawing;
     using Geometry;
     using Shared;
+    using Shared.DrawingPrimitives;
 
     /// <summary>
     /// Object holding the entire grid (rows and columns) in review mode.  The container inserts a <see cref="IOptionReviewGridSingleRowContainer"/>

@@ -7,7 +7,7 @@ namespace Daldaren.ServiceInterfaces.Options
     /// This object represents a single material line, as well its differential (how much it adds/subtracts from the total cost) due to options
     /// being active.  Each material line may theoretically be modified by multiple options.  Options correlate to this differential.
     /// </summary>
-    public class OptionMaterialDifferential
+    public partial class OptionMaterialDifferential
     {
         /// <summary>
         /// Indexes the incoming truss array 

@@ -10,7 +10,7 @@ namespace Daldaren.ServiceInterfaces.Options
 	/// Materials added and removed by one option, in consolidated and raw forms, with the flags
 	/// saying which forms were requested.
 	/// </summary>
-	public class OptionMaterialDifferential
+	public partial class OptionMaterialDifferential
 	{
 		private string optionName;
 
@@ -36,12 +36,12 @@ namespace Daldaren.ServiceInterfaces.Options
 		{
 			// A bit test: true whenever the RequestConsolidatedMaterials bit is set, whatever
 			// other bits are present.
-			get { return (differentialFlags & OptionMaterialDifferentialFlags.RequestConsolidatedMaterials) > 0; }
+			get { return (differentialFlags & OptionMaterialDifferentialFlags.ConsolidatedMaterialData) > 0; }
 		}
 
 		public bool HasRawMaterials
 		{
-			get { return (differentialFlags & OptionMaterialDifferentialFlags.RequestRawMaterials) > 0; }
+			get { return (differentialFlags & OptionMaterialDifferentialFlags.RawMemberMaterials) > 0; }
 		}
 
 		public List<IMaterialData> MaterialsAdded

@@ -4,7 +4,7 @@ using System.IO;
 using LormeNix.Configuration;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep.MessageSettings;
+using static Daldaren.Shared.CommandStep.MessageSettings;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Properties.UserDefinedCommand;
 using Daldaren.Shared.Properties.UserDefinedCommand.DataMoverCommand;

@@ -15,7 +15,7 @@ namespace Daldaren.ServiceInterfaces.UserDefinedCommand
         {
             switch(info.Action)
             {
-                case UserDefinedAction.DataMover:
+                case UserDefinedAction.ExecuteDataMover:
                     return new DataMoverUserDefinedCommand(info, handler);
                 default:
                     return null;

@@ -10,7 +10,8 @@ namespace Daldaren.Shared.DisplayProperties
     {
         public enum PriorityLevel
         {
-            High
+            High,
+            YesNo
         }
     }
 
@@ -21,10 +22,12 @@ namespace Daldaren.Shared.DisplayProperties
     {
         /// <summary>
         /// Shows the message with the buttons asked for and returns the one chosen (OK when the
-        /// message shows OK alone).
+        /// message shows OK alone; Yes or No for YesNo).
         /// </summary>
         public static MessageButtons ShowMessage(WarningProperties.PriorityLevel level, string text, string caption, MessageButtons buttons, string messageId)
         {
+            if (buttons == MessageButtons.YesNo)
+                return MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes ? MessageButtons.Yes : MessageButtons.No;
             MessageBoxButtons boxButtons = buttons == MessageButtons.ShowOKCancel ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK;
             DialogResult result = MessageBox.Show(text, caption, boxButtons, MessageBoxIcon.Warning);
             return result == DialogResult.OK ? MessageButtons.OK : MessageButtons.Cancel;

@@ -173,6 +173,18 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
+    /// What an entity is asked to draw into a view's drawing buffer; Default asks for its usual
+    /// drawing.
+    /// </summary>
+    public class DrawingBufferArgs
+    {
+        public static DrawingBufferArgs Default
+        {
+            get { return new DrawingBufferArgs(); }
+        }
+    }
+
+    /// <summary>
     /// The switches a view shows (its overall mask).
     /// </summary>
     public class VisibilityChecker

@@ -9,12 +9,15 @@ using LormeNix.DisplayProperties;
 namespace Daldaren.Shared.DisplayProperties.Options
 {
     /// <summary>
-    /// The kind of an option detail: an elevation (which holds combos) or a combo.
+    /// The kind of an option detail: an elevation (which holds combos), a combo, a plan part or an
+    /// option.
     /// </summary>
     public enum OptionType
     {
         Elevation,
-        Combo
+        Combo,
+        PlanPart,
+        Option
     }
 }
 
