@@ -49,25 +49,6 @@ namespace Daldaren.Shared
     }
 
     /// <summary>
-    /// A command that resolves an error of the model, offered when the error is selected.
-    /// </summary>
-    [Serializable]
-    public class ErrorResolveCommand : Command
-    {
-        /// <summary>
-        /// The errors a command resolves.
-        /// </summary>
-        public enum ErrorSolutions
-        {
-            AttachWalls,
-            StudConnected,
-            PostInterferenceWithStud
-        }
-
-        public ErrorSolutions ErrorType { get; set; }
-    }
-
-    /// <summary>
     /// An input of the user (a key, a mouse event) that a command reads.
     /// </summary>
     public class UserInput

@@ -16,7 +16,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entity that holds this one, if any.
         /// </summary>
-        IEntityParent Parent { get; set; }
+        IEntityParent Parent { get; }
     }
 
     /// <summary>
@@ -100,14 +100,6 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
-    /// <summary>
-    /// How connectors are designed: allowable stress or limit states design.
-    /// </summary>
-    public enum ConnectorDesignMethod
-    {
-        ASD,
-        LSD
-    }
 
     /// <summary>
     /// A bearing of the model.
@@ -189,16 +181,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// What was done to an entity.
-    /// </summary>
-    public enum EntityAction
-    {
-        Created,
-        Edited,
-        Deleted
-    }
-
-    /// <summary>
     /// The kinds (families) of entities.
     /// </summary>
     public enum FamilyType
@@ -234,36 +216,10 @@ namespace Daldaren.ServiceInterfaces
     [Serializable]
     public class EntityCollection : CollectionBase
     {
-        public int Add(IEntity entity)
-        {
-            return List.Add(entity);
-        }
-
-        public bool Contains(IEntity entity)
-        {
-            return List.Contains(entity);
-        }
-
-        /// <summary>
-        /// Removes the entity; false when it was not in the collection.
-        /// </summary>
-        public bool Remove(IEntity entity)
-        {
-            if (!List.Contains(entity))
-                return false;
-            List.Remove(entity);
-            return true;
-        }
-
-        public IEntity this[int index]
-        {
-            get { return (IEntity)List[index]; }
-        }
     }
 
     /// <summary>
-    /// The base of the model's entities: its name and family, the entity that holds it, and the
-    /// notices a holder gets when entities are added to it or removed.
+    /// The base of the model's entities: its identity, name and family.
     /// </summary>
     [Serializable]
     public abstract class EntityBase : IEntity
@@ -273,17 +229,14 @@ namespace Daldaren.ServiceInterfaces
             ID = Guid.NewGuid();
         }
 
-        protected EntityBase(EntityBase toCopy)
-        {
-            ID = Guid.NewGuid();
-            Parent = toCopy.Parent;
-        }
-
         /// <summary>
-        /// The entity's identity; a copy gets its own.
+        /// The entity's identity.
         /// </summary>
         public Guid ID { get; set; }
 
+        /// <summary>
+        /// The entity that holds this one, if any.
+        /// </summary>
         public IEntityParent Parent { get; set; }
 
         public abstract string EntityName { get; }
@@ -293,20 +246,6 @@ namespace Daldaren.ServiceInterfaces
         protected abstract FamilyType FamilyType { get; }
 
         protected abstract string FamilyTypeImageLocalName { get; }
-
-        /// <summary>
-        /// Called when an entity has been added to this one.
-        /// </summary>
-        protected virtual void EntityAdded(IEntity entity)
-        {
-        }
-
-        /// <summary>
-        /// Called when an entity has been removed from this one.
-        /// </summary>
-        protected virtual void EntityRemoved(IEntity entity)
-        {
-        }
     }
 
     /// <summary>
@@ -367,41 +306,6 @@ namespace Daldaren.ServiceInterfaces
         /// Sets the command's menu item and button state.
         /// </summary>
         public abstract void UpdateUIClues(Command cmd, IUICommandArgs args);
-    }
-
-    /// <summary>
-    /// What a pick in a view hit.
-    /// </summary>
-    public class HitTestDetail
-    {
-    }
-
-    /// <summary>
-    /// The hits of a pick.
-    /// </summary>
-    public class HitTestDetailCollection : CollectionBase
-    {
-    }
-
-    /// <summary>
-    /// Routes the program's views.
-    /// </summary>
-    public interface IViewRouter
-    {
-    }
-
-    /// <summary>
-    /// Routes the program's views (extended).
-    /// </summary>
-    public interface IViewRouterEx : IViewRouter
-    {
-    }
-
-    /// <summary>
-    /// Presents a view.
-    /// </summary>
-    public interface IViewPresenter
-    {
     }
 
     /// <summary>
