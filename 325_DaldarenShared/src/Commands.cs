@@ -4,10 +4,18 @@ using System.Collections;
 namespace Daldaren.Shared
 {
     /// <summary>
-    /// The kind of view a command is asked about.
+    /// The kind of view a command is asked about; views combine as flags where an entity is valid
+    /// in several (ValidViewType).
     /// </summary>
+    [Flags]
     public enum ViewType
     {
+        Graphics3D = 1,
+        Elevation = 2,
+        WallPanels = 4,
+        Wallpanels_Stacking = 8,
+        StackingHelper = 16,
+        MappingBundle3D = 32
     }
 
     /// <summary>
@@ -15,6 +23,42 @@ namespace Daldaren.Shared
     /// </summary>
     [Serializable]
     public class CommandArray : CollectionBase
+    {
+        /// <summary>
+        /// Adds the command when the licence holds the option it needs; an unlicensed command is
+        /// not added. Returns whether it was.
+        /// </summary>
+        public bool LicensedAdd(Daldaren.Security.LicenseCategory licenseCategory, Command command)
+        {
+            if (!Daldaren.Security.SecurityChecker.IsOptionSelected(licenseCategory))
+                return false;
+            List.Add(command);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A command of the program, with the state its menu item and button show.
+    /// </summary>
+    [Serializable]
+    public class Command
+    {
+        public bool Visible { get; set; }
+
+        public bool Enabled { get; set; }
+    }
+
+    /// <summary>
+    /// An input of the user (a key, a mouse event) that a command reads.
+    /// </summary>
+    public class UserInput
+    {
+    }
+
+    /// <summary>
+    /// A group of the search-and-view model data.
+    /// </summary>
+    public class ModelDataGroup
     {
     }
 
@@ -37,13 +81,17 @@ namespace Daldaren.Shared
         public class MessageSettings
         {
             /// <summary>
-            /// The buttons a message shows (ShowOKCancel) and the one the user chose (OK, Cancel).
+            /// The buttons a message shows (ShowOKCancel, YesNo) and the one the user chose (OK,
+            /// Cancel, Yes, No).
             /// </summary>
             public enum MessageButtons
             {
                 OK,
                 Cancel,
-                ShowOKCancel
+                ShowOKCancel,
+                YesNo,
+                Yes,
+                No
             }
         }
     }

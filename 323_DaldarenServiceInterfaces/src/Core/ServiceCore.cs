@@ -1,0 +1,404 @@
+using System;
+
+// Core types that no part declares, written from this assembly's callers with only the members
+// they call.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The assembler of floor systems for the finite-element analysis.
+    /// </summary>
+    public interface IFEMSystemsAssembler
+    {
+    }
+
+    /// <summary>
+    /// The assembler of floor systems for the open-web analysis.
+    /// </summary>
+    public interface IOAFSystemAssembler
+    {
+    }
+
+    /// <summary>
+    /// The design data of a truss.
+    /// </summary>
+    public interface ITrussDesignData
+    {
+        /// <summary>
+        /// Whether the truss is one of the production trusses.
+        /// </summary>
+        bool IsProductionTruss { get; }
+    }
+
+    /// <summary>
+    /// An element that resists lateral loads vertically (a shear panel, a portal).
+    /// </summary>
+    public interface IVerticalLateralElement
+    {
+    }
+
+    /// <summary>
+    /// The kinds of shear panel.
+    /// </summary>
+    public enum VerticalLateralShearPanelType
+    {
+    }
+
+    /// <summary>
+    /// The studs a holdown assembly fastens to.
+    /// </summary>
+    public enum HoldownAssemblyStudType
+    {
+    }
+
+    /// <summary>
+    /// A case of wind or snow pressure on a zone.
+    /// </summary>
+    public interface IPressureCase
+    {
+    }
+
+    /// <summary>
+    /// The base of the zones that carry a pressure (snow, wind).
+    /// </summary>
+    [Serializable]
+    public abstract class PressureZoneEntity : EntityBase, System.Runtime.Serialization.ISerializable
+    {
+        protected PressureZoneEntity(Daldaren.Geometry.Polygon3DImmutable polygon, IPressureCase[] pressureCases, EntityCollection supporters)
+        {
+            Polygon = polygon;
+            PressureCases = pressureCases;
+            Supporters = supporters;
+        }
+
+        protected PressureZoneEntity(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            Polygon = (Daldaren.Geometry.Polygon3DImmutable)info.GetValue("Polygon", typeof(Daldaren.Geometry.Polygon3DImmutable));
+            PressureCases = (IPressureCase[])info.GetValue("PressureCases", typeof(IPressureCase[]));
+            Supporters = (EntityCollection)info.GetValue("Supporters", typeof(EntityCollection));
+        }
+
+        public virtual void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            info.AddValue("Polygon", Polygon);
+            info.AddValue("PressureCases", PressureCases);
+            info.AddValue("Supporters", Supporters);
+        }
+
+        /// <summary>
+        /// The zone's outline.
+        /// </summary>
+        public Daldaren.Geometry.Polygon3DImmutable Polygon { get; }
+
+        /// <summary>
+        /// The pressures on the zone.
+        /// </summary>
+        public IPressureCase[] PressureCases { get; }
+
+        /// <summary>
+        /// The entities that carry the zone.
+        /// </summary>
+        public EntityCollection Supporters { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    /// <summary>
+    /// A truss of the model.
+    /// </summary>
+    public interface IBasicTruss
+    {
+    }
+
+    /// <summary>
+    /// A cassette (a prebuilt group of floor trusses).
+    /// </summary>
+    public interface ICassette
+    {
+    }
+
+    /// <summary>
+    /// A bearing as truss typing reads it.
+    /// </summary>
+    public interface ITrussTypingBearing
+    {
+    }
+
+    /// <summary>
+    /// A connection as truss typing reads it.
+    /// </summary>
+    public interface ITrussTypingConnection
+    {
+    }
+
+    /// <summary>
+    /// A truss of a group of trusses.
+    /// </summary>
+    public interface IGroupedTruss
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.FloorSystems
+{
+    /// <summary>
+    /// A point of a floor system's finite-element model.
+    /// </summary>
+    [Serializable]
+    public class FEMPoint
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Options
+{
+    /// <summary>
+    /// The groups of an option's trusses.
+    /// </summary>
+    public interface IOptionGroupCollection
+    {
+    }
+
+    /// <summary>
+    /// A selection of an option.
+    /// </summary>
+    public interface IOptionSelection
+    {
+    }
+
+    /// <summary>
+    /// The connections of a job, as an option saves and restores them.
+    /// </summary>
+    [Serializable]
+    public class ConnectionTable
+    {
+    }
+
+    /// <summary>
+    /// A group of consolidated parts.
+    /// </summary>
+    [Serializable]
+    public class ConsolidationGroup
+    {
+    }
+
+    /// <summary>
+    /// The material of an entity, as an option's differential counts it.
+    /// </summary>
+    public interface IMaterialData
+    {
+    }
+
+    /// <summary>
+    /// The material of a member, as an option's differential counts it.
+    /// </summary>
+    [Serializable]
+    public class MemberMaterialData
+    {
+    }
+
+    /// <summary>
+    /// What an option's activation changes.
+    /// </summary>
+    public enum ActivationChangeType
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.ApplicationUI
+{
+    /// <summary>
+    /// Runs the program's file commands.
+    /// </summary>
+    public interface IFileCommandHandler
+    {
+        /// <summary>
+        /// Whether a job is open.
+        /// </summary>
+        bool HasValidJobOpen();
+
+        /// <summary>
+        /// Stops the command that is running.
+        /// </summary>
+        void AbortCommand();
+
+        /// <summary>
+        /// Closes the program.
+        /// </summary>
+        void CloseApplication();
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.FabricationView
+{
+    /// <summary>
+    /// An entity that draws itself in a fabrication view.
+    /// </summary>
+    public interface IDrawFabricationView
+    {
+    }
+
+    /// <summary>
+    /// The side from which a fabrication view looks.
+    /// </summary>
+    public enum ViewOrientation
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.OrthogonalConnection
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.SettingsUpdate
+{
+    /// <summary>
+    /// A program setting that changed.
+    /// </summary>
+    public interface IDaldarenChangedApplicationSetting
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.AddIn_Interfaces.MXFExport
+{
+    /// <summary>
+    /// A reduction of a member in the machine export.
+    /// </summary>
+    [Serializable]
+    public class MXFReductionInfo
+    {
+    }
+
+    /// <summary>
+    /// The arguments of a machine export.
+    /// </summary>
+    [Serializable]
+    public class ExportArgs
+    {
+    }
+
+    /// <summary>
+    /// The arguments of a member's machine export.
+    /// </summary>
+    [Serializable]
+    public class MemberExportArgs
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Importing.IFCConversionParameters
+{
+    /// <summary>
+    /// The arguments of an IFC conversion.
+    /// </summary>
+    [Serializable]
+    public class IFCConversionArgsBase
+    {
+        /// <summary>
+        /// The kind of object the conversion imports.
+        /// </summary>
+        public ImportObjectType ObjectType { get; set; }
+    }
+
+    /// <summary>
+    /// The kinds of object an IFC conversion imports.
+    /// </summary>
+    public enum ImportObjectType
+    {
+        CADElement
+    }
+}
+
+namespace LormeNix.Utilities.XmlComparison
+{
+    /// <summary>
+    /// The base of values compared as XML.
+    /// </summary>
+    [Serializable]
+    public abstract class XmlComparableBase
+    {
+        /// <summary>
+        /// The name the value is compared and listed under.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// A float's part of a hash code.
+        /// </summary>
+        protected int HashFloat(float value)
+        {
+            return value.GetHashCode();
+        }
+
+        /// <summary>
+        /// Whether the other value holds the same content.
+        /// </summary>
+        public abstract bool ContentEquals(XmlComparableBase comparable);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An error or warning that the hub reports on a job.
+    /// </summary>
+    [Serializable]
+    public class HubErrorAndWarning
+    {
+    }
+
+    /// <summary>
+    /// The settings of a holdown connector.
+    /// </summary>
+    [Serializable]
+    public class HoldownConnectorProperties
+    {
+    }
+
+    /// <summary>
+    /// The settings of a holdown connector's component outside the wall.
+    /// </summary>
+    [Serializable]
+    public class HoldownConnectorComponentProperties
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.AutoDimension
+{
+    /// <summary>
+    /// The truss dimension settings an entity carries.
+    /// </summary>
+    [Serializable]
+    public class TrussDimensionSettingsEntity
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.SearchAndView
+{
+    /// <summary>
+    /// An item of the search-and-view model data.
+    /// </summary>
+    public class ModelData
+    {
+    }
+
+    /// <summary>
+    /// The material of an item of the search-and-view model data.
+    /// </summary>
+    public class ModelDataMaterial
+    {
+    }
+
+    /// <summary>
+    /// The page of model data that a provider has moved to.
+    /// </summary>
+    public class ModelDataPageChangedEventArgs : EventArgs
+    {
+    }
+}
