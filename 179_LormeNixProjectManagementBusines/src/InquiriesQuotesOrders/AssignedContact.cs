@@ -9,7 +9,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// owner's primary contact.
     /// </summary>
     [Serializable]
-    public class AssignedContact : BaseEntity
+    public class AssignedContact : CacheableEntity
     {
         /// <summary>
         /// The kind of owner, as it is stored.

@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// The multi-family settings of a project: the names its phases, levels and releases go by.
     /// </summary>
     [Serializable]
-    public class MultiFamilyDefinition : BaseEntity
+    public class MultiFamilyDefinition : CacheableEntity
     {
         private long _projectId;
         private string _phaseAlias;

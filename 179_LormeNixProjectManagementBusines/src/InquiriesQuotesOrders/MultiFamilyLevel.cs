@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// A level of a multi-family project, within one of its phases.
     /// </summary>
     [Serializable]
-    public class MultiFamilyLevel : BaseEntity
+    public class MultiFamilyLevel : CacheableEntity
     {
         private long _phaseId;
         private string _name;

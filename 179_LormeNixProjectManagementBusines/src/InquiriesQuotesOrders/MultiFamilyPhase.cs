@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// A phase of a multi-family project.
     /// </summary>
     [Serializable]
-    public class MultiFamilyPhase : BaseEntity
+    public class MultiFamilyPhase : CacheableEntity
     {
         private long _projectId;
         private string _name;

@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// its reference.
     /// </summary>
     [Serializable]
-    public class MultiQuote : BaseEntity
+    public class MultiQuote : CacheableEntity
     {
         private long _multiQuoteId;
         private string _multiQuoteDescription;

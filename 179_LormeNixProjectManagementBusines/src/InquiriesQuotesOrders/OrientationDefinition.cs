@@ -9,7 +9,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// standard and reverse sides.
     /// </summary>
     [Serializable]
-    public class OrientationDefinition : BaseEntity
+    public class OrientationDefinition : CacheableEntity
     {
         private string _standardOrientation;
         private string _reverseOrientation;

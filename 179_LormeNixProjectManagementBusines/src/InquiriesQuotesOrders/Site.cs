@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// A named site, kept by its own DAC.
     /// </summary>
     [Serializable]
-    public class Site : BaseEntity
+    public class Site : CacheableEntity
     {
         private string _name;
 

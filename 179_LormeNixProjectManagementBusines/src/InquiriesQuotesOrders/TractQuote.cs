@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// A tract quote: the order transaction that quotes a tract, and whether it is the current one.
     /// </summary>
     [Serializable]
-    public class TractQuote : BaseEntity
+    public class TractQuote : CacheableEntity
     {
         private long _transactionsId;
         private bool _isCurrent;

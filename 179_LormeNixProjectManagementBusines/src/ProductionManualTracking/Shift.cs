@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductionManualTracking
     /// A production shift of a facility, from its effective date: its workers and value.
     /// </summary>
     [Serializable]
-    public class Shift : BaseEntity
+    public class Shift : CacheableEntity
     {
         private string _name;
         private DateTime _effectiveDate;

@@ -237,6 +237,11 @@ namespace LormeNix.ProjectManagement.BusinessLogic.TrackingPoints
 			return new List<BrokenRule>();
 			}
 
+		public IEnumerable<BrokenRule> Delete( BaseEntity[] entities )
+			{
+			return DeleteBulkChanges( entities );
+			}
+
 		public IEnumerable<BrokenRule> Insert( BaseEntity[] entities, EntityParentInfo[] entityParentInfoCollection )
 			{
 			return InsertBulkChanges( entities, entityParentInfoCollection );
