@@ -28,7 +28,7 @@ namespace LormeNix.Management.Data.Updater
         /// </summary>
         public DataUpgraderArea Area { get { return DataUpgraderArea.Management; } }
         public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Management; } }
-        public string Description { get { return Resources.DataUpgrader_Description; } }
+        public string Description { get { return Properties.Resources.DataUpgrader_Description; } }
         /// <summary>
         /// Both initializers are listed as dependencies of this upgrader.
         /// </summary>

@@ -21,7 +21,7 @@ namespace LormeNix.Management.Data.Updater
         /// description.
         /// </summary>
         public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Regional; } }
-        public string Description { get { return Resources.RegionalDataUpgrader_Description; } }
+        public string Description { get { return Properties.Resources.RegionalDataUpgrader_Description; } }
         public IEnumerable<Type> InitializerDependencies { get { return new Type[] { typeof(INIT2), typeof(INIT1) }; } }
 
         #endregion

@@ -98,7 +98,12 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
         /// <summary>
         /// Do the upgrade but do it first.
         /// </summary>
-        Highest = 300
+        Highest = 300,
+
+        // The management data upgrader's order (part 151) and its regional one's, after it in
+        // the management area; appended.
+        Management = Normal,
+        Regional = Lowest
     }
 
     /// <summary>

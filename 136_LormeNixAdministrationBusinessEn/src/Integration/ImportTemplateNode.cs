@@ -5,13 +5,13 @@ using LormeNix.Infrastructure.Entity;
 namespace LormeNix.Administration.BusinessEntities.Integration
 {
 	/// <summary>
-	/// A node of an import template's tree, kept in a scheme's XML: its id, name and whether it is
-	/// the one selected.
+	/// A node of an import template's tree, kept in a scheme's XML: the id of its node type, its
+	/// name and whether it is the one selected.
 	/// </summary>
 	[Serializable]
 	public abstract class ImportTemplateNode : Notifiable
 	{
-		private Guid _id;
+		private Guid _nodeTypeId;
 		private string _name;
 		private bool _isSelected;
 
@@ -19,18 +19,18 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		{
 		}
 
-		protected ImportTemplateNode(Guid id, string name, bool isSelected)
+		protected ImportTemplateNode(Guid nodeTypeId, string name, bool isSelected)
 		{
-			_id = id;
+			_nodeTypeId = nodeTypeId;
 			_name = name;
 			_isSelected = isSelected;
 		}
 
 		[XmlAttribute]
-		public Guid Id
+		public Guid NodeTypeId
 		{
-			get { return _id; }
-			set { _id = value; }
+			get { return _nodeTypeId; }
+			set { _nodeTypeId = value; }
 		}
 
 		[XmlAttribute]
