@@ -27,13 +27,6 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		}
 
 		[XmlAttribute]
-		public Guid NodeTypeId
-		{
-			get { return _nodeTypeId; }
-			set { _nodeTypeId = value; }
-		}
-
-		[XmlAttribute]
 		public string Name
 		{
 			get { return _name; }
@@ -45,6 +38,14 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 					OnPropertyChanged();
 				}
 			}
+		}
+
+		// After the name, in the order that the data upgrader (part 151) finds a saved node by.
+		[XmlAttribute]
+		public Guid NodeTypeId
+		{
+			get { return _nodeTypeId; }
+			set { _nodeTypeId = value; }
 		}
 
 		[XmlAttribute]
