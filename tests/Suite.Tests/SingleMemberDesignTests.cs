@@ -112,8 +112,10 @@ namespace Suite.Tests
 
         private sealed class Loads : ILoadingContainer
         {
+            private readonly IDistributedLoad[] distributed;
+            public Loads(params IDistributedLoad[] distributed) { this.distributed = distributed; }
             public IEnumerable<IConcentratedLoad> GetConcentratedLoads() => Enumerable.Empty<IConcentratedLoad>();
-            public IEnumerable<IDistributedLoad> GetDistributedLoads() => new[] { new UniformLoad(LoadType.Dead, -DeadPlf), new UniformLoad(LoadType.FloorLive, -LivePlf) };
+            public IEnumerable<IDistributedLoad> GetDistributedLoads() => distributed;
             public IEnumerable<IConcentratedLoad> GetAlternateAxisConcentratedLoads() => Enumerable.Empty<IConcentratedLoad>();
             public IEnumerable<IDistributedLoad> GetAlternateAxisDistributedLoads() => Enumerable.Empty<IDistributedLoad>();
             public IEnumerable<IAxialLoad> GetAxialLoads() => Enumerable.Empty<IAxialLoad>();
@@ -178,7 +180,7 @@ namespace Suite.Tests
             public Guid EntityID { get; } = Guid.NewGuid();
             public string MemberLabel => "B1";
             public string DesignTag => "1";
-            public DesignEngineMemberType MemberType => DesignEngineMemberType.FlushBeam;
+            public DesignEngineMemberType MemberType { get; set; } = DesignEngineMemberType.FlushBeam;
             public BuildingCodeType BuildingCode { get; set; } = BuildingCodeType.NBCC;
             public DesignMethodology DesignMethod { get; set; } = DesignMethodology.LSD;
             public int BuildingImportance => (int)Importance.I;
@@ -189,7 +191,7 @@ namespace Suite.Tests
             public PreferredFastenerManufacturer PreferredFastenerManufacturer => PreferredFastenerManufacturer.None;
             public ServiceLevel ServiceLevel => ServiceLevel.DryUse;
             public UsageCategory UsageCategory => UsageCategory.Alpha;
-            public ILoadingContainer Loads { get; } = new Loads();
+            public ILoadingContainer Loads { get; set; } = new Loads(new UniformLoad(LoadType.Dead, -DeadPlf), new UniformLoad(LoadType.FloorLive, -LivePlf));
             public IEnumerable<ISupport> Supports { get; set; } = new ISupport[] { new Wall(0f), new Wall(SpanFeet - WallInches / 12f) };
             public IProduct DefaultProduct { get; } = new Product();
             public IEnumerable<IProduct> ConsiderList => new[] { DefaultProduct };
@@ -270,6 +272,20 @@ namespace Suite.Tests
             Assert.Equal(2600f * sectionModulus / 12f, moment.ControlMoment(MomentMeasurementUnit.FootPounds), 0);
             float reaction = (DeadPlf + LivePlf) * SpanFeet / 2f;
             Assert.All(solution.SupportSolutions, support => Assert.Equal(reaction / (750f * 1.75f), support.BearingLengthRequired(LengthMeasurementUnit.Inches), 2));
+        }
+
+        [Fact]
+        public void NdsCombinesRoofLiveAndSnowEachAloneWithDead()
+        {
+            // On a roof beam under the IBC's basic combinations, D + S (snow's CD 1.15 below roof
+            // live's 1.25) governs; no combination holds both.
+            var beam = new Beam { BuildingCode = BuildingCodeType.IBC2015, DesignMethod = DesignMethodology.ASD, MemberType = DesignEngineMemberType.RoofBeamVertical };
+            beam.Loads = new Loads(new UniformLoad(LoadType.Dead, -DeadPlf), new UniformLoad(LoadType.RoofLive, -100f), new UniformLoad(LoadType.Snow, -120f));
+
+            var moment = ((HorizontalSpanningSolution)Design(beam).ProductDesignSolutions.Single()).MomentSolutions.Single();
+
+            Assert.Equal("D + S", moment.ControllingCombination.Name);
+            Assert.Equal(MidspanMoment(DeadPlf + 120f), moment.DesignMoment(MomentMeasurementUnit.FootPounds), 0);
         }
 
         [Fact]

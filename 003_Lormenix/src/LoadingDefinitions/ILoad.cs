@@ -42,12 +42,12 @@ namespace LormeNix.LoadingDefinitions
         FrontSide,
         BackSide,
         // The places the single member design engine (part 184) tells apart: on the top chord, hung
-        // from or floating beside the member, and its own names of the faces.
+        // from or floating beside the member, and its own names of the side faces.
         OnTopChord,
         Floating,
         Hanging,
-        FrontFace,
-        BackFace,
+        FrontFace = FrontSide,
+        BackFace = BackSide,
         TOP = Top,
         BOT = Bottom,
     }
