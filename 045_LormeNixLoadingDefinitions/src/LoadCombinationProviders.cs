@@ -125,12 +125,19 @@ namespace LormeNix.LoadingDefinitions
             {
                 definitions = new List<LoadCombinationDefinition>
                 {
+                    // Each also without floor live, as a combination is given only when all its
+                    // loads are on the member.
                     Combination("D", 1, 0, 0, 0, 0),
                     Combination("D + L", 1, 1, 0, 0, 0),
+                    Combination("D + Lr", 1, 0, 1, 0, 0),
                     Combination("D + L + Lr", 1, 1, 1, 0, 0),
+                    Combination("D + S", 1, 0, 0, 1, 0),
                     Combination("D + L + S", 1, 1, 0, 1, 0),
+                    Combination("D + 0.6W", 1, 0, 0, 0, 0.6f),
                     Combination("D + L + 0.6W", 1, 1, 0, 0, 0.6f),
+                    Combination("D + 0.6W + S/2", 1, 0, 0, 0.5f, 0.6f),
                     Combination("D + L + 0.6W + S/2", 1, 1, 0, 0.5f, 0.6f),
+                    Combination("D + S + 0.3W", 1, 0, 0, 1, 0.3f),
                     Combination("D + L + S + 0.3W", 1, 1, 0, 1, 0.3f),
                     Combination("0.6D + 0.6W", 0.6f, 0, 0, 0, 0.6f),
                 };

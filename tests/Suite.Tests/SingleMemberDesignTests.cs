@@ -289,6 +289,18 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void NdsAlternativeCombinationsCheckSnowWithoutFloorLive()
+        {
+            // The IBC 2012's alternative combinations, on a roof beam that carries no floor live.
+            var beam = new Beam { BuildingCode = BuildingCodeType.IBC2012, DesignMethod = DesignMethodology.ASD, MemberType = DesignEngineMemberType.RoofBeamVertical };
+            beam.Loads = new Loads(new UniformLoad(LoadType.Dead, -DeadPlf), new UniformLoad(LoadType.Snow, -120f));
+
+            var moment = ((HorizontalSpanningSolution)Design(beam).ProductDesignSolutions.Single()).MomentSolutions.Single();
+
+            Assert.Equal("D + S", moment.ControllingCombination.Name);
+        }
+
+        [Fact]
         public void CodeNeitherCsaNorNdsGetsAnEmptySolution()
         {
             var design = Design(new Beam { BuildingCode = BuildingCodeType.Other });
