@@ -754,7 +754,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     // Help for the item under its path is tried first. A root group is then looked
                     // up by its name, and any other item falls back to its own name and
                     // description.
-                    if (HelpProvider.TryLookupDesignerExpressionItem(selectionPath, selectedItem.DisplayName, ref itemTitle, ref itemDescription, ref itemHelpTopic))
+                    if (HelpProvider.TryLookupDesignerExpressionItem(selectionPath, selectedItem.DisplayName, out itemTitle, out itemDescription, out itemHelpTopic))
                     {
                         if (String.IsNullOrWhiteSpace(itemDescription))
                         {
@@ -763,7 +763,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                     else if (selectedItem.Tag != null)
                     {
-                        HelpProvider.TryLookupDesignerExpressionRootItem(selectedItem.DisplayName, ref itemTitle, ref itemDescription, ref itemHelpTopic);
+                        HelpProvider.TryLookupDesignerExpressionRootItem(selectedItem.DisplayName, out itemTitle, out itemDescription, out itemHelpTopic);
                     }
                     else
                     {
@@ -3505,7 +3505,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 _allowRichText = true;
 
-                if (FlowDocumentHelper.TryGetFlowDocument(_expressionText, ref _richTextValue))
+                if (FlowDocumentHelper.TryGetFlowDocument(_expressionText, out _richTextValue))
                 {
                     // The original text is recorded as the saved form, so leaving rich text mode
                     // without edits does not rewrite it.
@@ -3548,7 +3548,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // Text that does not parse as a document is wrapped as plain text, so
                     // switching to rich text never fails.
-                    if (!FlowDocumentHelper.TryGetFlowDocument(_expressionText, ref richText))
+                    if (!FlowDocumentHelper.TryGetFlowDocument(_expressionText, out richText))
                     {
                         richText = FlowDocumentHelper.PlainTextToFlowDocument(_expressionText);
                     }
@@ -3628,7 +3628,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             ? null
                             : new HashSet<string>(codeModule.AssociatedCriCounts.Keys);
 
-                            if (ModulesAndClassesHelper.TryGetCodeModule(codeModule.CodeModule, criCounts, classNameLookup, ref result))
+                            if (ModulesAndClassesHelper.TryGetCodeModule(codeModule.CodeModule, criCounts, classNameLookup, out result))
                             {
                                 metadata.Add(result);
                             }

@@ -16,7 +16,9 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.FrameImage;
+using LormeNix.Foundation.Utilities.Collections;
 using System.Linq;
+using DimensionSetType = LormeNix.Reporting.FrameImageHelper.Enumerations.DimensionSetType;
 
 namespace LormeNix.Reporting.ViewModel.FrameImage
 {
@@ -222,13 +224,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
             string displayName;
             switch (dimensionSet.SetType)
             {
-                case DimensionSetType.Application:
+                case DimensionSetType.TrussApplication:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_ApplicationSummary"), dimensionSet.TrussApplication.ToString());
                     break;
-                case DimensionSetType.Type:
+                case DimensionSetType.TrussType:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_TrussTypeSummary"), dimensionSet.TrussType);
                     break;
-                case DimensionSetType.Member:
+                case DimensionSetType.Part:
                     displayName = String.Format(ReportingResourceHelper.GetResourceString("FrameImage_DimensionSet_PartSummary"), dimensionSet.TrussPartId);
                     break;
                 default:
@@ -252,7 +254,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                 // later one starts as an Application set.
                 if (_dimensionSets.Count > 0)
                 {
-                    newSet.SetType = DimensionSetType.Application;
+                    newSet.SetType = DimensionSetType.TrussApplication;
                 }
 
                 // -1 marks "new"; a live "New" save from the child dialog sets this to the
@@ -430,7 +432,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             if (ValidateInternal(false, false))
             {
-                _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.New : LiveUpdateAction.Update);
+                _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 
                 // After the first apply the style exists in the parent, so later applies send
                 // Update, and the validation lists are rebuilt to include it.
@@ -611,13 +613,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             // Either the entity is a dimension set or, in release builds, nothing local changes
             // and the style alone is pushed on.
-            Debug.Assert((action != LiveUpdateAction.New) || (entity is DimensionSetEntity), "Only a new dimension set can be live-saved by a child");
+            Debug.Assert((action != LiveUpdateAction.Create) || (entity is DimensionSetEntity), "Only a new dimension set can be live-saved by a child");
             Debug.Assert(entity is DimensionSetEntity, "Only a dimension set can be live-saved by a child");
 
             DimensionSetEntity editEntity = entity as DimensionSetEntity;
             if (editEntity != null)
             {
-                if (action == LiveUpdateAction.New)
+                if (action == LiveUpdateAction.Create)
                 {
                     // Remembers where the new set was appended so that a later Save from the same
                     // child dialog replaces it instead of adding another.
@@ -641,7 +643,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
             // Every live change from a child is passed up straight away as a change to the whole
             // style.
-            _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.New : LiveUpdateAction.Update);
+            _parentUpdater.SaveLiveChanges(EditedDiagramStyle, _isNewDiagramStyle ? LiveUpdateAction.Create : LiveUpdateAction.Save);
 
             _isNewDiagramStyle = false;
             _hasAppliedUpdates = true;

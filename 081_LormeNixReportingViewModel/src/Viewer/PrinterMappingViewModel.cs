@@ -15,10 +15,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
   using LormeNix.Reporting.Controls;
   using LormeNix.Reporting.Helper.Output;
   using LormeNix.Reporting.Resources;
+  using LormeNix.Reporting.SystemHelper;
   using LormeNix.Reporting.View.Viewer;
   using static LormeNix.Reporting.BusinessManagers.Helpers.LoggedInUserHelper;
   using static LormeNix.Reporting.BusinessManagers.SecurityLogic.ReportingSecurityManager;
   using static LormeNix.Reporting.Services.PageProcessingService.Rendering.PageRendering;
+  using BrokenRule = LormeNix.Foundation.Validation.BrokenRule;
 
   /// <summary>
   /// View model for the printer mapping dialog. Each logical printer gets one row, and that row

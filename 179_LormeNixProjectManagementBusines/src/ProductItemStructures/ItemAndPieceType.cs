@@ -19,6 +19,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         // The kinds that the sort and item DACs (part 117) name; appended.
         CompositeMember,
         CustomCompositeMember,
-        Other
+        Other,
+        // The piece types that the project models (part 155) read; appended.
+        Piece,
+        BulkSolidLumber,
+        ProcessAffectedPiece
     }
 }

@@ -57,6 +57,8 @@ namespace LormeNix.Settings
     Alteris = (1L << 32),
     USInch = (1L << 33),
     ENGLISH = (1L << 34),
+    Structure = (1L << 35),
+    GarveMex = (1L << 36),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
@@ -99,6 +101,9 @@ namespace LormeNix.Settings
         FramedEngineering = 16,
         // Read by the North American building codes (part 226): a job of the framer edition with
         // integrated trusses.
-        TrussMiveLorIntegration = 32
+        TrussMiveLorIntegration = 32,
+        // The desktop program's jobs, and the jobs it publishes to the web (lite) client.
+        DesktopApplication = 64,
+        WebLitePublish = 128
     }
 }

@@ -2,7 +2,7 @@
 // model of one property shown in the property grid.
 namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 {
-    public interface IPropertyModel
+    public interface IPropertyModel : IDataModel
     {
         string Name { get; }
 
@@ -17,6 +17,9 @@ namespace ActiproSoftware.Windows.Controls.Grids.PropertyData
 
         /// <summary>The converter that turns the property's values into text and back.</summary>
         System.ComponentModel.TypeConverter Converter { get; }
+
+        /// <summary>Tells the grid to read the model again.</summary>
+        void Refresh();
 
         /// <summary>The property's value on each of its targets.</summary>
         System.Collections.Generic.IList<object> Values { get; }

@@ -87,10 +87,16 @@ namespace ActiproSoftware.Windows.Controls.Grids
         {
             public DataFactoryRequest(object dataObject)
             {
-                DataObjects = dataObject as IEnumerable<object> ?? new[] { dataObject };
+                DataObjects = dataObject is IEnumerable<object> objects ? new List<object>(objects) : new List<object> { dataObject };
             }
 
-            public IEnumerable DataObjects { get; }
+            public IList<object> DataObjects { get; }
+
+            public IDataModel Parent => null;
+
+            public bool IsCategorized => true;
+
+            public string MiscCategoryName => "Misc";
         }
     }
 

@@ -7,10 +7,11 @@ using System.Windows.Media;
 using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Interactive;
 using LormeNix.Reporting.Utilities.MathHelper;
+using LormeNix.Reporting.Utilities.GraphicsHelper;
 using Graphics = LormeNix.Reporting.Utilities.GraphicsHelper.Graphics;
 using Rectangle = LormeNix.Reporting.Utilities.MathHelper.Rectangle;
 
-namespace LormeNix.Reporting.Utilities.GraphicsHelper
+namespace LormeNix.Reporting.FrameImageHelper.Interactive
 {
     /// <summary>
     /// Draws the frame image's primitives into a WPF drawing context. Given an output area, it
@@ -19,6 +20,9 @@ namespace LormeNix.Reporting.Utilities.GraphicsHelper
     /// </summary>
     public class BaseWpfGraphicsContext : ISimpleGraphicsContext
     {
+        /// <summary>Orders interactive parts by the order they are drawn in, lowest first.</summary>
+        public static int CompareByZOrder(IBaseInteractive lhs, IBaseInteractive rhs) => lhs.ZOrder.CompareTo(rhs.ZOrder);
+
         private const double DeviceUnitsPerInch = 96.0;
         private readonly DrawingContext _context;
         private readonly Rect? _outputArea;
