@@ -72,6 +72,15 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void AnUnknownActionShowsTheHelpAndDoesNoWork()
+        {
+            int exitCode = Run("/action:Defragment /dataSource:Primary", out string output);
+            Assert.Equal(1, exitCode);
+            Assert.Contains("DataManager.exe /action:<Install|CreateNew|Backup|Copy|Restore|Upgrade|Reset|RunScheduledTask|SupportsDatasets>", output);
+            Assert.DoesNotContain("Unpacking the database scripts", output);
+        }
+
+        [Fact]
         public void WithNoArgumentTheShellWindowOpens()
         {
             int exitCode = Run("", out string output);
