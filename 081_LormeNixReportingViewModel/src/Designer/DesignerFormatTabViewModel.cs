@@ -18,6 +18,7 @@ using LormeNix.Reporting.Resources;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.ViewModel.Commands;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -545,12 +546,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 ConvertUnitType convUnit = null;
                 switch (unitType)
                 {
-                    case RSizeUnit.In:
-                    case RSizeUnit.Mm:
-                    case RSizeUnit.Cm:
-                    case RSizeUnit.Pt:
-                    case RSizeUnit.Pica:
-                    case RSizeUnit.RSize:
+                    case RSizeUnit.Inches:
+                    case RSizeUnit.Millimetres:
+                    case RSizeUnit.Centimetres:
+                    case RSizeUnit.Points:
+                    case RSizeUnit.Picas:
+                    case RSizeUnit.DesignUnit:
                         convUnit = new ConvertUnitType(unitType, false);
                         break;
 

@@ -17,8 +17,8 @@ using LormeNix.Reporting.View;
 using LormeNix.Reporting.View.Designer;
 using LormeNix.Reporting.WPF.Helper;
 using LormeNix.Reporting.WPF.FontSelection;
-using Point = LormeNix.Reporting.BusinessEntities.Point;
 using Size = System.Drawing.Size;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 #endregion
 

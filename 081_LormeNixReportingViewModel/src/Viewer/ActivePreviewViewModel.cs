@@ -24,6 +24,7 @@ using LormeNix.Reporting.ReportEngine.CustomReportItems;
 using LormeNix.Reporting.Services.PageProcessingService.Drawing;
 using LormeNix.Reporting.Services.PageProcessingService.Processing;
 using LormeNix.Reporting.SystemHelper;
+using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.View.Viewer;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
@@ -468,7 +469,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                             IEnumerable<Tab> contextRibbonTabs;
                             IEnumerable<Group> reportingGroups = CreateReportingControls();
                             contextRibbonTabs = null;
-                            _interactiveImageUi = criUi.CreateUI(namedObjectSize, reportingGroups, ref contextRibbonTabs);
+                            _interactiveImageUi = criUi.CreateUI(namedObjectSize, reportingGroups, out contextRibbonTabs);
                             if (_interactiveImageUi != null)
                             {
                                 _interactiveImageCanvasItem.ParentPage.InteractiveImageUi = _interactiveImageUi;

@@ -39,6 +39,7 @@ using LormeNix.Reporting.ViewModel.Commands;
 using LormeNix.Reporting.ViewModel.Designer;
 
 using static LormeNix.Reporting.Helper.Settings.ReportDefinitionSettingsHelper;
+using FallThroughType = LormeNix.Reporting.BusinessEntities.DataCollation.FallThroughType;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -2262,7 +2263,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Filters are looked up by the ids that have configured values. A filter id
                     // found in neither the include nor the exclude set is left out of both lists.
-                    List<DataFilter> filters = contextManager.GetFilters(filterModifier.ConfiguredValues.Keys.ToList().AsReadOnly());
+                    List<DataFilter> filters = contextManager.GetFilters(filterModifier.ConfiguredValues.Keys.ToList().AsReadOnly()).ToList();
 
                     foreach (DataFilter filter in filters)
                     {
@@ -2285,7 +2286,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                 if (sortModifier != null)
                 {
-                    List<DataSort> sortings = contextManager.GetSorts(sortModifier.ConfiguredValues.Keys.ToList().AsReadOnly());
+                    List<DataSort> sortings = contextManager.GetSorts(sortModifier.ConfiguredValues.Keys.ToList().AsReadOnly()).ToList();
 
                     foreach (DataSort sortItem in sortings)
                     {
@@ -2371,7 +2372,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 case DataContextType.Item:
                     node = new ContextLoopNode(ReportingResourceHelper.GetResourceString("ContextLoop_Item"));
                     break;
-                case DataContextType.FramingItem:
+                case DataContextType.FrameItem:
                     node = new ContextLoopNode(ReportingResourceHelper.GetResourceString("ContextLoop_FrameItem"));
                     break;
                 case DataContextType.CallOff:
@@ -2743,7 +2744,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             HashSet<Guid> processCommandNodeIds = CollationFlowHelper.GetProcessCommandNodeIds(outputScheme.CollationFlow);
             var allSettings = new Dictionary<Guid, Dictionary<ReportingSettingsOwnerType, ReportDefinitionSettings>>();
 
-            allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.OutputScheme, true, SecurityContext.Instance.IsLormeNixUser);
+            allowedOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.Scheme, true, SecurityContext.Instance.IsLormeNixUser);
 
             foreach (var entry in ReportDefinitionSettingsHelper.GetSettings(user, outputScheme, null, allowedOwnerTypes))
             {

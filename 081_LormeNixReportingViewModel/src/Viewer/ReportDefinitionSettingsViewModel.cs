@@ -6,7 +6,7 @@ using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessManagers.SecurityLogic;
 using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.Controls;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Helper.Settings;
 using LormeNix.Reporting.ReportEngine.Core;
@@ -31,6 +31,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using Visibility = System.Windows.Visibility;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -149,7 +150,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineUserLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.WindowsUser);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.User);
           return null;
         }
       }
@@ -169,7 +170,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineCompanyLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.Company);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.OperatingCompany);
           return null;
         }
       }
@@ -179,7 +180,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         get
         {
           if (_parent.CanDefineLormeNixLevel)
-            return _setAtLevels.Contains(ReportingSettingsOwnerType.Global);
+            return _setAtLevels.Contains(ReportingSettingsOwnerType.LormeNix);
           return null;
         }
       }
@@ -287,7 +288,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         else
         {
           // Something wrong. Assume current level is user for safety.
-          _currentOwnerLevel = ReportingSettingsOwnerType.WindowsUser;
+          _currentOwnerLevel = ReportingSettingsOwnerType.User;
         }
   
         ReportDefinitionSetting inheritedSetting = _setting.InheritedValue;
@@ -372,7 +373,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       private void ReevaluateValue()
       {
         #region Processing logic for hard-coded settings processing
-        if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+        if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
         {
           if (_setting.Value != null)
           {
@@ -416,11 +417,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 _evaluatedValue = _setting.Value;
               }
             }
-            SetValid(_setting.Definition.Validate(_setting.Value, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(_setting.Value, out _errorMessage));
           }
           else
           {
-            SetValid(_setting.Definition.Validate((string)null, ref _errorMessage));
+            SetValid(_setting.Definition.Validate((string)null, out _errorMessage));
           }
         }
         #endregion
@@ -480,11 +481,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 }
               }
             }
-            SetValid(_setting.Definition.Validate(value, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(value, out _errorMessage));
           }
           else
           {
-            SetValid(_setting.Definition.Validate((string)null, ref _errorMessage));
+            SetValid(_setting.Definition.Validate((string)null, out _errorMessage));
           }
         }
         #endregion
@@ -494,7 +495,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       {
         if (IsLimitedToStandardValues && value != null)
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             foreach (KeyValuePair<string, string> name in _setting.Definition.SelectFromValues)
             {
@@ -510,7 +511,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
               valueString = valueStringAsString;
             }
-            else if (ValuePersistenceHelper.TryObjectToString(value, _setting.Definition.DataType, ref valueStringAsString))
+            else if (ValuePersistenceHelper.TryObjectToString(value, _setting.Definition.DataType, out valueStringAsString))
             {
               valueString = valueStringAsString;
             }
@@ -587,7 +588,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         string value = _setting.Value == null ? string.Empty : _setting.Value.ToString();
         IEnumerable<string> values;
-        if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+        if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
         {
           values = StringMultivalueHelper.StringToMultivalue(value);
         }
@@ -692,7 +693,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         IReportDefinitionSettingDefinition definition = _setting.Definition;
         if (definition != null)
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             IList<string> settingValue = StringMultivalueHelper.StringToMultivalue(_evaluatedValue == null ? string.Empty : _evaluatedValue.ToString());
             EditMultiValueListViewModel model = new EditMultiValueListViewModel(definition.DataType, settingValue);
@@ -781,7 +782,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
           }
 
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             multivalue = StringMultivalueHelper.MultivalueToString(selectedValues);
             valueRepresentation = StringMultivalueHelper.MultivalueToString(selectedKeys);
@@ -964,7 +965,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       {
         get
         {
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             // Use resolved view of proxied shared value and special handling of select from lists.
             if (IsLimitedToStandardValues && _evaluatedValue != null)
@@ -980,7 +981,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             }
             else
             {
-              if (_setting.Definition.DataType == SettingValueType.Date)
+              if (_setting.Definition.DataType == SettingValueType.DateTime)
               {
                 DateTime dt;
                 if (DateTime.TryParse(_evaluatedValue.ToString(), out dt))
@@ -1021,7 +1022,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
           if (_evaluatedValue != value)
           {
-            if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+            if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
             {
               string valueString;
               if (value == null)
@@ -1068,7 +1069,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     valueToValidate = ConvertLengthToInputFormat(valueString);
                   }
 
-                  if (_setting.Definition.Validate(valueToValidate, ref _errorMessage))
+                  if (_setting.Definition.Validate(valueToValidate, out _errorMessage))
                   {
                     _setting.Value = valueString;
                     SetValid(true);
@@ -1168,7 +1169,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 else
                 {
                   _evaluatedValue = uiObject;
-                  if (_setting.Definition.Validate(valueString, ref _errorMessage))
+                  if (_setting.Definition.Validate(valueString, out _errorMessage))
                   {
                     _setting.Value = valueString;
                     SetValid(true);
@@ -1227,7 +1228,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
           {
             case SettingValueType.String:
             case SettingValueType.Integer:
-            case SettingValueType.Float:
+            case SettingValueType.Real:
               return "TextBoxTemplate";
             case SettingValueType.Length:
               return "LengthEditorTemplate";
@@ -1239,7 +1240,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
               return "FontEditorTemplate";
             case SettingValueType.RSize:
               return "RSizeEditorTemplate";
-            case SettingValueType.Date:
+            case SettingValueType.DateTime:
               return "DateTimeEditorTemplate";
             case SettingValueType.DataProvider:
               return "DataProviderValueEditorTemplate";
@@ -1302,10 +1303,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         if (_setting.Reset())
         {
           #region Processing logic for hard-coded settings processing
-          if (_setting.SettingAndParameterMode == SettingAndParameterMode.Setting)
+          if (_setting.SettingAndParameterMode == SettingAndParameterMode.SettingFinal)
           {
             _evaluatedValue = string.IsNullOrEmpty(_setting.Value) ? string.Empty : _setting.Value;
-            SetValid(_setting.Definition.Validate(_evaluatedValue.ToString(), ref _errorMessage));
+            SetValid(_setting.Definition.Validate(_evaluatedValue.ToString(), out _errorMessage));
             _setAtLevels.Remove(_currentOwnerLevel);
             if (IsMultivalue)
             {
@@ -1337,7 +1338,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
               _evaluatedValue = s;
             }
-            SetValid(_setting.Definition.Validate(s, ref _errorMessage));
+            SetValid(_setting.Definition.Validate(s, out _errorMessage));
             _setAtLevels.Remove(_currentOwnerLevel);
             if (IsMultivalue)
             {
@@ -1885,13 +1886,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
           editableOwnerTypes.Add(entry.Key);
           _editableOwnerTypes.Add(entry.Key);
-          if (entry.Key == ReportingSettingsOwnerType.Global)
+          if (entry.Key == ReportingSettingsOwnerType.LormeNix)
             _canSeeLormeNixLevel = true;
-          else if (entry.Key == ReportingSettingsOwnerType.Company)
+          else if (entry.Key == ReportingSettingsOwnerType.OperatingCompany)
             _canSeeCompanyLevel = true;
           else if (entry.Key == ReportingSettingsOwnerType.Facility)
             _canSeeFacilityLevel = true;
-          else if (entry.Key == ReportingSettingsOwnerType.WindowsUser)
+          else if (entry.Key == ReportingSettingsOwnerType.User)
             _canSeeUserLevel = true;
         }
         foreach (ReportDefinitionSettingGroup group in entry.Value.Groups)
@@ -1907,14 +1908,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       }
       else
       {
-        currentOwnerType = ReportingSettingsOwnerType.WindowsUser;
+        currentOwnerType = ReportingSettingsOwnerType.User;
       }
       editableOwnerTypes.Sort(ReportingSettingsManagerBC.CompareSettingsOwnerTypes);
 
       List<NamedSelectFromValue> ownerTypeEntries = new List<NamedSelectFromValue>(editableOwnerTypes.Count);
       foreach (ReportingSettingsOwnerType entry in editableOwnerTypes)
       {
-        if (canSeeAll || entry == ReportingSettingsOwnerType.WindowsUser)
+        if (canSeeAll || entry == ReportingSettingsOwnerType.User)
         {
           NamedSelectFromValue selectionEntry = new NamedSelectFromValue(ReportingSettingsManagerBC.GetNameOfOwnerType(entry) as string, entry);
           ownerTypeEntries.Add(selectionEntry);
@@ -2064,7 +2065,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         bool ownerTypeResult = true;
         ReportingSettingsOwnerType ownerType = (ReportingSettingsOwnerType)entry.Value;
         ReportDefinitionSettings settings = _settingsByOwner[ownerType];
-        bool isUser = (ownerType == ReportingSettingsOwnerType.WindowsUser);
+        bool isUser = (ownerType == ReportingSettingsOwnerType.User);
         if (ownerType == (ReportingSettingsOwnerType)SelectedOwnerType)
         {
           // Prepare the _groups collection for display
