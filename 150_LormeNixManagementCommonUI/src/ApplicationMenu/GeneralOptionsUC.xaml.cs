@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using LormeNix.Common.BusinessEntities;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Common.UI.ApplicationMenu
 {

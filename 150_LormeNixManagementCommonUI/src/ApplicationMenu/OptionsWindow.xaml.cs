@@ -1,6 +1,5 @@
 using System.Windows;
 using Unity;
-using Unity.Attributes;
 
 namespace LormeNix.Management.Common.UI.ApplicationMenu
 {

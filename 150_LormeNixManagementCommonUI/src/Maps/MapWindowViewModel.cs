@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Common.UI.Maps;
 

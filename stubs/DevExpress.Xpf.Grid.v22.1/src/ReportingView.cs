@@ -35,6 +35,19 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Whether the view shows its search panel.</summary>
         public bool ActualShowSearchPanel { get; private set; }
 
+        private ShowSearchPanelMode _showSearchPanelMode;
+
+        /// <summary>When the search panel shows; Always shows it at once.</summary>
+        public ShowSearchPanelMode ShowSearchPanelMode
+        {
+            get { return _showSearchPanelMode; }
+            set
+            {
+                _showSearchPanelMode = value;
+                ActualShowSearchPanel = value == ShowSearchPanelMode.Always;
+            }
+        }
+
         /// <summary>Shows the search panel and, where asked, moves the keyboard focus into it (here: to the view).</summary>
         public void ShowSearchPanel(bool moveFocusToSearchPanel)
         {
@@ -44,6 +57,13 @@ namespace DevExpress.Xpf.Grid
                 Focus();
             }
         }
+    }
+
+    public enum ShowSearchPanelMode
+    {
+        Default,
+        Always,
+        Never
     }
 
     /// <summary>Converts a column width to its invariant text (its pixels) and back.</summary>
