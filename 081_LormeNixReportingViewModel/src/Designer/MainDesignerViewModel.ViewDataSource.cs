@@ -20,7 +20,7 @@ using LormeNix.Reporting.BusinessLogic.ReportDefinitions;
 using LormeNix.Reporting.BusinessLogic.Output;
 using LormeNix.Reporting.BusinessLogic.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.Settings;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.DesignerModel.Layout;
 using LormeNix.Reporting.DesignerModel.Helpers;
 using LormeNix.Reporting.Helper;
@@ -48,6 +48,7 @@ using System.Collections.Specialized;
 using LormeNix.Reporting.Controls;
 using System.Data.SqlTypes;
 using LormeNix.Foundation.Validation;
+using Action = System.Action;
 
 namespace LormeNix.Reporting.ViewModel.Designer
 {
@@ -846,7 +847,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 else if (PageRendering.TryGetPrintCapabilities(printQueue, out PrintCapabilities capabilities))
                 {
                     // guess at what the page size should be
-                    if (!PageRendering.TryGetPaperSize(printQueue, wpfWidth, wpfHeight, ref size))
+                    if (!PageRendering.TryGetPaperSize(printQueue, wpfWidth, wpfHeight, out size))
                     {
                         // sheet is not defined so use the printer runtime data
                         size = PrinterHelper.GetDefaultPageMediaSize(printQueue);
@@ -1010,7 +1011,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			runtimeReport.SubmittedByUserId = LoggedInUserHelper.UserId;
 			runtimeReport.SubmittedBySeatId = CurrentSeatId;
 			runtimeReport.UserLanguage = CultureInfo.CurrentCulture.Name;
-			runtimeReport.SetRuntimeIdentity(_contextSelection.ParameterOutputContext, CurrentScheme.OutputReports[0].Id);
+			runtimeReport.SetRuntimeIdentity(_contextSelection.ParameterOutputContext?.Id, CurrentScheme.OutputReports[0].Id);
 
 			// Load the default translations
 

@@ -26,6 +26,8 @@ using LormeNix.Reporting.ResourceManagement;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
 using LormeNix.Reporting.ViewModel.Commands;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
+using LormeNix.Foundation.Utilities.Collections;
 
 namespace LormeNix.Reporting.ViewModel.Viewer
 {
@@ -731,7 +733,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 			// Printer targets show only display text; the e-mail and attachment areas are hidden.
 			if (TT == TargetType.Printer || 
-				TT == TargetType.XPSPrint)
+				TT == TargetType.Printer)
 			{
 				ShowReportDisplayText = true;
 				ShowReportEmailDetails = false;
@@ -777,7 +779,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			SchemeDeliveryDefinition.DisplayText = GetDeliveryDefinitionDisplayText(false);
 
 			if (TT == TargetType.Printer || 
-				TT == TargetType.XPSPrint)
+				TT == TargetType.Printer)
 			{
 				ShowSchemeDisplayText = true;
 				ShowSchemeEmailDetails = false;
@@ -1162,7 +1164,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 							if (viewerMainViewModel.ContextSelectionManager.ProcessPreviewInputParameter())
 							{
 								OutputContextHelper.CopyEmailParametersToDeliveryData(currentScheme, viewerMainViewModel.CurrentParameterOutputContext);
-								viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(clearInputs: true);
+								viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(ignoreCurrentSelection: true);
 								viewerMainViewModel.SetCurrentView(ViewerMainViewModel.PreviewCurrentForm);
 							}
 						}
@@ -1170,7 +1172,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 						{
 							// Only output parameters were added, so resolved flags are cleared
 							// without clearing inputs.
-							viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(clearInputs: false);
+							viewerMainViewModel.ContextSelectionManager.ClearParameterContextResolvedFlags(ignoreCurrentSelection: false);
 						}
 					}
 				}
@@ -1315,12 +1317,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 				ConfigureDeliveryDefinitionViewModel.ConfigurationType configurationType = (forScheme)
 					                                                                      ? ConfigureDeliveryDefinitionViewModel.ConfigurationType.SchemeDeliveryTarget
-					                                                                      : ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryOverride;
+					                                                                      : ConfigureDeliveryDefinitionViewModel.ConfigurationType.ReportDeliveryDefinition;
 
 				// Reset Scheme Data is disabled by default, so only General needs to be checked here.
 				bool showResetSchemeData = (ViewModel.ViewerMainViewModel.GeneralEnabled && configurationType != ConfigureDeliveryDefinitionViewModel.ConfigurationType.SchemeDeliveryTarget);
 				bool ok = ConfigureDeliveryHelper.ConfigureDeliveryDefinition(clonedOfDeliveryDefinition, configurationType, reportDefinition,
-					parentReportDefinitions, offerReset: false, showResetSchemeData: showResetSchemeData);
+					parentReportDefinitions, false, showResetSchemeData);
 
 				bool targetTypeChanged = false;
 

@@ -73,6 +73,17 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		Group = 25,
 		// An owner of project e-mails beside orders and projects (part 155); appended.
 		[LocalizableDescription("EnumDescription_BusinessObjectType_FusionOrderHeader", typeof(Resource))]
-		FusionOrderHeader = 26
+		FusionOrderHeader = 26,
+		// The group tracking point levels and no level, as the tracking point and calendar business controllers (part 137) read them; appended.
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ClientProject", typeof(Resource))]
+		ClientProject = 27,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Package", typeof(Resource))]
+		Package = 28,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Unit", typeof(Resource))]
+		Unit = 29,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Outlailer", typeof(Resource))]
+		Outlailer = 30,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_None", typeof(Resource))]
+		None = 31
 	}
 }
