@@ -105,9 +105,14 @@ namespace Suite.Tests
         public sealed class BrokenWidgetFactory : CompositeFactory<Widget> { }
         public sealed class MisconfiguredWidgetFactory : CompositeFactory<Widget> { }
 
+        // Under Mono the settings can come up empty when other tests' classes first read their
+        // configuration at the same moment; the section is read again from the test's config file.
+        private static void ReadAppSettingsAgain() => ConfigurationManager.RefreshSection("appSettings");
+
         [Fact]
         public void CompositeFactoryGetsTheFactoriesListedInAppSettingsInOrder()
         {
+            ReadAppSettingsAgain();
             var factory = new OrderedWidgetFactory();
             FactoryHelper.InitializeCompositeFactory(factory);
 
@@ -124,6 +129,7 @@ namespace Suite.Tests
         [Fact]
         public void CompositeFactoryRefusesANullFactoryAndATypeThatIsNoFactory()
         {
+            ReadAppSettingsAgain();
             Assert.Throws<ArgumentException>(() => FactoryHelper.InitializeCompositeFactory<Widget>(null));
             var factory = new MisconfiguredWidgetFactory();
             var error = Assert.Throws<ArgumentException>(() => FactoryHelper.InitializeCompositeFactory(factory));
