@@ -10,7 +10,7 @@ using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.Mathematics;
 using Daldaren.Shared.Components.Wall;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 namespace Daldaren.Shared.DisplayProperties
 {
   ///-----------------------------------------------------------------------------

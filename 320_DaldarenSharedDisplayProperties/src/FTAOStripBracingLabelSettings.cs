@@ -12,7 +12,7 @@ using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.Mathematics;
 using Daldaren.Shared.Components.Wall;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Components.Wall.Properties;
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -59,13 +59,13 @@ namespace Daldaren.Shared.DisplayProperties
 			base.InitializeDefaultValues();
 
 			// Sizes are given in imperial units and converted to internal distance units.
-			Font = new OptiFont( "Arial", UnitsFactory.DefaultInstance.DistanceToInternal( 4f, Units.LengthUnits.Imperial ) );
+			Font = new OptiFont( "Arial", UnitsFactory.DefaultInstance.DistanceToInternal( 4f, Units.LengthUnits.Inches ) );
 			Symbol = LabelSymbol.Square;
 			SuppressLabels = false;
 			Template = "SB" + InternalLabelingConstants.IncrementalSequence;
 			IsPinned = false;
 			LabelWallSide = ComponentLabelWallSide.Top;
-			LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal( 1.25f, Units.LengthUnits.Imperial ); // 1.25 inches
+			LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal( 1.25f, Units.LengthUnits.Inches ); // 1.25 inches
 			
 			// Prefix and suffix start empty, not null.
 			_quantityPrefix = string.Empty;

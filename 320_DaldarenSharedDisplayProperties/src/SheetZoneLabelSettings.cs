@@ -33,7 +33,7 @@ namespace Daldaren.Shared.DisplayProperties
             base.Template = "SZ" + InternalLabelingConstants.IncrementalSequence;
             base.IsPinned = false;
             base.LabelWallSide = ComponentLabelWallSide.Inside;
-            base.LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Units.LengthUnits.IN);
+            base.LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Units.LengthUnits.Inches);
         }
 
         /// <summary>

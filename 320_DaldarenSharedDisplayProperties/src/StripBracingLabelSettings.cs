@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using Daldaren.Interfaces;
 using Daldaren.Shared.Constants;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -30,7 +30,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Base defaults run first so the strip bracing values set below replace them.
 			base.InitializeDefaultValues();
-			Font = new OptiFont("Arial",UnitsFactory.DefaultInstance.DistanceToInternal(4,LengthUnits.Centimeters));
+			Font = new OptiFont("Arial",UnitsFactory.DefaultInstance.DistanceToInternal(4,LengthUnits.CM));
             this.Symbol = LabelSymbol.Cross;
             this.SuppressLabels = false;
             Template = "SB" + InternalLabelingConstants.IncrementalSequence;
@@ -38,7 +38,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.LabelWallSide = ComponentLabelWallSide.Inside;
             // Both distances are given in centimeters and converted to internal units, so they
             // stay fixed whatever the display units are.
-            this.LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.Centimeters);
+            this.LabelOffsetDist = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.CM);
             this.MustUseIncrementalSequence = false; // Only solid sheathing labels will have incremental numbering
 
 		}

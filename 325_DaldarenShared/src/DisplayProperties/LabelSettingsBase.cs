@@ -18,7 +18,10 @@ namespace Daldaren.Shared.DisplayProperties
         Truss,
         Repair,
         TrussElevation,
-        PanelElevation
+        PanelElevation,
+        Wall,
+        WallComponent,
+        WOOD_WALL_EDGE_SHEATHING
     }
 
     /// <summary>
@@ -26,7 +29,14 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum LabelSymbol
     {
-        None
+        None,
+        Off,
+        Square,
+        DIAMOND,
+        Cross,
+        EdgeSheathing,
+        BracedBracketed,
+        StudNumberFsfFroFsm
     }
 
     /// <summary>
@@ -89,6 +99,7 @@ namespace Daldaren.Shared.DisplayProperties
         public const string QuantityPrefix = "%QuantityPrefix%";
         public const string QuantitySuffix = "%QuantitySuffix%";
         public const string Ply = "%Ply%";
+        public const string IncrementalSequence = "%IncrementalSequence%";
     }
 
     /// <summary>
@@ -278,10 +289,16 @@ namespace Daldaren.Shared.DisplayProperties
             SerializeHelper.DataOut(this, info, context);
         }
 
+        protected string tmpt;
+
         /// <summary>
         /// The label's text, with internal tokens (InternalLabelingConstants) for its values.
         /// </summary>
-        public string Template { get; set; }
+        public string Template
+        {
+            get { return tmpt; }
+            set { tmpt = value; }
+        }
 
         public LabelSymbol Symbol { get; set; }
 
