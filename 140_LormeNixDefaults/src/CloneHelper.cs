@@ -6,9 +6,9 @@ namespace LormeNix.Defaults
     /// <summary>
     /// Static utility class for cloning
     /// </summary>
-    public class CloneHelper
+    public static class CloneHelper
     {
-        public static List<T> ShallowClone<T>(List<T> source)
+        public static List<T> ShallowClone<T>(this List<T> source)
         {
             // The result is created as the source's runtime type, so a subclass of List<T> stays a
             // subclass. The items themselves are shared. A null source throws.

@@ -13,7 +13,7 @@ namespace LormeNix.Analogs.Analysis
     /// Axial and shear share a 0.05 kip band, while moment uses 0.01 kip-inch, both converted to
     /// internal units once per type.
     /// </summary>
-    private static float ToleranceForce = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, float>(0.05f, ForceMeasurementUnit.Klbs);
+    private static float ToleranceForce = UnitsAPI.ConvertToInternal<ForceMeasurementUnit, float>(0.05f, ForceMeasurementUnit.Kips);
     private static float ToleranceMoment = UnitsAPI.ConvertToInternal<MomentMeasurementUnit, float>(0.01f, MomentMeasurementUnit.Kinch);
 
     protected float _axial;

@@ -75,7 +75,7 @@ namespace LormeNix.Analogs.Analysis
             /// The tolerance is 0.05 lb/ft converted to internal units once, when the type
             /// initialises.
             /// </summary>
-            private static float ToleranceLoad = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, float>(0.05f, LineLoadMeasurementUnit.PoundPerLinearFoot);
+            private static float ToleranceLoad = UnitsAPI.ConvertToInternal<LineLoadMeasurementUnit, float>(0.05f, LineLoadMeasurementUnit.PoundsPerFoot);
         }
 
         private UnitMemberLoads _loads;

@@ -56,5 +56,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb in")]
         [ConversionFactor(2.6977073143221673)]
         INCHPOUND,
+        // Spelling of the analysis results (part 221), with the factor and symbol of its unit.
+        [UnitSymbol("kip in")]
+        [ConversionFactor(0.0026977073143221673)]
+        Kinch,
     }
 }

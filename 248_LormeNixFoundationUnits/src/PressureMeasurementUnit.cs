@@ -87,5 +87,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb/ft²")]
         [ConversionFactor(0.020885434147405352854363577)]
         PoundsPerSquareFootReference,
+        // Spelling of the analysis results (part 221), with the factor and symbol of its unit.
+        [UnitSymbol("ksi")]
+        [ConversionFactor(1.45037737871551199511422e-7)]
+        Ksi,
     }
 }

@@ -43,7 +43,7 @@ namespace LormeNix.Analogs.Analysis
 
         public EngrJoint GetEngrJointByID(int id)
         {
-            foreach (var joint in Joints)
+            foreach (var joint in joints)
             {
                 if (id == joint.iID)
                     return joint;

@@ -111,6 +111,15 @@ namespace LormeNix.Analogs.Analysis
 
         public IEngrJoint MasterJoint => jpMaster;
 
+        public override bool IsGeneralExtendedChordBearingJoint
+        {
+            get { return isGeneralExtendedChordBearingJoint; }
+            set { isGeneralExtendedChordBearingJoint = value; }
+        }
+
+        [NonSerialized]
+        private bool isGeneralExtendedChordBearingJoint;
+
         public override JointLockStatus JointLockStatus
         {
             get

@@ -170,7 +170,7 @@ namespace LormeNix.Analogs.Analysis
       this.TotalLoadsOP = new List<MbrLoads>();
       this.IsPlatable = false;
       this.IsSheathed = false;
-      this.Chord = ChordType.Unknown;
+      this.Chord = ChordType.CT_NULL_CHORD;
       this.EndZoneFraction = 0.0f;
       this.ReducedDepth = 0.0f;
       this.NumberOfMaxMoment = new List<int>();

@@ -757,11 +757,11 @@ namespace LormeNix.Analogs.Analysis
           List<Single> localJointCSI = this.JointCSI;
 
           // clean up case's that match default objects.
-          if (this._bracingPermanent != null && this._bracingPermanent.BrType == BracingTypeFlag.None)
+          if (this._bracingPermanent != null && this._bracingPermanent.BrType == BracingTypeFlag.BT_NONE)
           {
             this._bracingPermanent = null;
           }
-          if (this._bracingTemporary != null && this._bracingTemporary.BrType == BracingTypeFlag.None)
+          if (this._bracingTemporary != null && this._bracingTemporary.BrType == BracingTypeFlag.BT_NONE)
           {
             this._bracingTemporary = null;
           }
@@ -999,8 +999,8 @@ namespace LormeNix.Analogs.Analysis
         public void FindTIBracePoints(LormeNix.Pieces.Member member, int braceSide, out MiITPoint2D point1, out MiITPoint2D point2)
         {
           float memberLength;
-          float C01 = member.MLine[LormeNix.FabricatedItems.LineLocn.ILN_B].ln.C;
-          float C23 = member.MLine[LormeNix.FabricatedItems.LineLocn.ILN_T].ln.C;
+          float C01 = member.MLine[LormeNix.FabricatedItems.LineLocn.Bottom].ln.C;
+          float C23 = member.MLine[LormeNix.FabricatedItems.LineLocn.Top].ln.C;
           LormeNix.Geometry.Line memberLine;
           LormeNix.Geometry.Point2D endPoint1;
           LormeNix.Geometry.Point2D endPoint2;
@@ -1034,8 +1034,8 @@ namespace LormeNix.Analogs.Analysis
           
           // These are perpendiculars to the member's top line through each joint. They measure how
           // far along the member a point lies from that joint.
-          var memberLineFunc = Lines.CalcLinePerpPoint(member.Line[LormeNix.FabricatedItems.LineLocn.ILN_TOP], this.jpStart.fpt, 0f);
-          var memberLineFunc2 = Lines.CalcLinePerpPoint(member.Line[LormeNix.FabricatedItems.LineLocn.ILN_TOP], this.jpEnd.fpt, 0f);
+          var memberLineFunc = Lines.CalcLinePerpPoint(member.Line[LormeNix.FabricatedItems.LineLocn.Top], this.jpStart.fpt, 0f);
+          var memberLineFunc2 = Lines.CalcLinePerpPoint(member.Line[LormeNix.FabricatedItems.LineLocn.Top], this.jpEnd.fpt, 0f);
           
           #region start or end analysis
           bool bStartJoint = false;

@@ -14,7 +14,7 @@ namespace LormeNix.Analogs.Analysis
     public static string GetJointLabel(int jointID, JointLabelOptions labelOption)
     {
       string str = "";
-      if (labelOption == JointLabelOptions.Alpha)
+      if (labelOption == JointLabelOptions.Letters)
       {
         if (jointID > 0 && jointID < 703)
         {

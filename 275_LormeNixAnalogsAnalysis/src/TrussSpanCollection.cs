@@ -20,19 +20,19 @@ namespace LormeNix.Analogs.Analysis
     /// </summary>
     public TrussSpan GetFirstTCSpan()
     {
-      return getNthSpanOfType(0, ChordType.CHDVIEW_TC);
+      return getNthSpanOfType(0, ChordType.CT_TOP_CHORD);
     }
     public TrussSpan GetFirstBCSpan()
     {
-      return getNthSpanOfType(0, ChordType.CHDVIEW_BC);
+      return getNthSpanOfType(0, ChordType.CT_BOT_CHORD);
     }
     public TrussSpan GetLastTCSpan()
     {
-      return GetLastSpanOfType(ChordType.CHDVIEW_TC);
+      return GetLastSpanOfType(ChordType.CT_TOP_CHORD);
     }
     public TrussSpan GetLastBCSpan()
     {
-      return GetLastSpanOfType(ChordType.CHDVIEW_BC);
+      return GetLastSpanOfType(ChordType.CT_BOT_CHORD);
     }
     /// <summary>
     /// Scans every span and keeps the last match. Returns null if nothing matches or the list is

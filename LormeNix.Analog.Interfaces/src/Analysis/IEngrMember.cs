@@ -5,5 +5,9 @@ namespace LormeNix.Analogs.Analysis
 	/// </summary>
 	public interface IEngrMember
 	{
+		IEngrJoint StartJoint { get; }
+		IEngrJoint EndJoint { get; }
+		IBoundaryInformation StartBoundaryInformation { get; }
+		IBoundaryInformation EndBoundaryInformation { get; }
 	}
 }

@@ -1,0 +1,9 @@
+namespace LormeNix.Persistence.Utilities.Converters
+{
+    /// <summary>
+    /// The analysis model (part 275) imports this namespace and uses none of its types. This holder only makes the namespace exist.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace LormeNix.Analogs.Analysis
+{
+	/// <summary>
+	/// A joint of a truss's analysis model: the analog joint it stands for and its results per load case.
+	/// </summary>
+	public interface IEngrJoint
+	{
+		IJoint2 OriginalJoint2 { get; }
+		IList<IJntForce> JntForcesLC { get; }
+		IList<IJntForces> JntForcesOP { get; }
+		IList<IJntForces> JntDeflnsOP { get; }
+	}
+}
