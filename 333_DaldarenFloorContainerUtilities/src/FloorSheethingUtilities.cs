@@ -309,7 +309,7 @@ namespace Daldaren.FloorContainer.Utilities
 			string text = UnitsFactory.DefaultInstance.InternalToDisplayString( dimLength, Units.Type.Distance, includeUnitsString );
 			float textHeight = offsetFromCenter;
 			TextJustificationStyles horizontalStyle = TextJustificationStyles.Center;
-			TextVerticalJustificationStyles verticalStyle = TextVerticalJustificationStyles.Middle;
+			TextVerticalJustificationStyles verticalStyle = TextVerticalJustificationStyles.Center;
 			FontStyle fontStyle = FontStyle.Regular;
 			TextString textString = new ScalableTextString( mask, textHeight, center, text, 0, fontStyle, horizontalStyle, true, verticalStyle, ScaleTextTypes.neverScale, true );
 			float textWidth = textString.TextSize.Width;

@@ -217,7 +217,7 @@ namespace Daldaren.FloorContainer.Utilities
                         // Any side crossing, or any contained side whose midpoint is outside,
                         // fails containment; this catches concave containers where all corners are
                         // inside but an edge leaves.
-                        if (sideTwo.Intersect(sideOne, ref intersectPoint) || !containingPolygon.IsPointInside(sideTwo.MidPoint))
+                        if (sideTwo.Intersect(sideOne, out intersectPoint) || !containingPolygon.IsPointInside(sideTwo.MidPoint))
                         {
                             pointCross = false;
                             break;
@@ -264,7 +264,7 @@ namespace Daldaren.FloorContainer.Utilities
             foreach (ILinearStructural ls in structurals)
             {
                 LineEq tmpLine = new LineEq(ls.LeftSide);
-                if (tmpLine.Intersect(line, ref tmpPoint))
+                if (tmpLine.Intersect(line, out tmpPoint))
                 {
                     if (checkSegmentIntersect)
                     {
@@ -273,7 +273,7 @@ namespace Daldaren.FloorContainer.Utilities
                         if (ls.LeftSide.PointOn(tmpPoint))
                             tmpIntersectPoints.Add(tmpPoint);
 
-                        if (ls.RightSide.Intersect(line, ref tmpPoint))
+                        if (ls.RightSide.Intersect(line, out tmpPoint))
                             tmpIntersectPoints.Add(tmpPoint);
                     }
                     else
@@ -304,7 +304,7 @@ namespace Daldaren.FloorContainer.Utilities
         public static bool HitTestPrimitiveLine(GroupPrimitive gp, ref HitTestDetail detail, Daldaren.ServiceInterfaces.ISelectable selectable, LineSeg hitTestSegment, LineSeg endTestSegment)
         {
             // Primitives are flattened so nested groups are tested individually.
-            PrimitiveCollection primitives = PrimitiveBuffer.FlattenPrimitives(gp.Primitives, gp.EntityID, false);
+            PrimitiveCollection primitives = PrimitiveBuffer.FlattenPrimitives(gp.Primitives, gp.ID, false);
 
             bool result = false;
 
@@ -348,7 +348,7 @@ namespace Daldaren.FloorContainer.Utilities
         {
             // Only members with cut-member webs qualify, and only for engineered wood or plain
             // lumber blocking, not lumber with a shape material.
-            return structural is IContainCutMember && (blockingMaterial.MaterialCategory == Daldaren.Materials.MaterialCategory.EngineeredWoodMember || (blockingMaterial.MaterialCategory == Daldaren.Materials.MaterialCategory.Lumber && !(blockingMaterial is Daldaren.Materials.IShapeMaterial)));
+            return structural is IContainCutMember && (blockingMaterial.MaterialCategory == Daldaren.Materials.MaterialCategory.EWP || (blockingMaterial.MaterialCategory == Daldaren.Materials.MaterialCategory.DimensionLumber && !(blockingMaterial is Daldaren.Materials.IShapeMaterial)));
         }
 
         public static bool GetClosestWebSegment(Daldaren.ServiceInterfaces.IStructural structural, Daldaren.Materials.IMaterial blockingMaterial, Daldaren.Geometry.LineSeg bockingRefSegment, out Daldaren.Geometry.LineSeg closestWebSegment)

@@ -55,13 +55,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// An entity the user can select.
-    /// </summary>
-    public interface ISelectable
-    {
-    }
-
-    /// <summary>
     /// An entity that draws itself into the views.
     /// </summary>
     public interface IDraw

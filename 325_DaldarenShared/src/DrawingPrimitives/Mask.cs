@@ -31,6 +31,14 @@ namespace Daldaren.Shared
             return (_bits & other._bits) != 0;
         }
 
+        /// <summary>
+        /// Whether this mask shares a switch with the other.
+        /// </summary>
+        public bool ContainsMaskBits(Mask other)
+        {
+            return Intersects(other);
+        }
+
         public bool Equals(Mask other)
         {
             return _bits == other._bits;

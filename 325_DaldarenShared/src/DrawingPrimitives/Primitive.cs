@@ -61,6 +61,35 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public DrawingInfo.VisualDetailLevel VisibleDetailLevel { get; set; }
 
+        /// <summary>
+        /// Whether the primitive counts in its drawing's bounds and is hit-tested; true unless
+        /// turned off.
+        /// </summary>
+        public bool HasBounds { get; set; } = true;
+
+        /// <summary>
+        /// Whether the hit-test segment crosses the primitive's outline; on a hit the crossing
+        /// nearest the segment's start becomes detail's selected point, and the primitive's mask its
+        /// type mask.
+        /// </summary>
+        public virtual bool LineHitTest(HitTestDetail detail, LineSeg hitTestSegment)
+        {
+            bool closed;
+            FPoint nearest = null;
+            foreach (Line line in ConvertToLines(out closed))
+            {
+                FPoint crossing;
+                if (new LineSeg(new FPoint(line.Start.X, line.Start.Y), new FPoint(line.End.X, line.End.Y)).Intersect(hitTestSegment, out crossing)
+                    && (nearest == null || hitTestSegment[0].DistanceSq(crossing) < hitTestSegment[0].DistanceSq(nearest)))
+                    nearest = crossing;
+            }
+            if (nearest == null)
+                return false;
+            detail.ClosestSelectedPoint = nearest;
+            detail.ClosestTypeMask = Mask;
+            return true;
+        }
+
         public abstract Primitive CreateCopy();
 
         public abstract RectangleF WorldBounds();
@@ -280,6 +309,28 @@ namespace Daldaren.Shared.DrawingPrimitives
         public void Add(Primitive primitive)
         {
             _items.Add(primitive);
+        }
+
+        /// <summary>
+        /// The buffer's primitives with the groups of entityID opened into their members (groups of
+        /// other entities stay whole); the opened groups themselves too when keepGroups.
+        /// </summary>
+        public static PrimitiveCollection FlattenPrimitives(PrimitiveBuffer buffer, Guid entityID, bool keepGroups)
+        {
+            PrimitiveCollection flat = new PrimitiveCollection();
+            foreach (Primitive primitive in buffer)
+            {
+                GroupPrimitive group = primitive as GroupPrimitive;
+                if (group == null || group.ID != entityID)
+                    flat.Add(primitive);
+                else
+                {
+                    if (keepGroups)
+                        flat.Add(group);
+                    flat.AddRange(FlattenPrimitives(group.Primitives, entityID, keepGroups));
+                }
+            }
+            return flat;
         }
 
         /// <summary>

@@ -32,7 +32,9 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum ScaleTextTypes
     {
-        Other
+        Other,
+        neverScale,
+        stackReportToPlan
     }
 }
 

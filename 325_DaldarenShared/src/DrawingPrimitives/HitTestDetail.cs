@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+
+// The hit test's record and the selected entity segment, which no part declares: written from their
+// callers (part 333's floor utilities), with only the members they call.
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// What a hit test asks for (the masks and view) and what it found (the entity segment, the
+    /// point picked and the end nearest it).
+    /// </summary>
+    public class HitTestDetail
+    {
+        /// <summary>
+        /// The end of a segment nearest the pick.
+        /// </summary>
+        public enum End
+        {
+            Beginning,
+            End,
+            NearestEnd
+        }
+
+        /// <summary>
+        /// The switches of the primitives the hit test looks for.
+        /// </summary>
+        public Mask RequestedTypeMask { get; set; }
+
+        /// <summary>
+        /// The mask of the primitive hit.
+        /// </summary>
+        public Mask ClosestTypeMask { get; set; }
+
+        public ViewType ViewType { get; set; }
+
+        public EntitySegment ClosestEntitySegment { get; set; }
+
+        /// <summary>
+        /// The point picked on the primitive hit; null before a hit.
+        /// </summary>
+        public FPoint ClosestSelectedPoint { get; set; }
+
+        public End ClosestEnd { get; set; }
+    }
+
+    /// <summary>
+    /// Mask helpers.
+    /// </summary>
+    public static class Types
+    {
+        /// <summary>
+        /// The part of a mask that names the entity's own lines; a Mask holds only those switch bits,
+        /// so it is the whole mask.
+        /// </summary>
+        public static Mask LocalMask(Mask mask)
+        {
+            return mask;
+        }
+    }
+}
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// A flat list of primitives.
+    /// </summary>
+    public class PrimitiveCollection : List<Primitive>
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity the user can select.
+    /// </summary>
+    public interface ISelectable
+    {
+    }
+
+    /// <summary>
+    /// The part of a selectable entity a hit test found: the entity, the mask of its line, the
+    /// segment's index and the view.
+    /// </summary>
+    public class EntitySegment
+    {
+        public EntitySegment(ISelectable entity, Mask localMask, int index, ViewType viewType)
+        {
+            Entity = entity;
+            LocalMask = localMask;
+            Index = index;
+            ViewType = viewType;
+        }
+
+        public ISelectable Entity { get; }
+
+        public Mask LocalMask { get; }
+
+        public int Index { get; }
+
+        public ViewType ViewType { get; }
+    }
+}
