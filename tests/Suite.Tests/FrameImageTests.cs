@@ -78,7 +78,7 @@ namespace Suite.Tests
             // The supplier's default dimension gives the point style defaults.
             settings.DefaultDimensionInstance.Definition.Points.Add(new DimensionPointStyle
             {
-                PointId = LormeNix.Reporting.FrameImageHelper.Enumerations.FramePoint.SymmetricalOffsetTick,
+                PointId = FramePoint.SymmetricalOffsetTick,
                 PointOptions = new CascadingPropertySet(),
             });
             output = new FrameOutputContext
