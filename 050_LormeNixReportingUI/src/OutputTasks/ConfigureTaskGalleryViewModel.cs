@@ -29,7 +29,6 @@ using LormeNix.Reporting.BusinessManagers.SelectionLists;
 using LormeNix.Reporting.BusinessManagers.StringLookups;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.Resources;
-using ResourceHelper = LormeNix.Foundation.UI.Controls.ResourceHelper;
 using LormeNix.Reporting.ViewModel.Help;
 using System.Windows.Controls;
 using LormeNix.Reporting.UI.Controls;

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Reporting.UI.OutputTasks
 {

@@ -1,6 +1,6 @@
 using LormeNix.Reporting.Helper;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Reporting.UI.OutputTasks
 {

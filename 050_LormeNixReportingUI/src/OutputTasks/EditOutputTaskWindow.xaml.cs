@@ -1,5 +1,5 @@
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Reporting.BusinessEntities.Common;
 using LormeNix.Reporting.BusinessEntities.SelectionLists;
 using LormeNix.Reporting.Helper;

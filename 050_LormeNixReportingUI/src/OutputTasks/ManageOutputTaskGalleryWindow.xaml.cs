@@ -1,5 +1,5 @@
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Reporting.Helper;
 
 namespace LormeNix.Reporting.UI.OutputTasks

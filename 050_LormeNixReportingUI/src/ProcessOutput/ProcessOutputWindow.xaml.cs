@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls;
 using LormeNix.Reporting.Resources;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;

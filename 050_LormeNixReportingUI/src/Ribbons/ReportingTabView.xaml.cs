@@ -21,7 +21,7 @@ namespace LormeNix.Reporting.UI.Ribbons
 		/// <summary>
 		/// Gets or sets the <see cref="ReportingTabViewModel"/> that provides the data for this view.
 		/// </summary>
-		[Unity.Attributes.Dependency]
+		[Unity.Dependency]
 		public ReportingTabViewModel ViewModel
 		{
 			get { return (ReportingTabViewModel)base.DataContext; }

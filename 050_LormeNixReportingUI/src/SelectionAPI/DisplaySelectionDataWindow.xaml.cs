@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Reporting.Helper;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Reporting.UI.SelectionAPI
 {

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.View;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Reporting.UI.SelectionAPI {
 	public partial class SelectReportOrSchemeWindow : Window {

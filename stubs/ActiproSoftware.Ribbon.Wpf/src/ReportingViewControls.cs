@@ -246,6 +246,22 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public partial class RibbonGallery
     {
+        /// <summary>Raised when the screen tip of the gallery is about to open.</summary>
+        public static readonly RoutedEvent ScreenTipOpeningEvent =
+            EventManager.RegisterRoutedEvent("ScreenTipOpening", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RibbonGallery));
+
+        public event RoutedEventHandler ScreenTipOpening
+        {
+            add { AddHandler(ScreenTipOpeningEvent, value); }
+            remove { RemoveHandler(ScreenTipOpeningEvent, value); }
+        }
+
+        protected override void OnToolTipOpening(ToolTipEventArgs e)
+        {
+            base.OnToolTipOpening(e);
+            RaiseEvent(new RoutedEventArgs(ScreenTipOpeningEvent, this));
+        }
+
         public static readonly DependencyProperty PopupContentProperty =
             DependencyProperty.Register("PopupContent", typeof(object), typeof(RibbonGallery), new PropertyMetadata(null));
 
