@@ -7,7 +7,7 @@ namespace LormeNix.Reporting.UI
     /// API provided to viewer framework from reporting application root to examine it's
     /// users (read: application host user interface) preferences and capabilities.
     /// </summary>
-    public interface IReportingRoot
+    public interface IReportingRoot : LormeNix.Reporting.ViewModel.IReportingRootBase
     {
         /// <summary>
         /// Property identifying host is authorised to edit reports.

@@ -11,6 +11,7 @@ using Prism.Unity;
 using System;
 using Unity;
 using Unity.Lifetime;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.UI
 {

@@ -30,6 +30,8 @@ using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessManagers.Output;
 using LormeNix.Reporting.UI.SelectionAPI;
 using LormeNix.Reporting.UI.ProcessOutput;
+using CommandLineManager = LormeNix.Reporting.ViewModel.Viewer.CommandLineManager;
+using ResourceKeys = LormeNix.Reporting.View.ResourceKeys;
 
 namespace LormeNix.Reporting.UI
 {
@@ -114,7 +116,7 @@ namespace LormeNix.Reporting.UI
       // if the client application has its own splash screen we should defer showing ours until later
       if (!_suppressSplash)
       {
-        SplashScreenHelper.ShowFastSplashScreen();
+        SplashScreenHelper.ShowFastSplashScreen(SplashScreenHelper.SplashToDisplay.ViewerBuiltIn, null);
       }
       // A Windows Forms host usually has no WPF Application, so one is created. OnExplicitShutdown
       // keeps it alive when viewer windows close, until TerminateInstance shuts it down.
@@ -448,7 +450,7 @@ namespace LormeNix.Reporting.UI
     {
       // Security must be initialised before the permission check.
       ReportingSecurityManager.EnsureSecurityInitialised();
-      if (!ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.OutputScheme_Edit))
+      if (!ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ManageSchemes))
       {
         MessageBox.Show(
           ReportingResourceHelper.GetResourceString("Security_CannotEditSchemes"),
@@ -648,7 +650,7 @@ namespace LormeNix.Reporting.UI
         //  - The MessageBox will implicitly use the main window (the viewer 
         //    window will be a child of the host process)
         //
-        if (FusionIntegrationHelper.LogOn(null))
+        if (FusionIntegrationHelper.LogOn(null, null, null))
         {
           _ensureSapphireUserLoggedIn = true;
 

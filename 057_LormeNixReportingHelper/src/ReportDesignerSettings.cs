@@ -144,6 +144,18 @@ namespace LormeNix.Reporting.Helper
             set { this["ComparisonQatCustomization"] = value; }
         }
 
+        /// <summary>
+        /// Set when a scheme opened from the process output window is edited in a window of its
+        /// own, leaving the process output window usable.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("false")]
+        public bool UseModelessSchemeEditMode
+        {
+            get { return (bool)this["UseModelessSchemeEditMode"]; }
+            set { this["UseModelessSchemeEditMode"] = value; }
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("false")]
         public bool ComparisonUseFullPropertyNames

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using LormeNix.Reporting.SystemHelper.TaskMonitor;
 
 namespace LormeNix.Reporting.SystemHelper
@@ -20,6 +21,60 @@ namespace LormeNix.Reporting.SystemHelper
     public static class ProgressHelper
     {
         private static ITaskMonitorUI _progressUi;
+        private static int _inUseCount;
+        private static bool _shutdownRequested;
+
+        /// <summary>
+        /// Set when the progress window goes once the hosts stop using it (on demand), rather than
+        /// living as long as the application.
+        /// </summary>
+        public static bool IsDestroyInDemand { get; set; }
+
+        /// <summary>A host starts using the progress window.</summary>
+        public static void AddInUse()
+        {
+            Interlocked.Increment(ref _inUseCount);
+        }
+
+        /// <summary>A host stops using the progress window; the last one out ends a shutdown asked for before.</summary>
+        public static void ReleaseInUse()
+        {
+            if (Interlocked.Decrement(ref _inUseCount) == 0 && _shutdownRequested)
+                DestroyProgressUi();
+        }
+
+        /// <summary>Uses the progress window until the scope is disposed.</summary>
+        public static IDisposable BeginUsing()
+        {
+            AddInUse();
+            return new InUseScope();
+        }
+
+        /// <summary>Lets the progress window go now if no host uses it, else when the last one releases it.</summary>
+        public static void ShutdownWhenIdle()
+        {
+            _shutdownRequested = true;
+            if (Volatile.Read(ref _inUseCount) == 0)
+                DestroyProgressUi();
+        }
+
+        private static void DestroyProgressUi()
+        {
+            if (!IsDestroyInDemand)
+                return;
+            _progressUi?.HideUi();
+            _progressUi = null;
+            _shutdownRequested = false;
+        }
+
+        private sealed class InUseScope : BaseDisposable
+        {
+            protected override void DisposeOfManagedResources()
+            {
+                ReleaseInUse();
+                base.DisposeOfManagedResources();
+            }
+        }
 
         /// <summary>Registers the window that shows the progress of UI tasks.</summary>
         public static void RegisterProgressUi(ITaskMonitorUI progressUi)

@@ -295,7 +295,7 @@ namespace LormeNix.Reporting.UI.Configuration
                             {
                                 bool showPopupGalleriesAsList = false;
                                 // An unreadable value leaves the flag false.
-                                if (XmlHelper.TryReadBool(reader, ref showPopupGalleriesAsList))
+                                if (XmlHelper.TryReadBool(reader, out showPopupGalleriesAsList))
                                 {
                                     _showPopupGalleriesAsList = showPopupGalleriesAsList;
                                 }

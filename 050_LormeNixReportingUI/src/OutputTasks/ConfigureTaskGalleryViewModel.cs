@@ -73,7 +73,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
         public ConfigureTaskGalleryViewModel()
         {
             _currentUserId = LoggedInUserHelper.UserId;
-            _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ReportManageOutputTaskLibrary);
+            _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.EditPublicTaskGalleries);
 
             // The three filter entries are not real galleries. They all share Guid.Empty, so the
             // code tells them apart only by reference comparison against these instances.
@@ -394,7 +394,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
             // users see and move only their own galleries.
             if (AllowPublicEditing)
             {
-                KeyedEntityCollection<ReportingOutputTaskGallery> galleries = manager.GetByUser(null);
+                IEnumerable<ReportingOutputTaskGallery> galleries = manager.GetByUser(null);
               
                 foreach(var cat in galleries)
                 {
@@ -409,7 +409,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
             publicGalleries = sortedCategories;
 
             sortedCategories = new List<ReportingOutputTaskGallery>();
-            KeyedEntityCollection<ReportingOutputTaskGallery> usersGalleries = manager.GetByUser(_currentUserId);
+            IEnumerable<ReportingOutputTaskGallery> usersGalleries = manager.GetByUser(_currentUserId);
             
             foreach(var cat in usersGalleries)
             {

@@ -51,7 +51,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
             _allowPublicEditing = allowPublicEditing;
 
             _mode = mode;
-            if (mode == EditMode.New)
+            if (mode == EditMode.AddNew)
             {
                 _windowTitle = Resources.ReportingResourceHelper.GetResourceString("EditTaskGallery_Title_NewGallery");
                 // New mode edits the passed instance directly, while edit mode works on a clone so
@@ -156,7 +156,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
             }
         }
 
-        public bool IsNewGallery { get { return _mode == EditMode.New; } }
+        public bool IsNewGallery { get { return _mode == EditMode.AddNew; } }
 
         #endregion
 
@@ -212,7 +212,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
 
             // The dialog closes only when the save reports no broken rules; otherwise it stays
             // open.
-            if (_mode == EditMode.New)
+            if (_mode == EditMode.AddNew)
                 brokenRules = mb.Insert(_taskGallery);
             else
                 brokenRules = mb.Update(_taskGallery);

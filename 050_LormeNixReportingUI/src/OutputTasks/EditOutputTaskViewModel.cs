@@ -212,7 +212,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
       _view = view;
       _view.ViewModel = this;
       _currentUserId = LoggedInUserHelper.UserId;
-      _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.AllowPublicEditing);
+      _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.EditPublicTaskGalleries);
 
       _selectedGallery = parentGallery;
       _originalGallery = parentGallery;
@@ -249,7 +249,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
         _itemName = _outputTask.OutputScheme.Name;
         _itemDescription = _outputTask.OutputScheme.Description;
         _outputType = ReportingResourceHelper.GetResourceString("TaskOutputType_Scheme");
-        _wrappedItemType = WrappedItemType.OutputScheme;
+        _wrappedItemType = WrappedItemType.Scheme;
         image = _outputTask.OutputScheme.SharedImage;
         _wrappedItemImageId = _outputTask.OutputScheme.SharedImageId ?? Guid.Empty;
 
@@ -268,7 +268,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
         _itemName = _outputTask.ReportDefinition.Name;
         _itemDescription = _outputTask.ReportDefinition.Description;
         _outputType = ReportingResourceHelper.GetResourceString("TaskOutputType_Report");
-        _wrappedItemType = WrappedItemType.ReportDefinition;
+        _wrappedItemType = WrappedItemType.Report;
 
         // Ensure categories are loaded
         var manager = ManagerBCMapper.Instance.GetManagerBC<ReportDefinitionCategoryManagerBC, ReportDefinitionCategory>();
@@ -295,7 +295,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
         _initialItemCategories.Add(categoryDescriptor);
       }
 
-      _reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDefinition, ReportingItemType.OutputScheme, _reportCategories, _schemeCategories);
+      _reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, ReportingItemType.Scheme, _reportCategories, _schemeCategories);
       _reportingItemsSelectionViewModel.ShowCategoryImage = ReportViewerSettings.Instance.ShowCategoryImageInSelections;
       // Subscribed before reading SelectedReportingItem, so later selections update the wrapped
       // item while the current value is taken directly.
@@ -375,10 +375,10 @@ namespace LormeNix.Reporting.UI.OutputTasks
           // A task wraps either a scheme or a report. Switching from a report clears
           // ReportDefinition and notifies the type change; picking another scheme leaves the type
           // unchanged.
-          if (_outputTask.ReportDefinition != null || _wrappedItemType == WrappedItemType.Unknown)
+          if (_outputTask.ReportDefinition != null || _wrappedItemType == WrappedItemType.Undefined)
           {
             _outputType = ReportingResourceHelper.GetResourceString("TaskOutputType_Scheme");
-            _wrappedItemType = WrappedItemType.OutputScheme;
+            _wrappedItemType = WrappedItemType.Scheme;
             _outputTask.ReportDefinition = null;
 
             OnPropertyChanged("OutputType");
@@ -399,10 +399,10 @@ namespace LormeNix.Reporting.UI.OutputTasks
           _outputTask.ReportDefinition = newReportDefinition;
           // Mirror of the scheme branch: switching from a scheme clears OutputScheme, picking
           // another report keeps the type.
-          if (_outputTask.OutputScheme != null || _wrappedItemType == WrappedItemType.Unknown)
+          if (_outputTask.OutputScheme != null || _wrappedItemType == WrappedItemType.Undefined)
           {
             _outputType = ReportingResourceHelper.GetResourceString("TaskOutputType_Report");
-            _wrappedItemType = WrappedItemType.ReportDefinition;
+            _wrappedItemType = WrappedItemType.Report;
             _outputTask.OutputScheme = null;
 
             OnPropertyChanged("OutputType");

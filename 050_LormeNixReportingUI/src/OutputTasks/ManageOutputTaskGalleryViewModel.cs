@@ -57,7 +57,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
       _currentUserId = LoggedInUserHelper.UserId;
       // This permission decides whether inactive-to-user public galleries are listed, whether the
       // public list is editable, and whether public galleries are saved on OK.
-      _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.SecurityPublicDashboardEdit);
+      _allowPublicEditing = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.EditPublicTaskGalleries);
 
       //We need to retrieve a list of output tasks from the manager to pass to our sub-viewmodel.
       var galleries = ManagerBCMapper.Instance.GetManagerBC<ReportingOutputTaskGalleryManagerBC, ReportingOutputTaskGallery>().GetAllItems();
@@ -199,7 +199,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
         brokenRules = manager.Update(gallery);
         if (brokenRules == null || brokenRules.Count > 0)
         {
-          MessageBoxEx.ShowErrorMessages(Infrastructure.Resource.System_Error_SavingData, brokenRules);
+          MessageBoxEx.ShowErrorMessages(Infrastructure.Resources.Resource.System_Error_SavingData, brokenRules);
           break;
         }
       }
@@ -308,7 +308,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
     {
       var window = new EditOutputTaskGalleryWindow();
 
-      window.ViewModel = new EditOutputTaskGalleryViewModel(_selectedGallery, EditMode.ModifyExisting, _privateGalleriesUCViewModel.NextSequenceValue, _publicGalleriesUCViewModel.NextSequenceValue, _allowPublicEditing);
+      window.ViewModel = new EditOutputTaskGalleryViewModel(_selectedGallery, EditMode.Edit, _privateGalleriesUCViewModel.NextSequenceValue, _publicGalleriesUCViewModel.NextSequenceValue, _allowPublicEditing);
 
       // The original owner is recorded before the dialog runs, since the edit may change UsersId.
       // The pair of old and new owner then decides whether to replace in place or move between
@@ -415,7 +415,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
             return;
           }
 
-          MessageBoxEx.ShowErrorMessages(Infrastructure.Resource.System_Error_SavingData, brokenRules);
+          MessageBoxEx.ShowErrorMessages(Infrastructure.Resources.Resource.System_Error_SavingData, brokenRules);
         }
       }
       else

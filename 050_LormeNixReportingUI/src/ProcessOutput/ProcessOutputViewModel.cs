@@ -37,6 +37,10 @@ using LormeNix.Reporting.BusinessManagers.Settings;
 using LormeNix.Reporting.UI.OutputTasks;
 using LormeNix.Reporting.UI.Ribbons;
 using LormeNix.Reporting.BusinessEntities.SecurityLogic;
+using FileExistsAction = LormeNix.Reporting.BusinessEntities.Output.FileExistsAction;
+using FileNameType = LormeNix.Reporting.BusinessEntities.Output.FileNameType;
+using FileType = LormeNix.Reporting.BusinessEntities.Output.FileType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
 
 namespace LormeNix.Reporting.UI.ProcessOutput
 {
@@ -273,8 +277,8 @@ namespace LormeNix.Reporting.UI.ProcessOutput
 
         public ProcessOutputViewModel()
         {
-            _canManageReports = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ManageReportDefinitions);
-            _canManageSchemes = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ManageOutputSchemes);
+            _canManageReports = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ManageReports);
+            _canManageSchemes = ReportingSecurityManager.CanCurrentUserExecute(ReportingPermission.ManageSchemes);
             _closeOnReportingLaunch = true;
             _hasSettings = new Dictionary<Guid, bool>();
 
@@ -312,7 +316,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
             UpdateSchemeCategories();
             UpdateReportCategories();
 
-            _reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.ReportDefinition, ReportingItemType.OutputScheme, _reportCategories, _schemeCategories);
+            _reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(ReportingItemType.Report, ReportingItemType.Scheme, _reportCategories, _schemeCategories);
             _reportingItemsSelectionViewModel.ShowCategoryImage = ReportViewerSettings.Instance.ShowCategoryImageInSelections;
             _reportingItemsSelectionViewModel.FusionInjectionIdentity = "NewUIProcessOutput";
             _reportingItemsSelectionViewModel.PropertyChanged += OnSelectionChanged;
@@ -541,7 +545,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     }
                     else
                     {
-                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, switches: new string[] { "-VR", report.Name });
+                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, null, new string[] { "-VR", report.Name });
                     }
 
                     return;
@@ -557,7 +561,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     }
                     else
                     {
-                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, switches: new string[] { "-VS", scheme.Name });
+                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, null, new string[] { "-VS", scheme.Name });
                     }
                 }
             }
@@ -579,7 +583,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     }
                     else
                     {
-                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, switches: new string[] { "-VS", scheme.Name, "-SV" });
+                        _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, null, new string[] { "-VS", scheme.Name, "-SV" });
                     }
                 }
             }
@@ -599,7 +603,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 }
                 else
                 {
-                    _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, switches: new string[] { "-SS", scheme.Name });
+                    _parentViewModel.StartViewerWithFeedback(ProcessingFeedbackHandler, null, new string[] { "-SS", scheme.Name });
                 }
             }
         }
@@ -624,7 +628,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     // the dialog edits it. The same object is then passed to the viewer.
                     DeliveryDefinition deliveryDefinition = LormeNix.Reporting.BusinessManagers.Output.DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(true, report.Name);
                     deliveryDefinition.TargetType = TargetType.Printer;
-                    deliveryDefinition.PrinterSelectionType = PrinterSelectionType.Default;
+                    deliveryDefinition.PrinterSelectionType = PrinterSelectionType.UseTheWindowsDefaultPrinter;
 
                     ReportDefinition reportDefinition = report;
                     PrinterTargetConfigurationViewModel printerTargetConfigurationViewModel = new PrinterTargetConfigurationViewModel(deliveryDefinition);
@@ -660,7 +664,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 ICollection<DataContextSymbol> dataContextSymbols = EntityContextSymbolsHelper.RetrieveSymbolsFromReport(report);
 
                 DeliveryDefinition deliveryDefinition = LormeNix.Reporting.BusinessManagers.Output.DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(true, report.Name);
-                deliveryDefinition.TargetType = TargetType.Email;
+                deliveryDefinition.TargetType = TargetType.EmailAttach;
                 // The recipient may edit the body and subject in the email dialog.
                 deliveryDefinition.EmailAllowBodyEdit = true; // defaulted true
                 deliveryDefinition.EmailAllowSubjectEdit = true; // defaulted true
@@ -692,13 +696,13 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 string defaultExtension = ReportEngineHelper.GetDefaultXmlFileExtension(report);
                 DeliveryDefinition deliveryDefinition = DeliveryDefinitionManagerBC.GenerateDefaultDeliveryDefinition(true, report.Name);
                 deliveryDefinition.TargetType = TargetType.File;
-                deliveryDefinition.FileType = FileType.XmlFile;
+                deliveryDefinition.FileType = FileType.Xml;
                 deliveryDefinition.FileName = report.Name;
-                deliveryDefinition.FileNameType = FileNameType.Explicit;
+                deliveryDefinition.FileNameType = FileNameType.UseFileNameAsEntered;
                 // File output defaults to an XML file named after the report, with the report's
                 // default extension, and creates a new file instead of overwriting an existing
                 // one.
-                deliveryDefinition.FileExistsAction = FileExistsAction.CreateNew;
+                deliveryDefinition.FileExistsAction = FileExistsAction.FailTheProcessingOfTheReport;
 
                 ICollection<DataContextSymbol> dataContextSymbols = EntityContextSymbolsHelper.RetrieveSymbolsFromReport(report);
                 FileTargetConfigurationViewModel fileTargetConfigurationViewModel = new FileTargetConfigurationViewModel(deliveryDefinition, dataContextSymbols, defaultExtension);
@@ -755,7 +759,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
         private void OnNew(object parameter)
         {
             OutputScheme NewScheme = new OutputScheme();
-            ConfigureScheme(NewScheme, EditMode.Insert);
+            ConfigureScheme(NewScheme, EditMode.AddNew);
         }
 
         private void OnNewReport(object parameter)
@@ -839,7 +843,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
             {
                 // The editor works on a clone, so cancelling leaves the listed scheme unchanged.
                 OutputScheme clonedEntity = SelectedScheme.Clone() as OutputScheme;
-                ConfigureScheme(clonedEntity, EditMode.Update);
+                ConfigureScheme(clonedEntity, EditMode.Edit);
             }
         }
 
@@ -950,16 +954,16 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 Guid currentUserId = LoggedInUserHelper.UserId;
                 bool isLormeNixUser = SecurityContext.Instance.IsLormeNixUser;
                 ReportDefn reportRoot = ReportEngineHelper.LoadReportDefinition(report);
-                ReportingSettingsOwnerType[] ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.ReportDefinitionUser, true, isLormeNixUser);
+                ReportingSettingsOwnerType[] ownerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.User, true, isLormeNixUser);
                 ReportDefinitionSettingsViewModel settingsViewModel = new ReportDefinitionSettingsViewModel(ReportDefinitionSettingsHelper.GetSettings(currentUserId, report, reportRoot, ownerTypes), reportRoot, false);
-                settingsViewModel.SelectedOwnerType = ReportingSettingsOwnerType.ReportDefinitionUser;
+                settingsViewModel.SelectedOwnerType = ReportingSettingsOwnerType.User;
 
-                ReportDefinitionSettingsWindow settingsWindow = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.Viewer) { DataContext = settingsViewModel };
+                ReportDefinitionSettingsWindow settingsWindow = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.ViewerOpen) { DataContext = settingsViewModel };
                 if (settingsWindow.ShowDialog().GetValueOrDefault())
                 {
                     // Changes are saved only when the dialog is accepted. Broken rules are shown
                     // together in a single dialog.
-                    List<BrokenRule> brokenRules = ReportDefinitionSettingsHelper.SaveChanges(report.Id, currentUserId, SettingsTargetType.Viewer, settingsViewModel.SettingsByOwner);
+                    List<BrokenRule> brokenRules = ReportDefinitionSettingsHelper.SaveChanges(report.Id, currentUserId, SettingsTargetType.ReportDefinition, settingsViewModel.SettingsByOwner);
                     if (brokenRules != null && brokenRules.Count > 0)
                     {
                         var header = ReportingResourceHelper.GetResourceString("ReportingSettings_ErrorsUpdatingTitle");
@@ -996,7 +1000,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
             // report.
             OutputReport outputReport = OutputReportManagerBC.CreateNewReportForScheme(scheme, 0, report);
             scheme.GetEditableOutputReports().Add(outputReport);
-            ConfigureScheme(scheme, EditMode.Insert);
+            ConfigureScheme(scheme, EditMode.AddNew);
         }
 
         private void ExecuteCreateReportTask(object parameter)
@@ -1171,7 +1175,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     {
                         if (ArchiveSerializer.Serialize(filePath, context, exportOptions))
                         {
-                            ExportHelper.ShowExportCompleteMessage(ConfirmationUsage.Export);
+                            ExportHelper.ShowExportCompleteMessage(ConfirmationUsage.ConfirmDesignerExportComplete);
                         }
                     }
                 }
@@ -1205,7 +1209,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     {
                         if (ArchiveSerializer.Serialize(filePath, context, exportOptions))
                         {
-                            ExportHelper.ShowExportCompleteMessage(ConfirmationUsage.Export);
+                            ExportHelper.ShowExportCompleteMessage(ConfirmationUsage.ConfirmDesignerExportComplete);
                         }
                     }
                 }
@@ -1312,7 +1316,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                     // Categories are preselected only for new schemes, and only when a filtered
                     // category view is active. With ShowAll, or with no selection, the new scheme
                     // starts with no categories.
-                    if ((mode == EditMode.Insert) && (!_reportingItemsSelectionViewModel.ShowAll) && (_reportingItemsSelectionViewModel.SelectedCategoryDescriptors != null))
+                    if ((mode == EditMode.AddNew) && (!_reportingItemsSelectionViewModel.ShowAll) && (_reportingItemsSelectionViewModel.SelectedCategoryDescriptors != null))
                     {
                         foreach (ReportingItemCategoryDescriptor categoryDescriptor in _reportingItemsSelectionViewModel.SelectedCategoryDescriptors)
                         {
@@ -1415,7 +1419,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 if (closeResult.GetValueOrDefault(true))
                 {
                     // for multiple editing of the same scheme, delay update until last instance has closed
-                    if ((mode == EditMode.Insert) || ((mode == EditMode.Update) && (_openModelessSchemeWindows.Count == 0)))
+                    if ((mode == EditMode.AddNew) || ((mode == EditMode.Edit) && (_openModelessSchemeWindows.Count == 0)))
                     {
                         if (this._reportingItemsSelectionViewModel.IsDisplayingFirstType)
                         {

@@ -77,6 +77,16 @@ namespace LormeNix.Reporting.UI.Ribbons
                 WinFormsHost.CreateModelessReportingRoot(new WindowInteropHelper(_shell).Handle, null, false).StartViewer(null, commandLineArgs);
         }
 
+        /// <summary>
+        /// True when the shell's data provider (its view model) runs the viewer in the secondary
+        /// viewer application.
+        /// </summary>
+        public bool UseSecondaryViewerApplication()
+        {
+            var dualMode = _shell?.DataContext as LormeNix.Reporting.UI.Interfaces.ISetReportingDualMode;
+            return dualMode != null && dualMode.UseSecondaryViewerApplication;
+        }
+
         public void StartComposer(params string[] commandLineArgs) => Root.StartComposer(commandLineArgs);
 
         public void StartDesigner(params string[] commandLineArgs) => Root.StartDesigner(commandLineArgs);

@@ -16,6 +16,11 @@ using LormeNix.Reporting.SystemHelper;
 using LormeNix.Reporting.ReportEngine.Constants;
 using LormeNix.Reporting.BusinessEntities.DataCollation;
 using LormeNix.Reporting.Helper.OutputContext;
+using IncludeFileDefinition = LormeNix.Reporting.ReportEngine.DataCollation.IncludeFileDefinition;
+using IInteractiveIncludeFile = LormeNix.Reporting.ReportEngine.DataCollation.IInteractiveIncludeFile;
+using IInteractiveIncludeMultipleFiles = LormeNix.Reporting.ReportEngine.DataCollation.IInteractiveIncludeMultipleFiles;
+using FileOpenWithType = LormeNix.Reporting.BusinessEntities.Output.FileOpenWithType;
+using PrinterSelectionType = LormeNix.Reporting.BusinessEntities.Output.PrinterSelectionType;
 
 namespace LormeNix.Reporting.UI.SelectionAPI
 {
@@ -337,12 +342,12 @@ namespace LormeNix.Reporting.UI.SelectionAPI
                     isValid = ValidateFileDeliveryDefinition(deliveryDefinition, failQuickly, messages);
                     break;
 
-                case TargetType.EmailToFile:
-                case TargetType.EmailToRecipients:
+                case TargetType.EmailAttach:
+                case TargetType.EmailDistribution:
                     isValid = ValidateEmailDeliveryDefinition(deliveryDefinition, failQuickly, messages);
                     break;
 
-                case TargetType.Inherited:
+                case TargetType.Inherit:
                     inheritsFromScheme = true;
                     break;
             }
@@ -366,7 +371,7 @@ namespace LormeNix.Reporting.UI.SelectionAPI
                 var printerSelectionType = deliveryDefinition.PrinterSelectionType.GetValueOrDefault();
                 switch (printerSelectionType)
                 {
-                    case PrinterSelectionType.LogicalPrinter:
+                    case PrinterSelectionType.UseASpecificLogicalPrinter:
 
                         // A logical printer will work if single company
                         if (LoggedInUserHelper.IsSingleCompanyOrganization)
@@ -380,7 +385,7 @@ namespace LormeNix.Reporting.UI.SelectionAPI
                         messages.Add(ReportingResourceHelper.GetResourceString("HeadlessProcessingValidation_UsesLogicalPrintersError"));
                         return false;
 
-                    case PrinterSelectionType.PromptForPrinters:
+                    case PrinterSelectionType.PromptUserForPrinter:
 
                         // A prompt option will never work
                         messages.Add(ReportingResourceHelper.GetResourceString("HeadlessProcessingValidation_PromptForPrintersError"));
@@ -471,7 +476,7 @@ namespace LormeNix.Reporting.UI.SelectionAPI
             var isValid = true;
 
             // Look through additional attachments to see if we prompt for files
-            foreach (var attachment in AdditionalAttachment.LoadFromXml(deliveryDefinition.AdditionalAttachments))
+            foreach (var attachment in DeliveryDefinition.AdditionalAttachmentsFromXml(deliveryDefinition.AdditionalAttachments))
             {
                 // Attachments are loaded from the definition's XML. Only the first prompting
                 // attachment is reported, since one makes the definition invalid.
@@ -533,6 +538,57 @@ namespace LormeNix.Reporting.UI.SelectionAPI
             if (hasInfo.HasInteractiveProcessingCommand)
             {
                 messages.Add(ReportingResourceHelper.GetResourceString("HeadlessProcessingValidation_InteractiveProcessingCommandError"));
+            }
+            return isValid;
+        }
+
+        /// <summary>
+        /// Validate a node of the collation flow and the nodes beneath it: an include file that
+        /// asks the user for its files, or a processing command that asks for input, can't run
+        /// headless. Dynamic inclusion and repeat are only collated into hasInfo.
+        /// </summary>
+        private static bool ValidateCollationFlowNode(CollationFlowNode node, OutputScheme scheme, bool failQuickly, List<string> messages, CollationFlowInfo hasInfo)
+        {
+            if (node == null)
+            {
+                return true;
+            }
+
+            var isValid = true;
+            foreach (var modifier in node.Modifiers)
+            {
+                var dynamicModifier = modifier as DynamicModifier;
+                if (dynamicModifier != null)
+                {
+                    hasInfo.HasDynamicInclusion |= dynamicModifier.HasDynamicInclusion;
+                    hasInfo.HasDynamicRepeat |= dynamicModifier.HasDynamicRepeat;
+                }
+            }
+
+            var includeFileNode = node as IncludeFileNode;
+            IncludeFileDefinition includeFileDefinition;
+            if (includeFileNode != null
+                && EntityDataProviderHelper.TryFindIncludeFileDefinition(includeFileNode.IncludeFileId, scheme, null, out includeFileDefinition)
+                && (includeFileDefinition is IInteractiveIncludeFile || includeFileDefinition is IInteractiveIncludeMultipleFiles))
+            {
+                hasInfo.HasInteractiveIncludeFile = true;
+                isValid = false;
+            }
+
+            var processingCommandNode = node as ProcessingCommandNode;
+            if (processingCommandNode != null && processingCommandNode.InteractiveCommand)
+            {
+                hasInfo.HasInteractiveProcessingCommand = true;
+                isValid = false;
+            }
+
+            foreach (var child in node.Children)
+            {
+                if (!isValid && failQuickly)
+                {
+                    break;
+                }
+                isValid &= ValidateCollationFlowNode(child, scheme, failQuickly, messages, hasInfo);
             }
             return isValid;
         }

@@ -73,18 +73,18 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 		UpdateSchemeCategories();
 		UpdateReportCategories();
 		if (selectionMode == SelectionType.Reports) {
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(reportingItemType: ReportingItemType.Report, sourceCategoriesCurrentType: _reportCategories, sourceCategoriesOtherType: null);
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(firstType: ReportingItemType.Report, secondType: null, firstTypeCategories: _reportCategories, secondTypeCategories: null);
 		}
 		else if (selectionMode == SelectionType.Schemes) {
-			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(reportingItemType: ReportingItemType.Scheme, sourceCategoriesCurrentType: _schemeCategories, sourceCategoriesOtherType: null);
+			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(firstType: ReportingItemType.Scheme, secondType: null, firstTypeCategories: _schemeCategories, secondTypeCategories: null);
 		} else {
 			// In Both mode, reports are the first type and schemes the second.
 			// IsDisplayingFirstType tells which one is currently shown.
 			_reportingItemsSelectionViewModel = new ReportingItemSelectionUCViewModel(
-				reportingItemType: ReportingItemType.Report, 
-				reportingItemTypeToDisplay: ReportingItemType.Scheme,
-				sourceCategoriesCurrentType: _reportCategories, 
-				sourceCategoriesOtherType: _schemeCategories);
+				firstType: ReportingItemType.Report, 
+				secondType: ReportingItemType.Scheme,
+				firstTypeCategories: _reportCategories, 
+				secondTypeCategories: _schemeCategories);
 		}
 		_reportingItemsSelectionViewModel.ShowCategoryImage = ReportViewerSettings.Instance.ShowCategoryImageInSelections;
 		_reportingItemsSelectionViewModel.FusionInjectionIdentity = "NewUISelectReportOrScheme";
@@ -196,7 +196,7 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 				break;
 			// A settings change can flip CurrentItemHasSettings, so the settings command is
 			// re-queried.
-			case nameof(ReportingItemSelectionUCViewModel.SelectedReportingItemSettings):
+			case "SelectedReportingItemSettings":
 				EditReportSettingsCommand.RaiseCanExecuteChanged();
 				break;
 		}
@@ -223,7 +223,7 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 		_reportingItemsSelectionViewModel.RealiseReportTemplates();
 		if (_reportingItemsSelectionViewModel.SelectedReportingItem.Scheme != null) {
 			var clone = SelectedScheme.Clone() as OutputScheme;
-			ConfigureScheme(clone, EditMode.Modify);
+			ConfigureScheme(clone, EditMode.Edit);
 		}
 	}
 
@@ -242,14 +242,14 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 			var reportDefinition = ReportEngineHelper.LoadReportDefinition(selectedReport);
 			// The owner types begin at ReportDefinition, and multi-user installs may add more. The
 			// dialog opens on the ReportDefinition owner.
-			ReportingSettingsOwnerType[] applicableOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.ReportDefinition, true, multiUser);
+			ReportingSettingsOwnerType[] applicableOwnerTypes = ReportingSettingsManagerBC.GetOwnerTypesRange(ReportingSettingsOwnerType.User, true, multiUser);
 			var settingsByOwner = ReportDefinitionSettingsHelper.GetSettings(userId, selectedReport, reportDefinition, applicableOwnerTypes);
-			var viewModel = new ReportDefinitionSettingsViewModel(settingsByOwner, reportDefinition) { SelectedOwnerType = ReportingSettingsOwnerType.ReportDefinition };
-			var settingsDialog = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.SelectionAPI_SettingsForReport) { DataContext = viewModel };
+			var viewModel = new ReportDefinitionSettingsViewModel(settingsByOwner, reportDefinition, false) { SelectedOwnerType = ReportingSettingsOwnerType.User };
+			var settingsDialog = new ReportDefinitionSettingsWindow(ReportDefinitionSettingsWindow.HelpContextKey.SelectReport) { DataContext = viewModel };
 			if (settingsDialog.ShowDialog().GetValueOrDefault()) {
 				// Changes are saved only if the dialog returns true. Any broken rules are shown,
 				// not thrown.
-				var validationResults = ReportDefinitionSettingsHelper.SaveChanges(selectedReport.Id, userId, SettingsTargetType.Default, viewModel.SettingsByOwner);
+				var validationResults = ReportDefinitionSettingsHelper.SaveChanges(selectedReport.Id, userId, SettingsTargetType.ReportDefinition, viewModel.SettingsByOwner);
 				if (validationResults != null && validationResults.Count > 0) {
 					string caption = ReportingResourceHelper.GetResourceString("ReportingSettings_ErrorsUpdatingTitle");
 					BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog(validationResults, caption);
@@ -285,7 +285,7 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 				var outputSchemeConfigurationViewModel = new OutputSchemeConfigurationViewModel(scheme, mode);
 				// New schemes start in the categories selected in the list, but only when the list
 				// is filtered rather than showing all.
-				if (mode == EditMode.Create && !_reportingItemsSelectionViewModel.ShowAll && _reportingItemsSelectionViewModel.SelectedCategoryDescriptors != null) {
+				if (mode == EditMode.AddNew && !_reportingItemsSelectionViewModel.ShowAll && _reportingItemsSelectionViewModel.SelectedCategoryDescriptors != null) {
 					foreach (ReportingItemCategoryDescriptor categoryDesc in _reportingItemsSelectionViewModel.SelectedCategoryDescriptors) {
 						var schemeCategory = categoryDesc.SchemeCategory;
 						if (schemeCategory != null) {

@@ -97,7 +97,7 @@ namespace LormeNix.Reporting.UI.WinFormsUI
             List<DataContextType> allowedCtx = null;
             // The context types for a Scheme are worked out at runtime by the business logic,
             // which fills all three values through the ref arguments.
-            OutputSchemeBC.GetRuntimeContextTypes( scheme, ref allowedCtx, ref _primaryContextType, ref _secondaryContextType );
+            OutputSchemeBC.GetRuntimeContextTypes( scheme, out allowedCtx, out _primaryContextType, out _secondaryContextType );
             _allowedContextTypes = allowedCtx;
         }
 
@@ -110,8 +110,8 @@ namespace LormeNix.Reporting.UI.WinFormsUI
             // A Report states its context types directly; a missing primary or secondary type
             // becomes Undefined rather than null.
             _allowedContextTypes = DataContextHelper.DefineAllowedContextTypes( report.MultiContext );
-            _primaryContextType = report.PrimaryRequiredDataContextType.GetValueOrDefault( DataContextType.Undefined );
-            _secondaryContextType = report.SecondaryRequiredDataContextType.GetValueOrDefault( DataContextType.Undefined );
+            _primaryContextType = report.PrimaryRequiredDataContextType.GetValueOrDefault( DataContextType.Null );
+            _secondaryContextType = report.SecondaryRequiredDataContextType.GetValueOrDefault( DataContextType.Null );
         }
 
         /// <summary>

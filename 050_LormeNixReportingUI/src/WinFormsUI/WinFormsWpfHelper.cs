@@ -175,17 +175,17 @@ namespace LormeNix.Reporting.UI.WinFormsUI
             BitmapImage overlayImage;
             switch ( action )
             {
-                case OutputTaskAction.Preview:
+                case OutputTaskAction.OpenInViewer:
                 {
                     overlayImage = _previewOverlayBitmapImage;
                     break;
                 }
-                case OutputTaskAction.Process:
+                case OutputTaskAction.SendToProcessingQueue:
                 {
                     overlayImage = _processOverlayBitmapImage;
                     break;
                 }
-                case OutputTaskAction.Prompt:
+                case OutputTaskAction.PromptUser:
                 {
                     overlayImage = _promptOverlayBitmapImage;
                     break;

@@ -66,7 +66,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             Unknown = 0,
             Composer = 1,
-            Designer = 2
+            Designer = 2,
+            /// <summary>Scheme windows opened from the process output window.</summary>
+            PWS = 3
         }
 
         #endregion
@@ -350,6 +352,34 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     designerViewModel.AttachToolWindowHandlers(designerWindow.DockSite);
                 }
             }
+        }
+
+        #endregion
+
+        #region scheme window
+
+        /// <summary>
+        /// Raised when a scheme window opened by CreateSchemeWindow closes: the scheme's id and the
+        /// window's result (null: closed with no result).
+        /// </summary>
+        public static event Action<Guid, bool?> ModelessSchemeWindowClosed;
+
+        /// <summary>
+        /// Opens a scheme in a window of its own, beside the window that asked for it, its
+        /// categories given in initialCategories switched on.
+        /// </summary>
+        public Window CreateSchemeWindow(LormeNix.Reporting.BusinessEntities.Output.OutputScheme scheme, EditMode mode,
+            IReportingRootBase reportingRoot, IEnumerable<LormeNix.Reporting.BusinessEntities.Output.SchemeCategory> initialCategories)
+        {
+            var viewModel = new LormeNix.Reporting.ViewModel.Viewer.OutputSchemeConfigurationViewModel(scheme, mode, reportingRoot);
+            foreach (var category in initialCategories)
+                viewModel.AddToCategory(category);
+
+            var window = new LormeNix.Reporting.View.Viewer.OutputSchemeConfigurationWindow { DataContext = viewModel };
+            Guid schemeId = scheme.Id;
+            window.Closed += (sender, e) => ModelessSchemeWindowClosed?.Invoke(schemeId, null);
+            window.Show();
+            return window;
         }
 
         #endregion

@@ -909,6 +909,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     /// report list, and starts with HasChanges set if that work altered the scheme or left reports
     /// out of the flow.
     /// </summary>
+    /// <summary>Opened by a reporting root (a host's viewer), which stays open beside it.</summary>
+    public OutputSchemeConfigurationViewModel(OutputScheme schemeToEdit, EditMode mode, IReportingRootBase reportingRoot)
+      : this(schemeToEdit, mode)
+    {
+    }
+
     public OutputSchemeConfigurationViewModel(OutputScheme schemeToEdit, EditMode mode)
       : base(schemeToEdit, mode)
     {

@@ -23,6 +23,11 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// <summary>
         /// Prompt the user for the deferred options
         /// </summary>
-        PromptUser
+        PromptUser,
+
+        /// <summary>
+        /// Print the output (the action a new task starts with)
+        /// </summary>
+        Print
     }
 }

@@ -18,6 +18,16 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// <summary>
         /// indicates the wrapped item is a scheme
         /// </summary>
-        Scheme
+        Scheme,
+
+        /// <summary>
+        /// indicates the item is a separator between the tasks of a gallery
+        /// </summary>
+        Separator,
+
+        /// <summary>
+        /// indicates the wrapped item is an output task with no scheme
+        /// </summary>
+        Task
     }
 }

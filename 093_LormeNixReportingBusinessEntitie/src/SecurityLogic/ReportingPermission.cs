@@ -36,5 +36,6 @@ namespace LormeNix.Reporting.BusinessEntities.SecurityLogic
         CanManageNationalReferenceData,
         EditOthersProcessingQueueItem,
         AdministerReportingOutput,
+        ManageReports,
     }
 }

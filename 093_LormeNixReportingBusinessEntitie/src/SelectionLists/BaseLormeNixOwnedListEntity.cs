@@ -71,6 +71,11 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
         /// Gets or sets a value indicating whether entity is active.
         /// </summary>
         /// <value>Whether this instance is Active.</value>
+        /// <summary>
+        /// False if the user cannot edit/delete the item.
+        /// </summary>
+        public bool IsAllowed { get; set; }
+
         public bool IsActive
         {
             get { return _isActive; }

@@ -31,6 +31,10 @@ namespace LormeNix.Reporting.BusinessEntities.Settings
         /// <summary>
         /// Settings saved for UserConfiguration.
         /// </summary>
-        [ResourceDescription("UserConfiguration", typeof(Resources))] UserConfiguration
+        [ResourceDescription("UserConfiguration", typeof(Resources))] UserConfiguration,
+        /// <summary>
+        /// Settings saved for a user's Management ribbon (its task galleries).
+        /// </summary>
+        ManagementRibbonSettings
     }
 }

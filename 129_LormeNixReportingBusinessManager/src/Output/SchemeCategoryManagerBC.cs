@@ -209,6 +209,12 @@ namespace LormeNix.Reporting.BusinessManagers.Output
             {
 			    return null;
             }
+			return GetCategoryBySchemeId(scheme.Id);
+		}
+
+		/// <summary>The first category that holds the scheme with this id, or null.</summary>
+		public SchemeCategory GetCategoryBySchemeId(Guid schemeId)
+		{
 			SchemeCategory category = null;
 
 			var ids = GetIdsByParent(null, Guid.Empty);
@@ -221,7 +227,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				{
 					// Returns the first category holding the scheme; a scheme in several
 					// categories yields only one. Use GetCategoriesByScheme for all of them.
-					if (scheme.Id == relation.OutputScheme.Id)
+					if (schemeId == relation.OutputScheme.Id)
 					{
 						category = currentCategory;
 						break;

@@ -11,5 +11,6 @@ namespace LormeNix.Foundation.UI.ViewModel
         AddNew,
         // A view model whose data may be created but not otherwise changed (part 067's material selector).
         Protected,
+        Copy,
     };
 }

@@ -135,5 +135,13 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Ignore = 51,
         Scheme = 52,
         Report = 53,
+        /// <summary>
+        /// Library data, which needs no context from the user.
+        /// </summary>
+        Library = 54,
+        /// <summary>
+        /// The context a report reads when it names no primary or secondary context.
+        /// </summary>
+        PerimeterDataContextType = 55,
     }
 }

@@ -380,6 +380,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
             element.SetValue(ScreenTipDescriptionProperty, description);
         }
 
+        /// <summary>The screen tip open now, or null when none is.</summary>
+        public static ToolTip CurrentScreenTip { get; private set; }
+
         /// <summary>The element's tooltip reads the heading, then the text beneath it.</summary>
         private static void OnScreenTipChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -387,7 +390,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
             {
                 string header = (string)element.GetValue(ScreenTipHeaderProperty);
                 string description = (string)element.GetValue(ScreenTipDescriptionProperty);
-                element.ToolTip = string.IsNullOrEmpty(description) ? header : header + System.Environment.NewLine + description;
+                var tip = new ToolTip { Content = string.IsNullOrEmpty(description) ? header : header + System.Environment.NewLine + description };
+                tip.Opened += (sender, args) => CurrentScreenTip = tip;
+                tip.Closed += (sender, args) => { if (CurrentScreenTip == tip) CurrentScreenTip = null; };
+                element.ToolTip = tip;
             }
         }
     }
