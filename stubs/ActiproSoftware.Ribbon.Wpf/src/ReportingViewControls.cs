@@ -246,6 +246,22 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
     public partial class RibbonGallery
     {
+        /// <summary>Raised when the screen tip of the gallery is about to open.</summary>
+        public static readonly RoutedEvent ScreenTipOpeningEvent =
+            EventManager.RegisterRoutedEvent("ScreenTipOpening", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RibbonGallery));
+
+        public event RoutedEventHandler ScreenTipOpening
+        {
+            add { AddHandler(ScreenTipOpeningEvent, value); }
+            remove { RemoveHandler(ScreenTipOpeningEvent, value); }
+        }
+
+        protected override void OnToolTipOpening(ToolTipEventArgs e)
+        {
+            base.OnToolTipOpening(e);
+            RaiseEvent(new RoutedEventArgs(ScreenTipOpeningEvent, this));
+        }
+
         public static readonly DependencyProperty PopupContentProperty =
             DependencyProperty.Register("PopupContent", typeof(object), typeof(RibbonGallery), new PropertyMetadata(null));
 
@@ -364,6 +380,9 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
             element.SetValue(ScreenTipDescriptionProperty, description);
         }
 
+        /// <summary>The screen tip open now, or null when none is.</summary>
+        public static ToolTip CurrentScreenTip { get; private set; }
+
         /// <summary>The element's tooltip reads the heading, then the text beneath it.</summary>
         private static void OnScreenTipChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -371,7 +390,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.UI
             {
                 string header = (string)element.GetValue(ScreenTipHeaderProperty);
                 string description = (string)element.GetValue(ScreenTipDescriptionProperty);
-                element.ToolTip = string.IsNullOrEmpty(description) ? header : header + System.Environment.NewLine + description;
+                var tip = new ToolTip { Content = string.IsNullOrEmpty(description) ? header : header + System.Environment.NewLine + description };
+                tip.Opened += (sender, args) => CurrentScreenTip = tip;
+                tip.Closed += (sender, args) => { if (CurrentScreenTip == tip) CurrentScreenTip = null; };
+                element.ToolTip = tip;
             }
         }
     }
