@@ -23,6 +23,7 @@ using Xunit;
 namespace Suite.Tests
 {
     // Parts 257 (LormeNix.Infrastructure.Common) and 253 (LormeNix.Infrastructure.BaseClasses).
+    [Collection(AppSettingsCollection.Name)]
     public sealed class InfrastructureCommonTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "lnxcommon-" + Guid.NewGuid().ToString("N"));
@@ -105,14 +106,9 @@ namespace Suite.Tests
         public sealed class BrokenWidgetFactory : CompositeFactory<Widget> { }
         public sealed class MisconfiguredWidgetFactory : CompositeFactory<Widget> { }
 
-        // Under Mono the settings can come up empty when other tests' classes first read their
-        // configuration at the same moment; the section is read again from the test's config file.
-        private static void ReadAppSettingsAgain() => ConfigurationManager.RefreshSection("appSettings");
-
         [Fact]
         public void CompositeFactoryGetsTheFactoriesListedInAppSettingsInOrder()
         {
-            ReadAppSettingsAgain();
             var factory = new OrderedWidgetFactory();
             FactoryHelper.InitializeCompositeFactory(factory);
 
@@ -129,7 +125,6 @@ namespace Suite.Tests
         [Fact]
         public void CompositeFactoryRefusesANullFactoryAndATypeThatIsNoFactory()
         {
-            ReadAppSettingsAgain();
             Assert.Throws<ArgumentException>(() => FactoryHelper.InitializeCompositeFactory<Widget>(null));
             var factory = new MisconfiguredWidgetFactory();
             var error = Assert.Throws<ArgumentException>(() => FactoryHelper.InitializeCompositeFactory(factory));
@@ -250,5 +245,17 @@ namespace Suite.Tests
             Assert.False(UserIdentity.UnauthenticatedUser.IsAuthenticated);
             Assert.Equal(Guid.Empty, UserIdentity.UnauthenticatedUser.Id);
         }
+    }
+
+    /// <summary>
+    /// Classes that read the appSettings of Suite.Tests.dll.config. Mono's System.Web, once a test
+    /// asks whether it is hosted (part 059's engine factory reads HostingEnvironment.IsHosted),
+    /// puts ASP.NET's configuration system in place of the domain's, which reads no application
+    /// file here (see TestDomain); so these classes run first (TestSettings' collection orderer).
+    /// </summary>
+    [CollectionDefinition(Name)]
+    public sealed class AppSettingsCollection
+    {
+        public const string Name = "App settings";
     }
 }

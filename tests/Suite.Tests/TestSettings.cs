@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Web.Util;
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.Infrastructure.Core;
 using Xunit;
+using Xunit.Abstractions;
 
 // The suite's loggers, caches and services are process-wide, as in the programs: test classes
 // run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Suite.Tests.AppSettingsFirst", "Suite.Tests")]
 
 namespace Suite.Tests
 {
@@ -27,6 +31,19 @@ namespace Suite.Tests
             HttpEncoder.Current = new HttpEncoder();
             SuiteLogger.Instance.RegisterHandler<Log4NetHandler>();
         }
+    }
+}
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Runs the classes that read the app settings (AppSettingsCollection) before the others, in
+    /// the runner's order otherwise.
+    /// </summary>
+    public sealed class AppSettingsFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
+            testCollections.OrderBy(c => c.DisplayName == AppSettingsCollection.Name ? 0 : 1).ToList();
     }
 }
 
