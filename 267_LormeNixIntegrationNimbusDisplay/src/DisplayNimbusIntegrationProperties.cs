@@ -62,13 +62,13 @@ namespace LormeNix.Integration.Nimbus.DisplayProperties
 		[Browsable( false )]
 		public override string DisplayPropertyTypeName
 		{
-			get { return NimbusStrings.CategoryName.Text(); }
+			get { return NimbusStrings.NimbusIntegrationProperties.Text(); }
 		}
 
 		[Browsable( false )]
 		public override string DisplayPropertyName
 		{
-			get { return NimbusStrings.CategoryName.Text(); }
+			get { return NimbusStrings.NimbusIntegrationProperties.Text(); }
 		}
 
 		public override Image GetDisplayImage()
@@ -80,9 +80,9 @@ namespace LormeNix.Integration.Nimbus.DisplayProperties
 
 		#region Display Properties
 
-		[CategorySortHint( NimbusStrings.CategoryConnection, 1 )]
+		[CategorySortHint( NimbusStrings.NimbusIntegrationProperties_Category_General, 1 )]
 		[SortHint( 10 )]
-		[LocDisplayName( NimbusStrings.PropDisplayServerUrl )]
+		[LocDisplayName( NimbusStrings.NimbusIntegrationProperties_ServerUrl )]
 		public DisplayString DisplayServerUrl
 		{
 			get { return new DisplayString( _containedProperties.ServerUrl ); }
@@ -91,18 +91,18 @@ namespace LormeNix.Integration.Nimbus.DisplayProperties
 			set { _containedProperties.ServerUrl = value.Value; }
 		}
 
-		[CategorySortHint( NimbusStrings.CategoryConnection, 1 )]
+		[CategorySortHint( NimbusStrings.NimbusIntegrationProperties_Category_General, 1 )]
 		[SortHint( 20 )]
-		[LocDisplayName( NimbusStrings.PropDisplayUsername )]
+		[LocDisplayName( NimbusStrings.NimbusIntegrationProperties_Username )]
 		public DisplayString DisplayUsername
 		{
 			get { return new DisplayString( _containedProperties.Username ); }
 			set { _containedProperties.Username = value.Value; }
 		}
 
-		[CategorySortHint( NimbusStrings.CategoryConnection, 1 )]
+		[CategorySortHint( NimbusStrings.NimbusIntegrationProperties_Category_General, 1 )]
 		[SortHint( 30 )]
-		[LocDisplayName( NimbusStrings.PropDisplayPassword )]
+		[LocDisplayName( NimbusStrings.NimbusIntegrationProperties_Password )]
 		[ PasswordPropertyText( true ) ]
 		public DisplayString DisplayPassword
 		{

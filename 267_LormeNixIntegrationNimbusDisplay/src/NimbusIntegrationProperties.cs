@@ -28,7 +28,7 @@ namespace LormeNix.Integration.Nimbus.DisplayProperties
 		{
 			// Returns null when no program setting of this type is registered or the stored object
 			// is of another type.
-			get { return Daldaren.Shared.DisplayProperties.ProgramSettings.GetProgramSetting( typeof( NimbusIntegrationProperties ) ) as NimbusIntegrationProperties; }
+			get { return LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting( typeof( NimbusIntegrationProperties ) ) as NimbusIntegrationProperties; }
 		}
 		public static bool IsLicensed
 		{

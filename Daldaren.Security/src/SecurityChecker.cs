@@ -108,6 +108,14 @@ namespace Daldaren.Security
             get { return IsLicensed(0, nameof(IsLicensedForDualSpec)); }
         }
 
+        /// <summary>
+        /// Whether the licence holds the model cloud integration (its settings page shows only then).
+        /// </summary>
+        public static bool IsLicensedForNimbusIntegration
+        {
+            get { return IsLicensed(0, nameof(IsLicensedForNimbusIntegration)); }
+        }
+
         public static bool IsFeaturesUnderConsiderationLicensed
         {
             get { return IsLicensed(0, nameof(IsFeaturesUnderConsiderationLicensed)); }
