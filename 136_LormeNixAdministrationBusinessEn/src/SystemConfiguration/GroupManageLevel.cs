@@ -16,6 +16,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		OrderTransaction,
 		Structure,
 		// The level from which an invoice group is system managed (part 179); appended.
-		Assembly
+		Assembly,
+		// The level at which a group belongs to a system owner, not its order transaction
+		// (part 119's invoice group data); appended.
+		System
 	}
 }

@@ -34,6 +34,21 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         TransactionService = 9,
         Set = 10,
         ProductionPack = 11,
-        ProductionPackItem = 12
+        ProductionPackItem = 12,
+        // The object types that part 119's report data names (context helper, invoice group
+        // owner); appended.
+        Customer = 13,
+        Business = 14,
+        Component = 15,
+        Group = 16,
+        Document = 17,
+        DeliveryAddressGroup = 18,
+        GroupParts = 19,
+        JobGroup = 20,
+        Job = 21,
+        PartsInventory = 22,
+        DesignedByGroup = 23,
+        WorkOrderGroup = 24,
+        JobSite = 25
     }
 }

@@ -143,5 +143,29 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// The context a report reads when it names no primary or secondary context.
         /// </summary>
         PerimeterDataContextType = 55,
+        /// <summary>
+        /// The management contexts that part 119's context helper maps to its business object
+        /// types; appended.
+        /// </summary>
+        Company = 56,
+        Address = 57,
+        Builder = 58,
+        Job = 59,
+        Component = 60,
+        GroupParts = 61,
+        DeliveryAddress = 62,
+        DesignedByAssociation = 63,
+        Document = 64,
+        Job_JobInformation = 65,
+        Person = 66,
+        MaterialProcurement_PartsInventory = 67,
+        Job_JobMaterialProcurement = 68,
+        Job_DeliveryInformation = 69,
+        MaterialProcurement_Main = 70,
+        JobNumber = 71,
+        DesignedBy = 72,
+        WorkOrders = 73,
+        JobGroup = 74,
+        ComponentStatus = 75,
     }
 }

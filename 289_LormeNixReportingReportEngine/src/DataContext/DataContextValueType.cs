@@ -10,6 +10,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Id,
         Reference,
         /// <summary>A plain text value, such as a file path.</summary>
-        String
+        String,
+        /// <summary>A property of its parent context (part 119's context resolution); appended.</summary>
+        Property
     }
 }

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Reporting.FrameImageHelper.Enumerations;
-using LormeNix.Reporting.FrameImageHelper.FrameData;
 using LormeNix.Reporting.FrameImageHelper.Settings;
 using LormeNix.Reporting.Utilities.MathHelper;
 
-namespace LormeNix.Reporting.FrameImageHelper
+namespace LormeNix.Reporting.FrameImageHelper.FrameData
 {
     /// <summary>
     /// A frame that holds nothing of its own: a derived frame (a sample frame of the member image
-    /// preview) gives the parts it has, and the others read as none (empty lists, no text, zero).
+    /// preview, the management pieces' adapter) gives the parts it has, and the others read as none
+    /// (empty lists, no text, zero).
     /// </summary>
     public abstract class BaseFrameDimensionInfo : IFrameDimensionInfo
     {
@@ -74,7 +74,9 @@ namespace LormeNix.Reporting.FrameImageHelper
 
         public virtual double PlateLocationTolerance => default(double);
 
-        public virtual IList<IPlate> Plates => new List<IPlate>();
+        public virtual IEnumerable<IPlate> Plates => Enumerable.Empty<IPlate>();
+
+        IList<IPlate> IFrameDimensionInfo.Plates => Plates.ToList();
 
         public virtual IList<IPlywood> Plywood => new List<IPlywood>();
 
