@@ -34,7 +34,7 @@ namespace LormeNix.Management.MobileIntegration
         {
             int errorCode = 0;
             var licenseArgs = SuiteLicenseHelper.CreateLicenseArgs(_adminLicense);
-            long value = AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(licenseArgs, String.Empty, out errorCode);
+            long value = AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(licenseArgs, String.Empty, ref errorCode);
             return value !=0 && value == new Random(errorCode).Next();
         }
     }

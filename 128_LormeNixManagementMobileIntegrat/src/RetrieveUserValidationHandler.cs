@@ -19,7 +19,7 @@ namespace LormeNix.Management.MobileIntegration
             {
                 IsValid = ((ISimpleLogonAPI)LogonAPI.Instance).ValidateCredentials(
                 message.UserName, message.Password,
-                out var userId, out string validationMessage),
+                out var userId, out string validationMessage, out _),
                 UserId = userId,
                 ValidationMessage = validationMessage
             };

@@ -36,5 +36,20 @@ namespace LormeNix.ManagementApp.Interfaces
         /// </summary>
         [EnumMember]
         Sortable = (1 << 8),
+        // The search kinds the mobile app asks for (part 128); appended.
+        [EnumMember]
+        Leaf = (1 << 9),
+        [EnumMember]
+        Shared = (1 << 10),
+        [EnumMember]
+        Layout = (1 << 11),
+        [EnumMember]
+        Saved = (1 << 12),
+        [EnumMember]
+        Custom = (1 << 13),
+        [EnumMember]
+        Prism = (1 << 14),
+        [EnumMember]
+        Portal = (1 << 15),
     }
 }

@@ -19,7 +19,7 @@ namespace LormeNix.Management.MobileIntegration.Attachments
 
             //set the response
             string root, error;
-            response.Attachments = api.GetAttachments(query.UserId, query.Owner, out root, out error, query.ParentBOMDId).ToArray();
+            response.Attachments = api.GetAttachments(query.UserId, query.Owner, out root, out error, out _, out _, out _, query.ParentBOMDId).ToArray();
             response.RootFolderPath = root;
             if (!string.IsNullOrWhiteSpace(error))
             {

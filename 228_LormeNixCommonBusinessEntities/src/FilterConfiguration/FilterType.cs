@@ -24,6 +24,12 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         EventResolution = 256,
         WorkOrderOperationColumn = 512,
         CalculatedEventData = 1024,
-        ReportLayoutTemplate = 2048
+        ReportLayoutTemplate = 2048,
+        // The filter kinds that the mobile searches of part 128 combine; appended.
+        Layout = 4096,
+        Saved = 8192,
+        Custom = 16384,
+        Prism = 32768,
+        None = 0
     }
 }

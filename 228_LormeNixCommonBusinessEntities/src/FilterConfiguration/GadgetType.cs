@@ -17,6 +17,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 		Production,
 		ProjectDashboard,
 		/// <summary>Any display type: a query of every kind of gadget.</summary>
-		AllQueryGadget
+		AllQueryGadget,
+		/// <summary>No display type (part 128's mobile searches); appended.</summary>
+		None
 	}
 }
