@@ -15,5 +15,11 @@ namespace LormeNix.DevEx.Structure
         }
 
         internal AppearanceOptions WrappedAppearanceOptions => _wrappedAppearanceOptions;
+
+        public bool UseForeColor
+        {
+            get { return _wrappedAppearanceOptions.UseForeColor; }
+            set { _wrappedAppearanceOptions.UseForeColor = value; }
+        }
     }
 }

@@ -42,6 +42,7 @@ namespace LormeNix.DevEx.Structure
 		public int VisibleIndex { get { return _wrappedTreeListColumn.VisibleIndex; } set { _wrappedTreeListColumn.VisibleIndex = value; } }
 		public int AbsoluteIndex { get { return _wrappedTreeListColumn.AbsoluteIndex; } set { _wrappedTreeListColumn.AbsoluteIndex = value; } }
 		public String FieldName { get { return _wrappedTreeListColumn.FieldName; } set { _wrappedTreeListColumn.FieldName = value; } }
+		public bool Visible { get { return _wrappedTreeListColumn.Visible; } set { _wrappedTreeListColumn.Visible = value; } }
 
 		/// <summary>
 		/// A new options wrapper per read; it writes through to the column's options.
@@ -70,6 +71,7 @@ namespace LormeNix.DevEx.Structure
 		}
 
 		public bool AllowSort { get { return _wrappedOptionsColumn.AllowSort; } set { _wrappedOptionsColumn.AllowSort = value; } }
+		public bool AllowMove { get { return _wrappedOptionsColumn.AllowMove; } set { _wrappedOptionsColumn.AllowMove = value; } }
 	}
 #endregion
 }

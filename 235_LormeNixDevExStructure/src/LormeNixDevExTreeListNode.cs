@@ -66,6 +66,11 @@ namespace LormeNix.DevEx.Structure
             set { _wrappedNode.CheckState = value; }
         }
 
+        public object GetValue(object columnID)
+        {
+            return _wrappedNode.GetValue(columnID);
+        }
+
         public void SetValue(object columnID, object val)
         {
             _wrappedNode.SetValue(columnID, val);

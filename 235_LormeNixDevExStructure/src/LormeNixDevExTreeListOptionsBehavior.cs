@@ -30,6 +30,12 @@ namespace LormeNix.DevEx.Structure
 			}
 		}
 
+		public bool AllowExpandOnDblClick
+		{
+			get { return this._wrappedTreeListOptionsBehavior.AllowExpandOnDblClick; }
+			set { this._wrappedTreeListOptionsBehavior.AllowExpandOnDblClick = value; }
+		}
+
 		public bool Editable
 		{
 			get

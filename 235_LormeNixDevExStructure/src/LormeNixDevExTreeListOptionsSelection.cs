@@ -45,6 +45,18 @@ namespace LormeNix.DevEx.Structure
             }
         }
 
+        public bool EnableAppearanceFocusedRow
+        {
+            get
+            {
+                return this._wrappedTreeListOptionsSelection.EnableAppearanceFocusedRow;
+            }
+            set
+            {
+                this._wrappedTreeListOptionsSelection.EnableAppearanceFocusedRow = value;
+            }
+        }
+
         public bool EnableAppearanceFocusedCell
         {
             get

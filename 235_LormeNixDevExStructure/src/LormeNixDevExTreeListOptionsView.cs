@@ -25,5 +25,25 @@ namespace LormeNix.DevEx.Structure
                 this._wrappedTreeListOptionsView.ShowCheckBoxes = value;
             }
         }
+
+        public bool ShowIndicator
+        {
+            get { return this._wrappedTreeListOptionsView.ShowIndicator; }
+            set { this._wrappedTreeListOptionsView.ShowIndicator = value; }
+        }
+
+        public bool ShowFilterPanel
+        {
+            get { return this._wrappedTreeListOptionsView.ShowFilterPanel; }
+            set { this._wrappedTreeListOptionsView.ShowFilterPanel = value; }
+        }
+
+        /// <summary>
+        /// True sizes the columns to their content.
+        /// </summary>
+        public void SetBestFit(bool bestFit)
+        {
+            this._wrappedTreeListOptionsView.BestFit = bestFit;
+        }
     }
 }

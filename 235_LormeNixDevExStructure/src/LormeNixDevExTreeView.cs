@@ -24,6 +24,7 @@ namespace LormeNix.DevEx.Structure
         private LormeNixDevExFocusedNodeChangedEventHandler _focusedNodeChanged = null;
         private LormeNixDevExFocusedColumnChangedEventHandler _focusedColumnChanged = null;
         private MouseEventHandler _mouseDown = null;
+        private MouseEventHandler _doubleClick = null;
 
         private TreeList _wrappedTreeList;
         public LormeNixDevExTreeView()
@@ -37,6 +38,7 @@ namespace LormeNix.DevEx.Structure
             this._wrappedTreeList.NodeCellStyle += new GetCustomNodeCellStyleEventHandler(this.InternalNodeCellStyleEvent);
             this._wrappedTreeList.RowCellClick += new RowCellClickEventHandler(this.InternalRowCellClickEvent);
             this._wrappedTreeList.MouseDown += new MouseEventHandler(this.InternalMouseDownEvent);
+            this._wrappedTreeList.MouseDoubleClick += new MouseEventHandler(this.InternalDoubleClickEvent);
             this._wrappedTreeList.CustomDrawNodeCell +=
                 new CustomDrawNodeCellEventHandler(this.InternalCustomDrawNodeCell);
             this._wrappedTreeList.FocusedNodeChanged +=
@@ -388,6 +390,97 @@ namespace LormeNix.DevEx.Structure
         {
             // Always returns a wrapper, even when no node has that ID.
             return new LormeNixDevExTreeListNode(this._wrappedTreeList.FindNodeByID(nodeID));
+        }
+
+        /// <summary>
+        /// The node of the bound record with that key; null when none has it.
+        /// </summary>
+        public LormeNixDevExTreeListNode FindNodeByKeyID(object keyID)
+        {
+            TreeListNode node = this._wrappedTreeList.FindNodeByKeyID(keyID);
+            return node == null ? null : new LormeNixDevExTreeListNode(node);
+        }
+
+        public object DataSource
+        {
+            get { return this._wrappedTreeList.DataSource; }
+            set { this._wrappedTreeList.DataSource = value; }
+        }
+
+        public string KeyFieldName
+        {
+            get { return this._wrappedTreeList.KeyFieldName; }
+            set { this._wrappedTreeList.KeyFieldName = value; }
+        }
+
+        public string ParentFieldName
+        {
+            get { return this._wrappedTreeList.ParentFieldName; }
+            set { this._wrappedTreeList.ParentFieldName = value; }
+        }
+
+        public System.Drawing.Font Font
+        {
+            get { return this._wrappedTreeList.Font; }
+        }
+
+        public LormeNixDevExTreeListOptionsCustomization OptionsCustomization
+        {
+            get { return new LormeNixDevExTreeListOptionsCustomization(this._wrappedTreeList.OptionsCustomization); }
+        }
+
+        public LormeNixDevExTreeListOptionsMenu OptionsMenu
+        {
+            get { return new LormeNixDevExTreeListOptionsMenu(this._wrappedTreeList.OptionsMenu); }
+        }
+
+        /// <summary>
+        /// Like MouseDown, a single handler, forwarded with the tree list control as sender.
+        /// </summary>
+        public MouseEventHandler DoubleClick
+        {
+            get { return this._doubleClick; }
+            set { this._doubleClick = value; }
+        }
+
+        private void InternalDoubleClickEvent(object sender, MouseEventArgs e)
+        {
+            this.DoubleClick?.Invoke(sender, e);
+        }
+
+        public void ExpandAll()
+        {
+            this._wrappedTreeList.ExpandAll();
+        }
+
+        public void BestFitColumns()
+        {
+            this._wrappedTreeList.BestFitColumns();
+        }
+
+        public void SelectNode(LormeNixDevExTreeListNode node)
+        {
+            this._wrappedTreeList.SelectNode(node.WrappedNode);
+        }
+
+        public void SetFocusedNode(LormeNixDevExTreeListNode node)
+        {
+            this._wrappedTreeList.SetFocusedNode(node.WrappedNode);
+        }
+
+        public object GetFocusedRow()
+        {
+            return this._wrappedTreeList.GetFocusedRow();
+        }
+
+        public void BeginSort()
+        {
+            this._wrappedTreeList.BeginSort();
+        }
+
+        public void EndSort()
+        {
+            this._wrappedTreeList.EndSort();
         }
     }
 }

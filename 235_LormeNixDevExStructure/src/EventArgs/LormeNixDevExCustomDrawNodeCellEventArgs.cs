@@ -69,6 +69,14 @@ namespace LormeNix.DevEx.Structure.EventArgs
         /// <summary>
         /// Returns the column of the current cell.
         /// </summary>
+        public object CellData
+        {
+            get { return _wrappedEventArgs.CellData; }
+        }
+        public Graphics Graphics
+        {
+            get { return _wrappedEventArgs.Graphics; }
+        }
         public LormeNixDevExTreeListColumn Column
         {
             // The wrapped column is not checked for null before wrapping.

@@ -104,6 +104,11 @@ namespace Daldaren.ServiceInterfaces.Options
             set { _dataSyncRequired = value; }
         }
         /// <summary>
+        /// Set by the host when the job's options come from a reference job: the option manager
+        /// then only shows them and saves no new combos.
+        /// </summary>
+        public bool ReferenceJobExists { get; set; }
+        /// <summary>
         /// Gets the top level option, which contains all of the
         /// Option sets
         /// </summary>

@@ -17,7 +17,13 @@
             { LormeNixColor.InnovationOrange, Color.FromArgb(240, 110, 0) },
             { LormeNixColor.OptimalYellow, Color.FromArgb(250, 176, 3) },
             { LormeNixColor.LimitlessGreen, Color.FromArgb(0, 168, 104) },
-            { LormeNixColor.UnifiedViolet, Color.FromArgb(167, 83, 201) }
+            { LormeNixColor.UnifiedViolet, Color.FromArgb(167, 83, 201) },
+            { LormeNixColor.Blue, Color.FromArgb(0, 157, 214) },
+            { LormeNixColor.DarkBlue, Color.FromArgb(0, 51, 161) },
+            { LormeNixColor.Gray, Color.FromArgb(100, 101, 103) },
+            { LormeNixColor.LightGray, Color.LightGray },
+            { LormeNixColor.Salmon, Color.Salmon },
+            { LormeNixColor.ButtonBackground, SystemColors.Control }
          };
 
 		 public enum LormeNixColor
@@ -29,7 +35,13 @@
              InnovationOrange, // orange
              OptimalYellow, //gold
              LimitlessGreen, // green
-             UnifiedViolet  // purple-ish
+             UnifiedViolet,  // purple-ish
+             Blue, // the option manager's buttons (as EmpathyBlue)
+             DarkBlue, // checked toggles (as TrueBlue)
+             Gray, // as FoundationGrey
+             LightGray,
+             Salmon, // excluded options
+             ButtonBackground
 		 }
 
         /// <summary>

@@ -1,29 +1,71 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using Daldaren.LocalizedStrings;
+using Daldaren.Shared.Enums;
 using LormeNix.DisplayProperties;
 
 namespace Daldaren.Shared.DisplayProperties.Options
 {
     /// <summary>
-    /// The settings of one option: its kind and identity.
+    /// The settings of one option: its kind, identity, the elevation it belongs to, its state, the
+    /// options it excludes and, for a combo, the options it combines.
     /// </summary>
     [Serializable]
     public class OptionProperties
     {
-        public OptionProperties(OptionType optionType, Guid id)
+        public OptionProperties(OptionType optionType, Guid elevationID)
         {
             OptionType = optionType;
-            ID = id;
+            ElevationID = elevationID;
+        }
+
+        /// <summary>
+        /// A copy, with copies of the lists.
+        /// </summary>
+        public OptionProperties(OptionProperties source)
+        {
+            OptionType = source.OptionType;
+            ID = source.ID;
+            ElevationID = source.ElevationID;
+            ParentComboID = source.ParentComboID;
+            Name = source.Name;
+            Abbreviation = source.Abbreviation;
+            OptionState = source.OptionState;
+            ExcludeOptions = new List<Guid>(source.ExcludeOptions);
+            CombinedOptions = new List<Guid>(source.CombinedOptions);
         }
 
         public OptionType OptionType { get; set; }
 
         public Guid ID { get; set; }
 
-        public string OptionName { get; set; }
+        public Guid ElevationID { get; set; }
+
+        /// <summary>
+        /// The combo that an extended combo extends; empty for a top-level combo.
+        /// </summary>
+        public Guid ParentComboID { get; set; }
+
+        public string Name { get; set; }
 
         public string Abbreviation { get; set; }
+
+        public OptionState OptionState { get; set; }
+
+        public List<Guid> ExcludeOptions { get; set; } = new List<Guid>();
+
+        public List<Guid> CombinedOptions { get; set; } = new List<Guid>();
+
+        public bool IsOptionCombo
+        {
+            get { return OptionType == OptionType.Combo; }
+        }
+
+        public bool IsElevation
+        {
+            get { return OptionType == OptionType.Elevation; }
+        }
     }
 
     /// <summary>
@@ -37,6 +79,8 @@ namespace Daldaren.Shared.DisplayProperties.Options
         public string PrimaryElevationName { get; set; }
 
         public string Abbreviation { get; set; }
+
+        public OptionState OptionState { get; set; }
     }
 
     /// <summary>
@@ -57,21 +101,52 @@ namespace Daldaren.Shared.DisplayProperties.Options
         public Guid ID
         {
             get { return ContainedProperties.ID; }
+            set { ContainedProperties.ID = value; }
         }
 
-        /// <summary>
-        /// Whether this is a combination of options (which has no name of its own).
-        /// </summary>
         [Browsable(false)]
         public string OptionName
         {
-            get { return ContainedProperties.OptionName; }
+            get { return ContainedProperties.Name; }
+            set { ContainedProperties.Name = value; }
         }
 
         [Browsable(false)]
         public string Abbreviation
         {
             get { return ContainedProperties.Abbreviation; }
+            set { ContainedProperties.Abbreviation = value; }
+        }
+
+        [Browsable(false)]
+        public OptionState OptionState
+        {
+            get { return ContainedProperties.OptionState; }
+            set { ContainedProperties.OptionState = value; }
+        }
+
+        [Browsable(false)]
+        public Guid ElevationID
+        {
+            get { return ContainedProperties.ElevationID; }
+        }
+
+        [Browsable(false)]
+        public Guid ParentComboID
+        {
+            get { return ContainedProperties.ParentComboID; }
+        }
+
+        [Browsable(false)]
+        public List<Guid> ExcludeOptions
+        {
+            get { return ContainedProperties.ExcludeOptions; }
+        }
+
+        [Browsable(false)]
+        public List<Guid> CombinedOptions
+        {
+            get { return ContainedProperties.CombinedOptions; }
         }
 
         [Browsable(false)]
@@ -117,12 +192,21 @@ namespace Daldaren.Shared.DisplayProperties.Options
         public string PrimaryElevationName
         {
             get { return ContainedProperties.PrimaryElevationName; }
+            set { ContainedProperties.PrimaryElevationName = value; }
         }
 
         [Browsable(false)]
         public string Abbreviation
         {
             get { return ContainedProperties.Abbreviation; }
+            set { ContainedProperties.Abbreviation = value; }
+        }
+
+        [Browsable(false)]
+        public OptionState OptionState
+        {
+            get { return ContainedProperties.OptionState; }
+            set { ContainedProperties.OptionState = value; }
         }
 
         [Browsable(false)]

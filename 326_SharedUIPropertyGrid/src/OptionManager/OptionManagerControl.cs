@@ -18,6 +18,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ID = Daldaren.LocalizedStrings.Strings.ID;
+using OptionState = Daldaren.Shared.Enums.OptionState;
 
 namespace Shared.UI.PropertyGrid.OptionManager
 {

@@ -36,6 +36,11 @@ namespace DevExpress.XtraTreeList
 
         public bool Handled { get; set; }
 
+        /// <summary>The value of the cell drawn.</summary>
+        public object CellData => Column == null ? null : Node?[Column];
+
+        public Graphics Graphics => Cache.Graphics;
+
         /// <summary>Draws the cell as the tree list would, and marks it handled.</summary>
         public void DefaultDraw()
         {

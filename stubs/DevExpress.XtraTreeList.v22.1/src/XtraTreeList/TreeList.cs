@@ -19,6 +19,9 @@ namespace DevExpress.XtraTreeList
         private TreeListNode _focusedNode;
         private TreeListColumn _focusedColumn;
         private int _unboundLoad;
+        private object _dataSource;
+        private string _keyFieldName;
+        private string _parentFieldName;
 
         public TreeList()
         {
@@ -159,6 +162,106 @@ namespace DevExpress.XtraTreeList
 
         public TreeListNode FindNodeByID(int nodeID) => AllNodes.FirstOrDefault(n => n.Id == nodeID);
 
+        /// <summary>Bound mode: the records shown, one node each; without columns, a column for each of their properties.</summary>
+        public object DataSource
+        {
+            get => _dataSource;
+            set
+            {
+                _dataSource = value;
+                Bind();
+            }
+        }
+
+        /// <summary>The record property that identifies a record.</summary>
+        public string KeyFieldName
+        {
+            get => _keyFieldName;
+            set
+            {
+                _keyFieldName = value;
+                Bind();
+            }
+        }
+
+        /// <summary>The record property that holds the key of its parent record; a record whose parent is none of the records is at the top.</summary>
+        public string ParentFieldName
+        {
+            get => _parentFieldName;
+            set
+            {
+                _parentFieldName = value;
+                Bind();
+            }
+        }
+
+        public TreeListNode FindNodeByKeyID(object keyID) => AllNodes.FirstOrDefault(n => Equals(FieldOf(n.DataRecord, KeyFieldName), keyID));
+
+        public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
+
+        public void SelectNode(TreeListNode node)
+        {
+            Selection.Clear();
+            if (node != null)
+                Selection.Add(node);
+        }
+
+        public object GetFocusedRow() => GetDataRecordByNode(FocusedNode);
+
+        /// <summary>A node's text is as wide as its cells, so the columns fit already.</summary>
+        public void BestFitColumns()
+        {
+        }
+
+        public void BeginSort() => BeginUpdate();
+
+        /// <summary>Binds the records again in the order of the sorted column.</summary>
+        public void EndSort()
+        {
+            Bind();
+            EndUpdate();
+        }
+
+        private static object FieldOf(object record, string fieldName) => record == null || string.IsNullOrEmpty(fieldName) ? null : TypeDescriptor.GetProperties(record).Find(fieldName, true)?.GetValue(record);
+
+        private void Bind()
+        {
+            if (!(_dataSource is IEnumerable source))
+                return;
+            ClearNodes();
+            List<object> records = source.Cast<object>().ToList();
+            if (Columns.Count == 0 && records.Count > 0)
+            {
+                foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(records[0]))
+                {
+                    TreeListColumn column = Columns.Add();
+                    column.FieldName = column.Name = column.Caption = property.Name;
+                }
+            }
+            TreeListColumn sortColumn = Columns.FirstOrDefault(c => c.SortOrder != SortOrder.None);
+            if (sortColumn != null)
+            {
+                records = records.OrderBy(r => Convert.ToString(FieldOf(r, sortColumn.FieldName)), StringComparer.CurrentCulture).ToList();
+                if (sortColumn.SortOrder == SortOrder.Descending)
+                    records.Reverse();
+            }
+            var keys = new HashSet<object>(records.Select(r => FieldOf(r, KeyFieldName)).Where(k => k != null));
+            var added = new HashSet<object>();
+            void AddChildren(TreeListNode parent, object parentKey)
+            {
+                foreach (object record in records)
+                {
+                    object recordParent = FieldOf(record, ParentFieldName);
+                    bool isChild = parent == null ? recordParent == null || !keys.Contains(recordParent) : Equals(recordParent, parentKey);
+                    if (isChild && added.Add(record))
+                        AddChildren(AppendNode(record, parent), FieldOf(record, KeyFieldName));
+                }
+            }
+            BeginUnboundLoad();
+            AddChildren(null, null);
+            EndUnboundLoad();
+        }
+
         /// <summary>The node at a point (the first column's cell), or nothing.</summary>
         public TreeListHitInfo CalcHitInfo(Point pt)
         {
@@ -196,7 +299,7 @@ namespace DevExpress.XtraTreeList
         /// <summary>Shows a node as the text of its cells.</summary>
         internal void UpdateText(TreeListNode node)
         {
-            var texts = Columns.Count == 0 ? new[] { Convert.ToString(node.DataRecord) } : Columns.Select(c => Convert.ToString(node[c]));
+            var texts = Columns.Count == 0 ? new[] { Convert.ToString(node.DataRecord) } : Columns.Where(c => c.Visible).Select(c => Convert.ToString(node[c]));
             node.DisplayNode.Text = string.Join(" ", texts.Where(t => !string.IsNullOrEmpty(t)));
         }
 

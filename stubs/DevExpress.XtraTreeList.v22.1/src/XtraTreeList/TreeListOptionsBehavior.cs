@@ -18,5 +18,7 @@ namespace DevExpress.XtraTreeList
         public bool AllowRecursiveNodeChecking { get; set; }
 
         public bool Editable { get; set; } = true;
+
+        public bool AllowExpandOnDblClick { get; set; } = true;
     }
 }

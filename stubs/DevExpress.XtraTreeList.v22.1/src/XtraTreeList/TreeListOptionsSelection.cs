@@ -20,5 +20,7 @@ namespace DevExpress.XtraTreeList
         public TreeListMultiSelectMode MultiSelectMode { get; set; }
 
         public bool EnableAppearanceFocusedCell { get; set; } = true;
+
+        public bool EnableAppearanceFocusedRow { get; set; } = true;
     }
 }

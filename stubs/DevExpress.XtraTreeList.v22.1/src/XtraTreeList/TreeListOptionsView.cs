@@ -16,5 +16,12 @@ namespace DevExpress.XtraTreeList
     public class TreeListOptionsView
     {
         public bool ShowCheckBoxes { get; set; }
+
+        public bool ShowIndicator { get; set; } = true;
+
+        public bool ShowFilterPanel { get; set; } = true;
+
+        /// <summary>Whether columns are sized to their content rather than to the control.</summary>
+        public bool BestFit { get; set; }
     }
 }

@@ -23,6 +23,9 @@ namespace DevExpress.XtraTreeList.Columns
 
         public object Tag { get; set; }
 
+        /// <summary>Whether the column is shown: a node's text holds the cells of the shown columns.</summary>
+        public bool Visible { get; set; } = true;
+
         public int VisibleIndex { get; set; } = -1;
 
         public int AbsoluteIndex { get; set; } = -1;

@@ -18,5 +18,7 @@ namespace DevExpress.XtraTreeList.Columns
         public bool AllowSort { get; set; } = true;
 
         public bool ReadOnly { get; set; }
+
+        public bool AllowMove { get; set; } = true;
     }
 }

@@ -53,6 +53,8 @@ namespace DevExpress.XtraTreeList.Nodes
             set => SetValue(columnID, value);
         }
 
+        public object GetValue(object columnID) => this[columnID];
+
         public void SetValue(object columnID, object value)
         {
             _values[TreeList.KeyOf(columnID)] = value;

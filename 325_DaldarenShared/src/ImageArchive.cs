@@ -1,0 +1,36 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// Names the common image (see <see cref="ImageArchiveCustom"/>) that stands for an enum value.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class ImageArchiveAttribute : Attribute
+    {
+        public ImageArchiveAttribute(string imageName)
+        {
+            ImageName = imageName;
+        }
+
+        public string ImageName { get; }
+    }
+
+    /// <summary>
+    /// The images of enum values, by their <see cref="ImageArchiveAttribute"/>.
+    /// </summary>
+    public static class ImageArchive
+    {
+        /// <summary>
+        /// The image that the value's ImageArchive attribute names; null for a value without one.
+        /// </summary>
+        public static Image GetImage(this Enum value)
+        {
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            ImageArchiveAttribute attribute = field?.GetCustomAttribute<ImageArchiveAttribute>(false);
+            return attribute == null ? null : ImageArchiveCustom.GetCommonImage(attribute.ImageName);
+        }
+    }
+}

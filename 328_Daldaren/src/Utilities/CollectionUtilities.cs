@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Daldaren.Utilities
+{
+    /// <summary>
+    /// Helpers for collections.
+    /// </summary>
+    public static class CollectionUtilities
+    {
+        /// <summary>
+        /// Adds the item unless the collection already holds it.
+        /// </summary>
+        public static void AddUnique<T>(this ICollection<T> collection, T item)
+        {
+            if (!collection.Contains(item))
+            {
+                collection.Add(item);
+            }
+        }
+    }
+}
