@@ -3,7 +3,7 @@ namespace LormeNix.FabricatedItems
 	/// <summary>
 	/// A gusset repair of a damaged member or joint.
 	/// </summary>
-	public interface IRepairGusset
+	public interface IRepairGusset : IRepairPart
 	{
 	}
 }

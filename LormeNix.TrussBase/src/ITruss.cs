@@ -1,3 +1,6 @@
+using LormeNix.Analogs;
+using LormeNix.Analogs.Analysis;
+using LormeNix.Bearings;
 using LormeNix.Defaults;
 using LormeNix.EntityTypes;
 
@@ -16,7 +19,7 @@ namespace LormeNix.TrussBase
 		/// <summary>
 		/// The truss's defaults (its application type among them).
 		/// </summary>
-		IGeneralDefaults Defaults { get; }
+		ITrussDefaults Defaults { get; }
 
 		/// <summary>
 		/// The values the truss's entity type results set (attic and gambrel dimensions, ...).
@@ -37,5 +40,17 @@ namespace LormeNix.TrussBase
 		/// The truss's span.
 		/// </summary>
 		float Span { get; }
+
+		IBearingCollection Bearings { get; }
+
+		IAnalogModel AnalogModel { get; }
+
+		IAnalysisModel AnalysisModel { get; }
+
+		ITrussEndInformation LeftEnd { get; }
+
+		ITrussEndInformation RightEnd { get; }
+
+		ICuttingInformation CuttingInformation { get; }
 	}
 }

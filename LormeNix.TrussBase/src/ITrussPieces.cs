@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LormeNix.FabricatedItems;
 
@@ -12,6 +13,15 @@ namespace LormeNix.TrussBase
 		/// The truss's members.
 		/// </summary>
 		IMemberPieces Members { get; }
+
+		IPlatedConnections Plates { get; }
+
+		IExternalConnections ExternalConnections { get; }
+
+		/// <summary>
+		/// The external connections of the truss in the given structure.
+		/// </summary>
+		IExternalConnections GetExternalConnections(Guid structureId);
 	}
 
 	/// <summary>
@@ -23,5 +33,15 @@ namespace LormeNix.TrussBase
 		/// Every member of the truss.
 		/// </summary>
 		IEnumerable<ITrussMember> AllPieces();
+
+		ITrussMember GetMember(Guid guid);
+
+		ITrussMember GetMember(string label);
+
+		ITrussMember FirstMember { get; set; }
+
+		ITrussMember FirstTrussMember { get; set; }
+
+		ITrussMember LastMember { get; set; }
 	}
 }

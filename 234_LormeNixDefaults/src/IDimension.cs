@@ -1,0 +1,9 @@
+namespace LormeNix.Defaults
+{
+	/// <summary>
+	/// A dimension line of a truss.
+	/// </summary>
+	public interface IDimension
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// A repair part (a gusset or a scab) of a damaged truss.
+	/// </summary>
+	public interface IRepairPart
+	{
+	}
+}

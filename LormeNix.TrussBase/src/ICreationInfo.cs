@@ -1,0 +1,9 @@
+namespace LormeNix.TrussBase
+{
+	/// <summary>
+	/// When and by which program a truss was first made.
+	/// </summary>
+	public interface ICreationInfo
+	{
+	}
+}
