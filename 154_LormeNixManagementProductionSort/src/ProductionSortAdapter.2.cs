@@ -72,13 +72,13 @@ namespace LormeNix.Management.ProductionSortAdapter
             _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                 Resources.SendToSortCommandConfigSettings_Description,
                 Resources.SendToSortCommandConfigSettings_DescriptionDescription,
-                Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_STRING,
+                Reporting.ReportEngine.Integration.SettingValueType.String,
                 null, String.Empty));
 
             _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                 Resources.SendToSortCommandConfigSettings_ShowSortDialog,
                 Resources.SendToSortCommandConfigSettings_ShowSortDialogDescription,
-                Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                 null,
                 "True"));
 
@@ -91,7 +91,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowSortSchemeSelection,
                     Resources.SendToSortCommandConfigSettings_ShowSortSchemeSelectionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -101,7 +101,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_SelectedSortSchemeName,
                     Resources.SendToSortCommandConfigSettings_SelectedSortSchemeNameDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_STRING,
+                    Reporting.ReportEngine.Integration.SettingValueType.String,
                     allSortSchemeNames,
                     String.Empty));
 
@@ -112,7 +112,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                         Resources.SendToSortCommandConfigSettings_ShowIncludeSchemesOption,
                         Resources.SendToSortCommandConfigSettings_ShowIncludeSchemesOptionDescription,
-                        Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                        Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                         null,
                         "True"));
 
@@ -120,7 +120,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                         Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                         Resources.SendToSortCommandConfigSettings_IncludeSchemesOption,
                         Resources.SendToSortCommandConfigSettings_IncludeSchemesOptionDescription,
-                        Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                        Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                         null,
                         "True"));
                 }
@@ -130,14 +130,14 @@ namespace LormeNix.Management.ProductionSortAdapter
                     _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                         Resources.SendToSortCommandConfigSettings_ShowIncludeMultiSchemesOption,
                         Resources.SendToSortCommandConfigSettings_ShowIncludeMultiSchemesOptionDescription,
-                        Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                        Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                         null,
                         "True"));
 
                     _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                         Resources.SendToSortCommandConfigSettings_IncludeMultiSchemesOption,
                         Resources.SendToSortCommandConfigSettings_IncludeMultiSchemesOptionDescription,
-                        Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                        Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                         null,
                         "True"));
                 }
@@ -152,7 +152,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowEntitySortOption,
                     Resources.SendToSortCommandConfigSettings_ShowEntitySortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -160,14 +160,14 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_EntitySortOption,
                     Resources.SendToSortCommandConfigSettings_EntitySortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowCreateProductionGroupsOption,
                     Resources.SendToSortCommandConfigSettings_ShowCreateProductionGroupsOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -175,14 +175,14 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_CreateProductionGroupsOption,
                     Resources.SendToSortCommandConfigSettings_CreateProductionGroupsOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowSeparateTrussRunsOption,
                     Resources.SendToSortCommandConfigSettings_ShowSeparateTrussRunsOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -190,7 +190,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_SeparateTrussRunsOption,
                     Resources.SendToSortCommandConfigSettings_SeparateTrussRunsOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
             }
@@ -201,7 +201,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowMemberSortOption,
                     Resources.SendToSortCommandConfigSettings_ShowMemberSortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -211,7 +211,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_MemberSortOption,
                     Resources.SendToSortCommandConfigSettings_MemberSortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
             }
@@ -222,7 +222,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowFileOutputOption,
                     Resources.SendToSortCommandConfigSettings_ShowFileOutputOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -230,7 +230,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_FileOutputOption,
                     Resources.SendToSortCommandConfigSettings_FileOutputOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
             }
@@ -243,7 +243,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowUseSingleSortOption,
                     Resources.SendToSortCommandConfigSettings_ShowUseSingleSortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
@@ -251,7 +251,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_UseSingleSortOption,
                     Resources.SendToSortCommandConfigSettings_UseSingleSortOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
@@ -261,7 +261,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_SelectedSingleSortFileName,
                     Resources.SendToSortCommandConfigSettings_SelectedSingleSortFileNameDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_STRING,
+                    Reporting.ReportEngine.Integration.SettingValueType.String,
                     allSortFileNames,
                     String.Empty));
             }
@@ -272,7 +272,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowCombiningGroupSelection,
                     Resources.SendToSortCommandConfigSettings_ShowCombiningGroupSelectionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "True"));
 
@@ -282,7 +282,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_SelectedCombiningGroupName,
                     Resources.SendToSortCommandConfigSettings_SelectedCombiningGroupNameDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_STRING,
+                    Reporting.ReportEngine.Integration.SettingValueType.String,
                     allCombiningGroupNames,
                     String.Empty));
             }
@@ -294,7 +294,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                 Resources.SendToSortCommandConfigSettings_ShowClearPreviousSortResultsOption,
                 Resources.SendToSortCommandConfigSettings_ShowClearPreviousSortResultsOptionDescription,
-                Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                 null,
                 "False"));
 
@@ -302,7 +302,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                 Resources.SendToSortCommandConfigSettings_ClearPreviousSortResultsOption,
                 Resources.SendToSortCommandConfigSettings_ClearPreviousSortResultsOptionDescription,
-                Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                 null,
                 "True"));
 
@@ -314,7 +314,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 _sendToSortCommandConfigSettingDefinitions.Add(new CriSettingDefinition(Resources.SendToSortCommandConfigSettings_DisplayOptionsGroup,
                     Resources.SendToSortCommandConfigSettings_ShowOutputToDeviceOption,
                     Resources.SendToSortCommandConfigSettings_ShowOutputToDeviceOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
@@ -322,7 +322,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_OutputToDeviceOption,
                     Resources.SendToSortCommandConfigSettings_OutputToDeviceOptionDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_BOOLEAN,
+                    Reporting.ReportEngine.Integration.SettingValueType.Boolean,
                     null,
                     "False"));
 
@@ -330,7 +330,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     Resources.SendToSortCommandConfigSettings_DefaultSettingsGroup,
                     Resources.SendToSortCommandConfigSettings_SelectedOutputDeviceName,
                     Resources.SendToSortCommandConfigSettings_SelectedOutputDeviceNameDescription,
-                    Reporting.ReportEngine.Integration.SettingValueType.REPORT_INTEGRATOR_STRING,
+                    Reporting.ReportEngine.Integration.SettingValueType.String,
                     allOutputDeviceNames,
                     String.Empty));
             }

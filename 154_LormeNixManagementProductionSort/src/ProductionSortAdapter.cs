@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.PluginsAPI;

@@ -14,7 +14,7 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
     /// ToXML and FromXML use the same "SendToSortCommandConfig" root name. Renaming a property or
     /// that root makes saved XML fail to load, or leaves the property at its default.
     /// </summary>
-    public class SendToSortCommandConfigurationSettings
+    public class SendToSortCommandConfigurationSettings : ICloneable
     {
         /// <summary>
         /// Gets or sets the description. This should be set to a short description that gets displayed to the user 
@@ -294,6 +294,15 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
             }
 
             return settingsObject;
+        }
+
+        /// <summary>
+        /// A shallow copy is enough here because every member is a bool or an immutable string, so
+        /// the clone and the original share no mutable state.
+        /// </summary>
+        public Object Clone()
+        {
+            return this.MemberwiseClone();
         }
     }
 }

@@ -39,7 +39,7 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
     public CriSettingDefinition(string group, string name,
       string description, SettingValueType valueType,
       List<string> selectFromValues, string defaultValue,
-      ValidationHandler validateValueHandler, string validationFailureMessage)
+      ValidationHandler validateValueHandler = null, string validationFailureMessage = null)
     {
       _group = group;
       _name = name;
