@@ -36,7 +36,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows;
 
 namespace LormeNix.Management.ProductionSortAdapter
