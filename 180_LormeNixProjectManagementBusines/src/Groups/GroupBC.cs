@@ -27,6 +27,7 @@ using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessLogic.TrackingPoints;
 using LormeNix.ManagementApp.Interfaces.Production;
+using GroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 using LormeNix.ProjectManagement.BusinessEntities.ProductionManualTracking;
 using System.Data.SqlClient;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;

@@ -21,13 +21,11 @@ using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.Querying;
 using LormeNix.Management.Diagnostics;
 using LormeNix.ManagementApp.Interfaces;
-using LormeNix.Messages.Resources;
 using LormeNix.Resources.EntityFields;
 using LormeNix.Infrastructure.Attributes;
 
 using ENTITY						= LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.Project;
 using ORDERTRANSACTION_ENTITY		= LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction;
-using TRANSACTION_SUMMARY_ENTITY	= LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransactionSummary;
 using FACILITY_ENTITY				= LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 using JOBSITE_INFO_ENTITY			= LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo;
 using FACILITY_ATTACHMENTSUBFOLDER_ENTITY    = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.AttachmentSubfolder;

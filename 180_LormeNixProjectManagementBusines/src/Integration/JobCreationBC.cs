@@ -14,7 +14,6 @@ using LormeNix.ProjectManagement.BusinessLogic.Groups;
 using LormeNix.ProjectManagement.DataAccess.Integration;
 using LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
-using QueryOption = LormeNix.Infrastructure.Entity.Queries.QueryOption;
 using Structure = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Structure;
 using LormeNix.Geometry;
 

@@ -1,0 +1,62 @@
+using System;
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.Collections;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+
+namespace LormeNix.Fusion.Model
+{
+    /// <summary>
+    /// The management application's model: the numbering systems of each configuration block, and
+    /// the order transaction that an entity of a project belongs to.
+    /// </summary>
+    public static class ApplicationModel
+    {
+        private static readonly GenericBlockDictionary<NumberingSystem> _numberingSystems = new GenericBlockDictionary<NumberingSystem>();
+
+        public static GenericBlockDictionary<NumberingSystem> NumberingSystems
+        {
+            get { return _numberingSystems; }
+        }
+
+        /// <summary>
+        /// Walks up from the entity through the loaded entities (structures and items name their
+        /// transaction, other entities their parent) to its order transaction; null when the chain
+        /// leaves the loaded entities.
+        /// </summary>
+        public static OrderTransaction GetOrderTransactionFromChild(BaseEntity child)
+        {
+            BaseEntity entity = child;
+            while (entity != null)
+            {
+                if (entity is OrderTransaction)
+                {
+                    return (OrderTransaction)entity;
+                }
+
+                Guid parentId;
+                if (entity is Structure)
+                {
+                    parentId = ((Structure)entity).TransactionsId;
+                }
+                else if (entity is Item)
+                {
+                    parentId = ((Item)entity).OrderTransactionId;
+                }
+                else if (entity is IParentId)
+                {
+                    parentId = ((IParentId)entity).ParentId;
+                }
+                else
+                {
+                    return null;
+                }
+
+                entity = EntityCache.IdMapperInstance != null ? EntityCache.IdMapperInstance.GetValue(parentId) : null;
+            }
+
+            return null;
+        }
+    }
+}
