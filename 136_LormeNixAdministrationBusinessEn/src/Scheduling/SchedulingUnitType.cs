@@ -59,6 +59,11 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
         /// <summary>
 		/// The unit size is calculated based on the plate weight of the items.
 		/// </summary>
-		PlateWeight
+		PlateWeight,
+		/// <summary>
+		/// Units and cost are calculated from the items with their pieces (part 180's item
+		/// controller loads the pieces for it); appended.
+		/// </summary>
+		CalculateUnitsAndCost
 	}
 }

@@ -266,6 +266,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
         Item,
         TransactionService,
         InvoiceGroup,
-        Facility
+        Facility,
+        // The owner kind of an option's pricing (part 180's option controller); appended.
+        Option
     }
 }

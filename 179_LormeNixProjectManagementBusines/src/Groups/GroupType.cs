@@ -23,6 +23,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         TransactionGroup,
         Delivery,
         Design,
+        // The packaging and transport containers whose group items the group item controller
+        // (part 180) links to each other; appended.
+        PackagingGroup,
+        TransportGroup,
     }
 
     /// <summary>

@@ -23,6 +23,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         // The piece types that the project models (part 155) read; appended.
         Piece,
         BulkSolidLumber,
-        ProcessAffectedPiece
+        ProcessAffectedPiece,
+        // The item kinds that the item controllers (part 180) load or test; appended.
+        ComponentItemWithNoComponent,
+        UnnumberedIndividualItem,
+        UnnumberedCompositeItem,
+        UnnumberedDrawing,
+        BOM
     }
 }

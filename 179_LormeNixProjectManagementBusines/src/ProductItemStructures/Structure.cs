@@ -1177,6 +1177,16 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         }
 
         /// <summary>
+        /// The structure's options (part 180's option controller names new ones uniquely among them).
+        /// </summary>
+        public EntityCollection<Option> Options
+        {
+            get { return _options; }
+        }
+
+        private readonly EntityCollection<Option> _options = new EntityCollection<Option>();
+
+        /// <summary>
         /// Gets the banding packs collection.
         /// </summary>
         internal EntityCollection<BandingPack> GetBandingPacks()

@@ -135,42 +135,42 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 // ConstructOrderPackNumber is the fallback for group types not listed below,
                 // SupplierDeliveryGroup among them, though that type is left out of the reference
                 // update further down.
-                var categoryType = CategoryType.ConstructOrderPackNumber;
+                var categoryType = CategoryType.BandingPack;
                 switch (structureGroup.GroupType)
                 {
                     case GroupType.BandingPack:
                         {
-                            categoryType = CategoryType.ConstructOrderPackNumber;
+                            categoryType = CategoryType.BandingPack;
                             break;
                         }
                     case GroupType.StructureDeliveryGroup:
                         {
-                            categoryType = CategoryType.DeliveryGroupNumber;
+                            categoryType = CategoryType.StructureDeliveryGroup;
                             break;
                         }
                     case GroupType.StructureProductionGroup:
                         {
-                            categoryType = CategoryType.ProducedGroupNumber;
+                            categoryType = CategoryType.StructureProductionGroup;
                             break;
                         }
-                    case GroupType.Invoicing:
+                    case GroupType.InvoiceGroup:
                         {
-                            categoryType = CategoryType.InvoiceGroupNumber;
+                            categoryType = CategoryType.InvoiceGroup;
                             break;
                         }
-                    case GroupType.ProjectDelivery:
+                    case GroupType.ProjectDeliveryGroup:
                         {
-                            categoryType = CategoryType.ProjectDeliveryGroupNumber;
+                            categoryType = CategoryType.ProjectDeliveryGroup;
                             break;
                         }
-                    case GroupType.Project:
+                    case GroupType.ProjectProductionGroup:
                         {
-                            categoryType = CategoryType.ProjectProductionGroupNumber;
+                            categoryType = CategoryType.ProjectProductionGroup;
                             break;
                         }              
                     case GroupType.ProductionPack:
                         {
-                            categoryType = CategoryType.ProductionPackUniqueId;
+                            categoryType = CategoryType.ProductionPack;
                             break;
                         }
                 }
@@ -216,8 +216,8 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 var projects = EntityCacheFactory.Instance.GetCache<Project>();
                 // Project-level groups hang directly off a project; all other groups find their
                 // project through the order transaction.
-                if (structureGroup.GroupType == GroupType.ProjectDelivery ||
-                    structureGroup.GroupType == GroupType.Project)
+                if (structureGroup.GroupType == GroupType.ProjectDeliveryGroup ||
+                    structureGroup.GroupType == GroupType.ProjectProductionGroup)
                 {
                     modelcontainer = projects.GetValue(structureGroup.ParentId);
                 }
@@ -229,7 +229,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 // Without a project there is no facility or project id to number against, so no
                 // reference owner is recorded. Supplier delivery groups are always skipped.
                 if (modelcontainer != null &&
-                    structureGroup.GroupType != GroupType.SupplierDeliveryGroup)
+                    structureGroup.GroupType != GroupType.SupplierGroup)
                 {
                     var number = ApplicationModel.NumberingSystems;
                     ((NumberingSystemBC)BCMapper.Instance.GetBC(DataContext, typeof(NumberingSystem).Name)).UpdateReferenceOwner
@@ -477,7 +477,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
 
             switch (groupType)
             {
-                case GroupType.ProjectDelivery:
+                case GroupType.ProjectDeliveryGroup:
                     {
                         result = new ProjectDeliveryGroup();
                         break;
@@ -492,7 +492,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                         result = new BandingPack();
                         break;
                     }
-                case GroupType.Project:
+                case GroupType.ProjectProductionGroup:
                     {
                         result = new ProjectProductionGroup();
                         break;
@@ -502,7 +502,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                         result = new StructureProductionGroup();
                         break;
                     }
-                case GroupType.Invoicing:
+                case GroupType.InvoiceGroup:
                     {
                         if (parent != null)
                         {
@@ -522,7 +522,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                         }
                         break;
                     }
-                case GroupType.SupplierDeliveryGroup:
+                case GroupType.SupplierGroup:
                     {
                         result = new SupplierGroup();
                         break;
@@ -596,7 +596,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 // Tracking points are updated even when validation has already failed above,
                 // unlike the other validate paths; the save below still runs only when no rule is
                 // broken.
-                var validationResult = UpdateParentTrackingPointDetails(addedBandingPackItems, removedBandingPackItems, structureGroup, BusinessObjectType.StructureDelivery);
+                var validationResult = UpdateParentTrackingPointDetails(addedBandingPackItems, removedBandingPackItems, structureGroup, BusinessObjectType.StructureDeliveryGroup);
                 if (validationResult != null)
                 {
                     brokenRules.AddRange(validationResult);
@@ -736,9 +736,9 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                     //At this point the validation done on the structure delivery group are completed, hence from here the code of updating the parent tracking point 
                     //for the project delivery group will be carried out
                     BusinessObjectType trackingPointOwnerType = default(BusinessObjectType);
-                    if (projectGroup.GroupType == GroupType.ProjectDelivery)
+                    if (projectGroup.GroupType == GroupType.ProjectDeliveryGroup)
                     {
-                        trackingPointOwnerType = BusinessObjectType.ProjectDelivery;
+                        trackingPointOwnerType = BusinessObjectType.ProjectDeliveryGroup;
                     }
                     else
                     {
@@ -810,19 +810,19 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 int ownerType = -1;
                 if (group.GroupType == GroupType.StructureDeliveryGroup)
                 {
-                    ownerType = (int)SchedulingUnitOwnerType.DeliveryGroup;
+                    ownerType = (int)BusinessObjectType.StructureDeliveryGroup;
                 }
-                else if (group.GroupType == GroupType.Structure)
+                else if (group.GroupType == GroupType.StructureGroup)
                 {
-                    ownerType = (int)SchedulingUnitOwnerType.ConstructOrder;
+                    ownerType = (int)BusinessObjectType.Structure;
                 }
                 else if (group.GroupType == GroupType.StructureProductionGroup)
                 {
-                    ownerType = (int)SchedulingUnitOwnerType.ProductionGroup;
+                    ownerType = (int)BusinessObjectType.StructureProductionGroup;
                 }
                 else if (group.GroupType == GroupType.ProductionPack)
                 {
-                    ownerType = (int)SchedulingUnitOwnerType.ProductionPackGroup;
+                    ownerType = (int)BusinessObjectType.ProductionPack;
                 }
 
                 schedulingUnitsWithGroup.Add(new KeyValuePair<long, int>(group.EntityDbId, ownerType));
@@ -962,26 +962,26 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
                 case GroupType.BandingPack:
                     trackingPointOwnerType = BusinessObjectType.BandingPack;
                     break;
-                case GroupType.Invoicing:
-                    trackingPointOwnerType = BusinessObjectType.Invoicing;
+                case GroupType.InvoiceGroup:
+                    trackingPointOwnerType = BusinessObjectType.InvoiceGroup;
                     break;
-                case GroupType.Project:
+                case GroupType.ProjectProductionGroup:
                     trackingPointOwnerType = BusinessObjectType.ProjectProductionGroup;
                     break;
-                case GroupType.ProjectDelivery:
-                    trackingPointOwnerType = BusinessObjectType.ProjectDelivery;
+                case GroupType.ProjectDeliveryGroup:
+                    trackingPointOwnerType = BusinessObjectType.ProjectDeliveryGroup;
                     break;
                 case GroupType.StructureDeliveryGroup:
-                    trackingPointOwnerType = BusinessObjectType.StructureDelivery;
+                    trackingPointOwnerType = BusinessObjectType.StructureDeliveryGroup;
                     break;
                 case GroupType.StructureProductionGroup:
-                    trackingPointOwnerType = BusinessObjectType.ProductionGroup;
+                    trackingPointOwnerType = BusinessObjectType.StructureProductionGroup;
                     break;
-                case GroupType.SupplierDeliveryGroup:
-                    trackingPointOwnerType = BusinessObjectType.SupplierDeliveryGroup;
+                case GroupType.SupplierGroup:
+                    trackingPointOwnerType = BusinessObjectType.SupplierGroup;
                     break;
                 case GroupType.ProductionPack:
-                    trackingPointOwnerType = BusinessObjectType.ProductionPackGroup;
+                    trackingPointOwnerType = BusinessObjectType.ProductionPack;
                     break;
             }
 
@@ -1009,7 +1009,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
 
             // Only invoicing groups update parent tracking points on this path; other transaction
             // groups stop after the availability check.
-            if (group.GroupType == GroupType.Invoicing)
+            if (group.GroupType == GroupType.InvoiceGroup)
             {
                 if (brokenRules.Count == 0)
                 {
@@ -1032,7 +1032,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Groups
         {
             List<BrokenRule> result = new List<BrokenRule>();
 
-            if (group.GroupType == GroupType.SupplierDeliveryGroup)
+            if (group.GroupType == GroupType.SupplierGroup)
             {
                 // Supplier groups are checked per piece, not per item: every added or modified
                 // GroupPiece is matched against the pieces still free for its item, outside this

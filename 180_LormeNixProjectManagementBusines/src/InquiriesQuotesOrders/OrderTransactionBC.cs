@@ -179,7 +179,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 
 				// If this OT is associated with a Project then UPDATE the 
 				// number system with the current reference number for the OT.
-				if (!orderTransaction.ParentTransactionDbId.HasValue || orderTransaction.ParentTransactionType == ParentTransactionType.Version)
+				if (!orderTransaction.ParentTransactionDbId.HasValue || orderTransaction.ParentTransactionType == ParentTransactionType.HistoricTransaction)
 				{
 					Project project = ((EntityCacheBase<Project>)EntityCacheFactory.Instance.GetCache<Project>()).GetValue(orderTransaction.ProjectId);
 					// The project comes from the entity cache; when it is not cached, the
@@ -191,7 +191,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 						numberingSystemBc.UpdateReferenceOwner(
 							ApplicationModel.NumberingSystems,
 							entity.DatabaseId.Value,
-							CategoryType.Transaction,
+							CategoryType.OrderTransaction,
 							orderTransaction.Reference,
 							orderTransaction.TransactionStatusesId,
 							project.FacilityId,
@@ -553,7 +553,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			orderTransaction.GetDeliveryCostCalculations().Add(new DeliveryCostCalculation { OrderTransactionsId = orderTransaction.Id });
 
 			// Adding a Pricing entity to GetPricings()
-			orderTransaction.GetPricings().Add(new Pricing(orderTransaction.Id, PricingOwnerType.Transaction, 0, PricingVersion.Current));
+			orderTransaction.GetPricings().Add(new Pricing(orderTransaction.Id, PricingOwnerType.OrderTransaction, 0, PricingVersion.V2));
 
 			// Adding a TransactionInvoicing entity to GetInvoicings()
 			orderTransaction.GetInvoicings().Add(new TransactionInvoicing(orderTransaction.Id));
@@ -760,18 +760,18 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			,{ OrderTransactionSyncLevel.Piece, typeof(Piece) }
 			,{ OrderTransactionSyncLevel.Pricing, typeof(Pricing) }
 			,{ OrderTransactionSyncLevel.TransactionService, typeof(TransactionService) }
-			,{ OrderTransactionSyncLevel.ItemCostBreakdown, typeof(ItemCostBreakdown) }
+			,{ OrderTransactionSyncLevel.ItemCostBreakDown, typeof(ItemCostBreakdown) }
 			,{ OrderTransactionSyncLevel.SchedulingUnit, typeof(SchedulingUnit) }
 			,{ OrderTransactionSyncLevel.FramingModelReference, typeof(FramingModelReference) }
 			,{ OrderTransactionSyncLevel.ItemsAssociation, typeof(ItemsAssociation) }
 			,{ OrderTransactionSyncLevel.UserDefinedValue, typeof(UserDefinedValue) }
-			,{ OrderTransactionSyncLevel.SiteInformation, typeof(JobSiteInfo) }
-			,{ OrderTransactionSyncLevel.PONumber, typeof(PurchaseOrderNumber) }
-			,{ OrderTransactionSyncLevel.Contact, typeof(AssignedContact) }
-			,{ OrderTransactionSyncLevel.AssociatedCompany, typeof(AssociatedCompany) }
-			,{ OrderTransactionSyncLevel.Delivery, typeof(DeliveryCostCalculation) }
+			,{ OrderTransactionSyncLevel.JobsiteInfo, typeof(JobSiteInfo) }
+			,{ OrderTransactionSyncLevel.PurchaseOrderNumber, typeof(PurchaseOrderNumber) }
+			,{ OrderTransactionSyncLevel.AssignedContact, typeof(AssignedContact) }
+			,{ OrderTransactionSyncLevel.OrderTransactionCompany, typeof(AssociatedCompany) }
+			,{ OrderTransactionSyncLevel.DeliveryCostCalculation, typeof(DeliveryCostCalculation) }
 			,{ OrderTransactionSyncLevel.OrderTransactionTax, typeof(OrderTransactionTax) }
-			,{ OrderTransactionSyncLevel.FormulaAssociation, typeof(Formula) }
+			,{ OrderTransactionSyncLevel.Formula, typeof(Formula) }
 			,{ OrderTransactionSyncLevel.CompositeItemProperty, typeof(CompositeItemProperty) }
 			,{ OrderTransactionSyncLevel.ProductProperty, typeof(ProductProperty) }
 			,{ OrderTransactionSyncLevel.TransactionInvoicing, typeof(TransactionInvoicing) }

@@ -106,7 +106,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			AddressEntity.Street = "";
 			AddressEntity.Country = facility?.DefaultCountry;
 			AddressEntity.OwnerId = entity.Id;
-			AddressEntity.OwnerType = PostalAddressType.None;
+			AddressEntity.OwnerType = PostalAddressType.Project;
 			LormeNix.Administration.BusinessLogic.CommonFunctions.PostalAddressBC.AddPostalAddress( entity.PostalAddressesCollection( ), AddressEntity );
 
 			return entity;
@@ -273,7 +273,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			if (string.IsNullOrWhiteSpace(projectPath) == false && FileSystemLogger.Directory.Exists(projectPath, nameof(CreatePathAndAttachmentFolder)) == false)
 			{
 				//create the job path which may not exist(for Iso environemnt attachment folder destination is user drive UserId folder may not be existing for new users)
-				var attachmentSubfolders = BCHelper.GetBC<FacilityBC, Facility>(this.DataContext).GetAttachmentSubfoldersByFacilityIdAndFolderType(entity.FacilityId, FolderType.Job);
+				var attachmentSubfolders = BCHelper.GetBC<FacilityBC, Facility>(this.DataContext).GetAttachmentSubfoldersByFacilityIdAndFolderType(entity.FacilityId, FolderType.ProjectAttachments);
 
 				// File system errors are swallowed, so a save never fails because a folder could
 				// not be created.

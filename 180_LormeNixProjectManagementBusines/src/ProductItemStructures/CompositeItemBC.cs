@@ -17,6 +17,14 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
     /// </summary>
     public partial class CompositeItemBC : RootEntityBC<CompositeItem>, ICreateBatchLoadEntityBC, ISaveBulkChangesBC
     {
+        /// <summary>
+        /// The custom functions of composite items: none is named yet, so every call ends in the
+        /// not-implemented check.
+        /// </summary>
+        public enum CustomFunction
+        {
+        }
+
         #region Public methods
 
         /// <summary>
@@ -353,7 +361,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // Cost breakdowns change only when ItemType is CompositeItem; other types are left as
             // they are, and null is returned either way.
-            if (compositeItem.ItemType == ItemAndPieceType.CompositeItem)
+            if (compositeItem.ItemType == ItemAndPieceType.Composite)
             {
                 compositeItem.ItemCostBreakDownCollection.Add(itemCostBreakdown);
             }
@@ -370,7 +378,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         public static BrokenRule InsertItemCostBreakdowns(CompositeItem compositeItem,
             IEnumerable<ItemCostBreakdown> itemCostBreakdowns)
         {
-            if (compositeItem.ItemType == ItemAndPieceType.CompositeItem)
+            if (compositeItem.ItemType == ItemAndPieceType.Composite)
             {
                 compositeItem.ItemCostBreakDownCollection.AddRange(itemCostBreakdowns);
             }
@@ -388,7 +396,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             ItemCostBreakdown itemCostBreakdown)
         {
             // Removal follows the same ItemType rule as the inserts.
-            if (compositeItem.ItemType == ItemAndPieceType.CompositeItem)
+            if (compositeItem.ItemType == ItemAndPieceType.Composite)
                 BCHelper.RemoveEntityFromCollection(compositeItem.ItemCostBreakDownCollection, itemCostBreakdown);
 
             return null;

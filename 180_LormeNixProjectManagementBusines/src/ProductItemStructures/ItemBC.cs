@@ -53,22 +53,22 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             // Get.
             switch (GetItemType(id))
             {
-                case ItemAndPieceType.ComponentItem:
+                case ItemAndPieceType.Component:
                     newItem = ((ComponentItemBC)BCMapper.Instance.GetBC(
                         DataContext, typeof (ComponentItem).Name)).Get(id, databaseId);
                     break;
                 case ItemAndPieceType.ComponentItemWithNoComponent:
-                case ItemAndPieceType.IndividualItem:
+                case ItemAndPieceType.Individual:
                 case ItemAndPieceType.UnnumberedIndividualItem:
                     newItem = ((IndividualItemBC)BCMapper.Instance.GetBC(
                         DataContext, typeof (IndividualItem).Name)).Get(id, databaseId);
                     break;
-                case ItemAndPieceType.CompositeItem:
+                case ItemAndPieceType.Composite:
                 case ItemAndPieceType.UnnumberedCompositeItem:
                     newItem = ((CompositeItemBC)BCMapper.Instance.GetBC(
                         DataContext, typeof (CompositeItem).Name)).Get(id, databaseId);
                     break;
-                case ItemAndPieceType.AggregateItem:
+                case ItemAndPieceType.Aggregate:
                     break;
                 case ItemAndPieceType.Undefined:
                     break;
@@ -90,7 +90,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         public static void SetManualLaborCostChangeForItem(Item item)
         {
             // Or so we do not destroy any other flags that might be set
-            item.ManualCostChangeStatus |= ManualCostChangeStatus.Labor;
+            item.ManualCostChangeStatus |= ManualCostChangeStatus.LaborCostChange;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         public static void RemoveManualLaborCostChangeForItem(Item item)
         {
             // And not we do not destroy any other flags that might be set
-            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.Labor;
+            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.LaborCostChange;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         public static void SetManualMaterialCostChangeForItem(Item item)
         {
             // Or so we do not destroy any other flags that might be set
-            item.ManualCostChangeStatus |= ManualCostChangeStatus.Material;
+            item.ManualCostChangeStatus |= ManualCostChangeStatus.MaterialCostChange;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         public static void RemoveManualMaterialCostChangeForItem(Item item)
         {
             // And not we do not destroy any other flags that might be set
-            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.Material;
+            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.MaterialCostChange;
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // We return true if any manual cost change flag is set
             return ((item.ManualCostChangeStatus &
-                     ManualCostChangeStatus.LaborMaterialFlag) != ManualCostChangeStatus.None);
+                     ManualCostChangeStatus.LaborAndMaterialCostChange) != ManualCostChangeStatus.NoChange);
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // We return true if any labor manual cost change is set
             return ((item.ManualCostChangeStatus &
-                    ManualCostChangeStatus.Labor) != ManualCostChangeStatus.None);
+                    ManualCostChangeStatus.LaborCostChange) != ManualCostChangeStatus.NoChange);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // We return true if any material manual cost change is set
             return ((item.ManualCostChangeStatus &
-                     ManualCostChangeStatus.Material) != ManualCostChangeStatus.None);
+                     ManualCostChangeStatus.MaterialCostChange) != ManualCostChangeStatus.NoChange);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // ANDing with the complement clears only the labor and material bits. Any other flags
             // in ManualCostChangeStatus are kept. Example: Labor|Material|X becomes X.
-            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.LaborMaterialFlag;
+            item.ManualCostChangeStatus &= ~ManualCostChangeStatus.LaborAndMaterialCostChange;
         }
 
         /// <summary>
@@ -666,7 +666,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         /// <returns>Item and piece type.</returns>
         private ItemAndPieceType GetItemType(Guid itemId)
         {
-            var itemType = ItemAndPieceType.IndividualItem;
+            var itemType = ItemAndPieceType.Individual;
 
             var dac = new ItemDAC { DataContext = DataContext };
 
@@ -738,25 +738,25 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             {
                 switch (itemType)
                 {
-                    case ItemAndPieceType.ComponentItem:
+                    case ItemAndPieceType.Component:
                         entities[typeof(ComponentItem)].Add(
                             componentItemBC.CreateBatchLoadEntity(dataReader));
                         break;
                     case ItemAndPieceType.ComponentItemWithNoComponent:
                     case ItemAndPieceType.UnnumberedIndividualItem:
-                    case ItemAndPieceType.IndividualItem:
+                    case ItemAndPieceType.Individual:
                     // UnnumberedDrawing rows are built as IndividualItem here. Get has no case for
                     // this value, so Get sends it to base.Get instead.
                     case ItemAndPieceType.UnnumberedDrawing:
                         entities[typeof(IndividualItem)].Add(
                             individualItemBC.CreateBatchLoadEntity(dataReader));
                         break;
-                    case ItemAndPieceType.CompositeItem:
+                    case ItemAndPieceType.Composite:
                     case ItemAndPieceType.UnnumberedCompositeItem:
                         entities[typeof(CompositeItem)].Add(
                             compositeItemBC.CreateBatchLoadEntity(dataReader));
                         break;
-                    case ItemAndPieceType.AggregateItem:
+                    case ItemAndPieceType.Aggregate:
                         entities[typeof(AggregateItem)].Add(
                             aggregateItemBC.CreateBatchLoadEntity(dataReader));
                         break;
@@ -889,7 +889,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
 
                 switch (itemType)
                 {
-                    case ItemAndPieceType.ComponentItem:
+                    case ItemAndPieceType.Component:
                         createBatchLoadEntityBC = BCMapper.Instance.GetBC(
                             DataContext, typeof(ComponentItem).Name)
                             as ICreateBatchLoadEntityBC;
@@ -901,7 +901,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                         break;
                     case ItemAndPieceType.ComponentItemWithNoComponent:
                     case ItemAndPieceType.UnnumberedIndividualItem:
-                    case ItemAndPieceType.IndividualItem:
+                    case ItemAndPieceType.Individual:
                     case ItemAndPieceType.UnnumberedDrawing:
                         createBatchLoadEntityBC = BCMapper.Instance.GetBC(
                             DataContext, typeof (IndividualItem).Name)
@@ -911,7 +911,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                             createBatchLoadEntityBC.CreateBatchLoadEntity(
                             dataReader));
                         break;
-                    case ItemAndPieceType.CompositeItem:
+                    case ItemAndPieceType.Composite:
                     case ItemAndPieceType.UnnumberedCompositeItem:
                         createBatchLoadEntityBC = BCMapper.Instance.GetBC(
                             DataContext, typeof (CompositeItem).Name)
@@ -921,7 +921,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                             createBatchLoadEntityBC.CreateBatchLoadEntity(
                             dataReader));
                         break;
-                    case ItemAndPieceType.AggregateItem:
+                    case ItemAndPieceType.Aggregate:
                         createBatchLoadEntityBC = BCMapper.Instance.GetBC(
                             DataContext, typeof (AggregateItem).Name)
                             as ICreateBatchLoadEntityBC;
@@ -1126,11 +1126,11 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
 
                 // Only OrderTransactionType and StructureType open a reader. For any other type,
                 // dataReader stays null and none of the result sets are read.
-                if (businessObjectType == BusinessObjectType.OrderTransactionType)
+                if (businessObjectType == BusinessObjectType.OrderTransaction)
                 {
                     dataReader = ((ItemDAC)DAC).GetItemsByTransactionsIdForCalculatingUnits(ownerId);
                 }
-                else if (businessObjectType == BusinessObjectType.StructureType)
+                else if (businessObjectType == BusinessObjectType.Structure)
                 {
                     dataReader = ((ItemDAC)DAC).GetItemsByStructuresIdForCalculatingUnits(ownerId);
                 }
@@ -1250,7 +1250,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             {
                 switch (itemType)
                 {
-                    case ItemAndPieceType.ComponentItem:
+                    case ItemAndPieceType.Component:
 
                         var componentItem = (ComponentItem)
                             componentItemBC.CreateBatchLoadEntity(dataReader);
@@ -1266,17 +1266,17 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                         break;
                     case ItemAndPieceType.ComponentItemWithNoComponent:
                     case ItemAndPieceType.UnnumberedIndividualItem:
-                    case ItemAndPieceType.IndividualItem:
+                    case ItemAndPieceType.Individual:
                     case ItemAndPieceType.UnnumberedDrawing:
                         returnList.Add(
                             (Item)individualItemBC.CreateBatchLoadEntity(dataReader));
                         break;
-                    case ItemAndPieceType.CompositeItem:
+                    case ItemAndPieceType.Composite:
                     case ItemAndPieceType.UnnumberedCompositeItem:
                         returnList.Add(
                             (Item)compositeItemBC.CreateBatchLoadEntity(dataReader));
                         break;
-                    case ItemAndPieceType.AggregateItem:
+                    case ItemAndPieceType.Aggregate:
                         returnList.Add(
                             (Item)aggregateItemBC.CreateBatchLoadEntity(dataReader));
                         break;

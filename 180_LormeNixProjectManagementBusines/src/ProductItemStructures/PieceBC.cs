@@ -41,7 +41,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             // Each row is built by the BC that matches its type.
             while ((pieceType = ((PieceDAC)DAC).GetPieceType(dataReader)).HasValue)
             {
-                if (pieceType == ItemAndPieceType.CompositePiece)
+                if (pieceType == ItemAndPieceType.CompositeMember)
                 {
                     CompositePiece compositePiece = (CompositePiece)compositePieceBC.CreateBatchLoadEntity(dataReader);
                     entityDictionary[typeof(CompositePiece)].Add((BaseEntity)compositePiece);
@@ -72,7 +72,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             ItemAndPieceType? pieceType = null;
             while ((pieceType = ((PieceDAC)DAC).GetPieceType(dataReader)).HasValue)
             {
-                if (pieceType == ItemAndPieceType.CompositePiece)
+                if (pieceType == ItemAndPieceType.CompositeMember)
                 {
                     // The composite BC is looked up again for each composite row.
                     var compositePieceBC = BCMapper.Instance.GetBC(DataContext, typeof(CompositePiece).Name) as ICreateBatchLoadEntityBC;
@@ -353,7 +353,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             {
 
                 Piece piece = null;
-                if (pieceType == ItemAndPieceType.CompositePiece)
+                if (pieceType == ItemAndPieceType.CompositeMember)
                 {
                     piece = (Piece)compositePieceBC.CreateBatchLoadEntity(dataReader);
                 }

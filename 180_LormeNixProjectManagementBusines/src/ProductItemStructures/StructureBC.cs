@@ -69,7 +69,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             {
                 // A linked structure whose stored link status is ParentFollower is rejected before
                 // any other check, so no reference-uniqueness rule is reported in that case.
-                if (this.MyDAC.GetStructuresLinkStatusByStructureID(structure.DatabaseId.Value) == StructureLinkStatus.ParentFollower)
+                if (this.MyDAC.GetStructuresLinkStatusByStructureID(structure.DatabaseId.Value) == StructureLinkStatus.Child)
                 {
                     validationResults.Add(new BrokenRule(StructureInvalidLinkToParent, null, null));
                     return validationResults;
@@ -650,7 +650,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
 
                 switch (variableValueChange.Status)
                 {
-                    case ChangedStatus.Updated:
+                    case ChangedStatus.Modified:
                         bc.Update(variableValue);
                         break;
                     default:

@@ -41,7 +41,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         {
             // Only members of type Piece with a valid polygon count; the query is lazy, so it is
             // evaluated again by Any and by the loop.
-            var validMembersList = geometry?.Where(g => g.ComponentPieceType == BEStructures.ComponentPieceType.Piece && IsValidMemberPolygon(g.Polygon));
+            var validMembersList = geometry?.Where(g => g.ComponentPieceType == BEStructures.ComponentPieceType.Members && IsValidMemberPolygon(g.Polygon));
             // A null geometry or no valid pieces gives 0 instead of the span of the
             // MaxValue/MinValue seeds.
             if (validMembersList == null || !validMembersList.Any())
