@@ -31,6 +31,11 @@ namespace LormeNix.ProjectManagement.DataAccess.Integration
 
         private IDataContext _context = DataContextBuilder.DefaultContext;
 
+        public ProductionDAC(IDataContext dataContext)
+        {
+            DataContext = dataContext;
+        }
+
         public IDataContext DataContext
         {
             get { return _context; }
@@ -98,7 +103,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Integration
 
         public JobContainer GetProductionJobActuals(GroupType groupType, IEnumerable<long> groupIds)
         {
-            return GetJobContainer(GetProductionJobActualsSql, groupType, groupIds, ExportDataType.AsDesigned, dbCommand => { });
+            return GetJobContainer(GetProductionJobActualsSql, groupType, groupIds, default(ExportDataType), dbCommand => { });
         }
 
         public bool InsertThirdPartyReference(long structureDbId, string reference)

@@ -197,7 +197,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
             return dataReader.GetEnum<ItemAndPieceType>("PieceType");
         }
 
-        public BaseEntity CreateBatchLoadEntity(TypedDataReader dataReader)
+        public Piece CreateBatchLoadEntity(TypedDataReader dataReader)
         {
             return CreateEntity(dataReader);
         }

@@ -482,7 +482,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
         /// <param name="otId">select OtId</param>
         /// <param name="structureId">select StructureId</param>
         public void UpdateReferenceOwner(GenericBlockDictionary<NumberingSystem> numberingSystemsDictionary, long databaseId, CategoryType categoryType,
-                                string reference, Guid? transactionStatusesId, Guid facilityId, Guid projectId, Guid otId, Guid structureId)
+                                string reference, Guid? transactionStatusesId, Guid facilityId, Guid projectId, Guid otId, Guid structureId = default(Guid))
         {
             // References are tracked only for facilities that have a Numbering configuration
             // block. When there is none, nothing is recorded.

@@ -22,7 +22,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
 
         private Guid _contactsId;
         private Guid _ownerId;
-        private OwnerTypeEnum _ownerType;
+        private BusinessEntities.InquiriesQuotesOrders.OwnerType _ownerType;
         private string _role;
         private long _ownerDbId;
         private bool _isPrimary;
@@ -31,12 +31,17 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
         }
 
+        public AssignedContact(Guid id)
+            : base(id)
+        {
+        }
+
         public AssignedContact(Guid id, Guid contactsId, Guid ownerId, byte ownerType, string role, long ownerDbId, long databaseId, bool isPrimary, SqlBinary timeStamp)
             : base(id)
         {
             _contactsId = contactsId;
             _ownerId = ownerId;
-            _ownerType = (OwnerTypeEnum)ownerType;
+            _ownerType = (BusinessEntities.InquiriesQuotesOrders.OwnerType)ownerType;
             _role = role;
             _ownerDbId = ownerDbId;
             DatabaseId = databaseId;
@@ -56,7 +61,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             set { Set(ref _ownerId, value); }
         }
 
-        public OwnerTypeEnum OwnerType
+        public BusinessEntities.InquiriesQuotesOrders.OwnerType OwnerType
         {
             get { return _ownerType; }
             set { Set(ref _ownerType, value); }

@@ -184,6 +184,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
             get { return _pricings.Count <= 0 ? null : _pricings[0]; }
         }
 
+        internal EntityCollection<Pricing> GetPricings()
+        {
+            return _pricings;
+        }
+
         public PricingLevel PricingGroupLevel
         {
             get { return PricingLevel.Set; }

@@ -86,7 +86,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
 			if (!string.IsNullOrWhiteSpace(entityPath) && !FileSystemLogger.Directory.Exists(entityPath, "CreatePathAndAttachmentFolder"))
 			{
 				List<AttachmentSubfolder> subFolders = BCHelper.GetBC<FacilityBC, Facility>(DataContext)
-																.GetAttachmentSubfoldersByIdAndType(entity.DatabaseId, (byte)AttachmentOwnerType.Transaction);
+																.GetAttachmentSubfoldersByIdAndType(entity.DatabaseId, (byte)FolderType.TransactionAttachments);
 
 				try
 				{

@@ -72,7 +72,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                 {
                     // Lengths within the ActualMeasurement tolerance count as equal, so near-equal
                     // pieces keep no fixed order between them after the sort.
-                    if (PrecisionHelper.IsWithinTolerance(x.ActualMeasurement, y.ActualMeasurement, PrecisionHelper.PropertyType.ActualMeasurement))
+                    if (PrecisionHelper.IsWithinTolerance(x.ActualMeasurement, y.ActualMeasurement, PrecisionHelper.PropertyType.Regular))
                     {
                         // IsEqual
                         return 0;
@@ -86,10 +86,10 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
 
                 // Width decides only when lengths match within tolerance; otherwise width is
                 // ignored and length alone sets the order.
-                if (PrecisionHelper.IsWithinTolerance(x.ActualMeasurement, y.ActualMeasurement, PrecisionHelper.PropertyType.ActualMeasurement))
+                if (PrecisionHelper.IsWithinTolerance(x.ActualMeasurement, y.ActualMeasurement, PrecisionHelper.PropertyType.Regular))
                 {
                     //If lengths are the same, compare by width
-                    if (PrecisionHelper.IsWithinTolerance((double?)x.ActualWidth, (double?)y.ActualWidth, PrecisionHelper.PropertyType.ActualMeasurement))
+                    if (PrecisionHelper.IsWithinTolerance((double?)x.ActualWidth, (double?)y.ActualWidth, PrecisionHelper.PropertyType.Regular))
                     {
                         // IsEqual
                         return 0;

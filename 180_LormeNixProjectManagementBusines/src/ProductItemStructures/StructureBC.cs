@@ -219,7 +219,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             // Subfolder names come from the facility's Design attachment-folder list, looked up
             // with this structure's database key.
             IEnumerable<string> relativePaths = BCHelper.GetBC<Administration.BusinessLogic.BusinessOrganizationConfiguration.FacilityBC, Facility>(this.DataContext).
-                GetAttachmentSubfoldersByIdAndType(Id, (byte)AttachmentFolderType.Design).Select(p => p.RelativePath);
+                GetAttachmentSubfoldersByIdAndType(Id, (byte)FolderType.StructureAttachments).Select(p => p.RelativePath);
 
             // Paths are joined with a backslash, so they are Windows-style.
             foreach (string relativePath in relativePaths)
@@ -321,7 +321,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             Array.ForEach(structure.BandingPackCollection.ToArray(), bp => bp.ContainerDbId = structure.DatabaseId.Value);
 
             //Set production pack DBIds
-            Array.ForEach(structure.ProductionPacks.ToArray(), bp => bp.ContainerDbId = structure.DatabaseId.Value);
+            Array.ForEach(structure.ProductionPacks.ToArray(), bp => bp.GroupContainerDbId = structure.DatabaseId.Value);
 
             // Failures from here on are turned into a broken rule rather than thrown, so the child
             // keys above stay set even if the numbering update fails.
@@ -812,7 +812,7 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
         (string modelImportPattern, string rootPart, string childPattern, string childPart, string idAttribute) GetModelImportPatternFromXML(string rootImportPatternXML)
         {
             string rootPartValue = string.Empty, childPatternValue = string.Empty, childPartValue = string.Empty, idAttributeValue = string.Empty;
-            string firstLevelImportPattern = ((StructureDAC)DAC).ExtractModelImportPatternFromRootXML(rootImportPatternXML, out rootPartValue, out childPatternValue, out childPartValue, out idAttributeValue);
+            string firstLevelImportPattern = ((StructureDAC)DAC).ExtractModelImportPatternFromRootXML(rootImportPatternXML, ref rootPartValue, ref childPatternValue, ref childPartValue, ref idAttributeValue);
             return (firstLevelImportPattern, rootPartValue, childPatternValue, childPartValue, idAttributeValue);
         }
 
