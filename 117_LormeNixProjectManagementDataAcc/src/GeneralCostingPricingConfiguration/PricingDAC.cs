@@ -158,6 +158,14 @@ namespace LormeNix.ProjectManagement.DataAccess.GeneralCostingPricingConfigurati
         }
 
         /// <summary>
+        /// The pricing in the reader's current row (the group DAC reads each group item's with it).
+        /// </summary>
+        internal Pricing CreatePricing(TypedDataReader dataReader)
+        {
+            return CreateEntity(dataReader);
+        }
+
+        /// <summary>
         /// Every row of the reader, in order; with no rows the result is empty, never null.
         /// </summary>
         public IEnumerable<Pricing> CreatePricingEntitiesForInvoiceGroupContainer(TypedDataReader dataReader)

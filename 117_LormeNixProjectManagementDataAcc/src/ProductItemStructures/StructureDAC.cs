@@ -1626,7 +1626,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       /// Returns one entry for every requested id, even when the database has no rows for it.
       /// Values not asked for in the configuration stay at their defaults.
       /// </summary>
-      internal IEnumerable<(long Id, ItemSummaries Summaries)> GetStructureItemSummaries(ItemSummaryValuesConfiguration itemSummaryValuesConfiguration, IEnumerable<long> structureDbIds)
+      internal IEnumerable<(long Id, ItemSummaries Summaries)> GetStructureItemSummaries(ItemSummaryValuesConfiguration itemSummaryValuesConfiguration, IEnumerable<long> structureDbIds, string storedProcedure = GetStructureItemSummariesSql, Action<DbCommand> addParameters = null)
       {
          var result = new List<(long Id, ItemSummaries Summaries)>();
 
@@ -1681,8 +1681,9 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          try
          {
             Database db = CreateDatabase();
-            using (var dbCommand = DACHelper.CreateCommand(db, GetStructureItemSummariesSql, true, CommandTimeout.Default))
+            using (var dbCommand = DACHelper.CreateCommand(db, storedProcedure, true, CommandTimeout.Default))
             {
+               addParameters?.Invoke(dbCommand);
                DataTable dataTable = DACHelper.CreateDataTableForIdList(structureDbIds, "ID");
                SqlParameter param = new SqlParameter("@tvpContextIdList", dataTable);
                param.SqlDbType = SqlDbType.Structured;
