@@ -3,12 +3,13 @@ using LormeNix.Administration.DataAccess;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.InfrastructureAPI;
+using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers
 {
     /// <summary>
     /// Initializes the administration components on top of the common ones: the administration
-    /// DACs' and business controllers' factories.
+    /// DACs', business controllers' and manager controllers' factories.
     /// </summary>
     public sealed class Initializer : InitializerBase
     {
@@ -22,6 +23,14 @@ namespace LormeNix.Administration.BusinessManagers
             DACFactory.Instance.AddFactories(new AdministrationDACFactory());
             BCFactory.Instance.AddFactories(new AdministrationBCFactory());
             NonEntityBCCompositeFactory.Instance.AddFactories(new AdministrationNonEntityBCFactory());
+            ManagerBCFactory.Instance.AddFactories(new AdministrationManagerBCFactory());
         }
+    }
+
+    /// <summary>
+    /// Maps the manager controllers of this assembly, as the other manager factories do.
+    /// </summary>
+    public class AdministrationManagerBCFactory : ManagerBCFactoryBase
+    {
     }
 }

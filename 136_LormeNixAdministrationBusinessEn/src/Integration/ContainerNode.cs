@@ -5,13 +5,12 @@ using System.Xml.Serialization;
 namespace LormeNix.Administration.BusinessEntities.Integration
 {
 	/// <summary>
-	/// A container of an import template's tree (a set type, such as the bill of materials): its
-	/// child nodes and how the items found under it are consolidated.
+	/// A container of an import template's tree (a set type, such as the bill of materials): how the
+	/// items found under it are consolidated.
 	/// </summary>
 	[Serializable]
 	public class ContainerNode : ImportTemplateNode, IConsolidationNode
 	{
-		private readonly List<ImportTemplateNode> _childImportTemplateNodes = new List<ImportTemplateNode>();
 		private readonly List<AccumulationGroupSetting> _accumulationGroupSettings = new List<AccumulationGroupSetting>();
 
 		public ContainerNode()
@@ -21,11 +20,6 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		public ContainerNode(Guid nodeTypeId, string name, bool isSelected)
 			: base(nodeTypeId, name, isSelected)
 		{
-		}
-
-		public List<ImportTemplateNode> ChildImportTemplateNodes
-		{
-			get { return _childImportTemplateNodes; }
 		}
 
 		[XmlAttribute]

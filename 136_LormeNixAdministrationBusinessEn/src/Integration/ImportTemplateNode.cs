@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using LormeNix.Infrastructure.Entity;
 
@@ -6,7 +7,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 {
 	/// <summary>
 	/// A node of an import template's tree, kept in a scheme's XML: the id of its node type, its
-	/// name and whether it is the one selected.
+	/// name, whether it is the one selected, and its child nodes.
 	/// </summary>
 	[Serializable]
 	public abstract class ImportTemplateNode : Notifiable
@@ -14,6 +15,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		private Guid _nodeTypeId;
 		private string _name;
 		private bool _isSelected;
+		private readonly List<ImportTemplateNode> _childImportTemplateNodes = new List<ImportTemplateNode>();
 
 		protected ImportTemplateNode()
 		{
@@ -60,6 +62,11 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 					OnPropertyChanged();
 				}
 			}
+		}
+
+		public List<ImportTemplateNode> ChildImportTemplateNodes
+		{
+			get { return _childImportTemplateNodes; }
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Fusion.Resources;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using RResource = LormeNix.Common.Resources.Resource;
 using ControlResult = LormeNix.Foundation.UI.Controls.MessageBoxEx.ResultValue;
 

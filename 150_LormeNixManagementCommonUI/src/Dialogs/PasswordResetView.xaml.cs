@@ -21,7 +21,7 @@ namespace LormeNix.Management.Common.UI.Dialogs
         /// Unity sets this by property injection after construction; until then DataContext is
         /// unset.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public PasswordResetViewModel ViewModel
         {
             get

@@ -21,7 +21,7 @@ namespace LormeNix.Management.Common.UI.Dialogs
 		/// Unity injects this after construction; the getter reads the field, so later DataContext
 		/// changes are not reflected.
 		/// </summary>
-		[Unity.Attributes.Dependency]
+		[Unity.Dependency]
 		public SelectManualComponentViewModel ViewModel
         {
             get => _viewModel;

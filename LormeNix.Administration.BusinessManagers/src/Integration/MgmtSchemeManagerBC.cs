@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using LormeNix.Administration.BusinessEntities.Integration;
+using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.Integration
 {
@@ -11,7 +12,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
     /// The management schemes' manager: an import pattern scheme keeps its tree of import template
     /// nodes as XML (each node an ImportTemplateNode element with its xsi:type).
     /// </summary>
-    public static class MgmtSchemeManagerBC
+    public class MgmtSchemeManagerBC : RootEntityManagerBC<MgmtScheme, MgmtSchemeManagerBC>
     {
         private static readonly XmlSerializer _importPatternSerializer = new XmlSerializer(
             typeof(List<ImportTemplateNode>),
@@ -41,6 +42,11 @@ namespace LormeNix.Administration.BusinessManagers.Integration
                 _importPatternSerializer.Serialize(writer, nodes);
                 return writer.ToString();
             }
+        }
+
+        protected override bool Realize(MgmtScheme entity)
+        {
+            return true;
         }
     }
 }

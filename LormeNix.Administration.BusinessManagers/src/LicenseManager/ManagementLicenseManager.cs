@@ -7,10 +7,14 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
     /// <summary>
     /// Management's licensed features, asked of the licensing library.
     /// </summary>
-    public sealed class ManagementLicenseManager
+    public sealed class ManagementLicenseManager : IManagementLicenseManager
     {
         // The multi-instance portal's licence number, as the query builder (part 233) asks for it.
         private const int MultiInstancePortalLicenseNumber = 3005;
+
+        // Management's own licence number, as the mobile app's suite information (part 128) asks for
+        // it; the code names no number of its own for production exchange or Transfer Center.
+        private const int ManagementLicenseNumber = 3003;
 
         public static ManagementLicenseManager Instance { get; } = new ManagementLicenseManager();
 
@@ -20,13 +24,25 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
 
         public bool IsLicensedForMultiInstancePortal
         {
-            get
-            {
-                int hash = 0;
-                LicenseArgs args = SuiteLicenseHelper.CreateLicenseArgs(MultiInstancePortalLicenseNumber);
-                long check = AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(args, string.Empty, ref hash);
-                return check != 0 && check == new Random(hash).Next();
-            }
+            get { return IsLicensed(MultiInstancePortalLicenseNumber); }
+        }
+
+        public bool IsLicensedForProductionExchange
+        {
+            get { return IsLicensed(ManagementLicenseNumber); }
+        }
+
+        public bool IsLicensedForTransferCenter
+        {
+            get { return IsLicensed(ManagementLicenseNumber); }
+        }
+
+        private static bool IsLicensed(int licenseNumber)
+        {
+            int hash = 0;
+            LicenseArgs args = SuiteLicenseHelper.CreateLicenseArgs(licenseNumber);
+            long check = AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(args, string.Empty, ref hash);
+            return check != 0 && check == new Random(hash).Next();
         }
     }
 }

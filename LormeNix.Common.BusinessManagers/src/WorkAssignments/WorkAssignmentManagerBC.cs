@@ -10,7 +10,7 @@ namespace LormeNix.Common.BusinessManagers.WorkAssignments
     /// The manager controller of work assignments: read by user, by the object they are about or
     /// by database id, and their notifications.
     /// </summary>
-    public class WorkAssignmentManagerBC : RootEntityManagerBC<WorkAssignment, WorkAssignmentManagerBC>
+    public class WorkAssignmentManagerBC : RootEntityManagerBC<WorkAssignment, WorkAssignmentManagerBC>, IWorkAssignmentManagerBC
     {
         protected override bool Realize(WorkAssignment entity)
         {

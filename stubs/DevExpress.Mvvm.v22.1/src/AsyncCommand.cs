@@ -1,5 +1,5 @@
 // Stand-in for DevExpress.Mvvm's AsyncCommand: a command that runs an asynchronous delegate and
-// cannot run again while that runs.
+// cannot run again while that runs; AsyncCommand<T>, the same with a typed parameter.
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -54,6 +54,46 @@ namespace DevExpress.Mvvm
         }
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class AsyncCommand<T> : ICommand<T>
+    {
+        private readonly Func<T, Task> _execute;
+
+        public AsyncCommand(Func<T, Task> executeMethod)
+        {
+            _execute = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
+        }
+
+        public bool IsExecuting { get; private set; }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(T parameter) => !IsExecuting;
+
+        public async void Execute(T parameter)
+        {
+            if (!CanExecute(parameter))
+            {
+                return;
+            }
+
+            IsExecuting = true;
+            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            try
+            {
+                await _execute(parameter);
+            }
+            finally
+            {
+                IsExecuting = false;
+                CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        bool ICommand.CanExecute(object parameter) => CanExecute(parameter is T typed ? typed : default(T));
+
+        void ICommand.Execute(object parameter) => Execute(parameter is T typed ? typed : default(T));
     }
 }
 

@@ -1,11 +1,18 @@
 // Stand-in for DevExpress.Mvvm's DelegateCommand and DelegateCommand<T>: commands that run a delegate
-// and ask another whether they can run.
+// and ask another whether they can run; ICommand<T>, a command typed by its parameter.
 using System;
 using System.Windows.Input;
 
 namespace DevExpress.Mvvm
 {
-    public class DelegateCommand<T> : ICommand
+    public interface ICommand<T> : ICommand
+    {
+        bool CanExecute(T parameter);
+
+        void Execute(T parameter);
+    }
+
+    public class DelegateCommand<T> : ICommand<T>
     {
         private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Administration.BusinessEntities.UserManagement;
+using LormeNix.Common.BusinessEntities.WorkAssignments;
+
+namespace LormeNix.Administration.BusinessManagers.UserManagement
+{
+    /// <summary>
+    /// The employees' manager, as the notification service (part 150) is handed it: a user's audit
+    /// and work assignment notifications.
+    /// </summary>
+    public interface IEmployeeManagerBC
+    {
+        void GetNotificationIdsByUserId(Guid userId, out IEnumerable<Guid> auditNotificationIds, out IEnumerable<long> workAssignmentNotificationIds);
+
+        /// <summary>
+        /// The user's notifications, less those whose ids are given as already seen.
+        /// </summary>
+        void GetNotificationsByUserId(Guid userId, IEnumerable<Guid> seenAuditNotificationIds, IEnumerable<long> seenWorkAssignmentNotificationIds, out IEnumerable<AuditNotification> auditNotifications, out IEnumerable<WorkAssignmentNotification> workAssignmentNotifications);
+
+        void DeleteSingleAuditNotification(Guid auditHistoryRecordsId, Guid userId);
+    }
+}
