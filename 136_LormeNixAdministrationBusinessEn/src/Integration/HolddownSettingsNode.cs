@@ -1,0 +1,28 @@
+using System;
+using System.Xml.Serialization;
+
+namespace LormeNix.Administration.BusinessEntities.Integration
+{
+	/// <summary>
+	/// The settings of the hold-downs of an import template: whether only attached hold-downs are
+	/// imported, and whether those of parent sets are included.
+	/// </summary>
+	[Serializable]
+	public class HolddownSettingsNode : ApplicationCategoryNode
+	{
+		public HolddownSettingsNode()
+		{
+		}
+
+		public HolddownSettingsNode(Guid nodeTypeId, string name, bool isSelected)
+			: base(nodeTypeId, name, isSelected)
+		{
+		}
+
+		[XmlAttribute]
+		public bool ImportAttachedHolddownsOnly { get; set; }
+
+		[XmlAttribute]
+		public bool IncludeAttachedHolddownsFromParentSets { get; set; }
+	}
+}
