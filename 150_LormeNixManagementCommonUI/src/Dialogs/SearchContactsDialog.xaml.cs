@@ -18,7 +18,7 @@ namespace LormeNix.Management.Common.UI.Dialogs
     {
         private bool _autoAddToCc;
 
-        public SearchContactsDialog(IReadOnlyCollection<DisplayEmailContact> emailContacts, string toLine, string ccLine, bool autoAddToCc, DisplayEmailContact designer, DisplayEmailContact estimator, DisplayEmailContact salesPerson)
+        public SearchContactsDialog(IReadOnlyCollection<DisplayEmailContact> emailContacts, string toLine, string ccLine, bool autoAddToCc, DisplayEmailContact designer = null, DisplayEmailContact estimator = null, DisplayEmailContact salesPerson = null)
         {
             // Decides where a double-clicked contact goes; later explicit To or Cc adds switch it.
             this._autoAddToCc = autoAddToCc;

@@ -165,7 +165,7 @@ namespace LormeNix.Management.Common.UI.DisplayModels
 			if (node == null || Parent == null || !Parent.CanHaveChildren) return null;
 			return Parent.AddChildNode(node, this);
 		}
-		public DisplayImportTemplateNode AddChildNode(ImportTemplateNode node, DisplayImportTemplateNode immediatePreviousSiblingNode)
+		public DisplayImportTemplateNode AddChildNode(ImportTemplateNode node, DisplayImportTemplateNode immediatePreviousSiblingNode = null)
 		{
 			if (node == null || !CanHaveChildren) return null;
 

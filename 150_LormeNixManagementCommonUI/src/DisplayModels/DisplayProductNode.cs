@@ -8,7 +8,7 @@ namespace LormeNix.Management.Common.UI.DisplayModels
 	/// </summary>
 	public class DisplayProductNode : DisplayImportTemplateNode
 	{
-		public DisplayProductNode(ProductNode productNode, DisplayImportTemplateNode parent)
+		public DisplayProductNode(ProductNode productNode, DisplayImportTemplateNode parent = null)
 			: base(productNode, false, true, parent)
 		{
 			LoadChildren();

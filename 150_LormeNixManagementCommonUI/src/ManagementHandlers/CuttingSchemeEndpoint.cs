@@ -31,7 +31,7 @@ namespace LormeNix.Management.Common.UI.ManagementHandlers
 			}
 			else
 			{
-				SuiteLogger.Instance.WriteError(Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
+				SuiteLogger.Instance.WriteError(Properties.Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace LormeNix.Management.Common.UI.ManagementHandlers
 			}
 			else
 			{
-				SuiteLogger.Instance.WriteError(Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
+				SuiteLogger.Instance.WriteError(Properties.Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
 			}
 		}
 		
@@ -52,7 +52,7 @@ namespace LormeNix.Management.Common.UI.ManagementHandlers
 			}
 			else
 			{
-				SuiteLogger.Instance.WriteError(Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
+				SuiteLogger.Instance.WriteError(Properties.Resources.ProductionEndpoint_RecipientNameIsEmpty, null);
 			}
 		}
 

@@ -106,4 +106,19 @@ namespace DevExpress.Mvvm.Native
     public static class NamespaceDoc
     {
     }
+
+    /// <summary>
+    /// Stand-in for DevExpress.Mvvm's sequence helpers: ForEach runs an action on each item, as the
+    /// management notification service (part 150) calls it.
+    /// </summary>
+    public static class LinqExtensions
+    {
+        public static void ForEach<T>(this System.Collections.Generic.IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+            {
+                action(item);
+            }
+        }
+    }
 }
