@@ -6,6 +6,8 @@ namespace LormeNix.Management.Common.UI
 	public enum DesignProgramPath
 	{
 		Primary,
-		Secondary
+		Secondary,
+		// The primary path, beside the program, as the Transfer Center wrapper reads it.
+		Default = Primary
 	}
 }

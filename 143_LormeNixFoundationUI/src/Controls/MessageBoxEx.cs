@@ -104,6 +104,8 @@ namespace LormeNix.Foundation.UI.Controls
 		public enum ResultValue
 		{
 			Yes = 0,
+			// The name the management actions tab (part 150) reads.
+			YES = Yes,
 			OK = 0,
 			Delete = 0,
 			Save = 0,

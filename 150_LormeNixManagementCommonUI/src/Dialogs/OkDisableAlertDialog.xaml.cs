@@ -21,7 +21,7 @@ namespace LormeNix.Management.Common.UI.Dialogs
         private bool _isCancelable;
 
         //Constructor
-        public OkDisableAlertDialog(string featureDetail, string generalMessage, string actionMessage, bool isCancelable)
+        public OkDisableAlertDialog(string featureDetail, string generalMessage, string actionMessage = null, bool isCancelable = false)
         {
             InitializeComponent();
 

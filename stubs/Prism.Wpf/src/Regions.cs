@@ -23,7 +23,10 @@ namespace Prism.Regions
 
         IViewsCollection ActiveViews { get; }
 
-        void Add(object view);
+        /// <summary>The region manager that holds the region.</summary>
+        IRegionManager RegionManager { get; set; }
+
+        IRegionManager Add(object view);
 
         void Remove(object view);
 
@@ -91,13 +94,17 @@ namespace Prism.Regions
 
         public IViewsCollection ActiveViews => _activeViews;
 
-        public void Add(object view)
+        public IRegionManager RegionManager { get; set; }
+
+        /// <summary>Adds the view and gives the region manager that holds the region.</summary>
+        public IRegionManager Add(object view)
         {
             if (_views.Contains(view))
             {
                 throw new InvalidOperationException("The view is already in the region.");
             }
             _views.Add(view);
+            return RegionManager;
         }
 
         public void Remove(object view)
@@ -211,7 +218,11 @@ namespace Prism.Regions
                 }
             }
 
-            public void Add(IRegion region) => _regions.Add(region);
+            public void Add(IRegion region)
+            {
+                region.RegionManager = _owner;
+                _regions.Add(region);
+            }
 
             public bool ContainsRegionWithName(string regionName)
             {

@@ -15,9 +15,21 @@ namespace Prism.Events
         BackgroundThread,
     }
 
-    /// <summary>Identifies one subscription, to end it with Unsubscribe.</summary>
-    public sealed class SubscriptionToken
+    /// <summary>Identifies one subscription, to end it with Unsubscribe or by disposing it.</summary>
+    public sealed class SubscriptionToken : IDisposable
     {
+        private Action<SubscriptionToken> _unsubscribe;
+
+        public SubscriptionToken(Action<SubscriptionToken> unsubscribe)
+        {
+            _unsubscribe = unsubscribe;
+        }
+
+        public void Dispose()
+        {
+            _unsubscribe?.Invoke(this);
+            _unsubscribe = null;
+        }
     }
 
     public abstract class EventBase
@@ -77,7 +89,7 @@ namespace Prism.Events
                     delivery = action;
                     break;
             }
-            var token = new SubscriptionToken();
+            var token = new SubscriptionToken(Unsubscribe);
             lock (_subscribers)
             {
                 _tokens.Add(token, delivery);
