@@ -24,6 +24,7 @@ namespace LormeNix.Administration.BusinessManagers
             BCFactory.Instance.AddFactories(new AdministrationBCFactory());
             ManagerBCFactory.Instance.AddFactories(new AdministrationManagerBCFactory());
             NonEntityBCCompositeFactory.Instance.AddFactories(new AdministrationNonEntityBCFactory());
+            ManagerBCFactory.Instance.AddFactories(new AdministrationManagerBCFactory());
         }
     }
 

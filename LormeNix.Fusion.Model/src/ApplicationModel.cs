@@ -1,18 +1,52 @@
 using System;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.Collections;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Fusion.Model
 {
     /// <summary>
-    /// The management application's model: the numbering systems of each configuration block, and
-    /// the order transaction that an entity of a project belongs to.
+    /// Management's application model: who is signed in, the operating company and the system
+    /// settings, which the program sets after log-on, and the events that its screens share; the
+    /// numbering systems of each configuration block, and the order transaction that an entity of
+    /// a project belongs to.
     /// </summary>
-    public static class ApplicationModel
+    public sealed class ApplicationModel
     {
+        public static ApplicationModel Instance { get; } = new ApplicationModel();
+
+        public static User CurrentUser { get; set; }
+
+        public static Business OperatingCompany { get; set; }
+
+        public static SystemSettings SystemSetting { get; set; }
+
+        /// <summary>
+        /// Raised when the user asks to sign in as someone else; the program that holds the log-on
+        /// handles it.
+        /// </summary>
+        public static event EventHandler LogonAsDifferentUserRequested;
+
+        public event EventHandler NotificationCountChanged;
+
+        private ApplicationModel()
+        {
+        }
+
+        public static void RequestLogonAsDifferentUser()
+        {
+            LogonAsDifferentUserRequested?.Invoke(Instance, EventArgs.Empty);
+        }
+
+        public void PublishNotificationCountChangedEvent()
+        {
+            NotificationCountChanged?.Invoke(this, EventArgs.Empty);
+        }
+
         private static readonly GenericBlockDictionary<NumberingSystem> _numberingSystems = new GenericBlockDictionary<NumberingSystem>();
 
         public static GenericBlockDictionary<NumberingSystem> NumberingSystems

@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Fusion.Resources;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using RResource = LormeNix.Common.Resources.Resource;
 using ControlResult = LormeNix.Foundation.UI.Controls.MessageBoxEx.ResultValue;
 
@@ -21,7 +21,7 @@ namespace LormeNix.Management.Common.UI.Dialogs
         private bool _isCancelable;
 
         //Constructor
-        public OkDisableAlertDialog(string featureDetail, string generalMessage, string actionMessage, bool isCancelable)
+        public OkDisableAlertDialog(string featureDetail, string generalMessage, string actionMessage = null, bool isCancelable = false)
         {
             InitializeComponent();
 
