@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using LormeNix.DisplayProperties;
-using LormeNix.DisplayProperties.YesNoAsNeeded;
+using static LormeNix.DisplayProperties.YesNoAsNeeded;
 using LormeNix.Foundation.Utilities.Serialization;
 
 namespace LormeNix.Information
