@@ -85,6 +85,8 @@ namespace Daldaren.Geometry
                 Normalise();
         }
 
+        public static Vector3D UnitX => new Vector3D(1, 0, 0);
+
         public static Vector3D UnitZ => new Vector3D(0, 0, 1);
 
         public float A { get => fA; set => fA = value; }

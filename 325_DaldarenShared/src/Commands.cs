@@ -73,12 +73,12 @@ namespace Daldaren.Shared
     /// A step of a command, with the message it shows the user.
     /// </summary>
     [Serializable]
-    public class CommandStep
+    public partial class CommandStep
     {
         /// <summary>
         /// How a message asks the user.
         /// </summary>
-        public class MessageSettings
+        public partial class MessageSettings
         {
             /// <summary>
             /// The buttons a message shows (ShowOKCancel, YesNo) and the one the user chose (OK,

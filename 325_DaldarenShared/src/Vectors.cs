@@ -56,6 +56,11 @@ namespace Daldaren.Shared
             Z = z;
         }
 
+        public static implicit operator Daldaren.Geometry.Point3D(Vector3DStruct v)
+        {
+            return new Daldaren.Geometry.Point3D(v.X, v.Y, v.Z);
+        }
+
         public bool IsEmpty()
         {
             return float.IsNaN(X) && float.IsNaN(Y) && float.IsNaN(Z);
@@ -119,6 +124,14 @@ namespace Daldaren.Shared
             public int Start { get; }
 
             public int Count { get; }
+
+            /// <summary>
+            /// The indices of the face's vertices in the mesh's vertex list, in order.
+            /// </summary>
+            public IEnumerable<int> VertexIndices
+            {
+                get { return System.Linq.Enumerable.Range(Start, Count); }
+            }
 
             public Vector3DStruct Normal { get; set; }
         }

@@ -15,5 +15,11 @@ namespace Daldaren.Security
         ComponentSymbol,
         MiscHangerList,
         DevelopmentKit,
+        IFCTrussLOD2,
+        IFCTrussLOD3,
+        IFCTrussLOD4,
+        IFCWallLOD2,
+        IFCWallLOD3,
+        IFCWallLOD4,
     }
 }

@@ -14,7 +14,7 @@ namespace LormeNix.DisplayProperties
 		/// A null root does nothing. Composite members that are IDynamicDisplayProperties are
 		/// skipped with their whole subtree, but list items are always recursed into.
 		/// </summary>
-		public static void SetLibraryAccessorRecursively(IDisplayProperties properties, ILibrarySettingsAccessor accessor)
+		public static void SetLibraryAccessorRecursively(this IDisplayProperties properties, ILibrarySettingsAccessor accessor)
 		{
 			if (properties != null)
 			{
@@ -76,7 +76,7 @@ namespace LormeNix.DisplayProperties
 		/// True if the group itself or any nested composite member or list item consumes library
 		/// settings; a null group gives false.
 		/// </summary>
-		public static bool IsLibrarySettingsAccessorConsumer(IDisplayProperties properties)
+		public static bool IsLibrarySettingsAccessorConsumer(this IDisplayProperties properties)
 		{
 			if (properties != null)
 			{

@@ -36,6 +36,14 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public virtual float InternalValue { get { return Value; } }
 
+        /// <summary>
+        /// The value in internal units.
+        /// </summary>
+        public static implicit operator float(DisplayPropertiesTypeBase value)
+        {
+            return value.InternalValue;
+        }
+
         //--------------------------------------------
         #region Protected Constructors
         /// <summary>

@@ -60,6 +60,9 @@ namespace LormeNix.Settings
     Structure = (1L << 35),
     GarveMex = (1L << 36),
     LumberTalk = (1L << 37),
+    // The configurations the IFC export (part 035) asks for: its own bit each, outside All.
+    DynamicSolutions = (1L << 38),
+    AmericanHoist = (1L << 39),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

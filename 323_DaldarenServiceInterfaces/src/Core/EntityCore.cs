@@ -11,7 +11,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An object of a job's model.
     /// </summary>
-    public interface IEntity
+    public partial interface IEntity
     {
         /// <summary>
         /// The entity that holds this one, if any.
@@ -132,7 +132,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A job (its model and settings).
     /// </summary>
-    public interface IJob
+    public partial interface IJob
     {
         /// <summary>
         /// The job file's full path.
@@ -143,7 +143,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's access to the open jobs.
     /// </summary>
-    public interface IJobPortalEx
+    public partial interface IJobPortalEx
     {
         /// <summary>
         /// The current job.
@@ -207,7 +207,7 @@ namespace Daldaren.ServiceInterfaces
     /// A collection of entities.
     /// </summary>
     [Serializable]
-    public class EntityCollection : CollectionBase
+    public partial class EntityCollection : CollectionBase
     {
     }
 
@@ -215,7 +215,7 @@ namespace Daldaren.ServiceInterfaces
     /// The base of the model's entities: its identity, name and family.
     /// </summary>
     [Serializable]
-    public abstract class EntityBase : IEntity
+    public abstract partial class EntityBase : IEntity
     {
         protected EntityBase()
         {

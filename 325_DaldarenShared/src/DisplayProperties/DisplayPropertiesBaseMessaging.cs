@@ -6,12 +6,13 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A warning's weight.
     /// </summary>
-    public class WarningProperties
+    public partial class WarningProperties
     {
         public enum PriorityLevel
         {
             High,
-            YesNo
+            YesNo,
+            Medium
         }
     }
 

@@ -185,19 +185,6 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
-    /// The switches a view shows (its overall mask).
-    /// </summary>
-    public class VisibilityChecker
-    {
-        public VisibilityChecker(Mask overallMask)
-        {
-            OverallMask = overallMask;
-        }
-
-        public Mask OverallMask { get; set; }
-    }
-
-    /// <summary>
     /// Draws a drawing buffer into a graphics of a given size: the background, then the
     /// primitives fitted to the size (world Y up), then their top-most pass.
     /// </summary>

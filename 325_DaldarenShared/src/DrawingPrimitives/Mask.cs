@@ -32,6 +32,14 @@ namespace Daldaren.Shared
         }
 
         /// <summary>
+        /// Whether every switch of this mask is one of the other's.
+        /// </summary>
+        internal bool IsWithin(Mask other)
+        {
+            return (_bits & other._bits) == _bits;
+        }
+
+        /// <summary>
         /// Whether this mask shares a switch with the other.
         /// </summary>
         public bool ContainsMaskBits(Mask other)

@@ -1,0 +1,234 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Daldaren.SuiteHelpers;
+using Daldaren.Shared;
+using LormeNix.DisplayProperties;
+using LormeNix.Settings;
+
+// More of the Daldaren entity core that no part declares: the job, its levels and views as the
+// program hands them to a file exporter, written from the IFC export's calls (part 035).
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IEntity
+    {
+        Guid ID { get; }
+
+        string EntityName { get; }
+
+        string EntityTypeName { get; }
+
+        /// <summary>
+        /// The level that holds the entity (directly or through its parents), or null.
+        /// </summary>
+        BribeLio ContainingLevel { get; }
+    }
+
+    public abstract partial class EntityBase
+    {
+        public BribeLio ContainingLevel
+        {
+            get { return EntityEnumerableUtilities.FindContainingLevel(Parent); }
+        }
+    }
+
+    /// <summary>
+    /// A floor panel.
+    /// </summary>
+    public interface IFloorPanel : IEntity
+    {
+    }
+
+    /// <summary>
+    /// A level (storey) of a job: its entities and its bottom elevation.
+    /// </summary>
+    [Serializable]
+    public class BribeLio : IEntityParent, IEnumerable<IEntity>
+    {
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public float EntityBottomElevation { get; set; }
+
+        public EntityCollection Entities { get; } = new EntityCollection();
+
+        public IEnumerator<IEntity> GetEnumerator()
+        {
+            return ((IEnumerable<IEntity>)Entities).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public partial class EntityCollection : IEnumerable<IEntity>
+    {
+        public int Add(IEntity entity)
+        {
+            return InnerList.Add(entity);
+        }
+
+        public void Sort(Comparison<IEntity> comparison)
+        {
+            InnerList.Sort(Comparer<object>.Create((a, b) => comparison((IEntity)a, (IEntity)b)));
+        }
+
+        IEnumerator<IEntity> IEnumerable<IEntity>.GetEnumerator()
+        {
+            return InnerList.Cast<IEntity>().GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// Searches of entity collections: an entity that holds entities is searched into when it is a
+    /// collection of entities itself.
+    /// </summary>
+    public static class EntityEnumerableUtilities
+    {
+        public static EntityCollection GetAllEntitiesOfType(this IEnumerable<IEntity> entities, Type type, bool recursive)
+        {
+            var found = new EntityCollection();
+            foreach (IEntity entity in Walk(entities, recursive))
+            {
+                if (type.IsInstanceOfType(entity))
+                    found.Add(entity);
+            }
+            return found;
+        }
+
+        public static IEntity FindChildEntity(this IEnumerable<IEntity> entities, Guid id, bool recursive)
+        {
+            return Walk(entities, recursive).FirstOrDefault(e => e.ID == id);
+        }
+
+        internal static BribeLio FindContainingLevel(IEntityParent parent)
+        {
+            for (IEntityParent p = parent; p != null; p = (p as IEntity)?.Parent)
+            {
+                if (p is BribeLio level)
+                    return level;
+            }
+            return null;
+        }
+
+        private static IEnumerable<IEntity> Walk(IEnumerable<IEntity> entities, bool recursive)
+        {
+            foreach (IEntity entity in entities)
+            {
+                yield return entity;
+                if (recursive && entity is IEnumerable<IEntity> children)
+                {
+                    foreach (IEntity child in Walk(children, true))
+                        yield return child;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The user-defined layers a job's entities are on.
+    /// </summary>
+    public interface ILayeringContainer
+    {
+        Guid[] GetAllUDLayers(Guid entityID);
+    }
+
+    /// <summary>
+    /// The release groupings of a job's entities.
+    /// </summary>
+    public interface IReleaseGroupingContainer
+    {
+        Guid GetAssociatedGroupingID(Guid entityID);
+    }
+
+    public partial interface IJob
+    {
+        string Name { get; }
+
+        IEnumerable<BribeLio> GetLevels { get; }
+
+        ILayeringContainer LayeringContainer { get; }
+
+        IReleaseGroupingContainer ReleaseGroupingContainer { get; }
+
+        FacilityAccessor FacilityAccessor { get; }
+
+        ILibrarySettingsAccessor LibrarySettingsAccessor { get; }
+    }
+
+    /// <summary>
+    /// A view of a job: its kind and the entity it shows (an elevation's entity).
+    /// </summary>
+    public interface IView
+    {
+        ViewType ViewType { get; }
+
+        object ViewedEntity { get; }
+    }
+
+    /// <summary>
+    /// The program's access to an open job, as it hands it to commands and exporters.
+    /// </summary>
+    public interface IJobPortal
+    {
+    }
+
+    public partial interface IJobPortalEx : IJobPortal
+    {
+        string Name { get; }
+
+        IView CurrentView { get; }
+
+        EntityManagers Managers { get; }
+    }
+
+    /// <summary>
+    /// The entity managers of the program.
+    /// </summary>
+    public class EntityManagers
+    {
+        public EntityManagers(IFrameworkInvoke frameworkInvoke)
+        {
+            FrameworkInvoke = frameworkInvoke;
+        }
+
+        public IFrameworkInvoke FrameworkInvoke { get; }
+    }
+
+    /// <summary>
+    /// What the managers do for an entity of any kind.
+    /// </summary>
+    public interface IFrameworkInvoke
+    {
+        DisplayPropertiesBase GetDisplayPropertiesForEntity(IEntity entity);
+    }
+
+    /// <summary>
+    /// Writes a job to a file of another program.
+    /// </summary>
+    public interface IFileExporter
+    {
+        string SupportedFileExtension { get; }
+
+        string FileTypeDescription { get; }
+
+        bool ExportFile(string fileName, IJobPortal jobPortal);
+    }
+
+    public interface IFileExporterEx
+    {
+        bool IsLicensed { get; }
+    }
+
+    /// <summary>
+    /// Writes the current view of a job to a file.
+    /// </summary>
+    public interface IViewFileExporter
+    {
+        bool ExportViewFile(string fileName, IJobPortal jobPortal);
+    }
+}

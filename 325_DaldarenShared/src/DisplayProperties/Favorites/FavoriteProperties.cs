@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using LormeNix.DisplayProperties;
+using LormeNix.DisplayProperties.Filters;
+
+namespace Daldaren.Shared.DisplayProperties.Favorites
+{
+    /// <summary>
+    /// A set of favourite properties: a filter for each kind of display properties, by its lookup
+    /// name.
+    /// </summary>
+    public class FavoriteProperties
+    {
+        public FavoriteFilterCollection FavoriteFilterDictionary { get; } = new FavoriteFilterCollection();
+    }
+
+    /// <summary>
+    /// The favourite filters by lookup name (the display properties' type name or favourite lookup).
+    /// </summary>
+    public class FavoriteFilterCollection : Dictionary<string, FavoritePropertyFilter>
+    {
+        public FavoritePropertyFilter GetValue(string key)
+        {
+            return this[key];
+        }
+    }
+
+    /// <summary>
+    /// Shows only the favourite properties, by name.
+    /// </summary>
+    public class FavoritePropertyFilter : IDisplayPropertyModifier
+    {
+        public ICollection<string> PropertyNames { get; } = new HashSet<string>();
+
+        public bool IsBrowsable(PropertyDescriptor pd, DisplayPropertiesBase props)
+        {
+            return PropertyNames.Contains(pd.Name);
+        }
+
+        public bool IsExpanded(string categoryName)
+        {
+            return true;
+        }
+    }
+}

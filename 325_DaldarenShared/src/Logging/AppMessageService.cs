@@ -1,0 +1,41 @@
+using System;
+
+namespace Daldaren.Shared.Logging
+{
+    /// <summary>
+    /// How serious a published error is.
+    /// </summary>
+    public enum ErrorLevel
+    {
+        MinorError
+    }
+
+    /// <summary>
+    /// Publishes progress and error messages to whoever listens (the program's status bar and
+    /// message list).
+    /// </summary>
+    public static class AppMessageService
+    {
+        /// <summary>
+        /// Progress in percent and its text; Finished publishes -1 and an empty text.
+        /// </summary>
+        public static event Action<int, string> ProgressUpdated;
+
+        public static event Action<ErrorLevel, string, string> ErrorPublished;
+
+        public static void Publish_ProgressUpdate(int percent, string text)
+        {
+            ProgressUpdated?.Invoke(percent, text);
+        }
+
+        public static void Publish_ProgressUpdate_Finished()
+        {
+            Publish_ProgressUpdate(-1, string.Empty);
+        }
+
+        public static void Publish_ErrorMessage_WithDescription(ErrorLevel level, string title, string description)
+        {
+            ErrorPublished?.Invoke(level, title, description);
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for Xbim.Ifc's IfcStore (xBIM toolkit), which no registry serves: an IFC4 model held in
+// memory, with the owning user and application its objects are made by, and SaveAs, which writes
+// the model as a plain text list in the form of an IFC (STEP) file: one line per instance, its
+// class and its values in the order its class declares them.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Xbim.Common;
+using Xbim.Common.Step21;
+using Xbim.Ifc4.ActorResource;
+using Xbim.Ifc4.MeasureResource;
+using Xbim.Ifc4.UtilityResource;
+using Xbim.IO;
+
+namespace Xbim.Ifc
+{
+    /// <summary>
+    /// Who edits a model.
+    /// </summary>
+    public class XbimEditorCredentials
+    {
+    }
+
+    public class IfcStore : MemoryModel
+    {
+        private IfcStore()
+        {
+        }
+
+        public static IfcStore Create(XbimEditorCredentials editor, XbimSchemaVersion schema, XbimStoreType storeType)
+        {
+            var store = new IfcStore();
+            store.DefaultOwningUser = store.Instances.New<IfcPersonAndOrganization>();
+            store.DefaultOwningUser.ThePerson = store.Instances.New<IfcPerson>();
+            store.DefaultOwningUser.TheOrganization = store.Instances.New<IfcOrganization>();
+            store.DefaultOwningApplication = store.Instances.New<IfcApplication>();
+            store.DefaultOwningApplication.ApplicationDeveloper = store.Instances.New<IfcOrganization>();
+            return store;
+        }
+
+        public IfcPersonAndOrganization DefaultOwningUser { get; private set; }
+
+        public IfcApplication DefaultOwningApplication { get; private set; }
+
+        public StepFileHeader Header { get; } = new StepFileHeader();
+
+        public void SaveAs(string fileName, StorageType storageType)
+        {
+            var text = new StringBuilder();
+            text.AppendLine("ISO-10303-21;");
+            text.AppendLine("HEADER;");
+            text.AppendLine("FILE_NAME(" + Quote(Path.GetFileName(fileName)) + "," + Quote(Header.FileName.PreprocessorVersion) + "," + Quote(Header.FileName.OriginatingSystem) + ");");
+            text.AppendLine("FILE_SCHEMA(('IFC4'));");
+            text.AppendLine("ENDSEC;");
+            text.AppendLine("DATA;");
+            foreach (IPersistEntity entity in Instances.OrderBy(e => e.EntityLabel))
+            {
+                var values = entity.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(p => p.DeclaringType != typeof(PersistEntity) && p.GetIndexParameters().Length == 0)
+                    .OrderBy(p => Depth(p.DeclaringType))
+                    .Select(p => Write(p.GetValue(entity, null)));
+                text.AppendLine("#" + entity.EntityLabel + "=" + entity.GetType().Name.ToUpperInvariant() + "(" + string.Join(",", values) + ");");
+            }
+            text.AppendLine("ENDSEC;");
+            text.AppendLine("END-ISO-10303-21;");
+            File.WriteAllText(fileName, text.ToString());
+        }
+
+        private static int Depth(Type type)
+        {
+            int depth = 0;
+            for (Type t = type; t != null; t = t.BaseType)
+                depth++;
+            return depth;
+        }
+
+        private static string Write(object value)
+        {
+            if (value == null)
+                return "$";
+            if (value is IPersistEntity entity)
+                return "#" + entity.EntityLabel;
+            if (value is string text)
+                return Quote(text);
+            if (value is IfcValue measure)
+                return Write(measure.Value);
+            if (value is bool flag)
+                return flag ? ".T." : ".F.";
+            if (value is Enum)
+                return "." + value + ".";
+            if (value is double number)
+                return number.ToString("R", CultureInfo.InvariantCulture);
+            if (value is IConvertible convertible && !(value is char))
+                return convertible.ToString(CultureInfo.InvariantCulture);
+            if (value is IEnumerable items)
+                return "(" + string.Join(",", items.Cast<object>().Select(Write)) + ")";
+            return Quote(value.ToString());
+        }
+
+        private static string Quote(string text)
+        {
+            return text == null ? "$" : "'" + text.Replace("'", "''") + "'";
+        }
+    }
+}
