@@ -23,7 +23,7 @@ using Daldaren.ServiceInterfaces.IFCExporter.Posts;
 using Daldaren.ServiceInterfaces.IFCExporter.Proxy;
 using Daldaren.ServiceInterfaces.IFCExporter.Walls;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.Favorites;
 using Daldaren.Shared.Logging;
@@ -224,19 +224,19 @@ namespace LormeNix.Plugin.IFCExporter
             switch (exportUnits)
             {
                 case IFCExportUnits.Metric:
-                    unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.millimeter;
-                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.squaremillimeter;
-                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.cubicmillimeter;
-                    unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.degree;
-                    unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.kilogram;
+                    unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.Millimeter;
+                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.SquareMillimeter;
+                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.CubicMillimeter;
+                    unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.Degree;
+                    unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.Kilogram;
                     break;
                 // Imperial exports angles in radians, while metric exports them in degrees.
                 case IFCExportUnits.Imperial:
-                    unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.inch;
-                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.squarefoot;
-                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.cubicfoot;
-                    unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.radian;
-                    unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.pound;
+                    unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.Inch;
+                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.SquareFoot;
+                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.CubicFeet;
+                    unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.Radian;
+                    unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.Pound;
                     break;
             }
         }

@@ -442,7 +442,7 @@ namespace LormeNix.Plugin.IFCExporter.Factories
                         }
                         else
                         {
-                            CreateWallComponent(wallComponentArg, ifcWall, visibilityChecker, propertyExporter);
+                            CreateBaseWallSubAssembly(wallComponentArg, ifcWall, visibilityChecker, propertyExporter);
                         }
                     }
                 }

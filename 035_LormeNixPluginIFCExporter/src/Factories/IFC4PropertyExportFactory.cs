@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Security.Policy;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.Interfaces;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Settings;
 using LormeNix.Utilities;
 using Daldaren.Shared.DisplayProperties.Favorites;

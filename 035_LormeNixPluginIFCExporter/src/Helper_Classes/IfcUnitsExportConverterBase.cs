@@ -18,11 +18,11 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             // The defaults are radians, square metres, millimetres, kilograms and cubic metres.
             // These SI choices need no conversion-based unit. Change them before
             // IntializeProjectConversionUnits runs, because that method reads them.
-            AngleExportUnit = AngleMeasurementUnit.mu_rad;
-            AreaExportUnit = AreaMeasurementUnit.mu_m2;
-            DistanceExportUnit = LengthMeasurementUnit.mu_mm;
-            MassExportUnit = MassMeasurementUnit.mu_kg;
-            VolumeExportUnit = VolumeMeasurementUnit.mu_m3;
+            AngleExportUnit = AngleMeasurementUnit.Radian;
+            AreaExportUnit = AreaMeasurementUnit.MeterSquare;
+            DistanceExportUnit = LengthMeasurementUnit.Millimeter;
+            MassExportUnit = MassMeasurementUnit.Kilogram;
+            VolumeExportUnit = VolumeMeasurementUnit.MeterCube;
         }
 
         public AngleMeasurementUnit AngleExportUnit { get; set; }
@@ -116,7 +116,7 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             IIfcConversionBasedUnit convertedUnit = null;
             switch (strUnit)
             {
-                case LengthMeasurementUnit.mu_inch:
+                case LengthMeasurementUnit.Inch:
                     // 1 inch = 25.4 mm, so the factor is given in millimetres, matching the MILLI
                     // prefix.
                     convertedUnit = CreateCustomConversionUnits(model, "inch", 25.4, IfcUnitEnum.LENGTHUNIT,
@@ -125,7 +125,7 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
 
                 // Millimetres return null. The project's SI length unit is presumably millimetres
                 // too, but that depends on how the model was created.
-                case LengthMeasurementUnit.mu_mm:
+                case LengthMeasurementUnit.Millimeter:
                     break;
 
                 default:
@@ -140,14 +140,14 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             IIfcConversionBasedUnit convertedUnit = null;
             switch (strUnit)
             {
-                case AreaMeasurementUnit.mu_inch2:
+                case AreaMeasurementUnit.SquareInch:
                     // 25.4² = 645.16, so 1 square inch = 645.16 mm². The factor is paired with
                     // METRE and the MILLI prefix, so it reads as millimetre-based.
                     convertedUnit = CreateCustomConversionUnits(model, "square inch", 645.16, IfcUnitEnum.AREAUNIT,
                         IfcSIUnitName.METRE, IfcSIPrefix.MILLI);
                     break;
 
-                case AreaMeasurementUnit.mu_m2:
+                case AreaMeasurementUnit.MeterSquare:
                     break;
 
                 default:
@@ -162,14 +162,14 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             IIfcConversionBasedUnit convertedUnit = null;
             switch (strUnit)
             {
-                case VolumeMeasurementUnit.mu_inch3:
+                case VolumeMeasurementUnit.CubicInch:
                     // 25.4³ = 16387.064, so 1 cubic inch = 16387.064 mm³. As with area, it is
                     // paired with METRE and MILLI.
                     convertedUnit = CreateCustomConversionUnits(model, "cubic inch", 16387.064, IfcUnitEnum.VOLUMEUNIT,
                         IfcSIUnitName.METRE, IfcSIPrefix.MILLI);
                     break;
 
-                case VolumeMeasurementUnit.mu_m3:
+                case VolumeMeasurementUnit.MeterCube:
                     break;
 
                 default:
@@ -184,14 +184,14 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             IIfcConversionBasedUnit convertedUnit = null;
             switch (strUnit)
             {
-                case MassMeasurementUnit.mu_pound:
+                case MassMeasurementUnit.Pound:
                     // The factor is rounded to 0.454 kg per pound, so masses exported in pounds
                     // carry about 0.01% error.
                     convertedUnit = CreateCustomConversionUnits(model, "pound", 0.454, IfcUnitEnum.MASSUNIT,
                         IfcSIUnitName.GRAM, IfcSIPrefix.KILO);
                     break;
 
-                case MassMeasurementUnit.mu_kg:
+                case MassMeasurementUnit.Kilogram:
                     break;
 
                 default:
@@ -206,14 +206,14 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             IIfcConversionBasedUnit convertedUnit = null;
             switch (strUnit)
             {
-                case AngleMeasurementUnit.mu_deg:
+                case AngleMeasurementUnit.Degree:
                     // This is π/180, the number of radians in one degree. It has no prefix because
                     // the base is plain radians.
                     convertedUnit = CreateCustomConversionUnits(model, "degree", 0.0174532925199433, IfcUnitEnum.PLANEANGLEUNIT,
                         IfcSIUnitName.RADIAN, null);
                     break;
 
-                case AngleMeasurementUnit.mu_rad:
+                case AngleMeasurementUnit.Radian:
                     break;
 
                 default:
