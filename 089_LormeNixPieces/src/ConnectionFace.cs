@@ -21,6 +21,8 @@ namespace LormeNix.Pieces
 		Face2 = Back,
 		// Read by part 280's hanger part: the girder's sides, opposite a carried truss's direction.
 		Left = 0x10,
-		Right = 0x20
+		Right = 0x20,
+		// Read by part 108 (connection design of a truss's hangers).
+		NoMountOrGrain = 0x40,
 	}
 }

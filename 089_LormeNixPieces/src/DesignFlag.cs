@@ -8,6 +8,8 @@ namespace LormeNix.Pieces
 		Auto = 0,
 		ManualOK = 1,
 		ManualGeom = 2,
-		ManualFailed = 3
+		ManualFailed = 3,
+		// Read by part 108 (connection design of a truss's hangers).
+		NoDesign,
 	}
 }

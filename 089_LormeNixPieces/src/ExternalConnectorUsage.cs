@@ -10,6 +10,8 @@ namespace LormeNix.Pieces
 		Holddown = 2,
 		Both = 3,
 		// Read by part 280's hanger part.
-		DOYourOwnDarnWork
+		DOYourOwnDarnWork,
+		// Read by part 108 (connection design of a truss's hangers).
+		BottomChord,
 	}
 }

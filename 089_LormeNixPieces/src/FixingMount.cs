@@ -7,6 +7,9 @@ namespace LormeNix.Pieces
 	{
 		None = 0,
 		Face = 1,
-		Top = 2
+		Top = 2,
+		// Read by part 108 (connection design of a truss's hangers).
+		Fixable,
+		Rafter,
 	}
 }

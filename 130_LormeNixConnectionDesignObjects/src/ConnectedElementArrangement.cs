@@ -14,6 +14,8 @@ namespace LormeNix.ConnectionDesign.Objects
     Triple,
     TopChord = SingleTopChord,
     BottomChord = SingleBottomChord,
-    Unspecified = None
+    Unspecified = None,
+    // Read by part 108 (connection design of a truss's hangers).
+    Continuous = Triple + 1,
   }
 }

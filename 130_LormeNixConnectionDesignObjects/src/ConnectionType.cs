@@ -55,6 +55,11 @@ namespace LormeNix.ConnectionDesign.Objects
         THanger,
         LHanger,
         cttGlb,
-        cttPly
+        cttPly,
+        // Read by part 108 (connection design of a truss's hangers).
+        Standard,
+        Multi,
+        TopChordConnection,
+        BottomChordConnection,
     }
 }

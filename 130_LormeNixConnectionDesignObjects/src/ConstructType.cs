@@ -79,6 +79,16 @@ namespace LormeNix.ConnectionDesign.Objects
         SwitchMember,
         Truss,
         WallBracing,
-        WallToWall
+        WallToWall,
+        // Read by part 108 (connection design of a truss's hangers).
+        VertWeb,
+        DiagWeb,
+        HipHorzWeb,
+        HipJackHorzWeb,
+        SetWeb,
+        TrussBearing,
+        VeneerBearing,
+        HoldDownBearingTopChord,
+        HoldDownBearingBottomChord,
     }
 }

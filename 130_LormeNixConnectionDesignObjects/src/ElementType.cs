@@ -24,6 +24,12 @@ namespace LormeNix.ConnectionDesign.Objects
     etHgrcontrol,
     etPost,
     etScissor,
-    WOP
+    WOP,
+    // Read by part 108 (connection design of a truss's hangers).
+    Chord,
+    CrossWeb,
+    SetWeb,
+    VertDiagWeb,
+    VertHorzWeb,
   };
 }

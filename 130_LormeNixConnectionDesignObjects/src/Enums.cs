@@ -95,7 +95,10 @@ namespace LormeNix.ConnectionDesign.Objects
         Joist,
         Nogging,
         TieDown,
-        Truss
+        Truss,
+        // Read by part 108 (connection design of a truss's hangers).
+        Multi,
+        RoofAndFloor,
     }
 
     [Flags]

@@ -159,7 +159,11 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         NOT_DEFINED = NONE,
         SolidTimber = MATTYPE_TIMBER,
         MaterialConnector = MATTYPE_CONNECTOR,
-        MaterialHanger = MATTYPE_HANGER
+        MaterialHanger = MATTYPE_HANGER,
+        // Read by part 108 (connection design of a truss's hangers).
+        MWF = 132,
+        LVLWF,
+        PSLWF,
     };
 
     /// <summary>

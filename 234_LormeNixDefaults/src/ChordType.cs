@@ -28,6 +28,16 @@ namespace LormeNix.Defaults
 		CT_LINTEL_CHORD = 11,
 		CT_SILL_CHORD = 12,
 		CT_WALLPLATE_CHORD = 13,
-		CT_CHORD_BRACE = 14
+		CT_CHORD_BRACE = 14,
+		// Read by part 108 (connection design of a truss's hangers).
+		BlockingTruss,
+		AlmedexUncutChord,
+		LocalChord,
+		DangleTruss,
+		EraseTruss,
+		GableTruss,
+		HelperLocalChord,
+		IntersectedChord,
+		LocalWeb,
 	}
 }

@@ -12,6 +12,11 @@ namespace LormeNix.Defaults
         /// <summary>Cross - Use this connection shape when a truss intersects at an angle greater than 90 degrees. An angle greater than 90 degrees is measured counterclockwise from the positive X axis.</summary>
         Cross,
         /// <summary>Maximum</summary>
-        Max
+        Max,
+        // Read by part 108 (connection design of a truss's hangers).
+        External,
+        Multi,
+        TopChordConnection,
+        BottomChordConnection,
 	}
 }

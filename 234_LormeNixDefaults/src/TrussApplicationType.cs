@@ -29,5 +29,9 @@ namespace LormeNix.Defaults
 		Truss,
 		Shedding,
 		StairCase,
+		// Read by part 108 (connection design of a truss's hangers).
+		RoofON,
+		InFill,
+		Wall,
 	}
 }

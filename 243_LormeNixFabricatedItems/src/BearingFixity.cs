@@ -9,6 +9,8 @@ namespace LormeNix.FabricatedItems
 		Continuous,
 		Outrigger,
 		Uplift,
-		Lateral
+		Lateral,
+		// Read by part 108: a bearing that takes no uplift.
+		Movable3
 	}
 }

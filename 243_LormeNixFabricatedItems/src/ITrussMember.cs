@@ -42,5 +42,7 @@ namespace LormeNix.FabricatedItems
 		/// The member's outline.
 		/// </summary>
 		Polygon2D Polygon { get; }
+
+		bool IsOnFlat { get; }
 	}
 }

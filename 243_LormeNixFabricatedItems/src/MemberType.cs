@@ -31,5 +31,13 @@ namespace LormeNix.FabricatedItems
 		Stud,
 		TopChord,
 		TopChordShear,
+		// Read by part 108 (connection design of a truss's hangers).
+		LocalChord,
+		LocalWeb,
+		UncutChord,
+		IntersectedChord,
+		HelperLocalChord,
+		Block,
+		Chassis,
 	}
 }

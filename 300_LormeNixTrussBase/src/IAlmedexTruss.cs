@@ -10,5 +10,8 @@ namespace LormeNix.TrussBase
     public interface IAlmedexTruss : ITruss, IEntityItem, ICloneable
     {
         IAlmedexTrussDefaults Defaults { get; }
+        new string Name { get; }
+        int Plies { get; }
+        float TopChordPitch { get; }
     }
 }

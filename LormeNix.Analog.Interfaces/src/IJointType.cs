@@ -8,5 +8,6 @@ namespace LormeNix.Analogs
 	public interface IJointType : ICloneable
 	{
 		bool IsSplice { get; }
+		bool IsBearing { get; }
 	}
 }

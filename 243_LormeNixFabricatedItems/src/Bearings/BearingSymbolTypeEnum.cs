@@ -6,5 +6,12 @@ namespace LormeNix.Bearings
   /// </summary>
   public enum BearingSymbolTypeEnum
   {
+    // Read by part 108 (connection design of a truss's hangers).
+    Concentrated,
+    Concentrated4Pt,
+    Uniform,
+    Pad,
+    Veneer__Bearing_Sw_,
+    Hold_Down_Bearing_Sw_,
   }
 }

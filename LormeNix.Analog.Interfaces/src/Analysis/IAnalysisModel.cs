@@ -5,5 +5,6 @@ namespace LormeNix.Analogs.Analysis
 	/// </summary>
 	public interface IAnalysisModel
 	{
+		System.Collections.Generic.IEnumerable<IEngrJoint> Joints { get; }
 	}
 }

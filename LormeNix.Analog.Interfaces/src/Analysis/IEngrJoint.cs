@@ -5,8 +5,9 @@ namespace LormeNix.Analogs.Analysis
 	/// <summary>
 	/// A joint of a truss's analysis model: the analog joint it stands for and its results per load case.
 	/// </summary>
-	public interface IEngrJoint
+	public interface IEngrJoint : IJoint2
 	{
+		IJointType JointType { get; }
 		IJoint2 OriginalJoint2 { get; }
 		IList<IJntForce> JntForcesLC { get; }
 		IList<IJntForces> JntForcesOP { get; }

@@ -33,5 +33,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         TrussPlating,
         // Read by the bearings (part 072): the inventory a bearing's steel comes from.
         SteelInventory,
+        // Read by part 108 (connection design of a truss's hangers).
+        HangerConsider,
     }
 }

@@ -108,5 +108,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         HangerGroup98,
         HangerGroup99,
         HangerGroup100,
+        // Read by part 108 (connection design of a truss's hangers).
+        NailPlate,
     }
 }

@@ -29,6 +29,8 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Column = CapsAndBases,
         Hold = HoldDowns,
         Joists = 0x8000,
-        Clips = 0x10000
+        Clips = 0x10000,
+        // Read by part 108 (connection design of a truss's hangers).
+        Terminate = 0x20000,
     }
 }

@@ -34,6 +34,11 @@ namespace LormeNix.ConnectionDesign.Interfaces
         HDWood = 0x10000,
         Optional = 0x20000,
         Custom = 0x40000,
-        StickBuilt = 0x80000
+        StickBuilt = 0x80000,
+        // Read by part 108 (connection design of a truss's hangers).
+        Chord = 0x100000,
+        Web = 0x200000,
+        Factor = 0x400000,
+        EngineeredWoodProduct = 0x800000,
     }
 }

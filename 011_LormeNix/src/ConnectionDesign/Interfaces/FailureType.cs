@@ -11,6 +11,10 @@ namespace LormeNix.ConnectionDesign.Interfaces
         PassedEngineeringTest = -1,
         None = PassedEngineeringTest,
         Hook = 3,
-        Interaction = 4
+        Interaction = 4,
+        // Read by part 108 (connection design of a truss's hangers).
+        StandardFailure = 5,
+        HighPriorityFailure,
+        MustPassFailure,
     }
 }

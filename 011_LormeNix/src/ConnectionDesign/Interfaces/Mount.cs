@@ -13,6 +13,8 @@ namespace LormeNix.ConnectionDesign.Interfaces
         EndMounted = 3,
         Girder,
         Straight = Top,
-        Slope = Face
+        Slope = Face,
+        // Read by part 108 (connection design of a truss's hangers).
+        Rafter = Girder + 1,
     }
 }

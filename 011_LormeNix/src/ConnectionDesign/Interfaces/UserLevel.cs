@@ -8,6 +8,8 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Unknown     = 0x0000,
         Standard    = 0x0001,
         Professional= 0x0002,
-        Advanced = Professional
+        Advanced = Professional,
+        // Read by part 108: the truss defaults' user level 0.
+        System = 0x0004,
     }
 }

@@ -18,7 +18,9 @@ using LormeNix.MaterialManagement.BusinessEntities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.Pieces;
 using LormeNix.TrussBase;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
 using DataMaterialType = LormeNix.ConnectionDesign.Interfaces.DataMaterialType;
+using UserLevel = LormeNix.ConnectionDesign.Interfaces.UserLevel;
 using Point2D = LormeNix.Geometry.Point2D;
 
 namespace LormeNix.ConnectionDesign.Utilities.Trusses
@@ -69,7 +71,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                 ConnectionDesignUtils.CopyConnectionOptions(topExternalConnectionOptions, topConnectionOptions);
                 ConnectionDesignUtils.CopyConnectionOptions(bottomExternalConnectionOptions, bottomConnectionOptions);
 
-                dlgResult = ConnectionDesignAPI.Instance.EditDesignOptions(topConnectionOptions, bottomConnectionOptions);
+                dlgResult = ConnectionDesignAPI.Instance.EditDesignOptions(topConnectionOptions, bottomConnectionOptions, new Guid());
                 if (dlgResult == DialogResult.OK)
                 {
                     ConnectionDesignUtils.CopyConnectionOptions(topConnectionOptions, topExternalConnectionOptions);
@@ -969,13 +971,13 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                 }
 
                 var editConnectionData = new HangerEditorData(editConnectionDataList, records);
-                // User level 255 maps to Administrator, 0 maps to System, and every other value
-                // maps to User.
+                // User level 255 maps to Advanced, 0 maps to System, and every other value
+                // maps to Standard.
                 var userLevelInt = almedexTruss.Defaults.Basics.UserLevel;
-                var userLevelType = UserLevel.User;
+                var userLevelType = UserLevel.Standard;
                 if (userLevelInt == Byte.MaxValue)//255
                 {
-                    userLevelType = UserLevel.Administrator;
+                    userLevelType = UserLevel.Advanced;
                 }
                 else if (userLevelInt == 0)
                 {
@@ -1271,16 +1273,16 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                         // framing truss is on its bottom chord, the element is treated as level.
                         if (elements.Any(c => c.Type == ElementType.TopChord)
                             && !elements.Any(c => c.Type == ElementType.BottomChord)
-                            && externalConnectionInfo.FramingTrusses[0].ChordType == ChordType.BottomChord)
+                            && externalConnectionInfo.FramingTrusses[0].ChordType == ChordType.CT_BOT_CHORD)
                         {
                             eElement.Slope = 0f;
                         }
-                        else if (externalConnectionInfo.FramingTrusses[0].ChordType == ChordType.BottomChord)
+                        else if (externalConnectionInfo.FramingTrusses[0].ChordType == ChordType.CT_BOT_CHORD)
                         {
                             // When the framing truss sits below, the slope sign is negative. The
                             // slope is the top chord pitch converted from radians to degrees.
                             int zPosPlusVal = 1;
-                            if (externalConnectionInfo.FramingTrusses[0].VertDir == TrussVertDir.Below)
+                            if (externalConnectionInfo.FramingTrusses[0].VertDir == TrussVertDir.Down)
                             {
                                 zPosPlusVal = -1;
                             }
@@ -1296,7 +1298,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                    if (memberPiece.Material != null
                    && memberPiece.Material is IMemberMaterial)
                     {
-                        var lumberProp = EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard).GetLumberProperties(memberPiece.Material as IMemberMaterial);
+                        var lumberProp = global::EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard).GetLumberProperties(memberPiece.Material as IMemberMaterial);
                         if (lumberProp != null)
                         {
 
@@ -1376,7 +1378,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                 eConstruct.ConnectedElementArrangement = ConnectionDesignUtils.GetConnectedElementArrangement(framingTruss.MainTrussLoc, framingTruss.MemberPolyCollection, GetTolerance(externalConnectionInfo, options));
                 eConstruct.NoWebStiffenerBearingLength = 0f;
                 eConstruct.WebStiffenerBearingLength = 0f;
-                var engineeringProperties = EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard);
+                var engineeringProperties = global::EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard);
                 // A AlmedexBearing with a real material class takes its material and lumber properties
                 // from the bearing itself. Any other bearing uses the framing truss's member
                 // material.
@@ -1389,7 +1391,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                     eConstruct.MaterialReference = almedexBearing.Material.Name;
                     // Every material class other than EngineeredWoodProduct is reported as sawn
                     // timber.
-                    eConstruct.MaterialType = almedexBearing.Material.MaterialClassType == MaterialClassType.EngineeredWoodProduct ? DataMaterialType.EngineeredWoodProduct : DataMaterialType.SawnTimber; 
+                    eConstruct.MaterialType = almedexBearing.Material.MaterialClassType == MaterialClassType.EngineeredWood ? DataMaterialType.EngineeredWoodProduct : DataMaterialType.Timber; 
                     
                     var lumberProp = engineeringProperties.GetLumberProperties(almedexBearing.Material as IMemberMaterial);
                     if (lumberProp != null)
@@ -1494,7 +1496,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                         && member.MemberMaterial != null
                        )
                     {
-                        var lumberProp = EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard).GetLumberProperties(member.MemberMaterial);
+                        var lumberProp = global::EngineeringProperties.EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(almedexTruss.Defaults.BuildingCodeSettings.DesignStandard).GetLumberProperties(member.MemberMaterial);
                         if (lumberProp != null)
                         {
                             eConstruct.Fcp = (float)lumberProp.Fcp;

@@ -16,6 +16,8 @@ using LormeNix.ConnectionDesign.Utilities.Trusses.Properties;
 using LormeNix.TrussBase;
 using LormeNix.FabricatedItems;
 using LormeNix.Defaults;
+using ConnectionType = LormeNix.ConnectionDesign.Objects.ConnectionType;
+using MinimumSideNailingValue = LormeNix.Pieces.MinimumSideNailingValue;
 
 namespace LormeNix.ConnectionDesign.Utilities.Trusses
 {
@@ -118,7 +120,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConnectionFace GetConnectionFace(FramingTrussCollection framingTrussCollection)
     {
-      ConnectionFace connectionFace = ConnectionFace.None;
+      ConnectionFace connectionFace = ConnectionFace.Undefined;
 
       if (framingTrussCollection != null && framingTrussCollection.Count > 0)
       {
@@ -129,7 +131,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         {
           connectionFace = GetConnectionFace(supportingTruss);
 
-          if (connectionFace != ConnectionFace.None)
+          if (connectionFace != ConnectionFace.Undefined)
             break;
         }
       }
@@ -139,7 +141,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConnectionFace GetConnectionFace(FramingTruss framingTruss)
     {
-      ConnectionFace connectionFace = ConnectionFace.None;
+      ConnectionFace connectionFace = ConnectionFace.Undefined;
 
       // Horizontal direction takes priority: left maps to front and right to back. The chord
       // position is only consulted when there is no horizontal direction.
@@ -147,9 +149,9 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         connectionFace = ConnectionFace.Front;
       else if (framingTruss.HorzDir == TrussHorzDir.Right)
         connectionFace = ConnectionFace.Back;
-      else if (framingTruss.TrussPos == TrussPosition.BotChord)
+      else if (framingTruss.TrussPos == TrussPosition.Bottom)
         connectionFace = ConnectionFace.Bottom;
-      else if (framingTruss.TrussPos == TrussPosition.TopChord)
+      else if (framingTruss.TrussPos == TrussPosition.Top)
         connectionFace = ConnectionFace.Top;
 
       return connectionFace;
@@ -326,26 +328,26 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
             // Only the component that matches the reaction direction is set, and the others stay
             // null. Left and right use LoadX, while up and down use Load, and each is stored as a
             // magnitude.
-            if (reaction.Dir == LoadDirection.Up)
+            if (reaction.Dir == LoadDirection.G_UP)
             {
               tempEngineeredLoad.ForceUp = Math.Abs(reaction.Load);
             }
-            else if (reaction.Dir == LoadDirection.Down)
+            else if (reaction.Dir == LoadDirection.G_DOWN)
             {
               tempEngineeredLoad.ForceDown = Math.Abs(reaction.Load);
             }
-            else if (reaction.Dir == LoadDirection.Left)
+            else if (reaction.Dir == LoadDirection.G_LEFT)
             {
               tempEngineeredLoad.ForceLeft = Math.Abs(reaction.LoadX);
             }
-            else if (reaction.Dir == LoadDirection.Right)
+            else if (reaction.Dir == LoadDirection.G_RIGHT)
             {
               tempEngineeredLoad.ForceRight = Math.Abs(reaction.LoadX);
             }
             tempEngineeredLoad.Duration = reaction.DOL;
             // For the US region, loads are numbered by LoadCaseNo; for every other region, they
             // are numbered by LoadCaseID. Reference always holds the ID, whichever number is used.
-            if (region == LormeNixRegion.US)
+            if (region == LormeNixRegion.NA)
             {
               tempEngineeredLoad.LoadCaseNo = loadCase.LoadCaseNo;
             }
@@ -371,7 +373,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConstructType GetConstructType(Member member)
     {
-      ConstructType constructType = ConstructType.Null;
+      ConstructType constructType = ConstructType.Undefined;
 
       if (member != null)
         constructType = ConnectionDesignUtils.GetConstructType(member.MemberType, member.InternalLabel);
@@ -394,14 +396,14 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         {
           if (member.Polygon != null && member.Polygon.Count >= 3)
           {
-            Line outLine = member.Line[LineLocn.Out];
-            Line inLine = member.Line[LineLocn.In];
+            Line outLine = member.Line[LineLocn.Outside];
+            Line inLine = member.Line[LineLocn.Inside];
             Line perpLine = Lines.CalcLinePerpPoint(inLine, member.Polygon[0], 0f);
             Point2D perp1 = new Point2D();
             Point2D perp2 = new Point2D();
 
-            if (Point2DUtils.IntersectLines(ref perp1, outLine, perpLine) &&
-                Point2DUtils.IntersectLines(ref perp2, inLine, perpLine))
+            if (Point2DUtils.IntersectLines(out perp1, outLine, perpLine) &&
+                Point2DUtils.IntersectLines(out perp2, inLine, perpLine))
             {
               depth = Math.Abs(Point2DUtils.GetDistPointPoint(perp1, perp2));
               useMemberDepth = false;
@@ -459,7 +461,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
       {
         LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial memberMaterial = material as LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial;
 
-        if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.IJOIST || _ijoistMembersTesting == true)
+        if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.MATTYPE_IJOIST || _ijoistMembersTesting == true)
         {
           depth = isOnFlat ? memberMaterial.Width : memberMaterial.Depth;
         }
@@ -609,7 +611,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
           {
             LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial memberMaterial = material as LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial;
 
-            if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(member.Material) == MATERIAL_TYPE.IJOIST || _ijoistMembersTesting == true)
+            if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(member.Material) == MATERIAL_TYPE.MATTYPE_IJOIST || _ijoistMembersTesting == true)
             {
               thickness = member.IsOnFlat ? memberMaterial.Depth : memberMaterial.Width;
             }
@@ -927,7 +929,8 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
             hangerDesignRecord.SelectedFixingTitle = externalConnectionInfo.FixTitle;
 
             bool isFastenerOnly = false;
-            if (hangerDataManager.GetHangerGeneralDetails(hangerDesignRecord.HangerId, ref xmlProdID, ref xmlProdDescription, ref usageDescription, ref isFastenerOnly))
+            bool isSpecifiedByOthers = false;
+            if (hangerDataManager.GetHangerGeneralDetails(hangerDesignRecord.HangerId, ref xmlProdID, ref xmlProdDescription, ref usageDescription, ref isFastenerOnly, ref isSpecifiedByOthers))
             {
               hangerDesignRecord.HangerDescription = xmlProdDescription;
               hangerDesignRecord.ImageFileName = usageDescription;
@@ -1008,7 +1011,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConstructType GetConstructType(ChordType chordType, string memberLabel)
     {
-      ConstructType constructType = ConstructType.Null;
+      ConstructType constructType = ConstructType.Undefined;
 
       switch (chordType)
       {
@@ -1149,7 +1152,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConnectedElementArrangement GetConnectedElementArrangement(Point2D connLocation, MemberPolyCollection memberPolyCollection, float distTol)
     {
-      var result = ConnectedElementArrangement.Null;
+      var result = ConnectedElementArrangement.None;
 
       if (memberPolyCollection != null &&
           memberPolyCollection.Count > 0)
@@ -1162,8 +1165,8 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         float topMbrPos = 0;
         float botMbrPos = 0;
 
-        var topMbr = GetTopBotMbrAt(memberPolyCollection, ref topMbrPos, MemberPosition.TopMostMember, (float)connLocation.X, distTol);
-        var botMbr = GetTopBotMbrAt(memberPolyCollection, ref botMbrPos, MemberPosition.BotMostMember, (float)connLocation.X, distTol);
+        var topMbr = GetTopBotMbrAt(memberPolyCollection, ref topMbrPos, MemberPosition.Top, (float)connLocation.X, distTol);
+        var botMbr = GetTopBotMbrAt(memberPolyCollection, ref botMbrPos, MemberPosition.Bottom, (float)connLocation.X, distTol);
 
         var topMbrMaterial = topMbr != null ? topMbr.MemberMaterial : null; // Guard
         var botMbrMaterial = botMbr != null ? botMbr.MemberMaterial : null; // Guard
@@ -1182,14 +1185,14 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
              || ((topMbr == null) && (botMbr != null) && ((botMbr.ChordType == ChordType.LocalChord) || (botMbr.ChordType == ChordType.AlmedexUncutChord)))
                 || ((rt == ChordType.LocalChord) && (topMbr != null) && (botMbr != null) && (bMbrsTouchAtX(memberPolyCollection, topMbr, botMbr, (float)connLocation.X, tsfMin, distTol) == false)))
         {
-          result = ConnectedElementArrangement.TopOnly;
+          result = ConnectedElementArrangement.SingleTopChord;
         }
         else if (((topMbr != null) && (topMbr == botMbr) && (topMbr.ChordType == ChordType.BlockingTruss))
            || ((topMbr != null) && (botMbr == null) && (topMbr.ChordType == ChordType.BlockingTruss))
                 || ((topMbr == null) && (botMbr != null) && (botMbr.ChordType == ChordType.BlockingTruss))
                 || ((rt == ChordType.BlockingTruss) && (topMbr != null) && (botMbr != null) && (bMbrsTouchAtX(memberPolyCollection, topMbr, botMbr, (float)connLocation.X, tsfMin, distTol) == false)))
         {
-          result = ConnectedElementArrangement.BotOnly;
+          result = ConnectedElementArrangement.SingleBottomChord;
         }
         else if ((topMbr != null) && (botMbr != null) && (topMbr != botMbr))
         {
@@ -1233,7 +1236,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
             }
             break;
           case MemberType.UncutChord: type = ElementType.SetWeb; break;
-          case MemberType.Web: type = ElementType.CrossWeb; break;
+          case MemberType.WEB: type = ElementType.CrossWeb; break;
           case MemberType.Block: type = ElementType.Block; break;
         }
       }
@@ -1340,14 +1343,14 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ApplicationType GetApplicationType(TrussApplicationType trussApplicationType, bool membersOnFlat)
     {
-      var applicationType = ApplicationType.None;
+      var applicationType = ApplicationType.Undefined;
 
       switch (trussApplicationType)
       {
         case TrussApplicationType.RoofON: applicationType = ApplicationType.Roof; break;
         // A floor truss with members on edge is treated as a roof.
         case TrussApplicationType.Floor: applicationType = membersOnFlat ? ApplicationType.Floor : ApplicationType.Roof; break;
-        case TrussApplicationType.InFill: applicationType = ApplicationType.InFill; break;
+        case TrussApplicationType.InFill: applicationType = ApplicationType.Infill; break;
         case TrussApplicationType.Wall: applicationType = ApplicationType.Wall; break;
       }
 
@@ -1372,7 +1375,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         }
         else if (framingTruss.IsInFill == true)
         {
-          applicationType = ApplicationType.InFill;
+          applicationType = ApplicationType.Infill;
         }
         else if (framingTruss.MemberMaterial != null)
         {
@@ -1509,7 +1512,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ConstructType GetConstructType(MemberType memberType, string memberLabel)
     {
-      ConstructType constructType = ConstructType.Null;
+      ConstructType constructType = ConstructType.Undefined;
 
       switch (memberType)
       {
@@ -1541,7 +1544,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ChordType GetChordType(ConstructType constructType)
     {
-      ChordType chordType = ChordType.NotDefined;
+      ChordType chordType = ChordType.CT_NULL_CHORD;
 
       switch (constructType)
       {
@@ -1558,7 +1561,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
     public static ChordType GetChordType(MemberType memberType)
     {
-      ChordType chordType = ChordType.NotDefined;
+      ChordType chordType = ChordType.CT_NULL_CHORD;
 
       switch (memberType)
       {
@@ -1671,7 +1674,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
         // Uplift is assumed for all bearings except movable ones and those drawn as concentrated,
         // uniform, concentrated 4-point or pad.
-        bool uplift = bearing.FixityType != Bearings.BearingFixity.Movable3 &&
+        bool uplift = bearing.FixityType != BearingFixity.Movable3 &&
                       bearing.BearingSymbolType != Bearings.BearingSymbolTypeEnum.Concentrated &&
                       bearing.BearingSymbolType != Bearings.BearingSymbolTypeEnum.Uniform &&
                       bearing.BearingSymbolType != Bearings.BearingSymbolTypeEnum.Concentrated4Pt &&
@@ -1972,7 +1975,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         {
           LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial memberMaterial = material as LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial;
 
-          if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.IJOIST || _ijoistMembersTesting == true)
+          if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.MATTYPE_IJOIST || _ijoistMembersTesting == true)
           {
             // For I-joists, the web is taken as a third of the flange width or depth. For example,
             // a width of 90 gives 30. Other materials keep the value passed in.
@@ -1992,7 +1995,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         {
           LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial memberMaterial = material as LormeNix.MaterialManagement.BusinessInterfaces.IMemberMaterial;
 
-          if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.IJOIST || _ijoistMembersTesting == true)
+          if (LormeNix.MaterialManagement.MaterialsAPI.MaterialApi.Definitions.GetV2MaterialType(material) == MATERIAL_TYPE.MATTYPE_IJOIST || _ijoistMembersTesting == true)
           {
             depth = memberMaterial.Depth / 3.0f;
           }
@@ -2079,7 +2082,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
                 Point2D intersect = new Point2D();
 
-                if (LineSeg2DUtils.iIntersectLine2(ref intersect, testLineSeg, detectionLineSegment, distanceTolerence) > 0)
+                if (LineSeg2DUtils.iIntersectLine2(out intersect, testLineSeg, detectionLineSegment, distanceTolerence) > 0)
                 {
                   // The upper and lower extremes are kept across all elements, not per element.
                   // Each element can only extend the running highest and lowest intersections.
@@ -2150,7 +2153,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
 
         for (int i = 0; i < pMbrPoly.Polygon.Count; i++)
         {
-          if (LineSeg2DUtils.iIntersectLineLseg2(ref insPt, pMbrPoly.Polygon[i], pMbrPoly.Polygon[((i + 1) % pMbrPoly.Polygon.Count)], lnpVert, fTol) > 0)
+          if (LineSeg2DUtils.iIntersectLineLseg2(out insPt, pMbrPoly.Polygon[i], pMbrPoly.Polygon[((i + 1) % pMbrPoly.Polygon.Count)], lnpVert, fTol) > 0)
           {
             if (insPt.y < fMinY) fMinY = insPt.y;
             if (insPt.y > fMaxY) fMaxY = insPt.y;
@@ -2198,7 +2201,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
         float fixXLoc;
         LormeNix.Pieces.MemberPoly tempMemberPoly = null;
 
-        fExtrema = mbrPos == MemberPosition.BotMostMember ? 9.99e24f : -9.99e24f;
+        fExtrema = mbrPos == MemberPosition.Bottom ? 9.99e24f : -9.99e24f;
 
         fixXLoc = fXLoc;
 
@@ -2211,7 +2214,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
           {
             if (true == bGetMaxMinYIntersects(tempMemberPoly, ref minY, ref maxY, lineXprod, tol))
             {
-              if (mbrPos == MemberPosition.TopMostMember)
+              if (mbrPos == MemberPosition.Top)
               {
                 if (maxY > fExtrema)
                 {
@@ -2219,7 +2222,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                   pMbrPoly = tempMemberPoly;
                 }
               }
-              else if (mbrPos == MemberPosition.BotMostMember)
+              else if (mbrPos == MemberPosition.Bottom)
               {
                 if (minY < fExtrema)
                 {
