@@ -92,6 +92,19 @@ namespace LormeNix.BuildingCode.NorthAmerica.Resources
 			YouMustChooseAtleastOneChord,
 			DISTANCE_MESSAGE_ID,
 			DISTANCE_CAPTION_ID,
+			// Read by the loading (part 278) under these names.
+			DN_StdGirder,
+			DN_PrimeHip,
+			DN_DutchHip,
+			DN_CornerGirder,
+			DN_CaliforniaHip,
+			DN_CaliforniaPH,
+			DN_CaliforniaSub,
+			DN_AtlanticHip,
+			IDS_C_FRONT_SIDE,
+			IDS_C_BACK_SIDE,
+			IDS_C_TOP_CHORD,
+			IDS_C_BOTTOM_CHORD,
 		}
 	}
 }

@@ -93,6 +93,8 @@ namespace LormeNix.Geometry.Utilities
 		BOTTOM = Bottom,
 		// Read by the North American building codes (part 226): where wind acts on a truss part.
 		ExteriorRoof = 0x80,
-		OutwardFacing = 0x100
+		OutwardFacing = 0x100,
+		// Read by the load list (part 278): a load at the end location.
+		END = 0x200
 	}
 }

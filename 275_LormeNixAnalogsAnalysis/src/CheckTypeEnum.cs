@@ -16,7 +16,10 @@ namespace LormeNix.Analogs.Analysis
     STRESS_CHK,     // CAC_LOAD | LL   LLCSI_000090 | TLSSI_000090          False
     DEFL_CHK,       // NO_LOAD         LLDEF_ | TLDEF_                      False
     STRESS_AND_DEFL_CHK, //hWOOD2716 the truss is being loaded with the CAC and Partial Wind case to test panel deflection.
-    INSTALLATION_CHK  // The load case DEADINSTALL is added so that the trusses are really loaded.
+    INSTALLATION_CHK,  // The load case DEADINSTALL is added so that the trusses are really loaded.
+    // Read by the load cases and templates (part 278) under these names.
+    ALLOW,
+    LOAD_DURATION,
   } // public enum CheckTypeEnum
 
 

@@ -272,9 +272,9 @@ namespace LormeNix.Loading
       {
          switch (fasciaBeamLocationType)
          {
-            case FasciaBeamLocationTypes.TopChord:
+            case FasciaBeamLocationTypes.EndOfOverhang:
                return false;
-            case FasciaBeamLocationTypes.Cantilever:
+            case FasciaBeamLocationTypes.EndOfCantilever:
                return true;
             default:
                return false;
@@ -284,8 +284,8 @@ namespace LormeNix.Loading
       private FasciaBeamLocationTypes MapBoolToFasciaBeamLocationTypeEnum(bool isOnCantilever)
       {
          if (isOnCantilever)
-            return FasciaBeamLocationTypes.Cantilever;
-         return FasciaBeamLocationTypes.TopChord;
+            return FasciaBeamLocationTypes.EndOfCantilever;
+         return FasciaBeamLocationTypes.EndOfOverhang;
       }
 
       /// <summary>

@@ -90,6 +90,8 @@ namespace LormeNix.Loading
         C_MOMENT     = C_LOAD+1,	// "MOMENT" User created Conc. moment. from Computer pack file (TIME X F-L)
         DEFL         = C_MOMENT+1,	// Deflection Load ...used for Creep calcs ...
         UNIF_PATTERN = DEFL + 1,	// Uniform Pattern Load used in Plan for 1 snow
+        // Read by the load list as a distribution of its own, beside UNIFORM and C_LOAD.
+        U_LOAD = UNIF_PATTERN + 1,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -116,7 +118,11 @@ namespace LormeNix.Loading
         LD_COMB = LR + 1,
         NBCC_LIVE = LD_COMB + 1,	// Load for floor vibration
         Soil = NBCC_LIVE + 1,	// Earth pressure load
-        MAXLOADSET = Soil + 1
+        MAXLOADSET = Soil + 1,
+        // Read by the load list (the top chord dead and live sets); after the count, so the
+        // stored sets keep their numbers.
+        TCDC = MAXLOADSET + 1,
+        TCLL = TCDC + 1
     };
     /// <stereotype>enum</stereotype>
     [Serializable]

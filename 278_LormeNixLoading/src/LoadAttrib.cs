@@ -85,7 +85,7 @@ namespace LormeNix.Loading
             this.LeftOrRight = Location.None;
             this.DlgBox = IncomingTrussMode.NONE_LOAD;
             this.Distrib = LoadDistribEnum.UNIFORM;
-            this.ChordName = ChordType.BottomChord;
+            this.ChordName = ChordType.CT_BOT_CHORD;
             this.ChordNo = -1;
             // A PanelName of 1 has only bit 0 set, which decodes to a None entry in
             // GetPanelLoadingTypeCollection.
@@ -568,7 +568,7 @@ namespace LormeNix.Loading
         /// <summary>True if it is load case and bottom chord.</summary>
         public bool IsManOnBottomChord {
             get {
-                if (this.loadSet != LoadSetEnum.LC || this.chordName != ChordType.BottomChord) 
+                if (this.loadSet != LoadSetEnum.LC || this.chordName != ChordType.CT_BOT_CHORD) 
                     return false;
                 else
                     return true;
@@ -595,7 +595,7 @@ namespace LormeNix.Loading
                 // Any distribution other than uniform, trapezoidal or uniform pattern counts as
                 // concentrated, including undefined values.
                 if (this.distrib != LoadDistribEnum.UNIFORM && 
-                    this.distrib != LoadDistribEnum.TRAPEZOIDAL &&
+                    this.distrib != LoadDistribEnum.TRAP &&
                     this.distrib != LoadDistribEnum.UNIF_PATTERN)
                     return true;
                 return false;
@@ -609,7 +609,7 @@ namespace LormeNix.Loading
                 // the distribution is uniform or trapezoidal.
                 double dev = Math.Abs(Math.Abs(this.val1) - Math.Abs(this.val2));
 
-                if (this.distrib == LoadDistribEnum.TRAPEZOIDAL || this.distrib == LoadDistribEnum.UNIFORM) {
+                if (this.distrib == LoadDistribEnum.TRAP || this.distrib == LoadDistribEnum.UNIFORM) {
                     if (dev < thousandthPound) {
                         return true;
                     } else {
@@ -687,7 +687,7 @@ namespace LormeNix.Loading
                 double returnVal;
 
                 switch (this.distrib) {
-                    case LoadDistribEnum.TRAPEZOIDAL:
+                    case LoadDistribEnum.TRAP:
                     case LoadDistribEnum.UNIFORM:
                         // The area of a trapezoid gives the resultant. Example: val1 = 10, val2 =
                         // 20 over begin 0 to end 12 gives 15 * 12 = 180. A negative span or
@@ -746,7 +746,7 @@ namespace LormeNix.Loading
                 double val2m = Math.Abs(this.val2);
 
                 // Only trapezoidal loads look at val2; every other distribution reports |val1|.
-                if (this.distrib == LoadDistribEnum.TRAPEZOIDAL) {
+                if (this.distrib == LoadDistribEnum.TRAP) {
                     return Math.Max(val1m, val2m);
                 } else {
                     return val1m;
@@ -761,7 +761,7 @@ namespace LormeNix.Loading
                 double val1m = Math.Abs(this.val1);
                 double val2m = Math.Abs(this.val2);
 
-                if (this.distrib == LoadDistribEnum.TRAPEZOIDAL) {
+                if (this.distrib == LoadDistribEnum.TRAP) {
                     return Math.Min(val1m, val2m);
                 } else {
                     return val1m;
@@ -813,44 +813,44 @@ namespace LormeNix.Loading
             // This is the reference collection holding only None. A load whose decoded panel types
             // equal it counts as having no panel name. The comparison uses
             // PanelLoadingTypeCollection's == operator.
-            PanelLoadingTypeCollection spePLTC = new PanelLoadingTypeCollection(LormeNix.Analogs.PanelLoadingType.None);
+            PanelLoadingTypeCollection spePLTC = new PanelLoadingTypeCollection(LormeNix.Analogs.PanelLoadingType.PLT_NULL);
             if (this.ChordNo == -1 &&
-                this.ChordName != ChordType.None &&
+                this.ChordName != ChordType.CT_NULL_CHORD &&
                 this.PanelNo == -1 &&
                 this.GetPanelLoadingTypeCollection() == spePLTC)
             {
                 return LoadingMethodEnum.CHORD_NAME;
             }
             else if (this.ChordNo != -1 &&
-                this.ChordName == ChordType.None &&
+                this.ChordName == ChordType.CT_NULL_CHORD &&
                 this.PanelNo == -1 &&
                 this.GetPanelLoadingTypeCollection() == spePLTC)
             {
                 return LoadingMethodEnum.CHORD_NUMBER;
             }
             else if (this.ChordNo == -1 &&
-                this.ChordName == ChordType.None &&
+                this.ChordName == ChordType.CT_NULL_CHORD &&
                 this.PanelNo == -1 &&
                 this.GetPanelLoadingTypeCollection() != spePLTC)
             {
                 return LoadingMethodEnum.PANEL_NAME;
             }
             else if (this.ChordNo == -1 &&
-                this.ChordName == ChordType.None &&
+                this.ChordName == ChordType.CT_NULL_CHORD &&
                 this.PanelNo != -1 &&
                 this.GetPanelLoadingTypeCollection() == spePLTC)
             {
                 return LoadingMethodEnum.PANEL_NUMBER;
             }
             else if (this.ChordNo == -1 &&
-                this.ChordName != ChordType.None &&
+                this.ChordName != ChordType.CT_NULL_CHORD &&
                 this.PanelNo == -1 &&
                 this.GetPanelLoadingTypeCollection() != spePLTC)
             {
                 return LoadingMethodEnum.CHORD_AND_PANEL_NAME;
             }
             else if (this.ChordNo != -1 &&
-                this.ChordName == ChordType.None &&
+                this.ChordName == ChordType.CT_NULL_CHORD &&
                 this.PanelNo == -1 &&
                 this.GetPanelLoadingTypeCollection() != spePLTC)
             {
@@ -1354,7 +1354,7 @@ namespace LormeNix.Loading
         /// </summary>
         public PanelLoadingTypeCollection GetPanelLoadingTypeCollection()
         {
-            PanelLoadingTypeCollection returnCollection = new PanelLoadingTypeCollection(LormeNix.Analogs.PanelLoadingType.None);
+            PanelLoadingTypeCollection returnCollection = new PanelLoadingTypeCollection(LormeNix.Analogs.PanelLoadingType.PLT_NULL);
             int maxLoad = 64;
             // The mask is shifted as a long so that bits 32 to 63 can be tested; an int shift
             // would wrap after 32.
@@ -1399,7 +1399,7 @@ namespace LormeNix.Loading
                     }
                     else
                     {
-                        returnCollection.Add(LormeNix.Analogs.PanelLoadingType.None);
+                        returnCollection.Add(LormeNix.Analogs.PanelLoadingType.PLT_NULL);
                     }
                 }
             }

@@ -296,7 +296,7 @@ namespace LormeNix.Loading
 
         public bool IsInstallationLoadCase
         {
-            get { return CheckType == CheckTypeEnum.INSTALLATION; }
+            get { return CheckType == CheckTypeEnum.INSTALLATION_CHK; }
         }
 
         /// <summary>

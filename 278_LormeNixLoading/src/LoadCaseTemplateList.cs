@@ -324,18 +324,18 @@ namespace LormeNix.Loading
 		public static CheckTypeEnum GetCheckTypeEnumForLoading(string s)
 		{
 			// Empty or unknown text maps to STRESS_AND_DEFLECTION.
-			var checkType = CheckTypeEnum.STRESS_AND_DEFLECTION;
+			var checkType = CheckTypeEnum.STRESS_AND_DEFL_CHK;
 			s = s.ToLower().Trim();
 			if (!string.IsNullOrEmpty(s))
 			{
 				if (s == "stress")
-					checkType = CheckTypeEnum.STRESS;
+					checkType = CheckTypeEnum.STRESS_CHK;
 				else if (s == "deflection")
-					checkType = CheckTypeEnum.DEFLECTION;
+					checkType = CheckTypeEnum.DEFL_CHK;
 				else if (s == "stress & deflection")
-					checkType = CheckTypeEnum.STRESS_AND_DEFLECTION;
+					checkType = CheckTypeEnum.STRESS_AND_DEFL_CHK;
 				else if (s == "installation")
-					checkType = CheckTypeEnum.INSTALLATION;
+					checkType = CheckTypeEnum.INSTALLATION_CHK;
 			}
 			return checkType;
 		}

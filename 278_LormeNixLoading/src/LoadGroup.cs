@@ -162,7 +162,7 @@ namespace LormeNix.Loading
             NumberOfHangers = 0;
             NumberOfHangersAuto = 0;
             Spacing = 24.0f;
-            ChordType = ChordType.CT_TOP;
+            ChordType = ChordType.CT_TOP_CHORD;
             IncomingTrussMode = IncomingTrussMode.NONE_LOAD;
             TrussStart = 0;
             TrussEnd = 0;
@@ -254,7 +254,7 @@ namespace LormeNix.Loading
         /// <returns></returns>
         public LormeNix.Pieces.TrussHorzDir GetTrussHorzDir()
         {
-            LormeNix.Pieces.TrussHorzDir dir = LormeNix.Pieces.TrussHorzDir.UNDEFINED;
+            LormeNix.Pieces.TrussHorzDir dir = LormeNix.Pieces.TrussHorzDir.None;
             if (LCArray.Count > 0)
             {
                 HangerLoadCase hLC = LCArray[0];
@@ -262,11 +262,11 @@ namespace LormeNix.Loading
                 {
                     if (hLC.LoadAttributeList[0].Apply == LoadAttribApplyEnum.OnTheFront)
                     {
-                        dir = LormeNix.Pieces.TrussHorzDir.LEFTHEAD;
+                        dir = LormeNix.Pieces.TrussHorzDir.Left;
                     }
                     else if (hLC.LoadAttributeList[0].Apply == LoadAttribApplyEnum.OnTheBack)
                     {
-                        dir = LormeNix.Pieces.TrussHorzDir.RIGHTHEAD;
+                        dir = LormeNix.Pieces.TrussHorzDir.Right;
                     }
                 }
             }

@@ -105,6 +105,9 @@ namespace LormeNix.Defaults
         _XDIR = 0,
         _YDIR = 1,
         _ALONG = 2,
+        // Read by the loading (part 278) under these names.
+        NULL_POSITION,
+        POSITIVEDIR,
     }
 
     /// <summary>

@@ -12,6 +12,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         BottomChordBottomChord = 1,
         TopChordBottomChord = 2,
         BottomChordTopChord = 3,
+        // Read by the girder load (part 278) under these names.
+        FrontGirder,
+        BothGirders,
+        BackGirder,
+        OnASpan,
     }
 
     /// <summary>
@@ -40,6 +45,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         CornerRafterConv = 2,
         [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_CornerFramingTypeCornerGirder)]
         CornerGirder = 3,
+        // Read by the girder load (part 278) under these names.
+        ASCE7Hip,
+        ACIPH,
+        ASCE7Regular,
+        ACIRegular,
     }
 
     public enum EndJackTypes
@@ -50,6 +60,10 @@ namespace LormeNix.BuildingCode.NorthAmerica
         PartialJack = 1,
         [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_EndJackTypeClosedJack)]
         ClosedJack = 2,
+        // Read by the girder load (part 278) under these names.
+        NoCollarsAtEnds,
+        CollarAtLeftEndOnly,
+        CollarAtRightEndOnly,
     }
 
     public enum FasciaBeamLocationTypes
@@ -73,6 +87,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
         BothSides = 2,
         [LocDisplayName(DisplayNameStrings.DisplayNameStringID.GirderLoadProps_LoadFromTypeTopEdge)]
         TopEdge = 3,
+        // Read by the girder load (part 278) under these names.
+        TrussTopChord,
+        Inhierit,
+        NonLivableRoof,
+        ScissorRoof,
     }
 
     public enum LoadTypeUnitEnum
