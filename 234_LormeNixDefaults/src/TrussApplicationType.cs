@@ -29,5 +29,7 @@ namespace LormeNix.Defaults
 		Truss,
 		Shedding,
 		StairCase,
+		// Read by the truss library (part 095) under this name.
+		FlatRoof,
 	}
 }

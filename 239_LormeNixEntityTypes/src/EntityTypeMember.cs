@@ -337,5 +337,8 @@ namespace LormeNix.EntityTypes
         // Read by part 280 under these names.
         Member,
         TrussSlackVertical,
+        // Read by the truss library (part 095) under these names.
+        Flat,
+        Gable,
     }
 }

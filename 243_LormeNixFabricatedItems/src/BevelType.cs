@@ -15,6 +15,10 @@ namespace LormeNix.FabricatedItems
 		StraightIn,
 		StraightOut,
 		// Read by part 280: a bevel cut by both of its lines.
-		DoubleLine
+		DoubleLine,
+		// Read by part 095: the end cut kinds it tells apart when a member's bevels leave it open.
+		Other,
+		Level,
+		Plumb
 	}
 }

@@ -42,5 +42,8 @@ namespace LormeNix.FabricatedItems
 		/// The member's outline.
 		/// </summary>
 		Polygon2D Polygon { get; }
+
+		// Read by the truss library (part 095) for the member's end cuts.
+		IEnumerable<IBevel> Bevels { get; }
 	}
 }

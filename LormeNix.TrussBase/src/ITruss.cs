@@ -52,5 +52,14 @@ namespace LormeNix.TrussBase
 		ITrussEndInformation RightEnd { get; }
 
 		ICuttingInformation CuttingInformation { get; }
+
+		// Read by the truss library (part 095): the truss id, girder flag, plies and spacing.
+		System.Guid ID { get; }
+
+		bool IsGirder { get; }
+
+		int Plies { get; }
+
+		float Center { get; }
 	}
 }

@@ -22,6 +22,11 @@ namespace LormeNix.TrussBase
 		/// The external connections of the truss in the given structure.
 		/// </summary>
 		IExternalConnections GetExternalConnections(Guid structureId);
+
+		// Read by the truss library (part 095): the left top and bottom chord pitches in degrees.
+		double LeftTopPitch { get; }
+
+		double LeftBottomPitch { get; }
 	}
 
 	/// <summary>

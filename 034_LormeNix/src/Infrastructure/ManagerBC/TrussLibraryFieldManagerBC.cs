@@ -5,7 +5,7 @@ using System.ComponentModel;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Libraries.BusinessEntities;
 using LormeNix.Libraries.BusinessLogic;
-using LormeNix.Libraries.Utilities.Resource;
+using static LormeNix.Libraries.Utilities.Resource;
 
 namespace LormeNix.Infrastructure.ManagerBC
 {

@@ -154,7 +154,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             // The file path is the label with a ".tre" extension under a leading backslash. Labels
             // are not cleaned here, so any path characters in the label pass through unchanged.
             string path = string.Format(@"\{0}.tre", trussToAdd.Label);
-            var results = TrussAPI.Instance.Write(WriteModes.Create, trussToAdd.ITruss_Stream, path, trussToAdd.TrussID);
+            var results = TrussAPI.Instance.Write(WriteModes.Insert, trussToAdd.ITruss_Stream, path, trussToAdd.TrussID);
 
             return results;
         }

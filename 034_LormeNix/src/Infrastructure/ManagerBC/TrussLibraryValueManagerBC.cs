@@ -24,7 +24,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
 		private static IEnumerable<TrussLibraryValue> GetAll(TransactionManager tm, Guid sourceBlockId)
 		{
-			return tm.ExecuteMethodInNonEntityBC<IEnumerable<TrussLibraryValue>, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetAllForBlock, sourceBlockId);
+			return tm.ExecuteMethodInNonEntityBC<IEnumerable<TrussLibraryValue>, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetAllTrussLibraryValues, sourceBlockId);
 		}
 
 		/// <summary>
@@ -74,7 +74,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 		public static Guid GetBlocksIdForLibrary(string libraryName)
 		{
 			var tm = TransactionManager.DefaultInstance;
-			return tm.ExecuteMethodInNonEntityBC<Guid, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetLibraryBlocksId, PropertyNameType.GuidID.GetGuid(), libraryName);
+			return tm.ExecuteMethodInNonEntityBC<Guid, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetBlocksIdForLibrary, PropertyNameType.GuidID.GetGuid(), libraryName);
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 		public static TrussLibraryValue GetValue(Guid trussLibraryFieldID, Guid sourceComponentFileID, Guid blocksID)
 		{
 			var tm = TransactionManager.DefaultInstance;
-			return tm.ExecuteMethodInNonEntityBC<TrussLibraryValue, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetValue, trussLibraryFieldID, sourceComponentFileID, blocksID);
+			return tm.ExecuteMethodInNonEntityBC<TrussLibraryValue, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetTrussLibraryValue, trussLibraryFieldID, sourceComponentFileID, blocksID);
 		}
 
 		/// <summary>
@@ -126,12 +126,12 @@ namespace LormeNix.Infrastructure.ManagerBC
 		/// <returns>The library settings that match the above requirements.</returns>
 		public static IEnumerable<TrussLibraryValue> FindAll(TransactionManager tm, Guid trussLibraryFieldID, object value, Guid blocksID)
 		{
-			return tm.ExecuteMethodInNonEntityBC<IEnumerable<TrussLibraryValue>, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.GetValueForBlockIdAndComponentFileId, trussLibraryFieldID, value, blocksID);
+			return tm.ExecuteMethodInNonEntityBC<IEnumerable<TrussLibraryValue>, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.FindAllTrussLibraryValues, trussLibraryFieldID, value, blocksID);
 		}
 
 		private static void Delete(TransactionManager tm, TrussLibraryValue trussLibraryValue)
 		{
-			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.DeleteNonEntity, trussLibraryValue);
+			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.DeleteTrussLibraryValue, trussLibraryValue);
 		}
 
 		/// <summary>
@@ -146,7 +146,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
 		private static void DeleteByComponentFile(TransactionManager tm, Guid componentFileID, Guid blocksID)
 		{
-			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.DeleteByComponentFile, componentFileID, blocksID);
+			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.DeleteTrussLibraryValuesForComponentFile, componentFileID, blocksID);
 		}
 
 		/// <summary>
@@ -175,7 +175,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 				throw new ArgumentNullException("truss");
 			}
 
-			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.UpdateOrInsertTrussLibraryValues, truss, trussStream, trussLibraryValues);
+			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.PutAllTrussLibraryValues, truss, trussStream, trussLibraryValues);
 		}
 
 		/// <summary>
@@ -190,7 +190,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 		private static void UpdateValue(TransactionManager tm, TrussLibraryValue newValue)
 		{
 			Delete(tm, newValue);
-			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.UpdateValue, newValue);
+			tm.ExecuteMethodInNonEntityBC<object, TrussLibraryValueBC>((Enum)TrussLibraryValueBC.CustomFunction.PutTrussLibraryValue, newValue);
 		}
 	}
 }

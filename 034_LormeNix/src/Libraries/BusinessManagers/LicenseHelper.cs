@@ -32,8 +32,8 @@ namespace LormeNix.Libraries.BusinessManagers
 			int nonce = 0;
 			LicenseArgs arglist = SuiteLicenseHelper.CreateLicenseArgs(featureID);
 			long hardcodeValue = withWarning
-				? AlmedexLicensing.CheckLormeNixSecurity(arglist, featureName, out nonce)
-				: AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(arglist, featureName, out nonce);
+				? AlmedexLicensing.CheckLormeNixSecurity(arglist, featureName, ref nonce)
+				: AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(arglist, featureName, ref nonce);
 			if (hardcodeValue != 0)
 			{
 				Random myRand = new Random(nonce);

@@ -211,7 +211,7 @@ namespace LormeNix.Libraries.BusinessLogic
 		public double DisplayLiveLoadRatio => this.liveLoadRatio;
 
 		private double liveLoadAbsolute;
-		[ExternalUnit(MeasurementType.Stress, "Medium")]
+		[ExternalUnit(MeasurementType.Pressure, "Medium")]
 		[DisplayName("Prop_LiveLoadAbsolute")]
 		[Description("Prop_LiveLoadAbsolute_Desc")]
 		public double DisplayLiveLoadAbsolute => this.liveLoadAbsolute;
@@ -226,7 +226,7 @@ namespace LormeNix.Libraries.BusinessLogic
 		public double DisplayTotalLoadRatio => this.totalLoadRatio;
 
 		private double totalLoadAbsolute;
-		[ExternalUnit(MeasurementType.Stress, "Medium")]
+		[ExternalUnit(MeasurementType.Pressure, "Medium")]
 		[DisplayName("Prop_TotalLoadAbsolute")]
 		[Description("Prop_TotalLoadAbsolute_Desc")]
 		public double DisplayTotalLoadAbsolute => this.totalLoadAbsolute;
@@ -290,7 +290,6 @@ namespace LormeNix.Libraries.BusinessLogic
 						return Resource.LoadingStandardType_SNOW_ASCE_10;
 					case LoadingStandardType.SNOW_ASCE_16:
 						return Resource.LoadingStandardType_SNOW_ASCE_16;
-					case LoadingStandardType.UNKNOWN:
 					default:
 						return Resource.Unknown;
 				}
@@ -309,7 +308,7 @@ namespace LormeNix.Libraries.BusinessLogic
 				// Unknown, not rejected.
 				switch ((LormeNix.Defaults.ExposureCategory)exposureCategory)
 				{
-					case LormeNix.Defaults.ExposureCategory.AboveTreeLine:
+					case LormeNix.Defaults.ExposureCategory.AboveTreeline:
 						return Resource.ExposureCategory_AboveTreeline;
 					case LormeNix.Defaults.ExposureCategory.AlaskaOpenField:
 						return Resource.ExposureCategory_AlaskaOpenField;
@@ -317,9 +316,9 @@ namespace LormeNix.Libraries.BusinessLogic
 						return Resource.ExposureCategory_FlatOpenTerrain;
 					case LormeNix.Defaults.ExposureCategory.ScatteredObstructions:
 						return Resource.ExposureCategory_ScatteredObstructions;
-					case LormeNix.Defaults.ExposureCategory.SnowOnly:
+					case LormeNix.Defaults.ExposureCategory.SnowLoadingOnly:
 						return Resource.ExposureCategory_SnowLoadingOnly;
-					case LormeNix.Defaults.ExposureCategory.Suburban:
+					case LormeNix.Defaults.ExposureCategory.SuburbanAreas:
 						return Resource.ExposureCategory_SuburbanAreas;
 					default:
 						return Resource.Unknown;
@@ -525,7 +524,7 @@ namespace LormeNix.Libraries.BusinessLogic
 		{
 			bool success = true;
 			string stringValue = libraryValue.StringValue;
-			PropertyTypes propertyType = libraryField.PropertyType;
+			PropertyTypes propertyType = libraryField.PropertyDataType;
 			PropertyNameType? type = libraryField.TrussLibraryFieldsId.GetPropertyNameType();
 			if (type == null)
 				success = false;

@@ -2,7 +2,7 @@ using LormeNix.EntityTypes;
 using LormeNix.FabricatedItems;
 using LormeNix.FabricatedItems.Interfaces;
 using LormeNix.Foundation.Units;
-using LormeNix.Foundation.Units.Constants;
+using static LormeNix.Foundation.Units.Constants;
 using LormeNix.Geometry;
 using LormeNix.Geometry.Utilities;
 using LormeNix.Integration.Utilities;
@@ -204,8 +204,7 @@ namespace LormeNix.Libraries.BusinessLogic
                         case Bearings.BearingLocation.Left:
                             loc -= brg.Size / (2f);
                             break;
-                        case Bearings.BearingLocation.None:
-                        case Bearings.BearingLocation.Neutral:
+                        case Bearings.BearingLocation.Middle:
                         default:
                             break;
                     }
@@ -394,7 +393,7 @@ namespace LormeNix.Libraries.BusinessLogic
                             // Only bottom chord points lower the minimum, while every member
                             // raises the maximum, so this measures from the lowest bottom chord
                             // point to the highest point of any member.
-                            if (m.DefaultEntityTypeMember == EntityTypeMember.BottomChord && pt.Y < min)
+                            if (m.EntityMemberType == EntityTypeMember.BottomChord && pt.Y < min)
                             {
                                 min = pt.Y;
                                 foundBottomChord = true;
@@ -623,7 +622,7 @@ namespace LormeNix.Libraries.BusinessLogic
                 {
                     // Returns the first matching member's material; when no member of that type
                     // exists the result is empty.
-                    if (m.DefaultEntityTypeMember == mbrType)
+                    if (m.EntityMemberType == mbrType)
                     {
                         return m.Material.Name;
                     }
@@ -671,9 +670,9 @@ namespace LormeNix.Libraries.BusinessLogic
                 {
                     if (member == null)
                         continue;
-                    switch (member.DefaultEntityTypeMember)
+                    switch (member.EntityMemberType)
                     {
-                        case EntityTypeMember.Default:
+                        case EntityTypeMember.None:
                             break;
                         case EntityTypeMember.Web:
                             continue;
@@ -790,7 +789,7 @@ namespace LormeNix.Libraries.BusinessLogic
                 {
                     var firstBtmLine = new Line2D(firstBtmSeg[0], firstBtmSeg[1]);
                     Point2D intersection = default(Point2D);
-                    if (LinearEntity2DUtils.IntersectWith(currLine, firstBtmLine, ref intersection))
+                    if (LinearEntity2DUtils.IntersectWith(currLine, firstBtmLine, out intersection))
                     {
                         var extendSeg = new LineSeg2D(intersection, currSeg.End);
                         // The extension is kept only when the intersection lies beyond the segment
@@ -806,7 +805,7 @@ namespace LormeNix.Libraries.BusinessLogic
                 {
                     var lastBtmLine = new Line2D(lastBtmSeg[0], lastBtmSeg[1]);
                     Point2D intersection = default(Point2D);
-                    if (LinearEntity2DUtils.IntersectWith(currLine, lastBtmLine, ref intersection))
+                    if (LinearEntity2DUtils.IntersectWith(currLine, lastBtmLine, out intersection))
                     {
                         var extendSeg = new LineSeg2D(currSeg.Start, intersection);
                         if (!LineSeg2DUtils.IsOn(currSeg, intersection) && Vector2DUtils.AreEqual(Vector2DUtils.Normal(currSeg.Direction()), Vector2DUtils.Normal(extendSeg.Direction())))
