@@ -33,5 +33,7 @@ namespace LormeNix.Defaults
 		RoofON,
 		InFill,
 		Wall,
+		// Read by the truss library (part 095) under this name.
+		FlatRoof,
 	}
 }

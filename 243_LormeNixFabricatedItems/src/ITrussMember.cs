@@ -44,5 +44,8 @@ namespace LormeNix.FabricatedItems
 		Polygon2D Polygon { get; }
 
 		bool IsOnFlat { get; }
+
+		// Read by the truss library (part 095) for the member's end cuts.
+		IEnumerable<IBevel> Bevels { get; }
 	}
 }
