@@ -48,6 +48,11 @@ namespace LormeNix.Persistence.Utilities
     /// <summary>
     /// Skip load cases
     /// </summary>
-	  LoadCases = 0x2
+	  LoadCases = 0x2,
+
+    /// <summary>
+    /// Skip components (read by the job conversion, part 287).
+    /// </summary>
+    Component = 0x4
 	}
 }

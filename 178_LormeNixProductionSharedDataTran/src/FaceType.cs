@@ -11,5 +11,14 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         Back,
         Top,
         Bottom,
+        Start,
+        End,
+        Near,
+        Far,
+        Center,
+        Both,
+        Rip,
+        LeftRip,
+        RightRip,
     }
 }

@@ -24,5 +24,6 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         public List<ObstructionDTO> ItemObstructions { get; set; }
         public List<AnnotationDTO> ItemAnnotations { get; set; }
         public List<FastenerSetDTO> Fasteners { get; set; }
+        public WorkUnits.ItemWorkUnitsDTO WorkUnits { get; set; }
     }
 }

@@ -25,6 +25,12 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         /// </summary>
         public Guid? ModelEntityPieceId { get; set; }
         public string Alias { get; set; }
+        /// <summary>
+        /// The management piece, passed on only when the management app sends the data.
+        /// </summary>
+        public long? ManagementPieceId { get; set; }
+        public bool IsLooseMember { get; set; }
+        public string UniqueShapeDescriptor { get; set; }
         public List<ObstructionDTO> Obstructions { get; set; }
     }
 }

@@ -8,6 +8,9 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         ForkGap,
         StackedPanel,
         DummyWall,
-        EmptyRow
+        EmptyRow,
+        Regular,
+        Clj,
+        Plj
     }
 }

@@ -6,6 +6,7 @@ namespace LormeNix.ProductionShared.DataTransferObjects
     public enum SenderApplication
     {
         Management,
+        ManagementApp = Management,
         Structure,
         MBA,
         PCL,

@@ -23,6 +23,7 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         /// </summary>
         public List<LateralBraceDTO> LateralBraces { get; set; } = new List<LateralBraceDTO>();
         public int Ply { get; set; }
+        public List<BearingDTO> Bearings { get; set; } = new List<BearingDTO>();
         public float Camber { get; set; }
         public float LeftOverhang { get; set; }
         public bool LeftTopChordOverhang { get; set; }

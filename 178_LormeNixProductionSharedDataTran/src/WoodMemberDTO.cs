@@ -35,5 +35,6 @@ namespace LormeNix.ProductionShared.DataTransferObjects
         /// </summary>
         public byte PosiStyle { get; set; }
         public bool IsPrecut { get; set; }
+        public List<ReductionDTO> Reductions { get; set; } = new List<ReductionDTO>();
     }
 }

@@ -3,5 +3,5 @@ namespace LormeNix.TrussHelper
     /// <summary>
     /// The reason for the brace.
     /// </summary>
-    public enum TrussBracedMemberType { ChordBrace, WebBrace }
+    public enum TrussBracedMemberType { ChordBrace, WebBrace, Web = WebBrace, TopChord = ChordBrace }
 }

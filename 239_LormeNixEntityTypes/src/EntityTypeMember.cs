@@ -337,5 +337,9 @@ namespace LormeNix.EntityTypes
         // Read by part 280 under these names.
         Member,
         TrussSlackVertical,
+        // Read by the job conversion (part 287) under these names.
+        WallLStripStud,
+        WallRStripStud,
+        CustomMember,
     }
 }

@@ -15,6 +15,9 @@ namespace LormeNix.FabricatedItems
 		StraightIn,
 		StraightOut,
 		// Read by part 280: a bevel cut by both of its lines.
-		DoubleLine
+		DoubleLine,
+		// Read by the job conversion (part 287): a bevel of two members meeting in a T, and its base.
+		T,
+		B
 	}
 }

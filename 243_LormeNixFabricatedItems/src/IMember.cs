@@ -10,6 +10,9 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IMember
 	{
+		// Read by the job conversion (part 287).
+		string InternalLabel { get; }
+
 		IEnumerable<INotch> Notches { get; }
 
 		Polygon2D Polygon { get; }

@@ -9,6 +9,7 @@ namespace LormeNix.FabricatedItems
 		/// Whether the member has a long bevel at the given edge and face, with its angle, offset
 		/// and display method.
 		/// </summary>
-		bool HasSpecifiedBevel(bool isBeveledAtBottom, bool isBeveledInFront, out float angle, out float offset, out BevelAngleDisplayMethod bevelAngleDisplayMethod);
+		bool HasBevel { get; }
+    bool HasSpecifiedBevel(bool isBeveledAtBottom, bool isBeveledInFront, out float angle, out float offset, out BevelAngleDisplayMethod bevelAngleDisplayMethod);
 	}
 }

@@ -8,5 +8,6 @@ namespace LormeNix.FabricatedItems
 	public interface INotch
 	{
 		Polygon2D Polygon { get; }
+    NotchType Type { get; }
 	}
 }

@@ -10,6 +10,12 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface ITrussMember : IMember
 	{
+		// Read by the job conversion (part 287).
+		string Label { get; }
+		string ExternalLabel { get; }
+		bool HasInfiniteEnd { get; }
+		IEnumerable<IBevel> Bevels { get; }
+
 		int PartNumber { get; }
 
 		IEnumerable<IMLine> MLine { get; }

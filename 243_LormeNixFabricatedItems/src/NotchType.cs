@@ -8,6 +8,12 @@ namespace LormeNix.FabricatedItems
 		None,
 		Birdsmouth,
 		Taper,
-		Butterfly
+		Butterfly,
+		// Read by the job conversion (part 287).
+		Notch,
+		Kerf,
+		Scarf,
+		SinglePly,
+		Fabricated
 	}
 }

@@ -44,6 +44,12 @@ namespace LormeNix.Foundation.PluginsAPI
 			Management = Programs,
 
 			/// <summary>
+			/// The current (program) directory and the suite's bin folder, as <see cref="Programs"/>.
+			/// </summary>
+			CurrentDirectory = Programs,
+			SuiteBin = Programs,
+
+			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
 			/// </summary>
 			AddInsAndPrograms = AddIns | Programs,

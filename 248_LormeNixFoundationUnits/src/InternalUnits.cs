@@ -9,6 +9,7 @@ namespace LormeNix.Foundation.Units
         Metric = 0x1,
 
         /// <summary>Another name that callers use for the imperial units.</summary>
-        English = Imperial
+        English = Imperial,
+        Inches = Imperial
     }
 }

@@ -43,6 +43,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("in³")]
         [ConversionFactor(61023.744094732284)]
         Inch3,
+        [UnitSymbol("in³")]
+        [ConversionFactor(61023.744094732284)]
+        CubicInches,
         [UnitSymbol("m³")]
         [ConversionFactor(1)]
         Metre3,

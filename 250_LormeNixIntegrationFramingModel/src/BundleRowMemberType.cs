@@ -7,6 +7,10 @@ namespace LormeNix.Integration.FramingModel
     {
         ForkGap,
         StackedPanel,
-        DummyWall
+        DummyWall,
+        // Read by the job conversion (part 287).
+        Regular,
+        Clj,
+        Plj
     }
 }

@@ -16,6 +16,11 @@ namespace LormeNix.Integration.FramingModel
         private List<BribeLio> levels = new List<BribeLio>();
         private List<BribeLio> excludedLevels = new List<BribeLio>();
 
+        /// <summary>
+        /// The delivery bundles of the model, in their sequence.
+        /// </summary>
+        public List<IFramingBundle> DeliveryBundles { get; } = new List<IFramingBundle>();
+
         #region IFramingModel Members
 
         public IEnumerable<BribeLio> Levels

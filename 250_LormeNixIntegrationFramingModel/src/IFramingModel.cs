@@ -15,6 +15,7 @@ namespace LormeNix.Integration.FramingModel
         IGroup DeliveryGroup { get; }
         IGroup ReleaseGroup { get; }
         IGroup BandingGroup { get; }
+        List<IFramingBundle> DeliveryBundles { get; }
         IGroup MasterVariantGroup { get; }
         IGroup ModelOnlyGroup { get; }
         IGroup NonModelGroup { get; }

@@ -10,6 +10,9 @@ namespace LormeNix.Integration.FramingModel
     public interface IWoodWall : IWall, IModelEntityItem, IEntityItem
     {
         float Height { get; }
+        // Read by the job conversion (part 287).
+        string LevelName { get; }
+        float FirstStudLocation { get; }
         float Weight { get; }
         string WallTypeName { get; }
         bool IsPanelized { get; }

@@ -5,5 +5,7 @@ namespace LormeNix.Integration.FramingModel
 	/// </summary>
 	public interface IWoodWallAreaMemberPiece
 	{
+		LormeNix.Geometry.Polygon2D Polygon { get; }
+		string ConsolidatedMemberLabel { get; }
 	}
 }

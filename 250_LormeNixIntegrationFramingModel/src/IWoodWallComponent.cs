@@ -9,6 +9,11 @@ namespace LormeNix.Integration.FramingModel
     public interface IWoodWallComponent : IModelEntityItem, IEntityItem
     {
         WoodWallComponentType ComponentType { get; }
+        // Edge hold-backs of a sheathing zone, read by the job conversion (part 287).
+        float BottomEdgeHoldBack { get; }
+        float LeftEdgeHoldBack { get; }
+        float RightEdgeHoldBack { get; }
+        float TopEdgeHoldBack { get; }
         float OverallWidth { get; }
         float OverallHeight { get; }
         bool SavedAsOpening { get; }

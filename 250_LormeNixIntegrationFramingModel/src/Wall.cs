@@ -55,6 +55,12 @@ namespace LormeNix.Integration.FramingModel
     [Serializable()]
     public class WoodWall : Wall, IWoodWall
     {
+        /// <summary>
+        /// The name of the level the wall stands on, and where its first stud sits.
+        /// </summary>
+        public string LevelName { get; set; }
+        public float FirstStudLocation { get; set; }
+
         #region IWallComponent
 
         public float Height

@@ -26,7 +26,10 @@ namespace LormeNix.Integration.FramingModel
         StripBracing,
         CavityFiller,
         Custom,
-        SillPlates
+        SillPlates,
+        // The names the job conversion (part 287) reads them by.
+        SheathingZone = Sheathing,
+        Roughopening = OpeningAssembly
     }
 
 }

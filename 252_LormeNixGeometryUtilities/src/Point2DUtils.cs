@@ -347,7 +347,7 @@ namespace LormeNix.Geometry.Utilities
 			return (float) nAngle;
 		}
 
-		public static Point2D? IntersectLines(Line ln_1, Line ln_2)
+		public static Point2D? IntersectLines(this Line ln_1, Line ln_2)
 		{
 			Point2D pt;
 
@@ -489,7 +489,7 @@ namespace LormeNix.Geometry.Utilities
 		/// offset is not used. The result is null when either argument is null or the lines do not
 		/// meet.
 		/// </summary>
-		public static Point2D? ProjectPoint(Line projLine, Point2D point, float offset)
+		public static Point2D? ProjectPoint(this Line projLine, Point2D point, float offset = 0F)
 		{
 			Point2D? projPoint = null;
 

@@ -302,7 +302,7 @@ namespace LormeNix.Geometry.Utilities
             return true;
         }
 
-        public static void RotatePolygonAboutPoint(Polygon2D currentPolygon, Point2D CenterPoint, float Angle)
+        public static void RotatePolygonAboutPoint(this Polygon2D currentPolygon, Point2D CenterPoint, float Angle)
         {
             // Rotate polygon about point
             float cosAngle = (float)Math.Cos(Angle);
@@ -1437,7 +1437,7 @@ namespace LormeNix.Geometry.Utilities
             return ((iX % 2) == 1);
         }
 
-        public static Rect2D GetRect2D(Polygon2D fpoly, float fBorder)
+        public static Rect2D GetRect2D(this Polygon2D fpoly, float fBorder = 0.0f)
         {
             Rect2D pfrect = new Rect2D();
 

@@ -10,6 +10,7 @@ namespace LormeNix.Geometry.Utilities
 		//Orientation of a Polygone
 		//  - If seen from above: Clockwise = 0 ; Counter-Clockwise = 1
 		Clockwise = 0,
-		CounterClockwise = 1
+		CounterClockwise = 1,
+		ClockWise = Clockwise
 	}
 }

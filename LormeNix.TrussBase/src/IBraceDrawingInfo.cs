@@ -5,5 +5,6 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface IBraceDrawingInfo
 	{
+		LormeNix.Geometry.Polygon2D DrawingPolygon { get; }
 	}
 }

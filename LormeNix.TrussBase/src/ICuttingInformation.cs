@@ -8,5 +8,8 @@ namespace LormeNix.TrussBase
 	public interface ICuttingInformation
 	{
 		IStubData StubData { get; }
+		double AtticRoomWidth { get; }
+		double AtticRoomHeight { get; }
+		double StudSpacing { get; }
 	}
 }

@@ -5,5 +5,6 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface IPlatedConnections
 	{
+		System.Collections.Generic.IEnumerable<LormeNix.Pieces.IPlatedConnection> AllPieces();
 	}
 }

@@ -52,5 +52,8 @@ namespace LormeNix.TrussBase
 		ITrussEndInformation RightEnd { get; }
 
 		ICuttingInformation CuttingInformation { get; }
+		// Read by the job conversion (part 287).
+		System.Guid EntityTypeId { get; }
+		int NumberOfSplices { get; }
 	}
 }

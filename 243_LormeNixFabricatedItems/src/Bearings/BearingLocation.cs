@@ -8,6 +8,10 @@ namespace LormeNix.Bearings
   {
     Middle = 0,
     Left = 1,
-    Right = 2
+    Right = 2,
+    // Read by the job conversion (part 287).
+    Center = Middle,
+    TopChordOnly = 3,
+    BottomChordOnly = 4
   }
 }

@@ -6,5 +6,8 @@ namespace LormeNix.Bearings
   /// </summary>
   public enum BearingSymbolTypeEnum
   {
+    // Read by the job conversion (part 287), in BearingSymbol's order from Plate.
+    SymbolA, SymbolB, SymbolC, SymbolD, SymbolE, SymbolF, SymbolG, SymbolH, SymbolI, SymbolJ,
+    SymbolK, SymbolL, SymbolM, SymbolN, SymbolO, SymbolP, SymbolQ, SymbolR, SymbolS, SymbolT
   }
 }

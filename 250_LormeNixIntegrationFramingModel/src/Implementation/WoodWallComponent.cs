@@ -17,6 +17,11 @@ namespace LormeNix.Integration.FramingModel.Implementation
     {
         private WoodWallComponentType _componentType;
 
+        public float BottomEdgeHoldBack { get; set; }
+        public float LeftEdgeHoldBack { get; set; }
+        public float RightEdgeHoldBack { get; set; }
+        public float TopEdgeHoldBack { get; set; }
+
         public WoodWallComponentType ComponentType
         {
             get { return _componentType; }
