@@ -52,14 +52,13 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 return false;
             }
 
-            // These are only written by the helper call. The zero starting values satisfy C#
-            // definite assignment for ref arguments.
+            // These are only written by the helper call.
             double endAngle1 = 0, endAngle2 = 0, endOffset1 = 0, endOffset2 = 0;
             BevelType bevelType = default;
             // The second bevel set returned by the helper is not compared.
             double ignored1 = 0, ignored2 = 0, ignored3 = 0, ignored4 = 0;
             BevelType ignoredType = default;
-            helper.GetMemberSimpleBevelInformation(truss, member, ref endAngle1, ref endAngle2, ref endOffset1, ref endOffset2, ref bevelType, ref ignored1, ref ignored2, ref ignored3, ref ignored4, ref ignoredType);
+            helper.GetMemberSimpleBevelInformation(truss, member, out endAngle1, out endAngle2, out endOffset1, out endOffset2, out bevelType, out ignored1, out ignored2, out ignored3, out ignored4, out ignoredType);
             // The bevel counts as left only when its type, both angles and both offsets match the
             // helper's first bevel set within tolerance. Any mismatch gives false.
             return
@@ -137,21 +136,21 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
             {
                 // The checks go in a fixed order: top first, then bottom. The first specified
                 // combination wins, and the rest are ignored.
-                if (longBevel.HasSpecifiedBevel(true, true, ref mitreAngle, ref bevelOffset, ref displayMethod))
+                if (longBevel.HasSpecifiedBevel(true, true, out mitreAngle, out bevelOffset, out displayMethod))
                 {
                     return Helper.CreateCutDTO(FaceType.Top, 0, Helper.ConvertLength(bevelOffset), 0, -mitreAngle, memberDTO.Width);
                 }
-                if (longBevel.HasSpecifiedBevel(true, false, ref mitreAngle, ref bevelOffset, ref displayMethod))
+                if (longBevel.HasSpecifiedBevel(true, false, out mitreAngle, out bevelOffset, out displayMethod))
                 {
                     // In this orientation the offset is measured from the opposite face, so it is
                     // subtracted from the thickness and the angle keeps its sign.
                     return Helper.CreateCutDTO(FaceType.Top, 0, memberDTO.Thickness - Helper.ConvertLength(bevelOffset), 0, mitreAngle, memberDTO.Width);
                 }
-                if (longBevel.HasSpecifiedBevel(false, true, ref mitreAngle, ref bevelOffset, ref displayMethod))
+                if (longBevel.HasSpecifiedBevel(false, true, out mitreAngle, out bevelOffset, out displayMethod))
                 {
                     return Helper.CreateCutDTO(FaceType.Bottom, 0, Helper.ConvertLength(bevelOffset), 0, -mitreAngle, memberDTO.Width);
                 }
-                if (longBevel.HasSpecifiedBevel(false, false, ref mitreAngle, ref bevelOffset, ref displayMethod))
+                if (longBevel.HasSpecifiedBevel(false, false, out mitreAngle, out bevelOffset, out displayMethod))
                 {
                     return Helper.CreateCutDTO(FaceType.Bottom, 0, memberDTO.Thickness - Helper.ConvertLength(bevelOffset), 0, mitreAngle, memberDTO.Width);
                 }

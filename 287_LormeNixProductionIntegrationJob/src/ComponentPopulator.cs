@@ -19,6 +19,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
     using TrussBase;
     using TrussHelper;
     using Foundation.Units;
+    using IHasThickness = Materials.ModelAccess.Interface.IHasThickness;
 
     public class ComponentPopulator : IComponentPopulator
     {
@@ -94,7 +95,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 
                 Polygon2D polygonImperial = default;
                 PosiStyle posiStyle = default;
-                trussHelper.GetMemberPolygonAndPosiStrutInfo(member, ref polygonImperial, ref posiStyle);
+                trussHelper.GetMemberPolygonAndPosiStrutInfo(member, out polygonImperial, out posiStyle);
 
                 // A non-zero posi style marks a posi-strut. Its outline comes from the helper, not
                 // the reoriented polygon, and it gets no type, alias, cuts or side lengths.
@@ -207,7 +208,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 {
                     PosiStyle posiStyle = default;
                     Polygon2D polygonImperial = default;
-                    trussHelper.GetMemberPolygonAndPosiStrutInfo(member, ref polygonImperial, ref posiStyle);
+                    trussHelper.GetMemberPolygonAndPosiStrutInfo(member, out polygonImperial, out posiStyle);
 
                     if (posiStyle != 0)
                     {
@@ -986,6 +987,36 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
             return cuts;
         }
         
+        public void PopulateWoodMemberWithMaterialProperties(IMaterial material, WoodMemberDTO memberDTO, PieceData pieceData)
+        {
+            PopulateMaterialProperties(material, memberDTO, pieceData);
+        }
+
+        /// <summary>
+        /// Fills what the piece left empty (name, thickness, width) from the material.
+        /// </summary>
+        public void PopulateMemberWithMaterialProperties(IMaterial material, MemberDTO memberDTO)
+        {
+            if (material == null)
+            {
+                return;
+            }
+
+            memberDTO.MaterialId = memberDTO.MaterialId ?? material.Id;
+            if (string.IsNullOrWhiteSpace(memberDTO.MaterialName))
+            {
+                memberDTO.MaterialName = material.Name;
+            }
+            if (memberDTO.Thickness == 0 && material is IHasDepth hasDepth)
+            {
+                memberDTO.Thickness = Helper.ConvertLength(hasDepth.Depth);
+            }
+            if (memberDTO.Width == 0 && material is IHasWidth hasWidth)
+            {
+                memberDTO.Width = Helper.ConvertLength(hasWidth.Width);
+            }
+        }
+
         private static void PopulateMaterialProperties(IMaterial imat, WoodMemberDTO memberDTO, PieceData pieceData)
         {
             // Nothing is set when there is neither material nor piece data. Otherwise the

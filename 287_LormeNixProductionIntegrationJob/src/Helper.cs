@@ -231,6 +231,11 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 : number;
         }
 
+        public static float ConvertLength(double number)
+        {
+            return ConvertLength((float)number);
+        }
+
         /// <summary>
         /// Weight conversion from Kilogram to Pound
         /// </summary>

@@ -26,6 +26,8 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
         /// Appends converted pieces to memberDTOs. The transformer keeps a component only if this
         /// call adds at least one member.
         /// </summary>
+        void PopulateWoodMemberWithMaterialProperties(MaterialManagement.BusinessInterfaces.IMaterial material, WoodMemberDTO memberDTO, ManagementApp.Interfaces.Production.PieceData pieceData);
+        void PopulateMemberWithMaterialProperties(MaterialManagement.BusinessInterfaces.IMaterial material, MemberDTO memberDTO);
         void PopulateWallMembers(IEnumerable<FabricatedItems.IPiece> pieces, List<MemberDTO> memberDTOs, IEnumerable<ManagementApp.Interfaces.Production.PieceData> pieceDataList, SenderApplication senderApplication);
     }
 }

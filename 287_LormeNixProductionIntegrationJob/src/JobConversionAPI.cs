@@ -57,7 +57,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 
             // With no file or no model app, modelInfo stays null; groups are still built from the
             // production data alone, and no bundle or model items are attached.
-            IModelInfo modelInfo = FileExists(modelFilePath) ? modelApplication?.GetModelInfo(modelFilePath, isRawModel: false, args) : null;
+            IModelInfo modelInfo = FileExists(modelFilePath) ? modelApplication?.GetModelInfo(modelFilePath, false, args) : null;
             var extension = Path.GetExtension(modelFilePath);
             // A path without an extension is taken to be the model directory itself; otherwise its
             // parent directory is used to find the .tre files.

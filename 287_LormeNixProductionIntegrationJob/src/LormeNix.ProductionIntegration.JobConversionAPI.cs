@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BearingSymbol = LormeNix.ProductionShared.DataTransferObjects.BearingSymbol;
 
 namespace LormeNix.ProductionIntegration.JobConversionAPI
 {
@@ -56,7 +57,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 				IMaterial material4 = null;
 				// The first two materials feed the top and bottom chord sizes; a non-lumber
 				// material leaves the size empty.
-				trussHelper.GetCommonMaterials(truss2, ref material, ref material2, ref material3, ref material4);
+				trussHelper.GetCommonMaterials(truss2, out material, out material2, out material3, out material4);
 				Helper.DebugLog("==================\nRoofTruss:\t" + itemData.Name);
 				RoofTrussDTO roofTrussDTO = new RoofTrussDTO
 				{
