@@ -340,5 +340,9 @@ namespace LormeNix.EntityTypes
         // Read by the truss library (part 095) under these names.
         Flat,
         Gable,
+        // Read by the job conversion (part 287) under these names.
+        WallLStripStud,
+        WallRStripStud,
+        CustomMember,
     }
 }

@@ -19,6 +19,9 @@ namespace LormeNix.FabricatedItems
 		// Read by part 095: the end cut kinds it tells apart when a member's bevels leave it open.
 		Other,
 		Level,
-		Plumb
+		Plumb,
+		// Read by the job conversion (part 287): a bevel of two members meeting in a T, and its base.
+		T,
+		B
 	}
 }

@@ -61,5 +61,9 @@ namespace LormeNix.TrussBase
 		int Plies { get; }
 
 		float Center { get; }
+
+		// Read by the job conversion (part 287).
+		System.Guid EntityTypeId { get; }
+		int NumberOfSplices { get; }
 	}
 }

@@ -13,5 +13,8 @@ namespace LormeNix.Bearings
     Pad,
     Veneer__Bearing_Sw_,
     Hold_Down_Bearing_Sw_,
+    // Read by the job conversion (part 287), in BearingSymbol's order from Plate.
+    SymbolA, SymbolB, SymbolC, SymbolD, SymbolE, SymbolF, SymbolG, SymbolH, SymbolI, SymbolJ,
+    SymbolK, SymbolL, SymbolM, SymbolN, SymbolO, SymbolP, SymbolQ, SymbolR, SymbolS, SymbolT
   }
 }
