@@ -50,8 +50,5 @@ namespace LormeNix.FabricatedItems
 		Polygon2D Polygon { get; }
 
 		bool IsOnFlat { get; }
-
-		// Read by the truss library (part 095) for the member's end cuts.
-		IEnumerable<IBevel> Bevels { get; }
 	}
 }
