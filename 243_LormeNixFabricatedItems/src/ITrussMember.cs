@@ -10,7 +10,7 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface ITrussMember : IMember
 	{
-		// Read by the job conversion (part 287).
+		// Read by the job conversion (part 287); the bevels also by the truss library (part 095).
 		string Label { get; }
 		string ExternalLabel { get; }
 		bool HasInfiniteEnd { get; }

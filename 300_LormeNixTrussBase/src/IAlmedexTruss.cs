@@ -11,6 +11,7 @@ namespace LormeNix.TrussBase
     {
         IAlmedexTrussDefaults Defaults { get; }
         new string Name { get; }
+        new Guid EntityTypeId { get; }
         int Plies { get; }
         float TopChordPitch { get; }
     }
