@@ -6,18 +6,8 @@ using System.Linq;
 using System.Windows;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessManagers;
-using LormeNix.Common.BusinessManagers.Structures;
-using LormeNix.Common.BusinessManagers.StructureWithComponents;
-using LormeNix.Common.BusinessEntities.Perspective;
-using LormeNix.Common.BusinessEntities.Specifications;
-using LormeNix.Common.BusinessManagers.Codes;
-using LormeNix.Common.BusinessManagers.Defaults;
-using LormeNix.Common.BusinessManagers.UserSettings;
-using LormeNix.Common.BusinessManagers.WebServices;
 using LormeNix.Common.UI.Services;
 using LormeNix.Defaults.Interfaces;
-using LormeNix.Foundation.BaseTypes.UI.WPF;
-using LormeNix.Foundation.PlugIns.UI;
 using LormeNix.Foundation.PluginsAPI;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.Utilities.Comparers;
@@ -30,31 +20,15 @@ using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using LormeNix.ProjectManagement.BusinessEntities.Shipment;
-using LormeNix.ProjectManagement.BusinessManagers.Detailing;
-using LormeNix.ProjectManagement.BusinessManagers.Groups;
-using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
-using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
-using LormeNix.ProjectManagement.BusinessManagers.Shipment;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.CustomReportItems;
 using LormeNix.Reporting.ReportEngine.Integration;
-using operationsloggingconstants = LormeNix.ProjectManagement.OperationsLogging.LoggingConstants;
-using LormeNix.ProjectManagement.OperationsLogging.EntityActivity.ProductionSort;
-using LormeNix.ProjectManagement.OperationsLogging.EntityActivity.DeliverySort;
-using LormeNix.ProjectManagement.OperationsLogging.EntityActivity.Detailing;
 using LormeNix.Infrastructure.LogonComponent;
-using LormeNix.ProjectManagement.UI.DesignEngineIntegration.GenerationInstanceProcessor;
 
 using SettingsHelper = LormeNix.Reporting.ReportEngine.CustomReportItems.CriSettingsHelper;
 
-using Reports = LormeNix.Common.BusinessManagers.Reports;
-using LormeNix.ProjectManagement.UI.SelectDatalogger;
-using LormeNix.Common.BusinessEntities.Competitor;
-using LormeNix.Common.BusinessManagers.Competitor;
-using LormeNix.ProjectManagement.BusinessEntities.Datalogger;
 
 #endregion
 

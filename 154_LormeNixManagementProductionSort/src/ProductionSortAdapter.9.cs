@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
 using LormeNix.Common.UI.Services;
