@@ -5,6 +5,8 @@ using LormeNix.Infrastructure.ManagerBC.Exceptions;
 using LormeNix.Management.ProductionSortAdapter.Properties;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessManagers;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine.CustomReportItems;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
 using System;

@@ -14,6 +14,9 @@ using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.Production;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
@@ -92,6 +95,20 @@ namespace LormeNix.Management.ProductionSortAdapter
             {
                 var igNameString = string.Format("{0} - {1} #{2}", Resource.InvoiceGroup_DisplayName, Resource.ReferencePropertyName, invoiceGroup.Reference);
                 AddEntityLock(invoiceGroup, igNameString, entityLocks, ref lockSuccessful);
+            }
+        }
+
+        /// <summary>
+        /// As above with no invoice group; a production group that is given is locked after all
+        /// the others.
+        /// </summary>
+        private void LockOrderTransactionAndAllProductionGroups(OrderTransaction orderTransaction, Structure structure, Group pg, List<EntityLock> entityLocks, ref bool lockSuccessful)
+        {
+            LockOrderTransactionAndAllProductionGroups(orderTransaction, structure, (InvoiceGroup)null, entityLocks, ref lockSuccessful);
+            if (lockSuccessful && pg != null)
+            {
+                var pgNameString = string.Format("{0} - {1} #{2}", Resource.Structure_ProductionGroup_DisplayName, Resource.ReferencePropertyName, pg.Reference);
+                AddEntityLock(pg, pgNameString, entityLocks, ref lockSuccessful);
             }
         }
 

@@ -20,6 +20,10 @@ using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using LormeNix.ProjectManagement.BusinessEntities.Sorting;
 using LormeNix.ProjectManagement.BusinessManagers;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.Sorting;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.DataContext;
@@ -60,7 +64,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (dcPart?.ContextType != DataContextType.Item) return null;
 
             var dbid = GetAndValidateContextId(dcPart, out var dataContextType);
-            if (dataContextType != null && dataContextType != CommonBusinessObjectType.ItemGroup) return null;
+            if (dataContextType != null && dataContextType != CommonBusinessObjectType.Item) return null;
             if (dbid == null) return null;
 
             // Only entries of type Item are matched, so pieces with the same database id are
@@ -82,7 +86,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (dcPart?.ContextType != DataContextType.ProductionGroup) return null;
 
             var dbid = GetAndValidateContextId(dcPart, out var dataContextType);
-            if (dataContextType != null && dataContextType != CommonBusinessObjectType.Production) return null;
+            if (dataContextType != null && dataContextType != CommonBusinessObjectType.ProductionGroup) return null;
             if (dbid == null) return null;
 
             var cache = EntityCacheFactory.Instance.GetCache<StructureProductionGroup>();
@@ -93,7 +97,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (productionGroup == null)
             {
                 //We dint find the group in the cache, bring it there and get the production group from there.
-                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.StructureProduction);
+                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.StructureProductionGroup);
 
                 // The return value is ignored. Loading the order transaction is expected to fill
                 // the group cache, which is then searched again. If that does not happen, null is
@@ -110,7 +114,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (dcPart?.ContextType != DataContextType.DeliveryGroup) return null;
 
             var dbid = GetAndValidateContextId(dcPart, out var dataContextType);
-            if (dataContextType != null && dataContextType != CommonBusinessObjectType.Delivery) return null;
+            if (dataContextType != null && dataContextType != CommonBusinessObjectType.DeliveryGroup) return null;
             if (dbid == null) return null;
 
             var cache = EntityCacheFactory.Instance.GetCache<StructureDeliveryGroup>();
@@ -121,7 +125,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (deliveryGroup == null)
             {
                 //We dint find the group in the cache, bring it there and get the delivery group from there.
-                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.StructureDelivery);
+                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.StructureDeliveryGroup);
 
                 // Same as for production groups: the order transaction is loaded so the delivery
                 // group appears in the cache.
@@ -164,7 +168,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (dcPart?.ContextType != DataContextType.InvoiceGroup) return null;
 
             var dbid = GetAndValidateContextId(dcPart, out var dataContextType);
-            if (dataContextType != null && dataContextType != CommonBusinessObjectType.Invoice) return null;
+            if (dataContextType != null && dataContextType != CommonBusinessObjectType.InvoiceGroup) return null;
             if (dbid == null) return null;
 
             var cache = EntityCacheFactory.Instance.GetCache<InvoiceGroup>();
@@ -175,7 +179,7 @@ namespace LormeNix.Management.ProductionSortAdapter
             if (invoiceGroup == null)
             {
                 //We dint find the group in the cache, bring it there and get the invoice group from there.
-                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.Invoice);
+                var orderTransactionId = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().GetOtDatabaseIdOfGroup(dbid.Value, GroupType.InvoiceGroup);
 
                 // Same as for production groups: the invoice group is found again in the cache
                 // after its order transaction is loaded.
@@ -345,7 +349,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 // Items that cannot be loaded or that match the exclusion list by Guid are
                 // skipped. The long part of each exclusion pair is not used here.
                 if (item == null || exIds.Contains(item.Id)) continue;
-                AddItemToSortList(entitiesToSort, separateTrussRuns, item, itemQuantity: entry.Value, parentDcPart: dcPart, linkedStructure: structure);
+                AddItemToSortList(entitiesToSort, separateTrussRuns, item, null, entry.Value, dcPart, structure, string.Empty);
             }
         }
 

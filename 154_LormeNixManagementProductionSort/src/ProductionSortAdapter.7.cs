@@ -10,6 +10,8 @@ using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
+using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
@@ -165,7 +167,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromSingleItem(LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Item singleItem, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.ProductionGroupItem));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Item));
             if (facilityProductionScheduleTp == null)
                 return;
             // The date is taken from the item first, then the current structure, then the order
@@ -177,7 +179,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromProductionGroup(StructureProductionGroup prodGroup, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.ProductionGroup));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.StructureProductionGroup));
             if (facilityProductionScheduleTp == null)
                 return;
             // The same fallback applies as for single items: production group, then structure,
@@ -189,7 +191,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromDeliveryGroup(StructureDeliveryGroup delGroup, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Delivery));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.StructureDeliveryGroup));
             if (facilityProductionScheduleTp == null)
                 return;
             // Delivery groups fall back the same way to the structure and then the order
@@ -201,7 +203,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromBandingPack(BandingPack bandingPack, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Banding));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.BandingPack));
             if (facilityProductionScheduleTp == null)
                 return;
             // Banding packs fall back the same way to the structure and then the order

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
 using LormeNix.Common.UI.Services;
@@ -203,16 +204,16 @@ namespace LormeNix.Management.ProductionSortAdapter
                             ConfigureNoSetCombiningForSortedProductionEntity(realEntity);
                             continue;
 
-                        case EntitySetType.Hip:
-                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.Hip, combiningGroupSettings.HipSetCombination, combiningGroupSettings.HipSetEntityTypes);
+                        case EntitySetType.HipSet:
+                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.HipSet, combiningGroupSettings.HipSetCombination, combiningGroupSettings.HipSetEntityTypes);
                             continue;
 
-                        case EntitySetType.Valley:
-                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.Valley, combiningGroupSettings.ValleySetCombination, combiningGroupSettings.ValleySetEntityTypes);
+                        case EntitySetType.ValleySet:
+                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.ValleySet, combiningGroupSettings.ValleySetCombination, combiningGroupSettings.ValleySetEntityTypes);
                             continue;
 
-                        case EntitySetType.GableEnd:
-                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.GableEnd, combiningGroupSettings.GableEndCombination, combiningGroupSettings.GableEndEntityTypes);
+                        case EntitySetType.GableSet:
+                            ApplySetCombiningOptionsToSortedProductionEntity(group, realEntity, componentItem, EntitySetType.GableSet, combiningGroupSettings.GableEndCombination, combiningGroupSettings.GableEndEntityTypes);
                             continue;
 
                         default:

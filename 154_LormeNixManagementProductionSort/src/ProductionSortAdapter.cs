@@ -17,6 +17,8 @@ using LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.CustomReportItems;
 using LormeNix.Reporting.ReportEngine.DataContext;

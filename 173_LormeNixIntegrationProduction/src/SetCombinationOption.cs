@@ -7,6 +7,9 @@ namespace LormeNix.Integration.Production
     {
         None = 0,
         Separate = 1,
-        Combined = 2
+        Combined = 2,
+        // The set combinations that the production sort adapter (part 154) reads; appended.
+        Truss = 3,
+        Group = 4
     }
 }

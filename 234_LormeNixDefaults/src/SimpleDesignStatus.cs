@@ -24,6 +24,8 @@ namespace LormeNix.Defaults
 		/// <summary>Status-Not Certified. Please choose Certify option to perform truss design.</summary>
 		NonCertified = 5,
 		/// <summary>No status: the model gives none for the item.</summary>
-		None = 6
+		None = 6,
+		/// <summary>An item not used in the design (part 154 leaves it out of the sort); appended.</summary>
+		Unused = 7
 	}
 }

@@ -120,11 +120,20 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         /// <summary>
+        /// One try for the lock operation (an exclusive write lock is an edit lock), with what the
+        /// lock is about written on a new lock.
+        /// </summary>
+        public static EntityLock LockEntity(Guid entityId, string shellId, Type entityType, int lockOperation, string lockInfo)
+        {
+            return LockEntity(new List<Guid>() { entityId }, shellId, entityType, 1, lockInfo);
+        }
+
+        /// <summary>
         /// Throws on a null or empty id set. numberOfTries must be at least 1, and each failed try
         /// before the last waits 1000 ms, so 3 tries block the calling thread for up to about 2
         /// seconds.
         /// </summary>
-        public static EntityLock LockEntity(IEnumerable<Guid> entityIds, string shellId = "", Type entityType = null, int numberOfTries = 1)
+        public static EntityLock LockEntity(IEnumerable<Guid> entityIds, string shellId = "", Type entityType = null, int numberOfTries = 1, string lockInfo = "")
         {
             if (entityIds == null || !entityIds.Any())
             {
@@ -141,6 +150,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             if (entityToLock == null)
             {
                 entityToLock = CreateLock(entityIds, entityType, shellId);
+                entityToLock.LockInfo = lockInfo;
             }
             else
             {

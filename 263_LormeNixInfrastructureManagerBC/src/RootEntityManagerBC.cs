@@ -258,7 +258,7 @@ namespace LormeNix.Infrastructure.ManagerBC
     /// instance is cached before it is realized, so recursive loads find it; one that fails to
     /// realize is taken out again and null is returned.
     /// </summary>
-    public TEntity Get(Guid id, long? databaseId = null)
+    public TEntity Get(Guid id = default(Guid), long? databaseId = null)
     {
       TEntity entity = Lookup(id);
       if (entity != null)

@@ -19,5 +19,14 @@ namespace LormeNix.Common.BusinessManagers
                 ModelBC.CustomFunction.GetModelPathByOwnerId, ownerId);
             return pathAndModelId?.Item1;
         }
+
+        /// <summary>
+        /// The stored path of the model with this id.
+        /// </summary>
+        public static DirectoryPath GetModelPathByModelId(Guid modelId)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<DirectoryPath, Model>(
+                ModelBC.CustomFunction.GetModelPathByModelId, modelId);
+        }
     }
 }

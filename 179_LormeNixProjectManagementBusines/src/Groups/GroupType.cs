@@ -27,6 +27,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         // (part 180) links to each other; appended.
         PackagingGroup,
         TransportGroup,
+        // The taping groups that the production sort adapter (part 154) reads; appended.
+        Taping,
     }
 
     /// <summary>

@@ -29,6 +29,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         UnnumberedIndividualItem,
         UnnumberedCompositeItem,
         UnnumberedDrawing,
-        BOM
+        BOM,
+        // The item kinds that the production sort adapter (part 154) sorts, leaves out or looks
+        // up; appended.
+        Item,
+        PC,
+        VariablePieceBase,
+        MaterialListItem,
+        DTLCutListItem
     }
 }

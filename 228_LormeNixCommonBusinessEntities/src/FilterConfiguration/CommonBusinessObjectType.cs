@@ -49,6 +49,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         PartsInventory = 22,
         DesignedByGroup = 23,
         WorkOrderGroup = 24,
-        JobSite = 25
+        JobSite = 25,
+        // The object types that the production sort adapter (part 154) tests; appended.
+        Unknown = 26,
+        Taping = 27
     }
 }

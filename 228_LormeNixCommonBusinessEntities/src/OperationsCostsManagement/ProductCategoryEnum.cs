@@ -10,6 +10,8 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
    {
       RoofTrusses = 0,
       FloorTrusses = 1,
-      WallPanels = 2
+      WallPanels = 2,
+      // The component walls that the production sort adapter (part 154) tells apart; appended.
+      ComponentWall = 3
    }
 }

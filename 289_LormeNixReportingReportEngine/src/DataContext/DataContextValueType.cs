@@ -12,6 +12,10 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// <summary>A plain text value, such as a file path.</summary>
         String,
         /// <summary>A property of its parent context (part 119's context resolution); appended.</summary>
-        Property
+        Property,
+        /// <summary>One entity's id, as the production sort adapter (part 154) names it.</summary>
+        Single = Id,
+        UniqueId = Id,
+        IsSingleEntityID = Id
     }
 }

@@ -1,0 +1,16 @@
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The manager controller of projects.
+    /// </summary>
+    public partial class ProjectManagerBC : RootEntityManagerBC<Project, ProjectManagerBC>
+    {
+        protected override bool Realize(Project entity)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
+{
+    /// <summary>
+    /// The manager controller of items.
+    /// </summary>
+    public class ItemManagerBC : RootEntityManagerBC<Item, ItemManagerBC>
+    {
+        protected override bool Realize(Item entity)
+        {
+            return true;
+        }
+    }
+}
