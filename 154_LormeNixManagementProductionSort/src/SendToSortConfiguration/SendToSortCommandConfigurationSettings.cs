@@ -229,9 +229,10 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
 #pragma warning disable CA1861 // Constant arrays used as arguments: In this case, there isn't another API that allows us to pass the same arguments with less of a memory burden
                     // The root is overridden to "SendToSortCommandConfig" instead of the class
                     // name. FromXML must pass the same XmlRootAttribute, or deserialization
-                    // rejects the document because the root element does not match.
+                    // rejects the document because the root element does not match. No extra types
+                    // are given as an empty list, which Mono needs where the framework takes null.
                     XmlSerializerFactory serializerFactory = new XmlSerializerFactory();
-                    XmlSerializer serializer = serializerFactory.CreateSerializer(typeof(SendToSortCommandConfigurationSettings), null, null, new XmlRootAttribute("SendToSortCommandConfig"), null);
+                    XmlSerializer serializer = serializerFactory.CreateSerializer(typeof(SendToSortCommandConfigurationSettings), null, Type.EmptyTypes, new XmlRootAttribute("SendToSortCommandConfig"), null);
 #pragma warning restore CA1861 // Avoid constant arrays as arguments
                     // A null instance serializes to an element marked xsi:nil rather than
                     // throwing.
@@ -286,7 +287,7 @@ namespace LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration
                 XmlSerializerFactory serializerFactory = new XmlSerializerFactory();
                 // This must use the same root override as ToXML. A document whose root is not
                 // "SendToSortCommandConfig" throws InvalidOperationException from Deserialize.
-                XmlSerializer serializer = serializerFactory.CreateSerializer(typeof(SendToSortCommandConfigurationSettings), null, null, new XmlRootAttribute("SendToSortCommandConfig"), null);
+                XmlSerializer serializer = serializerFactory.CreateSerializer(typeof(SendToSortCommandConfigurationSettings), null, Type.EmptyTypes, new XmlRootAttribute("SendToSortCommandConfig"), null);
 #pragma warning restore CA1861 // Avoid constant arrays as arguments
                 // Elements that are missing from older stored XML leave their properties at the C#
                 // defaults: false for the flags and null for the names.
