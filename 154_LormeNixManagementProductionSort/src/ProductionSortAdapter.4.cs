@@ -1,39 +1,22 @@
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
-using LormeNix.Common.BusinessManagers.Settings;
-using LormeNix.Common.BusinessManagers.Settings.Helpers;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.PluginsAPI;
-using LormeNix.Foundation.UI.ListView;
-using LormeNix.Foundation.UI.ListView.Helpers;
-using LormeNix.Foundation.UI.ListView.Navigators;
-using LormeNix.Foundation.UI.Services;
 using LormeNix.Foundation.UI.Utility;
-using LormeNix.Foundation.UI.Utility.Enums;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.SoftLocking.Entity;
 using LormeNix.Integration.Production;
 using LormeNix.Management.ApplicationFramework;
-using LormeNix.Management.Diagnostics.Helpers;
 using LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration;
-using LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration.Configurations;
-using LormeNix.Management.ProductionSortAdapter.SendToSortConfiguration.Managers;
-using LormeNix.Management.ProductionSortAdapter.UI;
-using LormeNix.Management.ProductionSortAdapter.UI.SendToSortConfiguration;
-using LormeNix.Production.Interfaces;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.VariablePieces;
 using LormeNix.ProjectManagement.BusinessEntities.Production;
-using LormeNix.ProjectManagement.BusinessEntities.Production.ProductionSortAdapterConfigurationData;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
-using LormeNix.ProjectManagement.BusinessManagers.Production;
-using LormeNix.ProjectManagement.BusinessManagers.Production.ProductionSortAdapterConfigurationData;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.SapphireConnector;
@@ -112,6 +95,20 @@ namespace LormeNix.Management.ProductionSortAdapter
             {
                 var igNameString = string.Format("{0} - {1} #{2}", Resource.InvoiceGroup_DisplayName, Resource.ReferencePropertyName, invoiceGroup.Reference);
                 AddEntityLock(invoiceGroup, igNameString, entityLocks, ref lockSuccessful);
+            }
+        }
+
+        /// <summary>
+        /// As above with no invoice group; a production group that is given is locked after all
+        /// the others.
+        /// </summary>
+        private void LockOrderTransactionAndAllProductionGroups(OrderTransaction orderTransaction, Structure structure, Group pg, List<EntityLock> entityLocks, ref bool lockSuccessful)
+        {
+            LockOrderTransactionAndAllProductionGroups(orderTransaction, structure, (InvoiceGroup)null, entityLocks, ref lockSuccessful);
+            if (lockSuccessful && pg != null)
+            {
+                var pgNameString = string.Format("{0} - {1} #{2}", Resource.Structure_ProductionGroup_DisplayName, Resource.ReferencePropertyName, pg.Reference);
+                AddEntityLock(pg, pgNameString, entityLocks, ref lockSuccessful);
             }
         }
 

@@ -1,23 +1,15 @@
 using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
-using LormeNix.Common.BusinessEntities.PieceAttributesManagement;
-using LormeNix.Common.BusinessManagers.PieceAttributesManagement;
 using LormeNix.Common.Entity;
-using LormeNix.Common.PieceAnnotationAggregate;
 using LormeNix.Common.UI.Services;
-using LormeNix.FileShareExport.Rapier;
 using LormeNix.Infrastructure.ManagerBC;
-using LormeNix.Integration.Management;
 using LormeNix.Integration.Production;
 using LormeNix.Management.ApplicationFramework;
 using LormeNix.Management.Diagnostics;
-using LormeNix.Management.Properties;
 using LormeNix.ProjectManagement.BusinessEntities;
-using LormeNix.ProjectManagement.BusinessEntities.DrawingDocumentManagement;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
-using LormeNix.ProjectManagement.BusinessManagers.DrawingDocumentManagement;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine;
@@ -175,7 +167,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromSingleItem(LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Item singleItem, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.ProductionGroupItem));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Item));
             if (facilityProductionScheduleTp == null)
                 return;
             // The date is taken from the item first, then the current structure, then the order
@@ -187,7 +179,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromProductionGroup(StructureProductionGroup prodGroup, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.ProductionGroup));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.StructureProductionGroup));
             if (facilityProductionScheduleTp == null)
                 return;
             // The same fallback applies as for single items: production group, then structure,
@@ -199,7 +191,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromDeliveryGroup(StructureDeliveryGroup delGroup, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Delivery));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.StructureDeliveryGroup));
             if (facilityProductionScheduleTp == null)
                 return;
             // Delivery groups fall back the same way to the structure and then the order
@@ -211,7 +203,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         }
         private void GetProductionFileDeliveryDateFromBandingPack(BandingPack bandingPack, IEnumerable<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint> facilityProductionScheduleTrackingPoints)
         {
-            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.Banding));
+            LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint facilityProductionScheduleTp = facilityProductionScheduleTrackingPoints.FirstOrDefault<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint>((Func<LormeNix.Administration.BusinessEntities.TrackingPoints.ProductionScheduleTrackingPoint, bool>)(pstp => pstp.BusinessObjectType == LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.BandingPack));
             if (facilityProductionScheduleTp == null)
                 return;
             // Banding packs fall back the same way to the structure and then the order

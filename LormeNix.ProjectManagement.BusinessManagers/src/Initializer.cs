@@ -1,13 +1,15 @@
+using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.InfrastructureAPI;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessLogic;
 using LormeNix.ProjectManagement.DataAccess;
 
 namespace LormeNix.ProjectManagement.BusinessManagers
 {
     /// <summary>
     /// Initializes the project management components on top of the administration ones: the
-    /// project management DACs' and manager controllers' factories.
+    /// project management DACs', business controllers' and manager controllers' factories.
     /// </summary>
     public sealed class Initializer : InitializerBase
     {
@@ -19,6 +21,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers
         protected override void DoComponentInitialization()
         {
             DACFactory.Instance.AddFactories(new ProjectManagementDACFactory());
+            BCFactory.Instance.AddFactories(new ProjectManagementBCFactory());
+            NonEntityBCCompositeFactory.Instance.AddFactories(new ProjectManagementNonEntityBCFactory());
             ManagerBCFactory.Instance.AddFactories(new ProjectManagementManagerBCFactory());
         }
     }
