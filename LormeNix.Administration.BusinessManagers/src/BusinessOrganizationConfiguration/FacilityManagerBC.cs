@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Administration.BusinessEntities;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Common.BusinessManagers;
 using LormeNix.Infrastructure.ManagerBC;
@@ -8,7 +11,7 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     /// <summary>
     /// The manager controller of facilities.
     /// </summary>
-    public class FacilityManagerBC : RootEntityManagerBC<Facility, FacilityManagerBC>
+    public class FacilityManagerBC : RootEntityManagerBC<Facility, FacilityManagerBC>, IFacilityManagerBC
     {
         protected override bool Realize(Facility entity)
         {
@@ -22,6 +25,17 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         {
             Guid homeFacilityId = CommonApplicationModel.HomeFacilityId;
             return homeFacilityId == Guid.Empty ? null : Get(homeFacilityId);
+        }
+
+        /// <summary>
+        /// The active facilities, read from the database; with their dependent entities where asked.
+        /// </summary>
+        public List<Facility> GetActiveFacilities(bool includeDependentEntities)
+        {
+            return GetAllItems().Cast<Facility>()
+                .Where(facility => facility.Active == ActiveStatus.Active)
+                .Select(facility => includeDependentEntities ? Get(facility.Id, true) : facility)
+                .ToList();
         }
     }
 }
