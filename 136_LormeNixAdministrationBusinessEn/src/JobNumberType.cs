@@ -22,6 +22,7 @@ namespace LormeNix.Administration.BusinessEntities
         // A structure's default job number type (part 179), on the value left free.
         Automatic = 0,
         // The job number type that the structure DAC (part 117) stores when none is chosen; appended.
-        PurchaseOrder = 4
+        PurchaseOrder = 4,
+        SalesOrderNumber = 5
     }
 }

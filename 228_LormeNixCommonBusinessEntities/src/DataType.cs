@@ -72,6 +72,9 @@ namespace LormeNix.Common.BusinessEntities
 
         // The calculated values' whole number and whole number percent types (part 155); appended.
         Int,
-        WholeNumberPercent
+        WholeNumberPercent,
+        Decimal,
+        Int16,
+        Twitter
     }
 }

@@ -21,6 +21,8 @@ namespace LormeNix.Common.BusinessEntities
 		/// <summary>
 		/// Indicates an integrated Sapphire engineering model
 		/// </summary>
-        IntegratedSapphireEngineering
+        IntegratedSapphireEngineering,
+		Engineering2020,
+		SapphireDesign
     }
 }

@@ -123,7 +123,7 @@ namespace LormeNix.Management.Common.UI.CustomFunctions
                     // A name that maps to the Home token resolves to the home facility rather than
                     // being matched by name.
                     if (MetadataParser.QueryResourceToTokenMap.TryGetValue(facilityName, out var resourceToken) &&
-                         resourceToken == QueryFilterToken.Home)
+                         resourceToken == QueryFilterToken.HomeFacility)
                     {
                         facilityId = ((Organization)ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().GetHomeFacility()).Id;
                     }

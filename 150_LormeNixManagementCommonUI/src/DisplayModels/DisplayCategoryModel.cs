@@ -28,7 +28,7 @@ namespace LormeNix.Management.Common.UI.DisplayModels
         /// <summary>
         /// Manual entries report Unknown here and Guid.Empty as Id.
         /// </summary>
-        public Materials.Model.MaterialListType Type => _categoryModel?.Type ?? Materials.Model.MaterialListType.Unknown;
+        public Materials.Model.MaterialListType Type => _categoryModel?.Type ?? Materials.Model.MaterialListType.NotDefined;
 
         public Guid Id => _categoryModel?.Id ?? Guid.Empty;
 
@@ -90,7 +90,7 @@ namespace LormeNix.Management.Common.UI.DisplayModels
                     case Materials.Model.MaterialListType.Application:
                         return Resource.MaterialCategoryType_Application;
 
-                    case Materials.Model.MaterialListType.Material:
+                    case Materials.Model.MaterialListType.MaterialCategory:
                         return Resource.MaterialCategoryType_Material;
                 }
             }

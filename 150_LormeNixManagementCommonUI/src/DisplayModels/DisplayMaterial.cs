@@ -15,7 +15,7 @@ namespace LormeNix.Management.Common.UI.DisplayModels
 		public abstract string Name { get; }
 		public virtual string PartCode { get { return string.Empty; } }
 		public virtual Guid Id { get { return Guid.Empty; } }
-		public virtual StockLengthUsageTypes Usage { get { return StockLengthUsageTypes.Unspecified; } }
+		public virtual StockLengthUsageTypes Usage { get { return StockLengthUsageTypes.None; } }
 
 		public virtual IMaterialProduct Material { get { return null; } }
 		public virtual bool HasProduct { get { return false; } }

@@ -212,7 +212,7 @@ namespace LormeNix.Management.Common.UI.Maps
                         MapQueryPacket.QueryFilters.Clear();
                         // Each selected key becomes an equality filter on the primary key, joined
                         // to the next one with Or.
-                        MapQueryPacket.QueryFilters.AddRange(SelectedItems.Select(x => new QueryFilter(QueryFilterOpenParenthesis.None, BusinessObjectContext.PrimaryKeyProperty, QueryFilterCriterion.Equal, x.Id.ToString(), QueryFilterCloseParenthesis.None, QueryFilterOperand.Or, false, false)));
+                        MapQueryPacket.QueryFilters.AddRange(SelectedItems.Select(x => new QueryFilter(QueryFilterOpenParenthesis.None, BusinessObjectContext.PrimaryKeyProperty, QueryFilterCriterion.Equals, x.Id.ToString(), QueryFilterCloseParenthesis.None, QueryFilterOperand.Or, false, false)));
                         // The last filter has no following filter to join with Or, so its operand
                         // is set to And.
                         MapQueryPacket.QueryFilters.Last().Operand = QueryFilterOperand.And;
@@ -440,7 +440,7 @@ namespace LormeNix.Management.Common.UI.Maps
                     // then skipped as blank.
                     convertedValue = Convert.ToString(row.Field<object>(column));
                     break;
-                case DataType.Percent:
+                case DataType.Percentage:
                     convertedValue = string.Format("{0:P}", row.Field<decimal?>(column));
                     break;
                 case DataType.Twitter:

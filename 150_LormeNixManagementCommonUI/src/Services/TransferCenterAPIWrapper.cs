@@ -330,7 +330,7 @@ namespace LormeNix.Management.Common.UI.Services
     {
       // The TransferCenter requires the ModelType to either be SapphireDesign or Engineering2020.  However, there are three
       // possibilities: None, SapphireDesign, and Engineering2020.
-      if (designProgramType == ModelType.None)
+      if (designProgramType == ModelType.NoModel)
       {
         designProgramType = ModelType.Engineering2020;
       }

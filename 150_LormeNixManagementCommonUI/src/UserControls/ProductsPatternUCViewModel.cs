@@ -228,7 +228,7 @@ namespace LormeNix.Management.Common.UI.UserControls
                     {
                         // Fallback lookup: the first Product scheme in the project's facility
                         // whose name matches case-insensitively.
-                        MgmtScheme originalScheme = _projectManagerBC.Get(_orderTransaction.ProjectId, _orderTransaction.ProjectDbId, false).Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.Product && ms.Name.Equals(productScheme.Name, StringComparison.OrdinalIgnoreCase));
+                        MgmtScheme originalScheme = _projectManagerBC.Get(_orderTransaction.ProjectId, _orderTransaction.ProjectDbId, false).Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.RequestedProducts && ms.Name.Equals(productScheme.Name, StringComparison.OrdinalIgnoreCase));
 
                         if (originalScheme != null)
                         {

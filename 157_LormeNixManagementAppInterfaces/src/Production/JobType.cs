@@ -10,7 +10,8 @@ namespace LormeNix.ManagementApp.Interfaces.Production
     [Flags]
     public enum JobType
     {
-        [EnumMember] Group = 0x0
+        [EnumMember] Group = 0x0,
+        [EnumMember] ExternalInvoice = 0x1
     }
 
 }

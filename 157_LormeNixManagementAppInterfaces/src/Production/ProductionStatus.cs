@@ -11,6 +11,8 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         Failed,
         RecallAccepted,
         RecallRejected,
-        RecallRequested
+        RecallRequested,
+        QueuedForProduction,
+        InProduction
     }
 }

@@ -65,6 +65,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         ChangeFacilityDesignations = 50,
         EditThirdPartyReference = 51,
         EditTrackingPointUser = 52,
+        ArchiveAndPurgeJobs = 53,
+        PurgeJobs = 54,
+        RestoreJobs = 55
     }
     
     /// <summary>

@@ -34,5 +34,6 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         ExtendedModelProperties = 4194304,
         // The material cost schemes the materials API (part 159) can suppress.
         MaterialCostScheme,
+		ImportInvoices = 8388608
 	}
 }

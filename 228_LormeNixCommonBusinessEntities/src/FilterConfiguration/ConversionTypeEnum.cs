@@ -12,6 +12,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 		CountryCodeToDisplayName,
 		NullNameToDiffers,
 		NumberDiffersToLocal,
-		NameDiffersToLocal
+		NameDiffersToLocal,
+		Enum
 	}
 }

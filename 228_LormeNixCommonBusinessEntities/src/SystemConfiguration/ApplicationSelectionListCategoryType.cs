@@ -258,6 +258,8 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       _1_2021_95_2023_27_0,
       _01210982_1B35_481e_9058_0CA15BE8CA40_2023_27_0,
       // The job categories that a new project takes its first from (part 180); appended.
-      JOB_CATEGORY
+      JOB_CATEGORY,
+      ReportSettingSelection,
+      CombinedItemSetting
    }
 }

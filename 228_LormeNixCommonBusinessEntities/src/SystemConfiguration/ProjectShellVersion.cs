@@ -9,6 +9,7 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       /// Full is 0, so an unset value reads as Full.
       /// </summary>
       Full,
-      Simple
+      Simple,
+      Version2021
    }
 }

@@ -8,6 +8,9 @@ namespace LormeNix.Common.BusinessEntities.WorkAssignments
         None,
         Project,
         OrderTransaction,
-        Structure
+        Structure,
+        ShopOrder,
+        Design,
+        Job
     }
 }

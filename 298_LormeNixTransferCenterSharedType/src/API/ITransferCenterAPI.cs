@@ -14,7 +14,8 @@ namespace LormeNix.TransferCenter.SharedTypes.API
         Compatible,
         TransferCenterUpgradeRequired,
         ApplicationComponentsUpgradeRequired,
-        Unknown
+        Unknown,
+        IncompatibleAPI
     }
 
 

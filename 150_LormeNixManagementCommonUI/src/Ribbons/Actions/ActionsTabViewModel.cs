@@ -54,15 +54,15 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
             // counts. A read-only grant leaves the archive button disabled.
             _userHasArchivePermission = LormeNix.Common.SecurityLogic.SecurityLogicAPI
                                                      .GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs, null)
-                                                     .HasFlag(Privilege.ReadWrite);
+                                                     .HasFlag(Privilege.RU);
 
             _userHasPurgePermission = LormeNix.Common.SecurityLogic.SecurityLogicAPI
                                                    .GetCurrentUserPrivilege(ProjectManagementPermission.PurgeJobs, null)
-                                                   .HasFlag(Privilege.ReadWrite);
+                                                   .HasFlag(Privilege.RU);
 
             _userHasRestorePermission = LormeNix.Common.SecurityLogic.SecurityLogicAPI
                                                      .GetCurrentUserPrivilege(ProjectManagementPermission.RestoreJobs, null)
-                                                     .HasFlag(Privilege.ReadWrite);
+                                                     .HasFlag(Privilege.RU);
 
             _canReviewMaterials = true;
 

@@ -9,7 +9,8 @@ namespace LormeNix.Infrastructure.SecurityFramework.Entity
         None,
         Unsecured,
         Classic,
-        Windows
+        Windows,
+        UserDefined
     }
 
     /// <summary>
