@@ -977,15 +977,39 @@ namespace LormeNix.Fusion.Resources {
             }
         }
         
+        public static string MapGadget_CalculationError {
+            get {
+                return ResourceManager.GetString("MapGadget_CalculationError", resourceCulture);
+            }
+        }
+        
         public static string MapGadget_FacilityDistance {
             get {
                 return ResourceManager.GetString("MapGadget_FacilityDistance", resourceCulture);
             }
         }
         
+        public static string MapGadget_FacilityDistanceAndTime {
+            get {
+                return ResourceManager.GetString("MapGadget_FacilityDistanceAndTime", resourceCulture);
+            }
+        }
+        
         public static string MapGadget_InvalidKey {
             get {
                 return ResourceManager.GetString("MapGadget_InvalidKey", resourceCulture);
+            }
+        }
+        
+        public static string TimeInHoursAndMinutes {
+            get {
+                return ResourceManager.GetString("TimeInHoursAndMinutes", resourceCulture);
+            }
+        }
+        
+        public static string TimeInMinutes {
+            get {
+                return ResourceManager.GetString("TimeInMinutes", resourceCulture);
             }
         }
         

@@ -1,5 +1,6 @@
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Management.Common.UI.CustomFunctions;
+using LormeNix.Dashboard.UI;
 using DevExpress.Data.Filtering;
 using System.Collections.Generic;
 

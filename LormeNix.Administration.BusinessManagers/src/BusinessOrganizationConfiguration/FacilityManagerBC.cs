@@ -13,6 +13,16 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     /// </summary>
     public class FacilityManagerBC : RootEntityManagerBC<Facility, FacilityManagerBC>, IFacilityManagerBC
     {
+        /// <summary>
+        /// Fills the list with the facilities of the business, read from the database; with their
+        /// dependent entities where asked.
+        /// </summary>
+        public void GetAllFacilities(Business business, List<Facility> facilities, bool includeDependentEntities)
+        {
+            facilities.AddRange(GetAllItems(typeof(Business), business.Id).Cast<Facility>()
+                .Select(facility => includeDependentEntities ? Get(facility.Id, true) : facility));
+        }
+
         protected override bool Realize(Facility entity)
         {
             return true;

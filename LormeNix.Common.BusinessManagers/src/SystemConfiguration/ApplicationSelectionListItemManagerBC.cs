@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessLogic.SystemConfiguration;
 using LormeNix.Foundation.Validation;
@@ -21,6 +22,14 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         public string GetApplicationSelectionListValue(Guid id)
         {
             return Lookup(id)?.Value;
+        }
+
+        /// <summary>
+        /// The id and value of each active item of a selection list, in their order.
+        /// </summary>
+        public IEnumerable<IdValuePair> GetActiveApplicationSelectionListItemNamesByCategory(ApplicationSelectionListCategoryType categoryType)
+        {
+            return GetApplicationSelectionListItemsByCategory(categoryType, true).Select(item => new IdValuePair(item.Id, item.Value)).ToList();
         }
 
         protected override bool Realize(ApplicationSelectionListItem entity)

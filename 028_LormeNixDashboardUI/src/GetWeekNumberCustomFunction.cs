@@ -1,0 +1,72 @@
+using DevExpress.Data.Filtering;
+using LormeNix.ProjectManagement.Resources;
+using System;
+using System.Globalization;
+
+namespace LormeNix.Dashboard.UI
+{
+    /// <summary>
+    /// Custom function for GetWeekNumber
+    /// </summary>
+    public class GetWeekNumberCustomFunction : ICustomFunctionOperatorBrowsable
+    {
+        const int _minOperandCount = 1;
+        const int _maxOperandCount = 1;
+
+        /// <summary>Gets the minimum count of operands that are accepted by the function.</summary>
+        /// <value>The minimum count of operands that are accepted by the function.</value>
+        public int MinOperandCount => _minOperandCount;
+
+        /// <summary>Gets the maximum count of operands that the function can have.</summary>
+        /// <value>The maximum count of operands that the function can have.</value>
+        public int MaxOperandCount => _maxOperandCount;
+
+        public string Description => Resource.GetWeekNumberCustomFunction_Description;
+
+
+        /// <summary>Gets the category of the custom function.</summary>
+        /// <value>The category of the custom function.</value>
+        public DevExpress.Data.Filtering.FunctionCategory Category => FunctionCategory.DateTime;
+
+        /// <summary>Determines whether the specified count is a valid means of operands count.</summary>
+        public bool IsValidOperandCount(int count)
+        {
+            // Exactly one operand is accepted.
+            return count >= _minOperandCount && count <= _maxOperandCount;
+        }
+
+        /// <summary>Determines whether the specified operand type is valid for the specified operand.</summary>
+        /// <param name="operandIndex">Index of the operand.</param>
+        /// <param name="operandCount">The operand count.</param>
+        /// <param name="type">The operand type.</param>
+        public bool IsValidOperandType(int operandIndex, int operandCount, Type type)
+        {
+            // Only DateTime? passes; typeof(DateTime) is a different type and is rejected.
+            if (operandIndex == 0 && type == typeof(DateTime?)) return true;
+            return false;
+        }
+
+        /// <summary>Evaluates results using the passed operands.</summary>
+        /// <param name="operands">Operands to be processed.</param>
+        public object Evaluate(params object[] operands)
+        {
+            // Non-date operands become null here, so the result is null rather than an error.
+            DateTime? dt1 = operands[0] as DateTime?;
+            if (!dt1.HasValue) return null;
+            // The week of the year as the current culture counts it (its first day of the week
+            // and its rule for the first week).
+            DateTimeFormatInfo format = CultureInfo.CurrentCulture.DateTimeFormat;
+            return format.Calendar.GetWeekOfYear(dt1.Value, format.CalendarWeekRule, format.FirstDayOfWeek);
+        }  
+
+        /// <summary>Gets the custom function behavior name.</summary>
+        /// <value>The custom function behavior name.</value>
+        public string Name => "GetWeekNumber";
+
+        /// <summary>When implemented in a derived class, returns the type of the result value based on the parameters.</summary>
+        public Type ResultType(params Type[] operands)
+        {
+            return typeof(int?);
+        }
+    }
+}
