@@ -80,7 +80,7 @@ namespace LormeNix.Dashboard.UI
                     QueryFilterToken token;
                     // A name that maps to the CurrentFacility token means the home facility, not a
                     // facility of that name.
-                    if (MetadataParser.QueryResourceToTokenMap.TryGetValue(facilityName, out token) && token == QueryFilterToken.CurrentFacility)
+                    if (MetadataParser.QueryResourceToTokenMap.TryGetValue(facilityName, out token) && token == QueryFilterToken.HomeFacility)
                     {
                         facilityId = ((Organization)ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().GetHomeFacility()).Id;
                     }

@@ -234,7 +234,7 @@ namespace LormeNix.Management.Common.UI.Services
         Field = SearchableStringField.TrackingNumber,
         Value = trackingNumber.Trim(),
         Comparison = StringComparison.OrdinalIgnoreCase,
-        MatchOption = StringMatchOption.Equals
+        MatchOption = StringMatchOption.Exact
       };
       query.SetFilter(filter);
 
@@ -349,7 +349,7 @@ namespace LormeNix.Management.Common.UI.Services
 
         string path = designProgramsLocation == DesignProgramPath.Default ? AppDomain.CurrentDomain.BaseDirectory : PluginProvider.AlternateDesignPath;
 
-        var products = this.API.StandardAPI.GetProducts(path);
+        IEnumerable<Product> products = this.API.StandardAPI.GetProducts(path);
         if (isTrussLibraryJob)
         {
           products = products.Where(x => x.PluginData.DisplayName == Resource.TransferCenter_TrussLibraries);

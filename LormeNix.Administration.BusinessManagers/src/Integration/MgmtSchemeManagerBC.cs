@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Integration;
+using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.Integration
@@ -27,6 +29,8 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         public static readonly Guid NodeTypeId_BundleBandingPack = new Guid("00000000-0000-0000-0001-000000000009");
         public static readonly Guid NodeTypeId_Consolidation = new Guid("00000000-0000-0000-0001-00000000000a");
         public static readonly Guid NodeTypeID_WallMemeber = new Guid("00000000-0000-0000-0001-00000000000b");
+        public static readonly Guid NodeTypeId_ManualComponent = new Guid("00000000-0000-0000-0001-00000000000c");
+        public static readonly Guid NodeTypeId_BillOfMaterials = new Guid("00000000-0000-0000-0001-00000000000d");
 
         private static readonly XmlSerializer _importPatternSerializer = new XmlSerializer(
             typeof(List<ImportTemplateNode>),
@@ -56,6 +60,47 @@ namespace LormeNix.Administration.BusinessManagers.Integration
                 _importPatternSerializer.Serialize(writer, nodes);
                 return writer.ToString();
             }
+        }
+
+        public static bool IsManualComponent(Guid nodeTypeId) => nodeTypeId == NodeTypeId_ManualComponent;
+
+        public static bool IsBillOfMaterials(Guid nodeTypeId) => nodeTypeId == NodeTypeId_BillOfMaterials;
+
+        /// <summary>
+        /// The group of the node type, found anywhere in the pattern's tree; null where it has none.
+        /// </summary>
+        public static ImportGroupNode GetGroupNode(Guid nodeTypeId, List<ImportTemplateNode> nodes)
+        {
+            return Descendants(nodes).OfType<ImportGroupNode>().FirstOrDefault(node => node.NodeTypeId == nodeTypeId);
+        }
+
+        public static ImportGroupNode GetPackageGroupNode(Guid nodeTypeId, List<ImportTemplateNode> nodes) => GetGroupNode(nodeTypeId, nodes);
+
+        public static ImportGroupNode GetBundleGroupNode(Guid nodeTypeId, List<ImportTemplateNode> nodes) => GetGroupNode(nodeTypeId, nodes);
+
+        /// <summary>
+        /// The selected application categories anywhere in the pattern's tree.
+        /// </summary>
+        public IEnumerable<ApplicationCategoryNode> GetSelectedApplicationCategories(List<ImportTemplateNode> nodes)
+        {
+            return Descendants(nodes).OfType<ApplicationCategoryNode>().Where(node => node.IsSelected).ToList();
+        }
+
+        /// <summary>
+        /// The facility's import pattern of that name (ignoring case), read from the database; null
+        /// where it has none.
+        /// </summary>
+        public MgmtScheme GetStructureBasePattern(string name, Guid facilityId)
+        {
+            Facility facility = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().Get(facilityId);
+            return facility?.MgmtSchemes.FirstOrDefault(scheme => scheme.SchemeType == SchemeType.ImportPattern
+                && string.Equals(scheme.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static IEnumerable<ImportTemplateNode> Descendants(IEnumerable<ImportTemplateNode> nodes)
+        {
+            return (nodes ?? Enumerable.Empty<ImportTemplateNode>())
+                .SelectMany(node => new[] { node }.Concat(Descendants(node.ChildImportTemplateNodes)));
         }
 
         protected override bool Realize(MgmtScheme entity)
