@@ -94,7 +94,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             return column?.ExtendedProperties[DataColumnPropertyInfo.ExtendedPropertyKey] as DataColumnPropertyInfo;
         }
 
-        public static BusinessPropertyMetadata GetPropertyMetadata(DataColumn column)
+        public static BusinessPropertyMetadata GetPropertyMetadata(this DataColumn column)
         {
             return GetDataColumnPropertyInfo(column)?.Property;
         }
@@ -102,7 +102,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// <summary>
         /// The key of the row's root business object (the object of its first key columns).
         /// </summary>
-        public static EntityKey GetEntityKey(DataRow row)
+        public static EntityKey GetEntityKey(this DataRow row)
         {
             return GetEntityKey(row, null);
         }
