@@ -234,7 +234,7 @@ namespace LormeNix.Management.Common.UI.Services
         Field = SearchableStringField.TrackingNumber,
         Value = trackingNumber.Trim(),
         Comparison = StringComparison.OrdinalIgnoreCase,
-        MatchOption = StringMatchOption.Equals
+        MatchOption = StringMatchOption.Exact
       };
       query.SetFilter(filter);
 
@@ -330,7 +330,7 @@ namespace LormeNix.Management.Common.UI.Services
     {
       // The TransferCenter requires the ModelType to either be SapphireDesign or Engineering2020.  However, there are three
       // possibilities: None, SapphireDesign, and Engineering2020.
-      if (designProgramType == ModelType.None)
+      if (designProgramType == ModelType.NoModel)
       {
         designProgramType = ModelType.Engineering2020;
       }
@@ -349,7 +349,7 @@ namespace LormeNix.Management.Common.UI.Services
 
         string path = designProgramsLocation == DesignProgramPath.Default ? AppDomain.CurrentDomain.BaseDirectory : PluginProvider.AlternateDesignPath;
 
-        var products = this.API.StandardAPI.GetProducts(path);
+        IEnumerable<Product> products = this.API.StandardAPI.GetProducts(path);
         if (isTrussLibraryJob)
         {
           products = products.Where(x => x.PluginData.DisplayName == Resource.TransferCenter_TrussLibraries);
