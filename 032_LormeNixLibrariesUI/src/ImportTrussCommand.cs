@@ -50,7 +50,7 @@ namespace LormeNix.Libraries.UI
 				return;
 			}
 
-			if (importArgs.SelectionType == TrussLibraryViewModel.SelectionType.File)
+			if (importArgs.SelectionType == TrussLibraryViewModel.SelectionType.Files)
 			{
 				this.Import_SelectFiles();
 			}

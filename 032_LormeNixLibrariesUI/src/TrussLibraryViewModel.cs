@@ -322,7 +322,7 @@ namespace LormeNix.Libraries.UI
         }
         public void LoadTrussesForSelectedLibrary()
         {
-            if (this._view.libraryType == TrussLibraryControl.LibraryTypes.All)
+            if (this._view.libraryType == TrussLibraryControl.LibraryTypes.AllLibraries)
             {
                 UpdateTrussBindingList(allTrusses);
             }

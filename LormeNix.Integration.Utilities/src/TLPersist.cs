@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using LormeNix.Geometry;
 using LormeNix.TrussBase;
 
@@ -10,7 +11,7 @@ namespace LormeNix.Integration.Utilities
     /// edited it last and when, or only the path of the .tre file it was read from.
     /// </summary>
     [Serializable]
-    public class TLPersist
+    public class TLPersist : IDeserializationCallback
     {
         public TLPersist(ITruss truss)
             : this(truss, null, null, string.Empty, false, false)
@@ -45,5 +46,14 @@ namespace LormeNix.Integration.Utilities
         public DateTime LastEdit { get; }
 
         public string LastUserEdited { get; }
+
+        /// <summary>
+        /// The hook run after the persist is read back; it hands on to the truss's own hook. The
+        /// library's import calls it itself for a persist read from an export file.
+        /// </summary>
+        public void OnDeserialization(object sender = null)
+        {
+            (Truss as IDeserializationCallback)?.OnDeserialization(sender);
+        }
     }
 }

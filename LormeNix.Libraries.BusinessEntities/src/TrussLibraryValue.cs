@@ -25,9 +25,9 @@ namespace LormeNix.Libraries.BusinessEntities
 
         public Guid BlocksId { get; }
 
-        public string StringValue { get; }
+        public string StringValue { get; set; }
 
-        public int HashValue { get; }
+        public int HashValue { get; set; }
 
         public SqlBinary TimeStamp { get; }
     }

@@ -12,6 +12,9 @@ namespace LormeNix.Foundation.UI.Controls
 
 		public string SelectedPath { get; set; }
 
+		/// <summary>The text shown above the folder tree.</summary>
+		public string Description { get; set; }
+
 		/// <summary>Whether the dialog offers to make a new folder.</summary>
 		public bool ShowNewFolderButton { get; set; } = true;
 
@@ -21,6 +24,7 @@ namespace LormeNix.Foundation.UI.Controls
 			{
 				dialog.SelectedPath = RootFolder ?? string.Empty;
 				dialog.ShowNewFolderButton = ShowNewFolderButton;
+				dialog.Description = Description ?? string.Empty;
 				DialogResult result = dialog.ShowDialog();
 				if (result == DialogResult.OK)
 				{

@@ -13,7 +13,7 @@ namespace LormeNix.Libraries.Utilities
 		/// </summary>
 		/// <param name="obj">The object to be converted.</param>
 		/// <returns>The resulting byte array.</returns>
-		public static byte[] ObjectToByteArray(object obj)
+		public static byte[] ObjectToByteArray(this object obj)
 		{
 			var formatter = new BinaryFormatter();
 			using (var memoryStream = new MemoryStream())

@@ -7,7 +7,7 @@ namespace LormeNix.Libraries.BusinessLogic
 {
     /// <summary>
     /// The truss properties that the library stores, one field (TrussLibraryFields row) each.
-    /// Name, IsObsolete and LibraryName are the search names of the Label, Obsolete and
+    /// Name, TrussLabel, IsObsolete and LibraryName are the search names of the Label, Obsolete and
     /// TrussLibraryName fields.
     /// </summary>
     public enum PropertyNameType
@@ -57,7 +57,8 @@ namespace LormeNix.Libraries.BusinessLogic
         Ply,
         Comments,
         LastEdit,
-        LastUserEdited
+        LastUserEdited,
+        TrussLabel
     }
 
     /// <summary>
@@ -141,6 +142,7 @@ namespace LormeNix.Libraries.BusinessLogic
             switch (propertyName)
             {
                 case PropertyNameType.Name:
+                case PropertyNameType.TrussLabel:
                     return PropertyNameType.Label;
                 case PropertyNameType.IsObsolete:
                     return PropertyNameType.Obsolete;

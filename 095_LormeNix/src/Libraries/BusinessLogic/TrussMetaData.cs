@@ -748,6 +748,7 @@ namespace LormeNix.Libraries.BusinessLogic
 					stringValue = TrussMetaDataAdapter.ConvertToString(exposureCategory);
 					break;
 				case PropertyNameType.Label:
+				case PropertyNameType.TrussLabel:
 					// The label ID is written after LabelDivider even when it is empty, so a plain
 					// label saves as "T1δδ". GetLabelParts reads that back as "T1".
 					string combinedLabel = label + LabelDivider + labelID;

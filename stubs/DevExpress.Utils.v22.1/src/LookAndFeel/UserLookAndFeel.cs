@@ -27,6 +27,8 @@ namespace DevExpress.LookAndFeel
 
         public bool UseDefaultLookAndFeel { get; set; } = true;
 
+        public bool UseWindowsXPTheme { get; set; }
+
         private string _skinName = "DevExpress Style";
         private LookAndFeelStyle _style = LookAndFeelStyle.Skin;
 

@@ -26,6 +26,10 @@ namespace DevExpress.Utils
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
 
+        public event EventHandler<ToolTipControllerShowEventArgs> BeforeShow;
+
+        internal void OnBeforeShow(ToolTipControllerShowEventArgs e) => BeforeShow?.Invoke(this, e);
+
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public bool Active
@@ -41,6 +45,14 @@ namespace DevExpress.Utils
         }
 
         public DefaultBoolean CloseOnClick { get; set; }
+
+        public bool Rounded
+        {
+            get => _toolTip.IsBalloon;
+            set => _toolTip.IsBalloon = value;
+        }
+
+        public ToolTipType ToolTipType { get; set; }
 
         /// <summary>Shows text (under its title) as the tip of control.</summary>
         public void SetToolTip(Control control, string title, string text)

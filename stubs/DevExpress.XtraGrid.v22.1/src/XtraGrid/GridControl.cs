@@ -93,6 +93,13 @@ namespace DevExpress.XtraGrid
 
         public UserLookAndFeel LookAndFeel => _lookAndFeel ?? (_lookAndFeel = new UserLookAndFeel(this));
 
+        public bool UseEmbeddedNavigator { get; set; }
+
+        /// <summary>The record navigator over this grid.</summary>
+        public ControlNavigator EmbeddedNavigator => _embeddedNavigator ?? (_embeddedNavigator = new ControlNavigator { NavigatableControl = this });
+
+        private ControlNavigator _embeddedNavigator;
+
         public ToolTipController ToolTipController { get; set; }
 
         public bool IsDesignMode => DesignMode;
@@ -130,8 +137,11 @@ namespace DevExpress.XtraGrid
                         Tag = column,
                     });
                 }
-                if (Columns.Count > 0)
+                if (Columns.Count > 0 && RowCount != DataRows.Count)
+                {
                     RowCount = DataRows.Count;
+                    (MainView as ColumnView)?.OnRowCountChanged();
+                }
             }
             finally
             {
@@ -217,6 +227,12 @@ namespace DevExpress.XtraGrid
                     e.CellStyle.ForeColor = appearance.ForeColor;
                 if (appearance.Options.UseBackColor)
                     e.CellStyle.BackColor = appearance.BackColor;
+                string text = view.GetDisplayText(e.RowIndex, column, e.Value);
+                if (text != null)
+                {
+                    e.Value = text;
+                    e.FormattingApplied = true;
+                }
             }
         }
 

@@ -53,6 +53,13 @@ namespace DevExpress.XtraGrid.Columns
             return column;
         }
 
+        public GridColumn AddVisible(string fieldName, string caption)
+        {
+            GridColumn column = AddField(fieldName);
+            column.Caption = caption;
+            return column;
+        }
+
         public GridColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
 
         /// <summary>The column of a field, or of that name.</summary>

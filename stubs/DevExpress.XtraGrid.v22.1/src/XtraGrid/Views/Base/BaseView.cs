@@ -34,6 +34,28 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public event KeyEventHandler KeyDown;
 
+        /// <summary>Writes the view's layout (its columns, for a column view) to an XML file.</summary>
+        public void SaveLayoutToXml(string xmlFile, OptionsLayoutBase options)
+        {
+            var layout = new System.Xml.Linq.XElement("Layout");
+            SaveLayout(layout);
+            layout.Save(xmlFile);
+        }
+
+        /// <summary>Reads back a layout that SaveLayoutToXml wrote.</summary>
+        public void RestoreLayoutFromXml(string xmlFile, OptionsLayoutBase options)
+        {
+            RestoreLayout(System.Xml.Linq.XElement.Load(xmlFile));
+        }
+
+        internal virtual void SaveLayout(System.Xml.Linq.XElement layout)
+        {
+        }
+
+        internal virtual void RestoreLayout(System.Xml.Linq.XElement layout)
+        {
+        }
+
         internal void RaiseKeyDown(KeyEventArgs e) => KeyDown?.Invoke(this, e);
 
         public void Focus() => GridControl?.Focus();

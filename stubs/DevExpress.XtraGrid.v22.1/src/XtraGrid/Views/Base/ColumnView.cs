@@ -63,6 +63,48 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public event BaseContainerValidateEditorEventHandler ValidatingEditor;
 
+        public event CellValueChangedEventHandler CellValueChanged;
+
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+
+        /// <summary>Declared for the callers; rows keep their data-source order, so it is not raised.</summary>
+        public event CustomColumnSortEventHandler CustomColumnSort;
+
+        public event RowCellAlignmentEventHandler RowCellDefaultAlignment;
+
+        public event EventHandler RowCountChanged;
+
+        internal override void SaveLayout(System.Xml.Linq.XElement layout)
+        {
+            foreach (GridColumn column in Columns)
+                layout.Add(new System.Xml.Linq.XElement("Column", new System.Xml.Linq.XAttribute("FieldName", column.FieldName ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("VisibleIndex", column.VisibleIndex), new System.Xml.Linq.XAttribute("Width", column.Width)));
+        }
+
+        internal override void RestoreLayout(System.Xml.Linq.XElement layout)
+        {
+            foreach (System.Xml.Linq.XElement saved in layout.Elements("Column"))
+            {
+                GridColumn column = Columns.FirstOrDefault(c => c.FieldName == (string)saved.Attribute("FieldName"));
+                if (column == null)
+                    continue;
+                column.VisibleIndex = (int)saved.Attribute("VisibleIndex");
+                column.Width = (int)saved.Attribute("Width");
+            }
+        }
+
+        internal void OnRowCountChanged() => RowCountChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>The text of a cell as the CustomColumnDisplayText handlers give it; null when none is hooked.</summary>
+        internal string GetDisplayText(int rowHandle, GridColumn column, object value)
+        {
+            if (CustomColumnDisplayText == null)
+                return null;
+            var args = new CustomColumnDisplayTextEventArgs(column, value, value?.ToString() ?? string.Empty, rowHandle, rowHandle);
+            CustomColumnDisplayText?.Invoke(this, args);
+            return args.DisplayText;
+        }
+
         /// <summary>The rows the view shows: the grid control's data source list.</summary>
         protected IList Rows => GridControl?.DataRows ?? new object[0];
 
@@ -120,6 +162,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 TypeDescriptor.GetProperties(row).Find(column.FieldName, true)?.SetValue(row, value);
             }
             GridControl?.InvalidateRow(rowHandle);
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
         }
 
         /// <summary>The look of a cell: the grid control draws its colours.</summary>

@@ -123,6 +123,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public event SelectionChangedEventHandler SelectionChanged;
 
+        /// <summary>Raised with the view's menu before it is shown at a hit.</summary>
+        public event PopupMenuShowingEventHandler PopupMenuShowing;
+
         /// <summary>What is at a point of the grid control: a column header or a row's cell.</summary>
         public GridHitInfo CalcHitInfo(Point point)
         {
