@@ -40,6 +40,9 @@ namespace LormeNix.Defaults
 		BothEnds = 3,
 		// Read by the truss defaults (part 276) under these names.
 		TypicalHangerSupport,
+		// Part 168's truss details: a detail that no end choice applies to, and the exchange default.
+		NotApplicable,
+		Unity,
 	}
 	#endregion
 

@@ -288,7 +288,7 @@ namespace LormeNix.Truss
 
         Pieces.HingeFieldDetailType Pieces.IHingeDetailInfo.HingeType
         {
-            get { return this.HingeID; }
+            get { return (Pieces.HingeFieldDetailType)this.HingeID; }
         }
 
         Pieces.IWoodMember Pieces.IHingeDetailInfo.PrimaryMember
@@ -397,7 +397,7 @@ namespace LormeNix.Truss
 
         Pieces.HingeFieldDetailMeasureUsing Pieces.IHingeDetailInfo.MeasureUsing
         {
-            get { return this.InputMethod; }
+            get { return (Pieces.HingeFieldDetailMeasureUsing)this.InputMethod; }
         }
 
         float Pieces.IHingeDetailInfo.HingeHeight

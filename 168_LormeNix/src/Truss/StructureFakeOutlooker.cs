@@ -1,7 +1,7 @@
 using System;
 
 using LormeNix.EntityTypes;
-using LormeNix.Foundation.Units.Constants;
+using static LormeNix.Foundation.Units.Constants;
 using LormeNix.ModeledTruss;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.Objects;

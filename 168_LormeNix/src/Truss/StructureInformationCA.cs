@@ -23,8 +23,8 @@ namespace LormeNix.Truss
         private float _groundSnowLoad;
         private float _transversePitch;
         private bool _checkTransversePitch;
-        private LoadingStandardType _loadingStandardType;
-        private BuildingCode _buildingCodeEng;
+        private LormeNix.Engineering.BuildingCode.LoadingStandardType _loadingStandardType;
+        private LormeNix.Defaults.BuildingCode _buildingCodeEng;
 
         #endregion
 

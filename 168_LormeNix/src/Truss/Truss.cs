@@ -1123,7 +1123,7 @@ namespace LormeNix.Truss
 		/// </summary>
 		/// <param name="entityTypeProperty"></param>
 		/// <param name="bearingFixity"></param>
-		public void UpdateAllBearingsFixityEntityType(EntityTypeProperty entityTypeProperty, LormeNix.Bearings.BearingFixity bearingFixity)
+		public void UpdateAllBearingsFixityEntityType(EntityTypeProperty entityTypeProperty, LormeNix.FabricatedItems.BearingFixity bearingFixity)
 		{
 			// Fixity is forced onto every bearing only when the entity-type results exist and have
 			// this property set.
@@ -2753,6 +2753,7 @@ namespace LormeNix.Truss
 
 		string ILabellingDesignTruss.Name
 		{
+			get { return Name; }
 			set { Name = value; }
 		}
 

@@ -1,0 +1,21 @@
+namespace LormeNix.Utilities.MultiDesign
+{
+    /// <summary>
+    /// Part 168's truss imports this namespace and uses none of its types.
+    /// This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
+
+namespace LormeNix.Utilities.PersistenceUtilities
+{
+    /// <summary>
+    /// Part 168's truss design data imports this namespace and uses none of its types.
+    /// This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
