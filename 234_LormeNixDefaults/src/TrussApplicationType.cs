@@ -29,5 +29,11 @@ namespace LormeNix.Defaults
 		Truss,
 		Shedding,
 		StairCase,
+		// Read by part 108 (connection design of a truss's hangers).
+		RoofON,
+		InFill,
+		Wall,
+		// Read by the truss library (part 095) under this name.
+		FlatRoof,
 	}
 }

@@ -42,5 +42,10 @@ namespace LormeNix.FabricatedItems
 		/// The member's outline.
 		/// </summary>
 		Polygon2D Polygon { get; }
+
+		bool IsOnFlat { get; }
+
+		// Read by the truss library (part 095) for the member's end cuts.
+		IEnumerable<IBevel> Bevels { get; }
 	}
 }
