@@ -78,6 +78,8 @@ namespace LormeNix.Pieces
 		/// <summary>
 		/// All bits set; as a mask it matches every characteristic.
 		/// </summary>
-		ALL_JNT = -1L
+		ALL_JNT = -1L,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Retained = 4503599627370496,
 	}
 }

@@ -63,6 +63,8 @@ namespace LormeNix.Defaults
         DSN_MAX,
         // Read by the truss defaults (part 276) under these names.
         Preliminary,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        FabricationIncomplete = 13,
     }
 
     /// <summary>

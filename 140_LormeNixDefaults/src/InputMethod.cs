@@ -10,6 +10,8 @@ namespace LormeNix.Defaults
         Detail   = 2,
         // Read by part 280's sheathing settings: the mono and floor truss inputs.
         MONOINPUT,
-        FLOORINPUT
+        FLOORINPUT,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        BestGuess = 5,
     }
 }

@@ -3,5 +3,8 @@ namespace LormeNix.TrussHelper
     /// <summary>
     /// The reason for the brace.
     /// </summary>
-    public enum TrussBracedMemberType { ChordBrace, WebBrace }
+    public enum TrussBracedMemberType { ChordBrace, WebBrace,
+ // Part 168's names: where it means a value above, the same value; else a new one after them.
+ Web = WebBrace,
+ ChordHigh = 2,}
 }

@@ -18,6 +18,10 @@ namespace LormeNix.Defaults
 		/// <summary> the outer web piece runs down to the bottom chord but DOES NOT go underneath it</summary>
 		Return = 3,
 		/// <summary>the overhang is framed as a ladder (what part 140's overhang starts with)</summary>
-		Ladder = 4
+		Ladder = 4,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		DoublePlumbCut = 5,
+		FourWayPitch = 6,
+		HipFromCorner = 7,
 	}
 }

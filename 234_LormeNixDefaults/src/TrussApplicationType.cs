@@ -35,5 +35,9 @@ namespace LormeNix.Defaults
 		Wall,
 		// Read by the truss library (part 095) under this name.
 		FlatRoof,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		TMiFA = 15,
+		TMiWall = 16,
+		TMiWebfix = 17,
 	}
 }

@@ -340,5 +340,7 @@ namespace LormeNix.EntityTypes
         // Read by the truss library (part 095) under these names.
         Flat,
         Gable,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Empty = None,
     }
 }

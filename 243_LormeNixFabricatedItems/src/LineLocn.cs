@@ -17,6 +17,8 @@ namespace LormeNix.FabricatedItems
 		Outside,
 		Inside,
 		// Read by the truss analog (part 274): the member's net line.
-		NET_LOCN
+		NET_LOCN,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		OutSide = Outside,
 	}
 }

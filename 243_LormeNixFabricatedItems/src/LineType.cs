@@ -26,6 +26,22 @@ namespace LormeNix.FabricatedItems
 		TYPE_POINT_TO_POINT,
 		Solid,
 		// Read by part 280's repair scab.
-		DEFAULT
+		DEFAULT,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		delta = 18,
+		ho = 19,
+		line = 20,
+		parallelpoint = 21,
+		parallelpointsqueeze = 22,
+		perpendicularpoint = 23,
+		planesheaving = 24,
+		plumboutline = 25,
+		spacingtable = 26,
+		specialcut = 27,
+		specialcut_fixedlength = 28,
+		squeeze = 29,
+		squeeze_bearingcans = 30,
+		squeeze_bottomchord = 31,
+		vo = 32,
 	}
 }

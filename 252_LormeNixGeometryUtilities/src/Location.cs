@@ -95,6 +95,9 @@ namespace LormeNix.Geometry.Utilities
 		ExteriorRoof = 0x80,
 		OutwardFacing = 0x100,
 		// Read by the load list (part 278): a load at the end location.
-		END = 0x200
+		END = 0x200,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		LEFT = Left,
+		RIGHT = Right,
 	}
 }

@@ -20,6 +20,8 @@ namespace LormeNix.Analogs
         /// <summary>
         /// No information provided.
         /// </summary>
-        NONE = 3
+        NONE = 3,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Unset = NONE,
     }
 }

@@ -20,6 +20,8 @@ namespace LormeNix.Analogs.Analysis
     // Read by the load cases and templates (part 278) under these names.
     ALLOW,
     LOAD_DURATION,
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    CheckAll = 7,
   } // public enum CheckTypeEnum
 
 

@@ -14,6 +14,8 @@ namespace LormeNix.Analogs.Analysis
     /// When an 'ordinary' analysis is done, we don't keep/save all the stuff that's necessary for failure analysis.
     /// This is in an effort to save clock time
     /// </summary>
-    Reporting
+    Reporting,
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    Full = All,
   }
 }

@@ -15,6 +15,11 @@ namespace LormeNix.Defaults
 		StackedBotChordEnum,
 		StackedBotChordNonStructEnum,
 		FloorTrussEnum,
-		DifferentMaterial
+		DifferentMaterial,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		FloorTruss = FloorTrussEnum,
+		FloorTrussCord = 5,
+		Seat = 6,
+		Tie = 7,
 	};
 }

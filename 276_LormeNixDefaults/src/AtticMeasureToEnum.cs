@@ -13,6 +13,10 @@ namespace LormeNix.Defaults
 		/// </summary>
 		LeftEdge,
 		Center,
-		RightEdge
+		RightEdge,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		AtCenterline = Center,
+		AtMidPointOfWalls = 3,
+		AtOutsideFace = 4,
 	}; 
 }

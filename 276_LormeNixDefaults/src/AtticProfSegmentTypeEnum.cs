@@ -15,6 +15,8 @@ namespace LormeNix.Defaults
 		CollarTie,
 		LeftWall,
 		RightWall,
-		FloorTrussTopBottom
+		FloorTrussTopBottom,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		VertSegment = 5,
 	}; 
 }

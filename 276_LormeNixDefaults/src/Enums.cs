@@ -176,7 +176,13 @@ namespace LormeNix.Defaults
 		/// This value lies outside the 0 to 299 category ranges, so a test for a category by value
 		/// range never matches it.
 		/// </summary>
-		BT_UNKNOWN = 1000
+		BT_UNKNOWN = 1000,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		PERM_STABILIZER = 1001,
+		PERM_STABILIZER_GABLE = 1002,
+		SpecifiedBothSides = 1003,
+		Standard = 1004,
+		TEMP_BRACING = 1005,
 	}
 
 	/// <summary>
@@ -406,7 +412,10 @@ namespace LormeNix.Defaults
 	public enum FromDirectionEnum
 	{
 		Left,
-		Right
+		Right,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		FromLeft = Left,
+		FromRight = Right,
 	}
 
 	[Serializable]
@@ -734,7 +743,9 @@ namespace LormeNix.Defaults
 		TT_ATTIC_SPARE14,
 		TT_ATTIC_SPARE15,
 		TT_ATTIC_SPARE16,
-		TT_ATTIC_SPARE17
+		TT_ATTIC_SPARE17,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Regular = 22,
 	};
 
 	public enum UseAPlates

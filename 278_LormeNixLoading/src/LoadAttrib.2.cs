@@ -10,7 +10,12 @@ namespace LormeNix.Loading
         OSL_START,
         OSL_CENTER,
         OSL_END,
-        OSL_START_N_END
+        OSL_START_N_END,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Left = OSL_START,
+        Right = OSL_END,
+        SplitAtCenter = OSL_CENTER,
+        NoWrappingOrSplit = 4,
     }
 
     [Serializable]
@@ -31,7 +36,17 @@ namespace LormeNix.Loading
         P_RIGHT = N_UP + 1, // tells you to the Right of the line P parallel to the orientation line
         P_LEFT = P_RIGHT + 1, // Tells you to the Left  " "
         G_CLOCKWISE = P_LEFT + 1,
-        G_COUNTERCLOCKWISE = G_CLOCKWISE + 1
+        G_COUNTERCLOCKWISE = G_CLOCKWISE + 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        DOWN = G_DOWN,
+        DirNone = DIR_UNDEF,
+        DirParallelLeft = P_LEFT,
+        DirParallelRight = P_RIGHT,
+        DirPerpLeft = 10,
+        DirPerpRight = 11,
+        DirTop = 12,
+        DirTransLeft = 13,
+        DirTransRight = 14,
     }
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -73,7 +88,10 @@ namespace LormeNix.Loading
         BACK_TC_TRAP_CORNER_LOAD2 = FRONT_BC_TRAP_CORNER_LOAD2 + 1,	// Loads are Top chord
         BACK_BC_TRAP_CORNER_LOAD2 = BACK_TC_TRAP_CORNER_LOAD2 + 1, // Loads are Bottom chord
         // loadings that are at the end of a truss.
-        END_LOAD = BACK_BC_TRAP_CORNER_LOAD2 + 1
+        END_LOAD = BACK_BC_TRAP_CORNER_LOAD2 + 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        PointLoad = CONC_LOAD,
+        MechanicalZone = 32,
     };
     /// <stereotype>enum</stereotype> used for storing information on the Load Element
     [Serializable]
@@ -92,6 +110,9 @@ namespace LormeNix.Loading
         UNIF_PATTERN = DEFL + 1,	// Uniform Pattern Load used in Plan for 1 snow
         // Read by the load list as a distribution of its own, beside UNIFORM and C_LOAD.
         U_LOAD = UNIF_PATTERN + 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        POINT = C_LOAD,
+        UDL = UNIFORM,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -122,7 +143,20 @@ namespace LormeNix.Loading
         // Read by the load list (the top chord dead and live sets); after the count, so the
         // stored sets keep their numbers.
         TCDC = MAXLOADSET + 1,
-        TCLL = TCDC + 1
+        TCLL = TCDC + 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        LoadSetDeadLoad = DEAD,
+        LoadSetNone = LS_UNDEFINED,
+        LSET0 = 17,
+        LSET1 = 18,
+        SLSET = 19,
+        LoadSetAttic = 20,
+        LoadSetCustomHorizontalOnly = 21,
+        LoadSetCustomMemberAxial = 22,
+        LoadSetCustomOnly = 23,
+        LoadSetCustomVerticalOnly = 24,
+        LoadSetInsuranceOrQualityControl = 25,
+        LoadSetUSOnly = 26,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -268,7 +302,47 @@ namespace LormeNix.Loading
         OptiWind_Alternative_Primary_PlanWest_Neg,
         OptiWind_Alternative_Primary_PlanWest_Pos,
 
-        MAXDALDARENLOADSUBSET
+        MAXDALDARENLOADSUBSET,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        DEAD = 1099,
+        LoadSubSetSnowBalance = 1100,
+        LoadSubSetSnowDrift = 1101,
+        LoadSubSetSnowDrought = 1102,
+        LoadSubSetSnowOther = 1103,
+        LoadSubSetSnowSlippery = 1104,
+        LoadSubSetSnowUnbalance = 1105,
+        LoadSubSetCustomHorizontal1Bottom = 1106,
+        LoadSubSetCustomHorizontal1Top = 1107,
+        LoadSubSetCustomHorizontal2Bottom = 1108,
+        LoadSubSetCustomHorizontal2Top = 1109,
+        LoadSubSetCustomHorizontal3Bottom = 1110,
+        LoadSubSetCustomHorizontal3Top = 1111,
+        LoadSubSetCustomHorizontal4Bottom = 1112,
+        LoadSubSetCustomHorizontal4Top = 1113,
+        LoadSubSetCustomHorizontal5Bottom = 1114,
+        LoadSubSetCustomHorizontal5Top = 1115,
+        LoadSubSetCustomHorizontal6Bottom = 1116,
+        LoadSubSetCustomHorizontal6Top = 1117,
+        LoadSubSetCustomHorizontal7Bottom = 1118,
+        LoadSubSetCustomHorizontal7Top = 1119,
+        LoadSubSetCustomHorizontal8Bottom = 1120,
+        LoadSubSetCustomHorizontal8Top = 1121,
+        LoadSubSetCustomVertical1Bottom = 1122,
+        LoadSubSetCustomVertical1Top = 1123,
+        LoadSubSetCustomVertical2Bottom = 1124,
+        LoadSubSetCustomVertical2Top = 1125,
+        LoadSubSetCustomVertical3Bottom = 1126,
+        LoadSubSetCustomVertical3Top = 1127,
+        LoadSubSetCustomVertical4Bottom = 1128,
+        LoadSubSetCustomVertical4Top = 1129,
+        LoadSubSetCustomVertical5Bottom = 1130,
+        LoadSubSetCustomVertical5Top = 1131,
+        LoadSubSetCustomVertical6Bottom = 1132,
+        LoadSubSetCustomVertical6Top = 1133,
+        LoadSubSetCustomVertical7Bottom = 1134,
+        LoadSubSetCustomVertical7Top = 1135,
+        LoadSubSetCustomVertical8Bottom = 1136,
+        LoadSubSetCustomVertical8Top = 1137,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -287,6 +361,8 @@ namespace LormeNix.Loading
         OnTheTop = 4,  //  concentrated load direction of VERTICAL  (this means Downward)
         OnTheBottom = 8,  //  concentrated load direction of VERTICAL UP. (this means Upward)
         OnTheTopAndBottom = 12,  //  load distributed on the entire truss....applied on both front and back
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        LoadAttribApplyApply = 16,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]
@@ -305,6 +381,8 @@ namespace LormeNix.Loading
         DRAG_WIND = DRAG_SEISMIC + 1,  // hanger
         LIMITED_ACCESS_STORAGE = DRAG_WIND + 1,  // LAL
         END_LOAD_TYPE_LIST = LIMITED_ACCESS_STORAGE + 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        NODL = 9,
     };
     /// <stereotype>enum</stereotype>
     /// <summary>
@@ -377,7 +455,12 @@ namespace LormeNix.Loading
         DALDAREN = 2097152,
         USER_MOVING = 4194304,
         REVERSE_LOAD = 8388608,
-		MANUAL_LAYOUT = 16777216
+		MANUAL_LAYOUT = 16777216,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		INCHES = 16777217,
+		LoadAttribOriginAbove = 16777218,
+		LoadAttribOriginBelow = 16777219,
+		LoadAttribOriginBetween = 16777220,
     };
 
     [Serializable]

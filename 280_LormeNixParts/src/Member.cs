@@ -167,7 +167,9 @@ namespace LormeNix.Parts
 		/// <summary>
 		/// Count sentinel: new details go before it so existing ordinals stay unchanged.
 		/// </summary>
-		MAX_HINGE_FIELD_DETAILS
+		MAX_HINGE_FIELD_DETAILS,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Unset = NONE_HFD,
 	}
 
 	public enum NailLocFlagEnum

@@ -5,6 +5,9 @@ namespace LormeNix.Analogs
 	/// </summary>
 	public enum PanelDesignType
 	{
-		UNDESIGNED
+		UNDESIGNED,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		CS_WEB = 1,
+		VENEER = 2,
 	}
 }

@@ -6,5 +6,8 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public enum SaveTrussDesignResultMode
 	{
+		// The two the truss reads: nothing kept, or what reporting needs.
+		None = 0,
+		Reporting = 1,
 	}
 }

@@ -108,6 +108,8 @@ namespace LormeNix.Defaults
         // Read by the loading (part 278) under these names.
         NULL_POSITION,
         POSITIVEDIR,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        DEF_POS = 5,
     }
 
     /// <summary>

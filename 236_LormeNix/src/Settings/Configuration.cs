@@ -80,6 +80,8 @@ namespace LormeNix.Settings
     China = (1 << 13),
     // Read by the truss defaults (part 276): a bit of its own, outside All, so not current unless set.
     TenHundred = (1L << 35),
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    CanadaPE = 1099511627776,
   }
 
     /// <summary>

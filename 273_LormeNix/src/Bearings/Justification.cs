@@ -10,6 +10,8 @@ namespace LormeNix.Bearings
         /// </summary>
         Left,
         Right,
-        Center
+        Center,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Upper = 3,
     };
 }

@@ -24,6 +24,11 @@ namespace LormeNix.Loading
         /// <summary>
         /// Load applied 'out of plane', e.g. a 3d point load
         /// </summary>
-        OutOfPlane
+        OutOfPlane,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        LoadApplicationDirection_Vertical = Vertical,
+        LoadApplicationDirection_Horizontal = Horizontal,
+        LoadApplicationDirection_Perpendicular_To_Chord = Normal,
+        LoadApplicationDirection_Parallel_To_Chord = Tractor,
     }
 }

@@ -142,6 +142,8 @@ namespace LormeNix.Loading
 		// by a member it carries.
 		Primary,
 		Secondary,
-		Reactant
+		Reactant,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		MZONE_ENGINE = 7,
 	}
 }

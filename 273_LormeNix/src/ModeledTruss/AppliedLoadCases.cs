@@ -11,6 +11,8 @@ namespace LormeNix.ModeledTruss
 		IfLoadTypeExist,
 		IfMemberContainsLoadType,
 		IfMemberContainsLiveLoad,
-		AllLoadCasesMaxLoad
+		AllLoadCasesMaxLoad,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		ALL_CASES = AllLoadCases,
 	}
 }

@@ -13,6 +13,9 @@ namespace LormeNix.ModeledTruss
 		AtticWall,
 		AtticCeiling,
 		InteriorChord,
-		EndVertical
+		EndVertical,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Top_Chord = TopChord,
+		Bottom_Chord = BottomChord,
 	}
 }

@@ -18,6 +18,8 @@ namespace LormeNix.ModeledTruss
         /// can still be stored.
         /// </summary>
         [Obsolete("Will not be supported with initial release")]
-        ShapeDetail
+        ShapeDetail,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        None = 7,
 	}
 }

@@ -9,6 +9,8 @@ namespace LormeNix.ModeledTruss
 	{
 		OK,
 		Warning,
-		Failure
+		Failure,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Ignore = 3,
 	}
 }

@@ -11,6 +11,11 @@ namespace LormeNix.ModeledTruss
 		[LocDisplayName(IntegrationInterfacesString.FloorZoneProps_FixedDiagonalCountEnd_Left)]
 		Left = 10,
 		[LocDisplayName(IntegrationInterfacesString.FloorZoneProps_FixedDiagonalCountEnd_Right)]
-		Right = 20
+		Right = 20,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		LeftEnd = Left,
+		RightEnd = Right,
+		UseLeftSide = Left,
+		UseRightSide = Right,
 	}
 }

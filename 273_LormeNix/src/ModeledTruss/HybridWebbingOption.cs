@@ -14,6 +14,13 @@ namespace LormeNix.ModeledTruss
 		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_EndsOnly)]
 		EndsOnly = 20,
 		[LocDisplayName(IntegrationInterfacesString.HybridWebbingOption_EndsAndChase)]
-		EndsAndChase = 30
+		EndsAndChase = 30,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		UseSectionSetting = 31,
+		AddSplitNodeAtDoubleVerticalLocation = 32,
+		AddDiagonalToSplitDiagonalsAtDoubleVerticalLocation = 33,
+		FirstDiagonalOnly = 34,
+		NearestPanel = 35,
+		SecondDiagonalOnly = 36,
 	}
 }

@@ -880,6 +880,10 @@ namespace LormeNix.ModeledTruss
         FromTop,
         FromBottom,
         None,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Exclude = None,
+        FromBearingConditionAtEnd = 3,
+        IncludeStrongbacks = 4,
     }
 
     /// <summary>
@@ -892,7 +896,9 @@ namespace LormeNix.ModeledTruss
         /// Vertical.
         /// </summary>
         Vertical,
-        Horizontal
+        Horizontal,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        LeftToRight = 2,
     }
 
     /// <summary>
@@ -919,7 +925,10 @@ namespace LormeNix.ModeledTruss
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Infill_PartialGablePitched_LetInMember) ]
         LetInMember,
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.Infill_PartialGablePitched_DualRidge) ]
-        DualRidge
+        DualRidge,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Buttcut = 3,
+        Studs = 4,
     }
 
     /// <summary>
@@ -995,7 +1004,9 @@ namespace LormeNix.ModeledTruss
         FrontSide,
         BackSide,
         BothSides,
-        TopEdge
+        TopEdge,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        TOPCHORD = TopEdge,
     }
 
     /// <summary>
@@ -1020,7 +1031,9 @@ namespace LormeNix.ModeledTruss
 		/// Width = 0 and Height = 1; the default is Width.
 		/// </summary>
 		Width,
-		Height
+		Height,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		SpecifyHorizontalLength = Width,
 	}
 
     /// <summary>
@@ -1059,7 +1072,11 @@ namespace LormeNix.ModeledTruss
         BottomChord,
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACAppliedLocation_InternalChord) ]
-        InternalChord
+        InternalChord,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        TOP_CHORD = TopChord,
+        BOTTOM_CHORD = BottomChord,
+        WEBS = 3,
     }
 
     /// <summary>
@@ -1082,7 +1099,13 @@ namespace LormeNix.ModeledTruss
         AC200,
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_UserDefined) ]
-        UserDefined
+        UserDefined,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        NONE = None,
+        USERDEFINED = UserDefined,
+        COPPERMAX = 5,
+        CZ = 6,
+        TN = 7,
     }
 
     /// <summary>
@@ -1098,7 +1121,9 @@ namespace LormeNix.ModeledTruss
         No,
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneCollarTieOptions_BestFit) ]
-        BestFit
+        BestFit,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        ADD = Yes,
     }
 
     /// <summary>
@@ -1113,7 +1138,9 @@ namespace LormeNix.ModeledTruss
         WallHeight,
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneDesignMethod_WallOffset) ]
-        WallOffset
+        WallOffset,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Pitch = 3,
     }
 
     /// <summary>
@@ -1143,7 +1170,9 @@ namespace LormeNix.ModeledTruss
         Structural_StackedBC,
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_NonStructural) ]
-        NonStructural_StackedBC
+        NonStructural_StackedBC,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        NONE = No_StackedBC,
 
     }
 
@@ -1196,7 +1225,12 @@ namespace LormeNix.ModeledTruss
         Start,
         Center,
         End,
-        StartAndEnd
+        StartAndEnd,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Left = Start,
+        End1 = Start,
+        End2 = End,
+        AllNonBearing = 4,
     }
 
     /// <summary>
@@ -1347,7 +1381,10 @@ namespace LormeNix.ModeledTruss
         None,
         FrontFace,
         BackFace,
-        Both
+        Both,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Left = 4,
+        Right = 5,
     }
 
     /// <summary>
@@ -1380,7 +1417,9 @@ namespace LormeNix.ModeledTruss
     {
         None,
         Down,
-        Up
+        Up,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Horizontal = 3,
     }
 
     /// <summary>
@@ -1390,7 +1429,9 @@ namespace LormeNix.ModeledTruss
     public enum SlopeUnitsEnum
     {
         Degrees,
-        Pitch
+        Pitch,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        RiseOver12 = Pitch,
     }
 
     /// <summary>
@@ -1402,7 +1443,9 @@ namespace LormeNix.ModeledTruss
         Down,
         Left,
         Right,
-        Auto
+        Auto,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        ExistingOrNotSet = 5,
     }
 
     /// <summary>
@@ -1418,7 +1461,12 @@ namespace LormeNix.ModeledTruss
 		PeakOut,
 		LouverOut,
 		PeakToPeak,
-        SpecifiedStartLocation
+        SpecifiedStartLocation,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Left = LeftToRight,
+        Right = RightToLeft,
+        Standard = 8,
+        UserDefinedAverage = 9,
     }
 
     /// <summary>
@@ -1447,7 +1495,12 @@ namespace LormeNix.ModeledTruss
         LeftAndOutside = 0,
         LeftAndInside = 1,
         RightAndOutside = 2,
-        RightAndInside = 3
+        RightAndInside = 3,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        LeftOutside = LeftAndOutside,
+        RightOutside = RightAndOutside,
+        BeforeVertFirst = 4,
+        CenterChaseLineFromBegin = 5,
     }
 
     /// <summary>
@@ -1463,7 +1516,9 @@ namespace LormeNix.ModeledTruss
         /// <summary>
         /// The Distance parameter represents the length parallel to the chord from a web that describes the remaining length of the stub.
         /// </summary>
-        RemainingSpan = 10
+        RemainingSpan = 10,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Distance = StubDistance,
     }
 
     /// <summary>
@@ -1489,7 +1544,9 @@ namespace LormeNix.ModeledTruss
         /// <summary>
         /// Described the length from the heel of the truss to the point on the column directly above that point
         /// </summary>
-        FlatLength = 20
+        FlatLength = 20,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Arbitrary = 21,
     }
 
     /// <summary>
@@ -1510,7 +1567,11 @@ namespace LormeNix.ModeledTruss
         /// <summary>
         /// Create a stub on the top of the truss.
         /// </summary>
-        Top
+        Top,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        TrussLeftEnd = LeftEnd,
+        TrussRightEnd = RightEnd,
+        TrussTopTC = Top,
     }
 
     /// <summary>
@@ -1534,7 +1595,9 @@ namespace LormeNix.ModeledTruss
         Lateral,
         Ridge,
         Jackpost,
-        Witness
+        Witness,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        ExistingOrNotSet = 16,
     }
 
 	/// <summary>
@@ -1551,7 +1614,9 @@ namespace LormeNix.ModeledTruss
         ContinuousBearing,
         Uplift,
         Lateral,
-        Outrigger
+        Outrigger,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        ExistingOrNotSet = 9,
     }
 
     /// <summary>
@@ -1800,7 +1865,9 @@ namespace LormeNix.ModeledTruss
         EndVertical = 0x10,
         Other = 0x20,
         VirtualOverhangStrut = 0x40,
-        Web = 0x80
+        Web = 0x80,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        CombinedChord = 256,
     }
 
     public enum TrussFlagType
@@ -1864,7 +1931,11 @@ namespace LormeNix.ModeledTruss
         Warren = 10,
         KWeb = 20,
         PosiStrut = 30,
-        Howe = 40
+        Howe = 40,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Kweb = KWeb,
+        Posi = PosiStrut,
+        HybridWarren = 41,
     }
 
     /// <summary>
@@ -1877,7 +1948,11 @@ namespace LormeNix.ModeledTruss
         Bottom = 20,
         LeftTopRightBottom = 21,
         LeftBottomRightTop = 22,
-        Bearing = 30
+        Bearing = 30,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        MidOfFirstPanel = 31,
+        MidOfInteriorOnly = 32,
+        MidOfLastPanel = 33,
     }
 
     /// <summary>
@@ -1907,6 +1982,16 @@ namespace LormeNix.ModeledTruss
         WebEqualPanels = 60,
         WebEqualPanelsSym = 70,
         WebToSpanCenter = 80,
-        WebCenterOut = 90
+        WebCenterOut = 90,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Floating = Chase_Floating,
+        Centered = Chase_Centered,
+        RelativeToChaseStart = WebFromLeft,
+        RelativeToChaseEnd = WebFromRight,
+        OutsideIn = WebOutsideIn,
+        EqualPanel = WebEqualPanels,
+        EqualPanelSymmetrical = WebEqualPanelsSym,
+        Left = WebFromLeft,
+        Right = WebFromRight,
     }
 }

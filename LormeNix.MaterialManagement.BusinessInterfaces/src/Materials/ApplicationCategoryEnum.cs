@@ -35,5 +35,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         SteelInventory,
         // Read by part 108 (connection design of a truss's hangers).
         HangerConsider,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Truss = 24,
     }
 }

@@ -13,6 +13,10 @@ namespace LormeNix.ModeledTruss.Details
     TrimmableEnd = 5,
     RafterCut = 6,
     BCHoldback = 7,
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    Firecut = FireCut,
+    CutEnd = 8,
+    RipFCEnd = 9,
   }
 
   /// <summary>

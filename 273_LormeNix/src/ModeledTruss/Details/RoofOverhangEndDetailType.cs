@@ -9,5 +9,11 @@ namespace LormeNix.ModeledTruss.Details
     Plumb,
     Level,
     SquareInOrDoubleCut,
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    Birdsmouth = 4,
+    DoublePlumbCutDetail = 5,
+    FourWaySlopeDetail = 6,
+    PitchWithPlumbCutDetail = 7,
+    TOE = 8,
   }
 }

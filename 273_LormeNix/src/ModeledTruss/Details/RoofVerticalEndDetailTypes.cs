@@ -10,5 +10,7 @@ namespace LormeNix.ModeledTruss.Details
     CutOut,
     None,
     BoxGutterWithWeb,
+    // Part 168's names: where it means a value above, the same value; else a new one after them.
+    Standard = 5,
   }
 }

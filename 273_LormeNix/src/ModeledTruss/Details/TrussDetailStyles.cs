@@ -73,7 +73,35 @@ namespace LormeNix.ModeledTruss.Details
         RoofPosiStrutWebbingDetail,
         RoofInteriorPeak,
         //Custom
-        Custom = 300
+        Custom = 300,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        RoofHeel = RoofHeelEnd,
+        RoofOverhang = RoofOverhangEnd,
+        RoofFlush = RoofFlushEnd,
+        RoofCustom = Custom,
+        RoofRafterHeel = RoofRafterHeelEnd,
+        RoofRafterEndJoint = RoofRafterEnd,
+        RoofBearingSupport = RoofBottomChordBearingSupport,
+        FloorBottomRibbon = 301,
+        FloorCutEnd = 302,
+        FloorKey = 303,
+        FloorOutriggerKey = 304,
+        FloorOutriggerKeyRibbon = 305,
+        FloorTopChordCutEnd = 306,
+        FloorTopChordLapEnd = 307,
+        HeelFirst = 308,
+        HeelSecond = 309,
+        RoofInteriorKey = 310,
+        RoofJack = 311,
+        RoofKey = 312,
+        RoofPosiStrutBottomChordBearing = 313,
+        RoofPosiStrutCantileverBottomChordBearing = 314,
+        RoofPosiStrutCantileverFlush = 315,
+        RoofPosiStrutCantileverTopChordBearing = 316,
+        RoofPosiStrutFlushEnd = 317,
+        RoofPosiStrutFlushExterior = 318,
+        RoofPosiStrutTopChordBearing = 319,
+        RoofPosiStrutVerticalBearing = 320,
     }
 
     public enum VerticalStepStyle
@@ -86,6 +114,8 @@ namespace LormeNix.ModeledTruss.Details
         Structural = 0,
         [LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.RoofBottomChordVerticalStepFiller)]
         Filler = 1,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Stepped = 2,
     }
     public enum VerticalStepSlopeMethod
     {

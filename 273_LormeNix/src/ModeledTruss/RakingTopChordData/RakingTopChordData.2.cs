@@ -21,14 +21,18 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
     public enum MemberSpacingOrientation
     {
         Plan,
-        TopChordSlope
+        TopChordSlope,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Outside = 2,
     }
 
     public enum RakingTopChordNotchingApplicationTypes
     {
         FactoryCut,
         SiteCut,
-        Loose
+        Loose,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        None = 3,
     }
 
     public enum RakingTopChordTypes

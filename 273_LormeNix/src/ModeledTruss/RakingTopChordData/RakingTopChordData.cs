@@ -15,7 +15,12 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_No)]
         No,
         [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_Advanced)]
-        Advanced
+        Advanced,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        NotDropTop = No,
+        DropTopAllGeneral = Yes,
+        Basic = 3,
+        BothSides = 4,
     }
 
     /// <summary>

@@ -1,0 +1,10 @@
+namespace LormeNix.Objects.Loads
+{
+    /// <summary>
+    /// Parts 168 and 189 import this namespace and use none of its types (the loads are in
+    /// LormeNix.Loading). This holder only makes the namespace exist so the using compiles.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}
