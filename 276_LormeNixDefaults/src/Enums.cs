@@ -778,6 +778,8 @@ namespace LormeNix.Defaults
 		// value against the authorization code security bits which needs to be consistent in the values of the enum
 		Advanced = 127,				// 0x7F	// 0000 0000 0111 1111
 		Expert = 255,				// 0xFF	// 0000 0000 1111 1111
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Beginner = 256,
 	}
 
 	[Serializable]

@@ -455,7 +455,7 @@ namespace LormeNix.Truss
             // Overwritten from hingeDetail.DetailID below, so the -1 holds only while the copy is
             // being built.
             this._detailID = -1;
-            this.HingeID = hingeDetail.HingeType;
+            this.HingeID = (HingeFieldDetail)hingeDetail.HingeType;
             this.PrimaryMember = (WoodMember)hingeDetail.PrimaryMember;
             this.SecondaryMember = (WoodMember)hingeDetail.SecondaryMember;
             this.GapMember = (Member)hingeDetail.GapMember;

@@ -457,5 +457,7 @@ namespace LormeNix.Loading
         CustomVertical7Top = 264,
         CustomVertical8Bottom = 265,
         CustomVertical8Top = 266,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Unspecified = 267,
     }
 }

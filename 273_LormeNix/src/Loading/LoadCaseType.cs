@@ -145,5 +145,9 @@ namespace LormeNix.Loading
 		Reactant,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		MZONE_ENGINE = 7,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Above = 8,
+		Below = 9,
+		Between = 10,
 	}
 }

@@ -11,6 +11,9 @@ namespace LormeNix.ModeledTruss
 		[LocDisplayName(IntegrationInterfacesString.HingePlatedType_Symmetric)]
 		Symmetric,
 		[LocDisplayName(IntegrationInterfacesString.HingePlatedType_Offset)]
-		Offset
+		Offset,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Standard = Symmetric,
+		Folded = 2,
 	}
 }

@@ -7,6 +7,8 @@ namespace LormeNix.ModeledTruss
 	{
 		TopDown,
 		BottomUp,
-		MiddleOut
+		MiddleOut,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		InFourths = 3,
 	}
 }

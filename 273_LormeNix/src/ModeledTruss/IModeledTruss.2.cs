@@ -910,7 +910,10 @@ namespace LormeNix.ModeledTruss
         /// GableZone = 0 and FillerZone = 1 by position, so GableZone is the default.
         /// </summary>
         GableZone,
-        FillerZone
+        FillerZone,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Stick = 2,
+        Studs = 3,
     }
 
     /// <summary>
@@ -1019,7 +1022,9 @@ namespace LormeNix.ModeledTruss
         /// </summary>
         Left,
         Center,
-        Right
+        Right,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Centered = Center,
     }
 
     /// <summary>
@@ -1239,7 +1244,9 @@ namespace LormeNix.ModeledTruss
     public enum Orientation
     {
         Edge,
-        Flat
+        Flat,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Vertical = 2,
     }
 
     /// <summary>
@@ -1249,7 +1256,9 @@ namespace LormeNix.ModeledTruss
     {
         None,
         Auto,
-        Manual
+        Manual,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        ByDefineDistances = 3,
     }
 
     /// <summary>
@@ -1385,6 +1394,8 @@ namespace LormeNix.ModeledTruss
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Left = 4,
         Right = 5,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Area4x8 = 6,
     }
 
     /// <summary>
@@ -1467,6 +1478,12 @@ namespace LormeNix.ModeledTruss
         Right = RightToLeft,
         Standard = 8,
         UserDefinedAverage = 9,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        SpecifyStart = SpecifiedStartLocation,
+        AutoWebSpacing = 10,
+        DesignToEdgeDistance = 11,
+        Percentage = 12,
+        VerticalAlign = 13,
     }
 
     /// <summary>
@@ -1598,6 +1615,8 @@ namespace LormeNix.ModeledTruss
         Witness,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         ExistingOrNotSet = 16,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Wall = 17,
     }
 
 	/// <summary>
@@ -1617,6 +1636,8 @@ namespace LormeNix.ModeledTruss
         Outrigger,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         ExistingOrNotSet = 9,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Single = 10,
     }
 
     /// <summary>

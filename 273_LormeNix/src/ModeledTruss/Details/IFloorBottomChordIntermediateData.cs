@@ -5,5 +5,12 @@ namespace LormeNix.ModeledTruss.Details
   /// </summary>
   public interface IFloorBottomChordIntermediateData : ITrussDetailData
   {
+    bool AddStrongbackVertical { get; }
+    bool CutInField { get; }
+    float FieldCutGap { get; }
+    StrongbackVerticalsHorizontalPlacement StrongbackVerticalHorizontalPlacement { get; }
+    StrongbackVerticalsVerticalPlacement StrongbackVerticalVerticalPlacement { get; }
+    VerticalDetailWebbingStyles VerticalDetailWebbingStyle { get; }
+    int Verticals { get; }
   }
 }

@@ -5,5 +5,11 @@ namespace LormeNix.ModeledTruss.Details
   /// </summary>
   public interface IFloorChaseData : ITrussDetailData
   {
+    bool AddStrongbackVertical { get; }
+    StrongbackVerticalsChasePlacement StrongbackVerticalChasePlacement { get; }
+    StrongbackVerticalsHorizontalPlacement StrongbackVerticalHorizontalPlacement { get; }
+    StrongbackVerticalsVerticalPlacement StrongbackVerticalVerticalPlacement { get; }
+    int VerticalsLeftOfChase { get; }
+    int VerticalsRightOfChase { get; }
   }
 }

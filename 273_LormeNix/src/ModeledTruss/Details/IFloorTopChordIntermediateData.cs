@@ -5,5 +5,15 @@ namespace LormeNix.ModeledTruss.Details
   /// </summary>
   public interface IFloorTopChordIntermediateData : ITrussDetailData
   {
+    bool AddAdditionalTopChord { get; }
+    int AdditionalTopChordPly { get; }
+    float BearingGap { get; }
+    LormeNix.MaterialManagement.BusinessInterfaces.IMaterial BlockMaterial { get; }
+    bool ContinuousBottomChord { get; }
+    bool CutInField { get; }
+    bool IncludeBlock { get; }
+    bool SpecifyBlockMaterial { get; }
+    int VerticalsLeftOfSupport { get; }
+    int VerticalsRightOfSupport { get; }
   }
 }

@@ -13,7 +13,9 @@ namespace LormeNix.ModeledTruss.LayinGableStudOptions
 		CenterOut,
 		OutsideIn,
 		PeakOut,
-		AlignWithJacks
+		AlignWithJacks,
+		// Part 168's lay-in gable stud options default to this one.
+		Standard,
 	}
 
 	/// <summary>

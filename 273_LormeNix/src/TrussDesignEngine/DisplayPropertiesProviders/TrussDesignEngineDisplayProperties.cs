@@ -31,7 +31,9 @@ namespace LormeNix.TrussDesignEngine.DisplayPropertiesProviders
     {
         Concentrated,
         LineLoad,
-        AreaLoad
+        AreaLoad,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        UniformlyDistributed = LineLoad,
     }
 
     /// <summary>
