@@ -17,5 +17,7 @@ namespace LormeNix.Pieces
 		bool IsFoldableMember { get; }
 
 		IMitreLong MitreLong { get; }
+		bool IsDamagedMember { get; }
+		System.Collections.Generic.IEnumerable<LormeNix.FabricatedItems.Interfaces.IMemberDamage> Damages { get; }
 	}
 }

@@ -5,5 +5,6 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IRepairPart
 	{
+		int DamageGroupId { get; }
 	}
 }

@@ -183,6 +183,8 @@ namespace LormeNix.Defaults
 		SpecifiedBothSides = 1003,
 		Standard = 1004,
 		TEMP_BRACING = 1005,
+		WSWEB_ELIM_DIAG = 1006,
+		WSWEB_ELIM_CROSS = 1007,
 	}
 
 	/// <summary>

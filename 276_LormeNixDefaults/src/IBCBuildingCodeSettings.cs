@@ -33,6 +33,11 @@ namespace LormeNix.Defaults
         private double _floorBottomChordDeadLoad;
         private double _roofTopChordLiveLoad;
         private double _roofTopChordDeadLoad;
+        // The bottom chord roof loads and top chord floor loads that part 168's truss defaults read.
+        private double _roofBottomChordLiveLoad;
+        private double _roofBottomChordDeadLoad;
+        private double _floorTopChordLiveLoad;
+        private double _floorTopChordDeadLoad;
         private double _atticCeilingDeadLoad;
         private double _atticFloorLiveLoad;
         private double _atticFloorDeadLoad;
@@ -668,6 +673,11 @@ namespace LormeNix.Defaults
             get { return _roofTopChordDeadLoad; }
             set { _roofTopChordDeadLoad = value; }
         }
+
+        public double RoofBottomChordLiveLoad { get { return _roofBottomChordLiveLoad; } set { _roofBottomChordLiveLoad = value; } }
+        public double RoofBottomChordDeadLoad { get { return _roofBottomChordDeadLoad; } set { _roofBottomChordDeadLoad = value; } }
+        public double FloorTopChordLiveLoad { get { return _floorTopChordLiveLoad; } set { _floorTopChordLiveLoad = value; } }
+        public double FloorTopChordDeadLoad { get { return _floorTopChordDeadLoad; } set { _floorTopChordDeadLoad = value; } }
 
 
         public double AtticCeilingDeadLoad { get { return _atticCeilingDeadLoad; } set { _atticCeilingDeadLoad = value; } }

@@ -203,7 +203,7 @@ namespace LormeNix.DesignData
 						point.NumberOfHangers = 0;
 						point.NumberOfHangersAuto = 0;
 						float trussEnd = 0, trussStart = 0;
-						if (point.GetLoadGroupLoadExtents(ref trussStart, ref trussEnd) )
+						if (point.GetLoadGroupLoadExtents(out trussStart, out trussEnd) )
 						{
 							point.TrussStart = trussStart;
 							point.TrussEnd = trussEnd;

@@ -23,8 +23,8 @@ namespace LormeNix.Truss
   [Serializable]
   internal class ComparisonBearing
   {
-    private Point2D _start = null;
-    private Point2D _end = null;
+    private Point2D _start;
+    private Point2D _end;
     private SupportType _supportType;
     private SnapDirection _snap;
     private Justification _justification;

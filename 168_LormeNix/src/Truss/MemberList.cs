@@ -444,9 +444,9 @@ namespace LormeNix.Truss
 
                     // Casts every source member to TrussMember; a member of another type throws
                     // InvalidCastException.
-                    foreach (TrussMember ceMember in memberPiece._members)
+                    foreach (LormeNix.Parts.TrussMember ceMember in memberPiece._members)
                     {
-                        TrussMember tbMember = new TrussMember();
+                        LormeNix.Parts.TrussMember tbMember = new LormeNix.Parts.TrussMember();
                         tbMember.Copy(ceMember);
                         Add(tbMember);
                     }

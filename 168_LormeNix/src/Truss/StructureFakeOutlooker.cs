@@ -39,18 +39,18 @@ namespace LormeNix.Truss
 		/// </summary>
 		public StructureFakeOutlooker(Truss truss)
 		{
-			_memberDepth = Length.Inch * 42;
+			_memberDepth = (float)(Length.Inch * 42);
 			_notch = true;
 			_notchFrom = SpacingMethod.UserDefinedAverage;
-			_offsetFromLeft = Length.Inch * 24;
-			_offsetFromRight = Length.Inch * 24;
+			_offsetFromLeft = (float)(Length.Inch * 24);
+			_offsetFromRight = (float)(Length.Inch * 24);
 			_orientation = Orientation.Vertical;
 			_outlookerMethod = OutlookerMethod.ByDefineDistances;
 			SecondaryTopChordMaterial = truss.Defaults.MaterialOptions.GetDefaultMaterial(EntityTypeMember.TopChord);
 			// This repeats what the setter already stored, and throws if no default material was
 			// found.
 			_secondaryTopChordMaterialID = SecondaryTopChordMaterial.Id;
-			_spacing = 24 * Length.Inch;
+			_spacing = (float)(24 * Length.Inch);
 		}
 
 		public float MemberDepth

@@ -1148,8 +1148,8 @@ namespace LormeNix.Truss
                     if (!Point2DUtils.AreSamePoint(truss1Points[i], truss1Points[j]) &&
                         !Point2DUtils.AreSamePoint(truss2Points[i], truss2Points[j]))
                     {
-                        isParallel = Lines.AreLinesParallel(Lines.CalcLinePointPoint(truss1Points[i], truss1Points[j]),
-                            Lines.CalcLinePointPoint(truss2Points[i], truss2Points[j]), Tolerance.SmallAngle);
+                        isParallel = Lines.AreLinesParallel(Lines.CalcLinePointPoint(truss1Points[i], truss1Points[j], 0),
+                            Lines.CalcLinePointPoint(truss2Points[i], truss2Points[j], 0), Tolerance.SmallAngle);
                     }
                 }
             }

@@ -195,7 +195,7 @@ namespace LormeNix.Truss
 						// both slots null until joints are reattached.
 						memberBase.pFromToJts = new IJoint2[2];
 					}
-					TrussMember tm = pieceMember as TrussMember;
+					LormeNix.Parts.TrussMember tm = pieceMember as LormeNix.Parts.TrussMember;
 					if (tm != null)
 						tm.ForceResetJntsSerializationLocation();
 				}

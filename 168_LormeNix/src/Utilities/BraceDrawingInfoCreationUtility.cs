@@ -108,7 +108,7 @@ namespace LormeNix.Utilities
                     EngrPanel panel = chord.panels[i];
                     if (panel.iTypeDesign != PanelDesignType.VENEER)
                     {
-                        if (panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_DIAG || panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_CROSS)
+                        if (panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_DIAG || panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_CROSS)
                             CreateEliminatorBraces(trussObject, chord, panel, memberType);
                     }
                 }
@@ -210,7 +210,7 @@ namespace LormeNix.Utilities
             float fAngleRad = Tolerance.DegreesToRadians(fAngleDeg);
 
             //Compute and create the eliminator Drawing Info
-            if (panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_DIAG || panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_CROSS)
+            if (panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_DIAG || panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_CROSS)
             {
                 if (!panel.CumulativePanelFailFlags.IsEliminatorFailed)
                 {
@@ -225,7 +225,7 @@ namespace LormeNix.Utilities
                     ModifyPtsToOffset(ref ptStart, ref ptEnd, elimFraction, 0);
                     Line ln1 = Lines.CalcLinePointAngle(ptStart, fAngleRad, 0);
                     Line ln2 = Lines.CalcLinePointAngle(ptEnd, fAngleRad, 0);
-                    if (bCanadianEng && panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.RIGHT && panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_DIAG)
+                    if (bCanadianEng && panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.RIGHT && panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_DIAG)
                     {
                         //faceout surface top Left  and bottom right eliminators on on side and top right and bottom left on the other for Canadian
                         CreateAnEliminator(trussObject, mpList, ln1, ln2, fAngleDeg, fVertical, bracingDepth, BRACE_BELOW);
@@ -234,7 +234,7 @@ namespace LormeNix.Utilities
                     {
                         CreateAnEliminator(trussObject, mpList, ln1, ln2, fAngleDeg, fVertical, bracingDepth, BRACE_ABOVE);
                     }
-                    if (panel.BracingPermanent.BrType == BracingType.WSWEB_ELIM_CROSS)
+                    if (panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_CROSS)
                     {
                         CreateAnEliminator(trussObject, mpList, ln1, ln2, fAngleDeg, fVertical, bracingDepth, BRACE_BELOW);
                     }
@@ -270,7 +270,7 @@ namespace LormeNix.Utilities
 
                     ArrangePoints(ref ptStart, ref ptEnd);
                     Lines.iCalcLinePointPoint2(out Line ln3, ptStart, ptEnd);
-                    Point2DUtils.IntersectLines(ref ptIntr, ln1, ln3);
+                    Point2DUtils.IntersectLines(out ptIntr, ln1, ln3);
 
                     // When the member is vertical, the side is picked by x instead of y, because
                     // every edge crosses ln1 at nearly the same height.
@@ -298,7 +298,7 @@ namespace LormeNix.Utilities
             // lnLast stays null if no edge was tested, so the caller must pass at least one
             // member; AppendUniqueMembersInPanelToList returns false for an empty list, which
             // ensures that.
-            Point2DUtils.IntersectLines(ref polyPoints[5], ln2, lnLast);
+            Point2DUtils.IntersectLines(out polyPoints[5], ln2, lnLast);
 
             // Points 0 and 3 sit half the depth back from the chosen member edge, and points 1 and
             // 2 sit a full depth forward, so the outline is centered on that edge; iLoc flips the
@@ -462,7 +462,7 @@ namespace LormeNix.Utilities
                             if (lastSheathed != chord.panels[0])
                             {
                                 Line perp = Lines.CalcLinePerpPointD(edge, lastSheathed.jpStart.fpt, 0);
-                                Point2DUtils.IntersectLines(ref fpt1, perp, edge);
+                                Point2DUtils.IntersectLines(out fpt1, perp, edge);
                             }
                             else
                             {
@@ -474,7 +474,7 @@ namespace LormeNix.Utilities
                             if (j + 1 < chord.panels.Count)
                             {
                                 Line perp = Lines.CalcLinePerpPointD(edge, panel.jpEnd.fpt, 0);
-                                Point2DUtils.IntersectLines(ref fpt2, perp, edge);
+                                Point2DUtils.IntersectLines(out fpt2, perp, edge);
                             }
                             else
                             {
@@ -724,7 +724,7 @@ namespace LormeNix.Utilities
             Line perp = Lines.CalcLinePerpPointD(lnEdge, joint.fpt, 0);
             fOffset = 0;
             Point2D fptPerpFace = new Point2D();
-            if (Point2DUtils.IntersectLines(ref fptPerpFace, perp, lnEdge))
+            if (Point2DUtils.IntersectLines(out fptPerpFace, perp, lnEdge))
             {
                 Point2D fptClose;
                 Point2D fptFar;
@@ -815,7 +815,7 @@ namespace LormeNix.Utilities
                 float fDistAbove = Point2DUtils.GetDistPointPoint(fptBrcLoc, joint.fpt) / 2;
                 perp = Lines.CalcLinePerpPointD(lnEdge, fptBrcLoc, fDistAbove);
                 Point2D ptTest = new Point2D();
-                Point2DUtils.IntersectLines(ref ptTest, perp, lnEdge);
+                Point2DUtils.IntersectLines(out ptTest, perp, lnEdge);
                 float fTestDistance = Point2DUtils.GetDistPointPoint(ptTest, joint.fpt);
                 float fLocation2JntDistance = Point2DUtils.GetDistPointPoint(fptBrcLoc, joint.fpt);
                 // Tests whether a move along the positive normal goes away from the joint; the
@@ -960,7 +960,7 @@ namespace LormeNix.Utilities
                     {
                         ArrangePoints(ref ptStart, ref ptEnd);
                         Lines.iCalcLinePointPoint2(out ln, ptStart, ptEnd);
-                        Point2DUtils.IntersectLines(ref ptIntr1, lnPerp, ln);
+                        Point2DUtils.IntersectLines(out ptIntr1, lnPerp, ln);
                         if (fVertical)
                         {
                             if ((iLoc == BRACE_ABOVE && ptIntr1.x < fFarMax) || (iLoc == BRACE_BELOW && ptIntr1.x > fFarMax))

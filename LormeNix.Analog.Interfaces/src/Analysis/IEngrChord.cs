@@ -7,5 +7,6 @@ namespace LormeNix.Analogs.Analysis
 	{
 		IEngrJoint StartJoint { get; }
 		IEngrJoint EndJoint { get; }
+		System.Collections.Generic.IEnumerable<IEngrPanel> Panels { get; }
 	}
 }
