@@ -31,7 +31,9 @@ namespace LormeNix.Defaults
 			ModelAdjustment,
 
 			[LocDisplayName(IntegrationInterfacesString.QuantityPropertyControl_UserDefined)]
-			UserDefined
+			UserDefined,
+			// Part 168's truss names the model's own quantity so.
+			Model = Modeled,
 		}
 
 		private PersistedPropertiesFlags _settingFlags;

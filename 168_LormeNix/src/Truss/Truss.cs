@@ -1643,7 +1643,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications <StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
 				if (IDList != null)
@@ -1745,7 +1745,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications <StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
 				if (IDList != null)
@@ -1846,7 +1846,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications< StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
