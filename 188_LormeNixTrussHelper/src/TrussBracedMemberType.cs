@@ -3,5 +3,9 @@ namespace LormeNix.TrussHelper
     /// <summary>
     /// The reason for the brace.
     /// </summary>
-    public enum TrussBracedMemberType { ChordBrace, WebBrace, Web = WebBrace, TopChord = ChordBrace }
+    public enum TrussBracedMemberType { ChordBrace, WebBrace,
+ // Part 287's and part 168's names: where it means a value above, the same value; else a new one after them.
+ Web = WebBrace,
+ TopChord = ChordBrace,
+ ChordHigh = 2,}
 }

@@ -344,5 +344,7 @@ namespace LormeNix.EntityTypes
         WallLStripStud,
         WallRStripStud,
         CustomMember,
+        // Part 168's names: where it means a value above, the same value; else a new one after them.
+        Empty = None,
     }
 }

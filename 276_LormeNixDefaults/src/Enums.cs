@@ -176,7 +176,15 @@ namespace LormeNix.Defaults
 		/// This value lies outside the 0 to 299 category ranges, so a test for a category by value
 		/// range never matches it.
 		/// </summary>
-		BT_UNKNOWN = 1000
+		BT_UNKNOWN = 1000,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		PERM_STABILIZER = 1001,
+		PERM_STABILIZER_GABLE = 1002,
+		SpecifiedBothSides = 1003,
+		Standard = 1004,
+		TEMP_BRACING = 1005,
+		WSWEB_ELIM_DIAG = 1006,
+		WSWEB_ELIM_CROSS = 1007,
 	}
 
 	/// <summary>
@@ -406,7 +414,10 @@ namespace LormeNix.Defaults
 	public enum FromDirectionEnum
 	{
 		Left,
-		Right
+		Right,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		FromLeft = Left,
+		FromRight = Right,
 	}
 
 	[Serializable]
@@ -734,7 +745,9 @@ namespace LormeNix.Defaults
 		TT_ATTIC_SPARE14,
 		TT_ATTIC_SPARE15,
 		TT_ATTIC_SPARE16,
-		TT_ATTIC_SPARE17
+		TT_ATTIC_SPARE17,
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Regular = 22,
 	};
 
 	public enum UseAPlates
@@ -767,6 +780,8 @@ namespace LormeNix.Defaults
 		// value against the authorization code security bits which needs to be consistent in the values of the enum
 		Advanced = 127,				// 0x7F	// 0000 0000 0111 1111
 		Expert = 255,				// 0xFF	// 0000 0000 1111 1111
+		// Part 168's names: where it means a value above, the same value; else a new one after them.
+		Beginner = 256,
 	}
 
 	[Serializable]

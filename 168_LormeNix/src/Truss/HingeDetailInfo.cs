@@ -288,7 +288,7 @@ namespace LormeNix.Truss
 
         Pieces.HingeFieldDetailType Pieces.IHingeDetailInfo.HingeType
         {
-            get { return this.HingeID; }
+            get { return (Pieces.HingeFieldDetailType)this.HingeID; }
         }
 
         Pieces.IWoodMember Pieces.IHingeDetailInfo.PrimaryMember
@@ -397,7 +397,7 @@ namespace LormeNix.Truss
 
         Pieces.HingeFieldDetailMeasureUsing Pieces.IHingeDetailInfo.MeasureUsing
         {
-            get { return this.InputMethod; }
+            get { return (Pieces.HingeFieldDetailMeasureUsing)this.InputMethod; }
         }
 
         float Pieces.IHingeDetailInfo.HingeHeight
@@ -455,7 +455,7 @@ namespace LormeNix.Truss
             // Overwritten from hingeDetail.DetailID below, so the -1 holds only while the copy is
             // being built.
             this._detailID = -1;
-            this.HingeID = hingeDetail.HingeType;
+            this.HingeID = (HingeFieldDetail)hingeDetail.HingeType;
             this.PrimaryMember = (WoodMember)hingeDetail.PrimaryMember;
             this.SecondaryMember = (WoodMember)hingeDetail.SecondaryMember;
             this.GapMember = (Member)hingeDetail.GapMember;

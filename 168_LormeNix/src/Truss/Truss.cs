@@ -195,7 +195,7 @@ namespace LormeNix.Truss
 						// both slots null until joints are reattached.
 						memberBase.pFromToJts = new IJoint2[2];
 					}
-					TrussMember tm = pieceMember as TrussMember;
+					LormeNix.Parts.TrussMember tm = pieceMember as LormeNix.Parts.TrussMember;
 					if (tm != null)
 						tm.ForceResetJntsSerializationLocation();
 				}
@@ -1123,7 +1123,7 @@ namespace LormeNix.Truss
 		/// </summary>
 		/// <param name="entityTypeProperty"></param>
 		/// <param name="bearingFixity"></param>
-		public void UpdateAllBearingsFixityEntityType(EntityTypeProperty entityTypeProperty, LormeNix.Bearings.BearingFixity bearingFixity)
+		public void UpdateAllBearingsFixityEntityType(EntityTypeProperty entityTypeProperty, LormeNix.FabricatedItems.BearingFixity bearingFixity)
 		{
 			// Fixity is forced onto every bearing only when the entity-type results exist and have
 			// this property set.
@@ -1643,7 +1643,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications <StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
 				if (IDList != null)
@@ -1745,7 +1745,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications <StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
 				if (IDList != null)
@@ -1846,7 +1846,7 @@ namespace LormeNix.Truss
 				Modifications = trussFrom.Modifications == null ? null : Modifications == null ? new TrussModifications() : Modifications;
 				if (Modifications != null)
 				{
-					Modifications.Copy((AlmedexTrussModifications< StubData>)(ITrussModifications <StubData> )trussFrom.Modifications );
+					Modifications.Copy((AlmedexCuttingInformation<StubData>)trussFrom.Modifications );
 				}
 
 				IDList = trussFrom.IDList == null ? null : IDList == null ? new TrussIDList() : IDList;
@@ -2753,6 +2753,7 @@ namespace LormeNix.Truss
 
 		string ILabellingDesignTruss.Name
 		{
+			get { return Name; }
 			set { Name = value; }
 		}
 
