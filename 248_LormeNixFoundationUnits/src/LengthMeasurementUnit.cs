@@ -110,8 +110,5 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("m")]
         [ConversionFactor(1)]
         Metre,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        InchUS = Inch,
-        InternalUnit = 29,
     }
 }

@@ -351,7 +351,7 @@ namespace LormeNix.Truss
         float acCenterline = centerline - (width / 2.0f) + ac_CenterLineLocation;
         // With no user width, the two AC points are spaced 5 inches apart, converted to internal
         // length units.
-        float adjacentDistance = ACLoadingType == MechZoneACLoadType.USERDEFINED ? ac_Userwidth : (float)5.0.ConvertToInternal(LengthMeasurementUnit.InchUS);
+        float adjacentDistance = ACLoadingType == MechZoneACLoadType.USERDEFINED ? ac_Userwidth : (float)5.0.ConvertToInternal(LengthMeasurementUnit.Inch);
         loads.AddLoad(GetACLoad(acCenterline - adjacentDistance / 2));
         loads.AddLoad(GetACLoad(acCenterline + adjacentDistance / 2));
       }
