@@ -8,7 +8,7 @@ namespace LormeNix.FabricatedItems
 	/// <summary>
 	/// A member of a fabricated item: a chord, web, stud or other piece cut from one material.
 	/// </summary>
-	public interface IMember
+	public interface IMember : IPiece
 	{
 		// Read by the job conversion (part 287).
 		string InternalLabel { get; }

@@ -20,5 +20,8 @@ namespace LormeNix.FabricatedItems
 		NET_LOCN,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		OutSide = Outside,
+		// The two side lines after the centre line, as ResultantData names them.
+		LocnA = Top,
+		LocnB = Bottom,
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Common;
 using LormeNix.Geometry.Utilities;
 using LormeNix.MaterialManagement.BusinessEntities;
@@ -39,6 +40,27 @@ namespace LormeNix.Utilities
             {
                 IApplicationCategory acTT = EngMaterialApi.GetApplicationCategory(appCategory);
                 considerList = GetSerializedConsiderList(considerList, considerListID, acTT);
+            }
+            return considerList;
+        }
+
+        /// <summary>
+        /// A list saved without its application category (a gable infill area's sheathing, part
+        /// 168): found by id among all the lists of each organization, as the form with a category
+        /// searches them.
+        /// </summary>
+        public static IConsiderList GetSerializedConsiderList(IConsiderList considerList, Guid considerListID)
+        {
+            if (considerList == null && considerListID != Guid.Empty && !ApplicationSettings.IsViewerApplication)
+            {
+                foreach (IOrganization facility in EngMaterialApi.GetOrganizations())
+                {
+                    considerList = MaterialManagement.MaterialsAPI.MaterialApi.MaterialLists.GetConsiderLists(facility).FirstOrDefault(cl => cl.Id == considerListID);
+                    if (considerList != null)
+                    {
+                        break;
+                    }
+                }
             }
             return considerList;
         }

@@ -556,7 +556,7 @@ namespace LormeNix.Truss
 			var conPt = new Point2D();
 			var extPt = new Point2D();
 
-            foreach (var panel in _analysisModel.Chords.SelectMany(ch => ch.Panels))
+            foreach (EngrPanel panel in _analysisModel.Chords.SelectMany(ch => ch.Panels))
 			{
 				if ( panel.Members.Where( mem => mem.TrussMembers.Contains(woodMem)).Any() )
 				{
@@ -564,16 +564,16 @@ namespace LormeNix.Truss
 
 					// Point within 0.05 of the segment ending the first end gives end A, else end
 					// B.
-					Piece.LineLocn eEnd = woodMem.Polygon.IsPointOnLseg(conPt, woodMem.Polygon[woodMem.PointsOnEnd0-1], 
+					LineLocn eEnd = LineSeg2DUtils.IsPointOnLseg(conPt, woodMem.Polygon[woodMem.PointsOnEnd0-1], 
 					                                                    woodMem.Polygon[woodMem.PointsOnEnd0], 0.05f)? 
-																        Piece.LineLocn.LocnA: Piece.LineLocn.LocnB;
+																        LineLocn.LocnA: LineLocn.LocnB;
 					// needing to extend from the left edge must be reversed on member
 					//
-					if (conPt.x.IsNearEqual(extPt.x, Tolerance.SmallDistance) && panel.BracingPermanent.BrType != BracingTypeFlag.SpecifiedBothSides)
+					if (Tolerance.IsNearEqual(conPt.x, extPt.x, Tolerance.SmallDistance) && panel.BracingPermanent.BrType != BracingTypeFlag.SpecifiedBothSides)
 					{
 						// A vertical brace (equal x) ignores the found end and picks it by the
 						// reversal flag, except for both-sides panel bracing.
-						eEnd = (reverse)? Piece.LineLocn.LocnA: Piece.LineLocn.LocnB;
+						eEnd = (reverse)? LineLocn.LocnA: LineLocn.LocnB;
 					}
 
 					return woodMem.Line[eEnd];

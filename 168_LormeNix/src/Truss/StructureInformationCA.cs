@@ -41,7 +41,7 @@ namespace LormeNix.Truss
             BuildingCodePropertiesNBCC buildingCode;
             if( ( truss.TrussDesign ) != null )
             {
-                buildingCode = BuildingCodeSettingsMapUtil.CreateBuildingCodeProperties( truss.TrussDesign.Defaults.BuildingCodeSettings ) as BuildingCodePropertiesNBCC;
+                buildingCode = BuildingCodeSettingsMapUtil.CreateBuildingCodeProperties( (IBCBuildingCodeSettings)truss.TrussDesign.Defaults.BuildingCodeSettings ) as BuildingCodePropertiesNBCC;
             }
             else
             {

@@ -152,6 +152,67 @@ namespace LormeNix.Truss
         }
 
         /// <summary>
+        /// Builds an area from another infill (the copies that SturctureGableInfillAreas makes):
+        /// its boundary and settings over the reset values of Initialize, where a null setting
+        /// keeps the reset value.
+        /// </summary>
+        public SturctureGableInfillArea(IInfill infill)
+        {
+            Initialize();
+            foreach (Point2D p in infill.Boundary)
+            {
+                this.boundary.Add(p);
+            }
+
+            this.infillMethed = infill.InfillMethod;
+            this.includeStuds = infill.IncludeStuds ?? this.includeStuds;
+            this.includeDiagonals = infill.IncludeDiagonals ?? this.includeDiagonals;
+            this.includeLetInMembers = infill.IncludeLetInMembers ?? this.includeLetInMembers;
+            this.minimumStudLength = infill.MinimumStudLength;
+            this.respectAtticRoom = infill.RespectAtticRoom ?? this.respectAtticRoom;
+            this.sheathArea = infill.SheathArea;
+            this.claddingWeight = infill.CladdingWeight;
+            this.sheathPlys = infill.SheathPlys;
+            this.SheathingMaterial = infill.SheathingMaterial as ISheet;
+            this.SheathingMaterialConsiderList = infill.SheathingMaterialConsiderList;
+            this.diagonalSpacing = infill.DiagonalSpacing ?? this.diagonalSpacing;
+            this.maintainWebbing = infill.MaintainWebbing ?? this.maintainWebbing;
+            this.spacingMethod = infill.SpacingMethod;
+            this.horizontalStudSpacingMethod = infill.HorizontalStudSpacingMethod;
+            this.studOrientation = infill.StudOrientation ?? this.studOrientation;
+            this.horizontalStudStartHeight = infill.HorizontalStudStart ?? this.horizontalStudStartHeight;
+            this.horizontalStudEndHeight = infill.HorizontalStudEnd ?? this.horizontalStudEndHeight;
+            this.continuousDirection = infill.ContinuousDirection ?? this.continuousDirection;
+            this.continuousKingStud = infill.ContinuousKingStud ?? this.continuousKingStud;
+            this.verticalStudSpacing = infill.VerticalStudSpacing ?? this.verticalStudSpacing;
+            this.horizontalStudSpacing = infill.HorizontalStudSpacing ?? this.horizontalStudSpacing;
+            this.structuralVerticals = infill.StructuralVerticals ?? this.structuralVerticals;
+            this.structuralHorizontals = infill.StructuralHorizontals ?? this.structuralHorizontals;
+            this.letInMemberMaterial = infill.LetInMemberMaterial;
+            this.defineMemberMaterial = infill.DefineMemberMaterial ?? this.defineMemberMaterial;
+            this.letInMemberOffset = infill.LetInMemberOffset ?? this.letInMemberOffset;
+            this.leftStudStart = infill.LeftStudStart ?? this.leftStudStart;
+            this.rightStudStart = infill.RightStudStart ?? this.rightStudStart;
+            this.specifiedStart = infill.SpecifiedStart ?? this.specifiedStart;
+            this.measureSpecifiedStartFromLeft = infill.MeasureSpecifiedStartFromLeft ?? this.measureSpecifiedStartFromLeft;
+            this.fillerButtCut = infill.ButtCut ?? this.fillerButtCut;
+            this.fillerLeftExtension = infill.LeftExtension ?? this.fillerLeftExtension;
+            this.fillerRightExtension = infill.RightExtension ?? this.fillerRightExtension;
+            this.partialGableStyle = infill.PartialGableStyle ?? this.partialGableStyle;
+            this.louverType = infill.LouverType ?? this.louverType;
+            this.louverTriangularMethod = infill.LouverTriangularMethod ?? this.louverTriangularMethod;
+            this.louverJustification = infill.LouverJustification ?? this.louverJustification;
+            this.louverHorizontalOffset = infill.LouverHorizontalOffset ?? this.louverHorizontalOffset;
+            this.louverWidth = infill.LouverWidth ?? this.louverWidth;
+            this.louverTriangularHeight = infill.LouverTriangularHeight ?? this.louverTriangularHeight;
+            this.hasLouverBlocks = infill.HasLouverBlocks ?? this.hasLouverBlocks;
+            this.studAroundLouver = infill.StudAroundLouver ?? this.studAroundLouver;
+            this.rectangularLouverTopLocation = infill.RectangularLouverTopLocation ?? this.rectangularLouverTopLocation;
+            this.rectangularLouverHeight = infill.RectangularLouverHeight ?? this.rectangularLouverHeight;
+            this.fakeOutlooker = infill.FakeOutlooker;
+        }
+
+        /// <summary>
         /// Gets/Sets the infill area geometry
         /// </summary>
         public LormeNix.Geometry.Polygon2D Boundary

@@ -719,7 +719,7 @@ namespace LormeNix.Utilities
             fptBrcLoc = new Point2D();
             // This tolerance is also used, divided by four, as the distance within which a polygon
             // point counts as being on the face.
-            float fMinOffset = UnitsAPI.ConvertToInternal(5f, LengthMeasurementUnit.InternalUnit);  //1.5 inches on each side of brace location
+            float fMinOffset = UnitsAPI.ConvertToInternal(5f, LengthMeasurementUnit.Inch);  //5 inches on each side of brace location
             lnEdge = Lines.CalcLinePointPoint2(fpt1, fpt2);
             Line perp = Lines.CalcLinePerpPointD(lnEdge, joint.fpt, 0);
             fOffset = 0;
@@ -850,7 +850,7 @@ namespace LormeNix.Utilities
                 {
                     fpt1 = cpBrace.mp1.Polygon[cpBrace.iPolyPt1];
                     fpt2 = cpBrace.mp2.Polygon[cpBrace.iPolyPt2];
-                    float fTestSame = UnitsAPI.ConvertToInternal(5f, LengthMeasurementUnit.InternalUnit);  //1.5 inches
+                    float fTestSame = UnitsAPI.ConvertToInternal(5f, LengthMeasurementUnit.Inch);  //5 inches
                     float fMax = Math.Max(Point2DUtils.GetDistPointPoint(joint.fpt, fpt1), Point2DUtils.GetDistPointPoint(joint.fpt, fpt2));
                     for (int i = 1; i < ChdsToJnt.Count; i++)
                     {

@@ -9,5 +9,6 @@ namespace LormeNix.Analogs.Analysis
 		IEngrJoint EndJoint { get; }
 		IBoundaryInformation StartBoundaryInformation { get; }
 		IBoundaryInformation EndBoundaryInformation { get; }
+		System.Collections.Generic.IEnumerable<LormeNix.FabricatedItems.ITrussMember> TrussMembers { get; }
 	}
 }

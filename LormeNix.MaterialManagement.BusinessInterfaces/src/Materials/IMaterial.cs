@@ -15,5 +15,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         MaterialClassType MaterialClassType { get; }
 
         bool IsComposite { get; }
+
+        // Read by the truss model (part 168): a material the user defined, kept with the truss.
+        bool IsUserdefined { get; }
     }
 }
