@@ -70,6 +70,7 @@ namespace Suite.Tests
             public bool IsObsolete => false;
             public MaterialClassType MaterialClassType => MaterialClassType.HingePlate;
             public bool IsComposite => false;
+            public bool IsUserdefined => false;
             public IMaterial BaseMaterial() => this;
         }
 

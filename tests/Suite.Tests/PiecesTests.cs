@@ -34,6 +34,7 @@ namespace Suite.Tests
             public Guid MaterialCategoriesId => Guid.Empty;
             public MaterialClassType MaterialClassType => MaterialClassType.MetalWeb;
             public bool IsComposite => false;
+            public bool IsUserdefined => false;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);
             public string Name => "W1";
             public string OriginalName => "W1";
