@@ -215,6 +215,11 @@ namespace LormeNix.TrussDesignEngine.Commands
 		EditOverhangLoad,
 		DeleteOverhangLoad,
 		CreateFloorStrongBack,
+		AddDadoCut,
+		EditDadoCut,
+		DeleteDadoCut,
+		EditTransferBeamLoading,
+		PlateAnalysisReport,
 	}
 
 	/// <summary>
