@@ -215,10 +215,10 @@ namespace LormeNix.TrussDesignEngine.Commands
 		EditOverhangLoad,
 		DeleteOverhangLoad,
 		CreateFloorStrongBack,
+		EditTransferBeamLoading,
 		AddDadoCut,
 		EditDadoCut,
 		DeleteDadoCut,
-		EditTransferBeamLoading,
 		PlateAnalysisReport,
 	}
 
