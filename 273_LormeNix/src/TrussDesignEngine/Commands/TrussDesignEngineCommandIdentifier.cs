@@ -215,6 +215,11 @@ namespace LormeNix.TrussDesignEngine.Commands
 		EditOverhangLoad,
 		DeleteOverhangLoad,
 		CreateFloorStrongBack,
+		EditTransferBeamLoading,
+		AddDadoCut,
+		EditDadoCut,
+		DeleteDadoCut,
+		PlateAnalysisReport,
 	}
 
 	/// <summary>
