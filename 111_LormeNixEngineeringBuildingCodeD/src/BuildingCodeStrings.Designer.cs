@@ -1224,5 +1224,13 @@ namespace LormeNix.Engineering.BuildingCode.Display
         LOC_WIND_SPEED_RESIDENTIAL_666,
         LOC_HEIGHT_OF_THE_WALL_DIRECTION_626,
         LOC_HEIGHT_OF_THE_WALL_DIRECTION_627,
+        // The NBCC snow mode's names (part 311) of the importance category and roof rows.
+        ImportanceCategoryDescriptionID,
+        ModeRoofExposureDescriptionID,
+        ModeRoofExposureDescriptionList,
+        ModeRoofSurfaceDescriptionID,
+        ModeRoofSurfaceDescriptionList,
+        SlopeReductionDescriptionID,
+        SlopeReductionDescriptionList,
     }
 }

@@ -67,5 +67,13 @@ namespace Daldaren.Geometry
             }
             return new Vector3D((float)(a / 2), (float)(b / 2), (float)(c / 2));
         }
+
+        /// <summary>
+        /// The pitch of the polygon's plane from the horizontal, in the given units.
+        /// </summary>
+        public static float CalculatePitch(Polygon3DImmutable polygon, Daldaren.Shared.Units.AngleUnits units)
+        {
+            return polygon.Plane.CalculatePitch(units);
+        }
     }
 }

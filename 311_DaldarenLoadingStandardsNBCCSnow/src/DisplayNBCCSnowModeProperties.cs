@@ -275,7 +275,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         {
             // Converts the stored ground snow load with the default units factory, so the shown
             // value follows the active unit suite rather than the raw stored number.
-            get { return new Shared.DisplayProperties.AreaLoad(UnitsFactory.DefaultInstance.PressureFromSuite(ContainedProperties.GroundSnowLoad)); }
+            get { return new AreaLoad(UnitsFactory.DefaultInstance.PressureFromSuite(ContainedProperties.GroundSnowLoad)); }
         }
 
         #endregion

@@ -15,7 +15,15 @@ namespace Daldaren.Shared
         WallPanels = 4,
         Wallpanels_Stacking = 8,
         StackingHelper = 16,
-        MappingBundle3D = 32
+        MappingBundle3D = 32,
+        // The plan, front and roof plan views (and their print-outs) the loading zones show in.
+        TopNorth = 64,
+        Viewer2D = 128,
+        FrontView = 256,
+        FCVW_RoofPlanSimple = 512,
+        FCVW_RoofPlanDetailed = 1024,
+        FCVW_PrintOut_RPSimple = 2048,
+        FCVW_PrintOut_RPDetailed = 4096
     }
 
     /// <summary>

@@ -36,9 +36,9 @@ namespace Daldaren.LoadingStandards.NBCC.Snow.Balanced
 
         public override Direction WindDirection
         {
-            // A balanced load has no wind direction; Left is a fixed value, so callers must not
+            // A balanced load has no wind direction; West is a fixed value, so callers must not
             // read a wind direction from the balanced case.
-            get { return Direction.Left; }
+            get { return Direction.West; }
         }
 
         public override bool IsEqual(IPressureCaseType pressureCaseType)

@@ -33,23 +33,23 @@ namespace Daldaren.LoadingStandards.NBCC.Snow.Unbalanced
             if (sharedTypes == null)
             {
                 sharedTypes = new NBCCUnbalancedSnowPressureCaseType[4];
-                sharedTypes[0] = new NBCCUnbalancedSnowPressureCaseType(Direction.Left);
-                sharedTypes[1] = new NBCCUnbalancedSnowPressureCaseType(Direction.Right);
-                sharedTypes[2] = new NBCCUnbalancedSnowPressureCaseType(Direction.Forward);
-                sharedTypes[3] = new NBCCUnbalancedSnowPressureCaseType(Direction.Backward);
+                sharedTypes[0] = new NBCCUnbalancedSnowPressureCaseType(Direction.West);
+                sharedTypes[1] = new NBCCUnbalancedSnowPressureCaseType(Direction.East);
+                sharedTypes[2] = new NBCCUnbalancedSnowPressureCaseType(Direction.North);
+                sharedTypes[3] = new NBCCUnbalancedSnowPressureCaseType(Direction.South);
             }
 
-            // The array index order Left, Right, Forward, Backward must match the fill order
+            // The array index order West, East, North, South must match the fill order
             // above.
             switch (windDirection)
             {
-                case Direction.Left:
+                case Direction.West:
                     return sharedTypes[0];
-                case Direction.Right:
+                case Direction.East:
                     return sharedTypes[1];
-                case Direction.Forward:
+                case Direction.North:
                     return sharedTypes[2];
-                case Direction.Backward:
+                case Direction.South:
                     return sharedTypes[3];
                 // This should never be hit
                 default:

@@ -180,7 +180,10 @@ namespace Daldaren.ServiceInterfaces
     {
         Wall,
         SnowZone,
-        WindZone
+        WindZone,
+        // The NBCC snow zones' names: balanced zones are the snow zones' family.
+        SnowZoneEntity = SnowZone,
+        UnbalancedSnowZone
     }
 
     /// <summary>

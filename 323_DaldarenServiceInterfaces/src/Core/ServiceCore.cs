@@ -55,6 +55,13 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IPressureCase
     {
+        IPressureCaseType PressureCaseType { get; }
+
+        IPressureZoneType PressureZoneType { get; }
+
+        Daldaren.Geometry.Polygon3DImmutable Polygon { get; }
+
+        IPressureZoneDivision[] GetPressureZoneDivisions(float pressureMagnitude = 0);
     }
 
     /// <summary>

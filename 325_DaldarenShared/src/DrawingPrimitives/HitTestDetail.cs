@@ -44,21 +44,6 @@ namespace Daldaren.Shared
 
         public End ClosestEnd { get; set; }
     }
-
-    /// <summary>
-    /// Mask helpers.
-    /// </summary>
-    public static class Types
-    {
-        /// <summary>
-        /// The part of a mask that names the entity's own lines; a Mask holds only those switch bits,
-        /// so it is the whole mask.
-        /// </summary>
-        public static Mask LocalMask(Mask mask)
-        {
-            return mask;
-        }
-    }
 }
 
 namespace Daldaren.Shared.DrawingPrimitives

@@ -22,6 +22,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         /// <param name="value">Value of the measurement placed in type object.</param>
         /// <param name="minValue">Minimum value of the measurement placed in type object.</param>
         /// <param name="maxValue">Maximum value of the measurement placed in type object.</param>
+        /// <summary>
+        /// A value with no limits (one that is shown, not entered).
+        /// </summary>
+        public Area(float value)
+            : base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
         public Area(float value, float minValue, float maxValue)
             : base(value, minValue, maxValue)
         {

@@ -12,6 +12,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     [TypeConverter(typeof(AreaLoadConverter))]
     public class AreaLoad : DisplayPropertiesTypeBase<PressureMeasurementUnit>
     {
+        /// <summary>
+        /// A value with no limits (one that is shown, not entered).
+        /// </summary>
+        public AreaLoad(float value)
+            : base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
         public AreaLoad(float value, float minValue, float maxValue)
             : base(value, minValue, maxValue)
         {

@@ -17,7 +17,7 @@ using LormeNix.BuildingCode.NorthAmerica.Loading;
 namespace LormeNix.Engineering.BuildingCode.NBCC
 {
   [Serializable]
-  public abstract class LoadingStandardPropertiesNBCC : LoadingStandardPropertiesNA, ISerializable
+  public abstract partial class LoadingStandardPropertiesNBCC : LoadingStandardPropertiesNA, ISerializable
   {
       /// <summary>
       /// This is serialized and tells a loaded file which upgrade steps apply. StoredAsVersion

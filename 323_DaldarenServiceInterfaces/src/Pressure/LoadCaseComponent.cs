@@ -1,0 +1,20 @@
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// The load case a pressure or plane load belongs to. The values are those of the truss
+    /// model's LormeNix.Loading.LoadCaseComponent, to which part 204 casts them.
+    /// </summary>
+    public enum LoadCaseComponent
+    {
+        DeadLoad = 0,
+        RoofSnow = 4,
+        LiveSnow = 4,
+        SnowBalancedRoof = 4,
+        LiveSnowNorth = 5,
+        LiveSnowSouth = 6,
+        LiveSnowEast = 7,
+        LiveSnowWest = 8,
+        // The truss model's SnowOther.
+        LOADCASE_COMPONENT_OTHER = 232,
+    }
+}

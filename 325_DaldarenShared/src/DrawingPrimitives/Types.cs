@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Daldaren.Shared;
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// Mask helpers and the registry of the entities' line enumerations and their default colours
+    /// (callers name it Daldaren.ServiceInterfaces.Types).
+    /// </summary>
+    public static class Types
+    {
+        private static readonly Dictionary<Enum, List<Type>> entityEnums = new Dictionary<Enum, List<Type>>();
+        private static readonly Dictionary<Enum, Tuple<Color, Color, object>> defaultColorStyles = new Dictionary<Enum, Tuple<Color, Color, object>>();
+
+        /// <summary>
+        /// The part of a mask that names the entity's own lines; a Mask holds only those switch bits,
+        /// so it is the whole mask.
+        /// </summary>
+        public static Mask LocalMask(Mask mask)
+        {
+            return mask;
+        }
+
+        /// <summary>
+        /// The switch bit of one line of an entity family: bit n for the line whose value is n
+        /// (0 to 62).
+        /// </summary>
+        public static Mask MaskDetail(Enum family, Enum lineID)
+        {
+            int bit = Convert.ToInt32(lineID);
+            if (bit < 0 || bit > 62)
+                throw new ArgumentOutOfRangeException("lineID", lineID, "A line id must lie in 0 to 62.");
+            return new Mask(1L << bit);
+        }
+
+        /// <summary>
+        /// Records the line enumeration of an entity family (once).
+        /// </summary>
+        public static void RegisterEntityEnum(Enum family, Type lineEnum)
+        {
+            lock (entityEnums)
+            {
+                List<Type> types;
+                if (!entityEnums.TryGetValue(family, out types))
+                    entityEnums.Add(family, types = new List<Type>());
+                if (!types.Contains(lineEnum))
+                    types.Add(lineEnum);
+            }
+        }
+
+        /// <summary>
+        /// Records the default line and fill colour of one line; a later call for the same line
+        /// replaces it.
+        /// </summary>
+        public static void RegisterDefaultColorStyle(Enum family, Enum lineID, Color lineColor, Color fillColor, object lineStyle = null)
+        {
+            lock (defaultColorStyles)
+            {
+                defaultColorStyles[lineID] = Tuple.Create(lineColor, fillColor, lineStyle);
+            }
+        }
+    }
+}
