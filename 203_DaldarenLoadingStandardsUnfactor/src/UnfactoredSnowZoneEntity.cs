@@ -80,6 +80,11 @@ namespace Daldaren.LoadingStandards.UnfactoredSnow
     {
         #region IDesignEntity members
 
+        public UnfactoredSnowZoneEntity(Polygon3DImmutable polygon, IPressureCase[] pressureCases, EntityCollection supporters)
+            : base(polygon, pressureCases, supporters)
+        {
+        }
+
         private UnfactoredSnowZoneEntity(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -6,7 +6,7 @@ using Daldaren.LoadingStandards.NBCC.Snow.Unbalanced;
 using Daldaren.LocalizedStrings;
 using Daldaren.ProjectProperties;
 using Daldaren.ServiceInterfaces;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LormeNix.DisplayProperties;
 using LormeNix.BuildingCode.NorthAmerica.Loading;
 using LormeNix.Engineering.BuildingCode.NBCC;
@@ -156,7 +156,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             {
                 var Ssp = UnitsAPI.Convert<PressureMeasurementUnit, float>(
                    Ss,
-                   PressureMeasurementUnit.PSF,
+                   PressureMeasurementUnit.PoundForcePerSquareFoot,
                    PressureMeasurementUnit.KiloPascal);
 
                 // Ss_r is capped at 4; the linear term reaches the cap when Ssp is about 4.19 kPa.
@@ -200,7 +200,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             // Tws is negated before the fractional power, so it must be zero or below; a positive
             // temperature makes Math.Pow return NaN.
             var minCw = 1.25f + (-0.00075f * (float)Math.Pow(-1 * Tws, 0.75) * (float)Math.Pow(Vws, 3));
-            if (LoadingStandardProperties.UseSnowDriftCwMin || snowLoadingCase == LoadingCaseType.SnowCaseUnbalanced || importanceLevel == NBCCImportanceCategory.ExtremeImportance || importanceLevel == NBCCImportanceCategory.HighImportance)
+            if (LoadingStandardProperties.UseSnowDriftCwMin || snowLoadingCase == LoadingCaseType.SnowCaseUnbalanced || importanceLevel == NBCCImportanceCategory.CommercialPostDisaster || importanceLevel == NBCCImportanceCategory.CommercialEmergencyShelter)
             {
                 // Drift minimum, unbalanced loading and high or extreme importance floor Cw at
                 // 1.0; otherwise the floor is 0.5.
@@ -254,7 +254,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         {
             // Wind speed is stored in km/h and converted to m/s for the exposure and accumulation
             // formulas.
-            return (float)UnitsAPI.Convert<SpeedMeasurementUnit, float>(LoadingStandardProperties.AvgWinterWindSpeed, SpeedMeasurementUnit.KilometersPerHour, SpeedMeasurementUnit.MetersPerSecond);
+            return (float)UnitsAPI.Convert<SpeedMeasurementUnit, float>(LoadingStandardProperties.AvgWinterWindSpeed, SpeedMeasurementUnit.KilometerPerHour, SpeedMeasurementUnit.MeterPerSecond);
         }
 
         internal virtual float GetAverageWinterTemperature()

@@ -7,7 +7,7 @@ using Daldaren.Geometry;
 using Daldaren.LoadingStandards.NBCC.Snow.Unbalanced;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.LoadingStandards.NBCC.Snow
 {
@@ -186,7 +186,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         {
             float actual = s;
             // The floor is 1 psf converted to internal pressure units.
-            float minimum = UnitsFactory.DefaultInstance.PressureToInternal(1.0f, PressureUnits.PoundForcePerSquareFoot);
+            float minimum = UnitsFactory.DefaultInstance.PressureToInternal(1.0f, PressureUnits.lb_ft2);
             if (s < minimum)
             {
                 actual = minimum;
@@ -289,15 +289,15 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             // importance, or any other exposure type, gives 1.0.
             if (loadingStandardPart4)
             {
-                if (LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.High ||
-                    LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.Low ||
-                    LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.VeryHigh)
+                if (LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.CommercialEmergencyShelter ||
+                    LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.CommercialLow ||
+                    LoadingStandardProperties.ImportanceLevel == NBCCImportanceCategory.CommercialPostDisaster)
                 {
                     if (LoadingStandardProperties.RoofExposure == RoofExposureType.Partially)
                     {
                         return 0.75f;
                     }
-                    else if (LoadingStandardProperties.RoofExposure == RoofExposureType.Fully)
+                    else if (LoadingStandardProperties.RoofExposure == RoofExposureType.Yes)
                     {
                         return 0.50f;
                     }
@@ -319,7 +319,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             {
                 float roofAngle = Daldaren.Geometry.GlobalGeometry.CalculatePitch(poly, AngleUnits.Degrees);
 
-                if (LoadingStandardProperties.RoofSurface == RoofSurfaceType.Slippery)
+                if (LoadingStandardProperties.RoofSurface == RoofSurfaceType.UnobstructedSlippery)
                 {
                     if (roofAngle > 15.0f && roofAngle < 60.0f)
                     {
@@ -332,7 +332,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
                         return 0.0f;
                     }
                 }
-                else if (LoadingStandardProperties.RoofSurface == RoofSurfaceType.NonSlippery)
+                else if (LoadingStandardProperties.RoofSurface == RoofSurfaceType.Other)
                 {
                     if (roofAngle > 30.0f && roofAngle < 70.0f)
                     {

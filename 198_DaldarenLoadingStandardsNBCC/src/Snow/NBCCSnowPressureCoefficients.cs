@@ -1,5 +1,5 @@
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.LoadingStandards.NBCC.Snow
 {

@@ -105,6 +105,15 @@ namespace Daldaren.ServiceInterfaces
         /// The entities that carry the zone.
         /// </summary>
         public EntityCollection Supporters { get; }
+        /// <summary>
+        /// The zone's values as the property grid shows them.
+        /// </summary>
+        public abstract LormeNix.DisplayProperties.DisplayPropertiesBase GetDisplayProperties();
+
+        /// <summary>
+        /// Registers the zone's line enumeration and its default colours with the mask registry.
+        /// </summary>
+        public abstract bool RegisterLocalMaskEnums();
     }
 }
 

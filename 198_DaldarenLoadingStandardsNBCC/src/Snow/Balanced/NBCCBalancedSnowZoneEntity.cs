@@ -19,6 +19,11 @@ namespace Daldaren.LoadingStandards.NBCC.Snow.Balanced;
 internal sealed class NBCCBalancedSnowZoneEntity : NBCCSnowZoneEntity, INBCCBalancedSnowZoneEntity
 {
    
+    public NBCCBalancedSnowZoneEntity(Polygon3DImmutable polygon, LoadingStandardPropertiesNBCC loadingStandardProperties, IPressureCase[] pressureCases, EntityCollection supporters)
+        : base(polygon, loadingStandardProperties, pressureCases, supporters)
+    {
+    }
+
     private NBCCBalancedSnowZoneEntity(SerializationInfo info, StreamingContext context)
         : base(info, context)
     {

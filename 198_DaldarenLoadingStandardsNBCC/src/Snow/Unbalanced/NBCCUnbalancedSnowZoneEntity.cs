@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Daldaren.Drawing.Displayers;
 using Daldaren.Drawing.Types;
+using Daldaren.Geometry;
 using Daldaren.LoadingStandards.NBCC.Snow;
 using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
@@ -15,6 +16,11 @@ namespace Daldaren.LoadingStandards.NBCC.Snow.Unbalanced
     [Serializable]
     internal sealed class NBCCUnbalancedSnowZoneEntity: NBCCSnowZoneEntity
     {
+        public NBCCUnbalancedSnowZoneEntity(Polygon3DImmutable polygon, LoadingStandardPropertiesNBCC loadingStandardProperties, IPressureCase[] pressureCases, EntityCollection supporters)
+            : base(polygon, loadingStandardProperties, pressureCases, supporters)
+        {
+        }
+
         private NBCCUnbalancedSnowZoneEntity(SerializationInfo info, StreamingContext context)
             : base(info, context)
         { }

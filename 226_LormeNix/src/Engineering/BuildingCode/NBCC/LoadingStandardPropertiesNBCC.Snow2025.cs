@@ -9,7 +9,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     {
         private double thermalFactor = 1.0;
         private double avgWinterTemperature;
-        private double avgWinterWindSpeed;
+        private float avgWinterWindSpeed;
         private bool useSnowDriftCwMin;
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
             set { avgWinterTemperature = value; }
         }
 
-        public double AvgWinterWindSpeed
+        public float AvgWinterWindSpeed
         {
             get { return avgWinterWindSpeed; }
             set { avgWinterWindSpeed = value; }
