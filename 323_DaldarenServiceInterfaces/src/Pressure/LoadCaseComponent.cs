@@ -6,7 +6,8 @@ namespace Daldaren.Engineering
     /// </summary>
     public enum LoadCaseComponent
     {
-        DeadLoad = 0,
+        Dead = 0,
+        DeadLoad = Dead,
         RoofSnow = 4,
         LiveSnow = 4,
         SnowBalancedRoof = 4,
