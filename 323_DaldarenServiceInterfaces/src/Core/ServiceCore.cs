@@ -55,6 +55,13 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IPressureCase
     {
+        IPressureCaseType PressureCaseType { get; }
+
+        IPressureZoneType PressureZoneType { get; }
+
+        Daldaren.Geometry.Polygon3DImmutable Polygon { get; }
+
+        IPressureZoneDivision[] GetPressureZoneDivisions(float pressureMagnitude = 0);
     }
 
     /// <summary>
@@ -98,6 +105,15 @@ namespace Daldaren.ServiceInterfaces
         /// The entities that carry the zone.
         /// </summary>
         public EntityCollection Supporters { get; }
+        /// <summary>
+        /// The zone's values as the property grid shows them.
+        /// </summary>
+        public abstract LormeNix.DisplayProperties.DisplayPropertiesBase GetDisplayProperties();
+
+        /// <summary>
+        /// Registers the zone's line enumeration and its default colours with the mask registry.
+        /// </summary>
+        public abstract bool RegisterLocalMaskEnums();
     }
 }
 
