@@ -27,6 +27,39 @@ namespace LormeNix.Foundation.UI.Themes
             get { return _colorScheme; }
         }
 
+        /// <summary>
+        /// The theme loaded, named after its colour scheme; null until one is.
+        /// </summary>
+        public Theme CurrentTheme
+        {
+            get { return _colorScheme.HasValue ? new Theme(ConvertColorSchemeToThemeString(_colorScheme.Value)) : null; }
+        }
+
+        /// <summary>
+        /// The name under which a colour scheme's theme is stored in the user's settings.
+        /// </summary>
+        public string ConvertColorSchemeToThemeString(ColorScheme colorScheme)
+        {
+            return colorScheme.ToString();
+        }
+
+        /// <summary>
+        /// The colour scheme of a stored theme name; null where the name is none of them.
+        /// </summary>
+        public ColorScheme? ConvertThemeStringToColorScheme(string themeName)
+        {
+            ColorScheme colorScheme;
+            return System.Enum.TryParse(themeName, true, out colorScheme) && System.Enum.IsDefined(typeof(ColorScheme), colorScheme) ? colorScheme : (ColorScheme?)null;
+        }
+
+        /// <summary>
+        /// Loads the colour scheme.
+        /// </summary>
+        public void Load(ColorScheme colorScheme)
+        {
+            _colorScheme = colorScheme;
+        }
+
         public bool IsThemeSet()
         {
             return _colorScheme.HasValue;

@@ -20,6 +20,7 @@ using LormeNix.Infrastructure.LogonComponent.BusinessManagers;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
 using Prism.Commands;
+using LicenseManager = LormeNix.Administration.BusinessManagers.LicenseManager;
 using LormeNix.Foundation.OnlineHelpClient;
 using LormeNix.Foundation.Units;
 

@@ -37,6 +37,22 @@ namespace LormeNix.Management.Common.UI.Dialogs
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// A dialog that resets the password of the user account; OK saves and closes it, Cancel
+        /// closes it.
+        /// </summary>
+        public PasswordResetViewModel(ISavableViewModelDependencies dependencies, User user)
+            : base(dependencies)
+        {
+            _userAccount = user;
+            _okCommand = new DelegateCommand(SaveAndClose);
+            _cancelCommand = new DelegateCommand(() => OnRequestClose(false));
+        }
+
+        #endregion
+
         #region Properties
         /// <summary>
         /// Gets or sets the password.

@@ -314,7 +314,7 @@ namespace LormeNix.Management.Common.UI.Services
             var sourceMessageBody = string.Empty;
             var associatedObject = string.Empty;
             //the UserIdToFirstNameLastNameConverter is a OneWayConverter so the conversion to a string is fine, we need this to be synchronous for the following string methods to work properly
-            var senderName = ((OneWayToTargetValueConverter<Guid, string>)new UserIdToFirstNameLastNameConverter()).Convert(assignment.CreatedById, typeof(string), null, System.Globalization.CultureInfo.InvariantCulture);
+            var senderName = ((OneWayToTargetValueConverter)new UserIdToFirstNameLastNameConverter()).Convert(assignment.CreatedById, typeof(string), null, System.Globalization.CultureInfo.InvariantCulture);
             switch (assignment.AssociatedObjectType)
             {
                 case WorkAssignmentAssociatedObjectType.ShopOrder:

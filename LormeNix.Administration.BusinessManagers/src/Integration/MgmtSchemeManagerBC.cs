@@ -7,12 +7,16 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.MaterialManagement.BusinessModel;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Administration.BusinessManagers.Integration
 {
     /// <summary>
     /// The management schemes' manager: an import pattern scheme keeps its tree of import template
-    /// nodes as XML (each node an ImportTemplateNode element with its xsi:type).
+    /// nodes as XML (each node an ImportTemplateNode element with its xsi:type), a structure its
+    /// manual component settings; an application category node is filtered by the material
+    /// categories of its application category.
     /// </summary>
     public class MgmtSchemeManagerBC : RootEntityManagerBC<MgmtScheme, MgmtSchemeManagerBC>
     {
@@ -60,6 +64,60 @@ namespace LormeNix.Administration.BusinessManagers.Integration
                 _importPatternSerializer.Serialize(writer, nodes);
                 return writer.ToString();
             }
+        }
+
+        private static readonly XmlSerializer _manualComponentSettingsSerializer = new XmlSerializer(typeof(List<ManualComponentSetting>));
+
+        /// <summary>
+        /// The manual component settings of a structure; none where it has no settings.
+        /// </summary>
+        public static List<ManualComponentSetting> GetManualComponentSettingNodesFromString(string xml)
+        {
+            if (string.IsNullOrWhiteSpace(xml))
+            {
+                return new List<ManualComponentSetting>();
+            }
+
+            using (var reader = new StringReader(xml))
+            {
+                return (List<ManualComponentSetting>)_manualComponentSettingsSerializer.Deserialize(reader);
+            }
+        }
+
+        public static string GetStringFromManualComponentSettingNodes(List<ManualComponentSetting> settings)
+        {
+            using (var writer = new StringWriter())
+            {
+                _manualComponentSettingsSerializer.Serialize(writer, settings);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Every application category of the material catalogue: its name by its id.
+        /// </summary>
+        public Dictionary<Guid, string> GetAllApplicationCategories()
+        {
+            return DataModel.Instance.ApplicationCategoryCache.Where(model => model.IsValid)
+                .ToDictionary(model => model.Entity.Id, model => model.Entity.Name);
+        }
+
+        /// <summary>
+        /// Sets the node's material category filters to the material categories of its application
+        /// category, as the catalogue now has them; a category that was ticked stays ticked.
+        /// </summary>
+        public static void GetMaterialCategoryFilters(ApplicationCategoryNode node)
+        {
+            var applicationCategory = DataModel.Instance.ApplicationCategoryCache[node.NodeTypeId];
+            var ticked = new HashSet<Guid>(node.MaterialCategoryFilters.Where(filter => filter.IsChecked).Select(filter => filter.CategoryID));
+            node.MaterialCategoryFilters.Clear();
+            if (applicationCategory == null || !applicationCategory.IsValid)
+            {
+                return;
+            }
+
+            node.MaterialCategoryFilters.AddRange(applicationCategory.Entity.ApplicationMaterialCategories
+                .Select(category => new MaterialCategoryFilter { CategoryID = category.Id, IsChecked = ticked.Contains(category.Id) }));
         }
 
         public static bool IsManualComponent(Guid nodeTypeId) => nodeTypeId == NodeTypeId_ManualComponent;

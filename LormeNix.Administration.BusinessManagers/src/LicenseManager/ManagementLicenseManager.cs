@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using LormeNix.Infrastructure.Helpers;
 using LormeNixLicensing;
 
@@ -35,6 +36,18 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
         public bool IsLicensedForTransferCenter
         {
             get { return IsLicensed(ManagementLicenseNumber); }
+        }
+
+        /// <summary>
+        /// Shows the installed licence's details, from which it is renewed; the licensing library
+        /// finds none where no licence is installed.
+        /// </summary>
+        public void ShowRenewalDialog()
+        {
+            ILicenseInfo info = AlmedexLicensing.GetLicenseInfo();
+            MessageBox.Show(info == null
+                ? "No licence is installed."
+                : string.Format("{0} ({1})\n{2} <{3}>", info.CustomerName, info.CustomerNumber, info.UserName, info.UserEmail), "Licence");
         }
 
         private static bool IsLicensed(int licenseNumber)

@@ -38,6 +38,11 @@ namespace LormeNix.Common.BusinessManagers.ControlSettings
             return Execute<bool>(CustomizationControlBC.CustomFunction.DeleteControlsByContainerAndUserAndDependentEntity, container, userId, dependentEntityId);
         }
 
+        public bool DeleteControlAttributesByUserId(Guid userId)
+        {
+            return Execute<bool>(CustomizationControlBC.CustomFunction.DeleteControlAttributesByUserId, userId);
+        }
+
         public bool GetIsControlCustomizedForUser(string control, Guid userId)
         {
             return Execute<bool>(CustomizationControlBC.CustomFunction.GetIsControlCustomizedForUser, control, userId);

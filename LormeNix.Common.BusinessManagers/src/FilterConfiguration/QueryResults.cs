@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using DevExpress.Data.Filtering;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
@@ -89,6 +90,14 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// </summary>
     public static class DataTableUtilities
     {
+        /// <summary>
+        /// Adds the functions to the master list of the functions that filter criteria may call.
+        /// </summary>
+        public static void RegisterCustomFunctions(IEnumerable<ICustomFunctionOperator> customFunctions)
+        {
+            CriteriaOperator.RegisterCustomFunctions(customFunctions);
+        }
+
         public static DataColumnPropertyInfo GetDataColumnPropertyInfo(DataColumn column)
         {
             return column?.ExtendedProperties[DataColumnPropertyInfo.ExtendedPropertyKey] as DataColumnPropertyInfo;

@@ -41,6 +41,16 @@ namespace LormeNix.Common.BusinessManagers.WorkAssignments
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<WorkAssignment>, WorkAssignment>(WorkAssignmentBC.CustomFunction.GetDiscussionWorkAssignmentsByBusinessObjectId, businessObjectDbId, associatedObjectType);
         }
 
+        /// <summary>
+        /// The id and reference information of the object an assignment is about, by its database
+        /// id: its id, reference, job number type, job number, parent reference and whether it is
+        /// archived.
+        /// </summary>
+        public Tuple<Guid, string, byte, string, string, bool> GetWorkAssignmentAssociatedObjectIdAndReferenceInfoByDatabaseId(long associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<Tuple<Guid, string, byte, string, string, bool>, WorkAssignment>(WorkAssignmentBC.CustomFunction.GetAssociatedObjectIdAndReferenceInfoByDatabaseId, associatedObjectDbId, associatedObjectType);
+        }
+
         public void InsertWorkAssignmentNotifications(long workAssignmentDbId, IEnumerable<Guid> userIds)
         {
             TransactionManager.DefaultInstance.ExecuteCustomFunction(WorkAssignmentBC.CustomFunction.InsertWorkAssignmentNotifications, typeof(WorkAssignment), workAssignmentDbId, userIds);

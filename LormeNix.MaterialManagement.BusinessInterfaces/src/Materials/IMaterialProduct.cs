@@ -7,6 +7,11 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     {
         LormeNix.Materials.Common.MaterialKey Key { get; }
 
+        /// <summary>
+        /// The key of the material the product is of (a part code's product gives its parent's).
+        /// </summary>
+        LormeNix.Materials.Common.MaterialKey MaterialKey { get; }
+
         string Name { get; }
 
         string OriginalName { get; }

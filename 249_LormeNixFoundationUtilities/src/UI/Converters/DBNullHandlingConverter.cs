@@ -10,7 +10,7 @@ namespace LormeNix.Foundation.Utilities.UI.Converters
 	/// </summary>
 	public class DBNullHandlingConverter : ValueConverterDecorator
 	{
-		protected override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			var convertedValue = value == DBNull.Value ? null : value;
 			var result = this.Converter.Convert(convertedValue, targetType, parameter, culture);
@@ -18,7 +18,7 @@ namespace LormeNix.Foundation.Utilities.UI.Converters
 			return result;
 		}
 
-		protected override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			var result = this.Converter.ConvertBack(value, targetType, parameter, culture) ?? DBNull.Value;
 

@@ -8,12 +8,12 @@ namespace LormeNix.Foundation.Utilities.UI.Converters
 	/// </summary>
 	public class NullHandlingConverter : ValueConverterDecorator
 	{
-		protected override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			return value == null ? null : this.Converter.Convert(value, targetType, parameter, culture);
 		}
 
-		protected override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			return value == null ? null : this.Converter.ConvertBack(value, targetType, parameter, culture);
 		}

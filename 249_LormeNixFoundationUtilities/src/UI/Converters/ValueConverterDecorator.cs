@@ -12,9 +12,9 @@ namespace LormeNix.Foundation.Utilities.UI.Converters
 	{
 		public IValueConverter Converter { get; set; }
 
-		protected abstract object Convert(object value, Type targetType, object parameter, CultureInfo culture);
+		public abstract object Convert(object value, Type targetType, object parameter, CultureInfo culture);
 
-		protected abstract object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
+		public abstract object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
 
 		object IValueConverter.Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
