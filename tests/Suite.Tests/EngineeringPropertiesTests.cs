@@ -64,6 +64,7 @@ namespace Suite.Tests
             public Guid Id { get; } = Guid.NewGuid();
             public Guid MaterialCategoriesId => Guid.Empty;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(Id);
+            public LormeNix.Materials.Common.MaterialKey MaterialKey => Key;
             public string Name => string.Empty;
             public string OriginalName => string.Empty;
             public string Description => string.Empty;

@@ -35,6 +35,7 @@ namespace Suite.Tests
             public MaterialClassType MaterialClassType => MaterialClassType.MetalWeb;
             public bool IsComposite => false;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);
+            public LormeNix.Materials.Common.MaterialKey MaterialKey => Key;
             public string Name => "W1";
             public string OriginalName => "W1";
             public string Description => "";
