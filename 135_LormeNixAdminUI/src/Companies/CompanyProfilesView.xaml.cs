@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using Unity.Attributes;
+using Unity;
 using CustomColumnSortEventArgs = DevExpress.Xpf.Grid.CustomColumnSortEventArgs;
 
 namespace LormeNix.Admin.UI.Companies

@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Configuration
 {

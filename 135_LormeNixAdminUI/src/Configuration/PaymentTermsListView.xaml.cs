@@ -12,7 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Unity;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Administration.ConfigurationBlocks;
 using LormeNix.Infrastructure.ManagerBC;

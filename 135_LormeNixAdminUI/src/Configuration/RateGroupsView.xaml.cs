@@ -7,7 +7,7 @@ using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Helpers;
 using LormeNix.Admin.UI.Views;
 using Unity;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Configuration
 {

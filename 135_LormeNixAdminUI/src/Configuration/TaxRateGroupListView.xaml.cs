@@ -19,7 +19,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using ConfigurationBlock = LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock;
 
 namespace LormeNix.Admin.UI.Configuration

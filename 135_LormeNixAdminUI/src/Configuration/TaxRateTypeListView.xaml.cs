@@ -13,7 +13,7 @@ using Prism.Commands;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using TaxRateGroup = LormeNix.Administration.BusinessEntities.OperationsCostsManagement.TaxRateGroup;
 using TaxRateType = LormeNix.Common.BusinessEntities.OperationsCostsManagement.TaxRateType;
 using TaxRateTypeManagerBC = LormeNix.Common.BusinessManagers.OperationsCostsManagement.TaxRateTypeManagerBC;

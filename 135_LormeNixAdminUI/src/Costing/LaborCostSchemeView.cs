@@ -4,7 +4,7 @@ using DevExpress.Xpf.Grid;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Controls;
 using Prism.Commands;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Costing
 {

@@ -1,7 +1,7 @@
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Attributes;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Costing
 {

@@ -1,7 +1,7 @@
 using LormeNix.Materials.ModelAccess.Entity;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

@@ -1,6 +1,6 @@
 using System.Security;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

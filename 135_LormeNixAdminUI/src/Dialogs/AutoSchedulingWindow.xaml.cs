@@ -1,6 +1,6 @@
 using LormeNix.Materials.ModelAccess.Entity;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

@@ -8,7 +8,7 @@ using Prism.Commands;
 using LormeNix.Common.UI.Utility;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.Common.UI.Services;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Validation;

@@ -2,7 +2,7 @@ using System.Windows;
 
 using LormeNix.Foundation.UI.Controls;
 
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs {
   /// <summary>

@@ -1,5 +1,5 @@
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Admin.MVVM;
 
 namespace LormeNix.Admin.UI.Dialogs

@@ -2,7 +2,7 @@ using LormeNix.Common.Resources;
 using LormeNix.Infrastructure.UI;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Unity.Attributes;
+using Unity;
 using RibbonButton = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 
 namespace LormeNix.Admin.UI.Dialogs;

@@ -2,7 +2,7 @@ using System.Windows;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Administration.BusinessManagers.OperationsCostsManagement;
 using LormeNix.Administration.Resources;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

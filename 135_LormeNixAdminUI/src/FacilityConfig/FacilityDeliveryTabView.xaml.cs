@@ -4,7 +4,7 @@ using LormeNix.Foundation.UI.Controls;
 using LormeNix.Reporting.ReportEngine;
 
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig
 {

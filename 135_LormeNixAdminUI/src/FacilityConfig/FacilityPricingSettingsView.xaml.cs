@@ -1,5 +1,5 @@
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 using System.Windows.Controls;
 using System.Windows;

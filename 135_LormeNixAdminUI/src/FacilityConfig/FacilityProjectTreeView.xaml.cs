@@ -11,7 +11,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig
 {

@@ -11,7 +11,7 @@ using LormeNix.Fusion.Resources;
 using LormeNix.Administration.BusinessEntities.JobNameConfiguration;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.Infrastructure.Entity;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig
 {

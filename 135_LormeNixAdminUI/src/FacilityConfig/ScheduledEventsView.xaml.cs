@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig
 {

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using LormeNix.Common.UI.Interfaces;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Personnel
 {

@@ -1,7 +1,7 @@
 using LormeNix.Foundation.UI.Attributes;
 using System.Windows;
 using Unity;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Security
 {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Security
 {

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.UI.Attributes;
 
 namespace LormeNix.Admin.UI.Security

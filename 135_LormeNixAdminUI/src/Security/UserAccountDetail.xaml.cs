@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Security;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Common.UI.Controls;
 using LormeNix.Common.UI.AbstractionLayer;
 using LormeNix.Common.UI.Services;

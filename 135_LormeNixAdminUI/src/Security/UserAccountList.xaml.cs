@@ -1,4 +1,4 @@
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.UI.Attributes;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Unity.Attributes;
+using Unity;
 
 using LormeNix.Foundation.UI.Attributes;
 

@@ -1,6 +1,6 @@
 using LormeNix.Common.UI.Utility;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Shared
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Shared
 {

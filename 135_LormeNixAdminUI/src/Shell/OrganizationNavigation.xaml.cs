@@ -1,6 +1,6 @@
 using LormeNix.Common.UI;
 using LormeNix.Common.UI.Navigation;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

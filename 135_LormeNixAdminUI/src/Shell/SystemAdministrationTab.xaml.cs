@@ -1,6 +1,6 @@
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Shell
 {

@@ -14,7 +14,7 @@ using LormeNix.Foundation.ResourceManagement;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Infrastructure.BusinessEntities;
 using LormeNix.Management.Common.BaseImplementations.ViewModels.Resources;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.SystemConfig
 {

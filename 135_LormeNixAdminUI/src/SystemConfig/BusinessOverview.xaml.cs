@@ -1,6 +1,6 @@
 using LormeNix.Admin.UI.Shared;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using LormeNix.Common.Resources;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.SystemConfig
 {

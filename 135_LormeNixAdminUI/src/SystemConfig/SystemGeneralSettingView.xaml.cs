@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.SystemConfig
 {

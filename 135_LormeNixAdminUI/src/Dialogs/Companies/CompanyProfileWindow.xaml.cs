@@ -7,7 +7,7 @@ using LormeNix.Infrastructure.Resources.DBEnums;
 using LormeNix.Infrastructure.UI.Framework;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs.Companies
 {

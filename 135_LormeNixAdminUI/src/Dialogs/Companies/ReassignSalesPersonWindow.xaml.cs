@@ -1,6 +1,6 @@
 using LormeNix.Common.UI.Behaviours;
 using System;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -4,7 +4,7 @@ using LormeNix.Common.UI.Utility;
 using LormeNix.Foundation.UI.Extensions;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs.Costing
 {

@@ -1,4 +1,4 @@
-using Unity.Attributes;
+using Unity;
 using System;
 using System.Windows;
 using System.Windows.Controls;

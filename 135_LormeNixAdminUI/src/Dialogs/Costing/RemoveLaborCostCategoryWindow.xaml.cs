@@ -1,7 +1,7 @@
 using LormeNix.Admin.UI.ViewModel.Costing;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs.Costing
 {

@@ -1,5 +1,5 @@
 using LormeNix.Common.UI.Utility;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.Dialogs.Personnel;
 

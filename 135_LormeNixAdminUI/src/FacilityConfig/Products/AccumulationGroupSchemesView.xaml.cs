@@ -5,7 +5,7 @@ using System.Windows.Controls.Primitives;
 using LormeNix.Foundation.Units;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Products
 {

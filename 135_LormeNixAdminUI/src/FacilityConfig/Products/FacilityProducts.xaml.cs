@@ -4,7 +4,7 @@ using DevExpress.Xpf.Grid;
 using LormeNix.Admin.PureViewModels;
 using LormeNix.Admin.UI.Views;
 using LormeNix.Foundation.UI.Attributes;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Common.UI.Views.FacilityConfig;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Products

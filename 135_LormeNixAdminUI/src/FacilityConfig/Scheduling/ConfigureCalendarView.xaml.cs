@@ -5,7 +5,7 @@ using LormeNix.Common.BusinessEntities.ConditionalFormatting;
 using System.Windows.Input;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Controls;
-using Unity.Attributes;
+using Unity;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -3,7 +3,7 @@ using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.SortEngine.UI;
 using LormeNix.Management.Common.UI;
-using Unity.Attributes;
+using Unity;
 using System.Windows.Controls;
 
 

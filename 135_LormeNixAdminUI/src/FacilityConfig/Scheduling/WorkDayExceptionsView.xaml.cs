@@ -1,6 +1,6 @@
 using LormeNix.Foundation.UI.Attributes;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 
 namespace LormeNix.Admin.UI.FacilityConfig.Scheduling

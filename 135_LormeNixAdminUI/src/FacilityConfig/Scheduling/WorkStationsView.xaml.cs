@@ -3,7 +3,7 @@ using LormeNix.Foundation.UI.Attributes;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 {

@@ -10,7 +10,7 @@ using QueryContinueDragEventArgs = System.Windows.QueryContinueDragEventArgs;
 using UIElement = System.Windows.UIElement;
 using GroupBox = System.Windows.Controls.GroupBox;
 using TextBox = System.Windows.Controls.TextBox;
-using Unity.Attributes;
+using Unity;
 
 using Border=System.Windows.Controls.Border;
 

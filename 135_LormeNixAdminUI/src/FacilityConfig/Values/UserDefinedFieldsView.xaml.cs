@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Helpers;
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Foundation.UI.Attributes;
 using LormeNix.Foundation.UI.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
 {

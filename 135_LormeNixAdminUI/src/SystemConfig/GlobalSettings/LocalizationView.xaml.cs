@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-using Unity.Attributes;
+using Unity;
 
 using DevExpress.Xpf.Grid;
 
