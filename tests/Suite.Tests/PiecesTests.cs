@@ -36,6 +36,7 @@ namespace Suite.Tests
             public bool IsComposite => false;
             public bool IsUserdefined => false;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);
+            public LormeNix.Materials.Common.MaterialKey MaterialKey => Key;
             public string Name => "W1";
             public string OriginalName => "W1";
             public string Description => "";
