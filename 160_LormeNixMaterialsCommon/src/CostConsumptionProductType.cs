@@ -13,5 +13,8 @@ namespace LormeNix.Materials.Common
 		// The product type of a new cost rule, and that of a product of none of the kinds above.
 		Other = 4,
 		None = -1,
+		// The product types part 139's costing gives factory-built trusses and wall pieces.
+		LormeNixBuild = 5,
+		Component = 6,
 	}
 }

@@ -40,5 +40,9 @@ namespace LormeNix.Materials.Common
 		Noggin = 0x20,
 		JustPiece = 0x40,
 		CompoundedAndMin = 0x80,
+		// Part 139's costing: truss and wall members, plastic gussets among them, are priced from regular
+		// stock (the over- and random-length entries of part 162 are regular; every bit is taken).
+		MemberStockLength = Regular,
+		PlasticGusset = Regular,
 	}
 }

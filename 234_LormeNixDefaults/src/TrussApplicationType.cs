@@ -39,5 +39,7 @@ namespace LormeNix.Defaults
 		TMiFA = 15,
 		TMiWall = 16,
 		TMiWebfix = 17,
+		// A truss built in the factory (part 139's costing).
+		Factory,
 	}
 }

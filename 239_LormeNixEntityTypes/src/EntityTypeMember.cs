@@ -346,5 +346,8 @@ namespace LormeNix.EntityTypes
         CustomMember,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Empty = None,
+        // Read by part 139's costing, after CustomMember.
+        [NameTag("ETM_PlasticGussett")]
+        PlasticGussett = CustomMember + 1,
     }
 }

@@ -50,5 +50,8 @@ namespace LormeNix.FabricatedItems
 		Polygon2D Polygon { get; }
 
 		bool IsOnFlat { get; }
+
+		// Read by part 139's costing.
+		LormeNix.Materials.Common.MaterialKey MaterialKey { get; }
 	}
 }

@@ -59,5 +59,7 @@ namespace LormeNix.FabricatedItems
 		V99 = 122,
 		V99LC = 123,
 		VERT = 124,
+		// T or I bracing (part 139's costing).
+		TorI,
 	}
 }

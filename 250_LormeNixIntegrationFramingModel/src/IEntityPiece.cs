@@ -14,5 +14,6 @@ namespace LormeNix.Integration.FramingModel
         IEnumerable<IThinningCut> ThinningCutList { get; }
         IConsiderList ConsiderList { get; set; }
         bool IsManuallyAddedWoodWallMember { get; set; }
+        int Plies { get; }
     }
 }

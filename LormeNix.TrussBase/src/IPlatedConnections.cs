@@ -6,5 +6,10 @@ namespace LormeNix.TrussBase
 	public interface IPlatedConnections
 	{
 		System.Collections.Generic.IEnumerable<LormeNix.Pieces.IPlatedConnection> AllPieces();
+
+		// Read by part 139's costing; part 300's plate collections hold them.
+		int Count { get; }
+
+		LormeNix.Pieces.IPlatedConnection this[int iIndex] { get; }
 	}
 }

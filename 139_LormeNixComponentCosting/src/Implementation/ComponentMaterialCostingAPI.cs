@@ -72,7 +72,7 @@ namespace LormeNix.ComponentCosting.Implementation
 
       public float GetCostLengthForMember(CostCategoryHandle costCategory, Usage usage, MaterialKey materialKey, float actualLength, bool useAlternateLengthCost, LengthConsumptionRuleHandle lengthRule)
       {
-         return GetCostLengthForMember(costCategory, usage, materialKey, actualLength, useAlternateLengthCost, lengthRule);
+         return GetCostLengthForMember(costCategory, (StockLengthUsageTypes)usage, materialKey, actualLength, useAlternateLengthCost, lengthRule);
       }
 
       public float GetCostLengthForMember(CostCategoryHandle costCategory, StockLengthUsageTypes usage, MaterialKey materialKey, float actualLength, bool useAlternateLengthCost, LengthConsumptionRuleHandle lengthRule)
@@ -188,7 +188,7 @@ namespace LormeNix.ComponentCosting.Implementation
       {
          // The application category is always empty for truss pieces.
          Guid applicationCategoryGuid = Guid.Empty;
-         CostConsumptionProductType costConsumptionProductType = CostConsumptionProductType.Undefined;
+         CostConsumptionProductType costConsumptionProductType = CostConsumptionProductType.None;
          if (trussApplicationType == TrussApplicationType.Factory)
          {
             costConsumptionProductType = CostConsumptionProductType.LormeNixBuild;
@@ -314,9 +314,9 @@ namespace LormeNix.ComponentCosting.Implementation
                continue;
 
             var sMatCategoryId = plate.MaterialKey.MaterialCategoryKey;
-            StockLengthUsageTypes sWWUsage = LormeNix.Materials.Common.StockLengthUsageTypes.Unknown;
+            StockLengthUsageTypes sWWUsage = LormeNix.Materials.Common.StockLengthUsageTypes.None;
             bool allowCostChanusageLengthgeDuringTransition = false;
-            EntityTypeMember memberType = EntityTypeMember.Undefined;
+            EntityTypeMember memberType = EntityTypeMember.None;
 
             // A plate's size comes from its catalog entity, with depth 0. Unknown usage and an
             // empty rounding scheme mean plates get no length rounding, and only the wastage
