@@ -16,5 +16,8 @@ namespace LormeNix.Materials.Common
 		// The product types part 139's costing gives factory-built trusses and wall pieces.
 		LormeNixBuild = 5,
 		Component = 6,
+		// The product types part 266's cloud export prices framework and unit-priced materials by.
+		Framework = 7,
+		Unit = 8,
 	}
 }

@@ -24,7 +24,7 @@ namespace LormeNix.Integration.Nimbus
     {
         private readonly IBelvoDexExporter _belvoDexExporter;
         private readonly IBelvoDexImport _belvoDexImporter;
-        private readonly BelvoDexUserCredentialsConfig _connectionConfig;
+        private readonly BelvoDexConnectionConfig _connectionConfig;
         private readonly BelvoDexClientManager _manager;
         private readonly ModelFileManager _modelFileManager;
         private readonly IPath _path;
@@ -40,7 +40,7 @@ namespace LormeNix.Integration.Nimbus
         {
             // The credentials config is built once here, so each LoginAsync call below reuses the
             // same url, email and password.
-            _connectionConfig = new BelvoDexUserCredentialsConfig(url, email, password);
+            _connectionConfig = new BelvoDexConnectionConfig(url, email, password);
             _manager = new BelvoDexClientManager(_connectionConfig, new Logger());
             _belvoDexExporter = _manager.GetOpticsExporter();
             _belvoDexImporter = _manager.GetOpticsImporter();

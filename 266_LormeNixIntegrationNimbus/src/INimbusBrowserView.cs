@@ -1,4 +1,5 @@
 using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
 
 namespace LormeNix.Integration.Nimbus
 {

@@ -1,4 +1,5 @@
 using LormeNix.Integration.Nimbus.DisplayProperties;
+using LormeNix.Integration.Nimbus.Models;
 using LormeNix.Integration.Nimbus.Utilities;
 using LormeNix.Integration.Nimbus.Utilities.FileSystem;
 using Daldaren.ServiceInterfaces;

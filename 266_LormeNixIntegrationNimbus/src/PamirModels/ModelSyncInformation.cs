@@ -20,7 +20,7 @@ namespace LormeNix.Integration.Nimbus.PamirModels
     {
         public long ProjectId { get; internal set; }
         public IModelFileExportInformation ModelFileExportInformation { get; internal set; }
-        public IModelFileAdapter ModelFile { get; internal set; }
+        public IObjAdapter Obj { get; internal set; }
 
         public IList<ILayoutAdapter> Layouts { get; internal set; } = new List<ILayoutAdapter>();
 
@@ -30,7 +30,7 @@ namespace LormeNix.Integration.Nimbus.PamirModels
         public IModelDesignPropertyAdapter ModelDesignProperties { get; internal set; }
         public IList<IBookmarkAdapter> ModelBookmarks { get; internal set; }
         public IList<ISalesItemSyncInformation> SalesItems { get; internal set; } = new List<ISalesItemSyncInformation>();
-        public IList<ILabelAdapter> ModelLabels { get; internal set; } = new List<ILabelAdapter>();
+        public IList<ILabel3dAdapter> ModelLabels { get; internal set; } = new List<ILabel3dAdapter>();
 
         /// <summary>
         /// Builds the payload for one sales item from the open job. Zipping happens at once here,
@@ -66,7 +66,7 @@ namespace LormeNix.Integration.Nimbus.PamirModels
                         TotalPrice = lineItems.Sum(x => x.LineItemAdapter.Price)
                     }
                 },
-                ModelFile = new ProjectionViewAdapter(jobPortal, salesItem.Id.ToString()),
+                Obj = new ProjectionViewAdapter(jobPortal, salesItem.Id.ToString()),
                 ModelSummary = new ModelSummary(),
                 ModelDesignProperties = processor.CreateDesignPropertyAdapter(),
                 ModelFileExportInformation = new ModelFileExportInformation(modelFileName, modelAdapter.Stream.ToArray(), projectPath, GetRevision(jobPortal)),

@@ -2,7 +2,7 @@ using System.IO;
 using LormeNix.Structure.FileExporters.ObjExporter;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using BelvoDex.Gateways.Designer.Client.Export;
 
 namespace LormeNix.Integration.Nimbus.PamirModels
@@ -10,7 +10,7 @@ namespace LormeNix.Integration.Nimbus.PamirModels
     /// <summary>
     /// Supplies the model's 3D view as a zipped OBJ export.
     /// </summary>
-    internal class ProjectionViewAdapter : IModelFileAdapter
+    internal class ProjectionViewAdapter : IObjAdapter
     {
         public string Name { get; }
         private IJobPortalEx JobPortal { get; }
@@ -19,7 +19,7 @@ namespace LormeNix.Integration.Nimbus.PamirModels
         /// Exported at a scale of one internal unit to metres. Each read builds the export again,
         /// and a null result becomes an empty stream.
         /// </summary>
-        public MemoryStream FileStream => new ObjWriter(new ObjOptionsProvider(UnitsFactory.DefaultInstance.InternalToDistance(1f, LengthUnits.Meters))).ZipToMemoryStream(JobPortal, Name)
+        public MemoryStream ObjStream => new ObjWriter(new ObjOptionsProvider(UnitsFactory.DefaultInstance.InternalToDistance(1f, LengthUnits.Meters))).ZipToMemoryStream(JobPortal, Name)
                                           ?? new MemoryStream();
 
         public ProjectionViewAdapter(IJobPortalEx jobPortal, string name)

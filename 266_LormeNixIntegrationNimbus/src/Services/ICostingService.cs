@@ -11,6 +11,6 @@ namespace LormeNix.Integration.Nimbus.Services
     {
         decimal GetMaterialCost(MaterialCategory materialCategory, MaterialKey piece, float length = 0, float width = 0, float depth = 0, 
             CostConsumptionProductType costWastageProductType = CostConsumptionProductType.Framework,  
-            StockLengthUsageTypes usage = StockLengthUsageTypes.Default);
+            StockLengthUsageTypes usage = StockLengthUsageTypes.None);
     }
 }

@@ -70,7 +70,7 @@ namespace BelvoDex.Gateways.Designer.Client.Common
         /// Only the two known config types are supported; any other type throws
         /// InvalidOperationException.
         /// </summary>
-        private async Task<BelvoDexResult> LoginAsync(ICloudClient client, IBelvoDexConnectionConfig cloudConfig)
+        internal async Task<BelvoDexResult> LoginAsync(ICloudClient client, IBelvoDexConnectionConfig cloudConfig)
         {
             switch (cloudConfig)
             {

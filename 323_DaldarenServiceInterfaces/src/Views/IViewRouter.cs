@@ -1,0 +1,10 @@
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// What routes a job's views (a browser view's parent, part 266's INimbusBrowserView); the
+    /// program's view routers add to it (IViewRouterEx).
+    /// </summary>
+    public interface IViewRouter
+    {
+    }
+}
