@@ -29,7 +29,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that holds entities it manages itself.
     /// </summary>
-    public interface IEntityContainer
+    public partial interface IEntityContainer
     {
     }
 

@@ -34,10 +34,51 @@ namespace Daldaren.Shared.DisplayProperties
 
         public Guid? MaterialManagementCostingSchemeId { get; set; }
 
+        // How much each kind of wall member is cut short of its framed length (none by default).
+
+        public float TopPlateMemberLengthReduction { get; set; }
+
+        public float VeryTopPlateMemberLengthReduction { get; set; }
+
+        public float BottomPlateMemberLengthReduction { get; set; }
+
+        public float VeryBottomPlateMemberLengthReduction { get; set; }
+
+        public float StudMemberLengthReduction { get; set; }
+
+        public float TrimStudMemberLengthReduction { get; set; }
+
+        public float CriticalStudMemberLengthReduction { get; set; }
+
+        public float TopJackMemberLengthReduction { get; set; }
+
+        public float BottomJackMemberLengthReduction { get; set; }
+
+        public float LintelMemberLengthReduction { get; set; }
+
+        public float FillerBottomNailerMemberLengthReduction { get; set; }
+
+        public float SillMemberLengthReduction { get; set; }
+
+        public float NogMemberLengthReduction { get; set; }
+
         public override void InitializeDefaultValues()
         {
             MaterialManagementCostSchemeId = null;
             MaterialManagementCostingSchemeId = null;
+            TopPlateMemberLengthReduction = 0.0f;
+            VeryTopPlateMemberLengthReduction = 0.0f;
+            BottomPlateMemberLengthReduction = 0.0f;
+            VeryBottomPlateMemberLengthReduction = 0.0f;
+            StudMemberLengthReduction = 0.0f;
+            TrimStudMemberLengthReduction = 0.0f;
+            CriticalStudMemberLengthReduction = 0.0f;
+            TopJackMemberLengthReduction = 0.0f;
+            BottomJackMemberLengthReduction = 0.0f;
+            LintelMemberLengthReduction = 0.0f;
+            FillerBottomNailerMemberLengthReduction = 0.0f;
+            SillMemberLengthReduction = 0.0f;
+            NogMemberLengthReduction = 0.0f;
         }
     }
 

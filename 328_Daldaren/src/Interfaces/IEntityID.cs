@@ -6,5 +6,6 @@ namespace Daldaren.Interfaces
     /// </summary>
     public interface IEntityID
     {
+        System.Guid ID { get; }
     }
 }

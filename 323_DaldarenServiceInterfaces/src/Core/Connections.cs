@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using Daldaren.Geometry;
+
+// The connections between structurals that no part declares: written from their callers (part
+// 194's wall utilities), with only the members they call.
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IEntity
+    {
+        /// <summary>
+        /// Whether the entity is in the job (on one of its levels).
+        /// </summary>
+        bool ContainedInJob { get; }
+    }
+
+    public abstract partial class EntityBase
+    {
+        public bool ContainedInJob
+        {
+            get { return ContainingLevel != null; }
+        }
+    }
+
+    public partial interface IEntityContainer
+    {
+        /// <summary>
+        /// The entities it holds.
+        /// </summary>
+        EntityCollection Entities { get; }
+    }
+
+    public partial interface IJob
+    {
+        /// <summary>
+        /// The job's connections between structurals.
+        /// </summary>
+        IConnectionManager ConnectionManager { get; }
+    }
+
+    /// <summary>
+    /// Keeps a job's connections between structurals.
+    /// </summary>
+    public interface IConnectionManager
+    {
+        /// <summary>
+        /// The connection between two structurals, made or brought up to date from their
+        /// geometry; null when they do not touch.
+        /// </summary>
+        ConnectionObject LocallyUpdateConnectionObject(IStructural s1, IStructural s2);
+    }
+
+    /// <summary>
+    /// How two structurals touch.
+    /// </summary>
+    public enum ContactGeometry
+    {
+        None,
+        Point,
+        Line,
+        Surface
+    }
+
+    /// <summary>
+    /// Where a connection stands in its edit.
+    /// </summary>
+    public enum ConnectionStatus
+    {
+        New
+    }
+
+    /// <summary>
+    /// One side's face in a contact.
+    /// </summary>
+    public class ContactSurface
+    {
+    }
+
+    /// <summary>
+    /// A contact between a supported and a supporting structural: where they touch (in world
+    /// coordinates) and how.
+    /// </summary>
+    public class ConnectionObject
+    {
+        private readonly Point3D[] worldIntersection;
+
+        public ConnectionObject(IStructural supported, IStructural supporter, Point3D[] worldIntersection, ConnectionStatus status,
+            bool treatAsBearing, ContactSurface supporterSurface, ContactSurface supportedSurface, ContactGeometry geometry)
+        {
+            Supported = supported;
+            Supporter = supporter;
+            this.worldIntersection = (Point3D[])worldIntersection.Clone();
+            Status = status;
+            TreatAsBearing = treatAsBearing;
+            SupporterSurface = supporterSurface;
+            SupportedSurface = supportedSurface;
+            Geometry = geometry;
+        }
+
+        public IStructural Supported { get; }
+
+        public IStructural Supporter { get; }
+
+        public ConnectionStatus Status { get; }
+
+        public bool TreatAsBearing { get; }
+
+        public ContactSurface SupporterSurface { get; }
+
+        public ContactSurface SupportedSurface { get; }
+
+        public ContactGeometry Geometry { get; }
+
+        /// <summary>
+        /// The points where the two touch, in world coordinates (a copy).
+        /// </summary>
+        public Point3DArray WorldIntersectionObject()
+        {
+            return new Point3DArray(worldIntersection);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Daldaren.Member
+{
+    /// <summary>
+    /// The kinds of framing members. The old jobs' type map (part 328) reads this type from
+    /// Shared. Written from its callers (part 194's wall utilities), with only the values they use.
+    /// </summary>
+    public enum MemberType
+    {
+        TopPlate,
+        VTplate,
+        BottomPlate,
+        VBplate,
+        Stud,
+        Trim,
+        King,
+        King_Flattened,
+        VJack,
+        HJack,
+        BJack,
+        Header,
+        Header_Built_Up,
+        Header_Sloped,
+        LBrace,
+        Filler_Bottom_Nailer,
+        Sill,
+        Nog,
+        Block_Flattened
+    }
+}
