@@ -11,7 +11,10 @@ namespace LormeNix.Analogs.Analysis
         ET_BEAM_WITH_ELAST_CONN,// beam with elastic connection at both ends
         ET_ROT_SPRING,  // rotational spring
         ET_LIN_SPRING, // linear translational spring
-        ET_OVERHANG
+        ET_OVERHANG,
+        // Part 302's names: a truss member is the truss link; a tension-only member is a new kind.
+        ELEM_TRUSSMEMBER = ET_TRUSS_LINK,
+        ELEM_TENSION_ONLY = 6
     }
 
     /// <summary>

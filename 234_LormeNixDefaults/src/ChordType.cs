@@ -47,5 +47,7 @@ namespace LormeNix.Defaults
 		CurrentBottom = 25,
 		CurrentTop = 26,
 		CurrentWeb = 27,
+		// Part 302's name: a chord parallel to its opposite chord, after the values above.
+		Parallel = 28,
 	}
 }

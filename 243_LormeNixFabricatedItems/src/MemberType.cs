@@ -59,5 +59,7 @@ namespace LormeNix.FabricatedItems
 		V99 = 122,
 		V99LC = 123,
 		VERT = 124,
+		// Part 302's name: a chord transition member, after the values above.
+		Chrd_Trn = 125,
 	}
 }

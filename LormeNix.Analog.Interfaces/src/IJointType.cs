@@ -9,5 +9,6 @@ namespace LormeNix.Analogs
 	{
 		bool IsSplice { get; }
 		bool IsBearing { get; }
+		bool IsPhysical { get; }
 	}
 }

@@ -6,6 +6,10 @@ namespace LormeNix.Analogs.Analysis
 	public enum BoundaryCondition
 	{
 		Free,
-		Constrained
+		Constrained,
+		// Part 302's names for a rotational end: rigid is constrained, released is free; pinned is its own.
+		RIGID = Constrained,
+		RELEASED = Free,
+		PINNED = 2,
 	}
 }
