@@ -60,6 +60,8 @@ namespace LormeNix.FabricatedItems
 		V99LC = 123,
 		VERT = 124,
 		// T or I bracing (part 139's costing).
-		TorI,
+		TorI = 125,
+		// Part 302's name: a chord transition member, after the values above.
+		Chrd_Trn = 126,
 	}
 }
