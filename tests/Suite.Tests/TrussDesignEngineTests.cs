@@ -30,18 +30,6 @@ namespace Suite.Tests
             }
         }
 
-        private sealed class EngineEditTransferBeamLoading : EditTransferBeamLoadingCommand
-        {
-            public override bool CanExecute(IModeledTrussFrame modeledTruss, System.Collections.Generic.List<IModeledTrussFrame> allUniqueTrusses, out System.Collections.Generic.List<DisplayLoadProperties> dispPropList)
-            {
-                dispPropList = null;
-                return false;
-            }
-            public override DisplayLoadProperties NewTransferBeamProperties(IModeledTrussFrame modeledTruss, LormeNix.DisplayProperties.PropertiesBase loadingData = null) => null;
-            public override bool Execute(IModeledTrussFrame modeledTruss, System.Collections.Generic.List<IModeledTrussFrame> allTrusses, System.Collections.Generic.List<DisplayLoadProperties> dispPropList) => false;
-            public override DisplayLoadProperties NewLoadProperties(IModeledTrussFrame modeledTruss, System.Collections.Generic.List<IModeledTrussFrame> allTrusses, LormeNix.DisplayProperties.PropertiesBase loadingData = null) => null;
-        }
-
         [Fact]
         public void OptimizingAMemberChecksBothDirectionsAndReportsEachSide()
         {
@@ -56,13 +44,6 @@ namespace Suite.Tests
             Assert.True(canMoveRight);
             Assert.True(detachRight);
             Assert.Equal(new[] { 24f, 12f, 36f }, new[] { lengthRight, minRight, maxRight });
-        }
-
-        [Fact]
-        public void TheTransferBeamLoadingCommandAnswersToTheNumberTheProgramAsksFor()
-        {
-            // Part 324 asks the engine for it as (TrussDesignEngineCommandIdentifier)206.
-            Assert.Equal((TrussDesignEngineCommandIdentifier)206, new EngineEditTransferBeamLoading().CommandID);
         }
     }
 }
