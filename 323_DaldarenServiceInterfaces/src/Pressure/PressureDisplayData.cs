@@ -5,21 +5,22 @@ namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
     /// How a kind of pressure is shown: its string id, colour index and texts. One instance is kept
-    /// per id; a later GetInstance of the same id hands back the first one.
+    /// for each set of values; a later GetInstance with the same values hands back the first one.
     /// </summary>
     public sealed class PressureDisplayData
     {
-        private static readonly Dictionary<Strings.ID, PressureDisplayData> instances = new Dictionary<Strings.ID, PressureDisplayData>();
+        private static readonly Dictionary<System.Tuple<Strings.ID, int, string, string, string, string>, PressureDisplayData> instances = new Dictionary<System.Tuple<Strings.ID, int, string, string, string, string>, PressureDisplayData>();
 
         public static PressureDisplayData GetInstance(Strings.ID id, int colorIndex, string name, string description, string abbreviation, string helpText)
         {
             lock (instances)
             {
+                var key = System.Tuple.Create(id, colorIndex, name, description, abbreviation, helpText);
                 PressureDisplayData data;
-                if (!instances.TryGetValue(id, out data))
+                if (!instances.TryGetValue(key, out data))
                 {
                     data = new PressureDisplayData(id, colorIndex, name, description, abbreviation, helpText);
-                    instances.Add(id, data);
+                    instances.Add(key, data);
                 }
                 return data;
             }
