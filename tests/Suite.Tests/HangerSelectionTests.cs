@@ -8,10 +8,12 @@ using BCCalcHangerEngine;
 using ColumnCapAPI;
 using SimpsonPbsService;
 using Xunit;
-using Member = ColumnCapAPI.ColumnCapInputModel.ConnectingMember;
 
 namespace Suite.Tests
 {
+    // Inside the namespace: part 080 declares a top-level namespace Member.
+    using Member = ColumnCapAPI.ColumnCapInputModel.ConnectingMember;
+
     public class HangerSelectionTests
     {
         // Joist sawn (0) on a sawn header (0); field 3 is the joist height, 4 its width, 5 and 6

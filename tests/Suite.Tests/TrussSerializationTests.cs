@@ -7,6 +7,9 @@ using Xunit;
 
 namespace Suite.Tests
 {
+    // Part 080 declares a top-level namespace Member.
+    using Member = LormeNix.Serialization.Truss.Member;
+
     /// <summary>
     /// The suite saves these records as JSON (a version string, a marker, then the JSON of a
     /// TrussList); the records carry interface-typed members, so the type names go along.

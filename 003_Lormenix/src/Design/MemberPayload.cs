@@ -463,6 +463,9 @@ namespace Lormenix.Design
         // End cuts that the single member design engine (part 184) checks.
         CuttingNotches,
         TAPERCUTROOF,
+        // A chord end lying over the supports' ends or sides, which part 080's member helper reads.
+        LowOverEnds,
+        LowOverSides,
     }
 
     public enum HoleShape

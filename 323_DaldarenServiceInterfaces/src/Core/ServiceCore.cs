@@ -271,6 +271,18 @@ namespace Daldaren.ServiceInterfaces.AddIn_Interfaces.MXFExport
     [Serializable]
     public class MXFReductionInfo
     {
+        /// <summary>
+        /// The reduced outline at the face (start) and at the reduction's depth (end).
+        /// </summary>
+        public MXFReductionInfo(Daldaren.Geometry.Point3DArray startCoordinates, Daldaren.Geometry.Point3DArray endCoordinates)
+        {
+            StartCoordinates = startCoordinates;
+            EndCoordinates = endCoordinates;
+        }
+
+        public Daldaren.Geometry.Point3DArray StartCoordinates { get; }
+
+        public Daldaren.Geometry.Point3DArray EndCoordinates { get; }
     }
 
     /// <summary>
@@ -279,6 +291,7 @@ namespace Daldaren.ServiceInterfaces.AddIn_Interfaces.MXFExport
     [Serializable]
     public class ExportArgs
     {
+        public string Name { get; set; }
     }
 
     /// <summary>
@@ -287,6 +300,46 @@ namespace Daldaren.ServiceInterfaces.AddIn_Interfaces.MXFExport
     [Serializable]
     public class MemberExportArgs
     {
+        public string Name { get; set; }
+
+        /// <summary>
+        /// The kind of member, as the export writes it.
+        /// </summary>
+        public string Type { get; set; }
+
+        public Daldaren.Geometry.PolygonN FrontFace { get; set; }
+
+        public Daldaren.Geometry.PolygonN BackFace { get; set; }
+
+        public int Ply { get; set; }
+
+        public bool Structural { get; set; }
+
+        public float Thickness { get; set; }
+
+        public float OverallLength { get; set; }
+
+        /// <summary>
+        /// The timber the member is cut from, when the export creates timbers.
+        /// </summary>
+        public TimberExportArgs Timber { get; set; }
+    }
+
+    /// <summary>
+    /// The timber a member of a machine export is cut from.
+    /// </summary>
+    [Serializable]
+    public class TimberExportArgs
+    {
+        public string Name { get; set; }
+
+        public float Height { get; set; }
+
+        public float Thickness { get; set; }
+
+        public string Grade { get; set; }
+
+        public string Species { get; set; }
     }
 }
 

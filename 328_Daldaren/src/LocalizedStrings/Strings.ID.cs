@@ -1848,6 +1848,18 @@ namespace Daldaren.LocalizedStrings
 			optionGroupingTrussListView,
 			startElev,
 			title_ledger_sloped_ledger_cut,
+			Column__SBeam,
+			E_BadClipToPlane,
+			E_BestFitFailed,
+			E_UnknownError,
+			ID_ERR_POLYHEDRON_CANNOT_BE_CLIPPED_TO_MORE_THAN_ONE_POLYHEDRON,
+			ID_ERR_POLYHEDRON_CANNOT_BE_CLIPPED_TO_PLANE,
+			ID_ERR_POLYHEDRON_CUT_FLAW,
+			MemReductionBevelledSill,
+			MemReductionThinned,
+			MemReductionTypeNone,
+			_2_Non_Standard_Stud,
+			_2_Stud_17_22,
 		}
 	}
 }

@@ -96,10 +96,10 @@ namespace Daldaren.Member
 							// Clipping can leave extra vertices along straight edges, so collinear
 							// points within Tol3D are removed.
 							pn = pn.RemoveCollinearPoints(Tolerances.Tol3D, 0);
-							surface = new ContactSurface(f.FType, pn);
+							surface = new ContactSurface(f.FType.ToContactFaceType(), pn);
 						}
 						else
-							surface = new ContactSurface(f.FType, (Point3D[])points.ToArray(typeof(Point3D)));
+							surface = new ContactSurface(f.FType.ToContactFaceType(), (Point3D[])points.ToArray(typeof(Point3D)));
 
 						contactSurfaces.Add( surface );
 					}
@@ -128,7 +128,7 @@ namespace Daldaren.Member
 							// merged multi-ply path has no such check.
 							if (IsValidContactSurface((Point3D[])points.ToArray(typeof(Point3D)))) {
 								ContactSurface surface;
-								surface = new ContactSurface(facet.FType, (Point3D[])points.ToArray(typeof(Point3D)));
+								surface = new ContactSurface(facet.FType.ToContactFaceType(), (Point3D[])points.ToArray(typeof(Point3D)));
 								contactSurfaces.Add( surface );
 							}
 						}

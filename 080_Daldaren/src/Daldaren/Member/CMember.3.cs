@@ -288,7 +288,7 @@ namespace Daldaren.Member
                     {
                         createOoPlane = OoPlaneRefAxis.Back;
                     }
-                    if (createdShapeGrowth == ShapeGrowth.FromCrown)
+                    if (createdShapeGrowth == ShapeGrowth.FromBack)
                     {
                         createdShapeGrowth = ShapeGrowth.FromFront;
                     }

@@ -1215,14 +1215,14 @@ namespace Daldaren.Member
 						Vector3D endFaceNormal = null;
 						switch( endFace.FType )
 						{
-							case FaceType.Left:
-							case FaceType.Right:
+							case FaceType.EndStart:
+							case FaceType.EndEnd:
 								endFaceNormal = this.FaceNormal( endFace );
 								break;
 							default:
 								break;
 						}
-						// Enumeration stops at the first facet that is neither Left nor Right, so
+						// Enumeration stops at the first facet that is neither end (EndStart, EndEnd), so
 						// only end faces ahead of it are checked.
 						if( endFaceNormal == null )
 							break;

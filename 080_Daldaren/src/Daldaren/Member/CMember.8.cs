@@ -671,7 +671,7 @@ namespace Daldaren.Member
                     facePoints = facePoints.RemoveCollinearPoints(Units.ToleranceDistance, 0f);
                     if (facePoints != null)
                     {
-                        var contactSurface = new ContactSurface(facet.FType, facePoints);
+                        var contactSurface = new ContactSurface(facet.FType.ToContactFaceType(), facePoints);
                         surfaces.Add(contactSurface);
                     }
                 }
@@ -888,7 +888,7 @@ namespace Daldaren.Member
                 CMemberViewCollection memberCollection;
                 // Direction values below Offset use the axis-aligned view; the rest use the
                 // rotating view with zero angles and the origin, so no rotation is applied.
-                if (vDirection < ViewDirection.Offset)
+                if (vDirection < ViewDirection.Elevation)
                 {
                     memberCollection = View(vDirection, Sign);
                 }

@@ -907,7 +907,7 @@ namespace Daldaren.Member
             ArrayList ret = new ArrayList();
             // View directions numbered below Global are local views; global views need the axis
             // origin and rotation angles to restore world orientation.
-            if ((int)vDirection < (int)ViewDirection.Global)
+            if ((int)vDirection < (int)ViewDirection.GlobalX)
             {
                 foreach (Polyhedron poly in Members)
                 {

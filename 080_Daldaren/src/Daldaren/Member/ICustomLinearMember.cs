@@ -17,7 +17,7 @@ namespace Daldaren.Member
 		/// EndStart must remain 0, because the Saw routines use it as the default face and compare
 		/// against it.
 		/// </summary>
-		EndStart=0, EndEnd, Side, Top, Bottom, Front, Back, CutStart, CutEnd
+		EndStart=0, EndEnd, Side, Top, Bottom, Front, Back, CutStart, CutEnd, NotDefined
 	} // FaceType
 
 	/// <summary>

@@ -9,6 +9,7 @@ namespace Daldaren.Member
         /// Top selects top surfaces only, and All selects every surface.
         /// </summary>
         Top,
-        All
+        All,
+        Bottom
     }
 }

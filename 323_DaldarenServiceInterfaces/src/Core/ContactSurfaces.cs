@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using Daldaren.Geometry;
+
+// The contact surfaces of a structural (the faces along which it touches others), which no part
+// declares: written from their callers (part 080's members), with only the members they call.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// Which face of a member a contact surface is.
+    /// </summary>
+    public enum ContactFaceType
+    {
+        Top,
+        Bottom,
+        Left,
+        Right,
+        Front,
+        Back,
+        Side,
+        Start,
+        End,
+        StartCut,
+        EndCut,
+        LeftStart,
+        LeftEnd,
+        BottomOffsetBottom,
+        BottomOffsetTop,
+        TopOffsetBottom,
+        TopOffsetTop
+    }
+
+    /// <summary>
+    /// One flat face of a structural: its corner points in order, and which face it is.
+    /// </summary>
+    public class ContactSurface
+    {
+        private readonly Point3D[] points;
+
+        public ContactSurface(ContactFaceType face, params Point3D[] points)
+        {
+            Face = face;
+            this.points = points;
+        }
+
+        public ContactSurface(ContactFaceType face, Point3DArray points) : this(face, points.ToArray())
+        {
+        }
+
+        /// <summary>
+        /// The plan outline raised to the given height (a member's top or bottom).
+        /// </summary>
+        public ContactSurface(PolygonN outline, float height, ContactFaceType face)
+        {
+            Face = face;
+            FPoint[] corners = outline.Points;
+            points = new Point3D[corners.Length];
+            for (int i = 0; i < corners.Length; i++)
+                points[i] = new Point3D(corners[i], height);
+        }
+
+        public ContactFaceType Face { get; set; }
+
+        /// <summary>
+        /// The number of corner points.
+        /// </summary>
+        public int Length => points.Length;
+
+        public Point3D this[int index] => points[index];
+
+        /// <summary>
+        /// The plane through the first three corners.
+        /// </summary>
+        public Plane3D Plane => new Plane3D(points[0], points[1], points[2]);
+    }
+
+    /// <summary>
+    /// The contact surfaces of one structural.
+    /// </summary>
+    public class ContactSurfaceCollection : List<ContactSurface>
+    {
+        /// <summary>
+        /// The first top face, or null when there is none.
+        /// </summary>
+        public ContactSurface GetTopSurfaceFace()
+        {
+            return Find(surface => surface.Face == ContactFaceType.Top);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// The reporting and export contracts of a custom linear member, which no part declares: written
+// from their callers (part 080's ICustomLinearMember and MXF export helper), with only the members
+// they call.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity that is listed in the material takeoff.
+    /// </summary>
+    public interface IReportInMaterialTakeoff
+    {
+    }
+
+    /// <summary>
+    /// An entity that is listed in the material takeoff by its area.
+    /// </summary>
+    public interface IReportInMaterialTakeoffArea
+    {
+    }
+
+    /// <summary>
+    /// An entity that is listed in the material takeoff by its length.
+    /// </summary>
+    public interface IReportInMaterialTakeoffLinear
+    {
+    }
+
+    /// <summary>
+    /// A member that the member reports list.
+    /// </summary>
+    public interface IMemberReportableBase
+    {
+    }
+
+    /// <summary>
+    /// The kind of object an MXF export writes; a wall's members are its studs.
+    /// </summary>
+    public enum ExportObjectType
+    {
+        WALL,
+        FILLER_WALL
+    }
+
+    /// <summary>
+    /// An entity that writes itself to an MXF (manufacturing exchange) file.
+    /// </summary>
+    public interface IExportMXF
+    {
+        ExportObjectType ExportType { get; }
+    }
+}
