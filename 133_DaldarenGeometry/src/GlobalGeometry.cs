@@ -5,7 +5,7 @@ namespace Daldaren.Geometry
     /// <summary>
     /// Polygon and angle helpers shared by the geometry classes.
     /// </summary>
-    public static class GlobalGeometry
+    public static partial class GlobalGeometry
     {
         /// <summary>
         /// The same angle brought into [0, 2*pi).

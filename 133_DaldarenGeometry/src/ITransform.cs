@@ -13,5 +13,9 @@ namespace Daldaren.Geometry
     /// </summary>
     public interface IMatrix
     {
+        /// <summary>
+        /// Whether the transformation turns shapes over (its determinant is negative).
+        /// </summary>
+        bool IsMirrored();
     }
 }

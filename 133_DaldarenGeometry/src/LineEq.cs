@@ -14,7 +14,7 @@ namespace Daldaren.Geometry
     [Serializable]
     [GuaranteedImmutable]
     [DebuggerDisplay("({A})x + ({B})y + ({C})")]
-    public class LineEq
+    public partial class LineEq
     {
         private readonly float a;
         private readonly float b;

@@ -9,7 +9,7 @@ namespace Daldaren.Geometry
     /// stands for the line's own Tolerance.
     /// </summary>
     [Serializable]
-    public class LineEq3D : Line3D
+    public partial class LineEq3D : Line3D
     {
         public LineEq3D(Point3D point1, Point3D point2) : base(point1, point2)
         {

@@ -6,7 +6,7 @@ namespace Daldaren.Geometry
     /// An affine 3D transformation: p' = M * p + T. A new matrix is the identity.
     /// </summary>
     [Serializable]
-    public class Matrix3D
+    public partial class Matrix3D
     {
         // Rows of [M | T].
         private readonly double[,] cells = { { 1, 0, 0, 0 }, { 0, 1, 0, 0 }, { 0, 0, 1, 0 } };

@@ -7,7 +7,7 @@ namespace Daldaren.Geometry
     /// A growable list of 3D points; a 3D polygon's vertices read as a closed ring.
     /// </summary>
     [Serializable]
-    public class Point3DArray : List<Point3D>
+    public partial class Point3DArray : List<Point3D>
     {
         public Point3DArray()
         {

@@ -13,7 +13,7 @@ namespace Daldaren.Geometry
     /// </summary>
     [Serializable]
     [DebuggerDisplay("({A}, {B}, {C})")]
-    public class Vector3D : IPersist, ISerializable
+    public partial class Vector3D : IPersist, ISerializable
     {
         private float fA;
         private float fB;

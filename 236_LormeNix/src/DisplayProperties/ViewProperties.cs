@@ -11,9 +11,15 @@ namespace LormeNix.DisplayProperties
     {
         public bool DisplayIndividualMaterialProperties { get; set; }
 
+        /// <summary>
+        /// Whether members are drawn in plan as their ply center lines (read by part 080).
+        /// </summary>
+        public bool DrawMemberAsLine { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DisplayIndividualMaterialProperties = false;
+            DrawMemberAsLine = false;
         }
     }
 }

@@ -68,6 +68,25 @@ namespace Daldaren.ServiceInterfaces
         public Point3D this[int index] => points[index];
 
         /// <summary>
+        /// The corner points in order.
+        /// </summary>
+        public Point3D[] Vertices => points;
+
+        /// <summary>
+        /// The height (Z) of the highest corner.
+        /// </summary>
+        public float MaxHeight
+        {
+            get
+            {
+                float max = float.MinValue;
+                foreach (Point3D point in points)
+                    max = System.Math.Max(max, point.Z);
+                return max;
+            }
+        }
+
+        /// <summary>
         /// The plane through the first three corners.
         /// </summary>
         public Plane3D Plane => new Plane3D(points[0], points[1], points[2]);

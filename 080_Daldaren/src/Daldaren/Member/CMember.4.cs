@@ -350,7 +350,7 @@ namespace Daldaren.Member
         private void GetShapeMaterialElevationView(GroupPrimitive gp, IShapeMaterial shapeMaterial, Mask switchMask,
             Mask webMask, Mask flangeMask, Point3D reflectPt)
         {
-            GroupPrimitive groupPrimitive = new GroupPrimitive(gp.EntityID, gp.VisibilityMode);
+            GroupPrimitive groupPrimitive = new GroupPrimitive(gp.ID, gp.VisibilityMode);
 
             this.GetProjectionPrimitivesForShapeMaterialMember(groupPrimitive, shapeMaterial, switchMask, webMask,
                 flangeMask);

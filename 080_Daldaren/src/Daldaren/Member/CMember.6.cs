@@ -207,89 +207,89 @@ namespace Daldaren.Member
                 // Corners are gathered in a loop around the face: start-front, start-back,
                 // end-back, end-front. Later segment searches and polygon consumers expect this
                 // order.
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else if (startFacetCut)
             {
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else if (endFacetCut)
             {
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else if (startCut && !endCut)
             {
                 // An angled start cut adds a fifth corner where the two start cut planes meet on
                 // the top face, between the front and back corners.
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, bottomStartPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, bottomStartPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else if (!startCut && endCut)
             {
-                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, topEndPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, topEndPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else if (bothEndsCut)
             {
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topStartPlane, bottomStartPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topStartPlane, bottomStartPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, topEndPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(bottomEndPlane, topEndPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
             else
             {
-                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topPlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeTopPoints.Add(startPoint);
             }
 
@@ -300,91 +300,91 @@ namespace Daldaren.Member
             topFlangeBottomPoints = new Point3DArray();
             if (startAndEndFacetCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else if (startFacetCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else if (endFacetCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else if (startCut && !endCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
                 // This corner is kept separately in topStartCutPoint. It is later added to the web
                 // outlines, but only when it falls between the web's flange segments.
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref topStartCutPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, bottomStartPlane, out topStartCutPoint);
                 topFlangeBottomPoints.Add(topStartCutPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else if (!startCut && endCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
                 // This corner is kept in topEndCutPoint for the web outlines. Its name is reused
                 // by the start-cut web outline below.
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref topEndCutPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, topEndPlane, out topEndCutPoint);
                 topFlangeBottomPoints.Add(topEndCutPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else if (bothEndsCut)
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref topStartCutPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topStartPlane, bottomStartPlane, out topStartCutPoint);
                 topFlangeBottomPoints.Add(topStartCutPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref topEndCutPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(bottomEndPlane, topEndPlane, out topEndCutPoint);
                 topFlangeBottomPoints.Add(topEndCutPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             else
             {
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(startPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, backPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= topFlangePlane.Intersect(endPlane, frontPlane, out startPoint);
                 topFlangeBottomPoints.Add(startPoint);
             }
             #endregion TopFlange Bottom Points
@@ -398,56 +398,56 @@ namespace Daldaren.Member
             // plain start/end planes here, unlike the top flange.
             if (startCut && !endCut)
             {
-                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
                 // This is the bottom-face corner of an angled start cut. Only the containment test
                 // for bottomWebPoints uses it.
-                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, bottomStartPlane, ref bottomStartCutPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, bottomStartPlane, out bottomStartCutPoint);
                 bottomFlangeBottomPoints.Add(bottomStartCutPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(endPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(endPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
             }
             else if (!startCut && endCut)
             {
-                webPlaneIntersect &= bottomPlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(startPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(startPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, topEndPlane, ref bottomEndCutPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, topEndPlane, out bottomEndCutPoint);
                 bottomFlangeBottomPoints.Add(bottomEndCutPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
             }
             else if (bothEndsCut)
             {
-                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, bottomStartPlane, ref bottomStartCutPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topStartPlane, bottomStartPlane, out bottomStartCutPoint);
                 bottomFlangeBottomPoints.Add(bottomStartCutPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, topEndPlane, ref bottomEndCutPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(bottomEndPlane, topEndPlane, out bottomEndCutPoint);
                 bottomFlangeBottomPoints.Add(bottomEndCutPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
             }
             else
             {
-                webPlaneIntersect &= bottomPlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(startPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(startPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(endPlane, backPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
-                webPlaneIntersect &= bottomPlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomPlane.Intersect(endPlane, frontPlane, out startPoint);
                 bottomFlangeBottomPoints.Add(startPoint);
             }
             #endregion BottomFlange Bottom Points
@@ -458,60 +458,60 @@ namespace Daldaren.Member
             #region BottomFlange Top Points
             if (startCut && !endCut)
             {
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
                 // Computed after the outline so the outline's shared startPoint is not disturbed.
                 // It is the bottom flange's inner cut corner, used in bottomWebPoints.
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref bottomFlangeStartCutPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, out bottomFlangeStartCutPoint);
             }
             else if (!startCut && endCut)
             {
-                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref bottomFlangeEndCutPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, out bottomFlangeEndCutPoint);
             }
             else if (bothEndsCut)
             {
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomStartPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomStartPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topEndPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topEndPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, ref bottomFlangeStartCutPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, ref bottomFlangeEndCutPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(topStartPlane, bottomStartPlane, out bottomFlangeStartCutPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(bottomEndPlane, topEndPlane, out bottomFlangeEndCutPoint);
             }
             else
             {
-                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(startPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, backPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, backPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
-                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, frontPlane, ref startPoint);
+                webPlaneIntersect &= bottomFlangePlane.Intersect(endPlane, frontPlane, out startPoint);
                 bottomFlangeTopPoints.Add(startPoint);
             }
             #endregion BottomFlange Top Points
@@ -529,24 +529,24 @@ namespace Daldaren.Member
             // the two flange inner faces.
             if (startFacetCut && !startCutIsStartPlane)
             {
-                webPlaneIntersect &= frontWebPlane.Intersect(topStartPlane, startPlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(topStartPlane, startPlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(topStartPlane, startPlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(topStartPlane, startPlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(topStartPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(topStartPlane, topFlangePlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= frontWebPlane.Intersect(topStartPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(topStartPlane, topFlangePlane, out startPoint);
                 sideWeb1.Add(startPoint);
             }
             else
             {
-                webPlaneIntersect &= frontWebPlane.Intersect(bottomFlangePlane, startPlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(bottomFlangePlane, startPlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(bottomFlangePlane, startPlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(bottomFlangePlane, startPlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(startPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(startPlane, topFlangePlane, out startPoint);
                 sideWeb1.Add(startPoint);
-                webPlaneIntersect &= frontWebPlane.Intersect(startPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(startPlane, topFlangePlane, out startPoint);
                 sideWeb1.Add(startPoint);
             }
 
@@ -554,24 +554,24 @@ namespace Daldaren.Member
             // end's cut facet.
             if (endFacetCut && !endCutIsEndPlane)
             {
-                webPlaneIntersect &= frontWebPlane.Intersect(bottomEndPlane, endPlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(bottomEndPlane, endPlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(bottomEndPlane, endPlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(bottomEndPlane, endPlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(bottomEndPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(bottomEndPlane, topFlangePlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= frontWebPlane.Intersect(bottomEndPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(bottomEndPlane, topFlangePlane, out startPoint);
                 sideWeb2.Add(startPoint);
             }
             else
             {
-                webPlaneIntersect &= frontWebPlane.Intersect(bottomFlangePlane, endPlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(bottomFlangePlane, endPlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(bottomFlangePlane, endPlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(bottomFlangePlane, endPlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= backWebPlane.Intersect(endPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= backWebPlane.Intersect(endPlane, topFlangePlane, out startPoint);
                 sideWeb2.Add(startPoint);
-                webPlaneIntersect &= frontWebPlane.Intersect(endPlane, topFlangePlane, ref startPoint);
+                webPlaneIntersect &= frontWebPlane.Intersect(endPlane, topFlangePlane, out startPoint);
                 sideWeb2.Add(startPoint);
             }
 
@@ -583,8 +583,8 @@ namespace Daldaren.Member
 
             // These are the lines where the two web faces meet the top flange's inner face.
             // FindLineSegment picks the edge of the flange outline that lies on each line.
-            frontWebPlane.Intersect(topFlangePlane, ref pd);
-            backWebPlane.Intersect(topFlangePlane, ref btPd);
+            frontWebPlane.Intersect(topFlangePlane, out pd);
+            backWebPlane.Intersect(topFlangePlane, out btPd);
 
             tseg1 = FindLineSegment(topFlangePointsBottom, pd);
             bseg1 = FindLineSegment(topFlangePointsBottom, btPd);
@@ -623,8 +623,8 @@ namespace Daldaren.Member
                     topWebPoints.Add(topStartCutPoint);
                 }
 
-                frontWebPlane.Intersect(bottomFlangePlane, ref pd);
-                backWebPlane.Intersect(bottomFlangePlane, ref btPd);
+                frontWebPlane.Intersect(bottomFlangePlane, out pd);
+                backWebPlane.Intersect(bottomFlangePlane, out btPd);
                 LineSeg3D tseg2 = FindLineSegment(bottomFlangePointsTop, pd);
                 LineSeg3D bseg2 = FindLineSegment(bottomFlangePointsTop, btPd);
 
@@ -676,13 +676,13 @@ namespace Daldaren.Member
                 // plane, so they match the edges of sideWeb2.
                 if (!endCutIsEndPlane)
                 {
-                    frontWebPlane.Intersect(bottomEndPlane, ref endPd);
-                    backWebPlane.Intersect(bottomEndPlane, ref endBtPd);
+                    frontWebPlane.Intersect(bottomEndPlane, out endPd);
+                    backWebPlane.Intersect(bottomEndPlane, out endBtPd);
                 }
                 else
                 {
-                    frontWebPlane.Intersect(endPlane, ref endPd);
-                    backWebPlane.Intersect(endPlane, ref endBtPd);
+                    frontWebPlane.Intersect(endPlane, out endPd);
+                    backWebPlane.Intersect(endPlane, out endBtPd);
                 }
 
                 endCutSeg1 = FindLineSegment(sideWeb2, endPd);
@@ -720,13 +720,13 @@ namespace Daldaren.Member
 
                 if (!startCutIsStartPlane)
                 {
-                    frontWebPlane.Intersect(topStartPlane, ref startPd);
-                    backWebPlane.Intersect(topStartPlane, ref startBtPd);
+                    frontWebPlane.Intersect(topStartPlane, out startPd);
+                    backWebPlane.Intersect(topStartPlane, out startBtPd);
                 }
                 else
                 {
-                    frontWebPlane.Intersect(startPlane, ref startPd);
-                    backWebPlane.Intersect(startPlane, ref startBtPd);
+                    frontWebPlane.Intersect(startPlane, out startPd);
+                    backWebPlane.Intersect(startPlane, out startBtPd);
                 }
 
                 startCutSeg1 = FindLineSegment(sideWeb1, startPd);
@@ -765,71 +765,71 @@ namespace Daldaren.Member
                 // Each face point is added only if its three planes meet in a single point.
                 // Parallel planes just shorten the list, so these arrays may hold fewer than four
                 // points.
-                if (frontWebPlane.Intersect(bottomFlangePlane, startPlane, ref facePoint))
+                if (frontWebPlane.Intersect(bottomFlangePlane, startPlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (frontWebPlane.Intersect(bottomFlangePlane, endPlane, ref facePoint))
+                if (frontWebPlane.Intersect(bottomFlangePlane, endPlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
                 // The flag pairs pick either the cut-facet corner or the plain top-flange corner
                 // at each end, never both. A cut end therefore adds one more corner (for example,
                 // five points instead of four).
-                if (!endCutIsEndPlane && frontWebPlane.Intersect(bottomEndPlane, endPlane, ref facePoint))
+                if (!endCutIsEndPlane && frontWebPlane.Intersect(bottomEndPlane, endPlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (endCutIsEndPlane && frontWebPlane.Intersect(endPlane, topFlangePlane, ref facePoint))
+                if (endCutIsEndPlane && frontWebPlane.Intersect(endPlane, topFlangePlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (!endCutIsEndPlane && frontWebPlane.Intersect(bottomEndPlane, topFlangePlane, ref facePoint))
+                if (!endCutIsEndPlane && frontWebPlane.Intersect(bottomEndPlane, topFlangePlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (!startCutIsStartPlane && frontWebPlane.Intersect(topStartPlane, topFlangePlane, ref facePoint))
+                if (!startCutIsStartPlane && frontWebPlane.Intersect(topStartPlane, topFlangePlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (startCutIsStartPlane && frontWebPlane.Intersect(startPlane, topFlangePlane, ref facePoint))
+                if (startCutIsStartPlane && frontWebPlane.Intersect(startPlane, topFlangePlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
-                if (!startCutIsStartPlane && frontWebPlane.Intersect(topStartPlane, startPlane, ref facePoint))
+                if (!startCutIsStartPlane && frontWebPlane.Intersect(topStartPlane, startPlane, out facePoint))
                 {
                     frontWebPoints.Add(facePoint);
                 }
 
-                if (backWebPlane.Intersect(bottomFlangePlane, startPlane, ref facePoint))
+                if (backWebPlane.Intersect(bottomFlangePlane, startPlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (backWebPlane.Intersect(bottomFlangePlane, endPlane, ref facePoint))
+                if (backWebPlane.Intersect(bottomFlangePlane, endPlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (!endCutIsEndPlane && backWebPlane.Intersect(bottomEndPlane, endPlane, ref facePoint))
+                if (!endCutIsEndPlane && backWebPlane.Intersect(bottomEndPlane, endPlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (endCutIsEndPlane && backWebPlane.Intersect(endPlane, topFlangePlane, ref facePoint))
+                if (endCutIsEndPlane && backWebPlane.Intersect(endPlane, topFlangePlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (!endCutIsEndPlane && backWebPlane.Intersect(bottomEndPlane, topFlangePlane, ref facePoint))
+                if (!endCutIsEndPlane && backWebPlane.Intersect(bottomEndPlane, topFlangePlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (!startCutIsStartPlane && backWebPlane.Intersect(topStartPlane, topFlangePlane, ref facePoint))
+                if (!startCutIsStartPlane && backWebPlane.Intersect(topStartPlane, topFlangePlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (startCutIsStartPlane && backWebPlane.Intersect(startPlane, topFlangePlane, ref facePoint))
+                if (startCutIsStartPlane && backWebPlane.Intersect(startPlane, topFlangePlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
-                if (!startCutIsStartPlane && backWebPlane.Intersect(topStartPlane, startPlane, ref facePoint))
+                if (!startCutIsStartPlane && backWebPlane.Intersect(topStartPlane, startPlane, out facePoint))
                 {
                     backWebPoints.Add(facePoint);
                 }
@@ -837,52 +837,52 @@ namespace Daldaren.Member
                 // Start face corners come in pairs: front, back, back, front. The top pair comes
                 // from the cut facet when one is present, and the bottom pair always comes from
                 // the bottom flange.
-                if (!startCutIsStartPlane && startPlane.Intersect(frontWebPlane, topStartPlane, ref facePoint))
+                if (!startCutIsStartPlane && startPlane.Intersect(frontWebPlane, topStartPlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
-                if (startCutIsStartPlane && startPlane.Intersect(frontWebPlane, topFlangePlane, ref facePoint))
+                if (startCutIsStartPlane && startPlane.Intersect(frontWebPlane, topFlangePlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
-                if (!startCutIsStartPlane && startPlane.Intersect(backWebPlane, topStartPlane, ref facePoint))
+                if (!startCutIsStartPlane && startPlane.Intersect(backWebPlane, topStartPlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
-                if (startCutIsStartPlane && startPlane.Intersect(backWebPlane, topFlangePlane, ref facePoint))
+                if (startCutIsStartPlane && startPlane.Intersect(backWebPlane, topFlangePlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
-                if (startPlane.Intersect(backWebPlane, bottomFlangePlane, ref facePoint))
+                if (startPlane.Intersect(backWebPlane, bottomFlangePlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
-                if (startPlane.Intersect(frontWebPlane, bottomFlangePlane, ref facePoint))
+                if (startPlane.Intersect(frontWebPlane, bottomFlangePlane, out facePoint))
                 {
                     startWebPoints.Add(facePoint);
                 }
 
-                if (!endCutIsEndPlane && endPlane.Intersect(frontWebPlane, bottomEndPlane, ref facePoint))
+                if (!endCutIsEndPlane && endPlane.Intersect(frontWebPlane, bottomEndPlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }
-                if (endCutIsEndPlane && endPlane.Intersect(frontWebPlane, topFlangePlane, ref facePoint))
+                if (endCutIsEndPlane && endPlane.Intersect(frontWebPlane, topFlangePlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }
-                if (!endCutIsEndPlane && endPlane.Intersect(backWebPlane, bottomEndPlane, ref facePoint))
+                if (!endCutIsEndPlane && endPlane.Intersect(backWebPlane, bottomEndPlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }
-                if (endCutIsEndPlane && endPlane.Intersect(backWebPlane, topFlangePlane, ref facePoint))
+                if (endCutIsEndPlane && endPlane.Intersect(backWebPlane, topFlangePlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }
-                if (endPlane.Intersect(backWebPlane, bottomFlangePlane, ref facePoint))
+                if (endPlane.Intersect(backWebPlane, bottomFlangePlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }
-                if (endPlane.Intersect(frontWebPlane, bottomFlangePlane, ref facePoint))
+                if (endPlane.Intersect(frontWebPlane, bottomFlangePlane, out facePoint))
                 {
                     endWebPoints.Add(facePoint);
                 }

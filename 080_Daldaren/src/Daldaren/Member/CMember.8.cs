@@ -65,7 +65,7 @@ namespace Daldaren.Member
                         // The edge is turned into an unbounded line, so a hit may lie outside the
                         // segment, and an edge shared by two faces is tested once per face and can
                         // add the same point twice.
-                        if (thePlane.Intersect(edge.ToLineEq3D(), ref iPnt))
+                        if (thePlane.Intersect(edge.ToLineEq3D(), out iPnt))
                         {
                             returnValue = true;
                             intersections.Add(iPnt);
@@ -704,7 +704,7 @@ namespace Daldaren.Member
             PrimitiveBuffer ISimpleMember.GetProjectionDrawingBuffer(GroupPrimitive gp, Mask mask)
             {
                 GetProjectionPrimitives(gp, mask);
-                var invocation = new DrawingBuffer();
+                var invocation = new PrimitiveBuffer();
                 invocation.Add(gp);
                 return invocation;
             }

@@ -930,7 +930,7 @@ namespace Daldaren.Member
         {
             GetProjectionPrimitives(gp, mask, mask);
 
-            DrawingBuffer ret = new DrawingBuffer();
+            PrimitiveBuffer ret = new PrimitiveBuffer();
             ret.Add(gp);
             return ret;
         }

@@ -431,7 +431,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
     {
       // Without the single-line setting the ordinary outline drawing is used and the ply center
       // lines are not produced.
-      if (!ProgramSettings.ViewProperties.DrawMemberAsLine)
+      if (!LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DrawMemberAsLine)
       {
         PlanPrimitives(gp, memberInfo, matWidth, plies,
           mask, colorMask, plyColorMask, startMask, endMask, leftMask, rightMask,
@@ -801,7 +801,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static void ElevationPrimitivesOpenJoistSolidWeb(GroupPrimitive gp, IShapeMaterial openJoistMaterial, float length, bool isTrimEndOnLeftEnd, Mask webMask)
     {
-      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.Fractional);
+      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.IF);
       float materialDepth = openJoistMaterial.ActualDepth;
       float flangeDepth = openJoistMaterial.FlangeDepth;
 
@@ -827,7 +827,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static PointF[] ElevationPrimitivesOpenJoistSolidBlocks(GroupPrimitive gp, IShapeMaterial openJoistMaterial, float length, bool isTrimEndOnLeftEnd, Mask webMask)
     {
-      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.Fractional);
+      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.IF);
       float materialDepth = openJoistMaterial.ActualDepth;
       float flangeDepth = openJoistMaterial.FlangeDepth;
 
@@ -865,8 +865,8 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static void ElevationPrimitivesOpenJoistOpenWebbing(GroupPrimitive gp, IShapeMaterial openJoistMaterial, PointF startPoint, bool isTrimEndOnLeftEnd, Mask webMask)
     {
-      float webW = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.Fractional);
-      float gap = UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Fourth);
+      float webW = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
+      float gap = UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.IF);
       float materialDepth = openJoistMaterial.ActualDepth;
       float flangeDepth = openJoistMaterial.FlangeDepth;
 
@@ -1313,7 +1313,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static void ProjectionPrimitivesOpenJoistSolidBlocks(GroupPrimitive gp, float materialLength, LineEq leftLine, LineEq lFlangeLine, LineEq rFlangeLine, float distanceToSolidBlock, LineEqArray startLines, LineEqArray endLines, float webBtmHt, float webTopHt, bool isTrimEndOnLeftEnd, LineEq lastValidSolidBlockLine, Mask switchMask, Mask webMask, Transform3D transform, out FPointArray firstSolidBlockStartPts, out FPointArray firstSolidBlockEndPts, out FPointArray secondSolidBlockEndPts)
     {
-      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.Fractional);
+      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.IF);
       LineEq lSolidBlockLine = lFlangeLine.ParallelVectorDis(distanceToSolidBlock);
       LineEq rSolidBlockLine = rFlangeLine.ParallelVectorDis(-distanceToSolidBlock);
       float totalLOfOpenWebbing = FindLengthOfOpenWebbing(materialLength) + 2 * blockToWebL;
@@ -1348,8 +1348,8 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static void ProjectionPrimitivesOpenJoistOpenWebbing(GroupPrimitive gp, IShapeMaterial openJoistMaterial, LineEq leftLine, FPointArray firstSolidBlockEndPts, float webBtmHt, float webTopHt, bool isTrimEndOnLeftEnd, Mask switchMask, Mask webMask, Transform3D transform)
     {
-      float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.Fractional);
-      float webGap = UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Fourth);
+      float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
+      float webGap = UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.IF);
 
       bool startAtTop = isTrimEndOnLeftEnd;
       float startWebIntersectHeight = startAtTop ? webTopHt : webBtmHt;
@@ -1870,8 +1870,8 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static float FindLengthOfOpenWebbing(float materialLength)
     {
-      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.Fractional);
-      float punchoutToEndL = UnitsFactory.DefaultInstance.DistanceToInternal(31.625f, Units.LengthUnits.Fractional);
+      float blockToWebL = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, Units.LengthUnits.IF);
+      float punchoutToEndL = UnitsFactory.DefaultInstance.DistanceToInternal(31.625f, Units.LengthUnits.IF);
       // The webbing length is the material length minus the end distance and minus one block at
       // each end.
       return materialLength - punchoutToEndL - 2 * blockToWebL;
@@ -1879,7 +1879,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
 
     private static void FindOpenWebbingDistances(IShapeMaterial openJoistMaterial, float startingHeight, float endingHeight, bool startAtTop, out float firstAndLastWebDistanceToPointOnBlock, out float interiorWebDistanceToWebIntersectPoint, out float firstAndLastWebDistanceToPointOnFlange, out float interiorWebDistanceToPointOnFlange)
     {
-      float webSpan = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.Fractional);
+      float webSpan = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
       float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Fourth);
       float depthInches = UnitsFactory.DefaultInstance.InternalToDistance(openJoistMaterial.ActualDepth);
 

@@ -485,7 +485,7 @@ namespace Daldaren.Member
                 // plane throws.
                 foreach (LineSeg3D lin3D in extractedInfiniteLines)
                 {
-                    if (thePlane.Intersect(lin3D.ToLineEq3D(), ref intersectedPoint))
+                    if (thePlane.Intersect(lin3D.ToLineEq3D(), out intersectedPoint))
                     {
                         intersectedPoints.Add(intersectedPoint);
                         // Matching against oldGlobalPts tells which endpoint belongs to the end.
@@ -740,10 +740,10 @@ namespace Daldaren.Member
                 // giving the top bevel point. For example, a bevel point at (x, y) under a top
                 // plane at z = 100 yields (x, y, 100). The starting Z of 0 is only a seed for the
                 // intersection.
-                topFacet.FacePlane(Pts).Intersect(new LineEq3D(new Vector3D(0, 0, 1), topPt), ref topPt);
+                topFacet.FacePlane(Pts).Intersect(new LineEq3D(new Vector3D(0, 0, 1), topPt), out topPt);
 
                 Point3D botPt = new Point3D(bevelPoint.X, bevelPoint.Y, 0);
-                btmFacet.FacePlane(Pts).Intersect(new LineEq3D(new Vector3D(0, 0, 1), botPt), ref botPt);
+                btmFacet.FacePlane(Pts).Intersect(new LineEq3D(new Vector3D(0, 0, 1), botPt), out botPt);
 
                 Pts.Add(topPt.X, topPt.Y, topPt.Z);
                 Pts.Add(botPt.X, botPt.Y, botPt.Z);
