@@ -65,7 +65,7 @@ namespace Daldaren.Member
                         // The edge is turned into an unbounded line, so a hit may lie outside the
                         // segment, and an edge shared by two faces is tested once per face and can
                         // add the same point twice.
-                        if (thePlane.Intersect(edge.ToLineEq3D(), ref iPnt))
+                        if (thePlane.Intersect(edge.ToLineEq3D(), out iPnt))
                         {
                             returnValue = true;
                             intersections.Add(iPnt);
@@ -671,7 +671,7 @@ namespace Daldaren.Member
                     facePoints = facePoints.RemoveCollinearPoints(Units.ToleranceDistance, 0f);
                     if (facePoints != null)
                     {
-                        var contactSurface = new ContactSurface(facet.FType, facePoints);
+                        var contactSurface = new ContactSurface(facet.FType.ToContactFaceType(), facePoints);
                         surfaces.Add(contactSurface);
                     }
                 }
@@ -704,7 +704,7 @@ namespace Daldaren.Member
             PrimitiveBuffer ISimpleMember.GetProjectionDrawingBuffer(GroupPrimitive gp, Mask mask)
             {
                 GetProjectionPrimitives(gp, mask);
-                var invocation = new DrawingBuffer();
+                var invocation = new PrimitiveBuffer();
                 invocation.Add(gp);
                 return invocation;
             }
@@ -888,7 +888,7 @@ namespace Daldaren.Member
                 CMemberViewCollection memberCollection;
                 // Direction values below Offset use the axis-aligned view; the rest use the
                 // rotating view with zero angles and the origin, so no rotation is applied.
-                if (vDirection < ViewDirection.Offset)
+                if (vDirection < ViewDirection.Elevation)
                 {
                     memberCollection = View(vDirection, Sign);
                 }

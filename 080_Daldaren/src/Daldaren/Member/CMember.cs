@@ -907,7 +907,7 @@ namespace Daldaren.Member
             ArrayList ret = new ArrayList();
             // View directions numbered below Global are local views; global views need the axis
             // origin and rotation angles to restore world orientation.
-            if ((int)vDirection < (int)ViewDirection.Global)
+            if ((int)vDirection < (int)ViewDirection.GlobalX)
             {
                 foreach (Polyhedron poly in Members)
                 {
@@ -930,7 +930,7 @@ namespace Daldaren.Member
         {
             GetProjectionPrimitives(gp, mask, mask);
 
-            DrawingBuffer ret = new DrawingBuffer();
+            PrimitiveBuffer ret = new PrimitiveBuffer();
             ret.Add(gp);
             return ret;
         }
