@@ -69,13 +69,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// One side's face in a contact.
-    /// </summary>
-    public class ContactSurface
-    {
-    }
-
-    /// <summary>
     /// A contact between a supported and a supporting structural: where they touch (in world
     /// coordinates) and how.
     /// </summary>
