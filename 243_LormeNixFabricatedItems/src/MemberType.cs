@@ -61,5 +61,8 @@ namespace LormeNix.FabricatedItems
 		VERT = 124,
 		// T or I bracing (part 139's costing).
 		TorI,
+		// The spacer chords of a posi truss (part 266's cloud export).
+		SpacerTopChord,
+		SpacerBottomChord,
 	}
 }

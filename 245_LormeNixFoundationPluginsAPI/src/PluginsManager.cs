@@ -57,7 +57,12 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// <summary>
 			/// The running application's directory and each folder above it (not their sub-folders).
 			/// </summary>
-			Ancestors = 4
+			Ancestors = 4,
+
+			/// <summary>
+			/// The program's folder, as <see cref="Programs"/> (part 266's job file copiers).
+			/// </summary>
+			AppPath = Programs
 		}
 
 		/// <summary>

@@ -15,5 +15,7 @@ namespace LormeNix.Integration.FramingModel
         IConsiderList ConsiderList { get; set; }
         bool IsManuallyAddedWoodWallMember { get; set; }
         int Plies { get; }
+        // IMember and IPiece both declare it (part 266 reads it through this interface).
+        new IMaterial Material { get; }
     }
 }

@@ -80,7 +80,7 @@ namespace LormeNix.Integration.Nimbus
             // ModelFilePath null.
             switch (result.FileLock?.Status)
             {
-                case FileLockStatus.Success:
+                case FileLockStatus.Locked:
                     var currentRevision = GetExistingModelFileRevision(projectDirectory, out var existingModelFile);
                     var loadedModel = await _cloudImporter.GetModelFileAsync(salesItem.ProjectId, modelFileName, true);
 
@@ -102,7 +102,7 @@ namespace LormeNix.Integration.Nimbus
                         result.ModelFilePath = existingModelFile;
                     }
                     break;
-                case FileLockStatus.LockedByOtherUser:
+                case FileLockStatus.LockedByAnotherUser:
                     //Locked by another user; pass back the local file.
                     result.ModelFilePath = Path.Combine(projectDirectory, reference + FileUtilities.ModelExtension);
                     break;
@@ -178,7 +178,7 @@ namespace LormeNix.Integration.Nimbus
                 var fileLock = await _cloudLockManager.GetCurrentModelFileLeaseStatus(salesItem.ProjectId, fileName);
                 // Checked by job name without extension, the same key used when the lease is
                 // released.
-                return fileLock.Status == FileLockStatus.Success;
+                return fileLock.Status == FileLockStatus.Locked;
             }
 
             return false;

@@ -1178,6 +1178,9 @@ namespace BelvoDex.Gateways.Designer.Client.Import {
         /// Return a value associated to a specific Sales Item reference and Attribute Id
         /// </summary>
         Task<AttributeDto> GetAttributeValueAsync(string attributeId, string salesItemReference);
+
+        /// <summary>The clients of the account (part 266's cloud facade asks the importer).</summary>
+        Task<IList<ClientDto>> GetAvailableClientsAsync();
     }
 }
 

@@ -65,5 +65,18 @@ namespace LormeNix.TrussBase
 		// Read by the job conversion (part 287).
 		System.Guid EntityTypeId { get; }
 		int NumberOfSplices { get; }
+
+		// Read by part 266's cloud export (part 300's trusses have them).
+		int Quantity { get; }
+
+		string Description { get; }
+
+		double MaxSpan { get; }
+
+		float TopChordPitch { get; }
+
+		float BottomChordPitch { get; }
+
+		int NumberOfJoints { get; }
 	}
 }

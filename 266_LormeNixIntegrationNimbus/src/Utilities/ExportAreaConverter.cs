@@ -15,7 +15,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
         {
             // Values are narrowed to float before conversion, so double and decimal inputs lose
             // precision past about seven significant digits.
-            return System.Convert.ToDecimal(UnitsAPI.ConvertToExternal(internalArea, AreaMeasurementUnit.Feet));
+            return System.Convert.ToDecimal(UnitsAPI.ConvertToExternal(internalArea, AreaMeasurementUnit.SquareFoot));
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
   {
     public decimal ConvertToExportVolume(float internalArea)
     {
-      var exportValue = ConvertToExternal<VolumeMeasurementUnit, float>(internalArea, VolumeMeasurementUnit.Meter3);
+      var exportValue = ConvertToExternal<VolumeMeasurementUnit, float>(internalArea, VolumeMeasurementUnit.MeterCube);
       return System.Convert.ToDecimal(exportValue);
     }
 

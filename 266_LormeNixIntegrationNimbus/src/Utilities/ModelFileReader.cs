@@ -44,7 +44,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
       ITruss truss = null;
       try
       {
-        truss = _trussReader.Value.Read(filepath, TreSectionsToSkip.Cases).FirstOrDefault();
+        truss = _trussReader.Value.Read(filepath, TreSectionsToSkip.LoadCases).FirstOrDefault();
       }
       catch
       {

@@ -31,6 +31,8 @@ namespace BelvoDex.Gateways.Designer.Client
 
     public class AttributeDto
     {
+        public string Id { get; set; }
+        public object Value { get; set; }
     }
 
     public class AttributeValueRequestDto
@@ -522,10 +524,12 @@ namespace BelvoDex.Gateways.Designer.Client
 
     public class SalesItemDto
     {
+        public long Id { get; set; }
         public long ProjectId { get; set; }
         public long ClientId { get; set; }
         public string Reference { get; set; }
         public bool AutoReference { get; set; }
+        public bool DeleteLocalModelOnSync { get; set; }
     }
 
     public class SalesItemTrackingPointDto

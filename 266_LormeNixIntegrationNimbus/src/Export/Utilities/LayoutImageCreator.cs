@@ -173,7 +173,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             if (bounds.IsEmpty)
                 return string.Empty;
 
-            Scale = UnitsFactory.DefaultInstance.InternalToDistance(1.0f, Daldaren.Shared.Units.LengthUnits.Inch);
+            Scale = UnitsFactory.DefaultInstance.InternalToDistance(1.0f, Daldaren.Shared.Units.LengthUnits.Inches);
 #pragma warning disable IDE1006 // Naming Styles
             // The bounds are converted to inches so they match the points that the Draw methods
             // scale.
