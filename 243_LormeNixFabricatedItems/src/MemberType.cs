@@ -63,5 +63,8 @@ namespace LormeNix.FabricatedItems
 		TorI = 125,
 		// Part 302's name: a chord transition member, after the values above.
 		Chrd_Trn = 126,
+		// The spacer chords of a posi truss (part 266's cloud export).
+		SpacerTopChord,
+		SpacerBottomChord,
 	}
 }
