@@ -8,7 +8,7 @@ namespace Daldaren.Shared
     /// A 2D vector (or point) of floats.
     /// </summary>
     [Serializable]
-    public struct Vector2DStruct
+    public partial struct Vector2DStruct
     {
         public float X;
         public float Y;
@@ -41,7 +41,7 @@ namespace Daldaren.Shared
     /// A 3D vector (or point) of floats; Empty (all NaN) stands for no value.
     /// </summary>
     [Serializable]
-    public struct Vector3DStruct
+    public partial struct Vector3DStruct
     {
         public float X;
         public float Y;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using Daldaren.Geometry;
@@ -30,10 +31,44 @@ namespace Suite.Tests
                 points.Take(4).Select(p => p.X + "," + p.Y).OrderBy(x => x));
         }
 
-        [Fact]
-        public void AMitreOfAMissingMemberIsRefused()
+        private static IMember Board(float endX, float endY)
         {
-            Assert.False(Saw.TrimMitre(null, null));
+            // A 3.5 x 1.5 board on its edge from the origin, centered on its axis.
+            Point3D origin = new Point3D(0, 0, 0);
+            return MemberFactory.NewInstance(origin, new Point3D(endX, endY, 0), 3.5f, 1.5f, origin, new Point3D(endX / 100, endY / 100, 0),
+                new Point3D(0, 0, 1), InPlaneRefAxis.Center, OoPlaneRefAxis.Center, 1);
+        }
+
+        [Fact]
+        public void TwoBoardsMeetingSquareAreCutOnTheirMitre()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            IMember alongX = Board(100, 0);
+            IMember alongY = Board(0, 100);
+
+            Assert.True(Saw.TrimMitre(alongX, alongY));
+
+            // Each board's end at the corner now runs from (-1.75, -1.75) to (1.75, 1.75), the
+            // diagonal of the corner; its far end is untouched.
+            foreach (IMember board in new[] { alongX, alongY })
+            {
+                Point3D[] points = board.ExtractAllPoints().Cast<Point3D>().ToArray();
+                Assert.Equal(8, points.Length);
+                Assert.All(points.Where(p => p.X < 50 && p.Y < 50), p => Assert.Equal(p.X, p.Y, 2));
+                Assert.Contains(points, p => Math.Abs(p.X + 1.75f) < 0.01f);
+                Assert.Contains(points, p => Math.Abs(p.X - 1.75f) < 0.01f && Math.Abs(p.Y - 1.75f) < 0.01f);
+            }
+            Assert.Equal(100f, alongX.ExtractAllPoints().Cast<Point3D>().Max(p => p.X), 3);
+        }
+
+        [Fact]
+        public void AMitreOfParallelOrMissingMembersIsRefused()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            Assert.False(Saw.TrimMitre(null, Board(100, 0)));
+            IMember one = Board(100, 0);
+            Assert.False(Saw.TrimMitre(one, Board(100, 0)));
+            Assert.Equal(0f, one.ExtractAllPoints().Cast<Point3D>().Min(p => p.X), 3);
         }
     }
 }

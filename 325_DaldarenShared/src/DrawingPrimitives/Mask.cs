@@ -7,7 +7,7 @@ namespace Daldaren.Shared
     /// mask shares a bit with the switches turned on.
     /// </summary>
     [Serializable]
-    public struct Mask : IEquatable<Mask>
+    public partial struct Mask : IEquatable<Mask>
     {
         private readonly long _bits;
 

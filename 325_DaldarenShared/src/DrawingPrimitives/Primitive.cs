@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// and line style (ColorMask), how it is snapped to, and its bounds, outline and transform.
     /// </summary>
     [Serializable]
-    public abstract class Primitive
+    public abstract partial class Primitive
     {
         /// <summary>
         /// The points of a primitive that the cursor snaps to.
@@ -157,7 +157,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A straight line from Start to End.
     /// </summary>
     [Serializable]
-    public class Line : Primitive
+    public partial class Line : Primitive
     {
         public Line(Mask mask, PointF start, PointF end)
         {
@@ -219,7 +219,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A named group of primitives (an entity's drawing), drawn and transformed as one.
     /// </summary>
     [Serializable]
-    public class GroupPrimitive : Primitive
+    public partial class GroupPrimitive : Primitive
     {
         private readonly PrimitiveBuffer _primitives = new PrimitiveBuffer();
 

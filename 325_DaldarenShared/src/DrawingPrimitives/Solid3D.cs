@@ -36,7 +36,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A solid given by a mesh; 2D views draw its faces seen from above (X, Y).
     /// </summary>
     [Serializable]
-    public class Solid3D : Primitive
+    public partial class Solid3D : Primitive3D
     {
         private readonly Mesh _mesh;
 

@@ -866,7 +866,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
     private static void ElevationPrimitivesOpenJoistOpenWebbing(GroupPrimitive gp, IShapeMaterial openJoistMaterial, PointF startPoint, bool isTrimEndOnLeftEnd, Mask webMask)
     {
       float webW = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
-      float gap = UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.IF);
+      float gap = UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Inches);
       float materialDepth = openJoistMaterial.ActualDepth;
       float flangeDepth = openJoistMaterial.FlangeDepth;
 
@@ -1349,7 +1349,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
     private static void ProjectionPrimitivesOpenJoistOpenWebbing(GroupPrimitive gp, IShapeMaterial openJoistMaterial, LineEq leftLine, FPointArray firstSolidBlockEndPts, float webBtmHt, float webTopHt, bool isTrimEndOnLeftEnd, Mask switchMask, Mask webMask, Transform3D transform)
     {
       float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
-      float webGap = UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.IF);
+      float webGap = UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Inches);
 
       bool startAtTop = isTrimEndOnLeftEnd;
       float startWebIntersectHeight = startAtTop ? webTopHt : webBtmHt;
@@ -1880,7 +1880,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
     private static void FindOpenWebbingDistances(IShapeMaterial openJoistMaterial, float startingHeight, float endingHeight, bool startAtTop, out float firstAndLastWebDistanceToPointOnBlock, out float interiorWebDistanceToWebIntersectPoint, out float firstAndLastWebDistanceToPointOnFlange, out float interiorWebDistanceToPointOnFlange)
     {
       float webSpan = UnitsFactory.DefaultInstance.DistanceToInternal(11.6875f, Units.LengthUnits.IF);
-      float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Fourth);
+      float webWidth = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Inches);
       float depthInches = UnitsFactory.DefaultInstance.InternalToDistance(openJoistMaterial.ActualDepth);
 
       // The depth in inches is divided by 18.5 and by 32, then rounded to whole inches; an 18-inch
