@@ -107,11 +107,16 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
-    /// An outline through points, open or closed; a closed one is filled when it has a fill mask.
+    /// An outline through points, open or closed; a closed one is filled when it has a fill mask
+    /// (part 266's plan-view SVG and part 205's picture export read it too).
     /// </summary>
     [Serializable]
     public class PolyLine : Primitive
     {
+        public PolyLine(Mask mask, PointF[] points) : this(mask, points, true)
+        {
+        }
+
         public PolyLine(Mask mask, PointF[] points, bool closed)
         {
             Mask = mask;
