@@ -11,6 +11,8 @@ namespace LormeNix.Pieces
 		FAR_POSI = 3,
 		ISMETAL = 4,
 		// Read by part 280's repair scab.
-		Y6
+		Y6,
+		// Read by the truss helpers (part 299): the style of a member that is not a metal-web one.
+		Undefined
 	}
 }

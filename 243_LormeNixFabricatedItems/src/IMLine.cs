@@ -10,5 +10,8 @@ namespace LormeNix.FabricatedItems
 		Line Line { get; }
 
 		ITrussMember Member { get; }
+
+		// Read by the truss helpers (part 299): which line of the member this is.
+		LineLocn Where { get; }
 	}
 }

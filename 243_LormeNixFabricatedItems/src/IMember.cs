@@ -27,5 +27,8 @@ namespace LormeNix.FabricatedItems
 		/// The number of outline points on the member's first end (they come first in the polygon).
 		/// </summary>
 		int PointsOnEnd0 { get; }
+
+		// Read by the truss helpers (part 299) through IMember (moved from ITrussMember).
+		IEnumerable<IBevel> Bevels { get; }
 	}
 }

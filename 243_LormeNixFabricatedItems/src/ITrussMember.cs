@@ -10,11 +10,10 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface ITrussMember : IMember
 	{
-		// Read by the job conversion (part 287); the bevels also by the truss library (part 095).
+		// Read by the job conversion (part 287); the bevels (IMember's) also by the truss library (part 095).
 		string Label { get; }
 		string ExternalLabel { get; }
 		bool HasInfiniteEnd { get; }
-		IEnumerable<IBevel> Bevels { get; }
 
 		int PartNumber { get; }
 

@@ -63,5 +63,9 @@ namespace LormeNix.FabricatedItems
 		TorI = 125,
 		// Part 302's name: a chord transition member, after the values above.
 		Chrd_Trn = 126,
+		// Part 299's names for values above.
+		BottomChord = BC,
+		Web = WEB,
+		Vertical = VERT,
 	}
 }

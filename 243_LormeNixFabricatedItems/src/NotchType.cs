@@ -14,6 +14,9 @@ namespace LormeNix.FabricatedItems
 		Kerf,
 		Scarf,
 		SinglePly,
-		Fabricated
+		Fabricated,
+		// Read by the truss helpers (part 299): the notches a scab truss cuts on either face.
+		BackScabTruss,
+		FrontScabTruss
 	}
 }

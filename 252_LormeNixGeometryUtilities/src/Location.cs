@@ -99,5 +99,9 @@ namespace LormeNix.Geometry.Utilities
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		LEFT = Left,
 		RIGHT = Right,
+		// Part 299's names for values above.
+		NoCluePoint = None,
+		LeftPoint = Left,
+		RightPoint = Right,
 	}
 }

@@ -186,7 +186,7 @@ namespace LormeNix.TrussHelper
                             {
                                 // Find the intersection
                                 int numRoots = LineSeg2DUtils.iIntersectLineLseg2(
-                                            ref midpoint0,
+                                            out midpoint0,
                                             mitredPolygon[i + 0],
                                             mitredPolygon[i + 1],
                                             centerLine,
@@ -211,7 +211,7 @@ namespace LormeNix.TrussHelper
                             {
                                 // Find the intersection
                                 int numRoots = LineSeg2DUtils.iIntersectLineLseg2(
-                                            ref midpoint1,
+                                            out midpoint1,
                                             mitredPolygon[i + 0],
                                             mitredPolygon[i + 1],
                                             centerLine,
@@ -318,7 +318,7 @@ namespace LormeNix.TrussHelper
                     {
                         // The offsets of perpendicular lines through every vertex are taken, and
                         // their spread is the overall length along the reference line.
-                        Lines.CalcLinePerpPoint(ref testLine, lowLine, mp.Polygon[j], 0.0f);
+                        Lines.CalcLinePerpPoint(out testLine, lowLine, mp.Polygon[j], 0.0f);
 
                         if ((!minSet) || (minSet && testLine.C < min))
                         {
@@ -1195,11 +1195,11 @@ namespace LormeNix.TrussHelper
                     Point2D end2Point1 = member.Polygon[member.PointsOnEnd0];
                     Point2D end2CenterPoint = new Point2D((end2Point0.X + end2Point1.X) / 2.0f, (end2Point0.Y + end2Point1.Y) / 2.0f);
 
-                    centreLine = Lines.CalcLinePointPoint(end1CenterPoint, end2CenterPoint);
+                    centreLine = Lines.CalcLinePointPoint(end1CenterPoint, end2CenterPoint, 0.0f);
                 }
                 else if (member.Polygon.Count == 2)
                 {
-                    centreLine = Lines.CalcLinePointPoint(member.Polygon[0], member.Polygon[1]);
+                    centreLine = Lines.CalcLinePointPoint(member.Polygon[0], member.Polygon[1], 0.0f);
                 }
             }
 
@@ -1314,13 +1314,13 @@ namespace LormeNix.TrussHelper
                                             {
                                                 notchOppLine = Lines.CalcLinePointPoint(notch.Polygon[1], notch.Polygon[2], 0.0f);
                                                 Point2D intersectionPoint = new Point2D();
-                                                if (notchOppLine != null && Point2DUtils.IntersectLines(ref intersectionPoint, notchOppLine, notchVert))
+                                                if (notchOppLine != null && Point2DUtils.IntersectLines(out intersectionPoint, notchOppLine, notchVert))
                                                 {
                                                     driftedNotchPolygon[2] = intersectionPoint;
                                                 }
 
                                                 notchOppLine = Lines.CalcLinePointPoint(notch.Polygon[0], notch.Polygon[3], 0.0f);
-                                                if (notchOppLine != null && Point2DUtils.IntersectLines(ref intersectionPoint, notchOppLine, notchVert))
+                                                if (notchOppLine != null && Point2DUtils.IntersectLines(out intersectionPoint, notchOppLine, notchVert))
                                                 {
                                                     driftedNotchPolygon[3] = intersectionPoint;
                                                 }
@@ -1620,7 +1620,7 @@ namespace LormeNix.TrussHelper
                         continue;
                     }
 
-                    float distance = base1.GetDistance(points[j], ref maxPoint);
+                    float distance = base1.GetDistance(points[j], out maxPoint);
 
                     if (distance > curMaxDistance)
                     {

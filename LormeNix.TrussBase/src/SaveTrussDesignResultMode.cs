@@ -9,5 +9,7 @@ namespace LormeNix.TrussBase
 		// The two the truss reads: nothing kept, or what reporting needs.
 		None = 0,
 		Reporting = 1,
+		// The truss helpers' (part 299) statuses: the results are not saved for a design error.
+		FAILED_SAVED_NO_DESIGN_ERRORS,
 	}
 }

@@ -1396,6 +1396,10 @@ namespace LormeNix.ModeledTruss
         Right = 5,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Area4x8 = 6,
+        // Part 299's names for values above.
+        FrontOnly = FrontFace,
+        BackOnly = BackFace,
+        FrontAndBack = Both,
     }
 
     /// <summary>

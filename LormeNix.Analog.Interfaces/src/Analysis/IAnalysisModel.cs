@@ -6,5 +6,8 @@ namespace LormeNix.Analogs.Analysis
 	public interface IAnalysisModel
 	{
 		System.Collections.Generic.IEnumerable<IEngrJoint> Joints { get; }
+
+		// Read by the truss helpers (part 299): a chord's panels and their members.
+		System.Collections.Generic.IEnumerable<IEngrChord> Chords { get; }
 	}
 }
