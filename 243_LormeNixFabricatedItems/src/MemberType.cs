@@ -66,5 +66,9 @@ namespace LormeNix.FabricatedItems
 		// The spacer chords of a posi truss (part 266's cloud export).
 		SpacerTopChord,
 		SpacerBottomChord,
+		// Part 299's names for values above.
+		BottomChord = BC,
+		Web = WEB,
+		Vertical = VERT,
 	}
 }
