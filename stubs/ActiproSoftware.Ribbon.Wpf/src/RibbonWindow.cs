@@ -1,5 +1,5 @@
 // Stand-in for ActiproSoftware.Ribbon.Wpf's RibbonWindow: the window that hosts a ribbon, with the name
-// of its open document; here a plain WPF window.
+// of its open document and of the application; here a plain WPF window.
 using System.Windows;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon
@@ -24,6 +24,16 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
         {
             get { return (string)GetValue(DocumentNameProperty); }
             set { SetValue(DocumentNameProperty, value); }
+        }
+
+        public static readonly DependencyProperty ApplicationNameProperty =
+            DependencyProperty.Register("ApplicationName", typeof(string), typeof(RibbonWindow), new PropertyMetadata(null));
+
+        /// <summary>The name of the application, shown in the title bar after the document's.</summary>
+        public string ApplicationName
+        {
+            get { return (string)GetValue(ApplicationNameProperty); }
+            set { SetValue(ApplicationNameProperty, value); }
         }
 
         public static readonly DependencyProperty StatusBarProperty =
