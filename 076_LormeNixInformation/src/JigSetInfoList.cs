@@ -7,8 +7,8 @@ namespace LormeNix.Information
    /// <summary>
    /// Numeric values are fixed explicitly, so stored values stay stable if members are reordered.
    /// </summary>
-   public enum JigUnitType { CLICKS = 0, FINS = 1 }
-   public enum JigReadLocation { READ_IN = 0, READ_OUT = 1 }
+   public enum JigUnitType { CLICKS = 0, FINS = 1, FractionalInches = FINS }
+   public enum JigReadLocation { READ_IN = 0, READ_OUT = 1, In = READ_IN }
 
    /// <summary>
    /// Summary description for JigSetInfoList.

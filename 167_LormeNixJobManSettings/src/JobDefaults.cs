@@ -486,7 +486,7 @@ namespace LormeNix.JobManSettings
 		public ExternalConnectionOptions TrussToTrussConnectionOptions
 		{
 			// Index 0 is the truss-to-truss option set; the collection must not be empty.
-			get { return ExternalConnectionOptionsCollection[0]; }
+			get { return (ExternalConnectionOptions)ExternalConnectionOptionsCollection[0]; }
 		}
 		public ExternalConnectionOptions TrussToWallConnectionOptions
 		{
@@ -495,9 +495,9 @@ namespace LormeNix.JobManSettings
 			get
 			{
 				if (this.ExternalConnectionOptionsCollection.Count == 4)
-                    return this.ExternalConnectionOptionsCollection[2];
+                    return (ExternalConnectionOptions)this.ExternalConnectionOptionsCollection[2];
 				else
-                    return this.ExternalConnectionOptionsCollection[1];
+                    return (ExternalConnectionOptions)this.ExternalConnectionOptionsCollection[1];
 			}
 		}
 		#endregion

@@ -53,5 +53,7 @@ namespace LormeNix.Analogs.Analysis
     ,AR_100FT_LONG_SPAN_NEED_TWO_PLYS_OR_MORE                   // > 100 ft long top chords must be 2 plys or more up to and including 5 plys
     ,AR_100FT_LONG_SPAN_CSI_CANNOT_EXCEED_090                   // > 100 ft long bottom chords must have chord stress ratios <= 0.9
     ,AR_100FT_LONG_SPAN_SSI_CANNOT_EXCEED_090                   // > 100 ft long bottom chords must have chord slip ratios <= 0.9
+    // Part 077's name for a design to redo after a change: the value the truss's own invalidation stores.
+    ,NeedsDesign = AR_CHANGED_REQUIREMENTS
   } // public enum AnalysisResult
 } // namespace LormeNix.Analogs.Analysis

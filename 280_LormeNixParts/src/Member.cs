@@ -36,7 +36,9 @@ namespace LormeNix.Parts
 		NONE = 0,
 		DOUBLE_CUT_WEBS = 1,
 		SINGLE_CUT_WEBS = 2,
-		SQUARE_CUT_WEBS = 3
+		SQUARE_CUT_WEBS = 3,
+		// Part 167's default web end cut: a new value.
+		Standard = 4
 	}
 
 	public enum SideEnum

@@ -12,6 +12,8 @@ namespace LormeNix.Modifications
         PeakOut,
         CenterOut,
         LeftToRight,
-        RightToLeft
+        RightToLeft,
+        // Part 167's default notch direction: a new value.
+        BOTTOM
     }
 }

@@ -9,6 +9,8 @@ namespace LormeNix.Modifications
     public enum OutlookersOrientationEnum
     {
         OnFlat,
-        OnEdge
+        OnEdge,
+        // Part 167's name for an outlooker standing on edge.
+        VERTICAL = OnEdge
     }
 }

@@ -24,6 +24,8 @@ namespace LormeNix.Modifications
         SOLID_2X6,
         SOLID_2X8,
         SOLID_2X10_WITH_VERTICAL_WEB,
-        SOLID_2X12_WITH_VERTICAL_WEB
+        SOLID_2X12_WITH_VERTICAL_WEB,
+        // Part 167's floor default (no trim end): a new value.
+        None
     }
 }

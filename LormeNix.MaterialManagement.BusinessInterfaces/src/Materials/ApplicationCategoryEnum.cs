@@ -37,5 +37,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         HangerConsider,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Truss = 24,
+        // Read by the job settings (part 167) for the panel length consider lists: a new value.
+        ConsiderLists,
     }
 }

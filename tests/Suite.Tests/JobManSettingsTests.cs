@@ -1,0 +1,42 @@
+using LormeNix.Foundation.Utilities.Serialization;
+using LormeNix.Information;
+using LormeNix.JobManSettings;
+using LormeNix.Modifications;
+using LormeNix.Parts;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // Part 167 (LormeNix.Objects.JobManSettings.dll): a facility's job settings, their defaults and how they are saved.
+    public class JobManSettingsTests
+    {
+        [Fact]
+        public void NewFacilitySettingsApplyTheFacilityDefaults()
+        {
+            var settings = new FacilitySettings();
+            Assert.Equal(new object[] { OutlookersDirecEnum.BOTTOM, OutlookersOrientationEnum.OnEdge, EndCutTypeEnum.Standard,
+                    JigUnitType.FINS, JigReadLocation.READ_IN, JigMethod.JG_FILE },
+                new object[] { settings.NotchDirecDefault, settings.OrientationDefault, settings.GeometrySettings.WebEndCutType,
+                    settings.JigInfo.UnitType_Df, settings.JigInfo.ReadWhere_Df, settings.JigInfo.JigMethod_Df });
+        }
+
+        [Fact]
+        public void FloorDefinitionsAreSavedAndReadBack()
+        {
+            var floor = new FloorDefinitions { GapDistance = 1.5f, ContBC = true, TrimEndType = TrimEndType.SOLID_2X10, SettingName = "Shop" };
+            floor.FloorAltWebLengths[2] = 30f;
+            var read = (FloorDefinitions)SerializationHelper.ToObject(SerializationHelper.ToBytes(floor));
+            Assert.Equal(new object[] { 1.5f, true, TrimEndType.SOLID_2X10, 30f, 6f, 16f },
+                new object[] { read.GapDistance, read.ContBC, read.TrimEndType, read.FloorAltWebLengths[2],
+                    read.LowerBottomChordHoldBack, read.ShortBottomChordLength });
+        }
+
+        [Fact]
+        public void JigCopyTakesTheValuesButKeepsItsOwnSettingName()
+        {
+            var jig = new JigInfo { SettingName = "Mine" };
+            jig.Copy(new JigInfo { SettingName = "Shop", StepHBy_Df = 4f, UnitType_Df = JigUnitType.CLICKS });
+            Assert.Equal(new object[] { "Mine", 4f, JigUnitType.CLICKS }, new object[] { jig.SettingName, jig.StepHBy_Df, jig.UnitType_Df });
+        }
+    }
+}
