@@ -12,6 +12,8 @@ using Xunit;
 
 namespace Suite.Tests
 {
+    using Member = LormeNix.Pieces.Member;
+
     /// <summary>
     /// Truss helper base (part 299, in LormeNix.TrussHelper.dll): the drawing job's member polygon and
     /// metal-web style, as a plug-in's helper inherits it (part 189's helper is not yet in the build).
