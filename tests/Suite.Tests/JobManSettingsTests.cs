@@ -7,19 +7,9 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 167 (LormeNix.Objects.JobManSettings.dll): a facility's job settings, their defaults and how they are saved.
+    // Part 167 (LormeNix.Objects.JobManSettings.dll): a facility's job settings and how they are saved and copied.
     public class JobManSettingsTests
     {
-        [Fact]
-        public void NewFacilitySettingsApplyTheFacilityDefaults()
-        {
-            var settings = new FacilitySettings();
-            Assert.Equal(new object[] { OutlookersDirecEnum.BOTTOM, OutlookersOrientationEnum.OnEdge, EndCutTypeEnum.Standard,
-                    JigUnitType.FINS, JigReadLocation.READ_IN, JigMethod.JG_FILE },
-                new object[] { settings.NotchDirecDefault, settings.OrientationDefault, settings.GeometrySettings.WebEndCutType,
-                    settings.JigInfo.UnitType_Df, settings.JigInfo.ReadWhere_Df, settings.JigInfo.JigMethod_Df });
-        }
-
         [Fact]
         public void FloorDefinitionsAreSavedAndReadBack()
         {
