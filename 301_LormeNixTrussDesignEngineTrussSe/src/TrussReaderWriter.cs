@@ -11,7 +11,7 @@ using LormeNix.Utilities;
 
 namespace LormeNix.TrussDesignEngine.TrussSerialization
 {
-    public class TrussReaderWriter : ITrussDesignEngineReaderWriter
+    public class TrussReaderWriter : ITrussDesignEngineReaderWriter, LormeNix.TrussDesignEngine.ITrussDesignEngineReaderWriter
     {
         public IAdditionalWriteContext GetIAdditionalWriteContext
         {
@@ -113,6 +113,11 @@ namespace LormeNix.TrussDesignEngine.TrussSerialization
                 trussRequiringCleanup.Defaults.DesignInfo.RetainAnalysisLumber = false;
                 trussRequiringCleanup.Pieces.Plates.PlatePartsSetAsRetained(false);
             }
+        }
+
+        void LormeNix.TrussDesignEngine.ITrussDesignEngineReaderWriter.CleanUpTrussNonSerializedFields(ITruss trussRequiringCleanup, ITruss clonedTruss)
+        {
+            CleanUpTrussNonSerializedFields((Truss.Truss)trussRequiringCleanup, (Truss.Truss)clonedTruss);
         }
 
         public virtual void Write(ITrussList trussList, Stream stream, IFormatter formatter = null)

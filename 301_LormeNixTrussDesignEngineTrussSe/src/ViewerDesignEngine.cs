@@ -186,6 +186,17 @@ namespace LormeNix.TrussDesignEngine.TrussSerialization
             return _trussMapper.MapTrusses(list, jobTrussContainer);
         }
 
+        public MultiMap<TrussBase.ITruss, Guid> UnpackTrusses(ITrussList list, IModeledTrussContainer jobTrussContainer, bool isTrussOnlyJob, bool isTrussLibraryJob, out List<(ITruss Truss, Exception Exception)> erroredTrusses)
+        {
+            erroredTrusses = new List<(ITruss Truss, Exception Exception)>();
+            return UnpackTrusses(list, jobTrussContainer, isTrussOnlyJob);
+        }
+
+        public MultiMap<TrussBase.ITruss, Guid> UpdateJobTrusses(ITrussList list, IModeledTrussContainer jobTrussContainer)
+        {
+            return _trussMapper.MapTrusses(list, jobTrussContainer);
+        }
+
         public void UpdateCostInformation(Guid jobId, IEnumerable<ITruss> allTrusses)
         {
         }

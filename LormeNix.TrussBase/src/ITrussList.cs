@@ -7,5 +7,7 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface ITrussList : IList<ITruss>
 	{
+		void AddExtraData(object extraData);
+		IEnumerable<object> GetExtraData();
 	}
 }

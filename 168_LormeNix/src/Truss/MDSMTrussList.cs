@@ -7,7 +7,7 @@ namespace LormeNix.Truss
     /// A class to hold the list of modeled trusses.
     /// </summary>
     [System.Serializable]
-    public class MDSMTrussList : ExtendedList<Truss>, ITrussList
+    public partial class MDSMTrussList : ExtendedList<Truss>, ITrussList
     {
         #region member variables
         /// <summary>

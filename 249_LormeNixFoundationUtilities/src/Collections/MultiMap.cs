@@ -39,6 +39,9 @@ namespace LormeNix.Foundation.Utilities.Collections
 
         public bool ContainsValue(TKey key, TValue value) => _map.TryGetValue(key, out var values) && values.Contains(value);
 
+        /// <summary>Whether any key holds the value.</summary>
+        public bool ContainsValue(TValue value) => _map.Values.Any(values => values.Contains(value));
+
         public bool TryGetValues(TKey key, out IList<TValue> values)
         {
             bool found = _map.TryGetValue(key, out var list);
