@@ -22,10 +22,13 @@ namespace Daldaren.Engineering
     using Daldaren.ServiceInterfaces.Accessory;
     using Daldaren.ServiceInterfaces.Truss;
     using Daldaren.Shared;
-    using Daldaren.Shared.DefaultConstants;
+    using static Daldaren.Shared.DefaultConstants;
     using Daldaren.Shared.DisplayProperties;
     using Daldaren.Shared.DisplayProperties.Truss;
     using Daldaren.Utilities;
+
+    using TRS_MEMBER_TYPE = global::TRS_MEMBER_TYPE;
+    using TrussBuildType = Daldaren.Shared.DisplayProperties.Truss.TrussBuildType;
 
     public class OIAInterface : ITestHarness
     {
@@ -1233,7 +1236,7 @@ namespace Daldaren.Engineering
                                     LineSeg aSeg = new LineSeg(imBeg, imEnd);
                                     LineSeg oSeg = default;
 
-                                    if (lSeg.Overlap(aSeg, MemberOverlapTolerance, ref oSeg) && (oSeg[1].X - oSeg[0].X) > Units.ToleranceDistance)
+                                    if (lSeg.Overlap(aSeg, MemberOverlapTolerance, out oSeg) && (oSeg[1].X - oSeg[0].X) > Units.ToleranceDistance)
                                     {
                                         string connEntityName = im.ConnectingEntityName;
                                         System.Guid connGuid = im.ConnectingEntityGuid;
@@ -1974,7 +1977,7 @@ namespace Daldaren.Engineering
 
                             LineSeg connSegment = new LineSeg(ptBeg2d, ptConnEnd2d);
                             LineSeg overlapSegment = default;
-                            if (memberSegment.Overlap(connSegment, MemberOverlapTolerance, ref overlapSegment) && overlapSegment.Length() > Units.ToleranceDistance)
+                            if (memberSegment.Overlap(connSegment, MemberOverlapTolerance, out overlapSegment) && overlapSegment.Length() > Units.ToleranceDistance)
                             {
                                 string connEntityName = j.ConnectingEntityName;
                                 System.Guid connGuid = j.ConnectingEntityGuid;
@@ -2013,7 +2016,7 @@ namespace Daldaren.Engineering
                     foreach (SupportGap gap in FindSupportGaps(mp))
                     {
                         LineSeg gapOverlap = default;
-                        if (memberSegment.Overlap(gap.GapSegment, MemberOverlapTolerance, ref gapOverlap) && gapOverlap.Length() > Units.ToleranceDistance)
+                        if (memberSegment.Overlap(gap.GapSegment, MemberOverlapTolerance, out gapOverlap) && gapOverlap.Length() > Units.ToleranceDistance)
                         {
                             bool startOnGap = gapOverlap.PointOn(memberSegment[0], MemberOverlapTolerance);
                             bool endOnGap = gapOverlap.PointOn(memberSegment[1], MemberOverlapTolerance);

@@ -11,5 +11,10 @@ namespace Daldaren.ServiceInterfaces
         Wall,
         Striping,
         PointLoad,
+        // The kinds part 107 reads from a member problem's entity.
+        TrussClosureRoofVertical,
+        TrussBlock,
+        TrussClosurePrimaryRafter,
+        TrussLayout,
     }
 }

@@ -82,6 +82,9 @@ namespace LormeNix.Settings
     TenHundred = (1L << 35),
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     CanadaPE = 1099511627776,
+    // The program's runs that part 107 tells apart: the desktop program and the windows services.
+    WindowsServices = (1L << 41),
+    Desktop = (1L << 42),
   }
 
     /// <summary>

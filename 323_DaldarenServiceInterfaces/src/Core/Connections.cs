@@ -40,7 +40,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Keeps a job's connections between structurals.
     /// </summary>
-    public interface IConnectionManager
+    public partial interface IConnectionManager
     {
         /// <summary>
         /// The connection between two structurals, made or brought up to date from their
@@ -72,7 +72,7 @@ namespace Daldaren.ServiceInterfaces
     /// A contact between a supported and a supporting structural: where they touch (in world
     /// coordinates) and how.
     /// </summary>
-    public class ConnectionObject
+    public class ConnectionObject : IConnection
     {
         private readonly Point3D[] worldIntersection;
 

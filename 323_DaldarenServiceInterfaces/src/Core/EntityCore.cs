@@ -97,7 +97,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A bearing of the model.
     /// </summary>
-    public interface IBearing
+    public partial interface IBearing
     {
     }
 

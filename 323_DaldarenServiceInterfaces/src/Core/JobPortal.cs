@@ -87,7 +87,7 @@ namespace Daldaren.ServiceInterfaces
     /// Searches of entity collections: an entity that holds entities is searched into when it is a
     /// collection of entities itself.
     /// </summary>
-    public static class EntityEnumerableUtilities
+    public static partial class EntityEnumerableUtilities
     {
         public static EntityCollection GetAllEntitiesOfType(this IEnumerable<IEntity> entities, Type type, bool recursive)
         {

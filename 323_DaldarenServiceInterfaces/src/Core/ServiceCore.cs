@@ -21,7 +21,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The design data of a truss.
     /// </summary>
-    public interface ITrussDesignData
+    public partial interface ITrussDesignData
     {
         /// <summary>
         /// Whether the truss is one of the production trusses.
@@ -143,7 +143,7 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// <summary>
     /// A connection as truss typing reads it.
     /// </summary>
-    public interface ITrussTypingConnection
+    public partial interface ITrussTypingConnection
     {
     }
 

@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A load-carrying member of the model (joist, beam, truss).
     /// </summary>
-    public interface IStructural : IEntity
+    public partial interface IStructural : IEntity
     {
         /// <summary>
         /// The edge the member is laid out from.

@@ -255,7 +255,10 @@ namespace Daldaren.Shared
       KM,
       FIF,
       FID,
-      IF
+      IF,
+      // Read by part 107 under these names.
+      inch = Inches,
+      foot = Feet
     };
 
     /// <summary>
@@ -328,7 +331,9 @@ namespace Daldaren.Shared
       n,
       kn,
       kg,
-      lb
+      lb,
+      // Read by part 107 under this name.
+      pound = lb
     };
 
     /// <summary>
@@ -394,7 +399,9 @@ namespace Daldaren.Shared
       lb_in,
       lb_ft,
       kN_mm,
-      kip_in
+      kip_in,
+      // Read by part 107 under this name.
+      poundPerFoot = lb_ft
     };
 
     /// <summary>

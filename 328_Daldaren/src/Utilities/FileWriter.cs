@@ -11,7 +11,16 @@ namespace Daldaren.Utilities
         public enum ContentType
         {
             Trace,
-            Chrono
+            Chrono,
+            Debug
+        }
+
+        /// <summary>
+        /// The folder that files of the kind go to (not created here).
+        /// </summary>
+        public static string GetPath(ContentType contentType)
+        {
+            return TraceFileHelper.GetTraceFilePath;
         }
 
         /// <summary>

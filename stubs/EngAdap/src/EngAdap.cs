@@ -124,6 +124,16 @@ public class ReactionPoint
     {
         return bearingID;
     }
+
+    public float GetXLocation()
+    {
+        return xLocation;
+    }
+
+    public float GetYLocation()
+    {
+        return yLocation;
+    }
 }
 
 /// <summary>
@@ -193,6 +203,62 @@ public class OIACutMember
         OIA_STUB_TOP_A,
         OIA_STUB_TOP_B
     }
+}
+
+/// <summary>
+/// The analyzer's kinds of truss member, named as its cut members are (OIACutMember).
+/// </summary>
+public enum TRS_MEMBER_TYPE
+{
+    LHV,
+    LHV_PC,
+    LHV_SC,
+    LHV_CSPK_EXT,
+    LHV_CSPK_INT,
+    LSTUD,
+    RHV,
+    RHV_PC,
+    RHV_SC,
+    RHV_CSPK_EXT,
+    RHV_CSPK_INT,
+    RSTUD,
+    LHJ,
+    LHJ_ANGLED,
+    LHJ_N,
+    LHJ_S,
+    JACK,
+    RHJ,
+    RHJ_ANGLED,
+    RHJ_N,
+    RHJ_S,
+    BLOCK,
+    BLOCK_1,
+    BLOCK_2,
+    BLOCK_3,
+    BLOCK_ANGLED_1,
+    BLOCK_ANGLED_2,
+    RIDGE,
+    SHORTRIDGE,
+    LONGRIDGE,
+    STUB_LONGRIDGE,
+    STUB_SHORTRIDGE,
+    LRAFTER,
+    RRAFTER,
+    RRAFTER_PC,
+    RRAFTER_SC,
+    RRAFTER_CSPK_EXT,
+    RRAFTER_CSPK_INT,
+    LRAFTER_PC,
+    LRAFTER_SC,
+    LRAFTER_CSPK_EXT,
+    LRAFTER_CSPK_INT,
+    SQUATSTUB,
+    JILL,
+    BOTTOM_CAP,
+    BOTTOM_CAP_HR,
+    TOP_CAP,
+    STUB_TOP_A,
+    STUB_TOP_B
 }
 
 public class EngAdap

@@ -1,0 +1,71 @@
+namespace Daldaren.Engineering
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    using LormeNix.ModeledTruss;
+    using LormeNix.TrussDesignEngine;
+    using LormeNix.TrussDesignEngine.Commands;
+
+    using Daldaren.ServiceInterfaces;
+
+    /// <summary>
+    /// The program's access to the truss design engine: the engine the program loaded (none until
+    /// it is handed one), the commands the analysis runs through it, and the reactions of a design.
+    /// </summary>
+    public static class TrussDesignEngineUtility
+    {
+        private static readonly TrussDesignEngineCommands commands = new TrussDesignEngineCommands();
+
+        public static ITrussDesignEngine Engine { get; set; }
+
+        public static TrussDesignEngineCommands Commands
+        {
+            get { return commands; }
+        }
+
+        /// <summary>
+        /// The support reactions of a truss's design; none without a design.
+        /// </summary>
+        public static IEnumerable<ITrussReaction> GetReactionDesignEngineData(IDesignTruss trussDesign)
+        {
+            return trussDesign == null ? Enumerable.Empty<ITrussReaction>() : trussDesign.TrussReactions() ?? Enumerable.Empty<ITrussReaction>();
+        }
+
+        /// <summary>
+        /// The profile of a modeled truss: the entity whose member problem it is.
+        /// </summary>
+        public static ITrussProfile TrussProfile(this IModeledTrussFrame modeledTrussFrame)
+        {
+            return (modeledTrussFrame as IMemberProblem)?.Parent as ITrussProfile;
+        }
+    }
+
+    /// <summary>
+    /// The engine's commands the analysis runs: null while no engine is loaded or the engine has
+    /// no such command.
+    /// </summary>
+    public class TrussDesignEngineCommands
+    {
+        public DistributeModeledLoadingCommand LoadDistributionCommand
+        {
+            get { return Get<DistributeModeledLoadingCommand>(TrussDesignEngineCommandIdentifier.DistributeModeledLoading); }
+        }
+
+        public DesignWithModeledLoadingCommand IntegratedDesignCommand
+        {
+            get { return Get<DesignWithModeledLoadingCommand>(TrussDesignEngineCommandIdentifier.DesignWithModeledLoading); }
+        }
+
+        public ValidateModeledLoadingDesignCommand IntegratedValidationCommand
+        {
+            get { return Get<ValidateModeledLoadingDesignCommand>(TrussDesignEngineCommandIdentifier.ValidateModeledLoadingDesign); }
+        }
+
+        private static T Get<T>(TrussDesignEngineCommandIdentifier commandID) where T : TrussDesignEngineCommand
+        {
+            ITrussDesignEngine engine = TrussDesignEngineUtility.Engine;
+            return engine == null ? null : engine.GetCommand<T>(commandID);
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using Daldaren.Geometry;
+using Daldaren.Shared;
+
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// A load on a member problem.
+    /// </summary>
+    public interface IDistLoad
+    {
+    }
+
+    /// <summary>
+    /// A load on a member problem in member-local coordinates (x along the member): a line load
+    /// from StartLocation to EndLocation with a value per length at each end, or a point load
+    /// where the two places are the same. A point load's values are spread over
+    /// LoadEquivalences.PointLoadToLineLoadLength, the length its total is shared on.
+    /// </summary>
+    public class DistLoad : IDistLoad
+    {
+        public DistLoad(float begMagnitude, float endMagnitude, Point3D startLocation, Point3D endLocation, LoadCaseComponent typeOfLoad, LoadOrigin origin)
+            : this(begMagnitude, endMagnitude, startLocation, endLocation, typeOfLoad, origin, ChordTypes.top, string.Empty, false, Guid.Empty)
+        {
+        }
+
+        public DistLoad(float begMagnitude, float endMagnitude, Point3D startLocation, Point3D endLocation, LoadCaseComponent typeOfLoad, LoadOrigin origin,
+            ChordTypes chordType, string loadSource, bool fromAbove, Guid loadSourceID)
+        {
+            BegMagnitude = begMagnitude;
+            EndMagnitude = endMagnitude;
+            StartLocation = startLocation;
+            EndLocation = endLocation;
+            TypeOfLoad = typeOfLoad;
+            Origin = origin;
+            ChordType = chordType;
+            LoadSource = loadSource;
+            FromAbove = fromAbove;
+            LoadSourceID = loadSourceID;
+            Direction = LoadDirection.Vertical;
+            PlaneDir = new Vector3D(0, 0, 1);
+        }
+
+        /// <summary>
+        /// A copy of another load.
+        /// </summary>
+        public DistLoad(DistLoad other)
+            : this(other.BegMagnitude, other.EndMagnitude, other.StartLocation, other.EndLocation, other.TypeOfLoad, other.Origin,
+                other.ChordType, other.LoadSource, other.FromAbove, other.LoadSourceID)
+        {
+            Direction = other.Direction;
+            PlaneDir = other.PlaneDir;
+        }
+
+        public float BegMagnitude { get; }
+
+        public float EndMagnitude { get; }
+
+        public Point3D StartLocation { get; }
+
+        public Point3D EndLocation { get; }
+
+        public LoadCaseComponent TypeOfLoad { get; }
+
+        public LoadOrigin Origin { get; }
+
+        public ChordTypes ChordType { get; }
+
+        public string LoadSource { get; }
+
+        public bool FromAbove { get; }
+
+        public Guid LoadSourceID { get; }
+
+        /// <summary>
+        /// Vertical, or Normal to the plane whose direction PlaneDir gives.
+        /// </summary>
+        public LoadDirection Direction { get; set; }
+
+        public Vector3D PlaneDir { get; set; }
+
+        public bool IsPointLoad
+        {
+            get { return StartLocation.Distance(EndLocation) < Units.ToleranceDistance; }
+        }
+
+        /// <summary>
+        /// Where a point load sits along the member.
+        /// </summary>
+        public float GetPointLoadLocation()
+        {
+            return StartLocation.X;
+        }
+
+        /// <summary>
+        /// The load's total: its mean value times its length, or, for a point load, times the
+        /// length its value is spread on. For example, 10 and 30 over 2 give 40.
+        /// </summary>
+        public float PointLoadValue
+        {
+            get
+            {
+                float length = IsPointLoad ? DefaultConstants.LoadEquivalences.PointLoadToLineLoadLength : StartLocation.Distance(EndLocation);
+                return 0.5f * (BegMagnitude + EndMagnitude) * length;
+            }
+        }
+    }
+}

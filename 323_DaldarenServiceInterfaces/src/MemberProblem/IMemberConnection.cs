@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// A connection of a member problem to another entity, along the member (member-local x).
+    /// </summary>
+    public interface IMemberConnectionBase
+    {
+        MemberRole Role { get; }
+
+        bool Active { get; }
+
+        string ConnectingEntityName { get; }
+
+        Guid ConnectingEntityGuid { get; }
+
+        Guid SupporterGUID { get; }
+
+        FPoint GetBegPoint();
+
+        FPoint GetEndPoint();
+    }
+
+    /// <summary>
+    /// A connection to a supporting structural: its contact area, the supports it is combined
+    /// with, and the bearing it stands for.
+    /// </summary>
+    public interface IMemberConnection : IMemberConnectionBase
+    {
+        IStructural Supporter { get; }
+
+        float ConnectionArea { get; }
+
+        /// <summary>
+        /// The contact area of this support together with the supports combined with it.
+        /// </summary>
+        float CombinedArea { get; }
+
+        IEnumerable<IStructural> CombinedSupports { get; }
+
+        IBearing ActualConnection { get; }
+    }
+}

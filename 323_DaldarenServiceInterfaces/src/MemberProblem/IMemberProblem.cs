@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Daldaren.Engineering;
+using Daldaren.Geometry;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DisplayProperties.Truss;
+
+// The member problem: a member of the model as the analysis sees it, in member-local coordinates
+// (x along the member from its start, y up), with its loads, supports and the reactions the
+// analysis finds. Written from part 107's calls, with only the members it calls.
+namespace Daldaren.ServiceInterfaces
+{
+    public interface IMemberProblem
+    {
+        /// <summary>
+        /// The entity the problem is made for.
+        /// </summary>
+        IEntity Parent { get; }
+
+        Guid ParentID { get; }
+
+        string Label { get; }
+
+        string DesignTag { get; }
+
+        string CurrentLevelName { get; }
+
+        MemberProblemType TypeOfMember { get; }
+
+        int Ply { get; }
+
+        float CutLength { get; }
+
+        /// <summary>
+        /// The member's outline in member-local coordinates, bottom corners first.
+        /// </summary>
+        Polygon4 Center2DPoly { get; }
+
+        /// <summary>
+        /// The world point of the member-local origin, and the angle (about Z) of the member axis.
+        /// </summary>
+        Point3D ConversionPoint { get; }
+
+        float ConversionAngle { get; }
+
+        /// <summary>
+        /// Whether the analyzer solves the member; otherwise its loads pass straight to its
+        /// supports.
+        /// </summary>
+        bool IsAnalyzerMember { get; }
+
+        bool IsSetForDesign { get; }
+
+        ProblemStatus Status { get; }
+
+        void SetStatus(ProblemStatus status);
+
+        IEnumerable<IDistLoad> GetLoads();
+
+        void AddLoad(IDistLoad load);
+
+        void ClearLoadsByOriginType(LoadOrigin origin);
+
+        IMemberConnectionBase[] GetSupports();
+
+        ContactSurfaceCollection GetCutContactSurfaces();
+
+        /// <summary>
+        /// The nodes the analysis supports the member at; supports close together come back
+        /// combined, and those are listed in combinedNodes.
+        /// </summary>
+        ISupportNode[] DetermineAnalysisNodes(bool outputToTrace, out ArrayList combinedNodes, float maximumAllowableSmoothableLoad);
+
+        void UpdateAnalysisNodeToSupportLocation(ISupportNode[] nodes);
+
+        IMemberConnection GetMemberConnectionBySupportNode(ISupportNode node);
+
+        void ClearAnalysisReactions();
+
+        void AddAnalysisReaction(float x, float y, float value, LoadCaseComponent loadType, string supporterName, Guid supporterGuid);
+
+        void AddAnalysisReaction(float x, float y, float value, LoadCaseComponent loadType, string supporterName, Guid supporterGuid, short bearingID);
+
+        void AddAnalysisReaction(float startX, float startY, float startValue, float endX, float endY, float endValue, LoadCaseComponent loadType, string supporterName, Guid supporterGuid);
+
+        void AddAnalysisReaction(float startX, float startY, float startValue, float endX, float endY, float endValue, LoadCaseComponent loadType, string supporterName, Guid supporterGuid, short bearingID);
+    }
+
+    /// <summary>
+    /// The member problem of a truss.
+    /// </summary>
+    public interface IMemberProblemTruss : IMemberProblem
+    {
+        ITrussDesignData TrussDesignData { get; }
+
+        /// <summary>
+        /// The truss's offset from its profile's origin.
+        /// </summary>
+        FPoint MessyOffset { get; }
+
+        /// <summary>
+        /// The top chord's profile, extended to the truss's ends.
+        /// </summary>
+        FPoint[] ExtendedTCProfile { get; }
+    }
+
+    /// <summary>
+    /// The member problem of a truss made by the program's roof framing: its stored design
+    /// reactions and its profile for the analyzer.
+    /// </summary>
+    public interface IMemberProblemTrussEx : IMemberProblemTruss
+    {
+        TrussBuildType BuildType { get; }
+
+        TrussDesignStates TrussDesignState { get; }
+
+        IDesignReaction[] DesignReactions { get; }
+
+        List<string> GetOFSAnalyzerProfile(bool outputToTrace);
+    }
+
+    /// <summary>
+    /// The member problem of a wall.
+    /// </summary>
+    public interface IMemberProblemWall : IMemberProblem
+    {
+    }
+
+    /// <summary>
+    /// The member problem of a solid member lying flat (a beam, a joist).
+    /// </summary>
+    public interface IMemberProblemHorizontalSolid : IMemberProblem
+    {
+        /// <summary>
+        /// Whether supports carry the member along its whole length.
+        /// </summary>
+        bool MemberFullySupported();
+    }
+
+    /// <summary>
+    /// An entity that holds the member problem of a truss.
+    /// </summary>
+    public interface IExposesMemberProblemTruss
+    {
+    }
+}

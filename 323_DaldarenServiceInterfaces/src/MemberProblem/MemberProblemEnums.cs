@@ -1,0 +1,107 @@
+// The kinds and states of a member problem (a member as the analysis sees it), written from part
+// 107's calls: only the members it reads.
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// The kind of member a member problem is, which sets how it is analysed.
+    /// </summary>
+    public enum MemberProblemType
+    {
+        FloorJoist,
+        FloorJoistTop,
+        FloorJoistBottom,
+        FloorJoistCantilever,
+        FloorJoistCantileverTop,
+        FloorJoistCantileverBottom,
+        FloorRsSeat,
+        RoofJack,
+        RoofBlock,
+        RoofBlocking,
+        RoofRidgeHanger,
+        RoofRsTie,
+        RoofRsCantileverTie,
+        RigidFrameEnd,
+        RigidFrameMid,
+        CrossOverUnsupported,
+    }
+
+    /// <summary>
+    /// Whether a member problem's analysis came to a result.
+    /// </summary>
+    public enum ProblemStatus
+    {
+        NotSolved,
+        Solved,
+    }
+
+    /// <summary>
+    /// The side a member takes in one of its connections: it is carried (supported) or carries.
+    /// </summary>
+    public enum MemberRole
+    {
+        Supported,
+        Supporting,
+    }
+
+    /// <summary>
+    /// Where a load on a member problem came from.
+    /// </summary>
+    public enum LoadOrigin
+    {
+        Dead,
+        Snow,
+        Bearing,
+        Other,
+    }
+
+    /// <summary>
+    /// The chord of a member a load sits on.
+    /// </summary>
+    public enum ChordTypes
+    {
+        top,
+        bottom,
+    }
+
+    /// <summary>
+    /// How a load acts: straight down, or square to the plane it lies on.
+    /// </summary>
+    public enum LoadDirection
+    {
+        Vertical,
+        Normal,
+    }
+
+    /// <summary>
+    /// The analysis a member is put through: the program's own analyzer (Daldaren), a design
+    /// engine's load distribution (Load), or the engine's design (Integrated) or validation
+    /// (Validate) with its loads.
+    /// </summary>
+    public enum AnalysisType
+    {
+        Daldaren,
+        Load,
+        Integrated,
+        Validate,
+    }
+
+    /// <summary>
+    /// The kind of bearing a support node was made from.
+    /// </summary>
+    public enum OriginalBearingType
+    {
+        None,
+        Parallel,
+        BuildTypeShortParallel,
+    }
+
+    /// <summary>
+    /// How a support holds the member in the analyzer: pinned, or free to roll along one axis.
+    /// </summary>
+    public enum BearingFixity
+    {
+        Pinned,
+        HorizontalRoller,
+        VerticalRoller,
+    }
+}

@@ -1,0 +1,141 @@
+using Daldaren.Geometry;
+
+// The truss profile entity as part 107 reads it: only the members it calls.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A truss of the model, whose design is kept up to date through its design data cache.
+    /// </summary>
+    public interface ITrussProfile
+    {
+        ITrussDesignDataCache DesignDataCache { get; }
+
+        /// <summary>
+        /// The truss's offset from its profile's origin.
+        /// </summary>
+        FPoint MessyOffset { get; }
+    }
+
+    /// <summary>
+    /// The notifications of design changes a truss collects during a command.
+    /// </summary>
+    public interface ITrussDesignDataCache
+    {
+        /// <summary>
+        /// Set while every update in the current command reaches the designs; null when reset.
+        /// </summary>
+        bool? AllUpdatesInCurrentCommand { get; set; }
+
+        /// <summary>
+        /// Asks for the design entities of the truss to be made again from its design.
+        /// </summary>
+        void AddResetDesignEntityNotification(ITrussProfile trussProfile);
+    }
+
+    /// <summary>
+    /// A bearing that carries a member for the analysis: the supporter, the supported member, the
+    /// connection it was made from and those combined with it.
+    /// </summary>
+    public partial interface IBearing
+    {
+        IStructural ISupporter { get; }
+
+        IStructural ISupported { get; }
+
+        IConnection Connection { get; }
+
+        System.Collections.Generic.IList<IConnection> CombinedConnections { get; }
+    }
+
+    /// <summary>
+    /// A bearing that can let its supporter release the member (its support release setting, as
+    /// the analyzer reads it: 0 or 1).
+    /// </summary>
+    public interface IParentBearing
+    {
+        int ConsiderSupportRelease { get; }
+    }
+
+    /// <summary>
+    /// A connection between a supported and a supporting structural.
+    /// </summary>
+    public interface IConnection
+    {
+        IStructural Supporter { get; }
+
+        ConnectionStatus Status { get; }
+
+        /// <summary>
+        /// The points where the two touch, in world coordinates.
+        /// </summary>
+        Point3DArray WorldIntersectionObject();
+    }
+
+    /// <summary>
+    /// An entity that carries a flange packer.
+    /// </summary>
+    public interface IContainFlangePacker
+    {
+    }
+
+    /// <summary>
+    /// A job's engineering setup.
+    /// </summary>
+    public interface IEngineeringSetup
+    {
+        /// <summary>
+        /// The design preferences (for instance the load smoothing limits).
+        /// </summary>
+        object DesignPreferences { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    /// <summary>
+    /// A truss of a roof.
+    /// </summary>
+    public interface IRoofTrussBase
+    {
+        /// <summary>
+        /// Whether the truss is a rafter rather than a framed truss.
+        /// </summary>
+        bool IsRoofRafter();
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Accessory
+{
+    /// <summary>
+    /// An entity that holds a roof's accessories (outlookers, blocking).
+    /// </summary>
+    public interface IRoofAccessoryContainerEntity
+    {
+        IRoofAccessoryContainerProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// The settings of a roof accessory container.
+    /// </summary>
+    public interface IRoofAccessoryContainerProperties
+    {
+        /// <summary>
+        /// Whether the container holds the blocking between outlookers.
+        /// </summary>
+        bool IsOutlookersBlocking { get; set; }
+    }
+}
+
+namespace Daldaren.Engineering.LoadSmoothing
+{
+    /// <summary>
+    /// The design preferences of load smoothing.
+    /// </summary>
+    public interface ILoadSmootherPreferences
+    {
+        /// <summary>
+        /// The largest load that may be smoothed into a line load.
+        /// </summary>
+        float MaxAllowableSmoothableLoad { get; }
+    }
+}

@@ -1,0 +1,29 @@
+// The truss design states and the truss build kinds that part 107 reads from a truss's member
+// problem: only the members it reads.
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// Where a truss's design stands.
+    /// </summary>
+    public enum TrussDesignStates
+    {
+        NotDesigned,
+        ErrorState,
+        /// <summary>
+        /// The truss waits for the analysis to hand it the reactions of its supports.
+        /// </summary>
+        ProvideDesignReactions,
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties.Truss
+{
+    /// <summary>
+    /// How the program built a truss.
+    /// </summary>
+    public enum TrussBuildType
+    {
+        Manual,
+        RoofFramingClosure,
+    }
+}
