@@ -1,0 +1,256 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Daldaren.Engineering;
+using Daldaren.Engineering.LoadSmoothing;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // Part 107: a member's analysis (OIAInterface.Analyze). The member problems are the entities'
+    // (not yet in the build), which the program hands to the analysis; the test's members keep
+    // their loads, supports and the reactions and status the analysis gives them.
+    public class MemberAnalysisTests
+    {
+        class Reaction
+        {
+            public float X, Value;
+            public LoadCaseComponent LoadType;
+            public string Supporter;
+        }
+
+        class Support : IMemberConnection
+        {
+            readonly float begin, end;
+
+            public Support(string name, float begin, float end, float area, bool active = true)
+            {
+                ConnectingEntityName = name;
+                this.begin = begin;
+                this.end = end;
+                ConnectionArea = area;
+                Active = active;
+            }
+
+            public MemberRole Role => MemberRole.Supported;
+            public bool Active { get; }
+            public string ConnectingEntityName { get; }
+            public Guid ConnectingEntityGuid { get; } = Guid.NewGuid();
+            public Guid SupporterGUID => ConnectingEntityGuid;
+            public FPoint GetBegPoint() => new FPoint(begin, 0);
+            public FPoint GetEndPoint() => new FPoint(end, 0);
+            public IStructural Supporter => null;
+            public float ConnectionArea { get; }
+            public float CombinedArea => ConnectionArea;
+            public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
+            public IBearing ActualConnection => null;
+        }
+
+        // A member 10 long and 1 deep, lying along x.
+        class Member : IMemberProblem
+        {
+            public readonly List<IDistLoad> Loads = new List<IDistLoad>();
+            public readonly List<Support> Supports = new List<Support>();
+            public readonly List<Reaction> Reactions = new List<Reaction>();
+
+            public IEntity Parent => null;
+            public Guid ParentID { get; } = Guid.NewGuid();
+            public string Label => "J 1";
+            public string DesignTag => string.Empty;
+            public string CurrentLevelName => null;
+            public MemberProblemType TypeOfMember => MemberProblemType.FloorJoist;
+            public int Ply => 1;
+            public float CutLength => 10;
+            public Polygon4 Center2DPoly => new Polygon4(0, 0, 10, 0, 10, 1, 0, 1);
+            public Point3D ConversionPoint => new Point3D(0, 0, 0);
+            public float ConversionAngle => 0;
+            public bool IsAnalyzerMember { get; set; } = true;
+            public bool IsSetForDesign => false;
+            public ProblemStatus Status { get; private set; }
+            public void SetStatus(ProblemStatus status) => Status = status;
+            public IEnumerable<IDistLoad> GetLoads() => Loads.ToList();
+            public void AddLoad(IDistLoad load) => Loads.Add(load);
+            public void ClearLoadsByOriginType(LoadOrigin origin) => Loads.RemoveAll(l => ((DistLoad)l).Origin == origin);
+            public IMemberConnectionBase[] GetSupports() => Supports.ToArray();
+            public ContactSurfaceCollection GetCutContactSurfaces() => new ContactSurfaceCollection();
+
+            public ISupportNode[] DetermineAnalysisNodes(bool outputToTrace, out ArrayList combinedNodes, float maximumAllowableSmoothableLoad)
+            {
+                combinedNodes = new ArrayList();
+                return Supports.Where(s => s.Active).Select((s, i) => (ISupportNode)new SupportNode(s.ConnectingEntityName, s.SupporterGUID, i, s.GetBegPoint().X, 0, s.GetEndPoint().X, 0)).ToArray();
+            }
+
+            public void UpdateAnalysisNodeToSupportLocation(ISupportNode[] nodes) { }
+            public IMemberConnection GetMemberConnectionBySupportNode(ISupportNode node) => Supports[node.IndexOfSupport];
+            public void ClearAnalysisReactions() => Reactions.Clear();
+
+            public void AddAnalysisReaction(float x, float y, float value, LoadCaseComponent loadType, string supporterName, Guid supporterGuid)
+                => Reactions.Add(new Reaction { X = x, Value = value, LoadType = loadType, Supporter = supporterName });
+
+            public void AddAnalysisReaction(float x, float y, float value, LoadCaseComponent loadType, string supporterName, Guid supporterGuid, short bearingID)
+                => AddAnalysisReaction(x, y, value, loadType, supporterName, supporterGuid);
+
+            public void AddAnalysisReaction(float startX, float startY, float startValue, float endX, float endY, float endValue, LoadCaseComponent loadType, string supporterName, Guid supporterGuid)
+                => AddAnalysisReaction(startX, startY, 0.5f * (startValue + endValue) * (endX - startX), loadType, supporterName, supporterGuid);
+
+            public void AddAnalysisReaction(float startX, float startY, float startValue, float endX, float endY, float endValue, LoadCaseComponent loadType, string supporterName, Guid supporterGuid, short bearingID)
+                => AddAnalysisReaction(startX, startY, startValue, endX, endY, endValue, loadType, supporterName, supporterGuid);
+        }
+
+        class SolidMember : Member, IMemberProblemHorizontalSolid
+        {
+            public bool MemberFullySupported() => true;
+        }
+
+        class WallMember : Member, IMemberProblemWall
+        {
+        }
+
+        class Behavior : IAnalysisBehavior
+        {
+            public AnalysisType TrussMethod => AnalysisType.Daldaren;
+            public AnalysisType WallMethod => AnalysisType.Integrated;
+            public bool LimitDesignToSelectionSet => false;
+            public ICollection<IEntity> DesignSelectionSet => new List<IEntity>();
+        }
+
+        class Preferences : ILoadSmootherPreferences
+        {
+            public float MaxAllowableSmoothableLoad => 1000;
+        }
+
+        class Setup : IEngineeringSetup
+        {
+            public object DesignPreferences => new Preferences();
+        }
+
+        // The job portal and its job, as the program hands them in: the engineering setup and the
+        // job's entities (none).
+        sealed class Portal<T> : RealProxy
+        {
+            readonly Dictionary<string, object> values;
+            Portal(Dictionary<string, object> values) : base(typeof(T)) { this.values = values; }
+
+            public static T Of(Dictionary<string, object> values) => (T)new Portal<T>(values).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                string name = ((MethodInfo)call.MethodBase).Name.Replace("get_", "");
+                return new ReturnMessage(values[name], null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        static IJobPortalEx JobPortal()
+        {
+            IJob job = Portal<IJob>.Of(new Dictionary<string, object> { ["EngineeringSetup"] = new Setup(), ["Entities"] = new EntityCollection() });
+            return Portal<IJobPortalEx>.Of(new Dictionary<string, object> { ["Job"] = job });
+        }
+
+        static DistLoad Load(float begin, float end, float startX, float endX, LoadOrigin origin = LoadOrigin.Dead)
+            => new DistLoad(begin, end, new Point3D(startX, 0, 1), new Point3D(endX, 0, 1), LoadCaseComponent.Dead, origin);
+
+        static Member Joist(LoadOrigin origin)
+        {
+            var member = new Member();
+            member.Supports.Add(new Support("W1", 0, 0.5f, 1));
+            member.Supports.Add(new Support("W2", 9.5f, 10, 1));
+            member.Loads.Add(Load(40, 40, 0, 10, origin));
+            return member;
+        }
+
+        [Fact]
+        public void AnalyzingAMemberStopsAtTheOutsideAnalyzer()
+        {
+            Member member = Joist(LoadOrigin.Other);
+            string folder = Daldaren.Utilities.TraceFileHelper.GetTraceFilePath;
+            string profileFile = System.IO.Path.Combine(folder, "OIA_ABEND_J1-Profile.log"), loadingFile = System.IO.Path.Combine(folder, "OIA_ABEND_J1-Loading.log");
+            System.IO.File.Delete(profileFile);
+
+            bool solved = new OIAInterface().Analyze(member, JobPortal(), new Behavior(), true, out AnalysisType executed);
+
+            // The analyzer stand-in refuses the job: the profile and loading sent to it are kept
+            // as the abend's trace, and the member gets no reactions and is not solved.
+            string[] profile = System.IO.File.ReadAllLines(profileFile), loading = System.IO.File.ReadAllLines(loadingFile);
+            Assert.Equal("FL J1 MASTER J1", profile[2]);
+            Assert.Equal("2 0 10 0 ", profile[4]);
+            Assert.Contains(loading, l => l.StartsWith("0 0 0 0 0 "));
+            Assert.False(solved);
+            Assert.Equal(AnalysisType.Daldaren, executed);
+            Assert.Equal(ProblemStatus.NotSolved, member.Status);
+            Assert.Empty(member.Reactions);
+        }
+
+        [Fact]
+        public void AFloorJoistsDeadOriginLoadsAreNotSentToTheAnalyzer()
+        {
+            Member member = Joist(LoadOrigin.Dead);
+
+            // With nothing to send, the joist counts as solved, with no reactions.
+            Assert.True(new OIAInterface().Analyze(member, JobPortal(), new Behavior(), false, out _));
+            Assert.Equal(ProblemStatus.Solved, member.Status);
+            Assert.Empty(member.Reactions);
+        }
+
+        [Fact]
+        public void AMemberOutsideTheAnalyzerSharesItsLoadsByConnectionArea()
+        {
+            var member = new Member { IsAnalyzerMember = false };
+            member.Supports.Add(new Support("W1", 0, 1, 2));
+            member.Supports.Add(new Support("W2", 9, 10, 1));
+            member.Supports.Add(new Support("Off", 4, 5, 5, active: false));
+            member.Loads.Add(Load(100, 200, 0, 2));
+
+            Assert.True(new OIAInterface().Analyze(member, null, new Behavior(), false, out _));
+
+            // The total, 300, goes two thirds and one third by area; the inactive support takes none.
+            Assert.Equal(ProblemStatus.Solved, member.Status);
+            Assert.Equal(new[] { "W1", "W2" }, member.Reactions.Select(r => r.Supporter));
+            Assert.Equal(200, member.Reactions[0].Value, 3);
+            Assert.Equal(100, member.Reactions[1].Value, 3);
+            Assert.Equal(0.5f, member.Reactions[0].X);
+            Assert.All(member.Reactions, r => Assert.Equal(LoadCaseComponent.Dead, r.LoadType));
+        }
+
+        [Fact]
+        public void AFullySupportedSolidPassesAPointLoadInAGapToTheSupportsEitherSide()
+        {
+            var member = new SolidMember();
+            member.Supports.Add(new Support("W1", 0, 2, 1));
+            member.Supports.Add(new Support("W2", 7, 10, 1));
+            DistLoad load = Load(50, 50, 6, 6);
+            member.Loads.Add(load);
+
+            Assert.True(new OIAInterface().Analyze(member, null, new Behavior(), false, out _));
+
+            // The load at 6 lies between the supports' edges at 2 and 7: the nearer side takes
+            // four fifths, at the supports' edges.
+            Assert.Equal(ProblemStatus.Solved, member.Status);
+            Assert.Equal(2, member.Reactions.Count);
+            Reaction near = member.Reactions.Single(r => r.Supporter == "W2"), far = member.Reactions.Single(r => r.Supporter == "W1");
+            Assert.Equal(7, near.X);
+            Assert.Equal(2, far.X);
+            Assert.Equal(load.PointLoadValue, near.Value + far.Value, 3);
+            Assert.Equal(0.25f, far.Value / near.Value, 3);
+        }
+
+        [Fact]
+        public void AWallWithoutTheWallDesignEngineIsNotSolved()
+        {
+            var member = new WallMember();
+            member.Supports.Add(new Support("F1", 0, 10, 1));
+            member.Loads.Add(Load(40, 40, 0, 10));
+
+            Assert.False(new OIAInterface().Analyze(member, null, new Behavior(), false, out _));
+
+            Assert.Equal(ProblemStatus.NotSolved, member.Status);
+            Assert.Empty(member.Reactions);
+        }
+    }
+}
