@@ -11,7 +11,7 @@ namespace LormeNix.Foundation.UI.Controls
 	/// A text box that records its bound value on focus entry and exit, so that a change can be
 	/// detected when focus leaves.
 	/// </summary>
-	public class AlmedexTextBox : TextBox, IAlmedexTextControl
+	public partial class AlmedexTextBox : TextBox, IAlmedexTextControl
 	{
 		public object[] OldBindingValues
 		{

@@ -106,7 +106,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 
-    public class TextBox : System.Windows.Controls.TextBox
+    public partial class TextBox : System.Windows.Controls.TextBox
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(TextBox));
