@@ -31,7 +31,7 @@ namespace LormeNix.Admin.UI.Configuration
         /// DataContext; re-assigning the same instance is skipped to avoid needlessly rebinding the
         /// whole tab.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public NumberingSystemListViewModel ViewModel
         {
             get { return (NumberingSystemListViewModel)this.DataContext; }

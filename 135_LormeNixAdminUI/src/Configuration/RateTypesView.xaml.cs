@@ -3,7 +3,7 @@ namespace LormeNix.Admin.UI.Configuration
     using LormeNix.Foundation.UI.Attributes;
     using System.Windows;
     using System.Windows.Controls;
-    using Unity.Attributes;
+    using Unity;
 
     /// <summary>
     /// Interaction logic for RateTypesView.xaml

@@ -6,7 +6,7 @@ namespace LormeNix.Admin.UI.Configuration
 
 	using LormeNix.Foundation.UI.Attributes;
 
-	using Unity.Attributes;
+	using Unity;
 
 	[FusionInjection("SalesDeliveryArea")]
 	public partial class SalesDeliveryAreasListView : TabItem

@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.Dialogs
         /// Unity sets this property after the constructor, so the data context arrives only after
         /// InitializeComponent has run.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public AvailableRateGroupsViewModel ViewModel
         {
             get

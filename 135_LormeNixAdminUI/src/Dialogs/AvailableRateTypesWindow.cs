@@ -18,7 +18,7 @@ namespace LormeNix.Admin.UI.Dialogs
         /// <summary>
         /// Unity injects this after construction; until then the window has no data context.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public AvailableRateTypesViewModel ViewModel
         {
             get

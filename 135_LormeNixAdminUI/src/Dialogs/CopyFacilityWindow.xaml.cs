@@ -18,7 +18,7 @@ namespace LormeNix.Admin.UI.Dialogs
 		/// <summary>
 		/// Gets or sets the ViewModel.
 		/// </summary>
-		[Unity.Attributes.Dependency]
+		[Unity.Dependency]
 		public CopyFacilityViewModel ViewModel
 		{
 			get { return (CopyFacilityViewModel)DataContext; }

@@ -1,7 +1,7 @@
 namespace LormeNix.Admin.UI.Dialogs
 {
 	using System.Windows;
-	using Unity.Attributes;
+	using Unity;
 
 	/// <summary>
 	/// Interaction logic for RateGroupWindow.xaml

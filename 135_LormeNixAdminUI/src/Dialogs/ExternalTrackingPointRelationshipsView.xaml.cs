@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.Dialogs
 		/// <summary>
 		/// Gets or sets the ExternalTrackingPointRelationshipsViewModel.
 		/// </summary>
-		[Unity.Attributes.Dependency]
+		[Unity.Dependency]
 		public ExternalTrackingPointRelationshipsViewModel ViewModel
 		{
 			get { return (ExternalTrackingPointRelationshipsViewModel)DataContext; }

@@ -15,7 +15,7 @@ namespace LormeNix.Admin.UI.Dialogs
         /// <summary>
         /// Unity injects this after construction; the view model then becomes the DataContext.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public NonWindowADUsersViewModel ViewModel
         {
             set

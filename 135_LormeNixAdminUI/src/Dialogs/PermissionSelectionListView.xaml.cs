@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.Dialogs
         /// <summary>
         /// Gets or sets the VM through the data context
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public PermissionSelectionListViewModel ViewModel
         {
             get

@@ -22,7 +22,7 @@ namespace LormeNix.Admin.UI.Dialogs
       /// <summary>
       /// Gets or sets the ViewModel for this window
       /// </summary>
-      [Dependency]
+      [Unity.Dependency]
       public RoleSelectionListViewModel ViewModel
       {
          get

@@ -4,7 +4,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 	using System.Windows.Controls;
 
 	using LormeNix.Foundation.UI.Attributes;
-	using Unity.Attributes;
+	using Unity;
 
 	/// <summary>
 	/// Interaction logic for ComponentRateTypesView.xaml

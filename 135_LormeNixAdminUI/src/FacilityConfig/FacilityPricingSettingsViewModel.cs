@@ -28,6 +28,7 @@ using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Common.BusinessEntities.FeatureSuppression;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Admin.UI.FacilityConfig
 {

@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Admin.UI.Services
 {

@@ -25,6 +25,7 @@ using LormeNix.Materials.ModelAccess;
 using Unity;
 using Unity.Resolution;
 using Privilege = LormeNix.Infrastructure.Entity.Privilege;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Admin.UI.Services
 {

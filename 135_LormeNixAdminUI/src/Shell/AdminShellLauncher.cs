@@ -1,6 +1,5 @@
 using System.Windows.Threading;
 
-using LormeNix.Admin.UI.Foundation; 
 using LormeNix.Administration.Resources; 
 using LormeNix.Admin.UI.Security;
 using LormeNix.Common.UI.Services; 

@@ -1,7 +1,7 @@
 namespace LormeNix.Admin.UI.Dialogs.Costing
 {
   using System.Windows;
-  using Unity.Attributes;
+  using Unity;
 
   using LormeNix.Foundation.UI;
   #region Documentation

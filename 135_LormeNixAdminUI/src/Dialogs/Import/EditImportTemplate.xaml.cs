@@ -54,7 +54,7 @@ namespace LormeNix.Admin.UI.Dialogs.Import
 		#region Properties
 
 		/// <inheritdoc/>
-		[Unity.Attributes.Dependency]
+		[Unity.Dependency]
 		public EditImportTemplateViewModel ViewModel
 		{
 			get { return this.DataContext as EditImportTemplateViewModel; }

@@ -16,7 +16,7 @@ namespace LormeNix.Admin.UI.Dialogs.Numbering
         /// <summary>
         /// Unity fills this after construction; DataContext is the only backing store.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public NumberingSystemWindowViewModel ViewModel
         {
             get => (NumberingSystemWindowViewModel)DataContext;

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Admin.UI.Shared;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
@@ -25,6 +24,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Products
 {

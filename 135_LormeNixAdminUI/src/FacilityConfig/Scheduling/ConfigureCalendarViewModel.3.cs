@@ -7,7 +7,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
   using System.Linq;
   using System.Windows.Input;
 
-  using LormeNix.Admin.Common.FeatureSuppression;
   using LormeNix.Admin.SortUtilities;
   using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
   using LormeNix.Administration.BusinessEntities.CalendarScheduler;

@@ -1,7 +1,5 @@
 using DevExpress.Xpf.Grid;
 using LormeNix.Admin.UI.ChangeSchedulingUnitType;
-using LormeNix.Admin.UI.Common;
-using LormeNix.Admin.UI.Common.Tracking;
 using LormeNix.Administration.BusinessEntities.Estimating;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;

@@ -2,7 +2,6 @@
 
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using DevExpress.Xpf.Grid;
-using LormeNix.Admin.UI.Common.ResourceHelpers;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Administration.BusinessManagers.AdministrationData;
 using LormeNix.Administration.Resources;

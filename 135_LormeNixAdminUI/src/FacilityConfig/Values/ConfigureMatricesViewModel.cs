@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
-using DevExpress.Mvvm;
+using AsyncCommand = DevExpress.Mvvm.AsyncCommand;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Calculations;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
@@ -29,6 +29,7 @@ using LormeNix.Infrastructure.UI.Interfaces;
 using LormeNix.Infrastructure.UI.Services;
 using Prism.Commands;
 using System.IO;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Values
 {

@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         /// <summary>
         /// Unity fills this property after construction, so DataContext is null until injection.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ConstantsListViewModel ViewModel
         {
             // The cast throws if DataContext holds another type.

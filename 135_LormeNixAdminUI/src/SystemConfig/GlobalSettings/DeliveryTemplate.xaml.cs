@@ -20,7 +20,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
         /// Unity sets this property after construction; the view model becomes the DataContext, so
         /// all XAML bindings on this tab resolve against it.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public DeliveryTemplateViewModel ViewModel
         {
             get
