@@ -21,8 +21,6 @@ namespace LormeNix.Admin.UI.Panels { internal static class ImportedNamespace { }
 namespace LormeNix.Admin.UI.Panels.OrganizationStructure { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.Services.Adapters { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.Shared.Attachments.NativeFileOperationMethods { internal static class ImportedNamespace { } }
-namespace LormeNix.Admin.UI.Shared.AuditConfigurationTree { internal static class ImportedNamespace { } }
-namespace LormeNix.Admin.UI.Shared.OverviewUC { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.StartPage { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.SystemConfig.CustomerData { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.SystemConfig.DataTransfer { internal static class ImportedNamespace { } }
@@ -60,17 +58,14 @@ namespace LormeNix.Administration.BusinessManagers.DataManagementTools { interna
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Dock { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Scheduling { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.Invoices { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.JobNameConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.MaterialsAndLabor { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Modules { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Modules.Scheduling { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.OperationCostsManagement { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.ProductServices { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Scheduling { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.StandardItemLists { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.TrackingPoints { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Validation { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Violations { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.WorkStations { internal static class ImportedNamespace { } }
@@ -195,7 +190,6 @@ namespace LormeNix.Production { internal static class ImportedNamespace { } }
 namespace LormeNix.Production.Interfaces { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared { internal static class ImportedNamespace { } }
-namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Trips { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.ReportEngine.Query { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery { internal static class ImportedNamespace { } }

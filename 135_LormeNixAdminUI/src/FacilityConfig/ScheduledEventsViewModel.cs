@@ -20,7 +20,7 @@ using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.BusinessManagers.UserDefinedFields;
 using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Common.UI.ViewModel;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Validation;

@@ -99,6 +99,7 @@ namespace LormeNix.Admin.UI.Security
 
         bool IUserAccountDetailView.IsEnabled
         {
+            get { return IsEnabled; }
             set
             {
                 IsEnabled = value;

@@ -34,6 +34,8 @@ using System.Windows.Input;
 
 namespace LormeNix.Admin.UI.SystemConfig
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     public class MethodsViewModel
         : DeletableBaseViewModel,
         IAdminLockable

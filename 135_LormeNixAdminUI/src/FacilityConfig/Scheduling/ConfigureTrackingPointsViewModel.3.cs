@@ -30,7 +30,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 {
     public sealed partial class ConfigureTrackingPointsViewModel : AsyncSavableBaseViewModel, ISyncOnDemand, IAdminLockable, IViewAware<IConfigureTrackingPoints>, IViewModel
     {
-        private bool _isDefinitionGridTransparent;
         public bool IsDefinitionGridTransparent
         {
             get
@@ -43,7 +42,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private ITrackingDefinition _selectedDefinition;
         public ITrackingDefinition SelectedDefinition
         {
             get => _selectedDefinition;
@@ -122,7 +120,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
         public Dictionary<Guid, bool?> TrackingPointActiveStateDictionary => _trackingPointActiveStateDictionary;
 
-        private bool _isNameTextBoxFocused;
         public bool IsNameTextBoxFocused
         {
             get
@@ -146,7 +143,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
         public ObservableCollection<TrackingPointDefinitionGroup> TrackingPointGroups => _trackingPointGroups;
 
-        private TrackingPointDefinition _selectedTrackingPointDefinition;
         public TrackingPointDefinition SelectedTrackingPointDefinition
         {
             get => _selectedTrackingPointDefinition;
@@ -231,7 +227,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private TrackingPointFacility _selectedTrackingPointFacility;
         public TrackingPointFacility SelectedTrackingPointFacility
         {
             get => _selectedTrackingPointFacility;
@@ -259,7 +254,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private BusinessObjectType _selectedBusinessObject;
         public BusinessObjectType SelectedBusinessObject
         {
             get => _selectedBusinessObject;
@@ -290,7 +284,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
         public IEnumerable<ProductionCustomTrackingOptions> ProductionCustomTrackingOptionsList => _productionCustomTrackingOptionsList;
 
-        private int _selectedTabIndex;
         public int SelectedTabIndex
         {
             get
@@ -308,7 +301,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private int _advancedRulesIndex;
         public int AdvancedRulesIndex
         {
             get
@@ -351,7 +343,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
         public ObservableCollection<TrackingPointDefinition> TrackingPoints => _trackingPoints;
 
-        private BusinessObjectType? _selectedLevel;
         public BusinessObjectType? SelectedLevel
         {
             get
@@ -369,7 +360,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        TrackingPointDefinitionGroup _selectedGroup;
         public TrackingPointDefinitionGroup SelectedGroup
         {
             get => _selectedGroup;
@@ -382,7 +372,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        TrackingPointDefinitionGroup _selectedSubGroup;
         public TrackingPointDefinitionGroup SelectedSubGroup
         {
             get => _selectedSubGroup;
@@ -397,7 +386,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        TrackingPointDefinition _selectedRelationshipTrackingPoint;
         public TrackingPointDefinition SelectedRelationshipTrackingPoint
         {
             get => _selectedRelationshipTrackingPoint;
@@ -407,7 +395,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         public IEnumerable<TransactionStatus> TransactionStatuses => _transactionStatuses;
         public IEnumerable<ApplicationSelectionListCategory> ApplicationSelectionListCategories => _applicationSelectionListCategories;
 
-        IEnumerable<ApplicationSelectionListItem> _selectionListItems;
         public IEnumerable<ApplicationSelectionListItem> SelectionListItems
         {
             get
@@ -475,21 +462,18 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        ParentCompleteType _parentCompleteType;
         public ParentCompleteType ParentCompleteType
         {
             get => _parentCompleteType;
             set => Set(ref _parentCompleteType, value, nameof(ParentCompleteType));
         }
 
-        ParentDateType _parentDateType;
         public ParentDateType ParentDateType
         {
             get => _parentDateType;
             set => Set(ref _parentDateType, value, nameof(ParentDateType));
         }
 
-        AddChildToCompleteParentType _addChildToCompleteParentType;
         public AddChildToCompleteParentType AddChildToCompleteParentType
         {
             get => _addChildToCompleteParentType;
@@ -528,7 +512,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private bool _isAdvancedRulesFacilitySpecific;
         public bool IsAdvancedRulesFacilitySpecific
         {
             get
@@ -559,7 +542,6 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        private bool _isSetInitialValueChecked;
         public bool IsSetInitialValueChecked
         {
             get
@@ -605,14 +587,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             }
         }
 
-        bool _hasMultipleChildren;
         public bool HasMultipleChildren
         {
             get => _hasMultipleChildren;
             set => Set(ref _hasMultipleChildren, value, nameof(HasMultipleChildren));
         }
 
-        byte _numberOfOptimizedTrackingPoints;
         public byte NumberOfOptimizedTrackingPoints
         {
             get => _numberOfOptimizedTrackingPoints;
@@ -656,13 +636,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         public ICommand AddTrackingPointRelationshipCommand => _addTrackingPointRelationshipCommand;
         public ICommand OptimizeCheckedCommand { get; }
 
-        private ObservableCollection<EnumDisplayTextPair> _itemLevelDWMappings;
         public ObservableCollection<EnumDisplayTextPair> ItemLevelDWMappings => _itemLevelDWMappings;
 
-        private ObservableCollection<EnumDisplayTextPair> _structureLevelDWMappings;
         public ObservableCollection<EnumDisplayTextPair> StructureLevelDWMappings => _structureLevelDWMappings;
 
-        private List<string> _selectedDWMappings;
         public List<string> SelectedDWMappings => _selectedDWMappings;
 
     }
