@@ -10,7 +10,7 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     /// The manager controller of work-day schedules: a schedule's id by its name, the top
     /// (default) schedule's id and a facility's days off in a year.
     /// </summary>
-    public class WorkDayScheduleManagerBC : RootEntityManagerBC<WorkDaySchedule, WorkDayScheduleManagerBC>
+    public partial class WorkDayScheduleManagerBC : RootEntityManagerBC<WorkDaySchedule, WorkDayScheduleManagerBC>
     {
         private WorkDayScheduleDAC WorkDayScheduleDAC => (WorkDayScheduleDAC)DAC;
 
