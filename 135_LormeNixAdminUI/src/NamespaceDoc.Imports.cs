@@ -64,7 +64,6 @@ namespace LormeNix.Administration.BusinessManagers.Modules { internal static cla
 namespace LormeNix.Administration.BusinessManagers.Modules.Scheduling { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.OperationCostsManagement { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.ProductServices { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.Scheduling { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.StandardItemLists { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Validation { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Violations { internal static class ImportedNamespace { } }
