@@ -67,7 +67,6 @@ namespace LormeNix.Administration.BusinessManagers.ProductServices { internal st
 namespace LormeNix.Administration.BusinessManagers.StandardItemLists { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Validation { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Violations { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.WorkStations { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.ConfigurationBlockReferences { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.ConfigurationBlocks { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.ConfigurationBlocks.Elements { internal static class ImportedNamespace { } }
