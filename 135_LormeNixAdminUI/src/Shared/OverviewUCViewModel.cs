@@ -6,7 +6,7 @@ using System.Windows.Media;
 using Drawing = System.Drawing;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
-using IAdminController = Administration.Controller.IAdminController;
+using IAdminController = LormeNix.Admin.UI.IAdminController;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Fusion.Model;
 using LormeNix.Foundation.UI.Events;
