@@ -17,6 +17,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using System;
 using LormeNix.Foundation.UI.Utility.ComponentModel;
+using LormeNix.Foundation.UI.Interfaces;
 
 namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 {
