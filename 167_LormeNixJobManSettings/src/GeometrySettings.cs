@@ -11,7 +11,7 @@ namespace LormeNix.JobManSettings
     /// never shares its nested objects with the caller.
     /// </summary>
     [Serializable]
-    public class GeometrySettings : ISettingsPluginProperties, ICloneable
+    public class GeometrySettings : ISettingsPluginProperties, IPersistedProperties, ICloneable
     {
         /// <summary>
         /// Every argument is null here, so each member is freshly default-constructed.

@@ -10,7 +10,7 @@ namespace LormeNix.JobManSettings
 	/// belong in any other set of variables.
 	/// </summary>
 	[Serializable]
-	public class Misc : ISerializable, ISettingsPluginProperties, ICloneable, IDeserializationCallback
+	public class Misc : ISerializable, ISettingsPluginProperties, IPersistedProperties, ICloneable, IDeserializationCallback
 	{
 		private bool _suppressLumberSubstitutionDialog;
 

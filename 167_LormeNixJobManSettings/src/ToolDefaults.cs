@@ -10,7 +10,7 @@ namespace LormeNix.JobManSettings
     /// Summary description for ToolDefaults.
     /// </summary>
     [Serializable]
-    public class ToolDefaults : ISettingsPluginProperties, ISerializable
+    public class ToolDefaults : ISettingsPluginProperties, IPersistedProperties, ISerializable
     {
         #region VARIABLE DECLARATIONS
 	    	/// <summary>

@@ -45,5 +45,7 @@ namespace LormeNix.Defaults
 		NBCC2025,
 		// Read by the truss defaults (part 276) under these names.
 		NDS_05,
+		// Read by part 077's job defaults.
+		IBC20022,
 	}
 }

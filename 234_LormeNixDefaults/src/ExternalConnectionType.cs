@@ -18,5 +18,8 @@ namespace LormeNix.Defaults
         Multi,
         TopChordConnection,
         BottomChordConnection,
+        // Read by part 077's job defaults.
+        TrussToTruss,
+        TrussToWall,
 	}
 }

@@ -11,7 +11,9 @@ namespace LormeNix.Loading
     public enum SupportingGirderInfoType
     {
         Library,
-        User
+        User,
+        // Read by part 077's job manager.
+        DistributedToGirder
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using LormeNix.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BusinessOrganizationConfiguration = LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
 
 namespace LormeNix.Engineering.FacilityManager
 {

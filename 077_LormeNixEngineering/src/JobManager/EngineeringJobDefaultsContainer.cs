@@ -75,7 +75,7 @@ namespace LormeNix.Engineering.JobManager
 			_professionalOptionsRoof = jobsSettingsContainer.GetSettings<DispProps.DisplayProfessionalOptionsRoof>().EntityData;
 			_professionalOptionsFloor = jobsSettingsContainer.GetSettings<DispProps.DisplayProfessionalOptionsFloor>().EntityData;
 
-			var tempRadioButtonSettings = ((jobsSettingsContainer.GetSettings<DisplayBuildingCodeJobSettings>().GetBaseProperties())) as BuildingCodeJobSettings;
+			var tempRadioButtonSettings = ((jobsSettingsContainer.GetSettings<DisplayBuildingCodeJobSettings>().GetBaseProperties())) as BuildingCode.BuildingCodeJobSettings;
 			var designPrefSettings = jobsSettingsContainer.GetSettings<BuildingCode.DisplayDesignPreferenceSettings>();
 			// The building code is built from the job's code selection plus the design preference
 			// dead load and method. The selection is cast to BuildingCodeJobSettings and
@@ -250,7 +250,7 @@ namespace LormeNix.Engineering.JobManager
 			{
 				// The cast result is used without a null check, so the properties must carry
 				// BuildingCodeJobSettings.
-				var tempRadioButtonSettings = ((DisplayBuildingCodeJobSettings)properties).GetBaseProperties() as BuildingCodeJobSettings;
+				var tempRadioButtonSettings = ((DisplayBuildingCodeJobSettings)properties).GetBaseProperties() as BuildingCode.BuildingCodeJobSettings;
 				// The building code object is rebuilt from the new code selection. The projected
 				// dead load and load distribution method are carried over from the previous
 				// object, so design preference edits made earlier are not lost.

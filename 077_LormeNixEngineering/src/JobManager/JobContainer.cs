@@ -605,7 +605,7 @@ namespace LormeNix.Engineering.JobManager
                 {
                     // Girders that cannot be read, or that have no Truss, are skipped without
                     // error.
-                    if(!TrussObjectUtils.ReadTrussObject(supportingGirderId, ref model) || model == null)
+                    if(!TrussObjectUtils.ReadTrussObject(supportingGirderId, out model) || model == null)
                     {
                         continue;
                     }
@@ -641,7 +641,7 @@ namespace LormeNix.Engineering.JobManager
                     Guid parentFolderID = TrussLibraryManagerBC.GetTrussLibraryBlockID(_facilityId);
                     string originalTrussName = TrussLibraryManagerBC.RetrieveTrussLibraryName(model.ID, parentFolderID);
                     TrussLibraryManagerBC.DeleteTrussFromLibrary(model.ID, parentFolderID);
-                    TrussLibraryManagerBC.SaveTrussToLibrary(leg, originalTrussName, true, true, model.ID, ref savedTrussId, parentFolderID, model.TopChordPoints, model.BottomChordPoints);
+                    TrussLibraryManagerBC.SaveTrussToLibrary(leg, originalTrussName, true, true, model.ID, out savedTrussId, parentFolderID, model.TopChordPoints, model.BottomChordPoints);
                 }
             }
         }

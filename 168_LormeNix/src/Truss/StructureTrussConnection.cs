@@ -22,6 +22,7 @@ namespace LormeNix.Truss
         private float connectionAngle;
         private Point2D startPosition;
         private Point2D endPosition;
+        private string connectingEntityName;
 
         public StructureTrussConnection(ITrussConnection trussConnection)
         {
@@ -33,6 +34,7 @@ namespace LormeNix.Truss
             connectionAngle = trussConnection.ConnectionAngle;
             startPosition = trussConnection.StartPosition;
             endPosition = trussConnection.EndPosition;
+            connectingEntityName = trussConnection.ConnectingEntityName;
         }
 
         public StructureTrussConnection(StructureTrussConnection from)
@@ -45,6 +47,7 @@ namespace LormeNix.Truss
             connectionAngle = from.connectionAngle;
             startPosition = from.startPosition;
             endPosition = from.endPosition;
+            connectingEntityName = from.connectingEntityName;
         }
 
         protected StructureTrussConnection(SerializationInfo info, StreamingContext context)
@@ -52,7 +55,12 @@ namespace LormeNix.Truss
             SerializationHelper.SetFields(this, info, context);
         }
 
+        public TrussConnectionChordType Chord => chord;
+
         public TrussConnectionChordType OncomingChord => oncomingChord;
+
+        /// <summary>The connecting entity's name: its truss label followed by "(".</summary>
+        public string ConnectingEntityName => connectingEntityName;
 
         public bool IsSupporter => isSupporter;
 

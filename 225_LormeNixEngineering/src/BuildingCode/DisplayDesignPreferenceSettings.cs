@@ -25,7 +25,11 @@ namespace LormeNix.Engineering.BuildingCode
             None,
             EngineeringLoadedTrussDesign,
             LayoutLoadedTrussDesign,
-            FullIntegratedTrussDesign
+            FullIntegratedTrussDesign,
+            // Read by part 077's job defaults under these names.
+            Chord,
+            MemberSize,
+            Matrix
         }
 
         /// <summary>

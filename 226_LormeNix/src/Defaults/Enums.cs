@@ -67,6 +67,11 @@ namespace LormeNix.Defaults
         FullIntegratedTrussDesign = 3,
         // Read by the truss defaults (part 276) under these names.
         Truss,
+        // Read by part 077's job defaults under these names.
+        Chord,
+        MemberSize,
+        Matrix,
+        TrussConventional = Truss,
     }
 
     /// <summary>

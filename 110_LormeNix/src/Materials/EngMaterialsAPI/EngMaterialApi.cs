@@ -62,7 +62,8 @@ namespace LormeNix.Materials.EngMaterialsAPI
                     return _org;
                 }
             }
-            // Only this assembly may switch the facility that later lookups fall back to.
+            // Only this assembly and LormeNix.Engineering (part 077's job lookups, to which its internals are
+            // visible) may switch the facility that later lookups fall back to.
             internal set
             {
                 lock (lockObj)
