@@ -105,10 +105,7 @@ namespace LormeNix.Defaults
         CEF_FIX_ALL_PITCH_BREAKS = 2,
         CEF_FIX_ALL_PANELS = 3,
         CEF_SEMIRIGID_PITCH_BREAKS_WITH_FIXED_HEELS = 4,
-        CEF_SEMIRIGID_PITCH_BREAKS_INCLUDING_HEELS = 5,
-        // Part 077's names for the values above.
-        Pinned = CEF_PIN_ALL_PITCH_BREAKS,
-        Fixed_CEF2 = CEF_FIX_ALL_PITCH_BREAKS
+        CEF_SEMIRIGID_PITCH_BREAKS_INCLUDING_HEELS = 5
     }
     
     /// <summary>

@@ -13,8 +13,5 @@ namespace LormeNix.Defaults
         FLOORINPUT,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         BestGuess = 5,
-        // Part 077's names for the values above.
-        DetailGeometry = Detail,
-        ShapeBuilder = Shape,
     }
 }

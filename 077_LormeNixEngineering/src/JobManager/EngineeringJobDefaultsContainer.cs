@@ -102,10 +102,10 @@ namespace LormeNix.Engineering.JobManager
 			// after _buildingCode is assigned.
 			FixityModel.ExcludeFixAllPitchBreaks = _buildingCode.DesignCode == DesignCode.IBC20022;
 			// This rule is the same as the one in UpdateJobSettings. Under IBC20022 a pinned chord
-			// end fixity is replaced with Fixed_CEF2.
-			if (_buildingCode.DesignCode == DesignCode.IBC20022 && _fixityModel.CefChordEndFixityForMatrix == ChordEndFixities.Pinned)
+			// end fixity is replaced with CEF_FIX_ALL_PITCH_BREAKS.
+			if (_buildingCode.DesignCode == DesignCode.IBC20022 && _fixityModel.CefChordEndFixityForMatrix == ChordEndFixities.CEF_PIN_ALL_PITCH_BREAKS)
 			{
-				_fixityModel.CefChordEndFixityForMatrix = ChordEndFixities.Fixed_CEF2;
+				_fixityModel.CefChordEndFixityForMatrix = ChordEndFixities.CEF_FIX_ALL_PITCH_BREAKS;
 			}
 
 			_floorDefs = jobsSettingsContainer.GetSettings<DispProps.DisplayFloorDefaults>().EntityData;
@@ -263,10 +263,10 @@ namespace LormeNix.Engineering.JobManager
 				// so the change applies to every FixityModel user, not only this container.
 				FixityModel.ExcludeFixAllPitchBreaks = _buildingCode.DesignCode == DesignCode.IBC20022;
 				// A pinned chord end fixity is not kept under this design code. It is moved to
-				// Fixed_CEF2 on the current fixity model.
-				if (_buildingCode.DesignCode == DesignCode.IBC20022 && _fixityModel.CefChordEndFixityForMatrix == ChordEndFixities.Pinned)
+				// CEF_FIX_ALL_PITCH_BREAKS on the current fixity model.
+				if (_buildingCode.DesignCode == DesignCode.IBC20022 && _fixityModel.CefChordEndFixityForMatrix == ChordEndFixities.CEF_PIN_ALL_PITCH_BREAKS)
 				{
-					_fixityModel.CefChordEndFixityForMatrix = ChordEndFixities.Fixed_CEF2;
+					_fixityModel.CefChordEndFixityForMatrix = ChordEndFixities.CEF_FIX_ALL_PITCH_BREAKS;
 				}
 			}
 			else if (properties is BuildingCode.DisplayDesignPreferenceSettings)
@@ -388,7 +388,7 @@ namespace LormeNix.Engineering.JobManager
 
 		/// <summary>
 		/// Chord, MemberSize and Matrix map one-to-one. Any other value, including values added to
-		/// the display enum later, falls back to TrussConventional.
+		/// the display enum later, falls back to Truss.
 		/// </summary>
 		private LoadDistributionDesignMethodsEnum ConvertEnum(BuildingCode.DisplayDesignPreferenceSettings.TrussDesignMethodEnum method)
 		{
@@ -402,7 +402,7 @@ namespace LormeNix.Engineering.JobManager
 					return LoadDistributionDesignMethodsEnum.Matrix;
 			}
 			// This is the fallback for every unmatched display method.
-			return LoadDistributionDesignMethodsEnum.TrussConventional;
+			return LoadDistributionDesignMethodsEnum.Truss;
 		}
 
 		#region Properties
@@ -594,7 +594,7 @@ namespace LormeNix.Engineering.JobManager
 				// Both conditions must hold. A Roof application entered through any other input
 				// method reports false.
 				return _generalSettings.TrussApplicationType == TrussApplicationType.Roof &&
-					_generalSettings.InputMethod == InputMethod.DetailGeometry;
+					_generalSettings.InputMethod == InputMethod.Detail;
 			}
 		}
 
@@ -615,9 +615,9 @@ namespace LormeNix.Engineering.JobManager
 					return false;
 				}
 
-				// When the input method is ShapeBuilder the shape roof basics are read, otherwise
+				// When the input method is Shape the shape roof basics are read, otherwise
 				// the detail roof basics.
-				Basics roofBasics = (_generalSettings.InputMethod == InputMethod.ShapeBuilder) ?
+				Basics roofBasics = (_generalSettings.InputMethod == InputMethod.Shape) ?
 					_basicsShapeRoof : _basicsDetailRoof;
 
 				// Both slopes must be within the Tolerance zero band for a flat roof. For example,

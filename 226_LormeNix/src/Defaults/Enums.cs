@@ -71,7 +71,6 @@ namespace LormeNix.Defaults
         Chord,
         MemberSize,
         Matrix,
-        TrussConventional = Truss,
     }
 
     /// <summary>
