@@ -91,9 +91,6 @@ namespace LormeNix.Foundation.Utilities.Collections
         /// <summary>Removes every key with its values.</summary>
         public void Clear() => _map.Clear();
 
-        /// <summary>Whether any key holds the value.</summary>
-        public bool ContainsValue(TValue value) => _map.Values.Any(values => values.Contains(value));
-
         /// <summary>Removes the value from the key's list, and the key with its last value.</summary>
         public bool Remove(TKey key, TValue value)
         {
