@@ -1,6 +1,7 @@
 using System;
 using LormeNix.Infrastructure.APISecurity;
 using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
 
 namespace LormeNix.Structure.FileExporters.ObjExporter
 {
@@ -8,7 +9,7 @@ namespace LormeNix.Structure.FileExporters.ObjExporter
     /// The attribute ties this exporter to its access component id.
     /// </summary>
     [LormeNixAccessComponentID("8b29c9bc-2d2a-46e4-a577-04da3435e9a4")]
-    public sealed class FileExporterObj
+    public sealed class FileExporterObj : IFileExporter
     {
         /// <summary>
         /// Always exports at scale 1; failures are logged and reported as false rather than thrown.

@@ -13,7 +13,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Mesh;
+using static Daldaren.Shared.Mesh;
 
 namespace LormeNix.Structure.FileExporters.ObjExporter
 {

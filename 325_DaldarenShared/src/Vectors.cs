@@ -71,7 +71,7 @@ namespace Daldaren.Shared
     /// A triangle (or polygon) mesh: a vertex list and faces that each take a run of vertices.
     /// </summary>
     [Serializable]
-    public class Mesh
+    public partial class Mesh
     {
         private readonly List<Vector3DStruct> _vertices = new List<Vector3DStruct>();
         private readonly List<Face> _faces = new List<Face>();
@@ -112,7 +112,7 @@ namespace Daldaren.Shared
         /// One face: its vertex run and, when the source gives one, its normal.
         /// </summary>
         [Serializable]
-        public class Face
+        public partial class Face
         {
             public Face(int start, int count)
             {

@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// What a primitive needs to draw itself: the graphics, the switches that are shown, the pens
     /// and the color and line style of each color mask.
     /// </summary>
-    public class DrawingInfo
+    public partial class DrawingInfo
     {
         /// <summary>
         /// How much detail a primitive needs the view to show before it is drawn.

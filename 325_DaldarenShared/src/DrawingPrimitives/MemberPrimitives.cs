@@ -362,7 +362,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// One flat face in 3D; 2D views draw its outline seen from above (X, Y).
     /// </summary>
     [Serializable]
-    public class Polygon3D : Primitive3D
+    public partial class Polygon3D : Primitive3D
     {
         private readonly List<float> _x, _y, _z;
 

@@ -1,0 +1,40 @@
+using System;
+using System.Drawing;
+using System.Linq;
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// How the primitives of one color mask are drawn: the color's invariant name, its line and fill
+    /// colors and its dash pattern (null for a solid line).
+    /// </summary>
+    [Serializable]
+    public class RuntimeDrawingData
+    {
+        public string InvariantName { get; set; }
+
+        public Mask Mask { get; set; }
+
+        public Color Color { get; set; }
+
+        public Color FillColor { get; set; }
+
+        public float[] DashPattern { get; set; }
+    }
+
+    /// <summary>
+    /// The program's colors and line styles, one entry per color mask, as the program loads them.
+    /// </summary>
+    public static class RuntimeDrawingDataManager
+    {
+        public static RuntimeDrawingData[] ColorRuntimeDrawingData { get; set; } = new RuntimeDrawingData[0];
+
+        /// <summary>
+        /// The entry of the color mask; null when the program has none for it.
+        /// </summary>
+        public static RuntimeDrawingData GetRuntimeDrawingData(Mask colorMask)
+        {
+            return ColorRuntimeDrawingData.FirstOrDefault(data => data != null && data.Mask == colorMask);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// One visibility switch of a view: its name, whether it is on, the switches under it and the
+    /// mask of the primitives it shows.
+    /// </summary>
+    [Serializable]
+    public class SwitchInfo
+    {
+        public SwitchInfo(string invariantName, string displayName, bool state)
+        {
+            InvariantName = invariantName;
+            DisplayName = displayName;
+            State = state;
+        }
+
+        public string InvariantName { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public bool State { get; set; }
+
+        public Mask Mask { get; set; }
+
+        public SwitchInfoCollection SubSwitches { get; set; }
+    }
+
+    /// <summary>
+    /// The visibility switches of one kind of view.
+    /// </summary>
+    [Serializable]
+    public class SwitchInfoCollection : List<SwitchInfo>
+    {
+        public ViewType ViewType { get; set; }
+
+        /// <summary>
+        /// The masks of the switches that are on, those under them included.
+        /// </summary>
+        public Mask OverallMask
+        {
+            get
+            {
+                Mask mask = Mask.Zero;
+                foreach (SwitchInfo info in this)
+                {
+                    if (!info.State)
+                        continue;
+                    mask = mask | info.Mask;
+                    if (info.SubSwitches != null)
+                        mask = mask | info.SubSwitches.OverallMask;
+                }
+                return mask;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The entities a view hides one by one, whatever its switches show.
+    /// </summary>
+    [Serializable]
+    public class EntityVisibilitySwitches
+    {
+        private readonly HashSet<Guid> _hidden = new HashSet<Guid>();
+
+        public void SetVisibility(Guid entityID, bool visible)
+        {
+            if (visible)
+                _hidden.Remove(entityID);
+            else
+                _hidden.Add(entityID);
+        }
+
+        public bool IsVisible(Guid entityID)
+        {
+            return !_hidden.Contains(entityID);
+        }
+    }
+}
