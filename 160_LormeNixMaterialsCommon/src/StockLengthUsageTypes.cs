@@ -44,5 +44,7 @@ namespace LormeNix.Materials.Common
 		// stock (the over- and random-length entries of part 162 are regular; every bit is taken).
 		MemberStockLength = Regular,
 		PlasticGusset = Regular,
+		// Part 266's cloud export prices timber, EWP and metal webs per stock length: regular stock.
+		NominalStockLength = Regular,
 	}
 }

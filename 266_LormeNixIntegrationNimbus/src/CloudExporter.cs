@@ -313,8 +313,8 @@ namespace LormeNix.Integration.Nimbus
                 result.SalesItemId = salesItem.Id;
                 result.SalesItemReference = salesItem.Reference;
                 // A Conflict from the sync still counts as success.
-                result.Success = belvoDexResult == BelvoDexExportResult.Success
-                    || belvoDexResult == BelvoDexExportResult.Conflict;
+                result.Success = belvoDexResult == BelvoDexExportResult.Updated
+                    || belvoDexResult == BelvoDexExportResult.DuplicateModelFile;
 
                 return result.Success;
             }

@@ -49,13 +49,6 @@ namespace LormeNix.DisplayProperties.ExportConversions
     }
 }
 
-namespace Daldaren.Products
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Shared.Defaults
 {
     internal static class NamespaceMarker

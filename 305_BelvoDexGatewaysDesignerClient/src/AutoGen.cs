@@ -127,6 +127,15 @@ namespace BelvoDex.Gateways.Designer.Client {
 
         [System.Runtime.Serialization.EnumMember(Value = @"PosiAttic")]
         PosiAttic = 12,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Frame")]
+        Frame = 13,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Wall")]
+        Wall = 14,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Truss")]
+        Truss = 15,
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "10.3.9.0 (Newtonsoft.Json v12.0.0.0)")]

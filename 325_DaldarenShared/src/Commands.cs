@@ -24,7 +24,10 @@ namespace Daldaren.Shared
         FCVW_RoofPlanDetailed = 1024,
         FCVW_PrintOut_RPSimple = 2048,
         FCVW_PrintOut_RPDetailed = 4096,
-        ProjectionView = 8192
+        ProjectionView = 8192,
+        // The plan views part 266's plan picture draws levels in.
+        PlanView = 16384,
+        FramingPlanView = 32768
     }
 
     /// <summary>

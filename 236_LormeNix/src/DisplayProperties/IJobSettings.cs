@@ -3,7 +3,7 @@ namespace LormeNix.DisplayProperties
     /// <summary>
     /// Marks display properties that are settings of a job (kept with the job).
     /// </summary>
-    public interface IJobSettings
+    public interface IJobSettings : LormeNix.Settings.ICommonJobSettings
     {
     }
 

@@ -5,5 +5,9 @@ namespace LormeNix.FabricatedItems.Interfaces
 	/// </summary>
 	public interface IFastenerMemberPiece
 	{
+		/// <summary>
+		/// How many fasteners the piece stands for (part 266's export counts them).
+		/// </summary>
+		int Quantity { get; }
 	}
 }

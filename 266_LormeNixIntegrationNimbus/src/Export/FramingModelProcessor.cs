@@ -3,6 +3,7 @@ using BelvoDex.Gateways.Designer.Client.Interfaces;
 using LormeNix.FabricatedItems;
 using LormeNix.Integration.FramingModel;
 using LormeNix.Integration.FramingModel.Implementation;
+using BribeLio = LormeNix.Integration.FramingModel.BribeLio;
 using LormeNix.Integration.Nimbus.Export.DesignProperty;
 using LormeNix.Integration.Nimbus.Export.DesignSummary;
 using LormeNix.Integration.Nimbus.Export.Items;

@@ -20,7 +20,7 @@ namespace LormeNix.Integration.Nimbus.Services
 		public ICostingService Create(Daldaren.Materials.MaterialCategory materialCategory)
 		{
 			// A new service on every call, so nothing is reused.
-			return new CostingService(_job, materialCategory);
+			return new CostingService(_job);
 		}
 	}
 }

@@ -343,14 +343,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The categories of display switches.
-    /// </summary>
-    public enum SwitchCategory
-    {
-        Tag
-    }
-
-    /// <summary>
     /// The subcategories of display switches.
     /// </summary>
     public enum SwitchSubCategory

@@ -12,6 +12,11 @@ namespace Daldaren.ServiceInterfaces
         TProperties CreatePropertiesType<TProperties>();
 
         /// <summary>
+        /// The display properties of the given type, made from the job's settings.
+        /// </summary>
+        object CreatePropertiesFromType(System.Type propertiesType);
+
+        /// <summary>
         /// The whole job drawn for a kind of view.
         /// </summary>
         PrimitiveBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args);

@@ -14,6 +14,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     [TypeConverter(typeof(SlopeConverter))]
     public class Slope : DisplayPropertiesTypeBase<AngleMeasurementUnit>
     {
+        /// <summary>
+        /// A value with no limits (one that is shown, not entered).
+        /// </summary>
+        public Slope(float value)
+            : base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
         public Slope(float value, float minValue, float maxValue) :
             base(SnapToBoundedValues(value, minValue, maxValue), minValue, maxValue)
         {

@@ -39,7 +39,7 @@ namespace LormeNix.Integration.Nimbus.Export.Items
             {
                 IMaterialProduct material = modelEntityItem.MemberPieces.First().MaterialProduct;
                 // A piece with no material product is rejected.
-                if (material != null && material.MaterialType == MaterialType.JointHanger)
+                if (material != null && material.MaterialType == MaterialType.Hanger)
                 {
                     this._hangerItems.Add(modelEntityItem);
                     return true;

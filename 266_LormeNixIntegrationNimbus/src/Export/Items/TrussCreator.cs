@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using LormeNix.Defaults;
 using LormeNix.DisplayProperties.ExportConversions;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.FabricatedItems;
 using LormeNix.Integration.FramingModel;
 using LormeNix.Integration.Nimbus.Export.DesignProperty;
@@ -152,9 +153,9 @@ namespace LormeNix.Integration.Nimbus.Export.Items
             {
                 case TrussApplicationType.Floor:
                 case TrussApplicationType.Roof:
-                    return NimbusStrings.TrussApplicationTypeFloor.Text();
+                    return NimbusStrings.NimbusTrussFamily_Floor.Text();
                 case TrussApplicationType.Wall:
-                    return NimbusStrings.TrussApplicationTypeRoof.Text();
+                    return NimbusStrings.NimbusTrussFamily_Roof.Text();
                 default:
                     return string.Empty;
             }

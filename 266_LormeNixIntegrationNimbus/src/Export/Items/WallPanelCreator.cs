@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.FabricatedItems;
 using LormeNix.Integration.FramingModel;
+using TrussType = LormeNix.Integration.FramingModel.TrussType;
 using LormeNix.Integration.Nimbus.Export.DesignProperty;
 using LormeNix.Integration.Nimbus.Export.Materials;
 using LormeNix.Integration.Nimbus.Export.Utilities;
@@ -173,9 +174,9 @@ namespace LormeNix.Integration.Nimbus.Export.Items
         {
             switch (woodWall.FabricatedType)
             {
-                case TrussType.FabricatedType.WallPanel:
+                case TrussType.FabricatedType.Manufactured:
                     return "Wall Panel";
-                case TrussType.FabricatedType.InternalWall:
+                case TrussType.FabricatedType.FieldFramed:
                     return "Field Framed Wall";
                 default:
                     return "Wall";

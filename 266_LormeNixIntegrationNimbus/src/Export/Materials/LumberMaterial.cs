@@ -59,7 +59,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
             var quantity = lumberPieces.Sum(l => l.Quantity);
             // The price is per stock length, so each stock length of the same timber is priced on
             // its own line.
-            var cost = _costingService.GetMaterialCost(MaterialCategory.Timber, piece.MaterialKey, (float)lumberKey.StockLength, 0f, 0, 
+            var cost = _costingService.GetMaterialCost(MaterialCategory.DimensionLumber, piece.MaterialKey, (float)lumberKey.StockLength, 0f, 0, 
                                                        CostConsumptionProductType.Unit, StockLengthUsageTypes.NominalStockLength);
 
             return new RectangularTimberAdapter

@@ -55,7 +55,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
             var length = _lengthConverter.ConvertToExportLength(platePiece.Plate.Length);
             // The price is a per-unit cost with zero dimensions, so plates of one material are
             // priced the same regardless of size.
-            var unitPrice = _costingService.GetMaterialCost(MaterialCategory.MetalConnector, platePiece.MaterialKey, 0, 0, 0, CostConsumptionProductType.Unit);
+            var unitPrice = _costingService.GetMaterialCost(MaterialCategory.MetalPlate, platePiece.MaterialKey, 0, 0, 0, CostConsumptionProductType.Unit);
             var quantity = platePieces.Sum(x => x.Quantity);
 
             return new PlateAdapter

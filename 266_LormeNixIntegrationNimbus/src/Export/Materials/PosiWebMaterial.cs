@@ -46,7 +46,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
                 // The count of pieces, not a length, is what gets summed and charged per group
                 // here.
                 decimal totalLength = quantity;
-                if(posi.PosiStyle == PosiStyle.DoubleSided || posi.PosiStyle == PosiStyle.SingleSided)
+                if(posi.PosiStyle == PosiStyle.FULL_POSI || posi.PosiStyle == PosiStyle.NEAR_POSI || posi.PosiStyle == PosiStyle.FAR_POSI)
                 {
                     // Single and double sided styles count as half a unit each. For example, three
                     // double sided members give 1.5.
@@ -75,7 +75,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
                 var material = posi.First().piece.PosiInfo.PosiMaterial;
                 // The price is asked for as a unit cost with zero dimensions, so it does not
                 // depend on any member's length.
-                var pricePerMetre = _costingService.GetMaterialCost(MaterialCategory.Steel,
+                var pricePerMetre = _costingService.GetMaterialCost(MaterialCategory.SteelMaterial,
                                                                     material.MaterialKey,
                                                                     0,
                                                                     0,

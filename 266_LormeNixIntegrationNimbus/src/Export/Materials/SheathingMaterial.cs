@@ -69,7 +69,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
                 // The price is a per-unit cost with zero dimensions. Total cost is that unit cost
                 // times the summed sheet count.
                 var cost = _costingService.GetMaterialCost(
-                                    MaterialCategory.Steel,
+                                    MaterialCategory.SteelMaterial,
                                     material.Key,
                                     0.0f,
                                     0.0f,

@@ -36,5 +36,13 @@ namespace Daldaren.Shared
         {
             return ColorRuntimeDrawingData.FirstOrDefault(data => data != null && data.Mask == colorMask);
         }
+
+        /// <summary>
+        /// The fill color of the color mask; transparent when the program has none for it.
+        /// </summary>
+        public static Color GetMaskFillColor(Mask colorMask)
+        {
+            return GetRuntimeDrawingData(colorMask)?.FillColor ?? Color.Transparent;
+        }
     }
 }

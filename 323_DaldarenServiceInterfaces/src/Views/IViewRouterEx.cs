@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Daldaren.Shared;
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A view router of the program: the view it routes, and what that view shows (parts 020,
+    /// 047, 266 read them).
+    /// </summary>
+    public interface IViewRouterEx : IViewRouter, IView
+    {
+        object View { get; }
+
+        VisibilityChecker ViewVisibilityChecker { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// The views open on the job.
+        /// </summary>
+        IEnumerable<IViewRouterEx> SubscribedViews { get; }
+    }
+
+    /// <summary>
+    /// A common (wood) wall entity; part 266 picks a level's walls by it.
+    /// </summary>
+    public interface ICommonWall
+    {
+    }
+
+    /// <summary>
+    /// A plane entity (floor or roof plane); part 266 picks a level's planes by it.
+    /// </summary>
+    public interface IPlane
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The categories of display switches; a group of primitives is shown under one (held here,
+    /// below part 323, since part 325's groups carry it).
+    /// </summary>
+    public enum SwitchCategory
+    {
+        Tag,
+        Plan
+    }
+}
