@@ -6,12 +6,10 @@ using LormeNix.DisplayProperties;
 using LormeNix.Settings;
 using Daldaren.Shared;
 using Daldaren.Shared.Arguments;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System.ComponentModel;
 using Daldaren.Serialization;
 using Daldaren.Shared.Engineering;
-using Daldaren.Shared.Units.ExaultLicense;
-using Daldaren.Shared.Units.ExaultLicense.Interfaces;
 using Daldaren.Utility.Dimension;
 
 namespace Daldaren.Shared.DisplayProperties

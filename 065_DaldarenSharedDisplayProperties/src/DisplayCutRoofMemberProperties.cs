@@ -3,13 +3,11 @@ using System.ComponentModel;
 using LormeNix.DisplayProperties;
 using System.Drawing;
 using Daldaren.Shared.Arguments;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared;
 using Daldaren.Shared.Init;
 using Daldaren.Utility;
 using Daldaren.LocalizedStrings;
-using Daldaren.Shared.Units.ExaultLicense;
-using Daldaren.Shared.Units.ExaultLicense.Interfaces;
 using Daldaren.Utility.Dimension;
 
 namespace Daldaren.Shared.DisplayProperties

@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     using Security;
     using ServiceInterfaces;
     using SchemesTemplates;
-    using Units;
+    using static Units;
 
 
     /// <summary>

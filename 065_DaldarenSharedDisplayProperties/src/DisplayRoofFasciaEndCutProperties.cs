@@ -4,6 +4,7 @@ using Daldaren.Shared;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Security;
+using Daldaren.SecureLicense;
 using Daldaren.Serialization;
 using LormeNix.Settings;
 using LormeNix.DisplayProperties;

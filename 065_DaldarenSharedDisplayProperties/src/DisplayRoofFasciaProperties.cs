@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Security;
+using Daldaren.SecureLicense;
 using Daldaren.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.Settings;

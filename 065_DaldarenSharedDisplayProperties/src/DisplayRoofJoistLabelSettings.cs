@@ -122,7 +122,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Left and right placement applies only when the label is not at location C.
-				return RoofBeamLabelSettings.LabelLocationAlongMember.ToString() != LabelLocationAlongMember.C.ToString();
+				return RoofBeamLabelSettings.LabelLocationAlongMember.ToString() != LabelLocationAlongMember.Center.ToString();
 			}
 		}
 

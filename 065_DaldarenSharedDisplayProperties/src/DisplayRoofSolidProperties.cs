@@ -16,6 +16,7 @@ using Daldaren.Framing;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Shared;
+using Daldaren.SecureLicense;
 using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 using FramingApplication.IReleaseable;

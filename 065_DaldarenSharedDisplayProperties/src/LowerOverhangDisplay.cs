@@ -6,7 +6,7 @@ namespace Daldaren.Shared.DisplayProperties
 	
 	using LormeNix.DisplayProperties;
 
-	using Properties.TypeEditors;
+	using global::Properties.TypeEditors;
 
 	using Daldaren.LocalizedStrings;
 

@@ -10,7 +10,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Design.Solids;
 using Daldaren.Shared.DesignInterface;
 using Daldaren.Shared.Materials;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using Daldaren.EntityType.BusinessEntities;
 
 using Lormenix.Design;
@@ -32,39 +32,39 @@ namespace Daldaren.Shared.DisplayProperties
 		//constants
 		public enum RoofBeamAlignment
 		{
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID245)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID245)]
 			Center,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID246)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID246)]
 			MatchSlope
 		}
 		public enum RoofBeamOrientation
 		{
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID247)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID247)]
 			Plumb,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID248)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID248)]
 			Square
 		}
 		public enum RoofBeamOverhang
 		{
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID8273)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID8273)]
 			Extend,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID276)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID276)]
 			None
 		}
 
 		public enum RoofBeamType
 		{
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID269)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID269)]
 			Standard,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID270)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID270)]
 			Ridge,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID271)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID271)]
 			Hip,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID272)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID272)]
 			Valley,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID273)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID273)]
 			PlaneEdge,
-			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID274)]
+			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID274)]
 			GableEndBracing,
 		}
 		#endregion
@@ -293,7 +293,7 @@ namespace Daldaren.Shared.DisplayProperties
 			VerticalOffset = 0;
 			this.preferredFastener = PreferredFastener.None;
 			this.serviceLevel = ServiceLevel.None;
-			this.appliedCeiling = AppliedCeilings.None;
+			this.appliedCeiling = AppliedCeilings.NoCeiling;
 			this._fabricationType = FabricatedType.Unfabricated;
 		}
 		#endregion

@@ -21,5 +21,12 @@ namespace Daldaren.Security
         IFCWallLOD2,
         IFCWallLOD3,
         IFCWallLOD4,
+        CoreProduct,
+        Outlookers,
+        SiteBuilder,
+        CeilingJoist,
+        InputGrid,
+        MDF,
+        MDF_OL,
     }
 }

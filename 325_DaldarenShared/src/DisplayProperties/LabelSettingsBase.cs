@@ -21,7 +21,10 @@ namespace Daldaren.Shared.DisplayProperties
         PanelElevation,
         Wall,
         WallComponent,
-        WOOD_WALL_EDGE_SHEATHING
+        WOOD_WALL_EDGE_SHEATHING,
+        Joist,
+        CeilingJoist,
+        AppliedAfterOtherMarksAndLabels
     }
 
     /// <summary>
@@ -73,7 +76,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The tokens a label template holds, as stored: each is replaced by its value when a label is
     /// made.
     /// </summary>
-    public static class InternalLabelingConstants
+    public static partial class InternalLabelingConstants
     {
         public const string ConsolidatedSequence = "%ConsolidatedSequence%";
         public const string GroupQuantity = "%GroupQuantity%";
@@ -124,7 +127,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// The tokens as the user reads and types them in a label template.
     /// </summary>
-    public static class ExternalLabelingConstants
+    public static partial class ExternalLabelingConstants
     {
         public const string GroupQuantity = "<GroupQuantity>";
         public const string EntityLabel = "<EntityLabel>";
@@ -259,7 +262,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// show at all.
     /// </summary>
     [Serializable]
-    public abstract class LabelSettingsBase : PropertiesBase, IPersist, ISerializable
+    public abstract partial class LabelSettingsBase : PropertiesBase, IPersist, ISerializable
     {
         /// <summary>
         /// As other settings, the defaults are applied after construction (InitializeDefaultValues).
@@ -277,6 +280,7 @@ namespace Daldaren.Shared.DisplayProperties
             SuppressLeaders = settings.SuppressLeaders;
             IsPinned = settings.IsPinned;
             LeaderEndStyle = settings.LeaderEndStyle;
+            LabelLocationAlongMember = settings.LabelLocationAlongMember;
         }
 
         protected LabelSettingsBase(SerializationInfo info, StreamingContext context)
@@ -284,7 +288,7 @@ namespace Daldaren.Shared.DisplayProperties
             SerializeHelper.DataIn(this, info, context);
         }
 
-        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             SerializeHelper.DataOut(this, info, context);
         }
@@ -331,7 +335,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// A label setting in the property grid: its category, template builder and tokens.
     /// </summary>
     [Serializable]
-    public abstract class DisplayLabelSettingsBase : DisplayPropertiesBase
+    public abstract partial class DisplayLabelSettingsBase : DisplayPropertiesBase
     {
         [Browsable(false)]
         public LabelSettingsBase ContainedProps { get; set; }

@@ -1,0 +1,33 @@
+namespace Daldaren.ServiceInterfaces
+{
+	/// <summary>
+	/// The kind of plane a framing member is placed on or input from: a roof, ceiling or floor
+	/// plane, a truss set's plane, the entity itself, and the input methods of a take-off (pick a
+	/// plane or a truss; its top, bottom or surface); Horizontal marks a flat beam.
+	/// </summary>
+	public enum PlaneType
+	{
+		Roof,
+		Ceiling,
+		Floor,
+		RoofPlane,
+		CeilingPlane,
+		TrussSetPlane,
+		Entity,
+		Plane,
+		Truss,
+		Top,
+		Bottom,
+		Surface,
+		Horizontal
+	}
+
+	/// <summary>
+	/// How a roof member is fabricated where it bears: left as cut, or notched.
+	/// </summary>
+	public enum FabricatedType
+	{
+		Unfabricated,
+		Notched
+	}
+}
