@@ -329,7 +329,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// only difference in setup from the roof beam version.
 	/// </summary>
 	[Serializable]
-	public class DisplayInputCeilingBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate
+	public class DisplayInputCeilingBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
 	{
 		public DisplayInputCeilingBeamProperties()
 			: this(new InputCeilingBeamProperties())
@@ -506,7 +506,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// display settings.
 	/// </summary>
 	[Serializable]
-	public class DisplayInputRoofBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate
+	public class DisplayInputRoofBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
 	{
 		public DisplayInputRoofBeamProperties()
 			: this(new InputRoofBeamProperties())

@@ -20,7 +20,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// are saved with it.
     /// </summary>
     [Serializable]
-    public class DisplayInputCeilingJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate
+    public class DisplayInputCeilingJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
     {
         #region IDisplaySavablePropertiesTemplate Members
 

@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// its cast, its spacing sort order and its plane type handling.
     /// </summary>
     [Serializable]
-    public class DisplayInputRoofJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate
+    public class DisplayInputRoofJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
     {
         #region IDisplaySavablePropertiesTemplate Members
 

@@ -24,7 +24,10 @@ namespace Daldaren.Shared.DisplayProperties
         WOOD_WALL_EDGE_SHEATHING,
         Joist,
         CeilingJoist,
-        AppliedAfterOtherMarksAndLabels
+        AppliedAfterOtherMarksAndLabels,
+        Fascia,
+        Generic,
+        Outlookers
     }
 
     /// <summary>
