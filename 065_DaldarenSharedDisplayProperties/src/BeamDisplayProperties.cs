@@ -86,8 +86,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// A new picker is built on every read from the current material, with the allowed
 				// spacing bounded from 3 to 48 feet, both converted to internal units.
-				return new SpacingPicker(ContainedProperties.EntityProps.Material, UnitsFactory.DefaultInstance.DistanceToInternal((float)3, LengthUnits.ImperialFeet),
-													UnitsFactory.DefaultInstance.DistanceToInternal((float)48, LengthUnits.ImperialFeet));
+				return new SpacingPicker(ContainedProperties.EntityProps.Material, UnitsFactory.DefaultInstance.DistanceToInternal((float)3, Units.LengthUnits.Feet),
+													UnitsFactory.DefaultInstance.DistanceToInternal((float)48, Units.LengthUnits.Feet));
 			}
 			set
 			{
@@ -106,7 +106,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// First-member spacing has a lower bound of 1 inch in internal units and no practical
 			// upper bound.
-			get { return new Distance(ContainedProperties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal((float)1, LengthUnits.ImperialInches), float.MaxValue); }
+			get { return new Distance(ContainedProperties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal((float)1, Units.LengthUnits.Inches), float.MaxValue); }
 			set { ContainedProperties.FirstMemberSpacing = value.Value; }
 		}
 		#endregion

@@ -64,7 +64,7 @@ namespace Daldaren.Shared.DisplayProperties
 
                 // The panel-number token is available only in the Building Component Designer
                 // configuration.
-                if( ProgramConfiguration.IsCurrentConfiguration( Configuration.BuildingComponentDesigner ) )
+                if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.BuildingComponentDesigner ) )
                 {
                     result.Add( new LabelTemplateToken(ExternalLabelingConstants.SetNumber,
                                                        Strings.Text( Strings.ID.PanelNumberDescription ) ),

@@ -209,7 +209,7 @@ namespace Daldaren.Shared.DisplayProperties
         // The third argument is one sub-unit converted to internal units, used as the step of the
         // edited distance.
         return new Distance( ContainedProperties.CutAtCenterGap, 0,
-                             UnitsFactory.DefaultInstance.DistanceToInternal( 1, LengthUnits.SubUnits ));
+                             UnitsFactory.DefaultInstance.DistanceToInternal( 1, LengthUnits.Inches ));
       }
       set
       {

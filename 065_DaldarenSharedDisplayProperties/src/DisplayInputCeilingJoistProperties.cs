@@ -233,7 +233,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // is no upper limit.
                 return new SpacingDistance(
                     ContainedProperties.FirstMemberSpacing,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.Millimeters),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.MM),
                     float.MaxValue);
 
             }

@@ -212,7 +212,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // limit.
                 return new SpacingDistance(
                     ContainedProperties.FirstMemberSpacing,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.Millimeters), 
+                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.MM), 
                     float.MaxValue);
 
             }

@@ -42,7 +42,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.DistanceToInternal(600f, Units.LengthUnits.Millimeter);
+				return UnitsFactory.DefaultInstance.DistanceToInternal(600f, Units.LengthUnits.MM);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.DistanceToInternal(9144, Units.LengthUnits.Millimeter);
+				return UnitsFactory.DefaultInstance.DistanceToInternal(9144, Units.LengthUnits.MM);
 			}
 		}
 

@@ -289,7 +289,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Private, but DynamicReadOnly names it by string, so renaming it breaks the read-only
             // binding without a compile error.
-            get { return ProgramConfiguration.IsCurrentConfiguration( Configuration.BuildingComponentDesigner ) ; }
+            get { return ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.BuildingComponentDesigner ) ; }
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The material-type choice is hidden while editing and in the Building Component
             // Designer configuration.
-            get { return (!InEditMode && !ProgramConfiguration.IsCurrentConfiguration(Configuration.BuildingComponentDesigner)); }
+            get { return (!InEditMode && !ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BuildingComponentDesigner)); }
         }
 
         /// <summary>Indicates whether this member will use generic (user-defined) or advanced material data</summary>

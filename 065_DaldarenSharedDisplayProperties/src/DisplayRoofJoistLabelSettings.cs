@@ -53,7 +53,7 @@ namespace Daldaren.Shared.DisplayProperties
 				externalTokenMap.Add(new LabelTemplateToken(ExternalLabelingConstants.Material, Strings.Text(UIStrings.ColHeaderMaterial)), InternalLabelingConstants.Material);
 				// The set number token exists only in the Daldaren configuration, so templates
 				// using it will not map in other configurations.
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Daldaren))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Daldaren))
 				{
 					externalTokenMap.Add(new LabelTemplateToken(ExternalLabelingConstants.SetNumber, Strings.Text(UIStrings.ColHeaderSetNumber)), InternalLabelingConstants.SetNumber);
 				}

@@ -672,9 +672,9 @@ namespace Daldaren.Shared.DisplayProperties
                         RoofSolidProperties.LowerBearing lowerBearing = (RoofSolidProperties.LowerBearing)picker.Contents[i].data;
                         switch (lowerBearing)
                         {
-                            // Only Normal and BeveledPlate are offered. Every other bearing is
+                            // Only BirdsMouth (the normal seat cut) and BeveledPlate are offered. Every other bearing is
                             // removed.
-                            case RoofSolidProperties.LowerBearing.Normal:
+                            case RoofSolidProperties.LowerBearing.BirdsMouth:
                             case RoofSolidProperties.LowerBearing.BeveledPlate:
                                 remove = false;
                                 break;
@@ -687,7 +687,7 @@ namespace Daldaren.Shared.DisplayProperties
                     }
 
                     // If the stored bearing was one of the removed ones, CurrentIndex is -1.
-                    // Select the first remaining item instead, which makes the picker show Normal
+                    // Select the first remaining item instead, which makes the picker show BirdsMouth
                     // or BeveledPlate even though the stored value is unchanged until set.
                     if (picker.CurrentIndex == -1)
                     {

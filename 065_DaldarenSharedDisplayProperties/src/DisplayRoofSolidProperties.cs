@@ -310,7 +310,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// which category applies do not alter IsMemberAnalysisInfoApplicable.
     /// </summary>
     [NonSerialized]
-    private static bool _memberAnalysisInfoApplicable = (MaterialApplicationCategory.RoofFascias == GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofSolid));
+    private static bool _memberAnalysisInfoApplicable = (MaterialApplicationCategory.Fascia == GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers));
 
     private bool automaticByFraming;
     private bool automaticFascia;
@@ -389,7 +389,7 @@ namespace Daldaren.Shared.DisplayProperties
       // After loading, the material is rebuilt under the roof solid category that applies now, so
       // a selection saved under a different category follows the current one. This goes through
       // the Material setter, so it only sticks when its genericness matches IsGenericMaterial.
-      Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofSolid), Material);
+      Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers), Material);
     }
 
     /// <summary>
@@ -482,7 +482,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        MaterialApplicationCategory materialAppCat = GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofSolid);
+        MaterialApplicationCategory materialAppCat = GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers);
 
         if (IsGenericMaterial)
         {

@@ -73,7 +73,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // This gives every input a RoofJoistProperties entity, which is what EntityProps casts
             // back to.
-            return new Daldaren.Shared.RoofJoistProperties();
+            return new Daldaren.Shared.DisplayProperties.RoofJoistProperties();
         }
 
 

@@ -199,8 +199,8 @@ namespace Daldaren.Shared.DisplayProperties
 
       UseFirstMemberSpacing = false;
       // Both spacings default to 2 whole length units converted to internal units.
-      FirstMemberSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Units );
-      Spacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Units );
+      FirstMemberSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Feet );
+      Spacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Feet );
       OffsetDir = InputDirection.Positive;
       RunType = InputRunType.Single;
     }

@@ -33,7 +33,7 @@ namespace Daldaren.Shared.DisplayProperties
 				if(RoofAccessoryMaterial.SelectedInstanceMaterial != null)
 				{
 					return UnitsFactory.DefaultInstance.DistanceToInternal(RoofAccessoryMaterial.SelectedInstanceMaterial.ActualWidth,
-						Units.LengthUnits.ImperialFractional);
+						Units.LengthUnits.Inches);
 				}
 				return 0.0f;
 			}

@@ -96,7 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.collinearEndCut = FasciaEndCutType.Miter;
 			this.nonCollinearEndCut = FasciaEndCutType.Miter;
 			// Set the default limit for a continuous run (or longest line of collinear fascias)
-			this.maxFasciaLength = UnitsFactory.DefaultInstance.DistanceToInternal(4877f, Units.LengthUnits.Millimeter);
+			this.maxFasciaLength = UnitsFactory.DefaultInstance.DistanceToInternal(4877f, Units.LengthUnits.MM);
 		}
 		
 		/// <summary>

@@ -55,9 +55,9 @@ namespace Daldaren.Shared.DisplayProperties
 				if (material == null)
 				{
 					if (IsCeilingJoist)
-						material = DesignMaterialSelection.NewInstance(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.CeilingJoist), Facilities.RootOrganization.Id);
+						material = DesignMaterialSelection.NewInstance(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist_Ceiling), Facilities.RootOrganization.Id);
 					else
-						material = DesignMaterialSelection.NewInstance(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofJoist), Facilities.RootOrganization.Id);
+						material = DesignMaterialSelection.NewInstance(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist), Facilities.RootOrganization.Id);
 				}
 				return material;
 			}
@@ -183,15 +183,15 @@ namespace Daldaren.Shared.DisplayProperties
 				// still rebuilt, with the same ceiling category. A roof joist is rebuilt with the
 				// roof-joist category. Reading Material here creates a default when the base copy
 				// left it null, so IsCeilingJoist must be copied before this point.
-				if (Material.ApplicationCategory != GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofJoist))
+				if (Material.ApplicationCategory != GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist))
 				{
 					if (IsCeilingJoist == true)
 					{
-						Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.CeilingJoist), Material);
+						Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist_Ceiling), Material);
 					}
 					else
 					{
-						Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofJoist), Material);
+						Material = DesignMaterialSelection.NewInstanceSubstituteCategory(GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist), Material);
 					}
 				}
 			}
@@ -303,7 +303,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// with each instance.
 		/// </summary>
 		[NonSerialized]
-		private static bool _memberAnalysisInfoApplicable = MaterialApplicationCategory.MemberAnalysisRoofJoist == GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofJoist);
+		private static bool _memberAnalysisInfoApplicable = MaterialApplicationCategory.MemberAnalysisRoofJoist == GenericEntityPropertiesHelper.GetApplicableRoofSolidMemberMaterialAppCat(MaterialApplicationCategory.RoofMembers_Joist);
 		#endregion
 	}
 	#endregion

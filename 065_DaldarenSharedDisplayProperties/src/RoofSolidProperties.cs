@@ -620,7 +620,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public bool IsAsiaPacific
         {
-             get { return ProgramConfiguration.IsCurrentConfiguration(Configuration.AsiaPacific); }
+             get { return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific); }
         }
 
         public CustomMemberBracingProperties CustomMemberBracingProperties

@@ -5,7 +5,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The categories of the suite's settings beside the common ones of SettingCategory.
     /// </summary>
-    public static class DefaultSettingCategories
+    public static partial class DefaultSettingCategories
     {
         private static readonly SettingCategory drawingAndMarkup = new SettingCategory("Drawing and Markup");
 

@@ -12,7 +12,7 @@ namespace Daldaren.Security
     /// The licence state of the running application: its product, its options and the licensed
     /// names that texts show.
     /// </summary>
-    public static class SecurityChecker
+    public static partial class SecurityChecker
     {
         /// <summary>
         /// Asks the licensing library, without a warning to the user, for a module's licence; true

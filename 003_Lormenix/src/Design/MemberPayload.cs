@@ -496,6 +496,9 @@ namespace Lormenix.Design
         ShortScrews,
         StandardScrews,
         NAIL = Nail,
+        // Read by the roof solid properties (part 065): none chosen, and the design's own choice.
+        None,
+        Default,
     }
 
     public enum PreferredFastenerManufacturer
@@ -513,6 +516,9 @@ namespace Lormenix.Design
         DryUse,
         MoistUse,
         WetUse,
+        // Read by the roof solid properties (part 065): none given, and the BCSI guide's level.
+        None,
+        BCSI,
     }
 
     /// <summary>

@@ -9,7 +9,14 @@ namespace LormeNix.DisplayProperties
 		Modified,
 		Deleted,
 		UpToDate,
-		CopyAndPasted
+		CopyAndPasted,
+		// The states the roof solid properties (part 065) set: the system default, inside a
+		// command, a copy, the job's settings, and none yet.
+		InSysDefault,
+		InCommand,
+		Copy,
+		Job,
+		Undefined
 
 	}
 }

@@ -82,10 +82,15 @@ namespace LormeNix.Settings
     TenHundred = (1L << 35),
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     CanadaPE = 1099511627776,
-    // Asked for by the roof solid display properties (part 065): the Daldaren program, and the
-    // metal connectors offered on lumber and beams; bits of their own, outside All.
+    // Asked for by the roof solid display properties (part 065): the Daldaren program, the metal
+    // connectors offered on lumber and beams, and four program editions; bits of their own,
+    // outside All.
     Daldaren = (1L << 41),
     UI_FEATURE_LUMBER_OR_BEAMS_METAL_CONN_AVAILABLE = (1L << 42),
+    BuildingComponentDesigner = (1L << 43),
+    SelvoZa = (1L << 44),
+    Trutac = (1L << 45),
+    BRCommercial = (1L << 46),
   }
 
     /// <summary>

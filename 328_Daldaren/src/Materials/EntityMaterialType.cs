@@ -9,6 +9,9 @@ namespace Daldaren.Materials
 		/// Tells a specific material apart from a generic one.
 		/// </summary>
 		Material,
-		Generic
+		Generic,
+		// The property groups of a member's material that the roof fascia shows (part 065).
+		GenericStructuralProperties,
+		AdvancedMaterialProperties
 	}
 }

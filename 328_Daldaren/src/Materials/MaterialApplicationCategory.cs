@@ -919,6 +919,14 @@ namespace Daldaren.Materials
         /// </summary>
         [LicensedMaterialCategories(LicenseCategory.ProductVersion3, Int32.MinValue)]
         [DisplayIDString(Strings.ID.MM_Text_ShearWallWood)]
-        ShearWallWood = 98
+        ShearWallWood = 98,
+
+        // The categories that the roof solid properties (part 065) ask for and no other value
+        // stands for: a roof accessory's plate and material, the laminated arch beam, and the
+        // roof joist of a member analysis.
+        Plate = 99,
+        LsArchBm = 100,
+        MemberAnalysisRoofJoist = 101,
+        RoofAccessoryMaterial = 102
     }
 }

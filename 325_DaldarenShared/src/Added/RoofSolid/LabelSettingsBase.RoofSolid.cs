@@ -6,6 +6,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
         public const string SetNumber = "%SetNumber%";
         public const string ReleaseGroupLabel = "%ReleaseGroupLabel%";
+        public const string OutlookerSet = "%OutlookerSet%";
     }
 
     public static partial class ExternalLabelingConstants
@@ -16,6 +17,7 @@ namespace Daldaren.Shared.DisplayProperties
         public const string Material = "<Material>";
         public const string SetNumber = "<SetNumber>";
         public const string ReleaseGroupLabel = "<ReleaseGroupLabel>";
+        public const string OutlookerSet = "<OutlookerSet>";
     }
 
     public abstract partial class LabelSettingsBase
