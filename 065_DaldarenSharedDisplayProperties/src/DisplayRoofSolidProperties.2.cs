@@ -422,7 +422,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     MaterialManufacturers.BarretteID
                 };
-            return new MaterialManufacturerSelectionFilter(manChoices);
+            return new MaterialManufacturerSelectionFilter(manChoices, MaterialSelectionFilterBase.MaterialFilterOption.Include);
         }
         #endregion
 

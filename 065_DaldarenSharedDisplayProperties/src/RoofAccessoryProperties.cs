@@ -126,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties
 			referenceLineSeg3D = new LineSeg3D(props.ReferenceLineSeg3D);
 			plane = (props.Plane == null) ? null : new Plane3D(props.Plane);
 			// The source getter never returns null, so a fresh material copy is always made here.
-			RoofAccessoryMaterial = (props.RoofAccessoryMaterial == null) ? null : NonDesignMaterialSelection.NewInstance(props.RoofAccessoryMaterial);
+			RoofAccessoryMaterial = (props.RoofAccessoryMaterial == null) ? null : NonDesignMaterialSelection.NewInstance(props.RoofAccessoryMaterial, props.RoofAccessoryMaterial.SelectedMaterialIsFlat);
 		}
 
 		/// <summary>
@@ -140,7 +140,7 @@ namespace Daldaren.Shared.DisplayProperties
 			connectorGeneration = ConnectorActivity.Never;
 			// The reference line and plane keep their defaults; the plane stays null until
 			// assigned.
-			RoofAccessoryMaterial = NonDesignMaterialSelection.NewInstance(material);
+			RoofAccessoryMaterial = NonDesignMaterialSelection.NewInstance(material, material.SelectedMaterialIsFlat);
 		}
 
 		#region Overridden PropertiesBase methods

@@ -175,7 +175,7 @@ namespace Daldaren.Shared.DisplayProperties
 				roofAccessoryMaterial = null;
 				if (src.roofAccessoryMaterial != null)
 				{
-					roofAccessoryMaterial = NonDesignMaterialSelection.NewInstance(src.RoofAccessoryMaterial);
+					roofAccessoryMaterial = NonDesignMaterialSelection.NewInstance(src.RoofAccessoryMaterial, src.RoofAccessoryMaterial.SelectedMaterialIsFlat);
 				}
 
 				// Only a material whose category differs from the resolved roof-joist category is

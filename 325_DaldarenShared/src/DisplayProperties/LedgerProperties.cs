@@ -43,7 +43,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The additional products (specifications of products added to an object).
     /// </summary>
     [Serializable]
-    public class ProductSpecificationCollection : System.Collections.CollectionBase
+    public partial class ProductSpecificationCollection : System.Collections.CollectionBase
     {
     }
 

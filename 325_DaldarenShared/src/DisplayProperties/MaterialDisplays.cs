@@ -48,7 +48,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// The settings that an object is designed with, shown beside its own settings.
     /// </summary>
-    public class DisplaySetForDesignProperties : DisplayPropertiesBase
+    public partial class DisplaySetForDesignProperties : DisplayPropertiesBase
     {
         [Browsable(false)]
         public override string DisplayPropertyName
@@ -67,7 +67,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The additional products of an object in the property grid, under a category of their own;
     /// a change of the products is handed to the handler.
     /// </summary>
-    public class DisplayAdditionalProducts : DisplayPropertiesBase
+    public partial class DisplayAdditionalProducts : DisplayPropertiesBase
     {
         public delegate void ProductSpecificationsModifiedHandler(ProductSpecificationCollection updatedProductSelections);
 
@@ -120,7 +120,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A material selection in the property grid: the selection, picked as the facility offers it.
     /// </summary>
-    public class MaterialPicker
+    public partial class MaterialPicker
     {
         public MaterialPicker(DesignMaterialSelection designMaterialSelection, IFacilityAccessor facilityAccessor)
         {
@@ -141,7 +141,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// The plies of a material selection, picked from one to the most it takes.
     /// </summary>
-    public class PlyPicker : StringPicker
+    public partial class PlyPicker : StringPicker
     {
         private readonly DesignMaterialSelection _selection;
 
@@ -168,12 +168,13 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A material selection in the property grid, with its design results, narrow or wide.
     /// </summary>
-    public class DisplayDesignMaterialSelection : DisplayPropertiesBase
+    public partial class DisplayDesignMaterialSelection : DisplayPropertiesBase
     {
         public enum MaterialSelectionDisplayType
         {
             NarrowMaterialSelection,
-            WideMaterialSelection
+            WideMaterialSelection,
+            DesignMaterialSelection
         }
 
         public DisplayDesignMaterialSelection(DesignMaterialSelection selection, IDesignStatusResults results,
