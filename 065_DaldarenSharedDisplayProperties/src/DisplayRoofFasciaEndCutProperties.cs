@@ -16,7 +16,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// roof mounted Fascia end cut data.
 	/// </summary>
 	[LicensedReadOnlyProperty(LicenseCategory.SiteBuilder)]
-	public class DisplayRoofFasciaEndCutProperties : DisplayPropertiesBase, Daldaren.Shared.IJobSettings, LormeNix.Settings.ICommonJobSettings, LormeNix.Settings.IModelInstantiatedSettings, IDisplayPropertiesCategorized, IDisplayProperties, ISettingStorageIdentification, IEngineeringResettableDisplayProperties
+	public class DisplayRoofFasciaEndCutProperties : DisplayPropertiesBase, LormeNix.DisplayProperties.IJobSettings, LormeNix.Settings.ICommonJobSettings, LormeNix.Settings.IModelInstantiatedSettings, IDisplayPropertiesCategorized, IDisplayProperties, ISettingStorageIdentification, IEngineeringResettableDisplayProperties
 	{
 		#region Private Member Variables
 		private RoofFasciaEndCutProperties roofFasciaEndCutProps; 

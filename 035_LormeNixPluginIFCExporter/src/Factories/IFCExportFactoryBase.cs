@@ -10,6 +10,7 @@ using Daldaren.ServiceInterfaces.IFCExporter.Decking;
 using Daldaren.ServiceInterfaces.IFCExporter.GangBox;
 using Daldaren.ServiceInterfaces.IFCExporter.Obstructions;
 using Daldaren.ServiceInterfaces.IFCExporter.Planes;
+using PlaneType = Daldaren.ServiceInterfaces.IFCExporter.Planes.PlaneType;
 using Daldaren.ServiceInterfaces.IFCExporter.Posts;
 using Daldaren.ServiceInterfaces.IFCExporter.Proxy;
 using Daldaren.ServiceInterfaces.IFCExporter.Walls;

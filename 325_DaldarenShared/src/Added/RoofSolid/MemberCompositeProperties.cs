@@ -162,16 +162,16 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [DynamicBrowsable("IsTopBracingLengthBrowsable")]
-        public Distance TopUnbracedLength
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance TopUnbracedLength
         {
-            get { return new Distance(_properties.TopUnbracedLength, 0f, _properties.MemberLength); }
+            get { return new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(_properties.TopUnbracedLength, 0f, _properties.MemberLength); }
             set { _properties.TopUnbracedLength = value.Value; }
         }
 
         [DynamicBrowsable("IsBottomBracingLengthBrowsable")]
-        public Distance BottomUnbracedLength
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance BottomUnbracedLength
         {
-            get { return new Distance(_properties.BottomUnbracedLength, 0f, _properties.MemberLength); }
+            get { return new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(_properties.BottomUnbracedLength, 0f, _properties.MemberLength); }
             set { _properties.BottomUnbracedLength = value.Value; }
         }
 

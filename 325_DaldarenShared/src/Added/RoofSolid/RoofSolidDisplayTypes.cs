@@ -9,28 +9,11 @@ using LormeNix.Utilities;
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// A length in the property grid, in internal units, kept between its limits.
-    /// </summary>
-    [Serializable]
-    public class Distance : LormeNix.DisplayProperties.UnitDisplayTypes.Distance
-    {
-        public Distance(float value)
-            : base(value)
-        {
-        }
-
-        public Distance(float value, float minValue, float maxValue)
-            : base(value, minValue, maxValue)
-        {
-        }
-    }
-
-    /// <summary>
     /// A member spacing in the property grid; it can offer the usual on-centre spacings (12, 16,
     /// 19.2 and 24 inches) that lie between its limits.
     /// </summary>
     [Serializable]
-    public class SpacingDistance : Distance
+    public class SpacingDistance : LormeNix.DisplayProperties.UnitDisplayTypes.Distance
     {
         public SpacingDistance(float value, float minValue, float maxValue)
             : base(value, minValue, maxValue)
