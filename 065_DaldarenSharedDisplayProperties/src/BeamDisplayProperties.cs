@@ -86,8 +86,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// A new picker is built on every read from the current material, with the allowed
 				// spacing bounded from 3 to 48 feet, both converted to internal units.
-				return new SpacingPicker(ContainedProperties.EntityProps.Material, UnitsFactory.DefaultInstance.DistanceToInternal((float)3, LengthUnits.ImperialFeet),
-													UnitsFactory.DefaultInstance.DistanceToInternal((float)48, LengthUnits.ImperialFeet));
+				return new SpacingPicker(ContainedProperties.EntityProps.Material, UnitsFactory.DefaultInstance.DistanceToInternal((float)3, Units.LengthUnits.Feet),
+													UnitsFactory.DefaultInstance.DistanceToInternal((float)48, Units.LengthUnits.Feet));
 			}
 			set
 			{
@@ -106,7 +106,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// First-member spacing has a lower bound of 1 inch in internal units and no practical
 			// upper bound.
-			get { return new Distance(ContainedProperties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal((float)1, LengthUnits.ImperialInches), float.MaxValue); }
+			get { return new Distance(ContainedProperties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal((float)1, Units.LengthUnits.Inches), float.MaxValue); }
 			set { ContainedProperties.FirstMemberSpacing = value.Value; }
 		}
 		#endregion
@@ -329,7 +329,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// only difference in setup from the roof beam version.
 	/// </summary>
 	[Serializable]
-	public class DisplayInputCeilingBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate
+	public class DisplayInputCeilingBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
 	{
 		public DisplayInputCeilingBeamProperties()
 			: this(new InputCeilingBeamProperties())
@@ -506,7 +506,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// display settings.
 	/// </summary>
 	[Serializable]
-	public class DisplayInputRoofBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate
+	public class DisplayInputRoofBeamProperties : DisplayInputBeamPropertiesBase, BribeLioSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
 	{
 		public DisplayInputRoofBeamProperties()
 			: this(new InputRoofBeamProperties())

@@ -3,13 +3,11 @@ using System.ComponentModel;
 using LormeNix.DisplayProperties;
 using System.Drawing;
 using Daldaren.Shared.Arguments;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared;
 using Daldaren.Shared.Init;
 using Daldaren.Utility;
 using Daldaren.LocalizedStrings;
-using Daldaren.Shared.Units.ExaultLicense;
-using Daldaren.Shared.Units.ExaultLicense.Interfaces;
 using Daldaren.Utility.Dimension;
 
 namespace Daldaren.Shared.DisplayProperties
@@ -211,7 +209,7 @@ namespace Daldaren.Shared.DisplayProperties
         // The third argument is one sub-unit converted to internal units, used as the step of the
         // edited distance.
         return new Distance( ContainedProperties.CutAtCenterGap, 0,
-                             UnitsFactory.DefaultInstance.DistanceToInternal( 1, LengthUnits.SubUnits ));
+                             UnitsFactory.DefaultInstance.DistanceToInternal( 1, LengthUnits.Inches ));
       }
       set
       {

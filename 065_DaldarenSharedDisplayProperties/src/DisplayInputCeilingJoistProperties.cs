@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     using Security;
     using ServiceInterfaces;
     using SchemesTemplates;
-    using Units;
+    using static Units;
 
 
     /// <summary>
@@ -20,7 +20,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// are saved with it.
     /// </summary>
     [Serializable]
-    public class DisplayInputCeilingJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate
+    public class DisplayInputCeilingJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
     {
         #region IDisplaySavablePropertiesTemplate Members
 
@@ -233,7 +233,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // is no upper limit.
                 return new SpacingDistance(
                     ContainedProperties.FirstMemberSpacing,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.Millimeters),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.MM),
                     float.MaxValue);
 
             }

@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     using Security;
     using ServiceInterfaces;
     using SchemesTemplates;
-    using Units;
+    using static Units;
 
 
     /// <summary>
@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// its cast, its spacing sort order and its plane type handling.
     /// </summary>
     [Serializable]
-    public class DisplayInputRoofJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate
+    public class DisplayInputRoofJoistProperties : DisplayInputRoofSolidProperties, IJobSettings, IDisplaySavablePropertiesTemplate, IPropertiesUsedInSchemedCommands
     {
         #region IDisplaySavablePropertiesTemplate Members
 
@@ -212,7 +212,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // limit.
                 return new SpacingDistance(
                     ContainedProperties.FirstMemberSpacing,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.Millimeters), 
+                    UnitsFactory.DefaultInstance.DistanceToInternal(1, LengthUnits.MM), 
                     float.MaxValue);
 
             }

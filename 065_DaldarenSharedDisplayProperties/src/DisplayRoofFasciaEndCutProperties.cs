@@ -4,6 +4,7 @@ using Daldaren.Shared;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Security;
+using Daldaren.SecureLicense;
 using Daldaren.Serialization;
 using LormeNix.Settings;
 using LormeNix.DisplayProperties;
@@ -15,7 +16,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// roof mounted Fascia end cut data.
 	/// </summary>
 	[LicensedReadOnlyProperty(LicenseCategory.SiteBuilder)]
-	public class DisplayRoofFasciaEndCutProperties : DisplayPropertiesBase, Daldaren.Shared.IJobSettings, LormeNix.Settings.ICommonJobSettings, LormeNix.Settings.IModelInstantiatedSettings, IDisplayPropertiesCategorized, IDisplayProperties, ISettingStorageIdentification, IEngineeringResettableDisplayProperties
+	public class DisplayRoofFasciaEndCutProperties : DisplayPropertiesBase, LormeNix.DisplayProperties.IJobSettings, LormeNix.Settings.ICommonJobSettings, LormeNix.Settings.IModelInstantiatedSettings, IDisplayPropertiesCategorized, IDisplayProperties, ISettingStorageIdentification, IEngineeringResettableDisplayProperties
 	{
 		#region Private Member Variables
 		private RoofFasciaEndCutProperties roofFasciaEndCutProps; 
@@ -41,7 +42,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.DistanceToInternal(600f, Units.LengthUnits.Millimeter);
+				return UnitsFactory.DefaultInstance.DistanceToInternal(600f, Units.LengthUnits.MM);
 			}
 		}
 
@@ -52,7 +53,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.DistanceToInternal(9144, Units.LengthUnits.Millimeter);
+				return UnitsFactory.DefaultInstance.DistanceToInternal(9144, Units.LengthUnits.MM);
 			}
 		}
 

@@ -7,11 +7,9 @@ using Daldaren.Geometry;
 using Daldaren.Serialization;
 using Daldaren.Shared.Init;
 using Daldaren.Shared.Arguments;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.Engineering;
 using Daldaren.Shared.Analysis.GridDesign;
-using Daldaren.Shared.Units.ExaultLicense;
-using Daldaren.Shared.Units.ExaultLicense.Interfaces;
 using Daldaren.Utility.Dimension;
 using Daldaren.Materials;
 using System.Linq;
@@ -201,8 +199,8 @@ namespace Daldaren.Shared.DisplayProperties
 
       UseFirstMemberSpacing = false;
       // Both spacings default to 2 whole length units converted to internal units.
-      FirstMemberSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Units );
-      Spacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Units );
+      FirstMemberSpacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Feet );
+      Spacing = UnitsFactory.DefaultInstance.DistanceToInternal( 2, LengthUnits.Feet );
       OffsetDir = InputDirection.Positive;
       RunType = InputRunType.Single;
     }

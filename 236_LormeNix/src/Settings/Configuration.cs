@@ -82,9 +82,18 @@ namespace LormeNix.Settings
     TenHundred = (1L << 35),
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     CanadaPE = 1099511627776,
+    // Asked for by the roof solid display properties (part 065): the Daldaren program, the metal
+    // connectors offered on lumber and beams, and four program editions; bits of their own,
+    // outside All.
+    Daldaren = (1L << 41),
+    UI_FEATURE_LUMBER_OR_BEAMS_METAL_CONN_AVAILABLE = (1L << 42),
+    BuildingComponentDesigner = (1L << 43),
+    SelvoZa = (1L << 44),
+    Trutac = (1L << 45),
+    BRCommercial = (1L << 46),
     // The program's runs that part 107 tells apart: the desktop program and the windows services.
-    WindowsServices = (1L << 41),
-    Desktop = (1L << 42),
+    WindowsServices = (1L << 47),
+    Desktop = (1L << 48),
   }
 
     /// <summary>
