@@ -116,14 +116,14 @@ namespace LormeNix.EngineeringApp
             set { _prevExtDist = (float)value; }
         }
 
-        private EXTEND_ORIENTATION_DEFAULT _extendOrientationDefault = EXTEND_ORIENTATION_DEFAULT.DEFAULT_ORIENTATION;
+        private EXTEND_ORIENTATION_DEFAULT _extendOrientationDefault = EXTEND_ORIENTATION_DEFAULT.MEMBER_ORIENTATION;
 
         public EXTEND_ORIENTATION_DEFAULT ExtendOrientationDefault {
             get { return _extendOrientationDefault; }
             set { _extendOrientationDefault =(EXTEND_ORIENTATION_DEFAULT)value; }
         }
 
-        private EXTEND_ORIENTATION_DEFAULT _extendOrientationLastUsed = EXTEND_ORIENTATION_DEFAULT.DEFAULT_ORIENTATION;
+        private EXTEND_ORIENTATION_DEFAULT _extendOrientationLastUsed = EXTEND_ORIENTATION_DEFAULT.MEMBER_ORIENTATION;
 
         public EXTEND_ORIENTATION_DEFAULT ExtendOrientationLastUsed {
             get { return _extendOrientationLastUsed; }

@@ -167,7 +167,7 @@ namespace LormeNix.EngineeringApp
             Camber = new cp.CAMdeflection();
             AllowSquareCutWebs = false;
             Floor = new Floor();
-            TrimEndType = TrimEndType.TRIM_ENDS_NONE;
+            TrimEndType = TrimEndType.None;
             PartNumberNameList = new ArrayList();
             ShowAlternateSpacingOption = false;
             AllowZWeb = false;

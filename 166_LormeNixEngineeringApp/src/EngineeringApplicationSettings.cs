@@ -10,13 +10,13 @@ namespace LormeNix.EngineeringApp
         private EngrInfo _engrInfo       = null;
         private ApplicationSettings _appSettings   = null;
 
-        public Objects.Truss.DesInfo DesInfo
+        public DesInfo DesInfo
         {
             get { return _desInfo; }
             set { _desInfo = value; }
         }
 
-        public Objects.Truss.EngrInfo EngrInfo
+        public EngrInfo EngrInfo
         {
             get { return _engrInfo;}
             set { _engrInfo = value; }

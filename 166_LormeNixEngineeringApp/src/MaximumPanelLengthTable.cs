@@ -119,7 +119,7 @@ namespace LormeNix.EngineeringApp
             if (material != null)
             {
                 // A member laid on flat is measured by its width instead of its depth.
-                float materialDimension = member.IsOnFlat ? material.ManufactureWidth : material.ManufactureDepth;
+                float materialDimension = member.IsOnFlat ? ((IHasManufactureDimensions) material).ManufactureWidth : ((IHasManufactureDimensions) material).ManufactureDepth;
 
                 if (maximumPanelLengthTable != null)
                 {
