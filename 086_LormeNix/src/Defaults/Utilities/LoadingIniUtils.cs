@@ -17,7 +17,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<int>[] GetAvailableLoadCombinationReductionsEx(BuildingCodePropertiesNA bcs)
         {
-            string mappedCode = BuildingCodeSettingsUtils.MapToLoadingIniEx(bcs);
+            string mappedCode = BuildingCodeSettingsUtilsNA.MapToLoadingIniEx(bcs);
             // The last three characters of the mapped name select the code family, so "...ibc"
             // gives "ibc". A mapped name shorter than three characters makes Substring throw
             // ArgumentOutOfRangeException, so the mapping must always return at least three
@@ -55,7 +55,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<int>[] GetAvailableLoadCombinationReductions(INABuildingCodeSettings bcs, UserLevel userLevel)
         {
-            string mappedCode = BuildingCodeSettingsUtils.MapToLoadingIni(bcs);
+            string mappedCode = BuildingCodeSettingsUtilsNA.MapToLoadingIni(bcs);
             // The same three-character suffix rule applies here, and a mapped name shorter than
             // three characters throws in the same way.
             string mappedCodeType = mappedCode.Substring(mappedCode.Length - 3, 3);
@@ -229,7 +229,7 @@ namespace LormeNix.Defaults.Utilities
             // The cast throws InvalidCastException unless bcs is actually a
             // BuildingCodePropertiesIBC, even though the parameter type is the wider
             // BuildingCodePropertiesNA. Callers must pass IBC-family properties.
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng))
             {
                 return new[]
 				{
@@ -251,7 +251,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<LoadingStandardType>[] GetAvailableSnowDesignMethods(IBuildingCodeSettings bcs)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(bcs.BuildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCode))
             {
                 return new[]
 				{
@@ -289,7 +289,7 @@ namespace LormeNix.Defaults.Utilities
         [System.Obsolete("Usage remains for legacy dialogs that have not yet been removed.  Get CeExp values directly from building code moving forward")]
         public static double GetCeExpValue(BuildingCode buildingCode, SnowTerrainExposureCategory expCat)
         {
-            if (BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 return _CeHud[(int)expCat, (int)SnowTerrainExposureIndex.eTE_CE_EXP];
             }
@@ -306,7 +306,7 @@ namespace LormeNix.Defaults.Utilities
 		[System.Obsolete("Usage remains for legacy dialogs that have not yet been removed.  Get CeNoExp values directly from building code moving forward")]
         public static double GetCeNoExpValue(BuildingCode buildingCode, SnowTerrainExposureCategory expCat)
         {
-            if (BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 return _CeHud[(int)expCat, (int)SnowTerrainExposureIndex.eTE_CE_NO_EXP];
             }
@@ -385,13 +385,13 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<WindLoadingStandardType>[] GetAvailableWindDesignMethods(BuildingCode buildingCode)
         {
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
             bool is05required = LoadingUtilsNA.Is05WindDesignMethodRequired(buildingCode);
             bool is10required = LoadingUtilsNA.Is10WindDesignMethodRequired(buildingCode);
             bool is16required = LoadingUtilsNA.Is16WindDesignMethodRequired(buildingCode);
 
-            if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.IBC ||
-			  category == BuildingCodeSettingsUtils.BuildingCodeCategory.FBC)
+            if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.IBC ||
+			  category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.FBC)
             {
                 // The newest required method wins: 16 is checked before 10, and 10 before 05. Only
                 // when none is required does IBC or FBC get the full list of all editions.
@@ -404,7 +404,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_16),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_16),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_16),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else if (is10required)
@@ -416,7 +416,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_10),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else if (is05required)
@@ -428,7 +428,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else
@@ -458,11 +458,11 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_16),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 // HUD codes offer the HUD C&C method only when neither the 05 nor the 10 method is
                 // required. Otherwise they fall through to an empty list.
@@ -474,9 +474,9 @@ namespace LormeNix.Defaults.Utilities
 					};
                 }
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.NBC ||
-					category == BuildingCodeSettingsUtils.BuildingCodeCategory.SBC ||
-					category == BuildingCodeSettingsUtils.BuildingCodeCategory.UBC)
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.NBC ||
+					category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.SBC ||
+					category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.UBC)
             {
                 // NBC, SBC and UBC codes get the legacy list only when no newer method is
                 // required, and an empty list otherwise.
@@ -503,7 +503,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_02"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_02),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
             }
@@ -520,7 +520,7 @@ namespace LormeNix.Defaults.Utilities
             // Every BuildingCodePropertiesIBC cast in this condition throws unless bcs is really
             // that type. The high-velocity hurricane zone branch is tested first, so it wins over
             // the IBC and fully exposed case even when both hold.
-            if (BuildingCodeSettingsUtils.IsFBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng) && ((BuildingCodePropertiesIBC)bcs).LoadingOptions.FBCHiVelHurricaneZones == true)
+            if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng) && ((BuildingCodePropertiesIBC)bcs).LoadingOptions.FBCHiVelHurricaneZones == true)
             {
                 return new[]
 				{
@@ -528,7 +528,7 @@ namespace LormeNix.Defaults.Utilities
 					new LoadingItem<ExposureCategory>(GlobalResources.GetString("ExposureCategory_FlatOpenTerrain"), ExposureCategory.FlatOpenTerrain),
 				};
             }
-            else if ((BuildingCodeSettingsUtils.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng)
+            else if ((BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng)
 				&& ((BuildingCodePropertiesIBC)bcs).LoadingOptions.RoofExposureCategory == RoofExposureCategory.FullyExposed)
 				|| (LoadingUtils.Is02WindDesignMethod(((BuildingCodePropertiesIBC)bcs).ASCEProperties.WindLoadingStandardType)
 				|| LoadingUtils.Is05WindDesignMethod(((BuildingCodePropertiesIBC)bcs).ASCEProperties.WindLoadingStandardType)
@@ -566,7 +566,7 @@ namespace LormeNix.Defaults.Utilities
         {
             // The FBC high-velocity hurricane zone case is tested first and offers only the two
             // more open exposures, so it takes precedence over the wider list below.
-            if (BuildingCodeSettingsUtils.IsFBCBuildingCode(bcs.BuildingCode) && bcs.LoadingOptions.FBCHiVelHurricaneZones == true)
+            if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(bcs.BuildingCode) && bcs.LoadingOptions.FBCHiVelHurricaneZones == true)
             {
                 return new[]
 				{
@@ -574,7 +574,7 @@ namespace LormeNix.Defaults.Utilities
 					new LoadingItem<ExposureCategory>(GlobalResources.GetString("ExposureCategory_FlatOpenTerrain"), ExposureCategory.FlatOpenTerrain),
 				};
             }
-            else if ((BuildingCodeSettingsUtils.IsIBCBuildingCode(bcs.BuildingCode)
+            else if ((BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCode)
 				&& bcs.LoadingOptions.RoofExposureCategory == RoofExposureCategory.FullyExposed)
 				|| (LoadingUtils.Is02WindDesignMethod(bcs.LoadingStandard.WindLoadingStandardType)
 				|| LoadingUtils.Is05WindDesignMethod(bcs.LoadingStandard.WindLoadingStandardType)
@@ -748,17 +748,17 @@ namespace LormeNix.Defaults.Utilities
         {
             double ci = 1.0;
 
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
 
             // Methods without a tabulated factor, namely none, user defined and HUD C&C, force Ci
             // to 1.0 whatever the building code or occupancy category.
-            if (windDesignMethod == WindLoadingStandardType.WIND_NONE ||
-				windDesignMethod == WindLoadingStandardType.WIND_User_Defined ||
+            if (windDesignMethod == WindLoadingStandardType.WIND_NOT_DEFINED ||
+				windDesignMethod == WindLoadingStandardType.WIND_USER_DEF ||
 				windDesignMethod == WindLoadingStandardType.WIND_HUD_CC)
             {
                 ci = 1.0;
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.IBC &&
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.IBC &&
 					!LoadingUtils.IsPre95WindDesignMethod(windDesignMethod) &&
 					!LoadingUtils.Is95WindDesignMethod(windDesignMethod))
             {
@@ -858,7 +858,7 @@ namespace LormeNix.Defaults.Utilities
         {
             // HUD codes list zones 3 down to 1 mapped onto hurricane, high and medium. This
             // matches the three-entry HUD velocity table.
-            if (BuildingCodeSettingsUtils.IsHudBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsHudBuildingCode(buildingCode))
             {
                 return new[]
 				{
@@ -885,7 +885,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static int GetDefaultWindSpeed(BuildingCode buildingCode)
         {
-            if (BuildingCodeSettingsUtils.IsHudBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsHudBuildingCode(buildingCode))
             {
                 return (int)WindSpeed.WIND_SPEED_Medium;
             }
@@ -903,9 +903,9 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static double GetDefaultWindVelocity(BuildingCode buildingCode, int windSpeed)
         {
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
 
-            if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 // HUD uses a three-entry table, so windSpeed must be 0 to 2, which are the
                 // hurricane, high and medium values offered by GetAvailableWindSpeeds for HUD.
@@ -944,7 +944,7 @@ namespace LormeNix.Defaults.Utilities
             {
                 // The non-short-circuit & evaluates both operands, and on bools it gives the same
                 // result as &&.
-                if (BuildingCodeSettingsUtils.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
+                if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
                 {
                     if (importanceFactor == ImportanceFactor.FarmBuildings)
                     {
@@ -977,7 +977,7 @@ namespace LormeNix.Defaults.Utilities
             }
             else
             {
-                if (BuildingCodeSettingsUtils.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
+                if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
                 {
                     return 140;
                 }
@@ -1100,7 +1100,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>A list of thermal factors</returns>
         public static LoadingItem<ThermalFactor>[] GetAvailableThermalFactors(BuildingCode buildingCode, LoadingStandardType snowDesignMethod)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(buildingCode) == true)
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(buildingCode) == true)
             {
                 if (snowDesignMethod == LoadingStandardType.SNOW_ASCE_10 ||
 					snowDesignMethod == LoadingStandardType.SNOW_ASCE_16)
@@ -1140,7 +1140,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static double GetCtValue(BuildingCode buildingCode, ThermalFactor thermalFactor)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(buildingCode))
             {
                 // Every ThermalFactor value reaches this table for IBC codes, even though the
                 // fifth option is only offered for snow 10 and 16 methods.
@@ -1251,8 +1251,8 @@ namespace LormeNix.Defaults.Utilities
             // neither pre-95 nor 95.
             switch (windDesignMethod)
             {
-                case WindLoadingStandardType.WIND_User_Defined:
-                case WindLoadingStandardType.WIND_NONE:
+                case WindLoadingStandardType.WIND_USER_DEF:
+                case WindLoadingStandardType.WIND_NOT_DEFINED:
                 case WindLoadingStandardType.WIND_HUD_CC:
                     {
                         factor = 1.0;

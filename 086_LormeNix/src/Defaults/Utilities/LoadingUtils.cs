@@ -20,7 +20,7 @@ namespace LormeNix.Defaults.Utilities
         /// LoadingRequiresUpdate compares against it. It keeps its default value until a non-Part 4
         /// code has been requested.
         /// </summary>
-        static private BuildingCodeSettingsUtils.BuildingCodeCategory _currentCategory;
+        static private BuildingCodeSettingsUtilsNA.BuildingCodeCategory _currentCategory;
 
         private static CountryLoadingConstants _countryLoadingConstants = null;
         private static CountryLoadingConstants _countryLoadingConstantsIBC = null;
@@ -88,12 +88,12 @@ namespace LormeNix.Defaults.Utilities
                 // The design code is produced by the conversion but is not used here. Only the
                 // building code decides the category.
                 BuildingCodeSettingsUtils.ConvertToBuildingAndDesignCode(buildingCodeID, out buildingCode, out designCode);
-                BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+                BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
                 // This records the last category served, so LoadingRequiresUpdate can tell when a
                 // later code belongs to a different family.
                 _currentCategory = category;
 
-                if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.IBC)
+                if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.IBC)
                 {
                     if (_countryLoadingConstantsIBC == null)
                     {
@@ -102,7 +102,7 @@ namespace LormeNix.Defaults.Utilities
 
                     return _countryLoadingConstantsIBC;
                 }
-                else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.FBC)
+                else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.FBC)
                 {
                     if (_countryLoadingConstantsFBC == null)
                     {
@@ -111,7 +111,7 @@ namespace LormeNix.Defaults.Utilities
 
                     return _countryLoadingConstantsFBC;
                 }
-                else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+                else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
                 {
                     if (_countryLoadingConstantsHUD == null)
                     {
@@ -120,7 +120,7 @@ namespace LormeNix.Defaults.Utilities
 
                     return _countryLoadingConstantsHUD;
                 }
-                else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.SBC)
+                else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.SBC)
                 {
                     if (_countryLoadingConstantsSBC == null)
                     {
@@ -129,7 +129,7 @@ namespace LormeNix.Defaults.Utilities
 
                     return _countryLoadingConstantsSBC;
                 }
-                else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.UBC)
+                else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.UBC)
                 {
                     if (_countryLoadingConstantsUBC == null)
                     {
@@ -180,24 +180,24 @@ namespace LormeNix.Defaults.Utilities
         /// Only TPI2007 and TPI2014 count. Any later design code added to the enum must be added
         /// here, or it will report false.
         /// </summary>
-        public static bool IsTPI2007OrLaterDesignCode(LormeNix.BuildingCode.DesignCode desCode)
+        public static bool IsTPI2007OrLaterDesignCode(LormeNix.Defaults.DesignCode desCode)
         {
 
-            return desCode == LormeNix.BuildingCode.DesignCode.TPI2007 || 
-                    desCode == LormeNix.BuildingCode.DesignCode.TPI2014;
+            return desCode == LormeNix.Defaults.DesignCode.TPI2007 || 
+                    desCode == LormeNix.Defaults.DesignCode.TPI2014;
         }
 
         /// <summary>
         /// Each of the following Is..WindDesignMethod tests is a fixed membership check. A new enum
         /// value belongs to no group until it is listed in one.
         /// </summary>
-        public static bool IsPre95WindDesignMethod(LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool IsPre95WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.TPI96wind_10:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI96wind_30:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI96notC_or_R_eq_10:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI96wind_10:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI96wind_30:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI96notC_or_R_eq_10:
                     return true;
             }
 
@@ -208,13 +208,13 @@ namespace LormeNix.Defaults.Utilities
         /// TPI99 methods count as the 95 group here. A method can belong to both this group and the
         /// hybrid group.
         /// </summary>
-        public static bool Is95WindDesignMethod(LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool Is95WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.TPI99anyC_R_eq_10:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI99wind_10anyC:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI99wind_30anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI99anyC_R_eq_10:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI99wind_10anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI99wind_30anyC:
                     return true;
             }
 
@@ -224,43 +224,43 @@ namespace LormeNix.Defaults.Utilities
         /// <summary>
         /// TPI2002 methods and TPI2007wind_10anyC make up the 98 group.
         /// </summary>
-        public static bool Is98WindDesignMethod(LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool Is98WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.TPI2002wind_10anyC:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI2002wind_30anyC:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI2007wind_10anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI2002wind_10anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI2002wind_30anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI2007wind_10anyC:
                     return true;
             }
 
             return false;
         }
 
-        public static bool Is02WindDesignMethod(LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool Is02WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02Const_exp21:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02_Const_exp21_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02_Const:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02_Const21:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02_Const21_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02Const_exp21:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02_Const_exp21_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02_Const:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02_Const21:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02_Const21_WOE:
                     return true;
             }
 
             return false;
         }
 
-        public static bool Is05WindDesignMethod(LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool Is05WindDesignMethod(LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const_exp:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const_exp_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05C_So:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const_exp:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const_exp_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05C_So:
                     return true;
             }
 
@@ -302,21 +302,21 @@ namespace LormeNix.Defaults.Utilities
         /// exp and exp_WOE variants from each ASCE year and one or more methods from the TPI
         /// groups. The plain Const, Const_WOE, scaled and So variants are not hybrid.
         /// </summary>
-        public static bool IsHybridWindDesignMethod(this LormeNix.Analogs.WindLoadingStandardType windDesignMethod)
+        public static bool IsHybridWindDesignMethod(this LormeNix.Defaults.WindLoadingStandardType windDesignMethod)
         {
             switch (windDesignMethod)
             {
-                case LormeNix.Analogs.WindLoadingStandardType.TPI96notC_or_R_eq_10:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI99anyC_R_eq_10:
-                case LormeNix.Analogs.WindLoadingStandardType.TPI2007wind_10anyC:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02Const_exp21:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_02_Const_exp21_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const_exp:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_05_Const_exp_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_10_Const_exp:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_10_Const_exp_WOE:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_16_Const_exp:
-                case LormeNix.Analogs.WindLoadingStandardType.ASCE7_16_Const_exp_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI96notC_or_R_eq_10:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI99anyC_R_eq_10:
+                case LormeNix.Defaults.WindLoadingStandardType.TPI2007wind_10anyC:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02Const_exp21:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_02_Const_exp21_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const_exp:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_05_Const_exp_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_10_Const_exp:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_10_Const_exp_WOE:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_16_Const_exp:
+                case LormeNix.Defaults.WindLoadingStandardType.ASCE7_16_Const_exp_WOE:
                     return true;
             }
 
@@ -331,7 +331,7 @@ namespace LormeNix.Defaults.Utilities
         {
             LoadingItem<ExposureCategory>[] availableOptions = LoadingIniUtils.GetAvailableWindExposureCategoriesEx(bcs);
 
-            bcs.ASCEProperties.ExposureCategoryEng = BuildingCodeSettingsUtils.GetValidValue<ExposureCategory>(availableOptions, bcs.ASCEProperties.ExposureCategoryEng, true);
+            bcs.ASCEProperties.ExposureCategoryEng = BuildingCodeSettingsUtilsNA.GetValidValue<ExposureCategory>(availableOptions, bcs.ASCEProperties.ExposureCategoryEng, true);
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace LormeNix.Defaults.Utilities
         /// </summary>
         public static void UpdateThermalFactorToValidValue(LormeNix.Engineering.BuildingCode.BuildingCodePropertiesNA bcs)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(bcs.BuildingCodeEng))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCodeEng))
             {
                LoadingItem<LormeNix.BuildingCode.ASCE.ThermalFactor>[] availableOptions = LoadingIniUtils.GetAvailableThermalFactors(bcs.BuildingCodeEng, bcs.ASCEProperties.SnowDesignCodeType);
 
@@ -459,7 +459,7 @@ namespace LormeNix.Defaults.Utilities
         /// </summary>
         public static bool LoadingRequiresUpdate(BuildingCode code)
         {
-            return _currentCategory != BuildingCodeSettingsUtils.GetBuildingCodeCategory(code);
+            return _currentCategory != BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(code);
         }
 
         #region "NBCC Part 4"

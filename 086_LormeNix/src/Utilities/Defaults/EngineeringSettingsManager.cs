@@ -100,12 +100,12 @@ namespace LormeNix.Utilities.Defaults
             {
                 // Seals runs always get NORMAL. Outside Seals, EXPERT also requires an expert
                 // engineering licence.
-                UserLevel policyUserLevel = UserLevel.NORMAL;
-                if (!ApplicationSettings.IsRunningSeals)
+                UserLevel policyUserLevel = UserLevel.Standard;
+                if (!LormeNix.Settings.ApplicationSettings.IsRunningSeals)
                 {
                     if (ProfessionalLicense.IsExpertEngineeringUser)
                     {
-                        policyUserLevel = UserLevel.EXPERT;
+                        policyUserLevel = UserLevel.Expert;
                     }
                 }
                 return policyUserLevel;

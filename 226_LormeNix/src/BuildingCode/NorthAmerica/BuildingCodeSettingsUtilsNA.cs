@@ -18,7 +18,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
     /// Static helpers for North American building code settings: code families, allowed truss
     /// design standards, wind factor refresh and default deflection limits.
     /// </summary>
-    public class BuildingCodeSettingsUtilsNA
+    public partial class BuildingCodeSettingsUtilsNA
     {
         /// <summary>
         /// Position of the horizontal deflection limit in the arrays returned by
@@ -614,7 +614,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
         #endregion
         #region Helper function that bridges Building code to design code enumeration class
-        internal enum BuildingCodeCategory
+        public enum BuildingCodeCategory
         {
             IBC,
             NBC,
@@ -630,7 +630,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// Groups building codes into families; codes not listed map to None. IsIBCBuildingCode and
         /// IsFBCBuildingCode depend on this grouping.
         /// </summary>
-        internal static BuildingCodeCategory GetBuildingCodeCategory(LormeNix.Defaults.BuildingCode buildingCode)
+        public static BuildingCodeCategory GetBuildingCodeCategory(LormeNix.Defaults.BuildingCode buildingCode)
         {
             switch (buildingCode)
             {
@@ -760,7 +760,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
         /// <summary>
         /// Same rule as the array overload, comparing against each item's Value.
         /// </summary>
-        internal static T GetValidValue<T>(LoadingItem<T>[] validValues, T originalValue, bool defaultToFirst)
+        public static T GetValidValue<T>(LoadingItem<T>[] validValues, T originalValue, bool defaultToFirst)
         {
             if (!typeof(T).IsEnum)
             {
