@@ -157,5 +157,9 @@ namespace LormeNix.Infrastructure.ProductInfo
 		BRAVERIAInitial = 91,
 
 		#endregion BRAVERIA
+
+		// Read by the engineering defaults (part 086) under these names: the Canadian datasets.
+		CA = 92,
+		US_CA = 93,
 	}
 }

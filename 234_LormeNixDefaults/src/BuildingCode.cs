@@ -278,5 +278,11 @@ namespace LormeNix.Defaults
 		ASCE_7_2022,
 		// Read by the truss defaults (part 276) under these names.
 		BuildingCode_TwoThousandTenAlberta,
+		// Read by the engineering defaults (part 086) under these names.
+		NBC_94_ONT_SupA,
+		NBC_94_QUE,
+		BLDG_TJI_FLOOR_06_OTHER,
+		BLDG_TJI_FLOOR_06_LIVING,
+		BLDG_TJI_FLOOR_03_OTHER,
 	}
 }

@@ -49,5 +49,13 @@ namespace LormeNix.Defaults
 		CurrentWeb = 27,
 		// Part 302's name: a chord parallel to its opposite chord, after the values above.
 		Parallel = 28,
+		// Read by part 086: the chord family of a steel panel, after the values above.
+		Regular,
+		Chord,
+		Valley,
+		Unit,
+		BasicOpen,
+		FramingLayout,
+		MWFS,
 	}
 }

@@ -782,6 +782,9 @@ namespace LormeNix.Defaults
 		Expert = 255,				// 0xFF	// 0000 0000 1111 1111
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		Beginner = 256,
+		// Read by the engineering defaults (part 086) under these names.
+		Administrator,
+		CustomerSupport,
 	}
 
 	[Serializable]

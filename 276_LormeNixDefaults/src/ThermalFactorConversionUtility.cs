@@ -3,14 +3,14 @@ namespace LormeNix.Defaults
     /// <summary>
     /// Class for conversion from System.Enum default loads to a building  code thermal factor and vice versa.
     /// </summary>
-    internal static class ThermalFactorConversionUtility
+    public static class ThermalFactorConversionUtility
     {
         /// <summary>
         /// Convert from a Building Code Thermal Factor to a Defaults Thermal Factor.
         /// </summary>
         /// <param name="thermalFactor">A building code thermal factor.</param>
         /// <returns>A Defaults Thermal Factor.</returns>
-        internal static ThermalFactor ConvertToDefaultsThermalFactor(LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor thermalFactor)
+        public static ThermalFactor ConvertToDefaultsThermalFactor(LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor thermalFactor)
         {
             // Mapping is by explicit case rather than numeric cast, so the two enums may assign
             // different underlying values to same-named members.

@@ -18,6 +18,21 @@ namespace LormeNix.PlateSettings.Objects
     [PersistentlySerializable]
     sealed public class JointMemberDefaults : XmlSerializableBase, LormeNix.EngineeringApp.IJointMemberDefaults
     {
+        /// <summary>
+        /// Member defaults with no code (for the serializer).
+        /// </summary>
+        public JointMemberDefaults()
+        {
+        }
+
+        /// <summary>
+        /// Member defaults for the given member code (part 086's plate defaults copy them so).
+        /// </summary>
+        public JointMemberDefaults(string code)
+        {
+            _code = code;
+        }
+
         // BE := 0320
         /// <summary>
         /// The code.

@@ -27,6 +27,21 @@ namespace LormeNix.PlateSettings.Objects
     [PersistentlySerializable]
     sealed public class JointTypeDefaults : XmlSerializableBase, LormeNix.EngineeringApp.IJointTypeDefaults
     {
+        /// <summary>
+        /// Joint type defaults with no members (for the serializer).
+        /// </summary>
+        public JointTypeDefaults()
+        {
+        }
+
+        /// <summary>
+        /// Joint type defaults over the given members (part 086's plate defaults copy them so).
+        /// </summary>
+        public JointTypeDefaults(JointMemberDefaults[] members)
+        {
+            Member = members;
+        }
+
         // BE: 0260
         /// <summary>
         /// The minimum plate sizes.

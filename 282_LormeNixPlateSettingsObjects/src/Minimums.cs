@@ -17,6 +17,21 @@ namespace LormeNix.PlateSettings.Objects
     where T : struct
     {
         /// <summary>
+        /// An empty set (for the serializer).
+        /// </summary>
+        public Minimums()
+        {
+        }
+
+        /// <summary>
+        /// A set holding the given values (part 086's plate defaults copy them so).
+        /// </summary>
+        public Minimums(T[] values)
+        {
+            Values = values;
+        }
+
+        /// <summary>
         /// The data for this entity type.
         /// </summary>
         T[] _values = new T[0];

@@ -8,6 +8,33 @@ namespace LormeNix.Analogs
 	public enum PanelLoadingType
 	{
 		PLT_NULL = 0,
-		PARTIAL = 72
+		PARTIAL = 72,
+		// Read by the engineering defaults (part 086): the steel panel kinds, after the values above.
+		Regular,
+		Regular_pl_ArmaPlate3d,
+		Regular_pl_FrameCAD,
+		Regular_pl_ProSteel,
+		Regular_pl_EPIC,
+		Regular_pl_Dietrich,
+		Regular_pl_Posi,
+		Regular_pl_Sawdav,
+		Regular_pl_Strucsoft,
+		Regular_pl_TFSteel,
+		Regular_pl_CrossLok,
+		Chord,
+		Chord_pl_GIRD_v1,
+		Chord_pl_GIRD_v2,
+		Chord_pl_FrameCAD,
+		Chord_pl_ProSteel,
+		Chord_pl_EPIC,
+		Chord_pl_Dietrich,
+		Chord_pl_Posi,
+		Chord_pl_Sawdav,
+		Valley,
+		Valley_pl_ProSteel,
+		Unit,
+		Unit_pl_ProSteel,
+		BasicOpen,
+		FramingLayout,
 	}
 }

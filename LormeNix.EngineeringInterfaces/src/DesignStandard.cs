@@ -51,5 +51,10 @@ namespace LormeNix.EngineeringInterfaces
         BrazilianStandard = 3,
         // Read by the truss defaults (part 276) under these names.
         ViewFromNodes,
+        // Read by the engineering defaults (part 086) under these names.
+        TPI = UnitedStates,
+        CSA = Canada,
+        NorthAmerica,
+        Ontario,
     }
 }

@@ -365,8 +365,8 @@ namespace LormeNix.Defaults.Utilities
             // empty list.
             if (buildingCode == BuildingCode.NBC_94_ONT_SupA ||
 				buildingCode == BuildingCode.NBC_94_QUE ||
-				buildingCode == BuildingCode.NBC_95 ||
-				buildingCode == BuildingCode.NBC_05)
+				buildingCode == BuildingCode.NBCC1995 ||
+				buildingCode == BuildingCode.NBCC2005)
             {
                 return new[]
 				{
@@ -682,19 +682,19 @@ namespace LormeNix.Defaults.Utilities
                 // value rather than by position.
                 return new[]
 				{
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.GeneralConstruction),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.AssemblyAndAccessHalls),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.EssentialFacilities),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.FarmBuildings)
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.General_Construction),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.Essential_Facilities),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.Farm_Buildings)
 				};
             }
 
             return new[]
 			{
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.FarmBuildings),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.GeneralConstruction),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.AssemblyAndAccessHalls),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.EssentialFacilities)
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.Farm_Buildings),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.General_Construction),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.Essential_Facilities)
 			};
         }
 
@@ -708,10 +708,10 @@ namespace LormeNix.Defaults.Utilities
             // Pre-95 methods default to farm buildings and all others to general construction.
             if (LoadingUtils.IsPre95WindDesignMethod(windDesignMethod))
             {
-                return ImportanceFactor.FarmBuildings;
+                return ImportanceFactor.Farm_Buildings;
             }
 
-            return ImportanceFactor.GeneralConstruction;
+            return ImportanceFactor.General_Construction;
         }
 
         /// <summary>
@@ -946,30 +946,30 @@ namespace LormeNix.Defaults.Utilities
                 // result as &&.
                 if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
                 {
-                    if (importanceFactor == ImportanceFactor.FarmBuildings)
+                    if (importanceFactor == ImportanceFactor.Farm_Buildings)
                     {
                         return 156;
                     }
-                    else if (importanceFactor == ImportanceFactor.GeneralConstruction)
+                    else if (importanceFactor == ImportanceFactor.General_Construction)
                     {
                         return 170;
                     }
-                    else if (importanceFactor == ImportanceFactor.AssemblyAndAccessHalls || importanceFactor == ImportanceFactor.EssentialFacilities)
+                    else if (importanceFactor == ImportanceFactor.Assembly_Halls || importanceFactor == ImportanceFactor.Essential_Facilities)
                     {
                         return 180;
                     }
                 }
                 else
                 {
-                    if (importanceFactor == ImportanceFactor.FarmBuildings)
+                    if (importanceFactor == ImportanceFactor.Farm_Buildings)
                     {
                         return 100;
                     }
-                    else if (importanceFactor == ImportanceFactor.GeneralConstruction)
+                    else if (importanceFactor == ImportanceFactor.General_Construction)
                     {
                         return 110;
                     }
-                    else if (importanceFactor == ImportanceFactor.AssemblyAndAccessHalls || importanceFactor == ImportanceFactor.EssentialFacilities)
+                    else if (importanceFactor == ImportanceFactor.Assembly_Halls || importanceFactor == ImportanceFactor.Essential_Facilities)
                     {
                         return 115;
                     }
@@ -1026,7 +1026,7 @@ namespace LormeNix.Defaults.Utilities
                 return new[]
 				{
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed),
+					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Open"), EnclosureClassification.Open),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyOpen"), EnclosureClassification.PartiallyOpen)
 				};
@@ -1036,7 +1036,7 @@ namespace LormeNix.Defaults.Utilities
                 return new[]
 				{
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed),
+					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Open"), EnclosureClassification.Open)
 				};
             }
@@ -1044,7 +1044,7 @@ namespace LormeNix.Defaults.Utilities
             return new[]
 			{
 				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed)
+				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed)
 			};
         }
 
@@ -1107,21 +1107,21 @@ namespace LormeNix.Defaults.Utilities
                 {
                     return new[]
 					{
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.Other),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.JustAboveFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.JustBelowFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ContinuouslyHeated),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_IntentionallyBelowFreezing"), ThermalFactor.IntentionallyBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.ASCE_Other),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.ASCE_JustAboveFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.ASCE_JustBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ASCE_ContinuouslyHeated),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_IntentionallyBelowFreezing"), ThermalFactor.ASCE_IntentionallyBelowFreezing),
 					};
                 }
                 else
                 {
                     return new[]
 					{
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.Other),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.JustAboveFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.JustBelowFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ContinuouslyHeated),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.ASCE_Other),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.ASCE_JustAboveFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.ASCE_JustBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ASCE_ContinuouslyHeated),
 					};
                 }
             }
@@ -1176,7 +1176,7 @@ namespace LormeNix.Defaults.Utilities
         {
             return new[]
 			{
-				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_None"), ACUnitSize.NoUnit),
+				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_None"), ACUnitSize.None),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit120lb5ft"), ACUnitSize.Unit120lb5ft),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit150lb5ft"), ACUnitSize.Unit150lb5ft),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit200lb5ft"), ACUnitSize.Unit200lb5ft),

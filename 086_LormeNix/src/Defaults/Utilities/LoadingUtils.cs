@@ -44,7 +44,7 @@ namespace LormeNix.Defaults.Utilities
             // Part 4 codes return early, so _currentCategory is not changed for them.
             if (BuildingCodeSettingsUtils.IsNBCCPart4Code(buildingCodeID))
             {
-                if (occupancy == OccupancyCategory.agricultural)
+                if (occupancy == OccupancyCategory.Agricultural)
                 {
                     if (_countryLoadingConstantsFarmPart4 == null)
                     {
@@ -158,15 +158,15 @@ namespace LormeNix.Defaults.Utilities
         {
             switch (loadRemovalType)
             {
-                case LoadRemovalType.Snow:
+                case LoadRemovalType.REMOVE_MAINTENANCE:
                     loadingStandard.IsConstructionLoadingEnabled = false;
                     loadingStandard.IsSnowLoadingEnabled = true;                    
                     break;
-                case LoadRemovalType.Construction:
+                case LoadRemovalType.REMOVE_SNOW:
                     loadingStandard.IsConstructionLoadingEnabled = true;
                     loadingStandard.IsSnowLoadingEnabled = false;                    
                     break;
-                case LoadRemovalType.Both:
+                case LoadRemovalType.REMOVE_NONE:
                 // Falling through to Both means an unexpected value leaves both loadings enabled
                 // rather than neither.
                 default:
@@ -343,14 +343,14 @@ namespace LormeNix.Defaults.Utilities
         {
             if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCodeEng))
             {
-               LoadingItem<LormeNix.BuildingCode.ASCE.ThermalFactor>[] availableOptions = LoadingIniUtils.GetAvailableThermalFactors(bcs.BuildingCodeEng, bcs.ASCEProperties.SnowDesignCodeType);
+               LoadingItem<ThermalFactor>[] availableOptions = LoadingIniUtils.GetAvailableThermalFactors(bcs.BuildingCodeEng, bcs.ASCEProperties.SnowDesignCodeType);
 
                 bool matchFound = false;
                 // The loop stops at the first match. Finding no match is the only thing that
                 // triggers the reset below.
                 for (int i = 0; matchFound == false && i < availableOptions.Length; i++)
                 {
-                    if (availableOptions[i].Value == bcs.ASCEProperties.ThermalFactor)
+                    if (availableOptions[i].Value == ThermalFactorConversionUtility.ConvertToDefaultsThermalFactor(bcs.ASCEProperties.ThermalFactor))
                     {
                         matchFound = true;
                     }
@@ -358,7 +358,7 @@ namespace LormeNix.Defaults.Utilities
 
                 if (matchFound == false)
                 {
-                    bcs.ASCEProperties.ThermalFactor = LormeNix.BuildingCode.ASCE.ThermalFactor.Ct_1_0;
+                    bcs.ASCEProperties.ThermalFactor = LormeNix.Engineering.BuildingCode.ASCE.ThermalFactor.ASCE_Other;
                 }
             }
         }

@@ -83,27 +83,27 @@ namespace LormeNix.Defaults.Utilities
 		private static LocationItem[] _locationSettings =
 					{
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_NoStrongbacks"),
-							(int) StrongbackLocEnum.NOLOCATION),
+							(int) StrongbackLocEnum.STBK_NONE),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_InsideOut"),
-							(int) StrongbackLocEnum.FROM_INSIDE),
+							(int) StrongbackLocEnum.STBK_INSIDE_OUT),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_OutsideIn"),
-							(int) StrongbackLocEnum.FROM_OUTSIDE),
+							(int) StrongbackLocEnum.STBK_OUTSIDE_IN),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_FromLeft"),
-							(int) StrongbackLocEnum.FROM_LEFT),
+							(int) StrongbackLocEnum.STBK_FROM_LEFT),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_FromRight"),
-							(int) StrongbackLocEnum.FROM_RIGHT),
+							(int) StrongbackLocEnum.STBK_FROM_RIGHT),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_EvenSpacing"),
-							(int) StrongbackLocEnum.EVEN_SPACING),
+							(int) StrongbackLocEnum.STBK_EVEN),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_ChaseCenter"),
-							(int) StrongbackLocEnum.CHASE_CENTER),
+							(int) StrongbackLocEnum.STBK_AT_CHASE_CENTER),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_ChaseVertWebs"),
-							(int) StrongbackLocEnum.CHASE_VERT_WEBS),
+							(int) StrongbackLocEnum.STBK_AT_CHASE_VERT),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_CenterSpan"),
-							(int) StrongbackLocEnum.CENTER_SPAN),
+							(int) StrongbackLocEnum.STBK_AT_CENTER_SPAN),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_UserLocations"),
-							(int) StrongbackLocEnum.USER_LOCATIONS),
+							(int) StrongbackLocEnum.STBK_AT_USER_LOCATIONS),
 					new LocationItem( GlobalResources.GetString("AssemblyLocationCode_ChaseVertWebsIn"),
-							(int) StrongbackLocEnum.CHASE_VERT_WEBS_IN)
+							(int) StrongbackLocEnum.STBK_AT_CHASE_VERT_IN)
 					};
 
 		/// <summary>
@@ -498,7 +498,7 @@ namespace LormeNix.Defaults.Utilities
 		static public LocationItem GetLocationDefaultItem()
 		{
 
-			StrongbackLocEnum defaultLocate = StrongbackLocEnum.CENTER_SPAN;
+			StrongbackLocEnum defaultLocate = StrongbackLocEnum.STBK_AT_CENTER_SPAN;
 			int defaultIndex = 0;
 
 			for (int i = 0; i < _locationSettings.Length; i++)
@@ -540,7 +540,7 @@ namespace LormeNix.Defaults.Utilities
 		static public StrongbackLocEnum GetLocationID(string description)
 		{
 
-			StrongbackLocEnum locationID = StrongbackLocEnum.CENTER_SPAN;
+			StrongbackLocEnum locationID = StrongbackLocEnum.STBK_AT_CENTER_SPAN;
 
 			for (int i = 0; i < _locationSettings.Length; i++)
 			{

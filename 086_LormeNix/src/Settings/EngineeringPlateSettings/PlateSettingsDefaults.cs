@@ -459,7 +459,7 @@ namespace LormeNix.Settings.EngineeringPlateSettings
             {
                 IApplicationCategory plateCategory =  
                     MaterialApi.MaterialLists.GetApplicationCategory
-                        (ApplicationCategoryEnum.Plate);
+                        (ApplicationCategoryEnum.TrussPlating);
                 IList<IConsiderList> considerLists = MaterialApi.MaterialLists.GetConsiderLists(plateCategory, null);
                 List<IPlate> allPlates = new List<IPlate>();
                 foreach(IConsiderList list in considerLists)

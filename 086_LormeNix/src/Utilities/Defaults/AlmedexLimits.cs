@@ -26,7 +26,7 @@ namespace LormeNix.Utilities.Defaults
         {
             // Only the Canada region uses the Canadian limits. Every other LIMITS_REGION value,
             // including any added later, falls through to the US limits.
-            if (region == LIMITS_REGION.LIMIT_REGION_CANADA)
+            if (region == LIMITS_REGION.CANADA)
                 return AlmedexLimitsCA.Instance.CheckLimit<T>(value, ID);
             else
                 return AlmedexLimitsUS.Instance.CheckLimit<T>(value, ID);

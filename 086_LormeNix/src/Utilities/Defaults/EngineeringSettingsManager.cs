@@ -127,7 +127,7 @@ namespace LormeNix.Utilities.Defaults
                     // Both conditions must hold: region CAN with dataset CA or US_CA. Region CAN
                     // with any other dataset, or dataset CA outside region CAN, counts as not
                     // Canadian.
-                    if (sysInfo.Region == RegionType.CAN
+                    if (sysInfo.Region == RegionType.Canada
                         && (sysInfo.Dataset == Infrastructure.ProductInfo.DatasetType.CA
                         || sysInfo.Dataset == Infrastructure.ProductInfo.DatasetType.US_CA))
                     {

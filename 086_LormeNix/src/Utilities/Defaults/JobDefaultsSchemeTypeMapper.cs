@@ -96,13 +96,13 @@ namespace LormeNix.Utilities.Defaults
             // initializer fail. After that, every use of this class throws
             // TypeInitializationException.
             _schemeTypeMap = new Dictionary<JobDefaultsScheme, SchemeGuidName>();
-            _schemeTypeMap.Add(JobDefaultsScheme.BasicShape, new SchemeGuidName(_basicsShapeId, "BasicsShape"));
-            _schemeTypeMap.Add(JobDefaultsScheme.BasicDetail, new SchemeGuidName(_basicsDetailId, "BasicsDetail"));
+            _schemeTypeMap.Add(JobDefaultsScheme.BasicsShape, new SchemeGuidName(_basicsShapeId, "BasicsShape"));
+            _schemeTypeMap.Add(JobDefaultsScheme.BasicsDetail, new SchemeGuidName(_basicsDetailId, "BasicsDetail"));
             // The display names are mostly the enum member name, but not always. For example,
             // HangerOption maps to "HangerOptions" and BasicShape maps to "BasicsShape". Callers
             // must use GetJobDefaultsSchemeName rather than ToString().
-            _schemeTypeMap.Add(JobDefaultsScheme.HangerOption, new SchemeGuidName(_hangerOptionsId, "HangerOptions"));
-            _schemeTypeMap.Add(JobDefaultsScheme.StandardNote, new SchemeGuidName(_standardNotesId, "StandardNotes"));
+            _schemeTypeMap.Add(JobDefaultsScheme.HangerOptions, new SchemeGuidName(_hangerOptionsId, "HangerOptions"));
+            _schemeTypeMap.Add(JobDefaultsScheme.StandardNotes, new SchemeGuidName(_standardNotesId, "StandardNotes"));
             _schemeTypeMap.Add(JobDefaultsScheme.GeneralSettings, new SchemeGuidName(_generalSettingsId, "GeneralSettings"));
             _schemeTypeMap.Add(JobDefaultsScheme.GeneralPreferencesRoof, new SchemeGuidName(_generalPreferencesRoofId, "GeneralPreferencesRoof"));
             _schemeTypeMap.Add(JobDefaultsScheme.GeneralPreferencesFloor, new SchemeGuidName(_generalPreferencesFloorId, "GeneralPreferencesFloor"));
@@ -112,7 +112,7 @@ namespace LormeNix.Utilities.Defaults
             _schemeTypeMap.Add(JobDefaultsScheme.BearingOptionsFloor, new SchemeGuidName(_bearingOptionsFloorId, "BearingOptionsFloor"));
             _schemeTypeMap.Add(JobDefaultsScheme.BuildingCodeSettings, new SchemeGuidName(_buildingcodeSettingsId, "BuildingCodeSettings"));
             // The enum member is Fixity, but its Guid field is _fixityModelId.
-            _schemeTypeMap.Add(JobDefaultsScheme.Fixity, new SchemeGuidName(_fixityModelId, "Fixity"));
+            _schemeTypeMap.Add(JobDefaultsScheme.FixityModel, new SchemeGuidName(_fixityModelId, "Fixity"));
             _schemeTypeMap.Add(JobDefaultsScheme.GussetRepairOptionsRoof, new SchemeGuidName(_gussetRepairOptionsRoofId, "GussetRepairOptionsRoof"));
             _schemeTypeMap.Add(JobDefaultsScheme.GussetRepairOptionsFloor, new SchemeGuidName(_gussetRepairOptionsFloorId, "GussetRepairOptionsFloor"));
             _schemeTypeMap.Add(JobDefaultsScheme.FastenerSettingsRoof, new SchemeGuidName(_fastenerSettingsRoofId, "FastenerSettingsRoof"));

@@ -22,14 +22,14 @@ namespace LormeNix.Utilities.Defaults
 		{
 			// Cleared first, so entries for scheme types no longer listed do not survive and each
 			// listed type is added once.
-			schemeTemplate._schemeChoices.Clear();
+			schemeTemplate.AllSchemes.Clear();
 
 			var schemes = JobDefaultsSchemeTypeMapper.AllJobSchemeTypes;
 			for(int i = 0; i < schemes.Count; i++)
 			{
 				// Every job scheme type gets the same value. SetAllSchemesToCustom passes "<Custom
 				// Settings>".
-				schemeTemplate._schemeChoices.Add(schemes[i], value);
+				schemeTemplate.AllSchemes.Add(schemes[i], value);
 			}
 		}
 
