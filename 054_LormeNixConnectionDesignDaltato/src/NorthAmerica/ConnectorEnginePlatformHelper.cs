@@ -1,5 +1,5 @@
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.ServiceInterfaces;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.Shared.DisplayProperties;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

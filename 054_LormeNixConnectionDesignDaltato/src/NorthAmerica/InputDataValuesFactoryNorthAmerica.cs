@@ -1,9 +1,9 @@
 using System;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.Materials;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.ServiceInterfaces;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.Shared;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.Shared.DisplayProperties;
-using static LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.Shared.Units;
+using Daldaren.Materials;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+using static Daldaren.Shared.Units;
 
 namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 {

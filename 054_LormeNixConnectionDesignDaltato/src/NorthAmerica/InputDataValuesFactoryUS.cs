@@ -1,5 +1,5 @@
 using System;
-using LormeNix.ConnectionDesign.Daltato.NorthAmerica.Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces;
 
 namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 {
