@@ -17,7 +17,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<int>[] GetAvailableLoadCombinationReductionsEx(BuildingCodePropertiesNA bcs)
         {
-            string mappedCode = BuildingCodeSettingsUtils.MapToLoadingIniEx(bcs);
+            string mappedCode = BuildingCodeSettingsUtilsNA.MapToLoadingIniEx(bcs);
             // The last three characters of the mapped name select the code family, so "...ibc"
             // gives "ibc". A mapped name shorter than three characters makes Substring throw
             // ArgumentOutOfRangeException, so the mapping must always return at least three
@@ -55,7 +55,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<int>[] GetAvailableLoadCombinationReductions(INABuildingCodeSettings bcs, UserLevel userLevel)
         {
-            string mappedCode = BuildingCodeSettingsUtils.MapToLoadingIni(bcs);
+            string mappedCode = BuildingCodeSettingsUtilsNA.MapToLoadingIni(bcs);
             // The same three-character suffix rule applies here, and a mapped name shorter than
             // three characters throws in the same way.
             string mappedCodeType = mappedCode.Substring(mappedCode.Length - 3, 3);
@@ -229,7 +229,7 @@ namespace LormeNix.Defaults.Utilities
             // The cast throws InvalidCastException unless bcs is actually a
             // BuildingCodePropertiesIBC, even though the parameter type is the wider
             // BuildingCodePropertiesNA. Callers must pass IBC-family properties.
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng))
             {
                 return new[]
 				{
@@ -251,7 +251,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<LoadingStandardType>[] GetAvailableSnowDesignMethods(IBuildingCodeSettings bcs)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(bcs.BuildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCode))
             {
                 return new[]
 				{
@@ -289,7 +289,7 @@ namespace LormeNix.Defaults.Utilities
         [System.Obsolete("Usage remains for legacy dialogs that have not yet been removed.  Get CeExp values directly from building code moving forward")]
         public static double GetCeExpValue(BuildingCode buildingCode, SnowTerrainExposureCategory expCat)
         {
-            if (BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 return _CeHud[(int)expCat, (int)SnowTerrainExposureIndex.eTE_CE_EXP];
             }
@@ -306,7 +306,7 @@ namespace LormeNix.Defaults.Utilities
 		[System.Obsolete("Usage remains for legacy dialogs that have not yet been removed.  Get CeNoExp values directly from building code moving forward")]
         public static double GetCeNoExpValue(BuildingCode buildingCode, SnowTerrainExposureCategory expCat)
         {
-            if (BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode) == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 return _CeHud[(int)expCat, (int)SnowTerrainExposureIndex.eTE_CE_NO_EXP];
             }
@@ -365,8 +365,8 @@ namespace LormeNix.Defaults.Utilities
             // empty list.
             if (buildingCode == BuildingCode.NBC_94_ONT_SupA ||
 				buildingCode == BuildingCode.NBC_94_QUE ||
-				buildingCode == BuildingCode.NBC_95 ||
-				buildingCode == BuildingCode.NBC_05)
+				buildingCode == BuildingCode.NBCC1995 ||
+				buildingCode == BuildingCode.NBCC2005)
             {
                 return new[]
 				{
@@ -385,13 +385,13 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>An array of LoadingItems</returns>
         public static LoadingItem<WindLoadingStandardType>[] GetAvailableWindDesignMethods(BuildingCode buildingCode)
         {
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
             bool is05required = LoadingUtilsNA.Is05WindDesignMethodRequired(buildingCode);
             bool is10required = LoadingUtilsNA.Is10WindDesignMethodRequired(buildingCode);
             bool is16required = LoadingUtilsNA.Is16WindDesignMethodRequired(buildingCode);
 
-            if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.IBC ||
-			  category == BuildingCodeSettingsUtils.BuildingCodeCategory.FBC)
+            if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.IBC ||
+			  category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.FBC)
             {
                 // The newest required method wins: 16 is checked before 10, and 10 before 05. Only
                 // when none is required does IBC or FBC get the full list of all editions.
@@ -404,7 +404,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_16),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_16),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_16),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else if (is10required)
@@ -416,7 +416,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_10),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else if (is05required)
@@ -428,7 +428,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
                 else
@@ -458,11 +458,11 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_10"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_10),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_16"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_16),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 // HUD codes offer the HUD C&C method only when neither the 05 nor the 10 method is
                 // required. Otherwise they fall through to an empty list.
@@ -474,9 +474,9 @@ namespace LormeNix.Defaults.Utilities
 					};
                 }
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.NBC ||
-					category == BuildingCodeSettingsUtils.BuildingCodeCategory.SBC ||
-					category == BuildingCodeSettingsUtils.BuildingCodeCategory.UBC)
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.NBC ||
+					category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.SBC ||
+					category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.UBC)
             {
                 // NBC, SBC and UBC codes get the legacy list only when no newer method is
                 // required, and an empty list otherwise.
@@ -503,7 +503,7 @@ namespace LormeNix.Defaults.Utilities
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_MWFRS_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_MWFRS_ALL_HEIGHTS_05),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_02"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_02),
 						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_ASCE_HYBRID_ALL_HEIGHTS_05"), WindLoadingStandardType.WIND_ASCE_HYBRID_ALL_HEIGHTS_05),
-						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_User_Defined)
+						new LoadingItem<WindLoadingStandardType>(GlobalResources.GetString("WindLoadingStandardType_WIND_USER_DEF"), WindLoadingStandardType.WIND_USER_DEF)
 					};
                 }
             }
@@ -520,7 +520,7 @@ namespace LormeNix.Defaults.Utilities
             // Every BuildingCodePropertiesIBC cast in this condition throws unless bcs is really
             // that type. The high-velocity hurricane zone branch is tested first, so it wins over
             // the IBC and fully exposed case even when both hold.
-            if (BuildingCodeSettingsUtils.IsFBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng) && ((BuildingCodePropertiesIBC)bcs).LoadingOptions.FBCHiVelHurricaneZones == true)
+            if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng) && ((BuildingCodePropertiesIBC)bcs).LoadingOptions.FBCHiVelHurricaneZones == true)
             {
                 return new[]
 				{
@@ -528,7 +528,7 @@ namespace LormeNix.Defaults.Utilities
 					new LoadingItem<ExposureCategory>(GlobalResources.GetString("ExposureCategory_FlatOpenTerrain"), ExposureCategory.FlatOpenTerrain),
 				};
             }
-            else if ((BuildingCodeSettingsUtils.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng)
+            else if ((BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(((BuildingCodePropertiesIBC)bcs).BuildingCodeEng)
 				&& ((BuildingCodePropertiesIBC)bcs).LoadingOptions.RoofExposureCategory == RoofExposureCategory.FullyExposed)
 				|| (LoadingUtils.Is02WindDesignMethod(((BuildingCodePropertiesIBC)bcs).ASCEProperties.WindLoadingStandardType)
 				|| LoadingUtils.Is05WindDesignMethod(((BuildingCodePropertiesIBC)bcs).ASCEProperties.WindLoadingStandardType)
@@ -566,7 +566,7 @@ namespace LormeNix.Defaults.Utilities
         {
             // The FBC high-velocity hurricane zone case is tested first and offers only the two
             // more open exposures, so it takes precedence over the wider list below.
-            if (BuildingCodeSettingsUtils.IsFBCBuildingCode(bcs.BuildingCode) && bcs.LoadingOptions.FBCHiVelHurricaneZones == true)
+            if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(bcs.BuildingCode) && bcs.LoadingOptions.FBCHiVelHurricaneZones == true)
             {
                 return new[]
 				{
@@ -574,7 +574,7 @@ namespace LormeNix.Defaults.Utilities
 					new LoadingItem<ExposureCategory>(GlobalResources.GetString("ExposureCategory_FlatOpenTerrain"), ExposureCategory.FlatOpenTerrain),
 				};
             }
-            else if ((BuildingCodeSettingsUtils.IsIBCBuildingCode(bcs.BuildingCode)
+            else if ((BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(bcs.BuildingCode)
 				&& bcs.LoadingOptions.RoofExposureCategory == RoofExposureCategory.FullyExposed)
 				|| (LoadingUtils.Is02WindDesignMethod(bcs.LoadingStandard.WindLoadingStandardType)
 				|| LoadingUtils.Is05WindDesignMethod(bcs.LoadingStandard.WindLoadingStandardType)
@@ -682,19 +682,19 @@ namespace LormeNix.Defaults.Utilities
                 // value rather than by position.
                 return new[]
 				{
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.GeneralConstruction),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.AssemblyAndAccessHalls),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.EssentialFacilities),
-					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.FarmBuildings)
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_General_Construction"), ImportanceFactor.General_Construction),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Essential_Facilities"), ImportanceFactor.Essential_Facilities),
+					new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactorPre95_Farm_Buildings"), ImportanceFactor.Farm_Buildings)
 				};
             }
 
             return new[]
 			{
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.FarmBuildings),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.GeneralConstruction),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.AssemblyAndAccessHalls),
-				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.EssentialFacilities)
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Farm_Buildings"), ImportanceFactor.Farm_Buildings),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_General_Construction"), ImportanceFactor.General_Construction),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Assembly_Halls"), ImportanceFactor.Assembly_Halls),
+				new LoadingItem<ImportanceFactor>(GlobalResources.GetString("ImportanceFactor_Essential_Facilities"), ImportanceFactor.Essential_Facilities)
 			};
         }
 
@@ -708,10 +708,10 @@ namespace LormeNix.Defaults.Utilities
             // Pre-95 methods default to farm buildings and all others to general construction.
             if (LoadingUtils.IsPre95WindDesignMethod(windDesignMethod))
             {
-                return ImportanceFactor.FarmBuildings;
+                return ImportanceFactor.Farm_Buildings;
             }
 
-            return ImportanceFactor.GeneralConstruction;
+            return ImportanceFactor.General_Construction;
         }
 
         /// <summary>
@@ -748,17 +748,17 @@ namespace LormeNix.Defaults.Utilities
         {
             double ci = 1.0;
 
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
 
             // Methods without a tabulated factor, namely none, user defined and HUD C&C, force Ci
             // to 1.0 whatever the building code or occupancy category.
-            if (windDesignMethod == WindLoadingStandardType.WIND_NONE ||
-				windDesignMethod == WindLoadingStandardType.WIND_User_Defined ||
+            if (windDesignMethod == WindLoadingStandardType.WIND_NOT_DEFINED ||
+				windDesignMethod == WindLoadingStandardType.WIND_USER_DEF ||
 				windDesignMethod == WindLoadingStandardType.WIND_HUD_CC)
             {
                 ci = 1.0;
             }
-            else if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.IBC &&
+            else if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.IBC &&
 					!LoadingUtils.IsPre95WindDesignMethod(windDesignMethod) &&
 					!LoadingUtils.Is95WindDesignMethod(windDesignMethod))
             {
@@ -858,7 +858,7 @@ namespace LormeNix.Defaults.Utilities
         {
             // HUD codes list zones 3 down to 1 mapped onto hurricane, high and medium. This
             // matches the three-entry HUD velocity table.
-            if (BuildingCodeSettingsUtils.IsHudBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsHudBuildingCode(buildingCode))
             {
                 return new[]
 				{
@@ -885,7 +885,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static int GetDefaultWindSpeed(BuildingCode buildingCode)
         {
-            if (BuildingCodeSettingsUtils.IsHudBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsHudBuildingCode(buildingCode))
             {
                 return (int)WindSpeed.WIND_SPEED_Medium;
             }
@@ -903,9 +903,9 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static double GetDefaultWindVelocity(BuildingCode buildingCode, int windSpeed)
         {
-            BuildingCodeSettingsUtils.BuildingCodeCategory category = BuildingCodeSettingsUtils.GetBuildingCodeCategory(buildingCode);
+            BuildingCodeSettingsUtilsNA.BuildingCodeCategory category = BuildingCodeSettingsUtilsNA.GetBuildingCodeCategory(buildingCode);
 
-            if (category == BuildingCodeSettingsUtils.BuildingCodeCategory.HUD)
+            if (category == BuildingCodeSettingsUtilsNA.BuildingCodeCategory.HUD)
             {
                 // HUD uses a three-entry table, so windSpeed must be 0 to 2, which are the
                 // hurricane, high and medium values offered by GetAvailableWindSpeeds for HUD.
@@ -944,32 +944,32 @@ namespace LormeNix.Defaults.Utilities
             {
                 // The non-short-circuit & evaluates both operands, and on bools it gives the same
                 // result as &&.
-                if (BuildingCodeSettingsUtils.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
+                if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
                 {
-                    if (importanceFactor == ImportanceFactor.FarmBuildings)
+                    if (importanceFactor == ImportanceFactor.Farm_Buildings)
                     {
                         return 156;
                     }
-                    else if (importanceFactor == ImportanceFactor.GeneralConstruction)
+                    else if (importanceFactor == ImportanceFactor.General_Construction)
                     {
                         return 170;
                     }
-                    else if (importanceFactor == ImportanceFactor.AssemblyAndAccessHalls || importanceFactor == ImportanceFactor.EssentialFacilities)
+                    else if (importanceFactor == ImportanceFactor.Assembly_Halls || importanceFactor == ImportanceFactor.Essential_Facilities)
                     {
                         return 180;
                     }
                 }
                 else
                 {
-                    if (importanceFactor == ImportanceFactor.FarmBuildings)
+                    if (importanceFactor == ImportanceFactor.Farm_Buildings)
                     {
                         return 100;
                     }
-                    else if (importanceFactor == ImportanceFactor.GeneralConstruction)
+                    else if (importanceFactor == ImportanceFactor.General_Construction)
                     {
                         return 110;
                     }
-                    else if (importanceFactor == ImportanceFactor.AssemblyAndAccessHalls || importanceFactor == ImportanceFactor.EssentialFacilities)
+                    else if (importanceFactor == ImportanceFactor.Assembly_Halls || importanceFactor == ImportanceFactor.Essential_Facilities)
                     {
                         return 115;
                     }
@@ -977,7 +977,7 @@ namespace LormeNix.Defaults.Utilities
             }
             else
             {
-                if (BuildingCodeSettingsUtils.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
+                if (BuildingCodeSettingsUtilsNA.IsFBCBuildingCode(buildingCode) & isHighVelocityHurricaneZone)
                 {
                     return 140;
                 }
@@ -1026,7 +1026,7 @@ namespace LormeNix.Defaults.Utilities
                 return new[]
 				{
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed),
+					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Open"), EnclosureClassification.Open),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyOpen"), EnclosureClassification.PartiallyOpen)
 				};
@@ -1036,7 +1036,7 @@ namespace LormeNix.Defaults.Utilities
                 return new[]
 				{
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed),
+					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed),
 					new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Open"), EnclosureClassification.Open)
 				};
             }
@@ -1044,7 +1044,7 @@ namespace LormeNix.Defaults.Utilities
             return new[]
 			{
 				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_Enclosed"), EnclosureClassification.Enclosed),
-				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyClosed)
+				new LoadingItem<EnclosureClassification>(GlobalResources.GetString("EnclosureClassification_PartiallyEnclosed"), EnclosureClassification.PartiallyEnclosed)
 			};
         }
 
@@ -1100,28 +1100,28 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>A list of thermal factors</returns>
         public static LoadingItem<ThermalFactor>[] GetAvailableThermalFactors(BuildingCode buildingCode, LoadingStandardType snowDesignMethod)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(buildingCode) == true)
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(buildingCode) == true)
             {
                 if (snowDesignMethod == LoadingStandardType.SNOW_ASCE_10 ||
 					snowDesignMethod == LoadingStandardType.SNOW_ASCE_16)
                 {
                     return new[]
 					{
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.Other),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.JustAboveFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.JustBelowFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ContinuouslyHeated),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_IntentionallyBelowFreezing"), ThermalFactor.IntentionallyBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.ASCE_Other),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.ASCE_JustAboveFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.ASCE_JustBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ASCE_ContinuouslyHeated),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_IntentionallyBelowFreezing"), ThermalFactor.ASCE_IntentionallyBelowFreezing),
 					};
                 }
                 else
                 {
                     return new[]
 					{
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.Other),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.JustAboveFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.JustBelowFreezing),
-						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ContinuouslyHeated),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_Other"), ThermalFactor.ASCE_Other),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustAboveFreezing"), ThermalFactor.ASCE_JustAboveFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_JustBelowFreezing"), ThermalFactor.ASCE_JustBelowFreezing),
+						new LoadingItem<ThermalFactor>(GlobalResources.GetString("ThermalFactor_ASCE_ContinuouslyHeated"), ThermalFactor.ASCE_ContinuouslyHeated),
 					};
                 }
             }
@@ -1140,7 +1140,7 @@ namespace LormeNix.Defaults.Utilities
         /// <returns>Default Value</returns>
         public static double GetCtValue(BuildingCode buildingCode, ThermalFactor thermalFactor)
         {
-            if (BuildingCodeSettingsUtils.IsIBCBuildingCode(buildingCode))
+            if (BuildingCodeSettingsUtilsNA.IsIBCBuildingCode(buildingCode))
             {
                 // Every ThermalFactor value reaches this table for IBC codes, even though the
                 // fifth option is only offered for snow 10 and 16 methods.
@@ -1176,7 +1176,7 @@ namespace LormeNix.Defaults.Utilities
         {
             return new[]
 			{
-				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_None"), ACUnitSize.NoUnit),
+				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_None"), ACUnitSize.None),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit120lb5ft"), ACUnitSize.Unit120lb5ft),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit150lb5ft"), ACUnitSize.Unit150lb5ft),
 				new LoadingItem<ACUnitSize>(GlobalResources.GetString("ACUnitSize_Unit200lb5ft"), ACUnitSize.Unit200lb5ft),
@@ -1251,8 +1251,8 @@ namespace LormeNix.Defaults.Utilities
             // neither pre-95 nor 95.
             switch (windDesignMethod)
             {
-                case WindLoadingStandardType.WIND_User_Defined:
-                case WindLoadingStandardType.WIND_NONE:
+                case WindLoadingStandardType.WIND_USER_DEF:
+                case WindLoadingStandardType.WIND_NOT_DEFINED:
                 case WindLoadingStandardType.WIND_HUD_CC:
                     {
                         factor = 1.0;
