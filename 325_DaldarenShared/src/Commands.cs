@@ -8,7 +8,7 @@ namespace Daldaren.Shared
     /// in several (ValidViewType).
     /// </summary>
     [Flags]
-    public enum ViewType
+    public enum ViewType : long
     {
         Graphics3D = 1,
         Elevation = 2,
@@ -23,14 +23,55 @@ namespace Daldaren.Shared
         FCVW_RoofPlanSimple = 512,
         FCVW_RoofPlanDetailed = 1024,
         FCVW_PrintOut_RPSimple = 2048,
-        FCVW_PrintOut_RPDetailed = 4096
+        FCVW_PrintOut_RPDetailed = 4096,
+        // The views the entity managers' input and assistants name (part 190).
+        None = 0,
+        Plan = 1L << 13,
+        Profile = 1L << 14,
+        Section = 1L << 15,
+        TwoDimension = 1L << 16,
+        LengthHeight = 1L << 17,
+        RakeElevation = 1L << 18,
+        SimulatorView = 1L << 19,
+        Perspective = 1L << 20,
+        View3D = 1L << 21,
+        ThreeD = 1L << 22,
+        Model3D = 1L << 23,
+        Arch3D = 1L << 24,
+        Mechanical = 1L << 25,
+        ViewSODP = 1L << 26,
+        References = 1L << 27,
+        Script = 1L << 28,
+        DrawingDisplay = 1L << 29,
+        InactiveInteractController = 1L << 30,
+        FOUNDATION = 1L << 31,
+        FOUND1 = 1L << 32,
+        FOUND2 = 1L << 33,
+        FOUND3 = 1L << 34,
+        FOUND7 = 1L << 38,
+        FOUND8 = 1L << 39,
+        FOUND9 = 1L << 40,
+        FOUND10 = 1L << 41,
+        FOUND11 = 1L << 42,
+        FOUND12 = 1L << 43,
+        FOUND13 = 1L << 44,
+        FOUND14 = 1L << 45,
+        AllViews = (1L << 46) - 1,
+        All = AllViews,
+        All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
+        AllTextViews = References | Script,
+        AllViewButPlan3d = AllViews & ~(Plan | All3DViews),
+        ALL_2D_3D_BOTH = AllViews & ~AllTextViews,
+        AllRakeElevationStacks = RakeElevation | Wallpanels_Stacking,
+        AllRoofPitch = FCVW_RoofPlanSimple | FCVW_RoofPlanDetailed | FCVW_PrintOut_RPSimple | FCVW_PrintOut_RPDetailed,
+        PlanTypes = Plan | All3DViews
     }
 
     /// <summary>
     /// The commands of the program (all of them, or those whose state changed).
     /// </summary>
     [Serializable]
-    public class CommandArray : CollectionBase
+    public partial class CommandArray : CollectionBase
     {
         /// <summary>
         /// Adds the command when the licence holds the option it needs; an unlicensed command is
@@ -49,7 +90,7 @@ namespace Daldaren.Shared
     /// A command of the program, with the state its menu item and button show.
     /// </summary>
     [Serializable]
-    public class Command
+    public partial class Command
     {
         public bool Visible { get; set; }
 
@@ -59,7 +100,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// An input of the user (a key, a mouse event) that a command reads.
     /// </summary>
-    public class UserInput
+    public partial struct UserInput
     {
     }
 

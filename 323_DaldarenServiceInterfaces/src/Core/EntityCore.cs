@@ -183,7 +183,20 @@ namespace Daldaren.ServiceInterfaces
         WindZone,
         // The NBCC snow zones' names: balanced zones are the snow zones' family.
         SnowZoneEntity = SnowZone,
-        UnbalancedSnowZone
+        UnbalancedSnowZone,
+        // The assistants' and input entities' families (part 190).
+        Miscellaneous,
+        Assistant,
+        EntityGeneralAssist,
+        HighlightGraphicFamilyType,
+        Highlighter,
+        Highlights,
+        Input,
+        InputTracker,
+        InteractiveSelection,
+        LINE,
+        SWITCH,
+        Truss
     }
 
     /// <summary>
@@ -239,15 +252,15 @@ namespace Daldaren.ServiceInterfaces
 
         public abstract string EntityTypeName { get; }
 
-        protected abstract FamilyType FamilyType { get; }
+        protected virtual FamilyType FamilyType => FamilyType.Miscellaneous;
 
-        protected abstract string FamilyTypeImageLocalName { get; }
+        protected virtual string FamilyTypeImageLocalName => string.Empty;
     }
 
     /// <summary>
     /// The base of the managers that hold a job's entities of one kind.
     /// </summary>
-    public abstract class EntityManagerBase
+    public abstract partial class EntityManagerBase
     {
         /// <summary>
         /// The program's access to the jobs, handed to the manager when the program starts it.
@@ -286,7 +299,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A command of the program.
     /// </summary>
-    public abstract class BaseCommand
+    public abstract partial class BaseCommand
     {
         /// <summary>
         /// Starts the command in the given view; false when it can't run.
@@ -301,7 +314,9 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Sets the command's menu item and button state.
         /// </summary>
-        public abstract void UpdateUIClues(Command cmd, IUICommandArgs args);
+        public virtual void UpdateUIClues(Command cmd, IUICommandArgs args)
+        {
+        }
     }
 
     /// <summary>

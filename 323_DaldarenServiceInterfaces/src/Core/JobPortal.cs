@@ -163,7 +163,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A view of a job: its kind and the entity it shows (an elevation's entity).
     /// </summary>
-    public interface IView
+    public partial interface IView
     {
         ViewType ViewType { get; }
 
@@ -173,7 +173,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's access to an open job, as it hands it to commands and exporters.
     /// </summary>
-    public interface IJobPortal
+    public partial interface IJobPortal
     {
     }
 

@@ -11,7 +11,7 @@ namespace Daldaren.Shared
     /// What a hit test asks for (the masks and view) and what it found (the entity segment, the
     /// point picked and the end nearest it).
     /// </summary>
-    public class HitTestDetail
+    public partial class HitTestDetail
     {
         /// <summary>
         /// The end of a segment nearest the pick.

@@ -1,0 +1,213 @@
+using System.Drawing;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+using LormeNix.DisplayProperties;
+
+// The members of the entity managers' base that the managers override and call (written from part
+// 190's callers; no part declares them).
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A manager of a kind of entity: owns its entities and commands.
+    /// </summary>
+    public interface IEntityManager
+    {
+        bool IsMyEntity(IEntity entity);
+    }
+
+    /// <summary>
+    /// What the program knows when it asks whether to start a manager.
+    /// </summary>
+    public class ManagerInstantiationInformation
+    {
+    }
+
+    public abstract partial class EntityManagerBase : LocalCommandHandlerBase, IEntityManager
+    {
+        protected EntityManagerBase()
+        {
+        }
+
+        protected EntityManagerBase(IJobPortalEx jobPortal)
+        {
+            JobPortal = jobPortal;
+        }
+
+        /// <summary>
+        /// Adds the managers that only this manager uses.
+        /// </summary>
+        public virtual void AddSubEntityManagers()
+        {
+        }
+
+        /// <summary>
+        /// Whether the program starts this manager when it starts.
+        /// </summary>
+        public virtual bool ShouldInstantiateManager(ManagerInstantiationInformation args)
+        {
+            return true;
+        }
+
+        public virtual bool IsMyEntity(IEntity entity)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The name the program shows for the manager.
+        /// </summary>
+        public virtual string GetFriendlyName()
+        {
+            return GetType().Name;
+        }
+
+        public virtual DisplayPropertiesBase GetDisplayProperties(IEntity entity)
+        {
+            return null;
+        }
+
+        public virtual bool SetDisplayProperties(IEntity entity, DisplayPropertiesBase displayProperties)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the manager only assists other managers' commands (it has no entities of its own).
+        /// </summary>
+        public virtual bool AssistantManagerOnly
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Whether the view shows no hover highlight while the manager's command runs.
+        /// </summary>
+        public virtual bool DisableHoverOver
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Sets the manager's defaults when the program starts it.
+        /// </summary>
+        public virtual void InitializeManagerDefaults()
+        {
+        }
+
+        /// <summary>
+        /// Registers the resources (images, strings) the manager's commands use.
+        /// </summary>
+        public virtual RuntimeResourceBuffer RegisterResources()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Called after another job replaced the current one.
+        /// </summary>
+        public virtual void ReplaceJobOccured()
+        {
+        }
+
+        /// <summary>
+        /// Called when another job is about to replace the current one; true when the manager acted.
+        /// </summary>
+        public virtual bool ReplaceJobEvent()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Called after a job was loaded; true when the manager changed the job.
+        /// </summary>
+        public virtual bool CleanUpAfterJobLoad()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Sets the view's cursor: where it starts, how it is drawn, whether it snaps and shows.
+        /// </summary>
+        protected void SetInteractiveCursor(PointF startPoint, InteractiveCursorPrimitive.DrawType drawType, bool snapping, bool visible)
+        {
+            SetInteractiveCursor(startPoint, startPoint, drawType, snapping, visible);
+        }
+
+        /// <summary>
+        /// Sets the view's cursor, with the point it ends at.
+        /// </summary>
+        protected void SetInteractiveCursor(PointF startPoint, PointF endPoint, InteractiveCursorPrimitive.DrawType drawType, bool snapping, bool visible)
+        {
+            InteractiveCursorPrimitive cursor = JobPortal.Cursor;
+            cursor.WorldPointStart = startPoint;
+            cursor.WorldPointEnd = endPoint;
+            cursor.CursorType = drawType;
+            cursor.WantSnapping = snapping;
+            cursor.Visible = visible;
+            JobPortal.SetCursorChanged();
+        }
+
+        /// <summary>
+        /// Puts the view's cursor back to the plain snapping cursor.
+        /// </summary>
+        protected void RestoreInteractiveCursor()
+        {
+            InteractiveCursorPrimitive cursor = JobPortal.Cursor;
+            cursor.CursorType = InteractiveCursorPrimitive.DrawType.Normal;
+            cursor.MoveConstraint = InteractiveCursorPrimitive.ConstraintType.None;
+            cursor.SetCustomPrimitiveSection(InteractiveCursorPrimitive.CustomPrimitiveSection.Assistant, null);
+            cursor.WantSnapping = true;
+            cursor.Visible = true;
+            JobPortal.SetCursorChanged();
+        }
+    }
+
+    public abstract partial class BaseCommand
+    {
+        protected BaseCommand()
+        {
+        }
+
+        /// <summary>
+        /// A command of the given number, run in the given job by the given manager.
+        /// </summary>
+        protected BaseCommand(int commandID, IJobPortalEx jobPortal, IEntityManager entityManager)
+        {
+            CommandID = commandID;
+            JobPortal = jobPortal;
+            EntityManager = entityManager;
+        }
+
+        public int CommandID { get; }
+
+        public IJobPortalEx JobPortal { get; }
+
+        public IEntityManager EntityManager { get; }
+
+        /// <summary>
+        /// The help page of the command.
+        /// </summary>
+        public virtual string HelpTopicName
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>
+        /// Whether the command is done.
+        /// </summary>
+        public virtual bool CommandComplete
+        {
+            get { return false; }
+        }
+
+        public virtual bool CommandStepUserResults(CommandStep step)
+        {
+            return false;
+        }
+
+        public virtual bool MouseButton(UserInput info)
+        {
+            return false;
+        }
+    }
+}

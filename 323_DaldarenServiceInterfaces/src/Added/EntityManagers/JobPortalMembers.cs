@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.Interfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+
+// The members of the program's job portal, job and views that the entity managers call (written from
+// part 190's callers; no part declares them). The program implements them.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// Called when entities of the job changed.
+    /// </summary>
+    public delegate void EntityChangedHandler(IEntityChangeToken changedToken);
+
+    public partial interface IJobPortal
+    {
+        /// <summary>
+        /// The cursor of the current view.
+        /// </summary>
+        InteractiveCursorPrimitive Cursor { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// Tells the view that the cursor changed (it redraws it).
+        /// </summary>
+        void SetCursorChanged();
+
+        SnappingAndSelectionSettings SnappingAndSelectionSettings { get; }
+
+        EditingSettings EditingSettings { get; }
+
+        Units Units { get; }
+
+        /// <summary>
+        /// The container new entities go into (the current level or view's container).
+        /// </summary>
+        IEntityContainer CurrentContainer { get; }
+
+        /// <summary>
+        /// The manager whose command runs.
+        /// </summary>
+        IEntityManager CurrentEntityManager { get; set; }
+
+        /// <summary>
+        /// The program's entity managers.
+        /// </summary>
+        EntityManagerCollection AllManagers { get; }
+
+        Command PreviouslyRoutedCommand { get; set; }
+
+        Command PreviouslyRoutedUndoableCommand { get; set; }
+
+        /// <summary>
+        /// Sends a pick to the running command as if the user clicked.
+        /// </summary>
+        bool MouseButton(UserInput info);
+
+        /// <summary>
+        /// Stops the running command.
+        /// </summary>
+        bool AbortCommand();
+
+        /// <summary>
+        /// The entities that can be selected in the current view (of the current level only, when
+        /// asked).
+        /// </summary>
+        EntityCollection GetAllSelectablesInCurrentView(bool currentLevelOnly = false);
+
+        /// <summary>
+        /// Whether a command's own snapping and selection settings are in force.
+        /// </summary>
+        void SetCustomSnappingAndSelectionStatus(bool customStatus);
+
+        void AddEntityChangedHandler(EntityChangedHandler handler);
+
+        /// <summary>
+        /// A router for a new view of the entity.
+        /// </summary>
+        IViewRouter NewViewRouter(IEntity entity);
+    }
+
+    public partial interface IJob : IEnumerable<IEntity>
+    {
+        Guid ID { get; }
+
+        /// <summary>
+        /// The job's entities.
+        /// </summary>
+        EntityCollection Entities { get; }
+
+        /// <summary>
+        /// The selection.
+        /// </summary>
+        HitTestDetailCollection SelectedItems { get; }
+
+        /// <summary>
+        /// The level being worked on, or null.
+        /// </summary>
+        IEntity CurrentLevel { get; }
+
+        bool IsTrussIntegrationJob { get; }
+
+        void AddEntity(IEntity entity);
+
+        IEntity FindChildEntity(Guid id, bool recursive);
+
+        /// <summary>
+        /// Marks the job changed (to be saved).
+        /// </summary>
+        void SetJobChanged();
+
+        /// <summary>
+        /// Tells the job's views that an entity changed.
+        /// </summary>
+        void EntityChanged(IEntity entity);
+
+        /// <summary>
+        /// Tells the job's views that an entity was selected.
+        /// </summary>
+        void EntitySelected(IEntity entity);
+
+        /// <summary>
+        /// Tells the job's views that an entity was deselected.
+        /// </summary>
+        void EntityDeselected(IEntity entity);
+    }
+
+    public partial interface IView
+    {
+        /// <summary>
+        /// The view's drawing surface.
+        /// </summary>
+        IGraphicalView View { get; }
+
+        /// <summary>
+        /// The entity that holds what the view shows (a level, an elevation's entity).
+        /// </summary>
+        IEntityParent CurrentContainer { get; }
+
+        /// <summary>
+        /// The lines the view shows.
+        /// </summary>
+        Mask VisibiltyMask { get; }
+    }
+
+    public partial interface IEntityContainer
+    {
+        void AddEntity(IEntity entity);
+    }
+
+    /// <summary>
+    /// The program's entity managers, found by what they implement.
+    /// </summary>
+    public class EntityManagerCollection : List<IEntityManager>
+    {
+        /// <summary>
+        /// The first manager of the given type (a class or an interface it implements), or null.
+        /// </summary>
+        public IEntityManager FindManager(Type type)
+        {
+            return Find(type.IsInstanceOfType);
+        }
+    }
+
+    /// <summary>
+    /// The user's snapping and selection settings.
+    /// </summary>
+    public class SnappingAndSelectionSettings
+    {
+        public bool HeadsUpDisplay { get; set; }
+
+        public bool IgnoreOrtho { get; set; }
+
+        /// <summary>
+        /// The angle (radians) of the main ortho direction.
+        /// </summary>
+        public float MainOrthoAngle { get; set; }
+
+        public bool StartPointSnap { get; set; }
+
+        public bool EndPointSnap { get; set; }
+
+        public bool LineSnap { get; set; }
+
+        public bool AutoMapWorkline { get; set; }
+
+        public bool SelectInCurrentLevelOnly { get; set; }
+    }
+
+    /// <summary>
+    /// The user's editing settings.
+    /// </summary>
+    public class EditingSettings
+    {
+        /// <summary>
+        /// Whether moving an entity moves and stretches the entities joined to it.
+        /// </summary>
+        public bool SmartMove { get; set; }
+    }
+
+    /// <summary>
+    /// Clears a selection, telling the job of each entity deselected.
+    /// </summary>
+    public static class HitTestDetailCollectionExtensions
+    {
+        public static void ClearWithEntityDeselected(this HitTestDetailCollection selection, IJobPortalEx jobPortal)
+        {
+            var entities = new List<IEntity>();
+            foreach (HitTestDetail detail in selection)
+            {
+                if (detail.Entity is IEntity entity && !entities.Contains(entity))
+                    entities.Add(entity);
+            }
+            selection.Clear();
+            foreach (IEntity entity in entities)
+                jobPortal.Job.EntityDeselected(entity);
+        }
+    }
+}

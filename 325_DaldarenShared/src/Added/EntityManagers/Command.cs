@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.Shared.DisplayProperties;
+
+// The command's definition and the members the entity managers set and read (written from part 190's
+// callers; no part declares them).
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// The fixed part of a command: its number, name, identity, text and icon.
+    /// </summary>
+    [Serializable]
+    public class CommandDefinition
+    {
+        public CommandDefinition(int commandID, string commandName, Guid commandGuid, Daldaren.LocalizedStrings.Strings.ID textID, string iconName)
+        {
+            CommandID = commandID;
+            CommandName = commandName;
+            CommandGuid = commandGuid;
+            TextID = textID;
+            IconName = iconName;
+        }
+
+        public int CommandID { get; }
+
+        public string CommandName { get; }
+
+        public Guid CommandGuid { get; }
+
+        public Daldaren.LocalizedStrings.Strings.ID TextID { get; }
+
+        public string IconName { get; }
+    }
+
+    /// <summary>
+    /// The menus a command is listed in.
+    /// </summary>
+    public enum MenuCategories
+    {
+        None,
+        Health,
+        ReferenceLine,
+        ReferenceLine_Assist
+    }
+
+    /// <summary>
+    /// The toolbars a command is shown on.
+    /// </summary>
+    public enum BarCategories
+    {
+        None,
+        All,
+        Plate
+    }
+
+    public partial class Command
+    {
+        private readonly List<ShortcutPicker.ValidShortcuts> shortcuts = new List<ShortcutPicker.ValidShortcuts>();
+
+        public Command()
+        {
+            Visible = true;
+            Enabled = true;
+            AllowCommandToBeDisplayed = true;
+        }
+
+        /// <summary>
+        /// A command valid in the given views, listed under the given menu and toolbar, at the given
+        /// group and place in it.
+        /// </summary>
+        public Command(CommandDefinition definition, ViewType validViews, MenuCategories menuCategory, BarCategories barCategory, int group, int order)
+            : this()
+        {
+            Definition = definition;
+            ValidViews = validViews;
+            MenuCategory = menuCategory;
+            BarCategory = barCategory;
+            Group = group;
+            Order = order;
+        }
+
+        public CommandDefinition Definition { get; }
+
+        public int CommandID => Definition?.CommandID ?? 0;
+
+        public string CommandName => Definition?.CommandName;
+
+        public ViewType ValidViews { get; set; }
+
+        public MenuCategories MenuCategory { get; set; }
+
+        public BarCategories BarCategory { get; set; }
+
+        public int Group { get; set; }
+
+        public int Order { get; set; }
+
+        public bool Checked { get; set; }
+
+        /// <summary>
+        /// Whether the command appears in menus and toolbars (a container of sub-commands need not).
+        /// </summary>
+        public bool AllowCommandToBeDisplayed { get; set; }
+
+        /// <summary>
+        /// The input modes in which the command runs.
+        /// </summary>
+        public LormeNix.Settings.InputMode SupportedInputModes { get; set; } = LormeNix.Settings.InputMode.AllInputModesSupported;
+
+        /// <summary>
+        /// The commands listed under this one.
+        /// </summary>
+        public CommandArray SubCommands { get; } = new CommandArray();
+
+        /// <summary>
+        /// The keyboard shortcuts that start the command.
+        /// </summary>
+        public IList<ShortcutPicker.ValidShortcuts> Shortcuts => shortcuts;
+
+        public void AddShortcut(ShortcutPicker.ValidShortcuts shortcut)
+        {
+            if (shortcut != ShortcutPicker.ValidShortcuts.None && !shortcuts.Contains(shortcut))
+                shortcuts.Add(shortcut);
+        }
+    }
+
+    public partial class CommandArray
+    {
+        public Command this[int index] => (Command)List[index];
+
+        public int Add(Command command)
+        {
+            return List.Add(command);
+        }
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The keyboard shortcuts a command can take.
+    /// </summary>
+    public static class ShortcutPicker
+    {
+        public enum ValidShortcuts
+        {
+            None,
+            Unassigned,
+            SkipGap,
+            I,
+            U,
+            Shift_I,
+            Shift_U,
+            Ctrl_I,
+            Ctrl_J,
+            Ctrl_K,
+            Ctrl_M,
+            Ctrl_P,
+            Ctrl_U,
+            Ctrl_Y,
+            Shift_Ctrl_I,
+            Shift_Ctrl_J,
+            Shift_Ctrl_K,
+            Shift_Ctrl_M,
+            Shift_Ctrl_U,
+            Shift_Ctrl_Y
+        }
+    }
+
+    /// <summary>
+    /// A grid style that shows its properties in a designed form (a dialog made for them).
+    /// </summary>
+    [Serializable]
+    public class PropertyGridDesignedFormStyle : LormeNix.DisplayProperties.PropertyGridSingleObjectStyle
+    {
+        public PropertyGridDesignedFormStyle(string captionText, LormeNix.DisplayProperties.DisplayPropertiesBase properties, Type formType)
+            : base(captionText, properties)
+        {
+            FormType = formType;
+        }
+
+        /// <summary>
+        /// The form that shows the properties.
+        /// </summary>
+        public Type FormType { get; }
+    }
+}

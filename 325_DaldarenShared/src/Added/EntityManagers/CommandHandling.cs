@@ -1,0 +1,236 @@
+using System.Drawing;
+using Daldaren.Geometry;
+using Daldaren.Shared;
+
+// The command and input contracts of the program's command handlers and entity managers, and the
+// view's input transformer (written from part 190's callers; no part declares them).
+namespace Daldaren.Interfaces
+{
+    /// <summary>
+    /// Handles commands: says which are its own, starts them and steps them.
+    /// </summary>
+    public interface ICommandHandler
+    {
+        bool IsMyCommand(int commandID);
+
+        bool RouteCommand(Command command, ViewType viewType);
+
+        CommandStep GetNextCommandStep();
+
+        bool CommandStepUserResults(CommandStep step);
+
+        bool AbortCommand();
+
+        bool HasActiveCommand();
+
+        int GetCurrentCommandID();
+
+        void UpdateUIClues(Command cmd, IUICommandArgs args);
+    }
+
+    /// <summary>
+    /// Takes the user's mouse and key input while a command runs.
+    /// </summary>
+    public interface IUserInput
+    {
+        bool MouseMove(UserInput info);
+
+        bool MouseButton(UserInput info);
+
+        bool InputEvent(UserInput info);
+    }
+
+    /// <summary>
+    /// Maps between a view's drawing surface and the world (a 3D view's projection).
+    /// </summary>
+    public interface IViewInputTransformer
+    {
+        Vector2DStruct GetSurfacePoint(Point3D worldPoint);
+
+        Vector3DStruct GetWorldPoint(PointF surfacePoint);
+    }
+
+    /// <summary>
+    /// The transformer of a flat view: the surface is the world's XY plane.
+    /// </summary>
+    public class ViewIdentityInputTransformer : IViewInputTransformer
+    {
+        public Vector2DStruct GetSurfacePoint(Point3D worldPoint)
+        {
+            return new Vector2DStruct(worldPoint.X, worldPoint.Y);
+        }
+
+        public Vector3DStruct GetWorldPoint(PointF surfacePoint)
+        {
+            return new Vector3DStruct(surfacePoint.X, surfacePoint.Y, 0);
+        }
+    }
+
+    /// <summary>
+    /// A view that draws the model and takes input on its surface.
+    /// </summary>
+    public interface IGraphicalView
+    {
+        /// <summary>
+        /// Maps the view's surface to the world, or null for a flat view.
+        /// </summary>
+        IViewInputTransformer InputTransformer { get; }
+    }
+
+    /// <summary>
+    /// What the program shows about an entity: its name, a short line and its properties.
+    /// </summary>
+    public class EntityInfo
+    {
+        public string Name { get; set; }
+
+        public string ShortInfo { get; set; }
+
+        public string Properties { get; set; }
+    }
+}
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// An object the program finds by reflection (command handlers, managers).
+    /// </summary>
+    public interface IReflectionIdentity
+    {
+    }
+
+    /// <summary>
+    /// The base of the program's command handlers: by default a handler owns no command, takes no
+    /// input and lets every command run.
+    /// </summary>
+    public abstract class LocalCommandHandlerBase : Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, IReflectionIdentity
+    {
+        /// <summary>
+        /// The command the program is about to start (set by the program before it routes it).
+        /// </summary>
+        public int CommandAboutToStart { get; set; }
+
+        public virtual bool IsMyCommand(int commandID)
+        {
+            return false;
+        }
+
+        public virtual bool RouteCommand(Command command, ViewType viewType)
+        {
+            return false;
+        }
+
+        public virtual CommandStep GetNextCommandStep()
+        {
+            return new CommandStep();
+        }
+
+        public virtual bool CommandStepUserResults(CommandStep step)
+        {
+            return false;
+        }
+
+        public virtual bool AbortCommand()
+        {
+            return false;
+        }
+
+        public virtual bool HasActiveCommand()
+        {
+            return false;
+        }
+
+        public virtual int GetCurrentCommandID()
+        {
+            return 0;
+        }
+
+        public virtual void UpdateUIClues(Command cmd, IUICommandArgs args)
+        {
+        }
+
+        /// <summary>
+        /// Adds the handler's commands to the program.
+        /// </summary>
+        public virtual void AddCommands()
+        {
+        }
+
+        /// <summary>
+        /// Whether starting the command stops the one running.
+        /// </summary>
+        public virtual bool CommandInteruptsOthers(int commandID)
+        {
+            return true;
+        }
+
+        public virtual bool CommandCanBeAborted(int commandID)
+        {
+            return true;
+        }
+
+        public virtual bool IsUndoableCommand(int commandID)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The help page of the handler's commands.
+        /// </summary>
+        public virtual string HelpTopicName
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>
+        /// The input modes in which the handler's commands run.
+        /// </summary>
+        public virtual LormeNix.Settings.InputMode SupportedInputModes
+        {
+            get { return LormeNix.Settings.InputMode.AllInputModesSupported; }
+        }
+
+        /// <summary>
+        /// The views in which the handler takes input.
+        /// </summary>
+        public virtual ViewType ValidViewsForInput
+        {
+            get { return ViewType.AllViews; }
+        }
+
+        public virtual bool MouseMove(UserInput info)
+        {
+            return false;
+        }
+
+        public virtual bool MouseButton(UserInput info)
+        {
+            return false;
+        }
+
+        public virtual bool InputEvent(UserInput info)
+        {
+            return false;
+        }
+
+        public virtual bool BackspaceEvent(UserInput info)
+        {
+            return false;
+        }
+
+        public virtual bool ProcessKeyInput(UserKeyInput input)
+        {
+            return false;
+        }
+    }
+}
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// The resources (images, strings) a manager registers for its commands at run time.
+    /// </summary>
+    public class RuntimeResourceBuffer : System.Collections.Generic.Dictionary<string, object>
+    {
+    }
+}

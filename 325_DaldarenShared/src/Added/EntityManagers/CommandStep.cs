@@ -1,0 +1,88 @@
+using LormeNix.DisplayProperties;
+using Daldaren.Shared.DisplayProperties;
+
+// The members of a command step that the entity managers set and read (written from part 190's
+// callers; no part declares them).
+namespace Daldaren.Shared
+{
+    public partial class CommandStep
+    {
+        /// <summary>
+        /// Where a command stands after a step.
+        /// </summary>
+        public enum CommandStatus
+        {
+            StayOnCurrentCommand,
+            StayOnCurrentCommandPromptForSelection,
+            Complete,
+            COMPLETE = Complete,
+            CommandCompletedByCommand,
+            ExecutionDone,
+            Cancelled,
+            EXIT
+        }
+
+        /// <summary>
+        /// The text the status bar shows.
+        /// </summary>
+        public string Prompt { get; set; }
+
+        /// <summary>
+        /// The name of the command the step belongs to.
+        /// </summary>
+        public string CommandName { get; set; }
+
+        public CommandStatus CommandCurrentStatus { get; set; } = CommandStatus.StayOnCurrentCommand;
+
+        /// <summary>
+        /// Whether the command starts again when it completes.
+        /// </summary>
+        public bool CycleCommand { get; set; }
+
+        /// <summary>
+        /// Whether the user set the values of the step's grid.
+        /// </summary>
+        public bool ValuesSet { get; set; }
+
+        /// <summary>
+        /// The grid the step shows as a dialog (the user must answer it), or null.
+        /// </summary>
+        public PropertyGridStyleBase ModalGridStyle { get; set; }
+
+        /// <summary>
+        /// The grid the step shows beside the view while it runs, or null.
+        /// </summary>
+        public PropertyGridStyleBase ModelessGridStyle { get; set; }
+
+        /// <summary>
+        /// The message the step asks the user, and the button the user chose.
+        /// </summary>
+        public MessageSettings UserMessage { get; } = new MessageSettings();
+
+        /// <summary>
+        /// The view the step opens or changes, or null.
+        /// </summary>
+        public object ViewChange { get; set; }
+
+        public partial class MessageSettings
+        {
+            /// <summary>
+            /// The buttons the message shows before it is answered, and the one chosen after.
+            /// </summary>
+            public MessageButtons Buttons { get; set; }
+
+            /// <summary>
+            /// <summary>
+            /// Sets the message the step asks, its weight, the buttons it shows and its id.
+            /// </summary>
+            public void SetMessage(WarningProperties.PriorityLevel priority, string message, string caption, MessageButtons buttons, string messageId)
+            {
+                Message = message;
+                Caption = caption;
+                MessagePriority = priority;
+                Buttons = buttons;
+                MessageId = messageId;
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DrawingPrimitives;
+
+// The pick point and the closest segment of a hit test, which part 190's selection and reference
+// lines read (written from their callers; no part declares them).
+namespace Daldaren.Shared
+{
+    public partial class HitTestDetail
+    {
+        public HitTestDetail()
+        {
+        }
+
+        /// <summary>
+        /// A hit test in the given view at the given point, for primitives of the given masks.
+        /// </summary>
+        public HitTestDetail(ViewType viewType, FPoint requestedSelectionPoint, Mask[] requestedMasks)
+        {
+            ViewType = viewType;
+            RequestedSelectionPoint = requestedSelectionPoint;
+            RequestedMasks = requestedMasks;
+        }
+
+        /// <summary>
+        /// The point picked.
+        /// </summary>
+        public FPoint RequestedSelectionPoint { get; set; }
+
+        /// <summary>
+        /// The masks of the primitives the hit test looks for.
+        /// </summary>
+        public Mask[] RequestedMasks { get; set; }
+
+        /// <summary>
+        /// The distance from the pick to the closest primitive found so far.
+        /// </summary>
+        public float ClosestDistance { get; set; } = float.MaxValue;
+
+        /// <summary>
+        /// The segment of the closest primitive found so far.
+        /// </summary>
+        public LineSeg3D ClosestSelectedSegment { get; set; }
+
+        /// <summary>
+        /// The entity hit, or null.
+        /// </summary>
+        public ISelectable Entity => ClosestEntitySegment?.Entity;
+
+        /// <summary>
+        /// Takes the segment when it is closer to the pick than what was found so far; returns
+        /// whether it was.
+        /// </summary>
+        public bool CheckSeg(LineSeg segment, Mask mask)
+        {
+            FPoint closest = segment.ConstrainPoint(RequestedSelectionPoint, true);
+            float distance = closest.Distance(RequestedSelectionPoint);
+            if (distance >= ClosestDistance)
+                return false;
+            ClosestDistance = distance;
+            ClosestSelectedPoint = closest;
+            ClosestTypeMask = mask;
+            ClosestSelectedSegment = new LineSeg3D(new Point3D(segment.StartPoint, 0), new Point3D(segment.EndPoint, 0));
+            return true;
+        }
+    }
+}

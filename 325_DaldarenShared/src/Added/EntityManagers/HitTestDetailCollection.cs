@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Linq;
+
+// The hits of a hit test and the selection (written from part 190's callers; no part declares it).
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// A list of hit test details: the hits of a test, or the job's selection.
+    /// </summary>
+    public class HitTestDetailCollection : List<HitTestDetail>
+    {
+        public HitTestDetail GetAt(int index)
+        {
+            return this[index];
+        }
+
+        /// <summary>
+        /// The entities hit that are of the given type, each once.
+        /// </summary>
+        public IEnumerable<T> GetAllOfType<T>()
+        {
+            return this.Select(detail => detail.Entity).OfType<T>().Distinct();
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Daldaren.Geometry;
+
+// The interactive cursor of a view and what it shows while a command runs (written from part 190's
+// callers; no part declares them). The view draws it from this state.
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// How the cursor's constraint surface is set.
+    /// </summary>
+    public enum CursorContraintSetType
+    {
+        None,
+        FollowInputPoints
+    }
+
+    /// <summary>
+    /// The surface the cursor is held to in a 3D view: the points picked so far and the planes they
+    /// give.
+    /// </summary>
+    public class CursorConstraintSurface
+    {
+        public List<Vector3DStruct> InputPoints { get; } = new List<Vector3DStruct>();
+
+        /// <summary>
+        /// Whether the third input point locks the cursor to the input points' plane.
+        /// </summary>
+        public bool RestrictSurfaceToInputPoints { get; set; }
+
+        public CursorContraintSetType ContraintSetType { get; set; }
+
+        public Daldaren.Shared.Graphics3D.Plane3DStruct[] ConstraintPlanes { get; set; }
+
+        public int ActiveConstraintPlaneIndex { get; set; }
+
+        /// <summary>
+        /// Set when the surface changed and the view must take it again.
+        /// </summary>
+        public bool IsChanged { get; set; }
+    }
+
+    /// <summary>
+    /// The cursor of a view: where it starts and ends, what it snaps to, how it is drawn and the
+    /// primitives the running command adds to it.
+    /// </summary>
+    public class InteractiveCursorPrimitive
+    {
+        /// <summary>
+        /// How the cursor is drawn.
+        /// </summary>
+        public enum DrawType
+        {
+            None,
+            Normal,
+            Cross,
+            Point,
+            Line,
+            Linear,
+            OrthogonalLine,
+            LinesFor2D,
+            Arc,
+            Area,
+            Moving,
+            Construction,
+            Highlight,
+            InputStart,
+            OutlineRectangle,
+            SolidRectangle,
+            EntryStartFrame,
+            StraightStartFrame,
+            JointStartPoint,
+            OpponentStartPoint
+        }
+
+        /// <summary>
+        /// How the cursor's movement is held.
+        /// </summary>
+        public enum ConstraintType
+        {
+            None,
+            NoConstraint
+        }
+
+        /// <summary>
+        /// The sections of primitives that commands add to the cursor.
+        /// </summary>
+        public enum CustomPrimitiveSection
+        {
+            Assistant,
+            Highlight
+        }
+
+        private readonly Dictionary<CustomPrimitiveSection, PrimitiveBuffer> customSections = new Dictionary<CustomPrimitiveSection, PrimitiveBuffer>();
+
+        public FPoint WorldPointStart { get; set; }
+
+        public FPoint WorldPointEnd { get; set; }
+
+        public Vector3DStruct WorldPointStart3D { get; set; }
+
+        public Vector3DStruct WorldPointEnd3D { get; set; }
+
+        /// <summary>
+        /// The point the cursor snapped from (the pick before it snapped).
+        /// </summary>
+        public FPoint WorldSnapOrig { get; set; }
+
+        public bool Snapped { get; set; }
+
+        public bool WantSnapping { get; set; }
+
+        public bool Visible { get; set; }
+
+        public DrawType CursorType { get; set; }
+
+        public ConstraintType MoveConstraint { get; set; }
+
+        /// <summary>
+        /// The kinds of points the cursor shows a snap for.
+        /// </summary>
+        public Primitive.SnapType SnapTypeCursor { get; set; }
+
+        /// <summary>
+        /// Points the cursor snaps to besides the model's, or null.
+        /// </summary>
+        public List<FPoint> DefinedAnchorPoints { get; set; }
+
+        /// <summary>
+        /// The grips shown on the entity being edited.
+        /// </summary>
+        public List<FPoint> GripPoints { get; } = new List<FPoint>();
+
+        /// <summary>
+        /// The object being dragged, or null.
+        /// </summary>
+        public object DragObject { get; set; }
+
+        public CursorConstraintSurface ConstraintSurface { get; } = new CursorConstraintSurface();
+
+        /// <summary>
+        /// The values typed at the cursor (the heads-up display).
+        /// </summary>
+        public HeadsUpDisplayInfo HeadsUpInfo { get; set; } = new HeadsUpDisplayInfo(false, HeadsUpDisplayInfo.ValueType.Length);
+
+        /// <summary>
+        /// Sets (or, with null, clears) a section of primitives the cursor draws.
+        /// </summary>
+        public void SetCustomPrimitiveSection(CustomPrimitiveSection section, PrimitiveBuffer primitives)
+        {
+            if (primitives == null)
+                customSections.Remove(section);
+            else
+                customSections[section] = primitives;
+        }
+
+        /// <summary>
+        /// The primitives of a section, or null when none is set.
+        /// </summary>
+        public PrimitiveBuffer GetCustomPrimitiveSection(CustomPrimitiveSection section)
+        {
+            PrimitiveBuffer primitives;
+            return customSections.TryGetValue(section, out primitives) ? primitives : null;
+        }
+    }
+
+    /// <summary>
+    /// Where the cursor starts for a simulated pick.
+    /// </summary>
+    public class InteractiveCursorSettings
+    {
+        public InteractiveCursorSettings(PointF position, InteractiveCursorPrimitive.DrawType drawType)
+        {
+            Position = position;
+            DrawType = drawType;
+        }
+
+        public PointF Position { get; }
+
+        public InteractiveCursorPrimitive.DrawType DrawType { get; }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Daldaren.Geometry;
+
+// The members of a user input that the entity managers read and set (written from part 190's
+// callers; no part declares them).
+namespace Daldaren.Shared
+{
+    public partial struct UserInput
+    {
+        /// <summary>
+        /// The buttons and keys held with an input (flags; the shift key is bit 16, which part 190's
+        /// reference lines read as a number).
+        /// </summary>
+        [Flags]
+        public enum InputDetails
+        {
+            None = 0,
+            LeftButtonDown = 0x01,
+            LeftButtonUp = 0x02,
+            MiddleButton = 0x04,
+            MouseLeftDownOffset = 0x08,
+            ShiftIsDown = 0x10,
+            ControlIsDown = 0x20,
+            ControlOn = ControlIsDown,
+            CtrlButton = ControlIsDown,
+            AltIsDown = 0x40,
+            DoubleClick = 0x80,
+            MessageAfter = 0x100
+        }
+
+        /// <summary>
+        /// The older names of the detail flags.
+        /// </summary>
+        public static class DetailFlags
+        {
+            public const InputDetails DOUBLE_CLICK = InputDetails.DoubleClick;
+            public const InputDetails MSG_AFTER = InputDetails.MessageAfter;
+        }
+
+        /// <summary>
+        /// The detail flags as the linear input names them.
+        /// </summary>
+        public static class DetailsType
+        {
+            public const InputDetails LineInput_ShiftDown = InputDetails.ShiftIsDown;
+        }
+
+        /// <summary>
+        /// What kind of input event this is.
+        /// </summary>
+        public enum InputEvent
+        {
+            None,
+            Movement,
+            KeyDown,
+            KeyUp,
+            Escape,
+            Abort,
+            Backspace,
+            FlipString,
+            CenterString,
+            ContinueKey,
+            ClickPointResult,
+            RightMouseButton
+        }
+
+        /// <summary>
+        /// The point picked, in world coordinates of the view.
+        /// </summary>
+        public FPoint Point { get; set; }
+
+        /// <summary>
+        /// The point picked (the same as Point).
+        /// </summary>
+        public FPoint Pt
+        {
+            get { return Point; }
+            set { Point = value; }
+        }
+
+        /// <summary>
+        /// The point picked in a 3D view.
+        /// </summary>
+        public Vector3DStruct Pt3D { get; set; }
+
+        /// <summary>
+        /// The mouse position.
+        /// </summary>
+        public PointF MousePosition { get; set; }
+
+        /// <summary>
+        /// The pick distance in world units.
+        /// </summary>
+        public float Tolerance { get; set; }
+
+        public ViewType ViewType { get; set; }
+
+        public InputDetails Details { get; set; }
+
+        public InputEvent EventDetails { get; set; }
+
+        /// <summary>
+        /// The event that raised the input (a 3D interaction's, for instance).
+        /// </summary>
+        public object EventArgs { get; set; }
+
+        public bool LeftButtonDown { get; set; }
+
+        public bool LeftButtonUp { get; set; }
+
+        public bool RightButtonDown { get; set; }
+
+        /// <summary>
+        /// The entities selected with the input (a selection made outside the view), or null.
+        /// </summary>
+        public List<Guid> SelectedEntityIDs { get; set; }
+    }
+
+    /// <summary>
+    /// The key bits of an input's details.
+    /// </summary>
+    public static class KeyBits
+    {
+        public const UserInput.InputDetails Shift = UserInput.InputDetails.ShiftIsDown;
+    }
+
+    /// <summary>
+    /// A key the user typed while a command runs.
+    /// </summary>
+    public class UserKeyInput
+    {
+        public System.Windows.Forms.Keys KeyCode { get; set; }
+
+        /// <summary>
+        /// The character the key gives, if any.
+        /// </summary>
+        public char KeyChar { get; set; }
+    }
+}
