@@ -175,7 +175,7 @@ namespace Daldaren.EntityManager.Assistant
             return "Area Entity";
         }
 
-        public override InputMode SupportedInputModes
+        public override LormeNix.Settings.InputMode SupportedInputModes
         {
             get { return base.SupportedInputModes | StructureInputMode.RakeElevation; }
         }

@@ -620,7 +620,7 @@ namespace Daldaren.EntityManager.Assistant
 		/// <summary>
 		/// The supported input modes.
 		/// </summary>
-		public override InputMode SupportedInputModes
+		public override LormeNix.Settings.InputMode SupportedInputModes
 		{
 			get 
 			{ 

@@ -248,7 +248,7 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
             return true;
         }
 
-        public override InputMode SupportedInputModes { get { return InputMode.AllInputModesSupported; } }
+        public override LormeNix.Settings.InputMode SupportedInputModes { get { return LormeNix.Settings.InputMode.AllInputModesSupported; } }
 
         public Boolean Delete() { return RemoveFromParentContainer(); }
         public Mask HighlightMask { get => highlightMask; }

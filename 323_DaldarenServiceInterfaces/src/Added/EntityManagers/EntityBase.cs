@@ -120,6 +120,15 @@ namespace Daldaren.ServiceInterfaces
 
         private System.Collections.Generic.IEnumerable<LineSeg> LastDrawnSegments()
         {
+            foreach (Line line in GetLastDrawnLines())
+                yield return new LineSeg(line.Start, line.End);
+        }
+
+        /// <summary>
+        /// The lines of the primitives the view last drew for the entity.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<Line> GetLastDrawnLines()
+        {
             if (LastDrawnBuffer == null)
                 yield break;
             foreach (Primitive primitive in LastDrawnBuffer.Primitives)
@@ -129,7 +138,7 @@ namespace Daldaren.ServiceInterfaces
                 if (lines == null)
                     continue;
                 foreach (Line line in lines)
-                    yield return new LineSeg(line.Start, line.End);
+                    yield return line;
             }
         }
     }

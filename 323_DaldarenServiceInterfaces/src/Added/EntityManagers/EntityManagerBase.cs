@@ -211,3 +211,25 @@ namespace Daldaren.ServiceInterfaces
         }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public abstract partial class EntityManagerBase
+    {
+        /// <summary>
+        /// Whether the manager decides itself whether the edit is enabled (see IsEnabled).
+        /// </summary>
+        public virtual bool OverridesEnabled(GeometricEditCommand cmdID)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the edit is enabled on the selected entity, where the manager decides it.
+        /// </summary>
+        public virtual bool IsEnabled(GeometricEditCommand cmdID, IEntity selectedEntity)
+        {
+            return true;
+        }
+    }
+}

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Daldaren.Shared.DisplayProperties;
+using Daldaren.DisplayProperties;
 
 // The command's definition and the members the entity managers set and read (written from part 190's
 // callers; no part declares them).
@@ -138,6 +138,27 @@ namespace Daldaren.Shared
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
+    /// A grid style that shows its properties in a designed form (a dialog made for them).
+    /// </summary>
+    [Serializable]
+    public class PropertyGridDesignedFormStyle : LormeNix.DisplayProperties.PropertyGridSingleObjectStyle
+    {
+        public PropertyGridDesignedFormStyle(string captionText, LormeNix.DisplayProperties.DisplayPropertiesBase properties, Type formType)
+            : base(captionText, properties)
+        {
+            FormType = formType;
+        }
+
+        /// <summary>
+        /// The form that shows the properties.
+        /// </summary>
+        public Type FormType { get; }
+    }
+}
+
+namespace Daldaren.DisplayProperties
+{
+    /// <summary>
     /// The keyboard shortcuts a command can take.
     /// </summary>
     public static class ShortcutPicker
@@ -165,23 +186,5 @@ namespace Daldaren.Shared.DisplayProperties
             Shift_Ctrl_U,
             Shift_Ctrl_Y
         }
-    }
-
-    /// <summary>
-    /// A grid style that shows its properties in a designed form (a dialog made for them).
-    /// </summary>
-    [Serializable]
-    public class PropertyGridDesignedFormStyle : LormeNix.DisplayProperties.PropertyGridSingleObjectStyle
-    {
-        public PropertyGridDesignedFormStyle(string captionText, LormeNix.DisplayProperties.DisplayPropertiesBase properties, Type formType)
-            : base(captionText, properties)
-        {
-            FormType = formType;
-        }
-
-        /// <summary>
-        /// The form that shows the properties.
-        /// </summary>
-        public Type FormType { get; }
     }
 }

@@ -103,7 +103,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         public Vector3DStruct WorldPointEnd3D { get; set; }
 
         /// <summary>
-        /// The point the cursor snapped from (the pick before it snapped).
+        /// The point the cursor snapped to.
         /// </summary>
         public FPoint WorldSnapOrig { get; set; }
 

@@ -1,0 +1,246 @@
+// The edit, smart-move, simulator and selection contracts that the entity managers and entities
+// share (written from part 190's callers; no part declares them). Members are added as callers are
+// brought in.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The geometric edits the program offers on entities.
+    /// </summary>
+    public enum GeometricEditCommand
+    {
+        Delete,
+        Shift
+    }
+
+    /// <summary>
+    /// What a smart move does to an entity joined to the one moved.
+    /// </summary>
+    public enum SmartMoveActionType
+    {
+        None,
+        Move,
+        Stretch,
+        Extend,
+        Delete
+    }
+
+    /// <summary>
+    /// When an entity is rebuilt after a change, in the order of rebuilding.
+    /// </summary>
+    public enum BuildOrderType
+    {
+        Early,
+        RegularRebuild,
+        LateRebuild
+    }
+
+    /// <summary>
+    /// How an entity limits hit tests on it.
+    /// </summary>
+    public enum HitTestConstraintType
+    {
+        None,
+        Min
+    }
+
+    /// <summary>
+    /// An entity that can be edited (moved, deleted, ...).
+    /// </summary>
+    public interface IModify
+    {
+    }
+
+    /// <summary>
+    /// An entity whose geometry can be edited.
+    /// </summary>
+    public interface IGeometricModifyBase
+    {
+    }
+
+    /// <summary>
+    /// An entity that can be edited with the simple edits.
+    /// </summary>
+    public interface ISimpleModify
+    {
+    }
+
+    /// <summary>
+    /// An entity whose edits depend on a condition.
+    /// </summary>
+    public interface IConditionalModify
+    {
+    }
+
+    /// <summary>
+    /// An entity that can be shifted.
+    /// </summary>
+    public interface IAllowToShift
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities take the edits.
+    /// </summary>
+    public interface IManageModify
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities take the simple edits.
+    /// </summary>
+    public interface IManageSimpleModify
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities' edits depend on a condition.
+    /// </summary>
+    public interface IManageConditionalModify
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities take the quick edits.
+    /// </summary>
+    public interface IManageQuickModify
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities can be shifted.
+    /// </summary>
+    public interface IManageAllowToShift
+    {
+    }
+
+    /// <summary>
+    /// A manager that acts on its entities' property changes.
+    /// </summary>
+    public interface IManagePropertyActions
+    {
+    }
+
+    /// <summary>
+    /// A manager that changes the view on its entities' property changes.
+    /// </summary>
+    public interface IManagePropertyActionViewChange
+    {
+    }
+
+    /// <summary>
+    /// A manager of template views.
+    /// </summary>
+    public interface IManageTemplateView
+    {
+    }
+
+    /// <summary>
+    /// A manager that can override a command's state.
+    /// </summary>
+    public interface ICanOverrideCommandState
+    {
+    }
+
+    /// <summary>
+    /// An entity that smart move moves and stretches with the entities joined to it.
+    /// </summary>
+    public interface ISmartMove
+    {
+    }
+
+    /// <summary>
+    /// A smart-move entity made of other smart-move entities.
+    /// </summary>
+    public interface ISmartMoveComposite
+    {
+    }
+
+    /// <summary>
+    /// A line that can bound a hip infill at its top.
+    /// </summary>
+    public interface IAllowAsHipInfillTopExtentLine
+    {
+    }
+
+    /// <summary>
+    /// A line that can bound a hip infill at its bottom.
+    /// </summary>
+    public interface IAllowAsHipInfillBottomExtentLine
+    {
+    }
+
+    /// <summary>
+    /// A plane of the model (a roof plane).
+    /// </summary>
+    public interface IPlane
+    {
+    }
+
+    /// <summary>
+    /// A point entity.
+    /// </summary>
+    public interface IPointEx
+    {
+        Daldaren.Geometry.Point3D GetLocation();
+    }
+
+    /// <summary>
+    /// A template shown in the simulator view.
+    /// </summary>
+    public interface IDisplayInSimulatorContainer
+    {
+    }
+
+    /// <summary>
+    /// A member of a template shown in the simulator view.
+    /// </summary>
+    public interface IDisplayInSimulatorMember
+    {
+    }
+
+    /// <summary>
+    /// A line of a simulator template that a member can be linked to.
+    /// </summary>
+    public class HighlightInSimulator
+    {
+    }
+
+    /// <summary>
+    /// A link of a member to a line of a simulator template.
+    /// </summary>
+    public class SimulatorLink
+    {
+    }
+
+    /// <summary>
+    /// What the program tells a manager when a view is about to close.
+    /// </summary>
+    public class ViewIsClosingArgs
+    {
+    }
+
+    /// <summary>
+    /// Holds off the library dialogs while it is held.
+    /// </summary>
+    public interface ILibraryDialogSuppressionLease
+    {
+    }
+
+    /// <summary>
+    /// Gives a lease that holds off the library dialogs.
+    /// </summary>
+    public interface IProvideLibraryDialogSuppression
+    {
+        ILibraryDialogSuppressionLease LibraryDialogSuppressionLease { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.DependencyTracking
+{
+    /// <summary>
+    /// A manager whose entities depend on other entities.
+    /// </summary>
+    public interface IManageDependOnOthers
+    {
+    }
+}
