@@ -9,10 +9,12 @@ using Daldaren.Shared;
 using LormeNix.Settings;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.EntityManager.Assistant.InteractiveSelection;
-using DisplayProperties = Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.EntityManager.Assistant
 {
+	// Inside the namespace, so that it is not hidden by the namespace Daldaren.DisplayProperties.
+	using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
 	/// <summary>
 	/// Handles Up/Down/Left/Right (UDLR) style interactive input: start and end
 	/// points, polylines, areas, arcs, splines and line selection.
@@ -280,7 +282,7 @@ namespace Daldaren.EntityManager.Assistant
 		public override bool MouseMove(UserInput info)
 		{
 			bool useThis = false;
-			if (currentCommand == UDLRCommand.NONE)
+			if (currentCommand == UDLRCommand.NoCommand)
 			{
 				return useThis;
 			}

@@ -306,7 +306,7 @@ namespace Daldaren.EntityManager.Assistant
                     }
 
                     // Check to see whether or not to continue the UDLR or to exit.
-                    if (inputMode != InputMode.CreatePointMode)
+                    if (inputMode != InputMode.PointMode)
                     {
                         ((IJobPortal)JobPortal).Job.SetJobChanged();
                         inputState = InputState.Done;
@@ -329,7 +329,7 @@ namespace Daldaren.EntityManager.Assistant
                 bool intoView = (info.Details & UserInput.InputDetails.CtrlButton) != 0;
                 UDLRSideCompleteHandler(startingPoint, intoView, UDLRCommand.CreateSidePoint);
 
-                if (inputMode != InputMode.CreatePointMode)
+                if (inputMode != InputMode.PointMode)
                 {
                     ((IJobPortal)JobPortal).Job.SetJobChanged();
                     inputState = InputState.Done;
@@ -742,7 +742,7 @@ namespace Daldaren.EntityManager.Assistant
 
                 if (result)
                 {
-                    inputState = endingOffset ? InputState.DoEndOffset : InputState.DoStartOffset;
+                    inputState = endingOffset ? InputState.DoEndingOffset : InputState.DoOffset;
                     currentCommand = UDLRCommand.OffsetPoint;
                 }
                 else
@@ -799,7 +799,7 @@ namespace Daldaren.EntityManager.Assistant
                     if (inputMode == InputMode.SideMode)
                     {
                         UDLRSideCompleteHandler(new Point3D(), false, commandID);
-                        if (inputMode != InputMode.CreatePointMode)
+                        if (inputMode != InputMode.PointMode)
                         {
                             ((IJobPortal)JobPortal).Job.SetJobChanged();
                         }

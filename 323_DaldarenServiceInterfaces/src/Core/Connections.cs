@@ -40,7 +40,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Keeps a job's connections between structurals.
     /// </summary>
-    public interface IConnectionManager
+    public partial interface IConnectionManager
     {
         /// <summary>
         /// The connection between two structurals, made or brought up to date from their
@@ -65,7 +65,8 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum ConnectionStatus
     {
-        New
+        New,
+        Incomplete
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that holds other entities.
     /// </summary>
-    public interface IEntityParent
+    public partial interface IEntityParent
     {
     }
 
@@ -57,7 +57,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that draws itself into the views.
     /// </summary>
-    public interface IDraw
+    public partial interface IDraw
     {
     }
 
@@ -104,7 +104,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The connections of a job.
     /// </summary>
-    public interface IConnectionList
+    public partial interface IConnectionList
     {
     }
 
@@ -143,7 +143,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's access to the open jobs.
     /// </summary>
-    public partial interface IJobPortalEx
+    public partial interface IJobPortal
     {
         /// <summary>
         /// The current job.
@@ -154,7 +154,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A record of the entities an edit changed.
     /// </summary>
-    public interface IEntityChangeToken
+    public partial interface IEntityChangeToken
     {
     }
 
@@ -170,7 +170,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum EntityChangeType
     {
-        None
+        None,
+        // The changes part 190's managers report and read.
+        Add,
+        UPDATE,
+        Properties,
+        Geometry,
+        MoveResize,
+        AreaChanged,
+        ChildModified,
+        RemovedSubEntity
     }
 
     /// <summary>

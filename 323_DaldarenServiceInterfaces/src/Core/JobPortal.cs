@@ -44,7 +44,7 @@ namespace Daldaren.ServiceInterfaces
     /// A level (storey) of a job: its entities and its bottom elevation.
     /// </summary>
     [Serializable]
-    public class BribeLio : IEntityParent, IEnumerable<IEntity>
+    public partial class BribeLio : IEntityParent, IEnumerable<IEntity>
     {
         public Guid ID { get; set; } = Guid.NewGuid();
 
@@ -180,8 +180,6 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IJobPortalEx : IJobPortal
     {
         string Name { get; }
-
-        IView CurrentView { get; }
 
         EntityManagers Managers { get; }
     }

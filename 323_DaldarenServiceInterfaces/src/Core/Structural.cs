@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A load-carrying member of the model (joist, beam, truss).
     /// </summary>
-    public interface IStructural : IEntity
+    public partial interface IStructural : IEntity
     {
         /// <summary>
         /// The edge the member is laid out from.
@@ -45,7 +45,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A connection (hanger, connector) between two structurals.
     /// </summary>
-    public interface IConnectionObject
+    public partial interface IConnectionObject
     {
         /// <summary>
         /// The structural that carries the other.

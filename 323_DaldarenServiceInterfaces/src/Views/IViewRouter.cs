@@ -4,7 +4,7 @@ namespace Daldaren.ServiceInterfaces
     /// What routes a job's views (a browser view's parent, part 266's INimbusBrowserView); the
     /// program's view routers add to it (IViewRouterEx).
     /// </summary>
-    public interface IViewRouter
+    public partial interface IViewRouter
     {
     }
 }

@@ -12,7 +12,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
             High,
             YesNo,
-            Medium
+            Medium,
+            // The weights part 190's messages give.
+            Low,
+            Caution,
+            Error,
+            Critical
         }
     }
 

@@ -20,7 +20,11 @@ namespace Daldaren.Shared
         {
             Beginning,
             End,
-            NearestEnd
+            NearestEnd,
+            // The names part 190 gives the ends.
+            START = Beginning,
+            END = End,
+            End1 = Beginning
         }
 
         /// <summary>

@@ -68,7 +68,16 @@ namespace Daldaren.Shared.DrawingPrimitives
         public enum DrawingOrderHint
         {
             Normal,
-            Symbol
+            Symbol,
+            // The input and assistant layers (part 190).
+            Foreground,
+            InputFeedback,
+            REFERENCE_LINES,
+            RenderOnTop,
+            SmartMove,
+            SnappingHint,
+            Topmost,
+            UDLRInputEntityCenterLine
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

@@ -23,7 +23,16 @@ namespace Daldaren.Shared.DrawingPrimitives
             EndPointSnap = 1,
             IntersectionPointSnap = 2,
             PerpendicularSnap = 4,
-            MidpointSnap = 8
+            MidpointSnap = 8,
+            // The names part 190 gives the snaps.
+            NoSnapping = None,
+            EndPoint = EndPointSnap,
+            Intersection = IntersectionPointSnap,
+            MidPoint = MidpointSnap,
+            MIDPOINT = MidpointSnap,
+            Center = 16,
+            QuadrantPoint = 32,
+            All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint
         }
 
         /// <summary>

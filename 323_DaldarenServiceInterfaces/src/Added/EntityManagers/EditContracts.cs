@@ -46,7 +46,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that can be edited (moved, deleted, ...).
     /// </summary>
-    public interface IModify
+    public partial interface IModify
     {
     }
 
@@ -60,14 +60,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that can be edited with the simple edits.
     /// </summary>
-    public interface ISimpleModify
+    public partial interface ISimpleModify
     {
     }
 
     /// <summary>
     /// An entity whose edits depend on a condition.
     /// </summary>
-    public interface IConditionalModify
+    public partial interface IConditionalModify
     {
     }
 
@@ -102,7 +102,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A manager whose entities take the quick edits.
     /// </summary>
-    public interface IManageQuickModify
+    public partial interface IManageQuickModify
     {
     }
 
@@ -144,14 +144,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that smart move moves and stretches with the entities joined to it.
     /// </summary>
-    public interface ISmartMove
+    public partial interface ISmartMove
     {
     }
 
     /// <summary>
     /// A smart-move entity made of other smart-move entities.
     /// </summary>
-    public interface ISmartMoveComposite
+    public partial interface ISmartMoveComposite
     {
     }
 
@@ -172,7 +172,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A plane of the model (a roof plane).
     /// </summary>
-    public interface IPlane
+    public partial interface IPlane
     {
     }
 
@@ -222,7 +222,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Holds off the library dialogs while it is held.
     /// </summary>
-    public interface ILibraryDialogSuppressionLease
+    public partial interface ILibraryDialogSuppressionLease
     {
     }
 

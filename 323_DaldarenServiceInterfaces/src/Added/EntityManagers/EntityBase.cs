@@ -65,6 +65,18 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Takes the entity out of the container (or level) that holds it; false when none does.
+        /// </summary>
+        public bool RemoveFromParentContainer()
+        {
+            if (Parent is IEntityContainer container)
+                return container.RemoveEntity(this);
+            if (Parent is BribeLio level)
+                return level.RemoveEntity(this);
+            return false;
+        }
+
+        /// <summary>
         /// Fills what the program shows about the entity (its name by default).
         /// </summary>
         public virtual void UpdateEntityInfo(EntityInfo entityInfo)

@@ -19,25 +19,27 @@ namespace Daldaren.ServiceInterfaces
         /// The cursor of the current view.
         /// </summary>
         InteractiveCursorPrimitive Cursor { get; }
-    }
 
-    public partial interface IJobPortalEx
-    {
+        IView CurrentView { get; }
+
         /// <summary>
         /// Tells the view that the cursor changed (it redraws it).
         /// </summary>
         void SetCursorChanged();
 
+        /// <summary>
+        /// The container new entities go into (the current level or view's container).
+        /// </summary>
+        IEntityContainer CurrentContainer { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
         SnappingAndSelectionSettings SnappingAndSelectionSettings { get; }
 
         EditingSettings EditingSettings { get; }
 
         Units Units { get; }
-
-        /// <summary>
-        /// The container new entities go into (the current level or view's container).
-        /// </summary>
-        IEntityContainer CurrentContainer { get; }
 
         /// <summary>
         /// The manager whose command runs.

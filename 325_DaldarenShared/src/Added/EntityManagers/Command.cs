@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Daldaren.DisplayProperties;
+using Daldaren.Shared.DisplayProperties;
 
 // The command's definition and the members the entity managers set and read (written from part 190's
 // callers; no part declares them).
@@ -156,7 +156,7 @@ namespace Daldaren.Shared.DisplayProperties
     }
 }
 
-namespace Daldaren.DisplayProperties
+namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
     /// The keyboard shortcuts a command can take.

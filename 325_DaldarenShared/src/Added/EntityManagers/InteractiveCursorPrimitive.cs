@@ -13,7 +13,8 @@ namespace Daldaren.Shared.DrawingPrimitives
     public enum CursorContraintSetType
     {
         None,
-        FollowInputPoints
+        FollowInputPoints,
+        ForceZAxisConstraints
     }
 
     /// <summary>
@@ -71,7 +72,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             EntryStartFrame,
             StraightStartFrame,
             JointStartPoint,
-            OpponentStartPoint
+            OpponentStartPoint,
+            Box,
+            Circle
         }
 
         /// <summary>

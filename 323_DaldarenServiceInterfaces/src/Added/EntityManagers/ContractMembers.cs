@@ -1,0 +1,243 @@
+using System.Collections;
+using Daldaren.Geometry;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+
+// The members of the entity, edit, smart-move and connection contracts that part 190's managers
+// call (written from their callers; no part declares them). The entities and the program implement
+// them.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// What happened to an entity in a change.
+    /// </summary>
+    public enum EntityAction
+    {
+        Added,
+        Changed,
+        Deleted
+    }
+
+    /// <summary>
+    /// The shape smart move sees in an entity.
+    /// </summary>
+    public enum SmartMoveStructureType
+    {
+        Point,
+        Linear,
+        HorzLine,
+        VerticalLinear,
+        Area,
+        OpeningArea,
+        Volume
+    }
+
+    public partial interface IEntity
+    {
+        /// <summary>
+        /// Takes the entity out of the container that holds it; false when none does.
+        /// </summary>
+        bool RemoveFromParentContainer();
+    }
+
+    public partial interface IEntityParent
+    {
+        /// <summary>
+        /// The entities it holds.
+        /// </summary>
+        EntityCollection Entities { get; }
+
+        /// <summary>
+        /// Tells the parent that one of its entities changed.
+        /// </summary>
+        void EntityChanged(IEntity entity, EntityChangeType changeType);
+    }
+
+    public partial interface IEntityContainer : IEntityParent
+    {
+        bool RemoveEntity(IEntity entity);
+    }
+
+    public partial interface IDraw
+    {
+        DrawingBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args);
+    }
+
+    public partial interface IEntityChangeToken
+    {
+        System.Guid EntityID { get; }
+
+        IEntity EntityChanged { get; }
+
+        EntityAction ActionChanged { get; }
+
+        /// <summary>
+        /// The primitives the entity drew after the change.
+        /// </summary>
+        GroupPrimitive PrimitiveBuffer { get; }
+    }
+
+    public partial interface IModify
+    {
+        /// <summary>
+        /// Moves, turns or scales the entity.
+        /// </summary>
+        bool GeometricTransform(ITransform transform);
+    }
+
+    public partial interface ISimpleModify : IEntity
+    {
+        /// <summary>
+        /// Deletes the entity; false when it can't be.
+        /// </summary>
+        bool Delete();
+    }
+
+    public partial interface IConditionalModify : IEntity
+    {
+    }
+
+    public partial interface IManageQuickModify
+    {
+        bool IsMyEntity(IEntity entity);
+
+        /// <summary>
+        /// Moves the entity by a key; true when the manager took the key.
+        /// </summary>
+        bool ProcessQuickMove(CommandStep step, IEntity entity, System.Windows.Forms.Keys keyData);
+    }
+
+    public partial interface ISmartMove : IEntity
+    {
+        /// <summary>
+        /// Whether moving the entity moves the entities joined to it.
+        /// </summary>
+        bool CanTriggerSmartMove { get; }
+
+        /// <summary>
+        /// Whether the entity is in the job (not a copy or a preview).
+        /// </summary>
+        bool ContainedInJob { get; }
+
+        /// <summary>
+        /// The line the entity's smart moves are measured along.
+        /// </summary>
+        LineSeg SmartMoveReferenceSeg { get; }
+
+        SmartMoveStructureType SmartMoveType { get; }
+
+        /// <summary>
+        /// The entity's edge nearest the point in the view.
+        /// </summary>
+        ExtendableEdge GetClosestEdgeForSmartMove(ViewType viewType, FPoint referencePoint);
+
+        /// <summary>
+        /// When the entity is rebuilt after the edit.
+        /// </summary>
+        BuildOrderType GetSmartMoveOrderHint(SmartMoveEditInfo editInfo);
+    }
+
+    public partial interface ISmartMoveComposite
+    {
+        /// <summary>
+        /// The entities smart move moves with the composite.
+        /// </summary>
+        EntityCollection GetSmartMoveEntities();
+    }
+
+    public partial interface IStructural
+    {
+        /// <summary>
+        /// Where the structural touches others, or null.
+        /// </summary>
+        System.Collections.Generic.List<ContactSurface> ContactSurfaces { get; }
+    }
+
+    public partial interface IConnectionObject
+    {
+        /// <summary>
+        /// The structural carried.
+        /// </summary>
+        IStructural Supported { get; }
+
+        ConnectionStatus Status { get; }
+    }
+
+    public partial interface IConnectionList : IEnumerable
+    {
+        /// <summary>
+        /// The connections of any of the entities.
+        /// </summary>
+        IConnectionList Filter(EntityCollection entities);
+
+        /// <summary>
+        /// The connections of the structural.
+        /// </summary>
+        IConnectionList Filter(IStructural structural);
+    }
+
+    public partial interface IConnectionManager
+    {
+        IConnectionList GetAllConnections();
+    }
+
+    public partial interface IPlane
+    {
+        /// <summary>
+        /// The plane's edges to highlight (its outline only, or with its inner lines).
+        /// </summary>
+        LineSegArray GetHighlightSegments(bool outlineOnly);
+    }
+
+    public partial interface ILibraryDialogSuppressionLease
+    {
+        bool IsLibraryDialogSuppressed { get; set; }
+    }
+
+    public partial class BribeLio
+    {
+        /// <summary>
+        /// Whether the level is shown.
+        /// </summary>
+        public bool Visible { get; set; } = true;
+
+        public bool AddEntity(IEntity entity)
+        {
+            if (Entities.Contains(entity))
+                return false;
+            Entities.Add(entity);
+            return true;
+        }
+
+        public bool RemoveEntity(IEntity entity)
+        {
+            if (!Entities.Contains(entity))
+                return false;
+            Entities.Remove(entity);
+            return true;
+        }
+
+        /// <summary>
+        /// Raised when one of the level's entities changed (the views redraw it).
+        /// </summary>
+        public event System.Action<IEntity, EntityChangeType> EntityChangedInLevel;
+
+        public void EntityChanged(IEntity entity, EntityChangeType changeType)
+        {
+            EntityChangedInLevel?.Invoke(entity, changeType);
+        }
+    }
+
+    public partial class EntityCollection
+    {
+        public bool Contains(IEntity entity)
+        {
+            return InnerList.Contains(entity);
+        }
+
+        public void Remove(IEntity entity)
+        {
+            InnerList.Remove(entity);
+        }
+    }
+}
