@@ -162,7 +162,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A view's drawing: the primitives that the view shows.
     /// </summary>
     [Serializable]
-    public class DrawingBuffer
+    public partial class DrawingBuffer
     {
         private readonly PrimitiveBuffer _primitives = new PrimitiveBuffer();
 

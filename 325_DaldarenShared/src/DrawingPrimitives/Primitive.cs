@@ -301,7 +301,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// An ordered list of primitives (a view's drawing, a group's members).
     /// </summary>
     [Serializable]
-    public class PrimitiveBuffer : IEnumerable<Primitive>
+    public partial class PrimitiveBuffer : IEnumerable<Primitive>
     {
         private readonly List<Primitive> _items = new List<Primitive>();
 

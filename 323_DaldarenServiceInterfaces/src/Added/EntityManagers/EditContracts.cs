@@ -187,14 +187,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A template shown in the simulator view.
     /// </summary>
-    public interface IDisplayInSimulatorContainer
+    public interface IDisplayInSimulatorContainer : IEntity
     {
     }
 
     /// <summary>
     /// A member of a template shown in the simulator view.
     /// </summary>
-    public interface IDisplayInSimulatorMember
+    public interface IDisplayInSimulatorMember : IEntity
     {
     }
 
@@ -215,7 +215,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// What the program tells a manager when a view is about to close.
     /// </summary>
-    public class ViewIsClosingArgs
+    public partial class ViewIsClosingArgs
     {
     }
 
@@ -242,5 +242,95 @@ namespace Daldaren.ServiceInterfaces.DependencyTracking
     /// </summary>
     public interface IManageDependOnOthers
     {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A smart-move entity that is an area.
+    /// </summary>
+    public interface ISmartMoveArea : ISmartMove
+    {
+    }
+
+    /// <summary>
+    /// A smart-move entity that finds its own joined entities (not through the connections).
+    /// </summary>
+    public interface ISmartMoveAdvanced : ISmartMove
+    {
+    }
+
+    /// <summary>
+    /// A part of a smart-move entity, moved with its parent.
+    /// </summary>
+    public interface ISmartMoveChild
+    {
+    }
+
+    /// <summary>
+    /// A manager whose entities smart move moves.
+    /// </summary>
+    public interface IManageSmartMove
+    {
+    }
+
+    /// <summary>
+    /// The manager of worklines.
+    /// </summary>
+    public interface IWorklineManager
+    {
+    }
+
+    /// <summary>
+    /// A simple workline.
+    /// </summary>
+    public interface IWorklineSimple
+    {
+    }
+
+    /// <summary>
+    /// A planar section of the model (a plane of a roof or wall).
+    /// </summary>
+    public interface IPlanerSection
+    {
+    }
+
+    /// <summary>
+    /// A view router that knows its job's information.
+    /// </summary>
+    public interface IJobInformationProvider
+    {
+    }
+
+    /// <summary>
+    /// An entity that depends on other entities.
+    /// </summary>
+    public interface IDependOnOthers
+    {
+    }
+
+    /// <summary>
+    /// A simulator member linked in a special way.
+    /// </summary>
+    public interface ILinkSpecialInSimulator
+    {
+    }
+
+    /// <summary>
+    /// How a hit test looks: whether it ignores the selection settings, and the halo distance.
+    /// </summary>
+    public class HitTestPreferences
+    {
+        public bool IgnoreSelectionSetting { get; set; }
+
+        public float HaloTolerance { get; set; }
+    }
+
+    public partial class ViewIsClosingArgs
+    {
+        public Daldaren.Shared.ViewType ViewType { get; set; }
+
+        public object ViewedEntity { get; set; }
     }
 }

@@ -190,6 +190,13 @@ namespace Daldaren.ServiceInterfaces
         public bool AutoMapWorkline { get; set; }
 
         public bool SelectInCurrentLevelOnly { get; set; }
+
+        /// <summary>
+        /// Whether input lines get a length added (AdditionalLength).
+        /// </summary>
+        public bool HasAdditionalLength { get; set; }
+
+        public float AdditionalLength { get; set; }
     }
 
     /// <summary>

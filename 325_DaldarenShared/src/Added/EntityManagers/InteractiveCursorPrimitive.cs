@@ -148,6 +148,26 @@ namespace Daldaren.Shared.DrawingPrimitives
         public HeadsUpDisplayInfo HeadsUpInfo { get; set; } = new HeadsUpDisplayInfo(false, HeadsUpDisplayInfo.ValueType.Length);
 
         /// <summary>
+        /// The rings drawn round the cursor (none with 0) and their radius.
+        /// </summary>
+        public int HaloCount { get; set; }
+
+        public float HaloRadius { get; set; }
+
+        /// <summary>
+        /// Whether a command added primitives to the cursor.
+        /// </summary>
+        public bool HasCustomPrimitives => customSections.Count > 0;
+
+        /// <summary>
+        /// Clears every section of primitives commands added.
+        /// </summary>
+        public void ClearCustomPrimitiveSections()
+        {
+            customSections.Clear();
+        }
+
+        /// <summary>
         /// Sets (or, with null, clears) a section of primitives the cursor draws.
         /// </summary>
         public void SetCustomPrimitiveSection(CustomPrimitiveSection section, PrimitiveBuffer primitives)
@@ -182,5 +202,11 @@ namespace Daldaren.Shared.DrawingPrimitives
         public PointF Position { get; }
 
         public InteractiveCursorPrimitive.DrawType DrawType { get; }
+
+        public bool SnapToGrid { get; set; } = true;
+
+        public bool WantSnapping { get; set; } = true;
+
+        public bool Visible { get; set; } = true;
     }
 }
