@@ -64,7 +64,7 @@ namespace Daldaren.EntityManager.Assistant
             {
                 // Same rule as Point: the line is invalid in every masked view except the one it
                 // was created in.
-                return (ViewType)(~(int)this.ViewTypeCreatedIn & ((int)(ViewType.AllTextViews | ViewType.AllViewButPlan3d)));
+                return (ViewType)(~(long)this.ViewTypeCreatedIn & ((long)(ViewType.AllTextViews | ViewType.AllViewButPlan3d)));
             }
         }
 

@@ -82,7 +82,7 @@ namespace Daldaren.EntityManager.Assistant
             {
                 // Invalid views are every view in the text and non-plan-3D mask except the one the
                 // point was created in. The bits outside that mask stay clear.
-                return (ViewType)(~(int)this.ViewTypeCreatedIn & ((int)(ViewType.AllTextViews | ViewType.AllViewButPlan3d)));
+                return (ViewType)(~(long)this.ViewTypeCreatedIn & ((long)(ViewType.AllTextViews | ViewType.AllViewButPlan3d)));
             }
         }
 

@@ -73,7 +73,7 @@ namespace Daldaren.ServiceInterfaces
     /// The part of a selectable entity a hit test found: the entity, the mask of its line, the
     /// segment's index and the view.
     /// </summary>
-    public class EntitySegment
+    public partial class EntitySegment
     {
         public EntitySegment(ISelectable entity, Mask localMask, int index, ViewType viewType)
         {

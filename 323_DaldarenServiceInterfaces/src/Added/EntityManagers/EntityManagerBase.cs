@@ -34,6 +34,11 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The assistant managers this manager's commands use (selection, input, cursor).
+        /// </summary>
+        public System.Collections.Generic.List<IEntityManager> AssistantManagers { get; } = new System.Collections.Generic.List<IEntityManager>();
+
+        /// <summary>
         /// Adds the managers that only this manager uses.
         /// </summary>
         public virtual void AddSubEntityManagers()

@@ -65,3 +65,14 @@ namespace Daldaren.Shared
         }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial class EntitySegment
+    {
+        /// <summary>
+        /// The entity of the segment (the name most callers read it under).
+        /// </summary>
+        public ISelectable SelectedEntity => Entity;
+    }
+}
