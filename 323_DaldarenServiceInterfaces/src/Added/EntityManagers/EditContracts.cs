@@ -1,3 +1,6 @@
+using Daldaren.Geometry;
+using Daldaren.Shared;
+
 // The edit, smart-move, simulator and selection contracts that the entity managers and entities
 // share (written from part 190's callers; no part declares them). Members are added as callers are
 // brought in.
@@ -252,6 +255,15 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ISmartMoveArea : ISmartMove
     {
+        /// <summary>
+        /// The area's side of the given index.
+        /// </summary>
+        LineSeg GetLineSegment(int index);
+
+        /// <summary>
+        /// The index of the area's side nearest the hit.
+        /// </summary>
+        int GetClosestSegmentIndexForSmartMove(HitTestDetail detail);
     }
 
     /// <summary>
@@ -259,6 +271,20 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ISmartMoveAdvanced : ISmartMove
     {
+        /// <summary>
+        /// Whether the entity can be selected itself (else its highlight object stands for it).
+        /// </summary>
+        bool AllowSelection { get; }
+
+        /// <summary>
+        /// What is highlighted in the entity's place, or null.
+        /// </summary>
+        ISelectable GetHighlightObject { get; }
+
+        /// <summary>
+        /// Whether the entity is joined to the one moved (so the smart move takes it).
+        /// </summary>
+        bool CheckConnection(ISmartMove movedEntity, bool includeAdvanced, IJobPortalEx jobPortal);
     }
 
     /// <summary>
@@ -301,6 +327,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IJobInformationProvider
     {
+        IView CurrentView { get; }
     }
 
     /// <summary>

@@ -9,6 +9,32 @@ namespace Daldaren.Shared
     /// </summary>
     public interface IArcInputProperties
     {
+        Daldaren.Shared.DisplayProperties.ArcInputMethod InputMethod { get; }
+
+        /// <summary>
+        /// The distance the arc is offset from the segment it is drawn on (0 for none).
+        /// </summary>
+        float OffsetDistance { get; }
+
+        Daldaren.Shared.DisplayProperties.ArcSegmentAllocationType SegmentAllocation { get; }
+
+        /// <summary>
+        /// The length of the arc's straight segments (by length).
+        /// </summary>
+        float SegmentLength { get; }
+
+        /// <summary>
+        /// The number of the arc's straight segments.
+        /// </summary>
+        int SegmentQuantity { get; }
+    }
+
+    /// <summary>
+    /// The input of a spline: how it is given.
+    /// </summary>
+    public interface ISplineInputProperties
+    {
+        Daldaren.DisplayProperties.SplineInputMethod InputMethod { get; }
     }
 
     /// <summary>
@@ -16,6 +42,9 @@ namespace Daldaren.Shared
     /// </summary>
     public interface IDisplayArcInputProperties
     {
+        IArcInputProperties ArcProperties { get; }
+
+        Daldaren.Shared.DisplayProperties.ArcInputOptions InputOptions { get; }
     }
 
     /// <summary>
@@ -23,6 +52,12 @@ namespace Daldaren.Shared
     /// </summary>
     public interface IDisplaySplineInputProperties
     {
+        ISplineInputProperties SplineProperties { get; }
+
+        /// <summary>
+        /// Whether the grid lets the user change how the spline is input.
+        /// </summary>
+        bool CanEditInputType { get; set; }
     }
 
     /// <summary>
