@@ -1,0 +1,93 @@
+using Daldaren.Geometry;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+
+// Hit tests of a collection of entities through the lines the view last drew for them (written from
+// part 190's selection and input callers; no part declares them).
+namespace Daldaren.ServiceInterfaces
+{
+    public static class EntityCollectionHitTests
+    {
+        /// <summary>
+        /// The selectable entity's drawn line (of the filter's switches) nearest the point, or null
+        /// when no entity drew one.
+        /// </summary>
+        public static HitTestDetail HitTestForClosest(this EntityCollection entities, IJobPortalEx jobPortal, FPoint point, Mask filter)
+        {
+            ViewType viewType = jobPortal.CurrentView != null ? jobPortal.CurrentView.ViewType : ViewType.None;
+            HitTestDetail closest = null;
+            foreach (HitTestDetail hit in HitTest(entities, viewType, point, filter, float.MaxValue))
+            {
+                if (closest == null || hit.ClosestDistance < closest.ClosestDistance)
+                    closest = hit;
+            }
+            return closest;
+        }
+
+        /// <summary>
+        /// Every selectable entity with a drawn line within the preferences' halo of the point, each
+        /// with its nearest line.
+        /// </summary>
+        public static HitTestDetailCollection HitTestForAll(this EntityCollection entities, IJobPortalEx jobPortal, FPoint point, HitTestPreferences preferences)
+        {
+            ViewType viewType = jobPortal.CurrentView != null ? jobPortal.CurrentView.ViewType : ViewType.None;
+            var hits = new HitTestDetailCollection();
+            hits.AddRange(HitTest(entities, viewType, point, Mask.MinusOne, preferences.HaloTolerance));
+            return hits;
+        }
+
+        /// <summary>
+        /// Every selectable entity with a drawn line (of the filter's switches) that the segment from
+        /// start to end touches.
+        /// </summary>
+        public static HitTestDetailCollection LineTestForAll(this EntityCollection entities, IJobPortalEx jobPortal, FPoint start, FPoint end, Mask filter)
+        {
+            ViewType viewType = jobPortal.CurrentView != null ? jobPortal.CurrentView.ViewType : ViewType.None;
+            var test = new LineSeg(start, end);
+            var hits = new HitTestDetailCollection();
+            foreach (IEntity entity in entities)
+            {
+                EntityBase drawn = entity as EntityBase;
+                ISelectable selectable = entity as ISelectable;
+                if (drawn == null || selectable == null)
+                    continue;
+                int index = 0;
+                foreach (Line line in drawn.GetLastDrawnLines())
+                {
+                    var segment = new LineSeg(line.Start, line.End);
+                    if (filter.ContainsMaskBits(line.Mask) && segment.Distance(test) <= Units.ToleranceDistance)
+                    {
+                        var detail = new HitTestDetail(viewType, start, new[] { filter });
+                        detail.CheckSeg(segment, line.Mask);
+                        detail.ClosestEntitySegment = new EntitySegment(selectable, line.Mask, index, viewType);
+                        hits.Add(detail);
+                        break;
+                    }
+                    index++;
+                }
+            }
+            return hits;
+        }
+
+        private static System.Collections.Generic.IEnumerable<HitTestDetail> HitTest(EntityCollection entities, ViewType viewType, FPoint point, Mask filter, float tolerance)
+        {
+            foreach (IEntity entity in entities)
+            {
+                EntityBase drawn = entity as EntityBase;
+                ISelectable selectable = entity as ISelectable;
+                if (drawn == null || selectable == null)
+                    continue;
+                var detail = new HitTestDetail(viewType, point, new[] { filter });
+                int index = 0;
+                foreach (Line line in drawn.GetLastDrawnLines())
+                {
+                    if (filter.ContainsMaskBits(line.Mask) && detail.CheckSeg(new LineSeg(line.Start, line.End), line.Mask))
+                        detail.ClosestEntitySegment = new EntitySegment(selectable, line.Mask, index, viewType);
+                    index++;
+                }
+                if (detail.ClosestEntitySegment != null && detail.ClosestDistance <= tolerance)
+                    yield return detail;
+            }
+        }
+    }
+}
