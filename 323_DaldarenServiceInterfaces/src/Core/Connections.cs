@@ -65,7 +65,8 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum ConnectionStatus
     {
-        New
+        New,
+        Incomplete
     }
 
     /// <summary>

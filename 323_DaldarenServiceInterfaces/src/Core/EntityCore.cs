@@ -22,7 +22,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that holds other entities.
     /// </summary>
-    public interface IEntityParent
+    public partial interface IEntityParent
     {
     }
 
@@ -57,7 +57,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that draws itself into the views.
     /// </summary>
-    public interface IDraw
+    public partial interface IDraw
     {
     }
 
@@ -104,7 +104,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The connections of a job.
     /// </summary>
-    public interface IConnectionList
+    public partial interface IConnectionList
     {
     }
 
@@ -143,7 +143,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's access to the open jobs.
     /// </summary>
-    public partial interface IJobPortalEx
+    public partial interface IJobPortal
     {
         /// <summary>
         /// The current job.
@@ -154,7 +154,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A record of the entities an edit changed.
     /// </summary>
-    public interface IEntityChangeToken
+    public partial interface IEntityChangeToken
     {
     }
 
@@ -170,7 +170,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum EntityChangeType
     {
-        None
+        None,
+        // The changes part 190's managers report and read.
+        Add,
+        UPDATE,
+        Properties,
+        Geometry,
+        MoveResize,
+        AreaChanged,
+        ChildModified,
+        RemovedSubEntity
     }
 
     /// <summary>
@@ -183,7 +192,20 @@ namespace Daldaren.ServiceInterfaces
         WindZone,
         // The NBCC snow zones' names: balanced zones are the snow zones' family.
         SnowZoneEntity = SnowZone,
-        UnbalancedSnowZone
+        UnbalancedSnowZone,
+        // The assistants' and input entities' families (part 190).
+        Miscellaneous,
+        Assistant,
+        EntityGeneralAssist,
+        HighlightGraphicFamilyType,
+        Highlighter,
+        Highlights,
+        Input,
+        InputTracker,
+        InteractiveSelection,
+        LINE,
+        SWITCH,
+        Truss
     }
 
     /// <summary>
@@ -239,15 +261,15 @@ namespace Daldaren.ServiceInterfaces
 
         public abstract string EntityTypeName { get; }
 
-        protected abstract FamilyType FamilyType { get; }
+        protected virtual FamilyType FamilyType => FamilyType.Miscellaneous;
 
-        protected abstract string FamilyTypeImageLocalName { get; }
+        protected virtual string FamilyTypeImageLocalName => string.Empty;
     }
 
     /// <summary>
     /// The base of the managers that hold a job's entities of one kind.
     /// </summary>
-    public abstract class EntityManagerBase
+    public abstract partial class EntityManagerBase
     {
         /// <summary>
         /// The program's access to the jobs, handed to the manager when the program starts it.
@@ -286,7 +308,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A command of the program.
     /// </summary>
-    public abstract class BaseCommand
+    public abstract partial class BaseCommand
     {
         /// <summary>
         /// Starts the command in the given view; false when it can't run.
@@ -301,7 +323,9 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Sets the command's menu item and button state.
         /// </summary>
-        public abstract void UpdateUIClues(Command cmd, IUICommandArgs args);
+        public virtual void UpdateUIClues(Command cmd, IUICommandArgs args)
+        {
+        }
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ namespace Daldaren.ServiceInterfaces
     /// A level (storey) of a job: its entities and its bottom elevation.
     /// </summary>
     [Serializable]
-    public class BribeLio : IEntityParent, IEnumerable<IEntity>
+    public partial class BribeLio : IEntityParent, IEnumerable<IEntity>
     {
         public Guid ID { get; set; } = Guid.NewGuid();
 
@@ -163,7 +163,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A view of a job: its kind and the entity it shows (an elevation's entity).
     /// </summary>
-    public interface IView
+    public partial interface IView
     {
         ViewType ViewType { get; }
 
@@ -173,15 +173,13 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's access to an open job, as it hands it to commands and exporters.
     /// </summary>
-    public interface IJobPortal
+    public partial interface IJobPortal
     {
     }
 
     public partial interface IJobPortalEx : IJobPortal
     {
         string Name { get; }
-
-        IView CurrentView { get; }
 
         EntityManagers Managers { get; }
     }

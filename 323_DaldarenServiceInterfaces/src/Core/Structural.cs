@@ -45,7 +45,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A connection (hanger, connector) between two structurals.
     /// </summary>
-    public interface IConnectionObject
+    public partial interface IConnectionObject
     {
         /// <summary>
         /// The structural that carries the other.

@@ -11,7 +11,7 @@ namespace Daldaren.Shared
     /// What a hit test asks for (the masks and view) and what it found (the entity segment, the
     /// point picked and the end nearest it).
     /// </summary>
-    public class HitTestDetail
+    public partial class HitTestDetail
     {
         /// <summary>
         /// The end of a segment nearest the pick.
@@ -20,7 +20,11 @@ namespace Daldaren.Shared
         {
             Beginning,
             End,
-            NearestEnd
+            NearestEnd,
+            // The names part 190 gives the ends.
+            START = Beginning,
+            END = End,
+            End1 = Beginning
         }
 
         /// <summary>
@@ -69,7 +73,7 @@ namespace Daldaren.ServiceInterfaces
     /// The part of a selectable entity a hit test found: the entity, the mask of its line, the
     /// segment's index and the view.
     /// </summary>
-    public class EntitySegment
+    public partial class EntitySegment
     {
         public EntitySegment(ISelectable entity, Mask localMask, int index, ViewType viewType)
         {
