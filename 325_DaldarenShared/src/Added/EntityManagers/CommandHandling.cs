@@ -75,6 +75,13 @@ namespace Daldaren.Interfaces
         /// Maps the view's surface to the world, or null for a flat view.
         /// </summary>
         IViewInputTransformer InputTransformer { get; }
+
+        /// <summary>
+        /// The switches the view shows and how it decides (part 293's OBJ export reads them).
+        /// </summary>
+        Daldaren.Shared.VisibilityChecker ViewVisibilityChecker { get; }
+
+        System.Collections.Generic.IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetActiveDrawingPrimitives();
     }
 
     /// <summary>

@@ -25,16 +25,5 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             IsLevelPrimitive = true;
         }
-
-        /// <summary>
-        /// Sets the group's mask to the switches of its primitives.
-        /// </summary>
-        public void SetMaskFromPrimitives()
-        {
-            Mask mask = Mask.Zero;
-            foreach (Primitive primitive in Primitives)
-                mask = mask | primitive.Mask;
-            Mask = mask;
-        }
     }
 }

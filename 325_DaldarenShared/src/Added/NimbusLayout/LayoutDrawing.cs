@@ -7,12 +7,6 @@ namespace Daldaren.Shared.DrawingPrimitives
     // What part 266's plan picture calls of the drawing buffers and primitives.
     public partial class PrimitiveBuffer
     {
-        public void AddRange(IEnumerable<Primitive> primitives)
-        {
-            foreach (Primitive primitive in primitives)
-                Add(primitive);
-        }
-
         /// <summary>
         /// The primitives of the type, those inside groups included.
         /// </summary>
@@ -24,11 +18,6 @@ namespace Daldaren.Shared.DrawingPrimitives
 
     public partial class DrawingBuffer
     {
-        public void Add(Primitive primitive)
-        {
-            _primitives.Add(primitive);
-        }
-
         /// <summary>
         /// The bounds of the primitives that the checker shows (of all when there is none).
         /// </summary>
@@ -57,19 +46,5 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// Whether the primitive is drawn faded (a level other than the current one).
         /// </summary>
         public bool Faded { get; set; }
-    }
-}
-
-namespace Daldaren.Shared
-{
-    public partial struct Mask
-    {
-        /// <summary>
-        /// Whether the mask has no switch.
-        /// </summary>
-        public bool IsZero
-        {
-            get { return this == Zero; }
-        }
     }
 }
