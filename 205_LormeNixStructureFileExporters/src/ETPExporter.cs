@@ -311,6 +311,56 @@ namespace LormeNix.Structure.FileExporters
         }
 
         /// <summary>
+        /// Writes a visible primitive by its kind: a group's primitives in turn, text, polylines and
+        /// circles; any other kind as the lines of its outline, with its pen.
+        /// </summary>
+        private void OutputPrimitive(Primitive prim, Transform matrix)
+        {
+            if (!IsVisible(prim))
+            {
+                return;
+            }
+
+            var group = prim as GroupPrimitive;
+            var text = prim as TextString;
+            var poly = prim as PolyLine;
+            var circle = prim as Circle;
+            if (group != null)
+            {
+                foreach (var child in group.Primitives)
+                {
+                    OutputPrimitive(child, matrix);
+                }
+            }
+            else if (text != null)
+            {
+                OutputTextString(text, matrix);
+            }
+            else if (poly != null)
+            {
+                OutputPoly(poly);
+            }
+            else if (circle != null)
+            {
+                OutputPen(circle);
+                OutputEllipse(circle.Center, circle.Radius, circle.Radius);
+            }
+            else
+            {
+                bool closed;
+                var lines = prim.ConvertToLines(out closed);
+                if (lines.Length > 0)
+                {
+                    OutputPen(prim);
+                }
+                foreach (var line in lines)
+                {
+                    OutputLine(line.Start, line.End);
+                }
+            }
+        }
+
+        /// <summary>
         /// Copies the struct's marshalled layout into a byte array through a pinned buffer. The pin
         /// is released before the array is returned.
         /// </summary>

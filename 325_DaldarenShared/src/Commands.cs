@@ -23,7 +23,9 @@ namespace Daldaren.Shared
         FCVW_RoofPlanSimple = 512,
         FCVW_RoofPlanDetailed = 1024,
         FCVW_PrintOut_RPSimple = 2048,
-        FCVW_PrintOut_RPDetailed = 4096
+        FCVW_PrintOut_RPDetailed = 4096,
+        LayoutSheetView = 8192,
+        Model3DView = 16384
     }
 
     /// <summary>

@@ -59,6 +59,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IDraw
     {
+        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer(ViewType viewType, Daldaren.Shared.DrawingPrimitives.DrawingBufferArgs args);
     }
 
     /// <summary>

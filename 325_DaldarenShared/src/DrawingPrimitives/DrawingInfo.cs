@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// What a primitive needs to draw itself: the graphics, the switches that are shown, the pens
     /// and the color and line style of each color mask.
     /// </summary>
-    public class DrawingInfo
+    public partial class DrawingInfo
     {
         /// <summary>
         /// How much detail a primitive needs the view to show before it is drawn.
@@ -106,9 +106,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// <summary>
         /// A pen owned by the cache (its user does not dispose of it).
         /// </summary>
-        public sealed class CachedPen
+        public sealed class CachedPen : Daldaren.Shared.GraphicsCache.CachedResource<Pen, Daldaren.Shared.GraphicsCache.CachedPenInfo>
         {
-            internal CachedPen(Pen pen)
+            internal CachedPen(Pen pen) : base(pen)
             {
                 Pen = pen;
             }
@@ -162,7 +162,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A view's drawing: the primitives that the view shows.
     /// </summary>
     [Serializable]
-    public class DrawingBuffer
+    public partial class DrawingBuffer
     {
         private readonly PrimitiveBuffer _primitives = new PrimitiveBuffer();
 

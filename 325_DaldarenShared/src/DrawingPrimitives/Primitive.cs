@@ -146,7 +146,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// <summary>
         /// The pen for the primitive: its own color and line style, else the drawing's default.
         /// </summary>
-        protected GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
+        public GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
         {
             ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight, style.DashPattern);

@@ -44,7 +44,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A line of text: its height in world units, anchor point, angle, font and justification.
     /// </summary>
     [Serializable]
-    public class TextString : Primitive
+    public partial class TextString : Primitive
     {
         public const string DefaultFontName = "Arial";
 
@@ -157,17 +157,29 @@ namespace Daldaren.Shared.DrawingPrimitives
             }
         }
 
+        /// <summary>
+        /// The corners of the text's box, turned by its angle: lower left, lower right, upper
+        /// right, upper left.
+        /// </summary>
+        public PointF[] TextCorners
+        {
+            get
+            {
+                SizeF size = TextSize;
+                PointF origin = Origin;
+                PointF[] corners = { origin, new PointF(origin.X + size.Width, origin.Y), new PointF(origin.X + size.Width, origin.Y + size.Height), new PointF(origin.X, origin.Y + size.Height) };
+                using (Matrix rotation = new Matrix())
+                {
+                    rotation.RotateAt(Angle, Location);
+                    rotation.TransformPoints(corners);
+                }
+                return corners;
+            }
+        }
+
         public override RectangleF WorldBounds()
         {
-            SizeF size = TextSize;
-            PointF origin = Origin;
-            PointF[] corners = { origin, new PointF(origin.X + size.Width, origin.Y), new PointF(origin.X + size.Width, origin.Y + size.Height), new PointF(origin.X, origin.Y + size.Height) };
-            using (Matrix rotation = new Matrix())
-            {
-                rotation.RotateAt(Angle, Location);
-                rotation.TransformPoints(corners);
-            }
-            return DrawingUtilities.CreateRectangleBounds(corners);
+            return DrawingUtilities.CreateRectangleBounds(TextCorners);
         }
 
         public override void Draw(DrawingInfo drawInfo)

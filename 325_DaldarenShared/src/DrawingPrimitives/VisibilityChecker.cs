@@ -8,7 +8,7 @@ namespace Daldaren.Shared
     /// The switches a view shows (its overall mask), and what it hides besides: entities,
     /// user-defined layers and release groupings.
     /// </summary>
-    public class VisibilityChecker
+    public partial class VisibilityChecker
     {
         public VisibilityChecker(Mask overallMask)
         {

@@ -31,6 +31,9 @@ namespace Daldaren.Shared.DisplayProperties
         {
             SheetName = source.SheetName;
             RenderQuality = source.RenderQuality;
+            SheetWidth = source.SheetWidth;
+            SheetHeight = source.SheetHeight;
+            BorderMargin = source.BorderMargin;
         }
 
         public string SheetName { get; set; }
@@ -39,6 +42,15 @@ namespace Daldaren.Shared.DisplayProperties
         /// Pixels per world unit of the views' pictures.
         /// </summary>
         public int RenderQuality { get; set; }
+
+        /// <summary>
+        /// The page's width, height and border margin, in internal units.
+        /// </summary>
+        public float SheetWidth { get; set; }
+
+        public float SheetHeight { get; set; }
+
+        public float BorderMargin { get; set; }
 
         public override void InitializeDefaultValues()
         {

@@ -258,7 +258,10 @@ namespace Daldaren.Shared
       IF,
       // Read by part 107 under these names.
       inch = Inches,
-      foot = Feet
+      foot = Feet,
+      // Read by part 205 under these names.
+      Inch = Inches,
+      Foot = Feet
     };
 
     /// <summary>
