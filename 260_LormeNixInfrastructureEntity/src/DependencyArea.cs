@@ -8,6 +8,8 @@ namespace LormeNix.Infrastructure.Entity
     Unspecified,
     Organization,
     User,
-    System
+    System,
+    // The structure program's own database (part 292's facility settings).
+    StructureDatabase
   }
 }

@@ -63,6 +63,8 @@ namespace LormeNix.Settings
     // The configurations the IFC export (part 035) asks for: its own bit each, outside All.
     DynamicSolutions = (1L << 38),
     AmericanHoist = (1L << 39),
+    // The configuration part 292's facility settings provider names itself by: its own bit.
+    Mi = (1L << 40),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

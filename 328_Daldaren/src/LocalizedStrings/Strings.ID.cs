@@ -1937,6 +1937,8 @@ namespace Daldaren.LocalizedStrings
 			_2_Stud_17_22,
 			ETPExporterFileFormat,
 			ETPExporterFileTypeDescription,
+			ProviderDisplayName_FacilitySettings,
+			ProviderDisplayName_FacilitySettings_Mi,
 		}
 	}
 }
