@@ -60,7 +60,10 @@ namespace Daldaren.Shared
         FOUND12 = 1L << 43,
         FOUND13 = 1L << 44,
         FOUND14 = 1L << 45,
-        AllViews = (1L << 46) - 1,
+        // The layout sheet and 3D model views part 205's ETP export tells apart.
+        LayoutSheetView = 1L << 46,
+        Model3DView = 1L << 47,
+        AllViews = (1L << 48) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

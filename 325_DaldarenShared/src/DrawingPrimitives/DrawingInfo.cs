@@ -106,9 +106,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// <summary>
         /// A pen owned by the cache (its user does not dispose of it).
         /// </summary>
-        public sealed class CachedPen
+        public sealed class CachedPen : Daldaren.Shared.GraphicsCache.CachedResource<Pen, Daldaren.Shared.GraphicsCache.CachedPenInfo>
         {
-            internal CachedPen(Pen pen)
+            internal CachedPen(Pen pen) : base(pen)
             {
                 Pen = pen;
             }

@@ -2326,6 +2326,10 @@ namespace Daldaren.LocalizedStrings
 			UDLR_GoSW,
 			UDLR_GoUp,
 			UDLRlineSelection,
+			ETPExporterFileFormat,
+			ETPExporterFileTypeDescription,
+			ProviderDisplayName_FacilitySettings,
+			ProviderDisplayName_FacilitySettings_Mi,
 		}
 	}
 }
