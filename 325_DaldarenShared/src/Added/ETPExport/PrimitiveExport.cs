@@ -3,16 +3,6 @@ namespace Daldaren.Shared.DrawingPrimitives
     public abstract partial class Primitive
     {
         /// <summary>
-        /// Whether the primitive was marked as no longer valid (it is neither drawn nor exported).
-        /// </summary>
-        public bool IsFlaggedInvalid { get; set; }
-
-        /// <summary>
-        /// Whether the primitive goes onto print-outs and exported files; true unless turned off.
-        /// </summary>
-        public bool IsPrintable { get; set; } = true;
-
-        /// <summary>
         /// The brush that fills the primitive: the fill color its fill mask is drawn with.
         /// </summary>
         public Daldaren.Shared.GraphicsCache.CachedBrush GetPrimaryBrush(Mask fillMask, DrawingInfo drawInfo)
@@ -23,14 +13,6 @@ namespace Daldaren.Shared.DrawingPrimitives
 
     public partial class DrawingInfo
     {
-        /// <summary>
-        /// What a visibility test leaves aside besides the view's switches.
-        /// </summary>
-        public enum VisibilityModifiers
-        {
-            None
-        }
-
         /// <summary>
         /// Drawing info with no graphics (for a writer of primitives to a file): its own pens, all
         /// switches shown.
@@ -43,14 +25,6 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// The size of a device pixel in world units.
         /// </summary>
         public float PixelSize { get; set; }
-    }
-
-    public partial class DrawingBuffer
-    {
-        public static implicit operator PrimitiveBuffer(DrawingBuffer buffer)
-        {
-            return buffer == null ? null : buffer.Primitives;
-        }
     }
 
     public partial class TextString

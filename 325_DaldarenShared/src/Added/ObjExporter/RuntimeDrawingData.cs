@@ -27,7 +27,30 @@ namespace Daldaren.Shared
     /// </summary>
     public static class RuntimeDrawingDataManager
     {
-        public static RuntimeDrawingData[] ColorRuntimeDrawingData { get; set; } = new RuntimeDrawingData[0];
+        /// <summary>
+        /// The kinds of drawing with a set of their own (the screen, an info tip's parent view).
+        /// </summary>
+        public enum DrawingColorType
+        {
+            Screen,
+            InfoTipParentView
+        }
+
+        private static readonly System.Collections.Generic.Dictionary<DrawingColorType, RuntimeDrawingData[]> colorData = new System.Collections.Generic.Dictionary<DrawingColorType, RuntimeDrawingData[]>();
+
+        /// <summary>
+        /// The kind of drawing in use; it picks the set that drawing reads.
+        /// </summary>
+        public static DrawingColorType ColorRuntimeDrawingDataType { get; set; }
+
+        /// <summary>
+        /// The drawing data of the kind in use (none until the settings give them).
+        /// </summary>
+        public static RuntimeDrawingData[] ColorRuntimeDrawingData
+        {
+            get { return colorData.TryGetValue(ColorRuntimeDrawingDataType, out RuntimeDrawingData[] data) ? data : new RuntimeDrawingData[0]; }
+            set { colorData[ColorRuntimeDrawingDataType] = value; }
+        }
 
         /// <summary>
         /// The entry of the color mask; null when the program has none for it.
