@@ -27,7 +27,10 @@ namespace Daldaren.Shared
         ProjectionView = 8192,
         // The plan views part 266's plan picture draws levels in.
         PlanView = 16384,
-        FramingPlanView = 32768
+        FramingPlanView = 32768,
+        // The top and plan views the entity kinds (parts 192, 199) draw in.
+        TOP = 65536,
+        Plan = 131072
     }
 
     /// <summary>

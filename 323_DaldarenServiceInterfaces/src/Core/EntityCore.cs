@@ -183,7 +183,9 @@ namespace Daldaren.ServiceInterfaces
         WindZone,
         // The NBCC snow zones' names: balanced zones are the snow zones' family.
         SnowZoneEntity = SnowZone,
-        UnbalancedSnowZone
+        UnbalancedSnowZone,
+        Entity,
+        MaterialList
     }
 
     /// <summary>
@@ -239,9 +241,18 @@ namespace Daldaren.ServiceInterfaces
 
         public abstract string EntityTypeName { get; }
 
-        protected abstract FamilyType FamilyType { get; }
+        /// <summary>
+        /// The entity's family; a kind that names none is of the general entity family.
+        /// </summary>
+        protected virtual FamilyType FamilyType
+        {
+            get { return FamilyType.Entity; }
+        }
 
-        protected abstract string FamilyTypeImageLocalName { get; }
+        protected virtual string FamilyTypeImageLocalName
+        {
+            get { return FamilyType.ToString(); }
+        }
     }
 
     /// <summary>

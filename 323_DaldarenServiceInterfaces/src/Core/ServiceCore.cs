@@ -113,7 +113,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Registers the zone's line enumeration and its default colours with the mask registry.
         /// </summary>
-        public abstract bool RegisterLocalMaskEnums();
+        public abstract override bool RegisterLocalMaskEnums();
     }
 }
 

@@ -9,7 +9,7 @@ namespace Daldaren.ServiceInterfaces
     /// Mask helpers and the registry of the entities' line enumerations and their default colours
     /// (callers name it Daldaren.ServiceInterfaces.Types).
     /// </summary>
-    public static class Types
+    public static partial class Types
     {
         private static readonly Dictionary<Enum, List<Type>> entityEnums = new Dictionary<Enum, List<Type>>();
         private static readonly Dictionary<Enum, Tuple<Color, Color, object>> defaultColorStyles = new Dictionary<Enum, Tuple<Color, Color, object>>();

@@ -2205,6 +2205,18 @@ namespace Daldaren.LocalizedStrings
 			MemReductionTypeNone,
 			_2_Non_Standard_Stud,
 			_2_Stud_17_22,
+			MaterialListSet_BracingDescriptionLabelTitle,
+			MaterialListSet_BracingPlanLabelTitle,
+			MaterialList_Legend_WebBracingTitle,
+			Rectangle,
+			Circle,
+			Triangle,
+			Pentagon,
+			Hexagon,
+			None,
+			TriangleAndCircle,
+			TriangleAndSplitCircle,
+			FilledArrow,
 		}
 	}
 }
