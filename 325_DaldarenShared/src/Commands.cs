@@ -63,7 +63,9 @@ namespace Daldaren.Shared
         // The layout sheet and 3D model views part 205's ETP export tells apart.
         LayoutSheetView = 1L << 46,
         Model3DView = 1L << 47,
-        AllViews = (1L << 48) - 1,
+        // The top view the entity kinds (parts 192, 199) draw in.
+        TOP = 1L << 48,
+        AllViews = (1L << 49) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

@@ -206,7 +206,9 @@ namespace Daldaren.ServiceInterfaces
         InteractiveSelection,
         LINE,
         SWITCH,
-        Truss
+        Truss,
+        Entity,
+        MaterialList
     }
 
     /// <summary>
@@ -262,9 +264,18 @@ namespace Daldaren.ServiceInterfaces
 
         public abstract string EntityTypeName { get; }
 
-        protected virtual FamilyType FamilyType => FamilyType.Miscellaneous;
+        /// <summary>
+        /// The entity's family; a kind that names none is of the general entity family.
+        /// </summary>
+        protected virtual FamilyType FamilyType
+        {
+            get { return FamilyType.Entity; }
+        }
 
-        protected virtual string FamilyTypeImageLocalName => string.Empty;
+        protected virtual string FamilyTypeImageLocalName
+        {
+            get { return FamilyType.ToString(); }
+        }
     }
 
     /// <summary>

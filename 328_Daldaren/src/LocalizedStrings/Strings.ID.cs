@@ -2330,6 +2330,18 @@ namespace Daldaren.LocalizedStrings
 			ETPExporterFileTypeDescription,
 			ProviderDisplayName_FacilitySettings,
 			ProviderDisplayName_FacilitySettings_Mi,
+			MaterialListSet_BracingDescriptionLabelTitle,
+			MaterialListSet_BracingPlanLabelTitle,
+			MaterialList_Legend_WebBracingTitle,
+			Rectangle,
+			Circle,
+			Triangle,
+			Pentagon,
+			Hexagon,
+			None,
+			TriangleAndCircle,
+			TriangleAndSplitCircle,
+			FilledArrow,
 		}
 	}
 }
