@@ -4,6 +4,7 @@ using Daldaren.Geometry;
 using Daldaren.Shared;
 using Daldaren.Serialization;
 using Daldaren.Shared.DisplayProperties;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 
 namespace Daldaren.Woodwall.Utilities
 {

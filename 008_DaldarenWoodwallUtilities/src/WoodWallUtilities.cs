@@ -115,7 +115,7 @@ namespace Daldaren.Woodwall.Utilities
             // user-defined flat, falls back to 8 in fractional inches converted to internal units.
             if ( length < Units.ToleranceDistance )
             {
-                length = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal( 8, Daldaren.Shared.Units.LengthUnits.FRACTIONAL_INCHES );
+                length = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal( 8, Daldaren.Shared.Units.LengthUnits.IF );
             }
             return length;
         }

@@ -2205,6 +2205,8 @@ namespace Daldaren.LocalizedStrings
 			MemReductionTypeNone,
 			_2_Non_Standard_Stud,
 			_2_Stud_17_22,
+			KING,
+			INVERTED,
 		}
 	}
 }

@@ -13,6 +13,9 @@ namespace Daldaren.Member
         [LocDisplayName(Strings.ID.MemReductionBevelledSill)]
         BevelledSill,
         [LocDisplayName(Strings.ID.MemReductionThinned)]
-        Thinned
+        Thinned,
+        // Flags read by part 008's member names (king and inverted members).
+        END_REDUCED_MEMBERS = 4,
+        INVERTED_REDUCED_MEMBERS = 8
     }    
 }

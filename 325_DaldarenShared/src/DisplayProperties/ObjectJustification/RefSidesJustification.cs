@@ -17,7 +17,8 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     public enum LateralPosition
     {
         Left = 1,
-        Right = 2
+        Right = 2,
+        OVER
     }
 
     /// <summary>
