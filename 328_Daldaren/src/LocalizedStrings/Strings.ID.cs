@@ -2342,6 +2342,8 @@ namespace Daldaren.LocalizedStrings
 			TriangleAndCircle,
 			TriangleAndSplitCircle,
 			FilledArrow,
+			KING,
+			INVERTED,
 		}
 	}
 }
