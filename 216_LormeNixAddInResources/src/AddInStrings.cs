@@ -12,7 +12,7 @@ namespace LormeNix.AddIn.Resources
         }
     }
 
-    public static class AddInStrings
+    public static partial class AddInStrings
     {
         /// <summary>
         /// Resolves through the shared Strings service, so ConcreteAddInStringFactory must be

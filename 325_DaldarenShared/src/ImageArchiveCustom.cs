@@ -9,7 +9,7 @@ namespace Daldaren.Shared
     /// resources under Daldaren.Shared.Images. A name that none holds gives a blank 16x16 image.
     /// Each image is read once.
     /// </summary>
-    public static class ImageArchiveCustom
+    public static partial class ImageArchiveCustom
     {
         private const string ResourcePrefix = "Daldaren.Shared.Images.";
         private static readonly Dictionary<string, Image> commonImages = new Dictionary<string, Image>();

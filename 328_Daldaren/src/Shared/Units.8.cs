@@ -258,7 +258,9 @@ namespace Daldaren.Shared
       IF,
       // Read by part 107 under these names.
       inch = Inches,
-      foot = Feet
+      foot = Feet,
+      // Read by part 321 under this name.
+      Inch = Inches
     };
 
     /// <summary>

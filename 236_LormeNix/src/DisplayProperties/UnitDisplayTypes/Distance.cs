@@ -23,6 +23,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         {
         }
 
+        /// <summary>
+        /// A length with no limits, as the grids' getters cast a stored float.
+        /// </summary>
+        public static explicit operator Distance(float value)
+        {
+            return new Distance(value);
+        }
+
         public Distance(float value, float minValue, float maxValue) :
             base(value, minValue, maxValue)
         {
