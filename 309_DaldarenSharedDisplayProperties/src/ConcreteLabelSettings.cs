@@ -5,7 +5,7 @@ using LormeNix.AddIn.Resources;
 
 using Daldaren.Interfaces;
 using Daldaren.Serialization;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -24,7 +24,7 @@ namespace Daldaren.Shared.DisplayProperties
 			// Initialize defaults.
             this.Template = "Conc" + InternalLabelingConstants.IncrementalSequence;
 			// Label text is 6 feet high in internal units, shown with a centerline symbol.
-			this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(6, LengthUnits.feet));
+			this.Font = new OptiFont("Arial", UnitsFactory.DefaultInstance.DistanceToInternal(6, LengthUnits.Feet));
 			this.Symbol = LabelSymbol.Centerline;
 		}
 

@@ -6,7 +6,7 @@ using LormeNix.AddIn.Resources;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.SchemesTemplates;
 using Daldaren.Serialization;
 
@@ -34,11 +34,11 @@ namespace Daldaren.Shared.DisplayProperties
 
         public enum InputMethod
         {
-            [LocDisplayName(ConcreteStrings.Point)]
+            [LocDisplayName(ConcreteStrings.Concrete_PointSelection)]
             Point,
-            [LocDisplayName(ConcreteStrings.Line)]
+            [LocDisplayName(ConcreteStrings.Concrete_LineSelection)]
             Line,
-            [LocDisplayName(ConcreteStrings.Rectangle)]
+            [LocDisplayName(ConcreteStrings.Concrete_RectangleSelection)]
             Rectangle
         }
 
@@ -146,7 +146,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             this.selectedSchemeName = Strings.Text(Strings.ID.Default);
             // Default depth is 4 feet, converted to internal units.
-            this.depth = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.feet);
+            this.depth = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Feet);
             this.elevation = 0f;
            
         }

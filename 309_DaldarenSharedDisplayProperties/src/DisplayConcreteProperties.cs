@@ -9,7 +9,7 @@ using LormeNix.AddIn.Resources;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.SchemesTemplates;
 
 namespace Daldaren.Shared.DisplayProperties
@@ -116,10 +116,10 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(ConcreteStrings.Input, 2)]
+        [CategorySortHint(ConcreteStrings.ConcreteProps_Category_Input, 2)]
         [SortHint(20)]
-        [LocDisplayName(ConcreteStrings.ElevationText)]
-        [LocDescription(ConcreteStrings.ElevationTextDescrip)]
+        [LocDisplayName(ConcreteStrings.ConcreteProps_Elevation)]
+        [LocDescription(ConcreteStrings.ConcreteProps_Elevation_Description)]
         public Distance DisplayElevation
         {
             get
@@ -127,8 +127,8 @@ namespace Daldaren.Shared.DisplayProperties
                 // The allowed range is -60 to +60 inches, converted to internal units.
                 return new Distance(
                     this.ContainedProperties.Elevation,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(-60, LengthUnits.inches),
-                    UnitsFactory.DefaultInstance.DistanceToInternal(60, LengthUnits.inches));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(-60, LengthUnits.Inches),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(60, LengthUnits.Inches));
             }
             set
             {
@@ -137,10 +137,10 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [RefreshProperties(RefreshProperties.All)]
-        [CategorySortHint(ConcreteStrings.Input, 2)]
+        [CategorySortHint(ConcreteStrings.ConcreteProps_Category_Input, 2)]
         [SortHint(25)]
-        [LocDisplayName(ConcreteStrings.DepthText)]
-        [LocDescription(ConcreteStrings.DepthTextDescrip)]
+        [LocDisplayName(ConcreteStrings.ConcreteProps_Depth)]
+        [LocDescription(ConcreteStrings.ConcreteProps_Depth_Description)]
         public Distance DisplayDepth
         {
             get
@@ -148,8 +148,8 @@ namespace Daldaren.Shared.DisplayProperties
                 // The range is passed as 12 meters then 10 inches, the reverse order of the
                 // elevation bounds.
                 return new Distance(this.ContainedProperties.Depth,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(12, LengthUnits.meters),
-                    UnitsFactory.DefaultInstance.DistanceToInternal(10, LengthUnits.inches));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(12, LengthUnits.Meters),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(10, LengthUnits.Inches));
             }
             set
             {
@@ -161,8 +161,8 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(true)]
         [CategorySortHint(Strings.ID.CategoryGeneral, 1)]
         [SortHint(1)]
-        [LocDisplayName(ConcreteStrings.InputMethod)]
-        [LocDescription(ConcreteStrings.InputMethodDescription)]
+        [LocDisplayName(ConcreteStrings.Concrete_InputMethod)]
+        [LocDescription(ConcreteStrings.Concrete_InputMethod_Description)]
         public EnumPicker DisplayInputMethod
         {
             get

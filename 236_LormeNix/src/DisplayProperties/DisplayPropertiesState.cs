@@ -16,7 +16,11 @@ namespace LormeNix.DisplayProperties
 		InCommand,
 		Copy,
 		Job,
-		Undefined
+		Undefined,
+		// The states the concrete properties (part 309) give their input method: shown but not
+		// editable, and editable.
+		Disabled,
+		EnabledSelected
 
 	}
 }

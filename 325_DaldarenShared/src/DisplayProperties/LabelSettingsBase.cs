@@ -27,7 +27,9 @@ namespace Daldaren.Shared.DisplayProperties
         AppliedAfterOtherMarksAndLabels,
         Fascia,
         Generic,
-        Outlookers
+        Outlookers,
+        // Read by the concrete label settings (part 309).
+        Default
     }
 
     /// <summary>
@@ -42,7 +44,9 @@ namespace Daldaren.Shared.DisplayProperties
         Cross,
         EdgeSheathing,
         BracedBracketed,
-        StudNumberFsfFroFsm
+        StudNumberFsfFroFsm,
+        // The concrete label's symbol (part 309).
+        Centerline
     }
 
     /// <summary>
