@@ -259,7 +259,7 @@ namespace Daldaren.Shared
       // Read by part 107 under these names.
       inch = Inches,
       foot = Feet,
-      // Read by part 205 under these names.
+      // Read by parts 205 and 321 under these names.
       Inch = Inches,
       Foot = Feet
     };
