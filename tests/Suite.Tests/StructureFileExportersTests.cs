@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Linq;
 using System.Drawing;
 using System.IO;
@@ -16,42 +21,55 @@ namespace Suite.Tests
     // job and view that the program hands to its exporters.
     public class StructureFileExportersTests
     {
-        sealed class View : IView, IViewRouterEx
+        // The program's job portal, job and view, as the host hands them to its exporters: each
+        // member the exporter reads is answered by name.
+        sealed class Host : RealProxy, IRemotingTypeInfo
         {
-            public ViewType ViewType { get; set; }
-            public object ViewedEntity { get; set; }
-            public VisibilityChecker ViewVisibilityChecker { get; } = new VisibilityChecker(new Mask(1));
-        }
+            readonly Type[] types;
+            readonly Func<IMethodCallMessage, object> answer;
 
-        sealed class Job : IJob, IDraw
-        {
-            public PrimitiveBuffer Primitives = new PrimitiveBuffer();
-            public string Name => "J1";
-            public IEnumerable<BribeLio> GetLevels => null;
-            public ILayeringContainer LayeringContainer => null;
-            public IReleaseGroupingContainer ReleaseGroupingContainer => null;
-            public FacilityAccessor FacilityAccessor => null;
-            public ILibrarySettingsAccessor LibrarySettingsAccessor => null;
-            public string FullPath => null;
-            public IConnectionManager ConnectionManager => null;
-            public IEngineeringSetup EngineeringSetup => null;
-            public EntityCollection Entities => null;
-
-            public DrawingBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args)
+            Host(Func<IMethodCallMessage, object> answer, Type[] types) : base(types[0])
             {
-                var buffer = new DrawingBuffer();
-                foreach (var primitive in Primitives)
-                    buffer.Primitives.Add(primitive);
-                return buffer;
+                this.answer = answer;
+                this.types = types;
+            }
+
+            public static T Make<T>(Func<IMethodCallMessage, object> answer, params Type[] more)
+            {
+                return (T)new Host(answer, new[] { typeof(T) }.Concat(more).ToArray()).GetTransparentProxy();
+            }
+
+            public string TypeName { get; set; }
+
+            public bool CanCastTo(Type type, object o) => types.Any(type.IsAssignableFrom);
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
             }
         }
 
-        sealed class Portal : IJobPortalEx
+        static IJobPortalEx Portal(PrimitiveBuffer drawing, ViewType viewType, object viewedEntity = null)
         {
-            public string Name => "J1";
-            public IView CurrentView { get; set; }
-            public EntityManagers Managers => null;
-            public IJob Job { get; set; }
+            IJob job = Host.Make<IJob>(call =>
+            {
+                if (call.MethodName != "GetDrawingBuffer" || ((MethodInfo)call.MethodBase).ReturnType != typeof(DrawingBuffer))
+                    return null;
+                var buffer = new DrawingBuffer();
+                foreach (var primitive in drawing)
+                    buffer.Primitives.Add(primitive);
+                return buffer;
+            }, typeof(IDraw));
+            var checker = new VisibilityChecker(new Mask(1));
+            IViewRouterEx view = Host.Make<IViewRouterEx>(call =>
+                call.MethodName == "get_ViewType" ? viewType
+                : call.MethodName == "get_ViewVisibilityChecker" ? checker
+                : call.MethodName == "get_ViewedEntity" ? viewedEntity : (object)null);
+            return Host.Make<IJobPortalEx>(call =>
+                call.MethodName == "get_Job" ? job
+                : call.MethodName == "get_CurrentView" ? view
+                : call.MethodName == "get_Name" ? "J1" : (object)null);
         }
 
         static List<float> Floats(byte[] data, int offset, int count)
@@ -67,12 +85,12 @@ namespace Suite.Tests
         [Fact]
         public void TheModelIsWrittenAtAQuarterInchAFootBetweenHeaderAndEndOfFile()
         {
-            var job = new Job();
-            job.Primitives.Add(new Line(new Mask(1), new PointF(1, 2), new PointF(3, 4)));
-            job.Primitives.Add(new Line(new Mask(2), new PointF(5, 5), new PointF(6, 6)));
+            var drawing = new PrimitiveBuffer();
+            drawing.Add(new Line(new Mask(1), new PointF(1, 2), new PointF(3, 4)));
+            drawing.Add(new Line(new Mask(2), new PointF(5, 5), new PointF(6, 6)));
             string file = Path.GetTempFileName();
 
-            Assert.True(new ETPExporter().ExportFile(file, new Portal { Job = job, CurrentView = new View { ViewType = ViewType.Graphics3D } }));
+            Assert.True(new ETPExporter().ExportFile(file, Portal(drawing, ViewType.Graphics3D)));
 
             byte[] data = File.ReadAllBytes(file);
             // Version, MM_HIENGLISH, then a letter page at 100 DPI with no border.
@@ -93,7 +111,7 @@ namespace Suite.Tests
         {
             string file = Path.GetTempFileName();
 
-            Assert.False(new ETPExporter().ExportFile(file, new Portal { Job = new Job(), CurrentView = new View { ViewType = ViewType.LayoutSheetView, ViewedEntity = new object() } }));
+            Assert.False(new ETPExporter().ExportFile(file, Portal(new PrimitiveBuffer(), ViewType.LayoutSheetView, new object())));
 
             byte[] data = File.ReadAllBytes(file);
             // Version, map mode and the ten-int page header, then EndOfFile and the sheet's 1:1 scale.

@@ -59,7 +59,6 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IDraw
     {
-        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer(ViewType viewType, Daldaren.Shared.DrawingPrimitives.DrawingBufferArgs args);
     }
 
     /// <summary>

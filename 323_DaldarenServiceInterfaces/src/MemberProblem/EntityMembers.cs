@@ -36,11 +36,6 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IJob
     {
         IEngineeringSetup EngineeringSetup { get; }
-
-        /// <summary>
-        /// The entities of the job.
-        /// </summary>
-        EntityCollection Entities { get; }
     }
 
     public partial interface IStructural

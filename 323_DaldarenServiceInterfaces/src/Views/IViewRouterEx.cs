@@ -32,7 +32,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A plane entity (floor or roof plane); part 266 picks a level's planes by it.
     /// </summary>
-    public interface IPlane
+    public partial interface IPlane
     {
     }
 }
