@@ -65,7 +65,11 @@ namespace Daldaren.Shared
         Model3DView = 1L << 47,
         // The top view the entity kinds (parts 192, 199) draw in.
         TOP = 1L << 48,
-        AllViews = (1L << 49) - 1,
+        // The plane views and the non-interactive 3D view the trays (part 007) show in.
+        PlaneXYPositive = 1L << 49,
+        PlaneXYNegative = 1L << 50,
+        View3DNonInteractive = 1L << 51,
+        AllViews = (1L << 52) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,
@@ -116,8 +120,9 @@ namespace Daldaren.Shared
     /// <summary>
     /// A group of the search-and-view model data.
     /// </summary>
-    public class ModelDataGroup
+    public enum ModelDataGroup
     {
+        AdjustablePostTopPlates
     }
 
     /// <summary>

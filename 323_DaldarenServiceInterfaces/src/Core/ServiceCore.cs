@@ -206,14 +206,6 @@ namespace Daldaren.ServiceInterfaces.Options
     }
 
     /// <summary>
-    /// The material of a member, as an option's differential counts it.
-    /// </summary>
-    [Serializable]
-    public class MemberMaterialData
-    {
-    }
-
-    /// <summary>
     /// What an option's activation changes.
     /// </summary>
     public enum ActivationChangeType
@@ -460,7 +452,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
     /// <summary>
     /// The material of an item of the search-and-view model data.
     /// </summary>
-    public class ModelDataMaterial
+    public partial class ModelDataMaterial
     {
     }
 

@@ -2354,6 +2354,12 @@ namespace Daldaren.LocalizedStrings
 			FilledArrow,
 			KING,
 			INVERTED,
+			PROPERTIES_POST_ADJUSTABLE_POST_TOP_PLATE,
+			VALNOLIX_ADJUSTABLE_POST_TOP_PLATE,
+			IDS_PolygonTrayLine,
+			IDS_PolygonTrayHandle,
+			IDS_TrayLine,
+			IDS_TrayHandle,
 		}
 	}
 }

@@ -2,7 +2,7 @@ namespace Daldaren.Member
 {
     /// <summary>
     /// The kinds of framing members. The old jobs' type map (part 328) reads this type from
-    /// Shared. Written from its callers (part 194's wall utilities; part 080's custom linear members expose it), with only the values they use.
+    /// Shared. Written from its callers (part 194's wall utilities; part 080's custom linear members expose it; part 200's top plate is a fixing), with only the values they use.
     /// </summary>
     public enum MemberType
     {
@@ -24,6 +24,7 @@ namespace Daldaren.Member
         Filler_Bottom_Nailer,
         Sill,
         Nog,
-        Block_Flattened
+        Block_Flattened,
+        Fixing
     }
 }

@@ -1,0 +1,52 @@
+using System;
+using Daldaren.Materials;
+
+// The material an entity reports for the material lists and the model extract (no part declares
+// it): written from its callers (part 200's adjustable post top plate; parts 004, 087, 185 and
+// 204 read and fill the same fields), with only the members called.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The material of a member: its label, member kind and the list it goes to.
+    /// </summary>
+    [Serializable]
+    public class MemberMaterialData
+    {
+        public string labelText;
+
+        public Daldaren.Member.MemberType memberType;
+
+        public MaterialMemberCategory memberCategory;
+
+        public MaterialEntityType materialListType;
+    }
+
+    /// <summary>
+    /// The material of one member of one material selection.
+    /// </summary>
+    [Serializable]
+    public class SingleMemberMaterialData : MemberMaterialData
+    {
+        public DesignMaterialSelection materialSelection;
+
+        public DesignMaterialSelection SecondaryMaterialSelection { get; set; }
+
+        public bool skewedEnds;
+    }
+
+    /// <summary>
+    /// How a member's material is selected.
+    /// </summary>
+    public enum MaterialMemberCategory
+    {
+        SolidMaterialSelection
+    }
+
+    /// <summary>
+    /// The kind of entity a material list entry comes from.
+    /// </summary>
+    public enum MaterialEntityType
+    {
+        AdjustablePostTopPlate
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Daldaren.Entity;
+using Daldaren.Materials;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.SearchAndView;
+using Daldaren.Shared;
+using Daldaren.Shared.MemberClassifications;
+using EntityPost;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // The adjustable post's top plate (part 200, EntityPost.dll; issue 67).
+    public sealed class EntityPostTests
+    {
+        // A label as a labeller attaches it: an entity with a name and a text.
+        private sealed class PlateLabel : EntityBase, ILabel
+        {
+            public override string EntityName => "TP-1";
+            public override string EntityTypeName => "Label";
+            public string Text => "TP";
+        }
+
+        // A selection of one inventory material, as the post's properties hold it. The material
+        // database (its consider lists, keyed by ids from the suite's string table) is not here,
+        // so the selection is put together from its parts.
+        private static DesignMaterialSelection SelectionOf(Guid materialId)
+        {
+            var material = (InventoryMaterial)FormatterServices.GetUninitializedObject(typeof(InventoryMaterial));
+            Set(material, "id", materialId);
+            var spacing = (SpacingDesignSelection)FormatterServices.GetUninitializedObject(typeof(SpacingDesignSelection));
+            Set(spacing, "_material", material);
+            var selection = (DesignMaterialSelection)FormatterServices.GetUninitializedObject(typeof(DesignMaterialSelection));
+            Set(selection, "_spacingDesignSelection", spacing);
+            return selection;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static Post NewPost(out DesignMaterialSelection secondary)
+        {
+            secondary = SelectionOf(Guid.NewGuid());
+            return new Post { SecondarySolidDesignMaterial = secondary };
+        }
+
+        [Fact]
+        public void TopPlateTakesThePostsSecondaryMaterialAndReportsAFixing()
+        {
+            Post post = NewPost(out DesignMaterialSelection secondary);
+
+            var plate = new AdjustablePostTopPlate(post);
+
+            Assert.Same(secondary, plate.Material);
+            Assert.Same(post, plate.Parent);
+            Assert.Equal(secondary.SelectedInventoryMaterial.ID, ((IFixingMaterialProduct)plate.Product.Product).InventoryMaterialID);
+            var data = Assert.IsType<SingleMemberMaterialData>(plate.GetMaterialData(null));
+            Assert.Equal(MaterialEntityType.AdjustablePostTopPlate, data.materialListType);
+            Assert.Equal(MaterialMemberCategory.SolidMaterialSelection, data.memberCategory);
+            Assert.Equal(Daldaren.Member.MemberType.Fixing, data.memberType);
+            Assert.Equal("", data.labelText);
+            Assert.False(data.skewedEnds);
+            Assert.Same(secondary, data.materialSelection);
+            Assert.Same(secondary, data.SecondaryMaterialSelection);
+        }
+
+        [Fact]
+        public void LabelledTopPlateTakesTheLabelsNameAndText()
+        {
+            var plate = new AdjustablePostTopPlate(NewPost(out _)) { Label = new PlateLabel() };
+
+            Assert.Equal("TP-1", plate.EntityName);
+            Assert.Equal("TP", plate.GetMaterialData(null).labelText);
+        }
+
+        [Fact]
+        public void TopPlateRowIsClassifiedAsAPost()
+        {
+            var plate = new AdjustablePostTopPlate(NewPost(out _));
+            var row = new ModelDataMaterial();
+
+            Assert.Equal(new[] { ModelDataGroup.AdjustablePostTopPlates }, plate.GetSupportedGroups(ViewType.Plan, Guid.Empty).ToArray());
+            plate.UpdateData(ModelDataGroup.AdjustablePostTopPlates, new ModelData[] { row });
+
+            Assert.Equal(PostMemberTypes.Posts, Assert.IsType<PostClassification>(row.MbrClassification).MemberType);
+        }
+    }
+}
