@@ -7,6 +7,7 @@ namespace Daldaren.ServiceInterfaces
     public enum SwitchCategory
     {
         Tag,
-        Plan
+        Plan,
+        CategoryText
     }
 }
