@@ -20,6 +20,7 @@ using LormeNix.Common.BusinessEntities.ConditionalFormatting;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.Resources;
+using FilterConfiguration = LormeNix.Common.BusinessEntities.FilterConfiguration;
 
 namespace LormeNix.Admin.UI.Dialogs
 {

@@ -30,6 +30,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         Saved = 8192,
         Custom = 16384,
         Prism = 32768,
+        // The filter kinds that part 135's conditions builder gives its packets; appended.
+        MaterialFilter = 65536,
+        ListResultFilter = 131072,
         None = 0
     }
 }

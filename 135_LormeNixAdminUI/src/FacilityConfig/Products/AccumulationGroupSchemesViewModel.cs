@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using System.Windows.Threading;
 using LormeNix.Admin.UI;
+using LormeNix.Admin.UI.Services;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessLogic.Integration;
