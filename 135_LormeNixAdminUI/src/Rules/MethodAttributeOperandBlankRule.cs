@@ -1,14 +1,32 @@
+using System.Globalization;
 using System.Windows.Controls;
 
+using LormeNix.Admin.UI.SystemConfig;
+using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Common.BusinessEntities.Methods;
 using LormeNix.Foundation.UI.Validation.Rules;
 using LormeNix.Administration.BusinessEntities.Calculations;
 
 namespace LormeNix.Admin.UI.Rules
 {
     /// <summary>
-    /// Adds nothing to RuleBase.
+    /// Rule for a method's attribute conditions: the last one has no operand, since nothing follows it.
     /// </summary>
     public class MethodAttributeOperandBlankRule : RuleBase
     {
+        public override ValidationResult DoValidate(object value, CultureInfo cultureInfo)
+        {
+            MethodAttributeCondition condition = DataItem as MethodAttributeCondition;
+            if (condition != null && Context.DataSource is MethodsViewModel viewModel && viewModel.Method != null)
+            {
+                var conditions = viewModel.Method.AttributeConditions;
+                if (conditions.Contains(condition) && conditions.IndexOf(condition) == conditions.Count - 1)
+                {
+                    return (QueryFilterOperand)value != QueryFilterOperand.None ? new ValidationResult(false, Message) : ValidationResult.ValidResult;
+                }
+            }
+
+            return ValidationResult.ValidResult;
+        }
     }
 }
