@@ -54,7 +54,6 @@ namespace LormeNix.Administration.BusinessManagers.AdministrationData { internal
 namespace LormeNix.Administration.BusinessManagers.ApplicationConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Calculations { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Common { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.DataManagementTools { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Dock { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Scheduling { internal static class ImportedNamespace { } }

@@ -17,5 +17,15 @@ namespace LormeNix.Foundation.UI.Controls.GridView
             get { return (System.Windows.Controls.GridView)GetValue(ViewProperty); }
             set { SetValue(ViewProperty, value); }
         }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TreeGridViewItem();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is TreeGridViewItem;
+        }
     }
 }
