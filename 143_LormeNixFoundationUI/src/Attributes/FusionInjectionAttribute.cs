@@ -70,6 +70,11 @@ namespace LormeNix.Foundation.UI.Attributes
         public FusionInjectionAttribute(Type groupingType, int position) : this(groupingType.FullName, position)
         {
         }
+
+        public FusionInjectionAttribute(string groupingName, FusionInjectionScope scope) : this(groupingName, 0)
+        {
+            Scope = scope;
+        }
         #endregion
 
         #region Public Stuff
@@ -86,6 +91,12 @@ namespace LormeNix.Foundation.UI.Attributes
         /// <summary>
         /// Gets/sets the weight of the position value to be inserted into the grouping.
         /// </summary>
+        /// <summary>
+        /// Where the view is injected: everywhere (the default), or only where the grouping is
+        /// local.
+        /// </summary>
+        public FusionInjectionScope Scope { get; set; }
+
         public int Position
         {
            // No range is enforced, so negative or equal weights are allowed and their order is up
