@@ -41,31 +41,31 @@ namespace LormeNix.Admin.UI.FacilityConfig
         public string SelectedPropertyValue
         {
             get { return _selectedPropertyValue; }
-            set { Set(ref _selectedPropertyValue, value, nameof(SelectedPropertyValue)); }
+            set { SetValue(ref _selectedPropertyValue, value, nameof(SelectedPropertyValue)); }
         }
 
         public string SelectedOrder
         {
             get { return _selectedOrder; }
-            set { Set(ref _selectedOrder, value, nameof(SelectedOrder)); }
+            set { SetValue(ref _selectedOrder, value, nameof(SelectedOrder)); }
         }
 
         public string SelectedSortDirection
         {
             get { return _selectedSortDirection; }
-            set { Set(ref _selectedSortDirection, value, nameof(SelectedSortDirection)); }
+            set { SetValue(ref _selectedSortDirection, value, nameof(SelectedSortDirection)); }
         }
 
         public bool Display
         {
             get { return _display; }
-            set { Set(ref _display, value, nameof(Display)); }
+            set { SetValue(ref _display, value, nameof(Display)); }
         }
 
         public byte ListOrder
         {
             get { return _listOrder; }
-            set { Set(ref _listOrder, value, nameof(ListOrder)); }
+            set { SetValue(ref _listOrder, value, nameof(ListOrder)); }
         }
 
         /// <summary>
@@ -74,7 +74,16 @@ namespace LormeNix.Admin.UI.FacilityConfig
         public List<string> OrderSelections
         {
             get { return _orderSelections; }
-            set { Set(ref _orderSelections, value, nameof(OrderSelections)); }
+            set { SetValue(ref _orderSelections, value, nameof(OrderSelections)); }
+        }
+
+        private void SetValue<T>(ref T field, T value, string propertyName)
+        {
+            if (!EqualityComparer<T>.Default.Equals(field, value))
+            {
+                field = value;
+                OnPropertyChanged(propertyName);
+            }
         }
     }
 }
