@@ -54,7 +54,6 @@ namespace LormeNix.Administration.BusinessManagers.AdministrationData { internal
 namespace LormeNix.Administration.BusinessManagers.ApplicationConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Calculations { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.Common { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.BusinessManagers.DataManagementTools { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Dock { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.BusinessManagers.FacilityConfiguration.Scheduling { internal static class ImportedNamespace { } }
@@ -187,7 +186,6 @@ namespace LormeNix.Materials.ModelAccess.Entity { internal static class Imported
 namespace LormeNix.Production { internal static class ImportedNamespace { } }
 namespace LormeNix.Production.Interfaces { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials { internal static class ImportedNamespace { } }
-namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Trips { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.ReportEngine.Query { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery { internal static class ImportedNamespace { } }
