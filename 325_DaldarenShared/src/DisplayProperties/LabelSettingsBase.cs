@@ -347,8 +347,15 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public LabelSettingsBase ContainedProps { get; set; }
 
+        /// <summary>
+        /// The category that gives the label's default symbol and font; a setting of no category
+        /// of its own is General.
+        /// </summary>
         [Browsable(false)]
-        public abstract LabelSettingCategory LabelCategory { get; }
+        public virtual LabelSettingCategory LabelCategory
+        {
+            get { return LabelSettingCategory.General; }
+        }
 
         /// <summary>
         /// The tokens the template may hold, each with its internal constant; a new map on each

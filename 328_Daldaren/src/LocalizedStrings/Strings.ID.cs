@@ -2354,6 +2354,7 @@ namespace Daldaren.LocalizedStrings
 			FilledArrow,
 			KING,
 			INVERTED,
+			Framing_Label,
 		}
 	}
 }
