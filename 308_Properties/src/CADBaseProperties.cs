@@ -14,7 +14,7 @@ using Daldaren.Shared.DisplayProperties.ElementLibrary;
 using Daldaren.Shared.DisplayProperties.Preferences;
 using Daldaren.Shared.DisplayProperties.Toolbox;
 using Daldaren.Shared.LongBow.LocalizeDisplay;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.Logging;
 using Daldaren.Shared.Properties.CADTools;
 using Daldaren.Shared.Services;

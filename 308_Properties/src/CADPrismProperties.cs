@@ -18,7 +18,7 @@ using Daldaren.Shared.MemberElements;
 using Daldaren.Shared.PlateElements;
 using Daldaren.Shared.Properties.CADTools;
 using Daldaren.Shared.Services;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Properties
 {

@@ -7,7 +7,7 @@ using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.LibraryItemPreferences;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared.GripEditing;
 using Daldaren.Shared.Properties.CADTools;

@@ -2355,6 +2355,22 @@ namespace Daldaren.LocalizedStrings
 			KING,
 			INVERTED,
 			Framing_Label,
+			Appearance,
+			CommonAttributes,
+			ContainingComponent_ReferenceSidePropDescription,
+			ContainingComponent_ReferenceSidePropDisplay,
+			DisplayColorLineStyle,
+			DisplayColorLineStyle_Description,
+			InputAttributes,
+			InputAttributes_CADLines_DisplayLength,
+			InputAttributes_CADLines_DisplayLength_Description,
+			PlacementSettings,
+			PlacementSettings_DisplayZElevation,
+			PlacementSettings_DisplayZElevationMode,
+			PlacementSettings_DisplayZElevationMode_Description,
+			PlacementSettings_DisplayZElevation_Description,
+			SelectedInputType,
+			SelectedInputType_Description,
 		}
 	}
 }
