@@ -46,5 +46,7 @@ namespace LormeNix.Materials.Common
 		PlasticGusset = Regular,
 		// Part 266's cloud export prices timber, EWP and metal webs per stock length: regular stock.
 		NominalStockLength = Regular,
+		// Part 314 prices posts and adjustable columns, cut to any length, from stock of any assigned usage.
+		VariableLength = Assigned,
 	}
 }

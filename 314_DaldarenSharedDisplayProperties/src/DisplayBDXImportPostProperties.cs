@@ -125,8 +125,8 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Vertical and horizontal positions are copied separately; everything else in the
                 // Justification is rebuilt on the next read.
-                ContainedProperties.justification.VerticalJust = value.verticalJustification.Position;
-                ContainedProperties.justification.HorizontalJust = value.horizontalJustification.Position;
+                ContainedProperties.justification.VerticalJust = (PostProperties.VerticalJustification)value.verticalJustification.Position;
+                ContainedProperties.justification.HorizontalJust = (PostProperties.HorizontalJustification)value.horizontalJustification.Position;
             }
         }
 

@@ -561,12 +561,12 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				if ( IsGenericMaterial ) return new EnumPicker( EntityMaterialType.UserDefined );
-				else return new EnumPicker( EntityMaterialType.Standard );
+				if ( IsGenericMaterial ) return new EnumPicker( EntityMaterialType.Generic );
+				else return new EnumPicker( EntityMaterialType.Material );
 			}
 			set
 			{
-				ContainedProperties.IsGenericMaterial = ((EntityMaterialType)value.CurrentData == EntityMaterialType.UserDefined);
+				ContainedProperties.IsGenericMaterial = ((EntityMaterialType)value.CurrentData == EntityMaterialType.Generic);
 			}
 		}
 
@@ -933,7 +933,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// user-defined.
 				this.ContainedProperties.PostMaterialList =
 					DesignMaterialSelection.NewGenericInstance(
-					MaterialApplicationCategory.PostMaterial, value.Value,
+					MaterialApplicationCategory.Post, value.Value,
 					m.SelectedInstanceMaterial.ActualDepth,
 					((IUserDefinedMaterial)m.SelectedInstanceMaterial).ProductWeight, m.SelectedMaterialPly);
 			}
@@ -958,7 +958,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// the depth.
 				this.ContainedProperties.PostMaterialList =
 					DesignMaterialSelection.NewGenericInstance(
-					MaterialApplicationCategory.PostMaterial,
+					MaterialApplicationCategory.Post,
 					m.SelectedInstanceMaterial.ActualWidth, value.Value,
 					((IUserDefinedMaterial)m.SelectedInstanceMaterial).ProductWeight, m.SelectedMaterialPly);
 			}
@@ -1019,7 +1019,7 @@ namespace Daldaren.Shared.DisplayProperties
 						(
 						m.ProductWeight,
 						0,
-						UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(3000, Units.ForcePerUnitLengthUnits.PoundsPerLinearFoot)
+						UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(3000, Units.ForcePerUnitLengthUnits.lb_ft)
 						);
 				}
 				else
@@ -1034,7 +1034,7 @@ namespace Daldaren.Shared.DisplayProperties
 					// Rebuilds the generic instance with the new weight, keeping the current
 					// width, depth and ply.
 					ContainedProperties.PostMaterialList =
-						DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.PostMaterial,
+						DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.Post,
 							ContainedProperties.PostMaterialList.SelectedInstanceMaterial.ActualWidth,
 							ContainedProperties.PostMaterialList.SelectedInstanceMaterial.ActualDepth,
 							value.Value, ContainedProperties.PostMaterialList.SelectedMaterialPly);
@@ -1078,8 +1078,8 @@ namespace Daldaren.Shared.DisplayProperties
 			}
 			set
 			{
-                ContainedProperties.justification.VerticalJust = value.verticalJustification.Position;
-                ContainedProperties.justification.HorizontalJust = value.horizontalJustification.Position;
+                ContainedProperties.justification.VerticalJust = (PostProperties.VerticalJustification)value.verticalJustification.Position;
+                ContainedProperties.justification.HorizontalJust = (PostProperties.HorizontalJustification)value.horizontalJustification.Position;
 			}
 		}
 

@@ -20,7 +20,9 @@ namespace LormeNix.DisplayProperties
 		// The states the concrete properties (part 309) give their input method: shown but not
 		// editable, and editable.
 		Disabled,
-		EnabledSelected
+		EnabledSelected,
+		// New properties edited before they were first saved (part 314 gives them a new scheme id).
+		New_Edited
 
 	}
 }

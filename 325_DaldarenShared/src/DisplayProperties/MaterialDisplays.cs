@@ -174,7 +174,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
             NarrowMaterialSelection,
             WideMaterialSelection,
-            DesignMaterialSelection
+            DesignMaterialSelection,
+            // The kinds the post's grid shows (part 314): the materials alone, the design setting
+            // and the advanced setting.
+            Materials,
+            DesignSetting,
+            AdvancedSetting
         }
 
         public DisplayDesignMaterialSelection(DesignMaterialSelection selection, IDesignStatusResults results,

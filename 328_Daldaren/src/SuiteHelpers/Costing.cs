@@ -441,6 +441,8 @@ namespace Daldaren.SuiteHelpers
 			RoofTruss,
 			FloorTruss,
 			Wall,
+			// Posts and adjustable columns (part 314), costed as items.
+			Equipment,
 		}
 	}
 

@@ -21,13 +21,4 @@ namespace Daldaren.ServiceInterfaces
 		Surface,
 		Horizontal
 	}
-
-	/// <summary>
-	/// How a roof member is fabricated where it bears: left as cut, or notched.
-	/// </summary>
-	public enum FabricatedType
-	{
-		Unfabricated,
-		Notched
-	}
 }

@@ -8,7 +8,12 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     /// </summary>
     public enum Locations
     {
-        ledger
+        ledger,
+        // The corners of a post's front face that its justification picture offers (part 314).
+        FrontTopLeft = 1,
+        FrontTopRight = 2,
+        FrontBottomLeft = 4,
+        FrontBottomRight = 8
     }
 
     /// <summary>
@@ -31,18 +36,61 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     }
 
     /// <summary>
-    /// The justification of one side of an object.
+    /// An object's justification, across (horizontal) and along (vertical) its reference, shown on
+    /// a picture of the object (its outline, an image of its material from the given resource
+    /// namespace) at the locations offered. Each side's position is of the enumeration its
+    /// object's properties keep it in (part 314's post).
     /// </summary>
     [Serializable]
-    public abstract class Justification
+    public class Justification
     {
+        public JustificationSide horizontalJustification = new JustificationSide();
+        public JustificationSide verticalJustification = new JustificationSide();
+
+        protected Justification(Point[] outline, string imageName, string imageNamespace, bool editable)
+        {
+            Outline = outline;
+            ImageName = imageName;
+            ImageNamespace = imageNamespace;
+            Editable = editable;
+        }
+
+        public Justification(Locations location, Point[] outline, string imageName, string imageNamespace, bool editable)
+            : this(outline, imageName, imageNamespace, editable)
+        {
+            Location = location;
+        }
+
+        public Locations Location { get; }
+
+        public Point[] Outline { get; }
+
+        public string ImageName { get; }
+
+        public string ImageNamespace { get; }
+
+        public bool Editable { get; }
+
+        public override string ToString()
+        {
+            return horizontalJustification.Position + ", " + verticalJustification.Position;
+        }
+    }
+
+    /// <summary>
+    /// One side of a justification: its position.
+    /// </summary>
+    [Serializable]
+    public class JustificationSide
+    {
+        public Enum Position { get; set; }
     }
 
     /// <summary>
     /// Where an object sits across its reference line.
     /// </summary>
     [Serializable]
-    public class LateralJustification : Justification
+    public class LateralJustification
     {
         public LateralPosition Position { get; set; }
     }
@@ -51,7 +99,7 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     /// How an object sits against its reference face.
     /// </summary>
     [Serializable]
-    public class MedialJustification : Justification
+    public class MedialJustification
     {
         public MedialPosition Position { get; set; }
     }
