@@ -29,7 +29,9 @@ namespace Daldaren.Shared.DisplayProperties
         Generic,
         Outlookers,
         // Read by the concrete label settings (part 309).
-        Default
+        Default,
+        // The holdown labels' category (part 310).
+        Entity
     }
 
     /// <summary>
@@ -46,7 +48,9 @@ namespace Daldaren.Shared.DisplayProperties
         BracedBracketed,
         StudNumberFsfFroFsm,
         // The concrete label's symbol (part 309).
-        Centerline
+        Centerline,
+        // The holdown label's symbol (part 310).
+        Triangle
     }
 
     /// <summary>

@@ -656,6 +656,7 @@ namespace Daldaren.LocalizedStrings
 			HelpMiveLorURL,
 			Hide,
 			HideExperimentalProductsName,
+			HoldownLabel,
 			HoldownPlateLocationBoth,
 			ID245,
 			ID246,
