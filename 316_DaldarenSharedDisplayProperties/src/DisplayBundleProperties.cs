@@ -7,6 +7,7 @@ using LormeNix.Settings;
 using Daldaren;
 using Daldaren.LocalizedStrings;
 using Daldaren.Security;
+using Daldaren.SecureLicense;
 
 using LengthUnits = Daldaren.Shared.Units.LengthUnits;
 using MassUnits = Daldaren.Shared.Units.MassUnits;

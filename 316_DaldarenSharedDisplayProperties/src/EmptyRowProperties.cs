@@ -9,6 +9,7 @@ using Daldaren;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Security;
+using Daldaren.SecureLicense;
 using Daldaren.Serialization;
 
 using Daldaren.Shared;

@@ -28,5 +28,6 @@ namespace Daldaren.Security
         InputGrid,
         MDF,
         MDF_OL,
+        Feat_PanelStacking,
     }
 }

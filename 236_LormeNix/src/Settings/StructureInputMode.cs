@@ -9,6 +9,7 @@ namespace LormeNix.Settings
 		private static readonly InputMode rakeElevation = InputMode.RegisterNewInputMode();
 		private static readonly InputMode releaseGrouping = InputMode.RegisterNewInputMode();
 		private static readonly InputMode plateEditor = InputMode.RegisterNewInputMode();
+		private static readonly InputMode panelStacking = InputMode.RegisterNewInputMode();
 
 		/// <summary>
 		/// Input in a rake elevation.
@@ -32,6 +33,14 @@ namespace LormeNix.Settings
 		public static InputMode PlateEditor
 		{
 			get { return plateEditor; }
+		}
+
+		/// <summary>
+		/// Input while panels are stacked into bundles.
+		/// </summary>
+		public static InputMode Panel_Stacking
+		{
+			get { return panelStacking; }
 		}
 	}
 }

@@ -256,12 +256,17 @@ namespace Daldaren.Shared
       FIF,
       FID,
       IF,
+      // Ten-thousandths of an inch (part 316's dummy panel depth).
+      TenThousanthInch,
       // Read by part 107 under these names.
       inch = Inches,
       foot = Feet,
       // Read by parts 205 and 321 under these names.
       Inch = Inches,
-      Foot = Feet
+      Foot = Feet,
+      // Read by part 316 under these names: wall sizes in feet, decimal inches.
+      Wall = Feet,
+      Decimal = Inches
     };
 
     /// <summary>
@@ -311,7 +316,9 @@ namespace Daldaren.Shared
       tonne,
       ounce,
       lb,
-      shortTon
+      shortTon,
+      // Read by part 316 under this name.
+      Pound = lb
     };
 
     /// <summary>

@@ -30,6 +30,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Feet];
                     case LengthUnits.IF:
                         return LengthConversions[(int)LengthUnits.Inches];
+                    case LengthUnits.TenThousanthInch:
+                        return LengthConversions[(int)LengthUnits.Inches] * 10000f;
                     default:
                         return LengthConversions[index];
                 }

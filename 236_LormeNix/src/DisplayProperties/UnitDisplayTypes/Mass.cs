@@ -14,6 +14,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     public class Mass : DisplayPropertiesTypeBase<MassMeasurementUnit>
     {
         /// <summary>
+        /// A mass with no limits (one that is shown, not entered).
+        /// </summary>
+        public Mass(float value)
+            : base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
+        /// <summary>
         /// This type is used to represent mass.
         /// </summary>
         /// <param name="value">Value of the measurement placed in type object.</param>
