@@ -9,7 +9,7 @@ namespace LormeNix.Integration.Utilities
     /// Reads and writes objects in a file, each kept under the name of its category, as the
     /// truss library's import and export use it.
     /// </summary>
-    public class ModelPersistenceAPI
+    public partial class ModelPersistenceAPI
     {
         /// <summary>Writes the object under its category; other categories in the file stay.</summary>
         public bool WriteObjectToFile<T>(T objectToSave, Enum categoryIdentifier, string fileName)

@@ -83,7 +83,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entities of a kind, searched into the entities that hold entities when recursive.
         /// </summary>
-        public static IEnumerable<T> Filter<T>(IEnumerable<IEntity> entities, bool recursive)
+        public static IEnumerable<T> Filter<T>(this IEnumerable<IEntity> entities, bool recursive)
         {
             return Walk(entities, recursive).OfType<T>();
         }

@@ -94,7 +94,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
         private void AddLevelPrimitives(BribeLio level, GroupPrimitive levelGroupPrimitive, Type entityType, ViewType viewType, bool getRecursive = true)
         {
             var entities = level.GetAllEntitiesOfType(entityType, getRecursive);
-            foreach (var entity in entities)
+            foreach (IDraw entity in entities)
             {
                 var drawingBuffer = entity.GetDrawingBuffer(viewType, DrawingBufferArgs.Default);
                 levelGroupPrimitive.Primitives.AddRange(drawingBuffer);
