@@ -5,6 +5,7 @@ using LormeNix.Settings;
 using LormeNix.Integration.Nimbus.DisplayProperties;
 using LormeNix.Integration.Nimbus.Manager.Commands;
 using LormeNix.Integration.Nimbus.Models;
+using Attachment = LormeNix.Integration.Nimbus.Models.Attachment;
 using LormeNix.Integration.Nimbus.Resources;
 using LormeNix.Integration.Nimbus.Utilities;
 using LormeNix.Integration.Nimbus.Utilities.FileSystem;

@@ -8,7 +8,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Modeless;
 using Daldaren.ServiceInterfaces;
 using System.IO;
-using Daldaren.Shared.DisplayProperties.WarningProperties;
+using static Daldaren.Shared.DisplayProperties.WarningProperties;
 
 namespace LormeNix.Integration.Nimbus.Manager.Commands
 {

@@ -81,7 +81,7 @@ namespace LormeNix.Integration.Nimbus.Manager.DisplayProperties
         }
 
         [SortHint(10)]
-        [LocDisplayName(NimbusStrings.selectClient)]
+        [LocDisplayName(NimbusStrings.NimbusExportProperties_Client)]
         public StringPicker DisplayClients
         {
             get
