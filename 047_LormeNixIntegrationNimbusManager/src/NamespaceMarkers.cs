@@ -13,3 +13,17 @@ namespace LormeNix.Integration.Nimbus.Settings
     {
     }
 }
+
+namespace Daldaren.Shared.Modeless
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.DBManagement.Oui
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
