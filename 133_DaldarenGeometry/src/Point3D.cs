@@ -10,7 +10,7 @@ namespace Daldaren.Geometry
 	[Daldaren.Serialization.GuaranteedImmutable]
 	[DebuggerDisplay("({x}, {y}, {z})")]
 	// A point in 3D space
-	public class Point3D : ISpecializedUndoRedoMementoSkip, IMMDLFormatterPersist, IFormattable
+	public partial class Point3D : ISpecializedUndoRedoMementoSkip, IMMDLFormatterPersist, IFormattable
 	{
 		private float fTol;
 		private float x;

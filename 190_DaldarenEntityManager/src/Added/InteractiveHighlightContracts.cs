@@ -16,6 +16,8 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 	/// <summary>Turns the automatic highlighting of lines and planes under the cursor on and off.</summary>
 	public interface IInteractiveHighlightManager
 	{
+		void BeginAutoLineHighlights();
+		void BeginAutoLineHighlights( params Type[] highlightTypes );
 		void BeginAutoLineHighlights( Mask highlightMask );
 		void BeginAutoLineHighlights( Mask highlightMask, params Type[] highlightTypes );
 		void BeginAutoLineHighlights( GetHightlightSegment getSegment );

@@ -255,7 +255,9 @@ namespace Daldaren.EntityManager.Assistant
 		/// moved</summary>
 		Outline,
         /// <summary>Used when a line is selected as the first move input.</summary>
-        LineSelection
+        LineSelection,
+        /// <summary>Navigation command.</summary>
+        NAV
 	}
 	#endregion
 	#region enum UDLRResultType

@@ -307,7 +307,7 @@ namespace Daldaren.EntityManager.Assistant
 				if (_highlightSequence.Count > 0) //they have selected at least one line
 				{
 					DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Critical, _warningInvalidClose, _captionInvalidClose,
-						CommandStep.MessageSettings.MessageButtons.Ok, _warningInvalidClose.ToString());
+						CommandStep.MessageSettings.MessageButtons.OK, _warningInvalidClose.ToString());
 				}
 				else //they have not selected anything yet
 				{

@@ -781,7 +781,7 @@ namespace Daldaren.EntityManager.Assistant
 							if( timePrompted == 3 )
 							{
 								//calculate the intersection of the 3 planes here
-								bool bintersect = this.planesSelected[0].Intersect( this.planesSelected[1], this.planesSelected[2], ref this.intPoint3D );
+								bool bintersect = this.planesSelected[0].Intersect( this.planesSelected[1], this.planesSelected[2], out this.intPoint3D );
 
 								if( !bintersect )
 								{
@@ -838,7 +838,7 @@ namespace Daldaren.EntityManager.Assistant
 									this.planesSelected[1] = GetSelectedPlane( info.Point );
 										
 									// if lines parallel then start the process over
-									if( !this.planesSelected[0].Intersect( this.planesSelected[1], ref this.intLineEq3D[0] ) )
+									if( !this.planesSelected[0].Intersect( this.planesSelected[1], out this.intLineEq3D[0] ) )
 									{
 										timePrompted = 0;
 									}
@@ -1868,7 +1868,7 @@ namespace Daldaren.EntityManager.Assistant
                     
 					// In the elevation view of a truss-integration job these commands are hidden.
 					// Their enabled state is still computed as usual.
-					if( this.JobPortal.Job.IsTrussIntegrationJob && IsTrussElevationView(JobPortal.CurrentView) )
+					if( this.JobPortal.Job.IsTrussIntegrationJob && IsTrussElevationView(JobPortal.CurrentView as IViewRouter) )
 					{
 						isEnabled = !IsCommandDisabled(referenceLineCommand);
 						isVisible = false;

@@ -34,7 +34,7 @@ namespace Daldaren.EntityManager.Assistant
         public static bool ShiftTurnsONOffset
         {
             // True when the offset XY default is off, so holding Shift turns the offset on.
-            get { return !ProgramSettings.ViewProperties.OffsetXYDefault; }
+            get { return !LormeNix.DisplayProperties.ProgramSettings.ViewProperties.OffsetXYDefault; }
         }
 
         public static Tuple<LineSeg, EntitySegment> GetSelectedLineObjects(UserInput info, IJobPortalEx jobPortal, Type[] validTypes)

@@ -126,7 +126,7 @@ namespace Daldaren.EntityManager.Assistant
                 lGroup.Primitives.Add( centerLine );
                 // Outline lines are added only for the double style; a single style draws just the
                 // centre line.
-                if ( inputStyle == LinearInputStyle.Double )
+                if ( inputStyle == LinearInputStyle.DoubleLine )
                 {
                     Mask lineIDMask = Types.MaskDetail( FamilyType.InputTracker, IsFirstEntity ? InteractiveSelection.HighlightID.OutlineLine : InteractiveSelection.HighlightID.RelatedOutlineLine );
                     foreach ( LineSeg seg in DoubleLineSegments )

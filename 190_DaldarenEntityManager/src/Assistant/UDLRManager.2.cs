@@ -730,7 +730,7 @@ namespace Daldaren.EntityManager.Assistant
                 var splineInputMethod = displaySplineInputProperties.SplineProperties.InputMethod;
                 switch (splineInputMethod)
                 {
-                    case SplineInputMethod.BezierSpline:
+                    case DisplayProperties.SplineInputMethod.BezierSpline:
                         UDLRSplineCompleteHandler(GetBezierPoints3D(userPointsArray), abort);
                         break;
 

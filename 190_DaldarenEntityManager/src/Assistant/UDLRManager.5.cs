@@ -410,7 +410,7 @@ namespace Daldaren.EntityManager.Assistant
                         workingArea.AddPoint(newEndPoint);
 
                         // Done input
-                        SetUDLRCursor(StartingPoint, DrawType.Circle, true, true);
+                        SetUDLRCursor(StartingPoint, InteractiveCursorPrimitive.DrawType.Circle, true, true);
                         inputState = InputState.Done;
 
                         // Check for "Click Close".
@@ -690,7 +690,7 @@ namespace Daldaren.EntityManager.Assistant
             if (!showKeepCursor && udlrSegmentCompleteHandler == null)
             {
                 SetUDLRCursor(new FPoint(0, 0), 
-                    DrawType.Box, true, true);
+                    InteractiveCursorPrimitive.DrawType.Box, true, true);
             }
 
             // A multi-point result needs at least two points; the points are cleared afterwards in
@@ -774,7 +774,7 @@ namespace Daldaren.EntityManager.Assistant
         private bool ShiftTurnsONOffsetXY
         {
             // The setting is inverted. When offset XY is the default, Shift no longer turns it on.
-            get { return !ProgramSettings.ViewProperties.OffsetXYDefault; }
+            get { return !LormeNix.DisplayProperties.ProgramSettings.ViewProperties.OffsetXYDefault; }
         }
 
         #region RouteCommand (used for left toolbar of the UDLR palette).

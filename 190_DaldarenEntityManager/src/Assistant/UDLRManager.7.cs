@@ -227,7 +227,7 @@ namespace Daldaren.EntityManager.Assistant
 		/// state saved before the offset is restored. For example, start (0,0) and pt (10,4) give
 		/// (5,2).
 		/// </summary>
-		private void UpdateStartingPoint( Point3D pt, bool addToLinearInputPoints, LinearInputPoint.PointStyle pointStyle )
+		private void UpdateStartingPoint( Point3D pt, bool addToLinearInputPoints = true, LinearInputPoint.PointStyle pointStyle = LinearInputPoint.PointStyle.Entity )
 		{
 			if( pt != null )
 			{

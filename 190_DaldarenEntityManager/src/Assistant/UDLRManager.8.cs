@@ -50,8 +50,8 @@ namespace Daldaren.EntityManager.Assistant
 					((IEntityParent)entityContainer).EntityChanged(workingArea, EntityChangeType.Add);
 					// The new vertex becomes the next starting point, so relative moves and
 					// offsets measure from it.
-					UpdateStartingPoint(worldInputPoint, calledFromMouseEvent: false, LinearInputPoint.PointStyle.Entity);
-					SetUDLRCursor((PointF)StartingPoint, drawType, centerCursor: true, suppressDrawCall: true);
+					UpdateStartingPoint(worldInputPoint, false, LinearInputPoint.PointStyle.Entity);
+					SetUDLRCursor((PointF)StartingPoint, drawType, true, true);
 					inputState = InputState.Done;
 					currentCommand = UDLRCommand.ClickPoint;
 					// Runs last because it may complete the area, clear workingArea and switch to
@@ -75,10 +75,10 @@ namespace Daldaren.EntityManager.Assistant
 				}
 				return flag;
 			case InputMode.SkipGapMode:
-				SetUDLRCursor((PointF)worldInputPoint.Point2D(), drawType, centerCursor: true, suppressDrawCall: true);
-				// A clicked point in skip-gap mode ends the gap at once, passing closeSkipGapMode
-				// true.
-				SkipGapInputComplete(new Vector3D(worldInputPoint), closeSkipGapMode: true);
+				SetUDLRCursor((PointF)worldInputPoint.Point2D(), drawType, true, true);
+				// A clicked point in skip-gap mode ends the gap at once, at the clicked point itself
+				// (not moved from the start).
+				SkipGapInputComplete(new Vector3D(worldInputPoint), isVectorMode: false);
 				return true;
 			}
 		}
@@ -218,9 +218,9 @@ namespace Daldaren.EntityManager.Assistant
 						if (UDLRPolylineCompleteHandler != null)
 						{
 							// Before the area entity is removed from the container, its points go
-							// to the polyline handler with polylineEnd true, so the points in
-							// progress reach that handler rather than being lost.
-							UDLRPolylineCompleteHandler(workingArea.GetPoints(), polylineEnd: true);
+							// to the polyline handler as aborted, so the points in progress reach
+							// that handler rather than being lost.
+							UDLRPolylineCompleteHandler(workingArea.GetPoints(), abort: true);
 						}
 						IEntityContainer entityContainer = ((IJobPortal)base.JobPortal).CurrentView.CurrentContainer as IEntityContainer;
 						if ((object)entityContainer != null)
@@ -311,10 +311,10 @@ namespace Daldaren.EntityManager.Assistant
 				EntityCollection allEntitiesOfType = EntityEnumerableUtilities.GetAllEntitiesOfType(base.JobPortal.Job, typeof(Point), true);
 				if (allEntitiesOfType.Count == 1 && allEntitiesOfType[0] is IPoint point)
 				{
-					UpdateStartingPoint(new Point3D(point.X, point.Y, 0f), calledFromMouseEvent: true, LinearInputPoint.PointStyle.Entity);
+					UpdateStartingPoint(new Point3D(point.X, point.Y, 0f), true, LinearInputPoint.PointStyle.Entity);
 					if (startingPoint != null)
 					{
-						SetUDLRCursor((PointF)StartingPoint, drawType, centerCursor: true, suppressDrawCall: true);
+						SetUDLRCursor((PointF)StartingPoint, drawType, true, true);
 					}
 				}
 			}
@@ -785,7 +785,7 @@ namespace Daldaren.EntityManager.Assistant
 							{
 								udlrCountChangedHandler(workingArea.NumPoints());
 							}
-							SetUDLRCursor(new PointF(0f, 0f), drawType, centerCursor: true, suppressDrawCall: true);
+							SetUDLRCursor(new PointF(0f, 0f), drawType, true, true);
 							currentCommand = UDLRCommand.ClickPoint;
 							inputState = InputState.Done;
 						}
@@ -813,7 +813,7 @@ namespace Daldaren.EntityManager.Assistant
 							else
 							{
 								CreateStartPointAtOrigin();
-								SetUDLRCursor(new PointF(0f, 0f), drawType, centerCursor: true, suppressDrawCall: true);
+								SetUDLRCursor(new PointF(0f, 0f), drawType, true, true);
 								currentCommand = UDLRCommand.SelectEndPoint;
 								inputState = InputState.Done;
 							}
@@ -860,7 +860,7 @@ namespace Daldaren.EntityManager.Assistant
 					inputMode = value;
 					if (value == InputMode.MoveMode || value == InputMode.SkipGapMode)
 					{
-						SetUDLRCursor(new PointF(0f, 0f), InteractiveCursorPrimitive.DrawType.Highlight, centerCursor: true, suppressDrawCall: true);
+						SetUDLRCursor(new PointF(0f, 0f), InteractiveCursorPrimitive.DrawType.Highlight, true, true);
 					}
 				}
 				else if (value == InputMode.NoMode)
@@ -876,7 +876,7 @@ namespace Daldaren.EntityManager.Assistant
 				case InputState.DoUDLRPoint:
 				case InputState.DoStartPoint:
 				case InputState.DoUDLRSidePoint:
-					SetUDLRCursor(new PointF(0f, 0f), InteractiveCursorPrimitive.DrawType.Highlight, centerCursor: true, suppressDrawCall: true);
+					SetUDLRCursor(new PointF(0f, 0f), InteractiveCursorPrimitive.DrawType.Highlight, true, true);
 					break;
 				}
 			}
@@ -884,7 +884,7 @@ namespace Daldaren.EntityManager.Assistant
 
 		private void CreateStartPointAtOrigin()
 		{
-			UpdateStartingPoint(new Point3D(0f, 0f, 0f), calledFromMouseEvent: true, LinearInputPoint.PointStyle.Entity);
+			UpdateStartingPoint(new Point3D(0f, 0f, 0f), true, LinearInputPoint.PointStyle.Entity);
 			// The origin also marks the start of this run of points.
 			firstPointOfRun = StartingPoint;
 		}

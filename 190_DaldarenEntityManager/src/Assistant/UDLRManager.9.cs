@@ -399,7 +399,7 @@ namespace Daldaren.EntityManager.Assistant
             double tolerance = Daldaren.Shared.Units.ToleranceDistance;
 
             if (inputPoints.Count > 2
-                && lastPt.Equal(inputPoints[0], tolerance))
+                && lastPt.Equal(inputPoints[0], (float)tolerance))
             {
                 DrawTemporaryBuffer();
                 // no need to add a point -- they are already close enough
@@ -436,7 +436,7 @@ namespace Daldaren.EntityManager.Assistant
 
                 // Pairs that do not intersect add no corner, so the result may have fewer points
                 // than lines.
-                if (thisSeg.Intersect(nextSeg, ref intPoint))
+                if (thisSeg.Intersect(nextSeg, out intPoint))
                 {
                     newInputPoints.Add(intPoint);
                 }

@@ -153,7 +153,7 @@ namespace Daldaren.EntityManager.Assistant
                     // after the switch supplies the points instead.
                     if (!DisplayArcInputProperties.InputOptions.HasFlag(ArcInputOptions.ApplyOffsetFromSegment))
                     {
-                        step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", DisplayArcInputProperties);
+                        step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", (DisplayPropertiesBase)DisplayArcInputProperties);
                         // Ortho is ignored for the free first pick; start-point snapping is turned
                         // on so the arc can begin on existing geometry.
                         this.JobPortal.SnappingAndSelectionSettings.IgnoreOrtho = true;
@@ -181,7 +181,7 @@ namespace Daldaren.EntityManager.Assistant
 
                     break;
                 case UDLRManager.ArcState.SecondPoint:
-                    step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", DisplayArcInputProperties);
+                    step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", (DisplayPropertiesBase)DisplayArcInputProperties);
                     // The second pick is accepted only once it is apart from the start by more
                     // than the 3D tolerance; otherwise the same prompt repeats.
                     if (StartingPoint != null && axisPoint != null && !StartingPoint.Equal(axisPoint, Daldaren.Geometry.Tolerances.Tol3D))
@@ -288,21 +288,21 @@ namespace Daldaren.EntityManager.Assistant
                 HitTestDetail selectedDetail = JobPortal.Job.SelectedItems.GetAt(0);
 
                 Point3D startingPoint =
-                    new Point3D(selectedDetail.ClosestSelectedSegment.StartPoint, 0);
-                PointF axisPoint = selectedDetail.ClosestSelectedSegment.EndPoint;
+                    new Point3D(selectedDetail.ClosestSelectedSegment.StartPoint.Point2D(), 0);
+                PointF axisPoint = selectedDetail.ClosestSelectedSegment.EndPoint.Point2D();
 
                 UpdateStartingPoint(startingPoint, false, LinearInputPoint.PointStyle.Entity);
                 UpdateAxisPoint((FPoint) axisPoint);
 
 
-                step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", DisplayArcInputProperties);
+                step.ModelessGridStyle = new PropertyGridSingleObjectStyle("Arc", (DisplayPropertiesBase)DisplayArcInputProperties);
 
                 // This replaces all the input options, not just one flag, so
                 // ApplyOffsetFromSegment and RepeatCommand are cleared. After this call, the block
                 // above and the repeat branches no longer apply.
                 DisplayArcInputProperties.InputOptions = ArcInputOptions.SetArcLength;
 
-                SetUDLRArcCursor(StartingPoint, EndingPoint, this.axisPoint);
+                SetUDLRArcCursor(StartingPoint, EndingPoint, this.axisPoint, default);
 
                 ArcInputSet3rdPointPrompt(step);
                 arcState = UDLRManager.ArcState.ThirdPoint;

@@ -72,6 +72,14 @@ namespace LormeNix.DisplayProperties
             get { return (ViewProperties)GetProgramSetting(typeof(ViewProperties)); }
         }
 
+        /// <summary>
+        /// The smart move settings: those registered, else the defaults.
+        /// </summary>
+        static public SmartMoveProperties SmartMoveProperties
+        {
+            get { return (SmartMoveProperties)GetProgramSetting(typeof(SmartMoveProperties)); }
+        }
+
         static public PropertiesBase GetProgramSettingByInterface(Type type)
         {
             // SingleOrDefault throws if more than one registered type matches the interface.

@@ -16,6 +16,11 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public bool DrawMemberAsLine { get; set; }
 
+        /// <summary>
+        /// Whether point input offers the X-Y offset by default (read by part 190).
+        /// </summary>
+        public bool OffsetXYDefault { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DisplayIndividualMaterialProperties = false;

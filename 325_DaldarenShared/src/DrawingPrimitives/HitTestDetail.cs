@@ -65,7 +65,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity the user can select.
     /// </summary>
-    public interface ISelectable
+    public partial interface ISelectable
     {
     }
 

@@ -313,7 +313,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A circle given by its center and radius.
     /// </summary>
     [Serializable]
-    public class Circle : Primitive
+    public partial class Circle : Primitive
     {
         public Circle(Mask mask, PointF center, float radius)
         {

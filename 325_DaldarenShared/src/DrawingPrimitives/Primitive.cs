@@ -41,7 +41,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         public enum VisibilityCheckType
         {
             SimpleTest,
-            ComponentVisibility
+            ComponentVisibility,
+            OrMask,
+            InsideView
         }
 
         protected Primitive()

@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// dash pattern (null for a solid line).
     /// </summary>
     [Serializable]
-    public class ColorLineStyleInfo
+    public partial class ColorLineStyleInfo
     {
         public ColorLineStyleInfo(Color fillColor, Color lineColor, float lineWeight, float lineScale, float[] dashPattern)
         {

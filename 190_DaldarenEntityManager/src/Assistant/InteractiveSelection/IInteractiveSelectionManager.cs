@@ -17,7 +17,8 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 	public enum HighlightAfterSelection
 	{
 		ClosestLine,
-		SelectedEntities
+		SelectedEntities,
+		Assistant
 	}
 
 	/// <summary>
@@ -47,7 +48,19 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		/// </summary>
 		[LocDisplayName(Strings.ID.SnapLine)]
 		[NoSwitch]
-		SnapLine = 0x20
+		SnapLine = 0x20,
+		[NoSwitch]
+		CenterLine = 0x40,
+		[NoSwitch]
+		RelatedCenterLine = 0x80,
+		[NoSwitch]
+		OutlineLine = 0x100,
+		[NoSwitch]
+		RelatedOutlineLine = 0x200,
+		[NoSwitch]
+		FirstSelectedLine = 0x400,
+		[NoSwitch]
+		SelectedLine = 0x800
 	}
 
 	/// <summary>

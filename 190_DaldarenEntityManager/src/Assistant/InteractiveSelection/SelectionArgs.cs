@@ -20,7 +20,7 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
         public SelectionStyle Mode;
         public Mask DesiredFilter;
         public SelectionComplete Handler;
-        LevelSelectionFilter levelFilter = null;
+        LevelSelectionFilter levelFilter = default;
         SelectionFilterCustomDelegate filterCustom = null;
 
         public HighlightAfterSelection HighlightAfterSelection;

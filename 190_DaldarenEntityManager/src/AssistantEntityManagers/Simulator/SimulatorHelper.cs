@@ -157,7 +157,7 @@ namespace AssistantEntityManagers.Simulator {
             // still goes through the dependency scan below.
             --i;
           }
-          IEntityEnumerable<IDisplayInSimulatorMember> curTemplateMembers = CurrentTemplate.Entities.Filter(false, typeof(IDisplayInSimulatorMember));
+          IEnumerable<IEntity> curTemplateMembers = CurrentTemplate.Entities.Filter(false, typeof(IDisplayInSimulatorMember));
           foreach (IDisplayInSimulatorMember dism in curTemplateMembers) {
             if (dism.DependsOn(curEnt) && !entitiesToCheck.Contains(dism)) {
               entitiesToCheck.Add(dism);

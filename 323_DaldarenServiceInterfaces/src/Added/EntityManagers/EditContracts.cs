@@ -190,28 +190,28 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A template shown in the simulator view.
     /// </summary>
-    public interface IDisplayInSimulatorContainer : IEntity
+    public partial interface IDisplayInSimulatorContainer : IEntity
     {
     }
 
     /// <summary>
     /// A member of a template shown in the simulator view.
     /// </summary>
-    public interface IDisplayInSimulatorMember : IEntity
+    public partial interface IDisplayInSimulatorMember : IEntity
     {
     }
 
     /// <summary>
     /// A line of a simulator template that a member can be linked to.
     /// </summary>
-    public class HighlightInSimulator
+    public partial class HighlightInSimulator
     {
     }
 
     /// <summary>
     /// A link of a member to a line of a simulator template.
     /// </summary>
-    public class SimulatorLink
+    public partial class SimulatorLink
     {
     }
 
@@ -279,7 +279,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// What is highlighted in the entity's place, or null.
         /// </summary>
-        ISelectable GetHighlightObject { get; }
+        ISmartMove GetHighlightObject { get; }
 
         /// <summary>
         /// Whether the entity is joined to the one moved (so the smart move takes it).
@@ -297,14 +297,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A manager whose entities smart move moves.
     /// </summary>
-    public interface IManageSmartMove
+    public partial interface IManageSmartMove
     {
     }
 
     /// <summary>
     /// The manager of worklines.
     /// </summary>
-    public interface IWorklineManager
+    public partial interface IWorklineManager
     {
     }
 
@@ -318,7 +318,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A planar section of the model (a plane of a roof or wall).
     /// </summary>
-    public interface IPlanerSection
+    public partial interface IPlanerSection
     {
     }
 
@@ -340,14 +340,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A simulator member linked in a special way.
     /// </summary>
-    public interface ILinkSpecialInSimulator
+    public partial interface ILinkSpecialInSimulator
     {
     }
 
     /// <summary>
     /// How a hit test looks: whether it ignores the selection settings, and the halo distance.
     /// </summary>
-    public class HitTestPreferences
+    public partial class HitTestPreferences
     {
         public bool IgnoreSelectionSetting { get; set; }
 

@@ -150,7 +150,7 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IEntityContainer
     {
-        void AddEntity(IEntity entity);
+        bool AddEntity(IEntity entity);
     }
 
     /// <summary>

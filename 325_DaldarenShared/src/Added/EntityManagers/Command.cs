@@ -81,7 +81,16 @@ namespace Daldaren.Shared
 
         public CommandDefinition Definition { get; }
 
-        public int CommandID => Definition?.CommandID ?? 0;
+        private int? commandID;
+
+        /// <summary>
+        /// The command's id: its definition's, unless set for the command itself.
+        /// </summary>
+        public int CommandID
+        {
+            get { return commandID ?? Definition?.CommandID ?? 0; }
+            set { commandID = value; }
+        }
 
         public string CommandName => Definition?.CommandName;
 

@@ -7,7 +7,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// A list of hit test details: the hits of a test, or the job's selection.
     /// </summary>
-    public class HitTestDetailCollection : List<HitTestDetail>
+    public partial class HitTestDetailCollection : List<HitTestDetail>
     {
         public HitTestDetail GetAt(int index)
         {

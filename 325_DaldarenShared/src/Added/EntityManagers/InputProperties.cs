@@ -7,7 +7,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The input of an arc: how it is given.
     /// </summary>
-    public interface IArcInputProperties
+    public partial interface IArcInputProperties
     {
         Daldaren.Shared.DisplayProperties.ArcInputMethod InputMethod { get; }
 
@@ -32,7 +32,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The input of a spline: how it is given.
     /// </summary>
-    public interface ISplineInputProperties
+    public partial interface ISplineInputProperties
     {
         Daldaren.DisplayProperties.SplineInputMethod InputMethod { get; }
     }
@@ -44,7 +44,7 @@ namespace Daldaren.Shared
     {
         IArcInputProperties ArcProperties { get; }
 
-        Daldaren.Shared.DisplayProperties.ArcInputOptions InputOptions { get; }
+        Daldaren.Shared.DisplayProperties.ArcInputOptions InputOptions { get; set; }
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// A pick in a 3D view: the primitive under the cursor.
     /// </summary>
-    public class UserInput3DInteractionEventArgs : System.EventArgs
+    public partial class UserInput3DInteractionEventArgs : System.EventArgs
     {
     }
 }

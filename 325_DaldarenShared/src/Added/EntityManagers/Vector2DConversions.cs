@@ -3,7 +3,7 @@ namespace Daldaren.Shared
 {
     public partial struct Vector2DStruct
     {
-        public static explicit operator Daldaren.Geometry.FPoint(Vector2DStruct v)
+        public static implicit operator Daldaren.Geometry.FPoint(Vector2DStruct v)
         {
             return new Daldaren.Geometry.FPoint(v.X, v.Y);
         }

@@ -9,7 +9,7 @@ namespace Daldaren.Shared
     /// colors and its dash pattern (null for a solid line).
     /// </summary>
     [Serializable]
-    public class RuntimeDrawingData
+    public partial class RuntimeDrawingData
     {
         public string InvariantName { get; set; }
 
@@ -25,7 +25,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The program's colors and line styles, one entry per color mask, as the program loads them.
     /// </summary>
-    public static class RuntimeDrawingDataManager
+    public static partial class RuntimeDrawingDataManager
     {
         /// <summary>
         /// The kinds of drawing with a set of their own (the screen, an info tip's parent view).
