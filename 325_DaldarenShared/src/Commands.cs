@@ -65,7 +65,12 @@ namespace Daldaren.Shared
         Model3DView = 1L << 47,
         // The top view the entity kinds (parts 192, 199) draw in.
         TOP = 1L << 48,
-        AllViews = (1L << 49) - 1,
+        // The 2D, truss, cutting and unfolded views the roof lines (part 127) show in.
+        Common2D = 1L << 49,
+        Truss2D = 1L << 50,
+        Cutting2D = 1L << 51,
+        Unfolded = 1L << 52,
+        AllViews = (1L << 53) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

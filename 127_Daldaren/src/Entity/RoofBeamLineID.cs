@@ -11,6 +11,9 @@ using LocDisplayNameAttribute = LormeNix.DisplayProperties.LocDisplayNameAttribu
 
 namespace Daldaren.Entity
 {
+	// Namespace Daldaren.Configuration would hide the settings' Configuration here.
+	using Configuration = LormeNix.Settings.Configuration;
+
 	/// <summary>
 	/// Each label adds bit 8 (RoofBeamLabel) and each design tag adds bit 13 (RoofBeamDesignTag),
 	/// so a check against the parent bit matches every child of that kind. Bits 4 to 20 are used.

@@ -11,6 +11,9 @@ using LocDisplayNameAttribute = LormeNix.DisplayProperties.LocDisplayNameAttribu
 
 namespace Daldaren.Entity
 {
+	// Namespace Daldaren.Configuration would hide the settings' Configuration here.
+	using Configuration = LormeNix.Settings.Configuration;
+
 	/// <summary>
 	/// The four side bits are 1 to 8, and the two supporting and structural kinds include all four.
 	/// A test for one side bit therefore also matches both of them. Slave links are names held as

@@ -10,6 +10,9 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
+	// Namespace Daldaren.Configuration would hide the settings' Configuration here.
+	using Configuration = LormeNix.Settings.Configuration;
+
 	/// <summary>
 	/// IJoist and RectangularJoist both include the JoistWeb bit (32), so a test for JoistWeb
 	/// matches both joist kinds. Order of declaration does not matter, because the values are

@@ -96,6 +96,10 @@ namespace LormeNix.Settings
     // The program's runs that part 107 tells apart: the desktop program and the windows services.
     WindowsServices = (1L << 47),
     Desktop = (1L << 48),
+    // The editions the roof lines (part 127) leave without display switch and colour.
+    MDF = (1L << 49),
+    MDF_OL = (1L << 50),
+    MDx = (1L << 51),
   }
 
     /// <summary>

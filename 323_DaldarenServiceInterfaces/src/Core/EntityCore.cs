@@ -382,7 +382,8 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum SwitchSubCategory
     {
-        BundleTag
+        BundleTag,
+        RoofBeam
     }
 
     /// <summary>

@@ -17,7 +17,9 @@ namespace Daldaren.Member
 		/// EndStart must remain 0, because the Saw routines use it as the default face and compare
 		/// against it.
 		/// </summary>
-		EndStart=0, EndEnd, Side, Top, Bottom, Front, Back, CutStart, CutEnd, NotDefined
+		EndStart=0, EndEnd, Side, Top, Bottom, Front, Back, CutStart, CutEnd, NotDefined,
+		// A roof member's lower and upper end (part 127).
+		Low, High
 	} // FaceType
 
 	/// <summary>

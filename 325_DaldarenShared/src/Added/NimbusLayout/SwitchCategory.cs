@@ -7,6 +7,9 @@ namespace Daldaren.ServiceInterfaces
     public enum SwitchCategory
     {
         Tag,
-        Plan
+        Plan,
+        // The roof lines' (part 127) member details and print options.
+        MemberDetails,
+        PrintOptions
     }
 }
