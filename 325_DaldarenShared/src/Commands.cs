@@ -69,7 +69,12 @@ namespace Daldaren.Shared
         PlaneXYPositive = 1L << 49,
         PlaneXYNegative = 1L << 50,
         View3DNonInteractive = 1L << 51,
-        AllViews = (1L << 52) - 1,
+        // The 2D, truss, cutting and unfolded views the roof lines (part 127) show in.
+        Common2D = 1L << 52,
+        Truss2D = 1L << 53,
+        Cutting2D = 1L << 54,
+        Unfolded = 1L << 55,
+        AllViews = (1L << 56) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

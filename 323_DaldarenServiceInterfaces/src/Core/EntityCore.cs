@@ -383,7 +383,8 @@ namespace Daldaren.ServiceInterfaces
     public enum SwitchSubCategory
     {
         BundleTag,
-        SubcategoryNone
+        SubcategoryNone,
+        RoofBeam
     }
 
     /// <summary>

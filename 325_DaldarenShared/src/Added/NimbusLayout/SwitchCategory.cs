@@ -8,6 +8,9 @@ namespace Daldaren.ServiceInterfaces
     {
         Tag,
         Plan,
-        CategoryText
+        CategoryText,
+        // The roof lines' (part 127) member details and print options.
+        MemberDetails,
+        PrintOptions
     }
 }
