@@ -25,10 +25,12 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>
         /// The switch bit of one line of an entity family: bit n for the line whose value is n
-        /// (0 to 62).
+        /// (0 to 62); a line of a [Flags] enumeration is its own bit.
         /// </summary>
         public static Mask MaskDetail(Enum family, Enum lineID)
         {
+            if (lineID.GetType().IsDefined(typeof(FlagsAttribute), false))
+                return new Mask(Convert.ToInt64(lineID));
             int bit = Convert.ToInt32(lineID);
             if (bit < 0 || bit > 62)
                 throw new ArgumentOutOfRangeException("lineID", lineID, "A line id must lie in 0 to 62.");

@@ -35,5 +35,13 @@ namespace Daldaren.Shared
         {
             return entityTypeID == Guid.Empty ? Guid.Empty : Catalogue.FindCurrentEntityTypeID(entityTypeID);
         }
+
+        /// <summary>
+        /// The name of the defined entity type; empty when the id is not found.
+        /// </summary>
+        public static string GetEntityTypeName(Guid entityTypeId)
+        {
+            return Catalogue.GetEntityTypeName(entityTypeId);
+        }
     }
 }
