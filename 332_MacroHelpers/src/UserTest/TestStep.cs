@@ -14,7 +14,7 @@ namespace MacroHelpers.UserTest
 	/// One recorded step of a user test, serialized to XML; it can run a command, open or import a
 	/// file, select labelled items, replay user input and run validations, in any combination.
 	/// </summary>
-	public class TestStep
+	public partial class TestStep
 	{
 		private TestResult result;
 		// Used for individual test step display - populated when UserTest/Macro runs
