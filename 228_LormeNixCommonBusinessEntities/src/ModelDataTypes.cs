@@ -21,5 +21,14 @@ namespace LormeNix.Common.BusinessEntities
 		ViewerPrimitives= 1 << 8,
 		TrussDesignResults = 1 << 9,
         All = CreationData | Defaults | Model | Trusses | Images | Annotations | TalmeRa | UserEngineeringSettings | ViewerPrimitives | TrussDesignResults,
+        // The same sections under the names the structure job reader (part 296) and its callers use.
+        Job = Model, JobHeader = Model, Structure = Model,
+        TrussDefaults = Defaults, JobData = Defaults,
+        Templates = CreationData,
+        BccInformation = TalmeRa, BCCData = TalmeRa, BCCConnectSynch = TalmeRa,
+        UserEngSettings = UserEngineeringSettings, UserEngineeringSetting = UserEngineeringSettings,
+        Primitives2D = ViewerPrimitives,
+        Results = TrussDesignResults, DesignResults = TrussDesignResults,
+        AllSections = All,
 	}
 }

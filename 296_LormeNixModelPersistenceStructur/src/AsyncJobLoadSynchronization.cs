@@ -2,7 +2,7 @@ using LormeNix.Common.BusinessEntities;
 using LormeNix.Persistence.Utilities;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.JobStorage;
 using System;

@@ -6,7 +6,7 @@ using Daldaren.LocalizedStrings;
 using LormeNix.Persistence.Utilities;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.SystemExtensions;
 using LormeNix.Settings.Service;
 using System.IO;

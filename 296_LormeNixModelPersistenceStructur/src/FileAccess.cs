@@ -25,12 +25,12 @@ using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.JobStorage;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DebugTools;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Mesh;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Mesh;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using LormeNix.Foundation.IncidentReportClient;
 
