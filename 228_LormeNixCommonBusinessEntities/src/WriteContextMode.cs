@@ -12,6 +12,12 @@ namespace LormeNix.Common.BusinessEntities
 		Full = 1,
 		NoDesignResults = 2,
 		NoPDFTrace = 4,
-		NoLayoutSheet = 8
+		NoLayoutSheet = 8,
+		// A save that may carry a configuration's additional data beside the job (part 296).
+		SupportsAdditionalData = 16,
+		// The job file writer's modes (part 296): a plain save of objects, and a save of a job that
+		// is read back and worked on.
+		Normal = Full,
+		ReadWrite = Full | SupportsAdditionalData
 	}
 }

@@ -6,6 +6,7 @@ using Daldaren.LocalizedStrings;
 using LormeNix.Persistence.Utilities;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
+using Daldaren.Serialization;
 using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.SystemExtensions;
 using LormeNix.Settings.Service;

@@ -149,7 +149,12 @@ namespace Daldaren.Shared
                 ShowOKCancel,
                 YesNo,
                 Yes,
-                No
+                No,
+                // The names the job file reader and writer (part 296) give the same buttons; the
+                // question whether to report a failed save offers Yes and No.
+                MB_OK = OK,
+                MB_YES = Yes,
+                MB_YES_NO_CANCEL = YesNo
             }
         }
     }

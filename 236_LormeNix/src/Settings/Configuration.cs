@@ -124,6 +124,9 @@ namespace LormeNix.Settings
         TrussMiveLorIntegration = 32,
         // The desktop program's jobs, and the jobs it publishes to the web (lite) client.
         DesktopApplication = 64,
-        WebLitePublish = 128
+        WebLitePublish = 128,
+        // The job file writer's names (part 296) for a job of trusses and a framed job.
+        Structure = TrussOnly,
+        Engineering = FramedEngineering
     }
 }

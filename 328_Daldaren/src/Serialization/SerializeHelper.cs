@@ -41,7 +41,11 @@ namespace Daldaren.Serialization
 			/// Written to a file for other readers: categories and states are saved in the forms
 			/// older readers accept.
 			/// </summary>
-			File = 0x00010
+			File = 0x00010,
+			// The job file writer's names (part 296): a job written with its full history is the
+			// current format; a template kept in a database record (a set project).
+			FullHistory = CurrentFormat,
+			SetProject = 0x00020
 		}
 
 		static PersistType currentPersistType = PersistType.CurrentFormat;
