@@ -87,7 +87,7 @@ namespace Daldaren.Serialization
         {
             #region Serialization Methods
 
-            public static void Serialize(Stream stream, object job, PersistType persistType, WriteContextMode cm)
+            public static void Serialize(Stream stream, object job, PersistType persistType, WriteContextMode cm = WriteContextMode.Normal)
             {
                 PersistType oldPersistType;
 
