@@ -23,6 +23,7 @@ using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 using Daldaren.Utilities.PropertyFramework;
 using Daldaren.Security;
+using FabricatedType = Daldaren.ServiceInterfaces.FabricatedType;
 
 
 namespace Daldaren.Shared.DisplayProperties

@@ -11,6 +11,11 @@ namespace Daldaren.ServiceInterfaces
     {
         object View { get; }
 
+        /// <summary>
+        /// The kind of view routed (the router's and the view's are one).
+        /// </summary>
+        new ViewType ViewType { get; }
+
         VisibilityChecker ViewVisibilityChecker { get; }
     }
 

@@ -1,0 +1,12 @@
+namespace Daldaren.ServiceInterfaces
+{
+	/// <summary>
+	/// How a framing member is fabricated where it bears: left as cut, or notched. Parts 065, 185 and
+	/// 307 name it in this namespace; the roof members (part 065) and posts (part 314) keep it.
+	/// </summary>
+	public enum FabricatedType
+	{
+		Unfabricated,
+		Notched
+	}
+}
