@@ -17,5 +17,7 @@ namespace Daldaren.Engineering
         LiveSnowWest = 8,
         // The truss model's SnowOther.
         LOADCASE_COMPONENT_OTHER = 232,
+        // The test load that part 134's load transfer check applies and reads back.
+        Loading = 233,
     }
 }

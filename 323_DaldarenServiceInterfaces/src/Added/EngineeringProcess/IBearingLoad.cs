@@ -1,0 +1,29 @@
+using Daldaren.Engineering;
+using Daldaren.Geometry;
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A load that a bearing passes on: its load case, its direction and, for a load on a
+    /// sloped plane, the plane's normal (part 134's load transfer check, parts 066, 204).
+    /// </summary>
+    public interface IBearingLoad
+    {
+        LoadCaseComponent TypeOfLoad { get; }
+
+        BearingLoadDirection Direction { get; }
+
+        Vector3D PlaneDir { get; }
+
+        float PointLoadValue { get; }
+    }
+
+    /// <summary>
+    /// Which way a bearing load acts.
+    /// </summary>
+    public enum BearingLoadDirection
+    {
+        Down,
+        Up
+    }
+}
