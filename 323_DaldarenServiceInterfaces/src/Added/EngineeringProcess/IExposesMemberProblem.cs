@@ -1,9 +1,9 @@
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
-    /// An entity that holds a member problem (parts 134, 185).
+    /// An entity that holds a member problem and reports its messages (parts 134, 185).
     /// </summary>
-    public interface IExposesMemberProblem
+    public interface IExposesMemberProblem : IEngErrorsAndWarnings
     {
         IMemberProblem MemberProblem { get; }
     }

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Daldaren.ServiceInterfaces.Messages
+{
+    /// <summary>
+    /// How grave an engineering message is.
+    /// </summary>
+    public enum Severity
+    {
+        Error,
+        Warning
+    }
+
+    /// <summary>
+    /// The process that raised a message, so that a process can find and clear its own.
+    /// </summary>
+    public enum MessageOrigin
+    {
+        AnalysisAndDesign,
+        LoadDistributionChecks
+    }
+
+    /// <summary>
+    /// The suite's own message types.
+    /// </summary>
+    public enum MessageTypeID
+    {
+        LoadSupportCheckNoDistribution,
+        LoadSupportCheckExtendingBeyondOutline
+    }
+
+    /// <summary>
+    /// A kind of message: its id, the process that raises it and its severity. Two types are
+    /// equal when their ids are.
+    /// </summary>
+    public class MessageType
+    {
+        public MessageType(MessageTypeID id, MessageOrigin origin, Severity severity)
+        {
+            ID = id;
+            Origin = origin;
+            Severity = severity;
+        }
+
+        public MessageTypeID ID { get; }
+
+        public MessageOrigin Origin { get; }
+
+        public Severity Severity { get; }
+
+        public override bool Equals(object obj) => obj is MessageType other && other.ID == ID;
+
+        public override int GetHashCode() => ID.GetHashCode();
+    }
+
+    /// <summary>
+    /// The message types of the suite's own checks, each with the process that raises it.
+    /// </summary>
+    public class InternalMessageType : MessageType
+    {
+        private InternalMessageType(MessageTypeID id, MessageOrigin origin, Severity severity)
+            : base(id, origin, severity)
+        {
+        }
+
+        public static InternalMessageType Create(MessageTypeID id)
+        {
+            switch (id)
+            {
+                case MessageTypeID.LoadSupportCheckNoDistribution:
+                case MessageTypeID.LoadSupportCheckExtendingBeyondOutline:
+                    return new InternalMessageType(id, MessageOrigin.LoadDistributionChecks, Severity.Error);
+                default:
+                    return new InternalMessageType(id, MessageOrigin.AnalysisAndDesign, Severity.Error);
+            }
+        }
+    }
+
+    /// <summary>
+    /// One message on an entity.
+    /// </summary>
+    public interface IMessage
+    {
+        MessageType Type { get; }
+    }
+
+    /// <summary>
+    /// The messages of an entity or a member problem.
+    /// </summary>
+    public class MessageCollection : List<IMessage>
+    {
+    }
+
+    /// <summary>
+    /// Searches in a message collection.
+    /// </summary>
+    public static class MessageUtilities
+    {
+        public static bool Contains(MessageCollection messages, MessageOrigin origin)
+        {
+            return messages != null && messages.Any(m => m.Type.Origin == origin);
+        }
+
+        public static bool Contains(MessageCollection messages, MessageType type)
+        {
+            return messages != null && messages.Any(m => m.Type.Equals(type));
+        }
+    }
+}
