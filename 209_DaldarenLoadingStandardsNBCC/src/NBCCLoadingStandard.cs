@@ -196,7 +196,7 @@ namespace Daldaren.LoadingStandards.NBCC
           // This is written with !(num > 1f) so that a NaN ratio also yields 1.
           return !(num > 1f) ? 1f : num;
         }
-        else if (LoadCaseComponentUtilities.IsWindLoadType(pl.LoadCaseComponent) && this.Properties.ConsiderWindLoading == WindConsiderationOptions.ConsiderAsENV && data.LoadingStandardPart == LoadingStandardParts.Part9)
+        else if (LoadCaseComponentUtilities.IsWindLoadType(pl.LoadCaseComponent) && this.Properties.ConsiderWindLoading == WindConsiderationOptions.OnlyPart4 && data.LoadingStandardPart == LoadingStandardParts.Part9)
           return 0.0f;
       }
       return 1f;

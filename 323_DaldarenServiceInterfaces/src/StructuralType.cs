@@ -16,5 +16,7 @@ namespace Daldaren.ServiceInterfaces
         TrussBlock,
         TrussClosurePrimaryRafter,
         TrussLayout,
+        // Part 209 reads it from the entity a bearing supports.
+        Truss,
     }
 }

@@ -20,6 +20,16 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// The unbalanced snow load cases (the four plan directions, slippery or not).
+        /// </summary>
+        public static bool IsSnowUnbalancedLoadType(LoadCaseComponent loadType)
+        {
+            string name = Enum.GetName(typeof(LormeNix.Loading.LoadCaseComponent), (int)loadType);
+            return name != null && name.IndexOf("Snow", StringComparison.Ordinal) >= 0
+                && name.IndexOf("Unbalanced", StringComparison.Ordinal) >= 0;
+        }
+
+        /// <summary>
         /// The load cases the internal analyzer applies span by span (pattern loading): the live
         /// loads.
         /// </summary>

@@ -52,6 +52,8 @@ namespace Daldaren.Engineering
         Snow,
         Bearing,
         Other,
+        // Loads the job's loading standard makes (part 209 scales them per member).
+        Standard,
     }
 
     /// <summary>
