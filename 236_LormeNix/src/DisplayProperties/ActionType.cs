@@ -35,6 +35,10 @@ namespace LormeNix.DisplayProperties
 		Model = 1 << 4,
 		Edit = 1 << 5,
 		/// <summary>
+		/// Asked for by the model fixture template actions (part 312); no look of its own.
+		/// </summary>
+		View = 1 << 14,
+		/// <summary>
 		/// Indicates that the action should be accessible from a dialog accept button.
 		/// </summary>
 		DialogAccept = 1 << 6,

@@ -12,6 +12,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     [TypeConverter(typeof(AngleConverter))]
     public class Angle : DisplayPropertiesTypeBase<AngleMeasurementUnit>
     {
+        /// <summary>
+        /// An angle with no limits (part 312's model fixture angle).
+        /// </summary>
+        public Angle(float value) :
+            base(value, float.MinValue, float.MaxValue)
+        {
+        }
+
         public Angle(float value, float minValue, float maxValue) :
             base(SnapToBoundedValues(value, minValue, maxValue), minValue, maxValue)
         {

@@ -369,6 +369,7 @@ namespace Daldaren.ServiceInterfaces
         public EntitySegment(ISelectable entity, Enum lineID)
             : this(entity, Types.MaskDetail(lineID, lineID))
         {
+            SelectedEntityDetail = lineID;
         }
     }
 
