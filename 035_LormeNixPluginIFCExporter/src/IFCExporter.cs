@@ -170,6 +170,11 @@ namespace LormeNix.Plugin.IFCExporter
         public virtual bool IsLicensed => (IsTrussExportLicensed || IsWallExportLicensed);
 
         /// <summary>
+        /// The IFC file holds the whole job, so it may be chosen as a "save as" format.
+        /// </summary>
+        public virtual bool IsValidForSaveAs => true;
+
+        /// <summary>
         /// Each default LOD is the highest one licensed. LOD2 is returned even when no level for
         /// that kind is licensed.
         /// </summary>

@@ -23,7 +23,7 @@ namespace LormeNix.FileExporters
   using Daldaren.ServiceManager;
   using Daldaren.ServiceManager.Tract;
   using Daldaren.Shared;
-  using Daldaren.SuiteHelpers.ModelPersistence;
+  using static Daldaren.SuiteHelpers.ModelPersistence;
   using Daldaren.Utilities;
 
   using ModelDataTypes = LormeNix.Common.BusinessEntities.ModelDataTypes;

@@ -324,7 +324,10 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Starts the command in the given view; false when it can't run.
         /// </summary>
-        public abstract bool StartCommand(ViewType viewType);
+        public virtual bool StartCommand(ViewType viewType)
+        {
+            return RouteCommand(viewType);
+        }
 
         /// <summary>
         /// The next step of the command (what it asks or shows).

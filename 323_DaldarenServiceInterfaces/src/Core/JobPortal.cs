@@ -220,6 +220,11 @@ namespace Daldaren.ServiceInterfaces
     public interface IFileExporterEx
     {
         bool IsLicensed { get; }
+
+        /// <summary>
+        /// Whether the exporter's file may be chosen as a "save as" format of the job.
+        /// </summary>
+        bool IsValidForSaveAs { get; }
     }
 
     /// <summary>
