@@ -29,5 +29,6 @@ namespace Daldaren.Security
         MDF,
         MDF_OL,
         Feat_PanelStacking,
+        LCC_ONSCREEN_ALIGN_FLOORS,
     }
 }

@@ -23,6 +23,14 @@ namespace LormeNix.DisplayProperties
             this.dependencyName = dependencyName; 
 		}
 
+        /// <summary>
+        /// The names given as an array, as the trace properties write them (one name each); the
+        /// first name is the one read.
+        /// </summary>
+        public DynamicBrowsableAttribute(string[] dependencyNames) : this(dependencyNames[0])
+        {
+        }
+
         #endregion
 
         #region Properties
