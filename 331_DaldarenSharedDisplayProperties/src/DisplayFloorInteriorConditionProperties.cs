@@ -6,7 +6,7 @@ using System.ComponentModel;
 using LormeNix.ModeledTruss.FramingDesign.DesignCodes;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 
 namespace Daldaren.Shared.DisplayProperties

@@ -6,7 +6,7 @@ using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Serialization;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 using System;
