@@ -36,6 +36,8 @@ using LormeNix.Foundation.IncidentReportClient;
 
 namespace LormeNix.ModelPersistence.Structure
 {
+	using Configuration = LormeNix.Settings.Configuration;
+
 	internal class FileAccess
 	{
 		internal static object ReadSpecificSection(string fileName, ModelDataTypes section, PersistenceProgressCallback progressCallback)

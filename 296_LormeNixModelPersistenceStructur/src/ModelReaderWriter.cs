@@ -13,7 +13,7 @@ namespace LormeNix.ModelPersistence.Structure
     /// <summary>
     /// Represents an object that is capable of reading / writing model from / into different forms.
     /// </summary>
-    public class ModelReaderWriter : IStructureModelReaderWriter, LormeNix.Persistence.Utilities.IModelReaderWriter
+    public partial class ModelReaderWriter : IStructureModelReaderWriter, LormeNix.Persistence.Utilities.IModelReaderWriter
     {
         /// <summary>
         /// The static constructor runs once per AppDomain, before this class is first used. Default

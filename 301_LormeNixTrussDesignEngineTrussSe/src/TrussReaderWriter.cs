@@ -120,6 +120,18 @@ namespace LormeNix.TrussDesignEngine.TrussSerialization
             CleanUpTrussNonSerializedFields((Truss.Truss)trussRequiringCleanup, (Truss.Truss)clonedTruss);
         }
 
+        // The continuous (JSON) form is the design engine's own; this reader-writer keeps the binary
+        // form only, and the job file reads and writes the JSON form through the engine alone.
+        ITrussList LormeNix.TrussDesignEngine.ITrussDesignEngineReaderWriter.ReadCompatibleData(string jsonData, string dataVersion)
+        {
+            throw new NotSupportedException();
+        }
+
+        string LormeNix.TrussDesignEngine.ITrussDesignEngineReaderWriter.WriteCompatibleData(ITrussList trussData, string targetVersion)
+        {
+            throw new NotSupportedException();
+        }
+
         public virtual void Write(ITrussList trussList, Stream stream, IFormatter formatter = null)
         {
             if (formatter == null)

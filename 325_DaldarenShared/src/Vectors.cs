@@ -73,15 +73,15 @@ namespace Daldaren.Shared
     [Serializable]
     public partial class Mesh
     {
-        private readonly List<Vector3DStruct> _vertices = new List<Vector3DStruct>();
+        private readonly List<Daldaren.Geometry.Point3D> _vertices = new List<Daldaren.Geometry.Point3D>();
         private readonly List<Face> _faces = new List<Face>();
 
-        public IList<Vector3DStruct> Vertices
+        public IList<Daldaren.Geometry.Point3D> Vertices
         {
             get { return _vertices; }
         }
 
-        public IList<Face> Faces
+        public List<Face> Faces
         {
             get { return _faces; }
         }
@@ -92,7 +92,7 @@ namespace Daldaren.Shared
         public int AddVertices(IEnumerable<Vector3DStruct> vertices)
         {
             int start = _vertices.Count;
-            _vertices.AddRange(vertices);
+            _vertices.AddRange(System.Linq.Enumerable.Select(vertices, v => (Daldaren.Geometry.Point3D)v));
             return start;
         }
 
@@ -128,9 +128,9 @@ namespace Daldaren.Shared
             /// <summary>
             /// The indices of the face's vertices in the mesh's vertex list, in order.
             /// </summary>
-            public IEnumerable<int> VertexIndices
+            public List<int> VertexIndices
             {
-                get { return System.Linq.Enumerable.Range(Start, Count); }
+                get { return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Range(Start, Count)); }
             }
 
             public Vector3DStruct Normal { get; set; }

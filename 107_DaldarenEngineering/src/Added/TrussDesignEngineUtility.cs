@@ -25,6 +25,16 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// Whether trusses are read and written through the loaded engine's reader-writer: only when
+        /// the engine offers one.
+        /// </summary>
+        public static bool UseTrussDesignEngineReadingAndWriting(out ITrussDesignEngineReaderWriter readerWriter)
+        {
+            readerWriter = Engine as ITrussDesignEngineReaderWriter;
+            return readerWriter != null;
+        }
+
+        /// <summary>
         /// The support reactions of a truss's design; none without a design.
         /// </summary>
         public static IEnumerable<ITrussReaction> GetReactionDesignEngineData(IDesignTruss trussDesign)

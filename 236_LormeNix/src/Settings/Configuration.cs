@@ -100,6 +100,8 @@ namespace LormeNix.Settings
     MDF = (1L << 49),
     MDF_OL = (1L << 50),
     MDx = (1L << 51),
+    // The edition whose job files keep the truss engine's additional data (part 296).
+    Sapphire = (1L << 52),
   }
 
     /// <summary>

@@ -18,6 +18,13 @@ namespace LormeNix.TrussDesignEngine
 		/// clonedTruss is optional and defaults to null.
 		/// </summary>
 		void CleanUpTrussNonSerializedFields(ITruss trussRequiringCleanup, ITruss clonedTruss = null);
+
+		/// <summary>
+		/// The trusses of the engine's continuous (JSON) form, written in the given version.
+		/// </summary>
+		ITrussList ReadCompatibleData(string jsonData, string dataVersion);
+
+		string WriteCompatibleData(ITrussList trussData, string targetVersion);
 	}
 
 	public interface IAdditionalWriteContext

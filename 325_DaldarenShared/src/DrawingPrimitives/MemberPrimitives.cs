@@ -385,11 +385,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             EnableOutlines = true;
         }
 
-        public IList<float> X => _x;
+        public float[] X => _x.ToArray();
 
-        public IList<float> Y => _y;
+        public float[] Y => _y.ToArray();
 
-        public IList<float> Z => _z;
+        public float[] Z => _z.ToArray();
 
         public int Count => _x.Count;
 

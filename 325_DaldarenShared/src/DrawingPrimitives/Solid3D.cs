@@ -59,7 +59,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         public override Primitive CreateCopy()
         {
             Mesh mesh = new Mesh();
-            mesh.AddVertices(_mesh.Vertices);
+            mesh.AddVertices(_mesh.Vertices.Select(v => (Vector3DStruct)v));
             foreach (Mesh.Face face in _mesh.Faces)
                 mesh.AddFaceRange(face.Start, face.Count).Normal = face.Normal;
             Solid3D copy = new Solid3D(Mask, mesh);

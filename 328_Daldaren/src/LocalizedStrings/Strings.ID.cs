@@ -2666,6 +2666,12 @@ namespace Daldaren.LocalizedStrings
 			FMT_ERRORDESCRIPTION,
 			PROGRESS_READING,
 			temp_Reading,
+			STRStructureJobSettings,
+			STRSettingGroupLevel,
+			SettingsGroupDisplayName_Libraries,
+			SchemesGroupName_UngroupedUserSettings,
+			AllSchemesGroup,
+			SchemesGroupName_Settings,
 		}
 	}
 }

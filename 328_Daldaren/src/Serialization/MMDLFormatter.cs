@@ -21,6 +21,16 @@ namespace Daldaren.Serialization
         {
         }
 
+        /// <summary>
+        /// The additional data (an engine's write context, say) goes into the streaming context as
+        /// it is given.
+        /// </summary>
+        public MMDLFormatter(PersistenceProgressCallback progressCallback, object additionalData)
+        {
+            _progressCallback = progressCallback;
+            Context = new StreamingContext(StreamingContextStates.Persistence, additionalData);
+        }
+
         public MMDLFormatter(PersistenceProgressCallback progressCallback, AdditionalContext additionalContext)
         {
             _progressCallback = progressCallback;

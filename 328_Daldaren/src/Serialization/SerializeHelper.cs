@@ -180,7 +180,9 @@ namespace Daldaren.Serialization
                     formatter.SurrogateSelector = null;
                     CurrentPersistType = (oldPersistType);
                 }
-                return objectRead;
+                // An entry written under its root entry (the job file's objects) gives back its root.
+                GraphRootEntry rootEntry = objectRead as GraphRootEntry;
+                return rootEntry != null ? rootEntry.Root : objectRead;
             }
             #endregion // Deserialization Methods
 

@@ -236,7 +236,11 @@ namespace Daldaren.Shared
       [LocDisplayName(ID.Units_Unitset_Imperial5_Output)]
       Imperial5_Output,
       [LocDisplayName(ID.Units_Unitset_Imperial6_Output)]
-      Imperial6_Output
+      Imperial6_Output,
+      // The internal sets under the names the job file's viewer primitives name them (part 296).
+      ImperialInchPoundUnitSet = Imperial_Internal,
+      MetricMillimeterCentimeterUnitSet = Metric2_Internal,
+      MetricMillimeterMeterUnitSet = Metric3_Internal
     };
 
     /// <summary>

@@ -11,7 +11,8 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     {
         SystemSettings,
         OrganizationSetting,
-        UserSetting
+        UserSetting,
+        UserSettingsType = UserSetting
     }
 
     /// <summary>
@@ -39,6 +40,27 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
 
         public static SettingsRegistrar Instance { get; } = new SettingsRegistrar();
 
+        /// <summary>
+        /// A group that holds registered settings under a display name; only its items are listed.
+        /// </summary>
+        public IRegisteredSchemesetGroup RegisterGroup(RegisteredSchemesetGroupBuilder builder, IRegisteredSchemesetGroup parentGroup = null)
+        {
+            if (builder == null)
+                throw new ArgumentNullException(nameof(builder));
+            return new RegisteredSettings(Guid.Empty, RegisteredSchemesetTypes.SystemSettings);
+        }
+
+        /// <summary>
+        /// Registers the builder's settings id under its kind.
+        /// </summary>
+        public void RegisterItem(RegisteredSchemesetBuilder builder, IRegisteredSchemesetGroup group)
+        {
+            if (builder == null)
+                throw new ArgumentNullException(nameof(builder));
+            lock (_groups)
+                _groups.Add(new RegisteredSettings(builder.SettingsId, builder.RegType));
+        }
+
         public IEnumerable<IRegisteredSchemesetGroup> GetRegisteredGroups(RegisteredSchemesetTypes type)
         {
             lock (_groups)
@@ -50,6 +72,19 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         public IEnumerable<Guid> GetRegisteredSettingsIds(RegisteredSchemesetTypes type)
         {
             return GetRegisteredGroups(type).Select(group => group.SettingsId).Distinct().ToList();
+        }
+    
+        private sealed class RegisteredSettings : IRegisteredSchemesetGroup
+        {
+            public RegisteredSettings(Guid settingsId, RegisteredSchemesetTypes regType)
+            {
+                SettingsId = settingsId;
+                RegType = regType;
+            }
+
+            public Guid SettingsId { get; }
+
+            public RegisteredSchemesetTypes RegType { get; }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Daldaren.Shared
     /// The setting types the program stores (the settings classes of its loaded assemblies) and the
     /// storage ID of each.
     /// </summary>
-    public static class RuntimeSettingTypes
+    public static partial class RuntimeSettingTypes
     {
         /// <summary>
         /// The facility settings classes of the loaded assemblies.

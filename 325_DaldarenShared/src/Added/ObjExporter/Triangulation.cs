@@ -23,7 +23,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
     public partial class Solid3D
     {
-        public IList<Vector3DStruct> Vertices
+        public IList<Daldaren.Geometry.Point3D> Vertices
         {
             get { return _mesh.Vertices; }
         }
@@ -47,7 +47,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         public void CalculateFaceTriangles()
         {
             foreach (Mesh.Face face in _mesh.Faces.Where(face => face.IsValid))
-                face.Triangles = Triangulation.Triangulate(face.VertexIndices.Select(index => _mesh.Vertices[index]).ToList());
+                face.Triangles = Triangulation.Triangulate(face.VertexIndices.Select(index => (Vector3DStruct)_mesh.Vertices[index]).ToList());
         }
     }
 

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using Daldaren.Geometry;
+
+// The drawing members the job file's viewer primitives writer (part 296) reads.
+namespace Daldaren.Shared
+{
+    public partial struct Mask
+    {
+        /// <summary>The mask of a primitive that is only worked on, never drawn.</summary>
+        public static readonly Mask Default = Zero;
+    }
+
+    public partial class RuntimeDrawingData
+    {
+        public float LineScale { get; set; } = 1;
+
+        public float LineWeight { get; set; } = 1;
+    }
+}
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    public partial class Solid3D
+    {
+        public Mesh GetMeshData()
+        {
+            return _mesh;
+        }
+
+        /// <summary>The ARGB value of the solid's color.</summary>
+        public int GetColorValue()
+        {
+            return RuntimeDrawingDataManager.GetMaskColor(ColorMask).ToArgb();
+        }
+    }
+
+    public partial class Polygon3D
+    {
+        public Polygon3D(int capacity, Mask mask, Mask colorMask) : this(capacity, mask)
+        {
+            ColorMask = colorMask;
+        }
+
+        /// <summary>Whether the face is filled (its triangles are kept with it).</summary>
+        public bool EnableFill { get; set; }
+
+        public void AddPoint(Point3D point)
+        {
+            AddPoint(point.X, point.Y, point.Z);
+        }
+
+        /// <summary>The ARGB value of the face's color.</summary>
+        public int GetColorValue()
+        {
+            return RuntimeDrawingDataManager.GetMaskColor(ColorMask).ToArgb();
+        }
+    }
+
+    public partial class Circle
+    {
+        public bool Fill
+        {
+            get { return FillMask != Mask.Zero; }
+        }
+    }
+}
