@@ -2753,6 +2753,12 @@ namespace Daldaren.LocalizedStrings
 			str25972,
 			str8772,
 			str8773,
+			STRStructureJobSettings,
+			STRSettingGroupLevel,
+			SettingsGroupDisplayName_Libraries,
+			SchemesGroupName_UngroupedUserSettings,
+			AllSchemesGroup,
+			SchemesGroupName_Settings,
 		}
 	}
 }
