@@ -387,7 +387,7 @@ namespace Daldaren.EntityManager
 
             // Only loads of the requested type count, and gravity-direction loads are left out of
             // the balance.
-            if (distLoad.TypeOfLoad != loadType || distLoad.Direction == LoadDirection.Gravity) // don't worry about gravity direction loads for this kind of balancing
+            if (distLoad.TypeOfLoad != loadType || distLoad.Direction == LoadDirection.Vertical) // don't worry about gravity direction loads for this kind of balancing
             {
                 return 0;
             }
@@ -396,9 +396,9 @@ namespace Daldaren.EntityManager
 
             // For perpendicular loads only the vertical part of the plane direction counts.
             // Example: a plane C of 0.8 and a point load of 10 give 8.
-            if (distLoad.Direction == LoadDirection.Perpendicular)
+            if (distLoad.Direction == LoadDirection.Normal)
             {
-                Vector3D plane = distLoad.PlaneDirection();
+                Vector3D plane = distLoad.PlaneDir;
                 if (plane != null)
                 {
                     multiplyByThis = System.Math.Abs(plane.C);

@@ -3,8 +3,10 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Daldaren.Entity;
 using Daldaren.EntityFloorContainer;
 using Daldaren.EntityPlane;
+using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
@@ -142,7 +144,7 @@ namespace Daldaren.EntityManager
 
             // This is the absolute difference below which no report is shown, 0.35 lbf converted
             // to internal force units.
-            float minAbsoluteMissingForError = UnitsFactory.DefaultInstance.ForceToInternal(0.35f, Units.ForceUnits.PoundForce); // 0.35lb to internal units
+            float minAbsoluteMissingForError = UnitsFactory.DefaultInstance.ForceToInternal(0.35f, Units.ForceUnits.lb); // 0.35lb to internal units
             // Limits sit on either side of 1. For example, an underload setting of 0.05 gives 0.95
             // and an overload setting of 0.1 gives 1.1.
             float lowerRatioLimit = 1f - _jobPortal.Job.EngineeringSetup.StructureCheckSettings.LoadTransferCheckByTestLoadUnderloadLimitRatio;

@@ -20,3 +20,17 @@ namespace Daldaren.EntityPlane
     {
     }
 }
+
+namespace EntityRoofSolid
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Integration.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -75,6 +75,7 @@ namespace Suite.Tests
             public ProblemStatus Status { get; private set; }
             public void SetStatus(ProblemStatus status) => Status = status;
             public IEnumerable<IDistLoad> GetLoads() => Loads.ToList();
+            public IEnumerable<IDistLoad> GetUserLoads(bool includeInactive) => Enumerable.Empty<IDistLoad>();
             public void AddLoad(IDistLoad load) => Loads.Add(load);
             public void ClearLoadsByOriginType(LoadOrigin origin) => Loads.RemoveAll(l => ((DistLoad)l).Origin == origin);
             public IMemberConnectionBase[] GetSupports() => Supports.ToArray();
@@ -110,6 +111,7 @@ namespace Suite.Tests
 
         class WallMember : Member, IMemberProblemWall
         {
+            public bool HasMissingSupport => false;
         }
 
         class Behavior : IAnalysisBehavior
@@ -128,6 +130,7 @@ namespace Suite.Tests
         class Setup : IEngineeringSetup
         {
             public object DesignPreferences => new Preferences();
+            public IStructureCheckSettings StructureCheckSettings => null;
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

@@ -7,7 +7,7 @@ namespace Daldaren.Engineering
     /// <summary>
     /// A load on a member problem.
     /// </summary>
-    public interface IDistLoad
+    public partial interface IDistLoad
     {
     }
 

@@ -11,7 +11,7 @@ using Daldaren.Shared.DisplayProperties.Truss;
 // analysis finds. Written from part 107's calls, with only the members it calls.
 namespace Daldaren.ServiceInterfaces
 {
-    public interface IMemberProblem
+    public partial interface IMemberProblem
     {
         /// <summary>
         /// The entity the problem is made for.
@@ -123,7 +123,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The member problem of a wall.
     /// </summary>
-    public interface IMemberProblemWall : IMemberProblem
+    public partial interface IMemberProblemWall : IMemberProblem
     {
     }
 

@@ -81,7 +81,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A job's engineering setup.
     /// </summary>
-    public interface IEngineeringSetup
+    public partial interface IEngineeringSetup
     {
         /// <summary>
         /// The design preferences (for instance the load smoothing limits).

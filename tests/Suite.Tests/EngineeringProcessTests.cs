@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Daldaren.Engineering;
+using Daldaren.EntityManager;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Part 134 (ManagerEngineeringProcess.dll): the load transfer check by test load.
+    /// </summary>
+    public class EngineeringProcessTests
+    {
+        class BearingLoad : IBearingLoad
+        {
+            public LoadCaseComponent TypeOfLoad { get; set; } = LoadCaseComponent.Loading;
+            public BearingLoadDirection Direction { get; set; }
+            public Vector3D PlaneDir { get; set; }
+            public float PointLoadValue { get; set; }
+        }
+
+        // A bearing or a structural as the job hands them in: the named values, the object's own
+        // members on the proxy itself.
+        sealed class Fake<T> : RealProxy
+        {
+            readonly Dictionary<string, object> values;
+            Fake(Dictionary<string, object> values) : base(typeof(T)) { this.values = values; }
+
+            public static T Of(Dictionary<string, object> values) => (T)new Fake<T>(values).GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var method = (MethodInfo)call.MethodBase;
+                object result = method.Name == "Equals" ? ReferenceEquals(call.Args[0], GetTransparentProxy())
+                    : method.DeclaringType == typeof(object) ? method.Invoke(this, call.Args)
+                    : values[method.Name.Replace("get_", "")];
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        static IBearing Bearing(IStructural supporter, params IBearingLoad[] loads)
+            => Fake<IBearing>.Of(new Dictionary<string, object> { ["SupporterEntity"] = supporter, ["GetBearingLoads"] = loads });
+
+        [Fact]
+        public void The_test_load_out_sums_the_supports_reactions_an_upward_one_by_its_planes_slope()
+        {
+            IStructural wall = Fake<IStructural>.Of(new Dictionary<string, object>());
+            var bearings = new List<IBearing>
+            {
+                Bearing(wall,
+                    new BearingLoad { Direction = BearingLoadDirection.Up, PlaneDir = new Vector3D(0, 0.6f, -0.8f), PointLoadValue = 10 },
+                    new BearingLoad { Direction = BearingLoadDirection.Down, PlaneDir = new Vector3D(0, 0.6f, -0.8f), PointLoadValue = 5 },
+                    new BearingLoad { TypeOfLoad = LoadCaseComponent.Dead, PointLoadValue = 100 }),
+                Bearing(wall, new BearingLoad { TypeOfLoad = LoadCaseComponent.Dead, PointLoadValue = 7 }),
+            };
+            var loadOut = new Dictionary<IEntity, float>();
+
+            float total = LoadCheckByTestLoad.SumReactionsOfType(bearings, LoadCaseComponent.Loading, loadOut);
+
+            Assert.Equal(13f, total, 4);
+            Assert.Equal(13f, loadOut[wall], 4);
+            Assert.Single(loadOut);
+            Assert.Equal(0f, LoadCheckUtilities.GetReactionFromBearingLoad(null, LoadCaseComponent.Loading));
+        }
+
+        [Fact]
+        public void The_ratio_of_load_out_to_in_guards_a_load_in_near_zero()
+        {
+            Assert.Equal(500f, new LoadCheckByTestLoad.LoadTransferDifferenceByTestLoad(LoadCaseComponent.Loading, 0, 0.5f, 0.05f).Ratio(), 3);
+            Assert.Equal(0.97f, new LoadCheckByTestLoad.LoadTransferDifferenceByTestLoad(LoadCaseComponent.Loading, -100, 97, 0.05f).Ratio(), 4);
+        }
+    }
+}
