@@ -6,6 +6,9 @@ using Daldaren.Engineering;
 using Daldaren.EntityManager;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Messages;
+using EngineeringMessage = Daldaren.ServiceInterfaces.Messages.IMessage;
+using IMessage = System.Runtime.Remoting.Messaging.IMessage;
 using Xunit;
 
 namespace Suite.Tests
@@ -43,6 +46,18 @@ namespace Suite.Tests
             }
         }
 
+        class Message : EngineeringMessage
+        {
+            public MessageType Type { get; set; }
+        }
+
+        static IExposesMemberProblem Element(MessageCollection errors, bool missingSupport)
+            => Fake<IExposesMemberProblem>.Of(new Dictionary<string, object>
+            {
+                ["GetMessages"] = errors,
+                ["MemberProblem"] = Fake<IMemberProblemWall>.Of(new Dictionary<string, object> { ["HasMissingSupport"] = missingSupport }),
+            });
+
         static IBearing Bearing(IStructural supporter, params IBearingLoad[] loads)
             => Fake<IBearing>.Of(new Dictionary<string, object> { ["SupporterEntity"] = supporter, ["GetBearingLoads"] = loads });
 
@@ -73,6 +88,18 @@ namespace Suite.Tests
         {
             Assert.Equal(500f, new LoadCheckByTestLoad.LoadTransferDifferenceByTestLoad(LoadCaseComponent.Loading, 0, 0.5f, 0.05f).Ratio(), 3);
             Assert.Equal(0.97f, new LoadCheckByTestLoad.LoadTransferDifferenceByTestLoad(LoadCaseComponent.Loading, -100, 97, 0.05f).Ratio(), 4);
+        }
+
+        // The check stops without a report when an element has a load distribution error.
+        [Fact]
+        public void A_load_distribution_error_or_a_wall_without_support_marks_an_element()
+        {
+            var beyondOutline = new MessageCollection { new Message { Type = InternalMessageType.Create(MessageTypeID.LoadSupportCheckExtendingBeyondOutline) } };
+            var otherError = new MessageCollection { new Message { Type = new MessageType(MessageTypeID.LoadSupportCheckNoDistribution, MessageOrigin.AnalysisAndDesign, Severity.Error) } };
+
+            Assert.True(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(beyondOutline, false)));
+            Assert.True(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(new MessageCollection(), true)));
+            Assert.False(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(otherError, false)));
         }
     }
 }
