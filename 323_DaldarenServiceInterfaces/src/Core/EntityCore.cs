@@ -166,20 +166,23 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// How an entity changed.
+    /// How an entity changed; callers combine and test the kinds as flags.
     /// </summary>
+    [Flags]
     public enum EntityChangeType
     {
-        None,
+        None = 0,
         // The changes part 190's managers report and read.
-        Add,
-        UPDATE,
-        Properties,
-        Geometry,
-        MoveResize,
-        AreaChanged,
-        ChildModified,
-        RemovedSubEntity
+        Add = 1 << 0,
+        UPDATE = 1 << 1,
+        Properties = 1 << 2,
+        Geometry = 1 << 3,
+        MoveResize = 1 << 4,
+        AreaChanged = 1 << 5,
+        ChildModified = 1 << 6,
+        RemovedSubEntity = 1 << 7,
+        // Part 324: a part's consolidated label changed.
+        TrussLabelingChanged = 1 << 8
     }
 
     /// <summary>

@@ -15,7 +15,11 @@ namespace Daldaren.ServiceInterfaces
     {
         Added,
         Changed,
-        Deleted
+        Deleted,
+        // The names part 324's change collection reads.
+        Add = Added,
+        Change = Changed,
+        Delete = Deleted
     }
 
     /// <summary>
