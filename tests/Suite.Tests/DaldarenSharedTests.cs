@@ -71,9 +71,8 @@ namespace Suite.Tests
         [Fact]
         public void WithoutTheServiceManagerThereAreNoServices()
         {
-            // The services come from ServiceManager.dll (part 324), which is not built, so none is there.
-            Assert.False(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServiceManager.dll")));
-
+            // The services come from Daldaren.ServicesFactory in ServiceManager.dll (part 324), which does not
+            // hold it yet, so none is there.
             Assert.Null(ClientHelper.GetServices("localhost", "Services", 8085, false, RemotingConnectionType.Local));
             Assert.Null(ClientHelper.GetServices(new Guid("04C1A6A1-3F3B-4D8B-80C1-4917F83545F5")));
         }
