@@ -18,5 +18,10 @@ namespace Daldaren.ServiceInterfaces
         TrussLayout,
         // Part 209 reads it from the entity a bearing supports.
         Truss,
+        // The floor members part 066 tells apart.
+        Beam,
+        Joist,
+        Rim,
+        BlockingBand,
     }
 }

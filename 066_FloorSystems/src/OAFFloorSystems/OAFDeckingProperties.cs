@@ -1,7 +1,7 @@
 using LormeNix.Foundation.Utilities.Xml.Attributes;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace FloorSystems.OAFFloorSystems
 {

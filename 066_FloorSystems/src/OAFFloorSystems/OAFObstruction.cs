@@ -2,7 +2,7 @@ using LormeNix.Foundation.Utilities.Xml.Attributes;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.FloorSystems;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace FloorSystems.OAFFloorSystems
 {

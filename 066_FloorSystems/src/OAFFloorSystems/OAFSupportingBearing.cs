@@ -3,7 +3,7 @@ using Lormenix.Design;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.FloorSystems;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace FloorSystems.OAFFloorSystems
 {

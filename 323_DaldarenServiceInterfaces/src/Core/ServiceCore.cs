@@ -161,7 +161,7 @@ namespace Daldaren.ServiceInterfaces.FloorSystems
     /// A point of a floor system's finite-element model.
     /// </summary>
     [Serializable]
-    public class FEMPoint
+    public partial class FEMPoint
     {
     }
 }

@@ -20,7 +20,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A floor: the joists and decking laid in one plan outline (parts 066, 134, 329).
     /// </summary>
-    public interface IFloorContainer : IStructural
+    public partial interface IFloorContainer : IStructural, IPlanarLoaded
     {
     }
 }
