@@ -18,6 +18,12 @@ namespace LormeNix.TalmeRa.WebIntegration
         /// The project's files of one attachment type.
         /// </summary>
         List<IFileData> ListFiles(int organizationId, int projectId, BCCAttachmentType attachmentType);
+
+        /// <summary>
+        /// Uploads a file of the job (its job portal) as an attachment of the kind, under the display
+        /// name (parts 020, 066).
+        /// </summary>
+        void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent);
     }
 
     /// <summary>

@@ -25,6 +25,10 @@ namespace Suite.Tests
 
             public List<IFileData> ListFiles(int organizationId, int projectId, BCCAttachmentType attachmentType) =>
                 new List<IFileData> { new Named("Plan.RPT"), new Named("Notes.txt"), new Named(null) };
+
+            public void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent)
+            {
+            }
         }
 
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();

@@ -50,6 +50,7 @@ namespace Suite.Tests
             public float CombinedArea => ConnectionArea;
             public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
             public IBearing ActualConnection => null;
+            public bool SharedAssociatedConnections(IMemberConnection other) => false;
         }
 
         // A member 10 long and 1 deep, lying along x.
@@ -128,6 +129,7 @@ namespace Suite.Tests
         class Setup : IEngineeringSetup
         {
             public object DesignPreferences => new Preferences();
+            public Lormenix.Design.BuildingCodeType BuildingCode => default(Lormenix.Design.BuildingCodeType);
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

@@ -390,6 +390,9 @@ namespace Lormenix.Design
         RoofBeamSloped,
         RoofBeamVertical,
         DimensionalLumber,
+        // The floor members that part 066 prices apart: beams, and glued laminated timber.
+        Beam,
+        GLT,
     }
 
     /// <summary>

@@ -120,5 +120,7 @@ namespace LormeNix.LoadingDefinitions
         WindSuctionCrossingW,
         WindW,
         WindWSuction,
+        // The reducible live load of a bearing, as part 066 exports it.
+        LiveReducible,
     }
 }

@@ -544,7 +544,7 @@ namespace FloorSystems.FloorSystemAssemblers
                 foreach (Guid item in fc.Selector.SelectedSheathings)
                 {
                     // Get Sheathing product, either the main product or an overlay.
-                    IInventoryMaterial inventoryMaterial = SuiteHelpers.Materials.GetInventoryMaterial(item);
+                    IInventoryMaterial inventoryMaterial = Daldaren.SuiteHelpers.Materials.GetInventoryMaterial(item);
                     if (inventoryMaterial != null)
                     {
                         products.Add(GetSheathingProduct(inventoryMaterial, jp));
@@ -850,7 +850,7 @@ namespace FloorSystems.FloorSystemAssemblers
             // The ply count and the one-foot width only size the product instance. Pricing below
             // uses area units.
             int plies = 1; // Arbitrary
-            float width = UnitsFactory.DefaultInstance.DistanceToInternal(1, UnitsLengthUnit.FeetFraction); // Arbitrary.
+            float width = UnitsFactory.DefaultInstance.DistanceToInternal(1, UnitsLengthUnit.FIF); // Arbitrary.
             float estimatedCost = 0f;
 
             IFacilityAccessor facilityAccessor = jp.Job.FacilityAccessor;
@@ -858,7 +858,7 @@ namespace FloorSystems.FloorSystemAssemblers
             Product product = (Product)Product.NewInstance(inventoryMaterial, plies, width);
 
             // Find the cost category holding the sheathing cost edition of the job.
-            Daldaren.Materials.CostCategory.Edition deckingCostCategoryEdition = jp.Job.JobCoster.DisplayCostingProperties.ContainedProperties.GetEdition(Daldaren.Materials.MaterialCategory.Sheathing);
+            Daldaren.Materials.CostCategory.Edition deckingCostCategoryEdition = jp.Job.JobCoster.DisplayCostingProperties.ContainedProperties.GetEdition(Daldaren.Materials.MaterialCategory.SheetMaterial);
             CostCategoryHandle handle = null;
 
             // The organisation's cost category whose date collection holds the job's sheathing
@@ -887,15 +887,15 @@ namespace FloorSystems.FloorSystemAssemblers
 
             var costCat = new Daldaren.Materials.CostCategory(handle);
 
-            IInventoryMaterial inventoryMaterial2 = SuiteHelpers.Materials.GetInventoryMaterial(product.MaterialDetails.ID);
+            IInventoryMaterial inventoryMaterial2 = Daldaren.SuiteHelpers.Materials.GetInventoryMaterial(product.MaterialDetails.ID);
             if (inventoryMaterial2 == null)
             {
                 ((Product.MaterialInfo)product.MaterialDetails).Cost = 0;
             }
             else
             {
-                IProductCosting productCosting = SuiteHelpers.Costing.GetProductCosting(inventoryMaterial2, estimatedCost, facilityAccessor, costCat, LormeNix.Materials.ModelAccess.UnitBaseHandle.AreaSmall);
-                ((Product.MaterialInfo)product.MaterialDetails).Cost = productCosting.CostMethod == CostMethod.Lineal ? productCosting.Price : productCosting.Price * 144;
+                IProductCosting productCosting = Daldaren.SuiteHelpers.Costing.GetProductCosting(inventoryMaterial2, estimatedCost, facilityAccessor, costCat, LormeNix.Materials.ModelAccess.UnitBaseHandle.AreaSmall);
+                ((Product.MaterialInfo)product.MaterialDetails).Cost = productCosting.CostMethod == CostMethod.LinealFoot ? productCosting.Price : productCosting.Price * 144;
             }
 
             return product;
@@ -1302,7 +1302,7 @@ namespace FloorSystems.FloorSystemAssemblers
                 PolygonN expanded = new PolygonN();
                 // The floor outlines are grown by a margin of three tolerance inches. The grown
                 // points fix both the image bounds and the boundary samples.
-                polygon.Inflate(Units.TolInchToInternal * 3.0f, ref expanded); // do a small margin...
+                polygon.Inflate(Units.TolInchToInternal * 3.0f, out expanded); // do a small margin...
 
                 foreach (var point in expanded.Points)
                 {
@@ -1704,7 +1704,7 @@ namespace FloorSystems.FloorSystemAssemblers
                                     // Points inside the bearing contact area, grown by one
                                     // tolerance, are skipped. A failed expansion or a degenerate
                                     // polygon of two or fewer points does not skip them.
-                                    if (!assistReg.Expand(Units.ToleranceDistance, ref assistRegOut) || assistRegOut.NumPoints <= 2 || !assistRegOut.IsPointInside(pt2))
+                                    if (!assistReg.Expand(Units.ToleranceDistance, out assistRegOut) || assistRegOut.NumPoints <= 2 || !assistRegOut.IsPointInside(pt2))
                                     {
                                         // On the cantilever side there is only one bearing, so the
                                         // member end line stands in for the missing one. end1 or
@@ -1741,7 +1741,7 @@ namespace FloorSystems.FloorSystemAssemblers
                                 {
                                     // Cantilever section into the lot? Normalize w/e the cantilever part...
                                     PolygonN assistReg = new PolygonN(downstreamBearing.ContactPlanPolygon), assistRegOut = new PolygonN();
-                                    if (!assistReg.Expand(Units.ToleranceDistance, ref assistRegOut) || assistRegOut.NumPoints <= 2 || !assistRegOut.IsPointInside(pt2))
+                                    if (!assistReg.Expand(Units.ToleranceDistance, out assistRegOut) || assistRegOut.NumPoints <= 2 || !assistRegOut.IsPointInside(pt2))
                                     {
                                         float distSpanTmp = -distToDownstream;
                                         if (end1.Evaluate(pt2) > 0)

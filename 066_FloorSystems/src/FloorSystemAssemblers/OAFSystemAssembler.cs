@@ -46,7 +46,7 @@ namespace FloorSystems.FloorSystemAssemblers
             string localFile = fileName;
             string displayName = string.Empty;
             // Uploads as creative data with an empty display name.
-            ProgramSettings.TalmeRaProperties.BCCIntegrationService.PostToUploader(jobPortal, LormeNix.ModelApp.Interfaces.TalmeRaInterfaces.BCCAttachmentType.CreativeData, localFile, displayName, true);
+            ((LormeNix.TalmeRa.WebIntegration.IBCCIntegrationService)LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.BCCIntegrationService).PostToUploader(jobPortal, LormeNix.ModelApp.Interfaces.TalmeRaInterfaces.BCCAttachmentType.CreativeData, localFile, displayName, true);
         }
         
         public IOAFSystem Assemble(IJobPortalEx jp, IEngineeringEngineHandler engineHandler, IFloorContainer fc, 

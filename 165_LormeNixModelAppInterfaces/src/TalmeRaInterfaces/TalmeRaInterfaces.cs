@@ -44,6 +44,8 @@ namespace LormeNix.ModelApp.Interfaces.TalmeRaInterfaces
         MiveLor,
         Misc,
         Shared,
+        // Part 066 uploads its floor analysis exports as this.
+        CreativeData,
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace LormeNix.DisplayProperties
 {
-    public static class ProgramSettings
+    public static partial class ProgramSettings
     {
         // NOTE TO FUTURE DEVS: This class and the methods that make it up are critical to how the settings save/load/sort logic works.  If you are here, then you have 
         // memorized all the gotchyas and plenty going through your mind right now.  If not, tread carefully!

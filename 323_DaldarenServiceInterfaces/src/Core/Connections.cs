@@ -73,7 +73,7 @@ namespace Daldaren.ServiceInterfaces
     /// A contact between a supported and a supporting structural: where they touch (in world
     /// coordinates) and how.
     /// </summary>
-    public class ConnectionObject : IConnection
+    public partial class ConnectionObject : IConnection
     {
         private readonly Point3D[] worldIntersection;
 

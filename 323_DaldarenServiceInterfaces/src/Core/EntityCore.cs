@@ -179,7 +179,9 @@ namespace Daldaren.ServiceInterfaces
         MoveResize,
         AreaChanged,
         ChildModified,
-        RemovedSubEntity
+        RemovedSubEntity,
+        // Part 066: an item (a heat map, a deflection) was added to the entity.
+        AddItem
     }
 
     /// <summary>

@@ -187,7 +187,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The entity managers of the program.
     /// </summary>
-    public class EntityManagers
+    public partial class EntityManagers
     {
         public EntityManagers(IFrameworkInvoke frameworkInvoke)
         {

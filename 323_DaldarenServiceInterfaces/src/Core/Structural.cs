@@ -24,7 +24,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A straight structural, with its two long sides in plan.
     /// </summary>
-    public interface ILinearStructural : IStructural
+    public partial interface ILinearStructural : IStructural
     {
         LineSeg LeftSide { get; }
 

@@ -29,7 +29,7 @@ namespace Daldaren.Engineering
     /// A connection to a supporting structural: its contact area, the supports it is combined
     /// with, and the bearing it stands for.
     /// </summary>
-    public interface IMemberConnection : IMemberConnectionBase
+    public partial interface IMemberConnection : IMemberConnectionBase
     {
         IStructural Supporter { get; }
 

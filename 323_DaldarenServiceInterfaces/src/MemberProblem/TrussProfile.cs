@@ -59,7 +59,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A connection between a supported and a supporting structural.
     /// </summary>
-    public interface IConnection
+    public partial interface IConnection
     {
         IStructural Supporter { get; }
 
@@ -81,7 +81,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A job's engineering setup.
     /// </summary>
-    public interface IEngineeringSetup
+    public partial interface IEngineeringSetup
     {
         /// <summary>
         /// The design preferences (for instance the load smoothing limits).

@@ -274,7 +274,7 @@ namespace Daldaren.Interfaces
     /// <summary>
     /// Steps a progress bar on as work proceeds.
     /// </summary>
-    public class ProgressBarIncrementor
+    public partial class ProgressBarIncrementor
     {
     }
 }

@@ -12,7 +12,12 @@ namespace Daldaren.Utilities
         {
             Trace,
             Chrono,
-            Debug
+            Debug,
+            // Read by part 066 under these names.
+            TraceFile = Trace,
+            TRACE = Trace,
+            // Part 066's export files.
+            File
         }
 
         /// <summary>

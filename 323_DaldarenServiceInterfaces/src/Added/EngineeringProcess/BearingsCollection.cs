@@ -5,7 +5,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The bearings of a job (parts 066, 134, 283).
     /// </summary>
-    public class BearingsCollection : List<IBearing>
+    public partial class BearingsCollection : List<IBearing>
     {
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Daldaren.Engineering;
 using Daldaren.Geometry;
 
@@ -16,6 +17,11 @@ namespace Daldaren.ServiceInterfaces
         Vector3D PlaneDir { get; }
 
         float PointLoadValue { get; }
+
+        /// <summary>
+        /// The load's values (part 066 exports them).
+        /// </summary>
+        IEnumerable<float> Values();
     }
 
     /// <summary>

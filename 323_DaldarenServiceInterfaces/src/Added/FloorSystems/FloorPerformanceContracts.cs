@@ -5,12 +5,51 @@ using Lormenix.Design;
 
 namespace Daldaren.ServiceInterfaces
 {
-    public interface IEngineeringEngineHandler { }
-    public interface IEngineeringProcessManager { }
-    public interface IFloorPerformanceProperties { }
+    /// <summary>
+    /// Makes the design engines' member payloads from the model's members.
+    /// </summary>
+    public interface IEngineeringEngineHandler
+    {
+        IMemberPayload CreateMemberPayload(IExposesMemberProblemSolid structural);
+    }
+
+    /// <summary>
+    /// The manager of the engineering process (part 134), as the floor performance tools use it.
+    /// </summary>
+    public interface IEngineeringProcessManager : IEntityManager
+    {
+        /// <summary>
+        /// The floor performance settings the report is made from.
+        /// </summary>
+        IFloorPerformanceProperties FloorPerformanceReportingProperties { get; set; }
+
+        /// <summary>
+        /// Whether the engines' debug dumps are on.
+        /// </summary>
+        bool DebugDumpOn();
+    }
+
+    /// <summary>
+    /// The floor performance settings (part 066's DisplayFloorPerformanceProperties).
+    /// </summary>
+    public interface IFloorPerformanceProperties
+    {
+    }
+    /// <summary>
+    /// The openings (PolygonN) of a floor, found from its bearings.
+    /// </summary>
     public delegate ArrayList HoleCalculator(IJobPortalEx jp, IPlanarLoaded floor, BearingsCollection bearings);
+    /// <summary>
+    /// The price of a product in the job.
+    /// </summary>
     public delegate float PriceCalculator(IProduct product, IJobPortalEx jp);
-    public class Interrupter { public bool Interrupted; }
+    /// <summary>
+    /// Lets a long task be stopped: the task checks Interrupted between steps.
+    /// </summary>
+    public class Interrupter
+    {
+        public bool Interrupted { get; set; }
+    }
     public delegate void SelectionTypeEventHandler(ReframeSelection selection, bool keepSelectedEntities);
     public delegate void SystemSelectionEventHandler(IFloorPerformanceProperties properties);
     public delegate void LevelSelectionEventHandler(string levelName);
@@ -20,9 +59,10 @@ namespace Daldaren.ServiceInterfaces
 }
 namespace Daldaren.ServiceInterfaces
 {
-    public partial interface IPlanarLoaded { }
-}
-namespace Daldaren.ServiceInterfaces
-{
-    public interface IMemberProblemSolid : IMemberProblem { }
+    /// <summary>
+    /// An entity that carries plane loads (a floor container).
+    /// </summary>
+    public partial interface IPlanarLoaded
+    {
+    }
 }
