@@ -50,6 +50,7 @@ namespace Suite.Tests
             public float CombinedArea => ConnectionArea;
             public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
             public IBearing ActualConnection => null;
+            public bool SharedAssociatedConnections(IMemberConnection other) => false;
         }
 
         // A member 10 long and 1 deep, lying along x.
@@ -131,6 +132,7 @@ namespace Suite.Tests
         {
             public object DesignPreferences => new Preferences();
             public IStructureCheckSettings StructureCheckSettings => null;
+            public Lormenix.Design.BuildingCodeType BuildingCode => default(Lormenix.Design.BuildingCodeType);
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

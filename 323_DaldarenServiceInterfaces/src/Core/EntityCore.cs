@@ -182,7 +182,9 @@ namespace Daldaren.ServiceInterfaces
         ChildModified = 1 << 6,
         RemovedSubEntity = 1 << 7,
         // Part 324: a part's consolidated label changed.
-        TrussLabelingChanged = 1 << 8
+        TrussLabelingChanged = 1 << 8,
+        // Part 066: an item (a heat map, a deflection) was added to the entity.
+        AddItem = 1 << 9
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A connection between a supported and a supporting structural.
     /// </summary>
-    public interface IConnection
+    public partial interface IConnection
     {
         IStructural Supporter { get; }
 
