@@ -191,8 +191,6 @@ namespace LormeNix.Reporting.ReportEngine.Query { internal static class Imported
 namespace LormeNix.Reporting.UI.AdvancedQuery { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery.QueryPropertyPages { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery.QueryPropertyPages.Controls { internal static class ImportedNamespace { } }
-namespace LormeNix.SortEngine.Logging { internal static class ImportedNamespace { } }
 namespace LormeNix.SortEngine.SortLogic { internal static class ImportedNamespace { } }
-namespace LormeNix.SortEngine.UI { internal static class ImportedNamespace { } }
 namespace LormeNix.SortEngine.UI.Shared { internal static class ImportedNamespace { } }
 namespace Prism.Interactivity.InteractionRequest { internal static class ImportedNamespace { } }
