@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using LormeNix.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;

@@ -8,7 +8,7 @@ using Daldaren.Materials;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using Daldaren.Utilities;
 using System;
 using System.Collections.Generic;
@@ -73,9 +73,9 @@ namespace Daldaren.Shared.DisplayProperties
         private PlyToPlyLaminationProperties _beamPlyToPlyLaminationProperties;
 
         private Guid schemeID = Guid.NewGuid();
-        private NonDesignMaterialSelection cappingPlateMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.BeamOrColumn, RootOrganization.Id);
+        private NonDesignMaterialSelection cappingPlateMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Beam, RootOrganization.Id);
         private EntityMaterialType cappingPlateType = EntityMaterialType.Triangular;
-        private DesignMaterialSelection material2 = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.BeamOrColumn, RootOrganization.Id); 
+        private DesignMaterialSelection material2 = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Beam, RootOrganization.Id); 
         private bool _isStructural = true;
         private BeamMethod _beamMethodType = BeamMethod.PointSelection;
 
@@ -83,7 +83,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// The default height of a capping plate whose height has not been specified.
         /// </summary>
-        public static float DefaultCappingPlateHeight = UnitsFactory.DefaultInstance.DistanceToInternal(35, Units.LengthUnits.Millimeter);
+        public static float DefaultCappingPlateHeight = UnitsFactory.DefaultInstance.DistanceToInternal(35, Units.LengthUnits.MM);
         
         /// <summary>
         /// Version of file format associated with this BeamProperties instance. (See <see cref="SerializedVersion"/> for version descriptions.)
@@ -204,7 +204,7 @@ namespace Daldaren.Shared.DisplayProperties
                 linearTemplate = new LinearSectionTemplateSelection(src.linearTemplate);
 
             if (src.material2 != null)
-                material2 = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.BeamOrColumn, src.material2);
+                material2 = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Beam, src.material2);
 
             if (src.genericMaterial != null)
             {
@@ -216,7 +216,7 @@ namespace Daldaren.Shared.DisplayProperties
                 float actualWidth = selectedInstanceMaterial.ActualWidth;
                 float productWeight = ((IMaterialWeight)(IUserDefinedMaterial)selectedInstanceMaterial).ProductWeight;
                 int selectedMaterialPly = src.genericMaterial.SelectedMaterialPly;
-                genericMaterial = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.BeamOrColumn, actualWidth, actualDepth, productWeight, selectedMaterialPly);
+                genericMaterial = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.Beam, actualWidth, actualDepth, productWeight, selectedMaterialPly);
             }
 
             elevationReferenceStyle = src.elevationReferenceStyle;
@@ -613,7 +613,7 @@ namespace Daldaren.Shared.DisplayProperties
         private float DEF_WEIGHT
         {
             // The default generic weight is 15 lbf/ft converted to internal units.
-            get { return UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(15, Daldaren.Shared.Units.ForcePerUnitLengthUnits.PoundForcePerFoot); }
+            get { return UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(15, Daldaren.Shared.Units.ForcePerUnitLengthUnits.lb_ft); }
         }
 
         public DesignMaterialSelection CoreMaterial
@@ -642,7 +642,7 @@ namespace Daldaren.Shared.DisplayProperties
                     // a default generic section (DEF_WIDTH by DEF_DEPTH, DEF_WEIGHT, 1 ply). That
                     // means a read can change state.
                     if (!EnsureMaterialGeneric(genericMaterial))
-                        genericMaterial = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.BeamOrColumn, DEF_WIDTH, DEF_DEPTH, DEF_WEIGHT, 1);
+                        genericMaterial = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.Beam, DEF_WIDTH, DEF_DEPTH, DEF_WEIGHT, 1);
                     return genericMaterial;
                 }
                 return material2;
@@ -809,7 +809,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Builds a new selection with the new ply count and assigns it through Material.
                 // If that value does not match the current kind, the setter rejects it and the ply
                 // change is lost.
-                Material = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.BeamOrColumn, Material, value);
+                Material = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Beam, Material, value);
             }
         }
 
@@ -1002,7 +1002,7 @@ namespace Daldaren.Shared.DisplayProperties
             link = true;
             serviceLevel = Lormenix.Design.ServiceLevel.Unlimited;
             usageCategory = AreaUsageCategory.Normal;
-            appliedCeiling = AppliedCeilings.None;
+            appliedCeiling = AppliedCeilings.NoCeiling;
             _labelTemplate = LabelTemplate.Automatic;
             materialType = BeamBuildType.Material;
 
@@ -1033,7 +1033,7 @@ namespace Daldaren.Shared.DisplayProperties
             BeamPlyToPlyLaminationProperties = new PlyToPlyLaminationProperties();
 
             _boisePlyToPlyMaterialListId = null;
-            preferredFastener = Lormenix.Design.PreferredFastener.MachineDefault;
+            preferredFastener = Lormenix.Design.PreferredFastener.Default;
 
         }
 
@@ -1219,9 +1219,9 @@ namespace Daldaren.Shared.DisplayProperties
             // Interning swaps each loaded selection for the shared instance held by
             // DesignMaterialSelection / NonDesignMaterialSelection. It runs before the fixups, so
             // Plies below builds from the interned material.
-            material2 = DesignMaterialSelection.Intern(MaterialApplicationCategory.BeamOrColumn, material2);
-            genericMaterial = DesignMaterialSelection.Intern(MaterialApplicationCategory.BeamOrColumn, genericMaterial);
-            cappingPlateMaterial = NonDesignMaterialSelection.Intern(MaterialApplicationCategory.BeamOrColumn, cappingPlateMaterial);
+            material2 = DesignMaterialSelection.Intern(MaterialApplicationCategory.Beam, material2);
+            genericMaterial = DesignMaterialSelection.Intern(MaterialApplicationCategory.Beam, genericMaterial);
+            cappingPlateMaterial = NonDesignMaterialSelection.Intern(MaterialApplicationCategory.Beam, cappingPlateMaterial);
 
             // fixup_only_info is set only by the deserialization constructor, so the upgrade steps
             // below run only on a freshly loaded instance. It is cleared at the end so a second

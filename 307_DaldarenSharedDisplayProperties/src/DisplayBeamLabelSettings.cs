@@ -74,7 +74,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public override bool LocationLeftRight
 		{
 			// Any position other than Center counts as left/right placement.
-			get { return BeamLabelSettings.LabelLocationAlongMember != Positions.Center; }
+			get { return BeamLabelSettings.LabelLocationAlongMember != LabelLocationAlongMember.Center; }
 		}
 
 		[Browsable(false)]

@@ -119,7 +119,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public bool IsGenericOrCustomBeam => ContainedProperties.IsGenericOrCustomBeam;
 
 		[Browsable(false)]
-		public bool IsDordatixBeam => ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.DordatixID;
+		public bool IsDordatixBeam => ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.BoiseID;
 
 		[Browsable(false)]
 		public bool IsPlyBrowsable {
@@ -258,7 +258,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public bool ShowCappingHeight {
 			get {
 				if (!ConvertToBeam && ContainedProperties.CreateCappingPlate) {
-					return ContainedProperties.CappingPlateType == Daldaren.Materials.EntityMaterialType.GenericMaterial;
+					return ContainedProperties.CappingPlateType == Daldaren.Materials.EntityMaterialType.Generic;
 				}
 
 				return false;
@@ -295,7 +295,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get {
 				// The "offset includes capping plate" choice appears only for the Asia Pacific
 				// configuration, with a capping plate and custom vertical position.
-				if (!ConvertToBeam && ContainedProperties.CreateCappingPlate && ContainedProperties.BeamType == Daldaren.Shared.DisplayProperties.ObjectJustification.VerticalPosition.Custom) {
+				if (!ConvertToBeam && ContainedProperties.CreateCappingPlate && ContainedProperties.BeamType == Daldaren.Shared.DisplayProperties.ObjectJustification.MedialPosition.Custom) {
 					return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
 				}
 
@@ -673,12 +673,12 @@ namespace Daldaren.Shared.DisplayProperties
 						bool flag = false;
 						Daldaren.ServiceInterfaces.ILinearSectionLibraryCollection lib = LibrarySettingsAccessor.GetLibrarySetting(typeof(Daldaren.ServiceInterfaces.IDisplayLinearSectionLibraryCollection)) as Daldaren.ServiceInterfaces.ILinearSectionLibraryCollection;
 						if (lib != null) {
-							Daldaren.ServiceInterfaces.ILinearSectionCategoryCollection library = lib.GetLibrary(Daldaren.Materials.MaterialApplicationCategory.Joist);
+							Daldaren.ServiceInterfaces.ILinearSectionCategoryCollection library = lib.GetLibrary(Daldaren.Materials.MaterialApplicationCategory.FloorMembers_Joist);
 							if (library != null) {
 								foreach (Daldaren.ServiceInterfaces.ILinearSectionTemplateCollection item2 in library) {
 									foreach (Daldaren.ServiceInterfaces.ILinearSectionTemplateProperties item3 in item2) {
 										if (item3.Template != null) {
-											containedProperties.LinearTemplate = new Daldaren.ServiceInterfaces.LinearSectionTemplateSelection(item3, item2.CollectionName, Daldaren.Materials.MaterialApplicationCategory.Joist);
+											containedProperties.LinearTemplate = new Daldaren.ServiceInterfaces.LinearSectionTemplateSelection(item3, item2.CollectionName, Daldaren.Materials.MaterialApplicationCategory.FloorMembers_Joist);
 											AddCustomBeamMaterialProperties();
 											flag = true;
 											// The inner break only leaves the template loop; the
@@ -838,7 +838,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// new depth, while keeping width, product weight and ply from the current
 				// selection. The setter does nothing for other material types.
 				if (IsGenericMaterial) {
-					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.Joist, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualWidth, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.IUserDefinedMaterial)((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial).ProductWeight, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
+					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.FloorMembers_Joist, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualWidth, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.IUserDefinedMaterial)((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial).ProductWeight, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
 				}
 			}
 		}
@@ -866,7 +866,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// This works like Depth: the generic instance is rebuilt with the new width,
 				// keeping depth, weight and ply.
 				if (IsGenericMaterial) {
-					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.Joist, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualDepth, ((Daldaren.Materials.IUserDefinedMaterial)((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial).ProductWeight, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
+					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.FloorMembers_Joist, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualDepth, ((Daldaren.Materials.IUserDefinedMaterial)((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial).ProductWeight, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
 				}
 			}
 		}
@@ -923,7 +923,7 @@ namespace Daldaren.Shared.DisplayProperties
 					if (userDefinedMaterial != null) {
 						// Weight applies to generic user-defined material only, within 0 to 3000
 						// psf-per-unit converted to internal units. Other material shows zero.
-						return new ForcePerUnitLength(userDefinedMaterial.ProductWeight, 0f, UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(3000f, Daldaren.Shared.Units.ForcePerUnitLengthUnits.PsfPerUnit));
+						return new ForcePerUnitLength(userDefinedMaterial.ProductWeight, 0f, UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(3000f, Daldaren.Shared.Units.ForcePerUnitLengthUnits.lb_ft));
 					}
 				}
 
@@ -933,7 +933,7 @@ namespace Daldaren.Shared.DisplayProperties
 				if (IsGenericMaterial) {
 					// The new weight is applied by rebuilding the generic instance, keeping its
 					// width, depth and ply.
-					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.Joist, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualWidth, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualDepth, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
+					ContainedProperties.Material = Daldaren.Materials.DesignMaterialSelection.NewGenericInstance(Daldaren.Materials.MaterialApplicationCategory.FloorMembers_Joist, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualWidth, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedInstanceMaterial.ActualDepth, ((LormeNix.DisplayProperties.DisplayPropertiesTypeBase)value).Value, ((Daldaren.Materials.MaterialSelectionBase)ContainedProperties.Material).SelectedMaterialPly);
 				}
 			}
 		}
@@ -982,8 +982,8 @@ namespace Daldaren.Shared.DisplayProperties
 				return refSidesJustification;
 			}
 			set {
-				ContainedProperties.BeamEdgeJustification = ((Daldaren.Shared.DisplayProperties.ObjectJustification.Justification)value).horizontalJustification.Position;
-				ContainedProperties.BeamType = ((Daldaren.Shared.DisplayProperties.ObjectJustification.Justification)value).verticalJustification.Position;
+				ContainedProperties.BeamEdgeJustification = (Daldaren.Shared.DisplayProperties.ObjectJustification.LateralPosition)((Daldaren.Shared.DisplayProperties.ObjectJustification.Justification)value).horizontalJustification.Position;
+				ContainedProperties.BeamType = (Daldaren.Shared.DisplayProperties.ObjectJustification.MedialPosition)((Daldaren.Shared.DisplayProperties.ObjectJustification.Justification)value).verticalJustification.Position;
 			}
 		}
 
@@ -1093,7 +1093,7 @@ namespace Daldaren.Shared.DisplayProperties
 				ContainedProperties.CappingPlateType = (Daldaren.Materials.EntityMaterialType)((LormeNix.DisplayProperties.StringPicker)value).CurrentData;
 				// A generic capping plate always gets top-chord justification. The justification
 				// field is hidden for generic plates, so it could not be corrected on the sheet.
-				if (ContainedProperties.CappingPlateType == Daldaren.Materials.EntityMaterialType.GenericMaterial && ContainedProperties.CappingPlateJustification != TrussEdgeDefinition.TopChord) {
+				if (ContainedProperties.CappingPlateType == Daldaren.Materials.EntityMaterialType.Generic && ContainedProperties.CappingPlateJustification != TrussEdgeDefinition.TopChord) {
 					ContainedProperties.CappingPlateJustification = TrussEdgeDefinition.TopChord;
 				}
 			}
@@ -1198,7 +1198,7 @@ namespace Daldaren.Shared.DisplayProperties
 		private bool FastenerIsAll => (int)ContainedProperties.PreferredFastener == FastenerTypeAllValue;
 
 		[Browsable(false)]
-		public bool IsDordatixMaterial => ((Daldaren.Materials.MaterialSelectionBase)containedProperties.Material).SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.DordatixID;
+		public bool IsDordatixMaterial => ((Daldaren.Materials.MaterialSelectionBase)containedProperties.Material).SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.BoiseID;
 
 		[Browsable(false)]
 		public bool DisplayMultiPlyConnectionDesignSection {
@@ -1242,16 +1242,16 @@ namespace Daldaren.Shared.DisplayProperties
 
 				// Index 0 is the placeholder row with null data. A stored list ID that no longer
 				// appears among the consider lists also falls back to index 0.
-				stringPicker.CurrentIndex = ((!ContainedProperties.DordatixPlyToPlyMaterialListId.HasValue) ? 0 : FindPickerIndexByData(stringPicker, ContainedProperties.DordatixPlyToPlyMaterialListId.Value));
+				stringPicker.CurrentIndex = ((!ContainedProperties.BoisePlyToPlyMaterialListId.HasValue) ? 0 : FindPickerIndexByData(stringPicker, ContainedProperties.BoisePlyToPlyMaterialListId.Value));
 				return stringPicker;
 			}
 			set {
 				Guid data;
 				if (TryGetPickerData<Guid>(value, out data)) {
-					ContainedProperties.DordatixPlyToPlyMaterialListId = data;
+					ContainedProperties.BoisePlyToPlyMaterialListId = data;
 				}
 				else {
-					ContainedProperties.DordatixPlyToPlyMaterialListId = null;
+					ContainedProperties.BoisePlyToPlyMaterialListId = null;
 				}
 			}
 		}
@@ -1343,7 +1343,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public string ConcentratedLoads => "Not Yet Implemented";
 
 		private ConsiderList[] GetDordatixConnectorMaterialLists() {
-			return DataMap.GetConsiderLists(FacilityAccessor).GetConsiderLists(Daldaren.Materials.MaterialApplicationCategory.PlyToPlyConnector);
+			return DataMap.GetConsiderLists(FacilityAccessor).GetConsiderLists(Daldaren.Materials.MaterialApplicationCategory.Fasteners);
 		}
 
 		private static string GetEnumDisplayName(Enum value) {

@@ -25,7 +25,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// Left and right positions apply only when the label is not centered along the
 				// member. This reads the contained settings, so it needs ContainedProps to be a
 				// CappingPlateLabelSettings.
-				return CappingPlateLabelSettings.LabelLocationAlongMember != Shared.LabelLocationAlongMemberOption.Centered;
+				return CappingPlateLabelSettings.LabelLocationAlongMember != LabelLocationAlongMember.Center;
 			}
 		}
 

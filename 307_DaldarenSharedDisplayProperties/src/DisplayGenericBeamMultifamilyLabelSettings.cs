@@ -46,7 +46,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Groups these settings with the hold-down labels rather than with the other beam
 			// labels.
-			get { return LabelSettingCategory.HoldDown; }
+			get { return LabelSettingCategory.Entity; }
 		}
 
 		#endregion

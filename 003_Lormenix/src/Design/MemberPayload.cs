@@ -519,6 +519,8 @@ namespace Lormenix.Design
         // Read by the roof solid properties (part 065): none given, and the BCSI guide's level.
         None,
         BCSI,
+        // Read by the beam properties (part 307): no limit of use.
+        Unlimited,
     }
 
     /// <summary>

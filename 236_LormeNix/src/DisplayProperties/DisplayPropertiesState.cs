@@ -22,7 +22,11 @@ namespace LormeNix.DisplayProperties
 		Disabled,
 		EnabledSelected,
 		// New properties edited before they were first saved (part 314 gives them a new scheme id).
-		New_Edited
+		New_Edited,
+		// The states a beam's grid refreshes its schemes on (part 307): all, and the scheme's
+		// contents.
+		All,
+		SchemeContents
 
 	}
 }

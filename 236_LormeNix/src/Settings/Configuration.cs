@@ -100,6 +100,11 @@ namespace LormeNix.Settings
     MDF = (1L << 49),
     MDF_OL = (1L << 50),
     MDx = (1L << 51),
+    // The editions and regions the beam properties (part 307) ask for.
+    Optimize = (1L << 52),
+    JoistManager = (1L << 53),
+    Floor_Stair = (1L << 54),
+    Brazil = (1L << 55),
   }
 
     /// <summary>

@@ -127,13 +127,6 @@ namespace Daldaren.ServiceInterfaces.Truss
     }
 
     /// <summary>
-    /// A cassette (a prebuilt group of floor trusses).
-    /// </summary>
-    public interface ICassette
-    {
-    }
-
-    /// <summary>
     /// A bearing as truss typing reads it.
     /// </summary>
     public interface ITrussTypingBearing

@@ -31,7 +31,9 @@ namespace Daldaren.Shared.DisplayProperties
         // Read by the concrete label settings (part 309).
         Default,
         // The holdown labels' category (part 310).
-        Entity
+        Entity,
+        // The multi-family beam labels' category (part 307).
+        MultiFamilyBeamLabels
     }
 
     /// <summary>

@@ -179,7 +179,10 @@ namespace Daldaren.Shared.DisplayProperties
             // and the advanced setting.
             Materials,
             DesignSetting,
-            AdvancedSetting
+            AdvancedSetting,
+            // The beam's grids (part 307): a joist's material, a material with its species.
+            Joist,
+            MaterialWithSpecies
         }
 
         public DisplayDesignMaterialSelection(DesignMaterialSelection selection, IDesignStatusResults results,

@@ -12,6 +12,9 @@ namespace Daldaren.Materials
 		Generic,
 		// The property groups of a member's material that the roof fascia shows (part 065).
 		GenericStructuralProperties,
-		AdvancedMaterialProperties
+		AdvancedMaterialProperties,
+		// The capping plate shapes of a beam (part 307).
+		Triangular,
+		Rectangular
 	}
 }

@@ -52,6 +52,14 @@ namespace Daldaren.Materials
             return Intern(new NonDesignMaterialSelection(new NonDesignSelection(category, facilityId)));
         }
 
+        /// <summary>
+        /// The selection as it is (a beam's capping plate takes the one the grid shows).
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection)
+        {
+            return NewInstance(selection, selection.SelectedMaterialIsFlat);
+        }
+
         public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, bool isFlat)
         {
             return NewInstance(selection, selection.SelectedInventoryConsiderList, selection.SelectedInventoryMaterial, isFlat);
@@ -69,6 +77,18 @@ namespace Daldaren.Materials
         {
             if (src == null) return null;
             return pooledReferences.Intern(src);
+        }
+
+        /// <summary>
+        /// The pooled instance of a selection of the category; a selection of another category
+        /// gives way to the category's default at the same facility.
+        /// </summary>
+        public static NonDesignMaterialSelection Intern(MaterialApplicationCategory category, NonDesignMaterialSelection src)
+        {
+            if (src == null) return null;
+            if (src.ApplicationCategory != category)
+                return NewInstance(category, src.SelectedInventoryConsiderList.FacilityId);
+            return Intern(src);
         }
 
         /// <summary>

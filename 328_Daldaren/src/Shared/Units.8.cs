@@ -258,6 +258,8 @@ namespace Daldaren.Shared
       IF,
       // Ten-thousandths of an inch (part 316's dummy panel depth).
       TenThousanthInch,
+      // Typographic points, 72 to the inch (part 307's label font size).
+      Points,
       // Read by part 107 under these names.
       inch = Inches,
       foot = Feet,

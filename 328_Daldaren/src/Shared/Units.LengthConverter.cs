@@ -32,6 +32,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches];
                     case LengthUnits.TenThousanthInch:
                         return LengthConversions[(int)LengthUnits.Inches] * 10000f;
+                    case LengthUnits.Points:
+                        return LengthConversions[(int)LengthUnits.Inches] * 72f;
                     default:
                         return LengthConversions[index];
                 }

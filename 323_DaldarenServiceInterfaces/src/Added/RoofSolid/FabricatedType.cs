@@ -7,6 +7,8 @@ namespace Daldaren.ServiceInterfaces
 	public enum FabricatedType
 	{
 		Unfabricated,
-		Notched
+		Notched,
+		// A beam's default (part 307): made in bulk.
+		Bulk
 	}
 }

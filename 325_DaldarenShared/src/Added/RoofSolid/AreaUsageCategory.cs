@@ -6,7 +6,9 @@ namespace Daldaren.Shared.DisplayProperties
 	/// </summary>
 	public enum AreaUsageCategory
 	{
-		None
+		None,
+		// A beam's default (part 307).
+		Normal
 	}
 
 	/// <summary>

@@ -19,6 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
         public DisplaySetForDesignProperties(DisplaySetForDesignProperties source)
         {
             RecursivelySetFacilityAccessor(source.FacilityAccessor);
+            ContainedProps = source.ContainedProps;
         }
     }
 

@@ -259,6 +259,12 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public uint DisplayNameIndent { get; set; }
 
+        /// <summary>
+        /// Whether the member is of the maker whose ply-to-ply material lists it offers (part 307).
+        /// </summary>
+        [Browsable(false)]
+        public bool IsDordatixMember { get; set; }
+
         private static bool Ask(DynamicBrowsableHandler handler)
         {
             return handler == null || handler();

@@ -13,7 +13,9 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         FrontTopLeft = 1,
         FrontTopRight = 2,
         FrontBottomLeft = 4,
-        FrontBottomRight = 8
+        FrontBottomRight = 8,
+        // Every location (part 307's beam).
+        All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight
     }
 
     /// <summary>
@@ -23,7 +25,10 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     {
         Left = 1,
         Right = 2,
-        OVER
+        OVER,
+        // A beam's section (part 307): centered, or placed by the user.
+        Center,
+        Custom
     }
 
     /// <summary>
@@ -32,7 +37,11 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     public enum MedialPosition
     {
         InFaceUp = 1,
-        OutFaceUp = 2
+        OutFaceUp = 2,
+        // A beam's edge (part 307): top, bottom (flush), or placed by the user.
+        Top,
+        Bottom,
+        Custom
     }
 
     /// <summary>
@@ -110,36 +119,29 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
     /// the given resource namespace) where the user picks them.
     /// </summary>
     [Serializable]
-    public class RefSidesJustification
+    public class RefSidesJustification : Justification
     {
-        public LateralJustification horizontalJustification = new LateralJustification();
-        public MedialJustification verticalJustification = new MedialJustification();
+        public new LateralJustification horizontalJustification = new LateralJustification();
+        public new MedialJustification verticalJustification = new MedialJustification();
 
         public RefSidesJustification(Locations location, Point[] outline, string imageName, string imageNamespace,
-            bool horizontalEditable, bool verticalEditable, bool showImage)
+            bool addXButton, bool addCOMButton, bool addCOMLineButton)
+            : base(location, outline, imageName, imageNamespace, true)
         {
-            Location = location;
-            Outline = outline;
-            ImageName = imageName;
-            ImageNamespace = imageNamespace;
-            HorizontalEditable = horizontalEditable;
-            VerticalEditable = verticalEditable;
-            ShowImage = showImage;
+            AddXButton = addXButton;
+            AddCOMButton = addCOMButton;
+            AddCOMLineButton = addCOMLineButton;
         }
 
-        public Locations Location { get; }
+        /// <summary>
+        /// The picture's extra choices (part 307 names them): centered (X), at the centre of mass,
+        /// and on the centre-of-mass line.
+        /// </summary>
+        public bool AddXButton { get; }
 
-        public Point[] Outline { get; }
+        public bool AddCOMButton { get; }
 
-        public string ImageName { get; }
-
-        public string ImageNamespace { get; }
-
-        public bool HorizontalEditable { get; }
-
-        public bool VerticalEditable { get; }
-
-        public bool ShowImage { get; }
+        public bool AddCOMLineButton { get; }
 
         public override string ToString()
         {
