@@ -13,7 +13,7 @@ namespace Daldaren.Shared.DisplayProperties
     using Daldaren.ServiceInterfaces;
     using Daldaren.ServiceInterfaces.Alerts;
     using Daldaren.ServiceManager;
-    using Daldaren.Shared.CommandStep;
+    using static Daldaren.Shared.CommandStep;
     using Daldaren.Shared.DisplayProperties;
     using Daldaren.Shared.SchemesTemplates;
     using Daldaren.Utilities;
@@ -829,7 +829,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AP);
+                return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
             }
         }
 
@@ -1623,7 +1623,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [
-            DynamicBrowsableConfig(LormeNix.Settings.Configuration.AP),
+            DynamicBrowsableConfig(LormeNix.Settings.Configuration.AsiaPacific),
             DynamicBrowsable("BrowsableProvidesSupport"),
             SortHint(10),
             CategorySortHint(Strings.ID.ptSTRUCTUALROOFCAT, CATEGORY_AUTOASSOCIATE),
@@ -1644,7 +1644,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [
-            DynamicBrowsableConfig(LormeNix.Settings.Configuration.AP),
+            DynamicBrowsableConfig(LormeNix.Settings.Configuration.AsiaPacific),
             DynamicBrowsable("BrowsableIsSupportsAtCenters"),
             SortHint(11),
             CategorySortHint(Strings.ID.ptSTRUCTUALROOFCAT, CATEGORY_AUTOASSOCIATE),

@@ -5,7 +5,8 @@ using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Security;
-using Daldaren.Shared.Units;
+using Daldaren.SecureLicense;
+using static Daldaren.Shared.Units;
 
 
 namespace Daldaren.Shared.DisplayProperties

@@ -1,11 +1,12 @@
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System;
 using System.ComponentModel;
 using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Security;
-using Daldaren.SuiteHelpers.Facilities;
+using Daldaren.SecureLicense;
+using static Daldaren.SuiteHelpers.Facilities;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -17,6 +17,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.LocalizedStrings;
 using DefaultConstants = Daldaren.Shared.DefaultConstants;
 using LormeNix.Infrastructure.Resources.Strings;
+using Strings = Daldaren.LocalizedStrings.Strings;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -1252,13 +1253,13 @@ namespace Daldaren.Shared.DisplayProperties
     [DynamicCategorySortHint("CategoryName", "CategoryHint"), SortHint((UInt16)9)]
     [DynamicDisplayName("DisplayRoofTrussTopChordDeadLoadName"), DynamicDescription("DisplayRoofTrussTopChordDeadLoadDescr")]
     [DynamicBrowsable("BrowsableDisplayRoofOrGableSupportedMaterialLoad"), DynamicReadOnly("ReadOnlyMaterialLoad")]
-    public UnitDisplayTypes.AreaLoad DisplayRoofTrussTopChordDeadLoad
+    public LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad DisplayRoofTrussTopChordDeadLoad
     {
       get
       {
        // The upper limit is float.MaxValue, so the load is unbounded above and limited only to
        // being non-negative.
-       return new UnitDisplayTypes.AreaLoad(roofMaterialProps.RoofSupportedMaterial.LoadValue, 
+       return new LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad(roofMaterialProps.RoofSupportedMaterial.LoadValue, 
            0f, float.MaxValue);
       }
 
@@ -1277,11 +1278,11 @@ namespace Daldaren.Shared.DisplayProperties
     [DynamicCategorySortHint("CategoryName", "CategoryHint"), SortHint((UInt16)9)]
     [DynamicDisplayName("DisplayRoofTrussBottomChordDeadLoadName"), DynamicDescription("DisplayRoofTrussBottomChordDeadLoadDescr")]
     [DynamicBrowsable("BrowsableDisplayCeilingSupportedMaterialLoad"), DynamicReadOnly("ReadOnlyMaterialLoad")]
-    public UnitDisplayTypes.AreaLoad DisplayRoofTrussBottomChordDeadLoad
+    public LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad DisplayRoofTrussBottomChordDeadLoad
     {
       get
       {
-        return new UnitDisplayTypes.AreaLoad(roofMaterialProps.CeilingSupportedMaterial.LoadValue, 
+        return new LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad(roofMaterialProps.CeilingSupportedMaterial.LoadValue, 
           0f, float.MaxValue);
       }
 
@@ -1721,11 +1722,11 @@ namespace Daldaren.Shared.DisplayProperties
     [DynamicBrowsable("BrowsableDisplayRoofOverhangMaterial")]
     [ReadOnly(true)]
     [DynamicCategorySortHint("CategoryName", "CategoryHint"), SortHint((UInt16)82)]
-    public UnitDisplayTypes.AreaLoad DisplayRoofOverhangMaterialDeadLoad
+    public LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad DisplayRoofOverhangMaterialDeadLoad
     {
       get
       {
-        return new UnitDisplayTypes.AreaLoad(roofMaterialProps.RoofOverhangSupportedMaterial.LoadValue, 
+        return new LormeNix.DisplayProperties.UnitDisplayTypes.AreaLoad(roofMaterialProps.RoofOverhangSupportedMaterial.LoadValue, 
           0f, float.MaxValue);
       }
     }

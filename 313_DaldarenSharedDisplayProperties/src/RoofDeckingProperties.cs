@@ -1,12 +1,12 @@
 using System;
 using System.Runtime.Serialization;
 using LormeNix.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Interfaces;
 using Daldaren.Materials;
 using Daldaren.Serialization;
 using Daldaren.Settings;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -29,5 +29,8 @@ namespace Daldaren.Security
         MDF,
         MDF_OL,
         Feat_PanelStacking,
+        // The plane properties' locks (part 313): locked properties, the structural fascia program.
+        PropertiesLock,
+        FasciaStructuralProgram,
     }
 }

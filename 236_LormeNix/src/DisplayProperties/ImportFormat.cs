@@ -21,6 +21,9 @@ namespace LormeNix.DisplayProperties
 		///<summary>
 		/// HiDef
 		///</summary>
-		HiDef = 1 << 2
+		HiDef = 1 << 2,
+
+		// The integration's CRD import, which the plane's truss mod rows stay out of (part 313).
+		IntegrationCRD = 1 << 3
 	}
 }
