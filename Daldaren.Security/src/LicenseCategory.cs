@@ -30,5 +30,8 @@ namespace Daldaren.Security
         MDF_OL,
         Feat_PanelStacking,
         LCC_ONSCREEN_ALIGN_FLOORS,
+        // The plane properties' locks (part 313): locked properties, the structural fascia program.
+        PropertiesLock,
+        FasciaStructuralProgram,
     }
 }
