@@ -218,7 +218,7 @@ namespace Daldaren.Utilities.RoofFascia
 			{
 				// Only the first parallel, overlapping line that accepts a fascia is returned.
 				// Later matches are ignored.
-				if (geometricLine.Segment.IsParallelTo(fasciaSeg) && geometricLine.Segment.Overlap(fasciaSeg, ref overlapSeg))
+				if (geometricLine.Segment.IsParallelTo(fasciaSeg) && geometricLine.Segment.Overlap(fasciaSeg, out overlapSeg))
 				{
 					bool atShiftClick = plane.Properties.FasciaAtShiftClick;
 

@@ -78,7 +78,7 @@ namespace Daldaren.Utilities.RoofSolid
 
 		ChordTypes ILoadSupport.ApplicationLocation
 		{
-			get { return ChordTypes.TC; }
+			get { return ChordTypes.top; }
 		}
 
 		bool ILoadSupport.SupportsLoadOrientation(LoadOrientations loadOrientation)
