@@ -319,7 +319,7 @@ namespace Daldaren.EntityManager
         //Adjusts the ends of an existing fascia and whatever is in the structuralsToCheck so that their ends line up
         private static void AdjustFasciaEnds(IRoofFascia roofFascia, 
                                              List<IRoofFascia> otherRoofFasciaEntities, 
-                                             IConnMngrEntity connManager,
+                                             IConnectionManager connManager,
                                              DisplayRoofFasciaEndCutProperties dispRoofFasciaCutProps)
         {
             // With no other fascias there is nothing to line up, and no connection manager calls

@@ -7,5 +7,7 @@ namespace Daldaren.Shared.DisplayProperties
 	{
 		Plumb,
 		Square,
+		// Part 024 converts it to the accessory container's direction.
+		Inwards,
 	}
 }

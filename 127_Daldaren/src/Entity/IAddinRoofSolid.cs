@@ -2,6 +2,8 @@ namespace Daldaren.Entity
 {
 	using Daldaren.Geometry;
 	using Daldaren.Member;
+	using Daldaren.ServiceInterfaces;
+	using Daldaren.Shared.DisplayProperties;
 
 	/// <summary>
 	/// A roof member (beam, joist, fascia) as the roof solid utilities work on it: its reference
@@ -16,6 +18,13 @@ namespace Daldaren.Entity
 		PolygonN PlanPoly { get; }
 
 		IMember EntityMember { get; }
+
+		RoofSolidProperties Properties { get; }
+
+		/// <summary>
+		/// The kind of member its material is checked as (shipping length).
+		/// </summary>
+		MaterialEntityType MaterialType { get; }
 
 		/// <summary>
 		/// Sets the end trim line of the given end from the member as trimmed.

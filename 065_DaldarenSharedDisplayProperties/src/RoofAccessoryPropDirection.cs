@@ -1,0 +1,11 @@
+namespace Daldaren.Shared.DisplayProperties
+{
+	/// <summary>
+	/// The way a roof accessory faces, as its container's properties hold it (parts 024, 088).
+	/// </summary>
+	public enum RoofAccessoryPropDirection
+	{
+		Inwards,
+		Outwards,
+	}
+}
