@@ -8,15 +8,6 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IPlane
     {
-        bool IsVertical { get; }
-
-        /// <summary>
-        /// Whether the plane is cut by others (its cut polygon is then smaller than its outline).
-        /// </summary>
-        bool IsCut { get; }
-
-        PropertiesPlane Properties { get; }
-
         /// <summary>
         /// The plane's outline as cut by the planes around it, in 3D.
         /// </summary>
@@ -83,13 +74,25 @@ namespace Daldaren.Shared.DisplayProperties
     using Daldaren.ServiceInterfaces;
 
     /// <summary>
-    /// A plane's settings as the roof fascia utilities read them (part 313 shows them): its kind,
-    /// and whether a fascia may be put in at a shift-click.
+    /// A plane's settings (part 313's display properties wrap them): its kind, whether a fascia may
+    /// be put in at a shift-click (the roof fascia utilities), and whether it is a roof or a ceiling
+    /// plane (part 134's load checks).
     /// </summary>
-    public partial class PropertiesPlane
+    [System.Serializable]
+    public partial class PropertiesPlane : LormeNix.DisplayProperties.PropertiesBase
     {
         public PlaneType Type { get; set; }
 
         public bool FasciaAtShiftClick { get; set; }
+
+        public bool IsRoof { get; set; }
+
+        public bool IsCeiling { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+            IsRoof = false;
+            IsCeiling = false;
+        }
     }
 }
