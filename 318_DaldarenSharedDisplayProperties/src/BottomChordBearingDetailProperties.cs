@@ -124,7 +124,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// Under the NBWS configuration every ribbon query defers to EndDetailProps, and
 				// DetailType and RibbonPlacementType are ignored.
-				return ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS) ? this.EndDetailProps.HasRibbon : this.DetailType == PosiStrutRoofEndDetailTypes.Ribbon;
+				return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS) ? this.EndDetailProps.HasRibbon : this.DetailType == PosiStrutRoofEndDetailTypes.Ribbon;
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS)
+				return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS)
 					? this.EndDetailProps.HasTopRibbon
 					: this.HasRibbon && this.RibbonPlacementType == RibbonPlacementTypes.Top;
 			}
@@ -142,7 +142,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS))
 				{
 					return this.EndDetailProps.FirstNotchTopRibbonDepth;
 				}
@@ -157,7 +157,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS))
 				{
 					// The width is the short end vertical material width times the first notch
 					// count, e.g. a 1.5 wide member with 2 verticals gives 3.
@@ -172,7 +172,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS)
+				return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS)
 					? this.EndDetailProps.HasBottomRibbon
 					: this.HasRibbon && this.RibbonPlacementType == RibbonPlacementTypes.Bottom;
 			}
@@ -182,7 +182,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.NBWS))
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NBWS))
 				{
 					// This uses the same short end vertical formula as TopRibbonWidth, so under
 					// NBWS the top and bottom ribbon widths are always equal.

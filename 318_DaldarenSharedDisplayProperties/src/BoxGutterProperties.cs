@@ -276,7 +276,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// Box Gutter No Of Verticals
         /// </summary>
-        [DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
         [SortHint(SortHintConsts.BoxGutterNoOfVerticalsSortHint)]
@@ -291,7 +291,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { this.containedProperties.NoOfVerticals = (ParapetVerticalsCount)value.CurrentData; }
         }
 
-		[DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
 		[SortHint(SortHintConsts.BoxGutterDepthSortHint)]
@@ -304,7 +304,7 @@ namespace Daldaren.Shared.DisplayProperties
 			set { this.containedProperties.Depth = value.Value; }
 		}
 
-		[DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
 		[SortHint(SortHintConsts.BoxGutterWidthSortHint)]
@@ -322,7 +322,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// Box Gutter No Of Parapets 
         /// </summary>
-        [DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
         [SortHint(SortHintConsts.BoxGutterNoOfParapetSortHint)]
@@ -337,7 +337,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { this.containedProperties.NoOfParapets = (ParapetCount)value.CurrentData; }
         }
 
-		[DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
 		[SortHint(SortHintConsts.BoxGutterParapetHeightSortHint)]
@@ -353,7 +353,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// Place Filler Web
         /// </summary>
-        [DynamicBrowsableConfig(Configuration.CompanyLormeNix)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CompanyLormeNix)]
         [RefreshProperties(RefreshProperties.All)]
         [CategorySortHint(Strings.ID.DetailsBoxGutterCategoryName, SortHintConsts.BoxGutterCategorySortHint)]
         [SortHint(SortHintConsts.BoxGutterFillerWebSortHint)]

@@ -168,7 +168,7 @@ namespace Daldaren.Shared.DisplayProperties
 
                 // The engine is only queried in the CCWin configuration. In other configurations
                 // engineeringDisplayProperties keeps whatever value it had before.
-                if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(Configuration.CCWin))
+                if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CCWin))
                 {
                     ITrussDesignEngine engine = TrussDesignEngineUtility.Engine;
                     // Job properties have no particular truss, so no support results are requested
@@ -202,7 +202,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Hidden only when showing job properties under CCWin. Every other combination stays
             // browsable.
-            get { return !jobProps || !ProgramConfiguration.IsCurrentConfiguration(Configuration.CCWin); }
+            get { return !jobProps || !ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CCWin); }
         }
 
         public override void AppearingMerged( DisplayPropertiesBase[] mergeSibling )
@@ -213,7 +213,7 @@ namespace Daldaren.Shared.DisplayProperties
                 return;
 
             // This updates the composite property descriptors with the data merged from all the sibling objects.
-            if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(Configuration.CCWin))
+            if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CCWin))
             {
                 System.Collections.Generic.Dictionary<LormeNix.ModeledTruss.IModeledTruss,
                     System.Collections.Generic.List<LormeNix.Geometry.Point2D>> trussesToConnectionLocations = null;
@@ -314,7 +314,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketTypeDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketTypeDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("ShowingAsJobProperties")]
         [RefreshProperties(RefreshProperties.All)]
         public EnumPicker DisplayBeamPocketType
@@ -327,7 +327,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketBearingGapDistanceDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketBearingGapDistanceDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("DisplayBeamPocketProperties")]
         public Distance DisplayBearingGapDistance
         {
@@ -340,7 +340,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketWidthWithoutBearingDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketWidthWithoutBearingDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("DisplayWidthWithoutBearingProperties")]
         [ReadOnly(true)]
         public Distance DisplayWidthWithoutBearing
@@ -354,7 +354,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketVerticalStyleDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketVerticalStyleDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("DisplayBeamPocketProperties")]
         [DynamicReadOnly("ReadOnlyVerticalStyle")]
         [RefreshProperties(RefreshProperties.All)]
@@ -368,7 +368,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketOverlapDistanceDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketOverlapDistanceDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("DisplayOverlapProperties")]
         public Distance DisplayOverlapAmount
         {
@@ -383,7 +383,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.RoofDetailBeamPocketMaximumWidthDisplayName)]
         [LocDescription(Strings.ID.RoofDetailBeamPocketMaximumWidthDescription)]
-        [DynamicBrowsableConfig(~Configuration.CCWin)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CCWin)]
         [DynamicBrowsable("DisplayBeamPocketMaximumWidthProperties")]
         [RefreshProperties(RefreshProperties.All)]
         public Distance DisplayBeamPocketMaximumWidth

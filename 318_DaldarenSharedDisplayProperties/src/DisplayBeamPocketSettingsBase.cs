@@ -128,7 +128,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		[DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
 		[SortHint(1), LocDisplayName(Strings.ID.BeamPocketType), LocDescription(Strings.ID.BeamPocketTypeDescription)]
-		[DynamicBrowsableConfig(~Configuration.CommonConfigurations)]
+		[DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CommonConfigurations)]
 		[RefreshProperties(RefreshProperties.All)]
         public EnumPicker DisplayBeamPocketType
         {
@@ -142,7 +142,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [SortHint(2), LocDisplayName(Strings.ID.BearingGap), LocDescription(Strings.ID.BearingGapDescription)]
-        [DynamicBrowsableConfig(~Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicBrowsable("DisplayBeamPocketProperties")]
         public Distance DisplayBearingGapDistance
         {
@@ -160,7 +160,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [SortHint(3), LocDisplayName(Strings.ID.VerticalStyle), LocDescription(Strings.ID.VerticalStyleWebBeamPocketDescriptions)]
-        [DynamicBrowsableConfig(~Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicBrowsable("DisplayBeamPocketProperties")]
         [RefreshProperties(RefreshProperties.All)]
         public EnumPicker DisplayVerticalStyle
@@ -175,7 +175,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [SortHint(4), LocDisplayName(Strings.ID.OverlapDistance), LocDescription(Strings.ID.OverlapDistanceDescription)]
-        [DynamicBrowsableConfig(~Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicBrowsable("DisplayOverlapProperties")]
         public Distance DisplayOverlapDistance
         {
@@ -187,7 +187,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [SortHint(5), LocDisplayName(Strings.ID.BeamPocketMaximumWidth), LocDescription(Strings.ID.BeamPocketMaximumWidthDescription)]
-        [DynamicBrowsableConfig(~Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicBrowsable("DisplayBeamPocketProperties")]
         public Distance DisplayBeamPocketMaximumWidth
         {

@@ -72,7 +72,7 @@ namespace Daldaren.Shared.DisplayProperties {
 		/// </summary>
 		private void SetupCompositeProperties() {
 			CompositeProperties.Clear();
-			if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Annaplan)) {
+			if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Annaplan)) {
 				DisplayBottomChordIntermediateDetailProperties intermediateDetailProperties = new DisplayBottomChordIntermediateDetailProperties(containedProperties.IntermediateDetailProps, float.MaxValue);
 				// The nested editor may hand back a different properties instance, so this wrapper
 				// must listen and store it; otherwise its edits would be lost.
@@ -96,7 +96,7 @@ namespace Daldaren.Shared.DisplayProperties {
 
 		#region IDisplayRoofTrussDetailProperty and IRoofVerticals Implementation
 		/// <summary>Gets or sets the number of verticals to be considered in the final detailing</summary>
-		[DynamicBrowsableConfigAttribute(Configuration.Daldaren | Configuration.Replicator)]
+		[DynamicBrowsableConfigAttribute(LormeNix.Settings.Configuration.Daldaren | LormeNix.Settings.Configuration.Replicator)]
 		[DynamicCategorySortHintAttribute("CategoryName", "CategorySortHint")]
 		[SortHint(10)]
 		[LocDisplayName(Strings.ID.POSISTRUT_BC_NUMVERTS)]
@@ -126,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties {
 		/// <summary>
 		/// Gets or sets the setting for the orientation of BC verts at the end of the truss
 		/// </summary>
-		[DynamicBrowsableConfigAttribute(Configuration.Daldaren | Configuration.Replicator)]
+		[DynamicBrowsableConfigAttribute(LormeNix.Settings.Configuration.Daldaren | LormeNix.Settings.Configuration.Replicator)]
 		[RefreshProperties(RefreshProperties.All)]
 		[DynamicCategorySortHintAttribute("CategoryName", "CategorySortHint")]
 		[SortHint(20)]
@@ -208,7 +208,7 @@ namespace Daldaren.Shared.DisplayProperties {
         /// </summary>
         int IDetailTrussBottomChordIntermediateData.Verticals {
 			get {
-				if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Annaplan)) {
+				if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Annaplan)) {
 					return containedProperties.IntermediateDetailProps.Verticals;
 				}
 				return (int)ContainedProperties.NumberOfVerticals;

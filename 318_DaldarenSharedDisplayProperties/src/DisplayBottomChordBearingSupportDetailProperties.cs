@@ -66,7 +66,7 @@ using LormeNix.Settings;
                 localLocation = new LormeNix.Geometry.Point2D(UnitsFactory.DefaultInstance.DistanceToSuite(p.X),UnitsFactory.DefaultInstance.DistanceToSuite(p.Y));
                 // Job-level properties have no single truss to query, so they get no engineering
                 // properties here.
-                if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(Configuration.SearchForwardMemberProblems)) {
+                if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SearchForwardMemberProblems)) {
                     ITrussDesignEngine engine = TrussDesignEngineUtility.Engine;
                     if (this.ModeledTruss != null && !jobProps) {
                         System.Collections.Generic.Dictionary<IModeledTruss, System.Collections.Generic.List<LormeNix.Geometry.Point2D>> tempDict;
@@ -157,7 +157,7 @@ using LormeNix.Settings;
         /// </summary>
         [Browsable(false)]
         public override bool Browsable { 
-            get { return !this.jobProps || !Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(Configuration.SearchForwardMemberProblems); }
+            get { return !this.jobProps || !Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SearchForwardMemberProblems); }
         }
         /// <summary>
         /// Only the first sibling does the work: it gathers every selected support into one engine
@@ -168,7 +168,7 @@ using LormeNix.Settings;
 			if((object)this != (object)mergeSibling[0]) { return;}   
 
 			//Get the engineering properties here for everything and put them in all the objects.
-            if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(Configuration.SearchForwardMemberProblems)) {
+            if (TrussDesignEngineUtility.EngineExists && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SearchForwardMemberProblems)) {
 				Dictionary<IModeledTruss, List<Point2D>> srcDict = null;
                 ITrussDesignEngine engine = TrussDesignEngineUtility.Engine;
 
@@ -236,7 +236,7 @@ using LormeNix.Settings;
         [DynamicCategorySortHint("CategoryName","CategorySortHint",CategoryPropertyIsLocID=false)]
         [LocDisplayName(Strings.ID.DisplayBottomChordBearingSupportDetailProperties_Webbing)]
         [LocDescription(Strings.ID.DisplayBottomChordBearingSupportDetailProperties_WebbingDesc)]
-        [DynamicBrowsableConfig(~Configuration.SearchForwardMemberProblems)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.SearchForwardMemberProblems)]
         [RefreshProperties(RefreshProperties.All)]
         public StringPicker DisplayWebbingSelection {
             get {
@@ -278,7 +278,7 @@ using LormeNix.Settings;
         [DynamicCategorySortHint("CategoryName","CategorySortHint",CategoryPropertyIsLocID=false)]
         [LocDisplayName(Strings.ID.DisplayBottomChordBearingSupportDetailProperties_MinOffset)]
         [LocDescription(Strings.ID.DisplayBottomChordBearingSupportDetailProperties_MinOffsetDesc)]
-        [DynamicBrowsableConfig(~Configuration.SearchForwardMemberProblems)]
+        [DynamicBrowsableConfig(~LormeNix.Settings.Configuration.SearchForwardMemberProblems)]
         [DynamicBrowsable("ShowingAsJobPropertiesAndValidWeb")]
         public Distance DisplayMinimumOffset {
             get {  

@@ -73,7 +73,7 @@ namespace Daldaren.Shared.DisplayProperties
             // duplicates.
             CompositeProperties.Clear();
 
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BowstringTruss))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BowstringTruss))
             {
                 // Bowstring builds show only the end-detail editor, without ribbon notch positions
                 // or offsets; the box gutter editor is never added in that configuration, so
@@ -158,7 +158,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// Gets/Sets the configured detail type.
         /// </summary>
-        [DynamicBrowsableConfig(Configuration.FieldMachine | Configuration.BowstringTruss)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.FieldMachine | LormeNix.Settings.Configuration.BowstringTruss)]
         [RefreshProperties(RefreshProperties.All)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint((ushort)0)]
@@ -197,7 +197,7 @@ namespace Daldaren.Shared.DisplayProperties
             }
         }
 
-        [DynamicBrowsableConfig(Configuration.FieldMachine | Configuration.BowstringTruss)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.FieldMachine | LormeNix.Settings.Configuration.BowstringTruss)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint((ushort)10)]
         [LocDisplayName(Strings.ID.PROPERTYDISPLAY_ROOFENDDETAILCANTILEVER_DISPLAYENDVERTICALPLIES_LABEL)]
@@ -216,7 +216,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { ContainedProperties.EndVerticalPlies = (EndVerticalPlyCount)value.CurrentData; }
         }
 
-        [DynamicBrowsableConfig(Configuration.FieldMachine | Configuration.BowstringTruss)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.FieldMachine | LormeNix.Settings.Configuration.BowstringTruss)]
         [RefreshProperties(RefreshProperties.All)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint((ushort)20)]
@@ -229,7 +229,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { ContainedProperties.VerticalMemberOrientation = (MemberOrientationType)value.CurrentData; }
         }
 
-        [DynamicBrowsableConfig(Configuration.FieldMachine | Configuration.BowstringTruss)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.FieldMachine | LormeNix.Settings.Configuration.BowstringTruss)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint((ushort)30)]
         [LocDisplayName(Strings.ID.PROPERTYDISPLAY_ROOFENDDETAILCANTILEVER_DISPLAYENDVERTICALSETBACK_LABEL)]
@@ -275,7 +275,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // In the bowstring configuration the setback comes from the end-detail properties
                 // rather than this detail's own setback, matching the editor built in
                 // SetupCompositeProperties.
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BowstringTruss))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BowstringTruss))
                 {
                     // Values are converted from internal units to suite units before they leave
                     // this interface.
@@ -289,7 +289,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BowstringTruss))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BowstringTruss))
                 {
                     // Bowstring reports the bottom-chord end detail; other configurations map this
                     // detail's own type.
@@ -303,7 +303,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BowstringTruss))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BowstringTruss))
                 {
                     return UnitsFactory.DefaultInstance.DistanceToSuite(containedProperties.EndDetailProps.FireCutOffset);
                 }

@@ -55,7 +55,7 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         private bool IsNorthAmerica
         {
-            get { return ApplicationConfiguration.IsCurrentConfiguration(Configuration.NORTH_AMERICA); }
+            get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NORTH_AMERICA); }
         }
 
 		#region IDisplaySavablePropertiesTemplate Members

@@ -135,7 +135,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Shown only in truss configurations with integration: an undefined job style follows
             // the new-job default, otherwise the job must include the LormeNixModel flag.
             return base.Browsable && ApplicationSettings.ApplicationSupportsTrussIntegration
-                  && ProgramConfiguration.IsCurrentConfiguration(Configuration.Truss)
+                  && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Truss)
                   && ((_jobApplicationStyle == JobApplicationStyle.Undefined && ApplicationSettings.NewJobsUseTrussIntegration) || _jobApplicationStyle.HasFlag(JobApplicationStyle.LormeNixModel));
          }
          set

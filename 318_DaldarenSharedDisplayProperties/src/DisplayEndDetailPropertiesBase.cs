@@ -269,7 +269,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         protected virtual bool ShouldDisplayDynamicMemberMaterials =>
             (this.MemberMaterialDisplayProperties != null)
-            || ProgramConfiguration.IsCurrentConfiguration(Configuration.MICROTRUSS);
+            || ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.MICROTRUSS);
 
         /// <summary>
         /// Shown only in property view, with no dynamic materials, and never in the ATLAS
@@ -277,7 +277,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         [Browsable(false)]
         public virtual bool ShouldDisplayEndMemberMaterial =>
-            !this.ShouldDisplayDynamicMemberMaterials && this.ViewedAsProperties && !ProgramConfiguration.IsCurrentConfiguration(Configuration.ATLAS);
+            !this.ShouldDisplayDynamicMemberMaterials && this.ViewedAsProperties && !ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ATLAS);
 
         [Browsable(false)]
         public bool TrimBCToEVForLegdown => this.trimBCToEVForLegdown;

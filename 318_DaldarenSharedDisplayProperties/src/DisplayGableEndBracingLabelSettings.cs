@@ -71,7 +71,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Both this value and base.Browsable must be true for the sheet to show.
-				return ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPV5 ) && base.Browsable;
+				return ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPV5 ) && base.Browsable;
 			}
 			set	{ base.Browsable = value; }
 		}

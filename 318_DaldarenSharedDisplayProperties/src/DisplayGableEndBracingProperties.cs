@@ -381,7 +381,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// the TrussPV5 configuration, and only if the base says it is browsable. The
 				// DynamicBrowsable("Browsable") attributes above tie every visible row to this
 				// value.
-				return (gableStatus == GableType.None) ? false : ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPV5 ) && base.Browsable; ;
+				return (gableStatus == GableType.None) ? false : ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPV5 ) && base.Browsable; ;
 			}
 			set { base.Browsable = value; }
 		}

@@ -188,7 +188,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         [Browsable(false)]
         public bool ShouldDisplayUseFourSidedWedge =>
-            ProgramConfiguration.IsCurrentConfiguration(Configuration.ROOF) &&
+            ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ROOF) &&
             (ContainedProperties.EndDetailType == HeelDetailTypes.Auto ||
              ContainedProperties.EndDetailType == HeelDetailTypes.Wedge);
 
@@ -294,13 +294,13 @@ namespace Daldaren.Shared.DisplayProperties
                 // Box gutter and full-top-web slider are kept only in roof; full-bottom-web slider
                 // is kept only in floor. A stored type that is filtered out shows as the first
                 // entry instead.
-                if (!ProgramConfiguration.IsCurrentConfiguration(Configuration.ROOF))
+                if (!ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ROOF))
                 {
                     RemoveEnumIfExists(picker, HeelDetailTypes.BoxGutterWithWeb);
                     RemoveEnumIfExists(picker, HeelDetailTypes.FullTopWebSlider);
                 }
 
-                if (!ProgramConfiguration.IsCurrentConfiguration(Configuration.FLOOR))
+                if (!ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.FLOOR))
                 {
                     RemoveEnumIfExists(picker, HeelDetailTypes.FullBottomWebSlider);
                 }

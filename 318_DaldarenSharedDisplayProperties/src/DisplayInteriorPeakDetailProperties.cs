@@ -169,7 +169,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Hidden only when shown as job properties under the job or roof truss settings
                 // container configuration.
-                return (!jobProps || !ProgramConfiguration.IsCurrentConfiguration(Configuration.JobPropertiesSettingsContainer | Configuration.RoofTrussSettingsContainer));
+                return (!jobProps || !ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobPropertiesSettingsContainer | LormeNix.Settings.Configuration.RoofTrussSettingsContainer));
             }
         }
 
@@ -216,7 +216,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicCategorySortHint("CategoryName", "CategorySortHint", CategoryPropertyIsLocID = false)]
         [LocDisplayName(Strings.ID.DisplayInteriorPeakStyle)]
         [LocDescription(Strings.ID.DisplayInteriorPeakStyleDesc)]
-        [DynamicBrowsableConfig(~(Configuration.JobPropertiesSettingsContainer | Configuration.RoofTrussSettingsContainer))]
+        [DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.JobPropertiesSettingsContainer | LormeNix.Settings.Configuration.RoofTrussSettingsContainer))]
         [DynamicBrowsable("DisplayInteriorPeakProperties")]
         [DynamicReadOnly("ReadOnlyPeakStyle")]
         [RefreshProperties(RefreshProperties.All)]

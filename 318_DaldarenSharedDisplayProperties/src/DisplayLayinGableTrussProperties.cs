@@ -544,8 +544,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Roof ceiling support type.</summary>
         [SortHint(85)]
-        [LocDisplayName(BuildingCodeStrings.ROOF_CEILING_SUPPORT_TYPE)]
-        [LocDescription(BuildingCodeStrings.ROOF_CEILING_SUPPORT_TYPE_DESCRIPTION)]
+        [LocDisplayName(BuildingCodeStrings.Property_RoofCeilingSupportType)]
+        [LocDescription(BuildingCodeStrings.Description_RoofCeilingSupportType)]
         [CategorySortHint(Strings.ID.STRING_RESOURCE_ANALYSES, 40)]
         [DynamicBrowsable("IsBuildingCodeNBCC")]
         public EnumPicker RoofCeilingSupportType
@@ -625,7 +625,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Hidden outside the FrameMasterConsole configuration, and also hidden while
             // AllTrussTypes is empty.
-            get { return ProgramConfiguration.IsCurrentConfiguration(Configuration.FrameMasterConsole) && allTrussTypes.Any(); }
+            get { return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.FrameMasterConsole) && allTrussTypes.Any(); }
         }
 
         /// <summary>Should we put these values in a form or display fields?</summary>

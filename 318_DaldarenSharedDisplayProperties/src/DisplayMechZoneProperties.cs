@@ -321,7 +321,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(1)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_MODELED_SCHEME)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_MODELED_SCHEME)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public StringPicker DisplaySchemes
 		{
 			get
@@ -514,7 +514,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(30)]
 		[LocDisplayName(Strings.ID.TPO_TRUSS_MAINTAIN_WEBCONFIGURATION)]
 		[LocDescription(Strings.ID.TPO_TRUSS_MAINTAIN_WEBCONFIGURATION_DESCRIPTION)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public YesNo DisplayMaintainWebs
 		{
 			get
@@ -533,7 +533,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(35)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_COLLARTIE)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_COLLARTIE)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("ShowCollarTie")]
         public EnumPicker DisplayCollarTieOption
 		{
@@ -552,7 +552,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(40)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_COLLARTIEBUTTCUT)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_COLLARTIEBUTTCUT)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("ShowCollarTieButtCut")]
         public Distance DisplayCollarTieButtCut
 		{
@@ -575,7 +575,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(45)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_UNINHABITABLE)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_UNINHABITABLE)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public YesNo DisplayUninhabitable
 		{
 			get
@@ -597,7 +597,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(50)]
 		[LocDisplayName(Strings.ID.TPO_STACKED_BC_TYPE)]
 		[LocDescription(Strings.ID.TPO_STACKED_BC_TYPE_DESCRIPTION)]
-        [DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+        [DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public EnumPicker DisplayStackedBCType
 		{
 			get
@@ -615,7 +615,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(53)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_BC_MATERIAL)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_BC_MATERIAL_DESCRIPTION)]
-        [DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+        [DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("ShowBCMaterial")]
 		public MaterialPicker DisplayBCMaterial
 		{
@@ -636,7 +636,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(55)]
 		[LocDisplayName(Strings.ID.TPO_STACKED_BC_LENGTH)]
 		[LocDescription(Strings.ID.TPO_STACKED_BC_LENGTH_DESCRIPTION)]
-        [DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+        [DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("ShowBCLength")]
         public Distance DisplayStackedBCLength
 		{
@@ -681,7 +681,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(60)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_LIVELOAD)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_LIVELOAD)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public AreaLoad DisplayLiveLoad
 		{
 			get
@@ -699,7 +699,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(60)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_DEADLOAD)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_DEADLOAD)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public AreaLoad DisplayDeadLoad
 		{
 			get
@@ -717,7 +717,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(70)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_ACLOADTYPE)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_ACLOADTYPE)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
         public EnumPicker DisplayACLoadingType
 		{
 			get
@@ -734,7 +734,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint (72)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_AC_APPLIED_LOCATION)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_AC_APPLIED_LOCATION_DESCRIPTION)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		public EnumPicker DisplayACAppliedLocation
 		{
 			get
@@ -752,7 +752,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(75)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_AC_CENTERLINE)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_AC_CENTERLINE_DESCRIPTION)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("ShowACFields")]
         public Distance DisplayACCenterLine
 		{
@@ -774,7 +774,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(80)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_AC_USERLOAD)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_AC_USERLOAD_DESCRIPTION)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("IsACUserDefined")]
         public ConcentratedLoad DisplayACUserLoad
 		{
@@ -797,7 +797,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(85)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_AC_USERLOAD_WIDTH)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_AC_USERLOAD_WIDTH_DESCRIPTION)]
-		[DynamicBrowsableConfig(~(Configuration.Digit38GableDesign | Configuration.Digit42GableDesign))]
+		[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Digit38GableDesign | LormeNix.Settings.Configuration.Digit42GableDesign))]
 		[DynamicBrowsable("IsACUserDefined")]
         public Distance DisplayACUserWidth
 		{
@@ -819,7 +819,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(90)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_UNIT_WEIGHT)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_UNIT_WEIGHT)]
-		[DynamicBrowsableConfig(Configuration.Digit38GableDesign)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.Digit38GableDesign)]
 		public Mass DisplayUnitWeight
 		{
 			get
@@ -844,7 +844,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(95)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_UNIT_POUNDS)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_UNIT_POUNDS)]
-		[DynamicBrowsableConfig(Configuration.Digit38GableDesign)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.Digit38GableDesign)]
 		public Mass DisplayUnitCapacity
 		{
 			get
@@ -865,7 +865,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(100)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_SUPPORT_METHOD)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_SUPPORT_METHOD)]
-		[DynamicBrowsableConfig(Configuration.Digit38GableDesign)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.Digit38GableDesign)]
 		public EnumPicker DisplaySupportMethod
 		{
 			get
@@ -890,7 +890,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(105)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_SUPPORTING_CHORD)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_SUPPORTING_CHORD)]
-		[DynamicBrowsableConfig(Configuration.Digit38GableDesign)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.Digit38GableDesign)]
 		[DynamicReadOnly("ReadOnlySupportingChord")]
 		public EnumPicker DisplaySupportingChord
 		{
@@ -909,7 +909,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(110)]
 		[LocDisplayName(Strings.ID.TPO_MECHZONE_RUNNER_QUANTITY)]
 		[LocDescription(Strings.ID.TPO_MECHZONE_DESCRIPTION_RUNNER_QUANTITY)]
-		[DynamicBrowsableConfig(Configuration.Digit38GableDesign)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.Digit38GableDesign)]
 		[DynamicBrowsable("BrowsableRunnerQuantity")]
 		public Quantity RunnerQuantity
 		{

@@ -83,7 +83,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             CompositeProperties.Clear();
 
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.JobManager))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobManager))
             {
                 DisplayTopChordIntermediateDetailProperties dispProps = new DisplayTopChordIntermediateDetailProperties(this.containedProperties.IntermediateDetailProps);
 
@@ -117,7 +117,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// These flat rows appear only in the common configurations.
         /// </summary>
-        [DynamicBrowsableConfig(Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CommonConfigurations)]
 		[DynamicCategorySortHint("CategoryName", "CategorySortHint")]
 		[SortHint(10), LocDisplayName(Strings.ID.EndVerticalPlies), LocDescription(Strings.ID.EndVerticalPliesDescription)]
 		public EnumPicker DisplayLeftEndVerticalPlies
@@ -126,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get { return new EnumPicker((Enum)this.ContainedProperties.LeftEndVerticalPlies, EndVerticalPlyCount.One, EndVerticalPlyCount.Two, EndVerticalPlyCount.Three, EndVerticalPlyCount.Four, EndVerticalPlyCount.Five); }
 			set { this.ContainedProperties.LeftEndVerticalPlies = (EndVerticalPlyCount)value.CurrentData; }
 		}
-		[DynamicBrowsableConfig(Configuration.CommonConfigurations)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.CommonConfigurations)]
 		[DynamicCategorySortHint("CategoryName", "CategorySortHint")]
 		[SortHint(20), LocDisplayName(Strings.ID.EndVerticalPlies2), LocDescription(Strings.ID.EndVerticalPlies2Description)]
 		public EnumPicker DisplayRightEndVerticalPlies
@@ -134,7 +134,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get { return new EnumPicker((Enum)this.ContainedProperties.RightEndVerticalPlies, EndVerticalPlyCount.One, EndVerticalPlyCount.Two, EndVerticalPlyCount.Three, EndVerticalPlyCount.Four, EndVerticalPlyCount.Five); }
 			set { this.ContainedProperties.RightEndVerticalPlies = (EndVerticalPlyCount)value.CurrentData; }
 		}
-        [DynamicBrowsableConfig(Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CommonConfigurations)]
 		[DynamicCategorySortHint("CategoryName", "CategorySortHint")]
 		[SortHint(30), LocDisplayName(Strings.ID.BearingGap2), LocDescription(Strings.ID.BearingGap2Description)]
 		public Distance DisplayBearingGapDistance
@@ -144,7 +144,7 @@ namespace Daldaren.Shared.DisplayProperties
 		    set { this.ContainedProperties.BearingGapDistance = value.Value; }
 		}
 
-        [DynamicBrowsableConfig(Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint(40), LocDisplayName(Strings.ID.ContinuousBottomChord), LocDescription(Strings.ID.ContinuousBottomChordDescription)]
         public YesNo DisplayContinuousBottomChord
@@ -153,7 +153,7 @@ namespace Daldaren.Shared.DisplayProperties
 		    set { this.ContainedProperties.ContinuousBottomChord = value.Value; }
 	    }
 
-        [DynamicBrowsableConfig(Configuration.CommonConfigurations)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.CommonConfigurations)]
         [DynamicCategorySortHint("CategoryName", "CategorySortHint")]
         [SortHint(50), LocDisplayName(Strings.ID.IncludeBlock), LocDescription(Strings.ID.IncludeBlockDescription)]
         public YesNo DisplayIncludeBlock
@@ -250,7 +250,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get 
             {
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.JobManager))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobManager))
                 {
                     return this.containedProperties.IntermediateDetailProps.IncludeBlock;
                 }
@@ -266,7 +266,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
             get 
             {
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.JobManager))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobManager))
                 {
                     return this.containedProperties.IntermediateDetailProps.ContinuousBottomChord;
                 }
@@ -309,7 +309,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get 
             {
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.JobManager))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobManager))
                 {
                     return UnitsFactory.DefaultInstance.DistanceToSuite(ContainedProperties.IntermediateDetailProps.BearingGap);
                 }

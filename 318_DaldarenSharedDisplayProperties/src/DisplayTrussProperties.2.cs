@@ -254,7 +254,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Only the Optimize configuration shows custom material depths. Every other
                 // configuration uses DisplayType.None.
-                MaterialDepthPicker.DisplayType displayType = (ProgramConfiguration.IsCurrentConfiguration(Configuration.Optimize) ? MaterialDepthPicker.DisplayType.Custom : MaterialDepthPicker.DisplayType.None);
+                MaterialDepthPicker.DisplayType displayType = (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Optimize) ? MaterialDepthPicker.DisplayType.Custom : MaterialDepthPicker.DisplayType.None);
                 return MaterialDepthPicker.NewInstance(Properties.TailMaterialSize, MaterialApplicationCategory.WestCoastLumber, false, displayType, base.FacilityAccessor);
             }
             set

@@ -429,7 +429,7 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
     /// type is available.
     /// </summary>
     [Browsable(false)]
-    public bool BrowsableTrussTypeProperty => ProgramConfiguration.IsCurrentConfiguration(Configuration.Plant) && allTrussTypes.Any();
+    public bool BrowsableTrussTypeProperty => ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Plant) && allTrussTypes.Any();
 
     [Browsable(false)]
     public bool TrussCanChangeShape
@@ -453,8 +453,8 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
     }
 
     [SortHint (15)]
-    [LocDisplayName (BuildingCodeStrings.IDS_DESIGN_ROOF_CEILING_SUPPORT_TYPE)]
-    [LocDescription (BuildingCodeStrings.IDS_DESIGN_ROOF_CEILING_SUPPORT_TYPE_TIP)]
+    [LocDisplayName (BuildingCodeStrings.Property_RoofCeilingSupportType)]
+    [LocDescription (BuildingCodeStrings.Description_RoofCeilingSupportType)]
     [CategorySortHint (Strings.ID.IDS_CATEGORY_ENGINEERING_PARAMETERS, 60)]
     [DynamicReadOnly ("ReadOnlyIsLocked")]
     [DynamicBrowsable ("IsBuildingCodeNBCC")]

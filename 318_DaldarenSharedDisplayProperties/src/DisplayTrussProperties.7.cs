@@ -54,10 +54,10 @@ namespace Daldaren.Shared.DisplayProperties
 			Two,
 			[LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.PLYS_THREE)]
 			Three,
-			[DynamicBrowsableConfig(~(Configuration.Professional | Configuration.Plus))]
+			[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Professional | LormeNix.Settings.Configuration.Plus))]
 			[LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.PLYS_FOUR)]
 			Four,
-			[DynamicBrowsableConfig(~(Configuration.Professional | Configuration.Plus))]
+			[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Professional | LormeNix.Settings.Configuration.Plus))]
 			[LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.PLYS_FIVE)]
 			Five,
 		}

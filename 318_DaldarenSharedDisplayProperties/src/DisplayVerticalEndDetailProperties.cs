@@ -120,7 +120,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[Browsable(false)]
 		public bool IsAsiaPacific
 		{
-			get { return ProgramConfiguration.IsCurrentConfiguration(Configuration.APC); }
+			get { return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.APC); }
 		}
 
 		[Browsable(false)]

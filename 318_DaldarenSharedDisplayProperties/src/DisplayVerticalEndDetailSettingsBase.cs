@@ -79,14 +79,14 @@ namespace Daldaren.Shared.DisplayProperties
         /// one of the two groups is visible.
         /// </summary>
         [Browsable(false)]
-        public bool DisplayEndVerticalOffsetAdjustments => DisplayOffsetDist && !ProgramConfiguration.IsCurrentConfiguration(Configuration.Ledger);
+        public bool DisplayEndVerticalOffsetAdjustments => DisplayOffsetDist && !ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Ledger);
 
         /// <summary>
         /// Offset fields shown, inside the Ledger configuration: the ledger distance and ledger
         /// reference point replace the chord adjustments.
         /// </summary>
         [Browsable(false)]
-        public bool DisplayLedgerOffsetDist => DisplayOffsetDist && ProgramConfiguration.IsCurrentConfiguration(Configuration.Ledger);
+        public bool DisplayLedgerOffsetDist => DisplayOffsetDist && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Ledger);
 
         /// <summary>
         /// Box gutter width, depth, parapet height and both web options all depend on this one
@@ -169,7 +169,7 @@ namespace Daldaren.Shared.DisplayProperties
                 var val = DetailTypePicker(ContainedProperties.EndDetailType);
                 // BoxGutterWithWeb is offered only in the Ledger configuration. If the stored type
                 // is BoxGutterWithWeb outside Ledger, the picker shows the first entry instead.
-                if (!ProgramConfiguration.IsCurrentConfiguration(Configuration.Ledger))
+                if (!ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Ledger))
                 {
                     RemoveEnumIfExists(val, VerticalEndDetailTypes.BoxGutterWithWeb);
                 }

@@ -281,7 +281,7 @@ namespace Daldaren.Shared.DisplayProperties
       /// The additional vertical style only applies to leg-down ends that have at least one
       /// additional ply. It never applies under the RoofXL configuration.
       /// </summary>
-      public bool UsesAdditionalVerticalStyleProp => !IsCurrentConfiguration(Configuration.RoofXL) && AdditionalLegDownEndVerticalPlies != AdditionalEndVerticalPlyCount.None && IsLegDown;
+      public bool UsesAdditionalVerticalStyleProp => !IsCurrentConfiguration(LormeNix.Settings.Configuration.RoofXL) && AdditionalLegDownEndVerticalPlies != AdditionalEndVerticalPlyCount.None && IsLegDown;
 
       /// <summary>
       /// Overlap distance only matters when the additional vertical style is in use and set to

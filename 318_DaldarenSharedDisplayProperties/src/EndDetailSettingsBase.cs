@@ -479,7 +479,7 @@ namespace Daldaren.Shared.DisplayProperties
       {
         // Under AtmiTB12 the dynamic materials path is treated as active even without material
         // display properties, which hides the single end member material entry.
-        return this.MemberMaterialDisplayProperties != null || (ProgramConfiguration.IsCurrentConfiguration(Configuration.AtmiTB12));
+        return this.MemberMaterialDisplayProperties != null || (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AtmiTB12));
       }
     }
 
@@ -493,7 +493,7 @@ namespace Daldaren.Shared.DisplayProperties
         // viewed as properties, and the NowoodTrusses configuration is not current.
         return !this.ShouldDisplayDynamicMemberMaterials &&
           this.ViewedAsProperties &&
-          !(ProgramConfiguration.IsCurrentConfiguration(Configuration.NowoodTrusses));
+          !(ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NowoodTrusses));
       }
     }
 

@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// One.
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRParapetCount_Zero)]
-		[DynamicBrowsableConfigAttribute(~Configuration.Design)]
+		[DynamicBrowsableConfigAttribute(~LormeNix.Settings.Configuration.Design)]
 		Zero = 0,
 		[LocDisplayName(Strings.ID.STRParapetCount_One)]
 		One = 1,
@@ -84,7 +84,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// CutOut is hidden under the Design configuration.
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRBottomChordEndDetailTypes_CutOut)]
-        [DynamicBrowsableConfig( ~Configuration.Design )]
+        [DynamicBrowsableConfig( ~LormeNix.Settings.Configuration.Design )]
         CutOut = 1,
 		[LocDisplayName( Strings.ID.STRBottomChordEndDetailTypes_LegDown )]
         LegDown = 2,
@@ -128,10 +128,10 @@ namespace Daldaren.Shared.DisplayProperties
 		/// there.
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRBottomChordEndDetailTypes_LedgerPocket)]
-		[DynamicBrowsableConfig( ~Configuration.Design )]
+		[DynamicBrowsableConfig( ~LormeNix.Settings.Configuration.Design )]
 		LedgerPocket = 0,
 		[LocDisplayName(Strings.ID.STRBottomChordEndDetailTypes_CutOut)]
-		[DynamicBrowsableConfig( ~Configuration.Design )]
+		[DynamicBrowsableConfig( ~LormeNix.Settings.Configuration.Design )]
 		CutOut = 1,
 		[LocDisplayName( Strings.ID.STRRoofEndDetailTypes_Custom )]
 		Custom = 2,
@@ -419,15 +419,15 @@ namespace Daldaren.Shared.DisplayProperties
         /// Square In
         /// </summary>
 		[LocDisplayName(Strings.ID.STROverhangEndDetailTypes_SquareIn)]
-        [DynamicBrowsableConfig( Configuration.Digital | Configuration.Amb )]
+        [DynamicBrowsableConfig( LormeNix.Settings.Configuration.Digital | LormeNix.Settings.Configuration.Amb )]
         SquareIn = 3,
         /// <summary>
         /// Double Cut
         /// </summary>
 		[LocDisplayName(Strings.ID.STROverhangEndDetailTypes_DoubleCut)]
-        [DynamicBrowsableConfig( Configuration.Tekla |
-                                 Configuration.SCL |
-								 Configuration.MSD )]
+        [DynamicBrowsableConfig( LormeNix.Settings.Configuration.Tekla |
+                                 LormeNix.Settings.Configuration.SCL |
+								 LormeNix.Settings.Configuration.MSD )]
         DoubleCut = 4,
         [LocDisplayName( Strings.ID.STRRoofEndDetailTypes_Custom )]
         Custom = 5

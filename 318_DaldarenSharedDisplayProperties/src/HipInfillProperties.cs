@@ -78,7 +78,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{  
 				// The feature is enabled except when both TrussPV7 is current and the features
 				// under consideration are hidden.
-				return !ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPV7 )
+				return !ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPV7 )
 					|| !SecurityChecker.HideFeaturesUnderConsideration;
 			}
 		}

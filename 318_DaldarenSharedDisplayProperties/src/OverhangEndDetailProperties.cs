@@ -133,7 +133,7 @@ namespace Daldaren.Shared.DisplayProperties
                 case RoofOverhangEndDetailType.DoubleCut:
                     // DoubleCut stays DoubleCut only under the job or roof truss settings
                     // container configuration; elsewhere it becomes AdvanceSquareEnd.
-                    endDetailType = (ProgramConfiguration.IsCurrentConfiguration(Configuration.JobPropertiesSettingsContainer | Configuration.RoofTrussSettingsContainer)) ? OverhangEndDetailTypes.DoubleCut : OverhangEndDetailTypes.AdvanceSquareEnd;
+                    endDetailType = (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.JobPropertiesSettingsContainer | LormeNix.Settings.Configuration.RoofTrussSettingsContainer)) ? OverhangEndDetailTypes.DoubleCut : OverhangEndDetailTypes.AdvanceSquareEnd;
                     break;
                 default:
                     endDetailType = OverhangEndDetailTypes.Square;

@@ -156,7 +156,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The list is rebuilt from scratch on each call, so entries are never added twice.
             CompositeProperties.Clear();
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.ProplineWindows))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ProplineWindows))
             {
                 // Parapet attachment entries appear only in the ProplineWindows configuration, and
                 // there only in input-only or system trace mode, and only for a parapet attachment
@@ -606,7 +606,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
 
                 // The BCA configuration marks a user-modified shape family with an asterisk.
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BCA) && Properties.IsShapeStatusUserModified && picker.CurrentIndex >= 0)
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BCA) && Properties.IsShapeStatusUserModified && picker.CurrentIndex >= 0)
                 {
                     picker.Contents[picker.CurrentIndex].str += "*";
                 }
@@ -738,7 +738,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Outside PlanViewOnlyPro this is always true, so the application type is always
                 // hidden there and attic loading is never available.
-                if (!ProgramConfiguration.IsCurrentConfiguration(Configuration.PlanViewOnlyPro))
+                if (!ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.PlanViewOnlyPro))
                 { return true; }
 
                 return _doingShapeInput;
@@ -758,7 +758,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // includes HabitableWithAttic, and only in PlanViewOnlyPro when shape input is
                 // off.
                 return (((StringPicker)this.DisplayApplicationType).CurrentIndex == (DisplayApplicationType.IndexOf(TrussApplicationType.Normal))
-                    && !DoingShapeInput && Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(Configuration.PlanViewOnlyPro));
+                    && !DoingShapeInput && Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.PlanViewOnlyPro));
             }
         }
 

@@ -90,7 +90,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return ProgramConfiguration.IsCurrentConfiguration(Configuration.CommonConfigurations);
+                return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CommonConfigurations);
             }
         }
 

@@ -49,7 +49,7 @@ namespace Daldaren.Shared.DisplayProperties
 			/// <summary>
 			/// Retain Ears is hidden in the Professional and Plus configurations.
 			/// </summary>
-			[DynamicBrowsableConfig(~(Configuration.Professional | Configuration.Plus))]
+			[DynamicBrowsableConfig(~(LormeNix.Settings.Configuration.Professional | LormeNix.Settings.Configuration.Plus))]
             [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.CHORD_EXTENSION_RETAIN_EARS)]
             RetainEars,
             [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.CHORD_EXTENSION_APPLY_EXTENSIONS)]

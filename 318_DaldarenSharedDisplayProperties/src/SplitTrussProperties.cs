@@ -21,7 +21,7 @@ namespace Daldaren.Shared.DisplayProperties
 			/// Hidden in the NA configuration through the inverted mask.
 			/// </summary>
 			[LocDisplayName((int)Strings.ID.SplitMethodCutAndKey)]
-			[DynamicBrowsableConfig(~Configuration.NA)]
+			[DynamicBrowsableConfig(~LormeNix.Settings.Configuration.NA)]
 			CutAndKey,
 			[LocDisplayName((int)Strings.ID.SplitMethodCutAtCorridor)]
 			CutAtCorridor

@@ -98,7 +98,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// arrive from stored data.
         /// </summary>
         [LocDisplayName((int)Strings.ID.trussstackedchordtype_PartialChord)]
-        [DynamicBrowsableConfig(Configuration.DebugTest)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.DebugTest)]
         PartialChord = 2,
 
         [LocDisplayName((int)Strings.ID.trussstackedchordtype_EntireChord)]
@@ -121,7 +121,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// configuration.
         /// </summary>
         [LocDisplayName((int)Strings.ID.verticaldetailtypes_CutOut)]
-        [DynamicBrowsableConfig(Configuration.DebugTest)]
+        [DynamicBrowsableConfig(LormeNix.Settings.Configuration.DebugTest)]
         CutOut = 2,
 
         [LocDisplayName((int)Strings.ID.verticaldetailtypes_Custom)]

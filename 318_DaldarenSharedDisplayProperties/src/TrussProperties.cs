@@ -2330,7 +2330,7 @@ namespace Daldaren.Shared.DisplayProperties
 			// In the TrussPlantCAD configuration a stacked rafter is always downgraded to a single
 			// rafter on load. This happens whether the value came from the older flag or from the
 			// current field.
-			if( ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) &&
+			if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) &&
 				this.RafterType == RafterTypes.StackedRafter )
 				this.RafterType = RafterTypes.SingleRafter;
 
@@ -2422,7 +2422,7 @@ namespace Daldaren.Shared.DisplayProperties
 			OutlookerMaterialDepth = null;
 
 			/* Setting Auto Stub Policy  */
-			if( ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) )
+			if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) )
 			{
 				this.IsAutoStubPossible = false;
 				this.UseAutoStubLogic = false;
@@ -2444,7 +2444,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.LeftStackedTopChord = TrussStackedChord.ExteriorTopChord;
 			this.leftStackedTopChordNotchingApplication = TrussStackedChordApplication.NotchFromInside;
 
-			if( ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) )
+			if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) )
 			{
 				this.leftStackedTopChordNotchingTolerance = u.DistanceToInternal( 10.0f, Units.LengthUnits.Degrees );
 			}
@@ -2456,7 +2456,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.rightStackedTopChord = TrussStackedChord.ExteriorTopChord;
 			this.rightStackedTopChordNotchingApplication = TrussStackedChordApplication.NotchFromInside;
 
-			if( ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) )
+			if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) )
 			{
 				this.rightStackedTopChordNotchingTolerance = u.DistanceToInternal( 10.0f, Units.LengthUnits.Degrees );
 				this.chordEndType = SetdownInfo.ChordExtension.NoExtensions;
@@ -2491,7 +2491,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.RafterThickness = Units.TolInchHalfInchToInternal;
 			// This value is replaced almost at once: IsStructural = true sets RafterDesignType to
 			// Umbrella in every configuration.
-			this.rafterDesignType = ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) ? LoadSupportType.Umbrella : LoadSupportType.UpperBearing;
+			this.rafterDesignType = ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) ? LoadSupportType.Umbrella : LoadSupportType.UpperBearing;
 			this.IsStructural = true;
 
 			//Applies to All Trusses
@@ -2567,7 +2567,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				float depth = TrussMemberMaterialProperties.GetSelectedMaterialForMemberType( EntityTypeMember.Z ).SelectedInstanceMaterial.ActualDepth;
 
-				if( ProgramConfiguration.IsCurrentConfiguration( Configuration.TrussPlantCAD ) )
+				if( ProgramConfiguration.IsCurrentConfiguration( LormeNix.Settings.Configuration.TrussPlantCAD ) )
 				{
 					depth += actualChordDepth;
 				}

@@ -29,5 +29,9 @@ namespace Daldaren.Security
         MDF,
         MDF_OL,
         Feat_PanelStacking,
+        // The truss options the truss display properties (part 318) ask for.
+        MAN_TRUSSES,
+        TMOD,
+        TrussPreferenceContext,
     }
 }

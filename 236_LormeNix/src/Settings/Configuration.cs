@@ -100,6 +100,11 @@ namespace LormeNix.Settings
     MDF = (1L << 49),
     MDF_OL = (1L << 50),
     MDx = (1L << 51),
+    // The short names the truss display properties (part 318) read for North America and the
+    // building code.
+    NA = NorthAmerica,
+    NORTH_AMERICA = NorthAmerica,
+    BldgCode = BuildingCode,
   }
 
     /// <summary>
