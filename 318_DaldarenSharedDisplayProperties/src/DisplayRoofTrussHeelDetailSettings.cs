@@ -15,6 +15,7 @@ using LormeNix.ModeledTruss.Details.Custom;
 using LormeNix.ModeledTruss.Interface.Details;
 using LormeNix.ModeledTruss.Interface.Details.Custom;
 using LormeNix.Settings;
+using LormeNix.DisplayProperties;
 
 namespace Daldaren.Shared.DisplayProperties
 {

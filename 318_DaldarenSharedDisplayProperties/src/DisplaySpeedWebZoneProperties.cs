@@ -177,7 +177,7 @@ namespace Daldaren.Shared.DisplayProperties
                                 // CurrentData holds the selected enum value itself, so this cast
                                 // depends on the picker having been built from a
                                 // WebStartLocationEnum.
-                                this.ContainedProperties.StartLocation = (ModeledTruss.WebStartLocationEnum)value.CurrentData;
+                                this.ContainedProperties.StartLocation = (LormeNix.ModeledTruss.WebStartLocationEnum)value.CurrentData;
                         }
                 }
 
@@ -195,7 +195,7 @@ namespace Daldaren.Shared.DisplayProperties
                         set
                         {
                                 // End location uses the same enum type as the start location.
-                                this.ContainedProperties.EndLocation = (ModeledTruss.WebStartLocationEnum)value.CurrentData;
+                                this.ContainedProperties.EndLocation = (LormeNix.ModeledTruss.WebStartLocationEnum)value.CurrentData;
                         }
                 }
 
@@ -386,7 +386,7 @@ namespace Daldaren.Shared.DisplayProperties
                 /// Maps model directions onto the display enum. Any value not listed shows as
                 /// Vertical.
                 /// </summary>
-                internal static WebbingDirectionEnum GetDisplayWebbingDirectionFromDirection(ModeledTruss.WebbingDirectionEnum direction)
+                internal static WebbingDirectionEnum GetDisplayWebbingDirectionFromDirection(LormeNix.ModeledTruss.WebbingDirectionEnum direction)
                 {
                         switch (direction)
                         {
@@ -431,28 +431,28 @@ namespace Daldaren.Shared.DisplayProperties
                 /// The inverse of GetAvailableWebbingDirections by position. Out-of-range indices,
                 /// including negatives, become Vertical.
                 /// </summary>
-                internal static ModeledTruss.WebbingDirectionEnum GetWebbingDirectionEnum(Int32 pickerIndex)
+                internal static LormeNix.ModeledTruss.WebbingDirectionEnum GetWebbingDirectionEnum(Int32 pickerIndex)
                 {
                         switch (pickerIndex)
                         {
                                 case 0:
-                                        return ModeledTruss.WebbingDirectionEnum.Vertical;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Vertical;
                                 case 1:
-                                        return ModeledTruss.WebbingDirectionEnum.Single;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Single;
                                 case 2:
-                                        return ModeledTruss.WebbingDirectionEnum.Multiple;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Multiple;
                                 case 3:
-                                        return ModeledTruss.WebbingDirectionEnum.NorthWest;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.NorthWest;
                                 case 4:
-                                        return ModeledTruss.WebbingDirectionEnum.SouthEast;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.SouthEast;
                                 case 5:
-                                        return ModeledTruss.WebbingDirectionEnum.Equal;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Equal;
                                 case 6:
-                                        return ModeledTruss.WebbingDirectionEnum.Converging;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Converging;
                                 case 7:
-                                        return ModeledTruss.WebbingDirectionEnum.Parallel;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Parallel;
                                 default:
-                                        return ModeledTruss.WebbingDirectionEnum.Vertical;
+                                        return LormeNix.ModeledTruss.WebbingDirectionEnum.Vertical;
                         }
                 }
 
@@ -460,7 +460,7 @@ namespace Daldaren.Shared.DisplayProperties
                 /// Only three model patterns have a display form. Any other pattern is shown as
                 /// Vees, and saving the picker then writes Vees back.
                 /// </summary>
-                internal static WoodWebPatternEnum GetDisplayWoodWebPatternFromWebPattern(ModeledTruss.WebPatternTypeEnum webPattern)
+                internal static WoodWebPatternEnum GetDisplayWoodWebPatternFromWebPattern(LormeNix.ModeledTruss.WebPatternTypeEnum webPattern)
                 {
                         switch (webPattern)
                         {
@@ -483,18 +483,18 @@ namespace Daldaren.Shared.DisplayProperties
                         return new Enum[] { WoodWebPatternEnum.Vees, WoodWebPatternEnum.NVees, WoodWebPatternEnum.Warren };
                 }
 
-                internal static ModeledTruss.WebPatternTypeEnum GetWebPatternEnum(Int32 pickerIndex)
+                internal static LormeNix.ModeledTruss.WebPatternTypeEnum GetWebPatternEnum(Int32 pickerIndex)
                 {
                         switch (pickerIndex)
                         {
                                 case 0:
-                                        return ModeledTruss.WebPatternTypeEnum.Vees;
+                                        return LormeNix.ModeledTruss.WebPatternTypeEnum.Vees;
                                 case 1:
-                                        return ModeledTruss.WebPatternTypeEnum.NVees;
+                                        return LormeNix.ModeledTruss.WebPatternTypeEnum.NVees;
                                 case 2:
-                                        return ModeledTruss.WebPatternTypeEnum.Warren;
+                                        return LormeNix.ModeledTruss.WebPatternTypeEnum.Warren;
                                 default:
-                                        return ModeledTruss.WebPatternTypeEnum.Vees;
+                                        return LormeNix.ModeledTruss.WebPatternTypeEnum.Vees;
                         }
                 }
 

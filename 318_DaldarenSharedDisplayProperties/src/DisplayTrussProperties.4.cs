@@ -10,6 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
   using System.Drawing.Design;
   using System.Windows.Forms.Design;
   using System.ComponentModel.Design;
+using Daldaren.SecureLicense;
 
 
   /// <summary>

@@ -24,6 +24,8 @@ using Daldaren.Shared.Units;
 using Daldaren.Shared;
 using Daldaren.Shared.Abstracts;
 using Daldaren.Shared.Abstracts.TrussProperties;
+using Daldaren.SecureLicense;
+using LormeNix.ModeledTruss.RakingTopChordData;
 
 namespace Daldaren.Shared.DisplayProperties
 {

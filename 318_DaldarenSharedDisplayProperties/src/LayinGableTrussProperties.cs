@@ -339,11 +339,11 @@ namespace Daldaren.Shared.DisplayProperties
 			set { this.isTrussTypeUserModified = value; }
 		}
 
-		private SheathArea sheathingArea;
+		private LormeNix.ModeledTruss.SheathArea sheathingArea;
 		/// <summary>
 		/// Apply roof sheathing OSB to the truss - none, one side, or two sides
 		/// </summary>
-		public SheathArea SheathingArea
+		public LormeNix.ModeledTruss.SheathArea SheathingArea
 		{
 			get { return sheathingArea; }
 			set { sheathingArea = value; }
@@ -610,7 +610,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.StudSpacing = Units.TolTwentyFourInchToInternal;
             this.MinimumStudLength = Units.TolEightInchToInternal;
 
-			this.SheathingArea = SheathArea.None;
+			this.SheathingArea = LormeNix.ModeledTruss.SheathArea.None;
 			this.SheathPly = SheathPly.OnePly;
 			// The default sheathing material uses the TrussSheathing category, while
 			// deserialization interns it under GableSheathing.

@@ -23,6 +23,7 @@ using LormeNix.Geometry.Math;
 using LormeNix.ModeledTruss;
 using LormeNix.ModeledTruss.RakingTopChordData;
 using LormeNix.Settings;
+using Daldaren.SecureLicense;
 
 namespace Daldaren.Shared.DisplayProperties
 {

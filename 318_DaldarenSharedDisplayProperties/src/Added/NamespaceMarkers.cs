@@ -616,3 +616,16 @@ namespace LormeNix.Utils.Serialization
 	{
 	}
 }
+namespace Geometry
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Masters.Common
+{
+	internal static class NamespaceMarker
+	{
+	}
+}

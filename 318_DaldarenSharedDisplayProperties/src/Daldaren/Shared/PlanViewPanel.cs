@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.Shared
 {
