@@ -33,5 +33,8 @@ namespace Daldaren.Security
         MAN_TRUSSES,
         TMOD,
         TrussPreferenceContext,
+        // The wall options the wall display properties (part 330) ask for.
+        Engineer,
+        UI,
     }
 }
