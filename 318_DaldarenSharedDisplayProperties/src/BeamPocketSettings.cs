@@ -9,7 +9,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -12,7 +12,7 @@ namespace Daldaren.Shared.DisplayProperties
 	using Daldaren.Interfaces;
 	using Daldaren.Materials;
 	using Daldaren.Serialization;
-	using Daldaren.SuiteHelpers.Facilities;
+	using static Daldaren.SuiteHelpers.Facilities;
 	using Utilities;
 
 	[Serializable]

@@ -14,7 +14,7 @@ using Daldaren.Serialization;
 
 using Daldaren.LocalizedStrings;
 using LormeNix.Truss.Persistence.Schemes;
-using LormeNix.ModeledTruss.IModeledTruss;
+using static LormeNix.ModeledTruss.IModeledTruss;
 using RakingTopChordData = LormeNix.ModeledTruss.RakingTopChordData;
 
 

@@ -7,7 +7,7 @@ using Daldaren.LocalizedStrings;
 using LormeNix.Settings.Interfaces;
 using System.ComponentModel;
 using LormeNix.ModeledTruss.Details;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LormeNix.Settings;
 
 namespace Daldaren.Shared.DisplayProperties

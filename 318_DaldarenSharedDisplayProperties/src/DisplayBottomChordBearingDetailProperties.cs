@@ -11,8 +11,8 @@ namespace Daldaren.Shared.DisplayProperties
    using LormeNix.ModeledTruss.Extensions;
    using LormeNix.Truss.Helper;
    using LormeNix.Utils.Serialization;
-   using Daldaren.LocalizedStrings.Strings;
-   using Daldaren.Shared.Units;
+   using Daldaren.LocalizedStrings;
+   using static Daldaren.Shared.Units;
    using Daldaren.Utilities;
    using UnitsFactory = Daldaren.Shared.UnitsFactory;
 

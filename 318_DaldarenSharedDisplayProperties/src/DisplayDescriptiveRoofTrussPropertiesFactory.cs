@@ -3,7 +3,7 @@ using System;
 using LormeNix.ModeledTruss.DescriptiveTruss;
 using LormeNix.TrussBase.Interfaces;
 using LormeNix.DisplayProperties;
-using LormeNix.ModeledTruss.IModeledTruss;
+using static LormeNix.ModeledTruss.IModeledTruss;
 using LormeNix.ModeledTruss.IModeledTruss.PersistenceModel;
 
 namespace Daldaren.Shared.DisplayProperties

@@ -12,8 +12,8 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.UI;
-using Daldaren.Shared.Units;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.Shared.Units;
+using static Daldaren.SuiteHelpers.Facilities;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -173,7 +173,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get { return ContainedProperties.DetailType == PosiStrutRoofEndDetailTypes.BoxGutterParapet; }
 		}
 
-		[DynamicBrowsableConfig( Configurations.Professional )]
+		[DynamicBrowsableConfig( LormeNix.Settings.Configuration.Professional )]
 		[RefreshProperties( RefreshProperties.All )]
 		[DynamicCategorySortHint( "CategoryName", "CategorySortHint" )]
 		[SortHint( 0 )]
@@ -205,7 +205,7 @@ namespace Daldaren.Shared.DisplayProperties
 			}
 		}
 
-		[DynamicBrowsableConfig( Configurations.Professional )]
+		[DynamicBrowsableConfig( LormeNix.Settings.Configuration.Professional )]
 		[DynamicCategorySortHint( "CategoryName", "CategorySortHint" )]
 		[SortHint( 10 )]
 		[LocDisplayName( LocalizedStrings.Strings.ID.MSGPresEndverticalplies )]
@@ -217,7 +217,7 @@ namespace Daldaren.Shared.DisplayProperties
 			set { ContainedProperties.EndVerticalPlies = ( EndVerticalPlyCount ) ( ( ( StringPicker ) value ).CurrentData ); }
 		}
 
-		[DynamicBrowsableConfig( Configurations.Professional )]
+		[DynamicBrowsableConfig( LormeNix.Settings.Configuration.Professional )]
 		[RefreshProperties( RefreshProperties.All )]
 		[DynamicCategorySortHint( "CategoryName", "CategorySortHint" )]
 		[SortHint( 20 )]
@@ -230,7 +230,7 @@ namespace Daldaren.Shared.DisplayProperties
 			set { ContainedProperties.VerticalMemberOrientation = ( MemberOrientationType ) ( ( ( StringPicker ) value ).CurrentData ); }
 		}
 
-		[DynamicBrowsableConfig( Configurations.Professional )]
+		[DynamicBrowsableConfig( LormeNix.Settings.Configuration.Professional )]
 		[DynamicCategorySortHint( "CategoryName", "CategorySortHint" )]
 		[SortHint( 30 )]
 		[LocDisplayName( LocalizedStrings.Strings.ID.MSGN0EndverticalSetback )]

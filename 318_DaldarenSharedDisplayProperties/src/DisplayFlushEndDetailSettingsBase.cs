@@ -1,6 +1,6 @@
 using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System;
 using System.ComponentModel;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using LormeNix.DisplayProperties;
 using LormeNix.ModeledTruss;
 using Daldaren.LocalizedStrings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

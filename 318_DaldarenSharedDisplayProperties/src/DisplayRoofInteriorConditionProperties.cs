@@ -1,5 +1,5 @@
 using LormeNix.ModeledTruss.Details;
-using LormeNix.ModeledTruss.IModeledTruss;
+using static LormeNix.ModeledTruss.IModeledTruss;
 using System;
 using LormeNix.DisplayProperties;
 using System.Linq;

@@ -217,7 +217,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		[LocDisplayName((Strings.ID)17234)]
 		[LocDescription((Strings.ID)1914)]
-		[DynamicBrowsableConfigAttribute(unchecked((Configuration)(-97)))]
+		[DynamicBrowsableConfigAttribute(unchecked((LormeNix.Settings.Configuration)(-97)))]
 		[RefreshProperties(RefreshProperties.All)]
 		[CategorySortHint((Strings.ID)17233, 0)]
 		[SortHint(1)]

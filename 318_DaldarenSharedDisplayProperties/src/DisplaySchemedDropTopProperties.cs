@@ -3,7 +3,7 @@ namespace Daldaren.Shared.DisplayProperties
 	using LormeNix.DisplayProperties;
 	using LormeNix.ModeledTruss.RakingTopChordData;
 	using Daldaren.LocalizedStrings;
-	using Daldaren.Shared.Units;
+	using static Daldaren.Shared.Units;
 	using System;
 	using System.ComponentModel;
 	using System.Drawing;

@@ -4,7 +4,7 @@ using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared.ExtensionMethods;
 using Daldaren.Utilities;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using ModeledTruss = LormeNix.ModeledTruss;
 

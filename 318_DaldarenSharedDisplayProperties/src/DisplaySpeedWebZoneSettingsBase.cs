@@ -4,7 +4,7 @@ using LormeNix.ModeledTruss;
 using Daldaren;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LocDescriptionAttribute = LormeNix.DisplayProperties.LocDescriptionAttribute;
 using LocDisplayNameAttribute = LormeNix.DisplayProperties.LocDisplayNameAttribute;
 using LormeNix.DisplayProperties;

@@ -18,7 +18,7 @@ using LormeNix.ModeledTruss.Details;
 using LormeNix.ModeledTruss;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared.Interfaces;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

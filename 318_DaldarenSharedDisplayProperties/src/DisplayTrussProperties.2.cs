@@ -7,7 +7,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using System;
 using System.Collections.Generic;

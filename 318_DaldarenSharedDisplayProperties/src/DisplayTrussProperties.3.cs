@@ -16,7 +16,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Security;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -4,7 +4,7 @@ namespace Daldaren.Shared.DisplayProperties
   using Daldaren.LocalizedStrings;
   using Daldaren.Security;
   using Daldaren.Shared;
-  using Daldaren.Shared.Units;
+  using static Daldaren.Shared.Units;
   using System.Collections.Generic;
   using System.ComponentModel;
   using System.Drawing.Design;

@@ -16,7 +16,7 @@ using Daldaren.EntityManager;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 
 namespace Daldaren.Shared.DisplayProperties

@@ -1081,7 +1081,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		int IHipInfillOverframe.SheathPlys => (int)this.Properties.TrussInfillProperties.SheathPlys;
 
-		IMaterial IHipInfillOverframe.SheathMaterial => Daldaren.SuiteHelpers.Materials.GetMaterial(this.Properties.TrussInfillProperties.SheathingMaterial.SelectedInventoryMaterial);
+		LormeNix.MaterialManagement.BusinessInterfaces.IMaterial IHipInfillOverframe.SheathMaterial => Daldaren.SuiteHelpers.Materials.GetMaterial(this.Properties.TrussInfillProperties.SheathingMaterial.SelectedInventoryMaterial);
 		#endregion
 
 		#region IDisplayRakingTopChordData Implementation

@@ -20,7 +20,7 @@ using Daldaren.Security;
 using Daldaren.Shared.DisplayProperties.Truss;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Settings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared;
 using Daldaren.Shared.Abstracts;
 using Daldaren.Shared.Abstracts.TrussProperties;

@@ -5,7 +5,7 @@ using LormeNix.DisplayProperties;
 using Daldaren;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -6,7 +6,7 @@ using LormeNix.DisplayProperties;
 using LormeNix.Settings;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 
 #endregion

@@ -10,7 +10,7 @@ using Daldaren.Shared.Displayproperties;
 using Daldaren.Shared.Framework;
 using Daldaren.Utilities.Properties;
 using static Daldaren.Shared.Units;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using System;
 using System.Runtime;
 using System.Runtime.Serialization;

@@ -7,7 +7,7 @@ using Daldaren.Interfaces;
 using Daldaren.Materials;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 using Daldaren.LocalizedStrings;
 
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.Units.PropertiesAttributesConverters;
 
 using Daldaren.Serialization;

@@ -8,7 +8,7 @@ using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -3,7 +3,7 @@ using LormeNix.Geometry.Objects;
 using LormeNix.Geometry.Utilities;
 using LormeNix.ModeledTruss;
 using Daldaren.Geometry;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Shared.DisplayProperties
 {

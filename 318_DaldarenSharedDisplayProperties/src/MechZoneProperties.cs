@@ -7,7 +7,7 @@ using LormeNix.ModeledTruss;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.SuiteHelpers;
 using Strings = Daldaren.LocalizedStrings.Strings;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Daldaren.Utilities;
 using LormeNix.Settings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System.Security.Principal;
 using System.Security.AccessControl;
 using Daldaren.Shared;

@@ -5,7 +5,7 @@ namespace Daldaren.Shared.DisplayProperties
 	using LormeNix.ModeledTruss.RakingTopChordData;
 	using Daldaren.Serialization;
 	using Daldaren.Sets.Rules;
-	using Daldaren.Shared.Units;
+	using static Daldaren.Shared.Units;
 	using Daldaren.SuiteHelpers;
 	using System;
 	using System.Collections.Generic;

@@ -7,7 +7,7 @@ using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Strings = Daldaren.LocalizedStrings.Strings;
 
 namespace Daldaren.Shared.DisplayProperties

@@ -2,14 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using ModifierType = Daldaren.ServiceInterfaces.ModifierType;
-using ParapetAttachmentType = Daldaren.ServiceInterfaces.ParapetAttachmentType;
-using DeprecatedModifierType = Daldaren.ServiceInterfaces.DeprecatedModifierType;
 using LormeNix.DisplayProperties;
 using Daldaren.Base;
 using ParapetAttachmentInfo = Daldaren.ServiceInterfaces.ParapetAttachmentInfo;
 using Daldaren.ServiceInterfaces;
 using Daldaren.LocalizedStrings;
+using StringIDs = Daldaren.LocalizedStrings.Strings.ID;
 using Daldaren.ModeledTruss.Interface;
 using LormeNix.MaterialManagement.BusinessEntities;
 

@@ -25,7 +25,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties.Truss;
 using Daldaren.Utilities;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using LormeNix.Infrastructure.Resources;
 using LormeNix.EntityTypes;
 using LormeNix.Foundation.Units;

@@ -12,7 +12,7 @@ using Daldaren.Serialization;
 using Daldaren.Shared;
 using Daldaren.Shared.Exceptions;
 using Daldaren.Shared.Tolerances;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Truss.Helper;
 
 #endregion

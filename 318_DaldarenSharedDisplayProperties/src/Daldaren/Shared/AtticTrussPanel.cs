@@ -889,7 +889,7 @@ namespace Daldaren.Shared
 			if (_penAttic == null || _topChords == null || _graphicsContext == null)
 				return;
 			// Allocates an offscreen graphics to draw in.
-			Graphics g = e.Graphics;
+			System.Drawing.Graphics g = e.Graphics;
 			if (_graphicsBuffer != null)
 			{
 				_graphicsBuffer.Render(g);
@@ -991,7 +991,7 @@ namespace Daldaren.Shared
 			_graphicsBuffer.Render(g);
 		}
 
-		private void DrawBearing(Graphics g, ConvertedBearing bearing)
+		private void DrawBearing(System.Drawing.Graphics g, ConvertedBearing bearing)
 		{
 			Point p0 = bearing._p0;
 			Point p1 = bearing._p1;
@@ -1003,7 +1003,7 @@ namespace Daldaren.Shared
 			g.DrawLine(_penTruss, p1, p3);
 		}
 
-		private void DrawChord(Graphics g, ConvertedChord[] chords)
+		private void DrawChord(System.Drawing.Graphics g, ConvertedChord[] chords)
 		{
 			foreach (var cc in chords)
 			{
@@ -1012,7 +1012,7 @@ namespace Daldaren.Shared
 			}
 		}
 
-		private void DrawHorizontalDimension(Graphics g, int x1, int x2, int y, DisplayProperties.Distance dist, bool placeOnTop, DistanceBox distBox, bool enabled)
+		private void DrawHorizontalDimension(System.Drawing.Graphics g, int x1, int x2, int y, DisplayProperties.Distance dist, bool placeOnTop, DistanceBox distBox, bool enabled)
 		{
 			Point p1 = new Point(x1, y);
 			Point p2 = new Point(x2, y);
@@ -1041,7 +1041,7 @@ namespace Daldaren.Shared
 			distBox.Enabled = enabled;
 		}
 
-		private void DrawVerticalDimension(Graphics g, int x, int y1, int y2, DisplayProperties.Distance dist, int shiftY, int shiftX, DistanceBox distBox, bool enabled)
+		private void DrawVerticalDimension(System.Drawing.Graphics g, int x, int y1, int y2, DisplayProperties.Distance dist, int shiftY, int shiftX, DistanceBox distBox, bool enabled)
 		{
 			Point p1 = new Point(x, y1);
 			Point p2 = new Point(x, y2);
@@ -1075,7 +1075,7 @@ namespace Daldaren.Shared
 			distBox.Enabled = enabled;
 		}
 
-		private void DrawPitch(Graphics g, Point pointLeft, Point pointRight, float pitchLeft, float pitchRight, TextBox textBoxLeft, TextBox textBoxRight)
+		private void DrawPitch(System.Drawing.Graphics g, Point pointLeft, Point pointRight, float pitchLeft, float pitchRight, TextBox textBoxLeft, TextBox textBoxRight)
 		{
 			string pitchStr = UnitsFactory.DefaultInstance.InternalToDisplayString(pitchLeft, Units.Type.SlopePitch, true);
 			SizeF sizeText = g.MeasureString(pitchStr, _fontDim);
@@ -1134,12 +1134,12 @@ namespace Daldaren.Shared
 			textBoxRight.Enabled = true;
 		}
 
-		private void DrawLeftHash(Graphics g, Point p)
+		private void DrawLeftHash(System.Drawing.Graphics g, Point p)
 		{
 			g.DrawLine(_penDim, p.X - 3, p.Y + 3, p.X + 3, p.Y - 3);
 		}
 
-		private void DrawRightHash(Graphics g, Point p)
+		private void DrawRightHash(System.Drawing.Graphics g, Point p)
 		{
 			g.DrawLine(_penDim, p.X - 3, p.Y - 3, p.X + 3, p.Y + 3);
 		}

@@ -186,10 +186,19 @@ namespace Daldaren.Shared.DisplayProperties
     /// The end cut of a member.
     /// </summary>
     [Serializable]
-    public class TrussEndCutControl : EdgeJustificationBase
+    public class TrussEndCutControl : EdgeJustificationBase, IEquatable<TrussEndCutControl>
     {
         public TrussEndCutControl(int enumValue) : base(enumValue)
         {
+        }
+
+        /// <summary>
+        /// Two end cuts are the same when they name the same cut (the truss's span type pickers
+        /// compare them).
+        /// </summary>
+        public bool Equals(TrussEndCutControl other)
+        {
+            return other != null && other.CurrentEdge.EnumValue == CurrentEdge.EnumValue;
         }
     }
 

@@ -1,0 +1,10 @@
+namespace Daldaren.ServiceInterfaces.Truss
+{
+	/// <summary>
+	/// A truss's setdown (part 318's SetdownInfo); its chord, distances and method are read
+	/// through that class, whose enumerations it declares.
+	/// </summary>
+	public interface ISetdownInfo
+	{
+	}
+}
