@@ -40,7 +40,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType VerticalStyle
 		{
 			// Only show value if a filler is used.
-			get { return UseFiller(this) ? verticalStyle : AdditionalVerticalStyleType.NotIncluded;}
+			get { return UseFiller(this) ? verticalStyle : LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType.NotIncluded;}
 			set { verticalStyle = value; }
 		}
 
@@ -70,7 +70,7 @@ namespace Daldaren.Shared.DisplayProperties
 			// width.
 			bearingGapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(8, LengthUnits.Sixteenths);
 			widthWithoutBearing = 0;
-			verticalStyle = AdditionalVerticalStyleType.NotIncluded;
+			verticalStyle = LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType.NotIncluded;
 			beamPocketType = RoofBeamPocketTypes.Standard;
 			overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(6, LengthUnits.Eigths);
 			beamPocketMaximumWidth = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet);
@@ -147,7 +147,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		public bool UsesOverlapProperties
 		{
-			get { return UsesBeamPocketProperties && (VerticalStyle == AdditionalVerticalStyleType.OverlapFiller); }
+			get { return UsesBeamPocketProperties && (VerticalStyle == LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType.OverlapFiller); }
 		}
 
 		public bool UseFiller(BeamPocketDetailProperties props)

@@ -361,7 +361,7 @@ namespace Daldaren.Shared.DisplayProperties
         public EnumPicker DisplayVerticalStyle
         {
             get { return new EnumPicker(ContainedProperties.VerticalStyle); }
-            set { ContainedProperties.VerticalStyle = (AdditionalVerticalStyleType)value.CurrentData; }
+            set { ContainedProperties.VerticalStyle = (LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType)value.CurrentData; }
         }
 
         [SortHint(5)]
@@ -446,7 +446,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         [Browsable(false)]
-        public AdditionalVerticalStyleType VerticalStyle
+        public LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType VerticalStyle
         {
             get { return ContainedProperties.VerticalStyle; }
         }

@@ -192,7 +192,7 @@ namespace Daldaren.Shared.DisplayProperties {
 		#region IRoofBottomChordBearingIntermediate implementations
 
 		/// <summary>Gets the member orientation of the end verticals</summary>
-		MemberOrientationType IRoofPosiStrutBottomChordBearingIntermediateData.MemberOrientation => RoofDetailUtil.ConvertToCommonOrientationType(ContainedProperties.MemberOrientation);
+		LormeNix.ModeledTruss.Details.MemberOrientationType IRoofPosiStrutBottomChordBearingIntermediateData.MemberOrientation => RoofDetailUtil.ConvertToCommonOrientationType(ContainedProperties.MemberOrientation);
 
         /// <summary>Gets the number of end verticals to be considered in the final detailing</summary>
         int IRoofPosiStrutBottomChordBearingIntermediateData.NumberOfVerticals => ((IDetailTrussBottomChordIntermediateData)this).Verticals;

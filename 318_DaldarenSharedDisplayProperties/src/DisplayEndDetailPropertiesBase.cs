@@ -138,7 +138,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// one, so the "(None)" entry added by Initialize is lost unless the caller's list holds
         /// one.
         /// </summary>
-        public void SetLegDownInfo(StringPickerNodeCollection potentialLegDownLinkedEntities, float legDownEntityOffset, bool trimBottomChordToEndVertical, ITrussMemberMaterial designMaterial)
+        public void SetLegDownInfo(StringPickerNodeCollection potentialLegDownLinkedEntities, float legDownEntityOffset, bool trimBottomChordToEndVertical, LormeNix.ModeledTruss.ITrussMemberMaterial designMaterial)
         {
             this.PotentialLegDownLinks = potentialLegDownLinkedEntities;
             this.legDownEntityOffset = legDownEntityOffset;

@@ -1085,7 +1085,7 @@ namespace Daldaren.Shared.DisplayProperties
 		#endregion
 
 		#region IDisplayRakingTopChordData Implementation
-		DropTopOptions IRakingTopChordData.DropTopState => Properties.DropTopState;
+		LormeNix.ModeledTruss.RakingTopChordData.DropTopOptions IRakingTopChordData.DropTopState => Properties.DropTopState;
 
 		/// <summary>
 		/// Stored distances are converted to suite units before they reach the raking top-chord

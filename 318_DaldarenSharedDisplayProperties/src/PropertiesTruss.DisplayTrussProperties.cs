@@ -30,8 +30,6 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     ///  Represents a collection of display properties for truss
     /// </summary>
-    [Serializable()]
-    [CopyAndPasteProperties]
     public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSettings, IHipInfillOverframe, ILibrarySettingsAccessorConsumer, IFavoritable, IDisplayRakingTopChordData
     {
         #region ctor

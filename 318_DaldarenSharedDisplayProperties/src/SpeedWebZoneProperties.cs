@@ -177,7 +177,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// has no web material, square-cut method, doubled webs or initial web locations of its
         /// own.
         /// </summary>
-        ITrussMemberMaterial IWoodWebbingZoneProperties.WebMaterial
+        LormeNix.ModeledTruss.ITrussMemberMaterial IWoodWebbingZoneProperties.WebMaterial
         {
             get { return null; }
         }

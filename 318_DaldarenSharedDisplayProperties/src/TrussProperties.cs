@@ -37,6 +37,7 @@ using Daldaren.Materials.Catalogs;
 using Daldaren.Infill;
 using Daldaren.MembershipSecurity;
 using ID = Daldaren.LocalizedStrings.Strings.ID;
+using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -247,6 +247,14 @@ namespace LormeNix.DisplayProperties
         }
 
         /// <summary>
+        /// A category with no sort number of its own: it sorts first (the truss detail settings,
+        /// part 318, name categories so).
+        /// </summary>
+        public CategorySortHintAttribute(object stringID) : this(stringID, 0)
+        {
+        }
+
+        /// <summary>
         /// Constructs category attributes
         /// </summary>
         /// <param name="categoryText"></param>

@@ -1,11 +1,14 @@
 namespace Daldaren.Shared.DisplayProperties.Truss
 {
 	/// <summary>
-	/// Whether a gable end truss is braced: none, or a braced gable.
+	/// A truss's gable: none, outriggers on its left or right end (the truss properties read
+	/// them from the build type), or a braced gable end.
 	/// </summary>
 	public enum GableType
 	{
 		None,
+		LeftOutriggers,
+		RightOutriggers,
 		BracedGable,
 	}
 }

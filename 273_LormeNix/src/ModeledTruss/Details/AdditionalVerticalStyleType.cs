@@ -6,6 +6,9 @@ namespace LormeNix.ModeledTruss.Details
   public enum AdditionalVerticalStyleType
   {
     Full,
-    Overlap
+    Overlap,
+    // The beam pocket's styles (part 318): no extra vertical, and a filler joined by an overlap.
+    NotIncluded,
+    OverlapFiller
   }
 }
