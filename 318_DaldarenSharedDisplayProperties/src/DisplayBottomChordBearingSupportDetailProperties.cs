@@ -17,6 +17,7 @@ using LormeNix.Settings;
     using System.Collections.Generic;
     using Daldaren.ServiceInterfaces;
     using Point2D = LormeNix.Geometry.Point2D;
+    using Point3D = Daldaren.Geometry.Point3D;
 
     /// <summary>
     /// Wraps a bearing-support detail for the property grid and merges in engineering properties

@@ -142,8 +142,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return (ContainedProperties.WebbingDirection == WebbingDirectionEnum.Chase_Opening_Horizontal_Only ||
-                        ContainedProperties.WebbingDirection == WebbingDirectionEnum.Chase_Opening_Vertical);
+                return (ContainedProperties.WebbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Chase_Opening_Horizontal_Only ||
+                        ContainedProperties.WebbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Chase_Opening_Vertical);
             }
         }
 
@@ -155,8 +155,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return (ContainedProperties.WebbingDirection == WebbingDirectionEnum.Equal_Panel_Horizontal ||
-                        ContainedProperties.WebbingDirection == WebbingDirectionEnum.Equal_Panel_Vertical);
+                return (ContainedProperties.WebbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Equal_Panel_Horizontal ||
+                        ContainedProperties.WebbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Equal_Panel_Vertical);
             }
         }
 

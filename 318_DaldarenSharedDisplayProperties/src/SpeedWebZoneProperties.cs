@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
         #region Private Data
         private WebPatternTypeEnum _webbingPattern;
-        private WebbingDirectionEnum _webbingDirection;
+        private LormeNix.ModeledTruss.WebbingDirectionEnum _webbingDirection;
         private WebStartLocationEnum _startLocation;
         private WebStartLocationEnum _endLocation;
         private float _minimumChaseWidth;
@@ -46,7 +46,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { _webbingPattern = value; }
         }
 
-        public WebbingDirectionEnum WebbingDirection
+        public LormeNix.ModeledTruss.WebbingDirectionEnum WebbingDirection
         {
             get { return _webbingDirection; }
             set { _webbingDirection = value; }
@@ -135,7 +135,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 return false;
             }
-            if (_webbingDirection == WebbingDirectionEnum.Horizontal || _webbingDirection == WebbingDirectionEnum.Vertical)
+            if (_webbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Horizontal || _webbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.Vertical)
             {
                 // Chase widths are compared only for Horizontal and Vertical webbing, and only
                 // within Units.ToleranceDistance, so float rounding from unit conversion does not
@@ -150,8 +150,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Bend-to-bend directions are compared by web count; every other direction is compared
             // by horizontal web length instead, so a difference in the unused value of either pair
             // is ignored.
-            if (_webbingDirection == WebbingDirectionEnum.BendToBendEvenPieces ||
-                _webbingDirection == WebbingDirectionEnum.BendToBendHybrid)
+            if (_webbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.BendToBendEvenPieces ||
+                _webbingDirection == LormeNix.ModeledTruss.WebbingDirectionEnum.BendToBendHybrid)
             {
                 if (_numberOfWebs != others._numberOfWebs)
                     return false;
@@ -272,7 +272,7 @@ namespace Daldaren.Shared.DisplayProperties
             get { return _webbingPattern; }
         }
 
-        WebbingDirectionEnum IWebbingZoneProperties.WebbingDirection
+        LormeNix.ModeledTruss.WebbingDirectionEnum IWebbingZoneProperties.WebbingDirection
         {
             get
             {
@@ -530,7 +530,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             _endLocation = WebStartLocationEnum.CommonChord;
             _startLocation = WebStartLocationEnum.CommonChord;
-            _webbingDirection = WebbingDirectionEnum.Vertical;
+            _webbingDirection = LormeNix.ModeledTruss.WebbingDirectionEnum.Vertical;
             _webbingPattern = WebPatternTypeEnum.Regular;
             _oppositeEndToBearing = true;
 

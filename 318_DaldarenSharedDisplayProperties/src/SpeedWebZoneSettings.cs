@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
 	public class SpeedWebZoneSettings : PropertiesBase, IPersist, ISerializable
 	{
 		private WebPatternTypeEnum _webbingPattern;
-		private WebbingDirectionEnum _webbingDirection;
+		private LormeNix.ModeledTruss.WebbingDirectionEnum _webbingDirection;
 		private WebStartLocationEnum _startLocation;
 		private WebStartLocationEnum _endLocation;
 		private float _minimumChaseWidth;
@@ -37,7 +37,7 @@ namespace Daldaren.Shared.DisplayProperties
 		}
 
 		/// <summary>Webbing Direction for SpeedWebZone</summary>
-		public WebbingDirectionEnum WebbingDirection
+		public LormeNix.ModeledTruss.WebbingDirectionEnum WebbingDirection
 		{
 			get => _webbingDirection;
 			set => _webbingDirection = value;
@@ -140,7 +140,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			_endLocation = WebStartLocationEnum.USE_DEFAULT;
 			_startLocation = WebStartLocationEnum.USE_DEFAULT;
-			_webbingDirection = WebbingDirectionEnum.USE_DEFAULT;
+			_webbingDirection = LormeNix.ModeledTruss.WebbingDirectionEnum.USE_DEFAULT;
 			_webbingPattern = WebPatternTypeEnum.USE_DEFAULT;
 			_oppositeEndToBearing = true;
 			// Defaults are given in inches and converted to internal units: chase width 6 to 24

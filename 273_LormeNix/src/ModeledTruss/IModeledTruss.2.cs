@@ -2018,5 +2018,22 @@ namespace LormeNix.ModeledTruss
         EqualPanelSymmetrical = WebEqualPanelsSym,
         Left = WebFromLeft,
         Right = WebFromRight,
+        // The speed web zones' directions (part 318), each a value of its own after these.
+        USE_DEFAULT = 100,
+        Vertical = 110,
+        Horizontal = 120,
+        Single = 130,
+        Multiple = 140,
+        NorthWest = 150,
+        SouthEast = 160,
+        Equal = 170,
+        Converging = 180,
+        Parallel = 190,
+        BendToBendEvenPieces = 200,
+        BendToBendHybrid = 210,
+        Chase_Opening_Horizontal_Only = 220,
+        Chase_Opening_Vertical = 230,
+        Equal_Panel_Horizontal = 240,
+        Equal_Panel_Vertical = 250,
     }
 }
