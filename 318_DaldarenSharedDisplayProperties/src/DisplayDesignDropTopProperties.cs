@@ -21,7 +21,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// DisplayDesignDropTopProperties
 	/// </summary>
 	[Serializable]
-	public class DisplayDesignDropTopProperties : DisplayPropertiesBase, Daldaren.Interfaces.IDisplaySavablePropertiesTemplate
+	public class DisplayDesignDropTopProperties : DisplayPropertiesBase, LormeNix.DisplayProperties.IDisplaySavablePropertiesTemplate
 	{
         [Browsable(false)]
         public DesignDropTopProperties ContainedProperties

@@ -108,13 +108,13 @@ namespace Daldaren.Shared.DisplayProperties
         [CategorySortHint(Daldaren.LocalizedStrings.Strings.ID.SETDOWN_CATEGORY, (ushort)0)]
         [LocDescription(Daldaren.LocalizedStrings.Strings.ID.END_SLOPE_DESCRIPTION)]
         [DynamicBrowsable("ShouldDisplayEndSlope")]
-        public Daldaren.Shared.Utilities.Slope DisplayEndSlope
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Slope DisplayEndSlope
         {
             get
             {
                 // The end slope may range from 0 up to 99 degrees, converted to internal angle
                 // units.
-                return new Daldaren.Shared.Utilities.Slope((float)this.Properties.EndSlope, 0.0f,
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Slope((float)this.Properties.EndSlope, 0.0f,
                      LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal(99.0f, LormeNix.Foundation.Units.AngleMeasurementUnit.Degrees));
             }
             set

@@ -219,7 +219,7 @@ namespace Daldaren.Shared.DisplayProperties
         [SortHint(0)]
         [DynamicDisplayName("OverhangEndDetailDisplayName")]
         [LocDescription(Strings.ID.Settings_OverhangEndDetail_Description)]
-        public virtual DisplayProperties.EnumPicker DisplayOverhangEndDetail
+        public virtual LormeNix.DisplayProperties.EnumPicker DisplayOverhangEndDetail
         {
             get { return this.DetailTypePicker(this.ContainedProperties.EndDetailType); }
             // The order matters: first the value is stored, then the custom-detail change is

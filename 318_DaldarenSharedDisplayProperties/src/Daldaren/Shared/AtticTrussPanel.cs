@@ -1012,7 +1012,7 @@ namespace Daldaren.Shared
 			}
 		}
 
-		private void DrawHorizontalDimension(System.Drawing.Graphics g, int x1, int x2, int y, DisplayProperties.Distance dist, bool placeOnTop, DistanceBox distBox, bool enabled)
+		private void DrawHorizontalDimension(System.Drawing.Graphics g, int x1, int x2, int y, LormeNix.DisplayProperties.UnitDisplayTypes.Distance dist, bool placeOnTop, DistanceBox distBox, bool enabled)
 		{
 			Point p1 = new Point(x1, y);
 			Point p2 = new Point(x2, y);
@@ -1041,7 +1041,7 @@ namespace Daldaren.Shared
 			distBox.Enabled = enabled;
 		}
 
-		private void DrawVerticalDimension(System.Drawing.Graphics g, int x, int y1, int y2, DisplayProperties.Distance dist, int shiftY, int shiftX, DistanceBox distBox, bool enabled)
+		private void DrawVerticalDimension(System.Drawing.Graphics g, int x, int y1, int y2, LormeNix.DisplayProperties.UnitDisplayTypes.Distance dist, int shiftY, int shiftX, DistanceBox distBox, bool enabled)
 		{
 			Point p1 = new Point(x, y1);
 			Point p2 = new Point(x, y2);

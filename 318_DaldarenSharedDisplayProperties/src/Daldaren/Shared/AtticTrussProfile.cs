@@ -12,7 +12,7 @@ namespace Daldaren.Shared
     /// extents.
     /// </summary>
     [Serializable]
-    public class AtticTrussProfile : Interfaces.IPersist, ISerializable
+    public class AtticTrussProfile : Daldaren.Interfaces.IPersist, ISerializable
     {
         private float _minX, _minZ, _maxX, _maxZ;
         private PointProfile _topChordProfile;

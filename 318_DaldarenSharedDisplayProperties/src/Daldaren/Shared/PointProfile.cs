@@ -10,7 +10,7 @@ namespace Daldaren.Shared
     /// segment pair; the arrays are kept by reference, not copied.
     /// </summary>
     [Serializable]
-    public class PointProfile : Interfaces.IPersist, ISerializable
+    public class PointProfile : Daldaren.Interfaces.IPersist, ISerializable
     {
         private PolygonN _insideLine;
         private PolygonN _outsideLine;
