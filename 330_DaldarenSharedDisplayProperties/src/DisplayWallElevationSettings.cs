@@ -3,6 +3,7 @@ using System.Drawing;
 using Daldaren.Serialization;
 using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
+using StringID = Daldaren.LocalizedStrings.Strings.ID;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -15,6 +15,8 @@ using LormeNix.Utilities;
 using Daldaren.Reflection;
 using Daldaren.Shared.OpeningsComponents;
 using System.Collections;
+using Daldaren.SecureLicense;
+using StringID = Daldaren.LocalizedStrings.Strings.ID;
 
 namespace Daldaren.Shared.DisplayProperties
 {

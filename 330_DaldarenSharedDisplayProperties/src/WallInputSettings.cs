@@ -7,6 +7,7 @@ using LormeNix.DisplayProperties;
 using Daldaren.EntityManager;
 using Daldaren.EntityManager.Assistant;
 using Daldaren.LocalizedStrings;
+using StringID = Daldaren.LocalizedStrings.Strings.ID;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -83,4 +83,50 @@ namespace Daldaren.Shared.DisplayProperties
 	{
 		Plumb,
 	}
+
+	/// <summary>
+	/// How a truss's top chord is stacked on an end: off, none, raked, springers, king post,
+	/// square, notched or split segments, or a stacked chord (exterior, interior, bottom).
+	/// </summary>
+	public enum TrussStackedChord
+	{
+		Disabled,
+		None,
+		StackedNone,
+		Auto,
+		RakedTop,
+		SpringerBoth,
+		KingPost,
+		Square,
+		Notched,
+		Split,
+		ExteriorTopChord,
+		InteriorTopChord,
+		BottomChord,
+	}
+
+	/// <summary>
+	/// Where a stacked top chord is notched or applied: from inside, outside or vertically,
+	/// always, on the long or short side, overlapped, or between the top (and bottom) chords.
+	/// </summary>
+	public enum TrussStackedChordApplication
+	{
+		NotchFromInside,
+		NotchFromOutside,
+		NotchVertical,
+		Always,
+		LongSide,
+		ShortSide,
+		Overlap,
+		BetweenTop,
+		BetweenTopAndBottom,
+	}
+
+	/// <summary>
+	/// The plies of a lay-in gable's sheathing: one.
+	/// </summary>
+	public enum SheathPly
+	{
+		OnePly,
+	}
 }
