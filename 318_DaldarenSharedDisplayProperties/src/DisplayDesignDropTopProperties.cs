@@ -12,8 +12,8 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.UI;
-using Daldaren.Shared.Units;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.Shared.Units;
+using static Daldaren.SuiteHelpers.Facilities;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -21,7 +21,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// DisplayDesignDropTopProperties
 	/// </summary>
 	[Serializable]
-	public class DisplayDesignDropTopProperties : DisplayPropertiesBase, Daldaren.Interfaces.IDisplaySavablePropertiesTemplate
+	public class DisplayDesignDropTopProperties : DisplayPropertiesBase, LormeNix.DisplayProperties.IDisplaySavablePropertiesTemplate
 	{
         [Browsable(false)]
         public DesignDropTopProperties ContainedProperties
@@ -55,7 +55,7 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         private bool IsNorthAmerica
         {
-            get { return ApplicationConfiguration.IsCurrentConfiguration(Configuration.NORTH_AMERICA); }
+            get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NORTH_AMERICA); }
         }
 
 		#region IDisplaySavablePropertiesTemplate Members

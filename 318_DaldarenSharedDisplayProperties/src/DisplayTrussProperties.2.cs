@@ -7,7 +7,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using System;
 using System.Collections.Generic;
@@ -254,7 +254,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Only the Optimize configuration shows custom material depths. Every other
                 // configuration uses DisplayType.None.
-                MaterialDepthPicker.DisplayType displayType = (ProgramConfiguration.IsCurrentConfiguration(Configuration.Optimize) ? MaterialDepthPicker.DisplayType.Custom : MaterialDepthPicker.DisplayType.None);
+                MaterialDepthPicker.DisplayType displayType = (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Optimize) ? MaterialDepthPicker.DisplayType.Custom : MaterialDepthPicker.DisplayType.None);
                 return MaterialDepthPicker.NewInstance(Properties.TailMaterialSize, MaterialApplicationCategory.WestCoastLumber, false, displayType, base.FacilityAccessor);
             }
             set

@@ -4,12 +4,13 @@ namespace Daldaren.Shared.DisplayProperties
   using Daldaren.LocalizedStrings;
   using Daldaren.Security;
   using Daldaren.Shared;
-  using Daldaren.Shared.Units;
+  using static Daldaren.Shared.Units;
   using System.Collections.Generic;
   using System.ComponentModel;
   using System.Drawing.Design;
   using System.Windows.Forms.Design;
   using System.ComponentModel.Design;
+using Daldaren.SecureLicense;
 
 
   /// <summary>

@@ -1081,11 +1081,11 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		int IHipInfillOverframe.SheathPlys => (int)this.Properties.TrussInfillProperties.SheathPlys;
 
-		IMaterial IHipInfillOverframe.SheathMaterial => Daldaren.SuiteHelpers.Materials.GetMaterial(this.Properties.TrussInfillProperties.SheathingMaterial.SelectedInventoryMaterial);
+		LormeNix.MaterialManagement.BusinessInterfaces.IMaterial IHipInfillOverframe.SheathMaterial => Daldaren.SuiteHelpers.Materials.GetMaterial(this.Properties.TrussInfillProperties.SheathingMaterial.SelectedInventoryMaterial);
 		#endregion
 
 		#region IDisplayRakingTopChordData Implementation
-		DropTopOptions IRakingTopChordData.DropTopState => Properties.DropTopState;
+		LormeNix.ModeledTruss.RakingTopChordData.DropTopOptions IRakingTopChordData.DropTopState => Properties.DropTopState;
 
 		/// <summary>
 		/// Stored distances are converted to suite units before they reach the raking top-chord

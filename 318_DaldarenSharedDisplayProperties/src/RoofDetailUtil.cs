@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Daldaren.Utilities;
 using LormeNix.Settings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System.Security.Principal;
 using System.Security.AccessControl;
 using Daldaren.Shared;
@@ -90,7 +90,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return ProgramConfiguration.IsCurrentConfiguration(Configuration.CommonConfigurations);
+                return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.CommonConfigurations);
             }
         }
 

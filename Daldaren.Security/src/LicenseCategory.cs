@@ -33,5 +33,12 @@ namespace Daldaren.Security
         // The plane properties' locks (part 313): locked properties, the structural fascia program.
         PropertiesLock,
         FasciaStructuralProgram,
+        // The truss options the truss display properties (part 318) ask for.
+        MAN_TRUSSES,
+        TMOD,
+        TrussPreferenceContext,
+        // The wall options the wall display properties (part 330) ask for.
+        Engineer,
+        UI,
     }
 }

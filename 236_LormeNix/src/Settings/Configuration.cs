@@ -107,6 +107,11 @@ namespace LormeNix.Settings
     Brazil = (1L << 55),
     // The edition whose job files keep the truss engine's additional data (part 296).
     Sapphire = (1L << 56),
+    // The short names the truss display properties (part 318) read for North America and the
+    // building code.
+    NA = NorthAmerica,
+    NORTH_AMERICA = NorthAmerica,
+    BldgCode = BuildingCode,
   }
 
     /// <summary>
