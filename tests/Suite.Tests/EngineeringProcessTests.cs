@@ -24,6 +24,7 @@ namespace Suite.Tests
             public BearingLoadDirection Direction { get; set; }
             public Vector3D PlaneDir { get; set; }
             public float PointLoadValue { get; set; }
+            public IEnumerable<float> Values() => new[] { PointLoadValue };
         }
 
         // A bearing or a structural as the job hands them in: the named values, the object's own
