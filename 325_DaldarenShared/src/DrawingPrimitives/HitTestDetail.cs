@@ -5,7 +5,7 @@ using Daldaren.Shared;
 
 // The hit test's record and the selected entity segment, which no part declares: written from their
 // callers (part 333's floor utilities), with only the members they call.
-namespace Daldaren.Shared
+namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
     /// What a hit test asks for (the masks and view) and what it found (the entity segment, the
@@ -24,7 +24,10 @@ namespace Daldaren.Shared
             // The names part 190 gives the ends.
             START = Beginning,
             END = End,
-            End1 = Beginning
+            End1 = Beginning,
+            // The names parts 193, 204 and 020 give the ends.
+            Start = Beginning,
+            Center = NearestEnd + 1
         }
 
         /// <summary>

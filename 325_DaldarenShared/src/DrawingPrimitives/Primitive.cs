@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Shared.DrawingPrimitives
 {

@@ -383,12 +383,12 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Whether the entity lies in the rectangle (wholly, when onlyInside), filling the detail.
         /// </summary>
-        bool HitTestRectangle(ref Daldaren.Shared.HitTestDetail detail, FRect rectangle, bool onlyInside);
+        bool HitTestRectangle(ref Daldaren.ServiceInterfaces.HitTestDetail detail, FRect rectangle, bool onlyInside);
 
         /// <summary>
         /// Whether the line crosses the entity, filling the detail.
         /// </summary>
-        bool HitTestLine(ref Daldaren.Shared.HitTestDetail detail, LineSeg line);
+        bool HitTestLine(ref Daldaren.ServiceInterfaces.HitTestDetail detail, LineSeg line);
 
         /// <summary>
         /// Whether a pick of the entity selects the entity that holds it.

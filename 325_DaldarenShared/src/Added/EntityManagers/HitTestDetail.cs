@@ -1,10 +1,11 @@
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Shared;
 
 // The pick point and the closest segment of a hit test, which part 190's selection and reference
 // lines read (written from their callers; no part declares them).
-namespace Daldaren.Shared
+namespace Daldaren.ServiceInterfaces
 {
     public partial class HitTestDetail
     {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Daldaren.ServiceInterfaces;
 
 // The hits of a hit test and the selection (written from part 190's callers; no part declares it).
 namespace Daldaren.Shared
