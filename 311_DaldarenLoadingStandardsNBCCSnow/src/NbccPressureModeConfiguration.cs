@@ -16,6 +16,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     {
         private LoadingCaseType snowLoadingCase = LoadingCaseType.Balanced;
         private Direction unbalancedSnowWindDirection = Direction.North;
+        private Direction windModeWindDirection = Direction.North;
         private StructuralSize structureDimensions = new StructuralSize();
 
         public LoadingCaseType SnowLoadingCase
@@ -28,6 +29,15 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get { return unbalancedSnowWindDirection; }
             set { unbalancedSnowWindDirection = value; }
+        }
+
+        /// <summary>
+        /// The wind direction the wind mode shows (part 209's wind mode properties read it).
+        /// </summary>
+        public Direction WindModeWindDirection
+        {
+            get { return windModeWindDirection; }
+            set { windModeWindDirection = value; }
         }
 
         public StructuralSize StructureDimensions

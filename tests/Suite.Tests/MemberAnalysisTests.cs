@@ -67,6 +67,7 @@ namespace Suite.Tests
             public MemberProblemType TypeOfMember => MemberProblemType.FloorJoist;
             public int Ply => 1;
             public float CutLength => 10;
+            public IMembersLoadingStandardData MembersLoadingStandardData { get; set; }
             public Polygon4 Center2DPoly => new Polygon4(0, 0, 10, 0, 10, 1, 0, 1);
             public Point3D ConversionPoint => new Point3D(0, 0, 0);
             public float ConversionAngle => 0;
@@ -128,6 +129,7 @@ namespace Suite.Tests
         class Setup : IEngineeringSetup
         {
             public object DesignPreferences => new Preferences();
+            public LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode => null;
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

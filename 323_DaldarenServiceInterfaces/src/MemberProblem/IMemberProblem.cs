@@ -52,6 +52,11 @@ namespace Daldaren.ServiceInterfaces
 
         bool IsSetForDesign { get; }
 
+        /// <summary>
+        /// The data the job's loading standard keeps on the member (part 134 sets it, part 209 reads it).
+        /// </summary>
+        IMembersLoadingStandardData MembersLoadingStandardData { get; set; }
+
         ProblemStatus Status { get; }
 
         void SetStatus(ProblemStatus status);

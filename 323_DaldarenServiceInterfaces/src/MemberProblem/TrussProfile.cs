@@ -87,6 +87,11 @@ namespace Daldaren.ServiceInterfaces
         /// The design preferences (for instance the load smoothing limits).
         /// </summary>
         object DesignPreferences { get; }
+
+        /// <summary>
+        /// The job's building code (its roof loads).
+        /// </summary>
+        LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode { get; }
     }
 }
 

@@ -29,5 +29,23 @@ namespace LormeNix.LoadingDefinitions
         Tornado_I_Vz,
         Tornado_I_Vr,
         Tornado_I_Vrz,
+        // The primary wind cases, one a wind direction (part 209 offers the intercardinal ones
+        // only with four wind directions), and their alternatives.
+        Wind_Primary_North,
+        Wind_Primary_South,
+        Wind_Primary_East,
+        Wind_Primary_West,
+        Wind_Primary_NorthEast,
+        Wind_Primary_SouthEast,
+        Wind_Primary_SouthWest,
+        Wind_Primary_NorthWest,
+        Wind_AlternativePrimary_North,
+        Wind_AlternativePrimary_South,
+        Wind_AlternativePrimary_East,
+        Wind_AlternativePrimary_West,
+        Wind_AlternativePrimary_NorthEast,
+        Wind_AlternativePrimary_SouthEast,
+        Wind_AlternativePrimary_SouthWest,
+        Wind_AlternativePrimary_NorthWest,
     }
 }

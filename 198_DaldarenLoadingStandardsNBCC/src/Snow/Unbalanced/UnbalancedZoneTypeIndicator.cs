@@ -8,6 +8,10 @@ namespace Daldaren.LoadingStandards.NBCC.Snow.Unbalanced
     {
         RoofLeeward = 0,
         RoofParallel = 1,
-        RoofWindward = 2
+        RoofWindward = 2,
+        // The 2025 edition's cases (part 209): unbalanced snow over overlapping zones, balanced
+        // snow with its downdrift.
+        Overlapping = 3,
+        Downdrift = 4
     }
 }

@@ -1,0 +1,72 @@
+using System;
+using LormeNix.LoadingDefinitions;
+
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// Sorts and names the load case kinds a loading standard offers (parts 208 and 209 filter and
+    /// label them through it).
+    /// </summary>
+    public static class LoadCaseTypeUtilities
+    {
+        /// <summary>
+        /// The kinds the enumeration names; any other value is not a standard kind.
+        /// </summary>
+        public static bool IsStandardLoadCaseType(LoadCaseType type)
+        {
+            return Enum.IsDefined(typeof(LoadCaseType), type);
+        }
+
+        public static bool IsSnowLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Snow_S && type <= LoadCaseType.LuSnow;
+        }
+
+        public static bool IsTornadoLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Tornado_SPGN_Vz && type <= LoadCaseType.Tornado_I_Vrz;
+        }
+
+        public static bool IsPrimaryWindLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Wind_Primary_North && type <= LoadCaseType.Wind_Primary_NorthWest;
+        }
+
+        public static bool IsAlternativePrimaryWindLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Wind_AlternativePrimary_North && type <= LoadCaseType.Wind_AlternativePrimary_NorthWest;
+        }
+
+        /// <summary>
+        /// The primary wind kinds of the four diagonal directions (north-east, south-east,
+        /// south-west, north-west).
+        /// </summary>
+        public static bool IsPrimaryWindIntercardinalLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Wind_Primary_NorthEast && type <= LoadCaseType.Wind_Primary_NorthWest;
+        }
+
+        public static bool IsAlternativePrimaryWindIntercardinalLoadCaseType(LoadCaseType type)
+        {
+            return type >= LoadCaseType.Wind_AlternativePrimary_NorthEast && type <= LoadCaseType.Wind_AlternativePrimary_NorthWest;
+        }
+
+        /// <summary>
+        /// The kind's name in words, its symbol or direction last in brackets: Snow_S is
+        /// "Snow (S)", Wind_Primary_North "Wind Primary (North)".
+        /// </summary>
+        public static string GetDescription(LoadCaseType type)
+        {
+            string name = type.ToString();
+            int last = name.LastIndexOf('_');
+            if (last < 0)
+                return name;
+            return name.Substring(0, last).Replace('_', ' ') + " (" + name.Substring(last + 1) + ")";
+        }
+
+        public static string GetHelpText(LoadCaseType type)
+        {
+            return GetDescription(type);
+        }
+    }
+}
