@@ -1,6 +1,7 @@
 using System;
 using Daldaren.LoadingStandards.NBCC.Snow.Balanced;
 using Daldaren.LoadingStandards.NBCC.Snow.Unbalanced;
+using Daldaren.LoadingStandards.NBCC.Wind;
 using Daldaren.ServiceInterfaces;
 using LormeNix.DisplayProperties;
 
@@ -38,6 +39,14 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get { return windModeWindDirection; }
             set { windModeWindDirection = value; }
+        }
+
+        /// <summary>
+        /// The wind case the wind mode shows: that of its wind direction.
+        /// </summary>
+        public IPressureCaseType WindPressureCaseType
+        {
+            get { return NBCCWindPressureCaseType.GetInstance(windModeWindDirection); }
         }
 
         public StructuralSize StructureDimensions

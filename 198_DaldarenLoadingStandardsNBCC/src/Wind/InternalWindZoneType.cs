@@ -55,7 +55,7 @@ namespace Daldaren.LoadingStandards.NBCC.Wind
             // Internal pressures ignore user wind loading and always come from the calculator;
             // AddRange allows it to return several pressures for the one polygon.
             pressures.AddRange(calculator.CalcInternalPressures(windDirection, polygon));
-            return new[] { NBCCPressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
+            return new[] { PressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
         }
     }
 }

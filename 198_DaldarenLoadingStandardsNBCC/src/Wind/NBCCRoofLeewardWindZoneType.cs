@@ -67,7 +67,7 @@ namespace Daldaren.LoadingStandards.NBCC.Wind
 
             // The zone is never subdivided, so exactly one division is returned whatever the
             // polygon's size.
-            return new[] { NBCCPressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
+            return new[] { PressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
         }
     }
 }

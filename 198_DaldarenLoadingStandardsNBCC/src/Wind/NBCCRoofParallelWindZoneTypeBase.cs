@@ -52,7 +52,7 @@ namespace Daldaren.LoadingStandards.NBCC.Wind
                 // must return its own indicator.
                 pressures.Add(calculator.CalcExternalParallelRoofPressure(ZoneType, windDirection, polygon));
             }
-            return new[] { NBCCPressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
+            return new[] { PressureZoneDivisionFactory.CreateSingleDivision(polygon, pressures.Cast<IPressure>()) };
         }
     }
 }

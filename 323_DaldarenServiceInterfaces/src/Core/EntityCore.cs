@@ -207,7 +207,9 @@ namespace Daldaren.ServiceInterfaces
         SWITCH,
         Truss,
         Entity,
-        MaterialList
+        MaterialList,
+        // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
+        Component
     }
 
     /// <summary>

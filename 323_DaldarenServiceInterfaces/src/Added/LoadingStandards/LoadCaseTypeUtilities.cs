@@ -68,5 +68,40 @@ namespace Daldaren.Engineering
         {
             return GetDescription(type);
         }
+
+        /// <summary>
+        /// The wind case of the given plan direction whose pressure on the outside of the
+        /// envelope is positive (towards the surface) or negative (suction).
+        /// </summary>
+        public static LoadCaseComponent GetPositiveExternalWindLoadCaseComponentType(LormeNix.DisplayProperties.Direction windDirection)
+        {
+            return WindCase("Wind_Primary_Plan", windDirection, "_Pos");
+        }
+
+        public static LoadCaseComponent GetNegativeExternalWindLoadCaseComponentType(LormeNix.DisplayProperties.Direction windDirection)
+        {
+            return WindCase("Wind_Primary_Plan", windDirection, "_Neg");
+        }
+
+        public static LoadCaseComponent GetPositiveInternalWindLoadCaseComponentType(LormeNix.DisplayProperties.Direction windDirection)
+        {
+            return WindCase("Wind_Internal_Plan", windDirection, "_Pos");
+        }
+
+        public static LoadCaseComponent GetNegativeInternalWindLoadCaseComponentType(LormeNix.DisplayProperties.Direction windDirection)
+        {
+            return WindCase("Wind_Internal_Plan", windDirection, "_Neg");
+        }
+
+        /// <summary>
+        /// Only the eight compass directions have wind cases; any other direction throws.
+        /// </summary>
+        private static LoadCaseComponent WindCase(string prefix, LormeNix.DisplayProperties.Direction windDirection, string sign)
+        {
+            LoadCaseComponent component;
+            if (!Enum.TryParse(prefix + windDirection + sign, out component))
+                throw new ArgumentException("No wind case for direction " + windDirection + ".", "windDirection");
+            return component;
+        }
     }
 }
