@@ -203,7 +203,7 @@ namespace Daldaren.LoadingStandards.ASCE
 			// list is returned.
 			switch (Properties.SnowDesignMethod)
 			{
-				case SnowDesignMethod.Asce:
+				case SnowDesignMethod.ASCE:
 					BalancedSnowZoneFactory balancedSnowZoneFactory = new BalancedSnowZoneFactory(Properties);
 					zones.AddRange(((PressureZoneEntityFactory<SnowZoneEntity>)balancedSnowZoneFactory).CreateZones(buildingEnvelope));
 
@@ -213,7 +213,7 @@ namespace Daldaren.LoadingStandards.ASCE
 					UnbalancedSnowZoneFactory unbalancedSnowZoneFactory = new UnbalancedSnowZoneFactory(Properties);
 					zones.AddRange(((PressureZoneEntityFactory<SnowZoneEntity>)unbalancedSnowZoneFactory).CreateZones(buildingEnvelope));
 					break;
-				case SnowDesignMethod.UnfactoredSnow:
+				case SnowDesignMethod.Unfactored:
 					// The unfactored method uses only the ground snow load, converted from suite
 					// units. It gets no balanced, overhang or unbalanced zones.
 					UnfactoredSnowZoneFactory unfactoredSnowZoneFactory = new UnfactoredSnowZoneFactory(UnitsFactory.DefaultInstance.PressureFromSuite(Properties.GroundSnowLoad));
@@ -356,7 +356,7 @@ namespace Daldaren.LoadingStandards.ASCE
 					case LoadCaseType.LdSnow1:
 					case LoadCaseType.LdSnow2:
 					case LoadCaseType.LuSnow:
-						return Properties.IsSnowLoadingEnabled && Properties.SnowDesignMethod == SnowDesignMethod.Asce;
+						return Properties.IsSnowLoadingEnabled && Properties.SnowDesignMethod == SnowDesignMethod.ASCE;
 				}
 				// Any other snow type is rejected even when snow loading is enabled.
 				return false;

@@ -12,27 +12,27 @@ namespace Daldaren.Engineering
         /// <summary>
         /// The kinds the enumeration names; any other value is not a standard kind.
         /// </summary>
-        public static bool IsStandardLoadCaseType(LoadCaseType type)
+        public static bool IsStandardLoadCaseType(this LoadCaseType type)
         {
             return Enum.IsDefined(typeof(LoadCaseType), type);
         }
 
-        public static bool IsSnowLoadCaseType(LoadCaseType type)
+        public static bool IsSnowLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Snow_S && type <= LoadCaseType.LuSnow;
         }
 
-        public static bool IsTornadoLoadCaseType(LoadCaseType type)
+        public static bool IsTornadoLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Tornado_SPGN_Vz && type <= LoadCaseType.Tornado_I_Vrz;
         }
 
-        public static bool IsPrimaryWindLoadCaseType(LoadCaseType type)
+        public static bool IsPrimaryWindLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Wind_Primary_North && type <= LoadCaseType.Wind_Primary_NorthWest;
         }
 
-        public static bool IsAlternativePrimaryWindLoadCaseType(LoadCaseType type)
+        public static bool IsAlternativePrimaryWindLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Wind_AlternativePrimary_North && type <= LoadCaseType.Wind_AlternativePrimary_NorthWest;
         }
@@ -41,12 +41,12 @@ namespace Daldaren.Engineering
         /// The primary wind kinds of the four diagonal directions (north-east, south-east,
         /// south-west, north-west).
         /// </summary>
-        public static bool IsPrimaryWindIntercardinalLoadCaseType(LoadCaseType type)
+        public static bool IsPrimaryWindIntercardinalLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Wind_Primary_NorthEast && type <= LoadCaseType.Wind_Primary_NorthWest;
         }
 
-        public static bool IsAlternativePrimaryWindIntercardinalLoadCaseType(LoadCaseType type)
+        public static bool IsAlternativePrimaryWindIntercardinalLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Wind_AlternativePrimary_NorthEast && type <= LoadCaseType.Wind_AlternativePrimary_NorthWest;
         }
@@ -55,7 +55,7 @@ namespace Daldaren.Engineering
         /// The kind's name in words, its symbol or direction last in brackets: Snow_S is
         /// "Snow (S)", Wind_Primary_North "Wind Primary (North)".
         /// </summary>
-        public static string GetDescription(LoadCaseType type)
+        public static string GetDescription(this LoadCaseType type)
         {
             string name = type.ToString();
             int last = name.LastIndexOf('_');
@@ -64,7 +64,7 @@ namespace Daldaren.Engineering
             return name.Substring(0, last).Replace('_', ' ') + " (" + name.Substring(last + 1) + ")";
         }
 
-        public static string GetHelpText(LoadCaseType type)
+        public static string GetHelpText(this LoadCaseType type)
         {
             return GetDescription(type);
         }
