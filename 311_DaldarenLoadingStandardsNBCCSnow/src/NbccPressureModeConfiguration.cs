@@ -1,6 +1,7 @@
 using System;
 using Daldaren.LoadingStandards.NBCC.Snow.Balanced;
 using Daldaren.LoadingStandards.NBCC.Snow.Unbalanced;
+using Daldaren.LoadingStandards.NBCC.Wind;
 using Daldaren.ServiceInterfaces;
 using LormeNix.DisplayProperties;
 
@@ -16,6 +17,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     {
         private LoadingCaseType snowLoadingCase = LoadingCaseType.Balanced;
         private Direction unbalancedSnowWindDirection = Direction.North;
+        private Direction windModeWindDirection = Direction.North;
         private StructuralSize structureDimensions = new StructuralSize();
 
         public LoadingCaseType SnowLoadingCase
@@ -28,6 +30,23 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
         {
             get { return unbalancedSnowWindDirection; }
             set { unbalancedSnowWindDirection = value; }
+        }
+
+        /// <summary>
+        /// The wind direction the wind mode shows (part 209's wind mode properties read it).
+        /// </summary>
+        public Direction WindModeWindDirection
+        {
+            get { return windModeWindDirection; }
+            set { windModeWindDirection = value; }
+        }
+
+        /// <summary>
+        /// The wind case the wind mode shows: that of its wind direction.
+        /// </summary>
+        public IPressureCaseType WindPressureCaseType
+        {
+            get { return NBCCWindPressureCaseType.GetInstance(windModeWindDirection); }
         }
 
         public StructuralSize StructureDimensions

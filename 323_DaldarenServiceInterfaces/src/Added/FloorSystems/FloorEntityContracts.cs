@@ -129,14 +129,9 @@ namespace Daldaren.ServiceInterfaces
     {
         void SortAndSetSupports();
 
-        List<IMemberConnection> GetSupportMemberConnections(BuildingCodeType buildingCode, bool debugDump, Guid manufacturerId, bool active);
+        List<IMemberConnection> GetSupportMemberConnections(LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, bool debugDump, Guid manufacturerId, bool active);
 
-        ISupport CreateSupportFromMemberConnection(IMemberConnection connection, BuildingCodeType buildingCode, Guid manufacturerId, bool active);
-    }
-
-    public partial interface IEngineeringSetup
-    {
-        BuildingCodeType BuildingCode { get; }
+        ISupport CreateSupportFromMemberConnection(IMemberConnection connection, LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, Guid manufacturerId, bool active);
     }
 
     /// <summary>
