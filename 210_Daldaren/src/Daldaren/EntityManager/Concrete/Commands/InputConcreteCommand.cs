@@ -4,7 +4,7 @@ using System.Linq;
 using Daldaren.EntityManager;
 using Daldaren.EntityManager.Assistant;
 using Daldaren.EntityManager.Assistant.InteractiveSelection;
-using Daldaren.EntityManager.Concrete.EntityManagers;
+using EntityManagers;
 using Daldaren.Geometry;
 using Daldaren.Interfaces.Commands;
 using Daldaren.LocalizedStrings;
