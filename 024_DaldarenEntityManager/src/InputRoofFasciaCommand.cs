@@ -139,7 +139,7 @@ namespace Daldaren.EntityManager
                     }
                     break;
                 case InputState.DisplayMessages:
-                    info.CommandCurrentStatus = CommandStep.CommandStatus.completed;
+                    info.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     // The picked plane and the properties are kept, so the next fascia can be
                     // drawn on the same plane without picking it again.
                     this.inputState = InputState.DoStartPointClick;
@@ -267,7 +267,7 @@ namespace Daldaren.EntityManager
         private void AddPlaneHighlights(IPlane plane, bool bPrimary)
         {
             // The primary plane is drawn with the Main highlight, and any other plane with Extra1.
-            HighlightID highlightId = bPrimary ? HighlightID.Main : HighlightID.Extra1;
+            HighlightID highlightId = bPrimary ? HighlightID.HighlightPrimary : HighlightID.HighlightSecondary;
             // create the highlight
             foreach (LineSeg segment in plane.GetHighlightSegments(true))
             {

@@ -366,7 +366,7 @@ namespace Daldaren.EntityManager
                     // edge of the other.
                     if (LinearMemberUtilities.HasCommonEndPoint(refSegEdge, refSegOtherEdge, otherRefSegEdge, otherRefSegOtherEdge))
                     {
-                        if (dispRoofFasciaCutProps.RoofFasciaEndCutProps.NonCollinearEndCut == RoofFasciaEndCutProperties.FasciaEndCutType.ConnectMiter)
+                        if (dispRoofFasciaCutProps.RoofFasciaEndCutProps.NonCollinearEndCut == RoofFasciaEndCutProperties.FasciaEndCutType.Miter)
                         {
                             RoofMemberEntityUtilities.TrimMiter(roofFascia, otherRoofFascia);
                         }
@@ -489,7 +489,7 @@ namespace Daldaren.EntityManager
             if (!valid)
             {
                 valid = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                                    Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Warning,
+                                    Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Caution,
                                     Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.EXCEEDS_SHIPPING_LENGTH),
                                     Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.OVERRIDE_SHIPPING_LENGTH_LIMIT_PROMPT),
                                     Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.YesNo,
@@ -520,7 +520,7 @@ namespace Daldaren.EntityManager
             if (!valid)
             {
                 valid = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                                    Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Warning,
+                                    Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Caution,
                                     Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.EXCEEDS_SHIPPING_LENGTH),
                                     Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.OVERRIDE_SHIPPING_LENGTH_LIMIT_PROMPT),
                                     Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.YesNo,

@@ -57,7 +57,10 @@ namespace Daldaren.ServiceInterfaces
         None,
         Point,
         Line,
-        Surface
+        Surface,
+        // Part 024: members butted at their left or right end.
+        Butt_L,
+        Butt_R
     }
 
     /// <summary>

@@ -184,7 +184,10 @@ namespace Daldaren.ServiceInterfaces
         // Part 324: a part's consolidated label changed.
         TrussLabelingChanged = 1 << 8,
         // Part 066: an item (a heat map, a deflection) was added to the entity.
-        AddItem = 1 << 9
+        AddItem = 1 << 9,
+        // Part 024: a fascia made by hand, and its connections remade.
+        ManualCreate = 1 << 10,
+        UpdateConnections = 1 << 11
     }
 
     /// <summary>

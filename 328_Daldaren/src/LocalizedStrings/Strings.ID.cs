@@ -4174,6 +4174,12 @@ namespace Daldaren.LocalizedStrings
 			SchemesGroupName_UngroupedUserSettings,
 			AllSchemesGroup,
 			SchemesGroupName_Settings,
+			// Part 024.
+			BEAMMANAGER_SPECIFY_ROOF_PLANE,
+			EXCEEDS_SHIPPING_LENGTH,
+			OVERRIDE_SHIPPING_LENGTH_LIMIT_PROMPT,
+			PROPERTYGRID_ROOFFASCIA,
+			STEELBMMANAGER_START_ENDPOINT,
 		}
 	}
 }

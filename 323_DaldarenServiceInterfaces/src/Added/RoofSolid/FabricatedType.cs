@@ -9,6 +9,8 @@ namespace Daldaren.ServiceInterfaces
 		Unfabricated,
 		Notched,
 		// A beam's default (part 307): made in bulk.
-		Bulk
+		Bulk,
+		// Part 024: made in the shop.
+		Shop_Fabricated
 	}
 }

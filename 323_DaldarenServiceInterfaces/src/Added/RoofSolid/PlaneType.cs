@@ -19,6 +19,8 @@ namespace Daldaren.ServiceInterfaces
 		Top,
 		Bottom,
 		Surface,
-		Horizontal
+		Horizontal,
+		// Part 024: a complex roof plane, which fascias are drawn on.
+		Complex
 	}
 }

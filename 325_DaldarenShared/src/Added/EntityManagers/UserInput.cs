@@ -27,7 +27,10 @@ namespace Daldaren.Shared
             CtrlButton = ControlIsDown,
             AltIsDown = 0x40,
             DoubleClick = 0x80,
-            MessageAfter = 0x100
+            MessageAfter = 0x100,
+            // Part 024: the right button, and a button released.
+            RightButton = 0x200,
+            ButtonUp = 0x400
         }
 
         /// <summary>
@@ -63,7 +66,9 @@ namespace Daldaren.Shared
             CenterString,
             ContinueKey,
             ClickPointResult,
-            RightMouseButton
+            RightMouseButton,
+            // Part 024: the interactive selection is finished.
+            Finish
         }
 
         /// <summary>

@@ -57,7 +57,10 @@ namespace Daldaren.Shared
 		Structural,
 		Verticaltofasciatop,
 		Verticaltofasciabottom,
-		VerticalatExtendededgeofroof
+		VerticalatExtendededgeofroof,
+		// Part 024: fascias that are not snapped to each other.
+		Outlooker,
+		SoffitLineal
 	}
 
 	/// <summary>
@@ -65,6 +68,8 @@ namespace Daldaren.Shared
 	/// </summary>
 	public enum FasciaJustification
 	{
-		Normal
+		Normal,
+		// Part 024: the fascia body on the right of its reference line.
+		Right
 	}
 }
