@@ -47,5 +47,19 @@ namespace LormeNix.LoadingDefinitions
         Wind_AlternativePrimary_SouthEast,
         Wind_AlternativePrimary_SouthWest,
         Wind_AlternativePrimary_NorthWest,
+        // The secondary wind envelopes (external and internal pressure signs) and the primary
+        // tornado cases, one a wind direction, that part 208 filters and labels.
+        Wind_Secondary_Envelope_ExtPos_IntPos,
+        Wind_Secondary_Envelope_ExtPos_IntNeg,
+        Wind_Secondary_Envelope_ExtNeg_IntPos,
+        Wind_Secondary_Envelope_ExtNeg_IntNeg,
+        Tornado_Primary_North,
+        Tornado_Primary_South,
+        Tornado_Primary_East,
+        Tornado_Primary_West,
+        Tornado_Primary_NorthEast,
+        Tornado_Primary_SouthEast,
+        Tornado_Primary_SouthWest,
+        Tornado_Primary_NorthWest,
     }
 }

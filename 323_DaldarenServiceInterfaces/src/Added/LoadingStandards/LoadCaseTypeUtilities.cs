@@ -7,7 +7,7 @@ namespace Daldaren.Engineering
     /// Sorts and names the load case kinds a loading standard offers (parts 208 and 209 filter and
     /// label them through it).
     /// </summary>
-    public static class LoadCaseTypeUtilities
+    public static partial class LoadCaseTypeUtilities
     {
         /// <summary>
         /// The kinds the enumeration names; any other value is not a standard kind.
