@@ -1,0 +1,41 @@
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A framed opening of a wood wall (rough opening, header, king and jack studs, cripples): its
+    /// extents, header and the openings that depend on it.
+    /// </summary>
+    public interface IOpeningAssembly
+    {
+        IDisplayOpeningAssemblyProperties DisplayOpeningAssemblyProperties { get; }
+
+        IOpeningAssemblyProperties OpeningAssemblyProperties { get; }
+
+        RoughOpening ContainedRoughOpening { get; }
+
+        bool IsFramedWithinWall { get; }
+
+        IHeader Header { get; }
+
+        EntityCollection DependentOpenings { get; }
+
+        void CreateHeader();
+
+        void GetCompleteKingStudExtents(out float start, out float end);
+
+        void GetOpeningExtents(out float start, out float end, out float top, out float bottom);
+
+        float GetTopOfRoughOpening(CommonWall parentWall);
+
+        void GetSharedOpeningAndHeaderExtents(out float start, out float end, out float headerStart, out float headerEnd);
+
+        void GetOpeningAndHeaderExtents(out float start, out float end, out float headerStart, out float headerEnd);
+
+        void GetTopCrippleRegionExtents(out float crippleStart, out float crippleEnd);
+
+        bool ExtendHeaderByExtensionOptions(ref float leftExt, ref float rightExt, bool actualLocations);
+
+        bool IsCrippleRegionValidForCripplePlacement(float start, float end, float bottom, float top, float minCrippleLength, out bool createPad);
+    }
+}

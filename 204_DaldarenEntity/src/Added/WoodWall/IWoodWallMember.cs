@@ -1,0 +1,24 @@
+using Daldaren.Geometry;
+using Daldaren.Interfaces;
+using Daldaren.Materials;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A framing member of a wood wall (stud, plate, block, header ply, ...): its outline and
+    /// fabrication depth, the wall that holds it, and the trims the wall makes to it.
+    /// </summary>
+    public interface IWoodWallMember
+    {
+        IInteractiveWoodWall ContainingWall { get; }
+
+        float FabricationDepth { get; }
+
+        PolygonN Poly { get; }
+
+        bool ExtendToLine(LineEq intersectionLine, HitTestDetail.End end);
+
+        void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide, ThinWidthFixedSideType thinWidthFixedSide, MaterialSelectionBase mat, OrientationModification orientationModification);
+    }
+}
