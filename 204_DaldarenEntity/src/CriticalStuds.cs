@@ -2399,7 +2399,7 @@ namespace Daldaren.Entity
 		#endregion
 
 		#region IBreakAndTrimPlates
-		#region IDistributableOnWallBreak
+		#region IDistributableOnWoodWallBreak
 
 		public bool DistributeOnWoodWallBreak(IWoodWall source, IWoodWall destination, WallBreakData breakData)
 		{

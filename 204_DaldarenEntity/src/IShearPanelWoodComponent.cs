@@ -7,7 +7,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// Shear panel contract; unlike the portal contract it also appears in the wall cut list.
     /// </summary>
-    public interface IShearPanelWoodComponent : IShearPanelComponent, IShearComponent,IWoodWallComponent, IDistributableOnWallBreak, IDistributableOnWallMerge,IWallPlanViewEditComponent, IModify, IContainHeaderInfo,IMaterialSubstitutionShearComponent,IDisplayInWallCutList
+    public interface IShearPanelWoodComponent : IShearPanelComponent, IShearComponent,IWoodWallComponent, IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge,IWallPlanViewEditComponent, IModify, IContainHeaderInfo,IMaterialSubstitutionShearComponent,IDisplayInWallCutList
     {
         /// <summary>
         /// Each call builds a sheet zone for this panel.

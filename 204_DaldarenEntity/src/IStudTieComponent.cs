@@ -4,7 +4,7 @@ using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity
 { 
-    public interface IStudTieComponent : IWoodWallComponent,IDistributableOnWallBreak,IDistributableOnWallMerge
+    public interface IStudTieComponent : IWoodWallComponent,IDistributableOnWoodWallBreak,IDistributableOnWoodWallMerge
     {
         /// <summary>
         /// Separates system-generated stud ties from the others.

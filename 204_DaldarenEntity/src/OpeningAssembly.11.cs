@@ -31,7 +31,7 @@ namespace Daldaren.Entity
     public partial class OpeningAssembly : WoodWallComponentEntity,
                                    IOpeningAssembly, IShiftInWall, IBelongInWall,
                                    IContainRoughOpenings, IContainReportableEngineeredComponents,
-                                   IContainHeaderInfo, IStructural, IDistributableOnWallMerge, IDistributableOnWallBreak,
+                                   IContainHeaderInfo, IStructural, IDistributableOnWoodWallMerge, IDistributableOnWoodWallBreak,
                                    INeedWallBoundaryValidation, IExposeAdditionalProducts, IContainCreationTagData,
                                    IExportTBK, ITriggerCriticalStudUpdates, IMorphComponentsToCrippleComponents, IDistributableOnWoodWallMerge,
                                    IWallPlanViewEditComponent, IWallComponent, IWallPlanCheckerEntity, IPlanCheckerEntity, IOpeningMaterialEntity, IEngErrorsAndWarnings, IParticipateInEngineering, IOptionsEntity, IContainsMultipleLabels, IElevationLabelEntity, IModelDataProvider, IExportSubComponentIFC, ILabelScalableTextInformation

@@ -27,8 +27,8 @@ namespace Daldaren.Entity
   [Serializable]
   internal class PortalWoodComponent : PortalComponent, IPortalWoodComponent, IPortalComponent, IShearComponent,
     IWallComponent, IBelongInWall, IEntity, ICloneable, ISupportedModes, IEntityID, IEntityContainer, IEntityParent,
-    ISimpleModify, IGeometricModifyBase, ISelectable, IShiftInWall, IDistributableOnWallBreak,
-    IDistributableOnWallMerge, IWallPlanViewEditComponent, IModify, IContainHeaderInfo,
+    ISimpleModify, IGeometricModifyBase, ISelectable, IShiftInWall, IDistributableOnWoodWallBreak,
+    IDistributableOnWoodWallMerge, IWallPlanViewEditComponent, IModify, IContainHeaderInfo,
     IMaterialSubstitutionShearComponent, IEntityLabel, IElevationLabelEntity, IWoodWallComponent, IDraw, IPersist,
     ISerializable, IAttachToLayer, IStartEndComponent
   {

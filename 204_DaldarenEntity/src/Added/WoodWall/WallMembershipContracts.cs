@@ -1,0 +1,92 @@
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// An entity that belongs in a wall (components, plate rows, rough openings): the wall that
+    /// holds it, whether a wall break may split it, and a copy of it for the other part of a break.
+    /// </summary>
+    public interface IBelongInWall
+    {
+        IWall ParentWall { get; }
+
+        bool CanBeBroken { get; }
+
+        bool CanBeAutoBroken { get; }
+
+        IEntity CreateCopy();
+    }
+
+    /// <summary>
+    /// A component that is shifted along its wall, and carried to the new wall when the wall is
+    /// broken or merged.
+    /// </summary>
+    public interface IShiftInWall
+    {
+        void Shift(float distance);
+
+        bool Shift(float distance, float wallStart, float wallEnd);
+
+        bool CanBePartiallyMovedOutsideWall();
+
+        void TranslatePositionIntoNewWall(float distance, bool reversed);
+
+        bool DistributeOnWoodWallBreak(IWoodWall source, IWoodWall destination, WallBreakData breakData);
+
+        bool DistributeOnWoodWallMerge(IWoodWall destination, IWoodWall source, WallMergeData mergeData, bool reversed);
+
+        IEntity CreateCopy();
+
+        bool Delete();
+    }
+
+    /// <summary>
+    /// A component of a wall: its kind, display properties, whether it stands at the wall's start or
+    /// end, and what it does when the wall's ends change.
+    /// </summary>
+    public interface IWallComponent
+    {
+        WoodWallComponent ComponentTypeName { get; }
+
+        LormeNix.DisplayProperties.DisplayPropertiesBase ComponentDisplayProperties { get; set; }
+
+        bool StartComponent { get; }
+
+        bool EndComponent { get; }
+
+        void UpdateForWallStartChange(float extendLength);
+
+        void UpdateForWallEndChange(float extendLength);
+
+        void TranslatePositionIntoNewWall(float distance, bool reversed);
+    }
+
+    /// <summary>
+    /// A wall component edited in the plan view: copied, cut, its display properties read and set.
+    /// </summary>
+    public interface IWallPlanViewEditComponent
+    {
+        LormeNix.DisplayProperties.DisplayPropertiesBase ComponentDisplayProperties { get; set; }
+
+        IModify Copy();
+
+        bool Cut();
+    }
+
+    /// <summary>
+    /// A wall that gives a production note.
+    /// </summary>
+    public interface IProvideProductionNote
+    {
+        string GetProductionNote();
+    }
+
+    /// <summary>
+    /// A component whose change makes the critical studs below it be rebuilt.
+    /// </summary>
+    public interface ITriggerCriticalStudUpdates
+    {
+        bool UpdateCSBelowMe { get; }
+    }
+}

@@ -1,0 +1,36 @@
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The kind of a wood wall component (its <c>ComponentTypeName</c>): part 204 picks a wall's
+    /// components, their label settings and their framing-model kind by it.
+    /// </summary>
+    public enum WoodWallComponent
+    {
+        None,
+        Subassembly,
+        BeamPocket,
+        AccessoryBlocking,
+        CommonStuds,
+        CriticalStud,
+        StartStud,
+        EndStud,
+        Junction,
+        Opening,
+        PitchBreak,
+        TopPlate,
+        BottomPlate,
+        BottomPlatePacker,
+        Portal,
+        ShearPanel,
+        Sheathing,
+        StripBrace,
+        CavityFiller,
+        StudTie,
+        TiePlate,
+        MetalTiePlate,
+        GangBoxComponent,
+        ManuallyAddedPieces,
+        ExternalComponent,
+        ExternalInterferenceComponent
+    }
+}
