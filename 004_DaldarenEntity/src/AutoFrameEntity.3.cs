@@ -62,10 +62,10 @@ namespace Daldaren.Entity
     ]
     public enum AutoFrameLineID
     {
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_AUTOFRAME_LABEL_COLOR)]
-        [SwitchCategory(Shared.SwitchCategory.Text, Shared.SwitchSubCategory.AutoFrame)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.AUTOFRAME_LABEL_COLOR)]
+        [SwitchCategory(SwitchCategory.Text, SwitchSubCategory.AutoFrame)]
         AutoframeLabel = 0x00000001,
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_AUTOFRAME_HANDLE_LOCATION_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.AUTOFRAME_HANDLE_LOCATION_COLOR)]
         [NoColor]
         [NoSwitch]
         [ValidViewType(ViewType.PlanView)]
@@ -75,7 +75,7 @@ namespace Daldaren.Entity
         /// The value 0x4 leaves a gap above AutoframeLabel, and SlaveLineIDs lists AutoframeLabel
         /// by name, so renaming that member breaks the link without a compile error.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_AUTOFRAME_SHOW_LABEL)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.AUTOFRAME_SHOW_LABEL)]
         [NoColor]
         [ValidViewType(ViewType.PlanView | ViewType.HomeView)]
         [SlaveLineIDs(typeof (AutoFrameLineID), "AutoframeLabel")]
@@ -84,7 +84,7 @@ namespace Daldaren.Entity
         /// Bit value 0x8 is used instead of 0x2, so settings that still hold the obsolete
         /// AutoframeHandle bit stay apart from this switch.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_AUTOFRAME_HANDLE_LOCATION_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.AUTOFRAME_HANDLE_LOCATION_COLOR)]
         [ValidViewType(ViewType.PlanView)]
         AutoframeHandleSwitch = 0x00000008
     }
@@ -98,7 +98,7 @@ namespace Daldaren.Entity
         /// The slave names are matched as strings, so "GableFramigSetLabel" must keep the spelling
         /// of the member it points at; correcting only one of them breaks the link.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_GABLEFRAMINGSET_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.GABLEFRAMINGSET_LABEL_COLOR)]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof (GableFramingLineID), "GableFramigSetLabel")]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof(GableFramingSetHandleLineID), "GableFramingSetHandle")]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof(LedgerLineID), "LedgerColor_GableEndSupport")]
@@ -109,9 +109,9 @@ namespace Daldaren.Entity
         /// This spelling is referenced by name from GableFramingSet, so a rename has to change both
         /// places together.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_GABLEFRAMINGSET_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.GABLEFRAMINGSET_LABEL_COLOR)]
         [ValidViewType(ViewType.PlanView)]
-        [SwitchCategory(Shared.SwitchCategory.Text, Shared.SwitchSubCategory.AutoFrame)]
+        [SwitchCategory(SwitchCategory.Text, SwitchSubCategory.AutoFrame)]
         GableFramigSetLabel = 0x00000002
     }
 
@@ -124,7 +124,7 @@ namespace Daldaren.Entity
         /// The handle is valid in the roof template view as well as the plan view, unlike the label
         /// lines, which are plan-only.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERSET_HANDLE_LOCATION_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERSET_HANDLE_LOCATION_COLOR)]
         [ValidViewType(ViewType.PlanView | ViewType.RoofTemplateView)]
         GableFramingSetHandle = 0x00000001
     }
@@ -141,9 +141,9 @@ namespace Daldaren.Entity
     [Obsolete("Please use FamilyType.RoofAccessories instead", false)]
     public enum OutlookerFamilies
     {
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKER_LABEL)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKER_LABEL)]
         Outlookers = 0,
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKER_FASCIA_LABEL)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKER_FASCIA_LABEL)]
         Fascia = 1
         
     }
@@ -157,7 +157,7 @@ namespace Daldaren.Entity
         /// This master switch has NoColor and only drives the label, infill, blocking and handle
         /// lines listed here under the RoofAccessories family.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERSET_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERSET_LABEL_COLOR)]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof (OutlookerFramingLineID), "OutlookerSetLabel")]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof(OutlookerInfillLineID), "OutlookerInfill")]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof(OutlookerInfillBlockingLineID), "OutlookerInfillBlocking")]
@@ -165,9 +165,9 @@ namespace Daldaren.Entity
         [NoColor]
         [ValidViewType(ViewType.PlanView | ViewType.HomeView)]
         OutlookerSet = 0x00000001,
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERSET_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERSET_LABEL_COLOR)]
         [ValidViewType(ViewType.PlanView)]
-        [SwitchCategory(Shared.SwitchCategory.Text, Shared.SwitchSubCategory.AutoFrame)]
+        [SwitchCategory(SwitchCategory.Text, SwitchSubCategory.AutoFrame)]
         OutlookerSetLabel = 0x00000002
     }
 
@@ -180,28 +180,28 @@ namespace Daldaren.Entity
         /// Under the NonBianca or NonFlex configuration this line has no colour or switch, so its
         /// two slave lines are only controlled through it where those attributes do not apply.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERINFILL_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERINFILL_LABEL_COLOR)]
         [ValidViewType(ViewType.PlanView | ViewType.HomeView)]
         [SlaveLineIDs(typeof(FamilyType), Daldaren.Shared.Family.Family.RoofAccessories, typeof (OutlookerInfillLineID), "OutlookerInfillLabel", "OutlookerInfillDesignTag")]
-        [DynamicConfigNoColor(Configuration.NonBianca | Configuration.NonFlex)]
-        [DynamicConfigNoSwitch(Configuration.NonBianca | Configuration.NonFlex)]
+        [DynamicConfigNoColor(LormeNix.Settings.Configuration.NonBianca | LormeNix.Settings.Configuration.NonFlex)]
+        [DynamicConfigNoSwitch(LormeNix.Settings.Configuration.NonBianca | LormeNix.Settings.Configuration.NonFlex)]
         OutlookerInfill = 0x00000001,
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERINFILL_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERINFILL_LABEL_COLOR)]
         [ValidViewType(ViewType.PlanView)]
-        [SwitchCategory(Shared.SwitchCategory.Text, Shared.SwitchSubCategory.AutoFrame)]
-        [DynamicConfigNoSwitch(Configuration.NonBianca | Configuration.NonFlex)]
-        [DynamicConfigNoColor(Configuration.NonBianca | Configuration.NonFlex)]
+        [SwitchCategory(SwitchCategory.Text, SwitchSubCategory.AutoFrame)]
+        [DynamicConfigNoSwitch(LormeNix.Settings.Configuration.NonBianca | LormeNix.Settings.Configuration.NonFlex)]
+        [DynamicConfigNoColor(LormeNix.Settings.Configuration.NonBianca | LormeNix.Settings.Configuration.NonFlex)]
         OutlookerInfillLabel = 0x00000002,
         /// <summary>
         /// The design tag is the only graphics entry in this file that starts switched off, and it
         /// keeps a switch even where the colour is hidden.
         /// </summary>
         [NoColor]
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERINFILL_LABEL_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERINFILL_LABEL_COLOR)]
         [ValidViewType(ViewType.PlanView)]
-        [SwitchCategory(Shared.SwitchCategory.Graphics, Shared.SwitchSubCategory.AutoFrame)]
+        [SwitchCategory(SwitchCategory.Graphics, SwitchSubCategory.AutoFrame)]
         [SwitchOffByDefault]
-        [DynamicConfigNoSwitch(Configuration.NonBianca | Configuration.NonFlex)]
+        [DynamicConfigNoSwitch(LormeNix.Settings.Configuration.NonBianca | LormeNix.Settings.Configuration.NonFlex)]
         OutlookerInfillDesignTag = 0x00000004
     }
 
@@ -210,7 +210,7 @@ namespace Daldaren.Entity
     ]
     public enum OutlookerSetHandleLineID
     {
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_OUTLOOKERSET_HANDLE_LOCATION_COLOR)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.OUTLOOKERSET_HANDLE_LOCATION_COLOR)]
         [ValidViewType(ViewType.PlanView | ViewType.RoofTemplateView)]
         OutlookerSetHandle = 0x00000001
     }
@@ -273,19 +273,19 @@ namespace Daldaren.Entity
     [Flags]
     public enum FillGapsLineID
     {
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_FILLGAPS_LABEL_COLOR)]
-        [SwitchCategory(Shared.SwitchCategory.Text, Shared.SwitchSubCategory.AutoFrame)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.FILLGAPS_LABEL_COLOR)]
+        [SwitchCategory(SwitchCategory.Text, SwitchSubCategory.AutoFrame)]
         FillGapsLabel = 0x00000001,
         /// <summary>
         /// FillGapsSwitch takes 0x4 and the handle switch takes 0x8, the same bit layout as
         /// AutoFrameLineID, with 0x2 left unused.
         /// </summary>
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_FILLGAPS_SHOW_LABEL)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.FILLGAPS_SHOW_LABEL)]
         [NoColor]
         [ValidViewType(ViewType.PlanView | ViewType.HomeView)]
         [SlaveLineIDs(typeof (FillGapsLineID), "FillGapsLabel")]
         FillGapsSwitch = 0x00000004,
-        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID_AUTOFRAME_SHOW_HANDLE)]
+        [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.AUTOFRAME_SHOW_HANDLE)]
         [ValidViewType(ViewType.PlanView)]
         FillGapsHandleSwitch = 0x00000008
     }

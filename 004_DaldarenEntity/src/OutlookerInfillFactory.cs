@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Geometry;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 
 namespace Daldaren.Entity
 {

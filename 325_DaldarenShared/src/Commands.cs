@@ -74,7 +74,10 @@ namespace Daldaren.Shared
         Truss2D = 1L << 53,
         Cutting2D = 1L << 54,
         Unfolded = 1L << 55,
-        AllViews = (1L << 56) - 1,
+        // The home and roof template views the auto-frame entities (part 004) show in.
+        HomeView = 1L << 56,
+        RoofTemplateView = 1L << 57,
+        AllViews = (1L << 58) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

@@ -107,6 +107,9 @@ namespace LormeNix.Settings
     Brazil = (1L << 55),
     // The edition whose job files keep the truss engine's additional data (part 296).
     Sapphire = (1L << 56),
+    // The editions the auto-frame entities (part 004) leave without display switch and colour.
+    NonBianca = (1L << 57),
+    NonFlex = (1L << 58),
     // The short names the truss display properties (part 318) read for North America and the
     // building code.
     NA = NorthAmerica,

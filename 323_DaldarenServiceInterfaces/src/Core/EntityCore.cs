@@ -397,7 +397,9 @@ namespace Daldaren.ServiceInterfaces
     {
         BundleTag,
         SubcategoryNone,
-        RoofBeam
+        RoofBeam,
+        // The auto-frame entities (part 004).
+        AutoFrame
     }
 
     /// <summary>
@@ -424,12 +426,12 @@ namespace Daldaren.ServiceInterfaces
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SlaveLineIDs : Attribute
     {
-        public SlaveLineIDs(Type lineIdType, string[] lineIds)
+        public SlaveLineIDs(Type lineIdType, params string[] lineIds)
             : this(null, null, lineIdType, lineIds)
         {
         }
 
-        public SlaveLineIDs(Type familyType, string family, Type lineIdType, string[] lineIds)
+        public SlaveLineIDs(Type familyType, string family, Type lineIdType, params string[] lineIds)
         {
             FamilyType = familyType;
             Family = family;

@@ -11,6 +11,9 @@ namespace Daldaren.ServiceInterfaces
         CategoryText,
         // The roof lines' (part 127) member details and print options.
         MemberDetails,
-        PrintOptions
+        PrintOptions,
+        // The auto-frame entities' labels and graphics (part 004).
+        Text,
+        Graphics
     }
 }
