@@ -8,8 +8,7 @@ using Daldaren.Materials;
 using Daldaren.Shared;
 using Daldaren.Utilities;
 
-using TrussSetGeometricLine = Daldaren.ServiceInterfaces.TrussSetGeometricLine;
-using TrussSetGeometricLinesCollection = Daldaren.ServiceInterfaces.TrussSetGeometricLinesCollection;
+using TrussSetGeometricLine = Daldaren.Entity.TrussSetGeometricLine;
 using LormeNixObjectConfiguration = LormeNix.Settings.Configuration;
 
 namespace Daldaren.Entity
