@@ -315,3 +315,10 @@ namespace Geometry
     {
     }
 }
+
+namespace Daldaren.Entity.Properties
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -88,3 +88,34 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity that holds trusses (the auto-frame and fill-gaps sets of part 004); no caller reads a
+    /// member of it.
+    /// </summary>
+    public interface IContainTrusses
+    {
+    }
+
+    /// <summary>
+    /// An entity that holds roof trusses (the auto-frame and fill-gaps sets of part 004); no caller
+    /// reads a member of it.
+    /// </summary>
+    public interface IContainRoofTrusses
+    {
+    }
+}
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The ledger's display lines that the gable framing set's switch names (part 004).
+    /// </summary>
+    [Flags]
+    public enum LedgerLineID
+    {
+        LedgerColor_GableEndSupport = 0x00000001
+    }
+}
