@@ -211,7 +211,7 @@ namespace Daldaren.EntityManager
                         {
                             if (plane.Properties.Type == PlaneType.Complex && plane.IsCut)
                             {
-                                FPoly2D cutPoly = plane.Get2DCutPlanePoly();
+                                PolygonN cutPoly = plane.Get2DCutPlanePoly();
                                 if (cutPoly.IsPointInside(info.Point, true) == true)
                                 {
                                     // If the plane is not an IComplexPlane, the field stays null.

@@ -23,5 +23,7 @@ namespace Daldaren.ServiceInterfaces
         Joist,
         Rim,
         BlockingBand,
+        // Part 024's roof fascias.
+        Fascia,
     }
 }

@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The job's structure check settings (part 134's load transfer checks).
     /// </summary>
     [Serializable]
-    public class StructureCheckSettings : PropertiesBase, IStructureCheckSettings
+    public partial class StructureCheckSettings : PropertiesBase, IStructureCheckSettings
     {
         public bool LoadTransferCheckByElementEnabled { get; set; }
 

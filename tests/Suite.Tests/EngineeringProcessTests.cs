@@ -29,7 +29,7 @@ namespace Suite.Tests
 
         // A bearing or a structural as the job hands them in: the named values, the object's own
         // members on the proxy itself.
-        sealed class Fake<T> : RealProxy
+        internal sealed class Fake<T> : RealProxy
         {
             readonly Dictionary<string, object> values;
             Fake(Dictionary<string, object> values) : base(typeof(T)) { this.values = values; }

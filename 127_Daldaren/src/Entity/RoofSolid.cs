@@ -30,9 +30,9 @@ namespace Daldaren.Entity
 		/// <summary>
 		/// The member's top edge along its length.
 		/// </summary>
-		public LineSeg3D ReferenceEdge { get; }
+		public LineSeg3D ReferenceEdge { get; protected set; }
 
-		public PolygonN PlanPoly { get; }
+		public PolygonN PlanPoly { get; protected set; }
 
 		public string DesignTag { get; set; }
 

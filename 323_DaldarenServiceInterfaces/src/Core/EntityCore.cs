@@ -38,6 +38,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IEntityLabel
     {
+        /// <summary>
+        /// The entity's label, or null before one is made.
+        /// </summary>
+        Daldaren.Entity.ILabel Label { get; set; }
     }
 
     /// <summary>
@@ -324,6 +328,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ILabelManager
     {
+        /// <summary>
+        /// A new label for the entity, made from the entity's label settings.
+        /// </summary>
+        Daldaren.Entity.ILabel NewInstance(IEntityLabel entity);
     }
 
     /// <summary>

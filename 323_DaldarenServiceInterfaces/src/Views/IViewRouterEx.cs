@@ -17,6 +17,11 @@ namespace Daldaren.ServiceInterfaces
         new ViewType ViewType { get; }
 
         VisibilityChecker ViewVisibilityChecker { get; }
+
+        /// <summary>
+        /// Asks the running command for its next step now, without waiting for the next input.
+        /// </summary>
+        void ForceNextCommandStep();
     }
 
     public partial interface IJobPortalEx

@@ -4,7 +4,7 @@ namespace Daldaren.ServiceInterfaces
     /// The job's structure check settings: the load transfer checks run after design (part 134)
     /// and the entities' checks (parts 087, 204).
     /// </summary>
-    public interface IStructureCheckSettings
+    public partial interface IStructureCheckSettings
     {
         /// <summary>
         /// Whether the load of each element is checked against what it passes on.

@@ -210,6 +210,8 @@ namespace Daldaren.ServiceInterfaces
             if (Entities.Contains(entity))
                 return false;
             Entities.Add(entity);
+            if (entity is EntityBase held)
+                held.Parent = this;
             return true;
         }
 

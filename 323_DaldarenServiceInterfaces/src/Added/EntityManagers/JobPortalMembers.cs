@@ -101,7 +101,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The level being worked on, or null.
         /// </summary>
-        IEntity CurrentLevel { get; }
+        BribeLio CurrentLevel { get; }
 
         bool IsTrussIntegrationJob { get; }
 
@@ -156,7 +156,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The program's entity managers, found by what they implement.
     /// </summary>
-    public class EntityManagerCollection : List<IEntityManager>
+    public partial class EntityManagerCollection : List<IEntityManager>
     {
         /// <summary>
         /// The first manager of the given type (a class or an interface it implements), or null.

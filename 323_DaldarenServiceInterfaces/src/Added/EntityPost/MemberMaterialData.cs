@@ -47,6 +47,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum MaterialEntityType
     {
-        AdjustablePostTopPlate
+        AdjustablePostTopPlate,
+        RoofFascia
     }
 }

@@ -7,7 +7,7 @@ namespace Daldaren.ServiceInterfaces
     /// An entity whose end lines a fascia can be cut to (part 024's fascia utilities): the end
     /// line a line from a fixed point meets first, and the line opposite an end.
     /// </summary>
-    public interface IAllowFasciaInput : IEntity
+    public interface IAllowFasciaInput : IEntity, ISelectable
     {
         /// <summary>
         /// The end line that the line from fixedPt towards directionalPt (or away from it) meets,
