@@ -164,7 +164,9 @@ namespace Daldaren.Shared
                 // question whether to report a failed save offers Yes and No.
                 MB_OK = OK,
                 MB_YES = Yes,
-                MB_YES_NO_CANCEL = YesNo
+                MB_YES_NO_CANCEL = YesNo,
+                // Part 330's name for OK.
+                Ok = OK
             }
         }
     }

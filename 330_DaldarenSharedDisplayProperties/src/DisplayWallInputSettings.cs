@@ -16,6 +16,7 @@ using Daldaren.Reflection;
 using Daldaren.Shared.OpeningsComponents;
 using System.Collections;
 using Daldaren.SecureLicense;
+using Daldaren.EntityManager.Assistant;
 using StringID = Daldaren.LocalizedStrings.Strings.ID;
 
 namespace Daldaren.Shared.DisplayProperties

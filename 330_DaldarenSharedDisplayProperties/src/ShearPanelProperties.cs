@@ -12,10 +12,11 @@ using Daldaren.Materials;
 using Daldaren.ModelProperties.PropertyControls;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.Utilities;
 using Daldaren.SuiteHelpers;
 using Daldaren.SuiteHelpers.Persistence;
+using static Daldaren.SuiteHelpers.Facilities;
 using ShearCalculationLibrary.ProgramData.Enumerations;
 using ShearCalculationLibrary.ProgramData.Structs;
 

@@ -318,7 +318,9 @@ namespace Daldaren.EntityManager.Assistant
 		/// <summary>User used two point to point inputs</summary>
 		[LocDisplayName(Strings.ID.UDLRPointSelection)]PointSelection,
 		/// <summary>User selected a line</summary>
-		[LocDisplayName(Strings.ID.UDLRlineSelection)]LineSelection
+		[LocDisplayName(Strings.ID.UDLRlineSelection)]LineSelection,
+		/// <summary>Walls laid out automatically (the wall input settings' default, part 330)</summary>
+		ByAutoLayouts
 	}
 	#endregion
 	#region enum LinearInputStyle

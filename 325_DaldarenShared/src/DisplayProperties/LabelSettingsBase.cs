@@ -52,7 +52,10 @@ namespace Daldaren.Shared.DisplayProperties
         // The concrete label's symbol (part 309).
         Centerline,
         // The holdown label's symbol (part 310).
-        Triangle
+        Triangle,
+        // The portal and column labels' symbols (part 330).
+        Number,
+        Letter
     }
 
     /// <summary>

@@ -927,6 +927,12 @@ namespace Daldaren.Materials
         Plate = 99,
         LsArchBm = 100,
         MemberAnalysisRoofJoist = 101,
-        RoofAccessoryMaterial = 102
+        RoofAccessoryMaterial = 102,
+
+        // The categories of a shear panel's panel, outer studs and strapping (part 330), which no
+        // other value plainly stands for.
+        FramingShear = 103,
+        FramingStud = 104,
+        ShearStrapping = 105
     }
 }

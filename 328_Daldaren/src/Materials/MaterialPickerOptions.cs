@@ -25,6 +25,11 @@ namespace Daldaren.Materials
 		// direct the selected material to all compatible ply joints.
 		// Shows the same check box disabled, reserving its space in the UI
 		// so that it does not disappear and rescale the layout.
-		ShowFlatBoxDisabled = 64
+		ShowFlatBoxDisabled = 64,
+		// Part 330's pickers: show the validation of the material picked, offer "none".
+		DisplayValidationResult = 128,
+		ShowNone = 256,
+		// Part 330's header backers: lumber listed by species.
+		IncludeLumberSpeciesSorted = 512
 	}
 }

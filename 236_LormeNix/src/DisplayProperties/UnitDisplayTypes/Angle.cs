@@ -20,6 +20,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         {
         }
 
+        /// <summary>
+        /// An angle with no limits, as part 330's shear panels cast a stored float.
+        /// </summary>
+        public static explicit operator Angle(float value)
+        {
+            return new Angle(value);
+        }
+
         public Angle(float value, float minValue, float maxValue) :
             base(SnapToBoundedValues(value, minValue, maxValue), minValue, maxValue)
         {

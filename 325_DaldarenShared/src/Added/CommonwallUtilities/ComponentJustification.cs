@@ -8,6 +8,10 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Inner,
         Center,
-        Outer
+        Outer,
+        // The names part 330's shear panels give the same faces.
+        InsideFace = Inner,
+        Centerline = Center,
+        OutsideFace = Outer
     }
 }

@@ -25,6 +25,8 @@ namespace Daldaren.Member
         Sill,
         Nog,
         Block_Flattened,
-        Fixing
+        Fixing,
+        // A header's backing member (part 330's header styles).
+        backing
     }
 }

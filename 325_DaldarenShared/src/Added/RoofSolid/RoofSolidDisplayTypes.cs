@@ -88,6 +88,22 @@ namespace Daldaren.Shared.DisplayProperties
             FacilityAccessor = facilityAccessor;
         }
 
+        /// <summary>
+        /// The selection with the picker's form options (part 330's shear frame grid).
+        /// </summary>
+        public DisplayNonDesignMaterial(NonDesignMaterialSelection materialSelection, MaterialPickerOptions formOptions, IFacilityAccessor facilityAccessor)
+            : this(materialSelection, facilityAccessor)
+        {
+            FormOptions = formOptions;
+        }
+
+        public MaterialPickerOptions FormOptions { get; set; }
+
+        /// <summary>
+        /// Whether the picker's "none" choice is the one taken rather than the material.
+        /// </summary>
+        public bool IsNoneSelected { get; set; }
+
         public NonDesignMaterialSelection MaterialSelection { get; }
 
         public IFacilityAccessor FacilityAccessor { get; }

@@ -1,0 +1,94 @@
+namespace Daldaren.Shared.DisplayProperties
+{
+    // The shear panel and wall input choices that no part declares, written from their callers
+    // (this part's shear panel properties and wall input settings; part 204's wall components read
+    // them from this namespace) with only the values they use.
+
+    /// <summary>
+    /// What a shear assembly is: a manufactured shear panel or a framed shear or brace panel.
+    /// </summary>
+    public enum ShearAssemblyType
+    {
+        Shear,
+        Framed_Shear,
+        Framed_Brace
+    }
+
+    /// <summary>
+    /// How a manufactured shear panel is set on its support.
+    /// </summary>
+    public enum PlacementType
+    {
+        Nut,
+        DoubleNut,
+        SillPlate,
+        TopOfConcrete,
+        TopOfDecking
+    }
+
+    /// <summary>
+    /// Where a shear panel's strapping is attached.
+    /// </summary>
+    public enum StrappingAttachment
+    {
+        Factory
+    }
+
+    /// <summary>
+    /// The kinds of a HardyFrame panel (no caller here names a value).
+    /// </summary>
+    public enum HFPanelType
+    {
+    }
+
+    /// <summary>
+    /// How a shear panel's or header's material is made.
+    /// </summary>
+    public enum PanelMaterialFabricationType
+    {
+        FabricatedLVL
+    }
+
+    /// <summary>
+    /// The wall side a member is set to.
+    /// </summary>
+    public enum MemberJustification
+    {
+        Primary
+    }
+
+    /// <summary>
+    /// At which ends of a shear panel studs are placed.
+    /// </summary>
+    public enum StudPlacement
+    {
+        None,
+        Both
+    }
+
+    /// <summary>
+    /// How a framed shear assembly is put into a wall: where the user picks, or by the program
+    /// from the wall selected.
+    /// </summary>
+    public enum ShearInputMethod
+    {
+        CenterOfShear,
+        WallSelection
+    }
+
+    /// <summary>
+    /// The line of a shear component that its input points give.
+    /// </summary>
+    public enum ShearComponentLineJustification
+    {
+        Center
+    }
+
+    /// <summary>
+    /// How a component is placed at the point the user picks.
+    /// </summary>
+    public enum InputStyle
+    {
+        CenteredAtPoint
+    }
+}
