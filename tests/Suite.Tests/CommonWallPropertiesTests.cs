@@ -50,7 +50,9 @@ namespace Suite.Tests
             throw new MissingFieldException(target.GetType().Name, field);
         }
 
-        // A HardyFrame shear panel 24 wide and 3.5 deep, centred at 30, no outer studs.
+        // A HardyFrame shear panel 24 wide and 3.5 deep, centred at 30, no outer studs. The
+        // defaults of a new panel read the facility's materials from the material database, which
+        // is not here, so the panel is set up through its own setters.
         private static ShearPanelProperties Panel()
         {
             var props = (ShearPanelProperties)FormatterServices.GetUninitializedObject(typeof(ShearPanelProperties));
