@@ -1232,5 +1232,11 @@ namespace LormeNix.Engineering.BuildingCode.Display
         ModeRoofSurfaceDescriptionList,
         SlopeReductionDescriptionID,
         SlopeReductionDescriptionList,
+        // The roof material display's restraint spacing and parapet overhang soffit (part 313).
+        PROPERTIES_BC_PLANE_Restrain_DISPLAY,
+        BC_MTF_014,
+        BC_MTF_015,
+        BC_MTF_016,
+        BC_MTF_017,
     }
 }

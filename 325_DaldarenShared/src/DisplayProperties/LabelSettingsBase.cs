@@ -121,7 +121,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// Finds the stored tokens (%Name%) in a label template.
     /// </summary>
-    public static class InternalTokenHelper
+    public static partial class InternalTokenHelper
     {
         /// <summary>
         /// The tokens in the text, in order, each as written (with its percent signs).

@@ -44,6 +44,7 @@ namespace Daldaren.Shared.DisplayProperties
             SchemeUsed = p.SchemeUsed;
             TModFilePath = p.TModFilePath;
             ModVariables = p.ModVariables == null ? null : new List<ModVariable>(p.ModVariables);
+            CopyDetails(p);
         }
 
         /// <summary>

@@ -93,6 +93,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             IsRoof = false;
             IsCeiling = false;
+            InitializeDetails();
         }
     }
 }

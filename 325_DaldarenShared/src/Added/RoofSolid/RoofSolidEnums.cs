@@ -60,7 +60,10 @@ namespace Daldaren.Shared
 		VerticalatExtendededgeofroof,
 		// Part 024: fascias that are not snapped to each other.
 		Outlooker,
-		SoffitLineal
+		SoffitLineal,
+		// Part 313: a plane's gable fascia and its auto structural fascia.
+		Gable,
+		AutoStructuralFascia
 	}
 
 	/// <summary>
@@ -70,6 +73,8 @@ namespace Daldaren.Shared
 	{
 		Normal,
 		// Part 024: the fascia body on the right of its reference line.
-		Right
+		Right,
+		// Part 313: a plane's fascia with no justification given (its vertical offset applies).
+		None
 	}
 }
