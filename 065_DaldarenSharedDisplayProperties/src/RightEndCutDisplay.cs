@@ -58,6 +58,22 @@ namespace Daldaren.Shared.DisplayProperties
 			this.Images = new List<String>(srcDisplay.Images);
 		}
 
+		/// <summary>
+		/// The plain end cut, drawn over overhang detail 0 (part 313's plane grid).
+		/// </summary>
+		public RightEndCutDisplay()
+			: this(0, 0, 0, true)
+		{
+		}
+
+		/// <summary>
+		/// The picture of the detail picked (the plane grid draws it under its bearing picker).
+		/// </summary>
+		public string CurrentImage
+		{
+			get { return this.Selected >= 0 ? this.Images[this.Selected] : string.Empty; }
+		}
+
 		public string ResourcePath
 		{
 			get
@@ -92,7 +108,8 @@ namespace Daldaren.Shared.DisplayProperties
 			set {this.images = value;}
 		}
 
-		private Int32 selectedDetail=0;
+		// Part 313's plane grid sets and reads the detail directly.
+		public Int32 selectedDetail=0;
 		private Boolean isDimensional = true;
 		/// <summary>
 		/// Clamped only from above to the last image index; negative values pass through, and with

@@ -174,7 +174,7 @@ namespace Daldaren.Shared.DisplayProperties
             float dimLength = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Daldaren.Shared.Units.LengthUnits.Feet);
             float fontHeight = TextString.DefaultHeight / 2;
             PointF p1 = new PointF(0, Properties.HeelHeight);
-            string slopeString = UnitsFactory.DefaultInstance.InternalToDisplayString(properties.Pitch, Daldaren.Shared.Units.Type.SLOPE, true);
+            string slopeString = UnitsFactory.DefaultInstance.InternalToDisplayString(properties.Pitch, Daldaren.Shared.Units.Type.Slope, true);
 
             if (slopeString.Contains("/"))
             {

@@ -138,7 +138,7 @@ namespace Daldaren.Shared.DisplayProperties
         // Piggyback planes and the APR configuration use a fixed range of 300 to 1200 mm. Any
         // other plane takes its range from the supported material, so changing that material moves
         // the allowed spacing.
-        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(Configuration.APR))
+        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.APR))
         {
           // Batten spacing pertains to piggyback plane.
           return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
@@ -159,7 +159,7 @@ namespace Daldaren.Shared.DisplayProperties
       get
       {
 
-        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(Configuration.APR))
+        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.APR))
         {
           // Batten spacing pertains to piggyback plane.
           return UnitsFactory.DefaultInstance.DistanceToInternal(1200f, Units.LengthUnits.Millimeters);
@@ -197,7 +197,7 @@ namespace Daldaren.Shared.DisplayProperties
         // SAL allows offsets from 0 to 1000 mm. Every other configuration limits them to 100 to
         // 300 mm. The same pair of limits repeats for the ridge, hip and valley offsets, so keep
         // all four in step.
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
         }
@@ -208,7 +208,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
         }
@@ -220,7 +220,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
         }
@@ -231,7 +231,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
         }
@@ -243,7 +243,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
         }
@@ -254,7 +254,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
         }
@@ -266,7 +266,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
         }
@@ -277,7 +277,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
       get
       {
-        if (ApplicationConfiguration.IsCurrentConfiguration(Configuration.SAL))
+        if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
           return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
         }
@@ -286,7 +286,7 @@ namespace Daldaren.Shared.DisplayProperties
     }
     #region Browsable Methods
     [Browsable(false)]
-    public bool IsAsiaPacific { get { return ProgramConfiguration.IsCurrentConfiguration(Configuration.AsiaPacific); } }
+    public bool IsAsiaPacific { get { return ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific); } }
 
     [Browsable(false)]
     public bool ReadOnlyPiggybackSpecifyRoofMaterial
@@ -459,14 +459,14 @@ namespace Daldaren.Shared.DisplayProperties
           {
             if (roofMaterialProps.IsRoof)
             {
-              return roofMaterialProps.IsSheathingMaterialType && roofMaterialProps.RoofSupportedMaterial.ML_SpacingMethod == MaterialLoadingProperties.SpacingMethod.RestrainedToValue;
+              return roofMaterialProps.IsSheathingMaterialType && roofMaterialProps.RoofSupportedMaterial.ML_SpacingMethod == MaterialLoadingProperties.SpacingMethod.Spacing;
             }
             else if (roofMaterialProps.IsCeiling)
             {
               // AsiaPacific ceilings show restraint spacing for any material type except battens.
               // Other ceilings show it only for sheathing. In both cases the ceiling material must
               // use RestrainedToValue spacing.
-              return (roofMaterialProps.IsSheathingMaterialType || IsAsiaPacific) && roofMaterialProps.CeilingSupportedMaterial.ML_SpacingMethod == MaterialLoadingProperties.SpacingMethod.RestrainedToValue;
+              return (roofMaterialProps.IsSheathingMaterialType || IsAsiaPacific) && roofMaterialProps.CeilingSupportedMaterial.ML_SpacingMethod == MaterialLoadingProperties.SpacingMethod.Spacing;
             }
           }
         }
@@ -1124,8 +1124,8 @@ namespace Daldaren.Shared.DisplayProperties
           else
           {
             newSupportedMaterial = BuildingCodeProperties.CreateDirectMaterial("Default",
-              UnitsAPI.ConvertToInternal<PressureMeasurementUnit,float>(28.0f, PressureMeasurementUnit.Pascals),
-              0.0f, false, MaterialLoadingProperties.PropertyType.BC, false);
+              UnitsAPI.ConvertToInternal<PressureMeasurementUnit,float>(28.0f, PressureMeasurementUnit.Pascal),
+              0.0f, false, MaterialLoadingProperties.PropertyType.RoofLoading, false);
           }
           roofMaterialProps.UpdateBattenSpacing(UnitsFactory.DefaultInstance.DistanceFromSuite(newSupportedMaterial.RestraintSpacing));
         }
@@ -1174,7 +1174,7 @@ namespace Daldaren.Shared.DisplayProperties
           }
         case RoofMaterialProperties.RoofMaterialType.Sheathing:
           {
-            return MaterialTypeFilter.Sheathing;
+            return MaterialTypeFilter.Decking;
           }
         case RoofMaterialProperties.RoofMaterialType.Suspended:
           {
@@ -1204,11 +1204,11 @@ namespace Daldaren.Shared.DisplayProperties
           {
             return RoofMaterialProperties.RoofMaterialType.Battens;
           }
-        case MaterialLoadingProperties.FixingMethod.Sheathing:
+        case MaterialLoadingProperties.FixingMethod.Direct:
           {
             return RoofMaterialProperties.RoofMaterialType.Sheathing;
           }
-        case MaterialLoadingProperties.FixingMethod.Suspended:
+        case MaterialLoadingProperties.FixingMethod.SuspendedOrOverbattens:
           {
             return RoofMaterialProperties.RoofMaterialType.Suspended;
           }
@@ -1233,11 +1233,11 @@ namespace Daldaren.Shared.DisplayProperties
           }
         case RoofMaterialProperties.RoofMaterialType.Sheathing:
           {
-            return MaterialLoadingProperties.FixingMethod.Sheathing;
+            return MaterialLoadingProperties.FixingMethod.Direct;
           }
         case RoofMaterialProperties.RoofMaterialType.Suspended:
           {
-            return MaterialLoadingProperties.FixingMethod.Suspended;
+            return MaterialLoadingProperties.FixingMethod.SuspendedOrOverbattens;
           }
         default:
           {
@@ -1674,8 +1674,8 @@ namespace Daldaren.Shared.DisplayProperties
             else
             {
               // Use the default material if we don't have one for some reason.
-              roofMaterialProps.RoofOverhangSupportedMaterial = BuildingCodeProperties.CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0f, PressureMeasurementUnit.Pascals),
-                0.0f, false, MaterialLoadingProperties.PropertyType.User, false);
+              roofMaterialProps.RoofOverhangSupportedMaterial = BuildingCodeProperties.CreateDirectMaterial("Default", UnitsAPI.ConvertToInternal<PressureMeasurementUnit, float>(28.0f, PressureMeasurementUnit.Pascal),
+                0.0f, false, MaterialLoadingProperties.PropertyType.SoffitLoading, false);
             }
           }
         }

@@ -164,7 +164,9 @@ namespace Daldaren.Shared
                 // question whether to report a failed save offers Yes and No.
                 MB_OK = OK,
                 MB_YES = Yes,
-                MB_YES_NO_CANCEL = YesNo
+                MB_YES_NO_CANCEL = YesNo,
+                // Read by the plane's grid (part 313) under this name.
+                mbOK = OK
             }
         }
     }

@@ -26,7 +26,9 @@ namespace LormeNix.DisplayProperties
 		// The states a beam's grid refreshes its schemes on (part 307): all, and the scheme's
 		// contents.
 		All,
-		SchemeContents
+		SchemeContents,
 
+		// The plane's grid (part 313): edits being applied to a plane that is there.
+		ApplyingEdits
 	}
 }

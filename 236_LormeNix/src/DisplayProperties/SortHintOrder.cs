@@ -24,5 +24,8 @@ namespace LormeNix.DisplayProperties
             public const ushort Second = 2;
             public const ushort Third = 3;
         }
+
+        // The plane's material category among a plane's settings (part 313).
+        public const ushort Setup_MaterialProperties = 10;
     }
 }

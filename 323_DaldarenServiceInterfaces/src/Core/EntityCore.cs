@@ -217,7 +217,9 @@ namespace Daldaren.ServiceInterfaces
         Entity,
         MaterialList,
         // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
-        Component
+        Component,
+        // The planes' family (part 313's slope preview masks its dimensions by it).
+        Plane
     }
 
     /// <summary>

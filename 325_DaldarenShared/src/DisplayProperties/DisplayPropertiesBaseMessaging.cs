@@ -17,7 +17,9 @@ namespace Daldaren.Shared.DisplayProperties
             Low,
             Caution,
             Error,
-            Critical
+            Critical,
+            // Read by the plane's grid (part 313) under this name.
+            error = Error
         }
     }
 

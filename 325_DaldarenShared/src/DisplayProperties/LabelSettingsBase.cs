@@ -33,7 +33,9 @@ namespace Daldaren.Shared.DisplayProperties
         // The holdown labels' category (part 310).
         Entity,
         // The multi-family beam labels' category (part 307).
-        MultiFamilyBeamLabels
+        MultiFamilyBeamLabels,
+        // The plane labels' category (part 313).
+        Plane
     }
 
     /// <summary>
@@ -52,7 +54,9 @@ namespace Daldaren.Shared.DisplayProperties
         // The concrete label's symbol (part 309).
         Centerline,
         // The holdown label's symbol (part 310).
-        Triangle
+        Triangle,
+        // Read by the plane labels (part 313) under this name.
+        NoIcon = None
     }
 
     /// <summary>

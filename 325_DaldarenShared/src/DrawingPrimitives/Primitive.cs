@@ -44,7 +44,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             SimpleTest,
             ComponentVisibility,
             OrMask,
-            InsideView
+            InsideView,
+            // Read by the plane's slope preview (part 313) under this name.
+            Or = OrMask
         }
 
         protected Primitive()

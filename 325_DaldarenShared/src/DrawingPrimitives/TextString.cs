@@ -24,7 +24,9 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Top,
         Center,
-        Bottom
+        Bottom,
+        // Read by the plane's slope preview (part 313) under this name.
+        Middle = Center
     }
 
     /// <summary>

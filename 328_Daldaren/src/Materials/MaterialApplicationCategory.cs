@@ -927,6 +927,13 @@ namespace Daldaren.Materials
         Plate = 99,
         LsArchBm = 100,
         MemberAnalysisRoofJoist = 101,
-        RoofAccessoryMaterial = 102
+        RoofAccessoryMaterial = 102,
+
+        // The plane's materials (part 313): its decking, the non-design sheathing and battens the
+        // roof material grid swaps, and the structural fascia's board.
+        Decking = 103,
+        NonDesignBatten = 104,
+        NonDesignSheathing = 105,
+        RoofFasciaSB = 106
     }
 }

@@ -264,6 +264,8 @@ namespace Daldaren.Shared
       TenThousanthInch,
       // Typographic points, 72 to the inch (part 307's label font size).
       Points,
+      // Thousandths of an inch (part 313's decking thickness).
+      Thousandths,
       // Read by part 107 under these names.
       inch = Inches,
       foot = Feet,
@@ -272,7 +274,12 @@ namespace Daldaren.Shared
       Foot = Feet,
       // Read by part 316 under these names: wall sizes in feet, decimal inches.
       Wall = Feet,
-      Decimal = Inches
+      Decimal = Inches,
+      // Read by part 313 under these names.
+      INCHES = Inches,
+      FEET = Feet,
+      Millimeters = MM,
+      Sixteenths = SxthInch
     };
 
     /// <summary>
@@ -380,7 +387,9 @@ namespace Daldaren.Shared
       kg_m2,
       lb_in2,
       lb_ft2,
-      N_mm2
+      N_mm2,
+      // Read by the plane's grid (part 313) under this name.
+      psf = lb_ft2
     };
 
     /// <summary>

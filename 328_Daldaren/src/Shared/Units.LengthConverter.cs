@@ -34,6 +34,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 10000f;
                     case LengthUnits.Points:
                         return LengthConversions[(int)LengthUnits.Inches] * 72f;
+                    case LengthUnits.Thousandths:
+                        return LengthConversions[(int)LengthUnits.Inches] * 1000f;
                     default:
                         return LengthConversions[index];
                 }
