@@ -276,14 +276,14 @@ namespace Daldaren.Shared.DisplayProperties
                     displaySlaveType = DisplayPropertiesPlane.DisplaySlavePlaneType.Slave;
                     return new EnumPicker(displaySlaveType);
                 }
-                displayInputPlaneType = InputPlaneType;
+                displayInputPlaneType = (DisplayPropertiesPlane.DisplayPlaneType)InputPlaneType;
                 return new EnumPicker(displayInputPlaneType);
             }
             set
             {
                 if (IsSlavePlane) return;
                 displayInputPlaneType = (DisplayPropertiesPlane.DisplayPlaneType)value.CurrentData;
-                InputPlaneType = displayInputPlaneType;
+                InputPlaneType = (PlaneType)displayInputPlaneType;
 
                 //save the state:
                 var temp = ContainedPlaneDisplayProps.BrowsableReplaceExistPlns;

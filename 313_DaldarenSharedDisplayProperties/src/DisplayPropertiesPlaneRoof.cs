@@ -122,7 +122,7 @@ namespace Daldaren.Shared.DisplayProperties
 
             // The preview draws a fixed 6 ft run of roof, whatever the real plane length.
             float overhangOffset = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Daldaren.Shared.Units.LengthUnits.Feet);
-            Mask drawingMask = new Mask(Types.MaskDetail(FamilyType.Plane, AutoDimension.DimensionLineID.All));
+            Mask drawingMask = Types.MaskDetail(FamilyType.Plane, AutoDimension.DimensionLineID.All);
 
             float overhangSymbolDim = Units.TolFourInchToInternal;
             // A pitch within tolerance of 90 degrees is vertical; dividing by its cosine below

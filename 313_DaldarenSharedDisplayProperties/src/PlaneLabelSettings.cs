@@ -108,7 +108,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         private PlaneLabelSettings(SerializationInfo info, StreamingContext context)
         {
-            this.DataIn(info, context);
+            SerializeHelper.DataIn(this, info, context);
             UpdateOldTemplate(info, context);
         }
 

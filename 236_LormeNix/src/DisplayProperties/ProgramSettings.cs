@@ -46,6 +46,14 @@ namespace LormeNix.DisplayProperties
         /// to the Clone/Set pattern.
         /// </remarks>
         /// <returns></returns>
+        /// <summary>
+        /// The program setting of the type (part 313 asks by type argument).
+        /// </summary>
+        static public T GetProgramSetting<T>() where T : PropertiesBase
+        {
+            return GetProgramSetting(typeof(T)) as T;
+        }
+
         static public PropertiesBase GetProgramSetting(Type type)
         {
             // A registered setting is returned as the live shared instance, so changes to it apply

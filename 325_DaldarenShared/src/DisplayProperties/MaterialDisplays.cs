@@ -182,7 +182,10 @@ namespace Daldaren.Shared.DisplayProperties
             AdvancedSetting,
             // The beam's grids (part 307): a joist's material, a material with its species.
             Joist,
-            MaterialWithSpecies
+            MaterialWithSpecies,
+            // The plane's fascia grids (part 313): a material by type and size, a board by its modeled thickness.
+            TypeAndSize,
+            ModeledThickness
         }
 
         public DisplayDesignMaterialSelection(DesignMaterialSelection selection, IDesignStatusResults results,

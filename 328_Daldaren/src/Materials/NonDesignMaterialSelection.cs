@@ -53,6 +53,15 @@ namespace Daldaren.Materials
         }
 
         /// <summary>
+        /// The selection's material under the category (a plane's decking keeps the one copied).
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(MaterialApplicationCategory category, NonDesignMaterialSelection selection)
+        {
+            category = MatCatHelper.ValidateApplicationCategory(category);
+            return Intern(new NonDesignMaterialSelection(new NonDesignSelection(category, selection._selection)));
+        }
+
+        /// <summary>
         /// The selection as it is (a beam's capping plate takes the one the grid shows).
         /// </summary>
         public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection)

@@ -44,6 +44,15 @@ namespace Daldaren.Materials
             _isFlat = isFlat;
         }
 
+        /// <summary>
+        /// The selection's material under another category (part 313's decking).
+        /// </summary>
+        internal NonDesignSelection(MaterialApplicationCategory appCat, NonDesignSelection selection)
+            : this(selection, selection._displayName)
+        {
+            _appCat = appCat;
+        }
+
         internal NonDesignSelection(NonDesignSelection selection, string displayName)
         {
             _appCat = selection._appCat;
