@@ -1144,13 +1144,13 @@ namespace Daldaren.Shared.DisplayProperties
             // With no masked-feature settings, only the Integration flag decides.
             get
             {
-                bool usesIntegration = this.JobApplicationStyle.HasFlag(LormeNix.Settings.JobApplicationStyle.Integration);
+                bool usesIntegration = this.JobApplicationStyle.HasFlag(LormeNix.Settings.JobApplicationStyle.IntegratedTruss);
                 if (!usesIntegration)
                 {
                     MaskedFeaturesCollectionSettings maskedFeatures = ProgramSettings.GetProgramSetting<MaskedFeaturesCollectionSettings>();
                     if (maskedFeatures != null)
                     {
-                        usesIntegration = this.JobApplicationStyle == LormeNix.Settings.JobApplicationStyle.None &&
+                        usesIntegration = this.JobApplicationStyle == LormeNix.Settings.JobApplicationStyle.Undefined &&
                             !maskedFeatures.IsFeatureMasked(StructureMaskedFeaturesLender.NewJobUsesIntegration);
                     }
                 }
@@ -1673,7 +1673,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // The load is bounded from 0 up to 1000 psf, converted to internal pressure units.
-                return new AreaLoad(Properties.PlaneWindLoad, 0, UnitsFactory.DefaultInstance.PressureToInternal(1000, Units.PressureUnits.psf));
+                return new AreaLoad(Properties.PlaneWindLoad, 0, UnitsFactory.DefaultInstance.PressureToInternal(1000, Units.PressureUnits.lb_ft2));
             }
             set
             {
@@ -1689,7 +1689,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return new AreaLoad(Properties.OverhangWindLoad, 0, UnitsFactory.DefaultInstance.PressureToInternal(1000, Units.PressureUnits.psf));
+                return new AreaLoad(Properties.OverhangWindLoad, 0, UnitsFactory.DefaultInstance.PressureToInternal(1000, Units.PressureUnits.lb_ft2));
             }
             set
             {
@@ -1720,9 +1720,9 @@ namespace Daldaren.Shared.DisplayProperties
 
                 if (!this.Properties.ValidMemberDepthValues)
                 {
-                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.error,
+                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error,
                         Strings.Text(Strings.ID.ptMESSAGE_WARNING_CAPTION), Strings.Text(Strings.ID.ptMESSAGE_MEMBER_DEPTH),
-                        MessageSettings.MessageButtons.mbOK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
+                        MessageSettings.MessageButtons.OK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
 
                     this.Properties.HeelOffsetMethod = oldValue;
                 }
@@ -1918,9 +1918,9 @@ namespace Daldaren.Shared.DisplayProperties
 
                 if (!this.Properties.ValidMemberDepthValues)
                 {
-                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.error,
+                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error,
                        Strings.Text(Strings.ID.ptMESSAGE_WARNING_CAPTION), Strings.Text(Strings.ID.ptMESSAGE_MEMBER_DEPTH),
-                       MessageSettings.MessageButtons.mbOK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
+                       MessageSettings.MessageButtons.OK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
 
                     this.Properties.MemberDepth = temp;
                 }
@@ -1952,9 +1952,9 @@ namespace Daldaren.Shared.DisplayProperties
 
                 if (!this.Properties.ValidMemberDepthValues)
                 {
-                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.error,
+                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error,
                       Strings.Text(Strings.ID.ptMESSAGE_WARNING_CAPTION), Strings.Text(Strings.ID.ptMESSAGE_MEMBER_DEPTH),
-                      MessageSettings.MessageButtons.mbOK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
+                      MessageSettings.MessageButtons.OK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
 
                     this.Properties.BearingCondition = oldValue;
                 }
@@ -1979,9 +1979,9 @@ namespace Daldaren.Shared.DisplayProperties
 
                 if (!this.Properties.ValidMemberDepthValues)
                 {
-                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.error,
+                    DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error,
                        Strings.Text(Strings.ID.ptMESSAGE_WARNING_CAPTION), Strings.Text(Strings.ID.ptMESSAGE_MEMBER_DEPTH),
-                       MessageSettings.MessageButtons.mbOK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
+                       MessageSettings.MessageButtons.OK, Convert.ToString(Strings.ID.ptMESSAGE_WARNING_CAPTION));
 
                     this.Properties.Birdsmouth = temp;
                 }

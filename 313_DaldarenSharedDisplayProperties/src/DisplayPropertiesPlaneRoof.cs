@@ -169,7 +169,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         private GroupPrimitive DrawSlopePrimitives(Mask mask)
         {
-            GroupPrimitive group = new GroupPrimitive(Guid.Empty, Primitive.VisibilityCheckType.Or);
+            GroupPrimitive group = new GroupPrimitive(Guid.Empty, Primitive.VisibilityCheckType.OrMask);
 
             float dimLength = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Daldaren.Shared.Units.LengthUnits.Feet);
             float fontHeight = TextString.DefaultHeight / 2;

@@ -138,7 +138,7 @@ namespace Daldaren.Shared.DisplayProperties
         // Piggyback planes and the APR configuration use a fixed range of 300 to 1200 mm. Any
         // other plane takes its range from the supported material, so changing that material moves
         // the allowed spacing.
-        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.APR))
+        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific))
         {
           // Batten spacing pertains to piggyback plane.
           return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
@@ -159,7 +159,7 @@ namespace Daldaren.Shared.DisplayProperties
       get
       {
 
-        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.APR))
+        if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific))
         {
           // Batten spacing pertains to piggyback plane.
           return UnitsFactory.DefaultInstance.DistanceToInternal(1200f, Units.LengthUnits.Millimeters);

@@ -96,7 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
         public override void InitializeDefaultValues()
         {
             base.InitializeDefaultValues();
-            Symbol = LabelSymbol.NoIcon;
+            Symbol = LabelSymbol.None;
             Template = "RP" + InternalLabelingConstants.Sequence;
             CeilingTemplate = "CP" + InternalLabelingConstants.Sequence;
             PiggyBackTemplate = "PB" + InternalLabelingConstants.Sequence;

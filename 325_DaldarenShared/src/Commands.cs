@@ -164,9 +164,7 @@ namespace Daldaren.Shared
                 // question whether to report a failed save offers Yes and No.
                 MB_OK = OK,
                 MB_YES = Yes,
-                MB_YES_NO_CANCEL = YesNo,
-                // Read by the plane's grid (part 313) under this name.
-                mbOK = OK
+                MB_YES_NO_CANCEL = YesNo
             }
         }
     }

@@ -71,10 +71,8 @@ namespace LormeNix.Settings
   /// </summary>
   NorthAmerica = (USA | Canada | Mexico),
     AsiaPacific = (Australia | NewZealand),
-    // Read by the plane kinds' grids (part 313): the Asia Pacific region; the siding program and
-    // the SAL edition have no bit left and are no configuration of the suite, so what they offer
-    // stays hidden.
-    APR = AsiaPacific,
+    // Read by the plane kinds' grids (part 313): the siding program and the SAL edition have no
+    // bit left and are no configuration of the suite, so what they offer stays hidden.
     Siding = None,
     SAL = None,
     LormeNix = NorthAmerica | AsiaPacific,
@@ -149,9 +147,6 @@ namespace LormeNix.Settings
         WebLitePublish = 128,
         // The job file writer's names (part 296) for a job of trusses and a framed job.
         Structure = TrussOnly,
-        Engineering = FramedEngineering,
-        // Read by the plane's grid (part 313): a job with integrated trusses, and no style.
-        Integration = IntegratedTruss,
-        None = Undefined
+        Engineering = FramedEngineering
     }
 }

@@ -17,9 +17,7 @@ namespace Daldaren.Shared.DisplayProperties
             Low,
             Caution,
             Error,
-            Critical,
-            // Read by the plane's grid (part 313) under this name.
-            error = Error
+            Critical
         }
     }
 

@@ -54,9 +54,7 @@ namespace Daldaren.Shared.DisplayProperties
         // The concrete label's symbol (part 309).
         Centerline,
         // The holdown label's symbol (part 310).
-        Triangle,
-        // Read by the plane labels (part 313) under this name.
-        NoIcon = None
+        Triangle
     }
 
     /// <summary>

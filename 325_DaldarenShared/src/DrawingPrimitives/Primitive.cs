@@ -44,9 +44,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             SimpleTest,
             ComponentVisibility,
             OrMask,
-            InsideView,
-            // Read by the plane's slope preview (part 313) under this name.
-            Or = OrMask
+            InsideView
         }
 
         protected Primitive()

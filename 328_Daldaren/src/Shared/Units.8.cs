@@ -387,9 +387,7 @@ namespace Daldaren.Shared
       kg_m2,
       lb_in2,
       lb_ft2,
-      N_mm2,
-      // Read by the plane's grid (part 313) under this name.
-      psf = lb_ft2
+      N_mm2
     };
 
     /// <summary>
