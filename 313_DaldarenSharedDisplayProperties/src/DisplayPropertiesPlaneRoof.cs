@@ -122,7 +122,7 @@ namespace Daldaren.Shared.DisplayProperties
 
             // The preview draws a fixed 6 ft run of roof, whatever the real plane length.
             float overhangOffset = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Daldaren.Shared.Units.LengthUnits.Feet);
-            Mask drawingMask = new Mask(Types.MaskDetail(FamilyType.Plane, AutoDimension.DimensionLineID.All));
+            Mask drawingMask = Types.MaskDetail(FamilyType.Plane, AutoDimension.DimensionLineID.All);
 
             float overhangSymbolDim = Units.TolFourInchToInternal;
             // A pitch within tolerance of 90 degrees is vertical; dividing by its cosine below
@@ -169,12 +169,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         private GroupPrimitive DrawSlopePrimitives(Mask mask)
         {
-            GroupPrimitive group = new GroupPrimitive(Guid.Empty, Primitive.VisibilityCheckType.Or);
+            GroupPrimitive group = new GroupPrimitive(Guid.Empty, Primitive.VisibilityCheckType.OrMask);
 
             float dimLength = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Daldaren.Shared.Units.LengthUnits.Feet);
             float fontHeight = TextString.DefaultHeight / 2;
             PointF p1 = new PointF(0, Properties.HeelHeight);
-            string slopeString = UnitsFactory.DefaultInstance.InternalToDisplayString(properties.Pitch, Daldaren.Shared.Units.Type.SLOPE, true);
+            string slopeString = UnitsFactory.DefaultInstance.InternalToDisplayString(properties.Pitch, Daldaren.Shared.Units.Type.Slope, true);
 
             if (slopeString.Contains("/"))
             {

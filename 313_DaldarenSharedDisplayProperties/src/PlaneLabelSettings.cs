@@ -96,7 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
         public override void InitializeDefaultValues()
         {
             base.InitializeDefaultValues();
-            Symbol = LabelSymbol.NoIcon;
+            Symbol = LabelSymbol.None;
             Template = "RP" + InternalLabelingConstants.Sequence;
             CeilingTemplate = "CP" + InternalLabelingConstants.Sequence;
             PiggyBackTemplate = "PB" + InternalLabelingConstants.Sequence;
@@ -108,7 +108,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         private PlaneLabelSettings(SerializationInfo info, StreamingContext context)
         {
-            this.DataIn(info, context);
+            SerializeHelper.DataIn(this, info, context);
             UpdateOldTemplate(info, context);
         }
 

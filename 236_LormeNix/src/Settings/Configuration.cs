@@ -71,6 +71,10 @@ namespace LormeNix.Settings
   /// </summary>
   NorthAmerica = (USA | Canada | Mexico),
     AsiaPacific = (Australia | NewZealand),
+    // Read by the plane kinds' grids (part 313): the siding program and the SAL edition have no
+    // bit left and are no configuration of the suite, so what they offer stays hidden.
+    Siding = None,
+    SAL = None,
     LormeNix = NorthAmerica | AsiaPacific,
     /// <summary>
     /// All is equal to LormeNix, which is 103.

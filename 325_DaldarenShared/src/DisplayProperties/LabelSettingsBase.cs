@@ -33,7 +33,9 @@ namespace Daldaren.Shared.DisplayProperties
         // The holdown labels' category (part 310).
         Entity,
         // The multi-family beam labels' category (part 307).
-        MultiFamilyBeamLabels
+        MultiFamilyBeamLabels,
+        // The plane labels' category (part 313).
+        Plane
     }
 
     /// <summary>
@@ -124,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// Finds the stored tokens (%Name%) in a label template.
     /// </summary>
-    public static class InternalTokenHelper
+    public static partial class InternalTokenHelper
     {
         /// <summary>
         /// The tokens in the text, in order, each as written (with its percent signs).

@@ -933,6 +933,12 @@ namespace Daldaren.Materials
         // other value plainly stands for.
         FramingShear = 103,
         FramingStud = 104,
-        ShearStrapping = 105
+        ShearStrapping = 105,
+        // The plane's materials (part 313): its decking, the non-design sheathing and battens the
+        // roof material grid swaps, and the structural fascia's board.
+        Decking = 106,
+        NonDesignBatten = 107,
+        NonDesignSheathing = 108,
+        RoofFasciaSB = 109
     }
 }
