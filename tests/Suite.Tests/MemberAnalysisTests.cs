@@ -76,7 +76,7 @@ namespace Suite.Tests
             public bool IsSetForDesign => false;
             public ProblemStatus Status { get; private set; }
             public void SetStatus(ProblemStatus status) => Status = status;
-            public IEnumerable<IDistLoad> GetLoads() => Loads.ToList();
+            public IDistLoad[] GetLoads() => Loads.ToArray();
             public IEnumerable<IDistLoad> GetUserLoads(bool includeInactive) => Enumerable.Empty<IDistLoad>();
             public void AddLoad(IDistLoad load) => Loads.Add(load);
             public void ClearLoadsByOriginType(LoadOrigin origin) => Loads.RemoveAll(l => ((DistLoad)l).Origin == origin);
@@ -109,6 +109,7 @@ namespace Suite.Tests
         class SolidMember : Member, IMemberProblemHorizontalSolid
         {
             public bool MemberFullySupported() => true;
+            public System.Collections.ICollection GetDesignHoles() => new object[0];
         }
 
         class WallMember : Member, IMemberProblemWall

@@ -232,7 +232,7 @@ namespace LormeNix.Foundation.Utilities.Files
             return DeleteDirectoryHelper(pathToDelete, retainsItself);
         }
 
-        public static String ReplaceInvalidFileNameChars(String fileName, Char substituteChar = '_')
+        public static String ReplaceInvalidFileNameChars(this String fileName, Char substituteChar = '_')
         {
             if (fileName == null)
                 return null;

@@ -192,13 +192,6 @@ namespace Daldaren.ServiceInterfaces.Options
     }
 
     /// <summary>
-    /// The material of an entity, as an option's differential counts it.
-    /// </summary>
-    public interface IMaterialData
-    {
-    }
-
-    /// <summary>
     /// What an option's activation changes.
     /// </summary>
     public enum ActivationChangeType

@@ -61,7 +61,7 @@ namespace Daldaren.ServiceInterfaces
 
         void SetStatus(ProblemStatus status);
 
-        IEnumerable<IDistLoad> GetLoads();
+        IDistLoad[] GetLoads();
 
         void AddLoad(IDistLoad load);
 
@@ -135,7 +135,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The member problem of a solid member lying flat (a beam, a joist).
     /// </summary>
-    public interface IMemberProblemHorizontalSolid : IMemberProblem
+    public partial interface IMemberProblemHorizontalSolid : IMemberProblem
     {
         /// <summary>
         /// Whether supports carry the member along its whole length.

@@ -23,6 +23,11 @@ namespace Daldaren.Engineering
         RigidFrameEnd,
         RigidFrameMid,
         CrossOverUnsupported,
+        // The solid member kinds part 206's export designs centred or as uniform.
+        ConcentricCompressionVertical,
+        ConcentricCompressionCombination,
+        LongitudinalShear,
+        Header,
     }
 
     /// <summary>

@@ -125,7 +125,7 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
-    public interface IMemberProblemSolid : IMemberProblem
+    public partial interface IMemberProblemSolid : IMemberProblem
     {
         void SortAndSetSupports();
 
