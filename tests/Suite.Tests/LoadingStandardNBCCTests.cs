@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Daldaren.Geometry;
+using Daldaren.LoadingStandards.NBCC;
 using Daldaren.LoadingStandards.NBCC.Wind;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
@@ -101,10 +102,10 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void TheLookupFindsNoStandardForPropertiesNoFactorySupports()
+        public void NoStandardForNoPropertiesAndTheNBCCFactoryRefusesOthers()
         {
             Assert.Null(LoadingStandardLookup.CreateLoadingStandard(null));
-            Assert.Null(LoadingStandardLookup.CreateLoadingStandard(new ASCE722Properties()));
+            Assert.Null(new NBCCLoadingStandardFactory().CreateLoadingStandard(new ASCE722Properties()));
         }
     }
 }
