@@ -5,5 +5,42 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public interface IRepairGusset : IRepairPart
 	{
+		float Angle { get; }
+
+		bool SingleLayer { get; }
+
+		float Width { get; }
+
+		float Length { get; }
+
+		RepairSize RepairSizeDetermination { get; }
+
+		bool UsePresetSizes { get; }
+
+		bool UpgradeOption_CheckGrainDirection { get; }
+
+		bool UpgradeOption_DoubleLayer { get; }
+
+		RepairLineType RepairLineDefinition { get; }
+
+		LormeNix.Geometry.Point2D RefPoint1 { get; }
+
+		LormeNix.Geometry.Point2D RefPoint2 { get; }
+
+		float HorizOffset { get; }
+
+		float VertOffset { get; }
+
+		bool UseOrthogonalOffset { get; }
+
+		RepairLateralJustification GussetLateralJustification { get; }
+
+		RepairMedialJustification GussetMedialJustification { get; }
+
+		float MinPercentSharedLoad { get; }
+
+		float PercentSharedLoad { get; }
+
+		LormeNix.MaterialManagement.BusinessInterfaces.ISheet Sheathing { get; }
 	}
 }

@@ -6,5 +6,11 @@ namespace LormeNix.FabricatedItems
 	public interface IRepairPart
 	{
 		int DamageGroupId { get; }
+
+		bool IsStructural { get; }
+
+		RepairApplicationFace ApplicationFace { get; }
+
+		int AllowedPartNumber { get; }
 	}
 }

@@ -107,6 +107,8 @@ namespace LormeNix.Settings
     Brazil = (1L << 55),
     // The edition whose job files keep the truss engine's additional data (part 296).
     Sapphire = (1L << 56),
+    // The truss repairs edition, under which the repair gusset (part 215) finds its sheathing by kind.
+    Repairs = (1L << 57),
     // The short names the truss display properties (part 318) read for North America and the
     // building code.
     NA = NorthAmerica,

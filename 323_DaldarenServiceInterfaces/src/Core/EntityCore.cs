@@ -397,7 +397,11 @@ namespace Daldaren.ServiceInterfaces
     {
         BundleTag,
         SubcategoryNone,
-        RoofBeam
+        RoofBeam,
+        // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
+        RepairItems,
+        SheetingShortCuts,
+        ConnectionForces
     }
 
     /// <summary>

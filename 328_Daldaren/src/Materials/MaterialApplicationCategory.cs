@@ -927,6 +927,8 @@ namespace Daldaren.Materials
         Plate = 99,
         LsArchBm = 100,
         MemberAnalysisRoofJoist = 101,
-        RoofAccessoryMaterial = 102
+        RoofAccessoryMaterial = 102,
+        // The truss repairs' materials that the repair gusset's material picker (part 215) offers.
+        Repair = 103
     }
 }

@@ -90,6 +90,7 @@ namespace Daldaren.Materials
             { MaterialApplicationCategory.Repairs_TrussMember, new Guid("2BA4029A-B0C5-4E7F-BA46-056389418A48") },
             { MaterialApplicationCategory.Repairs_Fastener, new Guid("CF126EDC-A1D5-4D13-A0BF-C1DF0B7515D0") },
             { MaterialApplicationCategory.Repairs_Sheathing, new Guid("EDB6C32D-1D0B-418F-8B67-868A8910403F") },
+            { MaterialApplicationCategory.Repair, new Guid("4598B782-125F-4D31-9E85-252F5BC6A0B8") },
             { MaterialApplicationCategory.Insulation_Ceiling, new Guid("D7D74D95-6552-4C2F-905C-A7864B92F85F") },
             { MaterialApplicationCategory.Insulation_Floor, new Guid("4F2277E9-B264-463E-BD91-292F76D5063B") },
             { MaterialApplicationCategory.Insulation_Roof, new Guid("090195D3-122A-43C9-B74F-0B9B53F66282") },

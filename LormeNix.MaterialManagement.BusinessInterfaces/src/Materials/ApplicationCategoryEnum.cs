@@ -39,5 +39,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Truss = 24,
         // Read by the job settings (part 167) for the panel length consider lists: a new value.
         ConsiderLists,
+        // Read by the truss repair gusset's properties (part 215) under the repairs configuration.
+        RepairSheathing,
     }
 }

@@ -17,7 +17,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.FastenerRegion)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Additional, Daldaren.Shared.SwitchSubCategory.SheetingShortCuts)]
+    [SwitchCategory(SwitchCategory.Additional, SwitchSubCategory.SheetingShortCuts)]
     FastenerRegion = 10,
   }
   #endregion

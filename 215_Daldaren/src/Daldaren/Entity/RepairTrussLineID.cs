@@ -18,7 +18,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutGussetLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     Gusset = 0x1,
 
@@ -27,7 +27,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutScabLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     Scab = 0x4,
 
@@ -36,7 +36,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutConnectorLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOffByDefault]
     Connection = 0x8,
 
@@ -45,7 +45,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutFailedGussetLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     FailedGusset = 0x10,
 
@@ -54,7 +54,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutFailedScabLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     FailedScab = 0x20,
 
@@ -63,7 +63,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutFailedConnectorLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOffByDefault]
     FailedConnection = 0x40,
 
@@ -72,7 +72,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutConnectorNailingLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOffByDefault]
     ConnectionNailing = 0x80,
 
@@ -81,7 +81,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutConnectorBufferLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOffByDefault]
     ConnectionBuffer = 0x100,
 
@@ -90,7 +90,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutInactiveGussetLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     InactiveGusset = 0x200,
 
@@ -99,7 +99,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutInactiveScabLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOnByDefault]
     InactiveScab = 0x400,
 
@@ -108,7 +108,7 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
     [LocDisplayName(Strings.ID.RepairLayoutInactiveConnectorLine)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     [SwitchOffByDefault]
     InactiveConnection = 0x800,
 
@@ -117,14 +117,14 @@ namespace Daldaren.Entity
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.RepairElevationView)]
     [LocDisplayName(Strings.ID.ElevationRepairBackground)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.RepairItems)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.RepairItems)]
     ElevationRepairBackGround = 0x1000,
 
     /// <summary>
     /// Repair Label
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Additional, Daldaren.Shared.SwitchSubCategory.None)]
+    [SwitchCategory(SwitchCategory.Additional, SwitchSubCategory.SubcategoryNone)]
     [LocDisplayName(Strings.ID.RepairLayoutDrawingLabel)]
     RepairLabel = 0x2000,
 
@@ -132,7 +132,7 @@ namespace Daldaren.Entity
     /// Ghost Gusset Id.
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Repair, Daldaren.Shared.SwitchSubCategory.None)]
+    [SwitchCategory(SwitchCategory.Repair, SwitchSubCategory.SubcategoryNone)]
     [LocDisplayName(Strings.ID.GhostGusset)]
     [NoSwitch]
     GhostGusset = 0x4000,

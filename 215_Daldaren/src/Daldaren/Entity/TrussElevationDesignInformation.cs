@@ -48,7 +48,7 @@ namespace Daldaren.Entity
     /// Display member connection forces on the drawing
     /// </summary>
     [ValidViewType(Daldaren.Shared.ViewType.Drawing)]
-    [SwitchCategory(Daldaren.Shared.SwitchCategory.Additional, Daldaren.Shared.SwitchSubCategory.ConnectionForces)]
+    [SwitchCategory(SwitchCategory.Additional, SwitchSubCategory.ConnectionForces)]
     [LocDisplayName(Strings.ID.MemberConnectionForces)]
     TrussDesignConnectionForces = 0x10,
 

@@ -11,6 +11,9 @@ namespace Daldaren.ServiceInterfaces
         CategoryText,
         // The roof lines' (part 127) member details and print options.
         MemberDetails,
-        PrintOptions
+        PrintOptions,
+        // The truss design engine's repair and additional lines (part 215).
+        Repair,
+        Additional
     }
 }

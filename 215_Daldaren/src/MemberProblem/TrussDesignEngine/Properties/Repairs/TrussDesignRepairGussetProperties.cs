@@ -19,6 +19,7 @@ using LormeNix.Settings;
 using LormeNix.Geometry;
 using LormeNix.FabricatedItems;
 using LormeNix.DisplayProperties;
+using MaterialApi = LormeNix.MaterialManagement.MaterialsAPI.MaterialApi;
 
 namespace MemberProblem.TrussDesignEngine.Properties.Repairs
 {
@@ -226,8 +227,8 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
 			gstInfo.EditLineType = false;
 			gstInfo.EditOnlyLineType = false;
 			gstInfo.LineType = RepairLineType.Brace;
-			gstInfo.LateralJustification = RepairLateralJustification.Unspecified;
-			gstInfo.MedialJustification = RepairMedialJustification.Unspecified;
+			gstInfo.LateralJustification = RepairLateralJustification.UNDEFINED;
+			gstInfo.MedialJustification = RepairMedialJustification.UNDEFINED;
 			gstInfo.AllowedPartNum = AllowedPart.None;
 			gstInfo.NumLayers = RepairLayerCount.Single;
 			gstInfo.ApplicationFace = RepairApplicationFace.Front;

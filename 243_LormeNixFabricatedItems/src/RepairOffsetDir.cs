@@ -1,0 +1,12 @@
+namespace LormeNix.FabricatedItems
+{
+	/// <summary>
+	/// How a gusset repair's offsets from its reference point are read: along the X and Y axes, or
+	/// along and across its angle.
+	/// </summary>
+	public enum RepairOffsetDir
+	{
+		Orthogonal,
+		Polar
+	}
+}
