@@ -1,7 +1,7 @@
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.Geometry;
-using Plane = Daldaren.Geometry.Plane;
+using Plane = Daldaren.Geometry.Plane3D;
 using Daldaren.Shared.DisplayProperties;
 
 

@@ -2,7 +2,7 @@ using System;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.Geometry;
-using Plane = Daldaren.Geometry.Plane;
+using Plane = Daldaren.Geometry.Plane3D;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Interfaces;

@@ -1,6 +1,6 @@
 using Daldaren.ServiceInterfaces;
 using Daldaren.Geometry;
-using Plane = Daldaren.Geometry.Plane;
+using Plane = Daldaren.Geometry.Plane3D;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Interfaces;
 
