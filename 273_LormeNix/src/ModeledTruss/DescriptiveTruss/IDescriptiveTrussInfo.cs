@@ -36,6 +36,8 @@ namespace LormeNix.ModeledTruss.DescriptiveTruss
         [LocDisplayName(IntegrationInterfacesString.GGS_DCMN_TEMPLATE)]
         Template,
         [LocDisplayName(IntegrationInterfacesString.GGS_DCMN_PROFILE)]
-        Profile
+        Profile,
+        // The method a truss's profile editor (part 215) reports: drawn freely, with no shapes.
+        Advanced
     }
 }
