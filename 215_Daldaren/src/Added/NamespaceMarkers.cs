@@ -7,3 +7,24 @@ namespace Daldaren.Factory
     {
     }
 }
+
+namespace Daldaren.Lumber
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Tools
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Utilities.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
