@@ -77,7 +77,13 @@ namespace Daldaren.Shared
         // The home and roof template views the auto-frame entities (part 004) show in.
         HomeView = 1L << 56,
         RoofTemplateView = 1L << 57,
-        AllViews = (1L << 58) - 1,
+        // The truss design engine's drawing, model, elevation, 3D and repair elevation views (part 215).
+        Drawing = 1L << 58,
+        ModelView = 1L << 59,
+        ElevationView = 1L << 60,
+        ThreeDView = 1L << 61,
+        RepairElevationView = 1L << 62,
+        AllViews = (1L << 63) - 1,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,

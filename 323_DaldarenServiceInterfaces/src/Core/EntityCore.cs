@@ -409,7 +409,11 @@ namespace Daldaren.ServiceInterfaces
         SubcategoryNone,
         RoofBeam,
         // The auto-frame entities (part 004).
-        AutoFrame
+        AutoFrame,
+        // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
+        RepairItems,
+        SheetingShortCuts,
+        ConnectionForces
     }
 
     /// <summary>

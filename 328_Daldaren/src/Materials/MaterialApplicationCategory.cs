@@ -939,6 +939,8 @@ namespace Daldaren.Materials
         Decking = 106,
         NonDesignBatten = 107,
         NonDesignSheathing = 108,
-        RoofFasciaSB = 109
+        RoofFasciaSB = 109,
+        // The truss repairs' materials that the repair gusset's material picker (part 215) offers.
+        Repair = 110
     }
 }

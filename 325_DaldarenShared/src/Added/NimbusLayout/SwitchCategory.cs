@@ -14,6 +14,9 @@ namespace Daldaren.ServiceInterfaces
         PrintOptions,
         // The auto-frame entities' labels and graphics (part 004).
         Text,
-        Graphics
+        Graphics,
+        // The truss design engine's repair and additional lines (part 215).
+        Repair,
+        Additional
     }
 }
