@@ -112,6 +112,49 @@ namespace LormeNix.Settings
     NA = NorthAmerica,
     NORTH_AMERICA = NorthAmerica,
     BldgCode = BuildingCode,
+    // The programs, editions and switches the truss display properties (part 318) read. Only
+    // bits 3, 4, 7-9 and 57-63 were free, fewer than the values, so values the callers read only
+    // together share one bit, and a value read only beside another takes that one's bit.
+    Digit38GableDesign = (1L << 57),
+    Digit42GableDesign = (1L << 58),
+    CommonConfigurations = (1L << 59),
+    SteelFabrication2017 = (1L << 60),
+    Config_SteelFabrication2017 = SteelFabrication2017,
+    Professional = (1L << 61),
+    Plus = (1L << 62),
+    CompanyLormeNix = (1L << 63),
+    CCWin = (1L << 3),
+    BowstringTruss = (1L << 4),
+    // Read only beside BowstringTruss.
+    FieldMachine = BowstringTruss,
+    SearchForwardMemberProblems = (1L << 7),
+    // Always read together.
+    PosiRoof = (1L << 8),
+    PosiJoist = PosiRoof,
+    JobPropertiesSettingsContainer = (1L << 9),
+    RoofTrussSettingsContainer = JobPropertiesSettingsContainer,
+    // The hoist zone's reader calls it the Asia Pacific check.
+    PacificIN = AsiaPacific,
+    // The design programs.
+    Design = designQPV9 | designQuickRoof,
+    // Read only beside Daldaren.
+    Replicator = Daldaren,
+    // The building code program's users, read only beside BldgCode.
+    Engineer = BuildingCode,
+    Fabricator = BuildingCode,
+    Labeler = BuildingCode,
+    HIP = BuildingCode,
+    iGraphix = BuildingCode,
+    LormeNixUser = BuildingCode,
+    NonLormeNixUser = BuildingCode,
+    // No bit left: a debug build's switch and the cutting programs that offer two more overhang
+    // end cuts; no configuration of the suite is one of them, so what they offer stays hidden.
+    DebugTest = None,
+    Digital = None,
+    Amb = None,
+    Tekla = None,
+    SCL = None,
+    MSD = None,
   }
 
     /// <summary>
