@@ -4,7 +4,6 @@ using LormeNix.ModeledTruss.DescriptiveTruss;
 using LormeNix.TrussBase.Interfaces;
 using LormeNix.DisplayProperties;
 using static LormeNix.ModeledTruss.IModeledTruss;
-using LormeNix.ModeledTruss.IModeledTruss.PersistenceModel;
 
 namespace Daldaren.Shared.DisplayProperties
 {

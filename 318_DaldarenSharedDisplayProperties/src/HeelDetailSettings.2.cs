@@ -7,7 +7,6 @@ using System.ComponentModel;
 using Daldaren.LocalizedStrings;
 
 using static Daldaren.Shared.Units;
-using Daldaren.Shared.Units.PropertiesAttributesConverters;
 
 using Daldaren.Serialization;
 using Daldaren.Interfaces;

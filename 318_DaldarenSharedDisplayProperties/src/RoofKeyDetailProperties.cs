@@ -750,6 +750,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         float LormeNix.ModeledTruss.Details.IRoofKeyData.KeyHeight
         { get { return UnitsFactory.DefaultInstance.DistanceToSuite(Properties.KeyHeight); } }
+        // These properties keep no key height offset: the key sits at its height.
+        float LormeNix.ModeledTruss.Details.IRoofKeyData.KeyHeightOffset
+        { get { return 0.0f; } }
         bool LormeNix.ModeledTruss.Details.IRoofKeyData.CreateKeyRibbon
         { get { return Properties.CreateKeyRibbon; } }
         /// <summary>

@@ -14,7 +14,7 @@ namespace Daldaren.Shared.DisplayProperties
 	using LormeNix.ModeledTruss;
 	using LormeNix.ModeledTruss.Details;
 	using SuiteHelpers;
-	using Materials;
+	using Daldaren.Materials;
     using LormeNix.Materials.ModelAccess;
     using LormeNix.TrussBase;
     using ServiceInterfaces;

@@ -623,6 +623,13 @@ namespace Geometry
 	}
 }
 
+namespace InternalWallLayout
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
 namespace Masters.Common
 {
 	internal static class NamespaceMarker

@@ -88,3 +88,24 @@ namespace Daldaren.Shared.DisplayProperties
 		LormeNix.DisplayProperties.DisplayPropertiesBase CreateHeelDetailDisplayProperties(LormeNix.DisplayProperties.PropertiesBase baseProperties, int categorySortHint, Daldaren.LocalizedStrings.Strings.ID variablesCategoryName, int variablesSortHint, Daldaren.LocalizedStrings.Strings.ID materialsCategoryName, int materialsCategorySortHint);
 	}
 }
+
+namespace Daldaren.Shared.DisplayProperties
+{
+	/// <summary>
+	/// The job's settings of one kind of truss end detail (heel, overhang, pitch break, tie down,
+	/// bearing support, ...).
+	/// </summary>
+	public interface IEndDetailSettings
+	{
+	}
+
+	/// <summary>
+	/// Which kind of truss a detail factory makes details for.
+	/// </summary>
+	public enum DetailFactoryType
+	{
+		Default,
+		RoofTruss,
+		Floor
+	}
+}
