@@ -131,6 +131,8 @@ namespace LormeNix.Settings
     // Always read together.
     PosiRoof = (1L << 8),
     PosiJoist = PosiRoof,
+    // The programs of the same product family, read in the same file.
+    PosiStrut = PosiRoof,
     JobPropertiesSettingsContainer = (1L << 9),
     RoofTrussSettingsContainer = JobPropertiesSettingsContainer,
     // The hoist zone's reader calls it the Asia Pacific check.
@@ -155,6 +157,42 @@ namespace LormeNix.Settings
     Tekla = None,
     SCL = None,
     MSD = None,
+    // The metric configurations (those part 328's program settings give metric units).
+    Metric = AsiaPacific | CanadaMetric,
+    // The company's own software: its regions.
+    LormeNixSoftware = LormeNix,
+    // The other programs, editions and plants the truss display properties (part 318) name, each
+    // read alone: no bit is left for them and none is a configuration of the suite, so each
+    // check of one of them answers as outside it.
+    APC = None,
+    ATLAS = None,
+    Annaplan = None,
+    AtmiTB12 = None,
+    BCA = None,
+    CGA = None,
+    CompanyTruss = None,
+    FLOOR = None,
+    FrameMasterConsole = None,
+    JobManager = None,
+    Ledger = None,
+    MICROTRUSS = None,
+    Master = None,
+    NBWS = None,
+    NowoodTrusses = None,
+    PlanViewOnlyPro = None,
+    Plant = None,
+    PriceIT = None,
+    ProplineWindows = None,
+    ROOF = None,
+    RoofXL = None,
+    SeismProV4 = None,
+    Sumter = None,
+    Truss = None,
+    TrussPV5 = None,
+    TrussPV7 = None,
+    TrussPlantCAD = None,
+    TrussView = None,
+    dplan = None,
   }
 
     /// <summary>
