@@ -1488,6 +1488,8 @@ namespace LormeNix.ModeledTruss
         DesignToEdgeDistance = 11,
         Percentage = 12,
         VerticalAlign = 13,
+        // The hip overframe infill's spacing (part 318).
+        HipOverframe = 14,
     }
 
     /// <summary>
