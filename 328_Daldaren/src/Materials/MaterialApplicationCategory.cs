@@ -927,6 +927,10 @@ namespace Daldaren.Materials
         Plate = 99,
         LsArchBm = 100,
         MemberAnalysisRoofJoist = 101,
-        RoofAccessoryMaterial = 102
+        RoofAccessoryMaterial = 102,
+
+        // The sheathing of a truss's infill and of a lay-in gable (part 318).
+        TrussSheathing = 107,
+        GableSheathing = 108
     }
 }
