@@ -122,6 +122,89 @@ namespace LormeNix.Settings
     NA = NorthAmerica,
     NORTH_AMERICA = NorthAmerica,
     BldgCode = BuildingCode,
+    // The programs, editions and switches the truss display properties (part 318) read. Only
+    // bits 3, 4, 7-9 and 59-63 were free, fewer than the values, so values the callers read only
+    // together share one bit, and a value read only beside another takes that one's bit.
+    Digit38GableDesign = (1L << 59),
+    // Read only beside Digit38GableDesign.
+    Digit42GableDesign = Digit38GableDesign,
+    CommonConfigurations = (1L << 60),
+    SteelFabrication2017 = (1L << 61),
+    Config_SteelFabrication2017 = SteelFabrication2017,
+    Professional = (1L << 62),
+    // Read only beside Professional.
+    Plus = Professional,
+    CompanyLormeNix = (1L << 63),
+    CCWin = (1L << 3),
+    BowstringTruss = (1L << 4),
+    // Read only beside BowstringTruss.
+    FieldMachine = BowstringTruss,
+    SearchForwardMemberProblems = (1L << 7),
+    // Always read together.
+    PosiRoof = (1L << 8),
+    PosiJoist = PosiRoof,
+    // The programs of the same product family, read in the same file.
+    PosiStrut = PosiRoof,
+    JobPropertiesSettingsContainer = (1L << 9),
+    RoofTrussSettingsContainer = JobPropertiesSettingsContainer,
+    // The hoist zone's reader calls it the Asia Pacific check.
+    PacificIN = AsiaPacific,
+    // The design programs.
+    Design = designQPV9 | designQuickRoof,
+    // Read only beside Daldaren.
+    Replicator = Daldaren,
+    // The building code program's users, read only beside BldgCode.
+    Engineer = BuildingCode,
+    Fabricator = BuildingCode,
+    Labeler = BuildingCode,
+    HIP = BuildingCode,
+    iGraphix = BuildingCode,
+    LormeNixUser = BuildingCode,
+    NonLormeNixUser = BuildingCode,
+    // No bit left: a debug build's switch and the cutting programs that offer two more overhang
+    // end cuts; no configuration of the suite is one of them, so what they offer stays hidden.
+    DebugTest = None,
+    Digital = None,
+    Amb = None,
+    Tekla = None,
+    SCL = None,
+    MSD = None,
+    // The metric configurations (those part 328's program settings give metric units).
+    Metric = AsiaPacific | CanadaMetric,
+    // The company's own software: its regions.
+    LormeNixSoftware = LormeNix,
+    // The other programs, editions and plants the truss display properties (part 318) name, each
+    // read alone: no bit is left for them and none is a configuration of the suite, so each
+    // check of one of them answers as outside it.
+    APC = None,
+    ATLAS = None,
+    Annaplan = None,
+    AtmiTB12 = None,
+    BCA = None,
+    CGA = None,
+    CompanyTruss = None,
+    FLOOR = None,
+    FrameMasterConsole = None,
+    JobManager = None,
+    Ledger = None,
+    MICROTRUSS = None,
+    Master = None,
+    NBWS = None,
+    NowoodTrusses = None,
+    PlanViewOnlyPro = None,
+    Plant = None,
+    PriceIT = None,
+    ProplineWindows = None,
+    ROOF = None,
+    RoofXL = None,
+    SeismProV4 = None,
+    Sumter = None,
+    Truss = None,
+    TrussPV5 = None,
+    TrussPV7 = None,
+    TrussPlantCAD = None,
+    TrussView = None,
+    dplan = None,
   }
 
     /// <summary>

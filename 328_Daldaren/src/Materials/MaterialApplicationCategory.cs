@@ -941,6 +941,9 @@ namespace Daldaren.Materials
         NonDesignSheathing = 108,
         RoofFasciaSB = 109,
         // The truss repairs' materials that the repair gusset's material picker (part 215) offers.
-        Repair = 110
+        Repair = 110,
+        // The sheathing of a truss's infill and of a lay-in gable (part 318).
+        TrussSheathing = 111,
+        GableSheathing = 112
     }
 }
