@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Daldaren.EntityManager
+{
+    /// <summary>
+    /// The schemes saved for each settings type (by its full type name) and facility.
+    /// </summary>
+    public static class SchemeTemplateManager
+    {
+        private static readonly Dictionary<Tuple<string, Guid>, List<Scheme>> schemes = new Dictionary<Tuple<string, Guid>, List<Scheme>>();
+
+        /// <summary>
+        /// The schemes of a settings type saved for a facility, in the order they were saved; an
+        /// empty list when there are none.
+        /// </summary>
+        public static ArrayList GetSchemeListForFacility(string settingsTypeName, Guid facilityID)
+        {
+            lock (schemes)
+            {
+                List<Scheme> saved;
+                return schemes.TryGetValue(Tuple.Create(settingsTypeName, facilityID), out saved) ? new ArrayList(saved) : new ArrayList();
+            }
+        }
+    }
+}
