@@ -191,7 +191,9 @@ namespace Daldaren.ServiceInterfaces
         AddItem = 1 << 9,
         // Part 024: a fascia made by hand, and its connections remade.
         ManualCreate = 1 << 10,
-        UpdateConnections = 1 << 11
+        UpdateConnections = 1 << 11,
+        // Part 212: a property (a trace's transparency) changed.
+        PROPERTY_CHANGED = Properties
     }
 
     /// <summary>
