@@ -40,5 +40,7 @@ namespace Daldaren.Security
         // The wall options the wall display properties (part 330) ask for.
         Engineer,
         UI,
+        // The 3D trace's MXF import (part 213).
+        Trace3D,
     }
 }

@@ -122,6 +122,14 @@ namespace Daldaren.Shared
             return false;
         }
 
+        /// <summary>
+        /// The licence option a command needs; by default the core product's.
+        /// </summary>
+        public virtual Daldaren.Security.LicenseCategory GetCommandLicense(int commandID)
+        {
+            return Daldaren.Security.LicenseCategory.CoreProduct;
+        }
+
         public virtual bool RouteCommand(Command command, ViewType viewType)
         {
             return false;
