@@ -1,4 +1,4 @@
-namespace Daldaren.MxfUtilities
+namespace Daldaren.Entity
 {
     /// <summary>
     /// The kind of MXF object a 3D trace stands for. No file of the suite names a kind: the kinds
