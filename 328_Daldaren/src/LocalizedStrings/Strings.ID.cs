@@ -4317,6 +4317,14 @@ namespace Daldaren.LocalizedStrings
 			WallDesignGroupingLineIDFailed,
 			WallDesignGroupingLineIDPassed,
 			WebMask,
+			// The 3D trace manager's texts (part 213).
+			MakeCompleteTrace,
+			MxfImport,
+			Navigation,
+			OpenMxfFileFilter,
+			TRACE3DRoot,
+			Trace3DTitle,
+			TraceObjectType,
 		}
 	}
 }

@@ -40,7 +40,10 @@ namespace Daldaren.Shared
         None,
         Health,
         ReferenceLine,
-        ReferenceLine_Assist
+        ReferenceLine_Assist,
+        // The import/export menu and the 3D trace's context menu (part 213).
+        ImportExportMenu,
+        DetailTrace3DMenu
     }
 
     /// <summary>
@@ -50,7 +53,10 @@ namespace Daldaren.Shared
     {
         None,
         All,
-        Plate
+        Plate,
+        // No toolbar, and the detail toolbar (part 213).
+        Unspecified,
+        Detail
     }
 
     public partial class Command

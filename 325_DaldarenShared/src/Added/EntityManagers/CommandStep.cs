@@ -16,6 +16,7 @@ namespace Daldaren.Shared
             StayOnCurrentCommandPromptForSelection,
             Complete,
             COMPLETE = Complete,
+            Completed = Complete,
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
