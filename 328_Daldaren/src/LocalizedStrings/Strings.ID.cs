@@ -4576,6 +4576,14 @@ namespace Daldaren.LocalizedStrings
 			TRUSS_END_CUT_NAME_TWO_WALLS,
 			TRUSS_END_CUT_NAME_ONE_TRUSS,
 			TRUSS_END_CUT_NAME_TWO_TRUSSES,
+			// The 3D trace manager's texts (part 213).
+			MakeCompleteTrace,
+			MxfImport,
+			Navigation,
+			OpenMxfFileFilter,
+			TRACE3DRoot,
+			Trace3DTitle,
+			TraceObjectType,
 		}
 	}
 }

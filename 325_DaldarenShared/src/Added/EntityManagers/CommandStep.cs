@@ -17,6 +17,7 @@ namespace Daldaren.Shared
             Complete,
             COMPLETE = Complete,
             CommandComplete = Complete,
+            Completed = Complete,
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
