@@ -83,7 +83,7 @@ namespace Daldaren.Shared
         ElevationView = 1L << 60,
         ThreeDView = 1L << 61,
         RepairElevationView = 1L << 62,
-        AllViews = (1L << 63) - 1,
+        AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,
