@@ -29,7 +29,7 @@ namespace Properties
 	/// Panel wrapper around one CADBaseProperties; the style and reference-side editors replace the
 	/// wrapped instance, while the elevation editors write into it directly.
 	/// </summary>
-	public abstract class DisplayCADBaseProperties : CompositeDisplayProperties, ICadDisplayElementProperties
+	public abstract class DisplayCADBaseProperties : CompositeDisplayProperties, ICadDisplayElementProperties, ICadDisplayProperties
 	{
 		private CADBaseProperties _containedBaseProperties;
 		private ProductSpecificationCollection _additionalProducts;

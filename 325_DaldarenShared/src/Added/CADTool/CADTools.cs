@@ -52,6 +52,7 @@ namespace Daldaren.Shared.DisplayProperties.ElementLibrary
     public enum ElementObjectType
     {
         Product,
+        Prism,
     }
 }
 
