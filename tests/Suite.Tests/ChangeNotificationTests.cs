@@ -110,7 +110,12 @@ namespace Suite.Tests
             }
             finally
             {
-                AppDomain.Unload(hubDomain);
+                // A hub that ended has closed its listener; unloading its domain while Mono's listener
+                // loop thread is still winding down crashes the run, so only a hub left running is unloaded.
+                if (hub.IsAlive)
+                {
+                    AppDomain.Unload(hubDomain);
+                }
             }
         }
 
@@ -137,7 +142,12 @@ namespace Suite.Tests
             }
             finally
             {
-                AppDomain.Unload(hubDomain);
+                // A hub that ended has closed its listener; unloading its domain while Mono's listener
+                // loop thread is still winding down crashes the run, so only a hub left running is unloaded.
+                if (hub.IsAlive)
+                {
+                    AppDomain.Unload(hubDomain);
+                }
             }
         }
 
