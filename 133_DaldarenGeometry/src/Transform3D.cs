@@ -6,7 +6,7 @@ namespace Daldaren.Geometry
     /// An affine 3D transformation (a Matrix3D) that places points: a new one is the identity.
     /// </summary>
     [Serializable]
-    public class Transform3D : Matrix3D
+    public partial class Transform3D : Matrix3D
     {
         public Point3D Transform(Point3D point)
         {

@@ -2,6 +2,7 @@ using System;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
 
 namespace Daldaren.Entity
 {

@@ -91,7 +91,15 @@ namespace Daldaren.Shared
         ALL_2D_3D_BOTH = AllViews & ~AllTextViews,
         AllRakeElevationStacks = RakeElevation | Wallpanels_Stacking,
         AllRoofPitch = FCVW_RoofPlanSimple | FCVW_RoofPlanDetailed | FCVW_PrintOut_RPSimple | FCVW_PrintOut_RPDetailed,
-        PlanTypes = Plan | All3DViews
+        PlanTypes = Plan | All3DViews,
+        // The names part 193 gives views; no bit is left, so each is one of the views above.
+        Elev = Elevation,
+        Framing3D = Model3D,
+        Interior3D = Arch3D,
+        // Every view, as part 193 masks it (an int): all bits set.
+        LastView = -1,
+        Last = None,
+        Bottom = None
     }
 
     /// <summary>

@@ -2,14 +2,18 @@ using System;
 using System.Linq;
 using Daldaren.DisplayProperties;
 using Daldaren.Entity;
+using Daldaren.Geometry;
+using Daldaren.Shared.BillOfMaterials.ElementsSettings;
+using Daldaren.Shared.DisplayProperties.ObjectJustification;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.ServiceInterfaces;
 using Xunit;
 
 namespace Suite.Tests
 {
-    // Daldaren entity kinds (issue 67): the web-bracing legend list (part 199, EntityMaterialList.dll)
-    // and the CAD interface (part 192, EntityCADInterface.dll).
+    // Daldaren entity kinds (issue 67): the web-bracing legend list (part 199, EntityMaterialList.dll),
+    // the CAD interface (part 192, EntityCADInterface.dll) and the CAD prism (part 193, EntityCADTool.dll).
     public sealed class DaldarenEntityKindsTests
     {
         // A legend entry as the bracing manager (part 211) hands it in: Copy gives a new object.
@@ -81,6 +85,34 @@ namespace Suite.Tests
                 Assert.NotNull(buffer);
                 Assert.Empty(buffer.Primitives);
             }
+        }
+
+        // The CAD prism (part 193, EntityCADTool.dll), found among the entity components as the
+        // job reader finds its types. Trimming splits a prism through CADToolFactory.NewCADPrism:
+        // the copy lies on the new segment and keeps the profile, so as a wall's panel obstruction
+        // it reports the profile's size and shape and cuts holes.
+        [Fact]
+        public void CadPrismCopiedOntoANewSegmentKeepsItsProfileAsAPanelObstruction()
+        {
+            Type prismType = Daldaren.Reflection.ReflectionHelper.EntityComponents.FindType("Daldaren.Entity.CADPrismEntity");
+            var outline = new PolygonN(new[] { new FPoint(0, 0), new FPoint(6, 0), new FPoint(6, 4), new FPoint(0, 4) });
+            var profile = new global::Properties.Shape.CADShapeProfile(global::Properties.Shape.CADShapeProfile.CircleShapeID, "Duct", outline, new FPoint(3, 2),
+                new global::Properties.Shape.CADShapeJustification(LateralPosition.Center, MedialPosition.Center));
+            var properties = global::Properties.CADPrismProperties.New(new ElementPrismProperties { Profile = profile, CausesObstruction = true });
+            var prism = (ICADPrism)Activator.CreateInstance(prismType, ViewType.Plan,
+                new LineSeg3D(new Point3D(0, 0, 0), new Point3D(120, 0, 0)), new Vector3D(0, 0, 1), properties);
+
+            ICADPrism copy = CADToolFactory.NewCADPrism(prism, new LineSeg3D(new Point3D(0, 48, 10), new Point3D(96, 48, 10)));
+
+            var obstruction = (IPanelObstruction)copy;
+            Assert.NotSame(prism, copy);
+            Assert.Equal("Duct", ((IEntity)copy).EntityName);
+            Assert.Equal(PanelObstructionCrossSection.Circle, obstruction.PanelObstructionShape);
+            Assert.Equal(6f, obstruction.Width);
+            Assert.Equal(4f, obstruction.Depth);
+            Assert.True(obstruction.CreateHoles);
+            Assert.Equal(new[] { 0f, 48f, 96f, 48f }, new[] { copy.Segment.StartPoint.X, copy.Segment.StartPoint.Y, copy.Segment.EndPoint.X, copy.Segment.EndPoint.Y });
+            Assert.Equal(120f, prism.Segment.EndPoint.X);
         }
     }
 }

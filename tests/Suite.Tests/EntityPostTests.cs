@@ -22,6 +22,7 @@ namespace Suite.Tests
             public override string EntityName => "TP-1";
             public override string EntityTypeName => "Label";
             public string Text => "TP";
+            public void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint) { }
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

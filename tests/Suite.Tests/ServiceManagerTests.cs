@@ -3,6 +3,7 @@ using System.Linq;
 using Daldaren.Entity;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceManager;
+using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Xunit;
 

@@ -169,10 +169,10 @@ namespace Entity
                 // new mode must get a case here.
                 switch (props.ContainedBaseProperties.ElevationMode)
                 {
-                    case Properties.CADElevationMode.ElevationAboveLevel:
+                    case global::Properties.CADElevationMode.ElevationAboveLevel:
                         elevDelta = levelZelevation;
                         break;
-                    case Properties.CADElevationMode.ElevationBelowLevel:
+                    case global::Properties.CADElevationMode.ElevationBelowLevel:
                         elevDelta = -levelZelevation;
                         break;
                     default:
@@ -193,7 +193,7 @@ namespace Entity
                 // In below-level mode the level's bottom elevation is added back to the offset, on
                 // top of the sign already applied to BaseZElevation above. With a level at 96 and
                 // a base of 10, the offset becomes 10 - 96 - mid.Z + 96.
-                if (props.ContainedBaseProperties.ElevationMode == Properties.CADElevationMode.ElevationBelowLevel)
+                if (props.ContainedBaseProperties.ElevationMode == global::Properties.CADElevationMode.ElevationBelowLevel)
                 {
                     zOffset += levelZelevation;
                 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using LormeNix.Foundation.Utilities;
+using Daldaren.Geometry;
+using Daldaren.Shared.DisplayProperties.ObjectJustification;
 using Daldaren.Shared.Properties.CADTools;
 
 namespace Properties.Shape
@@ -13,6 +15,43 @@ namespace Properties.Shape
     public class CADShapeProfile : ICADShapeProfile
     {
         private static FlyweightPool<CADShapeProfile> pool = new FlyweightPool<CADShapeProfile>(EqualityComparer<CADShapeProfile>.Default, true);
+
+        /// <summary>
+        /// The shape library's id of the circle profile (part 193 reports its prisms as round).
+        /// </summary>
+        public const int CircleShapeID = 1;
+
+        private readonly PolygonN _polygon;
+        private readonly FPoint _origin;
+
+        /// <summary>
+        /// A library profile: its id and name, its outline and the outline's point that lies on
+        /// the prism's centre line, placed by the justification.
+        /// </summary>
+        public CADShapeProfile(int id, string name, PolygonN polygon, FPoint origin, CADShapeJustification justification)
+        {
+            ID = id;
+            Name = name;
+            _polygon = polygon;
+            _origin = origin;
+            Justification = justification;
+        }
+
+        public int ID { get; }
+
+        public string Name { get; }
+
+        public CADShapeJustification Justification { get; }
+
+        public PolygonN GetPolygon()
+        {
+            return new PolygonN(_polygon);
+        }
+
+        public FPoint GetOrigin()
+        {
+            return _origin;
+        }
 
         /// <summary>
         /// The pooled instance of the given profile; null for none.
@@ -28,5 +67,22 @@ namespace Properties.Shape
                 return null;
             return pool.Intern(profile);
         }
+    }
+
+    /// <summary>
+    /// Where a profile sits on its prism's centre line, across and along the wall it obstructs.
+    /// </summary>
+    [Serializable]
+    public class CADShapeJustification
+    {
+        public CADShapeJustification(LateralPosition horizontalJustification, MedialPosition verticalJustification)
+        {
+            HorizontalJustification = horizontalJustification;
+            VerticalJustification = verticalJustification;
+        }
+
+        public LateralPosition HorizontalJustification { get; }
+
+        public MedialPosition VerticalJustification { get; }
     }
 }

@@ -1,13 +1,6 @@
 // Files of this part import these namespaces, which no part holds, and call none of their types;
 // each holds one empty class so that the using directives compile.
 
-namespace Daldaren.Shared.BillOfMaterials.ElementsSettings
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Shared.CADTools
 {
     internal static class NamespaceMarker
@@ -58,6 +51,13 @@ namespace Daldaren.Shared.DisplayProperties.Preferences
 }
 
 namespace Daldaren.Shared.DisplayProperties.Toolbox
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.Shared.ElementLibrary
 {
     internal static class NamespaceMarker
     {

@@ -16,7 +16,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entity that holds this one, if any.
         /// </summary>
-        IEntityParent Parent { get; }
+        IEntityParent Parent { get; set; }
     }
 
     /// <summary>
@@ -169,6 +169,12 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
+}
+
+// In namespace Daldaren.Shared, where parts 006, 193, 204 and 324 name it (every other caller
+// imports it).
+namespace Daldaren.Shared
+{
     /// <summary>
     /// How an entity changed; callers combine and test the kinds as flags.
     /// </summary>
@@ -193,8 +199,18 @@ namespace Daldaren.ServiceInterfaces
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
         // Part 212: a property (a trace's transparency) changed.
-        PROPERTY_CHANGED = Properties
+        PROPERTY_CHANGED = Properties,
+        // Part 193's names: its geometry or display properties changed, it was hidden, its
+        // shown lines changed.
+        GeometryChanged = Geometry,
+        DisplayPropertiesChanged = Properties,
+        Hide = 1 << 12,
+        ModifiedMask = 1 << 13
     }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
 
     /// <summary>
     /// The kinds (families) of entities.

@@ -271,6 +271,15 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Walls
 
     public class PanelObstructionIFCExportArgs : BuildingElementExportArgs
     {
+        public PanelObstructionIFCExportArgs(string name, Mask mask, Guid id, Mesh mesh, System.Drawing.Color color, Transform3D transform)
+        {
+            Name = name;
+            Mask = mask;
+            ID = id;
+            Mesh = mesh;
+            Color = color;
+            Transform = transform;
+        }
     }
 }
 

@@ -173,18 +173,6 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
-    /// What an entity is asked to draw into a view's drawing buffer; Default asks for its usual
-    /// drawing.
-    /// </summary>
-    public class DrawingBufferArgs
-    {
-        public static DrawingBufferArgs Default
-        {
-            get { return new DrawingBufferArgs(); }
-        }
-    }
-
-    /// <summary>
     /// Draws a drawing buffer into a graphics of a given size: the background, then the
     /// primitives fitted to the size (world Y up), then their top-most pass.
     /// </summary>

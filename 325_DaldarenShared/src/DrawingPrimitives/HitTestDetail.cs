@@ -27,7 +27,9 @@ namespace Daldaren.ServiceInterfaces
             End1 = Beginning,
             // The names parts 193, 204 and 020 give the ends.
             Start = Beginning,
-            Center = NearestEnd + 1
+            Center = NearestEnd + 1,
+            // Part 193's name for a pick at the middle.
+            MiddleOfEntity = Center
         }
 
         /// <summary>

@@ -77,7 +77,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             SmartMove,
             SnappingHint,
             Topmost,
-            UDLRInputEntityCenterLine
+            UDLRInputEntityCenterLine,
+            // Part 193's prisms: drawn among the members.
+            Member
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

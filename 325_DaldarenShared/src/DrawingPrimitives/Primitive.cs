@@ -44,7 +44,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             SimpleTest,
             ComponentVisibility,
             OrMask,
-            InsideView
+            InsideView,
+            // Part 193's prisms: tested by their segment.
+            Segment
         }
 
         protected Primitive()

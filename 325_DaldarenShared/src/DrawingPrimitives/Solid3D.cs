@@ -88,7 +88,8 @@ namespace Daldaren.Shared.DrawingPrimitives
                     Vector3DStruct v = _mesh.Vertices[face.Start + i];
                     polygon[i] = new PointF(v.X, v.Y);
                 }
-                drawInfo.Grfx.FillPolygon(brush, polygon);
+                if (EnableFill)
+                    drawInfo.Grfx.FillPolygon(brush, polygon);
                 drawInfo.Grfx.DrawPolygon(pen, polygon);
             }
         }

@@ -3952,6 +3952,7 @@ namespace Daldaren.LocalizedStrings
 			IDS_PolygonTrayHandle,
 			IDS_TrayLine,
 			IDS_TrayHandle,
+			IDS_Gable_Obstruction_SectionHeading,
 			Framing_Label,
 			Appearance,
 			CommonAttributes,

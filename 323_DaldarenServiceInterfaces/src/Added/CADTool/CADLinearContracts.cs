@@ -5,7 +5,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A CAD line entity: one segment in the view it was created in (part 193's CADLinearBase).
     /// </summary>
-    public interface ICADLinear
+    public interface ICADLinear : Daldaren.ServiceInterfaces.IEntityParent
     {
         LineSeg Segment { get; set; }
     }

@@ -19,6 +19,12 @@ namespace Daldaren.Estimation
     public interface IEstimateCadElevation
     {
         LineSeg TransformToPlanViewLineSeg(LineSeg elevationSegment, bool reverse);
+
+        /// <summary>
+        /// Places the elevation's 3D coordinates (along, across, height) in the model; Reverse
+        /// takes model points back.
+        /// </summary>
+        Transform3D Transformer { get; }
     }
 
     /// <summary>

@@ -10,5 +10,11 @@ namespace Daldaren.Entity
     public interface ILabel : IEntity
     {
         string Text { get; }
+
+        /// <summary>
+        /// Turns the label's place about the fixed point as its entity's end moved from the old
+        /// point to the new one (part 193's CAD lines).
+        /// </summary>
+        void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint);
     }
 }

@@ -61,6 +61,7 @@ namespace Daldaren.ServiceInterfaces
         public IEntityParent Parent
         {
             get { return ContainingJob as IEntityParent; }
+            set { ContainingJob = value as IJob; }
         }
 
         public string EntityTypeName

@@ -9,7 +9,7 @@ namespace Daldaren.ServiceInterfaces
     /// A linear entity edited by its line (wall headers, plate rows, CAD lines): extended, split,
     /// its edges switched, a point moved.
     /// </summary>
-    public interface ILinearModify
+    public interface ILinearModify : IModify
     {
         LineSeg LinearSegment { get; }
 

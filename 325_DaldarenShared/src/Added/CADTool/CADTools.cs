@@ -22,25 +22,22 @@ namespace Daldaren.Shared.Properties.CADTools
     }
 
     /// <summary>
-    /// The side of a CAD object that its elevation refers to.
-    /// </summary>
-    public enum CadElevationReferenceSide
-    {
-        PrimarySide,
-    }
-
-    /// <summary>
-    /// How a CAD object's base elevation is taken.
-    /// </summary>
-    public enum CADElevationMode
-    {
-    }
-
-    /// <summary>
     /// How a CAD line is input.
     /// </summary>
     public enum CADLineInputType
     {
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The side of a CAD object that its elevation refers to (part 193 names it here, Primary).
+    /// </summary>
+    public enum CadElevationReferenceSide
+    {
+        Primary,
+        PrimarySide = Primary,
     }
 }
 
@@ -56,7 +53,7 @@ namespace Daldaren.Shared.DisplayProperties.ElementLibrary
     }
 }
 
-namespace Daldaren.Shared.ElementLibrary
+namespace Daldaren.Shared.BillOfMaterials.ElementsSettings
 {
     using Daldaren.Shared.Properties.CADTools;
 

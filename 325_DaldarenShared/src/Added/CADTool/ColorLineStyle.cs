@@ -47,7 +47,7 @@ namespace Daldaren.Shared
     /// Compared by value, since the CAD properties pool their instances by it.
     /// </summary>
     [Serializable]
-    public class ColorLineStyle : IEquatable<ColorLineStyle>
+    public partial class ColorLineStyle : IEquatable<ColorLineStyle>
     {
         public ColorLineStyle()
         {

@@ -70,6 +70,14 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public Vector3DStruct EndPoint { get; private set; }
 
+        /// <summary>How the line is shown in 3D (part 193's hit-test line is hollow).</summary>
+        public LinePrimitive3DType LineType { get; set; }
+
+        public bool EnableFill { get; set; }
+
+        /// <summary>Whether the line is drawn; a line that is not is still hit-tested.</summary>
+        public bool EnableOutlines { get; set; } = true;
+
         public override IEnumerable<Polygon3D> ExtractPolygons()
         {
             return Enumerable.Empty<Polygon3D>();
@@ -87,7 +95,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public override void Draw(DrawingInfo drawInfo)
         {
-            if (drawInfo.IsVisible(this))
+            if (EnableOutlines && drawInfo.IsVisible(this))
                 drawInfo.Grfx.DrawLine(GetPrimaryPen(ColorMask, drawInfo), StartPoint.X, StartPoint.Y, EndPoint.X, EndPoint.Y);
         }
 
@@ -249,9 +257,18 @@ namespace Daldaren.Shared
         /// <summary>
         /// The entry of the color mask; with none from the program, black lines with no fill.
         /// </summary>
-        public static RuntimeDrawingData GetColorLineStyle(Mask colorMask)
+        private static RuntimeDrawingData GetEntry(Mask colorMask)
         {
             return GetRuntimeDrawingData(colorMask) ?? new RuntimeDrawingData { Mask = colorMask, Color = Color.Black, FillColor = Color.Transparent };
+        }
+
+        /// <summary>
+        /// The color and line style of the color mask's entry (parts 193, 204 and 215 read its fill).
+        /// </summary>
+        public static ColorLineStyle GetColorLineStyle(Mask colorMask)
+        {
+            RuntimeDrawingData entry = GetEntry(colorMask);
+            return new ColorLineStyle { FillColor = OptiColor.NewInstance(entry.FillColor), LineColor = OptiColor.NewInstance(entry.Color), LineScale = 1, LineWeight = 1 };
         }
 
         /// <summary>
@@ -259,7 +276,7 @@ namespace Daldaren.Shared
         /// </summary>
         public static Color GetMaskColor(Mask colorMask)
         {
-            return GetColorLineStyle(colorMask).Color;
+            return GetEntry(colorMask).Color;
         }
     }
 
@@ -378,7 +395,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The primitives that show the entity highlighted (its lines in the highlight's mask).
         /// </summary>
-        Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetHighlightPrimitives(Daldaren.Shared.Mask highlightMask, Daldaren.Shared.ViewType viewType);
+        IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetHighlightPrimitives(Daldaren.Shared.Mask highlightMask, Daldaren.Shared.ViewType viewType);
 
         /// <summary>
         /// Whether the entity lies in the rectangle (wholly, when onlyInside), filling the detail.

@@ -10,6 +10,14 @@ namespace Daldaren.Shared
     /// </summary>
     public partial class HitTestDetailCollection : List<HitTestDetail>
     {
+        /// <summary>
+        /// The first detail of the entity (part 193 finds itself in the selection), or null.
+        /// </summary>
+        public HitTestDetail Find(object entity)
+        {
+            return this.FirstOrDefault(detail => ReferenceEquals(detail.Entity, entity));
+        }
+
         public HitTestDetail GetAt(int index)
         {
             return this[index];

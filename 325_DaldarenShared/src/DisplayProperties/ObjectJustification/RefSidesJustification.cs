@@ -41,7 +41,10 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         // A beam's edge (part 307): top, bottom (flush), or placed by the user.
         Top,
         Bottom,
-        Custom
+        Custom,
+        // A CAD profile's justification (part 193): centered, or at the far limit.
+        Center,
+        LimitPosition2
     }
 
     /// <summary>

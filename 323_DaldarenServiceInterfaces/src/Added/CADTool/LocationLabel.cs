@@ -1,0 +1,28 @@
+using Daldaren.Geometry;
+using Daldaren.Shared.DisplayProperties;
+
+// Where an entity puts its label by default (written from part 193's callers; no part declares it).
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A label's default place: its point, angle (radians) and justifications.
+    /// </summary>
+    public class LocationLabel
+    {
+        public LocationLabel(FPoint location, float angle, LabelProperties.HJustification horizontalJustification, LabelProperties.VJustification verticalJustification)
+        {
+            Location = location;
+            Angle = angle;
+            HorizontalJustification = horizontalJustification;
+            VerticalJustification = verticalJustification;
+        }
+
+        public FPoint Location { get; }
+
+        public float Angle { get; }
+
+        public LabelProperties.HJustification HorizontalJustification { get; }
+
+        public LabelProperties.VJustification VerticalJustification { get; }
+    }
+}
