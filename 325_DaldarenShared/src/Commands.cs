@@ -83,6 +83,8 @@ namespace Daldaren.Shared
         ElevationView = 1L << 60,
         ThreeDView = 1L << 61,
         RepairElevationView = 1L << 62,
+        /// <summary>The structure's model view, which a reloaded job opens with (no bit is left).</summary>
+        TrussStructureView = ModelView,
         AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,

@@ -30,6 +30,8 @@ namespace Suite.Tests
             public Vector2DStruct GetSurfacePoint(Point3D worldPoint) => new Vector2DStruct(worldPoint.X, worldPoint.Z);
 
             public Vector3DStruct GetWorldPoint(PointF surfacePoint) => new Vector3DStruct(surfacePoint.X, 0, surfacePoint.Y);
+
+            public Daldaren.ServiceInterfaces.ViewBookmark Bookmark => null;
         }
 
         // The part's point offset strategy, made by its factory as its UDLR manager makes it (both are

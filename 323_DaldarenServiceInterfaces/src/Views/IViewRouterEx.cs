@@ -9,7 +9,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IViewRouterEx : IViewRouter, IView
     {
-        object View { get; }
+        /// <summary>
+        /// The portal of the job the view shows.
+        /// </summary>
+        IJobPortalEx JobPortal { get; }
 
         /// <summary>
         /// The kind of view routed (the router's and the view's are one).

@@ -44,13 +44,13 @@ namespace Daldaren.Exceptions
     	#endregion
 
     	#region Instance Members
-    	private readonly Services services;
+    	private readonly Daldaren.ServiceManager.Services services;
     	#endregion
 
     	#region Constructor
     	static ExceptionRecoveryHandler()
     	{
-    		var crashProps = ProgramSettings.CrashRecoveryProperties;
+    		var crashProps = LormeNix.DisplayProperties.ProgramSettings.CrashRecoveryProperties;
     		isRunningSeals = ApplicationSettings.IsRunningSeals;
     		
     		// When running Seals, both recovery options are switched off whatever the crash
@@ -83,7 +83,7 @@ namespace Daldaren.Exceptions
         /// </summary>
         /// <seealso cref="AppPortal.SetupCrashManagement"/>
     	/// <param name="services"></param>
-        internal ExceptionRecoveryHandler( Services services )
+        internal ExceptionRecoveryHandler( Daldaren.ServiceManager.Services services )
         {
         	this.services = services;
 	    }

@@ -4584,6 +4584,11 @@ namespace Daldaren.LocalizedStrings
 			TRACE3DRoot,
 			Trace3DTitle,
 			TraceObjectType,
+			// The crash recovery's texts (part 324).
+			Format_JobReload,
+			MsgSqlDatabaseProblem,
+			RelaunchApplication,
+			TitleSqlException,
 		}
 	}
 }

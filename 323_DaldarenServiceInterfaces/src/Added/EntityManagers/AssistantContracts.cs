@@ -25,9 +25,19 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IViewRouter
     {
-        ViewType ViewType { get; }
+        ViewType ViewType { get; set; }
 
         object ViewedEntity { get; }
+
+        /// <summary>
+        /// The view routed.
+        /// </summary>
+        object View { get; }
+
+        /// <summary>
+        /// Makes the entity the one the view shows.
+        /// </summary>
+        void UpdateViewedEntity(object entity);
 
         ViewOptions RequestedViewAttributes { get; set; }
     }
@@ -41,7 +51,11 @@ namespace Daldaren.ServiceInterfaces
         public enum ActionType
         {
             InsertNewView,
-            CloseView
+            CloseView,
+            /// <summary>Opens the router's view (a reloaded job's views).</summary>
+            Open,
+            /// <summary>Closes the router's view (a job that is reloaded).</summary>
+            Close
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
@@ -56,6 +70,16 @@ namespace Daldaren.ServiceInterfaces
         public ActionType Action { get; }
 
         public ViewType ViewType { get; }
+
+        /// <summary>
+        /// Whether the view may open on another monitor.
+        /// </summary>
+        public bool AllowMultiMonitor { get; set; } = true;
+
+        /// <summary>
+        /// The next view change made with this one, or null.
+        /// </summary>
+        public ViewUpdate OtherView { get; set; }
     }
 
     public partial interface IEntityContainer

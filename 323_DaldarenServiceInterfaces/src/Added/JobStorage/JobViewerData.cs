@@ -35,37 +35,4 @@ namespace Daldaren.ServiceInterfaces
     {
         EntityCollection InternalEntities { get; }
     }
-
-    /// <summary>
-    /// A saved view of a job: its name, view type, zoom and camera.
-    /// </summary>
-    [System.Serializable]
-    public class ViewBookmark
-    {
-        public string BookmarkName { get; set; }
-
-        public ViewType ViewType { get; set; }
-
-        public bool BestFit { get; set; }
-
-        public float ZoomScale { get; set; }
-
-        public float CameraUpX { get; set; }
-
-        public float CameraUpY { get; set; }
-
-        public float CameraUpZ { get; set; }
-
-        public float CameraX { get; set; }
-
-        public float CameraY { get; set; }
-
-        public float CameraZ { get; set; }
-
-        public float LookatX { get; set; }
-
-        public float LookatY { get; set; }
-
-        public float LookatZ { get; set; }
-    }
 }

@@ -82,6 +82,11 @@ namespace Daldaren.Interfaces
         Daldaren.Shared.VisibilityChecker ViewVisibilityChecker { get; }
 
         System.Collections.Generic.IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetActiveDrawingPrimitives();
+
+        /// <summary>
+        /// What the view shows now (its type, entity, zoom and camera), to reopen it later.
+        /// </summary>
+        Daldaren.ServiceInterfaces.ViewBookmark Bookmark { get; }
     }
 
     /// <summary>

@@ -5,5 +5,9 @@ namespace Daldaren.Interfaces
     /// </summary>
     public interface IServices
     {
+        /// <summary>
+        /// The services of the program's windows: its application portal.
+        /// </summary>
+        IUIServices UIServices { get; }
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// The service manager's services to a program: its window services, where a job's autosave
+    /// copy lies, and the opening of a job file. Only these members are written so far; the job
+    /// reader and the portals it makes come from the program (openJob).
+    /// </summary>
+    public class Services : IServices
+    {
+        private readonly string autoSaveFolder;
+        private readonly Func<string, string, OpenJobOptions, IViewRouter> openJob;
+
+        public Services(IUIServices uiServices, string autoSaveFolder, Func<string, string, OpenJobOptions, IViewRouter> openJob)
+        {
+            UIServices = uiServices;
+            this.autoSaveFolder = autoSaveFolder;
+            this.openJob = openJob;
+        }
+
+        public IUIServices UIServices { get; }
+
+        /// <summary>
+        /// The autosave copy of a job file: the file's name with ".sav" added, in the autosave folder
+        /// (part 020 opens a ".sav" file as an autosaved job).
+        /// </summary>
+        public string GetAutoSaveJobPath(string jobName)
+        {
+            return Path.Combine(autoSaveFolder, Path.GetFileName(jobName) + ".sav");
+        }
+
+        /// <summary>
+        /// Opens a job file for the program of appID, giving the first view on the job.
+        /// </summary>
+        public IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
+        {
+            return openJob(appID, fileName, options);
+        }
+    }
+}
