@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Daldaren.Exceptions;
+using Daldaren.ServiceManager;
+using LormeNix.DisplayProperties.LormeNixRecoverableException;
 using Xunit;
 using LS = Daldaren.LocalizedStrings.Strings;
 using LSId = Daldaren.LocalizedStrings.Strings.ID;
@@ -25,12 +27,17 @@ namespace Suite.Tests
             }
         }
 
+        // The handler as the service manager's portal makes it (its constructor is internal).
+        private static ExceptionRecoveryHandler Handler()
+        {
+            return (ExceptionRecoveryHandler)Activator.CreateInstance(typeof(ExceptionRecoveryHandler),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+        }
+
         [Fact]
         public void AWrappedSqlExceptionShowsTheDatabaseMessageAndOffersARelaunch()
         {
-            // The handler is made by the service manager's portal (its constructor is internal).
-            var handler = (ExceptionRecoveryHandler)Activator.CreateInstance(typeof(ExceptionRecoveryHandler),
-                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+            var handler = Handler();
             var crash = new InvalidOperationException("saving the job", NoServer());
             var shown = new List<string>();
             ExceptionRecoveryResult result;
@@ -53,6 +60,25 @@ namespace Suite.Tests
             Assert.True(result.CloseApplication);
             Assert.Equal(LS.Text(LSId.RelaunchApplication), result.IRSendButtonText);
             Assert.NotNull(result.RecoveryAction);
+        }
+
+        // A job in an invalid state is offered for reload, unless the crash ends the program or its
+        // original exception forces a close.
+        [Fact]
+        public void AJobStateExceptionOffersAReloadOnlyWhenNothingForcesAClose()
+        {
+            var job = new Job { Name = "House" };
+            var reload = Handler().GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), job), false);
+
+            Assert.False(reload.CloseApplication);
+            Assert.True(reload.ShowIncidentReport);
+            Assert.Equal(string.Format(LS.Text(LSId.Format_JobReload), "House"), reload.IRSendButtonText);
+
+            var terminating = Handler().GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), job), true);
+            var fatal = Handler().GetRecoveryResult(new InvalidObjectStateException(new System.IO.IOException(), job), false);
+            Assert.True(terminating.CloseApplication);
+            Assert.True(fatal.CloseApplication);
+            Assert.Equal(LS.Text(LSId.RelaunchApplication), fatal.IRSendButtonText);
         }
     }
 }
