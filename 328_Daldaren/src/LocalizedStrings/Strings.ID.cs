@@ -4585,6 +4585,11 @@ namespace Daldaren.LocalizedStrings
 			TRACE3DRoot,
 			Trace3DTitle,
 			TraceObjectType,
+			// The crash recovery's texts (part 324).
+			Format_JobReload,
+			MsgSqlDatabaseProblem,
+			RelaunchApplication,
+			TitleSqlException,
 		}
 	}
 }
