@@ -6,6 +6,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Stacking;
 using System;
 using System.Collections.Generic;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 
 namespace LormeNix.Structure.Reporting.ContextHandler
 {

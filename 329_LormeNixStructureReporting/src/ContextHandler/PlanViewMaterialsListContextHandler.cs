@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using LormeNix.Reporting.ReportEngine.DataCollation;
 using Daldaren.ServiceInterfaces;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 
 namespace LormeNix.Structure.Reporting.ContextHandler
 {
