@@ -11,6 +11,7 @@ using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
 {
+  using EntityType = LormeNix.EntityTypes.EntityType;
   /// <summary>
   /// Keeps trusses whose entity type is not in the configured excluded list.
   /// </summary>

@@ -9,6 +9,7 @@ using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 {
+  using EntityType = LormeNix.EntityTypes.EntityType;
   /// <summary>
   /// Orders trusses by a configured sequence of entity type names, covering both truss and girder
   /// types.
