@@ -193,7 +193,10 @@ namespace Daldaren.ServiceInterfaces
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
         // Part 212: a property (a trace's transparency) changed.
-        PROPERTY_CHANGED = Properties
+        PROPERTY_CHANGED = Properties,
+        // Part 004: the auto-frame and fill-gap entities' names.
+        ENTITY_GEOMETRY = Geometry,
+        Modified = UPDATE
     }
 
     /// <summary>

@@ -100,7 +100,7 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// <summary>
     /// A truss of a roof.
     /// </summary>
-    public interface IRoofTrussBase
+    public partial interface IRoofTrussBase
     {
         /// <summary>
         /// Whether the truss is a rafter rather than a framed truss.

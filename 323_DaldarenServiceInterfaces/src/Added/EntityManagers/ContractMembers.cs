@@ -19,7 +19,10 @@ namespace Daldaren.ServiceInterfaces
         // The names part 324's change collection reads.
         Add = Added,
         Change = Changed,
-        Delete = Deleted
+        Delete = Deleted,
+        // The names part 004's auto-frame and fill-gap entities read.
+        ENTITY_DELETED = Deleted,
+        EntityRemoved = Deleted
     }
 
     /// <summary>

@@ -333,7 +333,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that depends on other entities.
     /// </summary>
-    public interface IDependOnOthers
+    public partial interface IDependOnOthers
     {
     }
 

@@ -1,0 +1,36 @@
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Truss;
+
+// The Daldaren truss entity's contract, which no part declares (part 185 names it Daldaren.Entity.ITruss;
+// part 202's roof truss implements it): written from the fill-gap set of part 004 and part 088's callers,
+// with only the members called.
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A truss placed in the model.
+    /// </summary>
+    public interface ITruss : IEntity, IRoofTrussBase
+    {
+        /// <summary>
+        /// The truss's line in plan.
+        /// </summary>
+        LineSeg tLineA { get; }
+
+        /// <summary>
+        /// The cap truss that sits on the truss in its set (when it is a piggyback in a set).
+        /// </summary>
+        ITruss GetPiggybackCapInSet { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    public partial interface IRoofTrussBase
+    {
+        /// <summary>
+        /// Whether the truss carries a piggyback cap in its set.
+        /// </summary>
+        bool IsPiggybackInSet { get; }
+    }
+}
