@@ -34,7 +34,7 @@ namespace Daldaren.Entity {
 	/// Group of trusses filling the gap between two structures
 	/// </summary>
 	[Serializable]
-	internal class FillGapsEntity: AutoFrameEntityBase, IFillGaps { 
+	internal class FillGapsEntity: AutoFrameEntityBase, IFillGaps, IModify, IDependOnOthers, ISmartMoveAdvanced { 
 
         public FillGapsProperties Properties {
             get => GapDataCache.Properties;

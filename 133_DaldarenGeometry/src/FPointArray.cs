@@ -8,7 +8,7 @@ namespace Daldaren.Geometry
     /// A growable list of 2D points; a polygon's outline read as a closed ring.
     /// </summary>
     [Serializable]
-    public class FPointArray : List<FPoint>
+    public partial class FPointArray : List<FPoint>
     {
         public FPointArray()
         {

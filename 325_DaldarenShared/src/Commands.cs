@@ -83,6 +83,10 @@ namespace Daldaren.Shared
         ElevationView = 1L << 60,
         ThreeDView = 1L << 61,
         RepairElevationView = 1L << 62,
+        // The design view and the wind view the auto-frame input entities (part 004) name: no bit is
+        // left, so they are the plan view and the loading zones' plan view.
+        Design = Plan,
+        Wind = TopNorth,
         AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,

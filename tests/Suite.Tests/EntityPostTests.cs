@@ -22,6 +22,10 @@ namespace Suite.Tests
             public override string EntityName => "TP-1";
             public override string EntityTypeName => "Label";
             public string Text => "TP";
+
+            public void TransformLocation(Daldaren.Geometry.ITransform transform)
+            {
+            }
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

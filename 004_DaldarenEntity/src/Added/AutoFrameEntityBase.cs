@@ -149,6 +149,15 @@ namespace Daldaren.Entity
             return true;
         }
 
+        /// <summary>
+        /// A member is no longer the set's own: the set's parent is told that the set changed.
+        /// </summary>
+        public void EntityRemoved(IEntity entity)
+        {
+            if (Parent != null)
+                Parent.EntityChanged(this, EntityChangeType.RemovedSubEntity);
+        }
+
         public EntityCollection GetAllEntitiesOfType(Type type, bool recursive)
         {
             return entities.GetAllEntitiesOfType(type, recursive);

@@ -228,7 +228,11 @@ namespace Daldaren.ServiceInterfaces
         // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
         Component,
         // The planes' family (part 313's slope preview masks its dimensions by it).
-        Plane
+        Plane,
+        // The auto-frame and fill-gap sets and the interactive regions' outlines (part 004).
+        AutoFrameEntity,
+        FillGaps,
+        PolyLine
     }
 
     /// <summary>

@@ -77,7 +77,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             SmartMove,
             SnappingHint,
             Topmost,
-            UDLRInputEntityCenterLine
+            UDLRInputEntityCenterLine,
+            // Part 004: the interactive regions' shading, under the 3D lines.
+            Before3dLines
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

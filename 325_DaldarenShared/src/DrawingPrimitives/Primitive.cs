@@ -44,7 +44,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             SimpleTest,
             ComponentVisibility,
             OrMask,
-            InsideView
+            InsideView,
+            // Part 004: the interactive regions' groups.
+            MultiPoint
         }
 
         protected Primitive()

@@ -4228,6 +4228,9 @@ namespace Daldaren.LocalizedStrings
 			OUTLOOKERSET_LABEL_COLOR,
 			OUTLOOKER_FASCIA_LABEL,
 			OUTLOOKER_LABEL,
+			Autoframe,
+			NewBuilding_Common_FillGaps,
+			ENTITYNAME_INTERACTIVEFILLGAP,
 			// Part 330.
 			truss_DefaultBackerMembers,
 			truss_SpecificBackerMember,

@@ -36,7 +36,10 @@ namespace Daldaren.ServiceInterfaces
         VerticalLinear,
         Area,
         OpeningArea,
-        Volume
+        Volume,
+        // The auto-frame and fill-gap sets' kinds (part 004).
+        Webbing_Load_Bearing,
+        Roof
     }
 
     public partial interface IEntity

@@ -34,7 +34,10 @@ namespace Daldaren.ServiceInterfaces
     {
         Early,
         RegularRebuild,
-        LateRebuild
+        LateRebuild,
+        // Part 004: auto-frame sets are rebuilt with the load-bearing entities, fill-gap sets last.
+        LoadBearingEntity,
+        Last
     }
 
     /// <summary>

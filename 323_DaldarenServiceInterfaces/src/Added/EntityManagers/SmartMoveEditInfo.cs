@@ -10,7 +10,12 @@ namespace Daldaren.ServiceInterfaces
     public enum ExtendableEdge
     {
         EdgeStart,
-        EdgeEnd
+        EdgeEnd,
+        // The names part 004's sets give the edges.
+        Begin = EdgeStart,
+        End = EdgeEnd,
+        Left = EdgeStart,
+        Right = EdgeEnd
     }
 
     /// <summary>

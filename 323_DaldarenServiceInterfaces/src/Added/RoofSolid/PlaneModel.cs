@@ -47,9 +47,9 @@ namespace Daldaren.Entity
 
         public LineSeg3D Segment { get; }
 
-        public IPlane PlaneRef1 { get; }
+        public IPlane PlaneRef1 { get; private set; }
 
-        public IPlane PlaneRef2 { get; }
+        public IPlane PlaneRef2 { get; private set; }
 
         /// <summary>
         /// A fascia goes on an outer edge of the roof, not on a line that two planes share

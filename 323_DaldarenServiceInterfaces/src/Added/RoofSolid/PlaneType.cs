@@ -21,6 +21,8 @@ namespace Daldaren.ServiceInterfaces
 		Surface,
 		Horizontal,
 		// Part 024: a complex roof plane, which fascias are drawn on.
-		Complex
+		Complex,
+		// Part 004: a plane that sets the orientation of the planes it clips.
+		Orientation
 	}
 }

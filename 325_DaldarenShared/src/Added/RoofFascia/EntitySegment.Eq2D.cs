@@ -11,6 +11,15 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public LineEq Eq2D
         {
+            get { return Seg2D == null ? null : new LineEq(Seg2D); }
+        }
+
+        /// <summary>
+        /// The segment in plan: the first line the entity draws for the segment's mask; null when it
+        /// draws none.
+        /// </summary>
+        public LineSeg Seg2D
+        {
             get
             {
                 foreach (Primitive primitive in Entity.GetHighlightPrimitives(LocalMask, ViewType))
@@ -18,7 +27,7 @@ namespace Daldaren.ServiceInterfaces
                     bool closed;
                     Line[] lines = primitive.ConvertToLines(out closed);
                     if (lines != null && lines.Length > 0)
-                        return new LineEq(new LineSeg(lines[0].Start, lines[0].End));
+                        return new LineSeg(lines[0].Start, lines[0].End);
                 }
                 return null;
             }

@@ -1,0 +1,13 @@
+namespace Daldaren.Geometry
+{
+    public partial class FPointArray
+    {
+        /// <summary>
+        /// The convex hull of the points.
+        /// </summary>
+        public FPointArray ConvexHull(float tol, bool useInteger)
+        {
+            return ConvexHull(this, tol, useInteger);
+        }
+    }
+}

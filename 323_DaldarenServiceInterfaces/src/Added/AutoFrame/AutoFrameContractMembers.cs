@@ -1,0 +1,165 @@
+using System;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.DependencyTracking;
+
+// Members of built contracts that the auto-frame and fill-gap sets (part 004) call, which no part
+// declares.
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IModify
+    {
+        /// <summary>
+        /// A copy of the entity.
+        /// </summary>
+        IModify Copy();
+    }
+}
+
+namespace Daldaren.Entity
+{
+    public partial interface ILabel
+    {
+        /// <summary>
+        /// Moves the label with its entity.
+        /// </summary>
+        void TransformLocation(ITransform transform);
+    }
+
+    public partial class TrussSetGeometricLine
+    {
+        /// <summary>
+        /// A copy of the roof line (its own segment, the same planes and kind).
+        /// </summary>
+        public TrussSetGeometricLine(TrussSetGeometricLine source)
+            : this(new LineSeg3D(source.Segment), source.PlaneRef1, source.PlaneRef2)
+        {
+            LineType = source.LineType;
+        }
+
+        /// <summary>
+        /// Whether one of the line's planes is among the changed entities.
+        /// </summary>
+        public bool DependenciesChanged(IEntityChangeToken[] changes)
+        {
+            foreach (IEntityChangeToken change in changes)
+            {
+                if (change.EntityChanged != null && (change.EntityChanged == PlaneRef1 || change.EntityChanged == PlaneRef2))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Puts the planes that stand in for the line's planes in their place: Continue when one was
+        /// replaced, InvalidDependency when a stand-in is not a plane, Unchanged when none was mapped.
+        /// </summary>
+        public DependencyReplacementResult ReplaceDependencies(DependencyMap dependencyMap)
+        {
+            DependencyReplacementResult result = DependencyReplacementResult.Unchanged;
+            if (dependencyMap.Contains(PlaneRef1))
+            {
+                PlaneRef1 = dependencyMap[PlaneRef1] as IPlane;
+                if (PlaneRef1 == null)
+                    return DependencyReplacementResult.InvalidDependency;
+                result = DependencyReplacementResult.Continue;
+            }
+            if (dependencyMap.Contains(PlaneRef2))
+            {
+                PlaneRef2 = dependencyMap[PlaneRef2] as IPlane;
+                if (PlaneRef2 == null)
+                    return DependencyReplacementResult.InvalidDependency;
+                result = DependencyReplacementResult.Continue;
+            }
+            return result;
+        }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    using System.Collections.Generic;
+    using Daldaren.Shared;
+
+    public partial interface IEntityContainer
+    {
+        /// <summary>
+        /// The entities the container holds itself.
+        /// </summary>
+        EntityCollection InternalEntities { get; }
+    }
+
+    public partial interface IPlane
+    {
+        /// <summary>
+        /// The entity line the plane was put in from.
+        /// </summary>
+        EntitySegment DefiningItem { get; }
+
+        /// <summary>
+        /// The planes that clip this one.
+        /// </summary>
+        List<PlaneReference> ClippingPlanes { get; }
+
+        /// <summary>
+        /// Takes the decking material off the plane.
+        /// </summary>
+        void RemoveDeckingMaterial();
+    }
+
+    /// <summary>
+    /// A reference to a plane through the entity line that picks it.
+    /// </summary>
+    public class PlaneReference : EntitySegment
+    {
+        public PlaneReference(EntitySegment segment)
+            : base(segment.Entity, segment.LocalMask, segment.Index, segment.ViewType)
+        {
+        }
+
+        /// <summary>
+        /// The plane referred to, or null when the entity is not a plane.
+        /// </summary>
+        public IPlane ValidPlane
+        {
+            get { return Entity as IPlane; }
+        }
+    }
+
+    /// <summary>
+    /// An entity a plane can be put in from (part 088 asks it for the opposite line); part 004's
+    /// auto-frame sets only tell it apart.
+    /// </summary>
+    public interface IAllowPlaneInput
+    {
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    public partial class PropertiesPlane
+    {
+        /// <summary>
+        /// Whether the plane is the primary one of its kind where it stands.
+        /// </summary>
+        public bool IsPrimary { get; set; }
+    }
+}
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The kinds of roof line (part 004 names the overhangs and the ridge).
+    /// </summary>
+    public enum RoofLineType
+    {
+        FrontOverhang,
+        BackOverhang,
+        Ridge
+    }
+
+    public partial class TrussSetGeometricLine
+    {
+        public RoofLineType LineType { get; set; }
+    }
+}
