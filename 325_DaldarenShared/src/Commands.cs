@@ -85,6 +85,10 @@ namespace Daldaren.Shared
         RepairElevationView = 1L << 62,
         /// <summary>The structure's model view, which a reloaded job opens with (no bit is left).</summary>
         TrussStructureView = ModelView,
+        // The design view and the wind view the auto-frame input entities (part 004) name: no bit is
+        // left, so they are the plan view and the loading zones' plan view.
+        Design = Plan,
+        Wind = TopNorth,
         AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,

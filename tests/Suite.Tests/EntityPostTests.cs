@@ -23,6 +23,10 @@ namespace Suite.Tests
             public override string EntityTypeName => "Label";
             public string Text => "TP";
             public void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint) { }
+
+            public void TransformLocation(Daldaren.Geometry.ITransform transform)
+            {
+            }
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

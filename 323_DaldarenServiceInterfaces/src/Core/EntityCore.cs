@@ -205,7 +205,10 @@ namespace Daldaren.Shared
         GeometryChanged = Geometry,
         DisplayPropertiesChanged = Properties,
         Hide = 1 << 12,
-        ModifiedMask = 1 << 13
+        ModifiedMask = 1 << 13,
+        // Part 004: the auto-frame and fill-gap entities' names.
+        ENTITY_GEOMETRY = Geometry,
+        Modified = UPDATE
     }
 }
 
@@ -241,7 +244,11 @@ namespace Daldaren.ServiceInterfaces
         // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
         Component,
         // The planes' family (part 313's slope preview masks its dimensions by it).
-        Plane
+        Plane,
+        // The auto-frame and fill-gap sets and the interactive regions' outlines (part 004).
+        AutoFrameEntity,
+        FillGaps,
+        PolyLine
     }
 
     /// <summary>

@@ -79,7 +79,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             Topmost,
             UDLRInputEntityCenterLine,
             // Part 193's prisms: drawn among the members.
-            Member
+            Member,
+            // Part 004: the interactive regions' shading, under the 3D lines.
+            Before3dLines
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

@@ -46,7 +46,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             OrMask,
             InsideView,
             // Part 193's prisms: tested by their segment.
-            Segment
+            Segment,
+            // Part 004: the interactive regions' groups.
+            MultiPoint
         }
 
         protected Primitive()

@@ -34,7 +34,10 @@ namespace Daldaren.ServiceInterfaces
     {
         Early,
         RegularRebuild,
-        LateRebuild
+        LateRebuild,
+        // Part 004: auto-frame sets are rebuilt with the load-bearing entities, fill-gap sets last.
+        LoadBearingEntity,
+        Last
     }
 
     /// <summary>
@@ -333,7 +336,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that depends on other entities.
     /// </summary>
-    public interface IDependOnOthers
+    public partial interface IDependOnOthers
     {
     }
 
