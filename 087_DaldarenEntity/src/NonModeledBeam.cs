@@ -1,5 +1,4 @@
 using System;
-using Daldaren.Math;
 using Daldaren.MemberClassifications;
 using Daldaren.Geometry;
 using Daldaren.Shared.MemberClassifications;

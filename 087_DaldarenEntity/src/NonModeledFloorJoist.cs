@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Daldaren.Math;
 using Daldaren.MemberClassifications;
 using Daldaren.BoardStockMaterials;
 using Daldaren.Geometry;

@@ -1,4 +1,3 @@
-using Daldaren.Math;
 using Daldaren.MemberClassifications;
 using Daldaren.BoardStockMaterials;
 using Daldaren.Geometry;

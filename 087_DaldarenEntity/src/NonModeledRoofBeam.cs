@@ -1,5 +1,4 @@
 using System;
-using Daldaren.Math;
 using Daldaren.MemberClassifications;
 using Daldaren.Geometry;
 using Daldaren.Shared.MemberClassifications;
@@ -12,7 +11,6 @@ using Daldaren.Shared.DisplayProperties;
 using Lormenix.Design;
 using Daldaren.BuildingCode.Concrete;
 using Daldaren.LocalizedStrings;
-using Daldaren.Math.LinearAndPlanar;
 
 namespace Daldaren.Entity
 {

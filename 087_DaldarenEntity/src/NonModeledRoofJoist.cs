@@ -1,5 +1,4 @@
 using System;
-using Daldaren.Math;
 using Daldaren.MemberClassifications;
 using Daldaren.BoardStockMaterials;
 using Daldaren.Geometry;
@@ -14,7 +13,6 @@ using Repetitive;
 using Lormenix.Design;
 using Daldaren.BuildingCode.Concrete;
 using Daldaren.LocalizedStrings;
-using Daldaren.Math.LinearAndPlanar;
 namespace Daldaren.Entity
 {
 	/// <summary>

@@ -198,7 +198,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// designed.
     /// </summary>
     [Serializable]
-    public class PlyToPlyLaminationProperties : PropertiesBase
+    public partial class PlyToPlyLaminationProperties : PropertiesBase
     {
         public PlyToPlyLaminationProperties()
         {
@@ -224,6 +224,7 @@ namespace Daldaren.Shared.DisplayProperties
         public void CopyPlyToPlyPropsFrom(PlyToPlyLaminationProperties src)
         {
             DesignPlyToPlyConnections = src.DesignPlyToPlyConnections;
+            CopyLaminationSettingsFrom(src);
         }
 
         public override void InitializeDefaultValues()
