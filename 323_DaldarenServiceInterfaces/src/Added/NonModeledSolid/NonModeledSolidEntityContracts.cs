@@ -1,0 +1,58 @@
+// Contracts that part 087's non-modelled solids (and part 204's wall headers) implement and that
+// no part declares: written from part 087, with only the members it names.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// How a structural behaves towards the others it touches.
+    /// </summary>
+    public enum Personality
+    {
+        Null
+    }
+
+    /// <summary>
+    /// An entity whose supports the user places by hand.
+    /// </summary>
+    public interface IAllowManualSupports
+    {
+        /// <summary>
+        /// Takes away every support placed on the entity.
+        /// </summary>
+        void ClearManualSupports();
+    }
+
+    /// <summary>
+    /// An entity that has options of its own.
+    /// </summary>
+    public interface IOptionsEntity
+    {
+    }
+
+    /// <summary>
+    /// An entity that is shown and edited in an elevation view.
+    /// </summary>
+    public interface IElevationViewEntity
+    {
+    }
+
+    /// <summary>
+    /// A member whose bracing lengths are its own rather than its design's defaults.
+    /// </summary>
+    public interface ICustomMemberBracing
+    {
+    }
+
+    /// <summary>
+    /// An entity whose engineering writes a trace.
+    /// </summary>
+    public interface IEngineeringTraceOutputEntity
+    {
+    }
+
+    /// <summary>
+    /// A member whose plies are laminated and which exposes the lamination settings.
+    /// </summary>
+    public interface IExposePlyToPlyLaminationProperties
+    {
+    }
+}
