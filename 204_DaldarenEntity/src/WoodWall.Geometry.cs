@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-
+using Daldaren.Woodwall.Utilities;
 using Daldaren.Geometry;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
