@@ -27,7 +27,7 @@ using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
-	internal partial class WoodWall : CommonWall.CommonWall, ICommonWallShared, IWoodWall, IWoodWallShared
+	internal partial class WoodWall : CommonWall, ICommonWallShared, IWoodWall, IWoodWallShared
 	{
 		/// <summary>
 		/// Finds the X where regular studding resumes past an opening's rough hole, looking on the

@@ -54,7 +54,7 @@ using Daldaren.Entity.Wall.Components.Studs;
 
 namespace Daldaren.Entity
 {
-    partial class WoodWall : WoodWallUtilities.CommonWall, IWoodWall, IInteractiveWoodWall, IProvideNailingRegionComponents
+    partial class WoodWall : CommonWall, IWoodWall, IInteractiveWoodWall, IProvideNailingRegionComponents
     {
         private static readonly float BottomPlateViewLabelOffsetAdjustment = Daldaren.Shared.Units.TolHalfInchToInternal;
         private static readonly float BottomPlateViewConnWallInflation = Daldaren.Shared.Units.TolThreeInchToInternal;
@@ -579,7 +579,7 @@ namespace Daldaren.Entity
             return opening.Header != null && opening.Header.HeaderPoly != null && IsPossibleExtendedOrCantileveredHeader(opening);
         }
 
-        public class WoodWallBreakDistributor : WoodWallUtilities.CommonWall.CommonWallBreakDistributor
+        public class WoodWallBreakDistributor : CommonWall.CommonWallBreakDistributor
         {
 
             /// <summary>
