@@ -4,7 +4,7 @@ namespace Daldaren.Geometry
     /// The transformation of a plan view (stacking bundles, floor panels' outputs): a Transform
     /// under that name.
     /// </summary>
-    public class PlanViewTransformer : Transform
+    public partial class PlanViewTransformer : Transform
     {
     }
 }
