@@ -1,0 +1,148 @@
+using System;
+using System.Runtime.Serialization;
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The common wall entity that the wood wall (part 204) is built on. So far its plan geometry: the
+    /// reference segment it was input along, its two faces (left and right looking from the start to
+    /// the end), the end segments and outline they make, and the frame that moves points between the
+    /// wall's own elevation frame (x along the reference segment from its start) and plan.
+    /// </summary>
+    [Serializable]
+    public abstract partial class CommonWall : EntityBase, IWall, ISerializable
+    {
+        private LineSeg refSegment;
+        private LineSeg leftSegment;
+        private LineSeg rightSegment;
+
+        [NonSerialized]
+        private PlanViewTransformer planViewTransformer;
+
+        protected CommonWall()
+        {
+        }
+
+        protected CommonWall(CommonWall wallToCopy)
+        {
+            refSegment = Copy(wallToCopy.refSegment);
+            leftSegment = Copy(wallToCopy.leftSegment);
+            rightSegment = Copy(wallToCopy.rightSegment);
+        }
+
+        protected CommonWall(SerializationInfo info, StreamingContext context)
+        {
+            refSegment = (LineSeg)info.GetValue("refSegment", typeof(LineSeg));
+            leftSegment = (LineSeg)info.GetValue("leftSegment", typeof(LineSeg));
+            rightSegment = (LineSeg)info.GetValue("rightSegment", typeof(LineSeg));
+        }
+
+        public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("refSegment", refSegment);
+            info.AddValue("leftSegment", leftSegment);
+            info.AddValue("rightSegment", rightSegment);
+        }
+
+        private static LineSeg Copy(LineSeg segment)
+        {
+            return segment == null ? null : new LineSeg(segment);
+        }
+
+        /// <summary>The wall's thickness from face to face.</summary>
+        public abstract float Thickness { get; }
+
+        /// <summary>The segment the wall was input along, from its start to its end.</summary>
+        public LineSeg RefSegment
+        {
+            get { return refSegment; }
+            set
+            {
+                refSegment = value;
+                ResetPlanViewTransformer();
+            }
+        }
+
+        public LineEq RefLine
+        {
+            get { return new LineEq(RefSegment); }
+        }
+
+        public float Length
+        {
+            get { return RefSegment.Length(); }
+        }
+
+        /// <summary>The face on the left looking from the wall's start to its end.</summary>
+        public virtual LineSeg LeftSegment
+        {
+            get { return leftSegment; }
+            set { leftSegment = value; }
+        }
+
+        /// <summary>The face on the right looking from the wall's start to its end.</summary>
+        public virtual LineSeg RightSegment
+        {
+            get { return rightSegment; }
+            set { rightSegment = value; }
+        }
+
+        public LineEq LeftLine
+        {
+            get { return new LineEq(LeftSegment); }
+        }
+
+        public LineEq RightLine
+        {
+            get { return new LineEq(RightSegment); }
+        }
+
+        /// <summary>The wall's start, from its left face to its right face.</summary>
+        public LineSeg StartSegment
+        {
+            get { return new LineSeg(LeftSegment[0], RightSegment[0]); }
+        }
+
+        /// <summary>The wall's end, from its left face to its right face.</summary>
+        public LineSeg EndSegment
+        {
+            get { return new LineSeg(LeftSegment[1], RightSegment[1]); }
+        }
+
+        /// <summary>The wall's outline in plan: along the left face, back along the right one.</summary>
+        public virtual PolygonN PlanPolygon
+        {
+            get { return new PolygonN(LeftSegment[0], LeftSegment[1], RightSegment[1], RightSegment[0]); }
+        }
+
+        /// <summary>Moves points from the wall's own frame (x along the reference segment from its start,
+        /// y to its left) into plan, and back.</summary>
+        public PlanViewTransformer PlanViewTransformer
+        {
+            get
+            {
+                if (planViewTransformer == null)
+                {
+                    FPoint direction = RefSegment.LineDirection;
+                    planViewTransformer = new PlanViewTransformer(RefSegment[0].X, RefSegment[0].Y, direction.X, direction.Y);
+                }
+                return planViewTransformer;
+            }
+        }
+
+        /// <summary>Drops the frame so that it is worked out again from the reference segment.</summary>
+        public void ResetPlanViewTransformer()
+        {
+            planViewTransformer = null;
+        }
+
+        /// <summary>True when the other wall runs parallel to this one.</summary>
+        public bool IsParallel(IWall other)
+        {
+            CommonWall wall = other as CommonWall;
+            return wall != null && RefLine.IsParallel(wall.RefLine);
+        }
+    }
+}
