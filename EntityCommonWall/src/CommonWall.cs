@@ -34,13 +34,16 @@ namespace Daldaren.Entity
 
         protected CommonWall(SerializationInfo info, StreamingContext context)
         {
+            ID = (Guid)info.GetValue("id", typeof(Guid));
             refSegment = (LineSeg)info.GetValue("refSegment", typeof(LineSeg));
             leftSegment = (LineSeg)info.GetValue("leftSegment", typeof(LineSeg));
             rightSegment = (LineSeg)info.GetValue("rightSegment", typeof(LineSeg));
         }
 
+        /// <summary>Writes the wall's identity and plan geometry; the wall kinds add theirs.</summary>
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
+            info.AddValue("id", ID);
             info.AddValue("refSegment", refSegment);
             info.AddValue("leftSegment", leftSegment);
             info.AddValue("rightSegment", rightSegment);

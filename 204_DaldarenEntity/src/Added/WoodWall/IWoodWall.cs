@@ -12,7 +12,7 @@ namespace Daldaren.Entity
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
     /// cavity filler it keeps up to date.
     /// </summary>
-    public interface IWoodWall
+    public interface IWoodWall : IWall
     {
         Point3D Origin { get; }
 
