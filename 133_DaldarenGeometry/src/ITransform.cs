@@ -6,6 +6,8 @@ namespace Daldaren.Geometry
     public interface ITransform
     {
         FPoint TransformPoint(FPoint pt);
+
+        PolygonN TransformPolygon(PolygonN polygon);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Daldaren.EntityManager.Concrete
     public enum ConcreteFamily
     {
         [ValidViewType(ViewType.DesignSpace)]
-        [LocDisplayName(ConcreteStrings.ID_10049_TypeForConcrete)]
+        [LocDisplayName(ConcreteStrings.Concrete_EntityType)]
         Concrete
     }
 
@@ -23,7 +23,7 @@ namespace Daldaren.EntityManager.Concrete
     public enum ConcreteLabelLineIDs
     {
         [ValidViewType(ViewType.DesignSpace)]
-        [LocDisplayName(ConcreteStrings.ID_10052_Concrete)]
+        [LocDisplayName(ConcreteStrings.Concrete_EntityType)]
         [SwitchCategory(SwitchCategory.Lines, SwitchSubCategory.TrusServices)]
         ConcreteLabel
     }
@@ -39,7 +39,7 @@ namespace Daldaren.EntityManager.Concrete
                       nameof(ConcreteFamily.Concrete), 
                       typeof(ConcreteLabelLineIDs), 
                       nameof(ConcreteLabelLineIDs.ConcreteLabel))]
-        [LocDisplayName(ConcreteStrings.ID_10050_TypeForConcreteLine)]
+        [LocDisplayName(ConcreteStrings.Switch_Family_ConcreteLines)]
         [ShowInVectorBasedView]
         // the line
         ConcreteLine

@@ -12,7 +12,7 @@ using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Settings;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.DrawingPrimitives.Fonts;
@@ -393,13 +393,13 @@ namespace Daldaren.EntityManager.Concrete
         {
             get
             {
-                return AddInStrings.Text(ConcreteStrings.EntityName);
+                return AddInStrings.Text(ConcreteStrings.Concrete_EntityType);
             }
         }
 
         public override string EntityTypeName
         {
-            get { return AddInStrings.Text(ConcreteStrings.EntityName); }
+            get { return AddInStrings.Text(ConcreteStrings.Concrete_EntityType); }
         }
 
         //********************************* ISimpleModify ******************************//
@@ -713,8 +713,8 @@ namespace Daldaren.EntityManager.Concrete
             entityInfo.Name = EntityName;
             entityInfo.ShortInfo = "";
             entityInfo.Properties =   
-                AddInStrings.Text(ConcreteStrings.Depth) + ": " + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.Depth, Units.Type.Length, true) + " " +
-                AddInStrings.Text(ConcreteStrings.Elevation) + ": " + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.Elevation, Units.Type.Length, true);
+                AddInStrings.Text(ConcreteStrings.ConcreteProps_Depth) + ": " + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.Depth, Units.Type.Distance, true) + " " +
+                AddInStrings.Text(ConcreteStrings.ConcreteProps_Elevation) + ": " + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.Elevation, Units.Type.Distance, true);
         }
 
         public override bool RegisterLocalMaskEnums()
@@ -867,7 +867,7 @@ namespace Daldaren.EntityManager.Concrete
         }
 
         // EntityLabel
-        public override string EntityLabelType { get { return AddInStrings.Text(ConcreteStrings.Name); } }
+        public override string EntityLabelType { get { return AddInStrings.Text(ConcreteStrings.Concrete_EntityType); } }
 
 
         public Personality GetMyPersonality { get { return Personality.Concrete; } }
@@ -1117,7 +1117,7 @@ namespace Daldaren.EntityManager.Concrete
                 return true;
             }
 
-            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Moderate, ConcreteStrings.FloorIntersectModifyWarning.ToString(), ConcreteStrings.FloorIntersectModifyWarningText.ToString(), MessageSettings.MessageButtons.Ok, ConcreteStrings.FloorIntersectModifyWarning.ToString());
+            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Moderate, ConcreteStrings.ConcreteWarning_Attention.ToString(), ConcreteStrings.ConcreteWarning_AreaInvalid.ToString(), MessageSettings.MessageButtons.Ok, ConcreteStrings.ConcreteWarning_Attention.ToString());
             return false;
         }
 

@@ -52,5 +52,8 @@ namespace LormeNix.AddIn.Resources
 		Concrete_InputMethod_Description,
 		Switch_Family_ConcreteLines,
 		ConcreteScheme_Custom,
+		// The schemed concrete commands' caption and the prefix of a scheme not yet saved (part 210).
+		ConcreteSchemes,
+		NEW_SCHEME,
 	}
 }

@@ -25,5 +25,10 @@ namespace Daldaren.ServiceInterfaces
         BlockingBand,
         // Part 024's roof fascias.
         Fascia,
+        // Part 195's concrete pads.
+        Concrete,
+        // The outlookers and hanging framing closures part 107 tells apart (StructuralExtensions).
+        Outlooker,
+        HangingFramingClosure,
     }
 }

@@ -83,6 +83,18 @@ namespace Daldaren.Shared
         ElevationView = 1L << 60,
         ThreeDView = 1L << 61,
         RepairElevationView = 1L << 62,
+        // Names part 195/210's concrete add-in (and 020, 204) use for views above; no bit is left, so
+        // each takes the existing view it means: the plan the entities are drawn and input in, its
+        // member layout (framing plan), the loading view (TopNorth, where the loading zones show),
+        // the printed layout sheet, the 3D model, the projection view's 3D elevation, and no view.
+        DesignSpace = Plan,
+        CompositePlan = Plan,
+        MemberLayout = FramingPlanView,
+        Load = TopNorth,
+        Print = LayoutSheetView,
+        Model = Model3D,
+        Elevation3D = ProjectionView,
+        Undefined = None,
         AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,

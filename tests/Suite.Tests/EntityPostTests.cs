@@ -22,6 +22,13 @@ namespace Suite.Tests
             public override string EntityName => "TP-1";
             public override string EntityTypeName => "Label";
             public string Text => "TP";
+            // What the concrete pads (part 195) ask of their labels; the plate's label is not moved.
+            public Mask Mask { get; set; }
+            public Mask ColorMask { get; set; }
+            public ILabel CreateCopy(IEntityLabel owner) => throw new NotSupportedException();
+            public void CreateLocation() => throw new NotSupportedException();
+            public void TransformLocation(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
+            public void UpdateAnchor() => throw new NotSupportedException();
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

@@ -114,7 +114,7 @@ namespace Daldaren.Entity
 			EntityMember = member;
 		}
 
-		public List<ContactSurface> ContactSurfaces
+		public ContactSurfaceCollection ContactSurfaces
 		{
 			get { return null; }
 		}
@@ -132,37 +132,17 @@ namespace Daldaren.Entity
 			get { return StructuralType.Fascia; }
 		}
 
-		public long StructureSubTypeFlags
+		/// <summary>
+		/// A structural fascia carries what bears on it.
+		/// </summary>
+		public StructuralSubTypeFlag StructureSubTypeFlags
 		{
-			get { return 0; }
+			get { return Properties.FasciaType == FasciaType.Structural ? StructuralSubTypeFlag.SupportingFascia : StructuralSubTypeFlag.None; }
 		}
 
 		public bool Earthed
 		{
 			get { return false; }
-		}
-
-		public bool IsBlocking()
-		{
-			return false;
-		}
-
-		public bool IsOutlooker()
-		{
-			return false;
-		}
-
-		public bool IsHangingFramingClosure()
-		{
-			return false;
-		}
-
-		/// <summary>
-		/// A structural fascia carries what bears on it.
-		/// </summary>
-		public bool StructureFasciaAsSupporting()
-		{
-			return Properties.FasciaType == FasciaType.Structural;
 		}
 
 		private void MoveEnd(LineEq trimLine, int index)

@@ -212,7 +212,7 @@ namespace EntityManagers
         public override void AddCommands()
         {
             Command parentCommand = new Command(
-                ManagerCommands.CreateCommandDefinition(typeof(InputConcreteCommand), new Guid("F7EB7EFF-40A9-455B-B237-8116C06B977A"), ConcreteStrings.InputConcrete, "concrete.inputConcrete.ico"),
+                ManagerCommands.CreateCommandDefinition(typeof(InputConcreteCommand), new Guid("F7EB7EFF-40A9-455B-B237-8116C06B977A"), ConcreteStrings.InputConcreteCommand_Name, "concrete.inputConcrete.ico"),
                 ViewType.Elevation3D,
                 MenuCategories.Concrete,
                 BarCategories.All,
@@ -791,7 +791,7 @@ namespace EntityManagers
             // because of a failed parse. Any other text passes through unchanged.
             if (labelText == null)
             {
-                return AddInStrings.Text(ConcreteStrings.ParseErrorMsg);
+                return AddInStrings.Text(ConcreteStrings.Concrete_Label_NoValid);
             }
             return labelText;
         }
@@ -855,7 +855,7 @@ namespace EntityManagers
             List<Tuple<string, ConcreteProperties>> schemedProperties = new List<Tuple<string, ConcreteProperties>>();
             // Schemes are looked up by the full type name of DisplayConcreteProperties and by the
             // job's facility. This means the list can differ between facilities.
-            IEnumerable<Daldaren.EntityManager.Scheme> schemes = SchemeTemplateManager.GetSchemeListForFacility(typeof(DisplayConcreteProperties).ToString(), JobPortal.Job.FacilityID);
+            IEnumerable<Daldaren.EntityManager.Scheme> schemes = SchemeTemplateManager.GetSchemeListForFacility(typeof(DisplayConcreteProperties).ToString(), JobPortal.Job.FacilityID).Cast<Daldaren.EntityManager.Scheme>();
             foreach (Daldaren.EntityManager.Scheme scheme in schemes)
             {
                 // The as-cast assumes every scheme of this type holds ConcreteProperties; any
@@ -929,7 +929,7 @@ namespace EntityManagers
             Daldaren.Entity.ILabel lab = mgr.NewInstance(lineSettings, concrete);
             // The label line and its color share one mask, so both follow the same detail
             // visibility.
-            Mask detailMask = Types.MaskDetail(ConcreteFamily.PublicCommon, ConcreteLabelLineIDs.Label);
+            Mask detailMask = Types.MaskDetail(ConcreteFamily.Concrete, ConcreteLabelLineIDs.ConcreteLabel);
             lab.Mask = detailMask;
             lab.ColorMask = detailMask;
             concrete.Label = lab;

@@ -70,7 +70,21 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The corner points in order.
         /// </summary>
-        public Point3D[] Vertices => points;
+        public Point3DArray Vertices => new Point3DArray(points);
+
+        /// <summary>
+        /// The face's rank where faces are compared (part 195: top -8, bottom 7, sides 0).
+        /// </summary>
+        public int Weight { get; set; }
+
+        /// <summary>
+        /// The outline without its points that lie on a straight run between their neighbours
+        /// (empty when fewer than three are left).
+        /// </summary>
+        public static FPointArray RemoveCollinearPoints(FPointArray points)
+        {
+            return points.RemoveCollinearPoints(0.001f, true) ?? new FPointArray();
+        }
 
         /// <summary>
         /// The height (Z) of the highest corner.

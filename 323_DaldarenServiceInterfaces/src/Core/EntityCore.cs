@@ -36,7 +36,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that carries a label.
     /// </summary>
-    public interface IEntityLabel
+    public partial interface IEntityLabel
     {
         /// <summary>
         /// The entity's label, or null before one is made.
@@ -68,8 +68,12 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that can be dragged and dropped to move it.
     /// </summary>
-    public interface IDragDropMove
+    public interface IDragDropMove : IEntity
     {
+        /// <summary>
+        /// Moves the whole entity by the transform; false when the moved entity is not valid.
+        /// </summary>
+        bool DragDropMoveTransform(Daldaren.Geometry.ITransform transform);
     }
 
     /// <summary>
@@ -193,7 +197,11 @@ namespace Daldaren.ServiceInterfaces
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
         // Part 212: a property (a trace's transparency) changed.
-        PROPERTY_CHANGED = Properties
+        PROPERTY_CHANGED = Properties,
+        // Part 210's names: its properties, its outline (plan polygon), its data changed.
+        ChangedProperties = Properties,
+        ChangedPlanPolygon = AreaChanged,
+        Data = UPDATE
     }
 
     /// <summary>
@@ -330,7 +338,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The manager of a kind of label.
     /// </summary>
-    public interface ILabelManager
+    public partial interface ILabelManager
     {
         /// <summary>
         /// A new label for the entity, made from the entity's label settings.
@@ -415,7 +423,9 @@ namespace Daldaren.ServiceInterfaces
         // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
         RepairItems,
         SheetingShortCuts,
-        ConnectionForces
+        ConnectionForces,
+        // The concrete add-in's label line (part 195).
+        TrusServices
     }
 
     /// <summary>

@@ -46,23 +46,12 @@ namespace Daldaren.ServiceInterfaces
         /// The flags of the structural's sub-type (for an outlooker: sloped, blocking over a
         /// bottom cap, …).
         /// </summary>
-        long StructureSubTypeFlags { get; }
+        StructuralSubTypeFlag StructureSubTypeFlags { get; }
 
         /// <summary>
         /// Whether the structural bears on the ground.
         /// </summary>
         bool Earthed { get; }
-
-        bool IsBlocking();
-
-        bool IsOutlooker();
-
-        bool IsHangingFramingClosure();
-
-        /// <summary>
-        /// Whether the fascia of the structural acts as a support.
-        /// </summary>
-        bool StructureFasciaAsSupporting();
     }
 
     public partial interface IConnectionManager

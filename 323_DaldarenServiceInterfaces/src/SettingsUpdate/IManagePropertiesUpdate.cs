@@ -14,5 +14,15 @@ namespace Daldaren.ServiceInterfaces.SettingsUpdate
         /// </summary>
         /// <param name="setting">The update to operate on</param>
         void ApplicationSettingChanged(IDaldarenChangedApplicationSetting setting);
+
+        /// <summary>
+        /// Called with display properties that were updated and are this object's (see IsMyDisplayProperties).
+        /// </summary>
+        void DisplayPropertiesUpdated(LormeNix.DisplayProperties.IDisplayProperties updatedProperties);
+
+        /// <summary>
+        /// Whether the display properties are this object's (parts 020, 088, 210).
+        /// </summary>
+        bool IsMyDisplayProperties(LormeNix.DisplayProperties.IDisplayProperties properties);
     }
 }

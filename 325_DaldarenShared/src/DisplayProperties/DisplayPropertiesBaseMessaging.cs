@@ -17,7 +17,10 @@ namespace Daldaren.Shared.DisplayProperties
             Low,
             Caution,
             Error,
-            Critical
+            Critical,
+            // Part 195/210's names for the medium and high weights.
+            Moderate = Medium,
+            Consequential = High
         }
     }
 

@@ -77,7 +77,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             SmartMove,
             SnappingHint,
             Topmost,
-            UDLRInputEntityCenterLine
+            UDLRInputEntityCenterLine,
+            // Part 195's concrete: drawn with the structure, its selection outline, and always.
+            Structural2,
+            SelectionOutline,
+            CommonAlways
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

@@ -4584,6 +4584,14 @@ namespace Daldaren.LocalizedStrings
 			TRACE3DRoot,
 			Trace3DTitle,
 			TraceObjectType,
+			// The concrete input command's prompts and highlight texts (part 210).
+			CONCRETE_PROMPT_COMPLETE_DESCRIPTION,
+			INTERACTIVE_AREA,
+			INTERACTIVE_AREA_CONTAINER,
+			INTERACTIVE_AREAS,
+			INTERACTIVE_HIGHLIGHT_CONCRETE,
+			INTERACTIVE_HIGHLIGHT_NOT_VALID,
+			WALL_ASSIGN_NONE,
 		}
 	}
 }

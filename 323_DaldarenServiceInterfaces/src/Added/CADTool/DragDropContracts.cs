@@ -14,6 +14,8 @@ namespace Daldaren.ServiceInterfaces
         public enum DragPointType
         {
             StartOrEndPoint,
+            // Outline points moved in plan (part 210's concrete pads).
+            Z,
         }
 
         public DragDropMovePointArgs(PointF[] points, PointF[] oppositePoints, DragPointType pointType,
@@ -56,7 +58,20 @@ namespace Daldaren.ServiceInterfaces
             ConstraintLine = constraintLine;
         }
 
+        /// <summary>
+        /// The drawing carried from where the drag starts (part 210), snapping or not.
+        /// </summary>
+        public DragDropMoveEntityArgs(PrimitiveBuffer buffer, InteractiveCursorPrimitive.ConstraintType constraint, LineSeg constraintLine, bool snap)
+        {
+            Buffer = buffer;
+            Constraint = constraint;
+            ConstraintLine = constraintLine;
+            Snap = snap;
+        }
+
         public FPoint BasePoint { get; }
+
+        public bool Snap { get; } = true;
 
         public PrimitiveBuffer Buffer { get; }
 

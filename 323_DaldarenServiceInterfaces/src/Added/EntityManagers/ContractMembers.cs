@@ -154,7 +154,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Where the structural touches others, or null.
         /// </summary>
-        System.Collections.Generic.List<ContactSurface> ContactSurfaces { get; }
+        ContactSurfaceCollection ContactSurfaces { get; }
     }
 
     public partial interface IConnectionObject

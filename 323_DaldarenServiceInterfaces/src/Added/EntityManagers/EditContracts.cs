@@ -12,7 +12,18 @@ namespace Daldaren.ServiceInterfaces
     public enum GeometricEditCommand
     {
         Delete,
-        Shift
+        Shift,
+        // The edits part 210's concrete manager decides itself.
+        Move,
+        RotateCounterClockwise,
+        RotateClockwise,
+        Mirror,
+        Scale,
+        Offset,
+        ElevationOffset,
+        PasteSpecial,
+        Dolly,
+        Stretch
     }
 
     /// <summary>
@@ -43,7 +54,8 @@ namespace Daldaren.ServiceInterfaces
     public enum HitTestConstraintType
     {
         None,
-        Min
+        Min,
+        NoConstraints = None
     }
 
     /// <summary>

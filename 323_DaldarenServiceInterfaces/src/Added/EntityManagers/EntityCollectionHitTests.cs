@@ -81,7 +81,8 @@ namespace Daldaren.ServiceInterfaces
                 int index = 0;
                 foreach (Line line in drawn.GetLastDrawnLines())
                 {
-                    if (filter.ContainsMaskBits(line.Mask) && detail.CheckSeg(new LineSeg(line.Start, line.End), line.Mask))
+                    float closestBefore = detail.ClosestDistance;
+                    if (filter.ContainsMaskBits(line.Mask) && detail.CheckSeg(new LineSeg(line.Start, line.End), line.Mask) < closestBefore)
                         detail.ClosestEntitySegment = new EntitySegment(selectable, line.Mask, index, viewType);
                     index++;
                 }

@@ -7,7 +7,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A label attached to an entity: an entity itself, with the text it shows.
     /// </summary>
-    public interface ILabel : IEntity
+    public partial interface ILabel : IEntity
     {
         string Text { get; }
     }

@@ -102,6 +102,10 @@ namespace Daldaren.ServiceInterfaces
     {
         None = 0,
         Drawn = 1,
+        // Part 195's concrete pads.
+        Foundation = 2,
+        // A fascia that carries what bears on it (part 024's structural roof fascias).
+        SupportingFascia = 4,
     }
 
     /// <summary>

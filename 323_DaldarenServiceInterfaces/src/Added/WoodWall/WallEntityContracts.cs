@@ -36,7 +36,7 @@ namespace Daldaren.ServiceInterfaces
     /// An area entity edited by its outline (sheet zones, concrete slabs): points added, moved or
     /// deleted, lines moved, offset or deleted, the area split.
     /// </summary>
-    public interface IAreaModify
+    public interface IAreaModify : IEntity
     {
         bool AddPoint(HitTestDetail detail, FPoint pointToAdd);
 

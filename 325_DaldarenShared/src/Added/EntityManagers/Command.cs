@@ -21,6 +21,21 @@ namespace Daldaren.Shared
             IconName = iconName;
         }
 
+        /// <summary>
+        /// A command whose text is a key of an add-in's own string table (part 210's ConcreteStrings).
+        /// </summary>
+        public CommandDefinition(int commandID, string commandName, Guid commandGuid, Enum textKey, string iconName)
+        {
+            CommandID = commandID;
+            CommandName = commandName;
+            CommandGuid = commandGuid;
+            TextKey = textKey;
+            IconName = iconName;
+        }
+
+        /// <summary>The text's key where it is not in the suite's table (TextID).</summary>
+        public Enum TextKey { get; }
+
         public int CommandID { get; }
 
         public string CommandName { get; }
@@ -43,7 +58,9 @@ namespace Daldaren.Shared
         ReferenceLine_Assist,
         // The import/export menu and the 3D trace's context menu (part 213).
         ImportExportMenu,
-        DetailTrace3DMenu
+        DetailTrace3DMenu,
+        // The concrete add-in's menu (part 210).
+        Concrete
     }
 
     /// <summary>

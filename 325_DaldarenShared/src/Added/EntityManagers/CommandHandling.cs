@@ -29,9 +29,10 @@ namespace Daldaren.Interfaces
     }
 
     /// <summary>
-    /// Takes the user's mouse and key input while a command runs.
+    /// Takes the user's mouse and key input while a command runs (a command handler: part 210 aborts
+    /// a sub-manager's command through it).
     /// </summary>
-    public interface IUserInput
+    public interface IUserInput : ICommandHandler
     {
         bool MouseMove(UserInput info);
 

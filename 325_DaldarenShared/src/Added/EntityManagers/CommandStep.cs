@@ -13,6 +13,8 @@ namespace Daldaren.Shared
         public enum CommandStatus
         {
             StayOnCurrentCommand,
+            // Part 210: the step waits for the user's input.
+            COMMAND_WAIT_FOR_USER_INPUT = StayOnCurrentCommand,
             StayOnCurrentCommandPromptForSelection,
             Complete,
             COMPLETE = Complete,

@@ -49,20 +49,20 @@ namespace Daldaren.ServiceInterfaces
         public ISelectable Entity => ClosestEntitySegment?.Entity;
 
         /// <summary>
-        /// Takes the segment when it is closer to the pick than what was found so far; returns
-        /// whether it was.
+        /// Takes the segment when it is closer to the pick than what was found so far; returns the
+        /// distance from the pick to the segment (part 195 compares it).
         /// </summary>
-        public bool CheckSeg(LineSeg segment, Mask mask)
+        public float CheckSeg(LineSeg segment, Mask mask)
         {
             FPoint closest = segment.ConstrainPoint(RequestedSelectionPoint, true);
             float distance = closest.Distance(RequestedSelectionPoint);
             if (distance >= ClosestDistance)
-                return false;
+                return distance;
             ClosestDistance = distance;
             ClosestSelectedPoint = closest;
             ClosestTypeMask = mask;
             ClosestSelectedSegment = new LineSeg3D(new Point3D(segment.StartPoint, 0), new Point3D(segment.EndPoint, 0));
-            return true;
+            return distance;
         }
     }
 }

@@ -17,6 +17,8 @@ namespace Daldaren.ServiceInterfaces
         Graphics,
         // The truss design engine's repair and additional lines (part 215).
         Repair,
-        Additional
+        Additional,
+        // The concrete add-in's label line (part 195).
+        Lines
     }
 }

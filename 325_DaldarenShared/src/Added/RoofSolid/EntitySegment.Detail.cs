@@ -7,6 +7,6 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The line id the segment names, where it names one.
         /// </summary>
-        public Enum SelectedEntityDetail { get; }
+        public Enum SelectedEntityDetail { get; internal set; }
     }
 }

@@ -248,7 +248,7 @@ namespace Daldaren.EntityManager.Concrete.Commands
 			// Exactly one input mode is set up per call: UDLR area, UDLR rectangle, or highlighted
 			// area for any other value.
 			var concreteInputMethod = concreteProperties.ConcreteInputMethod;
-			if (concreteInputMethod == ConcreteProperties.InputMethod.UDLR)
+			if (concreteInputMethod == ConcreteProperties.InputMethod.Point)
 			{
 				UDLRManager.UDLRAreaCompleteHandler = UDLRAreaComplete;
 				UDLRManager.UDLRContinueInputStepHandler = UDLRContinueInput;
@@ -350,7 +350,7 @@ namespace Daldaren.EntityManager.Concrete.Commands
 			// Invalid polygons only raise a warning and create nothing.
 			if (!polygon.ValidateArea())
 			{
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Consequential, AddInStrings.Text(ConcreteStrings.INVALID_AREA_CAPTION), AddInStrings.Text(ConcreteStrings.INVALID_AREA_MESSAGE), CommandStep.MessageSettings.MessageButtons.OK, ConcreteStrings.INVALID_AREA_CAPTION.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Consequential, AddInStrings.Text(ConcreteStrings.ConcreteWarning_Attention), AddInStrings.Text(ConcreteStrings.ConcreteWarning_AreaInvalid), CommandStep.MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
 			}
 			else
 			{
