@@ -34,6 +34,23 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void TheInputCommandIsTheManagersAndRunsOnceRouted()
+        {
+            var manager = new concrete::EntityManagers.ConcreteManager(null);
+            manager.AddCommands();
+            Daldaren.Shared.Command input = manager.AllValidCommands[0];
+
+            Assert.True(manager.IsMyCommand(input.CommandID));
+            Assert.False(manager.IsMyCommand(input.CommandID + 1));
+            Assert.False(manager.HasActiveCommand());
+            Assert.False(manager.RouteCommand(new Daldaren.Shared.Command(), Daldaren.Shared.ViewType.Plan));
+
+            Assert.True(manager.RouteCommand(input, Daldaren.Shared.ViewType.Plan));
+            Assert.True(manager.HasActiveCommand());
+            Assert.Equal(input.CommandID, manager.GetCurrentCommandID());
+        }
+
+        [Fact]
         public void APadIsASolidFromItsElevationUpByItsDepth()
         {
             var pad = new ConcreteEntity
