@@ -218,7 +218,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             Graphics g = drawInfo.Grfx;
             if (clearBackground)
                 g.Clear(_backColor);
-            RectangleF bounds = _drawingBuffer.Primitives.WorldBounds();
+            RectangleF bounds = _drawingBuffer.Primitives.WorldBounds;
             GraphicsState state = g.Save();
             if (bounds.Width > 0 || bounds.Height > 0)
             {

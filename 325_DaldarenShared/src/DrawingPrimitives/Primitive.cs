@@ -276,7 +276,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public override RectangleF WorldBounds()
         {
-            return _primitives.WorldBounds();
+            return _primitives.WorldBounds;
         }
 
         public override void Draw(DrawingInfo drawInfo)
@@ -383,15 +383,18 @@ namespace Daldaren.Shared.DrawingPrimitives
             get { return _cache ?? (_cache = new GraphicsCache()); }
         }
 
-        public RectangleF WorldBounds()
+        public RectangleF WorldBounds
         {
-            RectangleF bounds = RectangleF.Empty;
-            foreach (Primitive primitive in _items)
+            get
             {
-                RectangleF r = primitive.WorldBounds();
-                bounds = bounds.IsEmpty ? r : RectangleF.Union(bounds, r);
+                RectangleF bounds = RectangleF.Empty;
+                foreach (Primitive primitive in _items)
+                {
+                    RectangleF r = primitive.WorldBounds();
+                    bounds = bounds.IsEmpty ? r : RectangleF.Union(bounds, r);
+                }
+                return bounds;
             }
-            return bounds;
         }
 
         public IEnumerator<Primitive> GetEnumerator()

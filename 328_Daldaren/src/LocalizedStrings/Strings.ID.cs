@@ -4584,6 +4584,17 @@ namespace Daldaren.LocalizedStrings
 			TRACE3DRoot,
 			Trace3DTitle,
 			TraceObjectType,
+			// The PDF trace commands' texts (part 212).
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY100,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY75,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY50,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY25,
+			JOBNAVIGATOR,
+			PDFTraceCreate,
+			PDFTraceAlign,
+			PDFTraceAssignToLevel,
+			PDFTraceAdjustAlpha,
+			PDFTraceCrop,
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace Daldaren.Shared
     /// The fixed part of a command: its number, name, identity, text and icon.
     /// </summary>
     [Serializable]
-    public class CommandDefinition
+    public partial class CommandDefinition
     {
         public CommandDefinition(int commandID, string commandName, Guid commandGuid, Daldaren.LocalizedStrings.Strings.ID textID, string iconName)
         {

@@ -74,7 +74,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             JointStartPoint,
             OpponentStartPoint,
             Box,
-            Circle
+            Circle,
+            // A line stretched from the first point to the cursor, with the full-view cross hair (part 212).
+            STRETCH_FULL_CURSOR
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// Dimension lines: along a chain of points, offset to one side, each span with its length.
     /// </summary>
-    public static class DrawingPrimitiveUtility
+    public static partial class DrawingPrimitiveUtility
     {
         /// <summary>
         /// The dimension line of each span of the points, a quarter inch off them, its length's
@@ -118,7 +118,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public RectangleF GetPrimitiveBounds()
         {
-            return Primitives.WorldBounds();
+            return Primitives.WorldBounds;
         }
     }
 }
