@@ -11,7 +11,7 @@ namespace Daldaren.ServiceInterfaces.CAD
     /// in page space from 0,0, placed in the world by its position, scale and rotation.
     /// </summary>
     [Serializable]
-    public class PDFTraceEntity : EntityBase, IDraw
+    public class PDFTraceEntity : EntityBase, IDraw, ISelectable
     {
         private PrimitiveBuffer pagePrimitives = new PrimitiveBuffer();
         private string name;
@@ -78,6 +78,22 @@ namespace Daldaren.ServiceInterfaces.CAD
             placement.Scale(new FPoint(Scale.X, Scale.Y));
             buffer.GeometricTransform(placement);
             return buffer;
+        }
+
+        /// <summary>
+        /// Whether the line crosses what the trace last drew (so a pick selects the trace).
+        /// </summary>
+        public bool HitTestLine(ref HitTestDetail detail, LineSeg line)
+        {
+            return LineTestLastDrawnPrimitiveBuffer(ref detail, line);
+        }
+
+        /// <summary>
+        /// Whether what the trace last drew lies in the rectangle (wholly, when onlyInside).
+        /// </summary>
+        public bool HitTestRectangle(ref HitTestDetail detail, FRect rectangle, bool onlyInside)
+        {
+            return RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside);
         }
 
         /// <summary>
