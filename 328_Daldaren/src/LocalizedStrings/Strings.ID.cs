@@ -3952,6 +3952,7 @@ namespace Daldaren.LocalizedStrings
 			IDS_PolygonTrayHandle,
 			IDS_TrayLine,
 			IDS_TrayHandle,
+			IDS_Gable_Obstruction_SectionHeading,
 			Framing_Label,
 			Appearance,
 			CommonAttributes,
@@ -4595,6 +4596,11 @@ namespace Daldaren.LocalizedStrings
 			PDFTraceAssignToLevel,
 			PDFTraceAdjustAlpha,
 			PDFTraceCrop,
+			// The crash recovery's texts (part 324).
+			Format_JobReload,
+			MsgSqlDatabaseProblem,
+			RelaunchApplication,
+			TitleSqlException,
 		}
 	}
 }
