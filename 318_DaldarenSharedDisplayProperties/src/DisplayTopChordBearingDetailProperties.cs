@@ -12,10 +12,11 @@ using Daldaren.Materials;
 using Daldaren.Shared;
 using Daldaren.Utilities;
 
-using Config = LormeNix.Settings.Configuration;
 
 namespace Daldaren.Shared.DisplayProperties
 {
+    // Inside the namespace, so that part 080's namespace Daldaren.Config does not hide it.
+    using Config = LormeNix.Settings.Configuration;
     /// <summary>
     /// A base class for displayable properties of a top chord bearing roof detail.
     /// </summary>

@@ -1876,6 +1876,14 @@ namespace LormeNix.ModeledTruss
         RoofPlane = 0x80,
         CeilingPlane = 0x100,
         SupporterTruss = 0x200,
+        // The closures under the names part 318's truss type description uses; a rafter and the
+        // gable ends with outriggers on one side take bits of their own.
+        Open = ClosureOpen,
+        Partial = ClosurePartial,
+        Closed = ClosureClosed,
+        Rafter = 0x400,
+        LeftGable = 0x800,
+        RightGable = 0x1000,
     }
 
     [Flags]

@@ -113,26 +113,6 @@ namespace Daldaren.Shared.DisplayProperties
 namespace Daldaren.Shared.DisplayProperties
 {
 	/// <summary>
-	/// What the descriptive truss grid offers while a truss is described: how it is made, the
-	/// shapes and templates to choose from, the one chosen, and the chosen shape's variables.
-	/// </summary>
-	public interface IDescriptiveDisplayData
-	{
-		LormeNix.ModeledTruss.DescriptiveTruss.DescriptiveCreationMethod CreationMethod { get; set; }
-
-		System.Collections.Generic.IEnumerable<LormeNix.ModeledTruss.DescriptiveTruss.ITrussShapeIdentifier> AvailableShapes { get; }
-
-		System.Collections.Generic.IEnumerable<LormeNix.ModeledTruss.DescriptiveTruss.ITrussShapeIdentifier> AvailableTemplates { get; }
-
-		LormeNix.ModeledTruss.DescriptiveTruss.ITrussShapeIdentifier SelectedShapeIdentifier { get; set; }
-
-		System.Collections.Generic.IEnumerable<DisplayVariableValueProperties> Variables { get; set; }
-	}
-}
-
-namespace Daldaren.Shared.DisplayProperties
-{
-	/// <summary>
 	/// The grid wrapper of a truss end detail (its properties or its settings) as a descriptive
 	/// truss shows it.
 	/// </summary>

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Daldaren.Materials;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+using LormeNix.ModeledTruss.Details;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The shared settings of a bottom chord end detail (bearing, flush, cantilever): the
+    /// ribbon notches and their depths, the end verticals and the short verticals in the notches,
+    /// the chords cut by verticals, the truss extension and the fire cut. Lengths are in display
+    /// units. Interned: change it through the New_… methods.
+    /// </summary>
+    [Serializable]
+    public class EndDetailProperties : InternedDetailProperties<EndDetailProperties>
+    {
+        public enum EndDetailType
+        {
+            NoRibbon,
+            Ribbon,
+            KingpostRibbon,
+            FireCut,
+            TopRibbon,
+            BottomRibbon,
+            TopAndBottomRibbon,
+            BothRibbons,
+            Screws,
+            Custom,
+        }
+
+        private EndDetailType endDetail;
+        private int numberRibbonNotches;
+        private List<float> topRibbonDepths = new List<float>();
+        private float bottomRibbonDepth;
+        private List<int> shortEndVerticalCounts = new List<int>();
+        private NonDesignMaterialSelection shortEndVerticalsMaterial;
+        private int endVerticals;
+        private float endVerticalSetback;
+        private float endVerticalsGap;
+        private int cutTopChordByVerticals;
+        private int cutBottomChordByVerticals;
+        private float trussExtension;
+        private bool hasEndVerticalOffsets;
+        private float fireCutOffset;
+
+        protected override object[] Values => new object[]
+        {
+            endDetail, numberRibbonNotches, topRibbonDepths, bottomRibbonDepth, shortEndVerticalCounts, shortEndVerticalsMaterial?.SelectedInventoryMaterial,
+            endVerticals, endVerticalSetback, endVerticalsGap, cutTopChordByVerticals, cutBottomChordByVerticals, trussExtension, hasEndVerticalOffsets, fireCutOffset,
+        };
+
+        public EndDetailType EndDetail => endDetail;
+
+        public bool HasTopRibbon => endDetail == EndDetailType.TopRibbon || endDetail == EndDetailType.TopAndBottomRibbon || endDetail == EndDetailType.BothRibbons;
+
+        public bool HasBottomRibbon => endDetail == EndDetailType.BottomRibbon || endDetail == EndDetailType.TopAndBottomRibbon || endDetail == EndDetailType.BothRibbons;
+
+        public bool HasRibbon => HasTopRibbon || HasBottomRibbon || endDetail == EndDetailType.Ribbon || endDetail == EndDetailType.KingpostRibbon;
+
+        public int NumberRibbonNotches => numberRibbonNotches;
+
+        public IList<float> TopRibbonDepths => topRibbonDepths.AsReadOnly();
+
+        public float FirstNotchTopRibbonDepth => topRibbonDepths.FirstOrDefault();
+
+        public float BottomRibbonDepth => bottomRibbonDepth;
+
+        public IList<int> ShortEndVerticalCounts => shortEndVerticalCounts.AsReadOnly();
+
+        public int FirstNotchShortEndVerticals => shortEndVerticalCounts.FirstOrDefault();
+
+        public IMaterial ShortEndVerticalsMaterial => shortEndVerticalsMaterial == null ? null : Daldaren.SuiteHelpers.Materials.GetMaterial(shortEndVerticalsMaterial.SelectedInventoryMaterial);
+
+        /// <summary>The short verticals' material as the grid picks it.</summary>
+        public DisplayNonDesignMaterial ShortEndVerticalsMaterialSelection => new DisplayNonDesignMaterial(shortEndVerticalsMaterial, null);
+
+        public int EndVerticals => endVerticals;
+
+        public float EndVerticalSetback => endVerticalSetback;
+
+        public float EndVerticalsGap => endVerticalsGap;
+
+        public int CutTopChordByVerticals => cutTopChordByVerticals;
+
+        public int CutBottomChordByVerticals => cutBottomChordByVerticals;
+
+        public float TrussExtension => trussExtension;
+
+        public bool HasEndVerticalOffsets => hasEndVerticalOffsets;
+
+        public float FireCutOffset => fireCutOffset;
+
+        public override void InitializeDefaultValues()
+        {
+            endDetail = EndDetailType.NoRibbon;
+            numberRibbonNotches = 0;
+            topRibbonDepths = new List<float>();
+            shortEndVerticalCounts = new List<int>();
+            bottomRibbonDepth = 0f;
+            endVerticals = 1;
+        }
+
+        public static EndDetailProperties New()
+        {
+            var properties = new EndDetailProperties();
+            properties.InitializeDefaultValues();
+            return Intern(properties);
+        }
+
+        /// <summary>The same settings (interned: the instance itself, or the defaults for none).</summary>
+        public static EndDetailProperties New(EndDetailProperties src)
+        {
+            return src == null ? New() : Intern(src);
+        }
+
+        /// <summary>
+        /// <paramref name="src"/> with the design engine's end data (lengths in suite units), its
+        /// short verticals in the given ribbon block material (resolved by the caller from the truss).
+        /// </summary>
+        public static EndDetailProperties New_FromBottomChordEndInterface(EndDetailProperties src, IDetailTrussBottomChordEndData data, NonDesignMaterialSelection ribbonBlockMaterial)
+        {
+            var units = UnitsFactory.DefaultInstance;
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.endDetail = data.HasTopRibbon && data.HasBottomRibbon ? EndDetailType.TopAndBottomRibbon
+                : data.HasTopRibbon ? EndDetailType.TopRibbon
+                : data.HasBottomRibbon ? EndDetailType.BottomRibbon
+                : data.HasRibbon ? EndDetailType.Ribbon
+                : copy.endDetail == EndDetailType.FireCut || copy.endDetail == EndDetailType.Custom ? copy.endDetail : EndDetailType.NoRibbon;
+            copy.numberRibbonNotches = data.NumberRibbonNotches;
+            copy.topRibbonDepths = (data.TopRibbonDepths ?? new List<float> { data.TopRibbonDepth }).Select(d => units.DistanceFromSuite(d)).ToList();
+            copy.bottomRibbonDepth = units.DistanceFromSuite(data.BottomRibbonDepth);
+            copy.shortEndVerticalCounts = (data.ShortEndVerticalCounts ?? new List<int> { data.ShortEndVerticals }).ToList();
+            copy.shortEndVerticalsMaterial = ribbonBlockMaterial;
+            copy.endVerticals = data.EndVerticals;
+            copy.endVerticalSetback = units.DistanceFromSuite(data.EndVerticalSetback);
+            copy.endVerticalsGap = units.DistanceFromSuite(data.EndVerticalsGap);
+            copy.cutTopChordByVerticals = data.CutTopChordByVerticals;
+            copy.cutBottomChordByVerticals = data.CutBottomChordByVerticals;
+            copy.trussExtension = units.DistanceFromSuite(data.TrussExtension);
+            copy.hasEndVerticalOffsets = data.HasEndVerticalOffsets;
+            if (data is IDetailTrussFirecutEndData firecut)
+                copy.fireCutOffset = units.DistanceFromSuite(firecut.FireCutOffset);
+            return Intern(copy);
+        }
+    }
+}

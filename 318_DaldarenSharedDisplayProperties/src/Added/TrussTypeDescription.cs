@@ -1,0 +1,59 @@
+using System;
+using LormeNix.ModeledTruss;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// What kind of truss a truss's properties describe: the entity type it belongs to (its id,
+    /// and the name it was saved under) and its build modifiers (girder, gable ends, closure,
+    /// rafter), which the truss's properties set and clear by group.
+    /// </summary>
+    public class TrussTypeDescription
+    {
+        private const TrussBuildTypeModifier Planes = TrussBuildTypeModifier.Rafter | TrussBuildTypeModifier.RoofPlane | TrussBuildTypeModifier.CeilingPlane;
+        private const TrussBuildTypeModifier Gables = TrussBuildTypeModifier.LeftGable | TrussBuildTypeModifier.RightGable;
+        private const TrussBuildTypeModifier Closures = TrussBuildTypeModifier.Open | TrussBuildTypeModifier.Partial | TrussBuildTypeModifier.Closed;
+
+        public TrussTypeDescription()
+        {
+        }
+
+        public TrussTypeDescription(TrussTypeDescription src)
+        {
+            EntityTypeID = src.EntityTypeID;
+            SavedEntityTypeName = src.SavedEntityTypeName;
+            BuildTypeModifier = src.BuildTypeModifier;
+        }
+
+        public Guid EntityTypeID { get; set; }
+
+        public string SavedEntityTypeName { get; private set; }
+
+        public TrussBuildTypeModifier BuildTypeModifier { get; set; }
+
+        public bool IsGirder()
+        {
+            return (BuildTypeModifier & TrussBuildTypeModifier.Girder) == TrussBuildTypeModifier.Girder;
+        }
+
+        public void ClearGirder()
+        {
+            BuildTypeModifier &= ~TrussBuildTypeModifier.Girder;
+        }
+
+        public void ClearGables()
+        {
+            BuildTypeModifier &= ~Gables;
+        }
+
+        public void ClearClosures()
+        {
+            BuildTypeModifier &= ~Closures;
+        }
+
+        public void ClearPlanes()
+        {
+            BuildTypeModifier &= ~Planes;
+        }
+    }
+}
