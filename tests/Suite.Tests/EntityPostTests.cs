@@ -29,6 +29,7 @@ namespace Suite.Tests
             public void CreateLocation() => throw new NotSupportedException();
             public void TransformLocation(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
             public void UpdateAnchor() => throw new NotSupportedException();
+            public void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint) { }
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

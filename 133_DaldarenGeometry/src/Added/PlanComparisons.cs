@@ -1,16 +1,5 @@
 namespace Daldaren.Geometry
 {
-    public partial class LineSeg3D
-    {
-        /// <summary>
-        /// The segment seen in plan (parts 195 and 204 read a hit test's 3D segment as a plan one).
-        /// </summary>
-        public static implicit operator LineSeg(LineSeg3D segment)
-        {
-            return segment?.LineSeg2D();
-        }
-    }
-
     public partial class Point3D
     {
         /// <summary>

@@ -173,18 +173,6 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
-    /// What an entity is asked to draw into a view's drawing buffer; Default asks for its usual
-    /// drawing.
-    /// </summary>
-    public class DrawingBufferArgs
-    {
-        public static DrawingBufferArgs Default
-        {
-            get { return new DrawingBufferArgs(); }
-        }
-    }
-
-    /// <summary>
     /// Draws a drawing buffer into a graphics of a given size: the background, then the
     /// primitives fitted to the size (world Y up), then their top-most pass.
     /// </summary>
@@ -218,7 +206,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             Graphics g = drawInfo.Grfx;
             if (clearBackground)
                 g.Clear(_backColor);
-            RectangleF bounds = _drawingBuffer.Primitives.WorldBounds();
+            RectangleF bounds = _drawingBuffer.Primitives.WorldBounds;
             GraphicsState state = g.Save();
             if (bounds.Width > 0 || bounds.Height > 0)
             {

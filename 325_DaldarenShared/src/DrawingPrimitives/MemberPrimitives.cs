@@ -81,7 +81,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 195's concrete: drawn with the structure, its selection outline, and always.
             Structural2,
             SelectionOutline,
-            CommonAlways
+            CommonAlways,
+            // Part 193's prisms: drawn among the members.
+            Member
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

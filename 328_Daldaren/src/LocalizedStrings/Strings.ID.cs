@@ -3952,6 +3952,7 @@ namespace Daldaren.LocalizedStrings
 			IDS_PolygonTrayHandle,
 			IDS_TrayLine,
 			IDS_TrayHandle,
+			IDS_Gable_Obstruction_SectionHeading,
 			Framing_Label,
 			Appearance,
 			CommonAttributes,
@@ -4592,6 +4593,22 @@ namespace Daldaren.LocalizedStrings
 			INTERACTIVE_HIGHLIGHT_CONCRETE,
 			INTERACTIVE_HIGHLIGHT_NOT_VALID,
 			WALL_ASSIGN_NONE,
+			// The PDF trace commands' texts (part 212).
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY100,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY75,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY50,
+			ADJUST_PDF_ALPHA_DIALOG_OPACTIY25,
+			JOBNAVIGATOR,
+			PDFTraceCreate,
+			PDFTraceAlign,
+			PDFTraceAssignToLevel,
+			PDFTraceAdjustAlpha,
+			PDFTraceCrop,
+			// The crash recovery's texts (part 324).
+			Format_JobReload,
+			MsgSqlDatabaseProblem,
+			RelaunchApplication,
+			TitleSqlException,
 		}
 	}
 }

@@ -161,34 +161,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// Where a label is put by default: a corner of the points it labels.
-    /// </summary>
-    public class LocationLabel
-    {
-        private LocationLabel(FPoint location)
-        {
-            Location = location;
-        }
-
-        public FPoint Location { get; }
-
-        /// <summary>
-        /// The lower right corner of the points' bounds (largest X, smallest Y).
-        /// </summary>
-        public static LocationLabel LowerRight(FPoint[] points)
-        {
-            float x = float.MinValue;
-            float y = float.MaxValue;
-            foreach (FPoint point in points)
-            {
-                x = System.Math.Max(x, point.X);
-                y = System.Math.Min(y, point.Y);
-            }
-            return new LocationLabel(new FPoint(x, y));
-        }
-    }
-
-    /// <summary>
     /// A line shown in the vector-based (PDF) views too.
     /// </summary>
     [System.AttributeUsage(System.AttributeTargets.Field)]

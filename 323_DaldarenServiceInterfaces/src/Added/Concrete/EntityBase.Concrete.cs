@@ -4,41 +4,6 @@ using Daldaren.Shared;
 
 namespace Daldaren.ServiceInterfaces
 {
-    public abstract partial class EntityBase
-    {
-        /// <summary>
-        /// A copy of the entity (its kind's copy constructor, part 195's Copy): a new identity, made
-        /// in the same view.
-        /// </summary>
-        protected EntityBase(EntityBase source)
-            : this()
-        {
-            ViewTypeCreatedIn = source.ViewTypeCreatedIn;
-        }
-
-        /// <summary>
-        /// The bottom elevation of the level that holds the entity (0 when none does); the
-        /// entity's heights are measured from it.
-        /// </summary>
-        public float EntityBottomElevation
-        {
-            get { return ContainingLevel?.EntityBottomElevation ?? 0f; }
-        }
-
-        /// <summary>
-        /// Moves the entity from the container that holds it to the level; true when it is there.
-        /// </summary>
-        public static bool AssignEntityToNewLevel(IEntity entity, BribeLio level)
-        {
-            if (level == null)
-                return false;
-            if (level.Entities.Contains(entity))
-                return true;
-            entity.RemoveFromParentContainer();
-            return level.AddEntity(entity);
-        }
-    }
-
     public partial class BribeLio
     {
         /// <summary>
@@ -63,8 +28,6 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IModify
     {
-        IModify Copy();
-
         bool Cut();
 
         bool AssignToLevel(BribeLio level);

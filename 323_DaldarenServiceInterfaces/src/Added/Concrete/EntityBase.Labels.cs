@@ -20,22 +20,6 @@ namespace Daldaren.ServiceInterfaces
         {
             get { return EntityName; }
         }
-
-        /// <summary>
-        /// The entities it holds: none, unless the kind holds some (IEntityParent).
-        /// </summary>
-        public virtual EntityCollection Entities
-        {
-            get { return new EntityCollection(); }
-        }
-
-        /// <summary>
-        /// A change of an entity it holds is told to its own parent.
-        /// </summary>
-        public virtual void EntityChanged(IEntity entity, EntityChangeType changeType)
-        {
-            Parent?.EntityChanged(entity, changeType);
-        }
     }
 
     public partial interface IEntityLabel

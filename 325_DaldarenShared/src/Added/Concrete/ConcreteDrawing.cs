@@ -1,15 +1,3 @@
-namespace Daldaren.Shared.DrawingPrimitives
-{
-    public partial class DrawingBuffer
-    {
-        /// <summary>
-        /// One shared empty buffer, for entities that draw nothing in a view (part 195); callers add
-        /// nothing to it.
-        /// </summary>
-        public static readonly DrawingBuffer ReadonlySingleton = new DrawingBuffer();
-    }
-}
-
 namespace Daldaren.Shared.DisplayProperties
 {
     public abstract partial class DisplayLabelSettingsBase
