@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using System.Drawing;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Serialization;

@@ -192,6 +192,11 @@ namespace Daldaren.ServiceInterfaces
         // Part 024: a fascia made by hand, and its connections remade.
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
+        // Part 196: a label moved; a chalk line's dimension moved to another chalk line; an entity's
+        // position changed while it is dragged.
+        LabelMoved = 1 << 12,
+        ChalkLineParentChanged = 1 << 13,
+        ProvisionalPositionChanged = 1 << 14,
         // Part 212: a property (a trace's transparency) changed.
         PROPERTY_CHANGED = Properties
     }
@@ -225,7 +230,11 @@ namespace Daldaren.ServiceInterfaces
         // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
         Component,
         // The planes' family (part 313's slope preview masks its dimensions by it).
-        Plane
+        Plane,
+        // Part 196: the dimensions (their lines; the accumulating dimensions' labels) and the auto dimensions.
+        Dimension,
+        Dimensions,
+        AutoDimension
     }
 
     /// <summary>

@@ -65,7 +65,15 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum EndStyles
     {
-        NarrowArrow
+        NarrowArrow,
+        // Part 196: a dimension's end markers.
+        Open,
+        Solid,
+        ClosedSolid,
+        ClosedNotSolid,
+        Dot,
+        Circle,
+        Tick
     }
 
     /// <summary>

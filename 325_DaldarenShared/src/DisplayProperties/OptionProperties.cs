@@ -240,7 +240,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The settings of a label.
     /// </summary>
     [Serializable]
-    public class LabelProperties
+    public partial class LabelProperties
     {
         /// <summary>
         /// Where a pinned label sits: moved with its entity.

@@ -200,7 +200,14 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Vertical2,
         VerticalFromApex,
         VerticalOutsideOfContext,
-        botHeightPics
+        botHeightPics,
+        Auto,
+        Revert,
+        Horizontal2,
+        Forty_Five,
+        Nor_East,
+        North_West,
+        South_East
     }
 
     public enum DimensionOrientationType

@@ -32,5 +32,6 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
         ScabJointConnection,
         kPlateArtefact,
         Section,
+        WireFrameDimension,
     }
 }

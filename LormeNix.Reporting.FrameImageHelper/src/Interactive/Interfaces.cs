@@ -10,7 +10,7 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
     /// </summary>
     public interface IDiagram
     {
-        IEnumerable<IBaseInteractive> QueryArtefacts(ArtefactType type);
+        IList<IBaseInteractive> QueryArtefacts(ArtefactType type);
 
         string SerializeEditState();
     }
@@ -51,5 +51,21 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
         Vector2 MovementAxis { get; }
 
         double Delta { get; set; }
+
+        /// <summary>The dimension's id: a Guid's text.</summary>
+        string Id { get; }
+
+        string Label { get; }
+
+        LormeNix.Reporting.FrameImageHelper.Enumerations.DimensionOrientation Orientation { get; }
+
+        /// <summary>The points it measures between.</summary>
+        IEnumerable<IDimensionPoint> DimensionPoints { get; }
+    }
+
+    /// <summary>A point a dimension measures to, where it stands in the source (suite) units.</summary>
+    public interface IDimensionPoint
+    {
+        Vector2 SourcePosition { get; }
     }
 }

@@ -294,7 +294,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Copies of the primitives the entity draws in the view, in the highlight's color.
         /// </summary>
-        public virtual PrimitiveBuffer GetHighlightPrimitives(Mask highlightMask, ViewType viewType)
+        public virtual System.Collections.Generic.IEnumerable<Primitive> GetHighlightPrimitives(Mask highlightMask, ViewType viewType)
         {
             PrimitiveBuffer highlight = new PrimitiveBuffer();
             foreach (Primitive primitive in GetDrawingBuffer(viewType, DrawingBufferArgs.Default).Primitives)

@@ -378,7 +378,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The primitives that show the entity highlighted (its lines in the highlight's mask).
         /// </summary>
-        Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetHighlightPrimitives(Daldaren.Shared.Mask highlightMask, Daldaren.Shared.ViewType viewType);
+        System.Collections.Generic.IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetHighlightPrimitives(Daldaren.Shared.Mask highlightMask, Daldaren.Shared.ViewType viewType);
 
         /// <summary>
         /// Whether the entity lies in the rectangle (wholly, when onlyInside), filling the detail.

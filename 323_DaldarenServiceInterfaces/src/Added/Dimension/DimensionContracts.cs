@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.Entity;
+using Daldaren.Geometry;
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// How a dimension's value is written and marked.
+    /// </summary>
+    public enum DimensionFormat
+    {
+        Decimal,
+        DecimalBarsInside,
+        DecimalBarsOutside,
+        BarsOutside,
+        Hundredths,
+        Arch,
+        ArchCenterline,
+        CitySpecific,
+        EndFractionWithBar,
+        EndFractionWithOutBar,
+        EndFractionWithOutBarWithPrefix,
+        EndFractionInBoxCenterline,
+        OffsetInside,
+        OffsetOutside
+    }
+
+    /// <summary>
+    /// What a dimension was made for.
+    /// </summary>
+    public enum DimensionPurpose
+    {
+        Unknown,
+        AutoManaged,
+        Decking,
+        CityBuildOrder,
+        DimensionChain,
+        DimensionChainSingle,
+        DimensionChainSpaceToSpace
+    }
+
+    /// <summary>
+    /// How a dimension came to be: picked by the user, shown only while a tool runs, or a deck's.
+    /// </summary>
+    public enum DimensionType
+    {
+        Picked,
+        Temporary,
+        Deck
+    }
+
+    /// <summary>
+    /// Whether a dimension's line sits where its layout puts it or where the user moved it.
+    /// </summary>
+    public enum DimensionPlacement
+    {
+        Automatic,
+        ManualPlacement
+    }
+
+    /// <summary>
+    /// The line style of a truss dimension; None reads as Default.
+    /// </summary>
+    public enum TrussDimensionLineStyleID
+    {
+        None,
+        Default,
+        Triangle
+    }
+
+    /// <summary>
+    /// The application category a label's settings are looked up under.
+    /// </summary>
+    public enum EntityLabelAppCat
+    {
+        Dimension,
+        ChalkLine
+    }
+
+    /// <summary>
+    /// The group whose midfix a label's text takes.
+    /// </summary>
+    public enum MidfixGroupEnum
+    {
+        Default,
+        DimensionLine
+    }
+
+    /// <summary>
+    /// The group labels are consolidated in.
+    /// </summary>
+    public enum ConsolidationGroupEnum
+    {
+        None,
+        Dimension
+    }
+
+    /// <summary>
+    /// Where a label goes by default.
+    /// </summary>
+    public class LocationLabel
+    {
+        public LocationLabel(FPoint location)
+        {
+            Location = location;
+        }
+
+        public FPoint Location { get; private set; }
+    }
+
+    /// <summary>
+    /// Marks an entity type whose markup can be transferred between jobs.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class TransferableMarkupAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// A dimension entity: a measured segment with a label.
+    /// </summary>
+    public interface IDimension : IDraw, IEntityLabel
+    {
+        Point3D StartPt { get; }
+
+        /// <summary>
+        /// How many dimensions lie between this one and what it measures.
+        /// </summary>
+        int NestLevel { get; }
+
+        /// <summary>
+        /// Where the label was first drawn, before the user moved it.
+        /// </summary>
+        System.Drawing.PointF OriginalLabelLocation { get; }
+
+        DimensionPurpose Purpose { get; }
+    }
+
+    /// <summary>
+    /// The measured segment of a dimension, read without its entity type.
+    /// </summary>
+    public interface IDimensionInfo
+    {
+        FPoint StartPoint { get; }
+
+        bool IsHorizontal { get; }
+
+        bool IsVertical { get; }
+
+        DimensionFormat Format { get; }
+    }
+
+    /// <summary>
+    /// A dimension that carries its type (picked, temporary, deck).
+    /// </summary>
+    public interface IDimensionType
+    {
+    }
+
+    /// <summary>
+    /// An entity that can be put on a layer.
+    /// </summary>
+    public interface IAttachToLayer
+    {
+    }
+
+    /// <summary>
+    /// An entity moved by dragging one of its points.
+    /// </summary>
+    public interface IDragDropMovePoint
+    {
+    }
+
+    /// <summary>
+    /// An entity edited by a double click and drag.
+    /// </summary>
+    public interface IDoubleClickDrag
+    {
+    }
+
+    /// <summary>
+    /// An entity whose label runs along a line.
+    /// </summary>
+    public interface ILinearEntityLabel
+    {
+    }
+
+    /// <summary>
+    /// A linear-label entity with more label settings.
+    /// </summary>
+    public interface ILinearEntityLabelEx
+    {
+    }
+
+    /// <summary>
+    /// An entity whose label text scales.
+    /// </summary>
+    public interface ILabelScalableTextInformation
+    {
+    }
+
+    /// <summary>
+    /// An entity whose area other labels keep clear of when they look for a free place.
+    /// </summary>
+    public interface IUsedInFindVacantMaterialLabelLocation
+    {
+        PolygonN InterferencePolygon { get; }
+    }
+
+    /// <summary>
+    /// An entity allowed in an object block.
+    /// </summary>
+    public interface IAllowedInObjectBlock
+    {
+    }
+
+    /// <summary>
+    /// An entity carrying extra truss data.
+    /// </summary>
+    public interface IExtraTrussDataEntity
+    {
+    }
+
+    /// <summary>
+    /// The settings labels are consolidated by.
+    /// </summary>
+    public interface IConsolidationCodeSettings
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.AutoDimension
+{
+    /// <summary>
+    /// An entity that carries an auto-dimension profile.
+    /// </summary>
+    public interface IContainAutoDimensionProfile
+    {
+    }
+}

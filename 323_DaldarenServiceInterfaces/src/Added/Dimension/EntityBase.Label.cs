@@ -1,0 +1,47 @@
+using System;
+
+namespace Daldaren.ServiceInterfaces
+{
+    // The label members of the entities' base that the dimension entities override (part 196):
+    // an entity with no product and no consolidation settles for these.
+    public abstract partial class EntityBase
+    {
+        public virtual Daldaren.Materials.IMaterial LabelProduct
+        {
+            get { return null; }
+        }
+
+        public virtual string LabelProductName
+        {
+            get { return LabelProduct != null ? LabelProduct.ProductName : String.Empty; }
+        }
+
+        public virtual MidfixGroupEnum LabelMidfixGroup
+        {
+            get { return MidfixGroupEnum.Default; }
+        }
+
+        public virtual ConsolidationGroupEnum LabelConsolidationGroup
+        {
+            get { return ConsolidationGroupEnum.None; }
+        }
+
+        /// <summary>
+        /// The settings type the entity's label is drawn with; null where the entity has none.
+        /// </summary>
+        public virtual Type LabelSettingsType
+        {
+            get { return null; }
+        }
+
+        public virtual string LabelConsolidationCode(IConsolidationCodeSettings settings)
+        {
+            return LabelProductName;
+        }
+
+        public virtual float LabelLength(IConsolidationCodeSettings settings)
+        {
+            return 0.0f;
+        }
+    }
+}

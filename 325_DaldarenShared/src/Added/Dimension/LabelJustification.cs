@@ -1,0 +1,34 @@
+namespace Daldaren.Shared.DisplayProperties
+{
+    public partial class LabelProperties
+    {
+        /// <summary>
+        /// Where a label's text sits across its location, left to right.
+        /// </summary>
+        public enum HJustification
+        {
+            Left,
+            Center,
+            Right
+        }
+
+        /// <summary>
+        /// Where a label's text sits across its location, top to bottom; None leaves it as it is.
+        /// </summary>
+        public enum VJustification
+        {
+            None,
+            Top,
+            Baseline,
+            Bottom
+        }
+    }
+
+    /// <summary>
+    /// The settings of a label read without its entity.
+    /// </summary>
+    public interface ILabelProperties
+    {
+        string Text { get; }
+    }
+}

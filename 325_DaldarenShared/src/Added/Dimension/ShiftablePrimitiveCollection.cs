@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// The kind of primitives a report drawing may shift to keep them clear of each other.
+    /// </summary>
+    public enum TrussReportPrimitiveType
+    {
+        GeneralTextAndLines,
+        HorizontalTextAndLines,
+        HorizontalNotTruncatedTextAndLines,
+        VerticalTruncatedTextAndLines,
+        VerticalNotTruncatedTextAndLines
+    }
+
+    /// <summary>
+    /// Primitives of a report drawing that are shifted together along a vector.
+    /// </summary>
+    public class ShiftablePrimitiveCollection
+    {
+        public ShiftablePrimitiveCollection(TrussReportPrimitiveType primitiveType, DrawingBuffer consideredPrimitives, PointF mitigationVector)
+        {
+            PrimitiveType = primitiveType;
+            ConsideredPrimitives = consideredPrimitives;
+            MitigationVector = mitigationVector;
+        }
+
+        public TrussReportPrimitiveType PrimitiveType { get; private set; }
+
+        public DrawingBuffer ConsideredPrimitives { get; private set; }
+
+        public PointF MitigationVector { get; private set; }
+
+        /// <summary>
+        /// The primitives shifted along their own vector instead of the collection's.
+        /// </summary>
+        public Dictionary<Primitive, PointF> SpecializedPrimitiveMitigation { get; set; } = new Dictionary<Primitive, PointF>();
+    }
+
+    /// <summary>
+    /// What a truss report asks its entities to draw; they hand back the primitives it may shift.
+    /// </summary>
+    public class TrussReportDrawingBufferArgs : DrawingBufferArgs
+    {
+        public List<ShiftablePrimitiveCollection> ShiftablePrimitiveInfo { get; } = new List<ShiftablePrimitiveCollection>();
+    }
+}
