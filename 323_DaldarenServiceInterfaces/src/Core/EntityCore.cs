@@ -202,6 +202,11 @@ namespace Daldaren.Shared
         // Part 024: a fascia made by hand, and its connections remade.
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
+        // Part 196: a label moved; a chalk line's dimension moved to another chalk line; an entity's
+        // position changed while it is dragged.
+        LabelMoved = 1 << 14,
+        ChalkLineParentChanged = 1 << 15,
+        ProvisionalPositionChanged = 1 << 16,
         // Part 212: a property (a trace's transparency) changed.
         PROPERTY_CHANGED = Properties,
         // Part 210's names: its properties, its outline (plan polygon), its data changed.
@@ -249,7 +254,11 @@ namespace Daldaren.ServiceInterfaces
         // The family the NBCC wind zone kinds (part 198) and part 204's component templates name.
         Component,
         // The planes' family (part 313's slope preview masks its dimensions by it).
-        Plane
+        Plane,
+        // Part 196: the dimensions (their lines; the accumulating dimensions' labels) and the auto dimensions.
+        Dimension,
+        Dimensions,
+        AutoDimension
     }
 
     /// <summary>

@@ -17,6 +17,12 @@ namespace Daldaren.ServiceInterfaces
             VerticalJustification = verticalJustification;
         }
 
+        /// <summary>A level label at the point, justified by default (part 196).</summary>
+        public LocationLabel(FPoint location)
+            : this(location, 0f, default(LabelProperties.HJustification), default(LabelProperties.VJustification))
+        {
+        }
+
         public FPoint Location { get; }
 
         public float Angle { get; }
