@@ -142,6 +142,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum EntityLabelAppCat
     {
+        // The dimensions' and chalk lines' (part 196).
+        Dimension,
+        ChalkLine,
         App_25_Concrete = 25
     }
 

@@ -70,15 +70,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The application category a label's settings are looked up under.
-    /// </summary>
-    public enum EntityLabelAppCat
-    {
-        Dimension,
-        ChalkLine
-    }
-
-    /// <summary>
     /// The group whose midfix a label's text takes.
     /// </summary>
     public enum MidfixGroupEnum
@@ -142,27 +133,6 @@ namespace Daldaren.ServiceInterfaces
     /// A dimension that carries its type (picked, temporary, deck).
     /// </summary>
     public interface IDimensionType
-    {
-    }
-
-    /// <summary>
-    /// An entity that can be put on a layer.
-    /// </summary>
-    public interface IAttachToLayer
-    {
-    }
-
-    /// <summary>
-    /// An entity moved by dragging one of its points.
-    /// </summary>
-    public interface IDragDropMovePoint
-    {
-    }
-
-    /// <summary>
-    /// An entity edited by a double click and drag.
-    /// </summary>
-    public interface IDoubleClickDrag
     {
     }
 

@@ -1,4 +1,6 @@
 // What the PDF trace commands (part 212) call of the job and of an entity's parent.
+using Daldaren.Shared;
+
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
