@@ -78,6 +78,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             SnappingHint,
             Topmost,
             UDLRInputEntityCenterLine,
+            // Part 195's concrete: drawn with the structure, its selection outline, and always.
+            Structural2,
+            SelectionOutline,
+            CommonAlways,
             // Part 193's prisms: drawn among the members.
             Member
         }

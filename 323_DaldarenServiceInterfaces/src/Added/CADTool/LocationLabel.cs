@@ -17,6 +17,12 @@ namespace Daldaren.ServiceInterfaces
             VerticalJustification = verticalJustification;
         }
 
+        /// <summary>A level label at the point, justified by default (part 196).</summary>
+        public LocationLabel(FPoint location)
+            : this(location, 0f, default(LabelProperties.HJustification), default(LabelProperties.VJustification))
+        {
+        }
+
         public FPoint Location { get; }
 
         public float Angle { get; }
@@ -24,5 +30,20 @@ namespace Daldaren.ServiceInterfaces
         public LabelProperties.HJustification HorizontalJustification { get; }
 
         public LabelProperties.VJustification VerticalJustification { get; }
+
+        /// <summary>
+        /// The lower right corner of the points' bounds (largest X, smallest Y), level (part 195).
+        /// </summary>
+        public static LocationLabel LowerRight(FPoint[] points)
+        {
+            float x = float.MinValue;
+            float y = float.MaxValue;
+            foreach (FPoint point in points)
+            {
+                x = System.Math.Max(x, point.X);
+                y = System.Math.Min(y, point.Y);
+            }
+            return new LocationLabel(new FPoint(x, y), 0f, LabelProperties.HJustification.Right, LabelProperties.VJustification.Center);
+        }
     }
 }
