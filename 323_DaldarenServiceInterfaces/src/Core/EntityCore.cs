@@ -36,7 +36,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that carries a label.
     /// </summary>
-    public interface IEntityLabel
+    public partial interface IEntityLabel
     {
         /// <summary>
         /// The entity's label, or null before one is made.
@@ -68,8 +68,12 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that can be dragged and dropped to move it.
     /// </summary>
-    public interface IDragDropMove
+    public interface IDragDropMove : IEntity
     {
+        /// <summary>
+        /// Moves the whole entity by the transform; false when the moved entity is not valid.
+        /// </summary>
+        bool DragDropMoveTransform(Daldaren.Geometry.ITransform transform);
     }
 
     /// <summary>
@@ -198,8 +202,17 @@ namespace Daldaren.Shared
         // Part 024: a fascia made by hand, and its connections remade.
         ManualCreate = 1 << 10,
         UpdateConnections = 1 << 11,
+        // Part 196: a label moved; a chalk line's dimension moved to another chalk line; an entity's
+        // position changed while it is dragged.
+        LabelMoved = 1 << 14,
+        ChalkLineParentChanged = 1 << 15,
+        ProvisionalPositionChanged = 1 << 16,
         // Part 212: a property (a trace's transparency) changed.
         PROPERTY_CHANGED = Properties,
+        // Part 210's names: its properties, its outline (plan polygon), its data changed.
+        ChangedProperties = Properties,
+        ChangedPlanPolygon = AreaChanged,
+        Data = UPDATE,
         // Part 193's names: its geometry or display properties changed, it was hidden, its
         // shown lines changed.
         GeometryChanged = Geometry,
@@ -248,7 +261,11 @@ namespace Daldaren.ServiceInterfaces
         // The auto-frame and fill-gap sets and the interactive regions' outlines (part 004).
         AutoFrameEntity,
         FillGaps,
-        PolyLine
+        PolyLine,
+        // Part 196: the dimensions (their lines; the accumulating dimensions' labels) and the auto dimensions.
+        Dimension,
+        Dimensions,
+        AutoDimension
     }
 
     /// <summary>
@@ -353,7 +370,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The manager of a kind of label.
     /// </summary>
-    public interface ILabelManager
+    public partial interface ILabelManager
     {
         /// <summary>
         /// A new label for the entity, made from the entity's label settings.
@@ -438,7 +455,9 @@ namespace Daldaren.ServiceInterfaces
         // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
         RepairItems,
         SheetingShortCuts,
-        ConnectionForces
+        ConnectionForces,
+        // The concrete add-in's label line (part 195).
+        TrusServices
     }
 
     /// <summary>

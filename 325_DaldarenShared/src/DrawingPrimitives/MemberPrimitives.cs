@@ -78,6 +78,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             SnappingHint,
             Topmost,
             UDLRInputEntityCenterLine,
+            // Part 195's concrete: drawn with the structure, its selection outline, and always.
+            Structural2,
+            SelectionOutline,
+            CommonAlways,
             // Part 193's prisms: drawn among the members.
             Member,
             // Part 004: the interactive regions' shading, under the 3D lines.

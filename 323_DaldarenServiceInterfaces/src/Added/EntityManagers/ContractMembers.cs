@@ -160,7 +160,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Where the structural touches others, or null.
         /// </summary>
-        System.Collections.Generic.List<ContactSurface> ContactSurfaces { get; }
+        ContactSurfaceCollection ContactSurfaces { get; }
     }
 
     public partial interface IConnectionObject
