@@ -5,17 +5,6 @@ using Daldaren.ServiceInterfaces.DependencyTracking;
 
 // Members of built contracts that the auto-frame and fill-gap sets (part 004) call, which no part
 // declares.
-namespace Daldaren.ServiceInterfaces
-{
-    public partial interface IModify
-    {
-        /// <summary>
-        /// A copy of the entity.
-        /// </summary>
-        IModify Copy();
-    }
-}
-
 namespace Daldaren.Entity
 {
     public partial interface ILabel
