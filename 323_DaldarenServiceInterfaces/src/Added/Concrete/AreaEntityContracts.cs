@@ -149,21 +149,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// What an entity is to the structurals around it.
-    /// </summary>
-    public enum Personality
-    {
-        Concrete
-    }
-
-    /// <summary>
-    /// One island of a connection that a structural breaks into pieces.
-    /// </summary>
-    public class IslandData
-    {
-    }
-
-    /// <summary>
     /// A line shown in the vector-based (PDF) views too.
     /// </summary>
     [System.AttributeUsage(System.AttributeTargets.Field)]

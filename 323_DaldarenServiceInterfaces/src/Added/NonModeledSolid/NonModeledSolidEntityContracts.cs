@@ -7,7 +7,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum Personality
     {
-        Null
+        Null,
+        // The concrete entities' (parts 195, 210).
+        Concrete
     }
 
     /// <summary>
