@@ -30,10 +30,6 @@ namespace Suite.Tests
             public void TransformLocation(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
             public void UpdateAnchor() => throw new NotSupportedException();
             public void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint) { }
-
-            public void TransformLocation(Daldaren.Geometry.ITransform transform)
-            {
-            }
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

@@ -7,14 +7,6 @@ using Daldaren.ServiceInterfaces.DependencyTracking;
 // declares.
 namespace Daldaren.Entity
 {
-    public partial interface ILabel
-    {
-        /// <summary>
-        /// Moves the label with its entity.
-        /// </summary>
-        void TransformLocation(ITransform transform);
-    }
-
     public partial class TrussSetGeometricLine
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Daldaren.ServiceInterfaces.DependencyTracking;
+using Daldaren.Shared;
 
 // What an entity that depends on others answers, and the map of replaced dependencies, which no part
 // declares (written from the auto-frame and fill-gap entities of part 004).
