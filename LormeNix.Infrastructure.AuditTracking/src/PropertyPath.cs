@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,7 +8,7 @@ namespace LormeNix.Infrastructure.AuditTracking
     /// The display path of a property, outermost name first (group, sub-group, name). A missing
     /// level (an empty sub-group) is left out.
     /// </summary>
-    public sealed class PropertyPath
+    public sealed class PropertyPath : IEquatable<PropertyPath>
     {
         public PropertyPath(params string[] names)
         {
@@ -15,5 +16,21 @@ namespace LormeNix.Infrastructure.AuditTracking
         }
 
         public IReadOnlyList<string> Names { get; }
+
+        /// <summary>
+        /// The names, outermost first, as the screens list them.
+        /// </summary>
+        public IEnumerable<string> SplitPath => Names;
+
+        public bool Equals(PropertyPath other) => other != null && Names.SequenceEqual(other.Names);
+
+        public override bool Equals(object obj) => Equals(obj as PropertyPath);
+
+        public override int GetHashCode() => ToString().GetHashCode();
+
+        /// <summary>
+        /// The names joined by " > " (the form stored with exported audit records).
+        /// </summary>
+        public override string ToString() => string.Join(" > ", Names);
     }
 }

@@ -5,22 +5,30 @@ using System.Linq.Expressions;
 namespace LormeNix.Infrastructure.AuditTracking.Configuration
 {
     /// <summary>
-    /// The audit configuration of one kind of business object, the entity type T: its id and
-    /// names, and the properties whose changes are tracked, which a derived map declares in
-    /// InitializeProperties.
+    /// The audit configuration of one kind of business object: its id and names, and the
+    /// properties whose changes are tracked (the audit configuration manager names paths by it).
     /// </summary>
-    public abstract class BusinessObjectMap<T>
+    public abstract class BusinessObjectMap
+    {
+        public abstract Guid BusinessObjectId { get; }
+
+        public abstract string Name { get; }
+
+        public abstract IReadOnlyList<BusinessPropertyMap> Properties { get; }
+    }
+
+    /// <summary>
+    /// The audit configuration of one kind of business object, the entity type T, whose tracked
+    /// properties a derived map declares in InitializeProperties.
+    /// </summary>
+    public abstract class BusinessObjectMap<T> : BusinessObjectMap
     {
         private List<BusinessPropertyMap> _properties;
-
-        public abstract Guid BusinessObjectId { get; }
 
         /// <summary>
         /// The business object that precedes this one in the audit chain; none unless a map says.
         /// </summary>
         public virtual Guid PredecessorId => Guid.Empty;
-
-        public abstract string Name { get; }
 
         /// <summary>
         /// The description of an audited object, {0} standing for its description value.
@@ -32,7 +40,7 @@ namespace LormeNix.Infrastructure.AuditTracking.Configuration
         /// <summary>
         /// The tracked properties, declared by InitializeProperties on the first read.
         /// </summary>
-        public IReadOnlyList<BusinessPropertyMap> Properties
+        public override IReadOnlyList<BusinessPropertyMap> Properties
         {
             get
             {
