@@ -81,7 +81,15 @@ namespace LormeNix.Integration.Nimbus.Resources
     BELVODEX_TEXTVARIABLE_DESIGNER_LASTNAME,
     BELVODEX_TEXTVARIABLE_ESTIMATOR_FIRSTNAME,
     BELVODEX_TEXTVARIABLE_ESTIMATOR_INITIALS,
-    BELVODEX_TEXTVARIABLE_ESTIMATOR_LASTNAME
+    BELVODEX_TEXTVARIABLE_ESTIMATOR_LASTNAME,
+    // The cloud manager's (part 047) stale-job warning and import failures.
+    JobStaleTitle,
+    JobStaleMessage,
+    fileExtractFailed,
+    importFailedMessage,
+    // The browser panel's (part 092) message when no job is loaded.
+    PUBLISH_FAILED_HEADER,
+    PUBLISH_FAILED_NO_ACTIVE_JOB_ERROR
   };
   #endregion
 }

@@ -90,6 +90,14 @@ namespace LormeNix.Integration.Nimbus.Manager
             }).Result;
         }
 
+        public SalesItem GetExistingSalesItemByReference(string salesItemReference)
+        {
+            return Task.Run(async () =>
+            {
+                return await _exporter.GetExistingSalesItemByReference(salesItemReference).ConfigureAwait(false);
+            }).Result;
+        }
+
         public SalesItem GetExistingSalesItemById(long salesItemId)
         {
             return Task.Run(async () =>

@@ -9,6 +9,7 @@ using Attachment = LormeNix.Integration.Nimbus.Models.Attachment;
 using LormeNix.Integration.Nimbus.Resources;
 using LormeNix.Integration.Nimbus.Utilities;
 using LormeNix.Integration.Nimbus.Utilities.FileSystem;
+using Daldaren;
 using Daldaren.EntityManager;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
@@ -541,10 +542,10 @@ namespace LormeNix.Integration.Nimbus.Manager
                     {
                         userMsg = new CommandStep();
                         userMsg.UserMessage.SetMessage(WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
-                                                       NimbusStringsExt.Text(NimbusStrings.CloudDiscardChangesQuestion),
-                                                       NimbusStringsExt.Text(NimbusStrings.CloudDiscardChanges),
+                                                       NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesMessage),
+                                                       NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesCaption),
                                                        CommandStep.MessageSettings.MessageButtons.UserYes_No_Cancel,
-                                                       NimbusStrings.CloudDiscardChangesQuestion.ToString());
+                                                       NimbusStrings.NimbusCloseJob_LoseChangesMessage.ToString());
                         JobPortal.ShowUserMessage(userMsg);
                         if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.UserYes)
                         {
@@ -585,10 +586,10 @@ namespace LormeNix.Integration.Nimbus.Manager
             var userMsg = new CommandStep();
             userMsg.UserMessage.SetMessage(
                 WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
-                string.Format(NimbusStringsExt.Text(NimbusStrings.CloudApplyChangesQuestion), JobPortal.Name),
-                NimbusStringsExt.Text(NimbusStrings.CloudApplyChanges),
+                string.Format(NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncMessage), JobPortal.Name),
+                NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncCaption),
                 CommandStep.MessageSettings.MessageButtons.UserYes_No_Cancel,
-                NimbusStrings.CloudApplyChangesQuestion.ToString());
+                NimbusStrings.NimbusCloseJob_FinalSyncMessage.ToString());
 
             JobPortal.ShowUserMessage(userMsg);
             //2.a. YES - synchronize local changes to cloud item
@@ -742,6 +743,18 @@ namespace LormeNix.Integration.Nimbus.Manager
             ImportToModelPath = null;
             ImportAttachment = null;
         }
+    }
+
+    /// <summary>
+    /// Attaches the job's model to the sales item of the reference (part 092's portal message), as
+    /// AttachModelToWorkItem does to a sales item of known id, under the job's own file name.
+    /// </summary>
+    public void AttachModelToSalesItem(string reference)
+    {
+        var cs = new CloudService(NimbusIntegrationProperties.ProgramSettings);
+        var salesItem = cs.Login() ? cs.GetExistingSalesItemByReference(reference) : null;
+        if (salesItem != null)
+            AttachModelToWorkItem(salesItem.Id, null);
     }
 
     public void AttachModelToWorkItem(Int64? salesItemId, string modelFileName)

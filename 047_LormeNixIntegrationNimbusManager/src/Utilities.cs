@@ -10,7 +10,7 @@ namespace LormeNix.Integration.Nimbus.Manager
         internal static INimbusBrowserView GetNimbusBrowserView(this IJobPortalEx jobPortal)
         {
             // Returns null when no subscribed view implements INimbusBrowserView.
-            return jobPortal.SubscribedViews.Select(vr => vr.View).OfType<INimbusBrowserView>().FirstOrDefault();
+            return jobPortal.SubscribedViews.Select(vr => ((IViewRouter)vr).View).OfType<INimbusBrowserView>().FirstOrDefault();
         }
         
         /// <summary>

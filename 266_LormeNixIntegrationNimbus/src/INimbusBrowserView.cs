@@ -11,5 +11,10 @@ namespace LormeNix.Integration.Nimbus
         IViewRouter ViewRouter { get; }
 
         void NavigateToProjectDetails(long salesItemId);
+
+        /// <summary>
+        /// Shows the step's message in the view's program (part 092's browser panel has no dialog of its own).
+        /// </summary>
+        void ShowUserMessage(Daldaren.Shared.CommandStep step);
     }
 }

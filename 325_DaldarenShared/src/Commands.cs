@@ -101,6 +101,10 @@ namespace Daldaren.Shared
         // left, so they are the plan view and the loading zones' plan view.
         Design = Plan,
         Wind = TopNorth,
+        // Part 047: a command routed from the navigation bar (no view), and the simple text view
+        // (a text view; no bit is left).
+        NavbarItem = None,
+        SimpleTextView = References,
         AllViews = long.MaxValue,
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
@@ -201,7 +205,17 @@ namespace Daldaren.Shared
                 MB_YES = Yes,
                 MB_YES_NO_CANCEL = YesNo,
                 // Part 330's name for OK.
-                Ok = OK
+                Ok = OK,
+                // A message offering Retry and Cancel (part 047's failed sign-in).
+                RetryCancel = No + 1,
+                // Part 047's names: OK alone, OK and Cancel, Yes, No and Cancel, and the answers.
+                OkButtonOnly = OK,
+                OkButton = OK,
+                OKCancel = ShowOKCancel,
+                AllowAbort = ShowOKCancel,
+                UserYes_No_Cancel = YesNo,
+                UserYes = Yes,
+                UserCancel = Cancel
             }
         }
     }

@@ -71,8 +71,8 @@ namespace Suite.Tests
         [Fact]
         public void WithoutTheServiceManagerThereAreNoServices()
         {
-            // The services come from Daldaren.ServicesFactory in ServiceManager.dll (part 324), which does not
-            // hold it yet, so none is there.
+            // The services come from Daldaren.ServicesFactory in ServiceManager.dll (part 324), which has
+            // none until the program makes them, and no upgrade services.
             Assert.Null(ClientHelper.GetServices("localhost", "Services", 8085, false, RemotingConnectionType.Local));
             Assert.Null(ClientHelper.GetServices(new Guid("04C1A6A1-3F3B-4D8B-80C1-4917F83545F5")));
         }

@@ -122,7 +122,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                     // cloud goes straight to export under its stored client.
                     if (_salesItem == null)
                     {
-                        UpdateProgress(NimbusStrings.StatusSelectingClient);
+                        UpdateProgress(NimbusStrings.NimbusProgress_SelectClient);
 
                         var displayProperties = new DisplayExportProperties(_clients);
                         step.ModalGridStyle = new PropertyGridDesignedFormStyle(displayProperties.DisplayPropertyTypeName, displayProperties, typeof(DisplayExportPropertiesDialog));
@@ -210,11 +210,11 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
         private bool EnsureLoggedIn(CommandStep step)
         {
-            UpdateProgress(NimbusStrings.StatusConnecting);
+            UpdateProgress(NimbusStrings.NimbusProgress_Login);
 
             if (!_cloudService.Login())
             {
-                SetErrorMessage(step, NimbusStrings.LoginFailedMessage, NimbusStrings.LoginFailedMessageCaption);
+                SetErrorMessage(step, NimbusStrings.Message_LoginFailed, NimbusStrings.Caption_LoginFailed);
                 _currentState = InputState.Done;
                 return false;
             }
@@ -227,7 +227,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             _clients = GetClients();
             if (_clients == null || !_clients.Any())
             {
-                SetErrorMessage(step, NimbusStrings.ExportNoClientsMessage, NimbusStrings.ExportNoClientsCaption);
+                SetErrorMessage(step, NimbusStrings.Message_MissingClient, NimbusStrings.Caption_MissingClient);
                 _currentState = InputState.Done;
                 return false;
             }
@@ -237,8 +237,8 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
         private IEnumerable<Client> GetClients()
         {
-            UpdateProgress(NimbusStrings.StatusGettingClients);
-            var clients = _cloudService.GetClients();
+            UpdateProgress(NimbusStrings.NimbusProgress_GetClients);
+            IEnumerable<Client> clients = _cloudService.GetClients();
             if (clients == null)
             {
                 clients = Enumerable.Empty<Client>();
@@ -249,7 +249,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
         private bool CheckExistingJobInfo(CommandStep step)
         {
-            UpdateProgress(NimbusStrings.StatusQueryingExistingJob);
+            UpdateProgress(NimbusStrings.NimbusProgress_CheckForExistingWebJob);
 
             _salesItem = _cloudService.GetExistingSalesItem(JobPortal.Job.FullPath);
             if (_salesItem != null)
@@ -347,7 +347,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             // The job is saved before upload so the cloud receives the current state on disk.
             Services.SaveJob(JobPortal);
 
-            UpdateProgress(NimbusStrings.StatusUploadingFiles, Path.GetFileName(this.JobPortal.FullName));
+            UpdateProgress(NimbusStrings.NimbusProgress_Exporting, Path.GetFileName(this.JobPortal.FullName));
             var result = _cloudService.ExportJob(JobPortal, _client);
             if (result.Success)
             {

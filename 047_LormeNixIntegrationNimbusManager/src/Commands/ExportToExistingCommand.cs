@@ -138,11 +138,11 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
         private bool EnsureLoggedIn(CommandStep step)
         {
-            UpdateProgress(NimbusStrings.progressLoggingIn);
+            UpdateProgress(NimbusStrings.NimbusProgress_Login);
 
             if (!_cloudService.Login())
             {
-                SetErrorMessage(step, NimbusStrings.loginFailedMessage, NimbusStrings.loginFailed);
+                SetErrorMessage(step, NimbusStrings.Message_LoginFailed, NimbusStrings.Caption_LoginFailed);
                 _currentState = InputState.Done;
                 return false;
             }
@@ -152,7 +152,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
         private bool EnsureSalesItems(CommandStep step)
         {
-            UpdateProgress(NimbusStrings.progressEnsuringSalesItems);
+            UpdateProgress(NimbusStrings.NimbusProgress_CheckForExistingWebJob);
 
             // SalesItemId must be set by the caller before the command runs. If it is null or no
             // item matches, the command stops with the missing-job error.
@@ -163,7 +163,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
             if (_salesItem == null)
             {
-                SetErrorMessage(step, NimbusStrings.missingJob_Message, NimbusStrings.missingJob_Title);
+                SetErrorMessage(step, NimbusStrings.Message_MissingSalesItem, NimbusStrings.Caption_MissingSalesItem);
                 _currentState = InputState.Done;
                 return false;
             }
@@ -176,8 +176,8 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             // the target project.
             if (JobPortal.HasUnsavedChanges && _sourceSalesItem != null && _sourceSalesItem.Reference != _salesItem.Reference)
             {
-                var msg = string.Format(NimbusStrings.unsavedChanges_Message.Text(), _sourceSalesItem.Reference, _salesItem.Reference);
-                step.UserMessage.SetMessage(PriorityLevel.Error, msg, NimbusStrings.unsavedChanges_Title.Text(), CommandStep.MessageSettings.MessageButtons.AllowAbort, NimbusStrings.unsavedChanges_Message.ToString());
+                var msg = string.Format(NimbusStrings.Message_SourceJobHasUnsavedChanges.Text(), _sourceSalesItem.Reference, _salesItem.Reference);
+                step.UserMessage.SetMessage(PriorityLevel.Error, msg, NimbusStrings.Caption_SourceJobHasUnsavedChanges.Text(), CommandStep.MessageSettings.MessageButtons.AllowAbort, NimbusStrings.Message_SourceJobHasUnsavedChanges.ToString());
                 _currentState = InputState.WarnUnsavedChanges;
                 return false;
             }
@@ -193,7 +193,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                 Services.SaveJob(JobPortal);
             }
 
-            UpdateProgress(NimbusStrings.progressPersistingToCloud, new string[] { System.IO.Path.GetFileName(JobPortal.FullName), _salesItem.Reference});
+            UpdateProgress(NimbusStrings.NimbusProgress_ExportingToExisting, new string[] { System.IO.Path.GetFileName(JobPortal.FullName), _salesItem.Reference});
             var result = _cloudService.ExportModelFileToExistingProject(JobPortal, SalesItemId.Value, ModelFileName);
 
             if (result.Success)

@@ -54,19 +54,19 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             // the command ends does nothing.
             if (_currentState == InputState.ShowDetails)
             {
-                UpdateProgress(NimbusStrings.StatusConnecting);
+                UpdateProgress(NimbusStrings.NimbusProgress_Login);
 
                 var cloudService = new CloudService(NimbusIntegrationProperties.ProgramSettings);
                 if (!cloudService.Login())
                 {
-                    step.UserMessage.SetMessage(WarningProperties.PriorityLevel.Critical, NimbusStrings.LoginFailedMessage.Text(), NimbusStrings.LoginFailedMessageCaption.Text(), CommandStep.MessageSettings.MessageButtons.RetryCancel, NimbusStrings.LoginFailedMessage.ToString());
+                    step.UserMessage.SetMessage(WarningProperties.PriorityLevel.Critical, NimbusStrings.Message_LoginFailed.Text(), NimbusStrings.Caption_LoginFailed.Text(), CommandStep.MessageSettings.MessageButtons.RetryCancel, NimbusStrings.Message_LoginFailed.ToString());
                     // Ending here means the Retry button on the login message does not re-run the
                     // lookup, because the user's answer is ignored.
                     _currentState = InputState.Done;
                     return step;
                 }
 
-                UpdateProgress(NimbusStrings.StatusQueryingExistingJob);
+                UpdateProgress(NimbusStrings.NimbusProgress_CheckForExistingWebJob);
 
                 // The cloud copy is found by the job's full path, so a job moved or renamed on
                 // disk is treated as never sent.
@@ -79,7 +79,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                 }
                 else
                 {
-                    step.Prompt = NimbusStrings.ShowProjectDetailsNoJobInfoPrompt.Text();
+                    step.Prompt = NimbusStrings.NimbusViewWebJob_NotFound.Text();
                 }
 
                 // The command is aborted through the portal even on success, which also clears

@@ -61,7 +61,7 @@ namespace LormeNix.Integration.Nimbus.Manager.DisplayProperties
         [Browsable(false)]
         public override string DisplayPropertyTypeName
         {
-            get { return NimbusStrings.Nimbus.Text(); }
+            get { return NimbusStrings.NimbusExportProperties_TypeName.Text(); }
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace LormeNix.Integration.Nimbus.Manager.DisplayProperties
         [Browsable(false)]
         public override string DisplayPropertyName
         {
-            get { return NimbusStrings.Nimbus.Text(); }
+            get { return NimbusStrings.NimbusExportProperties_TypeName.Text(); }
         }
 
         [Browsable(false)]

@@ -13,7 +13,7 @@ namespace LormeNix.Integration.Nimbus.Manager.JobAttributes
         {
             InitializeComponent();
             _listBoxItems.SelectedIndexChanged += ListBox1_SelectedIndexChanged;
-            Text = NimbusStrings.jobAttributePicker.Text();
+            Text = NimbusStrings.NimbusJobAttributesDialog_Text.Text();
         }
 
         private void ListBox1_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -26,7 +26,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
                 var jobPortal = _messageHelper.ActiveJobPortal;
                 if (jobPortal?.Job == null)
                 {
-                    _messageHelper.ShowErrorMessage(NimbusStrings.CreatePriceRequestModel_ErrorTitle, NimbusStrings.CreatePriceRequestModel_Message);
+                    _messageHelper.ShowErrorMessage(NimbusStrings.PUBLISH_FAILED_HEADER, NimbusStrings.PUBLISH_FAILED_NO_ACTIVE_JOB_ERROR);
                     return;
                 }
 

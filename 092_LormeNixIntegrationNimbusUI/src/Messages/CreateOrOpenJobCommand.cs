@@ -25,13 +25,13 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
         {
             _messageHelper.QueueActionOnUIThread(async () =>
             {
-                _progressHelper.UpdateProgress(NimbusStrings.DOWNLOADING);
+                _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_DownloadModel);
                 // A null or empty path means the download failed or the file is locked; the model
                 // is then not opened.
                 string modelFile = await DownloadModelFile(messageData.Reference, messageData.ModelFileName);
                 if (!string.IsNullOrEmpty(modelFile))
                 {
-                    _progressHelper.UpdateProgress(NimbusStrings.OPENING);
+                    _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_OpenModel);
                     ModelFileReader.DisplayModel(modelFile);
                 }
 
@@ -48,7 +48,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
             // when present.
             if (result?.IsLocked == true)
             {
-                _messageHelper.ShowErrorMessage(NimbusStrings.EXPORT_FAILED_FILE_IN_USE_HEADER, NimbusStrings.EXPORT_FAILED_FILE_IN_USE, result.FileLock.LockOwnerName);
+                _messageHelper.ShowErrorMessage(NimbusStrings.NimbusOpenJob_OpenFailed_Caption, NimbusStrings.NimbusOpenJob_ModelFileLocked, result.FileLock.LockOwnerName);
             }
 
             return result?.ModelFilePath;

@@ -28,7 +28,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
             {
                 var cloudExporter = _messageHelper.GetCloudExporter();
 
-                _progressHelper.UpdateProgress(NimbusStrings.RESOLVING_MODEL);
+                _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_DownloadAttachment);
                 var attachment = await cloudExporter.GetAttachment(args.Id, true);
                 // No attachment was found, so progress is cleared and the import stops with no
                 // message.
@@ -38,7 +38,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
                     return;
                 }
 
-                _progressHelper.UpdateProgress(NimbusStrings.DOWNLOADING);
+                _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_DownloadModel);
                 var modelPath = await _messageHelper.DownloadModelFile(attachment.SalesItemReference, null);
                 if (string.IsNullOrWhiteSpace(modelPath))
                 {
@@ -56,13 +56,13 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
                 // picked up from there.
                 if (activeJobPortal?.Job == null)
                 {
-                    _progressHelper.UpdateProgress(NimbusStrings.OPENING);
+                    _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_OpenModel);
                     // handle when user import attachment from optics home screen by launching software first then opening the model
                     ModelFileReader.DisplayModel(modelPath);
                 }
                 else if (string.Compare(activeJobPortal.Job.FullPath, modelPath, true) == 0)
                 {
-                    _progressHelper.UpdateProgress(NimbusStrings.LOADING);
+                    _progressHelper.UpdateProgress(NimbusStrings.NimbusProgress_OpenAttachment);
                     // handle when user import attachment from job screen
                     _messageHelper.GetNimbusManager(activeJobPortal)?.CheckForImport();
                 }
@@ -70,7 +70,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
                 {
                     // A different job is open; the pending import is cleared so it is not applied
                     // to a later job.
-                    _messageHelper.ShowErrorMessage(NimbusStrings.IMPORT_FAILED_HEADER, NimbusStrings.IMPORT_FAILED_INVALID_JOB_LOADED);
+                    _messageHelper.ShowErrorMessage(NimbusStrings.NimbusImport_ImportFailed_Caption, NimbusStrings.NimbusImport_CannotImportToDifferentProject);
                     NimbusManager.ImportAttachment = null;
                     NimbusManager.ImportToModelPath = null;
                 }

@@ -64,7 +64,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
             // A lock is only reported; any returned path is still passed back.
             if (result?.IsLocked == true)
             {
-                ShowErrorMessage(NimbusStrings.EXPORT_FAILED_FILE_IN_USE_HEADER, NimbusStrings.EXPORT_FAILED_FILE_IN_USE, result.FileLock.LockOwnerName);
+                ShowErrorMessage(NimbusStrings.NimbusOpenJob_OpenFailed_Caption, NimbusStrings.NimbusOpenJob_ModelFileLocked, result.FileLock.LockOwnerName);
             }
 
             return result?.ModelFilePath;

@@ -18,10 +18,10 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
     /// Hosts the embedded portal browser and routes portal messages to the commands registered in
     /// Commands.
     /// </summary>
-    public class NimbusCloudControl : UserControl, IOpticsWebEventHandler, IWebBrowser
+    public class NimbusCloudControl : UserControl, IBelvoDexWebEventHandler, IWebBrowser
     {
         private readonly UrlStateHolder _urlHolder;
-        private readonly OpticsBrowserControl _opticsBrowserControl;
+        private readonly BelvoDexBrowserControl _opticsBrowserControl;
         private readonly INimbusBrowserView _parentView;
 
         public NimbusCloudControl(INimbusBrowserView parentView, IServices services, string uniqueAppID)
@@ -55,7 +55,7 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
             _opticsBrowserControl.Visible = true;
         }
 
-        #region IOpticsWebEventHandler implementation
+        #region IBelvoDexWebEventHandler implementation
 
         public bool CanGoBack => _opticsBrowserControl.CanGoBack;
 
@@ -69,13 +69,13 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
 
         public void GoHome() => _opticsBrowserControl.GoHome();
 
-        public IOpticsUrlUIStateHolder UrlStateHolder => _urlHolder;
+        public IBelvoDexUrlUIStateHolder UrlStateHolder => _urlHolder;
 
         /// <summary>
         /// A new instance is built on every read, so the current program settings are picked up
         /// each time.
         /// </summary>
-        public IOpticsSettings Settings => new OpticsSettings();
+        public IBelvoDexSettings Settings => new OpticsSettings();
 
         /// <summary>
         /// Always false here.
@@ -107,7 +107,7 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
         /// <summary>
         /// The portal is told which designer application it is talking to.
         /// </summary>
-        public DesignerApp DesignerApp => DesignerApp.AccuBUILDInABrowser;
+        public DesignerApp DesignerApp => DesignerApp.InABrowser;
 
         public IEnumerable<IMessageCommand> Commands { get; }
 
@@ -155,7 +155,7 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
             bool IBrowserConfiguration.EnableDebugSupport => false;
         }
 
-        private class OpticsSettings : IOpticsSettings
+        private class OpticsSettings : IBelvoDexSettings
         {
             public OpticsSettings()
             {

@@ -36,5 +36,29 @@ namespace BelvoDex.Gateways.Designer.Client.Interfaces
     /// <summary>The designer programs that host the portal; each host names its own.</summary>
     public enum DesignerApp
     {
+        /// <summary>The suite's designer with the portal in its browser panel (part 092).</summary>
+        InABrowser
+    }
+
+    /// <summary>The picture of the designer program the panel's host shows (part 092).</summary>
+    public class DesignerAppImage
+    {
+        public DesignerAppImage(System.Drawing.Image image)
+        {
+            Image = image;
+        }
+
+        public System.Drawing.Image Image { get; }
+
+        /// <summary>
+        /// The icon of the running program (its executable's; the system's application icon when
+        /// there is none).
+        /// </summary>
+        public static DesignerAppImage FromApplicationIcon()
+        {
+            string program = System.Reflection.Assembly.GetEntryAssembly()?.Location;
+            System.Drawing.Icon icon = string.IsNullOrEmpty(program) ? null : System.Drawing.Icon.ExtractAssociatedIcon(program);
+            return new DesignerAppImage((icon ?? System.Drawing.SystemIcons.Application).ToBitmap());
+        }
     }
 }

@@ -20,7 +20,11 @@ namespace Daldaren.Shared.DisplayProperties
             Critical,
             // Part 195/210's names for the medium and high weights.
             Moderate = Medium,
-            Consequential = High
+            Consequential = High,
+            // Part 092's name for the high weight.
+            HighRed = High,
+            // Part 047's weight of a yes/no/cancel question.
+            Priority2_YesNoCancel_DefaultYes = YesNo
         }
     }
 

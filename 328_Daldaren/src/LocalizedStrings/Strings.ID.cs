@@ -4612,6 +4612,13 @@ namespace Daldaren.LocalizedStrings
 			MsgSqlDatabaseProblem,
 			RelaunchApplication,
 			TitleSqlException,
+			// The cloud manager's texts (part 047).
+			CloudTitle,
+			CloudExportCmdText,
+			CloudDetailsTitle,
+			CloudImportAttachment,
+			CloudCloseQuestion,
+			CloudCloseSpecificAsk,
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// A definition, with a new id, for the command class (one of the assembly's).
         /// </summary>
-        public CommandDefinition CreateCommandDefinition(Type commandType, Guid commandGuid, Enum textKey, string iconName)
+        public CommandDefinition CreateCommandDefinition(Type commandType, Guid commandGuid, Enum textKey = null, string iconName = null)
         {
             if (!commandTypes.Contains(commandType))
                 throw new ArgumentException(commandType + " is not a command of the manager's assembly", nameof(commandType));

@@ -20,7 +20,11 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The view may be closed whatever the number of open views.
         /// </summary>
-        UnLimitedClose = 1
+        UnLimitedClose = 1,
+        /// <summary>
+        /// The view opens docked in the main window (part 047).
+        /// </summary>
+        Dock = 2
     }
 
     public partial interface IViewRouter
@@ -55,7 +59,12 @@ namespace Daldaren.ServiceInterfaces
             /// <summary>Opens the router's view (a reloaded job's views).</summary>
             Open,
             /// <summary>Closes the router's view (a job that is reloaded).</summary>
-            Close
+            Close,
+            /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
+            Refresh,
+            // Part 047's names: a new view of the type, the router's view closed.
+            SwitchToView = InsertNewView,
+            DeleteRequestedView = CloseView
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
@@ -361,6 +370,27 @@ namespace Daldaren.ServiceInterfaces
         public Command FindCommand(int commandID)
         {
             return FindCommand(AllValidCommands, commandID);
+        }
+
+        /// <summary>
+        /// The manager's command of the definition's identity (its sub-commands searched too), or null.
+        /// </summary>
+        public Command FindCommand(Guid commandGuid)
+        {
+            return FindCommand(AllValidCommands, command => command.Definition?.CommandGuid == commandGuid);
+        }
+
+        private static Command FindCommand(CommandArray commands, Func<Command, bool> match)
+        {
+            foreach (Command command in commands)
+            {
+                if (match(command))
+                    return command;
+                Command sub = FindCommand(command.SubCommands, match);
+                if (sub != null)
+                    return sub;
+            }
+            return null;
         }
 
         private static Command FindCommand(CommandArray commands, int commandID)

@@ -48,6 +48,11 @@ namespace Daldaren.ServiceInterfaces
         /// Takes the entity out of the container that holds it; false when none does.
         /// </summary>
         bool RemoveFromParentContainer();
+
+        /// <summary>
+        /// Whether the user may edit the entity.
+        /// </summary>
+        bool IsEditable { get; }
     }
 
     public partial interface IEntityParent
@@ -85,6 +90,21 @@ namespace Daldaren.ServiceInterfaces
         /// The primitives the entity drew after the change.
         /// </summary>
         GroupPrimitive PrimitiveBuffer { get; }
+
+        /// <summary>
+        /// Whether the change is tentative (an entity being dragged) or made.
+        /// </summary>
+        EntityChangedType ChangeType { get; }
+    }
+
+    /// <summary>
+    /// How final a change is: tentative ones come first, those made after (part 047 counts a change
+    /// past ChangingTentative as an edit).
+    /// </summary>
+    public enum EntityChangedType
+    {
+        ChangingTentative,
+        Changed
     }
 
     public partial interface IModify

@@ -123,6 +123,35 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Called when another job is about to replace the current one (before ReplaceJobOccured).
+        /// </summary>
+        public virtual void ReplaceJobOccuring()
+        {
+        }
+
+        /// <summary>
+        /// Called after a new job was made.
+        /// </summary>
+        public virtual void CleanUpAfterNewJob()
+        {
+        }
+
+        /// <summary>
+        /// Asked before the job closes; false keeps it open.
+        /// </summary>
+        public virtual bool JobAllowedToClose()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The last call before the job closes.
+        /// </summary>
+        public virtual void CleanUpBeforeJobClose()
+        {
+        }
+
+        /// <summary>
         /// Called after a job was loaded; true when the manager changed the job.
         /// </summary>
         public virtual bool CleanUpAfterJobLoad()

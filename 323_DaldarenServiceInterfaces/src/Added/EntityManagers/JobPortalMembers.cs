@@ -79,9 +79,56 @@ namespace Daldaren.ServiceInterfaces
         void AddEntityChangedHandler(EntityChangedHandler handler);
 
         /// <summary>
-        /// A router for a new view of the entity.
+        /// A router for a new view of the entity (null: of the job).
         /// </summary>
-        IViewRouter NewViewRouter(IEntity entity);
+        IViewRouter NewViewRouter(IEntity entity = null);
+
+        /// <summary>
+        /// Whether the job changed since it was last saved (cleared when changes are discarded).
+        /// </summary>
+        bool HasUnsavedChanges { get; set; }
+
+        /// <summary>
+        /// Asks the job's managers whether the job may close (each may ask the user).
+        /// </summary>
+        bool JobAllowedToClose();
+
+        /// <summary>
+        /// Shows the step's message now and puts the user's answer into it (UserMessage.Buttons).
+        /// </summary>
+        void ShowUserMessage(CommandStep step);
+
+        /// <summary>
+        /// Asks the running command for its next step now, without waiting for input.
+        /// </summary>
+        void ForceNextCommandStep();
+
+        /// <summary>
+        /// Writes the job to its file; false when it could not.
+        /// </summary>
+        bool SaveJob();
+
+        /// <summary>
+        /// Reads the file (a job file of another program) into the job; false when it could not.
+        /// </summary>
+        bool ImportFile(string fileName);
+    }
+
+    /// <summary>
+    /// The service manager's job services as the managers call them (part 047): the program's
+    /// portal of the job does the work.
+    /// </summary>
+    public static class ServicesJobExtensions
+    {
+        public static bool SaveJob(this IServices services, IJobPortalEx jobPortal)
+        {
+            return jobPortal.SaveJob();
+        }
+
+        public static bool ImportFile(this IServices services, string fileName, IJobPortalEx jobPortal)
+        {
+            return jobPortal.ImportFile(fileName);
+        }
     }
 
     public partial interface IJob : IEnumerable<IEntity>
@@ -146,6 +193,11 @@ namespace Daldaren.ServiceInterfaces
         /// The lines the view shows.
         /// </summary>
         Mask VisibiltyMask { get; }
+
+        /// <summary>
+        /// Starts the command in the view, as if chosen there; false when it does not start.
+        /// </summary>
+        bool RouteCommand(Command command, ViewType viewType);
     }
 
     public partial interface IEntityContainer

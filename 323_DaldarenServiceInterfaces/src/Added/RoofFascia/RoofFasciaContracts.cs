@@ -69,6 +69,14 @@ namespace Daldaren.ServiceInterfaces
             get { return "Level"; }
         }
 
+        /// <summary>
+        /// A level is edited like any entity.
+        /// </summary>
+        public bool IsEditable
+        {
+            get { return true; }
+        }
+
         public BribeLio ContainingLevel
         {
             get { return this; }

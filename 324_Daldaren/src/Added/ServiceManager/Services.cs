@@ -20,6 +20,8 @@ namespace Daldaren.ServiceManager
             UIServices = uiServices;
             this.autoSaveFolder = autoSaveFolder;
             this.openJob = openJob;
+            // The services of the process, as the plug-ins take them (ServicesFactory.Services).
+            Daldaren.ServicesFactory.Current = this;
         }
 
         public IUIServices UIServices { get; }

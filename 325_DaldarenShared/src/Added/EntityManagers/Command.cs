@@ -60,7 +60,10 @@ namespace Daldaren.Shared
         ImportExportMenu,
         DetailTrace3DMenu,
         // The concrete add-in's menu (part 210).
-        Concrete
+        Concrete,
+        // The tools and edit menus (part 047).
+        ToolsContainer,
+        Edit
     }
 
     /// <summary>
@@ -73,7 +76,10 @@ namespace Daldaren.Shared
         Plate,
         // No toolbar, and the detail toolbar (part 213).
         Unspecified,
-        Detail
+        Detail,
+        // The home tab's modify group and the copy-paste group (part 047).
+        HomeModify,
+        CopyPaste
     }
 
     public partial class Command

@@ -219,6 +219,15 @@ namespace Daldaren.Shared
             get { return ViewType.AllViews; }
         }
 
+        /// <summary>
+        /// Told of a change of the viewed job or entity before the views are; false stops the
+        /// program's own handling.
+        /// </summary>
+        public virtual bool OnCurrentViewChange(ViewChangedEventArgs args)
+        {
+            return true;
+        }
+
         public virtual bool MouseMove(UserInput info)
         {
             return false;

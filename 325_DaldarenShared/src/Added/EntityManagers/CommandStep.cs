@@ -20,6 +20,9 @@ namespace Daldaren.Shared
             COMPLETE = Complete,
             CommandComplete = Complete,
             Completed = Complete,
+            // Part 047's names.
+            CommandFinished = Complete,
+            Done = Complete,
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,

@@ -111,6 +111,106 @@ namespace Daldaren.Shared.DesignedDialogs
     }
 
     /// <summary>
+    /// A list box bound to a picker property (AttachedPropertyName, a StringPicker) of the dialog's
+    /// display properties, as DlgControl_ListValue but with all items shown; the selected item is
+    /// drawn in HighlightColor (part 047's export dialog).
+    /// </summary>
+    public class DlgControl_ListBoxItems : UserControl
+    {
+        private readonly Label _label;
+        private readonly ListBox _listBox;
+        private bool _refreshing;
+
+        public DlgControl_ListBoxItems()
+        {
+            _label = new Label { Dock = DockStyle.Top, AutoSize = true };
+            _listBox = new ListBox { Dock = DockStyle.Fill, DrawMode = DrawMode.OwnerDrawFixed };
+            _listBox.DrawItem += ListBox_DrawItem;
+            _listBox.SelectedIndexChanged += ListBox_SelectedIndexChanged;
+            Controls.Add(_listBox);
+            Controls.Add(_label);
+            HighlightColor = SystemColors.Highlight;
+        }
+
+        public string AttachedPropertyName { get; set; }
+
+        public object PropertyComponent { get; set; }
+
+        public bool HasLabel
+        {
+            get { return _label.Visible; }
+            set { _label.Visible = value; }
+        }
+
+        public bool LabelLeftJustified
+        {
+            get { return _label.TextAlign == ContentAlignment.MiddleLeft; }
+            set { _label.TextAlign = value ? ContentAlignment.MiddleLeft : ContentAlignment.MiddleRight; }
+        }
+
+        public bool IntegralHeight
+        {
+            get { return _listBox.IntegralHeight; }
+            set { _listBox.IntegralHeight = value; }
+        }
+
+        public Color HighlightColor { get; set; }
+
+        public new bool Focus()
+        {
+            return _listBox.Focus();
+        }
+
+        /// <summary>
+        /// Refills the list from the bound picker.
+        /// </summary>
+        public void RefreshControls()
+        {
+            PropertyInfo property = DlgControl_ListValue.BoundProperty(this, PropertyComponent, AttachedPropertyName, out object component);
+            StringPicker picker = property?.GetValue(component) as StringPicker;
+            _label.Text = property == null ? string.Empty : property.Name;
+            _refreshing = true;
+            _listBox.Items.Clear();
+            if (picker != null)
+            {
+                foreach (StringPickerNode node in picker.Contents)
+                    _listBox.Items.Add(node.ToString());
+                _listBox.SelectedIndex = picker.CurrentIndex < _listBox.Items.Count ? picker.CurrentIndex : -1;
+            }
+            _refreshing = false;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            RefreshControls();
+        }
+
+        private void ListBox_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            if (e.Index < 0)
+                return;
+            bool selected = (e.State & DrawItemState.Selected) != 0;
+            using (Brush back = new SolidBrush(selected ? HighlightColor : e.BackColor))
+                e.Graphics.FillRectangle(back, e.Bounds);
+            TextRenderer.DrawText(e.Graphics, _listBox.Items[e.Index].ToString(), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left);
+        }
+
+        private void ListBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (_refreshing)
+                return;
+            PropertyInfo property = DlgControl_ListValue.BoundProperty(this, PropertyComponent, AttachedPropertyName, out object component);
+            StringPicker picker = property?.GetValue(component) as StringPicker;
+            if (picker == null)
+                return;
+            picker.CurrentIndex = _listBox.SelectedIndex;
+            if (property.CanWrite)
+                property.SetValue(component, picker);
+        }
+    }
+
+    /// <summary>
     /// A group of radio buttons bound to a picker property (AttachedPropertyName, an EnumPicker or
     /// StringPicker) of the dialog's display properties: one button per choice, the current one
     /// checked; checking a button selects its choice in the picker.

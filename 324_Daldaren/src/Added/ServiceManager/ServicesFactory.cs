@@ -1,0 +1,23 @@
+using Daldaren.Interfaces;
+
+namespace Daldaren
+{
+    /// <summary>
+    /// The service manager's entry point (part 325's ClientHelper finds it by this name in
+    /// ServiceManager.dll; parts 013, 020, 047 and 185 call it): the services of this process, the
+    /// service manager's Services once the program has made them (null before).
+    /// </summary>
+    public class ServicesFactory
+    {
+        internal static IServices Current { get; set; }
+
+        /// <summary>
+        /// The process's services; the status callback reports the start-up steps (none are left to
+        /// run once the services are made).
+        /// </summary>
+        public static IServices Services(Daldaren.Shared.Remoting.StatusDelegate status = null)
+        {
+            return Current;
+        }
+    }
+}
