@@ -187,7 +187,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The entity managers of the program.
     /// </summary>
-    public partial class EntityManagers : EntityManagerCollection
+    public partial class EntityManagers
     {
         public EntityManagers(IFrameworkInvoke frameworkInvoke)
         {
