@@ -10,7 +10,7 @@ using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 namespace Daldaren.Entity
 {
   /// <summary>

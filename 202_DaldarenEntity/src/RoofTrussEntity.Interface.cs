@@ -12,7 +12,6 @@ using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Shared;
 using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
-using RoofTrussChangedArgs = Daldaren.ServiceInterfaces.Truss.RoofTrussChangedArgs;
 
 namespace Daldaren.Entity
 {

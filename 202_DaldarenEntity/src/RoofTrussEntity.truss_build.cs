@@ -5,7 +5,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.Truss;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using System;
 using System.Diagnostics;

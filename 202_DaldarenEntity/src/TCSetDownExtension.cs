@@ -1,5 +1,5 @@
 using Daldaren.Geometry;
-using Daldaren.Shared.DisplayProperties.TrussProperties;
+using static Daldaren.Shared.DisplayProperties.TrussProperties;
 
 namespace Daldaren.Entity
 {

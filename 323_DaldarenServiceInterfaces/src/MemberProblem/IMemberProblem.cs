@@ -148,5 +148,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IExposesMemberProblemTruss
     {
+        /// <summary>
+        /// The truss's span.
+        /// </summary>
+        float Span { get; }
     }
 }

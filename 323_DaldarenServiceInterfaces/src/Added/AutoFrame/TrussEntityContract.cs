@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A truss placed in the model.
     /// </summary>
-    public interface ITruss : IEntity, IRoofTrussBase
+    public interface ITruss : IEntity, IRoofTrussBase, IExposesMemberProblemTruss
     {
         /// <summary>
         /// The truss's line in plan.

@@ -1,0 +1,173 @@
+using System.Collections;
+using System.Collections.Generic;
+using Daldaren.Geometry;
+using LormeNix.ModeledTruss;
+using LormeNix.ModeledTruss.RakingTopChordData;
+
+// The roof truss contracts that no part declares: written from part 202's roof truss, which implements
+// them, and the callers of parts 004, 088 and 324, with only the members called.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity whose top can carry the back span of an outlooker.
+    /// </summary>
+    public interface IBackspanSupport
+    {
+        /// <summary>
+        /// Whether a top face of the entity lies in the plane; the chords that lie in it come back in plan.
+        /// </summary>
+        bool IsTopDefinedByPlane(Plane3D plane, out List<LineSeg> segments);
+
+        /// <summary>
+        /// Whether the entity's top is defined by the roof plane.
+        /// </summary>
+        bool IsTopDefinedByPlane(IPlane plane);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    /// <summary>
+    /// A roof truss of the model.
+    /// </summary>
+    public interface IRoofTruss : IRoofTrussBase, IBackspanSupport, IAllowSelectionInDropBeamTool
+    {
+    }
+
+    /// <summary>
+    /// A supporter that roof accessories (blocking, outlookers) may bear on.
+    /// </summary>
+    public interface ISupportRoofAccessories
+    {
+    }
+
+    /// <summary>
+    /// A supporter of field blocks.
+    /// </summary>
+    public interface ISupportFieldBlocks
+    {
+    }
+
+    /// <summary>
+    /// A supporter of vertical blocks.
+    /// </summary>
+    public interface ISupportVerticalBlocks
+    {
+    }
+
+    /// <summary>
+    /// A supporter of extension blocks.
+    /// </summary>
+    public interface ISupportExtensionBlocks
+    {
+    }
+
+    /// <summary>
+    /// An entity the drop beam tool may select: its top and bottom faces.
+    /// </summary>
+    public interface IAllowSelectionInDropBeamTool
+    {
+        bool IsAppropriateForSelectionInDropBeamTool { get; }
+
+        Point3D GetBottomSurfacePoint { get; }
+
+        Plane3D GetBottomSurfacePlane { get; }
+
+        Plane3D GetTopSurfacePlane { get; }
+    }
+
+    /// <summary>
+    /// A truss whose raking top chord data the pitching diagram reads.
+    /// </summary>
+    public interface IExposesRakingTopChordData
+    {
+        IRakingTopChordData RakingTopChordData { get; }
+
+        List<IRakingTopChordSegmentData> RakingTopChordSegments { get; }
+    }
+
+    /// <summary>
+    /// A truss that may be a parapet attachment, or carry one.
+    /// </summary>
+    public interface IExposesParapetAttachmentData
+    {
+        IParapetAttachmentInfo ParapetAttachmentInfo { get; }
+
+        IEnumerable<IParapetAttachmentConnectionData> ParapetAttachmentConnectionData { get; }
+
+        bool CanHaveParapetAttachmentConnectionData { get; }
+
+        void UpdateParapetAttachmentConnectionData();
+    }
+
+    /// <summary>
+    /// A truss that lies in hoist zones (the labeling comparer reads their breakout options).
+    /// </summary>
+    public interface IExposesHoistZoneTrussData
+    {
+        IEnumerable<IHoistZoneTrussData> HoistZones { get; }
+    }
+
+    /// <summary>
+    /// One chord plane of a truss: the roof plane and the chord's line in it.
+    /// </summary>
+    public interface ITrussPlane
+    {
+        Plane3D Plane();
+
+        LineSeg3D ChordSegment { get; }
+    }
+
+    /// <summary>
+    /// The chord planes of a truss, left to right.
+    /// </summary>
+    public interface ITrussPlaneCollection : IEnumerable
+    {
+        int Count { get; }
+
+        ITrussPlane this[int index] { get; }
+    }
+
+    /// <summary>
+    /// How a truss span is measured between its bearings.
+    /// </summary>
+    public enum SpanMethod
+    {
+        /// <summary>From the centre of one bearing to the centre of the other.</summary>
+        CtrToCtr
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Accessory
+{
+    /// <summary>
+    /// Which face of a rafter the hole mesh goes on.
+    /// </summary>
+    public enum MeshLocation
+    {
+        Exterior
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.DWG
+{
+    /// <summary>
+    /// Where a consolidated block is placed: its offset and its rotation in plan.
+    /// </summary>
+    public class BlockTransform
+    {
+        public Point3D TransformOffset { get; set; }
+
+        public float Rotation { get; set; }
+    }
+
+    /// <summary>
+    /// An entity that may share one drawing block with its equivalents.
+    /// </summary>
+    public interface IDWGBlockConsolidatable
+    {
+        BlockTransform Transform { get; }
+
+        bool IsEquivalent(IDWGBlockConsolidatable otherEntity);
+    }
+}
