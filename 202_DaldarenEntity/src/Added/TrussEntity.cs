@@ -5,6 +5,8 @@ using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Options;
+using Daldaren.ServiceInterfaces.Truss;
+using Daldaren.Shared.DisplayProperties;
 using LormeNix.ModeledTruss;
 
 // The base of the suite's truss entities, which no part holds: written from its roof truss
@@ -18,6 +20,88 @@ namespace Daldaren.Entity
     public abstract partial class TrussEntity : EntityBase, IOptionBase, ISerializable
     {
         private readonly List<IHoistZoneTrussData> hoistZones = new List<IHoistZoneTrussData>();
+
+        /// <summary>
+        /// Set while the truss is to be built again.
+        /// </summary>
+        protected bool rebuild;
+
+        /// <summary>
+        /// Why the last truss build failed, if it did.
+        /// </summary>
+        public static TrussBuildInformation MostRecentTrussBuildInformation { get; } = new TrussBuildInformation();
+
+        /// <summary>
+        /// The top chord's outline points, left to right.
+        /// </summary>
+        public Point3DArray TCPoints { get; } = new Point3DArray();
+
+        /// <summary>
+        /// The bottom chord's outline points, left to right.
+        /// </summary>
+        public Point3DArray BCPoints { get; } = new Point3DArray();
+
+        public TrussPlaneCollection TCPlanes { get; set; } = new TrussPlaneCollection();
+
+        public TrussPlaneCollection BCPlanes { get; set; } = new TrussPlaneCollection();
+
+        /// <summary>
+        /// The second (alternate) top chord's planes.
+        /// </summary>
+        public TrussPlaneCollection AltTCPlanes { get; set; } = new TrussPlaneCollection();
+
+        /// <summary>
+        /// The second (alternate) bottom chord's planes.
+        /// </summary>
+        public TrussPlaneCollection AltBCPlanes { get; set; } = new TrussPlaneCollection();
+
+        public ITrussPlaneCollection TopChordPlanes
+        {
+            get { return TCPlanes; }
+        }
+
+        public ITrussPlaneCollection BottomChordPlanes
+        {
+            get { return BCPlanes; }
+        }
+
+        /// <summary>
+        /// The profile the truss was last built to.
+        /// </summary>
+        public TrussProfile Profile { get; set; }
+
+        /// <summary>
+        /// The truss's outline in elevation as it stands: each chord point's signed distance along the
+        /// centre line from its start, and its height; the attic room stays as the last built profile has it.
+        /// </summary>
+        public TrussProfile TrussProfile
+        {
+            get
+            {
+                TrussProfile profile = new TrussProfile(ToElevation(TCPoints), ToElevation(BCPoints));
+                profile.AtticProfile = Profile?.AtticProfile;
+                return profile;
+            }
+        }
+
+        private FPointArray ToElevation(Point3DArray points)
+        {
+            FPointArray profile = new FPointArray();
+            FPoint start = tLineC.StartPoint;
+            float length = tLineC.Length();
+            float dirX = (tLineC.EndPoint.X - start.X) / length;
+            float dirY = (tLineC.EndPoint.Y - start.Y) / length;
+            foreach (Point3D point in points)
+            {
+                profile.Add(new FPoint((point.X - start.X) * dirX + (point.Y - start.Y) * dirY, point.Z));
+            }
+            return profile;
+        }
+
+        /// <summary>
+        /// What cuts the chords at their ends.
+        /// </summary>
+        public TrussEnds Ends { get; set; } = new TrussEnds();
 
         public override string EntityName
         {

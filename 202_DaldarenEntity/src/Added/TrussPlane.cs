@@ -121,39 +121,39 @@ namespace Daldaren.Entity
     /// </summary>
     public class TrussEnd
     {
+        /// <summary>
+        /// The entity segment that defines the cut, or null.
+        /// </summary>
+        public EntitySegment definingEntity;
+
         public TrussEnd()
         {
         }
 
         public TrussEnd(EntitySegment endSegment)
         {
-            EndSegment = endSegment;
+            definingEntity = endSegment;
         }
 
         public TrussEnd(TrussEnd source)
         {
-            EndSegment = source?.EndSegment;
+            definingEntity = source?.definingEntity;
         }
-
-        /// <summary>
-        /// The entity segment that defines the cut, or null.
-        /// </summary>
-        public EntitySegment EndSegment { get; set; }
 
         /// <summary>
         /// Whether the end has a line to cut along.
         /// </summary>
         public bool IsValidEquation
         {
-            get { return EndSegment != null && EndSegment.Seg2D != null; }
+            get { return DefiningLineSeg() != null; }
         }
 
         /// <summary>
-        /// The cut's line in plan.
+        /// The cut's line in plan, or null.
         /// </summary>
         public LineSeg DefiningLineSeg()
         {
-            return IsValidEquation ? EndSegment.Seg2D : null;
+            return definingEntity?.Seg2D;
         }
 
         /// <summary>
@@ -161,7 +161,33 @@ namespace Daldaren.Entity
         /// </summary>
         public void MakeNonValidEnd()
         {
-            EndSegment = null;
+            definingEntity = null;
+        }
+    }
+
+    /// <summary>
+    /// The ends of a truss's chords: top and bottom, left and right, and the second (alternate) chords'.
+    /// </summary>
+    public class TrussEnds
+    {
+        public TrussEnd TCLeft { get; set; } = new TrussEnd();
+        public TrussEnd TCRight { get; set; } = new TrussEnd();
+        public TrussEnd BCLeft { get; set; } = new TrussEnd();
+        public TrussEnd BCRight { get; set; } = new TrussEnd();
+        public TrussEnd SecTCLeft { get; set; } = new TrussEnd();
+        public TrussEnd SecTCRight { get; set; } = new TrussEnd();
+        public TrussEnd SecBCLeft { get; set; } = new TrussEnd();
+        public TrussEnd SecBCRight { get; set; } = new TrussEnd();
+
+        /// <summary>
+        /// Left ends become right ends and the other way round (the truss is turned end for end).
+        /// </summary>
+        public void SwapEnds()
+        {
+            TrussEnd end = TCLeft; TCLeft = TCRight; TCRight = end;
+            end = BCLeft; BCLeft = BCRight; BCRight = end;
+            end = SecTCLeft; SecTCLeft = SecTCRight; SecTCRight = end;
+            end = SecBCLeft; SecBCLeft = SecBCRight; SecBCRight = end;
         }
     }
 }
