@@ -1,9 +1,12 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Truss;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 
 // The chord planes and chord ends of a truss, which no part declares: written from the roof truss
 // (this part) and the callers of part 088, with only the members called.
@@ -16,8 +19,6 @@ namespace Daldaren.Entity
     public class TrussPlane : ITrussPlane
     {
         private Plane3D _plane;
-        private TrussEnd _leftEnd = new TrussEnd();
-        private TrussEnd _rightEnd = new TrussEnd();
 
         public TrussPlane(Plane3D plane)
         {
@@ -36,8 +37,8 @@ namespace Daldaren.Entity
         {
             ContainedIPlane = source.ContainedIPlane;
             ChordSegment = source.ChordSegment == null ? null : new LineSeg3D(source.ChordSegment);
-            _leftEnd = new TrussEnd(source._leftEnd);
-            _rightEnd = new TrussEnd(source._rightEnd);
+            LeftChord = new ChordEnd(source.LeftChord);
+            RightChord = new ChordEnd(source.RightChord);
         }
 
         /// <summary>
@@ -64,14 +65,46 @@ namespace Daldaren.Entity
             return followContainedPlane && ContainedIPlane != null ? ContainedIPlane.PlaneEqn : _plane;
         }
 
+        /// <summary>
+        /// The plane's equation (as Plane() gives it).
+        /// </summary>
+        public Plane3D PlaneEqn
+        {
+            get { return Plane(); }
+        }
+
+        /// <summary>
+        /// The chord's slope in radians, rising from its start to its end; 0 without a chord line.
+        /// </summary>
+        public float Pitch
+        {
+            get
+            {
+                if (ChordSegment == null)
+                {
+                    return 0f;
+                }
+                Point3D start = ChordSegment.StartPoint;
+                Point3D end = ChordSegment.EndPoint;
+                return (float)Math.Atan2(end.Z - start.Z, start.Point2D().Distance(end.Point2D()));
+            }
+        }
+
+        /// <summary>
+        /// How the chord ends at the plane's left and right.
+        /// </summary>
+        public ChordEnd LeftChord { get; set; } = new ChordEnd();
+
+        public ChordEnd RightChord { get; set; } = new ChordEnd();
+
         public TrussEnd LeftEnd()
         {
-            return _leftEnd;
+            return LeftChord.End;
         }
 
         public TrussEnd RightEnd()
         {
-            return _rightEnd;
+            return RightChord.End;
         }
     }
 
@@ -157,6 +190,38 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The cut's line in plan; a zero-length line at the origin where the end is not valid.
+        /// </summary>
+        public LineSeg GetLineSeg()
+        {
+            return DefiningLineSeg() ?? new LineSeg(new FPoint(), new FPoint());
+        }
+
+        public LineEq GetLineEq()
+        {
+            return new LineEq(GetLineSeg());
+        }
+
+        public bool ValidEnd()
+        {
+            return IsValidEquation;
+        }
+
+        /// <summary>
+        /// Whether the two ends cut the truss's chords alike: both not valid, or along the same line.
+        /// </summary>
+        public bool IdenticalEnd(TrussEnd other, TrussEntity truss)
+        {
+            LineSeg line = DefiningLineSeg();
+            LineSeg otherLine = other?.DefiningLineSeg();
+            if (line == null || otherLine == null)
+            {
+                return line == null && otherLine == null;
+            }
+            return line.StartPoint.Equal(otherLine.StartPoint, Units.ToleranceDistance) && line.EndPoint.Equal(otherLine.EndPoint, Units.ToleranceDistance);
+        }
+
+        /// <summary>
         /// Drops the cut line, so the chord is cut square at this end.
         /// </summary>
         public void MakeNonValidEnd()
@@ -166,28 +231,56 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// The ends of a truss's chords: top and bottom, left and right, and the second (alternate) chords'.
+    /// How one chord of a truss ends: the end that cuts it, a second end where two chords meet there
+    /// (its bottom edge is cut along the second), and the kind of cut.
+    /// </summary>
+    public class ChordEnd
+    {
+        public ChordEnd()
+        {
+        }
+
+        public ChordEnd(ChordEnd source)
+        {
+            End = new TrussEnd(source.End);
+            SecondEnd = new TrussEnd(source.SecondEnd);
+            EndType = source.EndType;
+        }
+
+        public TrussEnd End { get; set; } = new TrussEnd();
+
+        public TrussEnd SecondEnd { get; set; } = new TrussEnd();
+
+        public TrussProperties.TrussEndCut EndType { get; set; }
+    }
+
+    /// <summary>
+    /// The ends of a truss's chords: top and bottom, left and right; each chord end's first and
+    /// second (alternate chord's) ends are its TC/BC and SecTC/SecBC ends.
     /// </summary>
     public class TrussEnds
     {
-        public TrussEnd TCLeft { get; set; } = new TrussEnd();
-        public TrussEnd TCRight { get; set; } = new TrussEnd();
-        public TrussEnd BCLeft { get; set; } = new TrussEnd();
-        public TrussEnd BCRight { get; set; } = new TrussEnd();
-        public TrussEnd SecTCLeft { get; set; } = new TrussEnd();
-        public TrussEnd SecTCRight { get; set; } = new TrussEnd();
-        public TrussEnd SecBCLeft { get; set; } = new TrussEnd();
-        public TrussEnd SecBCRight { get; set; } = new TrussEnd();
+        public ChordEnd TopChordLeft { get; set; } = new ChordEnd();
+        public ChordEnd TopChordRight { get; set; } = new ChordEnd();
+        public ChordEnd BottomChordLeft { get; set; } = new ChordEnd();
+        public ChordEnd BottomChordRight { get; set; } = new ChordEnd();
+
+        public TrussEnd TCLeft { get { return TopChordLeft.End; } set { TopChordLeft.End = value; } }
+        public TrussEnd TCRight { get { return TopChordRight.End; } set { TopChordRight.End = value; } }
+        public TrussEnd BCLeft { get { return BottomChordLeft.End; } set { BottomChordLeft.End = value; } }
+        public TrussEnd BCRight { get { return BottomChordRight.End; } set { BottomChordRight.End = value; } }
+        public TrussEnd SecTCLeft { get { return TopChordLeft.SecondEnd; } set { TopChordLeft.SecondEnd = value; } }
+        public TrussEnd SecTCRight { get { return TopChordRight.SecondEnd; } set { TopChordRight.SecondEnd = value; } }
+        public TrussEnd SecBCLeft { get { return BottomChordLeft.SecondEnd; } set { BottomChordLeft.SecondEnd = value; } }
+        public TrussEnd SecBCRight { get { return BottomChordRight.SecondEnd; } set { BottomChordRight.SecondEnd = value; } }
 
         /// <summary>
         /// Left ends become right ends and the other way round (the truss is turned end for end).
         /// </summary>
         public void SwapEnds()
         {
-            TrussEnd end = TCLeft; TCLeft = TCRight; TCRight = end;
-            end = BCLeft; BCLeft = BCRight; BCRight = end;
-            end = SecTCLeft; SecTCLeft = SecTCRight; SecTCRight = end;
-            end = SecBCLeft; SecBCLeft = SecBCRight; SecBCRight = end;
+            ChordEnd end = TopChordLeft; TopChordLeft = TopChordRight; TopChordRight = end;
+            end = BottomChordLeft; BottomChordLeft = BottomChordRight; BottomChordRight = end;
         }
     }
 }
