@@ -126,7 +126,47 @@ namespace Daldaren.Entity
         /// <summary>
         /// The truss's centre line in plan.
         /// </summary>
-        public LineSeg tLineC { get; protected set; }
+        protected LineSeg tlinec;
+
+        public LineSeg tLineC
+        {
+            get { return tlinec; }
+            protected set { tlinec = value; }
+        }
+
+        /// <summary>
+        /// The heel points: where the top and bottom chords end at the truss's left and right.
+        /// </summary>
+        public Point3D TopLeftHeel { get; set; }
+
+        public Point3D TopRightHeel { get; set; }
+
+        public Point3D BottomLeftHeel { get; set; }
+
+        public Point3D BottomRightHeel { get; set; }
+
+        public eHeelType LeftHeelType { get; set; }
+
+        public eHeelType RightHeelType { get; set; }
+
+        public StrutType LeftStrutType { get; set; }
+
+        public StrutType RightStrutType { get; set; }
+
+        /// <summary>
+        /// Whether the truss stands as blocking between others.
+        /// </summary>
+        public bool IsUsedAsBlocking { get; set; }
+
+        /// <summary>
+        /// The piggyback truss that goes with this one, or null.
+        /// </summary>
+        public ITruss AssociatedPiggy { get; set; }
+
+        /// <summary>
+        /// The bottom height of the level the truss was last placed on.
+        /// </summary>
+        public float LastLevelBottomHeight { get; set; }
 
         /// <summary>
         /// The cap truss that sits on this one in its piggyback set, or null.
