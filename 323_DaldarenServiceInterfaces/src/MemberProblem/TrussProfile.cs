@@ -128,6 +128,29 @@ namespace Daldaren.ServiceInterfaces.Accessory
         /// Whether the container holds the blocking between outlookers.
         /// </summary>
         bool IsOutlookersBlocking { get; set; }
+
+        /// <summary>
+        /// How the container's members are made (part 202's rafters report holes and mesh only for
+        /// mesh and bar).
+        /// </summary>
+        RoofAccessoryFabricationType FabricationType { get; set; }
+
+        float SizeOfHoles { get; }
+
+        int NumberOfHoles { get; }
+
+        MeshLocation HoleMeshMaterialLocation { get; }
+
+        Daldaren.Materials.MaterialSelectionBase HoleMeshMaterial { get; }
+    }
+
+    /// <summary>
+    /// How a roof accessory container's members are made.
+    /// </summary>
+    public enum RoofAccessoryFabricationType
+    {
+        OOP,
+        MeshAndBar
     }
 }
 
