@@ -6,6 +6,9 @@ namespace LormeNix.ModeledTruss
 	public enum ChordEnd
 	{
 		Start,
-		End
+		End,
+		// Read by part 202's mitre lines under these names: a chord's left end is its start.
+		Left = Start,
+		Right = End
 	}
 }

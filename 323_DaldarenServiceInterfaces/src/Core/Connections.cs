@@ -69,7 +69,9 @@ namespace Daldaren.ServiceInterfaces
     public enum ConnectionStatus
     {
         New,
-        Incomplete
+        Incomplete,
+        // Part 202: a connection whose supporter was deleted.
+        Deleted
     }
 
     /// <summary>

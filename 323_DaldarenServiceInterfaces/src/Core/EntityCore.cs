@@ -221,7 +221,11 @@ namespace Daldaren.Shared
         ModifiedMask = 1 << 13,
         // Part 004: the auto-frame and fill-gap entities' names.
         ENTITY_GEOMETRY = Geometry,
-        Modified = UPDATE
+        Modified = UPDATE,
+        // Part 202: a detail was added to a truss (an item added); a truss's struts changed, which
+        // only its messages show.
+        PartAdded = AddItem,
+        Messaging = 1 << 17
     }
 }
 
