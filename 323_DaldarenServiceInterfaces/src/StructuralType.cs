@@ -30,5 +30,7 @@ namespace Daldaren.ServiceInterfaces
         // The outlookers and hanging framing closures part 107 tells apart (StructuralExtensions).
         Outlooker,
         HangingFramingClosure,
+        // Part 202 tells the roof trusses among a truss's supported entities apart.
+        RoofTruss,
     }
 }

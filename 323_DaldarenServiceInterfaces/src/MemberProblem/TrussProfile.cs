@@ -63,6 +63,8 @@ namespace Daldaren.ServiceInterfaces
     {
         IStructural Supporter { get; }
 
+        IStructural Supported { get; }
+
         ConnectionStatus Status { get; }
 
         /// <summary>
