@@ -41,6 +41,22 @@ namespace Daldaren.Entity
         /// </summary>
         public Point3DArray BCPoints { get; } = new Point3DArray();
 
+        /// <summary>
+        /// The bottom chord's outline points in plan, in the order of BCPoints.
+        /// </summary>
+        public FPointArray BottomProfilePoints
+        {
+            get
+            {
+                FPointArray points = new FPointArray();
+                foreach (Point3D point in BCPoints)
+                {
+                    points.Add(point.Point2D());
+                }
+                return points;
+            }
+        }
+
         public TrussPlaneCollection TCPlanes { get; set; } = new TrussPlaneCollection();
 
         public TrussPlaneCollection BCPlanes { get; set; } = new TrussPlaneCollection();
