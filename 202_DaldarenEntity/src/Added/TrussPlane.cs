@@ -37,6 +37,7 @@ namespace Daldaren.Entity
         {
             ContainedIPlane = source.ContainedIPlane;
             ChordSegment = source.ChordSegment == null ? null : new LineSeg3D(source.ChordSegment);
+            SetDownInfo = new SetdownInfo(source.SetDownInfo);
             LeftChord = new ChordEnd(source.LeftChord);
             RightChord = new ChordEnd(source.RightChord);
         }
@@ -88,6 +89,16 @@ namespace Daldaren.Entity
                 Point3D end = ChordSegment.EndPoint;
                 return (float)Math.Atan2(end.Z - start.Z, start.Point2D().Distance(end.Point2D()));
             }
+        }
+
+        /// <summary>
+        /// How the chord is set down in the plane.
+        /// </summary>
+        public SetdownInfo SetDownInfo { get; set; } = new SetdownInfo();
+
+        public ISetdownInfo SetDownInterface
+        {
+            get { return SetDownInfo; }
         }
 
         /// <summary>

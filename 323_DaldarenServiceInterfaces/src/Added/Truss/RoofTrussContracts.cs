@@ -116,6 +116,11 @@ namespace Daldaren.ServiceInterfaces.Truss
         Plane3D Plane();
 
         LineSeg3D ChordSegment { get; }
+
+        /// <summary>
+        /// How the chord is set down in the plane.
+        /// </summary>
+        ISetdownInfo SetDownInterface { get; }
     }
 
     /// <summary>

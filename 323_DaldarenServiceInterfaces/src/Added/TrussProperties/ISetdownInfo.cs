@@ -6,5 +6,9 @@ namespace Daldaren.ServiceInterfaces.Truss
 	/// </summary>
 	public interface ISetdownInfo
 	{
+		/// <summary>
+		/// Whether the chord is set down at all (part 202's roof truss asks its top chord plane).
+		/// </summary>
+		bool IsSetDown();
 	}
 }
