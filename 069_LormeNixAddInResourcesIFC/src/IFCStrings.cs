@@ -568,6 +568,10 @@ namespace LormeNix.AddIn.Resources.IFC
         DefaultConversionMappingName,
         #endregion Mapping settings
 
+        // The IFC export dialog's filter choices (part 062's ExportFilterOptions).
+        None,
+        VisibilityScheme,
+
         #endregion
     }
 }
