@@ -155,14 +155,14 @@ namespace IFCAdapter.Import {
 
 			for (int i = 0; i < polyA.NumPoints; i++) {
 				LineSeg polyALine = polyA.Side(i);
-				if (polyB.IsLineInside(polyALine, isVertexNumberMatch: true)) {
+				if (polyB.IsLineInside(polyALine, true)) {
 					return true;
 				} else {
 					for (int j = 0; j < polyB.NumPoints; j++) {
                         LineSeg polyBLine = polyB.Side(j);
                         // The reverse test of B's sides inside A runs only once, on the first
                         // outer iteration.
-                        if (i == 0 && polyA.IsLineInside(polyBLine, isVertexNumberMatch: true)) {
+                        if (i == 0 && polyA.IsLineInside(polyBLine, true)) {
                             return true;
                         }
                     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.ServiceInterfaces.Importing;
+using IFCImportParameters = Daldaren.ServiceInterfaces.Importing.IFCImportParameters;
 using Daldaren.Shared;
 
 namespace IFCAdapter.Import {

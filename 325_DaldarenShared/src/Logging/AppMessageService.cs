@@ -7,7 +7,11 @@ namespace Daldaren.Shared.Logging
     /// </summary>
     public enum ErrorLevel
     {
-        MinorError
+        MinorError,
+        Warning,
+        Error,
+        // Named so by part 082.
+        ERROR = Error
     }
 
     /// <summary>
@@ -33,7 +37,11 @@ namespace Daldaren.Shared.Logging
             Publish_ProgressUpdate(-1, string.Empty);
         }
 
-        public static void Publish_ErrorMessage_WithDescription(ErrorLevel level, string title, string description)
+        /// <summary>
+        /// The category (e.g. "MAT", part 332) names where the message comes from; listeners get
+        /// the level, the title and the description.
+        /// </summary>
+        public static void Publish_ErrorMessage_WithDescription(ErrorLevel level, string title, string description, string category = null)
         {
             ErrorPublished?.Invoke(level, title, description);
         }

@@ -4612,6 +4612,15 @@ namespace Daldaren.LocalizedStrings
 			MsgSqlDatabaseProblem,
 			RelaunchApplication,
 			TitleSqlException,
+			// The IFC import's texts (part 082): its file extension, the length unit names it
+			// knows in a file, and its progress titles.
+			IFC_Filter,
+			Foot,
+			INCH,
+			Process_File,
+			Initializing_Geometry,
+			Transfer_Start,
+			MSG_Importing,
 		}
 	}
 }

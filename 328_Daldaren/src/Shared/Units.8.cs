@@ -279,7 +279,11 @@ namespace Daldaren.Shared
       INCHES = Inches,
       FEET = Feet,
       Millimeters = MM,
-      Sixteenths = SxthInch
+      Sixteenths = SxthInch,
+      // Read by part 082 under these names.
+      mm = MM,
+      ft = Feet,
+      feet = Feet
     };
 
     /// <summary>

@@ -39,6 +39,10 @@ namespace Xbim.Common
     {
         IEntityCollection Instances { get; }
 
+        Step21.StepFileHeader Header { get; }
+
+        Geometry.IGeometryStore GeometryStore { get; }
+
         void Delete(IPersistEntity entity);
     }
 
@@ -81,6 +85,10 @@ namespace Xbim.Common
         {
             get { return _instances; }
         }
+
+        public Step21.StepFileHeader Header { get; } = new Step21.StepFileHeader();
+
+        public Geometry.IGeometryStore GeometryStore { get; } = new Geometry.InMemoryGeometryStore();
 
         public void Delete(IPersistEntity entity)
         {

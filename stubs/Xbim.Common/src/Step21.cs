@@ -13,6 +13,31 @@ namespace Xbim.Common.Step21
     public class StepFileHeader
     {
         public StepFileName FileName { get; } = new StepFileName();
+
+        public StepFileSchema FileSchema { get; } = new StepFileSchema();
+
+        public StepFileDescription FileDescription { get; } = new StepFileDescription();
+
+        /// <summary>The program that wrote the file (FILE_NAME's originating system).</summary>
+        public string CreatingApplication
+        {
+            get { return FileName.OriginatingSystem; }
+        }
+
+        public string TimeStamp
+        {
+            get { return FileName.TimeStamp; }
+        }
+    }
+
+    public class StepFileSchema
+    {
+        public System.Collections.Generic.List<string> Schemas { get; } = new System.Collections.Generic.List<string>();
+    }
+
+    public class StepFileDescription
+    {
+        public System.Collections.Generic.List<string> Description { get; } = new System.Collections.Generic.List<string>();
     }
 
     /// <summary>
@@ -23,6 +48,8 @@ namespace Xbim.Common.Step21
         public string OriginatingSystem { get; set; }
 
         public string PreprocessorVersion { get; set; }
+
+        public string TimeStamp { get; set; }
     }
 }
 
@@ -42,5 +69,12 @@ namespace Xbim.IO
     public enum XbimStoreType
     {
         InMemoryModel
+    }
+
+    public enum XbimDBAccess
+    {
+        Read,
+        ReadWrite,
+        Exclusive
     }
 }

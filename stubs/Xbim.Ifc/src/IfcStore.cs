@@ -25,7 +25,15 @@ namespace Xbim.Ifc
     {
     }
 
-    public class IfcStore : MemoryModel
+    /// <summary>
+    /// The model's tolerances.
+    /// </summary>
+    public class XbimModelFactors
+    {
+        public double Precision { get; set; } = 1e-5;
+    }
+
+    public class IfcStore : MemoryModel, IDisposable
     {
         private IfcStore()
         {
@@ -46,10 +54,30 @@ namespace Xbim.Ifc
 
         public IfcApplication DefaultOwningApplication { get; private set; }
 
-        public StepFileHeader Header { get; } = new StepFileHeader();
+        /// <summary>
+        /// Opening a file needs an IFC (STEP) reader and a model database, which this stand-in does
+        /// not have: it refuses.
+        /// </summary>
+        public static IfcStore Open(string path, XbimEditorCredentials editorDetails = null, double? ifcDatabaseSizeThreshHold = null,
+            ReportProgressDelegate progDelegate = null, XbimDBAccess accessMode = XbimDBAccess.Read)
+        {
+            throw new NotSupportedException("Reading IFC files is not part of the Xbim stand-in: " + path);
+        }
+
+        public string FileName { get; private set; }
+
+        /// <summary>The model the store holds (the store itself).</summary>
+        public IModel Model => this;
+
+        public XbimModelFactors ModelFactors { get; } = new XbimModelFactors();
+
+        public void Dispose()
+        {
+        }
 
         public void SaveAs(string fileName, StorageType storageType)
         {
+            FileName = fileName;
             var text = new StringBuilder();
             text.AppendLine("ISO-10303-21;");
             text.AppendLine("HEADER;");

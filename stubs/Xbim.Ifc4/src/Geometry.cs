@@ -3,6 +3,7 @@
 // sets.
 using System.Collections.Generic;
 using Xbim.Common;
+using Xbim.Common.Geometry;
 using Xbim.Ifc4.GeometryResource;
 using Xbim.Ifc4.Interfaces;
 using Xbim.Ifc4.MeasureResource;
@@ -13,6 +14,17 @@ namespace Xbim.Ifc4.GeometryResource
     public class IfcCartesianPoint : PersistEntity, IIfcCartesianPoint
     {
         public List<double> Coordinates { get; } = new List<double>();
+
+        double IIfcCartesianPoint.X => Coordinate(0);
+
+        double IIfcCartesianPoint.Y => Coordinate(1);
+
+        double IIfcCartesianPoint.Z => Coordinate(2);
+
+        private double Coordinate(int index)
+        {
+            return index < Coordinates.Count ? Coordinates[index] : 0;
+        }
 
         public void SetXYZ(double x, double y, double z)
         {
@@ -35,13 +47,37 @@ namespace Xbim.Ifc4.GeometryResource
     /// <summary>
     /// A 3D frame: its origin, Z axis and X direction.
     /// </summary>
-    public class IfcAxis2Placement3D : PersistEntity
+    public class IfcAxis2Placement3D : PersistEntity, IIfcAxis2Placement3D
     {
         public IfcCartesianPoint Location { get; set; }
 
         public IfcDirection Axis { get; set; }
 
         public IfcDirection RefDirection { get; set; }
+
+        IIfcCartesianPoint IIfcPlacement.Location => Location;
+
+        /// <summary>
+        /// The x, y and z axes: z along Axis (else the global z), x along RefDirection made
+        /// square to z (else the global x), y completing them.
+        /// </summary>
+        List<XbimVector3D> IIfcAxis2Placement3D.P
+        {
+            get
+            {
+                XbimVector3D z = Axis != null ? ToVector(Axis).Normalized() : new XbimVector3D(0, 0, 1);
+                XbimVector3D x = RefDirection != null ? ToVector(RefDirection) : new XbimVector3D(1, 0, 0);
+                XbimVector3D y = z.CrossProduct(x).Normalized();
+                x = y.CrossProduct(z).Normalized();
+                return new List<XbimVector3D> { x, y, z };
+            }
+        }
+
+        private static XbimVector3D ToVector(IfcDirection direction)
+        {
+            var r = direction.DirectionRatios;
+            return new XbimVector3D(r.Count > 0 ? r[0] : 0, r.Count > 1 ? r[1] : 0, r.Count > 2 ? r[2] : 0);
+        }
     }
 
     public abstract class IfcRepresentationItem : PersistEntity, IIfcRepresentationItem
@@ -63,6 +99,10 @@ namespace Xbim.Ifc4.GeometricConstraintResource
         public IfcObjectPlacement PlacementRelTo { get; set; }
 
         public IfcAxis2Placement3D RelativePlacement { get; set; }
+
+        IIfcObjectPlacement IIfcLocalPlacement.PlacementRelTo => PlacementRelTo;
+
+        IIfcAxis2Placement IIfcLocalPlacement.RelativePlacement => RelativePlacement;
     }
 }
 
@@ -142,7 +182,7 @@ namespace Xbim.Ifc4.MaterialResource
     /// <summary>
     /// What a material association can name: a material or a layer set usage.
     /// </summary>
-    public interface IfcMaterialSelect
+    public interface IfcMaterialSelect : IIfcMaterialSelect
     {
     }
 

@@ -10,40 +10,106 @@ using Xbim.Ifc4.UtilityResource;
 
 namespace Xbim.Ifc4.Interfaces
 {
-    public interface IIfcObject : IPersistEntity
-    {
-    }
-
-    public interface IIfcProject : IPersistEntity
-    {
-        IfcUnitAssignment UnitsInContext { get; }
-    }
-
-    public interface IIfcSite : IIfcObject
-    {
-        IfcObjectPlacement ObjectPlacement { get; }
-    }
-
-    public interface IIfcBuilding : IIfcObject
-    {
-        IfcLabel? Name { get; set; }
-
-        IfcLengthMeasure? ElevationOfRefHeight { get; set; }
-
-        IfcLengthMeasure? ElevationOfTerrain { get; set; }
-    }
-
-    public interface IIfcBuildingStorey : IIfcObject
-    {
-    }
-
-    public interface IIfcElement : IIfcObject
+    public interface IIfcRoot : IPersistEntity
     {
         IfcGloballyUniqueId GlobalId { get; set; }
 
-        IfcIdentifier? Tag { get; set; }
+        IfcLabel? Name { get; set; }
 
         IfcText? Description { get; set; }
+    }
+
+    public interface IIfcObjectDefinition : IIfcRoot
+    {
+        IEnumerable<IIfcRelAggregates> IsDecomposedBy { get; }
+
+        /// <summary>The material associated with the object, if any.</summary>
+        IIfcMaterialSelect Material { get; }
+    }
+
+    public interface IIfcObject : IIfcObjectDefinition
+    {
+        IEnumerable<IIfcRelDefinesByProperties> IsDefinedBy { get; }
+
+        IEnumerable<IIfcRelDefinesByType> IsTypedBy { get; }
+    }
+
+    public interface IIfcContext : IIfcObjectDefinition
+    {
+        IfcLabel? LongName { get; }
+
+        IEnumerable<IIfcRelDefinesByProperties> IsDefinedBy { get; }
+    }
+
+    public interface IIfcProject : IIfcContext
+    {
+        IfcUnitAssignment UnitsInContext { get; }
+
+        /// <summary>The spatial elements the project aggregates directly.</summary>
+        IEnumerable<IIfcSpatialElement> SpatialStructuralElements { get; }
+    }
+
+    public interface IIfcProduct : IIfcObject
+    {
+        IIfcObjectPlacement ObjectPlacement { get; }
+    }
+
+    public interface IIfcSpatialElement : IIfcProduct
+    {
+        IfcLabel? LongName { get; }
+
+        IEnumerable<IIfcRelContainedInSpatialStructure> ContainsElements { get; }
+    }
+
+    public interface IIfcSpatialStructureElement : IIfcSpatialElement
+    {
+    }
+
+    public interface IIfcSite : IIfcSpatialStructureElement
+    {
+        IfcLengthMeasure? RefElevation { get; }
+
+        IEnumerable<IIfcBuilding> Buildings { get; }
+    }
+
+    public interface IIfcBuilding : IIfcSpatialStructureElement
+    {
+        IfcLengthMeasure? ElevationOfRefHeight { get; set; }
+
+        IfcLengthMeasure? ElevationOfTerrain { get; set; }
+
+        IEnumerable<IIfcBuildingStorey> BuildingStoreys { get; }
+
+        IEnumerable<IIfcSpace> Spaces { get; }
+    }
+
+    public interface IIfcBuildingStorey : IIfcSpatialStructureElement
+    {
+        IfcLengthMeasure? Elevation { get; }
+
+        IEnumerable<IIfcBuildingStorey> BuildingStoreys { get; }
+
+        IEnumerable<IIfcSpace> Spaces { get; }
+    }
+
+    public interface IIfcSpace : IIfcSpatialStructureElement
+    {
+        IfcLengthMeasure? ElevationWithFlooring { get; }
+
+        IEnumerable<IIfcSpace> Spaces { get; }
+    }
+
+    public interface IIfcElement : IIfcProduct
+    {
+        IfcIdentifier? Tag { get; set; }
+
+        IEnumerable<IIfcRelFillsElement> FillsVoids { get; }
+
+        IEnumerable<IIfcRelVoidsElement> HasOpenings { get; }
+
+        IEnumerable<IIfcRelConnectsElements> ConnectedTo { get; }
+
+        IEnumerable<IIfcRelConnectsElements> ConnectedFrom { get; }
     }
 
     public interface IIfcBuildingElement : IIfcElement
@@ -52,7 +118,6 @@ namespace Xbim.Ifc4.Interfaces
 
     public interface IIfcWall : IIfcBuildingElement
     {
-        IfcObjectPlacement ObjectPlacement { get; }
     }
 
     public interface IIfcCovering : IIfcBuildingElement
@@ -74,10 +139,18 @@ namespace Xbim.Ifc4.Interfaces
 
     public interface IIfcLocalPlacement : IIfcObjectPlacement
     {
+        IIfcObjectPlacement PlacementRelTo { get; }
+
+        IIfcAxis2Placement RelativePlacement { get; }
     }
 
     public interface IIfcCartesianPoint : IPersistEntity
     {
+        double X { get; }
+
+        double Y { get; }
+
+        double Z { get; }
     }
 
     public interface IIfcRepresentationItem : IPersistEntity
@@ -90,15 +163,23 @@ namespace Xbim.Ifc4.Interfaces
 
     public interface IIfcUnit : IPersistEntity
     {
+        /// <summary>The unit's name as shown, e.g. "MILLIMETRE" or "FOOT".</summary>
+        string FullName { get; }
     }
 
-    public interface IIfcSIUnit : IIfcUnit
+    public interface IIfcNamedUnit : IIfcUnit
     {
         IfcUnitEnum UnitType { get; }
     }
 
-    public interface IIfcConversionBasedUnit : IIfcUnit
+    public interface IIfcSIUnit : IIfcNamedUnit
     {
+        IfcSIPrefix? Prefix { get; }
+    }
+
+    public interface IIfcConversionBasedUnit : IIfcNamedUnit
+    {
+        string Symbol { get; }
     }
 
     public interface IIfcDimensionalExponents : IPersistEntity
@@ -110,13 +191,16 @@ namespace Xbim.Ifc4.Interfaces
     /// </summary>
     public interface IIfcValue
     {
+        object Value { get; }
+
+        System.Type UnderlyingSystemType { get; }
     }
 
     public enum IfcUnitEnum { AREAUNIT, LENGTHUNIT, MASSUNIT, PLANEANGLEUNIT, VOLUMEUNIT }
 
     public enum IfcSIUnitName { CUBIC_METRE, GRAM, METRE, RADIAN, SQUARE_METRE }
 
-    public enum IfcSIPrefix { KILO, MILLI }
+    public enum IfcSIPrefix { EXA, PETA, TERA, GIGA, MEGA, KILO, HECTO, DECA, DECI, CENTI, MILLI, MICRO, NANO, PICO, FEMTO, ATTO }
 
     public enum IfcElementCompositionEnum { COMPLEX, ELEMENT, PARTIAL }
 

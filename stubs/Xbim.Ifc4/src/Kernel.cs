@@ -40,8 +40,18 @@ namespace Xbim.Ifc4.Kernel
         public IfcText? Description { get; set; }
     }
 
-    public abstract class IfcObjectDefinition : IfcRoot, IfcDefinitionSelect
+    public abstract class IfcObjectDefinition : IfcRoot, IfcDefinitionSelect, IIfcObjectDefinition
     {
+        IEnumerable<IIfcRelAggregates> IIfcObjectDefinition.IsDecomposedBy
+        {
+            get { return Model.Instances.Where<IfcRelAggregates>(r => r.RelatingObject == this); }
+        }
+
+        IIfcMaterialSelect IIfcObjectDefinition.Material
+        {
+            get { return Model.Instances.Where<IfcRelAssociatesMaterial>(r => r.RelatedObjects.Contains(this)).Select(r => r.RelatingMaterial).FirstOrDefault(); }
+        }
+
         /// <summary>
         /// Adds the part to the first aggregation of this object, made when there is none.
         /// </summary>
@@ -60,6 +70,16 @@ namespace Xbim.Ifc4.Kernel
     public abstract class IfcObject : IfcObjectDefinition, IIfcObject
     {
         public IfcLabel? ObjectType { get; set; }
+
+        IEnumerable<IIfcRelDefinesByProperties> IIfcObject.IsDefinedBy
+        {
+            get { return Model.Instances.Where<IfcRelDefinesByProperties>(r => r.RelatedObjects.Contains(this)); }
+        }
+
+        IEnumerable<IIfcRelDefinesByType> IIfcObject.IsTypedBy
+        {
+            get { return Model.Instances.Where<IfcRelDefinesByType>(r => r.RelatedObjects.Contains(this)); }
+        }
 
         /// <summary>
         /// Makes the type define this object, through the type's relationship (made when the type
@@ -108,13 +128,31 @@ namespace Xbim.Ifc4.Kernel
     /// <summary>
     /// A type that objects are defined by.
     /// </summary>
-    public abstract class IfcTypeObject : IfcObjectDefinition
+    public abstract class IfcTypeObject : IfcObjectDefinition, IIfcTypeObject
     {
+        public List<IfcPropertySet> HasPropertySets { get; } = new List<IfcPropertySet>();
+
+        IEnumerable<IIfcPropertySetDefinition> IIfcTypeObject.HasPropertySets
+        {
+            get { return HasPropertySets; }
+        }
     }
 
     public class IfcProject : IfcObjectDefinition, IIfcProject
     {
+        public IfcLabel? LongName { get; set; }
+
         public IfcUnitAssignment UnitsInContext { get; set; }
+
+        IEnumerable<IIfcRelDefinesByProperties> IIfcContext.IsDefinedBy
+        {
+            get { return Model.Instances.Where<IfcRelDefinesByProperties>(r => r.RelatedObjects.Contains(this)); }
+        }
+
+        IEnumerable<IIfcSpatialElement> IIfcProject.SpatialStructuralElements
+        {
+            get { return ((IIfcObjectDefinition)this).IsDecomposedBy.SelectMany(r => r.RelatedObjects).OfType<IIfcSpatialElement>(); }
+        }
 
         public List<IfcRepresentationContext> RepresentationContexts { get; } = new List<IfcRepresentationContext>();
 
@@ -146,23 +184,38 @@ namespace Xbim.Ifc4.Kernel
         public List<IfcObjectDefinition> RelatedObjects { get; } = new List<IfcObjectDefinition>();
     }
 
-    public class IfcRelDefinesByType : IfcRoot
+    public class IfcRelDefinesByType : IfcRoot, IIfcRelDefinesByType
     {
         public IfcTypeObject RelatingType { get; set; }
 
+        IIfcTypeObject IIfcRelDefinesByType.RelatingType
+        {
+            get { return RelatingType; }
+        }
+
         public List<IfcObject> RelatedObjects { get; } = new List<IfcObject>();
     }
 
-    public class IfcRelDefinesByProperties : IfcRoot
+    public class IfcRelDefinesByProperties : IfcRoot, IIfcRelDefinesByProperties
     {
         public IfcPropertySet RelatingPropertyDefinition { get; set; }
 
-        public List<IfcObject> RelatedObjects { get; } = new List<IfcObject>();
+        public List<IfcObjectDefinition> RelatedObjects { get; } = new List<IfcObjectDefinition>();
+
+        IIfcPropertySetDefinition IIfcRelDefinesByProperties.RelatingPropertyDefinition
+        {
+            get { return RelatingPropertyDefinition; }
+        }
     }
 
-    public class IfcPropertySet : IfcRoot
+    public class IfcPropertySet : IfcRoot, IIfcPropertySet
     {
         public List<IfcPropertySingleValue> HasProperties { get; } = new List<IfcPropertySingleValue>();
+
+        IEnumerable<IIfcProperty> IIfcPropertySet.HasProperties
+        {
+            get { return HasProperties; }
+        }
     }
 
     public class IfcRelAssociatesMaterial : IfcRoot
@@ -178,11 +231,20 @@ namespace Xbim.Ifc4.PropertyResource
     /// <summary>
     /// A named property with one value.
     /// </summary>
-    public class IfcPropertySingleValue : PersistEntity
+    public class IfcPropertySingleValue : PersistEntity, IIfcPropertySingleValue
     {
         public IfcIdentifier Name { get; set; }
 
+        public IfcText? Description { get; set; }
+
         public IfcValue NominalValue { get; set; }
+
+        public IIfcUnit Unit { get; set; }
+
+        IIfcValue IIfcPropertySingleValue.NominalValue
+        {
+            get { return NominalValue; }
+        }
     }
 }
 

@@ -22,6 +22,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcLabel(string value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(string); } }
 
         public static implicit operator IfcLabel(string value) { return new IfcLabel(value); }
 
@@ -37,8 +38,11 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcText(string value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(string); } }
 
         public static implicit operator IfcText(string value) { return new IfcText(value); }
+
+        public static implicit operator string(IfcText text) { return text._value; }
 
         public override string ToString() { return _value; }
     }
@@ -50,8 +54,11 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcIdentifier(string value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(string); } }
 
         public static implicit operator IfcIdentifier(string value) { return new IfcIdentifier(value); }
+
+        public static implicit operator string(IfcIdentifier identifier) { return identifier._value; }
 
         public override string ToString() { return _value; }
     }
@@ -63,6 +70,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcBoolean(bool value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(bool); } }
 
         public override string ToString() { return _value ? ".T." : ".F."; }
     }
@@ -85,8 +93,11 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcLengthMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public static implicit operator IfcLengthMeasure(double value) { return new IfcLengthMeasure(value); }
+
+        public static explicit operator double(IfcLengthMeasure measure) { return measure._value; }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -98,8 +109,11 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcPositiveLengthMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public static implicit operator IfcPositiveLengthMeasure(double value) { return new IfcPositiveLengthMeasure(value); }
+
+        public static explicit operator double(IfcPositiveLengthMeasure measure) { return measure._value; }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -111,8 +125,11 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcNonNegativeLengthMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public static implicit operator IfcNonNegativeLengthMeasure(double value) { return new IfcNonNegativeLengthMeasure(value); }
+
+        public static explicit operator double(IfcNonNegativeLengthMeasure measure) { return measure._value; }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -124,6 +141,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcPlaneAngleMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -135,6 +153,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcMassMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -146,6 +165,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcAreaMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -157,6 +177,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcVolumeMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -168,6 +189,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcRatioMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public override string ToString() { return MeasureText.Format(_value); }
     }
@@ -179,6 +201,7 @@ namespace Xbim.Ifc4.MeasureResource
         public IfcNormalisedRatioMeasure(double value) { _value = value; }
 
         public object Value { get { return _value; } }
+        public System.Type UnderlyingSystemType { get { return typeof(double); } }
 
         public static implicit operator IfcNormalisedRatioMeasure(double value) { return new IfcNormalisedRatioMeasure(value); }
 
@@ -193,22 +216,29 @@ namespace Xbim.Ifc4.MeasureResource
         public List<IIfcUnit> Units { get; } = new List<IIfcUnit>();
     }
 
-    public class IfcSIUnit : PersistEntity, IIfcSIUnit
+    public class IfcSIUnit : PersistEntity, IIfcSIUnit, IfcUnit
     {
         public IfcUnitEnum UnitType { get; set; }
 
         public IfcSIUnitName Name { get; set; }
 
         public IfcSIPrefix? Prefix { get; set; }
+
+        /// <summary>The prefix and the name, e.g. MILLIMETRE.</summary>
+        public string FullName => (Prefix.HasValue ? Prefix.Value.ToString() : "") + Name;
     }
 
-    public class IfcConversionBasedUnit : PersistEntity, IIfcConversionBasedUnit
+    public class IfcConversionBasedUnit : PersistEntity, IIfcConversionBasedUnit, IfcUnit
     {
         public IfcLabel Name { get; set; }
 
         public IfcUnitEnum UnitType { get; set; }
 
         public IfcMeasureWithUnit ConversionFactor { get; set; }
+
+        string IIfcConversionBasedUnit.Symbol => Name;
+
+        public string FullName => Name;
 
         public IfcDimensionalExponents Dimensions { get; set; }
     }

@@ -16,20 +16,47 @@ namespace Xbim.Ifc4.ProductExtension
     /// <summary>
     /// An object with a placement and a shape.
     /// </summary>
-    public abstract class IfcProduct : IfcObject
+    public abstract class IfcProduct : IfcObject, IIfcProduct
     {
         public IfcObjectPlacement ObjectPlacement { get; set; }
+
+        IIfcObjectPlacement IIfcProduct.ObjectPlacement
+        {
+            get { return ObjectPlacement; }
+        }
 
         public IfcProductDefinitionShape Representation { get; set; }
     }
 
-    public abstract class IfcSpatialStructureElement : IfcProduct
+    public abstract class IfcSpatialStructureElement : IfcProduct, IIfcSpatialStructureElement
     {
+        public IfcLabel? LongName { get; set; }
+
         public IfcElementCompositionEnum? CompositionType { get; set; }
+
+        IEnumerable<IIfcRelContainedInSpatialStructure> IIfcSpatialElement.ContainsElements
+        {
+            get { return Model.Instances.Where<IfcRelContainedInSpatialStructure>(r => r.RelatingStructure == this); }
+        }
+
+        /// <summary>
+        /// The spatial elements of a kind that this one aggregates.
+        /// </summary>
+        protected IEnumerable<T> Parts<T>()
+        {
+            return ((IIfcObjectDefinition)this).IsDecomposedBy.SelectMany(r => r.RelatedObjects).OfType<T>();
+        }
     }
 
     public class IfcSite : IfcSpatialStructureElement, IIfcSite
     {
+        public IfcLengthMeasure? RefElevation { get; set; }
+
+        IEnumerable<IIfcBuilding> IIfcSite.Buildings
+        {
+            get { return Parts<IIfcBuilding>(); }
+        }
+
         public void AddBuilding(IfcBuilding building)
         {
             AddPart(building);
@@ -42,6 +69,16 @@ namespace Xbim.Ifc4.ProductExtension
 
         public IfcLengthMeasure? ElevationOfTerrain { get; set; }
 
+        IEnumerable<IIfcBuildingStorey> IIfcBuilding.BuildingStoreys
+        {
+            get { return Parts<IIfcBuildingStorey>(); }
+        }
+
+        IEnumerable<IIfcSpace> IIfcBuilding.Spaces
+        {
+            get { return Parts<IIfcSpace>(); }
+        }
+
         public void AddToSpatialDecomposition(IfcSpatialStructureElement part)
         {
             AddPart(part);
@@ -51,6 +88,16 @@ namespace Xbim.Ifc4.ProductExtension
     public class IfcBuildingStorey : IfcSpatialStructureElement, IIfcBuildingStorey
     {
         public IfcLengthMeasure? Elevation { get; set; }
+
+        IEnumerable<IIfcBuildingStorey> IIfcBuildingStorey.BuildingStoreys
+        {
+            get { return Parts<IIfcBuildingStorey>(); }
+        }
+
+        IEnumerable<IIfcSpace> IIfcBuildingStorey.Spaces
+        {
+            get { return Parts<IIfcSpace>(); }
+        }
 
         /// <summary>
         /// Places the element on this storey, through the storey's containment (made when there is
@@ -69,23 +116,48 @@ namespace Xbim.Ifc4.ProductExtension
         }
     }
 
-    public class IfcRelContainedInSpatialStructure : IfcRoot
+    public class IfcRelContainedInSpatialStructure : IfcRoot, IIfcRelContainedInSpatialStructure
     {
         public IfcSpatialStructureElement RelatingStructure { get; set; }
 
         public List<IfcProduct> RelatedElements { get; } = new List<IfcProduct>();
+
+        IEnumerable<IIfcProduct> IIfcRelContainedInSpatialStructure.RelatedElements
+        {
+            get { return RelatedElements; }
+        }
     }
 
     public abstract class IfcElement : IfcProduct, IIfcElement
     {
         public IfcIdentifier? Tag { get; set; }
+
+        IEnumerable<IIfcRelFillsElement> IIfcElement.FillsVoids
+        {
+            get { return Model.Instances.Where<IfcRelFillsElement>(r => r.RelatedBuildingElement == this); }
+        }
+
+        IEnumerable<IIfcRelVoidsElement> IIfcElement.HasOpenings
+        {
+            get { return Model.Instances.Where<IfcRelVoidsElement>(r => r.RelatingBuildingElement == this); }
+        }
+
+        IEnumerable<IIfcRelConnectsElements> IIfcElement.ConnectedTo
+        {
+            get { return Model.Instances.Where<IfcRelConnectsElements>(r => r.RelatingElement == this); }
+        }
+
+        IEnumerable<IIfcRelConnectsElements> IIfcElement.ConnectedFrom
+        {
+            get { return Model.Instances.Where<IfcRelConnectsElements>(r => r.RelatedElement == this); }
+        }
     }
 
     public abstract class IfcBuildingElement : IfcElement, IIfcBuildingElement
     {
     }
 
-    public abstract class IfcElementType : IfcTypeObject
+    public abstract class IfcElementType : IfcTypeObject, IIfcElementType
     {
         public IfcLabel? ElementType { get; set; }
     }
@@ -100,29 +172,50 @@ namespace Xbim.Ifc4.ProductExtension
         public IfcElementAssemblyTypeEnum PredefinedType { get; set; }
     }
 
-    public class IfcOpeningElement : IfcElement
+    public class IfcOpeningElement : IfcElement, IIfcOpeningElement
     {
+        IIfcRelVoidsElement IIfcOpeningElement.VoidsElements
+        {
+            get { return Model.Instances.Where<IfcRelVoidsElement>(r => r.RelatedOpeningElement == this).FirstOrDefault(); }
+        }
+
+        IEnumerable<IIfcRelFillsElement> IIfcOpeningElement.HasFillings
+        {
+            get { return Model.Instances.Where<IfcRelFillsElement>(r => r.RelatingOpeningElement == this); }
+        }
     }
 
-    public class IfcRelFillsElement : IfcRoot
+    public class IfcRelFillsElement : IfcRoot, IIfcRelFillsElement
     {
         public IfcOpeningElement RelatingOpeningElement { get; set; }
 
         public IfcElement RelatedBuildingElement { get; set; }
+
+        IIfcOpeningElement IIfcRelFillsElement.RelatingOpeningElement => RelatingOpeningElement;
+
+        IIfcElement IIfcRelFillsElement.RelatedBuildingElement => RelatedBuildingElement;
     }
 
-    public class IfcRelVoidsElement : IfcRoot
+    public class IfcRelVoidsElement : IfcRoot, IIfcRelVoidsElement
     {
         public IfcElement RelatingBuildingElement { get; set; }
 
         public IfcOpeningElement RelatedOpeningElement { get; set; }
+
+        IIfcElement IIfcRelVoidsElement.RelatingBuildingElement => RelatingBuildingElement;
+
+        IIfcFeatureElementSubtraction IIfcRelVoidsElement.RelatedOpeningElement => RelatedOpeningElement;
     }
 
-    public class IfcRelConnectsElements : IfcRoot
+    public class IfcRelConnectsElements : IfcRoot, IIfcRelConnectsElements
     {
         public IfcElement RelatingElement { get; set; }
 
         public IfcElement RelatedElement { get; set; }
+
+        IIfcElement IIfcRelConnectsElements.RelatingElement => RelatingElement;
+
+        IIfcElement IIfcRelConnectsElements.RelatedElement => RelatedElement;
     }
 }
 
