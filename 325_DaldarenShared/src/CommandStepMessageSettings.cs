@@ -9,7 +9,7 @@ namespace Daldaren.Shared
         /// </summary>
         public partial class MessageSettings
         {
-            public string Message { get; private set; }
+            public string Message { get; set; }
 
             public string Caption { get; private set; }
 
@@ -17,7 +17,7 @@ namespace Daldaren.Shared
 
             public string CheckBoxText { get; private set; }
 
-            public WarningProperties.PriorityLevel MessagePriority { get; private set; }
+            public WarningProperties.PriorityLevel MessagePriority { get; set; }
 
             public string MessageId { get; private set; }
 

@@ -117,7 +117,9 @@ namespace Daldaren.Shared
         // Every view, as part 193 masks it (an int): all bits set.
         LastView = -1,
         Last = None,
-        Bottom = None
+        Bottom = None,
+        // The graphics window of part 062's commands: every graphic view.
+        GraphicsWindow = ALL_2D_3D_BOTH
     }
 
     /// <summary>
@@ -201,7 +203,9 @@ namespace Daldaren.Shared
                 MB_YES = Yes,
                 MB_YES_NO_CANCEL = YesNo,
                 // Part 330's name for OK.
-                Ok = OK
+                Ok = OK,
+                // A message that only reports (part 062's export errors).
+                Close
             }
         }
     }

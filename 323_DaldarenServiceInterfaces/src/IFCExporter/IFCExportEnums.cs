@@ -8,18 +8,35 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
     {
         LOD2,
         LOD3,
-        LOD4
+        LOD4,
+        // Part 062's names: its dialog's metadata levels (none, bounding box, full) and the truss
+        // and wall levels that the licence offers, simplest to fullest; Unknown is no selection.
+        None = LOD2,
+        BoundingBox = LOD3,
+        FullLOD = LOD4,
+        IFCTruss_Simple = LOD2,
+        IFCTruss_Medium = LOD3,
+        IFCTruss_Full = LOD4,
+        IFCWall_Simple = LOD2,
+        IFCWall_Full = LOD3,
+        IFCWall_IncludeJoist = LOD4,
+        Unknown = -1
     }
 
     public enum IFCVersion
     {
-        IFC4
+        IFC4,
+        // Part 062: the IFC4 reference view its dialog offers, and the IFC2x3 schema.
+        IFC4RV = IFC4,
+        IFC2X3
     }
 
     public enum IFCExportUnits
     {
         Imperial,
-        Metric
+        Metric,
+        // Part 062's name.
+        USUnits = Imperial
     }
 
     /// <summary>

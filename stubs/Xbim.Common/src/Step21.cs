@@ -60,7 +60,8 @@ namespace Xbim.IO
     /// </summary>
     public enum StorageType
     {
-        Ifc
+        Ifc,
+        IfcXml
     }
 
     /// <summary>

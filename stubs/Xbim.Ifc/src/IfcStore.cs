@@ -4,11 +4,13 @@
 // class and its values in the order its class declares them.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Xml.Linq;
 using Xbim.Common;
 using Xbim.Common.Step21;
 using Xbim.Ifc4.ActorResource;
@@ -78,6 +80,16 @@ namespace Xbim.Ifc
         public void SaveAs(string fileName, StorageType storageType)
         {
             FileName = fileName;
+            if (storageType == StorageType.IfcXml)
+            {
+                // ifcXML: one element per instance, named by its class, with its id and its values.
+                var root = new XElement("ifcXML", new XAttribute("schema", "IFC4"));
+                foreach (IPersistEntity entity in Instances.OrderBy(e => e.EntityLabel))
+                    root.Add(new XElement(entity.GetType().Name, new XAttribute("id", "i" + entity.EntityLabel),
+                        Attributes(entity).Select(p => new XAttribute(p.Name, Write(p.GetValue(entity, null))))));
+                root.Save(fileName);
+                return;
+            }
             var text = new StringBuilder();
             text.AppendLine("ISO-10303-21;");
             text.AppendLine("HEADER;");
@@ -87,15 +99,22 @@ namespace Xbim.Ifc
             text.AppendLine("DATA;");
             foreach (IPersistEntity entity in Instances.OrderBy(e => e.EntityLabel))
             {
-                var values = entity.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                    .Where(p => p.DeclaringType != typeof(PersistEntity) && p.GetIndexParameters().Length == 0)
-                    .OrderBy(p => Depth(p.DeclaringType))
-                    .Select(p => Write(p.GetValue(entity, null)));
+                var values = Attributes(entity).Select(p => Write(p.GetValue(entity, null)));
                 text.AppendLine("#" + entity.EntityLabel + "=" + entity.GetType().Name.ToUpperInvariant() + "(" + string.Join(",", values) + ");");
             }
             text.AppendLine("ENDSEC;");
             text.AppendLine("END-ISO-10303-21;");
             File.WriteAllText(fileName, text.ToString());
+        }
+
+        /// <summary>
+        /// The instance's values in the order its classes declare them, the base class's first.
+        /// </summary>
+        private static IEnumerable<PropertyInfo> Attributes(IPersistEntity entity)
+        {
+            return entity.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.DeclaringType != typeof(PersistEntity) && p.GetIndexParameters().Length == 0)
+                .OrderBy(p => Depth(p.DeclaringType));
         }
 
         private static int Depth(Type type)

@@ -12,6 +12,13 @@ namespace IFCImportExport.Dialogs.Properties
             WrappedObject = obj;
         }
 
+        /// <summary>
+        /// An entry that wraps nothing, such as "no property export".
+        /// </summary>
+        public ComboBoxDisplayWrapper(string name) : this(name, default(T))
+        {
+        }
+
         public string Name { get; }
         public T WrappedObject { get; }
 

@@ -9,7 +9,7 @@ namespace IFCImportExport.Dialogs.Properties
     public enum ExportFilterOptions
     {
         [LocDisplayName(IFCStrings.None)]
-        None,
+        NoFilter,
         [LocDisplayName(IFCStrings.VisibilityScheme)]
         VisibilityScheme
     };

@@ -15,6 +15,14 @@ namespace Daldaren.EntityManager
         /// The schemes of a settings type saved for a facility, in the order they were saved; an
         /// empty list when there are none.
         /// </summary>
+        /// <summary>
+        /// The schemes of the organization's facility (part 062 passes the job's organization).
+        /// </summary>
+        public static ArrayList GetSchemeListForFacility(string settingsTypeName, LormeNix.Common.IOrganization organization)
+        {
+            return GetSchemeListForFacility(settingsTypeName, organization.Id);
+        }
+
         public static ArrayList GetSchemeListForFacility(string settingsTypeName, Guid facilityID)
         {
             lock (schemes)

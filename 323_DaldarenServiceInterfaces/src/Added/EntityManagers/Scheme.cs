@@ -16,6 +16,9 @@ namespace Daldaren.EntityManager
 
         public string Name { get; }
 
+        /// <summary>The scheme's name, as part 062 reads it.</summary>
+        public string SettingName => Name;
+
         public PropertiesBase Properties { get; }
     }
 }

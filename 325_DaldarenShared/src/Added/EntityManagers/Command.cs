@@ -24,6 +24,11 @@ namespace Daldaren.Shared
         /// <summary>
         /// A command whose text is a key of an add-in's own string table (part 210's ConcreteStrings).
         /// </summary>
+        public CommandDefinition(int commandID, string commandName, Guid commandGuid, Enum textKey)
+            : this(commandID, commandName, commandGuid, textKey, null)
+        {
+        }
+
         public CommandDefinition(int commandID, string commandName, Guid commandGuid, Enum textKey, string iconName)
         {
             CommandID = commandID;
@@ -60,7 +65,10 @@ namespace Daldaren.Shared
         ImportExportMenu,
         DetailTrace3DMenu,
         // The concrete add-in's menu (part 210).
-        Concrete
+        Concrete,
+        // The job portal's navigation and text views (part 062).
+        JobPortalNavView = 1 << 8,
+        JobPortalTxtView = 1 << 9
     }
 
     /// <summary>
@@ -91,6 +99,11 @@ namespace Daldaren.Shared
         /// A command valid in the given views, listed under the given menu and toolbar, at the given
         /// group and place in it.
         /// </summary>
+        public Command(CommandDefinition definition, ViewType validViews, MenuCategories menuCategory, BarCategories barCategory)
+            : this(definition, validViews, menuCategory, barCategory, 0, 0)
+        {
+        }
+
         public Command(CommandDefinition definition, ViewType validViews, MenuCategories menuCategory, BarCategories barCategory, int group, int order)
             : this()
         {

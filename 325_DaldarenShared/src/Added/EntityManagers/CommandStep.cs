@@ -68,12 +68,46 @@ namespace Daldaren.Shared
         /// </summary>
         public object ViewChange { get; set; }
 
+        /// <summary>
+        /// Whether the status bar's prompts are cleared when the step is done.
+        /// </summary>
+        public bool ClearPrompts { get; set; }
+
+        /// <summary>
+        /// The work the step runs in the background (with progress and cancelling), and its result.
+        /// </summary>
+        public AsyncStep AsynchronousStep { get; set; }
+
         public partial class MessageSettings
         {
             /// <summary>
             /// The buttons the message shows before it is answered, and the one chosen after.
             /// </summary>
             public MessageButtons Buttons { get; set; }
+
+            /// <summary>
+            /// How the message is shown: a message box, or a dialog that picks a file (whose path
+            /// comes back in Message).
+            /// </summary>
+            public MessageForm Form { get; set; }
+
+            public string MessageTitle { get; set; }
+
+            public string IconName { get; set; }
+
+            /// <summary>
+            /// The file dialog's filter, e.g. "IFC files|*.ifc;".
+            /// </summary>
+            public string Filter { get; set; }
+
+            public enum MessageForm
+            {
+                MessageBox,
+                OpenFileMessage,
+                SaveFileMessage,
+                // Part 062: the dialog that picks a file to open.
+                FileDialog = OpenFileMessage
+            }
 
             /// <summary>
             /// <summary>

@@ -6,9 +6,14 @@ namespace Daldaren.Shared.DisplayProperties
     /// The settings behind a view's switch scheme: its visibility switches.
     /// </summary>
     [Serializable]
-    public class SwitchViewProperties
+    public class SwitchViewProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         public SwitchInfoCollection SwitchInfoCollection { get; set; } = new SwitchInfoCollection();
+
+        public override void InitializeDefaultValues()
+        {
+            SwitchInfoCollection = new SwitchInfoCollection();
+        }
     }
 
     /// <summary>

@@ -9,9 +9,36 @@ namespace Daldaren.Shared.DisplayProperties.Favorites
     /// A set of favourite properties: a filter for each kind of display properties, by its lookup
     /// name.
     /// </summary>
-    public class FavoriteProperties
+    public class FavoriteProperties : PropertiesBase
     {
+        /// <summary>The name the favourite is listed under (part 062's property schemes).</summary>
+        public string Name { get; set; }
+
         public FavoriteFilterCollection FavoriteFilterDictionary { get; } = new FavoriteFilterCollection();
+
+        public override void InitializeDefaultValues()
+        {
+        }
+    }
+
+    /// <summary>
+    /// The program setting that holds the user's favourite properties.
+    /// </summary>
+    public class FavoriteSettingContainer : PropertiesBase
+    {
+        /// <summary>The entities' favourites, one FavoriteProperties each.</summary>
+        public FavoritePropertiesList EntityFavorites { get; } = new FavoritePropertiesList();
+
+        public override void InitializeDefaultValues()
+        {
+        }
+    }
+
+    public class FavoritePropertiesList : PropertiesBase
+    {
+        public override void InitializeDefaultValues()
+        {
+        }
     }
 
     /// <summary>
