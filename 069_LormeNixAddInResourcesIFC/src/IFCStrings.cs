@@ -568,6 +568,43 @@ namespace LormeNix.AddIn.Resources.IFC
         DefaultConversionMappingName,
         #endregion Mapping settings
 
+        // The IFC export dialog's filter choices (part 062's ExportFilterOptions).
+        None,
+        VisibilityScheme,
+        // The import and export commands, their manager and the export dialog (part 062).
+        ExportIFCv4Options,
+        IFCExportUnit_Imperial,
+        IFCExportUnit_Metric,
+        IFCImportExport_SaveFileFilter,
+        IFCImportExport_SaveFileFilterXML,
+        IFCMetaDataLOD_BoundingBox,
+        IFCMetaDataLOD_FullLOD,
+        IFCMetaDataLOD_NONE,
+        IFCVersion_IFC4RV,
+        ImportClearJobQuestion,
+        ImportFileFilter,
+        ImportFilenamePrompt,
+        ManagerIFC,
+        NavCmd,
+        excel_export_label_AvailableSchemes,
+        excel_export_label_AvailableSchemes_tooltip,
+        excel_export_label_ExportHiddenElements,
+        excel_export_label_ExportHiddenElements_tooltip,
+        excel_export_label_FileName,
+        excel_export_label_FileType,
+        excel_export_label_IFCSchema,
+        excel_export_label_IFCSchema_tooltip,
+        excel_export_label_TrussLOD,
+        excel_export_label_TrussLOD_tooltip,
+        excel_export_label_WallLOD,
+        excel_export_label_WallLOD_tooltip,
+        ifc_co_nopropexport,
+        ifc_co_viewvisibility,
+        ifc_me_exporterrors,
+        ifc_me_exportifc,
+        menu_FavoriteJobProperties,
+        menu_FavoriteJobProperties_tooltip,
+
         #endregion
     }
 }

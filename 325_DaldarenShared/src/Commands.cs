@@ -121,7 +121,9 @@ namespace Daldaren.Shared
         // Every view, as part 193 masks it (an int): all bits set.
         LastView = -1,
         Last = None,
-        Bottom = None
+        Bottom = None,
+        // The graphics window of part 062's commands: every graphic view.
+        GraphicsWindow = ALL_2D_3D_BOTH
     }
 
     /// <summary>
@@ -215,7 +217,9 @@ namespace Daldaren.Shared
                 AllowAbort = ShowOKCancel,
                 UserYes_No_Cancel = YesNo,
                 UserYes = Yes,
-                UserCancel = Cancel
+                UserCancel = Cancel,
+                // A message that only reports (part 062's export errors).
+                Close = No + 2
             }
         }
     }

@@ -4619,6 +4619,15 @@ namespace Daldaren.LocalizedStrings
 			CloudImportAttachment,
 			CloudCloseQuestion,
 			CloudCloseSpecificAsk,
+			// The IFC import's texts (part 082): its file extension, the length unit names it
+			// knows in a file, and its progress titles.
+			IFC_Filter,
+			Foot,
+			INCH,
+			Process_File,
+			Initializing_Geometry,
+			Transfer_Start,
+			MSG_Importing,
 		}
 	}
 }
