@@ -14,6 +14,21 @@ namespace Daldaren.ServiceInterfaces
         /// The truss's offset from its profile's origin.
         /// </summary>
         FPoint MessyOffset { get; }
+
+        /// <summary>
+        /// The offset of the cap's origin (a capped truss's base) from the truss's.
+        /// </summary>
+        FPoint CapOriginOffset { get; }
+
+        /// <summary>
+        /// The box around the truss's profile, in structure coordinates.
+        /// </summary>
+        FRect ProfileExtents { get; }
+
+        /// <summary>
+        /// Whether the truss is in the job (not a copy or a preview).
+        /// </summary>
+        bool ContainedInJob { get; }
     }
 
     /// <summary>
