@@ -8,6 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
 	using LormeNix.DisplayProperties;
 	using LormeNix.Settings;
 	using Daldaren.Configuration;
+	using Daldaren.Utilities;
 	using Daldaren.Frame.Geometry;
 	using Daldaren.Interfaces;
 	using Daldaren.Materials;

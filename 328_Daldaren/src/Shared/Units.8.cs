@@ -279,7 +279,16 @@ namespace Daldaren.Shared
       INCHES = Inches,
       FEET = Feet,
       Millimeters = MM,
-      Sixteenths = SxthInch
+      Sixteenths = SxthInch,
+      // Read by part 318 under these names: feet and inches (a value in feet), a foot, inches
+      // with fractions, and decimal inches.
+      FEETINCHES = FIS,
+      TwelveInch = Feet,
+      InchFractions = IF,
+      IMPERIAL_FRACTIONAL = IF,
+      INCH = Inches,
+      InchUnit = Inches,
+      InchHundredths = Inches
     };
 
     /// <summary>

@@ -29,6 +29,11 @@ namespace Daldaren.Shared
         }
 
         /// <summary>
+        /// The default instance under the name part 318 reads.
+        /// </summary>
+        public static Units Instance => _unitsInstance;
+
+        /// <summary>
         /// Gets a value indicating whether
         /// indicates the unit format setting of length (i.e. feet-inch & fraction)
         /// </summary>

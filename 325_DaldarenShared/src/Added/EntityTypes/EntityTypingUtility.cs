@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LormeNix.EntityTypes;
 using LormeNix.Infrastructure.Entity;
 
@@ -42,6 +43,43 @@ namespace Daldaren.Shared
         public static string GetEntityTypeName(Guid entityTypeId)
         {
             return Catalogue.GetEntityTypeName(entityTypeId);
+        }
+
+        /// <summary>
+        /// The organization's groups of entity types (the detail and material settings' groups).
+        /// </summary>
+        public static EntityTypeGroupCollection GetDefinedEntityTypeGroups()
+        {
+            return Catalogue.GetDefinedEntityTypeGroups();
+        }
+
+        /// <summary>
+        /// The sub-group of the group that holds the entity type (or is it), and its name;
+        /// Guid.Empty and no name when the group or none of its sub-groups has it.
+        /// </summary>
+        public static Guid FindSubGroupID(Guid groupID, Guid entityTypeID, out string subGroupName)
+        {
+            subGroupName = null;
+            EntityTypeGroup group = GetDefinedEntityTypeGroups()?.Find(groupID);
+            if (group == null)
+                return Guid.Empty;
+            foreach (EntityTypeSubGroup subGroup in group.SubGroups)
+            {
+                if (subGroup.ID == entityTypeID || subGroup.EntityTypeIDs.Contains(entityTypeID))
+                {
+                    subGroupName = subGroup.Name;
+                    return subGroup.ID;
+                }
+            }
+            return Guid.Empty;
+        }
+
+        /// <summary>
+        /// The name the entity type gives one of its members.
+        /// </summary>
+        public static string GetEntityTypeMemberName(Guid entityTypeId, EntityTypeMember memberType)
+        {
+            return Catalogue.GetMemberTypeName(entityTypeId, memberType);
         }
     }
 }
