@@ -112,7 +112,7 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
     /// toDisplay selects the direction. Types other than "D", "DROP", "A" and "S" pass through
     /// unchanged, and "N" is listed only to make that explicit.
     /// </summary>
-    private static string AdjustTModValueFormat(string val, string valType, bool toDisplay)
+    private string AdjustTModValueFormat(string val, string valType, bool toDisplay)
     {
       string result = val;
 

@@ -43,31 +43,31 @@ namespace Daldaren.Shared.DisplayProperties
 			// Lengths compare within a hundredth of an inch, so float noise from unit conversion
 			// is not seen as an edit.
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.BottomHeight, B.BottomHeight, 
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.CollarTieButtCutt, B.CollarTieButtCutt,
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= A.CollarTieOption == B.CollarTieOption;
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.Height, B.Height,
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.Length, B.Length, 
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
       isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.Location, B.Location,
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
       isEqual &= A.MaintainWebs == B.MaintainWebs;
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.StackedBCLength, B.StackedBCLength,
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= A.StackedBCType == B.StackedBCType;
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.Width, B.Width,
-																																Geometry.Utilities.Tolerance.HundredthInch);
+																																LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= A.ZoneLateralPosition == B.ZoneLateralPosition;
 			isEqual &= A.ZoneMedialPosition == B.ZoneMedialPosition;
 			// The angle uses the default tolerance of IsNearEqual, not the hundredth inch
 			// tolerance used for lengths.
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.Angle, B.Angle);
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.LowerThresholdHeight, B.LowerThresholdHeight,
-				Geometry.Utilities.Tolerance.HundredthInch);
+				LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 			isEqual &= LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(A.LowerThresholdOffset, B.LowerThresholdOffset,
-				Geometry.Utilities.Tolerance.HundredthInch);
+				LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 
 			// stacked BC material
 			if (isEqual && A.StackedBCType != MechZoneStackedBCType.None)

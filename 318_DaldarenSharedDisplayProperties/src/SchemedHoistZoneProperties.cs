@@ -8,6 +8,7 @@ using LormeNix.ModeledTruss;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
+using MassUnits = Daldaren.Shared.Units.MassUnits;
 
 namespace Daldaren.Shared.DisplayProperties
 {

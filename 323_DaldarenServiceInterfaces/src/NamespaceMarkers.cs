@@ -154,10 +154,3 @@ namespace LormeNix.Truss.Helper.Interfaces
     {
     }
 }
-
-namespace Daldaren.Shared.Graphics
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

@@ -19,6 +19,11 @@ namespace Daldaren.Engineering
 
         public static ITrussDesignEngine Engine { get; set; }
 
+        /// <summary>
+        /// Whether the program has loaded an engine.
+        /// </summary>
+        public static bool EngineExists => Engine != null;
+
         public static TrussDesignEngineCommands Commands
         {
             get { return commands; }

@@ -437,8 +437,15 @@ namespace LormeNix.ModeledTruss.Details.Utilities
 
 namespace LormeNix.ModeledTruss.Extensions
 {
-	internal static class NamespaceMarker
+	/// <summary>
+	/// A picker's chosen value as the enumeration the grid row reads it as.
+	/// </summary>
+	internal static class ObjectExtensions
 	{
+		public static T As<T>(this object value)
+		{
+			return (T)value;
+		}
 	}
 }
 

@@ -831,6 +831,14 @@ namespace Daldaren.Shared
       return Math.Abs( f1 -f2 ) < ToleranceByType( unitType );
     }
 
+    /// <summary>
+    /// Two internal lengths equal within the length tolerance (the form part 318 calls).
+    /// </summary>
+    public static bool EqualWithinTolerance(float f1, float f2)
+    {
+      return EqualWithinTolerance(f1, f2, Type.Distance);
+    }
+
     #region Constant Height Wall Dimension Methods per US-78669 and US-89437
     /// <summary>
     /// Needs to always display a input value as ft/inch

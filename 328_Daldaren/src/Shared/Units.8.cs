@@ -288,7 +288,20 @@ namespace Daldaren.Shared
       IMPERIAL_FRACTIONAL = IF,
       INCH = Inches,
       InchUnit = Inches,
-      InchHundredths = Inches
+      InchHundredths = Inches,
+      IN = Inches,
+      In = Inches,
+      inches = Inches,
+      unitsIn = Inches,
+      LU_Inches = Inches,
+      IMPERIAL_INCHES = Inches,
+      inchDecimal = Inches,
+      FRACTIONAL_INCH = IF,
+      inchFraction = IF,
+      Fractional = IF,
+      CentiMeters = CM,
+      FootUnit = Feet,
+      unitsPt = Points
     };
 
     /// <summary>
@@ -300,7 +313,12 @@ namespace Daldaren.Shared
       Radians,
       Grad,
       Rise12,
-      Rise10
+      Rise10,
+      // Read by part 318 under these names.
+      DEGREES = Degrees,
+      Degree = Degrees,
+      degrees = Degrees,
+      PitchPerTwelveInches = Rise12
     };
 
     /// <summary>
@@ -340,7 +358,12 @@ namespace Daldaren.Shared
       lb,
       shortTon,
       // Read by part 316 under this name.
-      Pound = lb
+      Pound = lb,
+      // Read by part 318 under these names.
+      KILOGRAMS = kg,
+      Kilograms = kg,
+      Pounds = lb,
+      poundMass = lb
     };
 
     /// <summary>
@@ -365,7 +388,10 @@ namespace Daldaren.Shared
       kg,
       lb,
       // Read by part 107 under this name.
-      pound = lb
+      pound = lb,
+      // Read by part 318 under these names.
+      POUNDS = lb,
+      Pounds = lb
     };
 
     /// <summary>
@@ -396,7 +422,12 @@ namespace Daldaren.Shared
       kg_m2,
       lb_in2,
       lb_ft2,
-      N_mm2
+      N_mm2,
+      // Read by part 318 under these names: pounds per square foot.
+      LBSQFT = lb_ft2,
+      PSF = lb_ft2,
+      PoundsPerSquareFoot = lb_ft2,
+      poundsPerSquareFoot = lb_ft2
     };
 
     /// <summary>

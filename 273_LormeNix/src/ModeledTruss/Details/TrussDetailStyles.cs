@@ -102,6 +102,19 @@ namespace LormeNix.ModeledTruss.Details
         RoofPosiStrutFlushExterior = 318,
         RoofPosiStrutTopChordBearing = 319,
         RoofPosiStrutVerticalBearing = 320,
+        // Part 318's names of the strut trusses' details (a detail without "LowEnd" is the high
+        // end's) and of the bottom chord bearing support.
+        RoofPosiStrutBottomChord = RoofPosiStrutBottomChordBearingHighEnd,
+        RoofPosiStrutLowEndBottomChord = RoofPosiStrutBottomChordBearingLowEnd,
+        RoofPosiStrutTopChord = RoofPosiStrutTopChordBearingHighEnd,
+        RoofPosiStrutLowEndTopChord = RoofPosiStrutTopChordBearingLowEnd,
+        RoofPosiStrutCantilever = RoofPosiStrutCantileverDetailHighEnd,
+        RoofPosiStrutLowEndCantilever = RoofPosiStrutCantileverDetailLowEnd,
+        RoofPosiStrutFlush = RoofPosiStrutFlushDetailHighEnd,
+        RoofPosiStrutLowEndFlush = RoofPosiStrutFlushDetailLowEnd,
+        RoofPosiStrutBottomChordIntermediate = RoofPosiStrutBottomChordBearingIntermediate,
+        RoofPosiStrutTopChordIntermediate = RoofPosiStrutTopChordBearingIntermediate,
+        RoofBottomChordSupport = RoofBottomChordBearingSupport,
     }
 
     public enum VerticalStepStyle

@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     [Serializable]
     public class BottomChordIntermediateDetailProperties : InternedDetailProperties<BottomChordIntermediateDetailProperties>
     {
-        private float location;
+        private float? location;
         private int verticals;
         private bool addStrongbackVertical;
         private VerticalDetailWebbingStyles verticalDetailWebbingStyle;
@@ -23,7 +23,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         protected override object[] Values => new object[] { location, verticals, addStrongbackVertical, verticalDetailWebbingStyle, strongbackVerticalHorizontalPlacement, strongbackVerticalVerticalPlacement, cutInField, fieldCutGap, interiorDetailVerticalJustification };
 
-        public float Location => location;
+        public float? Location => location;
 
         public int Verticals => verticals;
 
@@ -60,7 +60,7 @@ namespace Daldaren.Shared.DisplayProperties
             return src == null ? New() : Intern(src);
         }
 
-        public static BottomChordIntermediateDetailProperties New_Location(BottomChordIntermediateDetailProperties src, float value)
+        public static BottomChordIntermediateDetailProperties New_Location(BottomChordIntermediateDetailProperties src, float? value)
         {
             BottomChordIntermediateDetailProperties copy = (src ?? New()).Copy();
             copy.location = value;

@@ -22,7 +22,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         private TopChordEndDetailType topChordEndDetail;
-        private float height;
+        private float? height;
         private float bearingGap;
         private bool includeBlock;
         private NonDesignMaterialSelection blockMaterialSelection;
@@ -55,7 +55,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public TopChordEndDetailType TopChordEndDetail => topChordEndDetail;
 
-        public float Height => height;
+        public float? Height => height;
 
         public float BearingGap => bearingGap;
 
@@ -136,7 +136,7 @@ namespace Daldaren.Shared.DisplayProperties
             return src == null ? New() : Intern(src);
         }
 
-        public static TopChordEndDetailProperties New_Height(TopChordEndDetailProperties src, float value)
+        public static TopChordEndDetailProperties New_Height(TopChordEndDetailProperties src, float? value)
         {
             TopChordEndDetailProperties copy = (src ?? New()).Copy();
             copy.height = value;

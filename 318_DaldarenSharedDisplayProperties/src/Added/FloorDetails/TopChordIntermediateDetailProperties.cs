@@ -14,9 +14,9 @@ namespace Daldaren.Shared.DisplayProperties
     [Serializable]
     public class TopChordIntermediateDetailProperties : InternedDetailProperties<TopChordIntermediateDetailProperties>
     {
-        private float location;
-        private float height;
-        private float width;
+        private float? location;
+        private float? height;
+        private float? width;
         private bool addAdditionalTopChord;
         private int additionalTopChordPly;
         private int verticalsLeftOfSupport;
@@ -30,11 +30,11 @@ namespace Daldaren.Shared.DisplayProperties
 
         protected override object[] Values => new object[] { location, height, width, addAdditionalTopChord, additionalTopChordPly, verticalsLeftOfSupport, verticalsRightOfSupport, bearingGap, continuousBottomChord, cutInField, includeBlock, blockMaterialSelection?.SelectedInventoryMaterial, specifyBlockMaterial };
 
-        public float Location => location;
+        public float? Location => location;
 
-        public float Height => height;
+        public float? Height => height;
 
-        public float Width => width;
+        public float? Width => width;
 
         public bool AddAdditionalTopChord => addAdditionalTopChord;
 
@@ -78,21 +78,21 @@ namespace Daldaren.Shared.DisplayProperties
             return src == null ? New() : Intern(src);
         }
 
-        public static TopChordIntermediateDetailProperties New_Location(TopChordIntermediateDetailProperties src, float value)
+        public static TopChordIntermediateDetailProperties New_Location(TopChordIntermediateDetailProperties src, float? value)
         {
             TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
             copy.location = value;
             return Intern(copy);
         }
 
-        public static TopChordIntermediateDetailProperties New_Height(TopChordIntermediateDetailProperties src, float value)
+        public static TopChordIntermediateDetailProperties New_Height(TopChordIntermediateDetailProperties src, float? value)
         {
             TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
             copy.height = value;
             return Intern(copy);
         }
 
-        public static TopChordIntermediateDetailProperties New_Width(TopChordIntermediateDetailProperties src, float value)
+        public static TopChordIntermediateDetailProperties New_Width(TopChordIntermediateDetailProperties src, float? value)
         {
             TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
             copy.width = value;
