@@ -421,7 +421,7 @@ namespace Daldaren.Shared.DisplayProperties
             var subGroups = usageGroup.SubGroups;
             foreach(var subGroup in subGroups)
             {
-                if (subGroup.Usage == EntityTypeUsageCategory.Detail)
+                if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                 {
                     ++numFound;
                     foundIt = false;
@@ -462,7 +462,7 @@ namespace Daldaren.Shared.DisplayProperties
                     foundIt = false;
                     foreach (var subGroup in subGroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.Detail && subGroup.ID == item.TrussTypeEndDetailIdentifier.EntityTypeID)
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss && subGroup.ID == item.TrussTypeEndDetailIdentifier.EntityTypeID)
                         {
                             foundIt = true;
                             break;
@@ -513,7 +513,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     foreach (var subGroup in group.SubGroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.Detail)
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                         {
                             var newTypeOption = new TrussTypeBottomChordBearingSupportDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
                             InitializeDefaultDetailValues(newTypeOption);

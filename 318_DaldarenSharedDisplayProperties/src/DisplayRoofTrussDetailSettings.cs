@@ -242,7 +242,7 @@ namespace Daldaren.Shared.DisplayProperties
 			var subGroups = entTypeGroup.SubGroups;
 			foreach (EntityTypeSubGroup currentGroup in subGroups)
 			{
-				if (currentGroup.Usage == EntityTypeUsageCategory.TrussTypeEndDetailBottomChord)
+				if (currentGroup.Usage == EntityTypeUsageCategory.Truss)
 				{
 					typeGroupCount++;
 					found = false;
@@ -277,7 +277,7 @@ namespace Daldaren.Shared.DisplayProperties
 					found = false;
 					foreach (EntityTypeSubGroup currentGroup in subGroups)
 					{
-						if ((currentGroup.Usage == EntityTypeUsageCategory.TrussTypeEndDetailBottomChord) &&
+						if ((currentGroup.Usage == EntityTypeUsageCategory.Truss) &&
 							currentGroup.ID == settings.TrussTypeEndDetailIdentifier.EntityTypeID)
 						{
 							found = true;
@@ -326,13 +326,13 @@ namespace Daldaren.Shared.DisplayProperties
 				}
 				// The group identifier is stored with Unspecified usage, unlike the subgroup
 				// identifiers, which carry their real usage.
-				this._currentEntityTypeGroup = new EntityTypeIdentifier(typicalEntityGroup.Name, typicalEntityGroup.ID, EntityTypeUsageCategory.Unspecified);
+				this._currentEntityTypeGroup = new EntityTypeIdentifier(typicalEntityGroup.Name, typicalEntityGroup.ID, EntityTypeUsageCategory.Unknown);
 			}
 
 			// Look through the available EntityTypes and add settings for each bottom chord end detail SubGroup
 			foreach (EntityTypeGroup entTypeGroup in definedEntityTypeGroups)
 			{
-				EntityTypeIdentifier entTypeIdentifier = new EntityTypeIdentifier(entTypeGroup.Name, entTypeGroup.ID, EntityTypeUsageCategory.Unspecified);
+				EntityTypeIdentifier entTypeIdentifier = new EntityTypeIdentifier(entTypeGroup.Name, entTypeGroup.ID, EntityTypeUsageCategory.Unknown);
 				_entityTypeGroupsList.Add(entTypeIdentifier);
 
 				// Only add Default truss types for the currently selected group
@@ -340,7 +340,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					foreach (EntityTypeSubGroup entityType in entTypeGroup.SubGroups)
 					{
-						if (entityType.Usage == EntityTypeUsageCategory.TrussTypeEndDetailBottomChord)
+						if (entityType.Usage == EntityTypeUsageCategory.Truss)
 						{
 							TrussTypeBottomChordEndDetailSettings trussProps = new TrussTypeBottomChordEndDetailSettings(new EntityTypeIdentifier(entityType.Name, entityType.ID, entityType.Usage));
 							InitializeDefaultDetailValues(trussProps);

@@ -114,7 +114,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Existing containers keep their values and only take the new name.
             foreach (EntityTypeSubGroup subGroup in subGroups)
             {
-                if (subGroup.Usage == EntityTypeUsageCategory.TieDownDetail)
+                if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                 {
                     count++;
                     contained = false;
@@ -156,7 +156,7 @@ namespace Daldaren.Shared.DisplayProperties
 
                     foreach (EntityTypeSubGroup subGroup in subGroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.TieDownDetail &&
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss &&
                             subGroup.ID == container.TrussTypeEndDetailIdentifier.EntityTypeID)
                         {
                             contained = true;
@@ -220,7 +220,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     foreach (EntityTypeSubGroup subGroup in group.SubGroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.TieDownDetail)
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                         {
                             TrussTypeTieDownDetailSettings container = new TrussTypeTieDownDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
                             InitializeDefaultDetailValues(container);

@@ -87,7 +87,7 @@ namespace Daldaren.Shared.DisplayProperties
 				TrussMaterialsScheme materialsScheme = MaterialsScheme;
 				if (materialsScheme != null)
 				{
-					return new TrussMaterialsSchemePicker(materialsScheme, LormeNix.EntityTypes.EntityTypeUsageCategory.RoofTruss);
+					return new TrussMaterialsSchemePicker(materialsScheme, LormeNix.EntityTypes.EntityTypeUsageCategory.Roof);
 				}
 				// With no scheme, an empty picker is returned so the grid still has a value to
 				// show.

@@ -612,13 +612,13 @@ namespace Daldaren.Shared.DisplayProperties
                         break;
                     }
                 }
-                _currentEntityTypeGroup = new EntityTypeIdentifier(currGroup.Name, currGroup.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Design);
+                _currentEntityTypeGroup = new EntityTypeIdentifier(currGroup.Name, currGroup.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown);
             }
 
             foreach (LormeNix.EntityTypes.EntityTypeGroup group in egroups)
             {
                 // Group identifiers are always stored with Design usage, whatever the group holds.
-                EntityTypeIdentifier groupIdent = new EntityTypeIdentifier(group.Name, group.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Design);
+                EntityTypeIdentifier groupIdent = new EntityTypeIdentifier(group.Name, group.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown);
                 _entityTypeGroupsList.Add(groupIdent);
 
                 // The current group is matched by name here, not by ID as CheckForUpdates does.

@@ -204,13 +204,13 @@ namespace Daldaren.Shared.DisplayProperties
                 }
                 // Assumes FindLabelingGroup or the name match gives a group; a null theGroup
                 // throws here.
-                CurrentEntityTypeGroup = new EntityTypeIdentifier(theGroup.Name, theGroup.ID, EntityTypeUsageCategory.Undefined);
+                CurrentEntityTypeGroup = new EntityTypeIdentifier(theGroup.Name, theGroup.ID, EntityTypeUsageCategory.Unknown);
             }
 
             foreach (EntityTypeGroup group in groupList)
             {
                 //	add our group member
-                EntityTypeIdentifier etid = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Undefined);
+                EntityTypeIdentifier etid = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Unknown);
                 // Every defined group is listed so a bound picker can offer them all. Only the
                 // current one gets containers.
                 EntityTypeGroupsList.Add(etid);

@@ -145,7 +145,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
 				// Only truss-type subgroups get containers. Any other usage is ignored both here
 				// and in the removal pass below.
-				if (subGroup.Usage == EntityTypeUsageCategory.TrussType)
+				if (subGroup.Usage == EntityTypeUsageCategory.Truss)
 				{
 					iOccurance++;
 					bExists = false;
@@ -181,7 +181,7 @@ namespace Daldaren.Shared.DisplayProperties
 					bExists = false;
 					foreach (EntityTypeSubGroup leftSubGroup in subGroupCollection)
 					{
-						if (leftSubGroup.Usage == EntityTypeUsageCategory.TrussType && leftSubGroup.ID == ttss.TrussTypeEndDetailIdentifier.EntityTypeID)
+						if (leftSubGroup.Usage == EntityTypeUsageCategory.Truss && leftSubGroup.ID == ttss.TrussTypeEndDetailIdentifier.EntityTypeID)
 						{
 							bExists = true;
 							break;
@@ -224,13 +224,13 @@ namespace Daldaren.Shared.DisplayProperties
 					}
 				// The current group is always tagged with the Labeling category, whatever usage
 				// the source group had.
-				_currentEntityTypeGroup = new EntityTypeIdentifier(etg.Name, etg.ID, EntityTypeUsageCategory.Labeling);
+				_currentEntityTypeGroup = new EntityTypeIdentifier(etg.Name, etg.ID, EntityTypeUsageCategory.Unknown);
 			}
 			foreach (EntityTypeGroup group in entityTypeGroups) 
 			{
 				// Every defined group is listed for the picker, but containers are only built for
 				// the one whose name matches the current group.
-				EntityTypeIdentifier _typeId = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Labeling);
+				EntityTypeIdentifier _typeId = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Unknown);
 				// add truss type entities
 				this._entityTypeGroupsList.Add(_typeId);
 				// and now deal with the settings
@@ -238,7 +238,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					foreach (EntityTypeSubGroup subGroup in group.SubGroups)
 					{
-						if (subGroup.Usage == EntityTypeUsageCategory.TrussType)
+						if (subGroup.Usage == EntityTypeUsageCategory.Truss)
 						{
 							TrussTypeBeamPocketSettings nSetting = new TrussTypeBeamPocketSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
 							InitializeDefaultDetailValues(nSetting);

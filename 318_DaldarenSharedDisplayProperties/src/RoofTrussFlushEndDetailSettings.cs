@@ -111,7 +111,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeSubGroupCollection currentTypegroups = typeGroup.SubGroups;
             foreach (EntityTypeSubGroup subGroup in currentTypegroups)
             {
-                if (subGroup.Usage == EntityTypeUsageCategory.TrussComponent)
+                if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                 {
                     // newCount ends as the number of truss-component subgroups, which is the
                     // number of containers that should remain.
@@ -157,7 +157,7 @@ namespace Daldaren.Shared.DisplayProperties
 
                     foreach (EntityTypeSubGroup subGroup in currentTypegroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.TrussComponent && subGroup.ID == currentProps.TrussTypeEndDetailIdentifier.EntityTypeID)
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss && subGroup.ID == currentProps.TrussTypeEndDetailIdentifier.EntityTypeID)
                         {
                             typeFound = true;
                             break;
@@ -202,7 +202,7 @@ namespace Daldaren.Shared.DisplayProperties
                 
                 // If no labelling group is found and no group has that name, the name lookup below
                 // throws.
-                _currentEntityTypeGroup = new EntityTypeIdentifier(selectedFactoryCodeTypeGroup.Name, selectedFactoryCodeTypeGroup.ID, EntityTypeUsageCategory.LabelComponent);
+                _currentEntityTypeGroup = new EntityTypeIdentifier(selectedFactoryCodeTypeGroup.Name, selectedFactoryCodeTypeGroup.ID, EntityTypeUsageCategory.Unknown);
             }
             else
             {
@@ -211,7 +211,7 @@ namespace Daldaren.Shared.DisplayProperties
 
             foreach (EntityTypeGroup typeGroup in definedEntityTypeGroups)
             {
-                EntityTypeIdentifier newEntType = new EntityTypeIdentifier(typeGroup.Name, typeGroup.ID, EntityTypeUsageCategory.LabelComponent);
+                EntityTypeIdentifier newEntType = new EntityTypeIdentifier(typeGroup.Name, typeGroup.ID, EntityTypeUsageCategory.Unknown);
                 
                 _entityTypeGroupsList.Add(newEntType);
 
@@ -221,7 +221,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     foreach (EntityTypeSubGroup subGroup in typeGroup.SubGroups)
                     {
-                        if (subGroup.Usage == EntityTypeUsageCategory.TrussComponent)
+                        if (subGroup.Usage == EntityTypeUsageCategory.Truss)
                         {
                             TrussTypeFlushEndDetailSettings newProps = new TrussTypeFlushEndDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
                             InitializeDefaultDetailValues(newProps);

@@ -130,7 +130,7 @@ namespace Daldaren.Shared.DisplayProperties
 			EntityTypeSubGroupCollection eSubCol = eg.SubGroups;
 			foreach(LormeNix.EntityTypes.EntityTypeSubGroup sg in eSubCol)
 			{
-				if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.UsedForLabel)
+				if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.Truss)
 				{
 					count++;
 					exists = false;
@@ -163,7 +163,7 @@ namespace Daldaren.Shared.DisplayProperties
 					exists = false;
 					foreach(LormeNix.EntityTypes.EntityTypeSubGroup sg in eSubCol)				
 					{
-						if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.UsedForLabel && sg.ID == trussDetails.TrussTypeEndDetailIdentifier.EntityTypeID)
+						if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.Truss && sg.ID == trussDetails.TrussTypeEndDetailIdentifier.EntityTypeID)
 						{
 							exists = true;
 							break;
@@ -204,18 +204,18 @@ namespace Daldaren.Shared.DisplayProperties
 						break;
 					}
 				}
-				this.CurrentEntityTypeGroup = new EntityTypeIdentifier(labelGroup.Name, labelGroup.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.NotUsed);
+				this.CurrentEntityTypeGroup = new EntityTypeIdentifier(labelGroup.Name, labelGroup.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown);
 			}
 			foreach(LormeNix.EntityTypes.EntityTypeGroup g in groupCol)
 			{
-				EntityTypeIdentifier eType = new EntityTypeIdentifier(g.Name,g.ID,LormeNix.EntityTypes.EntityTypeUsageCategory.NotUsed);
+				EntityTypeIdentifier eType = new EntityTypeIdentifier(g.Name,g.ID,LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown);
 				this.EntityTypeGroupsList.Add(eType);
 				// Matched by name, so two groups sharing a name would both add containers.
 				if (g.Name == this.CurrentEntityTypeGroup.EntityTypeName)
 				{
 					foreach(LormeNix.EntityTypes.EntityTypeSubGroup sg in g.SubGroups)
 					{
-						if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.UsedForLabel)
+						if (sg.Usage == LormeNix.EntityTypes.EntityTypeUsageCategory.Truss)
 						{
 							TrussTypeHeelDetailSettings trussDetails = new TrussTypeHeelDetailSettings(new EntityTypeIdentifier(sg.Name, sg.ID, sg.Usage));
 							InitializeDefaultDetailValues(trussDetails);

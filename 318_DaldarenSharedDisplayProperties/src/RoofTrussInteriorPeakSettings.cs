@@ -147,7 +147,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeSubGroupCollection tsc = entityTypeGroup.SubGroups;
             foreach (EntityTypeSubGroup ets in tsc)
             {
-                if (ets.Usage == EntityTypeUsageCategory.TrussType)
+                if (ets.Usage == EntityTypeUsageCategory.Truss)
                 {
                     // Counts only truss-type subgroups, so count ends as the number of types the
                     // group should have, used below to detect deletions.
@@ -188,7 +188,7 @@ namespace Daldaren.Shared.DisplayProperties
                     entFound = false;
                     foreach (EntityTypeSubGroup ets in tsc)
                     {
-                        if (ets.Usage == EntityTypeUsageCategory.TrussType && ets.ID == x.TrussTypeEndDetailIdentifier.EntityTypeID)
+                        if (ets.Usage == EntityTypeUsageCategory.Truss && ets.ID == x.TrussTypeEndDetailIdentifier.EntityTypeID)
                         {
                             entFound = true;
                             break;
@@ -232,11 +232,11 @@ namespace Daldaren.Shared.DisplayProperties
                         break;
                     }
                 }
-                _currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroupDefault.Name, entityTypeGroupDefault.ID, EntityTypeUsageCategory.None);
+                _currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroupDefault.Name, entityTypeGroupDefault.ID, EntityTypeUsageCategory.Unknown);
             }
             foreach (EntityTypeGroup etg in entityTypeGroup)
             {
-                EntityTypeIdentifier result = new EntityTypeIdentifier(etg.Name, etg.ID, EntityTypeUsageCategory.None);
+                EntityTypeIdentifier result = new EntityTypeIdentifier(etg.Name, etg.ID, EntityTypeUsageCategory.Unknown);
                 _entityTypeGroupsList.Add(result);
                 // Containers are built only for the chosen group, matched by name; the group list
                 // itself holds every defined group.
@@ -245,7 +245,7 @@ namespace Daldaren.Shared.DisplayProperties
                     EntityTypeSubGroupCollection tsc = etg.SubGroups;
                     foreach (EntityTypeSubGroup ets in tsc)
                     {
-                        if (ets.Usage == EntityTypeUsageCategory.TrussType)
+                        if (ets.Usage == EntityTypeUsageCategory.Truss)
                         {
                             EntityTypeIdentifier subResult = new EntityTypeIdentifier(ets.Name, ets.ID, ets.Usage);
                             TrussTypeInteriorPeakSettings it = new TrussTypeInteriorPeakSettings(subResult);

@@ -122,7 +122,7 @@ namespace Daldaren.Shared.DisplayProperties
       {
         // Only Referenced subgroups get containers; other usages are skipped both here and in the
         // removal pass below, so typesLstCnt counts exactly the containers that should be left.
-        if(type.Usage == EntityTypeUsageCategory.Referenced)
+        if(type.Usage == EntityTypeUsageCategory.Truss)
         {
           typesLstCnt++;
           fnd = false;
@@ -161,7 +161,7 @@ namespace Daldaren.Shared.DisplayProperties
           fnd = false;
           foreach(EntityTypeSubGroup type in subG)
           {
-            if(type.Usage == EntityTypeUsageCategory.Referenced)
+            if(type.Usage == EntityTypeUsageCategory.Truss)
             {
               if(type.ID == container.TrussTypeEndDetailIdentifier.EntityTypeID)
               {
@@ -212,14 +212,14 @@ namespace Daldaren.Shared.DisplayProperties
         // carried.
         _currentEntityTypeGroup = new EntityTypeIdentifier(find.Name,
                                                            find.ID,
-                                                           EntityTypeUsageCategory.Identification);
+                                                           EntityTypeUsageCategory.Unknown);
 
       }
 
       foreach(EntityTypeGroup type in coll)
       {
         // add a new entity types identifier
-        EntityTypeIdentifier gType = new EntityTypeIdentifier(type.Name, type.ID, EntityTypeUsageCategory.Identification);
+        EntityTypeIdentifier gType = new EntityTypeIdentifier(type.Name, type.ID, EntityTypeUsageCategory.Unknown);
         // Every defined group is listed for the picker, but containers are filled only for the
         // current group.
         _entityTypeGroupsList.Add(gType);
@@ -229,7 +229,7 @@ namespace Daldaren.Shared.DisplayProperties
           EntityTypeSubGroupCollection sColl = type.SubGroups;
           foreach(EntityTypeSubGroup sType in sColl)
           {
-            if(sType.Usage == EntityTypeUsageCategory.Referenced)
+            if(sType.Usage == EntityTypeUsageCategory.Truss)
             {
               TrussTypeOverhangEndDetailSettings settings = new TrussTypeOverhangEndDetailSettings(new EntityTypeIdentifier(sType.Name, sType.ID, sType.Usage));
               this.InitializeDefaultDetailValues(settings);

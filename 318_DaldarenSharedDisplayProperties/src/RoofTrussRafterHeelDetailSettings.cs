@@ -97,7 +97,7 @@ namespace Daldaren.Shared.DisplayProperties
         EntityTypeSubGroupCollection subGroups = definedEntityTypeGroup.SubGroups;
         foreach (EntityTypeSubGroup entityTypeSubGroup in (Collection<EntityTypeSubGroup>) subGroups)
         {
-          if (entityTypeSubGroup.Usage == EntityTypeUsageCategory.Group)
+          if (entityTypeSubGroup.Usage == EntityTypeUsageCategory.Truss)
           {
             // num counts only "Group" subgroups; it is later compared with the container count to
             // detect stale entries.
@@ -132,7 +132,7 @@ namespace Daldaren.Shared.DisplayProperties
             flag = false;
             foreach (EntityTypeSubGroup entityTypeSubGroup in (Collection<EntityTypeSubGroup>) subGroups)
             {
-              if (entityTypeSubGroup.Usage == EntityTypeUsageCategory.Group && entityTypeSubGroup.ID == container.TrussTypeEndDetailIdentifier.EntityTypeID)
+              if (entityTypeSubGroup.Usage == EntityTypeUsageCategory.Truss && entityTypeSubGroup.ID == container.TrussTypeEndDetailIdentifier.EntityTypeID)
               {
                 flag = true;
                 break;
@@ -175,11 +175,11 @@ namespace Daldaren.Shared.DisplayProperties
           }
         }
         // If no group has that name and FindLabelingGroup returns null, this line throws.
-        this._currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Labeling);
+        this._currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Unknown);
       }
       foreach (EntityTypeGroup entityTypeGroup in (Collection<EntityTypeGroup>) podefinedEntityTypeGroups)
       {
-        EntityTypeIdentifier entityTypeIdentifier = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Labeling);
+        EntityTypeIdentifier entityTypeIdentifier = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Unknown);
         this.entityTypeGroupsList.Add((object) entityTypeIdentifier);
         // Groups are matched by name rather than ID, so with duplicate names the containers of
         // every such group are added.
@@ -187,7 +187,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
           foreach (EntityTypeSubGroup subGroup in (Collection<EntityTypeSubGroup>) entityTypeGroup.SubGroups)
           {
-            if (subGroup.Usage == EntityTypeUsageCategory.Group)
+            if (subGroup.Usage == EntityTypeUsageCategory.Truss)
             {
               TrussTypeRafterHeelDetailSettings rafterHeelDetailSettings = new TrussTypeRafterHeelDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
               this.InitializeDefaultDetailValues(rafterHeelDetailSettings);

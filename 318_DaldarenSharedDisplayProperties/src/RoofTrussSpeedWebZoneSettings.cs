@@ -79,7 +79,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeSubGroupCollection subGroups = cetg.SubGroups;
             foreach (EntityTypeSubGroup entSubG in subGroups)
             {
-                if (entSubG.Usage == EntityTypeUsageCategory.TrussType)
+                if (entSubG.Usage == EntityTypeUsageCategory.Truss)
                 {
                     // Counts the truss-type subgroups, so the removal pass below runs only when
                     // there are more containers than subgroups.
@@ -120,7 +120,7 @@ namespace Daldaren.Shared.DisplayProperties
 
                     foreach (EntityTypeSubGroup entSubG in subGroups)
                     {
-                        if (entSubG.Usage == EntityTypeUsageCategory.TrussType &&
+                        if (entSubG.Usage == EntityTypeUsageCategory.Truss &&
                             (entSubG.ID == container.TrussTypeSpeedWebZoneIdentifier.EntityTypeID))
                         {
                             inContainers = true;
@@ -166,13 +166,13 @@ namespace Daldaren.Shared.DisplayProperties
                 }
                 // If neither a "Single Type" group nor a labeling group exists, cetg is null and
                 // this line throws.
-                _currentEntityTypeGroup = new EntityTypeIdentifier(cetg.Name, cetg.ID, EntityTypeUsageCategory.None);
+                _currentEntityTypeGroup = new EntityTypeIdentifier(cetg.Name, cetg.ID, EntityTypeUsageCategory.Unknown);
             }
             #endregion
 
             foreach (EntityTypeGroup e in definedGroups)
             {
-                EntityTypeIdentifier group = new EntityTypeIdentifier(e.Name, e.ID, EntityTypeUsageCategory.None);
+                EntityTypeIdentifier group = new EntityTypeIdentifier(e.Name, e.ID, EntityTypeUsageCategory.Unknown);
                 this._entityTypeGroupList.Add(group);
 
                 // The current group is matched by name, not ID, so two groups with the same name
@@ -182,7 +182,7 @@ namespace Daldaren.Shared.DisplayProperties
                     #region peform addition of children for the current group
                     foreach (EntityTypeSubGroup entSubG in e.SubGroups)
                     {
-                        if (entSubG.Usage == EntityTypeUsageCategory.TrussType)
+                        if (entSubG.Usage == EntityTypeUsageCategory.Truss)
                         {
                             TrussTypeSpeedWebZoneSettings container = new TrussTypeSpeedWebZoneSettings(
                             new EntityTypeIdentifier(entSubG.Name, entSubG.ID, entSubG.Usage));

@@ -116,7 +116,7 @@ namespace Daldaren.Shared.DisplayProperties
 			EntityTypeSubGroupCollection subGroups = entityTypeGroup.SubGroups;
 			foreach (EntityTypeSubGroup item in subGroups)
 			{
-				if (item.Usage == EntityTypeUsageCategory.TrussType)
+				if (item.Usage == EntityTypeUsageCategory.Truss)
 				{
 					num++;
 					flag = false;
@@ -151,7 +151,7 @@ namespace Daldaren.Shared.DisplayProperties
 				flag = false;
 				foreach (EntityTypeSubGroup item2 in subGroups)
 				{
-					if (item2.Usage == EntityTypeUsageCategory.TrussType && item2.ID == trussTypeTopChordEndDetailSettings3.TrussTypeEndDetailIdentifier.EntityTypeID)
+					if (item2.Usage == EntityTypeUsageCategory.Truss && item2.ID == trussTypeTopChordEndDetailSettings3.TrussTypeEndDetailIdentifier.EntityTypeID)
 					{
 						flag = true;
 						break;
@@ -193,11 +193,11 @@ namespace Daldaren.Shared.DisplayProperties
 				}
 				// Throws if neither that name nor a labeling group is found, since entityTypeGroup
 				// would be null.
-				_currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.None);
+				_currentEntityTypeGroup = new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Unknown);
 			}
 			foreach (EntityTypeGroup item2 in definedEntityTypeGroups)
 			{
-				EntityTypeIdentifier entityTypeIdentifier = new EntityTypeIdentifier(item2.Name, item2.ID, EntityTypeUsageCategory.None);
+				EntityTypeIdentifier entityTypeIdentifier = new EntityTypeIdentifier(item2.Name, item2.ID, EntityTypeUsageCategory.Unknown);
 				_entityTypeGroupsList.Add(entityTypeIdentifier);
 				// Groups are matched by name, not ID, so two groups sharing a name would both add
 				// their truss types.
@@ -207,7 +207,7 @@ namespace Daldaren.Shared.DisplayProperties
 				}
 				foreach (EntityTypeSubGroup subGroup in item2.SubGroups)
 				{
-					if (subGroup.Usage == EntityTypeUsageCategory.TrussType)
+					if (subGroup.Usage == EntityTypeUsageCategory.Truss)
 					{
 						TrussTypeTopChordEndDetailSettings trussTypeTopChordEndDetailSettings = new TrussTypeTopChordEndDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
 						InitializeDefaultDetailValues(trussTypeTopChordEndDetailSettings);

@@ -137,7 +137,7 @@ namespace Daldaren.Shared.DisplayProperties
 			EntityTypeSubGroupCollection subGroups = group.SubGroups;
 			foreach(EntityTypeSubGroup subGroup in subGroups)
 			{
-				if(subGroup.Usage == EntityTypeUsageCategory.TrussVerticalEndDetailLabeling)
+				if(subGroup.Usage == EntityTypeUsageCategory.Truss)
 				{
 					count++;
 					typeFound = false;
@@ -172,7 +172,7 @@ namespace Daldaren.Shared.DisplayProperties
 					typeFound = false;
 					foreach(EntityTypeSubGroup subGroup in subGroups)
 					{
-						if(subGroup.Usage == EntityTypeUsageCategory.TrussVerticalEndDetailLabeling &&
+						if(subGroup.Usage == EntityTypeUsageCategory.Truss &&
 							subGroup.ID == container.TrussTypeEndDetailIdentifier.EntityTypeID)
 						{
 							typeFound = true;
@@ -214,11 +214,11 @@ namespace Daldaren.Shared.DisplayProperties
 						break;
 					}
 				}
-				_currentEntityTypeGroup = new EntityTypeIdentifier(systemGroup.Name, systemGroup.ID, EntityTypeUsageCategory.Neither);
+				_currentEntityTypeGroup = new EntityTypeIdentifier(systemGroup.Name, systemGroup.ID, EntityTypeUsageCategory.Unknown);
 			}
 			foreach(EntityTypeGroup group in collection)
 			{
-				EntityTypeIdentifier groupIdentifier = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Neither);
+				EntityTypeIdentifier groupIdentifier = new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Unknown);
 				_entityTypeGroupsList.Add(groupIdentifier);
 				// Sub-groups are matched by name, not ID, so two groups with the same name would
 				// both add containers.
@@ -226,7 +226,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					foreach(EntityTypeSubGroup subGroup in group.SubGroups)
 					{
-						if(subGroup.Usage == EntityTypeUsageCategory.TrussVerticalEndDetailLabeling)
+						if(subGroup.Usage == EntityTypeUsageCategory.Truss)
 						{
 							TrussTypeVerticalEndDetailSettings prop = new TrussTypeVerticalEndDetailSettings(new EntityTypeIdentifier(subGroup.Name, subGroup.ID, subGroup.Usage));
 							InitializeDefaultDetailValues(prop);

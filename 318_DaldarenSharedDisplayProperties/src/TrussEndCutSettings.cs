@@ -84,7 +84,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // default is kept.
                 if(typeName != null)
                 {
-                    typeIdentifier = new EntityTypeIdentifier(typeName, Guid.Empty, EntityTypeUsageCategory.None);
+                    typeIdentifier = new EntityTypeIdentifier(typeName, Guid.Empty, EntityTypeUsageCategory.Unknown);
                 }
 		    }
 		}
@@ -298,7 +298,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeSubGroupCollection eTypeSubGroupCol = configGroup.SubGroups;
             foreach (EntityTypeSubGroup eSG in eTypeSubGroupCol)
             {
-                if (eSG.Usage == EntityTypeUsageCategory.TrussMember)
+                if (eSG.Usage == EntityTypeUsageCategory.Truss)
                 {
                     configCount++;
                     entityTypeFound = false;
@@ -333,7 +333,7 @@ namespace Daldaren.Shared.DisplayProperties
                     entityTypeFound = false;
                     foreach (EntityTypeSubGroup eSG in eTypeSubGroupCol)
                     {
-                        if (eSG.Usage == EntityTypeUsageCategory.TrussMember && eSG.ID == eCut.TrussTypeEndCutIdentifier.EntityTypeID)
+                        if (eSG.Usage == EntityTypeUsageCategory.Truss && eSG.ID == eCut.TrussTypeEndCutIdentifier.EntityTypeID)
                         {
                             entityTypeFound = true;
                             break;
@@ -381,12 +381,12 @@ namespace Daldaren.Shared.DisplayProperties
                 }
                 this.currentEntityTypeGroup = new EntityTypeIdentifier(eTypeGroup.Name,
                                                                        eTypeGroup.ID,
-                                                                       EntityTypeUsageCategory.None);
+                                                                       EntityTypeUsageCategory.Unknown);
             }
 
             foreach (EntityTypeGroup eTG in eTypeGroupCol)
             {
-                EntityTypeIdentifier identifier = new EntityTypeIdentifier(eTG.Name, eTG.ID, EntityTypeUsageCategory.None);
+                EntityTypeIdentifier identifier = new EntityTypeIdentifier(eTG.Name, eTG.ID, EntityTypeUsageCategory.Unknown);
                 this.entityTypeGroupsList.Add(identifier);
                 // Groups are matched by name, not ID, so only the group whose name equals the
                 // current one gets containers.
@@ -394,7 +394,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     foreach (EntityTypeSubGroup eTSG in eTG.SubGroups)
                     {
-                        if (eTSG.Usage == EntityTypeUsageCategory.TrussMember)
+                        if (eTSG.Usage == EntityTypeUsageCategory.Truss)
                         {
                             TrussTypeEndCutSettings endCuts = new TrussTypeEndCutSettings(new EntityTypeIdentifier(eTSG.Name, eTSG.ID, eTSG.Usage));
                             InitializeDefaultEndCutValues(endCuts);
