@@ -136,7 +136,7 @@ namespace Daldaren.Shared.DisplayProperties
 			return endVerticalPlies == other.endVerticalPlies &&
 				   DetailType == other.DetailType &&
 				   VerticalMemberOrientation == other.VerticalMemberOrientation &&
-				   Units.EqualWithinTolerance(EndVerticalSetback, other.EndVerticalSetback, Units.Type.Inches) &&
+				   Units.EqualWithinTolerance(EndVerticalSetback, other.EndVerticalSetback, Units.Type.Distance) &&
 				   EndDetailProps == other.EndDetailProps &&
 				   BoxGutterProps == other.BoxGutterProps &&
 				   _serializedVersion == other._serializedVersion;

@@ -605,12 +605,12 @@ namespace Daldaren.Shared.DisplayProperties
                 // the enums and the UserSetOffsetDistance flag must match exactly.
                 if (EndDetailType == rhs.EndDetailType
                     && OffsetFrom == rhs.OffsetFrom
-                    && Daldaren.Shared.Units.EqualWithinTolerance(OffsetDistance, rhs.OffsetDistance, Units.Type.Inch)
+                    && Daldaren.Shared.Units.EqualWithinTolerance(OffsetDistance, rhs.OffsetDistance, Units.Type.Distance)
                     && OffsetFromLedgerMeasuredFrom == rhs.OffsetFromLedgerMeasuredFrom
-                    && Daldaren.Shared.Units.EqualWithinTolerance(OffsetFromLedgerDistance, rhs.OffsetFromLedgerDistance, Units.Type.Inch)
+                    && Daldaren.Shared.Units.EqualWithinTolerance(OffsetFromLedgerDistance, rhs.OffsetFromLedgerDistance, Units.Type.Distance)
                     && UserSetOffsetDistance == rhs.UserSetOffsetDistance
-                    && Daldaren.Shared.Units.EqualWithinTolerance(EndVerticalBCAdjustment, rhs.EndVerticalBCAdjustment, Units.Type.Inch)
-                    && Daldaren.Shared.Units.EqualWithinTolerance(EndVerticalTCAdjustment, rhs.EndVerticalTCAdjustment, Units.Type.Inch))
+                    && Daldaren.Shared.Units.EqualWithinTolerance(EndVerticalBCAdjustment, rhs.EndVerticalBCAdjustment, Units.Type.Distance)
+                    && Daldaren.Shared.Units.EqualWithinTolerance(EndVerticalTCAdjustment, rhs.EndVerticalTCAdjustment, Units.Type.Distance))
                 {
                     // A gutter, parapet or web value is compared only when this object's UserSet
                     // flag is set. With the flag clear the value is ignored, so a.Equals(b) can

@@ -125,7 +125,7 @@ namespace Daldaren.Shared.DisplayProperties
             return other is BottomChordEndDetailSettings otherSettings &&
                 base.SameProperties(otherSettings) &&
                 _endDetailType == otherSettings._endDetailType &&
-                Units.EqualWithinTolerance(_endVerticalOffset, otherSettings._endVerticalOffset, Units.Type.Imperial);
+                Units.EqualWithinTolerance(_endVerticalOffset, otherSettings._endVerticalOffset, Units.Type.Distance);
 		}
 		#endregion //IRoofTrussDetailProperty Members
 	}

@@ -119,7 +119,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Compared within inch tolerance, so rounding from unit conversion does not make equal
             // offsets look different.
             return Units.EqualWithinTolerance(this.offsetDistance,
-                rhs.offsetDistance, Units.Type.INCHES);
+                rhs.offsetDistance, Units.Type.Distance);
         }
     }
 }

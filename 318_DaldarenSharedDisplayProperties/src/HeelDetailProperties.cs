@@ -412,7 +412,7 @@ namespace Daldaren.Shared.DisplayProperties
 			// Offset distance and offset-from only count when the offset is in use, that is an
 			// OffsetEndVertical detail with ExtendVertical off. Otherwise two details that differ
 			// only in stale offset values still compare equal.
-			if (UsesOffsetDist && !Units.EqualWithinTolerance(offsetDistance, endProperties.offsetDistance, Units.Type.Sizemm))
+			if (UsesOffsetDist && !Units.EqualWithinTolerance(offsetDistance, endProperties.offsetDistance, Units.Type.Distance))
 			{
 				return false;
 			}
@@ -437,12 +437,12 @@ namespace Daldaren.Shared.DisplayProperties
 				return false;
 			}
 
-			if (UsesSliderLength && !Units.EqualWithinTolerance(this.SliderLength, endProperties.SliderLength, Units.Type.Sizemm))
+			if (UsesSliderLength && !Units.EqualWithinTolerance(this.SliderLength, endProperties.SliderLength, Units.Type.Distance))
 			{
 				return false;
 			}
 
-			if (UsesReductionDistance && !Units.EqualWithinTolerance(this.ReductionDistance, endProperties.ReductionDistance, Units.Type.Sizemm))
+			if (UsesReductionDistance && !Units.EqualWithinTolerance(this.ReductionDistance, endProperties.ReductionDistance, Units.Type.Distance))
 			{
 				return false;
 			}
@@ -513,7 +513,7 @@ namespace Daldaren.Shared.DisplayProperties
 					return false;
 				if (this.AddKickerWeb)
 				{
-					if (!Units.EqualWithinTolerance(this.KickerWebOffset, compareTo.KickerWebOffset, Units.Type.Sizemm))
+					if (!Units.EqualWithinTolerance(this.KickerWebOffset, compareTo.KickerWebOffset, Units.Type.Distance))
 						return false;
 					// The kicker angle is in radians, so it is compared with the angle tolerance
 					// and not the size tolerance.

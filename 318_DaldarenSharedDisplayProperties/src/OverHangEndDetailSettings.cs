@@ -114,7 +114,7 @@ namespace Daldaren.Shared.DisplayProperties
             else
                 return base.SameProperties(p)
                     && EndDetailType == p.EndDetailType
-                    && Shared.Units.EqualWithinTolerance(VerticalOffset, p.VerticalOffset, Shared.Units.Type.Standard)
+                    && Shared.Units.EqualWithinTolerance(VerticalOffset, p.VerticalOffset, Shared.Units.Type.Distance)
                     ;
         }
 

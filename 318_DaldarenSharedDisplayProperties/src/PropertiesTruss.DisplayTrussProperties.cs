@@ -686,14 +686,14 @@ namespace Daldaren.Shared.DisplayProperties
                 // The picker offers only Normal and StressedSkin, so HabitableWithAttic shows as
                 // Normal. The attic choice itself is made through DisplayAtticType.
                 TrussApplicationType appTypeToDisplay = _applicationType;
-                if (_applicationType == TrussApplicationType.HabitableWithAttic)
+                if (_applicationType == TrussApplicationType.Attic)
                 {
-                    appTypeToDisplay = TrussApplicationType.Normal;
+                    appTypeToDisplay = TrussApplicationType.Roof;
                 }
 
                 return new EnumPicker(appTypeToDisplay, new Enum[]
                 {
-                    TrussApplicationType.Normal,
+                    TrussApplicationType.Roof,
                     TrussApplicationType.StressedSkin
                 });
             }
@@ -709,9 +709,9 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     // Picking Normal keeps an existing HabitableWithAttic value, so the attic
                     // setting survives when the grid writes back the displayed Normal.
-                    if (selApplicationType == TrussApplicationType.Normal && _applicationType != TrussApplicationType.HabitableWithAttic)
+                    if (selApplicationType == TrussApplicationType.Roof && _applicationType != TrussApplicationType.Attic)
                     {
-                        _applicationType = TrussApplicationType.Normal;
+                        _applicationType = TrussApplicationType.Roof;
                     }
                 }
             }
@@ -756,7 +756,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Attic loading is offered only when the application type shows as Normal, which
                 // includes HabitableWithAttic, and only in PlanViewOnlyPro when shape input is
                 // off.
-                return (((StringPicker)this.DisplayApplicationType).CurrentIndex == (DisplayApplicationType.IndexOf(TrussApplicationType.Normal))
+                return (((StringPicker)this.DisplayApplicationType).CurrentIndex == (DisplayApplicationType.IndexOf(TrussApplicationType.Roof))
                     && !DoingShapeInput && Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.PlanViewOnlyPro));
             }
         }
@@ -776,7 +776,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Attic loading is derived from two fields: HabitableWithAttic with
                 // _isUninhabitable shows Nonhabitable, HabitableWithAttic without it shows
                 // Habitable, and any other type shows None.
-                if (_applicationType == TrussApplicationType.HabitableWithAttic)
+                if (_applicationType == TrussApplicationType.Attic)
                 {
                     if (_isUninhabitable)
                     {
@@ -797,21 +797,21 @@ namespace Daldaren.Shared.DisplayProperties
                 // left as it is.
                 if (selAtticLoadingType == AtticLoadingType.None)
                 {
-                    if (_applicationType == TrussApplicationType.HabitableWithAttic)
+                    if (_applicationType == TrussApplicationType.Attic)
                     {
-                        _applicationType = TrussApplicationType.Normal;
+                        _applicationType = TrussApplicationType.Roof;
                     }
                 }
                 else if (selAtticLoadingType == AtticLoadingType.Habitable)
                 {
                     // Both attic choices store HabitableWithAttic and differ only in the
                     // _isUninhabitable flag.
-                    _applicationType = TrussApplicationType.HabitableWithAttic;
+                    _applicationType = TrussApplicationType.Attic;
                     _isUninhabitable = false;
                 }
                 else if (selAtticLoadingType == AtticLoadingType.Nonhabitable)
                 {
-                    _applicationType = TrussApplicationType.HabitableWithAttic;
+                    _applicationType = TrussApplicationType.Attic;
                     _isUninhabitable = true;
                 }
             }

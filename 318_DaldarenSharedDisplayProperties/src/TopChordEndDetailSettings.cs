@@ -114,7 +114,7 @@ namespace Daldaren.Shared.DisplayProperties
                 base.SameProperties(tcOther as CustomizableDetailSettings) &&
                 this._topChordEndDetailType == tcOther._topChordEndDetailType &&
                 this._bottomChordEndDetailType == tcOther._bottomChordEndDetailType &&
-                Units.EqualWithinTolerance(this._endVerticalOffset, tcOther._endVerticalOffset, Units.Type.Length);
+                Units.EqualWithinTolerance(this._endVerticalOffset, tcOther._endVerticalOffset, Units.Type.Distance);
 		}
 		#endregion
 	}

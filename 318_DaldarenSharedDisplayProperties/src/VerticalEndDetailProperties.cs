@@ -390,7 +390,7 @@ namespace Daldaren.Shared.DisplayProperties
                     this._hasLedgerConnected == false)
                 {
                     if(this.offsetFrom != oOther.OffsetFrom ||
-                        !Units.EqualWithinTolerance(this.offsetDistance, oOther.OffsetDistance, Units.Type.Length))
+                        !Units.EqualWithinTolerance(this.offsetDistance, oOther.OffsetDistance, Units.Type.Distance))
                     {
                         return false;
                     }
@@ -398,7 +398,7 @@ namespace Daldaren.Shared.DisplayProperties
                 else if(_hasLedgerConnected)
                 {
                     if (this._offsetFromLedgerMeasuredFrom != oOther._offsetFromLedgerMeasuredFrom
-						|| !Units.EqualWithinTolerance(this._offsetFromLedgerDistance, oOther._offsetFromLedgerDistance, Units.Type.Length))
+						|| !Units.EqualWithinTolerance(this._offsetFromLedgerDistance, oOther._offsetFromLedgerDistance, Units.Type.Distance))
                     {
                         return false;
                     }
@@ -409,7 +409,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // The top chord adjustment is always compared, whatever the detail type.
-            if (!Units.EqualWithinTolerance(this.endVerticalTCAdjustment, oOther.EndVerticalTCAdjustment, Units.Type.Length))
+            if (!Units.EqualWithinTolerance(this.endVerticalTCAdjustment, oOther.EndVerticalTCAdjustment, Units.Type.Distance))
             {
                 return false;
             }
@@ -421,7 +421,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     // The bottom chord adjustment and the gutter, parapet and web values count
                     // only when the offset applies.
-                    if (!Units.EqualWithinTolerance(this.endVerticalBCAdjustment, oOther.EndVerticalBCAdjustment, Units.Type.Length))
+                    if (!Units.EqualWithinTolerance(this.endVerticalBCAdjustment, oOther.EndVerticalBCAdjustment, Units.Type.Distance))
                     {
                         return false;
                     }

@@ -248,8 +248,8 @@ namespace Daldaren.Shared.DisplayProperties
             // other field counts only when its own Uses* flag is on, so hidden fields never make
             // two settings look different.
             if (base.SameProperties(other) &&
-                verticalOffset.EqualWithinTolerance(otherHg.verticalOffset, Units.Type.Length) &&
-                bottomChordAdjustment.EqualWithinTolerance(otherHg.bottomChordAdjustment, Units.Type.Length))
+                verticalOffset.EqualWithinTolerance(otherHg.verticalOffset, Units.Type.Distance) &&
+                bottomChordAdjustment.EqualWithinTolerance(otherHg.bottomChordAdjustment, Units.Type.Distance))
 			{
 				// The Uses* flags are read from this instance only. Two objects whose Style or
 				// SlopeMethod differ are already told apart by the earlier checks before the
@@ -268,7 +268,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 				if (UsesRun)
 				{
-					if (!run.EqualWithinTolerance(otherHg.run, Units.Type.Length))
+					if (!run.EqualWithinTolerance(otherHg.run, Units.Type.Distance))
 						return false;
 				}
 

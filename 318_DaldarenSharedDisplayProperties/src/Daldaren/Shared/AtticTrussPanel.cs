@@ -694,7 +694,7 @@ namespace Daldaren.Shared
 
 		private bool ValidatePitch(string text, string errMsg, float minValue, float maxValue, out float pitch)
 		{
-			pitch = UnitsFactory.DefaultInstance.DisplayStringToInternal(text, Units.Type.SlopePitch, out bool isOK);
+			pitch = UnitsFactory.DefaultInstance.DisplayStringToInternal(text, Units.Type.Slope, out bool isOK);
 			if (!isOK)
 			{
 				MessageBox.Show(errMsg + "\nCould not parse " + text);
@@ -703,8 +703,8 @@ namespace Daldaren.Shared
 			if (pitch < minValue || maxValue < pitch)
 			{
 				string msg = string.Format("Pitch cannot be less than {0} or greater than {1}.",
-					UnitsFactory.DefaultInstance.InternalToDisplayString(minValue, Units.Type.SlopePitch, true),
-					UnitsFactory.DefaultInstance.InternalToDisplayString(maxValue, Units.Type.SlopePitch, true));
+					UnitsFactory.DefaultInstance.InternalToDisplayString(minValue, Units.Type.Slope, true),
+					UnitsFactory.DefaultInstance.InternalToDisplayString(maxValue, Units.Type.Slope, true));
 				MessageBox.Show(errMsg + "\n" + msg);
 				return false;
 			}
@@ -1077,7 +1077,7 @@ namespace Daldaren.Shared
 
 		private void DrawPitch(System.Drawing.Graphics g, Point pointLeft, Point pointRight, float pitchLeft, float pitchRight, TextBox textBoxLeft, TextBox textBoxRight)
 		{
-			string pitchStr = UnitsFactory.DefaultInstance.InternalToDisplayString(pitchLeft, Units.Type.SlopePitch, true);
+			string pitchStr = UnitsFactory.DefaultInstance.InternalToDisplayString(pitchLeft, Units.Type.Slope, true);
 			SizeF sizeText = g.MeasureString(pitchStr, _fontDim);
 
 			int xAPre = pointLeft.X + _pitchOffsetX;
@@ -1100,7 +1100,7 @@ namespace Daldaren.Shared
 			textBoxLeft.Text = pitchStr;
 			textBoxLeft.Enabled = true;
 
-			pitchStr = UnitsFactory.DefaultInstance.InternalToDisplayString(pitchRight, Units.Type.SlopePitch, true);
+			pitchStr = UnitsFactory.DefaultInstance.InternalToDisplayString(pitchRight, Units.Type.Slope, true);
 			sizeText = g.MeasureString(pitchStr, _fontDim);
 
 			int xAPost = pointRight.X - _pitchOffsetX;
