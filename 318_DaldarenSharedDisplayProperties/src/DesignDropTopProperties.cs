@@ -191,11 +191,11 @@ namespace Daldaren.Shared.DisplayProperties
 
             // The default heel offset is 2 inches, converted to internal units.
             leftHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2.00f, Daldaren.Shared.Units.LengthUnits.Inches);
-            leftHeelOffsetOrientation = RakingTopChordData.MemberSpacingOrientation.Horizontal;
+            leftHeelOffsetOrientation = RakingTopChordData.MemberSpacingOrientation.Plan;
             leftRakingTopChordType = RakingTopChordData.RakingTopChordTypes.SimpleCut;
 
             rightHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2.00f, Daldaren.Shared.Units.LengthUnits.Inches);
-            rightHeelOffsetOrientation = RakingTopChordData.MemberSpacingOrientation.Horizontal;
+            rightHeelOffsetOrientation = RakingTopChordData.MemberSpacingOrientation.Plan;
             rightRakingTopChordType = RakingTopChordData.RakingTopChordTypes.SimpleCut;
 
             // The default scheme name is localized text, so its value depends on the current

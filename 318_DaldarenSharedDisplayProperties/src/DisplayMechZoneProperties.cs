@@ -182,7 +182,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return ContainedProperties.StackedBCType != MechZoneStackedBCType.None && !(ContainedProperties.StackedBCType == MechZoneStackedBCType.Eave);
+				return ContainedProperties.StackedBCType != MechZoneStackedBCType.No_StackedBC && !(ContainedProperties.StackedBCType == MechZoneStackedBCType.Eave);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return (ContainedProperties.StackedBCType != MechZoneStackedBCType.None);
+				return (ContainedProperties.StackedBCType != MechZoneStackedBCType.No_StackedBC);
 			}
 		}
 

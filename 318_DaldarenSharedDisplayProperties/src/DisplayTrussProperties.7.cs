@@ -136,12 +136,12 @@ namespace Daldaren.Shared.DisplayProperties
             switch(heelOffsetOrientation)
             {
                 case RoofMemberSpacingOrientation.Horizontal:
-                    return LormeNix.ModeledTruss.RakingTopChordData.MemberSpacingOrientation.Horizontal;
+                    return LormeNix.ModeledTruss.RakingTopChordData.MemberSpacingOrientation.Plan;
 
                 case RoofMemberSpacingOrientation.Perpendicular:
                     return LormeNix.ModeledTruss.RakingTopChordData.MemberSpacingOrientation.Perpendicular;
                 default:
-                    return LormeNix.ModeledTruss.RakingTopChordData.MemberSpacingOrientation.Horizontal;
+                    return LormeNix.ModeledTruss.RakingTopChordData.MemberSpacingOrientation.Plan;
             }
         }
 		#endregion

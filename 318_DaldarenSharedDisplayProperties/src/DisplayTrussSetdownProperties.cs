@@ -416,7 +416,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // the remaining overframe kinds can be picked here.
                 Enum[] excludedEnumValues =
                 {
-                     OverframeType.NoOverframe,
+                     OverframeType.None,
                      OverframeType.StubberForHeelDetail
                 };
                 return new EnumPicker(this.Properties.OverFrame, excludedEnumValues);

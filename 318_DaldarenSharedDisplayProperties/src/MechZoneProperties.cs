@@ -480,7 +480,7 @@ namespace Daldaren.Shared.DisplayProperties
          _collarTieButtCutt = UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, LengthUnits.Inches);
          _unInhabitable = true;
 
-         _stackedBCType = MechZoneStackedBCType.None;
+         _stackedBCType = MechZoneStackedBCType.No_StackedBC;
          _stackedBCMaterial = null;
 
          _stackedBCLength = Width;

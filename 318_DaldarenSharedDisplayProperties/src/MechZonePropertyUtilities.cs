@@ -70,7 +70,7 @@ namespace Daldaren.Shared.DisplayProperties
 				LormeNix.Geometry.Utilities.Tolerance.HundredthInch);
 
 			// stacked BC material
-			if (isEqual && A.StackedBCType != MechZoneStackedBCType.None)
+			if (isEqual && A.StackedBCType != MechZoneStackedBCType.No_StackedBC)
 			{
 				// The material is compared only when the zone has a stacked chord and everything
 				// else already matches. The null-conditional yields null for a missing material,

@@ -104,10 +104,10 @@ namespace Daldaren.Shared.DisplayProperties
 			this.DropTopDistanceInInternalUnits = UnitsFactory.DefaultInstance.StandardZero;
 			this.outlookerMemberDepth = null;
 			this.leftHeelOffsetInSuiteUnits = 24.0f;
-			this.leftHeelOffsetOrientation = MemberSpacingOrientation.Horizontal;
+			this.leftHeelOffsetOrientation = MemberSpacingOrientation.Plan;
 			this.leftStackedTopChordType = TrussStackedChordType.EndOnly;
 			this.rightHeelOffsetInSuiteUnits = 24.0f;
-			this.rightHeelOffsetOrientation = MemberSpacingOrientation.Horizontal;
+			this.rightHeelOffsetOrientation = MemberSpacingOrientation.Plan;
 			this.rightStackedTopChordType = TrussStackedChordType.EndOnly;
 			this.schemeUsed = LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.CustomDropTopApplied);
 		}

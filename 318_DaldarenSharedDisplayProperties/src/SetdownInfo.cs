@@ -67,7 +67,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.save_v_distance = this.save_distance = this.v_distance = this.distance = 0.0;
 			this.extensionType = ChordExtension.NoExtensions;
 			this.stackedToTop = false;
-			this.hipInfillOverframeType = LormeNix.ModeledTruss.OverframeType.NoOverframe;
+			this.hipInfillOverframeType = LormeNix.ModeledTruss.OverframeType.None;
 		}
 		public SetdownInfo(SetdownInfo info)
 		{
@@ -108,7 +108,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.method = SetdownMethod.MethodUndefined;
 			this.chord = SetdownChord.ChordUndefined;
 			this.distance = 0.0;
-			this.hipInfillOverframeType = OverframeType.NoOverframe;
+			this.hipInfillOverframeType = OverframeType.None;
 		}
 
 		public void CheckValues()
@@ -213,12 +213,12 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Ears are kept only while there is no overframe. With an overframe, Retain Ears
 			// behaves as an extension; see Extend.
-			get { return this.ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType == OverframeType.NoOverframe; }
+			get { return this.ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType == OverframeType.None; }
 		}
 
 		public bool Extend
 		{
-			get { return ExtensionType == ChordExtension.ApplyExtensions || (ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType != OverframeType.NoOverframe); }
+			get { return ExtensionType == ChordExtension.ApplyExtensions || (ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType != OverframeType.None); }
 		}
 
 		public LormeNix.ModeledTruss.OverframeType HipInfillOverframeType
