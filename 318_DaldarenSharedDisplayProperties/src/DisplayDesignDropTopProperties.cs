@@ -14,6 +14,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.UI;
 using static Daldaren.Shared.Units;
 using static Daldaren.SuiteHelpers.Facilities;
+using RakingTopChordData = LormeNix.ModeledTruss.RakingTopChordData;
 
 namespace Daldaren.Shared.DisplayProperties
 {
