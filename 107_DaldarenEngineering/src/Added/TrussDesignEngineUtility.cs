@@ -19,6 +19,11 @@ namespace Daldaren.Engineering
 
         public static ITrussDesignEngine Engine { get; set; }
 
+        /// <summary>
+        /// Whether the program has loaded an engine.
+        /// </summary>
+        public static bool EngineExists => Engine != null;
+
         public static TrussDesignEngineCommands Commands
         {
             get { return commands; }
@@ -48,6 +53,15 @@ namespace Daldaren.Engineering
         public static ITrussProfile TrussProfile(this IModeledTrussFrame modeledTrussFrame)
         {
             return (modeledTrussFrame as IMemberProblem)?.Parent as ITrussProfile;
+        }
+
+        /// <summary>
+        /// The modeled truss of a profile: the profile itself when it is one (a truss designed on
+        /// its own), else the member problem it holds.
+        /// </summary>
+        public static IModeledTrussFrame ModeledTrussFrame(this ITrussProfile trussProfile)
+        {
+            return trussProfile as IModeledTrussFrame ?? (trussProfile as IExposesMemberProblem)?.MemberProblem as IModeledTrussFrame;
         }
     }
 
