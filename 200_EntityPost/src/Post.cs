@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
@@ -33,7 +34,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// The entities the post holds (its top plate).
         /// </summary>
-        public EntityCollection Entities
+        public override IEnumerable<IEntity> Entities
         {
             get { return _entities; }
         }

@@ -21,14 +21,6 @@ namespace Daldaren.ServiceInterfaces
         }
     }
 
-    public partial interface IEntityContainer
-    {
-        /// <summary>
-        /// The entities it holds.
-        /// </summary>
-        EntityCollection Entities { get; }
-    }
-
     public partial interface IJob
     {
         /// <summary>

@@ -84,7 +84,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entities it holds (its dimension settings among them).
         /// </summary>
-        EntityCollection Entities { get; }
+        IEnumerable<IEntity> Entities { get; }
     }
 
     /// <summary>

@@ -54,6 +54,8 @@ namespace Daldaren.ServiceInterfaces
 
         public EntityCollection Entities { get; } = new EntityCollection();
 
+        IEnumerable<IEntity> IEntityParent.Entities => Entities;
+
         public IEnumerator<IEntity> GetEnumerator()
         {
             return ((IEnumerable<IEntity>)Entities).GetEnumerator();

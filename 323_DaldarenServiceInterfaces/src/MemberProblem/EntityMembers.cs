@@ -81,9 +81,9 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the entity is among the entities (or, when recursive, among the entities they
         /// hold).
         /// </summary>
-        public static bool Contains(IEnumerable<IEntity> entities, IEntity entity, bool recursive)
+        public static bool Contains(this IEnumerable<IEntity> entities, IEntity entity, bool recursive = false)
         {
-            return Walk(entities, recursive).Contains(entity);
+            return Enumerable.Contains(Walk(entities, recursive), entity);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials.Elements
         public static EntityCollection GetChildEntityCollection(IEntity entity)
         {
             IEntityParent parent = entity as IEntityParent;
-            return parent != null && parent.Entities != null ? parent.Entities : new EntityCollection();
+            return parent != null && parent.Entities != null ? new EntityCollection(parent.Entities) : new EntityCollection();
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Daldaren.Shared;
 
 // The copy, children, change and level members of the entity base that part 193's CAD lines call
@@ -24,11 +26,20 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The entities this one holds: none, unless its kind holds some.
+        /// The entities this one holds: a container's own entities, none for other kinds unless
+        /// they hold some.
         /// </summary>
-        public virtual EntityCollection Entities
+        public virtual IEnumerable<IEntity> Entities
         {
-            get { return new EntityCollection(); }
+            get { return (this as IEntityContainer)?.InternalEntities ?? new EntityCollection(); }
+        }
+
+        /// <summary>
+        /// The entities held of the type (searched into when recursive).
+        /// </summary>
+        public EntityCollection GetAllEntitiesOfType(Type type, bool recursive)
+        {
+            return Entities.GetAllEntitiesOfType(type, recursive);
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entities it holds.
         /// </summary>
-        EntityCollection Entities { get; }
+        System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
 
         /// <summary>
         /// Tells the parent that one of its entities changed.
