@@ -47,6 +47,7 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// The current (program) directory and the suite's bin folder, as <see cref="Programs"/>.
 			/// </summary>
 			CurrentDirectory = Programs,
+			ExecutableFolder = Programs,
 			SuiteBin = Programs,
 
 			/// <summary>

@@ -7,6 +7,15 @@ namespace Daldaren.Shared
     /// The kind of view a command is asked about; views combine as flags where an entity is valid
     /// in several (ValidViewType).
     /// </summary>
+    /// <summary>
+    /// The bits of a view type (part 196 masks its chalk lines' views with them).
+    /// </summary>
+    [Flags]
+    public enum ViewTypeBits
+    {
+        All = ~0
+    }
+
     [Flags]
     public enum ViewType : long
     {
@@ -117,7 +126,10 @@ namespace Daldaren.Shared
         // Every view, as part 193 masks it (an int): all bits set.
         LastView = -1,
         Last = None,
-        Bottom = None
+        Bottom = None,
+        // The names part 196's dimensions give views: the 2D view, and the 3D views.
+        TwoDimensional = TwoDimension,
+        Visible3d = All3DViews
     }
 
     /// <summary>

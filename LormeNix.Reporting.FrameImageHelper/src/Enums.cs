@@ -26,6 +26,8 @@ namespace LormeNix.Reporting.FrameImageHelper
         Joint,
         Plan,
         EntireFrame,
+        // The structure's frame dimensions (part 196): the panel.
+        Panel,
     }
 
     public enum MeasurementType

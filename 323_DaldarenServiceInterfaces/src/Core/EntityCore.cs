@@ -85,6 +85,11 @@ namespace Daldaren.ServiceInterfaces
         /// The entities it holds (its dimension settings among them).
         /// </summary>
         IEnumerable<IEntity> Entities { get; }
+
+        /// <summary>
+        /// The kind of entity its dimensions are made for.
+        /// </summary>
+        AutoDimension.AutoDimensionEntityType AutoDimensionEntityType { get; }
     }
 
     /// <summary>

@@ -85,7 +85,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 193's prisms: drawn among the members.
             Member,
             // Part 004: the interactive regions' shading, under the 3D lines.
-            Before3dLines
+            Before3dLines,
+            // Part 196's dimensions and chalk lines.
+            Displayable,
+            ChalkLine,
+            Last
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }
@@ -128,7 +132,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// (part 266's plan-view SVG and part 205's picture export read it too).
     /// </summary>
     [Serializable]
-    public class PolyLine : Primitive
+    public partial class PolyLine : Primitive
     {
         public PolyLine(Mask mask, PointF[] points) : this(mask, points, true)
         {

@@ -48,7 +48,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 193's prisms: tested by their segment.
             Segment,
             // Part 004: the interactive regions' groups.
-            MultiPoint
+            MultiPoint,
+            // Part 196's dimensions and chalk lines.
+            NotCritical,
+            Mask,
+            DoNotCheckVisibility
         }
 
         protected Primitive()

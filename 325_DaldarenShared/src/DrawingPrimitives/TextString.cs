@@ -36,7 +36,11 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Other,
         neverScale,
-        stackReportToPlan
+        stackReportToPlan,
+        // Part 196's dimension texts: grown along one axis, or both.
+        HorizontalOnly,
+        VerticalOnly,
+        Uniform
     }
 }
 

@@ -4612,6 +4612,10 @@ namespace Daldaren.LocalizedStrings
 			MsgSqlDatabaseProblem,
 			RelaunchApplication,
 			TitleSqlException,
+			// The dimensions' names (part 196).
+			DIM_ENTITY_NAME,
+			SIDE_PANEL_DIMENSION,
+			SdL_autoDimension_chalkLine,
 		}
 	}
 }

@@ -291,7 +291,9 @@ namespace Daldaren.Shared
       Radians,
       Grad,
       Rise12,
-      Rise10
+      Rise10,
+      // Part 196's name for degrees.
+      Degree = Degrees
     };
 
     /// <summary>

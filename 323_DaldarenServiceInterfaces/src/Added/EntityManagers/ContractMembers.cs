@@ -39,7 +39,9 @@ namespace Daldaren.ServiceInterfaces
         Volume,
         // The auto-frame and fill-gap sets' kinds (part 004).
         Webbing_Load_Bearing,
-        Roof
+        Roof,
+        // Part 196's dimensions.
+        Dimension
     }
 
     public partial interface IEntity

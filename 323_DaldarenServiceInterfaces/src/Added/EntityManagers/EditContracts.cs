@@ -48,7 +48,9 @@ namespace Daldaren.ServiceInterfaces
         LateRebuild,
         // Part 004: auto-frame sets are rebuilt with the load-bearing entities, fill-gap sets last.
         LoadBearingEntity,
-        Last
+        Last,
+        // Part 196: dimensions are rebuilt in no particular order.
+        BuildOrderUndefined
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ namespace Daldaren.ServiceInterfaces
             return hits;
         }
 
-        private static System.Collections.Generic.IEnumerable<HitTestDetail> HitTest(EntityCollection entities, ViewType viewType, FPoint point, Mask filter, float tolerance)
+        internal static System.Collections.Generic.IEnumerable<HitTestDetail> HitTest(System.Collections.Generic.IEnumerable<IEntity> entities, ViewType viewType, FPoint point, Mask filter, float tolerance)
         {
             foreach (IEntity entity in entities)
             {
@@ -89,6 +89,27 @@ namespace Daldaren.ServiceInterfaces
                 if (detail.ClosestEntitySegment != null && detail.ClosestDistance <= tolerance)
                     yield return detail;
             }
+        }
+    }
+
+    public static partial class EntityEnumerableUtilities
+    {
+        /// <summary>
+        /// The entity whose drawn line (of the detail's requested lines) is nearest the detail's
+        /// point, the detail then telling that line; null, the detail as it was, when none drew one.
+        /// </summary>
+        public static IEntity FindClosestOfType(this System.Collections.Generic.IEnumerable<IEntity> entities, ref HitTestDetail detail)
+        {
+            HitTestDetail closest = null;
+            foreach (HitTestDetail hit in EntityCollectionHitTests.HitTest(entities, detail.ViewType, detail.RequestedSelectionPoint, detail.RequestedTypeMask, float.MaxValue))
+            {
+                if (closest == null || hit.ClosestDistance < closest.ClosestDistance)
+                    closest = hit;
+            }
+            if (closest == null)
+                return null;
+            detail = closest;
+            return closest.Entity as IEntity;
         }
     }
 }

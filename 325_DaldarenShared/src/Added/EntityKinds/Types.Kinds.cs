@@ -24,7 +24,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Records the default colour of a line that has no fill.
         /// </summary>
-        public static void RegisterDefaultColorStyle(Enum family, Enum lineID, Color lineColor, object lineStyle)
+        public static void RegisterDefaultColorStyle(Enum family, Enum lineID, Color lineColor, object lineStyle = null)
         {
             RegisterDefaultColorStyle(family, lineID, lineColor, Color.Empty, lineStyle);
         }

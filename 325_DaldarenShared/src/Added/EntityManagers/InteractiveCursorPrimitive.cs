@@ -85,7 +85,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         public enum ConstraintType
         {
             None,
-            NoConstraint
+            NoConstraint,
+            // Part 196: a dimension's cursor moves along the X axis only.
+            Horizontal
         }
 
         /// <summary>
