@@ -21,7 +21,7 @@ namespace Suite.Tests
         {
             public override string EntityName => "TP-1";
             public override string EntityTypeName => "Label";
-            public string Text => "TP";
+            public string Text { get; set; } = "TP";
             // What the concrete pads (part 195) ask of their labels; the plate's label is not moved.
             public Mask Mask { get; set; }
             public Mask ColorMask { get; set; }
@@ -30,6 +30,26 @@ namespace Suite.Tests
             public void TransformLocation(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
             public void UpdateAnchor() => throw new NotSupportedException();
             public void RotateLocation(Daldaren.Geometry.FPoint fixedPoint, Daldaren.Geometry.FPoint oldPoint, Daldaren.Geometry.FPoint newPoint) { }
+            // What the dimensions (part 196) ask of their labels; the plate's label is not placed.
+            public Daldaren.Geometry.FPoint Location => default(Daldaren.Geometry.FPoint);
+            public Daldaren.Geometry.FPoint Anchor => default(Daldaren.Geometry.FPoint);
+            public float TextAngle { get; set; }
+            public Daldaren.Geometry.Polygon4 TextPoly => null;
+            public OptiFont Font => null;
+            public Daldaren.Shared.DisplayProperties.LabelProperties.HJustification HJust { get; set; }
+            public Daldaren.Shared.DisplayProperties.LabelProperties.VJustification VJust { get; set; }
+            public Daldaren.Geometry.FPoint LeaderStartPt { get; set; }
+            public Daldaren.Geometry.FPoint LeaderEndPt { get; set; }
+            public bool ShouldRespectLeaderDistanceCheck { get; set; }
+            public System.Drawing.SizeF CalculateWorldTextSize() => throw new NotSupportedException();
+            public void SetLocation(Daldaren.Geometry.FPoint location) => throw new NotSupportedException();
+            public void UpdateLocation(Daldaren.Geometry.FPoint location) => throw new NotSupportedException();
+            public void MoveLocation() => throw new NotSupportedException();
+            public void UpdateOrientation(Daldaren.Shared.DisplayProperties.LabelProperties.HJustification h, Daldaren.Shared.DisplayProperties.LabelProperties.VJustification v) => throw new NotSupportedException();
+            public void CreateLeader(Daldaren.Geometry.FPoint start, Daldaren.Geometry.FPoint end) => throw new NotSupportedException();
+            public bool GeometricTransform(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
+            public void ResetCache() { }
+            public void Draw3D(Daldaren.Shared.DrawingPrimitives.GroupPrimitive group, Daldaren.Geometry.LineSeg3D segment, Daldaren.Geometry.Plane3D plane, out Daldaren.Geometry.Polygon3DImmutable labelPolygon) => throw new NotSupportedException();
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

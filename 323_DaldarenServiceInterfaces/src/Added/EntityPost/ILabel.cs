@@ -9,7 +9,7 @@ namespace Daldaren.Entity
     /// </summary>
     public partial interface ILabel : IEntity
     {
-        string Text { get; }
+        string Text { get; set; }
 
         /// <summary>
         /// Turns the label's place about the fixed point as its entity's end moved from the old
