@@ -7,6 +7,15 @@ namespace Daldaren.Shared
     /// The kind of view a command is asked about; views combine as flags where an entity is valid
     /// in several (ValidViewType).
     /// </summary>
+    /// <summary>
+    /// The bits of a view type (part 196 masks its chalk lines' views with them).
+    /// </summary>
+    [Flags]
+    public enum ViewTypeBits
+    {
+        All = ~0
+    }
+
     [Flags]
     public enum ViewType : long
     {
@@ -123,7 +132,10 @@ namespace Daldaren.Shared
         Last = None,
         Bottom = None,
         // The graphics window of part 062's commands: every graphic view.
-        GraphicsWindow = ALL_2D_3D_BOTH
+        GraphicsWindow = ALL_2D_3D_BOTH,
+        // The names part 196's dimensions give views: the 2D view, and the 3D views.
+        TwoDimensional = TwoDimension,
+        Visible3d = All3DViews
     }
 
     /// <summary>

@@ -84,7 +84,12 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entities it holds (its dimension settings among them).
         /// </summary>
-        EntityCollection Entities { get; }
+        IEnumerable<IEntity> Entities { get; }
+
+        /// <summary>
+        /// The kind of entity its dimensions are made for.
+        /// </summary>
+        AutoDimension.AutoDimensionEntityType AutoDimensionEntityType { get; }
     }
 
     /// <summary>

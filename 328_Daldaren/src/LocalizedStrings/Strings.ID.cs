@@ -4628,6 +4628,10 @@ namespace Daldaren.LocalizedStrings
 			Initializing_Geometry,
 			Transfer_Start,
 			MSG_Importing,
+			// The dimensions' names (part 196).
+			DIM_ENTITY_NAME,
+			SIDE_PANEL_DIMENSION,
+			SdL_autoDimension_chalkLine,
 		}
 	}
 }

@@ -39,7 +39,9 @@ namespace Daldaren.ServiceInterfaces
         Volume,
         // The auto-frame and fill-gap sets' kinds (part 004).
         Webbing_Load_Bearing,
-        Roof
+        Roof,
+        // Part 196's dimensions.
+        Dimension
     }
 
     public partial interface IEntity
@@ -60,7 +62,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The entities it holds.
         /// </summary>
-        EntityCollection Entities { get; }
+        System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
 
         /// <summary>
         /// Tells the parent that one of its entities changed.
