@@ -27,6 +27,8 @@ using Daldaren.Shared.MemberClassifications;
 using Daldaren.ServiceInterfaces.Messages;
 using Daldaren.ServiceManager;
 using Lormenix.Design;
+using LineSeg3D = Daldaren.Geometry.LineSeg3D;
+using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {

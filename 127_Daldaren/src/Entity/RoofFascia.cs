@@ -145,6 +145,44 @@ namespace Daldaren.Entity
 			get { return false; }
 		}
 
+		public Personality GetMyPersonality
+		{
+			get { return Personality.Null; }
+		}
+
+		public Personality GetMyPersonalityWithRefernceToEntity(IEntity otherEntity)
+		{
+			return GetMyPersonality;
+		}
+
+		public bool IsStructural
+		{
+			get { return Properties.IsStructural; }
+		}
+
+		/// <summary>
+		/// The bottom of the board's lower end: its depth below the top edge.
+		/// </summary>
+		public float BottomHeight
+		{
+			get { return System.Math.Min(ReferenceEdge.StartPoint.Z, ReferenceEdge.EndPoint.Z) - Properties.Depth; }
+		}
+
+		public Daldaren.Materials.IMaterial GetMaterial()
+		{
+			return Properties.Material.SelectedInstanceMaterial;
+		}
+
+		public int Weight()
+		{
+			return 0;
+		}
+
+		public string GetLabel()
+		{
+			return EntityName;
+		}
+
 		private void MoveEnd(LineEq trimLine, int index)
 		{
 			FPoint point;

@@ -36,6 +36,14 @@ namespace Daldaren.Entity
 
 		public string DesignTag { get; set; }
 
+		/// <summary>
+		/// A roof solid holds no member problem: its design is never solved.
+		/// </summary>
+		public Daldaren.Engineering.ProblemStatus DesignStatus
+		{
+			get { return Daldaren.Engineering.ProblemStatus.NotSolved; }
+		}
+
 		public override string EntityName
 		{
 			get { return this.entityName; }

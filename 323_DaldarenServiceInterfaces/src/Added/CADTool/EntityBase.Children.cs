@@ -32,6 +32,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The entities held of the type (searched into when recursive).
+        /// </summary>
+        public EntityCollection GetAllEntitiesOfType(System.Type type, bool recursive)
+        {
+            return Entities.GetAllEntitiesOfType(type, recursive);
+        }
+
+        /// <summary>
         /// The bottom elevation of the level that holds the entity; 0 outside a level.
         /// </summary>
         public float EntityBottomElevation
@@ -58,7 +66,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Called after an entity was added to this one.
         /// </summary>
-        protected virtual void EntityAdded(IEntity entity)
+        public virtual void EntityAdded(IEntity entity)
         {
             EntityChanged(this, EntityChangeType.ChildModified);
         }
@@ -66,7 +74,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Called after an entity was taken out of this one (while it still names this parent).
         /// </summary>
-        protected virtual void EntityRemoved(IEntity entity)
+        public virtual void EntityRemoved(IEntity entity)
         {
             EntityChanged(this, EntityChangeType.RemovedSubEntity);
         }

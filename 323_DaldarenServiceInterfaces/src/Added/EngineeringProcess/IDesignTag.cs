@@ -5,6 +5,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IDesignTag
     {
-        string DesignTag { get; }
+        string DesignTag { get; set; }
+
+        /// <summary>
+        /// Whether the entity's design came to a result.
+        /// </summary>
+        Daldaren.Engineering.ProblemStatus DesignStatus { get; }
     }
 }

@@ -119,7 +119,15 @@ namespace Daldaren.ServiceInterfaces
 
         int Ply { get; }
 
-        StructuralSubTypeFlag StructureSubTypeFlags { get; }
+        /// <summary>
+        /// The length the member is cut to.
+        /// </summary>
+        float CutLength { get; }
+
+        /// <summary>
+        /// Hands the member's elevation outline to its member problem.
+        /// </summary>
+        void SetupMemberProblem2DInfo();
     }
 
     /// <summary>
@@ -127,6 +135,46 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IExposesMemberProblemHorizontalSolid : IExposesMemberProblemSolid
     {
+        EndCutDetail StartEndCutDetail { get; }
+
+        EndCutDetail EndEndCutDetail { get; }
+
+        List<EndCutDetail> StartEndCutDetails { get; }
+
+        List<EndCutDetail> EndEndCutDetails { get; }
+    }
+
+    /// <summary>
+    /// The cut at one end of a structural: its join, base and gabling angles (0 for a square cut).
+    /// </summary>
+    public class EndCutDetail
+    {
+        public EndCutDetail(IStructural structural, float joinAngle, float baseAngle, float gablingAngle)
+        {
+            Structural = structural;
+            JoinAngle = joinAngle;
+            BaseAngle = baseAngle;
+            GablingAngle = gablingAngle;
+        }
+
+        public IStructural Structural { get; }
+
+        public float JoinAngle { get; }
+
+        public float BaseAngle { get; }
+
+        public float GablingAngle { get; }
+    }
+
+    public static class StructureMemberDesignExtensions
+    {
+        /// <summary>
+        /// The end cut of the structural with the angles.
+        /// </summary>
+        public static EndCutDetail New_EndCutDetail(this IStructural structural, float joinAngle, float baseAngle, float gablingAngle)
+        {
+            return new EndCutDetail(structural, joinAngle, baseAngle, gablingAngle);
+        }
     }
 
     public partial interface IMemberProblemSolid : IMemberProblem

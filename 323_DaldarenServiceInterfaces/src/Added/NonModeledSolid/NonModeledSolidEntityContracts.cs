@@ -12,6 +12,32 @@ namespace Daldaren.ServiceInterfaces
         Concrete
     }
 
+    public partial interface IStructural
+    {
+        /// <summary>
+        /// How the structural behaves towards the others it touches, and towards one of them.
+        /// </summary>
+        Personality GetMyPersonality { get; }
+
+        Personality GetMyPersonalityWithRefernceToEntity(IEntity otherEntity);
+
+        /// <summary>
+        /// Whether the structural carries loads (a non-structural one is only drawn and listed).
+        /// </summary>
+        bool IsStructural { get; }
+
+        /// <summary>
+        /// The height of the structural's bottom.
+        /// </summary>
+        float BottomHeight { get; }
+
+        Daldaren.Materials.IMaterial GetMaterial();
+
+        int Weight();
+
+        string GetLabel();
+    }
+
     /// <summary>
     /// An entity whose supports the user places by hand.
     /// </summary>
