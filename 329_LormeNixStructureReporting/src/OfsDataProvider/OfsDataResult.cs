@@ -43,6 +43,13 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
         }
 
         /// <summary>
+        /// The table is read when the result is made, so a command has nothing further to fetch.
+        /// </summary>
+        protected override void ProcessCommand(LormeNixOutputCommand command, bool schemaOnly, System.Collections.ObjectModel.ReadOnlyCollection<LormeNix.Reporting.ReportEngine.DataContext.DataContextPart> currentDataSelection)
+        {
+        }
+
+        /// <summary>
         /// Reset to the front of the data set.
         /// </summary>
         public void ResetCounter()
