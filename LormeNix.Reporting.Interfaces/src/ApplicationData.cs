@@ -1,7 +1,7 @@
 using System;
 
 // The data a report context part carries to the provider it is converted for (part 329 makes it,
-// part 044's management providers read it); written from those callers.
+// part 044's management providers make and read it); written from those callers.
 namespace LormeNix.Reporting.Interfaces
 {
     /// <summary>
@@ -9,6 +9,24 @@ namespace LormeNix.Reporting.Interfaces
     /// </summary>
     public interface IAPEngineeringApplicationData
     {
+    }
+
+    /// <summary>
+    /// A part that stands for a structure job: the job file and the structure's id.
+    /// </summary>
+    public interface IStructureApplicationData
+    {
+        string MMDLPath { get; }
+
+        Guid? StructureID { get; }
+    }
+
+    /// <summary>
+    /// A part that stands for an item of a structure job.
+    /// </summary>
+    public interface IStructureItemApplicationData
+    {
+        Guid ItemID { get; }
     }
 
     /// <summary>

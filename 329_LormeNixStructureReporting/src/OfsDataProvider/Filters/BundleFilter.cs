@@ -7,7 +7,6 @@ using LormeNix.Reporting.Helper;
 using LormeNix.Reporting.ReportEngine.DataCollation;
 using LormeNix.Reporting.ReportEngine.DataContext;
 
-using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Stacking;
 using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
@@ -16,6 +15,7 @@ using LormeNix.Reporting.Panel.OfsDataProvide.View;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
 {
+  using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
   /// <summary>
   /// Keeps bundles whose name matches any of the configured comma-separated texts.
   /// </summary>

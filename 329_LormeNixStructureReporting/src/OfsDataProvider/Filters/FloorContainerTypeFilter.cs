@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 
 
-using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
 using Daldaren.ServiceInterfaces;
 using System;
 using Daldaren.ServiceInterfaces.Stacking;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
 {
+  using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
   /// <summary>
   /// Keeps floor containers of the chosen kind, truss or joist.
   /// </summary>

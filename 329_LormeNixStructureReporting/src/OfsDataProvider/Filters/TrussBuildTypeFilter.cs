@@ -4,13 +4,13 @@ using LormeNix.EntityTypes;
 using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 
 
-using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Stacking;
 using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
 {
+  using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
   using EntityType = LormeNix.EntityTypes.EntityType;
   /// <summary>
   /// Keeps trusses whose entity type is not in the configured excluded list.

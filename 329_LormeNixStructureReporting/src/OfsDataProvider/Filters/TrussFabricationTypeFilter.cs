@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 
 
-using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Stacking;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
 {
+  using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.ReportStrings;
   /// <summary>
   /// Keeps truss profiles whose product type matches the chosen floor or roof option.
   /// </summary>
