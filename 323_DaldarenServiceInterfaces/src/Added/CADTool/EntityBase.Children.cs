@@ -43,14 +43,6 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The entities held of the type (searched into when recursive).
-        /// </summary>
-        public EntityCollection GetAllEntitiesOfType(System.Type type, bool recursive)
-        {
-            return Entities.GetAllEntitiesOfType(type, recursive);
-        }
-
-        /// <summary>
         /// The bottom elevation of the level that holds the entity; 0 outside a level.
         /// </summary>
         public float EntityBottomElevation
