@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Daldaren.Materials;
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The design method a connector is designed by: ASD or LSD from the building code (part 323's
+    /// BuildingCodeStructureExtensions), and the North American hanger engines' methods (part 054).
+    /// The engines validate against their connector method (ConMsUs, ConMsCan; the Canadian input
+    /// factory's Canada) while their platform helper picks the engine file by the LSD region
+    /// (LsdUs, LsdCan): each pair names one value.
+    /// </summary>
+    public enum ConnectorDesignMethod
+    {
+        ASD,
+        LSD,
+        LsdUs,
+        LsdCan,
+        ConMsUs = LsdUs,
+        ConMsCan = LsdCan,
+        Canada = LsdCan,
+    }
+
+    /// <summary>
+    /// The supporter's flange offset a connector is designed for; OTHER rules out top-flange hangers.
+    /// </summary>
+    public enum FLANGE_OFFSET
+    {
+        NONE,
+        OTHER,
+    }
+
+    /// <summary>
+    /// The choices a connector design runs under.
+    /// </summary>
+    public class ControlData
+    {
+        public ConnectorDesignMethod ConnDesignMethod;
+        public FLANGE_OFFSET FlangeOffset;
+        public bool ignoreReactions;
+    }
+
+    /// <summary>
+    /// A connector (hanger) at a bearing between a supporter and a supported member.
+    /// </summary>
+    public interface IConnectorGeom
+    {
+        BearingsCollection MyBearings { get; }
+
+        float SkewAngle { get; }
+    }
+
+    /// <summary>
+    /// A connector design engine: whether it can design a connector, and its solutions.
+    /// </summary>
+    public interface IConnectorDesignEngine
+    {
+        bool DesignEngineValid(IConnectorGeom connectorGeom, ControlData controlData);
+
+        bool DesignConnector(IConnectorGeom connectorGeom, ControlData controlData, IJobPortalEx jobPortal, out IList<IConnectorDesignEngineOutput> designEngineOutput);
+    }
+
+    /// <summary>
+    /// One solution of a connector design engine: the stocked material and its prices.
+    /// </summary>
+    public interface IConnectorDesignEngineOutput
+    {
+        IInventoryMaterial Material { get; }
+
+        decimal GetCostPrice(IJobPortalEx jobPortal);
+
+        decimal GetInstallPrice(IJobPortalEx jobPortal);
+
+        decimal GetSellPrice(IJobPortalEx jobPortal);
+    }
+}
