@@ -7,7 +7,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
     using Daldaren.ServiceInterfaces;
     using Daldaren.Shared;
     using Daldaren.Shared.DisplayProperties;
-    using Daldaren.Shared.Units;
+    using static Daldaren.Shared.Units;
     using Daldaren.Utilities;
     using LormeNix.Foundation.Utilities.Xml.Attributes;
 

@@ -88,6 +88,9 @@ namespace LormeNix.Settings
     TenHundred = (1L << 35),
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     CanadaPE = 1099511627776,
+    // The North American hanger engines' (part 054) names of the US and Canadian configurations.
+    USen = USA,
+    CANen = Canada,
     // Asked for by the roof solid display properties (part 065): the Daldaren program, the metal
     // connectors offered on lumber and beams, and four program editions; bits of their own,
     // outside All.

@@ -1,7 +1,7 @@
 using System;
 using Daldaren.Shared;
 using Daldaren.Materials;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.ServiceInterfaces;
 
