@@ -327,7 +327,7 @@ namespace LormeNix.Production.Output.Drivers.BVX
             // unknown material keeps MaterialCode.
             if (options.FileVersion == "2.1" && !options.UseMaterialAlias)
             {
-                var material = Materials.GetMaterialByID(new Guid(wmio.MaterialID));
+                var material = Daldaren.SuiteHelpers.Materials.GetMaterialByID(new Guid(wmio.MaterialID));
                 if ((material != null)) { pt.Grade = ((IMaterialProduct)material).OriginalName; }
             }
 

@@ -295,4 +295,22 @@ public static class FloatingPointExtensions
 	}
 
 	#endregion
+
+	#region AngleTrimOffset
+
+	/// <summary>
+	/// The run of an angle (in degrees) across the adjacent side: the length a cut at that angle
+	/// trims off a member of that width. Width 89 at 30 degrees gives 51.4. With no offset asked,
+	/// or at 0 or 90 degrees, the offset is 0.
+	/// </summary>
+	public static float AngleTrimOffset(this float angle, float adjacentSideLength, bool hasOffset)
+	{
+		if (!hasOffset || angle.IsZero(0.001f) || angle.IsEqual(90f, 0.001f))
+		{
+			return 0;
+		}
+		return (float)(adjacentSideLength * Math.Tan(Math.Abs(angle) * Math.PI / 180));
+	}
+
+	#endregion
 }

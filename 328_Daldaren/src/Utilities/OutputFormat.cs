@@ -1,0 +1,20 @@
+using System;
+using System.Globalization;
+
+namespace Daldaren.Utilities
+{
+	/// <summary>
+	/// Numbers as the production output writers print them.
+	/// </summary>
+	public static class OutputFormat
+	{
+		/// <summary>
+		/// The value rounded half away from zero to the given number of decimals, then written with
+		/// the numeric format (such as "N2") in the invariant culture: 12.345 with "N2" and 2 gives "12.35".
+		/// </summary>
+		public static string RoundAndTruncate(double value, string format, int decimals)
+		{
+			return Math.Round(value, decimals, MidpointRounding.AwayFromZero).ToString(format, CultureInfo.InvariantCulture);
+		}
+	}
+}

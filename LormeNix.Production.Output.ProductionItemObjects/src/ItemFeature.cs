@@ -1,0 +1,97 @@
+namespace LormeNix.Production.Output.ProductionItemObjects
+{
+    /// <summary>
+    /// A machining feature on an output member: its size and its place on the member, in suite
+    /// units. The drivers tell the kinds apart by their type.
+    /// </summary>
+    public class ItemFeature
+    {
+        public float Width { get; set; }
+
+        public float Height { get; set; }
+
+        public float XLocation { get; set; }
+
+        public float YLocation { get; set; }
+
+        public float ZLocation { get; set; }
+    }
+
+    /// <summary>A hole through a member; its marking and angles.</summary>
+    public class HoleFeature : ItemFeature
+    {
+        public float Slope { get; set; }
+
+        public float Skew { get; set; }
+
+        public string Attachment { get; set; }
+    }
+
+    public class CircularHoleFeature : HoleFeature
+    {
+        /// <summary>Drilled across the member rather than through its face.</summary>
+        public bool IsHorizontal { get; set; }
+    }
+
+    public class RectangularHoleFeature : HoleFeature
+    {
+    }
+
+    public class EllipticalHoleFeature : HoleFeature
+    {
+    }
+
+    public class RoundedRectangularHoleFeature : HoleFeature
+    {
+        public float Radius { get; set; }
+    }
+
+    public enum enumFeatureSide
+    {
+        Top
+    }
+
+    /// <summary>Text written on a member.</summary>
+    public class TextOutputFeature : ItemFeature
+    {
+        public string Text { get; set; }
+
+        public enumFeatureSide Side { get; set; }
+    }
+
+    /// <summary>A saw cut at the member's "Start" or end (Description), at Offset along it.</summary>
+    public class CutPlaneFeature : ItemFeature
+    {
+        public string Description { get; set; }
+
+        public float Offset { get; set; }
+
+        public float Miter { get; set; }
+
+        public float Bevel { get; set; }
+    }
+
+    /// <summary>A connection mark between StartPoint and EndPoint along the member.</summary>
+    public class ConnectionPointFeature : ItemFeature
+    {
+        public float StartPoint { get; set; }
+
+        public float EndPoint { get; set; }
+
+        public int Direction { get; set; }
+
+        public int FrameId { get; set; }
+
+        public int TranslationY { get; set; }
+
+        public string LayoutTypeV1 { get; set; }
+
+        public string LayoutTypeV2 { get; set; }
+
+        public int ReferenceSide { get; set; }
+
+        public string Underscore { get; set; }
+
+        public string ReferenceEdge { get; set; }
+    }
+}
