@@ -264,12 +264,12 @@ namespace Daldaren.Entity
                     var dimval = -(projectedOrigin.Distance(DimensionSegment[0]));
                     // A text override on the properties replaces the computed total, so both
                     // branches show the same override text.
-                    labelText = Properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(dimval, Units.Type.Length, inImperial);
+                    labelText = Properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(dimval, Units.Type.Distance, inImperial);
                 }
                 else
                 {
                     var dimval = projectedOrigin.Distance(DimensionSegment[1]);
-                    labelText = Properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(dimval, Units.Type.Length, inImperial);
+                    labelText = Properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(dimval, Units.Type.Distance, inImperial);
                 }
 
                 // Angles near 90 or 270 degrees, within the distance tolerance, are snapped to 90

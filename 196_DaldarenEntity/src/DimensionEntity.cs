@@ -2170,13 +2170,13 @@ namespace Daldaren.Entity
       /// <param name="gp">The group primitive to add the line to.</param>
       private void GetDimensionPrimitives(ViewType viewType,  GroupPrimitive gp)
       {
-         Mask lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches));  // line and end markers will be drawn with this
+         Mask lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches);  // line and end markers will be drawn with this
          Mask dimMask = this.DimLineMask;
          // Half dimensions always use the chalk-line mask; otherwise an explicit line mask wins,
          // and the type and purpose only pick a mask when none is set.
          if (this.isHalfDimension)
          {
-            dimMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultChalkLine));
+            dimMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultChalkLine);
             lineMask = dimMask;
          }
          else if (dimMask.IsZero)
@@ -2184,22 +2184,22 @@ namespace Daldaren.Entity
             dimMask = lineMask;
             if (this.properties.DimensionType == DimensionType.Temporary)
             {
-               dimMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.TempDimensionInches));  // line and end markers will be drawn with this
+               dimMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.TempDimensionInches);  // line and end markers will be drawn with this
                lineMask = dimMask;
             }
             else if (this.properties.DimensionType == DimensionType.Deck || this.Purpose == DimensionPurpose.Decking)
             {
-               dimMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DeckDimensionInches));  // line and end markers will be drawn with this
+               dimMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DeckDimensionInches);  // line and end markers will be drawn with this
                lineMask = dimMask;
             }
             else if (this.Purpose == DimensionPurpose.AutoManaged)
             {
-               dimMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedInner));  // line and end markers will be drawn with this
+               dimMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedInner);  // line and end markers will be drawn with this
                lineMask = dimMask;
             }
             else if (this.Purpose == DimensionPurpose.DimensionChainSpaceToSpace)
             {
-               dimMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedOuterCenterLine));  // line and end markers will be drawn with this
+               dimMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedOuterCenterLine);  // line and end markers will be drawn with this
                lineMask = dimMask;
             }
          }
@@ -2471,7 +2471,7 @@ namespace Daldaren.Entity
       /// <param name="gp">The group primitive to add the to.</param>
       private void GetOffsetPrimitives(ViewType viewType,  GroupPrimitive gp)
       {
-         Mask lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches));  // line and end markers will be drawn with this
+         Mask lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches);  // line and end markers will be drawn with this
          Mask dimMask = DimLineMask;
          if (dimMask.IsZero)
          {
@@ -2557,18 +2557,18 @@ namespace Daldaren.Entity
             textHeight = txtSize.Height;
             LineEq dimEq = new LineEq(this.DimensionSegment);
 
-            Mask lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches));
+            Mask lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DefaultDimensionInches);
             if (this.properties.DimensionType == DimensionType.Deck || this.Purpose == DimensionPurpose.Decking)
             {
-               lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DeckDimensionInches));  // line and end markers will be drawn with this
+               lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DeckDimensionInches);  // line and end markers will be drawn with this
             }
             else if (this.Purpose == DimensionPurpose.AutoManaged)
             {
-               lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedInner));  // line and end markers will be drawn with this
+               lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedInner);  // line and end markers will be drawn with this
             }
             else if (this.Purpose == DimensionPurpose.DimensionChainSpaceToSpace)
             {
-               lineMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedOuterCenterLine));  // line and end markers will be drawn with this
+               lineMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.DimensionChainedOuterCenterLine);  // line and end markers will be drawn with this
             }
 
             Mask dimMask = DimLineMask;
@@ -2879,7 +2879,7 @@ namespace Daldaren.Entity
           entityInfo.ShortInfo = "Type: Dimension";
           if (this.DimensionSegment != null)
           {
-             string String =  UnitsFactory.DefaultInstance.InternalToDisplayString(this.DimensionSegment.Length() , Units.Type.Length, true);
+             string String =  UnitsFactory.DefaultInstance.InternalToDisplayString(this.DimensionSegment.Length() , Units.Type.Distance, true);
              entityInfo.Properties = "Length: " + String;
 
              String =  UnitsFactory.DefaultInstance.InternalToDisplayString(this.angle, Units.Type.Angle, true);
@@ -3033,7 +3033,7 @@ namespace Daldaren.Entity
              else
              {
                 float length = this.isHalfDimension ? this.startPoint.Distance(this.endPoint) : this.dimenSeg.Length();
-                txt = properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(length, Units.Type.Length, useImperial);
+                txt = properties.TextOverride ?? UnitsFactory.DefaultInstance.InternalToDisplayString(length, Units.Type.Distance, useImperial);
                 float rotateAngle = (float)Math.Abs(this.label.TextAngle);
                 if (Math.Abs(rotateAngle - Math.PI/2) < Units.ToleranceDistance || Math.Abs(rotateAngle - 3*Math.PI/2) < Units.ToleranceDistance)
                 {

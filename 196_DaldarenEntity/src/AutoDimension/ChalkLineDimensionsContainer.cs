@@ -433,7 +433,7 @@ namespace Daldaren.Entity.AutoDimension
             GroupPrimitive gp = new GroupPrimitive(this.ID, GroupPrimitive.VisibilityCheckType.DoNotCheckVisibility);
             gp.ControlsChildrenVisibility = true;
 
-            Mask originAndAxisMask = new Mask(Types.MaskDetail(FamilyType.Dimension, DimensionLineID.ChalkLine));
+            Mask originAndAxisMask = Types.MaskDetail(FamilyType.Dimension, DimensionLineID.ChalkLine);
 
             float originRadius = this.ChalkLineProps.OriginRadius;
             // With an origin, each axis stops a fixed gap outside the origin circle, at the end
