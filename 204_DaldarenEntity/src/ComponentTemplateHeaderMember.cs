@@ -19,7 +19,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Materials;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.DesignInterface;
-using Daldaren.ServiceInterfaces.Types;
+using static Daldaren.ServiceInterfaces.Types;
 
 namespace Daldaren.Entity
 {

@@ -14,7 +14,7 @@ using Daldaren.Member;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.SuiteHelpers;
-using Daldaren.SuiteHelpers.Costing;
+using static Daldaren.SuiteHelpers.Costing;
 using Daldaren.FramingModel;
 using Daldaren.Serialization;
 

@@ -9,7 +9,7 @@ using Daldaren.Serialization;
 using Daldaren.Shared;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Options;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 using Daldaren.Woodwall.Utilities;

@@ -22,7 +22,7 @@ using Daldaren.Shared.Properties;
 using Daldaren.Shared.Properties.PersistenceHelper;
 using Daldaren.Shared.Properties.WebServiceHelpers;
 using Daldaren.Shared.SubViews;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.Utilities;
 using Daldaren.Geometry;
 using Daldaren.Woodwall.Utilities;

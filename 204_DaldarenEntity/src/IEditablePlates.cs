@@ -1,5 +1,5 @@
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Entity.Plates;
+using static Daldaren.Entity.Plates;
 using Daldaren.Geometry;
 using Daldaren.Member;
 using Daldaren.Materials;

@@ -3,7 +3,7 @@ using Daldaren.Materials;
 using Daldaren.Member;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using Daldaren.WoodWall.EntityWoodWallUtilities;
 using Daldaren.Woodwall.Utilities;

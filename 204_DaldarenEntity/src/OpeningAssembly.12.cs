@@ -30,7 +30,7 @@ using Daldaren.Shared.Forms;
 using Daldaren.Shared.Interfaces;
 using Daldaren.Shared.XmlModel;
 using Daldaren.SuiteHelpers;
-using Daldaren.SuiteHelpers.Facilities;
+using static Daldaren.SuiteHelpers.Facilities;
 using Daldaren.TruFraming;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.XmlModel;

@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     using Daldaren.Serialization;
 
     using Daldaren.Geometry;
-    using Plates;
+    using static Plates;
     using Daldaren.ServiceInterfaces;
     using Daldaren.Shared;
     using Daldaren.Interfaces;

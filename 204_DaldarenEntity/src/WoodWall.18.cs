@@ -17,7 +17,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Imports.EW9;
 using Daldaren.Shared.Streaming;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Woodwall.Utilities;
 
 

@@ -5,7 +5,7 @@ using System.Linq;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Interfaces;
-using Daldaren.Entity.Plates;
+using static Daldaren.Entity.Plates;
 using Daldaren.Entity.Connections;
 using Daldaren.BuildingCode;
 using Daldaren.Supporter.Connections.Interfaces;

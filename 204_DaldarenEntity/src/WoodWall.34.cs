@@ -24,7 +24,7 @@ using Daldaren.ServiceInterfaces.Stacking;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawBoard;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using Rectangle = Daldaren.Shared.Geometry.Rectangle;
 using ITransform = Daldaren.Geometry.ITransform;

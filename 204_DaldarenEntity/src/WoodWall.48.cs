@@ -28,7 +28,7 @@ using Daldaren.Properties.CommonWall;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Structural;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.DesignerNote;

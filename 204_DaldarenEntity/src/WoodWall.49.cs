@@ -32,7 +32,7 @@ using Daldaren.Services;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.AddIn_Interfaces;
 using Daldaren.ServiceInterfaces.AutoDimension;
-using Daldaren.ServiceInterfaces.BuildingEnvelope;
+using static Daldaren.ServiceInterfaces.BuildingEnvelope;
 using Daldaren.ServiceInterfaces.FabrWallMaterials;
 using Daldaren.ServiceInterfaces.FabricatedItems.LabelNumbering;
 using Daldaren.ServiceInterfaces.FabricatedItems.LinkedItems;

@@ -1,7 +1,7 @@
 namespace Daldaren.Entity
 {
     using Daldaren.Geometry;
-    using Daldaren.Shared.DisplayProperties.CommonWallProperties;
+    using static Daldaren.Shared.DisplayProperties.CommonWallProperties;
     using Daldaren.ServiceInterfaces;
     using Daldaren.Shared;
     using Daldaren.Entity.SheetZones;

@@ -7,7 +7,7 @@ using Daldaren.ServiceInterfaces.Stacking;
 using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
