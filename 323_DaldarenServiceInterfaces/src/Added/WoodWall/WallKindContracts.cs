@@ -1,0 +1,97 @@
+// Contracts the wood wall (part 204) takes on, under the namespaces its declarations name. No
+// caller reached so far calls a member of them; each gains the members its callers read as they
+// come in.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>An entity whose elevation is drawn as a common wall's (parts 186 and 204).</summary>
+    public interface IElevationViewCommonWall
+    {
+    }
+
+    /// <summary>An entity drawn in an elevation at an offset of its own (parts 006 and 204).</summary>
+    public interface IElevationViewOffset
+    {
+    }
+
+    /// <summary>An entity that fills the tool windows (framing display, plan properties).</summary>
+    public interface IToolWindowDisplay
+    {
+    }
+
+    /// <summary>An entity the engineering review goes through (parts 006, 134 and 204).</summary>
+    public interface IReviewable
+    {
+    }
+
+    /// <summary>A wall that writes its automation XML (parts 204 and 332).</summary>
+    public interface IAutomationXmlWallOutput
+    {
+    }
+
+    /// <summary>An entity that hands out the data two jobs are compared by (parts 204 and 332).</summary>
+    public interface IComparisonDataProvider
+    {
+    }
+
+    /// <summary>A wall's entity that carries a label set up by the wall.</summary>
+    public interface IWallEntityLabel
+    {
+    }
+
+    public interface IProvideAdditionalBuildingEnvelopeSurfaces
+    {
+    }
+
+    public interface IExposesWeight
+    {
+    }
+
+    public interface ICanProvideCuttingList
+    {
+    }
+
+    public interface IExposesEngineeredConstruct
+    {
+    }
+
+    public interface IBeamPocketLocation
+    {
+    }
+
+    public interface IPanelMaterialEntity
+    {
+    }
+
+    public interface IAutomationTraceOutputEntity
+    {
+    }
+
+    public interface ISelectableEx
+    {
+    }
+
+    public interface IExposesMemberProblemDesignSettable
+    {
+    }
+
+    /// <summary>A linear entity whose level is given by quick input.</summary>
+    public interface ILinearQuickLevelInput
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Importing
+{
+    /// <summary>An entity that keeps the tag data it was created from by an import.</summary>
+    public interface IContainCreationTagData
+    {
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    /// <summary>A wall that other entities share (part 088 finds gable walls by it).</summary>
+    public interface ISharedWall
+    {
+    }
+}
