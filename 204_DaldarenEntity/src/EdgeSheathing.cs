@@ -238,11 +238,11 @@ namespace Daldaren.Entity
 
         #region IDisplayInWallCutList
 
-        Daldaren.Fabrication.MaterialListItem IDisplayInWallCutList.MaterialListEntry
+        MaterialListItem IDisplayInWallCutList.MaterialListEntry
         {
             get
             {
-                Daldaren.Fabrication.MaterialListAreaItem item = new Daldaren.Fabrication.MaterialListAreaItem(ID);
+                MaterialListAreaItem item = new MaterialListAreaItem(ID);
                 if (item != null)
                 {
                     item.orientation = MemberOrientation.Vertical;

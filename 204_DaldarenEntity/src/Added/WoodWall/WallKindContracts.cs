@@ -33,4 +33,16 @@ namespace Daldaren.Entity
     public interface ICommonWallShared
     {
     }
+
+    /// <summary>A wall member listed in the wall's cut list (parts 103, 185, 186, 204 and 283):
+    /// its material list entry gives the label's place.</summary>
+    public interface IDisplayInWallCutList
+    {
+        MaterialListItem MaterialListEntry { get; }
+    }
+
+    /// <summary>The label of a junction at a wall end (parts 186 and 204).</summary>
+    public interface IJunctionLabel
+    {
+    }
 }
