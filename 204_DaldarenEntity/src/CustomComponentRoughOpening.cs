@@ -23,6 +23,7 @@ using Daldaren.Shared.Properties.PersistenceHelper;
 using Daldaren.Shared.Properties.WebServiceHelpers;
 using Daldaren.Shared.SubViews;
 using static Daldaren.Shared.Units;
+using Type = System.Type;
 using Daldaren.Shared.Utilities;
 using Daldaren.Geometry;
 using Daldaren.Woodwall.Utilities;

@@ -11,6 +11,7 @@ using Daldaren.Serialization;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using static Daldaren.Shared.Units;
+using Type = System.Type;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Services;
 using Daldaren.Woodwall.Utilities;

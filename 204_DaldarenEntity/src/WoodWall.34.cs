@@ -25,6 +25,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawBoard;
 using static Daldaren.Shared.Units;
+using Type = System.Type;
 using Daldaren.Utilities;
 using Rectangle = Daldaren.Shared.Geometry.Rectangle;
 using ITransform = Daldaren.Geometry.ITransform;
