@@ -1,0 +1,48 @@
+// Contracts of part 204's wall, under the namespace its declarations name. No caller reached so
+// far calls a member of them; each gains the members its callers read as they come in.
+namespace Daldaren.Entity
+{
+    /// <summary>A wall as its components see it: a wall of one thickness between two faces
+    /// (parts 185, 186 and 204).</summary>
+    public interface ISimpleWall
+    {
+    }
+
+    public interface IMergeableWall
+    {
+    }
+
+    public interface IRebuildWall
+    {
+    }
+
+    public interface IWallPlanCheckerEntity
+    {
+    }
+
+    public interface IWallGlobalStudReference
+    {
+    }
+
+    /// <summary>The wood wall as the structural helpers see it.</summary>
+    public interface IWoodWallShared
+    {
+    }
+
+    /// <summary>A common wall as the structural helpers see it.</summary>
+    public interface ICommonWallShared
+    {
+    }
+
+    /// <summary>A wall member listed in the wall's cut list (parts 103, 185, 186, 204 and 283):
+    /// its material list entry gives the label's place.</summary>
+    public interface IDisplayInWallCutList
+    {
+        MaterialListItem MaterialListEntry { get; }
+    }
+
+    /// <summary>The label of a junction at a wall end (parts 186 and 204).</summary>
+    public interface IJunctionLabel
+    {
+    }
+}
