@@ -29,6 +29,8 @@ namespace Suite.Tests
             public RoofPlane(Polygon3DImmutable polygon) { Polygon = polygon; }
             public Polygon3DImmutable Polygon { get; }
             public EntityCollection Supporters { get; } = new EntityCollection();
+            public Daldaren.Entity.RoofLineType[] LineTypes { get; } = new Daldaren.Entity.RoofLineType[0];
+            public System.Collections.Generic.List<IEnvelopeLoadObstruction> EnvelopeLoadObstructionCollection { get; } = new System.Collections.Generic.List<IEnvelopeLoadObstruction>();
         }
 
         private static float Meters(float m) => UnitsFactory.DefaultInstance.DistanceToInternal(m, Units.LengthUnits.Meters);

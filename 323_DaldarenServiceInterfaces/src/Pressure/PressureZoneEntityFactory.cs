@@ -6,11 +6,17 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A roof plane of the building's envelope and the entities that carry it.
     /// </summary>
-    public interface IRoofEnvelopePolygon
+    public interface IRoofEnvelopePolygon : IEnvelopePolygon
     {
-        Polygon3DImmutable Polygon { get; }
+        /// <summary>
+        /// The kind of roof line along each edge of the polygon, by edge index.
+        /// </summary>
+        Daldaren.Entity.RoofLineType[] LineTypes { get; }
 
-        EntityCollection Supporters { get; }
+        /// <summary>
+        /// The obstructions (parapets, walls) that the envelope generator finds on this roof.
+        /// </summary>
+        List<IEnvelopeLoadObstruction> EnvelopeLoadObstructionCollection { get; }
     }
 
     /// <summary>

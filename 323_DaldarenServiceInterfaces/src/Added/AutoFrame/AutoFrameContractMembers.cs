@@ -136,7 +136,13 @@ namespace Daldaren.Entity
     {
         FrontOverhang,
         BackOverhang,
-        Ridge
+        Ridge,
+        // The overhang edges that part 134's envelope generator reads.
+        GableRakedOverhang,
+        JackOverhang,
+        ChordOverhang,
+        EaveOverhang,
+        PlaneOverhang
     }
 
     public partial class TrussSetGeometricLine
