@@ -30,5 +30,8 @@ namespace Daldaren.ServiceInterfaces
         // The outlookers and hanging framing closures part 107 tells apart (StructuralExtensions).
         Outlooker,
         HangingFramingClosure,
+        // Kinds part 134's envelope generator tells apart.
+        Kicker,
+        Giro,
     }
 }

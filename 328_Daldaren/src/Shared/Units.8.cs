@@ -291,7 +291,9 @@ namespace Daldaren.Shared
       Radians,
       Grad,
       Rise12,
-      Rise10
+      Rise10,
+      // Read by part 134 under this name.
+      DEGREES = Degrees
     };
 
     /// <summary>
