@@ -32,5 +32,8 @@ namespace Daldaren.ServiceInterfaces
         HangingFramingClosure,
         // Part 202 tells the roof trusses among a truss's supported entities apart.
         RoofTruss,
+        // Kinds part 134's envelope generator tells apart.
+        Kicker,
+        Giro,
     }
 }
