@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Lormenix.Design.Utilities;
 using Simpson.Product.EUCS.SelectorEngine;
+using EUCSConnectorSchema = Simpson.Product.EUCS.SelectorEngine.EUCSConnectorSchema;
 using LormeNix.ConnectionDesign.Daltato.EU;
 using LormeNix.Foundation.Utilities.Xml;
 using System.Collections.Generic;
