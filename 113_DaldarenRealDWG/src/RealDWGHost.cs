@@ -12,12 +12,15 @@ using Point3DArray = Daldaren.Geometry.Point3DArray;
 using Daldaren.Interfaces;
 using Daldaren.DXFObject;
 using Daldaren.Shared.DisplayProperties;
+using LormeNix.DisplayProperties;
 using Daldaren.LocalizedStrings;
-using Daldaren.Shared.CommandStep;
-using Daldaren.Shared.CommandStep.BuildingModeler;
+using static Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep.BuildingModeler;
 
 namespace Daldaren.RealDWG
 {
+	using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
+
 	/// <summary>
 	/// Host application services used to read and write DWG and DXF files.
 	/// </summary>

@@ -18,6 +18,8 @@ namespace Daldaren.Shared.DisplayProperties
             Caution,
             Error,
             Critical,
+            // A warning (parts 020, 113).
+            Warning,
             // Part 195/210's names for the medium and high weights.
             Moderate = Medium,
             Consequential = High

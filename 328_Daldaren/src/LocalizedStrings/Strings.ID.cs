@@ -4621,6 +4621,13 @@ namespace Daldaren.LocalizedStrings
 			Initializing_Geometry,
 			Transfer_Start,
 			MSG_Importing,
+			// The drawing reader's and writer's texts (part 113).
+			Warning,
+			WarningXRefFilesNotFound,
+			Processing_,
+			Saving_Drawing_To__,
+			Unable_Drawing_Save___,
+			Is_drawing_open_in_any_other_program__,
 		}
 	}
 }

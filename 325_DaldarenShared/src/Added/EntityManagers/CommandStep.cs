@@ -122,5 +122,10 @@ namespace Daldaren.Shared
                 MessageId = messageId;
             }
         }
+
+        /// <summary>
+        /// The building modeler's steps: part 113 imports the name and calls nothing in it.
+        /// </summary>
+        public partial class BuildingModeler { }
     }
 }
