@@ -124,7 +124,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		}
 	}
 
-	public class LayerTable : SymbolTable { }
+	public class LayerTable : SymbolTable
+	{
+		/// <summary>Adds the layer; one with no linetype gets the working database's continuous one.</summary>
+		public new ObjectId Add(SymbolTableRecord record)
+		{
+			LayerTableRecord layer = record as LayerTableRecord;
+			if (layer != null && layer.LinetypeObjectId.IsNull && HostApplicationServices.WorkingDatabase != null)
+				layer.LinetypeObjectId = HostApplicationServices.WorkingDatabase.ContinuousLinetype;
+			return base.Add(record);
+		}
+	}
 	public class BlockTable : SymbolTable { }
 	public class TextStyleTable : SymbolTable { }
 	public class LinetypeTable : SymbolTable { }
@@ -155,7 +165,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			if (buildDefaultDrawing)
 			{
 				ByLayerLinetype = linetypes.Add(new LinetypeTableRecord { Name = "ByLayer" });
-				linetypes.Add(new LinetypeTableRecord { Name = "Continuous" });
+				ContinuousLinetype = linetypes.Add(new LinetypeTableRecord { Name = "Continuous" });
 				((LayerTable)LayerTableId.Target).Add(new LayerTableRecord { Name = "0", LinetypeObjectId = ByLayerLinetype });
 				((BlockTable)BlockTableId.Target).Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
 				((TextStyleTable)TextStyleTableId.Target).Add(new TextStyleTableRecord { Name = "Standard" });
@@ -168,6 +178,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public ObjectId TextStyleTableId { get; }
 		public ObjectId LinetypeTableId { get; }
 		public ObjectId ByLayerLinetype { get; }
+		internal ObjectId ContinuousLinetype { get; }
 		public UnitsValue Insunits { get; set; }
 		internal ObjectId ImageDictionaryId { get; set; }
 

@@ -49,8 +49,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public bool IsFromExternalReference { get; set; }
 		public string PathName { get; set; }
 
+		/// <summary>Adds the entity; one with no linetype follows its layer's, as the working database's defaults give.</summary>
 		public ObjectId AppendEntity(Entity entity)
 		{
+			if (entity.LinetypeId.IsNull && HostApplicationServices.WorkingDatabase != null)
+				entity.LinetypeId = HostApplicationServices.WorkingDatabase.ByLayerLinetype;
 			entities.Add(entity);
 			return entity.Register();
 		}
