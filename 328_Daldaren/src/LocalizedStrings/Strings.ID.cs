@@ -4632,6 +4632,13 @@ namespace Daldaren.LocalizedStrings
 			DIM_ENTITY_NAME,
 			SIDE_PANEL_DIMENSION,
 			SdL_autoDimension_chalkLine,
+			// The drawing reader's and writer's texts (part 113).
+			Warning,
+			WarningXRefFilesNotFound,
+			Processing_,
+			Saving_Drawing_To__,
+			Unable_Drawing_Save___,
+			Is_drawing_open_in_any_other_program__,
 		}
 	}
 }
