@@ -152,4 +152,35 @@ namespace Daldaren.Geometry
             return vector1.X * vector2.X + vector1.Y * vector2.Y;
         }
     }
+
+    public partial class LineEq3D
+    {
+        /// <summary>
+        /// The height of the line above the plan point (x, y), taken along its plan direction; a line
+        /// within the angle tolerance of vertical has no such height and gives its start's.
+        /// </summary>
+        public float ZatXYonLine(float x, float y, float angleTolerance)
+        {
+            Point3D start = Point0();
+            float planLengthSq = A * A + B * B;
+            if (Math.Atan2(Math.Sqrt(planLengthSq), Math.Abs(C)) < angleTolerance)
+                return start.Z;
+            float t = ((x - start.X) * A + (y - start.Y) * B) / planLengthSq;
+            return start.Z + t * C;
+        }
+    }
+
+    public partial class Point3DArray
+    {
+        /// <summary>
+        /// The convex hull of the points seen in plan.
+        /// </summary>
+        public FPointArray ConvexHull(float tol, bool useInteger)
+        {
+            FPointArray plan = new FPointArray();
+            foreach (Point3D point in this)
+                plan.Add(point.Point2D());
+            return plan.Count > 0 ? FPointArray.ConvexHull(plan, tol, useInteger) : plan;
+        }
+    }
 }

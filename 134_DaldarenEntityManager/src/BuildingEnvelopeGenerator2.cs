@@ -14,6 +14,8 @@ using LormeNix.Settings;
 
 namespace Daldaren.EntityManager
 {
+    using Configuration = LormeNix.Settings.Configuration;
+
 	internal class BuildingEnvelopeGenerator2 : IBuildingEnvelopeGenerator
 	{
         internal BuildingEnvelopeGenerator2()
@@ -710,7 +712,7 @@ namespace Daldaren.EntityManager
                     if ((geometricLine.LineType == RoofLineType.GableRakedOverhang) || (geometricLine.LineType == RoofLineType.JackOverhang) || (geometricLine.LineType == RoofLineType.ChordOverhang) || (geometricLine.LineType == RoofLineType.EaveOverhang))
                     {
                         LineSeg3D overlapSegment = null;
-                        if (geometricSegment.IsParallelTo(envelopeEdge) && geometricSegment.Overlap(envelopeEdge, ref overlapSegment))
+                        if (geometricSegment.IsParallelTo(envelopeEdge) && geometricSegment.Overlap(envelopeEdge, out overlapSegment))
                         {
                             // Probes half an inch to one side of the line's midpoint and switches
                             // sides if that point falls outside the envelope. p0 thus marks the
@@ -938,8 +940,8 @@ namespace Daldaren.EntityManager
                     // Walls whose side midpoints fall inside the envelope in plan are left out;
                     // only walls beside the envelope are kept.
                     if (DoesPlaneSeeWall(roofPlane, envelopePolygon, candidateWall)
-                        && !envelopePoly2D.IsPointInside(candidateWall.LeftSide.MidPoint, false)
-                        && !envelopePoly2D.IsPointInside(candidateWall.RightSide.MidPoint, false))
+                        && !envelopePoly2D.IsPointInside(candidateWall.LeftSegment.MidPoint, false)
+                        && !envelopePoly2D.IsPointInside(candidateWall.RightSegment.MidPoint, false))
                         possibleWallAndPlaneLoadObstructions.Add(candidateWall);
                 }
             }
@@ -2587,7 +2589,7 @@ namespace Daldaren.EntityManager
 
         private static bool DoesPlaneHaveWindPermeableMaterial(IPlane parentPlane)
         {
-            if (parentPlane.Properties.ExposedRoofMaterialProperties.CeilingSupportedMaterial.WindPermeability)
+            if (parentPlane.Properties.RoofMaterialProps.CeilingSupportedMaterial.WindPermeability)
             {
                 return true;    
             }
@@ -3324,7 +3326,7 @@ namespace Daldaren.EntityManager
             LineEq3D line3D = null;
             if (plane.Intersect(slicingPlane, out line3D))
             {
-                LineSeg[] lines = planPoly.GetIntersectLineSegments(line3D.Line2D());
+                List<LineSeg> lines = planPoly.GetIntersectLineSegments(line3D.Line2D());
                 foreach (LineSeg line in lines)
                 {
                     segments.Add(new LineSeg3D(new Point3D(line[0], line3D.ZatXYonLine(line[0].X, line[0].Y, Units.ToleranceAngle)), new Point3D(line[1], line3D.ZatXYonLine(line[1].X, line[1].Y, Units.ToleranceAngle))));
@@ -3381,7 +3383,7 @@ namespace Daldaren.EntityManager
                         mergedPoly = duplicatesRemoved;
 
                     PolygonN holeRemoved = duplicatesRemoved;
-                    if (mergedPoly.RemoveHole(ref holeRemoved))
+                    if (mergedPoly.RemoveHole(out holeRemoved))
                         mergedPoly = holeRemoved;
 
                     if (removeCollinear)

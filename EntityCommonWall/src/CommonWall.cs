@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Runtime.Serialization;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
@@ -139,6 +140,51 @@ namespace Daldaren.Entity
         public void ResetPlanViewTransformer()
         {
             planViewTransformer = null;
+        }
+
+        /// <summary>The wall's outline in plan as a four-sided polygon.</summary>
+        public Polygon4 GetWallPlanPolygon()
+        {
+            return new Polygon4(LeftSegment[0], LeftSegment[1], RightSegment[1], RightSegment[0]);
+        }
+
+        /// <summary>The straight runs of the wall's top and bottom in its own frame (x along it, y the
+        /// height), from its start.</summary>
+        public ArrayList TopRakeSegments { get; protected set; } = new ArrayList();
+
+        public ArrayList BottomRakeSegments { get; protected set; } = new ArrayList();
+
+        /// <summary>The point at x along the wall on its top (or bottom) rake, placed in plan on the
+        /// reference line (or the left face); an x past the rake's ends takes the nearest end when
+        /// clampToEnds, else there is no point (null).</summary>
+        public Point3D GetPoint3DAtX(float x, bool top, bool clampToEnds, bool onReferenceLine)
+        {
+            ArrayList rake = top ? TopRakeSegments : BottomRakeSegments;
+            if (rake == null || rake.Count == 0)
+                return null;
+            LineSeg first = (LineSeg)rake[0];
+            LineSeg last = (LineSeg)rake[rake.Count - 1];
+            if (x < first.StartPoint.X || x > last.EndPoint.X)
+            {
+                if (!clampToEnds)
+                    return null;
+                x = Math.Max(first.StartPoint.X, Math.Min(last.EndPoint.X, x));
+            }
+            float height = last.EndPoint.Y;
+            foreach (LineSeg segment in rake)
+            {
+                if (x <= segment.EndPoint.X)
+                {
+                    float run = segment.EndPoint.X - segment.StartPoint.X;
+                    height = run == 0 ? Math.Max(segment.StartPoint.Y, segment.EndPoint.Y)
+                        : segment.StartPoint.Y + (x - segment.StartPoint.X) / run * (segment.EndPoint.Y - segment.StartPoint.Y);
+                    break;
+                }
+            }
+            FPoint plan = PlanViewTransformer.Move(new FPoint(x, 0));
+            if (!onReferenceLine)
+                plan = LeftLine.Project(plan);
+            return new Point3D(plan, height);
         }
 
         /// <summary>True when the other wall runs parallel to this one.</summary>

@@ -14,7 +14,8 @@ using Xunit;
 namespace Suite.Tests
 {
     /// <summary>
-    /// Part 134 (ManagerEngineeringProcess.dll): the load transfer check by test load.
+    /// Part 134 (ManagerEngineeringProcess.dll): the load transfer check by test load and the
+    /// envelope generator's cut of one outline by others.
     /// </summary>
     public class EngineeringProcessTests
     {
@@ -101,6 +102,33 @@ namespace Suite.Tests
             Assert.True(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(beyondOutline, false)));
             Assert.True(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(new MessageCollection(), true)));
             Assert.False(LoadCheckUtilities.CheckElementForLoadDistributionError(Element(otherError, false)));
+        }
+
+        static PolygonN Square(float x, float y, float size)
+            => new PolygonN(new[] { new FPoint(x, y), new FPoint(x + size, y), new FPoint(x + size, y + size), new FPoint(x, y + size) });
+
+        // A 10 x 10 square less its 5 x 5 corner leaves one L of 75; a piece under the area asked
+        // for is dropped.
+        [Fact]
+        public void Envelope_cut_removes_a_corner_from_a_square()
+        {
+            var generator = new BuildingEnvelopeGenerator2();
+            var corner = new List<PolygonN> { Square(5, 5, 5) };
+
+            IList<PolygonN> pieces = generator.RemoveMultiplePolygons(Square(0, 0, 10), corner);
+
+            Assert.Single(pieces);
+            Assert.Equal(75f, pieces[0].Area(), 2);
+            Assert.Equal(6, pieces[0].NumPoints);
+            Assert.Empty(generator.RemoveMultiplePolygons(Square(0, 0, 10), corner, true, 80));
+        }
+
+        [Fact]
+        public void Envelope_cut_of_a_polygon_under_three_points_is_empty()
+        {
+            var line = new PolygonN(new[] { new FPoint(0, 0), new FPoint(10, 0) });
+
+            Assert.Empty(new BuildingEnvelopeGenerator2().RemoveMultiplePolygons(line, new List<PolygonN> { Square(0, 0, 5) }));
         }
     }
 }

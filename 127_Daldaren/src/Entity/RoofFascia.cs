@@ -133,6 +133,14 @@ namespace Daldaren.Entity
 		}
 
 		/// <summary>
+		/// An overhang's ceiling is carried by floors and beams (part 134), not by a fascia.
+		/// </summary>
+		public bool CanProvideExternalCeilingSupport
+		{
+			get { return false; }
+		}
+
+		/// <summary>
 		/// A structural fascia carries what bears on it.
 		/// </summary>
 		public StructuralSubTypeFlag StructureSubTypeFlags

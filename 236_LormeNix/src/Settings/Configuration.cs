@@ -65,6 +65,9 @@ namespace LormeNix.Settings
     AmericanHoist = (1L << 39),
     // The configuration part 292's facility settings provider names itself by: its own bit.
     Mi = (1L << 40),
+    // The configuration whose envelope rules part 134 follows (ceiling internal pressure, load
+    // obstructions): its own bit.
+    Florida = (1L << 41),
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

@@ -26,7 +26,10 @@ namespace Daldaren.ServiceInterfaces
         BottomOffsetBottom,
         BottomOffsetTop,
         TopOffsetBottom,
-        TopOffsetTop
+        TopOffsetTop,
+        // The left and right faces as the envelope generator (part 134) and part 185 name them.
+        LF,
+        RF
     }
 
     /// <summary>
@@ -104,6 +107,14 @@ namespace Daldaren.ServiceInterfaces
         /// The plane through the first three corners.
         /// </summary>
         public Plane3D Plane => new Plane3D(points[0], points[1], points[2]);
+
+        /// <summary>
+        /// Whether the other face lies in the same plane.
+        /// </summary>
+        public bool IsCoplanar(ContactSurface other)
+        {
+            return Plane.IsCoincident(other.Plane);
+        }
     }
 
     /// <summary>

@@ -74,6 +74,11 @@ namespace Daldaren.ServiceInterfaces
             return InnerList.Add(entity);
         }
 
+        public void Add(IEntity[] entities)
+        {
+            InnerList.AddRange(entities);
+        }
+
         public void Sort(Comparison<IEntity> comparison)
         {
             InnerList.Sort(Comparer<object>.Create((a, b) => comparison((IEntity)a, (IEntity)b)));

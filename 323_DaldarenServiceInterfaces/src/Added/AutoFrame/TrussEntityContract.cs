@@ -21,6 +21,16 @@ namespace Daldaren.Entity
         /// The cap truss that sits on the truss in its set (when it is a piggyback in a set).
         /// </summary>
         ITruss GetPiggybackCapInSet { get; }
+
+        /// <summary>
+        /// The points of the truss's bottom chord.
+        /// </summary>
+        Point3DArray BCPoints { get; }
+
+        /// <summary>
+        /// The outline in plan of the bottom chord, or of the top chord (false).
+        /// </summary>
+        PolygonN GetChordPlanPoly(bool bottomChord);
     }
 }
 

@@ -23,6 +23,8 @@ namespace Daldaren.ServiceInterfaces
 		// Part 024: a complex roof plane, which fascias are drawn on.
 		Complex,
 		// Part 004: a plane that sets the orientation of the planes it clips.
-		Orientation
+		Orientation,
+		// Part 134: a sloped (roof) plane, which may support a structure overhang.
+		Sloped
 	}
 }

@@ -32,6 +32,10 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// </summary>
     public interface IRoofTruss : IRoofTrussBase, IBackspanSupport, IAllowSelectionInDropBeamTool
     {
+        /// <summary>
+        /// The edge the truss is laid out from.
+        /// </summary>
+        Daldaren.Geometry.LineSeg3D ReferenceEdge { get; }
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
+using System.Collections;
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity
 {
@@ -7,8 +9,24 @@ namespace Daldaren.Entity
     /// (part 134) finds the job's walls by this type; the members come with the common wall entity:
     /// so far its plan geometry, which the wall's components read through it.
     /// </summary>
-    public interface IWall
+    public interface IWall : IEntity
     {
+        /// <summary>
+        /// The wall's top, in its own frame (x along the reference segment, y the height): the
+        /// straight runs of its rake.
+        /// </summary>
+        ArrayList TopRakeSegments { get; }
+
+        PolygonN PlanPolygon { get; }
+
+        Polygon4 GetWallPlanPolygon();
+
+        /// <summary>
+        /// The point of the wall at x along it: on its top (or bottom) rake, on its reference line
+        /// (or its left face); an x past the ends takes the nearest end when clampToEnds, else null.
+        /// </summary>
+        Point3D GetPoint3DAtX(float x, bool top, bool clampToEnds, bool onReferenceLine);
+
         LineSeg RefSegment { get; }
 
         float Length { get; }

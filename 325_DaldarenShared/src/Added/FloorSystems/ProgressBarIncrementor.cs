@@ -17,6 +17,11 @@ namespace Daldaren.Interfaces
             Owner = owner;
         }
 
+        public ProgressBarIncrementor(object owner, int maximum, int step) : this(maximum, step)
+        {
+            Owner = owner;
+        }
+
         public object Owner { get; }
 
         public int Maximum { get; }
