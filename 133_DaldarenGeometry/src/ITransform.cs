@@ -7,7 +7,17 @@ namespace Daldaren.Geometry
     {
         FPoint TransformPoint(FPoint pt);
 
+        Point3D TransformPoint(Point3D pt);
+
         PolygonN TransformPolygon(PolygonN polygon);
+
+        /// <summary>The turn the transformation gives the x axis (radians).</summary>
+        float Angle();
+
+        float TransformAngle(float angle);
+
+        /// <summary>Whether the transformation turns shapes over (its determinant is negative).</summary>
+        bool IsInherentlyMirrored();
     }
 
     /// <summary>

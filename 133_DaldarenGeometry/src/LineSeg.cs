@@ -1926,7 +1926,7 @@ namespace Daldaren.Geometry
 		/// direction uses end 1 unless end 1 lies at the crossing.
 		/// </summary>
 		public bool FindArcIntersectionPoints(FPoint pt, LineSeg secondLineSeg,
-			out FPoint originLocation, out FPoint startPoint, out FPoint endPoint, out bool swapLineSegments)
+			ref FPoint originLocation, ref FPoint startPoint, ref FPoint endPoint, ref bool swapLineSegments)
 		{
 			LineSeg firstLineSeg = new LineSeg(this);
 
@@ -2366,7 +2366,9 @@ namespace Daldaren.Geometry
 		public enum Direction
 		{
 			LeftBelowToRightAbove,
-			RightAboveToLeftBelow
+			RightAboveToLeftBelow,
+			// The dimensions' name for the reading direction: from the left, or from below when vertical.
+			Outward = LeftBelowToRightAbove
 		}
 		#endregion
 	}

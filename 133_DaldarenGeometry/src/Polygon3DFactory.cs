@@ -47,6 +47,10 @@ namespace Daldaren.Geometry
       bool validatePolygons = createCylinderPolygonsOptions.HasFlag(Polygon3DFactoryFlags.ValidatePolygons);
       bool isObround = createCylinderPolygonsOptions.HasFlag(Polygon3DFactoryFlags.Obround);
       bool isRoundedRectangle = createCylinderPolygonsOptions.HasFlag(Polygon3DFactoryFlags.RoundedRectangular);
+      const Polygon3DFactoryFlags sideFlags = Polygon3DFactoryFlags.CreateLeftSide | Polygon3DFactoryFlags.CreateRightSide;
+      bool allFaces = (createCylinderPolygonsOptions & (sideFlags | Polygon3DFactoryFlags.CreateEnds)) == 0;
+      bool createEnds = allFaces || createCylinderPolygonsOptions.HasFlag(Polygon3DFactoryFlags.CreateEnds);
+      bool createSides = allFaces || (createCylinderPolygonsOptions & sideFlags) != 0;
 
       // At most one end may be a cone tip; both being tips throws below.
       bool coneEnd1 = width1 < Units.ToleranceDistance || height1 < Units.ToleranceDistance;
@@ -141,7 +145,7 @@ namespace Daldaren.Geometry
       }
 
       var polygonsList = new List<Polygon3DImmutable>();
-      if (!coneEnd1)
+      if (!coneEnd1 && createEnds)
       {
         Polygon3DImmutable face1 = Polygon3DImmutable.Create(points1, validatePolygons);
         if (face1 != null)
@@ -152,7 +156,7 @@ namespace Daldaren.Geometry
         }
       }
 
-      if (!coneEnd2)
+      if (!coneEnd2 && createEnds)
       {
         Polygon3DImmutable face2 = Polygon3DImmutable.Create(points2, validatePolygons);
         if (face2 != null)
@@ -163,7 +167,7 @@ namespace Daldaren.Geometry
       }
 
 
-      for (int i = 0; i < sides; i++)
+      for (int i = 0; i < sides && createSides; i++)
       {
         if (coneEnd1)
         {

@@ -17,5 +17,10 @@ namespace Daldaren.Geometry
         ValidatePolygons = 4,
         Obround = 8,
         RoundedRectangular = 16,
+        /// <summary>With any of the three Create values named, only the named faces are built: the
+        /// side faces (either side value) and the end faces; with none, all are built.</summary>
+        CreateLeftSide = 32,
+        CreateRightSide = 64,
+        CreateEnds = 128,
     }
 }

@@ -3600,7 +3600,7 @@ namespace Daldaren.Entity
        {
           get
           {
-             Daldaren.Shared.DisplayProperties.SaveProperties saveProperties = Daldaren.Shared.DisplayProperties.ProgramSettings.SaveProperties;
+             LormeNix.DisplayProperties.SaveProperties saveProperties = LormeNix.DisplayProperties.ProgramSettings.SaveProperties;
              // Temporary dimensions count as permanent only when the save settings keep them; with
              // no settings every dimension counts.
              return (saveProperties == null || saveProperties.Save_TempDimensions || this.properties.DimensionType != DimensionType.Temporary);

@@ -20,7 +20,7 @@ namespace Daldaren.Entity.AutoDimension
     /// A container for all the auto-dimensions related to a particular chalk line
     /// </summary>
     [Serializable]
-    public class ChalkLineDimensionsContainer : EntityBase, IPersist, ISerializable, IDraw, IEntityLabel
+    public class ChalkLineDimensionsContainer : EntityBase, IPersist, ISerializable, IDraw, IEntityLabel, IModify
     {
         #region Data members
 

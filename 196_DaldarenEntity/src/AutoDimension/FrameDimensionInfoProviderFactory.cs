@@ -5,6 +5,9 @@ using System.Linq;
 
 namespace Daldaren.Entity.AutoDimension
 {
+    // The truss base's contract, which the frame dimension plug-in takes (not the entity's ITruss of Daldaren.Entity).
+    using ITruss = LormeNix.TrussBase.ITruss;
+
     /// <summary>
     /// Loads the frame dimension info provider plugin once per process and caches it, including a
     /// null result.

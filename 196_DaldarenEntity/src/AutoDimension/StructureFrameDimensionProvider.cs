@@ -17,6 +17,9 @@ using LormeNix.Reporting.FrameImageHelper.PropertyManagement;
 
 namespace Daldaren.Entity.AutoDimension
 {
+    // The truss base's contract, which the frame dimension plug-in takes (not the entity's ITruss of Daldaren.Entity).
+    using ITruss = LormeNix.TrussBase.ITruss;
+
     /// <summary>
     /// Builds frame diagrams for a truss and turns their wireframe dimensions into segment
     /// definitions.

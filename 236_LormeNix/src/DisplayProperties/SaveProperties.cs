@@ -20,6 +20,11 @@ namespace LormeNix.DisplayProperties
         public DXFDWGFileFormatEnum DXFDWGFileFormat { get; set; }
 
         /// <summary>
+        /// Whether temporary dimensions are saved with the job (part 196); off by default.
+        /// </summary>
+        public bool Save_TempDimensions { get; set; }
+
+        /// <summary>
         /// The oldest format, which every reader opens.
         /// </summary>
         public override void InitializeDefaultValues()

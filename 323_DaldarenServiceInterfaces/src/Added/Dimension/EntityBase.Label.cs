@@ -6,6 +6,19 @@ namespace Daldaren.ServiceInterfaces
     // an entity with no product and no consolidation settles for these.
     public abstract partial class EntityBase
     {
+        /// <summary>
+        /// Reads the base's own field, its id, from a saved entity's primitive stream.
+        /// </summary>
+        protected void StreamInPrimitives(LormeNix.Persistence.Utilities.MMDLPrimitiveReader reader)
+        {
+            ID = reader.ReadGuid();
+        }
+
+        protected void StreamOutPrimitives(LormeNix.Persistence.Utilities.MMDLPrimitiveWriter writer)
+        {
+            writer.Write(ID);
+        }
+
         public virtual Daldaren.Materials.IMaterial LabelProduct
         {
             get { return null; }

@@ -130,6 +130,25 @@ namespace Daldaren.ServiceInterfaces
             return any;
         }
 
+        /// <summary>
+        /// Whether the segment crosses a handle's outline (part 196's chalk line origin).
+        /// </summary>
+        protected bool LineHitTestHandle(ref HitTestDetail detail, Primitive handle, LineSeg lineSegment)
+        {
+            return handle.LineHitTest(detail, lineSegment);
+        }
+
+        /// <summary>
+        /// Whether a handle's outline is in the rectangle (all inside, or any part of it).
+        /// </summary>
+        protected bool RectangleHitTestHandle(ref HitTestDetail detail, Primitive handle, FRect rectangle, bool onlyInside)
+        {
+            bool closed;
+            System.Drawing.PointF[] points = handle.ConvertToPoints(out closed);
+            System.Func<System.Drawing.PointF, bool> inside = p => rectangle.PtInRect(new FPoint(p.X, p.Y));
+            return onlyInside ? System.Linq.Enumerable.All(points, inside) : System.Linq.Enumerable.Any(points, inside);
+        }
+
         private System.Collections.Generic.IEnumerable<LineSeg> LastDrawnSegments()
         {
             foreach (Line line in GetLastDrawnLines())

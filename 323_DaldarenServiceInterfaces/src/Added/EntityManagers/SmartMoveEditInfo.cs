@@ -46,6 +46,38 @@ namespace Daldaren.ServiceInterfaces
         public float Distance { get; }
 
         /// <summary>
+        /// The action under the name part 196's dimensions read.
+        /// </summary>
+        public SmartMoveActionType Action => ActionType;
+
+        /// <summary>
+        /// The move in plan: a shift by Distance along Direction.
+        /// </summary>
+        public Transform CalcMoveTransform()
+        {
+            Transform transform = new Transform();
+            transform.Translate(MoveInPlan());
+            return transform;
+        }
+
+        /// <summary>
+        /// How far the move takes the edge at edgePoint outward, along the line from otherEnd to it.
+        /// </summary>
+        public float GetExtendLength(FPoint edgePoint, FPoint otherEnd)
+        {
+            FPoint move = MoveInPlan();
+            double dx = edgePoint.X - otherEnd.X, dy = edgePoint.Y - otherEnd.Y;
+            double length = System.Math.Sqrt(dx * dx + dy * dy);
+            return length == 0 ? 0 : (float)((move.X * dx + move.Y * dy) / length);
+        }
+
+        private FPoint MoveInPlan()
+        {
+            float length = Direction == null ? 0 : Direction.Length();
+            return length == 0 ? new FPoint(0, 0) : new FPoint(Direction.A / length * Distance, Direction.B / length * Distance);
+        }
+
+        /// <summary>
         /// Whether the other edit does the same thing (the same action, edge, segment, direction
         /// and distance).
         /// </summary>

@@ -113,5 +113,15 @@ namespace Daldaren.ServiceInterfaces
     public interface ICanBeCreatedInSubassemblyTemplate
     {
         void Shift(float wallEndX, float templateStart, float templateEnd);
+
+        /// <summary>
+        /// A copy for the elevation view, shifted along x (part 196's dimensions and their labels).
+        /// </summary>
+        ICanBeCreatedInSubassemblyTemplate CreateCopyInstanceForElevationView(float shiftX);
+
+        /// <summary>
+        /// The id of the entity this one was copied from.
+        /// </summary>
+        System.Guid CreatedFromID { get; set; }
     }
 }

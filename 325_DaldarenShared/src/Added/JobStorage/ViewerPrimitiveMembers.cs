@@ -42,6 +42,15 @@ namespace Daldaren.Shared.DrawingPrimitives
             ColorMask = colorMask;
         }
 
+        /// <summary>The face of a polygon (part 196's dimension tubes), its edges drawn or not.</summary>
+        public Polygon3D(Polygon3DImmutable polygon, Mask mask, Mask colorMask, bool enableOutlines)
+            : this(polygon.NumberOfVertices, mask, colorMask)
+        {
+            foreach (Point3D vertex in polygon.Vertices)
+                AddPoint(vertex);
+            EnableOutlines = enableOutlines;
+        }
+
         /// <summary>Whether the face is filled (its triangles are kept with it).</summary>
         public bool EnableFill { get; set; }
 
