@@ -61,5 +61,17 @@ namespace LormeNix.LoadingDefinitions
         Tornado_Primary_SouthEast,
         Tornado_Primary_SouthWest,
         Tornado_Primary_NorthWest,
+        // The gravity kinds and the transfer wind envelopes that part 054's connector load
+        // combinations sort bearing loads by.
+        Dead,
+        Live,
+        RoofLive,
+        RoofLiveBlackThermal,
+        Storage,
+        Partition,
+        Wind_Secondary_LT_Envelope_ExtPos_IntPos,
+        Wind_Secondary_LT_Envelope_ExtPos_IntNeg,
+        Wind_Secondary_LT_Envelope_ExtNeg_IntPos,
+        Wind_Secondary_LT_Envelope_ExtNeg_IntNeg,
     }
 }

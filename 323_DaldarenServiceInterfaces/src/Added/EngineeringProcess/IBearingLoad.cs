@@ -8,15 +8,9 @@ namespace Daldaren.ServiceInterfaces
     /// A load that a bearing passes on: its load case, its direction and, for a load on a
     /// sloped plane, the plane's normal (part 134's load transfer check, parts 066, 204).
     /// </summary>
-    public interface IBearingLoad
+    public interface IBearingLoad : ILoadCaseComponent
     {
-        LoadCaseComponent TypeOfLoad { get; }
-
-        BearingLoadDirection Direction { get; }
-
         Vector3D PlaneDir { get; }
-
-        float PointLoadValue { get; }
 
         /// <summary>
         /// The load's values (part 066 exports them).

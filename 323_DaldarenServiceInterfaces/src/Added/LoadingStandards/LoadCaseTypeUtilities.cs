@@ -22,6 +22,25 @@ namespace Daldaren.Engineering
             return type >= LoadCaseType.Snow_S && type <= LoadCaseType.LuSnow;
         }
 
+        /// <summary>
+        /// The wind kinds: wind, cladding wind, the primary and alternative primary cases, the
+        /// secondary envelopes and the transfer envelopes.
+        /// </summary>
+        public static bool IsWindLoadCaseType(this LoadCaseType type)
+        {
+            return type == LoadCaseType.Wind_W || type == LoadCaseType.CladdingWind_Wa
+                || (type >= LoadCaseType.Wind_Primary_North && type <= LoadCaseType.Wind_Secondary_Envelope_ExtNeg_IntNeg)
+                || type.IsTransferWindLoadCaseType();
+        }
+
+        /// <summary>
+        /// The four transfer (LT) wind envelopes, one for each external and internal sign pair.
+        /// </summary>
+        public static bool IsTransferWindLoadCaseType(this LoadCaseType type)
+        {
+            return type >= LoadCaseType.Wind_Secondary_LT_Envelope_ExtPos_IntPos && type <= LoadCaseType.Wind_Secondary_LT_Envelope_ExtNeg_IntNeg;
+        }
+
         public static bool IsTornadoLoadCaseType(this LoadCaseType type)
         {
             return type >= LoadCaseType.Tornado_SPGN_Vz && type <= LoadCaseType.Tornado_I_Vrz;

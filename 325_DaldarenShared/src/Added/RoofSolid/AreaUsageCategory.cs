@@ -8,7 +8,21 @@ namespace Daldaren.Shared.DisplayProperties
 	{
 		None,
 		// A beam's default (part 307).
-		Normal
+		Normal,
+		// The floor area categories of the EC5 building codes (part 054's connector load combinations).
+		A,
+		B,
+		C1,
+		C2,
+		D1,
+		D2,
+		E,
+		F,
+		G,
+		H,
+		S,
+		T,
+		Generic
 	}
 
 	/// <summary>

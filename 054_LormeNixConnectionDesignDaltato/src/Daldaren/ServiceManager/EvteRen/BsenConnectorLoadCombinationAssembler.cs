@@ -337,11 +337,11 @@ namespace Daldaren.ServiceManager.EvteRen
 					default:
 						// Snow and wind cases are matched by helper checks rather than by exact
 						// type; transfer wind cases and any unmatched type are skipped.
-						if (LormeNix.LoadingDefinitions.LoadCaseTypeUtilities.IsSnowLoadCaseType(loadCase.LoadCaseType))
+						if (Daldaren.Engineering.LoadCaseTypeUtilities.IsSnowLoadCaseType(loadCase.LoadCaseType))
 						{
 							loadCaseCategory = LoadCase.Snow;
 						}
-						else if (LormeNix.LoadingDefinitions.LoadCaseTypeUtilities.IsWindLoadCaseType(loadCase.LoadCaseType) && !LormeNix.LoadingDefinitions.LoadCaseTypeUtilities.IsTransferWindLoadCaseType(loadCase.LoadCaseType))
+						else if (Daldaren.Engineering.LoadCaseTypeUtilities.IsWindLoadCaseType(loadCase.LoadCaseType) && !Daldaren.Engineering.LoadCaseTypeUtilities.IsTransferWindLoadCaseType(loadCase.LoadCaseType))
 						{
 							loadCaseCategory = LoadCase.Wind;
 						}

@@ -1,0 +1,40 @@
+using System.Collections;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// A connector (hanger) where members bear on one supporter: its bearings and skew, the
+    /// supporter and the supported members (part 054's hanger engines and part 185 read them).
+    /// </summary>
+    public class ConnectorGeom : IConnectorGeom
+    {
+        public ConnectorGeom(BearingsCollection bearings, float skewAngle)
+        {
+            MyBearings = bearings;
+            SkewAngle = skewAngle;
+        }
+
+        public BearingsCollection MyBearings { get; }
+
+        public float SkewAngle { get; }
+
+        public SupporterStructure Supporter { get; set; }
+
+        /// <summary>The supported members' ends (<see cref="SupportedStructure"/>).</summary>
+        public ArrayList Supported { get; } = new ArrayList();
+
+        /// <summary>
+        /// The top and bottom of the supporter and of the supported member where they meet: each
+        /// member's top and bottom height.
+        /// </summary>
+        public static void FindMemberExtentsAtConnection(SupporterStructure supporter, SupportedStructure supported,
+            out float supporterTop, out float supporterBottom, out float supportedTop, out float supportedBottom)
+        {
+            supporterTop = supporter.Structure.TopHeight;
+            supporterBottom = supporter.Structure.BottomHeight;
+            supportedTop = supported.Structure.TopHeight;
+            supportedBottom = supported.Structure.BottomHeight;
+        }
+    }
+}
