@@ -35,5 +35,15 @@ namespace Daldaren.ServiceInterfaces
         // Kinds part 134's envelope generator tells apart.
         Kicker,
         Giro,
+        // The kinds part 054's hanger engines tell apart.
+        MT_HEADER,
+        MT_TRUSS,
+        HipEndTrimmer,
+        Studwall,
+        CommonWall,
+        ColumnStructural,
+        BehindWalldoublerStructural,
+        BehindWallPostStructural,
+        UserDefinedStructural,
     }
 }

@@ -135,6 +135,7 @@ namespace Suite.Tests
             public object DesignPreferences => new Preferences();
             public IStructureCheckSettings StructureCheckSettings => null;
             public LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode => null;
+            public ILoadingStandard LoadingStandard => null;
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

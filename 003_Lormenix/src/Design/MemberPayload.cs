@@ -524,6 +524,10 @@ namespace Lormenix.Design
         BCSI,
         // Read by the beam properties (part 307): no limit of use.
         Unlimited,
+        // Read by part 054 under the EC5 names of the service classes 1, 2 and 3.
+        Internal = DryUse,
+        External_Protecteed = MoistUse,
+        External_notProtecteed = WetUse,
     }
 
     /// <summary>

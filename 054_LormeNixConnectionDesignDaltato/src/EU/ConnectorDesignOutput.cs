@@ -7,6 +7,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Simpson.Product.EUCS.SelectorEngine.EUCSConnectorSchema;
+using ConnectorProductType = Simpson.Product.EUCS.SelectorEngine.EUCSConnectorSchema.ConnectorProductType;
 
 namespace LormeNix.ConnectionDesign.Daltato.EU
 {

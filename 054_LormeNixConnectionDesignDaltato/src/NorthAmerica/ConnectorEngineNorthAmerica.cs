@@ -10,6 +10,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
     using Daldaren;
     using Daldaren.ServiceInterfaces;
     using Daldaren.Utilities;
+    using Units = Daldaren.Shared.Units;
 
     /// <summary>
     /// Shared North American flow: it validates the region and design method, asks the engine for

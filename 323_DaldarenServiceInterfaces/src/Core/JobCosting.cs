@@ -17,6 +17,12 @@ namespace Daldaren.ServiceInterfaces
     public interface IJobCoster
     {
         DisplayCostingProperties DisplayCostingProperties { get; }
+
+        /// <summary>
+        /// A connector's prices from the consider list it was chosen from (part 054's hanger engines).
+        /// </summary>
+        Costing.ConnectorJobCost GetConnectorCost(System.Guid materialId, System.Guid considerListId, MaterialApplicationCategory applicationCategory,
+            Daldaren.Shared.DisplayProperties.ConnectorProductType productType);
     }
 
     /// <summary>

@@ -305,7 +305,9 @@ namespace Daldaren.Shared
       Fractional = IF,
       CentiMeters = CM,
       FootUnit = Feet,
-      unitsPt = Points
+      unitsPt = Points,
+      // Read by part 054 under this name: inches.
+      Imperial = Inches
     };
 
     /// <summary>
@@ -395,7 +397,11 @@ namespace Daldaren.Shared
       pound = lb,
       // Read by part 318 under these names.
       POUNDS = lb,
-      Pounds = lb
+      Pounds = lb,
+      // Read by part 054 under these names.
+      N = n,
+      Lbs = lb,
+      Pound = lb
     };
 
     /// <summary>
@@ -431,7 +437,9 @@ namespace Daldaren.Shared
       LBSQFT = lb_ft2,
       PSF = lb_ft2,
       PoundsPerSquareFoot = lb_ft2,
-      poundsPerSquareFoot = lb_ft2
+      poundsPerSquareFoot = lb_ft2,
+      // Read by part 054 under this name (a megapascal is a newton per square millimetre).
+      MPa = N_mm2
     };
 
     /// <summary>

@@ -18,5 +18,11 @@ namespace Daldaren.Shared
         {
             return AngleToInternal(angle, AngleUnits.Degrees);
         }
+
+        // Part 054's hanger engine gives its sizes as doubles.
+        public float DistanceToInternal(double distance, LengthUnits convertFrom)
+        {
+            return DistanceToInternal((float)distance, convertFrom);
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace LormeNix.ConnectionDesign
 	enum MaterialClassification
 	{
 		DimensionalLumber,
+		RectSawn = DimensionalLumber,
 		RectEwp,
 		IShape,
 	}

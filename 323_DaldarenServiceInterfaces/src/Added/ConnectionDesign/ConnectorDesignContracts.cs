@@ -28,6 +28,8 @@ namespace Daldaren.ServiceInterfaces
     {
         NONE,
         OTHER,
+        // The concealed flange: the only one the Canadian hanger engine designs (part 054).
+        CONCEALED,
     }
 
     /// <summary>
@@ -48,6 +50,25 @@ namespace Daldaren.ServiceInterfaces
         BearingsCollection MyBearings { get; }
 
         float SkewAngle { get; }
+
+        IConnectorGeomProperties Properties { get; }
+
+        Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; }
+    }
+
+    /// <summary>
+    /// A connector's settings: the consider lists it is chosen from, its flange and product type, and
+    /// the material application its connectors belong to.
+    /// </summary>
+    public interface IConnectorGeomProperties
+    {
+        Daldaren.Shared.DisplayProperties.HangerConsiderListCollection ConsiderList { get; }
+
+        FlangeOptions Flange { get; }
+
+        Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; }
+
+        MaterialApplicationCategory GetApplicationCategory();
     }
 
     /// <summary>

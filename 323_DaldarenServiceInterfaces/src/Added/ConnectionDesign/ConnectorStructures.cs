@@ -38,3 +38,69 @@ namespace Daldaren.ServiceInterfaces
         Daldaren.Shared.DisplayProperties.AreaUsageCategory FloorAreaUsageCategory { get; }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The connector's view of a bearing: the slopes, skew and plies of the members it joins, and its
+    /// factored load combinations (part 054's hanger engines).
+    /// </summary>
+    public partial interface IBearing
+    {
+        float SupporterSlope { get; }
+
+        float SupportedSlope { get; }
+
+        string SupportedSlopeDir { get; }
+
+        float SkewAngle { get; }
+
+        string SkewAngleDir { get; }
+
+        int SupporterPlyCount { get; }
+
+        int SupportedPlyCount { get; }
+
+        /// <summary>
+        /// The bearing's factored load combinations for the design method, downward (direction 1)
+        /// or upward (-1).
+        /// </summary>
+        float[] CalcHSELoadCombination(ILoadingStandard loadingStandard, ConnectorDesignMethod designMethod, int direction, bool ignoreReactions);
+    }
+
+    public partial interface IEngineeringSetup
+    {
+        ILoadingStandard LoadingStandard { get; }
+    }
+
+    /// <summary>
+    /// A common wall as a connector's supporter: masonry or wood, and its top plates' materials.
+    /// </summary>
+    public interface ICommonWallStructural : IStructural
+    {
+        bool IsMasonry { get; }
+
+        Daldaren.Materials.IInventoryMaterial TopPlateMaterial { get; }
+
+        Daldaren.Materials.IInventoryMaterial VeryTopPlateMaterial { get; }
+    }
+
+    /// <summary>
+    /// A supporter that gives a hanger the bearing stress it allows (a masonry common wall).
+    /// </summary>
+    public interface IProvideExtraHangerInfo
+    {
+        float BearingStressOfSupportingStructure { get; }
+    }
+
+    public static class StructuralUtilities
+    {
+        /// <summary>
+        /// A common wall (the hanger engines read its top plates).
+        /// </summary>
+        public static bool IsWall(IStructural structural)
+        {
+            return structural is ICommonWallStructural;
+        }
+    }
+}

@@ -120,6 +120,11 @@ namespace Daldaren.ServiceInterfaces
         int Ply { get; }
 
         /// <summary>
+        /// The member's service class, given in the wall or truss wizard (part 054's EU hanger engine).
+        /// </summary>
+        Lormenix.Design.ServiceLevel ServiceLevel { get; }
+
+        /// <summary>
         /// The length the member is cut to.
         /// </summary>
         float CutLength { get; }

@@ -19,6 +19,10 @@ namespace Daldaren.ServiceManager
 
         public float SkewAngle { get; }
 
+        public IConnectorGeomProperties Properties { get; set; }
+
+        public Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; set; }
+
         public SupporterStructure Supporter { get; set; }
 
         /// <summary>The supported members' ends (<see cref="SupportedStructure"/>).</summary>

@@ -87,6 +87,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum ConnectorType
     {
         FaceMount,
-        TopMount
+        TopMount,
+        // Read by part 054 under these names: a face-fixed hanger, a top-flange hanger.
+        Hanger = FaceMount,
+        TopFlange = TopMount
     }
 }

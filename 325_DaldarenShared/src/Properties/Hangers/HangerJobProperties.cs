@@ -41,6 +41,11 @@ namespace Daldaren.Shared.DisplayProperties
         {
             _table[considerList.ID] = considerList;
         }
+
+        /// <summary>
+        /// The list a connector is designed from (part 054's hanger engines); null when none is chosen.
+        /// </summary>
+        public HangerConsiderList Selected { get; set; }
     }
 
     /// <summary>

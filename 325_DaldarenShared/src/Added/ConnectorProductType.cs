@@ -1,0 +1,12 @@
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The kind of product a connector is (part 054's hanger engines price it and pick the supporter
+    /// kind by it).
+    /// </summary>
+    public enum ConnectorProductType
+    {
+        Hanger,
+        Top3FlangeJoistHanger
+    }
+}
