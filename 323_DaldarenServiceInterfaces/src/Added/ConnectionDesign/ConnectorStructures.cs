@@ -1,0 +1,106 @@
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The member that carries a connector (part 324's ConnectorGeom).
+    /// </summary>
+    public class SupporterStructure
+    {
+        public SupporterStructure(IStructural structure)
+        {
+            Structure = structure;
+        }
+
+        public IStructural Structure { get; }
+    }
+
+    /// <summary>
+    /// A member that a connector carries (part 324's ConnectorGeom).
+    /// </summary>
+    public class SupportedStructure
+    {
+        public SupportedStructure(IStructural structure)
+        {
+            Structure = structure;
+        }
+
+        public IStructural Structure { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A building code of the EC5 family: the usage category of the floor areas, which picks the
+    /// combination factor of the accompanying loads (part 054's connector load combinations).
+    /// </summary>
+    public interface IBuildingCodeCommonEC5 : LormeNix.Engineering.BuildingCode.IBuildingCode
+    {
+        Daldaren.Shared.DisplayProperties.AreaUsageCategory FloorAreaUsageCategory { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The connector's view of a bearing: the slopes, skew and plies of the members it joins, and its
+    /// factored load combinations (part 054's hanger engines).
+    /// </summary>
+    public partial interface IBearing
+    {
+        float SupporterSlope { get; }
+
+        float SupportedSlope { get; }
+
+        string SupportedSlopeDir { get; }
+
+        float SkewAngle { get; }
+
+        string SkewAngleDir { get; }
+
+        int SupporterPlyCount { get; }
+
+        int SupportedPlyCount { get; }
+
+        /// <summary>
+        /// The bearing's factored load combinations for the design method, downward (direction 1)
+        /// or upward (-1).
+        /// </summary>
+        float[] CalcHSELoadCombination(ILoadingStandard loadingStandard, ConnectorDesignMethod designMethod, int direction, bool ignoreReactions);
+    }
+
+    public partial interface IEngineeringSetup
+    {
+        ILoadingStandard LoadingStandard { get; }
+    }
+
+    /// <summary>
+    /// A common wall as a connector's supporter: masonry or wood, and its top plates' materials.
+    /// </summary>
+    public interface ICommonWallStructural : IStructural
+    {
+        bool IsMasonry { get; }
+
+        Daldaren.Materials.IInventoryMaterial TopPlateMaterial { get; }
+
+        Daldaren.Materials.IInventoryMaterial VeryTopPlateMaterial { get; }
+    }
+
+    /// <summary>
+    /// A supporter that gives a hanger the bearing stress it allows (a masonry common wall).
+    /// </summary>
+    public interface IProvideExtraHangerInfo
+    {
+        float BearingStressOfSupportingStructure { get; }
+    }
+
+    public static class StructuralUtilities
+    {
+        /// <summary>
+        /// A common wall (the hanger engines read its top plates).
+        /// </summary>
+        public static bool IsWall(IStructural structural)
+        {
+            return structural is ICommonWallStructural;
+        }
+    }
+}
