@@ -92,15 +92,4 @@ namespace Daldaren.ServiceInterfaces
     {
         float BearingStressOfSupportingStructure { get; }
     }
-
-    public static class StructuralUtilities
-    {
-        /// <summary>
-        /// A common wall (the hanger engines read its top plates).
-        /// </summary>
-        public static bool IsWall(IStructural structural)
-        {
-            return structural is ICommonWallStructural;
-        }
-    }
 }

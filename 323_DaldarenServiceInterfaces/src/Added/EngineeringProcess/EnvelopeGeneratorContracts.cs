@@ -59,6 +59,14 @@ namespace Daldaren.ServiceInterfaces
         {
             return structural is IRoofDecking || structural is IFloorDecking;
         }
+
+        /// <summary>
+        /// A common wall (the hanger engines read its top plates).
+        /// </summary>
+        public static bool IsWall(IStructural structural)
+        {
+            return structural is ICommonWallStructural;
+        }
     }
 
     /// <summary>
