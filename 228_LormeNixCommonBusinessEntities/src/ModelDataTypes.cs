@@ -20,7 +20,9 @@ namespace LormeNix.Common.BusinessEntities
 		UserEngineeringSettings = 1 << 7,
 		ViewerPrimitives= 1 << 8,
 		TrussDesignResults = 1 << 9,
-        All = CreationData | Defaults | Model | Trusses | Images | Annotations | TalmeRa | UserEngineeringSettings | ViewerPrimitives | TrussDesignResults,
+		// The plate sets of the trusses (part 294's truss file).
+		PlateSets = 1 << 10,
+        All = CreationData | Defaults | Model | Trusses | Images | Annotations | TalmeRa | UserEngineeringSettings | ViewerPrimitives | TrussDesignResults | PlateSets,
         // The same sections under the names the structure job reader (part 296) and its callers use.
         Job = Model, JobHeader = Model, Structure = Model,
         TrussDefaults = Defaults, JobData = Defaults,
@@ -30,5 +32,7 @@ namespace LormeNix.Common.BusinessEntities
         Primitives2D = ViewerPrimitives,
         Results = TrussDesignResults, DesignResults = TrussDesignResults,
         AllSections = All,
+        // Part 294's names.
+        Truss = Trusses, Image = Images,
 	}
 }

@@ -18,6 +18,8 @@ namespace LormeNix.Common.BusinessEntities
 		// The job file writer's modes (part 296): a plain save of objects, and a save of a job that
 		// is read back and worked on.
 		Normal = Full,
-		ReadWrite = Full | SupportsAdditionalData
+		ReadWrite = Full | SupportsAdditionalData,
+		// Part 294: a save in the context of the job.
+		ForJob = Full
 	}
 }

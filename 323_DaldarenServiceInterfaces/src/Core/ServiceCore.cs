@@ -162,13 +162,6 @@ namespace Daldaren.ServiceInterfaces.FloorSystems
 namespace Daldaren.ServiceInterfaces.Options
 {
     /// <summary>
-    /// The groups of an option's trusses.
-    /// </summary>
-    public interface IOptionGroupCollection
-    {
-    }
-
-    /// <summary>
     /// A selection of an option.
     /// </summary>
     public interface IOptionSelection

@@ -4639,6 +4639,11 @@ namespace Daldaren.LocalizedStrings
 			Saving_Drawing_To__,
 			Unable_Drawing_Save___,
 			Is_drawing_open_in_any_other_program__,
+			// The truss file exporter's texts (part 294).
+			IDS_EXPORT_TMODEL_FILE_PROMPT,
+			IDS_TEXT_FLATFILE_EXTENSION,
+			IDS_THE_TMODEL_FILE,
+			IDS_CREATE_TMDL_SAVE_AS_COMMAND_TEXT,
 		}
 	}
 }

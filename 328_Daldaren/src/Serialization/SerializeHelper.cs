@@ -45,7 +45,9 @@ namespace Daldaren.Serialization
 			// The job file writer's names (part 296): a job written with its full history is the
 			// current format; a template kept in a database record (a set project).
 			FullHistory = CurrentFormat,
-			SetProject = 0x00020
+			SetProject = 0x00020,
+			// Part 294's truss file: written as JSON.
+			Json = 0x00040
 		}
 
 		static PersistType currentPersistType = PersistType.CurrentFormat;

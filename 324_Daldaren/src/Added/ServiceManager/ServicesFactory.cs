@@ -11,6 +11,20 @@ namespace Daldaren
     {
         internal static IServices Current { get; set; }
 
+        private static Daldaren.ServiceManager.InteropServices interopServices;
+
+        /// <summary>
+        /// The file exporters of the add-ins beside the program (its Addins folder), found on first use.
+        /// </summary>
+        public static Daldaren.ServiceManager.InteropServices InteropServices
+        {
+            get
+            {
+                return interopServices ?? (interopServices = new Daldaren.ServiceManager.InteropServices(
+                    System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Addins")));
+            }
+        }
+
         /// <summary>
         /// The process's services; the status callback reports the start-up steps (none are left to
         /// run once the services are made).

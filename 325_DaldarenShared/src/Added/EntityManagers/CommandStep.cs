@@ -103,13 +103,20 @@ namespace Daldaren.Shared
             /// </summary>
             public string Filter { get; set; }
 
+            /// <summary>
+            /// The folder the file dialog opens in (null: the one it last showed).
+            /// </summary>
+            public string InitialDirectory { get; set; }
+
             public enum MessageForm
             {
                 MessageBox,
                 OpenFileMessage,
                 SaveFileMessage,
                 // Part 062: the dialog that picks a file to open.
-                FileDialog = OpenFileMessage
+                FileDialog = OpenFileMessage,
+                // Part 294: the dialog that picks the path to save to.
+                SavePath = SaveFileMessage
             }
 
             /// <summary>

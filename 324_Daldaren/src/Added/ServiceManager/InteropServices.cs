@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// The file exporters of the program's add-ins, found by the file they write (parts 020 and 329).
+    /// </summary>
+    public class FileExporterCollection : IEnumerable<IFileExporter>
+    {
+        private readonly List<IFileExporter> exporters;
+
+        public FileExporterCollection(IEnumerable<IFileExporter> exporters)
+        {
+            this.exporters = exporters.ToList();
+        }
+
+        /// <summary>
+        /// The first exporter whose extension is the file's (any case); null when none writes it.
+        /// </summary>
+        public IFileExporter FindExporterForFile(string fileName)
+        {
+            string extension = Path.GetExtension(fileName).TrimStart('.');
+            return exporters.FirstOrDefault(exporter => string.Equals(exporter.SupportedFileExtension, extension, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public IEnumerator<IFileExporter> GetEnumerator() => exporters.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>
+    /// The service manager's exchange with other programs' files: the IFileExporter classes, internal
+    /// ones too, of the assemblies in an add-in folder, one instance each.
+    /// </summary>
+    public class InteropServices
+    {
+        public InteropServices(string addInFolder)
+        {
+            FileExporters = new FileExporterCollection(FindClasses<IFileExporter>(addInFolder));
+        }
+
+        public FileExporterCollection FileExporters { get; }
+
+        private static IEnumerable<T> FindClasses<T>(string folder)
+        {
+            if (!Directory.Exists(folder))
+            {
+                yield break;
+            }
+
+            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(name => name, StringComparer.OrdinalIgnoreCase))
+            {
+                Type[] types;
+                try
+                {
+                    types = Assembly.LoadFrom(file).GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    // The types that load stay usable; the others need assemblies that are not there.
+                    types = e.Types.Where(type => type != null).ToArray();
+                }
+                catch (BadImageFormatException)
+                {
+                    // Not a managed assembly.
+                    continue;
+                }
+
+                foreach (Type type in types)
+                {
+                    if (type.IsClass && !type.IsAbstract && typeof(T).IsAssignableFrom(type)
+                        && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        yield return (T)Activator.CreateInstance(type, true);
+                    }
+                }
+            }
+        }
+    }
+}
