@@ -17,6 +17,18 @@ namespace Daldaren.Geometry
         }
 
         /// <summary>
+        /// Where the two segments cross (part 134's load cells pass the point by ref); false, with
+        /// the point left as it was, when they do not.
+        /// </summary>
+        public static bool Intersect(this LineSeg line, LineSeg segment, ref FPoint point, bool doNotAcceptEndPoints)
+        {
+            if (!line.Intersect(segment, out FPoint crossing, doNotAcceptEndPoints))
+                return false;
+            point = crossing;
+            return true;
+        }
+
+        /// <summary>
         /// The direction turned (and scaled) by the transformation, without its move.
         /// </summary>
         public static FPoint TransformVector(this ITransform transform, FPoint vector)

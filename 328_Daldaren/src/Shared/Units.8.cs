@@ -305,7 +305,9 @@ namespace Daldaren.Shared
       Fractional = IF,
       CentiMeters = CM,
       FootUnit = Feet,
-      unitsPt = Points
+      unitsPt = Points,
+      // Read by part 134 under this name: the English internal unit, the inch.
+      InternalEnglish = Inches
     };
 
     /// <summary>
