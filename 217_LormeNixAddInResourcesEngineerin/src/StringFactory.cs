@@ -44,5 +44,8 @@ namespace LormeNix.AddIn.Resources.EngineeringProcess
       ,
       Command_AdjustStrongAxis_Prompt = 2
       ,
+      // Part 134's lateral transfer line command names its properties by it.
+      LateralTransferLineName = 3
+      ,
    }
 }

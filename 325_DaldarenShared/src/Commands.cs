@@ -231,7 +231,9 @@ namespace Daldaren.Shared
                 UserYes = Yes,
                 UserCancel = Cancel,
                 // A message that only reports (part 062's export errors).
-                Close = No + 2
+                Close = No + 2,
+                // Part 134's name for OK and Cancel.
+                OK_Cancel = ShowOKCancel
             }
         }
     }

@@ -274,7 +274,13 @@ namespace Daldaren.ServiceInterfaces
         // Part 196: the dimensions (their lines; the accumulating dimensions' labels) and the auto dimensions.
         Dimension,
         Dimensions,
-        AutoDimension
+        AutoDimension,
+        // Part 134: its lateral transfer lines, and the roof solid edges, common walls and beams it
+        // picks lines of.
+        LateralTransferLine,
+        RoofSolidEdge,
+        CommonWall,
+        Beam
     }
 
     /// <summary>

@@ -38,6 +38,15 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The whole mask of an entity family: every line of it. A Mask holds only the lines'
+        /// switch bits, so it is every switch.
+        /// </summary>
+        public static Mask Mask(Enum family)
+        {
+            return global::Daldaren.Shared.Mask.MinusOne;
+        }
+
+        /// <summary>
         /// Records the line enumeration of an entity family (once).
         /// </summary>
         public static void RegisterEntityEnum(Enum family, Type lineEnum)

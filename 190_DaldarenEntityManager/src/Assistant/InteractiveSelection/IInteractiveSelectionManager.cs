@@ -60,7 +60,10 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		[NoSwitch]
 		FirstSelectedLine = 0x400,
 		[NoSwitch]
-		SelectedLine = 0x800
+		SelectedLine = 0x800,
+		// The preview of part 134's lateral transfer line.
+		[NoSwitch]
+		Violator = 0x1000
 	}
 
 	/// <summary>

@@ -18,6 +18,11 @@ namespace Daldaren.ServiceInterfaces
             JobPortal = manager.JobPortal;
         }
 
+        public SnappingHelper(IJobPortalEx jobPortal)
+        {
+            JobPortal = jobPortal;
+        }
+
         public IJobPortalEx JobPortal { get; }
 
         /// <summary>

@@ -14,7 +14,9 @@ namespace Daldaren.Shared.DrawingPrimitives
     {
         None,
         FollowInputPoints,
-        ForceZAxisConstraints
+        ForceZAxisConstraints,
+        // Held to the current level (part 134).
+        Level
     }
 
     /// <summary>
@@ -40,6 +42,11 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// Set when the surface changed and the view must take it again.
         /// </summary>
         public bool IsChanged { get; set; }
+
+        /// <summary>
+        /// Whether the view leaves the surface undrawn (part 134).
+        /// </summary>
+        public bool IsHidden { get; set; }
     }
 
     /// <summary>
@@ -76,7 +83,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             Box,
             Circle,
             // A line stretched from the first point to the cursor, with the full-view cross hair (part 212).
-            STRETCH_FULL_CURSOR
+            STRETCH_FULL_CURSOR,
+            // Part 134: the command's own primitives alone, and a box round the cursor's axes.
+            CustomPrimitives,
+            AxisBox
         }
 
         /// <summary>
@@ -117,6 +127,11 @@ namespace Daldaren.Shared.DrawingPrimitives
         public bool Snapped { get; set; }
 
         public bool WantSnapping { get; set; }
+
+        /// <summary>
+        /// Whether the cursor snaps whatever the snapping settings say (part 134).
+        /// </summary>
+        public bool ForceSnapping { get; set; }
 
         public bool Visible { get; set; }
 
@@ -162,6 +177,15 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// Whether a command added primitives to the cursor.
         /// </summary>
         public bool HasCustomPrimitives => customSections.Count > 0;
+
+        /// <summary>
+        /// The primitives a command adds to the cursor (its assistant section); null clears them.
+        /// </summary>
+        public PrimitiveBuffer CustomCursorPrimitives
+        {
+            get { return GetCustomPrimitiveSection(CustomPrimitiveSection.Assistant); }
+            set { SetCustomPrimitiveSection(CustomPrimitiveSection.Assistant, value); }
+        }
 
         /// <summary>
         /// Clears every section of primitives commands added.

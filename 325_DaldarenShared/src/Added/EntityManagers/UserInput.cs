@@ -30,7 +30,10 @@ namespace Daldaren.Shared
             MessageAfter = 0x100,
             // Part 024: the right button, and a button released.
             RightButton = 0x200,
-            ButtonUp = 0x400
+            ButtonUp = 0x400,
+            // Part 134's names.
+            Control = ControlIsDown,
+            Shift = ShiftIsDown
         }
 
         /// <summary>
@@ -68,7 +71,9 @@ namespace Daldaren.Shared
             ClickPointResult,
             RightMouseButton,
             // Part 024: the interactive selection is finished.
-            Finish
+            Finish,
+            // Part 134's name for the escape key.
+            KeyPress_Esc = Escape
         }
 
         /// <summary>
