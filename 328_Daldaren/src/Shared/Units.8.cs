@@ -307,7 +307,9 @@ namespace Daldaren.Shared
       FootUnit = Feet,
       unitsPt = Points,
       // Read by part 054 under this name: inches.
-      Imperial = Inches
+      Imperial = Inches,
+      // Read by part 134 under this name: the English internal unit, the inch.
+      InternalEnglish = Inches
     };
 
     /// <summary>
