@@ -1,0 +1,39 @@
+using System;
+using System.Drawing;
+using Daldaren.ServiceInterfaces;
+
+// The mirror (output plug-in) contracts, which no part declares: written from their callers (the
+// plug-ins of parts 101, 014, 058, 103, 171, 172, 207, 283 and part 020's Output menu), with only
+// the members they call. Here beside IJobPortal, which DoMirror takes.
+namespace Daldaren.Interfaces
+{
+    /// <summary>Where the host places a mirror's command; None places it nowhere.</summary>
+    [Flags]
+    public enum RenreRioPlacement
+    {
+        None = 0,
+        DynamicMenu = 1,
+    }
+
+    /// <summary>The triggers a mirror answers.</summary>
+    [Flags]
+    public enum RenreRioType
+    {
+        Metal = 1,
+    }
+
+    /// <summary>A mirror: the host hands it the job to mirror out.</summary>
+    public interface IRenreRio
+    {
+        void DoMirror(IJobPortal jobPortal);
+    }
+
+    /// <summary>A mirror with a menu entry: its caption, icon, placement and triggers.</summary>
+    public interface IRenreRioEx : IRenreRio
+    {
+        string GetDisplayName { get; }
+        Icon GetIcon { get; }
+        RenreRioPlacement GetLocation { get; }
+        RenreRioType SupportedTriggerTypes { get; }
+    }
+}
