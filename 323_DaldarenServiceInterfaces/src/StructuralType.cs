@@ -35,5 +35,8 @@ namespace Daldaren.ServiceInterfaces
         // Kinds part 134's envelope generator tells apart.
         Kicker,
         Giro,
+        // Part 087: the non-modelled roof joists and beams.
+        RoofJoist,
+        RoofBeam
     }
 }

@@ -180,7 +180,10 @@ namespace Daldaren.Shared
     /// </summary>
     public enum ModelDataGroup
     {
-        AdjustablePostTopPlates
+        AdjustablePostTopPlates,
+        // Part 087.
+        LinearFraming,
+        Material
     }
 
     /// <summary>

@@ -33,6 +33,14 @@ public static class FloatingPointExtensions
 		return !toCheck.IsZero(tolerance);
 	}
 
+	/// <summary>
+	/// Whether the value is not zero within the geometry's default tolerance (0.0001).
+	/// </summary>
+	public static bool IsNotZero(this float toCheck)
+	{
+		return toCheck.IsNotZero(0.0001f);
+	}
+
 	#endregion
 
 	#region IsEqual

@@ -80,6 +80,11 @@ namespace Daldaren.ServiceInterfaces.CAD
             return buffer;
         }
 
+        public HitTestConstraintType HitTestConstraint
+        {
+            get { return HitTestConstraintType.None; }
+        }
+
         /// <summary>
         /// Whether the line crosses what the trace last drew (so a pick selects the trace).
         /// </summary>

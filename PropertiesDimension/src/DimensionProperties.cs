@@ -49,13 +49,6 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
-    /// The dimension settings other entities read (auto dimension profiles).
-    /// </summary>
-    public interface IDimensionProperties
-    {
-    }
-
-    /// <summary>
     /// A dimension's display properties: its style, angles, text, extension lines and end markers.
     /// </summary>
     [Serializable]

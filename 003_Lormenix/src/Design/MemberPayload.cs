@@ -393,6 +393,11 @@ namespace Lormenix.Design
         // The floor members that part 066 prices apart: beams, and glued laminated timber.
         Beam,
         GLT,
+        // Part 087: unrestrained beams and channels.
+        FloorBeamUnrestrained,
+        RoofBeamUnrestrained,
+        FloorChannel,
+        RoofChannel
     }
 
     /// <summary>
@@ -469,6 +474,8 @@ namespace Lormenix.Design
         // A chord end lying over the supports' ends or sides, which part 080's member helper reads.
         LowOverEnds,
         LowOverSides,
+        // Part 087: an end with no cut.
+        None
     }
 
     public enum HoleShape
@@ -545,6 +552,8 @@ namespace Lormenix.Design
         SnowGreaterThan1000,
         Wind,
         Earthquake,
+        // Part 087: the category used when none is chosen.
+        DefaultCategory
     }
 
     /// <summary>

@@ -17,6 +17,8 @@ namespace Lormenix.Design
         TRUSJoist,
         FASTENMASTER,
         USP,
+        // Part 087.
+        LormeNix
     }
 
     /// <summary>

@@ -90,6 +90,16 @@ namespace Daldaren.ServiceInterfaces
         /// The kind of entity its dimensions are made for.
         /// </summary>
         AutoDimension.AutoDimensionEntityType AutoDimensionEntityType { get; }
+
+        /// <summary>
+        /// How far its dimension lines stand off the entity.
+        /// </summary>
+        float DimensionLineOffset { get; }
+
+        /// <summary>
+        /// All its automatic dimensions in the view, drawn with the given dimension settings.
+        /// </summary>
+        AutoDimension.AutoDimensionProfile GetCompleteAutoDimensionProfile(Daldaren.Shared.ViewType viewType, Daldaren.Shared.DisplayProperties.IDimensionProperties dimensionProperties);
     }
 
     /// <summary>
@@ -230,7 +240,10 @@ namespace Daldaren.Shared
         // Part 202: a detail was added to a truss (an item added); a truss's struts changed, which
         // only its messages show.
         PartAdded = AddItem,
-        Messaging = 1 << 17
+        Messaging = 1 << 17,
+        // Part 087: the entities a solid shows in elevation, and its manual supports.
+        EntityContainers = 1 << 18,
+        ManualSupports = 1 << 19
     }
 }
 
@@ -274,7 +287,11 @@ namespace Daldaren.ServiceInterfaces
         // Part 196: the dimensions (their lines; the accumulating dimensions' labels) and the auto dimensions.
         Dimension,
         Dimensions,
-        AutoDimension
+        AutoDimension,
+        // Part 087: the solid design engine's lines, the dimension lines and the overall framing.
+        SolidDesignEngine,
+        DimensionLines,
+        OverallFraming
     }
 
     /// <summary>

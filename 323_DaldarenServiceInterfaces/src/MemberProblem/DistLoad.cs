@@ -9,6 +9,18 @@ namespace Daldaren.Engineering
     /// </summary>
     public partial interface IDistLoad
     {
+        Point3D StartLocation { get; }
+
+        Point3D EndLocation { get; }
+
+        Guid LoadSourceID { get; }
+
+        bool IsPointLoad { get; }
+
+        /// <summary>
+        /// Moves the load to lie from start to end.
+        /// </summary>
+        void ResetPosition(Point3D start, Point3D end);
     }
 
     /// <summary>
@@ -42,6 +54,19 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// A load a user or the company put on the member, with its label, direction and the face
+        /// it acts on.
+        /// </summary>
+        public DistLoad(float begMagnitude, float endMagnitude, Point3D startLocation, Point3D endLocation, LoadCaseComponent typeOfLoad, LoadOrigin origin,
+            ChordTypes chordType, string loadSource, Guid loadSourceID, string loadLabel, LoadDirection direction, LormeNix.ModeledTruss.LoadFaces loadFace)
+            : this(begMagnitude, endMagnitude, startLocation, endLocation, typeOfLoad, origin, chordType, loadSource, false, loadSourceID)
+        {
+            LoadLabel = loadLabel;
+            Direction = direction;
+            LoadFace = loadFace;
+        }
+
+        /// <summary>
         /// A copy of another load.
         /// </summary>
         public DistLoad(DistLoad other)
@@ -56,9 +81,19 @@ namespace Daldaren.Engineering
 
         public float EndMagnitude { get; }
 
-        public Point3D StartLocation { get; }
+        public Point3D StartLocation { get; private set; }
 
-        public Point3D EndLocation { get; }
+        public Point3D EndLocation { get; private set; }
+
+        public string LoadLabel { get; }
+
+        public LormeNix.ModeledTruss.LoadFaces LoadFace { get; }
+
+        public void ResetPosition(Point3D start, Point3D end)
+        {
+            StartLocation = start;
+            EndLocation = end;
+        }
 
         public LoadCaseComponent TypeOfLoad { get; }
 

@@ -28,6 +28,11 @@ namespace Daldaren.Engineering
         ConcentricCompressionCombination,
         LongitudinalShear,
         Header,
+        // Part 087: the non-modelled solids.
+        NonModeledBeam,
+        NonModeledRoofBeam,
+        NonModeledFloorJoist,
+        NonModeledRoofJoist
     }
 
     /// <summary>
@@ -37,6 +42,8 @@ namespace Daldaren.Engineering
     {
         NotSolved,
         Solved,
+        // Part 087: the engineering has not run.
+        ENGINEER_NOT_RUN = NotSolved
     }
 
     /// <summary>
@@ -59,6 +66,9 @@ namespace Daldaren.Engineering
         Other,
         // Loads the job's loading standard makes (part 209 scales them per member).
         Standard,
+        // Part 087: user input and the company's standard loads.
+        ExternalInput,
+        Corporate
     }
 
     /// <summary>
@@ -68,6 +78,9 @@ namespace Daldaren.Engineering
     {
         top,
         bottom,
+        // Part 087: loads on no chord, and the top chord by its full name.
+        None,
+        TopChord = top
     }
 
     /// <summary>

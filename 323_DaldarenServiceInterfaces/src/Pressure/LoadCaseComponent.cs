@@ -108,5 +108,10 @@ namespace Daldaren.Engineering
         EngineeringFactored5 = 349,
         EngineeringFactored6 = 350,
         Gravity = 351,
+        // Part 087 (the truss model's values): floor and roof live loads; a floor joist's live and dead.
+        FloorLive = 2,
+        RoofLive = 3,
+        Lv = FloorLive,
+        Ld = Dead
     }
 }

@@ -72,6 +72,20 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface ISelectable
     {
+        /// <summary>
+        /// How it limits hit tests on it.
+        /// </summary>
+        HitTestConstraintType HitTestConstraint { get; }
+    }
+
+    /// <summary>
+    /// How an entity limits hit tests on it (moved down from 323 beside ISelectable).
+    /// </summary>
+    public enum HitTestConstraintType
+    {
+        None,
+        Min,
+        NoConstraints = None
     }
 
     /// <summary>

@@ -52,7 +52,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 196's dimensions and chalk lines.
             NotCritical,
             Mask,
-            DoNotCheckVisibility
+            DoNotCheckVisibility,
+            // Part 087: a group shown when one of its children is.
+            CheckChildren
         }
 
         protected Primitive()

@@ -105,5 +105,13 @@ namespace Daldaren.Entity
     WebMask                                             = 0x400,
 
     #endregion
+
+    // Part 087: the four framing line colours of a non-modelled solid, and the point additional
+    // products are aligned to.
+    FramingLineRed                                      = 0x800,
+    FramingLineGreen                                    = 0x1000,
+    FramingLineBlue                                     = 0x2000,
+    FramingLineYellow                                   = 0x4000,
+    AdditionalProductAlignmentPoint                     = 0x8000,
   }
 }

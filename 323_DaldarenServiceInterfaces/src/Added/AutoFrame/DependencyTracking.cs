@@ -81,6 +81,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Tells the parent that the entity was added to it.
+        /// </summary>
+        public static void EntityAdded(this IEntityParent parent, IEntity entity)
+        {
+            parent.EntityChanged(entity, EntityChangeType.Add);
+        }
+
+        /// <summary>
         /// Tells the parent that the entity is no longer one of its own.
         /// </summary>
         public static void EntityRemoved(this IEntityParent parent, IEntity entity)

@@ -67,6 +67,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Tells the entity that an entity it holds was updated (the short form of the above).
+        /// </summary>
+        public virtual void EntityChanged(IEntity entity)
+        {
+            EntityChanged(entity, EntityChangeType.UPDATE);
+        }
+
+        /// <summary>
         /// Called after an entity was added to this one.
         /// </summary>
         public virtual void EntityAdded(IEntity entity)

@@ -54,16 +54,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// How an entity limits hit tests on it.
-    /// </summary>
-    public enum HitTestConstraintType
-    {
-        None,
-        Min,
-        NoConstraints = None
-    }
-
-    /// <summary>
     /// An entity that can be edited (moved, deleted, ...).
     /// </summary>
     public partial interface IModify

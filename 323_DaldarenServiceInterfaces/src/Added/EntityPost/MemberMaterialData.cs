@@ -32,6 +32,8 @@ namespace Daldaren.ServiceInterfaces
         public DesignMaterialSelection SecondaryMaterialSelection { get; set; }
 
         public bool skewedEnds;
+
+        public float length;
     }
 
     /// <summary>
@@ -39,7 +41,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum MaterialMemberCategory
     {
-        SolidMaterialSelection
+        SolidMaterialSelection,
+        // Part 087.
+        NonModeledSolid
     }
 
     /// <summary>
@@ -48,6 +52,11 @@ namespace Daldaren.ServiceInterfaces
     public enum MaterialEntityType
     {
         AdjustablePostTopPlate,
-        RoofFascia
+        RoofFascia,
+        // Part 087: the non-modelled solids.
+        Beam,
+        Joist,
+        RoofBeam,
+        RoofJoist
     }
 }

@@ -106,6 +106,8 @@ namespace Daldaren.ServiceInterfaces
         Foundation = 2,
         // A fascia that carries what bears on it (part 024's structural roof fascias).
         SupportingFascia = 4,
+        // Part 087.
+        NonModeledSolid = 8
     }
 
     /// <summary>

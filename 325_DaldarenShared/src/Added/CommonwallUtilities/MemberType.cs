@@ -27,6 +27,10 @@ namespace Daldaren.Member
         Block_Flattened,
         Fixing,
         // A header's backing member (part 330's header styles).
-        backing
+        backing,
+        // Part 087: the non-modelled solids.
+        RoofBeam,
+        NonModeledFloorJoist,
+        NonModeledRoofJoist
     }
 }
