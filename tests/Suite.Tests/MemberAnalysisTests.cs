@@ -69,7 +69,7 @@ namespace Suite.Tests
             public int Ply => 1;
             public float CutLength => 10;
             public IMembersLoadingStandardData MembersLoadingStandardData { get; set; }
-            public Polygon4 Center2DPoly => new Polygon4(0, 0, 10, 0, 10, 1, 0, 1);
+            public Polygon4 Center2DPoly { get; set; } = new Polygon4(0, 0, 10, 0, 10, 1, 0, 1);
             public Point3D ConversionPoint => new Point3D(0, 0, 0);
             public float ConversionAngle => 0;
             public bool IsAnalyzerMember { get; set; } = true;
@@ -135,6 +135,7 @@ namespace Suite.Tests
             public object DesignPreferences => new Preferences();
             public IStructureCheckSettings StructureCheckSettings => null;
             public LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode => null;
+            public ILoadingStandard LoadingStandard => null;
         }
 
         // The job portal and its job, as the program hands them in: the engineering setup and the

@@ -443,6 +443,20 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
     }
 
     /// <summary>
+    /// A linear framing member of the search-and-view model data (part 087's solids fill it).
+    /// </summary>
+    public class ModelDataLinearFraming : ModelData
+    {
+        public string LinearFramingType { get; set; }
+
+        public string Material { get; set; }
+
+        public float Length { get; set; }
+
+        public int Plies { get; set; }
+    }
+
+    /// <summary>
     /// The page of model data that a provider has moved to.
     /// </summary>
     public class ModelDataPageChangedEventArgs : EventArgs

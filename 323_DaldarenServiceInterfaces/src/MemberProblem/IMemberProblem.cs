@@ -35,7 +35,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The member's outline in member-local coordinates, bottom corners first.
         /// </summary>
-        Polygon4 Center2DPoly { get; }
+        Polygon4 Center2DPoly { get; set; }
 
         /// <summary>
         /// The world point of the member-local origin, and the angle (about Z) of the member axis.

@@ -109,6 +109,11 @@ namespace Daldaren.ServiceInterfaces
         /// The job's building code (its roof loads).
         /// </summary>
         LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode { get; }
+
+        /// <summary>
+        /// The job's loading standard (the load case kinds it offers).
+        /// </summary>
+        ILoadingStandard LoadingStandard { get; }
     }
 }
 

@@ -170,6 +170,14 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             get { return _primitives; }
         }
+
+        /// <summary>
+        /// Its primitives, in drawing order (part 087 walks a buffer's groups).
+        /// </summary>
+        public IEnumerator<Primitive> GetEnumerator()
+        {
+            return _primitives.GetEnumerator();
+        }
     }
 
     /// <summary>

@@ -4639,6 +4639,11 @@ namespace Daldaren.LocalizedStrings
 			Saving_Drawing_To__,
 			Unable_Drawing_Save___,
 			Is_drawing_open_in_any_other_program__,
+			// Part 087: the non-modelled solids' type names.
+			_0__1___2__IN_NONMODELED_BEAM___BN___0__IL___1__EC___2___3,
+			_0__1___2__IN_NONMODELED_ROOF_BEAM_BN___0__IL___1__EC___2___3,
+			_0__1__A0__B0__C0__E0__F0__SF___HLTI___TENTER_FLOOR_JOIST_2_INPUTT_0__1_A_0__B_0__C_0__E_0__F_0_OSF___HL,
+			_0__1__A0__B0__C0__E0__G0__SF___HLTI___TENTER_ROOF_JOIST_2_INPUTT_0__1_A_0__B_0__C_0__E_0__G_0_OSF___HL,
 		}
 	}
 }

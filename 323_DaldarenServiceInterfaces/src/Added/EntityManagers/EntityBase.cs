@@ -101,6 +101,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The same hit test; the groups' lines are among the last drawn lines it tests either way.
+        /// </summary>
+        protected float HitTestLastDrawnPrimitiveBuffer(ref HitTestDetail detail, bool useGroupPrimitives)
+        {
+            return HitTestLastDrawnPrimitiveBuffer(ref detail);
+        }
+
+        /// <summary>
         /// Whether a line of the last drawn primitives crosses the given segment.
         /// </summary>
         protected bool LineTestLastDrawnPrimitiveBuffer(ref HitTestDetail detail, LineSeg lineSegment)

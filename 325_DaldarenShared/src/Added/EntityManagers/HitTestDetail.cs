@@ -14,6 +14,31 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// A copy of another hit test: what it asks for and what it found.
+        /// </summary>
+        public HitTestDetail(HitTestDetail other)
+        {
+            CopyFrom(other);
+        }
+
+        /// <summary>
+        /// Takes what the other hit test asks for and found.
+        /// </summary>
+        public void CopyFrom(HitTestDetail other)
+        {
+            RequestedTypeMask = other.RequestedTypeMask;
+            ClosestTypeMask = other.ClosestTypeMask;
+            ViewType = other.ViewType;
+            ClosestEntitySegment = other.ClosestEntitySegment;
+            ClosestSelectedPoint = other.ClosestSelectedPoint;
+            ClosestEnd = other.ClosestEnd;
+            RequestedSelectionPoint = other.RequestedSelectionPoint;
+            RequestedMasks = other.RequestedMasks;
+            ClosestDistance = other.ClosestDistance;
+            ClosestSelectedSegment = other.ClosestSelectedSegment;
+        }
+
+        /// <summary>
         /// A hit test in the given view at the given point, for primitives of the given masks.
         /// </summary>
         public HitTestDetail(ViewType viewType, FPoint requestedSelectionPoint, Mask[] requestedMasks)

@@ -33,4 +33,82 @@ namespace Daldaren.Shared.MemberClassifications
 
         public PostMemberTypes MemberType { get; }
     }
+
+    /// <summary>
+    /// The member kinds of the beam family (part 087's non-modelled beams).
+    /// </summary>
+    public enum BeamMemberTypes
+    {
+        Standard,
+        Roof
+    }
+
+    /// <summary>
+    /// What a beam does beyond its kind.
+    /// </summary>
+    public enum BeamCharacteristics
+    {
+        Other
+    }
+
+    /// <summary>
+    /// A member of the beam family.
+    /// </summary>
+    [Serializable]
+    public class BeamClassification : MemberClassification
+    {
+        public BeamClassification(BeamMemberTypes memberType, BeamCharacteristics characteristic)
+        {
+            MemberType = memberType;
+            Characteristic = characteristic;
+        }
+
+        public BeamMemberTypes MemberType { get; }
+
+        public BeamCharacteristics Characteristic { get; }
+    }
+
+    /// <summary>
+    /// The member kinds of the floor family.
+    /// </summary>
+    public enum FloorMemberTypes
+    {
+        Joist
+    }
+
+    /// <summary>
+    /// A member of the floor family.
+    /// </summary>
+    [Serializable]
+    public class FloorMemberClassification : MemberClassification
+    {
+        public FloorMemberClassification(FloorMemberTypes memberType)
+        {
+            MemberType = memberType;
+        }
+
+        public FloorMemberTypes MemberType { get; }
+    }
+
+    /// <summary>
+    /// The member kinds of the roof solid family.
+    /// </summary>
+    public enum RoofMemberTypes
+    {
+        Joists
+    }
+
+    /// <summary>
+    /// A member of the roof solid family.
+    /// </summary>
+    [Serializable]
+    public class RoofSolidClassification : MemberClassification
+    {
+        public RoofSolidClassification(RoofMemberTypes memberType)
+        {
+            MemberType = memberType;
+        }
+
+        public RoofMemberTypes MemberType { get; }
+    }
 }
