@@ -45,5 +45,8 @@ namespace Daldaren.ServiceInterfaces
         BehindWalldoublerStructural,
         BehindWallPostStructural,
         UserDefinedStructural,
+        // Part 087: the non-modelled roof joists and beams.
+        RoofJoist,
+        RoofBeam
     }
 }
