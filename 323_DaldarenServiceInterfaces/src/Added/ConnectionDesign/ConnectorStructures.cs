@@ -68,11 +68,6 @@ namespace Daldaren.ServiceInterfaces
         float[] CalcHSELoadCombination(ILoadingStandard loadingStandard, ConnectorDesignMethod designMethod, int direction, bool ignoreReactions);
     }
 
-    public partial interface IEngineeringSetup
-    {
-        ILoadingStandard LoadingStandard { get; }
-    }
-
     /// <summary>
     /// A common wall as a connector's supporter: masonry or wood, and its top plates' materials.
     /// </summary>
