@@ -43,6 +43,8 @@ namespace LormeNix.Defaults
 		// Part 168's truss details: a detail that no end choice applies to, and the exchange default.
 		NotApplicable,
 		Unity,
+		// Read by the truss display properties (part 318) under these names.
+		ASD,
 	}
 	#endregion
 

@@ -19,7 +19,9 @@ namespace LormeNix.Defaults
 		/// <summary>Taper cut in the heel</summary>
 		TaperCut,
 		/// <summary>Butterfly cut in the heel</summary>
-		ButterflyCut
-
+		ButterflyCut,
+		// Read by the truss display properties (part 318) under these names.
+		BirdsMouth,
+		RakeCheek,
 	}
 }

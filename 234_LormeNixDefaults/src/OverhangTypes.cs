@@ -23,5 +23,8 @@ namespace LormeNix.Defaults
 		DoublePlumbCut = 5,
 		FourWayPitch = 6,
 		HipFromCorner = 7,
+		// Read by the truss display properties (part 318) under these names.
+		DoubleCut,
+		EndReducingCut,
 	}
 }

@@ -41,5 +41,7 @@ namespace LormeNix.Defaults
 		TMiWebfix = 17,
 		// A truss built in the factory (part 139's costing).
 		Factory,
+		// Read by the truss display properties (part 318) under these names.
+		StressedSkin,
 	}
 }

@@ -75,6 +75,8 @@ namespace Daldaren.Shared.DisplayProperties
         
         [LocDisplayName((int)Strings.ID.trussmaterialtypes_ValleyRafter)]
         ValleyRafter,
+        // Read by the truss display properties (part 318) under these names.
+        Common,
     }
 
     /// <summary>

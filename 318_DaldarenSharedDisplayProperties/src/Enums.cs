@@ -30,7 +30,9 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName(Strings.ID.STRParapetCount_Four)]
 		Four = 4,
 		[LocDisplayName(Strings.ID.STRParapetCount_Five)]
-		Five = 5
+		Five = 5,
+		// Read by the truss display properties (part 318) under these names.
+		None,
 	};
 	#endregion
 
@@ -40,7 +42,11 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName(Strings.ID.STRAdditionalVerticalStyleType_Full)]
 		Full = 0,
 		[LocDisplayName(Strings.ID.STRAdditionalVerticalStyleType_Overlap)]
-		Overlap = 1
+		Overlap = 1,
+		// Read by the truss display properties (part 318) under these names.
+		None,
+		Segmented,
+		Web,
 	};
 	#endregion
 
@@ -220,7 +226,9 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName(Strings.ID.STRpnlLegDownEndDetail_HeelDetailTypes_FullTopWebSlider)]
 		FullTopWebSlider = 11,
 		[LocDisplayName(Strings.ID.STRpnlLegDownEndDetail_HeelDetailTypes_FullBottomWebSlider)]
-		FullBottomWebSlider = 12
+		FullBottomWebSlider = 12,
+		// Read by the truss display properties (part 318) under these names.
+		PitchChange,
 	}
 
 	#endregion
@@ -292,7 +300,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// Flush Link
         /// </summary>
-        FlushLink = 3
+        FlushLink = 3,
+        // Read by the truss display properties (part 318) under these names.
+        Flat,
     }
     #endregion
 
@@ -338,7 +348,11 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName(Strings.ID.STRMemberOrientationType_Square)]
 		Square = 0,
 		[LocDisplayName(Strings.ID.STRMemberOrientationType_Plumb)]
-        Plumb = 1
+        Plumb = 1,
+        // Read by the truss display properties (part 318) under these names.
+        OnEdge,
+        Offset,
+        HorizontalBottomChordEnd,
     };
 
     #endregion
@@ -430,7 +444,9 @@ namespace Daldaren.Shared.DisplayProperties
 								 LormeNix.Settings.Configuration.MSD )]
         DoubleCut = 4,
         [LocDisplayName( Strings.ID.STRRoofEndDetailTypes_Custom )]
-        Custom = 5
+        Custom = 5,
+        // Read by the truss display properties (part 318) under these names.
+        AdvanceSquareEnd,
     };
     #endregion
 
@@ -540,7 +556,9 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName( Strings.ID.STRSetdownType_SetdownFirstTruss )]
 		SetdownFirstTruss,
 		[LocDisplayName( Strings.ID.STRSetdownType_SpecifiedSetback )]
-		SpecifiedSetback
+		SpecifiedSetback,
+		// Read by the truss display properties (part 318) under these names.
+		UseGlobalSetting,
 	};
 	#endregion
 

@@ -18,7 +18,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     internal static class RoofDetailUtil
     {
-		internal static LormeNix.ModeledTruss.Details.MemberOrientationType ConvertToCommonOrientationType(MemberOrientationType orientationType)
+		internal static LormeNix.ModeledTruss.Details.MemberOrientationType ConvertToCommonOrientationType(this MemberOrientationType orientationType)
 		{
 			// Any value other than OnEdge, including ones added later, falls through to Offset.
 			switch (orientationType)
@@ -36,7 +36,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		/// <param name="detailType">The detail type being converted</param>
 		/// <returns>Return the new converted object</returns>
-		internal static LormeNix.ModeledTruss.Details.PosiStrutRoofBottomChordEndDetailTypes ConvertToCommonEndDetailType(PosiStrutRoofEndDetailTypes detailType)
+		internal static LormeNix.ModeledTruss.Details.PosiStrutRoofBottomChordEndDetailTypes ConvertToCommonEndDetailType(this PosiStrutRoofEndDetailTypes detailType)
 		{
 			// Unknown values fall back to NoRibbon because default shares that case label.
 			switch (detailType)

@@ -135,7 +135,9 @@ namespace Daldaren.Shared.DisplayProperties
         None = 4,
 
         [LocDisplayName((int)Strings.ID.verticaldetailtypes_BoxGutterWithWeb)]
-        BoxGutterWithWeb = 5
+        BoxGutterWithWeb = 5,
+        // Read by the truss display properties (part 318) under these names.
+        TrussOffset,
     }
 
     /// <summary>

@@ -64,5 +64,8 @@ namespace Daldaren.Security
         HybridExportBIM,
         HybridExportBIMProductPlant,
         HybridExportBIMPreviewPlant,
+        // Read by the truss display properties (part 318) under these names.
+        Engineering,
+        WindSpeed,
     }
 }

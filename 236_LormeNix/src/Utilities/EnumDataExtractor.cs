@@ -126,7 +126,7 @@ namespace LormeNix.Utilities
         /// </summary>
         /// <param name="enumValue"></param>
         /// <returns></returns>
-        public static bool IsBrowsableByConfigAttribute(Enum enumValue)
+        public static bool IsBrowsableByConfigAttribute(this Enum enumValue)
         {
             // Find the DynamicBrowsableConfigAttribute on the Enum
             FieldInfo fi = enumValue.GetType().GetField(enumValue.ToString());

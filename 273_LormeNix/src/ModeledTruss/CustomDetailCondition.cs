@@ -21,5 +21,23 @@ namespace LormeNix.ModeledTruss
         ShapeDetail,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         None = 7,
+        // Read by the truss display properties (part 318) under these names, after None.
+        AlwaysCustomDetail,
+        Bottom,
+        BottomChordDetail,
+        CustomDetail_Option,
+        Custom_Option,
+        Flush,
+        HeelUnderTie,
+        Roof,
+        RoofVerticalEnd,
+        Top,
+        TopChord,
+        Undefined,
+        UsePickerProperty,
+        UsePointLoadsProperty,
+        Vertical,
+        VerticalPitchBreak,
+        VerticalSeatCut,
 	}
 }

@@ -6,6 +6,10 @@ namespace LormeNix.ModeledTruss
 	public enum EqualPanelMethodEnum
 	{
 		HorizontalWebLength = 10,
-		NumberOfDiagonalWebs = 20
+		NumberOfDiagonalWebs = 20,
+		// Read by the truss display properties (part 318) under these names.
+		ESTIMATE_NUMBER_OF_WEBS,
+		ESTIMATE_WEB_LENGTH,
+		From_Side,
 	}
 }

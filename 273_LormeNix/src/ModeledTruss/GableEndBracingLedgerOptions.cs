@@ -21,6 +21,12 @@ namespace LormeNix.ModeledTruss
 		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option3)]
 		Option3,
 		[LocDisplayName(IntegrationInterfacesString.BracingLedgerOptions_Option4)]
-		Option4
+		Option4,
+		// Read by the truss display properties (part 318) under these names.
+		BraceBoth,
+		InPlace,
+		NoBraceUpper,
+		Slider,
+		TopChord,
 	}
 }

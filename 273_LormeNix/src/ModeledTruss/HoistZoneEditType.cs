@@ -6,6 +6,8 @@ namespace LormeNix.ModeledTruss
 	public enum HoistZoneEditType
 	{
 		NoChanges,
-		PropsOnlyNoRecut
+		PropsOnlyNoRecut,
+		// Read by the truss display properties (part 318) under these names.
+		SmallImpact,
 	}
 }

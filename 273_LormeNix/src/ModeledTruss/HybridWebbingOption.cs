@@ -22,5 +22,7 @@ namespace LormeNix.ModeledTruss
 		FirstDiagonalOnly = 34,
 		NearestPanel = 35,
 		SecondDiagonalOnly = 36,
+		// Read by the truss display properties (part 318) under these names.
+		Default,
 	}
 }

@@ -884,6 +884,8 @@ namespace LormeNix.ModeledTruss
         Exclude = None,
         FromBearingConditionAtEnd = 3,
         IncludeStrongbacks = 4,
+        // Read by the truss display properties (part 318) under these names.
+        Omit,
     }
 
     /// <summary>
@@ -959,7 +961,9 @@ namespace LormeNix.ModeledTruss
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.LoadLabellingOption_DifferentLabellingGroup) ]
         DifferentLabellingGroup,
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.LoadLabellingOption_VariantLabellingGroup) ]
-        VariantLabellingGroup
+        VariantLabellingGroup,
+        // Read by the truss display properties (part 318) under these names.
+        All,
     }
 
     /// <summary>
@@ -1082,6 +1086,8 @@ namespace LormeNix.ModeledTruss
         TOP_CHORD = TopChord,
         BOTTOM_CHORD = BottomChord,
         WEBS = 3,
+        // Read by the truss display properties (part 318) under these names.
+        OnDeck,
     }
 
     /// <summary>
@@ -1111,6 +1117,9 @@ namespace LormeNix.ModeledTruss
         COPPERMAX = 5,
         CZ = 6,
         TN = 7,
+        // Read by the truss display properties (part 318) under these names.
+        NoAC,
+        None_,
     }
 
     /// <summary>
@@ -1129,6 +1138,11 @@ namespace LormeNix.ModeledTruss
         BestFit,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         ADD = Yes,
+        // Read by the truss display properties (part 318) under these names.
+        CutBelow = 3,
+        Inhibited,
+        NoCollarTie,
+        TieOn,
     }
 
     /// <summary>
@@ -1156,7 +1170,10 @@ namespace LormeNix.ModeledTruss
     {
         NoChanges,
         WebsNeedRecut,
-        PropsOnlyNoRecut
+        PropsOnlyNoRecut,
+        // Read by the truss display properties (part 318) under these names.
+        MajorParameters,
+        MinorParameters,
     }
 
     /// <summary>
@@ -1178,7 +1195,11 @@ namespace LormeNix.ModeledTruss
         NonStructural_StackedBC,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         NONE = No_StackedBC,
-
+        // Read by the truss display properties (part 318) under these names.
+        Eave = 4,
+        NoBC,
+        None_,
+        PositiveSlope,
     }
 
     /// <summary>
@@ -1268,7 +1289,10 @@ namespace LormeNix.ModeledTruss
     {
         None,
         California,
-        Stepdown
+        Stepdown,
+        // Read by the truss display properties (part 318) under these names.
+        Overframed,
+        StubberForHeelDetail,
     }
 
     /// <summary>
@@ -1309,7 +1333,9 @@ namespace LormeNix.ModeledTruss
     {
         None,
         Left,
-        Right
+        Right,
+        // Read by the truss display properties (part 318) under these names.
+        Default,
     }
 
 	/// <summary>
@@ -1502,7 +1528,9 @@ namespace LormeNix.ModeledTruss
         /// no member. The gaps leave room for new members without renumbering these two.
         /// </summary>
         CutToLength = 10,
-        HorizontalPanelLength = 20
+        HorizontalPanelLength = 20,
+        // Read by the truss display properties (part 318) under these names.
+        MaxLength,
     }
 
     /// <summary>
@@ -1524,6 +1552,8 @@ namespace LormeNix.ModeledTruss
         RightOutside = RightAndOutside,
         BeforeVertFirst = 4,
         CenterChaseLineFromBegin = 5,
+        // Read by the truss display properties (part 318) under these names.
+        ContainingPanel,
     }
 
     /// <summary>
@@ -1931,7 +1961,9 @@ namespace LormeNix.ModeledTruss
         /// FloorTruss = 0, so an unset TrussType reads as a floor truss.
         /// </summary>
         FloorTruss,
-        RoofTruss
+        RoofTruss,
+        // Read by the truss display properties (part 318) under these names.
+        Jack,
     }
 
     public enum WalingPlateJustification
@@ -1971,6 +2003,11 @@ namespace LormeNix.ModeledTruss
         Kweb = KWeb,
         Posi = PosiStrut,
         HybridWarren = 41,
+        // Read by the truss display properties (part 318) under these names.
+        NVees,
+        Regular,
+        USE_DEFAULT,
+        Vees,
     }
 
     /// <summary>
@@ -1988,6 +2025,9 @@ namespace LormeNix.ModeledTruss
         MidOfFirstPanel = 31,
         MidOfInteriorOnly = 32,
         MidOfLastPanel = 33,
+        // Read by the truss display properties (part 318) under these names.
+        CommonChord,
+        USE_DEFAULT,
     }
 
     /// <summary>

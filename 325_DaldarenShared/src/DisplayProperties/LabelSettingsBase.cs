@@ -35,7 +35,9 @@ namespace Daldaren.Shared.DisplayProperties
         // The multi-family beam labels' category (part 307).
         MultiFamilyBeamLabels,
         // The plane labels' category (part 313).
-        Plane
+        Plane,
+        // Read by the truss display properties (part 318) under these names.
+        OnTruss,
     }
 
     /// <summary>

@@ -944,6 +944,25 @@ namespace Daldaren.Materials
         Repair = 110,
         // The sheathing of a truss's infill and of a lay-in gable (part 318).
         TrussSheathing = 111,
-        GableSheathing = 112
+        GableSheathing = 112,
+        // Read by the truss display properties (part 318) under these names.
+        Assembly,
+        BasicMaterialCategory_Generic_Peaks,
+        BasicMaterialCategory_Generic_StackedBC,
+        DimensionalBeam,
+        DropTopOutlookerLegs,
+        EndVertical,
+        GenericallyModeledMember,
+        Ledger,
+        OutlookerDepth,
+        Ribbon,
+        RoofEndDetailLedgers,
+        TrussChordsDesignMaterialsSetting,
+        TrussEndDetailHTL,
+        TrussPlate,
+        TrussWebsDesignMaterialsSetting,
+        TrussWoodMember,
+        WestCoastLumber,
+        WoodNonDesign,
     }
 }

@@ -30,6 +30,9 @@ namespace Daldaren.Materials
 		DisplayValidationResult = 128,
 		ShowNone = 256,
 		// Part 330's header backers: lumber listed by species.
-		IncludeLumberSpeciesSorted = 512
+		IncludeLumberSpeciesSorted = 512,
+		// Read by the truss display properties (part 318) under these names.
+		Orientation,
+		ReadOnlyOrientation,
 	}
 }

@@ -36,6 +36,9 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     // Read by the truss defaults (part 276) under these names.
     Attic,
     Roof,
+    // Read by the truss display properties (part 318) under these names.
+    Exterior,
+    VentedAgainstCeiling,
   }
 
   /// <summary>

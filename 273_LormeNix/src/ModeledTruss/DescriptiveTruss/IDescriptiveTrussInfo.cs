@@ -38,6 +38,8 @@ namespace LormeNix.ModeledTruss.DescriptiveTruss
         [LocDisplayName(IntegrationInterfacesString.GGS_DCMN_PROFILE)]
         Profile,
         // The method a truss's profile editor (part 215) reports: drawn freely, with no shapes.
-        Advanced
+        Advanced,
+        // Read by the truss display properties (part 318) under these names.
+        CustomBuilt,
     }
 }

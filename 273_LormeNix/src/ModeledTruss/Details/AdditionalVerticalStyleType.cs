@@ -9,6 +9,10 @@ namespace LormeNix.ModeledTruss.Details
     Overlap,
     // The beam pocket's styles (part 318): no extra vertical, and a filler joined by an overlap.
     NotIncluded,
-    OverlapFiller
+    OverlapFiller,
+    // Read by the truss display properties (part 318) under these names.
+    BothSidesOfHalfTruss,
+    FullTruss,
+    OverlapNone,
   }
 }

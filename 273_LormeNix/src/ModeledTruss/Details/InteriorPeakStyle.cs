@@ -11,6 +11,9 @@ namespace LormeNix.ModeledTruss.Details
     [LocDisplayNameAttribute((IntegrationInterfacesString)96)]
     Plumb,
     [LocDisplayNameAttribute((IntegrationInterfacesString)97)]
-    PlumbAndLevel
+    PlumbAndLevel,
+    // Read by the truss display properties (part 318) under these names.
+    None,
+    Open,
   } 
 }

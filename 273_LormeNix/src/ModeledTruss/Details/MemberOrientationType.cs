@@ -6,6 +6,9 @@ namespace LormeNix.ModeledTruss.Details
   public enum MemberOrientationType
   {
     Square,
-    Plumb
+    Plumb,
+    // Read by the truss display properties (part 318) under these names.
+    OnEdge,
+    Offset,
   }
 }

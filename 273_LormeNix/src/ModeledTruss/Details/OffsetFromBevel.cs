@@ -7,6 +7,8 @@ namespace LormeNix.ModeledTruss.Details
   {
     BevelStart,
     BevelEnd,
-    Ledger
+    Ledger,
+    // Read by the truss display properties (part 318) under these names.
+    None,
   }
 }

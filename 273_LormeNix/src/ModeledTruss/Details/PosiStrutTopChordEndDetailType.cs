@@ -8,5 +8,8 @@ namespace LormeNix.ModeledTruss.Details
     NoVertical = 0,
     WithVertical = 1,
     PelmetEnd = 2,
+    // Read by the truss display properties (part 318) under these names.
+    AddAdditionalTopChord,
+    None,
   }
 }

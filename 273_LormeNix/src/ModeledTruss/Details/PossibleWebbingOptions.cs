@@ -7,6 +7,13 @@ namespace LormeNix.ModeledTruss.Details
   {
     IncludeWeb,
     IncludeVertical,
-    None
+    None,
+    // Read by the truss display properties (part 318) under these names.
+    ChairPreferred,
+    EitherAllowed,
+    FullOppositeBearing,
+    No,
+    NoWebbingAllowed,
+    SeatingOnly,
   }
 }

@@ -14,5 +14,8 @@ namespace LormeNix.ModeledTruss.Details
     /// A Beam Pocket connects to the truss's panel.
     /// </summary>
     BeamPocket,
+    // Read by the truss display properties (part 318) under these names.
+    Standard,
+    Telescopic,
   }
 }

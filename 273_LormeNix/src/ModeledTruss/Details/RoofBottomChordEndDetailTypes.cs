@@ -8,6 +8,9 @@ namespace LormeNix.ModeledTruss.Details
     LedgerPocket,
     CutOut,
     LegDown,
-    None
+    None,
+    // Read by the truss display properties (part 318) under these names.
+    CutBack,
+    Pocket,
   }
 }

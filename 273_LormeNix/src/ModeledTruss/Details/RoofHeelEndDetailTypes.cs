@@ -18,5 +18,9 @@ namespace LormeNix.ModeledTruss.Details
     BoxGutterWithWeb,
     FullTopWebSlider,
     FullBottomWebSlider,
+    // Read by the truss display properties (part 318) under these names.
+    End_LegDown,
+    End_None,
+    Vertical,
   }
 }

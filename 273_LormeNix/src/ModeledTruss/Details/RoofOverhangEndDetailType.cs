@@ -15,5 +15,8 @@ namespace LormeNix.ModeledTruss.Details
     FourWaySlopeDetail = 6,
     PitchWithPlumbCutDetail = 7,
     TOE = 8,
+    // Read by the truss display properties (part 318) under these names.
+    DoubleCut,
+    SquareIn,
   }
 }

@@ -12,5 +12,7 @@ namespace LormeNix.ModeledTruss.Details
     BoxGutterWithWeb,
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     Standard = 5,
+    // Read by the truss display properties (part 318) under these names.
+    Offset,
   }
 }

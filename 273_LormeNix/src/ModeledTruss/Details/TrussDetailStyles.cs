@@ -115,6 +115,8 @@ namespace LormeNix.ModeledTruss.Details
         RoofPosiStrutBottomChordIntermediate = RoofPosiStrutBottomChordBearingIntermediate,
         RoofPosiStrutTopChordIntermediate = RoofPosiStrutTopChordBearingIntermediate,
         RoofBottomChordSupport = RoofBottomChordBearingSupport,
+        // Read by the truss display properties (part 318) under these names.
+        BirdsMouth = 321,
     }
 
     public enum VerticalStepStyle
@@ -129,6 +131,11 @@ namespace LormeNix.ModeledTruss.Details
         Filler = 1,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Stepped = 2,
+        // Read by the truss display properties (part 318) under these names.
+        BottomChordWebCountPoint,
+        Float,
+        MaxSlopePoint,
+        Slope,
     }
     public enum VerticalStepSlopeMethod
     {

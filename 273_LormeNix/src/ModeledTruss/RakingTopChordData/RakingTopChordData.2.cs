@@ -24,6 +24,8 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         TopChordSlope,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Outside = 2,
+        // Read by the truss display properties (part 318) under these names.
+        Perpendicular,
     }
 
     public enum RakingTopChordNotchingApplicationTypes
@@ -33,6 +35,16 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         Loose,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         None = 3,
+        // Read by the truss display properties (part 318) under these names.
+        AlwaysNotch,
+        AlwaysNotchLongSide,
+        ApplyNoNotching,
+        ApplyNotchingBetweenTopchord,
+        ApplyNotchingToStackedChord,
+        ClosedFromInside,
+        ClosedFromOutside,
+        NotchInRange,
+        NotchVertical,
     }
 
     public enum RakingTopChordTypes
@@ -40,7 +52,21 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         None,
         OverhangOnly,
         PartialChord,
-        EntireChord
+        EntireChord,
+        // Read by the truss display properties (part 318) under these names.
+        Auto,
+        BCInTension,
+        Disabled,
+        EndOnly,
+        ExteriorTC,
+        InteriorTC,
+        KingPost,
+        Notched,
+        RakedTop,
+        SimpleCut,
+        Split,
+        Springer,
+        Square,
     }
 
     /// <summary>

@@ -21,6 +21,13 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         DropTopAllGeneral = Yes,
         Basic = 3,
         BothSides = 4,
+        // Read by the truss display properties (part 318) under these names.
+        Dropped,
+        DropTopBoth,
+        None,
+        Left,
+        Double,
+        Standard,
     }
 
     /// <summary>

@@ -11,6 +11,10 @@ namespace Daldaren.ServiceInterfaces
 		// A beam's default (part 307): made in bulk.
 		Bulk,
 		// Part 024: made in the shop.
-		Shop_Fabricated
+		Shop_Fabricated,
+		// Read by the truss display properties (part 318) under these names.
+		APlus,
+		Conventional,
+		UserDefined,
 	}
 }

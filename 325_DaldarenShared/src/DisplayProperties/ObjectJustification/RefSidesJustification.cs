@@ -15,7 +15,18 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         FrontBottomLeft = 4,
         FrontBottomRight = 8,
         // Every location (part 307's beam).
-        All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight
+        All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight,
+        // Read by the truss display properties (part 318) under these names.
+        Bottom,
+        Center,
+        DockBottom,
+        DockLeft,
+        DockNone,
+        DockRight,
+        DockTop,
+        Left,
+        Right,
+        Top,
     }
 
     /// <summary>
