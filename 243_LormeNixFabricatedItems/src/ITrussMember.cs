@@ -39,6 +39,11 @@ namespace LormeNix.FabricatedItems
 		EntityTypeMember EntityMemberType { get; }
 
 		/// <summary>
+		/// The role the member takes by default (its pieces' kind, part 281); part 318 reads it.
+		/// </summary>
+		EntityTypeMember DefaultEntityTypeMember { get; }
+
+		/// <summary>
 		/// The member's angle to the horizontal.
 		/// </summary>
 		float Angle { get; }

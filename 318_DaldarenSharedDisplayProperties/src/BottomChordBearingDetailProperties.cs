@@ -162,7 +162,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					// The width is the short end vertical material width times the first notch
 					// count, e.g. a 1.5 wide member with 2 verticals gives 3.
-					return this.EndDetailProps.ShortEndVerticalsMaterialSelection.MaterialSelection.SelectedMaterial.ActualWidth * this.EndDetailProps.FirstNotchShortEndVerticals;
+					return this.EndDetailProps.ShortEndVerticalsMaterialSelection.MaterialSelection.SelectedInstanceMaterial.ActualWidth * this.EndDetailProps.FirstNotchShortEndVerticals;
 				}
 
 				return this.HasTopRibbon ? this.TopRibbonMaterialSelection.MaterialSelection.SelectedMaterial.ActualWidth : 0;
@@ -187,7 +187,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					// This uses the same short end vertical formula as TopRibbonWidth, so under
 					// NBWS the top and bottom ribbon widths are always equal.
-					return this.EndDetailProps.ShortEndVerticalsMaterialSelection.MaterialSelection.SelectedMaterial.ActualWidth * this.EndDetailProps.FirstNotchShortEndVerticals;
+					return this.EndDetailProps.ShortEndVerticalsMaterialSelection.MaterialSelection.SelectedInstanceMaterial.ActualWidth * this.EndDetailProps.FirstNotchShortEndVerticals;
 				}
 
 				return this.HasBottomRibbon ? this.BottomRibbonMaterialSelection.MaterialSelection.SelectedMaterial.ActualWidth : 0;

@@ -71,7 +71,7 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public Point3D ConnectionPoint { get { return connectionPoint; } }
 
-        private LormeNix.Geometry.Point2D localLocation = null;
+        private LormeNix.Geometry.Point2D localLocation;
         [Browsable(false)]
         public LormeNix.Geometry.Point2D LocalLocation { get { return localLocation; } }
 

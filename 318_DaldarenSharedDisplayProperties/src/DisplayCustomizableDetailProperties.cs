@@ -24,7 +24,7 @@ namespace Daldaren.Shared.DisplayProperties
       private bool inEditMode;
       protected CustomizableDetailProperties containedProperties;
       private List<DisplayVariableValueProperties> variables;
-      private ID categoryName = ID.DetailCategory;
+      private ID categoryName = Strings.ID.DetailCategory;
       private int categorySortHint = 100;
       private ILibrarySettingsAccessor librarySettingsAccessor;
       private IEnumerable<TrussDetailTemplateProperties> libraryTemplates;

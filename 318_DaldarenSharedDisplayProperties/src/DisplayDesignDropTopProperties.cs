@@ -181,7 +181,7 @@ namespace Daldaren.Shared.DisplayProperties
                     if (item.DisplayName == Strings.Text(Strings.ID.GE_TRUSSPROPERTIES_LEFTRAKINGTOPCHORDTYPE_DISPLAYNAME))
                     {
                         this.ContainedProperties.LeftRakingTopChordType = (RakingTopChordData.RakingTopChordTypes)((StringPicker)item.DisplayItem).CurrentData;
-                        leftStackedChord = droptopProperties.LeftRakingTopChordType;
+                        leftStackedChord = (TrussStackedChordType)droptopProperties.LeftRakingTopChordType;
                         if (leftStackedChord == TrussStackedChordType.EndOnly)
                         {
                             // Choosing EndOnly for a side resets that side's heel offset to 2 in
@@ -193,7 +193,7 @@ namespace Daldaren.Shared.DisplayProperties
                     else if (item.DisplayName == Strings.Text(Strings.ID.GE_TRUSSPROPERTIES_RIGHTRAKINGTOPCHORDTYPE_DISPLAYNAME))
                     {
                         this.ContainedProperties.RightRakingTopChordType = (RakingTopChordData.RakingTopChordTypes)((StringPicker)item.DisplayItem).CurrentData;
-                        rightStackedChord = droptopProperties.RightRakingTopChordType;
+                        rightStackedChord = (TrussStackedChordType)droptopProperties.RightRakingTopChordType;
                         if (rightStackedChord == TrussStackedChordType.EndOnly)
                         {
                             this.ContainedProperties.RightHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2f, LengthUnits.IMPERIAL_FRACTIONAL);
@@ -257,7 +257,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // One orientation stands for both sides; it is read from the left side only.
-                this.memberSpacingOrientation = ContainedProperties.LeftHeelOffsetOrientation;
+                this.memberSpacingOrientation = (RoofMemberSpacingOrientationType)ContainedProperties.LeftHeelOffsetOrientation;
                 return new EnumPicker(this.memberSpacingOrientation);
             }
             set
@@ -296,9 +296,9 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
 
-            this.leftStackedChord = DropTopProperties.LeftRakingTopChordType;
-            this.rightStackedChord = DropTopProperties.RightRakingTopChordType;
-            this.memberSpacingOrientation = DropTopProperties.LeftHeelOffsetOrientation;
+            this.leftStackedChord = (TrussStackedChordType)DropTopProperties.LeftRakingTopChordType;
+            this.rightStackedChord = (TrussStackedChordType)DropTopProperties.RightRakingTopChordType;
+            this.memberSpacingOrientation = (RoofMemberSpacingOrientationType)DropTopProperties.LeftHeelOffsetOrientation;
         }
 
         /// <summary>

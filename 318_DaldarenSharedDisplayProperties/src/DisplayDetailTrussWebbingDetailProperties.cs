@@ -156,7 +156,7 @@ namespace Daldaren.Shared.DisplayProperties
       [Browsable(false)]
       public override string DisplayPropertyName
       {
-         get { return Text(ID.WebbingDetailLibrarySettingName); }
+         get { return Text(Daldaren.LocalizedStrings.Strings.ID.WebbingDetailLibrarySettingName); }
       }
 
       [Browsable(false)]
@@ -165,14 +165,14 @@ namespace Daldaren.Shared.DisplayProperties
          get
          {
             var localdviewed = ViewedAsProperties;
-            return Text(ID.WebbingDetailLibrarySettingName);
+            return Text(Daldaren.LocalizedStrings.Strings.ID.WebbingDetailLibrarySettingName);
          }
       }
 
       [Browsable(false)]
       public ID CategoryName
       {
-         get { return ID.WebbingDetailLibrarySettingName; }
+         get { return Daldaren.LocalizedStrings.Strings.ID.WebbingDetailLibrarySettingName; }
       }
    
       [Browsable(false)]

@@ -993,7 +993,7 @@ namespace Daldaren.Shared.DisplayProperties
                     return LormeNix.ModeledTruss.Details.OffsetFromBevel.None;
                 }
 
-                return ContainedProperties.OffsetFrom;
+                return (LormeNix.ModeledTruss.Details.OffsetFromBevel)ContainedProperties.OffsetFrom;
             }
         }
 

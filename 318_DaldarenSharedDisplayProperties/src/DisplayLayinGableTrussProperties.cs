@@ -13,6 +13,7 @@ namespace Daldaren.Shared.DisplayProperties
     using Daldaren.Shared;
     using Daldaren.Utilities;
     using LormeNix.DisplayProperties;
+    using SheathArea = LormeNix.ModeledTruss.SheathArea;
     using LormeNix.Engineering.BuildingCode;
     using LormeNix.Engineering.BuildingCode.Display;
     using LormeNix.Engineering.BuildingCode.NBCC;

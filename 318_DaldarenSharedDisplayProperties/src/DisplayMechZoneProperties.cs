@@ -965,9 +965,9 @@ namespace Daldaren.Shared.DisplayProperties
 			}
 			set
 			{
-				ContainedProperties.ZoneLateralPosition = value.horizontalJustification.Position;
+				ContainedProperties.ZoneLateralPosition = (ObjectJustification.LateralPosition)value.horizontalJustification.Position;
 
-				ContainedProperties.ZoneMedialPosition = value.verticalJustification.Position;
+				ContainedProperties.ZoneMedialPosition = (ObjectJustification.MedialPosition)value.verticalJustification.Position;
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace Daldaren.Shared.DisplayProperties {
 		}
 		
 		public BottomChordEndDetailProperties(LormeNix.ModeledTruss.Details.IRoofBottomChordEndData detailData):base((LormeNix.ModeledTruss.Details.IRoofEndDetailData)detailData) { 
-			this.endDetailType      = detailData.BottomChordEndDetailType;
+			this.endDetailType      = (BottomChordEndDetailTypes)detailData.BottomChordEndDetailType;
 			// Incoming detail data is in inches and is stored in internal distance units.
 			this.endVerticalOffset  = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.EndVerticalOffset,Daldaren.Shared.Units.LengthUnits.Inches);
 			this.SetAllowsAutoLegDown();
@@ -173,7 +173,7 @@ namespace Daldaren.Shared.DisplayProperties {
 			get {return this.DetailTypePicker(this.ContainedProperties.EndDetailType);} 
 			set {
 				this.ContainedProperties.EndDetailType = (BottomChordEndDetailTypes)((StringPicker)value).CurrentData; 
-				if (this.ContainedProperties.EndDetailType != LormeNix.ModeledTruss.Details.BottomChordEndDetailTypes.LegDown) {
+				if (this.ContainedProperties.EndDetailType != BottomChordEndDetailTypes.LegDown) {
 					this.ClearLegDown();
 				} 
 				OnIsCustomDetailChange(null);

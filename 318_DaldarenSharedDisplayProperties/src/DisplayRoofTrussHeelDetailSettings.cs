@@ -225,7 +225,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					if (null != settings.CustomDetailData && null != settings.CustomDetailData.CustomDetailInfo)
 					{
-						props.CustomDetailData = LormeNix.ModeledTruss.Details.Custom.CustomTrussDetailData.NewInstance(settings.CustomDetailData.DetailName, settings.CustomDetailData.CustomDetailInfo);
+						props.CustomDetailData = CustomTrussDetailData.NewInstance(settings.CustomDetailData.DetailName, settings.CustomDetailData.CustomDetailInfo);
 					}
 				}
 				props.OffsetDistance = settings.OffsetDistance;

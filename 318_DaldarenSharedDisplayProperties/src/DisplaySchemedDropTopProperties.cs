@@ -66,7 +66,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public MaterialDepthPicker DisplayMemberDepth 
 		{
 			// Reading OutlookerMemberDepth here may build a default depth when none is stored.
-			get => MaterialDepthPicker.NewInstance(containedProperties.OutlookerMemberDepth.Size, Materials.MaterialApplicationCategory.OutlookerDepth, true, FacilityAccessor);
+			get => MaterialDepthPicker.NewInstance(containedProperties.OutlookerMemberDepth.Size, Daldaren.Materials.MaterialApplicationCategory.OutlookerDepth, true, FacilityAccessor);
 			set
 			{
 				// Goes through the depth setter, so a standard pick also changes the drop
@@ -200,7 +200,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
 				// The getter also caches the orientation in a field. The left side is shown as the
 				// value for both sides.
-				this.memberSpacingOrientation = this.ContainedProperties.LeftHeelOffsetOrientation;
+				this.memberSpacingOrientation = (RoofMemberSpacingOrientationType)this.ContainedProperties.LeftHeelOffsetOrientation;
 				return new EnumPicker(this.memberSpacingOrientation);
 			}
 			set

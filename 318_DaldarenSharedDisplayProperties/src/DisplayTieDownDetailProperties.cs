@@ -277,7 +277,7 @@ namespace Daldaren.Shared.DisplayProperties
                                 // keep it.
                                 foreach (LormeNix.DisplayProperties.DisplayPropertiesBase mergeprops in mergeSibling)
                                 {
-                                        ((mergeprops as DisplayTieDownDetailProperties).engineeringDisplayProperties = engineeringProperties);
+                                        (mergeprops as DisplayTieDownDetailProperties).engineeringDisplayProperties = engineeringProperties;
                                 }
                         }
                 }

@@ -146,7 +146,7 @@ namespace Daldaren.Shared.DisplayProperties
 				suiteTrussLumberDefaultsDefinition.MemberLumberSettingsList.Clear();
 				foreach (LormeNix.MaterialManagement.BusinessEntities.MemberLumberSetting memberLumberSetting in trussLumberDefaults.MemberLumberSettings)
 				{
-					LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum orientation = memberLumberSetting.Orientation;
+					LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum orientation = (LormeNix.Materials.Common.Truss.Fixity.OrientationOptionsEnum)memberLumberSetting.Orientation;
 					suiteTrussLumberDefaultsDefinition.MemberLumberSettingsList.Add(SuiteMemberLumberSettingDefinition.NewInstance(new LormeNix.Materials.ModelAccess.MemberLumberSettingHandle(memberLumberSetting.ImmutableFixity, memberLumberSetting.ConsiderListsId, memberLumberSetting.DefaultMaterialsId, orientation, (int)memberLumberSetting.EntityTypeMember), base.FacilityAccessor));
 				}
 				TrussTypeMaterialProperties props = TrussTypeMaterialProperties.NewInstance(suiteTrussLumberDefaultsDefinition, base.FacilityAccessor);

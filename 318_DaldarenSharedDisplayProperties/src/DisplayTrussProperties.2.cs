@@ -141,7 +141,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                UnitsFactory defaultInstance = UnitsFactory.DefaultInstance;
+                Units defaultInstance = UnitsFactory.DefaultInstance;
                 // Rafter thickness is limited to the range 0 to 10 feet, converted to internal
                 // units.
                 return new Distance(Properties.RafterThickness, 0.0f, defaultInstance.DistanceToInternal(10f, LengthUnits.Foot));
@@ -425,7 +425,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                UnitsFactory defaultInstance = UnitsFactory.DefaultInstance;
+                Units defaultInstance = UnitsFactory.DefaultInstance;
                 // Each heel offset is limited to the range 0 to 100 feet, converted to internal
                 // units.
                 Distance item = new Distance(Properties.LeftHeelOffset, 0.0f, defaultInstance.DistanceToInternal(100f, LengthUnits.Foot));

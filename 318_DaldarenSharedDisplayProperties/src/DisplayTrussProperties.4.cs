@@ -1,6 +1,8 @@
 namespace Daldaren.Shared.DisplayProperties
 {
   using LormeNix.DisplayProperties;
+  using SpacingMethod = LormeNix.ModeledTruss.SpacingMethod;
+  using SheathArea = LormeNix.ModeledTruss.SheathArea;
   using Daldaren.LocalizedStrings;
   using Daldaren.Security;
   using Daldaren.Shared;

@@ -799,10 +799,10 @@ namespace Daldaren.Shared.DisplayProperties
 				// used; valley wins when both flags are set.
 				if (!BrowsableForPiggyOrValley)
 				{
-					return ID.IDINFILL_PROPERTIES;
+					return Strings.ID.IDINFILL_PROPERTIES;
 				}
 
-				return IsValley ? ID.VALLEY : ID.PIGGYBACK;
+				return IsValley ? Strings.ID.VALLEY : Strings.ID.PIGGYBACK;
 			}
 		}
 
@@ -813,10 +813,10 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				if (this.ViewedAsProperties)
 				{
-					return ID.APPLY_PIGGYBACK;
+					return Strings.ID.APPLY_PIGGYBACK;
 				}
 
-				return ID.PIGGYBACK;
+				return Strings.ID.PIGGYBACK;
 			}
 		}
 
@@ -827,10 +827,10 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				if (this.ViewedAsProperties)
 				{
-					return ID.APPLY_VALLEY;
+					return Strings.ID.APPLY_VALLEY;
 				}
 
-				return ID.VALLEY;
+				return Strings.ID.VALLEY;
 			}
 		}
 
@@ -842,10 +842,10 @@ namespace Daldaren.Shared.DisplayProperties
 				// In properties view the hip overframe reuses the valley apply heading.
 				if (this.ViewedAsProperties)
 				{
-					return ID.APPLY_VALLEY;
+					return Strings.ID.APPLY_VALLEY;
 				}
 
-				return ID.HIP;
+				return Strings.ID.HIP;
 			}
 		}
 
@@ -959,7 +959,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[Browsable(false)]
 		public override string DisplayPropertyName
 		{
-			get { return Strings.Text(ID.ENTITY_PROPERTIES); }
+			get { return Strings.Text(Strings.ID.ENTITY_PROPERTIES); }
 		}
 
 		/// <summary>
@@ -972,11 +972,11 @@ namespace Daldaren.Shared.DisplayProperties
 			{
                 if (ViewedAsProperties == false)
                 {
-                    return Strings.Text(ID.INPUT_PROPERTIES);
+                    return Strings.Text(Strings.ID.INPUT_PROPERTIES);
                 }
                 else
                 {
-                    return Strings.Text(ID.PROPERTIES_SINGULAR);
+                    return Strings.Text(Strings.ID.PROPERTIES_SINGULAR);
                 }
 			}
 		}

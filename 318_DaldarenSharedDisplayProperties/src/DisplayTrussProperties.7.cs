@@ -43,7 +43,9 @@ namespace Daldaren.Shared.DisplayProperties
 			None = 0,
 			Closed,
 			Open,
-			Partial
+			Partial,
+			// Read by the truss display properties (part 318) under these names.
+			SingleChord,
 		}
 
 		public enum ePly
@@ -74,6 +76,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             Perpendicular = 0,
             Vertical = 1,
+            // Read by the truss display properties (part 318) under these names.
+            OutOfPlane,
         }
         #region Raking Jacks
 

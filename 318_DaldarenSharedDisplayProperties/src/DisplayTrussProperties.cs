@@ -26,6 +26,7 @@ using Daldaren.Shared.Abstracts;
 using Daldaren.Shared.Abstracts.TrussProperties;
 using Daldaren.SecureLicense;
 using LormeNix.ModeledTruss.RakingTopChordData;
+using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
 
 namespace Daldaren.Shared.DisplayProperties
 {

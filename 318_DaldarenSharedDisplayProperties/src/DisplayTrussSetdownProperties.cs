@@ -148,7 +148,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The slope setdown ranges from 0 to 10 inches, so zero is allowed here, unlike
 				// the main setdown amount.
-				return new Distance((double)this.Properties.SlopeSetdown,
+				return new Distance((float)this.Properties.SlopeSetdown,
                     UnitsFactory.DefaultInstance.DistanceToInternal(0f, Daldaren.Shared.Units.LengthUnits.InchFractions),
 					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Daldaren.Shared.Units.LengthUnits.InchFractions));
 			}

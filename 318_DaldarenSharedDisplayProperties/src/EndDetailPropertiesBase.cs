@@ -70,7 +70,7 @@ namespace Daldaren.Shared.DisplayProperties
       {
          additionalLegDownEndVerticalPlies = (AdditionalEndVerticalPlyCount)detailData.AdditionalLegDownEndVerticalPlies;
          legDownEndVerticalPlies = (EndVerticalPlyCount)detailData.LegDownEndVerticalPlies;
-         additionalVerticalStyle = detailData.AdditionalVerticalStyle;
+         additionalVerticalStyle = (AdditionalVerticalStyleType)detailData.AdditionalVerticalStyle;
          legDownLinkOffset = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.LegDownAdditionalVerticalOffset);
          overlapDistance = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.OverlapDistance);
          legDownBCAdjustment = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.LegDownBCAdjustment);

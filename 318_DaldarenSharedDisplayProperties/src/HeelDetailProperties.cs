@@ -95,8 +95,8 @@ namespace Daldaren.Shared.DisplayProperties
 			// defaults for this constructor.
 			this.sliderMaterial = sliderMaterial;
 			this.wedgeMaterial = wedgeMaterial;
-			endDetailType = detailData.EndDetailType;
-			nonEndVerticalHeelType = detailData.NonEndVerticalHeelType;
+			endDetailType = (HeelDetailTypes)detailData.EndDetailType;
+			nonEndVerticalHeelType = (NonEndVerticalHeelTypes)detailData.NonEndVerticalHeelType;
 			addKickerWeb = detailData.AddKickerWeb;
 			kickerOffset = detailData.KickerWebOffset;
 			kickerAngle = detailData.KickerWebAngle;
@@ -111,12 +111,12 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Suite distances go through DistanceFromSuite to be converted into this program's
 			// units. The box gutter values are taken as they come, with no conversion.
-			endDetailType = detailData.EndDetailType;
+			endDetailType = (HeelDetailTypes)detailData.EndDetailType;
 			offsetDistance = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.EndOffsetDistance);
-			offsetFrom = detailData.OffsetFrom;
+			offsetFrom = (OffsetFromDetailTypes)detailData.OffsetFrom;
 			ExtendVertical = detailData.ExtendVertical;
 			IncludeWeb = detailData.IncludeWeb;
-			NonEndVerticalHeelType = detailData.NonEndVerticalHeelType;
+			NonEndVerticalHeelType = (NonEndVerticalHeelTypes)detailData.NonEndVerticalHeelType;
 			SliderLength = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.SliderLength);
 			ReductionDistance = UnitsFactory.DefaultInstance.DistanceFromSuite(detailData.ReductionDistance);
 			this.sliderMaterial = sliderMaterial;
@@ -287,7 +287,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// the new instance.
 				if (sliderMaterial == null)
 				{
-					sliderMaterial = NonDesignMaterialSelection.NewInstance(Materials.MaterialApplicationCategory.Fitting, Facilities.RootOrganization.Id);
+					sliderMaterial = NonDesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.Fitting, Facilities.RootOrganization.Id);
 				}
 				return sliderMaterial;
 			}
@@ -300,7 +300,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				if (wedgeMaterial == null)
 				{
-					wedgeMaterial = NonDesignMaterialSelection.NewInstance(Materials.MaterialApplicationCategory.Fitting, Facilities.RootOrganization.Id);
+					wedgeMaterial = NonDesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.Fitting, Facilities.RootOrganization.Id);
 				}
 				return wedgeMaterial;
 			}

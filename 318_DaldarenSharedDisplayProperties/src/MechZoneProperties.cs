@@ -34,7 +34,10 @@ namespace Daldaren.Shared.DisplayProperties
       public enum SupportMethodType
       {
          Decking,
-         Runners
+         Runners,
+         // Read by the truss display properties (part 318) under these names.
+         Blocking,
+         Hangers,
       }
 
       #endregion Enumerations

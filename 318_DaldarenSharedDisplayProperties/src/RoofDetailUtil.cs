@@ -58,7 +58,7 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		/// <param name="detailType">The detail type being converted</param>
 		/// <returns>Return the new converted object</returns>
-		internal static LormeNix.ModeledTruss.Details.PosiStrutRoofBottomChordEndDetailTypes ConvertToCommonEndDetailType(EndDetailProperties.EndDetailType detailType)
+		internal static LormeNix.ModeledTruss.Details.PosiStrutRoofBottomChordEndDetailTypes ConvertToCommonEndDetailType(this EndDetailProperties.EndDetailType detailType)
 		{
 			// KingpostRibbon has no common counterpart and is folded into Ribbon; this enum has no
 			// BoxGutterParapet, so that result never comes from this overload.

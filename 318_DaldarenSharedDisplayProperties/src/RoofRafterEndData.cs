@@ -136,7 +136,7 @@ namespace Daldaren.Shared.DisplayProperties
 				EndDetailType == rafterEndOther.endDetailType &&
 				Daldaren.Shared.Units.EqualWithinTolerance(verticalOffset, rafterEndOther.verticalOffset) &&
 				detailNeedsAngle == rafterEndOther.detailNeedsAngle &&
-				(!UsesAngleValue || Daldaren.Shared.Units.EqualWithinTolerance(angle, rafterEndOther.angle, Units.AngleUnits));
+				(!UsesAngleValue || Daldaren.Shared.Units.EqualWithinTolerance(angle, rafterEndOther.angle, Units.Type.Angle));
 		}
 
 		#endregion Equals Override
@@ -295,7 +295,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.InternalToDisplayString(ContainedProperties.Angle, Units.AngleUnits, true);
+				return UnitsFactory.DefaultInstance.InternalToDisplayString(ContainedProperties.Angle, Units.Type.Angle, true);
 			}
 		}
 

@@ -43,9 +43,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public RoofTopChordEndDetailProperties(IRoofTopChordEndData detailData) : base(detailData)
 		{
-            bottomChordEndDetailType = detailData.BottomChordEndDetailType;
+            bottomChordEndDetailType = (BottomChordEndDetailTypes)detailData.BottomChordEndDetailType;
             endVerticalOffset = UnitsFactory.Instance.DistanceToInternal(detailData.EndVerticalOffset, UnitsFactory.Instance.PrimaryLengthUnits);
-            topChordEndDetailType = detailData.TopChordEndDetailType;
+            topChordEndDetailType = (TopChordEndDetailTypes)detailData.TopChordEndDetailType;
 		}
 
         /// <summary>

@@ -497,7 +497,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// the stored settings through it.
 				BeamPocketDetailProperties retDetailsProps = new BeamPocketDetailProperties();
 				retDetailsProps.BearingGapDistance = _label.BearingGapDistance;
-                retDetailsProps.VerticalStyle = _label.VerticalStyle;
+                retDetailsProps.VerticalStyle = (LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType)_label.VerticalStyle;
                 retDetailsProps.BeamPocketType = _label.BeamPocketType;
                 retDetailsProps.OverlapDistance = _label.OverlapDistance;
                 retDetailsProps.BeamPocketMaximumWidth = _label.BeamPocketMaximumWidth;

@@ -244,7 +244,7 @@ namespace Daldaren.Shared.DisplayProperties
                     {
                         ((DisplayHeelDetailProperties)displayPropertiesBase).InEditMode = true;
 
-                        ITruss truss = trussDesignDetail.ParentTrussProfile.ModeledTrussFrame().TrussDesign;
+                        LormeNix.TrussBase.ITruss truss = trussDesignDetail.ParentTrussProfile.ModeledTrussFrame().TrussDesign;
                         if (truss != null)
                         {
                             float sliderLength;
@@ -596,10 +596,10 @@ namespace Daldaren.Shared.DisplayProperties
 			if (engine != null && member.Member != null)
 			{
 				EditMemberMaterialCommand editMemberMaterialCommand = engine.GetCommand<EditMemberMaterialCommand>(TrussDesignEngineCommandIdentifier.EditMemberMaterial);
-				ITrussMemberMaterial memberMaterial = null;
+				LormeNix.ModeledTruss.ITrussMemberMaterial memberMaterial = null;
 				// CanExecute fills memberMaterial through the ref parameter, and the code below
 				// relies on it being set when CanExecute returns true.
-				if (editMemberMaterialCommand != null && editMemberMaterialCommand.CanExecute(standaloneTruss, member.Member, ref memberMaterial))
+				if (editMemberMaterialCommand != null && editMemberMaterialCommand.CanExecute(standaloneTruss, member.Member, out memberMaterial))
 				{
 					// The inventory entry from the data map is preferred; the material's own
 					// handle is used only when the map has none.
@@ -694,7 +694,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// Object.Equals is used so that ids compare by value and two null ids count as
 				// equal.
-				if (Object.Equals(def.TrussTypeId, standaloneTruss.TrussDesign.EntityTypeId))
+				if (Object.Equals(def.TrussTypeId, ((LormeNix.TrussBase.ITruss)standaloneTruss.TrussDesign).EntityTypeId))
 				{
 					results = def.MemberLumberSettingsList;
 					// Only the first default set for the truss type is used.

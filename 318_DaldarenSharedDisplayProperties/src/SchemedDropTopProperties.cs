@@ -198,8 +198,8 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		public RakingTopChordTypes LeftRakingTopChordType
 		{
-			set => this.leftStackedTopChordType = value;
-			get => this.leftStackedTopChordType;
+			set => this.leftStackedTopChordType = (TrussStackedChordType)value;
+			get => (LormeNix.ModeledTruss.RakingTopChordData.RakingTopChordTypes)this.leftStackedTopChordType;
 		}
 
 		internal TrussStackedChordType LeftStackedChordType 
@@ -236,8 +236,8 @@ namespace Daldaren.Shared.DisplayProperties
 
 		public RakingTopChordTypes RightRakingTopChordType
 		{
-			set => this.rightStackedTopChordType = value;
-			get => this.rightStackedTopChordType;
+			set => this.rightStackedTopChordType = (TrussStackedChordType)value;
+			get => (LormeNix.ModeledTruss.RakingTopChordData.RakingTopChordTypes)this.rightStackedTopChordType;
 		}
 
 		internal TrussStackedChordType RightStackedChordType 

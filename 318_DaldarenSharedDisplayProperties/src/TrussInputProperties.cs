@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using LormeNix.DisplayProperties;
+using SpacingMethod = LormeNix.ModeledTruss.SpacingMethod;
 using Daldaren.Base;
 using ParapetAttachmentInfo = Daldaren.ServiceInterfaces.ParapetAttachmentInfo;
 using Daldaren.ServiceInterfaces;
@@ -30,6 +31,8 @@ namespace Daldaren.Shared.DisplayProperties
             RunToPoint,
             [LocDisplayName(StringIDs.RunToLine)]
             RunToLine,
+            // Read by the truss display properties (part 318) under these names.
+            None,
         }
 
         public enum OffsetDirection

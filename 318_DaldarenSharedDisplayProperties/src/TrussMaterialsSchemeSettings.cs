@@ -153,7 +153,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			foreach (SuiteTrussLumberDefaultsDefinition trussLumberDefaultsDef in externalScheme.TrussLumberDefaultsDefs)
 			{
-				TrussTypeMaterialProperties materialProperties_Internal = props.GetMaterialProperties_Internal(trussLumberDefaultsDef.TrussTypeId, createNewIfRequired: false);
+				TrussTypeMaterialProperties materialProperties_Internal = props.GetMaterialProperties_Internal(trussLumberDefaultsDef.TrussTypeId, getDefaultIfNull: false);
 				if (materialProperties_Internal == null)
 				{
 					continue;

@@ -813,7 +813,7 @@ namespace Daldaren.Shared.DisplayProperties
 				/*  When initial property, it should be null. */
 				if( outlookerMaterialDepth == null )
 				{
-					int orgId = RootOrganization.Id;
+					Guid orgId = RootOrganization.Id;
 					NonDesignMaterialSelection matSelection = NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.DropTopOutlookerLegs, orgId );
 					return new MaterialDepth( matSelection.SelectedInstanceMaterial );
 				}

@@ -74,13 +74,13 @@ namespace Daldaren.Shared.DisplayProperties
 			this._parapetHeight = 0.5f;
 			this._runDiagonalWebThrough = true;
 
-            endDetailType = detailData.EndDetailType;
+            endDetailType = (VerticalEndDetailTypes)detailData.EndDetailType;
             // Lengths from the model arrive in suite units and are stored in internal units. The
             // ledger offset starts out as a copy of the plain end offset and measured-from point.
             offsetDistance = UnitsFactory.Instance.DistanceFromSuite(detailData.EndOffsetDistance);
-            offsetFrom = detailData.OffsetMeasuredFrom;
+            offsetFrom = (OffsetFromDetailTypes)detailData.OffsetMeasuredFrom;
             _offsetFromLedgerDistance = UnitsFactory.Instance.DistanceFromSuite(detailData.EndOffsetDistance);
-            _offsetFromLedgerMeasuredFrom = detailData.OffsetMeasuredFrom;
+            _offsetFromLedgerMeasuredFrom = (OffsetFromDetailTypes)detailData.OffsetMeasuredFrom;
             this.userSetOffsetDistance = false;
             this.endVerticalBCAdjustment = UnitsFactory.Instance.DistanceFromSuite(detailData.EndVerticalBCAdjustment);
             this.endVerticalTCAdjustment = UnitsFactory.Instance.DistanceFromSuite(detailData.EndVerticalTCAdjustment);

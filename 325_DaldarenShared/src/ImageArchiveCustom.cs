@@ -14,6 +14,12 @@ namespace Daldaren.Shared
         private const string ResourcePrefix = "Daldaren.Shared.Images.";
         private static readonly Dictionary<string, Image> commonImages = new Dictionary<string, Image>();
 
+        /// <summary>A common image by its name (part 318's truss icons).</summary>
+        public static Image GetImage(string fileName)
+        {
+            return GetCommonImage(fileName);
+        }
+
         public static Image GetCommonImage(string fileName)
         {
             lock (commonImages)

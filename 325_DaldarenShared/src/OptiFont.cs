@@ -22,6 +22,24 @@ namespace Daldaren.Shared
 
         public float Size { get; }
 
+        private static readonly System.Collections.Generic.Dictionary<string, OptiFont> Interned = new System.Collections.Generic.Dictionary<string, OptiFont>();
+
+        /// <summary>
+        /// One shared instance per name and size: the first font of them that was interned.
+        /// </summary>
+        public static OptiFont Intern(OptiFont font)
+        {
+            if (font == null)
+                return null;
+            lock (Interned)
+            {
+                OptiFont shared;
+                if (!Interned.TryGetValue(font.ToString(), out shared))
+                    Interned.Add(font.ToString(), shared = font);
+                return shared;
+            }
+        }
+
         public override string ToString()
         {
             return Name + ", " + Size;

@@ -243,15 +243,17 @@ namespace LormeNix.DisplayProperties
         /// <see cref="IDisplayProperties"/>.</typeparam>
         /// <param name="recursive">When set to <b>true</b> then it will search the collection recursively; otherwise, 
         /// it will search the first level items only.</param>
+        /// <param name="onlyShowBrowsable">When set to <b>true</b> only the elements shown in the grid
+        /// (<see cref="IDisplayProperties.Browsable"/>) are returned (part 318 asks so).</param>
         /// <returns>A new <see cref="IEnumerable&lt;T&gt;"/> which contains the matching elements.</returns>
-        public IEnumerable<T> Filter<T>(bool recursive) where T : class, IDisplayProperties
+        public IEnumerable<T> Filter<T>(bool recursive = false, bool onlyShowBrowsable = false) where T : class, IDisplayProperties
         {
             Type filterType = typeof(T);
             // Lazy: nothing runs until the result is enumerated, and changing the collection
             // during that enumeration makes the list enumerator throw InvalidOperationException.
             foreach (IDisplayProperties obj in items)
             {
-                if (filterType.IsAssignableFrom(obj.GetType()))
+                if (filterType.IsAssignableFrom(obj.GetType()) && (!onlyShowBrowsable || obj.Browsable))
                 {
                     yield return (T)obj;
                 }
@@ -264,7 +266,7 @@ namespace LormeNix.DisplayProperties
                     DisplayPropertiesCollection collection = obj as DisplayPropertiesCollection;
                     if (collection != null)
                     {
-                        foreach (T item in collection.Filter<T>(recursive))
+                        foreach (T item in collection.Filter<T>(recursive, onlyShowBrowsable))
                         {
                             yield return (T)item;
                         }

@@ -63,6 +63,12 @@ namespace LormeNix.DisplayProperties
         /// returns -1 and leaves currentIndex unchanged. The comparison is culture-sensitive, and
         /// ignoreCase is the inverse of caseSensitive.
         /// </summary>
+        /// <summary>Selects the first node whose text matches, case aside.</summary>
+        public int SelectString(string value)
+        {
+            return SelectString(value, false);
+        }
+
         public int SelectString(string value, bool caseSensitive)
         {
             int foundIndex = -1;

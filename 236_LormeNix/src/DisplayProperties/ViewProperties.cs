@@ -12,6 +12,11 @@ namespace LormeNix.DisplayProperties
         public bool DisplayIndividualMaterialProperties { get; set; }
 
         /// <summary>
+        /// Whether the detail picker shows the details' names under their pictures (part 318).
+        /// </summary>
+        public bool DoShowNamesOnDetailDialog { get; set; }
+
+        /// <summary>
         /// Whether members are drawn in plan as their ply center lines (read by part 080).
         /// </summary>
         public bool DrawMemberAsLine { get; set; }

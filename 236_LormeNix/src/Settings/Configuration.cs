@@ -239,6 +239,8 @@ namespace LormeNix.Settings
         WebLitePublish = 128,
         // The job file writer's names (part 296) for a job of trusses and a framed job.
         Structure = TrussOnly,
-        Engineering = FramedEngineering
+        Engineering = FramedEngineering,
+        // Read by part 318: a job of the modeling program's own model (a new bit; no start sets it).
+        LormeNixModel = 256
     }
 }

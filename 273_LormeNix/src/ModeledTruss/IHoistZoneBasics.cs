@@ -8,5 +8,11 @@ namespace LormeNix.ModeledTruss
 		float HoistMass { get; }
 
 		float HoistCapacity { get; }
+
+		/// <summary>
+		/// Whether the zone's trusses label as a group of their own (part 318's scheme, part 324's
+		/// labeling comparer).
+		/// </summary>
+		LabelGroupBreakoutOption LabelBreakoutOption { get; }
 	}
 }

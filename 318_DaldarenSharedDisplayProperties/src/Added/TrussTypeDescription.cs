@@ -18,6 +18,13 @@ namespace Daldaren.Shared.DisplayProperties
         {
         }
 
+        /// <summary>The description of a truss type saved by name: its entity type.</summary>
+        public TrussTypeDescription(TrussTypeDefinition definition)
+        {
+            EntityTypeID = definition.EntityTypeID;
+            SavedEntityTypeName = definition.Name;
+        }
+
         public TrussTypeDescription(TrussTypeDescription src)
         {
             EntityTypeID = src.EntityTypeID;

@@ -122,6 +122,16 @@ namespace Daldaren.Shared.DesignedDialogs
             set { FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedDialog; }
         }
 
+        /// <summary>
+        /// Whether the "show this dialog automatically" check box is shown.
+        /// </summary>
+        [Browsable(false)]
+        public bool AutoDisplayCheckBoxVisibility
+        {
+            get { return checkBox_AutoDisplayDialog.Visible; }
+            set { checkBox_AutoDisplayDialog.Visible = value; }
+        }
+
         [Browsable(false)]
         public DisplayPropertiesBase AttachedDisplayProperties
         {

@@ -206,21 +206,72 @@ namespace Daldaren.Shared.DrawingPrimitives
             Graphics g = drawInfo.Grfx;
             if (clearBackground)
                 g.Clear(_backColor);
+            DrawPrimitives(drawInfo, _drawingBuffer.Primitives);
+        }
+
+        // The buffer's world bounds fitted to the size, world Y up; identity for empty bounds.
+        private Matrix WorldTransform()
+        {
+            var matrix = new Matrix();
             RectangleF bounds = _drawingBuffer.Primitives.WorldBounds;
-            GraphicsState state = g.Save();
             if (bounds.Width > 0 || bounds.Height > 0)
             {
                 float scale = Math.Min(bounds.Width > 0 ? _size.Width / bounds.Width : float.MaxValue,
                                        bounds.Height > 0 ? _size.Height / bounds.Height : float.MaxValue);
-                g.TranslateTransform(_size.Width / 2f, _size.Height / 2f);
-                g.ScaleTransform(scale, -scale);
-                g.TranslateTransform(-(bounds.Left + bounds.Width / 2f), -(bounds.Top + bounds.Height / 2f));
+                matrix.Translate(_size.Width / 2f, _size.Height / 2f);
+                matrix.Scale(scale, -scale);
+                matrix.Translate(-(bounds.Left + bounds.Width / 2f), -(bounds.Top + bounds.Height / 2f));
             }
-            foreach (Primitive primitive in _drawingBuffer.Primitives)
+            return matrix;
+        }
+
+        private void DrawPrimitives(DrawingInfo drawInfo, PrimitiveBuffer primitives)
+        {
+            Graphics g = drawInfo.Grfx;
+            GraphicsState state = g.Save();
+            using (Matrix transform = WorldTransform())
+                g.MultiplyTransform(transform);
+            foreach (Primitive primitive in primitives)
                 primitive.Draw(drawInfo);
-            foreach (Primitive primitive in _drawingBuffer.Primitives)
+            foreach (Primitive primitive in primitives)
                 primitive.DrawTopMost(drawInfo);
             g.Restore(state);
+        }
+
+        /// <summary>
+        /// Draws the buffer behind a veil of the back color, so primitives drawn over it stand out.
+        /// </summary>
+        public void DrawFaded(Graphics graphics)
+        {
+            Draw(CreateDefaultDrawInfo(graphics), true);
+            using (var veil = new SolidBrush(Color.FromArgb(160, _backColor)))
+                graphics.FillRectangle(veil, new Rectangle(Point.Empty, _size));
+        }
+
+        /// <summary>Draws the primitives (a hovered item) over what is drawn, in the buffer's place.</summary>
+        public void Emphasized(Graphics graphics, PrimitiveBuffer primitives)
+        {
+            DrawPrimitives(CreateDefaultDrawInfo(graphics), primitives);
+        }
+
+        /// <summary>Draws the primitives (the selected item) in the selection color.</summary>
+        public void Select(Graphics graphics, PrimitiveBuffer primitives)
+        {
+            DrawingInfo drawInfo = CreateDefaultDrawInfo(graphics);
+            drawInfo.OverrideSelectedWith = true;
+            DrawPrimitives(drawInfo, primitives);
+        }
+
+        /// <summary>The world point under a point of the drawn size.</summary>
+        public PointF ToWorld(int x, int y)
+        {
+            var points = new[] { new PointF(x, y) };
+            using (Matrix transform = WorldTransform())
+            {
+                transform.Invert();
+                transform.TransformPoints(points);
+            }
+            return points[0];
         }
     }
 }

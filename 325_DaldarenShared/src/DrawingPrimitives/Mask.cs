@@ -26,6 +26,11 @@ namespace Daldaren.Shared
         /// </summary>
         public static readonly Mask MinusOne = new Mask(-1);
 
+        /// <summary>
+        /// Every switch, as part 318's attic plan view names it.
+        /// </summary>
+        public static readonly Mask All = MinusOne;
+
         internal bool Intersects(Mask other)
         {
             return (_bits & other._bits) != 0;

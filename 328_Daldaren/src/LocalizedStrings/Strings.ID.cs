@@ -4639,6 +4639,10 @@ namespace Daldaren.LocalizedStrings
 			Saving_Drawing_To__,
 			Unable_Drawing_Save___,
 			Is_drawing_open_in_any_other_program__,
+			// The box gutter's row name (part 318).
+			Tools,
+			// The truss detail library's name (part 318).
+			TrussDetailLibrarySettingName,
 		}
 	}
 }

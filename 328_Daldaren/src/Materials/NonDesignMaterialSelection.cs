@@ -74,6 +74,12 @@ namespace Daldaren.Materials
             return NewInstance(selection, selection.SelectedInventoryConsiderList, selection.SelectedInventoryMaterial, isFlat);
         }
 
+        /// <summary>The selection with the inventory list and material given, as flat as it was.</summary>
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, ConsiderList considerList, IInventoryMaterial material)
+        {
+            return NewInstance(selection, considerList, material, selection.SelectedMaterialIsFlat);
+        }
+
         public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, ConsiderList considerList, IInventoryMaterial material, bool isFlat)
         {
             return Intern(new NonDesignMaterialSelection(new NonDesignSelection(selection._selection, considerList, material, isFlat)));

@@ -266,6 +266,8 @@ namespace Daldaren.Shared
       Points,
       // Thousandths of an inch (part 313's decking thickness).
       Thousandths,
+      // Eighths of an inch (part 318's beam pocket overlap).
+      Eigths,
       // Read by part 107 under these names.
       inch = Inches,
       foot = Feet,
@@ -305,7 +307,15 @@ namespace Daldaren.Shared
       Fractional = IF,
       CentiMeters = CM,
       FootUnit = Feet,
-      unitsPt = Points
+      unitsPt = Points,
+      // Read by part 318 under these names: the imperial (British, English) inch, the internal
+      // unit (inches), metric numbers (millimetres); a notching tolerance it reads in "degrees"
+      // is a length too, taken in inches.
+      British = Inches,
+      English1 = Inches,
+      InternalUnits = Inches,
+      Metric = MM,
+      Degrees = Inches
     };
 
     /// <summary>

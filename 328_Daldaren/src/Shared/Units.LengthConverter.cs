@@ -36,6 +36,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 72f;
                     case LengthUnits.Thousandths:
                         return LengthConversions[(int)LengthUnits.Inches] * 1000f;
+                    case LengthUnits.Eigths:
+                        return LengthConversions[(int)LengthUnits.Inches] * 8f;
                     default:
                         return LengthConversions[index];
                 }

@@ -9,5 +9,10 @@ namespace Daldaren.Shared
         {
             return Units.EqualWithinTolerance(value, other);
         }
+
+        public static bool EqualWithinTolerance(this float value, float other, Units.Type unitType)
+        {
+            return Units.EqualWithinTolerance(value, other, unitType);
+        }
     }
 }

@@ -433,7 +433,7 @@ namespace Daldaren.SuiteHelpers
     /// <summary>
     /// Returns the material handle corresponding to the suite material.
     /// </summary>
-    public static MaterialHandle GetMaterialHandle(LormeNix.MaterialManagement.BusinessInterfaces.IMaterial suiteMat)
+    public static MaterialHandle GetMaterialHandle(this LormeNix.MaterialManagement.BusinessInterfaces.IMaterial suiteMat)
     {
       LormeNix.MaterialManagement.BusinessModel.MaterialModel suiteMatModel = GetMaterialModel(suiteMat);
       if (suiteMatModel != null && suiteMatModel.IsValid)

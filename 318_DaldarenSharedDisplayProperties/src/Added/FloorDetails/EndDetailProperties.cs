@@ -28,6 +28,10 @@ namespace Daldaren.Shared.DisplayProperties
             BothRibbons,
             Screws,
             Custom,
+            // The ply-to-ply ends of a flush bearing (part 318's flush bearing grid offers them).
+            PlyToPly,
+            PlyToPlyFrameOutsideLedger,
+            PlyToPlyFrameInsideLedger,
         }
 
         private EndDetailType endDetail;
@@ -113,6 +117,24 @@ namespace Daldaren.Shared.DisplayProperties
         public static EndDetailProperties New(EndDetailProperties src)
         {
             return src == null ? New() : Intern(src);
+        }
+
+        public static EndDetailProperties New_EndDetail(EndDetailProperties src, EndDetailType value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.endDetail = value;
+            return Intern(copy);
+        }
+
+        /// <summary>The settings with the top ribbon depth of one notch (0 the first) set.</summary>
+        public static EndDetailProperties New_TopRibbonDepth(EndDetailProperties src, int notch, float value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.topRibbonDepths = new List<float>(copy.topRibbonDepths);
+            while (copy.topRibbonDepths.Count <= notch)
+                copy.topRibbonDepths.Add(0f);
+            copy.topRibbonDepths[notch] = value;
+            return Intern(copy);
         }
 
         /// <summary>

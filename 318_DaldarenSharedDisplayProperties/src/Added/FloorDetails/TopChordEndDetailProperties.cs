@@ -136,6 +136,13 @@ namespace Daldaren.Shared.DisplayProperties
             return src == null ? New() : Intern(src);
         }
 
+        public static TopChordEndDetailProperties New_TopChordEndDetail(TopChordEndDetailProperties src, TopChordEndDetailType value)
+        {
+            TopChordEndDetailProperties copy = (src ?? New()).Copy();
+            copy.topChordEndDetail = value;
+            return Intern(copy);
+        }
+
         public static TopChordEndDetailProperties New_Height(TopChordEndDetailProperties src, float? value)
         {
             TopChordEndDetailProperties copy = (src ?? New()).Copy();

@@ -1236,7 +1236,7 @@ namespace Daldaren.Shared
 				FPoint p0 = p1;
 				p1 = points[i];
 				LineSeg seg = new LineSeg(p0, p1);
-				if (seg.Intersect(line, ref point))
+				if (seg.Intersect(line, out point))
 				{
 					index = i;
 					return true;
@@ -1256,7 +1256,7 @@ namespace Daldaren.Shared
 				FPoint p0 = p1;
 				p1 = points[i];
 				LineSeg seg = new LineSeg(p0, p1);
-				if (seg.Intersect(line, ref point))
+				if (seg.Intersect(line, out point))
 				{
 					index = i;
 					return true;

@@ -8,4 +8,16 @@ namespace Daldaren.Shared
     {
         TProperties CreatePropertiesType<TProperties>();
     }
+
+    public static class PropertiesContainerExtensions
+    {
+        /// <summary>
+        /// The display properties of the given type, made by the container as
+        /// CreatePropertiesType of that type does (part 318 names the type at run time).
+        /// </summary>
+        public static object CreatePropertiesFromType<TSettings>(this IPropertiesContainer<TSettings> container, System.Type propertiesType)
+        {
+            return typeof(IPropertiesContainer<TSettings>).GetMethod("CreatePropertiesType").MakeGenericMethod(propertiesType).Invoke(container, null);
+        }
+    }
 }

@@ -16,5 +16,21 @@ namespace Daldaren.Shared
     /// </summary>
     public class SettingDependencyData
     {
+        /// <summary>
+        /// The setting (its type's id and its name) and what goes with it (part 318's callers
+        /// give nothing).
+        /// </summary>
+        public SettingDependencyData(System.Guid settingTypeID, string settingName, object data)
+        {
+            SettingTypeID = settingTypeID;
+            SettingName = settingName;
+            Data = data;
+        }
+
+        public System.Guid SettingTypeID { get; }
+
+        public string SettingName { get; }
+
+        public object Data { get; }
     }
 }

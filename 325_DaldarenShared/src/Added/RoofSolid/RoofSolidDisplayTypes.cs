@@ -20,6 +20,11 @@ namespace Daldaren.Shared.DisplayProperties
         {
         }
 
+        public SpacingDistance(float value)
+            : base(value)
+        {
+        }
+
         /// <summary>
         /// The usual on-centre spacings, in internal units.
         /// </summary>
@@ -106,6 +111,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public NonDesignMaterialSelection MaterialSelection { get; }
 
+        /// <summary>The selection as a material selection of any kind (part 318's strut row).</summary>
+        public MaterialSelectionBase MaterialSelectionBase => MaterialSelection;
+
         public IFacilityAccessor FacilityAccessor { get; }
 
         public override string ToString()
@@ -117,7 +125,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A designed material with its analysis settings, in the property grid.
     /// </summary>
-    public class DisplayAnalysisMaterialSelection
+    public class DisplayAnalysisMaterialSelection : ICloneable
     {
         public DisplayAnalysisMaterialSelection(Units units, MaterialAnalysisInfo analysisInfo, MaterialSelectionBase materialSelection, IFacilityAccessor facilityAccessor)
         {
@@ -140,6 +148,12 @@ namespace Daldaren.Shared.DisplayProperties
         public override string ToString()
         {
             return MaterialSelection?.ToString() ?? string.Empty;
+        }
+
+        /// <summary>A row of its own over the same (unchanging) selection and analysis settings.</summary>
+        public object Clone()
+        {
+            return new DisplayAnalysisMaterialSelection(Units, AnalysisInfo, MaterialSelection, FacilityAccessor);
         }
     }
 

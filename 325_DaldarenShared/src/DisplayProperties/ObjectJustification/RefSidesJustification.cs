@@ -94,6 +94,12 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
 
         public bool Editable { get; }
 
+        /// <summary>Whether the picture shows the material image (part 318's mech zone sets it).</summary>
+        public bool ImageDrawFlag { get; set; }
+
+        /// <summary>The size of the picture's control.</summary>
+        public System.Drawing.Size ControlSize { get; set; }
+
         public override string ToString()
         {
             return horizontalJustification.Position + ", " + verticalJustification.Position;

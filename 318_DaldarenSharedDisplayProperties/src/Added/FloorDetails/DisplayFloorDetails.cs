@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using LormeNix.DisplayProperties;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The grid of one of the floor and bearing details' shared settings. The settings never
+    /// change in place: an edit makes the changed copy (through their New_ methods), keeps it
+    /// and tells the owner, who takes ContainedProperties.
+    /// </summary>
+    public abstract class DisplayInternedDetailProperties<T> : DisplayPropertiesBase where T : InternedDetailProperties<T>
+    {
+        protected DisplayInternedDetailProperties(T properties)
+        {
+            ContainedProperties = properties;
+        }
+
+        [Browsable(false)]
+        public T ContainedProperties { get; private set; }
+
+        [Browsable(false)]
+        public override string DisplayPropertyName
+        {
+            get { return typeof(T).Name; }
+        }
+
+        [Browsable(false)]
+        public override string DisplayPropertyTypeName
+        {
+            get { return GetType().ToString(); }
+        }
+
+        protected void Change(T changed)
+        {
+            ContainedProperties = changed;
+            PropertyValueChanged?.Invoke(this);
+        }
+
+        protected static EnumPicker Picker(Enum value, List<Enum> options)
+        {
+            return options == null ? new EnumPicker(value) : new EnumPicker(value, options.ToArray());
+        }
+    }
+
+    /// <summary>
+    /// A truss end's ribbons, verticals and cuts: the end detail (among the options the owner
+    /// allows) and, when asked, the top ribbon depth of each notch.
+    /// </summary>
+    public abstract class DisplayFloorEndDetailPropertiesBase : DisplayInternedDetailProperties<EndDetailProperties>
+    {
+        protected DisplayFloorEndDetailPropertiesBase(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
+            : base(EndDetailProperties.New(properties))
+        {
+            ShowOffsets = showOffsets;
+            RibbonNotchProperties = new DynamicDisplayProperties("RibbonNotches");
+            if (!showRibbonNotchPositions)
+                return;
+            for (int notch = firstNotch; notch < ContainedProperties.NumberRibbonNotches; notch++)
+            {
+                int index = notch;
+                float depth = index < ContainedProperties.TopRibbonDepths.Count ? ContainedProperties.TopRibbonDepths[index] : 0f;
+                var item = new DynamicDisplayItemInfo("TopRibbonDepth" + index, (index + 1).ToString(), new Distance(depth));
+                item.ItemValueChanged += (sender, e) =>
+                {
+                    Change(EndDetailProperties.New_TopRibbonDepth(ContainedProperties, index, ((Distance)e.NewValue).Value));
+                    RibbonNotchProperties.PropertyValueChanged?.Invoke(RibbonNotchProperties);
+                };
+                RibbonNotchProperties.Items.Add(item);
+            }
+        }
+
+        [Browsable(false)]
+        public bool ShowOffsets { get; }
+
+        /// <summary>The notches' depths; edits there are told through its own PropertyValueChanged.</summary>
+        [Browsable(false)]
+        public DynamicDisplayProperties RibbonNotchProperties { get; }
+
+        /// <summary>The end details offered; all when not set.</summary>
+        [Browsable(false)]
+        public List<Enum> CustomDisplayBottomChordEndDetailPickerOptions { get; set; }
+
+        public EnumPicker DisplayBottomChordEndDetail
+        {
+            get { return Picker(ContainedProperties.EndDetail, CustomDisplayBottomChordEndDetailPickerOptions); }
+            set { Change(EndDetailProperties.New_EndDetail(ContainedProperties, (EndDetailProperties.EndDetailType)value.CurrentData)); }
+        }
+    }
+
+    public class DisplayBottomChordEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    {
+        public DisplayBottomChordEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
+            : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)
+        {
+        }
+    }
+
+    public class DisplayCantileverEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    {
+        public DisplayCantileverEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
+            : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)
+        {
+        }
+    }
+
+    public class DisplayFlushEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    {
+        public DisplayFlushEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
+            : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)
+        {
+        }
+    }
+
+    public class DisplayTopChordEndDetailProperties : DisplayInternedDetailProperties<TopChordEndDetailProperties>
+    {
+        public DisplayTopChordEndDetailProperties(TopChordEndDetailProperties properties)
+            : base(TopChordEndDetailProperties.New(properties))
+        {
+        }
+
+        /// <summary>The top chord end details offered; all when not set.</summary>
+        [Browsable(false)]
+        public List<Enum> CustomDisplayTopChordEndDetailPickerOptions { get; set; }
+
+        public EnumPicker DisplayTopChordEndDetail
+        {
+            get { return Picker(ContainedProperties.TopChordEndDetail, CustomDisplayTopChordEndDetailPickerOptions); }
+            set { Change(TopChordEndDetailProperties.New_TopChordEndDetail(ContainedProperties, (TopChordEndDetailProperties.TopChordEndDetailType)value.CurrentData)); }
+        }
+    }
+
+    /// <summary>A top chord bearing between the ends: its place, height and width (unset: the design's).</summary>
+    public class DisplayTopChordIntermediateDetailProperties : DisplayInternedDetailProperties<TopChordIntermediateDetailProperties>
+    {
+        public DisplayTopChordIntermediateDetailProperties(TopChordIntermediateDetailProperties properties)
+            : base(TopChordIntermediateDetailProperties.New(properties))
+        {
+        }
+
+        public Distance DisplayLocation
+        {
+            get { return new Distance(ContainedProperties.Location ?? 0f); }
+            set { Change(TopChordIntermediateDetailProperties.New_Location(ContainedProperties, value.Value)); }
+        }
+
+        public Distance DisplayHeight
+        {
+            get { return new Distance(ContainedProperties.Height ?? 0f); }
+            set { Change(TopChordIntermediateDetailProperties.New_Height(ContainedProperties, value.Value)); }
+        }
+
+        public Distance DisplayWidth
+        {
+            get { return new Distance(ContainedProperties.Width ?? 0f); }
+            set { Change(TopChordIntermediateDetailProperties.New_Width(ContainedProperties, value.Value)); }
+        }
+    }
+
+    /// <summary>A bottom chord bearing between the ends: its place, up to the given limit.</summary>
+    public class DisplayBottomChordIntermediateDetailProperties : DisplayInternedDetailProperties<BottomChordIntermediateDetailProperties>
+    {
+        private readonly float maximumLocation;
+
+        public DisplayBottomChordIntermediateDetailProperties(BottomChordIntermediateDetailProperties properties, float maximumLocation)
+            : base(BottomChordIntermediateDetailProperties.New(properties))
+        {
+            this.maximumLocation = maximumLocation;
+        }
+
+        public Distance DisplayLocation
+        {
+            get { return new Distance(ContainedProperties.Location ?? 0f, 0f, maximumLocation); }
+            set { Change(BottomChordIntermediateDetailProperties.New_Location(ContainedProperties, Math.Min(value.Value, maximumLocation))); }
+        }
+    }
+
+    /// <summary>The kinds of webbing grid (the strut truss's).</summary>
+    public enum WebbingPropertyDisplayType
+    {
+        PosiStrut,
+    }
+
+    /// <summary>A detail's webbing: its method.</summary>
+    public class DisplayWebbingDetailProperties : DisplayInternedDetailProperties<WebbingDetailProperties>
+    {
+        public DisplayWebbingDetailProperties(WebbingDetailProperties properties, WebbingPropertyDisplayType displayType)
+            : base(WebbingDetailProperties.New(properties))
+        {
+            DisplayType = displayType;
+        }
+
+        [Browsable(false)]
+        public WebbingPropertyDisplayType DisplayType { get; }
+
+        /// <summary>Whether the webbing is a roof detail's (the owner sets it).</summary>
+        [Browsable(false)]
+        public bool IsRoofWebbingDetail { get; set; }
+
+        public EnumPicker DisplayWebbingMethod
+        {
+            get { return new EnumPicker(ContainedProperties.WebbingMethod); }
+            set { Change(WebbingDetailProperties.New_WebbingMethod(ContainedProperties, (WebbingMethodEnum)value.CurrentData)); }
+        }
+    }
+}
