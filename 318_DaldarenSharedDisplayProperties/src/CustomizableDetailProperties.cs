@@ -36,6 +36,15 @@ namespace Daldaren.Shared.DisplayProperties
 		protected CustomizableDetailProperties() { }
 
 		/// <summary>
+		/// A detail read from the design engine keeps its custom detail when it is one.
+		/// </summary>
+		protected CustomizableDetailProperties(LormeNix.ModeledTruss.Details.ITrussDetailData detailData)
+		{
+			if (detailData is LormeNix.ModeledTruss.Details.ICustomTrussDetailData custom)
+				this.customDetailData = CustomTrussDetailData.NewInstance(custom.DetailName, custom.CustomDetailInfo);
+		}
+
+		/// <summary>
 		/// Populate the data from source if it is a custom type
 		/// </summary>
 		/// <param name="src"></param>

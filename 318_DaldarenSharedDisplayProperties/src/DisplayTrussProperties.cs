@@ -124,7 +124,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Builds a fresh selection for the strut's category in this facility, then copies
                 // the current inventory list and material onto it for display.
                 var nonDesignMaterial = NonDesignMaterialSelection.NewInstance(materialSelection.ApplicationCategory, FacilityAccessor.FacilityID);
-                var sameTypeMaterial = NonDesignMaterialSelection.NewInstance(nonDesignMaterial, materialSelection.SelectedInventoryConsiderList, materialSelection.SelectedInstanceMaterial);
+                var sameTypeMaterial = NonDesignMaterialSelection.NewInstance(nonDesignMaterial, materialSelection.SelectedInventoryConsiderList, materialSelection.SelectedInventoryMaterial);
                 return new DisplayNonDesignMaterial(sameTypeMaterial, FacilityAccessor);
             }
             set

@@ -89,7 +89,7 @@ namespace Daldaren.Shared.DisplayProperties
 				// The amount is limited to the range from one sixteenth of an inch up to ten
 				// inches, with both bounds converted to internal units. Zero cannot be entered
 				// here, unlike the slope setdown.
-				return new Distance((double)this.Properties.Setdown,
+				return new Distance((float)this.Properties.Setdown,
 					UnitsFactory.DefaultInstance.DistanceToInternal(Units.TolSixteenthInchToInternal, Units.LengthUnits.InchFractions),
 					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Units.LengthUnits.InchFractions));
 			}

@@ -32,7 +32,7 @@ namespace Daldaren.Shared.DisplayProperties
     public DisplayTrussTypeRafterHeelDetailSettings(
       TrussTypeRafterHeelDetailSettings settings,
       DisplayRoofTrussRafterHeelDetailSettings dispMgr)
-      : base((HeelDetailSettings) settings)
+      : base(settings)
     {
       this._parentDisplayProps = dispMgr;
       // The facility accessor is set before the library accessor, and the library accessor is

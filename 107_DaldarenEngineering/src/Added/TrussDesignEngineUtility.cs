@@ -50,6 +50,19 @@ namespace Daldaren.Engineering
         /// <summary>
         /// The profile of a modeled truss: the entity whose member problem it is.
         /// </summary>
+        /// <summary>
+        /// The inventory list a designed truss's members of the kind choose from: the facility's
+        /// list for truss wood members (the kind part 318 asks for), other kinds the facility's
+        /// list for generically modeled members. The truss does not narrow it.
+        /// </summary>
+        public static Daldaren.Materials.ConsiderList GetConsiderList(IDesignTruss designTruss, LormeNix.EntityTypes.EntityTypeMember memberType, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
+        {
+            var category = memberType == LormeNix.EntityTypes.EntityTypeMember.WoodMember
+                ? Daldaren.Materials.MaterialApplicationCategory.TrussWoodMember
+                : Daldaren.Materials.MaterialApplicationCategory.GenericallyModeledMember;
+            return Daldaren.Materials.DataMap.GetConsiderLists(facilityAccessor).GetDefault(category);
+        }
+
         public static ITrussProfile TrussProfile(this IModeledTrussFrame modeledTrussFrame)
         {
             return (modeledTrussFrame as IMemberProblem)?.Parent as ITrussProfile;

@@ -964,5 +964,7 @@ namespace Daldaren.Materials
         TrussWoodMember,
         WestCoastLumber,
         WoodNonDesign,
+        // Read by the truss display properties (part 318): the heel's slider and wedge materials.
+        Fitting,
     }
 }

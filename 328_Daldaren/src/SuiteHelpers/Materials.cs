@@ -273,7 +273,7 @@ namespace Daldaren.SuiteHelpers
     }
 
     //method that will return the structural material for a given suite material
-    public static IInventoryMaterial GetInventoryMaterial(LormeNix.MaterialManagement.BusinessInterfaces.IMaterial mat)
+    public static IInventoryMaterial GetInventoryMaterial(this LormeNix.MaterialManagement.BusinessInterfaces.IMaterial mat)
     {
       // Look into default storage first before making a new in-memory structural material.
       InventoryMaterial e = Storage.AllMaterials[mat.Id];
