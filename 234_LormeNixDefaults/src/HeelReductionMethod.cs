@@ -20,8 +20,9 @@ namespace LormeNix.Defaults
 		TaperCut,
 		/// <summary>Butterfly cut in the heel</summary>
 		ButterflyCut,
-		// Read by the truss display properties (part 318) under these names.
-		BirdsMouth,
-		RakeCheek,
+		// Read by the truss display properties (part 318) under these names: the bird mouth cut
+		// above, and a rake cheek cut.
+		BirdsMouth = Birdsmouth,
+		RakeCheek = ButterflyCut + 1,
 	}
 }

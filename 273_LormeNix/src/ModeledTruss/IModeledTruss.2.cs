@@ -1117,9 +1117,9 @@ namespace LormeNix.ModeledTruss
         COPPERMAX = 5,
         CZ = 6,
         TN = 7,
-        // Read by the truss display properties (part 318) under these names.
-        NoAC,
-        None_,
+        // Read by the truss display properties (part 318) under these names: no AC load.
+        NoAC = None,
+        None_ = None,
     }
 
     /// <summary>
@@ -1195,10 +1195,11 @@ namespace LormeNix.ModeledTruss
         NonStructural_StackedBC,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         NONE = No_StackedBC,
-        // Read by the truss display properties (part 318) under these names.
+        // Read by the truss display properties (part 318) under these names: no stacked chord is
+        // the value above; the eave and positive slope chords are new.
+        NoBC = No_StackedBC,
+        None_ = No_StackedBC,
         Eave = 4,
-        NoBC,
-        None_,
         PositiveSlope,
     }
 

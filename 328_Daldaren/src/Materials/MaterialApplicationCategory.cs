@@ -945,26 +945,28 @@ namespace Daldaren.Materials
         // The sheathing of a truss's infill and of a lay-in gable (part 318).
         TrussSheathing = 111,
         GableSheathing = 112,
-        // Read by the truss display properties (part 318) under these names.
-        Assembly,
+        // Read by the truss display properties (part 318) under these names. New categories (the
+        // lookup tables are indexed by value and hold 128, so values stay contiguous below that):
+        Assembly = 113,
         BasicMaterialCategory_Generic_Peaks,
         BasicMaterialCategory_Generic_StackedBC,
-        DimensionalBeam,
-        DropTopOutlookerLegs,
-        EndVertical,
         GenericallyModeledMember,
-        Ledger,
-        OutlookerDepth,
-        Ribbon,
-        RoofEndDetailLedgers,
-        TrussChordsDesignMaterialsSetting,
-        TrussEndDetailHTL,
-        TrussPlate,
-        TrussWebsDesignMaterialsSetting,
-        TrussWoodMember,
         WestCoastLumber,
         WoodNonDesign,
-        // Read by the truss display properties (part 318): the heel's slider and wedge materials.
+        // the heel's slider and wedge materials,
         Fitting,
+        // and the categories above under the part's names.
+        DimensionalBeam = Beam,
+        DropTopOutlookerLegs = RoofMembers_OutlookersRoofOverhang,
+        OutlookerDepth = RoofMembers_OutlookersRoofOverhang,
+        EndVertical = Truss,
+        Ledger = Ledgers,
+        RoofEndDetailLedgers = Ledgers,
+        Ribbon = FloorMembers_Ribbon,
+        TrussChordsDesignMaterialsSetting = Truss,
+        TrussWebsDesignMaterialsSetting = Truss,
+        TrussEndDetailHTL = Truss,
+        TrussPlate = FramingConnectors_MetalPlate,
+        TrussWoodMember = Truss,
     }
 }

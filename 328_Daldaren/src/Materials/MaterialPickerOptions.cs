@@ -31,8 +31,8 @@ namespace Daldaren.Materials
 		ShowNone = 256,
 		// Part 330's header backers: lumber listed by species.
 		IncludeLumberSpeciesSorted = 512,
-		// Read by the truss display properties (part 318) under these names.
-		Orientation,
-		ReadOnlyOrientation,
+		// Part 318's gable bracing ledgers: offer the material's orientation, or show it read-only.
+		Orientation = 1024,
+		ReadOnlyOrientation = 2048,
 	}
 }

@@ -21,13 +21,14 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         DropTopAllGeneral = Yes,
         Basic = 3,
         BothSides = 4,
-        // Read by the truss display properties (part 318) under these names.
-        Dropped,
-        DropTopBoth,
-        None,
+        // Read by the truss display properties (part 318) under these names: no drop top (none,
+        // standard) is No, both sides BothSides; dropped, left and double are new.
+        None = No,
+        Standard = No,
+        DropTopBoth = BothSides,
+        Dropped = 5,
         Left,
         Double,
-        Standard,
     }
 
     /// <summary>

@@ -16,17 +16,17 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         FrontBottomRight = 8,
         // Every location (part 307's beam).
         All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight,
-        // Read by the truss display properties (part 318) under these names.
-        Bottom,
-        Center,
-        DockBottom,
-        DockLeft,
-        DockNone,
-        DockRight,
-        DockTop,
-        Left,
-        Right,
-        Top,
+        // The edges, center and docks a mech zone's picture offers (part 318), bits of their own.
+        Bottom = 16,
+        Center = 32,
+        DockBottom = 64,
+        DockLeft = 128,
+        DockNone = 256,
+        DockRight = 512,
+        DockTop = 1024,
+        Left = 2048,
+        Right = 4096,
+        Top = 8192,
     }
 
     /// <summary>
