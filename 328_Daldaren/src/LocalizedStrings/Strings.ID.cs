@@ -4649,6 +4649,10 @@ namespace Daldaren.LocalizedStrings
 			_0__1___2__IN_NONMODELED_ROOF_BEAM_BN___0__IL___1__EC___2___3,
 			_0__1__A0__B0__C0__E0__F0__SF___HLTI___TENTER_FLOOR_JOIST_2_INPUTT_0__1_A_0__B_0__C_0__E_0__F_0_OSF___HL,
 			_0__1__A0__B0__C0__E0__G0__SF___HLTI___TENTER_ROOF_JOIST_2_INPUTT_0__1_A_0__B_0__C_0__E_0__G_0_OSF___HL,
+			// The box gutter's row name (part 318).
+			Tools,
+			// The truss detail library's name (part 318).
+			TrussDetailLibrarySettingName,
 		}
 	}
 }

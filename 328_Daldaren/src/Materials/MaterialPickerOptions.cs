@@ -30,6 +30,9 @@ namespace Daldaren.Materials
 		DisplayValidationResult = 128,
 		ShowNone = 256,
 		// Part 330's header backers: lumber listed by species.
-		IncludeLumberSpeciesSorted = 512
+		IncludeLumberSpeciesSorted = 512,
+		// Part 318's gable bracing ledgers: offer the material's orientation, or show it read-only.
+		Orientation = 1024,
+		ReadOnlyOrientation = 2048,
 	}
 }

@@ -273,7 +273,7 @@ namespace Daldaren.SuiteHelpers
     }
 
     //method that will return the structural material for a given suite material
-    public static IInventoryMaterial GetInventoryMaterial(LormeNix.MaterialManagement.BusinessInterfaces.IMaterial mat)
+    public static IInventoryMaterial GetInventoryMaterial(this LormeNix.MaterialManagement.BusinessInterfaces.IMaterial mat)
     {
       // Look into default storage first before making a new in-memory structural material.
       InventoryMaterial e = Storage.AllMaterials[mat.Id];
@@ -433,7 +433,7 @@ namespace Daldaren.SuiteHelpers
     /// <summary>
     /// Returns the material handle corresponding to the suite material.
     /// </summary>
-    public static MaterialHandle GetMaterialHandle(LormeNix.MaterialManagement.BusinessInterfaces.IMaterial suiteMat)
+    public static MaterialHandle GetMaterialHandle(this LormeNix.MaterialManagement.BusinessInterfaces.IMaterial suiteMat)
     {
       LormeNix.MaterialManagement.BusinessModel.MaterialModel suiteMatModel = GetMaterialModel(suiteMat);
       if (suiteMatModel != null && suiteMatModel.IsValid)

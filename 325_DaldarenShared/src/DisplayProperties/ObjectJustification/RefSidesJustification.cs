@@ -15,7 +15,18 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         FrontBottomLeft = 4,
         FrontBottomRight = 8,
         // Every location (part 307's beam).
-        All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight
+        All = FrontTopLeft | FrontTopRight | FrontBottomLeft | FrontBottomRight,
+        // The edges, center and docks a mech zone's picture offers (part 318), bits of their own.
+        Bottom = 16,
+        Center = 32,
+        DockBottom = 64,
+        DockLeft = 128,
+        DockNone = 256,
+        DockRight = 512,
+        DockTop = 1024,
+        Left = 2048,
+        Right = 4096,
+        Top = 8192,
     }
 
     /// <summary>
@@ -82,6 +93,12 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         public string ImageNamespace { get; }
 
         public bool Editable { get; }
+
+        /// <summary>Whether the picture shows the material image (part 318's mech zone sets it).</summary>
+        public bool ImageDrawFlag { get; set; }
+
+        /// <summary>The size of the picture's control.</summary>
+        public System.Drawing.Size ControlSize { get; set; }
 
         public override string ToString()
         {
