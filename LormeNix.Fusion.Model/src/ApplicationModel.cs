@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.Collections;
@@ -24,6 +26,12 @@ namespace LormeNix.Fusion.Model
         public static Business OperatingCompany { get; set; }
 
         public static SystemSettings SystemSetting { get; set; }
+
+        /// <summary>
+        /// The component detail mappings (the labour costing's component details, with the attributes
+        /// of their conditions), which the program loads after log-on.
+        /// </summary>
+        public static List<ComponentDetailMapping> ComponentDetails { get; set; } = new List<ComponentDetailMapping>();
 
         /// <summary>
         /// Raised when the user asks to sign in as someone else; the program that holds the log-on

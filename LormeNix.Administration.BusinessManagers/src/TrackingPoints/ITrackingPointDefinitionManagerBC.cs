@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Administration.BusinessManagers.TrackingPoints
+{
+    /// <summary>
+    /// The tracking point definitions' manager, as the tracking point screens (part 135) are handed it:
+    /// lookups over the groups the screen edits (its clones) and the relationships between definitions.
+    /// </summary>
+    public interface ITrackingPointDefinitionManagerBC : IRootEntityManagerBC<TrackingPointDefinition>
+    {
+        TrackingPointDefinitionGroup GetTrackingPointDefinitionGroup(TrackingPointDefinition trackingPointDefinition, IEnumerable<TrackingPointDefinitionGroup> groups);
+
+        IEnumerable<TrackingPointDefinition> GetTrackingPointDefinitionsForLevel(BusinessObjectType level);
+
+        IEnumerable<BrokenRule> CheckTrackingPointDefinitionInUse(TrackingPointDefinition trackingPointDefinition);
+
+        TrackingPointDefinition CreateTrackingPointDefinition(TrackingPointDefinitionGroup group);
+
+        bool AddParentChildRelationship(IEnumerable<TrackingPointDefinitionGroup> groups, TrackingPointDefinition parent, TrackingPointDefinition child);
+
+        void RemoveParentChildRelationship(IEnumerable<TrackingPointDefinitionGroup> groups, TrackingPointDefinition parent, TrackingPointDefinition child);
+
+        void AddPredecessorRelationship(IEnumerable<TrackingPointDefinitionGroup> groups, TrackingPointFacility trackingPointFacility, TrackingPointDefinition predecessor);
+
+        void RemovePredecessorRelationship(IEnumerable<TrackingPointDefinitionGroup> groups, TrackingPointDefinition successor, TrackingPointDefinition predecessor);
+
+        bool AddDependentRelationship(IEnumerable<TrackingPointDefinitionGroup> groups, TrackingPointFacility trackingPointFacility, TrackingPointDefinition independent);
+
+        void AddParentTrackingPointDetailsWithConfigurationIds(Guid parentTrackingPointDefinitionId, Guid childTrackingPointDefinitionId, BusinessObjectType parentObjectType);
+
+        void RemoveParentTrackingPointDetailsWithConfigurationIds(Guid parentTrackingPointDefinitionId, Guid childTrackingPointDefinitionId);
+    }
+}
