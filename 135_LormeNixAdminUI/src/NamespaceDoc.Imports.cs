@@ -68,7 +68,6 @@ namespace LormeNix.Administration.BusinessManagers.Validation { internal static 
 namespace LormeNix.Administration.BusinessManagers.Violations { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.ConfigurationBlockReferences { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.ConfigurationBlocks { internal static class ImportedNamespace { } }
-namespace LormeNix.Administration.ConfigurationBlocks.Elements { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.Resources.LabelResources { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.Resources.LabelResources.aeBSE { internal static class ImportedNamespace { } }
 namespace LormeNix.Administration.Resources.LabelResources.afSYS { internal static class ImportedNamespace { } }

@@ -72,6 +72,16 @@ namespace LormeNix.Administration.BusinessEntities
         /// Represents an active customer type companies.
         /// Must be active and have a configuration block with the Company/Builder type.
         /// </summary>
-        ActiveBuilderTypeCompanies
+        ActiveBuilderTypeCompanies,
+        // The searches the admin screens (part 135) run that have none above, appended; then the names they read for searches above.
+        InvolvedParty,
+        Jurisdiction,
+        User,
+        AllCompanyProfiles = AllCompanies,
+        CompanyProfilesForConfigurationBlock = CompaniesByBlock,
+        Builder = ActiveBuilderTypeCompanies,
+        Customer = ActiveCustomerTypeCompanies,
+        CustomersForConfigurationBlock = ActiveCustomerTypeCompanies,
+        Employee = ActiveEmployee
     }
 }

@@ -14,6 +14,10 @@ namespace LormeNix.Materials.Common
 		ProxyCostCategory,
 		// The grid cut wastage schemes that an order transaction keeps (part 117); appended.
 		GridCutCost,
-		GridCutQuantity
+		GridCutQuantity,
+		// The names the facility pricing settings (part 135) read for the wastage schemes above.
+		Length = LengthWastage,
+		Quantity = QuantityWastage,
+		Cost = CostWastage
 	}
 }

@@ -75,6 +75,25 @@ namespace LormeNix.Common.BusinessEntities
         WholeNumberPercent,
         Decimal,
         Int16,
-        Twitter
+        Twitter,
+        // The kinds the admin screens (part 135) name that have none above, appended; then the names they read for kinds above.
+        DateTime,
+        Double,
+        Float,
+        Guid,
+        ListOfValues,
+        Long,
+        MaterialProperty,
+        MaterialThickness,
+        NoteProperty,
+        Quantity,
+        Time,
+        UserDefinedField,
+        ApplicationSelectionList = SelectionList,
+        DecimalNumber = Decimal,
+        Integer = Int,
+        Number = Numeric,
+        Short = Int16,
+        String = Text
     }
 }

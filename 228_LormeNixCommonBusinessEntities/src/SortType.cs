@@ -8,6 +8,13 @@ namespace LormeNix.Common.BusinessEntities
         None,
         InputOrder,
         Alphanumeric,
-        UserDefined
+        UserDefined,
+        // The orders the admin screens (part 135) name that have none above, appended; then the names they read for orders above.
+        ByCreatedTime,
+        ByExternalRead,
+        ByName,
+        Unit,
+        Alphabetical = Alphanumeric,
+        Manual = UserDefined
     }
 }

@@ -48,6 +48,25 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_Generic")]
 		Generic = 0x0009,
 		[NameTag("UC_Element")]
-		ELEMENT = 0x000A
+		ELEMENT = 0x000A,
+		// The usage categories of Management's entity types (the admin screens, part 135, name them), appended; no category reads as Unknown.
+		All = 11,
+		Business = 12,
+		Consumable = 13,
+		Container = 14,
+		Grade = 15,
+		Item = 16,
+		Location = 17,
+		Material = 18,
+		Part = 19,
+		Piece = 20,
+		Post = 21,
+		ProductLine = 22,
+		Service = 23,
+		Sort = 24,
+		UsageProject = 25,
+		UsageRegister = 26,
+		None = Unknown,
+		Unspecified = Unknown
 	}
 }

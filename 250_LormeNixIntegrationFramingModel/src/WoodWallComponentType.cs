@@ -29,7 +29,13 @@ namespace LormeNix.Integration.FramingModel
         SillPlates,
         // The names the job conversion (part 287) reads them by.
         SheathingZone = Sheathing,
-        Roughopening = OpeningAssembly
+        Roughopening = OpeningAssembly,
+        // The kinds the changeover value screens (part 135) name; appended.
+        AdminChangeoverValue = 21,
+        PanelBase = 22,
+        PanelBoard = 23,
+        PanelMember = 24,
+        Undefined = 25
     }
 
 }

@@ -41,6 +41,26 @@ namespace LormeNix.Infrastructure.Entity
 		All		= CRUD | Active | Execute,
 
 		// Converting a record and saving the result (the materials screens' push to facilities, part 067).
-		ConvertAndSave = 0x10000
+		ConvertAndSave = 0x10000,
+
+		// The names the admin screens (part 135) read for the same grants.
+		CanCreate = Create,
+		CreatePrivilege = Create,
+		CanView = Read,
+		View = Read,
+		ViewReadPrivilege = Read,
+		ACCESS = Read,
+		CanEdit = Update,
+		Edit = Update,
+		Modify = Update,
+		Write = Update,
+		ReadWrite = RU,
+		ViewModify = RU,
+		RemoveDeleteExecutePrivilege = Delete | Execute,
+
+		// Grants with no counterpart above (part 135's document actions); appended.
+		CanPrint = 0x20000,
+		CanSend = 0x40000,
+		CanSuspend = 0x80000
 	}
 }

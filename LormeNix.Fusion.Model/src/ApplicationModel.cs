@@ -1,5 +1,15 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessEntities.UserManagement;
+using LormeNix.Common;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.ContactInformation;
+using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Infrastructure.LogonComponent;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
@@ -15,9 +25,11 @@ namespace LormeNix.Fusion.Model
     /// Management's application model: who is signed in, the operating company and the system
     /// settings, which the program sets after log-on, and the events that its screens share; the
     /// numbering systems of each configuration block, and the order transaction that an entity of
-    /// a project belongs to.
+    /// a project belongs to. It is also the application's model of loaded entities (part 227's
+    /// <see cref="AppModelBase"/>): its lists follow the entities added and removed, its root
+    /// organization is the operating company, and a deleted configuration block's items leave it.
     /// </summary>
-    public sealed class ApplicationModel
+    public sealed class ApplicationModel : AppModelBase
     {
         public static ApplicationModel Instance { get; } = new ApplicationModel();
 
@@ -43,6 +55,63 @@ namespace LormeNix.Fusion.Model
 
         private ApplicationModel()
         {
+        }
+
+        /// <summary>
+        /// The loaded entities of the application, which the program fills after log-on.
+        /// </summary>
+        public static ObservableCollection<TrackingPointDefinitionGroup> TrackingPointDefinitionGroups { get; } = new ObservableCollection<TrackingPointDefinitionGroup>();
+
+        public static ObservableCollection<LaborWorkType> LaborWorkTypes { get; } = new ObservableCollection<LaborWorkType>();
+
+        public static ObservableCollection<ApplicationSelectionListCategory> SelectionListCategories { get; } = new ObservableCollection<ApplicationSelectionListCategory>();
+
+        public static ObservableCollection<Country> Countries { get; } = new ObservableCollection<Country>();
+
+        /// <summary>
+        /// The assembly work stations offered to the labour cost conditions (an empty choice first).
+        /// </summary>
+        public static ObservableCollection<IdValuePair> AssemblyWorkStationsNames { get; } = new ObservableCollection<IdValuePair>();
+
+        public static GenericBlockDictionary<RateType> RateTypes { get; } = new GenericBlockDictionary<RateType>();
+
+        public static GenericBlockDictionary<TaxRateType> TaxRateTypes { get; } = new GenericBlockDictionary<TaxRateType>();
+
+        /// <summary>
+        /// Each organization's employees, by the organization's id.
+        /// </summary>
+        public static Dictionary<Guid, ObservableCollection<Employee>> Employees { get; } = new Dictionary<Guid, ObservableCollection<Employee>>();
+
+        public static SecuritySettings SecuritySettings { get; set; }
+
+        private Dictionary<string, IList> _typeLists;
+
+        public override Dictionary<string, IList> TypeListDictionary => _typeLists ?? (_typeLists = new Dictionary<string, IList>
+        {
+            { typeof(TrackingPointDefinitionGroup).FullName, TrackingPointDefinitionGroups },
+            { typeof(LaborWorkType).FullName, LaborWorkTypes },
+            { typeof(ApplicationSelectionListCategory).FullName, SelectionListCategories },
+            { typeof(Country).FullName, Countries },
+        });
+
+        public override T GetModelInterface<T>()
+        {
+            return this as T;
+        }
+
+        public override IOrganization RootOrganization
+        {
+            get { return OperatingCompany; }
+        }
+
+        /// <summary>
+        /// The items of a deleted configuration block leave the block lists.
+        /// </summary>
+        public override void Remove(Guid blockId)
+        {
+            NumberingSystems.AllItems.Remove(blockId);
+            RateTypes.AllItems.Remove(blockId);
+            TaxRateTypes.AllItems.Remove(blockId);
         }
 
         public static void RequestLogonAsDifferentUser()

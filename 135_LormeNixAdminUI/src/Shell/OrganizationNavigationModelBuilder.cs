@@ -5,6 +5,7 @@ using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.Navigation;
 using LormeNix.Fusion.Model;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.Administration.Resources.Resource;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.TransferCenter.SharedTypes.API;
 using System;

@@ -14,5 +14,12 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		ProductionGroupCalendar,
 		DeliveryGroupCalendar,
         StructureCalendar,
+		// The levels the production trigger screens (part 135) name; appended.
+		ActualsChildLevel,
+		DesignChildLevel,
+		OrderChildLevel,
+		ProjectLevel,
+		SalesAgreementLevel,
+		WorkOrderChildLevel
 	}
 }

@@ -10,7 +10,12 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		OrderTransaction,
 		Structure,
 		DeliveryGroup,
-		ProductionGroup
+		ProductionGroup,
+		// The contexts the production trigger screens (part 135) name; appended.
+		ActualsChildLevel,
+		DesignChildLevel,
+		ProductionLevel,
+		ProjectLevel
 	}
 
 	/// <summary>
@@ -19,7 +24,10 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 	public enum ProductionMessageType : byte
 	{
 		CreateOrUpdateProductionJob,
-		SetProductionJobTrackingData
+		SetProductionJobTrackingData,
+		// The kinds the production trigger screens (part 135) name; appended.
+		Message,
+		Schedule
 	}
 
 	/// <summary>
@@ -43,5 +51,15 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// </summary>
 		OnlyProcessMappedCalendars = 0x1 << 7,
         ChildTypeStructureCalendar = 0x1 << 8,
+        // The options the production trigger screens (part 135) name: none, the mapped calendars under
+        // their name, and the child levels with none above (appended bits).
+        None = 0,
+        MappedCalendarsOnly = OnlyProcessMappedCalendars,
+        ProjectChildLevel = 0x1 << 9,
+        OrderChildLevel = 0x1 << 10,
+        SalesAgreementChildLevel = 0x1 << 11,
+        WorkOrderChildLevel = 0x1 << 12,
+        DesignChildLevel = 0x1 << 13,
+        ActualsChildLevel = 0x1 << 14,
 	}
 }

@@ -37,5 +37,9 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// ModelImportOnlyApplicationCategory
 		/// </summary>
 		ModelImportOnlyApplicationCategory,
+		// The relationship the report group screens (part 135) name that has none above, appended; then the names they read for relationships above.
+		ProductionReport,
+		ServiceParent = ServicesParent,
+		Beams = BeamLocation
 	}
 }

@@ -20,5 +20,19 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		SupplierGroup,
 		MultiFamilyPhase,
 		MultiFamilyLevel,
+		// The tree levels and panels the admin screens (part 135) name; appended.
+		Component,
+		DeliveryInformationUpdatePanel,
+		Group,
+		InvoiceInformationUpdatePanel,
+		Job,
+		Level,
+		ManufacturedItem,
+		OperationTechInformationUpdatePanel,
+		ProductionInformationUpdatePanel,
+		ProductionItem,
+		ProjectInformationUpdatePanel,
+		StructureInformationUpdatePanel,
+		SupplierInformationUpdatePanel
 	}
 }

@@ -28,6 +28,22 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// <summary>
 		/// EntityGroup Data Type
 		/// </summary>
-		EntityGroup
+		EntityGroup,
+		// The kinds the matrix screens (part 135) name that have none above, appended; then the names they read for kinds above.
+		Components,
+		Date,
+		Double,
+		EntityType,
+		EntityTypeEntries,
+		EntityTypes,
+		Integer,
+		Measurement,
+		MenuPrice,
+		NumericRange,
+		Ratio,
+		SpecificValues,
+		Alpha = String,
+		Number = Numeric,
+		SelectionList = Selection
 	}
 }

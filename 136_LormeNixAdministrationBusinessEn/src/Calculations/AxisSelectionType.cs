@@ -27,6 +27,20 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// <summary>
 		/// Wall Types Selection Type
 		/// </summary>
-		WallTypes
+		WallTypes,
+		// The selections the matrix screens (part 135) name; appended.
+		ApplicationContainer,
+		ApplicationLocation,
+		Colour,
+		CustomEntity,
+		Default,
+		Grade,
+		LIBRARYENTRIES,
+		Post,
+		ProductCategory,
+		ProductLine,
+		REGISTERENTRIES,
+		Sort,
+		Total
 	}
 }

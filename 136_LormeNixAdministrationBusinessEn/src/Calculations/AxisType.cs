@@ -22,6 +22,9 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// <summary>
 		/// Column Axis Type
 		/// </summary>
-		Column
+		Column,
+		// The names the matrix screens (part 135) read for the axes above.
+		Columns = Column,
+		Rows = Row
 	}
 }

@@ -16,6 +16,11 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// <summary>
 		/// Accumulation groups.
 		/// </summary>
-		AccumulationGroup
+		AccumulationGroup,
+		// The schemes the admin screens (part 135) name that have none above, appended; then the names they read for schemes above.
+		IPNameMap,
+		Process,
+		Import = ImportPattern,
+		AccumulationGroupScheme = AccumulationGroup
 	}
 }

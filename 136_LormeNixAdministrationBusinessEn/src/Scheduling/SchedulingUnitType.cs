@@ -64,6 +64,16 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// Units and cost are calculated from the items with their pieces (part 180's item
 		/// controller loads the pieces for it); appended.
 		/// </summary>
-		CalculateUnitsAndCost
+		CalculateUnitsAndCost,
+		// The unit kinds the calendar screens (part 135) name that have none above, appended; then the names they read for kinds above.
+		Constant,
+		CustomNumberOfUnits,
+		Plates,
+		PricingTypes,
+		WIPStockDetail,
+		WorkStationWithFormula,
+		BoardFeet = BoardFoot,
+		LinearFeet = LinearFoot,
+		Pieces = LumberPieces
 	}
 }

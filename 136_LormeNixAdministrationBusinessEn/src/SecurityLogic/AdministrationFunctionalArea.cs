@@ -16,6 +16,8 @@ namespace LormeNix.Administration.BusinessEntities.SecurityLogic
 		SystemAdmin,
 		OTStatuses,
 		TrackingPoints,
-		UserDefinedFields
+		UserDefinedFields,
+		// The name the admin module (part 135) reads for the system admin area.
+		Admin = SystemAdmin
 	}
 }

@@ -24,7 +24,26 @@ namespace LormeNix.Administration.BusinessEntities.SecurityLogic
 		#endregion
 
 		#region Single System Actions
-		ResourceManagement = 36
+		ResourceManagement = 36,
 		#endregion
+		// The permissions the admin screens (part 135) ask that have none above, appended; then the names they read for permissions above.
+		AccessManagementLicence = 37,
+		AdministrationCompanies = 38,
+		CompanyProfile = 39,
+		ConfigurationHome = 40,
+		Customer = 41,
+		CustomerCosts = 42,
+		DataManagementTools = 43,
+		Localization = 44,
+		Matrices = 45,
+		OverviewWrite = 46,
+		SecurityLogic = 47,
+		SelectionLists = 48,
+		StandardNotes = 49,
+		SystemConfiguration_AttachmentTask_Customer = 50,
+		SystemConfiguration_Attachment_Customer = 51,
+		PersonnelWrite = Personnel,
+		LaborWrite = Labor,
+		RuleBookWrite = RuleBook
 	}
 }

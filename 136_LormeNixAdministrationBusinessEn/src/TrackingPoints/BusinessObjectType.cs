@@ -84,6 +84,118 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Outlailer", typeof(Resource))]
 		Outlailer = 30,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_None", typeof(Resource))]
-		None = 31
+		None = 31,
+		// The levels the admin screens (part 135) name; appended. NotSet is no level.
+		NotSet = None,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ActualsTransaction", typeof(Resource))]
+		ActualsTransaction = 32,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Assembly", typeof(Resource))]
+		Assembly = 33,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Bundle", typeof(Resource))]
+		Bundle = 34,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Collection", typeof(Resource))]
+		Collection = 35,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Company", typeof(Resource))]
+		Company = 36,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_DesignTransaction", typeof(Resource))]
+		DesignTransaction = 37,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Estimate", typeof(Resource))]
+		Estimate = 38,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Invoice", typeof(Resource))]
+		Invoice = 39,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Job", typeof(Resource))]
+		Job = 40,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_JobProductionStage", typeof(Resource))]
+		JobProductionStage = 41,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_JobSchedulingUnit", typeof(Resource))]
+		JobSchedulingUnit = 42,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Kit", typeof(Resource))]
+		Kit = 43,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Location", typeof(Resource))]
+		Location = 44,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_LotPosition", typeof(Resource))]
+		LotPosition = 45,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_LotSummary", typeof(Resource))]
+		LotSummary = 46,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Master", typeof(Resource))]
+		Master = 47,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_NailingDefinition", typeof(Resource))]
+		NailingDefinition = 48,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Order", typeof(Resource))]
+		Order = 49,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_OrderGroupType", typeof(Resource))]
+		OrderGroupType = 50,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_PackagingRuleSet", typeof(Resource))]
+		PackagingRuleSet = 51,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Part", typeof(Resource))]
+		Part = 52,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_PlantProductionSchedulePlanning", typeof(Resource))]
+		PlantProductionSchedulePlanning = 53,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_PreColMat", typeof(Resource))]
+		PreColMat = 54,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Product", typeof(Resource))]
+		Product = 55,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionDeliverySchedule", typeof(Resource))]
+		ProductionDeliverySchedule = 56,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFileAssemblyWorkOrder", typeof(Resource))]
+		ProductionFileAssemblyWorkOrder = 57,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFileDeliveryGroup", typeof(Resource))]
+		ProductionFileDeliveryGroup = 58,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFileDeliveryPoint", typeof(Resource))]
+		ProductionFileDeliveryPoint = 59,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFileDesign", typeof(Resource))]
+		ProductionFileDesign = 60,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFilePlanningWorkOrder", typeof(Resource))]
+		ProductionFilePlanningWorkOrder = 61,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionFileShippingWorkOrder", typeof(Resource))]
+		ProductionFileShippingWorkOrder = 62,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionGroup", typeof(Resource))]
+		ProductionGroup = 63,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionHoldCategory", typeof(Resource))]
+		ProductionHoldCategory = 64,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionHoldReason", typeof(Resource))]
+		ProductionHoldReason = 65,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionPlan", typeof(Resource))]
+		ProductionPlan = 66,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionPlanningCycle", typeof(Resource))]
+		ProductionPlanningCycle = 67,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionRun", typeof(Resource))]
+		ProductionRun = 68,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProductionStatus", typeof(Resource))]
+		ProductionStatus = 69,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProjectGroup", typeof(Resource))]
+		ProjectGroup = 70,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_ProjectGroupType", typeof(Resource))]
+		ProjectGroupType = 71,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_PushUnit", typeof(Resource))]
+		PushUnit = 72,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_QCSection", typeof(Resource))]
+		QCSection = 73,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Quote", typeof(Resource))]
+		Quote = 74,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SalesAgreement", typeof(Resource))]
+		SalesAgreement = 75,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SalesOrder", typeof(Resource))]
+		SalesOrder = 76,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Set", typeof(Resource))]
+		Set = 77,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_StandardCut", typeof(Resource))]
+		StandardCut = 78,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SubProjectGroup", typeof(Resource))]
+		SubProjectGroup = 79,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_SublocationType", typeof(Resource))]
+		SublocationType = 80,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Task", typeof(Resource))]
+		Task = 81,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Tote", typeof(Resource))]
+		Tote = 82,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Truss", typeof(Resource))]
+		Truss = 83,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_Wip", typeof(Resource))]
+		Wip = 84,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_WorkOrder", typeof(Resource))]
+		WorkOrder = 85,
+		[LocalizableDescription("EnumDescription_BusinessObjectType_WorkStationSchedulingUnit", typeof(Resource))]
+		WorkStationSchedulingUnit = 86
 	}
 }

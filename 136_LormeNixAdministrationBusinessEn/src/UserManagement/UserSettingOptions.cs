@@ -13,6 +13,18 @@ namespace LormeNix.Administration.BusinessEntities.UserManagement
         /// <summary>
         /// 55 is the sum of every defined flag (1+2+4+16+32); keep it matching when flags change.
         /// </summary>
-        AllSettings = 55
+        AllSettings = 55,
+        // The names the user settings screens (part 135) read: no category, the same categories under
+        // their names, the two categories with none above (appended bits), and every category.
+        None = 0,
+        WidgetSettings = DashboardGadgets,
+        DashboardLayout = DashboardGadgets,
+        ShortCutSettings = UserShortcuts,
+        MaterialPanelSettings = DefaultMaterialFields,
+        AddMaterialDialog = DefaultMaterialFields,
+        ReportTaskGallery = ReportPublicTaskGalleries,
+        DefaultTheme = 64,
+        FavoriteConnectionGroups = 128,
+        UserSettings = AllSettings | DefaultTheme | FavoriteConnectionGroups
     }
 }

@@ -93,7 +93,12 @@ namespace LormeNix.Foundation.UI.Controls
 			OKCancel = 3,
 			YesNoCancel = 14,
 			YesNo = 12,
-			RetryCancel = 18
+			RetryCancel = 18,
+			// The names the admin screens (part 135) read: OK under its other spelling, and the save
+			// question's three buttons (Yes to save, No to discard, Cancel).
+			Ok = OK,
+			OkCancel = OKCancel,
+			CancelDiscardSave = YesNoCancel
 		}
 
 		/// <summary>
@@ -107,6 +112,8 @@ namespace LormeNix.Foundation.UI.Controls
 			// The name the management actions tab (part 150) reads.
 			YES = Yes,
 			OK = 0,
+			// The name the admin screens (part 135) read.
+			Ok = OK,
 			Delete = 0,
 			Save = 0,
 

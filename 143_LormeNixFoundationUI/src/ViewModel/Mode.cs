@@ -12,5 +12,12 @@ namespace LormeNix.Foundation.UI.ViewModel
         // A view model whose data may be created but not otherwise changed (part 067's material selector).
         Protected,
         Copy,
+        // The names the admin screens (part 135) read for adding and for no mode.
+        Add = AddNew,
+        ADD = AddNew,
+        Create = AddNew,
+        New = AddNew,
+        InsertMode = AddNew,
+        Default = None
     };
 }

@@ -18,6 +18,20 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Sorting
         InvoiceGroup,
         ProjectDeliveryGroup,
         ProjectProductionGroup,
-        SupplierGroup
+        SupplierGroup,
+        // The owners the sort screens (part 135) name that have none above, appended; then the names they read for owners above.
+        DeliveryGroup,
+        Installation,
+        Logistics,
+        Manufacture,
+        MaterialProcessingList,
+        OrderChangePackage,
+        Piece,
+        Prod,
+        ProductionGroup,
+        TransactionService,
+        TransportBundle,
+        Transaction = OrderTransaction,
+        StructureBandingPack = BandingPack
     }
 }

@@ -2,7 +2,7 @@ using System;
 namespace LormeNix.Common.BusinessEntities.FeatureSuppression
 {
 	[Flags]
-	public enum FeatureSuppressionTypes
+	public enum FeatureSuppressionTypes : long
 	{
 		/// <summary>
 		/// Each switch is one bit, so several can be combined; new members need the next unused
@@ -34,6 +34,27 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         ExtendedModelProperties = 4194304,
         // The material cost schemes the materials API (part 159) can suppress.
         MaterialCostScheme,
-		ImportInvoices = 8388608
+		ImportInvoices = 8388608,
+        // The features the admin screens (part 135) suppress that have none above (appended bits; the
+        // type is now a long for them), then the names they read for features above.
+        Assignment = 1L << 24,
+        JobAssignments = 1L << 25,
+        ProductionLocation = 1L << 26,
+        Packaging = 1L << 27,
+        FacilityDelivery = 1L << 28,
+        DeliveryManagement = 1L << 29,
+        Integration = 1L << 30,
+        Production = 1L << 31,
+        ReportingFeatures = 1L << 32,
+        ScheduleMachine = 1L << 33,
+        ScheduleManual = 1L << 34,
+        WorkUnitRates = 1L << 35,
+        WorkUnitCostingControls = 1L << 36,
+        OperationsCostsSettings_InputMarkupCalculationMethod = 1L << 37,
+        ReportGroup = ReportGroups,
+        Calendar = Scheduling,
+        MaterialCostSchemeType = MaterialCostSchemes,
+        TriggersCommunicateWithProduction = ProductionCommunication,
+        WorkUnitRate = WorkUnitRates
 	}
 }

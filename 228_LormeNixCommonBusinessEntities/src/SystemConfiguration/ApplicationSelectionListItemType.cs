@@ -394,6 +394,22 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       // A separator and the internal update date and time of a numbering reference (part 137), appended.
       Seperator,
       UpdateInternalDate,
-      UpdateInternalTime
+      UpdateInternalTime,
+      // The items the admin screens (part 135) name that have none above, appended; then the names they read for items above.
+      Application_Global,
+      ImportScheme_SetType_Lumber,
+      ImportScheme_SetType_Plate,
+      ImportScheme_SetType_PlateConfig,
+      ImportScheme_SetType_Zones,
+      NoteTypeBuildingDeliveryInstructions,
+      NoteTypeTransportShopComments,
+      ProjectCategory_WallPanel,
+      SalesDeliveryAreaTypeDelivery,
+      SalesDeliveryAreaTypeGeographic,
+      SalesDeliveryAreaTypeSales,
+      Unknown = Undefined,
+      CompanyProfile_Customer = Customer,
+      MarkupRateType = Markup,
+      DiscountRateType = Discount
    }
 }

@@ -25,6 +25,15 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
       [CustomEnumInfo(SortIndex = 3)]
       Item,
       [CustomEnumInfo(SortIndex = 7)]
-      SupplierGroup
+      SupplierGroup,
+      // The levels the user defined field screens (part 135) name; appended.
+      Collection,
+      CompanyProfile,
+      Invoice,
+      Job,
+      Order,
+      Quote,
+      SalesOrder,
+      Wip
    }
 }

@@ -13,6 +13,19 @@ namespace LormeNix.Common.UI.FeatureSuppression
         OperatingCompany,
         Facility,
         User,
+        // The levels the admin screens (part 135) name that have none above, appended; then the names they read for levels above.
+        Branch,
+        EnableReadOnly,
+        Group,
+        GroupType,
+        Hidden,
+        Level3,
+        OperationsCosts,
+        Organization,
+        Production,
+        Ui,
+        System = SystemDefault,
+        Company = OperatingCompany
     }
 
     /// <summary>

@@ -16,6 +16,7 @@ using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.UI.Services;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.Administration.Resources.Resource;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;

@@ -24,6 +24,7 @@ using LormeNix.Administration.BusinessManagers.Common;
 using LormeNix.Common.BusinessModules;
 using LormeNix.Fusion.Model;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.Administration.Resources.Resource;
 using LormeNix.Infrastructure.UI.Views.Dialogs;
 using LormeNix.Management.Common.UI.CustomTypedParameters;
 

@@ -10,7 +10,16 @@ namespace LormeNix.Infrastructure.SecurityFramework.Entity
         Unsecured,
         Classic,
         Windows,
-        UserDefined
+        UserDefined,
+        // The modes the security settings (part 135) name that have none above, appended; then the names they read for modes above (Active Directory is Windows log-on, user name and password the classic one).
+        ActiveDirectoryGroup,
+        Mixed,
+        Secured,
+        ActiveDirectory = Windows,
+        ActiveDirectoryOnly = Windows,
+        LormenixOnly = Classic,
+        UserNameAndPassword = Classic,
+        UsernamePassword = Classic
     }
 
     /// <summary>

@@ -1,0 +1,16 @@
+using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The manager controller of a company profile's details in a configuration block.
+    /// </summary>
+    public class CompanyProfileBlockDetailsManagerBC : RootEntityManagerBC<CompanyProfileBlockDetails, CompanyProfileBlockDetailsManagerBC>
+    {
+        protected override bool Realize(CompanyProfileBlockDetails entity)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using LormeNix.Administration.BusinessEntities.ProductServices;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Administration.BusinessManagers.ProductServices
+{
+    /// <summary>
+    /// The manager controller of services.
+    /// </summary>
+    public class ServiceManagerBC : RootEntityManagerBC<Service, ServiceManagerBC>
+    {
+        protected override bool Realize(Service entity)
+        {
+            return true;
+        }
+    }
+}
