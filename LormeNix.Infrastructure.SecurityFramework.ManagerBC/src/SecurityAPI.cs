@@ -65,6 +65,17 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 			return LogonAPI.Instance.CurrentUserPrivileges.GetPrivilegeDisregardSecurity(permissionId, GetQualifier(facilitiesId));
 		}
 
+		/// <summary>
+		/// Whether the logged on user holds any grant on a permission of the functional area (the
+		/// stored permissions, read from the database).
+		/// </summary>
+		public bool CheckIfUserHasAnyPrivilegeForGivenFunctionalArea(string functionalAreaResourceKey)
+		{
+			return new PermissionManagerBC().GetAllPermissionEntities()
+				.Where(permission => permission.FunctionalAreaResourceKey == functionalAreaResourceKey)
+				.Any(permission => GetCurrentUserPrivilege(permission.PermissionID) != Privilege.None);
+		}
+
 		public void AddValidQualifier(Guid facilitiesId)
 		{
 			lock (_validQualifiers)

@@ -19,5 +19,60 @@ namespace LormeNix.Management.Settings
 
         [XmlElement]
         public byte DesignProgramPreference { get; set; }
+
+        // The settings the admin screens (part 135) keep and copy from user to user.
+        [XmlElement]
+        public string AdminQuickAccessToolbar { get; set; }
+
+        [XmlElement]
+        public Guid? LastOrganizationId { get; set; }
+
+        [XmlElement]
+        public bool DisplayAllTransactionStatuses { get; set; }
+
+        [XmlElement]
+        public Guid? NewOrderTransactionStatusId { get; set; }
+
+        [XmlElement]
+        public Guid? NewProjectCategoryId { get; set; }
+
+        [XmlElement]
+        public string ProjectTreeOrderTransactionView { get; set; }
+
+        [XmlElement]
+        public bool IsTemplateProviderVisible { get; set; }
+
+        [XmlElement]
+        public bool IsUnknownTemplateSelected { get; set; }
+
+        [XmlElement]
+        public string AddMaterialCategoryGridFilterString { get; set; }
+
+        [XmlElement]
+        public uint AddMaterialControlsVisibility { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialAreLengthAreaInputsSortedSetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialAreSameSizeInputsCombinedSetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialRoundToStockLengthLinearInputSetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialRoundToStockLengthQuickEntrySetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialRoundToStockLengthStandardInputSetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialUseAlternateLengthCostingLinearInputSetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialUseAlternateLengthCostingQuickEntrySetting { get; set; }
+
+        [XmlElement]
+        public bool AddMaterialUseAlternateLengthCostingStandardInputSetting { get; set; }
     }
 }

@@ -18,6 +18,22 @@ namespace LormeNix.Foundation.UI.ViewModel
         Create = AddNew,
         New = AddNew,
         InsertMode = AddNew,
-        Default = None
+        Insert = AddNew,
+        INSERT = AddNew,
+        Adding = AddNew,
+        CreatingNew = AddNew,
+        Default = None,
+        // Viewing and editing under the names the admin screens (part 135) read.
+        Browse = View,
+        Viewing = View,
+        Display = View,
+        Select = View,
+        ReadOnly = View,
+        Modify = Edit,
+        Editing = Edit,
+        UPDATE = Edit,
+        // The modes they name that have none above; appended.
+        Delete = 6,
+        MasterDetail = 7
     };
 }

@@ -15,12 +15,29 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     {
         /// <summary>
         /// Fills the list with the facilities of the business, read from the database; with their
-        /// dependent entities where asked.
+        /// dependent entities where asked. Gives the list back.
         /// </summary>
-        public void GetAllFacilities(Business business, List<Facility> facilities, bool includeDependentEntities)
+        public List<Facility> GetAllFacilities(Business business, List<Facility> facilities, bool includeDependentEntities)
         {
             facilities.AddRange(GetAllItems(typeof(Business), business.Id).Cast<Facility>()
                 .Select(facility => includeDependentEntities ? Get(facility.Id, true) : facility));
+            return facilities;
+        }
+
+        /// <summary>
+        /// Every facility, read from the database.
+        /// </summary>
+        public IEnumerable<Facility> GetAllFacilities()
+        {
+            return GetAllItems().Cast<Facility>().ToList();
+        }
+
+        /// <summary>
+        /// Whether the business runs a single active facility.
+        /// </summary>
+        public bool HasSingleFacility()
+        {
+            return GetActiveFacilities(false).Count == 1;
         }
 
         protected override bool Realize(Facility entity)

@@ -1,13 +1,22 @@
 using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
 {
     /// <summary>
     /// The facilities' manager, as the production integration service (part 150) is handed it.
     /// </summary>
-    public interface IFacilityManagerBC
+    public interface IFacilityManagerBC : IRootEntityManagerBC<Facility>
     {
+        List<Facility> GetAllFacilities(Business business, List<Facility> facilities, bool includeDependentEntities);
+
+        IEnumerable<Facility> GetAllFacilities();
+
+        Facility GetHomeFacility();
+
+        bool HasSingleFacility();
+
         /// <summary>
         /// The facilities that are active.
         /// </summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessLogic.UserManagement;
 using LormeNix.Infrastructure.ManagerBC;
@@ -18,6 +20,30 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         /// <summary>
         /// The employee of a user (the employee controller reads his id); null where he has none.
         /// </summary>
+        /// <summary>
+        /// Every employee, read from the database.
+        /// </summary>
+        public IEnumerable<Employee> GetAllEmployees()
+        {
+            return GetAllItems().Cast<Employee>().ToList();
+        }
+
+        /// <summary>
+        /// The cached instance of the employee (the one the application holds), null where none is.
+        /// </summary>
+        public Employee GetEmployeeFromCache(Employee employee)
+        {
+            return Lookup(employee.Id);
+        }
+
+        /// <summary>
+        /// The employee with its dependent entities, read from the database.
+        /// </summary>
+        public Employee GetFullyRealizedEmployee(Guid employeeId)
+        {
+            return Get(employeeId, true);
+        }
+
         public Employee GetEmployeeByUserId(Guid userId)
         {
             Guid? employeeId = TransactionManager.DefaultInstance.ExecuteCustomFunction<Guid?, Employee>(EmployeeBC.CustomFunction.GetEmployeeIdByUserId, userId);

@@ -32,6 +32,14 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
             return GetApplicationSelectionListItemsByCategory(categoryType, true).Select(item => new IdValuePair(item.Id, item.Value)).ToList();
         }
 
+        /// <summary>
+        /// The (predefined) item of the type, read from the database; null where none is stored.
+        /// </summary>
+        public ApplicationSelectionListItem GetApplicationSelectionListItem(ApplicationSelectionListItemType itemType)
+        {
+            return GetAllItems().Cast<ApplicationSelectionListItem>().FirstOrDefault(item => item.ApplicationSelectionListItemType == itemType);
+        }
+
         protected override bool Realize(ApplicationSelectionListItem entity)
         {
             return true;

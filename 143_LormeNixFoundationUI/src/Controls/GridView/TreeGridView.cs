@@ -18,6 +18,12 @@ namespace LormeNix.Foundation.UI.Controls.GridView
             set { SetValue(ViewProperty, value); }
         }
 
+        /// <summary>
+        /// The item that the views beside the tree show. The tree's own selection follows focus (its
+        /// items set the data context of their cells), so a caller names the item here.
+        /// </summary>
+        public new object SelectedValue { get; set; }
+
         protected override DependencyObject GetContainerForItemOverride()
         {
             return new TreeGridViewItem();
