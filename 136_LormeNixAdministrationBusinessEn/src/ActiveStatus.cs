@@ -23,6 +23,8 @@ namespace LormeNix.Administration.BusinessEntities
         /// The ManuallyInActive.
         /// </summary>
         [XmlEnum("2")]
-        ManuallyInActive
+        ManuallyInActive,
+        // The name the admin screens (part 135) read for a manual deactivation.
+        Inactive = ManuallyInActive
     }
 }

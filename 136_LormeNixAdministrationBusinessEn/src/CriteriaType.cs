@@ -51,6 +51,11 @@ namespace LormeNix.Administration.BusinessEntities
         /// <summary>
         /// Used when a value is meant to be contained within the target(with wildcards - [~,~]).
         /// </summary>
-        In
+        In,
+        // The names the admin screens (part 135) read for the values above.
+        Equal = EqualTo,
+        eqCriteria = EqualTo,
+        NotEqual = NotEqualTo,
+        neCriteria = NotEqualTo
     }
 }

@@ -27,6 +27,9 @@ namespace LormeNix.Infrastructure.Entity
     /// entity added to a many-to-many relation rather than created.
     /// </summary>
     Replaced,
-    RelationAdded
+    RelationAdded,
+    // The name the admin screens (part 135) read for a modified entity, then the unchanged state they name (appended).
+    Unchanged,
+    Updated = Modified
   }
 }

@@ -14,6 +14,11 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		Owner = 0x01,
 		Design = 0x02,
 		Manufacturing = 0x04,
-		Shipping = 0x08
+		Shipping = 0x08,
+        // The kinds the facility screens (part 135) name: none, manufacturing under its other name, and
+        // truss and panel facilities (an appended bit).
+        None = 0,
+        ManufacturingFacility = Manufacturing,
+        TrussAndPanel = 0x10
 	}
 }

@@ -34,6 +34,14 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// <summary>
 		/// The structure category trigger type.
 		/// </summary>
-		StructureCategoryTrigger
+		StructureCategoryTrigger,
+		// The names the admin screens (part 135) read for the values above.
+		TrackingPoint = TrackingPointTrigger,
+		OrderStatus = OrderTransactionStatusTrigger,
+		SchedulingUnit = SchedulingUnitsTrigger,
+		GroupType = GroupTypeTrigger,
+		Data = DataTrigger,
+		Audit = AuditTrigger,
+		StructureCategory = StructureCategoryTrigger
 	}
 }

@@ -28,6 +28,14 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		ComponentDetail = 3,
 
 		// A product item's attribute, the left side that the condition business controller (part 137) gives a new condition; appended.
-		ProductItemAttribute = 4
+		ProductItemAttribute = 4,
+        // The kinds the labour costing screens (part 135) name that have none above, appended; then the
+        // name they read for product item attributes.
+        Category = 5,
+        Material = 6,
+        Method = 7,
+        FilterInt = 8,
+        IntegerValue = 9,
+        Attribute = ProductItemAttribute
 	}
 }

@@ -28,6 +28,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// Divide
 		/// </summary>
-		Divide
+		Divide,
+		// The names the admin screens (part 135) read for the values above.
+		Multiplication = Multiply,
+		Division = Divide
 	}
 }

@@ -38,7 +38,12 @@ namespace LormeNix.Administration.BusinessEntities.OperationsCostsManagement
 		/// <summary>
 		/// defines Variable
 		/// </summary>
-		Variable
+		Variable,
+		// The objects the costing screens (part 135) name; appended.
+		Facility,
+		Global,
+		Input,
+		WoodTruss
 	}
 
 	/// <summary>

@@ -20,6 +20,13 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// <summary>
 		/// The estimated trigger that the project management DACs (part 117) read, optional on a calendar; appended.
 		/// </summary>
-		Estimated = 3
+		Estimated = 3,
+		// The names the admin screens (part 135) read for the values above (the to-do list, schedule, completion and planned triggers).
+		AppearsOnToDoList = AvailableForSchedulingTrigger,
+		ToDoList = AvailableForSchedulingTrigger,
+		AppearsOnSchedule = ScheduleTrigger,
+		ScheduledWorkOrder = ScheduleTrigger,
+		CompletedWorkOrder = CompletedTrigger,
+		PlannedSchedule = Estimated
 	}
 }

@@ -27,6 +27,11 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 
 		// A plain sequence and a dated one, the numbering system business controller's (part 137) schemes that are no new reference; appended.
 		Sequence,
-		DateSequence
+		DateSequence,
+		// The schemes the numbering screens (part 135) name that have none above, appended; then the name they read for one above.
+		Blank,
+		NewSequenceNumber,
+		RefValueOnly,
+		KeepSequence = KeepSequenceNumberOnly
 	}
 }

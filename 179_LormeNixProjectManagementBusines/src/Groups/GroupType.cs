@@ -29,6 +29,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         TransportGroup,
         // The taping groups that the production sort adapter (part 154) reads; appended.
         Taping,
+        // The kinds the sort screens (part 135) name that have none above, appended; then the names they read for kinds above.
+        OrderChangePackage,
+        Production,
+        StructureBandingPack,
+        Invoice = InvoiceGroup,
+        Supplier = SupplierGroup
     }
 
     /// <summary>

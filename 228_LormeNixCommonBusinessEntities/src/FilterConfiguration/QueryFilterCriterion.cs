@@ -22,6 +22,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         Last,
         Start, 
         End, //Start and End are currently reserved operators for the Start and End of the given interval type
-        Current
+        Current,
+        // The names the admin screens (part 135) read for the values above.
+        Equal = Equals,
+        NotEqual = DoesNotEqual
     }
 }

@@ -11,6 +11,9 @@ namespace LormeNix.Common.BusinessEntities.Methods
       OrderTransaction,
       Structure,
       DeliveryGroup,
-      ProductionGroup
+      ProductionGroup,
+      // The contexts the methods screen (part 135) names; appended.
+      Always,
+      AlwaysSubItems
    }
 }

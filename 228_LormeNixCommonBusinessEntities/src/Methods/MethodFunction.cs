@@ -13,6 +13,9 @@ namespace LormeNix.Common.BusinessEntities.Methods
       Average,
       Maximum,
       Minimum,
-      Count
+      Count,
+      // The functions the methods screen (part 135) names; appended.
+      Condition,
+      Lookup
    }
 }

@@ -16,6 +16,11 @@ namespace LormeNix.Common.BusinessEntities.Methods
       FloorTrusses = 2,
       WallPanels = 4,
       Items = 8,
-      Services = 16
+      Services = 16,
+        // The name the methods screen (part 135) reads for items, and the categories it names that have
+        // none above (appended bits).
+        Item = Items,
+        CustomerService = 32,
+        Piece = 64
    }
 }

@@ -13,5 +13,10 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       FloorTrusses,
       WallPanels,
       ManufacturedItems,
+      // The categories the costing screens (part 135) name; appended.
+      Consumable,
+      Material,
+      Part,
+      Stock
    }
 }

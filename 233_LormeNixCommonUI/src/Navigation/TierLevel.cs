@@ -8,5 +8,9 @@ namespace LormeNix.Common.UI.Navigation
         Tier1,
         // The level of the materials screens' nodes under the materials node (part 067).
         One,
+        // The levels the admin navigation (part 135) names that have none above, appended; then the name it reads for the first tier.
+        ParentLevel,
+        ChildLevel,
+        Level_1 = Tier1
     }
 }
