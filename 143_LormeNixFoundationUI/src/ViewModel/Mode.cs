@@ -12,5 +12,28 @@ namespace LormeNix.Foundation.UI.ViewModel
         // A view model whose data may be created but not otherwise changed (part 067's material selector).
         Protected,
         Copy,
+        // The names the admin screens (part 135) read for adding and for no mode.
+        Add = AddNew,
+        ADD = AddNew,
+        Create = AddNew,
+        New = AddNew,
+        InsertMode = AddNew,
+        Insert = AddNew,
+        INSERT = AddNew,
+        Adding = AddNew,
+        CreatingNew = AddNew,
+        Default = None,
+        // Viewing and editing under the names the admin screens (part 135) read.
+        Browse = View,
+        Viewing = View,
+        Display = View,
+        Select = View,
+        ReadOnly = View,
+        Modify = Edit,
+        Editing = Edit,
+        UPDATE = Edit,
+        // The modes they name that have none above; appended.
+        Delete = 6,
+        MasterDetail = 7
     };
 }
