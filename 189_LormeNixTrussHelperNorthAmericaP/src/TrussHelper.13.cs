@@ -36,7 +36,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
   /// <summary>
   /// The truss helper class for NorthAmerica
   /// </summary>
-  public class TrussHelper : AlmedexTrussHelpers
+  public partial class TrussHelper : AlmedexTrussHelpers
   {
 
     #region Public Methods
