@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
 
 namespace Daldaren.Entity
 {
@@ -12,11 +13,12 @@ namespace Daldaren.Entity
     /// wall's own elevation frame (x along the reference segment from its start) and plan.
     /// </summary>
     [Serializable]
-    public abstract partial class CommonWall : EntityBase, IWall, ISerializable
+    public abstract partial class CommonWall : EntityParentBase, IWall, ISerializable
     {
         private LineSeg refSegment;
         private LineSeg leftSegment;
         private LineSeg rightSegment;
+        private EntityCollection entities = new EntityCollection();
 
         [NonSerialized]
         private PlanViewTransformer planViewTransformer;
@@ -38,6 +40,7 @@ namespace Daldaren.Entity
             refSegment = (LineSeg)info.GetValue("refSegment", typeof(LineSeg));
             leftSegment = (LineSeg)info.GetValue("leftSegment", typeof(LineSeg));
             rightSegment = (LineSeg)info.GetValue("rightSegment", typeof(LineSeg));
+            entities = (EntityCollection)info.GetValue("entities", typeof(EntityCollection));
         }
 
         /// <summary>Writes the wall's identity and plan geometry; the wall kinds add theirs.</summary>
@@ -47,6 +50,13 @@ namespace Daldaren.Entity
             info.AddValue("refSegment", refSegment);
             info.AddValue("leftSegment", leftSegment);
             info.AddValue("rightSegment", rightSegment);
+            info.AddValue("entities", entities);
+        }
+
+        /// <summary>The wall's components, openings and members.</summary>
+        public override EntityCollection InternalEntities
+        {
+            get { return entities; }
         }
 
         private static LineSeg Copy(LineSeg segment)
@@ -146,6 +156,73 @@ namespace Daldaren.Entity
         {
             CommonWall wall = other as CommonWall;
             return wall != null && RefLine.IsParallel(wall.RefLine);
+        }
+
+        /// <summary>Takes the wall out of the level or container that holds it.</summary>
+        public virtual bool Delete()
+        {
+            return RemoveFromParentContainer();
+        }
+
+        /// <summary>True when an opening from start to end (along the reference segment) lies
+        /// within the wall; the wall kinds add their own limits.</summary>
+        public virtual bool CheckOpeningPlacement(float start, float end)
+        {
+            return start < end && start >= 0f && end <= Length;
+        }
+
+        /// <summary>Reverses the wall: its start becomes its end, and its left face its right one.</summary>
+        public virtual bool SwitchEdges()
+        {
+            LineSeg oldLeft = LeftSegment;
+            RefSegment = new LineSeg(RefSegment[1], RefSegment[0]);
+            LeftSegment = new LineSeg(RightSegment[1], RightSegment[0]);
+            RightSegment = new LineSeg(oldLeft[1], oldLeft[0]);
+            EntityChanged(this, EntityChangeType.Geometry);
+            return true;
+        }
+
+        /// <summary>Lengthens the wall at one end (0 its start, 1 its end) by the distance along
+        /// it, or shortens it when the distance is negative; its components follow.</summary>
+        public virtual bool ExtendByLength(int end, int otherEnd, float distance)
+        {
+            FPoint step = RefSegment.LineDirection * (end == 0 ? -distance : distance);
+            return ExtendTo(end, RefSegment[end] + step, LeftSegment[end] + step, RightSegment[end] + step, distance);
+        }
+
+        /// <summary>Takes the wall's end to the line (each face to where it meets the line); false
+        /// when the wall runs parallel to it.</summary>
+        public virtual bool ExtendToLine(WallInputEnd wallEnd, LineEq line)
+        {
+            int end = wallEnd == WallInputEnd.Start ? 0 : 1;
+            FPoint onRef, onLeft, onRight;
+            if (line == null || !RefLine.Intersect(line, out onRef) || !LeftLine.Intersect(line, out onLeft)
+                || !RightLine.Intersect(line, out onRight))
+                return false;
+            // Lengthening when the new end lies farther from the other end than the old one.
+            FPoint other = RefSegment[1 - end];
+            float distance = other.Distance(onRef) - other.Distance(RefSegment[end]);
+            return ExtendTo(end, onRef, onLeft, onRight, distance);
+        }
+
+        private bool ExtendTo(int end, FPoint refEnd, FPoint leftEnd, FPoint rightEnd, float distance)
+        {
+            RefSegment = WithEnd(RefSegment, end, refEnd);
+            LeftSegment = WithEnd(LeftSegment, end, leftEnd);
+            RightSegment = WithEnd(RightSegment, end, rightEnd);
+            if (end == 0)
+                UpdateWallComponentsForWallStartChange(distance);
+            else
+                UpdateWallComponentsForWallEndChange(distance);
+            EntityChanged(this, EntityChangeType.Geometry);
+            return true;
+        }
+
+        private static LineSeg WithEnd(LineSeg segment, int end, FPoint point)
+        {
+            LineSeg moved = new LineSeg(segment);
+            moved[end] = point;
+            return moved;
         }
     }
 }

@@ -269,9 +269,13 @@ namespace Daldaren.ServiceInterfaces
             return InnerList.Contains(entity);
         }
 
-        public void Remove(IEntity entity)
+        /// <summary>Takes the entity out; false when the collection did not hold it.</summary>
+        public bool Remove(IEntity entity)
         {
+            if (!InnerList.Contains(entity))
+                return false;
             InnerList.Remove(entity);
+            return true;
         }
     }
 }
