@@ -48,6 +48,9 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_Generic")]
 		Generic = 0x0009,
 		[NameTag("UC_Element")]
-		ELEMENT = 0x000A
+		ELEMENT = 0x000A,
+		// The component types the truss build type filter lists (part 329).
+		[NameTag("UC_Component")]
+		Component = 0x000B
 	}
 }

@@ -3,7 +3,12 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
   public enum DataFilterRelationship
   {
     And = 0,
-    Or
+    Or,
+    // The structure provider's filters (part 329): an exclusive filter narrows as And, an
+    // inclusive one adds as Or; its duplicate filters are their own kind.
+    Exclusive = And,
+    Inclusive = Or,
+    Duplicate = 2
   }
 
   public enum DataSortOrder

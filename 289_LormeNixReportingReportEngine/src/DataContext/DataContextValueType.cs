@@ -13,6 +13,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         String,
         /// <summary>A property of its parent context (part 119's context resolution); appended.</summary>
         Property,
+        // The root part the structure provider (part 329) makes for a context it finds itself.
+        Root,
         /// <summary>One entity's id, as the production sort adapter (part 154) names it.</summary>
         Single = Id,
         UniqueId = Id,

@@ -134,7 +134,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The user-defined layers a job's entities are on.
     /// </summary>
-    public interface ILayeringContainer
+    public partial interface ILayeringContainer
     {
         Guid[] GetAllUDLayers(Guid entityID);
     }

@@ -122,7 +122,7 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// <summary>
     /// A truss of the model.
     /// </summary>
-    public interface IBasicTruss
+    public partial interface IBasicTruss
     {
     }
 

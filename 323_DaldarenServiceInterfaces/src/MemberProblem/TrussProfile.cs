@@ -6,7 +6,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A truss of the model, whose design is kept up to date through its design data cache.
     /// </summary>
-    public interface ITrussProfile
+    public partial interface ITrussProfile
     {
         ITrussDesignDataCache DesignDataCache { get; }
 

@@ -12,10 +12,6 @@ namespace Daldaren.EntityManager.DataUtilities
 {
 	internal static class NamespaceDoc { }
 }
-namespace Daldaren.EntityManager.References
-{
-	internal static class NamespaceDoc { }
-}
 namespace Daldaren.Refinement.ModelAPI.DataAccessLayer
 {
 	internal static class NamespaceDoc { }

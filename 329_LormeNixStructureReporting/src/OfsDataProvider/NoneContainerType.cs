@@ -6,6 +6,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 	public enum NoneContainerType
 	{
 		MultiFamilyUnit,
-		Bundle
+		Bundle,
+		TrussAssembly
 	}
 }

@@ -23,6 +23,7 @@ using Daldaren.Interfaces;
 using Daldaren.Member;
 using System.Reflection;
 using Daldaren.Reflection;
+using ReflectionHelper = Daldaren.Reflection.ReflectionHelper;
 using Daldaren.Security;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Reporting.ReportEngine.DataContext;

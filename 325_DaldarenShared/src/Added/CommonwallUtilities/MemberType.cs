@@ -27,6 +27,12 @@ namespace Daldaren.Member
         Block_Flattened,
         Fixing,
         // A header's backing member (part 330's header styles).
-        backing
+        backing,
+        // The other member kinds panel reports list (part 329).
+        Chord,
+        SolidMember,
+        GapFiller,
+        FixedMassMember,
+        CatwalkMaterial
     }
 }

@@ -21,6 +21,8 @@ namespace Daldaren.Utilities.Log
         Operation_Reset = 100,
         Operation_Stop = 101,
         Operation_Resume = 102,
-        Operation_Analyze = 103
+        Operation_Analyze = 103,
+        // A report made from the job (part 329 looks for it in the job log).
+        CreateReport = 104
     }
 }

@@ -10,5 +10,7 @@ namespace Daldaren.Utilities.Log
         Errors = 1,
         CommandTimes = 2,
         PropertyChanged = 3,
+        // Data logged with a command (part 329 reads its report events).
+        LogData = 4,
     }
 }

@@ -4,6 +4,7 @@ using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 
 using Daldaren.ServiceInterfaces;
 using System;
+using LormeNix.Reporting.ReportEngine.DataContext;
 using Daldaren.ServiceInterfaces.Stacking;
 
 namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters

@@ -1,4 +1,5 @@
 using System;
+using LormeNix.Reporting.ReportEngine.DataContext;
 using System.Collections.Generic;
 using LormeNix.Reporting.Panel.OfsDataProvide.ViewModel;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Daldaren.Reflection;
+using ReflectionHelper = Daldaren.Reflection.ReflectionHelper;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Reporting.ReportEngine.DataCollation;
