@@ -202,6 +202,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         TRUSS = Truss,
         Structure_11_Truss = Truss,
         ContextItemTruss = Truss,
+        TrussProfile = Truss,
         WOOD_WALL = WoodWall,
         ContextItemWoodWall = WoodWall,
         COMMON_WALL = Wall,

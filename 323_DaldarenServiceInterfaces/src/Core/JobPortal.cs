@@ -36,7 +36,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A floor panel.
     /// </summary>
-    public interface IFloorPanel : IEntity
+    public partial interface IFloorPanel : IEntity
     {
     }
 
@@ -48,7 +48,16 @@ namespace Daldaren.ServiceInterfaces
     {
         public Guid ID { get; set; } = Guid.NewGuid();
 
-        public string Name { get; set; }
+        /// <summary>
+        /// The level's name, kept in its properties.
+        /// </summary>
+        public string Name
+        {
+            get { return Properties.LevelName; }
+            set { Properties.LevelName = value; }
+        }
+
+        public BribeLioProperties Properties { get; } = new BribeLioProperties();
 
         public float EntityBottomElevation { get; set; }
 

@@ -7,7 +7,7 @@ namespace Daldaren.ServiceInterfaces.Stacking
     /// <summary>
     /// Extension for bundle handling of stacked (and shipping) panels
     /// </summary>
-    public interface IBundleEx : IEntity, IEntityLabel, IEntityParent
+    public partial interface IBundleEx : IEntity, IEntityLabel, IEntityParent
     {
         /// <summary>
         /// Option to use the color palette when rendering

@@ -38,7 +38,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A common (wood) wall entity; part 266 picks a level's walls by it.
     /// </summary>
-    public interface ICommonWall
+    public partial interface ICommonWall
     {
     }
 

@@ -17,7 +17,9 @@ namespace Daldaren.Utilities
             TraceFile = Trace,
             TRACE = Trace,
             // Part 066's export files.
-            File
+            File,
+            // Part 329's report files made for one run (in the temporary folder).
+            TemporaryFile
         }
 
         /// <summary>
@@ -25,6 +27,8 @@ namespace Daldaren.Utilities
         /// </summary>
         public static string GetPath(ContentType contentType)
         {
+            if (contentType == ContentType.TemporaryFile)
+                return Path.GetTempPath();
             return TraceFileHelper.GetTraceFilePath;
         }
 
@@ -33,7 +37,7 @@ namespace Daldaren.Utilities
         /// </summary>
         public static string GetPath(ContentType contentType, string fileName)
         {
-            string folder = TraceFileHelper.GetTraceFilePath;
+            string folder = GetPath(contentType);
             Directory.CreateDirectory(folder);
             return Path.Combine(folder, fileName);
         }

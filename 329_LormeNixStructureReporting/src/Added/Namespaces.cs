@@ -32,10 +32,6 @@ namespace Daldaren.Shared.DataUtilities
 {
 	internal static class NamespaceDoc { }
 }
-namespace Daldaren.Shared.UI.PopUps
-{
-	internal static class NamespaceDoc { }
-}
 namespace Daldaren.Structure.UI.PreDesign.PreDesignV2
 {
 	internal static class NamespaceDoc { }

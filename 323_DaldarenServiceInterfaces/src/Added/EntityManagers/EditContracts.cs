@@ -342,7 +342,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A view router that knows its job's information.
     /// </summary>
-    public interface IJobInformationProvider
+    public partial interface IJobInformationProvider
     {
         IView CurrentView { get; }
     }

@@ -18,5 +18,8 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>Take the job from the cache of jobs already read, where it is there.</summary>
         public bool UseCacheForJobOpening { get; set; }
+
+        /// <summary>Whether the job's materials may be substituted as it opens.</summary>
+        public bool IsMaterialSubstitutionEnabled { get; set; }
     }
 }

@@ -34,7 +34,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity whose design has a member report.
     /// </summary>
-    public interface IMemberReportable : IEntity, IDesignTag
+    public partial interface IMemberReportable : IEntity, IDesignTag
     {
         MemberProblemReportType MemberProblemReportType { get; }
 

@@ -135,3 +135,154 @@ namespace Daldaren.ServiceInterfaces
         IEnumerable<IEntity> Entities { get; }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface ICommonWall : IEntity
+    {
+    }
+
+    public partial interface IFloorPanel
+    {
+        /// <summary>
+        /// The entities associated with the floor panel (the cassette's members and components).
+        /// </summary>
+        IEnumerable<IEntity> AssociatedEntities { get; }
+    }
+
+    public partial interface IMemberReportable
+    {
+        /// <summary>
+        /// The kind of design problem the member is.
+        /// </summary>
+        Daldaren.Engineering.MemberProblemType MemberProblemType { get; }
+
+        /// <summary>
+        /// The member's label as its design problem names it.
+        /// </summary>
+        string MemberProblemLabel { get; }
+    }
+
+    public partial interface IJobInformationProvider
+    {
+        /// <summary>
+        /// The full path of the job's file.
+        /// </summary>
+        string FullName { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// True while a report is being made from the job.
+        /// </summary>
+        bool ReportingRunning { get; set; }
+
+        /// <summary>
+        /// The names of the job's layout sheets.
+        /// </summary>
+        IEnumerable<string> GetLayoutSheetNames();
+
+        /// <summary>
+        /// The layout sheets as they were last drawn for printing.
+        /// </summary>
+        Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer();
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Stacking
+{
+    public partial interface IBundleEx
+    {
+        /// <summary>
+        /// The bundle's entities in their order in the bundle.
+        /// </summary>
+        EntityCollection InternalEntities { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The settings of a level: its name.
+    /// </summary>
+    [Serializable]
+    public class BribeLioProperties
+    {
+        public string LevelName { get; set; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IViewRouter
+    {
+        /// <summary>
+        /// The portal of the job the view router shows.
+        /// </summary>
+        IJobPortalEx JobPortalEx();
+    }
+
+    public partial interface IView
+    {
+        /// <summary>
+        /// The ID of the entity the view shows (an elevation's wall); empty when none.
+        /// </summary>
+        Guid ViewedEntityID { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IEntity
+    {
+        /// <summary>
+        /// The level reference the entity lies in (a referenced job's entity shown in this job);
+        /// null when it lies in none.
+        /// </summary>
+        BribeLioReferenceEntity ContainingReferenceUnit { get; }
+
+        /// <summary>
+        /// True when the entity lies in a level reference.
+        /// </summary>
+        bool ContainedInReferenceUnit { get; }
+    }
+
+    public abstract partial class EntityBase
+    {
+        public BribeLioReferenceEntity ContainingReferenceUnit
+        {
+            get
+            {
+                for (IEntityParent parent = Parent; parent != null; parent = (parent as IEntity)?.Parent)
+                {
+                    var reference = parent as BribeLioReferenceEntity;
+                    if (reference != null)
+                        return reference;
+                }
+                return null;
+            }
+        }
+
+        public bool ContainedInReferenceUnit
+        {
+            get { return ContainingReferenceUnit != null; }
+        }
+    }
+
+    public partial class BribeLio
+    {
+        /// <summary>
+        /// A level lies in its job, never in a level reference.
+        /// </summary>
+        public BribeLioReferenceEntity ContainingReferenceUnit
+        {
+            get { return null; }
+        }
+
+        public bool ContainedInReferenceUnit
+        {
+            get { return false; }
+        }
+    }
+}
