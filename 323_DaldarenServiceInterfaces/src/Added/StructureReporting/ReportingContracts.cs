@@ -286,3 +286,42 @@ namespace Daldaren.ServiceInterfaces
         }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial class EntityCollection
+    {
+        /// <summary>
+        /// Adds each of the entities, in order.
+        /// </summary>
+        public void Add(IEntity[] entities)
+        {
+            foreach (IEntity entity in entities)
+                InnerList.Add(entity);
+        }
+
+        /// <summary>
+        /// The position of the entity in the collection; -1 when it is not in it.
+        /// </summary>
+        public int IndexOf(IEntity entity)
+        {
+            return InnerList.IndexOf(entity);
+        }
+    }
+
+    public static class EntityParentOfTypeSearch
+    {
+        /// <summary>
+        /// The nearest parent above the entity that is of the given type; null when none is.
+        /// </summary>
+        public static IEntityParent FindParent(this IEntity entity, Type type)
+        {
+            for (IEntityParent parent = entity.Parent; parent != null; parent = (parent as IEntity)?.Parent)
+            {
+                if (type.IsInstanceOfType(parent))
+                    return parent;
+            }
+            return null;
+        }
+    }
+}

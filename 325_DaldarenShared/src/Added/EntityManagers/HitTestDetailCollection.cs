@@ -30,5 +30,15 @@ namespace Daldaren.Shared
         {
             return this.Select(detail => detail.Entity).OfType<T>().Distinct();
         }
+
+        /// <summary>
+        /// The details whose entity is of the given type, in order.
+        /// </summary>
+        public HitTestDetailCollection GetAllOfType(System.Type type)
+        {
+            var details = new HitTestDetailCollection();
+            details.AddRange(this.Where(detail => type.IsInstanceOfType(detail.Entity)));
+            return details;
+        }
     }
 }
