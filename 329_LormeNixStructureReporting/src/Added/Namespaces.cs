@@ -12,10 +12,6 @@ namespace Daldaren.EntityManager.DataUtilities
 {
 	internal static class NamespaceDoc { }
 }
-namespace Daldaren.EntityManager.References
-{
-	internal static class NamespaceDoc { }
-}
 namespace Daldaren.Refinement.ModelAPI.DataAccessLayer
 {
 	internal static class NamespaceDoc { }
@@ -33,10 +29,6 @@ namespace Daldaren.Service_Components
 	internal static class NamespaceDoc { }
 }
 namespace Daldaren.Shared.DataUtilities
-{
-	internal static class NamespaceDoc { }
-}
-namespace Daldaren.Shared.UI.PopUps
 {
 	internal static class NamespaceDoc { }
 }

@@ -31,6 +31,12 @@ namespace Daldaren.Member
         // Part 087: the non-modelled solids.
         RoofBeam,
         NonModeledFloorJoist,
-        NonModeledRoofJoist
+        NonModeledRoofJoist,
+        // The other member kinds panel reports list (part 329).
+        Chord,
+        SolidMember,
+        GapFiller,
+        FixedMassMember,
+        CatwalkMaterial
     }
 }

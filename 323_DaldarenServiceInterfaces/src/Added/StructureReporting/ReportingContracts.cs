@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.ServiceInterfaces.UniversalTrussGrouping;
+using Daldaren.Utilities.Log;
+
+// The members of the job and truss contracts that the structure report provider (part 329) reads.
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IJob
+    {
+        /// <summary>
+        /// The management structure the job belongs to; null when it belongs to none.
+        /// </summary>
+        Guid? StructureId { get; set; }
+
+        /// <summary>
+        /// The units the job's values were input in.
+        /// </summary>
+        Daldaren.Shared.Units.UnitSet DisplayUnitsUsedForInput { get; }
+
+        /// <summary>
+        /// The folder of the job's file.
+        /// </summary>
+        string Folder { get; }
+
+        /// <summary>
+        /// The job's log of commands and events.
+        /// </summary>
+        JobEventLog JobLog { get; }
+
+        /// <summary>
+        /// The container of the job's truss groupings.
+        /// </summary>
+        IEntityParent TrussGroupingContainer { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    public partial interface IBasicTruss : IEntity
+    {
+        /// <summary>
+        /// The delivery group that holds the truss, if any.
+        /// </summary>
+        ITrussGroupEntity ParentDeliveryTrussGroup { get; }
+
+        /// <summary>
+        /// The production group that holds the truss, if any.
+        /// </summary>
+        ITrussGroupEntity ParentProductionTrussGroup { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
+{
+    /// <summary>
+    /// A named grouping of the job's trusses; its entities are its truss groups.
+    /// </summary>
+    public interface ITrussGroupingEntity : IEntity, IEntityParent
+    {
+    }
+
+    /// <summary>
+    /// A group of trusses within a grouping.
+    /// </summary>
+    public interface ITrussGroupEntity : IEntity
+    {
+        IEnumerable<IEntity> ContainedTrusses { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The truss profile is one of the model's entities (the report provider names it by its
+    /// entity name and ID).
+    /// </summary>
+    public partial interface ITrussProfile : IEntity
+    {
+    }
+
+    public partial interface IFloorContainer
+    {
+        /// <summary>
+        /// True when the container holds floor trusses.
+        /// </summary>
+        bool IsTrussContainer { get; }
+
+        /// <summary>
+        /// True when the container holds joists.
+        /// </summary>
+        bool IsJoistContainer { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity that can belong to a floor cassette (a stacked floor panel).
+    /// </summary>
+    public interface IAllowCassetteAssociation : IEntity
+    {
+        /// <summary>
+        /// The cassette the entity belongs to; null when none.
+        /// </summary>
+        IEntity ParentCassette { get; }
+    }
+
+    /// <summary>
+    /// An entity whose type is one of the user-defined entity types.
+    /// </summary>
+    public interface IDynamicTypedEntity
+    {
+        Guid EntityTypeID { get; }
+    }
+
+    /// <summary>
+    /// A user-defined layer of the job.
+    /// </summary>
+    public interface ILayeringEntity : IEntity
+    {
+        string LayerName { get; }
+    }
+
+    public partial interface ILayeringContainer
+    {
+        /// <summary>
+        /// The layers (IDs of their layering entities) the entity is on.
+        /// </summary>
+        IEnumerable<Guid> GetLayers(Guid entityID);
+
+        /// <summary>
+        /// The job's layering entities.
+        /// </summary>
+        IEnumerable<IEntity> Entities { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface ICommonWall : IEntity
+    {
+    }
+
+    public partial interface IFloorPanel
+    {
+        /// <summary>
+        /// The entities associated with the floor panel (the cassette's members and components).
+        /// </summary>
+        IEnumerable<IEntity> AssociatedEntities { get; }
+    }
+
+    public partial interface IMemberReportable
+    {
+        /// <summary>
+        /// The kind of design problem the member is.
+        /// </summary>
+        Daldaren.Engineering.MemberProblemType MemberProblemType { get; }
+
+        /// <summary>
+        /// The member's label as its design problem names it.
+        /// </summary>
+        string MemberProblemLabel { get; }
+    }
+
+    public partial interface IJobInformationProvider
+    {
+        /// <summary>
+        /// The full path of the job's file.
+        /// </summary>
+        string FullName { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// True while a report is being made from the job.
+        /// </summary>
+        bool ReportingRunning { get; set; }
+
+        /// <summary>
+        /// The names of the job's layout sheets.
+        /// </summary>
+        IEnumerable<string> GetLayoutSheetNames();
+
+        /// <summary>
+        /// The layout sheets as they were last drawn for printing.
+        /// </summary>
+        Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer();
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Stacking
+{
+    public partial interface IBundleEx
+    {
+        /// <summary>
+        /// The bundle's entities in their order in the bundle.
+        /// </summary>
+        EntityCollection InternalEntities { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The settings of a level: its name.
+    /// </summary>
+    [Serializable]
+    public class BribeLioProperties
+    {
+        public string LevelName { get; set; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IViewRouter
+    {
+        /// <summary>
+        /// The portal of the job the view router shows.
+        /// </summary>
+        IJobPortalEx JobPortalEx();
+    }
+
+    public partial interface IView
+    {
+        /// <summary>
+        /// The ID of the entity the view shows (an elevation's wall); empty when none.
+        /// </summary>
+        Guid ViewedEntityID { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IEntity
+    {
+        /// <summary>
+        /// The level reference the entity lies in (a referenced job's entity shown in this job);
+        /// null when it lies in none.
+        /// </summary>
+        BribeLioReferenceEntity ContainingReferenceUnit { get; }
+
+        /// <summary>
+        /// True when the entity lies in a level reference.
+        /// </summary>
+        bool ContainedInReferenceUnit { get; }
+    }
+
+    public abstract partial class EntityBase
+    {
+        public BribeLioReferenceEntity ContainingReferenceUnit
+        {
+            get
+            {
+                for (IEntityParent parent = Parent; parent != null; parent = (parent as IEntity)?.Parent)
+                {
+                    var reference = parent as BribeLioReferenceEntity;
+                    if (reference != null)
+                        return reference;
+                }
+                return null;
+            }
+        }
+
+        public bool ContainedInReferenceUnit
+        {
+            get { return ContainingReferenceUnit != null; }
+        }
+    }
+
+    public partial class BribeLio
+    {
+        /// <summary>
+        /// A level lies in its job, never in a level reference.
+        /// </summary>
+        public BribeLioReferenceEntity ContainingReferenceUnit
+        {
+            get { return null; }
+        }
+
+        public bool ContainedInReferenceUnit
+        {
+            get { return false; }
+        }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial class EntityCollection
+    {
+        /// <summary>
+        /// The position of the entity in the collection; -1 when it is not in it.
+        /// </summary>
+        public int IndexOf(IEntity entity)
+        {
+            return InnerList.IndexOf(entity);
+        }
+    }
+
+    public static class EntityParentOfTypeSearch
+    {
+        /// <summary>
+        /// The nearest parent above the entity that is of the given type; null when none is.
+        /// </summary>
+        public static IEntityParent FindParent(this IEntity entity, Type type)
+        {
+            for (IEntityParent parent = entity.Parent; parent != null; parent = (parent as IEntity)?.Parent)
+            {
+                if (type.IsInstanceOfType(parent))
+                    return parent;
+            }
+            return null;
+        }
+    }
+}
