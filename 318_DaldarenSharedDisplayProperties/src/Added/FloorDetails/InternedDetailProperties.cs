@@ -13,7 +13,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// reference.
     /// </summary>
     [Serializable]
-    public abstract class InternedDetailProperties<T> : PropertiesBase where T : InternedDetailProperties<T>
+    public abstract class InternedDetailProperties<T> : PropertiesBase, IDetailTrussDetailProperty where T : InternedDetailProperties<T>
     {
         private static readonly Dictionary<T, T> Pool = new Dictionary<T, T>();
 
@@ -38,6 +38,22 @@ namespace Daldaren.Shared.DisplayProperties
         protected T Copy()
         {
             return (T)MemberwiseClone();
+        }
+
+        /// <summary>The same settings: interned, so the instance that holds them.</summary>
+        public T CreateCopy()
+        {
+            return Intern((T)this);
+        }
+
+        IDetailTrussDetailProperty IDetailTrussDetailProperty.Copy()
+        {
+            return CreateCopy();
+        }
+
+        public bool SameProperties(IDetailTrussDetailProperty other)
+        {
+            return Equals(other);
         }
 
         public override bool Equals(object obj)

@@ -78,6 +78,12 @@ namespace Daldaren.Shared.DisplayProperties
             return src == null ? New() : Intern(src);
         }
 
+        /// <summary>The framing's settings for a described detail (interned: the instance itself, or the defaults for none).</summary>
+        public static TopChordIntermediateDetailProperties NewDescriptive(TopChordIntermediateDetailProperties src)
+        {
+            return New(src);
+        }
+
         public static TopChordIntermediateDetailProperties New_Location(TopChordIntermediateDetailProperties src, float? value)
         {
             TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
