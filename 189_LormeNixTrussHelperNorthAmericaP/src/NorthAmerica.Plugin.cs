@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnitClass;
+using ITruss = LormeNix.TrussBase.ITruss;
 using LormeNix.Analog;
 using LormeNix.BuildingCode;
 using LormeNix.Objects.Parts;
@@ -67,6 +68,7 @@ using LormeNix.Bearings.Objects;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
+    using TrussParts = LormeNix.Truss.TrussParts;
     /// <summary>
     /// This class implementes the Truss Helper External API 
     /// </summary>

@@ -23,6 +23,7 @@ using LormeNix.Defaults;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
+    using Bearing = LormeNix.Bearings.Bearing;
     public partial class TrussHelper : AlmedexTrussHelpers
     {
         public float GetTrussDepth(Truss.Truss pTrussObj)

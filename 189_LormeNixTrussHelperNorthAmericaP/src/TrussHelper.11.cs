@@ -1,5 +1,6 @@
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
+    using TrussMember = LormeNix.Parts.TrussMember;
     #region Using Directives
 
     using System;

@@ -61,6 +61,7 @@ using TrussMember = LormeNix.Parts.TrussMember;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
+    using TrussParts = LormeNix.Truss.TrussParts;
     using Truss = LormeNix.Truss.Truss;
     using BuildingCode = LormeNix.Defaults.BuildingCode;
 

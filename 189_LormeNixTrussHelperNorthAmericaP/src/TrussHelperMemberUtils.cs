@@ -24,6 +24,7 @@ using LormeNix.DisplayProperties;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
+    using TrussMember = LormeNix.Parts.TrussMember;
     public static partial class TrussHelperMemberUtils
     {
 

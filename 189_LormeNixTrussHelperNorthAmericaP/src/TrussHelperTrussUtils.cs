@@ -11,6 +11,7 @@ using LormeNix.Parts;
 using LormeNix.Pieces;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin {
+    using Bearing = LormeNix.Bearings.Bearing;
 	public static class TrussHelperTrussUtils {
 		#region Member Utilities
 
