@@ -126,7 +126,19 @@ namespace LormeNix.Loading
 		Tornado_Secondary_LT_Envelope_ExtPos_IntPos,
 		Tornado_Secondary_LT_Envelope_ExtPos_IntNeg,
 		Tornado_Secondary_LT_Envelope_ExtNeg_IntPos,
-		Tornado_Secondary_LT_Envelope_ExtNeg_IntNeg
+		Tornado_Secondary_LT_Envelope_ExtNeg_IntNeg,
+		// Part 189's names (the North American truss helper's customer and tornado cases), new values after the ones above.
+		Customer5, Customer6, Customer7, Customer8, LC10CustomerWindNegNet, LC11CustomerWindPosNet,
+		LC120TornadoPositive, LC121TornadoNegative, LC12CustomerWindNegOpen, LC13CustomerWindPosOpen,
+		LC14CustomerDLNet, LC15CustomerLLNet, LC16CustomerDLOpen, LC17CustomerLLOpen,
+		LC18FloorCustomerNet, LC19FloorCustomerOpen, LC20RoofCustomerNet, LC21CustomerOpen,
+		LC22CustomerLLNet, LC23CustomerLLOpen, LC24CustomerRHNet, LC25CustomerRHOpen, LC26CustomerDLNet,
+		LC27CustomerLLNet, LC28CustomerDLOpen, LC29CustomerLLOpen, LC30CustomerEarthQuakeUpNet,
+		LC31CustomerEarthQuakeDownNet, LC32CustomerEarthQuakeUpOpen, LC33CustomerEarthQuakeDownOpen,
+		LC34CustomerDLNet, LC35CustomerDLOpen, LC36CustomerSpecialCaseNet, LC37CustomerSpecialCaseOpen,
+		LC38CustomerNet, LC39CustomerWSDNet, LC40CustomerOpen, LC41CustomerWSDOpen, LC42CustomerDLNet,
+		LC43CustomerCLNet, LC44CustomerDLOpen, LC45CustomerCLOpen, LC46CustomerLLRNet,
+		LC47CustomerMDRNet, LC48CustomerLLROpen, LC49CustomerMDROpen,
 	}
 	/// <summary>
 	/// Tells system, user, transfer and self-weight loads apart. System is the default, value 0.
