@@ -481,5 +481,11 @@ namespace LormeNix.Admin.UI.Services
                 }
             }
         }
+
+        // The names an axis of this usage category accepts as headers.
+        private static List<string> GetEntityTypeNames(EntityTypeUsageCategory usage)
+        {
+            return EntityTypeManager.GetInstance(DataContextBuilder.DefaultContext).GetDefinedEntityTypeNames(usage);
+        }
     }
 }

@@ -18,7 +18,11 @@ namespace LormeNix.Admin.UI.SystemConfig
         /// <summary>
         /// Only Displays Reference Field Entries
         /// </summary>
-        Reference
+        Reference,
+        /// <summary>
+        /// Shows the project detail labels of the project tree
+        /// </summary>
+        ProjectDetail
     }
 
     /// <summary>
