@@ -279,6 +279,13 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             _isRequireSyncMsgDisplayed = false;
         }
 
+        // Runs the scheduling-unit filter again, after the scheduling level changed.
+        private void RefreshSchedulingUnitTypesView()
+        {
+            _schedulingUnitTypesView.Refresh();
+            OnPropertyChanged(() => SchedulingUnitTypesView);
+        }
+
         /// <summary>
         /// View filter for the scheduling-unit list. WIPStockDetail is offered only when the
         /// selected scheduling level is ProductionGroup or Structure; every other unit type always
