@@ -59,6 +59,7 @@ using Daldaren.TruCAD.ModelDataProvider.Entity;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     public partial class RoofTrussEntity : TrussEntity, IRoofTruss, ISupportRoofAccessories, ISupportFieldBlocks, ISupportVerticalBlocks, ISupportExtensionBlocks, IPersist, ISerializable, ITrussProfile
     {
         /// <summary>

@@ -33,6 +33,7 @@ using LormeNix.Geometry;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
 	/// <summary>
 	/// A roof truss entity is speific type of truss entity that represents a roof truss.
 	/// </summary>

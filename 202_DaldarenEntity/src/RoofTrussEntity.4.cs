@@ -26,6 +26,7 @@ using LormeNix.TrussHelper;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     public partial class RoofTrussEntity : TrussEntity
     {
         #region implemented IExposesMemberProblemTruss

@@ -31,6 +31,7 @@ using LormeNix.ModeledTruss.RakingTopChordData;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     /// <summary>
     /// RoofTrussEntity [Class] 
     /// </summary>

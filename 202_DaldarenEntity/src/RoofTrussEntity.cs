@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     public partial class RoofTrussEntity : TrussEntity
     {
         /// <summary>

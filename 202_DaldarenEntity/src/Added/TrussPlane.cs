@@ -229,7 +229,7 @@ namespace Daldaren.Entity
             {
                 return line == null && otherLine == null;
             }
-            return line.StartPoint.Equal(otherLine.StartPoint, Units.ToleranceDistance) && line.EndPoint.Equal(otherLine.EndPoint, Units.ToleranceDistance);
+            return line.StartPoint.Equal(otherLine.StartPoint, Daldaren.Shared.Units.ToleranceDistance) && line.EndPoint.Equal(otherLine.EndPoint, Daldaren.Shared.Units.ToleranceDistance);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Daldaren.Entity
             get
             {
                 LineSeg heel = LeftHeelSeg;
-                return heel == null || PTC[0].X >= heel.EndPoint.X - Units.ToleranceDistance ? null : new LineSeg(PTC[0], heel.EndPoint);
+                return heel == null || PTC[0].X >= heel.EndPoint.X - Daldaren.Shared.Units.ToleranceDistance ? null : new LineSeg(PTC[0], heel.EndPoint);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Daldaren.Entity
             {
                 LineSeg heel = RightHeelSeg;
                 FPoint last = PTC.Count == 0 ? null : PTC[PTC.Count - 1];
-                return heel == null || last.X <= heel.EndPoint.X + Units.ToleranceDistance ? null : new LineSeg(heel.EndPoint, last);
+                return heel == null || last.X <= heel.EndPoint.X + Daldaren.Shared.Units.ToleranceDistance ? null : new LineSeg(heel.EndPoint, last);
             }
         }
 
@@ -141,7 +141,7 @@ namespace Daldaren.Entity
                 FPoint b = PTC[i + 1];
                 float low = Math.Min(a.X, b.X);
                 float high = Math.Max(a.X, b.X);
-                if (bottom.X >= low - Units.ToleranceDistance && bottom.X <= high + Units.ToleranceDistance && high - low > Units.ToleranceDistance)
+                if (bottom.X >= low - Daldaren.Shared.Units.ToleranceDistance && bottom.X <= high + Daldaren.Shared.Units.ToleranceDistance && high - low > Daldaren.Shared.Units.ToleranceDistance)
                 {
                     float y = a.Y + (b.Y - a.Y) * (bottom.X - a.X) / (b.X - a.X);
                     return new LineSeg(new FPoint(bottom), new FPoint(bottom.X, y));
