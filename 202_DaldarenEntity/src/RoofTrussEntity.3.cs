@@ -34,6 +34,8 @@ using LormeNix.Geometry;
 namespace Daldaren.Entity
 {
     using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using Point3D = Daldaren.Geometry.Point3D;
+    using LineSeg3D = Daldaren.Geometry.LineSeg3D;
 	/// <summary>
 	/// A roof truss entity is speific type of truss entity that represents a roof truss.
 	/// </summary>
