@@ -52,7 +52,7 @@ namespace LormeNix.EntityTypes
 		// The component types the truss build type filter lists (part 329).
 		[NameTag("UC_Component")]
 		Component = 0x000B,
-		// The usage categories of Management's entity types (the admin screens, part 135, name them), appended; no category reads as Unknown.
+		// The usage categories of Management's entity types (the admin screens, part 135, name them), appended.
 		All = 12,
 		Business = 13,
 		Consumable = 14,
@@ -69,7 +69,8 @@ namespace LormeNix.EntityTypes
 		Sort = 25,
 		UsageProject = 26,
 		UsageRegister = 27,
-		None = Unknown,
-		Unspecified = Unknown
+		// Values of their own: the categories are read with Enum.GetValues, which repeats a shared value.
+		None = 28,
+		Unspecified = 29
 	}
 }
