@@ -66,8 +66,8 @@ namespace LormeNix.Settings
     // The configuration part 292's facility settings provider names itself by: its own bit.
     Mi = (1L << 40),
     // The configuration whose envelope rules part 134 follows (ceiling internal pressure, load
-    // obstructions): its own bit.
-    Florida = (1L << 41),
+    // obstructions): no bit is left, and no start sets it, so it never matches (as Siding).
+    Florida = None,
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.
