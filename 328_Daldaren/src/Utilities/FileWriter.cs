@@ -18,8 +18,8 @@ namespace Daldaren.Utilities
             TRACE = Trace,
             // Part 066's export files.
             File,
-            // Part 329's report files made for one run (in the temporary folder).
-            TemporaryFile
+            // Part 329's report files made for one run (in the temporary folder): a value of its own.
+            TemporaryFile = Debug + 1
         }
 
         /// <summary>
