@@ -505,10 +505,10 @@ namespace Lormenix.Design
         SinglePlyNail,
         ShortScrews,
         StandardScrews,
-        NAIL = Nail,
         // Read by the roof solid properties (part 065): none chosen, and the design's own choice.
         None,
         Default,
+        NAIL = Nail,
     }
 
     public enum PreferredFastenerManufacturer

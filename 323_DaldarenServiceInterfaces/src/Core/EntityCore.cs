@@ -258,8 +258,7 @@ namespace Daldaren.ServiceInterfaces
         Wall,
         SnowZone,
         WindZone,
-        // The NBCC snow zones' names: balanced zones are the snow zones' family.
-        SnowZoneEntity = SnowZone,
+        // The NBCC snow zones' names (the balanced zones' alias is last: see there).
         UnbalancedSnowZone,
         // The assistants' and input entities' families (part 190).
         Miscellaneous,
@@ -297,7 +296,9 @@ namespace Daldaren.ServiceInterfaces
         // Part 087: the solid design engine's lines, the dimension lines and the overall framing.
         SolidDesignEngine,
         DimensionLines,
-        OverallFraming
+        OverallFraming,
+        // Balanced zones are the snow zones' family; last, so that no family follows the alias.
+        SnowZoneEntity = SnowZone
     }
 
     /// <summary>

@@ -33,9 +33,8 @@ namespace Daldaren.Engineering
         NonModeledRoofBeam,
         NonModeledFloorJoist,
         NonModeledRoofJoist,
-        // The kinds part 329's member type sorter groups into report categories; the header is
-        // the header above, the others are appended.
-        MemberProblemTypeHeader = Header,
+        // The kinds part 329's member type sorter groups into report categories, appended; its
+        // header is the header above (last, so that no appended kind follows the alias).
         MemberProblemTypeJoistNomiWeb,
         MemberProblemTypeWebs,
         MemberProblemTypeLatWeb,
@@ -69,6 +68,7 @@ namespace Daldaren.Engineering
         MemberProblemTypeBlockFramingMethod2,
         MemberProblemTypeDrag,
         MemberProblemTypeWallerLedger,
+        MemberProblemTypeHeader = Header,
     }
 
     /// <summary>
