@@ -51,26 +51,6 @@ namespace LormeNix.EntityTypes
 		ELEMENT = 0x000A,
 		// The component types the truss build type filter lists (part 329).
 		[NameTag("UC_Component")]
-		Component = 0x000B,
-		// The usage categories of Management's entity types (the admin screens, part 135, name them), appended.
-		All = 12,
-		Business = 13,
-		Consumable = 14,
-		Container = 15,
-		Grade = 16,
-		Item = 17,
-		Location = 18,
-		Material = 19,
-		Part = 20,
-		Piece = 21,
-		Post = 22,
-		ProductLine = 23,
-		Service = 24,
-		Sort = 25,
-		UsageProject = 26,
-		UsageRegister = 27,
-		// Values of their own: the categories are read with Enum.GetValues, which repeats a shared value.
-		None = 28,
-		Unspecified = 29
+		Component = 0x000B
 	}
 }
