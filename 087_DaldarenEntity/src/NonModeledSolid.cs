@@ -178,6 +178,13 @@ namespace Daldaren.Entity
             }
 		}
 
+		// The solid has no place in the model (no contact surfaces, no plan outline), so it carries
+		// no ceiling from outside the building.
+		bool IStructural.CanProvideExternalCeilingSupport
+		{
+		    get { return false; }
+		}
+
 		IMaterial IStructural.GetMaterial()
 		{
 		    return NonModeledSolidProperties.MaterialSelection.SelectedInstanceMaterial;

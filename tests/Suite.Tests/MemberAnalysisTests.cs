@@ -51,6 +51,13 @@ namespace Suite.Tests
             public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
             public IBearing ActualConnection => null;
             public bool SharedAssociatedConnections(IMemberConnection other) => false;
+            public ContactFaceType ConnectingFaceType => ContactFaceType.Bottom;
+            public FPoint CombinedBegPoint => GetBegPoint();
+            public FPoint CombinedEndPoint => GetEndPoint();
+            public void SetBegPoint(FPoint point) => throw new NotSupportedException();
+            public void SetEndPoint(FPoint point) => throw new NotSupportedException();
+            public float BearingLength => end - begin;
+            public bool HangerCondition => false;
         }
 
         // A member 10 long and 1 deep, lying along x.
@@ -104,12 +111,32 @@ namespace Suite.Tests
 
             public void AddAnalysisReaction(float startX, float startY, float startValue, float endX, float endY, float endValue, LoadCaseComponent loadType, string supporterName, Guid supporterGuid, short bearingID)
                 => AddAnalysisReaction(startX, startY, startValue, endX, endY, endValue, loadType, supporterName, supporterGuid);
+
+            // What the entities call on their member problem, which the analysis does not.
+            public void SetStatusToModeled(bool modeled) => throw new NotSupportedException();
+            public void ClearLoadsByLoadSourceID(Guid loadSourceID) => throw new NotSupportedException();
+            public Daldaren.ServiceInterfaces.Messages.MessageCollection GetMessages(Daldaren.ServiceInterfaces.Messages.Severity severity) => throw new NotSupportedException();
+            public void AddMessage(Daldaren.ServiceInterfaces.Messages.IMessage message) => throw new NotSupportedException();
+            public void RemoveMessage(Daldaren.ServiceInterfaces.Messages.IMessage message) => throw new NotSupportedException();
+            public void ResetMessages(Daldaren.ServiceInterfaces.Messages.Severity severity) => throw new NotSupportedException();
+            public int GetSupportCount() => Supports.Count;
+            public void AddSupport(IMemberConnectionBase support) => throw new NotSupportedException();
+            public void SortAndSetSupports() => throw new NotSupportedException();
+            public void SetBearingFixities() => throw new NotSupportedException();
+            public System.Xml.XmlDocument CreateXmlDocument() => throw new NotSupportedException();
+            public ReportTableCollection SetupReportTables(string id, IMemberReportArgs memberReportArgs) => throw new NotSupportedException();
         }
 
         class SolidMember : Member, IMemberProblemHorizontalSolid
         {
             public bool MemberFullySupported() => true;
             public System.Collections.ICollection GetDesignHoles() => new object[0];
+            public bool LaterallyRestrained => false;
+            public bool HangerConditionExists() => false;
+            public void AdjustAndAddLoad(IDistLoad load) => throw new NotSupportedException();
+            public LormeNix.Support.ISupport CreateSupportWithAnalysisNodesFromMemberConnection(IMemberConnection connection, LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, Guid manufacturerId, bool debugDump) => throw new NotSupportedException();
+            public void ClearSupports() => throw new NotSupportedException();
+            public void RemoveSupport(IMemberConnectionBase support) => throw new NotSupportedException();
         }
 
         class WallMember : Member, IMemberProblemWall

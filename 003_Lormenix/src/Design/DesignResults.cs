@@ -216,6 +216,11 @@ namespace Lormenix.Design
 
         public ISupportSolutionDesignBaseParams DesignParams { get; private set; }
 
+        /// <summary>
+        /// The support the solution is of.
+        /// </summary>
+        public ISupport Support { get; private set; }
+
         public static SupportSolution NewInstance(float bearingLengthRequired, float bearingLengthWithWebStiffener, float controlBearingLength, float location, LengthMeasurementUnit lengthUnit,
             float designReactionPos, float controlReactionPos, float designReactionNeg, float controlReactionNeg, float controlReactionWebStiffenerPos, ForceMeasurementUnit forceUnit,
             float designReactionPosLoadDurationFactor, LoadCombinationIdentifier designReactionPosControllingCombination,
@@ -240,6 +245,7 @@ namespace Lormenix.Design
                 DesignReactionNegLoadDurationFactor = designReactionNegLoadDurationFactor,
                 DesignReactionNegControllingCombination = designReactionNegControllingCombination,
                 Pass = pass,
+                Support = support,
             };
         }
 

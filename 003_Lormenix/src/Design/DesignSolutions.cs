@@ -219,9 +219,9 @@ namespace Lormenix.Design
 
         public IEnumerable<DeflectionResults> BareJoistLoadDeflections { get { return bareJoistDeflections; } }
 
-        internal readonly Dictionary<LoadCombinationIdentifier, LoadCombinationResults> combinationResults = new Dictionary<LoadCombinationIdentifier, LoadCombinationResults>();
+        internal readonly Dictionary<LoadCombinationIdentifier, LoadingDesignResults> combinationResults = new Dictionary<LoadCombinationIdentifier, LoadingDesignResults>();
 
-        public IReadOnlyDictionary<LoadCombinationIdentifier, LoadCombinationResults> LoadCombinationResults { get { return combinationResults; } }
+        public Dictionary<LoadCombinationIdentifier, LoadingDesignResults> DesignResultsPerLoadCombination { get { return combinationResults; } }
 
         public IReadOnlyDictionary<LineSeg2D, ConnectorResultsPerFastenerTypeCollection> PlyToPlySolutions { get; internal set; }
 
@@ -232,7 +232,7 @@ namespace Lormenix.Design
     /// The results of a spanning member under one load combination: shear, moments each way, the
     /// deflections of each consideration and the supports.
     /// </summary>
-    public sealed class LoadCombinationResults
+    public sealed class LoadingDesignResults
     {
         internal readonly List<SupportSolution> supports = new List<SupportSolution>();
         internal readonly Dictionary<DeflectionConsideration, DeflectionResults[]> deflections = new Dictionary<DeflectionConsideration, DeflectionResults[]>();
@@ -422,7 +422,7 @@ namespace Lormenix.Design
 
         public void SetMomentSolutionsForLoadCombination(Moment positiveMoment, Moment negativeMoment, LoadCombinationIdentifier combination)
         {
-            LoadCombinationResults results = ResultsUnder(combination);
+            LoadingDesignResults results = ResultsUnder(combination);
             results.PositiveMoment = positiveMoment;
             results.NegativeMoment = negativeMoment;
         }
@@ -437,12 +437,12 @@ namespace Lormenix.Design
         /// <summary>The supports whose secondary bearing (Q'r) was checked, for the design trace.</summary>
         public void AddQPrimeRNote_Trace(IEnumerable<string> supportIds) { solution.QPrimeRTraceSupportIds = supportIds.ToList(); }
 
-        private LoadCombinationResults ResultsUnder(LoadCombinationIdentifier combination)
+        private LoadingDesignResults ResultsUnder(LoadCombinationIdentifier combination)
         {
-            LoadCombinationResults results;
+            LoadingDesignResults results;
             if (!solution.combinationResults.TryGetValue(combination, out results))
             {
-                results = new LoadCombinationResults();
+                results = new LoadingDesignResults();
                 solution.combinationResults.Add(combination, results);
             }
             return results;

@@ -186,8 +186,6 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IMemberProblemSolid : IMemberProblem
     {
-        void SortAndSetSupports();
-
         List<IMemberConnection> GetSupportMemberConnections(LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, bool debugDump, Guid manufacturerId, bool active);
 
         ISupport CreateSupportFromMemberConnection(IMemberConnection connection, LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, Guid manufacturerId, bool active);
@@ -269,7 +267,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A user load along a line.
     /// </summary>
-    public interface ILineLoadEx : IUserLoad
+    public partial interface ILineLoadEx : IUserLoad
     {
         FPoint Point1 { get; }
 

@@ -113,6 +113,28 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// The first load case of a kind, the one a user load of that kind is put on (part 087): a
+        /// snow kind's balanced snow, a primary wind kind's positive external case of its direction
+        /// (Wind_Primary_North's Wind_Primary_PlanNorth_Pos), another wind kind's wind case; any
+        /// other kind the case of its name, else the other load case.
+        /// </summary>
+        public static LoadCaseComponent GetFirstLoadCaseComponent(LoadCaseType type)
+        {
+            if (type.IsSnowLoadCaseType())
+                return LoadCaseComponent.RoofSnow;
+            if (type.IsPrimaryWindLoadCaseType() || type.IsAlternativePrimaryWindLoadCaseType())
+            {
+                string name = type.ToString();
+                var direction = (LormeNix.DisplayProperties.Direction)Enum.Parse(typeof(LormeNix.DisplayProperties.Direction), name.Substring(name.LastIndexOf('_') + 1));
+                return GetPositiveExternalWindLoadCaseComponentType(direction);
+            }
+            if (type.IsWindLoadCaseType())
+                return LoadCaseComponent.Wind;
+            LoadCaseComponent component;
+            return Enum.TryParse(type.ToString(), out component) ? component : LoadCaseComponent.LOADCASE_COMPONENT_OTHER;
+        }
+
+        /// <summary>
         /// Only the eight compass directions have wind cases; any other direction throws.
         /// </summary>
         private static LoadCaseComponent WindCase(string prefix, LormeNix.DisplayProperties.Direction windDirection, string sign)

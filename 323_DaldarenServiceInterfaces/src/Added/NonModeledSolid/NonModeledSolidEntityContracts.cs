@@ -68,6 +68,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ICustomMemberBracing
     {
+        /// <summary>
+        /// The length of the member's top edge between braces (0 when decking braces it all along).
+        /// </summary>
+        float UnbracedTopLength { get; }
     }
 
     /// <summary>

@@ -69,6 +69,8 @@ namespace Daldaren.ServiceInterfaces
     public enum SupportingObjectCategories
     {
         Parts,
+        // Beams and joists (parts 004 and 087).
+        HorizontalFraming,
     }
 
     /// <summary>
@@ -77,5 +79,7 @@ namespace Daldaren.ServiceInterfaces
     public enum LoadOrientations
     {
         ProjectedOnPanel,
+        // Straight down (parts 087 and 204).
+        Vertical,
     }
 }

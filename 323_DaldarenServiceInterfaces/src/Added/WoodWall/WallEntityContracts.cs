@@ -58,7 +58,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A user load at one point.
     /// </summary>
-    public interface IPointLoadEx : IUserLoad
+    public partial interface IPointLoadEx : IUserLoad
     {
         Point3D Location { get; }
     }

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+
+// The connector (hanger) at a support placed by hand on a non-modelled solid (part 087), which no
+// part holds: written from its caller.
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// A connector at a support of a non-modelled solid: it hangs the solid at no modelled bearing,
+    /// and keeps what the connector design engines found for it until the solid's member problem
+    /// is reset.
+    /// </summary>
+    public class NonModeledConnectorGeom : IConnectorGeom
+    {
+        private readonly List<IConnectorDesignEngineOutput> _designOutput = new List<IConnectorDesignEngineOutput>();
+
+        public NonModeledConnectorGeom(IConnectorGeomProperties properties)
+        {
+            Properties = properties;
+        }
+
+        public BearingsCollection MyBearings { get; } = new BearingsCollection();
+
+        public float SkewAngle { get; set; }
+
+        public IConnectorGeomProperties Properties { get; }
+
+        public ConnectorProductType ProductType
+        {
+            get { return Properties.ProductType; }
+        }
+
+        /// <summary>
+        /// What the design engines found for the connector.
+        /// </summary>
+        public IList<IConnectorDesignEngineOutput> DesignOutput
+        {
+            get { return _designOutput; }
+        }
+
+        /// <summary>
+        /// Drops the connector's design, so that the next engineering designs it afresh.
+        /// </summary>
+        public void ResetEngineeringDesign()
+        {
+            _designOutput.Clear();
+        }
+    }
+}
