@@ -10,6 +10,9 @@ using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 using Lormenix.Design;
+using LormeNix.Engineering.BuildingCode.ASCE;
+using LormeNix.Foundation.Units;
+using LormeNix.LoadingDefinitions;
 using Xunit;
 
 namespace Suite.Tests
@@ -18,6 +21,13 @@ namespace Suite.Tests
     // for them (part 107) and the supports placed on them by hand.
     public class NonModeledSolidTests
     {
+        public NonModeledSolidTests()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            // The suite's units with their tolerances, as the program makes them at its start.
+            GC.KeepAlive(Daldaren.Shared.UnitsFactory.DefaultInstance);
+        }
+
         // A selection of one inventory material of that size. The material database (its consider
         // lists, keyed by ids from the suite's string table) is not here, so the selection is put
         // together from its parts.
@@ -127,6 +137,38 @@ namespace Suite.Tests
             IDistLoad load = Assert.Single(beam.MPHorizontal.GetLoads());
             Assert.Equal(across, load.LoadSourceID);
             Assert.Equal(new[] { 0f, 5f }, new[] { load.StartLocation.X, load.EndLocation.X });
+        }
+
+        [Fact]
+        public void A_user_point_load_goes_on_each_load_case_the_jobs_loading_standard_offers_at_the_member_end()
+        {
+            NonModeledBeam beam = Beam();
+            // The job's ASCE standard offers the snow and the north primary wind case, not the
+            // north-east one (one wind direction).
+            var standard = new Daldaren.LoadingStandards.ASCE.ASCELoadingStandardFactory().CreateLoadingStandard(new ASCE722Properties { IsWindLoadingEnabled = true });
+            var setup = EngineeringProcessTests.Fake<IEngineeringSetup>.Of(new Dictionary<string, object> { ["LoadingStandard"] = standard });
+            beam.Parent = EngineeringProcessTests.Fake<IJob>.Of(new Dictionary<string, object> { ["EngineeringSetup"] = setup, ["EntityChanged"] = null });
+            var snow = new UserLoadCaseTable { [LoadCaseType.GroundSnow] = 0.5f };
+            var wind = new UserLoadCaseTable { [LoadCaseType.Wind_Primary_North] = 0.25f, [LoadCaseType.Wind_Primary_NorthEast] = 1f };
+            var properties = EngineeringProcessTests.Fake<IExposesUserPointLoadProperties>.Of(new Dictionary<string, object>
+            {
+                ["Dead"] = 1f, ["FloorLive"] = 0f, ["RoofLive"] = 0f, ["SnowTable"] = snow, ["WindTable"] = wind,
+                ["LoadFace"] = LormeNix.ModeledTruss.LoadFaces.FrontSide,
+            });
+            Guid id = Guid.NewGuid();
+
+            beam.RecreatePointUserLoad(id, new Point3D(12, 0, 0), properties);
+            beam.RecreatePointUserLoad(id, new Point3D(12, 0, 0), properties);
+
+            // Each force is spread over half an inch, acting down, at the end the point lay beyond.
+            float perLength = 1 / Daldaren.Shared.Units.TolHalfInchToInternal;
+            var loads = beam.MPHorizontal.GetLoads().Cast<DistLoad>().ToList();
+            Assert.Equal(new[] { LoadCaseComponent.Dead, LoadCaseComponent.RoofSnow, LoadCaseComponent.Wind_Primary_PlanNorth_Pos }, loads.Select(l => l.TypeOfLoad).ToArray());
+            Assert.Equal(new[] { -perLength, -0.5f * perLength, -0.25f * perLength }, loads.Select(l => l.BegMagnitude).ToArray());
+            Assert.All(loads, l => Assert.True(l.IsPointLoad && l.StartLocation.X == 10 && l.LoadSourceID == id));
+
+            beam.RemoveUserLoad(id);
+            Assert.Empty(beam.MPHorizontal.GetLoads());
         }
     }
 }
