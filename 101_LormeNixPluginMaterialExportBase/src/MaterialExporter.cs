@@ -96,7 +96,7 @@ namespace LormeNix.Plugin.MaterialExportBase
                     AnalyticReportHelper.CreateAndSendReport(dialogJob.AnalyticProviders, dialogJob.JobId, dialogJob.Job.Name);
                 }
 
-                if (Daldaren.Shared.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == Daldaren.Shared.DisplayProperties.DialogDisplaySetting.CenterOnParent)
+                if (LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == Daldaren.Shared.DisplayProperties.DialogDisplaySetting.CenterOnParent)
                 {
                     Status.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                 }

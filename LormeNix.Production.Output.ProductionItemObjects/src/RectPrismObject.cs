@@ -7,7 +7,7 @@ namespace LormeNix.Production.Output.ProductionItemObjects
     /// item object tables: its size in suite units, its names and keys, the plies it stands for
     /// and the machining features on it.
     /// </summary>
-    public class RectPrismObject
+    public class RectPrismObject : ItemObject
     {
         public RectPrismObject()
         {

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using Daldaren.Interfaces;
+using LormeNix.PlugIn.BVXExporter;
 using LormeNix.Plugin.MaterialExportBase;
 using LormeNix.PlugIn.Settings;
 using LormeNix.Production.Output.Drivers.BVX;
@@ -32,6 +34,22 @@ namespace Suite.Tests
                 PartLabel = label, Plies = plies, Profile = "Rectangular", EntityType = "IWoodWallMember",
                 PanelId = "P1", MaterialCode = "SPF", ActualThickness = 1.5f, ActualWidth = 3.5f, Length = 96f
             };
+        }
+
+        // No ConfigurationInfo.xml beside the suite, so no LormeNix paths: the entry stays in the
+        // menu, and running it returns before any folder, directory change or dialog.
+        [Fact]
+        public void The_BVX_menu_entry_returns_without_a_configuration()
+        {
+            var exporter = new BvxExporter();
+            Assert.Equal("Hundegger BVX Output", exporter.GetDisplayName);
+            Assert.Equal("BVXPrefScheme.xml", exporter.PreferenceFileName);
+            Assert.Equal(RenreRioPlacement.DynamicMenu, exporter.GetLocation);
+            string directory = Environment.CurrentDirectory;
+
+            exporter.DoMirror(null);
+
+            Assert.Equal(directory, Environment.CurrentDirectory);
         }
 
         [Theory]

@@ -26,6 +26,11 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public bool OffsetXYDefault { get; set; }
 
+        /// <summary>
+        /// Where dialogs open (read by the output plug-ins and the main frame).
+        /// </summary>
+        public Daldaren.Shared.DisplayProperties.DialogDisplaySetting DialogDisplaySetting { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DisplayIndividualMaterialProperties = false;

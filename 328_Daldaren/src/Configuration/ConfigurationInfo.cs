@@ -8,7 +8,7 @@ namespace Daldaren.Configuration
     /// The installation's configuration, read from ConfigurationInfo.xml in the programs folder:
     /// the OFS element (Daldaren's paths, database server and network shares; read-only) and the
     /// Lormenix element (LormeNix's paths; writable), and the two install folders. A missing file
-    /// or value reads as empty. Only an instance made for update (ReadWrite) saves.
+    /// or value reads as empty, a missing Lormenix element as no LormeNix paths. Only an instance made for update (ReadWrite) saves.
     /// </summary>
     internal sealed class ConfigurationInfo : IConfigurationInfo
     {
@@ -44,9 +44,18 @@ namespace Daldaren.Configuration
             element.InnerText = value ?? string.Empty;
         }
 
+        /// <summary>
+        /// LormeNix's paths, or null where the file has no Lormenix element (the output plug-ins
+        /// then do nothing); an instance made for update always has them, to write.
+        /// </summary>
         public ILormenixInfo Lormenix
         {
-            get { return new LormenixInfo(this); }
+            get
+            {
+                if (_type != ConfigurationInfoType.ReadWrite && _document.DocumentElement.SelectSingleNode("Lormenix") == null)
+                    return null;
+                return new LormenixInfo(this);
+            }
         }
 
         public IDaldarenInfo Daldaren

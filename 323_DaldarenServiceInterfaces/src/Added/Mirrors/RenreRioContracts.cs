@@ -37,3 +37,20 @@ namespace Daldaren.Interfaces
         RenreRioType SupportedTriggerTypes { get; }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// The program's receivers of usage reports (the mirrors of parts 101 and 171 report each
+        /// run to them).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<Daldaren.Shared.Analytics.Reporting.IAnalyticProvider> AnalyticProviders { get; }
+
+        /// <summary>
+        /// The identity of the portal's job, under which its usage is reported.
+        /// </summary>
+        Guid JobId { get; }
+    }
+}
