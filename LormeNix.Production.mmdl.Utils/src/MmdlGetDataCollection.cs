@@ -52,6 +52,7 @@ namespace LormeNix.Production.mmdl.Utils
             {
                 IEntity entity = entities[i];
                 IMaterial material = (entity as IStructural)?.GetMaterial();
+                var linear = entity as IReportInMaterialTakeoffLinear;
                 string materialName = material?.ProductName ?? string.Empty;
                 FireFunc?.Invoke(i + 1, entities.Count, CollectionName + " " + entity.EntityName);
 
@@ -75,10 +76,12 @@ namespace LormeNix.Production.mmdl.Utils
                     MaterialID = material?.ID.ToString(),
                     ActualThickness = material?.ActualWidth ?? 0f,
                     ActualWidth = material?.ActualDepth ?? 0f,
+                    Length = linear?.Length ?? 0f,
                     Profile = "Rectangular",
-                    Plies = 1
+                    Plies = linear?.Ply ?? 1
                 };
-                // Members of one kind, label and material are one part: they share a match key.
+                // Members of one kind, label and material are one part: they share a match key,
+                // and the consolidation adds up their plies.
                 string matchKey = CollectionType + "|" + item.PartLabel + "|" + materialName;
                 string sortKey = FetchSequence.ToString("D3") + "|" + item.PartLabel;
                 table.Rows.Add(entity.ID, Guid.Empty, matchKey, sortKey, CollectionName, item);

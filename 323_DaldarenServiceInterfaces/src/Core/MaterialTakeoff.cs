@@ -1,6 +1,6 @@
 // The reporting and export contracts of a custom linear member, which no part declares: written
-// from their callers (part 080's ICustomLinearMember and MXF export helper), with only the members
-// they call.
+// from their callers (part 080's ICustomLinearMember and MXF export helper, the output items of
+// LormeNix.Production.mmdl.Utils), with only the members they call.
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
@@ -22,6 +22,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IReportInMaterialTakeoffLinear
     {
+        /// <summary>
+        /// The member's length (part 186's cutting lists, the output plug-ins' items; part 004's
+        /// outlooker gives its longest length).
+        /// </summary>
+        float Length { get; }
+
+        /// <summary>
+        /// The plies the member stands for.
+        /// </summary>
+        int Ply { get; }
     }
 
     /// <summary>
