@@ -29,6 +29,15 @@ namespace LormeNix.Utilities.Units
         public const int IDU_MAXSET = 14;
 
         /// <summary>
+        /// The unit set kinds by their internal set id (part 189 tests the internal set against Metric).
+        /// </summary>
+        public static class UnitSet
+        {
+            public const int Imperial = IDU_IMPERIAL_INTERNAL;
+            public const int Metric = IDU_METRIC1_INTERNAL;
+        }
+
+        /// <summary>
         /// Both set getters are fixed, so the internal/output pair always means
         /// IDU_IMPERIAL_INTERNAL and IDU_IMPERIAL_OUTPUT.
         /// </summary>
@@ -417,5 +426,8 @@ namespace LormeNix.Utilities.Units
 		/// UConvertBaseToBase.
 		/// </summary>
 		IDU_MAX = 40,
+		// Part 189's names for values above.
+		Length = IDU_DISTANCE,
+		LENGTH3 = IDU_VOLUME,
 	}
 }

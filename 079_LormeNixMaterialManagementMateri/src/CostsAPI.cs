@@ -1231,6 +1231,16 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             return result;
         }
 
+        /// <summary>
+        /// The form the North American truss helper (part 189) calls when it reckons a member's volume
+        /// (board feet) from its stock length: the stock length is the same as for costing; the
+        /// caller multiplies it by the section.
+        /// </summary>
+        public float GetMaterialStockLength(IMaterial material, IConsiderList considerList, float realLength, Usage usage, bool checkCost = false, bool calculateVolume = false)
+        {
+            return GetMaterialStockLength(material, considerList, realLength, usage, checkCost);
+        }
+
         #region Overloads to handle IOrganization
         /// <summary>This method returns the one-foot stock length corresponding to the length of the door</summary>
         /// <param name="material">The material whose Length is to be determined</param>

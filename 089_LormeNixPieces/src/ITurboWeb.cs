@@ -15,5 +15,8 @@ namespace LormeNix.Pieces
 		/// The centre of the turbo web's optimised cut.
 		/// </summary>
 		Point2D FptOptiCentre { get; }
+
+		// Read by the North American truss helper (part 189): the upper corner of the cut.
+		Point2D FptUpper { get; }
 	}
 }

@@ -18,6 +18,9 @@ namespace LormeNix.Pieces
 
 		IMitreLong MitreLong { get; }
 		bool IsDamagedMember { get; }
+		// Read by the North American truss helper (part 189): the kind and outline of the wood member.
+		MemberType MemberType { get; }
+		LormeNix.Geometry.Polygon2D Polygon { get; }
 		System.Collections.Generic.IEnumerable<LormeNix.FabricatedItems.Interfaces.IMemberDamage> Damages { get; }
 	}
 }

@@ -81,5 +81,8 @@ namespace LormeNix.Pieces
 		ALL_JNT = -1L,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		Retained = 4503599627370496,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		TCBearingPosnStockTiePlate = 0x20000000000000L,
+		TCBearingStockTiePlateOnRightEnd = 0x40000000000000L,
 	}
 }

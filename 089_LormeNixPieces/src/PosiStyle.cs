@@ -13,6 +13,14 @@ namespace LormeNix.Pieces
 		// Read by part 280's repair scab.
 		Y6,
 		// Read by the truss helpers (part 299): the style of a member that is not a metal-web one.
-		Undefined
+		Undefined,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		FortyFive,
+		FourtyFiveHalf,
+		Vertical,
+		// Part 189's names for values above.
+		PS_NORMAL = NO_POSI,
+		eNone = NO_POSI,
+		Unknown = Undefined,
 	}
 }

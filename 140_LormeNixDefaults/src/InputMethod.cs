@@ -13,5 +13,10 @@ namespace LormeNix.Defaults
         FLOORINPUT,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         BestGuess = 5,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Rafter,
+        TopChordCutRise,
+        Truss,
+        ManualLinear,
     }
 }

@@ -164,6 +164,12 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         MWF = 132,
         LVLWF,
         PSLWF,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        SOLID_BLOCK,
+        PLYWOOD,
+        // Part 189's names for values above.
+        MATERIAL_TYPE_WOOD = MATTYPE_TIMBER,
+        EWP = MATERIAL_ENGINEERED_WOOD,
     };
 
     /// <summary>

@@ -9,6 +9,8 @@ namespace LormeNix.TrussHelper
         /// Member order fixes the underlying values; keep new members at the end.
         /// </summary>
         End,
-        Internal
+        Internal,
+        // Part 189's name: a detail placed along the truss rather than at its end.
+        Location = Internal,
     }
 }

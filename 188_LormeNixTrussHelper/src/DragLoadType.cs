@@ -9,5 +9,9 @@ public enum DragLoadType
     /// Member order fixes the underlying values, so reordering changes stored or compared values.
     /// </summary>
     Uniform,
-    TotalLoad
+    TotalLoad,
+    // Part 189's names (the North American truss helper), each a new value after the ones above.
+    Pressure,
+    // Part 189's name: a uniformly distributed load.
+    UDL = Uniform,
 }

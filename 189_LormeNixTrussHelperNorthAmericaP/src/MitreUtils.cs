@@ -269,11 +269,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 )
             {
                 ptTemp = lsSide[0];
-                Point2DUtils.IntersectLines(ref ptTemp, ln, l1);
+                Point2DUtils.IntersectLines(out ptTemp, ln, l1);
                 lsSide[0] = ptTemp;
 
                 ptTemp = lsSide[1];
-                Point2DUtils.IntersectLines(ref ptTemp, ln, l2);
+                Point2DUtils.IntersectLines(out ptTemp, ln, l2);
                 lsSide[1] = ptTemp;
             }
 
@@ -317,11 +317,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 ptTemp = lsSide[0];
                 // The sides are swapped here (l2 first, then l1), the reverse of the left-hand
                 // fallback.
-                Point2DUtils.IntersectLines(ref ptTemp, lr, l2);
+                Point2DUtils.IntersectLines(out ptTemp, lr, l2);
                 lsSide[0] = ptTemp;
 
                 ptTemp = lsSide[1];
-                Point2DUtils.IntersectLines(ref ptTemp, lr, l1);
+                Point2DUtils.IntersectLines(out ptTemp, lr, l1);
                 lsSide[1] = ptTemp;
             }
 
@@ -445,30 +445,30 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // test line, wrapping at both ends of the vertex list.
                 if (iIndex[0, 0] != 0)
                 {
-                    Lines.iCalcLinePointPoint(ref lines[0], polygon[iIndex[0, 0]], polygon[iIndex[0, 0] - 1], 0.0f);
+                    Lines.iCalcLinePointPoint(out lines[0], polygon[iIndex[0, 0]], polygon[iIndex[0, 0] - 1], 0.0f);
                 }
                 else
                 {
                     // MPIMT-68 
-                    Lines.iCalcLinePointPoint(ref lines[0], polygon[iIndex[0, 0]], polygon[(int)(polygon.Count - 1)], 0.0f);
+                    Lines.iCalcLinePointPoint(out lines[0], polygon[iIndex[0, 0]], polygon[(int)(polygon.Count - 1)], 0.0f);
                 }
                 if (iIndex[0, 1] != ((int)(polygon.Count - 1)))
                 {
-                    Lines.iCalcLinePointPoint(ref lines[1], polygon[iIndex[0, 1]], polygon[iIndex[0, 1] + 1], 0.0f);
+                    Lines.iCalcLinePointPoint(out lines[1], polygon[iIndex[0, 1]], polygon[iIndex[0, 1] + 1], 0.0f);
                 }
                 else
                 {
                     // MPIMT-68 
-                    Lines.iCalcLinePointPoint(ref lines[1], polygon[iIndex[0, 1]], polygon[0], 0.0f);
+                    Lines.iCalcLinePointPoint(out lines[1], polygon[iIndex[0, 1]], polygon[0], 0.0f);
                 }
 
 
                 Point2D pt = fp[0];
-                Point2DUtils.IntersectLines(ref pt, lines[0], vertLine);
+                Point2DUtils.IntersectLines(out pt, lines[0], vertLine);
                 fp[0] = pt;
 
                 pt = fp[1];
-                Point2DUtils.IntersectLines(ref pt, lines[1], vertLine);
+                Point2DUtils.IntersectLines(out pt, lines[1], vertLine);
                 fp[1] = pt;
 
                 // fp[0] is always left as the higher of the two points.

@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnitClass;
 using ITruss = LormeNix.TrussBase.ITruss;
+using InputMethod = LormeNix.Defaults.InputMethod;
+using DesignCode = LormeNix.Defaults.DesignCode;
 using LormeNix.Analog;
 using LormeNix.BuildingCode;
 using LormeNix.Objects.Parts;
@@ -133,8 +135,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             EntityLocationRegion result = EntityLocationRegion.Roof;
             switch (usage)
             {
-                case EntityTypeUsageCategory.Standard:
-                case EntityTypeUsageCategory.Piggyback:
+                case EntityTypeUsageCategory.Roof:
+                case EntityTypeUsageCategory.Truss:
                     result = EntityLocationRegion.Roof;
                     break;
                 case EntityTypeUsageCategory.Floor:

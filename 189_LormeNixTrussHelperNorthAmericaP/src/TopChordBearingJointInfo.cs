@@ -885,9 +885,9 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // With no buildable bearing the angle defaults to 90 degrees, converted to
                 // internal angle units.
                 if (JointDetailType == BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable)
-                    return Foundation.Units.UnitsAPI.ConvertToInternal<Foundation.Units.AngleMeasurementUnit, float>(90);
+                    return Foundation.Units.UnitsAPI.ConvertToInternal<Foundation.Units.AngleMeasurementUnit, float>(90, Foundation.Units.AngleMeasurementUnit.Degrees);
                 if (JointDetailType != BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable && _bearing == null)
-                    return Foundation.Units.UnitsAPI.ConvertToInternal<Foundation.Units.AngleMeasurementUnit, float>(90);
+                    return Foundation.Units.UnitsAPI.ConvertToInternal<Foundation.Units.AngleMeasurementUnit, float>(90, Foundation.Units.AngleMeasurementUnit.Degrees);
 
                 return _bearing.EquivalentAcuteBearingWallAngle;
             }

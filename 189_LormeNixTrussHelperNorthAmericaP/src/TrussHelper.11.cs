@@ -1,6 +1,7 @@
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {
     using TrussMember = LormeNix.Parts.TrussMember;
+    using ApplicationSettings = LormeNix.Settings.ApplicationSettings;
     #region Using Directives
 
     using System;

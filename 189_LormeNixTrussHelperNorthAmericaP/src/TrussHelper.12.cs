@@ -142,11 +142,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                         // Side is decided by the member's default entity type, not by its
                         // position. If two members share a side, the later one in the list
                         // replaces the earlier.
-                        if (mp.DefaultEntityTypeMember == EntityTypeMember.Wedge_MP_Right)
+                        if (mp.DefaultEntityTypeMember == EntityTypeMember.RightWedge)
                         {
                             mpRightWedge = mp;
                         }
-                        else if (mp.DefaultEntityTypeMember == EntityTypeMember.Wedge_MP_Left)
+                        else if (mp.DefaultEntityTypeMember == EntityTypeMember.LeftWedge)
                         {
                             mpLeftWedge = mp;
                         }

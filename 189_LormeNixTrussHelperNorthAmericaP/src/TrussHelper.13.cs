@@ -94,7 +94,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         DetailType[] enumArray = (DetailType[])System.Enum.GetValues(typeof(DetailType));
         foreach (DetailType dt in enumArray)
         {
-          if (dt != DetailType.Parallel && dt != DetailType.None)
+          if (dt != DetailType.Parallel && dt != DetailType.NODETAILTYPE)
           {
             EndDetailAttribute da = create_detail_attribute(dt);
             detailAttributes.Add(da);

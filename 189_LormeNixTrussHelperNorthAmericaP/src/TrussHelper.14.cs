@@ -115,7 +115,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 				case MemberType.Sub:
 				case MemberType.SubChord:
 				case MemberType.Overlay:
-					entityMemberType = EntityTypeMember.Other;
+					entityMemberType = EntityTypeMember.OtherMember;
 					break;
 				case MemberType.Scab:
 				case MemberType.Reinforcement:
@@ -140,7 +140,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 					entityMemberType = EntityTypeMember.Brace;
 					break;
 				default:
-					entityMemberType = isNonStructural ? EntityTypeMember.None : EntityTypeMember.Other;
+					entityMemberType = isNonStructural ? EntityTypeMember.None : EntityTypeMember.OtherMember;
 					break;
 			}
 			return entityMemberType;

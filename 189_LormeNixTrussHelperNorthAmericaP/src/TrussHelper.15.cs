@@ -208,59 +208,59 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 			DetailLocation location = DetailLocation.End;
 			switch (detailType)
 			{
-				case DetailType.TopChordBearing_Simple_Top:
+				case DetailType.TOPRIBBON:
 					attributeName = "Top Ribbon End Detail";
 					break;
-				case DetailType.TopChordBearing_Double_Top:
+				case DetailType.DBLRIBBON:
 					attributeName = "Double Ribbon End Detail";
 					break;
-				case DetailType.TopChordBearing_None:
+				case DetailType.NORIBBON:
 					attributeName = "No Ribbon End Detail";
 					break;
-				case DetailType.FireCut:
+				case DetailType.FIRECUT:
 					attributeName = "Fire Cut End Detail";
 					break;
-				case DetailType.TopChordBearing_Block_None:
+				case DetailType.TOPBRG:
 					attributeName = "Top Chord Bearing No Block with End Vert";
 					break;
-				case DetailType.TopChordBearing_None_None:
+				case DetailType.TOPBRGNOEV:
 					attributeName = "Top Chord Bearing No Block No End Vert";
 					break;
-				case DetailType.TopChordBearing_Block_Vertical:
+				case DetailType.TOPBRGNOEVBLK:
 					attributeName = "Top Chord Bearing With Block No End Vert";
 					break;
-				case DetailType.TopChordBearing_Block_Chorded:
+				case DetailType.TOPBRGBLOCK:
 					attributeName = "Top Chord Bearing With Block and End Vert";
 					break;
-				case DetailType.AttachedTrimmable:
+				case DetailType.TRIMMABLEEND:
 					attributeName = "Trimmable End Detail";
 					break;
-				case DetailType.AttachedRafterCut:
+				case DetailType.RAFTERCUT:
 					attributeName = "Rafter Cut End Detail";
 					break;
 				// Trim-end details are placed at a location along the truss rather than at its
 				// end.
-				case DetailType.TrimEnd_BalconyStep:
+				case DetailType.BALCONY:
 					attributeName = "Balcony Step Detail";
 					location = DetailLocation.Location;
 					break;
-				case DetailType.TrimEnd_Vertical_Single:
+				case DetailType.VERT:
 					attributeName = "Single Vertical";
 					location = DetailLocation.Location;
 					break;
-				case DetailType.TrimEnd_Vertical_Multiple:
+				case DetailType.MULTVERTS:
 					attributeName = "Multiple Verticals";
 					location = DetailLocation.Location;
 					break;
-				case DetailType.TrimEnd_DuctChase:
+				case DetailType.DUCT:
 					attributeName = "Duct Chase";
 					location = DetailLocation.Location;
 					break;
-				case DetailType.TrimEnd_BeamPocket:
+				case DetailType.POCKET:
 					attributeName = "Beam Pocket";
 					location = DetailLocation.Location;
 					break;
-				case DetailType.TrimEnd_BeamPocketWithFillers:
+				case DetailType.POCKETFILLER:
 					attributeName = "Beam Pocket with Fillers";
 					location = DetailLocation.Location;
 					break;

@@ -20,6 +20,7 @@ using LormeNix.BuildingCode.NorthAmerica;
 using LormeNix.DesignData;
 using LormeNix.Pieces;
 using LormeNix.Truss;
+using LoadSubSet = LormeNix.Loading.LoadSubSetEnum;
 
 namespace LormeNix.TrussHelper.NorthAmericaPlugin
 {

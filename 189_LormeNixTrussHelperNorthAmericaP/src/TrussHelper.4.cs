@@ -108,7 +108,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         private void GetBearingReactionInfo(LormeNix.Truss.Truss pTrussObj, EngrJoint jntBear, EngrJoint jntReac, int iCurrentLC, List<BearingReactionInfo> bearingReactionInfoList)
         {
             BearingReactionInfo brinfo = new BearingReactionInfo();
-            IList<IJntForces> jointForces = jntReac.JntForcesOP;
+            IList<IJntForces> jointForces = ((IEngrJoint)jntReac).JntForcesOP;
             // Assumes the bearing joint has at least one entry in brgInfo and that the first entry
             // is a BearingInfo.
             BearingInfo bearingInfo = (BearingInfo)(jntBear.brgInfo[0]);

@@ -465,7 +465,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         {
           if (IncludeMitre == PolygonFlag.IncludeMitre)
           {
-            Point2DUtils.IntersectLines(ref pt, bevelEnd1.a, bevelEnd1.b);  // crossing coordinates of mitre lines
+            Point2DUtils.IntersectLines(out pt, bevelEnd1.a, bevelEnd1.b);  // crossing coordinates of mitre lines
             x1 = (float)pt.x;
             x2 = (float)pt.x + thickness;  // thickness of member increased beyond pt = x2
             // With both bevels present, the end is squared at the point where they cross, widened
@@ -477,7 +477,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
           }
           else if (IncludeMitre == PolygonFlag.ExcludeMitre)
           {
-            Point2DUtils.IntersectLines(ref pt, bevelEnd1.a, bevelEnd1.b);  // crossing coordinates of mitre lines
+            Point2DUtils.IntersectLines(out pt, bevelEnd1.a, bevelEnd1.b);  // crossing coordinates of mitre lines
             x1 = (float)pt.x;
             x2 = (float)pt.x + thickness;  // thickness of member increased beyond pt = x2
             yI = GetMitreYCoord(mp, polygon, x1, x2, out yAr, isClockWise);
@@ -543,7 +543,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         {
           if (IncludeMitre == PolygonFlag.IncludeMitre)
           {
-            Point2DUtils.IntersectLines(ref pt, bevelEnd2.a, bevelEnd2.b);  // crossing coordinates of mitre lines
+            Point2DUtils.IntersectLines(out pt, bevelEnd2.a, bevelEnd2.b);  // crossing coordinates of mitre lines
             x1 = (float)pt.x;
             x2 = (float)pt.x + thickness;  // thickness of member increased beyond pt = x2
             yI = GetMitreYCoord(mp, polygon, x1, x2, out yAr, isClockWise);
@@ -552,7 +552,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
           }
           else if (IncludeMitre == PolygonFlag.ExcludeMitre)
           {
-            Point2DUtils.IntersectLines(ref pt, bevelEnd2.a, bevelEnd2.b);  // crossing coordinates of mitre lines
+            Point2DUtils.IntersectLines(out pt, bevelEnd2.a, bevelEnd2.b);  // crossing coordinates of mitre lines
             x1 = (float)pt.x;
             x2 = (float)pt.x + thickness;  // thickness of member increased beyond pt = x2
             yI = GetMitreYCoord(mp, polygon, x1, x2, out yAr, isClockWise);

@@ -493,7 +493,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 strMatTxt += posiTxt + Environment.NewLine;
             }
 
-            string scabTxt = this.GetScabInformationText(truss);
+            string scabTxt = GetScabInformationText(truss);
             if (scabTxt.Length > 0)
             {
                 // Unlike the other sections, scab text gets its own heading line and no trailing

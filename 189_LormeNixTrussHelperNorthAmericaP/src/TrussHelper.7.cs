@@ -629,7 +629,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     }
                 }
                 {
-                    EntityTypeMember mem = EntityTypeMember.Top;
+                    EntityTypeMember mem = EntityTypeMember.TopChord;
 
                     return (iTruss as Truss.Truss).Defaults.MaterialOptions.GetDefaultOrientation((iTruss as Truss.Truss).EntityTypeId, mem);
 

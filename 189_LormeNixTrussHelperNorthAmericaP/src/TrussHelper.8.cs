@@ -499,7 +499,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
             // The input method takes precedence over the application type; the switch is reached
             // only for other input methods.
             if(truss.Defaults.GeneralSettings.InputMethod == InputMethod.Rafter) {
-                return EntityTypeUsageCategory.Rafter;
+                return EntityTypeUsageCategory.Roof;
             }
             else if(truss.Defaults.GeneralSettings.InputMethod == InputMethod.Truss) {
                 return EntityTypeUsageCategory.Truss;
@@ -511,7 +511,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
                 case TrussApplicationType.MonoHippCarryout:
                     return EntityTypeUsageCategory.Truss;
                 case TrussApplicationType.Rafter:
-                    return EntityTypeUsageCategory.Rafter;
+                    return EntityTypeUsageCategory.Roof;
                 case TrussApplicationType.Girder:
                     return EntityTypeUsageCategory.Girder;
                 default:

@@ -216,7 +216,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 
                         containsStructuralMember |= member.IsStructural;
 
-                        if (member.EntityMemberType != EntityTypeMember.NotSet && usedMemberTypes.Contains(member.EntityMemberType) == false)
+                        if (member.EntityMemberType != EntityTypeMember.None && usedMemberTypes.Contains(member.EntityMemberType) == false)
                         {
                             usedMemberTypes.Add(member.EntityMemberType);
                         }

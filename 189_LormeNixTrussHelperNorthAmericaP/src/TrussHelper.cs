@@ -10,6 +10,7 @@ using LormeNix.Truss.Helpers;
 using LormeNix.Settings;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Common.BusinessEntities;
+using BusinessOrganizationConfiguration = LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
 using GeometrySettings = LormeNix.JobManSettings.GeometrySettings;
 using LormeNix.Geometry.Utilities;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;

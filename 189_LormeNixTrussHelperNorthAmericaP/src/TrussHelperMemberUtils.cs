@@ -239,7 +239,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
          *	RETURNS		:	MEMBER * - pointer to located member
          ******************************************************************************/
 
-        public static Pieces.Member GetMember(Truss.Truss truss, string label, bool alsoLookAtExternalLabel)
+        public static Pieces.Member GetMember(Truss.Truss truss, string label, bool alsoLookAtExternalLabel = false)
         {
             return GetMemberByLabel<Pieces.Member>(truss, label, alsoLookAtExternalLabel);
         }
@@ -583,7 +583,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                         // Each vertex gets a perpendicular through it to the primary line; that
                         // perpendicular's C term orders the vertices along the line, so the
                         // smallest and largest C mark the two ends.
-                        Lines.CalcLinePerpPoint(ref lnPerp, lnPrimaryLine, poly[ii], 0.0f);
+                        Lines.CalcLinePerpPoint(out lnPerp, lnPrimaryLine, poly[ii], 0.0f);
                         if (lnPerp.C < perpDistMin)
                         {
                             perpDistMin = lnPerp.C;

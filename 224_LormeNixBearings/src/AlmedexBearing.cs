@@ -80,7 +80,18 @@ namespace LormeNix.Bearings
     SymbolWitness,
     SymbolUnbrace,
     SymbolRidge,
-    Last
+    Last,
+    // Part 189's names (the North American truss helper), each a new value after the ones above.
+    Solid,
+    SelleRoButtDiamondSymbol,
+    SelleRoTrussButtDiamondSymbol,
+    // Part 189's names for symbols above (its symbol texts name them: Hanger & Wall, Supporting Fascia, ...).
+    HangerWall = HangerAndWall,
+    HorizontalPlateSegment = PlateHorizontalSegment,
+    NewFascia = SupportingFascia,
+    UseWebHoldDown = UserWebHoldDown,
+    WebMember = VerticalWebHoldDown,
+    WallPlate = WalingPlate,
 	};
   /// <summary>
   /// Enum for Bearing Symbols

@@ -284,5 +284,14 @@ namespace LormeNix.Defaults
 		BLDG_TJI_FLOOR_06_OTHER,
 		BLDG_TJI_FLOOR_06_LIVING,
 		BLDG_TJI_FLOOR_03_OTHER,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		FlRoofFramingIFRC2002,
+		FlRoofFramingIFRC2010,
+		IbcEnv2Apa040,
+		IbcEnv3Apa040,
+		IbcEnv2Apa077,
+		IbcEnv3Apa077,
+		IbcEnv2Apa093,
+		IbcEnv3Apa093,
 	}
 }

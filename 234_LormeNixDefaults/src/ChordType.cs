@@ -57,5 +57,8 @@ namespace LormeNix.Defaults
 		BasicOpen,
 		FramingLayout,
 		MWFS,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		tcSplice,
+		bcSplice,
 	}
 }

@@ -16,6 +16,8 @@ namespace LormeNix.Defaults
 		/// <summary>Radical change from lower terrain due to hills or topographical variations</summary>
 		AboveTreeline = 4,
 		/// <summary>For Alaska Building Code only, open field, meadow, and lake</summary>
-		AlaskaOpenField = 5
+		AlaskaOpenField = 5,
+		// Part 189's name: exposure C, open terrain with scattered obstructions.
+		C = ScatteredObstructions,
 	}
 }

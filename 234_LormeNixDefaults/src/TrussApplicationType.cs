@@ -43,5 +43,16 @@ namespace LormeNix.Defaults
 		Factory,
 		// Read by the truss display properties (part 318) under these names.
 		StressedSkin,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		Girder,
+		MonoHippCarryout,
+		MonoTruss,
+		Normal,
+		Rafter,
+		TrussWithAgricultureRoomStorageCertification,
+		WallRows,
+		// Part 189's names for values above.
+		FloorTruss = Floor,
+		RoofTruss = Roof,
 	}
 }

@@ -14,6 +14,10 @@ namespace LormeNix.EntityTypes
         [NameTag("ELR_Roof")]
         Floor   = 2,
         [NameTag("ELR_Wall")]
-        Wall    = 3
+        Wall    = 3,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Attic,
+        BearingArea,
+        Overhang,
     }
 }

@@ -14,6 +14,11 @@ namespace LormeNix.EntityTypes
         [NameTag("EST_ValleySet")]
         ValleySet  = 2,
         [NameTag("EST_GableSet")]
-        GableSet   = 3
+        GableSet   = 3,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        OneGroupEntitySet,
+        OneSideEntitySet,
+        // Part 189's names for values above.
+        NotInEntitySet = None,
     }
 }

@@ -384,5 +384,20 @@ namespace LormeNix.EntityTypes
         WedgeMember,
         WoodMember,
         Z,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Beam,
+        Brace,
+        Bridging,
+        Cantilever,
+        DiagG,
+        GA,
+        Girt,
+        Gusset,
+        Purlin,
+        Strongback,
+        SummaryVerticals,
+        SummaryWalls,
+        Vertical,
+        WallLetter,
     }
 }

@@ -26,7 +26,8 @@ namespace LormeNix.EntityTypes
 		/// A entity of this type is used in the attic of a building.
 		/// </summary>
 		[NameTag("UC_Attic")]
-		[Obsolete("The 'Attic' Usage Category is obsolete and should not be used.  Use 'Roof' instead.", true)]
+		// A warning, not an error: the North American truss helper (part 189) still maps attic trusses to the attic region.
+		[Obsolete("The 'Attic' Usage Category is obsolete and should not be used.  Use 'Roof' instead.")]
 		Attic = 0x0003,
 		/// <summary>
 		/// A entity of this type is used in the walls of a building.

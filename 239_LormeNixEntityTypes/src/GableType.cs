@@ -24,6 +24,9 @@ namespace LormeNix.EntityTypes
 		/// A truss of this type is a raking gabled truss.
 		/// </summary>
 		[NameTag("GT_Raking")]
-		Raking = 0x0003
+		Raking = 0x0003,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		FullGable,
+		PartialGable,
 	}
 }

@@ -19,6 +19,8 @@ namespace LormeNix.EntityTypes
 		/// The plane represented here is a piggyback plane.
 		/// </summary>
 		[NameTag("PT_Piggy")]
-		PiggybackPlane = 2
+		PiggybackPlane = 2,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		Planar,
 	}
 }

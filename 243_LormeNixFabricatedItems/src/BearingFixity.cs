@@ -11,6 +11,11 @@ namespace LormeNix.FabricatedItems
 		Uplift,
 		Lateral,
 		// Read by part 108: a bearing that takes no uplift.
-		Movable3
+		Movable3,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		Roll,
+		PinnedRoll,
+		// Part 189's names for values above.
+		Fix = Fixed,
 	}
 }

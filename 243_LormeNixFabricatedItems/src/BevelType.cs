@@ -22,6 +22,10 @@ namespace LormeNix.FabricatedItems
 		Plumb,
 		// Read by the job conversion (part 287): a bevel of two members meeting in a T, and its base.
 		T,
-		B
+		B,
+		// Part 189's names for values above.
+		NONE = None,
+		SINGLE = Single,
+		DOUBLE = Double,
 	}
 }

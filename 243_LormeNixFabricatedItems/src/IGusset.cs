@@ -8,5 +8,8 @@ namespace LormeNix.FabricatedItems
 	public interface IGusset
 	{
 		Point2D[] CutPolygon { get; }
+
+		// Read by the North American truss helper (part 189): the members the gusset fastens.
+		System.Collections.Generic.IList<IMemberFastening> GetMemberArray();
 	}
 }

@@ -30,5 +30,10 @@ namespace LormeNix.FabricatedItems
 
 		// Read by the truss helpers (part 299) through IMember (moved from ITrussMember).
 		IEnumerable<IBevel> Bevels { get; }
+
+		// Read by the North American truss helper (part 189) through IMember.
+		int Layer { get; }
+
+		bool IsStructural { get; }
 	}
 }

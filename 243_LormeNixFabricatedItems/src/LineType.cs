@@ -43,5 +43,8 @@ namespace LormeNix.FabricatedItems
 		squeeze_bearingcans = 30,
 		squeeze_bottomchord = 31,
 		vo = 32,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		LINETYPE_SIMPLE,
+		LINETYPE_VRT_HORZ,
 	}
 }

@@ -17,6 +17,8 @@ namespace LormeNix.FabricatedItems
 		Fabricated,
 		// Read by the truss helpers (part 299): the notches a scab truss cuts on either face.
 		BackScabTruss,
-		FrontScabTruss
+		FrontScabTruss,
+		// Part 189's names for values above.
+		BIRDSMOUTH = Birdsmouth,
 	}
 }

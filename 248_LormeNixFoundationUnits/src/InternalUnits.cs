@@ -10,6 +10,8 @@ namespace LormeNix.Foundation.Units
 
         /// <summary>Another name that callers use for the imperial units.</summary>
         English = Imperial,
-        Inches = Imperial
+        Inches = Imperial,
+        // Part 189's names for values above.
+        Customary = Imperial,
     }
 }

@@ -75,5 +75,13 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("lb/in")]
         [ConversionFactor(55.99684005711678)]
         POUNDPERINCH,
+        // Part 189's names for a drag load given per area, taken over a strip one foot (one metre) wide,
+        // so with the factor of lb/ft (kN/m).
+        [UnitSymbol("lb/ft²")]
+        [ConversionFactor(671.9620806854014)]
+        PoundsPerSquareFoot,
+        [UnitSymbol("kN/m²")]
+        [ConversionFactor(9.80665)]
+        KilonewtonsPerSquareMetre,
     }
 }

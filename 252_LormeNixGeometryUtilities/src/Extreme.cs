@@ -26,6 +26,11 @@ namespace LormeNix.Geometry.Utilities
 		/// <summary>
 		/// Displays that the extreme point is the lowest point.
 		/// </summary>
-		LOWEST = 1 << 3
+		LOWEST = 1 << 3,
+		// Part 189's names for values above.
+		XMIN = LEFTMOST,
+		XMAX = RIGHTMOST,
+		YMAX = HIGHEST,
+		YMIN = LOWEST,
 	}
 }

@@ -186,6 +186,12 @@ namespace LormeNix.Geometry.Utilities
             return minDist;
         }
 
+        // Part 189's form: two segments' crossing, the point handed back by reference.
+        public static bool IntersectWith(this LineSeg2D line1, LineSeg2D line2, ref Point2D point)
+        {
+            return IntersectWith(line1, line2, out point);
+        }
+
         /// <summary>
         /// Determines if two LinearEntity intersect, and where if they do intersect.
         /// </summary>

@@ -13,7 +13,7 @@ namespace LormeNix.Geometry.Utilities
         /// <param name="ln1"></param>
         /// <param name="ln2"></param>
         /// <returns></returns>
-        public static Boolean AreSame(Line ln1, Line ln2)
+        public static Boolean AreSame(this Line ln1, Line ln2)
         {
             if (ln1 == null && ln2 == null)
                 return true;
@@ -470,7 +470,7 @@ namespace LormeNix.Geometry.Utilities
             return;
         }
 
-        public static Line CalcLinePointPoint(Point2D pt_1, Point2D pt_2, float offset)
+        public static Line CalcLinePointPoint(Point2D pt_1, Point2D pt_2, float offset = 0.0f)
         {
             Line ln_pp = new Line();
             iCalcLinePointPoint(out ln_pp, pt_1, pt_2, offset);

@@ -779,7 +779,8 @@ namespace LormeNix.Geometry.Utilities
             return IndexList;
         }
 
-        public static int iNumPtClipdPoly(Polygon2D poly1, Polygon2D poly2, Polygon2D xys, float tolerance)
+        // Part 189 also calls it without a tolerance: then the 0.01 its other overlap tests pass.
+        public static int iNumPtClipdPoly(Polygon2D poly1, Polygon2D poly2, Polygon2D xys, float tolerance = 0.01f)
         {
             int i;
             Polygon2D TempPoly = new Polygon2D();

@@ -22,5 +22,7 @@ namespace LormeNix.Defaults
 		/// Max sits after the real methods, as the last value.
 		/// </summary>
 		Max,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		OFF,
 	};
 }

@@ -185,6 +185,9 @@ namespace LormeNix.Defaults
 		TEMP_BRACING = 1005,
 		WSWEB_ELIM_DIAG = 1006,
 		WSWEB_ELIM_CROSS = 1007,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		PERMANENT_LAT,
+		T_AND_B,
 	}
 
 	/// <summary>
@@ -651,6 +654,14 @@ namespace LormeNix.Defaults
 		/// LeftEndOnly | RightEndOnly = BothEnds, so a bit test finds each end.
 		/// </summary>
 		BothEnds = 3,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		Top,
+		Bottom,
+		// Part 189's names for values above.
+		Left = LeftEndOnly,
+		LeftEnd = LeftEndOnly,
+		Right = RightEndOnly,
+		Both = BothEnds,
 	}
 
 	[Serializable]
@@ -748,6 +759,22 @@ namespace LormeNix.Defaults
 		TT_ATTIC_SPARE17,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
 		Regular = 22,
+		// Part 189's names (the North American truss helper), each a new value after the ones above. (Unknown lies below every truss type.)
+		FLAT,
+		FiftyCutligToRidge,
+		FlatBottomTruss,
+		GableItemType1,
+		GableItemType2,
+		GableItemType3,
+		GableItemType4,
+		HIP,
+		Hip,
+		HipJack,
+		Hood,
+		Unknown = -1,
+		// Part 189's names for values above.
+		Valley = TT_VALLEY,
+		Piggyback = TT_PIGGYBACK,
 	};
 
 	public enum UseAPlates

@@ -163,7 +163,7 @@ namespace LormeNix.Loading
     public enum LoadSubSetEnum
     {
         /// <summary>
-        /// The native subsets run from TD (0) to SheathingDeadLoad (33), and MAXLOADSUBSET is 34.
+        /// The native subsets run from TD (0) to WindUpliftMiwind (35), and MAXLOADSUBSET is 36.
         /// New native subsets go just before MAXLOADSUBSET, so the serialized values above it stay
         /// the same.
         /// </summary>
@@ -204,8 +204,11 @@ namespace LormeNix.Loading
         NBCL = EP8 + 1,    // New NBC Live - load for floor vibration
         DeadSoil = NBCL + 1,     // Earth pressure load
         SheathingDeadLoad = DeadSoil + 1,
+        // The wind uplift subsets whose load cases part 189 leaves out of the design of some standards.
+        WindUplift = SheathingDeadLoad + 1,
+        WindUpliftMiwind = WindUplift + 1,
         // add new ones listed below so as to not affect serialized results of the other loads.
-        MAXLOADSUBSET = SheathingDeadLoad + 1,
+        MAXLOADSUBSET = WindUpliftMiwind + 1,
         /// <summary>
         /// The DaldaRen subsets start at 1001, far above the native range. OptiDead through
         /// OptiTJSnowGround run from 1001 to 1023. The wind values restart at 1036 and end at
@@ -363,6 +366,11 @@ namespace LormeNix.Loading
         OnTheTopAndBottom = 12,  //  load distributed on the entire truss....applied on both front and back
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         LoadAttribApplyApply = 16,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        HorizontalProjection = 32,
+        Vertical = 64,
+        // Part 189's names for values above.
+        Side = OnTheSide,
     };
     /// <stereotype>enum</stereotype>
     [Serializable]

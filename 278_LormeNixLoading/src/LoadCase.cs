@@ -727,6 +727,12 @@ namespace LormeNix.Loading
             return (loadTypes & (1L << type)) > 0;
         }
 
+        // Part 189 asks by the subset itself.
+        public bool HasLoadSubSet(LoadSubSetEnum type)
+        {
+            return HasLoadSubSet((int)type);
+        }
+
         public int CountLoad(LoadAttrib load)
         {
             int cnt = 0;

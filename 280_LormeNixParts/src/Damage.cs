@@ -20,7 +20,9 @@ namespace LormeNix.Parts
             DAMAGE_SECTION,
             DAMAGE_HOLE,
             DAMAGE_NOTCH,
-            DAMAGE_PLATE
+            DAMAGE_PLATE,
+            // Part 189's names for values above.
+            SECTION = DAMAGE_SECTION,
         }
 
         public enum DAMAGE_LOCATION

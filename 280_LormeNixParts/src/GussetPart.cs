@@ -223,6 +223,12 @@ namespace LormeNix.Parts
             return this.MemberArray;
         }
 
+        // The members the gusset fastens, as the North American truss helper (part 189) reads them.
+        System.Collections.Generic.IList<IMemberFastening> IGusset.GetMemberArray()
+        {
+            return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<IMemberFastening>(this.MemberArray));
+        }
+
         public GussetPlacementEnum Placement
         {
             get { return placement; }

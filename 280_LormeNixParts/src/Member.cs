@@ -38,7 +38,9 @@ namespace LormeNix.Parts
 		SINGLE_CUT_WEBS = 2,
 		SQUARE_CUT_WEBS = 3,
 		// Part 167's default web end cut: a new value.
-		Standard = 4
+		Standard = 4,
+		// Part 189's names for values above.
+		Double = DOUBLE_CUT_WEBS,
 	}
 
 	public enum SideEnum

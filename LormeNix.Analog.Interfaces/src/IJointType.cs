@@ -10,5 +10,7 @@ namespace LormeNix.Analogs
 		bool IsSplice { get; }
 		bool IsBearing { get; }
 		bool IsPhysical { get; }
+		// Read by the North American truss helper (part 189).
+		bool IsFictitious { get; }
 	}
 }

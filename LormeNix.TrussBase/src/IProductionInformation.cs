@@ -5,5 +5,9 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface IProductionInformation
 	{
+		// Read by the North American truss helper (part 189): the pitch break setups of each chord.
+		int NumberOfTopPitchBreakSetup { get; }
+
+		int NumberOfBottomPitchBreakSetup { get; }
 	}
 }

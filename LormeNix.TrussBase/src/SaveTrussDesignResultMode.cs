@@ -11,5 +11,9 @@ namespace LormeNix.TrussBase
 		Reporting = 1,
 		// The truss helpers' (part 299) statuses: the results are not saved for a design error.
 		FAILED_SAVED_NO_DESIGN_ERRORS,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		saveDesignResultsDamagedGussetAdjustment,
+		// Part 189's names for values above.
+		doNotSaveDesignResults = None,
 	}
 }

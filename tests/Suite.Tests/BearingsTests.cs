@@ -38,6 +38,7 @@ namespace Suite.Tests
             public bool IsReleasedBearing => false;
             public string BearingLabel => string.Empty;
             public int UserDefinedForcePerpToGrain => 0;
+            public System.Guid ID => System.Guid.Empty;
         }
 
         [Fact]

@@ -85,6 +85,8 @@ namespace LormeNix.Modifications
         /// <summary>
         /// No detail type; not a valid detail.
         /// </summary>
-        NODETAILTYPE = 17
+        NODETAILTYPE = 17,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Parallel,
     }
 }

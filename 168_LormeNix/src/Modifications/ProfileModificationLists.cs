@@ -54,6 +54,9 @@ namespace LormeNix.Modifications
             get { return detailMembers; }
         }
 
+        // The kind of the detail (read by the North American truss helper, part 189); none until set.
+        public DetailType Type { get; set; } = DetailType.NODETAILTYPE;
+
         public object Clone()
         {
             FloorDetail clone = (FloorDetail)MemberwiseClone();

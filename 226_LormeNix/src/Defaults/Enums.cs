@@ -92,6 +92,8 @@ namespace LormeNix.Defaults
         LT_CONC = 0,
         [LocDisplayName(DisplayNameStrings.DisplayNameStringID.LoadTypeEnum_LT_UNIFORM)]
         LT_UNIFORM = 1,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Pressure,
     }
 
     [Serializable]

@@ -12,6 +12,9 @@ namespace LormeNix.Bearings
     // Read by the job conversion (part 287).
     Center = Middle,
     TopChordOnly = 3,
-    BottomChordOnly = 4
+    BottomChordOnly = 4,
+    // Part 189's names (the North American truss helper), each a new value after the ones above.
+    HeelJoint = 5,
+    TailJoint = 6,
   }
 }

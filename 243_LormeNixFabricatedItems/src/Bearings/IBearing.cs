@@ -22,5 +22,7 @@ namespace LormeNix.Bearings
     bool IsReleasedBearing { get; }
     string BearingLabel { get; }
     int UserDefinedForcePerpToGrain { get; }
+    // Read by the North American truss helper (part 189): a bearing found by its identity.
+    System.Guid ID { get; }
   }
 }

@@ -30,5 +30,7 @@ namespace LormeNix.Loading
         LoadApplicationDirection_Horizontal = Horizontal,
         LoadApplicationDirection_Perpendicular_To_Chord = Normal,
         LoadApplicationDirection_Parallel_To_Chord = Tractor,
+        // Part 189's names for values above.
+        Downward = Vertical,
     }
 }

@@ -10,5 +10,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         float Length { get; }
 
         float Width { get; }
+
+        // Read by the North American truss helper (part 189): T plates and tie plates.
+        PlateKindsEnum Kind { get; }
     }
 }

@@ -18,6 +18,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         NailOnSideStepPlate = 0x80,
         BeveledPlate = 0x100,
         MoistureBarrierPlate = 0x200,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        PleienL = 0x400,
         Hinge = HingePlate,
         FieldHinge = FieldHingePlate,
         DoubleHinge = DoubleHingePlate,

@@ -28,5 +28,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         CostingExact = 0x8,
         CostingOver = 0x10,
         CostingRandom = 0x20,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        PrimaryUse = 0x40,
+        SecondaryUse = 0x80,
     }
 }

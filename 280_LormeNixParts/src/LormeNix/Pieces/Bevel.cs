@@ -85,6 +85,17 @@ namespace LormeNix.Pieces
 			set { _lineB = value; }
 		}
 
+		// Part 189's names for the two mitre lines of an end: a and b.
+		public Line PlumbMitre
+		{
+			get { return _lineA; }
+		}
+
+		public Line SquareMitre
+		{
+			get { return _lineB; }
+		}
+
 		#region IBevel Members
 
 		public Line a

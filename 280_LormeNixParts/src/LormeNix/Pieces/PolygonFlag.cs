@@ -11,7 +11,12 @@ namespace LormeNix.Pieces
 		UNMODIFIED = 0,
 		SHORT_PT_MITRE = 1,
 		LONG_PT_MITRE = 2,
-		CENTRE_PT_MITRE = 3
+		CENTRE_PT_MITRE = 3,
+		// Part 189's names (the North American truss helper), each a new value after the ones above.
+		IncludeMitre,
+		ExcludeMitre,
+		// Part 189's names for values above.
+		None = UNMODIFIED,
 	}
 
 }
