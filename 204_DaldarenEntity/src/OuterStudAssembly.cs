@@ -24,10 +24,12 @@ using PropertiesCommonWall.Enums;
 using EntityCommonwallUtilities;
 using Daldaren.Entity;
 using EntityWoodWallUtilities;
-using DisplayProperties = Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
+    // Inside the namespace, so that it is not hidden by the namespace Daldaren.DisplayProperties.
+    using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
 	[Serializable]
 	public abstract class OuterStudAssembly : WoodWallComponentEntity, IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge, IBreakAndTrimPlates, ISerializable, IDeserializationCallback, IEntityContainer, IEntity, IPlanCheckerEntity
 	{

@@ -121,5 +121,8 @@ namespace Daldaren.Entity
         public abstract LineEq BrickworkOuterLine { get; }
         public abstract void RemoveTopCappingPlate();
         public abstract bool ContactSurfaceIsPhysical(bool wallTop, Point3DArray points);
+        public abstract FabricationType WallFabricationType { get; }
+        public abstract WallTypeCorneringPriority WallCorneringPriority { get; }
+        public abstract ReportTableCollection GetReportData();
     }
 }

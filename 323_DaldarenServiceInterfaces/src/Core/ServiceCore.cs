@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 // Core types that no part declares, written from this assembly's callers with only the members
 // they call.
@@ -272,62 +273,6 @@ namespace Daldaren.ServiceInterfaces.AddIn_Interfaces.MXFExport
         public Daldaren.Geometry.Point3DArray EndCoordinates { get; }
     }
 
-    /// <summary>
-    /// The arguments of a machine export.
-    /// </summary>
-    [Serializable]
-    public class ExportArgs
-    {
-        public string Name { get; set; }
-    }
-
-    /// <summary>
-    /// The arguments of a member's machine export.
-    /// </summary>
-    [Serializable]
-    public class MemberExportArgs
-    {
-        public string Name { get; set; }
-
-        /// <summary>
-        /// The kind of member, as the export writes it.
-        /// </summary>
-        public string Type { get; set; }
-
-        public Daldaren.Geometry.PolygonN FrontFace { get; set; }
-
-        public Daldaren.Geometry.PolygonN BackFace { get; set; }
-
-        public int Ply { get; set; }
-
-        public bool Structural { get; set; }
-
-        public float Thickness { get; set; }
-
-        public float OverallLength { get; set; }
-
-        /// <summary>
-        /// The timber the member is cut from, when the export creates timbers.
-        /// </summary>
-        public TimberExportArgs Timber { get; set; }
-    }
-
-    /// <summary>
-    /// The timber a member of a machine export is cut from.
-    /// </summary>
-    [Serializable]
-    public class TimberExportArgs
-    {
-        public string Name { get; set; }
-
-        public float Height { get; set; }
-
-        public float Thickness { get; set; }
-
-        public string Grade { get; set; }
-
-        public string Species { get; set; }
-    }
 }
 
 namespace Daldaren.ServiceInterfaces.Importing.IFCConversionParameters
@@ -454,5 +399,89 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
     /// </summary>
     public class ModelDataPageChangedEventArgs : EventArgs
     {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The arguments of a machine export.
+    /// </summary>
+    [Serializable]
+    public class ExportArgs
+    {
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// The arguments of a wall's machine export: its name and the members it is framed of.
+    /// </summary>
+    [Serializable]
+    public class WallExportArgs : ExportArgs
+    {
+        public List<MemberExportArgs> WallMembers { get; set; } = new List<MemberExportArgs>();
+    }
+
+    /// <summary>
+    /// How a wall is built: framed in place, or as panels in a shop; a member may be cut from a
+    /// cut list or a work order.
+    /// </summary>
+    public enum FabricationType
+    {
+        Undefined = 0,
+        Panelized,
+        FieldFramed,
+        ShopBuilt,
+        MemberOfPanelsPrefabricated,
+        CutList,
+        WorkOrder
+    }
+
+    /// <summary>
+    /// The arguments of a member's machine export.
+    /// </summary>
+    [Serializable]
+    public class MemberExportArgs
+    {
+        public string Name { get; set; }
+
+        /// <summary>
+        /// The kind of member, as the export writes it.
+        /// </summary>
+        public string Type { get; set; }
+
+        public Daldaren.Geometry.PolygonN FrontFace { get; set; }
+
+        public Daldaren.Geometry.PolygonN BackFace { get; set; }
+
+        public int Ply { get; set; }
+
+        public bool Structural { get; set; }
+
+        public float Thickness { get; set; }
+
+        public float OverallLength { get; set; }
+
+        /// <summary>
+        /// The timber the member is cut from, when the export creates timbers.
+        /// </summary>
+        public TimberExportArgs Timber { get; set; }
+    }
+
+    /// <summary>
+    /// The timber a member of a machine export is cut from.
+    /// </summary>
+    [Serializable]
+    public class TimberExportArgs
+    {
+        public string Name { get; set; }
+
+        public float Height { get; set; }
+
+        public float Thickness { get; set; }
+
+        public string Grade { get; set; }
+
+        public string Species { get; set; }
     }
 }

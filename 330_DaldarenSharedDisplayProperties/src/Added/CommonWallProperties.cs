@@ -50,6 +50,7 @@ namespace Daldaren.Shared.DisplayProperties
             CladdingGap = source.CladdingGap;
             ViewFromSecondarySide = source.ViewFromSecondarySide;
             ContainsStandaloneShearComponent = source.ContainsStandaloneShearComponent;
+            PrimarySide = source.PrimarySide;
         }
 
         public string Name { get; set; } = string.Empty;
@@ -70,6 +71,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The gap between the sheathing and the cladding.</summary>
         public float CladdingGap { get; set; }
+
+        /// <summary>The face the wall is framed and sheathed from.</summary>
+        public WallPrimarySide PrimarySide { get; set; }
 
         /// <summary>True when the wall's elevation is drawn as seen from its secondary face.</summary>
         public bool ViewFromSecondarySide { get; set; }

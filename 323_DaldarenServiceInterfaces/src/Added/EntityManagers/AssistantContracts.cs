@@ -346,6 +346,15 @@ namespace Daldaren.ServiceInterfaces
         {
             return false;
         }
+
+        /// <summary>
+        /// Whether the entity can be picked in the view; by default in every view (the wall's parts
+        /// narrow it: a plate row only in elevation).
+        /// </summary>
+        public virtual bool ValidViewForSelection(ViewType view)
+        {
+            return true;
+        }
     }
 }
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
@@ -46,5 +47,10 @@ namespace Daldaren.Entity
         void ResetPlanViewTransformer();
 
         bool IsParallel(IWall other);
+
+        /// <summary>The face the wall is framed and sheathed from, and the other one.</summary>
+        WallPrimarySide PrimarySide { get; }
+
+        WallPrimarySide SecondarySide { get; }
     }
 }
