@@ -124,5 +124,7 @@ namespace Daldaren.Entity
         public abstract FabricationType WallFabricationType { get; }
         public abstract WallTypeCorneringPriority WallCorneringPriority { get; }
         public abstract ReportTableCollection GetReportData();
+        public abstract IAllowLedgerInput LinkingParent { get; }
+        public abstract ComponentShape[] PlanComponentShapes { get; }
     }
 }

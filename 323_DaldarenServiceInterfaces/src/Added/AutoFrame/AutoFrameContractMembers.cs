@@ -114,6 +114,15 @@ namespace Daldaren.ServiceInterfaces
     public interface IAllowPlaneInput
     {
     }
+
+    /// <summary>
+    /// An entity a ledger can be put in from (a wall's sheet zone, a floor truss); a sheet zone
+    /// hands the ledger on to its holder when the holder takes ledgers. Part 088 sets a ledger's
+    /// linked entity by it.
+    /// </summary>
+    public interface IAllowLedgerInput
+    {
+    }
 }
 
 namespace Daldaren.Shared.DisplayProperties
