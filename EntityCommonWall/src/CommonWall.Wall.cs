@@ -285,8 +285,8 @@ namespace Daldaren.Entity
             refabricateWall = false;
         }
 
-        /// <summary>The changes left until the whole job is loaded: the wall's contact surfaces are
-        /// worked out against the loaded walls, and a change of its height calls for fabrication.</summary>
+        /// <summary>The changes left until the whole job is loaded: the wall's heights and contact
+        /// surfaces are taken in; the common wall changes nothing and needs no new fabrication.</summary>
         public virtual void CleanUpDelayedJobLoadChanges(out bool delete, out bool changed, out bool refabricateWall)
         {
             delete = false;
