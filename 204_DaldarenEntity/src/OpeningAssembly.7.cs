@@ -23,7 +23,6 @@ using Daldaren.ServiceInterfaces.SearchAndView.Interfaces;
 using Daldaren.ServiceInterfaces.IFCExporter.Interfaces;
 using Daldaren.ServiceManager;
 using Daldaren.TBKVisitor.Utilities;
-using Daldaren.WoodWallProperties;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Woodwall.Utilities.Framing;
 using Daldaren.Woodwall.Utilities.Lumber;

@@ -14,8 +14,6 @@ using Daldaren.Interfaces;
 using Daldaren.Plans;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Utilities.EntityService;
-using Daldaren.WoodWallProperties;
-using Daldaren.WoodWallProperties.DBContract;
 using MemberProblemStatuses = Daldaren.MemberProblem.MemberProblemStatuses;
 using WallLayoutsNamespace;
 using HostedLabel = Daldaren.EntityType.HostedLabel;

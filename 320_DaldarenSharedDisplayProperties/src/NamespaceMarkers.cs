@@ -70,3 +70,17 @@ namespace Daldaren.Shared.Mathematics
     {
     }
 }
+
+namespace Daldaren.Shared.DisplayProperties.CommonStud
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Daldaren.EntityWoodWallUtilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

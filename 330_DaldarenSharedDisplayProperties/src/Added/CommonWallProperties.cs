@@ -5,10 +5,11 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// The settings every kind of wall shares (part 204's walls read them, part 320's wood wall
     /// settings extend them): the wall's name, the heights of its bottom and top, and the
-    /// thickness of the sheathing and cladding on its faces.
+    /// thickness of the sheathing and cladding on its faces. A wall's display settings hand them
+    /// back as their base properties (part 204 casts them to the wood wall's).
     /// </summary>
     [Serializable]
-    public abstract class CommonWallProperties
+    public abstract class CommonWallProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>A face of the wall: the primary face (left looking from the start to the end,
         /// the front), the secondary face (right, the back), or its centre.</summary>
@@ -40,6 +41,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         protected CommonWallProperties(CommonWallProperties source)
+            : base(source)
         {
             Name = source.Name;
             BottomHeight = source.BottomHeight;

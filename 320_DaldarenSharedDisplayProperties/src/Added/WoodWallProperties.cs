@@ -1,0 +1,146 @@
+using System;
+using Daldaren.Materials;
+using Daldaren.Shared.DisplayProperties.Wall.Blocking;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>Whether a wall carries load from above.</summary>
+    public enum LoadBearingWall
+    {
+        TypeLoadBearing,
+        TypeNonLoadBearing
+    }
+
+    /// <summary>
+    /// The settings of a wood wall (part 204's WoodWall): its common stud layout and framing
+    /// materials, whether it bears load, the gaps and setbacks at its ends, and what it tells
+    /// production and reports. Written from part 204's and part 320's callers; the settings of
+    /// its other components (sheathing, plates, blocking, ...) come with their types.
+    /// </summary>
+    [Serializable]
+    public class WoodWallProperties : CommonWallProperties
+    {
+        public WoodWallProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public WoodWallProperties(WoodWallProperties source)
+            : base(source)
+        {
+            CommonStudProps = source.CommonStudProps;
+            MaterialProperties = source.MaterialProperties;
+            AutoStudProps = source.AutoStudProps;
+            OuterStudProps = source.OuterStudProps;
+            SeamBlockingProps = source.SeamBlockingProps;
+            BlockingProps = source.BlockingProps;
+            LoadBearingType = source.LoadBearingType;
+            StartEndGap = source.StartEndGap;
+            EndEndGap = source.EndEndGap;
+            StartPadOffset = source.StartPadOffset;
+            EndPadOffset = source.EndPadOffset;
+            StartCornerJunctionSetback = source.StartCornerJunctionSetback;
+            EndCornerJunctionSetback = source.EndCornerJunctionSetback;
+            StartButtingJunctionSetback = source.StartButtingJunctionSetback;
+            EndButtingJunctionSetback = source.EndButtingJunctionSetback;
+            BlockLength = source.BlockLength;
+            LeftEndPadMaterialPicker = source.LeftEndPadMaterialPicker;
+            RightEndPadMaterialPicker = source.RightEndPadMaterialPicker;
+            AutoResolveInterferences = source.AutoResolveInterferences;
+            PanelShippingWeight = source.PanelShippingWeight;
+            LabelConsolidated = source.LabelConsolidated;
+            IgnoreRouteCrossLines = source.IgnoreRouteCrossLines;
+            EntityTypeId = source.EntityTypeId;
+            DynamicEntityTypeName = source.DynamicEntityTypeName;
+            ProductionNotes = source.ProductionNotes;
+        }
+
+        /// <summary>A new wall's settings: its studs laid out singly from the left, its materials
+        /// not chosen yet, no automatic blocking rows, load bearing.</summary>
+        public override void InitializeDefaultValues()
+        {
+            CommonStudProps = new CommonStudProperties();
+            MaterialProperties = WoodWallMaterialProperties.NewInstance();
+            AutoStudProps = AutoStudProperties.New();
+            OuterStudProps = OuterStudProperties.New();
+            SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
+            BlockingProps = AutomaticBlockingProperties.NewInstance();
+            LoadBearingType = LoadBearingWall.TypeLoadBearing;
+        }
+
+        /// <summary>The common studs' layout; replaced whole (see CommonStudProperties.New).</summary>
+        public CommonStudProperties CommonStudProps { get; set; }
+
+        /// <summary>The framing materials; replaced whole (see WoodWallMaterialProperties.NewInstance).</summary>
+        public WoodWallMaterialProperties MaterialProperties { get; set; }
+
+        /// <summary>How the wall places its critical studs; replaced whole.</summary>
+        public AutoStudProperties AutoStudProps { get; set; }
+
+        /// <summary>The studs at the wall's ends; replaced whole.</summary>
+        public OuterStudProperties OuterStudProps { get; set; }
+
+        /// <summary>The blocking along the sheet seams; replaced whole.</summary>
+        public SeamBlockingProperties SeamBlockingProps { get; set; }
+
+        /// <summary>The automatic rows of blocking; replaced whole.</summary>
+        public AutomaticBlockingProperties BlockingProps { get; set; }
+
+        public LoadBearingWall LoadBearingType { get; set; }
+
+        public bool LoadBearing => LoadBearingType == LoadBearingWall.TypeLoadBearing;
+
+        /// <summary>The gap left between the wall's start and the wall it meets there.</summary>
+        public float StartEndGap { get; set; }
+
+        /// <summary>The gap left between the wall's end and the wall it meets there.</summary>
+        public float EndEndGap { get; set; }
+
+        /// <summary>The gap at the left end of the elevation: the start seen from the primary
+        /// face, the end seen from the secondary one.</summary>
+        public float LeftEndGap => ViewFromSecondarySide ? EndEndGap : StartEndGap;
+
+        /// <summary>The gap at the right end of the elevation.</summary>
+        public float RightEndGap => ViewFromSecondarySide ? StartEndGap : EndEndGap;
+
+        /// <summary>How far the framing starts in from the wall's start for an end pad.</summary>
+        public float StartPadOffset { get; set; }
+
+        public float EndPadOffset { get; set; }
+
+        /// <summary>How far the framing is set back at a corner junction at the wall's start.</summary>
+        public float StartCornerJunctionSetback { get; set; }
+
+        public float EndCornerJunctionSetback { get; set; }
+
+        /// <summary>How far the framing is set back where the wall's start butts another wall.</summary>
+        public float StartButtingJunctionSetback { get; set; }
+
+        public float EndButtingJunctionSetback { get; set; }
+
+        /// <summary>The length of the blocks at the wall's junctions.</summary>
+        public float BlockLength { get; set; }
+
+        public NonDesignMaterialSelection LeftEndPadMaterialPicker { get; set; }
+
+        public NonDesignMaterialSelection RightEndPadMaterialPicker { get; set; }
+
+        /// <summary>True when the wall moves its members clear of interferences itself.</summary>
+        public bool AutoResolveInterferences { get; set; }
+
+        /// <summary>The weight of the panel as shipped, as last worked out.</summary>
+        public float PanelShippingWeight { get; set; }
+
+        /// <summary>True when the wall's members are labelled together.</summary>
+        public bool LabelConsolidated { get; set; }
+
+        public bool IgnoreRouteCrossLines { get; set; }
+
+        /// <summary>The entity type the wall is of (empty when none).</summary>
+        public Guid EntityTypeId { get; set; }
+
+        public string DynamicEntityTypeName { get; set; }
+
+        public string ProductionNotes { get; set; }
+    }
+}
