@@ -63,7 +63,8 @@ namespace Suite.Tests
                 Assert.Equal(AutomaticBlockingRowPlacement.SpaceFromTop, wall.BlockingProps.AutomaticRowPlacement);
                 Assert.Equal(24f, wall.BlockingProps.RowSpacing);
             }
-            // The caller's settings are left as they were.
+            // The caller's settings are left as they were, their layer list the caller's own.
+            Assert.NotSame(source.MaterialLayersPropertiesList, bearing.MaterialLayersPropertiesList);
             Assert.Equal("Ext", source.Name);
             Assert.Equal(0f, source.CommonStudProps.StudSpacing);
             Assert.Null(source.MaterialProperties.StudMaterialPicker);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Daldaren.Materials;
 using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 
@@ -34,6 +36,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = source.OuterStudProps;
             SeamBlockingProps = source.SeamBlockingProps;
             BlockingProps = source.BlockingProps;
+            MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
             EndEndGap = source.EndEndGap;
@@ -56,7 +59,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         /// <summary>A new wall's settings: its studs laid out singly from the left, its materials
-        /// not chosen yet, no automatic blocking rows, load bearing.</summary>
+        /// not chosen yet, no automatic blocking rows and no layers of material, load bearing.</summary>
         public override void InitializeDefaultValues()
         {
             CommonStudProps = new CommonStudProperties();
@@ -65,6 +68,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = OuterStudProperties.New();
             SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
             BlockingProps = AutomaticBlockingProperties.NewInstance();
+            MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
 
@@ -85,6 +89,14 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The automatic rows of blocking; replaced whole.</summary>
         public AutomaticBlockingProperties BlockingProps { get; set; }
+
+        /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
+        /// of its own.</summary>
+        public List<MaterialLayerProperties> MaterialLayersPropertiesList { get; set; }
+
+        public int PrimaryMaterialLayerCount => MaterialLayersPropertiesList.Count(layer => layer.IsPrimaryLayer);
+
+        public int SecondaryMaterialLayerCount => MaterialLayersPropertiesList.Count(layer => !layer.IsPrimaryLayer);
 
         public LoadBearingWall LoadBearingType { get; set; }
 

@@ -1,0 +1,74 @@
+using System;
+using Daldaren.Materials;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// One layer of material on a face of a wood wall (numbered outward on its face): its
+    /// material and thickness, and how far its ends reach past or short of the wall's where it
+    /// meets other walls. The settings do not change once made; each New_ gives a copy with one
+    /// setting replaced. Its sheathing template, strapping and zones come with their types.
+    /// </summary>
+    [Serializable]
+    public sealed class MaterialLayerProperties
+    {
+        public MaterialLayerProperties(int layerNumber, bool isPrimaryLayer, NonDesignMaterialSelection material, float materialThickness)
+        {
+            LayerNumber = layerNumber;
+            IsPrimaryLayer = isPrimaryLayer;
+            Material = material;
+            MaterialThickness = materialThickness;
+        }
+
+        private MaterialLayerProperties(MaterialLayerProperties source)
+            : this(source.LayerNumber, source.IsPrimaryLayer, source.Material, source.MaterialThickness)
+        {
+            StartOverlapOffset = source.StartOverlapOffset;
+            EndOverlapOffset = source.EndOverlapOffset;
+            IsStartShortPlus = source.IsStartShortPlus;
+            IsEndShortPlus = source.IsEndShortPlus;
+        }
+
+        /// <summary>The layer's place on its face, from 1 at the framing outward.</summary>
+        public int LayerNumber { get; }
+
+        /// <summary>True for a layer on the wall's primary face.</summary>
+        public bool IsPrimaryLayer { get; }
+
+        public NonDesignMaterialSelection Material { get; }
+
+        public float MaterialThickness { get; }
+
+        /// <summary>How far the layer reaches past the wall's start (short of it when negative).</summary>
+        public float StartOverlapOffset { get; private set; }
+
+        /// <summary>How far the layer reaches past the wall's end.</summary>
+        public float EndOverlapOffset { get; private set; }
+
+        /// <summary>True when the layer's start stops short of the corner by its own thickness
+        /// more.</summary>
+        public bool IsStartShortPlus { get; private set; }
+
+        public bool IsEndShortPlus { get; private set; }
+
+        public static MaterialLayerProperties New_StartOverlapOffset(MaterialLayerProperties source, float offset)
+        {
+            return new MaterialLayerProperties(source) { StartOverlapOffset = offset };
+        }
+
+        public static MaterialLayerProperties New_EndOverlapOffset(MaterialLayerProperties source, float offset)
+        {
+            return new MaterialLayerProperties(source) { EndOverlapOffset = offset };
+        }
+
+        public static MaterialLayerProperties New_StartShortPlus(MaterialLayerProperties source, bool shortPlus)
+        {
+            return new MaterialLayerProperties(source) { IsStartShortPlus = shortPlus };
+        }
+
+        public static MaterialLayerProperties New_EndShortPlus(MaterialLayerProperties source, bool shortPlus)
+        {
+            return new MaterialLayerProperties(source) { IsEndShortPlus = shortPlus };
+        }
+    }
+}
