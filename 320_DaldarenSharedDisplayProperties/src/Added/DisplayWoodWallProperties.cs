@@ -36,6 +36,21 @@ namespace Daldaren.Shared.DisplayProperties
         [System.ComponentModel.Browsable(false)]
         public bool DoubleTopPlate { get; }
 
+        /// <summary>False when the wall's label settings are left out of the view.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool DoDisplayLabelingProps { get; set; } = true;
+
+        /// <summary>The holdback of the very top plate at the wall's start, as the wall has it.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public float StartVTPHoldBack { get; set; }
+
+        [System.ComponentModel.Browsable(false)]
+        public float EndVTPHoldBack { get; set; }
+
+        /// <summary>True when the view shows a wall's own settings (not a library's).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool HasParentWall { get; set; }
+
         [System.ComponentModel.Browsable(false)]
         public override string DisplayPropertyTypeName => Strings.Text(Strings.ID.IDS_WOOD_WALL);
     }

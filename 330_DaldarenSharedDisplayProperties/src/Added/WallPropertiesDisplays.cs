@@ -11,11 +11,12 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
-    /// The view of one wall's settings in the property editor; a kind of wall gives its type
-    /// name. The settings shown are the base properties.
+    /// The view of one wall's settings in the property editor, composed with the views of its
+    /// components' settings; a kind of wall gives its type name. The settings shown are the base
+    /// properties.
     /// </summary>
     [Serializable]
-    public abstract class DisplayCommonWallProperties : DisplayPropertiesBase
+    public abstract class DisplayCommonWallProperties : CompositeDisplayProperties
     {
         protected DisplayCommonWallProperties(CommonWallProperties properties)
         {
