@@ -36,6 +36,7 @@ namespace Daldaren.Entity
     using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     using Point3D = Daldaren.Geometry.Point3D;
     using LineSeg3D = Daldaren.Geometry.LineSeg3D;
+    using Configuration = LormeNix.Settings.Configuration; // a namespace Configuration hides the enum here
 	/// <summary>
 	/// A roof truss entity is speific type of truss entity that represents a roof truss.
 	/// </summary>

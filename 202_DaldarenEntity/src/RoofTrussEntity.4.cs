@@ -27,6 +27,7 @@ using LormeNix.TrussHelper;
 namespace Daldaren.Entity
 {
     using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using TrussBuildType = Daldaren.Shared.DisplayProperties.Truss.TrussBuildType; // 273 names a truss model's build kind so too
     public partial class RoofTrussEntity : TrussEntity
     {
         #region implemented IExposesMemberProblemTruss

@@ -13,6 +13,8 @@ using System.Linq;
 
 namespace Daldaren.Entity
 {
+    using TrussBuildType = Daldaren.Shared.DisplayProperties.Truss.TrussBuildType; // 273 names a truss model's build kind so too
+    using PlaneType = Daldaren.ServiceInterfaces.PlaneType; // 239 names the plane kinds of its entity types so too
     public partial class RoofTrussEntity : TrussEntity
     {
         /// <summary>

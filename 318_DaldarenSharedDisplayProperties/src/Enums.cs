@@ -585,7 +585,11 @@ namespace Daldaren.Shared.DisplayProperties
 		[LocDisplayName( Strings.ID.STRShapeClass_ValleyRafter)]
 		ValleyRafter							= 62,
 		[LocDisplayName( Strings.ID.STRShapeClass_ParapetAttachement )]
-		ParapetAttachment						= 61
+		ParapetAttachment						= 61,
+		// A shape the truss keeps as it was entered (part 202 does not rebuild it from its planes).
+		StaticShape								= 63,
+		// Read by part 202 under this name.
+		DetailTruss								= Detail
 	};
 	#endregion
 

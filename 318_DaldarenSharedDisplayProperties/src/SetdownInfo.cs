@@ -27,7 +27,10 @@ namespace Daldaren.Shared.DisplayProperties
 			PerpendicularSDM,
 			FakeVerticalSDM,
 			RealVerticalSDM,
-			NonFixHeelSDM
+			NonFixHeelSDM,
+			// Read by part 202 under these names.
+			Perpendicular = PerpendicularSDM,
+			Vertical = RealVerticalSDM
 		};
 
 		/// <summary>

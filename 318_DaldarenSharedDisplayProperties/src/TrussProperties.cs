@@ -159,7 +159,17 @@ namespace Daldaren.Shared.DisplayProperties
 			[LocDisplayName( ID.String5595 )]
 			SingleBevel = 2,
 			[LocDisplayName( ID.String5596 )]
-			Scruffy = 3
+			Scruffy = 3,
+			// The roof truss's (part 202) cuts of a chord end: plumb (vertical), level (horizontal),
+			// and cut at 45 or 50 degrees.
+			Vertical = 4,
+			Level = 5,
+			CutAt45 = 6,
+			CutAt50 = 7,
+			// Read by part 202 under these names.
+			NA = Undefined,
+			Bevel = SingleBevel,
+			Plumb = Vertical
 		}
 
 		private TrussEndCut leftExtensionEndType;

@@ -274,13 +274,6 @@ namespace Daldaren.Utilities.Logging
     }
 }
 
-namespace Daldaren.Utilities.Settings
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Utilities.StrongTypes
 {
     internal static class NamespaceMarker

@@ -199,6 +199,29 @@ namespace Daldaren.Entity
 
         public ITrussDesignDataCache DesignDataCache { get; protected set; }
 
+        /// <summary>
+        /// The truss as the analysis sees it, or null before one is made for it.
+        /// </summary>
+        public IMemberProblem MemberProblem { get; set; }
+
+        public bool HasMemberProblem
+        {
+            get { return MemberProblem != null; }
+        }
+
+        /// <summary>
+        /// The member problem as a truss's, or null.
+        /// </summary>
+        public IMemberProblemTruss MemberProblemTruss
+        {
+            get { return MemberProblem as IMemberProblemTruss; }
+        }
+
+        /// <summary>
+        /// The truss's label, or null before one is made.
+        /// </summary>
+        public ILabel Label { get; set; }
+
         public string ChangedInOption { get; set; }
 
         public OptionChangeType ChangeTypeInOption { get; set; }

@@ -36,6 +36,8 @@ namespace Daldaren.Entity
         public TrussPlane(TrussPlane source) : this(source._plane)
         {
             ContainedIPlane = source.ContainedIPlane;
+            PlaneType = source.PlaneType;
+            ExtraForSetDown = source.ExtraForSetDown;
             ChordSegment = source.ChordSegment == null ? null : new LineSeg3D(source.ChordSegment);
             SetDownInfo = new SetdownInfo(source.SetDownInfo);
             LeftChord = new ChordEnd(source.LeftChord);
@@ -46,6 +48,24 @@ namespace Daldaren.Entity
         /// The roof plane entity the chord lies in, or null for a plane of the truss's own.
         /// </summary>
         public IPlane ContainedIPlane { get; private set; }
+
+        /// <summary>
+        /// Whether the chord plane follows a roof plane entity.
+        /// </summary>
+        public bool DefinedFromPlane
+        {
+            get { return ContainedIPlane != null; }
+        }
+
+        /// <summary>
+        /// Whether the plane follows the truss's planes (relative) or stands at a fixed place (absolute).
+        /// </summary>
+        public TrussPlaneType PlaneType { get; set; }
+
+        /// <summary>
+        /// Whether an absolute plane was added to make room for a set-down.
+        /// </summary>
+        public bool ExtraForSetDown { get; set; }
 
         /// <summary>
         /// The chord's line in the plane.
@@ -117,6 +137,15 @@ namespace Daldaren.Entity
         {
             return RightChord.End;
         }
+    }
+
+    /// <summary>
+    /// How a chord plane is placed: by the truss's planes, or at a fixed place.
+    /// </summary>
+    public enum TrussPlaneType
+    {
+        Relative,
+        Absolute
     }
 
     /// <summary>
@@ -211,6 +240,27 @@ namespace Daldaren.Entity
         public LineEq GetLineEq()
         {
             return new LineEq(GetLineSeg());
+        }
+
+        /// <summary>
+        /// The end's line in the truss's member-local frame (moved by minus its conversion point, then
+        /// turned by its angle), as the truss's mitres are given; the plan line where the truss has no
+        /// member problem.
+        /// </summary>
+        public LineEq MitreEq(TrussEntity truss)
+        {
+            LineEq line = GetLineEq();
+            IMemberProblem memberProblem = truss.MemberProblem;
+            if (memberProblem == null)
+            {
+                return line;
+            }
+            FPoint origin = memberProblem.ConversionPoint.Point2D();
+            Transform translation = new Transform();
+            translation.Translate(new FPoint(-origin.X, -origin.Y));
+            Transform rotation = new Transform();
+            rotation.Rotate(memberProblem.ConversionAngle);
+            return rotation.TransformLine(translation.TransformLine(line));
         }
 
         public bool ValidEnd()

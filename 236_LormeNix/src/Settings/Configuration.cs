@@ -65,6 +65,8 @@ namespace LormeNix.Settings
     AmericanHoist = (1L << 39),
     // The configuration part 292's facility settings provider names itself by: its own bit.
     Mi = (1L << 40),
+    // The edition part 202's roof truss checks for (its planes may keep their set-downs): its own bit.
+    Lumberpro = (1L << 41),
     // The configuration whose envelope rules part 134 follows (ceiling internal pressure, load
     // obstructions): no bit is left, and no start sets it, so it never matches (as Siding).
     Florida = None,

@@ -1965,6 +1965,17 @@ namespace LormeNix.ModeledTruss
         RoofTruss,
         // Read by the truss display properties (part 318) under these names.
         Jack,
+        // The roof truss's (part 202) kinds of member: rafters, beams, joists, the posi-strut roof
+        // truss, and a kind the truss works out from its build (AutoType).
+        RoofRafter,
+        ValleyRafter,
+        HangingBeam,
+        CeilingJoist,
+        PosiStrutRoof,
+        CeilingRafter,
+        RoofBeam,
+        CeilingBeam,
+        AutoType,
     }
 
     public enum WalingPlateJustification

@@ -10,5 +10,10 @@ namespace Daldaren.Shared.DisplayProperties.Truss
 		LeftOutriggers,
 		RightOutriggers,
 		BracedGable,
+		// The roof truss's (part 202) gable status: a structural gable or a gable that carries no load.
+		StructuralGable,
+		NonStructuralGable,
+		// Read by part 202 under this name.
+		NoGable = None,
 	}
 }

@@ -11,7 +11,7 @@ using Daldaren.Shared.DisplayProperties.Truss;
 // analysis finds. Written from part 107's calls, with only the members it calls.
 namespace Daldaren.ServiceInterfaces
 {
-    public partial interface IMemberProblem
+    public partial interface IMemberProblem : IMemberProblemBase
     {
         /// <summary>
         /// The entity the problem is made for.
@@ -36,13 +36,6 @@ namespace Daldaren.ServiceInterfaces
         /// The member's outline in member-local coordinates, bottom corners first.
         /// </summary>
         Polygon4 Center2DPoly { get; set; }
-
-        /// <summary>
-        /// The world point of the member-local origin, and the angle (about Z) of the member axis.
-        /// </summary>
-        Point3D ConversionPoint { get; }
-
-        float ConversionAngle { get; }
 
         /// <summary>
         /// Whether the analyzer solves the member; otherwise its loads pass straight to its
@@ -108,6 +101,19 @@ namespace Daldaren.ServiceInterfaces
         /// The top chord's profile, extended to the truss's ends.
         /// </summary>
         FPoint[] ExtendedTCProfile { get; }
+
+        /// <summary>
+        /// How far the truss's top chord runs on past its first and its last chord plane (part 202's
+        /// extension bevels).
+        /// </summary>
+        float LeftExtension { get; }
+
+        float RightExtension { get; }
+
+        /// <summary>
+        /// The offset the truss design engine gives the truss's profile, or null when it gives none.
+        /// </summary>
+        FPoint MessyOffsetFromTDE();
     }
 
     /// <summary>

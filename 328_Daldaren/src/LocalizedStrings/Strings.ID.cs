@@ -4653,6 +4653,11 @@ namespace Daldaren.LocalizedStrings
 			Tools,
 			// The truss detail library's name (part 318).
 			TrussDetailLibrarySettingName,
+			// Part 202: why a roof truss chord's left or right end could not be cut, and the speed
+			// web zone detail's name.
+			_5388,
+			_5385,
+			Message_TableLabel_SpeedWebZone,
 		}
 	}
 }

@@ -319,7 +319,9 @@ namespace Daldaren.Shared
       English1 = Inches,
       InternalUnits = Inches,
       Metric = MM,
-      Degrees = Inches
+      Degrees = Inches,
+      // Read by part 202 under this name.
+      MiliMeter = MM
     };
 
     /// <summary>
@@ -336,7 +338,9 @@ namespace Daldaren.Shared
       DEGREES = Degrees,
       Degree = Degrees,
       degrees = Degrees,
-      PitchPerTwelveInches = Rise12
+      PitchPerTwelveInches = Rise12,
+      // Read by part 202 under this name.
+      Radian = Radians
     };
 
     /// <summary>

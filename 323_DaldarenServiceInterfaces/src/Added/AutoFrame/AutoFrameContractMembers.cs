@@ -142,11 +142,24 @@ namespace Daldaren.Entity
         JackOverhang,
         ChordOverhang,
         EaveOverhang,
-        PlaneOverhang
+        PlaneOverhang,
+        // The lines inside a truss set that part 202's roof truss reads: where two of its planes
+        // meet, a hip or valley, and a plane's own internal rafter line.
+        Intersection,
+        HipValley,
+        IndividualPlaneInternalRafter
     }
 
     public partial class TrussSetGeometricLine
     {
         public RoofLineType LineType { get; set; }
+
+        /// <summary>
+        /// The line as an entity segment of no entity (its segment in space).
+        /// </summary>
+        public EntitySegment EntitySegment
+        {
+            get { return EntitySegment.CreateAbsoluteEntitySegment(Segment); }
+        }
     }
 }

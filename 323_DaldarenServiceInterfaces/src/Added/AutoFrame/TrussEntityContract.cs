@@ -18,6 +18,16 @@ namespace Daldaren.Entity
         LineSeg tLineA { get; }
 
         /// <summary>
+        /// The truss's second line in plan, at the far face of its plies.
+        /// </summary>
+        LineSeg tLineB { get; }
+
+        /// <summary>
+        /// The truss's kind (roof truss, rafter, beam, joist, ...).
+        /// </summary>
+        LormeNix.ModeledTruss.TrussType Type { get; }
+
+        /// <summary>
         /// The cap truss that sits on the truss in its set (when it is a piggyback in a set).
         /// </summary>
         ITruss GetPiggybackCapInSet { get; }

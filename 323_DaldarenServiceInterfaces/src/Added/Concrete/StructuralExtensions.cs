@@ -28,5 +28,35 @@ namespace Daldaren.ServiceInterfaces
         {
             return (structural.StructureSubTypeFlags & StructuralSubTypeFlag.SupportingFascia) != 0;
         }
+
+        // The kinds of supporter part 202's roof truss tells apart when it struts and spans.
+        public static bool IsWall(this IStructural structural)
+        {
+            return structural.StructureType == StructuralType.Wall || structural.StructureType == StructuralType.Studwall || structural.StructureType == StructuralType.CommonWall;
+        }
+
+        public static bool IsBeam(this IStructural structural)
+        {
+            return structural.StructureType == StructuralType.Beam || structural.StructureType == StructuralType.Girder || structural.StructureType == StructuralType.RoofBeam;
+        }
+
+        public static bool IsRoofTruss(this IStructural structural)
+        {
+            return structural.StructureType == StructuralType.RoofTruss;
+        }
+
+        public static bool IsFascia(this IStructural structural)
+        {
+            return structural.StructureType == StructuralType.Fascia;
+        }
+
+        /// <summary>
+        /// A roof truss that is a rafter (a roof or valley rafter).
+        /// </summary>
+        public static bool IsRafter(this IStructural structural)
+        {
+            return structural is Daldaren.Entity.ITruss truss
+                && (truss.Type == LormeNix.ModeledTruss.TrussType.RoofRafter || truss.Type == LormeNix.ModeledTruss.TrussType.ValleyRafter);
+        }
     }
 }

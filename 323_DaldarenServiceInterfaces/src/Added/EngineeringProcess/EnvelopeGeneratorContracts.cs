@@ -67,6 +67,14 @@ namespace Daldaren.ServiceInterfaces
         {
             return structural is ICommonWallStructural;
         }
+
+        /// <summary>
+        /// A roof truss (part 202 reads the sides of a roof truss that supports another).
+        /// </summary>
+        public static bool IsRoofTruss(IStructural structural)
+        {
+            return structural.StructureType == StructuralType.RoofTruss;
+        }
     }
 
     /// <summary>

@@ -14,6 +14,11 @@ namespace Daldaren.ServiceInterfaces
         Point3D[] CutPlanePoly { get; }
 
         Plane3D PlaneEqn { get; }
+
+        /// <summary>
+        /// The roof lines that bound and cross the plane (part 202's roof truss reads them of any plane).
+        /// </summary>
+        TrussSetGeometricLineCollection GeometricLines { get; }
     }
 
     /// <summary>
@@ -22,7 +27,6 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IComplexPlane : IPlane
     {
-        TrussSetGeometricLineCollection GeometricLines { get; }
     }
 }
 

@@ -25,6 +25,8 @@ namespace Daldaren.ServiceInterfaces
 		// Part 004: a plane that sets the orientation of the planes it clips.
 		Orientation,
 		// Part 134: a sloped (roof) plane, which may support a structure overhang.
-		Sloped
+		Sloped,
+		// Part 202: a plane that holds the trusses it takes in; their chords need no set-down in it.
+		Captivator
 	}
 }

@@ -143,7 +143,9 @@ namespace Daldaren.ServiceInterfaces.Truss
     public enum SpanMethod
     {
         /// <summary>From the centre of one bearing to the centre of the other.</summary>
-        CtrToCtr
+        CtrToCtr,
+        /// <summary>From the outer face of the first bearing to the outer face of the last.</summary>
+        OutToOut
     }
 }
 

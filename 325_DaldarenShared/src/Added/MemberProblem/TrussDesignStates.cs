@@ -25,5 +25,8 @@ namespace Daldaren.Shared.DisplayProperties.Truss
     {
         Manual,
         RoofFramingClosure,
+        // Part 202's roof truss: built from a chord's (top or bottom) plane.
+        GT,
+        GB,
     }
 }

@@ -22,6 +22,8 @@ namespace Daldaren.ServiceInterfaces
         {
             get
             {
+                if (absoluteSegment != null)
+                    return new LineSeg(absoluteSegment.StartPoint.Point2D(), absoluteSegment.EndPoint.Point2D());
                 foreach (Primitive primitive in Entity.GetHighlightPrimitives(LocalMask, ViewType))
                 {
                     bool closed;

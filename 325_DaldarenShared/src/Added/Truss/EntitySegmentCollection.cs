@@ -34,6 +34,28 @@ namespace Daldaren.ServiceInterfaces
             : this(source.Entity, source.LocalMask, source.Index, source.ViewType)
         {
             SelectedEntityDetail = source.SelectedEntityDetail;
+            absoluteSegment = source.absoluteSegment;
+        }
+
+        private Daldaren.Geometry.LineSeg3D absoluteSegment;
+
+        /// <summary>
+        /// A segment of no entity: a fixed line in space (part 202's truss ends mirrored across the
+        /// truss's centre line, and the roof lines of a truss set).
+        /// </summary>
+        public static EntitySegment CreateAbsoluteEntitySegment(Daldaren.Geometry.LineSeg3D segment)
+        {
+            EntitySegment entitySegment = new EntitySegment(null, default(Daldaren.Shared.Mask), 0, default(Daldaren.Shared.ViewType));
+            entitySegment.absoluteSegment = new Daldaren.Geometry.LineSeg3D(segment);
+            return entitySegment;
+        }
+
+        /// <summary>
+        /// The segment in plan (Seg2D).
+        /// </summary>
+        public Daldaren.Geometry.LineSeg Segment2D()
+        {
+            return Seg2D;
         }
     }
 }
