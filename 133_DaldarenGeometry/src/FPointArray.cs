@@ -10,6 +10,14 @@ namespace Daldaren.Geometry
     [Serializable]
     public partial class FPointArray : List<FPoint>
     {
+        /// <summary>
+        /// Copies of the points, in order (part 202 saves a truss's profile so).
+        /// </summary>
+        public FPoint[] ToFPointArray()
+        {
+            return ConvertAll(point => new FPoint(point)).ToArray();
+        }
+
         public FPointArray()
         {
         }

@@ -1787,6 +1787,21 @@ namespace Daldaren.Geometry
 		/// <param name="otherLineSeg">Line segment to check for overlapping</param>
 		/// <param name="proximityTolerance">Tolerance to use for point equality checks.</param>
 		/// <returns></returns>
+		/// <summary>
+		/// Whether the segment overlaps one of the polygon's sides (part 202's roof truss).
+		/// </summary>
+		public bool Overlap(PolygonN polygon, float proximityTolerance)
+		{
+			foreach (LineSeg side in polygon.Sides)
+			{
+				if (Overlap(side, proximityTolerance))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		public bool Overlap(LineSeg otherLineSeg, float proximityTolerance)
 		{
 			LineSeg segment;

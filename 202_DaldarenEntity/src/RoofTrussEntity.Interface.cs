@@ -16,6 +16,7 @@ using Daldaren.Utilities;
 namespace Daldaren.Entity
 {
     using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using TrussType = LormeNix.ModeledTruss.TrussType;
     public partial class RoofTrussEntity : TrussEntity, ITruss, ISupportRoofAccessories, IRoofTruss
     {
         #region Struts

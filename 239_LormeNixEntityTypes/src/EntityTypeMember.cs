@@ -384,5 +384,10 @@ namespace LormeNix.EntityTypes
         WedgeMember,
         WoodMember,
         Z,
+        // Read by part 202's roof truss: the block beside a keyed truss (its depth sets the key's).
+        Sider,
+        // Read by part 202's roof truss under these names.
+        WebDesignMember = Web,
+        Wall = WallMember,
     }
 }

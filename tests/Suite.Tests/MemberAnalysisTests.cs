@@ -46,6 +46,7 @@ namespace Suite.Tests
             public FPoint GetBegPoint() => new FPoint(begin, 0);
             public FPoint GetEndPoint() => new FPoint(end, 0);
             public IStructural Supporter => null;
+            public IStructural Supported => null;
             public float ConnectionArea { get; }
             public float CombinedArea => ConnectionArea;
             public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();

@@ -180,6 +180,14 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// Takes out the planes that follow the roof plane entity; false when none does.
+        /// </summary>
+        public bool Remove(IPlane plane)
+        {
+            return RemoveAll(p => p.ContainedIPlane != null && p.ContainedIPlane.Equals(plane)) > 0;
+        }
+
+        /// <summary>
         /// A collection of copies of the planes.
         /// </summary>
         public TrussPlaneCollection Copy()

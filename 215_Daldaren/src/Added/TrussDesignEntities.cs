@@ -76,6 +76,19 @@ namespace Daldaren.Entity
             if (!resetDesignEntities.Contains(trussProfile))
                 resetDesignEntities.Add(trussProfile);
         }
+
+        private readonly Dictionary<ITrussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType> updates = new Dictionary<ITrussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType>();
+
+        /// <summary>
+        /// The changes noted for each truss during the command, combined.
+        /// </summary>
+        public IReadOnlyDictionary<ITrussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType> UpdateNotifications => updates;
+
+        public void AddUpdateNotification(ITrussProfile trussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType changeType)
+        {
+            updates.TryGetValue(trussProfile, out LormeNix.ModeledTruss.ModeledTrussChangeType noted);
+            updates[trussProfile] = noted | changeType;
+        }
     }
 
     /// <summary>

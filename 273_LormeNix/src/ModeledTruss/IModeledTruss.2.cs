@@ -1241,6 +1241,9 @@ namespace LormeNix.ModeledTruss
         Bracing         = 0x400,
 
         Plies           = 0x800,
+
+        // Part 202: the truss's profile (its outline) changed.
+        TrussProfile    = 0x1000,
     }
 
     /// <summary>

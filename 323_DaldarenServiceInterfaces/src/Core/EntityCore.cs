@@ -122,6 +122,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IBearing
     {
+        /// <summary>
+        /// Where the bearing is in plan (part 202 saves a truss's bearings by it).
+        /// </summary>
+        Daldaren.Geometry.FPoint Location { get; }
     }
 
     /// <summary>
@@ -243,7 +247,11 @@ namespace Daldaren.Shared
         Messaging = 1 << 17,
         // Part 087: the entities a solid shows in elevation, and its manual supports.
         EntityContainers = 1 << 18,
-        ManualSupports = 1 << 19
+        ManualSupports = 1 << 19,
+        // Part 202: a truss's members changed (not its properties or contact surfaces); its
+        // properties changed.
+        EntityMemberChange = 1 << 20,
+        EntityProperties = Properties
     }
 }
 

@@ -95,6 +95,6 @@ namespace Daldaren.ServiceInterfaces.Truss
         /// <summary>
         /// The entity that supports the truss in the connection.
         /// </summary>
-        IEntity SupporterEntity { get; }
+        IStructural SupporterEntity { get; }
     }
 }

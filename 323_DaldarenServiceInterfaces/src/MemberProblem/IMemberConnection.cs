@@ -33,6 +33,11 @@ namespace Daldaren.Engineering
     {
         IStructural Supporter { get; }
 
+        /// <summary>
+        /// The structural the connection carries (part 202 keeps a truss's own supports).
+        /// </summary>
+        IStructural Supported { get; }
+
         float ConnectionArea { get; }
 
         /// <summary>

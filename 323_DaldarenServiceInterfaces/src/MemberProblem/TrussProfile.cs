@@ -45,6 +45,11 @@ namespace Daldaren.ServiceInterfaces
         /// Asks for the design entities of the truss to be made again from its design.
         /// </summary>
         void AddResetDesignEntityNotification(ITrussProfile trussProfile);
+
+        /// <summary>
+        /// Notes that the truss changed so (part 202's roof truss: its profile), for its design.
+        /// </summary>
+        void AddUpdateNotification(ITrussProfile trussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType changeType);
     }
 
     /// <summary>

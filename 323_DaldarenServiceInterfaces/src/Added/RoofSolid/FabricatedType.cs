@@ -16,5 +16,7 @@ namespace Daldaren.ServiceInterfaces
 		APlus,
 		Conventional,
 		UserDefined,
+		// Part 202: a truss made of metal members.
+		StructuralMetalTruss,
 	}
 }
