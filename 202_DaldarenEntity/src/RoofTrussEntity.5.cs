@@ -540,7 +540,7 @@ namespace Daldaren.Entity
                         if (!value.Contains("."))
                             value += ".0";
                     }
-                    newModFile.Append($",{modVariables[i].Vrbl}={value}");
+                    newModFile.Append($",{modVariables[i].Name}={value}");
                 }
 
                 return newModFile.ToString();

@@ -15,6 +15,7 @@ namespace Daldaren.Entity
 {
     using TrussBuildType = Daldaren.Shared.DisplayProperties.Truss.TrussBuildType; // 273 names a truss model's build kind so too
     using PlaneType = Daldaren.ServiceInterfaces.PlaneType; // 239 names the plane kinds of its entity types so too
+    using e_edge = Daldaren.Shared.DisplayProperties.TrussEdgeDefinition; // the truss properties' old edge enum, folded into it
     public partial class RoofTrussEntity : TrussEntity
     {
         /// <summary>

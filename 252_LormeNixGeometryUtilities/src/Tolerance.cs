@@ -555,6 +555,22 @@ namespace LormeNix.Geometry.Utilities
 		/// This is true only when toCheck exceeds checkAgainst by at least the tolerance. Values
 		/// inside the tolerance band are not greater.
 		/// </summary>
+		// Comparisons at the distance tolerance (part 202's roof truss compares profile positions so).
+		public static bool IsLessThan(double distance1, double distance2)
+		{
+			return Compare(distance1, distance2) < 0;
+		}
+
+		public static bool IsGreaterThan(double distance1, double distance2)
+		{
+			return Compare(distance1, distance2) > 0;
+		}
+
+		public static bool IsGreaterThanOrEqual(double distance1, double distance2)
+		{
+			return Compare(distance1, distance2) >= 0;
+		}
+
 		public static bool IsGreaterThan(this float toCheck, float checkAgainst, float tolerance)
 		{
 			return (toCheck - checkAgainst) >= tolerance;

@@ -35,6 +35,8 @@ namespace Daldaren.Shared.DisplayProperties
 		private readonly Int32 verticals_BottomKey;
 		private readonly Int32 cutBottomChordBy_BottomKey;
 		private readonly Int32 blocks_BottomKey;
+		// How far the key sits off its height: the overlap of the keyed trusses (part 202 sets it).
+		private float keyHeightOffset;
 
 		#endregion
 
@@ -49,6 +51,7 @@ namespace Daldaren.Shared.DisplayProperties
         public Int32 Verticals_BottomKey { get { return this.verticals_BottomKey; } }
 		public Int32 CutBottomChordBy_BottomKey { get { return this.cutBottomChordBy_BottomKey; } }
         public Int32 Blocks_BottomKey { get { return this.blocks_BottomKey; } }
+        public float KeyHeightOffset { get { return this.keyHeightOffset; } }
 
 		#endregion
 
@@ -114,6 +117,13 @@ namespace Daldaren.Shared.DisplayProperties
             return (Intern(new RoofKeyDetailProperties(keyGap, src.keyHeight, src.createKeyRibbon, src.keyRibbonThickness,
                 src.verticals_TopKey, src.cutBottomChordBy_TopKey,
                 src.verticals_BottomKey, src.cutBottomChordBy_BottomKey, src.blocks_BottomKey)));
+        }
+
+        public static RoofKeyDetailProperties New_KeyHeightOffset(RoofKeyDetailProperties src, float keyHeightOffset)
+        {
+            RoofKeyDetailProperties copy = new RoofKeyDetailProperties(src);
+            copy.keyHeightOffset = keyHeightOffset;
+            return (Intern(copy));
         }
 
         public static RoofKeyDetailProperties New_KeyHeight(RoofKeyDetailProperties src, float keyHeight)
@@ -230,6 +240,10 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 return (false);
             }
+            if (p1.KeyHeightOffset.IsNotEqual(p2.KeyHeightOffset, ToleranceDistance))
+            {
+                return (false);
+            }
             if (p1.CreateKeyRibbon != p2.CreateKeyRibbon)
             {
                 return (false);
@@ -300,6 +314,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.verticals_BottomKey = toCopy.verticals_BottomKey;
             this.cutBottomChordBy_BottomKey = toCopy.cutBottomChordBy_BottomKey;
             this.blocks_BottomKey = toCopy.blocks_BottomKey;
+            this.keyHeightOffset = toCopy.keyHeightOffset;
 		}
 
 		/// <summary>
@@ -750,9 +765,8 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         float LormeNix.ModeledTruss.Details.IRoofKeyData.KeyHeight
         { get { return UnitsFactory.DefaultInstance.DistanceToSuite(Properties.KeyHeight); } }
-        // These properties keep no key height offset: the key sits at its height.
         float LormeNix.ModeledTruss.Details.IRoofKeyData.KeyHeightOffset
-        { get { return 0.0f; } }
+        { get { return UnitsFactory.DefaultInstance.DistanceToSuite(Properties.KeyHeightOffset); } }
         bool LormeNix.ModeledTruss.Details.IRoofKeyData.CreateKeyRibbon
         { get { return Properties.CreateKeyRibbon; } }
         /// <summary>

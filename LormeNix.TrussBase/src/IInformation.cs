@@ -5,5 +5,9 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface IInformation
 	{
+		/// <summary>
+		/// Where the truss is set on the jig (part 202's roof truss reads it).
+		/// </summary>
+		LormeNix.Geometry.Point2D JiggingOrigin { get; }
 	}
 }

@@ -129,5 +129,36 @@ namespace Daldaren.ServiceInterfaces
         {
             return Find(surface => surface.Face == ContactFaceType.Top);
         }
+
+        /// <summary>
+        /// Whether the two hold the same faces with the same corners, in order; or, unordered, the same
+        /// faces in any order (part 202 asks whether a truss's contact faces changed).
+        /// </summary>
+        public bool IsEqual(ContactSurfaceCollection other, bool ignoreOrder)
+        {
+            if (other == null || other.Count != Count)
+                return false;
+            List<ContactSurface> unmatched = new List<ContactSurface>(other);
+            for (int i = 0; i < Count; i++)
+            {
+                ContactSurface match = ignoreOrder ? unmatched.Find(surface => SameSurface(this[i], surface)) : (SameSurface(this[i], other[i]) ? other[i] : null);
+                if (match == null)
+                    return false;
+                unmatched.Remove(match);
+            }
+            return true;
+        }
+
+        private static bool SameSurface(ContactSurface first, ContactSurface second)
+        {
+            if (first.Face != second.Face || first.Length != second.Length)
+                return false;
+            for (int i = 0; i < first.Length; i++)
+            {
+                if (first[i].Distance(second[i]) > Daldaren.Shared.Units.ToleranceDistance)
+                    return false;
+            }
+            return true;
+        }
     }
 }

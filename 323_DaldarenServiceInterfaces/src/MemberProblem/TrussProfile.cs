@@ -74,6 +74,11 @@ namespace Daldaren.ServiceInterfaces
     public interface IParentBearing
     {
         int ConsiderSupportRelease { get; }
+
+        /// <summary>
+        /// What became of the bearing in the last change (part 202 adds a truss's details for one added).
+        /// </summary>
+        BearingStatus Status { get; }
     }
 
     /// <summary>

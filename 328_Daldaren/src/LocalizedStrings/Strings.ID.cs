@@ -4654,10 +4654,13 @@ namespace Daldaren.LocalizedStrings
 			// The truss detail library's name (part 318).
 			TrussDetailLibrarySettingName,
 			// Part 202: why a roof truss chord's left or right end could not be cut, and the speed
-			// web zone detail's name.
+			// web zone, key, heel and bottom chord bearing support details' names.
 			_5388,
 			_5385,
 			Message_TableLabel_SpeedWebZone,
+			Message_TableLabel_KeyDetail,
+			Message_TableLabel_HeelDetail,
+			Message_TableLabel_BottomChordBearingSupportDetail,
 		}
 	}
 }

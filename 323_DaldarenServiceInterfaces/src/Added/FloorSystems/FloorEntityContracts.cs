@@ -319,6 +319,9 @@ namespace Daldaren.ServiceInterfaces
     {
         NotConnected,
         Connected,
+        // Part 202: a bearing just made, and one taken away.
+        Added,
+        Removed,
     }
 
     /// <summary>
