@@ -30,9 +30,10 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
-        /// The truss's properties: plies, chord sizes, end cuts, gable and shape status, ...
+        /// The truss's properties: plies, chord sizes, end cuts, gable and shape status, ... (given by
+        /// whoever makes the truss: their defaults read the materials database).
         /// </summary>
-        public TrussProperties Properties { get; set; } = new TrussProperties();
+        public TrussProperties Properties { get; set; }
 
         /// <summary>
         /// How the truss was built (by hand, by the roof framing, from a chord's plane).
