@@ -25,7 +25,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
     {
         Manual,
         RoofFramingClosure,
-        // Part 202's roof truss: built from a chord's (top or bottom) plane.
+        // Part 202: the builds whose top chord (GT) or bottom chord (GB) the roof truss bevels.
         GT,
         GB,
     }
