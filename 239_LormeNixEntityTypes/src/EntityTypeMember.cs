@@ -399,5 +399,7 @@ namespace LormeNix.EntityTypes
         SummaryWalls,
         Vertical,
         WallLetter,
+        // Read by part 202's roof truss: the block beside a keyed truss (its depth sets the key's).
+        Sider,
     }
 }

@@ -1241,6 +1241,9 @@ namespace LormeNix.ModeledTruss
         Bracing         = 0x400,
 
         Plies           = 0x800,
+
+        // Part 202: the truss's profile (its outline) changed.
+        TrussProfile    = 0x1000,
     }
 
     /// <summary>
@@ -1965,6 +1968,17 @@ namespace LormeNix.ModeledTruss
         RoofTruss,
         // Read by the truss display properties (part 318) under these names.
         Jack,
+        // The roof truss's (part 202) kinds of member: rafters, beams, joists, the posi-strut roof
+        // truss, and a kind the truss works out from its build (AutoType).
+        RoofRafter,
+        ValleyRafter,
+        HangingBeam,
+        CeilingJoist,
+        PosiStrutRoof,
+        CeilingRafter,
+        RoofBeam,
+        CeilingBeam,
+        AutoType,
     }
 
     public enum WalingPlateJustification

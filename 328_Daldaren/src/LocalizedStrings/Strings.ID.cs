@@ -4754,6 +4754,14 @@ namespace Daldaren.LocalizedStrings
 			plyValue_single,
 			plyValue_triple,
 			IDS_WOOD_WALL,
+			// Part 202: why a roof truss chord's left or right end could not be cut, and the speed
+			// web zone, key, heel and bottom chord bearing support details' names.
+			_5388,
+			_5385,
+			Message_TableLabel_SpeedWebZone,
+			Message_TableLabel_KeyDetail,
+			Message_TableLabel_HeelDetail,
+			Message_TableLabel_BottomChordBearingSupportDetail,
 		}
 	}
 }

@@ -25,5 +25,8 @@ namespace Daldaren.Shared.DisplayProperties.Truss
     {
         Manual,
         RoofFramingClosure,
+        // Part 202: the builds whose top chord (GT) or bottom chord (GB) the roof truss bevels.
+        GT,
+        GB,
     }
 }
