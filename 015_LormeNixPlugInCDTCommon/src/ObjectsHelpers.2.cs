@@ -3,7 +3,6 @@ using LormeNix.PlugIn.PanelObjects;
 using System;
 using LormeNix.PlugIn.Settings;
 using System.Linq;
-using Daldaren.Math;
 
 namespace LormeNix.PlugIn.CDTCommon
 {

@@ -12,7 +12,7 @@ using Daldaren.Utilities;
 using Daldaren.Utilities.Geometry;
 using Daldaren.Utilities.Utility;
 using Daldaren.Utilities.Geometry.TypeSafeEnums;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LormeNix.DisplayProperties;
 using LormeNix.Production.Output.ProductionItemObjects;
 

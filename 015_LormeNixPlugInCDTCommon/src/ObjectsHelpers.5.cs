@@ -451,7 +451,7 @@ namespace LormeNix.PlugIn.CDTCommon
         {
             StringBuilder holes = new StringBuilder();
 
-            WriteLiftPoints(panel, holes, bpMinX, bpMinY, PanelObjectMemberType.TopPlate);
+            WriteLiftPoints(panel, holes, bpMinX, bpMinY, PanelObjectMemberType.TP);
             var filtersType = new List<int>
             {
                 29
@@ -467,7 +467,7 @@ namespace LormeNix.PlugIn.CDTCommon
             // repeat.
             holes.Clear();
 
-            WriteLiftPoints(panel, holes, bpMinX, bpMinY, PanelObjectMemberType.Studs);
+            WriteLiftPoints(panel, holes, bpMinX, bpMinY, PanelObjectMemberType.S);
             filtersType = new List<int>
             {
                 28, 29, 30, 50, 62

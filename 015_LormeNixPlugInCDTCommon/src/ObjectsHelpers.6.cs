@@ -209,7 +209,7 @@ namespace LormeNix.PlugIn.CDTCommon
 				// Only round points with a non-zero radius are written, and only those tied to the
 				// requested member type.
 				var liftingPoints = pnl.LiftingPoints
-					.Where(l => l.Shape == ObstructionShape.Round && l.Radius.IsNotZero(distanceTolerance)).ToList();
+					.Where(l => l.Shape == ObstructionShape.Circular && l.Radius.IsNotZero(distanceTolerance)).ToList();
 				if (liftingPoints.Any())
 				{
 					var membersToExport = liftingPoints.Where(l => l.AssociatedMemberType == memberType).ToList();
@@ -312,7 +312,7 @@ namespace LormeNix.PlugIn.CDTCommon
 			select b;
 		}
 
-		private static string OutputNailingLineData(FloorMemberObj decking, SchemeDef options, bool glueIndex)
+		private static string OutputNailingLineData(FloorMemberObj decking, SchemeDef options, bool glueIndex = false)
 		{
 			var sb = new StringBuilder();
 			var lineDataList = new List<NLNailing>();

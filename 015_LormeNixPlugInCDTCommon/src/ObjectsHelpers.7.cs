@@ -244,7 +244,7 @@ namespace LormeNix.PlugIn.CDTCommon
             {
                 // With preRounding, the value is first truncated to PRECISION through a string
                 // round-trip before the final integer rounding.
-                fReturn = float.Parse(OutputFormat.RoundAndTruncate(fReturn, PRECISION));
+                fReturn = float.Parse(OutputFormat.RoundAndTruncate(fReturn, PRECISION, 2));
             }
             return ((int)(Math.Round(fReturn, 0, MidpointRounding.AwayFromZero))).ToString();
         }

@@ -486,11 +486,11 @@ namespace LormeNix.PlugIn.CDTCommon
                         // Shapes other than circle, rectangle and square are skipped.
                         switch (lp.Shape)
                         {
-                            case ObstructionShape.Circle:
+                            case ObstructionShape.Circular:
                                 var circularLpRoutLines = CreateDeckingCircularLiftingPointRoutLines(mbr, lp);
                                 WriteFloorCircularLiftingPointRoutLines(sb, circularLpRoutLines);
                                 break;
-                            case ObstructionShape.Rectangle:
+                            case ObstructionShape.Rectangular:
                             case ObstructionShape.Square:
                                 var rectLpRoutLines = CreateDeckingRectangularLiftingPointRoutLines(mbr, lp);
                                 WriteFloorRectangularLiftingPointRoutLines(sb, rectLpRoutLines);

@@ -77,6 +77,10 @@ namespace LormeNix.PlugIn.PanelObjects
         /// </summary>
         public float InternalWallActualLength { get; set; }
         public string PanelLabel { get; set; }
+        /// <summary>
+        /// A board that is not vertical (PartIsVertical 0) lies horizontal in the panel.
+        /// </summary>
+        public bool IsHorizontalMember => PartIsVertical == 0;
 
         /// <summary>
         /// Strings default to "0" or "" and lists to empty so a fresh board can be written out

@@ -22,7 +22,9 @@ namespace LormeNix.PlugIn.PanelObjects
 		Circular,
 		Rectangular,
 		Ellipse,
-		Obround
+		Obround,
+		// A square lifting point, which part 015 routes as a rectangle.
+		Square
 	}
 
 	public enum ObstructionType

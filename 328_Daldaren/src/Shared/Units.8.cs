@@ -319,7 +319,9 @@ namespace Daldaren.Shared
       English1 = Inches,
       InternalUnits = Inches,
       Metric = MM,
-      Degrees = Inches
+      Degrees = Inches,
+      // Read by part 021 under this name: the imperial inch.
+      ImperialInch = Inches
     };
 
     /// <summary>
