@@ -393,7 +393,7 @@ namespace LormeNix.PlugIn.CDTCommon
 
                 // Under the Automation configuration, the nominal length is the actual length
                 // rounded to five decimals in file units, replacing the feet conversion.
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Automation))
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Automation))
                 {
                     nominalLength = strToF1000ths((float)Math.Round(panelPart.ActualLength, 5));
                 }
@@ -576,7 +576,7 @@ namespace LormeNix.PlugIn.CDTCommon
 
                     sb.Append(subBeamPart.PartIsVertical.Equals(1) ? "ST: " : "STL:");
 
-                    if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Automation))
+                    if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Automation))
                     {
                         nominalLength = strToF1000ths((float)Math.Round(subBeamPart.ActualLength, 5));
                     }

@@ -57,6 +57,7 @@ namespace LormeNix.PlugIn.Settings
         private bool _routVerticalObstructions;
         private bool _sizeFilter;
         private bool _skipAdjacentNonSeamNailingVerticalMember;
+        private bool _skipTouchPanelEdgeVerticalMember;
         private bool _trimBottomOfSheathing;
         private bool _trimFullHeightSheet;
         private bool _trimSheathingWidthOption;
@@ -380,6 +381,16 @@ namespace LormeNix.PlugIn.Settings
         {
             get { return _skipAdjacentNonSeamNailingVerticalMember; }
             set { _skipAdjacentNonSeamNailingVerticalMember = value; }
+        }
+
+        /// <summary>
+        /// Whether a vertical member on a sheathing seam at the panel's edge is left unnailed
+        /// (part 015's sheathing nailing).
+        /// </summary>
+        public bool SkipTouchPanelEdgeVerticalMember
+        {
+            get { return _skipTouchPanelEdgeVerticalMember; }
+            set { _skipTouchPanelEdgeVerticalMember = value; }
         }
 
         public bool TrimBottomOfSheathing

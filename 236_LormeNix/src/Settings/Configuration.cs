@@ -211,6 +211,8 @@ namespace LormeNix.Settings
     TrussPlantCAD = None,
     TrussView = None,
     dplan = None,
+    // Read by part 015 (the unattended, automated output): no configuration of the suite is it.
+    Automation = None,
   }
 
     /// <summary>
