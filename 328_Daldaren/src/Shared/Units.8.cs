@@ -321,7 +321,9 @@ namespace Daldaren.Shared
       Metric = MM,
       Degrees = Inches,
       // Read by part 202 under this name.
-      MiliMeter = MM
+      MiliMeter = MM,
+      // Read by part 021 under this name: the imperial inch.
+      ImperialInch = Inches
     };
 
     /// <summary>
