@@ -201,11 +201,11 @@ namespace Daldaren.Shared.DisplayProperties
          switch (this.detailType)
          {
             case FloorInteriorDetailTypes.DuctChaseOpening:
-               return TrussDetailType.FloorDuctChaseOpening;
+               return TrussDetailType.FloorChase;
             case FloorInteriorDetailTypes.TopChordIntermediate:
                return TrussDetailType.FloorTopChordIntermediate;
             case FloorInteriorDetailTypes.TopChordStepIntermediate:
-               return TrussDetailType.FloorTopChordStepIntermediate;
+               return TrussDetailType.FloorTopChordStep;
             default:
                return TrussDetailType.FloorBottomChordIntermediate;
          }

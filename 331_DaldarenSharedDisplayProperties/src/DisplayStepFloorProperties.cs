@@ -330,8 +330,8 @@ namespace Daldaren.Shared.DisplayProperties
                 // unit, which is 2.1875 and 2.8125.
                 float[] defaultValues = new float[]
                 {
-                    UnitsFactory.DefaultInstance.DistanceToInternal(35F, Daldaren.Shared.Units.LengthUnits.Sixteenth),
-                    UnitsFactory.DefaultInstance.DistanceToInternal(45F, Daldaren.Shared.Units.LengthUnits.Sixteenth)
+                    UnitsFactory.DefaultInstance.DistanceToInternal(35F, Daldaren.Shared.Units.LengthUnits.SxthInch),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(45F, Daldaren.Shared.Units.LengthUnits.SxthInch)
                 };
 
                 // The drop is capped at the member depth less 3/8 of the length unit. For example,
@@ -339,7 +339,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // cap.
                 float maximum = (null == levelProperties) ? float.MaxValue
                     : levelProperties.MemberDepth - UnitsFactory.DefaultInstance.DistanceToInternal(
-                        3F, Shared.Units.LengthUnits.Eighth);
+                        3F, Shared.Units.LengthUnits.Eigths);
 
                 return new UnitDisplayTypes.DistancePicker(containedProperties.StepDropDistance,
                     Shared.Units.ToleranceDistance, maximum,
@@ -369,7 +369,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // The high end offset is limited to between 0 and 8/8, that is, one whole length
                 // unit.
                 return new Distance(ContainedProperties.HighEndOffSet, 0F,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(8F, Shared.Units.LengthUnits.Eighth));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(8F, Shared.Units.LengthUnits.Eigths));
             }
             set
             {
@@ -394,7 +394,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // The slope for a sloped step is limited to between 0 and 0.5 in 12.
-                return new Slope(ContainedProperties.Pitch, 0F, UnitsFactory.DefaultInstance.SlopeToInternal(0.5F, Shared.Units.AngleUnits.Twelfth));
+                return new Slope(ContainedProperties.Pitch, 0F, UnitsFactory.DefaultInstance.SlopeToInternal(0.5F, Shared.Units.AngleUnits.Rise12));
             }
             set
             {
@@ -458,7 +458,7 @@ namespace Daldaren.Shared.DisplayProperties
                 return new Distance(
                     containedProperties.StepDropDistance,
                     0F,
-                    Shared.UnitsFactory.DefaultInstance.DistanceToInternal(2F, Shared.Units.LengthUnits.Whole)
+                    Shared.UnitsFactory.DefaultInstance.DistanceToInternal(2F, Shared.Units.LengthUnits.Inches)
                     );
             }
             set
@@ -632,7 +632,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Pitch is limited to between 0 and 6 in 12.
                 return new Slope(containedProperties.Pitch,
                     0F,
-                    Shared.UnitsFactory.DefaultInstance.SlopeToInternal(6F, Shared.Units.AngleUnits.Twelfth));
+                    Shared.UnitsFactory.DefaultInstance.SlopeToInternal(6F, Shared.Units.AngleUnits.Rise12));
             }
             set
             {

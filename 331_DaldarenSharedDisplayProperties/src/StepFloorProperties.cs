@@ -657,9 +657,9 @@ namespace Daldaren.Shared.DisplayProperties
             // saved, a loaded project gets whichever method applies on the machine loading it.
             inputMethod = IsAsiaPacific ? FloorContainerProperties.ContainerInputMethod.Lormenix : FloorContainerProperties.ContainerInputMethod.LormeNixDotLine;
             stepOption = StepOptions.TopStep;
-            // The default drop is 1.0 in standard length units, converted to the internal unit.
+            // The default drop is 1 inch, converted to the internal unit.
             // The stored number therefore depends on the unit conversion, not a literal 1.
-            stepDropDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Standard);
+            stepDropDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
             leftRibbonWidth = 0;
             rightRibbonWidth = 0;
             leftOverlapDistance = 0;

@@ -135,6 +135,7 @@ namespace Suite.Tests
             public object DesignPreferences => new Preferences();
             public IStructureCheckSettings StructureCheckSettings => null;
             public LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode => null;
+            public LormeNix.Engineering.BuildingCode.BuildingCodeSettingRanges BuildingCodeRanges => null;
             public ILoadingStandard LoadingStandard => null;
         }
 

@@ -211,6 +211,8 @@ namespace LormeNix.Settings
     TrussPlantCAD = None,
     TrussView = None,
     dplan = None,
+    // The maker's internal builds (part 331's step floor detail): no configuration of the suite.
+    InternalUse = None,
   }
 
     /// <summary>

@@ -23,6 +23,8 @@ namespace Daldaren.Shared.DisplayProperties
             DistanceToBearingY = src.DistanceToBearingY;
             SupportWidth = src.SupportWidth;
             IsNonContinuousBearing = src.IsNonContinuousBearing;
+            IncludeBearing = src.IncludeBearing;
+            AllowBearing = src.AllowBearing;
         }
 
         public float DistanceToBearingX { get; set; }
@@ -33,12 +35,20 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool IsNonContinuousBearing { get; set; }
 
+        /// <summary>The support is a bearing (else only a detail marks its place).</summary>
+        public bool IncludeBearing { get; set; }
+
+        /// <summary>A bearing may be chosen for this support.</summary>
+        public bool AllowBearing { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DistanceToBearingX = 0f;
             DistanceToBearingY = 0f;
             SupportWidth = 0f;
             IsNonContinuousBearing = false;
+            IncludeBearing = false;
+            AllowBearing = false;
         }
     }
 
@@ -86,6 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
             CategoryName = src.CategoryName;
             CategorySortHint = src.CategorySortHint;
             SpanForMeasureFromDisplay = src.SpanForMeasureFromDisplay;
+            PosiTruss = src.PosiTruss;
         }
 
         [Browsable(false)]
@@ -96,6 +107,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         [Browsable(false)]
         public float SpanForMeasureFromDisplay { get; }
+
+        /// <summary>The truss is a strut (metal web) truss, whose details differ (its owner sets it).</summary>
+        [Browsable(false)]
+        public bool PosiTruss { get; set; }
 
         [Browsable(false)]
         public override string DisplayPropertyName => CategoryName;
@@ -110,6 +125,15 @@ namespace Daldaren.Shared.DisplayProperties
         protected void UpdateTDEBearingPropertiesDisplay()
         {
             PropertyValueChanged?.Invoke(this);
+        }
+
+        /// <summary>
+        /// Brings the condition's details in line with its settings; a kind with details of its
+        /// own rebuilds them, and the truss's grid is told.
+        /// </summary>
+        public virtual void UpdateInteriorDetailProperties()
+        {
+            UpdateTDEBearingPropertiesDisplay();
         }
 
         public abstract DisplayInteriorConditionProperties CreateDisplayInteriorConditionProperties(string categoryName, ushort categorySortHint, float spanForMeasureFromDisplay, float? defaultLocation);

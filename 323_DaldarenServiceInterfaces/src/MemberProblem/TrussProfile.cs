@@ -111,6 +111,11 @@ namespace Daldaren.ServiceInterfaces
         LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode { get; }
 
         /// <summary>
+        /// The ranges the job's building code allows its loads (a floor's loading grid, part 331).
+        /// </summary>
+        LormeNix.Engineering.BuildingCode.BuildingCodeSettingRanges BuildingCodeRanges { get; }
+
+        /// <summary>
         /// The job's loading standard (the load case kinds it offers).
         /// </summary>
         ILoadingStandard LoadingStandard { get; }

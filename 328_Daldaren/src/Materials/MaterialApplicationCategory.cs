@@ -955,6 +955,8 @@ namespace Daldaren.Materials
         WoodNonDesign,
         // the heel's slider and wedge materials,
         Fitting,
+        // A step floor's packer of a generic size (part 331).
+        GenericPacker,
         // and the categories above under the part's names.
         DimensionalBeam = Beam,
         DropTopOutlookerLegs = RoofMembers_OutlookersRoofOverhang,
@@ -968,5 +970,8 @@ namespace Daldaren.Materials
         TrussEndDetailHTL = Truss,
         TrussPlate = FramingConnectors_MetalPlate,
         TrussWoodMember = Truss,
+        // Read by part 331 under these names: a step floor's packer blocks.
+        Block = FloorMembers_Blocking,
+        SquashBlock = FloorMembers_SquashBlocks,
     }
 }

@@ -41,5 +41,12 @@ namespace Daldaren.Shared.DisplayProperties
             copy.location = value;
             return Intern(copy);
         }
+
+        public static ChaseDetailProperties New_Width(ChaseDetailProperties src, float? value)
+        {
+            ChaseDetailProperties copy = (src ?? New()).Copy();
+            copy.width = value;
+            return Intern(copy);
+        }
     }
 }

@@ -8,19 +8,49 @@ using LormeNix.DisplayProperties.UnitDisplayTypes;
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
+    /// The grid wrapper of a floor or interior truss detail, holding the detail's settings.
+    /// </summary>
+    public interface IDisplayDetailTrussDetailProperty
+    {
+        IDetailTrussDetailProperty ContainedDetailProperties { get; }
+    }
+
+    /// <summary>
     /// The grid of one of the floor and bearing details' shared settings. The settings never
     /// change in place: an edit makes the changed copy (through their New_ methods), keeps it
     /// and tells the owner, who takes ContainedProperties.
     /// </summary>
-    public abstract class DisplayInternedDetailProperties<T> : DisplayPropertiesBase where T : InternedDetailProperties<T>
+    public abstract class DisplayInternedDetailProperties<T> : DisplayPropertiesBase, IDisplayDetailTrussDetailProperty where T : InternedDetailProperties<T>
     {
         protected DisplayInternedDetailProperties(T properties)
         {
             ContainedProperties = properties;
         }
 
+        /// <summary>In the category of its own under an owner's (an interior condition's detail), sorted after it.</summary>
+        protected DisplayInternedDetailProperties(T properties, string categoryName, ushort categorySortHint)
+            : this(properties)
+        {
+            CategoryName = categoryName;
+            CategorySortHint = categorySortHint;
+        }
+
         [Browsable(false)]
         public T ContainedProperties { get; private set; }
+
+        [Browsable(false)]
+        public IDetailTrussDetailProperty ContainedDetailProperties => ContainedProperties;
+
+        [Browsable(false)]
+        public string CategoryName { get; }
+
+        [Browsable(false)]
+        public ushort CategorySortHint { get; }
+
+        public override PropertiesBase GetBaseProperties()
+        {
+            return ContainedProperties;
+        }
 
         [Browsable(false)]
         public override string DisplayPropertyName
@@ -141,6 +171,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
         }
 
+        /// <summary>An interior condition's detail: in its category, along the truss's span.</summary>
+        public DisplayTopChordIntermediateDetailProperties(TopChordIntermediateDetailProperties properties, string categoryName, ushort categorySortHint, float spanForMeasureFromDisplay)
+            : base(TopChordIntermediateDetailProperties.New(properties), categoryName, categorySortHint)
+        {
+        }
+
         public Distance DisplayLocation
         {
             get { return new Distance(ContainedProperties.Location ?? 0f); }
@@ -171,10 +207,72 @@ namespace Daldaren.Shared.DisplayProperties
             this.maximumLocation = maximumLocation;
         }
 
+        /// <summary>An interior condition's detail: in its category, placed up to the truss's span.</summary>
+        public DisplayBottomChordIntermediateDetailProperties(BottomChordIntermediateDetailProperties properties, string categoryName, ushort categorySortHint, float spanForMeasureFromDisplay)
+            : base(BottomChordIntermediateDetailProperties.New(properties), categoryName, categorySortHint)
+        {
+            maximumLocation = spanForMeasureFromDisplay;
+        }
+
         public Distance DisplayLocation
         {
             get { return new Distance(ContainedProperties.Location ?? 0f, 0f, maximumLocation); }
             set { Change(BottomChordIntermediateDetailProperties.New_Location(ContainedProperties, Math.Min(value.Value, maximumLocation))); }
+        }
+    }
+
+    /// <summary>
+    /// A step in a floor truss's top chord: the length of the step floor, up to the span (the side
+    /// and whether it runs to the truss end follow from its place). The top chord's depth and ply
+    /// are the framing's, for the owner.
+    /// </summary>
+    public class DisplayTopChordStepDetailProperties : DisplayInternedDetailProperties<TopChordStepFloorDetailProperties>
+    {
+        private readonly float spanForMeasureFromDisplay;
+
+        public DisplayTopChordStepDetailProperties(TopChordStepFloorDetailProperties properties, float spanForMeasureFromDisplay, float topChordDepth, int topChordPly)
+            : base(TopChordStepFloorDetailProperties.NewDescriptive(properties))
+        {
+            this.spanForMeasureFromDisplay = spanForMeasureFromDisplay;
+            TopChordDepth = topChordDepth;
+            TopChordPly = topChordPly;
+        }
+
+        public DisplayTopChordStepDetailProperties(TopChordStepFloorDetailProperties properties, string categoryName, ushort categorySortHint, float spanForMeasureFromDisplay, float topChordDepth, int topChordPly)
+            : base(TopChordStepFloorDetailProperties.NewDescriptive(properties), categoryName, categorySortHint)
+        {
+            this.spanForMeasureFromDisplay = spanForMeasureFromDisplay;
+            TopChordDepth = topChordDepth;
+            TopChordPly = topChordPly;
+        }
+
+        [Browsable(false)]
+        public float TopChordDepth { get; }
+
+        [Browsable(false)]
+        public int TopChordPly { get; }
+
+        [DynamicCategorySortHint("CategoryName", "CategorySortHint", false)]
+        public Distance DisplayStepFloorLength
+        {
+            get { return new Distance(ContainedProperties.StepFloorLength, 0f, spanForMeasureFromDisplay); }
+            set { Change(TopChordStepFloorDetailProperties.New_StepFloorLength(ContainedProperties, Math.Min(value.Value, spanForMeasureFromDisplay))); }
+        }
+    }
+
+    /// <summary>A duct chase opening in a floor truss: its width (unset: the support's).</summary>
+    public class DisplayChaseDetailProperties : DisplayInternedDetailProperties<ChaseDetailProperties>
+    {
+        public DisplayChaseDetailProperties(ChaseDetailProperties properties, string categoryName, ushort categorySortHint, float spanForMeasureFromDisplay)
+            : base(ChaseDetailProperties.NewDescriptive(properties), categoryName, categorySortHint)
+        {
+        }
+
+        [DynamicCategorySortHint("CategoryName", "CategorySortHint", false)]
+        public Distance DisplayWidth
+        {
+            get { return new Distance(ContainedProperties.Width ?? 0f); }
+            set { Change(ChaseDetailProperties.New_Width(ContainedProperties, value.Value)); }
         }
     }
 

@@ -27,8 +27,9 @@ namespace Daldaren.Shared.DisplayProperties
         private bool includeBlock;
         private NonDesignMaterialSelection blockMaterialSelection;
         private bool specifyBlockMaterial;
+        private bool disableAdditionalTopChord;
 
-        protected override object[] Values => new object[] { location, height, width, addAdditionalTopChord, additionalTopChordPly, verticalsLeftOfSupport, verticalsRightOfSupport, bearingGap, continuousBottomChord, cutInField, includeBlock, blockMaterialSelection?.SelectedInventoryMaterial, specifyBlockMaterial };
+        protected override object[] Values => new object[] { location, height, width, addAdditionalTopChord, additionalTopChordPly, verticalsLeftOfSupport, verticalsRightOfSupport, bearingGap, continuousBottomChord, cutInField, includeBlock, blockMaterialSelection?.SelectedInventoryMaterial, specifyBlockMaterial, disableAdditionalTopChord };
 
         public float? Location => location;
 
@@ -53,6 +54,9 @@ namespace Daldaren.Shared.DisplayProperties
         public bool IncludeBlock => includeBlock;
 
         public bool SpecifyBlockMaterial => specifyBlockMaterial;
+
+        /// <summary>The additional top chord may not be changed (a strut floor truss takes none).</summary>
+        public bool DisableAdditionalTopChord => disableAdditionalTopChord;
 
         public IMaterial BlockMaterial => blockMaterialSelection == null ? null : Daldaren.SuiteHelpers.Materials.GetMaterial(blockMaterialSelection.SelectedInventoryMaterial);
 
@@ -102,6 +106,20 @@ namespace Daldaren.Shared.DisplayProperties
         {
             TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
             copy.width = value;
+            return Intern(copy);
+        }
+
+        public static TopChordIntermediateDetailProperties New_AddAdditionalTopChord(TopChordIntermediateDetailProperties src, bool value)
+        {
+            TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
+            copy.addAdditionalTopChord = value;
+            return Intern(copy);
+        }
+
+        public static TopChordIntermediateDetailProperties New_DisableAdditionalTopChord(TopChordIntermediateDetailProperties src, bool value)
+        {
+            TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
+            copy.disableAdditionalTopChord = value;
             return Intern(copy);
         }
 

@@ -77,7 +77,9 @@ namespace Daldaren.Shared.DisplayProperties
         public enum FormType
         {
             EditInDialog,
-            ConfigureDialog
+            ConfigureDialog,
+            // A selection picked in the grid (part 331's step floor packer).
+            Selection
         }
 
         /// <summary>
@@ -91,6 +93,15 @@ namespace Daldaren.Shared.DisplayProperties
             Form = formType;
             Style = style;
             Filter = filter;
+        }
+
+        /// <summary>
+        /// A selection edited in a dialog of the given kind and style, offering every material.
+        /// </summary>
+        public DisplayDesignMaterialSelection(DesignMaterialSelection selection, IDesignStatusResults results, FormType formType,
+            MaterialSelectionStyle style, IFacilityAccessor facilityAccessor)
+            : this(selection, results, formType, style, facilityAccessor, null)
+        {
         }
 
         [System.ComponentModel.Browsable(false)]
@@ -112,7 +123,9 @@ namespace Daldaren.Shared.DisplayProperties
         public enum FormStyle
         {
             Configure,
-            Runtime
+            Runtime,
+            // Picking a material like an existing one (part 331's step floor packer).
+            SelectLike
         }
 
         public MaterialSelectionStyle()

@@ -1,0 +1,114 @@
+using System;
+using LormeNix.DisplayProperties;
+using static Daldaren.Shared.Units;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// A floor container's settings (a level's floor): how its area is input and the framing of its
+    /// floor trusses, whose details start the interior conditions and step floors drawn in it.
+    /// </summary>
+    [Serializable]
+    public class FloorContainerProperties : PropertiesBase
+    {
+        /// <summary>How a floor area is entered: by its outline, or by the lines of its members.</summary>
+        public enum ContainerInputMethod
+        {
+            Lormenix,
+            LormeNixDotLine,
+        }
+
+        public FloorContainerProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public FloorContainerProperties(FloorContainerProperties source)
+        {
+            MemberDepth = source.MemberDepth;
+            TrussFramingProps = new TrussFramingProperties(source.TrussFramingProps);
+        }
+
+        /// <summary>The depth of the container's floor members (internal units); a step floor drops less.</summary>
+        public float MemberDepth { get; set; }
+
+        public TrussFramingProperties TrussFramingProps { get; set; }
+
+        /// <summary>Members 12 in deep (the depth the step floor's drop limit is worked for).</summary>
+        public override void InitializeDefaultValues()
+        {
+            MemberDepth = UnitsFactory.DefaultInstance.DistanceToInternal(12f, LengthUnits.Inches);
+            TrussFramingProps = new TrussFramingProperties();
+        }
+    }
+
+    /// <summary>
+    /// The framing of a floor container's trusses: the floor trusses' chords, and the settings each
+    /// new interior detail starts from (bottom and top chord bearings, top chord steps, chases).
+    /// </summary>
+    [Serializable]
+    public class TrussFramingProperties : PropertiesBase
+    {
+        public TrussFramingProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public TrussFramingProperties(TrussFramingProperties source)
+        {
+            FloorTrussProps = new FloorTrussProperties(source.FloorTrussProps);
+            BottomChordIntermediateDetailProps = source.BottomChordIntermediateDetailProps;
+            TopChordIntermediateDetailProps = source.TopChordIntermediateDetailProps;
+            TopChordStepFloorDetailProps = source.TopChordStepFloorDetailProps;
+            ChaseDetailProps = source.ChaseDetailProps;
+        }
+
+        public FloorTrussProperties FloorTrussProps { get; set; }
+
+        public BottomChordIntermediateDetailProperties BottomChordIntermediateDetailProps { get; set; }
+
+        public TopChordIntermediateDetailProperties TopChordIntermediateDetailProps { get; set; }
+
+        public TopChordStepFloorDetailProperties TopChordStepFloorDetailProps { get; set; }
+
+        public ChaseDetailProperties ChaseDetailProps { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+            FloorTrussProps = new FloorTrussProperties();
+            BottomChordIntermediateDetailProps = BottomChordIntermediateDetailProperties.New();
+            TopChordIntermediateDetailProps = TopChordIntermediateDetailProperties.New();
+            TopChordStepFloorDetailProps = TopChordStepFloorDetailProperties.New();
+            ChaseDetailProps = ChaseDetailProperties.New();
+        }
+    }
+
+    /// <summary>
+    /// A floor truss's top chord: its depth (internal units) and ply. The defaults are the flat
+    /// 1.5 in single ply chord that a floor interior condition falls back on.
+    /// </summary>
+    [Serializable]
+    public class FloorTrussProperties : PropertiesBase
+    {
+        public FloorTrussProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public FloorTrussProperties(FloorTrussProperties source)
+        {
+            TopChordDepth = source.TopChordDepth;
+            TopChordPly = source.TopChordPly;
+        }
+
+        public float TopChordDepth { get; set; }
+
+        public int TopChordPly { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+            TopChordDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
+            TopChordPly = 1;
+        }
+    }
+}
