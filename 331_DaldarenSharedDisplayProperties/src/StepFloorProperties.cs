@@ -747,8 +747,8 @@ namespace Daldaren.Shared.DisplayProperties
         private static DesignMaterialSelection GetDefaultMaterialForPacker(AllTypeOfAccessory accessoryType, AccessoryBuildType buildType)
         {
             var materialApplicationCategory = accessoryType == AllTypeOfAccessory.SquashBlocks
-                ? MaterialApplicationCategory.SquashBlock
-                : MaterialApplicationCategory.Block;
+                ? MaterialApplicationCategory.FloorMembers_SquashBlocks
+                : MaterialApplicationCategory.FloorMembers_Blocking;
             // This looks up the root organization's material for the category. The result may be
             // null, and null is returned as is.
             var material = DesignMaterialSelection.NewInstance(materialApplicationCategory, Facilities.RootOrganization.Id);

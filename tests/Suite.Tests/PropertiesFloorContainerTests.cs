@@ -72,6 +72,26 @@ namespace Suite.Tests
             Assert.False(display.IsDropDistanceTopChordDepthIncrement);
         }
 
+        [Fact]
+        public void AnExistingStepIsMadeSlopedOnlyWhenAskedTo()
+        {
+            var sloped = new EnumPicker(StepFloorProperties.StepOptions.Sloped);
+            // A new step takes any option.
+            var added = new DisplayStepFloorProperties(StepFloorProperties.New());
+            added.DisplayStepOption = sloped;
+            Assert.Equal(StepFloorProperties.StepOptions.Sloped, added.ContainedProperties.StepOption);
+
+            // A step of a level being edited keeps its option, unless the sloped edit is asked for.
+            var edited = new DisplayStepFloorProperties(StepFloorProperties.New(), new FloorContainerProperties()) { EdittingProperties = true };
+            edited.DisplayStepOption = sloped;
+            Assert.Equal(StepFloorProperties.StepOptions.TopStep, edited.ContainedProperties.StepOption);
+            edited.DisplayStepOption = new EnumPicker(StepFloorProperties.StepOptions.NoStep);
+            Assert.Equal(StepFloorProperties.StepOptions.NoStep, edited.ContainedProperties.StepOption);
+            edited.EditingIsSloped = true;
+            edited.DisplayStepOption = sloped;
+            Assert.Equal(StepFloorProperties.StepOptions.Sloped, edited.ContainedProperties.StepOption);
+        }
+
         private static TopChordStepFloorDetailProperties StepAt(float location)
         {
             var parameters = new DescriptiveSupporterPropertiesParams { Span = 100f, IncludeBearingOption = true, Level = new Level() };

@@ -970,8 +970,5 @@ namespace Daldaren.Materials
         TrussEndDetailHTL = Truss,
         TrussPlate = FramingConnectors_MetalPlate,
         TrussWoodMember = Truss,
-        // Read by part 331 under these names: a step floor's packer blocks.
-        Block = FloorMembers_Blocking,
-        SquashBlock = FloorMembers_SquashBlocks,
     }
 }
