@@ -216,6 +216,8 @@ namespace LormeNix.Settings
     dplan = None,
     // Read by part 015 (the unattended, automated output): no configuration of the suite is it.
     Automation = None,
+    // The maker's internal builds (part 331's step floor detail): no configuration of the suite.
+    InternalUse = None,
   }
 
     /// <summary>
