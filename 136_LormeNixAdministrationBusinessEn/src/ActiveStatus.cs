@@ -25,6 +25,10 @@ namespace LormeNix.Administration.BusinessEntities
         [XmlEnum("2")]
         ManuallyInActive,
         // The name the admin screens (part 135) read for a manual deactivation.
-        Inactive = ManuallyInActive
+        Inactive = ManuallyInActive,
+        // The admin screens' other names (part 135): a facility switched on, a new one left off until set up.
+        True = Active,
+        ActiveString = Active,
+        False = ManuallyInActive
     }
 }

@@ -19,6 +19,8 @@ namespace LormeNix.Administration.BusinessEntities
         /// <summary>
         /// Indicates an operand type OR.
         /// </summary>
-        Or
+        Or,
+        // The attribute conditions' name (part 135) for a condition joined to none.
+        NoOperand = None
     }
 }

@@ -48,5 +48,8 @@ namespace LormeNix.Materials.Common
 		NominalStockLength = Regular,
 		// Part 314 prices posts and adjustable columns, cut to any length, from stock of any assigned usage.
 		VariableLength = Assigned,
+		// The material service's names (part 135): lumber costs on the warehouse's regular stock lengths, other material on any.
+		LumberWarehouse = Regular,
+		OtherMaterial = Assigned
 	}
 }

@@ -20,6 +20,8 @@ namespace LormeNix.Materials.Model
 		/// <summary>
 		/// The integer values are explicit, so keep them when adding members.
 		/// </summary>
-		MaterialCategory=2
+		MaterialCategory=2,
+		// A material category scheme's list (part 135's material service reads its key), appended.
+		MaterialCategoryScheme = 3
 	}
 }

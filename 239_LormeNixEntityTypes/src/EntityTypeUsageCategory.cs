@@ -51,6 +51,45 @@ namespace LormeNix.EntityTypes
 		ELEMENT = 0x000A,
 		// The component types the truss build type filter lists (part 329).
 		[NameTag("UC_Component")]
-		Component = 0x000B
+		Component = 0x000B,
+		// The usage categories of Management's entity types (the admin screens, part 135, name them), appended;
+		// each has its name and its images in part 241's resources, as the types dialogs show every category.
+		[NameTag("UC_All")]
+		All = 12,
+		[NameTag("UC_Business")]
+		Business = 13,
+		[NameTag("UC_Consumable")]
+		Consumable = 14,
+		[NameTag("UC_Container")]
+		Container = 15,
+		[NameTag("UC_Grade")]
+		Grade = 16,
+		[NameTag("UC_Item")]
+		Item = 17,
+		[NameTag("UC_Location")]
+		Location = 18,
+		[NameTag("UC_Material")]
+		Material = 19,
+		[NameTag("UC_Part")]
+		Part = 20,
+		[NameTag("UC_Piece")]
+		Piece = 21,
+		[NameTag("UC_Post")]
+		Post = 22,
+		[NameTag("UC_ProductLine")]
+		ProductLine = 23,
+		[NameTag("UC_Service")]
+		Service = 24,
+		[NameTag("UC_Sort")]
+		Sort = 25,
+		[NameTag("UC_UsageProject")]
+		UsageProject = 26,
+		[NameTag("UC_UsageRegister")]
+		UsageRegister = 27,
+		// Values of their own: the categories are read with Enum.GetValues, which repeats a shared value.
+		[NameTag("UC_None")]
+		None = 28,
+		[NameTag("UC_Unspecified")]
+		Unspecified = 29
 	}
 }

@@ -33,6 +33,8 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// Usage within a running transaction.
     /// </summary>
-    Transactional
+    Transactional,
+    // The sort schemes' store (part 135) names the secondary database the alternate one.
+    Alternate = UseSecondary
   }
 }

@@ -25,7 +25,7 @@ namespace LormeNix.Admin.UI.Converters
             {
                 // Numeric factors show the number itself; every other type shows a named
                 // reference.
-                if (calculation.FactorType == FactorType.Numeric)
+                if (calculation.FactorType == FactorType.InputValue)
                 {
                     if (calculation.Factor.HasValue)
                     {
@@ -86,7 +86,7 @@ namespace LormeNix.Admin.UI.Converters
             {
                 case FactorType.Constant:
                 // Constants and lookups share the same Values collection.
-                case FactorType.Lookup:
+                case FactorType.Variable:
                     return factorProvider.Values.Where(value => value.Id == factorId).Select(value => value.Name).FirstOrDefault();
                 case FactorType.Formula:
                     return factorProvider.Formulas.Where(formula => formula.Id == factorId).Select(formula => formula.Name).FirstOrDefault();

@@ -213,7 +213,7 @@ namespace LormeNix.Admin.UI.Dialogs
         {
             // Starting from the calendar end needs a chained calendar. The dialog stays open so
             // the user can pick one.
-            if (SelectedStartingPoint == AutoScheduleStartingPoint.CalendarEnd && SelectedCalendar == null)
+            if (SelectedStartingPoint == AutoScheduleStartingPoint.Calendar && SelectedCalendar == null)
             {
                 _dialogService.ShowErrorMessage(Resource.AutoSchedule_CalendarRequired);
                 return;

@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Grid.TreeList;
 using System.Windows;
 
 namespace LormeNix.Admin.UI.SystemConfig

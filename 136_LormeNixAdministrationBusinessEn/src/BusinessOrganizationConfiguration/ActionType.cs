@@ -35,5 +35,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
         /// Notify users.
         /// </summary>
         NotifyUsers,
+        // A trigger's action that hands the data to the third-party Agility provider (part 135), appended.
+        Agility
     }
 }

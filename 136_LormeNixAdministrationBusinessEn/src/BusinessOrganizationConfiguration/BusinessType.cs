@@ -7,6 +7,8 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 	{
 		Standard,
 		Market,
-		Region
+		Region,
+		// The business overview's name (part 135) for a plain business.
+		None = Standard
 	}
 }

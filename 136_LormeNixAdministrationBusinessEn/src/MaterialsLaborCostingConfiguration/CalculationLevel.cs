@@ -16,6 +16,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// The calculation should be calculated for the entire batched component.
 		/// </summary>
-		Batched
+		Batched,
+		// A calculation over a whole cost category (the labor cost calculation screen, part 135), appended.
+		CostCategory
 	}
 }

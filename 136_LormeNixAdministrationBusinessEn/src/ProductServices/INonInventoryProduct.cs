@@ -9,7 +9,9 @@ namespace LormeNix.Administration.BusinessEntities.ProductServices
 	public enum UnitOfMeasure
 	{
 		PerOccurrence,
-		PerHour
+		PerHour,
+		// A service with no unit (part 135: it rounds to none), appended.
+		NA
 	}
 
 	/// <summary>

@@ -26,6 +26,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// <summary>
 		/// Auto with Edit Prompt
 		/// </summary>
-		AutoWithEditPrompt
+		AutoWithEditPrompt,
+		// A fixed prefix only, the one method that needs no reference tokens (part 135's rule), appended.
+		Prefix
 	}
 }

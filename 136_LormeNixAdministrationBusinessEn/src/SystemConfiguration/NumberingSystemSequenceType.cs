@@ -19,6 +19,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		Numeric,
 
 		// An alpha part then a numeric one, as a default numbering system (part 137) has; appended.
-		Sequence
+		Sequence,
+		// The name the numbering system rules (part 135) give the non-numeric sequence.
+		Alpha = NonNumeric
 	}
 }

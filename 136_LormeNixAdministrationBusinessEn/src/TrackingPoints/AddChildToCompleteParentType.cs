@@ -23,6 +23,10 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		/// If the tracking point has child tracking points that are complete, and you add a child to it that is not complete
 		/// the parent is still marked incomplete.
 		/// </summary>
-		ChildIncompleteParentIncomplete = 2		
+		ChildIncompleteParentIncomplete = 2,
+		// The tracking points screen's names (part 135) for its three choices.
+		NoChildOnCompleteParent = ChildCompleteParentComplete,
+		AddChildToCompleteParent = ChildIncompleteParentComplete,
+		AddChildToIncompleteParentAndCompleteParent = ChildIncompleteParentIncomplete		
 	}
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Windows;
+
 namespace LormeNix.Foundation.UI.Themes
 {
     /// <summary>
@@ -13,6 +16,11 @@ namespace LormeNix.Foundation.UI.Themes
         private ThemeManager()
         {
         }
+
+        /// <summary>
+        /// Raised when another colour scheme is loaded (the shells then theme their ribbons again).
+        /// </summary>
+        public event EventHandler ThemeChanged;
 
         public static ThemeManager Instance
         {
@@ -57,7 +65,7 @@ namespace LormeNix.Foundation.UI.Themes
         /// </summary>
         public void Load(ColorScheme colorScheme)
         {
-            _colorScheme = colorScheme;
+            SetColorScheme(colorScheme);
         }
 
         public bool IsThemeSet()
@@ -73,7 +81,29 @@ namespace LormeNix.Foundation.UI.Themes
         {
             if (reload || !_colorScheme.HasValue)
             {
-                _colorScheme = Themes.ColorScheme.Blue;
+                SetColorScheme(Themes.ColorScheme.Blue);
+            }
+        }
+
+        /// <summary>
+        /// Gives a shell's ribbon, with its backstage, the loaded theme; a ribbon keeps its own
+        /// until one is loaded.
+        /// </summary>
+        public void SetRibbonBackstageTheme(DependencyObject ribbon)
+        {
+            if (ribbon != null && _colorScheme.HasValue)
+            {
+                ActiproSoftware.Windows.Themes.ThemeManager.SetTheme(ribbon, ConvertColorSchemeToThemeString(_colorScheme.Value));
+            }
+        }
+
+        private void SetColorScheme(ColorScheme colorScheme)
+        {
+            bool changed = _colorScheme != colorScheme;
+            _colorScheme = colorScheme;
+            if (changed)
+            {
+                ThemeChanged?.Invoke(this, EventArgs.Empty);
             }
         }
     }

@@ -11,7 +11,10 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         [EnumMember] Undefined,
         [EnumMember] Design,
         [EnumMember] ActualsByBatch,
-        [EnumMember] ActualsByTruss
+        [EnumMember] ActualsByTruss,
+        // The trigger screen's names (part 135): actuals by truss (member ids), and no type chosen.
+        ActualsByMemberId = ActualsByTruss,
+        None = Undefined
     }
 
 }

@@ -8,6 +8,8 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       Percentage,
       WorkUnits, //user-defined for labor coverage in manufacutring metrics
       // The method of a transaction service (part 179), appended.
-      ApplyToCostAndMarkup
+      ApplyToCostAndMarkup,
+      // No method chosen yet: a facility's new markup and discount rate types (part 135), appended.
+      None
    }
 }

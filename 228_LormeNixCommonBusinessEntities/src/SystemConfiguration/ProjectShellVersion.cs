@@ -10,6 +10,8 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       /// </summary>
       Full,
       Simple,
-      Version2021
+      Version2021,
+      // The user accounts screen's name (part 135) for the full shell.
+      Classic = Full
    }
 }

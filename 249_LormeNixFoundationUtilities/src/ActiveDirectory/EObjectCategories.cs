@@ -14,6 +14,8 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
     /// The value 0x10 is a separate bit from Group, so combinations are safe; only the set bits
     /// matter, not their spacing.
     /// </summary>
-    User = 0x00000010
+    User = 0x00000010,
+    // The user list's name (part 135) for the directory's person entries.
+    OBJECT_CATEGORY_PERSON = User
   }
 }

@@ -37,6 +37,19 @@ namespace LormeNix.Foundation.Utilities.Collections
 			AddAndNotify(items.ToList());
 		}
 
+		/// <summary>Empties the collection, reported as one reset.</summary>
+		public void RemoveAll()
+		{
+			Reset(Enumerable.Empty<T>());
+		}
+
+		/// <summary>Takes the given items out (a snapshot is taken first), reported as one reset.</summary>
+		public void RemoveRange(IEnumerable<T> items)
+		{
+			var removed = items.ToList();
+			Reset(Items.Where(item => !removed.Contains(item)));
+		}
+
 		private void AddAndNotify(IEnumerable<T> newItems)
 		{
 			foreach (var item in newItems)

@@ -241,5 +241,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         // The component kinds the structure provider's management converter (part 329) maps.
         EndUnknown = 120,
         Entity = 121,
+        // The company profiles used at a block (the admin company profiles' reports, part 135), appended.
+        CompanyProfileUsedAtBlock = 122
     }
 }

@@ -15,7 +15,9 @@ namespace LormeNix.TransferCenter.SharedTypes.API
         TransferCenterUpgradeRequired,
         ApplicationComponentsUpgradeRequired,
         Unknown,
-        IncompatibleAPI
+        IncompatibleAPI,
+        // The Transfer Center could not be reached (the admin navigation, part 135, offers a retry), appended.
+        ConnectionError
     }
 
 

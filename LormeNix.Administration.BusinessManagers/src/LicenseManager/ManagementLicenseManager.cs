@@ -23,6 +23,14 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
         {
         }
 
+        /// <summary>
+        /// Whether the full product (not the lite one) is licensed: Management's own licence.
+        /// </summary>
+        public bool IsFullyLicensed
+        {
+            get { return IsLicensed(ManagementLicenseNumber); }
+        }
+
         public bool IsLicensedForMultiInstancePortal
         {
             get { return IsLicensed(MultiInstancePortalLicenseNumber); }

@@ -1,6 +1,9 @@
 // Stand-in for ActiproSoftware.Shared.Wpf's collection extensions, as the report view models
-// (part 081) call them: adding a sequence to any collection.
+// (part 081) call them: adding a sequence to any collection; the admin triggers (part 135) remove
+// the items that match.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ActiproSoftware.Windows.Extensions
 {
@@ -11,6 +14,15 @@ namespace ActiproSoftware.Windows.Extensions
         {
             foreach (T item in items)
                 collection.Add(item);
+        }
+
+        /// <summary>Removes every item that matches; the number removed.</summary>
+        public static int RemoveAll<T>(this ICollection<T> collection, Func<T, bool> predicate)
+        {
+            var matches = collection.Where(predicate).ToList();
+            foreach (T item in matches)
+                collection.Remove(item);
+            return matches.Count;
         }
     }
 }

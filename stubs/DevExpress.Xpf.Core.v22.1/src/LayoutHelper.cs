@@ -4,7 +4,7 @@ using System.Windows.Media;
 
 namespace DevExpress.Xpf.Core.Native
 {
-    public static class LayoutHelper
+    public static partial class LayoutHelper
     {
         public static T FindParentObject<T>(DependencyObject child) where T : class
         {

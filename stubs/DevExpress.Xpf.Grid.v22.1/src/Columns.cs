@@ -51,6 +51,7 @@ namespace DevExpress.Xpf.Grid
         FixedLeft,
         RowIndicatorTop,
         ColumnHeader,
+        RowIndicator,
     }
 
     public enum TreeListViewHitTest

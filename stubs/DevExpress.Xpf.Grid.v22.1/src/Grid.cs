@@ -353,7 +353,7 @@ namespace DevExpress.Xpf.Grid
 namespace DevExpress.Xpf.Grid.TreeList
 {
     /// <summary>A node of a tree list.</summary>
-    public class TreeListNode
+    public partial class TreeListNode
     {
         public object Content { get; set; }
     }

@@ -320,6 +320,10 @@ namespace DevExpress.Xpf.Grid
 
         private void OnColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            foreach (var column in Columns)
+            {
+                column.Owner = this;
+            }
             RefreshData();
         }
 

@@ -665,7 +665,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 
                     calculation.LaborRate = null;
                     break;
-                case CalculationType.TimeAmount:
+                case CalculationType.WorkUnit:
                     calculation.LaborRate = new Decimal();
                     calculation.ConstantLaborRate = null;
                     break;

@@ -205,7 +205,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 			// An undefined type falls back to the first available factor type. Setting it here
 			// already picks a default factor, which the next line then overwrites with the stored
 			// one.
-			SelectedFactorType = _laborCostCalculation.FactorType == FactorType.Undefined ? _factorTypes.First() : _laborCostCalculation.FactorType;
+			SelectedFactorType = _laborCostCalculation.FactorType == FactorType.InputValue ? _factorTypes.First() : _laborCostCalculation.FactorType;
 			SelectedFactor = GetSelectedFactor(_laborCostCalculation);
 			_selectedFormula = SelectedFactor as Formula;
 		}

@@ -201,8 +201,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             _child = child;
             // A missing stored relationship falls back to the same defaults used when a new
             // relationship is added.
-            ParentCompleteType = relationship == null ? ParentCompleteType.AllChildrenMustBeComplete : relationship.ParentCompleteType;
-            ParentDateType = relationship == null ? ParentDateType.OffsetMin : relationship.ParentDateType;
+            ParentCompleteType = relationship == null ? ParentCompleteType.OnAllChildrenSet : relationship.ParentCompleteType;
+            ParentDateType = relationship == null ? ParentDateType.EarliestDateOfChildren : relationship.ParentDateType;
             AddChildToCompleteParentType = relationship == null ? AddChildToCompleteParentType.NoChildOnCompleteParent : relationship.AddChildToCompleteParentType;
             _parentChildRelationship = Tuple.Create(parent, child);
         }
@@ -384,8 +384,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 // The add branch changes _parentChildRelationships itself and returns that same
                 // list, unlike the other branches which return a new one.
-                _parentChildRelationships.Add(new TrackingPointRelationships(parent.Id, child.Id, ParentCompleteType.AllChildrenMustBeComplete,
-                    ParentDateType.OffsetMin, AddChildToCompleteParentType.NoChildOnCompleteParent)); // default on saving new parent child relationship
+                _parentChildRelationships.Add(new TrackingPointRelationships(parent.Id, child.Id, ParentCompleteType.OnAllChildrenSet,
+                    ParentDateType.EarliestDateOfChildren, AddChildToCompleteParentType.NoChildOnCompleteParent)); // default on saving new parent child relationship
                 newAddedList = _parentChildRelationships;
             }
             else

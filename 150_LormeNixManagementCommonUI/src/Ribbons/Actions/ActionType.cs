@@ -9,6 +9,10 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		GoToFullView,
 		ArchiveJob,
 		RestoreJob,
-		ReviewMaterials
+		ReviewMaterials,
+		// The clipboard and delete actions, which the admin shell (part 135) excludes, appended.
+		Copy,
+		Paste,
+		Delete
 	}
 }
