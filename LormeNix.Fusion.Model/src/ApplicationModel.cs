@@ -29,7 +29,7 @@ namespace LormeNix.Fusion.Model
     /// <see cref="AppModelBase"/>): its lists follow the entities added and removed, its root
     /// organization is the operating company, and a deleted configuration block's items leave it.
     /// </summary>
-    public sealed class ApplicationModel : AppModelBase
+    public sealed partial class ApplicationModel : AppModelBase
     {
         public static ApplicationModel Instance { get; } = new ApplicationModel();
 

@@ -17,6 +17,14 @@ namespace LormeNix.Admin.UI.Configuration
         private readonly NumberingSystem _originalNumberingSystem;
         private readonly TransactionStatusBlockDetail _transactionStatus;
 
+        /// <summary>
+        /// The numbering system of a level that has no transaction status (projects, groups, ...).
+        /// </summary>
+        public NumberingSystemInfo(NumberingSystem originalNumberingSystem, string name)
+            : this(originalNumberingSystem, name, null)
+        {
+        }
+
         public NumberingSystemInfo(NumberingSystem originalNumberingSystem, string name, TransactionStatusBlockDetail transactionStatus)
         {
             _originalNumberingSystem = originalNumberingSystem;

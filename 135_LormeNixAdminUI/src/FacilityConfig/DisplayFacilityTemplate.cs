@@ -22,6 +22,11 @@ namespace LormeNix.Admin.UI.FacilityConfig
 		{
 		}
 
+		public DisplayFacilityTemplate(MgmtScheme template, Facility facility, bool inUse)
+			: this(template, facility, inUse, false)
+		{
+		}
+
 		public DisplayFacilityTemplate(MgmtScheme template, Facility facility, bool inUse, bool isDefault)
 		{
 			_template = template;

@@ -37,6 +37,14 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// <param name="selectionId">The selection id.</param>
 		/// <param name="attributes">The facilities attributes</param>
 		/// <param name="isActive">flag indicating whether or not the product is active in the facility</param>
+		/// <summary>
+		/// A new configuration, active as one built without arguments is (the admin screens, part 135).
+		/// </summary>
+		public FacilityConfiguration(Guid id, Guid factilitiesId, Guid selectionId, string attributes)
+			: this(id, factilitiesId, selectionId, attributes, true)
+		{
+		}
+
 		public FacilityConfiguration(Guid id, Guid factilitiesId, Guid selectionId, string attributes, bool isActive) 
         {
 			// Id comes from the base entity, so this constructor is the only one here that keeps

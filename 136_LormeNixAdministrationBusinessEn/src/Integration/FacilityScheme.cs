@@ -21,6 +21,14 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		{
 		}
 
+		/// <summary>
+		/// A new link of a scheme to a facility (the admin screens, part 135, insert it), with an id of its own.
+		/// </summary>
+		public FacilityScheme(Guid facilitiesId, Guid mgmtSchemesId, bool isDefault)
+			: this(Guid.NewGuid(), facilitiesId, mgmtSchemesId, isDefault, SqlBinary.Null)
+		{
+		}
+
 		public FacilityScheme(Guid id, Guid facilitiesId, Guid mgmtSchemesId, bool isDefault, SqlBinary timestamp)
 			: base(id)
 		{

@@ -25,6 +25,14 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		{
 		}
 
+		/// <summary>
+		/// A scheme known by its id only (the admin screens' "none" entry has the empty id).
+		/// </summary>
+		public MgmtScheme(Guid id)
+			: base(id)
+		{
+		}
+
 		public MgmtScheme(Guid id, bool isActive, string name, string xml, SchemeType schemeType, long ownerDbId,
 			SchemeOwnerType ownerType, SqlBinary timestamp)
 			: base(id)

@@ -124,7 +124,7 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		#endregion
 
 		#region Collection Property Accessors
-		public EntityCollection<LaborCostSchemeCategory> CostSchemeCategoriesCollection
+		public OrderedEntityCollection<LaborCostSchemeCategory> CostSchemeCategoriesCollection
 		{
 			get { return _costSchemeCategoriesCollection; }
 		}

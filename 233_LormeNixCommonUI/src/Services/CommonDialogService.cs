@@ -876,7 +876,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="statusText">The progress status text.</param>
         /// <param name="minimumRunTime">The minimum run time. This value can be used to force the dialog to stay open for at least the given time.</param>
         /// <param name="showModelessDialog">if set to <c>true</c> the dialog is shown modeless.</param>
-        public void ShowProgressDialog(Task task, string dialogTitleText, string statusText, int minimumRunTime, bool showModelessDialog = false)
+        public void ShowProgressDialog(Task task, string dialogTitleText, string statusText, int minimumRunTime = 0, bool showModelessDialog = false)
         {
             TaskProgressDialogWindowViewModel viewModel = _container.Resolve<TaskProgressDialogWindowViewModel>();
             viewModel.Initialize(task, dialogTitleText, statusText, minimumRunTime);

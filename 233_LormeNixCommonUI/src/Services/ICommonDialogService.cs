@@ -165,7 +165,7 @@ namespace LormeNix.Common.UI.Services
         /// <param name="task">Represents the asynchronous operation that needs to be performed</param>
         /// <param name="dialogTitleText">Title to be displayed in progress dialog window</param>
         /// <param name="statusText">Text to be displayed in progress dialog window</param>
-        void ShowProgressDialog(Task task, string dialogTitleText, string statusText, int minimumRunTime, bool showModelessDialog = false);
+        void ShowProgressDialog(Task task, string dialogTitleText, string statusText, int minimumRunTime = 0, bool showModelessDialog = false);
 
         #endregion Common Dialogs
 

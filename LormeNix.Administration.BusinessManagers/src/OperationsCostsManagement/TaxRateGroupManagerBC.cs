@@ -1,16 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Data;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
+using LormeNix.Administration.ConfigurationBlocks.Elements;
+using LormeNix.Common;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.ConfigurationBlockComponent.Logic;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
 {
     /// <summary>
-    /// The manager controller of tax rate groups.
+    /// The manager controller of tax rate groups, which belong to the rate types' tax block.
     /// </summary>
     public class TaxRateGroupManagerBC : RootEntityManagerBC<TaxRateGroup, TaxRateGroupManagerBC>
     {
         protected override bool Realize(TaxRateGroup entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// A blank entry (no group) and the active tax rate groups that the organization sees, by name.
+        /// </summary>
+        public ICollectionView GetActiveTaxRateGroupsWithBlankItem(IOrganization organization)
+        {
+            var items = new List<TaxRateGroup> { new TaxRateGroup(Guid.Empty) };
+            items.AddRange(GetActiveTaxRateGroups(organization));
+            return new ListCollectionView(items);
+        }
+
+        /// <summary>
+        /// The ids and names of the active tax rate groups that the organization sees, by name.
+        /// </summary>
+        public IEnumerable<IdValuePair> GetActiveTaxGroupNames(IOrganization organization)
+        {
+            return GetActiveTaxRateGroups(organization).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
+        }
+
+        private IEnumerable<TaxRateGroup> GetActiveTaxRateGroups(IOrganization organization)
+        {
+            for (var org = organization; org != null; org = org.Parent)
+            {
+                var block = ConfigurationBlockManagerBC.GetInOrganizationByType<RateTypeRateGroupTaxConfigurationBlockElement>(org);
+                if (block != null)
+                {
+                    return GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<TaxRateGroup>().Where(g => g.IsActive).OrderBy(g => g.Name).ToList();
+                }
+            }
+
+            return Enumerable.Empty<TaxRateGroup>();
         }
     }
 }

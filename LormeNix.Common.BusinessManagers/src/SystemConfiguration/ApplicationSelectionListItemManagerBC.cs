@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
@@ -46,16 +47,17 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         }
 
         /// <summary>
-        /// The items of a system selection list in their order, the active ones only where asked.
+        /// The items of a system selection list in their order, the active ones only where asked
+        /// (the lists that screens offer, named by the kind alone, hold the active ones).
         /// </summary>
-        public static IEnumerable<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType categoryType, bool activeOnly)
+        public static ReadOnlyObservableCollection<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType categoryType, bool activeOnly = true)
         {
             var manager = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
-            return manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), ApplicationSelectionListCategoryBC.GetGuid(categoryType))
+            return new ReadOnlyObservableCollection<ApplicationSelectionListItem>(new ObservableCollection<ApplicationSelectionListItem>(
+                manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), ApplicationSelectionListCategoryBC.GetGuid(categoryType))
                 .Select(id => manager.Get(id))
                 .Where(item => item != null && (!activeOnly || item.IsActive))
-                .OrderBy(item => item.ItemOrder)
-                .ToList();
+                .OrderBy(item => item.ItemOrder)));
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for ActiproSoftware.Shared.Wpf's collection extensions, as the report view models
-// (part 081) call them: adding a sequence to any collection; the admin triggers (part 135) remove
+// (part 081) call them: adding a sequence to a list; the admin triggers (part 135) remove
 // the items that match.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace ActiproSoftware.Windows.Extensions
     public static class CollectionExtensions
     {
         /// <summary>Adds the items to the collection, in their order.</summary>
-        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        public static void AddRange<T>(this IList<T> collection, IEnumerable<T> items)
         {
             foreach (T item in items)
                 collection.Add(item);

@@ -311,7 +311,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 {
                     // This recomputes _startDate and _endDate for the month grid around
                     // BaseStartDate; the code below uses that range, not BaseStartDate itself.
-                    MonthView.GetStartDateAndEndDate(BaseStartDate, ref _startDate, ref _endDate);
+                    MonthView.GetStartDateAndEndDate(BaseStartDate, out _startDate, out _endDate);
 
                     //If we have a selected calendar, then we want to set up work station capacities for all of the days in the view
                     if (_selectedFacilityCalendar != null)

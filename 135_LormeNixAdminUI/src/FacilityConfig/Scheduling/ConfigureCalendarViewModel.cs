@@ -181,7 +181,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             // writing the results into _startDate and _endDate by reference. This must run before
             // anything reads StartDate or EndDate, because until then both still equal today's
             // date.
-            MonthView.GetStartDateAndEndDate(BaseStartDate, ref _startDate, ref _endDate);
+            MonthView.GetStartDateAndEndDate(BaseStartDate, out _startDate, out _endDate);
             _formulaLookUpViewModel = formulaLookUpViewModel;
             _formulaLookUpViewModel.Initialize();
             _allowFilterEditing = true;
