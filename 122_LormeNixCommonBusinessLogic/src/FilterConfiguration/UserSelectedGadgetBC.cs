@@ -14,7 +14,9 @@ namespace LormeNix.Common.BusinessLogic.FilterConfiguration
         public enum CustomFunction
         {
             GetInUsePublicGadget,
-            GetAllGadgetsByUserId
+            GetAllGadgetsByUserId,
+            // The name the admin screens (part 135) use for a user's gadgets.
+            GetUserSelectedGadgetEntities = GetAllGadgetsByUserId
         }
 
         public override object ExecuteCustomFunction(Enum customFunction, object[] parameters)

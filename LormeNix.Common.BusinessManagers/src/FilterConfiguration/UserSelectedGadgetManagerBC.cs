@@ -17,5 +17,14 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return true;
         }
+
+        /// <summary>
+        /// The name a gadget's window has in the dashboard's layout: from its id alone, so the same
+        /// gadget always has the same name, and a valid element name (a letter, then the id's digits).
+        /// </summary>
+        public string GenerateUniqueName(Guid userSelectedGadgetId)
+        {
+            return "G" + userSelectedGadgetId.ToString("N");
+        }
     }
 }
