@@ -237,6 +237,32 @@ namespace Suite.Tests
 
         // Dialogs ------------------------------------------------------------------------------------
 
+        // The types and groups dialogs show a name and pictures for every usage category they list,
+        // the Management categories (which the admin screens name) among them.
+        [Fact]
+        public void EveryUsageCategoryTheDialogsListHasItsNameAndPictures()
+        {
+            IDataContext context = NewContext();
+            HandStoredEditorSettings(ManagerWith(context));
+            var types = new EntityTypeTypesSetupModel(context);
+            var groups = new EntityTypeGroupsSetupModel(types, context);
+
+            var names = new List<string>();
+            for (int i = 0; i < types.NumberOfUsages; i++)
+            {
+                names.Add(types.GetUsageCategoryName(i));
+                Assert.NotNull(types.GetUsageCategoryImage(i));
+            }
+            for (int i = 0; i < groups.NumberOfUsages; i++)
+            {
+                Assert.NotNull(groups.GetUsageCategoryImage(i));
+                Assert.NotNull(groups.GetSubGroupUsageCategoryImage(i));
+            }
+
+            Assert.Contains(EntityTypeManager.GetUsageCategoryName(EntityTypeUsageCategory.ProductLine), names);
+            Assert.Equal(names.Count, names.Distinct().Count());
+        }
+
         [Fact]
         public void TheTypesDialogListsTheDefinedTypesAndItsOKStopsAtTheServer()
         {

@@ -17,6 +17,8 @@ using LormeNix.EntityTypes;
 
 namespace LormeNix.Admin.UI.Converters
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Summarizes a labor cost category by its first condition only, as " left criteria right...".
     /// </summary>

@@ -7,6 +7,8 @@ using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Admin.UI.Converters
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Lists the defined entity types for a product category, sorted by name, and gives an empty
     /// sequence for anything that is not a CostProductCategoryEnum.

@@ -7,6 +7,8 @@ using LormeNix.Infrastructure.Entity;
 
 namespace LormeNix.Admin.UI.Converters
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Like the alternate converter, but Consumable and Material are crossed over: Consumable asks
     /// for Material types and Material for Consumable types.

@@ -16,6 +16,8 @@ using LormeNix.TrussHelper;
 
 namespace LormeNix.Admin.UI.Converters
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Turns the stored right-hand text into the selected item and back again. values[0] holds the
     /// left-hand context and values[1] the stored string.

@@ -64,5 +64,13 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
                 .Select(facility => includeDependentEntities ? Get(facility.Id, true) : facility)
                 .ToList();
         }
+
+        /// <summary>
+        /// The facility with its children loaded.
+        /// </summary>
+        public Facility FullyRealizeFacility(Facility facility)
+        {
+            return facility == null ? null : Get(facility.Id, true);
+        }
     }
 }

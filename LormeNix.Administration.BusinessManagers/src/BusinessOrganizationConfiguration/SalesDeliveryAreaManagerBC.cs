@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Common;
+using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -11,6 +15,27 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         protected override bool Realize(SalesDeliveryArea entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The block's areas that serve sales (sales areas and areas of both kinds).
+        /// </summary>
+        public IEnumerable<SalesDeliveryArea> GetSalesAreaByBlock(IConfigurationBlock block)
+        {
+            return GetAreas(block).Where(area => area.IsSalesArea || area.IsBothArea).ToList();
+        }
+
+        /// <summary>
+        /// The block's areas that serve deliveries (delivery areas and areas of both kinds).
+        /// </summary>
+        public IEnumerable<SalesDeliveryArea> GetDeliveryAreasByConfigurationBlock(IConfigurationBlock block)
+        {
+            return GetAreas(block).Where(area => area.IsDeliveryArea || area.IsBothArea).ToList();
+        }
+
+        private IEnumerable<SalesDeliveryArea> GetAreas(IConfigurationBlock block)
+        {
+            return block == null ? Enumerable.Empty<SalesDeliveryArea>() : GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<SalesDeliveryArea>();
         }
     }
 }

@@ -165,5 +165,13 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         {
             return true;
         }
+
+        /// <summary>
+        /// Every stored scheme of the kind.
+        /// </summary>
+        public IEnumerable<MgmtScheme> GetAllSchemesByType(SchemeType schemeType)
+        {
+            return GetAllItems().Cast<MgmtScheme>().Where(scheme => scheme.SchemeType == schemeType).ToList();
+        }
     }
 }

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
+using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfiguration
@@ -11,6 +15,14 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
         protected override bool Realize(LaborCostScheme entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The block's cost schemes, each loaded with its children (a shallow one is loaded fully).
+        /// </summary>
+        public IList<LaborCostScheme> GetCostSchemesByBlock(Guid configurationBlockId)
+        {
+            return GetIdsByParent(typeof(ConfigurationBlock), configurationBlockId).Select(id => Get(id, true)).Where(scheme => scheme != null).ToList();
         }
     }
 }

@@ -23,6 +23,8 @@ using Resource = LormeNix.Administration.Resources.Resource;
 
 namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
 {
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Initialization options for the ConfigureReportGroupRelationshipsViewModel.
     /// </summary>
