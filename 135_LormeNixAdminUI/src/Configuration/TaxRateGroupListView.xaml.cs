@@ -10,6 +10,7 @@ using LormeNix.Common.SyncService;
 using LormeNix.Common.UI.Navigation;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Foundation.UI.Attributes;
+using LormeNix.Foundation.UI.Controls;
 using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Infrastructure.ManagerBC;

@@ -6,6 +6,7 @@ using LormeNix.Common.Lockable;
 using LormeNix.Common.UI.Navigation;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Foundation.UI.Attributes;
+using LormeNix.Foundation.UI.Controls;
 using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Infrastructure.ManagerBC;

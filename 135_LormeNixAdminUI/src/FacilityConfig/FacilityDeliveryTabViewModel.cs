@@ -10,6 +10,7 @@ using LormeNix.Administration.BusinessEntities.ProductServices;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Administration.BusinessEntities.WorkStations;
+using LormeNix.Admin.UI.Services;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities.Formulas;

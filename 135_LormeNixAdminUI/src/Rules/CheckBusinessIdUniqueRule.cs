@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Windows.Controls;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+using LormeNix.Admin.UI.Services;
 using LormeNix.Admin.UI.SystemConfig;
 using LormeNix.Foundation.UI.Validation.Rules;
 

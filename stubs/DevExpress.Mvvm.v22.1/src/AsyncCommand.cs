@@ -91,6 +91,8 @@ namespace DevExpress.Mvvm
             }
         }
 
+        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
         bool ICommand.CanExecute(object parameter) => CanExecute(parameter is T typed ? typed : default(T));
 
         void ICommand.Execute(object parameter) => Execute(parameter is T typed ? typed : default(T));

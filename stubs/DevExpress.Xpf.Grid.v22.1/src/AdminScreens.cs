@@ -71,6 +71,18 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
+    public abstract partial class DataViewBase
+    {
+        /// <summary>Focuses the last row; none where the grid has no rows.</summary>
+        public void MoveLastRow()
+        {
+            if (DataControl != null && DataControl.VisibleRowCount > 0)
+            {
+                FocusedRowHandle = DataControl.VisibleRowCount - 1;
+            }
+        }
+    }
+
     public partial class TreeListView
     {
         /// <summary>The node that has the focus; null where none has.</summary>
