@@ -785,6 +785,11 @@ namespace Daldaren.Entity
 			}
 		}
 
+        public override bool IsLoadBearing
+        {
+            get { return Properties.LoadBearing; }
+        }
+
         public bool IsFieldFramed
         {
             get { return (properties.FabricationStyle == FabricationStyle.FIELD_FRAMED); }

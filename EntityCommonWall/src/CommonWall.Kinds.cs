@@ -126,5 +126,8 @@ namespace Daldaren.Entity
         public abstract ReportTableCollection GetReportData();
         public abstract IAllowLedgerInput LinkingParent { get; }
         public abstract ComponentShape[] PlanComponentShapes { get; }
+        public abstract IShearPanelComponent CreateShearPanelComponent(ShearPanelProperties props, ref string message);
+        public abstract List<ReportMetafileData> ReportMetafileData { get; }
+        public abstract IOpeningInformation[] WallOpenings { get; }
     }
 }

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
@@ -67,6 +68,16 @@ namespace Daldaren.Entity
 
         /// <summary>The wall's thickness from face to face.</summary>
         public abstract float Thickness { get; }
+
+        /// <summary>True when the wall stands on the building's outside, as its settings say.</summary>
+        public bool IsExterior
+        {
+            get { return WallProperties.LocationIntExt == WallLocation.External; }
+        }
+
+        /// <summary>True when the wall carries the loads above it; each kind of wall says so from
+        /// its own settings.</summary>
+        public abstract bool IsLoadBearing { get; }
 
         /// <summary>The segment the wall was input along, from its start to its end.</summary>
         public LineSeg RefSegment

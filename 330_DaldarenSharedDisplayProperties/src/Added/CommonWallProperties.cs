@@ -2,6 +2,14 @@ using System;
 
 namespace Daldaren.Shared.DisplayProperties
 {
+    /// <summary>Where a wall stands: inside the building or on its outside (part 204's walls
+    /// read it for their rails and reports, their exterior and interior measures).</summary>
+    public enum WallLocation
+    {
+        Interior = 0,
+        External = 1
+    }
+
     /// <summary>
     /// The settings every kind of wall shares (part 204's walls read them, part 320's wood wall
     /// settings extend them): the wall's name, the heights of its bottom and top, and the
@@ -53,6 +61,7 @@ namespace Daldaren.Shared.DisplayProperties
             ViewFromSecondarySide = source.ViewFromSecondarySide;
             ContainsStandaloneShearComponent = source.ContainsStandaloneShearComponent;
             PrimarySide = source.PrimarySide;
+            LocationIntExt = source.LocationIntExt;
         }
 
         public string Name { get; set; } = string.Empty;
@@ -76,6 +85,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The face the wall is framed and sheathed from.</summary>
         public WallPrimarySide PrimarySide { get; set; }
+
+        /// <summary>Whether the wall is an interior or an external one.</summary>
+        public WallLocation LocationIntExt { get; set; }
 
         /// <summary>True when the wall's elevation is drawn as seen from its secondary face.</summary>
         public bool ViewFromSecondarySide { get; set; }

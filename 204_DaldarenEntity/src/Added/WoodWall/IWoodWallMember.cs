@@ -2,6 +2,7 @@ using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {

@@ -6,6 +6,7 @@ namespace Daldaren.Entity
     /// (parts 185, 186 and 204).</summary>
     public interface ISimpleWall
     {
+        bool IsLoadBearing { get; }
     }
 
     public interface IMergeableWall

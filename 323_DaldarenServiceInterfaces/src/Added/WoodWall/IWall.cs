@@ -52,5 +52,9 @@ namespace Daldaren.Entity
         WallPrimarySide PrimarySide { get; }
 
         WallPrimarySide SecondarySide { get; }
+
+        /// <summary>True when the wall carries the loads above it (its components draw and
+        /// build by it).</summary>
+        bool IsLoadBearing { get; }
     }
 }

@@ -1,0 +1,16 @@
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// Whether a primitive shows when a buffer is drawn or written out (the views' checks, part
+    /// 204's wall elevation metafile leaves its tables out).
+    /// </summary>
+    public delegate bool CheckVisibilityDelegate(Primitive prim, CheckVisibilityArgs args);
+
+    /// <summary>
+    /// What a visibility check is handed beside the primitive; the default carries nothing more.
+    /// </summary>
+    public class CheckVisibilityArgs
+    {
+        public static readonly CheckVisibilityArgs Default = new CheckVisibilityArgs();
+    }
+}

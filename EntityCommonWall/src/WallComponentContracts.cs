@@ -1,0 +1,46 @@
+using Daldaren.Geometry;
+using Daldaren.Shared.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// An opening of a wall as the wall lists it (part 204's wall gives its openings by it). No
+    /// caller reads a member of it yet.
+    /// </summary>
+    public interface IOpeningInformation
+    {
+    }
+
+    /// <summary>
+    /// A shear panel in a wall (part 204's wood one; parts 185 and 186 find them in a wall's
+    /// entities): the settings it was built from.
+    /// </summary>
+    public interface IShearPanelComponent
+    {
+        ShearPanelProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// A framing member of a wall as the wall's components and the reports see it (parts 021, 185,
+    /// 186, 204 and 283): where it lies in the wall's elevation and how long it is. Its type and
+    /// settings come with the member settings type.
+    /// </summary>
+    public interface IWallMember
+    {
+        FPoint Start { get; }
+
+        FPoint End { get; }
+
+        bool IsVertical { get; }
+
+        float SmallestX { get; }
+
+        float GreatestX { get; }
+
+        float BottomHeight { get; }
+
+        void XExtents(out float start, out float end);
+
+        float LongestLength();
+    }
+}
