@@ -69,11 +69,17 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// A common wall as a connector's supporter: masonry or wood, and its top plates' materials.
+    /// A common wall as a connector's supporter: masonry or wood, and its top plates' materials;
+    /// as the framers and exporters see it (parts 058, 088, 103, 185, 283): on the building's
+    /// outside or inside, load bearing or not.
     /// </summary>
     public interface ICommonWallStructural : IStructural
     {
         bool IsMasonry { get; }
+
+        bool IsExterior { get; }
+
+        bool IsLoadBearing { get; }
 
         Daldaren.Materials.IInventoryMaterial TopPlateMaterial { get; }
 
