@@ -7,7 +7,7 @@ using LormeNix.Foundation.UI.Validation.Rules;
 namespace LormeNix.Admin.UI.Rules
 {
 	/// <summary>
-	/// Applies only when the facility's delivery cost methods include the Billing flag; then a
+	/// Applies only when the facility's delivery cost methods include the formula-based method; then a
 	/// calculation formula must be selected.
 	/// </summary>
 	public class DeliveryCostCalculationFormulaRequiredRule : RuleBase
@@ -18,7 +18,7 @@ namespace LormeNix.Admin.UI.Rules
             
             // When the view model is missing, the rule passes instead of failing.
             if (viewModel == null || 
-				!viewModel.Facility.DeliveryCostCalculationMethods.HasFlag(DeliveryCostMethod.Billing) || 
+				!viewModel.Facility.DeliveryCostCalculationMethods.HasFlag(DeliveryCostMethod.FormulaBased) || 
                 viewModel.SelectedDeliveryCostCalculationFormula != null)
             {
                 return ValidationResult.ValidResult;

@@ -38,8 +38,6 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
         FormulaBased = 16,
         // The method that the delivery cost calculation (part 179) tests for; appended.
         [XmlEnum("32")]
-        PostcodeInArea = 32,
-        // The name the facility's formula rule (part 135) reads: billing by formula needs one.
-        Billing = FormulaBased
+        PostcodeInArea = 32
     }
 }
