@@ -268,7 +268,7 @@ namespace LormeNix.Admin.UI.Security
             set
             {
                 //this picks the shell that this person should use in the next session.
-                _selectedUserSettings.ProjectShellVersion = value ? ProjectShellVersion.Simple : ProjectShellVersion.Classic;
+                _selectedUserSettings.ProjectShellVersion = value ? ProjectShellVersion.Simple : ProjectShellVersion.Full;
                 // Only the local settings object changes; it is written to the store in DoSave.
                 HasChanges = true;
             }

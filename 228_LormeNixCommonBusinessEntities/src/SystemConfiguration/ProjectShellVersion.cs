@@ -10,8 +10,6 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       /// </summary>
       Full,
       Simple,
-      Version2021,
-      // The user accounts screen's name (part 135) for the full shell.
-      Classic = Full
+      Version2021
    }
 }
