@@ -33,7 +33,9 @@ namespace Daldaren.Entity
         #region implemented IExposesMemberProblemTruss
 
         float IExposesMemberProblemTruss.Span => Span(false);
+        float IGroupedTruss.BaseSpan => Span(false);
         public float Spacing => Properties.Spacing;
+        public int Ply => Properties.Ply;
         public float BottomChordTributaryWidth => Properties.BottomChordTributaryWidth;
         public ArrayList MitreLines
         {

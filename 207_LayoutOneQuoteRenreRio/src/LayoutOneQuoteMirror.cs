@@ -144,9 +144,8 @@ namespace LayoutOneQuoteRenreRio
 
         private void WriteDATFile(List<TrussDAT> trussInfo, string jobPathName, string jobName, Units jobUnits)
         {
-            // Assumes the job name ends in a four-character extension such as ".xyz"; "House.job"
-            // gives "House.dat". A name shorter than four characters throws here.
-            string suggestedFileName = jobName.Remove(jobName.Length - 4, 4);
+            // The job's name with its extension replaced: "House.mmdl" gives "House.dat".
+            string suggestedFileName = Path.GetFileNameWithoutExtension(jobName);
             suggestedFileName += ".dat";
 
             SaveFileDialog saveFileDialog = new SaveFileDialog();

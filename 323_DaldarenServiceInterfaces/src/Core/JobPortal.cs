@@ -191,12 +191,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IJobPortal
     {
+        string Name { get; }
     }
 
     public partial interface IJobPortalEx : IJobPortal
     {
-        string Name { get; }
-
         EntityManagers Managers { get; }
     }
 

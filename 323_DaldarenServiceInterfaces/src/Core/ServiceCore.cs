@@ -121,9 +121,9 @@ namespace Daldaren.ServiceInterfaces
 namespace Daldaren.ServiceInterfaces.Truss
 {
     /// <summary>
-    /// A truss of the model.
+    /// A truss of the model; a truss carries a label.
     /// </summary>
-    public partial interface IBasicTruss
+    public partial interface IBasicTruss : IEntityLabel
     {
     }
 
@@ -146,6 +146,10 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// </summary>
     public interface IGroupedTruss
     {
+        /// <summary>
+        /// The truss's span (part 207's quote file writes it as the truss's length).
+        /// </summary>
+        float BaseSpan { get; }
     }
 }
 

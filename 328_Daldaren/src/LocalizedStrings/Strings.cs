@@ -64,6 +64,14 @@ namespace Daldaren.LocalizedStrings
 		}
 
 		/// <summary>
+		/// The text of a string given by its number (part 207's mirror caption).
+		/// </summary>
+		public static string Text(int id)
+		{
+			return getTextRawID(id);
+		}
+
+		/// <summary>
 		/// Accepts a plain integer and casts it to ID; no range check is made here, so an undefined
 		/// value goes straight to the lookup.
 		/// </summary>

@@ -31,6 +31,8 @@ namespace Daldaren.ServiceInterfaces
         /// The container new entities go into (the current level or view's container).
         /// </summary>
         IEntityContainer CurrentContainer { get; }
+
+        Units Units { get; }
     }
 
     public partial interface IJobPortalEx
@@ -38,8 +40,6 @@ namespace Daldaren.ServiceInterfaces
         SnappingAndSelectionSettings SnappingAndSelectionSettings { get; }
 
         EditingSettings EditingSettings { get; }
-
-        Units Units { get; }
 
         /// <summary>
         /// The manager whose command runs.

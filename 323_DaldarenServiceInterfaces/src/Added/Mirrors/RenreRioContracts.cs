@@ -13,6 +13,8 @@ namespace Daldaren.Interfaces
     {
         None = 0,
         DynamicMenu = 1,
+        // Part 207's quote file, in the truss report menu.
+        TrussReport = 2,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -20,6 +22,8 @@ namespace Daldaren.Interfaces
     public enum RenreRioType
     {
         Metal = 1,
+        // Part 207 writes its quote file on each database save.
+        DatabaseSave = 2,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>
