@@ -27,6 +27,8 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
+	using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
 	/// <summary>
 	/// BeamPocket - component created to define a standlone wall pocket, or part of a portal
 	/// </summary>

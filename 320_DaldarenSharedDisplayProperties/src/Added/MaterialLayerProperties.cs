@@ -27,6 +27,7 @@ namespace Daldaren.Shared.DisplayProperties
             EndOverlapOffset = source.EndOverlapOffset;
             IsStartShortPlus = source.IsStartShortPlus;
             IsEndShortPlus = source.IsEndShortPlus;
+            SheathingProperties = source.SheathingProperties;
         }
 
         /// <summary>The layer's place on its face, from 1 at the framing outward.</summary>
@@ -50,6 +51,12 @@ namespace Daldaren.Shared.DisplayProperties
         public bool IsStartShortPlus { get; private set; }
 
         public bool IsEndShortPlus { get; private set; }
+
+        /// <summary>The sheathing template the layer is laid with in place of the wall's own
+        /// sheathing settings; null when it has none.</summary>
+        public AutoSheetZoneProperties SheathingProperties { get; private set; }
+
+        public bool ContainsTemplate => SheathingProperties != null;
 
         public static MaterialLayerProperties New_StartOverlapOffset(MaterialLayerProperties source, float offset)
         {

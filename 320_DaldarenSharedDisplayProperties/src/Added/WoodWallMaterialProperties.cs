@@ -104,6 +104,48 @@ namespace Daldaren.Shared.DisplayProperties
             return selection;
         }
 
+        /// <summary>The material the wall frames a member of the given kind with; null for a
+        /// kind the wall holds no selection for.</summary>
+        public NonDesignMaterialSelection GetMaterialPicker(Daldaren.Member.MemberType memberType)
+        {
+            switch (memberType)
+            {
+                case Daldaren.Member.MemberType.Stud:
+                case Daldaren.Member.MemberType.CommonStud:
+                    return StudMaterialPicker;
+                case Daldaren.Member.MemberType.King:
+                    return KingStudMaterialPicker;
+                case Daldaren.Member.MemberType.King_Flattened:
+                    return JunctionStudPicker;
+                case Daldaren.Member.MemberType.Trim:
+                    return TrimmerMaterialPicker;
+                case Daldaren.Member.MemberType.VJack:
+                case Daldaren.Member.MemberType.HJack:
+                case Daldaren.Member.MemberType.BJack:
+                    return CrippleMaterialPicker;
+                case Daldaren.Member.MemberType.TopPlate:
+                    return TopPlateMaterialPicker;
+                case Daldaren.Member.MemberType.VTplate:
+                case Daldaren.Member.MemberType.VeryTopPlate:
+                    return VeryTopPlateMaterialPicker;
+                case Daldaren.Member.MemberType.BottomPlate:
+                    return BottomPlateMaterialPicker;
+                case Daldaren.Member.MemberType.VBplate:
+                    return VeryBottomPlateMaterialPicker;
+                case Daldaren.Member.MemberType.Filler_Bottom_Nailer:
+                    return FillerBottomMaterialPickerPlyOne;
+                case Daldaren.Member.MemberType.Sill:
+                    return WindowSillMaterialPicker;
+                case Daldaren.Member.MemberType.Nog:
+                case Daldaren.Member.MemberType.Block_Flattened:
+                    return BlockMaterialPicker;
+                case Daldaren.Member.MemberType.backing:
+                    return HeaderBackerMaterialPicker;
+                default:
+                    return null;
+            }
+        }
+
         public NonDesignMaterialSelection StudMaterialPicker => Get(WoodWallMaterialSelectionType.Stud);
 
         public NonDesignMaterialSelection JunctionStudPicker => Get(WoodWallMaterialSelectionType.FlatStud);

@@ -36,6 +36,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = source.OuterStudProps;
             SeamBlockingProps = source.SeamBlockingProps;
             BlockingProps = source.BlockingProps;
+            SheathingProps = source.SheathingProps;
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
@@ -68,6 +69,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = OuterStudProperties.New();
             SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
             BlockingProps = AutomaticBlockingProperties.NewInstance();
+            SheathingProps = new AutoSheetZoneProperties();
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
@@ -89,6 +91,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The automatic rows of blocking; replaced whole.</summary>
         public AutomaticBlockingProperties BlockingProps { get; set; }
+
+        /// <summary>The wall's own sheathing; replaced whole (see AutoSheetZoneProperties.New).</summary>
+        public AutoSheetZoneProperties SheathingProps { get; set; }
 
         /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
         /// of its own.</summary>

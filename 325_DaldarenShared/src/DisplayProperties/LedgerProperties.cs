@@ -10,12 +10,22 @@ using ServiceLevel = Lormenix.Design.ServiceLevel;
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// Which side of its support a ledger is attached to.
+    /// Which side of its support a ledger (or a stud tie) is attached to, and how a wood wall's
+    /// sheets and strapping are attached: fixed to the wall, nailed, on a ledger board, or
+    /// loose. The names after LedgerBoard are the ones other callers give the same values.
     /// </summary>
     public enum Attachment
     {
         Interior,
-        Exterior
+        Exterior,
+        Attached,
+        Loose,
+        Nail,
+        LedgerBoard,
+        Internal = Interior,
+        External = Exterior,
+        ATTACHED = Attached,
+        NOT_ATTACHED = Loose
     }
 
     /// <summary>

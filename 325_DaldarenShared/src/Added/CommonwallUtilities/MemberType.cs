@@ -37,6 +37,10 @@ namespace Daldaren.Member
         SolidMember,
         GapFiller,
         FixedMassMember,
-        CatwalkMaterial
+        CatwalkMaterial,
+        // The wood wall's material kinds (part 204 and part 186 ask the wall's materials for
+        // them by these names; the enumeration is listed whole, so they are values, not aliases).
+        CommonStud,
+        VeryTopPlate
     }
 }

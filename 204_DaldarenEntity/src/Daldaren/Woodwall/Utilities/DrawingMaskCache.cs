@@ -5,6 +5,8 @@ using Daldaren.Shared;
 
 namespace Daldaren.Woodwall.Utilities
 {
+    using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
     /// <summary>
     /// Exposes display-layer masks for wood wall drawing. Most members are properties that call
     /// Types.MaskDetail on every access rather than storing a value. The fields further down are

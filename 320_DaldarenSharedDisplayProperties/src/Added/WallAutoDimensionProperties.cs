@@ -1,0 +1,243 @@
+using System;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>How the chain of stud dimensions is measured.</summary>
+    public enum ChainStudsDimension
+    {
+        None,
+        Left,
+        Right,
+        Center,
+        Centers,
+        Edges,
+        Opening,
+        CenterToOpenings,
+        ScissorsLeft
+    }
+
+    /// <summary>Where a header's height is dimensioned to; none dimensions none.</summary>
+    public enum AutoDimHeaderHeight
+    {
+        None,
+        topOfHeader,
+        none = None
+    }
+
+    /// <summary>What an opening's dimensions measure.</summary>
+    public enum OpeningDimension
+    {
+        Member,
+        Rough,
+        RoughOpeningGeometry,
+        ContainedRoughOpeningDim,
+        SlopedAndNonSlopedPieces
+    }
+
+    /// <summary>Where a chain of dimensions is placed on a wall's elevation.</summary>
+    public enum AutoDimElevLocation
+    {
+        InWall,
+        Inside,
+        Top,
+        ElevAbove,
+        One_Inside,
+        Two_Outside
+    }
+
+    /// <summary>The units brickwork is dimensioned in.</summary>
+    public enum AutoDimBrickworkUnits
+    {
+        Brick
+    }
+
+    /// <summary>Where a wall's measurements start.</summary>
+    public enum MeasurementReference
+    {
+        CornerToCorner,
+        OutsideToOutside
+    }
+
+    /// <summary>The side a dimension is measured from or to.</summary>
+    public enum LeftOrRight
+    {
+        Left,
+        Right,
+        LeftEnd,
+        RightEnd
+    }
+
+    /// <summary>The side of a sloped piece a dimension is measured to.</summary>
+    public enum SlopedPieceDimensionSide
+    {
+        Left,
+        Right,
+        LongEnd,
+        ShortEnd,
+        MeasureTo_TopLeft,
+        MeasureTo_TopRight,
+        MeasureTo_BothLeftAndRight
+    }
+
+    /// <summary>Where the major components are dimensioned on.</summary>
+    public enum MajorComponentsMeasurementLocations
+    {
+        center
+    }
+
+    /// <summary>The side of a junction the major components are dimensioned to.</summary>
+    public enum MajorComponentsJuncSides
+    {
+        inner
+    }
+
+    /// <summary>What the first cripple of an opening is dimensioned from.</summary>
+    public enum FirstCrippleDimensionFrom
+    {
+        PLATE,
+        MUDSILL,
+        Header,
+        Stud,
+        OPENING_WIDTH_PLUMB
+    }
+
+    /// <summary>
+    /// The automatic dimension settings of a wood wall's elevation (its AutoDimensionProps):
+    /// which dimensions it draws, where each chain is placed and in which order, and what they
+    /// are measured from and to. Written from part 204's and part 186's callers.
+    /// </summary>
+    [Serializable]
+    public class WallAutoDimensionProperties
+    {
+        public bool AutodimBeamPocketHeight { get; set; }
+
+        public bool AutodimBlockingHeight { get; set; }
+
+        public bool AutodimBlockingToHeight { get; set; }
+
+        public bool AutodimBracing { get; set; }
+
+        public bool AutodimBrickwork { get; set; }
+
+        public bool AutodimFirstCripple { get; set; }
+
+        public bool AutodimFirstStudBP { get; set; }
+
+        public bool AutodimHeaderCrippleChain { get; set; }
+
+        public bool AutodimHeaderExtension { get; set; }
+
+        public bool AutodimInternalRoom { get; set; }
+
+        public bool AutodimMajorComponents { get; set; }
+
+        public bool AutodimMajorComponentsBP { get; set; }
+
+        public bool AutodimOpeningChain { get; set; }
+
+        public bool AutodimOpeningDropOffHeight { get; set; }
+
+        public bool AutodimOpeningWidth { get; set; }
+
+        public bool AutodimSheathing { get; set; }
+
+        public bool AutodimSheathingHoldbackBP { get; set; }
+
+        public bool AutodimSillCrippleChain { get; set; }
+
+        public bool AutodimSquare { get; set; }
+
+        public bool AutodimStrapping { get; set; }
+
+        public bool AutodimStudBP { get; set; }
+
+        public bool AutodimStudThicknessBP { get; set; }
+
+        public bool AutodimUDMItems { get; set; }
+
+        public bool AutodimVTP { get; set; }
+
+        public bool AutodimWallHeight { get; set; }
+
+        public bool AutodimWallHeightOverall { get; set; }
+
+        public bool AutodimWallHeightRight { get; set; }
+
+        public bool AutodimWallLength { get; set; }
+
+        public bool AutodimWindowHeight { get; set; }
+
+        public bool AutodimWindowSillHeight { get; set; }
+
+        public bool IncludeJunctionDimension { get; set; }
+
+        public bool IncludeLoosePlatesInWallHeights { get; set; }
+
+        public ChainStudsDimension AutodimChainStuds { get; set; }
+
+        public AutoDimHeaderHeight AutodimHeaderHeightType { get; set; }
+
+        public OpeningDimension AutodimOpeningDimension { get; set; }
+
+        public OpeningDimension AutodimMajorComponentsDimension { get; set; }
+
+        public AutoDimBrickworkUnits BrickworkDimUnits { get; set; }
+
+        public MeasurementReference MeasurementStartPoint { get; set; }
+
+        public LeftOrRight NonSlopedPanelMeasureFrom { get; set; }
+
+        public LeftOrRight NonSlopedPieceMeasureTo { get; set; }
+
+        public SlopedPieceDimensionSide SlopedPieceMeasureTo { get; set; }
+
+        public FirstCrippleDimensionFrom DimensionFirstCrippleFrom { get; set; }
+
+        public MajorComponentsMeasurementLocations MajorComponentsLocation { get; set; }
+
+        public MajorComponentsMeasurementLocations MajorComponentsLocationBP { get; set; }
+
+        public MajorComponentsJuncSides JuncSideForMajorComponents { get; set; }
+
+        public MajorComponentsJuncSides JuncSideForMajorComponentsBP { get; set; }
+
+        public AutoDimElevLocation BracingDimLocation { get; set; }
+
+        public AutoDimElevLocation BrickworkDimLocation { get; set; }
+
+        public AutoDimElevLocation ChainStudDimLocation { get; set; }
+
+        public AutoDimElevLocation InternalRoomDimLocation { get; set; }
+
+        public AutoDimElevLocation OverallLengthDimLocation { get; set; }
+
+        public AutoDimElevLocation SheathingDimLocation { get; set; }
+
+        public AutoDimElevLocation OpeningChainDimLocation { get; set; }
+
+        public AutoDimElevLocation UDMDimLocation { get; set; }
+
+        // The order of each chain away from the wall (its sign gives the side).
+        public int ChainStudSequence { get; set; }
+
+        public int ChainHorizontalStrappingSequence { get; set; }
+
+        public int ChainVerticalStrappingSequence { get; set; }
+
+        public int ChainAngleStrappingSequence { get; set; }
+
+        public int OpeningChainSequence { get; set; }
+
+        public int BracingSequence { get; set; }
+
+        public int OverallLengthSequence { get; set; }
+
+        public int BrickworkSequence { get; set; }
+
+        public int InternalRoomSequence { get; set; }
+
+        public int SheathingSequence { get; set; }
+
+        public int UDMSequence { get; set; }
+    }
+}
