@@ -70,6 +70,8 @@ namespace Daldaren.Entity.SheetZones
             }
         }
 
+        /// <summary>The parent wall's sheathing settings; null without a parent wall.</summary>
+        public AutoSheetZoneProperties AutoSheetZoneProps => parentWall?.Properties.SheathingProps;
 
         /// <summary>
         /// With input order 0 the zone is system generated thus,

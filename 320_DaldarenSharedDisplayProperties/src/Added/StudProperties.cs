@@ -3,6 +3,51 @@ using Daldaren.Materials;
 
 namespace Daldaren.Shared.DisplayProperties
 {
+    /// <summary>What a critical stud is placed for (what it supports or the rule it follows)
+    /// and where its material comes from. BeamPocket is the other callers' name of Beampocket.
+    /// </summary>
+    public enum CriticalStudsCreationType
+    {
+        Manual,
+        Customized,
+        Opening,
+        Header,
+        Jack,
+        Beam,
+        Beampocket,
+        BeampocketAbove,
+        Bearing,
+        CollAbove,
+        EndStud,
+        RegularSupport,
+        AutomaticSupport,
+        CriticalSupportStud,
+        DirectLoadTransfer,
+        AUTOMATIC_LOAD_TRANSFER_STUDS,
+        CeilingTransferedLoad,
+        RoofTransferedLoad,
+        POST_DROPOFF,
+        AutoCalcInt,
+        FillNailer,
+        TemporaryNailer,
+        BetweenSheetsWithEdgeNailing,
+        BetweenSheetsWithEdgeNailingMainMember,
+        NAILER_FOR_SENSITIVE_SHEETING_NAILERS,
+        NAILER_FOR_SENSITIVE_SHEETING_BOTH_FACE,
+        CREATE_FROM_COMMON_STUDS,
+        CreateFrom,
+        CreateFromSpf,
+        CreateFromSpfFheta,
+        CreateFromSeed,
+        CreateFromSeedFheta,
+        CreateSeedFromBearingMaterial,
+        CreateFrom3PlyStudWall,
+        CreateFrom3PlyAnyWall,
+        RoofCutParam,
+        FoundationCutParam,
+        BeamPocket = Beampocket
+    }
+
     /// <summary>
     /// How a wood wall places its critical studs by itself; the settings do not change once made.
     /// </summary>
