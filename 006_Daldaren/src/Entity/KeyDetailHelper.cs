@@ -5,6 +5,7 @@ using Daldaren.Member;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.EntityType.BusinessEntities;
 
 namespace Daldaren.Entity
 {
