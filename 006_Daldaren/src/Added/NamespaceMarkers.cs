@@ -127,13 +127,6 @@ namespace Daldaren.Entity.Helpers
     }
 }
 
-namespace Daldaren.Entity.ManualTrimming
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Entity.Options
 {
     internal static class NamespaceMarker
@@ -316,13 +309,6 @@ namespace Daldaren.ModelGroups
     }
 }
 
-namespace Daldaren.ModelGroups.CassetteOutput
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.ModeledTruss.Details
 {
     internal static class NamespaceMarker
@@ -386,13 +372,6 @@ namespace Daldaren.RuleKeys
     }
 }
 
-namespace Daldaren.ServiceInterfaces.Accessories
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.ServiceInterfaces.BearingUpdate
 {
     internal static class NamespaceMarker
@@ -436,20 +415,6 @@ namespace Daldaren.ServiceInterfaces.Estimation.LinearEntity
 }
 
 namespace Daldaren.ServiceInterfaces.Interop
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.ServiceInterfaces.MCADExporter
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.ServiceInterfaces.MaterialSubstitution
 {
     internal static class NamespaceMarker
     {

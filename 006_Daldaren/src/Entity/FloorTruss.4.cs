@@ -64,7 +64,6 @@ using Daldaren.ServiceInterfaces.Options;
 using Daldaren.ServiceInterfaces.SearchAndView;
 using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.ServiceInterfaces.Zone;
-using ThrowHelper = Daldaren.Main.ThrowHelper;
 using Daldaren.FloorContainer.Options;
 using System.Windows.Forms;
 using LormeNix.DisplayProperties;

@@ -84,12 +84,23 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
-    /// A floor truss's top chord: its depth (internal units) and ply. The defaults are the flat
-    /// 1.5 in single ply chord that a floor interior condition falls back on.
+    /// A floor truss's top chord: its depth (internal units) and ply, its web material and how its
+    /// webbing is made. The defaults are the flat 1.5 in single ply chord that a floor interior
+    /// condition falls back on, separate webbing and no web material chosen.
     /// </summary>
     [Serializable]
     public class FloorTrussProperties : PropertiesBase
     {
+        /// <summary>
+        /// How the truss's webbing is made: separately for each truss, or by a master unit (part
+        /// 006 gives the master unit's webbing details its method; the others get C0).
+        /// </summary>
+        public enum FloorTrussType
+        {
+            Separate,
+            MasterUnit
+        }
+
         public FloorTrussProperties()
         {
             InitializeDefaultValues();
@@ -99,11 +110,20 @@ namespace Daldaren.Shared.DisplayProperties
         {
             TopChordDepth = source.TopChordDepth;
             TopChordPly = source.TopChordPly;
+            WebbingMethod = source.WebbingMethod;
+            WebSelection = source.WebSelection;
         }
 
         public float TopChordDepth { get; set; }
 
         public int TopChordPly { get; set; }
+
+        public FloorTrussType WebbingMethod { get; set; }
+
+        /// <summary>
+        /// The webs' material (null until one is chosen).
+        /// </summary>
+        public Daldaren.Materials.MaterialDesignSelection WebSelection { get; set; }
 
         public override void InitializeDefaultValues()
         {

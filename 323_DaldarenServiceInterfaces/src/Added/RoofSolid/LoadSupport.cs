@@ -64,6 +64,13 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
+    /// A load support that takes area loads (part 006's floor truss).
+    /// </summary>
+    public interface IAreaLoadSupport : ILoadSupport
+    {
+    }
+
+    /// <summary>
     /// The kind of entity a load support belongs to.
     /// </summary>
     public enum SupportingObjectCategories
