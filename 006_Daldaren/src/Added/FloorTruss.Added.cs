@@ -1,8 +1,68 @@
-// Members of the floor truss that its files use and no file holds, written from their callers.
+// Members of the floor truss that its files use and no file holds, written from their callers
+// (the entity holding its details as part 202's roof truss holds its own).
+using System.Collections.Generic;
+using System.Linq;
+using Daldaren.ServiceInterfaces;
+
 namespace Daldaren.Entity
 {
-    internal partial class FloorTruss
+    internal partial class FloorTruss : IEntityContainer
     {
+        private readonly EntityCollection internalEntities = new EntityCollection();
+
+        /// <summary>
+        /// The entities the truss holds (its details).
+        /// </summary>
+        public EntityCollection InternalEntities
+        {
+            get { return internalEntities; }
+        }
+
+        public bool AddEntity(IEntity entity)
+        {
+            internalEntities.Add(entity);
+            entity.Parent = this;
+            EntityAdded(entity);
+            return true;
+        }
+
+        public bool RemoveEntity(IEntity entity)
+        {
+            if (!internalEntities.Contains(entity))
+            {
+                return false;
+            }
+            internalEntities.Remove(entity);
+            EntityRemoved(entity);
+            return true;
+        }
+
+        /// <summary>
+        /// The truss's details, in the order they were set: a new list each time, so taking a
+        /// detail off the truss does not change a list being walked. Setting it replaces the
+        /// truss's details with the list's.
+        /// </summary>
+        public List<IFloorTrussDetail> TrussDetails
+        {
+            get { return internalEntities.OfType<IFloorTrussDetail>().ToList(); }
+            set
+            {
+                foreach (IFloorTrussDetail detail in TrussDetails)
+                {
+                    RemoveEntity(detail);
+                }
+                foreach (IFloorTrussDetail detail in value ?? new List<IFloorTrussDetail>())
+                {
+                    AddEntity(detail);
+                }
+            }
+        }
+
+        public void RemoveFloorTrussDetail(IFloorTrussDetail detail)
+        {
+            RemoveEntity(detail);
+        }
+
         /// <summary>
         /// The face of the truss a height is measured from.
         /// </summary>
