@@ -2,6 +2,7 @@
 // (the entity holding its details as part 202's roof truss holds its own).
 using System.Collections.Generic;
 using System.Linq;
+using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity
@@ -61,6 +62,44 @@ namespace Daldaren.Entity
         public void RemoveFloorTrussDetail(IFloorTrussDetail detail)
         {
             RemoveEntity(detail);
+        }
+
+        /// <summary>
+        /// The truss's reference line, its cuts at each end and its justification.
+        /// </summary>
+        public Daldaren.Member.OrientedMemberInfo MemberInfo { get; set; }
+
+        /// <summary>
+        /// The truss's reference segment, start to end.
+        /// </summary>
+        public Daldaren.Geometry.LineSeg RefSegment
+        {
+            get { return MemberInfo.RefSegment; }
+        }
+
+        /// <summary>
+        /// The end details nearer the truss's start (left) or its end (right).
+        /// </summary>
+        private IEnumerable<LormeNix.ModeledTruss.Details.ITrussDetail> EndDetails(bool left)
+        {
+            LineSeg refSegment = RefSegment;
+            return TrussDetails.OfType<FloorTrussDetail>()
+                .Where(d => d.IsEndDetail && (d.Location.DistanceSq(refSegment.StartPoint) <= d.Location.DistanceSq(refSegment.EndPoint)) == left);
+        }
+
+        IEnumerable<LormeNix.ModeledTruss.Details.ITrussDetail> LormeNix.ModeledTruss.Details.ITrussDetailCollection.LeftDetails
+        {
+            get { return EndDetails(true); }
+        }
+
+        IEnumerable<LormeNix.ModeledTruss.Details.ITrussDetail> LormeNix.ModeledTruss.Details.ITrussDetailCollection.RightDetails
+        {
+            get { return EndDetails(false); }
+        }
+
+        IEnumerable<LormeNix.ModeledTruss.Details.ITrussDetail> LormeNix.ModeledTruss.Details.ITrussDetailCollection.IntermediateDetails
+        {
+            get { return TrussDetails.OfType<FloorTrussDetail>().Where(d => !d.IsEndDetail); }
         }
 
         /// <summary>
