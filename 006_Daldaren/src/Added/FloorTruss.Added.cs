@@ -78,6 +78,23 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The truss's length along its reference segment.
+        /// </summary>
+        public float Span
+        {
+            get { return RefSegment.Length(); }
+        }
+
+        /// <summary>
+        /// Cuts one end (0 the start, 1 the end) to the line, through UpdateReferenceSegment: a
+        /// cut that leaves no usable length is refused there and the truss stays as it was.
+        /// </summary>
+        public void TrimToLine(LineEq line, int end)
+        {
+            UpdateReferenceSegment(RefSegment, end == 0 ? line : null, end == 0 ? null : line);
+        }
+
+        /// <summary>
         /// The end details nearer the truss's start (left) or its end (right).
         /// </summary>
         private IEnumerable<LormeNix.ModeledTruss.Details.ITrussDetail> EndDetails(bool left)
