@@ -1,5 +1,5 @@
 // Members of the floor truss that its files use and no file holds, written from their callers
-// (the entity holding its details as part 202's roof truss holds its own).
+// (the truss holds its details among its entities, as part 202's roof truss does).
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Geometry;
@@ -9,34 +9,10 @@ namespace Daldaren.Entity
 {
     internal partial class FloorTruss : IEntityContainer
     {
-        private readonly EntityCollection internalEntities = new EntityCollection();
-
         /// <summary>
-        /// The entities the truss holds (its details).
+        /// The entities the truss holds (its details), behind InternalEntities.
         /// </summary>
-        public EntityCollection InternalEntities
-        {
-            get { return internalEntities; }
-        }
-
-        public bool AddEntity(IEntity entity)
-        {
-            internalEntities.Add(entity);
-            entity.Parent = this;
-            EntityAdded(entity);
-            return true;
-        }
-
-        public bool RemoveEntity(IEntity entity)
-        {
-            if (!internalEntities.Contains(entity))
-            {
-                return false;
-            }
-            internalEntities.Remove(entity);
-            EntityRemoved(entity);
-            return true;
-        }
+        private readonly EntityCollection entities = new EntityCollection();
 
         /// <summary>
         /// The truss's details, in the order they were set: a new list each time, so taking a
@@ -45,7 +21,7 @@ namespace Daldaren.Entity
         /// </summary>
         public List<IFloorTrussDetail> TrussDetails
         {
-            get { return internalEntities.OfType<IFloorTrussDetail>().ToList(); }
+            get { return InternalEntities.OfType<IFloorTrussDetail>().ToList(); }
             set
             {
                 foreach (IFloorTrussDetail detail in TrussDetails)
