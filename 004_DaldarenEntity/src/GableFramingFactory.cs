@@ -1,4 +1,5 @@
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.ServiceManager;
 
 using Daldaren.Infrastructure.Entity;

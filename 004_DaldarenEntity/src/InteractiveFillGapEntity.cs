@@ -16,6 +16,8 @@ using Daldaren.BusinessEntities.Interfaces;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+
     public class InteractiveFillGapEntityFactory
     {
         public static IInteractiveFillGapEntity NewInstance(LineSeg fillGapSeg,

@@ -306,7 +306,7 @@ namespace Daldaren.Entity
         }
 
         // --------------------------------------------------
-		public override string LabelConsolidationCode(Daldaren.Shared.DisplayProperties.IConsolidationCodeSettings settings)
+		public override string LabelConsolidationCode(IConsolidationCodeSettings settings)
 		// --------------------------------------------------
 		{
 			float lengthInInches = LabelLength(settings);
@@ -387,7 +387,7 @@ namespace Daldaren.Entity
 			get { return 1; }
 		}
         // --------------------------------------------------
-        public override float LabelLength(Daldaren.Shared.DisplayProperties.IConsolidationCodeSettings settings)
+        public override float LabelLength(IConsolidationCodeSettings settings)
         // --------------------------------------------------
         {
             // The label length is fixed at 1 and ignores the settings, so every fascia of the same
@@ -396,11 +396,11 @@ namespace Daldaren.Entity
         }
 
         #endregion
-		public override Daldaren.Shared.DisplayProperties.MidfixGroupEnum LabelMidfixGroup
+		public override MidfixGroupEnum LabelMidfixGroup
         {
             get
             {
-                return Daldaren.Shared.DisplayProperties.MidfixGroupEnum.OutlookerFascia;
+                return MidfixGroupEnum.OutlookerFascia;
             }
         }
         /* Label Related Methods/Properties begin */

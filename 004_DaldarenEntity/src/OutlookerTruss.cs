@@ -510,9 +510,9 @@ public IMemberProblemTrussEx MemberProblemTruss
             get { return TrussBuildType.ModeledRoofTruss;}
         }
 
-        public Daldaren.Shared.DisplayProperties.Truss.TrussBuildTypeModifier BuildTypeModifier
+        public LormeNix.ModeledTruss.TrussBuildTypeModifier BuildTypeModifier
         {
-            get { return TrussBuildTypeModifier.None; }
+            get { return LormeNix.ModeledTruss.TrussBuildTypeModifier.None; }
         }
 
         public float ConcentratedLoadMinMagnitude
@@ -810,7 +810,7 @@ public IMemberProblemTrussEx MemberProblemTruss
             MemberProblem.SetBearingFixities();
         }
 
-        public bool IsTrussType(TrussType type)
+        public bool IsTrussType(LormeNix.ModeledTruss.TrussType type)
         {
             return false;
         }

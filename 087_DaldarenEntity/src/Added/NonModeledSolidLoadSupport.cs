@@ -81,6 +81,11 @@ namespace Daldaren.Entity
             get { return _solid.TopHeight; }
         }
 
+        public float DefaultHeight
+        {
+            get { return _solid.TopHeight; }
+        }
+
         ChordTypes ILoadSupport.ApplicationLocation
         {
             get { return ChordTypes.TopChord; }

@@ -32,6 +32,27 @@ namespace Daldaren.ServiceInterfaces
         /// The plies the member stands for.
         /// </summary>
         int Ply { get; }
+
+        /// <summary>
+        /// The member's material (part 058's post markings read its name).
+        /// </summary>
+        Daldaren.Materials.MaterialSelectionBase Material { get; }
+
+        /// <summary>
+        /// The kind of member the row lists.
+        /// </summary>
+        Daldaren.Member.MemberType Type { get; }
+
+        /// <summary>
+        /// The cut at each end, given as a bevel or a miter (the other stays empty).
+        /// </summary>
+        string LeftBevel { get; }
+
+        string LeftMiter { get; }
+
+        string RightBevel { get; }
+
+        string RightMiter { get; }
     }
 
     /// <summary>

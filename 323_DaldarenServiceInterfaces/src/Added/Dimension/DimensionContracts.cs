@@ -75,7 +75,8 @@ namespace Daldaren.ServiceInterfaces
     public enum MidfixGroupEnum
     {
         Default,
-        DimensionLine
+        DimensionLine,
+        OutlookerFascia
     }
 
     /// <summary>
@@ -84,7 +85,8 @@ namespace Daldaren.ServiceInterfaces
     public enum ConsolidationGroupEnum
     {
         None,
-        Dimension
+        Dimension,
+        OutLookerFascia
     }
 
     /// <summary>

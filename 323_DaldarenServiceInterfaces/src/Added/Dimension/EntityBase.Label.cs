@@ -44,6 +44,14 @@ namespace Daldaren.ServiceInterfaces
             return LabelProductName;
         }
 
+        /// <summary>
+        /// The plies the label counts (one, where an entity names no other).
+        /// </summary>
+        public virtual int LabelPly
+        {
+            get { return 1; }
+        }
+
         public virtual float LabelLength(IConsolidationCodeSettings settings)
         {
             return 0.0f;

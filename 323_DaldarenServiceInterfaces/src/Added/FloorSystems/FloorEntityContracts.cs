@@ -135,6 +135,11 @@ namespace Daldaren.ServiceInterfaces
         /// Hands the member's elevation outline to its member problem.
         /// </summary>
         void SetupMemberProblem2DInfo();
+
+        /// <summary>
+        /// The kind of member the design engine designs it as (part 186's design report lists it).
+        /// </summary>
+        Lormenix.Design.DesignEngineMemberType DesignEngineMemberType { get; }
     }
 
     /// <summary>
@@ -149,6 +154,8 @@ namespace Daldaren.ServiceInterfaces
         List<EndCutDetail> StartEndCutDetails { get; }
 
         List<EndCutDetail> EndEndCutDetails { get; }
+
+        HorizontalSolidInformation HorizontalSolidInfo { get; }
     }
 
     /// <summary>

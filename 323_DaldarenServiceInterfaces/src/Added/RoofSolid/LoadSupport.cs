@@ -54,6 +54,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ILineLoadSupport : ILoadSupport
     {
+        /// <summary>
+        /// The height a line load takes on the support (its top).
+        /// </summary>
+        float DefaultHeight { get; }
     }
 
     /// <summary>
@@ -61,6 +65,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IPointLoadSupport : ILoadSupport
     {
+        /// <summary>
+        /// The height a point load takes on the support (its top).
+        /// </summary>
+        float DefaultHeight { get; }
     }
 
     /// <summary>

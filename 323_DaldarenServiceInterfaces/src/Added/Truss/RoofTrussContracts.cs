@@ -158,6 +158,17 @@ namespace Daldaren.ServiceInterfaces.Accessory
     {
         Exterior
     }
+
+    /// <summary>
+    /// How an outlooker set's infill members lie: on edge, on their side, or flat (once the outlooker
+    /// framing settings' placement, as 328's type map says; parts 004 and 088 read it).
+    /// </summary>
+    public enum Orientation
+    {
+        Vertical,
+        Horizontal,
+        Flat
+    }
 }
 
 namespace Daldaren.ServiceInterfaces.DWG

@@ -37,6 +37,8 @@ namespace Daldaren.Member
         SolidMember,
         GapFiller,
         FixedMassMember,
-        CatwalkMaterial
+        CatwalkMaterial,
+        // Part 004's outlookers, as their material data and takeoff rows name them.
+        Outlooker
     }
 }

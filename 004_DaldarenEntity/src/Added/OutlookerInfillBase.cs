@@ -1,0 +1,161 @@
+using System;
+using System.Runtime.Serialization;
+
+using Daldaren.Geometry;
+using Daldaren.LocalizedStrings;
+using Daldaren.Serialization;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The base of an outlooker set's members (the plain outlooker, the outlooker truss and the verge
+    /// sprocket), which no part declares: written from those members, the factory that makes them and
+    /// part 088's fabricator, which hands each one its settings, the outlooker plane it lies in, its
+    /// reference line, the supports and trim lines at its two ends, its notch, whether it is a heel
+    /// member or heel block, the overhang line and its fabrication type. Work in progress: only the
+    /// state that the members and the factory read so far.
+    /// </summary>
+    [Serializable]
+    public abstract class OutlookerInfillBase : EntityBase, ISerializable
+    {
+        protected OutlookerInfillBase(OutlookerInfillEntityProperties props, OutlookerPlane plane, LineEq refLine,
+            ILinearStructural startSupport, LineEq startLine, ILinearStructural endSupport, LineEq endLine,
+            float notchDepth, float notchWidth, bool isHeelMember, bool isHeelBlock, LineEq overhangLine,
+            FabricatedType fabricationType, bool isCantileverBatten)
+        {
+            Properties = props;
+            Plane = plane;
+            RefLine = refLine;
+            StartSupport = startSupport;
+            StartLine = startLine;
+            EndSupport = endSupport;
+            EndLine = endLine;
+            NotchDepth = notchDepth;
+            NotchWidth = notchWidth;
+            IsHeelMember = isHeelMember;
+            IsHeelBlock = isHeelBlock;
+            OverhangLine = overhangLine;
+            FabricationType = fabricationType;
+            IsCantileverBatten = isCantileverBatten;
+        }
+
+        /// <summary>
+        /// A copy: its own settings, plane and lines, the same supports.
+        /// </summary>
+        protected OutlookerInfillBase(OutlookerInfillBase src)
+            : this(new OutlookerInfillEntityProperties(src.Properties), new OutlookerPlane(src.Plane), CopyLine(src.RefLine),
+                  src.StartSupport, CopyLine(src.StartLine), src.EndSupport, CopyLine(src.EndLine), src.NotchDepth, src.NotchWidth,
+                  src.IsHeelMember, src.IsHeelBlock, CopyLine(src.OverhangLine), src.FabricationType, src.IsCantileverBatten)
+        {
+        }
+
+        protected OutlookerInfillBase(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataOut(this, info, context);
+        }
+
+        private static LineEq CopyLine(LineEq line)
+        {
+            return line == null ? null : LineEq.NewInstance(line);
+        }
+
+        /// <summary>
+        /// A new member of the same kind as this one (a truss-like outlooker copies as one).
+        /// </summary>
+        protected abstract OutlookerInfillBase CreateCopy();
+
+        public override object Clone()
+        {
+            return CreateCopy();
+        }
+
+        /// <summary>
+        /// Whether the member takes part in design (structure checks, the engine's member problems).
+        /// </summary>
+        public abstract bool IsDesignableMember { get; }
+
+        /// <summary>
+        /// Whether the member meets its supports with notched and birdsmouth connections.
+        /// </summary>
+        protected virtual bool Notched
+        {
+            get { return true; }
+        }
+
+        public OutlookerInfillEntityProperties Properties { get; private set; }
+
+        /// <summary>
+        /// The plane the member lies in.
+        /// </summary>
+        public OutlookerPlane Plane { get; private set; }
+
+        /// <summary>
+        /// The member's reference line in plan.
+        /// </summary>
+        public LineEq RefLine { get; private set; }
+
+        public ILinearStructural StartSupport { get; private set; }
+
+        /// <summary>
+        /// The line the member is trimmed to at its start.
+        /// </summary>
+        public LineEq StartLine { get; private set; }
+
+        public ILinearStructural EndSupport { get; private set; }
+
+        /// <summary>
+        /// The line the member is trimmed to at its end.
+        /// </summary>
+        public LineEq EndLine { get; private set; }
+
+        public float NotchDepth { get; private set; }
+
+        public float NotchWidth { get; private set; }
+
+        public bool IsHeelMember { get; private set; }
+
+        public bool IsHeelBlock { get; private set; }
+
+        /// <summary>
+        /// The set's overhang line.
+        /// </summary>
+        public LineEq OverhangLine { get; private set; }
+
+        public FabricatedType FabricationType { get; private set; }
+
+        /// <summary>
+        /// Whether the member is a verge set's cantilever batten.
+        /// </summary>
+        public bool IsCantileverBatten { get; private set; }
+
+        /// <summary>
+        /// The member's reference line between its start and end trim lines, in plan.
+        /// </summary>
+        public LineSeg RefSegment
+        {
+            get { return new LineSeg(RefLine.Intersect(StartLine), RefLine.Intersect(EndLine)); }
+        }
+
+        public override string EntityTypeName
+        {
+            get { return Strings.Text(Strings.ID.LabelOutlooker); }
+        }
+
+        /// <summary>
+        /// The label's text where the member has a label, else its kind.
+        /// </summary>
+        public override string EntityName
+        {
+            get { return Label != null ? Label.Text : EntityTypeName; }
+        }
+
+        public ILabel Label { get; set; }
+    }
+}
