@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 
 using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
+using Daldaren.Materials;
+using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
@@ -14,8 +18,9 @@ namespace Daldaren.Entity
     /// sprocket), which no part declares: written from those members, the factory that makes them and
     /// part 088's fabricator, which hands each one its settings, the outlooker plane it lies in, its
     /// reference line, the supports and trim lines at its two ends, its notch, whether it is a heel
-    /// member or heel block, the overhang line and its fabrication type. Work in progress: only the
-    /// state that the members and the factory read so far.
+    /// member or heel block, the overhang line and its fabrication type, and builds its member on the
+    /// plane when the fabricator calls for it. Work in progress: only the state and the build that the
+    /// members, the factory and the fabricator read so far.
     /// </summary>
     [Serializable]
     public abstract class OutlookerInfillBase : EntityBase, ISerializable
@@ -141,6 +146,55 @@ namespace Daldaren.Entity
         public LineSeg RefSegment
         {
             get { return new LineSeg(RefLine.Intersect(StartLine), RefLine.Intersect(EndLine)); }
+        }
+
+        private List<IMember> members = new List<IMember>();
+
+        /// <summary>
+        /// The framing member the outlooker is made of (one, once it is fabricated).
+        /// </summary>
+        public List<IMember> Members
+        {
+            get { return members; }
+        }
+
+        /// <summary>
+        /// Builds the member again: the reference segment raised onto the outlooker plane is its top
+        /// edge, the material, plies and justification come from its settings, and it stands on edge
+        /// unless it lies horizontal or flat. Then the kind of member cleans up after it.
+        /// </summary>
+        public void Fabricate()
+        {
+            LineSeg3D edge = RefSegment.GetProjected3DLineSeg(Plane.PlaneEquation);
+            Point3D start = edge.StartPoint;
+            Point3D end = edge.EndPoint;
+            bool onEdge = Properties.Orientation == Daldaren.ServiceInterfaces.Accessory.Orientation.Vertical;
+            members = new List<IMember>
+            {
+                MemberFactory.NewInstance(start, end, start, end, new Point3D(start.X, start.Y, start.Z + 1), InPlaneRefAxis.Top,
+                    Properties.Justification, Properties.Material.SelectedInstanceMaterial, onEdge, Math.Max(1, Properties.Ply))
+            };
+            CleanUpAfterFabricate();
+        }
+
+        /// <summary>
+        /// What a kind of member does once it is rebuilt (the outlooker truss refreshes its design data).
+        /// </summary>
+        protected virtual void CleanUpAfterFabricate()
+        {
+        }
+
+        /// <summary>
+        /// The longest length the member is cut to (0 before it is fabricated).
+        /// </summary>
+        public float LongestLength
+        {
+            get { return members.Count == 0 ? 0 : members.Max(member => member.LongestLength()); }
+        }
+
+        public bool HasSkewedEnds
+        {
+            get { return members.Any(member => member.HasSkewedEnds); }
         }
 
         public override string EntityTypeName
