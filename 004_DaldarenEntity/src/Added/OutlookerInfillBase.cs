@@ -165,7 +165,7 @@ namespace Daldaren.Entity
         /// </summary>
         public void Fabricate()
         {
-            LineSeg3D edge = RefSegment.GetProjected3DLineSeg(Plane.PlaneEquation);
+            LineSeg3D edge = TopEdge;
             Point3D start = edge.StartPoint;
             Point3D end = edge.EndPoint;
             bool onEdge = Properties.Orientation == Daldaren.ServiceInterfaces.Accessory.Orientation.Vertical;
@@ -195,6 +195,137 @@ namespace Daldaren.Entity
         public bool HasSkewedEnds
         {
             get { return members.Any(member => member.HasSkewedEnds); }
+        }
+
+        /// <summary>
+        /// The reference segment raised onto the outlooker plane: the member's top edge.
+        /// </summary>
+        private LineSeg3D TopEdge
+        {
+            get { return RefSegment.GetProjected3DLineSeg(PlaneEq); }
+        }
+
+        /// <summary>
+        /// The edge along the member's reference side (its top edge; a plain outlooker reads its
+        /// member's axis).
+        /// </summary>
+        public virtual LineSeg3D ReferenceEdge
+        {
+            get { return TopEdge; }
+        }
+
+        /// <summary>
+        /// The plane the member's top lies in.
+        /// </summary>
+        public Plane3D PlaneEq
+        {
+            get { return Plane.PlaneEquation; }
+        }
+
+        /// <summary>
+        /// How deep the member stands below its plane (its height in the plane).
+        /// </summary>
+        public float Depth
+        {
+            get { return members.Count == 0 ? 0 : members[0].GetHeight(); }
+        }
+
+        public float TopHeight
+        {
+            get { return members.Count == 0 ? 0 : members.Max(member => member.GetTopHeight()); }
+        }
+
+        public float BottomHeight
+        {
+            get { return members.Count == 0 ? 0 : members.Min(member => member.GetBottomHeight()); }
+        }
+
+        public int Ply
+        {
+            get { return Properties.Ply; }
+        }
+
+        /// <summary>
+        /// The member's outline in plan.
+        /// </summary>
+        public PolygonN PlanPolygon
+        {
+            get { return members.Count == 0 ? null : new PolygonN(members[0].GetBoundingPlanPolygon()); }
+        }
+
+        /// <summary>
+        /// The surfaces the member bears and is borne on.
+        /// </summary>
+        public ContactSurfaceCollection ContactSurfaces
+        {
+            get { return members.Count == 0 ? null : members[0].ContactSurfaces(); }
+        }
+
+        public StructuralType StructureType
+        {
+            get { return StructuralType.Outlooker; }
+        }
+
+        public StructuralSubTypeFlag StructureSubTypeFlags
+        {
+            get { return StructuralSubTypeFlag.None; }
+        }
+
+        /// <summary>
+        /// An outlooker carries the roof's edge.
+        /// </summary>
+        public bool IsStructural
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// It bears on the roof framing, not on the ground.
+        /// </summary>
+        public bool Earthed
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// An overhang's ceiling is carried by floors and beams (part 134), not by an outlooker.
+        /// </summary>
+        public bool CanProvideExternalCeilingSupport
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Input that runs into an outlooker does not end at it.
+        /// </summary>
+        public IAllowTrussInput AutoEndTrussInputEntity
+        {
+            get { return null; }
+        }
+
+        public Personality GetMyPersonality
+        {
+            get { return Personality.Null; }
+        }
+
+        public Personality GetMyPersonalityWithRefernceToEntity(IEntity otherEntity)
+        {
+            return GetMyPersonality;
+        }
+
+        public IMaterial GetMaterial()
+        {
+            return Properties.Material.SelectedInstanceMaterial;
+        }
+
+        public int Weight()
+        {
+            return 0;
+        }
+
+        public string GetLabel()
+        {
+            return EntityName;
         }
 
         public override string EntityTypeName
