@@ -261,6 +261,21 @@ namespace Daldaren.Entity
             get { return members.Count == 0 ? null : members[0].ContactSurfaces(); }
         }
 
+        private IMemberProblem memberProblem;
+
+        /// <summary>
+        /// The member's design problem, made on first use for its kind (part 107's factory).
+        /// </summary>
+        public IMemberProblem MemberProblem
+        {
+            get
+            {
+                if (memberProblem == null)
+                    memberProblem = Daldaren.Engineering.MemberProblemFactory.CreateMemberProblemInstance(this);
+                return memberProblem;
+            }
+        }
+
         public StructuralType StructureType
         {
             get { return StructuralType.Outlooker; }
