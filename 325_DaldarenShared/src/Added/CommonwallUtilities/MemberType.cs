@@ -41,6 +41,8 @@ namespace Daldaren.Member
         // The wood wall's material kinds (part 204 and part 186 ask the wall's materials for
         // them by these names; the enumeration is listed whole, so they are values, not aliases).
         CommonStud,
-        VeryTopPlate
+        VeryTopPlate,
+        // Part 004's outlookers, as their material data and takeoff rows name them.
+        Outlooker
     }
 }

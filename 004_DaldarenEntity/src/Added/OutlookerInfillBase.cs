@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+using Daldaren.Geometry;
+using Daldaren.LocalizedStrings;
+using Daldaren.Materials;
+using Daldaren.Member;
+using Daldaren.Serialization;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The base of an outlooker set's members (the plain outlooker, the outlooker truss and the verge
+    /// sprocket), which no part declares: written from those members, the factory that makes them and
+    /// part 088's fabricator, which hands each one its settings, the outlooker plane it lies in, its
+    /// reference line, the supports and trim lines at its two ends, its notch, whether it is a heel
+    /// member or heel block, the overhang line and its fabrication type, and builds its member on the
+    /// plane when the fabricator calls for it. Work in progress: only the state and the build that the
+    /// members, the factory and the fabricator read so far.
+    /// </summary>
+    [Serializable]
+    public abstract class OutlookerInfillBase : EntityBase, ISerializable
+    {
+        protected OutlookerInfillBase(OutlookerInfillEntityProperties props, OutlookerPlane plane, LineEq refLine,
+            ILinearStructural startSupport, LineEq startLine, ILinearStructural endSupport, LineEq endLine,
+            float notchDepth, float notchWidth, bool isHeelMember, bool isHeelBlock, LineEq overhangLine,
+            FabricatedType fabricationType, bool isCantileverBatten)
+        {
+            Properties = props;
+            Plane = plane;
+            RefLine = refLine;
+            StartSupport = startSupport;
+            StartLine = startLine;
+            EndSupport = endSupport;
+            EndLine = endLine;
+            NotchDepth = notchDepth;
+            NotchWidth = notchWidth;
+            IsHeelMember = isHeelMember;
+            IsHeelBlock = isHeelBlock;
+            OverhangLine = overhangLine;
+            FabricationType = fabricationType;
+            IsCantileverBatten = isCantileverBatten;
+        }
+
+        /// <summary>
+        /// A copy: its own settings, plane and lines, the same supports.
+        /// </summary>
+        protected OutlookerInfillBase(OutlookerInfillBase src)
+            : this(new OutlookerInfillEntityProperties(src.Properties), new OutlookerPlane(src.Plane), CopyLine(src.RefLine),
+                  src.StartSupport, CopyLine(src.StartLine), src.EndSupport, CopyLine(src.EndLine), src.NotchDepth, src.NotchWidth,
+                  src.IsHeelMember, src.IsHeelBlock, CopyLine(src.OverhangLine), src.FabricationType, src.IsCantileverBatten)
+        {
+        }
+
+        protected OutlookerInfillBase(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataOut(this, info, context);
+        }
+
+        private static LineEq CopyLine(LineEq line)
+        {
+            return line == null ? null : LineEq.NewInstance(line);
+        }
+
+        /// <summary>
+        /// A new member of the same kind as this one (a truss-like outlooker copies as one).
+        /// </summary>
+        protected abstract OutlookerInfillBase CreateCopy();
+
+        public override object Clone()
+        {
+            return CreateCopy();
+        }
+
+        /// <summary>
+        /// Whether the member takes part in design (structure checks, the engine's member problems).
+        /// </summary>
+        public abstract bool IsDesignableMember { get; }
+
+        /// <summary>
+        /// Whether the member meets its supports with notched and birdsmouth connections.
+        /// </summary>
+        protected virtual bool Notched
+        {
+            get { return true; }
+        }
+
+        public OutlookerInfillEntityProperties Properties { get; private set; }
+
+        /// <summary>
+        /// The plane the member lies in.
+        /// </summary>
+        public OutlookerPlane Plane { get; private set; }
+
+        /// <summary>
+        /// The member's reference line in plan.
+        /// </summary>
+        public LineEq RefLine { get; private set; }
+
+        public ILinearStructural StartSupport { get; private set; }
+
+        /// <summary>
+        /// The line the member is trimmed to at its start.
+        /// </summary>
+        public LineEq StartLine { get; private set; }
+
+        public ILinearStructural EndSupport { get; private set; }
+
+        /// <summary>
+        /// The line the member is trimmed to at its end.
+        /// </summary>
+        public LineEq EndLine { get; private set; }
+
+        public float NotchDepth { get; private set; }
+
+        public float NotchWidth { get; private set; }
+
+        public bool IsHeelMember { get; private set; }
+
+        public bool IsHeelBlock { get; private set; }
+
+        /// <summary>
+        /// The set's overhang line.
+        /// </summary>
+        public LineEq OverhangLine { get; private set; }
+
+        public FabricatedType FabricationType { get; private set; }
+
+        /// <summary>
+        /// Whether the member is a verge set's cantilever batten.
+        /// </summary>
+        public bool IsCantileverBatten { get; private set; }
+
+        /// <summary>
+        /// The member's reference line between its start and end trim lines, in plan.
+        /// </summary>
+        public LineSeg RefSegment
+        {
+            get { return new LineSeg(RefLine.Intersect(StartLine), RefLine.Intersect(EndLine)); }
+        }
+
+        private List<IMember> members = new List<IMember>();
+
+        /// <summary>
+        /// The framing member the outlooker is made of (one, once it is fabricated).
+        /// </summary>
+        public List<IMember> Members
+        {
+            get { return members; }
+        }
+
+        /// <summary>
+        /// Builds the member again: the reference segment raised onto the outlooker plane is its top
+        /// edge, the material, plies and justification come from its settings, and it stands on edge
+        /// unless it lies horizontal or flat. Then the kind of member cleans up after it.
+        /// </summary>
+        public void Fabricate()
+        {
+            LineSeg3D edge = TopEdge;
+            Point3D start = edge.StartPoint;
+            Point3D end = edge.EndPoint;
+            bool onEdge = Properties.Orientation == Daldaren.ServiceInterfaces.Accessory.Orientation.Vertical;
+            members = new List<IMember>
+            {
+                MemberFactory.NewInstance(start, end, start, end, new Point3D(start.X, start.Y, start.Z + 1), InPlaneRefAxis.Top,
+                    Properties.Justification, Properties.Material.SelectedInstanceMaterial, onEdge, Math.Max(1, Properties.Ply))
+            };
+            CleanUpAfterFabricate();
+        }
+
+        /// <summary>
+        /// What a kind of member does once it is rebuilt (the outlooker truss refreshes its design data).
+        /// </summary>
+        protected virtual void CleanUpAfterFabricate()
+        {
+        }
+
+        /// <summary>
+        /// The longest length the member is cut to (0 before it is fabricated).
+        /// </summary>
+        public float LongestLength
+        {
+            get { return members.Count == 0 ? 0 : members.Max(member => member.LongestLength()); }
+        }
+
+        public bool HasSkewedEnds
+        {
+            get { return members.Any(member => member.HasSkewedEnds); }
+        }
+
+        /// <summary>
+        /// The reference segment raised onto the outlooker plane: the member's top edge.
+        /// </summary>
+        private LineSeg3D TopEdge
+        {
+            get { return RefSegment.GetProjected3DLineSeg(PlaneEq); }
+        }
+
+        /// <summary>
+        /// The edge along the member's reference side (its top edge; a plain outlooker reads its
+        /// member's axis).
+        /// </summary>
+        public virtual LineSeg3D ReferenceEdge
+        {
+            get { return TopEdge; }
+        }
+
+        /// <summary>
+        /// The plane the member's top lies in.
+        /// </summary>
+        public Plane3D PlaneEq
+        {
+            get { return Plane.PlaneEquation; }
+        }
+
+        /// <summary>
+        /// How deep the member stands below its plane (its height in the plane).
+        /// </summary>
+        public float Depth
+        {
+            get { return members.Count == 0 ? 0 : members[0].GetHeight(); }
+        }
+
+        public float TopHeight
+        {
+            get { return members.Count == 0 ? 0 : members.Max(member => member.GetTopHeight()); }
+        }
+
+        public float BottomHeight
+        {
+            get { return members.Count == 0 ? 0 : members.Min(member => member.GetBottomHeight()); }
+        }
+
+        public int Ply
+        {
+            get { return Properties.Ply; }
+        }
+
+        /// <summary>
+        /// The member's outline in plan.
+        /// </summary>
+        public PolygonN PlanPolygon
+        {
+            get { return members.Count == 0 ? null : new PolygonN(members[0].GetBoundingPlanPolygon()); }
+        }
+
+        /// <summary>
+        /// The surfaces the member bears and is borne on.
+        /// </summary>
+        public ContactSurfaceCollection ContactSurfaces
+        {
+            get { return members.Count == 0 ? null : members[0].ContactSurfaces(); }
+        }
+
+        private IMemberProblem memberProblem;
+
+        /// <summary>
+        /// The member's design problem, made on first use for its kind (part 107's factory).
+        /// </summary>
+        public IMemberProblem MemberProblem
+        {
+            get
+            {
+                if (memberProblem == null)
+                    memberProblem = Daldaren.Engineering.MemberProblemFactory.CreateMemberProblemInstance(this);
+                return memberProblem;
+            }
+        }
+
+        public StructuralType StructureType
+        {
+            get { return StructuralType.Outlooker; }
+        }
+
+        public StructuralSubTypeFlag StructureSubTypeFlags
+        {
+            get { return StructuralSubTypeFlag.None; }
+        }
+
+        /// <summary>
+        /// An outlooker carries the roof's edge.
+        /// </summary>
+        public bool IsStructural
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// It bears on the roof framing, not on the ground.
+        /// </summary>
+        public bool Earthed
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// An overhang's ceiling is carried by floors and beams (part 134), not by an outlooker.
+        /// </summary>
+        public bool CanProvideExternalCeilingSupport
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Input that runs into an outlooker does not end at it.
+        /// </summary>
+        public IAllowTrussInput AutoEndTrussInputEntity
+        {
+            get { return null; }
+        }
+
+        public Personality GetMyPersonality
+        {
+            get { return Personality.Null; }
+        }
+
+        public Personality GetMyPersonalityWithRefernceToEntity(IEntity otherEntity)
+        {
+            return GetMyPersonality;
+        }
+
+        public IMaterial GetMaterial()
+        {
+            return Properties.Material.SelectedInstanceMaterial;
+        }
+
+        public int Weight()
+        {
+            return 0;
+        }
+
+        public string GetLabel()
+        {
+            return EntityName;
+        }
+
+        public override string EntityTypeName
+        {
+            get { return Strings.Text(Strings.ID.LabelOutlooker); }
+        }
+
+        /// <summary>
+        /// The label's text where the member has a label, else its kind.
+        /// </summary>
+        public override string EntityName
+        {
+            get { return Label != null ? Label.Text : EntityTypeName; }
+        }
+
+        public ILabel Label { get; set; }
+    }
+}
