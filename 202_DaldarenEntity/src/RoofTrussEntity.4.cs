@@ -27,6 +27,7 @@ using LormeNix.TrussHelper;
 namespace Daldaren.Entity
 {
     using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using TrussBuildType = Daldaren.Shared.DisplayProperties.Truss.TrussBuildType; // 273 names a truss model's build kind so too
     public partial class RoofTrussEntity : TrussEntity
     {
         #region implemented IExposesMemberProblemTruss
@@ -438,7 +439,7 @@ namespace Daldaren.Entity
             values.Add($"LUMBER BC {information.InternalToDistance(Properties.BottomChordDepth)} {information.InternalToDistance(Properties.BottomChordWidth)}");
             if (!IsRoofRafter())
             {
-                var webMaterial = materials.GetSelectedMaterialForMemberType(EntityTypeMember.WebDesignMember);
+                var webMaterial = materials.GetSelectedMaterialForMemberType(EntityTypeMember.Web);
                 if (webMaterial != null)
                 {
                     var webMaterialInstance = webMaterial.SelectedInstanceMaterial;
@@ -447,7 +448,7 @@ namespace Daldaren.Entity
 
                 if (IsGable())
                 {
-                    var wallMaterial = materials.GetSelectedMaterialForMemberType(EntityTypeMember.Wall);
+                    var wallMaterial = materials.GetSelectedMaterialForMemberType(EntityTypeMember.WallMember);
                     if (wallMaterial != null)
                     {
                         var wallMaterialInstance = wallMaterial.SelectedInstanceMaterial;

@@ -384,5 +384,22 @@ namespace LormeNix.EntityTypes
         WedgeMember,
         WoodMember,
         Z,
+        // Part 189's names (the North American truss helper), each a new value after the ones above.
+        Beam,
+        Brace,
+        Bridging,
+        Cantilever,
+        DiagG,
+        GA,
+        Girt,
+        Gusset,
+        Purlin,
+        Strongback,
+        SummaryVerticals,
+        SummaryWalls,
+        Vertical,
+        WallLetter,
+        // Read by part 202's roof truss: the block beside a keyed truss (its depth sets the key's).
+        Sider,
     }
 }

@@ -36,6 +36,8 @@ namespace Daldaren.Entity
         public TrussPlane(TrussPlane source) : this(source._plane)
         {
             ContainedIPlane = source.ContainedIPlane;
+            PlaneType = source.PlaneType;
+            ExtraForSetDown = source.ExtraForSetDown;
             ChordSegment = source.ChordSegment == null ? null : new LineSeg3D(source.ChordSegment);
             SetDownInfo = new SetdownInfo(source.SetDownInfo);
             LeftChord = new ChordEnd(source.LeftChord);
@@ -46,6 +48,24 @@ namespace Daldaren.Entity
         /// The roof plane entity the chord lies in, or null for a plane of the truss's own.
         /// </summary>
         public IPlane ContainedIPlane { get; private set; }
+
+        /// <summary>
+        /// Whether the chord plane follows a roof plane entity.
+        /// </summary>
+        public bool DefinedFromPlane
+        {
+            get { return ContainedIPlane != null; }
+        }
+
+        /// <summary>
+        /// Whether the plane follows the truss's planes (relative) or stands at a fixed place (absolute).
+        /// </summary>
+        public TrussPlaneType PlaneType { get; set; }
+
+        /// <summary>
+        /// Whether an absolute plane was added to make room for a set-down.
+        /// </summary>
+        public bool ExtraForSetDown { get; set; }
 
         /// <summary>
         /// The chord's line in the plane.
@@ -120,6 +140,15 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
+    /// How a chord plane is placed: by the truss's planes, or at a fixed place.
+    /// </summary>
+    public enum TrussPlaneType
+    {
+        Relative,
+        Absolute
+    }
+
+    /// <summary>
     /// The chord planes of a truss, left to right.
     /// </summary>
     public class TrussPlaneCollection : List<TrussPlane>, ITrussPlaneCollection
@@ -148,6 +177,14 @@ namespace Daldaren.Entity
         public bool Contains(IPlane plane)
         {
             return this.Any(p => p.ContainedIPlane != null && p.ContainedIPlane.Equals(plane));
+        }
+
+        /// <summary>
+        /// Takes out the planes that follow the roof plane entity; false when none does.
+        /// </summary>
+        public bool Remove(IPlane plane)
+        {
+            return RemoveAll(p => p.ContainedIPlane != null && p.ContainedIPlane.Equals(plane)) > 0;
         }
 
         /// <summary>
@@ -211,6 +248,27 @@ namespace Daldaren.Entity
         public LineEq GetLineEq()
         {
             return new LineEq(GetLineSeg());
+        }
+
+        /// <summary>
+        /// The end's line in the truss's member-local frame (moved by minus its conversion point, then
+        /// turned by its angle), as the truss's mitres are given; the plan line where the truss has no
+        /// member problem.
+        /// </summary>
+        public LineEq MitreEq(TrussEntity truss)
+        {
+            LineEq line = GetLineEq();
+            IMemberProblem memberProblem = truss.MemberProblem;
+            if (memberProblem == null)
+            {
+                return line;
+            }
+            FPoint origin = memberProblem.ConversionPoint.Point2D();
+            Transform translation = new Transform();
+            translation.Translate(new FPoint(-origin.X, -origin.Y));
+            Transform rotation = new Transform();
+            rotation.Rotate(memberProblem.ConversionAngle);
+            return rotation.TransformLine(translation.TransformLine(line));
         }
 
         public bool ValidEnd()

@@ -68,6 +68,9 @@ namespace LormeNix.Settings
     // The configuration whose envelope rules part 134 follows (ceiling internal pressure, load
     // obstructions): no bit is left, and no start sets it, so it never matches (as Siding).
     Florida = None,
+    // The edition part 202's roof truss checks for (its planes may keep their set-downs): no bit
+    // is left (41 is Daldaren's), so it never matches (as Siding).
+    Lumberpro = None,
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

@@ -114,6 +114,15 @@ namespace Daldaren.ServiceInterfaces
     public interface IAllowPlaneInput
     {
     }
+
+    /// <summary>
+    /// An entity a ledger can be put in from (a wall's sheet zone, a floor truss); a sheet zone
+    /// hands the ledger on to its holder when the holder takes ledgers. Part 088 sets a ledger's
+    /// linked entity by it.
+    /// </summary>
+    public interface IAllowLedgerInput
+    {
+    }
 }
 
 namespace Daldaren.Shared.DisplayProperties
@@ -142,11 +151,24 @@ namespace Daldaren.Entity
         JackOverhang,
         ChordOverhang,
         EaveOverhang,
-        PlaneOverhang
+        PlaneOverhang,
+        // The lines inside a truss set that part 202's roof truss reads: where two of its planes
+        // meet, a hip or valley, and a plane's own internal rafter line.
+        Intersection,
+        HipValley,
+        IndividualPlaneInternalRafter
     }
 
     public partial class TrussSetGeometricLine
     {
         public RoofLineType LineType { get; set; }
+
+        /// <summary>
+        /// The line as an entity segment of no entity (its segment in space).
+        /// </summary>
+        public EntitySegment EntitySegment
+        {
+            get { return EntitySegment.CreateAbsoluteEntitySegment(Segment); }
+        }
     }
 }
