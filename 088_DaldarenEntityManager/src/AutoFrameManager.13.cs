@@ -14,7 +14,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Dependence;
 using Daldaren.Shared.DrawingManaged;
 using Daldaren.Shared.Imaging;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.Utility;
 using Daldaren.ServiceInterfaces.DependencyTracking;
 using Daldaren.ServiceInterfaces.AddIn_Interfaces.SchemedCommands;

@@ -28,12 +28,8 @@ using Daldaren.ServiceInterfaces.Validation;
 using Daldaren.Structural.FramingLoad;
 using Daldaren.LocalizedStrings;
 
-using LORMENIXEntityUpdateState = Daldaren.ServiceInterfaces.Truss.EntityUpdateState;
-using ADFMessages = Daldaren.Autoframe.Messages;
 using Daldaren.Graphics;
 using ServiceManager;
-using ServiceManagerProperties = ServiceManager.Properties;
-using AssistantMessages = Daldaren.EntityManager.DisplayProperties.FramedRoof.Messages;
 using ManagerTruss;
 using Daldaren.EntityManager.Assistant.StrongbackAssistant;
 using Daldaren.EntityManager.DisplayProperties.Strongback;

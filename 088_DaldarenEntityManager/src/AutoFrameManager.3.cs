@@ -28,10 +28,10 @@ using Daldaren.DeckingLayout.Entity.DeckingProperties;
 using Daldaren.Entity;
 using Daldaren.CNC.Configuration;
 using Daldaren.LibraryBrowser;
-using DisplayProperties=Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.EntityManager
 {
+    using DisplayProperties=Daldaren.Shared.DisplayProperties;
     /// <summary>
     /// Implementation of IAutoFrameManager
     /// </summary>

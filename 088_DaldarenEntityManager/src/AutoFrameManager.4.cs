@@ -18,11 +18,9 @@ using Daldaren.ServiceInterfaces.SettingsUpdate;
 using Daldaren.ServiceInterfaces.Report.ReportSorting;
 using Daldaren.RoofSolids;
 
-using SDF = System.Drawing.Font;
 using System.Drawing;
 using System;
 using Daldaren.EntityManager.Properties;
-using TT = Daldaren.TT;
 using Daldaren.EntityTypes;
 using Daldaren.Presentation.DrawingCanvas;
 using System.Linq;

@@ -23,10 +23,10 @@ using Trusses = Daldaren.Shared.DisplayProperties.TrussSetupProperties.Trusses;
 namespace Daldaren.EntityManager
 {
     public partial class AutoFrameManager : EntityManagerBase, ServiceInterfaces.IManageSimpleModify, ICanOverrideCommandState,
-        IManageLabels, DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
+        IManageLabels, ServiceInterfaces.DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
         IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes,
         Shared.IManageEntitiesWithReportSorting, IAutoFrameManager, ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands,
-        SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+        ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         #region properties
 

@@ -24,9 +24,6 @@ using Daldaren.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityType.BusinessEntities;
 
-using ExpressionBoolTest = Daldaren.ExpressionParsing.BooleanValue <Daldaren.Geometry.FPoint, Daldaren.Autoframe.RoofLine>;
-using ExpressionIEnumerableTest = Daldaren.ExpressionParsing.ListValue <Daldaren.Geometry.FPoint, Daldaren.Autoframe.RoofLine>;
-using ExpressionPlacementTest = Daldaren.ExpressionParsing.EnumerationValue <Daldaren.Geometry.FPoint, Daldaren.Autoframe.RoofLine>;
 using LormeNix.Engineering.Interface;
 
 using Daldaren.EntityManager;

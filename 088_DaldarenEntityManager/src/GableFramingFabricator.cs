@@ -11,7 +11,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.DisplayProperties.TrussProperties;
+using static Daldaren.Shared.DisplayProperties.TrussProperties;
 using System;
 using System.Collections.Generic;
 
