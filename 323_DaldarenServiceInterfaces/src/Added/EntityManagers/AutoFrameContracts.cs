@@ -1,0 +1,68 @@
+// The auto-frame managers' contracts that no part declares: written from their callers (part 088's
+// auto-frame, gable framing and outlooker framing managers), with only the members they call.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A roof member that is adjusted to the planes and supports it stands on when they change.
+    /// </summary>
+    public interface IAdjustRoofMember : IEntity
+    {
+        bool MemberNeedsRebuild { get; set; }
+
+        bool AutoAdjust { get; }
+
+        /// <summary>
+        /// Set by a framing set before it hands its member to the member's manager, so that the member
+        /// is adjusted even with its own auto adjust off.
+        /// </summary>
+        bool OverrideAutoAdjust { get; set; }
+
+        /// <summary>
+        /// Adjusts the member; true when it changed.
+        /// </summary>
+        bool Adjust();
+    }
+
+    /// <summary>
+    /// A manager that adjusts the roof members it owns.
+    /// </summary>
+    public interface IManageAdjustRoofMember
+    {
+        bool Adjust(IAdjustRoofMember roofMember);
+    }
+
+    /// <summary>
+    /// The auto-frame manager, as the other managers find it.
+    /// </summary>
+    public interface IAutoFrameManager
+    {
+    }
+
+    /// <summary>
+    /// A manager that recognizes roofscapes in the job's roof lines.
+    /// </summary>
+    public interface IManageRecognizeRoofscapes
+    {
+    }
+
+    /// <summary>
+    /// A manager that gives its own library favourites.
+    /// </summary>
+    public interface IOverrideLibraryFavorites
+    {
+    }
+
+    /// <summary>
+    /// A manager told when a level's height changes.
+    /// </summary>
+    public interface IManageLevelHeightChanges
+    {
+    }
+
+    /// <summary>
+    /// The outlooker framing manager, as the other managers find it.
+    /// </summary>
+    public interface IOutlookerManager
+    {
+    }
+}
