@@ -1,5 +1,9 @@
+using Daldaren.Geometry;
+using Daldaren.Shared;
+
 // The auto-frame managers' contracts that no part declares: written from their callers (part 088's
-// auto-frame, gable framing and outlooker framing managers), with only the members they call.
+// auto-frame, gable framing and outlooker framing managers), with only the members they call or
+// implement by name.
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
@@ -29,6 +33,29 @@ namespace Daldaren.ServiceInterfaces
     public interface IManageAdjustRoofMember
     {
         bool Adjust(IAdjustRoofMember roofMember);
+    }
+
+    /// <summary>
+    /// A manager whose linear entities take the linear edits (the outlooker framing manager implements it;
+    /// part 134's manager names it too).
+    /// </summary>
+    public interface IManageLinearModify
+    {
+        bool ExtendByLength(ILinearModify myEntity, HitTestDetail detail, float distance);
+
+        bool ExtendToLine(ILinearModify myEntity, HitTestDetail detail, HitTestDetail detailToExtendTo);
+
+        bool ExtendToTwoLines(ILinearModify myEntity, HitTestDetail detail, HitTestDetail detailToExtendTo1, HitTestDetail detailToExtendTo2);
+
+        bool FlipSecondaryEdge(ILinearModify myEntity);
+
+        bool MovePoint(ILinearModify myEntity, HitTestDetail detail, ITransform transform);
+
+        bool Split(ILinearModify myEntity, HitTestDetail detail, float distance);
+
+        bool SplitEqually(ILinearModify myEntity, int numSegs);
+
+        bool SwitchEdges(ILinearModify myEntity);
     }
 
     /// <summary>

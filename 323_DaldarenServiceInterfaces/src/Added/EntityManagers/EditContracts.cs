@@ -3,7 +3,7 @@ using Daldaren.Shared;
 
 // The edit, smart-move, simulator and selection contracts that the entity managers and entities
 // share (written from part 190's callers; no part declares them). Members are added as callers are
-// brought in.
+// brought in: the managers' edit and dependency members as part 088's managers implement them.
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
@@ -93,6 +93,17 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IManageModify
     {
+        bool AssignToLevel(IModify myEntity, BribeLio level);
+
+        IModify Copy(IModify myEntity);
+
+        bool Cut(IModify myEntity);
+
+        bool Elevate(IModify myEntity, float distance);
+
+        bool GeometricTransform(IModify myEntity, ITransform transform);
+
+        bool Paste(IModify myEntity, ITransform transform);
     }
 
     /// <summary>
@@ -100,6 +111,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IManageSimpleModify
     {
+        bool Delete(ISimpleModify myEntity);
     }
 
     /// <summary>
@@ -149,6 +161,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ICanOverrideCommandState
     {
+        bool OverridesEnabled(GeometricEditCommand cmdID);
     }
 
     /// <summary>
@@ -252,6 +265,11 @@ namespace Daldaren.ServiceInterfaces.DependencyTracking
     /// </summary>
     public interface IManageDependOnOthers
     {
+        bool DependenciesChanged(IDependOnOthers entity, IEntityChangeToken[] changes);
+
+        DependencyReplacementResult ReplaceDependencies(IDependOnOthers entity, DependencyMap dependencyMap);
+
+        void OnDependencyChecksComplete();
     }
 }
 
