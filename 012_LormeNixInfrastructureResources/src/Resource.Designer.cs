@@ -1871,6 +1871,18 @@ namespace LormeNix.Infrastructure.Resources {
             }
         }
         
+        public static string TaxRateGroup_DefaultTaxRateGroup {
+            get {
+                return ResourceManager.GetString("TaxRateGroup_DefaultTaxRateGroup", resourceCulture);
+            }
+        }
+        
+        public static string TaxRateGroup_DefaultTaxGroup {
+            get {
+                return ResourceManager.GetString("TaxRateGroup_DefaultTaxGroup", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Cannot set Tax Rate Type to Inactive because it is used by other Customers, Suppliers or Tax Rate Groups..
         /// </summary>

@@ -47,6 +47,12 @@ namespace LormeNix.Fusion.Resources {
             }
         }
         
+        public static string ProjectPlanner_ScheduledDate {
+            get {
+                return ResourceManager.GetString("ProjectPlanner_ScheduledDate", resourceCulture);
+            }
+        }
+        
         public static string AboutLormenixManagement_String {
             get {
                 return ResourceManager.GetString("AboutLormenixManagement_String", resourceCulture);
@@ -536,6 +542,12 @@ namespace LormeNix.Fusion.Resources {
         public static string DedicatedSearch_ListOfSuppliers {
             get {
                 return ResourceManager.GetString("DedicatedSearch_ListOfSuppliers", resourceCulture);
+            }
+        }
+        
+        public static string DedicatedSearch_ListOfBuilders {
+            get {
+                return ResourceManager.GetString("DedicatedSearch_ListOfBuilders", resourceCulture);
             }
         }
         

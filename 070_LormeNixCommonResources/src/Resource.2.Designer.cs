@@ -626,6 +626,12 @@ namespace LormeNix.Common.Resources {
             }
         }
         
+        public static string ConfigurationBlock_CannotDeleteMsg {
+            get {
+                return ResourceManager.GetString("ConfigurationBlock_CannotDeleteMsg", resourceCulture);
+            }
+        }
+        
         public static string ConfigureSelectionLists_WindowTitle {
             get {
                 return ResourceManager.GetString("ConfigureSelectionLists_WindowTitle", resourceCulture);

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using LormeNix.Administration.BusinessEntities;
@@ -394,6 +395,30 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
             }
 
             return sqlStatement;
+        }
+
+        /// <summary>
+        /// Runs a dedicated search: its SQL template filled with the criteria in the order of its
+        /// placeholders, read into one table. A search type with no template gives an empty table
+        /// and runs nothing.
+        /// </summary>
+        public DataTable ExecuteDedicatedSearch(DedicatedSearchType searchType, params object[] criteria)
+        {
+            string template = GetSqlTemplate(searchType);
+            var table = new DataTable();
+            if (string.IsNullOrEmpty(template))
+            {
+                return table;
+            }
+
+            Database database = DatabaseFactoryWrapper.CreateDatabase(_context);
+            using (DbCommand command = DACHelper.CreateCommand(database, string.Format(template, criteria), false))
+            using (IDataReader reader = database.ExecuteReader(command))
+            {
+                table.Load(reader);
+            }
+
+            return table;
         }
 
         #endregion

@@ -36,6 +36,7 @@ using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Admin.UI.Services;
 using Prism.Commands;
 using BaseEntity = LormeNix.Infrastructure.Entity.BaseEntity;
+using Resource = LormeNix.Administration.Resources.Resource;
 
 namespace LormeNix.Admin.UI.Configuration
 {

@@ -18,9 +18,6 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         }
 
         /// <summary>
-        /// The employee of a user (the employee controller reads his id); null where he has none.
-        /// </summary>
-        /// <summary>
         /// Every employee, read from the database.
         /// </summary>
         public IEnumerable<Employee> GetAllEmployees()
@@ -44,6 +41,18 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
             return Get(employeeId, true);
         }
 
+        /// <summary>
+        /// The employees of the facility, each with its dependent entities.
+        /// </summary>
+        public IEnumerable<Employee> GetFullyRealizedEmployeesForFacility(Guid facilityId)
+        {
+            return GetAllEmployees().Where(employee => employee.FacilityId == facilityId)
+                .Select(employee => GetFullyRealizedEmployee(employee.Id)).ToList();
+        }
+
+        /// <summary>
+        /// The employee of a user (the employee controller reads his id); null where he has none.
+        /// </summary>
         public Employee GetEmployeeByUserId(Guid userId)
         {
             Guid? employeeId = TransactionManager.DefaultInstance.ExecuteCustomFunction<Guid?, Employee>(EmployeeBC.CustomFunction.GetEmployeeIdByUserId, userId);

@@ -19,5 +19,20 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         void GetNotificationsByUserId(Guid userId, IEnumerable<Guid> seenAuditNotificationIds, IEnumerable<long> seenWorkAssignmentNotificationIds, out IEnumerable<AuditNotification> auditNotifications, out IEnumerable<WorkAssignmentNotification> workAssignmentNotifications);
 
         void DeleteSingleAuditNotification(Guid auditHistoryRecordsId, Guid userId);
+
+        /// <summary>
+        /// Every employee.
+        /// </summary>
+        IEnumerable<Employee> GetAllEmployees();
+
+        /// <summary>
+        /// The employee with its dependent entities.
+        /// </summary>
+        Employee GetFullyRealizedEmployee(Guid employeeId);
+
+        /// <summary>
+        /// The employee of a user; null where he has none.
+        /// </summary>
+        Employee GetEmployeeByUserId(Guid userId);
     }
 }

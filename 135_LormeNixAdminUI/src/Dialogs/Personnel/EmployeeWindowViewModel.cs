@@ -230,7 +230,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
             // uninitialized.
             if (employee != null)
             {
-                if (this.Mode == ViewModel.Mode.Edit)
+                if (this.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Edit)
                 {
                     this._title = String.Format(Resource.Employee_Title_Edit, employee.FullName);
                 }
@@ -288,14 +288,14 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
             }
 
             var commonService = new CommonService();
-            if (this.EmployeeUCViewModel.Mode == ViewModel.Mode.Edit)
+            if (this.EmployeeUCViewModel.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Edit)
             {
                 // The image is stored before the employee is written. If the write fails, PostSave
                 // deletes the image again. When SignatureData is null, SetImage receives null.
                 this._embc.SetImage(this.EmployeeUCViewModel.SignatureData);
                 resultInfo = commonService.Update(this.EmployeeUCViewModel.Employee);
             }
-            else if (this.EmployeeUCViewModel.Mode == ViewModel.Mode.Insert)
+            else if (this.EmployeeUCViewModel.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Insert)
             {
                 this._embc.SetImage(this.EmployeeUCViewModel.SignatureData);
                 // Any mode other than Edit or Insert writes nothing and returns ValidResult.

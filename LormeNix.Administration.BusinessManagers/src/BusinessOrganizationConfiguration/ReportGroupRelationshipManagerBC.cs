@@ -1,0 +1,22 @@
+using System;
+
+namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
+{
+    /// <summary>
+    /// The report group relationships' manager: the ids of the nodes that the relationships screen adds beside
+    /// the application categories (the four beam locations and the services' parent), which an imported beam
+    /// also takes by its location. Each stands for a stored id, which can't be had: a plain GUID of its own.
+    /// </summary>
+    public static class ReportGroupRelationshipManagerBC
+    {
+        public static readonly Guid ReportGroupRelationship_BeamsFloorId = new Guid("979AE633-55DD-4A89-8798-5779C1003EDB");
+
+        public static readonly Guid ReportGroupRelationship_BeamsFrameId = new Guid("534613E0-059B-476F-8588-E8B29AA0C8B3");
+
+        public static readonly Guid ReportGroupRelationship_BeamsOtherId = new Guid("F0B3D3F6-FA96-47B6-AFAE-162F405C9A32");
+
+        public static readonly Guid ReportGroupRelationship_BeamsRoofId = new Guid("1E2BD778-585C-43BB-83DC-EFDA069D8DFF");
+
+        public static readonly Guid ReportGroupRelationship_ServicesParentId = new Guid("69AA6247-87EE-4878-B383-16DE99D0937C");
+    }
+}
