@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -11,6 +14,42 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
         protected override bool Realize(Role entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Every role, read from the database.
+        /// </summary>
+        public IEnumerable<Role> GetAllRolesInSystem()
+        {
+            return GetAllItems().Cast<Role>().ToList();
+        }
+
+        /// <summary>
+        /// Whether no other role has the role's name (names are told apart without case, as the database does).
+        /// </summary>
+        public bool IsRoleNameUnique(Role role)
+        {
+            if (role == null)
+            {
+                throw new ArgumentNullException(nameof(role));
+            }
+
+            return !GetAllRolesInSystem().Any(other => other.Id != role.Id
+                && string.Equals(other.Name?.Trim(), role.Name?.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Whether the stored role is given to any user.
+        /// </summary>
+        public bool IsRoleAssigned(Role role)
+        {
+            if (role == null)
+            {
+                throw new ArgumentNullException(nameof(role));
+            }
+
+            Role stored = Get(role.Id, true);
+            return stored != null && stored.UserRoles != null && stored.UserRoles.Count > 0;
         }
     }
 }

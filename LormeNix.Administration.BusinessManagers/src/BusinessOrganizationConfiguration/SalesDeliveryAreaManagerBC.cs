@@ -3,6 +3,8 @@ using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.ConfigurationBlockComponent.Logic;
+using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -31,6 +33,14 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         public IEnumerable<SalesDeliveryArea> GetDeliveryAreasByConfigurationBlock(IConfigurationBlock block)
         {
             return GetAreas(block).Where(area => area.IsDeliveryArea || area.IsBothArea).ToList();
+        }
+
+        /// <summary>
+        /// The areas of the organization's sales delivery area block, of every kind; none where it has no block.
+        /// </summary>
+        public IList<SalesDeliveryArea> GetSalesDeliveryAreasByOrganization(IOrganization organization)
+        {
+            return GetAreas(ConfigurationBlockManagerBC.GetInOrganizationByType<SalesDeliveryAreaConfigurationBlockElement>(organization)).ToList();
         }
 
         private IEnumerable<SalesDeliveryArea> GetAreas(IConfigurationBlock block)
