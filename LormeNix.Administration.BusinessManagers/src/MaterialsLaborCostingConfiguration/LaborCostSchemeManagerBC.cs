@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
+using LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfiguration;
 using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -23,6 +24,15 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
         public IList<LaborCostScheme> GetCostSchemesByBlock(Guid configurationBlockId)
         {
             return GetIdsByParent(typeof(ConfigurationBlock), configurationBlockId).Select(id => Get(id, true)).Where(scheme => scheme != null).ToList();
+        }
+
+        /// <summary>
+        /// Whether no other cost scheme has the scheme's name (the scheme controller's check).
+        /// </summary>
+        public static bool IsLaborCostSchemeNameUnique(LaborCostScheme scheme)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, LaborCostScheme>(
+                LaborCostSchemeBC.CustomFunction.IsLaborCostSchemeUnique, scheme);
         }
     }
 }

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
+using LormeNix.Administration.BusinessLogic.OperationsCostsManagement;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
@@ -39,6 +41,20 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         public IEnumerable<IdValuePair> GetActiveTaxGroupNames(IOrganization organization)
         {
             return GetActiveTaxRateGroups(organization).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
+        }
+
+        /// <summary>
+        /// Whether the tax rate group is given to a customer or a transaction (the group controller's check).
+        /// </summary>
+        public bool IsTaxRateGroupInUsed(BaseEntity taxRateGroup)
+        {
+            if (taxRateGroup == null)
+            {
+                throw new ArgumentNullException(nameof(taxRateGroup));
+            }
+
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, TaxRateGroup>(
+                TaxRateGroupBC.CustomFunction.IsTaxRateGroupInUsed, taxRateGroup.Id);
         }
 
         private IEnumerable<TaxRateGroup> GetActiveTaxRateGroups(IOrganization organization)
