@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using LormeNix.Administration.BusinessLogic.OperationsCostsManagement;
+using LormeNix.Common.BusinessEntities;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -11,6 +14,15 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         protected override bool Realize(Constant entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Where the constant is used in calculations, read by the constant controller.
+        /// </summary>
+        public IEnumerable<CalculationUsageInformation> GetConstantUsageInformation(Constant constant)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<CalculationUsageInformation>, Constant>(
+                ConstantBC.CustomFunction.GetConstantUsageInformation, constant);
         }
     }
 }
