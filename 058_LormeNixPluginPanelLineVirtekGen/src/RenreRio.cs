@@ -97,7 +97,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
         /// Returns silently when unlicensed or when configuration or its Lormenix section is null;
         /// any later exception is shown in a message box instead of propagating to the host.
         /// </summary>
-        public void DoMirror(Daldaren.Interfaces.IJobPortal jobPortal)
+        public void DoMirror(IJobPortal jobPortal)
         {
             try
             {

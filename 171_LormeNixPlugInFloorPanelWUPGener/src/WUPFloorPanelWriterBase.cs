@@ -5,7 +5,7 @@ using Daldaren.Entity;
 using Daldaren.Geometry;
 using LormeNix.PlugIn.PanelObjects;
 using LormeNix.PlugIn.Settings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LormeNix.PlugIn.PanelExportShared;
 
 namespace LormeNix.PlugIn.FloorPanelWUPGenerator

@@ -100,7 +100,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 StatusForm form = new StatusForm(this);
                 // With start-at-mouse, the form centers on its parent; otherwise its placement is
                 // handled by WindowSaver and the parent window is brought forward first.
-                if (ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.kStartAtMouse)
+                if (LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.kStartAtMouse)
                 {
                     form.StartPosition = FormStartPosition.CenterParent;
                 }

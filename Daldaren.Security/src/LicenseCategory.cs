@@ -67,5 +67,7 @@ namespace Daldaren.Security
         // Read by the truss display properties (part 318) under these names.
         Engineering,
         WindSpeed,
+        // The panel line output (part 058).
+        PanelPlantMod_BackupManager,
     }
 }

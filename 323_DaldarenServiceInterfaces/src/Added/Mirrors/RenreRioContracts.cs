@@ -13,6 +13,9 @@ namespace Daldaren.Interfaces
     {
         None = 0,
         DynamicMenu = 1,
+        File_PanelPlant = 2,
+        kSHOP_DRAWINGS = 4,
+        kNONE = None,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -20,6 +23,8 @@ namespace Daldaren.Interfaces
     public enum RenreRioType
     {
         Metal = 1,
+        Manual = 2,
+        kFloorPanelExport = 4,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>
