@@ -603,7 +603,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
             // The unit label is appended, so "Height" becomes "Height (label)".
             title =
-              String.Format("{0} ({1})", title, _units.GetInternalUnitLabel(Units.Type.Length));
+              String.Format("{0} ({1})", title, _units.GetInternalUnitLabel(Units.Type.Distance));
 
             using (PropertyEditorForm theForm = new PropertyEditorForm())
             {
@@ -622,7 +622,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                     if (_pickerForm.DialogResult == DialogResult.OK && ((float)_pickerForm.Value) > 0)
                     {
                         inchesDim = _units.InternalToDistance((float)_pickerForm.Value, Units.LengthUnits.Inches);
-                        dimString = _units.InternalToDisplayString((float)_pickerForm.Value, Units.Type.Length, true);
+                        dimString = _units.InternalToDisplayString((float)_pickerForm.Value, Units.Type.Distance, true);
                         return true;
                     }
                 }
