@@ -15,6 +15,9 @@ namespace Daldaren.Interfaces
         DynamicMenu = 1,
         // Part 207's quote file, in the truss report menu.
         TrussReport = 2,
+        File_PanelPlant = 4,
+        kSHOP_DRAWINGS = 8,
+        kNONE = None,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -24,6 +27,8 @@ namespace Daldaren.Interfaces
         Metal = 1,
         // Part 207 writes its quote file on each database save.
         DatabaseSave = 2,
+        Manual = 4,
+        kFloorPanelExport = 8,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>
