@@ -8,6 +8,7 @@ using System.Windows.Data;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessLogic.SystemConfiguration;
 using LormeNix.Admin.UI.Dialogs.Numbering;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 using LormeNix.Foundation.UI.Validation.Rules;
 
 namespace LormeNix.Admin.UI.Rules
@@ -31,15 +32,15 @@ namespace LormeNix.Admin.UI.Rules
                     return new ValidationResult(false, Message);
                 }
 
-                // ENTY marks the ID character token and FRMT the reference value token.
+                // The ID character token and the sequence number token (the reference value kept).
                 var selectedReferenceItems = selectedReferenceItemList.SourceCollection as IEnumerable<SelectedReferenceItem>;
                 var isIdCharacterInSelectedReferenceItems = selectedReferenceItems.Any(selectedReferenceItem => 
-                    (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.ENTY);
+                    (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.IdCharacter);
                 
                 var isReferenceValueInSelectedReferenceItems = selectedReferenceItems.Any(selectedReferenceItem => 
-                    (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.FRMT);
+                    (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.SequenceNumber);
 
-                // KeepSequence needs the reference value token in its own list.
+                // KeepSequence needs the sequence number token in its own list.
                 if (detailVM.NumberingSystem.SchemeType == NumberingScheme.KeepSequence && !isReferenceValueInSelectedReferenceItems)
                 {
                     return new ValidationResult(false, Message);
@@ -54,8 +55,8 @@ namespace LormeNix.Admin.UI.Rules
                     NumberingSystem nextNumberingSystemWithChangeIDCharOnlyScheme;
                     ReloadDependentNumberingSystems(detailVM.TransactionStatusesView,out nextNumberingSystemWithKeepSequenceNumberOnlyScheme, out nextNumberingSystemWithChangeIDCharOnlyScheme);
 
-                    // && binds before ||: a following ChangeIDCharOnly needs ENTY, a following
-                    // KeepSequence needs FRMT.
+                    // && binds before ||: a following ChangeIDCharOnly needs the ID character, a
+                    // following KeepSequence the sequence number.
                     if (nextNumberingSystemWithChangeIDCharOnlyScheme != null && !isIdCharacterInSelectedReferenceItems || 
                         nextNumberingSystemWithKeepSequenceNumberOnlyScheme != null && !isReferenceValueInSelectedReferenceItems)
                     {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Admin.UI.Dialogs;
+using LormeNix.Admin.UI.FacilityConfig.Scheduling;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Common.BusinessEntities;
@@ -73,6 +74,28 @@ namespace LormeNix.Admin.UI.Services
         public bool ShowBulkResetDaysOffDialog(BulkResetWorkDayExceptionsArgs args)
         {
             var window = _container.Resolve<BulkResetWorkDayExceptionsWindow>(new ParameterOverride("bulkResetWorkDayExceptionsArgs", args));
+            window.Owner = FindActiveWindow();
+            return window.ShowDialog() == true;
+        }
+
+        /// <summary>
+        /// Shows the auto-scheduling settings over the arguments; true when the user confirmed, and
+        /// the arguments then hold the new settings.
+        /// </summary>
+        public bool? ShowAutoSchedulingDialog(AutoSchedulingArgs args)
+        {
+            var window = _container.Resolve<AutoSchedulingWindow>(new ParameterOverride("autoSchedulingArgs", args));
+            window.Owner = FindActiveWindow();
+            return window.ShowDialog();
+        }
+
+        /// <summary>
+        /// Shows the set capacity dialog over the arguments; true when the user confirmed, and the
+        /// arguments then hold the range and the weekdays' capacities.
+        /// </summary>
+        public bool ShowSetCapacityDialog(SetCapacityArgs args)
+        {
+            var window = _container.Resolve<SetCapacityWindow>(new ParameterOverride("setCapacityArgs", args));
             window.Owner = FindActiveWindow();
             return window.ShowDialog() == true;
         }

@@ -32,6 +32,8 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
 
         void AddParentTrackingPointDetailsWithConfigurationIds(Guid parentTrackingPointDefinitionId, Guid childTrackingPointDefinitionId, BusinessObjectType parentObjectType);
 
+        void SynchronizeRelatedTrackingPointDefinitionsAtDifferentLevels(IEnumerable<TrackingPointDefinitionGroup> groups, bool isTrackingPointMoved);
+
         void RemoveParentTrackingPointDetailsWithConfigurationIds(Guid parentTrackingPointDefinitionId, Guid childTrackingPointDefinitionId);
     }
 }

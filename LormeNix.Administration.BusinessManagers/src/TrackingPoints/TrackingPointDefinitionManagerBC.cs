@@ -157,6 +157,75 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
             ((TrackingPointDefinitionDAC)DAC).RemoveParentTrackingPointDetailsWithConfigurationIds(parentTrackingPointDefinitionId, childTrackingPointDefinitionId);
         }
 
+        /// <summary>
+        /// Makes every level see the same definitions: each link (children, predecessors, advanced
+        /// rules, exceptions) of the groups' definitions is pointed at the groups' own copy of the
+        /// linked definition, and each definition's parents are read again from the children that
+        /// name it. Where a tracking point was moved, each definition also takes the id of the group
+        /// (or subgroup) that now holds it.
+        /// </summary>
+        public void SynchronizeRelatedTrackingPointDefinitionsAtDifferentLevels(IEnumerable<TrackingPointDefinitionGroup> groups, bool isTrackingPointMoved)
+        {
+            List<TrackingPointDefinitionGroup> allGroups = AllGroups(groups).ToList();
+            if (isTrackingPointMoved)
+            {
+                foreach (TrackingPointDefinitionGroup group in allGroups)
+                {
+                    foreach (TrackingPointDefinition definition in group.TrackingPointDefinitions)
+                    {
+                        definition.TrackingPointDefinitionGroupId = group.Id;
+                    }
+                }
+            }
+
+            List<TrackingPointDefinition> definitions = allGroups.SelectMany(group => group.TrackingPointDefinitions).ToList();
+            foreach (TrackingPointDefinition definition in definitions)
+            {
+                PointAtCopies(definitions, definition.Children);
+                PointAtCopies(definitions, definition.PredecessorTrackingPointDefinitions);
+                PointAtCopies(definitions, definition.IndependentTrackingPointDefinitions);
+                PointAtCopies(definitions, definition.ExceptionalTrackingPointDefinitions);
+                definition.ParentsIds.Clear();
+            }
+            foreach (TrackingPointDefinition parent in definitions)
+            {
+                foreach (TrackingPointDefinition child in parent.Children)
+                {
+                    if (!child.ParentsIds.Contains(parent.Id))
+                    {
+                        child.ParentsIds.Add(parent.Id);
+                    }
+                }
+            }
+        }
+
+        private static void PointAtCopies(List<TrackingPointDefinition> copies, IList<TrackingPointDefinition> links)
+        {
+            for (int index = 0; index < links.Count; index++)
+            {
+                TrackingPointDefinition copy = copies.FirstOrDefault(definition => definition.Id == links[index].Id);
+                if (copy != null && !ReferenceEquals(copy, links[index]))
+                {
+                    links[index] = copy;
+                }
+            }
+        }
+
+        private static IEnumerable<TrackingPointDefinitionGroup> AllGroups(IEnumerable<TrackingPointDefinitionGroup> groups)
+        {
+            return groups.SelectMany(group => new[] { group }.Concat(AllGroups(group.SubGroups)));
+        }
+
+        /// <summary>
+        /// Stores the definition's children and parents (the groups' save writes the definitions).
+        /// </summary>
+        internal void SaveChildrenAndParents(TrackingPointDefinition trackingPointDefinition)
+        {
+            ((TrackingPointDefinitionDAC)DAC).SaveChildrenAndParents(trackingPointDefinition.Id,
+                trackingPointDefinition.Children.Select(child => child.Id).Distinct().ToArray(),
+                trackingPointDefinition.ParentsIds.Distinct().ToArray());
+        }
+
         private static IEnumerable<TrackingPointDefinition> AllDefinitions(IEnumerable<TrackingPointDefinitionGroup> groups)
         {
             return groups.SelectMany(group => group.TrackingPointDefinitions.Concat(AllDefinitions(group.SubGroups)));

@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     /// <summary>
     /// The manager controller of tracking points.
     /// </summary>
-    public class TrackingPointManagerBC : ChildEntityManagerBC<TrackingPoint, TrackingPointManagerBC>
+    public partial class TrackingPointManagerBC : ChildEntityManagerBC<TrackingPoint, TrackingPointManagerBC>
     {
         protected override bool Realize(TrackingPoint entity)
         {

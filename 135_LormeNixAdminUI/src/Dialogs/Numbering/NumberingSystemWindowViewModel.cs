@@ -3,6 +3,7 @@ using System.Windows.Data;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessLogic.SystemConfiguration;
 using LormeNix.Foundation.UI.ViewModel;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Admin.UI.Dialogs.Numbering
 {
@@ -29,12 +30,12 @@ namespace LormeNix.Admin.UI.Dialogs.Numbering
         public ListCollectionView TransactionStatusesView { get; }
 
         /// <summary>
-        /// Whether the numbering system's reference tokens include the ID character (ENTY).
+        /// Whether the numbering system's reference tokens include the ID character.
         /// </summary>
         public bool IsIdCharacterInReferenceItems(NumberingSystem numberingSystem)
         {
             return numberingSystem.SelectedReferenceItems.Any(selectedReferenceItem =>
-                (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.ENTY);
+                (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.IdCharacter);
         }
     }
 }

@@ -1,6 +1,6 @@
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 
-using MTAdmin = LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Admin.UI.Dialogs.Numbering
 {
@@ -17,15 +17,15 @@ namespace LormeNix.Admin.UI.Dialogs.Numbering
 
 			if (selectedReferenceItem != null)
 			{
-				// Only Numbering_IDChar and Numbering_Edit get their own templates; every other
+				// Only the ID character and the entered text value get their own templates; every other
 				// reference item type falls through to the generic example template.
-				if (selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == MTAdmin.ApplicationSelectionListItemType.Numbering_IDChar)
+				if (selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == ApplicationSelectionListItemType.IdCharacter)
 				{
 					// FindResource walks up from the container and throws if no resource with this
 					// key is found, so the key must exist in an enclosing resource dictionary.
 					return element.FindResource("_exampleIdCharDataTemplate") as System.Windows.DataTemplate;
 				}
-				else if (selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == MTAdmin.ApplicationSelectionListItemType.Numbering_Edit)
+				else if (selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == ApplicationSelectionListItemType.TextValue)
 				{
 					return element.FindResource("_exampleEditingDataTemplate") as System.Windows.DataTemplate;
 				}
