@@ -137,7 +137,7 @@ namespace LormeNix.Admin.UI
             this._isSingleFacility = this._facilityManagerBC.HasSingleFacility();
 
             this._displayBusinessHierarchyNode.Value = Fusion.Model.ApplicationModel.SystemSetting.IsBusinessHierarchyActivated;
-            this._displayFacilityDeliveryNode.Value = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(organizationId: null, feature: FeatureSuppressionTypes.FacilityDelivery);
+            this._displayFacilityDeliveryNode.Value = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(null, FeatureSuppressionTypes.FacilityDelivery);
 
             if (TransferCenterAPIWrapper.IsEnabled)
             {
@@ -680,9 +680,10 @@ namespace LormeNix.Admin.UI
 
                 var suppressionSettingsHelper = new FeatureSuppressionSettingsHelper();
                 bool isSuppressed = suppressionSettingsHelper.IsViewSuppressed(
-                    organizationId: null
-                    , suppressableFeatureMap: _suppressibleFeatures
-                    , viewName: viewTypes[ndx].ToString());
+                    null
+                    , _suppressibleFeatures
+                    , viewTypes[ndx].ToString()
+                    , null);
                 if (isSuppressed)
                 {
                     continue;

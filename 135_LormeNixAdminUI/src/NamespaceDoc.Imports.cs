@@ -97,7 +97,6 @@ namespace LormeNix.Common.BusinessLogic.VDXToModelTranslation { internal static 
 namespace LormeNix.Common.BusinessManagers.BusinessOrganizationConfiguration { internal static class ImportedNamespace { } }
 namespace LormeNix.Common.BusinessManagers.Enumerables { internal static class ImportedNamespace { } }
 namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement { internal static class ImportedNamespace { } }
-namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement.TaxRateTypeManagerBC { internal static class ImportedNamespace { } }
 namespace LormeNix.Common.BusinessManagers.Results { internal static class ImportedNamespace { } }
 namespace LormeNix.Common.BusinessManagers.TransferCenter { internal static class ImportedNamespace { } }
 namespace LormeNix.Common.BusinessManagers.UnitsOfWork { internal static class ImportedNamespace { } }

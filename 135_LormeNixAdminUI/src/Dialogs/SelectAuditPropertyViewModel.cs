@@ -68,7 +68,7 @@ namespace LormeNix.Admin.UI.Dialogs
             if (_suppressedBusinessObjectIds == null)
             {
                 var businessObjectTypes = Enum.GetValues(typeof(BusinessObjectType)).Cast<BusinessObjectType>();
-                businessObjectTypes = businessObjectTypes.Where(x =>  (new FeatureSuppressionSettingsHelper()).IsGroupTypeSuppressed(organizationId: null, suppressedFeatureSetItems: _controller.SuppressibleFeatures,resourceStringId: x.ToString()));
+                businessObjectTypes = businessObjectTypes.Where(x =>  (new FeatureSuppressionSettingsHelper()).IsGroupTypeSuppressed(null, _controller.SuppressibleFeatures, x.ToString(), null));
 
                 // Types that map to Guid.Empty are dropped, so an empty id never suppresses
                 // configurations.

@@ -9,9 +9,10 @@ namespace LormeNix.Common.SyncService
     {
 
         /// <summary>
-        /// The inclusiveInd flag decides how entityTypes limits the refresh.
+        /// The inclusiveInd flag decides how entityTypes limits the refresh. Callers without a
+        /// batch load cache leave it out.
         /// </summary>
-        void AdminRefreshEntityEx(BaseEntity entity, bool inclusiveInd, Type[] entityTypes, BatchLoadCache cache);
-        void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache);
+        void AdminRefreshEntityEx(BaseEntity entity, bool inclusiveInd, Type[] entityTypes, BatchLoadCache cache = null);
+        void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache = null);
     }
 }

@@ -162,6 +162,20 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
+        /// The column names that more than one property of a query would take, and those that a
+        /// property would take from the names the caller reserves (compared without case).
+        /// </summary>
+        public static IEnumerable<string> GetDuplicatedProperyNames(IEnumerable<QueryProperty> queryProperties, IEnumerable<string> invalidPropertyNames)
+        {
+            var reserved = new HashSet<string>(invalidPropertyNames ?? Enumerable.Empty<string>(), StringComparer.OrdinalIgnoreCase);
+            IEnumerable<string> clashes = queryProperties
+                .Where(qp => qp.BusinessProperty is BusinessPropertyMetadata)
+                .Select(qp => GetPropertyName((BusinessPropertyMetadata)qp.BusinessProperty, qp.Alias, false))
+                .Where(name => reserved.Contains(name));
+            return GetDuplicatedProperyNames(queryProperties).Concat(clashes).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+        }
+
+        /// <summary>
         /// The business object and every object reached from it through relations.
         /// </summary>
         public static List<BusinessObjectMetadata> GetRelatedBusinessObjects(BusinessObjectMetadata businessObject)

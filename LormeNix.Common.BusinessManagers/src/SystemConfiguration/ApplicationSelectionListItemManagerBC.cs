@@ -52,9 +52,17 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         /// </summary>
         public static ReadOnlyObservableCollection<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType categoryType, bool activeOnly = true)
         {
+            return GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryBC.GetGuid(categoryType), activeOnly);
+        }
+
+        /// <summary>
+        /// The same, for a category named by its id (a user's own selection list).
+        /// </summary>
+        public static ReadOnlyObservableCollection<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategory(Guid categoryId, bool activeOnly = true)
+        {
             var manager = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
             return new ReadOnlyObservableCollection<ApplicationSelectionListItem>(new ObservableCollection<ApplicationSelectionListItem>(
-                manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), ApplicationSelectionListCategoryBC.GetGuid(categoryType))
+                manager.GetIdsByParent(typeof(ApplicationSelectionListCategory), categoryId)
                 .Select(id => manager.Get(id))
                 .Where(item => item != null && (!activeOnly || item.IsActive))
                 .OrderBy(item => item.ItemOrder)));

@@ -59,17 +59,23 @@ namespace DevExpress.Mvvm
     public class AsyncCommand<T> : ICommand<T>
     {
         private readonly Func<T, Task> _execute;
+        private readonly Func<T, bool> _canExecute;
 
-        public AsyncCommand(Func<T, Task> executeMethod)
+        public AsyncCommand(Func<T, Task> executeMethod) : this(executeMethod, null)
+        {
+        }
+
+        public AsyncCommand(Func<T, Task> executeMethod, Func<T, bool> canExecuteMethod)
         {
             _execute = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
+            _canExecute = canExecuteMethod;
         }
 
         public bool IsExecuting { get; private set; }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(T parameter) => !IsExecuting;
+        public bool CanExecute(T parameter) => !IsExecuting && (_canExecute == null || _canExecute(parameter));
 
         public async void Execute(T parameter)
         {

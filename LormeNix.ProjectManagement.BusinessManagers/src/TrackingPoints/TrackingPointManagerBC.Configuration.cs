@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessManagers.TrackingPoints;
+using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.DataAccess.TrackingPoints;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
@@ -8,10 +12,22 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     /// <summary>
     /// The tracking point configuration screen's calls: the stored options of the parent/child
     /// relationships between tracking point definitions, and the jobs restricted by restrictor
-    /// tracking points, through part 117's DAC.
+    /// tracking points, through part 117's DAC; the definitions a facility tracks at a level.
     /// </summary>
     public partial class TrackingPointManagerBC
     {
+        /// <summary>
+        /// The stored definitions of the level's groups whose setting in the facility is switched on.
+        /// </summary>
+        public IEnumerable<TrackingPointDefinition> GetActiveTrackingPointDefinitionsForLevel(BusinessObjectType level, Facility facility)
+        {
+            var activeIds = new HashSet<Guid>(facility.TrackingPointFacilities.Where(setting => setting.IsActive).Select(setting => setting.TrackingPointDefinitionId));
+            return ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>()
+                .GetTrackingPointDefinitionsForLevel(level)
+                .Where(definition => activeIds.Contains(definition.Id))
+                .ToList();
+        }
+
         public List<TrackingPointRelationships> GetAllTrackingPointRelationshipValues()
         {
             return ((TrackingPointDAC)DAC).GetAllTrackingPointRelationships();
