@@ -435,7 +435,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                             }
                         }
 
-                        _ = _companyDefaultPatternsViewModel.SaveChanges();
+                        _companyDefaultPatternsViewModel.SaveChanges();
                     }
                 }
                 else if (Mode == Mode.Edit)
@@ -483,7 +483,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                                         }
                                     }
                                 }
-                                _ = _companyDefaultPatternsViewModel.SaveChanges();
+                                _companyDefaultPatternsViewModel.SaveChanges();
                             }
                         }
                         #endregion CALCULATE NEW CHANGES

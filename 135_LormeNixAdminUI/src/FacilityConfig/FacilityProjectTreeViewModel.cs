@@ -244,7 +244,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             {
                 if (reloadCategoriesAndSave)
                 {
-                    foreach (var item in _systemConfigurationService.GetCategories(ApplicationSelectionListCategoryType.ProjectExpandCollapseCategories))
+                    foreach (ApplicationSelectionListItem item in _systemConfigurationService.GetCategories(ApplicationSelectionListCategoryType.ProjectExpandCollapseCategories))
                     {
                         if (_facilityConfigurations.Any(fc => fc.FacilitiesId == _currentFacility.Id && fc.ApplicationSelectionListsId == item.Id))
                         {
@@ -377,7 +377,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                     // configuration. In that case they are built now from the reloaded list.
                     if (!_categories.Any())
                     {
-                        foreach (var item in _systemConfigurationService.GetCategories(ApplicationSelectionListCategoryType.ProjectExpandCollapseCategories))
+                        foreach (ApplicationSelectionListItem item in _systemConfigurationService.GetCategories(ApplicationSelectionListCategoryType.ProjectExpandCollapseCategories))
                         {
                             if (_facilityConfigurations.Any(fc => fc.FacilitiesId == _currentFacility.Id && fc.ApplicationSelectionListsId == item.Id))
                             {

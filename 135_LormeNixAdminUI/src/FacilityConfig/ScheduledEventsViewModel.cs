@@ -475,7 +475,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             string schemeName = default;
             // Nothing changes when no event is selected or the scheme picker is cancelled. Assumes
             // the selected event has a report action.
-            if (_selectedScheduledEvent != null && _reportingSelectionApi.SelectScheme(ref schemeId, ref schemeName))
+            if (_selectedScheduledEvent != null && _reportingSelectionApi.SelectScheme(out schemeId, out schemeName))
             {
                 ReportAction reportAction = _selectedScheduledEvent.ReportAction;
                 reportAction.OutputSchemesId = schemeId;

@@ -6,7 +6,7 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of a company profile's details in a configuration block.
     /// </summary>
-    public class CompanyProfileBlockDetailsManagerBC : RootEntityManagerBC<CompanyProfileBlockDetails, CompanyProfileBlockDetailsManagerBC>
+    public partial class CompanyProfileBlockDetailsManagerBC : RootEntityManagerBC<CompanyProfileBlockDetails, CompanyProfileBlockDetailsManagerBC>
     {
         protected override bool Realize(CompanyProfileBlockDetails entity)
         {

@@ -6,7 +6,7 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The manager controller of transaction statuses.
     /// </summary>
-    public class TransactionStatusManagerBC : RootEntityManagerBC<TransactionStatus, TransactionStatusManagerBC>
+    public partial class TransactionStatusManagerBC : RootEntityManagerBC<TransactionStatus, TransactionStatusManagerBC>
     {
         protected override bool Realize(TransactionStatus entity)
         {

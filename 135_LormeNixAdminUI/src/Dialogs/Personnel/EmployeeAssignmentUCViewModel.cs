@@ -121,7 +121,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
           }
 
         // True when at least one assigned skill is of the sales skill type.
-        return _employee.EmployeeSkills.Any(es => es.Skill.ApplicationSelectionListItemType == ApplicationSelectionListItemTypes.SaleSkill);
+        return _employee.EmployeeSkills.Any(es => es.Skill.ApplicationSelectionListItemType == LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType.SkillsSales);
         }
       }
 
@@ -212,7 +212,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
           {
           // A sales skill stays while the employee still has sales delivery areas; the rest of the
           // selection is removed and one error is shown afterwards.
-          if (employeeSkill.Skill.ApplicationSelectionListItemType == ApplicationSelectionListItemTypes.SaleSkill && SalesDeliveryAreasView.Count > 0)
+          if (employeeSkill.Skill.ApplicationSelectionListItemType == LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType.SkillsSales && SalesDeliveryAreasView.Count > 0)
             {
             hasRemovingSkill = true;
             }

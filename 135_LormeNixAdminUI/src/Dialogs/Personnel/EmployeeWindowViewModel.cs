@@ -21,6 +21,7 @@ using LormeNix.Infrastructure.UI.Services;
 using LormeNix.Infrastructure.LogonComponent.BusinessManagers;
 using LormeNix.Common.SyncService;
 using LormeNix.Administration.BusinessManagers.UserManagement;
+using CommonFunctions = LormeNix.Administration.BusinessLogic.CommonFunctions;
 
 namespace LormeNix.Admin.UI.Dialogs.Personnel
 {

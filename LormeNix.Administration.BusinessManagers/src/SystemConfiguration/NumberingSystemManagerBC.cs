@@ -1,0 +1,16 @@
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Infrastructure.ManagerBC;
+
+namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
+{
+    /// <summary>
+    /// The manager controller of numbering systems (a configuration block's reference numbering).
+    /// </summary>
+    public class NumberingSystemManagerBC : RootEntityManagerBC<NumberingSystem, NumberingSystemManagerBC>
+    {
+        protected override bool Realize(NumberingSystem entity)
+        {
+            return true;
+        }
+    }
+}
