@@ -354,7 +354,7 @@ namespace LormeNix.Admin.UI.Configuration
         {
             _rateTypes.Clear();
             // This is a static call on the service type, not the injected instance.
-            foreach (var rateType in OperationsCostsManagementService.GetRateTypesByOrganization(_organization, _isDiscountView))
+            foreach (LormeNix.Common.BusinessEntities.OperationsCostsManagement.RateType rateType in OperationsCostsManagementService.GetRateTypesByOrganization(_organization, _isDiscountView))
             {
                 _rateTypes.Add(rateType);
             }        
@@ -521,7 +521,7 @@ namespace LormeNix.Admin.UI.Configuration
 
             if (_selectedRateType != null)
             {
-                foreach (var rateGroup in _operationsCostManagementService.GetRateGroupsByRateType(_selectedRateType))
+                foreach (LormeNix.Administration.BusinessEntities.OperationsCostsManagement.RateGroup rateGroup in _operationsCostManagementService.GetRateGroupsByRateType(_selectedRateType))
                 {
                     _rateGroupsInRateType.Add(rateGroup);
                 }

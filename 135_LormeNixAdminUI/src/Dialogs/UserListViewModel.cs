@@ -209,7 +209,7 @@ namespace LormeNix.Admin.UI.Dialogs
       // accounts.
       if ((tmpUserType == UserTypes.LormeNixUsers) || (tmpUserType == UserTypes.AllUsers))
         {
-        IList<User> lormeNixUsers = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().GetAllUsersInSystem();
+        IEnumerable<User> lormeNixUsers = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().GetAllUsersInSystem();
 
         foreach (User lormeNixUser in lormeNixUsers)
           {

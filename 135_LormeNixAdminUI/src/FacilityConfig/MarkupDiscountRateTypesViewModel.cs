@@ -18,6 +18,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
     using LormeNix.Common.ConfigurationBlocks.Elements;
     using LormeNix.Common.SecurityLogic;
     using LormeNix.Common.Sync;
+    using RefreshHelper = LormeNix.Common.Sync.RefreshHelper;
     using LormeNix.Common.SyncService;
     using LormeNix.Common.UI.FeatureSuppression;
     using LormeNix.Common.UI.ViewModel;

@@ -3,7 +3,10 @@ using System.Linq;
 using LormeNix.Administration.BusinessEntities.Invoices;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
+using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.ConfigurationBlockComponent.Logic;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.Invoices
@@ -26,6 +29,18 @@ namespace LormeNix.Administration.BusinessManagers.Invoices
             return block == null
                 ? Enumerable.Empty<PaymentTerm>()
                 : GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<PaymentTerm>().Where(term => term.IsActive).ToList();
+        }
+
+        /// <summary>
+        /// Every payment term (active or not) of the organization's payment term block, the
+        /// nearest one up its parents; none where it has no such block.
+        /// </summary>
+        public EntityCollection<PaymentTerm> GetPaymentTermsByHomeFacility(IOrganization organization)
+        {
+            IConfigurationBlock block = organization == null ? null : ConfigurationBlockManagerBC.Instance.GetBlock<PaymentTermConfigurationBlockElement>(organization);
+            return block == null
+                ? new EntityCollection<PaymentTerm>()
+                : new EntityCollection<PaymentTerm>(GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<PaymentTerm>().ToList());
         }
 
         /// <summary>
