@@ -31,7 +31,7 @@ namespace Daldaren.Entity
     public partial class OpeningAssembly : WoodWallComponentEntity,
                                    IOpeningAssembly, IShiftInWall, IBelongInWall,
                                    IContainRoughOpenings, IContainReportableEngineeredComponents,
-                                   IContainHeaderInfo, IStructural, IDistributableOnWoodWallMerge, IDistributableOnWoodWallBreak,
+                                   IContainHeaderInfo, IStructural, IDistributableOnWallMerge, IDistributableOnWallBreak,
                                    INeedWallBoundaryValidation, IExposeAdditionalProducts, IContainCreationTagData,
                                    IExportTBK, ITriggerCriticalStudUpdates, IMorphComponentsToCrippleComponents, IDistributableOnWoodWallMerge,
                                    IWallPlanViewEditComponent, IWallComponent, IWallPlanCheckerEntity, IPlanCheckerEntity, IOpeningMaterialEntity, IEngErrorsAndWarnings, IParticipateInEngineering, IOptionsEntity, IContainsMultipleLabels, IElevationLabelEntity, IModelDataProvider, IExportSubComponentIFC, ILabelScalableTextInformation

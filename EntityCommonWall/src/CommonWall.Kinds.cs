@@ -129,5 +129,6 @@ namespace Daldaren.Entity
         public abstract IShearPanelComponent CreateShearPanelComponent(ShearPanelProperties props, ref string message);
         public abstract List<ReportMetafileData> ReportMetafileData { get; }
         public abstract IOpeningInformation[] WallOpenings { get; }
+        public abstract WallMemberProductionScheme MemberProductionScheme { get; }
     }
 }

@@ -1,14 +1,24 @@
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
     /// <summary>
-    /// An opening of a wall as the wall lists it (part 204's wall gives its openings by it). No
-    /// caller reads a member of it yet.
+    /// An opening of a wall as the wall lists it (part 204's wall gives its openings by it): its
+    /// extents along the wall and up it, the header it may share with other openings (the one that
+    /// holds it lists those that depend on it), and its shift into another wall, which the wall's
+    /// break and merge distributors read.
     /// </summary>
     public interface IOpeningInformation
     {
+        bool ContainSharedHeader { get; }
+
+        EntityCollection DependentOpenings { get; }
+
+        void GetOpeningExtents(out float start, out float end, out float top, out float bottom);
+
+        void TranslatePositionIntoNewWall(float distance, bool reversed);
     }
 
     /// <summary>

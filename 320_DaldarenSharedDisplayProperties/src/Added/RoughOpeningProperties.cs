@@ -5,8 +5,8 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// The settings of a wood wall's rough opening (part 204's RoughOpening): what it is for, its
     /// size and the height of its top above the wall's bottom. Written from its callers so far
-    /// (the wall estimate formulas, the opening members); its shape, template, door swing and
-    /// production settings come with their types.
+    /// (the wall estimate formulas, the opening members); its shape, template and door swing
+    /// settings come with their types.
     /// </summary>
     [Serializable]
     public class RoughOpeningProperties
@@ -31,6 +31,7 @@ namespace Daldaren.Shared.DisplayProperties
             RoughOpeningWidth = source.RoughOpeningWidth;
             RoughOpeningHeight = source.RoughOpeningHeight;
             RoughOpeningTopHeight = source.RoughOpeningTopHeight;
+            MemberProductionScheme = source.MemberProductionScheme;
         }
 
         public OpeningType Type { get; set; }
@@ -41,5 +42,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The height of the opening's top above the wall's bottom.</summary>
         public float RoughOpeningTopHeight { get; set; }
+
+        /// <summary>How the opening's members are produced, by member type (null: as its wall's).</summary>
+        public WallMemberProductionScheme MemberProductionScheme { get; set; }
     }
 }

@@ -57,6 +57,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeId = source.EntityTypeId;
             DynamicEntityTypeName = source.DynamicEntityTypeName;
             ProductionNotes = source.ProductionNotes;
+            MemberProductionScheme = source.MemberProductionScheme;
         }
 
         /// <summary>A new wall's settings: its studs laid out singly from the left, its materials
@@ -159,5 +160,8 @@ namespace Daldaren.Shared.DisplayProperties
         public string DynamicEntityTypeName { get; set; }
 
         public string ProductionNotes { get; set; }
+
+        /// <summary>How the wall's members are produced, by member type (null: the wall's own way for all).</summary>
+        public WallMemberProductionScheme MemberProductionScheme { get; set; }
     }
 }

@@ -4,9 +4,10 @@ namespace Daldaren.Entity
 {
     /// <summary>
     /// A framed opening of a wood wall (rough opening, header, king and jack studs, cripples): its
-    /// extents, header and the openings that depend on it.
+    /// extents, header and the openings that depend on it (those the wall's distributors read are
+    /// the common wall's <c>IOpeningInformation</c>).
     /// </summary>
-    public interface IOpeningAssembly
+    public interface IOpeningAssembly : IOpeningInformation
     {
         IDisplayOpeningAssemblyProperties DisplayOpeningAssemblyProperties { get; }
 
@@ -18,13 +19,9 @@ namespace Daldaren.Entity
 
         IHeader Header { get; }
 
-        EntityCollection DependentOpenings { get; }
-
         void CreateHeader();
 
         void GetCompleteKingStudExtents(out float start, out float end);
-
-        void GetOpeningExtents(out float start, out float end, out float top, out float bottom);
 
         float GetTopOfRoughOpening(CommonWall parentWall);
 

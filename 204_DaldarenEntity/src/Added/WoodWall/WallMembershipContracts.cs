@@ -19,8 +19,8 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// A component that is shifted along its wall, and carried to the new wall when the wall is
-    /// broken or merged.
+    /// A component that is shifted along its wall, and carried into another wall (the wall's
+    /// break and merge distributors move it through 323's <c>IWallComponent</c>).
     /// </summary>
     public interface IShiftInWall
     {
@@ -32,34 +32,9 @@ namespace Daldaren.Entity
 
         void TranslatePositionIntoNewWall(float distance, bool reversed);
 
-        bool DistributeOnWoodWallBreak(IWoodWall source, IWoodWall destination, WallBreakData breakData);
-
-        bool DistributeOnWoodWallMerge(IWoodWall destination, IWoodWall source, WallMergeData mergeData, bool reversed);
-
         IEntity CreateCopy();
 
         bool Delete();
-    }
-
-    /// <summary>
-    /// A component of a wall: its kind, display properties, whether it stands at the wall's start or
-    /// end, and what it does when the wall's ends change.
-    /// </summary>
-    public interface IWallComponent
-    {
-        WoodWallComponent ComponentTypeName { get; }
-
-        LormeNix.DisplayProperties.DisplayPropertiesBase ComponentDisplayProperties { get; set; }
-
-        bool StartComponent { get; }
-
-        bool EndComponent { get; }
-
-        void UpdateForWallStartChange(float extendLength);
-
-        void UpdateForWallEndChange(float extendLength);
-
-        void TranslatePositionIntoNewWall(float distance, bool reversed);
     }
 
     /// <summary>
