@@ -366,7 +366,7 @@ namespace Daldaren.Entity
                                                                      ThinDepthFixedSideType.Right,
                                                                      ThinWidthFixedSideType.Left,
                                                                      0,
-                                                                     Attachment.unset,
+                                                                     Attachment.None,
                                                                      false);
          LineEq topEq, bottomEq;
          // A member is added only when the reference line meets both a top edge and a bottom edge;

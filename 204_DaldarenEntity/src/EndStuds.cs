@@ -124,7 +124,7 @@ namespace Daldaren.Entity
 			// against the non-primary side.
 			bool buildOnPrimary = ((parentWall.PrimarySide == wallSide && BuildOnPrimary) || (parentWall.PrimarySide != wallSide && !BuildOnPrimary));
 			WallMemberProperties memProps = WallMemberProperties.NewInstance(materialSelection, MemberType.EndCornerRipAngle,
-				MemberReduction.NoneSelected, buildOnPrimary, OrientationModification.NoChange, WallMemberProductionStyle.Default);
+				MemberReduction.None, buildOnPrimary, OrientationModification.NoChange, WallMemberProductionStyle.Default);
 
             PlanViewTransformer planViewTransfrom = parentWall.PlanViewTransformer;
             FPoint wallPrimaryStart = (FPoint)planViewTransfrom.Reverse((PointF)wallSeg[0]);
@@ -265,7 +265,7 @@ namespace Daldaren.Entity
             LineEq stretchEquation = new LineEq(1.0f, 0.0f, -0.5f * (left + right));
 
             // Height and width are taken from the clipped polygon, not from the nominal material.
-            WallMemberProperties memProps = WallMemberProperties.NewInstance(matSelection, MemberType.AngledEndStud, MemberReduction.NoneSelected, true, 0.0f,
+            WallMemberProperties memProps = WallMemberProperties.NewInstance(matSelection, MemberType.AngledEndStud, MemberReduction.None, true, 0.0f,
                 OrientationModification.NoChange, studPoly.Top() - studPoly.Bottom(), right - left, WallMemberProductionStyle.Default);
             IWoodWallMember studAssem = WoodWallMemberFactory.NewIMemberInstance(this, stretchEquation, new LineEq(region.BtmSeg),
                                 new LineEq(region.TopSeg), studPoly, memProps);
@@ -337,7 +337,7 @@ namespace Daldaren.Entity
             // Vertical reference line through the centre of the ripped stud's X span.
             LineEq refHorzEq = new LineEq(1.0f, 0.0f, -0.5f * (xLeft + xRight));
 
-            WallMemberProperties memProps = WallMemberProperties.NewInstance(matSelection, MemberType.RippedEndStud, MemberReduction.NoneSelected,
+            WallMemberProperties memProps = WallMemberProperties.NewInstance(matSelection, MemberType.RippedEndStud, MemberReduction.None,
                 buildOnPrimary, 0.0f, OrientationModification.NoChange, thickness, length, WallMemberProductionStyle.Default);
             IWoodWallMember member = WoodWallMemberFactory.NewIMemberInstance(this, refHorzEq, new LineEq(region.BtmSeg),
                                 new LineEq(region.TopSeg), ripPoly, memProps);

@@ -1144,7 +1144,7 @@ namespace Daldaren.Entity
                 float refLocation = .5f * (startLoc + endLoc);
                 // A vertical reference line x = refLocation.
                 LineEq refLineEq = new LineEq(1f, 0f, -refLocation);
-                WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.NoReductions, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
+                WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
                 IWoodWallMember newStud = WoodWallMemberFactory.NewIMemberInstance(this, refLineEq, new LineEq(slideByReg.BtmSeg), new LineEq(slideByReg.TopSeg), wmProps);
                 if (newStud != null)
                 {
@@ -1281,7 +1281,7 @@ namespace Daldaren.Entity
                     float ladderMemEnd1Loc = secondAdjacentStartMbr1.SmallestX + shiftOffset;
                     float ladderMemStart1Loc = ladderMemEnd1.SmallestX + shiftOffset;
                     Region2D regionCopy = AvailableRegions.GetItem(AvailableRegions.Count - 1);
-                    WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.NoReductions, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
+                    WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
                     float refLocation = ladderMemEnd1Loc + .5f * StudWidth;
                     LineEq refLineEq = new LineEq(1f, 0f, -refLocation);
                     IWoodWallMember end1Stud = WoodWallMemberFactory.NewIMemberInstance(this, refLineEq, new LineEq(regionCopy.BtmSeg), new LineEq(regionCopy.TopSeg), wmProps);
@@ -2522,7 +2522,7 @@ namespace Daldaren.Entity
             ThinWidthFixedSideType thinningB = ThinWidthFixedSideType.Default;
 
             // Create basic member properties:
-            MemberReduction reductionType = MemberReduction.NoReductions;
+            MemberReduction reductionType = MemberReduction.None;
             return WallMemberProperties.NewInstance(theMaterial,
                                                     memberType,
                                                     reductionType,

@@ -325,7 +325,7 @@ namespace Daldaren.Entity
                         WallMemberProperties memberProps = WallMemberProperties.NewInstance(
                             archedOpeningPackerInfo.padMaterial,
                             MemberType.ArchedOpeningPad,
-                            MemberReduction.NoReduction,
+                            MemberReduction.None,
                             BuildOnPrimary,
                             OrientationModification.None,
                             wallMemberConstructionInfo);

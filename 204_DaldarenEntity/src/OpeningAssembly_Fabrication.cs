@@ -446,7 +446,7 @@ namespace Daldaren.Entity
 		float currentSillTop = sillFabricationInfo.sillTop;
 		for( int ply = 1; ply <= sillFabricationInfo.sillPly; ply++ )
 		{
-			MemberReduction reductionCode = MemberReduction.NA;
+			MemberReduction reductionCode = MemberReduction.None;
 			if( ( ply == 1 ) && sillFabricationInfo.bevelSill )
 			{
 				reductionCode = MemberReduction.XSlope;
@@ -481,7 +481,7 @@ namespace Daldaren.Entity
 		if( nailerFabricationInfo.hasNailer )
 		{
 			CreateHorizontalMembers(
-				this, this, nailerFabricationInfo.nailerMat, MemberType.Nailer, MemberReduction.NA,
+				this, this, nailerFabricationInfo.nailerMat, MemberType.Nailer, MemberReduction.None,
 				nailerFabricationInfo.startNailer, nailerFabricationInfo.endNailer, nailerFabricationInfo.btmForNailer,
 				0, true, nailerFabricationInfo.ply );
 		}

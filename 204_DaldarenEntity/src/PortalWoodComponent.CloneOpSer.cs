@@ -223,7 +223,7 @@ namespace Daldaren.Entity
             materialListItem.width = selectedInstanceMaterial.NetWidth;
             materialListItem.depth = selectedInstanceMaterial.NetThickness;
             materialListItem.type = obj is IShearPanelMember ? MemberType.ShearPanel : MemberType.IBeam;
-            materialListItem.reductions = MemberReduction.NoReduction;
+            materialListItem.reductions = MemberReduction.None;
             materialListItem.endBevelCuts = "";
             materialListItem.startBevelCuts = "";
             materialListItem.endAngleCuts = "";
@@ -1253,7 +1253,7 @@ namespace Daldaren.Entity
       float bottom,
       bool isPrimary)
     {
-      WallMemberProperties props = WallMemberProperties.NewInstance(material, type, MemberReduction.NoReduction, isPrimary);
+      WallMemberProperties props = WallMemberProperties.NewInstance(material, type, MemberReduction.None, isPrimary);
       float x = (float) (((double) left + (double) right) * 0.5);
       LineSeg inputSeg = new LineSeg(new FPoint(x, bottom), new FPoint(x, top));
       LineEq startLine = new LineEq(new FPoint(right, bottom), new FPoint(left, bottom));

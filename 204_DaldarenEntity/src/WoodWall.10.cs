@@ -105,7 +105,7 @@ namespace Daldaren.Entity
 		{
 			string text = string.Empty;
 			MaterialLabelTokenTemplateData materialLabelTokenTemplateData = materialEntity?.PopulateMaterialLabelTokenData() ?? new MaterialLabelTokenTemplateData();
-			materialLabelTokenTemplateData.LabelTokenThinned = (mli.reductions & MemberReduction.Reduction_Thinned) != 0;
+			materialLabelTokenTemplateData.LabelTokenThinned = (mli.reductions & MemberReduction.Thinned) != 0;
 			materialLabelTokenTemplateData.LabelTokenActualDepthValue = mli.depth;
 			materialLabelTokenTemplateData.LabelTokenActualWidthValue = mli.width;
 			materialLabelTokenTemplateData.LabelTokenMemberLabel = memberLabeltext;

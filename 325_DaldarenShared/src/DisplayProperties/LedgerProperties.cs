@@ -12,7 +12,8 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// Which side of its support a ledger (or a stud tie) is attached to, and how a wood wall's
     /// sheets and strapping are attached: fixed to the wall, nailed, on a ledger board, or
-    /// loose. The names after LedgerBoard are the ones other callers give the same values.
+    /// loose. The names from Internal to NOT_ATTACHED are the ones other callers give the same
+    /// values; None and Wall, after them, are a wall member's own.
     /// </summary>
     public enum Attachment
     {
@@ -25,7 +26,10 @@ namespace Daldaren.Shared.DisplayProperties
         Internal = Interior,
         External = Exterior,
         ATTACHED = Attached,
-        NOT_ATTACHED = Loose
+        NOT_ATTACHED = Loose,
+        // A wall member's attachment (part 204's member settings): none, or fixed to the wall.
+        None = 6,
+        Wall = 7
     }
 
     /// <summary>

@@ -16,6 +16,16 @@ namespace Daldaren.Member
         Thinned,
         // Flags read by part 008's member names (king and inverted members).
         END_REDUCED_MEMBERS = 4,
-        INVERTED_REDUCED_MEMBERS = 8
+        INVERTED_REDUCED_MEMBERS = 8,
+        // The cuts part 204's wall members are made with (their settings hold them): each on a
+        // free bit, as the names are read as flags.
+        Uncut = 16,
+        Uniform = 32,
+        AutoReduction = 64,
+        XSlope = 128,
+        StraightCut = 256,
+        NORMAL_L = 512,
+        FitToStructure = 1024,
+        Both = 2048
     }    
 }

@@ -14,6 +14,10 @@ namespace Daldaren.Entity
     {
         IInteractiveWoodWall ContainingWall { get; }
 
+        WallMemberProperties Properties { get; set; }
+
+        Daldaren.Member.MemberType Type { get; }
+
         float FabricationDepth { get; }
 
         PolygonN Poly { get; }
