@@ -24,6 +24,12 @@ namespace Daldaren.Entity
 
         bool ExtendToLine(LineEq intersectionLine, HitTestDetail.End end);
 
+        bool Create(LineEq refLine, LineEq startLine, LineEq endLine, WallMemberProperties props);
+
+        bool Create(LineEq refLine, LineEq startLineLeft, LineEq startLineRight, LineEq endLineLeft, LineEq endLineRight, WallMemberProperties props);
+
+        bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props);
+
         void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide, ThinWidthFixedSideType thinWidthFixedSide, MaterialSelectionBase mat, OrientationModification orientationModification);
     }
 }

@@ -72,6 +72,57 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// Makes the member from the settings along the line through its middle in the wall's
+        /// elevation, its two long sides half its width (in elevation) to each side, cut at each
+        /// end by the given line; false when a side does not meet an end line or the member would
+        /// have no length.
+        /// </summary>
+        public bool Create(LineEq refLine, LineEq startLine, LineEq endLine, WallMemberProperties props)
+        {
+            return Create(refLine, startLine, startLine, endLine, endLine, props);
+        }
+
+        /// <summary>
+        /// Makes the member as above with each long side cut by its own line at each end (the
+        /// left side, to the left of the reference line's direction, and the right side).
+        /// </summary>
+        public bool Create(LineEq refLine, LineEq startLineLeft, LineEq startLineRight, LineEq endLineLeft, LineEq endLineRight, WallMemberProperties props)
+        {
+            float half = props.ThinWidth / 2f;
+            LineEq leftSide = refLine.ParallelDis(half);
+            LineEq rightSide = refLine.ParallelDis(-half);
+            FPoint startLeft, startRight, endLeft, endRight;
+            if (!leftSide.Intersect(startLineLeft, out startLeft) || !rightSide.Intersect(startLineRight, out startRight) ||
+                !leftSide.Intersect(endLineLeft, out endLeft) || !rightSide.Intersect(endLineRight, out endRight))
+                return false;
+
+            FPoint start = (startLeft + startRight) / 2f;
+            FPoint end = (endLeft + endRight) / 2f;
+            // The reference line runs along (B, -A): the member must run that way from its start.
+            if (Dot(end - start, new FPoint(refLine.B, -refLine.A)) <= Daldaren.Shared.Units.ToleranceDistance)
+                return false;
+
+            Properties = props;
+            Poly = new PolygonN(startLeft, endLeft, endRight, startRight);
+            CenterSegment = new LineSeg(start, end);
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the member along an input segment that lies along its left edge, through its
+        /// middle or along its right edge (looking from the segment's start to its end).
+        /// </summary>
+        public bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props)
+        {
+            LineEq refLine = new LineEq(inputSeg);
+            if (inputReference == CommonWallProperties.WallReferenceLine.Left)
+                refLine = refLine.ParallelDis(-props.ThinWidth / 2f);
+            else if (inputReference == CommonWallProperties.WallReferenceLine.Right)
+                refLine = refLine.ParallelDis(props.ThinWidth / 2f);
+            return Create(refLine, startLine, endLine, props);
+        }
+
+        /// <summary>
         /// Thins the member to the given sizes (of the given material, turned as given): its new
         /// settings say so, and its outline's long sides move to the new width in the wall's
         /// elevation, the given side staying in place (top and left are the side to the left of
