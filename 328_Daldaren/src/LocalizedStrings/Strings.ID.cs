@@ -4768,6 +4768,13 @@ namespace Daldaren.LocalizedStrings
 			Message_TableLabel_KeyDetail,
 			Message_TableLabel_HeelDetail,
 			Message_TableLabel_BottomChordBearingSupportDetail,
+			// The wood wall member's drawing masks (part 204's WoodWallLineID2).
+			WoodWallMemberThinned,
+			WoodWallMemberAutoInterferenceResolved,
+			WoodWallMemberDesignTag,
+			WoodWallMemberBottomPlatePacker,
+			WoodWallMemberLooseElevation,
+			WoodWallMemberLoose3D,
 		}
 	}
 }
