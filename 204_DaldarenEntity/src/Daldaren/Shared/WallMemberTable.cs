@@ -1,7 +1,7 @@
 using LormeNix.Entities;
 using LormeNix.EntityInterface;
 using Daldaren.ServiceInterfaces;
-using static Daldaren.ServiceInterfaces.Units;
+using static Daldaren.ServiceInterfaces.ReportFieldUnitTypeAttribute;
 
 namespace Daldaren.Shared
 {

@@ -39,6 +39,28 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
+    /// The unit a report table property's value is given in (part 204's wall member table gives
+    /// lengths in inches and volumes in cubic feet).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class ReportFieldUnitTypeAttribute : Attribute
+    {
+        /// <summary>The units a report column is given in.</summary>
+        public enum Type
+        {
+            IN,
+            CUFT
+        }
+
+        public ReportFieldUnitTypeAttribute(Type unitType)
+        {
+            UnitType = unitType;
+        }
+
+        public Type UnitType { get; }
+    }
+
+    /// <summary>
     /// The exported column width (in characters) of a report table property.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
