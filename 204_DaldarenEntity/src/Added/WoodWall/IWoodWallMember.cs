@@ -14,11 +14,21 @@ namespace Daldaren.Entity
     {
         IInteractiveWoodWall ContainingWall { get; }
 
+        WallMemberProperties Properties { get; set; }
+
+        Daldaren.Member.MemberType Type { get; }
+
         float FabricationDepth { get; }
 
         PolygonN Poly { get; }
 
         bool ExtendToLine(LineEq intersectionLine, HitTestDetail.End end);
+
+        bool Create(LineEq refLine, LineEq startLine, LineEq endLine, WallMemberProperties props);
+
+        bool Create(LineEq refLine, LineEq startLineLeft, LineEq startLineRight, LineEq endLineLeft, LineEq endLineRight, WallMemberProperties props);
+
+        bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props);
 
         void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide, ThinWidthFixedSideType thinWidthFixedSide, MaterialSelectionBase mat, OrientationModification orientationModification);
     }
