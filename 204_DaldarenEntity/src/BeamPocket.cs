@@ -1323,7 +1323,7 @@ namespace Daldaren.Entity
 						{
 							// STEP 5B: Fabricate an instance for the member
                             WallMemberProperties tempProps = WallMemberProperties.NewInstance(material,
-                                                                                            MemberType.KingStud,
+                                                                                            MemberType.King,
                                                                                             MemberReduction.None,
                                                                                             BuildOnPrimary,
                                                                                             0f,
@@ -1818,14 +1818,14 @@ namespace Daldaren.Entity
                         }
                     }
 
-                    if (lefts.FindAll(delegate(IWoodWallMember member) { return (member.Type == MemberType.KingStud); } ).Count == 0)
+                    if (lefts.FindAll(delegate(IWoodWallMember member) { return (member.Type == MemberType.King); } ).Count == 0)
                     {
                         foreach (IWoodWallMember mem in lefts)
                         {
                             mem.ShiftHorizontally(adjustedDistance);
                         }
                     }
-                    else if (rights.FindAll(delegate(IWoodWallMember member) { return (member.Type == MemberType.KingStud); }).Count == 0)
+                    else if (rights.FindAll(delegate(IWoodWallMember member) { return (member.Type == MemberType.King); }).Count == 0)
                     {
                         foreach (IWoodWallMember mem in rights)
                         {
@@ -2617,7 +2617,7 @@ namespace Daldaren.Entity
                 case MemberType.Jack:
                     this.Properties.JackMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.JackMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
                     break;
-                case MemberType.KingStud:
+                case MemberType.King:
                     this.Properties.LeftKingStudMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.LeftKingStudMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
                     this.Properties.RightKingStudMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.RightKingStudMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
                     break;

@@ -954,7 +954,7 @@ namespace Daldaren.Entity
 				// removal so the next entity is not skipped.
 				for (int i = 0; i < InternalEntities.Count; i++)
 				{
-					if (!(InternalEntities[i] is WoodWallMember woodWallMember) || woodWallMember.Type != MemberType.TOP_CRIP)
+					if (!(InternalEntities[i] is WoodWallMember woodWallMember) || woodWallMember.Type != MemberType.TopCripple)
 					{
 						continue;
 					}
@@ -989,7 +989,7 @@ namespace Daldaren.Entity
 				region2DCollection = region2DCollection.GetEverythingBelow(topMostY);
 				for (int i = 0; i < InternalEntities.Count; i++)
 				{
-					if (!(InternalEntities[i] is WoodWallMember woodWallMember) || woodWallMember.Type != MemberType.BTM_CRIP)
+					if (!(InternalEntities[i] is WoodWallMember woodWallMember) || woodWallMember.Type != MemberType.BottomCripple)
 					{
 						continue;
 					}
@@ -1036,7 +1036,7 @@ namespace Daldaren.Entity
 						// Takes member types 69 through 73 by their enum values, along with
 						// blocking. The unsigned subtraction turns any type below 69 into a large
 						// value, so this one comparison checks both ends of the range.
-						if ((uint)(materialMemberType - 69) <= 4u || materialMemberType == MemberType.BLOCKING)
+						if ((uint)(materialMemberType - 69) <= 4u || materialMemberType == MemberType.Blocking)
 						{
 							fabCrippleRegion.Add(item.Regions);
 						}
@@ -1098,15 +1098,15 @@ namespace Daldaren.Entity
 			case MemberType.BTM_FB_CRIP:
 				crippleType = CrippleType.FillerCripple;
 				break;
-			case MemberType.BTM_CRIP:
+			case MemberType.BottomCripple:
 				crippleType = CrippleType.BottomCripple;
 				break;
-			case MemberType.TOP_CRIP:
+			case MemberType.TopCripple:
 				crippleType = CrippleType.TopCripple;
 				break;
 			default:
 				// Any type not listed, except a nailer, is treated as a top cripple.
-				crippleType = ((type != MemberType.NAILER) ? CrippleType.TopCripple : CrippleType.Nailer);
+				crippleType = ((type != MemberType.Nailer) ? CrippleType.TopCripple : CrippleType.Nailer);
 				break;
 			}
 			foreach (CustomComponentCripple item in Entities.Filter(filterForSave: false, typeof(CustomComponentCripple)))
@@ -1545,7 +1545,7 @@ namespace Daldaren.Entity
 					return true;
 				}
 			}
-			typeToUse = MemberType.NAILER;
+			typeToUse = MemberType.Nailer;
 			return false;
 		}
 

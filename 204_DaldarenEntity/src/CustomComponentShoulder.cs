@@ -346,7 +346,7 @@ namespace Daldaren.Entity
 					kingRef = new LineEq(ParentWall.MirrorElevation(kingRef.GetASegment()));
 					sign *= -1;
 				}
-				CreateShoulderMembers(startStudProps, kingRef, kingTopLines, kingBotLines, MemberType.KING, sign, 0f);
+				CreateShoulderMembers(startStudProps, kingRef, kingTopLines, kingBotLines, MemberType.King, sign, 0f);
 			}
 
 			var endStudProps = Properties.GetContainedProperties(ComponentStudAssemblyType.End);
@@ -405,7 +405,7 @@ namespace Daldaren.Entity
 					trimBottomLines = tempBot;
 					sign *= -1;
 				}
-				CreateShoulderMembers(endStudProps, trimRef, trimTopLines, trimBottomLines, MemberType.TRIMMER, sign, sillAngle);
+				CreateShoulderMembers(endStudProps, trimRef, trimTopLines, trimBottomLines, MemberType.Trim, sign, sillAngle);
 			}
 
 			return true;

@@ -670,7 +670,7 @@ namespace Daldaren.Entity
             // The operator order matters here. The ternary binds the whole condition: if the start
             // member is a critical stud, the start member is tested; otherwise the end member is
             // tested.
-            if ((adjacentStartMbr != null && (adjacentStartMbr.Type == MemberType.CriticalStuds) ? AllowForCriticalStudsOverlapOverJunctions(adjacentStartMbr) : AllowForCriticalStudsOverlapOverJunctions(adjacentEndMbr))
+            if ((adjacentStartMbr != null && (adjacentStartMbr.Type == MemberType.CriticalStud) ? AllowForCriticalStudsOverlapOverJunctions(adjacentStartMbr) : AllowForCriticalStudsOverlapOverJunctions(adjacentEndMbr))
                 && !Template.IsLadder)
             {
                 // we'll give it another try, but allow adjacent crit studs to overlap this junction?
@@ -705,7 +705,7 @@ namespace Daldaren.Entity
                                         out IWoodWallMember nonCriticalAdjacentStart, out IWoodWallMember nonCriticalAdjacentEnd)
         {
             float start;
-            if (adjacentStartMbr != null && adjacentStartMbr.Type == MemberType.CriticalStuds)
+            if (adjacentStartMbr != null && adjacentStartMbr.Type == MemberType.CriticalStud)
             {
                 ButtedWall.GetNearestStartStudLocation(smallestStart, adjacentStartMbr.ParentComponent, out start, out nonCriticalAdjacentStart);
             }
@@ -714,7 +714,7 @@ namespace Daldaren.Entity
                 ButtedWall.GetNearestStartStudLocation(smallestStart, null, out start, out nonCriticalAdjacentStart);
             }
             float end;
-            if (adjacentEndMbr != null && adjacentEndMbr.Type == MemberType.CriticalStuds)
+            if (adjacentEndMbr != null && adjacentEndMbr.Type == MemberType.CriticalStud)
             {
                 ButtedWall.GetNearestEndStudLocation(largestEnd, adjacentEndMbr.ParentComponent, out end, out nonCriticalAdjacentEnd);
             }
@@ -735,7 +735,7 @@ namespace Daldaren.Entity
             // 1) Is there a internal rule that allows the critical study overlap (under auto interferences) over junctions.
             // 2) Is there a user created Structural or J-spring stud
             if (parentWall.Properties != null && parentWall.Properties.AutoResolveInterferences &&
-                 adjacentMbr != null && adjacentMbr.Type == MemberType.CriticalStuds)
+                 adjacentMbr != null && adjacentMbr.Type == MemberType.CriticalStud)
             {
                 IJob job = adjacentMbr.ContainingJob;
                 if (job != null)
@@ -2546,7 +2546,7 @@ namespace Daldaren.Entity
         /// </summary>
         private void FabricateRepeatingBlockMember(JunctionFabricationMember fabMbr, float xLeft, float endOfWall, bool notify)
         {
-            MemberType memberType = MemberType.FlatBlock;
+            MemberType memberType = MemberType.Block_Flattened;
             if (!fabMbr.IsFlat)
             {
                 memberType = MemberType.Block;
@@ -2660,7 +2660,7 @@ namespace Daldaren.Entity
             maxStudTop = float.MinValue;
             foreach (IWoodWallMember blkMem in InternalEntities.Filter(false, typeof(IWoodWallMember)))
             {
-                if (blkMem.Properties.MaterialMemberType == MemberType.Block || blkMem.Properties.MaterialMemberType == MemberType.FlatBlock)
+                if (blkMem.Properties.MaterialMemberType == MemberType.Block || blkMem.Properties.MaterialMemberType == MemberType.Block_Flattened)
                 {
                     // Keeps every block whose top is tied, within tolerance, with the highest
                     // found so far. A strictly higher top clears the list.
@@ -2692,7 +2692,7 @@ namespace Daldaren.Entity
 
         private void FabricateBlockMember(JunctionFabricationMember fabMbr, float xLeft, float endOfWall, bool notify)
         {
-            MemberType memberType = MemberType.FlatBlock;
+            MemberType memberType = MemberType.Block_Flattened;
             if (!fabMbr.IsFlat)
             {
                 memberType = MemberType.Block;
@@ -3931,7 +3931,7 @@ namespace Daldaren.Entity
                                                                                                               replacementMaterial.SelectedInstanceMaterial));
 
                         break;
-                    case MemberType.FlatBlock:
+                    case MemberType.Block_Flattened:
                         Properties.FlatBlockMaterial = NonDesignMaterialSelection.NewInstance(Properties.FlatBlockMaterial, replacementMaterial.SelectedInstanceMaterial);
                         parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties,
                                                                                                           WoodWallMaterialProperties.WoodWallMaterialSelectionType.Block,

@@ -571,7 +571,7 @@ namespace Daldaren.Entity
                         {
                             if (innerComponent.ParentComponent != this)
                             {
-                                if (innerComponent.Type == Member.MemberType.CrippleStud || innerComponent.Type == Member.MemberType.JackStud || innerComponent.Type == Member.MemberType.CrippleSillStud || innerComponent.Type == Member.MemberType.TopPlateBlock)
+                                if (innerComponent.Type == Member.MemberType.Cripple || innerComponent.Type == Member.MemberType.Jack || innerComponent.Type == Member.MemberType.CrippleSillStud || innerComponent.Type == Member.MemberType.TopPlateBlock)
                                 {
                                     // member is an cripple it may be to the left or the right
                                     float distance = innerComponent.LeftSegment.EndPoint.X - rightExt - locationOffset;
@@ -687,7 +687,7 @@ namespace Daldaren.Entity
                         {
                             if (innerComponent.ParentComponent != this)
                             {
-                                if (innerComponent.Type == Member.MemberType.CrippleStud || innerComponent.Type == Member.MemberType.JackStud || innerComponent.Type == Member.MemberType.CrippleSillStud || innerComponent.Type == Member.MemberType.TopPlateBlock)
+                                if (innerComponent.Type == Member.MemberType.Cripple || innerComponent.Type == Member.MemberType.Jack || innerComponent.Type == Member.MemberType.CrippleSillStud || innerComponent.Type == Member.MemberType.TopPlateBlock)
                                 {
                                     // member is an cripple it may be to the left or the right
                                     float distance = locationOffset + leftExt - innerComponent.RightSegment.EndPoint.X;

@@ -541,7 +541,7 @@ namespace Daldaren.Entity
                 {
                     continue;
                 }
-                if (wwMemb.Type != MemberType.Stud && wwMemb.Type != MemberType.KingStud &&
+                if (wwMemb.Type != MemberType.Stud && wwMemb.Type != MemberType.King &&
                     wwMemb.Type != MemberType.BlockingStud && wwMemb.Type != MemberType.DoorStud &&
                     wwMemb.Type != MemberType.QuadStud && wwMemb.Type != MemberType.BlockFactored)
                 {

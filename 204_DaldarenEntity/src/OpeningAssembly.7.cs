@@ -238,36 +238,36 @@ namespace Daldaren.Entity
                 // runs down from the sill, and it may reach the bottom of the wall.
                 if (!float.IsNaN(startMostTrimmerTopHeight))
                 {
-                    CreateMembersBtmToTop(startTrimmerMaterial, MemberType.TrimmerMember, startStart, i1, startMostTrimmerTopHeight, sillTopPos, jackAngle, 0, out startWidth, 0);
+                    CreateMembersBtmToTop(startTrimmerMaterial, MemberType.Trim, startStart, i1, startMostTrimmerTopHeight, sillTopPos, jackAngle, 0, out startWidth, 0);
                 }
                 else
                 {
-                    CreateMembersToTopHeight(startTrimmerMaterial, MemberType.TrimmerMember, startStart, i1, sillTopPos, extendStartTrimmersToBtmOfWall, jackAngle, out startWidth);
+                    CreateMembersToTopHeight(startTrimmerMaterial, MemberType.Trim, startStart, i1, sillTopPos, extendStartTrimmersToBtmOfWall, jackAngle, out startWidth);
                 }
                 if (roundUpTrimmers)
                 {
-                    CreateMembersFromBtmHeight(startTrimmerMaterial, MemberType.TrimmerMember, startStart, i1, trimHdrHgt, out startWidth, 0);
+                    CreateMembersFromBtmHeight(startTrimmerMaterial, MemberType.Trim, startStart, i1, trimHdrHgt, out startWidth, 0);
                 }
                 else
                 {
-                    CreateMembersBtmToTop(startTrimmerMaterial, MemberType.TrimmerMember, startStart, i1, trimHdrHgt, startTrimmerTop, 0, jackAngle, out startWidth, 0);
+                    CreateMembersBtmToTop(startTrimmerMaterial, MemberType.Trim, startStart, i1, trimHdrHgt, startTrimmerTop, 0, jackAngle, out startWidth, 0);
                 }
                 float endWidth;
                 if (!float.IsNaN(endMostTrimmerTopHeight))
                 {
-                    CreateMembersBtmToTop(endTrimmerMaterial, MemberType.TrimmerMember, endTrimmerStart, j1, endMostTrimmerTopHeight, sillTopPos, 0, 0, out endWidth, 0);
+                    CreateMembersBtmToTop(endTrimmerMaterial, MemberType.Trim, endTrimmerStart, j1, endMostTrimmerTopHeight, sillTopPos, 0, 0, out endWidth, 0);
                 }
                 else
                 {
-                    CreateMembersToTopHeight(endTrimmerMaterial, MemberType.TrimmerMember, endTrimmerStart, j1, sillTopPos, extendEndTrimmersToBtmOfWall, jackAngle, out endWidth);
+                    CreateMembersToTopHeight(endTrimmerMaterial, MemberType.Trim, endTrimmerStart, j1, sillTopPos, extendEndTrimmersToBtmOfWall, jackAngle, out endWidth);
                 }
                 if (roundUpTrimmers)
                 {
-                    CreateMembersFromBtmHeight(endTrimmerMaterial, MemberType.TrimmerMember, endTrimmerStart, j1, trimHdrHgt, out endWidth, 0);
+                    CreateMembersFromBtmHeight(endTrimmerMaterial, MemberType.Trim, endTrimmerStart, j1, trimHdrHgt, out endWidth, 0);
                 }
                 else
                 {
-                    CreateMembersBtmToTop(endTrimmerMaterial, MemberType.TrimmerMember, endTrimmerStart, j1, trimHdrHgt, endTrimmerTop, 0, jackAngle, out endWidth, 0);
+                    CreateMembersBtmToTop(endTrimmerMaterial, MemberType.Trim, endTrimmerStart, j1, trimHdrHgt, endTrimmerTop, 0, jackAngle, out endWidth, 0);
                 }
             }
 
@@ -280,22 +280,22 @@ namespace Daldaren.Entity
                     if (roundUpTrimmers)
                     {
                         // Create roundup trimmers
-                        CreateMembersFromBtmHeight(startTrimmerMaterial, MemberType.TrimmerMember, startTrimmerStart, i2, startMostTrimmerTopHeight, out startTrimmerWidth, 0);
+                        CreateMembersFromBtmHeight(startTrimmerMaterial, MemberType.Trim, startTrimmerStart, i2, startMostTrimmerTopHeight, out startTrimmerWidth, 0);
                     }
                     else
                     {
                         // Create normal trimmers
-                        CreateMembersBtmToTop(startTrimmerMaterial, MemberType.TrimmerMember, startTrimmerStart, i2, startMostTrimmerTopHeight, startTrimmerTop, 0, 0, out startTrimmerWidth, 0);
+                        CreateMembersBtmToTop(startTrimmerMaterial, MemberType.Trim, startTrimmerStart, i2, startMostTrimmerTopHeight, startTrimmerTop, 0, 0, out startTrimmerWidth, 0);
                     }
                 }
                 else if (roundUpTrimmers)
                 {
-                    CreateMembers(startTrimmerMaterial, MemberType.TrimmerMember, startTrimmerStart, i2, extendStartTrimmersToBtmOfWall, out startTrimmerWidth);
+                    CreateMembers(startTrimmerMaterial, MemberType.Trim, startTrimmerStart, i2, extendStartTrimmersToBtmOfWall, out startTrimmerWidth);
                 }
                 else
                 {
                     // Create trimmer below header
-                    CreateMembersToTopHeight(startTrimmerMaterial, MemberType.TrimmerMember, startTrimmerStart, i2, startTrimmerTop, extendStartTrimmersToBtmOfWall, 0, out startTrimmerWidth);
+                    CreateMembersToTopHeight(startTrimmerMaterial, MemberType.Trim, startTrimmerStart, i2, startTrimmerTop, extendStartTrimmersToBtmOfWall, 0, out startTrimmerWidth);
                 }
 
                 // On the end side the through-plies sit against the opening edge at
@@ -307,22 +307,22 @@ namespace Daldaren.Entity
                     if (roundUpTrimmers)
                     {
                         // Create roundup trimmers
-                        CreateMembersFromBtmHeight(endTrimmerMaterial, MemberType.TrimmerMember, endOuterStart, j2, endMostTrimmerTopHeight, out endTrimmerWidth, 0);
+                        CreateMembersFromBtmHeight(endTrimmerMaterial, MemberType.Trim, endOuterStart, j2, endMostTrimmerTopHeight, out endTrimmerWidth, 0);
                     }
                     else
                     {
                         // Create normal trimmers
-                        CreateMembersBtmToTop(endTrimmerMaterial, MemberType.TrimmerMember, endOuterStart, j2, endMostTrimmerTopHeight, endTrimmerTop, 0, 0, out endTrimmerWidth, 0);
+                        CreateMembersBtmToTop(endTrimmerMaterial, MemberType.Trim, endOuterStart, j2, endMostTrimmerTopHeight, endTrimmerTop, 0, 0, out endTrimmerWidth, 0);
                     }
                 }
                 else if (roundUpTrimmers)
                 {
-                    CreateMembers(endTrimmerMaterial, MemberType.TrimmerMember, endOuterStart, j2, extendEndTrimmersToBtmOfWall, out endTrimmerWidth);
+                    CreateMembers(endTrimmerMaterial, MemberType.Trim, endOuterStart, j2, extendEndTrimmersToBtmOfWall, out endTrimmerWidth);
                 }
                 else
                 {
                     // Create trimmer below header
-                    CreateMembersToTopHeight(endTrimmerMaterial, MemberType.TrimmerMember, endOuterStart, j2, endTrimmerTop, extendEndTrimmersToBtmOfWall, 0, out endTrimmerWidth);
+                    CreateMembersToTopHeight(endTrimmerMaterial, MemberType.Trim, endOuterStart, j2, endTrimmerTop, extendEndTrimmersToBtmOfWall, 0, out endTrimmerWidth);
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace Daldaren.Entity
         {
             NonDesignMaterialSelection sillCrippleMat = props.SillCrippleMaterial;
             float sillCrippleWidth = CommonWallUtilities.GetMaterialWidth(sillCrippleMat.SelectedInstanceMaterial);
-            float brokenLength = GetCrippleSpacing(MemberType.SillCrippleMember);
+            float brokenLength = GetCrippleSpacing(MemberType.SillCripple);
             float crippleMemberStart;
             float memberWidth;
 
@@ -401,20 +401,20 @@ namespace Daldaren.Entity
                     {
                         heightDif = intCrippleTop - props.LeftFlushSillCrippleLength;
                     }
-                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                         intCrippleLeftMost, lfscpp,
                         heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
                 }
                 else if (isRake)
                 {
-                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCripple,
                         intCrippleLeftMost, lfscpp,
                         intCrippleTop, false, sillSlopeAngle, out memberWidth);
                 }
                 else
                 {
                     heightDif = regionsToFabricate.GetBtmMostPoint(intCrippleLeftMost).Y;
-                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                         intCrippleLeftMost, lfscpp,
                         heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
                 }
@@ -435,19 +435,19 @@ namespace Daldaren.Entity
                     {
                         heightDif = intCrippleTop - props.RightFlushSillCrippleLength;
                     }
-                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                         intCrippleRightMost - rfscpw, rfscpp,
                         heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
                 }
                 else if (isRake)
                 {
-                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCripple,
                         intCrippleRightMost - rfscpw, rfscpp, intCrippleTop, false, sillSlopeAngle, out memberWidth);
                 }
                 else
                 {
                     heightDif = regionsToFabricate.GetBtmMostPoint(intCrippleRightMost).Y;
-                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                         intCrippleRightMost - rfscpw, rfscpp,
                         heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
                 }
@@ -478,7 +478,7 @@ namespace Daldaren.Entity
                                 {
                                     if (isRake)
                                     {
-                                        CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCrippleMember,
+                                        CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCripple,
                                             crippleMemberStart,
                                             properties.SillCripplePly,
                                             intCrippleTop, false, sillSlopeAngle, out memberWidth);
@@ -486,7 +486,7 @@ namespace Daldaren.Entity
                                     else
                                     {
                                         heightDif = regionsToFabricate.GetBtmMostPoint(crippleMemberStart).Y;
-                                        CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                                        CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                                             crippleMemberStart,
                                             properties.SillCripplePly,
                                             heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
@@ -525,7 +525,7 @@ namespace Daldaren.Entity
 
                                 if (isRake)
                                 {
-                                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCrippleMember,
+                                    CreateMembersToTopHeight(sillCrippleMat, MemberType.SillCripple,
                                     crippleMemberStart,
                                     properties.SillCripplePly,
                                     intCrippleTop, false, sillSlopeAngle, out memberWidth);
@@ -534,7 +534,7 @@ namespace Daldaren.Entity
                                 {
 
                                     heightDif = regionsToFabricate.GetBtmMostPoint(crippleMemberStart).Y;
-                                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCrippleMember,
+                                    CreateMembersBtmToTop(sillCrippleMat, MemberType.SillCripple,
                                         crippleMemberStart,
                                         properties.SillCripplePly,
                                         heightDif, intCrippleTop, sillSlopeAngle, 0, out memberWidth, 0);
@@ -699,7 +699,7 @@ namespace Daldaren.Entity
                     {
                         yStart += CommonWallUtilities.GetMaterialWidth(Properties.HeaderSillMaterial.SelectedInstanceMaterial);
                     }
-                    CreateMembersToTopHeight(startKingStudMaterial, MemberType.KingStudMember, start2, StartmostKingStudPly,
+                    CreateMembersToTopHeight(startKingStudMaterial, MemberType.King, start2, StartmostKingStudPly,
                       yStart, extendedStartKingStudsToBtmOfWall, 0, out memberWidth);
                 }
                 else if (hasHdrTopNailer && mainHdrProps.RunHeaderCrippleTopNailerOverKingStuds)
@@ -707,12 +707,12 @@ namespace Daldaren.Entity
 
                     // A top nailer run over the king studs shortens them by the nailer's total ply
                     // width.
-                    CreateMembersToTopHeight(startKingStudMaterial, MemberType.KingStudMember, start2, StartmostKingStudPly,
+                    CreateMembersToTopHeight(startKingStudMaterial, MemberType.King, start2, StartmostKingStudPly,
                       kingStudTop - hdrTopNailerWidth, extendedStartKingStudsToBtmOfWall, 0, out memberWidth);
                     if (hdrCrippleRegionsExtra != null && !hdrCrippleRegionsExtra.IsEmpty())
                     {
                         CreateMembersFromBtmHeight(startKingStudMaterial,
-                          MemberType.HeaderCrippleMember,
+                          MemberType.HeaderCripple,
                           start2, StartmostKingStudPly,
                           hdrCrippleRegionsExtra.BottomMostY, out memberWidth, 0);
                     }
@@ -721,24 +721,24 @@ namespace Daldaren.Entity
                 {
                     if (hdrCrippleRegionsExtra != null && !hdrCrippleRegionsExtra.IsEmpty())
                     {
-                        CreateMembersToTopHeight(startKingStudMaterial, MemberType.KingStudMember, start2, StartmostKingStudPly,
+                        CreateMembersToTopHeight(startKingStudMaterial, MemberType.King, start2, StartmostKingStudPly,
                           kingStudTop, extendedStartKingStudsToBtmOfWall, 0, out memberWidth);
 
                         CreateMembersFromBtmHeight(startKingStudMaterial,
-                          MemberType.HeaderCrippleMember,
+                          MemberType.HeaderCripple,
                           start2, StartmostKingStudPly,
                           hdrCrippleRegionsExtra.BottomMostY, out memberWidth, 0);
                     }
                     else
                     {
-                        CreateMembers(startKingStudMaterial, MemberType.KingStudMember, start2, StartmostKingStudPly,
+                        CreateMembers(startKingStudMaterial, MemberType.King, start2, StartmostKingStudPly,
                           extendedStartKingStudsToBtmOfWall, out memberWidth);
                     }
                 }
             }
             else
             {
-                CreateMembersToTopHeight(startKingStudMaterial, MemberType.KingStudMember, start2, StartmostKingStudPly,
+                CreateMembersToTopHeight(startKingStudMaterial, MemberType.King, start2, StartmostKingStudPly,
                   HeaderBottom, extendedStartKingStudsToBtmOfWall, 0, out memberWidth);
             }
 
@@ -756,18 +756,18 @@ namespace Daldaren.Entity
                         yStart += CommonWallUtilities.GetMaterialWidth(Properties.HeaderSillMaterial.SelectedInstanceMaterial);
                     }
 
-                    CreateMembersToTopHeight(endKingStudMaterial, MemberType.KingStudMember, end2, EndmostKingStudPly,
+                    CreateMembersToTopHeight(endKingStudMaterial, MemberType.King, end2, EndmostKingStudPly,
                       yStart, extendedEndKingStudsToBtmOfWall, 0, out memberWidth);
                 }
                 else if (hasHdrTopNailer && mainHdrProps.RunHeaderCrippleTopNailerOverKingStuds)
                 {
-                    CreateMembersToTopHeight(endKingStudMaterial, MemberType.KingStudMember, end2, EndmostKingStudPly,
+                    CreateMembersToTopHeight(endKingStudMaterial, MemberType.King, end2, EndmostKingStudPly,
                       kingStudTop - hdrTopNailerWidth, extendedEndKingStudsToBtmOfWall, 0, out memberWidth);
 
                     if (hdrCrippleRegionsExtra != null && !hdrCrippleRegionsExtra.IsEmpty())
                     {
                         CreateMembersFromBtmHeight(endKingStudMaterial,
-                          MemberType.HeaderCrippleMember,
+                          MemberType.HeaderCripple,
                           end2, EndmostKingStudPly,
                           hdrCrippleRegionsExtra.BottomMostY, out memberWidth, 0);
                     }
@@ -778,23 +778,23 @@ namespace Daldaren.Entity
                 {
                     if (hdrCrippleRegionsExtra != null && !hdrCrippleRegionsExtra.IsEmpty())
                     {
-                        CreateMembersToTopHeight(endKingStudMaterial, MemberType.KingStudMember, end2, EndmostKingStudPly,
+                        CreateMembersToTopHeight(endKingStudMaterial, MemberType.King, end2, EndmostKingStudPly,
                           kingStudTop, extendedEndKingStudsToBtmOfWall, 0, out memberWidth);
 
                         CreateMembersFromBtmHeight(endKingStudMaterial,
-                          MemberType.HeaderCrippleMember, end2, EndmostKingStudPly,
+                          MemberType.HeaderCripple, end2, EndmostKingStudPly,
                           hdrCrippleRegionsExtra.BottomMostY, out memberWidth, 0);
                     }
                     else
                     {
-                        CreateMembers(endKingStudMaterial, MemberType.KingStudMember, end2, EndmostKingStudPly,
+                        CreateMembers(endKingStudMaterial, MemberType.King, end2, EndmostKingStudPly,
                           extendedEndKingStudsToBtmOfWall, out memberWidth);
                     }
                 }
             }
             else
             {
-                CreateMembersToTopHeight(endKingStudMaterial, MemberType.KingStudMember, end2, EndmostKingStudPly,
+                CreateMembersToTopHeight(endKingStudMaterial, MemberType.King, end2, EndmostKingStudPly,
                   HeaderBottom, extendedEndKingStudsToBtmOfWall, 0, out memberWidth);
             }
 

@@ -588,7 +588,7 @@ namespace Daldaren.Entity
 
                 // Ripping the nailer can change its thickness, so the next ply is offset by the
                 // returned value instead of the material width.
-                if (type == MemberType.FillerBottomNailer && thisAssembly.Properties.RipFillerBottomNailer)
+                if (type == MemberType.Filler_Bottom_Nailer && thisAssembly.Properties.RipFillerBottomNailer)
                 {
                     nextOffset = ModifyFillerBottomNailer(member2, thisAssembly, actualWidth);
                 }

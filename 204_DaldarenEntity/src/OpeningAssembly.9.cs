@@ -205,7 +205,7 @@ namespace Daldaren.Entity
                     {
                         foreach (IWoodWallMember _wallMember in EntityEnumerableUtilities.GetAllEntitiesOfType(_header, typeof(IWoodWallMember), false))
                         {
-                            if (_wallMember.Type == MemberType.HeaderMember)
+                            if (_wallMember.Type == MemberType.Header)
                                 _headerRegions.Add(_wallMember.Regions);
                         }
                     }
@@ -238,7 +238,7 @@ namespace Daldaren.Entity
                 Region2DCollection _sillRegions = new Region2DCollection();
                 foreach (IWoodWallMember _wallMember in EntityEnumerableUtilities.GetAllEntitiesOfType(this, typeof(IWoodWallMember), true))
                 {
-                    if (_wallMember.Type == MemberType.HeaderSillMember)
+                    if (_wallMember.Type == MemberType.HeaderSill)
                         _sillRegions.Add(_wallMember.Regions);
                 }
                 return _sillRegions;
@@ -259,7 +259,7 @@ namespace Daldaren.Entity
                 {
                     foreach (IWoodWallMember _wallMember in EntityEnumerableUtilities.GetAllEntitiesOfType(header, typeof(IWoodWallMember), true))
                     {
-                        if (_wallMember.Type == MemberType.HeaderSillMember)
+                        if (_wallMember.Type == MemberType.HeaderSill)
                             sillRegions.Add(_wallMember.Regions);
                     }
                 }
@@ -409,7 +409,7 @@ namespace Daldaren.Entity
                     case MemberType.HeaderMultiplyHorizontal:
                         break;
 
-                    case MemberType.HeaderMember:
+                    case MemberType.Header:
                         // Only the opening's header material is set here; the wall defaults stay
                         // as they are.
                         Properties.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Header, Properties.HeaderMaterial, replacementMaterial.SelectedInstanceMaterial);
@@ -461,7 +461,7 @@ namespace Daldaren.Entity
                         parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.CrippleOpeningMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.CrippleMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
 
-                    case MemberType.HeaderSillMember:
+                    case MemberType.HeaderSill:
                         Properties.HeaderSillMaterial = NonDesignMaterialSelection.NewInstance(Properties.HeaderSillMaterial, replacementMaterial.SelectedInstanceMaterial);
                         parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.HeaderHeaderSillMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.HeaderSillMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
@@ -471,7 +471,7 @@ namespace Daldaren.Entity
                         parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.NailerMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.NailerMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
 
-                    case MemberType.KingStud:
+                    case MemberType.King:
                         // Both the start-most and end-most members get the replacement, and the
                         // pair is rebuilt as one value.
                         NonDesignMaterialSelection _startMost = NonDesignMaterialSelection.NewInstance(Properties.KingStudMat.Startmost, replacementMaterial.SelectedInstanceMaterial);
@@ -488,7 +488,7 @@ namespace Daldaren.Entity
                         parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.NailerMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.NailerMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
 
-                    case MemberType.TrimmerStud:
+                    case MemberType.Trim:
                         _startMost = NonDesignMaterialSelection.NewInstance(Properties.TrimmerMat.Startmost, replacementMaterial.SelectedInstanceMaterial);
                         _endMost = NonDesignMaterialSelection.NewInstance(Properties.TrimmerMat.Endmost, replacementMaterial.SelectedInstanceMaterial);
                         Properties.TrimmerMat = StartEndMaterial.New(_startMost, _endMost);

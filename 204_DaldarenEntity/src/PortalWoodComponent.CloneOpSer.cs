@@ -455,7 +455,7 @@ namespace Daldaren.Entity
       {
         // Only I-beams, king studs and trimmers take the locked or modified colour in bottom plate
         // view. Every other member uses the plain plan mask.
-        if (allEntitiesOfType.Type == MemberType.IBeam || allEntitiesOfType.Type == MemberType.KingStud || allEntitiesOfType.Type == MemberType.Trimmer)
+        if (allEntitiesOfType.Type == MemberType.IBeam || allEntitiesOfType.Type == MemberType.King || allEntitiesOfType.Type == MemberType.Trim)
         {
           if (parentWall.IsLocked || this.UserModified)
           {
@@ -615,7 +615,7 @@ namespace Daldaren.Entity
     /// </summary>
     public void ReplaceMaterial(MemberType memberType, MaterialSelectionBase replacementMaterial)
     {
-      if (memberType != MemberType.KingStud)
+      if (memberType != MemberType.King)
         return;
       if (this.Properties.LeftProperties is PortalChildPanelProperties properties1)
         properties1.KingStud.Selection = NonDesignMaterialSelection.NewInstance((MaterialSelectionBase)properties1.KingStud.Selection, replacementMaterial.SelectedInstanceMaterial);
@@ -914,7 +914,7 @@ namespace Daldaren.Entity
           // their studs go down to the wall bottom.
           if (!this.Properties.Standalone)
             top += num3;
-          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.KingStud, x5 - materialWidth, x5, bottom, top, this.BuildOnPrimary);
+          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.King, x5 - materialWidth, x5, bottom, top, this.BuildOnPrimary);
         }
       }
       if (properties4 != null && properties4.KingStud.Place && this.RightMember is IShearPanelMember)
@@ -932,7 +932,7 @@ namespace Daldaren.Entity
             bottom = this.HeaderLocation + this.Header.Depth;
           if (!this.Properties.Standalone)
             top += num3;
-          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.KingStud, x5, x5 + materialWidth, bottom, top, this.BuildOnPrimary);
+          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.King, x5, x5 + materialWidth, bottom, top, this.BuildOnPrimary);
         }
       }
       // The portal spans the whole wall when the wall is no longer than its outer panel span plus
@@ -955,13 +955,13 @@ namespace Daldaren.Entity
         // Trimmers stack inward from the left panel's inner edge, running from the header down to
         // the panel's top corner Z.
         for (int index3 = 0; index3 < properties3.Trimmer.Plies; ++index3)
-          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.Trimmer, memberPoints1[1].X + num1 * (float) index3, memberPoints1[1].X + num1 * (float) (index3 + 1), this.HeaderLocation, memberPoints1[1].Z, this.BuildOnPrimary);
+          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.Trim, memberPoints1[1].X + num1 * (float) index3, memberPoints1[1].X + num1 * (float) (index3 + 1), this.HeaderLocation, memberPoints1[1].Z, this.BuildOnPrimary);
       }
       if (properties4 != null && properties4.Trimmer.Place && this.RightMember is IShearPanelMember)
       {
         MaterialSelectionBase selection = properties4.Trimmer.Selection;
         for (int index3 = 0; index3 < properties4.Trimmer.Plies; ++index3)
-          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.Trimmer, memberPoints2[0].X - num2 * (float) (index3 + 1), memberPoints2[0].X - num2 * (float) index3, this.HeaderLocation, memberPoints2[0].Z, this.BuildOnPrimary);
+          this.CreateVerticalMember((IEntityContainer) this, selection, MemberType.Trim, memberPoints2[0].X - num2 * (float) (index3 + 1), memberPoints2[0].X - num2 * (float) index3, this.HeaderLocation, memberPoints2[0].Z, this.BuildOnPrimary);
       }
       // This must follow member placement, because it reads the side widths captured before the
       // pockets changed.
@@ -1345,7 +1345,7 @@ namespace Daldaren.Entity
           {
             // Only studs, posts, multi-ply and king studs of other components count, excluding
             // this portal's own pockets and junctions. The nearest gap on each side wins.
-            if (woodWallMember.ParentComponent != this && (!(woodWallMember.ParentComponent is BeamPocket parentComponent) || parentComponent.Parent != this) && !(woodWallMember.ParentComponent is IJunction) && (woodWallMember.Type == MemberType.Stud || woodWallMember.Type == MemberType.Post || woodWallMember.Type == MemberType.MultiPly2X || woodWallMember.Type == MemberType.KingStud))
+            if (woodWallMember.ParentComponent != this && (!(woodWallMember.ParentComponent is BeamPocket parentComponent) || parentComponent.Parent != this) && !(woodWallMember.ParentComponent is IJunction) && (woodWallMember.Type == MemberType.Stud || woodWallMember.Type == MemberType.Post || woodWallMember.Type == MemberType.MultiPly2X || woodWallMember.Type == MemberType.King))
             {
               // When the only framing found is outer stud assemblies, the wall is not framed yet,
               // so extension waits for late fabrication.

@@ -853,7 +853,7 @@ namespace Daldaren.Entity {
                 float width = top - bottom;
 
                 WallMemberProperties memberProps = WallMemberProperties.NewInstance(padMaterial,
-                     MemberType.JackStud, MemberReduction.None, isPrimary, 0.0f, OrientationModification.None, memberThickness, width,
+                     MemberType.Jack, MemberReduction.None, isPrimary, 0.0f, OrientationModification.None, memberThickness, width,
                     WallMemberProductionStyle.ProductionAssembly);
 
                 float middleHeight = (top + bottom) * 0.5f;

@@ -196,7 +196,7 @@ namespace Daldaren.Entity
                 foreach (IWoodWallMember mem in EntityEnumerableUtilities.Filter(Entities, false, typeof(IWoodWallMember)))
                 {
                     // Check if it is the header
-                    if (mem.Type == MemberType.HEADER)
+                    if (mem.Type == MemberType.Header)
                     {
                         // Get the elevation poly, the header should have one, elevation poly
                         ArrayList polys = mem.GetElevationPolys(false);
@@ -302,7 +302,7 @@ namespace Daldaren.Entity
                 foreach (IWoodWallMember mem in EntityEnumerableUtilities.Filter(Entities, false, typeof(IWoodWallMember)))
                 {
                     // Check if it is the header
-                    if (mem.Type == MemberType.HEADER)
+                    if (mem.Type == MemberType.Header)
                     {
                         // Find extent
                         float leftX, rightX;

@@ -89,10 +89,10 @@ namespace Daldaren.Entity
                 else if ((member.Type == MemberType.CommonStud)
                     || (member.Type == MemberType.RandomStud)
                     || (member.Type == MemberType.ExteriorWall)
-                    || (member.Type == MemberType.KingStud)
-                    || (member.Type == MemberType.Trimmer)
+                    || (member.Type == MemberType.King)
+                    || (member.Type == MemberType.Trim)
                     || (member.Type == MemberType.Header)
-                    || (member.Type == MemberType.JackStud))
+                    || (member.Type == MemberType.Jack))
                 {
                     member_is_allowed = true;
                 }
@@ -113,7 +113,7 @@ namespace Daldaren.Entity
                     touchesBottomPlate = member.VerticalMemberTouchesPlate(false, ref detectedPlate);
 
                     // BUG 49844 EC4- shouldn't get studties or digiframe
-                    if (member.Type != MemberType.JackStud) // all members except jack studs must touch both the top and bottom plate, otherwise they are not full height
+                    if (member.Type != MemberType.Jack) // all members except jack studs must touch both the top and bottom plate, otherwise they are not full height
                     {
                         if (!touchesTopPlate || !touchesBottomPlate)
                         {
@@ -220,7 +220,7 @@ namespace Daldaren.Entity
                 bool addStud = false;
                 switch (member.Type)
                 {
-                    case MemberType.KingStud:
+                    case MemberType.King:
                         // A king inside a beam pocket follows PlaceOnBeamPockets rather than
                         // PlaceOnKingStuds.
                         if (member.Parent is BeamPocket)
@@ -236,7 +236,7 @@ namespace Daldaren.Entity
                         }
                         addStud = true;
                         break;
-                    case MemberType.Trimmer:
+                    case MemberType.Trim:
                         // I need the list for when AT_EVERY_JACK_OR_TRIM is set.
                         if (autoStudTieProps.PlaceOnTrimmers)
                         {
@@ -244,7 +244,7 @@ namespace Daldaren.Entity
                         }
                         addStud = true;
                         break;
-                    case MemberType.JackStud:
+                    case MemberType.Jack:
                         addStud = autoStudTieProps.IncludeTopJackStuds;
                         break;
                     case MemberType.RandomStud:

@@ -41,11 +41,11 @@ namespace Daldaren.Entity
 			float result = holeSide;
 			List<IWoodWallMember> list = openingAssembly.GetAllEntitiesOfType(typeof(IWoodWallMember), false).Cast<IWoodWallMember>().ToList();
 			IEnumerable<IWoodWallMember> kingStuds = from m in list
-				where m.Type == MemberType.king
+				where m.Type == MemberType.King
 				orderby m.LeftSegment.StartPoint.X
 				select m;
 			IEnumerable<IWoodWallMember> headers = from m in list
-				where m.Type == MemberType.header
+				where m.Type == MemberType.Header
 				orderby m.LeftSegment.StartPoint.X
 				select m;
 			if (studdingDir == CommonStudProperties.StudLayoutDirection.left)

@@ -298,7 +298,7 @@ namespace Daldaren.Entity
                 {
                     CriticalStudProperties csProps = CriticalStudProperties.New(
                         pliesUDL,
-                        MemberType.JackStud,
+                        MemberType.Jack,
                         Properties.AutoStudProps.MatUnderUDL
                     );
 

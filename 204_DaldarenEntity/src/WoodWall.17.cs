@@ -430,9 +430,9 @@ namespace Daldaren.Entity
 
                 switch(dimel.Type)
                 {
-                    case MemberType.RCrppl:
-                    case MemberType.LCrppl:
-                    case MemberType.BtmCrppl:
+                    case MemberType.RightCrippleStud:
+                    case MemberType.LeftCrippleStud:
+                    case MemberType.BottomCripple:
                         maskDim = DrawingMaskCache.BPVDimensionsCripplesSwitch;
                         break;
                     case MemberType.Stud:

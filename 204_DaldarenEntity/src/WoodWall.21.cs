@@ -675,7 +675,7 @@ namespace Daldaren.Entity
 						trenchData.Add(new TrenchData(MemberType.TopPlateFlat, ptprops.TopPlateTrenchDepth, ptprops.TrenchKingStuds));
 						trenchData.Add(new TrenchData(MemberType.BottomPlateFlat, ptprops.BotPlateTrenchDepth, ptprops.TrenchKingStuds));
 						break;
-					case MemberType.Trimmer:
+					case MemberType.Trim:
 						trenchData.Add(new TrenchData(MemberType.TopPlateFlat, ptprops.TopPlateTrenchDepth, ptprops.TrenchTrimmerStuds));
 						trenchData.Add(new TrenchData(MemberType.BottomPlateFlat, ptprops.BotPlateTrenchDepth, ptprops.TrenchTrimmerStuds));
 						break;

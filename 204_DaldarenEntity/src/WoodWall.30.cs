@@ -47,8 +47,8 @@ namespace Daldaren.Entity
                 }
 
                 // Filter out few objects
-                if (member.Type != MemberType.COMMON &&
-                    member.Type != MemberType.SILL &&
+                if (member.Type != MemberType.CommonStud &&
+                    member.Type != MemberType.Sill &&
                     member.Type != MemberType.TRTSILL &&
                     member.IsVertical == false)
                 {
@@ -343,7 +343,7 @@ namespace Daldaren.Entity
         /// </summary>
         public void CreateCriticalStudFromCommonStud(float commonStudStart, float commonStudEnd, float criticalStudCenterLocation)
         {
-            var criticalstudChosenProperties = DisplayProperties.CriticalStudProperties.New(1, MemberType.CRITSTD, Materials.CriticalStudMaterialPicker);
+            var criticalstudChosenProperties = DisplayProperties.CriticalStudProperties.New(1, MemberType.CriticalStud, Materials.CriticalStudMaterialPicker);
             var critStuds = new CriticalStuds(
                 GetWallRegionsMinusPlates(),
                 criticalstudChosenProperties, criticalStudCenterLocation,
@@ -619,7 +619,7 @@ namespace Daldaren.Entity
                     }
                 }
 
-                var chosenProperties = DisplayProperties.CriticalStudProperties.New(ply, MemberType.CRITSTD, selection);
+                var chosenProperties = DisplayProperties.CriticalStudProperties.New(ply, MemberType.CriticalStud, selection);
 
                 var criticalStuds = new CriticalStuds(
                     GetWallRegionsMinusPlates(),

@@ -234,8 +234,8 @@ namespace Daldaren.Entity
                     // coordinates, must fall strictly inside the stud extents, beyond
                     // ToleranceDistance. An item that sits exactly flush with a stud end is not
                     // treated as supported.
-                    if (criticalStuds.Properties.ExtendPlatesSelector == PlatesToExtendComponentsThrough.WallTopPlates ||
-                        criticalStuds.Properties.ExtendPlatesSelector == PlatesToExtendComponentsThrough.WallTopAndBottomPlates)
+                    if (criticalStuds.Properties.ExtendPlatesSelector == PlatesToExtendComponentsThrough.Top ||
+                        criticalStuds.Properties.ExtendPlatesSelector == PlatesToExtendComponentsThrough.Both)
                     {
                         PolygonN supportedLocalPolygon = PlanViewTransformer.Reverse(supported.PlanPolygon);
                         float critStudStart, critStudEnd;
@@ -249,7 +249,7 @@ namespace Daldaren.Entity
 
                             foreach (IEntity internalEntity in criticalStuds.InternalEntities)
                             {
-                                if (internalEntity is WoodWallMember && (internalEntity as WoodWallMember).Type == Member.MemberType.Critical)
+                                if (internalEntity is WoodWallMember && (internalEntity as WoodWallMember).Type == Member.MemberType.CriticalStud)
                                 {
                                     bearingMaterials.Add((internalEntity as WoodWallMember).Properties.MaterialPicker.SelectedInstanceMaterial);
                                 }

@@ -103,7 +103,7 @@ namespace Daldaren.Entity
       // ValleyInnerStud is tested twice, which does not change the result.
       return memberType == MemberType.CommonStud || memberType == MemberType.Stud || memberType == MemberType.ValleyStud ||
              memberType == MemberType.HalfStud || memberType == MemberType.ValleyInnerStud || memberType == MemberType.CornerInnerStud ||
-             memberType == MemberType.CornerKingStudRight || memberType == MemberType.KingStud || memberType == MemberType.CornerKingStudLeft ||
+             memberType == MemberType.CornerKingStudRight || memberType == MemberType.King || memberType == MemberType.CornerKingStudLeft ||
              memberType == MemberType.ValleyInnerStud || memberType == MemberType.Jack;
     }
 
@@ -115,7 +115,7 @@ namespace Daldaren.Entity
       // Only king and jack studs whose parent is an opening assembly count as opening side studs.
       // These are checked before the common stud test, so an opening king stud takes the opening
       // path.
-      return member.ParentComponent is IOpeningAssembly && (member.Type == MemberType.KingStud || member.Type == MemberType.Jack);
+      return member.ParentComponent is IOpeningAssembly && (member.Type == MemberType.King || member.Type == MemberType.Jack);
     }
 
     /// <summary>Adds chain stud dimensions</summary>

@@ -501,7 +501,7 @@ namespace Daldaren.Entity
 							typeof(IWoodWallMember)
 						}))
 						{
-							if (current3.Type == MemberType.PlateMember)
+							if (current3.Type == MemberType.Plate)
 							{
 								if (current3.IntersectsPlane(cuttingPlane))
 								{

@@ -439,7 +439,7 @@ namespace Daldaren.Entity
                     float critcenter = (xStart + xEnd) / 2.0f;
                     float newstudcenter = critcenter;
 
-                    CriticalStudProperties result = CriticalStudProperties.New(cplies, MemberType.Critical, stud);
+                    CriticalStudProperties result = CriticalStudProperties.New(cplies, MemberType.CriticalStud, stud);
                     
                     // Where does the stud extend to, when setting a new 
                     // critical stud below the opening.

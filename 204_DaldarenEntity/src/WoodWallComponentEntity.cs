@@ -1156,7 +1156,7 @@ public abstract class WoodWallComponentEntity : EntityBase, IWoodWallComponent, 
         MaterialSelectionBase materialPicker;
         switch ((MemberType)importArgs.Type)
         {
-            case MemberType.JackStud:
+            case MemberType.Jack:
                 materialPicker = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.DesignedJackStud, base.FacilityAccessor.FacilityID);
                 break;
             case MemberType.StripBrace:
@@ -1529,7 +1529,7 @@ public abstract class WoodWallComponentEntity : EntityBase, IWoodWallComponent, 
         {
             returnMask = ((CommonStuds)this).GetStudColorMask(viewType, iwm);
         }
-        else if (this is OpeningAssembly && ((IWallMember)iwm).Type == MemberType.Trimmer)
+        else if (this is OpeningAssembly && ((IWallMember)iwm).Type == MemberType.Trim)
         {
             returnMask = ((OpeningAssembly)this).UpdateTrimmerColorMask(viewType, iwm, mask);
         }

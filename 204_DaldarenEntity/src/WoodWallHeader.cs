@@ -134,7 +134,7 @@ namespace Daldaren.Entity
             LineEq right = null;
             foreach(IWoodWallMember wallmemb in Entities.Filter(false, typeof(IWoodWallMember)))
             {
-                if(wallmemb.Type == Member.MemberType.Trimmer)
+                if(wallmemb.Type == Member.MemberType.Trim)
                 {
                     for(int side = 0;side<2;side++)
                     {
@@ -385,7 +385,7 @@ namespace Daldaren.Entity
             int headerMembers = 0;
             foreach(IWallMember memb in Entities.Filter(false, typeof(IWallMember)))
             {
-                if(memb.Type == Member.MemberType.Trimmer)
+                if(memb.Type == Member.MemberType.Trim)
                 {
                     headerMembers++;
                 }
@@ -1033,8 +1033,8 @@ namespace Daldaren.Entity
                     // This is a bit more general for something like a garage wall with a header opening and a solid header
                     if (((IWallMember)member).IsVertical)
                     {
-                        if (((IWallMember)member).Type == Member.MemberType.KingStud || ((IWallMember)member).Type == Member.MemberType.Stud ||
-                            ((IWallMember)member).Type == Member.MemberType.JackStud || ((IWallMember)member).Type == Member.MemberType.CrippleStrongBack ||
+                        if (((IWallMember)member).Type == Member.MemberType.King || ((IWallMember)member).Type == Member.MemberType.Stud ||
+                            ((IWallMember)member).Type == Member.MemberType.Jack || ((IWallMember)member).Type == Member.MemberType.CrippleStrongBack ||
                             ((IWallMember)member).Type == Member.MemberType.NotchedOpeningStud)
                         {
                             verticalMembers.Add(member);
@@ -1118,7 +1118,7 @@ namespace Daldaren.Entity
                 for (int j = 0; j < horizontalMembers.Count && !somethingChanged; j++)
                 {
                     IWoodWallMember horzMemb = (IWoodWallMember)horizontalMembers[j];
-                    if (horzMemb.Type != Member.MemberType.Trimmer)
+                    if (horzMemb.Type != Member.MemberType.Trim)
                     {
                         for (int i = 0; i < supportsegs.Count && !somethingChanged; i++)
                         {
@@ -1987,7 +1987,7 @@ namespace Daldaren.Entity
             LineSeg bottom = null;
             foreach (IWoodWallMember memb in Entities.Filter(false, typeof(IWoodWallMember)))
             {
-                if (!limitToHeaderMembers || memb.Type == Member.MemberType.Trimmer)
+                if (!limitToHeaderMembers || memb.Type == Member.MemberType.Trim)
                 {
                     for (int side = 0; side < 2; side++)
                     {
@@ -2661,7 +2661,7 @@ namespace Daldaren.Entity
             // user-modified.
             if (((this.Parent as OpeningAssembly) != null) && ((OpeningAssembly)this.Parent).UserModified)
             {
-                var newMembers = this.Entities.Where(o=> (o as IWoodWallMember) != null && ((o as IWoodWallMember).Type == Member.MemberType.Trimmer));
+                var newMembers = this.Entities.Where(o=> (o as IWoodWallMember) != null && ((o as IWoodWallMember).Type == Member.MemberType.Trim));
                 foreach(IWoodWallMember trimmer in newMembers)
                 {
                     ((IWallMember)trimmer).Properties = WallMemberProperties.NewInstance(((IWallMember)trimmer).Properties, newHeaderMaterial);

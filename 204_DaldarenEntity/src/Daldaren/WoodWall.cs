@@ -179,7 +179,7 @@ namespace Daldaren
       private string GetTypeName(ConsolidatedMaterialListItem cmli)
       {
         string str = WoodWallUtilities.MemberTypeDisplayName(cmli.type, cmli.reductions);
-        if (cmli.type == MemberType.BLOCKING && cmli.attachment == Attachment.NotchedOut)
+        if (cmli.type == MemberType.Blocking && cmli.attachment == Attachment.NotchedOut)
           str = str + " " + Strings.Text(Strings.ID.NotchedOut);
         return str;
       }

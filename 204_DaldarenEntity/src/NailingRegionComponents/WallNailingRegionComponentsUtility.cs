@@ -1299,13 +1299,13 @@ namespace Daldaren.Entity.NailingRegionComponents
         private static bool IsValidShoulderNailingMember(IWoodWallMember woodWallMember)
         {
             return IsValidForNailing(woodWallMember) 
-                && (woodWallMember.Type == MemberType.KingStud || woodWallMember.Type == MemberType.SolePlate);
+                && (woodWallMember.Type == MemberType.King || woodWallMember.Type == MemberType.SolePlate);
         }
 
         private static bool IsValidKingStudNailingMember(IWoodWallMember woodWallMember)
         {
             return IsValidForNailing(woodWallMember) 
-                && woodWallMember.Type == MemberType.KingStud;
+                && woodWallMember.Type == MemberType.King;
         }
 
         private static bool IsValidJackStudNailingMember(IWoodWallMember woodWallMember)

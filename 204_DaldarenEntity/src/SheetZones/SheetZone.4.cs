@@ -518,7 +518,7 @@ namespace Daldaren.Entity.SheetZones
             {
                 foreach (IWoodWallMember member in appComponent.InternalEntities.Filter(true, typeof(IWoodWallMember)))
                 {
-                    if (member.Type == MemberType.Trimmer && member.Poly != null)
+                    if (member.Type == MemberType.Trim && member.Poly != null)
                     {
                         topAndBottomStudsResult.Add(new KeyValuePair<IWoodWallMember, PolygonN>(member, adjustedWallPoly));
                     }

@@ -186,11 +186,11 @@ namespace Daldaren.Entity.SheetZones
                 IWoodWallMember wwmem = entity as IWoodWallMember;
                 if (wwmem != null)
                 {
-                    if (wwmem.Type == MemberType.JackStud || wwmem.Type == MemberType.CrippleStud || wwmem.Type == MemberType.KingStud)
+                    if (wwmem.Type == MemberType.Jack || wwmem.Type == MemberType.Cripple || wwmem.Type == MemberType.King)
                     {
                         // Cripple studs are matched against regions below the opening, and jack
                         // and king studs against regions above it.
-                        List<PolygonN> tempLst = wwmem.Type == MemberType.CrippleStud ? polysToStrapBottom : polysToStrapTop;
+                        List<PolygonN> tempLst = wwmem.Type == MemberType.Cripple ? polysToStrapBottom : polysToStrapTop;
                         LineSeg leftLineSeg = wwmem.LeftSegment;
                         LineSeg rightLineSeg = wwmem.RightSegment;
 

@@ -561,7 +561,7 @@ namespace Daldaren.Estimation
                 }
                 continue;
               case MemberType.King:
-              case MemberType.Trimmer:
+              case MemberType.Trim:
                 float startLength;
                 float endLength;
                 op.GetOpeningExtents(out startLength, out endLength);
@@ -1942,7 +1942,7 @@ namespace Daldaren.Estimation
 
         var walls = entities.OfType<WoodWall>().Where(wall => (wall != null));
 
-        return CalculatePlyOpeningMembers(walls, 1, MemberType.Trimmer);
+        return CalculatePlyOpeningMembers(walls, 1, MemberType.Trim);
       }
 
       public override string DisplayName
@@ -1951,7 +1951,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyName),
                         Strings.Text(StringID.plyValue_single),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 
@@ -1961,7 +1961,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyHelp),
                         Strings.Text(StringID.plyValue_single),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 
@@ -1995,7 +1995,7 @@ namespace Daldaren.Estimation
 
         var walls = entities.OfType<WoodWall>().Where(wall => (wall != null));
 
-        return CalculatePlyOpeningMembers(walls, 2, MemberType.Trimmer);
+        return CalculatePlyOpeningMembers(walls, 2, MemberType.Trim);
       }
 
       public override string DisplayName
@@ -2004,7 +2004,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyName),
                         Strings.Text(StringID.plyValue_double),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 
@@ -2014,7 +2014,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyHelp),
                         Strings.Text(StringID.plyValue_double),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 
@@ -2048,7 +2048,7 @@ namespace Daldaren.Estimation
 
         var walls = entities.OfType<WoodWall>().Where(wall => (wall != null));
 
-        return CalculatePlyOpeningMembers(walls, 3, MemberType.Trimmer);
+        return CalculatePlyOpeningMembers(walls, 3, MemberType.Trim);
       }
 
       public override string DisplayName
@@ -2057,7 +2057,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyName),
                         Strings.Text(StringID.plyValue_triple),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 
@@ -2067,7 +2067,7 @@ namespace Daldaren.Estimation
         {
           return string.Format(Strings.Text(StringID.estimate_calcs_wallPlyHelp),
                         Strings.Text(StringID.plyValue_triple),
-                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trimmer)));
+                        (WallMemberTypeUtilities.MemberTypeDisplayNameUnique(MemberType.Trim)));
         }
       }
 

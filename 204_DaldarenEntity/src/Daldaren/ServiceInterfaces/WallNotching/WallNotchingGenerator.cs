@@ -298,7 +298,7 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 					{
 						flag = ProgramConfiguration.IsCurrentConfiguration(Configuration.Wall) && !ProgramConfiguration.IsCurrentConfiguration(Configuration.Trim);
 					}
-					else if (type == MemberType.KingStud || type == MemberType.TrimmerStud || (type >= MemberType.HeaderCripple && type - MemberType.HeaderCripple <= 1) || type == MemberType.Backer)
+					else if (type == MemberType.King || type == MemberType.Trim || (type >= MemberType.HeaderCripple && type - MemberType.HeaderCripple <= 1) || type == MemberType.Backer)
 					{
 						flag = !ProgramConfiguration.IsCurrentConfiguration(Configuration.Trim);
 					}
@@ -503,7 +503,7 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 			case MemberType.TopPlate:
 				trenchDistance = plateProps.TopPlateTrenchDepth;
 				break;
-			case MemberType.BotPlate:
+			case MemberType.BottomPlate:
 				trenchDistance = plateProps.BotPlateTrenchDepth;
 				break;
 			default:
@@ -515,14 +515,14 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 				return plateProps.TrenchStuds && plateProps.EnableTrenching;
 			case MemberType.HeaderCripple:
 				return plateProps.TrenchHeaderCripples && plateProps.EnableTrenching;
-			case MemberType.Sill_Cripple:
+			case MemberType.SillCripple:
 				return plateProps.TrenchSillCripples && plateProps.EnableTrenching;
 			case MemberType.CriticalStud:
 			case MemberType.TrimmerCritical:
 				return plateProps.TrenchCriticalStuds && plateProps.EnableTrenching;
-			case MemberType.KingStud:
+			case MemberType.King:
 				return plateProps.TrenchKingStuds && plateProps.EnableTrenching;
-			case MemberType.TrimmerStud:
+			case MemberType.Trim:
 				return plateProps.TrenchTrimmerStuds && plateProps.EnableTrenching;
 			}
 			return false;

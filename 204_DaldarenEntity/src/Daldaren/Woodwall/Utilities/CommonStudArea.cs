@@ -289,14 +289,14 @@ namespace Daldaren.Woodwall.Utilities
                 CustomComponent component = crippleComponent is CustomComponent ? crippleComponent as CustomComponent : null;
                 component = topComponent is CustomComponent ? topComponent as CustomComponent : component;
                 component = bottomComponent is CustomComponent ? bottomComponent as CustomComponent : component;
-                Daldaren.Member.MemberType memType = Daldaren.Member.MemberType.Studs;
+                Daldaren.Member.MemberType memType = Daldaren.Member.MemberType.Stud;
                 if (component.IsOnStudCrippleRegion(this, out memType))
                 {
                     crippleType = memType;
                 }
                 else
                 {
-                    crippleType = Daldaren.Member.MemberType.Studs;
+                    crippleType = Daldaren.Member.MemberType.Stud;
                     // Clearing the cripple component is a lasting side effect. Later calls to any
                     // IsCrippleArea overload report this area as not a cripple area.
                     crippleComponent = null;
@@ -315,7 +315,7 @@ namespace Daldaren.Woodwall.Utilities
                     float topHeightNeeded = ro.Properties.RoughOpeningTopHeight - 0.5f * ro.Properties.RoughOpeningHeight;
                     topHeightNeeded += ((IWoodWall)((IEntity)oa).Parent).BottomHeightLocal();
                     if (YTop < topHeightNeeded)
-                        crippleType = Member.MemberType.BottomCripples;
+                        crippleType = Member.MemberType.BottomCripple;
                     else
                     {
                         // The threshold starts at the opening's mid height and rises to the
@@ -334,9 +334,9 @@ namespace Daldaren.Woodwall.Utilities
                             }
                         }
                         if (YTop < maxYNeeded)
-                            crippleType = Member.MemberType.HeaderCripples;
+                            crippleType = Member.MemberType.HeaderCripple;
                         else
-                            crippleType = Daldaren.Member.MemberType.TopCripples;
+                            crippleType = Daldaren.Member.MemberType.TopCripple;
                     }
                 }
                 else if (topComponent is BeamPocket)
@@ -344,21 +344,21 @@ namespace Daldaren.Woodwall.Utilities
                     // An area reaching above the pocket bottom counts as top cripples; one ending
                     // at or below it is the pocket itself.
                     if (YTop > ((BeamPocket)topComponent).Properties.PocketBottomHeight)
-                        crippleType = Daldaren.Member.MemberType.TopCripples;
+                        crippleType = Daldaren.Member.MemberType.TopCripple;
                     else
                         crippleType = Daldaren.Member.MemberType.BeamPocket;
                 }
                 else if (topComponent is ManuallyAddedPieces)
                 {
-                    crippleType = Daldaren.Member.MemberType.HeaderCripples;
+                    crippleType = Daldaren.Member.MemberType.HeaderCripple;
                 }
                 else if (topComponent is PortalComponent)
                 {
-                    crippleType = Daldaren.Member.MemberType.TopCripples;
+                    crippleType = Daldaren.Member.MemberType.TopCripple;
                 }
                 else 
                 {
-                    crippleType = Daldaren.Member.MemberType.TopCripples;
+                    crippleType = Daldaren.Member.MemberType.TopCripple;
                 }
             }
             else if (topComponent == crippleComponent)
@@ -369,7 +369,7 @@ namespace Daldaren.Woodwall.Utilities
                 }
                 else
                 {
-                    crippleType = Daldaren.Member.MemberType.BottomCripples;
+                    crippleType = Daldaren.Member.MemberType.BottomCripple;
                 }
             }
             else if (bottomComponent == crippleComponent)
@@ -378,21 +378,21 @@ namespace Daldaren.Woodwall.Utilities
                 {
                     if ((CrippleComponent as OpeningAssembly).Properties.HeaderLocation == MemberWallFacingSide.Exterior)
                     {
-                        crippleType = Daldaren.Member.MemberType.HeaderCripples;
+                        crippleType = Daldaren.Member.MemberType.HeaderCripple;
                     }
                     else
                     {
-                        crippleType = Daldaren.Member.MemberType.TopCripples;
+                        crippleType = Daldaren.Member.MemberType.TopCripple;
                     }
                 }
                 else
                 {
-                    crippleType = Daldaren.Member.MemberType.TopCripples;
+                    crippleType = Daldaren.Member.MemberType.TopCripple;
                 }
             }
             else if (bottomComponent is ManuallyAddedPieces)
             {
-                crippleType = Member.MemberType.TopCripples;
+                crippleType = Member.MemberType.TopCripple;
             }
             else if (topComponent is ManuallyAddedPieces)
             {
@@ -400,11 +400,11 @@ namespace Daldaren.Woodwall.Utilities
             }
             else if (crippleComponent is IOpeningAssembly && bottomComponent is IPortalWoodComponent)
             {
-                crippleType = Member.MemberType.TopCripples;
+                crippleType = Member.MemberType.TopCripple;
             }
             else
             {
-                crippleType = Daldaren.Member.MemberType.Studs;
+                crippleType = Daldaren.Member.MemberType.Stud;
             }
             // crippleType is always assigned, but the result is true only when a cripple component
             // remains set.
