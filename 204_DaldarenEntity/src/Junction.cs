@@ -748,7 +748,7 @@ namespace Daldaren.Entity
                         {
                             foreach (AutoInterferenceDefinition interDef in resolutionColl)
                             {
-                                if (interDef.ComponentA == AutoInterferenceComponentType.CriticalStuds)
+                                if (interDef.ComponentA == AutoInterferenceComponentType.CriticalStud)
                                 {
                                     switch (interDef.ComponentB)
                                     {

@@ -580,7 +580,7 @@ namespace Daldaren.Entity
                     // Now that we're done comparing components, also need to look at members within each component.
                     if (((Daldaren.ServiceInterfaces.IEntity)component1).ContainedInJob)
                     {
-                        EntityCollection potentialInterferees = component1.GetAllEntitiesOfType(typeof(Daldaren.ServiceInterfaces.IInternalWoodWallInterferenceMember), true);
+                        EntityCollection potentialInterferees = component1.GetAllEntitiesOfType(typeof(IInternalWoodWallInterferenceMember), true);
                         for (int j = 0; j < potentialInterferees.Count && !exit; j++)
                         {
                             IInternalWoodWallInterferenceMember interferee1 = (IInternalWoodWallInterferenceMember)potentialInterferees[j];
