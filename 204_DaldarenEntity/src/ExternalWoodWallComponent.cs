@@ -10,6 +10,7 @@ using Daldaren.Woodwall.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace Daldaren.Entity
 {

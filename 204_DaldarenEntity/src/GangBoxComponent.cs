@@ -20,6 +20,7 @@ using Daldaren.Woodwall.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypes;
 using LormeNix.FabricatedItems;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace Daldaren.Entity
 {

@@ -12,7 +12,6 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Materials;
 using Daldaren.Commonwall.Utilities;
 using Daldaren.Woodwall.Utilities;
-using MemberTypeComparer = Daldaren.Woodwall.Utilities.MemberTypeComparer;
 using LormeNix.Common.FramingModel;
 using MemberType = Daldaren.Member.MemberType;
 

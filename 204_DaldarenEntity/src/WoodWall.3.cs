@@ -17,6 +17,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.DesignMembersProperties;
 using Daldaren.Woodwall.Utilities;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace Daldaren.Entity
 {

@@ -29,6 +29,7 @@ using Type = System.Type;
 using Daldaren.Utilities;
 using Rectangle = Daldaren.Shared.Geometry.Rectangle;
 using ITransform = Daldaren.Geometry.ITransform;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace Daldaren.Entity
 {

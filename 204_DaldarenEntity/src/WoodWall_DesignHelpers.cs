@@ -15,6 +15,7 @@ using LormeNix.Integration.FramingModel;
 using LormeNix.Geometry.Utilities;
 using LormeNix.FabricatedItems;
 using LormeNix.BuildingCode;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace Daldaren.Entity
 {

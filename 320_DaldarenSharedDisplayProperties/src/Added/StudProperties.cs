@@ -429,6 +429,7 @@ namespace Daldaren.Shared.DisplayProperties
             RippedStudMaterialSelector = source.RippedStudMaterialSelector;
             AngledOuterStudMaterialSelector = source.AngledOuterStudMaterialSelector;
             MiteredEnd = source.MiteredEnd;
+            ExtendPlatesSelector = source.ExtendPlatesSelector;
         }
 
         public override void InitializeDefaultValues()
@@ -474,5 +475,8 @@ namespace Daldaren.Shared.DisplayProperties
         public NonDesignMaterialSelection AngledOuterStudMaterialSelector { get; private set; }
 
         public MiteredEndStud MiteredEnd { get; private set; }
+
+        /// <summary>The wall plates the end studs run through.</summary>
+        public PlatesToExtendComponentsThrough ExtendPlatesSelector { get; private set; }
     }
 }
