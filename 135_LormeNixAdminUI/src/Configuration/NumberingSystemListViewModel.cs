@@ -268,11 +268,11 @@ namespace LormeNix.Admin.UI.Configuration
         {
             // GetByParent fills the shared ApplicationModel list for this block, so it must run
             // before that list is read.
-            ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>().GetByParent(_modifier.ConfigurationBlock, ApplicationModel.NumberingSystems[_modifier.ConfigurationBlock.Id]);
+            ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>().GetByParent((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_modifier.ConfigurationBlock, ApplicationModel.NumberingSystems[_modifier.ConfigurationBlock.Id]);
             _numberingSystemInfoView.Clear();
             List<NumberingSystem> numberingSystemItems = ApplicationModel.NumberingSystems[_modifier.ConfigurationBlock.Id].ToList();
 
-            List<TransactionStatusBlockDetail> transactionStatusItems = _transactionStatusBlockDetailManagerBC.GetByParent(_modifier.ConfigurationBlock, new List<TransactionStatusBlockDetail>()).ToList();
+            List<TransactionStatusBlockDetail> transactionStatusItems = _transactionStatusBlockDetailManagerBC.GetByParent((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_modifier.ConfigurationBlock, new List<TransactionStatusBlockDetail>()).ToList();
             // The view wraps a local list, so its Count and order reflect this load only.
             _transactionStatusesView = new ListCollectionView(transactionStatusItems);
             _transactionStatusesView.CustomSort = new TransactionStatusSorter();

@@ -314,7 +314,7 @@ namespace LormeNix.Admin.UI.Configuration
 
             // The manager returns discount and markup groups together. Only those whose kind
             // matches this screen are kept, so each screen shows its own half.
-            foreach (RateGroup rateGroup in _rateGroupManagerBC.GetByParent(_modifier.ConfigurationBlock, new System.Collections.Generic.List<RateGroup>()))
+            foreach (RateGroup rateGroup in _rateGroupManagerBC.GetByParent((ConfigurationBlock)_modifier.ConfigurationBlock, new System.Collections.Generic.List<RateGroup>()))
             {
                 if (_isDiscountView == _operationsCostManagementService.IsDiscount(rateGroup))
                 {

@@ -285,8 +285,8 @@ namespace LormeNix.Admin.UI.Configuration
         public void Refresh()
         {
             _businessObjectsView = MetadataHelper.GetAllBusinessObjectMetadata();
-            var salesDeliveryAreas = _salesDeliveryAreaManagerBC.GetByParent(_businessLevelModifierViewModel.ConfigurationBlock, new List<SalesDeliveryArea>()).ToList();
-            ((ISyncManager)_syncManager).RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<ConfigurationBlock, SalesDeliveryArea>(_businessLevelModifierViewModel.ConfigurationBlock, salesDeliveryAreas));
+            var salesDeliveryAreas = _salesDeliveryAreaManagerBC.GetByParent((ConfigurationBlock)_businessLevelModifierViewModel.ConfigurationBlock, new List<SalesDeliveryArea>()).ToList();
+            ((ISyncManager)_syncManager).RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<ConfigurationBlock, SalesDeliveryArea>((ConfigurationBlock)_businessLevelModifierViewModel.ConfigurationBlock, salesDeliveryAreas));
             PopulateSalesDeliveryAreasCollection();
             if (_assignedSalesPersons != null)
             {

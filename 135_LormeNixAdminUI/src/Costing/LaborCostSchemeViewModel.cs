@@ -110,7 +110,7 @@ namespace LormeNix.Admin.UI.Costing
             // Schemes are loaded through the configuration block first; if any of them came back
             // shallow-loaded, a full load by block id is requested before the sync collection is
             // refreshed.
-            var syncCollection = _laborCostSchemeManagerBC.GetByParent(_modifier.ConfigurationBlock, new List<LaborCostScheme>()).ToList();
+            var syncCollection = _laborCostSchemeManagerBC.GetByParent((ConfigurationBlock)_modifier.ConfigurationBlock, new List<LaborCostScheme>()).ToList();
             if (syncCollection.Any(l => l.ShallowLoaded))
             {
                 _laborCostSchemeManagerBC.GetCostSchemesByBlock(_modifier.ConfigurationBlock.Id);
@@ -292,7 +292,7 @@ namespace LormeNix.Admin.UI.Costing
 
         public void Refresh()
         {
-            var syncCollection = _laborCostSchemeManagerBC.GetByParent(_modifier.ConfigurationBlock, new List<LaborCostScheme>()).ToList();
+            var syncCollection = _laborCostSchemeManagerBC.GetByParent((ConfigurationBlock)_modifier.ConfigurationBlock, new List<LaborCostScheme>()).ToList();
 
             _syncManager.RefreshCollection(
                 ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, syncCollection));

@@ -134,7 +134,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
                 _rateGroupEffectiveDateTypesDictionary = new Dictionary<RateGroup, RateGroupEffectiveDateTypes>();
                 // Only active rate groups that have a configuration effective date are offered.
-                foreach (var rateGroupViewModel in new ListCollectionView(_rateGroupManagerBC.GetByParent(_rateType.ConfigurationBlock, new List<RateGroup>()).ToList()))
+                foreach (var rateGroupViewModel in new ListCollectionView(_rateGroupManagerBC.GetByParent((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_rateType.ConfigurationBlock, new List<RateGroup>()).ToList()))
                 {
                     RateGroup rateGroup = rateGroupViewModel as RateGroup;
                     if (rateGroup.ConfigurationEffectiveDate != null && rateGroup.IsActive)

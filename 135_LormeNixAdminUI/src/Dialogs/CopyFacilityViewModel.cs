@@ -66,19 +66,19 @@ namespace LormeNix.Admin.UI.Dialogs
         {
             if (Validate().Count == 0)
             {
-                CompanyConfigurationBlockElement currentBusinessBlockElement =
+                LormeNix.Common.IConfigurationBlock currentBusinessBlockElement =
                     this._configurationBlockMBC
                         .GetBlock<CompanyConfigurationBlockElement>(this._sourceFacility.Id);
-                CompanyConfigurationBlockElement selectedBusinessBlockElement =
+                LormeNix.Common.IConfigurationBlock selectedBusinessBlockElement =
                     this._configurationBlockMBC
                         .GetBlock<CompanyConfigurationBlockElement>(this.SelectedBusiness.Id);
 
                 // Block lookups use ids of both the source facility and the target business; the
                 // match flags tell the copy whether the resolved blocks are the same.
-                LaborCostSchemeConfigurationBlockElement currentBusinessLaborCostSchemeBlockElement =
+                LormeNix.Common.IConfigurationBlock currentBusinessLaborCostSchemeBlockElement =
                     this._configurationBlockMBC
                         .GetBlock<LaborCostSchemeConfigurationBlockElement>(this._sourceFacility.Id);
-                LaborCostSchemeConfigurationBlockElement selectedBusinessLaborCostSchemeBlockElement =
+                LormeNix.Common.IConfigurationBlock selectedBusinessLaborCostSchemeBlockElement =
                     this._configurationBlockMBC
                         .GetBlock<LaborCostSchemeConfigurationBlockElement>(this.SelectedBusiness.Id);
 

@@ -91,8 +91,8 @@ namespace LormeNix.Admin.UI.Rules
         private ValidationResult DoValidatePercentage(string strValue, IDataTypeEntity entity)
         {
             double value = 0.0; 
-            double minimumRangeValue = (double)MinRange.MinimumValueForDecimalPercentage;
-            double maximumRangeValue = (double)MaxRange.MaximumValueForDecimalPercentage;
+            double minimumRangeValue = (double)LormeNix.Common.Constants.MinPercent;
+            double maximumRangeValue = (double)LormeNix.Common.Constants.MaxPercent;
 
             // Unparsable input is reported with the same out-of-range message as an unparsable
             // bound, so users cannot tell them apart.
@@ -133,8 +133,8 @@ namespace LormeNix.Admin.UI.Rules
 		private ValidationResult DoValidateText(string strValue)
 		{
 			string text = strValue;
-			int minimumTextValue = Constants.LimitsAndConstraints.MinimumTextValueLength;
-			int maximumTextValue = Constants.LimitsAndConstraints.MaximumTextValueLength;
+			int minimumTextValue = LormeNix.Common.Constants.MinTextLength;
+			int maximumTextValue = LormeNix.Common.Constants.MaxTextLength;
 
 			if (text.Length < minimumTextValue || text.Length > maximumTextValue)
 			{
@@ -265,15 +265,15 @@ namespace LormeNix.Admin.UI.Rules
 		}
 
         /// <summary>
-        /// Default bounds come from the MinRange and MaxRange constants; the value and bounds are
+        /// Default bounds are the common constants' smallest and largest decimals; the value and bounds are
         /// parsed as decimal so comparisons are exact.
         /// </summary>
         private ValidationResult DoValidateLength(string strValue, IDataTypeEntity entity)
         {
             decimal value = 0.0m;
 
-			decimal minimumRangeValue = MinRange.MinimumValueForLengthDecimal;
-            decimal maximumRangeValue = MaxRange.MaximumValueForLengthDecimal;
+			decimal minimumRangeValue = LormeNix.Common.Constants.MinDecimal;
+            decimal maximumRangeValue = LormeNix.Common.Constants.MaxDecimal;
 			if (!decimal.TryParse(strValue, out value))
             {
                 MessageId = "Validation_Format_OutOfRange";

@@ -19,7 +19,7 @@ namespace LormeNix.Admin.UI.Rules
             TaxRateGroupDetailsViewModel viewModel = Context.DataSource as TaxRateGroupDetailsViewModel;
             // The view model and its tax rate group are dereferenced without checks and must be
             // set.
-            var taxRateGroups = ManagerBCMapper.Instance.GetManagerBC<TaxRateGroupManagerBC, TaxRateGroup>().GetByParent(viewModel.TaxRateGroup.ConfigurationBlock, new List<TaxRateGroup>());
+            var taxRateGroups = ManagerBCMapper.Instance.GetManagerBC<TaxRateGroupManagerBC, TaxRateGroup>().GetByParent((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)viewModel.TaxRateGroup.ConfigurationBlock, new List<TaxRateGroup>());
             foreach (TaxRateGroup existingTaxRateGroup in taxRateGroups)
             {
                 if (!existingTaxRateGroup.HasSameIdentity(viewModel.TaxRateGroup))

@@ -299,7 +299,7 @@ namespace LormeNix.Admin.UI.Services
 			// The return value is ignored. The call appears to be there for its loading side
 			// effect before GetByParent reads the schemes.
 			_laborCostSchemeManagerBC.GetShallowLoadedCostSchemesByBlock(block.Id);
-			return new ListCollectionView(_laborCostSchemeManagerBC.GetByParent(block, new List<LaborCostScheme>()).ToList());
+			return new ListCollectionView(_laborCostSchemeManagerBC.GetByParent((ConfigurationBlock)block, new List<LaborCostScheme>()).ToList());
 		}
 
 		public IEnumerable GetFacilitiesWithoutCostingAndPricingBlock(LaborCostScheme entity)
@@ -331,7 +331,7 @@ namespace LormeNix.Admin.UI.Services
 		{
 			// Each category is cloned, so edits made through the view do not touch the instances
 			// the manager holds.
-			return new ListCollectionView(_laborCostCategoryManagerBC.GetByParent(block, new List<LaborCostCategory>()).Select(laborCostCategory => (LaborCostCategory)laborCostCategory.Clone()).ToList());
+			return new ListCollectionView(_laborCostCategoryManagerBC.GetByParent((ConfigurationBlock)block, new List<LaborCostCategory>()).Select(laborCostCategory => (LaborCostCategory)laborCostCategory.Clone()).ToList());
 		}
 		
 		public static LaborWorkType CreateNewLaborWorkType(ApplicationSelectionListItem laborType, ApplicationSelectionListItem workType)

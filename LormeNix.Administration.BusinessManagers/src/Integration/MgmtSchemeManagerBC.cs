@@ -7,6 +7,8 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.MaterialManagement.BusinessInterfaces;
+using LormeNix.Materials.Common;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
@@ -35,6 +37,36 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         public static readonly Guid NodeTypeID_WallMemeber = new Guid("00000000-0000-0000-0001-00000000000b");
         public static readonly Guid NodeTypeId_ManualComponent = new Guid("00000000-0000-0000-0001-00000000000c");
         public static readonly Guid NodeTypeId_BillOfMaterials = new Guid("00000000-0000-0000-0001-00000000000d");
+
+        // The report-specific categories that the production reports list beside the catalogue's
+        // own: they have no catalogue entry, and their stored ids can't be had: plain distinct
+        // values stand for them.
+        public static readonly Guid ApplicationCategoryId_BeamCappingPlate = new Guid("00000000-0000-0000-0002-000000000001");
+        public static readonly Guid ApplicationCategoryId_HardyFrameProducts = new Guid("00000000-0000-0000-0002-000000000002");
+        public static readonly Guid ApplicationCategoryId_MetalStrapping = new Guid("00000000-0000-0000-0002-000000000003");
+        public static readonly Guid ApplicationCategoryId_VeryBottomPlates = new Guid("00000000-0000-0000-0002-000000000004");
+        public static readonly Guid ApplicationCategoryId_VeryTopPlates = new Guid("00000000-0000-0000-0002-000000000005");
+        public static readonly Guid ApplicationCategoryId_WallCappingPlates = new Guid("00000000-0000-0000-0002-000000000006");
+        public static readonly Guid ApplicationCategoryId_WallStrappings = new Guid("00000000-0000-0000-0002-000000000007");
+
+        /// <summary>
+        /// The catalogue's wall members category.
+        /// </summary>
+        public static Guid WallMembersApplicationCategoryId => ApplicationCategoryIds.WallMembers;
+
+        /// <summary>
+        /// The application categories whose items carry a fabrication type and a location (the
+        /// beams, placed in a floor, frame, roof or elsewhere), as the catalogue names them; none
+        /// where the catalogue has no beams category.
+        /// </summary>
+        public static IEnumerable<Guid> FabricationTypeAndLocationSettingsApplicationCategoryIds
+        {
+            get
+            {
+                Guid beamsId = AppCatEnumID.Lookup(ApplicationCategoryEnum.Beams);
+                return beamsId == Guid.Empty ? new Guid[0] : new[] { beamsId };
+            }
+        }
 
         private static readonly XmlSerializer _importPatternSerializer = new XmlSerializer(
             typeof(List<ImportTemplateNode>),

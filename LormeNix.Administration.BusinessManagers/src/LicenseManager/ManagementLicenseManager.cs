@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
+using LormeNix.Administration.BusinessEntities.SecurityLogic;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.Helpers;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Infrastructure.SecurityFramework.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using LormeNixLicensing;
 
 namespace LormeNix.Administration.BusinessManagers.LicenseManager
@@ -16,6 +23,30 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
         // Management's own licence number, as the mobile app's suite information (part 128) asks for
         // it; the code names no number of its own for production exchange or Transfer Center.
         private const int ManagementLicenseNumber = 3003;
+
+        // The licence number of each external product (by its id) whose trigger actions need a
+        // licence of their own. No file names such a product or its number, so none is listed and
+        // every external product is offered; a product entered here is offered only when its
+        // licence check passes.
+        private static readonly Dictionary<Guid, int> _externalProductLicenseNumbers = new Dictionary<Guid, int>();
+
+        // The functional areas of the modules that the lite product hides (projects and
+        // scheduling; the dashboard has no permissions of its own).
+        private static readonly string[] _liteHiddenFunctionalAreaPrefixes =
+        {
+            typeof(ProjectManagementFunctionalArea).Name + "_",
+            typeof(SchedulingFunctionalArea).Name + "_",
+        };
+
+        // The administration permissions whose tabs the lite product hides.
+        private static readonly AdministrationPermission[] _liteHiddenPermissions =
+        {
+            AdministrationPermission.SelectionLists,
+            AdministrationPermission.StandardNotes,
+            AdministrationPermission.Localization,
+            AdministrationPermission.UserDefinedFields,
+            AdministrationPermission.Matrices,
+        };
 
         public static ManagementLicenseManager Instance { get; } = new ManagementLicenseManager();
 
@@ -44,6 +75,38 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
         public bool IsLicensedForTransferCenter
         {
             get { return IsLicensed(ManagementLicenseNumber); }
+        }
+
+        /// <summary>
+        /// The permissions that may be granted: null (every stored permission) where the full
+        /// product is licensed; else the lite product's, the stored permissions less those of the
+        /// modules and tabs it hides.
+        /// </summary>
+        public IList<Guid> AvailablePermissionIds
+        {
+            get
+            {
+                if (IsFullyLicensed)
+                {
+                    return null;
+                }
+
+                var hiddenKeys = new HashSet<string>(_liteHiddenPermissions.Select(permission => typeof(AdministrationPermission).Name + "_" + permission));
+                return ManagerBCMapper.Instance.GetManagerBC<PermissionManagerBC, PermissionEntity>().GetAllPermissionEntities()
+                    .Where(permission => !hiddenKeys.Contains(permission.PermissionResourceKey)
+                        && !_liteHiddenFunctionalAreaPrefixes.Any(prefix => (permission.FunctionalAreaResourceKey ?? string.Empty).StartsWith(prefix, StringComparison.Ordinal)))
+                    .Select(permission => permission.PermissionID)
+                    .ToList();
+            }
+        }
+
+        /// <summary>
+        /// Each external product that needs a licence of its own, by its id, with whether it is
+        /// licensed; a product not listed needs none.
+        /// </summary>
+        public IDictionary<Guid, bool> LicensedExternalProducts
+        {
+            get { return _externalProductLicenseNumbers.ToDictionary(product => product.Key, product => IsLicensed(product.Value)); }
         }
 
         /// <summary>

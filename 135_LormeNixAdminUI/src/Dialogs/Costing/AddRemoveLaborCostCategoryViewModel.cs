@@ -320,7 +320,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 
         private void OnNewLaborCostCategory(object parameter)
         {
-            LaborCostCategory laborCostCategory = _laborCostCategoryService.Create(_laborCostScheme.ConfigurationBlock);
+            LaborCostCategory laborCostCategory = _laborCostCategoryService.Create((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_laborCostScheme.ConfigurationBlock);
 
             if (laborCostCategory != null)
             {

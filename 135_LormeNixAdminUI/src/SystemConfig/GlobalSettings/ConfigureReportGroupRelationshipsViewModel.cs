@@ -163,7 +163,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
             var tempList = new List<ReportGroupRelationshipTreeNode>();
 
             // Populate final list of treenodes
-            foreach (ApplicationCategoryHandle parentCategory in topList.Where(appCat => appCat.ParentId == Guid.Empty))
+            foreach (ApplicationCategoryHandle parentCategory in topList.Where(appCat => appCat.Parent == Guid.Empty))
             {
                 // Set main as the current parent in the list
                 currentParent = new ReportGroupRelationshipTreeNode(parentCategory.Id, parentCategory.Name, ReportGroupRelationshipType.ApplicationCategory);
@@ -185,7 +185,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
                 else
                 {
                     // under each parent category, add its children
-                    foreach (ApplicationCategoryHandle childCategory in topList.Where(appCat => appCat.ParentId == parentCategory.Id))
+                    foreach (ApplicationCategoryHandle childCategory in topList.Where(appCat => appCat.Parent == parentCategory.Id))
                     {
                         // Children keep the order in which the material API returns them; only the
                         // top-level nodes are sorted by name.
