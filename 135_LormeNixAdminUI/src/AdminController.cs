@@ -428,7 +428,7 @@ namespace LormeNix.Admin.UI
         /// </summary>
         /// <param name="promptOnSaveError">True to allow the save prompt to appear if an error occurred while saving.</param>
         /// <returns>True if the tab show proceed to be switched to.</returns>
-        public bool PromptForSave(bool promptOnSaveError)
+        public bool PromptForSave(bool promptOnSaveError = false)
         {
             bool save = true;
             BaseSavableBaseViewModel viewModel = null;

@@ -96,7 +96,7 @@ namespace LormeNix.Admin.UI
         /// dialog and other cleanup processes.
         /// </summary>
         /// <returns>true indicates that all cleanups are complete and the save process should continue. false indicates the process should terminate</returns>
-        bool PromptForSave(bool promptOnSaveError);
+        bool PromptForSave(bool promptOnSaveError = false);
 
         /// <summary>
         /// Settable. When true, the company profiles view treats its modifier as local.

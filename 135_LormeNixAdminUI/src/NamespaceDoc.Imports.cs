@@ -185,7 +185,6 @@ namespace LormeNix.Materials.ModelAccess.Entity { internal static class Imported
 namespace LormeNix.Production { internal static class ImportedNamespace { } }
 namespace LormeNix.Production.Interfaces { internal static class ImportedNamespace { } }
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials { internal static class ImportedNamespace { } }
-namespace LormeNix.ProjectManagement.BusinessManagers.Trips { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.ReportEngine.Query { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery.QueryPropertyPages { internal static class ImportedNamespace { } }

@@ -163,6 +163,12 @@ namespace LormeNix.Foundation.Utilities
 			return (Set(ref field, value, ((MemberExpression)propertyExpression.Body).Member.Name));
 		}
 
+		/// <summary>Sets the value of a member, the property that the field stands for named first.</summary>
+		protected bool Set<T>(Expression<Func<T>> propertyExpression, ref T field, T value)
+		{
+			return Set(ref field, value, propertyExpression);
+		}
+
 		/// <summary>Sets the value of a member during construction.</summary>
 		/// <typeparam name="T">Specifies the type of the member.</typeparam>
 		/// <param name="field">Specifies a reference to the field to be set, which may return the value of the field.</param>

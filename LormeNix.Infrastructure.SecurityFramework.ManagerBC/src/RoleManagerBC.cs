@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlTypes;
 using System.Linq;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
@@ -50,6 +52,27 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 
             Role stored = Get(role.Id, true);
             return stored != null && stored.UserRoles != null && stored.UserRoles.Count > 0;
+        }
+
+        /// <summary>
+        /// The cached instance of the role; null where it is not in the cache.
+        /// </summary>
+        public Role Lookup(Role role)
+        {
+            return Lookup(role.Id);
+        }
+
+        /// <summary>
+        /// A new, unsaved role with the role's name, description, note and permission grants (given
+        /// to no user yet).
+        /// </summary>
+        public static Role Copy(Role role)
+        {
+            var copy = new Role(Guid.NewGuid(), role.Name, role.Description, role.Note, SqlBinary.Null);
+            copy.RolePermissions = new EntityCollection<RolePermissionPrivilege>(role.RolePermissions
+                .Select(grant => new RolePermissionPrivilege(Guid.NewGuid(), grant.Privilege, grant.PermissionEntityId, copy.Id, SqlBinary.Null, grant.DynamicEntityId) { FacilitiesId = grant.FacilitiesId })
+                .ToList());
+            return copy;
         }
     }
 }

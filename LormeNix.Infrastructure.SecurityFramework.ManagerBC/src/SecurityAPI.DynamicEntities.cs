@@ -74,6 +74,16 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 			return new[] { new ChangedEntity(privilege, ChangedStatus.Removed) };
 		}
 
+		/// <summary>
+		/// The entities of the type for which privileges are given alone (the owners of the dynamic
+		/// privileges of the type's permission), each once where <paramref name="distinct"/> is set.
+		/// </summary>
+		public IEnumerable<Guid> GetAllDynamicPrivilegeOwnersIdForPermission(string entityTypeName, bool distinct)
+		{
+			var ownerIds = GetSecuredEntityIds(GetDynamicPermission(entityTypeName));
+			return distinct ? ownerIds.Distinct().ToList() : ownerIds.ToList();
+		}
+
 		private static PermissionEntity GetDynamicPermission(string entityTypeName)
 		{
 			var permission = new PermissionManagerBC().GetAllPermissionEntities().FirstOrDefault(p => p.EntityTypeName == entityTypeName);

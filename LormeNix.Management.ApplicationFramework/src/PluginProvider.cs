@@ -1,3 +1,9 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LormeNix.SortEngine.Shared;
+
 namespace LormeNix.Management.ApplicationFramework
 {
     /// <summary>
@@ -6,6 +12,47 @@ namespace LormeNix.Management.ApplicationFramework
     /// </summary>
     public static class PluginProvider
     {
+        private static Type _sortProviderType;
+
         public static string AlternateDesignPath { get; set; }
+
+        /// <summary>
+        /// A new instance of the sort provider plug-in: the first class with a public parameterless
+        /// constructor that implements <see cref="ISortProvider"/> in the assemblies beside the
+        /// program; null where none is there.
+        /// </summary>
+        public static ISortProvider GetSortProviderPlugin()
+        {
+            if (_sortProviderType == null)
+            {
+                _sortProviderType = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
+                    .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
+                    .SelectMany(GetLoadableTypes)
+                    .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(ISortProvider).IsAssignableFrom(type)
+                        && type.GetConstructor(Type.EmptyTypes) != null);
+            }
+
+            return _sortProviderType == null ? null : (ISortProvider)Activator.CreateInstance(_sortProviderType);
+        }
+
+        private static Type[] GetLoadableTypes(string assemblyPath)
+        {
+            try
+            {
+                return Assembly.LoadFrom(assemblyPath).GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                return exception.Types.Where(type => type != null).ToArray();
+            }
+            catch (BadImageFormatException)
+            {
+                return Type.EmptyTypes;
+            }
+            catch (FileLoadException)
+            {
+                return Type.EmptyTypes;
+            }
+        }
     }
 }

@@ -1768,7 +1768,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             Guid selectedScheme = default;
             string selectedSchemeName = default;
             if (_selectedTriggerConfiguration != null &&
-                        _reportingSelectionApi.SelectScheme(ref selectedScheme, ref selectedSchemeName))
+                        _reportingSelectionApi.SelectScheme(out selectedScheme, out selectedSchemeName))
             {
                 // Only the report scheme id is taken from the picker. The name and image are
                 // reloaded from the runtime data for that id.

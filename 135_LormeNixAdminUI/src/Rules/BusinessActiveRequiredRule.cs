@@ -21,9 +21,8 @@ namespace LormeNix.Admin.UI.Rules
                 return ValidationResult.ValidResult;
 
             var hasLinkedData = TransactionManager.DefaultInstance
-                .ExecuteCustomFunction<bool>(
-                    BusinessBC.CustomFunction.HasLinkedActiveDataForBusiness,
-                    typeof (Business),
+                .ExecuteCustomFunction<bool, Business>(
+                    BusinessBC.CustomFunction.IsBusinessActiveRequired,
                     ((Business)model.Business).Id
                 );
 

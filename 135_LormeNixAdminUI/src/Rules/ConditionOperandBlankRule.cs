@@ -29,7 +29,7 @@ namespace LormeNix.Admin.UI.Rules
             {
                 // Attribute conditions and ordinary conditions are separate lists, so "last row"
                 // is judged within the list the builder belongs to.
-                LormeNix.Collections.IBindingList<ConditionBuilder> conditionsCollection = (builder.IsAttributeCondition == false) ? viewModel.Calculation.Conditions : viewModel.Calculation.AttributeConditions;
+                System.Collections.Generic.IList<ConditionBuilder> conditionsCollection = (builder.IsAttributeCondition == false) ? viewModel.Calculation.Conditions : viewModel.Calculation.AttributeConditions;
                 int countItems = conditionsCollection.Count;
                 // Only the final row of the list is checked: it must have no operand, since
                 // nothing follows it to combine with.

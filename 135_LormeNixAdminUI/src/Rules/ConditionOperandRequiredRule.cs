@@ -28,7 +28,7 @@ namespace LormeNix.Admin.UI.Rules
             {
                 // The list is picked the same way as in the blank-operand rule, so the two rules
                 // split every row between them.
-                IBindingList<ConditionBuilder> conditionsCollection = (builder.IsAttributeCondition == false) ? viewModel.Calculation.Conditions : viewModel.Calculation.AttributeConditions;
+                System.Collections.Generic.IList<ConditionBuilder> conditionsCollection = (builder.IsAttributeCondition == false) ? viewModel.Calculation.Conditions : viewModel.Calculation.AttributeConditions;
                 int countItems = conditionsCollection.Count;
                 // Every row except the last needs an operand to join it to the next one; the last
                 // row is left to the blank-operand rule.

@@ -43,7 +43,7 @@ namespace LormeNix.Admin.UI.Rules
                 }
             }
             // The value is also checked against employees; the second argument is passed as null.
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.IsAliasUnique, typeof(Employee), new object[] { value, null }))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.CheckEmployeeUnique, typeof(Employee), new object[] { value, null }))
             {
                 return new ValidationResult(false, Message);
             }

@@ -24,7 +24,7 @@ namespace LormeNix.Admin.UI.Rules
 			}
 
 			// The facility Id is passed so the server can look up processes for this facility.
-			var isActiveOperationProcessAssociated = TransactionManager.DefaultInstance.ExecuteCustomFunction(FacilityBC.CustomFunction.IsActiveOperationProcessAssociated,
+			var isActiveOperationProcessAssociated = TransactionManager.DefaultInstance.ExecuteCustomFunction(FacilityBC.CustomFunction.IsFacilityActiveRequired,
 			                                          typeof (Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility),
 			                                          overViewViewModel.Facility.Id);
 

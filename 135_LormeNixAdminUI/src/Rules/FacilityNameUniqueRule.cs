@@ -33,7 +33,7 @@ namespace LormeNix.Admin.UI.Rules
                 NewOrganizationViewModel viewModel = (NewOrganizationViewModel)Context.DataSource;
                 // New organizations, as opposed to facilities, are not subject to the facility
                 // name check.
-                if (viewModel.ElementType == NewOrganizationViewModel.NewOrganizationType.Organization)
+                if (viewModel.ElementType == LormeNix.Admin.UI.Dialogs.ElementType.Business)
                 {
                     return ValidationResult.ValidResult;
                 }

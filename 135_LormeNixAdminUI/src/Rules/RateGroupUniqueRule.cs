@@ -25,7 +25,7 @@ namespace LormeNix.Admin.UI.Rules
                 {
                     // The function receives the whole rate group, so the name checked is the one
                     // already bound on the entity, not the value argument.
-                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(RateGroupBC.CustomFunction.IsRateGroupNameUnique, typeof(RateGroup), new object[] { rateGroupViewModel.RateGroup }))
+                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(RateGroupBC.CustomFunction.CheckRateGroupUnique, typeof(RateGroup), new object[] { rateGroupViewModel.RateGroup }))
                     {
                         result = new ValidationResult(false, Message);
                     }

@@ -24,7 +24,7 @@ namespace LormeNix.Admin.UI.Rules
                 {
                     // The check reads the name from the bound rate type entity; the value argument
                     // is never consulted.
-                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(RateTypeBC.CustomFunction.IsRateTypeNameUnique, typeof(RateType), new object[] { rateTypeViewModel.RateType }))
+                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(RateTypeBC.CustomFunction.CheckRateTypeUnique, typeof(RateType), new object[] { rateTypeViewModel.RateType }))
                     {
                         result = new ValidationResult(false, Message);
                     }

@@ -325,7 +325,7 @@ namespace LormeNix.Admin.UI.Security
             }
             else
             {
-                var ret = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<DateTime?, PasswordBC>(PasswordBC.CustomFunction.GetPasswordChangeTimeForUser, new object[] { UserAccount.Id });
+                var ret = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<DateTime?, PasswordBC>(PasswordBC.CustomFunction.GetLatestPasswordCreationDateByUserId, new object[] { UserAccount.Id });
                 // An account with no recorded password change shows DateTime.MinValue instead of a
                 // null.
                 LastPasswordChangeTime = ret != null ? ret.GetValueOrDefault() : DateTime.MinValue;
@@ -368,7 +368,7 @@ namespace LormeNix.Admin.UI.Security
         /// </summary>
         internal void InnerSave()
         {
-            TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC(typeof(PasswordBC).Name, PasswordBC.CustomFunction.SetNewPassword, new object[] { UserAccount.UserId, LogonHelper.GenerateHashCode(_password) });
+            TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC(typeof(PasswordBC).Name, PasswordBC.CustomFunction.ResetPassword, new object[] { UserAccount.UserId, LogonHelper.GenerateHashCode(_password) });
             IsNewAccount = false;
         }
         #endregion

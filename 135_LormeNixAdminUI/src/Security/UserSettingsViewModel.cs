@@ -47,7 +47,7 @@ namespace LormeNix.Admin.UI.Security
         {
             _userManagementService = userManagementService;
 
-            _userDetails = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetails, new object[0]);
+            _userDetails = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForAllUsersInAllFacilities, new object[0]);
             _sourceUserDetailsCollection = new ObservableCollection<UserDetail>(_userDetails.OrderBy(p => p.LastName).ThenBy(p => p.FirstName));
             
             var loggedUser = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>();

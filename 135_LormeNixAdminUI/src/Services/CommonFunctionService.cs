@@ -126,7 +126,7 @@ namespace LormeNix.Admin.UI.Services
             var window = new ConditionsBuilderWindow
             {
                 ViewModel = new ConditionsBuilderWindowViewModel(_container.Resolve<ICommonDialogService>(), metadata,
-                    new List<BusinessPropertyMetadata>(metadata.BusinessProperties), packet, isReadOnly, showHomeFacility),
+                    new List<BusinessPropertyMetadata>(metadata.Properties), packet, isReadOnly, showHomeFacility),
                 Title = title,
                 Owner = FindActiveWindow()
             };

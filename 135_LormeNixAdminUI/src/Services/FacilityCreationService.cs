@@ -143,7 +143,7 @@ namespace LormeNix.Admin.UI.Services
             object[] args = { facility.Id, null };
             string facilityId =
                 (string)TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                    FacilityBC.CustomFunction.GenerateMesFacilityId,
+                    FacilityBC.CustomFunction.AutoGenerateFacilityId,
                     typeof(Facility),
                     args);
             facility.FacilityId = facilityId;

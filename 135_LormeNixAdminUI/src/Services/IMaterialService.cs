@@ -34,7 +34,7 @@ namespace LormeNix.Admin.UI.Services
         );
 
         List<FacilityItemList> GetStandardItemLists(Facility facility);
-        IEnumerable<MaterialCostSchemeHandle> GetMaterialCostSchemes(Facility facility, bool onlyMaterialCostCategorySchemes);
+        IEnumerable<MaterialCostSchemeHandle> GetMaterialCostSchemes(Facility facility, bool onlyMaterialCostCategorySchemes = false);
         IEnumerable<MaterialCostSchemeHandle> GetMaterialCostSchemes(List<Facility> facilities, bool onlyMaterialCostCategorySchemes);
 
         List<string> GetMaterialCostEffectiveDates(MaterialCostSchemeHandle materialCostScheme);

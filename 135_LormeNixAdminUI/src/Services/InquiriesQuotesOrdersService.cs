@@ -149,7 +149,7 @@ namespace LormeNix.Admin.UI.Services
 			// The custom function result is cast straight to bool, so it must return a boolean and
 			// never null.
 			return (bool)TransactionManager.DefaultInstance.
-				ExecuteCustomFunction(CompanyProfileBC.CustomFunction.IsCompanyProfileUnique,
+				ExecuteCustomFunction(CompanyProfileBC.CustomFunction.CheckCompanyProfileUnique,
 				typeof(CompanyProfile), companyProfile);
 		}
 

@@ -72,7 +72,7 @@ namespace LormeNix.Admin.UI.Services
 			if (securityLogic != null)
 			{
 				Guid? locationId = null;
-				return SecurityLogicAPI.GetCurrentUserPrivilege(securityLogic.GetPermission(entity, ref locationId), locationId);
+				return SecurityLogicAPI.GetCurrentUserPrivilege(securityLogic.GetPermission(entity, out locationId), locationId);
 			}
 
 			// Types without security logic are not restricted and get every privilege.
@@ -85,7 +85,7 @@ namespace LormeNix.Admin.UI.Services
 			if (securityLogic != null)
 			{
 				Guid? locationId = null;
-				Enum permission = securityLogic.GetPermission(entity, ref locationId);
+				Enum permission = securityLogic.GetPermission(entity, out locationId);
 
 				return SecurityAPI.Instance.DoesCurrentUserHasPermission(SecurityAPI.Instance.GetPermissionId(permission), privilege, locationId);
 			}

@@ -143,7 +143,7 @@ namespace LormeNix.Admin.UI.Services
         /// <summary>
         /// Get material cost schemes for the given facility
         /// </summary>
-        public IEnumerable<MaterialCostSchemeHandle> GetMaterialCostSchemes(Facility facility, bool onlyMaterialCostCategorySchemes)
+        public IEnumerable<MaterialCostSchemeHandle> GetMaterialCostSchemes(Facility facility, bool onlyMaterialCostCategorySchemes = false)
         {
             // Refresh facility material cost category collection if needed
             _facilityManagerBC.RefreshMaterialCostCategoryFacilities(facility, _syncManager);

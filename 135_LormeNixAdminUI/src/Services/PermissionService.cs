@@ -236,12 +236,12 @@ namespace LormeNix.Admin.UI.Services
 
                                     // Manager headers replace the base ones only when both the
                                     // name and group name headers are non-blank.
-                                    if (headers != null && !string.IsNullOrWhiteSpace(model.NameColumnHeader) && !string.IsNullOrWhiteSpace(model.GroupNameColumnHeader))
+                                    if (headers != null && !string.IsNullOrWhiteSpace(model.HeaderName) && !string.IsNullOrWhiteSpace(model.GroupHeaderName))
                                     {
                                         //the manager provided a column header for the name and group name that we can use instead of showing the baseHeaders (which are really 
                                         //here to just help the UI to display something nice if the manager doesn't need to change the column headers.
                                         //This is important to communicate to the user what they are selecting.
-                                        headers = new PermissionSelectionListHeaders(model.NameColumnHeader, model.GroupNameColumnHeader, true);
+                                        headers = new PermissionSelectionListHeaders(model.HeaderName, model.GroupHeaderName, true);
                                     }
 
                                     foreach (var dynamicInfo in model.SecureEntities)

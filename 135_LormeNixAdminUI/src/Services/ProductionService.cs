@@ -23,7 +23,7 @@ namespace LormeNix.Admin.UI.Services
     {
             // Loaded once per process from matching assemblies in the running folder; only the
             // first provider found is used, and it stays null when none exist.
-            _sortProvider = PluginsManager.GetPluginsFromAssembly<IProductionSortProvider>("LormeNix.*Sort*.dll", PluginsManager.SearchFolder.RunningFolder).FirstOrDefault();
+            _sortProvider = PluginsManager.GetPluginsFromAssembly<IProductionSortProvider>("LormeNix.*Sort*.dll", PluginsManager.SearchFolder.Programs).FirstOrDefault();
     }
 
     /// <summary>

@@ -244,7 +244,7 @@ namespace LormeNix.Admin.UI.Shared
 		/// <param name="model">The model to get the Permissions collection from to display and modify. The model must support the IPermissionPrivilegeContainer interface.</param>
 		/// <param name="userHomeFacilityId">The facility id of the user's home facility or null. SHOULD ALWAYS be null for roles/groups.</param>
 		/// <exception cref="ArgumentException">When the model does not support the IPermissionPrivilegeContainer interface.</exception>
-		public void ResetModel(object model, Guid? userHomeFacilityId)
+		public void ResetModel(object model, Guid? userHomeFacilityId = null)
 		{
 			// Setting false publishes nothing; only a true value raises DataChangedEvent.
 			HasChanges = false;
@@ -1072,7 +1072,7 @@ namespace LormeNix.Admin.UI.Shared
 			{
 				ApplicationGroup group = Model as ApplicationGroup;
 
-				var privilege = group.PermissionPrivileges.ToList().FirstOrDefault(pp =>
+				var privilege = group.GroupPermissionPrivileges.ToList().FirstOrDefault(pp =>
 					pp.PermissionEntityId == permissionModel.PermissionEntityId &&
 					pp.DynamicEntityId == permissionModel.DynamicEntityId);
 

@@ -183,7 +183,7 @@ namespace LormeNix.Admin.UI.Shared
         /// </summary>
         /// <param name="model"><see cref="ApplicationGroup"/>, <see cref="User"/> expected - <see cref="SecurityFrameworkEntity"/>that has roles you wish to display</param>
         /// <param name="userHomeFacilityId"><see cref="Guid"/> relevant to the current context of the dialog</param>
-        public void ResetModel(object model, Guid? userHomeFacilityId)
+        public void ResetModel(object model, Guid? userHomeFacilityId = null)
         {
             Model = model;
             _userHomeFacilityId = userHomeFacilityId;

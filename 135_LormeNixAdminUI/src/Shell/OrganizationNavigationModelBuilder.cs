@@ -276,7 +276,7 @@ namespace LormeNix.Admin.UI.Shell
     private NavigationItem CreateParentNode(String nodeName, String nodeKey, Object imageResourceKey, Dictionary<String, String> childNodeKeys, String childrenModuleName = null)
     {
       var image = imageResourceKey == null ? null : GlobalResources.GetApplicationResource(imageResourceKey) as System.Windows.Media.ImageSource;
-      var node = new NavigationItem(nodeName, nodeKey, _organization, TierLevel.ParentLevel, imageSource: image);
+      var node = new NavigationItem(nodeName, nodeKey, _organization, TierLevel.ParentLevel, image: image);
       AddChildNodes(node, childNodeKeys, childrenModuleName);
       return node;
     }

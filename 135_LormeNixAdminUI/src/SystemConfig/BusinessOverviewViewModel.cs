@@ -347,7 +347,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 }
 
                 var newBusinessId = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                    BusinessBC.CustomFunction.GetNewBusinessId,
+                    BusinessBC.CustomFunction.AutoGenerateBusinessId,
                     typeof(Business),
                     Business.Id,
                     null) as string;

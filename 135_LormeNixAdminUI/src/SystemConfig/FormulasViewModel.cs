@@ -109,7 +109,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             // data on each visit.
             if (IsActive)
                 FormulaBuilderViewModel.Initialize();
-            this.RaiseEvent(IsActiveChanged, this, e);
+            IsActiveChanged.RaiseEvent(this, e);
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// <param name="entityTypeGroupId">
 		///     Id of entity type group, if <see cref="LormeNix.Administration.BusinessEntities.Calculations.AxisDefinition.DataType"/> for parent axisDefinition equals <see cref="LormeNix.Administration.BusinessEntities.Calculations.AxisDataType.EntityGroup"/>.
 		/// </param>
-		public AxisValue(AxisSelectionType? selectionType, Guid? entityTypeGroupId)
+		public AxisValue(AxisSelectionType? selectionType, Guid? entityTypeGroupId = null)
 			: this()
 		{
 			// No id is passed here, so the id comes from the base default constructor.

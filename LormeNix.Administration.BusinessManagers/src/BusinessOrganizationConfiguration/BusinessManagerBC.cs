@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -16,6 +17,23 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         public List<Business> GetAllBusinesses()
         {
             return GetAllItems().Cast<Business>().ToList();
+        }
+
+        /// <summary>
+        /// The business's stored logo (its bytes, or DBNull where it has none), read by the business
+        /// controller.
+        /// </summary>
+        public object GetLogo(Business business)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction(BusinessBC.CustomFunction.GetLogo, typeof(Business), business.Id);
+        }
+
+        /// <summary>
+        /// Whether no other business has the business's id, asked of the business controller.
+        /// </summary>
+        public bool IsBusinessIdUnique(Business business)
+        {
+            return (bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(BusinessBC.CustomFunction.IsBusinessIdUnique, typeof(Business), business);
         }
 
         protected override bool Realize(Business entity)

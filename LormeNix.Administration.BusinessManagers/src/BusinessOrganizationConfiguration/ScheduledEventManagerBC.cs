@@ -6,7 +6,7 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     /// <summary>
     /// The manager controller of scheduled events.
     /// </summary>
-    public class ScheduledEventManagerBC : RootEntityManagerBC<ScheduledEvent, ScheduledEventManagerBC>, IScheduledEventManagerBC
+    public partial class ScheduledEventManagerBC : RootEntityManagerBC<ScheduledEvent, ScheduledEventManagerBC>, IScheduledEventManagerBC
     {
         protected override bool Realize(ScheduledEvent entity)
         {

@@ -13,7 +13,7 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     /// statuses, calendars, audits) and its action stand in tables of their own, which part 083's DAC
     /// reads and writes by the configuration's database id.
     /// </summary>
-    public class TriggerConfigurationManagerBC : RootEntityManagerBC<TriggerConfiguration, TriggerConfigurationManagerBC>, ITriggerConfigurationManagerBC
+    public partial class TriggerConfigurationManagerBC : RootEntityManagerBC<TriggerConfiguration, TriggerConfigurationManagerBC>, ITriggerConfigurationManagerBC
     {
         protected override bool Realize(TriggerConfiguration entity)
         {

@@ -8,7 +8,6 @@ using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.MaterialManagement.BusinessInterfaces;
-using LormeNix.Materials.Common;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
@@ -52,7 +51,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         /// <summary>
         /// The catalogue's wall members category.
         /// </summary>
-        public static Guid WallMembersApplicationCategoryId => ApplicationCategoryIds.WallMembers;
+        public static Guid WallMembersApplicationCategoryId => LormeNix.Materials.Common.ApplicationCategoryIds.WallMembers;
 
         /// <summary>
         /// The application categories whose items carry a fabrication type and a location (the

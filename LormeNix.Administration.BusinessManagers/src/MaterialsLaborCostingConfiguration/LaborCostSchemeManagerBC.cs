@@ -27,6 +27,16 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
         }
 
         /// <summary>
+        /// The block's cost schemes as the cache holds them, else shallow ones (without their
+        /// children).
+        /// </summary>
+        public IList<LaborCostScheme> GetShallowLoadedCostSchemesByBlock(Guid configurationBlockId)
+        {
+            return GetIdsByParent(typeof(ConfigurationBlock), configurationBlockId)
+                .Select(id => GetShallowIfNotInCache(id, out bool _)).Where(scheme => scheme != null).ToList();
+        }
+
+        /// <summary>
         /// Whether no other cost scheme has the scheme's name (the scheme controller's check).
         /// </summary>
         public static bool IsLaborCostSchemeNameUnique(LaborCostScheme scheme)

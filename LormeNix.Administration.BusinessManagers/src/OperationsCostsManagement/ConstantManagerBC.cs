@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessLogic.OperationsCostsManagement;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
@@ -14,6 +16,14 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         protected override bool Realize(Constant entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Copies of every stored constant, to edit without touching the cached ones until saved.
+        /// </summary>
+        public EntityCollection<Constant> GetClonedConstants()
+        {
+            return new EntityCollection<Constant>(GetAllItems().Cast<Constant>().Select(constant => (Constant)constant.Clone()).ToList());
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
     /// <summary>
     /// The manager controller of employees.
     /// </summary>
-    public class EmployeeManagerBC : RootEntityManagerBC<Employee, EmployeeManagerBC>
+    public partial class EmployeeManagerBC : RootEntityManagerBC<Employee, EmployeeManagerBC>
     {
         protected override bool Realize(Employee entity)
         {

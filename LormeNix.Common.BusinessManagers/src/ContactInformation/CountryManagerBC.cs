@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using LormeNix.Common.BusinessEntities.ContactInformation;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Common.BusinessManagers.ContactInformation
@@ -29,9 +30,9 @@ namespace LormeNix.Common.BusinessManagers.ContactInformation
         /// <summary>
         /// Every country stored, by name.
         /// </summary>
-        public IList GetOrderedList()
+        public EntityCollection<Country> GetOrderedList()
         {
-            return GetAllItems().Cast<Country>().OrderBy(c => c.Name).ToList();
+            return new EntityCollection<Country>(GetAllItems().Cast<Country>().OrderBy(c => c.Name).ToList());
         }
     }
 }

@@ -223,7 +223,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// dynamic data, or of the one given, and gives each of their template properties (those
         /// with a dynamic data type and no dynamic id) a copy per item.
         /// </summary>
-        public static void BuildDynamicProperties(BusinessObjectMetadata businessObject)
+        public static void BuildDynamicProperties(BusinessObjectMetadata businessObject = null)
         {
             var objects = businessObject != null ? new[] { businessObject } : AllBusinessObjects().ToArray();
             foreach (var bo in objects.Where(o => !string.IsNullOrEmpty(o.DynamicFieldName)))

@@ -24,6 +24,14 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
             SettingsManagerBC.Update(settingsId, SettingsOwnerType.User, CurrentUserId, settings, serializer);
         }
 
+        /// <summary>
+        /// Removes the current user's setting.
+        /// </summary>
+        public static void Delete(Guid settingsId)
+        {
+            SettingsManagerBC.Delete(settingsId, CurrentUserId);
+        }
+
         private static Guid CurrentUserId => LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId;
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using LormeNix.Foundation.Validation;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.UserDefinedFields;
 using LormeNix.Common.BusinessLogic.UserDefinedFields;
@@ -14,6 +16,16 @@ namespace LormeNix.Common.BusinessManagers.UserDefinedFields
         protected override bool Realize(UserDefinedField entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Stores the field edited for the facility: a new one (no database id yet) is inserted, a
+        /// stored one updated; the facility's own configuration of its fields is saved with the
+        /// facility.
+        /// </summary>
+        public List<BrokenRule> AddOrUpdateUserDefinedField(UserDefinedField userDefinedField, Guid facilityId)
+        {
+            return userDefinedField.DatabaseId.HasValue ? Update(userDefinedField) : Insert(userDefinedField);
         }
 
         public IEnumerable<CalculationUsageInformation> GetUserDefinedFieldUsageInformation(UserDefinedField userDefinedField)

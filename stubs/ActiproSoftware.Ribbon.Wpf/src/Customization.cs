@@ -14,6 +14,15 @@ namespace ActiproSoftware.Windows.Controls.Ribbon
     /// <summary>A collection of ribbon controls (the quick access toolbar's items), telling its listeners when it changes.</summary>
     public class RibbonControlCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>
     {
+        /// <summary>The first control whose name or label is the key; null where none is.</summary>
+        public T this[string key]
+        {
+            get
+            {
+                return this.FirstOrDefault(item => (item as FrameworkElement)?.Name == key
+                    || item is object control && control.GetType().GetProperty("Label")?.GetValue(control) as string == key);
+            }
+        }
     }
 }
 

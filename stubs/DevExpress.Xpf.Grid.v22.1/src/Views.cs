@@ -113,6 +113,11 @@ namespace DevExpress.Xpf.Grid
 
     public abstract partial class GridViewBase
     {
+        /// <summary>The grid's shown columns in their order, as grid columns.</summary>
+        public new IList<GridColumn> VisibleColumns
+        {
+            get { return base.VisibleColumns.OfType<GridColumn>().ToList(); }
+        }
 
         public bool AllowGrouping { get; set; } = true;
 

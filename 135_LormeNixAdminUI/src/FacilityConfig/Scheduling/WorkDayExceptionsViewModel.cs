@@ -256,7 +256,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     if (brokenRules.Any())
                     {
                         brokenRules.Clear();
-                        brokenRules.Add(new Foundation.Validation.BrokenRule("Work Day Scheduke", Resource.WorkDaySchedule_InUseMessage));
+                        brokenRules.Add(new Foundation.Validation.BrokenRule(null, "Work Day Scheduke", Resource.WorkDaySchedule_InUseMessage));
                     }
                 }
             }

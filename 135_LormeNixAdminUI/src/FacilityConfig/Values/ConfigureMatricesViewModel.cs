@@ -609,7 +609,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       }
 
       string selectedFileName = null;
-      bool? dialogResult = _commonDialogService.ShowSaveFileDialog(Resource.FileFilter_ExcelFiles, ref selectedFileName, null, defaultFilename, Resource.MatricesDataExport_SelectFileTitle);
+      bool? dialogResult = _commonDialogService.ShowSaveFileDialog(Resource.FileFilter_ExcelFiles, out selectedFileName, null, defaultFilename, Resource.MatricesDataExport_SelectFileTitle);
 
       if (dialogResult == true)
       {

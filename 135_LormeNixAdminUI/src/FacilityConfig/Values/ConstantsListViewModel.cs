@@ -517,7 +517,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             this.OnPropertyChanged(() => Constants);
 
             // Get CategoryList Collection
-            List<ApplicationSelectionListItem> constantCategories = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ConstantCategory);
+            List<ApplicationSelectionListItem> constantCategories = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ConstantCategory).ToList();
             this._categories = new ListCollectionView(constantCategories);
 
             // Get Type Collection
@@ -1037,7 +1037,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             // Display the save file dialog, which returns a file's path to be saved.
             string defaultFilename = string.Format(CultureInfo.CurrentCulture, Resource.ConstantValuesDataExport_DefaultExportFilename, this._editingFacility.Name);
             string selectedFileName = null;
-            bool? saveFileDialogResult = this._commonDialogService.ShowSaveFileDialog(Resource.FileFilter_ExcelFiles, ref selectedFileName, null, defaultFilename, Resource.ConstantValuesDataExport_SelectFileTitle);
+            bool? saveFileDialogResult = this._commonDialogService.ShowSaveFileDialog(Resource.FileFilter_ExcelFiles, out selectedFileName, null, defaultFilename, Resource.ConstantValuesDataExport_SelectFileTitle);
 
             // Start the progress dialog which in turn fires off the background process
             if (saveFileDialogResult == true)

@@ -40,6 +40,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Foundation.UI.Validation;
+using ValidationHelper = LormeNix.Foundation.UI.Validation.ValidationHelper;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Administration.BusinessEntities.WorkStations;

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration;
+using LormeNix.Foundation.Validation;
+
+namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
+{
+    public partial class ScheduledEventManagerBC
+    {
+        /// <summary>
+        /// No broken rule where no other scheduled event of the facility has the name; else the
+        /// one that says so (part 083's DAC asks the database).
+        /// </summary>
+        public List<BrokenRule> CheckScheduledEventNameUnique(Guid id, string name, Guid facilityId)
+        {
+            var brokenRules = new List<BrokenRule>();
+            if (!((ScheduledEventDAC)DAC).IsNameUnique(id, name, facilityId))
+            {
+                brokenRules.Add(new BrokenRule("Another scheduled event of the facility is named " + name + "."));
+            }
+
+            return brokenRules;
+        }
+    }
+}
