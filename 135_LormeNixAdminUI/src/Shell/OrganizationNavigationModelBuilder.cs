@@ -360,7 +360,7 @@ namespace LormeNix.Admin.UI.Shell
     {
       var image = GlobalResources.GetApplicationResource(ResourceKeys.TransferCenter16Image) as System.Windows.Media.ImageSource;
       var parentNode = new NavigationItem(TransferCenter.SharedTypes.Properties.Resources.TransferCenterDisplayName, "TCStub", _organization,
-          TierLevel.ParentLevel, imageSource: image)
+          TierLevel.ParentLevel, image: image)
       {
           ChildItems =
           {
