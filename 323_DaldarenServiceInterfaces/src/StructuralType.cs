@@ -47,6 +47,8 @@ namespace Daldaren.ServiceInterfaces
         UserDefinedStructural,
         // Part 087: the non-modelled roof joists and beams.
         RoofJoist,
-        RoofBeam
+        RoofBeam,
+        // Part 006's floor trusses (part 332's truss validation tells them apart).
+        FloorTruss
     }
 }

@@ -112,6 +112,11 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordPly = source.TopChordPly;
             WebbingMethod = source.WebbingMethod;
             WebSelection = source.WebSelection;
+            TrussDepth = source.TrussDepth;
+            FloorTrussWidth = source.FloorTrussWidth;
+            WebDepth = source.WebDepth;
+            Ply = source.Ply;
+            InitialLabel = source.InitialLabel;
         }
 
         public float TopChordDepth { get; set; }
@@ -125,10 +130,56 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public Daldaren.Materials.MaterialDesignSelection WebSelection { get; set; }
 
+        /// <summary>
+        /// The truss's depth, top of the top chord to bottom of the bottom chord (internal units).
+        /// </summary>
+        public float TrussDepth { get; set; }
+
+        /// <summary>
+        /// The truss's width in plan: its chords' width (internal units).
+        /// </summary>
+        public float FloorTrussWidth { get; set; }
+
+        /// <summary>
+        /// The depth of a web along the truss (internal units): a key's overlap and bearing are
+        /// counted in webs.
+        /// </summary>
+        public float WebDepth { get; set; }
+
+        /// <summary>
+        /// The number of trusses fastened side by side as one.
+        /// </summary>
+        public int Ply { get; set; }
+
+        /// <summary>
+        /// The label a new truss is given.
+        /// </summary>
+        public string InitialLabel { get; set; }
+
+        /// <summary>
+        /// The depth of the top chord's plies stacked together.
+        /// </summary>
+        public float TotalTopChordDepth
+        {
+            get { return TopChordDepth * TopChordPly; }
+        }
+
+        /// <summary>
+        /// Takes the member materials the truss's entity type gives; a member with none keeps its own.
+        /// </summary>
+        public void UpdateMemberMaterials(EntityTypeMaterialProperties materials)
+        {
+            if (materials?.WebSelection != null)
+            {
+                WebSelection = materials.WebSelection;
+            }
+        }
+
         public override void InitializeDefaultValues()
         {
             TopChordDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
             TopChordPly = 1;
+            Ply = 1;
         }
     }
 }

@@ -1,0 +1,94 @@
+// Entity roles that part 006's floor truss implements and parts 004, 088, 185, 186, 204 and 332 name
+// too; no part declares them. Declared partial, with no members: no built caller calls one through
+// them yet, and a part that calls one adds it beside its caller.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// An entity whose carbon store (by its wood's mass) is reported.
+    /// </summary>
+    public partial interface ICarbonStoreMass
+    {
+    }
+
+    /// <summary>
+    /// An entity that the bearing update moves with its bearings.
+    /// </summary>
+    public partial interface IBearingUpdateEntity
+    {
+    }
+
+    /// <summary>
+    /// A truss that the automation XML validation writes out (part 332).
+    /// </summary>
+    public partial interface IAutomationXmlTrussOutput
+    {
+    }
+
+    /// <summary>
+    /// An entity whose elevation a ledger's input is measured from.
+    /// </summary>
+    public partial interface ILedgerElevationReferenceObject
+    {
+    }
+
+    /// <summary>
+    /// A truss whose profile, and its entities', may be reversed (part 088's auto-frame).
+    /// </summary>
+    public partial interface IModifyProfileAndEntities
+    {
+    }
+
+    /// <summary>
+    /// An entity grouped with others of a truss set (part 088).
+    /// </summary>
+    public partial interface ITrussSetGroupingEntity
+    {
+    }
+
+    /// <summary>
+    /// An entity whose connection details the model extractor gathers (part 185).
+    /// </summary>
+    public partial interface IContainConnectionDetails
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.AutoDimension
+{
+    /// <summary>
+    /// A truss the auto-dimensioning dimensions (part 186).
+    /// </summary>
+    public partial interface IAutoDimensionableTruss
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.Estimation.LinearEntity
+{
+    /// <summary>
+    /// An entity estimated by its length.
+    /// </summary>
+    public partial interface ILinearEntityEstimate
+    {
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    /// <summary>
+    /// An entity the search and replace finds and changes.
+    /// </summary>
+    public partial interface ISearchAndReplaceEntity
+    {
+    }
+}
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// An entity the material reports list (parts 186, 088 and 204).
+    /// </summary>
+    public partial interface IReportable
+    {
+    }
+}
