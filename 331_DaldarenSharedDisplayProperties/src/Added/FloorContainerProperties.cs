@@ -61,6 +61,8 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordIntermediateDetailProps = source.TopChordIntermediateDetailProps;
             TopChordStepFloorDetailProps = source.TopChordStepFloorDetailProps;
             ChaseDetailProps = source.ChaseDetailProps;
+            StrongbackDetailProps = source.StrongbackDetailProps;
+            BlockBearingEndDetailProps = source.BlockBearingEndDetailProps;
         }
 
         public FloorTrussProperties FloorTrussProps { get; set; }
@@ -73,6 +75,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         public ChaseDetailProperties ChaseDetailProps { get; set; }
 
+        /// <summary>The settings a new strongback detail of the floor's trusses starts from.</summary>
+        public StrongbackDetailProperties StrongbackDetailProps { get; set; }
+
+        /// <summary>The settings a new block bearing end detail of the floor's trusses starts from.</summary>
+        public BlockBearingEndDetailProperties BlockBearingEndDetailProps { get; set; }
+
         public override void InitializeDefaultValues()
         {
             FloorTrussProps = new FloorTrussProperties();
@@ -80,6 +88,8 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordIntermediateDetailProps = TopChordIntermediateDetailProperties.New();
             TopChordStepFloorDetailProps = TopChordStepFloorDetailProperties.New();
             ChaseDetailProps = ChaseDetailProperties.New();
+            StrongbackDetailProps = StrongbackDetailProperties.New();
+            BlockBearingEndDetailProps = BlockBearingEndDetailProperties.New();
         }
     }
 
@@ -116,7 +126,9 @@ namespace Daldaren.Shared.DisplayProperties
             FloorTrussWidth = source.FloorTrussWidth;
             WebDepth = source.WebDepth;
             Ply = source.Ply;
+            BottomChordPly = source.BottomChordPly;
             InitialLabel = source.InitialLabel;
+            EntityTypeID = source.EntityTypeID;
         }
 
         public float TopChordDepth { get; set; }
@@ -152,9 +164,20 @@ namespace Daldaren.Shared.DisplayProperties
         public int Ply { get; set; }
 
         /// <summary>
-        /// The label a new truss is given.
+        /// The number of bottom chord members stacked one on another.
         /// </summary>
-        public string InitialLabel { get; set; }
+        public int BottomChordPly { get; set; }
+
+        /// <summary>
+        /// Whether the truss still carries the label it was given when placed (its label is then
+        /// shown with the initial-label masks until the truss is designed).
+        /// </summary>
+        public bool InitialLabel { get; set; }
+
+        /// <summary>
+        /// The entity type (truss type) the truss is of.
+        /// </summary>
+        public Guid EntityTypeID { get; set; }
 
         /// <summary>
         /// The depth of the top chord's plies stacked together.
@@ -179,6 +202,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             TopChordDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
             TopChordPly = 1;
+            BottomChordPly = 1;
             Ply = 1;
         }
     }
