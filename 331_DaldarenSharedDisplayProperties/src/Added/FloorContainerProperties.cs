@@ -61,6 +61,8 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordIntermediateDetailProps = source.TopChordIntermediateDetailProps;
             TopChordStepFloorDetailProps = source.TopChordStepFloorDetailProps;
             ChaseDetailProps = source.ChaseDetailProps;
+            StrongbackDetailProps = source.StrongbackDetailProps;
+            BlockBearingEndDetailProps = source.BlockBearingEndDetailProps;
         }
 
         public FloorTrussProperties FloorTrussProps { get; set; }
@@ -73,6 +75,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         public ChaseDetailProperties ChaseDetailProps { get; set; }
 
+        /// <summary>The settings a new strongback detail of the floor's trusses starts from.</summary>
+        public StrongbackDetailProperties StrongbackDetailProps { get; set; }
+
+        /// <summary>The settings a new block bearing end detail of the floor's trusses starts from.</summary>
+        public BlockBearingEndDetailProperties BlockBearingEndDetailProps { get; set; }
+
         public override void InitializeDefaultValues()
         {
             FloorTrussProps = new FloorTrussProperties();
@@ -80,6 +88,8 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordIntermediateDetailProps = TopChordIntermediateDetailProperties.New();
             TopChordStepFloorDetailProps = TopChordStepFloorDetailProperties.New();
             ChaseDetailProps = ChaseDetailProperties.New();
+            StrongbackDetailProps = StrongbackDetailProperties.New();
+            BlockBearingEndDetailProps = BlockBearingEndDetailProperties.New();
         }
     }
 
@@ -112,6 +122,13 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordPly = source.TopChordPly;
             WebbingMethod = source.WebbingMethod;
             WebSelection = source.WebSelection;
+            TrussDepth = source.TrussDepth;
+            FloorTrussWidth = source.FloorTrussWidth;
+            WebDepth = source.WebDepth;
+            Ply = source.Ply;
+            BottomChordPly = source.BottomChordPly;
+            InitialLabel = source.InitialLabel;
+            EntityTypeID = source.EntityTypeID;
         }
 
         public float TopChordDepth { get; set; }
@@ -125,10 +142,68 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public Daldaren.Materials.MaterialDesignSelection WebSelection { get; set; }
 
+        /// <summary>
+        /// The truss's depth, top of the top chord to bottom of the bottom chord (internal units).
+        /// </summary>
+        public float TrussDepth { get; set; }
+
+        /// <summary>
+        /// The truss's width in plan: its chords' width (internal units).
+        /// </summary>
+        public float FloorTrussWidth { get; set; }
+
+        /// <summary>
+        /// The depth of a web along the truss (internal units): a key's overlap and bearing are
+        /// counted in webs.
+        /// </summary>
+        public float WebDepth { get; set; }
+
+        /// <summary>
+        /// The number of trusses fastened side by side as one.
+        /// </summary>
+        public int Ply { get; set; }
+
+        /// <summary>
+        /// The number of bottom chord members stacked one on another.
+        /// </summary>
+        public int BottomChordPly { get; set; }
+
+        /// <summary>
+        /// Whether the truss still carries the label it was given when placed (its label is then
+        /// shown with the initial-label masks until the truss is designed).
+        /// </summary>
+        public bool InitialLabel { get; set; }
+
+        /// <summary>
+        /// The entity type (truss type) the truss is of.
+        /// </summary>
+        public Guid EntityTypeID { get; set; }
+
+        /// <summary>
+        /// The depth of the top chord's plies stacked together.
+        /// </summary>
+        public float TotalTopChordDepth
+        {
+            get { return TopChordDepth * TopChordPly; }
+        }
+
+        /// <summary>
+        /// Takes the member materials the truss's entity type gives; a member with none keeps its own.
+        /// </summary>
+        public void UpdateMemberMaterials(EntityTypeMaterialProperties materials)
+        {
+            if (materials?.WebSelection != null)
+            {
+                WebSelection = materials.WebSelection;
+            }
+        }
+
         public override void InitializeDefaultValues()
         {
             TopChordDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
             TopChordPly = 1;
+            BottomChordPly = 1;
+            Ply = 1;
         }
     }
 }
