@@ -1502,7 +1502,7 @@ namespace Daldaren.Entity
         {
             if ( topPlates != null )
             {
-                EntityCollection topPlatesColl = topPlates.GetPlateRow( PlateType.ActiveTopPlate).Entities;
+                EntityCollection topPlatesColl = topPlates.GetPlateRow( PlateType.PlateC1U).Entities;
                 EntityCollection activeTopPlates = EntityEnumerableUtilities.Filter<IWoodWallMember>( topPlatesColl, true );
 
                 foreach ( IWoodWallMember member in activeTopPlates)

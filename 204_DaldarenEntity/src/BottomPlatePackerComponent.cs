@@ -44,7 +44,7 @@ namespace Daldaren.Entity
 		{
 			get
 			{
-				if (parentWall.Properties.BottomPlateProps.OuterPlateProps.Type != OuterPlateProperties.OPType.LooseLeft)
+				if (parentWall.Properties.BottomPlateProps.OuterPlateProps.Type != OuterPlateProperties.OPType.Loose)
 				{
 					return Attachment.BottomPlates;
 				}

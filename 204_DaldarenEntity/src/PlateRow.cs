@@ -168,7 +168,7 @@ namespace Daldaren.Entity
 
 			// Top rows draw above the other rows in the editor so they stay visible where they
 			// overlap.
-			groupPrimitives.DrawOrderHint = ( PlateType == PlateType.Top ) ? Primitive.DrawingOrderHint.Top :
+			groupPrimitives.DrawOrderHint = ( PlateType == PlateType.Outer ) ? Primitive.DrawingOrderHint.Top :
 				Primitive.DrawingOrderHint.Middle;
 
 			foreach ( IDraw member in members )
@@ -502,7 +502,7 @@ namespace Daldaren.Entity
 					// Only the first member for the start, or the last for the end, is affected,
 					// which assumes the members are ordered along the wall.
 					IWoodWallMember member = isStart ? (IWoodWallMember)members[ 0 ] : (IWoodWallMember)members[ members.Count - 1 ];
-					if ( this.PlateType == PlateType.Top )
+					if ( this.PlateType == PlateType.Outer )
 					{
 						// test to see if start or end holdbacks remove a member
 						if( ( isStart && startOrEndX >= member.End.X ) ||

@@ -289,7 +289,7 @@ namespace Daldaren.Entity
                 IEnumerable<IEntity> plateRows = this.GetAllEntitiesOfType(typeof(Daldaren.Entity.PlateRow), true);
                 foreach (PlateRow plateRow in plateRows)
                 {
-                    if (plateRow.PlateType == PlateType.TopPlate || plateRow.PlateType == PlateType.OuterPlate)
+                    if (plateRow.PlateType == PlateType.PlateC1U || plateRow.PlateType == PlateType.Outer)
                     {
                         DrawingBuffer drawingBuffer = plateRow.GetDrawingBuffer(viewType, args);
                         // Each row keeps the buffer it was drawn with.

@@ -174,7 +174,7 @@ namespace Daldaren.Entity
 						}
 						else if ( ind == 0 )
 						{
-							PlateRow plateRow = ((Plates)plate).GetPlateRow( PlateType.OuterPlate );
+							PlateRow plateRow = ((Plates)plate).GetPlateRow( PlateType.Outer );
 							//It's sandwiched in the middle connections, ...be specific here
 							for ( int i = plateRow.PlateSplits.Count - 1; i >= 0; i-- )
 							{
@@ -261,7 +261,7 @@ namespace Daldaren.Entity
             if (plate == null)
                 return same;
 
-			PlateRow row = plate.GetPlateRow( PlateType.OuterPlate );
+			PlateRow row = plate.GetPlateRow( PlateType.Outer );
 			// Pass 0 checks the outer plate row, pass 1 the capping plate row; the first
 			// difference found ends the check.
 			for ( int i = 0; i < 2; i++ )
@@ -502,7 +502,7 @@ namespace Daldaren.Entity
             float maxX = irl_PT.X > irr_PT.X ? irl_PT.X : irr_PT.X;
 
             //now test all the splits in the outer plate.
-            PlateRow splitRow = _plate.GetPlateRow( PlateType.OuterPlate );
+            PlateRow splitRow = _plate.GetPlateRow( PlateType.Outer );
             if ( splitRow != null )
                 foreach ( Plates.PlateSplit split in splitRow.PlateSplits )
                 {
@@ -587,7 +587,7 @@ namespace Daldaren.Entity
 			
 			if (GetPlateComponent(atTop) is Plates plate)
 			{
-				PlateRow plateRow = plate.GetPlateRow( PlateType.OuterPlate );
+				PlateRow plateRow = plate.GetPlateRow( PlateType.Outer );
 				if ( plateRow != null )
 				{//with attached plate, offset the height off the outer plate material
 					// Added condition here to account for dormers.  When dormers are present, either for walls that

@@ -71,7 +71,7 @@ namespace Daldaren.Entity
                 pnl.External = 0;
             }
 
-            OuterPlateRow outerPlate = (OuterPlateRow)((TopPlates)GetComponentOfType(WoodWallComponent.TopPlate)).GetPlateRow(PlateType.Top);
+            OuterPlateRow outerPlate = (OuterPlateRow)((TopPlates)GetComponentOfType(WoodWallComponent.TopPlate)).GetPlateRow(PlateType.Outer);
 
             float smallestX = int.MaxValue;
             WoodWallMember plyContainer = null;

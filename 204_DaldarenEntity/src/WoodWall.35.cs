@@ -455,7 +455,7 @@ namespace Daldaren.Entity
         private float LooseVeryTopPlateAdjustment()
         {
             WoodWallProperties p = (WoodWallProperties) Properties;
-            if (p.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.OuterPlateVertical)
+            if (p.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Loose)
                 return p.MaterialProperties.VeryTopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
             return 0;
         }

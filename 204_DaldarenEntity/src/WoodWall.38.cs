@@ -590,7 +590,7 @@ namespace Daldaren.Entity
             {
                 if (tp.HasAttachedOuterPlate())
                 {
-                    PlateRow pr = tp.GetPlateRow(Daldaren.Shared.DisplayProperties.PlateType.OuterChase);
+                    PlateRow pr = tp.GetPlateRow(Daldaren.Shared.DisplayProperties.PlateType.Outer);
                     if (null != pr)
                     {
                         // When the panel is measured from the right, every dimension starts at the

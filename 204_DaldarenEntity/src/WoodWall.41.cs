@@ -305,7 +305,7 @@ namespace Daldaren.Entity
 				// The cap plate is checked first and wins if a member spans the point. Otherwise
 				// the plate types are tried in their configured order, and null is returned when
 				// no plate member spans the point.
-				PlateRow row = plates.GetPlateRow(PlateType.Cap);
+				PlateRow row = plates.GetPlateRow(PlateType.CappingPlate);
 				if (GetMaterialFromPlateRow(row, point.X, out material))
 				{
 					return material;

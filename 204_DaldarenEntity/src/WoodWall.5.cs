@@ -778,7 +778,7 @@ namespace Daldaren.Entity
 												// opposite sign, and is told its geometry changed so
 												// it rebuilds too.
 												plateComponent.OuterPlateLeftHoldBack = Plates.HoldBack.Modify(outerPlateLeftHoldBack, num5 + difference, outerPlateLeftHoldBack.AngleHoldback, false);
-												plateComponent.GetPlateRow(PlateType.TopPlateRight).FabricateHoldback(flag, 0f, num);
+												plateComponent.GetPlateRow(PlateType.Outer).FabricateHoldback(flag, 0f, num);
 												IEditablePlates plateComponent2 = wallOther.GetPlateComponent(true);
 												ConnectionObject connectionObject = wallOther.WallConnections_Get(this);
 												plateComponent2.OuterPlateRightHoldBack = Plates.HoldBack.NewInstance(-num5, 0f, connectionObject, true);

@@ -1867,7 +1867,7 @@ namespace Daldaren.Entity
 
             // A header whose top corners leave the wall elevation cannot sit below this kind of outer plate
             if (!ApplicationConfiguration.IsCurrentConfiguration(Configuration.Estimating) &&
-                ((PlateProperties)ParentWoodWall.Properties.TopPlateProps).OuterPlateProps.Type == OuterPlateProperties.OPType.Continuous)
+                ((PlateProperties)ParentWoodWall.Properties.TopPlateProps).OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
             {
                 PolygonN wallPoly = ((ISimpleWall)ParentWoodWall).GetWallElevPolygon(0);
                 PolygonN headerPoly = ElevationPoly;

@@ -369,7 +369,7 @@ namespace Daldaren.Entity
                 // member's edges as they stand.
                 var topLeft = Single.MaxValue;
                 var topRight = Single.MinValue;
-                var topRow = plates.GetPlateRow(PlateType.Top);
+                var topRow = plates.GetPlateRow(PlateType.Outer);
 
                 if (topRow != null)
                 {
@@ -599,7 +599,7 @@ namespace Daldaren.Entity
 
             if (plates != null && plates.HasAttachedOuterPlate())
             {
-                var topRow = plates.GetPlateRow(PlateType.Top);
+                var topRow = plates.GetPlateRow(PlateType.Outer);
 
                 if (topRow != null)
                 {

@@ -344,7 +344,7 @@ namespace Daldaren.Entity.SheetZones
 			var props = wall.Properties.TopPlateProps;
 			// Only a doubled outer top plate gives an extra amount; every other plate type gives
 			// 0.
-			if (props.OuterPlateProps.Type == OuterPlateProperties.OPType.Doubled)
+			if (props.OuterPlateProps.Type == OuterPlateProperties.OPType.Loose)
 			{
 				//very top plate material
 				var item = wall.Properties.MaterialProperties.VeryTopPlateMaterialPicker;

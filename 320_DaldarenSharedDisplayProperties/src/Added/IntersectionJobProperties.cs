@@ -89,5 +89,32 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>True when the overlap is moved to end over the closest stud.</summary>
         public bool OverlapVTPToClosestStud { get; set; }
+
+        /// <summary>The side the very top plates lapped to at each kind of meeting, as files
+        /// kept it in the job's settings before each wall's top plate settings held it.</summary>
+        public Offset CornerConnection { get; set; }
+
+        public Offset AlcoveConnection { get; set; }
+
+        public Offset GableConnection { get; set; }
+
+        public Offset HipConnection { get; set; }
+
+        /// <summary>The side the very top plates lapped to at a kind of meeting, as the job's
+        /// settings held it (see TopPlateProperties.New_TopPlateProperties).</summary>
+        public Offset GetOldConnectionType(CorneringType cornering)
+        {
+            switch (cornering)
+            {
+                case CorneringType.Alcove:
+                    return AlcoveConnection;
+                case CorneringType.Gable:
+                    return GableConnection;
+                case CorneringType.Hip:
+                    return HipConnection;
+                default:
+                    return CornerConnection;
+            }
+        }
     }
 }

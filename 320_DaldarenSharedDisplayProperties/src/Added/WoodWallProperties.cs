@@ -37,6 +37,8 @@ namespace Daldaren.Shared.DisplayProperties
             SeamBlockingProps = source.SeamBlockingProps;
             BlockingProps = source.BlockingProps;
             SheathingProps = source.SheathingProps;
+            TopPlateProps = source.TopPlateProps;
+            BottomPlateProps = source.BottomPlateProps;
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
@@ -70,6 +72,8 @@ namespace Daldaren.Shared.DisplayProperties
             SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
             BlockingProps = AutomaticBlockingProperties.NewInstance();
             SheathingProps = new AutoSheetZoneProperties();
+            TopPlateProps = TopPlateProperties.New();
+            BottomPlateProps = BottomPlateProperties.New();
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
@@ -94,6 +98,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The wall's own sheathing; replaced whole (see AutoSheetZoneProperties.New).</summary>
         public AutoSheetZoneProperties SheathingProps { get; set; }
+
+        /// <summary>The top plates' settings; replaced whole (see TopPlateProperties.New).</summary>
+        public TopPlateProperties TopPlateProps { get; set; }
+
+        /// <summary>The bottom plates' settings; replaced whole.</summary>
+        public BottomPlateProperties BottomPlateProps { get; set; }
 
         /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
         /// of its own.</summary>

@@ -50,11 +50,13 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
-    /// The wall side a member is set to.
+    /// The wall side a member is set to (or the wall's centre).
     /// </summary>
     public enum MemberJustification
     {
-        Primary
+        Primary,
+        Secondary,
+        Centerline
     }
 
     /// <summary>
