@@ -400,25 +400,25 @@ namespace Daldaren.Entity
               // vertical strapping the strap location must be Left, Right or Internal, and for
               // parallel strapping it must be Top, Bottom or Internal. For any other direction the
               // strap must have one of the five listed locations.
-              if ((strapping.StrappingDirection != StrappingDirectionOption.VerticalToSheathing) ||
+              if ((strapping.StrappingDirection != StrappingDirectionOption.Vertical) ||
                   ((strap.StrappingType == StrappingEntity.StrappingLocation.Left) || (strap.StrappingType == StrappingEntity.StrappingLocation.Right) ||
                    (strap.StrappingType == StrappingEntity.StrappingLocation.Internal)))
               {
-                if ((strapping.StrappingDirection != StrappingDirectionOption.ParallelToSheathing) ||
+                if ((strapping.StrappingDirection != StrappingDirectionOption.Horizontal) ||
                     ((strap.StrappingType == StrappingEntity.StrappingLocation.Top) || (strap.StrappingType == StrappingEntity.StrappingLocation.Bottom) ||
                      (strap.StrappingType == StrappingEntity.StrappingLocation.Internal)))
                 {
-                  if ((strapping.StrappingDirection == StrappingDirectionOption.VerticalToSheathing) ||
-                      (strapping.StrappingDirection == StrappingDirectionOption.ParallelToSheathing) ||
+                  if ((strapping.StrappingDirection == StrappingDirectionOption.Vertical) ||
+                      (strapping.StrappingDirection == StrappingDirectionOption.Horizontal) ||
                       (strap.StrappingType == StrappingEntity.StrappingLocation.Left) || (strap.StrappingType == StrappingEntity.StrappingLocation.Right) ||
                       (strap.StrappingType == StrappingEntity.StrappingLocation.Top) || (strap.StrappingType == StrappingEntity.StrappingLocation.Bottom) ||
                       (strap.StrappingType == StrappingEntity.StrappingLocation.Internal))
                   {
-                    if (strapping.StrappingDirection == StrappingDirectionOption.VerticalToSheathing)
+                    if (strapping.StrappingDirection == StrappingDirectionOption.Vertical)
                     {
                       AddHorizontalDimensionData(strap, dataHorizontal, farLeft, farRight, true);
                     }
-                    else if (strapping.StrappingDirection == StrappingDirectionOption.ParallelToSheathing)
+                    else if (strapping.StrappingDirection == StrappingDirectionOption.Horizontal)
                     {
                       // For parallel strapping the same strap is added to both the left and right
                       // lists, so it is dimensioned on each side of the wall.

@@ -508,7 +508,7 @@ namespace Daldaren.Entity
 				PolygonN woodwallMemberCurrentPolygon = wallMember.Poly;
 				// Half the hole's horizontal size: half the diameter for a circular hole,
 				// otherwise half the width.
-				float liftingPointBounday = (woodWall.Properties.WoodWallLiftingPointProps.Shape == LiftingPointShape.Circular) ? (woodWall.Properties.WoodWallLiftingPointProps.Diameter / 2) : (woodWall.Properties.WoodWallLiftingPointProps.Width/2);
+				float liftingPointBounday = (woodWall.Properties.WoodWallLiftingPointProps.Shape == LiftingPointShape.Round) ? (woodWall.Properties.WoodWallLiftingPointProps.Diameter / 2) : (woodWall.Properties.WoodWallLiftingPointProps.Width/2);
 
 				FPoint liftingPointPositive = fPoint.Translation(liftingPointBounday, 0);
 				FPoint translationPositivePoint = wallMember.CenterLine.VerticallyProject(liftingPointPositive);

@@ -752,7 +752,7 @@ namespace Daldaren.Entity
             {
                 return false;
             }
-            if (studTie.Properties.ElevationLocation == StudTieProperties.ZLocationReference.TopOfStud || studTie.Properties.ElevationLocation == StudTieProperties.ZLocationReference.BottomOfStud)
+            if (studTie.Properties.ElevationLocation == StudTieProperties.ZLocationReference.Top || studTie.Properties.ElevationLocation == StudTieProperties.ZLocationReference.BottomOfStud)
             {
                 supportingMember = wallMemberTo;
                 supportedMember = wallMemberFrom;

@@ -85,11 +85,11 @@ namespace Daldaren.Entity.SheetZones
 				FPoint fPoint6 = null;
 				FPoint fPoint7 = null;
 				FPoint fPoint8 = null;
-				// Left and Right mirror each other: Left runs from bottom-left to top-right, Right
+				// BackwardAngled and ForwardAngled mirror each other: BackwardAngled runs from bottom-left to top-right, ForwardAngled
 				// from bottom-right to top-left. Any other direction leaves the points null.
 				switch (strappingStruct.StrappingDirection)
 				{
-				case StrappingDirectionOption.Left:
+				case StrappingDirectionOption.BackwardAngled:
 					fPoint = new FPoint(center.X - num2 + num3, tempPoly.Bottom());
 					fPoint2 = new FPoint(center.X + num2 + num3, tempPoly.Top());
 					fPoint3 = new FPoint(center.X + num2, tempPoly.Top());
@@ -99,7 +99,7 @@ namespace Daldaren.Entity.SheetZones
 					fPoint7 = new FPoint(center.X + num2, tempPoly.Top());
 					fPoint8 = new FPoint(center.X - num2, tempPoly.Bottom());
 					break;
-				case StrappingDirectionOption.Right:
+				case StrappingDirectionOption.ForwardAngled:
 					fPoint = new FPoint(center.X + num2 + num3, tempPoly.Bottom());
 					fPoint2 = new FPoint(center.X - num2 + num3, tempPoly.Top());
 					fPoint3 = new FPoint(center.X - num2, tempPoly.Top());
@@ -131,7 +131,7 @@ namespace Daldaren.Entity.SheetZones
 				FPoint fPoint12 = null;
 				switch (strappingStruct.StrappingDirection)
 				{
-				case StrappingDirectionOption.Left:
+				case StrappingDirectionOption.BackwardAngled:
 					// A single angled strap spans width on each side of the centerline, so its
 					// horizontal thickness is 2·width, unlike the split case.
 					fPoint9 = new FPoint(center.X - num2 + width, tempPoly.Bottom());
@@ -139,7 +139,7 @@ namespace Daldaren.Entity.SheetZones
 					fPoint11 = new FPoint(center.X + num2 - width, tempPoly.Top());
 					fPoint12 = new FPoint(center.X - num2 - width, tempPoly.Bottom());
 					break;
-				case StrappingDirectionOption.Right:
+				case StrappingDirectionOption.ForwardAngled:
 					fPoint9 = new FPoint(center.X + num2 + width, tempPoly.Bottom());
 					fPoint10 = new FPoint(center.X - num2 + width, tempPoly.Top());
 					fPoint11 = new FPoint(center.X - num2 - width, tempPoly.Top());
@@ -165,7 +165,7 @@ namespace Daldaren.Entity.SheetZones
 			// The step sign is flipped when the strap direction and the diagonal option point the
 			// same way, so the sweep moves toward the opposite side; the user-defined variant
 			// always steps by -dist.
-			float num = (strappingStruct.StrappingDirection == StrappingDirectionOption.Right && strappingStruct.DiagonalStrappingOption == DiagonalStrappingOptions.Right) || (strappingStruct.StrappingDirection == StrappingDirectionOption.Left && strappingStruct.DiagonalStrappingOption == DiagonalStrappingOptions.Left) ? -1f : 1f;
+			float num = (strappingStruct.StrappingDirection == StrappingDirectionOption.ForwardAngled && strappingStruct.DiagonalStrappingOption == DiagonalStrappingOptions.Right) || (strappingStruct.StrappingDirection == StrappingDirectionOption.BackwardAngled && strappingStruct.DiagonalStrappingOption == DiagonalStrappingOptions.Left) ? -1f : 1f;
 			while (flag)
 			{
 				List<LineSeg> list = new List<LineSeg>();
@@ -338,7 +338,7 @@ namespace Daldaren.Entity.SheetZones
 					}
 					return;
 				}
-				if (strappingStruct.StrappingDirection == StrappingDirectionOption.Left || strappingStruct.StrappingDirection == StrappingDirectionOption.Right)
+				if (strappingStruct.StrappingDirection == StrappingDirectionOption.BackwardAngled || strappingStruct.StrappingDirection == StrappingDirectionOption.ForwardAngled)
 				{
 					List<LineSeg> list = new List<LineSeg>();
 					if (leftStrappingLines.Count > rightStrappingLines.Count)

@@ -7,7 +7,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// One layer of material on a face of a wood wall (numbered outward on its face): its
     /// material and thickness, and how far its ends reach past or short of the wall's where it
     /// meets other walls. The settings do not change once made; each New_ gives a copy with one
-    /// setting replaced. Its sheathing template, strapping and zones come with their types.
+    /// setting replaced. Its zones come with their types.
     /// </summary>
     [Serializable]
     public sealed class MaterialLayerProperties
@@ -28,6 +28,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsStartShortPlus = source.IsStartShortPlus;
             IsEndShortPlus = source.IsEndShortPlus;
             SheathingProperties = source.SheathingProperties;
+            StrappingProperties = source.StrappingProperties;
         }
 
         /// <summary>The layer's place on its face, from 1 at the framing outward.</summary>
@@ -57,6 +58,16 @@ namespace Daldaren.Shared.DisplayProperties
         public AutoSheetZoneProperties SheathingProperties { get; private set; }
 
         public bool ContainsTemplate => SheathingProperties != null;
+
+        /// <summary>The straps the layer is made of; null when it is not a strapping layer.</summary>
+        public MaterialStrappingProperties StrappingProperties { get; private set; }
+
+        public bool IsStrapping => StrappingProperties != null;
+
+        public static MaterialLayerProperties New_StrappingProperties(MaterialLayerProperties source, MaterialStrappingProperties strapping)
+        {
+            return new MaterialLayerProperties(source) { StrappingProperties = strapping };
+        }
 
         public static MaterialLayerProperties New_StartOverlapOffset(MaterialLayerProperties source, float offset)
         {

@@ -39,6 +39,14 @@ namespace Daldaren.Shared.DisplayProperties
             SheathingProps = source.SheathingProps;
             TopPlateProps = source.TopPlateProps;
             BottomPlateProps = source.BottomPlateProps;
+            PitchBreakProps = source.PitchBreakProps;
+            PlateTrenchingProps = source.PlateTrenchingProps;
+            OpeningTrenchingProps = source.OpeningTrenchingProps;
+            BrickworkProps = source.BrickworkProps;
+            WallCavityFillerProps = source.WallCavityFillerProps;
+            WoodWallLiftingPointProps = source.WoodWallLiftingPointProps;
+            AutoStudTieProps = source.AutoStudTieProps;
+            AutoMetalTiePlateProps = source.AutoMetalTiePlateProps;
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
@@ -74,6 +82,14 @@ namespace Daldaren.Shared.DisplayProperties
             SheathingProps = new AutoSheetZoneProperties();
             TopPlateProps = TopPlateProperties.New();
             BottomPlateProps = BottomPlateProperties.New();
+            PitchBreakProps = PitchBreakProperties.NewInstance();
+            PlateTrenchingProps = new PlateTrenchingProperties();
+            OpeningTrenchingProps = new OpeningTrenchingProperties();
+            BrickworkProps = new AutoBrickworkProperties();
+            WallCavityFillerProps = new WallCavityFillerProperties(null);
+            WoodWallLiftingPointProps = new WoodWallLiftingPointProperties();
+            AutoStudTieProps = new StudTieAutomaticPlacementProperties();
+            AutoMetalTiePlateProps = new MetalTiePlateInputProperties();
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
@@ -104,6 +120,30 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The bottom plates' settings; replaced whole.</summary>
         public BottomPlateProperties BottomPlateProps { get; set; }
+
+        /// <summary>The settings of new pitch breaks.</summary>
+        public PitchBreakProperties PitchBreakProps { get; set; }
+
+        /// <summary>How the plates are trenched for the members that run into them.</summary>
+        public PlateTrenchingProperties PlateTrenchingProps { get; set; }
+
+        /// <summary>How the members of new openings are trenched.</summary>
+        public OpeningTrenchingProperties OpeningTrenchingProps { get; set; }
+
+        /// <summary>The wall's automatic brickwork.</summary>
+        public AutoBrickworkProperties BrickworkProps { get; set; }
+
+        /// <summary>The filler of the wall's cavities.</summary>
+        public WallCavityFillerProperties WallCavityFillerProps { get; set; }
+
+        /// <summary>The panel's lifting points.</summary>
+        public WoodWallLiftingPointProperties WoodWallLiftingPointProps { get; set; }
+
+        /// <summary>The stud ties the wall places by itself.</summary>
+        public StudTieAutomaticPlacementProperties AutoStudTieProps { get; set; }
+
+        /// <summary>Where the wall's metal tie plates are put.</summary>
+        public MetalTiePlateInputProperties AutoMetalTiePlateProps { get; set; }
 
         /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
         /// of its own.</summary>

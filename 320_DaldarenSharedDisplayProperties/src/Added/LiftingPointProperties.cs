@@ -1,0 +1,40 @@
+using System;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>The shape of a lifting point's hole.</summary>
+    public enum LiftingPointShape
+    {
+        Round,
+        Obround
+    }
+
+    /// <summary>
+    /// The lifting points of a wood wall panel: the shape and size of the holes, how many are
+    /// set side by side and how far apart, and how far below the member's top they are bored.
+    /// </summary>
+    [Serializable]
+    public sealed class WoodWallLiftingPointProperties
+    {
+        /// <summary>A copy of the settings (new settings when there are none).</summary>
+        public static WoodWallLiftingPointProperties New(WoodWallLiftingPointProperties source)
+        {
+            return source == null ? new WoodWallLiftingPointProperties() : (WoodWallLiftingPointProperties)source.MemberwiseClone();
+        }
+
+        public LiftingPointShape Shape { get; set; }
+
+        /// <summary>The diameter of a round hole.</summary>
+        public float Diameter { get; set; }
+
+        /// <summary>The width of a hole that is not round.</summary>
+        public float Width { get; set; }
+
+        public int NumberOfHoles { get; set; } = 1;
+
+        /// <summary>How far each of two holes lies from the member's centre.</summary>
+        public float DistanceFromMemberCenter { get; set; }
+
+        public float DistanceFromMemberTop { get; set; }
+    }
+}

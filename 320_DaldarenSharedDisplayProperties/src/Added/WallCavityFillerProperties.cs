@@ -1,0 +1,26 @@
+using System;
+using Daldaren.Materials;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>The filler placed in a wood wall's cavities: its material. The settings do not
+    /// change once made; New_MaterialPicker gives a copy with another material.</summary>
+    [Serializable]
+    public sealed class WallCavityFillerProperties
+    {
+        public WallCavityFillerProperties(NonDesignMaterialSelection materialPicker)
+        {
+            MaterialPicker = materialPicker;
+        }
+
+        public static WallCavityFillerProperties New_MaterialPicker(WallCavityFillerProperties source, NonDesignMaterialSelection materialPicker)
+        {
+            return new WallCavityFillerProperties(materialPicker);
+        }
+
+        public NonDesignMaterialSelection MaterialPicker { get; }
+
+        /// <summary>True when no insulation material is chosen for the cavities.</summary>
+        public bool InsulationMaterialIsNone => MaterialPicker?.SelectedInstanceMaterial == null;
+    }
+}
