@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// settings. Written from part 204's callers.
     /// </summary>
     [Serializable]
-    public class IntersectionJobProperties
+    public class IntersectionJobProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         public IntersectionJobProperties()
         {
@@ -39,6 +39,10 @@ namespace Daldaren.Shared.DisplayProperties
             SplicedPlateCutOnRakedWall = source.SplicedPlateCutOnRakedWall;
             JunctionAdjustMemberMaterialPicker = source.JunctionAdjustMemberMaterialPicker;
             VTP_JobProperties = source.VTP_JobProperties;
+        }
+
+        public override void InitializeDefaultValues()
+        {
         }
 
         /// <summary>How close two members must be to count as nailed together.</summary>
@@ -116,5 +120,35 @@ namespace Daldaren.Shared.DisplayProperties
                     return CornerConnection;
             }
         }
+    }
+
+    /// <summary>The job's settings for where wood walls meet, as the job's settings hold and
+    /// show them.</summary>
+    [Serializable]
+    public class DisplayIntersectionJobProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayIntersectionJobProperties()
+            : this(new IntersectionJobProperties())
+        {
+        }
+
+        public DisplayIntersectionJobProperties(IntersectionJobProperties properties)
+        {
+            Properties = new IntersectionJobProperties(properties);
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public IntersectionJobProperties Properties { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return Properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

@@ -14,8 +14,12 @@ namespace Daldaren.Shared.DisplayProperties
     /// set side by side and how far apart, and how far below the member's top they are bored.
     /// </summary>
     [Serializable]
-    public sealed class WoodWallLiftingPointProperties
+    public sealed class WoodWallLiftingPointProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public override void InitializeDefaultValues()
+        {
+        }
+
         /// <summary>A copy of the settings (new settings when there are none).</summary>
         public static WoodWallLiftingPointProperties New(WoodWallLiftingPointProperties source)
         {
@@ -36,5 +40,29 @@ namespace Daldaren.Shared.DisplayProperties
         public float DistanceFromMemberCenter { get; set; }
 
         public float DistanceFromMemberTop { get; set; }
+    }
+
+    /// <summary>The view of a panel's lifting point settings.</summary>
+    [Serializable]
+    public class DisplayWoodWallLiftingPointProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayWoodWallLiftingPointProperties(WoodWallLiftingPointProperties properties)
+        {
+            Properties = properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public WoodWallLiftingPointProperties Properties { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return Properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

@@ -114,8 +114,12 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>A wood wall's settings for new pitch breaks, sloped and stepped.</summary>
     [Serializable]
-    public sealed class PitchBreakProperties
+    public sealed class PitchBreakProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public override void InitializeDefaultValues()
+        {
+        }
+
         private PitchBreakProperties(SlopedPitchBreakProperties slopeProps, SteppedPitchBreakProperties steppedProps)
         {
             SlopeProps = slopeProps;
@@ -135,5 +139,34 @@ namespace Daldaren.Shared.DisplayProperties
         public SlopedPitchBreakProperties SlopeProps { get; }
 
         public SteppedPitchBreakProperties SteppedProps { get; }
+    }
+
+    /// <summary>The view of a pitch break's settings: the sloped or the stepped ones.</summary>
+    [Serializable]
+    public class DisplayPitchBreakProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayPitchBreakProperties(PitchBreakProperties properties, bool isSloped)
+        {
+            ContainedProps = properties;
+            IsSloped = isSloped;
+        }
+
+        /// <summary>True when the view is of a sloped pitch break.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool IsSloped { get; }
+
+        [System.ComponentModel.Browsable(false)]
+        public PitchBreakProperties ContainedProps { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return ContainedProps;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

@@ -37,8 +37,12 @@ namespace Daldaren.Shared.DisplayProperties
     /// material (chosen automatically from the plate it meets, or none) and attachment.
     /// </summary>
     [Serializable]
-    public class StudTieInputProperties
+    public class StudTieInputProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public override void InitializeDefaultValues()
+        {
+        }
+
         public StudTieInputProperties()
         {
         }
@@ -121,5 +125,29 @@ namespace Daldaren.Shared.DisplayProperties
         public bool PlaceOnTrimmers { get; set; }
 
         public bool PlaceOnBeamPockets { get; set; }
+    }
+
+    /// <summary>The view of the stud ties placed on a member.</summary>
+    [Serializable]
+    public class DisplayStudTieInputProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayStudTieInputProperties(StudTieInputProperties properties)
+        {
+            Properties = properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public StudTieInputProperties Properties { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return Properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

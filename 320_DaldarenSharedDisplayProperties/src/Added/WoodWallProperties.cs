@@ -47,6 +47,7 @@ namespace Daldaren.Shared.DisplayProperties
             WoodWallLiftingPointProps = source.WoodWallLiftingPointProps;
             AutoStudTieProps = source.AutoStudTieProps;
             AutoMetalTiePlateProps = source.AutoMetalTiePlateProps;
+            WoodWallOpeningProperties = WoodWallOpeningProperties.New(source.WoodWallOpeningProperties);
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
@@ -90,6 +91,7 @@ namespace Daldaren.Shared.DisplayProperties
             WoodWallLiftingPointProps = new WoodWallLiftingPointProperties();
             AutoStudTieProps = new StudTieAutomaticPlacementProperties();
             AutoMetalTiePlateProps = new MetalTiePlateInputProperties();
+            WoodWallOpeningProperties = new WoodWallOpeningProperties();
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
@@ -144,6 +146,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Where the wall's metal tie plates are put.</summary>
         public MetalTiePlateInputProperties AutoMetalTiePlateProps { get; set; }
+
+        /// <summary>The settings of the openings framed in the wall; a copy of the settings has
+        /// its own.</summary>
+        public WoodWallOpeningProperties WoodWallOpeningProperties { get; set; }
 
         /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
         /// of its own.</summary>
