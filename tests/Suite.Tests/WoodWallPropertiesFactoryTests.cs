@@ -63,8 +63,10 @@ namespace Suite.Tests
                 Assert.Equal(AutomaticBlockingRowPlacement.SpaceFromTop, wall.BlockingProps.AutomaticRowPlacement);
                 Assert.Equal(24f, wall.BlockingProps.RowSpacing);
             }
-            // The caller's settings are left as they were, their layer list the caller's own.
+            // The caller's settings are left as they were, their layer list the caller's own; each
+            // copy has opening settings of its own.
             Assert.NotSame(source.MaterialLayersPropertiesList, bearing.MaterialLayersPropertiesList);
+            Assert.NotSame(bearing.WoodWallOpeningProperties, nonBearing.WoodWallOpeningProperties);
             Assert.Equal("Ext", source.Name);
             Assert.Equal(0f, source.CommonStudProps.StudSpacing);
             Assert.Null(source.MaterialProperties.StudMaterialPicker);

@@ -15,7 +15,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// settings come with their types.
     /// </summary>
     [Serializable]
-    public class OpeningAssemblyProperties
+    public class OpeningAssemblyProperties : IOpeningAssemblyProperties
     {
         public OpeningAssemblyProperties()
         {

@@ -1,0 +1,156 @@
+using System;
+using Daldaren.Materials;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// A junction template (part 204's junction simulator templates): the framing a junction
+    /// of walls is built from, its extent along the wall and its ladders. Written from part 204's
+    /// callers; the members that name the simulator's and component templates' types come with them.
+    /// </summary>
+    public interface IJunctionTemplate
+    {
+        Guid ID { get; set; }
+
+        string Name { get; }
+
+        string EntityName { get; }
+
+        float Start { get; }
+
+        float End { get; }
+
+        float StartMostX { get; }
+
+        float EndMostX { get; }
+
+        /// <summary>How far the template's members are shifted along the wall.</summary>
+        float Shift { get; set; }
+
+        bool MembersMirrored { get; set; }
+
+        bool ParentWallStartsAtRightEnd { get; }
+
+        bool IsLadder { get; }
+
+        bool IsFixedLadder { get; }
+
+        bool IsOddLadder { get; }
+
+        bool IsFloating { get; }
+
+        bool IsHorizontallyContinuous();
+
+        float TotalHorizontalCoverage();
+
+        void ShiftMembers(float distance);
+
+        void SetMirroredOrientation(bool mirrored);
+
+        void ResetMembers();
+
+        void PsuedoFabricate();
+
+        void UnFabricate();
+
+        IJunctionTemplate CreateClone();
+    }
+
+    /// <summary>
+    /// The settings of a junction of wood walls: the template it is framed from, its materials,
+    /// its blocks and members, and whether it is mirrored or chosen by the user. The settings are
+    /// changed in place; the copy constructor gives a copy.
+    /// </summary>
+    [Serializable]
+    public class JunctionProperties
+    {
+        public JunctionProperties()
+        {
+        }
+
+        public JunctionProperties(JunctionProperties source)
+        {
+            if (source == null)
+                return;
+            IsMirrored = source.IsMirrored;
+            NailingWidth = source.NailingWidth;
+            CommonStudMaterial = source.CommonStudMaterial;
+            JunctionStudMaterial = source.JunctionStudMaterial;
+            FlatStudMaterial = source.FlatStudMaterial;
+            RungMaterial = source.RungMaterial;
+            FlatRungMaterial = source.FlatRungMaterial;
+            BlockMaterial = source.BlockMaterial;
+            FlatBlockMaterial = source.FlatBlockMaterial;
+            PlaceBlocksTop = source.PlaceBlocksTop;
+            PlaceBlocksBottom = source.PlaceBlocksBottom;
+            BlocksTopOffsetHeight = source.BlocksTopOffsetHeight;
+            BlocksBottomOffsetHeight = source.BlocksBottomOffsetHeight;
+            NumberOfMembers = source.NumberOfMembers;
+            MemberSpacing = source.MemberSpacing;
+            EndPly = source.EndPly;
+            FreeEndPly = source.FreeEndPly;
+            NotchForBracing = source.NotchForBracing;
+            ElevationOffset = source.ElevationOffset;
+            ManualOverride = source.ManualOverride;
+            UseOldJunctionProperties = source.UseOldJunctionProperties;
+            OldTemplateName = source.OldTemplateName;
+            Template = source.Template;
+            CachedJunctionTemplate = source.CachedJunctionTemplate;
+        }
+
+        /// <summary>True when the junction is framed mirrored (from the wall's other end).</summary>
+        public bool IsMirrored { get; set; }
+
+        /// <summary>The width the junction gives the meeting wall to nail to.</summary>
+        public float NailingWidth { get; set; }
+
+        public NonDesignMaterialSelection CommonStudMaterial { get; set; }
+
+        public NonDesignMaterialSelection JunctionStudMaterial { get; set; }
+
+        public NonDesignMaterialSelection FlatStudMaterial { get; set; }
+
+        public NonDesignMaterialSelection RungMaterial { get; set; }
+
+        public NonDesignMaterialSelection FlatRungMaterial { get; set; }
+
+        public NonDesignMaterialSelection BlockMaterial { get; set; }
+
+        public NonDesignMaterialSelection FlatBlockMaterial { get; set; }
+
+        public bool PlaceBlocksTop { get; set; }
+
+        public bool PlaceBlocksBottom { get; set; }
+
+        public float BlocksTopOffsetHeight { get; set; }
+
+        public float BlocksBottomOffsetHeight { get; set; }
+
+        public int NumberOfMembers { get; set; }
+
+        public float MemberSpacing { get; set; }
+
+        public int EndPly { get; set; }
+
+        public int FreeEndPly { get; set; }
+
+        public bool NotchForBracing { get; set; }
+
+        public float ElevationOffset { get; set; }
+
+        /// <summary>True when the user chose the junction, so the walls' connection does not replace it.</summary>
+        public bool ManualOverride { get; set; }
+
+        /// <summary>True when the junction still holds the settings of a file from before junction templates.</summary>
+        public bool UseOldJunctionProperties { get; set; }
+
+        /// <summary>The name of the template such a file named.</summary>
+        public string OldTemplateName { get; set; }
+
+        /// <summary>The template the junction is framed from.</summary>
+        public IJunctionTemplate Template { get; set; }
+
+        /// <summary>The library template the junction's template was taken from.</summary>
+        public IJunctionTemplate CachedJunctionTemplate { get; set; }
+    }
+}
