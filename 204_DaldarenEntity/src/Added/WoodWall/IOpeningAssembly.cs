@@ -1,4 +1,5 @@
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
