@@ -19,7 +19,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// settings. Written from part 204's callers.
     /// </summary>
     [Serializable]
-    public class IntersectionJobProperties
+    public class IntersectionJobProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         public IntersectionJobProperties()
         {
@@ -39,6 +39,10 @@ namespace Daldaren.Shared.DisplayProperties
             SplicedPlateCutOnRakedWall = source.SplicedPlateCutOnRakedWall;
             JunctionAdjustMemberMaterialPicker = source.JunctionAdjustMemberMaterialPicker;
             VTP_JobProperties = source.VTP_JobProperties;
+        }
+
+        public override void InitializeDefaultValues()
+        {
         }
 
         /// <summary>How close two members must be to count as nailed together.</summary>
@@ -89,5 +93,62 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>True when the overlap is moved to end over the closest stud.</summary>
         public bool OverlapVTPToClosestStud { get; set; }
+
+        /// <summary>The side the very top plates lapped to at each kind of meeting, as files
+        /// kept it in the job's settings before each wall's top plate settings held it.</summary>
+        public Offset CornerConnection { get; set; }
+
+        public Offset AlcoveConnection { get; set; }
+
+        public Offset GableConnection { get; set; }
+
+        public Offset HipConnection { get; set; }
+
+        /// <summary>The side the very top plates lapped to at a kind of meeting, as the job's
+        /// settings held it (see TopPlateProperties.New_TopPlateProperties).</summary>
+        public Offset GetOldConnectionType(CorneringType cornering)
+        {
+            switch (cornering)
+            {
+                case CorneringType.Alcove:
+                    return AlcoveConnection;
+                case CorneringType.Gable:
+                    return GableConnection;
+                case CorneringType.Hip:
+                    return HipConnection;
+                default:
+                    return CornerConnection;
+            }
+        }
+    }
+
+    /// <summary>The job's settings for where wood walls meet, as the job's settings hold and
+    /// show them.</summary>
+    [Serializable]
+    public class DisplayIntersectionJobProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayIntersectionJobProperties()
+            : this(new IntersectionJobProperties())
+        {
+        }
+
+        public DisplayIntersectionJobProperties(IntersectionJobProperties properties)
+        {
+            Properties = new IntersectionJobProperties(properties);
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public IntersectionJobProperties Properties { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return Properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

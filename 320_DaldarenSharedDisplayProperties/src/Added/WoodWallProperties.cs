@@ -37,6 +37,17 @@ namespace Daldaren.Shared.DisplayProperties
             SeamBlockingProps = source.SeamBlockingProps;
             BlockingProps = source.BlockingProps;
             SheathingProps = source.SheathingProps;
+            TopPlateProps = source.TopPlateProps;
+            BottomPlateProps = source.BottomPlateProps;
+            PitchBreakProps = source.PitchBreakProps;
+            PlateTrenchingProps = source.PlateTrenchingProps;
+            OpeningTrenchingProps = source.OpeningTrenchingProps;
+            BrickworkProps = source.BrickworkProps;
+            WallCavityFillerProps = source.WallCavityFillerProps;
+            WoodWallLiftingPointProps = source.WoodWallLiftingPointProps;
+            AutoStudTieProps = source.AutoStudTieProps;
+            AutoMetalTiePlateProps = source.AutoMetalTiePlateProps;
+            WoodWallOpeningProperties = WoodWallOpeningProperties.New(source.WoodWallOpeningProperties);
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>(source.MaterialLayersPropertiesList);
             LoadBearingType = source.LoadBearingType;
             StartEndGap = source.StartEndGap;
@@ -71,6 +82,17 @@ namespace Daldaren.Shared.DisplayProperties
             SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
             BlockingProps = AutomaticBlockingProperties.NewInstance();
             SheathingProps = new AutoSheetZoneProperties();
+            TopPlateProps = TopPlateProperties.New();
+            BottomPlateProps = BottomPlateProperties.New();
+            PitchBreakProps = PitchBreakProperties.NewInstance();
+            PlateTrenchingProps = new PlateTrenchingProperties();
+            OpeningTrenchingProps = new OpeningTrenchingProperties();
+            BrickworkProps = new AutoBrickworkProperties();
+            WallCavityFillerProps = new WallCavityFillerProperties(null);
+            WoodWallLiftingPointProps = new WoodWallLiftingPointProperties();
+            AutoStudTieProps = new StudTieAutomaticPlacementProperties();
+            AutoMetalTiePlateProps = new MetalTiePlateInputProperties();
+            WoodWallOpeningProperties = new WoodWallOpeningProperties();
             MaterialLayersPropertiesList = new List<MaterialLayerProperties>();
             LoadBearingType = LoadBearingWall.TypeLoadBearing;
         }
@@ -95,6 +117,40 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The wall's own sheathing; replaced whole (see AutoSheetZoneProperties.New).</summary>
         public AutoSheetZoneProperties SheathingProps { get; set; }
+
+        /// <summary>The top plates' settings; replaced whole (see TopPlateProperties.New).</summary>
+        public TopPlateProperties TopPlateProps { get; set; }
+
+        /// <summary>The bottom plates' settings; replaced whole.</summary>
+        public BottomPlateProperties BottomPlateProps { get; set; }
+
+        /// <summary>The settings of new pitch breaks.</summary>
+        public PitchBreakProperties PitchBreakProps { get; set; }
+
+        /// <summary>How the plates are trenched for the members that run into them.</summary>
+        public PlateTrenchingProperties PlateTrenchingProps { get; set; }
+
+        /// <summary>How the members of new openings are trenched.</summary>
+        public OpeningTrenchingProperties OpeningTrenchingProps { get; set; }
+
+        /// <summary>The wall's automatic brickwork.</summary>
+        public AutoBrickworkProperties BrickworkProps { get; set; }
+
+        /// <summary>The filler of the wall's cavities.</summary>
+        public WallCavityFillerProperties WallCavityFillerProps { get; set; }
+
+        /// <summary>The panel's lifting points.</summary>
+        public WoodWallLiftingPointProperties WoodWallLiftingPointProps { get; set; }
+
+        /// <summary>The stud ties the wall places by itself.</summary>
+        public StudTieAutomaticPlacementProperties AutoStudTieProps { get; set; }
+
+        /// <summary>Where the wall's metal tie plates are put.</summary>
+        public MetalTiePlateInputProperties AutoMetalTiePlateProps { get; set; }
+
+        /// <summary>The settings of the openings framed in the wall; a copy of the settings has
+        /// its own.</summary>
+        public WoodWallOpeningProperties WoodWallOpeningProperties { get; set; }
 
         /// <summary>The layers of material on the wall's faces; a copy of the settings has a list
         /// of its own.</summary>
