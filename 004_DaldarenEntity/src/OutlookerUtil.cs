@@ -13,6 +13,8 @@ using LormeNixObjectConfiguration = LormeNix.Settings.Configuration;
 
 namespace Daldaren.Entity
 {
+    using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
     /// <summary>
     /// Geometry helpers for outlooker framing: support and wall lines, start and end segments on
     /// the roof plane, and eave fascia and infill tests.
@@ -291,7 +293,7 @@ namespace Daldaren.Entity
             OutlookerFramingProperties properties = outlookerFraming.Properties;
             LineEq LEFascia = new LineEq(outlookerFraming.StartLine); // left side is set to start line
             // Determine right trim line
-            LineEq REFascia = properties.EaveFasciaJustification == DisplayProperties.FasciaJustification.INNER ?
+            LineEq REFascia = properties.EaveFasciaJustification == FasciaJustification.INNER ?
                 outlookerFraming.InnerRakeFasciaLine : outlookerFraming.OuterRakeFasciaLine;
             LineEq infillLEFascia = InnerMostSupportLine(infillEndSupport, outlookerFraming.OverhangSeg[0]);
 

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
+using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
@@ -357,5 +359,57 @@ namespace Daldaren.Entity
         }
 
         public ILabel Label { get; set; }
+
+        /// <summary>
+        /// The member's structure checks (each kind of member checks its own bearings and cantilever).
+        /// </summary>
+        public abstract void RunPDSChecks(IStructureCheckSettings structureSettings);
+
+        /// <summary>
+        /// Puts a load on the member's design problem (each kind sets the load's heights on itself).
+        /// </summary>
+        public abstract void ApplyLoads(IDistLoad load);
+
+        /// <summary>
+        /// The kind of design problem the member makes.
+        /// </summary>
+        public virtual MemberProblemType MemberProblemType
+        {
+            get { return MemberProblemType.OutlookerOld; }
+        }
+
+        /// <summary>
+        /// Whether the outlooker members and fascias take the alternate (truss view) label and line
+        /// settings.
+        /// </summary>
+        public static bool UseAlternateSettings { get; set; }
+
+        /// <summary>
+        /// The mask of the member's label line.
+        /// </summary>
+        public Mask GetLabelMask()
+        {
+            return Types.MaskDetail(FamilyType.OutlookerInfill, OutlookerInfillLineID.OutlookerInfillLabel);
+        }
+
+        /// <summary>
+        /// The mask of the member's design tag line.
+        /// </summary>
+        public Mask GetDesignTagMask()
+        {
+            return Types.MaskDetail(FamilyType.OutlookerInfill, OutlookerInfillLineID.OutlookerInfillDesignTag);
+        }
+
+        /// <summary>
+        /// Gives the member's label its label line's masks.
+        /// </summary>
+        public void SetLabelMasks()
+        {
+            if (Label != null)
+            {
+                Label.Mask = GetLabelMask();
+                Label.ColorMask = GetLabelMask();
+            }
+        }
     }
 }

@@ -305,6 +305,8 @@ namespace Daldaren.ServiceInterfaces
         SolidDesignEngine,
         DimensionLines,
         OverallFraming,
+        // Part 004: the outlooker members' lines.
+        OutlookerInfill,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

@@ -68,6 +68,8 @@ namespace Daldaren.Engineering
         MemberProblemTypeBlockFramingMethod2,
         MemberProblemTypeDrag,
         MemberProblemTypeWallerLedger,
+        // Part 004: an outlooker member's problem.
+        OutlookerOld,
         MemberProblemTypeHeader = Header,
     }
 

@@ -102,7 +102,7 @@ namespace Daldaren.ServiceInterfaces
             ViewType = viewType;
         }
 
-        public ISelectable Entity { get; }
+        public ISelectable Entity { get; private set; }
 
         public Mask LocalMask { get; }
 

@@ -75,6 +75,8 @@ namespace Daldaren.Shared
 		// Part 024: the fascia body on the right of its reference line.
 		Right,
 		// Part 313: a plane's fascia with no justification given (its vertical offset applies).
-		None
+		None,
+		// Part 004: an outlooker set's eave fascia on the inner rake fascia line.
+		INNER
 	}
 }
