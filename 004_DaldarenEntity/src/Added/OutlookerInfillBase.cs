@@ -10,6 +10,7 @@ using Daldaren.Materials;
 using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Messages;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 
@@ -410,6 +411,75 @@ namespace Daldaren.Entity
                 Label.Mask = GetLabelMask();
                 Label.ColorMask = GetLabelMask();
             }
+        }
+
+        public HitTestConstraintType HitTestConstraint
+        {
+            get { return HitTestConstraintType.None; }
+        }
+
+        /// <summary>
+        /// Whether the rectangle takes in (or, unless only inside counts, crosses) the member's last
+        /// drawn lines.
+        /// </summary>
+        public bool HitTestRectangle(ref HitTestDetail detail, FRect rectangle, bool onlyInside)
+        {
+            return RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside);
+        }
+
+        /// <summary>
+        /// Whether the line crosses one of the member's last drawn lines.
+        /// </summary>
+        public bool HitTestLine(ref HitTestDetail detail, LineSeg line)
+        {
+            return LineTestLastDrawnPrimitiveBuffer(ref detail, line);
+        }
+
+        private string designTag = string.Empty;
+
+        /// <summary>
+        /// The tag the member's design is known by.
+        /// </summary>
+        public string DesignTag
+        {
+            get { return designTag; }
+            set { designTag = value ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// Whether the member's design came to a result (not run while it has no design problem).
+        /// </summary>
+        public ProblemStatus DesignStatus
+        {
+            get { return MemberProblem != null ? MemberProblem.Status : ProblemStatus.ENGINEER_NOT_RUN; }
+        }
+
+        public bool HasEngineeringResults()
+        {
+            return DesignStatus != ProblemStatus.ENGINEER_NOT_RUN;
+        }
+
+        /// <summary>
+        /// The engineering messages of the member's design problem (none while it has no problem).
+        /// </summary>
+        public MessageCollection GetMessages(Severity s)
+        {
+            return MemberProblem != null ? MemberProblem.GetMessages(s) : new MessageCollection();
+        }
+
+        public void AddMessage(IMessage newMessage)
+        {
+            MemberProblem?.AddMessage(newMessage);
+        }
+
+        public void RemoveMessage(IMessage iMsg)
+        {
+            MemberProblem?.RemoveMessage(iMsg);
+        }
+
+        public void ResetMessages(Severity s)
+        {
+            MemberProblem?.ResetMessages(s);
         }
     }
 }

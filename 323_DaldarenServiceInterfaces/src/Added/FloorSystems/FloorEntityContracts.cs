@@ -156,6 +156,14 @@ namespace Daldaren.ServiceInterfaces
         List<EndCutDetail> EndEndCutDetails { get; }
 
         HorizontalSolidInformation HorizontalSolidInfo { get; }
+
+        /// <summary>
+        /// The height of the solid's top (bottom) at a plan point, and whether the point is on it
+        /// (part 004's outlooker and part 087's solids give their top or bottom height where not).
+        /// </summary>
+        bool TopHeightPlanPoint(FPoint pt, bool useAlternateContactSurface, out float z);
+
+        bool BottomHeightPlanPoint(FPoint pt, bool useAlternateContactSurface, out float z);
     }
 
     /// <summary>
