@@ -481,5 +481,27 @@ namespace Daldaren.Entity
         {
             MemberProblem?.ResetMessages(s);
         }
+
+        // An outlooker member's own checks are its structure (PDS) checks above; the other kinds of
+        // check the engineering pass runs find nothing of their own in it, as with part 087's solids.
+        public virtual void RunPASChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunDLSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunHSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunLDSChecks(IJobPortalEx jobPortal)
+        {
+        }
     }
 }
