@@ -279,6 +279,15 @@ namespace Daldaren.Entity
             }
         }
 
+        /// <summary>
+        /// Draws the member's supports in its elevation: those of its design problem when that is a
+        /// truss's (a plain outlooker's problem draws none).
+        /// </summary>
+        protected virtual void DrawElevationSupports(Daldaren.Shared.DrawingPrimitives.GroupPrimitive gp, DrawingBufferArgs args)
+        {
+            (MemberProblem as IMemberProblemTrussEx)?.DrawTrussSupports(gp, args);
+        }
+
         public StructuralType StructureType
         {
             get { return StructuralType.Outlooker; }

@@ -307,6 +307,9 @@ namespace Daldaren.ServiceInterfaces
         OverallFraming,
         // Part 004: the outlooker members' lines.
         OutlookerInfill,
+        // Part 004: the outlooker and cantilevered gable framing sets' lines.
+        OutlookerFraming,
+        GableFraming,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

@@ -129,6 +129,11 @@ namespace Daldaren.ServiceInterfaces
         IDesignReaction[] DesignReactions { get; }
 
         List<string> GetOFSAnalyzerProfile(bool outputToTrace);
+
+        /// <summary>
+        /// Draws the truss's supports into its elevation.
+        /// </summary>
+        void DrawTrussSupports(Daldaren.Shared.DrawingPrimitives.GroupPrimitive gp, DrawingBufferArgs args);
     }
 
     /// <summary>
@@ -158,5 +163,22 @@ namespace Daldaren.ServiceInterfaces
         /// The truss's span.
         /// </summary>
         float Span { get; }
+
+        /// <summary>
+        /// The masks its lines are coloured and switched by in the view (false: the truss's own).
+        /// </summary>
+        bool GetColorMask(Daldaren.Shared.ViewType viewType, out Daldaren.Shared.Mask colorMask);
+
+        bool GetSwitchMask(Daldaren.Shared.ViewType viewType, out Daldaren.Shared.Mask switchMask);
+
+        /// <summary>
+        /// Whether its supports are drawn in its elevation.
+        /// </summary>
+        bool ShouldElevationSupportsBeDrawn { get; }
+
+        /// <summary>
+        /// How far its labels move from those of the master truss it is a variant of.
+        /// </summary>
+        float LabelingVariantOffset(IExposesMemberProblemTruss masterTruss);
     }
 }

@@ -4768,6 +4768,9 @@ namespace Daldaren.LocalizedStrings
 			Message_TableLabel_KeyDetail,
 			Message_TableLabel_HeelDetail,
 			Message_TableLabel_BottomChordBearingSupportDetail,
+			// Part 004: the outlooker and cantilevered gable framing sets' names (part 088 reads them too).
+			IDS_Outlooker_Friendly_Name,
+			Cantilevered_Gable_Framing_FriendlyName,
 		}
 	}
 }

@@ -1,0 +1,47 @@
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The drawing members of the truss contract that part 004's outlooker truss implements too
+    /// (written from the truss's own state: its line mask, its load and its plan line).
+    /// </summary>
+    public partial class RoofTrussEntity
+    {
+        /// <summary>
+        /// The truss's lines are coloured and switched by its own line.
+        /// </summary>
+        bool IExposesMemberProblemTruss.GetColorMask(ViewType viewType, out Mask colorMask)
+        {
+            colorMask = Types.MaskDetail(FamilyType.Truss, TrussLineID.TLineA);
+            return true;
+        }
+
+        bool IExposesMemberProblemTruss.GetSwitchMask(ViewType viewType, out Mask switchMask)
+        {
+            switchMask = Types.MaskDetail(FamilyType.Truss, TrussLineID.TLineA);
+            return true;
+        }
+
+        /// <summary>
+        /// A passive truss carries no load, so it has no supports to draw.
+        /// </summary>
+        bool IExposesMemberProblemTruss.ShouldElevationSupportsBeDrawn
+        {
+            get { return !Passive; }
+        }
+
+        /// <summary>
+        /// How far the truss's line lies from that of the master truss (0 for another kind of master).
+        /// </summary>
+        float IExposesMemberProblemTruss.LabelingVariantOffset(IExposesMemberProblemTruss masterTruss)
+        {
+            ITruss master = masterTruss as ITruss;
+            if (master == null || master.tLineA == null || tLineA == null)
+                return 0f;
+            return new LineEq(master.tLineA).Distance(tLineA.StartPoint);
+        }
+    }
+}
