@@ -20,6 +20,7 @@ using LormeNix.Persistence.Utilities;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
 
 
     public class InteractiveAutoFrameEntityFactory

@@ -20,6 +20,8 @@ using Daldaren.Utilities;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using Configuration = LormeNix.Settings.Configuration; // a namespace Configuration hides the enum here
 	/// <summary>Structure member that can be nailed into a truss part or directly to a support.</summary>
 	[Serializable]
 	internal class Outlooker : OutlookerInfillBase, IEntityLabelOutlooker, IExposesMemberProblemHorizontalSolid, IRoofSupport, IMaterialEntity, IReportInMaterialTakeoffLinear, IModelDataProvider, IElevationViewEntityTypable, IManagementFieldFramed

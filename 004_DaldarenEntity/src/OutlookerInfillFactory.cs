@@ -9,6 +9,7 @@ using static Daldaren.Shared.Units;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration; // a namespace Configuration hides the enum here
     public static class OutlookerInfillFactory
     {
         /// <summary>

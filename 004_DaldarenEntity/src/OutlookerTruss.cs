@@ -38,6 +38,7 @@ using Daldaren.ServiceInterfaces.Trusses;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration; // a namespace Configuration hides the enum here
     [Serializable]
     internal class OutlookerTruss : OutlookerInfillBase, 
         IEntityLabelOutlooker,

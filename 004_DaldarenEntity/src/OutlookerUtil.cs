@@ -6,6 +6,7 @@ using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Materials;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 
 using TrussSetGeometricLine = Daldaren.Entity.TrussSetGeometricLine;
@@ -13,6 +14,7 @@ using LormeNixObjectConfiguration = LormeNix.Settings.Configuration;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     using DisplayProperties = Daldaren.Shared.DisplayProperties;
 
     /// <summary>

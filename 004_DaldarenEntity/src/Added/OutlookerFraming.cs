@@ -12,6 +12,7 @@ using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     /// <summary>
     /// The outlooker set, which no part declares (written from part 088's input command and
     /// fabricator, and from the outlooker members and utilities beside it): the settings, the
@@ -199,7 +200,7 @@ namespace Daldaren.Entity
         {
             List<IBackspanSupport> supports = new List<IBackspanSupport>();
             IPlane plane = Plane;
-            IEntityParent level = plane != null ? (IEntityParent)plane.ContainingLevel : ContainingLevel;
+            BribeLio level = plane != null ? plane.ContainingLevel : ContainingLevel;
             if (level == null)
                 return supports;
             PolygonN outline = FabricationPoly;

@@ -371,6 +371,14 @@ namespace Daldaren.Entity
         public ILabel Label { get; set; }
 
         /// <summary>
+        /// The outlooker set that holds the member (null for a member of no set).
+        /// </summary>
+        public OutlookerFraming ParentOutlookerSet
+        {
+            get { return Parent as OutlookerFraming; }
+        }
+
+        /// <summary>
         /// The member's structure checks (each kind of member checks its own bearings and cantilever).
         /// </summary>
         public abstract void RunPDSChecks(IStructureCheckSettings structureSettings);

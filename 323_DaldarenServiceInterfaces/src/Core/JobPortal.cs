@@ -88,6 +88,14 @@ namespace Daldaren.ServiceInterfaces
             InnerList.AddRange(entities);
         }
 
+        /// <summary>
+        /// Adds each entity of the other collection (part 004's auto-frame drawing joins two).
+        /// </summary>
+        public void Add(EntityCollection entities)
+        {
+            InnerList.AddRange(entities);
+        }
+
         public void Sort(Comparison<IEntity> comparison)
         {
             InnerList.Sort(Comparer<object>.Create((a, b) => comparison((IEntity)a, (IEntity)b)));

@@ -4771,6 +4771,10 @@ namespace Daldaren.LocalizedStrings
 			// Part 004: the outlooker and cantilevered gable framing sets' names (part 088 reads them too).
 			IDS_Outlooker_Friendly_Name,
 			Cantilevered_Gable_Framing_FriendlyName,
+			// Part 004: the outlooker members' and fascias' names.
+			LabelOutlooker,
+			EFrameOutlookerFascia,
+			TRUSS_INFILL_OUTLOOKER_NEW,
 		}
 	}
 }
