@@ -175,7 +175,7 @@ namespace Daldaren.Geometry
         /// <summary>
         /// The convex hull of the points seen in plan.
         /// </summary>
-        public FPointArray ConvexHull(float tol, bool useInteger)
+        public FPointArray ConvexHull(float tol, bool useInteger = false)
         {
             FPointArray plan = new FPointArray();
             foreach (Point3D point in this)

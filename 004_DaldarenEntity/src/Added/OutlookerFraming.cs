@@ -43,16 +43,6 @@ namespace Daldaren.Entity
             endSeg = new LineSeg(end);
         }
 
-        protected OutlookerFraming(OutlookerFraming toCopy) : base(toCopy)
-        {
-            properties = new OutlookerFramingProperties(toCopy.properties);
-            backspanSupport = toCopy.backspanSupport;
-            planeReference = new OutlookerPlane(toCopy.planeReference);
-            startSeg = new LineSeg(toCopy.startSeg);
-            endSeg = new LineSeg(toCopy.endSeg);
-            needsBackspanReCalc = toCopy.needsBackspanReCalc;
-        }
-
         private OutlookerFraming(SerializationInfo info, StreamingContext context)
         {
             SerializeHelper.DataIn(this, info, context);

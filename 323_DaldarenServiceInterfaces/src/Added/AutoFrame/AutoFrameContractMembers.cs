@@ -156,7 +156,9 @@ namespace Daldaren.Entity
         // meet, a hip or valley, and a plane's own internal rafter line.
         Intersection,
         HipValley,
-        IndividualPlaneInternalRafter
+        IndividualPlaneInternalRafter,
+        // The edge of a plane set on top of another roof, where part 004's eave fascia stops.
+        SETTOPROOF
     }
 
     public partial class TrussSetGeometricLine
