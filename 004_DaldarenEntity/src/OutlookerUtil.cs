@@ -6,6 +6,7 @@ using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Materials;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 
 using TrussSetGeometricLine = Daldaren.Entity.TrussSetGeometricLine;
@@ -13,6 +14,9 @@ using LormeNixObjectConfiguration = LormeNix.Settings.Configuration;
 
 namespace Daldaren.Entity
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using DisplayProperties = Daldaren.Shared.DisplayProperties;
+
     /// <summary>
     /// Geometry helpers for outlooker framing: support and wall lines, start and end segments on
     /// the roof plane, and eave fascia and infill tests.
@@ -291,7 +295,7 @@ namespace Daldaren.Entity
             OutlookerFramingProperties properties = outlookerFraming.Properties;
             LineEq LEFascia = new LineEq(outlookerFraming.StartLine); // left side is set to start line
             // Determine right trim line
-            LineEq REFascia = properties.EaveFasciaJustification == DisplayProperties.FasciaJustification.INNER ?
+            LineEq REFascia = properties.EaveFasciaJustification == FasciaJustification.INNER ?
                 outlookerFraming.InnerRakeFasciaLine : outlookerFraming.OuterRakeFasciaLine;
             LineEq infillLEFascia = InnerMostSupportLine(infillEndSupport, outlookerFraming.OverhangSeg[0]);
 

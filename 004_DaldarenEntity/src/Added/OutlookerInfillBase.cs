@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
+using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Messages;
+using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
@@ -276,6 +279,15 @@ namespace Daldaren.Entity
             }
         }
 
+        /// <summary>
+        /// Draws the member's supports in its elevation: those of its design problem when that is a
+        /// truss's (a plain outlooker's problem draws none).
+        /// </summary>
+        protected virtual void DrawElevationSupports(Daldaren.Shared.DrawingPrimitives.GroupPrimitive gp, DrawingBufferArgs args)
+        {
+            (MemberProblem as IMemberProblemTrussEx)?.DrawTrussSupports(gp, args);
+        }
+
         public StructuralType StructureType
         {
             get { return StructuralType.Outlooker; }
@@ -357,5 +369,156 @@ namespace Daldaren.Entity
         }
 
         public ILabel Label { get; set; }
+
+        /// <summary>
+        /// The outlooker set that holds the member (null for a member of no set).
+        /// </summary>
+        public OutlookerFraming ParentOutlookerSet
+        {
+            get { return Parent as OutlookerFraming; }
+        }
+
+        /// <summary>
+        /// The member's structure checks (each kind of member checks its own bearings and cantilever).
+        /// </summary>
+        public abstract void RunPDSChecks(IStructureCheckSettings structureSettings);
+
+        /// <summary>
+        /// Puts a load on the member's design problem (each kind sets the load's heights on itself).
+        /// </summary>
+        public abstract void ApplyLoads(IDistLoad load);
+
+        /// <summary>
+        /// The kind of design problem the member makes.
+        /// </summary>
+        public virtual MemberProblemType MemberProblemType
+        {
+            get { return MemberProblemType.OutlookerOld; }
+        }
+
+        /// <summary>
+        /// Whether the outlooker members and fascias take the alternate (truss view) label and line
+        /// settings.
+        /// </summary>
+        public static bool UseAlternateSettings { get; set; }
+
+        /// <summary>
+        /// The mask of the member's label line.
+        /// </summary>
+        public Mask GetLabelMask()
+        {
+            return Types.MaskDetail(FamilyType.OutlookerInfill, OutlookerInfillLineID.OutlookerInfillLabel);
+        }
+
+        /// <summary>
+        /// The mask of the member's design tag line.
+        /// </summary>
+        public Mask GetDesignTagMask()
+        {
+            return Types.MaskDetail(FamilyType.OutlookerInfill, OutlookerInfillLineID.OutlookerInfillDesignTag);
+        }
+
+        /// <summary>
+        /// Gives the member's label its label line's masks.
+        /// </summary>
+        public void SetLabelMasks()
+        {
+            if (Label != null)
+            {
+                Label.Mask = GetLabelMask();
+                Label.ColorMask = GetLabelMask();
+            }
+        }
+
+        public HitTestConstraintType HitTestConstraint
+        {
+            get { return HitTestConstraintType.None; }
+        }
+
+        /// <summary>
+        /// Whether the rectangle takes in (or, unless only inside counts, crosses) the member's last
+        /// drawn lines.
+        /// </summary>
+        public bool HitTestRectangle(ref HitTestDetail detail, FRect rectangle, bool onlyInside)
+        {
+            return RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside);
+        }
+
+        /// <summary>
+        /// Whether the line crosses one of the member's last drawn lines.
+        /// </summary>
+        public bool HitTestLine(ref HitTestDetail detail, LineSeg line)
+        {
+            return LineTestLastDrawnPrimitiveBuffer(ref detail, line);
+        }
+
+        private string designTag = string.Empty;
+
+        /// <summary>
+        /// The tag the member's design is known by.
+        /// </summary>
+        public string DesignTag
+        {
+            get { return designTag; }
+            set { designTag = value ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// Whether the member's design came to a result (not run while it has no design problem).
+        /// </summary>
+        public ProblemStatus DesignStatus
+        {
+            get { return MemberProblem != null ? MemberProblem.Status : ProblemStatus.ENGINEER_NOT_RUN; }
+        }
+
+        public bool HasEngineeringResults()
+        {
+            return DesignStatus != ProblemStatus.ENGINEER_NOT_RUN;
+        }
+
+        /// <summary>
+        /// The engineering messages of the member's design problem (none while it has no problem).
+        /// </summary>
+        public MessageCollection GetMessages(Severity s)
+        {
+            return MemberProblem != null ? MemberProblem.GetMessages(s) : new MessageCollection();
+        }
+
+        public void AddMessage(IMessage newMessage)
+        {
+            MemberProblem?.AddMessage(newMessage);
+        }
+
+        public void RemoveMessage(IMessage iMsg)
+        {
+            MemberProblem?.RemoveMessage(iMsg);
+        }
+
+        public void ResetMessages(Severity s)
+        {
+            MemberProblem?.ResetMessages(s);
+        }
+
+        // An outlooker member's own checks are its structure (PDS) checks above; the other kinds of
+        // check the engineering pass runs find nothing of their own in it, as with part 087's solids.
+        public virtual void RunPASChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunDLSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunHSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public virtual void RunLDSChecks(IJobPortalEx jobPortal)
+        {
+        }
     }
 }

@@ -1,22 +1,9 @@
 // Entity roles that part 006's floor truss implements and parts 004, 088, 185, 186, 204 and 332 name
-// too; no part declares them. Declared partial, with no members: no built caller calls one through
+// too; no part declares them (`ICarbonStoreMass` and `IBearingUpdateEntity` are beside the
+// outlooker contracts, `Added/AutoFrame/OutlookerContracts.cs`). Declared partial, with no members: no built caller calls one through
 // them yet, and a part that calls one adds it beside its caller.
 namespace Daldaren.ServiceInterfaces
 {
-    /// <summary>
-    /// An entity whose carbon store (by its wood's mass) is reported.
-    /// </summary>
-    public partial interface ICarbonStoreMass
-    {
-    }
-
-    /// <summary>
-    /// An entity that the bearing update moves with its bearings.
-    /// </summary>
-    public partial interface IBearingUpdateEntity
-    {
-    }
-
     /// <summary>
     /// A truss that the automation XML validation writes out (part 332).
     /// </summary>
