@@ -62,7 +62,7 @@ namespace Daldaren.EntityManager
             switch (inputState)
             {
                 case InputState.DoOpenFileDialog:
-                    retVal.UserMessage.Form = CommandStep.MessageSettings.MessageForm.OpenFileDialog;
+                    retVal.UserMessage.Form = CommandStep.MessageSettings.MessageForm.OpenFileMessage;
                     retVal.UserMessage.Filter = Strings.Text(Strings.ID.OpenMxfFileFilter);
                     retVal.UserMessage.MessagePriority = Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High;
                     break;

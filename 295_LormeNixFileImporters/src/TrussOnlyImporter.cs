@@ -17,6 +17,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
 using Daldaren.Utilities;
 using Strings = Daldaren.LocalizedStrings.Strings;
+using ITruss = LormeNix.TrussBase.ITruss;
 using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.Entity;
 using Daldaren.Engineering;
@@ -39,7 +40,7 @@ namespace LormeNix.FileImporters
             {
                 // Licensed only when the settings allow truss integration and the current
                 // configuration is Professional.
-                return ApplicationSettings.ApplicationSupportsTrussIntegration && ProgramConfiguration.IsCurrentConfiguration(Configuration.Professional);
+                return ApplicationSettings.ApplicationSupportsTrussIntegration && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Professional);
             }
         }
         public Guid PostProcessCommandId => Guid.Empty;
@@ -70,11 +71,11 @@ namespace LormeNix.FileImporters
 		}
 		string[] IImporter.SupportedFileExtensions
 		{
-			get { return new string[] { Strings.Text(Strings.ID.FILE_TYPE_TRUSSONLY_EXTENSION_TMDL) }; }
+			get { return new string[] { Strings.Text(Strings.ID.IDS_TEXT_FLATFILE_EXTENSION) }; }
 		}
 		string IImporter.FileTypeDescription 
 		{ 
-			get { return Strings.Text(Strings.ID.FILE_TYPE_TRUSSONLY_DESC); }
+			get { return Strings.Text(Strings.ID.IDS_THE_TMODEL_FILE); }
 		}
 		#endregion
 
@@ -131,7 +132,7 @@ namespace LormeNix.FileImporters
 					EngineeringJobFile = string.Empty,
 					OpenTrussesOnly = true,
 					JobStyle = 
-					JobApplicationStyle.TrussIntegration,
+					JobApplicationStyle.IntegratedTruss,
 				};
 			}
 		}
@@ -144,7 +145,7 @@ namespace LormeNix.FileImporters
 					StructureId = null,
 					OpenTrussesOnly = true,
 					SavingIsAllowed = false,
-					JobStyle = JobApplicationStyle.TrussIntegration,
+					JobStyle = JobApplicationStyle.IntegratedTruss,
 				};
 			}
 		}
@@ -155,7 +156,7 @@ namespace LormeNix.FileImporters
 				// Owns one more extension than the import dialog offers, so that file type can be
 				// opened from outside but not picked through the import command.
 				return new string[]{
-					Strings.Text(Strings.ID.FILE_TYPE_TRUSSONLY_EXTENSION_TMDL),
+					Strings.Text(Strings.ID.IDS_TEXT_FLATFILE_EXTENSION),
 					Strings.Text(Strings.ID.SOLUTION_FILE_EXTENSION_TZFZ_Compress_All)};
 			}
 		}
@@ -315,7 +316,7 @@ namespace LormeNix.FileImporters
 				switch (currentState)
 				{
 					case InputState.SelectFile:
-						step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.Open;
+						step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.OpenFileMessage;
 						step.UserMessage.Filter = FileFilter;
 						step.UserMessage.MessageTitle = Strings.Text(Strings.ID.V_703_TRUSS_ONLY_IMPORT_OPEN_DIALOG_TITLE);
 						// Path.GetDirectoryName throws on an empty path and returns null for a

@@ -106,3 +106,29 @@ namespace Daldaren.Engineering
         }
     }
 }
+
+namespace Daldaren.Engineering
+{
+    using System;
+    using System.Collections.Generic;
+
+    using LormeNix.ModeledTruss;
+    using LormeNix.TrussBase;
+    using LormeNix.Foundation.Utilities.Collections;
+    using LormeNix.TrussDesignEngine;
+
+    public static class TrussDesignEngineUnpacking
+    {
+        /// <summary>
+        /// Unpacks a truss file's trusses into the job (not a truss library's), adding the trusses
+        /// that fail to unpack to the errors already gathered (part 295's import).
+        /// </summary>
+        public static MultiMap<ITruss, Guid> UnpackTrusses(this ITrussDesignEngine engine, ITrussList list, IModeledTrussContainer job, bool isTrussOnlyJob, ref List<(ITruss, Exception)> erroredTrusses)
+        {
+            List<(ITruss Truss, Exception Exception)> errors;
+            MultiMap<ITruss, Guid> unpacked = engine.UnpackTrusses(list, job, isTrussOnlyJob, false, out errors);
+            (erroredTrusses ?? (erroredTrusses = new List<(ITruss, Exception)>())).AddRange(errors);
+            return unpacked;
+        }
+    }
+}

@@ -14,3 +14,10 @@ namespace Daldaren.Shared.DataSource
     {
     }
 }
+
+namespace Daldaren.TypeFactories
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -14,6 +14,11 @@ namespace LormeNix.ModeledTruss
 	/// </summary>
 	public interface IDesignTruss : ITruss, IEntityItem, ICloneable
 	{
+		/// <summary>
+		/// The truss's id: one id, the truss's and the entity item's (part 295 finds a truss by it).
+		/// </summary>
+		new Guid ID { get; }
+
 		IAnalysisModel AnalysisModel { get; }
 
 		INonFabricatedMembers NonFabricatedMembers { get; }

@@ -4768,6 +4768,13 @@ namespace Daldaren.LocalizedStrings
 			Message_TableLabel_KeyDetail,
 			Message_TableLabel_HeelDetail,
 			Message_TableLabel_BottomChordBearingSupportDetail,
+			// Part 295: the truss model file importer's commands, its open dialog and the
+			// compressed solution file it also opens.
+			V_703_TRUSS_ONLY_IMPORT_FILE_DISPLAY_NAME,
+			V_700_OPEN_TMDL_EX,
+			SOLUTION_FILE_EXTENSION_TZFZ_Compress_All,
+			V_703_TRUSS_ONLY_IMPORT_OPEN_DIALOG_TITLE,
+			V_703_CMD_TRUSS_ONLY_IMPORT_FILE_SELECTION_PROMPT,
 		}
 	}
 }

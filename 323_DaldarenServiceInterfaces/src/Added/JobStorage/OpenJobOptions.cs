@@ -21,5 +21,11 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>Whether the job's materials may be substituted as it opens.</summary>
         public bool IsMaterialSubstitutionEnabled { get; set; }
+
+        /// <summary>The engineering job file opened beside the job (empty: none).</summary>
+        public string EngineeringJobFile { get; set; }
+
+        /// <summary>Whether the job holds only trusses (no model).</summary>
+        public bool OpenTrussesOnly { get; set; }
     }
 }

@@ -35,17 +35,46 @@ namespace Daldaren.ServiceManager
     }
 
     /// <summary>
-    /// The service manager's exchange with other programs' files: the IFileExporter classes, internal
-    /// ones too, of the assemblies in an add-in folder, one instance each.
+    /// The file importers of the program's add-ins, found by the file they read (parts 020 and 332).
+    /// </summary>
+    public class FileImporterCollection : IEnumerable<Daldaren.Interfaces.IFileImporter>
+    {
+        private readonly List<Daldaren.Interfaces.IFileImporter> importers;
+
+        public FileImporterCollection(IEnumerable<Daldaren.Interfaces.IFileImporter> importers)
+        {
+            this.importers = importers.ToList();
+        }
+
+        /// <summary>
+        /// The first importer that reads the file's extension (any case); null when none reads it.
+        /// </summary>
+        public Daldaren.Interfaces.IFileImporter FindImporterForFile(string fileName)
+        {
+            string extension = Path.GetExtension(fileName).TrimStart('.');
+            return importers.FirstOrDefault(importer => importer.SupportedFileExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase));
+        }
+
+        public IEnumerator<Daldaren.Interfaces.IFileImporter> GetEnumerator() => importers.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>
+    /// The service manager's exchange with other programs' files: the IFileExporter and IFileImporter
+    /// classes, internal ones too, of the assemblies in an add-in folder, one instance each.
     /// </summary>
     public class InteropServices
     {
         public InteropServices(string addInFolder)
         {
             FileExporters = new FileExporterCollection(FindClasses<IFileExporter>(addInFolder));
+            FileImporters = new FileImporterCollection(FindClasses<Daldaren.Interfaces.IFileImporter>(addInFolder));
         }
 
         public FileExporterCollection FileExporters { get; }
+
+        public FileImporterCollection FileImporters { get; }
 
         private static IEnumerable<T> FindClasses<T>(string folder)
         {

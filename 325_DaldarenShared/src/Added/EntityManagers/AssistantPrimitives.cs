@@ -433,6 +433,14 @@ namespace Daldaren.Shared
         {
             return Exists(detail => detail.Entity is Daldaren.Interfaces.IEntityID entity && entity.ID == entityID);
         }
+
+        /// <summary>
+        /// Whether a detail's entity is of the type (a class or an interface it implements).
+        /// </summary>
+        public bool Contains(Type entityType)
+        {
+            return Exists(detail => entityType.IsInstanceOfType(detail.Entity));
+        }
     }
 }
 

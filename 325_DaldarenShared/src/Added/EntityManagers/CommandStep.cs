@@ -26,7 +26,9 @@ namespace Daldaren.Shared
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
-            EXIT
+            EXIT,
+            // Part 295: the step did nothing (its work ran when it was asked for).
+            NotProcessed
         }
 
         /// <summary>

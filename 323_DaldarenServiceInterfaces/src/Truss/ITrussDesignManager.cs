@@ -1,0 +1,28 @@
+using System;
+using LormeNix.Integration.Utilities;
+using LormeNix.TrussBase;
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
+    /// <summary>
+    /// The job's manager of designed trusses, as the importers and the program find it among the
+    /// job's managers (parts 020, 295, 332; the program's TrussDesignManager, part 324).
+    /// </summary>
+    public interface ITrussDesignManager
+    {
+        /// <summary>
+        /// The truss library's truss the job edits.
+        /// </summary>
+        Guid TrussLibraryGuid { get; set; }
+
+        /// <summary>
+        /// Shows the library's truss in the view; false when it can't.
+        /// </summary>
+        bool LoadTrussFromITruss(IViewRouterEx view, TLPersist truss);
+
+        /// <summary>
+        /// Adds the unpacked trusses to the job's model.
+        /// </summary>
+        void LoadTrussesIntoModel(ITrussList trusses);
+    }
+}
