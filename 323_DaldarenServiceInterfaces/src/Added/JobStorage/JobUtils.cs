@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using LormeNix.TrussBase;
 
-namespace Daldaren.Utilities
+namespace Daldaren.ServiceInterfaces.JobStorage
 {
+    /// <summary>
+    /// The job storage helpers the program and the importers call (parts 020, 185, 295).
+    /// </summary>
     public static class JobUtils
     {
         /// <summary>
