@@ -18,7 +18,7 @@ namespace Suite.Tests
     /// </summary>
     public class ModelPersistenceStructureTests
     {
-        private static IModelReaderWriter CreateReaderWriter()
+        internal static IModelReaderWriter CreateReaderWriter()
         {
             bool standalone = ApplicationSettings.IsStandaloneEngineering;
             ApplicationSettings.IsStandaloneEngineering = true;

@@ -1,26 +1,38 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using Daldaren;
+using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.Shared;
+using Daldaren.SuiteHelpers;
+using ICSharpCode.SharpZipLib.Zip;
 using LormeNix.ModeledTruss;
+using LormeNix.Persistence.Utilities;
+using LormeNix.Settings;
+using LormeNix.TrussBase;
+using LormeNix.TrussDesignEngine;
+using LormeNix.TrussDesignEngine.TrussSerialization;
+using ITruss = LormeNix.TrussBase.ITruss;
 using Xunit;
 
 namespace Suite.Tests
 {
     /// <summary>
     /// The truss model file importer (part 295) as the service manager's registry finds it in
-    /// Addins: its import command's file prompt, and the truss an opened file shows. Reading the
-    /// file goes through the job file reader-writer (part 296), whose save of a truss file (part
-    /// 294) fails here and reports through a message box, so no round trip is run.
+    /// Addins: its import command's file prompt, the truss an opened file shows, and a truss file
+    /// that the truss file exporter (part 294) saved through the job file reader-writer (part 296)
+    /// read back. A file that can't be read shows a message box, which blocks here: the bad file's
+    /// test stops at the reads below it.
     /// </summary>
     public class TrussOnlyImporterTests
     {
@@ -59,6 +71,95 @@ namespace Suite.Tests
 
         static TrussDesignITruss Truss(string name)
             => new TrussDesignITruss(Stub<IDesignTruss>.Of(new Dictionary<string, object> { ["Name"] = name, ["ID"] = Guid.NewGuid() }));
+
+        /// <summary>
+        /// A call of the truss reader-writer (part 301) as the viewer makes it: the trusses'
+        /// materials then don't come from the server's catalogue.
+        /// </summary>
+        static Func<object[], object> AsViewer(Func<object[], object> call) => args =>
+        {
+            ApplicationSettings.IsViewerApplication = true;
+            try
+            {
+                return call(args);
+            }
+            finally
+            {
+                ApplicationSettings.IsViewerApplication = false;
+            }
+        };
+
+        [Fact]
+        public void ATrussExportedToATmdlFileIsImportedBackWithTheSameTruss()
+        {
+            // The program hands both parts its loaded design engine, which reads and writes the
+            // trusses: here part 301's truss reader-writer, and the unpacked trusses are kept.
+            ModelPersistenceStructureTests.CreateReaderWriter();
+            var readerWriter = new TrussReaderWriter();
+            var unpacked = new List<ITruss>();
+            var loaded = new List<ITrussList>();
+            TrussDesignEngineUtility.Engine = Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
+            {
+                ["Write"] = AsViewer(args => { readerWriter.Write((ITrussList)args[0], (Stream)args[1], (IFormatter)args[2]); return null; }),
+                ["Read"] = AsViewer(args => readerWriter.Read((Stream)args[0], (IFormatter)args[1])),
+                ["UnpackTrusses"] = (Func<object[], object>)(args => { unpacked.AddRange((ITrussList)args[0]); args[4] = new List<(ITruss, Exception)>(); return null; }),
+            });
+            var trusses = new TrussList();
+            IJobPortalEx source = Stub<IJobPortalEx>.Of(new Dictionary<string, object>
+            {
+                ["Job"] = Job(new Dictionary<string, object> { ["FullPath"] = "/jobs/house.job", ["GetEnumerator"] = Enumerable.Empty<IEntity>().GetEnumerator() }),
+                ["GetTrussData"] = trusses,
+                ["GetBCCSectionData"] = BccMmdlData.CreateInstance(),
+            });
+            var managers = new EntityManagers(null);
+            managers.Registered.Add(Stub<IEntityManager>.Of(new Dictionary<string, object>
+            {
+                ["LoadTrussesIntoModel"] = (Func<object[], object>)(args => { loaded.Add((ITrussList)args[0]); return null; }),
+            }));
+            IJobPortalEx target = Stub<IJobPortalEx>.Of(new Dictionary<string, object> { ["Job"] = Job(new Dictionary<string, object>()), ["Managers"] = managers });
+            IFileExporter exporter = ServicesFactory.InteropServices.FileExporters.FindExporterForFile("x.tmdl");
+            string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tmdl");
+            try
+            {
+                // A second export to the same file (the truss-only job's save) replaces its trusses.
+                foreach (string name in new[] { "G01", "T02" })
+                {
+                    trusses.Clear();
+                    trusses.Add((ITruss)AsViewer(_ => TrussReaderWriterTests.NewTruss(name))(null));
+                    Assert.True(exporter.ExportFile(fileName, source));
+                }
+
+                Assert.True(Importer().ImportFile(fileName, target, null));
+
+                Assert.Equal(new[] { "T02" }, unpacked.Select(t => t.Name));
+                Assert.Equal(trusses[0].ID, Assert.Single(Assert.Single(loaded)).ID);
+            }
+            finally
+            {
+                TrussDesignEngineUtility.Engine = null;
+                File.Delete(fileName);
+            }
+        }
+
+        [Fact]
+        public void AFileThatIsNotAZippedJobHasNoDesignResultsAndItsZipReadFails()
+        {
+            ModelPersistenceStructureTests.CreateReaderWriter();
+            string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tmdl");
+            File.WriteAllText(fileName, "not a zipped job");
+            try
+            {
+                // The importer's first read finds no design results and says nothing.
+                Assert.Null(ModelPersistence.PersistenceAPI.ReadTrussDesignsResults(fileName));
+                // Its truss read opens the file's zip entries as a job's defaults are read, and shows
+                // the failure in a message box (not run here); the defaults' read lets it through.
+                Assert.Throws<ZipException>(() => ModelPersistence.PersistenceAPI.ReadDefaults(fileName));
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
 
         [Fact]
         public void TheImportCommandAsksForATmdlFileInTheJobsFolderAndImportsNothingOnACancel()

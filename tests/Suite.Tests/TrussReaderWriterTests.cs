@@ -33,7 +33,7 @@ namespace Suite.Tests
                 EntityTypeCollection.ToXML(new EntityTypeCollection(), false, true), EntityTypeGroupCollection.ToXML(new EntityTypeGroupCollection()), null, null);
         }
 
-        private static Truss NewTruss(string name)
+        internal static Truss NewTruss(string name)
         {
             var truss = new Truss { Name = name, ID = Guid.NewGuid() };
             truss.Pieces.Members.Add(new TrussMember { InternalLabel = "T1" });
