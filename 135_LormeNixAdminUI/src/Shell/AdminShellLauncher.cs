@@ -96,7 +96,7 @@ namespace LormeNix.Admin.UI.Shell
 
       /* Ribbon */
       var ribbonRegion = childRegionManager.Regions["RibbonRegion"];
-      var systemAdministrationTab = childContainer.Resolve<StartPage.SystemAdministrationTab>(new ParameterOverride("shellId", shellView.ShellId));
+      var systemAdministrationTab = childContainer.Resolve<SystemAdministrationTab>(new ParameterOverride("shellId", shellView.ShellId));
       var actionsTab = childContainer.Resolve<ActionsTab>();
 
       // Tab order follows add order: administration, reporting, then actions.
