@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Common.SyncService;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -21,5 +22,9 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         /// The facilities that are active.
         /// </summary>
         List<Facility> GetActiveFacilities(bool includeDependentEntities);
+
+        void GetItemListsByFacility(Facility facility);
+
+        void RefreshMaterialCostCategoryFacilities(Facility facility, IAdminSyncManager syncManager);
     }
 }
