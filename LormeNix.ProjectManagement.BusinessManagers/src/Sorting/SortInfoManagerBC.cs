@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.Sorting;
 using LormeNix.ProjectManagement.BusinessLogic.Sorting;
@@ -17,6 +19,33 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Sorting
         {
             return (IEnumerable<SortInfo>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
                 SortInfoBC.CustomFunction.GetSortInfoForProject, typeof(SortInfo), projectDbId, includeItemsAndSets);
+        }
+        /// <summary>
+        /// The sort information of the children of the type under the parent entity, with items and
+        /// sets where asked.
+        /// </summary>
+        public static IEnumerable<SortInfo> GetSortInfoForChildrenOfEntity(long parentDbId, Type parentType, Type childType, bool includeItemsAndSets)
+        {
+            return (IEnumerable<SortInfo>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                SortInfoBC.CustomFunction.GetSortInfoForChildrenOfEntity, typeof(SortInfo), parentDbId, parentType, childType, includeItemsAndSets);
+        }
+
+        /// <summary>
+        /// Stores the sort information; the broken rules of a failure are given back.
+        /// </summary>
+        public static IList<BrokenRule> SaveSortInfo(IEnumerable<SortInfo> sortInfo)
+        {
+            return (IList<BrokenRule>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                SortInfoBC.CustomFunction.SaveSortInfo, typeof(SortInfo), sortInfo);
+        }
+
+        /// <summary>
+        /// Deletes the sort information; the broken rules of a failure are given back.
+        /// </summary>
+        public static IList<BrokenRule> DeleteSortInfo(IEnumerable<SortInfo> sortInfo)
+        {
+            return (IList<BrokenRule>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                SortInfoBC.CustomFunction.DeleteSortInfo, typeof(SortInfo), sortInfo);
         }
     }
 }
