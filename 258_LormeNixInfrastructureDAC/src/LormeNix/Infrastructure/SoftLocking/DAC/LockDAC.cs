@@ -394,7 +394,7 @@ namespace LormeNix.Infrastructure.SoftLocking.DAC
         /// </summary>
         private static EntityLock CreateEntityLock(TypedDataReader dataReader)
         {
-            return new EntityLock(dataReader.GetGuid("EntityLockId")
+            var entityLock = new EntityLock(dataReader.GetGuid("EntityLockId")
                                 , dataReader.GetNullableInt64("EntityLock_Id")
                                 , dataReader.GetString("LockedEntityIdList").Split(',').Select(id => new Guid(id))
                                 , dataReader.GetString("LockedEntityType")
@@ -408,6 +408,12 @@ namespace LormeNix.Infrastructure.SoftLocking.DAC
                                 , dataReader.GetString("LockOwnerShellId")
                                 , dataReader.GetString("LockCheckoutPath")
                                 );
+            // The locked entity's name comes only where the row carries that column.
+            if (Enumerable.Range(0, dataReader.FieldCount).Any(i => dataReader.GetName(i) == "LockedEntityName"))
+            {
+                entityLock.LockedEntityName = dataReader.GetString("LockedEntityName");
+            }
+            return entityLock;
         }
 
         #endregion Private Methods

@@ -269,6 +269,12 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
       }
     }
 
+    /// <summary>
+    /// The locked entity's name, where the lock's row gives one (the administrator's list of
+    /// locks shows it); else null.
+    /// </summary>
+    public string LockedEntityName { get; set; }
+
     public bool IsLockOwnerCurrentUser
     {
       // Compares the stored login name to the thread's current principal, ignoring case; the
