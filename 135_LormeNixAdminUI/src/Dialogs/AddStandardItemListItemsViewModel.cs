@@ -36,7 +36,7 @@ namespace LormeNix.Admin.UI.Dialogs
         #region Private Members
 
         private readonly IAddStandardItemListItemsWindow _view;
-		private readonly List<DisplayCategory> _categories = new List<DisplayCategory>();
+		private readonly List<DisplayCategoryModel> _categories = new List<DisplayCategoryModel>();
 		private readonly ObservableCollection<FacilityItemListItem> _addedItemsList = new ObservableCollection<FacilityItemListItem>();
 		private readonly FacilityManagerBC _facilityManagerBC = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>();
 		private readonly EntityCollection<DisplayMaterial> _materials = new EntityCollection<DisplayMaterial>();
@@ -50,8 +50,8 @@ namespace LormeNix.Admin.UI.Dialogs
 		private ConfigurationBlock _currentBlock;
 		private readonly ListCollectionView _partCodesView;
         private DisplayPartCode _selectedPartCode;
-        private DisplayCategory _selectedCategory;
-		private DisplayCategory _editCategory;
+        private DisplayCategoryModel _selectedCategory;
+		private DisplayCategoryModel _editCategory;
 		private DisplayMaterial _selectedMaterial;
 		private DisplayMaterial _editMaterial;
         private FacilityItemListItem _prototype;
@@ -64,9 +64,9 @@ namespace LormeNix.Admin.UI.Dialogs
         /// <summary>
         /// The categories, application categories followed by material categories.
         /// </summary>
-        public IEnumerable<DisplayCategory> Categories => _categories;
+        public IEnumerable<DisplayCategoryModel> Categories => _categories;
 
-		public DisplayCategory SelectedCategory
+		public DisplayCategoryModel SelectedCategory
         {
 	        // Falls back to the category found by typed entry, so bindings see a value even when
 	        // nothing has been picked. HasValidCategory still reads only the picked field.
@@ -86,7 +86,7 @@ namespace LormeNix.Admin.UI.Dialogs
         /// </summary>
         public bool HasValidCategory => _selectedCategory != null;
 
-        public DisplayCategory EditCategory
+        public DisplayCategoryModel EditCategory
 		{
 			get => _editCategory;
 			set => SetObject(ref _editCategory, value);
@@ -202,8 +202,8 @@ namespace LormeNix.Admin.UI.Dialogs
 				_partCodes.AddRange(MaterialApi.PartCode.GetAllPartCodesForFacility(facility.Id).Select(fpc => new DisplayPartCode(fpc)));
 			}
 
-			_categories.AddRange(DataModel.Instance.ApplicationCategoryCache.Select(category => DisplayCategory.Create(category)));
-			_categories.AddRange(DataModel.Instance.MaterialCategoryCache.Select(category => DisplayCategory.Create(category)));
+			_categories.AddRange(DataModel.Instance.ApplicationCategoryCache.Select(category => DisplayCategoryModel.Create(category)));
+			_categories.AddRange(DataModel.Instance.MaterialCategoryCache.Select(category => DisplayCategoryModel.Create(category)));
 			MarkDuplicates(_categories);
 
             // Every category gets an empty list up front, so the indexer in the
@@ -238,12 +238,12 @@ namespace LormeNix.Admin.UI.Dialogs
         #endregion
 
         #region Private Methods
-        private void MarkDuplicates(IEnumerable<DisplayCategory> categories)
+        private void MarkDuplicates(IEnumerable<DisplayCategoryModel> categories)
 		{
 			// Categories are grouped by name and type. Every member of a group with more than one
 			// entry shows its full name, so entries with the same name stay distinguishable in the
 			// list.
-			foreach (DisplayCategory duplicateCategory in categories
+			foreach (DisplayCategoryModel duplicateCategory in categories
 															.GroupBy(category => Tuple.Create(category.Name, category.CategoryType))
 																	.Where(grouping => grouping.Count() > 1)
 																		.SelectMany(grouping => grouping))
@@ -267,7 +267,7 @@ namespace LormeNix.Admin.UI.Dialogs
 			// Only material categories are matched, because a part code's key names a material
 			// category. Setting SelectedCategory reloads _materials, so the material lookup below
 			// sees that category's list.
-			SelectedCategory = _categories.FirstOrDefault(matCat => matCat.Category is MaterialCategoryModel && matCat.Category.Id.Equals(partCode.Key.MaterialCategoryKey));
+			SelectedCategory = _categories.FirstOrDefault(matCat => matCat.CategoryModel is MaterialCategoryModel && matCat.CategoryModel.Id.Equals(partCode.Key.MaterialCategoryKey));
 
 			if (SelectedCategory != null)
 			{
@@ -280,7 +280,7 @@ namespace LormeNix.Admin.UI.Dialogs
 		/// <summary>
 		/// This creates a prototype item using the Category and material designated
 		/// </summary>
-		private FacilityItemListItem CreatePrototype(DisplayCategory category, DisplayMaterial material)
+		private FacilityItemListItem CreatePrototype(DisplayCategoryModel category, DisplayMaterial material)
 		{
             if (category == null || material == null)
             {
@@ -290,7 +290,7 @@ namespace LormeNix.Admin.UI.Dialogs
             Guid? applicationCategoryId;
             Guid? materialCategoryId;
             //determine if the category is an application
-            if (category.Category is ApplicationCategoryModel)
+            if (category.CategoryModel is ApplicationCategoryModel)
 			{
                 applicationCategoryId = default(Guid?);
                 materialCategoryId = category.Id;
@@ -316,13 +316,13 @@ namespace LormeNix.Admin.UI.Dialogs
             _materials.Clear();
 			if (_selectedCategory != null)
             {
-	            if (_selectedCategory.Category is MaterialCategoryModel)
+	            if (_selectedCategory.CategoryModel is MaterialCategoryModel)
 	            {
-		            _materials.AddRange(GetMaterialsToDisplayForMaterialCategory((MaterialCategoryModel) _selectedCategory.Category));
+		            _materials.AddRange(GetMaterialsToDisplayForMaterialCategory((MaterialCategoryModel) _selectedCategory.CategoryModel));
 	            }
-	            else if (_selectedCategory.Category is ApplicationCategoryModel)
+	            else if (_selectedCategory.CategoryModel is ApplicationCategoryModel)
 	            {
-		            _materials.AddRange(GetMaterialsToDisplayForApplicationCategory((ApplicationCategoryModel)_selectedCategory.Category));
+		            _materials.AddRange(GetMaterialsToDisplayForApplicationCategory((ApplicationCategoryModel)_selectedCategory.CategoryModel));
 	            }
             }
 
@@ -342,7 +342,7 @@ namespace LormeNix.Admin.UI.Dialogs
 		        return _validMaterialsPerCategory[category.Id];
 	        }
 
-			List<DisplayMaterial> models = MaterialApi.Definitions.GetMaterials(category)
+			List<DisplayMaterial> models = MaterialApi.Definitions.GetMaterials(category, null, false)
 				.Where(material => MaterialListFilter(material, _currentBlock.Id))
 				.Select(material => DisplayMaterial.Create(material, GetPartCodeForMaterial(material))).ToList();
             _validMaterialsPerCategory[category.Id].AddRange(models);

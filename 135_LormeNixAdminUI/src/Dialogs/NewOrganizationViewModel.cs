@@ -766,7 +766,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
                 // The business ID comes from a custom function keyed by the new entity's id, so
                 // the entity must exist before this call.
-                var businessId = (string)TransactionManager.DefaultInstance.ExecuteCustomFunction(BusinessBC.CustomFunction.InitializingBusinessID, typeof(Business), new object[] { newValue.Id, null });
+                var businessId = (string)TransactionManager.DefaultInstance.ExecuteCustomFunction(BusinessBC.CustomFunction.AutoGenerateBusinessId, typeof(Business), new object[] { newValue.Id, null });
                 newValue.BusinessID = businessId;
             }
 

@@ -413,7 +413,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 organizationList.Add(organization);
                 if (organization.ChildOrganizations != null && organization.ChildOrganizations.Count > 0)
                 {
-                    foreach (var org in organization.ChildOrganizations)
+                    foreach (Organization org in organization.ChildOrganizations)
                     {
                         UpdateOrganizationList(org, organizationList);
                     }

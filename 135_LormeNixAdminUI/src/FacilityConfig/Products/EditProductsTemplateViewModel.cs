@@ -331,7 +331,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                 OrderBy(x => x.ItemOrder).ToList();
 
             // Restricted products cannot be offered for editing.
-            assignableProducts.RemoveAll((ApplicationSelectionListItem sli) => sli.Restrictions != ApplicationSelectionListItem.SListItemRestrictions.NoRestrictions);
+            assignableProducts.RemoveAll((ApplicationSelectionListItem sli) => sli.Restrictions != ApplicationSelectionListItemRestrictions.None);
 
             List<ApplicationSelectionListItem> itemsToRemove = new List<ApplicationSelectionListItem>();
             foreach (ApplicationSelectionListItem assignableProduct in assignableProducts)
