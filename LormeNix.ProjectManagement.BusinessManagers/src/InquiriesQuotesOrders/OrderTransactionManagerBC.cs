@@ -4,6 +4,7 @@ using System.Linq;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 {
@@ -35,6 +36,14 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         {
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<KeyValuePair<Guid, long>?, OrderTransaction>(
                 OrderTransactionBC.CustomFunction.GetOrderTransactionIdByEntity, entityDbId, entityType);
+        }
+        /// <summary>
+        /// The database ids of the historic transactions (parents) of the project's order
+        /// transactions, read from the database; once for each child transaction.
+        /// </summary>
+        public List<long> GetHistoricTransactionIdsByProjects_Id(long projectDbId)
+        {
+            return ((OrderTransactionDAC)DAC).GetHistoricTransactionIdsByProjects_Id(projectDbId);
         }
     }
 }
