@@ -50,7 +50,7 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         /// </summary>
         public bool HasSingleFacility()
         {
-            return GetActiveFacilities(false).Count == 1;
+            return GetActiveFacilities(true).Count == 1;
         }
 
         protected override bool Realize(Facility entity)
@@ -68,13 +68,14 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         }
 
         /// <summary>
-        /// The active facilities, read from the database; with their dependent entities where asked.
+        /// The active facilities, read from the database; the logged-in user's home facility among
+        /// them only where asked.
         /// </summary>
-        public List<Facility> GetActiveFacilities(bool includeDependentEntities)
+        public List<Facility> GetActiveFacilities(bool includeHome = true)
         {
+            Guid homeFacilityId = CommonApplicationModel.HomeFacilityId;
             return GetAllItems().Cast<Facility>()
-                .Where(facility => facility.Active == ActiveStatus.Active)
-                .Select(facility => includeDependentEntities ? Get(facility.Id, true) : facility)
+                .Where(facility => facility.Active == ActiveStatus.Active && (includeHome || facility.Id != homeFacilityId))
                 .ToList();
         }
 

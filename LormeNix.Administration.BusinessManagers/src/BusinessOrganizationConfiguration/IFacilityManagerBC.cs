@@ -19,9 +19,9 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         bool HasSingleFacility();
 
         /// <summary>
-        /// The facilities that are active.
+        /// The facilities that are active, the home facility only where asked.
         /// </summary>
-        List<Facility> GetActiveFacilities(bool includeDependentEntities);
+        List<Facility> GetActiveFacilities(bool includeHome = true);
 
         void GetItemListsByFacility(Facility facility);
 
