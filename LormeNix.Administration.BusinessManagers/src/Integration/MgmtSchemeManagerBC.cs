@@ -36,6 +36,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         public static readonly Guid NodeTypeID_WallMemeber = new Guid("00000000-0000-0000-0001-00000000000b");
         public static readonly Guid NodeTypeId_ManualComponent = new Guid("00000000-0000-0000-0001-00000000000c");
         public static readonly Guid NodeTypeId_BillOfMaterials = new Guid("00000000-0000-0000-0001-00000000000d");
+        public static readonly Guid NodeTypeId_AccumulationGroupScheme = new Guid("00000000-0000-0000-0001-00000000000e");
 
         // The report-specific categories that the production reports list beside the catalogue's
         // own: they have no catalogue entry, and their stored ids can't be had: plain distinct
