@@ -24,6 +24,39 @@ namespace LormeNix.Foundation.UI.Helpers
             }
         }
 
+        /// <summary>
+        /// Focuses the cell of the item's row in the named column, sorting the grid by that column
+        /// first where a sort order is given. Where an editor type is given, the cell's editor is
+        /// opened once the grid is idle. Nothing happens before the grid is loaded, or when no
+        /// shown row holds the item.
+        /// </summary>
+        public static void SetFocusOnCell(GridControl grid, object item, string fieldName, DevExpress.Data.ColumnSortOrder sortOrder, Type editorType)
+        {
+            if (grid == null || !grid.IsLoaded)
+            {
+                return;
+            }
+
+            var column = grid.Columns.FirstOrDefault(c => c.FieldName == fieldName);
+            if (column != null && sortOrder != DevExpress.Data.ColumnSortOrder.None)
+            {
+                column.SortOrder = sortOrder;
+            }
+
+            int rowHandle = Enumerable.Range(0, grid.VisibleRowCount).Where(handle => Equals(grid.GetRow(handle), item)).DefaultIfEmpty(-1).First();
+            if (rowHandle < 0)
+            {
+                return;
+            }
+
+            grid.CurrentColumn = column;
+            grid.View.FocusedRowHandle = rowHandle;
+            if (editorType != null)
+            {
+                grid.Dispatcher.BeginInvoke(new Action<GridDataControlBase, DataViewBase>(FocusCurrentCellEditor), DispatcherPriority.SystemIdle, grid, grid.View);
+            }
+        }
+
         /// <summary>Shows every column of the grid that the user had hidden.</summary>
         public static void ResetAllGridColumnsToVisible(GridControl grid)
         {
