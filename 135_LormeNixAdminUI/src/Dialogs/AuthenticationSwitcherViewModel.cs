@@ -67,7 +67,7 @@ namespace LormeNix.Admin.UI.Dialogs
                 }
                 else
                 {
-                    MessageBoxEx.ShowErrorMessage(Resources.Security_Password_ConfirmPasswordIncorrect);
+                    MessageBoxEx.ShowErrorMessage(Foundation.UI.Properties.Resources.Security_Password_ConfirmPasswordIncorrect);
                 }
             }
         }

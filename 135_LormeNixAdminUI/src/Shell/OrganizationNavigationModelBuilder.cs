@@ -351,14 +351,14 @@ namespace LormeNix.Admin.UI.Shell
 
     private NavigationItem CreateTransferCenterConfigNode(NavigationNodeInfo nodeInfo)
     {
-      return CreateParentNode(nodeInfo.DisplayName, nodeInfo.Key, ResourceKeys.TransferCenter16Image,
+      return CreateParentNode(nodeInfo.DisplayName, nodeInfo.Key, Fusion.Resources.ResourceKeys.TransferCenter16Image,
           nodeInfo.Children.ToDictionary(n => n.Key, n => n.DisplayName),
           typeof(TransferCenterAPI).FullName);
     }
 
     private NavigationItem CreateStubTransferCenterConfigNode()
     {
-      var image = GlobalResources.GetApplicationResource(ResourceKeys.TransferCenter16Image) as System.Windows.Media.ImageSource;
+      var image = GlobalResources.GetApplicationResource(Fusion.Resources.ResourceKeys.TransferCenter16Image) as System.Windows.Media.ImageSource;
       var parentNode = new NavigationItem(TransferCenter.SharedTypes.Properties.Resources.TransferCenterDisplayName, "TCStub", _organization,
           TierLevel.ParentLevel, image: image)
       {
