@@ -38,6 +38,10 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         public static readonly Guid NodeTypeId_BillOfMaterials = new Guid("00000000-0000-0000-0001-00000000000d");
         public static readonly Guid NodeTypeId_AccumulationGroupScheme = new Guid("00000000-0000-0000-0001-00000000000e");
 
+        // The predefined import pattern of tract groups, which the facility's template list hides;
+        // its stored id can't be had: a plain distinct value stands for it.
+        public static readonly Guid TractGroupsImportPatternId = new Guid("00000000-0000-0000-0003-000000000001");
+
         // The report-specific categories that the production reports list beside the catalogue's
         // own: they have no catalogue entry, and their stored ids can't be had: plain distinct
         // values stand for them.
