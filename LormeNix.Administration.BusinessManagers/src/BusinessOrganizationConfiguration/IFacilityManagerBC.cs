@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Common.SyncService;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -18,8 +19,12 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         bool HasSingleFacility();
 
         /// <summary>
-        /// The facilities that are active.
+        /// The facilities that are active, the home facility only where asked.
         /// </summary>
-        List<Facility> GetActiveFacilities(bool includeDependentEntities);
+        List<Facility> GetActiveFacilities(bool includeHome = true);
+
+        void GetItemListsByFacility(Facility facility);
+
+        void RefreshMaterialCostCategoryFacilities(Facility facility, IAdminSyncManager syncManager);
     }
 }
