@@ -2383,7 +2383,9 @@ namespace Daldaren.Geometry
 			LeftBelowToRightAbove,
 			RightAboveToLeftBelow,
 			// The dimensions' name for the reading direction: from the left, or from below when vertical.
-			Outward = LeftBelowToRightAbove
+			Outward = LeftBelowToRightAbove,
+			// The nailing lines' name for the same direction (coordinates increasing).
+			INCREASING = LeftBelowToRightAbove
 		}
 		#endregion
 	}
