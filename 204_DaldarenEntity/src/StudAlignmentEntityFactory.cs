@@ -6,6 +6,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties.StudAlignment;
 using Daldaren.Geometry;
 using Daldaren.Shared;
+using DrawingPrimitives = Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.Entity
 {

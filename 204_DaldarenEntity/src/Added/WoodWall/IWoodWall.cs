@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using Daldaren.Entity.SheetZones;
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Woodwall.Utilities;
 
