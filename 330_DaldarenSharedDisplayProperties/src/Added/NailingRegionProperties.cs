@@ -198,6 +198,12 @@ namespace Daldaren.Shared.DisplayProperties
             get { return fieldFastening ?? (fieldFastening = new NailingFastening()); }
         }
 
+        /// <summary>Whether neither the edges nor the field name a fastener.</summary>
+        public bool AllFastenersAreNone
+        {
+            get { return EdgeFastening.FastenerMaterial == null && FieldFastening.FastenerMaterial == null; }
+        }
+
         private string ContentKey()
         {
             return string.Join("#", regionType, RegionName, EdgeFastening.Key(), FieldFastening.Key());
