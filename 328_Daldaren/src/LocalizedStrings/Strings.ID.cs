@@ -4789,6 +4789,12 @@ namespace Daldaren.LocalizedStrings
 			SOLUTION_FILE_EXTENSION_TZFZ_Compress_All,
 			V_703_TRUSS_ONLY_IMPORT_OPEN_DIALOG_TITLE,
 			V_703_CMD_TRUSS_ONLY_IMPORT_FILE_SELECTION_PROMPT,
+			// Part 204: the wood wall's rough opening and loose strapping line names.
+			IDSROUGHOPENINGS_DOOR,
+			IDSROUGHOPENINGS_WINDOW,
+			IDSROUGHOPENINGS_DEFINED,
+			IDSROUGHOPENINGS_SWITCH,
+			WoodWallStrappingLoose,
 		}
 	}
 }
