@@ -105,7 +105,7 @@ namespace Daldaren.Entity
 				matData.skewedEnds = HasSkewedEnds;
 				matData.memberType = Member.MemberType.Outlooker;
 				// Every fabrication type other than Unknown is reported as Fabricated.
-				matData.fabricationType = this.FabricatedType == FabricatedType.Unknown ? FabricationType.Unknown : FabricationType.Fabricated;
+				matData.fabricationType = this.FabricatedType == FabricatedType.Unknown ? Daldaren.ServiceInterfaces.FabricationType.Undefined : Daldaren.ServiceInterfaces.FabricationType.Fabricated;
 			}
 			return matData;
 		}

@@ -311,7 +311,7 @@ namespace Daldaren.Entity
 		{
 			float lengthInInches = LabelLength(settings);
 			IMaterial product = LabelProduct;
-			Daldaren.Shared.UnitsFactory unitsFactory = Daldaren.Shared.UnitsFactory.DefaultInstance;
+			Daldaren.Shared.Units unitsFactory = Daldaren.Shared.UnitsFactory.DefaultInstance;
 			// Without a material from an OutlookerFraming parent, the base consolidation code is
 			// used; otherwise the code is made as linear stock lumber with the fixed label length.
 			if (product == null)

@@ -39,8 +39,9 @@ using Daldaren.ServiceInterfaces.Trusses;
 namespace Daldaren.Entity
 {
     using Configuration = LormeNix.Settings.Configuration; // a namespace Configuration hides the enum here
+    using Localization = Daldaren.LocalizedStrings; // a namespace Daldaren.Localization hides the alias here
     [Serializable]
-    internal class OutlookerTruss : OutlookerInfillBase, 
+    internal partial class OutlookerTruss : OutlookerInfillBase, 
         IEntityLabelOutlooker,
         ISupportedModes, ICloneable,
 		IEntityID, IEntityParent, 
@@ -857,7 +858,7 @@ public IMemberProblemTrussEx MemberProblemTruss
                 {
                     // A null offset from the member problem, or no truss member problem at all,
                     // gives a zero offset.
-                    FPoint offset = MemberProblemTruss.MessyOffsetFromTDE(null, null);
+                    FPoint offset = MemberProblemTruss.MessyOffsetFromTDE();
                     if (offset != null)
                     {
                         return offset;

@@ -297,7 +297,7 @@ namespace Daldaren.Entity
             // Determine right trim line
             LineEq REFascia = properties.EaveFasciaJustification == FasciaJustification.INNER ?
                 outlookerFraming.InnerRakeFasciaLine : outlookerFraming.OuterRakeFasciaLine;
-            LineEq infillLEFascia = InnerMostSupportLine(infillEndSupport, outlookerFraming.OverhangSeg[0]);
+            LineEq infillLEFascia = InnerMostSupportLine(infillEndSupport as ILinearStructural, outlookerFraming.OverhangSeg[0]);
 
             // The extension applies only to purlin types with a positive extension. A set-top roof
             // line found below can cancel it.

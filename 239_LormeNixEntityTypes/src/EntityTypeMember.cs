@@ -401,5 +401,7 @@ namespace LormeNix.EntityTypes
         WallLetter,
         // Read by part 202's roof truss: the block beside a keyed truss (its depth sets the key's).
         Sider,
+        // Part 004: the outlooker truss's member, in its design material list.
+        InfillOutlooker,
     }
 }

@@ -135,7 +135,13 @@ namespace Daldaren.Shared
         GraphicsWindow = ALL_2D_3D_BOTH,
         // The names part 196's dimensions give views: the 2D view, and the 3D views.
         TwoDimensional = TwoDimension,
-        Visible3d = All3DViews
+        Visible3d = All3DViews,
+        // The views part 004's outlooker truss is drawn in: the truss engine's production drawing
+        // and its analysis (elevation) view, and the truck drawing, the one bit left (the sign bit,
+        // outside AllViews).
+        ProductionView = Drawing,
+        AnalysisView = ElevationView,
+        TruckDrawingView = 1L << 63
     }
 
     /// <summary>
@@ -183,7 +189,10 @@ namespace Daldaren.Shared
         AdjustablePostTopPlates,
         // Part 087.
         LinearFraming,
-        Material
+        Material,
+        // Part 004: a fabricated item (as an outlooker), and a roof truss.
+        FabricationItem,
+        RoofTruss
     }
 
     /// <summary>

@@ -77,6 +77,9 @@ namespace Daldaren.Entity
             get { return new LineEq(SecondarySegment); }
         }
 
+        /// <summary>The cladding line under the name the outlooker sets (part 004) read it by.</summary>
+        public LineEq GetCladdingLine => CladdingLine;
+
         /// <summary>The outer line of the cladding: the primary face moved out through its sheathing,
         /// the cladding gap and the cladding.</summary>
         public LineEq CladdingLine

@@ -27,6 +27,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         public double LoadTransferCheckByTestLoadMaxDifferenceAbsolute { get; set; }
 
+        public float OutlookersCantilever { get; set; }
+
         /// <summary>
         /// The checks start off.
         /// </summary>

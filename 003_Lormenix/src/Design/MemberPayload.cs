@@ -490,6 +490,8 @@ namespace Lormenix.Design
         Square,
         Tapered,
         TruncatedTriangular,
+        // Part 004: an outlooker designed as a member of a truss.
+        TrussMember,
     }
 
     public enum PreferredFastener
@@ -509,6 +511,8 @@ namespace Lormenix.Design
         None,
         Default,
         NAIL = Nail,
+        // Part 004's name for the design's own choice.
+        DeterminedByEngine = Default,
     }
 
     public enum PreferredFastenerManufacturer
@@ -535,6 +539,8 @@ namespace Lormenix.Design
         Internal = DryUse,
         External_Protecteed = MoistUse,
         External_notProtecteed = WetUse,
+        // Part 004's name for the normal (dry) use.
+        Normal = DryUse,
     }
 
     /// <summary>
@@ -557,7 +563,9 @@ namespace Lormenix.Design
         Wind,
         Earthquake,
         // Part 087: the category used when none is chosen.
-        DefaultCategory
+        DefaultCategory,
+        // Part 004: the outlookers, roofing members of no other category.
+        MiscellaneousRoofing
     }
 
     /// <summary>

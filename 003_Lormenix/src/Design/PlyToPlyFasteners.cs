@@ -18,7 +18,9 @@ namespace Lormenix.Design
         FASTENMASTER,
         USP,
         // Part 087.
-        LormeNix
+        LormeNix,
+        // Part 004's name for the engine's own choice.
+        Default = MATCH
     }
 
     /// <summary>

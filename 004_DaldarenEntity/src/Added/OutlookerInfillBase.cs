@@ -264,7 +264,50 @@ namespace Daldaren.Entity
             get { return members.Count == 0 ? null : members[0].ContactSurfaces(); }
         }
 
+        /// <summary>
+        /// The side of the member's plan outline that runs along its reference segment on the
+        /// segment's left (the reference segment itself before the member is fabricated).
+        /// </summary>
+        public LineSeg LeftSide
+        {
+            get
+            {
+                LineSeg reference = RefSegment;
+                PolygonN outline = PlanPolygon;
+                if (outline == null)
+                    return reference;
+                LineEq referenceLine = new LineEq(reference);
+                FPoint[] corners = outline.Points;
+                LineSeg side = null;
+                float farthest = 0;
+                for (int i = 0; i < corners.Length; i++)
+                {
+                    LineSeg edge = new LineSeg(corners[i], corners[(i + 1) % corners.Length]);
+                    if (edge.Length() < Units.ToleranceDistance || !referenceLine.IsParallel(new LineEq(edge), Units.ToleranceAngle))
+                        continue;
+                    FPoint middle = new FPoint(0.5f * (edge.StartPoint.X + edge.EndPoint.X), 0.5f * (edge.StartPoint.Y + edge.EndPoint.Y));
+                    FPoint along = reference.EndPoint - reference.StartPoint;
+                    FPoint offset = middle - reference.StartPoint;
+                    float left = along.X * offset.Y - along.Y * offset.X;
+                    if (side == null || left > farthest)
+                    {
+                        side = edge;
+                        farthest = left;
+                    }
+                }
+                return side ?? reference;
+            }
+        }
+
         private IMemberProblem memberProblem;
+
+        /// <summary>
+        /// Whether the member's design problem has been made.
+        /// </summary>
+        public bool HasMemberProblem
+        {
+            get { return memberProblem != null; }
+        }
 
         /// <summary>
         /// The member's design problem, made on first use for its kind (part 107's factory).

@@ -147,5 +147,9 @@ namespace Daldaren.Entity
 		[LocDisplayName(Strings.ID.OutlookerStructuralRoofFasciaLabel)]
 		[SwitchCategory(SwitchCategory.MemberDetails, SwitchSubCategory.RoofBeam)]
 		OutlookerStructuralRoofFasciaLabel = 1 << 11 ,
+
+		// Part 004's (obsolete) outlooker fascia names its two label lines so.
+		OutlookerEdgeFasciaStruct = OutlookerStructuralRoofFasciaLabel ,
+		OutlookerEdgeFasciaSupport = OutlookerSupportingRoofFasciaLabel ,
 	}
 }

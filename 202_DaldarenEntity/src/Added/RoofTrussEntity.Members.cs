@@ -35,6 +35,8 @@ namespace Daldaren.Entity
         /// </summary>
         public TrussProperties Properties { get; set; }
 
+        ITrussChordProperties ITruss.Properties => Properties;
+
         /// <summary>
         /// How the truss was built (by hand, by the roof framing, from a chord's plane).
         /// </summary>

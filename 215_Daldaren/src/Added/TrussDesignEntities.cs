@@ -89,6 +89,42 @@ namespace Daldaren.Entity
             updates.TryGetValue(trussProfile, out LormeNix.ModeledTruss.ModeledTrussChangeType noted);
             updates[trussProfile] = noted | changeType;
         }
+
+        public bool CreatedInCurrentCommand { get; set; }
+
+        private readonly EntityCollection designEntities = new EntityCollection();
+
+        public IEnumerable<IEntity> DesignEntities
+        {
+            get
+            {
+                foreach (IEntity entity in designEntities)
+                    yield return entity;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The design entities of a truss (part 004's outlooker truss reads its chord members).
+    /// </summary>
+    public static class TrussDesignEntityExtensions
+    {
+        /// <summary>
+        /// The truss's design entities of the type; where recursive, also those held inside them.
+        /// </summary>
+        public static IEnumerable<T> DesignEntities<T>(this ITrussProfile truss, bool recursive) where T : class
+        {
+            foreach (IEntity entity in truss.DesignDataCache.DesignEntities)
+            {
+                if (entity is T match)
+                    yield return match;
+                if (recursive && entity is IEntityContainer container)
+                {
+                    foreach (object inner in container.GetAllEntitiesOfType(typeof(T), true))
+                        yield return (T)inner;
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -122,6 +158,18 @@ namespace Daldaren.Entity
     public class TrussDesignWoodMember : TrussDesignMember
     {
         public TrussDesignWoodMember(ITrussProfile parentTrussProfile, ITrussMember member)
+            : base(parentTrussProfile, member)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A chord member of a truss design (the members an outlooker truss's material is read from).
+    /// </summary>
+    [Serializable]
+    public class TrussDesignChordMember : TrussDesignWoodMember
+    {
+        public TrussDesignChordMember(ITrussProfile parentTrussProfile, ITrussMember member)
             : base(parentTrussProfile, member)
         {
         }

@@ -218,6 +218,15 @@ namespace LormeNix.Settings
     Automation = None,
     // The maker's internal builds (part 331's step floor detail): no configuration of the suite.
     InternalUse = None,
+    // The outlooker members (part 004): the heel block is designed under the truss engineering
+    // program. The editions and setups they name besides have no bit left and are no
+    // configuration of the suite, so each check of one of them answers as outside it.
+    Engineering = TrussEngineering,
+    WoodCo = None,
+    RoomInTrussSheetUK = None,
+    EngineeringSetup = None,
+    PreCutProductStandard = None,
+    TrussWithSpace = None,
   }
 
     /// <summary>

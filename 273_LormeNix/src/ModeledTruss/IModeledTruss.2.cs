@@ -1244,6 +1244,9 @@ namespace LormeNix.ModeledTruss
 
         // Part 202: the truss's profile (its outline) changed.
         TrussProfile    = 0x1000,
+
+        // Part 004's name for the same change.
+        Profile         = TrussProfile,
     }
 
     /// <summary>

@@ -310,6 +310,11 @@ namespace Daldaren.ServiceInterfaces
         // Part 004: the outlooker and cantilevered gable framing sets' lines.
         OutlookerFraming,
         GableFraming,
+        // Part 004: the outlooker fascias' lines, and the analyzer guides the outlooker truss's
+        // engineering lines take their switch masks from.
+        OutlookerFascia,
+        ErectionEngineeringAnalyzerGuide,
+        TrussEngineeringAnalyzerGuide,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

@@ -396,6 +396,39 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public float Length { get; set; }
 
         public int Plies { get; set; }
+
+        /// <summary>
+        /// The name of the set that holds the member (part 004's outlooker set).
+        /// </summary>
+        public string Container { get; set; }
+    }
+
+    /// <summary>
+    /// A roof truss of the search-and-view model data (part 004's outlooker truss fills it).
+    /// </summary>
+    public class ModelDataRoofTruss : ModelData
+    {
+        public string Type { get; set; }
+
+        public float Span { get; set; }
+
+        public float Height { get; set; }
+
+        public float Pitch { get; set; }
+
+        public int Ply { get; set; }
+
+        public string SetNumber { get; set; }
+
+        public bool Gable { get; set; }
+
+        public bool Girder { get; set; }
+
+        public string TopChordMaterial { get; set; }
+
+        public string BottomChordMaterial { get; set; }
+
+        public string WebMaterial { get; set; }
     }
 
     /// <summary>
@@ -438,7 +471,11 @@ namespace Daldaren.ServiceInterfaces
         ShopBuilt,
         MemberOfPanelsPrefabricated,
         CutList,
-        WorkOrder
+        WorkOrder,
+        // Part 004's (and 204's) name for a member that is fabricated (made for the job).
+        Fabricated,
+        // Part 004: a member listed as a length of stock lumber.
+        LinearStockLumber
     }
 
     /// <summary>

@@ -21,6 +21,14 @@ namespace Daldaren.Engineering
         /// Moves the load to lie from start to end.
         /// </summary>
         void ResetPosition(Point3D start, Point3D end);
+
+        /// <summary>
+        /// Sets the height (local y) of the load's start, or of its end, keeping where it lies
+        /// along the member (part 004 sets them to the outlooker's top there).
+        /// </summary>
+        void LocalStartHeightReset(float height);
+
+        void LocalEndHeightReset(float height);
     }
 
     /// <summary>
@@ -93,6 +101,16 @@ namespace Daldaren.Engineering
         {
             StartLocation = start;
             EndLocation = end;
+        }
+
+        public void LocalStartHeightReset(float height)
+        {
+            StartLocation = new Point3D(StartLocation.X, height, StartLocation.Z);
+        }
+
+        public void LocalEndHeightReset(float height)
+        {
+            EndLocation = new Point3D(EndLocation.X, height, EndLocation.Z);
         }
 
         public LoadCaseComponent TypeOfLoad { get; }

@@ -118,7 +118,9 @@ namespace Daldaren.Engineering
         bottom,
         // Part 087: loads on no chord, and the top chord by its full name.
         None,
-        TopChord = top
+        TopChord = top,
+        // Part 004: a load on an outlooker truss.
+        Outlooker = None + 1
     }
 
     /// <summary>

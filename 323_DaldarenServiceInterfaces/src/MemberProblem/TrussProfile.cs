@@ -50,6 +50,17 @@ namespace Daldaren.ServiceInterfaces
         /// Notes that the truss changed so (part 202's roof truss: its profile), for its design.
         /// </summary>
         void AddUpdateNotification(ITrussProfile trussProfile, LormeNix.ModeledTruss.ModeledTrussChangeType changeType);
+
+        /// <summary>
+        /// Whether the truss was made in the command now running (part 004's outlooker truss sets it
+        /// when it is made, not when a job is loaded).
+        /// </summary>
+        bool CreatedInCurrentCommand { get; set; }
+
+        /// <summary>
+        /// The entities drawn from the truss's design (its members, details, lines).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<IEntity> DesignEntities { get; }
     }
 
     /// <summary>

@@ -15,5 +15,7 @@ namespace LormeNix.ModeledTruss.Details
     No,
     NoWebbingAllowed,
     SeatingOnly,
+    // Part 004's outlooker truss: as the model gives it.
+    Model,
   }
 }

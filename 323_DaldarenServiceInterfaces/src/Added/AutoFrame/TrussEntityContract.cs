@@ -41,6 +41,20 @@ namespace Daldaren.Entity
         /// The outline in plan of the bottom chord, or of the top chord (false).
         /// </summary>
         PolygonN GetChordPlanPoly(bool bottomChord);
+
+        /// <summary>
+        /// The truss's settings, as far as the framing around it reads them (part 004: the depth of
+        /// its top chord).
+        /// </summary>
+        ITrussChordProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// The chord sizes of a truss's settings (part 318's truss properties).
+    /// </summary>
+    public interface ITrussChordProperties
+    {
+        float TopChordDepth { get; }
     }
 }
 

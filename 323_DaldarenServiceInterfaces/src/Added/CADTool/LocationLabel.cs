@@ -23,7 +23,7 @@ namespace Daldaren.ServiceInterfaces
         {
         }
 
-        public FPoint Location { get; }
+        public FPoint Location { get; private set; }
 
         public float Angle { get; }
 
@@ -44,6 +44,42 @@ namespace Daldaren.ServiceInterfaces
                 y = System.Math.Min(y, point.Y);
             }
             return new LocationLabel(new FPoint(x, y), 0f, LabelProperties.HJustification.Right, LabelProperties.VJustification.Center);
+        }
+
+        /// <summary>
+        /// A label along a member (part 004's fascia): at the given fraction of the way along the
+        /// reference line from the start line to the end line, midway between the member's two side
+        /// lines, turned along the reference line and kept readable (never upside down).
+        /// </summary>
+        public static LocationLabel ComputeLocationAndAngle(LineEq refLine, LineEq side1, LineEq side2, LineEq startLine, LineEq endLine,
+            float fraction, LabelProperties.HJustification horizontalJustification)
+        {
+            FPoint start = refLine.Intersect(startLine);
+            FPoint end = refLine.Intersect(endLine);
+            FPoint along = new FPoint(start.X + fraction * (end.X - start.X), start.Y + fraction * (end.Y - start.Y));
+            FPoint onSide1 = side1.Intersect(refLine.Perpendicular(along));
+            FPoint onSide2 = side2.Intersect(refLine.Perpendicular(along));
+            FPoint location = onSide1 != null && onSide2 != null
+                ? new FPoint(0.5f * (onSide1.X + onSide2.X), 0.5f * (onSide1.Y + onSide2.Y))
+                : along;
+            float angle = (float)System.Math.Atan2(end.Y - start.Y, end.X - start.X);
+            if (angle > System.Math.PI / 2 + 1e-4)
+                angle -= (float)System.Math.PI;
+            else if (angle <= -System.Math.PI / 2 + 1e-4)
+                angle += (float)System.Math.PI;
+            return new LocationLabel(location, angle, horizontalJustification, LabelProperties.VJustification.Center);
+        }
+
+        /// <summary>
+        /// Moves the label square off the line by the distance (to the line's left for a positive one,
+        /// its normal (A, B)).
+        /// </summary>
+        public void MoveLabel(LineEq line, float distance)
+        {
+            double length = System.Math.Sqrt(line.A * line.A + line.B * line.B);
+            if (length == 0)
+                return;
+            Location = new FPoint(Location.X + (float)(distance * line.A / length), Location.Y + (float)(distance * line.B / length));
         }
     }
 }

@@ -145,7 +145,9 @@ namespace Daldaren.ServiceInterfaces
         // The dimensions' and chalk lines' (part 196).
         Dimension,
         ChalkLine,
-        App_25_Concrete = 25
+        App_25_Concrete = 25,
+        // Part 004: the outlooker fascias.
+        OutlookerFascia
     }
 
     /// <summary>

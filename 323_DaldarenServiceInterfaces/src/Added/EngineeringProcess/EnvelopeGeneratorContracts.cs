@@ -75,6 +75,14 @@ namespace Daldaren.ServiceInterfaces
         {
             return structural.StructureType == StructuralType.RoofTruss;
         }
+
+        /// <summary>
+        /// A truss block or blocking band (parts 004 and 006 leave blocking out of design).
+        /// </summary>
+        public static bool IsBlocking(IStructural structural)
+        {
+            return structural.IsBlocking();
+        }
     }
 
     /// <summary>

@@ -39,6 +39,11 @@ namespace Daldaren.ServiceInterfaces
         /// The difference (internal force units) over which the test load result is always reported.
         /// </summary>
         double LoadTransferCheckByTestLoadMaxDifferenceAbsolute { get; set; }
+
+        /// <summary>
+        /// How far an outlooker may run past its last bearing (0 or less: not checked; part 004).
+        /// </summary>
+        float OutlookersCantilever { get; set; }
     }
 
     public partial interface IEngineeringSetup

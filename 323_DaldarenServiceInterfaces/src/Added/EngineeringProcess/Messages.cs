@@ -18,7 +18,9 @@ namespace Daldaren.ServiceInterfaces.Messages
     public enum MessageOrigin
     {
         AnalysisAndDesign,
-        LoadDistributionChecks
+        LoadDistributionChecks,
+        // The members' own structure checks (part 004's outlookers, part 204's headers).
+        StructureChecks
     }
 
     /// <summary>
@@ -27,7 +29,11 @@ namespace Daldaren.ServiceInterfaces.Messages
     public enum MessageTypeID
     {
         LoadSupportCheckNoDistribution,
-        LoadSupportCheckExtendingBeyondOutline
+        LoadSupportCheckExtendingBeyondOutline,
+        // A member with too few bearings of full length, and one that runs too far past its last
+        // bearing.
+        BearingCountCheck,
+        CantileverCheck
     }
 
     /// <summary>
@@ -71,6 +77,9 @@ namespace Daldaren.ServiceInterfaces.Messages
                 case MessageTypeID.LoadSupportCheckNoDistribution:
                 case MessageTypeID.LoadSupportCheckExtendingBeyondOutline:
                     return new InternalMessageType(id, MessageOrigin.LoadDistributionChecks, Severity.Error);
+                case MessageTypeID.BearingCountCheck:
+                case MessageTypeID.CantileverCheck:
+                    return new InternalMessageType(id, MessageOrigin.StructureChecks, Severity.Error);
                 default:
                     return new InternalMessageType(id, MessageOrigin.AnalysisAndDesign, Severity.Error);
             }

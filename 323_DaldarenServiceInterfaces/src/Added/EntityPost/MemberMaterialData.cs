@@ -16,6 +16,11 @@ namespace Daldaren.ServiceInterfaces
 
         public Daldaren.Member.MemberType memberType;
 
+        /// <summary>
+        /// How the member is made (parts 004 and 204 set it, part 185 reads it).
+        /// </summary>
+        public FabricationType fabricationType;
+
         public MaterialMemberCategory memberCategory;
 
         public MaterialEntityType materialListType;
@@ -43,7 +48,10 @@ namespace Daldaren.ServiceInterfaces
     {
         SolidMaterialSelection,
         // Part 087.
-        NonModeledSolid
+        NonModeledSolid,
+        // Part 004: a plain outlooker (a support of the roof's edge), and an outlooker truss.
+        Support,
+        OutLooker
     }
 
     /// <summary>
@@ -57,6 +65,9 @@ namespace Daldaren.ServiceInterfaces
         Beam,
         Joist,
         RoofBeam,
-        RoofJoist
+        RoofJoist,
+        // Part 004: the plain outlookers' list, and the outlooker trusses'.
+        Outlooker,
+        OutlookerMaterial
     }
 }

@@ -18,5 +18,8 @@ namespace Daldaren.ServiceInterfaces
 		UserDefined,
 		// Part 202: a truss made of metal members.
 		StructuralMetalTruss,
+		// Part 004's outlooker members: made in no known way, and cut to length.
+		Unknown,
+		Cut,
 	}
 }

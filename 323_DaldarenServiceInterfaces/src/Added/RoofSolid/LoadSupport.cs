@@ -96,5 +96,10 @@ namespace Daldaren.ServiceInterfaces
         ProjectedOnPanel,
         // Straight down (parts 087 and 204).
         Vertical,
+        // Part 004's outlooker truss: the ways a load on a top chord acts.
+        TopChordDownward,
+        TopChordUpward,
+        TopChordInward,
+        TopChordOutward,
     }
 }

@@ -140,6 +140,10 @@ namespace Daldaren.ServiceInterfaces
 {
     public partial interface ICommonWall : IEntity
     {
+        /// <summary>
+        /// The outer line of the wall's cladding (part 004's outlooker sets trim to it).
+        /// </summary>
+        Daldaren.Geometry.LineEq GetCladdingLine { get; }
     }
 
     public partial interface IFloorPanel

@@ -95,7 +95,9 @@ namespace Daldaren.Shared.MemberClassifications
     /// </summary>
     public enum RoofMemberTypes
     {
-        Joists
+        Joists,
+        // Part 004: the outlookers.
+        OutlookerInfill
     }
 
     /// <summary>

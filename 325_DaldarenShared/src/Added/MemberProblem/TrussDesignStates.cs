@@ -28,5 +28,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
         // Part 202: the builds whose top chord (GT) or bottom chord (GB) the roof truss bevels.
         GT,
         GB,
+        // Part 004: an outlooker truss, modelled in the roof.
+        ModeledRoofTruss,
     }
 }

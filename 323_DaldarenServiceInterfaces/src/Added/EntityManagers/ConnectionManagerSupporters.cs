@@ -1,0 +1,25 @@
+using System.Linq;
+
+// What part 004's outlooker sets ask of the job's connection manager and no part holds: the
+// supporters of a structural, read from the connections the manager keeps.
+namespace Daldaren.ServiceInterfaces
+{
+    public static class ConnectionManagerSupporters
+    {
+        /// <summary>
+        /// The structurals that carry the one given, each once: the supporters of its connections
+        /// that are not deleted.
+        /// </summary>
+        public static EntityCollection GetSupportersFromConnections(this IConnectionManager connectionManager, IStructural supported)
+        {
+            EntityCollection supporters = new EntityCollection();
+            foreach (IConnection connection in connectionManager.GetAllConnectionInvolvingSupported(supported)
+                .Where(connection => connection.Status != ConnectionStatus.Deleted && connection.Supported == supported && connection.Supporter != null))
+            {
+                if (!supporters.Contains(connection.Supporter))
+                    supporters.Add(connection.Supporter);
+            }
+            return supporters;
+        }
+    }
+}

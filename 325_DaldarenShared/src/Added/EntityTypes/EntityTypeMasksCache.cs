@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.ServiceInterfaces;
+
+// The display switch masks kept for each entity type of a family, which no part holds: written
+// from part 004's outlooker truss (its engineering switch masks), with only what it reads.
+namespace Daldaren.Shared
+{
+    public static class EntityTypeMasksCache
+    {
+        /// <summary>
+        /// The masks of the engineering (analyzer guide) lines, by family and entity type.
+        /// </summary>
+        public static EntityTypeMaskCache EngineeringSwitchMasks { get; } = new EntityTypeMaskCache();
+    }
+
+    /// <summary>
+    /// Masks kept by family and entity type.
+    /// </summary>
+    public class EntityTypeMaskCache
+    {
+        private readonly Dictionary<Tuple<Enum, Guid>, Mask> masks = new Dictionary<Tuple<Enum, Guid>, Mask>();
+
+        /// <summary>
+        /// The mask kept for the entity type of the family; where none is kept, the family's whole
+        /// mask when asked for the default, else no mask (0).
+        /// </summary>
+        public Mask GetMask(Enum family, Guid entityTypeID, bool useFamilyDefault)
+        {
+            lock (masks)
+            {
+                if (masks.TryGetValue(Tuple.Create(family, entityTypeID), out Mask mask))
+                    return mask;
+            }
+            return useFamilyDefault ? Types.Mask(family) : Mask.None;
+        }
+
+        public void SetMask(Enum family, Guid entityTypeID, Mask mask)
+        {
+            lock (masks)
+                masks[Tuple.Create(family, entityTypeID)] = mask;
+        }
+    }
+}
