@@ -397,7 +397,9 @@ namespace Lormenix.Design
         FloorBeamUnrestrained,
         RoofBeamUnrestrained,
         FloorChannel,
-        RoofChannel
+        RoofChannel,
+        // Part 004: an outlooker designed as a member of a truss.
+        TrussMember
     }
 
     /// <summary>
@@ -490,8 +492,6 @@ namespace Lormenix.Design
         Square,
         Tapered,
         TruncatedTriangular,
-        // Part 004: an outlooker designed as a member of a truss.
-        TrussMember,
     }
 
     public enum PreferredFastener

@@ -283,7 +283,7 @@ namespace Daldaren.Entity
                 for (int i = 0; i < corners.Length; i++)
                 {
                     LineSeg edge = new LineSeg(corners[i], corners[(i + 1) % corners.Length]);
-                    if (edge.Length() < Units.ToleranceDistance || !referenceLine.IsParallel(new LineEq(edge), Units.ToleranceAngle))
+                    if (edge.Length() < Shared.Units.ToleranceDistance || !referenceLine.IsParallel(new LineEq(edge), Shared.Units.ToleranceAngle))
                         continue;
                     FPoint middle = new FPoint(0.5f * (edge.StartPoint.X + edge.EndPoint.X), 0.5f * (edge.StartPoint.Y + edge.EndPoint.Y));
                     FPoint along = reference.EndPoint - reference.StartPoint;
