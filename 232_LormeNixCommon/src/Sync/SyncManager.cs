@@ -281,7 +281,11 @@ namespace LormeNix.Common.Sync
             }
         }
 
-        public void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache)
+        /// <summary>
+        /// Refreshes the entity; where excludeRefresh names types, entities of those types are left
+        /// as they are.
+        /// </summary>
+        public void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache, Type[] excludeRefresh = null)
         {
             try
             {
@@ -291,7 +295,7 @@ namespace LormeNix.Common.Sync
                 }
 
                 HashSet<Guid> history = new HashSet<Guid>();
-                RefreshEntity(this.CreateUpdateInformationRequest(new[] { entity }), history, null, true, new Type[0], cache);
+                RefreshEntity(this.CreateUpdateInformationRequest(new[] { entity }), history, null, excludeRefresh == null, excludeRefresh ?? new Type[0], cache);
 
             }
             catch (Exception ex)

@@ -13,6 +13,6 @@ namespace LormeNix.Common.SyncService
         /// batch load cache leave it out.
         /// </summary>
         void AdminRefreshEntityEx(BaseEntity entity, bool inclusiveInd, Type[] entityTypes, BatchLoadCache cache = null);
-        void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache = null);
+        void AdminRefreshEntityEx(BaseEntity entity, BatchLoadCache cache = null, Type[] excludeRefresh = null);
     }
 }

@@ -1,4 +1,6 @@
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Administration.DataAccess.InquiriesQuotesOrders;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
@@ -11,6 +13,14 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
         protected override bool Realize(CompanyProfileBlockDetails entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Gives every company the distribution level, in the database.
+        /// </summary>
+        public void UpdateAllCompaniesDistributionLevel(DistributionLevel distributionLevel)
+        {
+            ((CompanyProfileBlockDetailsDAC)DAC).UpdateAllCompaniesDistributionLevel(distributionLevel);
         }
     }
 }

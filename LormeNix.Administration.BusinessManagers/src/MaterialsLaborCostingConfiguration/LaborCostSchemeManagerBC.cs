@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessLogic.MaterialsLaborCostingConfiguration;
+using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+using LormeNix.Administration.ConfigurationBlocks.Elements;
+using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.ConfigurationBlockComponent.Logic;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfiguration
@@ -18,31 +24,109 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
             return true;
         }
 
-        /// <summary>
-        /// The block's cost schemes, each loaded with its children (a shallow one is loaded fully).
-        /// </summary>
         public IList<LaborCostScheme> GetCostSchemesByBlock(Guid configurationBlockId)
         {
             return GetIdsByParent(typeof(ConfigurationBlock), configurationBlockId).Select(id => Get(id, true)).Where(scheme => scheme != null).ToList();
         }
 
-        /// <summary>
-        /// The block's cost schemes as the cache holds them, else shallow ones (without their
-        /// children).
-        /// </summary>
         public IList<LaborCostScheme> GetShallowLoadedCostSchemesByBlock(Guid configurationBlockId)
         {
             return GetIdsByParent(typeof(ConfigurationBlock), configurationBlockId)
                 .Select(id => GetShallowIfNotInCache(id, out bool _)).Where(scheme => scheme != null).ToList();
         }
 
-        /// <summary>
-        /// Whether no other cost scheme has the scheme's name (the scheme controller's check).
-        /// </summary>
         public static bool IsLaborCostSchemeNameUnique(LaborCostScheme scheme)
         {
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, LaborCostScheme>(
                 LaborCostSchemeBC.CustomFunction.IsLaborCostSchemeUnique, scheme);
+        }
+
+        /// <summary>
+        /// A new scheme of the configuration block.
+        /// </summary>
+        public static LaborCostScheme GetCostScheme(IConfigurationBlock configurationBlock)
+        {
+            return new LaborCostScheme(Guid.NewGuid()) { ConfigurationBlock = configurationBlock };
+        }
+
+        /// <summary>
+        /// The scheme of the link; null for no link.
+        /// </summary>
+        public LaborCostScheme GetLaborCostSchemeByLaborCostSchemeFacility(LaborCostSchemeFacility laborCostSchemeFacility)
+        {
+            return laborCostSchemeFacility == null ? null : Get(laborCostSchemeFacility.LaborCostSchemeId);
+        }
+
+        /// <summary>
+        /// The facilities whose default scheme the scheme is.
+        /// </summary>
+        public static List<Facility> GetListOfFacilitiesReferencingSchemeAsDefault(LaborCostScheme scheme)
+        {
+            var facilityManager = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>();
+            return scheme.LaborCostSchemeFacilities.Where(link => link.IsDefault)
+                .Select(link => facilityManager.Get(link.FacilityId)).Where(facility => facility != null).ToList();
+        }
+
+        /// <summary>
+        /// The schemes of the costing blocks from the facility up to the top organization, and the
+        /// facility's default scheme (null where it has none).
+        /// </summary>
+        public IEnumerable<LaborCostScheme> GetCostSchemesByFacility(Facility facility, out LaborCostScheme defaultScheme)
+        {
+            var schemes = new List<LaborCostScheme>();
+            for (IOrganization organization = facility; organization != null; organization = organization.Parent)
+            {
+                ConfigurationBlock block = ConfigurationBlockManagerBC.GetInOrganizationByType<LaborCostSchemeConfigurationBlockElement>(organization);
+                if (block != null)
+                {
+                    schemes.AddRange(GetCostSchemesByBlock(block.Id).Where(scheme => !schemes.Any(known => known.Id == scheme.Id)));
+                }
+            }
+
+            LaborCostSchemeFacility defaultLink = facility.LaborCostSchemeFacilities?.FirstOrDefault(link => link.IsDefault);
+            defaultScheme = defaultLink == null ? null : schemes.FirstOrDefault(scheme => scheme.Id == defaultLink.LaborCostSchemeId) ?? Get(defaultLink.LaborCostSchemeId);
+            return schemes;
+        }
+
+        /// <summary>
+        /// Whether the scheme category may take the new place in the list: a category is costed after
+        /// the categories whose results its calculations use, so it may not move above one of those,
+        /// nor below one that uses its own result.
+        /// </summary>
+        public static bool CanLaborCostCategoryMoveToNewPosition(IList<LaborCostSchemeCategory> schemeCategories, LaborCostSchemeCategory movedCategory, int newItemOrder)
+        {
+            int oldItemOrder = movedCategory.ItemOrder;
+            var categoryManager = ManagerBCMapper.Instance.GetManagerBC<LaborCostCategoryManagerBC, LaborCostCategory>();
+            LaborCostCategory moved = movedCategory.LaborCostCategory ?? categoryManager.Get(movedCategory.LaborCostCategoriesId);
+            var movedId = new[] { movedCategory.LaborCostCategoriesId };
+            foreach (LaborCostSchemeCategory other in schemeCategories.Where(category => category != movedCategory))
+            {
+                bool passed = newItemOrder < oldItemOrder
+                    ? other.ItemOrder >= newItemOrder && other.ItemOrder < oldItemOrder
+                    : other.ItemOrder <= newItemOrder && other.ItemOrder > oldItemOrder;
+                if (!passed)
+                {
+                    continue;
+                }
+
+                if (newItemOrder < oldItemOrder)
+                {
+                    var otherId = new[] { other.LaborCostCategoriesId };
+                    if (moved != null && moved.LaborCostCalculationsCollection.Any(calculation => LaborCostCategoryManagerBC.UsesCategory(calculation, otherId)))
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    LaborCostCategory otherCategory = other.LaborCostCategory ?? categoryManager.Get(other.LaborCostCategoriesId);
+                    if (otherCategory != null && otherCategory.LaborCostCalculationsCollection.Any(calculation => LaborCostCategoryManagerBC.UsesCategory(calculation, movedId)))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
         }
     }
 }

@@ -401,7 +401,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             IConfigurationBlock companyProfileConfigurationBlock = null;
 
             // Make a set of all relationships
-            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.Add, _syncManager, out companyProfileConfigurationBlock);
+            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.Add, _syncManager, ref companyProfileConfigurationBlock);
             // First throws if no relation belongs to the returned configuration block. Later steps
             // assume this relation exists.
             _companyProfileBlockRelation = _assignedRelations.First(cpbr => cpbr.ConfigurationBlockId == companyProfileConfigurationBlock.Id);
