@@ -179,7 +179,6 @@ namespace LormeNix.Management.Common.UI.Interfaces { internal static class Impor
 namespace LormeNix.Management.Common.UI.ViewModel { internal static class ImportedNamespace { } }
 namespace LormeNix.Management.Common.UI.ViewModels { internal static class ImportedNamespace { } }
 namespace LormeNix.Management.Settings.Methods { internal static class ImportedNamespace { } }
-namespace LormeNix.MaterialManagement.BusinessManagers.SecurityLogic { internal static class ImportedNamespace { } }
 namespace LormeNix.Materials.ModelAccess.Entity { internal static class ImportedNamespace { } }
 namespace LormeNix.Production { internal static class ImportedNamespace { } }
 namespace LormeNix.Production.Interfaces { internal static class ImportedNamespace { } }

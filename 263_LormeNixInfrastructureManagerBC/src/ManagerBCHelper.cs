@@ -1562,6 +1562,16 @@ namespace LormeNix.Infrastructure.ManagerBC
                 ReflectionHelper.GetCustomAttribute<AssociateChildrenAttribute>(parent.GetType(), fieldName), filter);
         }
 
+        /// <summary>
+        /// The fill info of a list of children whose parent the caller holds by an interface (a
+        /// configuration block as IConfigurationBlock); the parent must be an entity.
+        /// </summary>
+        public static EntityCollectionFieldInfo CreateEntityCollectionFillInfo<TChild>(object parent, IList<TChild> entityCollection)
+            where TChild : BaseEntity
+        {
+            return CreateEntityCollectionFillInfo<BaseEntity, TChild>((BaseEntity)parent, (IList)entityCollection, null);
+        }
+
         public static EntityCollectionFieldInfo CreateEntityCollectionFillInfo<TEntity>(EntityCollection<TEntity> entityCollection, Func<BaseEntity, bool> filter = null)
             where TEntity : BaseEntity
         {

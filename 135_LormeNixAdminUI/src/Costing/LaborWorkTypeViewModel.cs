@@ -1,6 +1,7 @@
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessManagers;
 using LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfiguration;
+using LicenseManager = LormeNix.Administration.BusinessManagers.LicenseManager;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.SyncService;

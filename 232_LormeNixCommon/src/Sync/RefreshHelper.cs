@@ -21,7 +21,7 @@ namespace LormeNix.Common.Sync
         /// <typeparam name="T"></typeparam>
         /// <param name="collection">The collection of entities to be refreshed</param>
         /// <param name="syncManager">The manager to update the entity(entities)</param>
-        public static void RefreshCollectionNotInParentEntity<T>(IList<T> collection, IAdminSyncManager syncManager = null, bool isCollectionOfCachedEntities = false)
+        public static void RefreshCollectionNotInParentEntity<T>(this IList<T> collection, IAdminSyncManager syncManager = null, bool isCollectionOfCachedEntities = false)
             where T : BaseEntity
         {
             EntityCollection<T> cachedCollection = new EntityCollection<T>();

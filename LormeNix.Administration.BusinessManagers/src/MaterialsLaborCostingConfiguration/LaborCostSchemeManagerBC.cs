@@ -71,7 +71,7 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
         /// The schemes of the costing blocks from the facility up to the top organization, and the
         /// facility's default scheme (null where it has none).
         /// </summary>
-        public IEnumerable<LaborCostScheme> GetCostSchemesByFacility(Facility facility, out LaborCostScheme defaultScheme)
+        public IList<LaborCostScheme> GetCostSchemesByFacility(Facility facility, out LaborCostScheme defaultScheme)
         {
             var schemes = new List<LaborCostScheme>();
             for (IOrganization organization = facility; organization != null; organization = organization.Parent)

@@ -7,10 +7,12 @@ using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;
+using LormeNix.Common.SyncService;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
@@ -84,6 +86,53 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         /// <summary>
         /// The rate group block of the organization, else of the nearest organization above it.
         /// </summary>
+        /// <summary>
+        /// The stored rate groups that an effective date of theirs gives the rate type, by name.
+        /// </summary>
+        public ListCollectionView GetRateGroupsByRateType(RateType rateType)
+        {
+            return new ListCollectionView(GroupsUsing(GetAllItems(), rateType));
+        }
+
+        /// <summary>
+        /// The rate groups already loaded (the manager's cache) that an effective date of theirs gives
+        /// the rate type, by name.
+        /// </summary>
+        public ListCollectionView GetCacheRateGroupsCollectionViewByRateType(RateType rateType)
+        {
+            return new ListCollectionView(GroupsUsing(Loaded(), rateType));
+        }
+
+        /// <summary>
+        /// Brings the loaded rate groups of the configuration block up to date with the database.
+        /// </summary>
+        public void RefreshRateGroups(IAdminSyncManager syncManager, IConfigurationBlock block)
+        {
+            if (block == null)
+            {
+                return;
+            }
+            IList<RateGroup> groups = Loaded().Where(group => group.ConfigurationBlockId == block.Id).ToList();
+            LormeNix.Common.Sync.RefreshHelper.RefreshCollectionNotInParentEntity(groups, block.Id, typeof(ConfigurationBlock), syncManager, true);
+        }
+
+        private static List<RateGroup> GroupsUsing(IEnumerable<RateGroup> groups, RateType rateType)
+        {
+            return groups.Where(group => group.EffectiveDates.Any(date => date.RateGroupEffectiveDateTypes.Any(type => type.RateTypeId == rateType.Id)))
+                .OrderBy(group => group.Name).ToList();
+        }
+
+        /// <summary>
+        /// The rateGroups already loaded (the manager's cache).
+        /// </summary>
+        private IEnumerable<RateGroup> Loaded()
+        {
+            foreach (RateGroup group in Cache)
+            {
+                yield return group;
+            }
+        }
+
         internal static ConfigurationBlock GetNearestBlock(IOrganization organization)
         {
             for (var org = organization; org != null; org = org.Parent)

@@ -10,7 +10,9 @@ using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;
+using LormeNix.Common.SyncService;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
@@ -55,6 +57,55 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
 
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, TaxRateGroup>(
                 TaxRateGroupBC.CustomFunction.IsTaxRateGroupInUsed, taxRateGroup.Id);
+        }
+
+        /// <summary>
+        /// The stored tax rate groups that hold the tax rate type, by name.
+        /// </summary>
+        public ListCollectionView GetTaxRateGroupsByTaxRateType(TaxRateType taxRateType)
+        {
+            return new ListCollectionView(GetAllItems().Where(group => group.TaxRateTypes.Any(type => type.TaxRateTypeId == taxRateType.Id))
+                .OrderBy(group => group.Name).ToList());
+        }
+
+        /// <summary>
+        /// Brings the loaded tax rate groups of the configuration block up to date with the database;
+        /// nothing for no block.
+        /// </summary>
+        public void RefreshTaxRateGroups(IAdminSyncManager syncManager, ConfigurationBlock block)
+        {
+            if (block == null)
+            {
+                return;
+            }
+            IList<TaxRateGroup> groups = Loaded().Where(group => group.ConfigurationBlockId == block.Id).ToList();
+            LormeNix.Common.Sync.RefreshHelper.RefreshCollectionNotInParentEntity(groups, block.Id, typeof(ConfigurationBlock), syncManager, true);
+        }
+
+        /// <summary>
+        /// Takes a deleted tax rate type out of the loaded tax rate groups that held it.
+        /// </summary>
+        public void UpdateTaxRateGroupTypes(TaxRateType deletedTaxRateType)
+        {
+            foreach (TaxRateGroup group in Loaded().ToList())
+            {
+                EntityCollection<TaxRateGroupType> types = group.GetTaxRateTypes();
+                foreach (TaxRateGroupType type in types.Where(type => type.TaxRateTypeId == deletedTaxRateType.Id).ToList())
+                {
+                    types.Remove(type);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The taxRateGroups already loaded (the manager's cache).
+        /// </summary>
+        private IEnumerable<TaxRateGroup> Loaded()
+        {
+            foreach (TaxRateGroup group in Cache)
+            {
+                yield return group;
+            }
         }
 
         private IEnumerable<TaxRateGroup> GetActiveTaxRateGroups(IOrganization organization)
