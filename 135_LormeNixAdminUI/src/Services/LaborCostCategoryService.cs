@@ -83,6 +83,22 @@ namespace LormeNix.Admin.UI.Services
             LaborCostCategoryBC.AddCalculation(category, calculation);
         }
 
+        /// <summary>
+        /// A new calculation of the category, as its business controller makes one, appended to the
+        /// category's calculations.
+        /// </summary>
+        public LaborCostCalculation AddNewCalculation(LaborCostCategory category)
+        {
+            if (!(Infrastructure.BC.BCMapper.Instance.GetBC(
+                Infrastructure.Entity.DataContextBuilder.DefaultContext, typeof(LaborCostCalculation).Name) is Infrastructure.BC.IRootEntityBC root))
+            {
+                return null;
+            }
+            var calculation = (LaborCostCalculation)root.CreateEntityByParent(category);
+            AddCalculation(category, calculation);
+            return calculation;
+        }
+
         public void RemoveCondition(LaborCostCategory category, ConditionBuilder condition)
         {
             LaborCostCategoryBC.RemoveCondition(category, condition);

@@ -43,6 +43,28 @@ namespace LormeNix.Admin.UI.Shell
 
         #region Public Interface
 
+        /// <summary>
+        /// Asks the transfer center for its configuration module of the shell; where it gives one,
+        /// the save and cancel commands are handed to it and this object hears which navigation
+        /// nodes it shows.
+        /// </summary>
+        public TransferCenterConfigurationModule(Guid shellId, TransferCenterAPI tcApi)
+        {
+            _syncObject = new object();
+            _shellId = shellId;
+            _tcApi = tcApi;
+            _module = tcApi?.UIAPI?.CreateTransferCenterConfigurationModule(shellId);
+            if (_module != null)
+            {
+                ITransferCenterConfigurationProxy proxy = _module.ViewModelProxy;
+                _saveCommand = new CommandProxy(new Prism.Commands.DelegateCommand(proxy.OnSave, proxy.CanSave));
+                _cancelCommand = new CommandProxy(new Prism.Commands.DelegateCommand(proxy.OnCancel, proxy.CanCancel));
+                proxy.RegisterSaveCommandProxy(_saveCommand);
+                proxy.RegisterCancelCommandProxy(_cancelCommand);
+                proxy.RegisterNavigationNotifier(this);
+            }
+        }
+
         #region Properties
 
         public TransferCenterAPI TCApi

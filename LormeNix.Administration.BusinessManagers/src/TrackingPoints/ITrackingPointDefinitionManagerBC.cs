@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Common.BusinessEntities.FeatureSuppression;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -35,5 +36,9 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
         void SynchronizeRelatedTrackingPointDefinitionsAtDifferentLevels(IEnumerable<TrackingPointDefinitionGroup> groups, bool isTrackingPointMoved);
 
         void RemoveParentTrackingPointDetailsWithConfigurationIds(Guid parentTrackingPointDefinitionId, Guid childTrackingPointDefinitionId);
+
+        IEnumerable<BusinessObjectType> GetValidParentsFilteredForDisplay(BusinessObjectType level, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures);
+
+        IEnumerable<BusinessObjectType> GetValidChildrenFilteredForDisplay(BusinessObjectType level, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures);
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Administration.DataAccess.TrackingPoints;
+using LormeNix.Common.BusinessEntities.FeatureSuppression;
+using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.Entity;
@@ -197,6 +199,99 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Each tracked level with the levels that directly hold its entities: a project holds its
+        /// order transactions; a transaction its structures and its project groups (delivery and
+        /// production groups, invoice and supplier groups); a structure its structure groups
+        /// (delivery and production groups, banding and production packs, seal groups), which a
+        /// project group of the same kind holds too; the items sit in structures and in every
+        /// group.
+        /// </summary>
+        private static readonly Dictionary<BusinessObjectType, BusinessObjectType[]> DirectParents = new Dictionary<BusinessObjectType, BusinessObjectType[]>
+        {
+            { BusinessObjectType.OrderTransaction, new[] { BusinessObjectType.Project } },
+            { BusinessObjectType.ProjectDeliveryGroup, new[] { BusinessObjectType.OrderTransaction } },
+            { BusinessObjectType.ProjectProductionGroup, new[] { BusinessObjectType.OrderTransaction } },
+            { BusinessObjectType.InvoiceGroup, new[] { BusinessObjectType.OrderTransaction } },
+            { BusinessObjectType.SupplierGroup, new[] { BusinessObjectType.OrderTransaction } },
+            { BusinessObjectType.Structure, new[] { BusinessObjectType.OrderTransaction } },
+            { BusinessObjectType.StructureDeliveryGroup, new[] { BusinessObjectType.Structure, BusinessObjectType.ProjectDeliveryGroup } },
+            { BusinessObjectType.StructureProductionGroup, new[] { BusinessObjectType.Structure, BusinessObjectType.ProjectProductionGroup } },
+            { BusinessObjectType.BandingPack, new[] { BusinessObjectType.Structure } },
+            { BusinessObjectType.ProductionPack, new[] { BusinessObjectType.Structure } },
+            { BusinessObjectType.SealGroup, new[] { BusinessObjectType.Structure } },
+            {
+                BusinessObjectType.Item, new[]
+                {
+                    BusinessObjectType.Structure, BusinessObjectType.StructureDeliveryGroup, BusinessObjectType.StructureProductionGroup,
+                    BusinessObjectType.BandingPack, BusinessObjectType.ProductionPack, BusinessObjectType.SealGroup,
+                    BusinessObjectType.InvoiceGroup, BusinessObjectType.SupplierGroup
+                }
+            },
+        };
+
+        /// <summary>
+        /// The levels above the level (at any depth), the highest first.
+        /// </summary>
+        public IEnumerable<BusinessObjectType> GetValidParents(BusinessObjectType level)
+        {
+            var parents = new List<BusinessObjectType>();
+            var open = new Queue<BusinessObjectType>(new[] { level });
+            while (open.Count > 0)
+            {
+                if (DirectParents.TryGetValue(open.Dequeue(), out BusinessObjectType[] direct))
+                {
+                    foreach (BusinessObjectType parent in direct.Where(parent => parent != level && !parents.Contains(parent)))
+                    {
+                        parents.Add(parent);
+                        open.Enqueue(parent);
+                    }
+                }
+            }
+            return parents.OrderBy(Depth).ToList();
+        }
+
+        /// <summary>
+        /// The levels below the level (at any depth), the highest first.
+        /// </summary>
+        public IEnumerable<BusinessObjectType> GetValidChildren(BusinessObjectType level)
+        {
+            return DirectParents.Keys.Where(candidate => candidate != level && GetValidParents(candidate).Contains(level)).OrderBy(Depth).ToList();
+        }
+
+        /// <summary>
+        /// The levels above the level that are shown: a level whose group type the features suppress
+        /// is left out.
+        /// </summary>
+        public IEnumerable<BusinessObjectType> GetValidParentsFilteredForDisplay(BusinessObjectType level, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures)
+        {
+            return FilterForDisplay(GetValidParents(level), suppressibleFeatures);
+        }
+
+        /// <summary>
+        /// The levels below the level that are shown: a level whose group type the features suppress
+        /// is left out.
+        /// </summary>
+        public IEnumerable<BusinessObjectType> GetValidChildrenFilteredForDisplay(BusinessObjectType level, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures)
+        {
+            return FilterForDisplay(GetValidChildren(level), suppressibleFeatures);
+        }
+
+        private static IEnumerable<BusinessObjectType> FilterForDisplay(IEnumerable<BusinessObjectType> levels, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures)
+        {
+            if (suppressibleFeatures == null)
+            {
+                return levels.ToList();
+            }
+            var helper = new FeatureSuppressionSettingsHelper();
+            return levels.Where(level => !helper.IsGroupTypeSuppressed(null, suppressibleFeatures, level.ToString(), FeatureSuppressionLevel.Group)).ToList();
+        }
+
+        private static int Depth(BusinessObjectType level)
+        {
+            return DirectParents.TryGetValue(level, out BusinessObjectType[] direct) ? 1 + direct.Max(Depth) : 0;
         }
 
         private static void PointAtCopies(List<TrackingPointDefinition> copies, IList<TrackingPointDefinition> links)

@@ -202,9 +202,10 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// and sorting), its filters and the query's calculated values. Where validate is set, a
         /// property or filter that names no business property of the metadata is refused with an
         /// <see cref="InvalidSyntaxException"/>, else it is left out. A variableValue fills the
-        /// filters whose value is a variable.
+        /// filters whose value is a variable. Where castAlias is set, a property without an alias
+        /// takes its business property's field name as its alias.
         /// </summary>
-        public static QueryPacket GetPacketFromXML(string xmlContent, bool validate = true, string variableValue = null, IEnumerable<CalculatedValue> calculatedValues = null)
+        public static QueryPacket GetPacketFromXML(string xmlContent, bool validate = true, string variableValue = null, IEnumerable<CalculatedValue> calculatedValues = null, bool castAlias = false)
         {
             var packet = new QueryPacket();
             if (!string.IsNullOrWhiteSpace(xmlContent))
@@ -235,9 +236,10 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                     }
 
                     string key = PropertyKey(node);
+                    string alias = node.GetAttribute("Alias");
                     var queryProperty = new QueryProperty(property, ReadBool(node, "Selected", true))
                     {
-                        Alias = node.GetAttribute("Alias"),
+                        Alias = castAlias && string.IsNullOrWhiteSpace(alias) ? property.FieldName : alias,
                         IsEditable = ReadBool(node, "IsEditable", false),
                         UseMobileSummaryView = ReadBool(node, "UseMobileSummaryView", false),
                         UseMobileGroupBy = ReadBool(node, "UseMobileGroupBy", false),

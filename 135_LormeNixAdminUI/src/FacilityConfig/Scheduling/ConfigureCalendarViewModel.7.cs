@@ -174,7 +174,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             // this part needs a selected calendar.
             if (!string.IsNullOrEmpty(_selectedCloneCalendar.WorkOrderTemplate))
             {
-                Packet packetFromXML = MetadataParser.GetPacketFromXML(_selectedCloneCalendar.WorkOrderTemplate, castAlias: true);
+                QueryPacket packetFromXML = MetadataParser.GetPacketFromXML(_selectedCloneCalendar.WorkOrderTemplate, castAlias: true);
                 foreach (QueryProperty queryProperty in packetFromXML.QueryProperties)
                 {
                     // Only selected properties from the template become assigned fields. The order
