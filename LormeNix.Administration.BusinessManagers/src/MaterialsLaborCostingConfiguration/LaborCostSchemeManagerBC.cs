@@ -96,8 +96,7 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
         public static bool CanLaborCostCategoryMoveToNewPosition(IList<LaborCostSchemeCategory> schemeCategories, LaborCostSchemeCategory movedCategory, int newItemOrder)
         {
             int oldItemOrder = movedCategory.ItemOrder;
-            var categoryManager = ManagerBCMapper.Instance.GetManagerBC<LaborCostCategoryManagerBC, LaborCostCategory>();
-            LaborCostCategory moved = movedCategory.LaborCostCategory ?? categoryManager.Get(movedCategory.LaborCostCategoriesId);
+            LaborCostCategory moved = CategoryOf(movedCategory);
             var movedId = new[] { movedCategory.LaborCostCategoriesId };
             foreach (LaborCostSchemeCategory other in schemeCategories.Where(category => category != movedCategory))
             {
@@ -119,7 +118,7 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
                 }
                 else
                 {
-                    LaborCostCategory otherCategory = other.LaborCostCategory ?? categoryManager.Get(other.LaborCostCategoriesId);
+                    LaborCostCategory otherCategory = CategoryOf(other);
                     if (otherCategory != null && otherCategory.LaborCostCalculationsCollection.Any(calculation => LaborCostCategoryManagerBC.UsesCategory(calculation, movedId)))
                     {
                         return false;
@@ -127,6 +126,15 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// The scheme category's labor cost category: the loaded one, else the stored one.
+        /// </summary>
+        private static LaborCostCategory CategoryOf(LaborCostSchemeCategory schemeCategory)
+        {
+            return schemeCategory.LaborCostCategory
+                ?? ManagerBCMapper.Instance.GetManagerBC<LaborCostCategoryManagerBC, LaborCostCategory>().Get(schemeCategory.LaborCostCategoriesId);
         }
     }
 }

@@ -235,7 +235,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
         /// <summary>
         /// The levels above the level (at any depth), the highest first.
         /// </summary>
-        public IEnumerable<BusinessObjectType> GetValidParents(BusinessObjectType level)
+        public static IEnumerable<BusinessObjectType> GetValidParents(BusinessObjectType level)
         {
             var parents = new List<BusinessObjectType>();
             var open = new Queue<BusinessObjectType>(new[] { level });
@@ -256,7 +256,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
         /// <summary>
         /// The levels below the level (at any depth), the highest first.
         /// </summary>
-        public IEnumerable<BusinessObjectType> GetValidChildren(BusinessObjectType level)
+        public static IEnumerable<BusinessObjectType> GetValidChildren(BusinessObjectType level)
         {
             return DirectParents.Keys.Where(candidate => candidate != level && GetValidParents(candidate).Contains(level)).OrderBy(Depth).ToList();
         }

@@ -1,5 +1,6 @@
 using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.DataAccess.OperationsCostsManagement;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement
@@ -17,7 +18,7 @@ namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement
         /// <summary>
         /// Whether a stored tax rate group type refers to the tax rate type (part 074's DAC).
         /// </summary>
-        public bool IsTaxRateTypeInUsed(TaxRateType taxRateType)
+        public bool IsTaxRateTypeInUsed(BaseEntity taxRateType)
         {
             return ((TaxRateTypeDAC)DAC).IsTaxRateTypeInUsed(taxRateType.Id);
         }

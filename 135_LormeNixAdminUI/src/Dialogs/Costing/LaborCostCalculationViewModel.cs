@@ -126,11 +126,11 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 
             _openParentheses = _laborCostCategoryService.GetOpenParentheses();
             _closeParentheses = _laborCostCategoryService.GetCloseParentheses();
-            _laborWorkTypesView = new ListCollectionView(_laborCostCategoryService.GetLaborWorkTypes(_configurationBlock));
+            _laborWorkTypesView = new ListCollectionView((System.Collections.IList)_laborCostCategoryService.GetLaborWorkTypes(_configurationBlock));
             _laborRatesView = new ListCollectionView(ConstantBC.CreateClonedConstants(_factorProvider.Values));
-            _categoriesView = new ListCollectionView(_laborCostCategoryService.GetLaborCostCategories(_configurationBlock));
+            _categoriesView = new ListCollectionView((System.Collections.IList)_laborCostCategoryService.GetLaborCostCategories(_configurationBlock));
             _componentDetailsView = new ListCollectionView(_laborCostCategoryService.GetSortedComponentDetails(ProductCategory));
-            _calculationsConditionsAttributesView = new ListCollectionView(_laborCostCategoryService.GetSortedCalculationCategoryConditionAttributes(ProductCategory));
+            _calculationsConditionsAttributesView = new ListCollectionView((System.Collections.IList)_laborCostCategoryService.GetSortedCalculationCategoryConditionAttributes(ProductCategory));
             _availableCalculationsView = new ListCollectionView(_laborCostCategory.LaborCostCalculations);
             // This list holds only the component detail whose Id matches _nominalVolumeGuid. The
             // same Id is used as the default Distribution when the level is set to CostCategory.
