@@ -1,6 +1,7 @@
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.DataAccess.OperationsCostsManagement;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement
