@@ -156,10 +156,10 @@ namespace LormeNix.Admin.UI.Configuration
 
             _controller.RefreshModels(entities);
 
-            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, ApplicationModel.NumberingSystems[_modifier.ConfigurationBlock.Id]));
+            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock, NumberingSystem>((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_modifier.ConfigurationBlock, ApplicationModel.NumberingSystems[_modifier.ConfigurationBlock.Id]));
 
             List<TransactionStatusBlockDetail> transactionStatusBlockDetails = _transactionStatusBlockDetailManagerBC.GetAllItems(typeof(LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock), _modifier.ConfigurationBlock.Id).Cast<TransactionStatusBlockDetail>().ToList();
-            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, transactionStatusBlockDetails));
+            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock, TransactionStatusBlockDetail>((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)_modifier.ConfigurationBlock, transactionStatusBlockDetails));
 
             // _transactionStatusesView is only created in InitializeNumberingSchemes, so that must
             // have run before this point. The sorter is attached only while this method runs and

@@ -234,7 +234,7 @@ namespace LormeNix.Admin.UI.Configuration
 
                 _controller.RefreshModels(allItems);
                 System.Collections.IList transactionStatusBlockDetails = _transactionStatusBlockDetailManagerBC.GetAllItems(typeof(ConfigurationBlock), _modifier.ConfigurationBlock.Id);
-                _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, transactionStatusBlockDetails));
+                _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<ConfigurationBlock, TransactionStatusBlockDetail>((ConfigurationBlock)_modifier.ConfigurationBlock, transactionStatusBlockDetails));
 
             }
 

@@ -345,7 +345,7 @@ namespace LormeNix.Admin.UI.Configuration
             // are then refilled in place rather than replaced, so existing references to the list
             // stay valid before the clones are refreshed from it.
             var result = _paymentTermManagerBC.GetByParent((BaseEntity)ConfigurationBlock, new List<PaymentTerm>()).ToList();
-            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)ConfigurationBlock, result));
+            _syncManager.RefreshCollection(ManagerBCHelper.CreateEntityCollectionFillInfo<LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock, PaymentTerm>((LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock)ConfigurationBlock, result));
             _originalPaymentTerms.Clear();
             _originalPaymentTerms.AddRange(result);
             _controller.RefreshCloneListFromCacheList(_originalPaymentTerms, _paymentTerms);

@@ -117,7 +117,7 @@ namespace LormeNix.Admin.UI.Costing
             }
 
             _syncManager.RefreshCollection(
-                ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, syncCollection));
+                ManagerBCHelper.CreateEntityCollectionFillInfo<ConfigurationBlock, LaborCostScheme>((ConfigurationBlock)_modifier.ConfigurationBlock, syncCollection));
 
             // One clone is kept for each labor cost category Id, even when several schemes use the
             // same category. All schemes then point to the same category instance, so an edit to
@@ -295,7 +295,7 @@ namespace LormeNix.Admin.UI.Costing
             var syncCollection = _laborCostSchemeManagerBC.GetByParent((ConfigurationBlock)_modifier.ConfigurationBlock, new List<LaborCostScheme>()).ToList();
 
             _syncManager.RefreshCollection(
-                ManagerBCHelper.CreateEntityCollectionFillInfo(_modifier.ConfigurationBlock, syncCollection));
+                ManagerBCHelper.CreateEntityCollectionFillInfo<ConfigurationBlock, LaborCostScheme>((ConfigurationBlock)_modifier.ConfigurationBlock, syncCollection));
 
             // The category clones are rebuilt from a fresh load, and all displayed schemes are
             // then pointed at the new instances.

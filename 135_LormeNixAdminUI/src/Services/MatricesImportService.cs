@@ -49,7 +49,7 @@ namespace LormeNix.Admin.UI.Services
         {
             using (var excelHelper = new LormeNixExcelHelper())
             {
-                return excelHelper.GetDataTables(filename, false, false).ToList();
+                return excelHelper.GetDataTables(filename, null).ToList();
             }
         }
         /// <summary>

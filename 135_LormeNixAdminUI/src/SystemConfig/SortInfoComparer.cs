@@ -175,9 +175,9 @@ namespace LormeNix.Admin.UI.SystemConfig
 
         private int CompareObjectsOfType(SortInfo lhs, SortInfo rhs, TreeBusinessObjectType boType)
         {
-            // Configured tree labels only decide the order in count mode. Every other mode uses
-            // the plain sort type.
-            if (_treeLabelHelper.SelectedMode == DisplayModes.ByCount)
+            // Configured tree labels only decide the order in the mode that shows them (project
+            // detail). Every other mode uses the plain sort type.
+            if (_treeLabelHelper.SelectedMode == OrderTransactionViewSetting.ProjectDetail)
             {
                 return CompareTreeBusinessObjectType(lhs, rhs, boType);
             }

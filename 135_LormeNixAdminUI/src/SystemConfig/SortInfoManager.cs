@@ -320,10 +320,8 @@ namespace LormeNix.Admin.UI.SystemConfig
                 var alreadyHasSortInfo = false;
                 foreach (var str in entities.Cast<Structure>())
                 {
-                    // alreadyHasSortInfo is passed by ref and shared across every structure in the
-                    // loop, so whatever the manager sets for one structure carries over to the
-                    // next one.
-                    var ot = manager.GetClonedOrderTransaction(str.TransactionsDbId, ref alreadyHasSortInfo,
+                    // The manager sets alreadyHasSortInfo anew for each structure.
+                    var ot = manager.GetClonedOrderTransaction(str.TransactionsDbId, out alreadyHasSortInfo,
                                                                Guid.Empty, true, true, true);
                     var allChildrenWhichHaveBeenSortedDbIds = new List<long>();
                     // This list is the same for every structure, because it depends only on the

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessLogic.UserManagement;
+using LormeNix.Infrastructure.BC;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.UserManagement
@@ -57,6 +59,36 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         {
             Guid? employeeId = TransactionManager.DefaultInstance.ExecuteCustomFunction<Guid?, Employee>(EmployeeBC.CustomFunction.GetEmployeeIdByUserId, userId);
             return employeeId == null ? null : Get(employeeId.Value);
+        }
+
+        /// <summary>
+        /// The stored image (an employee's signature) of the given id, read from the database.
+        /// </summary>
+        public ImageData GetImage(Guid imageId)
+        {
+            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.GetImage, imageId);
+        }
+
+        /// <summary>
+        /// Stores the image (an employee's signature); an employee without one stores nothing.
+        /// </summary>
+        public void SetImage(ImageData imageData)
+        {
+            if (imageData != null)
+            {
+                TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.SetImage, imageData);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the stored image (an employee's signature); without one nothing is deleted.
+        /// </summary>
+        public void DeleteImage(ImageData imageData)
+        {
+            if (imageData != null)
+            {
+                TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ImageData, ImageDataBC>(ImageDataBC.CustomFunction.DeleteImage, imageData);
+            }
         }
     }
 }
