@@ -586,11 +586,12 @@ namespace LormeNix.Common.UI.Services
         /// <param name="isAssociatedObjectArchived">Flag indicating whether the associated object is archived or not.</param>
         /// <param name="facilityId">The facility identifier.</param>
         /// <param name="shellId">The id of the shell where the window is created.</param>
-        public void ShowNewWorkAssignmentDialog(string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId)
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments in the dialog.</param>
+        public void ShowNewWorkAssignmentDialog(string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true)
         {
             // Passing a null work assignment id and user id, with an associated object set, makes
             // this a new assignment for that object.
-            ShowWorkAssignmentDialog(new WorkAssignmentViewModelInitializeArguments(null, null, associatedObjectName, associatedObjectDbId, associatedObjectType, isAssociatedObjectArchived, facilityId, shellId));
+            ShowWorkAssignmentDialog(new WorkAssignmentViewModelInitializeArguments(null, null, associatedObjectName, associatedObjectDbId, associatedObjectType, isAssociatedObjectArchived, facilityId, shellId, hasAssignmentsPermission));
         }
 
         /// <summary>
@@ -612,9 +613,10 @@ namespace LormeNix.Common.UI.Services
         /// <param name="userId">The user identifier.</param>
         /// <param name="facilityId">The facility identifier.</param>
         /// <param name="shellId">The id of the shell where the window is created.</param>
-        public void ShowWorkAssignmentsWindowByUserId(Guid userId, Guid facilityId, Guid shellId)
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments in the window.</param>
+        public void ShowWorkAssignmentsWindowByUserId(Guid userId, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true)
         {
-            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, userId, null, null, WorkAssignmentAssociatedObjectType.None, false, facilityId, shellId));
+            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, userId, null, null, WorkAssignmentAssociatedObjectType.None, false, facilityId, shellId, hasAssignmentsPermission));
         }
 
         /// <summary>

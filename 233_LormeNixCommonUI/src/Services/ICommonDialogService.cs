@@ -279,7 +279,8 @@ namespace LormeNix.Common.UI.Services
         /// <param name="isAssociatedObjectArchived">Indicates whether the object with which the <see cref="WorkAssignment"/> will be associated is archived or not.</param>
         /// <param name="facilityId">Facility Id</param>
         /// <param name="shellId">The dialog will be a child of the window with the Shell Id specified</param>
-        void ShowNewWorkAssignmentDialog(string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId);
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments in the dialog.</param>
+        void ShowNewWorkAssignmentDialog(string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true);
 
         /// <summary>
         /// Shows the <see cref="WorkAssignmentDetailWindow"/> for work assignment id
@@ -293,7 +294,8 @@ namespace LormeNix.Common.UI.Services
         /// </summary>
         /// <param name="userId">User Id</param>
         /// <param name="facilityId">Facility Id</param>
-        void ShowWorkAssignmentsWindowByUserId(Guid userId, Guid facilityId, Guid shellId);
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments in the window.</param>
+        void ShowWorkAssignmentsWindowByUserId(Guid userId, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true);
 
         /// <summary>
         /// Shows the <see cref="WorkAssignmentsWindow"/> for the associated object id

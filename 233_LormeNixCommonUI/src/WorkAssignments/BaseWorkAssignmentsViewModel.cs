@@ -289,6 +289,29 @@ namespace LormeNix.Common.UI.WorkAssignments
                 _activeUsers.Add(user);
             }
         }
+        /// <summary>
+        /// Whether the user who opened the dialog holds the work assignments permission; without it
+        /// the assignments are shown but neither saved nor deleted.
+        /// </summary>
+        public bool HasAssignmentsPermission
+        {
+            get { return _initializeArguments.HasAssignmentsPermission; }
+        }
+        public override bool Save(out ResultInfo resultInfo)
+        {
+            if (!HasAssignmentsPermission)
+            {
+                resultInfo = ResultInfo.ValidResult;
+                LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowInformationMessage(string.Format(LormeNix.Infrastructure.Resources.Resource.SecurityException_UpdateEntity, typeof(WorkAssignment).Name));
+                return false;
+            }
+
+            return base.Save(out resultInfo);
+        }
+        protected override bool CanDelete()
+        {
+            return HasAssignmentsPermission && base.CanDelete();
+        }
         /// <see cref="SavableViewModel.GetModel()"/>
 		protected override object GetModel()
 		{

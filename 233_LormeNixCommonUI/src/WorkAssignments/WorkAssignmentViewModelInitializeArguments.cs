@@ -19,12 +19,13 @@ namespace LormeNix.Common.UI.WorkAssignments
         private readonly bool _isAssociatedObjectArchived;
         private readonly Guid _facilityId;
         private readonly Guid _ownerShellId;
+        private readonly bool _hasAssignmentsPermission;
 
         /// <summary>
         /// Every id is optional. A caller that sets neither GetByUserId nor AssociatedObjectDbId
         /// gets no list loaded.
         /// </summary>
-        public WorkAssignmentViewModelInitializeArguments(long? workAssignmentId, Guid? getByUserId, string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid ownerShellId)
+        public WorkAssignmentViewModelInitializeArguments(long? workAssignmentId, Guid? getByUserId, string associatedObjectName, long? associatedObjectDbId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid ownerShellId, bool hasAssignmentsPermission = true)
         {
             _workAssignmentId = workAssignmentId;
             _getByUserId = getByUserId;
@@ -34,6 +35,7 @@ namespace LormeNix.Common.UI.WorkAssignments
             _isAssociatedObjectArchived = isAssociatedObjectArchived;
             _facilityId = facilityId;
             _ownerShellId = ownerShellId;
+            _hasAssignmentsPermission = hasAssignmentsPermission;
         }
         public long? WorkAssignmentId
         {
@@ -66,6 +68,13 @@ namespace LormeNix.Common.UI.WorkAssignments
         public Guid OwnerShellId
         {
             get { return _ownerShellId; }
+        }
+        /// <summary>
+        /// Whether the user may save and delete work assignments in the dialog.
+        /// </summary>
+        public bool HasAssignmentsPermission
+        {
+            get { return _hasAssignmentsPermission; }
         }
     }
 }
