@@ -31,6 +31,15 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
+    /// A portal in a wall (part 204's wood one; part 186's reports and 204's beam pockets find them
+    /// among a wall's entities and read their children): the settings it was built from.
+    /// </summary>
+    public interface IPortalComponent : IEntityParent
+    {
+        PortalProperties Properties { get; }
+    }
+
+    /// <summary>
     /// A framing member of a wall as the wall's components and the reports see it (parts 021, 185,
     /// 186, 204 and 283): where it lies in the wall's elevation and how long it is. Its type and
     /// settings come with the member settings type.

@@ -56,5 +56,11 @@ namespace Daldaren.Entity
         /// <summary>True when the wall carries the loads above it (its components draw and
         /// build by it).</summary>
         bool IsLoadBearing { get; }
+
+        /// <summary>
+        /// The wall's outline in its own elevation frame (x along the wall from its start, y the
+        /// height), following its bottom and top rakes, its ends moved out by the extension.
+        /// </summary>
+        PolygonN GetWallFabricationPolygon(float extension);
     }
 }

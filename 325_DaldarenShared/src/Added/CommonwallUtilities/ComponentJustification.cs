@@ -12,6 +12,10 @@ namespace Daldaren.Shared.DisplayProperties
         // The names part 330's shear panels give the same faces.
         InsideFace = Inner,
         Centerline = Center,
-        OutsideFace = Outer
+        OutsideFace = Outer,
+        // The names part 204's shear panels, portals and rough openings give the same sides in the
+        // wall's elevation (the transformer swaps them when the wall is seen from its other end).
+        Left = Inner,
+        Right = Outer
     }
 }
