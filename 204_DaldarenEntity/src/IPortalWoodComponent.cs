@@ -1,4 +1,5 @@
 using Daldaren.ConstructionXML.WallData;
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 
 

@@ -1,5 +1,6 @@
 using Daldaren.ConstructionXML.WallData;
 using Daldaren.Entity.SheetZones;
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 
 namespace Daldaren.Entity

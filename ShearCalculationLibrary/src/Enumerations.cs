@@ -8,7 +8,11 @@ namespace ShearCalculationLibrary.ProgramData.Enumerations
     public enum Manufacturer
     {
         TrusJoist,
-        HardyFrame
+        HardyFrame,
+        // The makers part 204's shear panels and portals place (both spellings are its callers').
+        Simpson,
+        Lormenix,
+        LormeNix = Lormenix
     }
 
     /// <summary>

@@ -11,7 +11,12 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Shear,
         Framed_Shear,
-        Framed_Brace
+        Framed_Brace,
+        // The kinds part 204's shear panel component tells apart; its frame shear panel is the
+        // manufactured panel (Shear), which it sizes from the panel material.
+        MetalPanel,
+        Intermittent,
+        FrameShearPanel = Shear
     }
 
     /// <summary>
@@ -23,7 +28,16 @@ namespace Daldaren.Shared.DisplayProperties
         DoubleNut,
         SillPlate,
         TopOfConcrete,
-        TopOfDecking
+        TopOfDecking,
+        // The placements part 204's shear panels and portals tell apart.
+        BelowExteriorBottomTrimOnDeadLevel,
+        AboveInspectableFoundation,
+        HangingDown,
+        OnFoundation,
+        Grouted,
+        Foam,
+        Tight,
+        Embedded
     }
 
     /// <summary>
@@ -56,7 +70,11 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Primary,
         Secondary,
-        Centerline
+        Centerline,
+        // The names part 204's shear panels and portals give the same sides.
+        Left = Primary,
+        Right = Secondary,
+        Middle = Centerline
     }
 
     /// <summary>
