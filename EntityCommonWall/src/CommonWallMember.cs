@@ -2,7 +2,9 @@ using System;
 using System.Runtime.Serialization;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Member;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using LormeNix.Persistence.Utilities;
 
 namespace Daldaren.Entity
@@ -49,6 +51,12 @@ namespace Daldaren.Entity
             info.AddValue("poly", poly);
             info.AddValue("centerSegment", centerSegment);
         }
+
+        /// <summary>The settings the member is made from; the kinds of member keep them.</summary>
+        public abstract WallMemberProperties Properties { get; set; }
+
+        /// <summary>The kind of member its settings make it.</summary>
+        public abstract MemberType Type { get; }
 
         /// <summary>The member's outline in the wall's elevation frame.</summary>
         public PolygonN Poly

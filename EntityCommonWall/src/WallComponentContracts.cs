@@ -1,4 +1,5 @@
 using Daldaren.Geometry;
+using Daldaren.Member;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 
@@ -41,11 +42,16 @@ namespace Daldaren.Entity
 
     /// <summary>
     /// A framing member of a wall as the wall's components and the reports see it (parts 021, 185,
-    /// 186, 204 and 283): where it lies in the wall's elevation and how long it is. Its type and
-    /// settings come with the member settings type.
+    /// 186, 204 and 283): its kind and settings, where it lies in the wall's elevation and how
+    /// long it is.
     /// </summary>
     public interface IWallMember
     {
+        /// <summary>The settings the member is made from (a change replaces them).</summary>
+        WallMemberProperties Properties { get; set; }
+
+        MemberType Type { get; }
+
         FPoint Start { get; }
 
         FPoint End { get; }

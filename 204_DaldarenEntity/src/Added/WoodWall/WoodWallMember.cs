@@ -47,9 +47,9 @@ namespace Daldaren.Entity
         }
 
         /// <summary>The settings the member is made from (new settings replace them on a change).</summary>
-        public WallMemberProperties Properties { get; set; }
+        public override WallMemberProperties Properties { get; set; }
 
-        public MemberType Type
+        public override MemberType Type
         {
             get { return Properties.MaterialMemberType; }
         }
