@@ -557,7 +557,9 @@ namespace Lormenix.Design
         Wind,
         Earthquake,
         // Part 087: the category used when none is chosen.
-        DefaultCategory
+        DefaultCategory,
+        // Part 204: the category of a wall's headers (over openings and shear components).
+        Wall
     }
 
     /// <summary>

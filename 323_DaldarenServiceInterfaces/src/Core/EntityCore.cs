@@ -310,6 +310,9 @@ namespace Daldaren.ServiceInterfaces
         // Part 004: the outlooker and cantilevered gable framing sets' lines.
         OutlookerFraming,
         GableFraming,
+        // Part 204: the portals' and the elevations' (shear panels') families.
+        Portal,
+        Elevation,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
@@ -321,7 +324,9 @@ namespace Daldaren.ServiceInterfaces
     public enum PortalLineID
     {
         StackedPortal = 0x01,
-        StackedPortalLabel = 0x02
+        StackedPortalLabel = 0x02,
+        // Part 204: a portal's members and outline.
+        Generic = 0x04
     }
 
     /// <summary>

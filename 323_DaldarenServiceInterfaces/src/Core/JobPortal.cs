@@ -124,6 +124,12 @@ namespace Daldaren.ServiceInterfaces
             return found;
         }
 
+        /// <summary>The entities of the type that the parent holds (searched into when recursive).</summary>
+        public static EntityCollection GetAllEntitiesOfType(IEntityParent parent, Type type, bool recursive)
+        {
+            return parent.Entities.GetAllEntitiesOfType(type, recursive);
+        }
+
         public static IEntity FindChildEntity(this IEnumerable<IEntity> entities, Guid id, bool recursive)
         {
             return Walk(entities, recursive).FirstOrDefault(e => e.ID == id);

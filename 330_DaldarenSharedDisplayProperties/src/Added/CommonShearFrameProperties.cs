@@ -74,6 +74,7 @@ namespace Daldaren.Shared.DisplayProperties
             LetInBraceMaterial = source.LetInBraceMaterial;
             EndPostMethod = source.EndPostMethod;
             EndPostMaterial = source.EndPostMaterial;
+            EndPostMaterialRight = source.EndPostMaterialRight;
             EndPostPly = source.EndPostPly;
             MaximumStudSpacing = source.MaximumStudSpacing;
             SheetEdgeStudMethod = source.SheetEdgeStudMethod;
@@ -153,6 +154,8 @@ namespace Daldaren.Shared.DisplayProperties
         public NonDesignMaterialSelection LetInBraceMaterial { get; set; }
         public PlateMaterialMethod EndPostMethod { get; set; }
         public NonDesignMaterialSelection EndPostMaterial { get; set; }
+        /// <summary>The end post at the panel's right end (EndPostMaterial is the left one's; part 204 sets both).</summary>
+        public NonDesignMaterialSelection EndPostMaterialRight { get; set; }
         public int EndPostPly { get; set; }
         public MaxStudSpacing MaximumStudSpacing { get; set; }
         public PlateMaterialMethod SheetEdgeStudMethod { get; set; }
@@ -196,7 +199,8 @@ namespace Daldaren.Shared.DisplayProperties
             return other != null && !DifferentSheathingProperties(other)
                 && PanelType == other.PanelType && InputMethod == other.InputMethod && PanelLength == other.PanelLength
                 && BracingMethod == other.BracingMethod && Same(LetInBraceMaterial, other.LetInBraceMaterial)
-                && EndPostMethod == other.EndPostMethod && Same(EndPostMaterial, other.EndPostMaterial) && EndPostPly == other.EndPostPly
+                && EndPostMethod == other.EndPostMethod && Same(EndPostMaterial, other.EndPostMaterial)
+                && Same(EndPostMaterialRight, other.EndPostMaterialRight) && EndPostPly == other.EndPostPly
                 && MaximumStudSpacing == other.MaximumStudSpacing
                 && SheetEdgeStudMethod == other.SheetEdgeStudMethod && Same(SheetEdgeStudMaterial, other.SheetEdgeStudMaterial)
                 && TopPlateSelectionMethod == other.TopPlateSelectionMethod && Same(TopPlateMaterial, other.TopPlateMaterial)

@@ -93,7 +93,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum ShearInputMethod
     {
         CenterOfShear,
-        WallSelection
+        WallSelection,
+        // Part 204: a panel placed by its own reference location and justification.
+        Panel
     }
 
     /// <summary>

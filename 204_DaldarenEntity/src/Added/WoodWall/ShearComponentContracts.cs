@@ -60,7 +60,7 @@ namespace Daldaren.Entity
         new Point3D[] MemberPoints { get; }
 
         /// <summary>The panel's face in elevation (x along the wall, y up).</summary>
-        PolygonN MemberPolygon { get; }
+        Polygon4 MemberPolygon { get; }
 
         /// <summary>The middle of the panel along the wall.</summary>
         float Center { get; }

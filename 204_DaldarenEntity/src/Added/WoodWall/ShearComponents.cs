@@ -140,20 +140,18 @@ namespace Daldaren.Entity
 
         public UsageCategory UsageCategory => UsageCategory.Wall;
 
-        /// <summary>The header's settings form, with its design results when it has been designed.</summary>
+        /// <summary>The header's settings form (a copy of its settings: the form's edits come back
+        /// through SetHeaderDisplayProperties). The member problems give no design results to it yet.</summary>
         public IDisplayHeaderProperties GetHeaderDisplayProperties()
         {
-            IDesignStatusResults results = null;
-            if ((Header as ILoadedComponent)?.MemberProblem is IMemberProblemSolid problemSolid)
-                results = problemSolid.Solution;
-            return new DisplayHeaderProperties(HeaderProperties.NewInstance(HeaderProperties), results, true);
+            return new DisplayHeaderProperties(HeaderProperties.NewInstance(HeaderProperties), null, true);
         }
 
         /// <summary>Takes the header settings the form gives; the wall is fabricated again.</summary>
         public void SetHeaderDisplayProperties(IDisplayHeaderProperties modifiedProps, EntityChangeType changeType, out bool refabricateWall)
         {
             SetHeaderProperties(HeaderProperties.NewInstance(((DisplayHeaderProperties)modifiedProps).HeaderProperties));
-            ParentWall?.EntityChanged(this, changeType);
+            (ParentWall as IEntityParent)?.EntityChanged(this, changeType);
             refabricateWall = true;
         }
 
@@ -560,7 +558,7 @@ namespace Daldaren.Entity
             if (index < 0 || index >= InternalEntities.Count)
                 return false;
             IEntity old = InternalEntities[index];
-            InternalEntities[index] = entity;
+            ((System.Collections.IList)InternalEntities)[index] = entity;
             old.Parent = null;
             entity.Parent = this;
             EntityAdded(entity);
@@ -572,7 +570,7 @@ namespace Daldaren.Entity
         {
             if (InternalEntities.Contains(entity))
                 return false;
-            InternalEntities.Insert(index, entity);
+            ((System.Collections.IList)InternalEntities).Insert(index, entity);
             entity.Parent = this;
             EntityAdded(entity);
             return true;
@@ -648,6 +646,20 @@ namespace Daldaren.Entity
                 left -= Properties.HeaderExtensionLeft;
             if (Properties.ExtendHeaderSide != PortalExtendHeaderSide.Left)
                 right += Properties.HeaderExtensionRight;
+        }
+
+        /// <summary>
+        /// A standalone portal is its wall: the wall's end is moved so that the wall runs from its
+        /// start over the left side, the opening and the right side (of these widths).
+        /// </summary>
+        protected void AdjustWallLengthForStandalone(float leftWidth, float rightWidth)
+        {
+            CommonWall wall = ParentWall as CommonWall;
+            if (!Properties.Standalone || wall == null)
+                return;
+            float change = leftWidth + Properties.OpeningWidth + rightWidth - wall.Length;
+            if (Math.Abs(change) > Units.ToleranceDistance)
+                wall.ExtendByLength(1, 0, change);
         }
 
         /// <summary>Places the sized side members in the wall and builds the members around them.</summary>

@@ -55,12 +55,13 @@ namespace Daldaren.Entity
         public float Center => (GetStartOfMember() + GetEndOfMember()) / 2f;
 
         /// <summary>The member's face in elevation (x along the wall, y up): corners 0, 1, 5 and 4.</summary>
-        public PolygonN MemberPolygon => new PolygonN(memberPoints[0].Point2DY(), memberPoints[1].Point2DY(), memberPoints[5].Point2DY(), memberPoints[4].Point2DY());
+        public Polygon4 MemberPolygon => new Polygon4(memberPoints[0].X, memberPoints[0].Z, memberPoints[1].X, memberPoints[1].Z,
+            memberPoints[5].X, memberPoints[5].Z, memberPoints[4].X, memberPoints[4].Z);
 
         /// <summary>The face in elevation, mirrored along its wall when mirrored.</summary>
         public PolygonN ElevationPolygon(bool mirrored)
         {
-            PolygonN polygon = MemberPolygon;
+            PolygonN polygon = new PolygonN(MemberPolygon);
             IWall wall = ParentWall;
             if (!mirrored || wall == null)
                 return polygon;
