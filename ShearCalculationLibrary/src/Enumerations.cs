@@ -1,20 +1,8 @@
 // Part of ShearCalculationLibrary, which no part of the suite holds; written from its callers
-// (part 330's ShearPanelProperties) with only the values they use.
+// (part 330's ShearPanelProperties) with only the values they use. The panels' makers
+// (Manufacturer) are the suite's own (part 330, Daldaren.Shared.DisplayProperties).
 namespace ShearCalculationLibrary.ProgramData.Enumerations
 {
-    /// <summary>
-    /// The makers of the shear panels the library designs.
-    /// </summary>
-    public enum Manufacturer
-    {
-        TrusJoist,
-        HardyFrame,
-        // The makers part 204's shear panels and portals place (both spellings are its callers').
-        Simpson,
-        Lormenix,
-        LormeNix = Lormenix
-    }
-
     /// <summary>
     /// The kinds of a TrusJoist shear panel.
     /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Daldaren.Materials;
 using Daldaren.Serialization;
-using ShearCalculationLibrary.ProgramData.Enumerations;
 
 namespace Daldaren.Shared.DisplayProperties
 {

@@ -113,4 +113,18 @@ namespace Daldaren.Shared.DisplayProperties
     {
         CenteredAtPoint
     }
+
+    /// <summary>
+    /// The makers of a wall's shear panels and portals (part 330's shear panel settings and part
+    /// 204's components name them in this namespace).
+    /// </summary>
+    public enum Manufacturer
+    {
+        TrusJoist,
+        HardyFrame,
+        // Both spellings are part 204's.
+        Simpson,
+        Lormenix,
+        LormeNix = Lormenix
+    }
 }
