@@ -1,16 +1,65 @@
+using Daldaren.Geometry;
 using Daldaren.Materials;
 using Daldaren.Member;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
     /// <summary>
-    /// A component of a wood wall (studs, plates, junctions, openings, sheet zones, ...): the side of
-    /// the wall it is built on, and the material of its members of one type.
+    /// A component of a wood wall (studs, plates, junctions, openings, shear components, ...): a
+    /// wall component holding the members it builds, the side of the wall it is built on, the
+    /// material of its members of one type, the regions of the wall's elevation it takes and may
+    /// build in, where it lies along the wall and when it is fabricated, and how it meets the other
+    /// components.
     /// </summary>
-    public interface IWoodWallComponent
+    public interface IWoodWallComponent : IWallComponent, IBelongInWall, IEntityContainer
     {
         bool BuildOnPrimary { get; set; }
 
+        /// <summary>Whether the user has edited the component's members (the wall's rebuilds keep them).</summary>
+        new bool UserModified { get; set; }
+
         void ReplaceMaterial(MemberType memberType, MaterialSelectionBase replacementMaterial);
+
+        Region2DCollection Regions { get; }
+
+        /// <summary>The wall's regions the component may build in (set anew when the wall's change).</summary>
+        Region2DCollection AvailableRegions { get; set; }
+
+        Region2DCollection MaterialRegions { get; }
+
+        Region2DCollection UserModifiedRegions { get; }
+
+        Region2DCollection InterferenceDetectionRegions { get; }
+
+        void ClearInterferenceDetectionCache();
+
+        bool InterferesWith(IWoodWallComponent otherComponent, out EntityCollection interferenceOccurences);
+
+        void Extents(out float start, out float end);
+
+        bool BreakLocationCheck(float xLocation);
+
+        void Shift(float distance);
+
+        int SortValue { get; }
+
+        int LateFabricationSortValue { get; }
+
+        bool LateFabricationFlag { get; }
+
+        DrawingBuffer GetBottomPlateViewDrawingBuffer(DrawingBufferArgs args);
+
+        void Clear();
+
+        bool UserModifiedDesignableEntitiesExist();
+
+        void ClearUserModifiedDesignableEntities();
+
+        void CheckUserModifiedDesignableEntities();
+
+        void CheckNonStructuralDesignableEntities();
     }
 }
