@@ -504,12 +504,19 @@ namespace Daldaren.Entity
             return member is IGenericColumnMember ? panel.KingStud.Selection : panel.PanelSelection;
         }
 
-        /// <summary>The side member a side's settings ask for, at its size (null for a beam pocket, which the kind adds).</summary>
-        protected IEntity NewSideMember(PortalChildPropertiesBase props)
+        /// <summary>
+        /// The side member a side's settings ask for, at its size: the one given when it is of the
+        /// kind asked for (so that it keeps its identity), else a new one; null for a beam pocket,
+        /// which the kind adds.
+        /// </summary>
+        protected IEntity SideMember(PortalChildPropertiesBase props, IEntity current)
         {
             if (props == null || props.Component == ComponentType.BeamPocket)
                 return null;
-            ShearMemberEntity member = props.Component == ComponentType.Column ? (ShearMemberEntity)new GenericColumnMember() : new ShearPanelMember();
+            bool column = props.Component == ComponentType.Column;
+            ShearMemberEntity member = column ? current as GenericColumnMember : (ShearMemberEntity)(current as ShearPanelMember);
+            if (member == null)
+                member = column ? (ShearMemberEntity)new GenericColumnMember() : new ShearPanelMember();
             float height = 0f, width = 0f, thickness = 0f;
             PortalChildPanelProperties panel = props as PortalChildPanelProperties;
             if (panel != null && !GetManufacturedPanelSize(panel.PanelSelection, out height, out width, out thickness) && panel.KingStud.Selection != null)
@@ -530,24 +537,35 @@ namespace Daldaren.Entity
             bool result = true;
             foreach (PortalChildPropertiesBase side in new[] { Properties.LeftProperties, Properties.RightProperties })
             {
-                IEntity member = NewSideMember(side);
+                IEntity member = SideMember(side, null);
                 if (member != null)
                     result &= AddEntity(member);
             }
             return result;
         }
 
-        /// <summary>Takes these settings and builds the side members again in their places.</summary>
+        /// <summary>Takes these settings and sizes the side members again in their places.</summary>
         public virtual bool Update(PortalProperties updated)
         {
             Properties = updated;
+            return SizeSideMembers();
+        }
+
+        /// <summary>
+        /// Sizes the side members for the settings: the left side's in the first place, the
+        /// right side's in the second (a pocket the kind keeps may hold either).
+        /// </summary>
+        private bool SizeSideMembers()
+        {
             bool result = true;
-            PortalChildPropertiesBase[] sides = { updated.LeftProperties, updated.RightProperties };
+            PortalChildPropertiesBase[] sides = { Properties.LeftProperties, Properties.RightProperties };
             for (int i = 0; i < sides.Length; i++)
             {
-                IEntity member = NewSideMember(sides[i]);
-                if (member != null)
-                    result &= i < InternalEntities.Count && InternalEntities[i] is IPortalChildMember ? ReplaceEntity(i, member) : InsertEntity(Math.Min(i, InternalEntities.Count), member);
+                IEntity current = i < InternalEntities.Count && InternalEntities[i] is IPortalChildMember ? InternalEntities[i] : null;
+                IEntity member = SideMember(sides[i], current);
+                if (member == null || member == current)
+                    continue;
+                result &= current != null ? ReplaceEntity(i, member) : InsertEntity(Math.Min(i, InternalEntities.Count), member);
             }
             return result;
         }
@@ -559,6 +577,7 @@ namespace Daldaren.Entity
                 return false;
             IEntity old = InternalEntities[index];
             ((System.Collections.IList)InternalEntities)[index] = entity;
+            EntityRemoved(old);
             old.Parent = null;
             entity.Parent = this;
             EntityAdded(entity);
@@ -588,7 +607,7 @@ namespace Daldaren.Entity
         /// <summary>Builds the side members again at their sizes and has the kind place them and frame around them.</summary>
         public override void Fabricate()
         {
-            Update(Properties);
+            SizeSideMembers();
             RemoveExtraEntities();
             FinalizeFabrication();
         }
