@@ -124,10 +124,12 @@ namespace Daldaren.ServiceInterfaces
             return found;
         }
 
-        /// <summary>The entities of the type that the parent holds (searched into when recursive).</summary>
-        public static EntityCollection GetAllEntitiesOfType(IEntityParent parent, Type type, bool recursive)
+        /// <summary>The entities of the type that the parent holds (searched into when recursive); a
+        /// parent that is itself a collection of entities (a level, a job) is searched as one.</summary>
+        public static EntityCollection GetAllEntitiesOfType<T>(T parent, Type type, bool recursive) where T : IEntityParent
         {
-            return parent.Entities.GetAllEntitiesOfType(type, recursive);
+            IEnumerable<IEntity> entities = parent as IEnumerable<IEntity> ?? parent.Entities;
+            return entities.GetAllEntitiesOfType(type, recursive);
         }
 
         public static IEntity FindChildEntity(this IEnumerable<IEntity> entities, Guid id, bool recursive)
