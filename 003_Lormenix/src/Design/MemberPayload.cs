@@ -565,7 +565,9 @@ namespace Lormenix.Design
         // Part 087: the category used when none is chosen.
         DefaultCategory,
         // Part 004: the outlookers, roofing members of no other category.
-        MiscellaneousRoofing
+        MiscellaneousRoofing,
+        // Part 204: the category of a wall's headers (over openings and shear components).
+        Wall
     }
 
     /// <summary>

@@ -315,6 +315,9 @@ namespace Daldaren.ServiceInterfaces
         OutlookerFascia,
         ErectionEngineeringAnalyzerGuide,
         TrussEngineeringAnalyzerGuide,
+        // Part 204: the portals' and the elevations' (shear panels') families.
+        Portal,
+        Elevation,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
@@ -326,7 +329,9 @@ namespace Daldaren.ServiceInterfaces
     public enum PortalLineID
     {
         StackedPortal = 0x01,
-        StackedPortalLabel = 0x02
+        StackedPortalLabel = 0x02,
+        // Part 204: a portal's members and outline.
+        Generic = 0x04
     }
 
     /// <summary>

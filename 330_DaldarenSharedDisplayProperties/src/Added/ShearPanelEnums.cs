@@ -11,7 +11,12 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Shear,
         Framed_Shear,
-        Framed_Brace
+        Framed_Brace,
+        // The kinds part 204's shear panel component tells apart; its frame shear panel is the
+        // manufactured panel (Shear), which it sizes from the panel material.
+        MetalPanel,
+        Intermittent,
+        FrameShearPanel = Shear
     }
 
     /// <summary>
@@ -23,7 +28,16 @@ namespace Daldaren.Shared.DisplayProperties
         DoubleNut,
         SillPlate,
         TopOfConcrete,
-        TopOfDecking
+        TopOfDecking,
+        // The placements part 204's shear panels and portals tell apart.
+        BelowExteriorBottomTrimOnDeadLevel,
+        AboveInspectableFoundation,
+        HangingDown,
+        OnFoundation,
+        Grouted,
+        Foam,
+        Tight,
+        Embedded
     }
 
     /// <summary>
@@ -56,7 +70,11 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Primary,
         Secondary,
-        Centerline
+        Centerline,
+        // The names part 204's shear panels and portals give the same sides.
+        Left = Primary,
+        Right = Secondary,
+        Middle = Centerline
     }
 
     /// <summary>
@@ -75,7 +93,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum ShearInputMethod
     {
         CenterOfShear,
-        WallSelection
+        WallSelection,
+        // Part 204: a panel placed by its own reference location and justification.
+        Panel
     }
 
     /// <summary>
@@ -92,5 +112,19 @@ namespace Daldaren.Shared.DisplayProperties
     public enum InputStyle
     {
         CenteredAtPoint
+    }
+
+    /// <summary>
+    /// The makers of a wall's shear panels and portals (part 330's shear panel settings and part
+    /// 204's components name them in this namespace).
+    /// </summary>
+    public enum Manufacturer
+    {
+        TrusJoist,
+        HardyFrame,
+        // Both spellings are part 204's.
+        Simpson,
+        Lormenix,
+        LormeNix = Lormenix
     }
 }
