@@ -29,7 +29,7 @@ namespace Daldaren.Entity
 	}
 
 	[Serializable]
-	class StudAlignmentEntity : EntityBase, IStudAlignmentEntity
+	class StudAlignmentEntity : EntityBase, IStudAlignmentEntity, IDraw, System.Runtime.Serialization.ISerializable
 	{
 		/// <summary>
 		/// This flag is not saved, so a loaded entity always starts with false.

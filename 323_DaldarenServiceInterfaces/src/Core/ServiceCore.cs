@@ -438,7 +438,11 @@ namespace Daldaren.ServiceInterfaces
         ShopBuilt,
         MemberOfPanelsPrefabricated,
         CutList,
-        WorkOrder
+        WorkOrder,
+        // How an opening's header is made, in the opening material lists.
+        Fabricated,
+        FactoryFabricated,
+        NA
     }
 
     /// <summary>

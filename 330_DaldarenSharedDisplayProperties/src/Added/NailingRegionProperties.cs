@@ -97,7 +97,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// this part, the nailing regions and their wall).
     /// </summary>
     [Serializable]
-    public class NailingRegionProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    public partial class NailingRegionProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
     {
         private static readonly System.Collections.Generic.Dictionary<string, NailingRegionProperties> interned =
             new System.Collections.Generic.Dictionary<string, NailingRegionProperties>();
