@@ -21,3 +21,17 @@ namespace Daldaren.Shared.DisplayProperties
         Valley
     }
 }
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// How a custom component cripple's top nailer meets the shoulders beside it: it stops at
+    /// them, it runs on over the shoulder members, or the shoulder's jamb runs through it.
+    /// </summary>
+    public enum NailerOverShoulderOptions
+    {
+        None,
+        RunNailerThrough,
+        RunJamThrough
+    }
+}
