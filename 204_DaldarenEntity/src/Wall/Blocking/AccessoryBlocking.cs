@@ -144,11 +144,12 @@ namespace Daldaren.Entity.Wall.Blocking
         /// </summary>
         public bool DeleteBlock(IWoodWallMember block)
         {
-            if (block == null || !InternalEntities.Contains(block))
+            IEntity entity = block as IEntity;
+            if (entity == null || !InternalEntities.Contains(entity))
             {
                 return false;
             }
-            RemoveEntity(block);
+            RemoveEntity(entity);
             UserModified = true;
             return true;
         }
@@ -346,6 +347,21 @@ namespace Daldaren.Entity.Wall.Blocking
             return true;
         }
 
+        /// <summary>
+        /// Moves the row's line with its blocks into another wall's coordinates (mirrored first
+        /// when the wall is reversed).
+        /// </summary>
+        public override void TranslatePositionIntoNewWall(float distance, bool reversed)
+        {
+            base.TranslatePositionIntoNewWall(distance, reversed);
+            if (referenceSegment != null)
+            {
+                referenceSegment = new LineSeg(
+                    new FPoint((reversed ? -referenceSegment[0].X : referenceSegment[0].X) + distance, referenceSegment[0].Y),
+                    new FPoint((reversed ? -referenceSegment[1].X : referenceSegment[1].X) + distance, referenceSegment[1].Y));
+            }
+        }
+
         #endregion
 
         #region IDistributableOnWoodWallBreak
@@ -363,8 +379,8 @@ namespace Daldaren.Entity.Wall.Blocking
             }
             if (Start >= breakX - Units.ToleranceDistance)
             {
-                referenceSegment = Shifted(referenceSegment, -breakX);
                 breakData.EntitiesToMove.Add(this);
+                TranslatePositionIntoNewWall(breakData.offsetAdjustment, false);
                 return true;
             }
 
