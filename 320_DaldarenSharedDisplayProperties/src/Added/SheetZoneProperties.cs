@@ -126,7 +126,8 @@ namespace Daldaren.Shared.DisplayProperties
             LayoutStartLocation,
             SystemGenerated,
             UserModified,
-            IsDeleted
+            IsDeleted,
+            SelectedWallNailingLibraryTemplate
         }
 
         /// <summary>Where the first sheet of the zone is laid.</summary>
@@ -209,6 +210,7 @@ namespace Daldaren.Shared.DisplayProperties
                 case Property.SystemGenerated: SystemGenerated = (bool)value; break;
                 case Property.UserModified: UserModified = (bool)value; break;
                 case Property.IsDeleted: IsDeleted = (bool)value; break;
+                case Property.SelectedWallNailingLibraryTemplate: SelectedWallNailingLibraryTemplate = (WallNailingLibraryTemplate)value; break;
             }
         }
 
@@ -248,7 +250,14 @@ namespace Daldaren.Shared.DisplayProperties
             SystemGenerated = source.SystemGenerated;
             UserModified = source.UserModified;
             IsDeleted = source.IsDeleted;
+            SelectedWallNailingLibraryTemplate = source.SelectedWallNailingLibraryTemplate;
         }
+
+        /// <summary>
+        /// The wall nailing template chosen for the zone's walls, which their nailing regions take
+        /// their fastening from (null when none is chosen).
+        /// </summary>
+        public WallNailingLibraryTemplate SelectedWallNailingLibraryTemplate { get; private set; }
 
         public SheetZoneType ZoneType { get; private set; }
 
