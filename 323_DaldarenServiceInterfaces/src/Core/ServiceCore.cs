@@ -475,7 +475,10 @@ namespace Daldaren.ServiceInterfaces
         // Part 004's (and 204's) name for a member that is fabricated (made for the job).
         Fabricated,
         // Part 004: a member listed as a length of stock lumber.
-        LinearStockLumber
+        LinearStockLumber,
+        // How an opening's header is made, in the opening material lists (part 204), beside Fabricated.
+        FactoryFabricated,
+        NA
     }
 
     /// <summary>
