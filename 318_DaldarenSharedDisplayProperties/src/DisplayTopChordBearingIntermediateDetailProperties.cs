@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using Daldaren.Shared;
 using Daldaren.Geometry;
-using Daldaren.Units;
 using Daldaren.Utilities;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.ModeledTruss;

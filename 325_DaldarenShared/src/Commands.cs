@@ -183,7 +183,9 @@ namespace Daldaren.Shared
         AdjustablePostTopPlates,
         // Part 087.
         LinearFraming,
-        Material
+        Material,
+        // Part 006: the floor trusses.
+        FloorTruss
     }
 
     /// <summary>

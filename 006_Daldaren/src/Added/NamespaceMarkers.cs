@@ -512,12 +512,6 @@ namespace Daldaren.Storage
     }
 }
 
-namespace Daldaren.SuiteHelpers.Costing
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
 
 namespace Daldaren.Utilities.Extensions
 {

@@ -49,7 +49,6 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.Truss;
 using Daldaren.Main;
 using Daldaren.Shared.Persistence;
-using Daldaren.Units;
 using Daldaren.Utilities;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.AutoDimension;

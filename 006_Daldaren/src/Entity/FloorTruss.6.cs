@@ -36,7 +36,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.Common;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.SuiteHelpers.Costing;
+using static Daldaren.SuiteHelpers.Costing;
 using Daldaren.Utilities;
 using Daldaren.ContentExport.Entity;
 using Daldaren.Entity.ManualTrimming;

@@ -274,13 +274,6 @@ namespace Daldaren.Truss.Engine.Details.RoofOrCeiling
 	}
 }
 
-namespace Daldaren.Units
-{
-	internal static class NamespaceMarker
-	{
-	}
-}
-
 namespace Daldaren.Utilities.Properties
 {
 	internal static class NamespaceMarker

@@ -310,6 +310,9 @@ namespace Daldaren.ServiceInterfaces
         // Part 004: the outlooker and cantilevered gable framing sets' lines.
         OutlookerFraming,
         GableFraming,
+        // Part 006: the floor truss's lines, and its entity type's label and colour masks.
+        FloorTruss,
+        FloorTrussEntityType,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

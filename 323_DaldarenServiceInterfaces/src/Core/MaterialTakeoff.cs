@@ -68,7 +68,9 @@ namespace Daldaren.ServiceInterfaces
     public enum ExportObjectType
     {
         WALL,
-        FILLER_WALL
+        FILLER_WALL,
+        // Part 006's floor truss: one linear member, its box.
+        FloorTruss
     }
 
     /// <summary>

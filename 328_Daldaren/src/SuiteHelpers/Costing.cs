@@ -443,6 +443,8 @@ namespace Daldaren.SuiteHelpers
 			Wall,
 			// Posts and adjustable columns (part 314), costed as items.
 			Equipment,
+			// Floor trusses of part 006 (joists), costed as items.
+			Joist,
 		}
 	}
 

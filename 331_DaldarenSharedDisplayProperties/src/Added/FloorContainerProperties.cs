@@ -129,6 +129,7 @@ namespace Daldaren.Shared.DisplayProperties
             BottomChordPly = source.BottomChordPly;
             InitialLabel = source.InitialLabel;
             EntityTypeID = source.EntityTypeID;
+            SnapFullLengthTCtoLowestStep = source.SnapFullLengthTCtoLowestStep;
         }
 
         public float TopChordDepth { get; set; }
@@ -178,6 +179,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// The entity type (truss type) the truss is of.
         /// </summary>
         public Guid EntityTypeID { get; set; }
+
+        /// <summary>
+        /// Whether a top chord that runs the truss's full length is laid at its lowest step (the
+        /// truss design engine reads it of the truss).
+        /// </summary>
+        public bool SnapFullLengthTCtoLowestStep { get; set; }
 
         /// <summary>
         /// The depth of the top chord's plies stacked together.

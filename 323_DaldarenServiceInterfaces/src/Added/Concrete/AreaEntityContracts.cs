@@ -114,7 +114,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum LinkingType
     {
-        Foundation
+        Foundation,
+        // Part 006's floor truss: linked at its top, bottom and middle.
+        FloorTruss
     }
 
     /// <summary>
