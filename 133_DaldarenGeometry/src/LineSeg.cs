@@ -510,6 +510,14 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
+		/// The point dist along the segment from its start (as from end 0).
+		/// </summary>
+		public FPoint FindPointDistFromEnd(float dist)
+		{
+			return FindPointDistFromEnd(dist, 0);
+		}
+
+		/// <summary>
 		/// Method to find the first point, distance 'dist' from the specified end
 		/// </summary>
 		/// <param name="dist">The distance from the specified end</param>

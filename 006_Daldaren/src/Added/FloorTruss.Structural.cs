@@ -20,9 +20,9 @@ namespace Daldaren.Entity
         /// <summary>
         /// The floor that holds the truss, or null.
         /// </summary>
-        public IFloorContainer ParentFloor
+        public IFloorContainerEntity ParentFloor
         {
-            get { return FindParent<IFloorContainer>(); }
+            get { return FindParent<IFloorContainerEntity>(); }
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ using Daldaren.Utilities;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
+
     internal partial class FloorTruss : EntityBase, IFloorTruss
     {
         private List<IFloorTrussDetail> CreateWebDetails(List<IFloorTrussDetail> trussDetails, List<IFloorTrussDetail> deletedWideIntermediateDetails, LineSeg refSeg, WebbingDetailProperties props, float height, IEnumerable<IConnection> connections, IEnumerable<IBearing> associatedBearings = null)

@@ -9,6 +9,8 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
+
 	internal partial class FloorTruss
 	{
 		#region Step floor

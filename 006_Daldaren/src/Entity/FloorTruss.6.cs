@@ -46,6 +46,8 @@ using Daldaren.Reporting.Periscope.DpiScaler;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
+
     internal partial class FloorTruss : EntityBase,
                                   IFloorTruss,
                                   IAllowAccessory,

@@ -30,6 +30,8 @@ using Daldaren.Utilities.Utilities.XmlUtilities;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
+
     internal partial class FloorTruss : EntityBase, IFloorTruss
     {
         #region Data

@@ -37,6 +37,8 @@ using System.Linq;
 using Daldaren.EntityTypeSupport;
 
 namespace Daldaren.Entity {
+	using Configuration = LormeNix.Settings.Configuration;
+
 	internal partial class FloorTruss {
 		/// <summary>
 		/// Upgrades run from oldest format to newest in the order shown; each block assumes the

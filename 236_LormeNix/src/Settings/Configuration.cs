@@ -218,6 +218,14 @@ namespace LormeNix.Settings
     Automation = None,
     // The maker's internal builds (part 331's step floor detail): no configuration of the suite.
     InternalUse = None,
+    // The programs and editions the floor truss (part 006) asks for: no bit is left and none is a
+    // configuration of the suite, so each check of one of them answers as outside it.
+    FloorTruss = None,
+    LormeNixMPL = None,
+    Optitruss = None,
+    ProgramExpress = None,
+    SmartJoistCutter = None,
+    TEKU96 = None,
   }
 
     /// <summary>

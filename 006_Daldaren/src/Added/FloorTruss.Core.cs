@@ -1,0 +1,85 @@
+// The floor truss's own state that its files read and none holds (no constructor nor serialization
+// of the truss is in any file): its labels, its member problem and design data, the version of the
+// file it was read from, its cantilevers and depth, and a detail's place along it. Written from its
+// callers in the part's files and from part 202's roof truss, which holds the same.
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+
+namespace Daldaren.Entity
+{
+    internal partial class FloorTruss
+    {
+        /// <summary>
+        /// The layouts of the truss's saved data, oldest first; the cleanup after a job is loaded
+        /// brings a truss read from an older layout up to the current one.
+        /// </summary>
+        public enum SerializedVersion
+        {
+            Version_1 = 1,
+            Version_2,
+            Version_3,
+            Version_4,
+            Version_5,
+            Version_6,
+            Version_7,
+            Version_8,
+            Version_9,
+            Version_10,
+            Version_11,
+            Version_12,
+            Version_13,
+            Current = Version_13
+        }
+
+        /// <summary>
+        /// The layout of the file the truss was read from (Current for a new truss).
+        /// </summary>
+        public SerializedVersion FileSerializedVersion { get; set; } = SerializedVersion.Current;
+
+        /// <summary>
+        /// The truss's label, and its label in a cassette's elevation; null before one is made.
+        /// </summary>
+        public ILabel Label { get; set; }
+
+        public ILabel CassetteElevationLabel { get; set; }
+
+        /// <summary>
+        /// The truss as the analysis sees it, or null before one is made for it.
+        /// </summary>
+        public IMemberProblem MemberProblem { get; set; }
+
+        public bool HasMemberProblem
+        {
+            get { return MemberProblem != null; }
+        }
+
+        /// <summary>
+        /// The design's entities and data kept for the truss.
+        /// </summary>
+        public ITrussDesignDataCache DesignDataCache { get; protected set; }
+
+        /// <summary>
+        /// The lengths the truss runs past its bearings at its start and its end.
+        /// </summary>
+        public float LeftCantilever { get; set; }
+
+        public float RightCantilever { get; set; }
+
+        /// <summary>
+        /// The truss's depth, top of the top chord to bottom of the bottom chord.
+        /// </summary>
+        public float DepthOfTruss
+        {
+            get { return Properties.TrussDepth; }
+        }
+
+        /// <summary>
+        /// Where a detail between two distances from the truss's start stands: half way between them,
+        /// on the truss's reference segment.
+        /// </summary>
+        public FPoint GetDetailLocation(float minDistFromStart, float maxDistFromStart)
+        {
+            return RefSegment.FindPointDistFromEnd((minDistFromStart + maxDistFromStart) / 2);
+        }
+    }
+}
