@@ -12,6 +12,6 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// The webs' material.
         /// </summary>
-        public Daldaren.Materials.MaterialDesignSelection WebSelection { get; set; }
+        public Daldaren.Materials.DesignMaterialSelection WebSelection { get; set; }
     }
 }

@@ -141,7 +141,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>
         /// The webs' material (null until one is chosen).
         /// </summary>
-        public Daldaren.Materials.MaterialDesignSelection WebSelection { get; set; }
+        public Daldaren.Materials.DesignMaterialSelection WebSelection { get; set; }
 
         /// <summary>
         /// The truss's depth, top of the top chord to bottom of the bottom chord (internal units).
