@@ -11,6 +11,7 @@ using Daldaren.ServiceInterfaces.DWG;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
+using Units = Daldaren.Shared.Units;
 
 namespace Daldaren.Entity
 {

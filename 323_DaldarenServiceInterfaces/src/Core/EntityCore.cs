@@ -251,7 +251,12 @@ namespace Daldaren.Shared
         // Part 202: a truss's members changed (not its properties or contact surfaces); its
         // properties changed.
         EntityMemberChange = 1 << 20,
-        EntityProperties = Properties
+        EntityProperties = Properties,
+        // Part 006: an entity's shown lines (its label's masks) changed; a truss must be built
+        // again, now or as work in progress.
+        Visibility = 1 << 21,
+        NeedsRegenerated = 1 << 22,
+        NeedsRegeneratedWip = 1 << 23
     }
 }
 

@@ -63,6 +63,11 @@ namespace Daldaren.Shared.DisplayProperties
             ChaseDetailProps = source.ChaseDetailProps;
             StrongbackDetailProps = source.StrongbackDetailProps;
             BlockBearingEndDetailProps = source.BlockBearingEndDetailProps;
+            TopChordEndDetailProps = source.TopChordEndDetailProps;
+            BottomChordEndDetailProperties = source.BottomChordEndDetailProperties;
+            InteriorBottomChordEndDetailProps = source.InteriorBottomChordEndDetailProps;
+            CantileverEndDetailProps = source.CantileverEndDetailProps;
+            NonParallelTopRibbonSelection = source.NonParallelTopRibbonSelection;
         }
 
         public FloorTrussProperties FloorTrussProps { get; set; }
@@ -81,6 +86,19 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The settings a new block bearing end detail of the floor's trusses starts from.</summary>
         public BlockBearingEndDetailProperties BlockBearingEndDetailProps { get; set; }
 
+        /// <summary>The settings a new end detail of the floor's trusses starts from: bearing on the top
+        /// chord, on the bottom chord at the floor's edge or inside it, and at a cantilevered end.</summary>
+        public TopChordEndDetailProperties TopChordEndDetailProps { get; set; }
+
+        public EndDetailProperties BottomChordEndDetailProperties { get; set; }
+
+        public EndDetailProperties InteriorBottomChordEndDetailProps { get; set; }
+
+        public EndDetailProperties CantileverEndDetailProps { get; set; }
+
+        /// <summary>The ribbon laid on a step of a truss not parallel to the step floor (null until one is chosen).</summary>
+        public Daldaren.Materials.NonDesignMaterialSelection NonParallelTopRibbonSelection { get; set; }
+
         public override void InitializeDefaultValues()
         {
             FloorTrussProps = new FloorTrussProperties();
@@ -90,6 +108,10 @@ namespace Daldaren.Shared.DisplayProperties
             ChaseDetailProps = ChaseDetailProperties.New();
             StrongbackDetailProps = StrongbackDetailProperties.New();
             BlockBearingEndDetailProps = BlockBearingEndDetailProperties.New();
+            TopChordEndDetailProps = TopChordEndDetailProperties.New();
+            BottomChordEndDetailProperties = EndDetailProperties.New();
+            InteriorBottomChordEndDetailProps = EndDetailProperties.New();
+            CantileverEndDetailProps = EndDetailProperties.New();
         }
     }
 

@@ -335,7 +335,8 @@ namespace Daldaren.Member
 			return ok;
 		}
 
-		public void SquareCutEnd(float memberWidth, int end, bool squareShort)
+		// Part 006's floor truss squares its start, or the end it names, keeping the shorter cut.
+		public void SquareCutEnd(float memberWidth, int end = 0, bool squareShort = true)
 		{
 			CreateEdgeLines(memberWidth, out LineEq leftLine, out LineEq rightLine);
 			FPoint testPoint;
