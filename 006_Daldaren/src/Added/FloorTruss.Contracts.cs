@@ -40,7 +40,7 @@ namespace Daldaren.Entity
         /// </summary>
         public FPoint CenterStartPoint
         {
-            get { return CenterLine.StartPoint; }
+            get { return CenterSegment.StartPoint; }
         }
 
         public float LevelHeight
@@ -66,7 +66,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                LineSeg center = CenterLine;
+                LineSeg center = CenterSegment;
                 var start = new Point3D(center.StartPoint, BottomHeight);
                 var end = new Point3D(center.EndPoint, BottomHeight);
                 int plies = Math.Max(1, Properties.Ply);
@@ -115,7 +115,7 @@ namespace Daldaren.Entity
         }
 
         // The reference segment moved to the middle of the truss's width.
-        private LineSeg CenterLine
+        public LineSeg CenterSegment
         {
             get
             {

@@ -2,6 +2,8 @@
 // of the truss is in any file): its labels, its member problem and design data, the version of the
 // file it was read from, its cantilevers and depth, and a detail's place along it. Written from its
 // callers in the part's files and from part 202's roof truss, which holds the same.
+using System.Collections.Generic;
+using System.Linq;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 
@@ -80,6 +82,60 @@ namespace Daldaren.Entity
         public FPoint GetDetailLocation(float minDistFromStart, float maxDistFromStart)
         {
             return RefSegment.FindPointDistFromEnd((minDistFromStart + maxDistFromStart) / 2);
+        }
+
+        /// <summary>
+        /// Whether the truss has a length to build.
+        /// </summary>
+        public bool HasValidLength
+        {
+            get { return RefSegment.Length() > Daldaren.Shared.Units.ToleranceDistance; }
+        }
+
+        /// <summary>
+        /// Whether any of the details is a top chord step.
+        /// </summary>
+        private static bool ContainsStep(IEnumerable<IFloorTrussDetail> details)
+        {
+            return details.OfType<FloorTrussDetail>().Any(detail => detail.DetailType == FloorTrussDetail.FloorTrussDetailType.TopChordStepDetail);
+        }
+
+        /// <summary>
+        /// The end (0 the start, 1 the end) nearer to a place on the truss.
+        /// </summary>
+        public int GetClosestEndToDetail(FPoint location)
+        {
+            return RefSegment[0].DistanceSq(location) <= RefSegment[1].DistanceSq(location) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Lengthens the truss at one end (0 the start, 1 the end) by a length along it (a negative
+        /// length shortens it); its cuts at that end are squared again.
+        /// </summary>
+        public void ExtendByLength(int end, float length)
+        {
+            LineSeg refSegment = RefSegment;
+            FPoint moved = refSegment.FindPointDistFromEnd(-length, end);
+            var extended = end == 0 ? new LineSeg(moved, refSegment.EndPoint) : new LineSeg(refSegment.StartPoint, moved);
+            UpdateReferenceSegment(extended, null, null);
+        }
+
+        /// <summary>
+        /// The truss's detail made against another truss (a key), or null.
+        /// </summary>
+        public IFloorTrussDetail FindTrussDetail(FloorTruss otherTruss)
+        {
+            return TrussDetails.FirstOrDefault(detail => detail.ConnectionObject == otherTruss);
+        }
+
+        /// <summary>
+        /// The detail of a kind made against a structural at a place (within tolerance), or null.
+        /// </summary>
+        private static FloorTrussDetail FindTrussDetail(IEnumerable<IFloorTrussDetail> details, IStructural connectedObject, FPoint location,
+            FloorTrussDetail.FloorTrussDetailType detailType)
+        {
+            return details.OfType<FloorTrussDetail>().FirstOrDefault(detail => detail.ConnectionObject == connectedObject
+                && detail.DetailType == detailType && detail.Location.Distance(location) < Daldaren.Shared.Units.ToleranceDistance);
         }
     }
 }
