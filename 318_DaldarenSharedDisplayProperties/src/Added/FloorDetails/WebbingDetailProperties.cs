@@ -20,10 +20,18 @@ namespace Daldaren.Shared.DisplayProperties
     public class WebbingDetailProperties : InternedDetailProperties<WebbingDetailProperties>
     {
         private WebbingMethodEnum webbingMethod;
+        private bool includeGableVerticals;
+        private bool disableWebbingDesignCycling;
 
-        protected override object[] Values => new object[] { webbingMethod };
+        protected override object[] Values => new object[] { webbingMethod, includeGableVerticals, disableWebbingDesignCycling };
 
         public WebbingMethodEnum WebbingMethod => webbingMethod;
+
+        /// <summary>Whether a continually supported stretch gets gable verticals (part 006 keeps them only there).</summary>
+        public bool IncludeGableVerticals => includeGableVerticals;
+
+        /// <summary>Whether the design keeps this webbing instead of cycling through others.</summary>
+        public bool DisableWebbingDesignCycling => disableWebbingDesignCycling;
 
         public override void InitializeDefaultValues()
         {
@@ -47,6 +55,20 @@ namespace Daldaren.Shared.DisplayProperties
         {
             WebbingDetailProperties copy = (src ?? New()).Copy();
             copy.webbingMethod = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_IncludeGableVerticals(WebbingDetailProperties src, bool value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.includeGableVerticals = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_DisableWebbingDesignCycling(WebbingDetailProperties src, bool value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.disableWebbingDesignCycling = value;
             return Intern(copy);
         }
     }

@@ -100,6 +100,90 @@ namespace Daldaren.Interfaces
         public string ShortInfo { get; set; }
 
         public string Properties { get; set; }
+
+        /// <summary>
+        /// The view the entity is hovered in (part 006 places its end pop-ups in plan).
+        /// </summary>
+        public ViewType CurrentView { get; set; }
+
+        /// <summary>
+        /// How the hovered entity is outlined.
+        /// </summary>
+        public HoverOverDisplayType HoverOverType { get; set; }
+
+        /// <summary>
+        /// The pop-ups shown about the entity beside its hover text.
+        /// </summary>
+        public System.Collections.Generic.List<EntityInfoPopUp> PopUps { get; } = new System.Collections.Generic.List<EntityInfoPopUp>();
+
+        /// <summary>
+        /// The texts a pop-up shows that the program fills in (a joist's connection dimension at its
+        /// start or end).
+        /// </summary>
+        public enum TextFlags
+        {
+            None,
+            Hover_BeginJoistConnectionDimension,
+            Hover_EndJoistConnectionDimension
+        }
+
+        /// <summary>
+        /// Where a pop-up stands about its point (flags: combined, and offset from the default place).
+        /// </summary>
+        [System.Flags]
+        public enum PopUpAlignment
+        {
+            None = 0,
+            Top = 1 << 0,
+            Bottom = 1 << 1,
+            Left = 1 << 2,
+            Right = 1 << 3,
+            Below = 1 << 4,
+            OffsetFromDefaultLocation = 1 << 5,
+            TopLeft = Top | Left,
+            TopRight = Top | Right,
+            BottomLeft = Bottom | Left,
+            BottomRight = Bottom | Right,
+            BottomCenter = Bottom,
+            BelowRight = Below | Right
+        }
+
+        /// <summary>
+        /// A pop-up about an entity: its text (or the text the program fills in), its point and its
+        /// alignment there.
+        /// </summary>
+        public class EntityInfoPopUp
+        {
+            public EntityInfoPopUp(string text, PointF location, PopUpAlignment alignment)
+            {
+                Text = text;
+                Location = location;
+                Alignment = alignment;
+            }
+
+            public EntityInfoPopUp(TextFlags textFlag, PointF location, PopUpAlignment alignment)
+                : this(string.Empty, location, alignment)
+            {
+                TextFlag = textFlag;
+            }
+
+            public string Text { get; }
+
+            public TextFlags TextFlag { get; }
+
+            public PointF Location { get; }
+
+            public PopUpAlignment Alignment { get; }
+        }
+    }
+
+    /// <summary>
+    /// How a hovered entity is outlined: as a line (a linear entity) or not at all.
+    /// </summary>
+    public enum HoverOverDisplayType
+    {
+        None,
+        Line
     }
 }
 
