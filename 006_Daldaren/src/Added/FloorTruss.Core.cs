@@ -41,7 +41,13 @@ namespace Daldaren.Entity
         /// <summary>
         /// The truss's label, and its label in a cassette's elevation; null before one is made.
         /// </summary>
-        public ILabel Label { get; set; }
+        public ILabel Label
+        {
+            get { return label; }
+            set { label = value; }
+        }
+
+        private ILabel label;
 
         public ILabel CassetteElevationLabel { get; set; }
 

@@ -56,7 +56,7 @@ namespace Daldaren.Entity
         /// </summary>
         public void UpdateLoadsInView()
         {
-            Parent.EntityChanged(this, EntityChangeType.NeedsRegenerated);
+            Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.NeedsRegenerated);
         }
 
         private bool LoadIsOnTopChord(System.Collections.Generic.IEnumerable<ILoadSupport> supports)

@@ -82,7 +82,7 @@ namespace Daldaren.Entity
                 TrussDetails = ((List<IFloorTrussDetail>)details.GetValue()).OfType<FloorTrussDetail>().Select(d => (IFloorTrussDetail)d.CreateCopy()).ToList();
             }
 
-            Parent?.EntityChanged(this, EntityChangeType.NeedsRegenerated);
+            Parent?.EntityChanged(this, Daldaren.Shared.EntityChangeType.NeedsRegenerated);
         }
 
         public bool WasRelabeled

@@ -256,7 +256,12 @@ namespace Daldaren.Shared
         // again, now or as work in progress.
         Visibility = 1 << 21,
         NeedsRegenerated = 1 << 22,
-        NeedsRegeneratedWip = 1 << 23
+        NeedsRegeneratedWip = 1 << 23,
+        // Part 006: a truss's details must be made again; a recut truss was fitted to its place and
+        // broken up into pieces.
+        NeedsRegeneratedDetails = 1 << 24,
+        PositionFitted = 1 << 25,
+        BrokenUp = 1 << 26
     }
 }
 
