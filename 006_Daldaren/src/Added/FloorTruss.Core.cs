@@ -91,6 +91,36 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The unit direction of the truss in plan, from its start to its end.
+        /// </summary>
+        public FPoint TrussAxis
+        {
+            get
+            {
+                LineSeg refSegment = RefSegment;
+                float length = refSegment.Length();
+                return new FPoint((refSegment.EndPoint.X - refSegment.StartPoint.X) / length, (refSegment.EndPoint.Y - refSegment.StartPoint.Y) / length);
+            }
+        }
+
+        /// <summary>
+        /// The height of the underside of the truss's top chord plies.
+        /// </summary>
+        public float BottomOfTopChord()
+        {
+            return TopHeight - Properties.TotalTopChordDepth;
+        }
+
+        /// <summary>
+        /// The end details at the truss's start and at its end, or null where it has none.
+        /// </summary>
+        public void GetEndDetails(out FloorTrussDetail leftDetail, out FloorTrussDetail rightDetail)
+        {
+            leftDetail = EndDetails(true).OfType<FloorTrussDetail>().FirstOrDefault();
+            rightDetail = EndDetails(false).OfType<FloorTrussDetail>().FirstOrDefault();
+        }
+
+        /// <summary>
         /// Whether the truss has a length to build.
         /// </summary>
         public bool HasValidLength
