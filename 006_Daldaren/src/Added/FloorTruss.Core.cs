@@ -121,6 +121,15 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// A foot and a half (18 in), in internal units: a wider intermediate detail is placed by
+        /// half its width.
+        /// </summary>
+        private static float FootAndHalf
+        {
+            get { return Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(18f, Daldaren.Shared.Units.LengthUnits.Inches); }
+        }
+
+        /// <summary>
         /// Whether the truss has a length to build.
         /// </summary>
         public bool HasValidLength
