@@ -192,7 +192,9 @@ namespace Daldaren.Shared
         Material,
         // Part 004: a fabricated item (as an outlooker), and a roof truss.
         FabricationItem,
-        RoofTruss
+        RoofTruss,
+        // Part 006: the floor trusses.
+        FloorTruss
     }
 
     /// <summary>

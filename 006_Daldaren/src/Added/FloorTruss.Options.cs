@@ -11,6 +11,7 @@ using Daldaren.ServiceInterfaces.DWG;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
+using Units = Daldaren.Shared.Units;
 
 namespace Daldaren.Entity
 {
@@ -81,7 +82,7 @@ namespace Daldaren.Entity
                 TrussDetails = ((List<IFloorTrussDetail>)details.GetValue()).OfType<FloorTrussDetail>().Select(d => (IFloorTrussDetail)d.CreateCopy()).ToList();
             }
 
-            Parent?.EntityChanged(this, EntityChangeType.NeedsRegenerated);
+            Parent?.EntityChanged(this, Daldaren.Shared.EntityChangeType.NeedsRegenerated);
         }
 
         public bool WasRelabeled

@@ -251,7 +251,17 @@ namespace Daldaren.Shared
         // Part 202: a truss's members changed (not its properties or contact surfaces); its
         // properties changed.
         EntityMemberChange = 1 << 20,
-        EntityProperties = Properties
+        EntityProperties = Properties,
+        // Part 006: an entity's shown lines (its label's masks) changed; a truss must be built
+        // again, now or as work in progress.
+        Visibility = 1 << 21,
+        NeedsRegenerated = 1 << 22,
+        NeedsRegeneratedWip = 1 << 23,
+        // Part 006: a truss's details must be made again; a recut truss was fitted to its place and
+        // broken up into pieces.
+        NeedsRegeneratedDetails = 1 << 24,
+        PositionFitted = 1 << 25,
+        BrokenUp = 1 << 26
     }
 }
 
@@ -318,6 +328,9 @@ namespace Daldaren.ServiceInterfaces
         // Part 204: the portals' and the elevations' (shear panels') families.
         Portal,
         Elevation,
+        // Part 006: the floor truss's lines, and its entity type's label and colour masks.
+        FloorTruss,
+        FloorTrussEntityType,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
