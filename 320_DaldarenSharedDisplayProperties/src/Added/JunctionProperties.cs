@@ -57,6 +57,41 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
+    /// Which face of the wall a junction's butting walls meet, or how its flat members face
+    /// them (part 204's Junction and JunctionFabricationTemplateHelper): primary, secondary or
+    /// either face; opposite or adjacent butting, opposite facing; turned flat (the outer stud
+    /// assembly's). <c>PrimarySide</c>, <c>SecondarySide</c> and <c>BothSides</c> are the wall's
+    /// names for the faces.
+    /// </summary>
+    public enum FlatFacingEnum
+    {
+        None,
+        Primary,
+        Secondary,
+        Any,
+        OppositeButting,
+        AdjacentButting,
+        OppositeFacing,
+        FlatFacingRotate,
+        PrimarySide = Primary,
+        SecondarySide = Secondary,
+        BothSides = Any
+    }
+
+    /// <summary>
+    /// Where a junction is placed on the walls that meet it: at their left or right face, their
+    /// middle, or in proportion to both (<c>Center</c> is another name of the middle).
+    /// </summary>
+    public enum InputJustificationEnum
+    {
+        Middle,
+        Left,
+        Right,
+        PreserveProportion,
+        Center = Middle
+    }
+
+    /// <summary>
     /// The settings of a junction of wood walls: the template it is framed from, its materials,
     /// its blocks and members, and whether it is mirrored or chosen by the user. The settings are
     /// changed in place; the copy constructor gives a copy.
@@ -96,7 +131,15 @@ namespace Daldaren.Shared.DisplayProperties
             OldTemplateName = source.OldTemplateName;
             Template = source.Template;
             CachedJunctionTemplate = source.CachedJunctionTemplate;
+            FlatFacingType = source.FlatFacingType;
+            ButtingPanelWidth = source.ButtingPanelWidth;
         }
+
+        /// <summary>Which face the butting walls meet, or how the flat members face them.</summary>
+        public FlatFacingEnum FlatFacingType { get; set; }
+
+        /// <summary>The width along the wall that the butting walls take.</summary>
+        public float ButtingPanelWidth { get; set; }
 
         /// <summary>True when the junction is framed mirrored (from the wall's other end).</summary>
         public bool IsMirrored { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using Daldaren.Materials;
+using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -10,9 +11,8 @@ namespace Daldaren.Shared.DisplayProperties
     /// nailers, the filler studs, how far the header reaches past the opening, and how its
     /// members are trenched. A new opening takes most of them from its wall's opening settings.
     /// The settings are changed in place; a copy (the copy constructor) has trenching settings of
-    /// its own. The kinds of header extension, cripple layout and spacing, filler stud place and
-    /// fabrication, and the multi-ply, header style, strap blocking, side blocking and safety rail
-    /// settings come with their types.
+    /// its own, and so do its multi-ply materials and its strap and side blocking. The header
+    /// style and safety rail settings come with their types.
     /// </summary>
     [Serializable]
     public class OpeningAssemblyProperties : IOpeningAssemblyProperties
@@ -22,6 +22,10 @@ namespace Daldaren.Shared.DisplayProperties
             IncludeHeader = true;
             WallHeaderProperties = HeaderProperties.NewInstance();
             TrenchingProps = new OpeningTrenchingProperties();
+            FillerBottomMultiPlyMaterialMap = new MultiPlyMaterialMap();
+            SillMultiPlyMaterialMap = new MultiPlyMaterialMap();
+            OpeningStrapBlockingProperties = new OpeningStrapBlockingProperties();
+            SideBlockingProperties = new OpeningSideBlockingProperties();
         }
 
         public OpeningAssemblyProperties(OpeningAssemblyProperties source)
@@ -112,6 +116,36 @@ namespace Daldaren.Shared.DisplayProperties
             UpperFillerStudOffset = source.UpperFillerStudOffset;
             WallHeaderProperties = source.WallHeaderProperties;
             TrenchingProps = OpeningTrenchingProperties.New(source.TrenchingProps);
+            ExtendHeaderLeftEndMethod = source.ExtendHeaderLeftEndMethod;
+            ExtendHeaderRightEndMethod = source.ExtendHeaderRightEndMethod;
+            HeaderCrippleLayout = source.HeaderCrippleLayout;
+            FillerCrippleLayout = source.FillerCrippleLayout;
+            SillCrippleLayout = source.SillCrippleLayout;
+            HeaderCrippleSpacingMethod = source.HeaderCrippleSpacingMethod;
+            FillerCrippleSpacingMethod = source.FillerCrippleSpacingMethod;
+            SillCrippleSpacingMethod = source.SillCrippleSpacingMethod;
+            LeftFlushSillCrippleType = source.LeftFlushSillCrippleType;
+            RightFlushSillCrippleType = source.RightFlushSillCrippleType;
+            LowerFillerStudLocation = source.LowerFillerStudLocation;
+            UpperFillerStudLocation = source.UpperFillerStudLocation;
+            FillerBottomMultiPlyMaterialMap = new MultiPlyMaterialMap(source.FillerBottomMultiPlyMaterialMap);
+            SillMultiPlyMaterialMap = new MultiPlyMaterialMap(source.SillMultiPlyMaterialMap);
+            OpeningStrapBlockingProperties = new OpeningStrapBlockingProperties(source.OpeningStrapBlockingProperties);
+            SideBlockingProperties = OpeningSideBlockingProperties.New(source.SideBlockingProperties);
+        }
+
+        /// <summary>
+        /// True when the other settings reach the header past the opening otherwise: another way
+        /// or another distance at either end.
+        /// </summary>
+        public bool IsHeaderExtensionDifferent(OpeningAssemblyProperties other)
+        {
+            if (other == null)
+                return true;
+            return ExtendHeaderLeftEndMethod != other.ExtendHeaderLeftEndMethod
+                || ExtendHeaderRightEndMethod != other.ExtendHeaderRightEndMethod
+                || HeaderStartExtension != other.HeaderStartExtension
+                || HeaderEndExtension != other.HeaderEndExtension;
         }
 
         public bool AutoFlatFillerJackStud { get; set; }
@@ -279,5 +313,39 @@ namespace Daldaren.Shared.DisplayProperties
         public HeaderProperties WallHeaderProperties { get; set; }
 
         public OpeningTrenchingProperties TrenchingProps { get; set; }
+
+        public ExtendHeaderEnum ExtendHeaderLeftEndMethod { get; set; }
+
+        public ExtendHeaderEnum ExtendHeaderRightEndMethod { get; set; }
+
+        public CrippleLayoutEnum HeaderCrippleLayout { get; set; }
+
+        public CrippleLayoutEnum FillerCrippleLayout { get; set; }
+
+        public CrippleLayoutEnum SillCrippleLayout { get; set; }
+
+        public CrippleSpacingMethodEnum HeaderCrippleSpacingMethod { get; set; }
+
+        public CrippleSpacingMethodEnum FillerCrippleSpacingMethod { get; set; }
+
+        public CrippleSpacingMethodEnum SillCrippleSpacingMethod { get; set; }
+
+        public FlushSillCrippleType LeftFlushSillCrippleType { get; set; }
+
+        public FlushSillCrippleType RightFlushSillCrippleType { get; set; }
+
+        public FillerStudLocation LowerFillerStudLocation { get; set; }
+
+        public FillerStudLocation UpperFillerStudLocation { get; set; }
+
+        /// <summary>The filler bottom nailer's material for each ply.</summary>
+        public MultiPlyMaterialMap FillerBottomMultiPlyMaterialMap { get; set; }
+
+        /// <summary>The sill's material for each ply.</summary>
+        public MultiPlyMaterialMap SillMultiPlyMaterialMap { get; set; }
+
+        public OpeningStrapBlockingProperties OpeningStrapBlockingProperties { get; set; }
+
+        public OpeningSideBlockingProperties SideBlockingProperties { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Daldaren.Materials;
+using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -7,9 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// A wood wall's settings for the openings framed in it (WoodWallProperties.
     /// WoodWallOpeningProperties): what a new opening's header, sill, cripples, filler and
     /// strap blocking take from the wall (see part 204's WoodWall.GetWallOpeningInputProperties).
-    /// The kinds of header place and extension, cripple layout and spacing, flush sill cripple,
-    /// filler stud place, strap blocking place and justification, and the load chart come with
-    /// their types.
+    /// The header place and the load chart come with their types.
     /// </summary>
     [Serializable]
     public sealed class WoodWallOpeningProperties
@@ -131,5 +130,25 @@ namespace Daldaren.Shared.DisplayProperties
         public NonDesignMaterialSelection RightSupportMaterial { get; set; }
 
         public NonDesignMaterialSelection LeftSupportMaterial { get; set; }
+
+        public ExtendHeaderEnum ExtendHeaderLeftEndMethod { get; set; }
+
+        public ExtendHeaderEnum ExtendHeaderRightEndMethod { get; set; }
+
+        public CrippleLayoutEnum CrippleLayoutType { get; set; }
+
+        public CrippleSpacingMethodEnum CrippleSpacingMethod { get; set; }
+
+        public FlushSillCrippleType FlushSillCrippleType { get; set; }
+
+        public FillerStudLocation LowerFillerStudLocation { get; set; }
+
+        public FillerStudLocation UpperFillerStudLocation { get; set; }
+
+        public TopStrapLocationEnum TopStrapBlockingLocation { get; set; }
+
+        public BlockingJustification TopStrapBlockingJustification { get; set; }
+
+        public BlockingJustification BottomStrapBlockingJustification { get; set; }
     }
 }

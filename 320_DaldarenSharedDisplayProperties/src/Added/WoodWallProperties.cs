@@ -36,6 +36,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = source.OuterStudProps;
             SeamBlockingProps = source.SeamBlockingProps;
             BlockingProps = source.BlockingProps;
+            OpeningBlockingProps = source.OpeningBlockingProps;
             SheathingProps = source.SheathingProps;
             TopPlateProps = source.TopPlateProps;
             BottomPlateProps = source.BottomPlateProps;
@@ -81,6 +82,7 @@ namespace Daldaren.Shared.DisplayProperties
             OuterStudProps = OuterStudProperties.New();
             SeamBlockingProps = SeamBlockingProperties.NewInstance(null, false);
             BlockingProps = AutomaticBlockingProperties.NewInstance();
+            OpeningBlockingProps = new OpeningBlockingProperties();
             SheathingProps = new AutoSheetZoneProperties();
             TopPlateProps = TopPlateProperties.New();
             BottomPlateProps = BottomPlateProperties.New();
@@ -114,6 +116,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The automatic rows of blocking; replaced whole.</summary>
         public AutomaticBlockingProperties BlockingProps { get; set; }
+
+        /// <summary>The blocking around the wall's openings; replaced whole.</summary>
+        public OpeningBlockingProperties OpeningBlockingProps { get; set; }
 
         /// <summary>The wall's own sheathing; replaced whole (see AutoSheetZoneProperties.New).</summary>
         public AutoSheetZoneProperties SheathingProps { get; set; }
