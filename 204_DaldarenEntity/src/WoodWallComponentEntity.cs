@@ -1579,7 +1579,7 @@ public abstract class WoodWallComponentEntity : EntityBase, IWoodWallComponent, 
     /// 45-degree corner filler, then cavity fillers fully inside openings in building view, which
     /// also get the opening switch mask. Labels are skipped here and drawn by the label pass.
     /// </summary>
-    protected void AddMemberPrimitives(ref GroupPrimitive gp, ViewType viewType, DrawingBufferArgs args)
+    protected virtual void AddMemberPrimitives(ref GroupPrimitive gp, ViewType viewType, DrawingBufferArgs args)
     {
         Mask mask = this.GetColorMask(viewType);
         Mask thinnedColor = DrawingMaskCache.WoodWallMemberThinned;

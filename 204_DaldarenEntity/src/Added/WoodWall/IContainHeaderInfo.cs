@@ -2,6 +2,8 @@ using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using Lormenix.Design;
 
 namespace Daldaren.Entity

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Daldaren.Engineering;
+using Daldaren.Geometry;
+using Daldaren.Materials;
+using Daldaren.Serialization;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DrawingPrimitives;
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A marker: a row of a wood wall's outer plates (OuterPlateRow, through IEditableOuterPlates).
+    /// </summary>
+    public interface IOuterPlate
+    {
+    }
+
+    /// <summary>
+    /// The base of a wood wall's headers (the solid WoodWallHeader and the WoodWallTrussHeader;
+    /// HeaderBaseFactory picks one from the header style): a part of the component that holds
+    /// it (an opening, a custom header component, ...), which holds the header's settings. The
+    /// header reads its material, outline and settings from that holder; each kind of header
+    /// gives its member problem, plies, drawing and member connections.
+    /// </summary>
+    [Serializable]
+    public abstract class HeaderBase : WoodWallSubComponent
+    {
+        private ILabel headerElevationLabel;
+
+        private ILabel label;
+
+        private string designTag = string.Empty;
+
+        protected HeaderBase()
+        {
+        }
+
+        protected HeaderBase(HeaderBase toCopy) : base(toCopy)
+        {
+            designTag = toCopy.designTag;
+        }
+
+        /// <summary>Reads the saved fields of the header's kind (<paramref name="type"/>).</summary>
+        protected HeaderBase(SerializationInfo info, StreamingContext context, Type type)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        /// <summary>The component that holds the header and its settings.</summary>
+        protected virtual IContainHeaderInfo HeaderInformation
+        {
+            get { return Parent as IContainHeaderInfo; }
+        }
+
+        /// <summary>The header's material: its holder's setting.</summary>
+        public DesignMaterialSelection DesignMaterial
+        {
+            get { return HeaderInformation?.DesignMaterialForHeader; }
+            set
+            {
+                if (HeaderInformation != null)
+                    HeaderInformation.DesignMaterialForHeader = value;
+            }
+        }
+
+        /// <summary>The header's material, as the reports and labels read it.</summary>
+        public MaterialSelectionBase MaterialSelection
+        {
+            get { return DesignMaterial; }
+        }
+
+        /// <summary>The holder's view of the header settings (null without a holder).</summary>
+        public IDisplayHeaderProperties GetDisplayProperties()
+        {
+            return HeaderInformation?.GetHeaderDisplayProperties();
+        }
+
+        /// <summary>The support at the header's left end (an extended header's packing).</summary>
+        public NonDesignMaterialSelection LeftSupportMaterial
+        {
+            get { return GetDisplayProperties()?.LeftSupportMaterial; }
+        }
+
+        /// <summary>The support at the header's right end.</summary>
+        public NonDesignMaterialSelection RightSupportMaterial
+        {
+            get { return GetDisplayProperties()?.RightSupportMaterial; }
+        }
+
+        /// <summary>The header's outline in the wall's elevation: its holder's.</summary>
+        public virtual FPoint[] HeaderPoly
+        {
+            get { return HeaderInformation?.HeaderPoly; }
+        }
+
+        /// <summary>The outline of the header in the holder's frame.</summary>
+        protected virtual Polygon4 AssociatedEntityPolygon
+        {
+            get { return HeaderInformation?.HeaderCenter2DPoly; }
+        }
+
+        /// <summary>The label drawn on the header in the wall's elevation.</summary>
+        public virtual ILabel HeaderElevationLabel
+        {
+            get { return headerElevationLabel; }
+            set { headerElevationLabel = value; }
+        }
+
+        /// <summary>The header's design tag.</summary>
+        public virtual string DesignTag
+        {
+            get { return designTag; }
+            set { designTag = value ?? string.Empty; }
+        }
+
+        /// <summary>The name the member problem reports give the header.</summary>
+        public virtual string MemberProblemLabel
+        {
+            get { return EntityName; }
+        }
+
+        /// <summary>The header's depth: its material's, across its plies.</summary>
+        public virtual float Depth
+        {
+            get
+            {
+                IMaterial material = MaterialSelection?.SelectedInstanceMaterial;
+                return material == null ? 0f : material.ActualDepth;
+            }
+        }
+
+        /// <summary>The level that holds the header.</summary>
+        public new virtual BribeLio ContainingLevel
+        {
+            get { return base.ContainingLevel; }
+        }
+
+        /// <summary>The header's label.</summary>
+        public virtual ILabel Label
+        {
+            get { return label; }
+            set { label = value; }
+        }
+
+        /// <summary>Gives the header's label its switches and colours: its holder's, from its data.</summary>
+        public virtual void SetLabelMasks()
+        {
+            if (Label != null)
+                HeaderInformation?.SetHeaderLabelMask(Label);
+        }
+
+        /// <summary>Writes the header's member problem to the trace.</summary>
+        public virtual void OutputToTrace()
+        {
+            MemberProblem?.CreateXmlDocument();
+        }
+
+        public abstract int Ply { get; }
+
+        public abstract IMemberProblem MemberProblem { get; }
+
+        public abstract MemberProblemType MemberProblemType { get; }
+
+        public abstract void HandleMemberProblemReset();
+
+        public abstract void EstablishMemberConnections(IEnumerable<IBearing> wallBearings, bool advanceStatus);
+
+        public abstract void RunPDSChecks(IStructureCheckSettings structureSettings);
+
+        public abstract IEnumerable<ModelDataGroup> GetSupportedGroups(ViewType viewType, Guid viewedEntityID);
+
+        /// <summary>True when removing the header removes its holder too.</summary>
+        public abstract bool RequiresDeletionOfParent();
+    }
+}
