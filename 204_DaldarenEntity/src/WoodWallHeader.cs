@@ -37,6 +37,8 @@ using Daldaren.SuiteHelpers;
 using ICommonWallMemberProperties = Daldaren.Shared.DisplayProperties.ICommonWallMemberProperties;
 using WallMemberProperties = Daldaren.Shared.DisplayProperties.WallMemberProperties;
 using ISupport = LormeNix.Support.ISupport;
+using LineSeg3D = Daldaren.Geometry.LineSeg3D;
+using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {

@@ -1,12 +1,15 @@
 using System;
 using System.Runtime.Serialization;
+using Daldaren.Materials;
 using Daldaren.Serialization;
 
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// The settings of a header (a shear panel's header). Written from this part's callers, which
-    /// make, copy and compare it; the settings part 204 reads come with that part.
+    /// The settings of a header (a shear panel's, an opening's or a standing header's): its style,
+    /// the materials of its header, cap, filler, sill and backer members, the face it is built
+    /// from, its fastener and its bracing. Written from its callers (this part's and part 204's),
+    /// which make, copy and compare it.
     /// </summary>
     [Serializable]
     public class HeaderProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
@@ -30,24 +33,71 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public static HeaderProperties NewInstance(HeaderProperties source)
         {
-            return new HeaderProperties();
+            HeaderProperties copy = new HeaderProperties();
+            if (source == null)
+                return copy;
+            copy.HeaderStyleProps = source.HeaderStyleProps;
+            copy.HeaderMaterial = source.HeaderMaterial;
+            copy.HeaderCapMaterial = source.HeaderCapMaterial;
+            copy.HeaderFillerMaterial = source.HeaderFillerMaterial;
+            copy.HeaderSillMaterial = source.HeaderSillMaterial;
+            copy.WallHeaderBackerMaterial = source.WallHeaderBackerMaterial;
+            copy.FabricateHeaderFromPrimarySide = source.FabricateHeaderFromPrimarySide;
+            copy.PreferredFastener = source.PreferredFastener;
+            copy.PreferredFastenerManufacturer = source.PreferredFastenerManufacturer;
+            copy.CustomMemberBracingProperties = source.CustomMemberBracingProperties;
+            return copy;
         }
+
+        /// <summary>The header's style: its members in order.</summary>
+        public HeaderStylePropertiesBase HeaderStyleProps { get; set; }
+
+        public DesignMaterialSelection HeaderMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderCapMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderFillerMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderSillMaterial { get; set; }
+
+        public NonDesignMaterialSelection WallHeaderBackerMaterial { get; set; }
+
+        /// <summary>True when the header is built from the wall's primary face.</summary>
+        public bool FabricateHeaderFromPrimarySide { get; set; }
+
+        public Lormenix.Design.PreferredFastener PreferredFastener { get; set; }
+
+        public FastenerManufacturer PreferredFastenerManufacturer { get; set; }
+
+        /// <summary>How the header is braced along its top and bottom.</summary>
+        public CustomMemberBracingProperties CustomMemberBracingProperties { get; set; }
 
         public override void InitializeDefaultValues()
         {
         }
 
         /// <summary>
-        /// Two headers are equal when they hold the same settings (none are held yet).
+        /// Two headers are equal when they hold the same settings.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return obj is HeaderProperties;
+            HeaderProperties other = obj as HeaderProperties;
+            return other != null
+                && Equals(HeaderStyleProps, other.HeaderStyleProps)
+                && Equals(HeaderMaterial, other.HeaderMaterial)
+                && Equals(HeaderCapMaterial, other.HeaderCapMaterial)
+                && Equals(HeaderFillerMaterial, other.HeaderFillerMaterial)
+                && Equals(HeaderSillMaterial, other.HeaderSillMaterial)
+                && Equals(WallHeaderBackerMaterial, other.WallHeaderBackerMaterial)
+                && FabricateHeaderFromPrimarySide == other.FabricateHeaderFromPrimarySide
+                && PreferredFastener == other.PreferredFastener
+                && PreferredFastenerManufacturer == other.PreferredFastenerManufacturer
+                && Equals(CustomMemberBracingProperties, other.CustomMemberBracingProperties);
         }
 
         public override int GetHashCode()
         {
-            return 0;
+            return FabricateHeaderFromPrimarySide.GetHashCode() ^ PreferredFastener.GetHashCode() ^ (HeaderMaterial?.GetHashCode() ?? 0);
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)

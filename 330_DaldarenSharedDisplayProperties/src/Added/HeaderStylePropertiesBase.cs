@@ -20,7 +20,7 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
-    /// A header style: its members (header, backers, ...) in order, its id, whether the user may
+    /// A header style: its members (header, backers, ...) in order, its name and id, whether the user may
     /// delete it and whether it is a solid header. Written from its callers (the truss header
     /// style and the grid's backer pickers of this part; parts 186 and 204 read it).
     /// </summary>
@@ -36,6 +36,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         protected HeaderStylePropertiesBase(HeaderStylePropertiesBase copy, bool copyID)
         {
+            Name = copy.Name;
             IsDeletable = copy.IsDeletable;
             IsSolidHeaderStyle = copy.IsSolidHeaderStyle;
             ID = copyID ? copy.ID : Guid.NewGuid();
@@ -45,6 +46,9 @@ namespace Daldaren.Shared.DisplayProperties
                 Add(member != null ? new HeaderStyleMemberProperties(member) : copy[i]);
             }
         }
+
+        /// <summary>The style's name, as the header shows it.</summary>
+        public string Name { get; set; }
 
         public bool IsDeletable { get; set; }
 

@@ -10,6 +10,9 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.ServiceInterfaces.Messages;
+using Lormenix.Design;
+using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
@@ -17,6 +20,21 @@ namespace Daldaren.Entity
     /// A marker: a row of a wood wall's outer plates (OuterPlateRow, through IEditableOuterPlates).
     /// </summary>
     public interface IOuterPlate
+    {
+    }
+
+    /// <summary>A marker: a header of solid members (WoodWallHeader).</summary>
+    public interface ISolidHeader
+    {
+    }
+
+    /// <summary>A marker: a header that is a truss (WoodWallTrussHeader).</summary>
+    public interface ITrussHeader
+    {
+    }
+
+    /// <summary>A marker: the truss a truss header is (WoodWallTrussHeader), as the truss views take it.</summary>
+    public interface ITrussHeaderTruss
     {
     }
 
@@ -90,6 +108,136 @@ namespace Daldaren.Entity
         public NonDesignMaterialSelection RightSupportMaterial
         {
             get { return GetDisplayProperties()?.RightSupportMaterial; }
+        }
+
+        /// <summary>The header's material (IHeader): its holder's setting.</summary>
+        public DesignMaterialSelection DesignMaterialForHeader
+        {
+            get { return DesignMaterial; }
+            set { DesignMaterial = value; }
+        }
+
+        /// <summary>The name of the header's style.</summary>
+        public string HeaderStyle
+        {
+            get { return HeaderInformation?.HeaderProperties?.HeaderStyleProps?.Name; }
+        }
+
+        /// <summary>The fastener the header's plies are joined with: its settings'.</summary>
+        public PreferredFastener Fastener
+        {
+            get
+            {
+                HeaderProperties settings = HeaderInformation?.HeaderProperties;
+                return settings == null ? default(PreferredFastener) : settings.PreferredFastener;
+            }
+        }
+
+        /// <summary>
+        /// The maker of the header's fastener: the one its settings name, where the design knows
+        /// it; any other falls back to LormeNix, as the opening's header does.
+        /// </summary>
+        public PreferredManufacturer FastenerManufacturer
+        {
+            get
+            {
+                HeaderProperties settings = HeaderInformation?.HeaderProperties;
+                PreferredManufacturer maker;
+                if (settings != null && Enum.TryParse(settings.PreferredFastenerManufacturer.ToString(), true, out maker))
+                    return maker;
+                return PreferredManufacturer.LormeNix;
+            }
+        }
+
+        /// <summary>The header's length along the wall: its holder's header width.</summary>
+        public float CutLength
+        {
+            get { return HeaderInformation?.HeaderWidth ?? 0f; }
+        }
+
+        /// <summary>Where the header's design came to: its member problem's status.</summary>
+        public ProblemStatus DesignStatus
+        {
+            get { return MemberProblem?.Status ?? ProblemStatus.ENGINEER_NOT_RUN; }
+        }
+
+        /// <summary>True once the header was designed, whether it passed or not.</summary>
+        public bool HasEngineeringResults()
+        {
+            return DesignStatus != ProblemStatus.ENGINEER_NOT_RUN;
+        }
+
+        /// <summary>A header spans the opening: it is reported as a horizontal member.</summary>
+        public MemberProblemReportType MemberProblemReportType
+        {
+            get { return MemberProblemReportType.Horizontal; }
+        }
+
+        /// <summary>The report tables of the header's design.</summary>
+        public ReportTableCollection GetMemberReportData(string id, IMemberReportArgs memberReportArgs)
+        {
+            return MemberProblem?.SetupReportTables(id, memberReportArgs);
+        }
+
+        /// <summary>The messages the header's holder reports for it.</summary>
+        public string[] GetReportMessages()
+        {
+            return HeaderInformation?.GetHeaderReportMessages();
+        }
+
+        /// <summary>The header's entry in the material lists: its material and label over its length.</summary>
+        public virtual MemberMaterialData GetMaterialData(IPropertiesContainer<ICommonJobSettings> propertiesAccessor)
+        {
+            SingleMemberMaterialData memberData = new SingleMemberMaterialData();
+            memberData.memberType = Member.MemberType.Header;
+            memberData.memberCategory = MaterialMemberCategory.SolidMaterialSelection;
+            memberData.materialSelection = DesignMaterial;
+            memberData.labelText = Label?.Text;
+            memberData.length = CutLength;
+            return memberData;
+        }
+
+        public MessageCollection GetMessages(Severity s)
+        {
+            return MemberProblem.GetMessages(s);
+        }
+
+        public void AddMessage(IMessage newMessage)
+        {
+            MemberProblem.AddMessage(newMessage);
+        }
+
+        public void RemoveMessage(IMessage iMsg)
+        {
+            MemberProblem.RemoveMessage(iMsg);
+        }
+
+        public void ResetMessages(Severity s)
+        {
+            MemberProblem.ResetMessages(s);
+        }
+
+        // A header runs its member problem's design checks (RunPDSChecks, per kind). Like the
+        // suite's other solid members (part 087's NonModeledSolid) it runs none of the plan,
+        // stability, deflection, hanger or load-transfer checks on itself.
+        public void RunPASChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public void RunSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public void RunDLSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public void RunHSChecks(IStructureCheckSettings structureSettings)
+        {
+        }
+
+        public void RunLDSChecks(IJobPortalEx jobPortal)
+        {
         }
 
         /// <summary>The header's outline in the wall's elevation: its holder's.</summary>
