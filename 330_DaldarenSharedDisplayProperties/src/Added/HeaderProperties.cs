@@ -42,6 +42,8 @@ namespace Daldaren.Shared.DisplayProperties
             copy.HeaderFillerMaterial = source.HeaderFillerMaterial;
             copy.HeaderSillMaterial = source.HeaderSillMaterial;
             copy.WallHeaderBackerMaterial = source.WallHeaderBackerMaterial;
+            copy.LeftSupportMaterial = source.LeftSupportMaterial;
+            copy.RightSupportMaterial = source.RightSupportMaterial;
             copy.FabricateHeaderFromPrimarySide = source.FabricateHeaderFromPrimarySide;
             copy.PreferredFastener = source.PreferredFastener;
             copy.PreferredFastenerManufacturer = source.PreferredFastenerManufacturer;
@@ -61,6 +63,11 @@ namespace Daldaren.Shared.DisplayProperties
         public NonDesignMaterialSelection HeaderSillMaterial { get; set; }
 
         public NonDesignMaterialSelection WallHeaderBackerMaterial { get; set; }
+
+        /// <summary>The support under the header's left end (a plate header's).</summary>
+        public NonDesignMaterialSelection LeftSupportMaterial { get; set; }
+
+        public NonDesignMaterialSelection RightSupportMaterial { get; set; }
 
         /// <summary>True when the header is built from the wall's primary face.</summary>
         public bool FabricateHeaderFromPrimarySide { get; set; }
@@ -89,6 +96,8 @@ namespace Daldaren.Shared.DisplayProperties
                 && Equals(HeaderFillerMaterial, other.HeaderFillerMaterial)
                 && Equals(HeaderSillMaterial, other.HeaderSillMaterial)
                 && Equals(WallHeaderBackerMaterial, other.WallHeaderBackerMaterial)
+                && Equals(LeftSupportMaterial, other.LeftSupportMaterial)
+                && Equals(RightSupportMaterial, other.RightSupportMaterial)
                 && FabricateHeaderFromPrimarySide == other.FabricateHeaderFromPrimarySide
                 && PreferredFastener == other.PreferredFastener
                 && PreferredFastenerManufacturer == other.PreferredFastenerManufacturer

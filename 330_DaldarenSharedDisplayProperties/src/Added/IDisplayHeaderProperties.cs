@@ -25,3 +25,93 @@ namespace Daldaren.Shared.DisplayProperties
         NonDesignMaterialSelection RightSupportMaterial { get; }
     }
 }
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// A header's settings as the property grid shows them (an opening's, a plate row's or a
+    /// standing header's): a copy of the settings that the grid edits and the holder takes back
+    /// (IContainHeaderInfo.SetHeaderDisplayProperties), the header's design results, whether the
+    /// holder has a header at all and whether its supports are shown.
+    /// </summary>
+    [System.Serializable]
+    public class DisplayHeaderProperties : LormeNix.DisplayProperties.DisplayPropertiesBase, IDisplayHeaderProperties
+    {
+        /// <summary>The settings of a holder that may leave its header out; no supports shown.</summary>
+        public DisplayHeaderProperties(HeaderProperties properties, Lormenix.Design.IDesignStatusResults designResults, bool includeHeader)
+            : this(properties, designResults, includeHeader, false, false)
+        {
+        }
+
+        /// <summary>The settings with both supports shown or both hidden.</summary>
+        public DisplayHeaderProperties(HeaderProperties properties, Lormenix.Design.IDesignStatusResults designResults, bool includeHeader, bool browsableSupports)
+            : this(properties, designResults, includeHeader, browsableSupports, browsableSupports)
+        {
+        }
+
+        public DisplayHeaderProperties(HeaderProperties properties, Lormenix.Design.IDesignStatusResults designResults, bool includeHeader, bool browsableLeftSupportMaterial, bool browsableRightSupportMaterial)
+        {
+            ContainedProperties = properties ?? HeaderProperties.NewInstance();
+            DesignResults = designResults;
+            IncludeHeader = includeHeader;
+            BrowsableLeftSupportMaterial = browsableLeftSupportMaterial;
+            BrowsableRightSupportMaterial = browsableRightSupportMaterial;
+        }
+
+        /// <summary>The settings the grid edits.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public HeaderProperties ContainedProperties { get; set; }
+
+        /// <summary>The settings the grid edits (the holders' name for them).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public HeaderProperties HeaderProperties
+        {
+            get { return ContainedProperties; }
+        }
+
+        /// <summary>The header's design results, when it was designed.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public Lormenix.Design.IDesignStatusResults DesignResults { get; }
+
+        [System.ComponentModel.Browsable(false)]
+        public bool IncludeHeader { get; }
+
+        [System.ComponentModel.Browsable(false)]
+        public bool BrowsableLeftSupportMaterial { get; }
+
+        [System.ComponentModel.Browsable(false)]
+        public bool BrowsableRightSupportMaterial { get; }
+
+        [System.ComponentModel.Browsable(false)]
+        public HeaderStylePropertiesBase HeaderStyleProps => ContainedProperties.HeaderStyleProps;
+
+        [System.ComponentModel.Browsable(false)]
+        public DesignMaterialSelection HeaderMaterial => ContainedProperties.HeaderMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public NonDesignMaterialSelection HeaderCapMaterial => ContainedProperties.HeaderCapMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public NonDesignMaterialSelection HeaderFillerMaterial => ContainedProperties.HeaderFillerMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public NonDesignMaterialSelection HeaderSillMaterial => ContainedProperties.HeaderSillMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public NonDesignMaterialSelection LeftSupportMaterial => ContainedProperties.LeftSupportMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public NonDesignMaterialSelection RightSupportMaterial => ContainedProperties.RightSupportMaterial;
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return ContainedProperties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
+    }
+}
