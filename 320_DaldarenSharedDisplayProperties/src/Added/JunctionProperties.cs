@@ -196,4 +196,80 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The library template the junction's template was taken from.</summary>
         public IJunctionTemplate CachedJunctionTemplate { get; set; }
     }
+    /// <summary>
+    /// What a member of a junction template is (part 204's junction fabrication): a stud, a
+    /// block, a rung, a side cutter or a horizontal span clip. <c>Stud</c> and <c>LadderRung</c>
+    /// are the fabrication's other names of a stud and a rung.
+    /// </summary>
+    public enum JunctionTemplateMemberType
+    {
+        Standard,
+        Block,
+        Rung,
+        SideCutter,
+        SpanClipHorizontal,
+        Stud = Standard,
+        LadderRung = Rung
+    }
+
+    /// <summary>
+    /// Which face of the wall a junction template's member is set on: both, the primary or the
+    /// secondary face, or the secondary face only (a flat member). A member on both faces is
+    /// resolved against the butting walls to the adjacent (primary) or opposite (secondary) face.
+    /// </summary>
+    public enum JunctionTemplateMemberWallSide
+    {
+        Both,
+        Primary,
+        Secondary,
+        SecondaryOnly,
+        Adjacent = Primary,
+        Opposite = Secondary
+    }
+
+    /// <summary>Where a junction template's member sits across its height.</summary>
+    public enum JunctionTemplateMemberVerticalJustification
+    {
+        Bottom,
+        Center,
+        Top
+    }
+
+    /// <summary>Where a junction template's member sits across its width.</summary>
+    public enum JunctionTemplateMemberHorizontalJustification
+    {
+        Left,
+        Center,
+        Right
+    }
+
+    /// <summary>
+    /// Where a junction template is framed: in place in the wall, or generated (sized and
+    /// placed by the junction's fabrication).
+    /// </summary>
+    public enum JunctionFabricationLocation
+    {
+        InPlace,
+        Generated
+    }
+
+    /// <summary>
+    /// The lines of the junction simulator's background walls that a template's members are
+    /// linked to (part 204's JunctionSimulatorBackground): the butted wall's plates, top, bottom,
+    /// middle and ladder studs, and the butting wall's middle, sides and floating line.
+    /// </summary>
+    public enum JunctionCoreLinks
+    {
+        ButtedWall_BottomOfTopPlate,
+        ButtedWall_TopOfBottomPlate,
+        ButtedWall_AbsoluteBottom,
+        ButtedWall_AbsoluteTop,
+        ButtedWall_HorizontalCenter,
+        ButtedWall_LeftLadderStud,
+        ButtedWall_RightLadderStud,
+        ButtingWall_CenterVertical,
+        ButtingWall_Left,
+        ButtingWall_Right,
+        ButtingWall_FloatingLine
+    }
 }
