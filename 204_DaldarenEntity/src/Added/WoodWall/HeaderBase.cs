@@ -16,13 +16,6 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
-    /// <summary>
-    /// A marker: a row of a wood wall's outer plates (OuterPlateRow, through IEditableOuterPlates).
-    /// </summary>
-    public interface IOuterPlate
-    {
-    }
-
     /// <summary>A marker: a header of solid members (WoodWallHeader).</summary>
     public interface ISolidHeader
     {
