@@ -256,7 +256,7 @@ namespace Daldaren.Entity
                 float sharedHeaderPosition;
                 OpeningAssembly hdrOpening = OpeningContainingSharedHeader as OpeningAssembly; // should never be anything but Opening
 
-                if (hdrOpening.Properties.HeaderLocation == WallSideBuiltOn.Bottom)
+                if (hdrOpening.Properties.HeaderLocation == MemberWallFacingSide.Bottom)
                 {
                     sharedHeaderPosition = hdrOpening.HeaderBottom;
                 }

@@ -304,7 +304,7 @@ namespace Daldaren.Entity
             return new Region2DCollection();
         }
 
-        public WallSideBuiltOn HeaderLocation
+        public MemberWallFacingSide HeaderLocation
         {
             get
             {

@@ -10,6 +10,7 @@ using LormeNix.Design;
 using Lormenix.Design;
 using Daldaren.Engineering;
 using Daldaren.Entity;
+using Daldaren.Geometry;
 using Daldaren.FabricatedItems;
 using Daldaren.Global;
 using Daldaren.Interfaces;

@@ -116,6 +116,7 @@ namespace Daldaren.Shared.DisplayProperties
             UpperFillerStudOffset = source.UpperFillerStudOffset;
             WallHeaderProperties = source.WallHeaderProperties;
             TrenchingProps = OpeningTrenchingProperties.New(source.TrenchingProps);
+            HeaderLocation = source.HeaderLocation;
             ExtendHeaderLeftEndMethod = source.ExtendHeaderLeftEndMethod;
             ExtendHeaderRightEndMethod = source.ExtendHeaderRightEndMethod;
             HeaderCrippleLayout = source.HeaderCrippleLayout;
@@ -313,6 +314,9 @@ namespace Daldaren.Shared.DisplayProperties
         public HeaderProperties WallHeaderProperties { get; set; }
 
         public OpeningTrenchingProperties TrenchingProps { get; set; }
+
+        /// <summary>Where the header is built.</summary>
+        public MemberWallFacingSide HeaderLocation { get; set; }
 
         public ExtendHeaderEnum ExtendHeaderLeftEndMethod { get; set; }
 

@@ -98,6 +98,23 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
+    /// Where an opening's header is built (part 204's opening fabrication): up against the
+    /// interior of the framing above the opening (its offset measured down from the top of the
+    /// space above the opening), down on the opening (its offset measured down from the rough
+    /// opening's top), or inboard, with no filler below it. <c>Primary</c> and <c>Up</c> are the
+    /// callers' other names of the first, <c>Bottom</c> of the second.
+    /// </summary>
+    public enum MemberWallFacingSide
+    {
+        Interior,
+        Exterior,
+        Inboard,
+        Primary = Interior,
+        Up = Interior,
+        Bottom = Exterior
+    }
+
+    /// <summary>
     /// What an opening's top strap blocking is placed against (OpeningAssembly's strap
     /// blocking): the whole header assembly, its header, its header and header sill, or the wall.
     /// </summary>

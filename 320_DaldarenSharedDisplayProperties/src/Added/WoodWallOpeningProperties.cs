@@ -131,6 +131,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public NonDesignMaterialSelection LeftSupportMaterial { get; set; }
 
+        /// <summary>Where the header is built.</summary>
+        public MemberWallFacingSide HeaderLocation { get; set; }
+
         public ExtendHeaderEnum ExtendHeaderLeftEndMethod { get; set; }
 
         public ExtendHeaderEnum ExtendHeaderRightEndMethod { get; set; }
