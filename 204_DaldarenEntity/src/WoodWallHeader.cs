@@ -39,6 +39,7 @@ using WallMemberProperties = Daldaren.Shared.DisplayProperties.WallMemberPropert
 using ISupport = LormeNix.Support.ISupport;
 using LineSeg3D = Daldaren.Geometry.LineSeg3D;
 using Point3D = Daldaren.Geometry.Point3D;
+using AutoDimension = Daldaren.ServiceInterfaces.AutoDimension;
 
 namespace Daldaren.Entity
 {
