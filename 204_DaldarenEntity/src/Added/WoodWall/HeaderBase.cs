@@ -148,6 +148,12 @@ namespace Daldaren.Entity
             get { return HeaderInformation?.HeaderWidth ?? 0f; }
         }
 
+        /// <summary>The header's longest length (its labels' length): its length along the wall.</summary>
+        public virtual float LongestLength
+        {
+            get { return CutLength; }
+        }
+
         /// <summary>Where the header's design came to: its member problem's status.</summary>
         public ProblemStatus DesignStatus
         {
