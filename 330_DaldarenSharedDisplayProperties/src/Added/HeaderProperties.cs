@@ -16,6 +16,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
         private HeaderProperties()
         {
+            CustomMemberBracingProperties = new CustomMemberBracingProperties();
         }
 
         private HeaderProperties(SerializationInfo info, StreamingContext context)
