@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.Serialization;
+using Daldaren.Serialization;
+using LormeNix.DisplayProperties;
+using LormeNix.Foundation.Utilities;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The settings of one junction template of the job's junction library: its name and where
+    /// it is framed. Its members' settings come with the simulator's template.
+    /// </summary>
+    [Serializable]
+    public class JunctionSimulatorTemplateProperties : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    {
+        public JunctionSimulatorTemplateProperties(string junctionName)
+        {
+            JunctionName = junctionName;
+        }
+
+        private JunctionSimulatorTemplateProperties(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        /// <summary>The template's name, by which a wall's settings select it.</summary>
+        public string JunctionName { get; set; }
+
+        public JunctionFabricationLocation Location { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataOut(this, info, context);
+        }
+    }
+
+    /// <summary>The junction templates of a job's junction library.</summary>
+    [Serializable]
+    public class JunctionSimulatorTemplateCollection : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    {
+        public JunctionSimulatorTemplateCollection()
+        {
+        }
+
+        private JunctionSimulatorTemplateCollection(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataIn(this, info, context);
+        }
+
+        /// <summary>The library's template of that name (null when it has none).</summary>
+        public JunctionSimulatorTemplateProperties FindTemplate(string junctionName)
+        {
+            foreach (PropertiesBase item in this)
+            {
+                JunctionSimulatorTemplateProperties template = item as JunctionSimulatorTemplateProperties;
+                if (template != null && string.Equals(template.JunctionName, junctionName, StringComparison.Ordinal))
+                    return template;
+            }
+            return null;
+        }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            SerializeHelper.DataOut(this, info, context);
+        }
+    }
+
+    /// <summary>
+    /// The job's junction library in the grid; its type names the library among the job's
+    /// settings (IJob.CreateFromLibrary(typeof(JunctionSimulatorLibrary))).
+    /// </summary>
+    public class JunctionSimulatorLibrary : DisplayPropertiesBase
+    {
+        private readonly JunctionSimulatorTemplateCollection containedProperties;
+
+        public JunctionSimulatorLibrary()
+            : this(new JunctionSimulatorTemplateCollection())
+        {
+        }
+
+        public JunctionSimulatorLibrary(JunctionSimulatorTemplateCollection templates)
+        {
+            containedProperties = templates ?? new JunctionSimulatorTemplateCollection();
+        }
+
+        [Browsable(false)]
+        public override string DisplayPropertyName => GetType().Name;
+
+        [Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().Name;
+
+        public override PropertiesBase GetBaseProperties()
+        {
+            return containedProperties;
+        }
+    }
+
+    /// <summary>
+    /// A wall's choice of junction template (its corner, tee, break and ladder templates, an
+    /// outer stud assembly's end templates): the name of the selected library template. Equal
+    /// choices are shared (Intern).
+    /// </summary>
+    [Serializable]
+    public sealed class JunctionTemplateSelection
+    {
+        private static readonly FlyweightPool<JunctionTemplateSelection> pool = new FlyweightPool<JunctionTemplateSelection>(EqualityComparer<JunctionTemplateSelection>.Default, true);
+
+        private JunctionTemplateSelection(string selectedTemplate)
+        {
+            SelectedTemplate = selectedTemplate ?? string.Empty;
+        }
+
+        /// <summary>A choice of no template.</summary>
+        public static JunctionTemplateSelection NewInstance()
+        {
+            return new JunctionTemplateSelection(string.Empty);
+        }
+
+        /// <summary>A choice of the library template of that name.</summary>
+        public static JunctionTemplateSelection NewInstance(string selectedTemplate)
+        {
+            return new JunctionTemplateSelection(selectedTemplate);
+        }
+
+        public static JunctionTemplateSelection Intern(JunctionTemplateSelection source)
+        {
+            return source == null ? null : pool.Intern(source);
+        }
+
+        /// <summary>True when the library holds a template of the given template's name.</summary>
+        public static bool LibraryContainsJunction(JunctionSimulatorTemplateCollection library, JunctionSimulatorTemplateProperties template)
+        {
+            return library != null && template != null && library.FindTemplate(template.JunctionName) != null;
+        }
+
+        /// <summary>The selected template's name (empty for none).</summary>
+        public string SelectedTemplate { get; }
+
+        public override bool Equals(object obj)
+        {
+            return obj is JunctionTemplateSelection other && SelectedTemplate == other.SelectedTemplate;
+        }
+
+        public override int GetHashCode()
+        {
+            return SelectedTemplate.GetHashCode();
+        }
+    }
+}
