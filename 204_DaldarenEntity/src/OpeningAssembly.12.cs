@@ -119,7 +119,7 @@ namespace Daldaren.Entity
                     {
                         "XML_V3_TYPE",
                         this.roughOpening.Properties.Type ==
-                        RoughOpeningProperties.OpeningType.DoorType
+                        RoughOpeningProperties.OpeningType.Door
                             ? "1"
                             : "2"
                     },

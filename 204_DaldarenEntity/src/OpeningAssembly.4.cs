@@ -106,7 +106,7 @@ namespace Daldaren.Entity
                     topStrapLeft = kingStudStart - this.properties.OpeningStrapBlockingProperties.MinimumTopStrapBlockingLength;
                     topStrapRight = kingStudEnd + this.properties.OpeningStrapBlockingProperties.MinimumTopStrapBlockingLength;
 
-                    if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.WINDOW &&
+                    if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Window &&
                         this.properties.OpeningStrapBlockingProperties.TopStrapBlockingLocation == TopStrapLocationEnum.Wall)
                     {
                         // Only window openings with wall-located top straps span across studs. All
@@ -160,7 +160,7 @@ namespace Daldaren.Entity
 
                 // A bottom strap is created only for windows that include a sill. It follows the
                 // same rules as the top strap but uses the sill regions.
-                if (this.properties.OpeningStrapBlockingProperties.MinimumBottomStrapBlockingLength > 0.0f && this.properties.IncludeSill && this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.WINDOW)
+                if (this.properties.OpeningStrapBlockingProperties.MinimumBottomStrapBlockingLength > 0.0f && this.properties.IncludeSill && this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Window)
                 {
                     Daldaren.Woodwall.Utilities.Region2DCollection bottomOfOpeningRegions = this.SillRegions;
                     if (bottomOfOpeningRegions.Count > 0)

@@ -538,7 +538,7 @@ namespace Daldaren.Entity
 			bool discoveredTrimmerOnLeft, discoveredTrimmerOnRight;
 			// A combo window takes its extents from the absolute hole polygon and has a trimmer on
 			// one side only.
-			if( this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.ComboWindow )
+			if( this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Combination )
 			{
 				// combo window
 				PolygonN ignoreOpeningHole, ignoreRoughOpeningHole, absoluteOpeningHole;

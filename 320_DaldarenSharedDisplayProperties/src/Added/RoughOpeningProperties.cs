@@ -4,9 +4,9 @@ namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
     /// The settings of a wood wall's rough opening (part 204's RoughOpening): what it is for, its
-    /// size and the height of its top above the wall's bottom. Written from its callers so far
-    /// (the wall estimate formulas, the opening members); its shape, template and door swing
-    /// settings come with their types.
+    /// size, the height of its top above the wall's bottom, its shape and where its header goes.
+    /// Written from its callers so far (the wall estimate formulas, the opening members and their
+    /// fabrication); its template and door swing settings come with their types.
     /// </summary>
     [Serializable]
     public class RoughOpeningProperties
@@ -21,6 +21,34 @@ namespace Daldaren.Shared.DisplayProperties
             NoRoughOpening
         }
 
+        /// <summary>
+        /// The outline of the opening's top: square, a full arch (its framing pads split in two at
+        /// the arch's middle, so jack studs carry them) or a half arch (one pad over the whole
+        /// arch, against a king stud on the side the arch is justified to).
+        /// </summary>
+        public enum OpeningShape
+        {
+            Rectangle,
+            Arch1,
+            Arch2,
+            ArchedJackStudRequired = Arch1,
+            ArchedKingStudRequired = Arch2
+        }
+
+        /// <summary>The side a half arch's high end stands on.</summary>
+        public enum HalfArchJustifications
+        {
+            Left,
+            Right
+        }
+
+        /// <summary>The side of a combination opening that its window stands on.</summary>
+        public enum CombinationWindowLocationType
+        {
+            Left,
+            Right
+        }
+
         public RoughOpeningProperties()
         {
         }
@@ -32,6 +60,10 @@ namespace Daldaren.Shared.DisplayProperties
             RoughOpeningHeight = source.RoughOpeningHeight;
             RoughOpeningTopHeight = source.RoughOpeningTopHeight;
             MemberProductionScheme = source.MemberProductionScheme;
+            Shape = source.Shape;
+            HalfArchJustification = source.HalfArchJustification;
+            CombinationWindowLocation = source.CombinationWindowLocation;
+            HeaderLocation = source.HeaderLocation;
         }
 
         public OpeningType Type { get; set; }
@@ -45,5 +77,16 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How the opening's members are produced, by member type (null: as its wall's).</summary>
         public WallMemberProductionScheme MemberProductionScheme { get; set; }
+
+        public OpeningShape Shape { get; set; }
+
+        /// <summary>The side a half arch (<see cref="OpeningShape.Arch2"/>) is justified to.</summary>
+        public HalfArchJustifications HalfArchJustification { get; set; }
+
+        /// <summary>The side of a combination opening that its window stands on.</summary>
+        public CombinationWindowLocationType CombinationWindowLocation { get; set; }
+
+        /// <summary>Where the opening assembly builds its header (read by OpeningAssembly.HeaderLocation).</summary>
+        public MemberWallFacingSide HeaderLocation { get; set; }
     }
 }

@@ -4836,6 +4836,28 @@ namespace Daldaren.LocalizedStrings
 			BOTTOMPLATEVIEW_SHEETZONE_LINE,
 			BOTTOMPLATEVIEW_STRIPBRACE_LINE,
 			WoodWallStrappingLoose,
+			// Part 204: the wood wall's blocking indicator, brickwork, sheathing, cavity filler, loose member and steel member line names.
+			BLOCKING_INDICATOR,
+			BRICKWORK_PLAN_COLOR,
+			BRICKWORK_STARTING_COURSE_COLOR,
+			BRICKWORK_ODD_BRICK_COURSE_COLOR,
+			BRICKWORK_MORTAR_COURSE_COLOR,
+			BRICKWORK_3DMODEL_COLOR,
+			BRICKWORK_SWITCH,
+			PerimeterSheathingLines,
+			SheathingLinesSwitch,
+			SheetBracingElevation_Loose,
+			SheetBracing3D_Loose,
+			SheathingElevation_Loose,
+			Sheathing3D_Loose,
+			UserEditedSheathing_Loose,
+			UserEditedSheathingElevation_Loose,
+			UserEditedSheathing3D_Loose,
+			WoodWallCavityFiller,
+			WoodWallLooseMembers,
+			WallDesignStructural,
+			WoodWallCavityFillerOverOpenings,
+			SteelMemberColor,
 		}
 	}
 }
