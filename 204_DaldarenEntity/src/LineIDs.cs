@@ -34,12 +34,12 @@ namespace Daldaren.Entity
         /// The strings must match member names exactly. Renaming RoughOpening_Door,
         /// RoughOpening_Window or RoughOpening_Defined without updating this list breaks the link.
         /// </summary>
-        [LocDisplayName(Strings.ID.IDSROUGHOPENINGS_SWITCH)][NoColor][ValidViewType(ViewType.Elevation | ViewType.LinelessWorkSpace)][SlaveLineIDsAttribute(typeof(BuilderLineID), new string[] { "RoughOpening_Door", "RoughOpening_Window", "RoughOpening_Defined" })] RoughOpeningsSwitch = 8192,
+        [LocDisplayName(Strings.ID.IDSROUGHOPENINGS_SWITCH)][NoColor][ValidViewType(ViewType.Elevation | ViewType.LinelessWorkSpace)][SlaveLineIDs(typeof(BuilderLineID), new string[] { "RoughOpening_Door", "RoughOpening_Window", "RoughOpening_Defined" })] RoughOpeningsSwitch = 8192,
 		/// <summary>
 		/// This one switch also controls KingStuds and TrimmerStuds, which carry NoSwitch and have
 		/// no switch of their own.
 		/// </summary>
-		[LocDisplayName(Strings.ID.IDSSHOULDER_SWITCH)][NoColor][ValidViewType(ViewType.Elevation | ViewType.LinelessWorkSpace)][SlaveLineIDsAttribute(typeof(BuilderLineID), new string[] { "KingStuds", "TrimmerStuds" })] ShoulderSwitch = 16384,
+		[LocDisplayName(Strings.ID.IDSSHOULDER_SWITCH)][NoColor][ValidViewType(ViewType.Elevation | ViewType.LinelessWorkSpace)][SlaveLineIDs(typeof(BuilderLineID), new string[] { "KingStuds", "TrimmerStuds" })] ShoulderSwitch = 16384,
         /// <summary>
         /// This member has no display name and is off by default.
         /// </summary>
@@ -50,7 +50,7 @@ namespace Daldaren.Entity
 	    /// <summary>
 	    /// LayerZones also controls LayerZoneMembers, so the two names must stay in step.
 	    /// </summary>
-	    [LocDisplayName(Strings.ID.IDSLAYERZONES)][SlaveLineIDsAttribute(typeof(BuilderLineID), new string[] { "LayerZoneMembers" })] LayerZones = 524288,
+	    [LocDisplayName(Strings.ID.IDSLAYERZONES)][SlaveLineIDs(typeof(BuilderLineID), new string[] { "LayerZoneMembers" })] LayerZones = 524288,
     }
 	/// <summary>
 	/// These are flags, so the top and bottom plate dimension switches can both be on at once,
@@ -156,7 +156,7 @@ namespace Daldaren.Entity
         /// </summary>
         [LocDisplayName(Strings.ID.IDSGANG_BOX)]
         [ValidViewType(ViewType.PlanView | ViewType.Elevation | ViewType.WorkSpace | ViewType.Properties | ViewType.ExternalGraphics)]
-        [SlaveLineIDsAttribute(typeof(GangBoxLineIDs), new string[] { "GangBoxLabel", "GangBoxToleranceOutline" })]
+        [SlaveLineIDs(typeof(GangBoxLineIDs), new string[] { "GangBoxLabel", "GangBoxToleranceOutline" })]
         GangBox = 1,
         /// <summary>
         /// Filed under the labels switch category, in the gang box subcategory.
