@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Daldaren.Materials;
 
 namespace Daldaren.Shared.DisplayProperties
@@ -133,6 +134,37 @@ namespace Daldaren.Shared.DisplayProperties
             CachedJunctionTemplate = source.CachedJunctionTemplate;
             FlatFacingType = source.FlatFacingType;
             ButtingPanelWidth = source.ButtingPanelWidth;
+            memberMaterials = new Dictionary<string, NonDesignMaterialSelection>(source.memberMaterials);
+            memberPlies = new Dictionary<string, int>(source.memberPlies);
+        }
+
+        // The material and ply of each of the template's members, by member name, as the
+        // junction's fabrication sized them.
+        private Dictionary<string, NonDesignMaterialSelection> memberMaterials = new Dictionary<string, NonDesignMaterialSelection>();
+        private Dictionary<string, int> memberPlies = new Dictionary<string, int>();
+
+        /// <summary>The material of the template's member of that name (null when none was set).</summary>
+        public NonDesignMaterialSelection GetMemberMaterial(string memberName)
+        {
+            NonDesignMaterialSelection material;
+            return memberName != null && memberMaterials.TryGetValue(memberName, out material) ? material : null;
+        }
+
+        public void SetMemberMaterial(string memberName, NonDesignMaterialSelection material)
+        {
+            memberMaterials[memberName] = material;
+        }
+
+        /// <summary>The ply of the template's member of that name (one when none was set).</summary>
+        public int GetMemberPly(string memberName)
+        {
+            int ply;
+            return memberName != null && memberPlies.TryGetValue(memberName, out ply) ? ply : 1;
+        }
+
+        public void SetMemberPly(string memberName, int ply)
+        {
+            memberPlies[memberName] = ply;
         }
 
         /// <summary>Which face the butting walls meet, or how the flat members face them.</summary>
