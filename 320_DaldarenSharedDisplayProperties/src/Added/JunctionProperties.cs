@@ -17,6 +17,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         string EntityName { get; }
 
+        /// <summary>The library settings the template was made from (its name, place and kind).</summary>
+        JunctionSimulatorTemplateProperties JunctionProperties { get; }
+
         float Start { get; }
 
         float End { get; }
@@ -132,6 +135,7 @@ namespace Daldaren.Shared.DisplayProperties
             OldTemplateName = source.OldTemplateName;
             Template = source.Template;
             CachedJunctionTemplate = source.CachedJunctionTemplate;
+            TemplateSelector = source.TemplateSelector;
             FlatFacingType = source.FlatFacingType;
             ButtingPanelWidth = source.ButtingPanelWidth;
             memberMaterials = new Dictionary<string, NonDesignMaterialSelection>(source.memberMaterials);
@@ -227,6 +231,20 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The library template the junction's template was taken from.</summary>
         public IJunctionTemplate CachedJunctionTemplate { get; set; }
+
+        /// <summary>The name of the library template chosen for the junction.</summary>
+        public JunctionTemplateSelection TemplateSelector { get; private set; }
+
+        /// <summary>
+        /// Drops the junction's template and its choice, so the junction holds no members until a
+        /// template is chosen again.
+        /// </summary>
+        public void DeleteTemplate()
+        {
+            Template = null;
+            CachedJunctionTemplate = null;
+            TemplateSelector = JunctionTemplateSelection.NewInstance();
+        }
     }
     /// <summary>
     /// What a member of a junction template is (part 204's junction fabrication): a stud, a
