@@ -9,8 +9,8 @@ using LormeNix.Foundation.Utilities;
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// The settings of one junction template of the job's junction library: its name and where
-    /// it is framed. Its members' settings come with the simulator's template.
+    /// The settings of one junction template of the job's junction library: its name, where
+    /// it is framed and the kind of junction the auto interference rules take it for. Its members' settings come with the simulator's template.
     /// </summary>
     [Serializable]
     public class JunctionSimulatorTemplateProperties : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
@@ -29,6 +29,9 @@ namespace Daldaren.Shared.DisplayProperties
         public string JunctionName { get; set; }
 
         public JunctionFabricationLocation Location { get; set; }
+
+        /// <summary>The kind of junction the auto interference rules take the template's junctions for.</summary>
+        public AutoInterferenceComponentType AutoInterferenceCompType { get; set; }
 
         public override void InitializeDefaultValues()
         {
