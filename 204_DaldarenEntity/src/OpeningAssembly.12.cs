@@ -10,6 +10,7 @@ using LormeNix.Design;
 using Lormenix.Design;
 using Daldaren.Engineering;
 using Daldaren.Entity;
+using Daldaren.Geometry;
 using Daldaren.FabricatedItems;
 using Daldaren.Global;
 using Daldaren.Interfaces;
@@ -118,7 +119,7 @@ namespace Daldaren.Entity
                     {
                         "XML_V3_TYPE",
                         this.roughOpening.Properties.Type ==
-                        RoughOpeningProperties.OpeningType.DoorType
+                        RoughOpeningProperties.OpeningType.Door
                             ? "1"
                             : "2"
                     },

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Daldaren.Materials;
 
 namespace Daldaren.Shared.DisplayProperties
@@ -15,6 +16,9 @@ namespace Daldaren.Shared.DisplayProperties
         string Name { get; }
 
         string EntityName { get; }
+
+        /// <summary>The library settings the template was made from (its name, place and kind).</summary>
+        JunctionSimulatorTemplateProperties JunctionProperties { get; }
 
         float Start { get; }
 
@@ -57,6 +61,41 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
+    /// Which face of the wall a junction's butting walls meet, or how its flat members face
+    /// them (part 204's Junction and JunctionFabricationTemplateHelper): primary, secondary or
+    /// either face; opposite or adjacent butting, opposite facing; turned flat (the outer stud
+    /// assembly's). <c>PrimarySide</c>, <c>SecondarySide</c> and <c>BothSides</c> are the wall's
+    /// names for the faces.
+    /// </summary>
+    public enum FlatFacingEnum
+    {
+        None,
+        Primary,
+        Secondary,
+        Any,
+        OppositeButting,
+        AdjacentButting,
+        OppositeFacing,
+        FlatFacingRotate,
+        PrimarySide = Primary,
+        SecondarySide = Secondary,
+        BothSides = Any
+    }
+
+    /// <summary>
+    /// Where a junction is placed on the walls that meet it: at their left or right face, their
+    /// middle, or in proportion to both (<c>Center</c> is another name of the middle).
+    /// </summary>
+    public enum InputJustificationEnum
+    {
+        Middle,
+        Left,
+        Right,
+        PreserveProportion,
+        Center = Middle
+    }
+
+    /// <summary>
     /// The settings of a junction of wood walls: the template it is framed from, its materials,
     /// its blocks and members, and whether it is mirrored or chosen by the user. The settings are
     /// changed in place; the copy constructor gives a copy.
@@ -96,7 +135,47 @@ namespace Daldaren.Shared.DisplayProperties
             OldTemplateName = source.OldTemplateName;
             Template = source.Template;
             CachedJunctionTemplate = source.CachedJunctionTemplate;
+            TemplateSelector = source.TemplateSelector;
+            FlatFacingType = source.FlatFacingType;
+            ButtingPanelWidth = source.ButtingPanelWidth;
+            memberMaterials = new Dictionary<string, NonDesignMaterialSelection>(source.memberMaterials);
+            memberPlies = new Dictionary<string, int>(source.memberPlies);
         }
+
+        // The material and ply of each of the template's members, by member name, as the
+        // junction's fabrication sized them.
+        private Dictionary<string, NonDesignMaterialSelection> memberMaterials = new Dictionary<string, NonDesignMaterialSelection>();
+        private Dictionary<string, int> memberPlies = new Dictionary<string, int>();
+
+        /// <summary>The material of the template's member of that name (null when none was set).</summary>
+        public NonDesignMaterialSelection GetMemberMaterial(string memberName)
+        {
+            NonDesignMaterialSelection material;
+            return memberName != null && memberMaterials.TryGetValue(memberName, out material) ? material : null;
+        }
+
+        public void SetMemberMaterial(string memberName, NonDesignMaterialSelection material)
+        {
+            memberMaterials[memberName] = material;
+        }
+
+        /// <summary>The ply of the template's member of that name (one when none was set).</summary>
+        public int GetMemberPly(string memberName)
+        {
+            int ply;
+            return memberName != null && memberPlies.TryGetValue(memberName, out ply) ? ply : 1;
+        }
+
+        public void SetMemberPly(string memberName, int ply)
+        {
+            memberPlies[memberName] = ply;
+        }
+
+        /// <summary>Which face the butting walls meet, or how the flat members face them.</summary>
+        public FlatFacingEnum FlatFacingType { get; set; }
+
+        /// <summary>The width along the wall that the butting walls take.</summary>
+        public float ButtingPanelWidth { get; set; }
 
         /// <summary>True when the junction is framed mirrored (from the wall's other end).</summary>
         public bool IsMirrored { get; set; }
@@ -152,5 +231,95 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The library template the junction's template was taken from.</summary>
         public IJunctionTemplate CachedJunctionTemplate { get; set; }
+
+        /// <summary>The name of the library template chosen for the junction.</summary>
+        public JunctionTemplateSelection TemplateSelector { get; private set; }
+
+        /// <summary>
+        /// Drops the junction's template and its choice, so the junction holds no members until a
+        /// template is chosen again.
+        /// </summary>
+        public void DeleteTemplate()
+        {
+            Template = null;
+            CachedJunctionTemplate = null;
+            TemplateSelector = JunctionTemplateSelection.NewInstance();
+        }
+    }
+    /// <summary>
+    /// What a member of a junction template is (part 204's junction fabrication): a stud, a
+    /// block, a rung, a side cutter or a horizontal span clip. <c>Stud</c> and <c>LadderRung</c>
+    /// are the fabrication's other names of a stud and a rung.
+    /// </summary>
+    public enum JunctionTemplateMemberType
+    {
+        Standard,
+        Block,
+        Rung,
+        SideCutter,
+        SpanClipHorizontal,
+        Stud = Standard,
+        LadderRung = Rung
+    }
+
+    /// <summary>
+    /// Which face of the wall a junction template's member is set on: both, the primary or the
+    /// secondary face, or the secondary face only (a flat member). A member on both faces is
+    /// resolved against the butting walls to the adjacent (primary) or opposite (secondary) face.
+    /// </summary>
+    public enum JunctionTemplateMemberWallSide
+    {
+        Both,
+        Primary,
+        Secondary,
+        SecondaryOnly,
+        Adjacent = Primary,
+        Opposite = Secondary
+    }
+
+    /// <summary>Where a junction template's member sits across its height.</summary>
+    public enum JunctionTemplateMemberVerticalJustification
+    {
+        Bottom,
+        Center,
+        Top
+    }
+
+    /// <summary>Where a junction template's member sits across its width.</summary>
+    public enum JunctionTemplateMemberHorizontalJustification
+    {
+        Left,
+        Center,
+        Right
+    }
+
+    /// <summary>
+    /// Where a junction template is framed: in place in the wall, or generated (sized and
+    /// placed by the junction's fabrication).
+    /// </summary>
+    public enum JunctionFabricationLocation
+    {
+        InPlace,
+        Generated
+    }
+
+    /// <summary>
+    /// The lines of the junction simulator's background walls that a template's members are
+    /// linked to (part 204's JunctionSimulatorBackground): the butted wall's plates, top, bottom,
+    /// middle and ladder studs, and the butting wall's middle, sides and floating line.
+    /// </summary>
+    public enum JunctionCoreLinks
+    {
+        ButtedWall_BottomOfTopPlate,
+        ButtedWall_TopOfBottomPlate,
+        ButtedWall_AbsoluteBottom,
+        ButtedWall_AbsoluteTop,
+        ButtedWall_HorizontalCenter,
+        ButtedWall_LeftLadderStud,
+        ButtedWall_RightLadderStud,
+        ButtingWall_CenterVertical,
+        ButtingWall_Left,
+        ButtingWall_Right,
+        ButtingWall_FloatingLine
     }
 }
