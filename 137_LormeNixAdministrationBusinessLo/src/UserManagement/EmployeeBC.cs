@@ -22,6 +22,7 @@ namespace LormeNix.Administration.BusinessLogic.UserManagement
             GetEmployeeIdByUserId,
             GetEmployeeIdByPersonnelId,
             CheckEmployeeUnique,
+            GetUserIdsFromEmployees,
         }
 
         #endregion
@@ -279,6 +280,9 @@ namespace LormeNix.Administration.BusinessLogic.UserManagement
                     // employee is excluded.
                     this.VerifyParameters<string, Guid?>(customFunction, parameters);
                     result = this.CheckEmployeeUnique((string)parameters[0], (Guid?)parameters[1]);
+                    break;
+                case CustomFunction.GetUserIdsFromEmployees:
+                    result = MyDAC.GetUserIdsFromEmployees();
                     break;
                 default:
                     this.VerifyNotImplementedFunction(customFunction);

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;
 using LormeNix.Administration.ConfigurationBlocks.Elements;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
@@ -41,6 +43,14 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         public IList<SalesDeliveryArea> GetSalesDeliveryAreasByOrganization(IOrganization organization)
         {
             return GetAreas(ConfigurationBlockManagerBC.GetInOrganizationByType<SalesDeliveryAreaConfigurationBlockElement>(organization)).ToList();
+        }
+
+        /// <summary>
+        /// The areas the employee is a salesperson of.
+        /// </summary>
+        public EntityCollection<SalesDeliveryArea> GetSaleDeliveryAreasByEmployee(BaseEntity employee)
+        {
+            return new EntityCollection<SalesDeliveryArea>(GetAllItems(typeof(Employee), employee.Id).Cast<SalesDeliveryArea>().ToList());
         }
 
         private IEnumerable<SalesDeliveryArea> GetAreas(IConfigurationBlock block)

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Common;
+using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
@@ -11,6 +15,14 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
         protected override bool Realize(TransactionStatusBlockDetail entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The block's transaction status details.
+        /// </summary>
+        public IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(IConfigurationBlock block)
+        {
+            return GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<TransactionStatusBlockDetail>().ToList();
         }
     }
 }

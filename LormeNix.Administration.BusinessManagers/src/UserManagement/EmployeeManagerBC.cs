@@ -62,6 +62,14 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         }
 
         /// <summary>
+        /// The user ids of the employees that have a login, keyed by employee id.
+        /// </summary>
+        public Dictionary<Guid, Guid> GetUserIdsFromEmployees()
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<Dictionary<Guid, Guid>, Employee>(EmployeeBC.CustomFunction.GetUserIdsFromEmployees);
+        }
+
+        /// <summary>
         /// The stored image (an employee's signature) of the given id, read from the database.
         /// </summary>
         public ImageData GetImage(Guid imageId)

@@ -34,5 +34,10 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         /// The employee of a user; null where he has none.
         /// </summary>
         Employee GetEmployeeByUserId(Guid userId);
+
+        /// <summary>
+        /// The user ids of the employees that have a login, keyed by employee id.
+        /// </summary>
+        Dictionary<Guid, Guid> GetUserIdsFromEmployees();
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Common.BusinessLogic.FilterConfiguration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -33,6 +34,14 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 .Where(filter => filter != null)
                 .OrderBy(filter => filter.ItemOrder)
                 .ToList();
+        }
+
+        /// <summary>
+        /// Adds the default multi-family filter for the user.
+        /// </summary>
+        public void InsertMultiFamilyFilter(Guid userId)
+        {
+            TransactionManager.DefaultInstance.ExecuteCustomFunction<object, UserSelectedNavigationalFilter>(UserSelectedNavigationalFilterBC.CustomFunction.InsertMultiFamilyFilter, userId);
         }
     }
 }
