@@ -87,5 +87,16 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 			get { return _ownerType; }
 			set { Set(ref _ownerType, value); }
 		}
+
+		private Guid? _defaultStructureCategoryId;
+
+		/// <summary>
+		/// The structure category this import template is the default of; null where none.
+		/// </summary>
+		public Guid? DefaultStructureCategoryId
+		{
+			get { return _defaultStructureCategoryId; }
+			set { Set(ref _defaultStructureCategoryId, value); }
+		}
 	}
 }
