@@ -12,6 +12,20 @@ namespace Daldaren.Shared
         /// The masks of the engineering (analyzer guide) lines, by family and entity type.
         /// </summary>
         public static EntityTypeMaskCache EngineeringSwitchMasks { get; } = new EntityTypeMaskCache();
+
+        /// <summary>
+        /// The masks of the labels, and of labels not yet designed (initial labels): switch and colour.
+        /// </summary>
+        public static EntityTypeMaskCache LabelSwitchMasks { get; } = new EntityTypeMaskCache();
+        public static EntityTypeMaskCache LabelColorMasks { get; } = new EntityTypeMaskCache();
+        public static EntityTypeMaskCache InitialLabelSwitchMasks { get; } = new EntityTypeMaskCache();
+        public static EntityTypeMaskCache InitialLabelColorMasks { get; } = new EntityTypeMaskCache();
+
+        /// <summary>
+        /// The masks of the design tags and of the condition tags.
+        /// </summary>
+        public static EntityTypeMaskCache DesignTagSwitchMasks { get; } = new EntityTypeMaskCache();
+        public static EntityTypeMaskCache ConditionTagSwitchMasks { get; } = new EntityTypeMaskCache();
     }
 
     /// <summary>
