@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlTypes;
+using System.Linq;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BC;
 using LormeNix.Infrastructure.Entity;
@@ -34,6 +36,36 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
             return brokenRules;    
         }
 
+        /// <summary>
+        /// Brings the roles in line with the user permission privileges just saved for secured
+        /// objects: an object that was secured gives each role that holds the permission of its type
+        /// the same privilege on the object; one that is no longer secured loses its role
+        /// privileges. Gives the rules broken (none where all were saved).
+        /// </summary>
+        public IEnumerable<BrokenRule> ConfigureRolePermissionForNewObjects(IEnumerable<ChangedEntity> userPermissionPrivilegeChanges)
+        {
+            var brokenRules = new List<BrokenRule>();
+            foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
+            {
+                var privilege = changedEntity.Entity as PermissionPrivilege;
+                if (changedEntity.Status == ChangedStatus.Removed)
+                {
+                    brokenRules.AddRange(DeletePermissionForAllRoles(new[] { changedEntity }) ?? new BrokenRule[0]);
+                }
+                else if (changedEntity.Status == ChangedStatus.Added && privilege != null && privilege.DynamicEntityId.HasValue)
+                {
+                    foreach (RolePermissionPrivilege rolePrivilege in GetByParent(typeof(PermissionEntity), privilege.PermissionEntityId).OfType<RolePermissionPrivilege>()
+                        .Where(rp => !rp.DynamicEntityId.HasValue && rp.Privilege != 0).ToList())
+                    {
+                        var objectPrivilege = new RolePermissionPrivilege(Guid.NewGuid(), rolePrivilege.Privilege, rolePrivilege.PermissionEntityId, rolePrivilege.RoleId, SqlBinary.Null, privilege.DynamicEntityId);
+                        brokenRules.AddRange(Insert(objectPrivilege, typeof(Role), rolePrivilege.RoleId));
+                    }
+                }
+            }
+
+            return brokenRules;
+        }
+
         #endregion
         #region CustomFunctions
         /// <summary>
@@ -42,7 +74,8 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
         /// </summary>
         public enum CustomFunction
         {
-            DeletePermissionForAllRoles =0
+            DeletePermissionForAllRoles =0,
+            ConfigureRolePermissionForNewObjects
         }
 
         /// <summary>
@@ -65,6 +98,10 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
                     // Checks that parameters[0] is a change list before the cast below.
                     VerifyParameters<IEnumerable<ChangedEntity>>(customFunction, parameters);
                     result = DeletePermissionForAllRoles((IEnumerable<ChangedEntity>)parameters[0]);
+                    break;
+                case CustomFunction.ConfigureRolePermissionForNewObjects:
+                    VerifyParameters<IEnumerable<ChangedEntity>>(customFunction, parameters);
+                    result = ConfigureRolePermissionForNewObjects((IEnumerable<ChangedEntity>)parameters[0]);
                     break;
                 default:
                     VerifyNotImplementedFunction(customFunction);

@@ -60,6 +60,22 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
             return brokenRules;
         }
         /// <summary>
+        /// Saves the user permission privileges of several entities at once, as
+        /// <see cref="SaveUserPermissionPrivileges"/> does for one, and gives the rules that any of
+        /// them broke (none where all were saved).
+        /// </summary>
+        public IEnumerable<BrokenRule> UpdateAllPermissionPrivilegeListByEntityList(IEnumerable<ChangedEntity> userPermissionPrivilegeChanges)
+        {
+            var brokenRules = new List<BrokenRule>();
+            foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
+            {
+                brokenRules.AddRange(SaveUserPermissionPrivileges(new[] { changedEntity }) ?? new BrokenRule[0]);
+            }
+
+            return brokenRules;
+        }
+
+        /// <summary>
         /// Gets the effective user permissions.
         /// </summary>
         /// <param name="userId">The user id.</param>
@@ -84,7 +100,8 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
         {
             SaveUserPermissionPrivileges,
             GetEffectiveUserPermissions,
-            GetAllDynamicOwnerIdsOfPermission
+            GetAllDynamicOwnerIdsOfPermission,
+            UpdateAllPermissionPrivilegeListByEntityList
         }
 
         /// <summary>
@@ -115,6 +132,10 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
                 case CustomFunction.GetEffectiveUserPermissions:
                     VerifyParameters<Guid>(customFunction, parameters);
                     result = GetEffectiveUserPermissions((Guid)parameters[0]);
+                    break;
+                case CustomFunction.UpdateAllPermissionPrivilegeListByEntityList:
+                    VerifyParameters<IEnumerable<ChangedEntity>>(customFunction, parameters);
+                    result = UpdateAllPermissionPrivilegeListByEntityList((IEnumerable<ChangedEntity>)parameters[0]);
                     break;
                 default:
                     VerifyNotImplementedFunction(customFunction);

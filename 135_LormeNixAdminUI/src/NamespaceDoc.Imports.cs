@@ -20,7 +20,6 @@ namespace LormeNix.Admin.UI.Messages { internal static class ImportedNamespace {
 namespace LormeNix.Admin.UI.Panels { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.Panels.OrganizationStructure { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.Services.Adapters { internal static class ImportedNamespace { } }
-namespace LormeNix.Admin.UI.Shared.Attachments.NativeFileOperationMethods { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.StartPage { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.SystemConfig.CustomerData { internal static class ImportedNamespace { } }
 namespace LormeNix.Admin.UI.SystemConfig.DataTransfer { internal static class ImportedNamespace { } }
@@ -187,6 +186,5 @@ namespace LormeNix.Reporting.ReportEngine.Query { internal static class Imported
 namespace LormeNix.Reporting.UI.AdvancedQuery { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery.QueryPropertyPages { internal static class ImportedNamespace { } }
 namespace LormeNix.Reporting.UI.AdvancedQuery.QueryPropertyPages.Controls { internal static class ImportedNamespace { } }
-namespace LormeNix.SortEngine.SortLogic { internal static class ImportedNamespace { } }
 namespace LormeNix.SortEngine.UI.Shared { internal static class ImportedNamespace { } }
 namespace Prism.Interactivity.InteractionRequest { internal static class ImportedNamespace { } }

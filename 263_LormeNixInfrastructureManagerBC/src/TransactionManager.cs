@@ -329,7 +329,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
         }
 
-        public List<BrokenRule> Save(ChangedEntity[] changes, string entityOrNonEntityBCName, Enum customFunction, object[] param)
+        public List<BrokenRule> Save(ChangedEntity[] changes, string entityOrNonEntityBCName, Enum customFunction, params object[] param)
         {
             try
             {

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using LormeNix.ModelApp.Interfaces;
 using LormeNix.SortEngine.Shared;
 
 namespace LormeNix.Management.ApplicationFramework
@@ -34,6 +36,36 @@ namespace LormeNix.Management.ApplicationFramework
 
             return _sortProviderType == null ? null : (ISortProvider)Activator.CreateInstance(_sortProviderType);
         }
+
+        /// <summary>
+        /// A new instance of the model program's plug-in: the first class with a public
+        /// parameterless constructor that implements <see cref="IModelApp"/> in the assemblies of
+        /// the alternate design programs' folder where that is asked for and set, else of the
+        /// program's own folder; null where none is there.
+        /// </summary>
+        public static IModelApp GetModelApplicationPlugIn(bool useAlternateDesignPath)
+        {
+            string folder = useAlternateDesignPath && !string.IsNullOrEmpty(AlternateDesignPath) ? AlternateDesignPath : AppDomain.CurrentDomain.BaseDirectory;
+            Type modelAppType;
+            lock (_modelAppTypes)
+            {
+                if (!_modelAppTypes.TryGetValue(folder, out modelAppType))
+                {
+                    modelAppType = Directory.Exists(folder)
+                        ? Directory.GetFiles(folder, "*.dll")
+                            .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
+                            .SelectMany(GetLoadableTypes)
+                            .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(IModelApp).IsAssignableFrom(type)
+                                && type.GetConstructor(Type.EmptyTypes) != null)
+                        : null;
+                    _modelAppTypes[folder] = modelAppType;
+                }
+            }
+
+            return modelAppType == null ? null : (IModelApp)Activator.CreateInstance(modelAppType);
+        }
+
+        private static readonly Dictionary<string, Type> _modelAppTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
         private static Type[] GetLoadableTypes(string assemblyPath)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Foundation.UI.Converters;
 
 namespace LormeNix.Admin.UI.Converters
@@ -27,8 +28,8 @@ namespace LormeNix.Admin.UI.Converters
                 {
                     switch (referenceItem.Name.ApplicationSelectionListItemType)
                     {
-                        // Only select-list reference items get the one-character limit.
-                        case ApplicationSelectionListItemEnum.LormeNix_Select_List:
+                        // Only the ID character token gets the one-character limit.
+                        case ApplicationSelectionListItemType.IdCharacter:
                             return MinVal;
                     }
                 }

@@ -197,7 +197,7 @@ namespace LormeNix.Admin.UI.Costing
         {
             ReNumberingItemOrderSortInSequentialOrder();
             var managerBC = ManagerBCMapper.Instance.GetManagerBC<LaborWorkTypeManagerBC, LaborWorkType>();
-            return new ResultInfo(managerBC.SaveNewLaborWorkTypes(new OrderedEntityCollection<LaborWorkType>(managerBC.GetAllItems().Cast<LaborWorkType>(), LaborWorkTypesSource)));
+            return new ResultInfo(managerBC.SaveNewLaborWorkTypes(new OrderedEntityCollection<LaborWorkType>(managerBC.GetAllItems().Cast<LaborWorkType>()), LaborWorkTypesSource));
         }
 
         private void OnSelectionChanged()

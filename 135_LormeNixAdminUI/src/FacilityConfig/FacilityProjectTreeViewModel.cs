@@ -187,6 +187,17 @@ namespace LormeNix.Admin.UI.FacilityConfig
             HasChanges = true;
         }
 
+        /// <summary>
+        /// The project categories are the items of their selection list: its editor opens at that
+        /// list, and the categories are read again when it closes (a new one starts from the
+        /// default tree).
+        /// </summary>
+        public void AddNewProjectCategory()
+        {
+            _systemConfigurationService.ShowSelectionListsDialog(ApplicationSelectionListCategoryType.ProjectExpandCollapseCategories);
+            RefreshTree();
+        }
+
         public void Cleanup()
         {
         }

@@ -125,6 +125,14 @@ namespace LormeNix.Admin.UI.Services
       return dlg.ViewModel.AttachmentSubfolder;
     }
 
+    /// <summary>
+    /// The selection lists' editor (the common dialog service's), opened at the category.
+    /// </summary>
+    public void ShowSelectionListsDialog(ApplicationSelectionListCategoryType categoryType)
+    {
+      _container.Resolve<ICommonDialogService>().ShowSelectionListsDialog(categoryType);
+    }
+
     public ListCollectionView GetCategories(ApplicationSelectionListCategoryType categoryType)
     {
       return new ListCollectionView(GetReadOnlyAppSelectionListItems(categoryType));

@@ -1,4 +1,5 @@
 using LormeNix.Administration.BusinessEntities;
+using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BC;
@@ -36,7 +37,8 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Scheduling
             CheckIfEntitiesOnTrips,
             GetAllUncompletedScheduledEntityDetails,
             UpdateScheduledEntitiesWorkStations,
-            GetOwnerReferencesByIds
+            GetOwnerReferencesByIds,
+            CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled
         }
 
         #endregion CustomFunction enum
@@ -132,6 +134,23 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Scheduling
                         result = ((ScheduledEntityDAC)DAC).GetOwnerReferencesByIds((BusinessObjectType)parameters[0],(IEnumerable<Int64>)parameters[1]);
                         break;
                     }
+                case CustomFunction.CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled:
+                    {
+                        VerifyParameters(customFunction, parameters, new Type[]
+                            {
+                                typeof (Calendar),
+                                typeof (string),
+                                typeof (string),
+                                typeof (string),
+                                typeof (IList<KeyValuePair<Guid, Guid>>),
+                                typeof (string),
+                                typeof (BusinessObjectType),
+                                typeof (Guid)
+                            });
+                        result = CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled((Calendar)parameters[0], (string)parameters[1], (string)parameters[2], (string)parameters[3],
+                            (IList<KeyValuePair<Guid, Guid>>)parameters[4], (string)parameters[5], (BusinessObjectType)parameters[6], (Guid)parameters[7]);
+                        break;
+                    }
                 default:
                     {
                         VerifyNotImplementedFunction(customFunction);
@@ -145,6 +164,29 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Scheduling
         }
 
         #endregion Execute Custom Function
+
+        #region CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled
+
+        /// <summary>
+        /// Stores a scheduled entry of the calendar for each uncompleted entity that its triggers
+        /// mark as scheduled but that has no entry yet (the data layer reads them, with the
+        /// calendar's work order template columns), on the work station given. Gives the rules
+        /// broken.
+        /// </summary>
+        private IList<BrokenRule> CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled(Calendar calendar, string workOrderTemplateSQL, string primaryKeyField, string secondaryKeyField,
+            IList<KeyValuePair<Guid, Guid>> businessObjectMetaDataList, string whereClause, BusinessObjectType ownerType, Guid workStationsId)
+        {
+            var brokenRules = new List<BrokenRule>();
+            foreach (ScheduledEntity scheduledEntity in ((ScheduledEntityDAC)DAC).GetUncompletedEntitiesMarkedAsScheduled(calendar, workOrderTemplateSQL, primaryKeyField, secondaryKeyField,
+                businessObjectMetaDataList, whereClause, ownerType, workStationsId))
+            {
+                brokenRules.AddRange(Insert(scheduledEntity));
+            }
+
+            return brokenRules;
+        }
+
+        #endregion
 
         #region CheckIfEntitiesOnTrips
 

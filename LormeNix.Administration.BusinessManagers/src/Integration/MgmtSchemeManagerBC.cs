@@ -156,6 +156,29 @@ namespace LormeNix.Administration.BusinessManagers.Integration
                 .Select(category => new MaterialCategoryFilter { CategoryID = category.Id, IsChecked = ticked.Contains(category.Id) }));
         }
 
+        /// <summary>
+        /// The name a set type's container node takes in an import pattern: the set type's own text
+        /// (its selection list value).
+        /// </summary>
+        public string GetImportPatternSetTypeNodeNameFromSetType(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItem setType)
+        {
+            if (setType == null)
+            {
+                throw new ArgumentNullException(nameof(setType));
+            }
+
+            return setType.Value;
+        }
+
+        /// <summary>
+        /// A selected node of the application category (its material category filters are read
+        /// when filtering is switched on in its settings).
+        /// </summary>
+        public ApplicationCategoryNode CreateApplicationCategoryNode(Guid applicationCategoryId, string name)
+        {
+            return new ApplicationCategoryNode(applicationCategoryId, name, true);
+        }
+
         public static bool IsManualComponent(Guid nodeTypeId) => nodeTypeId == NodeTypeId_ManualComponent;
 
         public static bool IsBillOfMaterials(Guid nodeTypeId) => nodeTypeId == NodeTypeId_BillOfMaterials;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Data;
 using LormeNix.Administration.BusinessLogic.OperationsCostsManagement;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
@@ -33,6 +34,21 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         {
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<CalculationUsageInformation>, Constant>(
                 ConstantBC.CustomFunction.GetConstantUsageInformation, constant);
+        }
+
+        /// <summary>
+        /// What refers to the constant, one line a use ("type: reference"), for the constant's
+        /// usage dialog; empty where nothing does.
+        /// </summary>
+        public CompositeCollection GetAssociateItemsToConstant(Constant constant)
+        {
+            var items = new CompositeCollection();
+            foreach (CalculationUsageInformation usage in GetConstantUsageInformation(constant) ?? Enumerable.Empty<CalculationUsageInformation>())
+            {
+                items.Add(usage.UsageType + ": " + usage.UsageReference);
+            }
+
+            return items;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
@@ -23,6 +24,61 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
         public IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(IConfigurationBlock block)
         {
             return GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<TransactionStatusBlockDetail>().ToList();
+        }
+
+        /// <summary>
+        /// A new, active detail of the block for the status (a new status of that name where none
+        /// is given), numbered by the numbering system given.
+        /// </summary>
+        public TransactionStatusBlockDetail CreateTransactionStatus(NumberingSystem numberingSystem, IConfigurationBlock block, TransactionStatus status, string statusName)
+        {
+            if (block == null)
+            {
+                throw new ArgumentNullException(nameof(block));
+            }
+
+            return new TransactionStatusBlockDetail(Guid.NewGuid())
+            {
+                TransactionStatus = status ?? new TransactionStatus { StatusName = statusName },
+                ConfigurationBlockId = block.Id,
+                ConfigurationBlock = block,
+                NumberingSystem = numberingSystem,
+                IsActive = true
+            };
+        }
+
+        /// <summary>
+        /// A new status of the block placed right after the selected one: an exception status
+        /// beside an exception, else the next step of the main flow (the main statuses after it move
+        /// down one place). It takes the selected status's expiry, access, production, version and
+        /// price settings, and the numbering system given, else the selected one's, else the first.
+        /// </summary>
+        public TransactionStatusBlockDetail CreateNewTransactionStatusFromSelectedStatus(TransactionStatusBlockDetail selectedStatus, IEnumerable<NumberingSystem> numberingSystems,
+            IConfigurationBlock block, NumberingSystem numberingSystem, IList<TransactionStatusBlockDetail> mainStatuses)
+        {
+            TransactionStatusBlockDetail detail = CreateTransactionStatus(numberingSystem ?? selectedStatus?.NumberingSystem ?? numberingSystems?.FirstOrDefault(), block, null, string.Empty);
+            if (selectedStatus == null)
+            {
+                detail.StatusOrder = mainStatuses.Count == 0 ? 0 : mainStatuses.Max(status => status.StatusOrder) + 1;
+                return detail;
+            }
+
+            detail.DaysToExpiry = selectedStatus.DaysToExpiry;
+            detail.IsException = selectedStatus.IsException;
+            detail.IsRestrictedAccess = selectedStatus.IsRestrictedAccess;
+            detail.IsValidForProduction = selectedStatus.IsValidForProduction;
+            detail.TransactionVersionType = selectedStatus.TransactionVersionType;
+            detail.IsLockedPrice = selectedStatus.IsLockedPrice;
+            detail.StatusOrder = selectedStatus.StatusOrder + 1;
+            if (!selectedStatus.IsException)
+            {
+                foreach (TransactionStatusBlockDetail status in mainStatuses.Where(status => status.StatusOrder > selectedStatus.StatusOrder))
+                {
+                    status.StatusOrder++;
+                }
+            }
+
+            return detail;
         }
     }
 }

@@ -143,6 +143,21 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
+        /// The name that stands for a property in stored settings whatever the user's language:
+        /// its metadata name, after the item of dynamic data it belongs to ("Item: Property") where
+        /// it has one.
+        /// </summary>
+        public static string GetBusinessPropertyInvariantName(BusinessPropertyMetadata property)
+        {
+            if (property == null)
+            {
+                throw new ArgumentNullException(nameof(property));
+            }
+
+            return string.IsNullOrEmpty(property.DynamicName) ? property.Name : property.DynamicName + ": " + property.Name;
+        }
+
+        /// <summary>
         /// The enum type whose values a property holds (its TypeFullName in its AssemblyDll), or
         /// null where the property holds no enum.
         /// </summary>

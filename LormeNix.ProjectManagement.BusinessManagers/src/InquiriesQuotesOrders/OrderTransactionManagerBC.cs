@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Infrastructure.SoftLocking.Entity;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders;
@@ -44,6 +47,42 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         public List<long> GetHistoricTransactionIdsByProjects_Id(long projectDbId)
         {
             return ((OrderTransactionDAC)DAC).GetHistoricTransactionIdsByProjects_Id(projectDbId);
+        }
+
+        /// <summary>
+        /// A copy of the order transaction to edit, found by its database id (and its id where the
+        /// caller knows it), with whether another user or program holds a lock on it
+        /// (<paramref name="isLocked"/>, asked only with <paramref name="checkLock"/>: the look-ups
+        /// that only read pass false). With <paramref name="realizeChildren"/> the structures' items
+        /// are read before the copy is made, so the copy carries them; with
+        /// <paramref name="useCache"/> a transaction already read is copied as it is, else it is
+        /// read again. Null where there is no such transaction.
+        /// </summary>
+        public OrderTransaction GetClonedOrderTransaction(long databaseId, out bool isLocked, Guid id = default(Guid), bool checkLock = true, bool realizeChildren = true, bool useCache = true)
+        {
+            isLocked = false;
+            OrderTransaction orderTransaction = useCache ? Get(id, databaseId) : (OrderTransaction)new TransactionManager(DAC.DataContext).Get(typeof(OrderTransaction), id, databaseId);
+            if (orderTransaction == null)
+            {
+                return null;
+            }
+
+            if (checkLock)
+            {
+                EntityLock entityLock = LockHelper.GetEntityLock(new[] { orderTransaction.Id });
+                isLocked = entityLock != null && entityLock.IsLocked && !entityLock.IsLockOwnerCurrentUser;
+            }
+
+            if (realizeChildren)
+            {
+                var structureManagerBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
+                foreach (Structure structure in orderTransaction.Structures)
+                {
+                    structureManagerBC.GetItems(structure).ToList();
+                }
+            }
+
+            return (OrderTransaction)orderTransaction.Clone();
         }
     }
 }

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Administration.BusinessEntities.Scheduling;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessEntities.WorkStations;
+using LormeNix.Administration.BusinessManagers.WorkStations;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessManagers.FilterConfiguration;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
+using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
+using LormeNix.ProjectManagement.BusinessLogic.Scheduling;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
+{
+    /// <summary>
+    /// The manager controller of scheduled entities (a calendar's entries for the order
+    /// transactions, structures, items and groups it schedules).
+    /// </summary>
+    public class ScheduledEntityManagerBC : RootEntityManagerBC<ScheduledEntity, ScheduledEntityManagerBC>, IScheduledEntityManagerBC
+    {
+        protected override bool Realize(ScheduledEntity entity)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The order transaction, structure, item or group that an entry belongs to; null for
+        /// another kind or where there is none.
+        /// </summary>
+        public ITrackableEntity GetTrackableEntity(BusinessObjectType ownerType, long ownerDbId)
+        {
+            switch (ownerType)
+            {
+                case BusinessObjectType.OrderTransaction:
+                    return ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>().Get(databaseId: ownerDbId);
+                case BusinessObjectType.Structure:
+                    return ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().Get(databaseId: ownerDbId);
+                case BusinessObjectType.Item:
+                    return ManagerBCMapper.Instance.GetManagerBC<ItemManagerBC, Item>().Get(databaseId: ownerDbId);
+                default:
+                    return Enum.TryParse(ownerType.ToString(), out GroupType _)
+                        ? ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().Get(databaseId: ownerDbId)
+                        : null;
+            }
+        }
+
+        /// <summary>
+        /// Gives each uncompleted entity of the facility that the calendar's triggers mark as
+        /// scheduled, and that has no entry of the calendar yet, its entry, with the columns of the
+        /// calendar's work order template and on the system-defined work station (none is assigned
+        /// yet). Gives the rules broken.
+        /// </summary>
+        public IEnumerable<BrokenRule> CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled(Calendar calendar, Guid facilityId)
+        {
+            if (calendar == null)
+            {
+                throw new ArgumentNullException(nameof(calendar));
+            }
+
+            GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
+            WorkStation workStation = ManagerBCMapper.Instance.GetManagerBC<WorkStationManagerBC, WorkStation>().GetSystemDefinedDummyWorkStation();
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<BrokenRule>, ScheduledEntity>(
+                ScheduledEntityBC.CustomFunction.CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled,
+                calendar, sql, primaryKeyField, secondaryKeyField, columns, string.Empty, calendar.SchedulingLevel, workStation?.Id ?? Guid.Empty);
+        }
+
+        /// <summary>
+        /// The statement of the calendar's work order template (the columns its entries show, on
+        /// the business object of its scheduling level, filtered as the template says), its key
+        /// columns and the business object and property of each column in order. A calendar with
+        /// no template gives no statement and no columns.
+        /// </summary>
+        private static void GetWorkOrderTemplateQuery(Calendar calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns)
+        {
+            sql = primaryKeyField = secondaryKeyField = string.Empty;
+            columns = new List<KeyValuePair<Guid, Guid>>();
+            BusinessObjectMetadata rootObject = MetadataHelper.GetAllBusinessObjectMetadata()?.SourceCollection?.OfType<BusinessObjectMetadata>()
+                .FirstOrDefault(businessObject => string.Equals(businessObject.Name, calendar.SchedulingLevel.ToString(), StringComparison.OrdinalIgnoreCase));
+            if (string.IsNullOrWhiteSpace(calendar.WorkOrderTemplate) || rootObject == null)
+            {
+                return;
+            }
+
+            sql = MetadataParser.ParseXML(calendar.WorkOrderTemplate, rootObject, true, out ParseXmlOutParameters parameters);
+            primaryKeyField = KeyColumn(parameters, rootObject.PrimaryKeyProperty);
+            secondaryKeyField = KeyColumn(parameters, rootObject.UniqueIdentifierProperty);
+            foreach (BusinessPropertyMetadata property in parameters.SelectedProperties)
+            {
+                columns.Add(new KeyValuePair<Guid, Guid>(property.BusinessObjectMetadataId, property.Id));
+            }
+        }
+
+        private static string KeyColumn(ParseXmlOutParameters parameters, BusinessPropertyMetadata keyProperty)
+        {
+            return parameters.ColumnProperties.Where(column => column.Value == keyProperty && !parameters.SelectedProperties.Contains(column.Value))
+                .Select(column => column.Key).FirstOrDefault() ?? string.Empty;
+        }
+    }
+}
