@@ -11,6 +11,8 @@ using LormeNix.Administration.BusinessManagers.WorkStations;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
+using LormeNix.ProjectManagement.BusinessManagers.Scheduling;
 using Unity;
 using Unity.Extension;
 
@@ -32,7 +34,8 @@ namespace LormeNix.Admin.UI
                 .RegisterInstance<ICalendarManagerBC>(ManagerBCMapper.Instance.GetManagerBC<CalendarManagerBC, Calendar>())
                 .RegisterInstance<IFacilityCalendarManagerBC>(ManagerBCMapper.Instance.GetManagerBC<FacilityCalendarManagerBC, FacilityCalendar>())
                 .RegisterInstance<IWorkDayScheduleManagerBC>(ManagerBCMapper.Instance.GetManagerBC<WorkDayScheduleManagerBC, WorkDaySchedule>())
-                .RegisterInstance<ITrackingPointDefinitionManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>());
+                .RegisterInstance<ITrackingPointDefinitionManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>())
+                .RegisterInstance<IScheduledEntityManagerBC>(ManagerBCMapper.Instance.GetManagerBC<ScheduledEntityManagerBC, ScheduledEntity>());
         }
     }
 }
