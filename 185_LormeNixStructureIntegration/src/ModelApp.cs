@@ -44,7 +44,7 @@ using Daldaren.ServiceInterfaces.Integration;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.FileUtilities;
-using Daldaren.Shared.RuntimeSettingTypes;
+using static Daldaren.Shared.RuntimeSettingTypes;
 using Shared.UI.PropertyGrid.OptionManager;
 using Point = System.Drawing.Point;
 

@@ -33,7 +33,6 @@ using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
 using SERVICE = Daldaren.ServiceInterfaces;
 using MITEKENTITY = LormeNix.EntityType.BusinessEntities;
-using View = LormeNix.Geometry.View;
 using Group = LormeNix.Integration.FramingModel.Group;
 using LormeNix.EntityType;
 using LormeNix.Settings;

@@ -7,7 +7,7 @@ using LormeNix.ModelApp.Interfaces;
 using LormeNix.Persistence.Utilities;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
-using Daldaren.Serialization.SerializeHelper;
+using static Daldaren.Serialization.SerializeHelper;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.JobStorage;
 using Daldaren.ServiceInterfaces.UniversalTrussGrouping;

@@ -21,7 +21,7 @@ using Daldaren.ServiceInterfaces.JobStorage;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.ServiceInterfaces.Stacking;
 using Daldaren.ServiceInterfaces.Truss;
-using Daldaren.SuiteHelpers.ModelPersistence;
+using static Daldaren.SuiteHelpers.ModelPersistence;
 using Daldaren.TrussBase;
 using Daldaren.Infrastructure.Integration;
 using BribeLio = Daldaren.ServiceInterfaces.BribeLio;

@@ -23,7 +23,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.ContentManagement.ProjectDefaults;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 
