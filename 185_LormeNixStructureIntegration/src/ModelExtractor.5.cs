@@ -26,6 +26,8 @@ using Daldaren.Shared.DisplayProperties;
 using static Daldaren.Shared.Units;
 using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
+using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+using Point3D = LormeNix.Geometry.Point3D;
 
 namespace LormeNix.Structure.Integration
 {

@@ -43,6 +43,8 @@ using System.Linq;
 using LormeNix.Persistence.Utilities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessEntities;
+using IFastener = LormeNix.MaterialManagement.BusinessInterfaces.IFastener;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
 
 namespace LormeNix.Structure.Integration
 {

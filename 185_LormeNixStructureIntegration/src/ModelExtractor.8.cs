@@ -46,6 +46,7 @@ namespace LormeNix.Structure.Integration
     using LormeNix.Common.Extensions;
     using Daldaren.Defaults;
     using LormeNix.Structure.Integration.ModelPersistence;
+    using MemberType = Daldaren.Member.MemberType;
 
     /// <summary>
     /// Gets the models from the structure.

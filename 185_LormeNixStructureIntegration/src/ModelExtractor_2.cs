@@ -5,6 +5,7 @@ using LormeNix.Integration.FramingModel.Implementation;
 using LormeNix.ModeledTruss;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
+using ITruss = LormeNix.TrussBase.ITruss;
 using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.Security;
