@@ -37,7 +37,7 @@ namespace LormeNix.Structure.Integration
         /// member's own begin and end points; either one left null falls back to the member's
         /// point, and all coordinates are converted to suite distance units.
         /// </summary>
-        private ConnectionDetails CreateConnectionDetails(IMemberConnectionBase connectionMember, FPoint adjustedStart = null, FPoint adjustedEnd = null)
+        private ConnectionDetails CreateConnectionDetails(Daldaren.Engineering.IMemberConnectionBase connectionMember, FPoint adjustedStart = null, FPoint adjustedEnd = null)
         {
             var memberConnection = connectionMember as IMemberConnection;
 

@@ -10,6 +10,7 @@ using Daldaren.Shared;
 using LormeNix.Integration.FramingModel;
 using Daldaren.Woodwall;
 using Size = System.Windows.Size;
+using IWoodWallComponent = Daldaren.Entity.IWoodWallComponent;
 
 namespace LormeNix.Structure.Integration
 {
