@@ -22,6 +22,17 @@ namespace Daldaren.ServiceInterfaces
 
         float Radius { get; }
     }
+
+    /// <summary>
+    /// The extra data entities (dimensions and the like) a job keeps for one truss design; they are
+    /// added to the truss when it is taken out of the job alone.
+    /// </summary>
+    public class ExtraTrussData
+    {
+        public Guid TrussID { get; set; }
+
+        public List<IExtraTrussDataEntity> DataList { get; set; }
+    }
 }
 
 namespace Daldaren.ServiceInterfaces.Holes
