@@ -23,9 +23,11 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.ContentManagement.ProjectDefaults;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
+using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+using Point3D = LormeNix.Geometry.Point3D;
 
 namespace LormeNix.Structure.Integration
 {
