@@ -254,7 +254,7 @@ namespace Daldaren.Entity {
 			}
 		}
 
-		public string LabelConsolidationCode(Daldaren.Shared.DisplayProperties.IConsolidationCodeSettings settings) {
+		public string LabelConsolidationCode(Daldaren.ServiceInterfaces.IConsolidationCodeSettings settings) {
 			return string.Empty;
 		}
 
@@ -298,7 +298,7 @@ namespace Daldaren.Entity {
 			}
 		}
 
-		public float LabelLength(Daldaren.Shared.DisplayProperties.IConsolidationCodeSettings settings) {
+		public float LabelLength(Daldaren.ServiceInterfaces.IConsolidationCodeSettings settings) {
 			return 0.0f;
 		}
 

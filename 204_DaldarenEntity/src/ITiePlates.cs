@@ -2,7 +2,6 @@ using Daldaren.Material;
 using Daldaren.Geometry;
 using Daldaren.Member;
 using Daldaren.DataAccess;
-using Level = Daldaren.BuildingCode.FasteningMatrixLevel;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.DependencyTracking;
 using Daldaren.ServiceInterfaces.SearchAndView;

@@ -2098,6 +2098,18 @@ public abstract class WoodWallComponentEntity : EntityBase, IWoodWallComponent, 
 
     public virtual bool NeedsValidation => this.UserModified && this.InternalEntities.Count > 0;
 
+    /// <summary>The plan checker's kinds of this component (none; junctions and outer studs name theirs).</summary>
+    public virtual string[] PlanCheckerAvailableSubTypes => new string[0];
+
+    /// <summary>The index of this component's kind among PlanCheckerAvailableSubTypes.</summary>
+    public virtual int PlanCheckerInstanceSubType => 0;
+
+    /// <summary>The mask the plan checker draws the component with: the wall members' plan lines.</summary>
+    public virtual Mask UseEntityMask => Types.MaskDetail(FamilyType.WoodWall, WoodWallLineID.WoodWallMemberPlan);
+
+    /// <summary>The segment the plan checker highlights: the wall's reference segment.</summary>
+    public virtual LineSeg RefSegForPlanCheckerHighlight => ParentWall?.RefSegment ?? new LineSeg();
+
     /// <summary>
     /// Building elements with no mesh faces are left out; subcomponents are always added, even when
     /// empty.

@@ -141,7 +141,21 @@ namespace Daldaren.Shared
         // outside AllViews).
         ProductionView = Drawing,
         AnalysisView = ElevationView,
-        TruckDrawingView = 1L << 63
+        TruckDrawingView = 1L << 63,
+        // The wood wall's views (part 204); no bit is left, so each is the view it means: the bottom
+        // plate view (the plate seen from above), the lineless work space (an elevation work space,
+        // as the assistants read LengthHeight), the work space (the plan the wall is input in), the
+        // properties preview (a 2D viewer), external graphics (a drawing display), the modeled
+        // wall's elevation and its labels (the projection view's 3D elevation), and every view but
+        // the framing plan and the framing 3D model.
+        BottomPlateView = TOP,
+        LinelessWorkSpace = LengthHeight,
+        WorkSpace = Plan,
+        Properties = Viewer2D,
+        ExternalGraphics = DrawingDisplay,
+        ModeledWallElevationView = Elevation3D,
+        ModeledWallElevationLabelView = Elevation3D,
+        AllViewsWithoutFramings = AllViews & ~(FramingPlanView | Model3D)
     }
 
     /// <summary>

@@ -37,14 +37,12 @@ using Daldaren.TrussEntity;
 using Daldaren.Truss.Helper.Interfaces;
 using Daldaren.TrussBase.Interfaces;
 using Daldaren.TrussFrameDisplay;
-using Daldaren.WoodWall;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.FabricatedItems.Interfaces;
 using Daldaren.FramingModel.Interfaces;
 using Daldaren.MaterialManagement.BusinessEntities;
 using Daldaren.MaterialManagement.BusinessInterfaces;
 using Daldaren.Analytics;
-using ViewFlags = Daldaren.Defaults.Interfaces.ViewFlags;
 using Daldaren.Materials.Common;
 using Daldaren.Entity.Common;
 

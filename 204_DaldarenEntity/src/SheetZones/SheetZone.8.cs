@@ -22,8 +22,6 @@ using UI.Infrastructure;
 using Daldaren.Woodwall.Utilities;
 using Daldaren;
 
-using DdlLine = Daldaren.Geometry.Line;
-using DdlRectangle = Daldaren.Geometry.Rectangle;
 using LormeNix.Geometry.Objects;
 
 namespace Daldaren.Entity.SheetZones

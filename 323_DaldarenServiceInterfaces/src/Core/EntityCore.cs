@@ -526,7 +526,11 @@ namespace Daldaren.ServiceInterfaces
         SheetingShortCuts,
         ConnectionForces,
         // The concrete add-in's label line (part 195).
-        TrusServices
+        TrusServices,
+        // The wood wall's bottom plate view, gang box and design tag switches (part 204).
+        Other,
+        GangBox,
+        DesignTag
     }
 
     /// <summary>

@@ -18,6 +18,12 @@ namespace Daldaren.Entity
     {
         bool BuildOnPrimary { get; set; }
 
+        /// <summary>Whether a wall break may split the component (the wall's break checks read it).</summary>
+        bool CanBeBroken { get; }
+
+        /// <summary>Whether an automatic wall break may split it.</summary>
+        bool CanBeAutoBroken { get; }
+
         /// <summary>Whether the user has edited the component's members (the wall's rebuilds keep them).</summary>
         new bool UserModified { get; set; }
 

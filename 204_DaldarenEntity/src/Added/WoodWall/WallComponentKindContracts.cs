@@ -40,8 +40,9 @@ namespace Daldaren.Entity
     /// <summary>
     /// The stand-in layer of sheathing a wall keeps for a thickness its sheathing settings do not
     /// draw, so that the walls that meet it find its face; it keeps the thickness it had before.
+    /// It is a structural (its face, heights and personality are what the meeting walls read).
     /// </summary>
-    public interface IFakeSheathing : IEntity
+    public interface IFakeSheathing : IEntity, IStructural
     {
         float Thickness { get; }
 

@@ -4,16 +4,12 @@ using Daldaren.Shared.DisplayProperties;
 namespace Daldaren.Entity
 {
     /// <summary>
-    /// An entity that belongs in a wall (components, plate rows, rough openings): the wall that
-    /// holds it, whether a wall break may split it, and a copy of it for the other part of a break.
+    /// An entity that belongs in a wall (components, plate rows, rough openings, edge sheathing):
+    /// the wall that holds it, and a copy of it for the other part of a break.
     /// </summary>
     public interface IBelongInWall
     {
         IWall ParentWall { get; }
-
-        bool CanBeBroken { get; }
-
-        bool CanBeAutoBroken { get; }
 
         IEntity CreateCopy();
     }

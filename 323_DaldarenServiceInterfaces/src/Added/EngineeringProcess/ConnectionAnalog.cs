@@ -99,6 +99,18 @@ namespace Daldaren.Entity
 		public LineTypeCA DefiningLineType { get; }
 		/// <summary>The entity that supports the line, when one does.</summary>
 		public object Supporter { get; set; }
+
+		// Whether the analog carries load, and the widths of its bearing and of the structural it
+		// stands for: a bare line carries none and has no width; a member's analog says its own.
+		public virtual bool CanSupportLoad => false;
+		public virtual float WidthOfBearing => 0f;
+		public virtual float WidthOfStructural => 0f;
+
+		/// <summary>The supporter of the analog as the asked kind; null when it is of another kind.</summary>
+		public virtual TSupport GetSupportByType<TSupport>() where TSupport : class
+		{
+			return Supporter as TSupport;
+		}
 		public List<CASegment> LineSegments { get; }
 		/// <summary>Analogs that may take a loose end, found near each end.</summary>
 		public ConnectionAnalogArray PossibleStartConnections { get; set; }

@@ -19,7 +19,7 @@ namespace Daldaren.ServiceInterfaces
 
         int PlanCheckerInstanceSubType { get; }
 
-        DisplayPropertiesBase PlanCheckerProperties { get; set; }
+        DisplayPropertiesBase PlanCheckerProperties { get; }
 
         LineSeg RefSegForPlanCheckerHighlight { get; }
 
@@ -36,5 +36,17 @@ namespace Daldaren.ServiceInterfaces
         IEnumerable<IModeledLoad> UnappliedLoads { get; }
 
         void AddUnappliedLoad(IModeledLoad load);
+
+        /// <summary>
+        /// The loads handed down from above paired with the members that take them (outside the
+        /// openings); whether every load found a member.
+        /// </summary>
+        IEnumerable<KeyValuePair<IModeledLoad, LormeNix.ModeledWall.IModeledWallMember>> AssociateTransferLoadsToMembers(IEnumerable<LormeNix.ModeledWall.IModeledWallMember> members, IEnumerable<IModeledLoad> loads, List<Polygon4> openingPolygons, out bool allLoadsApplied);
+
+        /// <summary>The wall's out-of-plane (zone) loads paired with the members that take them.</summary>
+        IEnumerable<KeyValuePair<IModeledLoad, LormeNix.ModeledWall.IModeledWallMember>> AssociateOutOfPlaneLoadsToMembers(IEnumerable<LormeNix.ModeledWall.IModeledWallMember> members, List<Polygon4> openingPolygons);
+
+        /// <summary>The weight of the wall's materials paired with the members that carry it.</summary>
+        IEnumerable<KeyValuePair<IModeledLoad, LormeNix.ModeledWall.IModeledWallMember>> AssociateMaterialLoadsToMembers(IEnumerable<LormeNix.ModeledWall.IModeledWallMember> members, List<Polygon4> openingPolygons);
     }
 }

@@ -348,3 +348,11 @@ namespace Daldaren.Shared
     {
     }
 }
+
+namespace Daldaren.Interfaces
+{
+    /// <summary>What an entity's information is asked for (no kind is read yet).</summary>
+    public class EntityInfoContext
+    {
+    }
+}

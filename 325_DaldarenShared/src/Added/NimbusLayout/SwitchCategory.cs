@@ -19,6 +19,11 @@ namespace Daldaren.ServiceInterfaces
         Repair,
         Additional,
         // The concrete add-in's label line (part 195).
-        Lines
+        Lines,
+        // The wood wall's elevation, lock, label and cut-back switches (part 204).
+        Elevations,
+        SetLocks,
+        LabelsCategory,
+        CutBacksCategory
     }
 }
