@@ -6,8 +6,8 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// One layer of material on a face of a wood wall (numbered outward on its face): its
     /// material and thickness, and how far its ends reach past or short of the wall's where it
-    /// meets other walls. The settings do not change once made; each New_ gives a copy with one
-    /// setting replaced. Its zones come with their types.
+    /// meets other walls, and its zones. The settings do not change once made; each New_ gives a
+    /// copy with one setting replaced.
     /// </summary>
     [Serializable]
     public sealed class MaterialLayerProperties
@@ -29,6 +29,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsEndShortPlus = source.IsEndShortPlus;
             SheathingProperties = source.SheathingProperties;
             StrappingProperties = source.StrappingProperties;
+            LayerZones = new System.Collections.Generic.List<MaterialLayerZoneProperties>(source.LayerZones);
         }
 
         /// <summary>The layer's place on its face, from 1 at the framing outward.</summary>
@@ -63,6 +64,9 @@ namespace Daldaren.Shared.DisplayProperties
         public MaterialStrappingProperties StrappingProperties { get; private set; }
 
         public bool IsStrapping => StrappingProperties != null;
+
+        /// <summary>The zones laid out on the layer (none until the user adds one).</summary>
+        public System.Collections.Generic.List<MaterialLayerZoneProperties> LayerZones { get; private set; } = new System.Collections.Generic.List<MaterialLayerZoneProperties>();
 
         public static MaterialLayerProperties New_StrappingProperties(MaterialLayerProperties source, MaterialStrappingProperties strapping)
         {

@@ -24,7 +24,7 @@ namespace Daldaren.ServiceInterfaces
     public abstract partial class EntityBase
     {
         /// <summary>How the entity is selected in a view (itself, by default).</summary>
-        public virtual SelectionPreferences GetSelectionPreferences(ViewType viewType)
+        public virtual SelectionPreferences GetSelectionPreferences(Daldaren.Shared.ViewType viewType)
         {
             return SelectionPreferences.Default;
         }
