@@ -2,11 +2,13 @@ using LormeNix.Admin.UI.SystemConfig;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessManagers.OperationsCostsManagement;
 using LormeNix.Administration.BusinessManagers.Scheduling;
 using LormeNix.Administration.BusinessManagers.TrackingPoints;
+using LormeNix.Administration.BusinessManagers.UserManagement;
 using LormeNix.Administration.BusinessManagers.WorkStations;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
@@ -35,7 +37,8 @@ namespace LormeNix.Admin.UI
                 .RegisterInstance<IFacilityCalendarManagerBC>(ManagerBCMapper.Instance.GetManagerBC<FacilityCalendarManagerBC, FacilityCalendar>())
                 .RegisterInstance<IWorkDayScheduleManagerBC>(ManagerBCMapper.Instance.GetManagerBC<WorkDayScheduleManagerBC, WorkDaySchedule>())
                 .RegisterInstance<ITrackingPointDefinitionManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>())
-                .RegisterInstance<IScheduledEntityManagerBC>(ManagerBCMapper.Instance.GetManagerBC<ScheduledEntityManagerBC, ScheduledEntity>());
+                .RegisterInstance<IScheduledEntityManagerBC>(ManagerBCMapper.Instance.GetManagerBC<ScheduledEntityManagerBC, ScheduledEntity>())
+                .RegisterInstance<IEmployeeManagerBC>(ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>());
         }
     }
 }
