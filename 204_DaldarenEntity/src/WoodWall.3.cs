@@ -15,7 +15,7 @@ using Daldaren.ServiceInterfaces.Stacking;
 using Daldaren.ServiceManager.PanelLifting;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.DisplayProperties.DesignMembersProperties;
+using static Daldaren.Shared.DisplayProperties.DesignMembersProperties;
 using Daldaren.Woodwall.Utilities;
 using MemberType = Daldaren.Member.MemberType;
 

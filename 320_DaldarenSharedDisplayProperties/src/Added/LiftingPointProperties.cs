@@ -14,7 +14,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// set side by side and how far apart, and how far below the member's top they are bored.
     /// </summary>
     [Serializable]
-    public sealed class WoodWallLiftingPointProperties : LormeNix.DisplayProperties.PropertiesBase
+    public sealed class WoodWallLiftingPointProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.ServiceManager.PanelLifting.IPanelLiftingProperties
     {
         public override void InitializeDefaultValues()
         {
