@@ -55,108 +55,12 @@ namespace Daldaren.Entity
     {
         #region Properties
 
-        public WoodWallMaterialProperties Materials => (WoodWallMaterialProperties)MaterialsBase;
-        
-        public new WoodWallProperties Properties
-        {
-            get
-            {
-                return (WoodWallProperties)propsBase;
-            }
-            set
-            {
-                propsBase = (WallPropertiesBase)value;
-            }
-        }
-
-        public override LineSeg LeftFabricatedSegment => TransformFabricatedSegmentToPlanView(FabricatedSideSegment(WallSideType.RIGHT));
-        
-        public override LineSeg RightFabricatedSegment =>
-            TransformFabricatedSegmentToPlanView(FabricatedSideSegment(WallSideType.LEFT));
-        
         
 
         #endregion
 
         #region IEntityParent & Children Methods
 
-        /// <summary>
-        /// The Entities on a WoodWall.
-        /// </summary>
-        public override IEnumerable<IEntity> Entities
-        {
-            get
-            {
-
-                var entities = new List<IEntity>();
-                if (ActiveComponents.GBBM != null)
-                {
-                    entities.Add(ActiveComponents.GBBM);
-                }
-
-                if (ActiveComponents.PieceOfHardware != null)
-                {
-                    entities.Add(ActiveComponents.PieceOfHardware);
-                }
-
-                if (ActiveComponents.PlateComponent != null)
-                {
-                    entities.Add(ActiveComponents.PlateComponent);
-                }
-
-                if (ActiveComponents.Header != null)
-                {
-                    entities.Add(ActiveComponents.Header);
-                }
-
-                if (ActiveComponents.Subassembly != null)
-                {
-                    entities.Add(ActiveComponents.Subassembly);
-                }
-
-
-                bool useSimpsonBolts = ProgramConfiguration.IsCurrentConfiguration(Configurations.DALDAREN_SIMPSON);
-                if (ActiveComponents.Fastener != null && !useSimpsonBolts)
-                {
-                    entities.Add(ActiveComponents.Fastener);
-                }
-
-                if (useSimpsonBolts)
-                {
-                    entities.Add(ActiveComponents.TieDownCriticalStuds);
-                }
-
-                if (ActiveComponents.CriticalStud != null)
-                {
-                    entities.Add(ActiveComponents.CriticalStud);
-                }
-
-                if (ActiveComponents.Junction != null)
-                {
-                    entities.Add(ActiveComponents.Junction);
-                }
-
-                if (CudBackStops.Valid)
-                {
-                    entities.Add(CudBackStops);
-                }
-
-                var ownedStudOptions = FindInternalEntities<StudOptionPocket>();
-
-                if (ownedStudOptions.Count > 0)
-                {
-                    entities.Add(ownedStudOptions[0]);
-                }
-
-                return entities;
-            }
-        }
-
-        /// <summary>
-        /// The offset is 20% of the plan segment length for two floors and 10% otherwise. For a
-        /// segment of length 120 that gives 24 or 12.
-        /// </summary>
-        private float AdditionalDimensionOffset => (Floors == 2 ? this.Segment.Length() * 0.2f : this.Segment.Length() * 0.1f);
 
         private void AddWallHeightDimensions(AutoDimensionProfile result, PolygonN polyElev, WallAutoDimensionProperties dimProps, bool ignoreProgramSettings,
             float minLeft, float maxLeft, float farLeftX, float minRight, float maxRight, float farRightX, float minHeight, float maxHeight)

@@ -10,7 +10,6 @@ namespace Daldaren.Entity
 {
     #region WoodWall
 
-    [Serializable]
     internal partial class WoodWall : CommonWall, IWoodWall
     {
         private PitchBreak AddPitchBreak( Woodwall.Utilities.Region2D leftRegion, Woodwall.Utilities.Region2D rightRegion, Shared.DisplayProperties.SlopedPitchBreakProperties slopedProps, Shared.DisplayProperties.SteppedPitchBreakProperties steppedProps, List< PitchBreak > userBreaks )

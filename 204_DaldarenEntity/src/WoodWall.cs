@@ -393,7 +393,6 @@ namespace Daldaren.Entity
             }
         }
 
-        IStackedPanelEx stackedPanel;
 
         void IStackable.OnInputModeChanged()
         {

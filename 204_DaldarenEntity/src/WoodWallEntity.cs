@@ -70,7 +70,6 @@ namespace Daldaren.Entity
 	/// <summary>
 	/// WoodWall = model object
 	/// </summary>
-	[Serializable]
 	partial class WoodWall : CommonWall, IWoodWall
 	{
 		#region stackable
