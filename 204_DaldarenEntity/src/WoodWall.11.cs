@@ -13,6 +13,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Woodwall.Utilities;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 
 namespace Daldaren.Entity
 {

@@ -80,6 +80,7 @@ using Daldaren.Shared.Utilities;
 using Daldaren.Utilities;
 using Daldaren.Woodwall.Core.Interfaces;
 using Daldaren.Woodwall.Utilities;
+using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {

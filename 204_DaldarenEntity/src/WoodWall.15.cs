@@ -54,6 +54,7 @@ using LormeNix.ModeledTruss.Interface;
 using LormeNix.ModeledWall;
 using LormeNix.ModeledWall.Interface;
 using LormeNix.Settings;
+using Daldaren.ServiceInterfaces.FabricationView;
 
 namespace Daldaren.Entity
 {

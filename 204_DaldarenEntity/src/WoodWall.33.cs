@@ -40,6 +40,9 @@ using Daldaren.Member;
 using Daldaren.Member.OuterAssemblies;
 using Daldaren.ServiceInterfaces.Messages;
 using Daldaren.Utilities;
+using Daldaren.ServiceInterfaces.SearchAndView;
+using Daldaren.ServiceInterfaces.AddIn_Interfaces;
+using Daldaren.ServiceManager.PanelLifting;
 
 namespace Daldaren.Entity
 {

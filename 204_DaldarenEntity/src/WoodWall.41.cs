@@ -31,6 +31,7 @@ namespace Daldaren.Entity
 	using Daldaren.EngMgr.Utilities;
 	using Daldaren.FabricatedItems.Utilities;
 	using Daldaren.Entity.Utilities.BOC;
+	using Distance = LormeNix.DisplayProperties.UnitDisplayTypes.Distance;
 
 	/// <summary>
 	/// An entity class that defines a wall build with wood members.

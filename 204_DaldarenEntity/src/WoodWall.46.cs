@@ -64,6 +64,7 @@ using MsgModelLocale = LormeNix.FramingModel.Interfaces.ModelLocale;
 using Daldaren.ServiceManager.PanelLifting;
 using Daldaren.Entity.NailingRegionComponents;
 using Daldaren.Shared.DisplayProperties.EntityDisplayProperties;
+using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {

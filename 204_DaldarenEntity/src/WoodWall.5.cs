@@ -142,7 +142,6 @@ using Daldaren.PersistenceOverlapFixup;
 using Daldaren.Persistence.Utilities.AssemblyLoader;
 using Daldaren.ServiceInterfacesExtensions;
 using Daldaren.DocumentExchange;
-using Daldaren.Geometry.Extensions;
 using Daldaren.PanelDocumentUtilities;
 using Daldaren.ServiceInterfaces.AutomationValidation;
 using Daldaren.PanelDocXMLGeneration;

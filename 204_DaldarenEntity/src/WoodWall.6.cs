@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 
 namespace Daldaren.Entity

@@ -61,6 +61,7 @@ using EntityCommonWall.WallPlanChecker;
 using LormeNix.Geometry.Transformations;
 
 using Daldaren.Utility;
+using LormeNix.ModeledWall;
 #endregion
 
 
