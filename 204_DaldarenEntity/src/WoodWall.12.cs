@@ -8,7 +8,6 @@ using LormeNix.Settings;
 using LormeNix.ModeledWall;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ProductionNotes;
-using Utility = Daldaren.Utilities.Utilities;
 using Daldaren.Geometry;
 using Daldaren.BOM;
 using ProgramConfiguration = Daldaren.Utilities.ProgramConfiguration;

@@ -542,12 +542,12 @@ namespace Daldaren.Entity
 			get { return this.Properties.BlockLength; }
 		}
 
-		public bool IsPrimaryButtedBy(Daldaren.Interfaces.IWall wall)
+		public bool IsPrimaryButtedBy(IWall wall)
 		{
 			return this.IsSideButtedBy(wall, this.PrimarySide);
 		}
 
-		public bool IsSecondaryButtedBy(Daldaren.Interfaces.IWall wall)
+		public bool IsSecondaryButtedBy(IWall wall)
 		{
 			return this.IsSideButtedBy(wall, this.SecondarySide);
 		}

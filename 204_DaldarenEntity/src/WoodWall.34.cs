@@ -27,7 +27,6 @@ using Daldaren.Shared.DrawBoard;
 using static Daldaren.Shared.Units;
 using Type = System.Type;
 using Daldaren.Utilities;
-using Rectangle = Daldaren.Shared.Geometry.Rectangle;
 using ITransform = Daldaren.Geometry.ITransform;
 using MemberType = Daldaren.Member.MemberType;
 

@@ -14,9 +14,7 @@ using Daldaren.Interfaces;
 using Daldaren.Plans;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Utilities.EntityService;
-using MemberProblemStatuses = Daldaren.MemberProblem.MemberProblemStatuses;
 using WallLayoutsNamespace;
-using HostedLabel = Daldaren.EntityType.HostedLabel;
 using Daldaren.ServiceInterfaces.Layers;
 using Daldaren.EntityType;
 using Daldaren.ServiceInterfaces.Options;
@@ -30,10 +28,8 @@ using Daldaren.Materials.Common;
 using Daldaren.ServiceInterfaces.SearchAndView;
 using Daldaren.Shared;
 using Daldaren.Utilities;
-using PersistenceManager = Daldaren.Persistence.PersistenceManager;
 using Daldaren.ProductionNotes;
 using Daldaren.ServiceInterfaces.Stacking;
-using Plate = Daldaren.Entity.Plate;
 using Daldaren.MaterialManagement.BusinessEntities.Wood;
 using Daldaren.DB;
 using Daldaren.Simpson.BusinessEntities;
@@ -51,7 +47,7 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using System.Linq;
 namespace Daldaren.Entity
 {
-    internal partial class WoodWall : Daldaren.WallCommon.Entity.CommonWall, ISelectableWithOthers, IWoodWall,  ISelectable
+    internal partial class WoodWall : CommonWall, ISelectableWithOthers, IWoodWall,  ISelectable
     {
         #region Properties
 

@@ -61,7 +61,6 @@ using Daldaren.Woodwall;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Woodwall.Utility;
 using Application = System.Windows.Forms.Application;
-using UpdateEventArgs = Daldaren.Wall.UpdateEventArgs;
 
 #endregion //Namepaces
 

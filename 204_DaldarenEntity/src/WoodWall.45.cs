@@ -24,7 +24,6 @@ using LormeNix.MaterialManagement.BusinessInterfaces.Managers;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityType;
 using LormeNix.EntityType.BusinessManagers;
-using BAT = LormeNix.EntityType.BusinessAccessTable;
 using LormeNix.FramingModel.Interfaces;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Units;

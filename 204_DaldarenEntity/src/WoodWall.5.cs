@@ -110,7 +110,6 @@ using Daldaren.Entity.Utilities.Help_Messages;
 using Daldaren.PanelDocument;
 using Daldaren.Documents.StructuralComponents;
 using Daldaren.ServiceInterfaces.Member;
-using ProfileType = Daldaren.Documents.Panel.ProfileType;
 using Daldaren.Entity.Utilities;
 using Daldaren.Entity.AssemblyView802.Thermals;
 using Daldaren.ServiceInterfaces.MaterialsPluginClasses;
