@@ -27,6 +27,7 @@ namespace Daldaren.Entity
         public abstract bool IsConnectionFromTrussOnHeaderSide(IConnection conn);
         public abstract bool IsSupportingTrussOnHeaderSide(IConnection conn);
         public abstract bool IsSupporterOnHeaderSide(IConnection conn);
+        public abstract bool IsSupporterOnHeaderSide(IStructural supported, IStructural supporter, Point3D[] connectionPolygon);
         public abstract bool IsHeaderWithUnderStudAtConnection(IConnection conn);
         public abstract bool UpdateWallEndGaps(IWall otherWall);
         protected abstract void UpdateWallComponentsForWallStartChange(float extendLength);

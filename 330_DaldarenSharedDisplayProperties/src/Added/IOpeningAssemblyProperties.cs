@@ -8,3 +8,15 @@ namespace Daldaren.Shared.DisplayProperties
     {
     }
 }
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The view of a framed opening's settings that a wall hands out for input and import (part
+    /// 204's WoodWall.GetWallOpeningInputProperties, IOpeningAssembly): the settings it shows.
+    /// </summary>
+    public interface IDisplayOpeningAssemblyProperties
+    {
+        LormeNix.DisplayProperties.PropertiesBase ContainedProps { get; }
+    }
+}
