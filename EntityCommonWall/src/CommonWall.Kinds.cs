@@ -28,6 +28,7 @@ namespace Daldaren.Entity
         public abstract bool IsSupportingTrussOnHeaderSide(IConnection conn);
         public abstract bool IsSupporterOnHeaderSide(IConnection conn);
         public abstract bool IsSupporterOnHeaderSide(IStructural supported, IStructural supporter, Point3D[] connectionPolygon);
+        public abstract void SetLabel(ILabel l, ILabelSettings labelSettings, IJobPortalEx jobPortal);
         public abstract bool IsHeaderWithUnderStudAtConnection(IConnection conn);
         public abstract bool UpdateWallEndGaps(IWall otherWall);
         protected abstract void UpdateWallComponentsForWallStartChange(float extendLength);
