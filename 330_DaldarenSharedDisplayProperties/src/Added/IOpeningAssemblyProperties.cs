@@ -12,11 +12,11 @@ namespace Daldaren.Shared.DisplayProperties
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// The view of a framed opening's settings that a wall hands out for input and import (part
-    /// 204's WoodWall.GetWallOpeningInputProperties, IOpeningAssembly): the settings it shows.
+    /// A framed opening's settings as the grid shows them (part 320's display of
+    /// OpeningAssemblyProperties): the settings it edits.
     /// </summary>
     public interface IDisplayOpeningAssemblyProperties
     {
-        LormeNix.DisplayProperties.PropertiesBase ContainedProps { get; }
+        IOpeningAssemblyProperties ContainedProps { get; }
     }
 }
