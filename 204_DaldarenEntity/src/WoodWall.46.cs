@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Daldaren.ServiceInterfaces;
 using LormeNix.Geometry.Utilities;
-using WallComponentsByOrientation = System.Collections.Generic.Dictionary<Daldaren.Shared.DisplayProperties.WoodWallComponentOrientationType, Daldaren.ServiceInterfaces.IAssemblyComponent>;
-using WallComponentsByType = System.Collections.Generic.Dictionary<Daldaren.Shared.DisplayProperties.WoodWallComponent, Daldaren.ServiceInterfaces.IAssemblyComponent>;
 using Daldaren.Geometry;
 using LormeNix.FabricatedItems.Interfaces;
 using LormeNix.FramingModel.Interfaces.ProductionNotes;
@@ -50,7 +48,6 @@ using LormeNix.TrialData.Enums;
 using Daldaren.Acoustic.Interfaces;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.ServiceInterfaces.Drawings;
-using TrialStateTracker = LormeNix.TrialData.TrialStateTracker;
 using LormeNix.DisplayProperties;
 using Daldaren.ServiceInterfaces.BOM;
 using LormeNix.Materials.Common;
@@ -60,10 +57,10 @@ using Daldaren.Materials.Utilities.Drawing.Insights;
 using Daldaren.Interfaces;
 using Daldaren.ServiceManager.Commands.Interfaces;
 using LormeNix.FramingModel.Interfaces.PlanCheckAdapter;
-using MsgModelLocale = LormeNix.FramingModel.Interfaces.ModelLocale;
 using Daldaren.ServiceManager.PanelLifting;
 using Daldaren.Entity.NailingRegionComponents;
 using Daldaren.Shared.DisplayProperties.EntityDisplayProperties;
+using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {

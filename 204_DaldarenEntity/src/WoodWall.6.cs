@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 
 namespace Daldaren.Entity
 {
     #region WoodWall
 
-    [Serializable]
     internal partial class WoodWall : CommonWall, IWoodWall
     {
         private PitchBreak AddPitchBreak( Woodwall.Utilities.Region2D leftRegion, Woodwall.Utilities.Region2D rightRegion, Shared.DisplayProperties.SlopedPitchBreakProperties slopedProps, Shared.DisplayProperties.SteppedPitchBreakProperties steppedProps, List< PitchBreak > userBreaks )

@@ -61,6 +61,7 @@ using EntityCommonWall.WallPlanChecker;
 using LormeNix.Geometry.Transformations;
 
 using Daldaren.Utility;
+using LormeNix.ModeledWall;
 #endregion
 
 
@@ -70,7 +71,6 @@ namespace Daldaren.Entity
 	/// <summary>
 	/// WoodWall = model object
 	/// </summary>
-	[Serializable]
 	partial class WoodWall : CommonWall, IWoodWall
 	{
 		#region stackable
