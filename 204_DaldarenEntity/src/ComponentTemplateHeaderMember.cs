@@ -172,7 +172,7 @@ namespace Daldaren.Entity
 		{
 			return new ComponentTemplateHeaderMember(this);
 		}
-		public override DisplayPropertiesBase DisplayProperties
+		public override LormeNix.DisplayProperties.DisplayPropertiesBase DisplayProperties
 		{
 			get
 			{

@@ -11,6 +11,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Options;
 using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 using Daldaren.Utilities;
 using Daldaren.Woodwall.Utilities;
 using PropertiesWoodWall.Enums;

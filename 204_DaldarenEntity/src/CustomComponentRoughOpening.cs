@@ -662,7 +662,7 @@ namespace Daldaren.Entity
 			}
 		}
 
-		public DisplayPropertiesBase BlobDisplayProperties
+		public LormeNix.DisplayProperties.DisplayPropertiesBase BlobDisplayProperties
 		{
 			get
 			{
@@ -674,7 +674,7 @@ namespace Daldaren.Entity
 				{
 					currentProperties.ReadOnly = true;
 				}
-				return (DisplayPropertiesBase)currentProperties;
+				return (LormeNix.DisplayProperties.DisplayPropertiesBase)currentProperties;
 			}
 			set
 			{
@@ -697,7 +697,7 @@ namespace Daldaren.Entity
 			return true;
 		}
 
-		public bool EquivalentProperties(PropertiesBase propsToCompare)
+		public bool EquivalentProperties(LormeNix.DisplayProperties.PropertiesBase propsToCompare)
 		{
 			bool propertiesEqual = false;
 			if (propsToCompare is CustomComponentRoughOpeningProperties)

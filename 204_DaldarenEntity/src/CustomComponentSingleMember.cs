@@ -11,6 +11,7 @@ using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DrawingPrimitives;
 using LormeNix.DisplayProperties;
 using Daldaren.Materials;

@@ -762,7 +762,7 @@ namespace Daldaren.Entity
 
         #region Properties
 
-        public override DisplayPropertiesBase ComponentDisplayProperties
+        public override LormeNix.DisplayProperties.DisplayPropertiesBase ComponentDisplayProperties
         {
             get
             {

@@ -64,6 +64,9 @@ namespace Daldaren.Shared.DisplayProperties
             HalfArchJustification = source.HalfArchJustification;
             CombinationWindowLocation = source.CombinationWindowLocation;
             HeaderLocation = source.HeaderLocation;
+            SheetThroughOpening = source.SheetThroughOpening;
+            RoutOpening = source.RoutOpening;
+            TemporarySheetingNailer = source.TemporarySheetingNailer;
         }
 
         public OpeningType Type { get; set; }
@@ -88,5 +91,14 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Where the opening assembly builds its header (read by OpeningAssembly.HeaderLocation).</summary>
         public MemberWallFacingSide HeaderLocation { get; set; }
+
+        /// <summary>Whether the wall's sheathing runs on over the opening (to be cut out later).</summary>
+        public bool SheetThroughOpening { get; set; }
+
+        /// <summary>Whether sheathing run over the opening is routed out at the mill.</summary>
+        public bool RoutOpening { get; set; }
+
+        /// <summary>Whether sheathing run over the opening gets a temporary nailer across it.</summary>
+        public bool TemporarySheetingNailer { get; set; }
     }
 }

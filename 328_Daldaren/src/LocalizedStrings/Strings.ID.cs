@@ -4858,6 +4858,7 @@ namespace Daldaren.LocalizedStrings
 			WallDesignStructural,
 			WoodWallCavityFillerOverOpenings,
 			SteelMemberColor,
+			RoughOpening,
 		}
 	}
 }

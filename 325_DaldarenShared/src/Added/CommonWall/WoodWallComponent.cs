@@ -1,4 +1,4 @@
-namespace Daldaren.Shared.DisplayProperties
+namespace Daldaren.Entity
 {
     /// <summary>
     /// The kind of a wood wall component (its <c>ComponentTypeName</c>): part 204 picks a wall's
