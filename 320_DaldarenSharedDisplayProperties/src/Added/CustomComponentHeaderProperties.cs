@@ -1,0 +1,183 @@
+using System;
+using System.ComponentModel;
+using Daldaren.Materials;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// Which line of its template a custom component's header hangs from: its top or its bottom.
+    /// </summary>
+    public enum HeaderJustification
+    {
+        Top,
+        Bottom
+    }
+
+    /// <summary>
+    /// Where a custom component's header takes its style and materials: its own header material
+    /// type, or the wall's opening load chart for the header's width.
+    /// </summary>
+    public enum HeaderMaterialMethod
+    {
+        HeaderMatType,
+        LoadChart
+    }
+
+    /// <summary>
+    /// The settings of a custom component template's header: its name in the template, its
+    /// justification, its style and the materials of its members (header, filler, backer, cap and
+    /// sill). Written from its callers (part 204's custom component, its header and its header
+    /// template member).
+    /// </summary>
+    [Serializable]
+    public class CustomComponentHeaderProperties : LormeNix.DisplayProperties.PropertiesBase, ICustomComponentMemberProperties
+    {
+        public CustomComponentHeaderProperties(string componentName, HeaderStylePropertiesBase headerStyleProps, DesignMaterialSelection headerMaterial)
+        {
+            ID = Guid.NewGuid();
+            ComponentName = componentName;
+            HeaderStyleProps = headerStyleProps;
+            HeaderMaterial = headerMaterial;
+        }
+
+        public CustomComponentHeaderProperties(CustomComponentHeaderProperties source)
+        {
+            ID = source.ID;
+            ComponentName = source.ComponentName;
+            Justification = source.Justification;
+            MaterialMethod = source.MaterialMethod;
+            HeaderStyleProps = source.HeaderStyleProps;
+            HeaderMaterial = source.HeaderMaterial;
+            HeaderFillerMaterial = source.HeaderFillerMaterial;
+            HeaderBackerMaterial = source.HeaderBackerMaterial;
+            HeaderCapMaterial = source.HeaderCapMaterial;
+            HeaderSillMaterial = source.HeaderSillMaterial;
+        }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        public Guid ID { get; set; }
+
+        public string ComponentName { get; set; }
+
+        public HeaderJustification Justification { get; set; }
+
+        public HeaderMaterialMethod MaterialMethod { get; set; }
+
+        /// <summary>The header's style (its members' layout).</summary>
+        public HeaderStylePropertiesBase HeaderStyleProps { get; set; }
+
+        public DesignMaterialSelection HeaderMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderFillerMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderBackerMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderCapMaterial { get; set; }
+
+        public NonDesignMaterialSelection HeaderSillMaterial { get; set; }
+
+        /// <summary>
+        /// A header of its own material type takes the component's header material; one from the
+        /// load chart keeps the chart's.
+        /// </summary>
+        public void ApplyMaterialMethod(NonDesignMaterialSelection studMaterial, DesignMaterialSelection headerMaterial)
+        {
+            if (MaterialMethod == HeaderMaterialMethod.HeaderMatType && headerMaterial != null)
+            {
+                HeaderMaterial = headerMaterial;
+            }
+        }
+
+        /// <summary>
+        /// Whether the other settings make the same header: same name, justification, method,
+        /// style and materials.
+        /// </summary>
+        public bool EquivalentProperties(ICustomComponentMemberProperties otherProperties)
+        {
+            CustomComponentHeaderProperties other = otherProperties as CustomComponentHeaderProperties;
+            return other != null && ComponentName == other.ComponentName && Justification == other.Justification
+                && MaterialMethod == other.MaterialMethod
+                && (HeaderStyleProps == null ? other.HeaderStyleProps == null : other.HeaderStyleProps != null && HeaderStyleProps.Name == other.HeaderStyleProps.Name)
+                && Equals(HeaderMaterial, other.HeaderMaterial) && Equals(HeaderFillerMaterial, other.HeaderFillerMaterial)
+                && Equals(HeaderBackerMaterial, other.HeaderBackerMaterial) && Equals(HeaderCapMaterial, other.HeaderCapMaterial)
+                && Equals(HeaderSillMaterial, other.HeaderSillMaterial);
+        }
+    }
+
+    /// <summary>
+    /// A custom component header's settings in the grid, edited on a copy.
+    /// </summary>
+    [Serializable]
+    public class DisplayCustomComponentHeaderProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        private readonly CustomComponentHeaderProperties properties;
+
+        public DisplayCustomComponentHeaderProperties(CustomComponentHeaderProperties properties)
+            : this(properties, false, false)
+        {
+        }
+
+        /// <param name="properties">The header's settings.</param>
+        /// <param name="inTemplate">Whether the header is shown in its template (its name may then change).</param>
+        /// <param name="readOnly">Whether the settings are shown only.</param>
+        public DisplayCustomComponentHeaderProperties(CustomComponentHeaderProperties properties, bool inTemplate, bool readOnly)
+        {
+            this.properties = new CustomComponentHeaderProperties(properties);
+            InTemplate = inTemplate;
+            ReadOnly = readOnly;
+        }
+
+        [Browsable(false)]
+        public bool InTemplate { get; }
+
+        public string ComponentName
+        {
+            get { return properties.ComponentName; }
+            set
+            {
+                if (InTemplate && !ReadOnly)
+                {
+                    properties.ComponentName = value;
+                }
+            }
+        }
+
+        public HeaderJustification Justification
+        {
+            get { return properties.Justification; }
+            set
+            {
+                if (!ReadOnly)
+                {
+                    properties.Justification = value;
+                }
+            }
+        }
+
+        public HeaderMaterialMethod MaterialMethod
+        {
+            get { return properties.MaterialMethod; }
+            set
+            {
+                if (!ReadOnly)
+                {
+                    properties.MaterialMethod = value;
+                }
+            }
+        }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return properties;
+        }
+
+        [Browsable(false)]
+        public override string DisplayPropertyName => properties.ComponentName ?? DisplayPropertyTypeName;
+
+        [Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
+    }
+}
