@@ -230,6 +230,38 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The label settings the member's label takes in the view (none: a kind with a label names
+        /// its own).
+        /// </summary>
+        public virtual Type LabelTypeSettings(ViewType view)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The switch that shows or hides the member's label in the view: the member's own line.
+        /// </summary>
+        public virtual Mask GetLabelSwitchMask(ViewType view, IWoodWall parentWall)
+        {
+            return Types.MaskDetail(FamilyType.Custom, MaskLineID);
+        }
+
+        /// <summary>
+        /// Takes the text and lock of the label's new settings where they differ.
+        /// </summary>
+        public virtual void LabelPropertyChanged(ILabel currentLabel, ILabelProperties newLabelProperties)
+        {
+            if (currentLabel.Text != newLabelProperties.Text)
+            {
+                currentLabel.Text = newLabelProperties.Text;
+            }
+            if (currentLabel.LockedFlag != newLabelProperties.LockedFlag)
+            {
+                currentLabel.LockedFlag = newLabelProperties.LockedFlag;
+            }
+        }
+
+        /// <summary>
         /// Mirrors the member across: it forgets its polygons and is built again from its links,
         /// whose lines the template has mirrored.
         /// </summary>
