@@ -149,6 +149,14 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The selected template's name (empty for none).</summary>
         public string SelectedTemplate { get; }
 
+        /// <summary>
+        /// The selected template in the library (null when the library has none of that name).
+        /// </summary>
+        public JunctionSimulatorTemplateProperties Template(JunctionSimulatorTemplateCollection library)
+        {
+            return library == null ? null : library.FindTemplate(SelectedTemplate);
+        }
+
         public override bool Equals(object obj)
         {
             return obj is JunctionTemplateSelection other && SelectedTemplate == other.SelectedTemplate;
