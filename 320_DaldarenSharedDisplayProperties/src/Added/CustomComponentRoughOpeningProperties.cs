@@ -40,7 +40,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// 204's template rough opening member, the opening built from it and the template background).
     /// </summary>
     [Serializable]
-    public class CustomComponentRoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase, ICustomComponentMemberProperties
+    public class CustomComponentRoughOpeningProperties : RoughOpeningProperties, ICustomComponentMemberProperties
     {
         public CustomComponentRoughOpeningProperties(string componentName, ComponentBuilderOpeningType componentType)
         {
@@ -50,27 +50,19 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         public CustomComponentRoughOpeningProperties(CustomComponentRoughOpeningProperties source)
+            : base(source)
         {
             ID = source.ID;
             ComponentName = source.ComponentName;
             Label = source.Label;
             IsDefinedOpening = source.IsDefinedOpening;
-            ComponentType = source.ComponentType;
             DefiningWindowTop = source.DefiningWindowTop;
             Justification = source.Justification;
-            RoughOpeningWidth = source.RoughOpeningWidth;
-            RoughOpeningHeight = source.RoughOpeningHeight;
-            RoughOpeningTopHeight = source.RoughOpeningTopHeight;
             TopLinkOffset = source.TopLinkOffset;
             TrueOpeningWidth = source.TrueOpeningWidth;
             TrueOpeningHeight = source.TrueOpeningHeight;
             TrueOpeningTopHeight = source.TrueOpeningTopHeight;
-            SheetThroughOpening = source.SheetThroughOpening;
             PouredFlooringOffset = source.PouredFlooringOffset;
-        }
-
-        public override void InitializeDefaultValues()
-        {
         }
 
         public Guid ID { get; set; }
@@ -83,25 +75,17 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>Whether this is the opening the template is defined by (it may not be deleted).</summary>
         public bool IsDefinedOpening { get; set; }
 
-        public ComponentBuilderOpeningType ComponentType { get; set; }
-
-        /// <summary>The opening as a rough opening's kind: a door or a window.</summary>
-        public RoughOpeningProperties.OpeningType Type
+        /// <summary>A door or a window (the rough opening's kind).</summary>
+        public ComponentBuilderOpeningType ComponentType
         {
-            get { return ComponentType == ComponentBuilderOpeningType.Door ? RoughOpeningProperties.OpeningType.Door : RoughOpeningProperties.OpeningType.Window; }
+            get { return Type == OpeningType.Door ? ComponentBuilderOpeningType.Door : ComponentBuilderOpeningType.Window; }
+            set { Type = value == ComponentBuilderOpeningType.Door ? OpeningType.Door : OpeningType.Window; }
         }
 
         public ComponentBuilderDefiningWindowTopLocation DefiningWindowTop { get; set; }
 
         /// <summary>The side of its defining line the opening stands on, or centred on it.</summary>
         public ComponentJustification Justification { get; set; }
-
-        public float RoughOpeningWidth { get; set; }
-
-        public float RoughOpeningHeight { get; set; }
-
-        /// <summary>The height of the opening's top above the template's bottom.</summary>
-        public float RoughOpeningTopHeight { get; set; }
 
         /// <summary>How far a window's top stands from the line its top is linked to.</summary>
         public float TopLinkOffset { get; set; }
@@ -112,19 +96,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         public float TrueOpeningTopHeight { get; set; }
 
-        /// <summary>Whether the wall's sheathing runs on over the opening.</summary>
-        public bool SheetThroughOpening { get; set; }
-
         /// <summary>How far a door's hole is extended below the floor for poured flooring.</summary>
         public float PouredFlooringOffset { get; private set; }
-
-        /// <summary>
-        /// Sets the top of the opening at the height its top link gives.
-        /// </summary>
-        public void SetHeight(float topHeight)
-        {
-            RoughOpeningTopHeight = topHeight;
-        }
 
         /// <summary>
         /// Keeps the offset where it applies to this opening (doors, or every opening); else none.

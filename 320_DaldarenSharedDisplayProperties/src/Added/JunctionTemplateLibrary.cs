@@ -28,6 +28,13 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The template's name, by which a wall's settings select it.</summary>
         public string JunctionName { get; set; }
 
+        /// <summary>The template's name, as the custom component templates read it (its junction name).</summary>
+        public string TemplateName
+        {
+            get { return JunctionName; }
+            set { JunctionName = value; }
+        }
+
         public JunctionFabricationLocation Location { get; set; }
 
         /// <summary>The kind of junction the auto interference rules take the template's junctions for.</summary>
@@ -76,6 +83,43 @@ namespace Daldaren.Shared.DisplayProperties
         {
             SerializeHelper.DataOut(this, info, context);
         }
+    }
+
+    /// <summary>
+    /// A simulator template's settings in the grid (a junction's or a custom component's), edited
+    /// on the template's own settings.
+    /// </summary>
+    public class DisplayJunctionSimulatorTemplateProperties : DisplayPropertiesBase
+    {
+        private readonly JunctionSimulatorTemplateProperties properties;
+
+        public DisplayJunctionSimulatorTemplateProperties(JunctionSimulatorTemplateProperties properties)
+        {
+            this.properties = properties;
+        }
+
+        public string TemplateName
+        {
+            get { return properties.TemplateName; }
+            set { properties.TemplateName = value; }
+        }
+
+        public JunctionFabricationLocation Location
+        {
+            get { return properties.Location; }
+            set { properties.Location = value; }
+        }
+
+        public override PropertiesBase GetBaseProperties()
+        {
+            return properties;
+        }
+
+        [Browsable(false)]
+        public override string DisplayPropertyName => properties.TemplateName ?? DisplayPropertyTypeName;
+
+        [Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().Name;
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// fabrication); its template and door swing settings come with their types.
     /// </summary>
     [Serializable]
-    public class RoughOpeningProperties
+    public class RoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>What the opening is for; the names are read by Enum.GetName.</summary>
         public enum OpeningType
@@ -91,6 +91,19 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Where the opening assembly builds its header (read by OpeningAssembly.HeaderLocation).</summary>
         public MemberWallFacingSide HeaderLocation { get; set; }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        /// <summary>
+        /// Sets the opening's top at the height given (a template's wall opening height, or the
+        /// line a window's top is linked to).
+        /// </summary>
+        public void SetHeight(float topHeight)
+        {
+            RoughOpeningTopHeight = topHeight;
+        }
 
         /// <summary>Whether the wall's sheathing runs on over the opening (to be cut out later).</summary>
         public bool SheetThroughOpening { get; set; }

@@ -4859,6 +4859,7 @@ namespace Daldaren.LocalizedStrings
 			WoodWallCavityFillerOverOpenings,
 			SteelMemberColor,
 			RoughOpening,
+			CustomComponentTemplate,
 		}
 	}
 }
