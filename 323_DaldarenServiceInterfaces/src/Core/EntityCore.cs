@@ -49,6 +49,26 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IContainsMultipleLabels
     {
+        /// <summary>The entity's labels shown in the view.</summary>
+        IList<Daldaren.Entity.ILabel> GetLabelsForView(ViewType view);
+
+        /// <summary>The label text template the entity uses in the view, from the one given.</summary>
+        string GetLabelTemplateForView(ViewType view, string labelTemplate);
+
+        /// <summary>Takes a label's new settings.</summary>
+        void LabelPropertyChanged(Daldaren.Entity.ILabel oldLabel, Daldaren.Shared.DisplayProperties.ILabelProperties newLabelProperties);
+
+        /// <summary>Puts the entity's labels in the view back at their default places.</summary>
+        void ResetLabelPositions(ViewType view);
+
+        /// <summary>The label settings type of one of the entity's labels.</summary>
+        Type LabelSettingsTypeForLabel(Daldaren.Entity.ILabel label);
+
+        /// <summary>Makes the entity's labels for the view before they are drawn.</summary>
+        void PrepareLabelsForView(ViewType view);
+
+        /// <summary>Whether the entity's labels may show different texts.</summary>
+        bool LabelsTextCanDiffer { get; }
     }
 
     /// <summary>

@@ -57,6 +57,14 @@ namespace Daldaren.ServiceInterfaces.Estimation.LinearEntity
     /// </summary>
     public partial interface ILinearEntityEstimate
     {
+        /// <summary>The drawing masks the entity may be estimated under.</summary>
+        System.Collections.Generic.IEnumerable<Daldaren.Shared.Mask> PossibleEntityMasks { get; }
+
+        /// <summary>Whether the entity is estimated.</summary>
+        bool IsValid { get; }
+
+        /// <summary>The length the entity is estimated by.</summary>
+        float Length { get; }
     }
 }
 
