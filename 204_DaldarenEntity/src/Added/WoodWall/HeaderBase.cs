@@ -294,6 +294,69 @@ namespace Daldaren.Entity
             set { label = value; }
         }
 
+        #region The header's labels (its plan label and its elevation label)
+
+        /// <summary>The header's label shown in the view: its elevation label in elevation, else its label.</summary>
+        public virtual IList<ILabel> GetLabelsForView(ViewType view)
+        {
+            List<ILabel> labels = new List<ILabel>();
+            ILabel shown = view == ViewType.Elevation || view == ViewType.ElevationView ? HeaderElevationLabel : Label;
+            if (shown != null)
+            {
+                labels.Add(shown);
+            }
+            return labels;
+        }
+
+        /// <summary>The header keeps the label text template it is given.</summary>
+        public virtual string GetLabelTemplateForView(ViewType view, string labelTemplate)
+        {
+            return labelTemplate;
+        }
+
+        /// <summary>Takes the text and lock of the label's new settings where they differ.</summary>
+        public virtual void LabelPropertyChanged(ILabel oldLabel, ILabelProperties newLabelProperties)
+        {
+            if (oldLabel.Text != newLabelProperties.Text)
+            {
+                oldLabel.Text = newLabelProperties.Text;
+            }
+            if (oldLabel.LockedFlag != newLabelProperties.LockedFlag)
+            {
+                oldLabel.LockedFlag = newLabelProperties.LockedFlag;
+            }
+        }
+
+        /// <summary>Puts the header's labels in the view back at their default places.</summary>
+        public virtual void ResetLabelPositions(ViewType view)
+        {
+            foreach (ILabel shown in GetLabelsForView(view))
+            {
+                shown.MoveLocation();
+                EntityChanged(shown, EntityChangeType.LabelMoved);
+            }
+        }
+
+        /// <summary>Each of the header's labels takes the header's label settings.</summary>
+        public virtual Type LabelSettingsTypeForLabel(ILabel label)
+        {
+            return LabelSettingsType;
+        }
+
+        /// <summary>Gives the labels their switches before they are drawn.</summary>
+        public virtual void PrepareLabelsForView(ViewType view)
+        {
+            SetLabelMasks();
+        }
+
+        /// <summary>The plan and elevation labels show different texts.</summary>
+        public virtual bool LabelsTextCanDiffer
+        {
+            get { return true; }
+        }
+
+        #endregion
+
         /// <summary>Gives the header's label its switches and colours: its holder's, from its data.</summary>
         public virtual void SetLabelMasks()
         {
