@@ -4858,6 +4858,8 @@ namespace Daldaren.LocalizedStrings
 			WallDesignStructural,
 			WoodWallCavityFillerOverOpenings,
 			SteelMemberColor,
+			RoughOpening,
+			CustomComponentTemplate,
 		}
 	}
 }
