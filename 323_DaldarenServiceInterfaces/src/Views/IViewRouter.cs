@@ -1,4 +1,4 @@
-namespace Daldaren.ServiceInterfaces
+namespace Daldaren.Interfaces
 {
     /// <summary>
     /// What routes a job's views (a browser view's parent, part 266's INimbusBrowserView); the

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Daldaren.Interfaces;
 using Daldaren.Shared;
 
 namespace Daldaren.ServiceInterfaces

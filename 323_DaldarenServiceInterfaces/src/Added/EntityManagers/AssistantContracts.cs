@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Geometry;
+using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using LormeNix.DisplayProperties;
@@ -26,6 +27,11 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         Dock = 2
     }
+}
+
+namespace Daldaren.Interfaces
+{
+    using Daldaren.ServiceInterfaces;
 
     public partial interface IViewRouter
     {
@@ -45,7 +51,10 @@ namespace Daldaren.ServiceInterfaces
 
         ViewOptions RequestedViewAttributes { get; set; }
     }
+}
 
+namespace Daldaren.ServiceInterfaces
+{
     /// <summary>
     /// A change of views that a command step asks of the program: a view for the router, of the
     /// given type.

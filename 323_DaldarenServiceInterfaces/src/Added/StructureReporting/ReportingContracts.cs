@@ -217,8 +217,10 @@ namespace Daldaren.ServiceInterfaces
     }
 }
 
-namespace Daldaren.ServiceInterfaces
+namespace Daldaren.Interfaces
 {
+    using Daldaren.ServiceInterfaces;
+
     public partial interface IViewRouter
     {
         /// <summary>
@@ -226,6 +228,10 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         IJobPortalEx JobPortalEx();
     }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
 
     public partial interface IView
     {
