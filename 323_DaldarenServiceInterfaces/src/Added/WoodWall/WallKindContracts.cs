@@ -26,6 +26,10 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>A wall that writes its automation XML (parts 204 and 332).</summary>
     public interface IAutomationXmlWallOutput
     {
+        /// <summary>
+        /// The wall's automation XML, with the parts the filter names.
+        /// </summary>
+        LormeNix.Utilities.XmlComparison.XmlComparableBase GetXmlWallOuput(XmlWallOutputTypes outputValueTypes);
     }
 
     /// <summary>An entity that hands out the data two jobs are compared by (parts 204 and 332).</summary>
