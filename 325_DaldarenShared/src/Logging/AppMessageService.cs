@@ -11,7 +11,14 @@ namespace Daldaren.Shared.Logging
         Warning,
         Error,
         // Named so by part 082.
-        ERROR = Error
+        ERROR = Error,
+        // Part 332's macro runs (and part 013's order runs) report and sort by these.
+        Fatal,
+        InternalError,
+        UserError,
+        PerformanceAlert,
+        Information,
+        Obsolete
     }
 
     /// <summary>

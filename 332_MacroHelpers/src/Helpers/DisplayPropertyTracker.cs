@@ -1,8 +1,8 @@
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.Descriptors;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.DisplayProperties.WarningProperties;
+using static Daldaren.Shared.DisplayProperties.WarningProperties;
 using Daldaren.Windows;
 using Daldaren.Windows.ServiceLayer;
 using System;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using MacroHelpers.Helpers;
 using Daldaren.Interfaces;
-using Daldaren.Shared.CommandStep.CommandStepLookUp.Commands.TrussLibraries;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Logging;
 using Daldaren.Shared.Settings;

@@ -47,6 +47,36 @@ namespace Daldaren.Interfaces
     }
 
     /// <summary>
+    /// A licence option a macro may record the state of (part 020's licence snapshot window).
+    /// </summary>
+    public interface IMacroLicenseInfo
+    {
+        string Name { get; }
+
+        string HelpText { get; }
+
+        bool IsEnabled { get; }
+
+        /// <summary>
+        /// Whether the option is one every installation has.
+        /// </summary>
+        bool IsDefaultNode { get; }
+    }
+
+    /// <summary>
+    /// What opening a job gave: its first view (null when it did not open), why it did not open,
+    /// and whether the job was invalidated while it opened.
+    /// </summary>
+    public class OpenJobResults
+    {
+        public IViewRouter ViewRouter { get; set; }
+
+        public List<Daldaren.Shared.Validation.BrokenRule> BrokenRules { get; } = new List<Daldaren.Shared.Validation.BrokenRule>();
+
+        public bool InvalidatedDuringOpen { get; set; }
+    }
+
+    /// <summary>
     /// How a user's input reached the view (a macro replays it the same way).
     /// </summary>
     public enum InputType
@@ -125,6 +155,14 @@ namespace Daldaren.ServiceInterfaces
         VerticalParallel = 1 << 10
     }
 
+    /// <summary>
+    /// The job's design entity: it holds the engineering's messages on the job.
+    /// </summary>
+    public interface IDesignEntity
+    {
+        IEnumerable<Daldaren.Shared.UIMessages.IUIMessage> EngineeringMessages { get; }
+    }
+
     public partial interface IAutomationXmlTrussOutput
     {
         /// <summary>
@@ -156,5 +194,101 @@ namespace Daldaren.ServiceInterfaces
         /// The zone's automation XML, with the parts the filter (of the zone's kind) names.
         /// </summary>
         XmlComparableBase GetXmlPressureZoneOutput(Enum outputValueTypes);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The kind of entity whose comparison data is compared (part 204's walls hand theirs out).
+    /// </summary>
+    public enum ComparableType
+    {
+        None,
+        Wall
+    }
+
+    public partial interface IComparisonDataProvider
+    {
+        string EntityName { get; }
+
+        ComparableType EntityComparableType { get; }
+
+        /// <summary>
+        /// The entity's data that two jobs are compared by.
+        /// </summary>
+        IEnumerable<BaseComparableData> GetComparisonData();
+    }
+
+    /// <summary>
+    /// A named group of comparison data.
+    /// </summary>
+    public class ComparableDataCollection : BaseComparableData
+    {
+        public ComparableDataCollection(string name, IEnumerable<BaseComparableData> data = null)
+            : base(name)
+        {
+            if (data != null)
+            {
+                Data.AddRange(data);
+            }
+        }
+
+        public List<BaseComparableData> Data { get; } = new List<BaseComparableData>();
+
+        /// <summary>
+        /// Orders the data by name, and each item's own data.
+        /// </summary>
+        public override void Sort()
+        {
+            Data.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+            foreach (var item in Data)
+            {
+                item.Sort();
+            }
+        }
+
+        public override void WriteLegacyXML(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement(SanitizedName);
+            foreach (var item in Data)
+            {
+                item.WriteLegacyXML(writer);
+            }
+            writer.WriteEndElement();
+        }
+    }
+
+    /// <summary>
+    /// A number compared within a tolerance.
+    /// </summary>
+    public class ComparableDataWithTolerance : BaseComparableData
+    {
+        public ComparableDataWithTolerance(string name, float value, float tolerance, string displayValue = null)
+            : base(name)
+        {
+            Value = value;
+            Tolerance = tolerance;
+            DisplayValue = displayValue ?? value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public float Value { get; }
+
+        public float Tolerance { get; }
+
+        /// <summary>
+        /// The value as the user reads it (in the job's units).
+        /// </summary>
+        public string DisplayValue { get; }
+
+        public override string ToString()
+        {
+            return Name + " - " + DisplayValue;
+        }
+
+        public override void WriteLegacyXML(System.Xml.XmlWriter writer)
+        {
+            writer.WriteElementString(SanitizedName, Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

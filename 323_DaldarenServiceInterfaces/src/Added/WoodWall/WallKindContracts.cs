@@ -33,7 +33,7 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>An entity that hands out the data two jobs are compared by (parts 204 and 332).</summary>
-    public interface IComparisonDataProvider
+    public partial interface IComparisonDataProvider
     {
     }
 

@@ -33,5 +33,22 @@ namespace Daldaren
         {
             return Current;
         }
+
+        /// <summary>
+        /// The process's services for a run without windows; null while there are none (the
+        /// program has not made them, as when it is not licensed).
+        /// </summary>
+        public static Daldaren.ServiceManager.HeadlessServices HeadlessServices()
+        {
+            return HeadlessServices(Current);
+        }
+
+        /// <summary>
+        /// The given services for a run without windows; null for none.
+        /// </summary>
+        public static Daldaren.ServiceManager.HeadlessServices HeadlessServices(IServices services)
+        {
+            return services == null ? null : new Daldaren.ServiceManager.HeadlessServices(services);
+        }
     }
 }

@@ -11,7 +11,7 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.DisplayProperties.WarningProperties;
+using static Daldaren.Shared.DisplayProperties.WarningProperties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,7 +5,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceManager;
 using Daldaren.ServiceManager.Reporting;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep.MessageSettings;
+using static Daldaren.Shared.CommandStep.MessageSettings;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Reports;
 using System;

@@ -1,0 +1,22 @@
+using System;
+using LormeNix.DisplayProperties;
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The properties of several selected entities shown as one grid: each entity's properties are
+    /// a child (parts 020 and 332 look into it for the child they change).
+    /// </summary>
+    [Serializable]
+    public class MergedDisplayPropertiesContainer : CompositeDisplayProperties
+    {
+        public MergedDisplayPropertiesContainer()
+        {
+        }
+
+        public MergedDisplayPropertiesContainer(MergedDisplayPropertiesContainer source)
+            : base(source)
+        {
+        }
+    }
+}

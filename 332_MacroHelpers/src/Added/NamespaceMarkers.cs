@@ -1,0 +1,41 @@
+// Namespaces that part 332's files import and that no built part holds; each marker only makes its
+// namespace exist so the using compiles (a type the files use from one is written beside its callers).
+
+namespace Daldaren.Truss.JobServices { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceInterfaces.Framework { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceManager.TrussLibraries { internal static class NamespaceMarker { } }
+namespace LormeNix.DisplayProperties.Layout { internal static class NamespaceMarker { } }
+namespace Daldaren.Validation { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceInterfaces.Geometry { internal static class NamespaceMarker { } }
+namespace Daldaren.Windows { internal static class NamespaceMarker { } }
+namespace Daldaren.Windows.ServiceLayer { internal static class NamespaceMarker { } }
+namespace LormeNix.UIFramework.Tab { internal static class NamespaceMarker { } }
+namespace LormeNix.UIFramework.Control { internal static class NamespaceMarker { } }
+namespace Daldaren.TrussInterfaces { internal static class NamespaceMarker { } }
+namespace Daldaren.ObjectHelper { internal static class NamespaceMarker { } }
+namespace LormeNix.ML.Connector.Database { internal static class NamespaceMarker { } }
+namespace LormeNix.ML.Connector.Database.dblogic { internal static class NamespaceMarker { } }
+namespace MacroHelpers.Interface { internal static class NamespaceMarker { } }
+namespace Daldaren.Geometry.GraphicsAdapters.StreamLine { internal static class NamespaceMarker { } }
+namespace Daldaren.ComputationMath { internal static class NamespaceMarker { } }
+namespace Daldaren.Shared.Commands { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceInterfaces.Validation { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceManager.Utility { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceManager.ToolPortal { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceManager.Testing.Diagnostics { internal static class NamespaceMarker { } }
+namespace Daldaren.ServicesManager { internal static class NamespaceMarker { } }
+namespace Daldaren.Service { internal static class NamespaceMarker { } }
+namespace Daldaren.Shared.SchemeManager { internal static class NamespaceMarker { } }
+namespace Daldaren.Shared.Reports { internal static class NamespaceMarker { } }
+namespace Daldaren.LormeNixMathServices.Geometry { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceManager.Library { internal static class NamespaceMarker { } }
+namespace Daldaren.Truss.GridManager { internal static class NamespaceMarker { } }
+namespace Daldaren.GridManager { internal static class NamespaceMarker { } }
+namespace MacroHelpers.Forms { internal static class NamespaceMarker { } }
+namespace LormeNix.DisplayProperties.Filter.Control { internal static class NamespaceMarker { } }
+namespace LormeNix.DisplayProperties.Factory { internal static class NamespaceMarker { } }
+namespace Daldaren.EntityManager.Drawing { internal static class NamespaceMarker { } }
+namespace Daldaren.ServiceInterfaces.DesignConfiguration { internal static class NamespaceMarker { } }
+namespace Daldaren.Coordinates { internal static class NamespaceMarker { } }
+namespace LormeNix.Controls { internal static class NamespaceMarker { } }
+namespace MacroHelpers.Validation.Handlers.BaseHandlers.BaseClasses { internal static class NamespaceMarker { } }
