@@ -39,3 +39,4 @@ namespace Daldaren.ServiceInterfaces.DesignConfiguration { internal static class
 namespace Daldaren.Coordinates { internal static class NamespaceMarker { } }
 namespace LormeNix.Controls { internal static class NamespaceMarker { } }
 namespace MacroHelpers.Validation.Handlers.BaseHandlers.BaseClasses { internal static class NamespaceMarker { } }
+namespace MacroHelpers.Scripting.Utilities { internal static class NamespaceMarker { } }

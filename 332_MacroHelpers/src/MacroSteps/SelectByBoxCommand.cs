@@ -13,7 +13,6 @@ using Daldaren.Shared.Validation;
 using LormeNix.ML.Connector.Database.dblogic;
 using LormeNix.Settings;
 using Daldaren.ServiceInterfaces.DesignConfiguration;
-using OFMessageBoxDialog = Daldaren.Shared.MessageBoxDialog;
 using Daldaren.Validation;
 
 namespace MacroHelpers.MacroSteps

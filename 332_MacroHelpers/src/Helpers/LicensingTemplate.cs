@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Daldaren.Interfaces;
 
-namespace MacroHelpers.Scripting.Utilities
+namespace MacroHelpers.Helpers
 {
     /// <summary>
     /// The licence options a macro was recorded with, as the recorder's licence snapshot listed
