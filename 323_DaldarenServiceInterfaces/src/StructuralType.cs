@@ -49,6 +49,10 @@ namespace Daldaren.ServiceInterfaces
         RoofJoist,
         RoofBeam,
         // Part 006's floor trusses (part 332's truss validation tells them apart).
-        FloorTruss
+        FloorTruss,
+        // Part 332's truss and single-member validations tell these apart.
+        Floor,
+        Ledger,
+        Roof
     }
 }

@@ -247,7 +247,12 @@ namespace Daldaren.Shared
                 // A message that only reports (part 062's export errors).
                 Close = No + 2,
                 // Part 134's name for OK and Cancel.
-                OK_Cancel = ShowOKCancel
+                OK_Cancel = ShowOKCancel,
+                // Part 332's names: no buttons (a message that asks nothing), Yes, No and Cancel.
+                None = Close + 1,
+                YesNoCancel = YesNo,
+                Message_Yes = Yes,
+                Message_Yes_No_Cancel = YesNo
             }
         }
     }

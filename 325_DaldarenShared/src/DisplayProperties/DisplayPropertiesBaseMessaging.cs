@@ -26,7 +26,9 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 092's name for the high weight.
             HighRed = High,
             // Part 047's weight of a yes/no/cancel question.
-            Priority2_YesNoCancel_DefaultYes = YesNo
+            Priority2_YesNoCancel_DefaultYes = YesNo,
+            // Part 332's weight of a plain message.
+            Message = Warning + 1
         }
     }
 

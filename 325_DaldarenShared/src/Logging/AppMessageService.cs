@@ -51,6 +51,55 @@ namespace Daldaren.Shared.Logging
         public static void Publish_ErrorMessage_WithDescription(ErrorLevel level, string title, string description, string category = null)
         {
             ErrorPublished?.Invoke(level, title, description);
+            errorMessageHandlers?.Invoke(new AppErrorMessage(level, title, description), category);
+        }
+
+        /// <summary>
+        /// Publishes a message without a description; the calling application's id (e.g. "MAT",
+        /// part 332's macro runs) names where it comes from.
+        /// </summary>
+        public static void Publish_ErrorMessage(ErrorLevel level, string message, string callingAppID = null)
+        {
+            Publish_ErrorMessage_WithDescription(level, message, null, callingAppID);
+        }
+
+        private static ErrorMessageHandler errorMessageHandlers;
+
+        /// <summary>
+        /// Has the handler called with each error message published from now on.
+        /// </summary>
+        public static void Subscribe_ErrorMessages(ErrorMessageHandler handler)
+        {
+            errorMessageHandlers += handler;
+        }
+
+        public static void UnSubscribe_ErrorMessages(ErrorMessageHandler handler)
+        {
+            errorMessageHandlers -= handler;
         }
     }
+
+    /// <summary>
+    /// An error message as it is published: its level, text and description.
+    /// </summary>
+    public class AppErrorMessage
+    {
+        public AppErrorMessage(ErrorLevel severity, string message, string description)
+        {
+            Severity = severity;
+            Message = message;
+            Description = description;
+        }
+
+        public ErrorLevel Severity { get; }
+
+        public string Message { get; }
+
+        public string Description { get; }
+    }
+
+    /// <summary>
+    /// Called with each published error message and the id of the application that published it.
+    /// </summary>
+    public delegate void ErrorMessageHandler(AppErrorMessage message, string callingAppID);
 }

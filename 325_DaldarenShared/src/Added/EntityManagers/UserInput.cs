@@ -33,7 +33,13 @@ namespace Daldaren.Shared
             ButtonUp = 0x400,
             // Part 134's names.
             Control = ControlIsDown,
-            Shift = ShiftIsDown
+            Shift = ShiftIsDown,
+            // Part 332's macro replay: a button of the mouse (the left one) held, the wheel turned.
+            ShiftKeyDown = ShiftIsDown,
+            MouseDown = 0x800,
+            LeftButton = 0x1000,
+            WheelForward = 0x2000,
+            WheelBack = 0x4000
         }
 
         /// <summary>
@@ -73,7 +79,11 @@ namespace Daldaren.Shared
             // Part 024: the interactive selection is finished.
             Finish,
             // Part 134's name for the escape key.
-            KeyPress_Esc = Escape
+            KeyPress_Esc = Escape,
+            // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
+            Delete = Finish + 1,
+            VisualShortcut = Finish + 2,
+            LButton = Finish + 3
         }
 
         /// <summary>
