@@ -169,7 +169,7 @@ namespace MacroHelpers.UserTest
 			this.labelsToSelect = labels;
 			this.parameterString = commandParameterString;
 		}
-		internal TestStep(string name, UserStep[] userSteps, BaseValidation[] validation)
+		internal TestStep(string name, UserStep[] userSteps, BaseValidation[] validation = null)
 			: this(name, Guid.Empty, null, userSteps, validation, null, new Label[0])
 		{ }
 		internal TestStep(string name)

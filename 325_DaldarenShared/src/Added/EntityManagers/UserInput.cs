@@ -39,7 +39,10 @@ namespace Daldaren.Shared
             MouseDown = 0x800,
             LeftButton = 0x1000,
             WheelForward = 0x2000,
-            WheelBack = 0x4000
+            WheelBack = 0x4000,
+            // Part 332's macro replay: a recorded click, and a click that hit nothing.
+            Click = 0x8000,
+            Miss = 0x10000
         }
 
         /// <summary>
@@ -157,5 +160,14 @@ namespace Daldaren.Shared
         /// The character the key gives, if any.
         /// </summary>
         public char KeyChar { get; set; }
+    }
+
+    /// <summary>
+    /// The detail flags of a recorded user input as part 332's macro steps name them.
+    /// </summary>
+    public static class UserInputDetail
+    {
+        public const UserInput.InputDetails Click = UserInput.InputDetails.Click;
+        public const UserInput.InputDetails Miss = UserInput.InputDetails.Miss;
     }
 }

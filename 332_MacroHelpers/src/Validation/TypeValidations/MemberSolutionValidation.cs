@@ -1,4 +1,5 @@
 using MacroHelpers.Validation.Handlers.Helpers;
+using MacroHelpers.Validation.Helpers;
 using LormeNix.Utilities.XmlComparison;
 using Daldaren.ServiceInterfaces;
 using System.Text;

@@ -43,7 +43,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
                 var first = nodes.First();
                 if (first.ValidationData is DesignMessageValidationData)
                 {
-                    return new MacroHelpers.Validation.JobSnapshot.DesignMessageValidation("Validate Design Messages", baselineFilePath);
+                    return new MacroHelpers.Validation.DesignMessageValidation("Validate Design Messages", baselineFilePath);
                 }
             }
 
