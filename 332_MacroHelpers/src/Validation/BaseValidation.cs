@@ -222,7 +222,7 @@ namespace MacroHelpers.Validation
         /// <summary>
         /// The groups of items under the header in a baseline file.
         /// </summary>
-        protected static IEnumerable<Dictionary<T, string>> ReadFile<T>(string header, string path) where T : struct
+        protected static List<Dictionary<T, string>> ReadFile<T>(string header, string path) where T : struct
         {
             var groups = new List<Dictionary<T, string>>();
             Dictionary<T, string> current = null;

@@ -47,7 +47,7 @@ namespace MacroHelpers.Validation
             // The checkpoint separates message blocks with three newlines; the display name
             // default is set only after the check runs.
             ValidationHelpers.RunFileCheckpoint(BaselineFilePath, GetDesignMessagesInternal(designEnt), out error,
-                                                DifferenceFilePath, ResultFilePath, Environment.NewLine + Environment.NewLine + Environment.NewLine);
+                                                DifferenceFilePath, ResultFilePath, new[] { Environment.NewLine + Environment.NewLine + Environment.NewLine });
             if (String.IsNullOrEmpty(DisplayName)) DisplayName = "Validate Design Messages";
             return String.IsNullOrEmpty(error);
         }

@@ -94,6 +94,30 @@ namespace Daldaren.Interfaces
     /// </summary>
     public class NewJobOptions
     {
+        public NewJobOptions()
+        {
+        }
+
+        /// <summary>
+        /// A new job of the file, for the program of appID, of the style.
+        /// </summary>
+        public NewJobOptions(string fileName, string appID, LormeNix.Settings.JobApplicationStyle jobStyle)
+        {
+            FileName = fileName;
+            AppID = appID;
+            JobStyle = jobStyle;
+        }
+
+        public string FileName { get; set; }
+
+        public string AppID { get; set; }
+
+        /// <summary>Whether the new job takes the current scheme template's settings.</summary>
+        public bool UseSchemeTemplate { get; set; }
+
+        /// <summary>Whether the new job's file is locked against other programs.</summary>
+        public bool LockFile { get; set; } = true;
+
         public Guid? StructureId { get; set; }
 
         /// <summary>Whether the job holds only trusses (no model).</summary>

@@ -14,7 +14,9 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum JobSaveType
     {
-        Manual
+        Manual,
+        // Part 332's file size check measures a job as saved for a backup.
+        Backup
     }
 
     public partial interface IJobPortalEx

@@ -27,5 +27,23 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>Whether the job holds only trusses (no model).</summary>
         public bool OpenTrussesOnly { get; set; }
+
+        /// <summary>Whether the job counts as opened only once the program's job-opened handler ran (part 332).</summary>
+        public bool RequireJobOpenedHandler { get; set; }
+
+        /// <summary>Whether a failure to open is shown in a dialog (a macro run shows none).</summary>
+        public bool IsFailureDialogEnabled { get; set; } = true;
+
+        /// <summary>The truss library opened as the job (part 332's library steps).</summary>
+        public string TrussLibraryName { get; set; }
+
+        /// <summary>The library file outside the libraries' store the library is read from.</summary>
+        public string ExternalTrussLibraryPath { get; set; }
+
+        /// <summary>The facility whose libraries the library is among.</summary>
+        public Guid LibraryFacilityId { get; set; }
+
+        /// <summary>The view the job opens in.</summary>
+        public Daldaren.Shared.ViewType ViewToOpen { get; set; }
     }
 }

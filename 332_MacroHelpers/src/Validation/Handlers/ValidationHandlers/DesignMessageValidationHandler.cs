@@ -80,7 +80,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
             {
                 // The baseline text is the design messages joined with no separator, in the order
                 // GetDesignMessages returns them.
-                fileData = string.Join("", JobSnapshot.DesignMessageValidation.GetDesignMessages(ent.Entity));
+                fileData = string.Join("", DesignMessageValidation.GetDesignMessages(ent.Entity));
                 return "DesignValidation";
             }
 

@@ -49,14 +49,14 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
 
 			// Passing false marks these nodes as whole-job checks rather than selection-based
 			// ones.
-			return CreateNodeForItems(EntitiesToValidate_JobOnly<IAutomationXmlPressureZoneOutput>(dt), false);
+			return CreateNodeForItems(BaseValidation.EntitiesToValidate_JobOnly<IAutomationXmlPressureZoneOutput>(dt), false);
 		}
 
 		public override IEnumerable<IMacroValidationNode> ValidationNodes_SelectedEntities(IViewRouter view)
 		{
 			var dt = view.JobPortalEx();
 
-			var selected = EntitiesToValidate_SelectedOnly<IAutomationXmlPressureZoneOutput>(dt);
+			var selected = BaseValidation.EntitiesToValidate_SelectedOnly<IAutomationXmlPressureZoneOutput>(dt);
 			
 			// With nothing selected, an empty sequence is returned, so no empty node is built.
 			if (selected.Any())
