@@ -33,7 +33,16 @@ namespace Daldaren.Shared
             ButtonUp = 0x400,
             // Part 134's names.
             Control = ControlIsDown,
-            Shift = ShiftIsDown
+            Shift = ShiftIsDown,
+            // Part 332's macro replay: a button of the mouse (the left one) held, the wheel turned.
+            ShiftKeyDown = ShiftIsDown,
+            MouseDown = 0x800,
+            LeftButton = 0x1000,
+            WheelForward = 0x2000,
+            WheelBack = 0x4000,
+            // Part 332's macro replay: a recorded click, and a click that hit nothing.
+            Click = 0x8000,
+            Miss = 0x10000
         }
 
         /// <summary>
@@ -73,7 +82,11 @@ namespace Daldaren.Shared
             // Part 024: the interactive selection is finished.
             Finish,
             // Part 134's name for the escape key.
-            KeyPress_Esc = Escape
+            KeyPress_Esc = Escape,
+            // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
+            Delete = Finish + 1,
+            VisualShortcut = Finish + 2,
+            LButton = Finish + 3
         }
 
         /// <summary>
@@ -147,5 +160,14 @@ namespace Daldaren.Shared
         /// The character the key gives, if any.
         /// </summary>
         public char KeyChar { get; set; }
+    }
+
+    /// <summary>
+    /// The detail flags of a recorded user input as part 332's macro steps name them.
+    /// </summary>
+    public static class UserInputDetail
+    {
+        public const UserInput.InputDetails Click = UserInput.InputDetails.Click;
+        public const UserInput.InputDetails Miss = UserInput.InputDetails.Miss;
     }
 }

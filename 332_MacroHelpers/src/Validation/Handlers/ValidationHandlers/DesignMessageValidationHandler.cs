@@ -43,7 +43,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
                 var first = nodes.First();
                 if (first.ValidationData is DesignMessageValidationData)
                 {
-                    return new MacroHelpers.Validation.JobSnapshot.DesignMessageValidation("Validate Design Messages", baselineFilePath);
+                    return new MacroHelpers.Validation.DesignMessageValidation("Validate Design Messages", baselineFilePath);
                 }
             }
 
@@ -80,7 +80,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
             {
                 // The baseline text is the design messages joined with no separator, in the order
                 // GetDesignMessages returns them.
-                fileData = string.Join("", JobSnapshot.DesignMessageValidation.GetDesignMessages(ent.Entity));
+                fileData = string.Join("", DesignMessageValidation.GetDesignMessages(ent.Entity));
                 return "DesignValidation";
             }
 
