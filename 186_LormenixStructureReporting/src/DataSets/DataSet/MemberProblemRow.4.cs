@@ -8,7 +8,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
    /// holes, connectors, notes and building-code settings all share this one row shape, and the
    /// RowContains* flags tell which of those groups a given row carries.
    /// </summary>
-   public class MemberProblemRow : BaseReportingRow
+   public partial class MemberProblemRow : BaseReportingRow
    {
       /// <summary>
       /// Every field is registered here with its key, caption string ID, description string ID,
