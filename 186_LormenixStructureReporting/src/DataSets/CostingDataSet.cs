@@ -6,7 +6,6 @@ using Daldaren.Security;
 using LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 using LormeNix.Structure.Reporting.Panel.Utils;
 using DataField = LormeNix.Structure.Reporting.Utils.DataSetField;
-using DataType = LormeNix.Structure.Reporting.Utils.DataSetField.DataFieldType;
 
 namespace LormeNix.Structure.Reporting.DataSets
 {

@@ -6,7 +6,7 @@ using Daldaren.Framework;
 using Daldaren.ServiceInterfaces;
 using System;
 using System.Collections.Generic;
-using static LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
+using LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 
 namespace LormeNix.Structure.Reporting.DataSets
 {

@@ -9,7 +9,7 @@ using LormeNix.Structure.Reporting.DataSets.DataSet;
 using LormeNix.Structure.Reporting.OfsDataProvider;
 using LormeNix.Structure.Reporting.Utils;
 using Daldaren.Log;
-using static LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
+using LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 
 namespace LormeNix.Structure.Reporting.Estimation
 {

@@ -18,9 +18,9 @@ namespace LormeNix.Structure.Reporting.Utils
         List<Type> TableInterfaces { get; }
         List<Type> RowInterfaces { get; }
         List<QueryParameterField> QueryParameters { get; }
-        ReportingStrings.ReportStrings.ID DisplayName { get; }
-        ReportingStrings.ReportStrings.ID Description { get; }
-        ReportingStrings.ReportStrings.ID Category { get; }
+        OfsDataProvider.ReportingStrings.ReportStrings.ID DisplayName { get; }
+        OfsDataProvider.ReportingStrings.ReportStrings.ID Description { get; }
+        OfsDataProvider.ReportingStrings.ReportStrings.ID Category { get; }
         /// <summary>
         /// Licensing and visibility are reported separately from each other.
         /// </summary>

@@ -11,7 +11,7 @@ using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

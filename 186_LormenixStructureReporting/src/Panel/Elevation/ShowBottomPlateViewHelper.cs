@@ -15,7 +15,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Settings;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
 using Daldaren.LocalizedStrings;
 using Rect = System.Windows.Rect;
