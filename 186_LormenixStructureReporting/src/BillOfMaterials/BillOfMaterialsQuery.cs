@@ -4,6 +4,7 @@ using LormeNix.Structure.Reporting.DataSets.DataSet;
 using LormeNix.Structure.Reporting.BravaVan;
 using LormeNix.Structure.Reporting.Panel.Utils;
 using LormeNix.Structure.Reporting.Utils;
+using LormeNix.Structure.Reporting.OfsDataProvider;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.BillOfMaterials;
 using Daldaren.ServiceInterfaces.SearchAndView;

@@ -50,7 +50,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 
 		Daldaren.Shared.Units units = Daldaren.Shared.UnitsFactory.DefaultInstance;
 
-		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable dataTable, IEnumerable<Reporting.ReportEngine.DataContext.DataContextPart> allParts)
+		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable dataTable, IEnumerable<LormeNix.Reporting.ReportEngine.DataContext.DataContextPart> allParts)
 		{
 			LormeNix.MemberDesignInterfaces.DesignInterface.IExposeReportingHelper helper = GetReportingHelper();
 			// When no linear helper plugin is found, the query adds nothing.

@@ -57,7 +57,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 		}
 
 
-		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable dataTable, IEnumerable<Reporting.ReportEngine.DataContext.DataContextPart> allParts)
+		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable dataTable, IEnumerable<LormeNix.Reporting.ReportEngine.DataContext.DataContextPart> allParts)
 		{
 			LormeNix.MemberDesignInterfaces.DesignInterface.IExposeReportingHelper helper = GetReportingHelper();
 

@@ -55,7 +55,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 		}
 
 
-		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable table, IEnumerable<Reporting.ReportEngine.DataContext.DataContextPart> allParts)
+		protected override void DoQuery(Structure.Reporting.OfsDataProvider.IReportingTable table, IEnumerable<LormeNix.Reporting.ReportEngine.DataContext.DataContextPart> allParts)
 		{
 			//adds the elevation drawing IEntities to be added to the data table
 			IJob job;

@@ -1,4 +1,5 @@
 using System;
+using DataSet = LormeNix.Structure.Reporting.DataSets.DataSet;
 using System.Windows;
 using LormeNix.Structure.Reporting.DataSets;
 using LormeNix.Structure.Reporting.OfsDataProvider;

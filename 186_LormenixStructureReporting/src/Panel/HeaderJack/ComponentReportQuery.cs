@@ -13,6 +13,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Utilities;
 using Daldaren.Woodwall.Utilities;
 using System;
+using DataSet = LormeNix.Structure.Reporting.DataSets.DataSet;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -52,6 +52,15 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
 		public override string ReportingEngineKey => "Member Problem";
 
+		// The query reports designed members, so member parts are the ones it prefers.
+		protected override IEnumerable<DataContextType> PreferredReportingType
+		{
+			get
+			{
+				yield return DataContextType.Member;
+			}
+		}
+
 		public override IReportingTable CreateTable()
 		{
 			return new MemberProblemTable();
