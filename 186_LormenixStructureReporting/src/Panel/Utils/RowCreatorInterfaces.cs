@@ -1,0 +1,17 @@
+namespace LormeNix.Structure.Reporting.Panel.Utils
+{
+    // The kinds of rows a report table can also create. The data sets list them as their
+    // TableInterfaces, and the tables that can make such rows implement them.
+
+    /// <summary>A table that can also hold notching rows.</summary>
+    public interface ICreateNotchingRows { }
+
+    /// <summary>A table that can also hold general sheathing fastener rows.</summary>
+    public interface ICreateSheathingFastenerGeneralRows { }
+
+    /// <summary>A table that can also hold loose member rows.</summary>
+    public interface ICreateLooseMemberRows { }
+
+    /// <summary>A table that can also hold sheathing fastener costing rows.</summary>
+    public interface ICreateSheathingFastenerCostingRows { }
+}
