@@ -1,6 +1,7 @@
 using System;
 using Daldaren.Shared;
 using LormeNix.Reporting.ReportEngine.DataContext;
+using DataContext = LormeNix.Reporting.ReportEngine.DataContext;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
