@@ -49,6 +49,13 @@ namespace Daldaren.ServiceInterfaces
         RoofJoist,
         RoofBeam,
         // Part 006's floor trusses (part 332's truss validation tells them apart).
-        FloorTruss
+        FloorTruss,
+        // Part 006: the linear structurals (a stud track), the strongwall and strongback trusses, the
+        // chases and the exterior structure its details are made against.
+        Linear,
+        StrongwallTruss,
+        StrongbackTroussTruss,
+        Chase,
+        ExteriorStructure
     }
 }

@@ -50,6 +50,12 @@ namespace Suite.Tests
             public bool GeometricTransform(Daldaren.Geometry.ITransform transform) => throw new NotSupportedException();
             public void ResetCache() { }
             public void Draw3D(Daldaren.Shared.DrawingPrimitives.GroupPrimitive group, Daldaren.Geometry.LineSeg3D segment, Daldaren.Geometry.Plane3D plane, out Daldaren.Geometry.Polygon3DImmutable labelPolygon) => throw new NotSupportedException();
+            // What the floor trusses (part 006) ask of their labels; the plate's label is not moved.
+            public Mask DesignTagMask { get; set; }
+            public Mask ConditionTagMask { get; set; }
+            public void SetUserEditedColorMask(Enum family, Enum lineID) => throw new NotSupportedException();
+            public bool IsPinned => false;
+            public void TranslateLocation(Daldaren.Geometry.FPoint oldStart, Daldaren.Geometry.FPoint oldEnd, Daldaren.Geometry.FPoint newStart, Daldaren.Geometry.FPoint newEnd) => throw new NotSupportedException();
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

@@ -80,6 +80,7 @@ namespace Suite.Tests
             public Polygon4 Center2DPoly { get; set; } = new Polygon4(0, 0, 10, 0, 10, 1, 0, 1);
             public Point3D ConversionPoint => new Point3D(0, 0, 0);
             public float ConversionAngle => 0;
+            public void SetConversionInfo(Point3D conversionPoint, float conversionAngle) => throw new NotSupportedException();
             public bool IsAnalyzerMember { get; set; } = true;
             public bool IsSetForDesign => false;
             public ProblemStatus Status { get; private set; }

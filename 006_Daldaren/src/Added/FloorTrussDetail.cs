@@ -86,7 +86,7 @@ namespace Daldaren.Entity
             get { return GetType().Name; }
         }
 
-        public FloorTrussDetailType DetailType { get; }
+        public FloorTrussDetailType DetailType { get; set; }
 
         public bool IsInteriorDetail { get; }
 

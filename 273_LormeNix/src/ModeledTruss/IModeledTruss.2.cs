@@ -1247,6 +1247,9 @@ namespace LormeNix.ModeledTruss
 
         // Part 004's name for the same change.
         Profile         = TrussProfile,
+
+        // Part 006: the truss's design setup must be worked out again (its details changed).
+        RecalculateRequiredDesignSetup = 0x2000,
     }
 
     /// <summary>

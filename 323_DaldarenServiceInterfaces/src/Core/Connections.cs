@@ -63,7 +63,10 @@ namespace Daldaren.ServiceInterfaces
         New,
         Incomplete,
         // Part 202: a connection whose supporter was deleted.
-        Deleted
+        Deleted,
+        // Part 006: a connection confirmed by the user; one to be removed in the next update.
+        Confirmed,
+        ToBeRemoved
     }
 
     /// <summary>

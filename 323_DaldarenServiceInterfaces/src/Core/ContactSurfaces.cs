@@ -29,7 +29,9 @@ namespace Daldaren.ServiceInterfaces
         TopOffsetTop,
         // The left and right faces as the envelope generator (part 134) and part 185 name them.
         LF,
-        RF
+        RF,
+        // Part 006: the top of a member, where a planar contact bears on it.
+        PlanarTopOfMember = Top
     }
 
     /// <summary>

@@ -138,7 +138,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The entities changed by an edit.
     /// </summary>
-    public interface IChangedEntitiesArray
+    public partial interface IChangedEntitiesArray
     {
     }
 
@@ -261,7 +261,9 @@ namespace Daldaren.Shared
         // broken up into pieces.
         NeedsRegeneratedDetails = 1 << 24,
         PositionFitted = 1 << 25,
-        BrokenUp = 1 << 26
+        BrokenUp = 1 << 26,
+        // Part 006: a truss was lengthened to its key detail (moved and resized).
+        LocationChanged = MoveResize
     }
 }
 
@@ -331,6 +333,8 @@ namespace Daldaren.ServiceInterfaces
         // Part 006: the floor truss's lines, and its entity type's label and colour masks.
         FloorTruss,
         FloorTrussEntityType,
+        // Part 006: a truss container's extension lines (TrussLineExtID).
+        ContainerEnum,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

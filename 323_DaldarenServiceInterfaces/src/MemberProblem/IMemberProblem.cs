@@ -114,6 +114,11 @@ namespace Daldaren.ServiceInterfaces
         /// The offset the truss design engine gives the truss's profile, or null when it gives none.
         /// </summary>
         FPoint MessyOffsetFromTDE();
+
+        /// <summary>
+        /// Where the truss stands in its design (part 006 reads it of a floor truss).
+        /// </summary>
+        TrussDesignStates TrussDesignState { get; }
     }
 
     /// <summary>
@@ -123,8 +128,6 @@ namespace Daldaren.ServiceInterfaces
     public interface IMemberProblemTrussEx : IMemberProblemTruss
     {
         TrussBuildType BuildType { get; }
-
-        TrussDesignStates TrussDesignState { get; }
 
         IDesignReaction[] DesignReactions { get; }
 

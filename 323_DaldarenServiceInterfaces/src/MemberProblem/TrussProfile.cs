@@ -102,17 +102,12 @@ namespace Daldaren.ServiceInterfaces
         IStructural Supported { get; }
 
         ConnectionStatus Status { get; }
-
-        /// <summary>
-        /// The points where the two touch, in world coordinates.
-        /// </summary>
-        Point3DArray WorldIntersectionObject();
     }
 
     /// <summary>
     /// An entity that carries a flange packer.
     /// </summary>
-    public interface IContainFlangePacker
+    public partial interface IContainFlangePacker
     {
     }
 

@@ -4858,6 +4858,11 @@ namespace Daldaren.LocalizedStrings
 			WallDesignStructural,
 			WoodWallCavityFillerOverOpenings,
 			SteelMemberColor,
+			// Part 006: the floor truss's type names and its normal detail's text.
+			FloorTruss_TYPENAME,
+			nam21835_FloorTruss,
+			nam21836_FloorDeapBeam,
+			ghi_FloorTruss_TextDetailName_Norm,
 		}
 	}
 }

@@ -152,7 +152,9 @@ namespace Daldaren.Shared
       [UnitCategory(Category.Frequency)]
       Frequency,
       [UnitCategory(Category.Time)]
-      Time
+      Time,
+      // Part 006 shows a floor truss's heights and length through this name: the base distance.
+      Length = Distance
     }
 
     /// <summary>

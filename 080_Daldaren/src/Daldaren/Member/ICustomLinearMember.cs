@@ -19,7 +19,9 @@ namespace Daldaren.Member
 		/// </summary>
 		EndStart=0, EndEnd, Side, Top, Bottom, Front, Back, CutStart, CutEnd, NotDefined,
 		// A roof member's lower and upper end (part 127).
-		Low, High
+		Low, High,
+		// Part 006's names for the start and end faces.
+		Start = EndStart, End = EndEnd
 	} // FaceType
 
 	/// <summary>

@@ -172,6 +172,8 @@ namespace LormeNix.ModeledTruss.Details
     public enum TrussExtensionDistanceType
     {
         Full,
-        Half
+        Half,
+        // Part 006: a chord extended flush with the middle of its supporter, half its width.
+        ChordFlush = Half
     }
 }

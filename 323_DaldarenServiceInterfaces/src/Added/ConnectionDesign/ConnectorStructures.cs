@@ -73,7 +73,7 @@ namespace Daldaren.ServiceInterfaces
     /// as the framers and exporters see it (parts 058, 088, 103, 185, 283): on the building's
     /// outside or inside, load bearing or not.
     /// </summary>
-    public interface ICommonWallStructural : IStructural
+    public partial interface ICommonWallStructural : IStructural
     {
         bool IsMasonry { get; }
 

@@ -96,7 +96,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// The sheathing a floor gets by default.
     /// </summary>
-    public interface IDefaultFloorSheathing
+    public partial interface IDefaultFloorSheathing
     {
         Daldaren.ServiceInterfaces.IFloorContainer ParentFloor { get; }
     }

@@ -107,7 +107,10 @@ namespace Daldaren.ServiceInterfaces
         // A fascia that carries what bears on it (part 024's structural roof fascias).
         SupportingFascia = 4,
         // Part 087.
-        NonModeledSolid = 8
+        NonModeledSolid = 8,
+        // Part 006: a floor truss's stud track; a step floor's entity type.
+        FloorTrussStudTrack = 16,
+        EntityTypeStepFloor = 32
     }
 
     /// <summary>

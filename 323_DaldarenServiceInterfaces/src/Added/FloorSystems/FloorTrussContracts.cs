@@ -45,7 +45,7 @@ namespace Daldaren.Entity
         /// </summary>
         IFloorContainer ParentFloor { get; }
 
-        IDetailTrussDetailProperty Properties { get; }
+        IDetailTrussDetailProperty Properties { get; set; }
 
         /// <summary>
         /// The detail's centre in plan.

@@ -19,6 +19,16 @@ namespace Daldaren.Entity
         NeedsReview = 1 << 5,
         Webs = 1 << 6
     }
+
+    /// <summary>
+    /// The lines of a truss container's extensions (family ContainerEnum); part 006 registers the
+    /// family, and no caller names a line of it.
+    /// </summary>
+    [Flags]
+    public enum TrussLineExtID
+    {
+        None = 0
+    }
 }
 
 namespace Daldaren.ServiceInterfaces.SearchAndView

@@ -30,5 +30,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
         GB,
         // Part 004: an outlooker truss, modelled in the roof.
         ModeledRoofTruss,
+        // Part 006: a floor truss built as a deep beam (before version 4 of its file).
+        FloorDeapBeam,
     }
 }
