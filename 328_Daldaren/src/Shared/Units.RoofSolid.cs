@@ -9,5 +9,14 @@ namespace Daldaren.Shared
 		{
 			return InternalToDisplayString(val, Type.Distance, true);
 		}
+
+		/// <summary>
+		/// A value of the type in internal units as the user reads it, with its unit label (part
+		/// 006's floor truss information).
+		/// </summary>
+		public string InternalToDisplayString(float val, Type type)
+		{
+			return InternalToDisplayString(val, type, true);
+		}
 	}
 }

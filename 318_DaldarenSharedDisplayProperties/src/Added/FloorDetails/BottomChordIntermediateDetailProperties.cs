@@ -20,8 +20,9 @@ namespace Daldaren.Shared.DisplayProperties
         private bool cutInField;
         private float fieldCutGap;
         private InteriorDetailVerticalJustification interiorDetailVerticalJustification;
+        private bool isNonModeled;
 
-        protected override object[] Values => new object[] { location, verticals, addStrongbackVertical, verticalDetailWebbingStyle, strongbackVerticalHorizontalPlacement, strongbackVerticalVerticalPlacement, cutInField, fieldCutGap, interiorDetailVerticalJustification };
+        protected override object[] Values => new object[] { location, verticals, addStrongbackVertical, verticalDetailWebbingStyle, strongbackVerticalHorizontalPlacement, strongbackVerticalVerticalPlacement, cutInField, fieldCutGap, interiorDetailVerticalJustification, isNonModeled };
 
         public float? Location => location;
 
@@ -40,6 +41,16 @@ namespace Daldaren.Shared.DisplayProperties
         public float FieldCutGap => fieldCutGap;
 
         public InteriorDetailVerticalJustification InteriorDetailVerticalJustification => interiorDetailVerticalJustification;
+
+        /// <summary>Whether the detail only describes a support, and is not modeled in the truss.</summary>
+        public bool IsNonModeled => isNonModeled;
+
+        public static BottomChordIntermediateDetailProperties New_Verticals(BottomChordIntermediateDetailProperties src, int value)
+        {
+            BottomChordIntermediateDetailProperties copy = (src ?? New()).Copy();
+            copy.verticals = value;
+            return Intern(copy);
+        }
 
 
         public override void InitializeDefaultValues()

@@ -11,8 +11,12 @@ namespace Daldaren.Shared.DisplayProperties
     {
         private float? location;
         private float? width;
+        private bool isNonModeled;
 
-        protected override object[] Values => new object[] { location, width };
+        protected override object[] Values => new object[] { location, width, isNonModeled };
+
+        /// <summary>Whether the detail only describes a chase (NewDescriptive), and is not modeled in the truss.</summary>
+        public bool IsNonModeled => isNonModeled;
 
         public float? Location => location;
 
@@ -32,7 +36,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The framing's settings for a described detail (interned: the instance itself, or the defaults for none).</summary>
         public static ChaseDetailProperties NewDescriptive(ChaseDetailProperties src)
         {
-            return src == null ? New() : Intern(src);
+            ChaseDetailProperties copy = (src ?? New()).Copy();
+            copy.isNonModeled = true;
+            return Intern(copy);
         }
 
         public static ChaseDetailProperties New_Location(ChaseDetailProperties src, float? value)

@@ -32,6 +32,15 @@ namespace Daldaren.Shared.DisplayProperties
             PlyToPly,
             PlyToPlyFrameOutsideLedger,
             PlyToPlyFrameInsideLedger,
+            // Part 006: the ends its truss shapes (short verticals, nailed, short with two verticals,
+            // a full overlap), a cantilever's end and a plain end; Fire is the fire cut.
+            Short,
+            Nailed,
+            Short2Verticals,
+            FullOverLap,
+            Cantilever,
+            Normal,
+            Fire = FireCut,
         }
 
         private EndDetailType endDetail;
@@ -48,11 +57,18 @@ namespace Daldaren.Shared.DisplayProperties
         private float trussExtension;
         private bool hasEndVerticalOffsets;
         private float fireCutOffset;
+        private float topChordExtension;
+        private TrussExtensionDistanceType topChordDistanceType;
+        private float topChordHoldBack;
+        private bool installGapRequiresSpanReduction;
+        private float fireWallInstallGap;
+        private int backspanSupportVerticals;
 
         protected override object[] Values => new object[]
         {
             endDetail, numberRibbonNotches, topRibbonDepths, bottomRibbonDepth, shortEndVerticalCounts, shortEndVerticalsMaterial?.SelectedInventoryMaterial,
             endVerticals, endVerticalSetback, endVerticalsGap, cutTopChordByVerticals, cutBottomChordByVerticals, trussExtension, hasEndVerticalOffsets, fireCutOffset,
+            topChordExtension, topChordDistanceType, topChordHoldBack, installGapRequiresSpanReduction, fireWallInstallGap, backspanSupportVerticals,
         };
 
         public EndDetailType EndDetail => endDetail;
@@ -96,6 +112,25 @@ namespace Daldaren.Shared.DisplayProperties
 
         public float FireCutOffset => fireCutOffset;
 
+        /// <summary>How far the top chord runs past the end (a flush end onto its supporter), and
+        /// whether it does.</summary>
+        public float TopChordExtension => topChordExtension;
+
+        public bool ExtendTopChord => topChordExtension > 0f;
+
+        /// <summary>Whether the extension reaches the supporter's full width or its middle (chord flush).</summary>
+        public TrussExtensionDistanceType TopChordDistanceType => topChordDistanceType;
+
+        public float TopChordHoldBack => topChordHoldBack;
+
+        /// <summary>The gap left at a fire wall, and whether the truss's span is shortened by it.</summary>
+        public bool InstallGapRequiresSpanReduction => installGapRequiresSpanReduction;
+
+        public float FireWallInstallGap => fireWallInstallGap;
+
+        /// <summary>The verticals under a cantilever's backspan support.</summary>
+        public int BackspanSupportVerticals => backspanSupportVerticals;
+
         public override void InitializeDefaultValues()
         {
             endDetail = EndDetailType.NoRibbon;
@@ -127,6 +162,36 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         /// <summary>The settings with the top ribbon depth of one notch (0 the first) set.</summary>
+        public static EndDetailProperties New_TopChordExtension(EndDetailProperties src, float value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.topChordExtension = value;
+            return Intern(copy);
+        }
+
+        public static EndDetailProperties New_BackspanSupportVerticals(EndDetailProperties src, int value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.backspanSupportVerticals = value;
+            return Intern(copy);
+        }
+
+        /// <summary>The settings with the short end verticals of each ribbon notch.</summary>
+        public static EndDetailProperties New_ShortEndVerticalCounts(EndDetailProperties src, List<int> value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.shortEndVerticalCounts = new List<int>(value);
+            return Intern(copy);
+        }
+
+        /// <summary>The settings with the top ribbon depth of each notch.</summary>
+        public static EndDetailProperties New_TopRibbonDepths(EndDetailProperties src, List<float> value)
+        {
+            EndDetailProperties copy = (src ?? New()).Copy();
+            copy.topRibbonDepths = new List<float>(value);
+            return Intern(copy);
+        }
+
         public static EndDetailProperties New_TopRibbonDepth(EndDetailProperties src, int notch, float value)
         {
             EndDetailProperties copy = (src ?? New()).Copy();

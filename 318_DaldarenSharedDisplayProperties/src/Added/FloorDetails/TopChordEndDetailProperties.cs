@@ -143,6 +143,33 @@ namespace Daldaren.Shared.DisplayProperties
             return Intern(copy);
         }
 
+        /// <summary>
+        /// The largest gap at a top chord bearing: half an inch, as the building code's top chord
+        /// bearing limits allow.
+        /// </summary>
+        public static float MaxAllowableBearingGap => 0.5f * Units.TolInchToInternal;
+
+        public static TopChordEndDetailProperties New_BearingGap(TopChordEndDetailProperties src, float value)
+        {
+            TopChordEndDetailProperties copy = (src ?? New()).Copy();
+            copy.bearingGap = value;
+            return Intern(copy);
+        }
+
+        public static TopChordEndDetailProperties New_BottomChordHoldBack(TopChordEndDetailProperties src, float value)
+        {
+            TopChordEndDetailProperties copy = (src ?? New()).Copy();
+            copy.bottomChordHoldBack = value;
+            return Intern(copy);
+        }
+
+        public static TopChordEndDetailProperties New_IncludeBlock(TopChordEndDetailProperties src, bool value)
+        {
+            TopChordEndDetailProperties copy = (src ?? New()).Copy();
+            copy.includeBlock = value;
+            return Intern(copy);
+        }
+
         public static TopChordEndDetailProperties New_Height(TopChordEndDetailProperties src, float? value)
         {
             TopChordEndDetailProperties copy = (src ?? New()).Copy();

@@ -28,8 +28,9 @@ namespace Daldaren.Shared.DisplayProperties
         private NonDesignMaterialSelection blockMaterialSelection;
         private bool specifyBlockMaterial;
         private bool disableAdditionalTopChord;
+        private bool isNonModeled;
 
-        protected override object[] Values => new object[] { location, height, width, addAdditionalTopChord, additionalTopChordPly, verticalsLeftOfSupport, verticalsRightOfSupport, bearingGap, continuousBottomChord, cutInField, includeBlock, blockMaterialSelection?.SelectedInventoryMaterial, specifyBlockMaterial, disableAdditionalTopChord };
+        protected override object[] Values => new object[] { location, height, width, addAdditionalTopChord, additionalTopChordPly, verticalsLeftOfSupport, verticalsRightOfSupport, bearingGap, continuousBottomChord, cutInField, includeBlock, blockMaterialSelection?.SelectedInventoryMaterial, specifyBlockMaterial, disableAdditionalTopChord, isNonModeled };
 
         public float? Location => location;
 
@@ -85,8 +86,13 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The framing's settings for a described detail (interned: the instance itself, or the defaults for none).</summary>
         public static TopChordIntermediateDetailProperties NewDescriptive(TopChordIntermediateDetailProperties src)
         {
-            return New(src);
+            TopChordIntermediateDetailProperties copy = (src ?? New()).Copy();
+            copy.isNonModeled = true;
+            return Intern(copy);
         }
+
+        /// <summary>Whether the detail only describes a support (NewDescriptive), and is not modeled in the truss.</summary>
+        public bool IsNonModeled => isNonModeled;
 
         public static TopChordIntermediateDetailProperties New_Location(TopChordIntermediateDetailProperties src, float? value)
         {

@@ -109,14 +109,6 @@ namespace Daldaren.ServiceInterfaces
         bool HasSillPlate { get; }
     }
 
-    public partial interface IDefaultFloorSheathing
-    {
-        /// <summary>
-        /// The plane of the decking's underside.
-        /// </summary>
-        Plane3D GetDeckingBottomSurfacePlane();
-    }
-
     public partial interface IMemberProblem
     {
         /// <summary>
@@ -142,5 +134,16 @@ namespace Daldaren.ServiceInterfaces
         {
             return entities.Filter<T>(recursive).Where(filter);
         }
+    }
+}
+
+namespace Daldaren.Entity
+{
+    public partial interface IDefaultFloorSheathing
+    {
+        /// <summary>
+        /// The plane of the decking's underside.
+        /// </summary>
+        Daldaren.Geometry.Plane3D GetDeckingBottomSurfacePlane();
     }
 }
