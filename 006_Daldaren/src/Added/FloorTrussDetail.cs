@@ -236,7 +236,7 @@ namespace Daldaren.Entity
     /// key's settings and the other truss's half.
     /// </summary>
     [Serializable]
-    public class KeyFloorTrussDetail : FloorTrussDetail, IKeyDetail
+    public partial class KeyFloorTrussDetail : FloorTrussDetail, IKeyDetail
     {
         public KeyFloorTrussDetail(FloorTrussDetailType detailType)
             : base(detailType)

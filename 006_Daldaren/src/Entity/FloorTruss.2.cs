@@ -22,6 +22,8 @@ using Daldaren.Utilities;
 namespace Daldaren.Entity
 {
     using Configuration = LormeNix.Settings.Configuration;
+    // A segment's direction (LineSeg.LineDirection) is a point of the plane.
+    using FVector = Daldaren.Geometry.FPoint;
 
     internal partial class FloorTruss : EntityBase, IFloorTruss
     {

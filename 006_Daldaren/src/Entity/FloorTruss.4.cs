@@ -285,7 +285,7 @@ namespace Daldaren.Entity
                 // kept.
                 if (detail.Properties is TopChordEndDetailProperties || detail.Properties is BlockBearingEndDetailProperties)
                 {
-                    CreateAdditionalDetail(connection, connectedObject, hangerDetail: true, supportDetail: detail, additionalDetail: out additionalDetail);
+                    CreateAdditionalDetail(connection, connectedObject, true, detail, out additionalDetail);
                     if (additionalDetail != null)
                     {
                         SetUserSelectedDetailTypeAndAlternateDetailFlag(detail, additionalDetail);

@@ -154,6 +154,8 @@ namespace Daldaren.Shared
       [UnitCategory(Category.Time)]
       Time,
       // Part 006 shows a floor truss's heights and length through this name: the base distance.
+      // It keeps the category, since a lookup by value can find either name.
+      [UnitCategory(Category.Length)]
       Length = Distance
     }
 

@@ -74,6 +74,53 @@ namespace Daldaren.ServiceInterfaces
         }
     }
 
+    /// <summary>
+    /// Where a connection stands in a paste: an intermediate one of the work being pasted is
+    /// dropped when a truss's details are made.
+    /// </summary>
+    public enum PasteStatus
+    {
+        None,
+        IntermediateInPastedWork
+    }
+
+    /// <summary>
+    /// A connection with its paste status.
+    /// </summary>
+    public interface IConnectionEx : IConnection
+    {
+        PasteStatus PasteStat { get; }
+    }
+
+    public partial class ConnectionObject : IConnectionEx
+    {
+        public PasteStatus PasteStat { get; set; }
+    }
+
+    /// <summary>
+    /// The connections of a list, typed.
+    /// </summary>
+    public partial interface IConnectionList : IEnumerable<IConnection>
+    {
+    }
+
+    public partial class ConnectionList : IConnectionList
+    {
+        IEnumerator<IConnection> IEnumerable<IConnection>.GetEnumerator()
+        {
+            return connections.GetEnumerator();
+        }
+    }
+
+    public partial interface ILinearStructural
+    {
+        /// <summary>
+        /// The width the structural gives what it supports (a floor truss extended onto it reaches
+        /// all of it, or half when chord flush).
+        /// </summary>
+        float SupportingWidth { get; }
+    }
+
     public partial interface IConnectionManager
     {
         /// <summary>

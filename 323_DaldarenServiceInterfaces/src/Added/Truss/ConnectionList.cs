@@ -21,7 +21,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Connections in order, with the structural they were gathered for.
     /// </summary>
-    public class ConnectionList : IConnectionList
+    public partial class ConnectionList : IConnectionList
     {
         private readonly List<IConnection> connections = new List<IConnection>();
 
