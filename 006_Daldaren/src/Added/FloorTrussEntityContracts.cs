@@ -70,6 +70,14 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
+    /// A floor truss made as a blocking panel (its webs stand on its bottom edge, not on edge); no
+    /// file holds such a truss.
+    /// </summary>
+    public interface IFloorTrussBlockingPanel
+    {
+    }
+
+    /// <summary>
     /// An entity that may be selected in another application of the suite.
     /// </summary>
     public interface IInterAppSelectable

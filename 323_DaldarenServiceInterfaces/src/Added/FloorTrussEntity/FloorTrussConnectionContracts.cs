@@ -121,6 +121,17 @@ namespace Daldaren.ServiceInterfaces
         float SupportingWidth { get; }
     }
 
+    public static partial class StructuralUtilities
+    {
+        /// <summary>
+        /// Whether the structural is a beam (part 006 asks it here; StructuralExtensions answers).
+        /// </summary>
+        public static bool IsBeam(IStructural structural)
+        {
+            return StructuralExtensions.IsBeam(structural);
+        }
+    }
+
     public partial interface IConnectionManager
     {
         /// <summary>
