@@ -72,17 +72,27 @@ namespace Daldaren.Engineering
 
         public Polygon4 Center2DPoly { get; set; }
 
+        private Point3D conversionPoint = new Point3D(0, 0, 0);
+        private float conversionAngle;
+
         /// <summary>
-        /// The member's own coordinates are those of its elevation: no move, no turn.
+        /// The member's own coordinates are those of its elevation (no move, no turn) until its
+        /// entity sets its frame.
         /// </summary>
         public Point3D ConversionPoint
         {
-            get { return new Point3D(0, 0, 0); }
+            get { return conversionPoint; }
         }
 
         public float ConversionAngle
         {
-            get { return 0f; }
+            get { return conversionAngle; }
+        }
+
+        public void SetConversionInfo(Point3D point, float angle)
+        {
+            conversionPoint = point;
+            conversionAngle = angle;
         }
 
         public bool IsAnalyzerMember
