@@ -53,6 +53,13 @@ namespace Daldaren.ServiceInterfaces
         // Part 332's truss and single-member validations tell these apart.
         Floor,
         Ledger,
-        Roof
+        Roof,
+        // Part 006: the linear structurals (a stud track), the strongwall and strongback trusses, the
+        // chases and the exterior structure its details are made against.
+        Linear,
+        StrongwallTruss,
+        StrongbackTroussTruss,
+        Chase,
+        ExteriorStructure
     }
 }

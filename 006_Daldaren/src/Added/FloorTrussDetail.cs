@@ -86,7 +86,7 @@ namespace Daldaren.Entity
             get { return GetType().Name; }
         }
 
-        public FloorTrussDetailType DetailType { get; }
+        public FloorTrussDetailType DetailType { get; set; }
 
         public bool IsInteriorDetail { get; }
 
@@ -236,7 +236,7 @@ namespace Daldaren.Entity
     /// key's settings and the other truss's half.
     /// </summary>
     [Serializable]
-    public class KeyFloorTrussDetail : FloorTrussDetail, IKeyDetail
+    public partial class KeyFloorTrussDetail : FloorTrussDetail, IKeyDetail
     {
         public KeyFloorTrussDetail(FloorTrussDetailType detailType)
             : base(detailType)
