@@ -93,3 +93,14 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// The truss manager, as the other managers find it (part 088 finds it so and casts it to
+    /// ManagerTruss.dll's TrussManager).
+    /// </summary>
+    public interface ITrussManager : IEntityManager
+    {
+    }
+}
